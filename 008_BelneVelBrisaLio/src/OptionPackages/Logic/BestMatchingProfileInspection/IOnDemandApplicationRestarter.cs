@@ -1,0 +1,7 @@
+namespace BelneVel.BrisaLio.OptionPackages.Logic.BestMatchingProfileInspection
+{
+  public interface IOnDemandApplicationRestarter
+  {
+    void RestartApplicationIfNeeded();
+  }
+}

@@ -1,0 +1,31 @@
+using System.Xml;
+using System.Xml.Schema;
+using System.Xml.Serialization;
+
+namespace BelneVel.Dtms.Common.Xml.Eni
+{
+    /// <summary>
+    /// Sync manager element Sm4. Its content is handled entirely by ASm, and only the tag name is
+    /// set here.
+    /// </summary>
+    public class Sm4 : ASm
+    {
+        #region IXmlSerializable Members
+        /// <remarks/>
+        public override void ReadXml(XmlReader reader)
+        {
+            // The reader must be on an Sm4 start element before ASm reads the content.
+            SerializerHelper.Expect(reader, XmlNodeType.Element, "Sm4");
+            base.ReadXml(reader);
+        }
+
+        /// <remarks/>
+        public override void WriteXml(System.Xml.XmlWriter writer)
+        {
+            writer.WriteStartElement("Sm4");
+            base.WriteXml(writer); // print my own content.
+            writer.WriteEndElement();
+        }
+        #endregion
+    }
+}

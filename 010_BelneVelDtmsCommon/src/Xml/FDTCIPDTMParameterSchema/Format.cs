@@ -1,0 +1,87 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Xml;
+using System.Xml.Schema;
+using System.Xml.Serialization;
+namespace BelneVel.Dtms.Common.Xml.FDTCIPDTMParameterSchema {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
+    [System.SerializableAttribute()]
+    public class Format : IXmlSerializable, IXmlWritable, IXmlReadable {
+        public string fdt_nodeId {
+            get; set;
+        }
+        public BelneVel.Dtms.Common.Xml.DTMCIPDataTypeSchema.ParameterReference cip_ParameterReference {
+            get; set;
+        }
+        public BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.ChannelReference fdt_ChannelReference {
+            get; set;
+        }
+        public XmlSchema GetSchema() {
+            return (null);
+        }
+        public void ReadXml(XmlReader reader) {
+            SerializerHelper.Expect(reader, XmlNodeType.Element, "Format", "x-schema:FDTCIPDTMParameterSchema.xml");
+            bool __isEmpty = reader.IsEmptyElement;
+            for (int i = (reader.AttributeCount - 1); (0 <= i); i = (i - 1)) {
+                reader.MoveToAttribute(i);
+                switch (string.Intern(reader.Name)) {
+                    case "xmlns":
+                        continue;
+                    case "fdt:nodeId":
+                        this.fdt_nodeId = string.Intern(reader.Value);
+                        continue;
+                }
+                if ((reader.Prefix == "xmlns")) {
+                    continue;
+                }
+                SerializerHelper.UnexpectedAttribute(reader);
+            }
+            if ((__isEmpty == false)) {
+                while (reader.Read()) {
+                    if ((reader.NodeType == XmlNodeType.EndElement)) {
+                        break;
+                    }
+                    switch (reader.NodeType) {
+                        case XmlNodeType.Element:
+                            switch (reader.LocalName) {
+                                case "ParameterReference":
+                                    this.cip_ParameterReference = new BelneVel.Dtms.Common.Xml.DTMCIPDataTypeSchema.ParameterReference();
+                                    this.cip_ParameterReference.ReadXml(reader);
+                                    continue;
+                                case "ChannelReference":
+                                    this.fdt_ChannelReference = new BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.ChannelReference();
+                                    this.fdt_ChannelReference.ReadXml(reader);
+                                    continue;
+                                default:
+                                    SerializerHelper.UnexpectedElement(reader);
+                                    break;
+                            }
+                            break;
+                        case XmlNodeType.Whitespace:
+                        case XmlNodeType.Comment:
+                            continue;
+                        default:
+                            SerializerHelper.UnexpectedNodeType(reader);
+                            break;
+                    }
+                }
+            }
+            SerializerHelper.ExpectElement((this.cip_ParameterReference == null), "ParameterReference");
+            SerializerHelper.ExpectElement((this.fdt_ChannelReference == null), "ChannelReference");
+            return;
+        }
+        public void WriteXml(XmlWriter writer) {
+            writer.WriteStartElement("Format", "x-schema:FDTCIPDTMParameterSchema.xml");
+            if ((this.fdt_nodeId != null)) {
+                writer.WriteAttributeString("nodeId", "x-schema:FDTDataTypesSchema.xml", this.fdt_nodeId);
+            }
+            if ((this.cip_ParameterReference != null)) {
+                this.cip_ParameterReference.WriteXml(writer);
+            }
+            if ((this.fdt_ChannelReference != null)) {
+                this.fdt_ChannelReference.WriteXml(writer);
+            }
+            writer.WriteEndElement();
+        }
+    }
+}

@@ -1,0 +1,96 @@
+namespace BelneVel.Dtms.Common.Xml.FDTCIPDTMParameterSchema
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using System.Xml;
+    using System.Xml.Serialization;
+    
+    
+    /// <summary>
+    /// Wird von 'DomGenerator' generiert.
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
+    [System.SerializableAttribute()]
+    public class MulticastPollingConnection : IXmlSerializable, IXmlWritable, IXmlReadable
+    {
+        public string fdt_nodeId
+        {
+            get;
+            set;
+        }
+
+        public MasterSlaveConnection MasterSlaveConnection
+        {
+            get;
+            set;
+        }
+
+        public System.Xml.Schema.XmlSchema GetSchema()
+        {
+            return null;
+        }
+
+        public void ReadXml(XmlReader reader)
+        {
+            SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, @"MulticastPollingConnection", @"x-schema:FDTCIPDTMParameterSchema.xml");
+            bool isEmpty = reader.IsEmptyElement;
+            for (int i = reader.AttributeCount-1; i >= 0; i--)
+            {
+                reader.MoveToAttribute(i);
+                switch (string.Intern(reader.Name))
+                {
+                    case @"xmlns":
+                        break;
+                    case @"fdt:nodeId":
+                        this.fdt_nodeId = string.Intern(reader.Value);
+                        break;
+                    default:
+                        if (reader.Prefix != "xmlns")
+                            SerializerHelper.UnexpectedAttribute(reader);
+                        break;
+                }
+            }
+            if(!isEmpty)
+            {
+                while(reader.Read())
+                {
+                    var nodeType = reader.NodeType;
+                    if (nodeType == XmlNodeType.EndElement)
+                        break;
+                    switch (nodeType)
+                    {
+                        case XmlNodeType.Element:
+                            switch (reader.LocalName)
+                            {
+                                case @"MasterSlaveConnection":
+                                    this.MasterSlaveConnection = new MasterSlaveConnection();
+                                    this.MasterSlaveConnection.ReadXml(reader);
+                                    break;
+                                default:
+                                    SerializerHelper.UnexpectedElement(reader);
+                                    break;
+                            }
+                            break;
+                        case XmlNodeType.Comment:
+                        case XmlNodeType.Whitespace:
+                            break;
+                        default:
+                            SerializerHelper.UnexpectedNodeType(reader);
+                            break;
+                    }
+                }
+            }
+            SerializerHelper.ExpectElement(this.MasterSlaveConnection == null, @"MasterSlaveConnection");
+        }
+
+        public void WriteXml(XmlWriter writer)
+        {
+            writer.WriteStartElement(@"MulticastPollingConnection", @"x-schema:FDTCIPDTMParameterSchema.xml");
+            if (this.fdt_nodeId != null)
+                writer.WriteAttributeString(@"nodeId", @"x-schema:FDTDataTypesSchema.xml", this.fdt_nodeId);
+            if (this.MasterSlaveConnection != null)
+                this.MasterSlaveConnection.WriteXml(writer);
+            writer.WriteEndElement();
+        }
+    }
+}

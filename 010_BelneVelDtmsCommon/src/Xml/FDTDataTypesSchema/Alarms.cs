@@ -1,0 +1,88 @@
+using System;
+using System.Linq;
+using System.Xml;
+using System.Xml.Serialization;
+using System.Xml.Schema;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.Windows.Forms;
+
+namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema
+{
+    [Serializable()]
+    [GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
+    public class Alarms : IXmlSerializable, IXmlWritable, IXmlReadable
+    {
+        public string nodeId { get; set; }
+
+        public Alarm[] Alarm { get; set; }
+
+        public XmlSchema GetSchema()
+        {
+            return null;
+        }
+
+        public void ReadXml(XmlReader reader)
+        {
+            SerializerHelper.Expect(reader, XmlNodeType.Element, "Alarms", "x-schema:FDTDataTypesSchema.xml");
+            bool isEmptyName = reader.IsEmptyElement;
+            for(int attributeCounterName = reader.AttributeCount - 1; attributeCounterName >= 0; attributeCounterName--)
+            {
+                reader.MoveToAttribute(attributeCounterName);
+                switch (String.Intern(reader.Name))
+                {
+                    case "xmlns":
+                        break;
+                    case "nodeId":
+                        this.nodeId = String.Intern(reader.Value);
+                        break;
+                    default:
+                        if(reader.Prefix != "xmlns") { SerializerHelper.UnexpectedAttribute(reader); }
+                        break;
+                }
+            }
+            List<Alarm> alarmList = new List<Alarm>();
+            if(!isEmptyName)
+            {
+                while (reader.Read())
+                {
+                    if(reader.NodeType == XmlNodeType.EndElement)
+                    {
+                        break;
+                    }
+                    switch (reader.NodeType)
+                    {
+                        case XmlNodeType.Element:
+                            if(reader.LocalName == "Alarm")
+                            {
+                                SerializerHelper.ReadNew(alarmList, reader);
+                            }
+                            else
+                            {
+                                SerializerHelper.UnexpectedElement(reader);
+                            }
+                            break;
+
+                        case XmlNodeType.Comment:
+                        case XmlNodeType.Whitespace:
+                            break;
+                        default: SerializerHelper.UnexpectedNodeType(reader); break;
+                    }
+                }
+            }
+            this.Alarm = alarmList.ToArray();
+        }
+
+        public void WriteXml(XmlWriter writer)
+        {
+            writer.WriteStartElement("Alarms", "x-schema:FDTDataTypesSchema.xml");
+            if(nodeId != null)
+            {
+                writer.WriteAttributeString("nodeId", null, nodeId);
+            }
+            SerializerHelper.WriteXml(this.Alarm, writer);
+            writer.WriteEndElement();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Xml.Serialization;
+using System.Xml;
+using System.Xml.Schema;
+
+
+namespace BelneVel.Dtms.Common.Xml.FDTEtherCATIdentSchema
+{
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),
+	Serializable()]
+	public enum busProtocol
+	{
+		Unknown, 
+		EtherCAT, 
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Xml.Serialization;
+using System.Xml;
+using System.Xml.Schema;
+
+
+namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOChannelParameterSchema
+{
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),
+	Serializable()]
+	public enum statusChannelType
+	{
+		Unknown, 
+		IOCS, 
+		IOPS, 
+	}
+}

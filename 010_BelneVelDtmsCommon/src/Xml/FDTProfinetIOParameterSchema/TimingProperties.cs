@@ -1,0 +1,117 @@
+namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Xml;
+    using System.Xml.Serialization;
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
+    [System.SerializableAttribute()]
+    public partial class TimingProperties : IXmlSerializable, IXmlWritable, IXmlReadable
+    {
+        #region Serialization
+        
+        public XmlSchema GetSchema()
+        {
+            return null;
+        }
+        
+        public void ReadXml(XmlReader reader)
+        {
+            SerializerHelper.Expect(reader, XmlNodeType.Element, "TimingProperties", "x-schema:FDTProfinetIOParameterSchema.xml");
+            bool empty = reader.IsEmptyElement;
+            
+            for (int i = reader.AttributeCount - 1; 0 <= i; i--)
+            {
+                reader.MoveToAttribute(i);
+                switch(string.Intern(reader.Name))
+                {
+                    case "xmlns":
+                    {
+                        continue;
+                    }
+                    default:
+                    {
+                        if(reader.Prefix == "xmlns")
+                        {
+                            continue;      // Hack to address http://support.microsoft.com/kb/2673598
+                        }
+                        
+                        SerializerHelper.UnexpectedAttribute(reader);
+                        break;
+                    }
+                }
+            }
+            
+            List<SendClockFactor> list3 = new List<SendClockFactor>();
+            List<ReductionRatio> list4 = new List<ReductionRatio>();
+            
+            if(!empty)
+            {
+                bool endOfElement = false;
+                while(!endOfElement && reader.Read())
+                {
+                    switch(reader.NodeType)
+                    {
+                        case XmlNodeType.Element:
+                        {
+                            switch(reader.LocalName)
+                            {
+                                case "SendClockFactor":
+                                {
+                                    SerializerHelper.ReadNew(list3, reader);
+                                    break;
+                                }
+                                case "ReductionRatio":
+                                {
+                                    SerializerHelper.ReadNew(list4, reader);
+                                    break;
+                                }
+                                default:
+                                {
+                                    SerializerHelper.UnexpectedElement(reader);
+                                    break;
+                                }
+                            }
+                            break;
+                        }
+                        case XmlNodeType.EndElement:
+                        {
+                            endOfElement = true;
+                            break;
+                        }
+                        case XmlNodeType.Whitespace:
+                        {
+                            break;
+                        }
+                        case XmlNodeType.Comment:
+                        {
+                            break;
+                        }
+                        default:
+                        {
+                            SerializerHelper.UnexpectedNodeType(reader);
+                            break;
+                        }
+                    }
+                }
+            }
+            
+            this.SendClockFactor = list3;
+            this.ReductionRatio = list4;
+        }
+        
+        public void WriteXml(XmlWriter writer)
+        {
+            writer.WriteStartElement("TimingProperties", "x-schema:FDTProfinetIOParameterSchema.xml");
+            
+            SerializerHelper.WriteXml(this.SendClockFactor, writer, null, null);
+            
+            SerializerHelper.WriteXml(this.ReductionRatio, writer, null, null);
+            writer.WriteEndElement();
+        }
+        
+        #endregion
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Xml.Serialization;
+using System.Xml;
+using System.Xml.Schema;
+
+
+namespace BelneVel.Dtms.Common.Xml.FDTUserInformationSchema
+{
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),
+	Serializable()]
+	public enum userLevel
+	{
+		Unknown, 
+		observer, 
+		operator_1, 
+		maintenance, 
+		planningEngineer, 
+	}
+}

@@ -1,0 +1,15 @@
+#pragma warning disable 1591
+
+[assembly: System.Reflection.AssemblyCompany("Example Robotics GmbH")]
+[assembly: System.Reflection.AssemblyCopyright("Copyright © 2012 Example Robotics GmbH")]
+[assembly: System.Reflection.AssemblyTrademark("Example Robotics GmbH")]
+[assembly: System.CLSCompliant(true)]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("LanviTix.Programming.ServicesTest")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("LanviTix.Programming.UITest")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("LanviTix.Programming.Test")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("LanviTix.Programming.Statements.Test")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("LanviTix.Programming.ExtensibilityTest")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("LanviTix.Programming.DataAccessTest")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("LanviTix.Programming.Test-IH")]
+[assembly: System.Runtime.InteropServices.ComVisible(false)]
+[assembly: System.Windows.ThemeInfo(System.Windows.ResourceDictionaryLocation.None, System.Windows.ResourceDictionaryLocation.SourceAssembly)]

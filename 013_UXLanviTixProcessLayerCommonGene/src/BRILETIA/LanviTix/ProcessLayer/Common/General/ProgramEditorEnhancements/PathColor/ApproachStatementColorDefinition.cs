@@ -1,0 +1,50 @@
+using LanviTix.ProgrammingCore;
+using System;
+using System.ComponentModel.Composition;
+using System.Windows.Media;
+using BRILETIA.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.ApproachDepartStatement;
+using BRILETIA.LanviTix.ProcessLayer.Shared.Interfaces;
+using BRILETIA.LanviTix.ProcessLayer.Shared.PathColor.ProcessColor;
+
+namespace BRILETIA.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.PathColor
+{
+  /// <summary>
+  /// Picked up through MEF; paints approach paths blue in the RCS and geometrical path color
+  /// configurations.
+  /// </summary>
+  [Export(typeof(IPathColorDefinition))]
+  public class ApproachStatementColorDefinition : IPathColorDefinition
+  {
+    public Type SupportedStatementType
+    {
+      get
+      {
+        return typeof(ApproachStatement);
+      }
+    }
+
+    public int Priority
+    {
+      get
+      {
+        return 100;
+      }
+    }
+
+    public bool CanHandle(object obj)
+    {
+      return obj is ApproachStatement;
+    }
+
+    public Color GetColor(object obj)
+    {
+      return Brushes.Blue.Color;
+    }
+
+    public bool CanSupportConfiguration(IPathColorConfiguration configuration)
+    {
+      // Other configurations fall back to other definitions.
+      return configuration is RcsPathColorConfiguration || configuration is GeometricalPathColorConfiguration;
+    }
+  }
+}

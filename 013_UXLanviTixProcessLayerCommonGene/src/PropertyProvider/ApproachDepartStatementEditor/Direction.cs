@@ -1,0 +1,12 @@
+namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.ApproachDepartStatementEditor
+{
+    /// <summary>
+    /// Direction of a move in the approach or depart editor; Non means no direction.
+    /// </summary>
+    public enum Direction
+    {
+        Non,
+        Up,
+        Down
+    }
+}

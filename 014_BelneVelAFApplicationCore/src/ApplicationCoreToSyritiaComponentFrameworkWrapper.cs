@@ -1,0 +1,6 @@
+using System.ServiceModel;
+using JetBrains.Annotations;
+
+namespace BelneVel.AFApplicationCore
+{
+}

@@ -1,0 +1,62 @@
+namespace BelneVel.Contracts.Deployment
+{
+  using System.Runtime.Serialization;
+
+  /// <summary>
+  ///  Operation to be performed
+  /// </summary>
+  [DataContract(Namespace = "BelneVel.Contracts")]
+  public enum ModificationType
+  {
+    #region Members
+
+    /// <summary>
+    /// None  
+    /// </summary>
+    [EnumMember]
+    None,
+    /// <summary>
+    /// Change an existing file
+    /// </summary>
+    [EnumMember]
+    Change,
+
+    /// <summary>
+    /// Add a new file
+    /// </summary>
+    [EnumMember]
+    Add,
+
+    /// <summary>
+    /// Delete an existing file
+    /// </summary>
+    [EnumMember]
+    Delete,
+
+    /// <summary>
+    /// Execute the file
+    /// </summary>
+    [EnumMember]
+    Execute,
+
+    /// <summary>
+    /// Hide an existing file by abbreviation from visibility
+    /// </summary>
+    [EnumMember]
+    HiddenAdd,
+
+    /// <summary>
+    /// Hide an existing file by abbreviation from visibility
+    /// </summary>
+    [EnumMember]
+    HiddenDelete,
+
+    /// <summary>
+    /// Hide an existing file by abbreviation from visibility
+    /// </summary>
+    [EnumMember]
+    HiddenExecute
+
+    #endregion
+  }
+}

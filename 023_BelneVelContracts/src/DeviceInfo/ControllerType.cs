@@ -1,0 +1,27 @@
+namespace BelneVel.Contracts.DeviceInfo
+{
+  using System.Runtime.Serialization;
+
+
+  /// <summary>
+  /// Controller types
+  /// </summary>
+  public enum ControllerType
+  {
+    /// <summary>
+    /// KR C
+    /// </summary>
+    [EnumMember]
+    KRC,
+    /// <summary>
+    /// KSS
+    /// </summary>
+    [EnumMember]
+    KSS,
+    /// <summary>
+    /// VSS
+    /// </summary>
+    [EnumMember]
+    VSS
+  }
+}

@@ -1,0 +1,19 @@
+namespace BelneVel.Contracts.Discovery
+{
+  /// <summary>
+  /// The kind of change used in the event
+  /// arguments of the DevicesChanged Event.
+  /// </summary>
+  public enum RepositoryChangeType
+  {
+    /// <summary>
+    /// Not serialized; a plain enum used only in discovery events.
+    /// </summary>
+    None,
+    Reset,
+    Finished,
+    Add,
+    Remove,
+    Change
+  }
+}

@@ -1,0 +1,37 @@
+namespace BelneVel.Contracts.Monitoring
+{
+  using System;
+  using System.Runtime.Serialization;
+
+  /// <summary>
+  /// Enumera of message severitys.
+  /// </summary>
+  [Flags, DataContract(Namespace = "BelneVel.Contracts")]
+  public enum MessageSeverity
+  {
+    /// <summary>
+    /// No EnumMember, so None and All are not in the data contract.
+    /// </summary>
+    None = 0x00,
+
+    [EnumMember]
+    Critical = 0x1,
+
+    [EnumMember]
+    Error = 0x2,
+
+    [EnumMember]
+    Warning = 0x4,
+
+    [EnumMember]
+    Information = 0x8,
+
+    [EnumMember]
+    Verbose = 0x10,
+
+    /// <summary>
+    /// Equals 0x1F.
+    /// </summary>
+    All = Critical | Error | Warning | Information | Verbose
+  }
+}

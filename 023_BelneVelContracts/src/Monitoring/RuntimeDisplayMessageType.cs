@@ -1,0 +1,48 @@
+namespace BelneVel.Contracts.Monitoring
+{
+  using System.Runtime.Serialization;
+
+
+  /// <summary>
+  /// Type of runtime display message
+  /// </summary>
+  [DataContract(Namespace = "BelneVel.Contracts")]
+  public enum RuntimeDisplayMessageType
+  {
+    /// <summary>
+    /// see <see cref="MessageType.Info"/>
+    /// </summary>
+    [EnumMember]
+    Info = 0x1,
+
+    /// <summary>
+    /// see <see cref="MessageType.State"/>
+    /// </summary>
+    [EnumMember]
+    State = 0x2,
+
+    /// <summary>
+    /// see <see cref="MessageType.Quitt"/>
+    /// </summary>
+    [EnumMember]
+    Quitt = 0x4,
+
+    /// <summary>
+    /// see <see cref="MessageType.Wait"/>
+    /// </summary>
+    [EnumMember]
+    Wait = 0x8,
+
+    /// <summary>
+    /// A dialog such as &lt;Message Severity="dialog" ...&gt;
+    /// </summary>
+    [EnumMember]
+    Dialog = 0x10,
+
+    /// <summary>
+    /// An event like &lt;Message Severity="event" ...&gt;
+    /// </summary>
+    [EnumMember]
+    Event = 0x20,
+  }
+}

@@ -1,0 +1,12 @@
+namespace BelneVel.Contracts.OptionPackage
+{
+    using System.ServiceModel;
+
+    /// <summary>
+    /// Represents a <see cref="FullOptionData"/> retrieval request.
+    /// </summary>
+    [MessageContract]
+    public class GetOptionsRequest
+    {
+    }
+}

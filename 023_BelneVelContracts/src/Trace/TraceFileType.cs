@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+
+namespace BelneVel.Contracts.Trace
+{
+    /// <summary>
+    /// Only members marked EnumMember are serialized, so a new file type needs the attribute too.
+    /// </summary>
+    [DataContract(Namespace = "BelneVel.Contracts.Trace")]
+    public enum TraceFileType
+    {
+        [EnumMember]
+        TraceConfig,
+
+        [EnumMember]
+        Trace
+    }
+}

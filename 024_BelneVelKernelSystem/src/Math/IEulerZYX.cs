@@ -1,0 +1,9 @@
+namespace BelneVel.KernelSystem.Math
+{
+  public interface IEulerZYX
+  {
+    double A { get; }
+    double B { get; }
+    double C { get; }
+  }
+}

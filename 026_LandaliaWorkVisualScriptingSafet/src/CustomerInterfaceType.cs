@@ -1,0 +1,11 @@
+namespace Landalia.WorkVisual.Scripting.SafetyConfig
+{
+    public enum CustomerInterfaceType
+    {
+        Automatic,
+        DiscreteWithOperatingModeOutput,
+        DiscreteC5MicroWithJr,
+        DiscreteC5MicroWithJrAndOperatingModeOutput,
+        ProfisafeWithMedical2ndBrake
+    }
+}

@@ -1,0 +1,9 @@
+namespace Landalia.WorkVisual.Scripting.SafetyConfig.Features
+{
+    public interface IBrakingBeforeRestrictedAreas
+    {
+        void Activate();
+        void Deactivate();
+        bool IsActive { get; }
+    }
+}

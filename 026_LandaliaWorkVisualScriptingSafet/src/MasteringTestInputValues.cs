@@ -1,0 +1,8 @@
+namespace Landalia.WorkVisual.Scripting.SafetyConfig
+{
+    public enum MasteringTestInputValues
+    {
+        AtCabinet,
+        ByBusInterface
+    }
+}

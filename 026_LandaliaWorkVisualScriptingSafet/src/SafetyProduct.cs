@@ -1,0 +1,11 @@
+namespace Landalia.WorkVisual.Scripting.SafetyConfig
+{
+    public enum SafetyProduct
+    {
+        None,
+        SafeSingleBrake,
+        SafeRangeMonitoring,
+        SafeOperation,
+        SafeVelocityMonitoring,
+    }
+}

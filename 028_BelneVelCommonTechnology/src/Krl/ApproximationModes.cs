@@ -1,0 +1,11 @@
+namespace BelneVel.Common.Technology.Krl
+{
+    /// <summary>
+    /// Approximation modes.
+    /// </summary>
+    public enum ApproximationModes
+    {
+        CPTP,
+        CDIS
+    }
+}

@@ -1,0 +1,11 @@
+namespace BelneVel.Common.Technology.Krl
+{
+    /// <summary>
+    /// CIRC orientation reference types.
+    /// </summary>
+    public enum CircTypes
+    {
+        BASE,
+        PATH
+    }
+}

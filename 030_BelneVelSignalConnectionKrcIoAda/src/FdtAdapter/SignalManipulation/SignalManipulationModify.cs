@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using System.Linq;
+using BelneVel.SignalConnection.Common;
+using BelneVel.SignalConnection.Common.KrcSpecific;
+using BelneVel.SignalConnection.KrcIoAdapter.AAdapter;
+
+namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter.SignalManipulation
+{
+  public class SignalManipulationModify : SignalManipulationBase, ISignalManipulationModify
+  {
+    public SignalManipulationModify(IFdtTreeItem fdtTreeItem, List<IFdtSignal> allSignals, IEnumerable<ILandaliaProcessChannelProxy> dtmSignals)
+      : base(fdtTreeItem, allSignals, dtmSignals)
+    {
+    }
+
+    /// <summary>
+    /// Applies a rename and/or a type change. A blank name, or one already present in AllSignals
+    /// (trimmed compare), skips the rename.
+    /// </summary>
+    public bool ModifySignal(IFdtSignal originalSignal, string name, Syritia.SignalConnection.IecType iecType)
+    {
+      var updated = false;
+      IUserDefinedFdtSignal userDefinedFdtSignal = null;
+      if (!string.IsNullOrWhiteSpace(name) && !AllSignals.Any(x => x.Name.Equals(name.Trim())))
+      {
+        var processChannelProxy = FindProcessChannelProxy(originalSignal);
+        if (processChannelProxy == null)
+        {
+          return false;
+        }
+
+        userDefinedFdtSignal = CreateUserDefinedSignalWithNewSignalName(processChannelProxy, originalSignal, name);
+
+        updated = true;
+      }
+
+      // A type change rebuilds from the original signal, so it replaces any renamed signal built
+      // just above and the new name is lost.
+      if (originalSignal.DataType != iecType)
+      {
+        userDefinedFdtSignal = CreateUserDefinedSignalWithDateType(originalSignal, iecType);
+        updated = true;
+      }
+
+      // Changes only reach AllSignals through Replace; the original object is never mutated.
+      if (updated && userDefinedFdtSignal != null)
+      {
+        AllSignals.Replace(originalSignal, userDefinedFdtSignal);
+      }
+
+      if (updated)
+      {
+        UpdateSignals();
+      }
+
+      return updated;
+    }
+
+    private IUserDefinedFdtSignal CreateUserDefinedSignalWithDateType(IFdtSignal signal, Syritia.SignalConnection.IecType type)
+    {
+      return new UserDefinedSignal(signal)
+      {
+        DataType = type
+      };
+    }
+
+    private IUserDefinedFdtSignal CreateUserDefinedSignalWithNewSignalName(ILandaliaProcessChannelProxy processChannelProxy, IFdtSignal signal, string name)
+    {
+      return new UserDefinedSignal(processChannelProxy, signal.Address.TotalBitOffset, name, signal.DataType.GetSignalClass(), signal.GetBitWidth(), signal.SwappedBytes, false);
+    }
+  }
+}

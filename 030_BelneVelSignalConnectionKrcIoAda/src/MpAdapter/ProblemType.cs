@@ -1,0 +1,18 @@
+namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
+{
+    /// <summary>
+    /// Enumerates the possible problem types.
+    /// </summary>
+    public enum ProblemType
+    {
+        /// <summary>
+        /// Uses duplicate ids for segments.
+        /// </summary>
+        DuplicateSegmentIds,
+
+        /// <summary>
+        /// Contains errors while compiling a multiprog segment.
+        /// </summary>
+        MultiprogCompileErrors
+    }
+}

@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using LanviTix.FieldBus.Interfaces;
+
+namespace LanviTix.FieldBus.Implementation
+{
+  public class SignalEqualityComparer : IEqualityComparer<ISignal>
+  {
+    /// <summary>
+    /// Two signals match when their Input flag, bit length and type display text are equal; names
+    /// and other fields are ignored.
+    /// </summary>
+    public bool Equals(ISignal x, ISignal y)
+    {
+      if (ReferenceEquals(x, y))
+        return true;
+      if (x is null)
+        return false;
+      if (y is null)
+        return false;
+
+      return x.Input == y.Input && Equals(x.Type.BitLength, y.Type.BitLength) &&
+             Equals(x.Type.DisplayText, y.Type.DisplayText);
+    }
+
+    public int GetHashCode(ISignal obj)
+    {
+      // Hashes Type as a whole object while Equals compares only its BitLength and DisplayText, so
+      // equal signals can still hash differently if Type does not override GetHashCode.
+      return obj.Input.GetHashCode() * 397 ^ (obj.Type != null ? obj.Type.GetHashCode() : 0);
+    }
+  }
+}

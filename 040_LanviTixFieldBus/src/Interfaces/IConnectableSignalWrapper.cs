@@ -1,0 +1,8 @@
+namespace LanviTix.FieldBus.Interfaces
+{
+    public interface IConnectableSignalWrapper
+    {
+        string Key { get;  }
+        string Value { get; }
+    }
+}

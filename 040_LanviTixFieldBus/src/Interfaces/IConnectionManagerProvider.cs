@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace LanviTix.FieldBus.Interfaces
+{
+    public interface IConnectionManagerProvider
+    {
+        IEnumerable<IFieldBusProviderFactory> Managers { get; }
+    }
+}

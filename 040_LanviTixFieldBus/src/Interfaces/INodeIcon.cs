@@ -1,0 +1,8 @@
+namespace LanviTix.FieldBus.Interfaces
+{
+    public interface INodeIcon
+    {
+        string IconName { get; }
+        string ToolTip { get; }
+    }
+}

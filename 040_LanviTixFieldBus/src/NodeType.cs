@@ -1,0 +1,35 @@
+namespace LanviTix.FieldBus
+{
+    /// <summary>
+    /// Member names may be stored or compared as text, so renaming a member can break that
+    /// matching.
+    /// </summary>
+    public enum NodeType
+    {
+        None,
+        Behaviors,
+        KrcIoAdapter,
+        GenericInputDigital,
+        GenericOutputDigital,
+        Krc_Input_Digital,
+        Krc_Output_Digital,
+        Krc_Input_Analog,
+        Krc_Output_Analog,
+        EtherCatControllerBus,
+        EtherCatExtensionBus,
+        EtherCatSystemBus,
+        Profinet,
+        EtherNetIp,
+        EtherCatDevice,
+        ProfinetDevice,
+        SimSignal,
+        ExternalSignal,
+        Variable,
+        WoVComponent,
+        SimComponent,
+        KrcVariablesAdapter,
+        MPSignalAdapter,
+        FdtSignalAdapter,
+        KrcIo
+    }
+}

@@ -1,0 +1,11 @@
+namespace BelneVel.Atoms.Device
+{
+    /// <summary>
+    /// Size of the digital input and output range; the extended range is twice the small one.
+    /// </summary>
+    public enum DigitalInputOutputNumbersEnum
+    {
+        SmallInputOutputRange = 4096,
+        ExtendedInputOutputRange = 8192
+    }
+}

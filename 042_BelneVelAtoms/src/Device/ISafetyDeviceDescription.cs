@@ -1,0 +1,19 @@
+using System;
+using Syritia.ObjectStore.DomainObjects;
+using BelneVel.Stream;
+
+namespace BelneVel.Atoms.Device
+{
+    /// <summary>
+    /// Persistent link between a safety identifier and a device, which is referenced by its Guid
+    /// rather than by an association.
+    /// </summary>
+    public interface ISafetyDeviceDescription : IDomainObject
+    {
+        [Persistent()]
+        Guid DeviceGuid { get; set; }
+
+        [Persistent()]
+        int SafetyId { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace BelneVel.Atoms.Device {
+    /// <summary>
+    /// Defines a namespace's members.
+    /// </summary>
+    internal class NamespaceDoc {
+        
+        /// <summary>
+        /// Initializes a new instance of the <see cref="NamespaceDoc"/> class.
+        /// </summary>
+        private NamespaceDoc() {
+            // empty
+        }
+    }
+
+}

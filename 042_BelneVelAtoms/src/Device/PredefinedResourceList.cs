@@ -1,0 +1,25 @@
+using Syritia.ObjectStore.DomainObjects;
+using System;
+using BelneVel.Stream;
+
+namespace BelneVel.Atoms.Device
+{
+    /// <summary>
+    /// The enum values are implicit and run from 0 for Timers to 10 for ProcessParameters, so
+    /// inserting or reordering members shifts every value after them.
+    /// </summary>
+    public enum PredefinedResourceList
+    {
+        Timers,
+        Counters,
+        Flags,
+        CycFlags,
+        AnalogInputs,
+        AnalogOutputs,
+        DigitalInputs,
+        DigitalOutputs,
+        BinaryInputs,
+        BinaryOutputs,
+        ProcessParameters
+    }
+}

@@ -1,0 +1,14 @@
+using Syritia.ObjectStore.DomainObjects;
+
+namespace BelneVel.Atoms.Kinematic
+{
+    /// <summary>
+    /// The values are explicit and persisted, so new members must take new numbers.
+    /// </summary>
+    public enum TcpType
+    {
+        Normal = 0,
+        ReferencePin = 1,
+        MeasurementPin = 2,
+    }
+}

@@ -1,0 +1,13 @@
+namespace BelneVel.Atoms.KinematicMachine
+{
+    /// <summary>
+    /// The values are odd and non-contiguous (1, 3 and 5), so code must not treat this enum as a
+    /// dense range or a 0-based index.
+    /// </summary>
+    public enum AxisTypeEnum
+    {
+        Linear = 1,
+        Rotatory = 3,
+        Endless = 5,
+    }
+}

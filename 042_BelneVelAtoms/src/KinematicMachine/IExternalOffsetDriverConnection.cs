@@ -1,0 +1,15 @@
+using Syritia.ObjectStore.DomainObjects;
+using BelneVel.Atoms.KinematicMachine;
+using BelneVel.Stream;
+
+namespace BelneVel.Atoms.KinematicMachine
+{
+    /// <summary>
+    /// A connection that carries a persisted offset for its link.
+    /// </summary>
+    public interface IExternalOffsetDriverConnection: IDomainObjectConnection
+    {
+        [Persistent()]
+        double Offset { get; set; }
+    }
+}

@@ -1,0 +1,106 @@
+namespace BelneVel.Atoms.KinematicMachine
+{
+	/// <summary>
+	/// Describes the kind of a kinematic group.
+	/// </summary>
+	public enum KinematicGroupType
+	{
+		/// <summary>
+		/// Unknown group.
+		/// </summary>
+		Unknown = 0,
+		/// <summary>
+		/// Main axis model.
+		/// </summary>
+		MainAxisModel = 1,
+		/// <summary>
+		/// Wrist axis model.
+		/// </summary>
+		WristAxisModel = 2,
+	}
+
+	/// <summary>
+	/// Describes the type of a kinematic.
+	/// </summary>
+	public enum KinematicTypeEnum
+	{
+		/// <summary>
+		/// A robot.
+		/// </summary>
+		Robot = 0,
+		/// <summary>
+		/// An external kinematic.
+		/// </summary>
+		ExternalKinematic = 1,
+	}
+
+	/// <summary>
+	/// Describes the type of a kinematic in more detail.
+	/// </summary>
+	[System.Flags]
+	public enum MoreSpecificKinematicType
+	{
+		/// <summary>
+		/// A robot.
+		/// </summary>
+		Robot = 0,
+		/// <summary>
+		/// An external kinematic.
+		/// </summary>
+		ExternalKinematic = 1,
+		/// <summary>
+		/// An external kinematic carrying the robot root.
+		/// </summary>
+		RobRootKinematic = 3,
+		/// <summary>
+		/// An external kinematic carrying a base.
+		/// </summary>
+		BaseKinematic = 5,
+	}
+
+	/// <summary>
+	/// Describes reference points of a kinematic.
+	/// </summary>
+	public enum PointValues
+	{
+		/// <summary>
+		/// Tool center point.
+		/// </summary>
+		Tcp = 0,
+		/// <summary>
+		/// Wrist point.
+		/// </summary>
+		Wrist = 1,
+		/// <summary>
+		/// Flange point.
+		/// </summary>
+		Flange = 2,
+		/// <summary>
+		/// Base point.
+		/// </summary>
+		Base = 3,
+	}
+
+	/// <summary>
+	/// Describes a sidestep direction.
+	/// </summary>
+	public enum Sidestep
+	{
+		/// <summary>
+		/// No sidestep.
+		/// </summary>
+		Neither = 0,
+		/// <summary>
+		/// Best sidestep.
+		/// </summary>
+		Best = 1,
+		/// <summary>
+		/// Sidestep in plus direction.
+		/// </summary>
+		Plus = 2,
+		/// <summary>
+		/// Sidestep in minus direction.
+		/// </summary>
+		Minus = 3,
+	}
+}

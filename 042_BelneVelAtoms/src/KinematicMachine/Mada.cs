@@ -1,0 +1,81 @@
+namespace BelneVel.Atoms.KinematicMachine
+{
+
+
+	/// <summary>
+	/// Describe what index shall be taken.
+	/// </summary>
+	public enum IndexScope 
+	{
+		/// <summary>
+		/// Index is valid for the complete controller. Axes for motors and servos.
+		/// </summary>
+		Controller,
+		/// <summary>
+		/// Index is valid for a machine.
+		/// </summary>
+		Machine,
+	}
+
+	/// <summary>
+	/// Describes a SLAVE type for machine data.
+	/// </summary>
+	public enum SlaveType
+	{
+		/// <summary>
+		/// No slave object.
+		/// </summary>
+		None,
+		/// <summary>
+		/// Position slave.
+		/// </summary>
+		PositionSlave,
+		/// <summary>
+		/// Torque slave.
+		/// </summary>
+		TorqueSlave,
+		/// <summary>
+		/// Tension slave.
+		/// </summary>
+		TensionSlave,
+	}
+
+	/// <summary>
+	/// Describes known parameter types of a MADA node.
+	/// </summary>
+	public enum MadaParameterType
+	{
+		/// <summary>
+		/// A boolean parameter.
+		/// </summary>
+		Boolean,
+		/// <summary>
+		/// A string parameter.
+		/// </summary>
+		String,
+		/// <summary>
+		/// A signed integer parameter.
+		/// </summary>
+		Integer,
+		/// <summary>
+		/// An unsigned integer parameter.
+		/// </summary>
+		UnsignedInteger,
+		/// <summary>
+		/// A signed real number parameter.
+		/// </summary>
+		Real,
+		/// <summary>
+		/// An unsigned real number parameter.
+		/// </summary>
+		UnsignedReal,
+		/// <summary>
+		/// A fraction parameter.
+		/// </summary>
+		Fraction,
+		/// <summary>
+		/// A Node Element parameter.
+		/// </summary>
+		NodeElement,
+	}
+}

@@ -1,0 +1,7 @@
+namespace BelneVel.WorkVisualUpdaterComponent
+{
+   internal interface IDialog
+   {
+      void Close();
+   }
+}

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace BelneVel.WorkVisualUpdaterComponent.OptionsPage
+{
+   public partial class UpdateSettingsControl : UserControl
+   {
+      public UpdateSettingsControl()
+      {
+         InitializeComponent();
+      }
+   }
+}

@@ -1,0 +1,24 @@
+/// <summary>
+/// Generated build metadata constants; they are compile-time values, so each change requires a
+/// rebuild.
+/// </summary>
+internal static class _BuildInfo
+{
+    internal const int    BuildNumber       = 59;
+    internal const string BuildString       = "59";
+    internal const string BuildStringExt    = "1.3.0.59";
+    internal const string ActualVersion     = "1.3.0";
+    internal const string BuildVersion      = "V1.3.0_Build59";
+    internal const string BuildPrefix       = "";
+    internal const string BuildTime         = "2025-02-19 06:13:04Z";
+    internal const string ProductName       = "LANDALIA.Sim ArcWelding AddOn";
+    /// <summary>
+    /// Differs in format from BuildStringExt; consumers should not assume the two agree.
+    /// </summary>
+    internal const string ProductVersion    = "1.3.059";
+    internal const string Company           = "Example Corp";
+    internal const string Copyright         = "(c)2025 Example Corp";
+    internal const string BuildLabel        = "LANDALIA.Sim_ArcWelding_AddOn_1.3.0.59";
+    internal const bool   IsOfficialBuild   = false;
+    internal const bool   DebugDefined      = false;
+}

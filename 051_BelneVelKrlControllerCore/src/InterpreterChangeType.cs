@@ -1,0 +1,11 @@
+namespace BelneVel.KrlController.Core
+{
+    /// <summary>
+    /// Direction of an interpreter list change.
+    /// </summary>
+    public enum InterpreterChangeType
+    {
+        Selected,
+        Deselected
+    }
+}

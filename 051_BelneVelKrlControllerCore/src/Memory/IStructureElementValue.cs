@@ -1,0 +1,12 @@
+namespace BelneVel.KrlController.Core.Memory
+{
+    /// <summary>
+    /// One named member of a structure value.
+    /// </summary>
+    public interface IStructureElementValue
+    {
+        string Name { get; }
+
+        object Value { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace BelneVel.KrlController.Core.Memory
+{
+    /// <summary>
+    /// Uninitialized is the default value.
+    /// </summary>
+    public enum VariableState
+    {
+        Uninitialized,
+        Initialized
+    }
+}

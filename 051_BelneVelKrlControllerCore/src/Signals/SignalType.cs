@@ -1,0 +1,12 @@
+namespace BelneVel.KrlController.Core.Signals
+{
+    /// <summary>
+    /// Unknown is the default value.
+    /// </summary>
+    public enum SignalType
+    {
+        Unknown,
+        DigitalInput,
+        DigitalOutput
+    }
+}

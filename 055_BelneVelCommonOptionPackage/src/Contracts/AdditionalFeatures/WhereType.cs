@@ -1,0 +1,12 @@
+namespace BelneVel.Common.OptionPackage.Contracts.AdditionalFeatures
+{
+    /// <summary>
+    /// Where inserted content goes in the target file.
+    /// </summary>
+    public enum WhereType
+    {
+        End,
+
+        Begin
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace LANDALIA.klib.kkin {
+
+/// <summary>
+/// Wraps the native ASin function object. It keeps its own handle and ownership flag, separate from
+/// the base class's upcast handle.
+/// </summary>
+public class FunctionASin : FunctionCallbackObject {
+  private HandleRef swigCPtr;
+  private bool swigCMemOwnDerived;
+
+  /// <summary>
+  /// The base class always owns the upcast pointer, while this class owns cPtr only when cMemoryOwn
+  /// is true.
+  /// </summary>
+  internal FunctionASin(IntPtr cPtr, bool cMemoryOwn) : base(kkinPINVOKE.FunctionASin_SWIGSmartPtrUpcast(cPtr), true) {
+    swigCMemOwnDerived = cMemoryOwn;
+    swigCPtr = new HandleRef(this, cPtr);
+  }
+
+  internal static HandleRef getCPtr(FunctionASin obj) {
+    return (obj == null) ? new HandleRef(null, IntPtr.Zero) : obj.swigCPtr;
+  }
+
+  protected override void Dispose(bool disposing) {
+    lock(this) {
+      if(swigCPtr.Handle != IntPtr.Zero) {
+        if (swigCMemOwnDerived) {
+          // The flag is cleared before the delete so a repeated Dispose cannot free the pointer
+          // twice.
+          swigCMemOwnDerived = false;
+          kkinPINVOKE.delete_FunctionASin(swigCPtr);
+        }
+        // A zeroed handle marks the object as disposed, and later calls skip the native work.
+        swigCPtr = new HandleRef(null, IntPtr.Zero);
+      }
+      // The base class is disposed after this class's own pointer, inside the same lock.
+      base.Dispose(disposing);
+    }
+  }
+
+  public FunctionASin() : this(kkinPINVOKE.new_FunctionASin(), true) {
+    if (kkinPINVOKE.SWIGPendingException.Pending) throw kkinPINVOKE.SWIGPendingException.Retrieve();
+  }
+
+  public static FunctionASin createRef() {
+    IntPtr cPtr = kkinPINVOKE.FunctionASin_createRef();
+    // A null native pointer gives null, not a wrapper around IntPtr.Zero.
+    FunctionASin ret = (cPtr == IntPtr.Zero) ? null : new FunctionASin(cPtr, true);
+    if (kkinPINVOKE.SWIGPendingException.Pending) throw kkinPINVOKE.SWIGPendingException.Retrieve();
+    return ret;
+  }
+
+  public override Value execute(Scope scope, ValueRefVector values) {
+    IntPtr cPtr = kkinPINVOKE.FunctionASin_execute(swigCPtr, Scope.getCPtr(scope), ValueRefVector.getCPtr(values));
+    // The returned Value owns its native memory. The caller should dispose it.
+    Value ret = (cPtr == IntPtr.Zero) ? null : new Value(cPtr, true);
+    if (kkinPINVOKE.SWIGPendingException.Pending) throw kkinPINVOKE.SWIGPendingException.Retrieve();
+    return ret;
+  }
+
+}
+
+}

@@ -1,0 +1,25 @@
+using Syritia.UIFramework;
+
+namespace BelneVel.EditorsAdapter.Common.Commands
+{
+  public class ToUpperCaseCommand : EditCommand
+  {
+    public ToUpperCaseCommand(IUIFramework2 uiFramework2)
+      : base(uiFramework2)
+    {
+      OriginalName = "Edit.ToUpperCase";
+    }
+
+    /// <summary>
+    /// Does nothing when no editor is active.
+    /// </summary>
+    protected override void OnExecute(object context, params object[] parameters)
+    {
+      BelneVel.Editors.Common.LandaliaTextEditor editor = CurrentEditor;
+      if (editor != null)
+      {
+        editor.ToUpperCase();
+      }
+    }
+  }
+}

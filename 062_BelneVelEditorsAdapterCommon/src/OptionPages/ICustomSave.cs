@@ -1,0 +1,5 @@
+namespace BelneVel.EditorsAdapter.Common.OptionPages {
+   internal interface ICustomSave {
+      void Save ();
+   }
+}

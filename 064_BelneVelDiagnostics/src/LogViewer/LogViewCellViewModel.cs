@@ -1,0 +1,9 @@
+namespace BelneVel.Diagnostics.LogViewer
+{
+    /// <summary>
+    /// Cell view model listing log view controllers; adds nothing to its base.
+    /// </summary>
+    public class LogViewCellViewModel : ControllerListViewModel<LogViewControllerViewModel>
+    {
+    }
+}

@@ -1,0 +1,15 @@
+namespace BelneVel.Controls.TransitonPanel
+{
+    /// <summary>
+    /// Enumerates the available transitions
+    /// </summary>
+    public enum Transitions
+    {
+        /// <summary>
+        /// Pages are switched without any animation.
+        /// </summary>
+        None = 0,
+        Slide,
+        Fade
+    }
+}

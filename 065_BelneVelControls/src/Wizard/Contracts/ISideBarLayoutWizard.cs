@@ -1,0 +1,20 @@
+namespace BelneVel.Controls.Wizard.Contracts
+{
+    using global::BelneVel.Controls.Wizard.SideBarLayout;
+
+    /// <summary>
+    /// Provides a more a less abstract interface to a <see cref="SideBarWizard"/>
+    /// </summary>
+    public interface ISideBarLayoutWizard : IWizard
+    {
+        /// <summary>
+        /// Maximum width of the side bar; null leaves it unbounded.
+        /// </summary>
+        int? SideBarMaxWidth { get; }
+
+        /// <summary>
+        /// Minimum width of the side bar; null leaves it unbounded.
+        /// </summary>
+        int? SideBarMinWidth { get; }
+    }
+}

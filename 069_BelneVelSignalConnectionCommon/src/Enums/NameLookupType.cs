@@ -1,0 +1,23 @@
+namespace BelneVel.SignalConnection.Common.Enums
+{
+    /// <summary>
+    /// Describes which names are looked up during a name search.
+    /// </summary>
+    public enum NameLookupType
+    {
+        /// <summary>
+        /// Let the code decide which name is best.
+        /// </summary>
+        Auto = 0,
+
+        /// <summary>
+        /// Looks up, compares with names of type SystemName.
+        /// </summary>
+        SystemName = 1,
+
+        /// <summary>
+        /// Looks up, compares with names of type DisplayName.
+        /// </summary>
+        DisplayName = 2,
+    }
+}

@@ -1,0 +1,28 @@
+namespace BelneVel.SignalConnection.Common
+{
+    /// <summary>
+    /// Describes the type of a signal.
+    /// </summary>
+    public enum SignalType
+    {
+        /// <summary>
+        /// Unknown type.
+        /// </summary>
+        Unknown = 0,
+
+        /// <summary>
+        /// Digital signal.
+        /// </summary>
+        Digital = 1,
+
+        /// <summary>
+        /// Analog signal.
+        /// </summary>
+        Analog = 2,
+
+        /// <summary>
+        /// Binary signal.
+        /// </summary>
+        Binary = 3,
+    }
+}

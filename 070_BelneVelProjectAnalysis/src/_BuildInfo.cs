@@ -1,0 +1,26 @@
+/// <summary>
+/// Constants that identify this build.
+/// </summary>
+internal static class _BuildInfo
+{
+    internal const int BuildNumber = 5117;
+    internal const string BuildString = "5117";
+    /// <summary>
+    /// The extended string joins the version, the build prefix and the build number.
+    /// </summary>
+    internal const string BuildStringExt = "8.0.0-pink.5117";
+    internal const string ActualVersion = "8.0.0";
+    internal const string BuildVersion = "V8.0.0_Build5117";
+    internal const string BuildPrefix = "pink";
+    internal const string BuildTime = "2025-02-12 07:29:44Z";
+    internal const string ProductName = "WorkVisual";
+    internal const string ProductVersion = "8.0";
+    internal const string Company = "BelneVel GmbH";
+    internal const string Copyright = "(c)2025 BelneVel GmbH";
+    /// <summary>
+    /// The label joins the prefix, the product name and the build version.
+    /// </summary>
+    internal const string BuildLabel = "pinkWorkVisual_V8.0.0_Build5117";
+    internal const bool IsOfficialBuild = false;
+    internal const bool DebugDefined = false;
+}

@@ -1,0 +1,7 @@
+namespace BelneVel.Update.Core
+{
+    public interface IUpdateProgress
+    {
+        double PercentDone { get; }
+    }
+}

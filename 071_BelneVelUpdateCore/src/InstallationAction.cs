@@ -1,0 +1,11 @@
+namespace BelneVel.Update.Core
+{
+    /// <summary>
+    /// Chosen per instruction through DesiredAction.
+    /// </summary>
+    public enum InstallationAction
+    {
+        Install,
+        Uninstall
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using BelneVel.Update.Core.Properties;
+
+namespace BelneVel.Update.Core
+{
+    public class PackageUploadInProgressException : Exception
+    {
+        /// <summary>
+        /// The message shows the package as "name (version)", for example "Tool (2.1)".
+        /// </summary>
+        public PackageUploadInProgressException(string packageName, string packageVersion) : this(
+            string.Format(Resources.PackageUploadInProgressExceptionMessage, packageName + " (" + packageVersion + ")"), packageName, packageVersion)
+        {
+        }
+
+        public PackageUploadInProgressException(string message, string packageName, string packageVersion) : base(message)
+        {
+            PackageName = packageName;
+            PackageVersion = packageVersion;
+        }
+
+        public PackageUploadInProgressException(string message, Exception innerException, string packageName, string packageVersion) : base(
+            message, innerException)
+        {
+            PackageName = packageName;
+            PackageVersion = packageVersion;
+        }
+
+        public string PackageName { get; }
+        public string PackageVersion { get; }
+    }
+}

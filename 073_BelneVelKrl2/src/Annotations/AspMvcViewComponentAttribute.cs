@@ -1,0 +1,11 @@
+namespace BelneVel.Krl2.Annotations {
+    using System;
+
+    /// <summary>
+    ///   ASP.NET MVC attribute.<br />
+    ///   Indicates that a parameter or property is a MVC view component.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Parameter), System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
+    public sealed class AspMvcViewComponentAttribute : Attribute {
+    }
+}

@@ -1,0 +1,83 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// An enumeration of all defined KRL base types.
+    /// </summary>
+    public enum BaseTypeEnum
+    {
+        /// <summary>
+        /// No type has been assigned.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// The type has not been defined. Maybe not all file have been loaded.
+        /// </summary>
+        Unknown,
+
+        /// <summary>
+        /// A boolean type.
+        /// </summary>
+        Bool,
+
+        /// <summary>
+        /// A Char type.
+        /// </summary>
+        Char,
+
+        /// <summary>
+        /// An Integer type.
+        /// </summary>
+        Integer,
+
+        /// <summary>
+        /// A Real type.
+        /// </summary>
+        Real,
+
+        /// <summary>
+        /// A String type.
+        /// </summary>
+        String,
+
+        /// <summary>
+        /// A Frame type.
+        /// </summary>
+        Frame,
+
+        /// <summary>
+        /// A Pos type.
+        /// </summary>
+        Pos,
+
+        /// <summary>
+        /// An E3Pos type.
+        /// </summary>
+        E3Pos,
+
+        /// <summary>
+        /// An E6Pos type.
+        /// </summary>
+        E6Pos,
+
+        /// <summary>
+        /// An Axis type.
+        /// </summary>
+        Axis,
+
+        /// <summary>
+        /// An E3Axis type.
+        /// </summary>
+        E3Axis,
+
+        /// <summary>
+        /// An E6Axis type.
+        /// </summary>
+        E6Axis,
+
+        /// <summary>
+        /// A return value.
+        /// </summary>
+        Call_Stack
+    }
+}

@@ -1,0 +1,12 @@
+namespace BelneVel.Krl2.Contracts
+{
+  /// <summary>
+  /// How the model is refreshed after a change: not at all, at once, or in the background.
+  /// </summary>
+  public enum ModelUpdateMode
+  {
+    NoUpdate,
+    Synchronous,
+    Asynchronous
+  }
+}

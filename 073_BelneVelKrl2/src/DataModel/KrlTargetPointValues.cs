@@ -1,0 +1,13 @@
+namespace BelneVel.Krl2.DataModel
+{
+    /// <summary>
+    /// Invalid is zero, so a default value reads as Invalid.
+    /// </summary>
+    [KrlTypeName("TARGET_PT_VALUES", Declaration = "ENUM TARGET_PT_VALUES INVALID, INTERPOLATE, EXTRAPOLATE")]
+    public enum KrlTargetPointValues
+    {
+        Invalid = 0,
+        Interpolate = 1,
+        Extrapolate = 2
+    }
+}

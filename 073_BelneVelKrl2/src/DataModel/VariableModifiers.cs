@@ -1,0 +1,18 @@
+using System;
+
+namespace BelneVel.Krl2.DataModel
+{
+    /// <summary>
+    /// Flags: combine with bitwise OR, for example Decl | Const equals 5.
+    /// </summary>
+    [Flags]
+    public enum VariableModifiers
+    {
+        None = 0,
+        Decl = 1,
+        Global = 2,
+        Const = 4,
+        DeclGlobal = Decl | Global,
+        DeclConst = Decl | Const
+    }
+}

@@ -1,0 +1,91 @@
+using BelneVel.Krl2.Contracts;
+using BelneVel.Krl2.Antlr;
+using BelneVel.Krl2.Parsing;
+using BelneVel.Krl2.Annotations;
+using BelneVel.Krl2.Interfaces;
+
+namespace BelneVel.Krl2.ObjectModel
+{
+  /// <summary>
+  /// Represents a declaration that has modifiers
+  /// </summary>
+  internal abstract class DeclarationWithModifiers : Declaration, IKrlDeclarationWithModifiers
+  {
+    /// <inheritdoc/>
+    public bool Const
+    {
+      get { return ConstantModifier != null; }
+    }
+
+    /// <inheritdoc/>
+    public bool Global
+    {
+      // A declaration in a system module is global even when no GLOBAL modifier is present.
+      get { return GlobalModifier != null || IsGlobalByDefault(); }
+    }
+
+    /// <inheritdoc/>
+    IKrlGlobalModifier IKrlCanBeGlobal.GlobalModifier
+    {
+      get { return GlobalModifier; }
+    }
+
+    /// <inheritdoc/>
+    IKrlConstantModifier IKrlDeclarationWithModifiers.ConstantModifier
+    {
+      get { return ConstantModifier; }
+    }
+
+    internal Const ConstantModifier { get; set; }
+
+    internal Global GlobalModifier { get; set; }
+
+    /// <summary>
+    /// Sets the CONST-Keyword on this instance
+    /// </summary>
+    /// <param name="value">If <see langword="true"/> then the CONST keyword will be created. Otherwise 
+    /// the CONST keyword will be set to null</param>
+    /// <returns>The value of <see cref="ConstantModifier"/></returns>
+    internal Const MakeConstant(bool value)
+    {
+      if (value)
+      {
+        // An existing modifier is kept, so its position data is not lost.
+        if (ConstantModifier == null)
+        {
+          ConstantModifier = new Const();
+        }
+      } 
+      else
+      {
+        ConstantModifier = null;
+      }
+      return ConstantModifier;
+    }
+
+    /// <summary>
+    /// Same as MakeConstant, but for the GLOBAL keyword. True keeps or creates the modifier, false
+    /// removes it.
+    /// </summary>
+    internal Global MakeGlobal(bool value)
+    {
+      if (value)
+      {
+        if (GlobalModifier == null)
+        {
+          GlobalModifier = new Global();
+        }
+      }
+      else
+      {
+        GlobalModifier = null;
+      }
+      return GlobalModifier;
+    }
+
+    private bool IsGlobalByDefault()
+    {
+      return HasModule && Module.IsSystemModule();
+    }
+  }
+}

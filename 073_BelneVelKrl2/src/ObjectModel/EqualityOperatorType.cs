@@ -1,0 +1,16 @@
+namespace BelneVel.Krl2.ObjectModel
+{
+    /// <summary>
+    /// None is zero, so a default value means no operator.
+    /// </summary>
+    public enum EqualityOperatorType
+    {
+        None = 0,
+        Equal = 1,
+        NotEqual = 2,
+        Less = 3,
+        LessEqual = 4,
+        Greater = 5,
+        GreaterEqual = 6
+    }
+}

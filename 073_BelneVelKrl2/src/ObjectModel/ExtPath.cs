@@ -1,0 +1,13 @@
+namespace BelneVel.Krl2.ObjectModel
+{
+    /// <summary>
+    /// Holds a path as plain text with no checks.
+    /// </summary>
+    public class ExtPath
+    {
+        public string Value
+        {
+            get; set;
+        }
+    }
+}

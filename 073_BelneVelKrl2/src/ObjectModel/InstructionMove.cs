@@ -1,0 +1,11 @@
+using BelneVel.Krl2.Contracts;
+
+namespace BelneVel.Krl2.ObjectModel
+{
+    /// <summary>
+    /// Common base type for motion statements.
+    /// </summary>
+    public abstract class InstructionMove : Statement
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace BelneVel.Krl2.ObjectModel
+{
+    /// <summary>
+    /// Ascending is the last value, listed after Global.
+    /// </summary>
+    public enum SearchScope
+    {
+        Local = 0,
+        Module = 1,
+        Global = 2,
+        Ascending = 3
+    }
+}

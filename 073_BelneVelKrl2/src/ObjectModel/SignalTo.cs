@@ -1,0 +1,10 @@
+namespace BelneVel.Krl2.ObjectModel
+{
+    /// <summary>
+    /// Signal target that holds only the I/O index.
+    /// </summary>
+    public class SignalTo
+    {
+        public Io Index { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace BelneVel.Krl2.SyntaxTree.Nodes
+{
+    internal class RightBracketNode : TerminalSyntaxNode
+    {
+        public override string Text
+        {
+            // Fixed text; setting it throws.
+            get => ")";
+            set => throw new System.NotSupportedException();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.SyntaxTree.Nodes
+{
+    /// <summary>
+    /// Root node of a source file.
+    /// </summary>
+    internal class SourceFileNode : FileNode, ISourceFileNode
+    {
+    }
+}

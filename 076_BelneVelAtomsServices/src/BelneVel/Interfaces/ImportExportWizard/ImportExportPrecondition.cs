@@ -1,0 +1,58 @@
+namespace BelneVel.Interfaces.ImportExportWizard
+{
+    /// <summary>
+    /// Application state a filter requires before it can start. Unknown is the default value.
+    /// </summary>
+    public enum ImportExportPrecondition
+    {
+        /// <summary>
+        /// Precondition not determined.
+        /// </summary>
+        Unknown,
+
+        /// <summary>
+        /// No precondition.
+        /// </summary>
+        None,
+        
+        /// <summary>
+        /// A project is currently open.
+        /// </summary>
+        ProjectOpen,
+
+        /// <summary>
+        /// A project is currently not opened.
+        /// </summary>
+        ProjectClosed,
+
+        /// <summary>
+        /// A device controller must be set active.
+        /// </summary>
+        DeviceControllerSetActive,
+
+        /// <summary>
+        /// No device controller must be set active.
+        /// </summary>
+        NoActiveDeviceController,
+
+        /// <summary>
+        /// A device controller must be set active and a kinematic machine must be available.
+        /// </summary>
+        DeviceControllerSetActiveAndKinematicMachineAvailable,
+        
+        /// <summary>
+        /// A project is open and its firmware version is valid.
+        /// </summary>
+        ProjectOpenWithValidFirmwareVersion,
+
+        /// <summary>
+        /// There is at least one device controller but no is active.
+        /// </summary>
+        HasDeviceControllerAndIsNotActive,
+
+        /// <summary>
+        /// There must be at least one device controller in the project.
+        /// </summary>
+        HasAtLeastOneDeviceController
+    }
+}

@@ -1,0 +1,18 @@
+namespace BelneVel.AtomsServices.Deployment
+{
+    #region using directives
+
+    using System;
+
+    #endregion
+
+    /// <summary>
+    /// This is a Flags enum: values must stay powers of two so they combine, and None is 0.
+    /// </summary>
+    [Flags]
+    public enum DeploymentCommandParameters
+    {
+        None = 0,
+        AutoNextEnabled = 1,
+    }
+}

@@ -1,0 +1,13 @@
+namespace BelneVel.AtomsServices.DeviceControllerServices
+{
+    /// <summary>
+    /// Undefined is 0, so an unset field reads as Undefined.
+    /// </summary>
+    public enum ControllerFirmwareType
+    {
+        Undefined,
+        Kss,
+        Vss,
+        Sunrise
+    }
+}

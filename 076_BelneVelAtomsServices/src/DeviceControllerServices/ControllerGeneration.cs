@@ -1,0 +1,73 @@
+#region
+
+using System;
+using JetBrains.Annotations;
+
+#endregion
+
+namespace BelneVel.AtomsServices.DeviceControllerServices
+{
+	/// <summary>
+	/// Represents the different robot controller generations.
+	/// </summary>
+	public enum ControllerGenerationType
+	{
+		/// <summary>
+		/// Represents a KRC4, KRC3 or KRC2 controller.
+		/// </summary>
+		Krc4,
+		/// <summary>
+		/// Represents a KRC5 controller.
+		/// </summary>
+		Krc5,
+		/// <summary>
+		/// Represents an empty or currently unknown controller type.
+		/// </summary>
+		Undefined
+	}
+
+	/// <summary>
+	/// Class with convenience methods for converting controller generation types between different representation forms.
+	/// </summary>
+	public static class ControllerGeneration
+	{
+		/// <summary>
+		/// Parses the controller firmware version into a controller generation type.
+		/// </summary>
+		/// <param name="firmwareVersion">The firmware version.</param>
+		/// <returns>The corresponding controller generation.</returns>
+		public static ControllerGenerationType FromFirmwareVersion(Version firmwareVersion)
+		{
+			// Example: 8.6.5 gives Krc4, while 8.7 and 8.7.1 give Krc5.
+			if (firmwareVersion >= new Version("8.7"))
+			{
+				return ControllerGenerationType.Krc5;
+			}
+			if (firmwareVersion < new Version("8.7"))
+			{
+				return ControllerGenerationType.Krc4;
+			}
+			return ControllerGenerationType.Undefined;
+		}
+
+		/// <summary>
+		/// Parses the controller firmware version into a controller generation type.
+		/// </summary>
+		/// <param name="firmwareVersion">The firmware version.</param>
+		/// <returns>The corresponding controller generation.</returns>
+		public static ControllerGenerationType FromFirmwareVersion(string firmwareVersion)
+		{
+			string dummy;
+			// Only the parsed version is used; the second out value is discarded.
+			return FromFirmwareVersion(Contracts.Version.ExtendedParse(firmwareVersion, out dummy));
+		}
+
+		/// <summary>
+		/// Converts the contract version to System.Version and applies the same 8.7 threshold.
+		/// </summary>
+		public static ControllerGenerationType FromFirmwareVersion(Contracts.Version firmwareVersion)
+		{
+			return FromFirmwareVersion(firmwareVersion.ToSystemVersion());
+		}
+	}
+}

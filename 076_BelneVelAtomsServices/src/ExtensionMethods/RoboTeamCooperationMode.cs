@@ -1,0 +1,13 @@
+namespace BelneVel.AtomsServices.ExtensionMethods
+{
+    /// <summary>
+    /// None is 0, the default; reordering the members changes their numeric values.
+    /// </summary>
+    public enum RoboTeamCooperationMode
+    {
+        None,
+        TimeSync,
+        ProgramCooperation,
+        MotionCooperation
+    }
+}

@@ -1,0 +1,14 @@
+namespace BelneVel.AtomsServices.Interfaces.Deployment
+{
+    /// <summary>
+    /// None is 0, and therefore the default value of a field.
+    /// </summary>
+    public enum TargetState
+    {
+        None,
+        Active,
+        Canceled,
+        Failed,
+        Successfull
+    }
+}

@@ -1,0 +1,18 @@
+namespace BelneVel.AtomsServices.Interfaces.FileManipulation
+{
+  /// <summary>
+  /// type of file manipulation action
+  /// </summary>
+  public enum FileManipulationActionType
+  {
+    /// <summary>
+    /// Install.
+    /// </summary>
+    Install,
+
+    /// <summary>
+    /// Uninstall.
+    /// </summary>
+    Uninstall,
+  }
+}

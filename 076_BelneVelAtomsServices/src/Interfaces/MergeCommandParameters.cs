@@ -1,0 +1,12 @@
+namespace BelneVel.AtomsServices.Interfaces
+{
+    /// <summary>
+    /// None is 0, the default; the other members are 1 and 2.
+    /// </summary>
+    public enum MergeCommandParameters
+    {
+        None = 0,
+        CompleteForDeployment = 1,
+        CompleteSilent = 2,
+    }
+}

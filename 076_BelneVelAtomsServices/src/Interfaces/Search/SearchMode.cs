@@ -1,0 +1,17 @@
+namespace BelneVel.AtomsServices.Interfaces.Search
+{
+  /// <summary>
+  /// search mode 
+  /// </summary>
+  public enum SearchMode
+  {
+    /// <summary>
+    /// search for the next element or search text
+    /// </summary>
+    Next,
+    /// <summary>
+    /// search for all matches in the search object
+    /// </summary>
+    All,
+  }
+}

@@ -1,0 +1,12 @@
+namespace BelneVel.AtomsServices.Interfaces
+{
+    /// <summary>
+    /// Undefined is 0, so an unset offset type reads as Undefined.
+    /// </summary>
+    public enum WaggonDriverOffsetType
+    {
+        Undefined,
+        Input,
+        Output
+    }
+}

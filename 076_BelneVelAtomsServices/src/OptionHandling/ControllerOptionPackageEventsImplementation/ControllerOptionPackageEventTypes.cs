@@ -1,0 +1,28 @@
+namespace BelneVel.AtomsServices.OptionHandling.ControllerOptionPackageEventsImplementation
+{
+    /// <summary>
+    /// The event types of controller option packages.
+    /// </summary>
+    public enum ControllerOptionPackageEventTypes
+    {
+        /// <summary>
+        /// An option is being added.
+        /// </summary>
+        AddingOption = 0,
+
+        /// <summary>
+        /// An option was added.
+        /// </summary>
+        OptionAdded = 1,
+
+        /// <summary>
+        /// An option is being removed.
+        /// </summary>
+        RemovingOption = 2,
+
+        /// <summary>
+        /// An option was removed.
+        /// </summary>
+        OptionRemoved = 3
+    }
+}

@@ -1,0 +1,23 @@
+namespace BelneVel.AtomsServices.OptionHandling.Enums
+{
+    /// <summary>
+    /// The possible restore operations for manipulated files.
+    /// </summary>
+    public enum HistoryRestoreType
+    {
+        /// <summary>
+        /// No restore
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// Restore/merge previous history
+        /// </summary>
+        RestoreHistory,
+
+        /// <summary>
+        /// Do not restore - Create empty history
+        /// </summary>
+        DoNotRestoreHistory
+    }
+}

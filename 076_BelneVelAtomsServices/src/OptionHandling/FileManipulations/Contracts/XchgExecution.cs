@@ -1,0 +1,23 @@
+namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Contracts
+{
+    /// <summary>
+    /// The execution file type of xchg.
+    /// </summary>
+    public enum XchgExecution
+    {
+        /// <summary>
+        /// The file type is determined automatically.
+        /// </summary>
+        Automatic = 0,
+
+        /// <summary>
+        /// Text file execution.
+        /// </summary>
+        Text = 1,
+
+        /// <summary>
+        /// INI file execution.
+        /// </summary>
+        Ini = 2
+    }
+}

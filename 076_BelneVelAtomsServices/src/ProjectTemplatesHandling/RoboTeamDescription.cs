@@ -1,0 +1,31 @@
+using System;
+using System.Xml;
+using System.Xml.Serialization;
+
+namespace BelneVel.AtomsServices.ProjectTemplatesHandling
+{
+    [Serializable]
+    [XmlInclude(typeof(RoboTeamDescription))]
+    public class RoboTeamDescription
+    {
+        [XmlAttribute]
+        public string ControllerType { get; set; }
+
+        [XmlArrayItem(typeof(RobotDescription))]
+        public RobotDescription[] RobotDescriptions { get; set; }
+
+        public override string ToString()
+        {
+            // Wraps the robot fragments, e.g. <Description ControllerType="X"><Robot
+            // .../></Description>.
+            var description = "<Description ControllerType=\"" + ControllerType + "\">";
+            // RobotDescriptions must be non-null here.
+            foreach (var r in RobotDescriptions)
+            {
+                description += r.ToString();
+            }
+            description += "</Description>";
+            return description;
+        }
+    }
+}

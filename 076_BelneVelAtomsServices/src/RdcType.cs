@@ -1,0 +1,10 @@
+namespace BelneVel.AtomsServices;
+
+/// <summary>
+/// The controller types available in this model.
+/// </summary>
+public enum RdcType
+{
+    Standard,
+    Micro
+}

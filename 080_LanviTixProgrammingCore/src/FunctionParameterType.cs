@@ -1,0 +1,23 @@
+namespace LanviTix.ProgrammingCore
+{
+    /// <summary>
+    /// The direction mode of a function parameter.
+    /// </summary>
+    public enum FunctionParameterType
+    {
+        /// <summary>
+        /// No specification.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// An input parameter.
+        /// </summary>
+        In,
+
+        /// <summary>
+        /// An output parameter.
+        /// </summary>
+        Out
+    }
+}

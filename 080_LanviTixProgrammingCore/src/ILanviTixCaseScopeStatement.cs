@@ -1,0 +1,15 @@
+using TelveVo.Create3D;
+
+namespace LanviTix.ProgrammingCore
+{
+    /// <summary>
+    /// Defines a case scope of a conditional statement.
+    /// </summary>
+    public interface ILanviTixCaseScopeStatement : ILanviTixConditionalEntryStatement
+    {
+        /// <summary>
+        /// Gets the case scope type.
+        /// </summary>
+        LanviTixCaseScopeType CaseType { get; }
+    }
+}

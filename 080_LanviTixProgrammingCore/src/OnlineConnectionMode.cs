@@ -1,0 +1,20 @@
+using LanviTix.ProgrammingCore.Online;
+
+namespace LanviTix.ProgrammingCore
+{
+    /// <summary>
+    /// Defines if OnlineConnectionHandler is in ViewOnly or Synchronizing Mode
+    /// </summary>
+    public enum OnlineConnectionMode
+    {
+        /// <summary>
+        /// Defines ViewOnly mode, ReadOnly to get files from the robot controller
+        /// </summary>
+        ViewOnly,
+
+        /// <summary>
+        /// Defines Synchronizing mode, handles to get and Write files to the robot controller
+        /// </summary>
+        Synchronizing
+    }
+}

@@ -1,0 +1,80 @@
+namespace LanviTix.ProgrammingCore.Statements;
+
+/// <summary>
+/// Various kinds of motions.
+/// </summary>
+public enum MotionKind
+{
+    /// <summary>
+    /// Classic motions versus spline motions.
+    /// </summary>
+    Classic,
+    Spline,
+}
+
+/// <summary>
+/// Various spline block types of motions.
+/// </summary>
+public enum MotionSplineBlockType
+{
+    /// <summary>
+    /// Spline blocks are either Cartesian spline blocks or PTP spline blocks.
+    /// </summary>
+    Spline,
+    PtpSpline,
+}
+
+/// <summary>
+/// Various types of motion statements.
+/// </summary>
+public enum MotionStatementType
+{
+    /// <summary>
+    /// Custom covers motion statements that are not Lin, Ptp, Circ or Spl.
+    /// </summary>
+    Lin,
+    Ptp,
+    Circ,
+    Spl,
+    Custom,
+}
+
+/// <summary>
+/// Various patterns of previous statements.
+/// </summary>
+public enum PreviousStatementType
+{
+    /// <summary>
+    /// Tells whether the previous statement is reached only under a condition or always.
+    /// </summary>
+    ConditionalPrevious,
+    UnconditionalPrevious,
+}
+
+/// <summary>
+/// Various relations a relative motion refers to.
+/// </summary>
+public enum RelativeMotionRelation
+{
+    /// <summary>
+    /// Undefined means no relation is set; a relative motion otherwise refers to the base or to the
+    /// tool.
+    /// </summary>
+    Undefined,
+    Base,
+    Tool,
+}
+
+/// <summary>
+/// Various states of a statement.
+/// </summary>
+public enum StatementState
+{
+    /// <summary>
+    /// Ready is the only state in which a statement is not being loaded or torn down.
+    /// </summary>
+    Ready,
+    Loading,
+    Removing,
+    Closing,
+}

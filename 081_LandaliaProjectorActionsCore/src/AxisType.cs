@@ -1,0 +1,14 @@
+namespace Landalia.Projector.ActionsCore
+{
+    /// <summary>
+    /// Kind of motion an axis performs.
+    /// </summary>
+    public enum AxisType
+    {
+        Linear,
+
+        Rotatory,
+
+        Endless
+    }
+}

@@ -1,0 +1,12 @@
+namespace Landalia.Projector.ActionsCore.DeviceControllerActions
+{
+    /// <summary>
+    /// Kind of supply current for a controller.
+    /// </summary>
+    public enum EnergySupplyType
+    {
+        AC,
+
+        DC
+    }
+}

@@ -1,0 +1,40 @@
+namespace LanviTix.SafetySignalsCore {
+    /// <summary>
+    /// Immutable value snapshot; the two-argument constructor sets ErrorCode to None.
+    /// </summary>
+    public struct SafetySignalState {
+        public SafetySignalState(int signalValue, SafetySignalCondition condition)
+            : this(signalValue, condition, SafetySignalError.None) {
+        }
+
+        public SafetySignalState(int signalValue, SafetySignalCondition condition, SafetySignalError errorCode) {
+            SignalValue = signalValue;
+            Condition = condition;
+            ErrorCode = errorCode;
+        }
+
+        public SafetySignalCondition Condition { get; }
+        public SafetySignalError ErrorCode { get; }
+        public int SignalValue { get; }
+    }
+
+    /// <summary>
+    /// Documented safety signal values </summary>
+    public enum SafetySignalCondition {
+        Initial = 0,
+        Success = 1,
+        Overridden = 2,
+        Error = 3
+    }
+
+    /// <summary>
+    /// Documented safety signal values </summary>
+    public enum SafetySignalError {
+        None = 0,
+        NoSafeMon = -103,
+        BadSignalNr = -104,
+        BadSignalVal = -105,
+        SignalNChange = -106,
+        Unknown = -9999
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+namespace LanviTix.Programming.Statements.Properties
+{
+    /// <summary>
+    /// Marks that items of a collection may be null.
+    /// </summary>
+    [AttributeUsage(
+        AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Parameter |
+        AttributeTargets.Delegate)]
+    internal sealed class ItemCanBeNullAttribute : Attribute
+    {
+    }
+}

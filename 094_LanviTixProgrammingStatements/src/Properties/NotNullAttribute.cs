@@ -1,0 +1,14 @@
+using System;
+namespace LanviTix.Programming.Statements.Properties
+{
+    /// <summary>
+    /// Marker for tools that a value must not be null; it has no effect at run time.
+    /// </summary>
+    [AttributeUsage(
+        AttributeTargets.Class | AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field |
+        AttributeTargets.Event | AttributeTargets.Interface | AttributeTargets.Parameter | AttributeTargets.Delegate |
+        AttributeTargets.GenericParameter)]
+    internal sealed class NotNullAttribute : Attribute
+    {
+    }
+}

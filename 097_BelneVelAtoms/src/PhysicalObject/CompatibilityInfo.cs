@@ -1,0 +1,262 @@
+using System;
+using System.Reflection;
+using System.Text;
+using System.ComponentModel.Design;
+using System.Drawing.Design;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters;
+using System.Runtime.Serialization.Formatters.Binary;
+using Syritia;
+using Syritia.AopWrappers;
+using Syritia.CodeTemplate;
+using Syritia.DbAccess;
+using Syritia.Description;
+using Syritia.Diagnostic;
+using Syritia.DynamicProperties;
+using Syritia.Globalization;
+using Syritia.Internal;
+using Syritia.Localization;
+using Syritia.Log;
+using Syritia.ObjectStore.DomainObjects;
+using Syritia.Opc;
+using Syritia.Plugins;
+using Syritia.UserManagement;
+using Syritia.Internal.DataAccess.Model;
+using Syritia.Internal.ModelImpl;
+using Syritia.Internal.ObjectStore.Data;
+using Syritia.Internal.ObjectStore.DbImpl;
+using Syritia.Internal.ObjectStore.DomainObjects;
+using Syritia.Internal.ObjectStore.Model;
+using Syritia.Internal.ObjectStore.Reflection;
+using Syritia.ObjectStore.DomainObjects;
+using BelneVel.Atoms.Actions;
+using BelneVel.Atoms.AutomaticConnection;
+using BelneVel.Atoms.BenchmarkPerformance;
+using BelneVel.Atoms.CoordinatedMotion;
+using BelneVel.Atoms.Error;
+using BelneVel.Atoms.Geodesy;
+using BelneVel.Atoms.GeodesyObjects;
+using BelneVel.Atoms.Geometry;
+using BelneVel.Atoms.GeometryImpl;
+using BelneVel.Atoms.GeometryInterface;
+using BelneVel.Atoms.GeometryObject.BasicGeometry;
+using BelneVel.Atoms.GeometryObject.FineShape;
+using BelneVel.Atoms.GeometryObject.FineShape.TrueType;
+using BelneVel.Atoms.GeometryObject.SimpleGeometry;
+using BelneVel.Atoms.Kinematic;
+using BelneVel.Atoms.KKD;
+using BelneVel.Atoms.Layout;
+using BelneVel.Atoms.Library;
+using BelneVel.Atoms.Material;
+using BelneVel.Atoms.Material.MaterialLocation;
+using BelneVel.Atoms.Mathematic;
+using BelneVel.Atoms.Methods;
+using BelneVel.Atoms.Piece;
+using BelneVel.Atoms.Platform;
+using BelneVel.Atoms.Print;
+using BelneVel.Atoms.Product;
+using BelneVel.Atoms.Product.Geometric;
+using BelneVel.Atoms.Product.Geometric.Folder;
+using BelneVel.Atoms.Recorder;
+using BelneVel.Atoms.Resource;
+using BelneVel.Atoms.Resource.HumanResource;
+using BelneVel.Atoms.Resource.IntangibleResource;
+using BelneVel.Atoms.Robot;
+using BelneVel.Atoms.Robot.VDICommand;
+using BelneVel.Atoms.Scene;
+using BelneVel.Atoms.Scene.CameraObj;
+using BelneVel.Atoms.Scene.LightObjects;
+using BelneVel.Atoms.Simulation;
+using BelneVel.Atoms.Variables;
+
+namespace BelneVel.Atoms.PhysicalObject
+{
+  /// <summary>
+  /// Stored entry that records whether parts connect automatically, with an identifier.
+  /// </summary>
+  [Serializable]
+  public class CompatibilityInfo : DomainObject, IPersistentObject, ICompatibilityInfo, IDomainObject
+  {
+    
+    #region Persistent Properties
+
+    [Persistent]
+    private string _Identifier;
+
+    
+    #endregion Persistent Properties
+
+    #region Public Methods
+
+    [KeepImplementation]
+    public virtual bool ConnectAutomatically
+    {
+      get
+      {
+        return _ConnectAutomatically;
+      }
+      set
+      {
+        SetField<bool>("ConnectAutomatically", ref _ConnectAutomatically, value);
+      }
+    }
+    
+    /// <summary>
+    /// Defaults to true, so a newly created entry connects automatically until the flag is cleared.
+    /// </summary>
+    [Persistent]
+    private bool _ConnectAutomatically = true;
+
+    [KeepImplementation]
+    string IPersistentObject.TypeInfo
+    {
+      get
+      {
+        return TypeInfoString;
+      }
+    }
+
+  
+    #endregion Public Methods
+    
+  
+    #region Constructors
+
+    public CompatibilityInfo()
+    {
+    }
+
+    public CompatibilityInfo(AutomationRoot root, AutomationComposite container, int id, string name, int index, short switches, AutomationComposite parent)
+      : base(root, container, id, name, index, switches, parent)
+    {
+    }
+
+    public CompatibilityInfo(AutomationRoot root, string name, InitializeArgs args)
+      : base(root, name, args)
+    {
+    }
+
+    public CompatibilityInfo(CompatibilityInfo original, AutomationComposite parent, CopyArguments args)
+      : base(original, parent, args)
+    {
+      SetState(original);
+    }
+
+    public CompatibilityInfo(CompatibilityInfo original)
+      : base(original)
+    {
+      SetState(original);
+    }
+    
+    public CompatibilityInfo(SerializationInfo info, StreamingContext context)
+      : base(info, context)
+    {
+      _Identifier = info.GetString("_Identifier");
+      // GetBoolean throws if the key is absent, so the flag must have been written by
+      // GetObjectData.
+      _ConnectAutomatically = info.GetBoolean("_ConnectAutomatically");
+    }
+    
+    #endregion Constructors
+
+    #region Properties
+
+    /// <summary>
+    /// The type name returned to the store names the BelneVel.AtomsImpl assembly; renaming or moving
+    /// the class changes the stored string.
+    /// </summary>
+    static readonly string TypeInfoString = typeof(CompatibilityInfo).FullName + ", BelneVel.AtomsImpl";
+
+    public virtual string Identifier
+    {
+      get
+      {
+        return _Identifier;
+      }
+      set
+      {
+        SetField<string>("Identifier", ref _Identifier, value);
+      }
+    }
+
+    public override Type InterfaceType
+    {
+      get
+      {
+        return typeof(ICompatibilityInfo);
+      }
+    }
+ 
+    #endregion Properties
+
+    #region Methods
+
+    public override AutomationObject Clone()
+    {
+      return new CompatibilityInfo(this);
+    }
+    
+    protected override void SetState(AutomationObject original)
+    {
+      base.SetState(original);
+      // Assumes original is a CompatibilityInfo; another type gives null and the comparison below
+      // throws.
+      SetState(original as CompatibilityInfo);
+    }
+
+    void SetState(CompatibilityInfo original)
+    {
+      if(_Identifier != original._Identifier)
+      {
+        _Identifier = original._Identifier;
+        OnPropertyChanged("Identifier");
+      }
+      // PropertyChanged is raised only for fields that really change.
+      if(_ConnectAutomatically != original._ConnectAutomatically)
+      {
+        _ConnectAutomatically = original._ConnectAutomatically;
+        OnPropertyChanged("ConnectAutomatically");
+      }
+    }
+    
+    public override AutomationObject Create(AutomationRoot root, AutomationComposite container, int id, string name, int index, short switches, AutomationComposite parent)
+    {
+      return new CompatibilityInfo(root, container, id, name, index, switches, parent);
+    }
+    
+    public override AutomationObject Create(AutomationObject original, AutomationComposite parent, CopyArguments args)
+    {
+      return new CompatibilityInfo(original as CompatibilityInfo, parent, args);
+    }
+    
+    public override AutomationObject Create(AutomationRoot root, string name, InitializeArgs args)
+    {
+      return new CompatibilityInfo(root, name, args);
+    }
+
+    public override void GetObjectData(SerializationInfo info, StreamingContext context)
+    {
+      base.GetObjectData(info, context);
+      info.AddValue("_Identifier", _Identifier);
+      info.AddValue("_ConnectAutomatically", _ConnectAutomatically);
+    }
+
+    protected override void OnReading(IFieldReader reader)
+    {
+      base.OnReading(reader);
+      _Identifier = reader.ReadValue<string>("_Identifier");
+      // The field names read here must match those written in OnWriting.
+      _ConnectAutomatically = reader.ReadValue<bool>("_ConnectAutomatically");
+    }
+
+    protected override void OnWriting(IFieldWriter writer)
+    {
+      base.OnWriting(writer);
+      writer.Write("_Identifier", _Identifier);
+      writer.Write("_ConnectAutomatically", _ConnectAutomatically);
+    }
+    
+    #endregion Methods
+      
+  }
+}

@@ -1,0 +1,162 @@
+using System;
+
+namespace BelneVel.KernelSystem86.Math
+{
+	
+	/// <summary>
+	/// Wraps a native frame of 96 bytes: a 24-byte position followed by a 72-byte orientation
+	/// matrix.
+	/// </summary>
+	public class Frame : BelneVel.KernelSystemWrapper.Math.IFrame, System.IDisposable
+	{
+		
+		private Orientation orientation;
+		
+		private Vector3 position;
+		
+		private unsafe ml_CFrame* frame;
+		
+		public unsafe Frame(BelneVel.KernelSystemWrapper.Math.IOrientation orientation, BelneVel.KernelSystemWrapper.Math.IVector3 position)
+		{
+			ml_CFrame* memory = (ml_CFrame*)Module1.@new(96u);
+			ml_CFrame* ptr;
+			try
+			{
+				if (memory != null)
+				{
+					// Both casts require this library's Orientation and Vector3 types; other
+					// implementations throw InvalidCastException.
+					ptr = Module1.tq(memory, ((Orientation)orientation).GetUnmanaged(), ((Vector3)position).GetUnmanaged());
+				}
+				else
+				{
+					ptr = null;
+				}
+			}
+			catch
+			{
+				Module1.delete((void*)memory);
+				throw;
+			}
+			this.frame = ptr;
+		}
+		
+		public unsafe Frame(ml_CFrame* frame)
+		{
+			ml_CFrame* memory = (ml_CFrame*)Module1.@new(96u);
+			ml_CFrame* ptr;
+			try
+			{
+				if (memory != null)
+				{
+					ptr = Module1.tq(memory, frame);
+				}
+				else
+				{
+					ptr = null;
+				}
+			}
+			catch
+			{
+				Module1.delete((void*)memory);
+				throw;
+			}
+			this.frame = ptr;
+		}
+		
+		public unsafe Frame()
+		{
+			ml_CFrame* memory = (ml_CFrame*)Module1.@new(96u);
+			ml_CFrame* ptr;
+			try
+			{
+				if (memory != null)
+				{
+					ptr = Module1.tq(memory);
+				}
+				else
+				{
+					ptr = null;
+				}
+			}
+			catch
+			{
+				Module1.delete((void*)memory);
+				throw;
+			}
+			this.frame = ptr;
+		}
+		
+		public unsafe ml_CFrame* GetUnmanagedPtr()
+		{
+			return this.frame;
+		}
+		
+		public unsafe ml_CFrame* GetUnmanaged()
+		{
+			return this.frame;
+		}
+		
+		public virtual unsafe void Invert()
+		{
+			// Inverts the frame in place, but Pos and Ori values that were already cached keep
+			// their old values.
+			Module1.wy(this.frame);
+		}
+		
+		public virtual unsafe BelneVel.KernelSystemWrapper.Math.IVector3 Pos
+		{
+			get
+			{
+				if (this.position == null)
+				{
+					// The position is the first 24 bytes of the frame. Vector3 copies them, so a
+					// later Invert is not seen by a Pos that was already fetched.
+					this.position = new Vector3((ml_CVector3*)this.frame);
+				}
+				return this.position;
+			}
+		}
+		
+		public virtual unsafe BelneVel.KernelSystemWrapper.Math.IOrientation Ori
+		{
+			get
+			{
+				if (this.orientation == null)
+				{
+					// The orientation starts at byte offset 24, right after the three position
+					// doubles, and is copied the same way.
+					this.orientation = new Orientation((ml_COriMatrix*)((byte*)this.frame + 24));
+				}
+				return this.orientation;
+			}
+		}
+		
+		private unsafe void Destruct()
+		{
+			Module1.delete((void*)this.frame);
+		}
+		
+		private unsafe void FinalDestruct()
+		{
+			Module1.delete((void*)this.frame);
+		}
+		
+		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
+		protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
+		{
+			if (disposing)
+			{
+				this.Destruct();
+				return;
+			}
+			this.FinalDestruct();
+		}
+		
+		public void Dispose()
+		{
+			this.Dispose(true);
+			System.GC.SuppressFinalize(this);
+		}
+	}
+}

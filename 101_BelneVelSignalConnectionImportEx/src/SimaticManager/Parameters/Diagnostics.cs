@@ -1,0 +1,10 @@
+namespace BelneVel.SignalConnection.ImportExportWizards.SimaticManager.Parameters
+{
+    /// <summary>
+    /// Holds a single raw parameter value, P1, as a string.
+    /// </summary>
+    class Diagnostics
+    {
+        public string P1 { get; set; }
+    }
+}

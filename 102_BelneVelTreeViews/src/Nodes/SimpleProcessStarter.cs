@@ -1,0 +1,23 @@
+namespace BelneVel.TreeViews.Nodes
+{
+    using System.Diagnostics;
+
+    using BelneVel.DeploymentPackage.Logging;
+    using BelneVel.DeploymentPackage.OptionPackage;
+
+    /// <summary>
+    /// Defines the <see cref="SimpleProcessStarter" />
+    /// </summary>
+    internal class SimpleProcessStarter : IProcessStarter
+    {
+        /// <summary>
+        /// Starts the given filename and the arguments
+        /// </summary>
+        /// <param name="fileName">The filename<see cref="string"/></param>
+        /// <param name="arguments">The arguments<see cref="string"/></param>
+        public void Start(string fileName, string arguments)
+        {
+            Process.Start(fileName, arguments);
+        }
+    }
+}

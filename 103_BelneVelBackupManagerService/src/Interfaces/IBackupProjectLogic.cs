@@ -1,0 +1,10 @@
+namespace BelneVel.BackupManagerService.Interfaces
+{
+	/// <summary>
+	/// Runs a single project backup.
+	/// </summary>
+	public interface IBackupProjectLogic
+	{
+		BackupResult BackupProject();
+	}
+}

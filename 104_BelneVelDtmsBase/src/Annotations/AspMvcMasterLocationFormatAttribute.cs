@@ -1,0 +1,19 @@
+using System;
+
+namespace BelneVel.Dtms.Base.Annotations
+{
+  /// <summary>
+  /// ASP.NET MVC attribute.
+  /// <para>
+  /// An extended format for views which is not subject to the Controller.View(Object)
+  /// overload and may be used to locate a view when the location of the master is not known.
+  /// </para>
+  /// </summary>
+  [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+  public sealed class AspMvcMasterLocationFormatAttribute : Attribute
+  {
+    public AspMvcMasterLocationFormatAttribute(string format)
+    {
+    }
+  }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace BelneVel.Dtms.Base.Annotations
+{
+  /// <summary>
+  /// ASP.NET MVC attribute.
+  /// <para>
+  /// Indicates that a parameter is a MVC model type.
+  /// </para>
+  /// </summary>
+  [AttributeUsage(AttributeTargets.Parameter)]
+  public sealed class AspMvcModelTypeAttribute : Attribute
+  {
+  }
+}

@@ -1,0 +1,7 @@
+namespace BelneVel.Dtms.Base.Interfaces
+{
+    public interface INotifier
+    {
+        bool Notify();
+    }
+}

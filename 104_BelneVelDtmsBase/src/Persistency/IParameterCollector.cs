@@ -1,0 +1,7 @@
+namespace BelneVel.Dtms.Base.Persistency
+{
+    public interface IParameterCollector<T>
+    {
+        void SetParameter(T parameter);
+    }
+}

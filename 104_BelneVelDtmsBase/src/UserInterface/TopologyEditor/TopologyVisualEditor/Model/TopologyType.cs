@@ -1,0 +1,15 @@
+namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.Model
+{
+    public enum TopologyType
+    {
+        /// <summary>
+        /// represents a EtherCAT network topology
+        /// </summary>
+        EtherCat,
+
+        /// <summary>
+        /// represents a Profinet network topology
+        /// </summary>
+        Profinet
+    }
+}

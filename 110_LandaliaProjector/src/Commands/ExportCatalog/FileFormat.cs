@@ -1,0 +1,13 @@
+using ConsoLovers.ConsoleToolkit.Console.Attributes;
+
+namespace Landalia.Projector.Commands.ExportCatalog
+{
+	/// <summary>
+	/// Both exporters throw ArgumentOutOfRangeException for any other value.
+	/// </summary>
+	public enum FileFormat
+	{
+		Json,
+		Proto
+	}
+}

@@ -1,0 +1,10 @@
+namespace BelneVel.Common.ApplicationServices.Messaging {
+  /// <summary>
+  /// Ordered by severity, Info 0 to Error 2, so values compare numerically.
+  /// </summary>
+  public enum LogSeverity {
+    Info = 0,
+    Warning = 1,
+    Error = 2
+  }
+}

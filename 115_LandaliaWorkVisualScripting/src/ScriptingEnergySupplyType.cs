@@ -1,0 +1,25 @@
+namespace Landalia.WorkVisual.Scripting
+{
+  using System;
+  using System.Resources;
+  using Microsoft.CodeAnalysis;
+
+  /// <summary>
+  /// Defines the  physical properties of an EnergySupply.
+  /// </summary>
+  public enum ScriptingEnergySupplyType
+  {
+    #region fields
+
+    /// <summary>
+    /// AC Supply Type.
+    /// </summary>
+    AC = 0,
+
+    /// <summary>
+    /// DC Supply Type.
+    /// </summary>
+    DC = 1 
+    #endregion fields
+  }
+}

@@ -1,0 +1,30 @@
+/// <summary>
+/// Build identification constants for this assembly.
+/// </summary>
+internal static class _BuildInfo
+{
+    internal const int BuildNumber = 5117;
+    internal const string BuildString = "5117";
+    internal const string BuildStringExt = "8.0.0-pink.5117";
+    internal const string ActualVersion = "8.0.0";
+    internal const string BuildVersion = "V8.0.0_Build5117";
+    internal const string BuildPrefix = "pink";
+    internal const string BuildTime = "2025-02-12 07:29:44Z";
+
+    // Product
+    internal const string ProductName = "WorkVisual";
+    internal const string ProductVersion = "8.0";
+
+    // Copyright informations
+    internal const string Company = "LANDALIA Roboter GmbH";
+    internal const string Copyright = "(c)2025 LANDALIA Roboter GmbH";
+
+    internal const string BuildLabel = "pinkWorkVisual_V8.0.0_Build5117";
+
+    /// <summary>
+    /// Marks this build as not an official release.
+    /// </summary>
+    internal const bool IsOfficialBuild = false;
+
+    internal const bool DebugDefined = false;
+}

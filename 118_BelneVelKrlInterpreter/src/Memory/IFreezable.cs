@@ -1,0 +1,10 @@
+namespace BelneVel.KrlInterpreter.Memory
+{
+	/// <summary>
+	/// Once frozen, the object is no longer expected to change.
+	/// </summary>
+	public interface IFreezable
+	{
+		void Freeze();
+	}
+}

@@ -1,0 +1,12 @@
+namespace BelneVel.KrlInterpreter.Memory
+{
+	/// <summary>
+	/// The states a memory value passes through.
+	/// </summary>
+	public enum MemoryValueState
+	{
+		Uninitialized,
+		Initialized,
+		Disposed
+	}
+}

@@ -1,0 +1,25 @@
+namespace BelneVel.KrlInterpreter.MotionExecution.Types
+{
+    public enum CircType
+    {
+        Base,
+        Path
+    }
+
+    /// <summary>
+    /// Selects whether interpolation refers to the base frame or to the tool frame.
+    /// </summary>
+    public enum InterpolationMode
+    {
+        Base,
+        Tool,
+    }
+
+    public enum OrientationType { Variable, Constant, Joint, Ignore }
+
+    /// <summary>
+    /// Absolute and Relative are the two target kinds; Base and Tool name the frame a relative
+    /// target refers to.
+    /// </summary>
+    public enum TargetType { Absolute, Relative, Base, Tool }
+}

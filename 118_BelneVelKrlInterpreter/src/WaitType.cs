@@ -1,0 +1,14 @@
+namespace BelneVel.KrlInterpreter
+{
+	/// <summary>
+	/// Reason a wait is blocking execution.
+	/// </summary>
+	public enum WaitType
+	{
+		WaitFor,
+		WaitSec,
+		ProgSync,
+		MotionSync,
+		WorkSpace
+	}
+}

@@ -1,0 +1,23 @@
+namespace BelneVel.InspectionCore.VersionIndependent.Contracts.Data.Enums
+{
+    /// <summary>
+    /// Defines the type of deserialization error.
+    /// </summary>
+    public enum DeserializationErrorType
+    {
+        /// <summary>
+        /// Default value; a default result reports no error.
+        /// </summary>
+        None = 0,
+        
+        /// <summary>
+        /// This value is set if the inspection plan file can't be deserialized.
+        /// </summary>
+        DeserializationFailed,
+        
+        /// <summary>
+        /// This value is set if the inspection plan file isn't found.
+        /// </summary>
+        InspectionPlanFileNotFound,
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using JetBrains.Annotations;
+using BelneVel.InspectionCore.VersionIndependent.Contracts.Data.Abstract;
+using BelneVel.InspectionCore.VersionIndependent.Contracts.Data.Configuration;
+
+namespace BelneVel.InspectionCore.VersionIndependent.Contracts.Data
+{
+    /// <summary>
+    /// Pairs a stored parameter configuration with its definition. The configuration is required;
+    /// the definition may be null.
+    /// </summary>
+    public class MappedParameter
+    {
+        public MappedParameter([NotNull]ParameterConfiguration parameterConfiguration, ParameterDefinition parameterDefinition, bool isParameterConfigurationCreatedFromDefinition)
+        {
+            if (parameterConfiguration == null)
+            {
+                throw new ArgumentNullException("parameterConfiguration");
+            }
+
+            ParameterDefinition = parameterDefinition;
+            ParameterConfiguration = parameterConfiguration;
+            IsParameterConfigurationCreatedFromDefinition = isParameterConfigurationCreatedFromDefinition;
+        }
+
+        public ParameterConfiguration ParameterConfiguration
+        {
+            get; private set;
+        }
+
+        public ParameterDefinition ParameterDefinition
+        {
+            get; private set;
+        }
+
+        public bool IsParameterConfigurationCreatedFromDefinition
+        {
+            get; private set;
+        }
+
+        public bool IsParameterConfigurationValueDefault
+        {
+            get
+            {
+                // This compares with == on object, so it is reference equality. Two equal boxed
+                // values such as 5 and 5 compare false. It is also false whenever the definition
+                // is missing.
+                return ParameterConfiguration != null && ParameterDefinition != null && ParameterDefinition.DefaultValue == ParameterConfiguration.Value;
+            }
+        }
+    }
+}

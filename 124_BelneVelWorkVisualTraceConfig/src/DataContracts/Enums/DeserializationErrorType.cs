@@ -1,0 +1,20 @@
+namespace BelneVel.WorkVisual.Trace.Config.DataContracts.Enums
+{
+    /// <summary>
+    /// Contains the kinds of errors that can occur while loading trace files.
+    /// </summary>
+    public enum DeserializationErrorType
+    {
+        /// <summary>
+        /// None means the load succeeded.
+        /// </summary>
+        None,
+        SchemaFileNotFound,
+        ValidationFailed,
+        DeserializationFailed,
+        TraceConfigNotFound,
+        TraceConfigZipFileNotFound,
+        TraceFeatureZipFileNotFound,
+        NoTraceFeatureFound
+    }
+}

@@ -1,0 +1,39 @@
+namespace BelneVel.SignalConnection.XmlGeneration.Providers
+{
+	using System.Collections.Generic;
+	using Syritia.SignalConnection;
+	using BelneVel.SignalConnection.Common;
+	using BelneVel.SignalConnection.Common.KrcSpecific;
+
+	[System.CLSCompliant(false)]
+	public class EL6692PrimaryProvider : IBusAddressProvider
+	{
+		/// <summary>
+		/// Maps each signal of the communication DTM to its bit address. The signal's total bit
+		/// offset is used unchanged as both memory and bus offset.
+		/// </summary>
+		public IDictionary<IFdtSignal, IBusAddress> GetAddresses(IXmlGenerationService xmlGeneration, IBusInstance busInstance)
+		{
+			IDictionary<IFdtSignal, IBusAddress> rlt = new Dictionary<IFdtSignal, IBusAddress>();
+
+			Syritia.Fdt.Container.IDtmProxy dtmProxy = busInstance.CommunicationDtm;
+			IEnumerable<IFdtSignal> signals = xmlGeneration.GetSignals(dtmProxy);
+
+			foreach (IFdtSignal sign in signals)
+			{
+				BusAddress addr = new BusAddress
+				{
+					MemoryOffset = (ulong)sign.Address.TotalBitOffset,
+					BitLength = (ushort)ConnectionHelper.GetBitWidth(sign),
+					Direction = sign.IOType,
+					Owner = busInstance,
+				};
+				addr.BusOffset = addr.MemoryOffset;
+				// Dictionary.Add throws if the DTM reports the same signal twice, so duplicates
+				// fail the whole build.
+				rlt.Add(sign, addr);
+			}
+			return rlt;
+		}
+	}
+}

@@ -1,0 +1,18 @@
+namespace LanviTix.SafetyConfiguration.Contracts.Enums
+{
+    /// <summary>
+    /// AtCabinet is 0, so an unset value reads as AtCabinet.
+    /// </summary>
+    public enum MasteringTestInput
+    {
+        /// <summary>
+        /// At cabinet -> 0000 0000
+        /// </summary>
+        AtCabinet = 0,
+        
+        /// <summary>
+        /// By bus interface -> 0000 0001
+        /// </summary>
+        ByBusInterface = 1,
+    }
+}

@@ -1,0 +1,11 @@
+namespace LanviTix.SafetyConfiguration.Contracts.Enums
+{
+    public enum SpaceReferenceSystem
+    {
+        World = 0, // 0000 0000
+        /// <summary>
+        /// Implicitly 1, matching its comment; inserting a member before it would shift that value.
+        /// </summary>
+        RobRoot // 0000 0001
+    }
+}

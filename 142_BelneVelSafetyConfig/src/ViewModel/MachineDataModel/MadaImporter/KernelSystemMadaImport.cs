@@ -1,0 +1,9 @@
+namespace BelneVel.SafetyConfig.ViewModel.MachineDataModel.MadaImporter
+{
+  /// <summary>
+  /// This class declares no members.
+  /// </summary>
+  internal class KernelSystemMadaImport
+  {
+  }
+}

@@ -1,0 +1,13 @@
+namespace BelneVel.SafetyConfig.XmlImport
+{
+    /// <summary>
+    /// Info is the first member, so default(EntryType) is Info.
+    /// </summary>
+    public enum EntryType
+    {
+        Info,
+        ValidationError,
+        Warning,
+        Error
+    }
+}

@@ -1,0 +1,12 @@
+namespace BelneVel.MadaConfiguration.CatalogGeneration
+{
+    /// <summary>
+    /// The action the catalog generation tool performs.
+    /// </summary>
+    public enum ActionType
+    {
+        DisplayHelp = 0,
+        CreateNewCatalog = 1,
+        UpdateExistingCatalog = 2
+    }
+}

@@ -1,0 +1,17 @@
+namespace BelneVel.MadaConfiguration.CatalogGeneration
+{
+    /// <summary>
+    /// The kinds of catalog the tool can generate.
+    /// </summary>
+    public enum CatalogType
+    {
+        Robot,
+        ExternalKinematic,
+        Kmc,
+        Drive,
+        DriveKinematic,
+        Misc,
+        Controller,
+        Raw
+    }
+}

@@ -1,0 +1,13 @@
+namespace BelneVel.MadaConfiguration.CatalogGeneration
+{
+    /// <summary>
+    /// Command line switches; lowercase h and uppercase H are separate members.
+    /// </summary>
+    public enum CommandLineFunctions
+    {
+        C = 0,
+        U = 1,
+        h = 2,
+        H = 3
+    }
+}

@@ -1,0 +1,13 @@
+namespace BelneVel.MadaConfiguration.Connections
+{
+    /// <summary>
+    /// How a proposal item differs from the current setup.
+    /// </summary>
+    public enum ProposalItemState
+    {
+        Unchanged = 0,
+        Replaced = 1,
+        Added = 2,
+        Deleted = 3
+    }
+}

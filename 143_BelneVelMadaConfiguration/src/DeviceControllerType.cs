@@ -1,0 +1,26 @@
+namespace BelneVel.MadaConfiguration
+{
+    /// <summary>
+    /// Controller variants; code outside this file may depend on the member order, so add new
+    /// members at the end.
+    /// </summary>
+    public enum DeviceControllerType
+    {
+        KRC4_SMALLSIZE,
+        KRC4_SMALLSIZE2,
+        KRC4_COMPACT,
+        VKRC4_COMPACT,
+        VKRC4_SMALLSIZE,
+        VKRC4_SMALLSIZE2,
+        KRC4,
+        KRC4_HeavyDuty,
+        KRC4_Extended,
+        VKRC4,
+        VKRC4_HeavyDuty,
+        VKRC4_Extended,
+        KRC5_MICRO,
+        KRC5,
+        VKRC5_MICRO,
+        VKRC5,
+    }
+}

@@ -1,0 +1,20 @@
+namespace BelneVel.MadaConfiguration.Interfaces
+{
+	/// <summary>
+	/// The member name InlcludeCompatible is used as it stands; renaming it changes the identifier
+	/// every caller uses.
+	/// </summary>
+	public enum KinematicMachineSelectionMode
+	{
+		/// <summary>
+		/// Returns all kinematic machines that are compatible with the specified machine. This mode should be used, if 
+		/// the primary intent is that the user can Select a different machine.
+		/// </summary>
+		InlcludeCompatible,
+
+		/// <summary>
+		/// Returns only the kinematic machines that are compatible AND that bare the specified ID AND version.
+		/// </summary>
+		ExactMatch,
+	}
+}

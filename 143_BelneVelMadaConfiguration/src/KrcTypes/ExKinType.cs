@@ -1,0 +1,18 @@
+namespace BelneVel.MadaConfiguration.KrcTypes
+{
+	/// <summary>
+	/// NONE is 0 and is the default value. Member names keep their upper case spelling.
+	/// </summary>
+	public enum ExKinType
+	{
+		NONE = 0,
+		EASYS,
+		EBSYS,
+		ECSYS,
+		EDSYS,
+		EESYS,
+		EFSYS,
+		ERSYS,
+		CONVEYOR
+	}
+}

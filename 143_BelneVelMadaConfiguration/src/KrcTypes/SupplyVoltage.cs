@@ -1,0 +1,26 @@
+namespace BelneVel.MadaConfiguration.KrcTypes
+{
+	/// <summary>
+	/// Each value is the offset from 400 V. For example, SV480 = 480 - 400 = +80 and SV120 = 120 -
+	/// 400 = -280. SV400 is 0, so it is the default value, and Undefined at -400 matches a 0 V
+	/// offset.
+	/// </summary>
+	public enum SupplyVoltage
+	{
+		Undefined = -400,
+
+		SV120 = -280,
+
+		SV200 = -200,
+
+		SV230 = -170,
+
+		SV380 = -20,
+
+		SV400 = 0,
+
+		SV440 = +40,
+
+		SV480 = +80
+	}
+}

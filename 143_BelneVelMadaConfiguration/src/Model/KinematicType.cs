@@ -1,0 +1,12 @@
+namespace BelneVel.MadaConfiguration.Model
+{
+    /// <summary>
+    /// Internal to the assembly.
+    /// </summary>
+    internal enum KinematicType
+    {
+        Robot,
+        RobRoot,
+        Base
+    }
+}

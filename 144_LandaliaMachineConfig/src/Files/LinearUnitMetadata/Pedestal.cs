@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace Landalia.MachineConfig.Files.LinearUnitMetadata
+{
+    public class Pedestal
+    {
+        [XmlAttribute("Height")]
+        public int Height { get; set; }
+
+        /// <summary>
+        /// Kept in XML through RotationsText. Example: "0, 90,180" gives 0, 90 and 180.
+        /// </summary>
+        [XmlIgnore()]
+        public IEnumerable<double> Rotations { get; set; }
+
+        [XmlAttribute("Rotations")]
+        public string RotationsText
+        {
+            // Rotations must be set before serializing, because string.Join throws on null.
+            get { return string.Join(",", Rotations); }
+            set
+            {
+                // Parsing is deferred, so a bad number throws when Rotations is enumerated, not
+                // here.
+                this.Rotations = value.Split(',').Select(s => double.Parse(s.Trim()));
+            }
+        }
+
+        [XmlAttribute("Weight")]
+        public float Weight { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+namespace Landalia.TechnologyCore
+{
+	/// <summary>
+	/// Custom is the last value; code that maps by ordinal must keep this order.
+	/// </summary>
+	public enum Motion
+	{
+		Ptp,
+		Lin,
+		Circ,
+		SPtp,
+		SLin,
+		SCirc,
+		Spl,
+		Custom
+	}
+}

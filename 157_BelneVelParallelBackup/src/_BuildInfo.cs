@@ -1,0 +1,33 @@
+using System;
+
+/// <summary>
+/// Build metadata held in constants; its values are compiled into every assembly that references
+/// it.
+/// </summary>
+internal static class _BuildInfo
+{
+#pragma warning disable 1591
+
+	#pragma warning disable 626
+	/// <summary>
+	/// BuildNumber, BuildString and the labels below must agree with each other whenever the build
+	/// number changes.
+	/// </summary>
+	internal const int BuildNumber = 5117;
+	internal const String BuildString = "5117";
+	internal const String BuildStringExt = "8.0.0-pink.5117";
+	internal const String ActualVersion = "8.0.0";
+	internal const String BuildVersion = "V8.0.0_Build5117";
+	internal const String BuildPrefix = "pink";
+	internal const String BuildTime = "2025-02-12 07:29:44Z";
+	internal const String ProductName = "WorkVisual";
+	internal const String ProductVersion = "8.0";
+	internal const String Company = "BelneVel GmbH";
+	internal const String Copyright = "(c)2025 BelneVel GmbH";
+	internal const String BuildLabel = "pinkWorkVisual_V8.0.0_Build5117";
+	internal const bool IsOfficialBuild = false;
+	internal const bool DebugDefined = false;
+	#pragma warning restore 626
+	
+#pragma warning restore 1591
+}

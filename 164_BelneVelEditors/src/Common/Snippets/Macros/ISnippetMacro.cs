@@ -1,0 +1,12 @@
+using ICSharpCode.AvalonEdit.Snippets;
+
+namespace BelneVel.Editors.Common.Snippets.Macros
+{
+    /// <summary>
+    /// Runs while a snippet is being inserted.
+    /// </summary>
+    public interface ISnippetMacro
+    {
+        void Execute(IInsertionContext context, Snippet snippet);
+    }
+}

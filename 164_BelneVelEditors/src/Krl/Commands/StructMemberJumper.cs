@@ -1,0 +1,18 @@
+using BelneVel.Editors.Common;
+
+namespace BelneVel.Editors.Krl.Commands
+{
+	/// <summary>
+	/// Jump has no effect, and the jump data is not kept.
+	/// </summary>
+	public class StructMemberJumper : IJumpProvider
+	{
+		public StructMemberJumper(JumpData data)
+		{
+		}
+
+		public void Jump()
+		{
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace BelneVel.Krl.CodeGeneration.KrlDataTypes
+{
+    public interface IKrlReal : IKrlBaseTypeVariable<double>
+    {
+        bool Negative { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace BelneVel.Krl.CodeGeneration.PredefinedDataTypes
+{
+    /// <summary>
+    /// In is the default value, so an unset direction reads as In.
+    /// </summary>
+    public enum SignalDirection
+    {
+        In,
+        Out
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelneVel.Krl
+{
+    /// <summary>
+    /// Base for motion statements.
+    /// </summary>
+    public abstract class InstructionMove : Statement
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace BelneVel.Krl.Interfaces
+{
+    public interface IConstantGeneric<T> : IConstant
+    {
+        T Value { get; set; }
+    }
+}

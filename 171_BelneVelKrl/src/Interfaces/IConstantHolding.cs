@@ -1,0 +1,8 @@
+namespace BelneVel.Krl.Interfaces
+{
+    public interface IConstantHolding
+    {
+        IConstant Constant { get; set; }
+        string Identifier { get; }
+    }
+}

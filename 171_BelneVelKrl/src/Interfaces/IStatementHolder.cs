@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace BelneVel.Krl.Interfaces
+{
+    public interface IStatementHolder
+    {
+        IEnumerable<Statement> GetStatements();
+    }
+}

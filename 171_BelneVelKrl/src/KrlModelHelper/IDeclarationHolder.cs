@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace BelneVel.Krl.KrlModelHelper
+{
+    public interface IDeclarationHolder
+    {
+        IEnumerable<Declaration> GetDeclarations();
+    }
+}

@@ -1,0 +1,12 @@
+namespace BelneVel.Krl
+{
+    public enum OutputStyle
+    {
+        /// <summary>
+        /// Unlike CharacterOutputStyle, these are plain values and cannot be combined.
+        /// </summary>
+        Hex = 0,
+        Decimal = 1,
+        Binary = 2,
+    }
+}

@@ -1,0 +1,10 @@
+namespace BelneVel.Krl
+{
+    public class PredefChannelName : IdentifiableImpl
+    {
+        public PredefChannelName(Id id)
+            : base(id)
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using BelneVel.Krl.Serialization;
+
+namespace BelneVel.Krl
+{
+    public class Resume : InstructionFlow
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using BelneVel.Krl.Serialization;
+
+namespace BelneVel.Krl
+{
+    public class ReturnId : Return
+    {
+        public string Id { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelneVel.Krl
+{
+    /// <summary>
+    /// Entries in a SPLINE-ENDSPLINE block
+    /// </summary>
+    public abstract class SplineEntry : InstructionMove
+    {
+    }
+}

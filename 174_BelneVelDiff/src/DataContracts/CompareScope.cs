@@ -1,0 +1,18 @@
+namespace BelneVel.Diff.DataContracts
+{
+    /// <summary>
+    /// Specifies what scope has been used to compare controllers.
+    /// </summary>
+    public enum CompareScope
+    {
+        /// <summary>
+        /// Scope used within the project merge to compare controllers.
+        /// </summary>
+        ProjectMerge,
+
+        /// <summary>
+        /// Scope used to compare the same kinematic machine between two controllers.
+        /// </summary>
+        KinematicMachineMerge
+    }
+}

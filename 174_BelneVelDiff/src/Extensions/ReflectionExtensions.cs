@@ -1,0 +1,38 @@
+namespace BelneVel.Diff.Extensions {
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Linq.Expressions;
+    using System.Reflection;
+
+    public static class ReflectionExtensions {
+
+        /// <summary>
+        /// The expression must be a method call; only its name is used, so overloads of that name
+        /// are ambiguous.
+        /// </summary>
+        public static MethodInfo GetMethod<T>(this Type type, Expression<Func<T>> expression, BindingFlags bindingFlags = BindingFlags.Default) {
+
+            string methodName = GetMethodName(expression);
+            return type.GetMethod(methodName, bindingFlags);
+        }
+
+        /// <summary>
+        /// Throws if the expression body is not a method call.
+        /// </summary>
+        public static string GetMethodName<T>(Expression<Func<T>> expression) {
+            MethodCallExpression methodCallExpression = expression.Body as MethodCallExpression;
+            return methodCallExpression.Method.Name;
+        }
+
+        /// <summary>
+        /// Returns the item type of the first IEnumerable&lt;T&gt; interface found, or null if
+        /// none; a type that is itself an interface is not checked as one of its own interfaces.
+        /// </summary>
+        public static Type GetTypeOfEnumerableItems(this Type enumerableBaseType) {
+            return (from baseInterface in enumerableBaseType.GetInterfaces()
+                    where baseInterface.IsGenericType && baseInterface.GetGenericTypeDefinition() == typeof(IEnumerable<>)
+                    select baseInterface.GetGenericArguments().First()).FirstOrDefault();
+        }
+    }
+}

@@ -1,0 +1,49 @@
+namespace BelneVel.DeploymentPackage
+{
+    /// <summary>
+    /// Runtime behavior of the deployment.
+    /// </summary>
+    public enum Action
+    {
+        /// <summary>
+        /// Nothing to do.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// Copies the deployment content from source to destination.
+        /// </summary>
+        Copy,
+
+        /// <summary>
+        /// Copies the deployment content from source to destination only
+        /// if item does not exist at destination.
+        /// </summary>
+        CopyOnlyOnce,
+
+        /// <summary>
+        /// Creates the deployment content's data at destination.
+        /// </summary>
+        Create,
+
+        /// <summary>
+        /// Registers the deployment content onto the destination system.
+        /// </summary>
+        Register,
+
+        /// <summary>
+        /// Executes the deployment content at destination.
+        /// </summary>
+        Execute,
+
+        /// <summary>
+        /// Reconfigure the robot controller at destination.
+        /// </summary>
+        Reconfigure,
+
+        /// <summary>
+        /// Does a coldstart of the robot controller at destination.
+        /// </summary>
+        ColdStart,
+    }
+}

@@ -1,0 +1,48 @@
+using BelneVel.Atoms.Device;
+using BelneVel.AtomsServices.OptionHandling;
+using BelneVel.AtomsServices.StringTools;
+using BelneVel.Contracts.Deployment;
+using BelneVel.DeploymentPackage.Installer.Implementation;
+using BelneVel.DeploymentPackage.Logging;
+using System;
+
+namespace BelneVel.DeploymentPackage.Installer
+{
+    /// <summary>
+    /// A copy into the configuration directory that requests reconfiguration when it changes
+    /// existing content.
+    /// </summary>
+    public class ConfigCopyAction : CopyAction
+    {
+        public ConfigCopyAction(PackageElementInfo elementInfo, int sequence)
+            : base(elementInfo, sequence, false)
+        {
+            // CONFIG:\ in the arguments is expanded to the absolute configuration path before it
+            // is used as the file path.
+            ElementPath = FilePackageElementHandler.ExpandSymbolToAbsolutePath(@"CONFIG:\", @"c:\krc\roboter\config\", Args);
+
+            FilePath = ElementPath;
+        }
+
+
+        public override void Initialize(IInstallationSession environment)
+        {
+            base.Initialize(environment);
+            // Adding a file never requests reconfiguration. Any other modification does, when the
+            // manifest parameter names the configuration directory.
+            if (IsReconfigurationRequested(Modification, ElementInfo))
+            {
+                WriteInfoToAllLogs("[{0}]\tAction Requests reconfiguration: '{1}'.", 13, Name, this.ToString());
+                environment.SetReconfigRequested();
+            }
+        }
+
+        private static bool IsReconfigurationRequested(ModificationType modification, PackageElementInfo elementInfo)
+        {
+            // Both the absolute path and the CONFIG:\ symbol form are checked, ignoring case. A
+            // null ActionParameter throws.
+            return modification != ModificationType.Add && (elementInfo.Manifest.ActionParameter.IndexOf(@"c:\krc\roboter\config\", StringComparison.InvariantCultureIgnoreCase) != -1 ||
+                                                            elementInfo.Manifest.ActionParameter.IndexOf(@"Config:\", StringComparison.InvariantCultureIgnoreCase) != -1);
+        }
+    }
+}

@@ -1,0 +1,38 @@
+namespace BelneVel.DeploymentPackage
+{
+    /// <summary>
+    /// Element kinds a package can contain.
+    /// </summary>
+    public enum KrcElementType
+    {
+
+        /// <summary>
+        /// A KRL file element.
+        /// </summary>
+        Krl,
+
+        Mada,
+
+        Config,
+
+        File,
+
+        Registry,
+
+        Setup,
+
+        Solution,
+
+        Safety,
+
+        Global,
+
+        Option,
+
+        ExternalTool,
+
+        ProConOs,
+
+        Authorization
+    }
+}

@@ -1,0 +1,14 @@
+namespace BelneVel.DeploymentPackage
+{
+    /// <summary>
+    /// Type of a controller
+    /// </summary>
+    public enum KrcType
+    {
+        /// <summary>Kss controller</summary>
+        Kss = 0,
+
+        /// <summary>Vss controller</summary>
+        Vss = 1
+    }
+}

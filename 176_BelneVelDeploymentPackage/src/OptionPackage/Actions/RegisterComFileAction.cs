@@ -1,0 +1,24 @@
+using BelneVel.CoreUtil.ExceptionHandling;
+using BelneVel.Contracts;
+using BelneVel.DeploymentPackage.Installer;
+
+namespace BelneVel.DeploymentPackage.OptionPackage.Actions
+{
+  /// <summary>
+  /// Base for COM registration steps. Any non-zero exit of the registration tool becomes a COM
+  /// exception naming ComFilePath.
+  /// </summary>
+  abstract class RegisterComFileAction : InstallAction
+  {
+    protected string ComFilePath { get; }
+    private IProcessStarter ProcessStarter { get; }
+
+    protected void ExecuteComRegistration(string fileName, string arguments, ErrorCode errorCode)
+    {
+      var exitCode = this.ProcessStarter.StartProcessAndWaitForExit(fileName, arguments, this.OptionInstallationLogger);
+      if (exitCode != 0) {
+        throw ErrorHelper.CreateException(ExceptionSource.COM, errorCode, null, this.ComFilePath);
+      }
+    }
+  }
+}

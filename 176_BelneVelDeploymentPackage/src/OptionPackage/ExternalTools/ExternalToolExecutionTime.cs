@@ -1,0 +1,18 @@
+namespace BelneVel.DeploymentPackage.OptionPackage.ExternalTools
+{
+    /// <summary>
+    /// Enum defining the point in time when a external application compensation is called.
+    /// </summary>
+    public enum ExternalToolExecutionTime
+    {
+        /// <summary>
+        /// Call compensation after the option setup has run.
+        /// </summary>
+        AfterOptionSetup,
+
+        /// <summary>
+        /// Call compensation before the option setup has run.
+        /// </summary>
+        BeforeOptionSetup,
+    }
+}

@@ -1,0 +1,15 @@
+namespace BelneVel.DeploymentPackage.OptionPackage
+{
+    /// <summary>
+    /// Defines the locations of an option package repository.
+    /// </summary>
+    public enum RepositoryLocation
+    {
+        /// <summary>
+        /// Values are stored or compared as integers, so keep them unchanged.
+        /// </summary>
+        RootInstallationDirectory = 0,
+        WorkVisualDownloadDirectory = 1,
+        WorkVisualInstallationDirectory = 2
+    }
+}

@@ -1,0 +1,18 @@
+namespace BelneVel.DeploymentPackage.OptionPackage.RepositoryManagement
+{
+    /// <summary>
+    /// Provides information about how versions should be matched.
+    /// </summary>
+    public enum OnDemandOptionPackageUpdateStrategy
+    {
+        /// <summary>
+        /// The exact version.
+        /// </summary>
+        ExactVersion,
+
+        /// <summary>
+        /// The latest version.
+        /// </summary>
+        LatestVersion
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using BelneVel.WorkOnline.Repository;
+
+namespace BelneVel.WorkOnline.Contracts
+{
+    /// <summary>
+    /// Flags, so one item can be, for example, both renamed and changed.
+    /// </summary>
+    [Flags]
+    public enum ModificationType
+    {
+        None = 0,
+        Changed = 0x1,
+        Renamed = 0x2,
+        Added = 0x4,
+        Deleted = 0x8,
+        Moved = 0x10,
+    }
+}

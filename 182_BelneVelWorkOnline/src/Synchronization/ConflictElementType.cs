@@ -1,0 +1,12 @@
+namespace BelneVel.WorkOnline.Synchronization
+{
+    /// <summary>
+    /// The kind of element a conflict is about.
+    /// </summary>
+    public enum ConflictElementType
+    {
+        None,
+        File,
+        Directory
+    }
+}

@@ -1,0 +1,8 @@
+namespace BelneVel.WorkOnline.ViewModel
+{
+  public interface ICheckStrategy
+  {
+    void CheckAll();
+    void UncheckAll();
+  }
+}

@@ -1,0 +1,24 @@
+using System;
+using LanviTix.MotionSimulationInterface;
+
+namespace LanviTix.MotionSimulation
+{
+    /// <summary>
+    /// Immutable result of a run. Exception may be null; ToString reports only the status.
+    /// </summary>
+    class MotionSimulationRunResult : IMotionSimulationRunResult
+    {
+        public MotionSimulationRunResult(IMotionSimulationRun run, SimulationRunStatus status, Exception exception)
+        {
+            Run = run;
+            Status = status;
+            Exception = exception;
+        }
+
+        public IMotionSimulationRun Run { get; }
+        public SimulationRunStatus Status { get; }
+        public Exception Exception { get; }
+
+        public override string ToString() => $"Status: {Status}";
+    }
+}

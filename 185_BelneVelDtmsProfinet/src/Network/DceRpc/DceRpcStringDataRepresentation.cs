@@ -1,0 +1,8 @@
+namespace BelneVel.Dtms.Profinet.Network.DceRpc
+{
+    public enum DceRpcStringDataRepresentation : byte
+    {
+        ASCII = 0x00
+    }
+
+}

@@ -1,0 +1,79 @@
+using System;
+
+namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
+{
+    /// <summary>1 block with AM_FirmwareOnlyInformation</summary>
+    public class AM_FirmwareOnlyInformation
+    {
+        /// <summary>
+        /// 1 block with AM_FirmwareOnlyInformation
+        /// </summary>
+        /// <param name="streamAmInfo">1 AM_FirmwareOnlyInformation block information</param>
+        internal AM_FirmwareOnlyInformation(byte[] streamAmInfo)
+        {
+
+            IM_UniqueIdentifier = streamAmInfo.ReadUuid(0);
+
+            // The AM_Location
+            AM_Location = new AM_Location(streamAmInfo.ReadByteArray(
+                16,
+                16));
+
+            IM_Annotation = streamAmInfo.ReadString(
+                32,
+                64, true);
+
+            IM_OrderID = streamAmInfo.ReadUshort(
+                       96);
+
+            AM_SoftwareRevision = streamAmInfo.ReadString(
+              98,
+              64, true);
+
+            IM_Serial_Number = streamAmInfo.ReadString(
+                                98,
+                                64, true);
+        }
+
+
+        /// <summary>
+        /// module identifier
+        /// </summary>
+        public byte[] AM_DeviceIdentification { get; }
+
+        /// <summary>
+        /// Format: station.slot.subslot
+        /// </summary>
+        public AM_Location AM_Location { get; }
+
+        /// <summary>
+        /// Format: Vx.yy.zz
+        /// </summary>
+        public string AM_SoftwareRevision { get; }
+
+        /// <summary>
+        /// E.g. 0x4004 for IOS
+        /// </summary>
+        public ushort AM_TypeIdentification { get; }
+
+        /// <summary>
+        /// e.g. BF2x0m optical fiber connection test kit with parameter server, 10 Mbits
+        /// maximum 64 bytes.
+        /// </summary>
+        public string IM_Annotation { get; }
+
+        /// <summary> e.g. 6GK5894-0GA00-0AA2</summary>
+        public ushort IM_OrderID { get; }
+
+        /// <summary>e.g. A9956599</summary>
+        public string IM_Serial_Number { get; }
+
+        /// <summary>
+        /// Revision of the firmware
+        /// </summary>
+        public IM_Software_Revision IM_Software_Revision { get; }
+
+        /// <summary> e.g. 54f2b94d-5f4b-4fb2-a9cf-caa7f249084b </summary>
+        public Guid IM_UniqueIdentifier { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
+{
+    public interface IRecordDataWrite
+    {
+        byte[] Write();
+    }
+}

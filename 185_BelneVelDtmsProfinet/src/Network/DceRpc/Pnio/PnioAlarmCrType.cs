@@ -1,0 +1,7 @@
+namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
+{
+    public enum PnioAlarmCrType : int
+    {
+        AlarmCr = 0x0001
+    }
+}

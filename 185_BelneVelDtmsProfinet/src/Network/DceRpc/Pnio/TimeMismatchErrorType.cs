@@ -1,0 +1,9 @@
+namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
+{
+    public enum TimeMismatchErrorType
+    {
+        NoSyncMessageReceived = 32768,
+
+        JitterOutOfBoundary = 32771
+    }
+}

@@ -1,0 +1,11 @@
+namespace BelneVel.Dtms.Profinet.UserInterface
+{
+    enum ColumnType
+    {
+        ImageColumn,
+        ComboBoxColumn,
+        TextColumn,
+        RegexTextColumn
+    }
+
+}

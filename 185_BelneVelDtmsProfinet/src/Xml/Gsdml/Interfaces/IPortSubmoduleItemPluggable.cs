@@ -1,0 +1,7 @@
+namespace BelneVel.Dtms.Profinet.Xml.Gsdml.Interfaces
+{
+    public interface IPortSubmoduleItemPluggable
+    {
+        IModuleInfo ModuleInfo { get; }
+    }
+}

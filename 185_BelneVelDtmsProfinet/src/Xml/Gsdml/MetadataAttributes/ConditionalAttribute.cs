@@ -1,0 +1,12 @@
+using System;
+
+namespace BelneVel.Dtms.Profinet.Xml.Gsdml.MetadataAttributes
+{
+  /// <summary>
+  /// Marker for GSDML classes and properties; it holds no data.
+  /// </summary>
+  [AttributeUsage( AttributeTargets.Class | AttributeTargets.Property, AllowMultiple = false )]
+  public class ConditionalAttribute : Attribute
+  {
+  }
+}

@@ -1,0 +1,26 @@
+namespace BelneVel.Dtms.Profinet.Xml.Ippnio1
+{
+    using BelneVel.Dtms.Common;
+
+    /// <summary>
+    /// Represents the DevName element.
+    /// </summary>
+    public class DevName : IXmlWritable
+    {
+        /// <summary>
+        /// Gets or sets the ExCRC.
+        /// </summary>
+        public ExCRC ExCRC { get; set; }
+
+        /// <summary>
+        /// Generates an Xml tag for writing in a Xml Serializing file stream.
+        /// </summary>
+        /// <param name="writer">The stream writer for the Xml file</param>
+        public void WriteXml(System.Xml.XmlWriter writer)
+        {
+            writer.WriteStartElement("DevName");
+            writer.WriteAttribute("ExCRC", this.ExCRC.ToXmlString());
+            writer.WriteEndElement();
+        }
+    }
+}

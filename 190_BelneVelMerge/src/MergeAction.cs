@@ -1,0 +1,29 @@
+namespace BelneVel.Merge
+{
+    /// <summary>
+    /// What a merge does to one object. None means no action, and the display helpers draw no
+    /// change mark for it.
+    /// </summary>
+    public enum MergeAction
+    {
+        /// <summary>
+        /// No action
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// Object will be changed
+        /// </summary>
+        Change,
+
+        /// <summary>
+        /// Object will be added
+        /// </summary>
+        Add,
+
+        /// <summary>
+        /// Object will be deleted
+        /// </summary>
+        Delete
+    }
+}

@@ -1,0 +1,13 @@
+namespace BelneVel.Merge.UI
+{
+    /// <summary>
+    /// Severity of a merge status. None shows no icon.
+    /// </summary>
+    public enum NotificationType
+    {
+        None,
+        Information,
+        Warning,
+        Error
+    }
+}

@@ -1,0 +1,245 @@
+using Jigfdt.Fdt100;
+using BelneVel.Dtms.Base.Base;
+using BelneVel.Dtms.Common.Xml;
+using BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
+using BelneVel.Dtms.Common.Xml.FDTDevIOChannelParameterSchema;
+using BelneVel.Dtms.Common.Xml.FDTDevIOCommunicationSchema;
+using BelneVel.Dtms.Common.Xml.Kdml;
+using System;
+
+namespace BelneVel.Dtms.DevIO
+{
+    /// <summary>
+    /// Extension helpers shared by the device DTMs: process image offsets and sizes, generated I/O
+    /// channels, and mapping of communication and description-file types onto FDT types.
+    /// </summary>
+    internal static class Extensions
+    {
+        internal static uint GetInputImageSize(this DevIOCommunicationChannel channel)
+        {
+            return GetImageSize(channel, isInput: true);
+        }
+
+        internal static uint GetOutputImageSize(this DevIOCommunicationChannel channel)
+        {
+            return GetImageSize(channel, isInput: false);
+        }
+
+        /// <summary>
+        /// The size is a constant 4 for both directions; the channel and the direction flag do not
+        /// affect the result.
+        /// </summary>
+        private static uint GetImageSize(this DevIOCommunicationChannel channel, bool isInput)
+        {
+            return 4;
+        }
+
+        internal static uint GetInputImageOffset(this DevIOCommunicationChannel channel)
+        {
+            return GetImageOffset(channel, isInput: true);
+        }
+
+        internal static uint GetOutputImageOffset(this DevIOCommunicationChannel channel)
+        {
+            return GetImageOffset(channel, isInput: false);
+        }
+
+        /// <summary>
+        /// Returns the byte offset of the lowest bit position among the matching channels of all
+        /// child DTMs. Example: bit positions 19 and 40 give min 19, and 19 &gt;&gt; 3 = 2.
+        /// </summary>
+        private static uint GetImageOffset(this DevIOCommunicationChannel channel, bool isInput)
+        {
+            // Starting at uint.MaxValue lets Math.Min pick the first match. With no matching
+            // channel the result stays at MaxValue >> 3 = 536870911, not zero.
+            uint num = uint.MaxValue;
+            foreach (IDtm item in channel.Children)
+            {
+                foreach (DevIOIOChannel ioChannel in ((IDtmBase)item).IoChannels)
+                {
+                    // Every signal type other than Input counts as output, Unknown included.
+                    if ((ioChannel.SignalType == signalType.Input) == isInput)
+                    {
+                        num = Math.Min(num, ioChannel.BitPosition);
+                    }
+                }
+            }
+
+            return num >> 3;
+        }
+
+        internal static uint GetInputImageOffset(this KdmlProfile kdmlProfile)
+        {
+            return GetImageOffset(kdmlProfile, isInput: true);
+        }
+
+        internal static uint GetOutputImageOffset(this KdmlProfile KdmlProfile)
+        {
+            return GetImageOffset(KdmlProfile, isInput: false);
+        }
+
+        /// <summary>
+        /// Same rule as the channel overload, but the absolute bit address is ByteOffset * 8 +
+        /// BitOffset. Example: byte 3, bit 2 gives 26, and 26 &gt;&gt; 3 = 3.
+        /// </summary>
+        private static uint GetImageOffset(this KdmlProfile kdmlProfile, bool isInput)
+        {
+            uint num = uint.MaxValue;
+            foreach (IOChannel iOChannel in kdmlProfile.Device.IOChannels)
+            {
+                // Any direction other than input, including unknown values, counts as output.
+                if ((iOChannel.Direction == Direction.input) == isInput)
+                {
+                    num = Math.Min(num, iOChannel.BitOffset + (iOChannel.ByteOffset << 3));
+                }
+            }
+
+            return num >> 3;
+        }
+
+        /// <summary>
+        /// Rebuilds the fixed channel set from scratch. Inputs are laid out first and outputs
+        /// follow at the next free bit, so output addresses depend on InputSize.
+        /// </summary>
+        internal static void CreateIoChannels(this StaticDevIODeviceDtm dtm)
+        {
+            ((DtmBase)dtm).Channels.DeleteAllIoChannels();
+            ((DtmBase)dtm).SuspendNotifications();
+            uint offset = 0u;
+            // offset is shared by reference, so the output loop continues where the input loop
+            // stopped. Example: 2 input bytes in byte mode leave offset at 16 for the first
+            // output.
+            CreateIoChannels(dtm, ref offset, dtm.InputSize, signalType.Input);
+            CreateIoChannels(dtm, ref offset, dtm.OutputSize, signalType.Output);
+            ((DtmBase)dtm).ResumeNotifications();
+        }
+
+        /// <summary>
+        /// Creates one channel per byte, or one per bit when UseAsBits is set, and advances offset
+        /// by each channel's bit length.
+        /// </summary>
+        internal static void CreateIoChannels(this StaticDevIODeviceDtm dtm, ref uint offset, ushort size, signalType signalType)
+        {
+            uint num = (uint)(dtm.UseAsBits ? 1 : 8);
+            iecDataType dataType = (dtm.UseAsBits ? iecDataType.BOOL : iecDataType.BYTE);
+            // size * 8 is computed as int, so ushort.MaxValue * 8 = 524280 cannot overflow.
+            int num2 = (int)(dtm.UseAsBits ? ((uint)(size * 8)) : ((uint)size));
+            for (int i = 1; i <= num2; i++)
+            {
+                // The four-digit, one-based number keeps names unique and in sorting order within
+                // a direction. A count above 9999 widens the number.
+                string text = $"{i:0000} {((signalType == signalType.Input) ? "Input" : "Output")}";
+                DevIOIOChannel obj = (DevIOIOChannel)((DtmBase)dtm).Channels.CreateChannel(typeof(DevIOIOChannel), text);
+                obj.Initialize("BelneVel GmbH", text, signalType, dataType, offset, num, 0uL);
+                offset += num;
+            }
+        }
+
+        /// <summary>
+        /// A connect frame gets a new reference, while a disconnect frame reuses the reference it
+        /// carries. Any other frame throws.
+        /// </summary>
+        internal static Guid GetCommunicationReference(this FDTDevIOCommunicationRoot frame)
+        {
+            if (frame.ConnectRequest != null)
+            {
+                return Guid.NewGuid();
+            }
+
+            if (frame.DisconnectRequest != null)
+            {
+                return frame.DisconnectRequest.communicationReference;
+            }
+
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// No_Error maps to null because the schema expresses success by leaving the error element
+        /// absent.
+        /// </summary>
+        internal static CommunicationError ToCommunicationError(this communicationError error)
+        {
+            if (error == communicationError.No_Error)
+            {
+                return null;
+            }
+
+            return new CommunicationError
+            {
+                communicationError = error
+            };
+        }
+
+        /// <summary>
+        /// Direction values other than input and output map to Unknown instead of throwing.
+        /// </summary>
+        internal static signalType GetSignalType(this Direction direction)
+        {
+            switch (direction)
+            {
+                case Direction.input:
+                    return signalType.Input;
+                case Direction.output:
+                    return signalType.Output;
+                default:
+                    return signalType.Unknown;
+            }
+        }
+
+        /// <summary>
+        /// Types without a counterpart map to Unknown, so an unexpected description value still
+        /// produces a channel.
+        /// </summary>
+        internal static iecDataType GetIecDataType(this IecDataType dataType)
+        {
+            switch (dataType)
+            {
+                case IecDataType.BOOL:
+                    return iecDataType.BOOL;
+                case IecDataType.UINT8:
+                    return iecDataType.UINT8;
+                case IecDataType.INT8:
+                    return iecDataType.INT8;
+                case IecDataType.WORD:
+                    return iecDataType.WORD;
+                case IecDataType.DWORD:
+                    return iecDataType.DWORD;
+                case IecDataType.LWORD:
+                    return iecDataType.LWORD;
+                case IecDataType.INT16:
+                    return iecDataType.INT16;
+                case IecDataType.INT32:
+                    return iecDataType.INT32;
+                case IecDataType.INT64:
+                    return iecDataType.INT64;
+                case IecDataType.UINT16:
+                    return iecDataType.UINT16;
+                case IecDataType.UINT32:
+                    return iecDataType.UINT32;
+                case IecDataType.REAL32:
+                    return iecDataType.REAL32;
+                case IecDataType.REAL64:
+                    return iecDataType.REAL64;
+                case IecDataType.UINT64:
+                    return iecDataType.UINT64;
+                case IecDataType.TIME:
+                    return iecDataType.TIME;
+                case IecDataType.TIME_OF_DAY:
+                    return iecDataType.TIME_OF_DAY;
+                case IecDataType.DATE:
+                    return iecDataType.DATE;
+                case IecDataType.DATE_AND_TIME:
+                    return iecDataType.DATE_AND_TIME;
+                case IecDataType.STRING:
+                    return iecDataType.STRING;
+                case IecDataType.WSTRING:
+                    return iecDataType.WSTRING;
+                case IecDataType.BYTE:
+                    return iecDataType.BYTE;
+                default:
+                    return iecDataType.Unknown;
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace BRILETIA.LanviTix.ProcessLayer.Shared.ValidationRule
+{
+    /// <summary>
+    /// Tells whether a threshold limits a value from below or from above.
+    /// </summary>
+    public enum ThresholdType
+    {
+        Minimum,
+        Maximum
+    }
+}

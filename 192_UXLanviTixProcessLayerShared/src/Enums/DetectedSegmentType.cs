@@ -1,0 +1,16 @@
+namespace UX.LanviTix.ProcessLayer.Shared.Enums
+{
+	/// <summary>
+	/// Maps the valid SegmentTypes to drive along a path go along.
+	/// Spline is not yet implemented.
+	/// </summary>
+	public enum DetectedSegmentType
+	{
+		/// <summary>Represents a linear motion along a path.</summary>
+		Lin,
+		/// <summary>Represents a circular motion along a path.</summary>
+		Circ,
+		/// <summary>Represents a spline (not yet supported) motion along a path.</summary>
+		Spline
+	}
+}

@@ -1,0 +1,15 @@
+namespace UX.LanviTix.ProcessLayer.Shared.Enums
+{
+	/// <summary>
+	/// The concrete position based on which the alignment should take place.
+	/// </summary>
+	public enum PathAlignment
+	{
+		/// <summary>The start based alignment.</summary>
+		Startbased,
+		/// <summary>The averagebased alignment.</summary>
+		Averagebased,
+		/// <summary>The endbased alignment.</summary>
+		Endbased,
+	}
+}

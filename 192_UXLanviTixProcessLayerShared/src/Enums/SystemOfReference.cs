@@ -1,0 +1,15 @@
+namespace UX.LanviTix.ProcessLayer.Shared.Enums
+{
+	/// <summary>
+	/// Enum to specify the system of reference.
+	/// </summary>
+	public enum SystemOfReference
+	{
+		/// <summary>Tool coordination system.</summary>
+		Tool,
+		/// <summary>Base coordination system.</summary>
+		Base,
+		/// <summary>World coordination system.</summary>
+		World
+	}
+}

@@ -1,0 +1,15 @@
+namespace UX.LanviTix.ProcessLayer.Shared.Enums
+{
+	public enum ToolDirection
+	{
+		/// <summary>
+		/// The members map to rotations in world coordinates as described on each line.
+		/// </summary>
+		Z_plus, //default Rotation by 0
+		Z_minus, //Rotation by 180 on the x-Axis (in world coordinats)
+		Y_plus, //Rotation by -90 on the x-Axis (in world coordinats)
+		Y_minus, //Rotation by 90 on the x-Axis (in world coordinats)
+		X_plus, //Rotation Transformation by -90 on the y-Axis (in world coordinats)
+		X_minus //Rotation Transformation by 90 on the y-Axis (in world coordinats)
+	}
+}

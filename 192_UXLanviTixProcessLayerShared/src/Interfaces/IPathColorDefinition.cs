@@ -1,0 +1,19 @@
+using System;
+using System.Windows.Media;
+
+using TelveVo.Create3D;
+
+namespace UX.LanviTix.ProcessLayer.Shared.Interfaces
+{
+	public interface IPathColorDefinition
+	{
+		/// <summary>
+		/// A larger value wins when several definitions match.
+		/// </summary>
+		int Priority { get; }
+		Type SupportedStatementType { get; }
+		bool CanHandle(object obj);
+		bool CanSupportConfiguration(IPathColorConfiguration configuration);
+		Color GetColor(object obj);
+	}
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using System.Windows.Media;
+
+using TelveVo.Create3D;
+
+namespace UX.LanviTix.ProcessLayer.Shared.Interfaces
+{
+	/// <summary>
+	/// Interface to fulfill the translation description of the PathColorConfiguraion.
+	/// </summary>
+	public interface IPathColorDescription
+	{
+		/// <summary>
+		/// Maps described keys to their display colours.
+		/// </summary>
+		IDictionary<object, Color> Colors { get; }
+	}
+}

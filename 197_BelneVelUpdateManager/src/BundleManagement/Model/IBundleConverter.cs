@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using JetBrains.Annotations;
+using BelneVel.UpdateManager.Contracts;
+using BelneVel.Update.Core;
+
+namespace BelneVel.UpdateManager.BundleManagement.Model
+{
+    /// <summary>
+    /// Converts bundles into instruction sets and extracts their packages and references.
+    /// </summary>
+    public interface IBundleConverter
+    {
+        [NotNull]
+        IUpdateInstructionSet ConvertToInstructionSet([NotNull] IBundle bundle, [NotNull] IBundleSettings settings);
+
+        [NotNull]
+        IEnumerable<(string Name, IPackage Package)> GetPackagesFrom([NotNull] IBundle bundle);
+
+        [NotNull]
+        IEnumerable<(string Name, string Url)> GetDownloadUrlsFrom([NotNull] IBundle bundle);
+
+        [NotNull]
+        IEnumerable<string> GetPackageReferences([NotNull] IBundle bundle);
+    }
+}

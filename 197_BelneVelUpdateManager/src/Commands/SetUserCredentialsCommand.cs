@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using Syritia.Components;
+using Syritia.UIFramework;
+using JetBrains.Annotations;
+using BelneVel.AFApplicationCore;
+using BelneVel.Update.ClientUtils.RolloutManagement;
+using BelneVel.UpdateManager.CredentialDialog.ViewModel;
+using BelneVel.UpdateManager.MainWindow.ViewModel;
+using BelneVel.UpdateManager.RolloutManagement.ViewModels;
+using BelneVel.UpdateManager.Utils;
+namespace BelneVel.UpdateManager.Commands
+{
+	/// <summary>
+	/// Sets user credentials for the selected targets, either through the update monitor view model
+	/// or for the selected targets of the current rollout.
+	/// </summary>
+	internal class SetUserCredentialsCommand : Syritia.Components.Command
+	{
+		public SetUserCredentialsCommand([NotNull] IUIFramework2 uiFramework, [NotNull] ICommandMediator mediator)
+		{
+			bool flag = uiFramework == null;
+			if (flag)
+			{
+				throw new ArgumentNullException("uiFramework");
+			}
+			bool flag2 = mediator == null;
+			if (flag2)
+			{
+				throw new ArgumentNullException("mediator");
+			}
+			this.mediator = mediator;
+			this.UiFramework = uiFramework;
+			base.OriginalName = "UpdateManager.SetUserCredentials";
+		}
+
+		[NotNull]
+		public IUIFramework2 UiFramework { get; }
+
+		[SonarSuppression("S1309", "S1066")]
+		public override Syritia.Components.CommandStates GetCommandState(object context, params object[] parameters)
+		{
+			// In the update monitor with no selected target the check falls through to the rollout
+			// manager test below.
+			bool flag = this.mediator.IsUpdateMonitor();
+			if (flag)
+			{
+				UpdateManagerViewModel updateMonitorViewModel = this.mediator.GetUpdateMonitorViewModel();
+				bool flag2 = updateMonitorViewModel != null && Enumerable.Any<TargetViewModel>(updateMonitorViewModel.SelectedTargets);
+				if (flag2)
+				{
+					return Syritia.Components.CommandStates.Available;
+				}
+			}
+			bool flag3 = this.mediator.IsRolloutManager() && Enumerable.Any<RolloutTargetViewModel>(this.mediator.GetSelectedRolloutTargets());
+			Syritia.Components.CommandStates result;
+			if (flag3)
+			{
+				result = Syritia.Components.CommandStates.Available;
+			}
+			else
+			{
+				result = Syritia.Components.CommandStates.None;
+			}
+			return result;
+		}
+
+		[SonarSuppression("S1309", "S126")]
+		protected override void OnExecute(object context, params object[] parameters)
+		{
+			// The update monitor takes precedence; the rollout branch runs only when the monitor
+			// is not active.
+			bool flag = this.mediator.IsUpdateMonitor();
+			if (flag)
+			{
+				UpdateManagerViewModel updateMonitorViewModel = this.mediator.GetUpdateMonitorViewModel();
+				if (updateMonitorViewModel != null)
+				{
+					updateMonitorViewModel.SetUserCredentials();
+				}
+			}
+			else
+			{
+				bool flag2 = this.mediator.IsRolloutManager();
+				if (flag2)
+				{
+					// The selection is copied into a list so the same targets are both shown in
+					// the dialog and updated afterwards.
+					this.SetRolloutTargetCredentials(this.mediator.GetRollout(), (from t in this.mediator.GetSelectedRolloutTargets()
+					select t.Target).ToList<IRolloutTarget>());
+				}
+			}
+		}
+
+		/// <summary>
+		/// Offers user names already used in the whole rollout, plus those of the selected targets,
+		/// and writes the entered credentials to every selected target.
+		/// </summary>
+		private void SetRolloutTargetCredentials(IRollout rollout, ICollection<IRolloutTarget> targets)
+		{
+			IEnumerable<TargetConnectionInfo> source = from t in rollout.GetTargets()
+			select t.ConnectionInfo;
+			IEnumerable<TargetConnectionInfo> source2 = from t in targets
+			select t.ConnectionInfo;
+			// Blank and whitespace-only user names are dropped and duplicates removed, e.g. "a",
+			// "", "a", "b" gives "a", "b".
+			List<string> sourceList = (from i in source
+			select i.Username into name
+			where !string.IsNullOrWhiteSpace(name)
+			select name).Distinct<string>().ToList<string>();
+			List<string> userNameList = (from i in source2
+			select i.Username into name
+			where !string.IsNullOrWhiteSpace(name)
+			select name).Distinct<string>().ToList<string>();
+			CredentialDialogViewModel credentialDialogViewModel = new CredentialDialogViewModel(sourceList, userNameList);
+			CredentialDialog.View.CredentialDialog credentialDialog = new CredentialDialog.View.CredentialDialog(credentialDialogViewModel);
+			// ShowWpfDialog returns a nullable bool; cancel or close (false or null) leaves all
+			// credentials unchanged.
+			bool flag = TheApplication.ShowWpfDialog(credentialDialog) == true;
+			if (flag)
+			{
+				foreach (IRolloutTarget rolloutTarget in targets)
+				{
+					// The same user name and password overwrite the existing values on each
+					// selected target.
+					rolloutTarget.ConnectionInfo.Username = credentialDialogViewModel.UserName;
+					rolloutTarget.ConnectionInfo.Password = credentialDialogViewModel.Password;
+				}
+			}
+		}
+
+		[NotNull]
+		private readonly ICommandMediator mediator;
+	}
+}

@@ -1,0 +1,14 @@
+namespace BelneVel.UpdateManager.Filtering.Model
+{
+    /// <summary>
+    /// Comparison used by filter conditions.
+    /// </summary>
+    public enum EqualityOperators
+    {
+        Equals,
+
+        NotEquals,
+        Contains,
+        StartsWith,
+    }
+}

@@ -1,0 +1,13 @@
+namespace BelneVel.UpdateManager.Filtering.Model
+{
+    /// <summary>
+    /// Combines filter conditions.
+    /// </summary>
+    public enum LogicalOperators
+    {
+        And,
+
+        Or,
+        Not
+    }
+}

@@ -1,0 +1,10 @@
+namespace BelneVel.UpdateManager
+{
+    /// <summary>
+    /// Shows a context menu by name.
+    /// </summary>
+    public interface IContextMenuLoader
+    {
+        void ShowContextMenu(string contextMenuName);
+    }
+}

@@ -1,0 +1,66 @@
+using LanviTix.Programming.Online.Properties;
+using System.ComponentModel.Composition;
+using TelveVo.Create3D;
+using TelveVo.UX.Ribbon;
+using TelveVo.UX.Shared;
+
+namespace LanviTix.Programming.Online.Commands.Ribbon
+{
+    /// <summary>
+    /// Defines the class to export the ribbon group for up / download transfer.
+    /// </summary>
+    [Export(typeof(IRibbonGroup))]
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    public class OnlineTransferProgramsGroup : RibbonGroupBase
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="OnlineTransferProgramsGroup" /> class.
+        /// </summary>
+        /// <param name="localizationService">The localization service.</param>
+        [ImportingConstructor]
+        public OnlineTransferProgramsGroup([Import] ILocalizationService localizationService)
+            : base(localizationService)
+        {
+        }
+
+        /// <summary>
+        /// Gets the Ribbon group header.
+        /// </summary>
+        /// <value>The group header.</value>
+        public override string Header
+        {
+            get
+            {
+                // Header text is localized through the resources.
+                return Properties.Resources.OnlineTransferProgramsGroup;
+            }
+        }
+
+        /// <summary>
+        /// Gets the Ribbon group icon.
+        /// </summary>
+        /// <value>The group icon.</value>
+        public override string Icon
+        {
+            get
+            {
+                // no icon
+                return string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Gets the group id.
+        /// </summary>
+        /// <value>The id.</value>
+        public override string Id
+        {
+            get
+            {
+                // This stable id is what the transfer commands are placed under in the ribbon, so
+                // it must not change.
+                return "RibbonOnlineTransferPrograms";
+            }
+        }
+    }
+}

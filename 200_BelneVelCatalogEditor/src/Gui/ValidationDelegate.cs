@@ -1,0 +1,7 @@
+namespace BelneVel.CatalogEditor.Gui
+{
+    /// <summary>
+    /// Validator Function
+    /// </summary>
+    public delegate string ValidationDelegate(string s);
+}

@@ -1,0 +1,23 @@
+using LanviTix.Properties.Editors;
+
+namespace LanviTix.Properties
+{
+    public enum PropertyViewMode
+    {
+        PropertyGrid,
+        Cell,
+        CellEdit,
+        Standalone
+    }
+
+
+    /// <summary>
+    /// Mirrors the three levels of ValidationStatus but is a separate type.
+    /// </summary>
+    public enum InfoTextStyle
+    {
+        Normal,
+        Warning,
+        Error
+    }
+}

@@ -1,0 +1,20 @@
+using System.Windows.Controls;
+using LanviTix.Utils.Validation;
+using TelveVo.Create3D;
+
+namespace LanviTix.Properties.Screens.Configuration
+{
+    /// <summary>
+    /// Interaction logic for ConfigurationView.xaml
+    /// </summary>
+    public partial class ConfigurationView : UserControl
+    {
+        /// <summary>
+        /// The view has no code of its own; all content comes from the XAML.
+        /// </summary>
+        public ConfigurationView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
+{
+    /// <summary>
+    /// Access rights; Unknown is the default value.
+    /// </summary>
+    internal enum Access
+    {
+        Unknown,
+        Read,
+        ReadWrite,
+        ReadOnly,
+        WriteOnly
+    }
+}

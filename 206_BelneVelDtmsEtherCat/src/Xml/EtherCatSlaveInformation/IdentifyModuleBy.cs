@@ -1,0 +1,11 @@
+namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
+{
+    /// <summary>
+    /// Module identification methods; Unknown is the default value.
+    /// </summary>
+    internal enum IdentifyModuleBy
+    {
+        Unknown,
+        ModuleIdent
+    }
+}

@@ -1,0 +1,10 @@
+namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
+{
+    internal enum TreeViewType
+    {
+        Unknown,
+        Slotgroup,
+        Slot,
+        Pdo
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using LANDALIA.klib.kcollisionutils;
+using TelveVo.Create3D;
+
+namespace UX.LanviTix.ProcessLayer.kLibModules.OptimizeCollisionList
+{
+    /// <summary>
+    /// Returns every node checked and the subset proposed for removal, after the given iterations.
+    /// </summary>
+    public interface IKLibOptimizeCollisionListService
+    {
+        (IList<NodeListEntry> all, IList<NodeListEntry> remove) CalculateNodes(ICollisionDetector collisionDetector, int iterations, CollisionCheckTermination termination);
+    }
+}

@@ -1,0 +1,15 @@
+namespace BelneVel.MadaConfig.FileModel.NGCtrl
+{
+  [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+  [System.SerializableAttribute()]
+  public enum EvalBoundaryType {
+    
+    Off,
+    
+    Min,
+    
+    Max,
+    
+    MinMax,
+  }
+}

@@ -1,0 +1,11 @@
+namespace BelneVel.MadaConfig.FileModel.NGCtrl
+{
+  [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+  [System.SerializableAttribute()]
+  public enum ParameterSetName {
+    
+    PTP,
+    
+    CP,
+  }
+}

@@ -1,0 +1,11 @@
+namespace BelneVel.MadaConfig.MadaImport.Interfaces
+{
+  /// <summary>
+  /// Imports machine data.
+  /// </summary>
+  public interface IMadaImporter
+  {
+    void Import();
+    void DoPreImportActions();
+  }
+}

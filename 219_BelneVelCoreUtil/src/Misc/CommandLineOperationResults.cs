@@ -1,0 +1,18 @@
+namespace BelneVel.CoreUtil.Misc
+{
+    public enum GeneralOperationResult
+    {
+        Successful,
+        Failed
+    }
+
+    /// <summary>
+    /// Adds Canceled for operations that accept a cancellation token.
+    /// </summary>
+    public enum GeneralCancelableOperationResult
+    {
+        Successful,
+        Failed,
+        Canceled
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using JetBrains.Annotations;
+
+namespace BelneVel.CoreUtil.Network.NetworkConnection
+{
+    /// <summary>
+    /// Flags, so values combine with bitwise OR; None (0) requests no options.
+    /// </summary>
+    [Flags]
+    public enum NetworkConnectionType
+    {
+        None = 0,
+
+        /// <summary>
+        /// Marked as used implicitly so analyzers do not report it as unused.
+        /// </summary>
+        [UsedImplicitly]
+        ConnectUpdateProfile = 0x00000001,
+
+        [UsedImplicitly]
+        ConnectUpdateRecent = 0x00000002,
+
+        /// <summary>
+        /// Values skip bits such as 0x20 and 0x40, so keep each member on its own single bit.
+        /// </summary>
+        ConnectTemporary = 0x00000004,
+
+        ConnectInteractive = 0x00000008,
+
+        ConnectPrompt = 0x00000010,
+
+        ConnectRedirect = 0x00000080,
+
+        ConnectCurrentMedia = 0x00000200,
+
+        ConnectCommandLIne = 0x00000800,
+
+        ConnectCmdSaveCred = 0x00001000,
+
+        ConnectCredReset = 0x00002000
+    }
+}

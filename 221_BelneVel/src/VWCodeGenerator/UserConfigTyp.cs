@@ -1,0 +1,21 @@
+namespace BelneVel.VWCodeGenerator
+{
+	/// <summary>
+	/// Collection provides different types of user config
+	/// </summary>
+	public enum UserConfigTyp
+	{
+		/// <summary>
+		/// Current user config
+		/// </summary>
+		Default = 0,
+		/// <summary>
+		/// Makro user config
+		/// </summary>
+		Makro = 1,
+		/// <summary>
+		/// Submit user config
+		/// </summary>
+		Submit = 2,
+	}
+}

@@ -1,0 +1,63 @@
+using System.Collections;
+
+namespace BRAVIDOR.KRC.VW.Design
+	{
+	/// <summary>
+	/// Defines the equality relation.
+	/// </summary>
+	public class EqualRelation : BinaryOperator
+		{
+		/// <value>Gets the operator's precedence.</value>
+		public override int OperatorPrecedence
+			{
+			// Equality shares precedence 6 with the ordering relations.
+			get { return 6; }
+			}
+
+		/// <summary>
+		/// Creates a new <c>EqualRelation</c> operator.
+		/// </summary>
+		public EqualRelation()
+			{
+			}
+
+
+		/// <summary>
+		/// Concrete <c>TreeNode</c> classes that use callback methods in a <c>VMCore</c>
+		/// processing scheme must override this method as follows:
+		/// <code>
+		/// private static ArrayList MyReadCallbacks = new ArrayList(2);
+		/// public static void SetReadCallback (ProcessOperatorDelegate callback, int callbackSet)
+		///		{
+		///		BinaryOperator.SetReadOperatorCallback (callback, callbackSet, MyReadCallbacks);
+		///		}
+		/// </code>
+		/// This method sets a callback for use with the <c>ReadValue</c> function.
+		/// </summary>
+		/// <param name="callback">The callback to be executed.</param>
+		/// <param name="callbackSet">The Virtual Methodologies Callback Set Number.</param>
+		public static void SetReadCallback (ProcessOperatorDelegate callback, int callbackSet)
+			{
+			// Registers into the equality list only.
+			BinaryOperator.SetReadOperatorCallback (callback, callbackSet, MyReadCallbacks);
+			}
+
+
+		/// <summary>
+		/// This method evaluates the value of the expression.
+		/// </summary>
+		public override int ReadValue(int callbackSet)
+			{
+			// The callback for the set decides equality.
+			return ReadValue (callbackSet, MyReadCallbacks);
+			}
+
+
+
+		/// <summary>
+		/// Static and shared across EqualRelation instances.
+		/// </summary>
+		private static ArrayList MyReadCallbacks = new ArrayList(2);
+		}
+		
+	}

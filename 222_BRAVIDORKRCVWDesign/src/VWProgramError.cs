@@ -1,0 +1,51 @@
+namespace BRAVIDOR.KRC.VW.Design
+{
+    /// <summary>
+    ///     The possible VW program error.
+    /// </summary>
+    public enum VWProgramError
+    {
+        /// <summary>
+        /// The members have implicit values counting up from zero in declaration order. Inserting
+        /// or reordering members changes the numbers of every later member, which matters wherever
+        /// the values are stored or compared as integers.
+        /// </summary>
+        InvalidXXIndex,
+        XXOutOfRange,
+
+        ConditionNotBooleanOperand,
+
+        XXNotBooleanOperand,
+        XXNotArithmetic,
+        TargetNotDOorFlag,
+        XXNotBoolean,
+
+        MissingOpenParen,
+        MissingCloseParen,
+        InvalidOperand,
+        UnknownOperand,
+        InvalidExpression,
+        ExpressionNotInteger,
+        ExpressionNotBoolean,
+        ExpressionNotRelational,
+        ExpressionNotBooleanOperand,
+        OperatorsInBooleanOperand,
+        MissingIndexArithmetic,
+        InvalidArithmeticOperand,
+        BadTriggerTarget,
+        FarSensorNotDOorMerker,
+        NearSensorNotDOorMerker,
+        BinaryOutputNotNull,
+        E6POSNotFound,
+        UnknownStatement,
+        InternalError,
+        EOFBeforeRequestedNumLookaheads,
+        UnknownPlcStatement,
+        NotSpecified,
+        OrientationConstantIsNotBooleanLiteral,
+
+        WrongMovementType,
+        ToManyOps,
+        SignNotAllowed
+    }
+}
