@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Landalia.Trace.Core;
-using Landalia.Trace.Core.Model.ChannelVisualization;
+using static Landalia.Trace.Core.Model.ChannelVisualization;
 using Landalia.Trace.Ui.Properties;
-using Microsoft.Toolkit.Mvvm.ComponentModel;
-using Microsoft.Toolkit.Mvvm.Messaging;
-using Microsoft.Toolkit.Mvvm.Messaging.Messages;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging.Messages;
 using System.Windows;
 
 namespace Landalia.Trace.Ui

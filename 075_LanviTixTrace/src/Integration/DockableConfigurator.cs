@@ -5,7 +5,7 @@ using Landalia.Trace.Core;
 using Landalia.Trace.Ui;
 using Landalia.Trace.Ui.Properties;
 using Landalia.Trace.Ui.ViewModel;
-using Microsoft.Toolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging;
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Composition;

@@ -11,7 +11,7 @@ using TelveVo.UX.Shared;
 using Landalia.Trace.Core;
 using Landalia.Trace.Ui.View;
 using Landalia.Trace.Ui.ViewModel;
-using Microsoft.Toolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging;
 
 namespace LanviTix.Trace.Integration
 {

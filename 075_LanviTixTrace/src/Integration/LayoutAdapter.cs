@@ -13,8 +13,8 @@ using Landalia.Trace.Core.Model.Serialization;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Microsoft.Toolkit.Mvvm.Messaging;
-using Microsoft.Toolkit.Mvvm.Messaging.Messages;
+using CommunityToolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging.Messages;
 using TelveVo.Create3D;
 using static BelneVel.AtomsServices.AtomModelExtensions;
 

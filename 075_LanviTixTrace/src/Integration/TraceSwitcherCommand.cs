@@ -1,6 +1,6 @@
 using Caliburn.Micro;
 using Landalia.Trace.Core;
-using Microsoft.Toolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging;
 using System.ComponentModel.Composition;
 using System.Windows;
 using TelveVo.Create3D;

@@ -133,10 +133,10 @@ namespace Landalia.Trace.Ui.PlotViewEx {
         private void SendPanMessage() {
             // wenn das Plot Bereich verschoben wird, soll ein Nachricht gesendet werden. 
             if (IsOnlyXAxisSelectedToPan()) {
-                MultipleAxesPlotCommands.Messenger.Send(new Microsoft.Toolkit.Mvvm.Messaging.Messages.ValueChangedMessage<string>(MultipleAxesPlotCommands.OxyPlot_Pan_X));
+                MultipleAxesPlotCommands.Messenger.Send(new CommunityToolkit.Mvvm.Messaging.Messages.ValueChangedMessage<string>(MultipleAxesPlotCommands.OxyPlot_Pan_X));
             }
             else {
-                MultipleAxesPlotCommands.Messenger.Send(new Microsoft.Toolkit.Mvvm.Messaging.Messages.ValueChangedMessage<string>(MultipleAxesPlotCommands.OxyPlot_Pan));
+                MultipleAxesPlotCommands.Messenger.Send(new CommunityToolkit.Mvvm.Messaging.Messages.ValueChangedMessage<string>(MultipleAxesPlotCommands.OxyPlot_Pan));
             }
         }
 

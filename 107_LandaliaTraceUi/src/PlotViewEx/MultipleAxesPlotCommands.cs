@@ -1,6 +1,6 @@
 namespace Landalia.Trace.Ui.PlotViewEx {
-    using Microsoft.Toolkit.Mvvm.Messaging;
-    using Microsoft.Toolkit.Mvvm.Messaging.Messages;
+    using CommunityToolkit.Mvvm.Messaging;
+    using CommunityToolkit.Mvvm.Messaging.Messages;
     using OxyPlot;
     using OxyPlot.Axes;
     using OxyPlot.Series;

@@ -3,8 +3,8 @@ namespace Landalia.Trace.Ui.PlotViewEx {
     using System.Linq;
     using Core.Extensions;
     using Core.Model;
-    using Microsoft.Toolkit.Mvvm.Messaging;
-    using Microsoft.Toolkit.Mvvm.Messaging.Messages;
+    using CommunityToolkit.Mvvm.Messaging;
+    using CommunityToolkit.Mvvm.Messaging.Messages;
     using OxyPlot;
     using OxyPlot.Axes;
     using OxyPlot.Series;

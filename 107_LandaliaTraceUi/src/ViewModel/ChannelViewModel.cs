@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using Microsoft.Toolkit.Mvvm.ComponentModel;
-using Microsoft.Toolkit.Mvvm.Messaging;
-using Microsoft.Toolkit.Mvvm.Messaging.Messages;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging.Messages;
 using Landalia.Trace.Core;
 using Landalia.Trace.Core.Model;
 using Landalia.Trace.Ui.Converters;

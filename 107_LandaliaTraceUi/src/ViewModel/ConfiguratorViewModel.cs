@@ -5,9 +5,9 @@ using Landalia.Trace.Core;
 using Landalia.Trace.Core.Message;
 using Landalia.Trace.Core.Model;
 using Landalia.Trace.Core.Model.Serialization;
-using Microsoft.Toolkit.Mvvm.ComponentModel;
-using Microsoft.Toolkit.Mvvm.Messaging;
-using Microsoft.Toolkit.Mvvm.Messaging.Messages;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging.Messages;
 
 namespace Landalia.Trace.Ui.ViewModel;
 

@@ -1,5 +1,5 @@
-using Landalia.Trace.Core.Model.ChannelVisualization;
-using Microsoft.Toolkit.Mvvm.Input;
+using static Landalia.Trace.Core.Model.ChannelVisualization;
+using CommunityToolkit.Mvvm.Input;
 using OxyPlot;
 using System;
 using System.Windows;

@@ -1,12 +1,12 @@
 using Landalia.Trace.Core;
 using Landalia.Trace.Core.Message;
 using Landalia.Trace.Core.Model;
-using Landalia.Trace.Core.Model.ChannelVisualization;
+using static Landalia.Trace.Core.Model.ChannelVisualization;
 using Landalia.Trace.Core.Model.Serialization;
 using Landalia.Trace.Ui.Properties;
-using Microsoft.Toolkit.Mvvm.ComponentModel;
-using Microsoft.Toolkit.Mvvm.Messaging;
-using Microsoft.Toolkit.Mvvm.Messaging.Messages;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging.Messages;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Landalia.Trace.Core.Model;
-using Microsoft.Toolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging;
 
 namespace Landalia.Trace.Core.Message
 {

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Landalia.Trace.Core.Model;
-using Landalia.Trace.Core.Model.RecordStore.RecordCollection;
-using Microsoft.Toolkit.Mvvm.Messaging;
+using static Landalia.Trace.Core.Model.RecordStore.RecordCollection;
+using CommunityToolkit.Mvvm.Messaging;
 
 namespace Landalia.Trace.Core.Message
 {

@@ -1,7 +1,7 @@
 using System;
 using Landalia.Trace.Core.Model;
 using Landalia.Trace.Core.Model.Serialization;
-using Microsoft.Toolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging;
 
 namespace Landalia.Trace.Core.Message
 {

@@ -1,6 +1,6 @@
 using System;
 using Landalia.Trace.Core.Model;
-using Microsoft.Toolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging;
 
 namespace Landalia.Trace.Core.Message
 {

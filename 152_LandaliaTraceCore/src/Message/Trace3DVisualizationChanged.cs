@@ -1,6 +1,6 @@
 using System;
-using Landalia.Trace.Core.Model.ChannelVisualization;
-using Microsoft.Toolkit.Mvvm.Messaging;
+using static Landalia.Trace.Core.Model.ChannelVisualization;
+using CommunityToolkit.Mvvm.Messaging;
 
 namespace Landalia.Trace.Core.Message
 {
