@@ -50,7 +50,7 @@ namespace BelneVel.Krl {
 			// model's type cache.
 			get {
 				var customType = type as CustomDataType;
-				if (customType != null && HasModule && Module.HasModel && customType.Type == BaseTypeEnum.Unknown && customType.Name != null 
+				if (customType != null && HasModule && Module.HasModel && customType.Type == KnownCustomTypes.Unknown && customType.Name != null 
 						&& Module.Model.TypCache.Contains(customType.Name)) {
 					customType.Type = Module.Model.TypCache.GetType(customType.Name).Type;
 					return customType;

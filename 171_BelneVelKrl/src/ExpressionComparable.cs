@@ -1,4 +1,5 @@
 using System;
+using BelneVel.Krl.Serialization;
 using System.Collections.Generic;
 
 namespace BelneVel.Krl

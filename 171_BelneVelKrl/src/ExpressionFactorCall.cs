@@ -1,4 +1,5 @@
 using System;
+using BelneVel.Krl.Serialization;
 
 namespace BelneVel.Krl
 {

@@ -9,6 +9,16 @@ namespace BelneVel.Krl
 
         public string Id { get; set; }
 
+        public override string ToKrl(System.Version version, Serialization.IndentationCounter indentationCounter)
+        {
+            var sb = new System.Text.StringBuilder();
+            sb.Append(indentationCounter.GetIndentation());
+            sb.Append("GOTO ");
+            sb.Append(Id);
+            AppendCommentIfExisting(sb);
+            return sb.ToString();
+        }
+
         #endregion Properties
     }
 }

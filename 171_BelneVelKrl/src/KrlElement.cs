@@ -61,6 +61,11 @@ namespace BelneVel.Krl
 
         public abstract string ToKrl(Version version, Serialization.IndentationCounter indentationCounter);
 
+        public string ToKrl(Version version)
+        {
+            return ToKrl(version, new Serialization.IndentationCounter());
+        }
+
         /// <summary>
         /// Adds ";comment" only for elements that implement ICommentedItem and have a comment that
         /// is not empty.

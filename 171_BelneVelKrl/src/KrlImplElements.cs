@@ -378,6 +378,12 @@ namespace BelneVel.Krl
     /// </summary>
     public class AninOff : Anout
     {
+        public override string ToKrl(Version version, IndentationCounter indentationCounter)
+        {
+            var sb = new StringBuilder("ANIN OFF " + SignalName);
+            AppendCommentIfExisting(sb);
+            return sb.ToString();
+        }
     }
 
     /// <summary>
@@ -390,12 +396,19 @@ namespace BelneVel.Krl
         /// </summary>
         /// <value>The expression.</value>
         public ExpressionArithmetic Expression { get; set; }
+
+        public override string ToKrl(Version version, IndentationCounter indentationCounter)
+        {
+            var sb = new StringBuilder("ANIN ON " + SignalName + " = " + Expression.ToKrl(version, indentationCounter));
+            AppendCommentIfExisting(sb);
+            return sb.ToString();
+        }
     }
 
     /// <summary>
     /// Class Anout.
     /// </summary>
-    public class Anout : InstructionTech
+    public abstract class Anout : InstructionTech
     {
         /// <summary>
         /// Gets or sets the name of the signal.
@@ -409,6 +422,12 @@ namespace BelneVel.Krl
     /// </summary>
     public class AnoutOff : Anout
     {
+        public override string ToKrl(Version version, IndentationCounter indentationCounter)
+        {
+            var sb = new StringBuilder("ANOUT OFF " + SignalName);
+            AppendCommentIfExisting(sb);
+            return sb.ToString();
+        }
     }
 
     /// <summary>
@@ -427,6 +446,15 @@ namespace BelneVel.Krl
         /// </summary>
         /// <value>The delay.</value>
         public ExpressionArithmetic Delay { get; set; }
+
+        public override string ToKrl(Version version, IndentationCounter indentationCounter)
+        {
+            var sb = new StringBuilder("ANOUT ON " + SignalName + " = " + Expression.ToKrl(version, indentationCounter));
+            if (Delay != null)
+                sb.Append(" DELAY=").Append(Delay.ToKrl(version, indentationCounter));
+            AppendCommentIfExisting(sb);
+            return sb.ToString();
+        }
     }
 
     /// <summary>
@@ -1098,7 +1126,7 @@ namespace BelneVel.Krl
             set
             {
                 // Setting false clears any flag, FF included.
-                this.Flags = value ? ForceFlags.F : ForceFlags.NotSet;
+                this.Flags = value ? ForceFlags.F : ForceFlags.None;
             }
         }
 
@@ -1645,11 +1673,11 @@ namespace BelneVel.Krl
 
             // A second blending parameter is written only after the first; if only the second is
             // set, both are left out.
-            if (BlendingParameterFirst != BlendingState.NotDefined)
+            if (BlendingParameterFirst != BlendingParameters.None)
             {
                 sb.AppendFormat(" {0}", BlendingParameterFirst.ToString());
 
-                if (BlendingParameterSecond != BlendingState.NotDefined)
+                if (BlendingParameterSecond != BlendingParameters.None)
                 {
                     sb.AppendFormat(" {0}", BlendingParameterSecond.ToString());
                 }
@@ -1657,7 +1685,7 @@ namespace BelneVel.Krl
 
             // The space is added for any set direction, but text follows only for Tool and Base,
             // so any other value leaves a trailing space.
-            if (RelativeDirection != RelativeDirection.NotDefined)
+            if (RelativeDirection != RelativeDirection.None)
             {
                 sb.Append(" ");
             }
@@ -1686,6 +1714,16 @@ namespace BelneVel.Krl
         /// </summary>
         /// <value>The expression.</value>
         public ExpressionArithmetic Expression { get; set; }
+
+        public override string ToKrl(Version version, IndentationCounter indentationCounter)
+        {
+            var sb = new StringBuilder();
+            sb.Append(indentationCounter.GetIndentation());
+            sb.Append("CONFIRM ");
+            sb.Append(Expression.ToKrl(version, indentationCounter));
+            AppendCommentIfExisting(sb);
+            return sb.ToString();
+        }
     }
 
     /// <summary>

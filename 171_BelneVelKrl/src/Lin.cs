@@ -27,10 +27,10 @@ namespace BelneVel.Krl
             sb.Append(Point.ToKrl(new Version(), new Serialization.IndentationCounter()));
             // CONT is treated as "none": the second parameter is written only when the first one
             // is.
-            if (BlendingParameterFirst != BlendingParameterType.CONT)
+            if (BlendingParameterFirst != BlendingParameters.None)
             {
                 sb.AppendFormat(" {0}", BlendingParameterFirst);
-                if (BlendingParameterSecond != BlendingParameterType.CONT)
+                if (BlendingParameterSecond != BlendingParameters.None)
                 {
                     sb.AppendFormat(" {0}", BlendingParameterSecond);
                 }

@@ -413,9 +413,9 @@ namespace BelneVel.Krl
 
 				if (statement is Spline spline)
 				{
-					foreach (var assignment in spline.Assignments)
+					foreach (var splineAssignment in spline.Assignments)
 					{
-						foreach (var idReference in GetIdReferences(assignment))
+						foreach (var idReference in GetIdReferences(splineAssignment))
 						{
 							yield return idReference;
 						}
@@ -442,9 +442,9 @@ namespace BelneVel.Krl
 
 				if (statement is SplinePtp splinePtp)
 				{
-					foreach (var assignment in splinePtp.Assignments)
+					foreach (var splineAssignment in splinePtp.Assignments)
 					{
-						foreach (var idReference in GetIdReferences(assignment))
+						foreach (var idReference in GetIdReferences(splineAssignment))
 						{
 							yield return idReference;
 						}

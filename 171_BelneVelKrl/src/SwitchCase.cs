@@ -48,6 +48,14 @@ namespace BelneVel.Krl
             return this.Statements;
         }
 
+        /// <summary>
+        /// The case labels only; the owning SWITCH writes the statements.
+        /// </summary>
+        public override string ToKrl(System.Version version, IndentationCounter indentationCounter)
+        {
+            return SwitchIds.Count == 0 ? "DEFAULT" : "CASE " + string.Join(", ", SwitchIds.ConvertAll(x => x.ToKrl(version, indentationCounter)));
+        }
+
         public int StartLine
         {
             get { return this.ParsedFromLine; }

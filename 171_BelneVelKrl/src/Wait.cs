@@ -3,6 +3,6 @@ namespace BelneVel.Krl
     /// <summary>
     /// Common base for the WAIT statement forms.
     /// </summary>
-    public class Wait : InstructionFlow
+    public abstract class Wait : InstructionFlow
     { }
 }

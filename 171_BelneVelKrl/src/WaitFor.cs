@@ -7,5 +7,12 @@ namespace BelneVel.Krl
     {
         public Expression Expression { get; set; }
 
+        public override string ToKrl(System.Version version, Serialization.IndentationCounter indentationCounter)
+        {
+            var sb = new System.Text.StringBuilder("WAIT FOR " + Expression.ToKrl(version, indentationCounter));
+            AppendCommentIfExisting(sb);
+            return sb.ToString();
+        }
+
     }
 }

@@ -5,6 +5,7 @@ using System.Xml.Linq;
 
 namespace Landalia.MachineConfig.Tools
 {
+    using Convert = System.Convert;
     public static class XElementExtensions
     {
         /// <summary>

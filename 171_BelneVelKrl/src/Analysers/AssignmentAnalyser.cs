@@ -111,7 +111,7 @@ namespace BelneVel.Krl.Analysers
             }
 
             // unknown
-            if (targetType.Equals(DataType.Unknown) || (enumType != null && enumType.Type == KnownCustomTypes.Undefined))
+            if (targetType.Equals(DataType.Unknown) || (enumType != null && enumType.Type == KnownCustomTypes.Unknown))
                 return;
 
             // Operand types inside the expression are checked before the overall result type, so

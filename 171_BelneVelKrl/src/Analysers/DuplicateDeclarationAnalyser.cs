@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BelneVel.Krl.Contexts;
-using BelneVel.Krl.Definitions;
 using BelneVel.Krl.Parsing;
-using BelneVel.Krl.ProjectSystem;
 
 namespace BelneVel.Krl.Analysers
 {

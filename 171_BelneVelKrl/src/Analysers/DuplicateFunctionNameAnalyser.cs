@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using BelneVel.Krl.Definitions;
 using BelneVel.Krl.Parsing;
-using BelneVel.Krl.ProjectSystem;
 
 namespace BelneVel.Krl.Analysers
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using BelneVel.Krl.Definitions;
 using BelneVel.Krl.Interfaces;
 using BelneVel.Krl.Parsing;
-using BelneVel.Krl.ProjectSystem;
 
 namespace BelneVel.Krl.Analysers
 {
@@ -62,7 +60,7 @@ namespace BelneVel.Krl.Analysers
         private void AnalyseLocalFunction(Function function)
         {
             // Only calls found within the function's own module are checked.
-            foreach (var call in function.GetCalls(ignoreUnability: false, scope: SearchScope.Module))
+            foreach (var call in function.GetCalls(matchSignature: false, scope: SearchScope.Module))
             {
                 var argumentsCount = call.Arguments.Count;
                 var definitionsCount = function.ParamterDefinitions.Count;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using BelneVel.Krl.Parsing;
-using BelneVel.Krl.ProjectSystem;
 
 namespace BelneVel.Krl.Analysers
 {

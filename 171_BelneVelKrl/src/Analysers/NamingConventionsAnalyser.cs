@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using BelneVel.Krl.Interfaces;
+using BelneVel.Krl.Contexts;
 using BelneVel.Krl.Parsing;
-using BelneVel.Krl.ProjectSystem;
 
 namespace BelneVel.Krl.Analysers
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using BelneVel.Krl.Definitions;
 using BelneVel.Krl.Interfaces;
 using BelneVel.Krl.Parsing;
-using BelneVel.Krl.ProjectSystem;
 
 namespace BelneVel.Krl.Analysers
 {

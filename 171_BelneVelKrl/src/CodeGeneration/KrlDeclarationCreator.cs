@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using BelneVel.Krl.Interfaces;
-using BelneVel.Krl.KrlCodeDom;
 using BelneVel.Krl.KrlModelHelper;
 using BelneVel.Krl.CodeGeneration.KrlDataTypes;
 using BelneVel.Krl.CodeGeneration.PredefinedDataTypes;
@@ -247,7 +246,7 @@ namespace BelneVel.Krl.CodeGeneration
             return new DeclarationHolder(decl);
         }
 
-        public static DeclArray CreateDeclaration(KrlCharArrayClass variable, KrlCodeDom.DeclarationList list)
+        public static DeclArray CreateDeclaration(KrlCharArrayClass variable, DeclarationList list)
         {
             int[] lengths = variable.IndexLengths;
             var decl = new DeclArray(list, variable.Name, new BaseDataType(BaseTypeEnum.Char), lengths);
@@ -273,7 +272,7 @@ namespace BelneVel.Krl.CodeGeneration
             return decl;
         }
 
-        public static IDeclarationHolder CreateDeclaration<T>(KrlArrayClass<T> array, KrlCodeDom.DeclarationList list) where T : KrlVariableBaseClass, new()
+        public static IDeclarationHolder CreateDeclaration<T>(KrlArrayClass<T> array, DeclarationList list) where T : KrlVariableBaseClass, new()
         {
             int[] lengths = array.IndexLengths;
             DeclArray decl;
@@ -478,7 +477,7 @@ namespace BelneVel.Krl.CodeGeneration
             AddStatusTurn(aggregate, status, turn);
         }
 
-        public static void UpdateDeclaration(IDeclarationHolder declarationHolder, KrlVariableBaseClass variable, KrlCodeDom.DeclarationList declarationList, Action<KrlVariableBaseClass, IDeclarationHolder, IDeclarationHolder> updateDeclarationDictionariesCallback)
+        public static void UpdateDeclaration(IDeclarationHolder declarationHolder, KrlVariableBaseClass variable, DeclarationList declarationList, Action<KrlVariableBaseClass, IDeclarationHolder, IDeclarationHolder> updateDeclarationDictionariesCallback)
         {
             // The checks run in this order because an array must never be treated as a base type.
             // Anything that is not an array, a base type or a predefined type is cast to
@@ -1202,7 +1201,7 @@ namespace BelneVel.Krl.CodeGeneration
         // struct
         // - the declaration can be empty or contain an aggregate
 
-        private static void UpdateDeclaration(IDeclarationHolder declarationHolder, KrlComposedCustomTypeClass customTypeVariable, KrlCodeDom.DeclarationList declarationList, Action<KrlVariableBaseClass, IDeclarationHolder, IDeclarationHolder> updateDeclarationDictionariesCallback)
+        private static void UpdateDeclaration(IDeclarationHolder declarationHolder, KrlComposedCustomTypeClass customTypeVariable, DeclarationList declarationList, Action<KrlVariableBaseClass, IDeclarationHolder, IDeclarationHolder> updateDeclarationDictionariesCallback)
         {
             // This stays null when the declaration could be updated in place. A non-null value
             // means the declaration was replaced in declarationList.
@@ -1267,7 +1266,7 @@ namespace BelneVel.Krl.CodeGeneration
             }
         }
 
-        private static IDeclarationHolder UpdateEnumDeclaration(KrlEnumerationClass krlEnum, Declaration decl, KrlCodeDom.DeclarationList declarationList)
+        private static IDeclarationHolder UpdateEnumDeclaration(KrlEnumerationClass krlEnum, Declaration decl, DeclarationList declarationList)
         {
             if (krlEnum == null)
                 throw new ArgumentNullException("krlEnum");
@@ -1313,7 +1312,7 @@ namespace BelneVel.Krl.CodeGeneration
             return null;
         }
 
-        private static IDeclarationHolder UpdateStructDeclaration(KrlComposedCustomTypeClass customTypeVariable, Declaration decl, KrlCodeDom.DeclarationList declarationList)
+        private static IDeclarationHolder UpdateStructDeclaration(KrlComposedCustomTypeClass customTypeVariable, Declaration decl, DeclarationList declarationList)
         {
             var aggregate = CreateStrucVariableAggregate(customTypeVariable as KrlStructClass);
             // The aggregate built from the current members decides the shape. If it has

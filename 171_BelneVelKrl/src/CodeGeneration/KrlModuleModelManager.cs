@@ -471,7 +471,7 @@ namespace BelneVel.Krl.CodeGeneration
                 result.Analog = true;
             }
 
-            if (signalDirection == SignalDirection.Input)
+            if (signalDirection == SignalDirection.In)
             {
                 result.In = true;
             }
@@ -495,7 +495,7 @@ namespace BelneVel.Krl.CodeGeneration
                 end.Analog = true;
             }
 
-            if (signalDirection == SignalDirection.Input)
+            if (signalDirection == SignalDirection.In)
             {
                 end.In = true;
             }
@@ -2095,7 +2095,7 @@ namespace BelneVel.Krl.CodeGeneration
         {
             KrlSignalClass krlSignal = this.CreateBaseTypeVariable<KrlSignalClass>(sig.Id.Name);
 
-            if (!sig.IsDefined.HasValue)
+            if (sig.IsDefined == null)
             {
                 // The index is cast to int; the model stores signal indices as int.
                 krlSignal.Index = (int)sig.StartIo.Index;

@@ -3,7 +3,7 @@ using System;
 using Antlr.Runtime;
 
 using Antlr.Runtime.Tree;
-using KnownCustomTypes=BelneVel.Krl.Parsing.Scanner.KnownCustomTypes;
+using KnownCustomTypes=BelneVel.Krl.KnownCustomTypes;
 
  public partial  class KrlParser : Parser
 {

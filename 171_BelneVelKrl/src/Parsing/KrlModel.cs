@@ -17,7 +17,7 @@ namespace BelneVel.Krl.Parsing
 	{
 		#region Fields
 
-		private readonly Dictionary<string, Parsing.Module> modules;
+		private readonly Dictionary<string, Module> modules;
 
 		#endregion
 

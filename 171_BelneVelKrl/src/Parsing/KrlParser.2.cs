@@ -16,8 +16,6 @@ using Hashtable 	= System.Collections.Hashtable;
 
 using Antlr.Runtime.Tree;
 
-[System.CodeDom.Compiler.GeneratedCode("ANTLR", "3.4")]
-[System.CLSCompliant(false)]
 public partial class KrlParser : Parser
 {
     #region Rules

@@ -3,7 +3,7 @@ namespace BelneVel.Krl.CodeGeneration.KrlDataTypes
     /// <summary>
     /// The new() constraint lets an implementation create element instances on demand.
     /// </summary>
-    public interface IKrlArray<T> : INonGenericKrlArray
+    public interface IKrlArray<T> : INonGenericKrlArray, System.Collections.Generic.IEnumerable<T>
                                     where T : KrlVariableBaseClass, new()
     {
         T TypeDefiningElement { get; set; }

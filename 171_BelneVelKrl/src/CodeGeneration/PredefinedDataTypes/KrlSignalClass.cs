@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using BelneVel.Krl.CodeGeneration.KrlDataTypes;
-using BelneVel.Krl.SerialPersistence;
 
 namespace BelneVel.Krl.CodeGeneration.PredefinedDataTypes
 {

@@ -1,0 +1,6 @@
+namespace BelneVel.Krl.CodeGeneration.KrlDataTypes
+{
+    public interface IKrlBoolean : IKrlBaseTypeVariable<bool>
+    {
+    }
+}
