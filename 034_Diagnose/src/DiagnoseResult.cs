@@ -313,6 +313,17 @@ public sealed class DiagnoseResult : pb::IMessage<DiagnoseResult> {
             NotConfiguredOnline = 3,
             [pbr::OriginalName("HotConnect")]
             HotConnect = 4,
+            // Second names of the same values, as the converter uses them (allow_alias in Diagnose.proto).
+            [pbr::OriginalName("DeviceConfiguredStatus_Undefined", PreferredAlias = false)]
+            Undefined = 0,
+            [pbr::OriginalName("DeviceConfiguredStatus_Match", PreferredAlias = false)]
+            Match = 1,
+            [pbr::OriginalName("DeviceConfiguredStatus_Missing", PreferredAlias = false)]
+            Missing = 2,
+            [pbr::OriginalName("DeviceConfiguredStatus_Excessive", PreferredAlias = false)]
+            Excessive = 3,
+            [pbr::OriginalName("DeviceConfiguredStatus_Mismatch")]
+            Mismatch = 5,
         }
 
         public enum DeviceErrorStatus {
@@ -324,6 +335,14 @@ public sealed class DiagnoseResult : pb::IMessage<DiagnoseResult> {
             ErrorStatusWrong = 2,
             [pbr::OriginalName("ErrorStatusError")]
             ErrorStatusError = 3,
+            [pbr::OriginalName("DeviceErrorStatus_Undefined", PreferredAlias = false)]
+            Undefined = 0,
+            [pbr::OriginalName("DeviceErrorStatus_Green", PreferredAlias = false)]
+            Green = 1,
+            [pbr::OriginalName("DeviceErrorStatus_Yellow", PreferredAlias = false)]
+            Yellow = 2,
+            [pbr::OriginalName("DeviceErrorStatus_Red", PreferredAlias = false)]
+            Red = 3,
         }
     }
 }

@@ -9,14 +9,27 @@ namespace BelneVel.DiagnosisData {
          ConfiguredOnline,
          ConfiguredOffline,
          NotConfiguredOnline,
-         HotConnect
+         HotConnect,
+
+         // Names the diagnosis service converter uses for these values.
+         UNDEFINED = Unknown,
+         MATCH = ConfiguredOnline,
+         MISSING = ConfiguredOffline,
+         EXCESSIVE = NotConfiguredOnline,
+         MISMATCH = 5
       }
 
       public enum DeviceErrorStatus {
          Unknown ,
          Ok ,
          Wrong,
-         Error
+         Error,
+
+         // Names the diagnosis service converter uses for these values.
+         UNDEFINED = Unknown,
+         GREEN = Ok,
+         YELLOW = Wrong,
+         RED = Error
       }
 
       /// <summary>
@@ -44,7 +57,16 @@ namespace BelneVel.DiagnosisData {
          SAFEOP = 4,
 
          // Slave: operational state (PDO is active, Read/Write)
-         OP = 8
+         OP = 8,
+
+         // Names the diagnosis service converter uses for these values.
+         Disappear = UNKNOWN,
+         Init = INIT,
+         Preoperational = PREOP,
+         BootStrap = BOOTSTRAP,
+         SafeOperational = SAFEOP,
+         Operational = OP,
+         State20 = 20
       }
    }
 }

@@ -12,7 +12,13 @@ namespace BelneVel.DiagnosisData {
       ExtensionBus = 2,
 
       /// <summary>ID for SysBus</summary>
-      SystemBus = 4
+      SystemBus = 4,
+
+      // Names the diagnosis clients and converter use for these masters.
+      First = ControllerBus,
+      Bus = ControllerBus,
+      Local = ExtensionBus,
+      Sensor = SystemBus
    }
 
    /// <summary>
@@ -26,6 +32,8 @@ namespace BelneVel.DiagnosisData {
 
       Info = 2,
       
-      Error= 3
+      Error= 3,
+
+      Warn = Warning
    }
 }

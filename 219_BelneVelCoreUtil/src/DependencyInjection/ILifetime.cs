@@ -1,0 +1,7 @@
+namespace BelneVel.CoreUtil.DependencyInjection
+{
+    public interface ILifetime
+    {
+        void WithLifetime(Lifetime lifetime);
+    }
+}

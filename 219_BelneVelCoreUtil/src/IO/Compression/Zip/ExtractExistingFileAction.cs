@@ -1,0 +1,11 @@
+namespace BelneVel.CoreUtil.IO.Compression.Zip
+{
+    public enum ExtractExistingFileAction
+    {
+        Throw,
+
+        OverwriteSilently,
+
+        DoNotOverwrite,
+    }
+}

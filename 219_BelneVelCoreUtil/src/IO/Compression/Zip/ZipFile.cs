@@ -1,0 +1,220 @@
+namespace BelneVel.CoreUtil.IO.Compression.Zip
+{
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.IO.Compression;
+    using System.Linq;
+    using System.Text;
+
+    /// <summary>
+    /// A zip archive to read, change and save. Entries are kept in memory until <see cref="Save()"/>.
+    /// </summary>
+    public class ZipFile : IDisposable
+    {
+        private readonly List<ZipEntry> entries = new List<ZipEntry>();
+
+        public ZipFile()
+        {
+        }
+
+        /// <summary>
+        /// A zip file of that name; an existing file is read, a new one is written by <see cref="Save()"/>.
+        /// </summary>
+        public ZipFile(string fileName)
+        {
+            this.Name = fileName;
+            if (File.Exists(fileName))
+            {
+                using (var stream = File.OpenRead(fileName))
+                {
+                    this.Load(stream);
+                }
+            }
+        }
+
+        public string Name { get; private set; }
+
+        public ICollection<ZipEntry> Entries => this.entries.AsReadOnly();
+
+        public ICollection<string> EntryFileNames => this.entries.Select(e => e.FileName).ToList();
+
+        public int Count => this.entries.Count;
+
+        public ZipEntry this[string fileName] => this.entries.FirstOrDefault(e => string.Equals(e.FileName, Normalize(fileName), StringComparison.OrdinalIgnoreCase));
+
+        public static ZipFile Read(string fileName)
+        {
+            if (!File.Exists(fileName))
+            {
+                throw new FileNotFoundException("Zip file not found.", fileName);
+            }
+
+            return new ZipFile(fileName);
+        }
+
+        public static ZipFile Read(Stream stream)
+        {
+            var zipFile = new ZipFile();
+            zipFile.Load(stream);
+            return zipFile;
+        }
+
+        public static bool IsZipFile(string fileName)
+        {
+            try
+            {
+                using (var stream = File.OpenRead(fileName))
+                using (new ZipArchive(stream, ZipArchiveMode.Read))
+                {
+                    return true;
+                }
+            }
+            catch (InvalidDataException)
+            {
+                return false;
+            }
+            catch (IOException)
+            {
+                return false;
+            }
+        }
+
+        public ZipEntry AddEntry(string entryName, byte[] content)
+        {
+            this.RemoveEntry(entryName);
+            var entry = new ZipEntry(Normalize(entryName), content, DateTime.Now);
+            this.entries.Add(entry);
+            return entry;
+        }
+
+        public ZipEntry AddEntry(string entryName, string content)
+        {
+            return this.AddEntry(entryName, Encoding.UTF8.GetBytes(content));
+        }
+
+        public ZipEntry AddEntry(string entryName, Stream content)
+        {
+            using (var memory = new MemoryStream())
+            {
+                content.CopyTo(memory);
+                return this.AddEntry(entryName, memory.ToArray());
+            }
+        }
+
+        /// <summary>
+        /// Adds a file under its name in the given archive directory (the root when empty).
+        /// </summary>
+        public ZipEntry AddFile(string fileName, string directoryPathInArchive = "")
+        {
+            var entry = this.AddEntry(Combine(directoryPathInArchive, Path.GetFileName(fileName)), File.ReadAllBytes(fileName));
+            entry.ModifiedTime = File.GetLastWriteTime(fileName);
+            return entry;
+        }
+
+        /// <summary>
+        /// Adds the files of a directory tree under the given archive directory (the root when empty).
+        /// </summary>
+        public void AddDirectory(string directoryName, string directoryPathInArchive = "")
+        {
+            foreach (var file in Directory.GetFiles(directoryName))
+            {
+                this.AddFile(file, directoryPathInArchive);
+            }
+
+            foreach (var directory in Directory.GetDirectories(directoryName))
+            {
+                this.AddDirectory(directory, Combine(directoryPathInArchive, Path.GetFileName(directory)));
+            }
+        }
+
+        public ZipEntry AddDirectoryByName(string directoryNameInArchive)
+        {
+            return this.AddEntry(Normalize(directoryNameInArchive).TrimEnd('/') + "/", new byte[0]);
+        }
+
+        public void RemoveEntry(string fileName)
+        {
+            this.entries.RemoveAll(e => string.Equals(e.FileName, Normalize(fileName), StringComparison.OrdinalIgnoreCase));
+        }
+
+        public void ExtractAll(string path)
+        {
+            this.ExtractAll(path, ExtractExistingFileAction.Throw);
+        }
+
+        public void ExtractAll(string path, ExtractExistingFileAction existingFileAction)
+        {
+            foreach (var entry in this.entries)
+            {
+                entry.Extract(path, existingFileAction);
+            }
+        }
+
+        public void Save()
+        {
+            if (string.IsNullOrEmpty(this.Name))
+            {
+                throw new InvalidOperationException("The zip file has no name; use Save(fileName).");
+            }
+
+            using (var stream = File.Create(this.Name))
+            {
+                this.Save(stream);
+            }
+        }
+
+        public void Save(string fileName)
+        {
+            this.Name = fileName;
+            this.Save();
+        }
+
+        public void Save(Stream stream)
+        {
+            using (var archive = new ZipArchive(stream, ZipArchiveMode.Create, true))
+            {
+                foreach (var entry in this.entries)
+                {
+                    var archiveEntry = archive.CreateEntry(entry.FileName);
+                    archiveEntry.LastWriteTime = entry.ModifiedTime;
+                    using (var target = archiveEntry.Open())
+                    using (var source = entry.OpenReader())
+                    {
+                        source.CopyTo(target);
+                    }
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+        }
+
+        private static string Normalize(string name)
+        {
+            return (name ?? string.Empty).Replace('\\', '/').TrimStart('/');
+        }
+
+        private static string Combine(string directory, string name)
+        {
+            return string.IsNullOrEmpty(directory) ? name : Normalize(directory).TrimEnd('/') + "/" + name;
+        }
+
+        private void Load(Stream stream)
+        {
+            using (var archive = new ZipArchive(stream, ZipArchiveMode.Read, true))
+            {
+                foreach (var archiveEntry in archive.Entries)
+                {
+                    using (var source = archiveEntry.Open())
+                    using (var memory = new MemoryStream())
+                    {
+                        source.CopyTo(memory);
+                        this.entries.Add(new ZipEntry(archiveEntry.FullName, memory.ToArray(), archiveEntry.LastWriteTime.LocalDateTime));
+                    }
+                }
+            }
+        }
+    }
+}

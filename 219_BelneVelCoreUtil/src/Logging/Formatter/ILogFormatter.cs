@@ -1,0 +1,7 @@
+namespace BelneVel.CoreUtil.Logging.Formatter
+{
+    public interface ILogFormatter
+    {
+        string Format(LogEntry log);
+    }
+}

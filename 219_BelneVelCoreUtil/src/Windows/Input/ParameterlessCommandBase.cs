@@ -1,0 +1,27 @@
+namespace BelneVel.CoreUtil.Windows.Input
+{
+    using System;
+    using System.Windows.Input;
+
+    /// <summary>
+    /// Base of commands that take no parameter.
+    /// </summary>
+    public abstract class ParameterlessCommandBase : ICommand
+    {
+        public event EventHandler CanExecuteChanged
+        {
+            add => CommandManager.RequerySuggested += value;
+            remove => CommandManager.RequerySuggested -= value;
+        }
+
+        public virtual bool CanExecute() => true;
+
+        public abstract void Execute();
+
+        public void RaiseCanExecuteChanged() => CommandManager.InvalidateRequerySuggested();
+
+        bool ICommand.CanExecute(object parameter) => this.CanExecute();
+
+        void ICommand.Execute(object parameter) => this.Execute();
+    }
+}
