@@ -184,7 +184,7 @@ namespace BelneVel.Update.ClientUtils
             {
                 return;
             }
-            foreach (IUpdateJobAction action in updateJob.Actions.Where(a => a.State == UpdateJobActionState.WaitingForPackageUpload))
+            foreach (IUpdateJobAction action in updateJob.Actions.Where(a => a.State == UpdateJobActionState.WaitForMissingPackage))
             {
                 IPackage package = action.Instruction.ToPackage();
                 // This is a cheap check under the read lock; HandleUpload checks again under the

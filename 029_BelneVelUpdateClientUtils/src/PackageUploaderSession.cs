@@ -4,6 +4,7 @@ using System.Linq;
 using JetBrains.Annotations;
 using BelneVel.Update.ClientUtils.FileLoading;
 using BelneVel.Update.ClientUtils.FileLoading.Packages;
+using IPackageFile = BelneVel.Update.ClientUtils.FileLoading.Packages.IPackageFile;
 using BelneVel.Update.Core;
 using BelneVel.Update.Core.Packages;
 

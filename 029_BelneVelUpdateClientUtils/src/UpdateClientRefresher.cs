@@ -5,7 +5,6 @@ namespace BelneVel.Update.ClientUtils
     using System.Linq;
     using JetBrains.Annotations;
     using Update.Client;
-    using Refreshers;
 
     /// <summary>
     /// Provides an update client refresher.
@@ -80,7 +79,7 @@ namespace BelneVel.Update.ClientUtils
         {
             // Only clients in RefreshMode.Auto are refreshed; clients in any other mode are
             // skipped by the periodic refresh.
-            return updateClient.RefreshMode == RefreshMode.Auto;
+            return updateClient.RefreshMode == RefreshMode.Automatic;
         }
 
         #endregion

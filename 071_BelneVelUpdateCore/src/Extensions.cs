@@ -132,7 +132,7 @@ namespace BelneVel.Update.Core
         /// </summary>
         public static IProvisioningPackage ToProvisioningPackage(this IUpdateInstruction instruction)
         {
-            if (instruction == null || instruction.DesiredAction != UpdateAction.Install || instruction.Package == null) return null;
+            if (instruction == null || instruction.DesiredAction != InstallationAction.Install || instruction.Package == null) return null;
             return new ProvisioningPackage(instruction.PackageName, instruction.Package.Version,
                 instruction.PackageType, instruction.Package.DownloadUrl, instruction.Package.ChecksumType,
                 instruction.Package.Checksum);

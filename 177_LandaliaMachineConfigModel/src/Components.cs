@@ -27,19 +27,31 @@ namespace Landalia.MachineConfig.Model {
             "ChBDb21wb25lbnRzLnByb3RvEhhLdWthLk1hY2hpbmVDb25maWcuTW9kZWwi",
             "YAoNQ29tcG9uZW50TGlzdBIPCgd2ZXJzaW9uGAEgASgJEj4KDnNhZmV0eV9k",
             "ZXZpY2VzGAIgAygLMiYuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLlNhZmV0",
-            "eURldmljZSJMCgxTYWZldHlEZXZpY2USEwoLZGV2aWNlX2d1aWQYASABKAkS",
-            "EQoJdmVuZG9yX2lkGAIgASgNEhQKDHByb2R1Y3RfY29kZRgDIAEoDUIfqgIc",
-            "TGFuZGFsaWEuTWFjaGluZUNvbmZpZy5Nb2RlbGIGcHJvdG8z"));
+            "eURldmljZSKcAQoMU2FmZXR5RGV2aWNlEhMKC2RldmljZV9ndWlkGAEgASgJ",
+            "EhEKCXZlbmRvcl9pZBgCIAEoDRIUCgxwcm9kdWN0X2NvZGUYAyABKA0SEQoJ",
+            "b2NjdXJlbmNlGAQgASgFEjsKDGJ1c19pbnN0YW5jZRgFIAEoDjIlLkt1a2Eu",
+            "TWFjaGluZUNvbmZpZy5Nb2RlbC5CdXNJbnN0YW5jZSpECgtCdXNJbnN0YW5j",
+            "ZRIaChZCVVNfSU5TVEFOQ0VfVU5ERUZJTkVEEAASGQoVQlVTX0lOU1RBTkNF",
+            "X1BQQ19TQUZFEAFCH6oCHExhbmRhbGlhLk1hY2hpbmVDb25maWcuTW9kZWxi",
+            "BnByb3RvMw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { },
-          new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
+          new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Landalia.MachineConfig.Model.BusInstance), }, null, new pbr::GeneratedClrTypeInfo[] {
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.ComponentList), global::Landalia.MachineConfig.Model.ComponentList.Parser, new[]{ "Version", "SafetyDevices" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.SafetyDevice), global::Landalia.MachineConfig.Model.SafetyDevice.Parser, new[]{ "DeviceGuid", "VendorId", "ProductCode" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.SafetyDevice), global::Landalia.MachineConfig.Model.SafetyDevice.Parser, new[]{ "DeviceGuid", "VendorId", "ProductCode", "Occurence", "BusInstance" }, null, null, null, null)
           }));
     }
     #endregion
 
   }
+  #region Enums
+  public enum BusInstance {
+    [pbr::OriginalName("BUS_INSTANCE_UNDEFINED")] Undefined = 0,
+    [pbr::OriginalName("BUS_INSTANCE_PPC_SAFE")] PpcSafe = 1,
+  }
+
+  #endregion
+
   #region Messages
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
   public sealed partial class ComponentList : pb::IMessage<ComponentList>
@@ -303,6 +315,8 @@ namespace Landalia.MachineConfig.Model {
       deviceGuid_ = other.deviceGuid_;
       vendorId_ = other.vendorId_;
       productCode_ = other.productCode_;
+      occurence_ = other.occurence_;
+      busInstance_ = other.busInstance_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -348,6 +362,30 @@ namespace Landalia.MachineConfig.Model {
       }
     }
 
+    /// <summary>Field number for the "occurence" field.</summary>
+    public const int OccurenceFieldNumber = 4;
+    private int occurence_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Occurence {
+      get { return occurence_; }
+      set {
+        occurence_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "bus_instance" field.</summary>
+    public const int BusInstanceFieldNumber = 5;
+    private global::Landalia.MachineConfig.Model.BusInstance busInstance_ = global::Landalia.MachineConfig.Model.BusInstance.Undefined;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.MachineConfig.Model.BusInstance BusInstance {
+      get { return busInstance_; }
+      set {
+        busInstance_ = value;
+      }
+    }
+
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override bool Equals(object other) {
@@ -366,6 +404,8 @@ namespace Landalia.MachineConfig.Model {
       if (DeviceGuid != other.DeviceGuid) return false;
       if (VendorId != other.VendorId) return false;
       if (ProductCode != other.ProductCode) return false;
+      if (Occurence != other.Occurence) return false;
+      if (BusInstance != other.BusInstance) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -376,6 +416,8 @@ namespace Landalia.MachineConfig.Model {
       if (DeviceGuid.Length != 0) hash ^= DeviceGuid.GetHashCode();
       if (VendorId != 0) hash ^= VendorId.GetHashCode();
       if (ProductCode != 0) hash ^= ProductCode.GetHashCode();
+      if (Occurence != 0) hash ^= Occurence.GetHashCode();
+      if (BusInstance != global::Landalia.MachineConfig.Model.BusInstance.Undefined) hash ^= BusInstance.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -406,6 +448,14 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(24);
         output.WriteUInt32(ProductCode);
       }
+      if (Occurence != 0) {
+        output.WriteRawTag(32);
+        output.WriteInt32(Occurence);
+      }
+      if (BusInstance != global::Landalia.MachineConfig.Model.BusInstance.Undefined) {
+        output.WriteRawTag(40);
+        output.WriteEnum((int) BusInstance);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -428,6 +478,14 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(24);
         output.WriteUInt32(ProductCode);
       }
+      if (Occurence != 0) {
+        output.WriteRawTag(32);
+        output.WriteInt32(Occurence);
+      }
+      if (BusInstance != global::Landalia.MachineConfig.Model.BusInstance.Undefined) {
+        output.WriteRawTag(40);
+        output.WriteEnum((int) BusInstance);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -446,6 +504,12 @@ namespace Landalia.MachineConfig.Model {
       }
       if (ProductCode != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ProductCode);
+      }
+      if (Occurence != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Occurence);
+      }
+      if (BusInstance != global::Landalia.MachineConfig.Model.BusInstance.Undefined) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) BusInstance);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -467,6 +531,12 @@ namespace Landalia.MachineConfig.Model {
       }
       if (other.ProductCode != 0) {
         ProductCode = other.ProductCode;
+      }
+      if (other.Occurence != 0) {
+        Occurence = other.Occurence;
+      }
+      if (other.BusInstance != global::Landalia.MachineConfig.Model.BusInstance.Undefined) {
+        BusInstance = other.BusInstance;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -499,6 +569,14 @@ namespace Landalia.MachineConfig.Model {
             ProductCode = input.ReadUInt32();
             break;
           }
+          case 32: {
+            Occurence = input.ReadInt32();
+            break;
+          }
+          case 40: {
+            BusInstance = (global::Landalia.MachineConfig.Model.BusInstance) input.ReadEnum();
+            break;
+          }
         }
       }
     #endif
@@ -528,6 +606,14 @@ namespace Landalia.MachineConfig.Model {
           }
           case 24: {
             ProductCode = input.ReadUInt32();
+            break;
+          }
+          case 32: {
+            Occurence = input.ReadInt32();
+            break;
+          }
+          case 40: {
+            BusInstance = (global::Landalia.MachineConfig.Model.BusInstance) input.ReadEnum();
             break;
           }
         }

@@ -25,46 +25,54 @@ namespace Landalia.MachineConfig.Model {
       byte[] descriptorData = global::System.Convert.FromBase64String(
           string.Concat(
             "ChBDb250cm9sbGVyLnByb3RvEhhLdWthLk1hY2hpbmVDb25maWcuTW9kZWwa",
-            "DU1hY2hpbmUucHJvdG8ivwMKCkNvbnRyb2xsZXISDAoEbmFtZRgBIAEoCRIX",
-            "Cg9jb250cm9sbGVyX3R5cGUYAiABKAkSPQoNZmlybXdhcmVfdHlwZRgDIAEo",
-            "DjImLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5GaXJtd2FyZVR5cGUSGAoQ",
-            "ZmlybXdhcmVfdmVyc2lvbhgEIAEoCRI/Cg5zdXBwbHlfdm9sdGFnZRgFIAEo",
-            "DjInLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5TdXBwbHlWb2x0YWdlEkMK",
-            "CG1hY2hpbmVzGAYgAygLMjEuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1h",
-            "Y2hpbmVWYXJpYW50UmVmZXJlbmNlEjwKCXJlbGF0aW9ucxgHIAMoCzIpLkt1",
-            "a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5NYWNoaW5lUmVsYXRpb24SFgoOY29u",
-            "dHJvbGxlcl9idXMYCCABKAkSVQoaY29udHJvbGxlcl9idXNfY29ubmVjdGlv",
-            "bnMYCSADKAsyMS5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuQ29udHJvbGxl",
-            "ckJ1c0Nvbm5lY3Rpb24iYAoXTWFjaGluZVZhcmlhbnRSZWZlcmVuY2USCgoC",
-            "aWQYASABKAkSOQoHdmFyaWFudBgCIAEoCzIoLkt1a2EuTWFjaGluZUNvbmZp",
-            "Zy5Nb2RlbC5NYWNoaW5lVmFyaWFudCKDAQoPTWFjaGluZVJlbGF0aW9uEjsK",
-            "BHR5cGUYASABKA4yLS5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFjaGlu",
-            "ZVJlbGF0aW9uVHlwZRIZChFwYXJlbnRfdmFyaWFudF9pZBgCIAEoCRIYChBj",
-            "aGlsZF92YXJpYW50X2lkGAMgASgJIk0KDkRyaXZlUmVmZXJlbmNlEhIKCnZh",
-            "cmlhbnRfaWQYASABKAkSEgoKYXhpc19pbmRleBgCIAEoBRITCgtkcml2ZV9p",
-            "bmRleBgDIAEoBSKEAgoXQ29udHJvbGxlckJ1c0Nvbm5lY3Rpb24SQwoEdHlw",
-            "ZRgBIAEoDjI1Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5Db250cm9sbGVy",
-            "QnVzQ29ubmVjdGlvblR5cGUSPgoMc291cmNlX2RyaXZlGAIgASgLMiguS3Vr",
-            "YS5NYWNoaW5lQ29uZmlnLk1vZGVsLkRyaXZlUmVmZXJlbmNlEj4KDHRhcmdl",
-            "dF9kcml2ZRgDIAEoCzIoLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5Ecml2",
-            "ZVJlZmVyZW5jZRITCgtkZXZpY2VfZ3VpZBgEIAEoCRIPCgdjaGFubmVsGAUg",
-            "ASgFKpMBChNNYWNoaW5lUmVsYXRpb25UeXBlEiMKH01BQ0hJTkVfUkVMQVRJ",
-            "T05fVFlQRV9VTkRFRklORUQQABIsCihNQUNISU5FX1JFTEFUSU9OX1RZUEVf",
-            "QVRUQUNIRURfVE9fRkxBTkdFEAESKQolTUFDSElORV9SRUxBVElPTl9UWVBF",
-            "X0NPVVBMRURfVklBX0JVUxACKrMBChtDb250cm9sbGVyQnVzQ29ubmVjdGlv",
-            "blR5cGUSLAooQ09OVFJPTExFUl9CVVNfQ09OTkVDVElPTl9UWVBFX1VOREVG",
-            "SU5FRBAAEjIKLkNPTlRST0xMRVJfQlVTX0NPTk5FQ1RJT05fVFlQRV9TQUZF",
-            "VFlfUE9TSVRJT04QARIyCi5DT05UUk9MTEVSX0JVU19DT05ORUNUSU9OX1RZ",
-            "UEVfU0FGRVRZX0FDVFVBVE9SEAJCH6oCHExhbmRhbGlhLk1hY2hpbmVDb25m",
-            "aWcuTW9kZWxiBnByb3RvMw=="));
+            "Hmdvb2dsZS9wcm90b2J1Zi93cmFwcGVycy5wcm90bxoNTWFjaGluZS5wcm90",
+            "byK/AwoKQ29udHJvbGxlchIMCgRuYW1lGAEgASgJEhcKD2NvbnRyb2xsZXJf",
+            "dHlwZRgCIAEoCRI9Cg1maXJtd2FyZV90eXBlGAMgASgOMiYuS3VrYS5NYWNo",
+            "aW5lQ29uZmlnLk1vZGVsLkZpcm13YXJlVHlwZRIYChBmaXJtd2FyZV92ZXJz",
+            "aW9uGAQgASgJEj8KDnN1cHBseV92b2x0YWdlGAUgASgOMicuS3VrYS5NYWNo",
+            "aW5lQ29uZmlnLk1vZGVsLlN1cHBseVZvbHRhZ2USQwoIbWFjaGluZXMYBiAD",
+            "KAsyMS5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFjaGluZVZhcmlhbnRS",
+            "ZWZlcmVuY2USPAoJcmVsYXRpb25zGAcgAygLMikuS3VrYS5NYWNoaW5lQ29u",
+            "ZmlnLk1vZGVsLk1hY2hpbmVSZWxhdGlvbhIWCg5jb250cm9sbGVyX2J1cxgI",
+            "IAEoCRJVChpjb250cm9sbGVyX2J1c19jb25uZWN0aW9ucxgJIAMoCzIxLkt1",
+            "a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5Db250cm9sbGVyQnVzQ29ubmVjdGlv",
+            "biJgChdNYWNoaW5lVmFyaWFudFJlZmVyZW5jZRIKCgJpZBgBIAEoCRI5Cgd2",
+            "YXJpYW50GAIgASgLMiguS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1hY2hp",
+            "bmVWYXJpYW50IoMBCg9NYWNoaW5lUmVsYXRpb24SOwoEdHlwZRgBIAEoDjIt",
+            "Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5NYWNoaW5lUmVsYXRpb25UeXBl",
+            "EhkKEXBhcmVudF92YXJpYW50X2lkGAIgASgJEhgKEGNoaWxkX3ZhcmlhbnRf",
+            "aWQYAyABKAkiTQoORHJpdmVSZWZlcmVuY2USEgoKdmFyaWFudF9pZBgBIAEo",
+            "CRISCgpheGlzX2luZGV4GAIgASgFEhMKC2RyaXZlX2luZGV4GAMgASgFIsYC",
+            "ChdDb250cm9sbGVyQnVzQ29ubmVjdGlvbhJDCgR0eXBlGAEgASgOMjUuS3Vr",
+            "YS5NYWNoaW5lQ29uZmlnLk1vZGVsLkNvbnRyb2xsZXJCdXNDb25uZWN0aW9u",
+            "VHlwZRI+Cgxzb3VyY2VfZHJpdmUYAiABKAsyKC5LdWthLk1hY2hpbmVDb25m",
+            "aWcuTW9kZWwuRHJpdmVSZWZlcmVuY2USPgoMdGFyZ2V0X2RyaXZlGAMgASgL",
+            "MiguS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkRyaXZlUmVmZXJlbmNlEhMK",
+            "C2RldmljZV9ndWlkGAQgASgJEg8KB2NoYW5uZWwYBSABKAUSQAoNdGFyZ2V0",
+            "X2RldmljZRgGIAEoCzIpLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5EZXZp",
+            "Y2VSZWZlcmVuY2Ui2AEKD0RldmljZVJlZmVyZW5jZRIuCgl2ZW5kb3JfaWQY",
+            "ASABKAsyGy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1ZRIxCgxwcm9kdWN0",
+            "X2NvZGUYAiABKAsyGy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1ZRIuCglv",
+            "Y2N1cmVuY2UYAyABKAsyGy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1ZRIy",
+            "Cg1jaGFubmVsX2luZGV4GAQgASgLMhsuZ29vZ2xlLnByb3RvYnVmLkludDMy",
+            "VmFsdWUqkwEKE01hY2hpbmVSZWxhdGlvblR5cGUSIwofTUFDSElORV9SRUxB",
+            "VElPTl9UWVBFX1VOREVGSU5FRBAAEiwKKE1BQ0hJTkVfUkVMQVRJT05fVFlQ",
+            "RV9BVFRBQ0hFRF9UT19GTEFOR0UQARIpCiVNQUNISU5FX1JFTEFUSU9OX1RZ",
+            "UEVfQ09VUExFRF9WSUFfQlVTEAIqswEKG0NvbnRyb2xsZXJCdXNDb25uZWN0",
+            "aW9uVHlwZRIsCihDT05UUk9MTEVSX0JVU19DT05ORUNUSU9OX1RZUEVfVU5E",
+            "RUZJTkVEEAASMgouQ09OVFJPTExFUl9CVVNfQ09OTkVDVElPTl9UWVBFX1NB",
+            "RkVUWV9QT1NJVElPThABEjIKLkNPTlRST0xMRVJfQlVTX0NPTk5FQ1RJT05f",
+            "VFlQRV9TQUZFVFlfQUNUVUFUT1IQAkIfqgIcTGFuZGFsaWEuTWFjaGluZUNv",
+            "bmZpZy5Nb2RlbGIGcHJvdG8z"));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-          new pbr::FileDescriptor[] { global::Landalia.MachineConfig.Model.MachineReflection.Descriptor, },
+          new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, global::Landalia.MachineConfig.Model.MachineReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Landalia.MachineConfig.Model.MachineRelationType), typeof(global::Landalia.MachineConfig.Model.ControllerBusConnectionType), }, null, new pbr::GeneratedClrTypeInfo[] {
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.Controller), global::Landalia.MachineConfig.Model.Controller.Parser, new[]{ "Name", "ControllerType", "FirmwareType", "FirmwareVersion", "SupplyVoltage", "Machines", "Relations", "ControllerBus", "ControllerBusConnections" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineVariantReference), global::Landalia.MachineConfig.Model.MachineVariantReference.Parser, new[]{ "Id", "Variant" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineRelation), global::Landalia.MachineConfig.Model.MachineRelation.Parser, new[]{ "Type", "ParentVariantId", "ChildVariantId" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.DriveReference), global::Landalia.MachineConfig.Model.DriveReference.Parser, new[]{ "VariantId", "AxisIndex", "DriveIndex" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.ControllerBusConnection), global::Landalia.MachineConfig.Model.ControllerBusConnection.Parser, new[]{ "Type", "SourceDrive", "TargetDrive", "DeviceGuid", "Channel" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.ControllerBusConnection), global::Landalia.MachineConfig.Model.ControllerBusConnection.Parser, new[]{ "Type", "SourceDrive", "TargetDrive", "DeviceGuid", "Channel", "TargetDevice" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.DeviceReference), global::Landalia.MachineConfig.Model.DeviceReference.Parser, new[]{ "VendorId", "ProductCode", "Occurence", "ChannelIndex" }, null, null, null, null)
           }));
     }
     #endregion
@@ -1375,6 +1383,7 @@ namespace Landalia.MachineConfig.Model {
       targetDrive_ = other.targetDrive_ != null ? other.targetDrive_.Clone() : null;
       deviceGuid_ = other.deviceGuid_;
       channel_ = other.channel_;
+      targetDevice_ = other.targetDevice_ != null ? other.targetDevice_.Clone() : null;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -1444,6 +1453,18 @@ namespace Landalia.MachineConfig.Model {
       }
     }
 
+    /// <summary>Field number for the "target_device" field.</summary>
+    public const int TargetDeviceFieldNumber = 6;
+    private global::Landalia.MachineConfig.Model.DeviceReference targetDevice_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.MachineConfig.Model.DeviceReference TargetDevice {
+      get { return targetDevice_; }
+      set {
+        targetDevice_ = value;
+      }
+    }
+
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override bool Equals(object other) {
@@ -1464,6 +1485,7 @@ namespace Landalia.MachineConfig.Model {
       if (!object.Equals(TargetDrive, other.TargetDrive)) return false;
       if (DeviceGuid != other.DeviceGuid) return false;
       if (Channel != other.Channel) return false;
+      if (!object.Equals(TargetDevice, other.TargetDevice)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -1476,6 +1498,7 @@ namespace Landalia.MachineConfig.Model {
       if (targetDrive_ != null) hash ^= TargetDrive.GetHashCode();
       if (DeviceGuid.Length != 0) hash ^= DeviceGuid.GetHashCode();
       if (Channel != 0) hash ^= Channel.GetHashCode();
+      if (targetDevice_ != null) hash ^= TargetDevice.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -1514,6 +1537,10 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(40);
         output.WriteInt32(Channel);
       }
+      if (targetDevice_ != null) {
+        output.WriteRawTag(50);
+        output.WriteMessage(TargetDevice);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -1544,6 +1571,10 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(40);
         output.WriteInt32(Channel);
       }
+      if (targetDevice_ != null) {
+        output.WriteRawTag(50);
+        output.WriteMessage(TargetDevice);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -1568,6 +1599,9 @@ namespace Landalia.MachineConfig.Model {
       }
       if (Channel != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(Channel);
+      }
+      if (targetDevice_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(TargetDevice);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -1601,6 +1635,12 @@ namespace Landalia.MachineConfig.Model {
       }
       if (other.Channel != 0) {
         Channel = other.Channel;
+      }
+      if (other.targetDevice_ != null) {
+        if (targetDevice_ == null) {
+          TargetDevice = new global::Landalia.MachineConfig.Model.DeviceReference();
+        }
+        TargetDevice.MergeFrom(other.TargetDevice);
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -1647,6 +1687,13 @@ namespace Landalia.MachineConfig.Model {
             Channel = input.ReadInt32();
             break;
           }
+          case 50: {
+            if (targetDevice_ == null) {
+              TargetDevice = new global::Landalia.MachineConfig.Model.DeviceReference();
+            }
+            input.ReadMessage(TargetDevice);
+            break;
+          }
         }
       }
     #endif
@@ -1690,6 +1737,354 @@ namespace Landalia.MachineConfig.Model {
           }
           case 40: {
             Channel = input.ReadInt32();
+            break;
+          }
+          case 50: {
+            if (targetDevice_ == null) {
+              TargetDevice = new global::Landalia.MachineConfig.Model.DeviceReference();
+            }
+            input.ReadMessage(TargetDevice);
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class DeviceReference : pb::IMessage<DeviceReference>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<DeviceReference> _parser = new pb::MessageParser<DeviceReference>(() => new DeviceReference());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<DeviceReference> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Landalia.MachineConfig.Model.ControllerReflection.Descriptor.MessageTypes[5]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public DeviceReference() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public DeviceReference(DeviceReference other) : this() {
+      VendorId = other.VendorId;
+      ProductCode = other.ProductCode;
+      Occurence = other.Occurence;
+      ChannelIndex = other.ChannelIndex;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public DeviceReference Clone() {
+      return new DeviceReference(this);
+    }
+
+    /// <summary>Field number for the "vendor_id" field.</summary>
+    public const int VendorIdFieldNumber = 1;
+    private static readonly pb::FieldCodec<int?> _single_vendorId_codec = pb::FieldCodec.ForStructWrapper<int>(10);
+    private int? vendorId_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int? VendorId {
+      get { return vendorId_; }
+      set {
+        vendorId_ = value;
+      }
+    }
+
+
+    /// <summary>Field number for the "product_code" field.</summary>
+    public const int ProductCodeFieldNumber = 2;
+    private static readonly pb::FieldCodec<int?> _single_productCode_codec = pb::FieldCodec.ForStructWrapper<int>(18);
+    private int? productCode_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int? ProductCode {
+      get { return productCode_; }
+      set {
+        productCode_ = value;
+      }
+    }
+
+
+    /// <summary>Field number for the "occurence" field.</summary>
+    public const int OccurenceFieldNumber = 3;
+    private static readonly pb::FieldCodec<int?> _single_occurence_codec = pb::FieldCodec.ForStructWrapper<int>(26);
+    private int? occurence_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int? Occurence {
+      get { return occurence_; }
+      set {
+        occurence_ = value;
+      }
+    }
+
+
+    /// <summary>Field number for the "channel_index" field.</summary>
+    public const int ChannelIndexFieldNumber = 4;
+    private static readonly pb::FieldCodec<int?> _single_channelIndex_codec = pb::FieldCodec.ForStructWrapper<int>(34);
+    private int? channelIndex_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int? ChannelIndex {
+      get { return channelIndex_; }
+      set {
+        channelIndex_ = value;
+      }
+    }
+
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as DeviceReference);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(DeviceReference other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (VendorId != other.VendorId) return false;
+      if (ProductCode != other.ProductCode) return false;
+      if (Occurence != other.Occurence) return false;
+      if (ChannelIndex != other.ChannelIndex) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (vendorId_ != null) hash ^= VendorId.GetHashCode();
+      if (productCode_ != null) hash ^= ProductCode.GetHashCode();
+      if (occurence_ != null) hash ^= Occurence.GetHashCode();
+      if (channelIndex_ != null) hash ^= ChannelIndex.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (vendorId_ != null) {
+        _single_vendorId_codec.WriteTagAndValue(output, VendorId);
+      }
+      if (productCode_ != null) {
+        _single_productCode_codec.WriteTagAndValue(output, ProductCode);
+      }
+      if (occurence_ != null) {
+        _single_occurence_codec.WriteTagAndValue(output, Occurence);
+      }
+      if (channelIndex_ != null) {
+        _single_channelIndex_codec.WriteTagAndValue(output, ChannelIndex);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (vendorId_ != null) {
+        _single_vendorId_codec.WriteTagAndValue(ref output, VendorId);
+      }
+      if (productCode_ != null) {
+        _single_productCode_codec.WriteTagAndValue(ref output, ProductCode);
+      }
+      if (occurence_ != null) {
+        _single_occurence_codec.WriteTagAndValue(ref output, Occurence);
+      }
+      if (channelIndex_ != null) {
+        _single_channelIndex_codec.WriteTagAndValue(ref output, ChannelIndex);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (vendorId_ != null) {
+        size += _single_vendorId_codec.CalculateSizeWithTag(VendorId);
+      }
+      if (productCode_ != null) {
+        size += _single_productCode_codec.CalculateSizeWithTag(ProductCode);
+      }
+      if (occurence_ != null) {
+        size += _single_occurence_codec.CalculateSizeWithTag(Occurence);
+      }
+      if (channelIndex_ != null) {
+        size += _single_channelIndex_codec.CalculateSizeWithTag(ChannelIndex);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(DeviceReference other) {
+      if (other == null) {
+        return;
+      }
+      if (other.vendorId_ != null) {
+        if (vendorId_ == null || other.VendorId != 0) {
+          VendorId = other.VendorId;
+        }
+      }
+      if (other.productCode_ != null) {
+        if (productCode_ == null || other.ProductCode != 0) {
+          ProductCode = other.ProductCode;
+        }
+      }
+      if (other.occurence_ != null) {
+        if (occurence_ == null || other.Occurence != 0) {
+          Occurence = other.Occurence;
+        }
+      }
+      if (other.channelIndex_ != null) {
+        if (channelIndex_ == null || other.ChannelIndex != 0) {
+          ChannelIndex = other.ChannelIndex;
+        }
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 10: {
+            int? value = _single_vendorId_codec.Read(input);
+            if (vendorId_ == null || value != 0) {
+              VendorId = value;
+            }
+            break;
+          }
+          case 18: {
+            int? value = _single_productCode_codec.Read(input);
+            if (productCode_ == null || value != 0) {
+              ProductCode = value;
+            }
+            break;
+          }
+          case 26: {
+            int? value = _single_occurence_codec.Read(input);
+            if (occurence_ == null || value != 0) {
+              Occurence = value;
+            }
+            break;
+          }
+          case 34: {
+            int? value = _single_channelIndex_codec.Read(input);
+            if (channelIndex_ == null || value != 0) {
+              ChannelIndex = value;
+            }
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            int? value = _single_vendorId_codec.Read(ref input);
+            if (vendorId_ == null || value != 0) {
+              VendorId = value;
+            }
+            break;
+          }
+          case 18: {
+            int? value = _single_productCode_codec.Read(ref input);
+            if (productCode_ == null || value != 0) {
+              ProductCode = value;
+            }
+            break;
+          }
+          case 26: {
+            int? value = _single_occurence_codec.Read(ref input);
+            if (occurence_ == null || value != 0) {
+              Occurence = value;
+            }
+            break;
+          }
+          case 34: {
+            int? value = _single_channelIndex_codec.Read(ref input);
+            if (channelIndex_ == null || value != 0) {
+              ChannelIndex = value;
+            }
             break;
           }
         }

@@ -25,83 +25,88 @@ namespace Landalia.MachineConfig.Model {
       byte[] descriptorData = global::System.Convert.FromBase64String(
           string.Concat(
             "CglFa28ucHJvdG8SGEt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbBoeZ29vZ2xl",
-            "L3Byb3RvYnVmL3dyYXBwZXJzLnByb3RvGgtCYXNpYy5wcm90byJfCg1Fa29Q",
-            "cm9wZXJ0aWVzEk4KD3NwcmluZ19hZGFwdGlvbhgBIAEoCzI1Lkt1a2EuTWFj",
-            "aGluZUNvbmZpZy5Nb2RlbC5Fa29TcHJpbmdBZGFwdGlvblByb3BlcnRpZXMi",
-            "6gIKEkVrb01vdG9yUHJvcGVydGllcxI1Cg9mcmljdGlvbl9zdGF0aWMYASAB",
-            "KAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSOAoSZnJpY3Rpb25f",
-            "c3RlZXBuZXNzGAIgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVl",
-            "EjYKEGZyaWN0aW9uX3Zpc2NvdXMYAyABKAsyHC5nb29nbGUucHJvdG9idWYu",
-            "RG91YmxlVmFsdWUSOgoUa3RfY29ycmVjdGlvbl9mYWN0b3IYBCABKAsyHC5n",
-            "b29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSOgoUbWF4aW11bV9tb3Rvcl90",
-            "b3JxdWUYBSABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSMwoN",
-            "bW90b3JfaW5lcnRpYRgGIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVW",
-            "YWx1ZSK+AgoRRWtvR2VhclByb3BlcnRpZXMSNQoPZnJpY3Rpb25fc3RhdGlj",
-            "GAEgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEjgKEmZyaWN0",
-            "aW9uX3N0ZWVwbmVzcxgCIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVW",
-            "YWx1ZRI2ChBmcmljdGlvbl92aXNjb3VzGAMgASgLMhwuZ29vZ2xlLnByb3Rv",
-            "YnVmLkRvdWJsZVZhbHVlEj0KBnNwcmluZxgEIAEoCzItLkt1a2EuTWFjaGlu",
-            "ZUNvbmZpZy5Nb2RlbC5Fa29TcHJpbmdQcm9wZXJ0aWVzEkEKBmRhbXBlchgF",
-            "IAEoCzIxLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5Fa29HZWFyRGFtcGVy",
-            "UHJvcGVydGllcyK/AgoTRWtvU3ByaW5nUHJvcGVydGllcxI4ChJzdGlmZm5l",
-            "c3NfbG93X2xvYWQYASABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFs",
-            "dWUSOQoTc3RpZmZuZXNzX2hpZ2hfbG9hZBgCIAEoCzIcLmdvb2dsZS5wcm90",
-            "b2J1Zi5Eb3VibGVWYWx1ZRI2ChBvZmZzZXRfaGlnaF9sb2FkGAMgASgLMhwu",
-            "Z29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEjIKDHdpZHRoX3NwbGluZRgE",
-            "IAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRJHCghhZGFwdGlv",
-            "bhgFIAEoCzI1Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5Fa29TcHJpbmdB",
-            "ZGFwdGlvblByb3BlcnRpZXMioAIKG0Vrb1NwcmluZ0FkYXB0aW9uUHJvcGVy",
-            "dGllcxI6CgR0eXBlGAEgASgOMiwuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVs",
-            "LlNwcmluZ0FkYXB0aW9uVHlwZRI2ChBmYWN0b3JfaGlnaF9sb2FkGAIgASgL",
-            "MhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEjgKE2luZXJ0aWFfY2Fs",
-            "Y3VsYXRpb24YAyABKAsyGy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1ZRJT",
-            "ChJzdGlmZm5lc3NfbG93X2xvYWQYBCABKAsyNy5LdWthLk1hY2hpbmVDb25m",
-            "aWcuTW9kZWwuRWtvU3RpZmZuZXNzTG93TG9hZFByb3BlcnRpZXMitgEKHUVr",
-            "b1N0aWZmbmVzc0xvd0xvYWRQcm9wZXJ0aWVzEi4KBXJhbmdlGAEgASgLMh8u",
-            "S3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLlJhbmdlElEKF3BvbHlub21pYWxf",
-            "Y29lZmZpY2llbnRzGAIgASgLMjAuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVs",
-            "LlBvbHlub21pYWxDb2VmZmljaWVudHMSEgoKdGFibGVfcGF0aBgDIAEoCSKN",
-            "AQoXRWtvR2VhckRhbXBlclByb3BlcnRpZXMSLQoHZGFtcGluZxgBIAEoCzIc",
-            "Lmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRJDCg1hZGFwdGlvbl90eXBl",
-            "GAIgASgOMiwuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkRhbXBlckFkYXB0",
-            "aW9uVHlwZSLgAQoPRWtvU2xhdmVUZW5zaW9uEjUKD3RlbnNpb25fbWF4aW11",
-            "bRgBIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRIvCgl0aHJl",
-            "c2hvbGQYAiABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSLQoH",
-            "ZGFtcGluZxgDIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRI2",
-            "ChBjdXRvZmZfZnJlcXVlbmN5GAQgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRv",
-            "dWJsZVZhbHVlIsgFChZQb2x5bm9taWFsQ29lZmZpY2llbnRzEikKA3AxMRgB",
-            "IAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRIpCgNwMTIYAiAB",
-            "KAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKQoDcDEzGAMgASgL",
-            "MhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEikKA3AxNBgEIAEoCzIc",
-            "Lmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRIpCgNwMjEYBSABKAsyHC5n",
-            "b29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKQoDcDIyGAYgASgLMhwuZ29v",
-            "Z2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEikKA3AyMxgHIAEoCzIcLmdvb2ds",
-            "ZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRIpCgNwMjQYCCABKAsyHC5nb29nbGUu",
-            "cHJvdG9idWYuRG91YmxlVmFsdWUSKQoDcDMxGAkgASgLMhwuZ29vZ2xlLnBy",
-            "b3RvYnVmLkRvdWJsZVZhbHVlEikKA3AzMhgKIAEoCzIcLmdvb2dsZS5wcm90",
-            "b2J1Zi5Eb3VibGVWYWx1ZRIpCgNwMzMYCyABKAsyHC5nb29nbGUucHJvdG9i",
-            "dWYuRG91YmxlVmFsdWUSKQoDcDM0GAwgASgLMhwuZ29vZ2xlLnByb3RvYnVm",
-            "LkRvdWJsZVZhbHVlEikKA3A0MRgNIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5E",
-            "b3VibGVWYWx1ZRIpCgNwNDIYDiABKAsyHC5nb29nbGUucHJvdG9idWYuRG91",
-            "YmxlVmFsdWUSKQoDcDQzGA8gASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJs",
-            "ZVZhbHVlEikKA3A0NBgQIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVW",
-            "YWx1ZSp4ChJTcHJpbmdBZGFwdGlvblR5cGUSHQoZU1BSSU5HX0FEQVBUSU9O",
-            "X1RZUEVfTk9ORRAAEiMKH1NQUklOR19BREFQVElPTl9UWVBFX1BPTFlOT01J",
-            "QUwQARIeChpTUFJJTkdfQURBUFRJT05fVFlQRV9UQUJMRRACKlMKEkRhbXBl",
-            "ckFkYXB0aW9uVHlwZRIdChlEQU1QRVJfQURBUFRJT05fVFlQRV9OT05FEAAS",
-            "HgoaREFNUEVSX0FEQVBUSU9OX1RZUEVfVEFCTEUQAUIfqgIcTGFuZGFsaWEu",
-            "TWFjaGluZUNvbmZpZy5Nb2RlbGIGcHJvdG8z"));
+            "L3Byb3RvYnVmL3dyYXBwZXJzLnByb3RvGgtCYXNpYy5wcm90byKpAQoNRWtv",
+            "UHJvcGVydGllcxIsCgZmaWx0ZXIYASABKAsyHC5nb29nbGUucHJvdG9idWYu",
+            "RG91YmxlVmFsdWUSOQoVdXNlX3N0YXRpY19jb3JyZWN0aW9uGAIgASgLMhou",
+            "Z29vZ2xlLnByb3RvYnVmLkJvb2xWYWx1ZRIvCglmYWRlX3RpbWUYAyABKAsy",
+            "HC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUi6gIKEkVrb01vdG9yUHJv",
+            "cGVydGllcxIzCg1tb3Rvcl9pbmVydGlhGAEgASgLMhwuZ29vZ2xlLnByb3Rv",
+            "YnVmLkRvdWJsZVZhbHVlEjoKFGt0X2NvcnJlY3Rpb25fZmFjdG9yGAIgASgL",
+            "MhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEjoKFG1heGltdW1fbW90",
+            "b3JfdG9ycXVlGAMgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVl",
+            "EjUKD2ZyaWN0aW9uX3N0YXRpYxgEIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5E",
+            "b3VibGVWYWx1ZRI4ChJmcmljdGlvbl9zdGVlcG5lc3MYBSABKAsyHC5nb29n",
+            "bGUucHJvdG9idWYuRG91YmxlVmFsdWUSNgoQZnJpY3Rpb25fdmlzY291cxgG",
+            "IAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZSK+AgoRRWtvR2Vh",
+            "clByb3BlcnRpZXMSNQoPZnJpY3Rpb25fc3RhdGljGAEgASgLMhwuZ29vZ2xl",
+            "LnByb3RvYnVmLkRvdWJsZVZhbHVlEjgKEmZyaWN0aW9uX3N0ZWVwbmVzcxgC",
+            "IAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRI2ChBmcmljdGlv",
+            "bl92aXNjb3VzGAMgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVl",
+            "EkEKBmRhbXBlchgEIAEoCzIxLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5F",
+            "a29HZWFyRGFtcGVyUHJvcGVydGllcxI9CgZzcHJpbmcYBSABKAsyLS5LdWth",
+            "Lk1hY2hpbmVDb25maWcuTW9kZWwuRWtvU3ByaW5nUHJvcGVydGllcyK/AgoT",
+            "RWtvU3ByaW5nUHJvcGVydGllcxI4ChJzdGlmZm5lc3NfbG93X2xvYWQYASAB",
+            "KAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSOQoTc3RpZmZuZXNz",
+            "X2hpZ2hfbG9hZBgCIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1",
+            "ZRI2ChBvZmZzZXRfaGlnaF9sb2FkGAMgASgLMhwuZ29vZ2xlLnByb3RvYnVm",
+            "LkRvdWJsZVZhbHVlEjIKDHdpZHRoX3NwbGluZRgEIAEoCzIcLmdvb2dsZS5w",
+            "cm90b2J1Zi5Eb3VibGVWYWx1ZRJHCghhZGFwdGlvbhgFIAEoCzI1Lkt1a2Eu",
+            "TWFjaGluZUNvbmZpZy5Nb2RlbC5Fa29TcHJpbmdBZGFwdGlvblByb3BlcnRp",
+            "ZXMioAIKG0Vrb1NwcmluZ0FkYXB0aW9uUHJvcGVydGllcxI6CgR0eXBlGAEg",
+            "ASgOMiwuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLlNwcmluZ0FkYXB0aW9u",
+            "VHlwZRI2ChBmYWN0b3JfaGlnaF9sb2FkGAIgASgLMhwuZ29vZ2xlLnByb3Rv",
+            "YnVmLkRvdWJsZVZhbHVlEjgKE2luZXJ0aWFfY2FsY3VsYXRpb24YAyABKAsy",
+            "Gy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1ZRJTChJzdGlmZm5lc3NfbG93",
+            "X2xvYWQYBCABKAsyNy5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuRWtvU3Rp",
+            "ZmZuZXNzTG93TG9hZFByb3BlcnRpZXMi1AEKHUVrb1N0aWZmbmVzc0xvd0xv",
+            "YWRQcm9wZXJ0aWVzEi4KBXJhbmdlGAEgASgLMh8uS3VrYS5NYWNoaW5lQ29u",
+            "ZmlnLk1vZGVsLlJhbmdlElEKF3BvbHlub21pYWxfY29lZmZpY2llbnRzGAMg",
+            "ASgLMjAuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLlBvbHlub21pYWxDb2Vm",
+            "ZmljaWVudHMSMAoKdGFibGVfcGF0aBgEIAEoCzIcLmdvb2dsZS5wcm90b2J1",
+            "Zi5TdHJpbmdWYWx1ZSK/AQoXRWtvR2VhckRhbXBlclByb3BlcnRpZXMSLQoH",
+            "ZGFtcGluZxgBIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRJD",
+            "Cg1hZGFwdGlvbl90eXBlGAIgASgOMiwuS3VrYS5NYWNoaW5lQ29uZmlnLk1v",
+            "ZGVsLkRhbXBlckFkYXB0aW9uVHlwZRIwCgp0YWJsZV9wYXRoGAMgASgLMhwu",
+            "Z29vZ2xlLnByb3RvYnVmLlN0cmluZ1ZhbHVlIuABCg9Fa29TbGF2ZVRlbnNp",
+            "b24SNQoPdGVuc2lvbl9tYXhpbXVtGAEgASgLMhwuZ29vZ2xlLnByb3RvYnVm",
+            "LkRvdWJsZVZhbHVlEi8KCXRocmVzaG9sZBgCIAEoCzIcLmdvb2dsZS5wcm90",
+            "b2J1Zi5Eb3VibGVWYWx1ZRI2ChBjdXRvZmZfZnJlcXVlbmN5GAMgASgLMhwu",
+            "Z29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEi0KB2RhbXBpbmcYBCABKAsy",
+            "HC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUiyAUKFlBvbHlub21pYWxD",
+            "b2VmZmljaWVudHMSKQoDcDExGAEgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRv",
+            "dWJsZVZhbHVlEikKA3AxMhgCIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3Vi",
+            "bGVWYWx1ZRIpCgNwMTMYAyABKAsyHC5nb29nbGUucHJvdG9idWYuRG91Ymxl",
+            "VmFsdWUSKQoDcDE0GAQgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZh",
+            "bHVlEikKA3AyMRgFIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1",
+            "ZRIpCgNwMjIYBiABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUS",
+            "KQoDcDIzGAcgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEikK",
+            "A3AyNBgIIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRIpCgNw",
+            "MzEYCSABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKQoDcDMy",
+            "GAogASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEikKA3AzMxgL",
+            "IAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRIpCgNwMzQYDCAB",
+            "KAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKQoDcDQxGA0gASgL",
+            "MhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEikKA3A0MhgOIAEoCzIc",
+            "Lmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRIpCgNwNDMYDyABKAsyHC5n",
+            "b29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKQoDcDQ0GBAgASgLMhwuZ29v",
+            "Z2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlKngKElNwcmluZ0FkYXB0aW9uVHlw",
+            "ZRIdChlTUFJJTkdfQURBUFRJT05fVFlQRV9OT05FEAASIwofU1BSSU5HX0FE",
+            "QVBUSU9OX1RZUEVfUE9MWU5PTUlBTBABEh4KGlNQUklOR19BREFQVElPTl9U",
+            "WVBFX1RBQkxFEAIqjgEKEkRhbXBlckFkYXB0aW9uVHlwZRIdChlEQU1QRVJf",
+            "QURBUFRJT05fVFlQRV9OT05FEAASHgoaREFNUEVSX0FEQVBUSU9OX1RZUEVf",
+            "VEFCTEUQARIcChhEQU1QRVJfQURBUFRJT05fVFlQRV9PRkYQAhIbChdEQU1Q",
+            "RVJfQURBUFRJT05fVFlQRV9PThADQh+qAhxMYW5kYWxpYS5NYWNoaW5lQ29u",
+            "ZmlnLk1vZGVsYgZwcm90bzM="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, global::Landalia.MachineConfig.Model.BasicReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Landalia.MachineConfig.Model.SpringAdaptionType), typeof(global::Landalia.MachineConfig.Model.DamperAdaptionType), }, null, new pbr::GeneratedClrTypeInfo[] {
-            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.EkoProperties), global::Landalia.MachineConfig.Model.EkoProperties.Parser, new[]{ "SpringAdaption" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.EkoMotorProperties), global::Landalia.MachineConfig.Model.EkoMotorProperties.Parser, new[]{ "FrictionStatic", "FrictionSteepness", "FrictionViscous", "KtCorrectionFactor", "MaximumMotorTorque", "MotorInertia" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.EkoGearProperties), global::Landalia.MachineConfig.Model.EkoGearProperties.Parser, new[]{ "FrictionStatic", "FrictionSteepness", "FrictionViscous", "Spring", "Damper" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.EkoProperties), global::Landalia.MachineConfig.Model.EkoProperties.Parser, new[]{ "Filter", "UseStaticCorrection", "FadeTime" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.EkoMotorProperties), global::Landalia.MachineConfig.Model.EkoMotorProperties.Parser, new[]{ "MotorInertia", "KtCorrectionFactor", "MaximumMotorTorque", "FrictionStatic", "FrictionSteepness", "FrictionViscous" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.EkoGearProperties), global::Landalia.MachineConfig.Model.EkoGearProperties.Parser, new[]{ "FrictionStatic", "FrictionSteepness", "FrictionViscous", "Damper", "Spring" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.EkoSpringProperties), global::Landalia.MachineConfig.Model.EkoSpringProperties.Parser, new[]{ "StiffnessLowLoad", "StiffnessHighLoad", "OffsetHighLoad", "WidthSpline", "Adaption" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.EkoSpringAdaptionProperties), global::Landalia.MachineConfig.Model.EkoSpringAdaptionProperties.Parser, new[]{ "Type", "FactorHighLoad", "InertiaCalculation", "StiffnessLowLoad" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.EkoStiffnessLowLoadProperties), global::Landalia.MachineConfig.Model.EkoStiffnessLowLoadProperties.Parser, new[]{ "Range", "PolynomialCoefficients", "TablePath" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.EkoGearDamperProperties), global::Landalia.MachineConfig.Model.EkoGearDamperProperties.Parser, new[]{ "Damping", "AdaptionType" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.EkoSlaveTension), global::Landalia.MachineConfig.Model.EkoSlaveTension.Parser, new[]{ "TensionMaximum", "Threshold", "Damping", "CutoffFrequency" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.EkoGearDamperProperties), global::Landalia.MachineConfig.Model.EkoGearDamperProperties.Parser, new[]{ "Damping", "AdaptionType", "TablePath" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.EkoSlaveTension), global::Landalia.MachineConfig.Model.EkoSlaveTension.Parser, new[]{ "TensionMaximum", "Threshold", "CutoffFrequency", "Damping" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.PolynomialCoefficients), global::Landalia.MachineConfig.Model.PolynomialCoefficients.Parser, new[]{ "P11", "P12", "P13", "P14", "P21", "P22", "P23", "P24", "P31", "P32", "P33", "P34", "P41", "P42", "P43", "P44" }, null, null, null, null)
           }));
     }
@@ -118,6 +123,8 @@ namespace Landalia.MachineConfig.Model {
   public enum DamperAdaptionType {
     [pbr::OriginalName("DAMPER_ADAPTION_TYPE_NONE")] None = 0,
     [pbr::OriginalName("DAMPER_ADAPTION_TYPE_TABLE")] Table = 1,
+    [pbr::OriginalName("DAMPER_ADAPTION_TYPE_OFF")] Off = 2,
+    [pbr::OriginalName("DAMPER_ADAPTION_TYPE_ON")] On = 3,
   }
 
   #endregion
@@ -158,7 +165,9 @@ namespace Landalia.MachineConfig.Model {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public EkoProperties(EkoProperties other) : this() {
-      springAdaption_ = other.springAdaption_ != null ? other.springAdaption_.Clone() : null;
+      Filter = other.Filter;
+      UseStaticCorrection = other.UseStaticCorrection;
+      FadeTime = other.FadeTime;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -168,17 +177,47 @@ namespace Landalia.MachineConfig.Model {
       return new EkoProperties(this);
     }
 
-    /// <summary>Field number for the "spring_adaption" field.</summary>
-    public const int SpringAdaptionFieldNumber = 1;
-    private global::Landalia.MachineConfig.Model.EkoSpringAdaptionProperties springAdaption_;
+    /// <summary>Field number for the "filter" field.</summary>
+    public const int FilterFieldNumber = 1;
+    private static readonly pb::FieldCodec<double?> _single_filter_codec = pb::FieldCodec.ForStructWrapper<double>(10);
+    private double? filter_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public global::Landalia.MachineConfig.Model.EkoSpringAdaptionProperties SpringAdaption {
-      get { return springAdaption_; }
+    public double? Filter {
+      get { return filter_; }
       set {
-        springAdaption_ = value;
+        filter_ = value;
       }
     }
+
+
+    /// <summary>Field number for the "use_static_correction" field.</summary>
+    public const int UseStaticCorrectionFieldNumber = 2;
+    private static readonly pb::FieldCodec<bool?> _single_useStaticCorrection_codec = pb::FieldCodec.ForStructWrapper<bool>(18);
+    private bool? useStaticCorrection_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool? UseStaticCorrection {
+      get { return useStaticCorrection_; }
+      set {
+        useStaticCorrection_ = value;
+      }
+    }
+
+
+    /// <summary>Field number for the "fade_time" field.</summary>
+    public const int FadeTimeFieldNumber = 3;
+    private static readonly pb::FieldCodec<double?> _single_fadeTime_codec = pb::FieldCodec.ForStructWrapper<double>(26);
+    private double? fadeTime_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public double? FadeTime {
+      get { return fadeTime_; }
+      set {
+        fadeTime_ = value;
+      }
+    }
+
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -195,7 +234,9 @@ namespace Landalia.MachineConfig.Model {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (!object.Equals(SpringAdaption, other.SpringAdaption)) return false;
+      if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(Filter, other.Filter)) return false;
+      if (UseStaticCorrection != other.UseStaticCorrection) return false;
+      if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(FadeTime, other.FadeTime)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -203,7 +244,9 @@ namespace Landalia.MachineConfig.Model {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (springAdaption_ != null) hash ^= SpringAdaption.GetHashCode();
+      if (filter_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(Filter);
+      if (useStaticCorrection_ != null) hash ^= UseStaticCorrection.GetHashCode();
+      if (fadeTime_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(FadeTime);
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -222,9 +265,14 @@ namespace Landalia.MachineConfig.Model {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (springAdaption_ != null) {
-        output.WriteRawTag(10);
-        output.WriteMessage(SpringAdaption);
+      if (filter_ != null) {
+        _single_filter_codec.WriteTagAndValue(output, Filter);
+      }
+      if (useStaticCorrection_ != null) {
+        _single_useStaticCorrection_codec.WriteTagAndValue(output, UseStaticCorrection);
+      }
+      if (fadeTime_ != null) {
+        _single_fadeTime_codec.WriteTagAndValue(output, FadeTime);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -236,9 +284,14 @@ namespace Landalia.MachineConfig.Model {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (springAdaption_ != null) {
-        output.WriteRawTag(10);
-        output.WriteMessage(SpringAdaption);
+      if (filter_ != null) {
+        _single_filter_codec.WriteTagAndValue(ref output, Filter);
+      }
+      if (useStaticCorrection_ != null) {
+        _single_useStaticCorrection_codec.WriteTagAndValue(ref output, UseStaticCorrection);
+      }
+      if (fadeTime_ != null) {
+        _single_fadeTime_codec.WriteTagAndValue(ref output, FadeTime);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -250,8 +303,14 @@ namespace Landalia.MachineConfig.Model {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (springAdaption_ != null) {
-        size += 1 + pb::CodedOutputStream.ComputeMessageSize(SpringAdaption);
+      if (filter_ != null) {
+        size += _single_filter_codec.CalculateSizeWithTag(Filter);
+      }
+      if (useStaticCorrection_ != null) {
+        size += _single_useStaticCorrection_codec.CalculateSizeWithTag(UseStaticCorrection);
+      }
+      if (fadeTime_ != null) {
+        size += _single_fadeTime_codec.CalculateSizeWithTag(FadeTime);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -265,11 +324,20 @@ namespace Landalia.MachineConfig.Model {
       if (other == null) {
         return;
       }
-      if (other.springAdaption_ != null) {
-        if (springAdaption_ == null) {
-          SpringAdaption = new global::Landalia.MachineConfig.Model.EkoSpringAdaptionProperties();
+      if (other.filter_ != null) {
+        if (filter_ == null || other.Filter != 0D) {
+          Filter = other.Filter;
         }
-        SpringAdaption.MergeFrom(other.SpringAdaption);
+      }
+      if (other.useStaticCorrection_ != null) {
+        if (useStaticCorrection_ == null || other.UseStaticCorrection != false) {
+          UseStaticCorrection = other.UseStaticCorrection;
+        }
+      }
+      if (other.fadeTime_ != null) {
+        if (fadeTime_ == null || other.FadeTime != 0D) {
+          FadeTime = other.FadeTime;
+        }
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -291,10 +359,24 @@ namespace Landalia.MachineConfig.Model {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
           case 10: {
-            if (springAdaption_ == null) {
-              SpringAdaption = new global::Landalia.MachineConfig.Model.EkoSpringAdaptionProperties();
+            double? value = _single_filter_codec.Read(input);
+            if (filter_ == null || value != 0D) {
+              Filter = value;
             }
-            input.ReadMessage(SpringAdaption);
+            break;
+          }
+          case 18: {
+            bool? value = _single_useStaticCorrection_codec.Read(input);
+            if (useStaticCorrection_ == null || value != false) {
+              UseStaticCorrection = value;
+            }
+            break;
+          }
+          case 26: {
+            double? value = _single_fadeTime_codec.Read(input);
+            if (fadeTime_ == null || value != 0D) {
+              FadeTime = value;
+            }
             break;
           }
         }
@@ -317,10 +399,24 @@ namespace Landalia.MachineConfig.Model {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 10: {
-            if (springAdaption_ == null) {
-              SpringAdaption = new global::Landalia.MachineConfig.Model.EkoSpringAdaptionProperties();
+            double? value = _single_filter_codec.Read(ref input);
+            if (filter_ == null || value != 0D) {
+              Filter = value;
             }
-            input.ReadMessage(SpringAdaption);
+            break;
+          }
+          case 18: {
+            bool? value = _single_useStaticCorrection_codec.Read(ref input);
+            if (useStaticCorrection_ == null || value != false) {
+              UseStaticCorrection = value;
+            }
+            break;
+          }
+          case 26: {
+            double? value = _single_fadeTime_codec.Read(ref input);
+            if (fadeTime_ == null || value != 0D) {
+              FadeTime = value;
+            }
             break;
           }
         }
@@ -365,12 +461,12 @@ namespace Landalia.MachineConfig.Model {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public EkoMotorProperties(EkoMotorProperties other) : this() {
+      MotorInertia = other.MotorInertia;
+      KtCorrectionFactor = other.KtCorrectionFactor;
+      MaximumMotorTorque = other.MaximumMotorTorque;
       FrictionStatic = other.FrictionStatic;
       FrictionSteepness = other.FrictionSteepness;
       FrictionViscous = other.FrictionViscous;
-      KtCorrectionFactor = other.KtCorrectionFactor;
-      MaximumMotorTorque = other.MaximumMotorTorque;
-      MotorInertia = other.MotorInertia;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -380,51 +476,23 @@ namespace Landalia.MachineConfig.Model {
       return new EkoMotorProperties(this);
     }
 
-    /// <summary>Field number for the "friction_static" field.</summary>
-    public const int FrictionStaticFieldNumber = 1;
-    private static readonly pb::FieldCodec<double?> _single_frictionStatic_codec = pb::FieldCodec.ForStructWrapper<double>(10);
-    private double? frictionStatic_;
+    /// <summary>Field number for the "motor_inertia" field.</summary>
+    public const int MotorInertiaFieldNumber = 1;
+    private static readonly pb::FieldCodec<double?> _single_motorInertia_codec = pb::FieldCodec.ForStructWrapper<double>(10);
+    private double? motorInertia_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public double? FrictionStatic {
-      get { return frictionStatic_; }
+    public double? MotorInertia {
+      get { return motorInertia_; }
       set {
-        frictionStatic_ = value;
-      }
-    }
-
-
-    /// <summary>Field number for the "friction_steepness" field.</summary>
-    public const int FrictionSteepnessFieldNumber = 2;
-    private static readonly pb::FieldCodec<double?> _single_frictionSteepness_codec = pb::FieldCodec.ForStructWrapper<double>(18);
-    private double? frictionSteepness_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public double? FrictionSteepness {
-      get { return frictionSteepness_; }
-      set {
-        frictionSteepness_ = value;
-      }
-    }
-
-
-    /// <summary>Field number for the "friction_viscous" field.</summary>
-    public const int FrictionViscousFieldNumber = 3;
-    private static readonly pb::FieldCodec<double?> _single_frictionViscous_codec = pb::FieldCodec.ForStructWrapper<double>(26);
-    private double? frictionViscous_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public double? FrictionViscous {
-      get { return frictionViscous_; }
-      set {
-        frictionViscous_ = value;
+        motorInertia_ = value;
       }
     }
 
 
     /// <summary>Field number for the "kt_correction_factor" field.</summary>
-    public const int KtCorrectionFactorFieldNumber = 4;
-    private static readonly pb::FieldCodec<double?> _single_ktCorrectionFactor_codec = pb::FieldCodec.ForStructWrapper<double>(34);
+    public const int KtCorrectionFactorFieldNumber = 2;
+    private static readonly pb::FieldCodec<double?> _single_ktCorrectionFactor_codec = pb::FieldCodec.ForStructWrapper<double>(18);
     private double? ktCorrectionFactor_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -437,8 +505,8 @@ namespace Landalia.MachineConfig.Model {
 
 
     /// <summary>Field number for the "maximum_motor_torque" field.</summary>
-    public const int MaximumMotorTorqueFieldNumber = 5;
-    private static readonly pb::FieldCodec<double?> _single_maximumMotorTorque_codec = pb::FieldCodec.ForStructWrapper<double>(42);
+    public const int MaximumMotorTorqueFieldNumber = 3;
+    private static readonly pb::FieldCodec<double?> _single_maximumMotorTorque_codec = pb::FieldCodec.ForStructWrapper<double>(26);
     private double? maximumMotorTorque_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -450,16 +518,44 @@ namespace Landalia.MachineConfig.Model {
     }
 
 
-    /// <summary>Field number for the "motor_inertia" field.</summary>
-    public const int MotorInertiaFieldNumber = 6;
-    private static readonly pb::FieldCodec<double?> _single_motorInertia_codec = pb::FieldCodec.ForStructWrapper<double>(50);
-    private double? motorInertia_;
+    /// <summary>Field number for the "friction_static" field.</summary>
+    public const int FrictionStaticFieldNumber = 4;
+    private static readonly pb::FieldCodec<double?> _single_frictionStatic_codec = pb::FieldCodec.ForStructWrapper<double>(34);
+    private double? frictionStatic_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public double? MotorInertia {
-      get { return motorInertia_; }
+    public double? FrictionStatic {
+      get { return frictionStatic_; }
       set {
-        motorInertia_ = value;
+        frictionStatic_ = value;
+      }
+    }
+
+
+    /// <summary>Field number for the "friction_steepness" field.</summary>
+    public const int FrictionSteepnessFieldNumber = 5;
+    private static readonly pb::FieldCodec<double?> _single_frictionSteepness_codec = pb::FieldCodec.ForStructWrapper<double>(42);
+    private double? frictionSteepness_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public double? FrictionSteepness {
+      get { return frictionSteepness_; }
+      set {
+        frictionSteepness_ = value;
+      }
+    }
+
+
+    /// <summary>Field number for the "friction_viscous" field.</summary>
+    public const int FrictionViscousFieldNumber = 6;
+    private static readonly pb::FieldCodec<double?> _single_frictionViscous_codec = pb::FieldCodec.ForStructWrapper<double>(50);
+    private double? frictionViscous_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public double? FrictionViscous {
+      get { return frictionViscous_; }
+      set {
+        frictionViscous_ = value;
       }
     }
 
@@ -479,12 +575,12 @@ namespace Landalia.MachineConfig.Model {
       if (ReferenceEquals(other, this)) {
         return true;
       }
+      if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(MotorInertia, other.MotorInertia)) return false;
+      if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(KtCorrectionFactor, other.KtCorrectionFactor)) return false;
+      if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(MaximumMotorTorque, other.MaximumMotorTorque)) return false;
       if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(FrictionStatic, other.FrictionStatic)) return false;
       if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(FrictionSteepness, other.FrictionSteepness)) return false;
       if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(FrictionViscous, other.FrictionViscous)) return false;
-      if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(KtCorrectionFactor, other.KtCorrectionFactor)) return false;
-      if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(MaximumMotorTorque, other.MaximumMotorTorque)) return false;
-      if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(MotorInertia, other.MotorInertia)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -492,12 +588,12 @@ namespace Landalia.MachineConfig.Model {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
+      if (motorInertia_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(MotorInertia);
+      if (ktCorrectionFactor_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(KtCorrectionFactor);
+      if (maximumMotorTorque_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(MaximumMotorTorque);
       if (frictionStatic_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(FrictionStatic);
       if (frictionSteepness_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(FrictionSteepness);
       if (frictionViscous_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(FrictionViscous);
-      if (ktCorrectionFactor_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(KtCorrectionFactor);
-      if (maximumMotorTorque_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(MaximumMotorTorque);
-      if (motorInertia_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(MotorInertia);
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -516,6 +612,15 @@ namespace Landalia.MachineConfig.Model {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
+      if (motorInertia_ != null) {
+        _single_motorInertia_codec.WriteTagAndValue(output, MotorInertia);
+      }
+      if (ktCorrectionFactor_ != null) {
+        _single_ktCorrectionFactor_codec.WriteTagAndValue(output, KtCorrectionFactor);
+      }
+      if (maximumMotorTorque_ != null) {
+        _single_maximumMotorTorque_codec.WriteTagAndValue(output, MaximumMotorTorque);
+      }
       if (frictionStatic_ != null) {
         _single_frictionStatic_codec.WriteTagAndValue(output, FrictionStatic);
       }
@@ -524,15 +629,6 @@ namespace Landalia.MachineConfig.Model {
       }
       if (frictionViscous_ != null) {
         _single_frictionViscous_codec.WriteTagAndValue(output, FrictionViscous);
-      }
-      if (ktCorrectionFactor_ != null) {
-        _single_ktCorrectionFactor_codec.WriteTagAndValue(output, KtCorrectionFactor);
-      }
-      if (maximumMotorTorque_ != null) {
-        _single_maximumMotorTorque_codec.WriteTagAndValue(output, MaximumMotorTorque);
-      }
-      if (motorInertia_ != null) {
-        _single_motorInertia_codec.WriteTagAndValue(output, MotorInertia);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -544,6 +640,15 @@ namespace Landalia.MachineConfig.Model {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (motorInertia_ != null) {
+        _single_motorInertia_codec.WriteTagAndValue(ref output, MotorInertia);
+      }
+      if (ktCorrectionFactor_ != null) {
+        _single_ktCorrectionFactor_codec.WriteTagAndValue(ref output, KtCorrectionFactor);
+      }
+      if (maximumMotorTorque_ != null) {
+        _single_maximumMotorTorque_codec.WriteTagAndValue(ref output, MaximumMotorTorque);
+      }
       if (frictionStatic_ != null) {
         _single_frictionStatic_codec.WriteTagAndValue(ref output, FrictionStatic);
       }
@@ -552,15 +657,6 @@ namespace Landalia.MachineConfig.Model {
       }
       if (frictionViscous_ != null) {
         _single_frictionViscous_codec.WriteTagAndValue(ref output, FrictionViscous);
-      }
-      if (ktCorrectionFactor_ != null) {
-        _single_ktCorrectionFactor_codec.WriteTagAndValue(ref output, KtCorrectionFactor);
-      }
-      if (maximumMotorTorque_ != null) {
-        _single_maximumMotorTorque_codec.WriteTagAndValue(ref output, MaximumMotorTorque);
-      }
-      if (motorInertia_ != null) {
-        _single_motorInertia_codec.WriteTagAndValue(ref output, MotorInertia);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -572,6 +668,15 @@ namespace Landalia.MachineConfig.Model {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
+      if (motorInertia_ != null) {
+        size += _single_motorInertia_codec.CalculateSizeWithTag(MotorInertia);
+      }
+      if (ktCorrectionFactor_ != null) {
+        size += _single_ktCorrectionFactor_codec.CalculateSizeWithTag(KtCorrectionFactor);
+      }
+      if (maximumMotorTorque_ != null) {
+        size += _single_maximumMotorTorque_codec.CalculateSizeWithTag(MaximumMotorTorque);
+      }
       if (frictionStatic_ != null) {
         size += _single_frictionStatic_codec.CalculateSizeWithTag(FrictionStatic);
       }
@@ -580,15 +685,6 @@ namespace Landalia.MachineConfig.Model {
       }
       if (frictionViscous_ != null) {
         size += _single_frictionViscous_codec.CalculateSizeWithTag(FrictionViscous);
-      }
-      if (ktCorrectionFactor_ != null) {
-        size += _single_ktCorrectionFactor_codec.CalculateSizeWithTag(KtCorrectionFactor);
-      }
-      if (maximumMotorTorque_ != null) {
-        size += _single_maximumMotorTorque_codec.CalculateSizeWithTag(MaximumMotorTorque);
-      }
-      if (motorInertia_ != null) {
-        size += _single_motorInertia_codec.CalculateSizeWithTag(MotorInertia);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -601,6 +697,21 @@ namespace Landalia.MachineConfig.Model {
     public void MergeFrom(EkoMotorProperties other) {
       if (other == null) {
         return;
+      }
+      if (other.motorInertia_ != null) {
+        if (motorInertia_ == null || other.MotorInertia != 0D) {
+          MotorInertia = other.MotorInertia;
+        }
+      }
+      if (other.ktCorrectionFactor_ != null) {
+        if (ktCorrectionFactor_ == null || other.KtCorrectionFactor != 0D) {
+          KtCorrectionFactor = other.KtCorrectionFactor;
+        }
+      }
+      if (other.maximumMotorTorque_ != null) {
+        if (maximumMotorTorque_ == null || other.MaximumMotorTorque != 0D) {
+          MaximumMotorTorque = other.MaximumMotorTorque;
+        }
       }
       if (other.frictionStatic_ != null) {
         if (frictionStatic_ == null || other.FrictionStatic != 0D) {
@@ -615,21 +726,6 @@ namespace Landalia.MachineConfig.Model {
       if (other.frictionViscous_ != null) {
         if (frictionViscous_ == null || other.FrictionViscous != 0D) {
           FrictionViscous = other.FrictionViscous;
-        }
-      }
-      if (other.ktCorrectionFactor_ != null) {
-        if (ktCorrectionFactor_ == null || other.KtCorrectionFactor != 0D) {
-          KtCorrectionFactor = other.KtCorrectionFactor;
-        }
-      }
-      if (other.maximumMotorTorque_ != null) {
-        if (maximumMotorTorque_ == null || other.MaximumMotorTorque != 0D) {
-          MaximumMotorTorque = other.MaximumMotorTorque;
-        }
-      }
-      if (other.motorInertia_ != null) {
-        if (motorInertia_ == null || other.MotorInertia != 0D) {
-          MotorInertia = other.MotorInertia;
         }
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -652,44 +748,44 @@ namespace Landalia.MachineConfig.Model {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
           case 10: {
-            double? value = _single_frictionStatic_codec.Read(input);
-            if (frictionStatic_ == null || value != 0D) {
-              FrictionStatic = value;
+            double? value = _single_motorInertia_codec.Read(input);
+            if (motorInertia_ == null || value != 0D) {
+              MotorInertia = value;
             }
             break;
           }
           case 18: {
-            double? value = _single_frictionSteepness_codec.Read(input);
-            if (frictionSteepness_ == null || value != 0D) {
-              FrictionSteepness = value;
-            }
-            break;
-          }
-          case 26: {
-            double? value = _single_frictionViscous_codec.Read(input);
-            if (frictionViscous_ == null || value != 0D) {
-              FrictionViscous = value;
-            }
-            break;
-          }
-          case 34: {
             double? value = _single_ktCorrectionFactor_codec.Read(input);
             if (ktCorrectionFactor_ == null || value != 0D) {
               KtCorrectionFactor = value;
             }
             break;
           }
-          case 42: {
+          case 26: {
             double? value = _single_maximumMotorTorque_codec.Read(input);
             if (maximumMotorTorque_ == null || value != 0D) {
               MaximumMotorTorque = value;
             }
             break;
           }
+          case 34: {
+            double? value = _single_frictionStatic_codec.Read(input);
+            if (frictionStatic_ == null || value != 0D) {
+              FrictionStatic = value;
+            }
+            break;
+          }
+          case 42: {
+            double? value = _single_frictionSteepness_codec.Read(input);
+            if (frictionSteepness_ == null || value != 0D) {
+              FrictionSteepness = value;
+            }
+            break;
+          }
           case 50: {
-            double? value = _single_motorInertia_codec.Read(input);
-            if (motorInertia_ == null || value != 0D) {
-              MotorInertia = value;
+            double? value = _single_frictionViscous_codec.Read(input);
+            if (frictionViscous_ == null || value != 0D) {
+              FrictionViscous = value;
             }
             break;
           }
@@ -713,44 +809,44 @@ namespace Landalia.MachineConfig.Model {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 10: {
-            double? value = _single_frictionStatic_codec.Read(ref input);
-            if (frictionStatic_ == null || value != 0D) {
-              FrictionStatic = value;
+            double? value = _single_motorInertia_codec.Read(ref input);
+            if (motorInertia_ == null || value != 0D) {
+              MotorInertia = value;
             }
             break;
           }
           case 18: {
-            double? value = _single_frictionSteepness_codec.Read(ref input);
-            if (frictionSteepness_ == null || value != 0D) {
-              FrictionSteepness = value;
-            }
-            break;
-          }
-          case 26: {
-            double? value = _single_frictionViscous_codec.Read(ref input);
-            if (frictionViscous_ == null || value != 0D) {
-              FrictionViscous = value;
-            }
-            break;
-          }
-          case 34: {
             double? value = _single_ktCorrectionFactor_codec.Read(ref input);
             if (ktCorrectionFactor_ == null || value != 0D) {
               KtCorrectionFactor = value;
             }
             break;
           }
-          case 42: {
+          case 26: {
             double? value = _single_maximumMotorTorque_codec.Read(ref input);
             if (maximumMotorTorque_ == null || value != 0D) {
               MaximumMotorTorque = value;
             }
             break;
           }
+          case 34: {
+            double? value = _single_frictionStatic_codec.Read(ref input);
+            if (frictionStatic_ == null || value != 0D) {
+              FrictionStatic = value;
+            }
+            break;
+          }
+          case 42: {
+            double? value = _single_frictionSteepness_codec.Read(ref input);
+            if (frictionSteepness_ == null || value != 0D) {
+              FrictionSteepness = value;
+            }
+            break;
+          }
           case 50: {
-            double? value = _single_motorInertia_codec.Read(ref input);
-            if (motorInertia_ == null || value != 0D) {
-              MotorInertia = value;
+            double? value = _single_frictionViscous_codec.Read(ref input);
+            if (frictionViscous_ == null || value != 0D) {
+              FrictionViscous = value;
             }
             break;
           }
@@ -799,8 +895,8 @@ namespace Landalia.MachineConfig.Model {
       FrictionStatic = other.FrictionStatic;
       FrictionSteepness = other.FrictionSteepness;
       FrictionViscous = other.FrictionViscous;
-      spring_ = other.spring_ != null ? other.spring_.Clone() : null;
       damper_ = other.damper_ != null ? other.damper_.Clone() : null;
+      spring_ = other.spring_ != null ? other.spring_.Clone() : null;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -852,20 +948,8 @@ namespace Landalia.MachineConfig.Model {
     }
 
 
-    /// <summary>Field number for the "spring" field.</summary>
-    public const int SpringFieldNumber = 4;
-    private global::Landalia.MachineConfig.Model.EkoSpringProperties spring_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public global::Landalia.MachineConfig.Model.EkoSpringProperties Spring {
-      get { return spring_; }
-      set {
-        spring_ = value;
-      }
-    }
-
     /// <summary>Field number for the "damper" field.</summary>
-    public const int DamperFieldNumber = 5;
+    public const int DamperFieldNumber = 4;
     private global::Landalia.MachineConfig.Model.EkoGearDamperProperties damper_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -873,6 +957,18 @@ namespace Landalia.MachineConfig.Model {
       get { return damper_; }
       set {
         damper_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "spring" field.</summary>
+    public const int SpringFieldNumber = 5;
+    private global::Landalia.MachineConfig.Model.EkoSpringProperties spring_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.MachineConfig.Model.EkoSpringProperties Spring {
+      get { return spring_; }
+      set {
+        spring_ = value;
       }
     }
 
@@ -894,8 +990,8 @@ namespace Landalia.MachineConfig.Model {
       if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(FrictionStatic, other.FrictionStatic)) return false;
       if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(FrictionSteepness, other.FrictionSteepness)) return false;
       if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(FrictionViscous, other.FrictionViscous)) return false;
-      if (!object.Equals(Spring, other.Spring)) return false;
       if (!object.Equals(Damper, other.Damper)) return false;
+      if (!object.Equals(Spring, other.Spring)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -906,8 +1002,8 @@ namespace Landalia.MachineConfig.Model {
       if (frictionStatic_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(FrictionStatic);
       if (frictionSteepness_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(FrictionSteepness);
       if (frictionViscous_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(FrictionViscous);
-      if (spring_ != null) hash ^= Spring.GetHashCode();
       if (damper_ != null) hash ^= Damper.GetHashCode();
+      if (spring_ != null) hash ^= Spring.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -935,13 +1031,13 @@ namespace Landalia.MachineConfig.Model {
       if (frictionViscous_ != null) {
         _single_frictionViscous_codec.WriteTagAndValue(output, FrictionViscous);
       }
-      if (spring_ != null) {
-        output.WriteRawTag(34);
-        output.WriteMessage(Spring);
-      }
       if (damper_ != null) {
-        output.WriteRawTag(42);
+        output.WriteRawTag(34);
         output.WriteMessage(Damper);
+      }
+      if (spring_ != null) {
+        output.WriteRawTag(42);
+        output.WriteMessage(Spring);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -962,13 +1058,13 @@ namespace Landalia.MachineConfig.Model {
       if (frictionViscous_ != null) {
         _single_frictionViscous_codec.WriteTagAndValue(ref output, FrictionViscous);
       }
-      if (spring_ != null) {
-        output.WriteRawTag(34);
-        output.WriteMessage(Spring);
-      }
       if (damper_ != null) {
-        output.WriteRawTag(42);
+        output.WriteRawTag(34);
         output.WriteMessage(Damper);
+      }
+      if (spring_ != null) {
+        output.WriteRawTag(42);
+        output.WriteMessage(Spring);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -989,11 +1085,11 @@ namespace Landalia.MachineConfig.Model {
       if (frictionViscous_ != null) {
         size += _single_frictionViscous_codec.CalculateSizeWithTag(FrictionViscous);
       }
-      if (spring_ != null) {
-        size += 1 + pb::CodedOutputStream.ComputeMessageSize(Spring);
-      }
       if (damper_ != null) {
         size += 1 + pb::CodedOutputStream.ComputeMessageSize(Damper);
+      }
+      if (spring_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(Spring);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -1022,17 +1118,17 @@ namespace Landalia.MachineConfig.Model {
           FrictionViscous = other.FrictionViscous;
         }
       }
-      if (other.spring_ != null) {
-        if (spring_ == null) {
-          Spring = new global::Landalia.MachineConfig.Model.EkoSpringProperties();
-        }
-        Spring.MergeFrom(other.Spring);
-      }
       if (other.damper_ != null) {
         if (damper_ == null) {
           Damper = new global::Landalia.MachineConfig.Model.EkoGearDamperProperties();
         }
         Damper.MergeFrom(other.Damper);
+      }
+      if (other.spring_ != null) {
+        if (spring_ == null) {
+          Spring = new global::Landalia.MachineConfig.Model.EkoSpringProperties();
+        }
+        Spring.MergeFrom(other.Spring);
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -1075,17 +1171,17 @@ namespace Landalia.MachineConfig.Model {
             break;
           }
           case 34: {
-            if (spring_ == null) {
-              Spring = new global::Landalia.MachineConfig.Model.EkoSpringProperties();
-            }
-            input.ReadMessage(Spring);
-            break;
-          }
-          case 42: {
             if (damper_ == null) {
               Damper = new global::Landalia.MachineConfig.Model.EkoGearDamperProperties();
             }
             input.ReadMessage(Damper);
+            break;
+          }
+          case 42: {
+            if (spring_ == null) {
+              Spring = new global::Landalia.MachineConfig.Model.EkoSpringProperties();
+            }
+            input.ReadMessage(Spring);
             break;
           }
         }
@@ -1129,17 +1225,17 @@ namespace Landalia.MachineConfig.Model {
             break;
           }
           case 34: {
-            if (spring_ == null) {
-              Spring = new global::Landalia.MachineConfig.Model.EkoSpringProperties();
-            }
-            input.ReadMessage(Spring);
-            break;
-          }
-          case 42: {
             if (damper_ == null) {
               Damper = new global::Landalia.MachineConfig.Model.EkoGearDamperProperties();
             }
             input.ReadMessage(Damper);
+            break;
+          }
+          case 42: {
+            if (spring_ == null) {
+              Spring = new global::Landalia.MachineConfig.Model.EkoSpringProperties();
+            }
+            input.ReadMessage(Spring);
             break;
           }
         }
@@ -1907,7 +2003,7 @@ namespace Landalia.MachineConfig.Model {
     public EkoStiffnessLowLoadProperties(EkoStiffnessLowLoadProperties other) : this() {
       range_ = other.range_ != null ? other.range_.Clone() : null;
       polynomialCoefficients_ = other.polynomialCoefficients_ != null ? other.polynomialCoefficients_.Clone() : null;
-      tablePath_ = other.tablePath_;
+      TablePath = other.TablePath;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -1930,7 +2026,7 @@ namespace Landalia.MachineConfig.Model {
     }
 
     /// <summary>Field number for the "polynomial_coefficients" field.</summary>
-    public const int PolynomialCoefficientsFieldNumber = 2;
+    public const int PolynomialCoefficientsFieldNumber = 3;
     private global::Landalia.MachineConfig.Model.PolynomialCoefficients polynomialCoefficients_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -1942,16 +2038,18 @@ namespace Landalia.MachineConfig.Model {
     }
 
     /// <summary>Field number for the "table_path" field.</summary>
-    public const int TablePathFieldNumber = 3;
-    private string tablePath_ = "";
+    public const int TablePathFieldNumber = 4;
+    private static readonly pb::FieldCodec<string> _single_tablePath_codec = pb::FieldCodec.ForClassWrapper<string>(34);
+    private string tablePath_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public string TablePath {
       get { return tablePath_; }
       set {
-        tablePath_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+        tablePath_ = value;
       }
     }
+
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -1980,7 +2078,7 @@ namespace Landalia.MachineConfig.Model {
       int hash = 1;
       if (range_ != null) hash ^= Range.GetHashCode();
       if (polynomialCoefficients_ != null) hash ^= PolynomialCoefficients.GetHashCode();
-      if (TablePath.Length != 0) hash ^= TablePath.GetHashCode();
+      if (tablePath_ != null) hash ^= TablePath.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -2004,12 +2102,11 @@ namespace Landalia.MachineConfig.Model {
         output.WriteMessage(Range);
       }
       if (polynomialCoefficients_ != null) {
-        output.WriteRawTag(18);
+        output.WriteRawTag(26);
         output.WriteMessage(PolynomialCoefficients);
       }
-      if (TablePath.Length != 0) {
-        output.WriteRawTag(26);
-        output.WriteString(TablePath);
+      if (tablePath_ != null) {
+        _single_tablePath_codec.WriteTagAndValue(output, TablePath);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -2026,12 +2123,11 @@ namespace Landalia.MachineConfig.Model {
         output.WriteMessage(Range);
       }
       if (polynomialCoefficients_ != null) {
-        output.WriteRawTag(18);
+        output.WriteRawTag(26);
         output.WriteMessage(PolynomialCoefficients);
       }
-      if (TablePath.Length != 0) {
-        output.WriteRawTag(26);
-        output.WriteString(TablePath);
+      if (tablePath_ != null) {
+        _single_tablePath_codec.WriteTagAndValue(ref output, TablePath);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -2049,8 +2145,8 @@ namespace Landalia.MachineConfig.Model {
       if (polynomialCoefficients_ != null) {
         size += 1 + pb::CodedOutputStream.ComputeMessageSize(PolynomialCoefficients);
       }
-      if (TablePath.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(TablePath);
+      if (tablePath_ != null) {
+        size += _single_tablePath_codec.CalculateSizeWithTag(TablePath);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -2076,8 +2172,10 @@ namespace Landalia.MachineConfig.Model {
         }
         PolynomialCoefficients.MergeFrom(other.PolynomialCoefficients);
       }
-      if (other.TablePath.Length != 0) {
-        TablePath = other.TablePath;
+      if (other.tablePath_ != null) {
+        if (tablePath_ == null || other.TablePath != "") {
+          TablePath = other.TablePath;
+        }
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -2105,15 +2203,18 @@ namespace Landalia.MachineConfig.Model {
             input.ReadMessage(Range);
             break;
           }
-          case 18: {
+          case 26: {
             if (polynomialCoefficients_ == null) {
               PolynomialCoefficients = new global::Landalia.MachineConfig.Model.PolynomialCoefficients();
             }
             input.ReadMessage(PolynomialCoefficients);
             break;
           }
-          case 26: {
-            TablePath = input.ReadString();
+          case 34: {
+            string value = _single_tablePath_codec.Read(input);
+            if (tablePath_ == null || value != "") {
+              TablePath = value;
+            }
             break;
           }
         }
@@ -2142,15 +2243,18 @@ namespace Landalia.MachineConfig.Model {
             input.ReadMessage(Range);
             break;
           }
-          case 18: {
+          case 26: {
             if (polynomialCoefficients_ == null) {
               PolynomialCoefficients = new global::Landalia.MachineConfig.Model.PolynomialCoefficients();
             }
             input.ReadMessage(PolynomialCoefficients);
             break;
           }
-          case 26: {
-            TablePath = input.ReadString();
+          case 34: {
+            string value = _single_tablePath_codec.Read(ref input);
+            if (tablePath_ == null || value != "") {
+              TablePath = value;
+            }
             break;
           }
         }
@@ -2197,6 +2301,7 @@ namespace Landalia.MachineConfig.Model {
     public EkoGearDamperProperties(EkoGearDamperProperties other) : this() {
       Damping = other.Damping;
       adaptionType_ = other.adaptionType_;
+      TablePath = other.TablePath;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -2232,6 +2337,20 @@ namespace Landalia.MachineConfig.Model {
       }
     }
 
+    /// <summary>Field number for the "table_path" field.</summary>
+    public const int TablePathFieldNumber = 3;
+    private static readonly pb::FieldCodec<string> _single_tablePath_codec = pb::FieldCodec.ForClassWrapper<string>(26);
+    private string tablePath_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public string TablePath {
+      get { return tablePath_; }
+      set {
+        tablePath_ = value;
+      }
+    }
+
+
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override bool Equals(object other) {
@@ -2249,6 +2368,7 @@ namespace Landalia.MachineConfig.Model {
       }
       if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(Damping, other.Damping)) return false;
       if (AdaptionType != other.AdaptionType) return false;
+      if (TablePath != other.TablePath) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -2258,6 +2378,7 @@ namespace Landalia.MachineConfig.Model {
       int hash = 1;
       if (damping_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(Damping);
       if (AdaptionType != global::Landalia.MachineConfig.Model.DamperAdaptionType.None) hash ^= AdaptionType.GetHashCode();
+      if (tablePath_ != null) hash ^= TablePath.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -2283,6 +2404,9 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(16);
         output.WriteEnum((int) AdaptionType);
       }
+      if (tablePath_ != null) {
+        _single_tablePath_codec.WriteTagAndValue(output, TablePath);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -2300,6 +2424,9 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(16);
         output.WriteEnum((int) AdaptionType);
       }
+      if (tablePath_ != null) {
+        _single_tablePath_codec.WriteTagAndValue(ref output, TablePath);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -2315,6 +2442,9 @@ namespace Landalia.MachineConfig.Model {
       }
       if (AdaptionType != global::Landalia.MachineConfig.Model.DamperAdaptionType.None) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) AdaptionType);
+      }
+      if (tablePath_ != null) {
+        size += _single_tablePath_codec.CalculateSizeWithTag(TablePath);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -2335,6 +2465,11 @@ namespace Landalia.MachineConfig.Model {
       }
       if (other.AdaptionType != global::Landalia.MachineConfig.Model.DamperAdaptionType.None) {
         AdaptionType = other.AdaptionType;
+      }
+      if (other.tablePath_ != null) {
+        if (tablePath_ == null || other.TablePath != "") {
+          TablePath = other.TablePath;
+        }
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -2366,6 +2501,13 @@ namespace Landalia.MachineConfig.Model {
             AdaptionType = (global::Landalia.MachineConfig.Model.DamperAdaptionType) input.ReadEnum();
             break;
           }
+          case 26: {
+            string value = _single_tablePath_codec.Read(input);
+            if (tablePath_ == null || value != "") {
+              TablePath = value;
+            }
+            break;
+          }
         }
       }
     #endif
@@ -2394,6 +2536,13 @@ namespace Landalia.MachineConfig.Model {
           }
           case 16: {
             AdaptionType = (global::Landalia.MachineConfig.Model.DamperAdaptionType) input.ReadEnum();
+            break;
+          }
+          case 26: {
+            string value = _single_tablePath_codec.Read(ref input);
+            if (tablePath_ == null || value != "") {
+              TablePath = value;
+            }
             break;
           }
         }
@@ -2440,8 +2589,8 @@ namespace Landalia.MachineConfig.Model {
     public EkoSlaveTension(EkoSlaveTension other) : this() {
       TensionMaximum = other.TensionMaximum;
       Threshold = other.Threshold;
-      Damping = other.Damping;
       CutoffFrequency = other.CutoffFrequency;
+      Damping = other.Damping;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -2479,23 +2628,9 @@ namespace Landalia.MachineConfig.Model {
     }
 
 
-    /// <summary>Field number for the "damping" field.</summary>
-    public const int DampingFieldNumber = 3;
-    private static readonly pb::FieldCodec<double?> _single_damping_codec = pb::FieldCodec.ForStructWrapper<double>(26);
-    private double? damping_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public double? Damping {
-      get { return damping_; }
-      set {
-        damping_ = value;
-      }
-    }
-
-
     /// <summary>Field number for the "cutoff_frequency" field.</summary>
-    public const int CutoffFrequencyFieldNumber = 4;
-    private static readonly pb::FieldCodec<double?> _single_cutoffFrequency_codec = pb::FieldCodec.ForStructWrapper<double>(34);
+    public const int CutoffFrequencyFieldNumber = 3;
+    private static readonly pb::FieldCodec<double?> _single_cutoffFrequency_codec = pb::FieldCodec.ForStructWrapper<double>(26);
     private double? cutoffFrequency_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -2503,6 +2638,20 @@ namespace Landalia.MachineConfig.Model {
       get { return cutoffFrequency_; }
       set {
         cutoffFrequency_ = value;
+      }
+    }
+
+
+    /// <summary>Field number for the "damping" field.</summary>
+    public const int DampingFieldNumber = 4;
+    private static readonly pb::FieldCodec<double?> _single_damping_codec = pb::FieldCodec.ForStructWrapper<double>(34);
+    private double? damping_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public double? Damping {
+      get { return damping_; }
+      set {
+        damping_ = value;
       }
     }
 
@@ -2524,8 +2673,8 @@ namespace Landalia.MachineConfig.Model {
       }
       if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(TensionMaximum, other.TensionMaximum)) return false;
       if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(Threshold, other.Threshold)) return false;
-      if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(Damping, other.Damping)) return false;
       if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(CutoffFrequency, other.CutoffFrequency)) return false;
+      if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(Damping, other.Damping)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -2535,8 +2684,8 @@ namespace Landalia.MachineConfig.Model {
       int hash = 1;
       if (tensionMaximum_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(TensionMaximum);
       if (threshold_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(Threshold);
-      if (damping_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(Damping);
       if (cutoffFrequency_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(CutoffFrequency);
+      if (damping_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(Damping);
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -2561,11 +2710,11 @@ namespace Landalia.MachineConfig.Model {
       if (threshold_ != null) {
         _single_threshold_codec.WriteTagAndValue(output, Threshold);
       }
-      if (damping_ != null) {
-        _single_damping_codec.WriteTagAndValue(output, Damping);
-      }
       if (cutoffFrequency_ != null) {
         _single_cutoffFrequency_codec.WriteTagAndValue(output, CutoffFrequency);
+      }
+      if (damping_ != null) {
+        _single_damping_codec.WriteTagAndValue(output, Damping);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -2583,11 +2732,11 @@ namespace Landalia.MachineConfig.Model {
       if (threshold_ != null) {
         _single_threshold_codec.WriteTagAndValue(ref output, Threshold);
       }
-      if (damping_ != null) {
-        _single_damping_codec.WriteTagAndValue(ref output, Damping);
-      }
       if (cutoffFrequency_ != null) {
         _single_cutoffFrequency_codec.WriteTagAndValue(ref output, CutoffFrequency);
+      }
+      if (damping_ != null) {
+        _single_damping_codec.WriteTagAndValue(ref output, Damping);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -2605,11 +2754,11 @@ namespace Landalia.MachineConfig.Model {
       if (threshold_ != null) {
         size += _single_threshold_codec.CalculateSizeWithTag(Threshold);
       }
-      if (damping_ != null) {
-        size += _single_damping_codec.CalculateSizeWithTag(Damping);
-      }
       if (cutoffFrequency_ != null) {
         size += _single_cutoffFrequency_codec.CalculateSizeWithTag(CutoffFrequency);
+      }
+      if (damping_ != null) {
+        size += _single_damping_codec.CalculateSizeWithTag(Damping);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -2633,14 +2782,14 @@ namespace Landalia.MachineConfig.Model {
           Threshold = other.Threshold;
         }
       }
-      if (other.damping_ != null) {
-        if (damping_ == null || other.Damping != 0D) {
-          Damping = other.Damping;
-        }
-      }
       if (other.cutoffFrequency_ != null) {
         if (cutoffFrequency_ == null || other.CutoffFrequency != 0D) {
           CutoffFrequency = other.CutoffFrequency;
+        }
+      }
+      if (other.damping_ != null) {
+        if (damping_ == null || other.Damping != 0D) {
+          Damping = other.Damping;
         }
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -2677,16 +2826,16 @@ namespace Landalia.MachineConfig.Model {
             break;
           }
           case 26: {
-            double? value = _single_damping_codec.Read(input);
-            if (damping_ == null || value != 0D) {
-              Damping = value;
+            double? value = _single_cutoffFrequency_codec.Read(input);
+            if (cutoffFrequency_ == null || value != 0D) {
+              CutoffFrequency = value;
             }
             break;
           }
           case 34: {
-            double? value = _single_cutoffFrequency_codec.Read(input);
-            if (cutoffFrequency_ == null || value != 0D) {
-              CutoffFrequency = value;
+            double? value = _single_damping_codec.Read(input);
+            if (damping_ == null || value != 0D) {
+              Damping = value;
             }
             break;
           }
@@ -2724,16 +2873,16 @@ namespace Landalia.MachineConfig.Model {
             break;
           }
           case 26: {
-            double? value = _single_damping_codec.Read(ref input);
-            if (damping_ == null || value != 0D) {
-              Damping = value;
+            double? value = _single_cutoffFrequency_codec.Read(ref input);
+            if (cutoffFrequency_ == null || value != 0D) {
+              CutoffFrequency = value;
             }
             break;
           }
           case 34: {
-            double? value = _single_cutoffFrequency_codec.Read(ref input);
-            if (cutoffFrequency_ == null || value != 0D) {
-              CutoffFrequency = value;
+            double? value = _single_damping_codec.Read(ref input);
+            if (damping_ == null || value != 0D) {
+              Damping = value;
             }
             break;
           }

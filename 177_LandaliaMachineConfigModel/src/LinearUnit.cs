@@ -37,18 +37,24 @@ namespace Landalia.MachineConfig.Model {
             "ZWFyVW5pdFBlZGVzdGFsIoMBChJMaW5lYXJVbml0UGVkZXN0YWwSLAoGaGVp",
             "Z2h0GAEgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEiwKBndl",
             "aWdodBgCIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRIRCglw",
-            "b3NpdGlvbnMYAyADKAEimgEKF0xpbmVhclVuaXRDb25maWd1cmF0aW9uEjUK",
+            "b3NpdGlvbnMYAyADKAEijQIKF0xpbmVhclVuaXRDb25maWd1cmF0aW9uEjUK",
             "D3BlZGVzdGFsX3dlaWdodBgBIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3Vi",
             "bGVWYWx1ZRI3ChFyb2JvdF9sb2FkX3dlaWdodBgCIAEoCzIcLmdvb2dsZS5w",
-            "cm90b2J1Zi5Eb3VibGVWYWx1ZRIPCgd0ZW5kZXJzGAMgASgFQh+qAhxMYW5k",
-            "YWxpYS5NYWNoaW5lQ29uZmlnLk1vZGVsYgZwcm90bzM="));
+            "cm90b2J1Zi5Eb3VibGVWYWx1ZRI7Cgd0ZW5kZXJzGAMgAygLMiouS3VrYS5N",
+            "YWNoaW5lQ29uZmlnLk1vZGVsLkxpbmVhclVuaXRUZW5kZXISDgoGc2VyaWVz",
+            "GAQgASgJEjUKD3BlZGVzdGFsX2hlaWdodBgFIAEoCzIcLmdvb2dsZS5wcm90",
+            "b2J1Zi5Eb3VibGVWYWx1ZSJzChBMaW5lYXJVbml0VGVuZGVyEiwKBndlaWdo",
+            "dBgBIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRIxCgtsb2Fk",
+            "X3dlaWdodBgCIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZUIf",
+            "qgIcTGFuZGFsaWEuTWFjaGluZUNvbmZpZy5Nb2RlbGIGcHJvdG8z"));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.LinearUnitMetadata), global::Landalia.MachineConfig.Model.LinearUnitMetadata.Parser, new[]{ "CarriageWeight", "TenderCarriageWeight", "SupportsCarriageRotation", "Variations" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.LinearUnitVariation), global::Landalia.MachineConfig.Model.LinearUnitVariation.Parser, new[]{ "Name", "Series", "Pedestals" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.LinearUnitPedestal), global::Landalia.MachineConfig.Model.LinearUnitPedestal.Parser, new[]{ "Height", "Weight", "Positions" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.LinearUnitConfiguration), global::Landalia.MachineConfig.Model.LinearUnitConfiguration.Parser, new[]{ "PedestalWeight", "RobotLoadWeight", "Tenders" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.LinearUnitConfiguration), global::Landalia.MachineConfig.Model.LinearUnitConfiguration.Parser, new[]{ "PedestalWeight", "RobotLoadWeight", "Tenders", "Series", "PedestalHeight" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.LinearUnitTender), global::Landalia.MachineConfig.Model.LinearUnitTender.Parser, new[]{ "Weight", "LoadWeight" }, null, null, null, null)
           }));
     }
     #endregion
@@ -954,7 +960,9 @@ namespace Landalia.MachineConfig.Model {
     public LinearUnitConfiguration(LinearUnitConfiguration other) : this() {
       PedestalWeight = other.PedestalWeight;
       RobotLoadWeight = other.RobotLoadWeight;
-      tenders_ = other.tenders_;
+      tenders_ = other.tenders_.Clone();
+      series_ = other.series_;
+      PedestalHeight = other.PedestalHeight;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -994,15 +1002,40 @@ namespace Landalia.MachineConfig.Model {
 
     /// <summary>Field number for the "tenders" field.</summary>
     public const int TendersFieldNumber = 3;
-    private int tenders_;
+    private static readonly pb::FieldCodec<global::Landalia.MachineConfig.Model.LinearUnitTender> _repeated_tenders_codec
+        = pb::FieldCodec.ForMessage(26, global::Landalia.MachineConfig.Model.LinearUnitTender.Parser);
+    private readonly pbc::RepeatedField<global::Landalia.MachineConfig.Model.LinearUnitTender> tenders_ = new pbc::RepeatedField<global::Landalia.MachineConfig.Model.LinearUnitTender>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Tenders {
+    public pbc::RepeatedField<global::Landalia.MachineConfig.Model.LinearUnitTender> Tenders {
       get { return tenders_; }
+    }
+
+    /// <summary>Field number for the "series" field.</summary>
+    public const int SeriesFieldNumber = 4;
+    private string series_ = "";
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public string Series {
+      get { return series_; }
       set {
-        tenders_ = value;
+        series_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
       }
     }
+
+    /// <summary>Field number for the "pedestal_height" field.</summary>
+    public const int PedestalHeightFieldNumber = 5;
+    private static readonly pb::FieldCodec<double?> _single_pedestalHeight_codec = pb::FieldCodec.ForStructWrapper<double>(42);
+    private double? pedestalHeight_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public double? PedestalHeight {
+      get { return pedestalHeight_; }
+      set {
+        pedestalHeight_ = value;
+      }
+    }
+
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -1021,7 +1054,9 @@ namespace Landalia.MachineConfig.Model {
       }
       if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(PedestalWeight, other.PedestalWeight)) return false;
       if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(RobotLoadWeight, other.RobotLoadWeight)) return false;
-      if (Tenders != other.Tenders) return false;
+      if(!tenders_.Equals(other.tenders_)) return false;
+      if (Series != other.Series) return false;
+      if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(PedestalHeight, other.PedestalHeight)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -1031,7 +1066,9 @@ namespace Landalia.MachineConfig.Model {
       int hash = 1;
       if (pedestalWeight_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(PedestalWeight);
       if (robotLoadWeight_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(RobotLoadWeight);
-      if (Tenders != 0) hash ^= Tenders.GetHashCode();
+      hash ^= tenders_.GetHashCode();
+      if (Series.Length != 0) hash ^= Series.GetHashCode();
+      if (pedestalHeight_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(PedestalHeight);
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -1056,9 +1093,13 @@ namespace Landalia.MachineConfig.Model {
       if (robotLoadWeight_ != null) {
         _single_robotLoadWeight_codec.WriteTagAndValue(output, RobotLoadWeight);
       }
-      if (Tenders != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(Tenders);
+      tenders_.WriteTo(output, _repeated_tenders_codec);
+      if (Series.Length != 0) {
+        output.WriteRawTag(34);
+        output.WriteString(Series);
+      }
+      if (pedestalHeight_ != null) {
+        _single_pedestalHeight_codec.WriteTagAndValue(output, PedestalHeight);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -1076,9 +1117,13 @@ namespace Landalia.MachineConfig.Model {
       if (robotLoadWeight_ != null) {
         _single_robotLoadWeight_codec.WriteTagAndValue(ref output, RobotLoadWeight);
       }
-      if (Tenders != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(Tenders);
+      tenders_.WriteTo(ref output, _repeated_tenders_codec);
+      if (Series.Length != 0) {
+        output.WriteRawTag(34);
+        output.WriteString(Series);
+      }
+      if (pedestalHeight_ != null) {
+        _single_pedestalHeight_codec.WriteTagAndValue(ref output, PedestalHeight);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -1096,8 +1141,12 @@ namespace Landalia.MachineConfig.Model {
       if (robotLoadWeight_ != null) {
         size += _single_robotLoadWeight_codec.CalculateSizeWithTag(RobotLoadWeight);
       }
-      if (Tenders != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Tenders);
+      size += tenders_.CalculateSize(_repeated_tenders_codec);
+      if (Series.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Series);
+      }
+      if (pedestalHeight_ != null) {
+        size += _single_pedestalHeight_codec.CalculateSizeWithTag(PedestalHeight);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -1121,8 +1170,14 @@ namespace Landalia.MachineConfig.Model {
           RobotLoadWeight = other.RobotLoadWeight;
         }
       }
-      if (other.Tenders != 0) {
-        Tenders = other.Tenders;
+      tenders_.Add(other.tenders_);
+      if (other.Series.Length != 0) {
+        Series = other.Series;
+      }
+      if (other.pedestalHeight_ != null) {
+        if (pedestalHeight_ == null || other.PedestalHeight != 0D) {
+          PedestalHeight = other.PedestalHeight;
+        }
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -1157,8 +1212,19 @@ namespace Landalia.MachineConfig.Model {
             }
             break;
           }
-          case 24: {
-            Tenders = input.ReadInt32();
+          case 26: {
+            tenders_.AddEntriesFrom(input, _repeated_tenders_codec);
+            break;
+          }
+          case 34: {
+            Series = input.ReadString();
+            break;
+          }
+          case 42: {
+            double? value = _single_pedestalHeight_codec.Read(input);
+            if (pedestalHeight_ == null || value != 0D) {
+              PedestalHeight = value;
+            }
             break;
           }
         }
@@ -1194,8 +1260,270 @@ namespace Landalia.MachineConfig.Model {
             }
             break;
           }
-          case 24: {
-            Tenders = input.ReadInt32();
+          case 26: {
+            tenders_.AddEntriesFrom(ref input, _repeated_tenders_codec);
+            break;
+          }
+          case 34: {
+            Series = input.ReadString();
+            break;
+          }
+          case 42: {
+            double? value = _single_pedestalHeight_codec.Read(ref input);
+            if (pedestalHeight_ == null || value != 0D) {
+              PedestalHeight = value;
+            }
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class LinearUnitTender : pb::IMessage<LinearUnitTender>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<LinearUnitTender> _parser = new pb::MessageParser<LinearUnitTender>(() => new LinearUnitTender());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<LinearUnitTender> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Landalia.MachineConfig.Model.LinearUnitReflection.Descriptor.MessageTypes[4]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public LinearUnitTender() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public LinearUnitTender(LinearUnitTender other) : this() {
+      Weight = other.Weight;
+      LoadWeight = other.LoadWeight;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public LinearUnitTender Clone() {
+      return new LinearUnitTender(this);
+    }
+
+    /// <summary>Field number for the "weight" field.</summary>
+    public const int WeightFieldNumber = 1;
+    private static readonly pb::FieldCodec<double?> _single_weight_codec = pb::FieldCodec.ForStructWrapper<double>(10);
+    private double? weight_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public double? Weight {
+      get { return weight_; }
+      set {
+        weight_ = value;
+      }
+    }
+
+
+    /// <summary>Field number for the "load_weight" field.</summary>
+    public const int LoadWeightFieldNumber = 2;
+    private static readonly pb::FieldCodec<double?> _single_loadWeight_codec = pb::FieldCodec.ForStructWrapper<double>(18);
+    private double? loadWeight_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public double? LoadWeight {
+      get { return loadWeight_; }
+      set {
+        loadWeight_ = value;
+      }
+    }
+
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as LinearUnitTender);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(LinearUnitTender other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(Weight, other.Weight)) return false;
+      if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(LoadWeight, other.LoadWeight)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (weight_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(Weight);
+      if (loadWeight_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(LoadWeight);
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (weight_ != null) {
+        _single_weight_codec.WriteTagAndValue(output, Weight);
+      }
+      if (loadWeight_ != null) {
+        _single_loadWeight_codec.WriteTagAndValue(output, LoadWeight);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (weight_ != null) {
+        _single_weight_codec.WriteTagAndValue(ref output, Weight);
+      }
+      if (loadWeight_ != null) {
+        _single_loadWeight_codec.WriteTagAndValue(ref output, LoadWeight);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (weight_ != null) {
+        size += _single_weight_codec.CalculateSizeWithTag(Weight);
+      }
+      if (loadWeight_ != null) {
+        size += _single_loadWeight_codec.CalculateSizeWithTag(LoadWeight);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(LinearUnitTender other) {
+      if (other == null) {
+        return;
+      }
+      if (other.weight_ != null) {
+        if (weight_ == null || other.Weight != 0D) {
+          Weight = other.Weight;
+        }
+      }
+      if (other.loadWeight_ != null) {
+        if (loadWeight_ == null || other.LoadWeight != 0D) {
+          LoadWeight = other.LoadWeight;
+        }
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 10: {
+            double? value = _single_weight_codec.Read(input);
+            if (weight_ == null || value != 0D) {
+              Weight = value;
+            }
+            break;
+          }
+          case 18: {
+            double? value = _single_loadWeight_codec.Read(input);
+            if (loadWeight_ == null || value != 0D) {
+              LoadWeight = value;
+            }
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            double? value = _single_weight_codec.Read(ref input);
+            if (weight_ == null || value != 0D) {
+              Weight = value;
+            }
+            break;
+          }
+          case 18: {
+            double? value = _single_loadWeight_codec.Read(ref input);
+            if (loadWeight_ == null || value != 0D) {
+              LoadWeight = value;
+            }
             break;
           }
         }

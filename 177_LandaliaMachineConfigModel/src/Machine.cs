@@ -26,99 +26,103 @@ namespace Landalia.MachineConfig.Model {
           string.Concat(
             "Cg1NYWNoaW5lLnByb3RvEhhLdWthLk1hY2hpbmVDb25maWcuTW9kZWwaHmdv",
             "b2dsZS9wcm90b2J1Zi93cmFwcGVycy5wcm90bxoLQmFzaWMucHJvdG8aCkF4",
-            "aXMucHJvdG8aF01hY2hpbmVQcm9wZXJ0aWVzLnByb3RvIu0CCgdNYWNoaW5l",
-            "EgwKBG5hbWUYASABKAkSFAoMZGlzcGxheV9uYW1lGAIgASgJEhcKD21hY2hp",
-            "bmVfdmVyc2lvbhgDIAEoCRIMCgR0eXBlGAQgASgJEkIKDHByb2R1Y3RfaW5m",
-            "bxgFIAEoCzIsLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5NYWNoaW5lUHJv",
-            "ZHVjdEluZm8SSwoVcHJvZHVjdF9pbmZvX2V4dGVuZGVkGAYgAygLMiwuS3Vr",
-            "YS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1hY2hpbmVQcm9kdWN0SW5mbxJKChBw",
-            "cm9kdWN0X21ldGFkYXRhGAcgASgLMjAuS3VrYS5NYWNoaW5lQ29uZmlnLk1v",
-            "ZGVsLk1hY2hpbmVQcm9kdWN0TWV0YWRhdGESOgoIdmFyaWFudHMYCCADKAsy",
-            "KC5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFjaGluZVZhcmlhbnQi0AYK",
-            "Dk1hY2hpbmVWYXJpYW50EgwKBG5hbWUYASABKAkSHAoUdmFyaWFudF9kaXNw",
-            "bGF5X25hbWUYAiABKAkSFwoPdmFyaWFudF92ZXJzaW9uGAMgASgJEhQKDGV4",
-            "cGVyaW1lbnRhbBgEIAEoCBJNChVjb250cm9sbGVyX2dlbmVyYXRpb24YBSAB",
-            "KA4yLi5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuQ29udHJvbGxlckdlbmVy",
-            "YXRpb24SPQoNZmlybXdhcmVfdHlwZRgGIAEoDjImLkt1a2EuTWFjaGluZUNv",
-            "bmZpZy5Nb2RlbC5GaXJtd2FyZVR5cGUSGAoQZmlybXdhcmVfdmVyc2lvbhgH",
-            "IAEoCRI/Cg5zdXBwbHlfdm9sdGFnZRgIIAEoDjInLkt1a2EuTWFjaGluZUNv",
-            "bmZpZy5Nb2RlbC5TdXBwbHlWb2x0YWdlEkwKEWNvbW1vbl9wcm9wZXJ0aWVz",
-            "GAkgASgLMjEuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1hY2hpbmVDb21t",
-            "b25Qcm9wZXJ0aWVzEkMKEHJvYm90X3Byb3BlcnRpZXMYCiABKAsyKS5LdWth",
-            "Lk1hY2hpbmVDb25maWcuTW9kZWwuUm9ib3RQcm9wZXJ0aWVzElwKHWV4dGVy",
-            "bmFsX2tpbmVtYXRpY19wcm9wZXJ0aWVzGAsgASgLMjUuS3VrYS5NYWNoaW5l",
-            "Q29uZmlnLk1vZGVsLkV4dGVybmFsS2luZW1hdGljUHJvcGVydGllcxJHCg50",
-            "cmFuc2Zvcm1hdGlvbhgMIAEoCzIvLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2Rl",
-            "bC5NYWNoaW5lVHJhbnNmb3JtYXRpb24SUwoaYWRkaXRpb25hbF90cmFuc2Zv",
-            "cm1hdGlvbnMYDSADKAsyLy5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFj",
-            "aGluZVRyYW5zZm9ybWF0aW9uEiwKBGF4ZXMYDiADKAsyHi5LdWthLk1hY2hp",
-            "bmVDb25maWcuTW9kZWwuQXhpcxI9CglyZXNvdXJjZXMYDyABKAsyKi5LdWth",
-            "Lk1hY2hpbmVDb25maWcuTW9kZWwuTWFjaGluZVJlc291cmNlcyKJAQoQTWFj",
-            "aGluZVJlc291cmNlcxJCCgxtYWNoaW5lX2luZm8YASABKAsyLC5LdWthLk1h",
-            "Y2hpbmVDb25maWcuTW9kZWwuTWFjaGluZUluZm9ybWF0aW9uEjEKBWZpbGVz",
-            "GAIgAygLMiIuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkZpbGVEYXRhIoMD",
-            "ChJNYWNoaW5lSW5mb3JtYXRpb24SDAoEbmFtZRgBIAEoCRIUCgxkaXNwbGF5",
-            "X25hbWUYAiABKAkSFwoPbWFjaGluZV92ZXJzaW9uGAMgASgJEgwKBHR5cGUY",
-            "BCABKAkSQgoMcHJvZHVjdF9pbmZvGAUgASgLMiwuS3VrYS5NYWNoaW5lQ29u",
-            "ZmlnLk1vZGVsLk1hY2hpbmVQcm9kdWN0SW5mbxJLChVwcm9kdWN0X2luZm9f",
-            "ZXh0ZW5kZWQYBiADKAsyLC5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFj",
-            "aGluZVByb2R1Y3RJbmZvEkoKEHByb2R1Y3RfbWV0YWRhdGEYByABKAsyMC5L",
-            "dWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFjaGluZVByb2R1Y3RNZXRhZGF0",
-            "YRJFCgh2YXJpYW50cxgIIAMoCzIzLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2Rl",
-            "bC5NYWNoaW5lVmFyaWFudEluZm9ybWF0aW9uIt8CChlNYWNoaW5lVmFyaWFu",
-            "dEluZm9ybWF0aW9uEgwKBG5hbWUYASABKAkSHAoUdmFyaWFudF9kaXNwbGF5",
-            "X25hbWUYAiABKAkSFwoPdmFyaWFudF92ZXJzaW9uGAMgASgJEhQKDGV4cGVy",
-            "aW1lbnRhbBgEIAEoCBJNChVjb250cm9sbGVyX2dlbmVyYXRpb24YBSABKA4y",
+            "aXMucHJvdG8aF01hY2hpbmVQcm9wZXJ0aWVzLnByb3RvGhtEeW5hbWljVHJh",
+            "bnNmb3JtYXRpb24ucHJvdG8i7QIKB01hY2hpbmUSDAoEbmFtZRgBIAEoCRIU",
+            "CgxkaXNwbGF5X25hbWUYAiABKAkSFwoPbWFjaGluZV92ZXJzaW9uGAMgASgJ",
+            "EgwKBHR5cGUYBCABKAkSQgoMcHJvZHVjdF9pbmZvGAUgASgLMiwuS3VrYS5N",
+            "YWNoaW5lQ29uZmlnLk1vZGVsLk1hY2hpbmVQcm9kdWN0SW5mbxJLChVwcm9k",
+            "dWN0X2luZm9fZXh0ZW5kZWQYBiADKAsyLC5LdWthLk1hY2hpbmVDb25maWcu",
+            "TW9kZWwuTWFjaGluZVByb2R1Y3RJbmZvEkoKEHByb2R1Y3RfbWV0YWRhdGEY",
+            "ByABKAsyMC5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFjaGluZVByb2R1",
+            "Y3RNZXRhZGF0YRI6Cgh2YXJpYW50cxgIIAMoCzIoLkt1a2EuTWFjaGluZUNv",
+            "bmZpZy5Nb2RlbC5NYWNoaW5lVmFyaWFudCL3BwoOTWFjaGluZVZhcmlhbnQS",
+            "DAoEbmFtZRgBIAEoCRJNChVjb250cm9sbGVyX2dlbmVyYXRpb24YAiABKA4y",
             "Li5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuQ29udHJvbGxlckdlbmVyYXRp",
-            "b24SPQoNZmlybXdhcmVfdHlwZRgGIAEoDjImLkt1a2EuTWFjaGluZUNvbmZp",
-            "Zy5Nb2RlbC5GaXJtd2FyZVR5cGUSGAoQZmlybXdhcmVfdmVyc2lvbhgHIAEo",
-            "CRI/Cg5zdXBwbHlfdm9sdGFnZRgIIAEoDjInLkt1a2EuTWFjaGluZUNvbmZp",
-            "Zy5Nb2RlbC5TdXBwbHlWb2x0YWdlIl0KG01hY2hpbmVJbmZvcm1hdGlvbkNv",
-            "bnRhaW5lchI+CghtYWNoaW5lcxgBIAMoCzIsLkt1a2EuTWFjaGluZUNvbmZp",
-            "Zy5Nb2RlbC5NYWNoaW5lSW5mb3JtYXRpb24inAQKEk1hY2hpbmVQcm9kdWN0",
-            "SW5mbxIUCgxkaXNwbGF5X25hbWUYASABKAkSFgoOYXJ0aWNsZV9udW1iZXIY",
-            "AiABKAkSEAoIY2F0ZWdvcnkYAyABKAkSDgoGZmFtaWx5GAQgASgJEg4KBnNl",
-            "cmllcxgFIAEoCRIOCgZvcHRpb24YBiABKAkSFAoMb3B0aW9uX2dyb3VwGAcg",
-            "ASgJEgwKBHBhdGgYCCABKAkSLwoKYXhlc19jb3VudBgJIAEoCzIbLmdvb2ds",
-            "ZS5wcm90b2J1Zi5JbnQzMlZhbHVlEjEKDGRyaXZlc19jb3VudBgKIAEoCzIb",
-            "Lmdvb2dsZS5wcm90b2J1Zi5JbnQzMlZhbHVlEi0KB3BheWxvYWQYCyABKAsy",
-            "HC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKwoFcmFuZ2UYDCABKAsy",
-            "HC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSLAoGd2VpZ2h0GA0gASgL",
-            "MhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEhQKDGVudmlyb25tZW50",
-            "cxgOIAMoCRI1CgRpY29uGA8gASgLMicuS3VrYS5NYWNoaW5lQ29uZmlnLk1v",
-            "ZGVsLkZpbGVSZWZlcmVuY2USNwoGaW1hZ2VzGBAgAygLMicuS3VrYS5NYWNo",
-            "aW5lQ29uZmlnLk1vZGVsLkZpbGVSZWZlcmVuY2UiiAEKFk1hY2hpbmVQcm9k",
-            "dWN0TWV0YWRhdGESNQoEaWNvbhgBIAEoCzInLkt1a2EuTWFjaGluZUNvbmZp",
-            "Zy5Nb2RlbC5GaWxlUmVmZXJlbmNlEjcKBmltYWdlcxgCIAMoCzInLkt1a2Eu",
-            "TWFjaGluZUNvbmZpZy5Nb2RlbC5GaWxlUmVmZXJlbmNlKnYKFENvbnRyb2xs",
-            "ZXJHZW5lcmF0aW9uEh4KGkNPTlRST0xMRVJfR0VORVJBVElPTl9OT05FEAAS",
-            "HgoaQ09OVFJPTExFUl9HRU5FUkFUSU9OX0tSQzQQARIeChpDT05UUk9MTEVS",
-            "X0dFTkVSQVRJT05fS1JDNRACKokBCgxGaXJtd2FyZVR5cGUSFgoSRklSTVdB",
-            "UkVfVFlQRV9OT05FEAASFQoRRklSTVdBUkVfVFlQRV9LU1MQARIVChFGSVJN",
-            "V0FSRV9UWVBFX1ZTUxACEhkKFUZJUk1XQVJFX1RZUEVfU1VOUklTRRADEhgK",
-            "FEZJUk1XQVJFX1RZUEVfREVWSUNFEAQq2wEKDVN1cHBseVZvbHRhZ2USFwoT",
-            "U1VQUExZX1ZPTFRBR0VfTk9ORRAAEhcKE1NVUFBMWV9WT0xUQUdFX040MDAQ",
-            "ARIXChNTVVBQTFlfVk9MVEFHRV9ONjgwEAISFwoTU1VQUExZX1ZPTFRBR0Vf",
-            "Tjc4MBADEhcKE1NVUFBMWV9WT0xUQUdFX044MzAQBBIXChNTVVBQTFlfVk9M",
-            "VEFHRV9OODgwEAUSGQoVU1VQUExZX1ZPTFRBR0VfRVVSMjAwEAYSGQoVU1VQ",
-            "UExZX1ZPTFRBR0VfRVVSMjIwEAcqhwIKGk1hY2hpbmVNb3VudGluZ09yaWVu",
-            "dGF0aW9uEioKJk1BQ0hJTkVfTU9VTlRJTkdfT1JJRU5UQVRJT05fVU5ERUZJ",
-            "TkVEEAASJgoiTUFDSElORV9NT1VOVElOR19PUklFTlRBVElPTl9GTE9PUhAB",
-            "EjAKLE1BQ0hJTkVfTU9VTlRJTkdfT1JJRU5UQVRJT05fRkxPT1JfT1ZFUl9U",
-            "T09MEAISMgouTUFDSElORV9NT1VOVElOR19PUklFTlRBVElPTl9DRUlMSU5H",
-            "X09WRVJfVE9PTBADEi8KK01BQ0hJTkVfTU9VTlRJTkdfT1JJRU5UQVRJT05f",
-            "V0FMTF9PVkVSX1RPT0wQBEIfqgIcTGFuZGFsaWEuTWFjaGluZUNvbmZpZy5N",
-            "b2RlbGIGcHJvdG8z"));
+            "b24SPQoNZmlybXdhcmVfdHlwZRgDIAEoDjImLkt1a2EuTWFjaGluZUNvbmZp",
+            "Zy5Nb2RlbC5GaXJtd2FyZVR5cGUSGAoQZmlybXdhcmVfdmVyc2lvbhgEIAEo",
+            "CRI/Cg5zdXBwbHlfdm9sdGFnZRgFIAEoDjInLkt1a2EuTWFjaGluZUNvbmZp",
+            "Zy5Nb2RlbC5TdXBwbHlWb2x0YWdlEhcKD3ZhcmlhbnRfdmVyc2lvbhgIIAEo",
+            "CRIUCgxleHBlcmltZW50YWwYCSABKAgSHAoUdmFyaWFudF9kaXNwbGF5X25h",
+            "bWUYCiABKAkSSQoLb3JpZW50YXRpb24YDCABKA4yNC5LdWthLk1hY2hpbmVD",
+            "b25maWcuTW9kZWwuTWFjaGluZU1vdW50aW5nT3JpZW50YXRpb24SRwoOdHJh",
+            "bnNmb3JtYXRpb24YDiABKAsyLy5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwu",
+            "TWFjaGluZVRyYW5zZm9ybWF0aW9uElMKGmFkZGl0aW9uYWxfdHJhbnNmb3Jt",
+            "YXRpb25zGA8gAygLMi8uS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1hY2hp",
+            "bmVUcmFuc2Zvcm1hdGlvbhJMChFjb21tb25fcHJvcGVydGllcxgQIAEoCzIx",
+            "Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5NYWNoaW5lQ29tbW9uUHJvcGVy",
+            "dGllcxJDChByb2JvdF9wcm9wZXJ0aWVzGBIgASgLMikuS3VrYS5NYWNoaW5l",
+            "Q29uZmlnLk1vZGVsLlJvYm90UHJvcGVydGllcxJcCh1leHRlcm5hbF9raW5l",
+            "bWF0aWNfcHJvcGVydGllcxgUIAEoCzI1Lkt1a2EuTWFjaGluZUNvbmZpZy5N",
+            "b2RlbC5FeHRlcm5hbEtpbmVtYXRpY1Byb3BlcnRpZXMSLAoEYXhlcxgWIAMo",
+            "CzIeLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5BeGlzEj0KCXJlc291cmNl",
+            "cxgYIAEoCzIqLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5NYWNoaW5lUmVz",
+            "b3VyY2VzEloKFmR5bmFtaWNfdHJhbnNmb3JtYXRpb24YHCABKAsyOi5LdWth",
+            "Lk1hY2hpbmVDb25maWcuTW9kZWwuRHluYW1pY1RyYW5zZm9ybWF0aW9uRGVz",
+            "Y3JpcHRpb24iiQEKEE1hY2hpbmVSZXNvdXJjZXMSQgoMbWFjaGluZV9pbmZv",
+            "GAEgASgLMiwuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1hY2hpbmVJbmZv",
+            "cm1hdGlvbhIxCgVmaWxlcxgCIAMoCzIiLkt1a2EuTWFjaGluZUNvbmZpZy5N",
+            "b2RlbC5GaWxlRGF0YSKDAwoSTWFjaGluZUluZm9ybWF0aW9uEgwKBG5hbWUY",
+            "ASABKAkSFAoMZGlzcGxheV9uYW1lGAIgASgJEhcKD21hY2hpbmVfdmVyc2lv",
+            "bhgDIAEoCRIMCgR0eXBlGAQgASgJEkIKDHByb2R1Y3RfaW5mbxgFIAEoCzIs",
+            "Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5NYWNoaW5lUHJvZHVjdEluZm8S",
+            "SwoVcHJvZHVjdF9pbmZvX2V4dGVuZGVkGAYgAygLMiwuS3VrYS5NYWNoaW5l",
+            "Q29uZmlnLk1vZGVsLk1hY2hpbmVQcm9kdWN0SW5mbxJKChBwcm9kdWN0X21l",
+            "dGFkYXRhGAcgASgLMjAuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1hY2hp",
+            "bmVQcm9kdWN0TWV0YWRhdGESRQoIdmFyaWFudHMYCCADKAsyMy5LdWthLk1h",
+            "Y2hpbmVDb25maWcuTW9kZWwuTWFjaGluZVZhcmlhbnRJbmZvcm1hdGlvbiLf",
+            "AgoZTWFjaGluZVZhcmlhbnRJbmZvcm1hdGlvbhIMCgRuYW1lGAEgASgJEk0K",
+            "FWNvbnRyb2xsZXJfZ2VuZXJhdGlvbhgCIAEoDjIuLkt1a2EuTWFjaGluZUNv",
+            "bmZpZy5Nb2RlbC5Db250cm9sbGVyR2VuZXJhdGlvbhI9Cg1maXJtd2FyZV90",
+            "eXBlGAMgASgOMiYuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkZpcm13YXJl",
+            "VHlwZRIYChBmaXJtd2FyZV92ZXJzaW9uGAQgASgJEj8KDnN1cHBseV92b2x0",
+            "YWdlGAUgASgOMicuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLlN1cHBseVZv",
+            "bHRhZ2USFwoPdmFyaWFudF92ZXJzaW9uGAggASgJEhQKDGV4cGVyaW1lbnRh",
+            "bBgJIAEoCBIcChR2YXJpYW50X2Rpc3BsYXlfbmFtZRgKIAEoCSJdChtNYWNo",
+            "aW5lSW5mb3JtYXRpb25Db250YWluZXISPgoIbWFjaGluZXMYASADKAsyLC5L",
+            "dWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFjaGluZUluZm9ybWF0aW9uIqwE",
+            "ChJNYWNoaW5lUHJvZHVjdEluZm8SFAoMZGlzcGxheV9uYW1lGAEgASgJEhYK",
+            "DmFydGljbGVfbnVtYmVyGAIgASgJEhAKCGNhdGVnb3J5GAMgASgJEg4KBmZh",
+            "bWlseRgEIAEoCRIOCgZzZXJpZXMYBSABKAkSDgoGb3B0aW9uGAYgASgJEhQK",
+            "DG9wdGlvbl9ncm91cBgHIAEoCRIMCgRwYXRoGAggASgJEi8KCmF4ZXNfY291",
+            "bnQYCSABKAsyGy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1ZRIxCgxkcml2",
+            "ZXNfY291bnQYCiABKAsyGy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1ZRIt",
+            "CgdwYXlsb2FkGAsgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVl",
+            "EisKBXJhbmdlGAwgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVl",
+            "EiwKBndlaWdodBgNIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1",
+            "ZRIUCgxlbnZpcm9ubWVudHMYDiADKAkSNQoEaWNvbhgPIAEoCzInLkt1a2Eu",
+            "TWFjaGluZUNvbmZpZy5Nb2RlbC5GaWxlUmVmZXJlbmNlEjcKBmltYWdlcxgQ",
+            "IAMoCzInLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5GaWxlUmVmZXJlbmNl",
+            "Eg4KBnZlbmRvchgRIAEoCSKIAQoWTWFjaGluZVByb2R1Y3RNZXRhZGF0YRI1",
+            "CgRpY29uGAEgASgLMicuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkZpbGVS",
+            "ZWZlcmVuY2USNwoGaW1hZ2VzGAIgAygLMicuS3VrYS5NYWNoaW5lQ29uZmln",
+            "Lk1vZGVsLkZpbGVSZWZlcmVuY2UqdgoUQ29udHJvbGxlckdlbmVyYXRpb24S",
+            "HgoaQ09OVFJPTExFUl9HRU5FUkFUSU9OX05PTkUQABIeChpDT05UUk9MTEVS",
+            "X0dFTkVSQVRJT05fS1JDNBABEh4KGkNPTlRST0xMRVJfR0VORVJBVElPTl9L",
+            "UkM1EAIqiQEKDEZpcm13YXJlVHlwZRIWChJGSVJNV0FSRV9UWVBFX05PTkUQ",
+            "ABIVChFGSVJNV0FSRV9UWVBFX0tTUxABEhUKEUZJUk1XQVJFX1RZUEVfVlNT",
+            "EAISGQoVRklSTVdBUkVfVFlQRV9TVU5SSVNFEAMSGAoURklSTVdBUkVfVFlQ",
+            "RV9ERVZJQ0UQBCrbAQoNU3VwcGx5Vm9sdGFnZRIXChNTVVBQTFlfVk9MVEFH",
+            "RV9OT05FEAASFwoTU1VQUExZX1ZPTFRBR0VfTjQwMBABEhcKE1NVUFBMWV9W",
+            "T0xUQUdFX042ODAQAhIXChNTVVBQTFlfVk9MVEFHRV9ONzgwEAMSFwoTU1VQ",
+            "UExZX1ZPTFRBR0VfTjgzMBAEEhcKE1NVUFBMWV9WT0xUQUdFX044ODAQBRIZ",
+            "ChVTVVBQTFlfVk9MVEFHRV9FVVIyMDAQBhIZChVTVVBQTFlfVk9MVEFHRV9F",
+            "VVIyMjAQByqHAgoaTWFjaGluZU1vdW50aW5nT3JpZW50YXRpb24SKgomTUFD",
+            "SElORV9NT1VOVElOR19PUklFTlRBVElPTl9VTkRFRklORUQQABImCiJNQUNI",
+            "SU5FX01PVU5USU5HX09SSUVOVEFUSU9OX0ZMT09SEAESMAosTUFDSElORV9N",
+            "T1VOVElOR19PUklFTlRBVElPTl9GTE9PUl9PVkVSX1RPT0wQAhIyCi5NQUNI",
+            "SU5FX01PVU5USU5HX09SSUVOVEFUSU9OX0NFSUxJTkdfT1ZFUl9UT09MEAMS",
+            "LworTUFDSElORV9NT1VOVElOR19PUklFTlRBVElPTl9XQUxMX09WRVJfVE9P",
+            "TBAEQh+qAhxMYW5kYWxpYS5NYWNoaW5lQ29uZmlnLk1vZGVsYgZwcm90bzM="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-          new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, global::Landalia.MachineConfig.Model.BasicReflection.Descriptor, global::Landalia.MachineConfig.Model.AxisReflection.Descriptor, global::Landalia.MachineConfig.Model.MachinePropertiesReflection.Descriptor, },
+          new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, global::Landalia.MachineConfig.Model.BasicReflection.Descriptor, global::Landalia.MachineConfig.Model.AxisReflection.Descriptor, global::Landalia.MachineConfig.Model.MachinePropertiesReflection.Descriptor, global::Landalia.MachineConfig.Model.DynamicTransformationReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Landalia.MachineConfig.Model.ControllerGeneration), typeof(global::Landalia.MachineConfig.Model.FirmwareType), typeof(global::Landalia.MachineConfig.Model.SupplyVoltage), typeof(global::Landalia.MachineConfig.Model.MachineMountingOrientation), }, null, new pbr::GeneratedClrTypeInfo[] {
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.Machine), global::Landalia.MachineConfig.Model.Machine.Parser, new[]{ "Name", "DisplayName", "MachineVersion", "Type", "ProductInfo", "ProductInfoExtended", "ProductMetadata", "Variants" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineVariant), global::Landalia.MachineConfig.Model.MachineVariant.Parser, new[]{ "Name", "VariantDisplayName", "VariantVersion", "Experimental", "ControllerGeneration", "FirmwareType", "FirmwareVersion", "SupplyVoltage", "CommonProperties", "RobotProperties", "ExternalKinematicProperties", "Transformation", "AdditionalTransformations", "Axes", "Resources" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineVariant), global::Landalia.MachineConfig.Model.MachineVariant.Parser, new[]{ "Name", "ControllerGeneration", "FirmwareType", "FirmwareVersion", "SupplyVoltage", "VariantVersion", "Experimental", "VariantDisplayName", "Orientation", "Transformation", "AdditionalTransformations", "CommonProperties", "RobotProperties", "ExternalKinematicProperties", "Axes", "Resources", "DynamicTransformation" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineResources), global::Landalia.MachineConfig.Model.MachineResources.Parser, new[]{ "MachineInfo", "Files" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineInformation), global::Landalia.MachineConfig.Model.MachineInformation.Parser, new[]{ "Name", "DisplayName", "MachineVersion", "Type", "ProductInfo", "ProductInfoExtended", "ProductMetadata", "Variants" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineVariantInformation), global::Landalia.MachineConfig.Model.MachineVariantInformation.Parser, new[]{ "Name", "VariantDisplayName", "VariantVersion", "Experimental", "ControllerGeneration", "FirmwareType", "FirmwareVersion", "SupplyVoltage" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineVariantInformation), global::Landalia.MachineConfig.Model.MachineVariantInformation.Parser, new[]{ "Name", "ControllerGeneration", "FirmwareType", "FirmwareVersion", "SupplyVoltage", "VariantVersion", "Experimental", "VariantDisplayName" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineInformationContainer), global::Landalia.MachineConfig.Model.MachineInformationContainer.Parser, new[]{ "Machines" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineProductInfo), global::Landalia.MachineConfig.Model.MachineProductInfo.Parser, new[]{ "DisplayName", "ArticleNumber", "Category", "Family", "Series", "Option", "OptionGroup", "Path", "AxesCount", "DrivesCount", "Payload", "Range", "Weight", "Environments", "Icon", "Images" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineProductInfo), global::Landalia.MachineConfig.Model.MachineProductInfo.Parser, new[]{ "DisplayName", "ArticleNumber", "Category", "Family", "Series", "Option", "OptionGroup", "Path", "AxesCount", "DrivesCount", "Payload", "Range", "Weight", "Environments", "Icon", "Images", "Vendor" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineProductMetadata), global::Landalia.MachineConfig.Model.MachineProductMetadata.Parser, new[]{ "Icon", "Images" }, null, null, null, null)
           }));
     }
@@ -615,6 +619,9 @@ namespace Landalia.MachineConfig.Model {
 
   }
 
+  /// <summary>
+  /// Field numbers of MachineVariant follow the value mappers of the machine catalog, which address fields by number.
+  /// </summary>
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
   public sealed partial class MachineVariant : pb::IMessage<MachineVariant>
   #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
@@ -651,20 +658,22 @@ namespace Landalia.MachineConfig.Model {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public MachineVariant(MachineVariant other) : this() {
       name_ = other.name_;
-      variantDisplayName_ = other.variantDisplayName_;
-      variantVersion_ = other.variantVersion_;
-      experimental_ = other.experimental_;
       controllerGeneration_ = other.controllerGeneration_;
       firmwareType_ = other.firmwareType_;
       firmwareVersion_ = other.firmwareVersion_;
       supplyVoltage_ = other.supplyVoltage_;
+      variantVersion_ = other.variantVersion_;
+      experimental_ = other.experimental_;
+      variantDisplayName_ = other.variantDisplayName_;
+      orientation_ = other.orientation_;
+      transformation_ = other.transformation_ != null ? other.transformation_.Clone() : null;
+      additionalTransformations_ = other.additionalTransformations_.Clone();
       commonProperties_ = other.commonProperties_ != null ? other.commonProperties_.Clone() : null;
       robotProperties_ = other.robotProperties_ != null ? other.robotProperties_.Clone() : null;
       externalKinematicProperties_ = other.externalKinematicProperties_ != null ? other.externalKinematicProperties_.Clone() : null;
-      transformation_ = other.transformation_ != null ? other.transformation_.Clone() : null;
-      additionalTransformations_ = other.additionalTransformations_.Clone();
       axes_ = other.axes_.Clone();
       resources_ = other.resources_ != null ? other.resources_.Clone() : null;
+      dynamicTransformation_ = other.dynamicTransformation_ != null ? other.dynamicTransformation_.Clone() : null;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -686,44 +695,8 @@ namespace Landalia.MachineConfig.Model {
       }
     }
 
-    /// <summary>Field number for the "variant_display_name" field.</summary>
-    public const int VariantDisplayNameFieldNumber = 2;
-    private string variantDisplayName_ = "";
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string VariantDisplayName {
-      get { return variantDisplayName_; }
-      set {
-        variantDisplayName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "variant_version" field.</summary>
-    public const int VariantVersionFieldNumber = 3;
-    private string variantVersion_ = "";
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string VariantVersion {
-      get { return variantVersion_; }
-      set {
-        variantVersion_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "experimental" field.</summary>
-    public const int ExperimentalFieldNumber = 4;
-    private bool experimental_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Experimental {
-      get { return experimental_; }
-      set {
-        experimental_ = value;
-      }
-    }
-
     /// <summary>Field number for the "controller_generation" field.</summary>
-    public const int ControllerGenerationFieldNumber = 5;
+    public const int ControllerGenerationFieldNumber = 2;
     private global::Landalia.MachineConfig.Model.ControllerGeneration controllerGeneration_ = global::Landalia.MachineConfig.Model.ControllerGeneration.None;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -735,7 +708,7 @@ namespace Landalia.MachineConfig.Model {
     }
 
     /// <summary>Field number for the "firmware_type" field.</summary>
-    public const int FirmwareTypeFieldNumber = 6;
+    public const int FirmwareTypeFieldNumber = 3;
     private global::Landalia.MachineConfig.Model.FirmwareType firmwareType_ = global::Landalia.MachineConfig.Model.FirmwareType.None;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -747,7 +720,7 @@ namespace Landalia.MachineConfig.Model {
     }
 
     /// <summary>Field number for the "firmware_version" field.</summary>
-    public const int FirmwareVersionFieldNumber = 7;
+    public const int FirmwareVersionFieldNumber = 4;
     private string firmwareVersion_ = "";
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -759,7 +732,7 @@ namespace Landalia.MachineConfig.Model {
     }
 
     /// <summary>Field number for the "supply_voltage" field.</summary>
-    public const int SupplyVoltageFieldNumber = 8;
+    public const int SupplyVoltageFieldNumber = 5;
     private global::Landalia.MachineConfig.Model.SupplyVoltage supplyVoltage_ = global::Landalia.MachineConfig.Model.SupplyVoltage.None;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -770,44 +743,56 @@ namespace Landalia.MachineConfig.Model {
       }
     }
 
-    /// <summary>Field number for the "common_properties" field.</summary>
-    public const int CommonPropertiesFieldNumber = 9;
-    private global::Landalia.MachineConfig.Model.MachineCommonProperties commonProperties_;
+    /// <summary>Field number for the "variant_version" field.</summary>
+    public const int VariantVersionFieldNumber = 8;
+    private string variantVersion_ = "";
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public global::Landalia.MachineConfig.Model.MachineCommonProperties CommonProperties {
-      get { return commonProperties_; }
+    public string VariantVersion {
+      get { return variantVersion_; }
       set {
-        commonProperties_ = value;
+        variantVersion_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
       }
     }
 
-    /// <summary>Field number for the "robot_properties" field.</summary>
-    public const int RobotPropertiesFieldNumber = 10;
-    private global::Landalia.MachineConfig.Model.RobotProperties robotProperties_;
+    /// <summary>Field number for the "experimental" field.</summary>
+    public const int ExperimentalFieldNumber = 9;
+    private bool experimental_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public global::Landalia.MachineConfig.Model.RobotProperties RobotProperties {
-      get { return robotProperties_; }
+    public bool Experimental {
+      get { return experimental_; }
       set {
-        robotProperties_ = value;
+        experimental_ = value;
       }
     }
 
-    /// <summary>Field number for the "external_kinematic_properties" field.</summary>
-    public const int ExternalKinematicPropertiesFieldNumber = 11;
-    private global::Landalia.MachineConfig.Model.ExternalKinematicProperties externalKinematicProperties_;
+    /// <summary>Field number for the "variant_display_name" field.</summary>
+    public const int VariantDisplayNameFieldNumber = 10;
+    private string variantDisplayName_ = "";
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public global::Landalia.MachineConfig.Model.ExternalKinematicProperties ExternalKinematicProperties {
-      get { return externalKinematicProperties_; }
+    public string VariantDisplayName {
+      get { return variantDisplayName_; }
       set {
-        externalKinematicProperties_ = value;
+        variantDisplayName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "orientation" field.</summary>
+    public const int OrientationFieldNumber = 12;
+    private global::Landalia.MachineConfig.Model.MachineMountingOrientation orientation_ = global::Landalia.MachineConfig.Model.MachineMountingOrientation.Undefined;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.MachineConfig.Model.MachineMountingOrientation Orientation {
+      get { return orientation_; }
+      set {
+        orientation_ = value;
       }
     }
 
     /// <summary>Field number for the "transformation" field.</summary>
-    public const int TransformationFieldNumber = 12;
+    public const int TransformationFieldNumber = 14;
     private global::Landalia.MachineConfig.Model.MachineTransformation transformation_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -819,9 +804,9 @@ namespace Landalia.MachineConfig.Model {
     }
 
     /// <summary>Field number for the "additional_transformations" field.</summary>
-    public const int AdditionalTransformationsFieldNumber = 13;
+    public const int AdditionalTransformationsFieldNumber = 15;
     private static readonly pb::FieldCodec<global::Landalia.MachineConfig.Model.MachineTransformation> _repeated_additionalTransformations_codec
-        = pb::FieldCodec.ForMessage(106, global::Landalia.MachineConfig.Model.MachineTransformation.Parser);
+        = pb::FieldCodec.ForMessage(122, global::Landalia.MachineConfig.Model.MachineTransformation.Parser);
     private readonly pbc::RepeatedField<global::Landalia.MachineConfig.Model.MachineTransformation> additionalTransformations_ = new pbc::RepeatedField<global::Landalia.MachineConfig.Model.MachineTransformation>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -829,10 +814,46 @@ namespace Landalia.MachineConfig.Model {
       get { return additionalTransformations_; }
     }
 
+    /// <summary>Field number for the "common_properties" field.</summary>
+    public const int CommonPropertiesFieldNumber = 16;
+    private global::Landalia.MachineConfig.Model.MachineCommonProperties commonProperties_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.MachineConfig.Model.MachineCommonProperties CommonProperties {
+      get { return commonProperties_; }
+      set {
+        commonProperties_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "robot_properties" field.</summary>
+    public const int RobotPropertiesFieldNumber = 18;
+    private global::Landalia.MachineConfig.Model.RobotProperties robotProperties_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.MachineConfig.Model.RobotProperties RobotProperties {
+      get { return robotProperties_; }
+      set {
+        robotProperties_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "external_kinematic_properties" field.</summary>
+    public const int ExternalKinematicPropertiesFieldNumber = 20;
+    private global::Landalia.MachineConfig.Model.ExternalKinematicProperties externalKinematicProperties_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.MachineConfig.Model.ExternalKinematicProperties ExternalKinematicProperties {
+      get { return externalKinematicProperties_; }
+      set {
+        externalKinematicProperties_ = value;
+      }
+    }
+
     /// <summary>Field number for the "axes" field.</summary>
-    public const int AxesFieldNumber = 14;
+    public const int AxesFieldNumber = 22;
     private static readonly pb::FieldCodec<global::Landalia.MachineConfig.Model.Axis> _repeated_axes_codec
-        = pb::FieldCodec.ForMessage(114, global::Landalia.MachineConfig.Model.Axis.Parser);
+        = pb::FieldCodec.ForMessage(178, global::Landalia.MachineConfig.Model.Axis.Parser);
     private readonly pbc::RepeatedField<global::Landalia.MachineConfig.Model.Axis> axes_ = new pbc::RepeatedField<global::Landalia.MachineConfig.Model.Axis>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -841,7 +862,7 @@ namespace Landalia.MachineConfig.Model {
     }
 
     /// <summary>Field number for the "resources" field.</summary>
-    public const int ResourcesFieldNumber = 15;
+    public const int ResourcesFieldNumber = 24;
     private global::Landalia.MachineConfig.Model.MachineResources resources_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -849,6 +870,18 @@ namespace Landalia.MachineConfig.Model {
       get { return resources_; }
       set {
         resources_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "dynamic_transformation" field.</summary>
+    public const int DynamicTransformationFieldNumber = 28;
+    private global::Landalia.MachineConfig.Model.DynamicTransformationDescription dynamicTransformation_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.MachineConfig.Model.DynamicTransformationDescription DynamicTransformation {
+      get { return dynamicTransformation_; }
+      set {
+        dynamicTransformation_ = value;
       }
     }
 
@@ -868,20 +901,22 @@ namespace Landalia.MachineConfig.Model {
         return true;
       }
       if (Name != other.Name) return false;
-      if (VariantDisplayName != other.VariantDisplayName) return false;
-      if (VariantVersion != other.VariantVersion) return false;
-      if (Experimental != other.Experimental) return false;
       if (ControllerGeneration != other.ControllerGeneration) return false;
       if (FirmwareType != other.FirmwareType) return false;
       if (FirmwareVersion != other.FirmwareVersion) return false;
       if (SupplyVoltage != other.SupplyVoltage) return false;
+      if (VariantVersion != other.VariantVersion) return false;
+      if (Experimental != other.Experimental) return false;
+      if (VariantDisplayName != other.VariantDisplayName) return false;
+      if (Orientation != other.Orientation) return false;
+      if (!object.Equals(Transformation, other.Transformation)) return false;
+      if(!additionalTransformations_.Equals(other.additionalTransformations_)) return false;
       if (!object.Equals(CommonProperties, other.CommonProperties)) return false;
       if (!object.Equals(RobotProperties, other.RobotProperties)) return false;
       if (!object.Equals(ExternalKinematicProperties, other.ExternalKinematicProperties)) return false;
-      if (!object.Equals(Transformation, other.Transformation)) return false;
-      if(!additionalTransformations_.Equals(other.additionalTransformations_)) return false;
       if(!axes_.Equals(other.axes_)) return false;
       if (!object.Equals(Resources, other.Resources)) return false;
+      if (!object.Equals(DynamicTransformation, other.DynamicTransformation)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -890,20 +925,22 @@ namespace Landalia.MachineConfig.Model {
     public override int GetHashCode() {
       int hash = 1;
       if (Name.Length != 0) hash ^= Name.GetHashCode();
-      if (VariantDisplayName.Length != 0) hash ^= VariantDisplayName.GetHashCode();
-      if (VariantVersion.Length != 0) hash ^= VariantVersion.GetHashCode();
-      if (Experimental != false) hash ^= Experimental.GetHashCode();
       if (ControllerGeneration != global::Landalia.MachineConfig.Model.ControllerGeneration.None) hash ^= ControllerGeneration.GetHashCode();
       if (FirmwareType != global::Landalia.MachineConfig.Model.FirmwareType.None) hash ^= FirmwareType.GetHashCode();
       if (FirmwareVersion.Length != 0) hash ^= FirmwareVersion.GetHashCode();
       if (SupplyVoltage != global::Landalia.MachineConfig.Model.SupplyVoltage.None) hash ^= SupplyVoltage.GetHashCode();
+      if (VariantVersion.Length != 0) hash ^= VariantVersion.GetHashCode();
+      if (Experimental != false) hash ^= Experimental.GetHashCode();
+      if (VariantDisplayName.Length != 0) hash ^= VariantDisplayName.GetHashCode();
+      if (Orientation != global::Landalia.MachineConfig.Model.MachineMountingOrientation.Undefined) hash ^= Orientation.GetHashCode();
+      if (transformation_ != null) hash ^= Transformation.GetHashCode();
+      hash ^= additionalTransformations_.GetHashCode();
       if (commonProperties_ != null) hash ^= CommonProperties.GetHashCode();
       if (robotProperties_ != null) hash ^= RobotProperties.GetHashCode();
       if (externalKinematicProperties_ != null) hash ^= ExternalKinematicProperties.GetHashCode();
-      if (transformation_ != null) hash ^= Transformation.GetHashCode();
-      hash ^= additionalTransformations_.GetHashCode();
       hash ^= axes_.GetHashCode();
       if (resources_ != null) hash ^= Resources.GetHashCode();
+      if (dynamicTransformation_ != null) hash ^= DynamicTransformation.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -926,55 +963,63 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(10);
         output.WriteString(Name);
       }
-      if (VariantDisplayName.Length != 0) {
-        output.WriteRawTag(18);
-        output.WriteString(VariantDisplayName);
-      }
-      if (VariantVersion.Length != 0) {
-        output.WriteRawTag(26);
-        output.WriteString(VariantVersion);
-      }
-      if (Experimental != false) {
-        output.WriteRawTag(32);
-        output.WriteBool(Experimental);
-      }
       if (ControllerGeneration != global::Landalia.MachineConfig.Model.ControllerGeneration.None) {
-        output.WriteRawTag(40);
+        output.WriteRawTag(16);
         output.WriteEnum((int) ControllerGeneration);
       }
       if (FirmwareType != global::Landalia.MachineConfig.Model.FirmwareType.None) {
-        output.WriteRawTag(48);
+        output.WriteRawTag(24);
         output.WriteEnum((int) FirmwareType);
       }
       if (FirmwareVersion.Length != 0) {
-        output.WriteRawTag(58);
+        output.WriteRawTag(34);
         output.WriteString(FirmwareVersion);
       }
       if (SupplyVoltage != global::Landalia.MachineConfig.Model.SupplyVoltage.None) {
-        output.WriteRawTag(64);
+        output.WriteRawTag(40);
         output.WriteEnum((int) SupplyVoltage);
       }
-      if (commonProperties_ != null) {
-        output.WriteRawTag(74);
-        output.WriteMessage(CommonProperties);
+      if (VariantVersion.Length != 0) {
+        output.WriteRawTag(66);
+        output.WriteString(VariantVersion);
       }
-      if (robotProperties_ != null) {
+      if (Experimental != false) {
+        output.WriteRawTag(72);
+        output.WriteBool(Experimental);
+      }
+      if (VariantDisplayName.Length != 0) {
         output.WriteRawTag(82);
-        output.WriteMessage(RobotProperties);
+        output.WriteString(VariantDisplayName);
       }
-      if (externalKinematicProperties_ != null) {
-        output.WriteRawTag(90);
-        output.WriteMessage(ExternalKinematicProperties);
+      if (Orientation != global::Landalia.MachineConfig.Model.MachineMountingOrientation.Undefined) {
+        output.WriteRawTag(96);
+        output.WriteEnum((int) Orientation);
       }
       if (transformation_ != null) {
-        output.WriteRawTag(98);
+        output.WriteRawTag(114);
         output.WriteMessage(Transformation);
       }
       additionalTransformations_.WriteTo(output, _repeated_additionalTransformations_codec);
+      if (commonProperties_ != null) {
+        output.WriteRawTag(130, 1);
+        output.WriteMessage(CommonProperties);
+      }
+      if (robotProperties_ != null) {
+        output.WriteRawTag(146, 1);
+        output.WriteMessage(RobotProperties);
+      }
+      if (externalKinematicProperties_ != null) {
+        output.WriteRawTag(162, 1);
+        output.WriteMessage(ExternalKinematicProperties);
+      }
       axes_.WriteTo(output, _repeated_axes_codec);
       if (resources_ != null) {
-        output.WriteRawTag(122);
+        output.WriteRawTag(194, 1);
         output.WriteMessage(Resources);
+      }
+      if (dynamicTransformation_ != null) {
+        output.WriteRawTag(226, 1);
+        output.WriteMessage(DynamicTransformation);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -990,55 +1035,63 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(10);
         output.WriteString(Name);
       }
-      if (VariantDisplayName.Length != 0) {
-        output.WriteRawTag(18);
-        output.WriteString(VariantDisplayName);
-      }
-      if (VariantVersion.Length != 0) {
-        output.WriteRawTag(26);
-        output.WriteString(VariantVersion);
-      }
-      if (Experimental != false) {
-        output.WriteRawTag(32);
-        output.WriteBool(Experimental);
-      }
       if (ControllerGeneration != global::Landalia.MachineConfig.Model.ControllerGeneration.None) {
-        output.WriteRawTag(40);
+        output.WriteRawTag(16);
         output.WriteEnum((int) ControllerGeneration);
       }
       if (FirmwareType != global::Landalia.MachineConfig.Model.FirmwareType.None) {
-        output.WriteRawTag(48);
+        output.WriteRawTag(24);
         output.WriteEnum((int) FirmwareType);
       }
       if (FirmwareVersion.Length != 0) {
-        output.WriteRawTag(58);
+        output.WriteRawTag(34);
         output.WriteString(FirmwareVersion);
       }
       if (SupplyVoltage != global::Landalia.MachineConfig.Model.SupplyVoltage.None) {
-        output.WriteRawTag(64);
+        output.WriteRawTag(40);
         output.WriteEnum((int) SupplyVoltage);
       }
-      if (commonProperties_ != null) {
-        output.WriteRawTag(74);
-        output.WriteMessage(CommonProperties);
+      if (VariantVersion.Length != 0) {
+        output.WriteRawTag(66);
+        output.WriteString(VariantVersion);
       }
-      if (robotProperties_ != null) {
+      if (Experimental != false) {
+        output.WriteRawTag(72);
+        output.WriteBool(Experimental);
+      }
+      if (VariantDisplayName.Length != 0) {
         output.WriteRawTag(82);
-        output.WriteMessage(RobotProperties);
+        output.WriteString(VariantDisplayName);
       }
-      if (externalKinematicProperties_ != null) {
-        output.WriteRawTag(90);
-        output.WriteMessage(ExternalKinematicProperties);
+      if (Orientation != global::Landalia.MachineConfig.Model.MachineMountingOrientation.Undefined) {
+        output.WriteRawTag(96);
+        output.WriteEnum((int) Orientation);
       }
       if (transformation_ != null) {
-        output.WriteRawTag(98);
+        output.WriteRawTag(114);
         output.WriteMessage(Transformation);
       }
       additionalTransformations_.WriteTo(ref output, _repeated_additionalTransformations_codec);
+      if (commonProperties_ != null) {
+        output.WriteRawTag(130, 1);
+        output.WriteMessage(CommonProperties);
+      }
+      if (robotProperties_ != null) {
+        output.WriteRawTag(146, 1);
+        output.WriteMessage(RobotProperties);
+      }
+      if (externalKinematicProperties_ != null) {
+        output.WriteRawTag(162, 1);
+        output.WriteMessage(ExternalKinematicProperties);
+      }
       axes_.WriteTo(ref output, _repeated_axes_codec);
       if (resources_ != null) {
-        output.WriteRawTag(122);
+        output.WriteRawTag(194, 1);
         output.WriteMessage(Resources);
+      }
+      if (dynamicTransformation_ != null) {
+        output.WriteRawTag(226, 1);
+        output.WriteMessage(DynamicTransformation);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -1053,15 +1106,6 @@ namespace Landalia.MachineConfig.Model {
       if (Name.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
       }
-      if (VariantDisplayName.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(VariantDisplayName);
-      }
-      if (VariantVersion.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(VariantVersion);
-      }
-      if (Experimental != false) {
-        size += 1 + 1;
-      }
       if (ControllerGeneration != global::Landalia.MachineConfig.Model.ControllerGeneration.None) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ControllerGeneration);
       }
@@ -1074,22 +1118,37 @@ namespace Landalia.MachineConfig.Model {
       if (SupplyVoltage != global::Landalia.MachineConfig.Model.SupplyVoltage.None) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) SupplyVoltage);
       }
-      if (commonProperties_ != null) {
-        size += 1 + pb::CodedOutputStream.ComputeMessageSize(CommonProperties);
+      if (VariantVersion.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(VariantVersion);
       }
-      if (robotProperties_ != null) {
-        size += 1 + pb::CodedOutputStream.ComputeMessageSize(RobotProperties);
+      if (Experimental != false) {
+        size += 1 + 1;
       }
-      if (externalKinematicProperties_ != null) {
-        size += 1 + pb::CodedOutputStream.ComputeMessageSize(ExternalKinematicProperties);
+      if (VariantDisplayName.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(VariantDisplayName);
+      }
+      if (Orientation != global::Landalia.MachineConfig.Model.MachineMountingOrientation.Undefined) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Orientation);
       }
       if (transformation_ != null) {
         size += 1 + pb::CodedOutputStream.ComputeMessageSize(Transformation);
       }
       size += additionalTransformations_.CalculateSize(_repeated_additionalTransformations_codec);
+      if (commonProperties_ != null) {
+        size += 2 + pb::CodedOutputStream.ComputeMessageSize(CommonProperties);
+      }
+      if (robotProperties_ != null) {
+        size += 2 + pb::CodedOutputStream.ComputeMessageSize(RobotProperties);
+      }
+      if (externalKinematicProperties_ != null) {
+        size += 2 + pb::CodedOutputStream.ComputeMessageSize(ExternalKinematicProperties);
+      }
       size += axes_.CalculateSize(_repeated_axes_codec);
       if (resources_ != null) {
-        size += 1 + pb::CodedOutputStream.ComputeMessageSize(Resources);
+        size += 2 + pb::CodedOutputStream.ComputeMessageSize(Resources);
+      }
+      if (dynamicTransformation_ != null) {
+        size += 2 + pb::CodedOutputStream.ComputeMessageSize(DynamicTransformation);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -1106,15 +1165,6 @@ namespace Landalia.MachineConfig.Model {
       if (other.Name.Length != 0) {
         Name = other.Name;
       }
-      if (other.VariantDisplayName.Length != 0) {
-        VariantDisplayName = other.VariantDisplayName;
-      }
-      if (other.VariantVersion.Length != 0) {
-        VariantVersion = other.VariantVersion;
-      }
-      if (other.Experimental != false) {
-        Experimental = other.Experimental;
-      }
       if (other.ControllerGeneration != global::Landalia.MachineConfig.Model.ControllerGeneration.None) {
         ControllerGeneration = other.ControllerGeneration;
       }
@@ -1127,6 +1177,25 @@ namespace Landalia.MachineConfig.Model {
       if (other.SupplyVoltage != global::Landalia.MachineConfig.Model.SupplyVoltage.None) {
         SupplyVoltage = other.SupplyVoltage;
       }
+      if (other.VariantVersion.Length != 0) {
+        VariantVersion = other.VariantVersion;
+      }
+      if (other.Experimental != false) {
+        Experimental = other.Experimental;
+      }
+      if (other.VariantDisplayName.Length != 0) {
+        VariantDisplayName = other.VariantDisplayName;
+      }
+      if (other.Orientation != global::Landalia.MachineConfig.Model.MachineMountingOrientation.Undefined) {
+        Orientation = other.Orientation;
+      }
+      if (other.transformation_ != null) {
+        if (transformation_ == null) {
+          Transformation = new global::Landalia.MachineConfig.Model.MachineTransformation();
+        }
+        Transformation.MergeFrom(other.Transformation);
+      }
+      additionalTransformations_.Add(other.additionalTransformations_);
       if (other.commonProperties_ != null) {
         if (commonProperties_ == null) {
           CommonProperties = new global::Landalia.MachineConfig.Model.MachineCommonProperties();
@@ -1145,19 +1214,18 @@ namespace Landalia.MachineConfig.Model {
         }
         ExternalKinematicProperties.MergeFrom(other.ExternalKinematicProperties);
       }
-      if (other.transformation_ != null) {
-        if (transformation_ == null) {
-          Transformation = new global::Landalia.MachineConfig.Model.MachineTransformation();
-        }
-        Transformation.MergeFrom(other.Transformation);
-      }
-      additionalTransformations_.Add(other.additionalTransformations_);
       axes_.Add(other.axes_);
       if (other.resources_ != null) {
         if (resources_ == null) {
           Resources = new global::Landalia.MachineConfig.Model.MachineResources();
         }
         Resources.MergeFrom(other.Resources);
+      }
+      if (other.dynamicTransformation_ != null) {
+        if (dynamicTransformation_ == null) {
+          DynamicTransformation = new global::Landalia.MachineConfig.Model.DynamicTransformationDescription();
+        }
+        DynamicTransformation.MergeFrom(other.DynamicTransformation);
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -1182,75 +1250,86 @@ namespace Landalia.MachineConfig.Model {
             Name = input.ReadString();
             break;
           }
-          case 18: {
-            VariantDisplayName = input.ReadString();
-            break;
-          }
-          case 26: {
-            VariantVersion = input.ReadString();
-            break;
-          }
-          case 32: {
-            Experimental = input.ReadBool();
-            break;
-          }
-          case 40: {
+          case 16: {
             ControllerGeneration = (global::Landalia.MachineConfig.Model.ControllerGeneration) input.ReadEnum();
             break;
           }
-          case 48: {
+          case 24: {
             FirmwareType = (global::Landalia.MachineConfig.Model.FirmwareType) input.ReadEnum();
             break;
           }
-          case 58: {
+          case 34: {
             FirmwareVersion = input.ReadString();
             break;
           }
-          case 64: {
+          case 40: {
             SupplyVoltage = (global::Landalia.MachineConfig.Model.SupplyVoltage) input.ReadEnum();
             break;
           }
-          case 74: {
-            if (commonProperties_ == null) {
-              CommonProperties = new global::Landalia.MachineConfig.Model.MachineCommonProperties();
-            }
-            input.ReadMessage(CommonProperties);
+          case 66: {
+            VariantVersion = input.ReadString();
+            break;
+          }
+          case 72: {
+            Experimental = input.ReadBool();
             break;
           }
           case 82: {
-            if (robotProperties_ == null) {
-              RobotProperties = new global::Landalia.MachineConfig.Model.RobotProperties();
-            }
-            input.ReadMessage(RobotProperties);
+            VariantDisplayName = input.ReadString();
             break;
           }
-          case 90: {
-            if (externalKinematicProperties_ == null) {
-              ExternalKinematicProperties = new global::Landalia.MachineConfig.Model.ExternalKinematicProperties();
-            }
-            input.ReadMessage(ExternalKinematicProperties);
+          case 96: {
+            Orientation = (global::Landalia.MachineConfig.Model.MachineMountingOrientation) input.ReadEnum();
             break;
           }
-          case 98: {
+          case 114: {
             if (transformation_ == null) {
               Transformation = new global::Landalia.MachineConfig.Model.MachineTransformation();
             }
             input.ReadMessage(Transformation);
             break;
           }
-          case 106: {
+          case 122: {
             additionalTransformations_.AddEntriesFrom(input, _repeated_additionalTransformations_codec);
             break;
           }
-          case 114: {
+          case 130: {
+            if (commonProperties_ == null) {
+              CommonProperties = new global::Landalia.MachineConfig.Model.MachineCommonProperties();
+            }
+            input.ReadMessage(CommonProperties);
+            break;
+          }
+          case 146: {
+            if (robotProperties_ == null) {
+              RobotProperties = new global::Landalia.MachineConfig.Model.RobotProperties();
+            }
+            input.ReadMessage(RobotProperties);
+            break;
+          }
+          case 162: {
+            if (externalKinematicProperties_ == null) {
+              ExternalKinematicProperties = new global::Landalia.MachineConfig.Model.ExternalKinematicProperties();
+            }
+            input.ReadMessage(ExternalKinematicProperties);
+            break;
+          }
+          case 178: {
             axes_.AddEntriesFrom(input, _repeated_axes_codec);
             break;
           }
-          case 122: {
+          case 194: {
             if (resources_ == null) {
               Resources = new global::Landalia.MachineConfig.Model.MachineResources();
             }
             input.ReadMessage(Resources);
+            break;
+          }
+          case 226: {
+            if (dynamicTransformation_ == null) {
+              DynamicTransformation = new global::Landalia.MachineConfig.Model.DynamicTransformationDescription();
+            }
+            input.ReadMessage(DynamicTransformation);
             break;
           }
         }
@@ -1276,75 +1355,86 @@ namespace Landalia.MachineConfig.Model {
             Name = input.ReadString();
             break;
           }
-          case 18: {
-            VariantDisplayName = input.ReadString();
-            break;
-          }
-          case 26: {
-            VariantVersion = input.ReadString();
-            break;
-          }
-          case 32: {
-            Experimental = input.ReadBool();
-            break;
-          }
-          case 40: {
+          case 16: {
             ControllerGeneration = (global::Landalia.MachineConfig.Model.ControllerGeneration) input.ReadEnum();
             break;
           }
-          case 48: {
+          case 24: {
             FirmwareType = (global::Landalia.MachineConfig.Model.FirmwareType) input.ReadEnum();
             break;
           }
-          case 58: {
+          case 34: {
             FirmwareVersion = input.ReadString();
             break;
           }
-          case 64: {
+          case 40: {
             SupplyVoltage = (global::Landalia.MachineConfig.Model.SupplyVoltage) input.ReadEnum();
             break;
           }
-          case 74: {
-            if (commonProperties_ == null) {
-              CommonProperties = new global::Landalia.MachineConfig.Model.MachineCommonProperties();
-            }
-            input.ReadMessage(CommonProperties);
+          case 66: {
+            VariantVersion = input.ReadString();
+            break;
+          }
+          case 72: {
+            Experimental = input.ReadBool();
             break;
           }
           case 82: {
-            if (robotProperties_ == null) {
-              RobotProperties = new global::Landalia.MachineConfig.Model.RobotProperties();
-            }
-            input.ReadMessage(RobotProperties);
+            VariantDisplayName = input.ReadString();
             break;
           }
-          case 90: {
-            if (externalKinematicProperties_ == null) {
-              ExternalKinematicProperties = new global::Landalia.MachineConfig.Model.ExternalKinematicProperties();
-            }
-            input.ReadMessage(ExternalKinematicProperties);
+          case 96: {
+            Orientation = (global::Landalia.MachineConfig.Model.MachineMountingOrientation) input.ReadEnum();
             break;
           }
-          case 98: {
+          case 114: {
             if (transformation_ == null) {
               Transformation = new global::Landalia.MachineConfig.Model.MachineTransformation();
             }
             input.ReadMessage(Transformation);
             break;
           }
-          case 106: {
+          case 122: {
             additionalTransformations_.AddEntriesFrom(ref input, _repeated_additionalTransformations_codec);
             break;
           }
-          case 114: {
+          case 130: {
+            if (commonProperties_ == null) {
+              CommonProperties = new global::Landalia.MachineConfig.Model.MachineCommonProperties();
+            }
+            input.ReadMessage(CommonProperties);
+            break;
+          }
+          case 146: {
+            if (robotProperties_ == null) {
+              RobotProperties = new global::Landalia.MachineConfig.Model.RobotProperties();
+            }
+            input.ReadMessage(RobotProperties);
+            break;
+          }
+          case 162: {
+            if (externalKinematicProperties_ == null) {
+              ExternalKinematicProperties = new global::Landalia.MachineConfig.Model.ExternalKinematicProperties();
+            }
+            input.ReadMessage(ExternalKinematicProperties);
+            break;
+          }
+          case 178: {
             axes_.AddEntriesFrom(ref input, _repeated_axes_codec);
             break;
           }
-          case 122: {
+          case 194: {
             if (resources_ == null) {
               Resources = new global::Landalia.MachineConfig.Model.MachineResources();
             }
             input.ReadMessage(Resources);
+            break;
+          }
+          case 226: {
+            if (dynamicTransformation_ == null) {
+              DynamicTransformation = new global::Landalia.MachineConfig.Model.DynamicTransformationDescription();
+            }
+            input.ReadMessage(DynamicTransformation);
             break;
           }
         }
@@ -2076,13 +2166,13 @@ namespace Landalia.MachineConfig.Model {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public MachineVariantInformation(MachineVariantInformation other) : this() {
       name_ = other.name_;
-      variantDisplayName_ = other.variantDisplayName_;
-      variantVersion_ = other.variantVersion_;
-      experimental_ = other.experimental_;
       controllerGeneration_ = other.controllerGeneration_;
       firmwareType_ = other.firmwareType_;
       firmwareVersion_ = other.firmwareVersion_;
       supplyVoltage_ = other.supplyVoltage_;
+      variantVersion_ = other.variantVersion_;
+      experimental_ = other.experimental_;
+      variantDisplayName_ = other.variantDisplayName_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -2104,44 +2194,8 @@ namespace Landalia.MachineConfig.Model {
       }
     }
 
-    /// <summary>Field number for the "variant_display_name" field.</summary>
-    public const int VariantDisplayNameFieldNumber = 2;
-    private string variantDisplayName_ = "";
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string VariantDisplayName {
-      get { return variantDisplayName_; }
-      set {
-        variantDisplayName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "variant_version" field.</summary>
-    public const int VariantVersionFieldNumber = 3;
-    private string variantVersion_ = "";
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string VariantVersion {
-      get { return variantVersion_; }
-      set {
-        variantVersion_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "experimental" field.</summary>
-    public const int ExperimentalFieldNumber = 4;
-    private bool experimental_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Experimental {
-      get { return experimental_; }
-      set {
-        experimental_ = value;
-      }
-    }
-
     /// <summary>Field number for the "controller_generation" field.</summary>
-    public const int ControllerGenerationFieldNumber = 5;
+    public const int ControllerGenerationFieldNumber = 2;
     private global::Landalia.MachineConfig.Model.ControllerGeneration controllerGeneration_ = global::Landalia.MachineConfig.Model.ControllerGeneration.None;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -2153,7 +2207,7 @@ namespace Landalia.MachineConfig.Model {
     }
 
     /// <summary>Field number for the "firmware_type" field.</summary>
-    public const int FirmwareTypeFieldNumber = 6;
+    public const int FirmwareTypeFieldNumber = 3;
     private global::Landalia.MachineConfig.Model.FirmwareType firmwareType_ = global::Landalia.MachineConfig.Model.FirmwareType.None;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -2165,7 +2219,7 @@ namespace Landalia.MachineConfig.Model {
     }
 
     /// <summary>Field number for the "firmware_version" field.</summary>
-    public const int FirmwareVersionFieldNumber = 7;
+    public const int FirmwareVersionFieldNumber = 4;
     private string firmwareVersion_ = "";
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -2177,7 +2231,7 @@ namespace Landalia.MachineConfig.Model {
     }
 
     /// <summary>Field number for the "supply_voltage" field.</summary>
-    public const int SupplyVoltageFieldNumber = 8;
+    public const int SupplyVoltageFieldNumber = 5;
     private global::Landalia.MachineConfig.Model.SupplyVoltage supplyVoltage_ = global::Landalia.MachineConfig.Model.SupplyVoltage.None;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -2185,6 +2239,42 @@ namespace Landalia.MachineConfig.Model {
       get { return supplyVoltage_; }
       set {
         supplyVoltage_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "variant_version" field.</summary>
+    public const int VariantVersionFieldNumber = 8;
+    private string variantVersion_ = "";
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public string VariantVersion {
+      get { return variantVersion_; }
+      set {
+        variantVersion_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "experimental" field.</summary>
+    public const int ExperimentalFieldNumber = 9;
+    private bool experimental_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Experimental {
+      get { return experimental_; }
+      set {
+        experimental_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "variant_display_name" field.</summary>
+    public const int VariantDisplayNameFieldNumber = 10;
+    private string variantDisplayName_ = "";
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public string VariantDisplayName {
+      get { return variantDisplayName_; }
+      set {
+        variantDisplayName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
       }
     }
 
@@ -2204,13 +2294,13 @@ namespace Landalia.MachineConfig.Model {
         return true;
       }
       if (Name != other.Name) return false;
-      if (VariantDisplayName != other.VariantDisplayName) return false;
-      if (VariantVersion != other.VariantVersion) return false;
-      if (Experimental != other.Experimental) return false;
       if (ControllerGeneration != other.ControllerGeneration) return false;
       if (FirmwareType != other.FirmwareType) return false;
       if (FirmwareVersion != other.FirmwareVersion) return false;
       if (SupplyVoltage != other.SupplyVoltage) return false;
+      if (VariantVersion != other.VariantVersion) return false;
+      if (Experimental != other.Experimental) return false;
+      if (VariantDisplayName != other.VariantDisplayName) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -2219,13 +2309,13 @@ namespace Landalia.MachineConfig.Model {
     public override int GetHashCode() {
       int hash = 1;
       if (Name.Length != 0) hash ^= Name.GetHashCode();
-      if (VariantDisplayName.Length != 0) hash ^= VariantDisplayName.GetHashCode();
-      if (VariantVersion.Length != 0) hash ^= VariantVersion.GetHashCode();
-      if (Experimental != false) hash ^= Experimental.GetHashCode();
       if (ControllerGeneration != global::Landalia.MachineConfig.Model.ControllerGeneration.None) hash ^= ControllerGeneration.GetHashCode();
       if (FirmwareType != global::Landalia.MachineConfig.Model.FirmwareType.None) hash ^= FirmwareType.GetHashCode();
       if (FirmwareVersion.Length != 0) hash ^= FirmwareVersion.GetHashCode();
       if (SupplyVoltage != global::Landalia.MachineConfig.Model.SupplyVoltage.None) hash ^= SupplyVoltage.GetHashCode();
+      if (VariantVersion.Length != 0) hash ^= VariantVersion.GetHashCode();
+      if (Experimental != false) hash ^= Experimental.GetHashCode();
+      if (VariantDisplayName.Length != 0) hash ^= VariantDisplayName.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -2248,33 +2338,33 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(10);
         output.WriteString(Name);
       }
-      if (VariantDisplayName.Length != 0) {
-        output.WriteRawTag(18);
-        output.WriteString(VariantDisplayName);
-      }
-      if (VariantVersion.Length != 0) {
-        output.WriteRawTag(26);
-        output.WriteString(VariantVersion);
-      }
-      if (Experimental != false) {
-        output.WriteRawTag(32);
-        output.WriteBool(Experimental);
-      }
       if (ControllerGeneration != global::Landalia.MachineConfig.Model.ControllerGeneration.None) {
-        output.WriteRawTag(40);
+        output.WriteRawTag(16);
         output.WriteEnum((int) ControllerGeneration);
       }
       if (FirmwareType != global::Landalia.MachineConfig.Model.FirmwareType.None) {
-        output.WriteRawTag(48);
+        output.WriteRawTag(24);
         output.WriteEnum((int) FirmwareType);
       }
       if (FirmwareVersion.Length != 0) {
-        output.WriteRawTag(58);
+        output.WriteRawTag(34);
         output.WriteString(FirmwareVersion);
       }
       if (SupplyVoltage != global::Landalia.MachineConfig.Model.SupplyVoltage.None) {
-        output.WriteRawTag(64);
+        output.WriteRawTag(40);
         output.WriteEnum((int) SupplyVoltage);
+      }
+      if (VariantVersion.Length != 0) {
+        output.WriteRawTag(66);
+        output.WriteString(VariantVersion);
+      }
+      if (Experimental != false) {
+        output.WriteRawTag(72);
+        output.WriteBool(Experimental);
+      }
+      if (VariantDisplayName.Length != 0) {
+        output.WriteRawTag(82);
+        output.WriteString(VariantDisplayName);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -2290,33 +2380,33 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(10);
         output.WriteString(Name);
       }
-      if (VariantDisplayName.Length != 0) {
-        output.WriteRawTag(18);
-        output.WriteString(VariantDisplayName);
-      }
-      if (VariantVersion.Length != 0) {
-        output.WriteRawTag(26);
-        output.WriteString(VariantVersion);
-      }
-      if (Experimental != false) {
-        output.WriteRawTag(32);
-        output.WriteBool(Experimental);
-      }
       if (ControllerGeneration != global::Landalia.MachineConfig.Model.ControllerGeneration.None) {
-        output.WriteRawTag(40);
+        output.WriteRawTag(16);
         output.WriteEnum((int) ControllerGeneration);
       }
       if (FirmwareType != global::Landalia.MachineConfig.Model.FirmwareType.None) {
-        output.WriteRawTag(48);
+        output.WriteRawTag(24);
         output.WriteEnum((int) FirmwareType);
       }
       if (FirmwareVersion.Length != 0) {
-        output.WriteRawTag(58);
+        output.WriteRawTag(34);
         output.WriteString(FirmwareVersion);
       }
       if (SupplyVoltage != global::Landalia.MachineConfig.Model.SupplyVoltage.None) {
-        output.WriteRawTag(64);
+        output.WriteRawTag(40);
         output.WriteEnum((int) SupplyVoltage);
+      }
+      if (VariantVersion.Length != 0) {
+        output.WriteRawTag(66);
+        output.WriteString(VariantVersion);
+      }
+      if (Experimental != false) {
+        output.WriteRawTag(72);
+        output.WriteBool(Experimental);
+      }
+      if (VariantDisplayName.Length != 0) {
+        output.WriteRawTag(82);
+        output.WriteString(VariantDisplayName);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -2331,15 +2421,6 @@ namespace Landalia.MachineConfig.Model {
       if (Name.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
       }
-      if (VariantDisplayName.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(VariantDisplayName);
-      }
-      if (VariantVersion.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(VariantVersion);
-      }
-      if (Experimental != false) {
-        size += 1 + 1;
-      }
       if (ControllerGeneration != global::Landalia.MachineConfig.Model.ControllerGeneration.None) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ControllerGeneration);
       }
@@ -2351,6 +2432,15 @@ namespace Landalia.MachineConfig.Model {
       }
       if (SupplyVoltage != global::Landalia.MachineConfig.Model.SupplyVoltage.None) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) SupplyVoltage);
+      }
+      if (VariantVersion.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(VariantVersion);
+      }
+      if (Experimental != false) {
+        size += 1 + 1;
+      }
+      if (VariantDisplayName.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(VariantDisplayName);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -2367,15 +2457,6 @@ namespace Landalia.MachineConfig.Model {
       if (other.Name.Length != 0) {
         Name = other.Name;
       }
-      if (other.VariantDisplayName.Length != 0) {
-        VariantDisplayName = other.VariantDisplayName;
-      }
-      if (other.VariantVersion.Length != 0) {
-        VariantVersion = other.VariantVersion;
-      }
-      if (other.Experimental != false) {
-        Experimental = other.Experimental;
-      }
       if (other.ControllerGeneration != global::Landalia.MachineConfig.Model.ControllerGeneration.None) {
         ControllerGeneration = other.ControllerGeneration;
       }
@@ -2387,6 +2468,15 @@ namespace Landalia.MachineConfig.Model {
       }
       if (other.SupplyVoltage != global::Landalia.MachineConfig.Model.SupplyVoltage.None) {
         SupplyVoltage = other.SupplyVoltage;
+      }
+      if (other.VariantVersion.Length != 0) {
+        VariantVersion = other.VariantVersion;
+      }
+      if (other.Experimental != false) {
+        Experimental = other.Experimental;
+      }
+      if (other.VariantDisplayName.Length != 0) {
+        VariantDisplayName = other.VariantDisplayName;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -2411,32 +2501,32 @@ namespace Landalia.MachineConfig.Model {
             Name = input.ReadString();
             break;
           }
-          case 18: {
-            VariantDisplayName = input.ReadString();
-            break;
-          }
-          case 26: {
-            VariantVersion = input.ReadString();
-            break;
-          }
-          case 32: {
-            Experimental = input.ReadBool();
-            break;
-          }
-          case 40: {
+          case 16: {
             ControllerGeneration = (global::Landalia.MachineConfig.Model.ControllerGeneration) input.ReadEnum();
             break;
           }
-          case 48: {
+          case 24: {
             FirmwareType = (global::Landalia.MachineConfig.Model.FirmwareType) input.ReadEnum();
             break;
           }
-          case 58: {
+          case 34: {
             FirmwareVersion = input.ReadString();
             break;
           }
-          case 64: {
+          case 40: {
             SupplyVoltage = (global::Landalia.MachineConfig.Model.SupplyVoltage) input.ReadEnum();
+            break;
+          }
+          case 66: {
+            VariantVersion = input.ReadString();
+            break;
+          }
+          case 72: {
+            Experimental = input.ReadBool();
+            break;
+          }
+          case 82: {
+            VariantDisplayName = input.ReadString();
             break;
           }
         }
@@ -2462,32 +2552,32 @@ namespace Landalia.MachineConfig.Model {
             Name = input.ReadString();
             break;
           }
-          case 18: {
-            VariantDisplayName = input.ReadString();
-            break;
-          }
-          case 26: {
-            VariantVersion = input.ReadString();
-            break;
-          }
-          case 32: {
-            Experimental = input.ReadBool();
-            break;
-          }
-          case 40: {
+          case 16: {
             ControllerGeneration = (global::Landalia.MachineConfig.Model.ControllerGeneration) input.ReadEnum();
             break;
           }
-          case 48: {
+          case 24: {
             FirmwareType = (global::Landalia.MachineConfig.Model.FirmwareType) input.ReadEnum();
             break;
           }
-          case 58: {
+          case 34: {
             FirmwareVersion = input.ReadString();
             break;
           }
-          case 64: {
+          case 40: {
             SupplyVoltage = (global::Landalia.MachineConfig.Model.SupplyVoltage) input.ReadEnum();
+            break;
+          }
+          case 66: {
+            VariantVersion = input.ReadString();
+            break;
+          }
+          case 72: {
+            Experimental = input.ReadBool();
+            break;
+          }
+          case 82: {
+            VariantDisplayName = input.ReadString();
             break;
           }
         }
@@ -2735,6 +2825,7 @@ namespace Landalia.MachineConfig.Model {
       environments_ = other.environments_.Clone();
       icon_ = other.icon_ != null ? other.icon_.Clone() : null;
       images_ = other.images_.Clone();
+      vendor_ = other.vendor_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -2944,6 +3035,18 @@ namespace Landalia.MachineConfig.Model {
       get { return images_; }
     }
 
+    /// <summary>Field number for the "vendor" field.</summary>
+    public const int VendorFieldNumber = 17;
+    private string vendor_ = "";
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public string Vendor {
+      get { return vendor_; }
+      set {
+        vendor_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override bool Equals(object other) {
@@ -2975,6 +3078,7 @@ namespace Landalia.MachineConfig.Model {
       if(!environments_.Equals(other.environments_)) return false;
       if (!object.Equals(Icon, other.Icon)) return false;
       if(!images_.Equals(other.images_)) return false;
+      if (Vendor != other.Vendor) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -2998,6 +3102,7 @@ namespace Landalia.MachineConfig.Model {
       hash ^= environments_.GetHashCode();
       if (icon_ != null) hash ^= Icon.GetHashCode();
       hash ^= images_.GetHashCode();
+      if (Vendor.Length != 0) hash ^= Vendor.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -3069,6 +3174,10 @@ namespace Landalia.MachineConfig.Model {
         output.WriteMessage(Icon);
       }
       images_.WriteTo(output, _repeated_images_codec);
+      if (Vendor.Length != 0) {
+        output.WriteRawTag(138, 1);
+        output.WriteString(Vendor);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -3132,6 +3241,10 @@ namespace Landalia.MachineConfig.Model {
         output.WriteMessage(Icon);
       }
       images_.WriteTo(ref output, _repeated_images_codec);
+      if (Vendor.Length != 0) {
+        output.WriteRawTag(138, 1);
+        output.WriteString(Vendor);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -3186,6 +3299,9 @@ namespace Landalia.MachineConfig.Model {
         size += 1 + pb::CodedOutputStream.ComputeMessageSize(Icon);
       }
       size += images_.CalculateSize(_repeated_images_codec);
+      if (Vendor.Length != 0) {
+        size += 2 + pb::CodedOutputStream.ComputeStringSize(Vendor);
+      }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -3255,6 +3371,9 @@ namespace Landalia.MachineConfig.Model {
         Icon.MergeFrom(other.Icon);
       }
       images_.Add(other.images_);
+      if (other.Vendor.Length != 0) {
+        Vendor = other.Vendor;
+      }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -3356,6 +3475,10 @@ namespace Landalia.MachineConfig.Model {
             images_.AddEntriesFrom(input, _repeated_images_codec);
             break;
           }
+          case 138: {
+            Vendor = input.ReadString();
+            break;
+          }
         }
       }
     #endif
@@ -3455,6 +3578,10 @@ namespace Landalia.MachineConfig.Model {
           }
           case 130: {
             images_.AddEntriesFrom(ref input, _repeated_images_codec);
+            break;
+          }
+          case 138: {
+            Vendor = input.ReadString();
             break;
           }
         }

@@ -34,85 +34,85 @@ namespace Landalia.MachineConfig.Model {
             "KAsyGi5nb29nbGUucHJvdG9idWYuQm9vbFZhbHVlEisKBmZpbHRlchgCIAEo",
             "CzIbLmdvb2dsZS5wcm90b2J1Zi5JbnQzMlZhbHVlEkEKCm9sZF9tb3Rpb24Y",
             "AyABKAsyLS5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuTW90aW9uTW9kZU9s",
-            "ZE1vdGlvbiJfChNNb3Rpb25Nb2RlT2xkTW90aW9uEkgKDmZpbHRlcl93ZWln",
-            "aHRzGAEgAygLMjAuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1vdGlvbk1v",
-            "ZGVGaWx0ZXJXZWlnaHQicgoWTW90aW9uTW9kZUZpbHRlcldlaWdodBIqCgVp",
-            "bmRleBgBIAEoCzIbLmdvb2dsZS5wcm90b2J1Zi5JbnQzMlZhbHVlEiwKBndl",
-            "aWdodBgCIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZSI+Cg1N",
-            "b3Rpb25Nb2RlRWNvEi0KCXN1cHBvcnRlZBgBIAEoCzIaLmdvb2dsZS5wcm90",
-            "b2J1Zi5Cb29sVmFsdWUi1gEKDk1vdGlvbk1vZGVQYXRoEi0KCXN1cHBvcnRl",
-            "ZBgBIAEoCzIaLmdvb2dsZS5wcm90b2J1Zi5Cb29sVmFsdWUSKwoGZmlsdGVy",
-            "GAIgASgLMhsuZ29vZ2xlLnByb3RvYnVmLkludDMyVmFsdWUSMQoNYWN0aXZh",
-            "dGlvbl90MRgDIAEoCzIaLmdvb2dsZS5wcm90b2J1Zi5Cb29sVmFsdWUSNQoP",
-            "Y3BfYWNjZWxlcmF0aW9uGAQgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJs",
-            "ZVZhbHVlIskBCg9BeGlzTW90aW9uTW9kZXMSQAoHZHluYW1pYxgBIAEoCzIv",
-            "Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5BeGlzTW90aW9uTW9kZUR5bmFt",
-            "aWMSOAoDZWNvGAIgASgLMisuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkF4",
-            "aXNNb3Rpb25Nb2RlRWNvEjoKBHBhdGgYAyABKAsyLC5LdWthLk1hY2hpbmVD",
-            "b25maWcuTW9kZWwuQXhpc01vdGlvbk1vZGVQYXRoIs4CChVBeGlzTW90aW9u",
-            "TW9kZUR5bmFtaWMSOgoUbW90b3JfZHluYW1pY19saW1pdHMYASABKAsyHC5n",
-            "b29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSVwoQdG9ycXVlX2NoYXJfbGlu",
-            "ZRgCIAEoCzI9Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5BeGlzTW90aW9u",
-            "TW9kZUR5bmFtaWNUb3JxdWVDaGFyTGluZRJUChRnZWFyX3NwcmluZ19hZGFw",
-            "dGlvbhgDIAEoCzI2Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5BeGlzTW90",
-            "aW9uTW9kZVNwcmluZ0FkYXB0aW9uEkoKFGdlYXJfZGFtcGVyX2FkYXB0aW9u",
-            "GAQgASgOMiwuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkRhbXBlckFkYXB0",
-            "aW9uVHlwZSLxBAojQXhpc01vdGlvbk1vZGVEeW5hbWljVG9ycXVlQ2hhckxp",
-            "bmUSKAoCeDEYASABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUS",
-            "KAoCeDIYAiABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKAoC",
-            "eDMYAyABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKAoCeDQY",
-            "BCABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKAoCeDUYBSAB",
-            "KAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKAoCeDYYBiABKAsy",
-            "HC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKAoCeDcYByABKAsyHC5n",
-            "b29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKAoCeTEYCCABKAsyHC5nb29n",
-            "bGUucHJvdG9idWYuRG91YmxlVmFsdWUSKAoCeTIYCSABKAsyHC5nb29nbGUu",
-            "cHJvdG9idWYuRG91YmxlVmFsdWUSKAoCeTMYCiABKAsyHC5nb29nbGUucHJv",
-            "dG9idWYuRG91YmxlVmFsdWUSKAoCeTQYCyABKAsyHC5nb29nbGUucHJvdG9i",
-            "dWYuRG91YmxlVmFsdWUSKAoCeTUYDCABKAsyHC5nb29nbGUucHJvdG9idWYu",
-            "RG91YmxlVmFsdWUSKAoCeTYYDSABKAsyHC5nb29nbGUucHJvdG9idWYuRG91",
-            "YmxlVmFsdWUSKAoCeTcYDiABKAsyHC5nb29nbGUucHJvdG9idWYuRG91Ymxl",
-            "VmFsdWUiyAIKHEF4aXNNb3Rpb25Nb2RlU3ByaW5nQWRhcHRpb24SOgoEdHlw",
-            "ZRgBIAEoDjIsLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5TcHJpbmdBZGFw",
-            "dGlvblR5cGUSNgoQZmFjdG9yX2hpZ2hfbG9hZBgCIAEoCzIcLmdvb2dsZS5w",
-            "cm90b2J1Zi5Eb3VibGVWYWx1ZRI4ChNpbmVydGlhX2NhbGN1bGF0aW9uGAMg",
-            "ASgLMhsuZ29vZ2xlLnByb3RvYnVmLkludDMyVmFsdWUSPAoWc3RpZmZuZXNz",
-            "X2xvd19sb2FkX21pbhgEIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVW",
-            "YWx1ZRI8ChZzdGlmZm5lc3NfbG93X2xvYWRfbWF4GAUgASgLMhwuZ29vZ2xl",
-            "LnByb3RvYnVmLkRvdWJsZVZhbHVlIp0BChFBeGlzTW90aW9uTW9kZUVjbxJB",
-            "ChxyZWR1Y3Rpb25fbGV2ZWxfZWNvX3ZlbG9jaXR5GAEgASgLMhsuZ29vZ2xl",
-            "LnByb3RvYnVmLkludDMyVmFsdWUSRQogcmVkdWN0aW9uX2xldmVsX2Vjb19h",
-            "Y2NlbGVyYXRpb24YAiABKAsyGy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1",
-            "ZSLJBAoSQXhpc01vdGlvbk1vZGVQYXRoEi4KCmVrb19hY3RpdmUYASABKAsy",
-            "Gi5nb29nbGUucHJvdG9idWYuQm9vbFZhbHVlEjsKFW1vdG9yX2ZyaWN0aW9u",
-            "X3N0YXRpYxgCIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRI+",
-            "Chhtb3Rvcl9mcmljdGlvbl9zdGVlcG5lc3MYAyABKAsyHC5nb29nbGUucHJv",
-            "dG9idWYuRG91YmxlVmFsdWUSPAoWbW90b3JfZnJpY3Rpb25fdmlzY291cxgE",
-            "IAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRI6ChRnZWFyX2Zy",
-            "aWN0aW9uX3N0YXRpYxgFIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVW",
-            "YWx1ZRI9ChdnZWFyX2ZyaWN0aW9uX3N0ZWVwbmVzcxgGIAEoCzIcLmdvb2ds",
-            "ZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRI7ChVnZWFyX2ZyaWN0aW9uX3Zpc2Nv",
-            "dXMYByABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSRwoLZ2Vh",
-            "cl9zcHJpbmcYCCABKAsyMi5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuQXhp",
-            "c01vdGlvbk1vZGVQYXRoU3ByaW5nEkcKC2dlYXJfZGFtcGVyGAkgASgLMjIu",
-            "S3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkF4aXNNb3Rpb25Nb2RlUGF0aERh",
-            "bXBlciLEAgoYQXhpc01vdGlvbk1vZGVQYXRoU3ByaW5nEjgKEnN0aWZmbmVz",
-            "c19sb3dfbG9hZBgBIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1",
-            "ZRI5ChNzdGlmZm5lc3NfaGlnaF9sb2FkGAIgASgLMhwuZ29vZ2xlLnByb3Rv",
-            "YnVmLkRvdWJsZVZhbHVlEjUKD29mZnNldF9oaWdobG9hZBgDIAEoCzIcLmdv",
-            "b2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRIyCgx3aWR0aF9zcGxpbmUYBCAB",
-            "KAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSSAoIYWRhcHRpb24Y",
-            "BSABKAsyNi5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuQXhpc01vdGlvbk1v",
-            "ZGVTcHJpbmdBZGFwdGlvbiKFAQoYQXhpc01vdGlvbk1vZGVQYXRoRGFtcGVy",
-            "Ei0KB2RhbXBpbmcYASABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFs",
-            "dWUSOgoEdHlwZRgCIAEoDjIsLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5E",
-            "YW1wZXJBZGFwdGlvblR5cGVCH6oCHExhbmRhbGlhLk1hY2hpbmVDb25maWcu",
-            "TW9kZWxiBnByb3RvMw=="));
+            "ZE1vdGlvbiJcChNNb3Rpb25Nb2RlT2xkTW90aW9uEkUKC2Zpcl9maWx0ZXJz",
+            "GAEgAygLMjAuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1vdGlvbk1vZGVG",
+            "aWx0ZXJXZWlnaHQicgoWTW90aW9uTW9kZUZpbHRlcldlaWdodBIqCgVpbmRl",
+            "eBgBIAEoCzIbLmdvb2dsZS5wcm90b2J1Zi5JbnQzMlZhbHVlEiwKBndlaWdo",
+            "dBgCIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZSI+Cg1Nb3Rp",
+            "b25Nb2RlRWNvEi0KCXN1cHBvcnRlZBgBIAEoCzIaLmdvb2dsZS5wcm90b2J1",
+            "Zi5Cb29sVmFsdWUi1gEKDk1vdGlvbk1vZGVQYXRoEi0KCXN1cHBvcnRlZBgB",
+            "IAEoCzIaLmdvb2dsZS5wcm90b2J1Zi5Cb29sVmFsdWUSKwoGZmlsdGVyGAIg",
+            "ASgLMhsuZ29vZ2xlLnByb3RvYnVmLkludDMyVmFsdWUSMQoNYWN0aXZhdGlv",
+            "bl90MRgDIAEoCzIaLmdvb2dsZS5wcm90b2J1Zi5Cb29sVmFsdWUSNQoPY3Bf",
+            "YWNjZWxlcmF0aW9uGAQgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZh",
+            "bHVlIskBCg9BeGlzTW90aW9uTW9kZXMSQAoHZHluYW1pYxgBIAEoCzIvLkt1",
+            "a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5BeGlzTW90aW9uTW9kZUR5bmFtaWMS",
+            "OAoDZWNvGAIgASgLMisuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkF4aXNN",
+            "b3Rpb25Nb2RlRWNvEjoKBHBhdGgYAyABKAsyLC5LdWthLk1hY2hpbmVDb25m",
+            "aWcuTW9kZWwuQXhpc01vdGlvbk1vZGVQYXRoIs4CChVBeGlzTW90aW9uTW9k",
+            "ZUR5bmFtaWMSOgoUbW90b3JfZHluYW1pY19saW1pdHMYASABKAsyHC5nb29n",
+            "bGUucHJvdG9idWYuRG91YmxlVmFsdWUSVwoQdG9ycXVlX2NoYXJfbGluZRgC",
+            "IAEoCzI9Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5BeGlzTW90aW9uTW9k",
+            "ZUR5bmFtaWNUb3JxdWVDaGFyTGluZRJUChRnZWFyX3NwcmluZ19hZGFwdGlv",
+            "bhgDIAEoCzI2Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5BeGlzTW90aW9u",
+            "TW9kZVNwcmluZ0FkYXB0aW9uEkoKFGdlYXJfZGFtcGVyX2FkYXB0aW9uGAQg",
+            "ASgOMiwuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkRhbXBlckFkYXB0aW9u",
+            "VHlwZSLxBAojQXhpc01vdGlvbk1vZGVEeW5hbWljVG9ycXVlQ2hhckxpbmUS",
+            "KAoCeDEYASABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKAoC",
+            "eDIYAiABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKAoCeDMY",
+            "AyABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKAoCeDQYBCAB",
+            "KAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKAoCeDUYBSABKAsy",
+            "HC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKAoCeDYYBiABKAsyHC5n",
+            "b29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSKAoCeDcYByABKAsyHC5nb29n",
+            "bGUucHJvdG9idWYuRG91YmxlVmFsdWUSKAoCeTEYCCABKAsyHC5nb29nbGUu",
+            "cHJvdG9idWYuRG91YmxlVmFsdWUSKAoCeTIYCSABKAsyHC5nb29nbGUucHJv",
+            "dG9idWYuRG91YmxlVmFsdWUSKAoCeTMYCiABKAsyHC5nb29nbGUucHJvdG9i",
+            "dWYuRG91YmxlVmFsdWUSKAoCeTQYCyABKAsyHC5nb29nbGUucHJvdG9idWYu",
+            "RG91YmxlVmFsdWUSKAoCeTUYDCABKAsyHC5nb29nbGUucHJvdG9idWYuRG91",
+            "YmxlVmFsdWUSKAoCeTYYDSABKAsyHC5nb29nbGUucHJvdG9idWYuRG91Ymxl",
+            "VmFsdWUSKAoCeTcYDiABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFs",
+            "dWUiyAIKHEF4aXNNb3Rpb25Nb2RlU3ByaW5nQWRhcHRpb24SOgoEdHlwZRgB",
+            "IAEoDjIsLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5TcHJpbmdBZGFwdGlv",
+            "blR5cGUSNgoQZmFjdG9yX2hpZ2hfbG9hZBgCIAEoCzIcLmdvb2dsZS5wcm90",
+            "b2J1Zi5Eb3VibGVWYWx1ZRI4ChNpbmVydGlhX2NhbGN1bGF0aW9uGAMgASgL",
+            "MhsuZ29vZ2xlLnByb3RvYnVmLkludDMyVmFsdWUSPAoWc3RpZmZuZXNzX2xv",
+            "d19sb2FkX21pbhgEIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1",
+            "ZRI8ChZzdGlmZm5lc3NfbG93X2xvYWRfbWF4GAUgASgLMhwuZ29vZ2xlLnBy",
+            "b3RvYnVmLkRvdWJsZVZhbHVlIp0BChFBeGlzTW90aW9uTW9kZUVjbxJBChxy",
+            "ZWR1Y3Rpb25fbGV2ZWxfZWNvX3ZlbG9jaXR5GAEgASgLMhsuZ29vZ2xlLnBy",
+            "b3RvYnVmLkludDMyVmFsdWUSRQogcmVkdWN0aW9uX2xldmVsX2Vjb19hY2Nl",
+            "bGVyYXRpb24YAiABKAsyGy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1ZSLJ",
+            "BAoSQXhpc01vdGlvbk1vZGVQYXRoEi4KCmVrb19hY3RpdmUYASABKAsyGi5n",
+            "b29nbGUucHJvdG9idWYuQm9vbFZhbHVlEjsKFW1vdG9yX2ZyaWN0aW9uX3N0",
+            "YXRpYxgCIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRI+Chht",
+            "b3Rvcl9mcmljdGlvbl9zdGVlcG5lc3MYAyABKAsyHC5nb29nbGUucHJvdG9i",
+            "dWYuRG91YmxlVmFsdWUSPAoWbW90b3JfZnJpY3Rpb25fdmlzY291cxgEIAEo",
+            "CzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRI6ChRnZWFyX2ZyaWN0",
+            "aW9uX3N0YXRpYxgFIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1",
+            "ZRI9ChdnZWFyX2ZyaWN0aW9uX3N0ZWVwbmVzcxgGIAEoCzIcLmdvb2dsZS5w",
+            "cm90b2J1Zi5Eb3VibGVWYWx1ZRI7ChVnZWFyX2ZyaWN0aW9uX3Zpc2NvdXMY",
+            "ByABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSRwoLZ2Vhcl9z",
+            "cHJpbmcYCCABKAsyMi5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuQXhpc01v",
+            "dGlvbk1vZGVQYXRoU3ByaW5nEkcKC2dlYXJfZGFtcGVyGAkgASgLMjIuS3Vr",
+            "YS5NYWNoaW5lQ29uZmlnLk1vZGVsLkF4aXNNb3Rpb25Nb2RlUGF0aERhbXBl",
+            "ciLEAgoYQXhpc01vdGlvbk1vZGVQYXRoU3ByaW5nEjgKEnN0aWZmbmVzc19s",
+            "b3dfbG9hZBgBIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRI5",
+            "ChNzdGlmZm5lc3NfaGlnaF9sb2FkGAIgASgLMhwuZ29vZ2xlLnByb3RvYnVm",
+            "LkRvdWJsZVZhbHVlEjUKD29mZnNldF9oaWdobG9hZBgDIAEoCzIcLmdvb2ds",
+            "ZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRIyCgx3aWR0aF9zcGxpbmUYBCABKAsy",
+            "HC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSSAoIYWRhcHRpb24YBSAB",
+            "KAsyNi5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuQXhpc01vdGlvbk1vZGVT",
+            "cHJpbmdBZGFwdGlvbiKFAQoYQXhpc01vdGlvbk1vZGVQYXRoRGFtcGVyEi0K",
+            "B2RhbXBpbmcYASABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUS",
+            "OgoEdHlwZRgCIAEoDjIsLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5EYW1w",
+            "ZXJBZGFwdGlvblR5cGVCH6oCHExhbmRhbGlhLk1hY2hpbmVDb25maWcuTW9k",
+            "ZWxiBnByb3RvMw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, global::Landalia.MachineConfig.Model.EkoReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MotionModes), global::Landalia.MachineConfig.Model.MotionModes.Parser, new[]{ "Dynamic", "Eco", "Path" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MotionModeDynamic), global::Landalia.MachineConfig.Model.MotionModeDynamic.Parser, new[]{ "Supported", "Filter", "OldMotion" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MotionModeOldMotion), global::Landalia.MachineConfig.Model.MotionModeOldMotion.Parser, new[]{ "FilterWeights" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MotionModeOldMotion), global::Landalia.MachineConfig.Model.MotionModeOldMotion.Parser, new[]{ "FirFilters" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MotionModeFilterWeight), global::Landalia.MachineConfig.Model.MotionModeFilterWeight.Parser, new[]{ "Index", "Weight" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MotionModeEco), global::Landalia.MachineConfig.Model.MotionModeEco.Parser, new[]{ "Supported" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MotionModePath), global::Landalia.MachineConfig.Model.MotionModePath.Parser, new[]{ "Supported", "Filter", "ActivationT1", "CpAcceleration" }, null, null, null, null),
@@ -761,7 +761,7 @@ namespace Landalia.MachineConfig.Model {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public MotionModeOldMotion(MotionModeOldMotion other) : this() {
-      filterWeights_ = other.filterWeights_.Clone();
+      firFilters_ = other.firFilters_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -771,15 +771,15 @@ namespace Landalia.MachineConfig.Model {
       return new MotionModeOldMotion(this);
     }
 
-    /// <summary>Field number for the "filter_weights" field.</summary>
-    public const int FilterWeightsFieldNumber = 1;
-    private static readonly pb::FieldCodec<global::Landalia.MachineConfig.Model.MotionModeFilterWeight> _repeated_filterWeights_codec
+    /// <summary>Field number for the "fir_filters" field.</summary>
+    public const int FirFiltersFieldNumber = 1;
+    private static readonly pb::FieldCodec<global::Landalia.MachineConfig.Model.MotionModeFilterWeight> _repeated_firFilters_codec
         = pb::FieldCodec.ForMessage(10, global::Landalia.MachineConfig.Model.MotionModeFilterWeight.Parser);
-    private readonly pbc::RepeatedField<global::Landalia.MachineConfig.Model.MotionModeFilterWeight> filterWeights_ = new pbc::RepeatedField<global::Landalia.MachineConfig.Model.MotionModeFilterWeight>();
+    private readonly pbc::RepeatedField<global::Landalia.MachineConfig.Model.MotionModeFilterWeight> firFilters_ = new pbc::RepeatedField<global::Landalia.MachineConfig.Model.MotionModeFilterWeight>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<global::Landalia.MachineConfig.Model.MotionModeFilterWeight> FilterWeights {
-      get { return filterWeights_; }
+    public pbc::RepeatedField<global::Landalia.MachineConfig.Model.MotionModeFilterWeight> FirFilters {
+      get { return firFilters_; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -797,7 +797,7 @@ namespace Landalia.MachineConfig.Model {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if(!filterWeights_.Equals(other.filterWeights_)) return false;
+      if(!firFilters_.Equals(other.firFilters_)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -805,7 +805,7 @@ namespace Landalia.MachineConfig.Model {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      hash ^= filterWeights_.GetHashCode();
+      hash ^= firFilters_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -824,7 +824,7 @@ namespace Landalia.MachineConfig.Model {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      filterWeights_.WriteTo(output, _repeated_filterWeights_codec);
+      firFilters_.WriteTo(output, _repeated_firFilters_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -835,7 +835,7 @@ namespace Landalia.MachineConfig.Model {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      filterWeights_.WriteTo(ref output, _repeated_filterWeights_codec);
+      firFilters_.WriteTo(ref output, _repeated_firFilters_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -846,7 +846,7 @@ namespace Landalia.MachineConfig.Model {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      size += filterWeights_.CalculateSize(_repeated_filterWeights_codec);
+      size += firFilters_.CalculateSize(_repeated_firFilters_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -859,7 +859,7 @@ namespace Landalia.MachineConfig.Model {
       if (other == null) {
         return;
       }
-      filterWeights_.Add(other.filterWeights_);
+      firFilters_.Add(other.firFilters_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -880,7 +880,7 @@ namespace Landalia.MachineConfig.Model {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
           case 10: {
-            filterWeights_.AddEntriesFrom(input, _repeated_filterWeights_codec);
+            firFilters_.AddEntriesFrom(input, _repeated_firFilters_codec);
             break;
           }
         }
@@ -903,7 +903,7 @@ namespace Landalia.MachineConfig.Model {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 10: {
-            filterWeights_.AddEntriesFrom(ref input, _repeated_filterWeights_codec);
+            firFilters_.AddEntriesFrom(ref input, _repeated_firFilters_codec);
             break;
           }
         }

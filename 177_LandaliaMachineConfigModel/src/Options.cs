@@ -24,15 +24,23 @@ namespace Landalia.MachineConfig.Model {
     static OptionsReflection() {
       byte[] descriptorData = global::System.Convert.FromBase64String(
           string.Concat(
-            "Cg1PcHRpb25zLnByb3RvEhhLdWthLk1hY2hpbmVDb25maWcuTW9kZWxCH6oC",
-            "HExhbmRhbGlhLk1hY2hpbmVDb25maWcuTW9kZWxiBnByb3RvMw=="));
+            "Cg1PcHRpb25zLnByb3RvEhhLdWthLk1hY2hpbmVDb25maWcuTW9kZWwaIGdv",
+            "b2dsZS9wcm90b2J1Zi9kZXNjcmlwdG9yLnByb3RvOjQKC21hZGFfY21zX2lk",
+            "Eh0uZ29vZ2xlLnByb3RvYnVmLkZpZWxkT3B0aW9ucxiKmAMgASgJQh+qAhxM",
+            "YW5kYWxpYS5NYWNoaW5lQ29uZmlnLk1vZGVsYgZwcm90bzM="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-          new pbr::FileDescriptor[] { },
-          new pbr::GeneratedClrTypeInfo(null, null, null));
+          new pbr::FileDescriptor[] { global::Google.Protobuf.Reflection.DescriptorReflection.Descriptor, },
+          new pbr::GeneratedClrTypeInfo(null, new pb::Extension[] { OptionsExtensions.MadaCmsId }, null));
     }
     #endregion
 
   }
+  /// <summary>Holder for extension identifiers generated from the top level of Options.proto</summary>
+  public static partial class OptionsExtensions {
+    public static readonly pb::Extension<global::Google.Protobuf.Reflection.FieldOptions, string> MadaCmsId =
+      new pb::Extension<global::Google.Protobuf.Reflection.FieldOptions, string>(52234, pb::FieldCodec.ForString(417874, ""));
+  }
+
 }
 
 #endregion Designer generated code

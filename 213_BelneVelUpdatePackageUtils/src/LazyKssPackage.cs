@@ -142,13 +142,13 @@ namespace BelneVel.Update.PackageUtils
 
             var version = VersionIniParser.GetVersionInformation(iniData);
 
-            if (version.Type != VersionType.KSS)
+            if (version.Type != VersionType.SystemSoftware)
             {
                 Logger.Debug("The property 'ProductName' is missing in the version.ini file. Seems to be no kss package");
                 return null;
             }
 
-            if (version.Version == null)
+            if (version.Version is null)
             {
                 Logger.Debug("The property 'Version' is missing in the version.ini file. Seems to be no kss package.");
                 return null;

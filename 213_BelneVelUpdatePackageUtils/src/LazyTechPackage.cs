@@ -145,7 +145,7 @@ namespace BelneVel.Update.PackageUtils
                 return null;
             }
 
-            if (version.Version == null)
+            if (version.Version is null)
             {
                 Logger.Debug("The property 'Version' is missing in the version.ini file. Seems to be no tech package.");
                 return null;

@@ -189,7 +189,7 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
 
             // One target still in progress or waiting is enough to make the whole set cancelable.
             // A job counts as in progress while its state is ordered below Completed.
-            return targetList.Any(x => (x.UpdateJob != null && x.UpdateJob.State < UpdateJobState.Completed)
+            return targetList.Any(x => (x.UpdateJob != null && x.UpdateJob.State < UpdateJobState.Cancelled)
                     || x.ScheduleState == ScheduleState.Scheduled
                     || x.ScheduleState == ScheduleState.Connecting);
         }
@@ -416,10 +416,10 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
                     // A target whose job has never run has no last job state and counts as
                     // ConfirmationOkay, so it can be removed. Otherwise only the end states
                     // ConfirmationOkay, Failed and Canceled allow removal.
-                    var lastState = target.LastJobState ?? UpdateJobState.ConfirmationOkay;
-                    if (lastState != UpdateJobState.ConfirmationOkay
+                    var lastState = target.LastJobState ?? UpdateJobState.Succeeded;
+                    if (lastState != UpdateJobState.Succeeded
                         && lastState != UpdateJobState.Failed
-                        && lastState != UpdateJobState.Canceled)
+                        && lastState != UpdateJobState.Cancelled)
                     {
                         return false;
                     }

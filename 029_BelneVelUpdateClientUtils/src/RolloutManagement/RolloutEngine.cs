@@ -194,11 +194,11 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
             }
 
             if (target.ErrorState != ErrorState.None)
-                return target.UpdateJob == null || target.UpdateJob.State >= UpdateJobState.Finished;
+                return target.UpdateJob == null || target.UpdateJob.State >= UpdateJobState.Cancelled;
             
             return target.UpdateJob != null &&
-                   (target.UpdateJob.State == UpdateJobState.Aborted ||
-                    target.UpdateJob.State == UpdateJobState.Finished);
+                   (target.UpdateJob.State == UpdateJobState.Cancelled || target.UpdateJob.State == UpdateJobState.Failed ||
+                    target.UpdateJob.State == UpdateJobState.Succeeded);
         }
 
         /// <summary>
@@ -222,7 +222,7 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
         private void CancelRolloutTargetsWithUpdateJob()
         {
             var activeTargets = activeRolloutTargets
-                .Where(x => x.UpdateJob != null && x.UpdateJob.State < UpdateJobState.Finished - 1)
+                .Where(x => x.UpdateJob != null && x.UpdateJob.State < UpdateJobState.Executing)
                 .ToList();
 
             if (activeTargets.Count > 0)
@@ -493,7 +493,7 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
                 return;
             }
             
-            job.WaitForState(UpdateJobState.Finished, cancellationToken, TargetTimeout);
+            job.WaitForState(UpdateJobState.Succeeded, cancellationToken, TargetTimeout);
         }
 
         /// <summary>
@@ -579,7 +579,7 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
                 }
             }
 
-            if (target.UpdateJob.State >= UpdateJobState.Finished)
+            if (target.UpdateJob.State >= UpdateJobState.Cancelled)
             {
                 return;
             }
@@ -696,7 +696,7 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
                 }
 
                 target.SetScheduleState(ScheduleState.Connecting);
-                service = GetOrCreateClient(target, RefreshMode.None);
+                service = GetOrCreateClient(target, RefreshMode.Manual);
                 if (service == null)
                 {
                     target.SetScheduleState(ScheduleState.None);
@@ -756,7 +756,7 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
                 {
                     // After a failure the client is set to refresh only once a day, so a broken
                     // target is not polled over and over.
-                    service.RefreshMode = RefreshMode.OneDay;
+                    service.RefreshMode = RefreshMode.Manual;
                 }
                 return;
             }
@@ -797,14 +797,14 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
                 logger.Debug("Waiting for the target " + target.ConnectionInfo.DisplayName + " to finish package transmission.");
                 // Blocks this worker until the job becomes active, meaning its packages have been
                 // transmitted, or until TargetTimeout or cancellation.
-                job.WaitForState(UpdateJobState.Active, cancellationToken, TargetTimeout);
+                job.WaitForState(UpdateJobState.DependencyCheck, cancellationToken, TargetTimeout);
             }
             finally
             {
                 //do not connect client if number of concurrent targets is too high
                 if (runtimeData.TargetCount > 50)
                 {
-                    updateClient.RefreshMode = RefreshMode.OneDay;
+                    updateClient.RefreshMode = RefreshMode.Manual;
                 }
             }
         }
@@ -850,10 +850,10 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
             try
             {
                 var rolloutTargets = Rollout.GetTargets();
-                if (rolloutTargets.Any() && rolloutTargets.All(x => x.LastJobState > UpdateJobState.Active))
+                if (rolloutTargets.Any() && rolloutTargets.All(x => x.LastJobState > UpdateJobState.Executing))
                 {
-                    Rollout.State = rolloutTargets.Any(x => x.LastJobState == UpdateJobState.Finished)
-                        ? RolloutState.Completed
+                    Rollout.State = rolloutTargets.Any(x => x.LastJobState == UpdateJobState.Succeeded)
+                        ? RolloutState.Finished
                         : RolloutState.Failed;
                 }
                 else if (isExecuteCanceled)
@@ -1103,7 +1103,7 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
         {
             if (target.UpdateClient == null)
             {
-                var updateClient = new UpdateClientProxy(ClientFactory.CreateUpdateClient(target.ConnectionInfo, refreshMode ?? RefreshMode.OneDay));
+                var updateClient = new UpdateClientProxy(ClientFactory.CreateUpdateClient(target.ConnectionInfo, refreshMode ?? RefreshMode.Manual));
                 target.SetUpdateClient(updateClient);
             }
             else

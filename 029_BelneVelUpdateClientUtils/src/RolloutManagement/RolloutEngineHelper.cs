@@ -62,13 +62,13 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
                 return;
 
             // States above Aborting count as settled, so there is nothing to wait for.
-            if (target.LastJobState != null && target.LastJobState > UpdateJobState.Aborting)
+            if (target.LastJobState != null && target.LastJobState > UpdateJobState.Executing)
                 return;
 
             var updateJob = GetUpdateJobToWaitFor(target);
             if (updateJob != null && updateJob.IsActive)
             {
-                updateJob.WaitForState(UpdateJobState.Finished, token);
+                updateJob.WaitForState(UpdateJobState.Succeeded, token);
                 ResetErrorState(target);
             }
         }
@@ -77,7 +77,7 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
         {
             // Cancellable only while no cancel was requested and the state is still below
             // Aborting.
-            return !updateJob.IsCancellationRequested && updateJob.State < UpdateJobState.Aborting;
+            return !updateJob.IsCancellationRequested && updateJob.State < UpdateJobState.Executing;
         }
 
         private static ErrorState GetRolloutState(Exception exception)

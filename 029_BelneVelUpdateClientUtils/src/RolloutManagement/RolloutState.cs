@@ -12,6 +12,7 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
         Canceled,
         Monitoring,
         Finished,
-        Deleted
+        Deleted,
+        Failed
     }
 }

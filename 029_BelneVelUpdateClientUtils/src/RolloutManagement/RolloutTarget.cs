@@ -27,7 +27,7 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
         /// Only used while no update client is attached. Once a client is set, the client's mode
         /// wins.
         /// </summary>
-        private RefreshMode refreshMode = RefreshMode.Continuous;
+        private RefreshMode refreshMode = RefreshMode.Manual;
         private ScheduleState scheduleState;
         private IUpdateJob updateJob;
 
@@ -176,14 +176,14 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
 
             // Relies on the enum order: states at or past Unknown are treated as final and stop
             // further polling.
-            if (UpdateJob != null && UpdateJob.State >= UpdateJobState.Unknown)
+            if (UpdateJob != null && UpdateJob.State >= UpdateJobState.Cancelled)
             {
                 return false;
             }
 
             // Without a client there is nothing to compare against, so the target keeps asking to
             // be refreshed. Refresh itself returns early in that case.
-            if ((UpdateClient == null) || (UpdateClient.RefreshMode == RefreshMode.Continuous))
+            if ((UpdateClient == null) || (UpdateClient.RefreshMode == RefreshMode.Manual))
             {
                 return true;
             }

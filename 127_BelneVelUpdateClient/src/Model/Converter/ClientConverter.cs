@@ -274,7 +274,7 @@ namespace BelneVel.Update.Client.Model.Converter
         public static UpdateJobType ToUpdateJobType(this UpdateTypeEnum? type)
         {
             // Default to Regular
-            return !type.HasValue ? UpdateJobType.Regular : type.Value.ToUpdateJobType();
+            return !type.HasValue ? UpdateJobType.Update : type.Value.ToUpdateJobType();
         }
 
         /// <summary>
@@ -396,7 +396,7 @@ namespace BelneVel.Update.Client.Model.Converter
                     case MessageSeverityEnum.Info:
                         return UpdateMessageSeverity.Info;
                     case MessageSeverityEnum.Warn:
-                        return UpdateMessageSeverity.Warning;
+                        return UpdateMessageSeverity.Warn;
                     case MessageSeverityEnum.Error:
                         return UpdateMessageSeverity.Error;
                 }

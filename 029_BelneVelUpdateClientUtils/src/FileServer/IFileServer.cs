@@ -1,0 +1,9 @@
+using System;
+
+namespace BelneVel.FileServer
+{
+    public interface IFileServer : IDisposable
+    {
+        string Url { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace BelneVel.Update.Client
+{
+    public enum MissingFeatureResolution
+    {
+        Abort,
+        Continue
+    }
+}

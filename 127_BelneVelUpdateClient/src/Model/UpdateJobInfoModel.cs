@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+
+namespace BelneVel.Update.Client.Model
+{
+    /// <summary>
+    /// JSON body of the update service REST interface (v1).
+    /// </summary>
+    internal class UpdateJobInfoModel
+    {
+        public string Id { get; set; }
+
+        public JobStateInfoEnum? JobStateInfo { get; set; }
+    }
+}

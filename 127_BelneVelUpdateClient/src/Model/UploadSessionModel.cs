@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+namespace BelneVel.Update.Client.Model
+{
+    /// <summary>
+    /// JSON body of the update service REST interface (v1).
+    /// </summary>
+    internal class UploadSessionModel
+    {
+        public string UploadId { get; set; }
+    }
+}

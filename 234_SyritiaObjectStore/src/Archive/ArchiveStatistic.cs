@@ -1,0 +1,19 @@
+namespace Syritia.Archive
+{
+	/// <summary>
+	/// Number of files and folders below an archive object and the bytes they hold.
+	/// </summary>
+	public class ArchiveStatistic
+	{
+		public ArchiveStatistic(int fileCount, int folderCount, long size)
+		{
+			this.FileCount = fileCount;
+			this.FolderCount = folderCount;
+			this.Size = size;
+		}
+
+		public int FileCount { get; }
+		public int FolderCount { get; }
+		public long Size { get; }
+	}
+}

@@ -1,0 +1,6 @@
+namespace Syritia.Archive
+{
+	public interface IReadOnlyArchiveFolder : IReadOnlyArchiveObject, IArchiveFolder
+	{
+	}
+}

@@ -1,0 +1,8 @@
+namespace Syritia.Documents
+{
+	public interface IDocument
+	{
+		IDocumentProvider Provider { get; }
+		object Data { get; set; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace Syritia.Documents
+{
+	/// <summary>
+	/// Opens and saves documents of some document types.
+	/// </summary>
+	public interface IDocumentProvider
+	{
+	}
+}

@@ -1,0 +1,14 @@
+namespace Syritia.ObjectStore.DomainObjects
+{
+	public enum AssociationRole
+	{
+		Supplier,
+		Master,
+		Slave,
+		Ancestor,
+		Descendent,
+		Parent,
+		Child,
+		Target,
+	}
+}

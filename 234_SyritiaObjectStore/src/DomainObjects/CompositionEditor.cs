@@ -1,0 +1,15 @@
+using System.Drawing.Design;
+
+namespace Syritia.ObjectStore.DomainObjects
+{
+	/// <summary>
+	/// Property grid editor of a composition; compositions are edited in the structure views, so it shows no dialog.
+	/// </summary>
+	public class CompositionEditor : UITypeEditor
+	{
+		public override UITypeEditorEditStyle GetEditStyle(System.ComponentModel.ITypeDescriptorContext context)
+		{
+			return UITypeEditorEditStyle.None;
+		}
+	}
+}

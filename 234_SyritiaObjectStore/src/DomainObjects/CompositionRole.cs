@@ -1,0 +1,10 @@
+namespace Syritia.ObjectStore.DomainObjects
+{
+	public enum CompositionRole
+	{
+		Composite,
+		Component,
+		Parent,
+		Target,
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Syritia.ObjectStore.DomainObjects
+{
+	public interface IDomainModuleType
+	{
+		string Name { get; }
+		Type Member { get; }
+	}
+}

@@ -1,0 +1,6 @@
+namespace Syritia.ObjectStore.DomainObjects
+{
+	public interface IDomainProject : IDomainRoot
+	{
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace Syritia.ObjectStore.Model
+{
+	/// <summary>
+	/// Name, version and display name of a catalog file.
+	/// </summary>
+	public class CatalogLabel
+	{
+		public CatalogLabel(string name, Version version, string displayName)
+		{
+			this.Name = name;
+			this.Version = version;
+			this.DisplayName = displayName;
+		}
+
+		public string Name { get; }
+		public Version Version { get; }
+		public string DisplayName { get; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace Syritia.ObjectStore.Model
+{
+	public enum CatalogMode
+	{
+		VersioningOn,
+		VersioningOff,
+	}
+}

@@ -1,0 +1,6 @@
+namespace Syritia.ObjectStore.Model
+{
+	public interface ICatalogFolder : IFolder
+	{
+	}
+}

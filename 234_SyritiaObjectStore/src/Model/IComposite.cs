@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace Syritia.ObjectStore.Model
+{
+	/// <summary>
+	/// An object holding child objects.
+	/// </summary>
+	public interface IComposite : IObject
+	{
+		event ListChangedEventHandler ListChanged;
+
+		IList<IObject> Children { get; }
+		int Count { get; }
+		IObject this[string name] { get; }
+		bool Contains(string name);
+		void Add(IObject child);
+		void Insert(int index, IObject child);
+		void Remove(IObject child);
+		bool HasChildren();
+		IEnumerable<T> GetChildren<T>() where T : class;
+		T GetFirstChild<T>() where T : class;
+		IEnumerable<T> Select<T>() where T : class;
+		IEnumerable<T> Select<T>(bool recursive) where T : class;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Syritia.ObjectStore.Model
+{
+	public interface ILexicon : IRoot
+	{
+	}
+}

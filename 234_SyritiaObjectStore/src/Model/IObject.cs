@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace Syritia.ObjectStore.Model
+{
+	/// <summary>
+	/// An object of the store: named, placed under a parent, found by id and path.
+	/// </summary>
+	public interface IObject : INotifyPropertyChanged
+	{
+		long Id { get; }
+		string Name { get; }
+		IComposite Parent { get; }
+		IRoot Root { get; }
+		Type InterfaceType { get; }
+		bool IsCatalogObject { get; }
+		string Path { get; }
+		void Remove();
+		bool IsDescendant(IObject ancestor);
+		IEnumerable<IObject> GetCustomers();
+		IEnumerable<IObject> GetCustomers(Type type);
+	}
+}

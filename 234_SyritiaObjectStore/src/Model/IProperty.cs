@@ -1,0 +1,14 @@
+using System;
+
+namespace Syritia.ObjectStore.Model
+{
+	/// <summary>
+	/// A dynamic property of an object.
+	/// </summary>
+	public interface IProperty
+	{
+		string Name { get; }
+		Type ValueType { get; }
+		object Value { get; set; }
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Syritia.ObjectStore.Model
+{
+	/// <summary>
+	/// The top folder of a project, catalog or lexicon.
+	/// </summary>
+	public interface IRoot : IFolder
+	{
+		bool ReadOnly { get; }
+		Version Version { get; set; }
+	}
+}

@@ -1,0 +1,11 @@
+namespace Syritia.ObjectStore.Model
+{
+	public enum SolutionStates
+	{
+		Closed,
+		Opening,
+		Open,
+		Saving,
+		Closing,
+	}
+}

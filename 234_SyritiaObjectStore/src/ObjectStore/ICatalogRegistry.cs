@@ -1,0 +1,7 @@
+namespace Syritia.ObjectStore
+{
+	public interface ICatalogRegistry
+	{
+		void Save();
+	}
+}

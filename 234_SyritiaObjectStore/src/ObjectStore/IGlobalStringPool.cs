@@ -1,0 +1,9 @@
+using System.Globalization;
+
+namespace Syritia.ObjectStore
+{
+	public interface IGlobalStringPool
+	{
+		CultureInfo DefaultCulture { get; }
+	}
+}

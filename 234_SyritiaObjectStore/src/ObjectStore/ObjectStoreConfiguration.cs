@@ -1,0 +1,25 @@
+using Syritia.Components;
+
+namespace Syritia.ObjectStore
+{
+	/// <summary>
+	/// Folders and archive type the store uses, kept in the configuration section "Syritia.ObjectStore".
+	/// </summary>
+	public class ObjectStoreConfiguration : SyritiaComponentConfiguration
+	{
+		public const string SectionName = "Syritia.ObjectStore";
+
+		public static void Write(ISyritiaConfigurationService configurationService, ObjectStoreConfiguration configuration)
+		{
+			configurationService.WriteConfiguration(SectionName, configuration);
+		}
+
+		public string DefaultSolutionDirectory { get; set; }
+		public string DefaultCatalogDirectory { get; set; }
+
+		/// <summary>Assembly-qualified name of the archive class project files are read with.</summary>
+		public string ArchiveType { get; set; } = "Syritia.Internal.Archive.ProjectArchive, Syritia.ObjectStoreImpl";
+
+		public string ProjectExtension { get; set; } = ".wvs";
+	}
+}

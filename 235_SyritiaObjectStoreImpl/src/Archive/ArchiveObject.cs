@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using Syritia.Archive;
+
+namespace Syritia.Internal.Archive
+{
+	/// <summary>
+	/// A folder or file of a <see cref="ProjectArchive"/>, held in memory until the archive is saved.
+	/// </summary>
+	internal abstract class ArchiveObject : IArchiveObject
+	{
+		private string name;
+
+		protected ArchiveObject(ProjectArchive archive, ArchiveFolder parent, string name)
+		{
+			this.ArchiveImpl = archive ?? this as ProjectArchive;
+			this.ParentFolder = parent;
+			this.name = name;
+		}
+
+		public IArchive Archive => this.ArchiveImpl;
+
+		public IArchiveFolder Parent => this.ParentFolder;
+
+		public string Name
+		{
+			get { return this.name; }
+			set
+			{
+				this.ArchiveImpl.CheckWritable();
+				this.name = value;
+				this.ArchiveImpl.MarkChanged();
+			}
+		}
+
+		public string FolderName => this.ParentFolder?.FullName ?? string.Empty;
+
+		public string FullName => string.IsNullOrEmpty(this.FolderName) ? this.name ?? string.Empty : this.FolderName + "\\" + this.name;
+
+		public FileAttributes Attributes { get; set; }
+
+		public bool Exists => this.ParentFolder == null || this.ParentFolder.Contains(this);
+
+		internal ProjectArchive ArchiveImpl { get; }
+
+		internal ArchiveFolder ParentFolder { get; set; }
+
+		public void Create()
+		{
+			this.ParentFolder?.Attach(this);
+		}
+
+		public void Remove()
+		{
+			this.ArchiveImpl.CheckWritable();
+			this.ParentFolder?.Detach(this);
+		}
+
+		public abstract ArchiveStatistic Statistic();
+
+		internal static string[] Split(string path)
+		{
+			return (path ?? string.Empty).Split(new[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries);
+		}
+	}
+}

@@ -1,0 +1,218 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using Syritia.Archive;
+
+namespace Syritia.Internal.Archive
+{
+	/// <summary>
+	/// The folders and files of a project file: a zip file whose entries are the files (with their folder
+	/// path) and empty folders (entries ending in '/'), read into memory on open and written back on save.
+	/// </summary>
+	internal class ProjectArchive : ArchiveFolder, IArchive
+	{
+		public ProjectArchive()
+			: base(null, null, string.Empty)
+		{
+		}
+
+		public event CancelEventHandler Recover;
+
+		public event EventHandler Reload;
+
+		public event EventHandler StateChanged;
+
+		public bool IsSubArchive => false;
+
+		public bool IsOpen { get; private set; }
+
+		public bool Changed { get; private set; }
+
+		public bool ReadOnly { get; private set; }
+
+		public string DataSource { get; private set; }
+
+		public bool SupportsCompression => true;
+
+		public int Count => this.AllObjects(this).Count();
+
+		public void BeginUpdate()
+		{
+		}
+
+		public void EndUpdate()
+		{
+		}
+
+		public void AbortUpdate()
+		{
+		}
+
+		public void Create(string dataSource)
+		{
+			this.Clear();
+			this.DataSource = dataSource;
+			this.ReadOnly = false;
+			this.IsOpen = true;
+			this.Changed = false;
+			this.StateChanged?.Invoke(this, EventArgs.Empty);
+		}
+
+		public virtual void Open(string dataSource, FileAccess access)
+		{
+			this.Clear();
+			using (var zip = System.IO.Compression.ZipFile.OpenRead(dataSource))
+			{
+				foreach (var entry in zip.Entries)
+				{
+					var isFolder = entry.FullName.EndsWith("/", StringComparison.Ordinal) || entry.FullName.EndsWith("\\", StringComparison.Ordinal);
+					if (isFolder)
+					{
+						this.CreateFolder(entry.FullName);
+						continue;
+					}
+
+					var file = (ArchiveFile)this.CreateFile(entry.FullName);
+					using (var stream = entry.Open())
+					using (var buffer = new MemoryStream())
+					{
+						stream.CopyTo(buffer);
+						file.Data = buffer.ToArray();
+					}
+				}
+			}
+
+			this.DataSource = dataSource;
+			this.ReadOnly = access == FileAccess.Read;
+			this.IsOpen = true;
+			this.Changed = false;
+			this.StateChanged?.Invoke(this, EventArgs.Empty);
+		}
+
+		public void Reopen(string dataSource)
+		{
+			this.Open(dataSource, this.ReadOnly ? FileAccess.Read : FileAccess.ReadWrite);
+			this.Reload?.Invoke(this, EventArgs.Empty);
+		}
+
+		public void Close()
+		{
+			this.Clear();
+			this.IsOpen = false;
+			this.StateChanged?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>Writes all folders and files to <paramref name="dataSource"/> as a zip file.</summary>
+		public void Compact(string dataSource)
+		{
+			var temp = dataSource + ".tmp";
+			using (var zip = System.IO.Compression.ZipFile.Open(temp, ZipArchiveMode.Create))
+			{
+				foreach (var obj in this.AllObjects(this))
+				{
+					var path = obj.FullName.Replace('\\', '/');
+					if (obj is ArchiveFile file)
+					{
+						using (var stream = zip.CreateEntry(path).Open())
+						{
+							stream.Write(file.Data, 0, file.Data.Length);
+						}
+					}
+					else if (!((ArchiveFolder)obj).Children.Any())
+					{
+						zip.CreateEntry(path + "/");
+					}
+				}
+			}
+
+			if (File.Exists(dataSource))
+			{
+				File.Delete(dataSource);
+			}
+
+			File.Move(temp, dataSource);
+		}
+
+		public void Copy(IArchive destination)
+		{
+			this.Copy((IArchiveFolder)destination, true);
+		}
+
+		public void Rename(string dataSource, string newName)
+		{
+			File.Move(dataSource, Path.Combine(Path.GetDirectoryName(dataSource) ?? string.Empty, newName));
+		}
+
+		public void Delete()
+		{
+			this.Delete(this.DataSource);
+		}
+
+		public void Delete(string dataSource)
+		{
+			File.Delete(dataSource);
+		}
+
+		public void Clear()
+		{
+			foreach (var child in this.Children.ToList())
+			{
+				this.Detach(child);
+			}
+		}
+
+		public void Export(string fileName)
+		{
+			this.Compact(fileName);
+			this.DataSource = fileName;
+			this.ReadOnly = false;
+			this.Changed = false;
+		}
+
+		public void Import(string fileName)
+		{
+			this.Open(fileName, FileAccess.ReadWrite);
+		}
+
+		public IArchive CreateSubArchive(IArchiveFolder root)
+		{
+			throw new NotSupportedException("A project archive has no sub-archives.");
+		}
+
+		public void Dispose()
+		{
+			this.Clear();
+			this.IsOpen = false;
+		}
+
+		internal void CheckWritable()
+		{
+			if (this.ReadOnly)
+			{
+				throw new InvalidOperationException("The archive '" + this.DataSource + "' is read-only.");
+			}
+		}
+
+		internal void MarkChanged()
+		{
+			this.Changed = true;
+		}
+
+		private System.Collections.Generic.IEnumerable<ArchiveObject> AllObjects(ArchiveFolder folder)
+		{
+			foreach (var child in folder.Children)
+			{
+				yield return child;
+				if (child is ArchiveFolder sub)
+				{
+					foreach (var inner in this.AllObjects(sub))
+					{
+						yield return inner;
+					}
+				}
+			}
+		}
+	}
+}

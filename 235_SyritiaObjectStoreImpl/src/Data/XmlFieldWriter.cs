@@ -1,0 +1,34 @@
+using System.Xml.Linq;
+
+namespace Syritia.Internal.ObjectStore.Data
+{
+	/// <summary>
+	/// Writes the fields of one object as Field elements of its XML element.
+	/// </summary>
+	internal class XmlFieldWriter : IFieldWriter
+	{
+		private readonly XElement element;
+
+		internal XmlFieldWriter(XElement element)
+		{
+			this.element = element;
+		}
+
+		public void Write(string name, object value)
+		{
+			var field = new XElement("Field", new XAttribute("Name", name));
+			if (value == null)
+			{
+				field.Add(new XAttribute("Null", true));
+			}
+			else
+			{
+				field.Add(new XAttribute("Kind", "x"));
+				field.Value = FieldValueFormat.Format(value, out var kind);
+				field.Attribute("Kind").Value = kind;
+			}
+
+			this.element.Add(field);
+		}
+	}
+}

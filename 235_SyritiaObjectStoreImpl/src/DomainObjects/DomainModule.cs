@@ -1,0 +1,64 @@
+using System;
+using System.Runtime.Serialization;
+using Syritia.Internal.ObjectStore.Model;
+using Syritia.ObjectStore;
+using Syritia.ObjectStore.DomainObjects;
+
+namespace Syritia.Internal.ObjectStore.DomainObjects
+{
+	/// <summary>
+	/// A domain object heading a module; its module type is named after its interface.
+	/// </summary>
+	[Serializable]
+	public abstract class DomainModule : DomainObject, IDomainModule
+	{
+		protected DomainModule()
+		{
+		}
+
+		protected DomainModule(AutomationRoot root, AutomationComposite container, int id, string name, int index, short switches, AutomationComposite parent)
+			: base(root, container, id, name, index, switches, parent)
+		{
+		}
+
+		protected DomainModule(AutomationRoot root, string name, InitializeArgs args)
+			: base(root, name, args)
+		{
+		}
+
+		protected DomainModule(DomainModule original, AutomationComposite parent, CopyArguments args)
+			: base(original, parent, args)
+		{
+		}
+
+		protected DomainModule(DomainModule original)
+			: base(original)
+		{
+		}
+
+		protected DomainModule(SerializationInfo info, StreamingContext context)
+			: base(info, context)
+		{
+		}
+
+		public IDomainModuleType ModuleType => new DomainModuleType(this.InterfaceType);
+
+		public ImageItem Image
+		{
+			get { return DefaultImageAttribute.GetValue(this) is System.Drawing.Icon icon ? new ImageItem(icon, DefaultImageAttribute.GetName(this)) : null; }
+			set { DefaultImageAttribute.SetValue(this, value); }
+		}
+
+		private sealed class DomainModuleType : IDomainModuleType
+		{
+			internal DomainModuleType(Type member)
+			{
+				this.Member = member;
+			}
+
+			public string Name => this.Member.Name;
+
+			public Type Member { get; }
+		}
+	}
+}

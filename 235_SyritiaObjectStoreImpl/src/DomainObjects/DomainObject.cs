@@ -1,0 +1,278 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using Syritia.Internal.ObjectStore.Data;
+using Syritia.Internal.ObjectStore.Model;
+using Syritia.ObjectStore.DomainObjects;
+using Syritia.ObjectStore.Model;
+
+namespace Syritia.Internal.ObjectStore.DomainObjects
+{
+	/// <summary>
+	/// Base of the generated domain classes: change-notifying fields, compositions, associations and
+	/// dynamic (virtual) properties.
+	/// </summary>
+	[Serializable]
+	public abstract class DomainObject : AutomationComposite, IDomainObject, IPersistentObject
+	{
+		private const string VirtualPropertyPrefix = "~";
+		private Dictionary<string, object> virtualProperties = new Dictionary<string, object>();
+
+		protected DomainObject()
+		{
+		}
+
+		protected DomainObject(AutomationRoot root, AutomationComposite container, int id, string name, int index, short switches, AutomationComposite parent)
+			: base(root, container, id, name, index, switches, parent)
+		{
+		}
+
+		protected DomainObject(AutomationRoot root, string name, InitializeArgs args)
+			: base(root, name, args)
+		{
+		}
+
+		protected DomainObject(DomainObject original, AutomationComposite parent, CopyArguments args)
+			: base(original, parent, args)
+		{
+			this.virtualProperties = new Dictionary<string, object>(original.virtualProperties);
+		}
+
+		protected DomainObject(DomainObject original)
+			: base(original)
+		{
+			this.virtualProperties = new Dictionary<string, object>(original.virtualProperties);
+		}
+
+		protected DomainObject(SerializationInfo info, StreamingContext context)
+			: base(info, context)
+		{
+		}
+
+		IDomainObject IDomainObject.Parent => this.Parent as IDomainObject;
+
+		string IPersistentObject.TypeInfo => this.GetType().AssemblyQualifiedName;
+
+		public bool IsCatalogObject => this.RootObject is ICatalog;
+
+		public bool ContainsProperty(string name)
+		{
+			return this.virtualProperties.ContainsKey(name);
+		}
+
+		public IProperty GetProperty(string name)
+		{
+			return this.ContainsProperty(name) ? new VirtualProperty(this, name) : null;
+		}
+
+		public IProperty CreateProperty(string name, object value)
+		{
+			this.SetVirtualProperty(name, value);
+			return new VirtualProperty(this, name);
+		}
+
+		public void DeleteProperty(string name)
+		{
+			if (this.virtualProperties.ContainsKey(name))
+			{
+				this.CreateMemento();
+				this.virtualProperties.Remove(name);
+				this.OnPropertyChanged(name);
+			}
+		}
+
+		public T GetVirtualProperty<T>(string name)
+		{
+			return this.virtualProperties.TryGetValue(name, out var value) && value is T typed ? typed : default(T);
+		}
+
+		public void SetVirtualProperty<T>(string name, T value)
+		{
+			if (this.virtualProperties.TryGetValue(name, out var old) && Equals(old, value))
+			{
+				return;
+			}
+
+			this.CreateMemento();
+			this.virtualProperties[name] = value;
+			this.OnPropertyChanged(name);
+		}
+
+		public T SelectSingleObject<T>(string path) where T : class
+		{
+			return (this.ObjectStore?.DomainObjectManager.GetDomainObject(this, path)) as T;
+		}
+
+		public override void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			base.GetObjectData(info, context);
+		}
+
+		protected void SetField<T>(string propertyName, ref T field, T value)
+		{
+			if (EqualityComparer<T>.Default.Equals(field, value))
+			{
+				return;
+			}
+
+			this.CreateMemento();
+			field = value;
+			this.OnPropertyChanged(propertyName);
+		}
+
+		protected T GetField<T>(T value)
+		{
+			return value;
+		}
+
+		/// <summary>A copy of a field value that is not shared with the original (serializable reference values are deep-copied).</summary>
+		protected T CloneField<T>(T value)
+		{
+			if (value == null || value.GetType().IsValueType || value is string || !value.GetType().IsSerializable)
+			{
+				return value;
+			}
+
+			using (var stream = new MemoryStream())
+			{
+				var formatter = new BinaryFormatter();
+				formatter.Serialize(stream, value);
+				stream.Position = 0;
+				return (T)formatter.Deserialize(stream);
+			}
+		}
+
+		protected T GetSupplier<T>(ObjectReference reference) where T : class
+		{
+			return reference?.Target as T;
+		}
+
+		protected void SetSupplier<T>(string propertyName, ref ObjectReference reference, T value) where T : class
+		{
+			if (reference?.Target == (object)value)
+			{
+				return;
+			}
+
+			this.CreateMemento();
+			reference = value == null ? null : new ObjectReference(this, (AutomationObject)(object)value);
+			this.OnPropertyChanged(propertyName);
+		}
+
+		/// <summary>The object whose association <paramref name="associationName"/> refers to this object.</summary>
+		protected T GetConsumer<T>(string associationName) where T : class
+		{
+			return this.FindConsumers(associationName).OfType<T>().FirstOrDefault();
+		}
+
+		protected IEnumerable<T> GetConsumers<T>() where T : class
+		{
+			return this.FindConsumers(null).OfType<T>();
+		}
+
+		protected override void SetState(AutomationObject original)
+		{
+			base.SetState(original);
+			if (original is DomainObject domainObject)
+			{
+				this.virtualProperties = new Dictionary<string, object>(domainObject.virtualProperties);
+			}
+		}
+
+		protected override void OnReading(IFieldReader reader)
+		{
+			base.OnReading(reader);
+			var names = reader.ReadValue<string[]>(VirtualPropertyPrefix);
+			if (names != null)
+			{
+				foreach (var name in names)
+				{
+					this.virtualProperties[name] = reader.ReadValue<object>(VirtualPropertyPrefix + name);
+				}
+			}
+		}
+
+		protected override void OnWriting(IFieldWriter writer)
+		{
+			base.OnWriting(writer);
+			if (this.virtualProperties.Count > 0)
+			{
+				writer.Write(VirtualPropertyPrefix, this.virtualProperties.Keys.ToArray());
+				foreach (var property in this.virtualProperties)
+				{
+					writer.Write(VirtualPropertyPrefix + property.Key, property.Value);
+				}
+			}
+		}
+
+		private IEnumerable<AutomationObject> FindConsumers(string associationName)
+		{
+			var root = this.RootObject;
+			if (root == null)
+			{
+				yield break;
+			}
+
+			foreach (var candidate in root.AllObjects)
+			{
+				if (candidate != this && ReferencesTo(candidate, this, associationName))
+				{
+					yield return candidate;
+				}
+			}
+		}
+
+		internal static IEnumerable<KeyValuePair<string, AutomationObject>> References(AutomationObject obj)
+		{
+			for (var type = obj.GetType(); type != null && type != typeof(DomainObject); type = type.BaseType)
+			{
+				foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				{
+					var name = field.Name.TrimStart('_');
+					var value = field.GetValue(obj);
+					if (value is ObjectReference reference && reference.Target != null)
+					{
+						yield return new KeyValuePair<string, AutomationObject>(name, reference.Target);
+					}
+					else if (value is ObjectReferenceList list)
+					{
+						foreach (var target in list.Targets)
+						{
+							yield return new KeyValuePair<string, AutomationObject>(name, target);
+						}
+					}
+				}
+			}
+		}
+
+		private static bool ReferencesTo(AutomationObject candidate, AutomationObject target, string associationName)
+		{
+			return References(candidate).Any(r => r.Value == target && (associationName == null || r.Key == associationName));
+		}
+
+		private sealed class VirtualProperty : IProperty
+		{
+			private readonly DomainObject owner;
+
+			internal VirtualProperty(DomainObject owner, string name)
+			{
+				this.owner = owner;
+				this.Name = name;
+			}
+
+			public string Name { get; }
+
+			public Type ValueType => this.Value?.GetType() ?? typeof(object);
+
+			public object Value
+			{
+				get { return this.owner.GetVirtualProperty<object>(this.Name); }
+				set { this.owner.SetVirtualProperty(this.Name, value); }
+			}
+		}
+	}
+}

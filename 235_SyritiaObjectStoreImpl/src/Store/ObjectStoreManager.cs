@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Syritia.ObjectStore;
+
+namespace Syritia.Internal.ObjectStore.Model
+{
+	/// <summary>
+	/// Creates object stores and keeps them under an id.
+	/// </summary>
+	public class ObjectStoreManager : IObjectStoreManager
+	{
+		private readonly Dictionary<Guid, IObjectStore> stores = new Dictionary<Guid, IObjectStore>();
+
+		public ObjectStoreManager(IServiceProvider services)
+		{
+			this.Services = services;
+		}
+
+		public IServiceProvider Services { get; }
+
+		public IObjectStore Create()
+		{
+			var store = new ObjectStore();
+			this.stores[Guid.NewGuid()] = store;
+			return store;
+		}
+
+		public Guid GetId(IObjectStore objectStore) => this.stores.FirstOrDefault(s => s.Value == objectStore).Key;
+
+		public IObjectStore GetObjectStore(Guid id) => this.stores.TryGetValue(id, out var store) ? store : null;
+	}
+}

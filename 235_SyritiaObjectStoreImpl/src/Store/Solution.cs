@@ -1,0 +1,333 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Syritia.Archive;
+using Syritia.Internal.Archive;
+using Syritia.ObjectStore.Model;
+using Syritia.ObjectStoreImpl.DomainObjects;
+
+namespace Syritia.Internal.ObjectStore.Model
+{
+	/// <summary>
+	/// The file open in a store: a project (or catalog) root with its archive, saved as a zip file holding
+	/// the archive's files and the model file, plus the catalogs added to it (opened read-only).
+	/// </summary>
+	internal class Solution : ISolution
+	{
+		/// <summary>Version written into saved files; files of another version raise <see cref="SolutionVersionConflict"/>.</summary>
+		internal static readonly Version PlatformVersion = new Version(6, 0, 0, 0);
+
+		private readonly ObjectStore store;
+		private readonly Dictionary<string, ICatalog> catalogs = new Dictionary<string, ICatalog>(StringComparer.OrdinalIgnoreCase);
+		private readonly List<CultureInfo> languages = new List<CultureInfo>();
+		private IArchive archive;
+
+		internal Solution(ObjectStore store)
+		{
+			this.store = store;
+		}
+
+		public event EventHandler<CatalogEventArgs> CatalogAdded;
+		public event EventHandler<CatalogEventArgs> CatalogOpened;
+		public event EventHandler<CatalogEventArgs> CatalogRemoved;
+		public event EventHandler<MissingCatalogEventArgs> MissingCatalog;
+		public event EventHandler<ModuleVersionConflictEventArgs> ModuleVersionConflict;
+		public event EventHandler<EventArgs> SolutionClosed;
+		public event EventHandler<SolutionCancelEventArgs> SolutionClosing;
+		public event EventHandler<SolutionEventArgs> SolutionCreated;
+		public event EventHandler<SolutionCancelEventArgs> SolutionCreating;
+		public event EventHandler<EventArgs> SolutionOpened;
+		public event EventHandler<SolutionCancelEventArgs> SolutionOpening;
+		public event EventHandler<EventArgs> SolutionSaved;
+		public event EventHandler<SolutionCancelEventArgs> SolutionSaving;
+		public event EventHandler<EventArgs> SolutionStateChanged;
+		public event EventHandler<SolutionVersionConflictEventArgs> SolutionVersionConflict;
+
+		public SolutionStates State { get; private set; }
+
+		public bool ReadOnly => this.Root?.ReadOnly ?? false;
+
+		public bool Unnamed => string.IsNullOrEmpty(this.ConnectionString);
+
+		public bool IsOpen => this.Root != null;
+
+		public bool IsDirty { get; internal set; }
+
+		public bool Released => false;
+
+		public string Name => this.Unnamed ? this.Root?.Name : Path.GetFileNameWithoutExtension(this.ConnectionString);
+
+		public string DisplayName
+		{
+			get { return this.Root?.DisplayName; }
+			set { this.Root.DisplayName = value; }
+		}
+
+		public string Description { get; set; }
+
+		public string ConnectionString { get; private set; }
+
+		public ICatalog WorkingCatalog => this.Root != null && this.Root.IsCatalog ? this.Root : null;
+
+		public IProject WorkingProject => this.Root != null && !this.Root.IsCatalog ? this.Root : null;
+
+		public ILexicon WorkingLexicon => null;
+
+		public IDictionary<string, ICatalog> Catalogs => this.catalogs;
+
+		public IDictionary<string, IProject> Projects => this.WorkingProject == null ? new Dictionary<string, IProject>() : new Dictionary<string, IProject> { { this.WorkingProject.Name, this.WorkingProject } };
+
+		public IDictionary<string, ILexicon> Lexicons => new Dictionary<string, ILexicon>();
+
+		public SolutionType SolutionType { get; private set; }
+
+		public IList<CultureInfo> Languages => this.languages;
+
+		internal DomainRoot Root { get; private set; }
+
+		internal IEnumerable<DomainRoot> Roots => new[] { this.Root }.Concat(this.catalogs.Values.Cast<DomainRoot>()).Where(r => r != null);
+
+		public void New() => this.New(null);
+
+		public void New(string connectionString) => this.Create(connectionString, false);
+
+		public void NewCatalog() => this.NewCatalog(null);
+
+		public void NewCatalog(string connectionString) => this.Create(connectionString, true);
+
+		/// <summary>Opens a project or catalog file. A file of another version raises <see cref="SolutionVersionConflict"/>;
+		/// when a handler cancels, or the file is newer than the platform, <see cref="SolutionVersionException"/> is thrown.</summary>
+		public void Open(string connectionString)
+		{
+			this.Open(connectionString, false);
+		}
+
+		public void Save()
+		{
+			if (this.Unnamed)
+			{
+				throw new InvalidOperationException("The solution has no file name; use SaveAs.");
+			}
+
+			if (!this.OnSaving())
+			{
+				return;
+			}
+
+			this.SetState(SolutionStates.Saving);
+			var model = this.archive.CreateFile(SolutionFile.ModelFileName);
+			using (var stream = model.OpenWrite())
+			{
+				SolutionFile.Write(stream, this.Root, PlatformVersion, this.Root.IsCatalog ? "Catalog" : "Solution", this.catalogs.Values.Select(c => c.ConnectionString).ToArray());
+			}
+
+			this.archive.Export(this.ConnectionString);
+			this.IsDirty = false;
+			this.SetState(SolutionStates.Open);
+			this.SolutionSaved?.Invoke(this, EventArgs.Empty);
+		}
+
+		public void SaveAs(string connectionString)
+		{
+			this.ConnectionString = connectionString;
+			this.Root.ConnectionString = connectionString;
+			this.Save();
+		}
+
+		public void Close()
+		{
+			if (!this.IsOpen)
+			{
+				return;
+			}
+
+			var closing = new SolutionCancelEventArgs(this.ConnectionString);
+			this.SolutionClosing?.Invoke(this, closing);
+			if (closing.Cancel)
+			{
+				return;
+			}
+
+			this.SetState(SolutionStates.Closing);
+			this.archive?.Dispose();
+			this.archive = null;
+			this.Root = null;
+			this.catalogs.Clear();
+			this.ConnectionString = null;
+			this.IsDirty = false;
+			this.SolutionType = SolutionType.Unknown;
+			this.SetState(SolutionStates.Closed);
+			this.SolutionClosed?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>Opens the catalog file read-only beside the solution; its elements can be copied into the project.</summary>
+		public ICatalog AddCatalog(string fileName)
+		{
+			var catalog = this.ReadRoot(fileName, true, out _, out _);
+			this.catalogs[catalog.Name] = catalog;
+			this.IsDirty = true;
+			this.CatalogAdded?.Invoke(this, new CatalogEventArgs(catalog));
+			this.CatalogOpened?.Invoke(this, new CatalogEventArgs(catalog));
+			return catalog;
+		}
+
+		public void RemoveCatalog(ICatalog catalog)
+		{
+			if (catalog != null && this.catalogs.Remove(catalog.Name))
+			{
+				this.IsDirty = true;
+				this.CatalogRemoved?.Invoke(this, new CatalogEventArgs(catalog));
+			}
+		}
+
+		public void Deploy(string fileName)
+		{
+			var file = this.ConnectionString;
+			this.SaveAs(fileName);
+			this.ConnectionString = file;
+			this.Root.ConnectionString = file;
+		}
+
+		public bool OnSaving()
+		{
+			var saving = new SolutionCancelEventArgs(this.ConnectionString);
+			this.SolutionSaving?.Invoke(this, saving);
+			return !saving.Cancel;
+		}
+
+		public CatalogLabel GetCatalogLabel(string fileName)
+		{
+			var root = this.ReadRoot(fileName, true, out var version, out _);
+			return new CatalogLabel(root.Name, root.Version ?? version, root.DisplayName);
+		}
+
+		public void AddLanguage(CultureInfo culture)
+		{
+			if (!this.Contains(culture))
+			{
+				this.languages.Add(culture);
+			}
+		}
+
+		public bool Contains(CultureInfo culture) => this.languages.Contains(culture);
+
+		/// <summary>Opens the file; <paramref name="acceptOtherVersion"/> (used by the upgrader) skips the version conflict.</summary>
+		internal void Open(string connectionString, bool acceptOtherVersion)
+		{
+			var opening = new SolutionCancelEventArgs(connectionString);
+			this.SolutionOpening?.Invoke(this, opening);
+			if (opening.Cancel)
+			{
+				return;
+			}
+
+			this.Close();
+			this.SetState(SolutionStates.Opening);
+			try
+			{
+				var root = this.ReadRoot(connectionString, false, out var version, out var catalogPaths, acceptOtherVersion);
+				this.Root = root;
+				this.archive = (IArchive)root.CustomFileArchive;
+				this.ConnectionString = connectionString;
+				this.SolutionType = root.IsCatalog ? SolutionType.Catalog : SolutionType.Solution;
+				this.IsDirty = version != PlatformVersion;
+				foreach (var path in catalogPaths)
+				{
+					this.AddKnownCatalog(path);
+				}
+			}
+			catch
+			{
+				this.SetState(SolutionStates.Closed);
+				throw;
+			}
+
+			this.SetState(SolutionStates.Open);
+			this.SolutionOpened?.Invoke(this, EventArgs.Empty);
+		}
+
+		private void AddKnownCatalog(string path)
+		{
+			if (!File.Exists(path))
+			{
+				var missing = new MissingCatalogEventArgs(Path.GetFileNameWithoutExtension(path), path);
+				this.MissingCatalog?.Invoke(this, missing);
+				if (missing.Cancel || string.IsNullOrEmpty(missing.AlternativeCatalogPath))
+				{
+					return;
+				}
+
+				path = missing.AlternativeCatalogPath;
+			}
+
+			var catalog = this.ReadRoot(path, true, out _, out _);
+			this.catalogs[catalog.Name] = catalog;
+			this.CatalogOpened?.Invoke(this, new CatalogEventArgs(catalog));
+		}
+
+		private DomainRoot ReadRoot(string fileName, bool readOnly, out Version version, out string[] catalogPaths, bool acceptOtherVersion = false)
+		{
+			var fileArchive = this.store.CreateArchive();
+			fileArchive.Open(fileName, readOnly ? FileAccess.Read : FileAccess.ReadWrite);
+			var model = fileArchive.GetFile(SolutionFile.ModelFileName);
+			if (!model.Exists)
+			{
+				throw new InvalidDataException("The file '" + fileName + "' holds no solution.");
+			}
+
+			System.Xml.Linq.XElement document;
+			string type;
+			using (var stream = model.OpenRead())
+			{
+				document = SolutionFile.ReadHeader(stream, out version, out type);
+			}
+
+			if (version != PlatformVersion && !acceptOtherVersion)
+			{
+				var conflict = new SolutionVersionConflictEventArgs(Path.GetFileNameWithoutExtension(fileName), version, PlatformVersion);
+				this.SolutionVersionConflict?.Invoke(this, conflict);
+				if (conflict.Cancel || version > PlatformVersion)
+				{
+					throw new SolutionVersionException(conflict.SolutionName, version, AppDomain.CurrentDomain.FriendlyName, PlatformVersion);
+				}
+			}
+
+			var root = this.store.CreateRoot(null, type == "Catalog");
+			this.store.Suspend(() => SolutionFile.ReadObjects(document, root));
+			root.ConnectionString = fileName;
+			root.CustomFileArchive = fileArchive;
+			root.ReadOnly = readOnly;
+			catalogPaths = document.Elements("Catalog").Select(c => (string)c.Attribute("Path")).ToArray();
+			return root;
+		}
+
+		private void Create(string connectionString, bool catalog)
+		{
+			var creating = new SolutionCancelEventArgs(connectionString);
+			this.SolutionCreating?.Invoke(this, creating);
+			if (creating.Cancel)
+			{
+				return;
+			}
+
+			this.Close();
+			this.archive = this.store.CreateArchive();
+			this.archive.Create(connectionString);
+			this.Root = this.store.CreateRoot(connectionString == null ? (catalog ? "Catalog" : "Project") : Path.GetFileNameWithoutExtension(connectionString), catalog);
+			this.Root.ConnectionString = connectionString;
+			this.Root.CustomFileArchive = this.archive;
+			this.ConnectionString = connectionString;
+			this.SolutionType = catalog ? SolutionType.Catalog : SolutionType.Solution;
+			this.SetState(SolutionStates.Open);
+			this.SolutionCreated?.Invoke(this, new SolutionEventArgs(connectionString));
+		}
+
+		private void SetState(SolutionStates state)
+		{
+			this.State = state;
+			this.SolutionStateChanged?.Invoke(this, EventArgs.Empty);
+		}
+	}
+}

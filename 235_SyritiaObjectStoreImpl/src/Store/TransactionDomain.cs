@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using Syritia.ObjectStore;
+
+namespace Syritia.Internal.ObjectStore.Model
+{
+	/// <summary>
+	/// Records the changes made between <see cref="StartTransaction"/> and <see cref="CommitTransaction"/>
+	/// so they can be rolled back, undone and redone; nested starts join the outer transaction.
+	/// </summary>
+	internal class TransactionDomain : ITransactionDomain
+	{
+		private readonly Stack<Transaction> undo = new Stack<Transaction>();
+		private readonly Stack<Transaction> redo = new Stack<Transaction>();
+		private readonly Action<bool> finished;
+		private int depth;
+
+		internal TransactionDomain(Action<bool> finished)
+		{
+			this.finished = finished;
+		}
+
+		public ITransaction NextUndo => this.undo.Count > 0 ? this.undo.Peek() : null;
+
+		public ITransaction NextRedo => this.redo.Count > 0 ? this.redo.Peek() : null;
+
+		internal Transaction Current { get; private set; }
+
+		internal bool Replaying { get; private set; }
+
+		public ITransaction StartTransaction(string name)
+		{
+			if (this.depth++ == 0)
+			{
+				this.Current = new Transaction(name, this);
+			}
+
+			return this.Current;
+		}
+
+		public void CommitTransaction()
+		{
+			if (this.depth == 0 || --this.depth > 0)
+			{
+				return;
+			}
+
+			var transaction = this.Current;
+			this.Current = null;
+			if (transaction.Steps.Count > 0)
+			{
+				this.undo.Push(transaction);
+				this.redo.Clear();
+			}
+
+			this.finished(true);
+		}
+
+		public void RollbackTransaction()
+		{
+			if (this.depth == 0)
+			{
+				return;
+			}
+
+			this.depth = 0;
+			var transaction = this.Current;
+			this.Current = null;
+			this.Replay(transaction.Undo);
+			this.finished(false);
+		}
+
+		public void Undo()
+		{
+			if (this.undo.Count == 0 || this.Current != null)
+			{
+				return;
+			}
+
+			var transaction = this.undo.Pop();
+			this.Replay(transaction.Undo);
+			this.redo.Push(transaction);
+			this.finished(true);
+		}
+
+		public void Redo()
+		{
+			if (this.redo.Count == 0 || this.Current != null)
+			{
+				return;
+			}
+
+			var transaction = this.redo.Pop();
+			this.Replay(transaction.Redo);
+			this.undo.Push(transaction);
+			this.finished(true);
+		}
+
+		private void Replay(Action action)
+		{
+			this.Replaying = true;
+			try
+			{
+				action();
+			}
+			finally
+			{
+				this.Replaying = false;
+			}
+		}
+	}
+}

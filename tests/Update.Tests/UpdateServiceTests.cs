@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using BelneVel.Update.Client;
+using BelneVel.Update.ClientUtils.RolloutManagement;
+using BelneVel.Update.Core;
+using UpdateServiceStandIn;
+using Xunit;
+
+namespace Update.Tests
+{
+    public class UpdateServiceTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "update-svc-" + Guid.NewGuid().ToString("N"));
+        private readonly StandInUpdateService service;
+        private readonly string address;
+
+        public UpdateServiceTests()
+        {
+            Directory.CreateDirectory(root);
+            var port = FreePort();
+            service = new StandInUpdateService(port);
+            address = $"http://127.0.0.1:{port}";
+        }
+
+        public void Dispose()
+        {
+            service.Dispose();
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void RestUpdateService_UploadsPackage_FollowsJobToItsEnd_AndReadsResultFiles()
+        {
+            using (var client = new RestUpdateService(address, RefreshMode.Manual))
+            {
+                client.Refresh();
+                Assert.Equal(ConnectionState.Connected, client.ConnectionState);
+                Assert.True(client.IsUploadAvailable());
+
+                var instructions = new UpdateInstructionSet(new List<IUpdateInstruction>
+                {
+                    UpdateInstruction.CreateInstalledInstruction("ArcTech", "option", null,
+                        new UpdatePackage("4.2", null, "kop", ChecksumType.None, null))
+                });
+                var job = client.StartUpdate(instructions);
+                Assert.True(job.IsExecuting);
+                Assert.Equal(UpdateJobActionState.WaitForMissingPackage, job.Actions.Single().State);
+
+                var states = new List<UpdateJobState>();
+                job.StateChanged += (s, e) => states.Add(job.State);
+                using (var package = new MemoryStream(Encoding.UTF8.GetBytes("kop content")))
+                    job.UploadPackage("ArcTech", "4.2", "option", "kop", package);
+                Assert.Equal("kop content", Encoding.UTF8.GetString(service.UploadedPackages["ArcTech"]));
+
+                for (var i = 0; i < 10 && !job.HasFinished(); i++) client.Refresh();
+
+                Assert.Equal(UpdateJobState.Succeeded, job.State);
+                Assert.Equal<UpdateJobState>(new List<UpdateJobState> { UpdateJobState.DependencyCheck, UpdateJobState.Executing, UpdateJobState.Succeeded }, states);
+                Assert.Null(client.GetActiveUpdateJob());
+                var file = job.GetResultFiles().Single();
+                using (var reader = new StreamReader(file.OpenRead()))
+                    Assert.Equal("ArcTech 4.2: Succeeded", reader.ReadToEnd());
+            }
+        }
+
+        [Fact]
+        public void RestUpdateService_ReportsMissingJobsAndAnUnreachableServer()
+        {
+            using (var client = new RestUpdateService(address, RefreshMode.Manual))
+            {
+                Assert.Null(client.GetActiveUpdateJob());
+                Assert.Throws<UpdateJobNotFoundException>(() => client.GetUpdateJob("42"));
+            }
+
+            using (var offline = new RestUpdateService($"http://127.0.0.1:{FreePort()}", RefreshMode.Manual))
+            {
+                Assert.Throws<ServerNotFoundException>(() => offline.GetActiveUpdateJob());
+                offline.Refresh();
+                Assert.Equal(ConnectionState.NoConnection, offline.ConnectionState);
+            }
+        }
+
+        [Fact]
+        public void RolloutManager_RunsARolloutWithUpload_AndAnUnreachableTargetEndsInAnErrorState()
+        {
+            File.WriteAllText(Path.Combine(root, "ArcTech.kop"), "kop content");
+            var instructionFile = Path.Combine(root, "rollout.xml");
+            new UpdateInstructionSet(new List<IUpdateInstruction>
+            {
+                UpdateInstruction.CreateInstalledInstruction("ArcTech", "option", null,
+                    new UpdatePackage("4.2", "ArcTech.kop", "kop", ChecksumType.None, null))
+            }).SaveAsXml(instructionFile);
+
+            var persistence = new MemoryPersistence();
+            using (var manager = new RolloutManager(persistence, new UpdateClientFactory()))
+            {
+                var reachable = new TargetConnectionInfo(address);
+                var offline = new TargetConnectionInfo($"http://127.0.0.1:{FreePort()}");
+                var settings = new RolloutSettings { PackageProvisioningMethod = BelneVel.Update.ClientUtils.PackageProvisionMethod.Upload };
+                var rollout = manager.CreateRollout("Weekly", instructionFile, new[] { reachable, offline }, settings);
+                Assert.Contains("Weekly", persistence.GetNames());
+
+                rollout.Start();
+                var deadline = DateTime.UtcNow.AddSeconds(60);
+                while (rollout.IsRunning && DateTime.UtcNow < deadline) Thread.Sleep(100);
+
+                var targets = rollout.GetTargets().ToDictionary(t => t.ConnectionInfo.Address);
+                Assert.Equal(UpdateJobState.Succeeded, targets[reachable.Address].LastJobState);
+                Assert.Equal(ErrorState.None, targets[reachable.Address].ErrorState);
+                Assert.Equal(ErrorState.Timeout, targets[offline.Address].ErrorState);
+                Assert.Null(targets[offline.Address].UpdateJob);
+                Assert.Equal("kop content", Encoding.UTF8.GetString(service.UploadedPackages["ArcTech"]));
+                // The target without a job keeps the rollout open, so it falls back to Ready for another start.
+                Assert.Equal(RolloutState.Ready, rollout.State);
+            }
+        }
+
+        private static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        private sealed class MemoryPersistence : IRolloutPersistence
+        {
+            private readonly Dictionary<string, RolloutData> rollouts = new Dictionary<string, RolloutData>();
+
+            public IEnumerable<string> GetNames() => rollouts.Keys.ToList();
+
+            public RolloutData Load(string name) => Load(name, Options.GetDefault());
+
+            public RolloutData Load(string name, Options options) => rollouts.TryGetValue(name, out var data) ? data : null;
+
+            public void Save(IRollout rollout) => Save(rollout, Options.GetDefault());
+
+            public void Save(IRollout rollout, Options options) => rollouts[rollout.Name] = new RolloutData
+            {
+                Id = rollout.Id, Name = rollout.Name, InstructionFile = rollout.InstructionFile, Settings = rollout.Settings,
+                State = rollout.State,
+                Targets = rollout.GetTargets().Select(t => new RolloutTargetData
+                {
+                    ConnectionInfo = t.ConnectionInfo, JobIds = t.Jobs.Keys.ToList(), LastJobState = t.LastJobState,
+                    ErrorState = t.ErrorState, ScheduleState = t.ScheduleState
+                }).ToList()
+            };
+
+            public void Delete(IRollout rollout) => Delete(rollout.Name);
+
+            public void Delete(string name) => rollouts.Remove(name);
+        }
+    }
+}
