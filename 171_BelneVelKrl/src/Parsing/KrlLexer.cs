@@ -13,7 +13,7 @@ namespace  BelneVel.Krl.Parsing
 
     [System.CodeDom.Compiler.GeneratedCode("ANTLR", "3.4")]
     [System.CLSCompliant(false)]
-    public class KrlLexer : Lexer
+    public partial class KrlLexer : Lexer
     {
         public const int EOF = -1;
         public const int A = 4;
@@ -7923,7 +7923,7 @@ namespace  BelneVel.Krl.Parsing
             return "<UnknownToken>";
         }
 
-		private class DFA12 : DFA
+		private partial class DFA12 : DFA
 		{
 			private const string DFA12_eotS = "\u0005\uFFFF";
 			private const string DFA12_eofS = "\u0005\uFFFF";
@@ -7974,7 +7974,7 @@ namespace  BelneVel.Krl.Parsing
 			}
 		}
 
-		private class DFA20 : DFA
+		private partial class DFA20 : DFA
 		{
 			private const string DFA20_eotS = "";
 			private const string DFA20_eofS = "\u0007\uFFFF";
@@ -8026,7 +8026,7 @@ namespace  BelneVel.Krl.Parsing
 			}
 		}
 
-		private class DFA24 : DFA
+		private partial class DFA24 : DFA
 		{
 			private const string DFA24_eotS = "";
 			private const string DFA24_eofS = "\u0246\uFFFF";

@@ -10,10 +10,13 @@ namespace BelneVel.CoreUtil.IO
     /// </summary>
     public static class DataContractSerializerHelper
     {
+        /// <summary>
+        /// The object as XML on one line (a console progress line, a manifest entry).
+        /// </summary>
         public static string SerializeToString<T>(T value)
         {
             var text = new StringBuilder();
-            using (var writer = XmlWriter.Create(text, new XmlWriterSettings { Indent = true }))
+            using (var writer = XmlWriter.Create(text, new XmlWriterSettings { OmitXmlDeclaration = true }))
             {
                 new DataContractSerializer(typeof(T)).WriteObject(writer, value);
             }

@@ -39,7 +39,7 @@ namespace BelneVel.CoreUtil.IO
             }
         }
 
-        public static bool DeleteFailSafe(string path)
+        public static bool DeleteFailSafe(this string path)
         {
             return DeleteFailSafe(path, true);
         }
@@ -49,7 +49,7 @@ namespace BelneVel.CoreUtil.IO
         /// delete (a file still open elsewhere) is tried again. Returns whether the directory is
         /// gone; a directory that did not exist counts as deleted.
         /// </summary>
-        public static bool DeleteFailSafe(string path, bool recursive)
+        public static bool DeleteFailSafe(this string path, bool recursive)
         {
             if (string.IsNullOrEmpty(path) || !Directory.Exists(path))
             {
@@ -89,7 +89,7 @@ namespace BelneVel.CoreUtil.IO
             return !Directory.Exists(path);
         }
 
-        public static string GetDirectoryName(string path)
+        public static string GetDirectoryName(this string path)
         {
             return Path.GetDirectoryName(path?.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
         }

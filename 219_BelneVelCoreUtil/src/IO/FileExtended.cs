@@ -29,7 +29,7 @@ namespace BelneVel.CoreUtil.IO
             return true;
         }
 
-        public static bool DeleteIfExisting(string path)
+        public static bool DeleteIfExisting(this string path)
         {
             return DeleteIfExisting(path, false);
         }
@@ -38,7 +38,7 @@ namespace BelneVel.CoreUtil.IO
         /// Deletes the file when it exists; a read-only file is made writable first when asked.
         /// Returns whether a file was deleted.
         /// </summary>
-        public static bool DeleteIfExisting(string path, bool removeReadOnlyAttribute)
+        public static bool DeleteIfExisting(this string path, bool removeReadOnlyAttribute)
         {
             if (string.IsNullOrEmpty(path) || !File.Exists(path))
             {
@@ -70,12 +70,12 @@ namespace BelneVel.CoreUtil.IO
         /// <summary>
         /// The last part of a file or directory path (a trailing separator is ignored).
         /// </summary>
-        public static string GetName(string path)
+        public static string GetName(this string path)
         {
             return Path.GetFileName(path?.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
         }
 
-        public static string GetMd5Hash(string path)
+        public static string GetMd5Hash(this string path)
         {
             using (var stream = File.OpenRead(path))
             {

@@ -2,12 +2,15 @@ namespace BelneVel.CoreUtil.IO
 {
     using System;
     using System.IO;
+    using System.Collections.Generic;
     using System.Linq;
+
+    using BelneVel.CoreUtil.IO.FileSystemAccessFeatures;
 
     /// <summary>
     /// <see cref="IFileSystemAccess"/> on the real file system.
     /// </summary>
-    public class FileSystemAccess : IFileSystemAccess
+    public class FileSystemAccess : IEnumerableFileSystemAccess
     {
         public bool FileExists(string path) => File.Exists(path);
 
@@ -76,6 +79,12 @@ namespace BelneVel.CoreUtil.IO
         }
 
         public Stream OpenFile(string path, FileMode mode) => File.Open(path, mode);
+
+        public Stream CreateFile(string path) => File.Create(path);
+
+        public IEnumerable<string> EnumerateFiles(string path, string searchPattern, SearchOption searchOption) => Directory.EnumerateFiles(path, searchPattern, searchOption);
+
+        public IEnumerable<string> EnumerateDirectories(string path, string searchPattern, SearchOption searchOption) => Directory.EnumerateDirectories(path, searchPattern, searchOption);
 
         public string ReadAllText(string path) => File.ReadAllText(path);
 

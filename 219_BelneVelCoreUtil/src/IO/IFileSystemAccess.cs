@@ -3,17 +3,13 @@ namespace BelneVel.CoreUtil.IO
     using System;
     using System.IO;
 
+    using BelneVel.CoreUtil.IO.FileSystemAccessFeatures;
+
     /// <summary>
     /// File system operations behind an interface, so callers can be tested without disk access.
     /// </summary>
-    public interface IFileSystemAccess
+    public interface IFileSystemAccess : IFileCreationFileSystemAccess
     {
-        bool FileExists(string path);
-
-        bool DirectoryExists(string path);
-
-        void CreateDirectory(string path);
-
         void Copy(string sourceFileName, string destFileName);
 
         void Move(string sourceFileName, string destFileName);
@@ -26,13 +22,9 @@ namespace BelneVel.CoreUtil.IO
 
         bool DeleteDirectoryFailSafe(string path, bool recursive);
 
-        bool TryCopyDirectory(string sourceDirectory, string targetDirectory);
-
         string[] GetFiles(string path, string searchPattern, SearchOption searchOption);
 
         string[] GetFilesByExtension(string path, string extension, SearchOption searchOption);
-
-        string[] GetFileNamesFromDirectory(string path, bool withExtension);
 
         string[] GetDirectories(string path, string searchPattern, SearchOption searchOption);
 
@@ -47,8 +39,6 @@ namespace BelneVel.CoreUtil.IO
         string GetMd5Hash(string path);
 
         string GetTemporaryFolder();
-
-        Stream OpenFile(string path, FileMode mode);
 
         string ReadAllText(string path);
 

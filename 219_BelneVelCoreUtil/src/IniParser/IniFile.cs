@@ -10,14 +10,25 @@ namespace BelneVel.CoreUtil.IniParser
     /// An INI file: [section] headers with key=value lines; lines starting with ';' or '#' are
     /// comments. Section and key names are case-insensitive; values are trimmed.
     /// </summary>
-    public class IniFile
+    public class IniFile : IIniFile
     {
         private readonly List<IniFileSection> sections = new List<IniFileSection>();
 
-        /// <summary>
-        /// The section of that name, or null when the file has none.
-        /// </summary>
-        public IniFileSection this[string sectionName] => this.sections.FirstOrDefault(s => string.Equals(s.Name, sectionName, StringComparison.OrdinalIgnoreCase));
+        private readonly List<IniFileElement> header = new List<IniFileElement>();
+
+        private readonly IniFileSettingsInstance settings;
+
+        public IniFile()
+            : this(new IniFileSettingsInstance())
+        {
+        }
+
+        private IniFile(IniFileSettingsInstance settings)
+        {
+            this.settings = settings;
+        }
+
+        public IniFileSection this[string sectionName] => this.sections.FirstOrDefault(s => this.Same(s.Name, sectionName));
 
         public static IniFile FromFile(string path)
         {
@@ -26,31 +37,53 @@ namespace BelneVel.CoreUtil.IniParser
 
         public static IniFile FromFile(string path, Encoding encoding)
         {
-            using (var reader = new StreamReader(path, encoding ?? Encoding.Default, true))
+            using (var reader = new IniFileReader(new StreamReader(path, encoding ?? Encoding.Default, true), new IniFileSettingsInstance()))
             {
-                return FromReader(reader);
+                return FromStream(reader);
             }
         }
 
         public static IniFile FromString(string content)
         {
-            using (var reader = new StringReader(content ?? string.Empty))
-            {
-                return FromReader(reader);
-            }
+            return FromStream(new IniFileReader(new StringReader(content ?? string.Empty), new IniFileSettingsInstance()));
         }
 
+        /// <summary>
+        /// Reads the file; values before the first section belong to the section with the empty name.
+        /// </summary>
         public static IniFile FromStream(IniFileReader reader)
         {
-            return FromReader(reader.Reader);
+            var file = new IniFile(reader.Settings);
+            IniFileSection current = null;
+            foreach (var element in reader.ReadElementsToEnd())
+            {
+                if (element is IniFileSectionStart start)
+                {
+                    current = new IniFileSection(start, file.settings);
+                    file.sections.Add(current);
+                }
+                else if (current == null && element is IniFileValue)
+                {
+                    current = file.GetOrAddSection(string.Empty);
+                    current.Elements.Add(element);
+                }
+                else
+                {
+                    (current?.Elements ?? file.header).Add(element);
+                }
+            }
+
+            return file;
         }
+
+        public bool ContainsSection(string sectionName) => this[sectionName] != null;
 
         public IniFileSection GetOrAddSection(string sectionName)
         {
             var section = this[sectionName];
             if (section == null)
             {
-                section = new IniFileSection(sectionName);
+                section = new IniFileSection(new IniFileSectionStart("[" + sectionName + "]", sectionName), this.settings);
                 this.sections.Add(section);
             }
 
@@ -59,15 +92,14 @@ namespace BelneVel.CoreUtil.IniParser
 
         public string[] GetSectionNames() => this.sections.Select(s => s.Name).ToArray();
 
-        public IDictionary<string, string> GetElementsOfSection(string sectionName)
+        /// <summary>
+        /// The lines of the section after its start line (comments included); null when there is no such section.
+        /// </summary>
+        public IEnumerable<IniFileElement> GetElementsOfSection(string sectionName)
         {
-            var section = this[sectionName];
-            return section == null ? new Dictionary<string, string>() : section.GetKeys().ToDictionary(k => k, k => section[k], StringComparer.OrdinalIgnoreCase);
+            return this[sectionName]?.Elements.ToList();
         }
 
-        /// <summary>
-        /// Gives the value of the key in the section; false when the section or key is missing.
-        /// </summary>
         public bool TryGetValue(string sectionName, string key, out string value)
         {
             value = this[sectionName]?[key];
@@ -76,58 +108,27 @@ namespace BelneVel.CoreUtil.IniParser
 
         public void Save(string path)
         {
-            File.WriteAllText(path, this.ToString());
+            using (var writer = new IniFileWriter(path))
+            {
+                this.Save(writer);
+            }
         }
 
         public void Save(IniFileWriter writer)
         {
-            writer.Write(this.ToString());
+            writer.WriteElements(this.GetAllElements());
         }
 
         public override string ToString()
         {
-            var text = new StringBuilder();
-            foreach (var section in this.sections)
-            {
-                text.Append('[').Append(section.Name).AppendLine("]");
-                foreach (var key in section.GetKeys())
-                {
-                    text.Append(key).Append('=').AppendLine(section[key]);
-                }
-            }
-
-            return text.ToString();
+            return string.Concat(this.GetAllElements().Select(e => e.Line + Environment.NewLine));
         }
 
-        private static IniFile FromReader(TextReader reader)
+        private IEnumerable<IniFileElement> GetAllElements()
         {
-            var file = new IniFile();
-            IniFileSection current = null;
-            string line;
-            while ((line = reader.ReadLine()) != null)
-            {
-                var text = line.Trim();
-                if (text.Length == 0 || text[0] == ';' || text[0] == '#')
-                {
-                    continue;
-                }
-
-                if (text[0] == '[' && text.EndsWith("]", StringComparison.Ordinal))
-                {
-                    current = file.GetOrAddSection(text.Substring(1, text.Length - 2).Trim());
-                    continue;
-                }
-
-                var separator = text.IndexOf('=');
-                if (separator <= 0)
-                {
-                    continue;
-                }
-
-                (current ?? file.GetOrAddSection(string.Empty))[text.Substring(0, separator).Trim()] = text.Substring(separator + 1).Trim();
-            }
-
-            return file;
+            return this.header.Concat(this.sections.SelectMany(s => (s.Name.Length == 0 && s == this.sections[0] ? Enumerable.Empty<IniFileElement>() : new IniFileElement[] { s.Start }).Concat(s.Elements)));
         }
+
+        private bool Same(string a, string b) => string.Equals(a, b, this.settings.CaseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
     }
 }

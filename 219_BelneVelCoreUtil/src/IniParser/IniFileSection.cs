@@ -5,50 +5,59 @@ namespace BelneVel.CoreUtil.IniParser
     using System.Linq;
 
     /// <summary>
-    /// A [section] of an INI file: its keys (case-insensitive, in file order) and values.
+    /// A section of an INI file: its start line and the lines up to the next section.
     /// </summary>
     public class IniFileSection
     {
-        private readonly List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>>();
+        private readonly IniFileSettingsInstance settings;
 
         public IniFileSection(string name)
+            : this(new IniFileSectionStart("[" + name + "]", name), new IniFileSettingsInstance())
         {
-            this.Name = name;
         }
 
-        public string Name { get; }
+        internal IniFileSection(IniFileSectionStart start, IniFileSettingsInstance settings)
+        {
+            this.Start = start;
+            this.settings = settings;
+        }
+
+        public string Name => this.Start.SectionName;
+
+        public string Content => string.Join(Environment.NewLine, this.Elements.Select(e => e.Line));
+
+        internal IniFileSectionStart Start { get; }
+
+        internal List<IniFileElement> Elements { get; } = new List<IniFileElement>();
 
         /// <summary>
-        /// The section as it is written to the file, without the header line.
-        /// </summary>
-        public string Content => string.Join(Environment.NewLine, this.values.Select(v => v.Key + "=" + v.Value));
-
-        /// <summary>
-        /// The value of a key, or null when the key is missing; setting adds or replaces it.
+        /// The value of the key, null when missing; setting a missing key adds it after the last value.
         /// </summary>
         public string this[string key]
         {
-            get => this.values.FirstOrDefault(v => Same(v.Key, key)).Value;
+            get => this.Find(key)?.Value;
             set
             {
-                var index = this.values.FindIndex(v => Same(v.Key, key));
-                if (index < 0)
+                var element = this.Find(key);
+                if (element != null)
                 {
-                    this.values.Add(new KeyValuePair<string, string>(key, value));
+                    element.Value = value;
+                    return;
                 }
-                else
-                {
-                    this.values[index] = new KeyValuePair<string, string>(this.values[index].Key, value);
-                }
+
+                int last = this.Elements.FindLastIndex(e => e is IniFileValue);
+                this.Elements.Insert(last + 1, new IniFileValue(key, value, this.settings.EqualsString, string.Empty));
             }
         }
 
-        public bool ContainsKey(string key) => this.values.Any(v => Same(v.Key, key));
+        public bool ContainsKey(string key) => this.Find(key) != null;
 
-        public void DeleteKey(string key) => this.values.RemoveAll(v => Same(v.Key, key));
+        public void DeleteKey(string key) => this.Elements.RemoveAll(e => e is IniFileValue v && this.Same(v.Key, key));
 
-        public string[] GetKeys() => this.values.Select(v => v.Key).ToArray();
+        public string[] GetKeys() => this.Elements.OfType<IniFileValue>().Select(v => v.Key).ToArray();
 
-        private static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+        internal bool Same(string a, string b) => string.Equals(a, b, this.settings.CaseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
+
+        private IniFileValue Find(string key) => this.Elements.OfType<IniFileValue>().FirstOrDefault(v => this.Same(v.Key, key));
     }
 }

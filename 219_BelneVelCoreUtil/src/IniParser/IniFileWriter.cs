@@ -1,11 +1,12 @@
 namespace BelneVel.CoreUtil.IniParser
 {
     using System;
+    using System.Collections.Generic;
     using System.IO;
     using System.Text;
 
     /// <summary>
-    /// Writes INI text to a stream or file for <see cref="IniFile.Save(IniFileWriter)"/>.
+    /// Writes INI file elements, one line each (UTF-8 without byte order mark unless told otherwise).
     /// </summary>
     public class IniFileWriter : IDisposable
     {
@@ -17,6 +18,11 @@ namespace BelneVel.CoreUtil.IniParser
         }
 
         public IniFileWriter(Stream stream, Encoding encoding)
+            : this(stream, encoding, new IniFileSettingsInstance())
+        {
+        }
+
+        public IniFileWriter(Stream stream, Encoding encoding, IniFileSettingsInstance settings)
         {
             this.writer = new StreamWriter(stream, encoding);
         }
@@ -32,10 +38,18 @@ namespace BelneVel.CoreUtil.IniParser
             set => this.writer.AutoFlush = value;
         }
 
+        public void WriteElements(IEnumerable<IniFileElement> elements)
+        {
+            foreach (var element in elements)
+            {
+                this.writer.WriteLine(element.Line);
+            }
+
+            this.writer.Flush();
+        }
+
         public void Flush() => this.writer.Flush();
 
         public void Dispose() => this.writer.Dispose();
-
-        internal void Write(string text) => this.writer.Write(text);
     }
 }

@@ -1,0 +1,7 @@
+namespace BelneVel.CoreUtil.FeatureFlags
+{
+    public interface IFeatureFlagActivationService
+    {
+        bool CanActivateFeatureFlags();
+    }
+}
