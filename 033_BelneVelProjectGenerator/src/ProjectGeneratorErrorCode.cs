@@ -74,6 +74,9 @@ namespace BelneVel.ProjectGenerator
         ComDtmParametersCouldNotBeSet = 1015,
         TooManyReferences = 1016,
         KRobMappingFileNotFound = 1017,
-        SapMissingControllerInformation = 1018
+        SapMissingControllerInformation = 1018,
+        // The names the console program uses.
+        InternalServiceMissing = ServiceNotFound,
+        MissingArgumentOption = ConsoleArgumentsNotFound
     }
 }

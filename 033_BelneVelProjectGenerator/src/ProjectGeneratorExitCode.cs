@@ -27,6 +27,12 @@ namespace BelneVel.ProjectGenerator
        /// <summary>
         /// Exit code of project generator if project verification faild
         /// </summary>
-        VerifyFaild = -3
+        VerifyFaild = -3,
+
+        // The names the console program uses.
+        Success = NoError,
+        UnhandledException = UnexpectedException,
+        ParameterError = ExpectedException,
+        ProjectException = VerifyFaild
     }
 }

@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace BelneVel.Common.ViewModel
+{
+    /// <summary>
+    /// Base of the WPF views: connected to its view model by the view manager (the view model becomes
+    /// the DataContext), it attaches the <see cref="IRegisteredViewElement"/>s it contains.
+    /// </summary>
+    public class WPFViewBase : UserControl, IView
+    {
+        private readonly List<IRegisteredViewElement> registeredViewElements = new List<IRegisteredViewElement>();
+
+        public IServiceProvider ServiceProvider { get; set; }
+
+        public bool IsConnected { get; private set; }
+
+        public IViewModel ConnectedViewModel { get; private set; }
+
+        public virtual bool CanDisconnect
+        {
+            get { return true; }
+        }
+
+        /// <summary>True if the view contains an element that takes the keyboard focus.</summary>
+        public bool HasFocusableElements
+        {
+            get { return FindFocusable(this); }
+        }
+
+        protected IEnumerable<IRegisteredViewElement> RegisteredViewElements
+        {
+            get { return this.registeredViewElements; }
+        }
+
+        public void Connect(IViewModel viewModel, string viewSystemName, object connectionArgument)
+        {
+            this.ConnectedViewModel = viewModel;
+            this.IsConnected = true;
+            this.OnConnected(viewSystemName, connectionArgument);
+            this.SetDataContext(viewModel);
+        }
+
+        public void Disconnect()
+        {
+            if (!this.IsConnected)
+            {
+                return;
+            }
+            this.OnDisconnecting();
+            this.registeredViewElements.Clear();
+            this.DataContext = null;
+            this.ConnectedViewModel = null;
+            this.IsConnected = false;
+        }
+
+        /// <summary>Closes the window the view is shown in.</summary>
+        public void RequestClose()
+        {
+            Window.GetWindow(this)?.Close();
+        }
+
+        public object GetService(Type serviceType)
+        {
+            return this.ServiceProvider?.GetService(serviceType);
+        }
+
+        /// <summary>
+        /// The screen area of a named region of the view (to place floating displays next to it).
+        /// </summary>
+        public virtual bool GetViewRegion(string regionId, out Rect region)
+        {
+            region = Rect.Empty;
+            return false;
+        }
+
+        /// <summary>
+        /// Collects and attaches the registered view elements of the view.
+        /// </summary>
+        protected virtual void OnConnected(string viewSystemName, object connectionArgument)
+        {
+            this.registeredViewElements.Clear();
+            this.CollectRegisteredElements(this);
+            foreach (var element in this.registeredViewElements)
+            {
+                element.AttachView(this);
+            }
+        }
+
+        protected virtual void OnDisconnecting()
+        {
+        }
+
+        /// <summary>
+        /// Binds the view; called after <see cref="OnConnected"/>. By default the view model is the DataContext.
+        /// </summary>
+        protected virtual void SetDataContext(IViewModel viewModel)
+        {
+            this.DataContext = viewModel;
+        }
+
+        private static bool FindFocusable(DependencyObject parent)
+        {
+            foreach (var child in LogicalTreeHelper.GetChildren(parent))
+            {
+                if ((child is Control control && control.Focusable && control.IsTabStop)
+                    || (child is DependencyObject d && FindFocusable(d)))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        private void CollectRegisteredElements(DependencyObject parent)
+        {
+            foreach (var child in LogicalTreeHelper.GetChildren(parent))
+            {
+                if (child is IRegisteredViewElement registered && !this.registeredViewElements.Contains(registered))
+                {
+                    this.registeredViewElements.Add(registered);
+                }
+                if (child is DependencyObject d)
+                {
+                    this.CollectRegisteredElements(d);
+                }
+            }
+        }
+    }
+}

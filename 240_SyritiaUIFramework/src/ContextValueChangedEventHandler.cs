@@ -1,0 +1,4 @@
+namespace Syritia.UIFramework
+{
+    public delegate void ContextValueChangedEventHandler(object sender, ContextValueChangedEventArgs e);
+}

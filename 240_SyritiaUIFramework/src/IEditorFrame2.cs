@@ -1,0 +1,41 @@
+using System;
+using System.ComponentModel;
+
+namespace Syritia.UIFramework
+{
+    /// <summary>
+    /// The window of an open editor.
+    /// </summary>
+    public interface IEditorFrame2
+    {
+        event EventHandler Closed;
+
+        event CancelEventHandler Closing;
+
+        string Caption { get; set; }
+
+        object Control { get; }
+
+        string DocumentType { get; }
+
+        string IconName { get; set; }
+
+        ISyritiaStatusBarPanelCollection2 StatusBarPanels { get; }
+
+        bool Visible { get; set; }
+
+        void Activate();
+
+        /// <summary>
+        /// Closes the editor; a modified editor control is asked first.
+        /// </summary>
+        void Close();
+
+        void CloseWithoutCheck();
+
+        /// <summary>
+        /// Ends the set-up of a new frame and shows it.
+        /// </summary>
+        void EndInit();
+    }
+}

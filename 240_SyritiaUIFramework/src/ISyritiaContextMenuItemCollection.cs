@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace Syritia.UIFramework
+{
+    /// <summary>
+    /// The items of a context menu or of a sub-menu.
+    /// </summary>
+    public interface ISyritiaContextMenuItemCollection : IEnumerable<ISyritiaContextMenuItem>
+    {
+        int Count { get; }
+
+        ISyritiaContextMenuItem this[int index] { get; }
+
+        void Remove(ISyritiaContextMenuItem item);
+    }
+}

@@ -1,0 +1,16 @@
+namespace Syritia.UIFramework
+{
+    /// <summary>
+    /// A workspace: a layout of the windows for one kind of work.
+    /// </summary>
+    public interface IWorkspace
+    {
+        string SystemName { get; }
+
+        string DisplayName { get; }
+
+        string IconName { get; }
+
+        string ToolTipText { get; }
+    }
+}

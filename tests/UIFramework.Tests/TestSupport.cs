@@ -1,0 +1,87 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Syritia.Components;
+using Syritia.UIFramework;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace UIFramework.Tests
+{
+    /// <summary>
+    /// Does at start what the console program's component does: once the framework has started it waits for
+    /// the user interface to be loaded, writes its output and closes the user interface.
+    /// </summary>
+    public class ConsoleProgramComponent : SyritiaComponent
+    {
+        public static int LoadedCount;
+
+        public override void Initialize()
+        {
+            base.Initialize();
+            this.ComponentFramework.StartupCompleted += (s, e) =>
+            {
+                var ui = this.GetService<IUIFramework2>();
+                ui.Loaded += (s2, e2) =>
+                {
+                    LoadedCount++;
+                    Console.WriteLine("running in " + ui.ApplicationName);
+                    ui.Close();
+                };
+            };
+        }
+    }
+
+    /// <summary>
+    /// A component with two menu commands, the second disabled.
+    /// </summary>
+    public class MenuCommandsComponent : SyritiaComponent
+    {
+        public static string Executed;
+
+        public override IEnumerable Commands => new Command[]
+        {
+            new NamedCommand { OriginalName = "Tests.Generate", DisplayName = "Generate project" },
+            new GlobalSyritiaCommand("Tests.Deploy", () => Executed = "Tests.Deploy", () => CommandStates.Disabled),
+        };
+
+        private sealed class NamedCommand : DynamicUICommand
+        {
+            protected override void OnExecute(object context, params object[] parameters)
+            {
+                Executed = this.OriginalName + "@" + context;
+            }
+        }
+    }
+
+    internal static class Configs
+    {
+        public const string ProgramConfig = "../../../../066_ProjectGenerator/ProjectGeneratorConsole.exe.config";
+
+        /// <summary>
+        /// The shipped configuration of the console program with its two components that cannot be built here
+        /// (project generator library and program) replaced by the given components.
+        /// </summary>
+        public static string FromProgramConfig(string uiType, params string[] components)
+        {
+            string text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ProgramConfig));
+            text = Regex.Replace(text, "<Component Name=\"UIFramework\" Type=\"[^\"]*\"", "<Component Name=\"UIFramework\" Type=\"" + uiType + "\"");
+            text = Regex.Replace(text, "\\s*<Component Name=\"(ProjectGeneratorComponent|GeneratorEnvironment)\"[^>]*/>", string.Empty);
+            string list = string.Empty;
+            foreach (string component in components)
+            {
+                list += "<Component Name=\"" + component.Split(',')[0].Split('.').Last() + "\" Type=\"" + component + "\" LoadOnDemand=\"false\" />";
+            }
+
+            text = Regex.Replace(text, "<Component Name=\"ProjectGeneratorApp\"[^>]*/>", list);
+            string folder = Path.Combine(Path.GetTempPath(), "uiframework-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string path = Path.Combine(folder, "ProjectGeneratorConsole.exe.config");
+            File.WriteAllText(path, text);
+            return path;
+        }
+    }
+}
