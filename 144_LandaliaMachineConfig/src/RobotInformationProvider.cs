@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
@@ -8,7 +9,7 @@ using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Landalia.MachineConfig.Catalogs.Machines;
 using Landalia.MachineConfig.Io;
-using BelneVel.Krl2.Annotations;
+using JetBrains.Annotations;
 
 namespace Landalia.MachineConfig
 {

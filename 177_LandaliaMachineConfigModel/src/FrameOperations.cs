@@ -42,9 +42,10 @@ namespace Landalia.MachineConfig.Model
                 c = 0.0;
             }
 
-            result.A = a * 180.0 / Math.PI;
-            result.B = b * 180.0 / Math.PI;
-            result.C = c * 180.0 / Math.PI;
+            // Adding 0.0 turns a negative zero into zero.
+            result.A = a * 180.0 / Math.PI + 0.0;
+            result.B = b * 180.0 / Math.PI + 0.0;
+            result.C = c * 180.0 / Math.PI + 0.0;
             return result;
         }
 

@@ -3,7 +3,7 @@ namespace Landalia.MachineConfig.Model
     using System;
 
     /// <summary>The values that tell the variants of one machine apart; equal when all values are equal.</summary>
-    public class MachineVariantIdentifier : IEquatable<MachineVariantIdentifier>
+    public class MachineVariantIdentifier : IEquatable<MachineVariantIdentifier>, IComparable<MachineVariantIdentifier>
     {
         public MachineVariantIdentifier(string name, ControllerGeneration controllerGeneration, FirmwareType firmwareType, string firmwareVersion, SupplyVoltage supplyVoltage)
         {
@@ -47,6 +47,26 @@ namespace Landalia.MachineConfig.Model
         {
             return ((this.Name ?? string.Empty).GetHashCode() * 31 + this.FirmwareVersion.GetHashCode()) * 31
                    + ((int)this.ControllerGeneration << 16 ^ (int)this.FirmwareType << 8 ^ (int)this.SupplyVoltage);
+        }
+
+        public static bool operator ==(MachineVariantIdentifier left, MachineVariantIdentifier right) => left?.Equals(right) ?? right is null;
+
+        public static bool operator !=(MachineVariantIdentifier left, MachineVariantIdentifier right) => !(left == right);
+
+        /// <summary>Orders by name, then controller generation, firmware type, firmware version and supply voltage.</summary>
+        public int CompareTo(MachineVariantIdentifier other)
+        {
+            if (other is null)
+            {
+                return 1;
+            }
+
+            int result = string.CompareOrdinal(this.Name, other.Name);
+            if (result == 0) result = this.ControllerGeneration.CompareTo(other.ControllerGeneration);
+            if (result == 0) result = this.FirmwareType.CompareTo(other.FirmwareType);
+            if (result == 0) result = this.FirmwareVersion.CompareTo(other.FirmwareVersion);
+            if (result == 0) result = this.SupplyVoltage.CompareTo(other.SupplyVoltage);
+            return result;
         }
 
         public override string ToString() => this.GetDisplayName();

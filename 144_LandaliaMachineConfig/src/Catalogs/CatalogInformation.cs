@@ -15,6 +15,10 @@ namespace Landalia.MachineConfig.Catalogs
     /// </summary>
     public class CatalogInformation : ICatalogInformation, IEquatable<CatalogInformation>
     {
+        public CatalogInformation(CatalogType type) : this(type, null)
+        {
+        }
+
         public CatalogInformation(CatalogType type, string version) : this(type, version, new Dictionary<string, string>())
         {
         }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Xml.Linq;
 using Landalia.MachineConfig.Io;
 
@@ -7,7 +8,7 @@ namespace Landalia.MachineConfig.Files
     /// <summary>
     /// A machine data file held as XML document, loaded from its file or built in memory.
     /// </summary>
-    public abstract class XmlMadaFile
+    public abstract class XmlMadaFile : IMachineConfigFile
     {
         protected XmlMadaFile(IFileInfo fileInfo)
         {
@@ -24,5 +25,7 @@ namespace Landalia.MachineConfig.Files
         }
 
         public XDocument Document { get; }
+
+        public void WriteTo(Stream stream) => this.Document.Save(stream);
     }
 }

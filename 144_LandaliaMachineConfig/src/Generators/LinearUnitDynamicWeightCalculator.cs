@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Landalia.MachineConfig.Catalogs;
 using Landalia.MachineConfig.Model;
 
 namespace Landalia.MachineConfig.Generators

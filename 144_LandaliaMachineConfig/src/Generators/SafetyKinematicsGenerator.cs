@@ -229,12 +229,12 @@ namespace Landalia.MachineConfig.Generators {
         /// </summary>
         static string ToAxisType(AxisType axisType) {
             switch (axisType) {
-                case AxisType.Constant:
+                case AxisType.Undefined:
                     return null;
                 case AxisType.Linear:
                     return "LINEAR_AXIS";
-                case AxisType.Rotational:
-                case AxisType.Additional:
+                case AxisType.Rotatory:
+                case AxisType.Endless:
                     return "ROTATIONAL_AXIS";
                 default:
                     throw new ArgumentOutOfRangeException(nameof(axisType), axisType, null);

@@ -5,7 +5,6 @@ using System.Xml.Linq;
 
 namespace Landalia.MachineConfig.Tools
 {
-    using Convert = System.Convert;
     public static class XElementExtensions
     {
         /// <summary>
@@ -17,7 +16,7 @@ namespace Landalia.MachineConfig.Tools
         {
             if (candidatesThatComeBefore != null)
             {
-                foreach (XName item in candidatesThatComeBefore.Reverse())
+                foreach (XName item in Enumerable.Reverse(candidatesThatComeBefore))
                 {
                     XElement xElement = parentElement.Elements(item).LastOrDefault();
                     if (xElement != null)
@@ -80,10 +79,10 @@ namespace Landalia.MachineConfig.Tools
                 throw new ArgumentException(string.Format( "The attribute with the name {0} was not found",attributeName));
             if (typeof(T).IsEnum)
             {
-                return (T)Convert.ChangeType(Enum.Parse(typeof(T), attribute.Value, true), typeof(T));
+                return (T)System.Convert.ChangeType(Enum.Parse(typeof(T), attribute.Value, true), typeof(T));
             }
             
-            var ret = Convert.ChangeType(attribute.Value, typeof (T), CultureInfo.InvariantCulture);
+            var ret = System.Convert.ChangeType(attribute.Value, typeof (T), CultureInfo.InvariantCulture);
             if(ret != null)
                 return (T)ret;
 
@@ -101,10 +100,10 @@ namespace Landalia.MachineConfig.Tools
                 return defaultValue;
             if (typeof (T).IsEnum)
             {
-                return (T) Convert.ChangeType(Enum.Parse(typeof (T), attribute.Value, true), typeof (T));
+                return (T) System.Convert.ChangeType(Enum.Parse(typeof (T), attribute.Value, true), typeof (T));
             }
             
-            var ret = Convert.ChangeType(attribute.Value, typeof(T), CultureInfo.InvariantCulture);
+            var ret = System.Convert.ChangeType(attribute.Value, typeof(T), CultureInfo.InvariantCulture);
             if (ret != null)
                 return (T)ret;
             
@@ -121,10 +120,10 @@ namespace Landalia.MachineConfig.Tools
                 return null;
             if (typeof (T).IsEnum)
             {
-                return (T) Convert.ChangeType(Enum.Parse(typeof (T), attribute.Value, true), typeof (T));
+                return (T) System.Convert.ChangeType(Enum.Parse(typeof (T), attribute.Value, true), typeof (T));
             }
             
-            return (T) Convert.ChangeType(attribute.Value, typeof (T), CultureInfo.InvariantCulture);
+            return (T) System.Convert.ChangeType(attribute.Value, typeof (T), CultureInfo.InvariantCulture);
         }
     }
 }

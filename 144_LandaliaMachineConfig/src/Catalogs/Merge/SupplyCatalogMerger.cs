@@ -33,7 +33,7 @@ namespace Landalia.MachineConfig.Catalogs.Merge
             }
         }
 
-        private static void MergeSupply(Supply source, ISupplyCatalogBuilder target)
+        private static void MergeSupply(Model.Supply source, ISupplyCatalogBuilder target)
         {
             var targetSupply = target.GetSupply(source.SupplyId);
 
@@ -52,7 +52,7 @@ namespace Landalia.MachineConfig.Catalogs.Merge
             }
         }
 
-        private static void MergeSupplyVariants(Supply source, Supply target)
+        private static void MergeSupplyVariants(Model.Supply source, Model.Supply target)
         {
             foreach (var variant in source.Variants)
             {

@@ -37,6 +37,12 @@ namespace Landalia.MachineConfig.Catalogs.Supply
         {
         }
 
+        public SupplyCatalog(IEnumerable<Model.Supply> supplies, string version)
+        {
+            this.supplies = new Lazy<IList<Model.Supply>>(() => new List<Model.Supply>(supplies));
+            this.catalogInformation = new Lazy<ICatalogInformation>(() => new CatalogInformation(CatalogType.Supplies, version));
+        }
+
         /// <summary>
         /// This default root folder is the one SupplyCatalogBuilder writes supplies under.
         /// </summary>
@@ -90,7 +96,7 @@ namespace Landalia.MachineConfig.Catalogs.Supply
                 {
                     using (var stream = file.Open())
                     {
-                        return CatalogInformation.Load(stream);
+                        return Catalogs.CatalogInformation.Load(stream);
                     }
                 }
             }

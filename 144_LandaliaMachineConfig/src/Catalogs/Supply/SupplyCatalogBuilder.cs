@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Threading;
+using Google.Protobuf;
 using Landalia.Logging;
 using Landalia.MachineConfig.Io;
 using Landalia.MachineConfig.Model;

@@ -68,7 +68,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
                     return Model.DriveSimulationMode.Off;
                 }
 
-                return Model.DriveSimulationMode.Model;
+                return Model.DriveSimulationMode.Undefined;
             }
         }
 
@@ -95,7 +95,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
                     return Model.DriveAxisTypeExecution.Translator;
                 }
 
-                return Model.DriveAxisTypeExecution.Default;
+                return Model.DriveAxisTypeExecution.Undefined;
             }
         }
 

@@ -26,7 +26,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
     {
       // Every setter passes the value to SetAttributeValue, which adds the attribute if it is
       // absent and replaces it if it is present.
-      get => this.element.GetAttributeValue<string>((XName) "GearRatio");
+      get => this.element.GetAttributeValue((XName) "GearRatio");
       set => this.element.SetAttributeValue((XName) "GearRatio", (object) value);
     }
 
@@ -44,7 +44,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
 
     public string Type
     {
-      get => this.element.GetAttributeValue<string>((XName) "Type");
+      get => this.element.GetAttributeValue((XName) "Type");
       set => this.element.SetAttributeValue((XName) "Type", (object) value);
     }
 

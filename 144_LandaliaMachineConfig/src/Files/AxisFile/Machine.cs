@@ -12,6 +12,6 @@ namespace Landalia.MachineConfig.Files.AxisFile
 
     public Machine(XElement element) => this.element = element;
 
-    public string Name => this.element.GetAttributeValue<string>((XName) "Name");
+    public string Name => this.element.GetAttributeValue((XName) "Name");
   }
 }

@@ -26,13 +26,13 @@ namespace Landalia.MachineConfig.Files.AxisFile
 
     public string ChannelName
     {
-      get => this.element.GetAttributeValue<string>((XName) "ChannelName");
+      get => this.element.GetAttributeValue((XName) "ChannelName");
       set => this.element.SetAttributeValue((XName) "ChannelName", (object) value);
     }
 
     public string Type
     {
-      get => this.element.GetAttributeValue<string>((XName) "Type");
+      get => this.element.GetAttributeValue((XName) "Type");
       set => this.element.SetAttributeValue((XName) "Type", (object) value);
     }
 

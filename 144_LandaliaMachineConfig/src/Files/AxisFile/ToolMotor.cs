@@ -15,7 +15,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
     private AdditionalBrake additionalBrake;
     private Monitoring monitoring;
 
-    public string AdditionalFunctionFile => this.element.GetAttributeValue<string>((XName) "AdditionalFunctionFile");
+    public string AdditionalFunctionFile => this.element.GetAttributeValue((XName) "AdditionalFunctionFile");
 
     public ExternalSensor ExternalSensor
     {
@@ -119,11 +119,11 @@ namespace Landalia.MachineConfig.Files.AxisFile
 
     public string MotorFile
     {
-      get => this.element.GetAttributeValue<string>((XName) "MotorFile");
+      get => this.element.GetAttributeValue((XName) "MotorFile");
       set => this.element.SetAttributeValue((XName) "MotorFile", (object) value);
     }
 
-    public string ParameterFile => this.element.GetAttributeValue<string>((XName) "ParameterFile");
+    public string ParameterFile => this.element.GetAttributeValue((XName) "ParameterFile");
 
     public double RampStopTime => this.element.GetAttributeValue<double>((XName) "RampStopTime");
 
@@ -152,7 +152,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
 
     public string ServoFile
     {
-      get => this.element.GetAttributeValue<string>((XName) "ServoFile");
+      get => this.element.GetAttributeValue((XName) "ServoFile");
       set => this.element.SetAttributeValue((XName) "ServoFile", (object) value);
     }
 

@@ -19,7 +19,7 @@ namespace Landalia.MachineConfig.Files.SupplyFile
                 return supplyFile;
             }
 
-            return new LegacySupplyFile(file.FullName, file.OpenRead);
+            return new LegacySupplyFile(file.FullName);
         }
     }
 }

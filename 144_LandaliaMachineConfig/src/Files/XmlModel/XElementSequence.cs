@@ -38,6 +38,12 @@ namespace Landalia.MachineConfig.Files
 
         public void Add(T item)
         {
+            // An item made by Create is already in place.
+            if (item.Element.Parent == this.parent)
+            {
+                return;
+            }
+
             var last = this.parent.Elements(this.name).LastOrDefault();
             if (last != null)
             {
