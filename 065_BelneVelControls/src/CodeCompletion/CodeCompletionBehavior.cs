@@ -13,6 +13,10 @@ using BelneVel.Controls.Properties;
 
 namespace BelneVel.Controls.CodeCompletion
 {
+    using TextBox = System.Windows.Controls.TextBox;
+    using TextBlock = System.Windows.Controls.TextBlock;
+    using Resources = BelneVel.Controls.Properties.Resources;
+
     /// <summary>
     /// Attaches a filtering suggestion popup to a TextBox; the completion list, popup and tooltip
     /// are created lazily on first use and torn down on detach.

@@ -4,6 +4,7 @@ using System.Windows.Media;
 
 namespace BelneVel.Controls.Common
 {
+	using Button = System.Windows.Controls.Button;
 	/// <summary>
 	/// A button exposing an image source for its template to show.
 	/// </summary>

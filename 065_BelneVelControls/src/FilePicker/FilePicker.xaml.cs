@@ -8,6 +8,8 @@ using Microsoft.Win32;
 
 namespace BelneVel.Controls.FilePicker
 {
+    using TextBox = System.Windows.Controls.TextBox;
+    using Validation = System.Windows.Controls.Validation;
     [SuppressMessage("Microsoft.Design", "CA1010:CollectionsShouldImplementGenericInterface")]
     public partial class FilePicker : UserControl
     {

@@ -14,6 +14,7 @@ using Microsoft.Win32;
 
 namespace BelneVel.Controls.FilePicker
 {
+    using Validation = System.Windows.Controls.Validation;
     /// <summary>
     /// Interaction logic for OpenFilePicker.xaml
     /// </summary>

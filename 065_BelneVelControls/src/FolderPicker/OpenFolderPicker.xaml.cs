@@ -15,6 +15,7 @@ using FolderBrowserDialog = System.Windows.Forms.FolderBrowserDialog;
 
 namespace BelneVel.Controls.FolderPicker
 {
+    using Validation = System.Windows.Controls.Validation;
     /// <summary>
     ///     Interaction logic for OpenFolderPicker.xaml
     /// </summary>

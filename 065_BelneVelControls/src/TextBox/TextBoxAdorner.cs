@@ -13,6 +13,7 @@ using Timer = System.Timers.Timer;
 
 namespace BelneVel.Controls.TextBox
 {
+  using TextBlock = System.Windows.Controls.TextBlock;
   /// <summary>
   /// Overlays a TextBox on a TextBlock, or on a Label whose content is a string, so its text can be
   /// edited in place. Enter or focus loss saves, Escape restores the original text, and either one

@@ -7,6 +7,7 @@ using System.Windows.Data;
 
 namespace BelneVel.Controls.TextBox
 {
+    using Validation = System.Windows.Controls.Validation;
     /// <summary>
     ///     This is a TextBox with build-in validation.
     /// </summary>

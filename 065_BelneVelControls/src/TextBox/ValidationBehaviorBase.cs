@@ -55,7 +55,7 @@ namespace BelneVel.Controls.TextBox
         {
             // A real Text binding is preferred, so the error marker sits on the value the user
             // edits.
-            var result = AssociatedObject.GetBindingExpression(System.Windows.Controls.TextBox.TextProperty);
+            BindingExpressionBase result = AssociatedObject.GetBindingExpression(System.Windows.Controls.TextBox.TextProperty);
 
             // If the binding expression is null, it does not exist. So create dummy binding to be able to set the error marker.
             if (result == null)

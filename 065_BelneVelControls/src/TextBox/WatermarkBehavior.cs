@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using BelneVel.CoreUtil.Windows.Interactivity.Behavior;
 

@@ -1,6 +1,5 @@
 namespace BelneVel.Controls.Wizard.Contracts
 {
-    using global::BelneVel.Controls.Wizard.SideBarLayout;
 
     /// <summary>
     /// Provides a more a less abstract interface to a <see cref="SideBarWizard"/>
