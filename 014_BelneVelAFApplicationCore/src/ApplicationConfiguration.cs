@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Syritia.Components;
 using JetBrains.Annotations;
-using BelneVel.AFApplicationCore.LanguageSwitch;
 
 namespace BelneVel.AFApplicationCore
 {

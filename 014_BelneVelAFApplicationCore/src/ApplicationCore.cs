@@ -34,6 +34,9 @@ using System.Xml.Linq;
 using WinFormsApplication = System.Windows.Forms.Application;
 using WinFormsForm = System.Windows.Forms.Form;
 using WinFormsMessageBox = System.Windows.Forms.MessageBox;
+using ICommandLineArguments = BelneVel.AFApplicationCore.Contracts.ICommandLineArguments;
+using SplashScreen = BelneVel.AFApplicationCore.SplashScreenHandling.SplashScreen;
+using TextWriterTraceListener = System.Diagnostics.TextWriterTraceListener;
 
 namespace BelneVel.AFApplicationCore
 {

@@ -8,9 +8,7 @@ using Syritia.Components;
 using JetBrains.Annotations;
 using BelneVel.AFApplicationCore.Contracts;
 using BelneVel.AFApplicationCore.Reporting;
-using BelneVel.AFApplicationCore.SingleInstance;
 using BelneVel.CoreUtil;
-using BelneVel.CoreUtil.Interception;
 using BelneVel.CoreUtil.Logging;
 
 namespace BelneVel.AFApplicationCore

@@ -4,10 +4,7 @@ using System.Windows;
 using Syritia.Components;
 using Syritia.UIFramework;
 using JetBrains.Annotations;
-using BelneVel.CoreUtil.Bitmaps;
-using BelneVel.CoreUtil.EventArgs;
 using BelneVel.CoreUtil.IO;
-using BelneVel.CoreUtil.Settings;
 
 namespace BelneVel.AFApplicationCore
 {

@@ -8,7 +8,6 @@ namespace BelneVel.Krl2
     using BelneVel.Krl2.Contracts;
     using BelneVel.Krl2.ObjectModel;
     using BelneVel.Krl2.Logging;
-    using Analysis.Contracts.Results;
 
     /// <summary>
     /// The properties for empty krl file.

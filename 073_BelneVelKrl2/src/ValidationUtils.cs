@@ -3,7 +3,6 @@ using BelneVel.Krl2.ErrorHandling;
 using BelneVel.Krl2.Finders;
 using BelneVel.Krl2.ObjectModel;
 using BelneVel.Krl2.Properties;
-using BelneVel.Krl2.RoboticsClasses;
 using System.Linq;
 using Expression = BelneVel.Krl2.ObjectModel.Expression;
 

@@ -27,95 +27,101 @@ namespace Landalia.MachineConfig.Model {
             "Cg1NYWNoaW5lLnByb3RvEhhLdWthLk1hY2hpbmVDb25maWcuTW9kZWwaHmdv",
             "b2dsZS9wcm90b2J1Zi93cmFwcGVycy5wcm90bxoLQmFzaWMucHJvdG8aCkF4",
             "aXMucHJvdG8aF01hY2hpbmVQcm9wZXJ0aWVzLnByb3RvGhtEeW5hbWljVHJh",
-            "bnNmb3JtYXRpb24ucHJvdG8i7QIKB01hY2hpbmUSDAoEbmFtZRgBIAEoCRIU",
+            "bnNmb3JtYXRpb24ucHJvdG8ilAMKB01hY2hpbmUSDAoEbmFtZRgBIAEoCRIU",
             "CgxkaXNwbGF5X25hbWUYAiABKAkSFwoPbWFjaGluZV92ZXJzaW9uGAMgASgJ",
-            "EgwKBHR5cGUYBCABKAkSQgoMcHJvZHVjdF9pbmZvGAUgASgLMiwuS3VrYS5N",
-            "YWNoaW5lQ29uZmlnLk1vZGVsLk1hY2hpbmVQcm9kdWN0SW5mbxJLChVwcm9k",
-            "dWN0X2luZm9fZXh0ZW5kZWQYBiADKAsyLC5LdWthLk1hY2hpbmVDb25maWcu",
-            "TW9kZWwuTWFjaGluZVByb2R1Y3RJbmZvEkoKEHByb2R1Y3RfbWV0YWRhdGEY",
-            "ByABKAsyMC5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFjaGluZVByb2R1",
-            "Y3RNZXRhZGF0YRI6Cgh2YXJpYW50cxgIIAMoCzIoLkt1a2EuTWFjaGluZUNv",
-            "bmZpZy5Nb2RlbC5NYWNoaW5lVmFyaWFudCL3BwoOTWFjaGluZVZhcmlhbnQS",
-            "DAoEbmFtZRgBIAEoCRJNChVjb250cm9sbGVyX2dlbmVyYXRpb24YAiABKA4y",
-            "Li5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuQ29udHJvbGxlckdlbmVyYXRp",
-            "b24SPQoNZmlybXdhcmVfdHlwZRgDIAEoDjImLkt1a2EuTWFjaGluZUNvbmZp",
-            "Zy5Nb2RlbC5GaXJtd2FyZVR5cGUSGAoQZmlybXdhcmVfdmVyc2lvbhgEIAEo",
-            "CRI/Cg5zdXBwbHlfdm9sdGFnZRgFIAEoDjInLkt1a2EuTWFjaGluZUNvbmZp",
-            "Zy5Nb2RlbC5TdXBwbHlWb2x0YWdlEhcKD3ZhcmlhbnRfdmVyc2lvbhgIIAEo",
-            "CRIUCgxleHBlcmltZW50YWwYCSABKAgSHAoUdmFyaWFudF9kaXNwbGF5X25h",
-            "bWUYCiABKAkSSQoLb3JpZW50YXRpb24YDCABKA4yNC5LdWthLk1hY2hpbmVD",
-            "b25maWcuTW9kZWwuTWFjaGluZU1vdW50aW5nT3JpZW50YXRpb24SRwoOdHJh",
-            "bnNmb3JtYXRpb24YDiABKAsyLy5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwu",
-            "TWFjaGluZVRyYW5zZm9ybWF0aW9uElMKGmFkZGl0aW9uYWxfdHJhbnNmb3Jt",
-            "YXRpb25zGA8gAygLMi8uS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1hY2hp",
-            "bmVUcmFuc2Zvcm1hdGlvbhJMChFjb21tb25fcHJvcGVydGllcxgQIAEoCzIx",
-            "Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5NYWNoaW5lQ29tbW9uUHJvcGVy",
-            "dGllcxJDChByb2JvdF9wcm9wZXJ0aWVzGBIgASgLMikuS3VrYS5NYWNoaW5l",
-            "Q29uZmlnLk1vZGVsLlJvYm90UHJvcGVydGllcxJcCh1leHRlcm5hbF9raW5l",
-            "bWF0aWNfcHJvcGVydGllcxgUIAEoCzI1Lkt1a2EuTWFjaGluZUNvbmZpZy5N",
-            "b2RlbC5FeHRlcm5hbEtpbmVtYXRpY1Byb3BlcnRpZXMSLAoEYXhlcxgWIAMo",
-            "CzIeLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5BeGlzEj0KCXJlc291cmNl",
-            "cxgYIAEoCzIqLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5NYWNoaW5lUmVz",
-            "b3VyY2VzEloKFmR5bmFtaWNfdHJhbnNmb3JtYXRpb24YHCABKAsyOi5LdWth",
-            "Lk1hY2hpbmVDb25maWcuTW9kZWwuRHluYW1pY1RyYW5zZm9ybWF0aW9uRGVz",
-            "Y3JpcHRpb24iiQEKEE1hY2hpbmVSZXNvdXJjZXMSQgoMbWFjaGluZV9pbmZv",
-            "GAEgASgLMiwuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1hY2hpbmVJbmZv",
-            "cm1hdGlvbhIxCgVmaWxlcxgCIAMoCzIiLkt1a2EuTWFjaGluZUNvbmZpZy5N",
-            "b2RlbC5GaWxlRGF0YSKDAwoSTWFjaGluZUluZm9ybWF0aW9uEgwKBG5hbWUY",
-            "ASABKAkSFAoMZGlzcGxheV9uYW1lGAIgASgJEhcKD21hY2hpbmVfdmVyc2lv",
-            "bhgDIAEoCRIMCgR0eXBlGAQgASgJEkIKDHByb2R1Y3RfaW5mbxgFIAEoCzIs",
-            "Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5NYWNoaW5lUHJvZHVjdEluZm8S",
-            "SwoVcHJvZHVjdF9pbmZvX2V4dGVuZGVkGAYgAygLMiwuS3VrYS5NYWNoaW5l",
-            "Q29uZmlnLk1vZGVsLk1hY2hpbmVQcm9kdWN0SW5mbxJKChBwcm9kdWN0X21l",
-            "dGFkYXRhGAcgASgLMjAuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1hY2hp",
-            "bmVQcm9kdWN0TWV0YWRhdGESRQoIdmFyaWFudHMYCCADKAsyMy5LdWthLk1h",
-            "Y2hpbmVDb25maWcuTW9kZWwuTWFjaGluZVZhcmlhbnRJbmZvcm1hdGlvbiLf",
-            "AgoZTWFjaGluZVZhcmlhbnRJbmZvcm1hdGlvbhIMCgRuYW1lGAEgASgJEk0K",
-            "FWNvbnRyb2xsZXJfZ2VuZXJhdGlvbhgCIAEoDjIuLkt1a2EuTWFjaGluZUNv",
-            "bmZpZy5Nb2RlbC5Db250cm9sbGVyR2VuZXJhdGlvbhI9Cg1maXJtd2FyZV90",
-            "eXBlGAMgASgOMiYuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkZpcm13YXJl",
-            "VHlwZRIYChBmaXJtd2FyZV92ZXJzaW9uGAQgASgJEj8KDnN1cHBseV92b2x0",
-            "YWdlGAUgASgOMicuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLlN1cHBseVZv",
-            "bHRhZ2USFwoPdmFyaWFudF92ZXJzaW9uGAggASgJEhQKDGV4cGVyaW1lbnRh",
-            "bBgJIAEoCBIcChR2YXJpYW50X2Rpc3BsYXlfbmFtZRgKIAEoCSJdChtNYWNo",
-            "aW5lSW5mb3JtYXRpb25Db250YWluZXISPgoIbWFjaGluZXMYASADKAsyLC5L",
-            "dWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFjaGluZUluZm9ybWF0aW9uIqwE",
-            "ChJNYWNoaW5lUHJvZHVjdEluZm8SFAoMZGlzcGxheV9uYW1lGAEgASgJEhYK",
-            "DmFydGljbGVfbnVtYmVyGAIgASgJEhAKCGNhdGVnb3J5GAMgASgJEg4KBmZh",
-            "bWlseRgEIAEoCRIOCgZzZXJpZXMYBSABKAkSDgoGb3B0aW9uGAYgASgJEhQK",
-            "DG9wdGlvbl9ncm91cBgHIAEoCRIMCgRwYXRoGAggASgJEi8KCmF4ZXNfY291",
-            "bnQYCSABKAsyGy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1ZRIxCgxkcml2",
-            "ZXNfY291bnQYCiABKAsyGy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1ZRIt",
-            "CgdwYXlsb2FkGAsgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVl",
-            "EisKBXJhbmdlGAwgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVl",
-            "EiwKBndlaWdodBgNIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1",
-            "ZRIUCgxlbnZpcm9ubWVudHMYDiADKAkSNQoEaWNvbhgPIAEoCzInLkt1a2Eu",
-            "TWFjaGluZUNvbmZpZy5Nb2RlbC5GaWxlUmVmZXJlbmNlEjcKBmltYWdlcxgQ",
-            "IAMoCzInLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5GaWxlUmVmZXJlbmNl",
-            "Eg4KBnZlbmRvchgRIAEoCSKIAQoWTWFjaGluZVByb2R1Y3RNZXRhZGF0YRI1",
-            "CgRpY29uGAEgASgLMicuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkZpbGVS",
-            "ZWZlcmVuY2USNwoGaW1hZ2VzGAIgAygLMicuS3VrYS5NYWNoaW5lQ29uZmln",
-            "Lk1vZGVsLkZpbGVSZWZlcmVuY2UqdgoUQ29udHJvbGxlckdlbmVyYXRpb24S",
-            "HgoaQ09OVFJPTExFUl9HRU5FUkFUSU9OX05PTkUQABIeChpDT05UUk9MTEVS",
-            "X0dFTkVSQVRJT05fS1JDNBABEh4KGkNPTlRST0xMRVJfR0VORVJBVElPTl9L",
-            "UkM1EAIqiQEKDEZpcm13YXJlVHlwZRIWChJGSVJNV0FSRV9UWVBFX05PTkUQ",
-            "ABIVChFGSVJNV0FSRV9UWVBFX0tTUxABEhUKEUZJUk1XQVJFX1RZUEVfVlNT",
-            "EAISGQoVRklSTVdBUkVfVFlQRV9TVU5SSVNFEAMSGAoURklSTVdBUkVfVFlQ",
-            "RV9ERVZJQ0UQBCrbAQoNU3VwcGx5Vm9sdGFnZRIXChNTVVBQTFlfVk9MVEFH",
-            "RV9OT05FEAASFwoTU1VQUExZX1ZPTFRBR0VfTjQwMBABEhcKE1NVUFBMWV9W",
-            "T0xUQUdFX042ODAQAhIXChNTVVBQTFlfVk9MVEFHRV9ONzgwEAMSFwoTU1VQ",
-            "UExZX1ZPTFRBR0VfTjgzMBAEEhcKE1NVUFBMWV9WT0xUQUdFX044ODAQBRIZ",
-            "ChVTVVBQTFlfVk9MVEFHRV9FVVIyMDAQBhIZChVTVVBQTFlfVk9MVEFHRV9F",
-            "VVIyMjAQByqHAgoaTWFjaGluZU1vdW50aW5nT3JpZW50YXRpb24SKgomTUFD",
-            "SElORV9NT1VOVElOR19PUklFTlRBVElPTl9VTkRFRklORUQQABImCiJNQUNI",
-            "SU5FX01PVU5USU5HX09SSUVOVEFUSU9OX0ZMT09SEAESMAosTUFDSElORV9N",
-            "T1VOVElOR19PUklFTlRBVElPTl9GTE9PUl9PVkVSX1RPT0wQAhIyCi5NQUNI",
-            "SU5FX01PVU5USU5HX09SSUVOVEFUSU9OX0NFSUxJTkdfT1ZFUl9UT09MEAMS",
-            "LworTUFDSElORV9NT1VOVElOR19PUklFTlRBVElPTl9XQUxMX09WRVJfVE9P",
-            "TBAEQh+qAhxMYW5kYWxpYS5NYWNoaW5lQ29uZmlnLk1vZGVsYgZwcm90bzM="));
+            "EjMKBHR5cGUYBCABKA4yJS5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFj",
+            "aGluZVR5cGUSQgoMcHJvZHVjdF9pbmZvGAUgASgLMiwuS3VrYS5NYWNoaW5l",
+            "Q29uZmlnLk1vZGVsLk1hY2hpbmVQcm9kdWN0SW5mbxJLChVwcm9kdWN0X2lu",
+            "Zm9fZXh0ZW5kZWQYBiADKAsyLC5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwu",
+            "TWFjaGluZVByb2R1Y3RJbmZvEkoKEHByb2R1Y3RfbWV0YWRhdGEYByABKAsy",
+            "MC5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFjaGluZVByb2R1Y3RNZXRh",
+            "ZGF0YRI6Cgh2YXJpYW50cxgIIAMoCzIoLkt1a2EuTWFjaGluZUNvbmZpZy5N",
+            "b2RlbC5NYWNoaW5lVmFyaWFudCL3BwoOTWFjaGluZVZhcmlhbnQSDAoEbmFt",
+            "ZRgBIAEoCRJNChVjb250cm9sbGVyX2dlbmVyYXRpb24YAiABKA4yLi5LdWth",
+            "Lk1hY2hpbmVDb25maWcuTW9kZWwuQ29udHJvbGxlckdlbmVyYXRpb24SPQoN",
+            "ZmlybXdhcmVfdHlwZRgDIAEoDjImLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2Rl",
+            "bC5GaXJtd2FyZVR5cGUSGAoQZmlybXdhcmVfdmVyc2lvbhgEIAEoCRI/Cg5z",
+            "dXBwbHlfdm9sdGFnZRgFIAEoDjInLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2Rl",
+            "bC5TdXBwbHlWb2x0YWdlEhcKD3ZhcmlhbnRfdmVyc2lvbhgIIAEoCRIUCgxl",
+            "eHBlcmltZW50YWwYCSABKAgSHAoUdmFyaWFudF9kaXNwbGF5X25hbWUYCiAB",
+            "KAkSSQoLb3JpZW50YXRpb24YDCABKA4yNC5LdWthLk1hY2hpbmVDb25maWcu",
+            "TW9kZWwuTWFjaGluZU1vdW50aW5nT3JpZW50YXRpb24SRwoOdHJhbnNmb3Jt",
+            "YXRpb24YDiABKAsyLy5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFjaGlu",
+            "ZVRyYW5zZm9ybWF0aW9uElMKGmFkZGl0aW9uYWxfdHJhbnNmb3JtYXRpb25z",
+            "GA8gAygLMi8uS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1hY2hpbmVUcmFu",
+            "c2Zvcm1hdGlvbhJMChFjb21tb25fcHJvcGVydGllcxgQIAEoCzIxLkt1a2Eu",
+            "TWFjaGluZUNvbmZpZy5Nb2RlbC5NYWNoaW5lQ29tbW9uUHJvcGVydGllcxJD",
+            "ChByb2JvdF9wcm9wZXJ0aWVzGBIgASgLMikuS3VrYS5NYWNoaW5lQ29uZmln",
+            "Lk1vZGVsLlJvYm90UHJvcGVydGllcxJcCh1leHRlcm5hbF9raW5lbWF0aWNf",
+            "cHJvcGVydGllcxgUIAEoCzI1Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5F",
+            "eHRlcm5hbEtpbmVtYXRpY1Byb3BlcnRpZXMSLAoEYXhlcxgWIAMoCzIeLkt1",
+            "a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5BeGlzEj0KCXJlc291cmNlcxgYIAEo",
+            "CzIqLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5NYWNoaW5lUmVzb3VyY2Vz",
+            "EloKFmR5bmFtaWNfdHJhbnNmb3JtYXRpb24YHCABKAsyOi5LdWthLk1hY2hp",
+            "bmVDb25maWcuTW9kZWwuRHluYW1pY1RyYW5zZm9ybWF0aW9uRGVzY3JpcHRp",
+            "b24iiQEKEE1hY2hpbmVSZXNvdXJjZXMSQgoMbWFjaGluZV9pbmZvGAEgASgL",
+            "MiwuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1hY2hpbmVJbmZvcm1hdGlv",
+            "bhIxCgVmaWxlcxgCIAMoCzIiLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5G",
+            "aWxlRGF0YSKqAwoSTWFjaGluZUluZm9ybWF0aW9uEgwKBG5hbWUYASABKAkS",
+            "FAoMZGlzcGxheV9uYW1lGAIgASgJEhcKD21hY2hpbmVfdmVyc2lvbhgDIAEo",
+            "CRIzCgR0eXBlGAQgASgOMiUuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1h",
+            "Y2hpbmVUeXBlEkIKDHByb2R1Y3RfaW5mbxgFIAEoCzIsLkt1a2EuTWFjaGlu",
+            "ZUNvbmZpZy5Nb2RlbC5NYWNoaW5lUHJvZHVjdEluZm8SSwoVcHJvZHVjdF9p",
+            "bmZvX2V4dGVuZGVkGAYgAygLMiwuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVs",
+            "Lk1hY2hpbmVQcm9kdWN0SW5mbxJKChBwcm9kdWN0X21ldGFkYXRhGAcgASgL",
+            "MjAuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1hY2hpbmVQcm9kdWN0TWV0",
+            "YWRhdGESRQoIdmFyaWFudHMYCCADKAsyMy5LdWthLk1hY2hpbmVDb25maWcu",
+            "TW9kZWwuTWFjaGluZVZhcmlhbnRJbmZvcm1hdGlvbiLfAgoZTWFjaGluZVZh",
+            "cmlhbnRJbmZvcm1hdGlvbhIMCgRuYW1lGAEgASgJEk0KFWNvbnRyb2xsZXJf",
+            "Z2VuZXJhdGlvbhgCIAEoDjIuLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5D",
+            "b250cm9sbGVyR2VuZXJhdGlvbhI9Cg1maXJtd2FyZV90eXBlGAMgASgOMiYu",
+            "S3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkZpcm13YXJlVHlwZRIYChBmaXJt",
+            "d2FyZV92ZXJzaW9uGAQgASgJEj8KDnN1cHBseV92b2x0YWdlGAUgASgOMicu",
+            "S3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLlN1cHBseVZvbHRhZ2USFwoPdmFy",
+            "aWFudF92ZXJzaW9uGAggASgJEhQKDGV4cGVyaW1lbnRhbBgJIAEoCBIcChR2",
+            "YXJpYW50X2Rpc3BsYXlfbmFtZRgKIAEoCSJdChtNYWNoaW5lSW5mb3JtYXRp",
+            "b25Db250YWluZXISPgoIbWFjaGluZXMYASADKAsyLC5LdWthLk1hY2hpbmVD",
+            "b25maWcuTW9kZWwuTWFjaGluZUluZm9ybWF0aW9uIqwEChJNYWNoaW5lUHJv",
+            "ZHVjdEluZm8SFAoMZGlzcGxheV9uYW1lGAEgASgJEhYKDmFydGljbGVfbnVt",
+            "YmVyGAIgASgJEhAKCGNhdGVnb3J5GAMgASgJEg4KBmZhbWlseRgEIAEoCRIO",
+            "CgZzZXJpZXMYBSABKAkSDgoGb3B0aW9uGAYgASgJEhQKDG9wdGlvbl9ncm91",
+            "cBgHIAEoCRIMCgRwYXRoGAggASgJEi8KCmF4ZXNfY291bnQYCSABKAsyGy5n",
+            "b29nbGUucHJvdG9idWYuSW50MzJWYWx1ZRIxCgxkcml2ZXNfY291bnQYCiAB",
+            "KAsyGy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1ZRItCgdwYXlsb2FkGAsg",
+            "ASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEisKBXJhbmdlGAwg",
+            "ASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEiwKBndlaWdodBgN",
+            "IAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRIUCgxlbnZpcm9u",
+            "bWVudHMYDiADKAkSNQoEaWNvbhgPIAEoCzInLkt1a2EuTWFjaGluZUNvbmZp",
+            "Zy5Nb2RlbC5GaWxlUmVmZXJlbmNlEjcKBmltYWdlcxgQIAMoCzInLkt1a2Eu",
+            "TWFjaGluZUNvbmZpZy5Nb2RlbC5GaWxlUmVmZXJlbmNlEg4KBnZlbmRvchgR",
+            "IAEoCSKIAQoWTWFjaGluZVByb2R1Y3RNZXRhZGF0YRI1CgRpY29uGAEgASgL",
+            "MicuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkZpbGVSZWZlcmVuY2USNwoG",
+            "aW1hZ2VzGAIgAygLMicuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkZpbGVS",
+            "ZWZlcmVuY2UqmwEKC01hY2hpbmVUeXBlEhoKFk1BQ0hJTkVfVFlQRV9VTkRF",
+            "RklORUQQABIZChVNQUNISU5FX1RZUEVfU1RBTkRBUkQQARIYChRNQUNISU5F",
+            "X1RZUEVfU1BFQ0lBTBACEhYKEk1BQ0hJTkVfVFlQRV9ST0JPVBADEiMKH01B",
+            "Q0hJTkVfVFlQRV9FWFRFUk5BTF9LSU5FTUFUSUMQBCp2ChRDb250cm9sbGVy",
+            "R2VuZXJhdGlvbhIeChpDT05UUk9MTEVSX0dFTkVSQVRJT05fTk9ORRAAEh4K",
+            "GkNPTlRST0xMRVJfR0VORVJBVElPTl9LUkM0EAESHgoaQ09OVFJPTExFUl9H",
+            "RU5FUkFUSU9OX0tSQzUQAiqJAQoMRmlybXdhcmVUeXBlEhYKEkZJUk1XQVJF",
+            "X1RZUEVfTk9ORRAAEhUKEUZJUk1XQVJFX1RZUEVfS1NTEAESFQoRRklSTVdB",
+            "UkVfVFlQRV9WU1MQAhIZChVGSVJNV0FSRV9UWVBFX1NVTlJJU0UQAxIYChRG",
+            "SVJNV0FSRV9UWVBFX0RFVklDRRAEKtsBCg1TdXBwbHlWb2x0YWdlEhcKE1NV",
+            "UFBMWV9WT0xUQUdFX05PTkUQABIXChNTVVBQTFlfVk9MVEFHRV9ONDAwEAES",
+            "FwoTU1VQUExZX1ZPTFRBR0VfTjY4MBACEhcKE1NVUFBMWV9WT0xUQUdFX043",
+            "ODAQAxIXChNTVVBQTFlfVk9MVEFHRV9OODMwEAQSFwoTU1VQUExZX1ZPTFRB",
+            "R0VfTjg4MBAFEhkKFVNVUFBMWV9WT0xUQUdFX0VVUjIwMBAGEhkKFVNVUFBM",
+            "WV9WT0xUQUdFX0VVUjIyMBAHKocCChpNYWNoaW5lTW91bnRpbmdPcmllbnRh",
+            "dGlvbhIqCiZNQUNISU5FX01PVU5USU5HX09SSUVOVEFUSU9OX1VOREVGSU5F",
+            "RBAAEiYKIk1BQ0hJTkVfTU9VTlRJTkdfT1JJRU5UQVRJT05fRkxPT1IQARIw",
+            "CixNQUNISU5FX01PVU5USU5HX09SSUVOVEFUSU9OX0ZMT09SX09WRVJfVE9P",
+            "TBACEjIKLk1BQ0hJTkVfTU9VTlRJTkdfT1JJRU5UQVRJT05fQ0VJTElOR19P",
+            "VkVSX1RPT0wQAxIvCitNQUNISU5FX01PVU5USU5HX09SSUVOVEFUSU9OX1dB",
+            "TExfT1ZFUl9UT09MEARCH6oCHExhbmRhbGlhLk1hY2hpbmVDb25maWcuTW9k",
+            "ZWxiBnByb3RvMw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, global::Landalia.MachineConfig.Model.BasicReflection.Descriptor, global::Landalia.MachineConfig.Model.AxisReflection.Descriptor, global::Landalia.MachineConfig.Model.MachinePropertiesReflection.Descriptor, global::Landalia.MachineConfig.Model.DynamicTransformationReflection.Descriptor, },
-          new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Landalia.MachineConfig.Model.ControllerGeneration), typeof(global::Landalia.MachineConfig.Model.FirmwareType), typeof(global::Landalia.MachineConfig.Model.SupplyVoltage), typeof(global::Landalia.MachineConfig.Model.MachineMountingOrientation), }, null, new pbr::GeneratedClrTypeInfo[] {
+          new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Landalia.MachineConfig.Model.MachineType), typeof(global::Landalia.MachineConfig.Model.ControllerGeneration), typeof(global::Landalia.MachineConfig.Model.FirmwareType), typeof(global::Landalia.MachineConfig.Model.SupplyVoltage), typeof(global::Landalia.MachineConfig.Model.MachineMountingOrientation), }, null, new pbr::GeneratedClrTypeInfo[] {
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.Machine), global::Landalia.MachineConfig.Model.Machine.Parser, new[]{ "Name", "DisplayName", "MachineVersion", "Type", "ProductInfo", "ProductInfoExtended", "ProductMetadata", "Variants" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineVariant), global::Landalia.MachineConfig.Model.MachineVariant.Parser, new[]{ "Name", "ControllerGeneration", "FirmwareType", "FirmwareVersion", "SupplyVoltage", "VariantVersion", "Experimental", "VariantDisplayName", "Orientation", "Transformation", "AdditionalTransformations", "CommonProperties", "RobotProperties", "ExternalKinematicProperties", "Axes", "Resources", "DynamicTransformation" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineResources), global::Landalia.MachineConfig.Model.MachineResources.Parser, new[]{ "MachineInfo", "Files" }, null, null, null, null),
@@ -130,6 +136,18 @@ namespace Landalia.MachineConfig.Model {
 
   }
   #region Enums
+  /// <summary>
+  /// Standard/Special: a machine of the standard range or a customer's (machine number 0 or not);
+  /// Robot/ExternalKinematic: what the machine is.
+  /// </summary>
+  public enum MachineType {
+    [pbr::OriginalName("MACHINE_TYPE_UNDEFINED")] Undefined = 0,
+    [pbr::OriginalName("MACHINE_TYPE_STANDARD")] Standard = 1,
+    [pbr::OriginalName("MACHINE_TYPE_SPECIAL")] Special = 2,
+    [pbr::OriginalName("MACHINE_TYPE_ROBOT")] Robot = 3,
+    [pbr::OriginalName("MACHINE_TYPE_EXTERNAL_KINEMATIC")] ExternalKinematic = 4,
+  }
+
   public enum ControllerGeneration {
     [pbr::OriginalName("CONTROLLER_GENERATION_NONE")] None = 0,
     [pbr::OriginalName("CONTROLLER_GENERATION_KRC4")] Krc4 = 1,
@@ -256,13 +274,13 @@ namespace Landalia.MachineConfig.Model {
 
     /// <summary>Field number for the "type" field.</summary>
     public const int TypeFieldNumber = 4;
-    private string type_ = "";
+    private global::Landalia.MachineConfig.Model.MachineType type_ = global::Landalia.MachineConfig.Model.MachineType.Undefined;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string Type {
+    public global::Landalia.MachineConfig.Model.MachineType Type {
       get { return type_; }
       set {
-        type_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+        type_ = value;
       }
     }
 
@@ -345,7 +363,7 @@ namespace Landalia.MachineConfig.Model {
       if (Name.Length != 0) hash ^= Name.GetHashCode();
       if (DisplayName.Length != 0) hash ^= DisplayName.GetHashCode();
       if (MachineVersion.Length != 0) hash ^= MachineVersion.GetHashCode();
-      if (Type.Length != 0) hash ^= Type.GetHashCode();
+      if (Type != global::Landalia.MachineConfig.Model.MachineType.Undefined) hash ^= Type.GetHashCode();
       if (productInfo_ != null) hash ^= ProductInfo.GetHashCode();
       hash ^= productInfoExtended_.GetHashCode();
       if (productMetadata_ != null) hash ^= ProductMetadata.GetHashCode();
@@ -380,9 +398,9 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(26);
         output.WriteString(MachineVersion);
       }
-      if (Type.Length != 0) {
-        output.WriteRawTag(34);
-        output.WriteString(Type);
+      if (Type != global::Landalia.MachineConfig.Model.MachineType.Undefined) {
+        output.WriteRawTag(32);
+        output.WriteEnum((int) Type);
       }
       if (productInfo_ != null) {
         output.WriteRawTag(42);
@@ -416,9 +434,9 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(26);
         output.WriteString(MachineVersion);
       }
-      if (Type.Length != 0) {
-        output.WriteRawTag(34);
-        output.WriteString(Type);
+      if (Type != global::Landalia.MachineConfig.Model.MachineType.Undefined) {
+        output.WriteRawTag(32);
+        output.WriteEnum((int) Type);
       }
       if (productInfo_ != null) {
         output.WriteRawTag(42);
@@ -449,8 +467,8 @@ namespace Landalia.MachineConfig.Model {
       if (MachineVersion.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(MachineVersion);
       }
-      if (Type.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(Type);
+      if (Type != global::Landalia.MachineConfig.Model.MachineType.Undefined) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Type);
       }
       if (productInfo_ != null) {
         size += 1 + pb::CodedOutputStream.ComputeMessageSize(ProductInfo);
@@ -481,7 +499,7 @@ namespace Landalia.MachineConfig.Model {
       if (other.MachineVersion.Length != 0) {
         MachineVersion = other.MachineVersion;
       }
-      if (other.Type.Length != 0) {
+      if (other.Type != global::Landalia.MachineConfig.Model.MachineType.Undefined) {
         Type = other.Type;
       }
       if (other.productInfo_ != null) {
@@ -529,8 +547,8 @@ namespace Landalia.MachineConfig.Model {
             MachineVersion = input.ReadString();
             break;
           }
-          case 34: {
-            Type = input.ReadString();
+          case 32: {
+            Type = (global::Landalia.MachineConfig.Model.MachineType) input.ReadEnum();
             break;
           }
           case 42: {
@@ -586,8 +604,8 @@ namespace Landalia.MachineConfig.Model {
             MachineVersion = input.ReadString();
             break;
           }
-          case 34: {
-            Type = input.ReadString();
+          case 32: {
+            Type = (global::Landalia.MachineConfig.Model.MachineType) input.ReadEnum();
             break;
           }
           case 42: {
@@ -1767,13 +1785,13 @@ namespace Landalia.MachineConfig.Model {
 
     /// <summary>Field number for the "type" field.</summary>
     public const int TypeFieldNumber = 4;
-    private string type_ = "";
+    private global::Landalia.MachineConfig.Model.MachineType type_ = global::Landalia.MachineConfig.Model.MachineType.Undefined;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string Type {
+    public global::Landalia.MachineConfig.Model.MachineType Type {
       get { return type_; }
       set {
-        type_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+        type_ = value;
       }
     }
 
@@ -1856,7 +1874,7 @@ namespace Landalia.MachineConfig.Model {
       if (Name.Length != 0) hash ^= Name.GetHashCode();
       if (DisplayName.Length != 0) hash ^= DisplayName.GetHashCode();
       if (MachineVersion.Length != 0) hash ^= MachineVersion.GetHashCode();
-      if (Type.Length != 0) hash ^= Type.GetHashCode();
+      if (Type != global::Landalia.MachineConfig.Model.MachineType.Undefined) hash ^= Type.GetHashCode();
       if (productInfo_ != null) hash ^= ProductInfo.GetHashCode();
       hash ^= productInfoExtended_.GetHashCode();
       if (productMetadata_ != null) hash ^= ProductMetadata.GetHashCode();
@@ -1891,9 +1909,9 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(26);
         output.WriteString(MachineVersion);
       }
-      if (Type.Length != 0) {
-        output.WriteRawTag(34);
-        output.WriteString(Type);
+      if (Type != global::Landalia.MachineConfig.Model.MachineType.Undefined) {
+        output.WriteRawTag(32);
+        output.WriteEnum((int) Type);
       }
       if (productInfo_ != null) {
         output.WriteRawTag(42);
@@ -1927,9 +1945,9 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(26);
         output.WriteString(MachineVersion);
       }
-      if (Type.Length != 0) {
-        output.WriteRawTag(34);
-        output.WriteString(Type);
+      if (Type != global::Landalia.MachineConfig.Model.MachineType.Undefined) {
+        output.WriteRawTag(32);
+        output.WriteEnum((int) Type);
       }
       if (productInfo_ != null) {
         output.WriteRawTag(42);
@@ -1960,8 +1978,8 @@ namespace Landalia.MachineConfig.Model {
       if (MachineVersion.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(MachineVersion);
       }
-      if (Type.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(Type);
+      if (Type != global::Landalia.MachineConfig.Model.MachineType.Undefined) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Type);
       }
       if (productInfo_ != null) {
         size += 1 + pb::CodedOutputStream.ComputeMessageSize(ProductInfo);
@@ -1992,7 +2010,7 @@ namespace Landalia.MachineConfig.Model {
       if (other.MachineVersion.Length != 0) {
         MachineVersion = other.MachineVersion;
       }
-      if (other.Type.Length != 0) {
+      if (other.Type != global::Landalia.MachineConfig.Model.MachineType.Undefined) {
         Type = other.Type;
       }
       if (other.productInfo_ != null) {
@@ -2040,8 +2058,8 @@ namespace Landalia.MachineConfig.Model {
             MachineVersion = input.ReadString();
             break;
           }
-          case 34: {
-            Type = input.ReadString();
+          case 32: {
+            Type = (global::Landalia.MachineConfig.Model.MachineType) input.ReadEnum();
             break;
           }
           case 42: {
@@ -2097,8 +2115,8 @@ namespace Landalia.MachineConfig.Model {
             MachineVersion = input.ReadString();
             break;
           }
-          case 34: {
-            Type = input.ReadString();
+          case 32: {
+            Type = (global::Landalia.MachineConfig.Model.MachineType) input.ReadEnum();
             break;
           }
           case 42: {

@@ -28,16 +28,19 @@ namespace Landalia.MachineConfig.Model {
             "Yy5wcm90byJTCgVNb3RvchIQCghtb3Rvcl9pZBgBIAEoCRI4Cgh2YXJpYW50",
             "cxgCIAMoCzImLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5Nb3RvclZhcmlh",
             "bnQi0wIKDE1vdG9yVmFyaWFudBIQCghtb3Rvcl9pZBgBIAEoCRIPCgd2ZXJz",
-            "aW9uGAIgASgJEhcKD3NwZWNpYWxfdmFyaWFudBgDIAEoCRIPCgd2b2x0YWdl",
+            "aW9uGAIgASgFEhcKD3NwZWNpYWxfdmFyaWFudBgDIAEoCRIPCgd2b2x0YWdl",
             "GAQgASgFEg8KB2N1cnJlbnQYBSABKAUSEQoJbWF4X3NwZWVkGAYgASgBEj8K",
             "E3JhdGlvX21vdG9yX2VuY29kZXIYByABKAsyIi5LdWthLk1hY2hpbmVDb25m",
             "aWcuTW9kZWwuRnJhY3Rpb24SNwoKc2Vydm9fdHlwZRgIIAEoDjIjLkt1a2Eu",
             "TWFjaGluZUNvbmZpZy5Nb2RlbC5TZXJ2b1R5cGUSFwoPbW90b3JfZGF0YV9u",
             "YW1lGAkgASgJEhIKCm1vdG9yX2RhdGEYCiABKAwSFwoPc2Vydm9fZGF0YV9u",
             "YW1lGAsgASgJEhIKCnNlcnZvX2RhdGEYDCABKAwiJAoQTW90b3JJbmZvcm1h",
-            "dGlvbhIQCghtb3Rvcl9pZBgBIAEoCSolCglTZXJ2b1R5cGUSGAoUU0VSVk9f",
-            "VFlQRV9VTkRFRklORUQQAEIfqgIcTGFuZGFsaWEuTWFjaGluZUNvbmZpZy5N",
-            "b2RlbGIGcHJvdG8z"));
+            "dGlvbhIQCghtb3Rvcl9pZBgBIAEoCSqpAQoJU2Vydm9UeXBlEhgKFFNFUlZP",
+            "X1RZUEVfVU5ERUZJTkVEEAASEgoOU0VSVk9fVFlQRV9LU1AQARIVChFTRVJW",
+            "T19UWVBFX0tTUF9TUhACEhUKEVNFUlZPX1RZUEVfS1NQMzAwEAMSFQoRU0VS",
+            "Vk9fVFlQRV9LU1AzMjAQBBIVChFTRVJWT19UWVBFX0tTUDYwMBAFEhIKDlNF",
+            "UlZPX1RZUEVfUERTEAZCH6oCHExhbmRhbGlhLk1hY2hpbmVDb25maWcuTW9k",
+            "ZWxiBnByb3RvMw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Landalia.MachineConfig.Model.BasicReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Landalia.MachineConfig.Model.ServoType), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -50,8 +53,18 @@ namespace Landalia.MachineConfig.Model {
 
   }
   #region Enums
+  /// <summary>
+  /// The converter family in a motor or servo file name (M_/S_&lt;id>_&lt;converter>_&lt;voltage>V_..._V&lt;version>.xml):
+  /// KSP&lt;current>, KSPsr&lt;current>, KSP300-&lt;current>, KSP320-&lt;current>, KSP600-&lt;current>, PDS_&lt;current>.
+  /// </summary>
   public enum ServoType {
     [pbr::OriginalName("SERVO_TYPE_UNDEFINED")] Undefined = 0,
+    [pbr::OriginalName("SERVO_TYPE_KSP")] Ksp = 1,
+    [pbr::OriginalName("SERVO_TYPE_KSP_SR")] KspSr = 2,
+    [pbr::OriginalName("SERVO_TYPE_KSP300")] Ksp300 = 3,
+    [pbr::OriginalName("SERVO_TYPE_KSP320")] Ksp320 = 4,
+    [pbr::OriginalName("SERVO_TYPE_KSP600")] Ksp600 = 5,
+    [pbr::OriginalName("SERVO_TYPE_PDS")] Pds = 6,
   }
 
   #endregion
@@ -351,13 +364,13 @@ namespace Landalia.MachineConfig.Model {
 
     /// <summary>Field number for the "version" field.</summary>
     public const int VersionFieldNumber = 2;
-    private string version_ = "";
+    private int version_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string Version {
+    public int Version {
       get { return version_; }
       set {
-        version_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+        version_ = value;
       }
     }
 
@@ -516,7 +529,7 @@ namespace Landalia.MachineConfig.Model {
     public override int GetHashCode() {
       int hash = 1;
       if (MotorId.Length != 0) hash ^= MotorId.GetHashCode();
-      if (Version.Length != 0) hash ^= Version.GetHashCode();
+      if (Version != 0) hash ^= Version.GetHashCode();
       if (SpecialVariant.Length != 0) hash ^= SpecialVariant.GetHashCode();
       if (Voltage != 0) hash ^= Voltage.GetHashCode();
       if (Current != 0) hash ^= Current.GetHashCode();
@@ -549,9 +562,9 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(10);
         output.WriteString(MotorId);
       }
-      if (Version.Length != 0) {
-        output.WriteRawTag(18);
-        output.WriteString(Version);
+      if (Version != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Version);
       }
       if (SpecialVariant.Length != 0) {
         output.WriteRawTag(26);
@@ -607,9 +620,9 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(10);
         output.WriteString(MotorId);
       }
-      if (Version.Length != 0) {
-        output.WriteRawTag(18);
-        output.WriteString(Version);
+      if (Version != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Version);
       }
       if (SpecialVariant.Length != 0) {
         output.WriteRawTag(26);
@@ -664,8 +677,8 @@ namespace Landalia.MachineConfig.Model {
       if (MotorId.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(MotorId);
       }
-      if (Version.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(Version);
+      if (Version != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Version);
       }
       if (SpecialVariant.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(SpecialVariant);
@@ -712,7 +725,7 @@ namespace Landalia.MachineConfig.Model {
       if (other.MotorId.Length != 0) {
         MotorId = other.MotorId;
       }
-      if (other.Version.Length != 0) {
+      if (other.Version != 0) {
         Version = other.Version;
       }
       if (other.SpecialVariant.Length != 0) {
@@ -771,8 +784,8 @@ namespace Landalia.MachineConfig.Model {
             MotorId = input.ReadString();
             break;
           }
-          case 18: {
-            Version = input.ReadString();
+          case 16: {
+            Version = input.ReadInt32();
             break;
           }
           case 26: {
@@ -841,8 +854,8 @@ namespace Landalia.MachineConfig.Model {
             MotorId = input.ReadString();
             break;
           }
-          case 18: {
-            Version = input.ReadString();
+          case 16: {
+            Version = input.ReadInt32();
             break;
           }
           case 26: {

@@ -251,7 +251,7 @@ namespace BelneVel.AFApplicationCore.ExtensionHandling
         ///<param name="openProject">Name of the project to open after the reboot.</param>
         public void CloseApplication(bool restart, string openProject = null)
         {
-            this.theApplication.CloseApplication(restart, oemInProgress: false, openProject: openProject);
+            this.theApplication.CloseApplication(restart, closeWithoutCheck: false, openProject: openProject);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System.Windows;
+using BelneVel.Controls.Brand;
 using System.Windows.Controls;
 
 namespace BelneVel.AFApplicationCore.SplashScreenHandling

@@ -15,18 +15,18 @@ namespace BelneVel.Contracts.Activation
     [MessageContract]
     public class ReportActivationState
     {
-        private DeviceInfo device;
+        private DeviceInfoService.DeviceInfo device;
         private ProgressInfo progressInfo;
         private ProjectInfo project;
         private PackageState state;
 
         [MessageBodyMember]
-        public DeviceInfo Device
+        public DeviceInfoService.DeviceInfo Device
         {
             [return: CanBeNull] get { return device; }
             // Stores a new DeviceInfo built from the given one instead of the passed reference;
             // null stays null.
-            [param: CanBeNull] set { device = value != null ? new DeviceInfo(value) : null; }
+            [param: CanBeNull] set { device = value != null ? new DeviceInfoService.DeviceInfo(value) : null; }
         }
 
         [MessageBodyMember]

@@ -5,12 +5,12 @@ namespace BelneVel.Contracts.Discovery
 {
     public class DevicesEventArgs : EventArgs
     {
-        public DevicesEventArgs(DeviceInfo device)
+        public DevicesEventArgs(DeviceInfoService.DeviceInfo device)
         {
 			this.DeviceInfo = device;
         }
 
-        public DeviceInfo DeviceInfo { get; private set; }
+        public DeviceInfoService.DeviceInfo DeviceInfo { get; private set; }
 
         /// <summary>
         /// Null when the event carries a plain DeviceInfo.

@@ -26,7 +26,7 @@ namespace BelneVel.Contracts.Monitoring
         /// <summary>
         /// Device information object, in which the operation was executed.
         /// </summary>
-        public DeviceInfo Device { get; set; }
+        public DeviceInfoService.DeviceInfo Device { get; set; }
 
         /// <summary>
         /// Localized message language id as string for which located translations are available on the server.

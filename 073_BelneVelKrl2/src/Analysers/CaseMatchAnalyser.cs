@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.ObjectModel;
-using BelneVel.Krl2.Resources;
 
 namespace BelneVel.Krl2.Analysers
 {

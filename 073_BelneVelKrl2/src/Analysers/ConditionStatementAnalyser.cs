@@ -6,7 +6,6 @@ using BelneVel.Krl2.Annotations;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Interfaces;
 using BelneVel.Krl2.ObjectModel;
-using BelneVel.Krl2.Resources;
 
 namespace BelneVel.Krl2.Analysers
 {

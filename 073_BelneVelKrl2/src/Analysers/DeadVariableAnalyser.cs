@@ -9,7 +9,6 @@ namespace BelneVel.Krl2.Analysers
 {
 #region namespace usings
 using BelneVel.Krl2.ObjectModel;
-using UtilityExtensions;
 #endregion namespace usings
 
     /// <summary>

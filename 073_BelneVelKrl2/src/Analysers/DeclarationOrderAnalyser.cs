@@ -6,7 +6,6 @@ namespace BelneVel.Krl2.Analysers
 {
 using BelneVel.Krl2.ObjectModel;
 using ObjectModel;
-using UtilityExtensions;
 
     /// <summary>
     /// </summary>

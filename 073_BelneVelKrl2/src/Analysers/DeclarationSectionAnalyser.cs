@@ -8,7 +8,6 @@ using BelneVel.Krl2.ObjectModel;
 
 namespace BelneVel.Krl2.Analysers
 {
-    using UtilityExtensions;
 
     /// <summary>
     /// Analyses the Declaration Section of the Source and Sub files to be sure that all Declaration are made before first execution statement.

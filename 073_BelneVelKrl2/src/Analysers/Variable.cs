@@ -5,7 +5,6 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Krl2.Analysers
 {
-    using UtilityExtensions;
     using Range = BelneVel.Krl2.ControlFlow.Range;
 
     /// <summary>

@@ -7,7 +7,6 @@ namespace BelneVel.Krl2.Analysers
 {
     using Krl2.ControlFlow;
 
-    using UtilityExtensions;
 
     /// <summary>
     /// </summary>

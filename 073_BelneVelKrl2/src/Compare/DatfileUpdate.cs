@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BelneVel.Krl2.Assert;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Compare;
 using BelneVel.Krl2.Document;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BelneVel.Krl2.Assert;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Document;
 

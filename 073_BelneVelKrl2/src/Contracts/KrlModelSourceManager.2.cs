@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BelneVel.Krl2.Interfaces;
-using BelneVel.Krl2.Updatable;
 
 namespace BelneVel.Krl2.Contracts {
 	public abstract class KrlModelSourceManager : IKrlModelSourceManager  {

@@ -166,7 +166,7 @@ namespace BelneVel.Krl2.Contracts
 			}
 		}
 
-		private void AdjustIo(Io io)
+		private void AdjustIo(ObjectModel.Io io)
 		{
 			if (io == null || signalType == null)
 			{

@@ -13,7 +13,7 @@ namespace BelneVel.Krl2.DataModel
 	/// </summary>
 	[KrlTypeName(Name, Declaration = Declaration)]
 	#pragma warning disable S1149 // Just as in the original framework. 
-	public class KrlFrame : KrlTypedStruct, Contracts.IKrlFrame
+	public class KrlFrame : KrlTypedStruct, IKrlFrame
 	{
 		#pragma warning restore S1149
 

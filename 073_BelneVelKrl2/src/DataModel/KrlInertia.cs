@@ -9,7 +9,7 @@ namespace BelneVel.Krl2.DataModel
 	/// Inertia typed structure.
 	/// </summary>
 	[KrlTypeName(Name, Declaration = Declaration)]
-	public class KrlInertia : KrlTypedStruct, Contracts.IKrlInertia
+	public class KrlInertia : KrlTypedStruct, IKrlInertia
 	{
 		/// <summary>
 		/// The representation of the structure in KRL source code.

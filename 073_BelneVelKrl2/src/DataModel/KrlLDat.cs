@@ -10,7 +10,7 @@ namespace BelneVel.Krl2.DataModel
 	/// LDat base structure which holds some helpers for handling BCO and NBCO.
 	/// </summary>
 	[KrlTypeName(Name, Declaration = Declaration)]
-	public class KrlLDat : KrlTypedStruct, Contracts.IKrlLDat
+	public class KrlLDat : KrlTypedStruct, IKrlLDat
 	{
 		/// <summary>
 		/// The approximation distance.

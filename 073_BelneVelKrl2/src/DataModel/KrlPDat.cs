@@ -10,7 +10,7 @@ namespace BelneVel.Krl2.DataModel
 	/// PDat base structure which holds some helpers for handling BCO and NBCO.
 	/// </summary>
 	[KrlTypeName(Name, Declaration = Declaration)]
-	public class KrlPDat : KrlTypedStruct, Contracts.IKrlPDat
+	public class KrlPDat : KrlTypedStruct, IKrlPDat
 	{
 		/// <summary>
 		/// The acceleration.

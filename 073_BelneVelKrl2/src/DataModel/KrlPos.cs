@@ -10,7 +10,7 @@ namespace BelneVel.Krl2.DataModel
 	/// Original POS implementation in KRC4.
 	/// </summary>
 	[KrlTypeName(Name, Declaration = Declaration)]
-	public class KrlPos : KrlFrame, Contracts.IKrlPos
+	public class KrlPos : KrlFrame, IKrlPos
 	{
 		/// <summary>
 		/// The S component.

@@ -10,7 +10,7 @@ using BelneVel.Krl2.ObjectModel;
 
 namespace BelneVel.Krl2.DataModel
 {
-  using Statements = Compiler.Parser.Statements;
+  using Statements = BelneVel.Krl2.Statements;
 
   /// <summary>
   /// Represents a KRL structure

@@ -4,7 +4,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Krl2.DataModel
 {
-  using Statements = Compiler.Parser.Statements;
+  using Statements = BelneVel.Krl2.Statements;
 
   /// <summary>
   /// The KRL type name comes from this attribute rather than from a constructor argument.

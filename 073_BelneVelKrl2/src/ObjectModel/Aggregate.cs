@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using BelneVel.Krl2.Annotations;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.Contracts.Structure;
 using BelneVel.Krl2.Interfaces;
 
 namespace BelneVel.Krl2.ObjectModel

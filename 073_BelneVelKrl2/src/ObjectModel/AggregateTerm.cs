@@ -2,7 +2,6 @@ using System;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Interfaces;
 using BelneVel.Krl2.Serialization;
-using BelneVel.Krl2.Validations;
 
 namespace BelneVel.Krl2.ObjectModel
 {

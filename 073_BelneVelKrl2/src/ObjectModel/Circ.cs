@@ -69,13 +69,13 @@ namespace BelneVel.Krl2.ObjectModel
 
             // The second blending parameter is written only when the first one is set, so a second
             // value on its own is dropped.
-            if (BlendingParameterFirst != BlendingParameter.Default)
+            if (BlendingParameterFirst != BlendingParameters.None)
             {
                 // The enum name is upper-cased to form the keyword; for example, a value named
                 // Cvel gives " CVEL".
                 sb.AppendFormat(" {0}", BlendingParameterFirst.ToString().ToUpperInvariant());
 
-                if (BlendingParameterSecond != BlendingParameter.Default)
+                if (BlendingParameterSecond != BlendingParameters.None)
                 {
                     sb.AppendFormat(" {0}", BlendingParameterSecond.ToString().ToUpperInvariant());
                 }

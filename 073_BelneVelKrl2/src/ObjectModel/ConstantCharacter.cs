@@ -1,6 +1,5 @@
 using System;
 using BelneVel.Krl2.Serialization;
-using BelneVel.Krl2.Validations;
 
 namespace BelneVel.Krl2.ObjectModel
 {

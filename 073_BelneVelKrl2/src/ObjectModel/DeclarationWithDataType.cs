@@ -1,6 +1,4 @@
-using BelneVel.Krl2.Antlr;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.Exceptions;
 using BelneVel.Krl2.Interfaces;
 using System.Linq;
 

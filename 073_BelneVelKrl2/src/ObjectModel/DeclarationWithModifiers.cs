@@ -1,5 +1,4 @@
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.Antlr;
 using BelneVel.Krl2.Parsing;
 using BelneVel.Krl2.Annotations;
 using BelneVel.Krl2.Interfaces;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.Exceptions;
 using BelneVel.Krl2.Interfaces;
-using BelneVel.Krl2.ObjectModel.PostProcessing;
 
 namespace BelneVel.Krl2.ObjectModel
 {

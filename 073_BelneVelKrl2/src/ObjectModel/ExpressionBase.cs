@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.Exceptions;
-using BelneVel.Krl2.ObjectModel.PostProcessing;
 
 namespace BelneVel.Krl2.ObjectModel
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Interfaces;
-using BelneVel.Krl2.ObjectModel.PostProcessing;
 
 namespace BelneVel.Krl2.ObjectModel
 {

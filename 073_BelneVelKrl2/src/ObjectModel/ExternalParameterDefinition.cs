@@ -1,6 +1,5 @@
 using System;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.ObjectModel.PostProcessing;
 
 namespace BelneVel.Krl2.ObjectModel
 {

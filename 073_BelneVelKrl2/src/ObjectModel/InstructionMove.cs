@@ -5,7 +5,7 @@ namespace BelneVel.Krl2.ObjectModel
     /// <summary>
     /// Common base type for motion statements.
     /// </summary>
-    public abstract class InstructionMove : Statement
+    internal abstract class InstructionMove : Statement
     {
     }
 }

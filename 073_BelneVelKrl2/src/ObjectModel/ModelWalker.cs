@@ -5,10 +5,8 @@ using System.Collections.Generic;
 using Antlr.Runtime;
 
 using BelneVel.Krl2.Annotations;
-using BelneVel.Krl2.Api.Common;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Interfaces;
-using BelneVel.Krl2.Utilities;
 
 namespace BelneVel.Krl2.ObjectModel
 {

@@ -4,7 +4,6 @@ namespace BelneVel.Krl2.ObjectModel
 	using System.Text;
 	using Contracts;
 	using Annotations;
-	using Resources;
 
 	/// <summary>
 	/// Represents an ';ENDFOLD' KRL Directive.

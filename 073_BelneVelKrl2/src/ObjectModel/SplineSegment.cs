@@ -7,7 +7,6 @@ namespace BelneVel.Krl2.ObjectModel
     using Annotations;
     using Contracts;
     using Interfaces;
-    using Resources;
 
     internal abstract class SplineSegment : SplineEntry, IKrlSplineSegment
     {

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using BelneVel.Krl2.Annotations;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.Extensions;
 using BelneVel.Krl2.Interfaces;
 
 namespace BelneVel.Krl2.ObjectModel

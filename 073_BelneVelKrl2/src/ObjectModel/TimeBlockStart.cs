@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using BelneVel.Krl2.Annotations;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.Extensions;
 using BelneVel.Krl2.Interfaces;
 
 namespace BelneVel.Krl2.ObjectModel

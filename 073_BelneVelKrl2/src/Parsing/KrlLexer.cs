@@ -7,7 +7,7 @@ namespace  BelneVel.Krl2.Parsing
 {
 [System.CodeDom.Compiler.GeneratedCode("ANTLR", "3.4")]
 [CLSCompliant(false)]
-public class KrlLexer : Lexer 
+public partial class KrlLexer : Lexer 
 {
 	public const int EOF=-1;
 	public const int A=4;
@@ -6472,7 +6472,7 @@ public class KrlLexer : Lexer
     	dfa29 = new DFA29(this, SpecialStateTransition29);
     }
 
-    private class DFA17 : DFA
+    private partial class DFA17 : DFA
     {
         private const string DFA17_eotS =
             "\x05\uffff";
@@ -6536,7 +6536,7 @@ public class KrlLexer : Lexer
         }
     }
 
-    private class DFA25 : DFA
+    private partial class DFA25 : DFA
     {
         private const string DFA25_eotS =
             "\a\uffff";
@@ -6603,7 +6603,7 @@ public class KrlLexer : Lexer
         }
     }
 
-    private class DFA29 : DFA
+    private partial class DFA29 : DFA
     {
         private const string DFA29_eotS =
             "É\uffff";

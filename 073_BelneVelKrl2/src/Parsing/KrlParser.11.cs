@@ -4,6 +4,7 @@
 using System.Collections.Generic;
 
 using Antlr.Runtime;
+using Antlr.Runtime.Tree;
 namespace BelneVel.Krl2.Parsing{
 public partial class KrlParser : Parser
 {

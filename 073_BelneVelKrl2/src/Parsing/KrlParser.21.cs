@@ -8,27 +8,10 @@ namespace  BelneVel.Krl2.Parsing
 using Antlr.Runtime;
 using Antlr.Runtime.Tree;
 
-[System.CodeDom.Compiler.GeneratedCode("ANTLR", "3.4")]
-[System.CLSCompliant(false)]
 public partial class KrlParser : Antlr.Runtime.Parser
 {
-public const int ConstVelEnd = 69;
-public const int ConstVelStart = 70;
-public const int Equal = 108;
-public const int Loop = 177;
-public const int M = 178;
-public const int MemberType = 181;
-public const int Minus = 182;
-public const int Newline = 190;
-public const int OnStart = 198;
-public const int Start = 243;
-public const int Stop = 244;
-public const int TimeBlockEnd = 251;
-public const int TimeBlockPart = 252;
-public const int TimeBlockStart = 253;
 	
 
-			private Antlr.Runtime.Tree.ITreeAdaptor adaptor;
 		
 
 	// $ANTLR start "splineBlockElements"

@@ -196,7 +196,7 @@ public partial class KrlParser : Parser
             	        {
             	        	PushFollow(Follow._callStmtWithoutComment_in_triggerAction12582);
             	        	callStmtWithoutComment44 = callStmtWithoutComment();
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
             	        	stream_callStmtWithoutComment.Add(callStmtWithoutComment44.Tree);
             	        	Prio45 = (IToken)Match(input,Prio,Follow._Prio_in_triggerAction12584);
             	        	stream_Prio.Add(Prio45);
@@ -204,7 +204,7 @@ public partial class KrlParser : Parser
             	        	stream_Equal.Add(Equal46);
             	        	PushFollow(Follow._addition_in_triggerAction12588);
             	        	addition48 = addition();
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
             	        	stream_addition.Add(addition48.Tree);
             	        	// (upTimeOut= Id Equal a= addition )?
             	        	int alt139 = 2;
@@ -225,7 +225,7 @@ public partial class KrlParser : Parser
             	        	        	stream_Equal.Add(Equal47);
             	        	        	PushFollow(Follow._addition_in_triggerAction12597);
             	        	        	a = addition();
-            	        	        	state.followingStackPointer--;
+            	        	        	PopFollow();
             	        	        	stream_addition.Add(a.Tree);
 
             	        	        }
@@ -282,7 +282,7 @@ public partial class KrlParser : Parser
 
             	        	PushFollow(Follow._assignStmtWithoutComment_in_triggerAction12628);
             	        	assignStmtWithoutComment49 = assignStmtWithoutComment();
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
             	        	adaptor.AddChild(root_0, assignStmtWithoutComment49.Tree);
 
             	        }
@@ -294,7 +294,7 @@ public partial class KrlParser : Parser
 
             	        	PushFollow(Follow._callStmtTrigger_in_triggerAction12638);
             	        	callStmtTrigger50 = callStmtTrigger();
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
             	        	adaptor.AddChild(root_0, callStmtTrigger50.Tree);
 
             	        }

@@ -379,7 +379,7 @@ public partial class KrlParser : Parser
             	    	case Char:
             	    	case Dec:
             	    	case Decl:
-            	    	case Def:
+            	    	case Global:
             	    	case Defstruc:
             	    	case Ext:
             	    	case ExtP:
@@ -604,7 +604,7 @@ public partial class KrlParser : Parser
                     }
             	    }
             	    break;
-            	case Def:
+            	case Global:
             		{
                     // After Def the next token picks the form: Defstruc gives an enum, Struc a
                     // structure, a type name or Id a variable, Signal a signal; any other token is

@@ -10,6 +10,7 @@ using BelneVel.Krl2.Parsing.ModelTransformer;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Interfaces;
 using Function = BelneVel.Krl2.ObjectModel.Function;
+using Module = BelneVel.Krl2.ObjectModel.Module;
 using System.IO;
 
 // ReSharper disable once CheckNamespace

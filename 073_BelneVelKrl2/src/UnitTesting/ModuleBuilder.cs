@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.ErrorHandling;
+using BelneVel.Krl2.Interfaces;
 using BelneVel.Krl2.ObjectModel;
 using BelneVel.Krl2.Parsing;
 

@@ -90,10 +90,24 @@ namespace BelneVel.CoreUtil.CommandLineArguments
             }
         }
 
+        /// <summary>
+        /// Maps the arguments that T defines and leaves the others alone: the application core gets the
+        /// whole command line, whose other arguments (e.g. a project to open, or names a component reads)
+        /// are not its business.
+        /// </summary>
         public T Map<T>(string[] args, bool caseSensitive)
             where T : new()
         {
-            return Map(new T(), args, caseSensitive);
+            var comparer = caseSensitive ? StringComparer.InvariantCulture : StringComparer.InvariantCultureIgnoreCase;
+            var known = new HashSet<string>(GetMembers(typeof(T)).SelectMany(m => m.Names), comparer);
+            return Map(new T(), (args ?? new string[0]).Where(a => a != null && known.Contains(NameOf(a))).ToArray(), caseSensitive);
+        }
+
+        private static string NameOf(string arg)
+        {
+            var text = arg.TrimStart('-', '/');
+            var separator = text.IndexOf('=');
+            return separator < 0 ? text : text.Substring(0, separator);
         }
 
         private static IEnumerable<Member> GetMembers(Type type)

@@ -154,6 +154,14 @@ namespace BelneVel.CoreUtil.DependencyInjection
             return this.Register(typeof(T), implementation);
         }
 
+        /// <summary>
+        /// Registers the instance as the service of its static type.
+        /// </summary>
+        public IContainerEntry Register<T>(T instance) where T : class
+        {
+            return this.Register(typeof(T), instance);
+        }
+
         public IContainerEntry Register<TService, TImplementation>()
             where TService : class
             where TImplementation : class

@@ -10,13 +10,20 @@ namespace BelneVel.CoreUtil.IO
     public static class FileExtended
     {
         /// <summary>
-        /// Copies the file (overwriting the target) when it exists; returns whether it was copied.
+        /// Copies the file (overwriting the target) when it exists, into <paramref name="destFileName"/> or, when
+        /// that is an existing folder, under the same name into it; returns the copy's path, or null when the
+        /// source does not exist.
         /// </summary>
-        public static bool CopyIfExisting(string sourceFileName, string destFileName)
+        public static string CopyIfExisting(this string sourceFileName, string destFileName)
         {
             if (!File.Exists(sourceFileName))
             {
-                return false;
+                return null;
+            }
+
+            if (Directory.Exists(destFileName))
+            {
+                destFileName = Path.Combine(destFileName, Path.GetFileName(sourceFileName));
             }
 
             var directory = Path.GetDirectoryName(destFileName);
@@ -26,7 +33,7 @@ namespace BelneVel.CoreUtil.IO
             }
 
             File.Copy(sourceFileName, destFileName, true);
-            return true;
+            return destFileName;
         }
 
         public static bool DeleteIfExisting(this string path)

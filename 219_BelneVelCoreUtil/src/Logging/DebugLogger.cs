@@ -70,6 +70,11 @@ namespace BelneVel.CoreUtil.Logging
             Write(category, exception?.ToString(), 0, TraceEventType.Error, title);
         }
 
+        public static void WriteError(string message, int eventId)
+        {
+            Write(DefaultCategory, message, eventId, TraceEventType.Error, null);
+        }
+
         public static void WriteError(string category, string message, int eventId = 0)
         {
             Write(category, message, eventId, TraceEventType.Error, null);

@@ -1,6 +1,5 @@
 using BelneVel.Krl2.ObjectModel;
 using Antlr.Runtime.Tree;
-using System.Diagnostics;
 
 namespace BelneVel.Krl2.Parsing.ModelTransformer
 {

@@ -10,6 +10,7 @@ using BelneVel.Krl2.Properties;
 
 namespace BelneVel.Krl2.Parsing.ModelTransformer
 {
+    using Io = BelneVel.Krl2.ObjectModel.Io;
     /// <summary>
     /// Turns an identifier node into a name, keyword flag or Id depending on the parent type;
     /// branch order matters because later tests use base types that also match earlier ones.

@@ -4,6 +4,7 @@ using BelneVel.Krl2.ObjectModel;
 
 namespace BelneVel.Krl2.Parsing.ModelTransformer
 {
+    using Io = BelneVel.Krl2.ObjectModel.Io;
     /// <summary>
     /// Transforms an IO Identifier like $OUT.
     /// </summary>

@@ -10,6 +10,7 @@ using BelneVel.AFApplicationCore.Prerequisites;
 using BelneVel.CoreUtil.Configuration;
 using Landalia.Logging;
 using Landalia.Logging.Trace;
+using LoggerFactory = Landalia.Logging.LoggerFactory;
 // ReSharper disable CheckNamespace
 
 namespace BelneVel.WorkVisual

@@ -462,7 +462,7 @@ namespace BelneVel.TraceListeners
                             Resources.Culture,
                             Resources.ErrorUserCategoryNotDefined,
                             messageCategory);
-                        DebugLogger.WriteError(message);
+                        DebugLogger.WriteError(DebugLogger.DefaultCategory, message);
                     }
 
                     return;

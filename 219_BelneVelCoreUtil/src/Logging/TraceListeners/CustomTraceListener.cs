@@ -1,6 +1,5 @@
 namespace BelneVel.CoreUtil.Logging.TraceListeners
 {
-    using System.Collections.Generic;
     using System.Diagnostics;
 
     using BelneVel.CoreUtil.Logging.Formatter;
@@ -12,8 +11,6 @@ namespace BelneVel.CoreUtil.Logging.TraceListeners
     public abstract class CustomTraceListener : TraceListener
     {
         public virtual ILogFormatter Formatter { get; set; }
-
-        public ICollection<string> LogCategories { get; } = new List<string>();
 
         public override void TraceData(TraceEventCache eventCache, string source, TraceEventType eventType, int id, object data)
         {

@@ -33,7 +33,14 @@ namespace BelneVel.CoreUtil.IO.Compression.Zip
             }
         }
 
+        public event EventHandler<SaveProgressEventArgs> SaveProgress;
+
         public string Name { get; private set; }
+
+        /// <summary>
+        /// Kept for callers that tune compression; entries are always deflated one after the other.
+        /// </summary>
+        public int ParallelDeflateThreshold { get; set; }
 
         public ICollection<ZipEntry> Entries => this.entries.AsReadOnly();
 
@@ -182,6 +189,13 @@ namespace BelneVel.CoreUtil.IO.Compression.Zip
                     using (var source = entry.OpenReader())
                     {
                         source.CopyTo(target);
+                    }
+
+                    var progress = new SaveProgressEventArgs(ZipProgressEventType.Saving_AfterWriteEntry, entry);
+                    this.SaveProgress?.Invoke(this, progress);
+                    if (progress.Cancel)
+                    {
+                        break;
                     }
                 }
             }

@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// A fold opened at file level.
+    /// </summary>
+    public interface IFilePartFold : IKrlFilePart
+    {
+    }
+}

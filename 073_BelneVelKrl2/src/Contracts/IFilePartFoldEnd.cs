@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// The end of a fold at file level.
+    /// </summary>
+    public interface IFilePartFoldEnd : IKrlFilePart
+    {
+    }
+}

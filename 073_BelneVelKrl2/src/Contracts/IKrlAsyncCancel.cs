@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// The ASYCANCEL statement.
+    /// </summary>
+    public interface IKrlAsyncCancel : IKrlAsyncStatement
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// The ASYCONT statement.
+    /// </summary>
+    public interface IKrlAsyncContinue : IKrlAsyncStatement
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// The CONTINUE statement.
+    /// </summary>
+    public interface IKrlContinue : IKrlInstructionFlow
+    {
+    }
+}

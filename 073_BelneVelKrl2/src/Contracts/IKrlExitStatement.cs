@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// The EXIT statement.
+    /// </summary>
+    public interface IKrlExitStatement : IKrlInstructionFlow
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// An EXTFCT declaration.
+    /// </summary>
+    public interface IKrlExternalFunction : IKrlExternalBase
+    {
+    }
+}

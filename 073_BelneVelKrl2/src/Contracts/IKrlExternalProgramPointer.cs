@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// An EXTP declaration.
+    /// </summary>
+    public interface IKrlExternalProgramPointer : IKrlExternalBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// The GLOBAL modifier.
+    /// </summary>
+    public interface IKrlGlobalModifier : IKrlNode
+    {
+    }
+}

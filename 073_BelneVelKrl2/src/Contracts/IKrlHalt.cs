@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// The HALT statement.
+    /// </summary>
+    public interface IKrlHalt : IKrlInstructionFlow
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// A statement that controls the program flow.
+    /// </summary>
+    public interface IKrlInstructionFlow : IKrlStatement
+    {
+    }
+}

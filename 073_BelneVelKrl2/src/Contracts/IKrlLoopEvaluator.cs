@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// The condition part that ends a loop (UNTIL).
+    /// </summary>
+    public interface IKrlLoopEvaluator : IKrlNode
+    {
+    }
+}

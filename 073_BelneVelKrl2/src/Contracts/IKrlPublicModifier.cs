@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// The PUBLIC modifier.
+    /// </summary>
+    public interface IKrlPublicModifier : IKrlNode
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// The RESUME statement.
+    /// </summary>
+    public interface IKrlResume : IKrlInstructionFlow
+    {
+    }
+}

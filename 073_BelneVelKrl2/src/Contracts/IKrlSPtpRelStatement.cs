@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// The SPTP_REL spline motion.
+    /// </summary>
+    public interface IKrlSPtpRelStatement : IKrlRelativeSplineStatement
+    {
+    }
+}

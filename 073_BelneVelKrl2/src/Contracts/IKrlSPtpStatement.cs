@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Contracts
+{
+    /// <summary>
+    /// The SPTP spline motion.
+    /// </summary>
+    public interface IKrlSPtpStatement : IKrlSplineSegment, IKrlMovementStatement
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelneVel.Krl2.Document
+{
+    /// <summary>
+    /// The stack undoable operations are recorded on.
+    /// </summary>
+    public sealed class UndoStack
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace BelneVel.CoreUtil.CredentialsManagement
+{
+    public enum CredentialType
+    {
+        Generic
+    }
+}

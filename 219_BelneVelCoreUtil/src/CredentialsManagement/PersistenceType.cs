@@ -1,0 +1,8 @@
+namespace BelneVel.CoreUtil.CredentialsManagement
+{
+    public enum PersistenceType
+    {
+        LocalComputer,
+        LocalMachine
+    }
+}

@@ -1,0 +1,34 @@
+namespace BelneVel.CoreUtil.ExtensionMethods
+{
+    using System;
+    using System.ComponentModel;
+    using System.Globalization;
+    using System.Xml.Linq;
+
+    public static class XElementExtensions
+    {
+        /// <summary>
+        /// Gets the value of an attribute converted to T (enums by name, ignoring case), or the default value if
+        /// the attribute is missing or its value cannot be converted.
+        /// </summary>
+        public static T GetAttributeValue<T>(this XElement element, string name, T defaultValue)
+        {
+            string text = element.Attribute(name)?.Value;
+            if (text == null)
+            {
+                return defaultValue;
+            }
+
+            try
+            {
+                return typeof(T).IsEnum
+                    ? (T)Enum.Parse(typeof(T), text, true)
+                    : (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromString(null, CultureInfo.InvariantCulture, text);
+            }
+            catch (Exception ex) when (ex is FormatException || ex is ArgumentException || ex is NotSupportedException || ex.InnerException is FormatException)
+            {
+                return defaultValue;
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelneVel.CoreUtil.FileComparing.DifferenceBuilder
+{
+    public enum DifferenceChangeType
+    {
+        None,
+        Delete,
+        Insert
+    }
+}

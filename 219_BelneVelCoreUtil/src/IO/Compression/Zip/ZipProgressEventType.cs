@@ -1,0 +1,7 @@
+namespace BelneVel.CoreUtil.IO.Compression.Zip
+{
+    public enum ZipProgressEventType
+    {
+        Saving_AfterWriteEntry
+    }
+}

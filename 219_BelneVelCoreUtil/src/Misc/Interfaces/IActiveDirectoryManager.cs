@@ -1,0 +1,13 @@
+namespace BelneVel.CoreUtil.Misc.Interfaces
+{
+    public interface IActiveDirectoryManager
+    {
+        string GetUserName();
+
+        string GetUserDomainName();
+
+        string GetDomainName();
+
+        bool IsValidDomain(string userDomainName, string domainName);
+    }
+}
