@@ -5,7 +5,6 @@ using System.Globalization;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.Model;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.ObjectStoreInternal.ObjectStore;
 
 namespace BelneVel.Atoms
 {

@@ -1,7 +1,6 @@
 namespace BelneVel.Atoms
 {
 	using Syritia.ObjectStore;
-	using Syritia.ObjectStore.Queries;
 	using Syritia.ObjectStore.DomainObjects;
 	using Syritia.ObjectStoreImpl;
 	using Syritia.ObjectStoreImpl.DomainObjects;

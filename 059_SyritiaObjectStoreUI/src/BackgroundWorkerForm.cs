@@ -283,6 +283,14 @@ namespace Syritia.ObjectStoreUI
         }
 
         /// <summary>
+        /// Creates a sub-progress of the progress service.
+        /// </summary>
+        public IProgress CreateSubProgress()
+        {
+            return this.progressService.CreateSubProgress();
+        }
+
+        /// <summary>
         /// Gets whether cancellation was requested.
         /// </summary>
         public bool CancelRequested()

@@ -10,10 +10,6 @@ namespace BelneVel.Atoms {
     using Syritia.Internal.ObjectStore.Data;
     using Syritia.Internal.ObjectStore.DomainObjects;
     using Syritia.Internal.ObjectStore.Model;
-    using Syritia.Internal.ObjectStore.Serialization;
-    using Syritia.Internal.ObjectStore.Storage;
-    using Syritia.Internal.ObjectStore.Types;
-    using Syritia.Internal.Resources;
     using Syritia.ObjectStore;
     using Syritia.ObjectStore.DomainObjects;
     using Syritia.ObjectStore.Model;

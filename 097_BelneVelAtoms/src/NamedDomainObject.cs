@@ -11,10 +11,6 @@ namespace BelneVel.Atoms {
     using Syritia.Internal.ObjectStore.Data;
     using Syritia.Internal.ObjectStore.DomainObjects;
     using Syritia.Internal.ObjectStore.Model;
-    using Syritia.Internal.ObjectStore.Serialization;
-    using Syritia.Internal.ObjectStore.Storage;
-    using Syritia.Internal.ObjectStore.Types;
-    using Syritia.Internal.Resources;
     using Syritia.ObjectStore;
     using Syritia.ObjectStore.DomainObjects;
     using Syritia.ObjectStore.Model;
@@ -62,11 +58,11 @@ namespace BelneVel.Atoms {
         {
             // Both slash kinds become the platform separator. Example on Windows: "/a/b\\c/"
             // becomes "\\a\\b\\c\\" before trimming. A null path throws at the first Replace.
-            path = path.Replace('/', Path.DirectorySeparatorChar);
-            path = path.Replace('\\', Path.DirectorySeparatorChar);
+            path = path.Replace('/', System.IO.Path.DirectorySeparatorChar);
+            path = path.Replace('\\', System.IO.Path.DirectorySeparatorChar);
             // Trim removes every leading and trailing separator, so "\\a\\b\\c\\" becomes
             // "a\\b\\c" and a path of only separators becomes "".
-            return path.Trim(Path.DirectorySeparatorChar);
+            return path.Trim(System.IO.Path.DirectorySeparatorChar);
         }
         
 	    /// <summary>

@@ -46,7 +46,7 @@ namespace BelneVel.Atoms
             // walks nodes "A" and "B" and then names property "c". Missing nodes on the way are
             // created.
             propertyPath = NamedDomainObject.NormalizePath(propertyPath);
-            var strings = propertyPath.Split(Path.DirectorySeparatorChar).ToList();
+            var strings = propertyPath.Split(System.IO.Path.DirectorySeparatorChar).ToList();
             var name = strings.Last();
             strings.RemoveAt(strings.Count - 1);
             IPropertiesNode node = this;
@@ -116,7 +116,7 @@ namespace BelneVel.Atoms
             // This follows the same path rules as CreateProperty but never creates anything. Any
             // missing node or property on the way gives null.
             propertyPath = NamedDomainObject.NormalizePath(propertyPath);
-            var strings = propertyPath.Split(Path.DirectorySeparatorChar).ToList();
+            var strings = propertyPath.Split(System.IO.Path.DirectorySeparatorChar).ToList();
             var name = strings.Last();
             strings.RemoveAt(strings.Count - 1);
             var node = this;
@@ -145,7 +145,7 @@ namespace BelneVel.Atoms
             // Every segment, including the last, must be a child node. A path that ends in a
             // property name gives false.
             nodePath = NamedDomainObject.NormalizePath(nodePath);
-            var splittedPath = nodePath.Split(Path.DirectorySeparatorChar).ToList();
+            var splittedPath = nodePath.Split(System.IO.Path.DirectorySeparatorChar).ToList();
             IPropertiesNode current = this;
             foreach (var path in splittedPath)
             {
@@ -195,7 +195,7 @@ namespace BelneVel.Atoms
             // This returns null on the first missing segment and creates nothing. Use CreateNode
             // when the nodes must exist.
             path = NamedDomainObject.NormalizePath(path);
-            var splittedPath = path.Split(Path.DirectorySeparatorChar).ToList();
+            var splittedPath = path.Split(System.IO.Path.DirectorySeparatorChar).ToList();
             var current = this;
             foreach(var s in splittedPath)
             {
@@ -225,7 +225,7 @@ namespace BelneVel.Atoms
         public IPropertiesNode CreateNode(string path)
         {
             path = NamedDomainObject.NormalizePath(path);
-            var splittedPath = path.Split(Path.DirectorySeparatorChar).ToList();
+            var splittedPath = path.Split(System.IO.Path.DirectorySeparatorChar).ToList();
             PropertiesNode current = this;
             foreach(var p in splittedPath)
             {
@@ -243,7 +243,7 @@ namespace BelneVel.Atoms
         public bool ContainsPropertyDescription(string propertyPath)
         {
             propertyPath = NamedDomainObject.NormalizePath(propertyPath);
-            var strings = propertyPath.Split(Path.DirectorySeparatorChar).ToList();
+            var strings = propertyPath.Split(System.IO.Path.DirectorySeparatorChar).ToList();
             var name = strings.Last();
             strings.RemoveAt(strings.Count - 1);
             var node = this;

@@ -85,7 +85,9 @@ namespace CoreUtil.Tests
             Assert.False(FileExtended.DeleteIfExisting(file));
             File.WriteAllText(file, "abc");
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", FileExtended.GetMd5Hash(file));
-            Assert.True(FileExtended.CopyIfExisting(file, Path.Combine(this.root, "deep", "y.txt")));
+            Assert.Equal(Path.Combine(this.root, "deep", "y.txt"), FileExtended.CopyIfExisting(file, Path.Combine(this.root, "deep", "y.txt")));
+            Assert.Equal(Path.Combine(this.root, "deep", "x.txt"), file.CopyIfExisting(Path.Combine(this.root, "deep")));
+            Assert.Null(FileExtended.CopyIfExisting(file + ".missing", this.root));
             Assert.Equal("deep", FileExtended.GetName(Path.Combine(this.root, "deep") + Path.DirectorySeparatorChar));
             File.SetAttributes(file, FileAttributes.ReadOnly);
             Assert.True(FileExtended.DeleteIfExisting(file, true));

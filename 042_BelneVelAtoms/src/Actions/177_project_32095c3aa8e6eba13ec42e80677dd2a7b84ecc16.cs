@@ -85,6 +85,7 @@ namespace BelneVel.Atoms.Actions {
     /// <summary>
     /// Code of snippet is saved in external file that is stored on available file system
     /// </summary>
-    FileInTheFileSystem
+    FileInTheFileSystem,
+    Embedded = TextProperty
   };
 }

@@ -1,6 +1,5 @@
 using System;
 using Syritia.ObjectStore.DomainObjects;
-using BelneVel.Stream;
 
 namespace BelneVel.Atoms.Device
 {

@@ -1,4 +1,3 @@
-using BelneVel.Stream;
 using Syritia.ObjectStore.DomainObjects;
 using System.ComponentModel;
 using System.Drawing.Design;

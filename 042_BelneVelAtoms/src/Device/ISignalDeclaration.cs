@@ -1,5 +1,4 @@
 using Syritia.ObjectStore.DomainObjects;
-using BelneVel.Stream;
 using Syritia.Atom;
 
 namespace BelneVel.Atoms.Device

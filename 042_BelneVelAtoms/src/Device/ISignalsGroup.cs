@@ -1,5 +1,4 @@
 using Syritia.ObjectStore.DomainObjects;
-using BelneVel.Stream;
 using System.ComponentModel;
 using System.Drawing.Design;
 

@@ -1,6 +1,5 @@
 using Syritia.ObjectStore.DomainObjects;
 using System.Xml.Serialization;
-using BelneVel.Stream;
 
 namespace BelneVel.Atoms.Device
 {

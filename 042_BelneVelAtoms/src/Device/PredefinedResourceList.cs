@@ -1,6 +1,5 @@
 using Syritia.ObjectStore.DomainObjects;
 using System;
-using BelneVel.Stream;
 
 namespace BelneVel.Atoms.Device
 {

@@ -14,6 +14,8 @@ namespace BelneVel.Atoms.Kinematic
         /// <summary>
         /// a new 1-3-5-6  robot base, must be =  0-2-4(-6)  - 2
         /// </summary>
-        FlangeBase = 1
+        FlangeBase = 1,
+        Default = NormalFrame,
+        IsFlangeBaseGeometricFrame = FlangeBase
     }
 }

@@ -10,5 +10,10 @@ namespace BelneVel.Atoms.Kinematic
         Normal = 0,
         ReferencePin = 1,
         MeasurementPin = 2,
+        SharedTcp = 3,
+        SharedBaseTcp = 4,
+        Default = Normal,
+        IsRefPin = ReferencePin,
+        IsMeasurementPin = MeasurementPin,
     }
 }

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using Syritia.ObjectStore.DomainObjects;
 using BelneVel.Atoms.Device;
-using BelneVel.Stream;
 
 namespace BelneVel.Atoms.KinematicMachine
 {

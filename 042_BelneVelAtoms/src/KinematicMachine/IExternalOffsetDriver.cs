@@ -1,6 +1,5 @@
 using Syritia.ObjectStore.DomainObjects;
 using BelneVel.Atoms.KinematicMachine;
-using BelneVel.Stream;
 
 namespace BelneVel.Atoms.KinematicMachine
 {

@@ -1,5 +1,4 @@
 using Syritia.ObjectStore.DomainObjects;
-using BelneVel.Stream;
 using System;
 using System.Drawing.Design;
 using System.Xml.Serialization;

@@ -6,7 +6,6 @@ using Syritia.ObjectStore.DomainObjects;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.PhysicalObject;
-using BelneVel.Stream;
 
 namespace BelneVel.Atoms.KinematicMachine
 {

@@ -79,6 +79,7 @@ namespace BelneVel.Atoms.KinematicMachine
 		/// Base point.
 		/// </summary>
 		Base = 3,
+		Tool = Tcp,
 	}
 
 	/// <summary>

@@ -15,6 +15,8 @@ namespace BelneVel.Atoms.KinematicMachine
 		/// Index is valid for a machine.
 		/// </summary>
 		Machine,
+		Controllerwide = Controller,
+		Machinewide = Machine,
 	}
 
 	/// <summary>

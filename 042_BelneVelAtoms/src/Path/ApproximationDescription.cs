@@ -6,7 +6,6 @@ using Syritia.ObjectStore;
 using Syritia.ObjectStore.Model;
 using Syritia.ObjectStore.DomainObjects;
 using System.ComponentModel;
-using BelneVel.Atoms.Path.Generic;
 using BelneVel.Atoms.Kinematic;
 
 namespace BelneVel.Atoms.Path

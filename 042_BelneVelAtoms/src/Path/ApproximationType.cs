@@ -9,6 +9,7 @@ namespace BelneVel.Atoms.Path
 		/// EXACT positioning.
 		/// </summary>
 		None,
+		Off = None,
 
 		/// <summary>
 		/// Approximation w.r.t. the orientation of the axes.

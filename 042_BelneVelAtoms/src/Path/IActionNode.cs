@@ -8,7 +8,7 @@ namespace BelneVel.Atoms.Path
 	/// <summary>
 	/// A action node contains Actions
 	/// </summary>
-	[TypeConverter(typeof (GenericExpandableTypeConverter))]
+	[TypeConverter(typeof (Kinematic.GenericExpandableTypeConverter))]
 	public interface IActionNode : INamedDomainObject
 	{
 		/// <summary>

@@ -60,5 +60,11 @@ namespace BelneVel.Atoms.PhysicalObject
 		/// detect the frame at run-time.
 		/// </summary>
 		UndefinedBase,
+
+		// Names of the classification the implementation computes.
+		UNDEF = UndefinedBase,
+		OBJECT = FrameDefinition,
+		NULL,
+		CHILD,
 	}
 }

@@ -70,5 +70,13 @@ namespace BelneVel.Atoms.PhysicalObject
 		/// completely untouched for local controller. The remote controller (not local) must evaluate this pin reference.
 		/// </summary>
 		RemoteReferencePin,
+
+		// Names of the classification the implementation computes.
+		Undefined = UndefinedTool,
+		ToolTcpOfMachine = TcpDefinition,
+		SharedTcp = ExternalTool,
+		ToolTransformation = NormalTool,
+		Error,
+		Constrained,
 	}
 }

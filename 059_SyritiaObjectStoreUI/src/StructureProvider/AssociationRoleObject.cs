@@ -228,9 +228,9 @@ namespace Syritia.ObjectStoreUI.StructureProvider
 		{
 			if (association.Role == AssociationRole.Supplier)
 			{
-				return supplier.ToString(culture);
+				return Convert.ToString(supplier, culture);
 			}
-			return consumer.ToString(culture);
+			return Convert.ToString(consumer, culture);
 		}
 
 		/// <summary>

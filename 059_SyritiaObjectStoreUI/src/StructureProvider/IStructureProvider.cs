@@ -63,7 +63,7 @@ namespace Syritia.ObjectStoreUI.StructureProvider
 		bool TryGetNodeObject(object obj, out object nodeObj);
 		object GetNodeObject(object obj);
 		object GetObject(object nodeObj);
-		IDataObject GetDragData(object[] tags);
+		IDataObject GetDragData(params object[] tags);
 		CheckState GetCheckState(object nodeObj);
 		bool IsLeaf(object nodeObj);
 		/// <summary>

@@ -411,7 +411,7 @@ namespace Syritia.ObjectStoreUI.StructureProvider
         /// </summary>
         public override bool CanCopy()
         {
-            if (this.Control.SelectionMode == SelectionMode.SingleSelection)
+            if (this.Control.SelectionMode == StructureViewSelectionMode.Single)
             {
                 object obj = this.Control.SelectedObject;
                 return obj != null && ClipboardManager.IsSupported(obj);
@@ -451,7 +451,7 @@ namespace Syritia.ObjectStoreUI.StructureProvider
 
         public override void Copy()
         {
-            if (this.Control.SelectionMode == SelectionMode.SingleSelection)
+            if (this.Control.SelectionMode == StructureViewSelectionMode.Single)
             {
                 object obj = this.Control.SelectedObject;
                 if (obj != null)

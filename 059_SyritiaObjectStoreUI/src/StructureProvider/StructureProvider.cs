@@ -196,7 +196,7 @@ namespace Syritia.ObjectStoreUI.StructureProvider
         /// Every tag is cast to T, so a tag of another type throws; null results of GetObject are
         /// dropped.
         /// </summary>
-        public virtual IDataObject GetDragData(object[] tags)
+        public virtual IDataObject GetDragData(params object[] tags)
         {
             List<object> objects = new List<object>();
 

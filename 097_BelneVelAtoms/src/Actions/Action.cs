@@ -12,7 +12,6 @@ using Syritia.Internal.ObjectStore.DomainObjects;
 using Syritia.Internal.ObjectStore.Model;
 
 using Syritia.Atom;
-using Syritia.AtomCollection;
 using Syritia.ObjectStore.DomainObjects;
 
 

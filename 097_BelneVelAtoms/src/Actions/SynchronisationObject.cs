@@ -4,7 +4,6 @@ using Syritia.Internal.ObjectStore.Model;
 using Syritia.Internal.ObjectStore.Data;
 using System.Drawing.Design;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.Atom.Functional;
 
 namespace BelneVel.Atoms.Actions {
     /// <summary>

@@ -7,7 +7,6 @@ using Syritia.Internal.ObjectStore.DomainObjects;
 using System.ComponentModel;
 using System.Drawing.Design;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.Atom.Functional;
 
 namespace BelneVel.Atoms.Actions {
     /// <summary>

@@ -5,7 +5,6 @@ using Syritia.Internal.ObjectStore.Data;
 using System.ComponentModel;
 using System.Drawing.Design;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.Atom.Functional;
 
 namespace BelneVel.Atoms.Actions {
     /// <summary>

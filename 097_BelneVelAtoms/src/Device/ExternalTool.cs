@@ -12,7 +12,7 @@ namespace BelneVel.Atoms.Device
     /// </summary>
     [Serializable]
     [SuppressMessage("Microsoft.Usage", "CA2236:CallBaseClassMethodsOnISerializableTypes", Justification = "ISerializable members are removed by IL postprocessors.")]
-    public class ExternalTool : NamedDomainModule, IExternalTool
+    public class ExternalTool : NamedDomainModule, IExternalTool, IPersistentObject
     {
         #region variables
         [Persistent]

@@ -14,7 +14,7 @@ namespace BelneVel.Atoms.Device
     /// </summary>
     [Serializable]
     [SuppressMessage("Microsoft.Usage", "CA2236:CallBaseClassMethodsOnISerializableTypes", Justification = "ISerializable members are removed by IL postprocessors.")]
-    public class InterfaceConnection : DomainObjectConnection, IInterfaceConnection
+    public class InterfaceConnection : DomainObjectConnection, IInterfaceConnection, IPersistentObject
     {
         #region member variables
         [Persistent]

@@ -4,8 +4,6 @@ namespace BelneVel.Atoms.Device
     using System.ComponentModel;
     using System.Diagnostics;
     using System.Diagnostics.CodeAnalysis;
-    using Syritia.Diagnostics;
-    using Syritia.Globalization;
     using Syritia.Internal.ObjectStore.Data;
     using Syritia.Internal.ObjectStore.DomainObjects;
     using Syritia.Internal.ObjectStore.Model;
@@ -17,7 +15,7 @@ namespace BelneVel.Atoms.Device
     [Serializable]
     [SuppressMessage("Microsoft.Usage", "CA2236:CallBaseClassMethodsOnISerializableTypes", Justification = "ISerializable members are removed by IL postprocessors.")]
     [DebuggerDisplay("{Identifier} V{MinVersion}")]
-    public class OptionDescription : NamedDomainModule, IOptionDescription
+    public class OptionDescription : NamedDomainModule, IOptionDescription, IPersistentObject
     {
         #region member variables
         [Persistent]

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using Syritia.Atom;
 using Syritia.ObjectStore;
 using Syritia.Internal.ObjectStore.Model;
-using Syritia.Internal.ObjectStore.Core;
 using Syritia.Internal.ObjectStore.Data;
 using Syritia.Internal.ObjectStore.DomainObjects;
 

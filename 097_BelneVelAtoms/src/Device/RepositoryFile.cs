@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using System.Reflection;
 using Syritia.Internal.ObjectStore.Model;
-using Syritia.Internal.ObjectStore.Core;
 using Syritia.Internal.ObjectStore.Data;
 using Syritia.Internal.ObjectStore.DomainObjects;
 

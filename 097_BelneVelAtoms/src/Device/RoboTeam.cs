@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.Serialization;
 using Syritia;
-using Syritia.Transitive;
 using Syritia.ObjectStore;
 using Syritia.Internal.ObjectStore;
 using Syritia.Internal.ObjectStore.Data;

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using Syritia;
-using Syritia.Transitive;
 using Syritia.ObjectStore;
 using Syritia.Internal.ObjectStore;
 using Syritia.Internal.ObjectStore.Data;

@@ -28,7 +28,7 @@ namespace BelneVel.Atoms.Device
     // You may implement your own functionality in the partial class:
     //     BelneVel.Atoms.Device.Semaphore
     //
-    public class Semaphore : NamedDomainObject, ISemaphore
+    public class Semaphore : NamedDomainObject, ISemaphore, IPersistentObject
     {
         #region Construction and destruction
 

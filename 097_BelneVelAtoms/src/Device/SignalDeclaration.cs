@@ -12,7 +12,6 @@ using Syritia.Internal.ObjectStore.DomainObjects;
 using Syritia.Internal.ObjectStore.Model;
 
 using Syritia.Atom;
-using Syritia.AtomCollection;
 using Syritia.ObjectStore.DomainObjects;
 
 
@@ -31,7 +30,7 @@ namespace BelneVel.Atoms.Device
 // You may implement your own functionality in the partial class: 
 //     BelneVel.Atoms.Device.SignalDeclaration
 //
-public class SignalDeclaration : NamedDomainObject, ISignalDeclaration
+public class SignalDeclaration : NamedDomainObject, ISignalDeclaration, IPersistentObject
 {
 #region Construction and destruction
     /// <summary>

@@ -12,7 +12,6 @@ using Syritia.Internal.ObjectStore.DomainObjects;
 using Syritia.Internal.ObjectStore.Model;
 
 using Syritia.Atom;
-using Syritia.AtomCollection;
 using Syritia.ObjectStore.DomainObjects;
 
 
@@ -30,7 +29,7 @@ namespace BelneVel.Atoms.Device
 // You may implement your own functionality in the partial class: 
 //     BelneVel.Atoms.Device.SignalsGroup
 //
-public class SignalsGroup : NamedDomainObject, ISignalsGroup
+public class SignalsGroup : NamedDomainObject, ISignalsGroup, IPersistentObject
 {
 #region Construction and destruction
     /// <summary>

@@ -12,7 +12,7 @@ namespace BelneVel.Atoms.Kinematic {
     /// Base position has no persistent fields of its own; all state comes from NamedDomainObject.
     /// </summary>
     [Serializable]
-    public class BasePosition : NamedDomainObject, IBasePosition {
+    public class BasePosition : NamedDomainObject, IBasePosition, IPersistentObject {
 
         /// <summary>
         /// Type string is the full type name plus the AtomsImpl assembly name.

@@ -14,7 +14,7 @@ namespace BelneVel.Atoms.Kinematic {
     /// and outlier flags, and a reference to a virtual calibration primitive.
     /// </summary>
     [Serializable]
-    public class CalibrationPrimitive : NamedDomainObject, ICalibrationPrimitive {
+    public class CalibrationPrimitive : NamedDomainObject, ICalibrationPrimitive, IPersistentObject {
 
         [Persistent()]
         private Frame _Position;

@@ -18,7 +18,7 @@ namespace BelneVel.Atoms.KinematicMachine
     [Serializable]
     public class CalibratedTcp
           : NamedDomainObject
-            , ICalibratedTcp
+            , ICalibratedTcp, IPersistentObject
     {
         /// <summary>
         /// Assembly-qualified name reported as the persisted type info; renaming the class or

@@ -18,7 +18,7 @@ namespace BelneVel.Atoms.KinematicMachine
     [Serializable]
     public class Drive
           : NamedDomainObject
-            , IDrive, IProductData
+            , IDrive, IProductData, IPersistentObject
     {
         private static readonly string
             TypeInfoString = typeof (Drive).FullName + ", BelneVel.AtomsImpl";

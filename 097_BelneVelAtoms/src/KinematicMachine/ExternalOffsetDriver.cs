@@ -8,9 +8,7 @@ namespace BelneVel.Atoms.KinematicMachine
     using Syritia.Internal.ObjectStore.Model;
     using Syritia.ObjectStore.DomainObjects;
     using BelneVel.Atoms.Device;
-    using BelneVel.Atoms.Functions.Kinematics;
     using BelneVel.Atoms.Kinematic;
-    using BelneVel.Atoms.Topology;
 
 
     /// <summary>

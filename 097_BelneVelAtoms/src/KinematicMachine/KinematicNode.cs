@@ -1,11 +1,5 @@
 using Syritia;
-using Syritia.Data;
-using Syritia.Data.Messages;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.ObjectStore.Messages;
-using Syritia.ObjectStore.Objects;
-using Syritia.ObjectStore.Services.ProfileService;
-using Syritia.ObjectStore.Services.TransactionService;
 using BelneVel.Atoms.Device;
 using System;
 using System.ComponentModel;

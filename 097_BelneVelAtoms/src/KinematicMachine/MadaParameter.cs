@@ -1,8 +1,5 @@
 using Syritia;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.ObjectStore.Objects;
-using Syritia.ObjectStore.Services.DataTypeService;
-using Syritia.ObjectStore.Services.TransactionService;
 using System;
 using System.Runtime.Serialization;
 

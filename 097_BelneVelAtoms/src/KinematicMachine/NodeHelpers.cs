@@ -18,11 +18,11 @@ namespace BelneVel.Atoms.KinematicMachine
   {
     internal static string NormalizePath(string path)
     {
-      path = path.Replace('/', Path.DirectorySeparatorChar);
-      path = path.Replace('\\', Path.DirectorySeparatorChar);
+      path = path.Replace('/', System.IO.Path.DirectorySeparatorChar);
+      path = path.Replace('\\', System.IO.Path.DirectorySeparatorChar);
       // Trims separators only at the ends, so "/a/b/" becomes "a" + sep + "b"; repeated inner
       // separators turn into empty node names.
-      path = path.Trim(Path.DirectorySeparatorChar);
+      path = path.Trim(System.IO.Path.DirectorySeparatorChar);
       return path;
     }
 
@@ -87,7 +87,7 @@ namespace BelneVel.Atoms.KinematicMachine
       propertyPath = NodeHelpers.NormalizePath(propertyPath);
       // With no separator the node list is empty after the last part is removed, so the property
       // goes straight onto the given node.
-      List<string> nodePath = propertyPath.Split(Path.DirectorySeparatorChar).ToList();
+      List<string> nodePath = propertyPath.Split(System.IO.Path.DirectorySeparatorChar).ToList();
       string propName = nodePath.Last();
       nodePath.RemoveAt(nodePath.Count - 1);
       foreach (string nodeName in nodePath)
@@ -139,7 +139,7 @@ namespace BelneVel.Atoms.KinematicMachine
     {
       nodePath = NormalizePath(nodePath);
 
-      List<string> nodeNames = nodePath.Split(Path.DirectorySeparatorChar).ToList();
+      List<string> nodeNames = nodePath.Split(System.IO.Path.DirectorySeparatorChar).ToList();
 
       IPropertiesNode subNode = node;
       foreach (string name in nodeNames)
@@ -157,7 +157,7 @@ namespace BelneVel.Atoms.KinematicMachine
     {
       propertyPath = NormalizePath(propertyPath);
 
-      List<string> nodePath = propertyPath.Split(Path.DirectorySeparatorChar).ToList();
+      List<string> nodePath = propertyPath.Split(System.IO.Path.DirectorySeparatorChar).ToList();
       string propName = nodePath.Last();
       nodePath.RemoveAt(nodePath.Count - 1);
 
@@ -196,7 +196,7 @@ namespace BelneVel.Atoms.KinematicMachine
     {
       propertyPath = NormalizePath(propertyPath);
 
-      List<string> nodePath = propertyPath.Split(Path.DirectorySeparatorChar).ToList();
+      List<string> nodePath = propertyPath.Split(System.IO.Path.DirectorySeparatorChar).ToList();
       string propName = nodePath.Last();
       nodePath.RemoveAt(nodePath.Count - 1);
 

@@ -5,7 +5,6 @@ using Syritia.Internal.ObjectStore.Data;
 using Syritia.Internal.ObjectStore.DomainObjects;
 using Syritia.Internal.ObjectStore.Model;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.Resources;
 using BelneVel.Atoms.Actions;
 
 namespace BelneVel.Atoms.Path
@@ -15,7 +14,7 @@ namespace BelneVel.Atoms.Path
   /// </summary>
 
   [Serializable]
-  public class ActionNode : NamedDomainObject, IActionNode
+  public class ActionNode : NamedDomainObject, IActionNode, IPersistentObject
   {
     /// <summary>
     /// TypeInfo des Objektes; wird im Persistenzmechanismus benötigt.

@@ -14,7 +14,7 @@ namespace BelneVel.Atoms.Path {
     /// while its statement, node, variable and profile lists live in named compositions.
     /// </summary>
     [Serializable]
-    public class Path : NamedDomainModule, IPath {
+    public class Path : NamedDomainModule, IPath, IPersistentObject {
 
         [Persistent()]
         private PathType _PathType;

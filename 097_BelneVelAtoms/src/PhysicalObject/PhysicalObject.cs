@@ -7,7 +7,6 @@ using Syritia.Internal.ObjectStore.Data;
 using Syritia.Internal.ObjectStore.DomainObjects;
 using Syritia.Internal.ObjectStore.Model;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.Resources;
 using BelneVel.Atoms.Actions;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.Kinematic;
@@ -21,7 +20,7 @@ namespace BelneVel.Atoms.PhysicalObject
   /// </summary>
 
   [Serializable]
-  public class PhysicalObject : NamedDomainModule, IPhysicalObject
+  public class PhysicalObject : NamedDomainModule, IPhysicalObject, IPersistentObject
   {
     /// <summary>
     /// TypeInfo des Objektes; wird im Persistenzmechanismus benötigt.

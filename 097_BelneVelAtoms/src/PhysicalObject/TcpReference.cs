@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using Syritia.Internal.ObjectStore.Data;
 using Syritia.Internal.ObjectStore.Model;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.Resources;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.Kinematic;
 
@@ -15,7 +14,7 @@ namespace BelneVel.Atoms.PhysicalObject
   /// Implementierung der Domänenklasse TcpReference
   /// </summary>
   [Serializable]
-  public class TcpReference : FrameTcpBaseReference, ITcpReference
+  public class TcpReference : FrameTcpBaseReference, ITcpReference, IPersistentObject
   {
     [KeepImplementation]
     string IPersistentObject.TypeInfo

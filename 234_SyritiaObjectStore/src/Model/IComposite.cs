@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 
@@ -18,6 +19,11 @@ namespace Syritia.ObjectStore.Model
 		void Insert(int index, IObject child);
 		void Remove(IObject child);
 		bool HasChildren();
+		int IndexOf(IObject child);
+		bool CanAdd(Type type, string compositionName);
+		bool CanRemove(IObject child, string compositionName);
+		bool CanMove(IObject child, IComposite newParent, int index, string compositionName);
+		void Move(IObject child, IComposite newParent, int index);
 		IEnumerable<T> GetChildren<T>() where T : class;
 		T GetFirstChild<T>() where T : class;
 		IEnumerable<T> Select<T>() where T : class;

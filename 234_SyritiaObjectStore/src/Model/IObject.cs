@@ -18,7 +18,7 @@ namespace Syritia.ObjectStore.Model
 		string Path { get; }
 		void Remove();
 		bool IsDescendant(IObject ancestor);
-		IEnumerable<IObject> GetCustomers();
-		IEnumerable<IObject> GetCustomers(Type type);
+		IList<IObject> GetCustomers();
+		IList<IObject> GetCustomers(Type type);
 	}
 }

@@ -8,6 +8,8 @@ namespace Syritia.ObjectStore.Model
 	public interface IProperty
 	{
 		string Name { get; }
+		string DisplayName { get; }
+		string Unit { get; }
 		Type ValueType { get; }
 		object Value { get; set; }
 	}

@@ -8,6 +8,8 @@ namespace Syritia.ObjectStore.Model
 	public interface IRoot : IFolder
 	{
 		bool ReadOnly { get; }
+		bool IsReadOnly { get; }
 		Version Version { get; set; }
+		Syritia.ObjectStore.IObjectManager ObjectManager { get; }
 	}
 }

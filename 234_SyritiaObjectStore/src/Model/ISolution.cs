@@ -14,6 +14,7 @@ namespace Syritia.ObjectStore.Model
 		event EventHandler<CatalogEventArgs> CatalogRemoved;
 		event EventHandler<MissingCatalogEventArgs> MissingCatalog;
 		event EventHandler<ModuleVersionConflictEventArgs> ModuleVersionConflict;
+		event EventHandler<ProjectEventArgs> ProjectAdded;
 		event EventHandler<EventArgs> SolutionClosed;
 		event EventHandler<SolutionCancelEventArgs> SolutionClosing;
 		event EventHandler<SolutionEventArgs> SolutionCreated;
@@ -48,11 +49,15 @@ namespace Syritia.ObjectStore.Model
 		void New(string connectionString);
 		void NewCatalog();
 		void NewCatalog(string connectionString);
+		void NewClipboard();
+		void NewLexicon();
 		void Open(string connectionString);
 		void Save();
 		void SaveAs(string connectionString);
 		void Close();
 		ICatalog AddCatalog(string fileName);
+		ICatalog CreateCatalog(string name, CatalogMode mode);
+		ILexicon AddLexicon(string fileName);
 		void RemoveCatalog(ICatalog catalog);
 		void Deploy(string fileName);
 		bool OnSaving();

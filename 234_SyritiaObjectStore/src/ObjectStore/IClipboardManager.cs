@@ -1,11 +1,21 @@
+using System.Windows.Forms;
 using Syritia.ObjectStore.Model;
 
 namespace Syritia.ObjectStore
 {
+	/// <summary>
+	/// Copies, cuts and pastes objects of the store, and packs objects for drag and drop as <see cref="ObjectDescriptor"/>s.
+	/// </summary>
 	public interface IClipboardManager
 	{
 		bool IsSupported(object data);
-		IObject GetObject(ObjectDescriptor descriptor);
-		IObject GetObject(ObjectDescriptor descriptor, IComposite target);
+		void Copy(object data);
+		void Cut(IObject[] objects);
+		bool CanPaste(IComposite target);
+		void Paste(IComposite target);
+		IDataObject GetDragData(object[] objects);
+		ObjectDescriptor[] GetDropData(IDataObject dataObject);
+		object GetObject(ObjectDescriptor descriptor);
+		object GetObject(ObjectDescriptor descriptor, object target);
 	}
 }

@@ -24,6 +24,7 @@ namespace Syritia.ObjectStore
 		IMessageHandler MessageHandler { get; }
 
 		ITransactionDomain CreateTransactionDomain();
+		IDomainObject CreateDomainObject(Type type, string name);
 		T GetService<T>() where T : class;
 		void Validate(bool repair);
 	}

@@ -7,10 +7,15 @@ namespace Syritia.ObjectStore
 	{
 		ITransaction NextUndo { get; }
 		ITransaction NextRedo { get; }
+		bool IsTransactionActive { get; }
 		ITransaction StartTransaction(string name);
 		void CommitTransaction();
 		void RollbackTransaction();
+		bool StartTransactionIf(string name);
+		void CommitTransaction(bool started);
+		void RollbackTransaction(bool started);
 		void Undo();
 		void Redo();
+		void ClearTransactions();
 	}
 }

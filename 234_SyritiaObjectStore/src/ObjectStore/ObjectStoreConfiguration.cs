@@ -21,5 +21,10 @@ namespace Syritia.ObjectStore
 		public string ArchiveType { get; set; } = "Syritia.Internal.Archive.ProjectArchive, Syritia.ObjectStoreImpl";
 
 		public string ProjectExtension { get; set; } = ".wvs";
+
+		public string CatalogExtension { get; set; } = ".afc";
+
+		/// <summary>Whether a project keeps the catalog elements it uses in a catalog of its own.</summary>
+		public bool UseProjectCatalog { get; set; }
 	}
 }

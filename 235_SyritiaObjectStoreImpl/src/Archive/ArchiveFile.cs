@@ -80,6 +80,7 @@ namespace Syritia.Internal.Archive
 				{
 					this.file.Data = this.ToArray();
 					this.file.ArchiveImpl.MarkChanged();
+					this.file.ArchiveImpl.OnFileChanged(this.file);
 				}
 
 				base.Dispose(disposing);

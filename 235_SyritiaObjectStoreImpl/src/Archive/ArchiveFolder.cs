@@ -99,6 +99,7 @@ namespace Syritia.Internal.Archive
 			var archiveFile = (ArchiveFile)this.CreateFile(file.Name);
 			archiveFile.Data = File.ReadAllBytes(file.FullName);
 			this.ArchiveImpl.MarkChanged();
+			this.ArchiveImpl.OnFileChanged(archiveFile);
 			return archiveFile;
 		}
 
@@ -134,6 +135,7 @@ namespace Syritia.Internal.Archive
 			this.children.RemoveAll(c => string.Equals(c.Name, child.Name, StringComparison.OrdinalIgnoreCase));
 			this.children.Add(child);
 			this.ArchiveImpl.MarkChanged();
+			this.ArchiveImpl.OnCreated(child);
 		}
 
 		internal void Detach(ArchiveObject child)
@@ -141,6 +143,7 @@ namespace Syritia.Internal.Archive
 			if (this.children.Remove(child))
 			{
 				this.ArchiveImpl.MarkChanged();
+				this.ArchiveImpl.OnRemoved(child);
 			}
 		}
 

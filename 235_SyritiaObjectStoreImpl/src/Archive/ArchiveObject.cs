@@ -28,8 +28,13 @@ namespace Syritia.Internal.Archive
 			set
 			{
 				this.ArchiveImpl.CheckWritable();
+				var oldName = this.name;
 				this.name = value;
 				this.ArchiveImpl.MarkChanged();
+				if (oldName != value && this.Exists)
+				{
+					this.ArchiveImpl.OnRenamed(this, oldName);
+				}
 			}
 		}
 

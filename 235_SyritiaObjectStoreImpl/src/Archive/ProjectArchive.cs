@@ -11,12 +11,22 @@ namespace Syritia.Internal.Archive
 	/// The folders and files of a project file: a zip file whose entries are the files (with their folder
 	/// path) and empty folders (entries ending in '/'), read into memory on open and written back on save.
 	/// </summary>
-	internal class ProjectArchive : ArchiveFolder, IArchive
+	internal class ProjectArchive : ArchiveFolder, IArchive, IArchiveNotifications
 	{
+		private bool loading;
+
 		public ProjectArchive()
 			: base(null, null, string.Empty)
 		{
 		}
+
+		public event EventHandler<ArchiveObjectEventArgs> ArchiveObjectCreated;
+
+		public event EventHandler<ArchiveObjectEventArgs> ArchiveObjectRemoved;
+
+		public event EventHandler<ArchiveObjectRenamedEventArgs> ArchiveObjectRenamed;
+
+		public event EventHandler<ArchiveFileEventArgs> ArchiveFileChanged;
 
 		public event CancelEventHandler Recover;
 
@@ -63,6 +73,25 @@ namespace Syritia.Internal.Archive
 		public virtual void Open(string dataSource, FileAccess access)
 		{
 			this.Clear();
+			this.loading = true;
+			try
+			{
+				this.ReadEntries(dataSource);
+			}
+			finally
+			{
+				this.loading = false;
+			}
+
+			this.DataSource = dataSource;
+			this.ReadOnly = access == FileAccess.Read;
+			this.IsOpen = true;
+			this.Changed = false;
+			this.StateChanged?.Invoke(this, EventArgs.Empty);
+		}
+
+		private void ReadEntries(string dataSource)
+		{
 			using (var zip = System.IO.Compression.ZipFile.OpenRead(dataSource))
 			{
 				foreach (var entry in zip.Entries)
@@ -83,12 +112,6 @@ namespace Syritia.Internal.Archive
 					}
 				}
 			}
-
-			this.DataSource = dataSource;
-			this.ReadOnly = access == FileAccess.Read;
-			this.IsOpen = true;
-			this.Changed = false;
-			this.StateChanged?.Invoke(this, EventArgs.Empty);
 		}
 
 		public void Reopen(string dataSource)
@@ -155,11 +178,20 @@ namespace Syritia.Internal.Archive
 			File.Delete(dataSource);
 		}
 
+		/// <summary>Empties the archive without reporting each removal.</summary>
 		public void Clear()
 		{
-			foreach (var child in this.Children.ToList())
+			this.loading = true;
+			try
 			{
-				this.Detach(child);
+				foreach (var child in this.Children.ToList())
+				{
+					this.Detach(child);
+				}
+			}
+			finally
+			{
+				this.loading = false;
 			}
 		}
 
@@ -198,6 +230,35 @@ namespace Syritia.Internal.Archive
 		internal void MarkChanged()
 		{
 			this.Changed = true;
+		}
+
+		internal void OnCreated(ArchiveObject obj)
+		{
+			if (!this.loading)
+			{
+				this.ArchiveObjectCreated?.Invoke(this, new ArchiveObjectEventArgs(obj));
+			}
+		}
+
+		internal void OnRemoved(ArchiveObject obj)
+		{
+			if (!this.loading)
+			{
+				this.ArchiveObjectRemoved?.Invoke(this, new ArchiveObjectEventArgs(obj));
+			}
+		}
+
+		internal void OnRenamed(ArchiveObject obj, string oldName)
+		{
+			this.ArchiveObjectRenamed?.Invoke(this, new ArchiveObjectRenamedEventArgs(obj, oldName));
+		}
+
+		internal void OnFileChanged(ArchiveFile file)
+		{
+			if (!this.loading)
+			{
+				this.ArchiveFileChanged?.Invoke(this, new ArchiveFileEventArgs(file));
+			}
 		}
 
 		private System.Collections.Generic.IEnumerable<ArchiveObject> AllObjects(ArchiveFolder folder)

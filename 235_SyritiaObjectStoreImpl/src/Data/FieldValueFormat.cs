@@ -18,6 +18,12 @@ namespace Syritia.Internal.ObjectStore.Data
 		internal static string Format(object value, out string kind)
 		{
 			kind = Text;
+			if (value is Enum)
+			{
+				// Names, flag combinations and values without a name (such as an unset 0) all read back with Enum.Parse.
+				return value.ToString();
+			}
+
 			var converter = TypeDescriptor.GetConverter(value.GetType());
 			if (!(value is Array) && converter.CanConvertTo(typeof(string)) && converter.CanConvertFrom(typeof(string)))
 			{

@@ -6,5 +6,7 @@ namespace Syritia.Internal.ObjectStore.Data
 	public interface IPersistentObject
 	{
 		string TypeInfo { get; }
+
+		int Index { get; }
 	}
 }

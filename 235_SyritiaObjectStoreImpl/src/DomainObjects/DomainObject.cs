@@ -40,6 +40,7 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 			: base(original, parent, args)
 		{
 			this.virtualProperties = new Dictionary<string, object>(original.virtualProperties);
+			this.Subject = original;
 		}
 
 		protected DomainObject(DomainObject original)
@@ -58,6 +59,17 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 		string IPersistentObject.TypeInfo => this.GetType().AssemblyQualifiedName;
 
 		public bool IsCatalogObject => this.RootObject is ICatalog;
+
+		/// <summary>The project or catalog the object belongs to.</summary>
+		public IDomainRoot Root => this.RootObject as IDomainRoot;
+
+		/// <summary>The object this one was copied from (for instance a catalog element), null for an object created new or loaded.</summary>
+		public DomainObject Subject { get; }
+
+		public T GetPropertyValue<T>(string name)
+		{
+			return this.GetVirtualProperty<T>(name);
+		}
 
 		public bool ContainsProperty(string name)
 		{
@@ -124,6 +136,12 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 			this.OnPropertyChanged(propertyName);
 		}
 
+		/// <summary>The initial value of a field of an object created new.</summary>
+		protected T SetDefaultValue<T>(T value)
+		{
+			return value;
+		}
+
 		protected T GetField<T>(T value)
 		{
 			return value;
@@ -169,7 +187,7 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 			return this.FindConsumers(associationName).OfType<T>().FirstOrDefault();
 		}
 
-		protected IEnumerable<T> GetConsumers<T>() where T : class
+		protected IEnumerable<T> GetConsumers<T>()
 		{
 			return this.FindConsumers(null).OfType<T>();
 		}
@@ -265,6 +283,10 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 			}
 
 			public string Name { get; }
+
+			public string DisplayName => this.Name;
+
+			public string Unit => null;
 
 			public Type ValueType => this.Value?.GetType() ?? typeof(object);
 

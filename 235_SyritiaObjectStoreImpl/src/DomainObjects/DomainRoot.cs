@@ -47,6 +47,8 @@ namespace Syritia.ObjectStoreImpl.DomainObjects
 
 		public bool ReadOnly { get; internal set; }
 
+		public bool IsReadOnly => this.ReadOnly;
+
 		public bool IsCatalog { get; internal set; }
 
 		public string DisplayName
@@ -99,6 +101,23 @@ namespace Syritia.ObjectStoreImpl.DomainObjects
 
 		bool IComposite.HasChildren() => this.ChildObjects.Any();
 
+		public int IndexOf(IObject child) => this.ChildObjects.ToList().IndexOf(child as AutomationObject);
+
+		public bool CanAdd(Type type, string compositionName) => !this.ReadOnly;
+
+		public bool CanRemove(IObject child, string compositionName) => !this.ReadOnly && this.IndexOf(child) >= 0;
+
+		/// <summary>An object can move to a writable composite that is neither the object itself nor below it.</summary>
+		public bool CanMove(IObject child, IComposite newParent, int index, string compositionName)
+		{
+			return this.CanRemove(child, compositionName) && !newParent.Root.ReadOnly && newParent != child && !newParent.IsDescendant(child);
+		}
+
+		public void Move(IObject child, IComposite newParent, int index)
+		{
+			((DomainRoot)newParent).AttachChild("Contents", (AutomationObject)child, index, true);
+		}
+
 		public IEnumerable<T> GetChildren<T>() where T : class => this.ChildObjects.OfType<T>();
 
 		public T GetFirstChild<T>() where T : class => this.ChildObjects.OfType<T>().FirstOrDefault();
@@ -116,6 +135,8 @@ namespace Syritia.ObjectStoreImpl.DomainObjects
 
 		public IObject AddNew(Type type, string name) => this.AddObject(type, name) as IObject;
 
+		public Syritia.ObjectStore.IObjectManager ObjectManager => this.Store?.ObjectManager;
+
 		internal AutomationObject AddObject(Type type, string name)
 		{
 			var obj = this.CreateObject(type, name);
@@ -125,9 +146,9 @@ namespace Syritia.ObjectStoreImpl.DomainObjects
 
 		bool IObject.IsDescendant(IObject ancestor) => false;
 
-		IEnumerable<IObject> IObject.GetCustomers() => Enumerable.Empty<IObject>();
+		IList<IObject> IObject.GetCustomers() => new List<IObject>();
 
-		IEnumerable<IObject> IObject.GetCustomers(Type type) => Enumerable.Empty<IObject>();
+		IList<IObject> IObject.GetCustomers(Type type) => new List<IObject>();
 
 		public override AutomationObject Clone() => throw new NotSupportedException("A root cannot be cloned.");
 

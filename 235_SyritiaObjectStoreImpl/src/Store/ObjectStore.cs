@@ -26,6 +26,8 @@ namespace Syritia.Internal.ObjectStore.Model
 		private readonly List<IDomainObject> changed = new List<IDomainObject>();
 		private readonly List<IDomainObject> removed = new List<IDomainObject>();
 		private readonly Solution solution;
+		private readonly ClipboardManager clipboardManager;
+		private readonly CatalogRegistry catalogRegistry;
 		private ITransactionDomain currentTransactionDomain;
 		private int suspended;
 
@@ -38,6 +40,8 @@ namespace Syritia.Internal.ObjectStore.Model
 		{
 			this.owner = owner;
 			this.solution = new Solution(this);
+			this.clipboardManager = new ClipboardManager(this);
+			this.catalogRegistry = new CatalogRegistry(this.Configuration);
 			this.currentTransactionDomain = this.CreateTransactionDomain();
 		}
 
@@ -61,13 +65,13 @@ namespace Syritia.Internal.ObjectStore.Model
 			}
 		}
 
-		public ICatalogRegistry CatalogRegistry => null;
+		public ICatalogRegistry CatalogRegistry => this.catalogRegistry;
 
 		public ObjectStoreConfiguration Configuration { get; } = new ObjectStoreConfiguration();
 
 		public IObjectManager ObjectManager => this;
 
-		public IClipboardManager ClipboardManager => null;
+		public IClipboardManager ClipboardManager => this.clipboardManager;
 
 		public IDomainObjectManager DomainObjectManager => this;
 
@@ -80,6 +84,8 @@ namespace Syritia.Internal.ObjectStore.Model
 		public IEnumerable<IDomainModuleType> DomainModuleTypes => this.AllObjects(this.WorkingRoot).OfType<IDomainModule>().Select(m => m.ModuleType).GroupBy(t => t.Member).Select(g => g.First()).ToList();
 
 		public IDomainCatalog[] Catalogs => this.solution.Catalogs.Values.OfType<IDomainCatalog>().ToArray();
+
+		internal IEnumerable<DomainRoot> SolutionRoots => this.solution.Roots;
 
 		private DomainRoot WorkingRoot => this.solution.Root ?? throw new InvalidOperationException("No solution is open.");
 
@@ -133,17 +139,18 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		/// <summary>Copies <paramref name="obj"/> with its children into <paramref name="root"/> (not yet placed);
 		/// references to objects inside the copied tree are pointed at their copies.</summary>
-		public IDomainObject Copy(IDomainObject obj, IDomainRoot root)
+		public IDomainObject Copy(IDomainObject obj, IDomainRoot root) => (IDomainObject)this.CopyObject((AutomationObject)obj, (AutomationRoot)(root ?? this.WorkingRoot));
+
+		internal AutomationObject CopyObject(AutomationObject original, AutomationRoot root)
 		{
-			var original = (AutomationObject)obj;
-			var args = new CopyArguments((AutomationRoot)(root ?? this.WorkingRoot));
+			var args = new CopyArguments(root);
 			var copy = original.Create(original, null, args);
 			foreach (var pair in args.Copies)
 			{
 				pair.Value.ResolveReferences(copy, original, pair.Key);
 			}
 
-			return (IDomainObject)copy;
+			return copy;
 		}
 
 		public void Move(IDomainObject obj, IDomainObjectList destinationList, int index)

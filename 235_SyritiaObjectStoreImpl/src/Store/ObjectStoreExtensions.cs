@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Linq;
 using Syritia.Internal.ObjectStore.Model;
 using Syritia.ObjectStore.DomainObjects;
@@ -10,6 +12,14 @@ namespace Syritia.ObjectStore
 	/// </summary>
 	public static class ObjectStoreExtensions
 	{
+		/// <summary>The property <paramref name="name"/> marked <see cref="AssociationAttribute"/> on the type or its interfaces.</summary>
+		public static PropertyInfo AssociationProperty(this Type type, string name) => RelationProperty(type, name, typeof(AssociationAttribute));
+
+		/// <summary>The property <paramref name="name"/> marked <see cref="CompositionAttribute"/> on the type or its interfaces.</summary>
+		public static PropertyInfo CompositionProperty(this Type type, string name) => RelationProperty(type, name, typeof(CompositionAttribute));
+
+		public static T Attribute<T>(this PropertyInfo property) where T : Attribute => (T)System.Attribute.GetCustomAttribute(property, typeof(T), true);
+
 		/// <summary>The objects held in the compositions of <paramref name="domainObject"/>.</summary>
 		public static IEnumerable<IDomainObject> Children(this IDomainObject domainObject)
 		{
@@ -50,6 +60,11 @@ namespace Syritia.ObjectStore
 		public static bool IsProjectObject(this IDomainObject domainObject)
 		{
 			return (domainObject as AutomationObject)?.ObjectStore?.DomainObjectManager.IsProjectObject(domainObject) ?? false;
+		}
+
+		private static PropertyInfo RelationProperty(Type type, string name, Type attributeType)
+		{
+			return new[] { type }.Concat(type.GetInterfaces()).Select(t => t.GetProperty(name)).FirstOrDefault(p => p != null && p.IsDefined(attributeType, true));
 		}
 	}
 }

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Syritia.Components;
 using Syritia.ObjectStore;
+using Syritia.ObjectStore.DomainObjects;
 
 namespace Syritia.Internal.ObjectStore.Model
 {
@@ -15,6 +17,7 @@ namespace Syritia.Internal.ObjectStore.Model
 		public ObjectStoreManager(IServiceProvider services)
 		{
 			this.Services = services;
+			DomainObjectsHelper.CommonResourceService = services?.GetService(typeof(ICommonResourceService2)) as ICommonResourceService2 ?? DomainObjectsHelper.CommonResourceService;
 		}
 
 		public IServiceProvider Services { get; }

@@ -34,6 +34,7 @@ namespace Syritia.Internal.ObjectStore.Model
 		public event EventHandler<CatalogEventArgs> CatalogRemoved;
 		public event EventHandler<MissingCatalogEventArgs> MissingCatalog;
 		public event EventHandler<ModuleVersionConflictEventArgs> ModuleVersionConflict;
+		public event EventHandler<ProjectEventArgs> ProjectAdded;
 		public event EventHandler<EventArgs> SolutionClosed;
 		public event EventHandler<SolutionCancelEventArgs> SolutionClosing;
 		public event EventHandler<SolutionEventArgs> SolutionCreated;
@@ -92,6 +93,30 @@ namespace Syritia.Internal.ObjectStore.Model
 		public void New() => this.New(null);
 
 		public void New(string connectionString) => this.Create(connectionString, false);
+
+		public void NewClipboard()
+		{
+			this.Create(null, true);
+			this.SolutionType = SolutionType.Clipboard;
+		}
+
+		public void NewLexicon() => throw new NotSupportedException("Lexicons are not supported by this object store.");
+
+		public ILexicon AddLexicon(string fileName) => throw new NotSupportedException("Lexicons are not supported by this object store.");
+
+		/// <summary>Writes a new empty catalog file <paramref name="name"/> into the default catalog directory and adds it.</summary>
+		public ICatalog CreateCatalog(string name, CatalogMode mode)
+		{
+			var fileName = Path.Combine(this.store.Configuration.DefaultCatalogDirectory ?? Path.GetDirectoryName(Path.GetFullPath(this.ConnectionString ?? name)), name + this.store.Configuration.CatalogExtension);
+			using (var catalogStore = new ObjectStore())
+			{
+				catalogStore.Configuration.ArchiveType = this.store.Configuration.ArchiveType;
+				catalogStore.Solution.NewCatalog(fileName);
+				catalogStore.Solution.Save();
+			}
+
+			return this.AddCatalog(fileName);
+		}
 
 		public void NewCatalog() => this.NewCatalog(null);
 
@@ -245,6 +270,11 @@ namespace Syritia.Internal.ObjectStore.Model
 			}
 
 			this.SetState(SolutionStates.Open);
+			if (this.WorkingProject != null)
+			{
+				this.ProjectAdded?.Invoke(this, new ProjectEventArgs(this.WorkingProject));
+			}
+
 			this.SolutionOpened?.Invoke(this, EventArgs.Empty);
 		}
 
@@ -320,7 +350,20 @@ namespace Syritia.Internal.ObjectStore.Model
 			this.Root.CustomFileArchive = this.archive;
 			this.ConnectionString = connectionString;
 			this.SolutionType = catalog ? SolutionType.Catalog : SolutionType.Solution;
+			if (!catalog)
+			{
+				foreach (var entry in this.store.CatalogRegistry.Where(e => e.LoadOnNewSolution && File.Exists(e.Filename)))
+				{
+					this.AddKnownCatalog(entry.Filename);
+				}
+			}
+
 			this.SetState(SolutionStates.Open);
+			if (!catalog)
+			{
+				this.ProjectAdded?.Invoke(this, new ProjectEventArgs(this.Root));
+			}
+
 			this.SolutionCreated?.Invoke(this, new SolutionEventArgs(connectionString));
 		}
 

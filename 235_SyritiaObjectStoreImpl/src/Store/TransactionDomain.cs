@@ -26,6 +26,8 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		internal Transaction Current { get; private set; }
 
+		public bool IsTransactionActive => this.Current != null;
+
 		internal bool Replaying { get; private set; }
 
 		public ITransaction StartTransaction(string name)
@@ -68,6 +70,41 @@ namespace Syritia.Internal.ObjectStore.Model
 			this.Current = null;
 			this.Replay(transaction.Undo);
 			this.finished(false);
+		}
+
+		/// <summary>Starts a transaction unless one is running; the result is handed to the commit or rollback.</summary>
+		public bool StartTransactionIf(string name)
+		{
+			if (this.IsTransactionActive)
+			{
+				return false;
+			}
+
+			this.StartTransaction(name);
+			return true;
+		}
+
+		public void CommitTransaction(bool started)
+		{
+			if (started)
+			{
+				this.CommitTransaction();
+			}
+		}
+
+		public void RollbackTransaction(bool started)
+		{
+			if (started)
+			{
+				this.RollbackTransaction();
+			}
+		}
+
+		/// <summary>Forgets every transaction, so nothing can be undone or redone.</summary>
+		public void ClearTransactions()
+		{
+			this.undo.Clear();
+			this.redo.Clear();
 		}
 
 		public void Undo()

@@ -1,0 +1,9 @@
+namespace BelneVel.Atoms.Actions
+{
+    /// <summary>
+    /// A statement of a job, path or statement list.
+    /// </summary>
+    public interface IStatement : INamedDomainObject
+    {
+    }
+}

@@ -1,0 +1,158 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Windows.Forms;
+using Syritia.ObjectStore.DomainObjects;
+using Syritia.ObjectStore.Model;
+
+namespace Syritia.ObjectStoreUI.StructureProvider
+{
+    /// <summary>
+    /// One node of a <see cref="NodeObjectStructureProvider"/> tree: wraps a stored object, lists its child
+    /// objects (InnerList) and answers the drag and drop requests for it. Events are hooked to the stored
+    /// object only while the node is shown (AssignedToTag / UnassignedFromTag).
+    /// </summary>
+    public abstract class NodeObject
+    {
+        protected NodeObject(IStructureProvider provider)
+        {
+            this.Provider = provider;
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public event ListChangedEventHandler ListChanged;
+
+        public IStructureProvider Provider { get; }
+
+        public abstract object Object { get; }
+
+        public abstract object Parent { get; }
+
+        /// <summary>
+        /// The name of the stored object; setting it renames the object.
+        /// </summary>
+        public virtual string DisplayName
+        {
+            get
+            {
+                return (this.Object as IDomainObject)?.Name ?? (this.Object as IObject)?.Name ?? this.Object?.ToString();
+            }
+            set
+            {
+                if (this.Object is IDomainObject domainObject)
+                {
+                    domainObject.Name = value;
+                }
+            }
+        }
+
+        public virtual string EditableDisplayName
+        {
+            get { return this.DisplayName; }
+        }
+
+        public virtual object Image
+        {
+            get { return null; }
+        }
+
+        public virtual string ImageName
+        {
+            get { return null; }
+        }
+
+        public virtual bool AllowRename
+        {
+            get { return false; }
+        }
+
+        public virtual bool Enabled
+        {
+            get { return true; }
+        }
+
+        public virtual bool HasChildren
+        {
+            get { return this.InnerList.Count > 0; }
+        }
+
+        public IList Children
+        {
+            get { return this.InnerList; }
+        }
+
+        protected abstract IList InnerList { get; }
+
+        public int IndexOf(object obj)
+        {
+            return this.InnerList.IndexOf(obj);
+        }
+
+        public virtual bool CanAdd(IDataObject dataObject, int index)
+        {
+            return false;
+        }
+
+        public virtual bool CanMove(IDataObject dataObject, int index)
+        {
+            return false;
+        }
+
+        public virtual bool CanLink(IDataObject dataObject, int index)
+        {
+            return false;
+        }
+
+        public virtual void Add(IDataObject dataObject, int index)
+        {
+            throw new NotSupportedException("'" + this.DisplayName + "' takes no objects.");
+        }
+
+        public virtual void Move(IDataObject dataObject, int index)
+        {
+            throw new NotSupportedException("'" + this.DisplayName + "' takes no objects.");
+        }
+
+        public virtual void Link(IDataObject dataObject, int index)
+        {
+            throw new NotSupportedException("'" + this.DisplayName + "' takes no links.");
+        }
+
+        public virtual bool CanDelete()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Removing the stored object is left to the derived node; the base has nothing to remove.
+        /// </summary>
+        public virtual void Delete()
+        {
+        }
+
+        public void AssignedToTag()
+        {
+            this.OnAssignedToTag();
+        }
+
+        public void UnassignedFromTag()
+        {
+            this.OnUnassignedFromTag();
+        }
+
+        protected abstract void OnAssignedToTag();
+
+        protected abstract void OnUnassignedFromTag();
+
+        protected void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            this.PropertyChanged?.Invoke(sender, e);
+        }
+
+        protected void OnListChanged(object sender, ListChangedEventArgs e)
+        {
+            this.ListChanged?.Invoke(sender, e);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
+{
+    /// <summary>
+    /// How the online controller was matched to the offline one.
+    /// </summary>
+    internal enum ControllerMatchType
+    {
+        ControllerIdentifier,
+        LocalController,
+        Name,
+        Manual,
+    }
+}

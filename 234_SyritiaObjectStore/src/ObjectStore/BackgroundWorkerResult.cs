@@ -1,0 +1,9 @@
+namespace Syritia.ObjectStore
+{
+	public enum BackgroundWorkerResult
+	{
+		Completed,
+		Cancelled,
+		Failed,
+	}
+}

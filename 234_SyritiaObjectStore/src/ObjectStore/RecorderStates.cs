@@ -1,0 +1,9 @@
+namespace Syritia.ObjectStore
+{
+	public enum RecorderStates
+	{
+		Ready,
+		Recording,
+		Playing,
+	}
+}
