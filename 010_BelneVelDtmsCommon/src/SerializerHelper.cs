@@ -233,6 +233,30 @@ namespace BelneVel.Dtms.Common
             }
             return result;
         }
+        public static T Parse<T>(string value) where T : IXmlReadable, new()
+        {
+            T result = new T();
+            using (StringReader input = new StringReader(value))
+            {
+                using (XmlReader xmlReader = XmlReader.Create(input, new XmlReaderSettings { CheckCharacters = false }))
+                {
+                    xmlReader.Deserialize(new Action<XmlReader>(result.ReadXml));
+                }
+            }
+            return result;
+        }
+        public static T LoadFromFile<T>(string path) where T : IXmlReadable, new()
+        {
+            T result = new T();
+            using (Stream stream = File.OpenRead(path))
+            {
+                using (XmlReader xmlReader = XmlReader.Create(stream, new XmlReaderSettings { CheckCharacters = false }))
+                {
+                    xmlReader.Deserialize(new Action<XmlReader>(result.ReadXml));
+                }
+            }
+            return result;
+        }
         public static byte[] ParseHexBinary(string value)
         {
             if (value == null)
@@ -574,6 +598,10 @@ namespace BelneVel.Dtms.Common
                 value.WriteXml(xmlWriter);
             }
             return string.Intern(stringBuilder.ToString());
+        }
+        public static string ToString<T>(T value) where T : IXmlSerializable, IXmlWritable
+        {
+            return ToString((IXmlWritable)value);
         }
         public static string ToString(IXmlWritable value)
         {
@@ -983,6 +1011,16 @@ namespace BelneVel.Dtms.Common
             if (!string.IsNullOrEmpty(arrayLocalName))
             {
                 writer.WriteEndElement();
+            }
+        }
+        public static void WriteXml<T>(this IEnumerable<T> list, XmlWriter writer) where T : IXmlWritable
+        {
+            if (list != null)
+            {
+                foreach (T current in list)
+                {
+                    current.WriteXml(writer);
+                }
             }
         }
         public static byte[] WriteXmlToByteArray<C, M>(Func<C, M> createMethod, C contextObject, params object[] param) where M : IXmlWritable

@@ -71,5 +71,21 @@ namespace BelneVel.Atoms {
 		/// Access under Domains folder
 		/// </summary>
 		Domains = 0x00000FFF00000000,
+		Visible = GrantVisible,
+		Writeable = GrantWriteable,
+		Expandable = GrantExpandable,
+		Restorable = GrantRestorable,
+		VisibleDenied = DenyVisible,
+		WriteableDenied = DenyWriteable,
+		ExpandableDenied = DenyExpandable,
+		RestorableDenied = DenyRestorable,
+		Tool = ToolGuid,
+		ToolSpecific = ToolGuid,
+		UserSpecific = UserCertificate | UserName | UserDomain | UserKrc,
+		EnvironmentSpecific = Environment,
+		DomainMask = Domains,
+		DefaultRead = GrantVisible | GrantExpandable,
+		DefaultWrite = GrantWriteable,
+		IgnoreWriteOnVisibleProperty = DenyWriteable,
 	};
 }

@@ -75,7 +75,7 @@ namespace BelneVel.AtomsServices
         /// <param name="objectStore">The ObjectStore.</param>
         /// <param name="name">The name of the new object.</param>
         /// <returns>The domain type.</returns>        
-        public static T CreateDomainObject<T>(this Syritia.ObjectStore.IObjectStore objectStore, string name) where T : class
+        public static T CreateDomainObject<T>(this Syritia.ObjectStore.IObjectStore objectStore, string name = null) where T : class
         {
 	        try
 	        {

@@ -10,7 +10,6 @@ namespace BelneVel.AtomsServices
   using Syritia.ObjectStore;
   using Syritia.ObjectStore.DomainObjects;
   using Syritia.ObjectStore.Model;
-  using Syritia.ObjectStore.Utilities;
   using Syritia.UIFramework;
   using BelneVel.AFApplicationCore;
   using BelneVel.Atoms;
@@ -23,16 +22,12 @@ namespace BelneVel.AtomsServices
   using BelneVel.AtomsServices.ActionsServices;
   using BelneVel.AtomsServices.CatalogServices;
   using BelneVel.AtomsServices.CellServices;
-  using BelneVel.AtomsServices.CodeGeneration;
   using BelneVel.AtomsServices.Commands;
-  using BelneVel.AtomsServices.Configurations;
   using BelneVel.AtomsServices.CriticalParameters;
   using BelneVel.AtomsServices.DeviceControllerServices;
   using BelneVel.AtomsServices.DomainObjectAbstraction;
   using BelneVel.AtomsServices.ExtensionMethods;
   using BelneVel.AtomsServices.FeatureAccess;
-  using BelneVel.AtomsServices.FileHistory;
-  using BelneVel.AtomsServices.FileHistory.Serialization;
   using BelneVel.AtomsServices.Interfaces;
   using BelneVel.AtomsServices.Interfaces.CellServices;
   using BelneVel.AtomsServices.Interfaces.CodeGeneration;
@@ -43,7 +38,6 @@ namespace BelneVel.AtomsServices
   using BelneVel.AtomsServices.Interfaces.FileWatchers;
   using BelneVel.AtomsServices.Interfaces.MotionNodeServices;
   using BelneVel.AtomsServices.Interfaces.OptionHandling;
-  using BelneVel.AtomsServices.Interfaces.PathServices;
   using BelneVel.AtomsServices.Interfaces.PhysicalObjectServices;
   using BelneVel.AtomsServices.Interfaces.ProjectMonitoring;
   using BelneVel.AtomsServices.KinematicMachineServices;
@@ -57,14 +51,12 @@ namespace BelneVel.AtomsServices
   using BelneVel.AtomsServices.OptionHandling.FileDelete;
   using BelneVel.AtomsServices.OptionHandling.FileManipulations;
   using BelneVel.AtomsServices.OptionHandling.Logging;
-  using BelneVel.AtomsServices.OptionHandling.ModifiedFiles;
   using BelneVel.AtomsServices.PathServices;
   using BelneVel.AtomsServices.PhysicalObjectServices;
   using BelneVel.AtomsServices.ProjectHistory;
   using BelneVel.AtomsServices.ProjectTemplatesHandling;
   using BelneVel.AtomsServices.PropertiesRootNotification;
   using BelneVel.AtomsServices.Services;
-  using BelneVel.AtomsServices.TransactionManagement;
   using BelneVel.AtomsServicesInterfaces;
   using BelneVel.AtomsServicesInterfaces.ActionsServices;
   using BelneVel.AtomsServicesInterfaces.KinematicMachineServices;
@@ -964,7 +956,7 @@ namespace BelneVel.AtomsServices
     /// <summary>
     /// This is set in Initialize; members that use it before then find it null.
     /// </summary>
-    internal IContainer TypeLoader { get; private set; }
+    internal BelneVel.CoreUtil.DependencyInjection.IContainer TypeLoader { get; private set; }
 
     internal IUIFramework2 UiFramework
     {
@@ -1042,7 +1034,7 @@ namespace BelneVel.AtomsServices
     {
       // Registrations are made later, when framework startup is completing, because the
       // option-handling services need the framework to be ready.
-      TypeLoader = new Container(ComponentFramework);
+      TypeLoader = new BelneVel.CoreUtil.DependencyInjection.Container(ComponentFramework);
 
       this.ComponentFramework.StartupCompleting += this.OnComponentFrameworkStartupCompleting;
     }

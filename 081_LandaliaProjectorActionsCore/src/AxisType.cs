@@ -9,6 +9,8 @@ namespace Landalia.Projector.ActionsCore
 
         Rotatory,
 
-        Endless
+        Endless,
+
+        Rotational
     }
 }

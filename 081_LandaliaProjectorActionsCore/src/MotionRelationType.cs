@@ -7,6 +7,10 @@ namespace Landalia.Projector.ActionsCore
     {
         AttachedToFlange,
 
-        CoupledMathematically
+        CoupledMathematically,
+
+        Linear,
+
+        Gantry
     }
 }

@@ -10,6 +10,10 @@ namespace BelneVel.CoreUtil
     {
         private bool disposed;
 
+        protected LightWeightService()
+        {
+        }
+
         protected LightWeightService(IServiceProvider serviceProvider)
         {
             this.ServiceProvider = serviceProvider;

@@ -22,6 +22,24 @@ namespace BelneVel.Contracts.DeviceInfo
     /// VSS
     /// </summary>
     [EnumMember]
-    VSS
+    VSS,
+    [EnumMember]
+    None,
+    [EnumMember]
+    Undefined,
+    [EnumMember]
+    KRController,
+    [EnumMember]
+    VirtualKRController,
+    [EnumMember]
+    NoController,
+    [EnumMember]
+    KR_C,
+    [EnumMember]
+    VKR_C,
+    [EnumMember]
+    NVC,
+    [EnumMember]
+    CellTierController
   }
 }

@@ -27,6 +27,24 @@ namespace BelneVel.Contracts.DeviceInfo
 
     [EnumMember,
     LocalizedDescription(@"EitherOptions", typeof(Resources))]
-    EitherOptions
+    EitherOptions,
+
+    [EnumMember]
+    OPTION,
+
+    [EnumMember]
+    KRC,
+
+    [EnumMember]
+    Krc,
+
+    [EnumMember]
+    Controller,
+
+    [EnumMember]
+    ControllerVersion,
+
+    [EnumMember]
+    Software
   }
 }

@@ -14,6 +14,8 @@ namespace BelneVel.Contracts.Discovery
     Finished,
     Add,
     Remove,
-    Change
+    Change,
+    Create = Add,
+    Delete = Remove
   }
 }

@@ -6,6 +6,7 @@ namespace BelneVel.Atoms.Device
     public enum DigitalInputOutputNumbersEnum
     {
         SmallInputOutputRange = 4096,
-        ExtendedInputOutputRange = 8192
+        ExtendedInputOutputRange = 8192,
+        All = ExtendedInputOutputRange
     }
 }

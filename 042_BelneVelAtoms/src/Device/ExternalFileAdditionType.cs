@@ -29,5 +29,16 @@ namespace BelneVel.Atoms.Device
 
         [EnumMember]
         ForcedManual = 0x8,
+
+        [EnumMember]
+        ProjectDocumentation = 0x10,
+
+        [EnumMember]
+        OnCopy = 0x20,
+        [EnumMember]
+        DefaultFile = 0x40,
+        Automatically = Automatic,
+        AddedAutomatically = Automatic,
+        External = SavedExternal,
     }
 }

@@ -19,6 +19,19 @@ namespace BelneVel.Atoms.Device
         DigitalOutputs,
         BinaryInputs,
         BinaryOutputs,
-        ProcessParameters
+        ProcessParameters,
+        TimerResourceList = Timers,
+        CounterResourceList = Counters,
+        FlagResourceList = Flags,
+        CycFlagResourceList = CycFlags,
+        AnInResourceList = AnalogInputs,
+        AnOutResourceList = AnalogOutputs,
+        DigitalInputResourceList = DigitalInputs,
+        DigitalOutputResourceList = DigitalOutputs,
+        BinaryInputResourceList = BinaryInputs,
+        BinaryOutputResourceList = BinaryOutputs,
+        ProcessParameterResourceList = ProcessParameters,
+        DigitalIo = DigitalInputs,
+        InputState = ProcessParameters + 1
     }
 }

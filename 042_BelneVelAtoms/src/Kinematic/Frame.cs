@@ -26,6 +26,17 @@ namespace BelneVel.Atoms.Kinematic
         {
         }
 
+        public Frame(Frame other)
+            : this(other.X, other.Y, other.Z, other.A, other.B, other.C)
+        {
+        }
+
+        /// <summary>The frame <paramref name="other"/> given relative to this frame, expressed in the parent of this frame.</summary>
+        public Frame Multiply(Frame other) => (new ComputationalFrame(this) * new ComputationalFrame(other)).ToFrame();
+
+        /// <summary>The inverse transformation.</summary>
+        public Frame Invert() => (!new ComputationalFrame(this)).ToFrame();
+
         public double X { get; set; }
 
         public double Y { get; set; }
@@ -52,6 +63,8 @@ namespace BelneVel.Atoms.Kinematic
         {
             return ToKRL();
         }
+
+        public bool IsEmpty => this == Zero;
 
         public static bool operator ==(Frame f1, Frame f2)
         {

@@ -17,7 +17,8 @@ namespace BelneVel.Atoms.Kinematic
         T2 = 3,  //measured by test in dedicated velocity range
         AUT = 4, //same as AUT in 2.5
         EX = 5,  //(MASS)set by command due to altering the load (tool)
-        MANUAL = 6
+        MANUAL = 6,
+        Xyz = 7
 
     }
 }

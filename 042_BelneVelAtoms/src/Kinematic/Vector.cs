@@ -19,6 +19,8 @@ namespace BelneVel.Atoms.Kinematic
             Z = z;
         }
 
+        public static Vector Zero => new Vector();
+
         public double X { get; set; }
 
         public double Y { get; set; }

@@ -9,5 +9,7 @@ namespace BelneVel.Atoms.KinematicMachine
         Linear = 1,
         Rotatory = 3,
         Endless = 5,
+        Translational = Linear,
+        External = 7,
     }
 }

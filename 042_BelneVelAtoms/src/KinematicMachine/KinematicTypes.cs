@@ -32,6 +32,7 @@ namespace BelneVel.Atoms.KinematicMachine
 		/// An external kinematic.
 		/// </summary>
 		ExternalKinematic = 1,
+		SER = 2,
 	}
 
 	/// <summary>

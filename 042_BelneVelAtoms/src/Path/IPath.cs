@@ -94,6 +94,20 @@ namespace BelneVel.Atoms.Path
 		/// A spline path.
 		/// </summary>
 		Spline,
+
+		/// <summary>
+		/// An axes path.
+		/// </summary>
+		Axes,
+
+		/// <summary>
+		/// A PTP path.
+		/// </summary>
+		PtpPath,
+
+		Joint,
+
+		Cartesian,
 	}
     /// <summary>
     /// Describes a type of motion interpolation.
@@ -119,5 +133,9 @@ namespace BelneVel.Atoms.Path
 		/// SPLINE interpolation.
 		/// </summary>
 		SPLINE,
+
+		Ptp = PTP,
+
+		Spline = SPLINE,
 	}
 }

@@ -284,7 +284,7 @@ namespace LANDALIA.klib.kplan {
         }
 
         public void Add(Path x) {
-            kplanPINVOKE.PathVector_Add(swigCPtr, kplan.Path.getCPtr(x));
+            kplanPINVOKE.PathVector_Add(swigCPtr, klib.kplan.Path.getCPtr(x));
             if (kplanPINVOKE.SWIGPendingException.Pending) throw kplanPINVOKE.SWIGPendingException.Retrieve();
         }
 
@@ -338,7 +338,7 @@ namespace LANDALIA.klib.kplan {
         }
 
         private void setitem(int index, Path val) {
-            kplanPINVOKE.PathVector_setitem(swigCPtr, index, kplan.Path.getCPtr(val));
+            kplanPINVOKE.PathVector_setitem(swigCPtr, index, klib.kplan.Path.getCPtr(val));
             if (kplanPINVOKE.SWIGPendingException.Pending) throw kplanPINVOKE.SWIGPendingException.Retrieve();
         }
 
@@ -357,7 +357,7 @@ namespace LANDALIA.klib.kplan {
         }
 
         public void Insert(int index, Path x) {
-            kplanPINVOKE.PathVector_Insert(swigCPtr, index, kplan.Path.getCPtr(x));
+            kplanPINVOKE.PathVector_Insert(swigCPtr, index, klib.kplan.Path.getCPtr(x));
             if (kplanPINVOKE.SWIGPendingException.Pending) throw kplanPINVOKE.SWIGPendingException.Retrieve();
         }
 
@@ -377,7 +377,7 @@ namespace LANDALIA.klib.kplan {
         }
 
         public static PathVector Repeat(Path value, int count) {
-            global::System.IntPtr cPtr = kplanPINVOKE.PathVector_Repeat(kplan.Path.getCPtr(value), count);
+            global::System.IntPtr cPtr = kplanPINVOKE.PathVector_Repeat(klib.kplan.Path.getCPtr(value), count);
             // Like GetRange, a zero pointer yields null. Otherwise the caller owns the new vector
             // and should dispose it.
             PathVector ret = (cPtr == global::System.IntPtr.Zero) ? null : new PathVector(cPtr, true);

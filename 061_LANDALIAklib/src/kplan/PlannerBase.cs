@@ -88,10 +88,10 @@ namespace LANDALIA.klib.kplan {
         /// <param name="solutions">vector of plannerPaths, empty if no solution was found.</param>
         /// <param name="planSettings">settings for the planning process</param>
         /// <returns>PLANNER_RESULT_CODE</returns>
-        public int plan(kplan.PathVector solutions, kplan.PlanSettings planSettings) {
+        public int plan(klib.kplan.PathVector solutions, klib.kplan.PlanSettings planSettings) {
             // The result is returned as a plain int rather than PLANNER_RESULT_CODE, so compare it
             // against the enum by casting. Zero means OK and every failure is negative.
-            int ret = kplanPINVOKE.PlannerBase_plan(swigCPtr, kplan.PathVector.getCPtr(solutions), kplan.PlanSettings.getCPtr(planSettings));
+            int ret = kplanPINVOKE.PlannerBase_plan(swigCPtr, klib.kplan.PathVector.getCPtr(solutions), klib.kplan.PlanSettings.getCPtr(planSettings));
             // A failure reported by the native side is stored as pending during the call and
             // rethrown here, so the result code is returned only when the native call completed
             // without raising.

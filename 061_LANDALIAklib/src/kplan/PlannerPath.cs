@@ -69,7 +69,7 @@ namespace LANDALIA.klib.kplan {
       /// <summary>
       /// Save the status of the planner after a planning process.
       /// </summary>
-      public void setPlannerStatus(kplan.PlannerStatus plannerStatus) {
+      public void setPlannerStatus(klib.kplan.PlannerStatus plannerStatus) {
         kplanPINVOKE.PlannerPath_setPlannerStatus(swigCPtr, (int)plannerStatus);
         if (kplanPINVOKE.SWIGPendingException.Pending) throw kplanPINVOKE.SWIGPendingException.Retrieve();
       }
@@ -176,8 +176,8 @@ namespace LANDALIA.klib.kplan {
         return ret;
       }
 
-      public void append(kplan.PlannerPath newPath) {
-        kplanPINVOKE.PlannerPath_append(swigCPtr, kplan.PlannerPath.getCPtr(newPath));
+      public void append(klib.kplan.PlannerPath newPath) {
+        kplanPINVOKE.PlannerPath_append(swigCPtr, klib.kplan.PlannerPath.getCPtr(newPath));
         if (kplanPINVOKE.SWIGPendingException.Pending) throw kplanPINVOKE.SWIGPendingException.Retrieve();
       }
 
@@ -186,8 +186,8 @@ namespace LANDALIA.klib.kplan {
         if (kplanPINVOKE.SWIGPendingException.Pending) throw kplanPINVOKE.SWIGPendingException.Retrieve();
       }
 
-      public kplan.PlannerStatus getPlannerStatus() {
-        kplan.PlannerStatus ret = (kplan.PlannerStatus)kplanPINVOKE.PlannerPath_getPlannerStatus(swigCPtr);
+      public klib.kplan.PlannerStatus getPlannerStatus() {
+        klib.kplan.PlannerStatus ret = (klib.kplan.PlannerStatus)kplanPINVOKE.PlannerPath_getPlannerStatus(swigCPtr);
         if (kplanPINVOKE.SWIGPendingException.Pending) throw kplanPINVOKE.SWIGPendingException.Retrieve();
         return ret;
       }

@@ -627,6 +627,15 @@ namespace BelneVel.Krl2.Analysers {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Only constant integer indices are allowed in a data file.
+        /// </summary>
+        internal static string NoAdditionInDatFile {
+            get {
+                return ResourceManager.GetString("NoAdditionInDatFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Only an array of chars is allowed to assign &apos;{0}&apos; of type &apos;{1}&apos; to type &apos;{2}&apos;.
         /// </summary>
         internal static string OnlyCharArrayAllowed {

@@ -75,7 +75,7 @@ namespace BelneVel.Krl2.Analysers
         /// Source and sub files are checked per function through their symbol tables; data files
         /// are checked through their declaration list.
         /// </summary>
-        public override void Analyse(Module module, string filePath)
+        public override void Analyse(IKrlModule module, string filePath)
         {
             if (filePath.IsSrcOrSubFile())
             {
@@ -87,13 +87,18 @@ namespace BelneVel.Krl2.Analysers
 
             if (filePath.IsDatFile())
             {
-                AnalyzeDeclarationList(module.DeclarationList);
+                AnalyzeDeclarationList((DeclarationList)module.DeclarationList);
             }
         }
 
         public override FileType GetAnalyserType()
         {
             return FileType.All;
+        }
+
+        public override object Clone()
+        {
+            return new ArrayIndexAnalyzer();
         }
 
         #endregion Overrides of AnalyserBase
@@ -202,7 +207,7 @@ namespace BelneVel.Krl2.Analysers
         
         private void AnalyzeArrayInitialization(IKrlArrayInitialization arrayInitialization, int allowedLength)
         {
-            if (!arrayInitialization.Constant.IsConstantString())
+            if (!(arrayInitialization.Constant is IKrlConstantString))
             {
                 return;
             }
@@ -234,7 +239,7 @@ namespace BelneVel.Krl2.Analysers
         {
             foreach (SymbolTableEntry entry in declarationList.SymbolTable)
             {
-                Id firstDeclaration = entry.Declarations.FirstOrDefault();
+                Id firstDeclaration = entry.Declarations.FirstOrDefault()?.As<Id>();
                 if (firstDeclaration != null)
                 {
                     IVariableDeclaration declaration = firstDeclaration.GetDeclaration() as IVariableDeclaration
@@ -415,7 +420,7 @@ namespace BelneVel.Krl2.Analysers
                 }
                 else
                 {
-                    if (TryGetArrayDeclaration(entry.Declarations.FirstOrDefault(),
+                    if (TryGetArrayDeclaration(entry.Declarations.FirstOrDefault()?.As<Id>(),
                         id,
                         out IVariableDeclaration arrayDeclaration))
                     {
@@ -517,7 +522,7 @@ namespace BelneVel.Krl2.Analysers
                 return;
             }
 
-            if (!declaration.TryGetMember(component.Name, out StrucMember member))
+            if (!declaration.TryGetMember(component.Name, out IKrlStrucMember member))
             {
                 return;
             }
@@ -604,7 +609,7 @@ namespace BelneVel.Krl2.Analysers
         {
             return declaration.GetIds()
                 .FirstOrDefault(id =>
-                    string.Equals(id.Name, referenceName, StringComparison.InvariantCultureIgnoreCase));
+                    string.Equals(id.Name, referenceName, StringComparison.InvariantCultureIgnoreCase))?.As<Id>();
         }
     }
 

@@ -692,7 +692,7 @@ namespace BelneVel.Krl2.Analysers
                 return;
             }
 
-            if (this.IsSuppressed(variableDeclaration.GetComment(), AssignmentTypeMismatch))
+            if (this.IsSuppressed(this.GetComment(variableDeclaration), AssignmentTypeMismatch))
             {
                 return;
             }
@@ -891,7 +891,7 @@ namespace BelneVel.Krl2.Analysers
 
         private void MarkInvalidStructMember(IKrlAssignment assignment)
         {
-            if (this.IsSuppressed(assignment.GetComment(), UnknownMember))
+            if (this.IsSuppressed(this.GetComment(assignment), UnknownMember))
             {
                 return;
             }

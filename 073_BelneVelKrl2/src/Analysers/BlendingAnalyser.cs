@@ -148,10 +148,10 @@ namespace BelneVel.Krl2.Analysers
 		{
 			var blendingMotion = statement as IMotionBlending;
 			if (blendingMotion != null)
-				return blendingMotion.FirstBlendingParameter != BlendingParameterKind.None;
+				return blendingMotion.FirstBlendingParameter != BlendingParameters.None;
 
 			var blendingSpline = statement as IKrlSplineSegment;
-			return blendingSpline != null && blendingSpline.BlendingParameter != BlendingParameterKind.None;
+			return blendingSpline != null && blendingSpline.BlendingParameter != BlendingParameters.None;
 
 		}
 

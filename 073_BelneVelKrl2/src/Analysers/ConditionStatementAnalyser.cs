@@ -420,7 +420,7 @@ namespace BelneVel.Krl2.Analysers
         private void EnsureCompatibelTypes(IKrlExpression expression, string filePath)
         {
             // Without a comparison operator there is only one operand and nothing to compare.
-            if (expression.Operator.OperatorType == ExpressionOperatorType.None)
+            if (expression.Operator.OperatorType == EqualityOperatorType.None)
             {
                 return;
             }

@@ -250,6 +250,25 @@ namespace BelneVel.Krl2.Compare
             return differences;
         }
 
+        /// <summary>
+        /// Compares two matched declarations that are not variable declarations. Array initializations are compared by
+        /// value, so the differing nodes are the two values; any other declaration by its KRL text.
+        /// </summary>
+        private bool AreEqual(Declaration left, Declaration right, out IKrlNode leftNode, out IKrlNode rightNode)
+        {
+            if (left is ArrayInitialization leftInitialization && right is ArrayInitialization rightInitialization
+                && leftInitialization.Constant != null && rightInitialization.Constant != null)
+            {
+                leftNode = leftInitialization.Constant;
+                rightNode = rightInitialization.Constant;
+                return !this.Compare(leftInitialization.Constant, rightInitialization.Constant).Any();
+            }
+
+            leftNode = left;
+            rightNode = right;
+            return string.Equals(left.ToKrl().Trim(), right.ToKrl().Trim(), this.Options.StringComparison);
+        }
+
         private IList<ICompareDifference> CompareInternal(DeclarationList left, DeclarationList right, bool stopOnFirstDifference = false)
         {
             // The files are stored in fields because every Difference created during this
@@ -360,12 +379,12 @@ namespace BelneVel.Krl2.Compare
                 // The modifier node is used when present, otherwise the whole declaration, so the
                 // difference always has a node on each side even when the modifier is missing on
                 // one side.
-                yield return new Difference(ChangeType.Changed, left.ConstantModifier ?? (IKrlNode)left, right.ConstantModifier ?? right, this.leftFile, this.rightFile);
+                yield return new Difference(ChangeType.Changed, left.ConstantModifier ?? (IKrlNode)left, right.ConstantModifier ?? (IKrlNode)right, this.leftFile, this.rightFile);
             }
 
             if (left.Global != right.Global)
             {
-                yield return new Difference(ChangeType.Changed, left.GlobalModifier ?? (IKrlNode)left, right.GlobalModifier ?? right, this.leftFile, this.rightFile);
+                yield return new Difference(ChangeType.Changed, left.GlobalModifier ?? (IKrlNode)left, right.GlobalModifier ?? (IKrlNode)right, this.leftFile, this.rightFile);
             }
 
             if (nameDifference != null)

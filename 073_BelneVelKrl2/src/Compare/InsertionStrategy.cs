@@ -21,6 +21,11 @@ namespace BelneVel.Krl2.Compare
         /// <summary>
         /// The second bit flag, value 2.
         /// </summary>
-        CreateSourceFold = 1 << 1
+        CreateSourceFold = 1 << 1,
+
+        /// <summary>
+        /// Places a declaration inside the destination fold of the same name (the same flag as <see cref="MatchFold"/>).
+        /// </summary>
+        MergeInsideFold = MatchFold
     }
 }

@@ -78,6 +78,11 @@ namespace BelneVel.Krl2.Contracts
         /// <summary>
         /// A return value.
         /// </summary>
-        Call_Stack
+        Call_Stack,
+
+        /// <summary>
+        /// A numeric value whose exact type (INT or REAL) is not fixed.
+        /// </summary>
+        PrimitiveAtom
     }
 }

@@ -14,6 +14,11 @@ namespace BelneVel.Krl2.Contracts
         None = 0,
 
         /// <summary>
+        /// No blending parameter given (the same value as <see cref="None"/>).
+        /// </summary>
+        Undefined = None,
+
+        /// <summary>
         /// Takes CDIS into account for blending.
         /// </summary>
         C_Dis = 1,

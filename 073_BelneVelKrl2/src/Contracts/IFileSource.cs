@@ -5,7 +5,7 @@ namespace BelneVel.Krl2.Contracts
     /// <summary>
     /// Abstract file source; content is read through OpenRead rather than straight from FullPath.
     /// </summary>
-    internal interface IFileSource
+    public interface IFileSource
     {
         string FullPath { get; }
 

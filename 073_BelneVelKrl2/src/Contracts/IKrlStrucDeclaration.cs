@@ -12,6 +12,8 @@ namespace BelneVel.Krl2.Contracts
 
     new string Name { get; }
 
+    IKrlDataType Type { get; }
+
     /// <summary>
     /// Returns false rather than throwing when the member is absent.
     /// </summary>

@@ -5,7 +5,7 @@ namespace BelneVel.Krl2.Contracts
     /// <summary>
     /// The THEN branch of an IF statement.
     /// </summary>
-    public interface IKrlThenBlock : IStatementContainer
+    public interface IKrlThenBlock : IStatementContainer, ObjectModel.ICommentedItem
     {
     }
 }

@@ -159,7 +159,7 @@ namespace BelneVel.Krl2.Contracts
 			{
 				if (template.EndIo == null)
 				{
-					template.EndIo = new Io();
+					template.EndIo = new ObjectModel.Io();
 				}
 
 				template.EndIo.Index = endIndex.Value;
@@ -209,7 +209,7 @@ namespace BelneVel.Krl2.Contracts
 
 			if (template.StartIo == null)
 			{
-				template.StartIo = new Io();
+				template.StartIo = new ObjectModel.Io();
 			}
 			template.StartIo.Index = startIndex.Value;
 			template.IsDefined = null;

@@ -9,6 +9,7 @@ namespace BelneVel.Krl2.Contracts
     DigitalInput,
     DigitalOutput,
     AnalogInput,
-    AnalogOutput
+    AnalogOutput,
+    NotValid
   }
 }

@@ -42,11 +42,11 @@ namespace BelneVel.Krl2.Finders
             {
                 // These are independent ifs, not else-ifs. A statement that matches several of
                 // these types yields calls from each match, in the order of the checks.
-                if (statement is Call call)
+                if (statement is Call callStatement)
                 {
                     // The call itself is yielded before any calls nested in its arguments.
-                    yield return call;
-                    foreach (var argument in call.Arguments)
+                    yield return callStatement;
+                    foreach (var argument in callStatement.Arguments)
                     {
                         foreach (var componentCall in GetCalls(argument))
                         {

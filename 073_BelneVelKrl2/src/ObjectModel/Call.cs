@@ -117,7 +117,7 @@ namespace BelneVel.Krl2.ObjectModel
                 return false;
             }
 
-            if (precision == MatchPrecision.ArgumentCount)
+            if (precision == MatchPrecision.ParameterCount)
             {
                 return true;
             }

@@ -9,7 +9,7 @@ namespace BelneVel.Krl2.ObjectModel
   /// Opening fold marker. The fold text is held in the inherited Comment, so Value and Comment are
   /// the same data.
   /// </summary>
-  internal class DeclarationFold : Declaration, IInternalFold
+  internal class DeclarationFold : Declaration, IKrlFold, IInternalFold
   {
     public void SetEndFold(IKrlEndFold endFold)
     {

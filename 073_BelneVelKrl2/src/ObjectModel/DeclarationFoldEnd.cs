@@ -8,7 +8,7 @@ namespace BelneVel.Krl2.ObjectModel
   /// <summary>
   /// Closing fold marker. As with the opening marker, Value is stored in the inherited Comment.
   /// </summary>
-  internal class DeclarationFoldEnd : Declaration, IInternalEndFold
+  internal class DeclarationFoldEnd : Declaration, IKrlEndFold, IInternalEndFold
   {
     /// <inheritdoc/>
     public override object Clone()

@@ -29,7 +29,7 @@ namespace BelneVel.Krl2.ObjectModel
         {
           // An unknown custom type is resolved lazily from the model's type cache the first time
           // Type is read, and the result is written into the shared type object.
-          if (c.Type == CustomDataType.CustomType.Unknown && c.Name != null && HasModule && Module.HasModel 
+          if (c.Type == KnownCustomTypes.Unknown && c.Name != null && HasModule && Module.HasModel 
             && Module.Model.TypeCache.Contains(c.Name))
           {
             c.Type = Module.Model.TypeCache.GetType(c.Name).Type;

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Parsing;
 using BelneVel.Krl2.Annotations;
@@ -33,6 +35,27 @@ namespace BelneVel.Krl2.ObjectModel
     IKrlConstantModifier IKrlDeclarationWithModifiers.ConstantModifier
     {
       get { return ConstantModifier; }
+    }
+
+    /// <summary>
+    /// The references to <paramref name="name"/> that this declaration is visible to: inside a function that function,
+    /// otherwise the functions of the own module, or of every module when the declaration is global. Functions that
+    /// declare the name themselves hide this declaration.
+    /// </summary>
+    protected IEnumerable<IKrlIdentifierReference> FindReferences(string name)
+    {
+      if (name == null || !HasModule)
+        return Enumerable.Empty<IKrlIdentifierReference>();
+
+      var function = GetParent<Function>();
+      if (function != null)
+        return function.GetIdReferences(name, true);
+
+      var modules = Global && Module.HasModel ? Module.Model.GetModules() : new[] { Module };
+      return modules.Where(m => m.HasSourceFile())
+        .SelectMany(m => m.SourceFile.GetFunctions())
+        .Where(f => !f.SymbolTable.ContainsDeclaration(name))
+        .SelectMany(f => f.GetIdReferences(name, true));
     }
 
     internal Const ConstantModifier { get; set; }

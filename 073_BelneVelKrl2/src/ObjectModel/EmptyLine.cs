@@ -9,7 +9,7 @@ namespace BelneVel.Krl2.ObjectModel
     /// <summary>
     /// A line with no statement, holding at most an end-of-line comment.
     /// </summary>
-    internal class EmptyLine : Statement, IMultiElementLine
+    internal class EmptyLine : Statement, IKrlEmptyLine, IMultiElementLine
     {
         public override int Column
         {

@@ -91,6 +91,8 @@ namespace BelneVel.Krl2.ObjectModel
 
         public IKrlIdentifier Identifier { get { return Id; } }
 
+        public IEnumerable<IKrlIdentifierReference> GetReferences() => FindReferences(Name);
+
         public IEnumerable<IKrlEnumItem> Items
         {
             get { return items; }

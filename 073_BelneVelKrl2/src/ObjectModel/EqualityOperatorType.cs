@@ -11,6 +11,11 @@ namespace BelneVel.Krl2.ObjectModel
         Less = 3,
         LessEqual = 4,
         Greater = 5,
-        GreaterEqual = 6
+        GreaterEqual = 6,
+
+        // Other names of the same values, as the expression helpers use them: a lone operand is an assignment.
+        Assignment = None,
+        LessOrEqual = LessEqual,
+        GreaterOrEqual = GreaterEqual
     }
 }

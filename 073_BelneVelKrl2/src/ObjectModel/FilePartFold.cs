@@ -8,7 +8,7 @@ namespace BelneVel.Krl2.ObjectModel
     /// Fold opening at file level; it also has the statement-fold shape so fold pairing code can
     /// treat it alike.
     /// </summary>
-    internal class FilePartFold : FilePart, IFilePartFold, IInternalFold
+    internal class FilePartFold : FilePart, IFilePartFold, ICommentedItem, IInternalFold
     {
         public override object Clone()
         {

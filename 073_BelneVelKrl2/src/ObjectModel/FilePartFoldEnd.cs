@@ -7,7 +7,7 @@ namespace BelneVel.Krl2.ObjectModel
     /// <summary>
     /// File-level fold end, paired back to its opening fold through SetFold.
     /// </summary>
-    internal class FilePartFoldEnd : FilePart, IFilePartFoldEnd, IInternalEndFold
+    internal class FilePartFoldEnd : FilePart, IFilePartFoldEnd, ICommentedItem, IInternalEndFold
     {
         public string Comment { get; set; }
 

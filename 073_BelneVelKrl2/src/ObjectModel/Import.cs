@@ -1,6 +1,8 @@
 using BelneVel.Krl2.Annotations;
 using BelneVel.Krl2.Contracts;
 using System;
+using System.Collections.Generic;
+using System.Text;
 
 namespace BelneVel.Krl2.ObjectModel
 {
@@ -12,6 +14,31 @@ namespace BelneVel.Krl2.ObjectModel
    {
       public string Path { get; set; }
       public string VariableName { get; set; }
+
+      /// <summary>
+      /// The imported variable's local name, or null when none is set.
+      /// </summary>
+      public IKrlIdentifier Identifier => VariableName == null ? null : new Id(VariableName) { Line = Line, Column = Column, Module = Module, Parent = this };
+
+      public IEnumerable<IKrlIdentifierReference> GetReferences() => FindReferences(VariableName);
+
+      /// <summary>
+      /// Written as <c>IMPORT type name IS path</c>.
+      /// </summary>
+      public override string ToKrl(IFormatterContext context)
+      {
+         var sb = new StringBuilder(context.GetIndentation());
+         sb.Append("IMPORT ").Append(Type?.ToKrl(context)).Append(' ').Append(VariableName).Append(" IS ").Append(Path);
+         AppendCommentIfExisting(sb);
+         return sb.ToString();
+      }
+
+      public override object Clone()
+      {
+         var clone = new Import { Line = Line, Column = Column, EndColumn = EndColumn, ParsedToLine = ParsedToLine, Path = Path, VariableName = VariableName, Comment = Comment };
+         clone.SetType((IKrlDataType)Type?.Clone());
+         return clone;
+      }
 
       public override void AcceptVisitor([NotNull] IStatementVisitor visitor)
       {

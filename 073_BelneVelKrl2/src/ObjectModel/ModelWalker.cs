@@ -155,7 +155,7 @@ namespace BelneVel.Krl2.ObjectModel
         /// </summary>
         /// <param name="statements">The KRL statements.</param>
         /// <returns>All identifier references.</returns>
-        public static IEnumerable<IKrlIdentifierReference> GetIdReferences(IList<IKrlStatement> statements)
+        public static IEnumerable<IKrlIdentifierReference> GetIdReferences(this IList<IKrlStatement> statements)
         {
             return GetIdReferences(statements, false);
         }
@@ -464,7 +464,7 @@ namespace BelneVel.Krl2.ObjectModel
         /// </summary>
         /// <param name="expression">The expression.</param> 
         /// <returns>The id references referenced in the specified KRL statements</returns>
-        public static IEnumerable<IKrlIdentifierReference> GetIdReferences(IKrlExpression expression)
+        public static IEnumerable<IKrlIdentifierReference> GetIdReferences(this IKrlExpression expression)
         {
             return GetIdReferences(expression, false);
         }

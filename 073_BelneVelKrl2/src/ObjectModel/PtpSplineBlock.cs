@@ -13,7 +13,7 @@ namespace BelneVel.Krl2.ObjectModel
     /// Block of point-to-point spline entries, written as PTP_SPLINE with optional WITH
     /// assignments, the indented entries, and ENDSPLINE.
     /// </summary>
-    internal class PtpSplineBlock : Statement, IKrlPtpSplineBlock, ISplineBlockInternals
+    internal class PtpSplineBlock : Statement, IKrlPtpSplineBlock, IKrlSplineBlock, ISplineBlockInternals
     {
         #region Fields
         

@@ -33,7 +33,7 @@ namespace BelneVel.Krl2.ObjectModel
 				string assignments = this.ToCommaSeparated(Assignments, a => a.ToKrl());
 				sb.Append(assignments);
 			}
-			if (BlendingParameter != BlendingParameter.UNDEFINED) {
+			if (BlendingParameter != BlendingParameters.Undefined) {
 				sb.Append(" ");
 				sb.Append(BlendingParameter.ToString().ToUpperInvariant());
 			}

@@ -69,7 +69,7 @@ namespace BelneVel.Krl2.ObjectModel
 			// keyword.
 			AppendAssignments(sb);
 
-			if (BlendingParameter != BlendingParameter.UNDEFINED) {
+			if (BlendingParameter != BlendingParameters.Undefined) {
 				sb.Append(" ");
 				sb.Append(BlendingParameter.ToString().ToUpperInvariant());
 			}

@@ -3,7 +3,7 @@ namespace BelneVel.Krl2.ObjectModel
     /// <summary>
     /// Signal target that holds only the I/O index.
     /// </summary>
-    public class SignalTo
+    internal class SignalTo
     {
         public Io Index { get; set; }
     }

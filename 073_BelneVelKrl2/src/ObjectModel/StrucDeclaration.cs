@@ -74,7 +74,7 @@ namespace BelneVel.Krl2.ObjectModel
 
         public IEnumerable<IKrlIdentifierReference> GetReferences()
         {
-            throw new NotImplementedException();
+            return this.FindReferences(this.Name);
         }
 
         public override string ToKrl(IFormatterContext context)

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using JetBrains.Annotations;
 
 using Syritia.ObjectStore;
-using Syritia.ObjectStore.Events;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.ObjectStore.MonitoringEvents;
 
 using BelneVel.Atoms;
 

@@ -5,8 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Syritia.ObjectStore;
-using Syritia.ObjectStore.ExtensionMethods;
-using Syritia.ObjectStore.Helpers;
 using Syritia.ObjectStore.Model;
 using JetBrains.Annotations;
 using BelneVel.AtomsServices.ExtensionMethods;
@@ -14,7 +12,6 @@ using BelneVel.AtomsServices.Interfaces;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
-using BelneVel.Atoms.LoadData;
 using BelneVel.CoreUtil;
 
 namespace BelneVel.AtomsServices.CatalogServices

@@ -2,7 +2,6 @@ using Syritia.ObjectStore;
 using Syritia.Archive;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
-using Syritia.ObjectStore.ExtensionMethods.DomainObjects;
 using BelneVel.Atoms;
 using BelneVel.AtomsServices.Commands;
 using System;

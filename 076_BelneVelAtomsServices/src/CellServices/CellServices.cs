@@ -641,7 +641,7 @@ namespace BelneVel.AtomsServices.CellServices
       {
         if (!this.deviceControllerServicesDict.ContainsKey(controller))
         {
-          IDeviceControllerServices controllerServices = DeviceControllerServices.DeviceControllerServices.GetInstance(controller);
+          IDeviceControllerServices controllerServices = global::BelneVel.AtomsServices.DeviceControllerServices.DeviceControllerServices.GetInstance(controller);
           controllerServices.ControllerComponentsChanged += this.OnCellControllerComponentsChanged;
           controllerServices.ActiveDevicesChanged += this.OnCellActiveDevicesChanged;
           this.deviceControllerServicesDict.Add(controller, controllerServices);

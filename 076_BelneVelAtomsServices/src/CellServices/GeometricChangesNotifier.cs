@@ -6,7 +6,6 @@ namespace BelneVel.AtomsServices.CellServices
 
   using Syritia.ObjectStore.DomainObjects;
 
-  using BelneVel.Atoms.Element;
   using BelneVel.Atoms.KinematicMachine;
   using BelneVel.Atoms.PhysicalObject;
 

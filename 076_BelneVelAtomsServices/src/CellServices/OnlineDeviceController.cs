@@ -5,13 +5,11 @@ using System.Globalization;
 using Syritia.Atom;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.ObjectStore.ExtensionMethods.DomainObjects;
 using Syritia.ObjectStore.Model;
 using Syritia.UIFramework;
 using JetBrains.Annotations;
 using BelneVel.AtomsServices.Interfaces.CellServices;
 using BelneVel.Atoms;
-using BelneVel.Atoms.ExtensionMethods;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.Atoms.Device;
 using BelneVel.Contracts.DeviceInfoService;
@@ -139,7 +137,7 @@ namespace BelneVel.AtomsServices.CellServices
     /// <summary>
     /// Image is the only member that can be written.
     /// </summary>
-    public object Image { get; set; }
+    public ImageItem Image { get; set; }
     /// <seealso cref="IDomainObject.Remove"/>
     public void Remove()
     {

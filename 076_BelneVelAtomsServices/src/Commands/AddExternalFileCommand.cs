@@ -8,7 +8,6 @@ using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
-using BelneVel.AtomsServices.ExtensionMethods.AFApplicationCore;
 using BelneVel.AtomsServices.ExtensionMethods.DotNet;
 
 namespace BelneVel.AtomsServices.Commands

@@ -99,7 +99,7 @@ namespace BelneVel.AtomsServices.Commands
             }
 
 
-            var archive = KinematicMachine.Root().CustomFileArchive;
+            var archive = (IArchive)KinematicMachine.Root().CustomFileArchive;
 
             // Folder removal, creation and the copy all happen between BeginUpdate and EndUpdate
             // on the one archive.

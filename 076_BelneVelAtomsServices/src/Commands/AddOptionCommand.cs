@@ -34,7 +34,6 @@ using System.Linq;
 
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.Contracts.DeviceInfo;
-using CoreUtilObjectStoreExtensions = BelneVel.CoreUtil.ExtensionMethods.ExtensionMethodsContainer.ObjectStoreExtensions;
 
 #endregion
 
@@ -638,7 +637,7 @@ namespace BelneVel.AtomsServices.Commands
 
                 if (filesToUpdate.Any())
                 {
-                    OptionFileAndFolderOperations.AddFilesFromDefaultProvider(this.ObjectStore, this.DeviceController, this.executionOptionHandlingOperationContext.DefaultFileProvider, this.Logger, filesToUpdate);
+                    OptionFileAndFolderOperations.AddFilesFromDefaultProvider(this.ObjectStore, this.DeviceController, this.executionOptionHandlingOperationContext.DefaultFileProvider, this.Logger, filesToUpdate.ToList());
                     filesHaveBeenModified = true;
                 }
 

@@ -5,7 +5,6 @@ using Syritia.ObjectStore.DomainObjects;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.ExtensionMethods;
-using BelneVel.CoreUtil.Diagnostic;
 
 namespace BelneVel.AtomsServices.Commands
 {

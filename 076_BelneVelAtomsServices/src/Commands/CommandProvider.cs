@@ -6,7 +6,6 @@ using Syritia.ObjectStore;
 using BelneVel.AtomsServices.Commands.Implementation;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.CoreUtil;
-using BelneVel.AtomsServices.ExtensionMethods.DesignSolution;
 
 using ICommandProvider = BelneVel.AtomsServices.Interfaces.ICommandProvider;
 

@@ -6,7 +6,6 @@ namespace BelneVel.AtomsServices.Commands
     using System.Linq;
 
     using Syritia.ObjectStore;
-    using Syritia.ObjectStore.DataTypes;
     using Syritia.ObjectStore.DomainObjects;
 
     using BelneVel.Atoms;

@@ -5,13 +5,11 @@ using System.Linq;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using BelneVel.Atoms;
-using BelneVel.Atoms.CrossToolFrame;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.Atoms.PhysicalObject;
 using BelneVel.AtomsServices.ExtensionMethods;
-using BelneVel.AtomsServices.TcpMirror;
 using BelneVel.AtomsServices.UniqueNameBuilder;
 
 namespace BelneVel.AtomsServices.Commands

@@ -11,7 +11,7 @@ namespace BelneVel.AtomsServices.Commands
 	/// Deletes a controller component, marking the bus nodes of its field bus descriptions for
 	/// deletion, and also the node of a parent device group once all its child nodes are marked.
 	/// </summary>
-	public class DeleteControllerComponentCommand : CommandBase, IDeleteControllerComponentCommand
+	public class DeleteControllerComponentCommand : Syritia.ObjectStore.CommandBase, IDeleteControllerComponentCommand
 	{
 		public DeleteControllerComponentCommand(Syritia.ObjectStore.IObjectStore objectStore)
 			: base(objectStore)

@@ -618,7 +618,7 @@ namespace BelneVel.AtomsServices.Commands
                 // First throws if no entry matches. This assumes the handler only returns files
                 // taken from externalModifiedFilesToRemove.
                 ExternalModifiedFile externalModifiedFile = externalModifiedFilesToRemove.First(x => string.Equals(x.OptionExternalFile.Manifest.ActionParameter, movedExternalModifiedFile.Manifest.ActionParameter, StringComparison.InvariantCultureIgnoreCase));
-                IArchive optionArchive = optionToRemove.Root().CustomFileArchive;
+                IArchive optionArchive = (IArchive)optionToRemove.Root().CustomFileArchive;
 
                 //If the file was copied from version 1 it will be in AppData.
                 if (deviceControllerExternalFile == null)

@@ -35,7 +35,7 @@ namespace BelneVel.AtomsServices.Commands
     /// </summary>
     /// <param name="archiveFullName">Name of the archive full.</param>
     /// <returns>The path of a file relative to ExternalFiles repository</returns>
-    public static string BuildPathRelativeToExternalFiles(string archiveFullName)
+    public static string BuildPathRelativeToExternalFiles(this string archiveFullName)
     {
       // Null and empty are both reported as ArgumentNullException, so callers cannot tell them
       // apart by exception type.
@@ -188,7 +188,7 @@ namespace BelneVel.AtomsServices.Commands
       {
         // BeginUpdate and EndUpdate enclose the remove, create and copy. The finally block ensures
         // EndUpdate runs even if one of those steps throws.
-        destinationRoot.CustomFileArchive.BeginUpdate();
+        ((IArchive)destinationRoot.CustomFileArchive).BeginUpdate();
         destinationArchiveFolder = destinationRoot.CustomFileArchive.GetFolder(GetRootPath(destinationObject));
         if (destinationArchiveFolder.Exists)
         {
@@ -201,7 +201,7 @@ namespace BelneVel.AtomsServices.Commands
       }
       finally
       {
-        destinationRoot.CustomFileArchive.EndUpdate();
+        ((IArchive)destinationRoot.CustomFileArchive).EndUpdate();
       }
 
       return destinationArchiveFolder;
@@ -212,7 +212,7 @@ namespace BelneVel.AtomsServices.Commands
     /// </summary>
     /// <param name="source">The source file.</param>
     /// <param name="destination">The destination file (must have been previously created).</param>
-    public static void CopyFiles(FileInfo source, IArchiveFile destination)
+    public static void CopyFiles(this FileInfo source, IArchiveFile destination)
     {
       // necessary so that the atribute of the src is copied in destination.
       destination.Attributes = source.Attributes;
@@ -244,7 +244,7 @@ namespace BelneVel.AtomsServices.Commands
     /// </summary>
     /// <param name="source">The source file.</param>
     /// <param name="destination">The destination file (must have been previously created).</param>
-    public static void CopyFiles(IArchiveFile source, IArchiveFile destination)
+    public static void CopyFiles(this IArchiveFile source, IArchiveFile destination)
     {
       // necessary so that the atribute of the src is copied in destination.
       destination.Attributes = source.Attributes;
@@ -357,7 +357,7 @@ namespace BelneVel.AtomsServices.Commands
     /// </summary>
     /// <param name="rootFolder">The root folder to use.</param>
     /// <returns>A flat file list.</returns>
-    public static IEnumerable<string> FlatFileList(IArchiveFolder rootFolder)
+    public static IEnumerable<string> FlatFileList(this IArchiveFolder rootFolder)
     {
       return FlatFileList(rootFolder, rootFolder.FullName);
     }
@@ -387,7 +387,7 @@ namespace BelneVel.AtomsServices.Commands
     /// <param name="externalFile">ExternalFile</param>
     /// <param name="objectStore">The object store.</param>
     /// <returns>returns <see cref="IArchiveFile"/> domain object </returns>
-    public static IArchiveFile GetArchiveFile(IExternalFile externalFile, IObjectStore objectStore)
+    public static IArchiveFile GetArchiveFile(this IExternalFile externalFile, IObjectStore objectStore)
     {
       var path = GetFilePath(externalFile);
 
@@ -399,7 +399,7 @@ namespace BelneVel.AtomsServices.Commands
     /// </summary>
     /// <param name="externalFile">ExternalFile</param>
     /// <returns>returns <see cref="IArchiveFile"/> domain object </returns>
-    public static IArchiveFile GetArchiveFile(IExternalFile externalFile)
+    public static IArchiveFile GetArchiveFile(this IExternalFile externalFile)
     {
       // Unlike the overloads taking an object store, this uses the ArchiveFolderPath as given,
       // with no prefix handling, against the root's custom file archive.
@@ -653,7 +653,7 @@ namespace BelneVel.AtomsServices.Commands
     /// </summary>
     /// <param name="domainObject">The domain object.</param>
     /// <returns>path of root element</returns>
-    public static string GetRootPath(IDomainObject domainObject)
+    public static string GetRootPath(this IDomainObject domainObject)
     {
       // Objects without a root use their bare name as the path.
       var root = domainObject.Root();
@@ -805,7 +805,7 @@ namespace BelneVel.AtomsServices.Commands
     /// <param name="objectStore">ObjectStore</param>
     /// <param name="sourceExternalFile">ExternalFile to copy properties from</param>
     /// <param name="targetExternalFile">ExternalFile to copy properties to</param>
-    internal static void CopyExternalFileProperties(IObjectStore objectStore, IExternalFile sourceExternalFile, IExternalFile targetExternalFile)
+    internal static void CopyExternalFileProperties(this IObjectStore objectStore, IExternalFile sourceExternalFile, IExternalFile targetExternalFile)
     {
       // Only these four flags carry over. The flags start from None, so a source with none of them
       // set produces an empty set.
@@ -839,7 +839,7 @@ namespace BelneVel.AtomsServices.Commands
     /// </summary>
     /// <param name="archiveFolder">The root archive folder.</param>
     /// <returns>List of leaf HIERARCHIES of folders, that contain no folders.</returns>
-    internal static IEnumerable<IArchiveFolder> FindEndFolders(IArchiveFolder archiveFolder)
+    internal static IEnumerable<IArchiveFolder> FindEndFolders(this IArchiveFolder archiveFolder)
     {
       // write out the path if this is an end folder
       if (archiveFolder.Folders.Count == 0)
@@ -905,7 +905,7 @@ namespace BelneVel.AtomsServices.Commands
     /// <param name="knownDirectory">The known directory.</param>
     /// <param name="parent">The domain Object.</param>
     /// <returns><see cref="IArchiveFolder"/> object</returns>
-    internal static IArchiveFolder GetKnownDirectory(IArchiveFolder root, KnownDirectories knownDirectory, IDomainObject parent)
+    internal static IArchiveFolder GetKnownDirectory(IArchiveFolder root, KnownDirectories knownDirectory, IDomainObject parent = null)
     {
       if (root == null)
       {

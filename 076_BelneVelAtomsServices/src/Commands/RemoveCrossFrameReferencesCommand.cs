@@ -5,6 +5,7 @@ namespace BelneVel.AtomsServices.Commands
     using System.Linq;
 
     using Syritia.ObjectStore;
+    using Syritia.ObjectStore.DomainObjects;
 
     using BelneVel.Atoms.Kinematic;
     using BelneVel.Atoms.KinematicMachine;

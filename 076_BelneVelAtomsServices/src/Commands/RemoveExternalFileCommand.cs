@@ -56,7 +56,7 @@ namespace BelneVel.AtomsServices.Commands
             }
 
             // only folders inside the device controller's external files repository (root) are checked
-            IArchive solutionArchive = parentController.Root().CustomFileArchive;
+            IArchive solutionArchive = (IArchive)parentController.Root().CustomFileArchive;
             IArchiveFolder archiveFolder = solutionArchive.GetFolder(ExternalFilesUtilities.GetRootPath(parentController));
             // The prefix test is on plain strings, so a sibling folder whose name begins with the
             // root's name also passes.

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.ObjectStore.Events;
 using JetBrains.Annotations;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;

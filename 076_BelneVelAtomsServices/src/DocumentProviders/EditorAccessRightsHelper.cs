@@ -3,7 +3,6 @@ using Syritia.ObjectStore.Model;
 
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
-using BelneVel.Atoms.Text;
 using BelneVel.AtomsServices.AccessRights;
 
 using System;

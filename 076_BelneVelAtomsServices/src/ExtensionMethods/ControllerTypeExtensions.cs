@@ -1,5 +1,4 @@
 using System;
-using BelneVel.CoreUtil.Common;
 using BelneVel.Contracts.DeviceInfo;
 
 namespace BelneVel.AtomsServices.ExtensionMethods
@@ -11,7 +10,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
   {
     /// <summary>Determines whether is controller.</summary>
     /// <param name="identifier">The identifier.</param>
-    public static bool IsControllerType(string identifier)
+    public static bool IsControllerType(this string identifier)
     {
       if (string.IsNullOrEmpty(identifier))
       {

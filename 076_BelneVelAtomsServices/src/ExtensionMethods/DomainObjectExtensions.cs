@@ -15,7 +15,6 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.CoreUtil.Logging;
-using PropertyMetaData = BelneVel.Atoms.PropertyMetaData;
 
 namespace BelneVel.AtomsServices.ExtensionMethods
 {

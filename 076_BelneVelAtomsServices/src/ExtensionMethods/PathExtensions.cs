@@ -1,14 +1,12 @@
 using BelneVel.Atoms;
 using BelneVel.Atoms.Actions;
 using BelneVel.Atoms.Device;
-using BelneVel.Atoms.IdentifiableObject;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.Path;
 using BelneVel.Atoms.PhysicalObject;
 using BelneVel.Atoms.Product;
 using BelneVel.AtomsServicesInterfaces;
-using BelneVel.CoreInterfaces.Atom;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using System;

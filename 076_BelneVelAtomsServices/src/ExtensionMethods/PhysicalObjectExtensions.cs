@@ -1,5 +1,4 @@
 using BelneVel.Atoms;
-using BelneVel.Atoms.IdentifiableObject;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.PhysicalObject;

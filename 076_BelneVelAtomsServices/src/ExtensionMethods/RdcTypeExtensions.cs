@@ -1,5 +1,4 @@
 using System;
-using BelneVel.Contracts.RdcInfo;
 
 namespace BelneVel.AtomsServices.ExtensionMethods
 {

@@ -1,5 +1,4 @@
 using BelneVel.Atoms.Device;
-using BelneVel.Atoms.General;
 using BelneVel.CoreUtil.ExtensionMethods;
 
 using System;

@@ -84,7 +84,7 @@ namespace BelneVel.AtomsServices.FileInfoProvider
 
 		public bool CanSaveData { get; set; }
 
-		public ICommand ChangeImageFromFileCommand { get; private set; }
+		public System.Windows.Input.ICommand ChangeImageFromFileCommand { get; private set; }
 
 		public string CreationTool { get; set; }
 

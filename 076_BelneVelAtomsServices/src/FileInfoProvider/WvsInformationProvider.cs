@@ -1,7 +1,6 @@
 using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.Security;
 
 using BelneVel.Atoms.Device;
 

@@ -2,8 +2,6 @@ using Syritia.ObjectStore.DomainObjects;
 
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
-using BelneVel.Atoms.Device.Interfaces;
-using BelneVel.Atoms.Diagnosis;
 using BelneVel.AtomsServices.AccessRights;
 using BelneVel.AtomsServicesInterfaces;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.Interfaces.KrlSignalManager;
-using BelneVel.AtomsServices.Properties;
 using BelneVel.AtomsServices.PropertiesNodeHandling;
 using System.Linq.Expressions;
 

@@ -1,5 +1,4 @@
 using System;
-using Syritia.ObjectStore.DomainObjects.Serialization;
 using BelneVel.Atoms;
 using BelneVel.AtomsServices.PropertiesNodeHandling;
 using BelneVel.AtomsServices.Interfaces.KrlSignalManager;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Syritia.ObjectStore.DomainObjects.Serialization;
 using BelneVel.Atoms;
 using BelneVel.AtomsServices.PropertiesNodeHandling;
 using BelneVel.AtomsServices.Interfaces.KrlSignalManager;

@@ -2,7 +2,6 @@ using System;
 using System.Linq.Expressions;
 using Syritia.ObjectStore;
 using BelneVel.Atoms;
-using BelneVel.AtomsServices.Properties;
 
 namespace BelneVel.AtomsServices.Model
 {

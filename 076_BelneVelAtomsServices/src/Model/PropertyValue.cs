@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq.Expressions;
 using Syritia.ObjectStore;
 using BelneVel.Atoms;
-using BelneVel.AtomsServices.Properties;
 
 namespace BelneVel.AtomsServices.Model
 {
@@ -213,6 +212,7 @@ namespace BelneVel.AtomsServices.Model
                 var oldValue = Value;
 
                 SetPropertyValue(value);
+                ValueHasChanged = true;
                 // This runs before the notifications so that listeners see the updated Error
                 // together with the new text.
                 DoErrorCheck();
@@ -262,7 +262,13 @@ namespace BelneVel.AtomsServices.Model
 
                 return ConvertValue(PropertyDescription.Value);
             }
+            set { TextValue = value.ToString(CultureInfo.InvariantCulture); }
         }
+
+        /// <summary>
+        /// Gets a value indicating whether the value was written through this object.
+        /// </summary>
+        public bool ValueHasChanged { get; private set; }
 
         /// <summary>
         /// Gets the object store that loaded the property's properties nodes-

@@ -21,8 +21,10 @@ using BelneVel.AtomsServices.OptionHandling.CommandBehavior;
 using BelneVel.AtomsServices.OptionHandling.Contracts;
 using BelneVel.AtomsServices.OptionHandling.Contracts.ModifiedFiles;
 using BelneVel.Contracts;
-using BelneVel.CoreUtil.ExtensionMethods.VersionExtensions;
+using static BelneVel.CoreUtil.ExtensionMethods.VersionExtensions;
 using BelneVel.CoreUtil.Logging;
+using OptionPackage = BelneVel.Contracts.OptionPackage;
+using Version = System.Version;
 
 #pragma warning disable 1591
 

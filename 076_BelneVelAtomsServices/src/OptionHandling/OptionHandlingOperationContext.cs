@@ -2,7 +2,6 @@ namespace BelneVel.AtomsServices.OptionHandling
 {
     using System;
     using JetBrains.Annotations;
-    using BelneVel.Atoms.SerialWriting;
     using BelneVel.AtomsServices.AccessRights;
     using BelneVel.AtomsServices.Interfaces;
     using BelneVel.AtomsServices.Interfaces.FileDelete;
@@ -11,7 +10,6 @@ namespace BelneVel.AtomsServices.OptionHandling
     using BelneVel.AtomsServices.Interfaces.FileUpdate;
     using BelneVel.AtomsServices.Interfaces.ProjectMonitoring;
     using BelneVel.AtomsServices.Interfaces.OptionHandling;
-    using OptionHandling.KopFileGenerators;
     using OptionHandling.CommandBehavior;
     using OptionHandling.Contracts;
     using OptionHandling.Dependencies;

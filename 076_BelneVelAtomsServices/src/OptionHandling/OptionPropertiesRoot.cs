@@ -206,7 +206,7 @@ namespace BelneVel.AtomsServices.OptionHandling
 
 		public static void SetAdditionalContents(IOptionDescription optionDescription, string additionalContents)
 		{
-			optionDescription.PropertiesRoot.CreateProperty(AdditionalContents, additionalContents);
+			optionDescription.PropertiesRoot.CreateProperty(AdditionalContents, (object)additionalContents);
 		}
 
 		/// <summary>
@@ -214,32 +214,32 @@ namespace BelneVel.AtomsServices.OptionHandling
 		/// </summary>
 		public static void              SetBuiltInOptionAttribute           (IOptionDescription optionDescription, bool buildtIn)
 		{
-            optionDescription.PropertiesRoot.CreateProperty(BuiltInOptionIdentifier, buildtIn);
+            optionDescription.PropertiesRoot.CreateProperty(BuiltInOptionIdentifier, (object)buildtIn);
 		}
 
 		public static void              SetContact                          (IOptionDescription optionDescription, string contact)
 		{
-			optionDescription.PropertiesRoot.CreateProperty(Contact, contact);
+			optionDescription.PropertiesRoot.CreateProperty(Contact, (object)contact);
 		}
 
 		public static void              SetCreator                          (IOptionDescription optionDescription, string creator)
 		{
-			optionDescription.PropertiesRoot.CreateProperty(Creator, creator);
+			optionDescription.PropertiesRoot.CreateProperty(Creator, (object)creator);
 		}
 
 		public static void              SetForceColdBootOnInstallation      (IOptionDescription optionDescription, bool forceColdBootOnInstallation)
 		{
-			optionDescription.PropertiesRoot.CreateProperty(ForceColdBootOnInstallation, forceColdBootOnInstallation);
+			optionDescription.PropertiesRoot.CreateProperty(ForceColdBootOnInstallation, (object)forceColdBootOnInstallation);
 		}
 
 		public static void              SetHasCodeGenerator                 (IOptionDescription optionDescription, bool hasCodeGenerator)
 		{
-            optionDescription.PropertiesRoot.CreateProperty(HasCodeGenerator, hasCodeGenerator);
+            optionDescription.PropertiesRoot.CreateProperty(HasCodeGenerator, (object)hasCodeGenerator);
 		}
 
 		public static void              SetIgnoreOptionDependencies         (IOptionDescription optionDescription, bool ignoreOptionDependencies)
 		{
-			optionDescription.PropertiesRoot.CreateProperty(IgnoreOptionDependencies, ignoreOptionDependencies);
+			optionDescription.PropertiesRoot.CreateProperty(IgnoreOptionDependencies, (object)ignoreOptionDependencies);
 		}
 
         /// <summary>
@@ -280,22 +280,22 @@ namespace BelneVel.AtomsServices.OptionHandling
 
         public static void              SetMergeHmiConfig                   (IOptionDescription optionDescription, bool mergeHmiConfig)
         {
-            optionDescription.PropertiesRoot.CreateProperty(MergeHmiConfig, mergeHmiConfig);
+            optionDescription.PropertiesRoot.CreateProperty(MergeHmiConfig, (object)mergeHmiConfig);
 		}
 
 		public static void              SetOptionInstallationType           (IOptionDescription optionDescription, OptionInstallationType optionInstallationType)
 		{
-			optionDescription.PropertiesRoot.CreateProperty(InstalledIntegratedInstallMode, optionInstallationType);
+			optionDescription.PropertiesRoot.CreateProperty(InstalledIntegratedInstallMode, (object)optionInstallationType);
 		}
 
 		public static void              SetOptionInstallIntegrated          (IOptionDescription optionDescription, bool installedIntegrated)
 		{
-			optionDescription.PropertiesRoot.CreateProperty(InstalledIntegrated, installedIntegrated);
+			optionDescription.PropertiesRoot.CreateProperty(InstalledIntegrated, (object)installedIntegrated);
 		}
 
         public static void              SetRestoreUserFilesAfterKssUpdate   (IOptionDescription optionDescription, bool   restoreUserFilesAfterKssUpdate)
         {
-            optionDescription.PropertiesRoot.CreateProperty(RestoreUserFilesAfterKssUpdateKey, restoreUserFilesAfterKssUpdate);
+            optionDescription.PropertiesRoot.CreateProperty(RestoreUserFilesAfterKssUpdateKey, (object)restoreUserFilesAfterKssUpdate);
         }
 
 		#endregion

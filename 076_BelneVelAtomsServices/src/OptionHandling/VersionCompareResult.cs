@@ -20,6 +20,7 @@ namespace BelneVel.AtomsServices.OptionHandling
         /// <summary>
         /// Identical
         /// </summary>
-        Identical
+        Identical,
+        Equal = Identical
     }
 }

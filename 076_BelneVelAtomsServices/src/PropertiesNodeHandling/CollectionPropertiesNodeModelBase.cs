@@ -12,6 +12,7 @@ using Syritia.ObjectStore.DomainObjects;
 using BelneVel.Atoms;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.CoreUtil.ExtensionMethods;
+using BelneVel.AtomsServices.ExtensionMethods.DotNet;
 
 namespace BelneVel.AtomsServices.PropertiesNodeHandling
 {

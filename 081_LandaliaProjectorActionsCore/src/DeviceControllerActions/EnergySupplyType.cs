@@ -7,6 +7,10 @@ namespace Landalia.Projector.ActionsCore.DeviceControllerActions
     {
         AC,
 
-        DC
+        DC,
+
+        ModelDefault,
+
+        EnergyRecovery
     }
 }

@@ -38,7 +38,12 @@ namespace BelneVel.KernelSystemWrapper.Mada
         /// <summary>
         /// no error!! everything is ok.
         /// </summary>
-        OK = 0
+        OK = 0,
+
+        /// <summary>
+        /// no error (name used by the kernel system provider).
+        /// </summary>
+        NONE = OK
     }
 
     /// <summary>
@@ -57,7 +62,11 @@ namespace BelneVel.KernelSystemWrapper.Mada
         /// <summary>
         /// z direction  of tcp. This is the default.
         /// </summary>
-        Z = 3
+        Z = 3,
+        /// <summary>
+        /// tool direction taken from axis A3 (spline interpolator of older kernel systems)
+        /// </summary>
+        SPLINE_TOOL_DIRECTION_SPECIFY_A3
     }
     #endregion
 

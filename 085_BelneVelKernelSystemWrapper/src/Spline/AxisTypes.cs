@@ -10,6 +10,7 @@ namespace BelneVel.KernelSystemWrapper.Spline
 		Spindel,
 		Rotary,
 		Ending,
-		Endless
+		Endless,
+		SCARA
 	}
 }

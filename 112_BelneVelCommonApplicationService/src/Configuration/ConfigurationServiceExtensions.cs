@@ -38,5 +38,15 @@ namespace BelneVel.Common.ApplicationServices.Configuration
 			// exception.
 			return null;
 		}
+
+		/// <summary>
+		/// Reads a list configuration section considering a set of alternative section names.
+		/// </summary>
+		/// <typeparam name="T">The type of the list items.</typeparam>
+		/// <returns>The items of the first section found, or null if none is present.</returns>
+		public static T[] ReadConfiguration<T>(this ISyritiaConfigurationService service, params string[] alternativeSectionNames)
+		{
+			return (T[])ReadConfiguration(service, alternativeSectionNames);
+		}
 	}
 }

@@ -1,6 +1,7 @@
 using Syritia.Components;
 
 using BelneVel.Common.ApplicationServices.Commands;
+using BelneVel.Common.ApplicationServices.Menu.Implementation;
 
 namespace BelneVel.Common.ApplicationServices.Menu
 {

@@ -101,6 +101,8 @@ namespace BelneVel.CoreUtil.CommandLineArguments
         /// </summary>
         public void OverridePropertiesByCommandLineArgs(object target, Type type, string[] args)
         {
+            // without a type the properties of the target's own type are used
+            type = type ?? target.GetType();
             var properties = type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.CanWrite).ToList();
             foreach (var property in properties)
             {

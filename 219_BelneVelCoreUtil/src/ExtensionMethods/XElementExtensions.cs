@@ -8,6 +8,22 @@ namespace BelneVel.CoreUtil.ExtensionMethods
     public static class XElementExtensions
     {
         /// <summary>
+        /// Gets the value of an attribute, or null if the attribute is missing.
+        /// </summary>
+        public static string GetAttributeValue(this XElement element, string name)
+        {
+            return element.Attribute(name)?.Value;
+        }
+
+        /// <summary>
+        /// Gets the value of an attribute converted to T, or the default of T (see the overload with a default value).
+        /// </summary>
+        public static T GetAttributeValue<T>(this XElement element, string name)
+        {
+            return element.GetAttributeValue(name, default(T));
+        }
+
+        /// <summary>
         /// Gets the value of an attribute converted to T (enums by name, ignoring case), or the default value if
         /// the attribute is missing or its value cannot be converted.
         /// </summary>

@@ -14,7 +14,7 @@ namespace BelneVel.CoreUtil.Hashing
             this.value = value;
         }
 
-        public static explicit operator int(HashCode hashCode)
+        public static implicit operator int(HashCode hashCode)
         {
             return hashCode.value;
         }

@@ -9,7 +9,7 @@ namespace BelneVel.CoreUtil.Hashing
     {
         private const int Multiplier = 31;
 
-        public static HashCode With<T>(HashCode hashCode, T value)
+        public static HashCode With<T>(this HashCode hashCode, T value)
         {
             unchecked
             {
@@ -20,7 +20,7 @@ namespace BelneVel.CoreUtil.Hashing
         /// <summary>
         /// Combines every element of the sequence; a null sequence counts as one null value.
         /// </summary>
-        public static HashCode WithMany<T>(HashCode hashCode, IEnumerable<T> values)
+        public static HashCode WithMany<T>(this HashCode hashCode, IEnumerable<T> values)
         {
             if (values == null)
             {

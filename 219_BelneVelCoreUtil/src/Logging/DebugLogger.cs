@@ -75,9 +75,9 @@ namespace BelneVel.CoreUtil.Logging
             Write(DefaultCategory, message, eventId, TraceEventType.Error, null);
         }
 
-        public static void WriteError(string category, string message, int eventId = 0)
+        public static void WriteError(string c, string message, int eventId = 0)
         {
-            Write(category, message, eventId, TraceEventType.Error, null);
+            Write(c, message, eventId, TraceEventType.Error, null);
         }
 
         public static void WriteWarning(string category, string message, int eventId = 0)
@@ -85,9 +85,9 @@ namespace BelneVel.CoreUtil.Logging
             Write(category, message, eventId, TraceEventType.Warning, null);
         }
 
-        public static void WriteInfo(string category, string message, int eventId = 0)
+        public static void WriteInfo(string c, string message, int eventId = 0)
         {
-            Write(category, message, eventId, TraceEventType.Information, null);
+            Write(c, message, eventId, TraceEventType.Information, null);
         }
 
         public void Write(string message)

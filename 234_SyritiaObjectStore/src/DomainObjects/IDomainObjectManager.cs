@@ -19,7 +19,7 @@ namespace Syritia.ObjectStore.DomainObjects
 		IDomainObject CreateDomainObject(Type type, IDomainRoot root);
 		IDomainObject CreateDomainObject(Type type, IDomainRoot root, string name);
 		IDomainObject AddNew(Type type, string name);
-		IDomainObject Copy(IDomainObject obj, IDomainRoot root);
+		IDomainObject Copy(IDomainObject obj, IDomainRoot root = null);
 		void Move(IDomainObject obj, IDomainObjectList destinationList, int index);
 		void Move(IDomainObject obj, IDomainObject newCompositionParent, PropertyInfo newCompositionProperty);
 		void Move(IDomainObject obj, IDomainObject newCompositionParent, PropertyInfo newCompositionProperty, int index);

@@ -30,7 +30,7 @@ namespace Syritia.ObjectStore.Model
 		bool ReadOnly { get; }
 		bool Unnamed { get; }
 		bool IsOpen { get; }
-		bool IsDirty { get; }
+		bool IsDirty { get; set; }
 		bool Released { get; }
 		string Name { get; }
 		string DisplayName { get; set; }

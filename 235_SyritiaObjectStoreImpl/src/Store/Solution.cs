@@ -54,7 +54,7 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public bool IsOpen => this.Root != null;
 
-		public bool IsDirty { get; internal set; }
+		public bool IsDirty { get; set; }
 
 		public bool Released => false;
 

@@ -21,6 +21,11 @@ namespace BelneVel.Common.Tracing
             this.TraceEvent(TraceEventType.Information, 0, message);
         }
 
+        public void WriteLine(string format, params object[] args)
+        {
+            this.WriteLine(TraceEventType.Information, format, args);
+        }
+
         public void WriteLine(TraceEventType eventType, string format, params object[] args)
         {
             if (args == null || args.Length == 0)

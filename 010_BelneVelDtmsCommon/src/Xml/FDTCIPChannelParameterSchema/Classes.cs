@@ -741,7 +741,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPChannelParameterSchema {
             }
             writer.WriteAttributeString("tag", "x-schema:FDTDataTypesSchema.xml", this.fdt_tag);
             writer.WriteAttributeString("id", "x-schema:FDTDataTypesSchema.xml", this.fdt_id);
-            writer.WriteAttributeString("protectedByChannelAssignment", BelneVel.Dtms.Common.Xml.FDTCIPChannelParameterSchema.SerializerHelper.ToString(this.protectedByChannelAssignment));
+            writer.WriteAttributeString("protectedByChannelAssignment", BelneVel.Dtms.Common.SerializerHelper.ToString(this.protectedByChannelAssignment));
             writer.WriteAttributeString("dataType", "x-schema:FDTDataTypesSchema.xml", BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.EnumerationHelper.ToString(this.fdt_dataType));
             writer.WriteAttributeString("assemblySize", this.assemblySize.ToString(System.Globalization.CultureInfo.InvariantCulture));
             writer.WriteAttributeString("signalType", "x-schema:FDTDataTypesSchema.xml", BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.EnumerationHelper.ToString(this.fdt_signalType));

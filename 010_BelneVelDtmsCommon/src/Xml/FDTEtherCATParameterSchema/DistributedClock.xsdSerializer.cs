@@ -83,7 +83,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
 
         public void ReadXml(System.Xml.XmlReader reader)
         {
-            Xml.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "DistributedClock", "x-schema:FDTEtherCATParameterSchema.xml");
+            SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "DistributedClock", "x-schema:FDTEtherCATParameterSchema.xml");
             bool isEmpty = reader.IsEmptyElement;
             bool enabledHasValue = false;
             bool assignActivateHasValue = false;
@@ -154,20 +154,20 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                         {
                             if (reader.Prefix != "xmlns")
                             {
-                                Xml.SerializerHelper.UnexpectedAttribute(reader);
+                                SerializerHelper.UnexpectedAttribute(reader);
                             }
                             continue;
                         }
                 }
             }
-            Xml.SerializerHelper.ExpectAttribute(!enabledHasValue, "enabled");
-            Xml.SerializerHelper.ExpectAttribute(!assignActivateHasValue, "assignActivate");
-            Xml.SerializerHelper.ExpectAttribute(!unknownFrmwHasValue, "unknownFrmw");
-            Xml.SerializerHelper.ExpectAttribute(!referenceClockHasValue, "referenceClock");
-            Xml.SerializerHelper.ExpectAttribute(!sync0CycleTimeHasValue, "sync0CycleTime");
-            Xml.SerializerHelper.ExpectAttribute(!sync1CycleTimeHasValue, "sync1CycleTime");
-            Xml.SerializerHelper.ExpectAttribute(!sync0ShiftTimeHasValue, "sync0ShiftTime");
-            Xml.SerializerHelper.ExpectAttribute(!sync1ShiftTimeHasValue, "sync1ShiftTime");
+            SerializerHelper.ExpectAttribute(!enabledHasValue, "enabled");
+            SerializerHelper.ExpectAttribute(!assignActivateHasValue, "assignActivate");
+            SerializerHelper.ExpectAttribute(!unknownFrmwHasValue, "unknownFrmw");
+            SerializerHelper.ExpectAttribute(!referenceClockHasValue, "referenceClock");
+            SerializerHelper.ExpectAttribute(!sync0CycleTimeHasValue, "sync0CycleTime");
+            SerializerHelper.ExpectAttribute(!sync1CycleTimeHasValue, "sync1CycleTime");
+            SerializerHelper.ExpectAttribute(!sync0ShiftTimeHasValue, "sync0ShiftTime");
+            SerializerHelper.ExpectAttribute(!sync1ShiftTimeHasValue, "sync1ShiftTime");
             if (!isEmpty)
             {
 
@@ -186,7 +186,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                                 {
                                     default:
                                         {
-                                            Xml.SerializerHelper.UnexpectedElement(reader);
+                                            SerializerHelper.UnexpectedElement(reader);
                                             break;
                                         }
                                 }
@@ -203,7 +203,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                             }
                         default:
                             {
-                                Xml.SerializerHelper.UnexpectedNodeType(reader);
+                                SerializerHelper.UnexpectedNodeType(reader);
                                 break;
                             }
                     }
@@ -214,10 +214,10 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
         public void WriteXml(System.Xml.XmlWriter writer)
         {
             writer.WriteStartElement("DistributedClock", "x-schema:FDTEtherCATParameterSchema.xml");
-            writer.WriteAttributeString("enabled", Xml.SerializerHelper.ToString(this.enabled));
+            writer.WriteAttributeString("enabled", SerializerHelper.ToString(this.enabled));
             writer.WriteAttributeString("assignActivate", this.assignActivate.ToString(global::System.Globalization.CultureInfo.InvariantCulture));
-            writer.WriteAttributeString("unknownFrmw", Xml.SerializerHelper.ToString(this.unknownFrmw));
-            writer.WriteAttributeString("referenceClock", Xml.SerializerHelper.ToString(this.referenceClock));
+            writer.WriteAttributeString("unknownFrmw", SerializerHelper.ToString(this.unknownFrmw));
+            writer.WriteAttributeString("referenceClock", SerializerHelper.ToString(this.referenceClock));
             writer.WriteAttributeString("sync0CycleTime", this.sync0CycleTime.ToString(global::System.Globalization.CultureInfo.InvariantCulture));
             writer.WriteAttributeString("sync1CycleTime", this.sync1CycleTime.ToString(global::System.Globalization.CultureInfo.InvariantCulture));
             writer.WriteAttributeString("sync0ShiftTime", this.sync0ShiftTime.ToString(global::System.Globalization.CultureInfo.InvariantCulture));

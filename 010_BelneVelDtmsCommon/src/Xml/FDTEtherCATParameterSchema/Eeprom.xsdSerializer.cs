@@ -73,7 +73,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
 
         public void ReadXml(System.Xml.XmlReader reader)
         {
-            Xml.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "Eeprom", "x-schema:FDTEtherCATParameterSchema.xml");
+            SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "Eeprom", "x-schema:FDTEtherCATParameterSchema.xml");
             bool isEmpty = reader.IsEmptyElement;
             bool fdt_byteLengthHasValue = false;
             bool assignToPdiHasValue = false;
@@ -94,12 +94,12 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                         }
                     case "configData":
                         {
-                            this.configData = Xml.SerializerHelper.ParseHexBinary(string.Intern(reader.Value));
+                            this.configData = SerializerHelper.ParseHexBinary(string.Intern(reader.Value));
                             continue;
                         }
                     case "bootStrap":
                         {
-                            this.bootStrap = Xml.SerializerHelper.ParseHexBinary(string.Intern(reader.Value));
+                            this.bootStrap = SerializerHelper.ParseHexBinary(string.Intern(reader.Value));
                             continue;
                         }
                     case "assignToPdi":
@@ -112,15 +112,15 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                         {
                             if (reader.Prefix != "xmlns")
                             {
-                                Xml.SerializerHelper.UnexpectedAttribute(reader);
+                                SerializerHelper.UnexpectedAttribute(reader);
                             }
                             continue;
                         }
                 }
             }
-            Xml.SerializerHelper.ExpectAttribute(!fdt_byteLengthHasValue, "byteLength");
-            Xml.SerializerHelper.ExpectAttribute(this.configData == null, "configData");
-            Xml.SerializerHelper.ExpectAttribute(!assignToPdiHasValue, "assignToPdi");
+            SerializerHelper.ExpectAttribute(!fdt_byteLengthHasValue, "byteLength");
+            SerializerHelper.ExpectAttribute(this.configData == null, "configData");
+            SerializerHelper.ExpectAttribute(!assignToPdiHasValue, "assignToPdi");
             if (!isEmpty)
             {
 
@@ -139,7 +139,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                                 {
                                     default:
                                         {
-                                            Xml.SerializerHelper.UnexpectedElement(reader);
+                                            SerializerHelper.UnexpectedElement(reader);
                                             break;
                                         }
                                 }
@@ -156,7 +156,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                             }
                         default:
                             {
-                                Xml.SerializerHelper.UnexpectedNodeType(reader);
+                                SerializerHelper.UnexpectedNodeType(reader);
                                 break;
                             }
                     }
@@ -168,12 +168,12 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
         {
             writer.WriteStartElement("Eeprom", "x-schema:FDTEtherCATParameterSchema.xml");
             writer.WriteAttributeString("byteLength", "x-schema:FDTDataTypesSchema.xml", this.fdt_byteLength.ToString(global::System.Globalization.CultureInfo.InvariantCulture));
-            writer.WriteAttributeString("configData", Xml.SerializerHelper.ToHexBinary(this.configData));
+            writer.WriteAttributeString("configData", SerializerHelper.ToHexBinary(this.configData));
             if (this.bootStrap != null)
             {
-                writer.WriteAttributeString("bootStrap", Xml.SerializerHelper.ToHexBinary(this.bootStrap));
+                writer.WriteAttributeString("bootStrap", SerializerHelper.ToHexBinary(this.bootStrap));
             }
-            writer.WriteAttributeString("assignToPdi", Xml.SerializerHelper.ToString(this.assignToPdi));
+            writer.WriteAttributeString("assignToPdi", SerializerHelper.ToString(this.assignToPdi));
             writer.WriteEndElement();
         }
     }

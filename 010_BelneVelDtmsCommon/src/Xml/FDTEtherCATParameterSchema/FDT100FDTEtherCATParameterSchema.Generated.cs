@@ -8,18 +8,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
 {
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),
 	Serializable()]
-	public enum checkRevisionNumber
-	{
-		Unknown, 
-		OFF, 
-		EQ, 
-		EQ_OR_G, 
-		LW_EQ, 
-		LW_EQ_HW_EQ_OR_G, 
-	}
-
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),
-	Serializable()]
 	public enum fmmuType
 	{
 		Unknown, 

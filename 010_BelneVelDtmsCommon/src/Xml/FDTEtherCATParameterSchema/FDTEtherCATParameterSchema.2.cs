@@ -7,7 +7,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema {
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
     [System.SerializableAttribute()]
-    public class SoEInitCmd : System.Xml.Serialization.IXmlSerializable, BelneVel.Dtms.Common.Xml.IXmlWritable, BelneVel.Dtms.Common.Xml.IXmlReadable, IEquatable<SoEInitCmd> {
+    public class SoEInitCmd : System.Xml.Serialization.IXmlSerializable, BelneVel.Dtms.Common.IXmlWritable, BelneVel.Dtms.Common.IXmlReadable, IEquatable<SoEInitCmd> {
         /// <summary>
         /// Returns true if the to instances are equal.
         /// </summary>
@@ -319,7 +319,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema {
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
     [System.SerializableAttribute()]
-    public class SoE : System.Xml.Serialization.IXmlSerializable, BelneVel.Dtms.Common.Xml.IXmlWritable, BelneVel.Dtms.Common.Xml.IXmlReadable {
+    public class SoE : System.Xml.Serialization.IXmlSerializable, BelneVel.Dtms.Common.IXmlWritable, BelneVel.Dtms.Common.IXmlReadable {
         /// <remarks/>
         public SoEInitCmd[] SoEInitCmd { get; set; }
 
@@ -414,7 +414,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema {
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
     [System.SerializableAttribute()]
-    public class Register : System.Xml.Serialization.IXmlSerializable, BelneVel.Dtms.Common.Xml.IXmlWritable, BelneVel.Dtms.Common.Xml.IXmlReadable, IEquatable<Register> {
+    public class Register : System.Xml.Serialization.IXmlSerializable, BelneVel.Dtms.Common.IXmlWritable, BelneVel.Dtms.Common.IXmlReadable, IEquatable<Register> {
         /// <remarks/>
         public ushort physAddr { get; set; }
 
@@ -581,7 +581,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema {
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
     [System.SerializableAttribute()]
-    public class Exclude : System.Xml.Serialization.IXmlSerializable, BelneVel.Dtms.Common.Xml.IXmlWritable, BelneVel.Dtms.Common.Xml.IXmlReadable, IEquatable<Exclude> {
+    public class Exclude : System.Xml.Serialization.IXmlSerializable, BelneVel.Dtms.Common.IXmlWritable, BelneVel.Dtms.Common.IXmlReadable, IEquatable<Exclude> {
         /// <remarks/>
         public ushort odIndex { get; set; }
 
@@ -718,7 +718,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema {
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
     [System.SerializableAttribute()]
-    public class Pdo : System.Xml.Serialization.IXmlSerializable, BelneVel.Dtms.Common.Xml.IXmlWritable, BelneVel.Dtms.Common.Xml.IXmlReadable, IEquatable<Pdo> {
+    public class Pdo : System.Xml.Serialization.IXmlSerializable, BelneVel.Dtms.Common.IXmlWritable, BelneVel.Dtms.Common.IXmlReadable, IEquatable<Pdo> {
         /// <summary>
         /// The PDO index of the safe input data.
         /// </summary>
@@ -1008,7 +1008,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema {
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
     [System.SerializableAttribute()]
-    public class RxPdoList : System.Xml.Serialization.IXmlSerializable, BelneVel.Dtms.Common.Xml.IXmlWritable, BelneVel.Dtms.Common.Xml.IXmlReadable {
+    public class RxPdoList : System.Xml.Serialization.IXmlSerializable, BelneVel.Dtms.Common.IXmlWritable, BelneVel.Dtms.Common.IXmlReadable {
         /// <remarks/>
         public Pdo[] Pdo { get; set; }
 

@@ -79,7 +79,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
 
         public void ReadXml(System.Xml.XmlReader reader)
         {
-            Xml.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "Fmmu", "x-schema:FDTEtherCATParameterSchema.xml");
+            SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "Fmmu", "x-schema:FDTEtherCATParameterSchema.xml");
             bool isEmpty = reader.IsEmptyElement;
             bool fmmuTypeHasValue = false;
             bool fdt_bitPositionHasValue = false;
@@ -133,16 +133,16 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                         {
                             if (reader.Prefix != "xmlns")
                             {
-                                Xml.SerializerHelper.UnexpectedAttribute(reader);
+                                SerializerHelper.UnexpectedAttribute(reader);
                             }
                             continue;
                         }
                 }
             }
-            Xml.SerializerHelper.ExpectAttribute(!fmmuTypeHasValue, "fmmuType");
-            Xml.SerializerHelper.ExpectAttribute(!fdt_bitPositionHasValue, "bitPosition");
-            Xml.SerializerHelper.ExpectAttribute(!fdt_bitLengthHasValue, "bitLength");
-            Xml.SerializerHelper.ExpectAttribute(!enabledHasValue, "enabled");
+            SerializerHelper.ExpectAttribute(!fmmuTypeHasValue, "fmmuType");
+            SerializerHelper.ExpectAttribute(!fdt_bitPositionHasValue, "bitPosition");
+            SerializerHelper.ExpectAttribute(!fdt_bitLengthHasValue, "bitLength");
+            SerializerHelper.ExpectAttribute(!enabledHasValue, "enabled");
             if (!isEmpty)
             {
 
@@ -161,7 +161,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                                 {
                                     default:
                                         {
-                                            Xml.SerializerHelper.UnexpectedElement(reader);
+                                            SerializerHelper.UnexpectedElement(reader);
                                             break;
                                         }
                                 }
@@ -178,7 +178,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                             }
                         default:
                             {
-                                Xml.SerializerHelper.UnexpectedNodeType(reader);
+                                SerializerHelper.UnexpectedNodeType(reader);
                                 break;
                             }
                     }
@@ -197,10 +197,10 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                 writer.WriteAttributeString("nodeId", "x-schema:FDTDataTypesSchema.xml", fdt_nodeId);
             }
 
-            writer.WriteAttributeString("enabled", Xml.SerializerHelper.ToString(this.enabled));
+            writer.WriteAttributeString("enabled", SerializerHelper.ToString(this.enabled));
             if (this.opOnlySpecified)
             {
-                writer.WriteAttributeString("opOnly", Xml.SerializerHelper.ToString(this.opOnly));
+                writer.WriteAttributeString("opOnly", SerializerHelper.ToString(this.opOnly));
             }
 
 

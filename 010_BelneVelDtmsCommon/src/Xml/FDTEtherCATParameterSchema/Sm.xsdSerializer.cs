@@ -110,7 +110,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
 
         public void ReadXml(System.Xml.XmlReader reader)
         {
-            Xml.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "Sm", "x-schema:FDTEtherCATParameterSchema.xml");
+            SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "Sm", "x-schema:FDTEtherCATParameterSchema.xml");
             bool isEmpty = reader.IsEmptyElement;
             bool enabledHasValue = false;
             bool virtual_1HasValue = false;
@@ -204,19 +204,19 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                         {
                             if (reader.Prefix != "xmlns")
                             {
-                                Xml.SerializerHelper.UnexpectedAttribute(reader);
+                                SerializerHelper.UnexpectedAttribute(reader);
                             }
                             continue;
                         }
                 }
             }
-            Xml.SerializerHelper.ExpectAttribute(!enabledHasValue, "enabled");
-            Xml.SerializerHelper.ExpectAttribute(!virtual_1HasValue, "virtual");
-            Xml.SerializerHelper.ExpectAttribute(!smTypeHasValue, "smType");
-            Xml.SerializerHelper.ExpectAttribute(!physAddrHasValue, "physAddr");
-            Xml.SerializerHelper.ExpectAttribute(!fdt_byteLengthHasValue, "byteLength");
-            Xml.SerializerHelper.ExpectAttribute(!controlByteHasValue, "controlByte");
-            Xml.SerializerHelper.ExpectAttribute(!watchdogTriggerHasValue, "watchdogTrigger");
+            SerializerHelper.ExpectAttribute(!enabledHasValue, "enabled");
+            SerializerHelper.ExpectAttribute(!virtual_1HasValue, "virtual");
+            SerializerHelper.ExpectAttribute(!smTypeHasValue, "smType");
+            SerializerHelper.ExpectAttribute(!physAddrHasValue, "physAddr");
+            SerializerHelper.ExpectAttribute(!fdt_byteLengthHasValue, "byteLength");
+            SerializerHelper.ExpectAttribute(!controlByteHasValue, "controlByte");
+            SerializerHelper.ExpectAttribute(!watchdogTriggerHasValue, "watchdogTrigger");
             if (!isEmpty)
             {
 
@@ -235,7 +235,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                                 {
                                     default:
                                         {
-                                            Xml.SerializerHelper.UnexpectedElement(reader);
+                                            SerializerHelper.UnexpectedElement(reader);
                                             break;
                                         }
                                 }
@@ -252,7 +252,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                             }
                         default:
                             {
-                                Xml.SerializerHelper.UnexpectedNodeType(reader);
+                                SerializerHelper.UnexpectedNodeType(reader);
                                 break;
                             }
                     }
@@ -263,8 +263,8 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
         public void WriteXml(System.Xml.XmlWriter writer)
         {
             writer.WriteStartElement("Sm", "x-schema:FDTEtherCATParameterSchema.xml");
-            writer.WriteAttributeString("enabled", Xml.SerializerHelper.ToString(this.enabled));
-            writer.WriteAttributeString("virtual", Xml.SerializerHelper.ToString(this.virtual_1));
+            writer.WriteAttributeString("enabled", SerializerHelper.ToString(this.enabled));
+            writer.WriteAttributeString("virtual", SerializerHelper.ToString(this.virtual_1));
             if (this.maxLengthSpecified)
             {
                 writer.WriteAttributeString("maxLength", this.maxLength.ToString(global::System.Globalization.CultureInfo.InvariantCulture));
@@ -281,14 +281,14 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
             writer.WriteAttributeString("physAddr", this.physAddr.ToString(global::System.Globalization.CultureInfo.InvariantCulture));
             writer.WriteAttributeString("byteLength", "x-schema:FDTDataTypesSchema.xml", this.fdt_byteLength.ToString(global::System.Globalization.CultureInfo.InvariantCulture));
             writer.WriteAttributeString("controlByte", this.controlByte.ToString(global::System.Globalization.CultureInfo.InvariantCulture));
-            writer.WriteAttributeString("watchdogTrigger", Xml.SerializerHelper.ToString(this.watchdogTrigger));
+            writer.WriteAttributeString("watchdogTrigger", SerializerHelper.ToString(this.watchdogTrigger));
             if (fdt_nodeId != null)
             {
                 writer.WriteAttributeString("nodeId", "x-schema:FDTDataTypesSchema.xml", fdt_nodeId);
             }
             if (this.opOnlySpecified)
             {
-                writer.WriteAttributeString("opOnly", Xml.SerializerHelper.ToString(this.opOnly));
+                writer.WriteAttributeString("opOnly", SerializerHelper.ToString(this.opOnly));
             }
 
             writer.WriteEndElement();

@@ -14,7 +14,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
 
         public void ReadXml(System.Xml.XmlReader reader)
         {
-            Xml.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "TxPdoList", "x-schema:FDTEtherCATParameterSchema.xml");
+            SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "TxPdoList", "x-schema:FDTEtherCATParameterSchema.xml");
             bool isEmpty = reader.IsEmptyElement;
             for (int i = reader.AttributeCount - 1; i >= 0; i--)
             {
@@ -25,7 +25,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                     continue;
                 }
 
-                Xml.SerializerHelper.UnexpectedAttribute(reader);
+                SerializerHelper.UnexpectedAttribute(reader);
             }
             System.Collections.Generic.List<Pdo> pdoList = new global::System.Collections.Generic.List<Pdo>();
             if (!isEmpty)
@@ -46,12 +46,12 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                                 {
                                     case "Pdo":
                                         {
-                                            Xml.SerializerHelper.ReadNew(pdoList, reader);
+                                            SerializerHelper.ReadNew(pdoList, reader);
                                             break;
                                         }
                                     default:
                                         {
-                                            Xml.SerializerHelper.UnexpectedElement(reader);
+                                            SerializerHelper.UnexpectedElement(reader);
                                             break;
                                         }
                                 }
@@ -68,7 +68,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                             }
                         default:
                             {
-                                Xml.SerializerHelper.UnexpectedNodeType(reader);
+                                SerializerHelper.UnexpectedNodeType(reader);
                                 break;
                             }
                     }
@@ -81,7 +81,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
         public void WriteXml(System.Xml.XmlWriter writer)
         {
             writer.WriteStartElement("TxPdoList", "x-schema:FDTEtherCATParameterSchema.xml");
-            Xml.SerializerHelper.WriteXml(this.Pdo, writer, null, null);
+            SerializerHelper.WriteXml(this.Pdo, writer, null, null);
             writer.WriteEndElement();
         }
     }

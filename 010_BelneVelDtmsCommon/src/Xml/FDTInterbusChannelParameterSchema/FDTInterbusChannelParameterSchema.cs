@@ -75,7 +75,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 		/// <param name="reader">The current XmlReader being used for reading.</param>
 		public void ReadXml(System.Xml.XmlReader reader)
 		{
-			BelneVel.Dtms.Common.Xml.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "ProcessAddress", @"x-schema:FDTInterbusChannelParameterSchema.xml");
+			BelneVel.Dtms.Common.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "ProcessAddress", @"x-schema:FDTInterbusChannelParameterSchema.xml");
 			bool isEmptyElement = reader.IsEmptyElement;
 			bool bitPositionSpecified = false;
 			bool bitLengthSpecified = false;
@@ -106,10 +106,10 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 				{
 					continue;
 				}
-				BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedAttribute(reader);
+				BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
 			}
-			BelneVel.Dtms.Common.Xml.SerializerHelper.ExpectAttribute((bitPositionSpecified == false), "bitPosition");
-			BelneVel.Dtms.Common.Xml.SerializerHelper.ExpectAttribute((bitLengthSpecified == false), "bitLength");
+			BelneVel.Dtms.Common.SerializerHelper.ExpectAttribute((bitPositionSpecified == false), "bitPosition");
+			BelneVel.Dtms.Common.SerializerHelper.ExpectAttribute((bitLengthSpecified == false), "bitLength");
 			if ((isEmptyElement == false))
 			{
 				while (reader.Read())
@@ -122,7 +122,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 					else if ((nodeType == System.Xml.XmlNodeType.Element))
 					{
 						string localName = reader.LocalName;
-						BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedElement(reader);
+						BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
 					}
 					else if ((nodeType == System.Xml.XmlNodeType.Comment))
 					{
@@ -134,7 +134,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 					}
 					else
 					{
-						BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedNodeType(reader);
+						BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
 					}
 				}
 			}
@@ -295,7 +295,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 		/// <param name="reader">The current XmlReader being used for reading.</param>
 		public void ReadXml(System.Xml.XmlReader reader)
 		{
-			BelneVel.Dtms.Common.Xml.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "PcpAddress", @"x-schema:FDTInterbusChannelParameterSchema.xml");
+			BelneVel.Dtms.Common.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "PcpAddress", @"x-schema:FDTInterbusChannelParameterSchema.xml");
 			bool isEmptyElement = reader.IsEmptyElement;
 			bool invokeIdSpecified = false;
 			bool indexSpecified = false;
@@ -342,11 +342,11 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 				{
 					continue;
 				}
-				BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedAttribute(reader);
+				BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
 			}
-			BelneVel.Dtms.Common.Xml.SerializerHelper.ExpectAttribute((invokeIdSpecified == false), "invokeId");
-			BelneVel.Dtms.Common.Xml.SerializerHelper.ExpectAttribute((indexSpecified == false), "index");
-			BelneVel.Dtms.Common.Xml.SerializerHelper.ExpectAttribute((subIndexSpecified == false), "subIndex");
+			BelneVel.Dtms.Common.SerializerHelper.ExpectAttribute((invokeIdSpecified == false), "invokeId");
+			BelneVel.Dtms.Common.SerializerHelper.ExpectAttribute((indexSpecified == false), "index");
+			BelneVel.Dtms.Common.SerializerHelper.ExpectAttribute((subIndexSpecified == false), "subIndex");
 			if ((isEmptyElement == false))
 			{
 				while (reader.Read())
@@ -359,7 +359,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 					else if ((nodeType == System.Xml.XmlNodeType.Element))
 					{
 						string localName = reader.LocalName;
-						BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedElement(reader);
+						BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
 					}
 					else if ((nodeType == System.Xml.XmlNodeType.Comment))
 					{
@@ -371,7 +371,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 					}
 					else
 					{
-						BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedNodeType(reader);
+						BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
 					}
 				}
 			}
@@ -541,7 +541,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 		/// <param name="reader">The current XmlReader being used for reading.</param>
 		public void ReadXml(System.Xml.XmlReader reader)
 		{
-			BelneVel.Dtms.Common.Xml.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "StatusInformation", @"x-schema:FDTInterbusChannelParameterSchema.xml");
+			BelneVel.Dtms.Common.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "StatusInformation", @"x-schema:FDTInterbusChannelParameterSchema.xml");
 			bool isEmptyElement = reader.IsEmptyElement;
 			bool logicSpecified = false;
 			for (int i = reader.AttributeCount - 1; i >= 0; i -= 1)
@@ -581,9 +581,9 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 				{
 					continue;
 				}
-				BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedAttribute(reader);
+				BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
 			}
-			BelneVel.Dtms.Common.Xml.SerializerHelper.ExpectAttribute((logicSpecified == false), "logic");
+			BelneVel.Dtms.Common.SerializerHelper.ExpectAttribute((logicSpecified == false), "logic");
 			if ((isEmptyElement == false))
 			{
 				while (reader.Read())
@@ -596,7 +596,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 					else if ((nodeType == System.Xml.XmlNodeType.Element))
 					{
 						string localName = reader.LocalName;
-						BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedElement(reader);
+						BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
 					}
 					else if ((nodeType == System.Xml.XmlNodeType.Comment))
 					{
@@ -608,7 +608,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 					}
 					else
 					{
-						BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedNodeType(reader);
+						BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
 					}
 				}
 			}
@@ -962,7 +962,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 		/// <param name="reader">The current XmlReader being used for reading.</param>
 		public void ReadXml(System.Xml.XmlReader reader)
 		{
-			BelneVel.Dtms.Common.Xml.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "FDTChannel", @"x-schema:FDTInterbusChannelParameterSchema.xml");
+			BelneVel.Dtms.Common.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "FDTChannel", @"x-schema:FDTInterbusChannelParameterSchema.xml");
 			bool isEmptyElement = reader.IsEmptyElement;
 			bool protectedByChannelAssignmentSpecified = false;
 			bool dataTypeSpecified = false;
@@ -1024,13 +1024,13 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 				{
 					continue;
 				}
-				BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedAttribute(reader);
+				BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
 			}
-			BelneVel.Dtms.Common.Xml.SerializerHelper.ExpectAttribute((this.fdt_tag == null), "tag");
-			BelneVel.Dtms.Common.Xml.SerializerHelper.ExpectAttribute((this.fdt_id == null), "id");
-			BelneVel.Dtms.Common.Xml.SerializerHelper.ExpectAttribute((protectedByChannelAssignmentSpecified == false), "protectedByChannelAssignment");
-			BelneVel.Dtms.Common.Xml.SerializerHelper.ExpectAttribute((dataTypeSpecified == false), "dataType");
-			BelneVel.Dtms.Common.Xml.SerializerHelper.ExpectAttribute((signalTypeSpecified == false), "signalType");
+			BelneVel.Dtms.Common.SerializerHelper.ExpectAttribute((this.fdt_tag == null), "tag");
+			BelneVel.Dtms.Common.SerializerHelper.ExpectAttribute((this.fdt_id == null), "id");
+			BelneVel.Dtms.Common.SerializerHelper.ExpectAttribute((protectedByChannelAssignmentSpecified == false), "protectedByChannelAssignment");
+			BelneVel.Dtms.Common.SerializerHelper.ExpectAttribute((dataTypeSpecified == false), "dataType");
+			BelneVel.Dtms.Common.SerializerHelper.ExpectAttribute((signalTypeSpecified == false), "signalType");
 			List<BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.SemanticInformation> fdt_SemanticInformation_list = new List<BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.SemanticInformation>();
 			if ((isEmptyElement == false))
 			{
@@ -1046,7 +1046,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 						string localName = reader.LocalName;
 						if ((localName == "SemanticInformation"))
 						{
-							BelneVel.Dtms.Common.Xml.SerializerHelper.ReadNew(fdt_SemanticInformation_list, reader);
+							BelneVel.Dtms.Common.SerializerHelper.ReadNew(fdt_SemanticInformation_list, reader);
 							continue;
 						}
 						if ((localName == "BitEnumeratorEntries"))
@@ -1109,7 +1109,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 							fdt_SubstituteValue.ReadXml(reader);
 							continue;
 						}
-						BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedElement(reader);
+						BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
 					}
 					else if ((nodeType == System.Xml.XmlNodeType.Comment))
 					{
@@ -1121,7 +1121,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 					}
 					else
 					{
-						BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedNodeType(reader);
+						BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
 					}
 				}
 			}
@@ -1145,7 +1145,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 			{
 				writer.WriteAttributeString("descriptor", @"x-schema:FDTDataTypesSchema.xml", fdt_descriptor);
 			}
-			writer.WriteAttributeString("protectedByChannelAssignment", null, BelneVel.Dtms.Common.Xml.SerializerHelper.ToString(protectedByChannelAssignment));
+			writer.WriteAttributeString("protectedByChannelAssignment", null, BelneVel.Dtms.Common.SerializerHelper.ToString(protectedByChannelAssignment));
 			writer.WriteAttributeString("dataType", @"x-schema:FDTDataTypesSchema.xml", BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.EnumerationHelper.ToString(fdt_dataType));
 			writer.WriteAttributeString("signalType", @"x-schema:FDTDataTypesSchema.xml", BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.EnumerationHelper.ToString(fdt_signalType));
 			if ((frameApplicationTag != null))
@@ -1156,7 +1156,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 			{
 				writer.WriteAttributeString("applicationId", @"x-schema:FDTApplicationIdSchema.xml", BelneVel.Dtms.Common.Xml.FDTApplicationIdSchema.EnumerationHelper.ToString(appId_applicationId));
 			}
-			BelneVel.Dtms.Common.Xml.SerializerHelper.WriteXml(this.fdt_SemanticInformation, writer, null, null);
+			BelneVel.Dtms.Common.SerializerHelper.WriteXml(this.fdt_SemanticInformation, writer, null, null);
 			if ((fdt_BitEnumeratorEntries != null))
 			{
 				fdt_BitEnumeratorEntries.WriteXml(writer);
@@ -1311,7 +1311,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 		/// <param name="reader">The current XmlReader being used for reading.</param>
 		public void ReadXml(System.Xml.XmlReader reader)
 		{
-			BelneVel.Dtms.Common.Xml.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "FDTChannelType", @"x-schema:FDTInterbusChannelParameterSchema.xml");
+			BelneVel.Dtms.Common.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "FDTChannelType", @"x-schema:FDTInterbusChannelParameterSchema.xml");
 			bool isEmptyElement = reader.IsEmptyElement;
 			for (int i = reader.AttributeCount - 1; i >= 0; i -= 1)
 			{
@@ -1340,7 +1340,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 				{
 					continue;
 				}
-				BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedAttribute(reader);
+				BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
 			}
 			if ((isEmptyElement == false))
 			{
@@ -1360,7 +1360,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 							fdt_VersionInformation.ReadXml(reader);
 							continue;
 						}
-						BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedElement(reader);
+						BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
 					}
 					else if ((nodeType == System.Xml.XmlNodeType.Comment))
 					{
@@ -1372,11 +1372,11 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 					}
 					else
 					{
-						BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedNodeType(reader);
+						BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
 					}
 				}
 			}
-			BelneVel.Dtms.Common.Xml.SerializerHelper.ExpectElement((fdt_VersionInformation == null), "VersionInformation");
+			BelneVel.Dtms.Common.SerializerHelper.ExpectElement((fdt_VersionInformation == null), "VersionInformation");
 		}
 		
 		/// <summary>
@@ -1396,7 +1396,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
 			}
 			if ((this.statusChannelSpecified == true))
 			{
-				writer.WriteAttributeString("statusChannel", null, BelneVel.Dtms.Common.Xml.SerializerHelper.ToString(statusChannel));
+				writer.WriteAttributeString("statusChannel", null, BelneVel.Dtms.Common.SerializerHelper.ToString(statusChannel));
 			}
 			if ((fdt_VersionInformation != null))
 			{

@@ -41,7 +41,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusDeviceTypeIdentSchema
 		/// <returns>A new FDTInterbusDeviceTypeIdentRoot object.</returns>
 		public static FDTInterbusDeviceTypeIdentRoot Parse(string value)
 		{
-			return BelneVel.Dtms.Common.Xml.SerializerHelper.Parse<FDTInterbusDeviceTypeIdentRoot>(value);
+			return BelneVel.Dtms.Common.SerializerHelper.Parse<FDTInterbusDeviceTypeIdentRoot>(value);
 		}
 		
 		/// <summary>
@@ -51,7 +51,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusDeviceTypeIdentSchema
 		/// <returns>A new FDTInterbusDeviceTypeIdentRoot object.</returns>
 		public static FDTInterbusDeviceTypeIdentRoot Load(string filename)
 		{
-			return BelneVel.Dtms.Common.Xml.SerializerHelper.LoadFromFile<FDTInterbusDeviceTypeIdentRoot>(filename);
+			return BelneVel.Dtms.Common.SerializerHelper.LoadFromFile<FDTInterbusDeviceTypeIdentRoot>(filename);
 		}
 		
 		/// <summary>
@@ -60,7 +60,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusDeviceTypeIdentSchema
 		/// <param name="filename">File name.</param>
 		public void Save(string filename)
 		{
-			BelneVel.Dtms.Common.Xml.SerializerHelper.WriteToFile(this, filename);
+			BelneVel.Dtms.Common.SerializerHelper.WriteToFile(this, filename);
 		}
 		
 		/// <summary>
@@ -69,7 +69,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusDeviceTypeIdentSchema
 		/// <returns>An string that represents the current FDTInterbusDeviceTypeIdentRoot object.</returns>
 		public override string ToString()
 		{
-			return BelneVel.Dtms.Common.Xml.SerializerHelper.ToString((IXmlSerializable)this);
+			return BelneVel.Dtms.Common.SerializerHelper.ToString((IXmlSerializable)this);
 		}
 		
 		/// <summary>
@@ -87,7 +87,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusDeviceTypeIdentSchema
 		/// <param name="reader">The current XmlReader being used for reading.</param>
 		public void ReadXml(System.Xml.XmlReader reader)
 		{
-			BelneVel.Dtms.Common.Xml.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "FDT", @"x-schema:FDTInterbusDeviceTypeIdentSchema.xml");
+			BelneVel.Dtms.Common.SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "FDT", @"x-schema:FDTInterbusDeviceTypeIdentSchema.xml");
 			bool isEmptyElement = reader.IsEmptyElement;
 			for (int i = reader.AttributeCount - 1; i >= 0; i -= 1)
 			{
@@ -101,7 +101,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusDeviceTypeIdentSchema
 				{
 					continue;
 				}
-				BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedAttribute(reader);
+				BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
 			}
 			if ((isEmptyElement == false))
 			{
@@ -121,7 +121,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusDeviceTypeIdentSchema
 							DeviceIdentifications.ReadXml(reader);
 							continue;
 						}
-						BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedElement(reader);
+						BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
 					}
 					else if ((nodeType == System.Xml.XmlNodeType.Comment))
 					{
@@ -133,11 +133,11 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusDeviceTypeIdentSchema
 					}
 					else
 					{
-						BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedNodeType(reader);
+						BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
 					}
 				}
 			}
-			BelneVel.Dtms.Common.Xml.SerializerHelper.ExpectElement((DeviceIdentifications == null), "DeviceIdentifications");
+			BelneVel.Dtms.Common.SerializerHelper.ExpectElement((DeviceIdentifications == null), "DeviceIdentifications");
 		}
 		
 		/// <summary>

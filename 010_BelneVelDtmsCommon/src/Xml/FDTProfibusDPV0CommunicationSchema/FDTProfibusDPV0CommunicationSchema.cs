@@ -206,7 +206,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDPV0CommunicationSchema {
                     case "connectStatus": {
                         // An unrecognised status string is handled by EnumerationHelper before the
                         // flag is set.
-                        this.connectStatus = global::BelneVel.Dtms.Common.Xml.EnumerationHelper.ParseconnectStatus(string.Intern(reader.Value));
+                        this.connectStatus = EnumerationHelper.ParseconnectStatus(string.Intern(reader.Value));
                         connectStatus = true;
                         break;
                     }
@@ -270,7 +270,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDPV0CommunicationSchema {
             writer.WriteAttributeString("communicationReference", null, this.communicationReference.ToString());
             // Always written; a status that was never assigned is written as the enum's default
             // value.
-            writer.WriteAttributeString("connectStatus", null, global::BelneVel.Dtms.Common.Xml.EnumerationHelper.ToString(this.connectStatus));
+            writer.WriteAttributeString("connectStatus", null, EnumerationHelper.ToString(this.connectStatus));
             writer.WriteEndElement();
             #endregion
         }

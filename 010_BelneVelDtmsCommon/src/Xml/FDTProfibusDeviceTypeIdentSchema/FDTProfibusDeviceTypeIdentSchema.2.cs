@@ -4,7 +4,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
     
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
     [global::System.SerializableAttribute()]
-    public class Order_id : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.Xml.IXmlWritable, global::BelneVel.Dtms.Common.Xml.IXmlReadable
+    public class Order_id : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.IXmlWritable, global::BelneVel.Dtms.Common.IXmlReadable
     {
         public string profibusident_order_id { get; set; }
         
@@ -21,7 +21,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
         /// </summary>
         public void ReadXml(global::System.Xml.XmlReader reader)
         {
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "Order_id", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
+            global::BelneVel.Dtms.Common.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "Order_id", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
             // Must be read before the attribute loop, because once the reader sits on an attribute
             // it no longer reflects whether the element was self-closing.
             var isEmpty = reader.IsEmptyElement;
@@ -46,7 +46,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                 if (reader.Prefix == "xmlns")
                     continue;
                 else
-                    global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedAttribute(reader);
+                    global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
             }
             var __items = new global::System.Collections.Generic.List<BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
             // Skipped for a self-closing element, which has no end tag and no children to read.
@@ -61,10 +61,10 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                             // namespace is accepted.
                             if (reader.LocalName == "RegExpr")
                             {
-                                global::BelneVel.Dtms.Common.Xml.SerializerHelper.ReadNew(__items, reader);
+                                global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(__items, reader);
                                 break;
                             }
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedElement(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
                             break;
                         case global::System.Xml.XmlNodeType.EndElement:
                             // Leaves the reader on this element's end tag; the caller advances
@@ -77,7 +77,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Whitespace:
                             break;
                         default:
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedNodeType(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
                             break;
                     }
                 }
@@ -102,14 +102,14 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
             }
             // Writes the RegExpr children after the attribute, as XmlWriter requires attributes
             // before child content.
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
+            global::BelneVel.Dtms.Common.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
             writer.WriteEndElement();
         }
     }
     
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
     [global::System.SerializableAttribute()]
-    public class IdHardwareRevision : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.Xml.IXmlWritable, global::BelneVel.Dtms.Common.Xml.IXmlReadable
+    public class IdHardwareRevision : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.IXmlWritable, global::BelneVel.Dtms.Common.IXmlReadable
     {
         public string profibusident_hardwareRevision { get; set; }
         
@@ -126,7 +126,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
         /// </summary>
         public void ReadXml(global::System.Xml.XmlReader reader)
         {
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "IdHardwareRevision", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
+            global::BelneVel.Dtms.Common.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "IdHardwareRevision", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
             // Taken before any attribute navigation, since that changes what the reader reports
             // for the element.
             var isEmpty = reader.IsEmptyElement;
@@ -148,7 +148,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                 if (reader.Prefix == "xmlns")
                     continue;
                 else
-                    global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedAttribute(reader);
+                    global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
             }
             var __items = new global::System.Collections.Generic.List<BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
             // A self-closing element contributes no patterns, and the array ends up empty.
@@ -161,10 +161,10 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Element:
                             if (reader.LocalName == "RegExpr")
                             {
-                                global::BelneVel.Dtms.Common.Xml.SerializerHelper.ReadNew(__items, reader);
+                                global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(__items, reader);
                                 break;
                             }
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedElement(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
                             break;
                         case global::System.Xml.XmlNodeType.EndElement:
                             goto consumed;
@@ -173,7 +173,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Whitespace:
                             break;
                         default:
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedNodeType(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
                             break;
                     }
                 }
@@ -193,14 +193,14 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
             {
                 writer.WriteAttributeString("hardwareRevision", "x-schema:FDTProfibusIdentSchema.xml", profibusident_hardwareRevision);
             }
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
+            global::BelneVel.Dtms.Common.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
             writer.WriteEndElement();
         }
     }
     
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
     [global::System.SerializableAttribute()]
-    public class IdSoftwareRevision : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.Xml.IXmlWritable, global::BelneVel.Dtms.Common.Xml.IXmlReadable
+    public class IdSoftwareRevision : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.IXmlWritable, global::BelneVel.Dtms.Common.IXmlReadable
     {
         public string profibusident_softwareRevision { get; set; }
         
@@ -217,7 +217,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
         /// </summary>
         public void ReadXml(global::System.Xml.XmlReader reader)
         {
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "IdSoftwareRevision", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
+            global::BelneVel.Dtms.Common.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "IdSoftwareRevision", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
             var isEmpty = reader.IsEmptyElement;
             int __backup;
             // Attribute profibusident_softwareRevision
@@ -236,7 +236,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                 if (reader.Prefix == "xmlns")
                     continue;
                 else
-                    global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedAttribute(reader);
+                    global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
             }
             var __items = new global::System.Collections.Generic.List<BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
             if (!isEmpty)
@@ -248,10 +248,10 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Element:
                             if (reader.LocalName == "RegExpr")
                             {
-                                global::BelneVel.Dtms.Common.Xml.SerializerHelper.ReadNew(__items, reader);
+                                global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(__items, reader);
                                 break;
                             }
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedElement(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
                             break;
                         case global::System.Xml.XmlNodeType.EndElement:
                             // Returns with the reader on the closing tag of this element.
@@ -261,7 +261,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Whitespace:
                             break;
                         default:
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedNodeType(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
                             break;
                     }
                 }
@@ -281,14 +281,14 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
             {
                 writer.WriteAttributeString("softwareRevision", "x-schema:FDTProfibusIdentSchema.xml", profibusident_softwareRevision);
             }
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
+            global::BelneVel.Dtms.Common.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
             writer.WriteEndElement();
         }
     }
     
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
     [global::System.SerializableAttribute()]
-    public class ProfileID : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.Xml.IXmlWritable, global::BelneVel.Dtms.Common.Xml.IXmlReadable
+    public class ProfileID : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.IXmlWritable, global::BelneVel.Dtms.Common.IXmlReadable
     {
         public ushort profibusident_profileID { get; set; }
         
@@ -308,7 +308,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
         /// </summary>
         public void ReadXml(global::System.Xml.XmlReader reader)
         {
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "ProfileID", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
+            global::BelneVel.Dtms.Common.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "ProfileID", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
             // Captured before the attribute loop because MoveToAttribute moves the reader onto an
             // attribute, where IsEmptyElement no longer describes the element. A self-closing tag
             // then skips the child loop entirely.
@@ -340,7 +340,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                 if (reader.Prefix == "xmlns")
                     continue;
                 else
-                    global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedAttribute(reader);
+                    global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
             }
             var __items = new global::System.Collections.Generic.List<BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
             // A self-closing element has no end tag to consume, so entering the loop would read
@@ -354,10 +354,10 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Element:
                             if (reader.LocalName == "RegExpr")
                             {
-                                global::BelneVel.Dtms.Common.Xml.SerializerHelper.ReadNew(__items, reader);
+                                global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(__items, reader);
                                 break;
                             }
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedElement(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
                             break;
                         case global::System.Xml.XmlNodeType.EndElement:
                             // Stops on this element's own end tag and leaves the reader on it.
@@ -369,7 +369,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Whitespace:
                             break;
                         default:
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedNodeType(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
                             break;
                     }
                 }
@@ -396,14 +396,14 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
             }
             // The RegExpr children come after the attribute, because attributes must be written
             // before any child content.
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
+            global::BelneVel.Dtms.Common.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
             writer.WriteEndElement();
         }
     }
     
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
     [global::System.SerializableAttribute()]
-    public class ProfileSpecificType : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.Xml.IXmlWritable, global::BelneVel.Dtms.Common.Xml.IXmlReadable
+    public class ProfileSpecificType : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.IXmlWritable, global::BelneVel.Dtms.Common.IXmlReadable
     {
         public ushort profibusident_profileSpecificType { get; set; }
         
@@ -422,7 +422,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
         /// </summary>
         public void ReadXml(global::System.Xml.XmlReader reader)
         {
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "ProfileSpecificType", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
+            global::BelneVel.Dtms.Common.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "ProfileSpecificType", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
             // Read before the attribute loop, because after MoveToAttribute the reader no longer
             // reports whether the element tag is self-closing.
             var isEmpty = reader.IsEmptyElement;
@@ -447,7 +447,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                 if (reader.Prefix == "xmlns")
                     continue;
                 else
-                    global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedAttribute(reader);
+                    global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
             }
             var __items = new global::System.Collections.Generic.List<BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
             if (!isEmpty)
@@ -459,10 +459,10 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Element:
                             if (reader.LocalName == "RegExpr")
                             {
-                                global::BelneVel.Dtms.Common.Xml.SerializerHelper.ReadNew(__items, reader);
+                                global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(__items, reader);
                                 break;
                             }
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedElement(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
                             break;
                         case global::System.Xml.XmlNodeType.EndElement:
                             // Ends on this element's end tag, so the caller continues from there.
@@ -474,7 +474,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Whitespace:
                             break;
                         default:
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedNodeType(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
                             break;
                     }
                 }
@@ -493,14 +493,14 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
             {
                 writer.WriteAttributeString("profileSpecificType", "x-schema:FDTProfibusIdentSchema.xml", profibusident_profileSpecificType.ToString(global::System.Globalization.CultureInfo.InvariantCulture));
             }
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
+            global::BelneVel.Dtms.Common.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
             writer.WriteEndElement();
         }
     }
     
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
     [global::System.SerializableAttribute()]
-    public class ImVersion : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.Xml.IXmlWritable, global::BelneVel.Dtms.Common.Xml.IXmlReadable
+    public class ImVersion : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.IXmlWritable, global::BelneVel.Dtms.Common.IXmlReadable
     {
         public float profibusident_imVersion { get; set; }
         
@@ -519,7 +519,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
         /// </summary>
         public void ReadXml(global::System.Xml.XmlReader reader)
         {
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "ImVersion", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
+            global::BelneVel.Dtms.Common.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "ImVersion", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
             // Captured before attribute navigation, which would otherwise hide whether the tag is
             // self-closing.
             var isEmpty = reader.IsEmptyElement;
@@ -545,7 +545,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                 if (reader.Prefix == "xmlns")
                     continue;
                 else
-                    global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedAttribute(reader);
+                    global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
             }
             var __items = new global::System.Collections.Generic.List<BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
             if (!isEmpty)
@@ -557,10 +557,10 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Element:
                             if (reader.LocalName == "RegExpr")
                             {
-                                global::BelneVel.Dtms.Common.Xml.SerializerHelper.ReadNew(__items, reader);
+                                global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(__items, reader);
                                 break;
                             }
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedElement(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
                             break;
                         case global::System.Xml.XmlNodeType.EndElement:
                             goto consumed;
@@ -569,7 +569,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Whitespace:
                             break;
                         default:
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedNodeType(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
                             break;
                     }
                 }
@@ -590,14 +590,14 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                 // attribute; for example, "1.10" is written back as "1.1".
                 writer.WriteAttributeString("imVersion", "x-schema:FDTProfibusIdentSchema.xml", profibusident_imVersion.ToString(global::System.Globalization.CultureInfo.InvariantCulture));
             }
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
+            global::BelneVel.Dtms.Common.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
             writer.WriteEndElement();
         }
     }
     
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
     [global::System.SerializableAttribute()]
-    public class ImSupported : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.Xml.IXmlWritable, global::BelneVel.Dtms.Common.Xml.IXmlReadable
+    public class ImSupported : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.IXmlWritable, global::BelneVel.Dtms.Common.IXmlReadable
     {
         public ushort profibusident_imSupported { get; set; }
         
@@ -616,7 +616,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
         /// </summary>
         public void ReadXml(global::System.Xml.XmlReader reader)
         {
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "ImSupported", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
+            global::BelneVel.Dtms.Common.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "ImSupported", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
             var isEmpty = reader.IsEmptyElement;
             int __backup;
             // Attribute profibusident_imSupported
@@ -639,7 +639,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                 if (reader.Prefix == "xmlns")
                     continue;
                 else
-                    global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedAttribute(reader);
+                    global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
             }
             var __items = new global::System.Collections.Generic.List<BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
             if (!isEmpty)
@@ -651,10 +651,10 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Element:
                             if (reader.LocalName == "RegExpr")
                             {
-                                global::BelneVel.Dtms.Common.Xml.SerializerHelper.ReadNew(__items, reader);
+                                global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(__items, reader);
                                 break;
                             }
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedElement(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
                             break;
                         case global::System.Xml.XmlNodeType.EndElement:
                             goto consumed;
@@ -663,7 +663,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Whitespace:
                             break;
                         default:
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedNodeType(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
                             break;
                     }
                 }
@@ -683,14 +683,14 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
             {
                 writer.WriteAttributeString("imSupported", "x-schema:FDTProfibusIdentSchema.xml", profibusident_imSupported.ToString(global::System.Globalization.CultureInfo.InvariantCulture));
             }
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
+            global::BelneVel.Dtms.Common.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
             writer.WriteEndElement();
         }
     }
     
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
     [global::System.SerializableAttribute()]
-    public class IdSoftwareRevisionPA : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.Xml.IXmlWritable, global::BelneVel.Dtms.Common.Xml.IXmlReadable
+    public class IdSoftwareRevisionPA : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.IXmlWritable, global::BelneVel.Dtms.Common.IXmlReadable
     {
         public string profibusident_softwareRevisionPA { get; set; }
         
@@ -707,7 +707,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
         /// </summary>
         public void ReadXml(global::System.Xml.XmlReader reader)
         {
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "IdSoftwareRevisionPA", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
+            global::BelneVel.Dtms.Common.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "IdSoftwareRevisionPA", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
             // Read before MoveToAttribute, which would otherwise mask whether the tag is
             // self-closing.
             var isEmpty = reader.IsEmptyElement;
@@ -728,7 +728,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                 if (reader.Prefix == "xmlns")
                     continue;
                 else
-                    global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedAttribute(reader);
+                    global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
             }
             var __items = new global::System.Collections.Generic.List<BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
             if (!isEmpty)
@@ -740,10 +740,10 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Element:
                             if (reader.LocalName == "RegExpr")
                             {
-                                global::BelneVel.Dtms.Common.Xml.SerializerHelper.ReadNew(__items, reader);
+                                global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(__items, reader);
                                 break;
                             }
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedElement(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
                             break;
                         case global::System.Xml.XmlNodeType.EndElement:
                             goto consumed;
@@ -752,7 +752,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Whitespace:
                             break;
                         default:
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedNodeType(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
                             break;
                     }
                 }
@@ -771,14 +771,14 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
             {
                 writer.WriteAttributeString("softwareRevisionPA", "x-schema:FDTProfibusIdentSchema.xml", profibusident_softwareRevisionPA);
             }
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
+            global::BelneVel.Dtms.Common.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
             writer.WriteEndElement();
         }
     }
     
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
     [global::System.SerializableAttribute()]
-    public class IdHardwareRevisionPA : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.Xml.IXmlWritable, global::BelneVel.Dtms.Common.Xml.IXmlReadable
+    public class IdHardwareRevisionPA : global::System.Xml.Serialization.IXmlSerializable, global::BelneVel.Dtms.Common.IXmlWritable, global::BelneVel.Dtms.Common.IXmlReadable
     {
         public string profibusident_hardwareRevisionPA { get; set; }
         
@@ -795,7 +795,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
         /// </summary>
         public void ReadXml(global::System.Xml.XmlReader reader)
         {
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "IdHardwareRevisionPA", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
+            global::BelneVel.Dtms.Common.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "IdHardwareRevisionPA", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
             var isEmpty = reader.IsEmptyElement;
             int __backup;
             // Attribute profibusident_hardwareRevisionPA
@@ -815,7 +815,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                 if (reader.Prefix == "xmlns")
                     continue;
                 else
-                    global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedAttribute(reader);
+                    global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
             }
             var __items = new global::System.Collections.Generic.List<BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
             if (!isEmpty)
@@ -827,10 +827,10 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Element:
                             if (reader.LocalName == "RegExpr")
                             {
-                                global::BelneVel.Dtms.Common.Xml.SerializerHelper.ReadNew(__items, reader);
+                                global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(__items, reader);
                                 break;
                             }
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedElement(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
                             break;
                         case global::System.Xml.XmlNodeType.EndElement:
                             // Stops on this element's end tag, with the reader left there for the
@@ -841,7 +841,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
                         case global::System.Xml.XmlNodeType.Whitespace:
                             break;
                         default:
-                            global::BelneVel.Dtms.Common.Xml.SerializerHelper.UnexpectedNodeType(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
                             break;
                     }
                 }
@@ -860,7 +860,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema
             {
                 writer.WriteAttributeString("hardwareRevisionPA", "x-schema:FDTProfibusIdentSchema.xml", profibusident_hardwareRevisionPA);
             }
-            global::BelneVel.Dtms.Common.Xml.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
+            global::BelneVel.Dtms.Common.SerializerHelper.WriteXml(profibusident_RegExpr, writer, null, null);
             writer.WriteEndElement();
         }
     }

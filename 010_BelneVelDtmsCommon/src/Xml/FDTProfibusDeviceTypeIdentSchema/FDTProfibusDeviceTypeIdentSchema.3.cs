@@ -19,7 +19,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
         public System.Xml.Schema.XmlSchema GetSchema() { return null; }
 
         public void ReadXml(global::System.Xml.XmlReader reader) {
-            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "ProfileRevisionPA", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
+            global::BelneVel.Dtms.Common.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "ProfileRevisionPA", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
             bool isEmpty = reader.IsEmptyElement;
             for (int i = reader.AttributeCount - 1; i >= 0; i--) {
                 reader.MoveToAttribute(i);
@@ -36,7 +36,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                         if (reader.Prefix == "xmlns") {
                         }
                         else {
-                            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedAttribute(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
                         }
                         break;
                     }
@@ -53,11 +53,11 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                         case global::System.Xml.XmlNodeType.Element: {
                             switch (reader.LocalName) {
                                 case "RegExpr": {
-                                        global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.ReadNew(list0, reader);
+                                        global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(list0, reader);
                                         break;
                                 }
                                 default: {
-                                    global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedElement(reader);
+                                    global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
                                     break;
                                 }
                             }
@@ -70,7 +70,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                             break;
                         }
                         default: {
-                            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedNodeType(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
                             break;
                         }
                     }
@@ -84,7 +84,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
             if (profibusident_profileRevisionPASpecified) {
                 writer.WriteAttributeString("profileRevisionPA", "x-schema:FDTProfibusIdentSchema.xml", this.profibusident_profileRevisionPA.ToString(global::System.Globalization.CultureInfo.InvariantCulture));
             }
-            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.WriteXml(this.profibusident_RegExpr, writer, null, null);
+            global::BelneVel.Dtms.Common.SerializerHelper.WriteXml(this.profibusident_RegExpr, writer, null, null);
             writer.WriteEndElement();
         }
     }
@@ -102,7 +102,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
         public System.Xml.Schema.XmlSchema GetSchema() { return null; }
 
         public void ReadXml(global::System.Xml.XmlReader reader) {
-            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "Device_man_id", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
+            global::BelneVel.Dtms.Common.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "Device_man_id", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
             bool isEmpty = reader.IsEmptyElement;
             for (int i = reader.AttributeCount - 1; i >= 0; i--) {
                 reader.MoveToAttribute(i);
@@ -119,7 +119,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                         if (reader.Prefix == "xmlns") {
                         }
                         else {
-                            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedAttribute(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
                         }
                         break;
                     }
@@ -136,11 +136,11 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                         case global::System.Xml.XmlNodeType.Element: {
                             switch (reader.LocalName) {
                                 case "RegExpr": {
-                                        global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.ReadNew(list0, reader);
+                                        global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(list0, reader);
                                         break;
                                 }
                                 default: {
-                                    global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedElement(reader);
+                                    global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
                                     break;
                                 }
                             }
@@ -153,7 +153,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                             break;
                         }
                         default: {
-                            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedNodeType(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
                             break;
                         }
                     }
@@ -167,7 +167,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
             if (profibusident_device_man_idSpecified) {
                 writer.WriteAttributeString("device_man_id", "x-schema:FDTProfibusIdentSchema.xml", this.profibusident_device_man_id.ToString(global::System.Globalization.CultureInfo.InvariantCulture));
             }
-            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.WriteXml(this.profibusident_RegExpr, writer, null, null);
+            global::BelneVel.Dtms.Common.SerializerHelper.WriteXml(this.profibusident_RegExpr, writer, null, null);
             writer.WriteEndElement();
         }
     }
@@ -183,7 +183,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
         public System.Xml.Schema.XmlSchema GetSchema() { return null; }
 
         public void ReadXml(global::System.Xml.XmlReader reader) {
-            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "Device_id", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
+            global::BelneVel.Dtms.Common.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "Device_id", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
             bool isEmpty = reader.IsEmptyElement;
             for (int i = reader.AttributeCount - 1; i >= 0; i--) {
                 reader.MoveToAttribute(i);
@@ -199,7 +199,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                         if (reader.Prefix == "xmlns") {
                         }
                         else {
-                            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedAttribute(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
                         }
                         break;
                     }
@@ -216,11 +216,11 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                         case global::System.Xml.XmlNodeType.Element: {
                             switch (reader.LocalName) {
                                 case "RegExpr": {
-                                        global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.ReadNew(list0, reader);
+                                        global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(list0, reader);
                                         break;
                                 }
                                 default: {
-                                    global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedElement(reader);
+                                    global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
                                     break;
                                 }
                             }
@@ -233,7 +233,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                             break;
                         }
                         default: {
-                            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedNodeType(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
                             break;
                         }
                     }
@@ -247,7 +247,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
             if (profibusident_device_id != null) {
                 writer.WriteAttributeString("device_id", "x-schema:FDTProfibusIdentSchema.xml", this.profibusident_device_id);
             }
-            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.WriteXml(this.profibusident_RegExpr, writer, null, null);
+            global::BelneVel.Dtms.Common.SerializerHelper.WriteXml(this.profibusident_RegExpr, writer, null, null);
             writer.WriteEndElement();
         }
     }
@@ -265,7 +265,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
         public System.Xml.Schema.XmlSchema GetSchema() { return null; }
 
         public void ReadXml(global::System.Xml.XmlReader reader) {
-            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "ProfileSpecificTypePA", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
+            global::BelneVel.Dtms.Common.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "ProfileSpecificTypePA", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
             bool isEmpty = reader.IsEmptyElement;
             for (int i = reader.AttributeCount - 1; i >= 0; i--) {
                 reader.MoveToAttribute(i);
@@ -282,7 +282,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                         if (reader.Prefix == "xmlns") {
                         }
                         else {
-                            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedAttribute(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
                         }
                         break;
                     }
@@ -299,11 +299,11 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                         case global::System.Xml.XmlNodeType.Element: {
                             switch (reader.LocalName) {
                                 case "RegExpr": {
-                                        global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.ReadNew(list0, reader);
+                                        global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(list0, reader);
                                         break;
                                 }
                                 default: {
-                                    global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedElement(reader);
+                                    global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
                                     break;
                                 }
                             }
@@ -316,7 +316,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                             break;
                         }
                         default: {
-                            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedNodeType(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
                             break;
                         }
                     }
@@ -330,7 +330,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
             if (profibusident_profileSpecificTypePASpecified) {
                 writer.WriteAttributeString("profileSpecificTypePA", "x-schema:FDTProfibusIdentSchema.xml", this.profibusident_profileSpecificTypePA.ToString(global::System.Globalization.CultureInfo.InvariantCulture));
             }
-            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.WriteXml(this.profibusident_RegExpr, writer, null, null);
+            global::BelneVel.Dtms.Common.SerializerHelper.WriteXml(this.profibusident_RegExpr, writer, null, null);
             writer.WriteEndElement();
         }
     }
@@ -344,7 +344,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
         public System.Xml.Schema.XmlSchema GetSchema() { return null; }
 
         public void ReadXml(global::System.Xml.XmlReader reader) {
-            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "ManufacturerSpecificExtension", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
+            global::BelneVel.Dtms.Common.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "ManufacturerSpecificExtension", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
             bool isEmpty = reader.IsEmptyElement;
             for (int i = reader.AttributeCount - 1; i >= 0; i--) {
                 reader.MoveToAttribute(i);
@@ -360,7 +360,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                         if (reader.Prefix == "xmlns") {
                         }
                         else {
-                            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedAttribute(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
                         }
                         break;
                     }
@@ -377,7 +377,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                         case global::System.Xml.XmlNodeType.Element: {
                             switch (reader.LocalName) {
                                 default: {
-                                    global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedElement(reader);
+                                    global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
                                     break;
                                 }
                             }
@@ -390,7 +390,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                             break;
                         }
                         default: {
-                            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedNodeType(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
                             break;
                         }
                     }
@@ -420,7 +420,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
         public System.Xml.Schema.XmlSchema GetSchema() { return null; }
 
         public void ReadXml(global::System.Xml.XmlReader reader) {
-            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "DeviceIdentification_DP", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
+            global::BelneVel.Dtms.Common.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "DeviceIdentification_DP", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
             bool isEmpty = reader.IsEmptyElement;
             bool hasSupportLevel = false;
             for (int i = reader.AttributeCount - 1; i >= 0; i--) {
@@ -438,7 +438,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                         if (reader.Prefix == "xmlns") {
                         }
                         else {
-                            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedAttribute(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
                         }
                         break;
                     }
@@ -470,7 +470,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                                     break;
                                 }
                                 default: {
-                                    global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedElement(reader);
+                                    global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
                                     break;
                                 }
                             }
@@ -483,7 +483,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                             break;
                         }
                         default: {
-                            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedNodeType(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
                             break;
                         }
                     }
@@ -540,7 +540,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
         public System.Xml.Schema.XmlSchema GetSchema() { return null; }
 
         public void ReadXml(global::System.Xml.XmlReader reader) {
-            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "DeviceIdentification_IM", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
+            global::BelneVel.Dtms.Common.SerializerHelper.Expect(reader, global::System.Xml.XmlNodeType.Element, "DeviceIdentification_IM", "x-schema:FDTProfibusDeviceTypeIdentSchema.xml");
             bool isEmpty = reader.IsEmptyElement;
             bool hasSupportLevel = false;
             for (int i = reader.AttributeCount - 1; i >= 0; i--) {
@@ -558,7 +558,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                         if (reader.Prefix == "xmlns") {
                         }
                         else {
-                            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedAttribute(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedAttribute(reader);
                         }
                         break;
                     }
@@ -630,7 +630,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                                     break;
                                 }
                                 default: {
-                                    global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedElement(reader);
+                                    global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
                                     break;
                                 }
                             }
@@ -643,7 +643,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                             break;
                         }
                         default: {
-                            global::BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema.SerializerHelper.UnexpectedNodeType(reader);
+                            global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedNodeType(reader);
                             break;
                         }
                     }

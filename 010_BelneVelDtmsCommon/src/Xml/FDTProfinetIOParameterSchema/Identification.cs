@@ -3,12 +3,11 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
     using System;
     using System.Globalization;
     using System.Xml;
+    using System.Xml.Schema;
     using System.Xml.Serialization;
     using BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
     
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
-    [System.SerializableAttribute()]
     public partial class Identification : IXmlSerializable, IXmlWritable, IXmlReadable
     {
         #region Serialization

@@ -3,11 +3,10 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
     using BelneVel.Dtms.Common.Helpers;
     using System;
     using System.Xml;
+    using System.Xml.Schema;
     using System.Xml.Serialization;
     
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0")]
-    [System.SerializableAttribute()]
     public partial class Network : IXmlSerializable, IXmlWritable, IXmlReadable
     {
         #region Serialization

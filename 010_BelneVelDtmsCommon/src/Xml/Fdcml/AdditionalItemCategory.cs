@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using BelneVel.Dtms.Common.Appl.Practice;
 
 namespace BelneVel.Dtms.Common.Xml.Fdcml
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using CoreUtil.Helpers;
 namespace BelneVel.Dtms.Common.Xml.Fdcml {
     [CLSCompliant(false)]
     [System.Runtime.InteropServices.ComVisibleAttribute(false)]

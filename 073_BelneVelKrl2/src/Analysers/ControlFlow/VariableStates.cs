@@ -24,6 +24,11 @@ namespace BelneVel.Krl2.Analysers.ControlFlow
         /// The state of the variable cannot be determined, because it is set dynamically 
         /// by user input or generated output.
         /// </summary>
-        Dynamic
+        Dynamic,
+
+        /// <summary>
+        /// The variable has no value yet.
+        /// </summary>
+        Uninitialized
     }
 }

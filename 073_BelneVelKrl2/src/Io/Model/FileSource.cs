@@ -2,6 +2,7 @@ namespace BelneVel.Krl2.Io.Model
 {
     using System.IO;
     using BelneVel.Krl2.Contracts;
+    using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
 
     /// <summary>
     /// Exposes a controller file as a readable source and uses its model manager path as the full

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using BelneVel.Krl2.Contracts;
+using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
 
 namespace BelneVel.Krl2.Io.Model
 {

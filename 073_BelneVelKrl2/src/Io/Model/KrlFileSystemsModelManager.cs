@@ -6,6 +6,7 @@ namespace BelneVel.Krl2.Io.Model
   using System.Text;
   using BelneVel.Krl2.Annotations;
   using BelneVel.Krl2.Contracts;
+  using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
   using BelneVel.Krl2.Interfaces;
   using BelneVel.Krl2.Io.Base;
   using BelneVel.Krl2.Parsing;

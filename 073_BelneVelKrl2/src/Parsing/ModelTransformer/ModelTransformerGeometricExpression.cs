@@ -1,6 +1,5 @@
 using Antlr.Runtime.Tree;
 using BelneVel.Krl2.ObjectModel;
-using BelneVel.Krl2.ObjectModel.Wizard;
 
 namespace BelneVel.Krl2.Parsing.ModelTransformer
 {

@@ -1,10 +1,8 @@
 namespace BelneVel.Krl2.Parsing.ModelTransformer
 {
     using Antlr.Runtime.Tree;
-    using BelneVel.Krl2.Common;
     using BelneVel.Krl2.Contracts;
     using BelneVel.Krl2.ObjectModel;
-    using BelneVel.Krl2.ObjectModel.Statements;
 
     /// <summary>
     /// Attaches a Negation to a Unary. Under a Trigger no node is made and children attach to the

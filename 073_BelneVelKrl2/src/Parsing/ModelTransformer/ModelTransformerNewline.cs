@@ -3,11 +3,9 @@ namespace BelneVel.Krl2.Parsing.ModelTransformer
     using System;
     using System.Linq;
     using Antlr.Runtime.Tree;
-    using BelneVel.Krl2.Common;
     using BelneVel.Krl2.Contracts;
     using BelneVel.Krl2.Interfaces;
     using BelneVel.Krl2.ObjectModel;
-    using BelneVel.Krl2.ObjectModel.Statements;
 
     internal class ModelTransformerNewline : BaseModelTransformer
     {

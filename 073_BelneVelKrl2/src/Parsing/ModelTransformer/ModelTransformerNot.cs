@@ -2,10 +2,8 @@ namespace BelneVel.Krl2.Parsing.ModelTransformer
 {
     using System;
     using Antlr.Runtime.Tree;
-    using BelneVel.Krl2.Common;
     using BelneVel.Krl2.Contracts;
     using BelneVel.Krl2.ObjectModel;
-    using BelneVel.Krl2.ObjectModel.Statements;
 
     /// <summary>
     /// Adds a NOT operator to the Negation being built, in source order so repeated NOTs are all

@@ -1,10 +1,8 @@
 namespace BelneVel.Krl2.Parsing.ModelTransformer
 {
     using Antlr.Runtime.Tree;
-    using BelneVel.Krl2.Common;
     using BelneVel.Krl2.Interfaces;
     using BelneVel.Krl2.ObjectModel;
-    using BelneVel.Krl2.ObjectModel.Statements;
 
     /// <summary>
     /// Makes an empty Addition as the trigger's PRIO expression; later children fill in its

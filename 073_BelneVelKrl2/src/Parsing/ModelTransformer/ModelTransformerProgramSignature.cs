@@ -1,7 +1,6 @@
 namespace BelneVel.Krl2.Parsing.ModelTransformer
 {
     using Antlr.Runtime.Tree;
-    using BelneVel.Krl2.Common;
     using BelneVel.Krl2.ObjectModel;
 
     /// <summary>

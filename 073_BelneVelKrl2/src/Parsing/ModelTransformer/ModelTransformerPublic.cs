@@ -1,9 +1,7 @@
 namespace BelneVel.Krl2.Parsing.ModelTransformer
 {
     using Antlr.Runtime.Tree;
-    using BelneVel.Krl2.Common;
     using BelneVel.Krl2.ObjectModel;
-    using BelneVel.Krl2.ObjectModel.Statements;
 
     /// <summary>
     /// Marks a declaration list as public and returns the modifier so its children attach to it.

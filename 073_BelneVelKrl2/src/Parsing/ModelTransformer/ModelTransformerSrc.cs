@@ -2,7 +2,6 @@ namespace BelneVel.Krl2.Parsing.ModelTransformer
 {
     using System;
     using Antlr.Runtime.Tree;
-    using BelneVel.Krl2.Common;
     using BelneVel.Krl2.ObjectModel;
 
     /// <summary>

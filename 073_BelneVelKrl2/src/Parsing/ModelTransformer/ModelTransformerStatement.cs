@@ -1,11 +1,9 @@
 namespace BelneVel.Krl2.Parsing.ModelTransformer
 {
     using Antlr.Runtime.Tree;
-    using BelneVel.Krl2.Common;
     using BelneVel.Krl2.Contracts;
     using BelneVel.Krl2.Interfaces;
     using BelneVel.Krl2.ObjectModel;
-    using BelneVel.Krl2.ObjectModel.Statements;
 
     /// <summary>
     /// Makes a statement of type T inside a container, or as the inner statement of a Command.

@@ -1,7 +1,6 @@
 namespace BelneVel.Krl2.Parsing.ModelTransformer {
   using Antlr.Runtime.Tree;
   using BelneVel.Krl2.Contracts;
-  using BelneVel.Krl2.Extensions;
   using BelneVel.Krl2.Interfaces;
   using BelneVel.Krl2.ObjectModel;
 

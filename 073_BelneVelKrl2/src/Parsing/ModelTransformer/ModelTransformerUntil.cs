@@ -1,6 +1,5 @@
 namespace BelneVel.Krl2.Parsing.ModelTransformer {
   using Antlr.Runtime.Tree;
-  using BelneVel.Krl2.Extensions;
   using BelneVel.Krl2.ObjectModel;
 
   /// <summary>

@@ -9,7 +9,6 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.ExtensionMethods.DotNet;
 using BelneVel.AtomsServices.Interfaces.ProjectMonitoring;
-using BelneVel.Core.Extensions;
 
 namespace BelneVel.AtomsServices.Commands.Implementation
 {

@@ -4,7 +4,6 @@ namespace BelneVel.AtomsServices.Interfaces.CellServices
     using System.Collections.Generic;
     using System.ComponentModel;
 
-    using Syritia.Core.TypeConversion;
 
     using BelneVel.Atoms;
     using BelneVel.Atoms.KinematicMachine;
@@ -14,7 +13,6 @@ namespace BelneVel.AtomsServices.Interfaces.CellServices
     using Syritia.ObjectStore.Model;
     using BelneVel.Atoms.Device;
     using BelneVel.Atoms.Kinematic;
-    using BelneVel.Atoms.InteriorDesignerSystem;
     using Syritia.ObjectStore;
 
     /// <summary>

@@ -1,5 +1,4 @@
 using BelneVel.Atoms.KinematicMachine;
-using BelneVel.Atoms.Tool;
 
 namespace BelneVel.AtomsServices.Interfaces.KinematicMachineServices
 {

@@ -3,14 +3,12 @@ using Syritia.ObjectStore;
 using JetBrains.Annotations;
 using BelneVel.AtomsServices.OptionHandling.DependencyNode;
 using BelneVel.AtomsServices.OptionHandling.DependencyNode.Data;
-using BelneVel.AtomsServices.OptionHandling.DependencyNode.Extensions;
 using BelneVel.AtomsServices.OptionHandling.DependencyNode.Helper;
 using BelneVel.AtomsServices.OptionHandling.DependencyNode.Interfaces;
 using BelneVel.Atoms.Device;
 using BelneVel.Contracts.DeviceInfo;
 using BelneVel.CoreUtil;
 using BelneVel.CoreUtil.Attributes;
-using BelneVel.CoreUtil.Text;
 
 namespace BelneVel.AtomsServices.OptionHandling.Contracts
 {
@@ -208,6 +206,11 @@ namespace BelneVel.AtomsServices.OptionHandling.Contracts
         /// Hybrid option installation type
         /// </summary>
         [LocalizedDescription("Hybrid", typeof(Resources))]
-        Hybrid = 2
+        Hybrid = 2,
+
+        /// <summary>
+        /// Option installed automatically
+        /// </summary>
+        Autoinstall = 3
     }
 }

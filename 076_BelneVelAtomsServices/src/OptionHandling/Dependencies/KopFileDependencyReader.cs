@@ -6,7 +6,6 @@ using JetBrains.Annotations;
 using BelneVel.AtomsServices.OptionHandling.Contracts;
 using BelneVel.Contracts.DeviceInfo;
 using BelneVel.Contracts.OptionPackage;
-using BelneVel.Contracts.Updates;
 
 namespace BelneVel.AtomsServices.OptionHandling.Dependencies
 {

@@ -18,6 +18,11 @@ namespace BelneVel.AtomsServices.OptionHandling.Enums
         /// <summary>
         /// Do not restore - Create empty history
         /// </summary>
-        DoNotRestoreHistory
+        DoNotRestoreHistory,
+
+        /// <summary>
+        /// Keep the setting the controller already has
+        /// </summary>
+        DefaultValue
     }
 }

@@ -6,7 +6,6 @@ using BelneVel.Common.ViewModel;
 using BelneVel.Common.Configuration;
 using BelneVel.Common.LogicalDisplays;
 using System.Windows.Controls;
-using BelneVel.Common.CoreUtil;
 using System.Windows.Media;
 using BelneVel.Common.Controls;
 using System.Windows.Input;

@@ -5,6 +5,7 @@ using System.Diagnostics;
 using Syritia.Components;
 using Syritia.Components.Design;
 
+using BelneVel.Common.ApplicationServices.Base.Implementation;
 using BelneVel.Common.ApplicationServices.Configuration;
 using BelneVel.Common.ApplicationServices.GlobalState;
 using BelneVel.Common.ApplicationServices.SystemEvents;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Xml.Serialization;
-using BelneVel.Atoms.Support.CollisionDetection;
 using Syritia.Components;
 
 namespace BelneVel.AtomsServicesInterfaces.CollisionDetection

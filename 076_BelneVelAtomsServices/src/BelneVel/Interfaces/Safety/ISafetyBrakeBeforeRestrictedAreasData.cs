@@ -1,4 +1,3 @@
-using Syritia.ObjectStore.Transactions;
 using System.ComponentModel;
 
 namespace BelneVel.Interfaces.Safety

@@ -18,6 +18,16 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Contracts
         /// <summary>
         /// INI file execution.
         /// </summary>
-        Ini = 2
+        Ini = 2,
+
+        /// <summary>
+        /// Names of the modes used by the executors: a plain text run, an INI run, and a run of change value actions only.
+        /// </summary>
+        Normal = Text,
+        NonExecution = Text,
+        XchgFileCmdLnXml = Text,
+        Execution = Ini,
+        XchgFileCmdLnIni = Ini,
+        ChangeValueExecution = Automatic
     }
 }

@@ -216,7 +216,7 @@ namespace BelneVel.Trace.Config.ViewModels {
 			// On failure configChanged stays true, so the next close or switch asks again.
 			if (!CurrentTraceConfig.Serialize(validateTraceConfig)) { // save the current configuration
 				DialogService.ModalMessageBox(Resources, "TraceConfig#CaptionMainView", MessageBoxSymbol.Error,
-					MessageBoxButtons.OK, "DialogMessageSaveFailure");
+					MessageBoxButtons.Ok, "DialogMessageSaveFailure");
 				return false;
 			}
 			configChanged = false;

@@ -42,6 +42,9 @@ namespace BelneVel.CoreUtil.IO.Compression.Zip
         /// </summary>
         public int ParallelDeflateThreshold { get; set; }
 
+        /// <summary>Folder of the temporary file that Save() writes before it replaces the zip file; null writes the zip file directly.</summary>
+        public string TempFileFolder { get; set; }
+
         public ICollection<ZipEntry> Entries => this.entries.AsReadOnly();
 
         public ICollection<string> EntryFileNames => this.entries.Select(e => e.FileName).ToList();
@@ -165,10 +168,24 @@ namespace BelneVel.CoreUtil.IO.Compression.Zip
                 throw new InvalidOperationException("The zip file has no name; use Save(fileName).");
             }
 
-            using (var stream = File.Create(this.Name))
+            if (this.TempFileFolder == null)
+            {
+                using (var stream = File.Create(this.Name))
+                {
+                    this.Save(stream);
+                }
+
+                return;
+            }
+
+            string tempFile = Path.Combine(this.TempFileFolder, Path.GetRandomFileName());
+            using (var stream = File.Create(tempFile))
             {
                 this.Save(stream);
             }
+
+            File.Copy(tempFile, this.Name, true);
+            File.Delete(tempFile);
         }
 
         public void Save(string fileName)

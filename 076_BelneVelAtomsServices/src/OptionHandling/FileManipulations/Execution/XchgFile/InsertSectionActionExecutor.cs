@@ -5,9 +5,9 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
     using System.Linq;
     using System.Text.RegularExpressions;
 
-    using Interfaces.FileHistoryManager;
-    using Interfaces.FileManipulation;
-    using Interfaces.FileManipulationHistory;
+    using BelneVel.AtomsServices.Interfaces.FileHistoryManager;
+    using BelneVel.AtomsServices.Interfaces.FileManipulation;
+    using BelneVel.AtomsServices.Interfaces.FileManipulationHistory;
     using JetBrains.Annotations;
     using BelneVel.CoreUtil.Logging;
     using OptionHandling.Contracts;

@@ -7,7 +7,7 @@ using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.Logging;
 using Debuglogger = BelneVel.CoreUtil.Logging.DebugLogger;
 
-namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.XchgFile
+namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution
 {
     /// <summary>
     /// Base class for running an external exchange tool. Subclasses build the command line and

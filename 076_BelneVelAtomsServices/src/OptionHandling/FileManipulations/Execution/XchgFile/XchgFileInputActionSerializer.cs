@@ -8,7 +8,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
 
     using CoreUtil.ExtensionMethods;
     using CoreUtil.IniParser;
-    using Interfaces.FileManipulation;
+    using BelneVel.AtomsServices.Interfaces.FileManipulation;
     using XchgFileInputActionData;
     using CoreUtil.FeatureFlags;
 

@@ -388,7 +388,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
         /// is removed and one marked "2.0" is kept; entries with no version are removed too. new
         /// Version throws on a malformed version string.
         /// </summary>
-        private void DeleteLegacyHistory(List<string> filesToManipulate, FileManipulationHistory.FileManipulationHistory history,
+        private void DeleteLegacyHistory(List<string> filesToManipulate, FileManipulationHistory history,
             List<TargetFileChanges> targetFileChangesResult)
         {
             foreach (var fileToManipulate in filesToManipulate)
@@ -481,7 +481,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
         /// results, and otherwise creates an entry and adds it to the results. Paths are compared
         /// with ordinal, case-sensitive matching.
         /// </summary>
-        private TargetFileChanges GetTargetFileChanges(FileManipulationHistory.FileManipulationHistory history, string relativeTargetFilePath, List<TargetFileChanges> targetFileChangesResult)
+        private TargetFileChanges GetTargetFileChanges(FileManipulationHistory history, string relativeTargetFilePath, List<TargetFileChanges> targetFileChangesResult)
         {
             // check in history
             var targetFileChange =

@@ -1,0 +1,23 @@
+namespace BelneVel.Dtms.Common
+{
+    using System.IO;
+
+    /// <summary>
+    /// Small helpers the readers of the XML and binary files share.
+    /// </summary>
+    public static class Extensions
+    {
+        /// <summary>
+        /// The interned copy of the string, so that repeated values share one instance.
+        /// </summary>
+        public static string Intern(this string value)
+        {
+            return value == null ? null : string.Intern(value);
+        }
+
+        public static byte[] ReadBytes(this BinaryReader reader, uint count)
+        {
+            return reader.ReadBytes(checked((int)count));
+        }
+    }
+}

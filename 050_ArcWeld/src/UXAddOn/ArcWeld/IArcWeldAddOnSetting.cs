@@ -1,0 +1,8 @@
+using TelveVo.UX.Shared;
+
+namespace UXAddOn.ArcWeld
+{
+    public interface IArcWeldAddOnSetting : IAddOnSetting
+    {
+    }
+}

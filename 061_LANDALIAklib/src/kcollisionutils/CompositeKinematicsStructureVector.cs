@@ -1,0 +1,42 @@
+namespace LANDALIA.klib.kcollisionutils {
+
+using System;
+using System.Runtime.InteropServices;
+
+public class CompositeKinematicsStructureVector : IDisposable {
+  private HandleRef swigCPtr;
+  private bool swigCMemOwnBase;
+
+  internal CompositeKinematicsStructureVector(IntPtr cPtr, bool cMemoryOwn) {
+    swigCMemOwnBase = cMemoryOwn;
+    swigCPtr = new HandleRef(this, cPtr);
+  }
+
+  internal static HandleRef getCPtr(CompositeKinematicsStructureVector obj) {
+    return (obj == null) ? new HandleRef(null, IntPtr.Zero) : obj.swigCPtr;
+  }
+
+  ~CompositeKinematicsStructureVector() {
+    Dispose(false);
+  }
+
+  public void Dispose() {
+    Dispose(true);
+    GC.SuppressFinalize(this);
+  }
+
+  protected virtual void Dispose(bool disposing) {
+    lock(this) {
+      if (swigCPtr.Handle != IntPtr.Zero) {
+        if (swigCMemOwnBase) {
+          swigCMemOwnBase = false;
+          kcollisionutilsPINVOKE.delete_CompositeKinematicsStructureVector(swigCPtr);
+        }
+        swigCPtr = new HandleRef(null, IntPtr.Zero);
+      }
+    }
+  }
+
+}
+
+}

@@ -1,0 +1,42 @@
+namespace LANDALIA.klib.kgeo {
+
+using System;
+using System.Runtime.InteropServices;
+
+public class SphereSet : IDisposable {
+  private HandleRef swigCPtr;
+  private bool swigCMemOwnBase;
+
+  internal SphereSet(IntPtr cPtr, bool cMemoryOwn) {
+    swigCMemOwnBase = cMemoryOwn;
+    swigCPtr = new HandleRef(this, cPtr);
+  }
+
+  internal static HandleRef getCPtr(SphereSet obj) {
+    return (obj == null) ? new HandleRef(null, IntPtr.Zero) : obj.swigCPtr;
+  }
+
+  ~SphereSet() {
+    Dispose(false);
+  }
+
+  public void Dispose() {
+    Dispose(true);
+    GC.SuppressFinalize(this);
+  }
+
+  protected virtual void Dispose(bool disposing) {
+    lock(this) {
+      if (swigCPtr.Handle != IntPtr.Zero) {
+        if (swigCMemOwnBase) {
+          swigCMemOwnBase = false;
+          kgeoPINVOKE.delete_SphereSet(swigCPtr);
+        }
+        swigCPtr = new HandleRef(null, IntPtr.Zero);
+      }
+    }
+  }
+
+}
+
+}

@@ -1,0 +1,9 @@
+namespace BelneVel.AtomsServices
+{
+  /// <summary>
+  /// Services for one motion node.
+  /// </summary>
+  public interface IMotionNodeServices
+  {
+  }
+}

@@ -1,0 +1,9 @@
+namespace Landalia.Projector.ActionsCore.DeviceControllerActions
+{
+    /// <summary>
+    /// Adds the default catalogs to the controller.
+    /// </summary>
+    public interface IAddDefaultCatalogsAction : IGeneratorAction
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Landalia.Projector.ActionsCore
+{
+    /// <summary>
+    /// Generates the robot program code of the project.
+    /// </summary>
+    public interface ICodeGenerationAction : IGeneratorAction
+    {
+    }
+}

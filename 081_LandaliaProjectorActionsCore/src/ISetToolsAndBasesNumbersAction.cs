@@ -1,0 +1,9 @@
+namespace Landalia.Projector.ActionsCore
+{
+    /// <summary>
+    /// Numbers the tools and bases of the project.
+    /// </summary>
+    public interface ISetToolsAndBasesNumbersAction : IGeneratorAction
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelneVel.Common.ApplicationServices.UserkeyBar {
+  /// <summary>
+  /// Size of an LED shown on a layouted area.
+  /// </summary>
+  public enum LedSize {
+    Small,
+    Large,
+  }
+}

@@ -1,0 +1,8 @@
+using TelveVo.UX.Shared;
+
+namespace UXAddOn.ProcessLayer
+{
+    public interface IProcessLayerAddOnSetting : IAddOnSetting
+    {
+    }
+}

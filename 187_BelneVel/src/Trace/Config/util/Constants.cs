@@ -1,0 +1,13 @@
+namespace BelneVel.Trace.Config.util
+{
+    /// <summary>
+    /// Constants of the trace configuration.
+    /// </summary>
+    public static class Constants
+    {
+        /// <summary>
+        /// A controller version of three numbers, e.g. "8.6.3".
+        /// </summary>
+        public const string ExactMatchVersionPattern = @"^\d+\.\d+\.\d+$";
+    }
+}

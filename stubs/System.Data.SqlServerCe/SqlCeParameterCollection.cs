@@ -1,0 +1,21 @@
+// Stand-in for SQL Server Compact (its engine cannot be had here): only the members this code calls; opening a database is refused.
+using System.Collections.Generic;
+
+namespace System.Data.SqlServerCe
+{
+    public sealed class SqlCeParameterCollection
+    {
+        private readonly List<SqlCeParameter> parameters = new List<SqlCeParameter>();
+
+        public SqlCeParameter Add(SqlCeParameter value)
+        {
+            this.parameters.Add(value);
+            return value;
+        }
+
+        public SqlCeParameter AddWithValue(string parameterName, object value)
+        {
+            return this.Add(new SqlCeParameter(parameterName, SqlDbType.NVarChar) { Value = value });
+        }
+    }
+}

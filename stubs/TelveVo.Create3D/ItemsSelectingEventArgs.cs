@@ -1,0 +1,20 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+
+namespace TelveVo.Create3D
+{
+    public class ItemsSelectingEventArgs : EventArgs
+    {
+        public ItemsSelectingEventArgs(object[] items, bool appendToSelection)
+        {
+            Items = items;
+            AppendToSelection = appendToSelection;
+        }
+
+        public object[] Items { get; }
+
+        public bool AppendToSelection { get; }
+
+        public bool Handled { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+namespace TelveVo.UX.Shared
+{
+    public interface IAddOnSetting
+    {
+        bool IsEnabled { get; set; }
+
+        uint Order { get; }
+
+        void EnableAddOn();
+
+        void DisableAddOn();
+
+        void SaveAndApplySetting();
+
+        void CancelApplyingSetting();
+    }
+}

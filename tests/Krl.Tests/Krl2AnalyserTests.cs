@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using BelneVel.Krl2;
+using BelneVel.Krl2.Analysers;
+using BelneVel.Krl2.Contracts;
+using BelneVel.Krl2.ErrorHandling;
+using Xunit;
+
+namespace Krl.Tests
+{
+    public class Krl2AnalyserTests
+    {
+        private static List<AnalyserResult> Analyse(string src)
+        {
+            var model = new KrlModel(new SwallowErrorsStrategy());
+            model.Parse("TEST.DAT", "DEFDAT TEST\r\nENDDAT\r\n");
+            var module = model.Parse("TEST.SRC", src);
+            var analysers = new BackgroundAnalyser[] { new UnusedDeclarationAnalyser(), new DuplicateDeclarationAnalyser() };
+            System.Exception error = null;
+            var results = new List<AnalyserResult>();
+            foreach (var analyser in analysers)
+            {
+                analyser.OnError = ex => { error = ex; };
+                // Results are cleared after the completion event, so they are read during it.
+                analyser.AnalysisCompleted += (s, e) => { lock (results) results.AddRange(((BackgroundAnalyser)s).Results); };
+            }
+
+            using (var done = new ManualResetEventSlim())
+            using (var run = new AnalyserRun(module, "TEST.SRC", analysers))
+            {
+                run.Completed += (s, e) => done.Set();
+                run.Execute();
+                Assert.True(done.Wait(10000), "the analysers did not complete: " + error);
+            }
+
+            return results;
+        }
+
+        [Fact]
+        public void ReportsUnusedAndDuplicateDeclarations()
+        {
+            var results = Analyse(
+                "DEF TEST( )\r\n" +
+                "  DECL INT I\r\n" +
+                "  DECL INT UNUSED\r\n" +
+                "  DECL REAL I\r\n" +
+                "  I = I + 1\r\n" +
+                "END\r\n");
+
+            var unused = Assert.Single(results, r => r.Id == "UnusedId");
+            Assert.Equal(3, unused.Line);
+            Assert.Contains("UNUSED", unused.Message);
+            Assert.Contains(results, r => r.Id == "DuplicateDeclaration" && r.Line == 4);
+        }
+
+        [Fact]
+        public void CleanCodeGivesNoMessage()
+        {
+            var results = Analyse(
+                "DEF TEST( )\r\n" +
+                "  DECL INT I\r\n" +
+                "  I = 0\r\n" +
+                "  I = I + 1\r\n" +
+                "END\r\n");
+
+            Assert.Empty(results);
+        }
+    }
+}
