@@ -23,10 +23,17 @@ namespace BelneVel.ParallelBackup
         /// </summary>
         AnotherInstanceAlreadyInProgress = 1 << 1,
 
+        AlreadyRunning = AnotherInstanceAlreadyInProgress,
+
         /// <summary>
         /// The CSV contains invalid data.
         /// </summary>
         InvalidData = 1 << 2,
+
+        /// <summary>
+        /// The command line arguments are not valid.
+        /// </summary>
+        ParameterError = 1 << 3,
 
         /// <summary>
         /// An unhandled exception occurred (could be a bug).

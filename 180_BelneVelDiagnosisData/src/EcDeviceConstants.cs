@@ -16,7 +16,8 @@ namespace BelneVel.DiagnosisData {
          MATCH = ConfiguredOnline,
          MISSING = ConfiguredOffline,
          EXCESSIVE = NotConfiguredOnline,
-         MISMATCH = 5
+         MISMATCH = 5,
+         None = 6
       }
 
       public enum DeviceErrorStatus {

@@ -1,5 +1,4 @@
 using BelneVel.CoreUtil.CommandLineArguments;
-using BelneVel.CoreUtil.TestFramework;
 
 namespace BelneVel.ParallelBackup.Implementation
 {

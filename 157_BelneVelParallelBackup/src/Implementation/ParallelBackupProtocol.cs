@@ -6,6 +6,7 @@ using JetBrains.Annotations;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.CoreUtil.Logging.Formatter;
 using BelneVel.CoreUtil.Logging.TraceListeners;
+using TextWriterTraceListener = BelneVel.CoreUtil.Logging.TraceListeners.TextWriterTraceListener;
 
 namespace BelneVel.ParallelBackup.Implementation
 {

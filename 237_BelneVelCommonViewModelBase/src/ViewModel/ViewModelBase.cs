@@ -22,6 +22,12 @@ namespace BelneVel.Common.ViewModel
         private IIndexedResourceAccessor resources;
         private object notifier; // a DispatcherObject; typed object so that the class loads without WPF
 
+        /// <summary>The view model is named after its type.</summary>
+        protected ViewModelBase()
+        {
+            this.viewModelName = this.GetType().Name;
+        }
+
         /// <param name="viewModelName">Name of the view model; also the KXR module of its texts.</param>
         protected ViewModelBase(string viewModelName)
         {

@@ -1,0 +1,49 @@
+namespace Syritia.SignalConnection
+{
+  /// <summary>
+  /// Description of one column of a connection control.
+  /// </summary>
+  public class ConnectionControlColumn
+  {
+    /// <summary>Horizontal alignment of the column's cells; the prefixed names are the same values.</summary>
+    public enum Alignment
+    {
+      Left,
+      AlignmentLeft = Left,
+      Center,
+      AlignmentCenter = Center,
+      Right,
+      AlignmentRight = Right,
+    }
+
+    /// <summary>What the column's cells show; the names of each group are the same value.</summary>
+    public enum ColumnContentTypes
+    {
+      Text,
+      String = Text,
+      ColumnContentText = Text,
+      Image,
+      Icon = Image,
+      ColumnContentImage = Image,
+    }
+
+    public enum ColumnSizeType
+    {
+      AutoSize,
+    }
+
+    public string Name { get; set; }
+
+    public string HeaderText { get; set; }
+
+    public ColumnContentTypes ContentTypes { get; set; }
+
+    public Alignment HorizontalAlignment { get; set; }
+
+    public ColumnSizeType SizeType { get; set; }
+
+    public int Width { get; set; }
+
+    public bool Visible { get; set; } = true;
+  }
+}

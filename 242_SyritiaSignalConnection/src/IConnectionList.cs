@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace Syritia.SignalConnection
+{
+  /// <summary>
+  /// The connections of a project.
+  /// </summary>
+  public interface IConnectionList
+  {
+    IEnumerable<IConnection> AllConnections { get; }
+  }
+}

@@ -1,0 +1,20 @@
+namespace Syritia.SignalConnection
+{
+  /// <summary>
+  /// A signal offered by a signal provider.
+  /// </summary>
+  public interface IIOSignal
+  {
+    string Name { get; }
+
+    string FullName { get; }
+
+    string SignalProviderSystemName { get; }
+
+    IecType DataType { get; }
+
+    IOType IOType { get; }
+
+    bool IsSafeSignal { get; }
+  }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace Syritia.SignalConnection
+{
+  /// <summary>
+  /// Direction of a signal; tree items combine SignalIn and SignalOut for the directions they hold.
+  /// </summary>
+  [Flags]
+  public enum IOType
+  {
+    None = 0,
+    SignalIn = 1,
+    Input = SignalIn,
+    SignalOut = 2,
+    Output = SignalOut,
+    Unknown = 4,
+  }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace Syritia.SignalConnection
+{
+  /// <summary>
+  /// Source of connectable signals, shown as a signal tree.
+  /// </summary>
+  public interface ISignalProvider
+  {
+    string DisplayName { get; }
+
+    IEnumerable<ITreeItem> TreeItems { get; }
+  }
+}

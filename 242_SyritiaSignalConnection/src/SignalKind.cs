@@ -1,0 +1,12 @@
+namespace Syritia.SignalConnection
+{
+  /// <summary>
+  /// How a connectable signal is made up from the signals of its provider.
+  /// </summary>
+  public enum SignalKind
+  {
+    Single,
+    Group,
+    MultiSignal,
+  }
+}
