@@ -30,10 +30,10 @@ namespace CoreUtil.Tests
         [Fact]
         public void MapsNamedValuesSwitchesAndCommandsIgnoringCase()
         {
-            var args = new[] { "-b", "IP=10.0.0.1", "hc=3", "logpath=\"C:\\x y\"", "/SH" };
+            var args = new[] { "-b", "IP=127.0.0.1", "hc=3", "logpath=\"C:\\x y\"", "/SH" };
             var result = CommandLineParser.Map(new Arguments(), args, false);
 
-            Assert.Equal("10.0.0.1", result.IpAddress);
+            Assert.Equal("127.0.0.1", result.IpAddress);
             Assert.Equal(3, result.HistoryCount);
             Assert.Equal("C:\\x y", result.LogPath);
             Assert.True(result.SuppressHistory);
