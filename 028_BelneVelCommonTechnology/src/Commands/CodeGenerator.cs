@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
-using BelneVel.Common.Krl;
 using BelneVel.Common.Technology.Commands.Contracts;
-using BelneVel.Common.Variables;
 
 namespace BelneVel.Common.Technology.Commands
 {

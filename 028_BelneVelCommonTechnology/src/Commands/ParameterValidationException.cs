@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using JetBrains.Annotations;
-using BelneVel.Common.RobotPrograms;
 
 namespace BelneVel.Common.Technology.Commands
 {

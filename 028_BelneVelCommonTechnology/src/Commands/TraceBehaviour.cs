@@ -4,7 +4,6 @@ using System.Text;
 using JetBrains.Annotations;
 using BelneVel.Common.ApplicationServices;
 using BelneVel.Common.Technology.Commands.Contracts;
-using BelneVel.Common.Technology.Parameters;
 
 namespace BelneVel.Common.Technology.Commands
 {

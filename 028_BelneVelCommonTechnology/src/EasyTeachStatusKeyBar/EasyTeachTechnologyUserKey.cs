@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BelneVel.Common.Technology.EasyTeachStatusKeyBar.Contracts;
-using BelneVel.Common.ViewModelBase;
 
 namespace BelneVel.Common.Technology.EasyTeachStatusKeyBar
 {

@@ -13,7 +13,6 @@ using BelneVel.Common.Technology.Common.Injection;
 using BelneVel.Common.Technology.Core;
 using BelneVel.Common.Technology.EasyTeachStatusKeyBar.Contracts;
 using BelneVel.Common.Technology.EasyTeachStatusKeyBar.Contracts.Attributes;
-using BelneVel.Common.Technology.TechHandler;
 using BelneVel.Common.Technology.TechHandler2;
 using BelneVel.Common.Tracing;
 using BelneVel.Common.ViewModel;

@@ -21,7 +21,6 @@ using BelneVel.Common.Technology.TechHandler2;
 using BelneVel.Common.Technology.TechHandler2.FileWork;
 using BelneVel.CoreUtil.Misc;
 using BelneVel.CoreUtil.ProductinfoReader;
-using BelneVel.ViewModel.Core;
 
 namespace BelneVel.Common.Technology.MovementBasics
 {

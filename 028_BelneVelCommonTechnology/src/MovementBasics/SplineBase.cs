@@ -9,7 +9,6 @@ namespace BelneVel.Common.Technology.MovementBasics
     using System.Windows.Controls;
 
     using BelneVel.Common.Technology.Common.Injection;
-    using BelneVel.Common.Technology.CommonTypes;
     using BelneVel.Common.Technology.InlineFormGeneration;
     using BelneVel.Common.Technology.MovementBasics.Behaviours;
     using BelneVel.Common.Technology.MovementBasics.Structures;

@@ -3,7 +3,6 @@ namespace BelneVel.Common.Technology.MovementBasics
 {
     using System.Windows;
     using BelneVel.Common.ApplicationServices;
-    using BelneVel.Common.ViewModelBase;
     using BelneVel.Common.Technology.MovementBasics.Behaviours;
     using BelneVel.Common.Technology.Krl;
 

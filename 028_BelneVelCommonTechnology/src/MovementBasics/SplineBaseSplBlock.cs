@@ -4,11 +4,9 @@ namespace BelneVel.Common.Technology.MovementBasics
 	using System.Windows;
 	using Syritia.Components;
 	using BelneVel.Common.ApplicationServices;
-	using BelneVel.Common.ViewModelBase;
 	using BelneVel.CoreUtil;
 	using BelneVel.Krl;
 	using Krl = BelneVel.Common.Technology.Krl;
-    using BelneVel.Common.KfdXml;
     using BelneVel.Common.Technology.MovementBasics.Behaviours;
 
 	/// <summary>

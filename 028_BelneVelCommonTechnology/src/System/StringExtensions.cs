@@ -74,6 +74,25 @@ namespace System
         }
 
         /// <summary>
+        ///     Undoes EncodeParameter: the separator tokens first, then the HTML entities.
+        /// </summary>
+        public static string DecodeParameter(this string value)
+        {
+            value = value.Replace("&eq/", "=").Replace("&sc/", ";");
+            return System.Net.WebUtility.HtmlDecode(value);
+        }
+
+        /// <summary>
+        ///     Encodes a value for a params fold, where '=' and ';' separate the entries:
+        ///     "a=b;" becomes "a&amp;eq/b&amp;sc/".
+        /// </summary>
+        public static string EncodeParameter(this string value)
+        {
+            value = System.Net.WebUtility.HtmlEncode(value);
+            return value.Replace("=", "&eq/").Replace(";", "&sc/");
+        }
+
+        /// <summary>
         ///     Splits a string containing new line characters.
         /// </summary>
         /// <param name="lines">

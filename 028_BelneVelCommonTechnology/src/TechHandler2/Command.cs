@@ -2,7 +2,6 @@ namespace BelneVel.Common.Technology.TechHandler2
 {
     using System;
 
-    using BelneVel.Common.FrameworkTypes;
     using BelneVel.Common.ResourceAccess;
 
     public class Command

@@ -4,7 +4,6 @@ namespace BelneVel.Common.Technology.TechHandler2
     using System.Collections;
     using System.Collections.Generic;
 
-    using BelneVel.Common.FrameworkTypes;
     using BelneVel.Common.Technology.TechHandler2.Commands;
 
     public class CommandProviderImpl : ICommandProviderTechHandler2, IEnumerable<Command>

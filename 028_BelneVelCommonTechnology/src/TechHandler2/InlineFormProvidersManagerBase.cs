@@ -7,10 +7,6 @@ using Syritia.Components;
 using JetBrains.Annotations;
 using BelneVel.CoreUtil.DependencyInjection;
 using BelneVel.CoreUtil.Logging;
-using BelneVel.Krl.Parser;
-using BelneVel.Krl.Parser.Models;
-using BelneVel.Krl.Parser.SubmittedDecl;
-using BelneVel.Krl.Parser.Tokenizer;
 using BelneVel.Common.Technology.TechHandler2.ParameterParser;
 
 namespace BelneVel.Common.Technology.TechHandler2

@@ -1,6 +1,5 @@
 using System;
 using BelneVel.CoreUtil.Logging;
-using BelneVel.Krl.Parser.Models;
 
 namespace BelneVel.Common.Technology.TechHandler2
 {

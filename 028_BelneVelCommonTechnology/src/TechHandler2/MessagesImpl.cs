@@ -6,7 +6,6 @@ namespace BelneVel.Common.Technology.TechHandler2
     using BelneVel.Common.ApplicationServices.Dialogs;
     using BelneVel.Common.ApplicationServices.Interfaces.Dialogs;
     using BelneVel.Common.ApplicationServices.Messaging;
-    using BelneVel.Common.FrameworkTypes;
     using BelneVel.Common.ResourceAccess;
     using BelneVel.Common.Technology.Core;
     using BelneVel.Common.Technology.TechHandler2;

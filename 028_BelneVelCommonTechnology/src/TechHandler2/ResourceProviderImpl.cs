@@ -14,6 +14,14 @@ namespace BelneVel.Common.Technology.TechHandler2
         private FrameworkResourceAccessor resourceAccessor;
 
         /// <summary>
+        /// Initializes a new instance for the running technology handler component.
+        /// </summary>
+        public ResourceProviderImpl(string defaultModuleName)
+            : this(defaultModuleName, TechHandler2Component.Component)
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="ResourceProviderImpl"/> class.
         /// </summary>
         /// <param name="defaultModuleName">

@@ -6,7 +6,6 @@ namespace BelneVel.Common.Technology.TechHandler2
     using System.Text;
 
     using BelneVel.Common.ApplicationServices.CodeEdit;
-    using BelneVel.Common.FrameworkTypes;
 
     public class StringCodeReader : ICodeRead
     {

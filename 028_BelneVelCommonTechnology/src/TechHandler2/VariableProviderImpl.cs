@@ -4,6 +4,8 @@ namespace BelneVel.Common.Technology.TechHandler2
     using BelneVel.Common.ApplicationServices.CodeEdit;
     using BelneVel.Common.ApplicationServices.Interfaces.VariableProvider;
     using BelneVel.Common.Technology.Krl;
+    using BelneVel.Common.Technology.MovementBasics.Structures;
+    using KrlVariableTypes = BelneVel.Common.Technology.Krl.KrlVariableTypes;
 
     /// <summary>
     /// Implementation for the variable provider.
@@ -84,6 +86,42 @@ namespace BelneVel.Common.Technology.TechHandler2
         }
 
         /// <inheritdoc />
+        public PositionJointStructure GetAxisVariable(string name)
+        {
+            return ReadStructure(new PositionJointStructure(null, false), this.GetVariable<string>(name));
+        }
+
+        /// <inheritdoc />
+        public PositionJointStructure GetLocalAxisVariable(string name)
+        {
+            return ReadStructure(new PositionJointStructure(null, false), this.GetLocalVariable<string>(name));
+        }
+
+        /// <inheritdoc />
+        public PositionCartesianStructure GetPositionVariable(string name)
+        {
+            return ReadStructure(new PositionCartesianStructure(null, false), this.GetVariable<string>(name));
+        }
+
+        /// <inheritdoc />
+        public PositionCartesianStructure GetLocalPositionVariable(string name)
+        {
+            return ReadStructure(new PositionCartesianStructure(null, false), this.GetLocalVariable<string>(name));
+        }
+
+        private static T ReadStructure<T>(T structure, string value)
+            where T : GenericStructure
+        {
+            if (value == null)
+            {
+                return null;
+            }
+
+            structure.InitFromString(value);
+            return structure;
+        }
+
+        /// <inheritdoc />
         public bool GetBoolVariable(string name)
         {
             // A null path is passed for the unqualified overloads, leaving the lookup scope to the
@@ -158,13 +196,13 @@ namespace BelneVel.Common.Technology.TechHandler2
         /// <inheritdoc />
         public KrlVariableTypes GetTypeOfVariable(string name)
         {
-            return this.variables.GetTypeOfVariable(null, name);
+            return (KrlVariableTypes)this.variables.GetTypeOfVariable(null, name);
         }
 
         /// <inheritdoc />
         public KrlVariableTypes GetTypeOfVariable(string path, string name)
         {
-            return this.variables.GetTypeOfVariable(path, name);
+            return (KrlVariableTypes)this.variables.GetTypeOfVariable(path, name);
         }
 
         /// <inheritdoc />

@@ -11,7 +11,7 @@ namespace BelneVel.Common.Technology.Trace
 
     using BelneVel.Common.Technology.Commands;
     using BelneVel.Common.Technology.Commands.Contracts;
-    using BelneVel.Common.Technology.Commands.Extensions;
+    using static BelneVel.Common.Technology.Commands.Extensions;
     using BelneVel.Common.Technology.MovementBasics;
     using BelneVel.Common.Technology.TechHandler2;
 

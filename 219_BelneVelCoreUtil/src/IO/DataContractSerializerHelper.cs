@@ -13,7 +13,7 @@ namespace BelneVel.CoreUtil.IO
         /// <summary>
         /// The object as XML on one line (a console progress line, a manifest entry).
         /// </summary>
-        public static string SerializeToString<T>(T value)
+        public static string SerializeToString<T>(this T value)
         {
             var text = new StringBuilder();
             using (var writer = XmlWriter.Create(text, new XmlWriterSettings { OmitXmlDeclaration = true }))

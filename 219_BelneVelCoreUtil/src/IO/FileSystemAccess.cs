@@ -80,6 +80,8 @@ namespace BelneVel.CoreUtil.IO
 
         public Stream OpenFile(string path, FileMode mode) => File.Open(path, mode);
 
+        public Stream OpenFile(string path, FileAccess access) => File.Open(path, FileMode.Open, access);
+
         public Stream CreateFile(string path) => File.Create(path);
 
         public IEnumerable<string> EnumerateFiles(string path, string searchPattern, SearchOption searchOption) => Directory.EnumerateFiles(path, searchPattern, searchOption);

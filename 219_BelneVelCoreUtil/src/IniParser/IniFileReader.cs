@@ -53,7 +53,7 @@ namespace BelneVel.CoreUtil.IniParser
         private IniFileElement Parse(string line)
         {
             var text = line.Trim();
-            if (text.Length == 0 || text[0] == ';' || text[0] == '#')
+            if (text.Length == 0 || Array.Exists(IniFileSettings.CommentChars, c => c.Length > 0 && text.StartsWith(c, StringComparison.Ordinal)))
             {
                 return new IniFileElement(line);
             }

@@ -65,33 +65,9 @@ namespace BelneVel.Common.Tracing
         /// <summary>
         /// Traces the start of an operation and, when the returned object is disposed, its duration.
         /// </summary>
-        public IDisposable OpenPerformanceLogBracket(string operation)
+        public PerformanceLogBracket OpenPerformanceLogBracket(string operation)
         {
             return new PerformanceLogBracket(this, operation);
-        }
-
-        private sealed class PerformanceLogBracket : IDisposable
-        {
-            private readonly PrettyTraceSource owner;
-            private readonly string operation;
-            private readonly Stopwatch watch = Stopwatch.StartNew();
-            private bool closed;
-
-            public PerformanceLogBracket(PrettyTraceSource owner, string operation)
-            {
-                this.owner = owner;
-                this.operation = operation;
-                owner.TraceEvent(TraceEventType.Verbose, 0, "Begin " + operation);
-            }
-
-            public void Dispose()
-            {
-                if (!this.closed)
-                {
-                    this.closed = true;
-                    this.owner.TraceEvent(TraceEventType.Verbose, 0, string.Format(CultureInfo.InvariantCulture, "End {0} ({1} ms)", this.operation, this.watch.ElapsedMilliseconds));
-                }
-            }
         }
     }
 }

@@ -55,7 +55,7 @@ namespace BelneVel.Common.Technology.AbstractionLayer.IlfAbstractionLayer
             return userAccessProvider.HasRight(UserAccessRightKey, null);
         }
 
-        private void OnRightsChanged(object sender, EventArgs e)
+        private void OnRightsChanged(object sender, System.EventArgs e)
         {
             if (this.RightsChanged == null)
             {

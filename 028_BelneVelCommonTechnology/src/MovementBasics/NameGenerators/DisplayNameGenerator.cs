@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using BelneVel.Common.Technology.MovementBasics.CodeGeneration;
 using BelneVel.Common.Technology.TechHandler2;
-using BelneVel.Krl.Model.Variables;
 
 namespace BelneVel.Common.Technology.MovementBasics.NameGenerators
 {

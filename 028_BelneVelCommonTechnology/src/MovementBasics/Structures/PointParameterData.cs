@@ -1,4 +1,3 @@
-using BelneVel.Common.Technology.InlineFormGeneration.Extensions;
 using BelneVel.Common.Technology.Krl;
 using BelneVel.Common.Technology.Krl.Attributes;
 using BelneVel.Common.Technology.InlineFormGeneration.Attributes;
@@ -140,7 +139,7 @@ namespace BelneVel.Common.Technology.MovementBasics.Structures
             return base.GetPositionInParameterList(propertyName);
         }
 
-        private Common.Technology.InlineFormGeneration.InlineFormParameterListButton GetParamListButton(string key)
+        private BelneVel.Common.Technology.InlineFormGeneration.InlineFormParameterListButton GetParamListButton(string key)
         {
             // Any missing link in the chain yields null, which callers treat as nothing to update.
             if (this.provider == null || this.provider.InlineFormGenerator == null || this.provider.NameGeneratorDisplay == null)
@@ -149,7 +148,7 @@ namespace BelneVel.Common.Technology.MovementBasics.Structures
             }
 
             return this.provider.InlineFormGenerator.GetChildByKey(this.provider.NameGeneratorDisplay.GetParameterId(key))
-                as Common.Technology.InlineFormGeneration.InlineFormParameterListButton;
+                as BelneVel.Common.Technology.InlineFormGeneration.InlineFormParameterListButton;
         }
     }
 }

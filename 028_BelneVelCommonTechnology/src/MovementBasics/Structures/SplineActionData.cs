@@ -11,6 +11,7 @@ namespace BelneVel.Common.Technology.MovementBasics.Structures
   using BelneVel.Common.Technology.TechHandler2;
   using BelneVel.Common.Technology.TechHandler2.FileWork;
   using BelneVel.Krl;
+  using MovementBase = BelneVel.Common.Technology.MovementBasics.MovementBase;
 
   public class SplineActionData : GenericStructure
   {

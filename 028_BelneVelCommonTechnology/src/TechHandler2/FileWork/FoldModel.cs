@@ -7,7 +7,6 @@ using System.Linq;
 using System.Text;
 using BelneVel.Common.ApplicationServices.CodeEdit;
 using BelneVel.Common.Technology.MovementBasics;
-using BelneVel.CoreUtil.Runtime;
 
 namespace BelneVel.Common.Technology.TechHandler2.FileWork
 {

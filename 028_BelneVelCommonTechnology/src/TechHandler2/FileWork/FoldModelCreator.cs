@@ -1,5 +1,5 @@
 using System.Text.RegularExpressions;
-using BelneVel.CoreUtil.Runtime;
+using System;
 
 namespace BelneVel.Common.Technology.TechHandler2.FileWork
 {

@@ -12,7 +12,7 @@ namespace BelneVel.Common.Technology.TechHandler2.FileWork
     public class KrlModel
     {
         readonly Messages messages;
-        internal readonly Module module;
+        internal readonly BelneVel.Krl.Module module;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="T:BelneVel.Common.Technology.TechHandler2.FileWork.KrlModel" /> class.

@@ -20,5 +20,10 @@ namespace BelneVel.CoreUtil.IO.FileSystemAccessFeatures
         string[] GetFileNamesFromDirectory(string path, bool withExtension);
 
         Stream OpenFile(string path, FileMode mode);
+
+        /// <summary>
+        /// Opens an existing file.
+        /// </summary>
+        Stream OpenFile(string path, FileAccess access);
     }
 }

@@ -7,6 +7,7 @@ using BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.CodeGeneration.Sy
 using BelneVel.Common.Technology.RoboTeam.TeamConfiguration;
 using BelneVel.Common.Tracing;
 using BelneVel.Krl;
+using MovementBase = BelneVel.Common.Technology.MovementBasics.MovementBase;
 using System.Collections.Generic;
 
 namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.Actions

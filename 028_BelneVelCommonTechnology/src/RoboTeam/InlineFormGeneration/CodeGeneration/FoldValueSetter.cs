@@ -7,7 +7,7 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.CodeGeneratio
   using StringComparison = System.StringComparison;
 
   using AbstractionLayer.BlobCreation;
-  using Krl;
+  using BelneVel.Krl;
 
   public static class FoldValueSetter
   {

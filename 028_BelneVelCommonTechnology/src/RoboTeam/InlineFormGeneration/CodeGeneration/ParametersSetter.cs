@@ -2,7 +2,7 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.CodeGeneratio
 {
 	using System;
 	using System.Collections.Generic;
-	using Krl;
+	using BelneVel.Krl;
 	using System.Text.RegularExpressions;
 
 	using AbstractionLayer.BlobCreation;

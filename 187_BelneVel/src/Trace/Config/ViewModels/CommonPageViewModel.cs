@@ -29,6 +29,8 @@ namespace BelneVel.Trace.Config.ViewModels
 
         protected string lastSelectedFileName;
 
+        protected static CommonPageViewModel sender;
+
         #endregion Fields
 
         #region Properties

@@ -9,5 +9,10 @@ namespace BelneVel.Trace.Config.util
         /// A controller version of three numbers, e.g. "8.6.3".
         /// </summary>
         public const string ExactMatchVersionPattern = @"^\d+\.\d+\.\d+$";
+
+        /// <summary>
+        /// Trigger parameter names whose value is a channel id (chosen from the module's channels).
+        /// </summary>
+        public static readonly string[] ChannelIDString = { "ChannelID", "Channel ID", "Channel" };
     }
 }

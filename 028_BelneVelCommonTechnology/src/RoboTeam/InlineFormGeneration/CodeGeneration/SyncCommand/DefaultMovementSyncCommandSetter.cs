@@ -6,6 +6,7 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.CodeGeneratio
     using BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.CodeGeneration.Interfaces;
     using BelneVel.Common.Technology.RoboTeam.TeamConfiguration;
     using BelneVel.Krl;
+    using MovementBase = BelneVel.Common.Technology.MovementBasics.MovementBase;
 
     /// <summary>
     ///     Utility class used to set and unset the commands associated with advancing inline modules.

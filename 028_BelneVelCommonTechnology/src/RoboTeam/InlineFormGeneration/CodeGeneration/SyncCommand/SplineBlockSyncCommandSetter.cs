@@ -5,6 +5,7 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.CodeGeneratio
     using BelneVel.Common.Technology.RoboTeam.Exceptions;
     using BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.CodeGeneration.Interfaces;
     using BelneVel.Krl;
+    using MovementBase = BelneVel.Common.Technology.MovementBasics.MovementBase;
 
     using static BelneVel.Common.Technology.RoboTeam.Exceptions.ExceptionHelper;
 

@@ -2,13 +2,13 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.CodeGeneratio
 {
     using BelneVel.Common.Technology.AbstractionLayer.BlobCreation;
     using BelneVel.Common.Technology.Common.Injection;
-    using BelneVel.Common.Technology.KrlOutput;
     using BelneVel.Common.Technology.MovementBasics;
     using BelneVel.Common.Technology.RoboTeam.Exceptions;
     using BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.CodeGeneration.Interfaces;
     using BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.CodeGeneration.SyncCommand;
     using BelneVel.Common.Technology.RoboTeam.Interfaces;
     using BelneVel.Krl;
+    using MovementBase = BelneVel.Common.Technology.MovementBasics.MovementBase;
 
     using static BelneVel.Common.Technology.RoboTeam.Exceptions.ExceptionHelper;
 

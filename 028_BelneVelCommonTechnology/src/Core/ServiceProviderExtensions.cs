@@ -1,0 +1,23 @@
+using System;
+using Syritia.Components;
+
+namespace BelneVel.Common.Technology.Core
+{
+    /// <summary>
+    /// Service lookups that fail loudly when a service the code cannot do without is missing.
+    /// </summary>
+    public static class ServiceProviderExtensions
+    {
+        public static T GetEssentialService<T>(this IServiceProvider serviceProvider)
+            where T : class
+        {
+            var service = serviceProvider?.GetService(typeof(T)) as T;
+            if (service == null)
+            {
+                throw new ServiceNotFoundException(typeof(T).FullName);
+            }
+
+            return service;
+        }
+    }
+}
