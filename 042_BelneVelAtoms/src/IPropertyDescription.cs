@@ -7,7 +7,7 @@ namespace BelneVel.Atoms {
   /// <summary>
   /// Property description model.
   /// </summary>
-  public interface IPropertyDescription : IDomainObject {
+  public interface IPropertyDescription : IDomainObject, INotifyPropertyChanged {
 
     /// <summary>
     /// Property access rights

@@ -357,7 +357,7 @@ namespace BelneVel.AtomsServices
         {
             // Creates the property if it is missing. Unlike the setters, no transaction is opened
             // here.
-            IPropertyDescription property = Node.ContainsProperty(path) ? Node.GetProperty(path) : Node.CreateProperty(path);
+            IPropertyDescription property = Node.ContainsProperty(path) ? Node.GetProperty(path) : Node.CreateProperty(path, null);
             property.SetMetaDataValue(name, value);
         }
 
@@ -369,7 +369,7 @@ namespace BelneVel.AtomsServices
             IPropertyDescription propertyTest;
             using (OsTrans transaction = new OsTrans(Node))
             {
-                propertyTest = Node.CreateProperty(path);
+                propertyTest = Node.CreateProperty(path, null);
                 transaction.EndUpdate();
             }
             return propertyTest;

@@ -85,24 +85,24 @@ namespace BelneVel.KrlInterpreter
         {
             switch (baseType)
             {
-                case BaseTypeEnum.BOOL:
+                case BaseTypeEnum.Bool:
                     return typeof(bool);
-                case BaseTypeEnum.CHAR:
+                case BaseTypeEnum.Char:
                     return typeof(char);
-                case BaseTypeEnum.INT:
+                case BaseTypeEnum.Integer:
                     return typeof(int);
-                case BaseTypeEnum.REAL:
+                case BaseTypeEnum.Real:
                     return typeof(double);
-                case BaseTypeEnum.STRING:
+                case BaseTypeEnum.String:
                     return typeof(string);
-                case BaseTypeEnum.FRAME:
-                case BaseTypeEnum.E6AXIS:
-                case BaseTypeEnum.E6POS:
-                case BaseTypeEnum.AXIS:
+                case BaseTypeEnum.Frame:
+                case BaseTypeEnum.E6Axis:
+                case BaseTypeEnum.E6Pos:
+                case BaseTypeEnum.Axis:
                 case BaseTypeEnum.FDAT:
                 case BaseTypeEnum.LDAT:
                 case BaseTypeEnum.PDAT:
-                case BaseTypeEnum.POS:
+                case BaseTypeEnum.Pos:
                     return typeof(IStructure);
             }
 

@@ -149,7 +149,7 @@ namespace BelneVel.KrlInterpreter
                 // Only a declared CHAR element type counts. A declared non-array type returns
                 // false.
                 var dataType = arrayOf.ElementType as IKrlBaseDataType;
-                return dataType?.Type == BaseTypeEnum.CHAR;
+                return dataType?.Type == BaseTypeEnum.Char;
             }
 
             return false;
@@ -280,7 +280,7 @@ namespace BelneVel.KrlInterpreter
                 }
                 else
                 {
-                    expression = value.FromString<IKrlExpression>();
+                    expression = Krl2.Statements.FromString<IKrlExpression>(value);
                 }
 
                 return true;

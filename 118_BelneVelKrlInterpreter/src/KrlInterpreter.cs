@@ -18,6 +18,7 @@ using BelneVel.KrlInterpreter.Tracing;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using Switch = BelneVel.Krl2.ObjectModel.Switch;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
@@ -494,7 +495,7 @@ namespace BelneVel.KrlInterpreter
         /// </summary>
         internal FunctionStack PushFunctionStackForCall(IKrlCall call, IList<object> arguments)
         {
-            FunctionType type = callStack.CurrentFunction.Type == FunctionType.Trigger || callStack.CurrentFunction.Type == FunctionType.Interrupt ? callStack.CurrentFunction.Type : FunctionType.Normal;
+            FunctionType type = callStack.CurrentFunction.Type == FunctionType.Trigger || callStack.CurrentFunction.Type == FunctionType.Interrupt ? callStack.CurrentFunction.Type : FunctionType.Call;
             int? triggerId = callStack.CurrentFunction.TriggerId;
             int? priority = callStack.CurrentFunction.Type == FunctionType.Trigger || callStack.CurrentFunction.Type == FunctionType.Interrupt ? callStack.CurrentFunction.Priority : (int?)null;
             IInterrupt interrupt = callStack.CurrentFunction.Type == FunctionType.Interrupt ? callStack.CurrentFunction.Interrupt : null;
@@ -881,7 +882,7 @@ namespace BelneVel.KrlInterpreter
             {
                 // End requires both an empty call stack and an empty motion queue; a finished
                 // program with queued motions counts as Stopped.
-                State = IsCompleted() ? InterpreterExecutionState.End : InterpreterExecutionState.Stopped;
+                State = IsCompleted() ? InterpreterExecutionState.End : InterpreterExecutionState.Stop;
                 interpreterStop.Dispose();
 
                 // An exception from Motion.Stop is rethrown only when no stop exception is already
@@ -1073,7 +1074,7 @@ namespace BelneVel.KrlInterpreter
 
                 // Steps that report anything other than Done are not marked executed and their
                 // comment is not processed, so the same step runs again later.
-                if (stepResult == StepResult.Done)
+                if (stepResult == StatementProcessResult.CompletelyProcessed)
                 {
                     // Advance run stop needs to be done before spline handling because it needs to be done before a spline will be moved.
                     // Advance run stop is also finished before motion is finished. After run stop was active for a single motion, it follows the expected behaviour.
@@ -1227,7 +1228,7 @@ namespace BelneVel.KrlInterpreter
         /// </summary>
         private void CallSystemFunctionInTrigger(IKrlCall triggerCall, object[] triggerResolvedCallArguments)
         {
-            IInvocationContext context = new InvocationContext(MemoryManager.GetGlobalScope(), this, evaluator, cyclicTaskManager, Requesters.System, Motion, MotionQueue, triggerCall, isMotion: false, CancellationToken.None, callStack.CurrentStep);
+            IInvocationContext context = new InvocationContext(MemoryManager.GetGlobalScope(), this, evaluator, cyclicTaskManager, Requesters.System, Motion, MotionQueue, triggerCall, isTriggerCall: false, CancellationToken.None, callStack.CurrentStep);
 
             SystemCallManager.Invoke(triggerCall.FunctionName, context, triggerResolvedCallArguments);
 

@@ -8,6 +8,7 @@ namespace BelneVel.KrlInterpreter
 		Notify,
 		State,
 		Quit,
-		Waiting
+		Waiting,
+		None
 	}
 }

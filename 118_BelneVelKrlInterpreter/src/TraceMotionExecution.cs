@@ -58,7 +58,7 @@ namespace BelneVel.KrlInterpreter
             // cases the same commands report TargetReached.
             var motionBlockType = MotionCommands.GetBlockType(motionBlock);
 
-            if (motionBlockType == MotionBlockType.Single)
+            if (motionBlockType == BlockType.SingleMotion)
             {
                 Logger.Debug($"Single Motion -> {motionBlock}");
 

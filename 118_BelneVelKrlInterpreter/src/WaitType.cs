@@ -9,6 +9,9 @@ namespace BelneVel.KrlInterpreter
 		WaitSec,
 		ProgSync,
 		MotionSync,
-		WorkSpace
+		WorkSpace,
+		ConditionalMove,
+		ConditionalAxisPosition,
+		ConditionalDigitalOutput
 	}
 }

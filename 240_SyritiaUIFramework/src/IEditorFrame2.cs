@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using Syritia.Documents;
 
 namespace Syritia.UIFramework
 {
@@ -17,6 +18,8 @@ namespace Syritia.UIFramework
         object Control { get; }
 
         string DocumentType { get; }
+
+        IDocument2 Document { get; }
 
         string IconName { get; set; }
 

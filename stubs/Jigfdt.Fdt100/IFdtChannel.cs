@@ -3,6 +3,10 @@ namespace Jigfdt.Fdt100
 {
     public interface IFdtChannel
     {
+        string GetChannelParameters(string parameterPath, string protocolId);
+
         string GetChannelPath();
+
+        bool SetChannelParameters(string parameterPath, string protocolId, string xmlDocument);
     }
 }

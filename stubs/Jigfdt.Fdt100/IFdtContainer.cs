@@ -3,5 +3,14 @@ namespace Jigfdt.Fdt100
 {
     public interface IFdtContainer
     {
+        IDtm GetDtmForSystemTag(string systemTag);
+
+        string GetXmlSchemaPath();
+
+        bool LockDataSet(string systemTag);
+
+        bool UnlockDataSet(string systemTag);
+
+        bool SaveRequest(string systemTag);
     }
 }

@@ -83,7 +83,7 @@ namespace BelneVel.Contracts.OptionPackage
         /// Inverse of the range form. Min 1.0 included and max 2.0 excluded writes "[1.0;2.0)", and
         /// a fixed 1.0 writes "[1.0;1.0]". Empty bounds write nothing between the bracket and ';'.
         /// </summary>
-        public static string ToNuGetVersion(ParsedDependencyVersion dependencyVersion)
+        public static string ToNuGetVersion(this ParsedDependencyVersion dependencyVersion)
         {
             var builder = new StringBuilder();
             if (dependencyVersion.MinimumIncluded)

@@ -57,41 +57,65 @@ namespace Landalia.Projector.Model {
             "cm9qZWN0b3IubW9kZWwuQ29udHJvbGxlchI2Cgpyb2JvX3RlYW1zGAIgAygL",
             "MiIubGFuZGFsaWEucHJvamVjdG9yLm1vZGVsLlJvYm9UZWFtEkUKE2dlb21l",
             "dHJpY19yZWxhdGlvbnMYAyADKAsyKC5sYW5kYWxpYS5wcm9qZWN0b3IubW9k",
-            "ZWwuTW90aW9uUmVsYXRpb24qxwEKDVN1cHBseVZvbHRhZ2USIAocU1VQUExZ",
-            "X1ZPTFRBR0VfTk9UX1NQRUNJRklFRBAAEhcKE1NVUFBMWV9WT0xUQUdFXzIw",
-            "MFYQARIXChNTVVBQTFlfVk9MVEFHRV8yMzBWEAISFwoTU1VQUExZX1ZPTFRB",
-            "R0VfMzgwVhADEhcKE1NVUFBMWV9WT0xUQUdFXzQwMFYQBBIXChNTVVBQTFlf",
-            "Vk9MVEFHRV80NDBWEAUSFwoTU1VQUExZX1ZPTFRBR0VfNDgwVhAGKp8DCg5O",
-            "b21pbmFsVm9sdGFnZRIhCh1OT01JTkFMX1ZPTFRBR0VfTk9UX1NQRUNJRklF",
-            "RBAAEhgKFE5PTUlOQUxfVk9MVEFHRV8yMDBWEAESGAoUTk9NSU5BTF9WT0xU",
-            "QUdFXzIzMFYQAhIYChROT01JTkFMX1ZPTFRBR0VfMzgwVhADEhgKFE5PTUlO",
-            "QUxfVk9MVEFHRV80MDBWEAQSGAoUTk9NSU5BTF9WT0xUQUdFXzQ0MFYQBRIY",
-            "ChROT01JTkFMX1ZPTFRBR0VfNDgwVhAGEhgKFE5PTUlOQUxfVk9MVEFHRV81",
-            "MDBWEAcSGAoUTk9NSU5BTF9WT0xUQUdFXzU0MFYQCBIYChROT01JTkFMX1ZP",
-            "TFRBR0VfNjUwVhAJEhgKFE5PTUlOQUxfVk9MVEFHRV82NzVWEAoSGAoUTk9N",
-            "SU5BTF9WT0xUQUdFXzcwMFYQCxIYChROT01JTkFMX1ZPTFRBR0VfNzUwVhAM",
-            "EhgKFE5PTUlOQUxfVk9MVEFHRV83NzVWEA0SGAoUTk9NSU5BTF9WT0xUQUdF",
-            "XzgwMFYQDipgChBFbmVyZ3lTdXBwbHlUeXBlEiQKIEVORVJHWV9TVVBQTFlf",
-            "VFlQRV9NT0RFTF9ERUZBVUxUEAASJgoiRU5FUkdZX1NVUFBMWV9UWVBFX0VO",
-            "RVJHWV9SRUNPVkVSWRABKm0KFENvbnRyb2xsZXJHZW5lcmF0aW9uEicKI0NP",
-            "TlRST0xMRVJfR0VORVJBVElPTl9OT1RfU1BFQ0lGSUVEEAASLAooQ09OVFJP",
-            "TExFUl9HRU5FUkFUSU9OX0tSX0FHSUxVU19TRVJJRVNfOBABKmgKCEF4aXNU",
-            "eXBlEhUKEUFYSVNfVFlQRV9HRU5FUkFMEAASFAoQQVhJU19UWVBFX0xJTkVB",
-            "UhABEhgKFEFYSVNfVFlQRV9ST1RBVElPTkFMEAISFQoRQVhJU19UWVBFX0VO",
-            "RExFU1MQAyp5ChJNb3Rpb25SZWxhdGlvblR5cGUSHwobTU9USU9OX1JFTEFU",
-            "SU9OX1RZUEVfTElORUFSEAASHwobTU9USU9OX1JFTEFUSU9OX1RZUEVfR0FO",
-            "VFJZEAESIQodTU9USU9OX1JFTEFUSU9OX1RZUEVfRk9MTE9XRVIQAkIbqgIY",
-            "TGFuZGFsaWEuUHJvamVjdG9yLk1vZGVsYgZwcm90bzM="));
+            "ZWwuTW90aW9uUmVsYXRpb24iHgoOQ29udHJvbGxlckluZm8SDAoEbmFtZRgB",
+            "IAEoCSJSChJDb250cm9sbGVySW5mb0xpc3QSPAoKY29udHJvbGxlchgBIAMo",
+            "CzIoLmxhbmRhbGlhLnByb2plY3Rvci5tb2RlbC5Db250cm9sbGVySW5mbyK9",
+            "AQoQVGFyZ2V0SWRlbnRpZmllchI/Cg5zdXBwbHlfdm9sdGFnZRgBIAEoDjIn",
+            "LmxhbmRhbGlhLnByb2plY3Rvci5tb2RlbC5TdXBwbHlWb2x0YWdlEk0KFWNv",
+            "bnRyb2xsZXJfZ2VuZXJhdGlvbhgCIAEoDjIuLmxhbmRhbGlhLnByb2plY3Rv",
+            "ci5tb2RlbC5Db250cm9sbGVyR2VuZXJhdGlvbhIZChFmaXJtd2FyZV92ZXJz",
+            "aW9ucxgDIAMoCSKLAgoLTWFjaGluZUluZm8SDAoEbmFtZRgBIAEoCRIUCgxk",
+            "aXNwbGF5X25hbWUYAiABKAkSOwoMbWFjaGluZV90eXBlGAMgASgOMiUubGFu",
+            "ZGFsaWEucHJvamVjdG9yLm1vZGVsLk1hY2hpbmVUeXBlEg8KB3ZlcnNpb24Y",
+            "BCABKAkSQwoSc3VwcG9ydGVkX3ZvbHRhZ2VzGAUgAygOMicubGFuZGFsaWEu",
+            "cHJvamVjdG9yLm1vZGVsLlN1cHBseVZvbHRhZ2USRQoRc3VwcG9ydGVkX3Rh",
+            "cmdldHMYBiADKAsyKi5sYW5kYWxpYS5wcm9qZWN0b3IubW9kZWwuVGFyZ2V0",
+            "SWRlbnRpZmllciJKCg9NYWNoaW5lSW5mb0xpc3QSNwoIbWFjaGluZXMYASAD",
+            "KAsyJS5sYW5kYWxpYS5wcm9qZWN0b3IubW9kZWwuTWFjaGluZUluZm8iNAoF",
+            "RXJyb3ISDAoEY29kZRgBIAEoBRIPCgdtZXNzYWdlGAIgASgJEgwKBHR5cGUY",
+            "AyABKAkqxwEKDVN1cHBseVZvbHRhZ2USIAocU1VQUExZX1ZPTFRBR0VfTk9U",
+            "X1NQRUNJRklFRBAAEhcKE1NVUFBMWV9WT0xUQUdFXzIwMFYQARIXChNTVVBQ",
+            "TFlfVk9MVEFHRV8yMzBWEAISFwoTU1VQUExZX1ZPTFRBR0VfMzgwVhADEhcK",
+            "E1NVUFBMWV9WT0xUQUdFXzQwMFYQBBIXChNTVVBQTFlfVk9MVEFHRV80NDBW",
+            "EAUSFwoTU1VQUExZX1ZPTFRBR0VfNDgwVhAGKp8DCg5Ob21pbmFsVm9sdGFn",
+            "ZRIhCh1OT01JTkFMX1ZPTFRBR0VfTk9UX1NQRUNJRklFRBAAEhgKFE5PTUlO",
+            "QUxfVk9MVEFHRV8yMDBWEAESGAoUTk9NSU5BTF9WT0xUQUdFXzIzMFYQAhIY",
+            "ChROT01JTkFMX1ZPTFRBR0VfMzgwVhADEhgKFE5PTUlOQUxfVk9MVEFHRV80",
+            "MDBWEAQSGAoUTk9NSU5BTF9WT0xUQUdFXzQ0MFYQBRIYChROT01JTkFMX1ZP",
+            "TFRBR0VfNDgwVhAGEhgKFE5PTUlOQUxfVk9MVEFHRV81MDBWEAcSGAoUTk9N",
+            "SU5BTF9WT0xUQUdFXzU0MFYQCBIYChROT01JTkFMX1ZPTFRBR0VfNjUwVhAJ",
+            "EhgKFE5PTUlOQUxfVk9MVEFHRV82NzVWEAoSGAoUTk9NSU5BTF9WT0xUQUdF",
+            "XzcwMFYQCxIYChROT01JTkFMX1ZPTFRBR0VfNzUwVhAMEhgKFE5PTUlOQUxf",
+            "Vk9MVEFHRV83NzVWEA0SGAoUTk9NSU5BTF9WT0xUQUdFXzgwMFYQDipgChBF",
+            "bmVyZ3lTdXBwbHlUeXBlEiQKIEVORVJHWV9TVVBQTFlfVFlQRV9NT0RFTF9E",
+            "RUZBVUxUEAASJgoiRU5FUkdZX1NVUFBMWV9UWVBFX0VORVJHWV9SRUNPVkVS",
+            "WRABKm0KFENvbnRyb2xsZXJHZW5lcmF0aW9uEicKI0NPTlRST0xMRVJfR0VO",
+            "RVJBVElPTl9OT1RfU1BFQ0lGSUVEEAASLAooQ09OVFJPTExFUl9HRU5FUkFU",
+            "SU9OX0tSX0FHSUxVU19TRVJJRVNfOBABKmgKCEF4aXNUeXBlEhUKEUFYSVNf",
+            "VFlQRV9HRU5FUkFMEAASFAoQQVhJU19UWVBFX0xJTkVBUhABEhgKFEFYSVNf",
+            "VFlQRV9ST1RBVElPTkFMEAISFQoRQVhJU19UWVBFX0VORExFU1MQAyp5ChJN",
+            "b3Rpb25SZWxhdGlvblR5cGUSHwobTU9USU9OX1JFTEFUSU9OX1RZUEVfTElO",
+            "RUFSEAASHwobTU9USU9OX1JFTEFUSU9OX1RZUEVfR0FOVFJZEAESIQodTU9U",
+            "SU9OX1JFTEFUSU9OX1RZUEVfRk9MTE9XRVIQAiphCgtNYWNoaW5lVHlwZRIe",
+            "ChpNQUNISU5FX1RZUEVfTk9UX1NQRUNJRklFRBAAEhkKFU1BQ0hJTkVfVFlQ",
+            "RV9ST0JPVElDUxABEhcKE01BQ0hJTkVfVFlQRV9FWFRFUk4QAkIbqgIYTGFu",
+            "ZGFsaWEuUHJvamVjdG9yLk1vZGVsYgZwcm90bzM="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, },
-          new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Landalia.Projector.Model.SupplyVoltage), typeof(global::Landalia.Projector.Model.NominalVoltage), typeof(global::Landalia.Projector.Model.EnergySupplyType), typeof(global::Landalia.Projector.Model.ControllerGeneration), typeof(global::Landalia.Projector.Model.AxisType), typeof(global::Landalia.Projector.Model.MotionRelationType), }, null, new pbr::GeneratedClrTypeInfo[] {
+          new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Landalia.Projector.Model.SupplyVoltage), typeof(global::Landalia.Projector.Model.NominalVoltage), typeof(global::Landalia.Projector.Model.EnergySupplyType), typeof(global::Landalia.Projector.Model.ControllerGeneration), typeof(global::Landalia.Projector.Model.AxisType), typeof(global::Landalia.Projector.Model.MotionRelationType), typeof(global::Landalia.Projector.Model.MachineType), }, null, new pbr::GeneratedClrTypeInfo[] {
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.Projector.Model.Frame), global::Landalia.Projector.Model.Frame.Parser, new[]{ "X", "Y", "Z", "A", "B", "C" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.Projector.Model.Axis), global::Landalia.Projector.Model.Axis.Parser, new[]{ "AxisNumber", "AxisType", "SoftwareBoundLower", "SoftwareBoundUpper" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.Projector.Model.Machine), global::Landalia.Projector.Model.Machine.Parser, new[]{ "Id", "Name", "ParentOffset", "FlangeFrame", "Axes" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.Projector.Model.Controller), global::Landalia.Projector.Model.Controller.Parser, new[]{ "Id", "Name", "ControllerType", "FirmwareType", "FirmwareVersion", "ControllerGeneration", "SupplyVoltage", "NominalVoltage", "MinSupplyVoltage", "MaxSupplyVoltage", "EnergySupplyType", "Machines" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.Projector.Model.RoboTeam), global::Landalia.Projector.Model.RoboTeam.Parser, new[]{ "Name", "MemberIds" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.Projector.Model.MotionRelation), global::Landalia.Projector.Model.MotionRelation.Parser, new[]{ "ParentId", "ChildId", "Type" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.Projector.Model.Cell), global::Landalia.Projector.Model.Cell.Parser, new[]{ "Controllers", "RoboTeams", "GeometricRelations" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.Projector.Model.Cell), global::Landalia.Projector.Model.Cell.Parser, new[]{ "Controllers", "RoboTeams", "GeometricRelations" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.Projector.Model.ControllerInfo), global::Landalia.Projector.Model.ControllerInfo.Parser, new[]{ "Name" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.Projector.Model.ControllerInfoList), global::Landalia.Projector.Model.ControllerInfoList.Parser, new[]{ "Controller" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.Projector.Model.TargetIdentifier), global::Landalia.Projector.Model.TargetIdentifier.Parser, new[]{ "SupplyVoltage", "ControllerGeneration", "FirmwareVersions" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.Projector.Model.MachineInfo), global::Landalia.Projector.Model.MachineInfo.Parser, new[]{ "Name", "DisplayName", "MachineType", "Version", "SupportedVoltages", "SupportedTargets" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.Projector.Model.MachineInfoList), global::Landalia.Projector.Model.MachineInfoList.Parser, new[]{ "Machines" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.Projector.Model.Error), global::Landalia.Projector.Model.Error.Parser, new[]{ "Code", "Message", "Type" }, null, null, null, null)
           }));
     }
     #endregion
@@ -150,6 +174,15 @@ namespace Landalia.Projector.Model {
     [pbr::OriginalName("MOTION_RELATION_TYPE_LINEAR")] Linear = 0,
     [pbr::OriginalName("MOTION_RELATION_TYPE_GANTRY")] Gantry = 1,
     [pbr::OriginalName("MOTION_RELATION_TYPE_FOLLOWER")] Follower = 2,
+  }
+
+  /// <summary>
+  /// Catalog queries of the projector service (ExportCatalog writes them, ProjectorService reads them).
+  /// </summary>
+  public enum MachineType {
+    [pbr::OriginalName("MACHINE_TYPE_NOT_SPECIFIED")] NotSpecified = 0,
+    [pbr::OriginalName("MACHINE_TYPE_ROBOTICS")] Robotics = 1,
+    [pbr::OriginalName("MACHINE_TYPE_EXTERN")] Extern = 2,
   }
 
   #endregion
@@ -2536,6 +2569,1477 @@ namespace Landalia.Projector.Model {
           }
           case 26: {
             geometricRelations_.AddEntriesFrom(ref input, _repeated_geometricRelations_codec);
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class ControllerInfo : pb::IMessage<ControllerInfo>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<ControllerInfo> _parser = new pb::MessageParser<ControllerInfo>(() => new ControllerInfo());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<ControllerInfo> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Landalia.Projector.Model.ProjectorModelReflection.Descriptor.MessageTypes[7]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ControllerInfo() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ControllerInfo(ControllerInfo other) : this() {
+      name_ = other.name_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ControllerInfo Clone() {
+      return new ControllerInfo(this);
+    }
+
+    /// <summary>Field number for the "name" field.</summary>
+    public const int NameFieldNumber = 1;
+    private string name_ = "";
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public string Name {
+      get { return name_; }
+      set {
+        name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as ControllerInfo);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(ControllerInfo other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Name != other.Name) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Name.Length != 0) hash ^= Name.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (Name.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(Name);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Name.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(Name);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (Name.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(ControllerInfo other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Name.Length != 0) {
+        Name = other.Name;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 10: {
+            Name = input.ReadString();
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            Name = input.ReadString();
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class ControllerInfoList : pb::IMessage<ControllerInfoList>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<ControllerInfoList> _parser = new pb::MessageParser<ControllerInfoList>(() => new ControllerInfoList());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<ControllerInfoList> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Landalia.Projector.Model.ProjectorModelReflection.Descriptor.MessageTypes[8]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ControllerInfoList() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ControllerInfoList(ControllerInfoList other) : this() {
+      controller_ = other.controller_.Clone();
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ControllerInfoList Clone() {
+      return new ControllerInfoList(this);
+    }
+
+    /// <summary>Field number for the "controller" field.</summary>
+    public const int ControllerFieldNumber = 1;
+    private static readonly pb::FieldCodec<global::Landalia.Projector.Model.ControllerInfo> _repeated_controller_codec
+        = pb::FieldCodec.ForMessage(10, global::Landalia.Projector.Model.ControllerInfo.Parser);
+    private readonly pbc::RepeatedField<global::Landalia.Projector.Model.ControllerInfo> controller_ = new pbc::RepeatedField<global::Landalia.Projector.Model.ControllerInfo>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::RepeatedField<global::Landalia.Projector.Model.ControllerInfo> Controller {
+      get { return controller_; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as ControllerInfoList);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(ControllerInfoList other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if(!controller_.Equals(other.controller_)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      hash ^= controller_.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      controller_.WriteTo(output, _repeated_controller_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      controller_.WriteTo(ref output, _repeated_controller_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      size += controller_.CalculateSize(_repeated_controller_codec);
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(ControllerInfoList other) {
+      if (other == null) {
+        return;
+      }
+      controller_.Add(other.controller_);
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 10: {
+            controller_.AddEntriesFrom(input, _repeated_controller_codec);
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            controller_.AddEntriesFrom(ref input, _repeated_controller_codec);
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class TargetIdentifier : pb::IMessage<TargetIdentifier>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<TargetIdentifier> _parser = new pb::MessageParser<TargetIdentifier>(() => new TargetIdentifier());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<TargetIdentifier> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Landalia.Projector.Model.ProjectorModelReflection.Descriptor.MessageTypes[9]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public TargetIdentifier() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public TargetIdentifier(TargetIdentifier other) : this() {
+      supplyVoltage_ = other.supplyVoltage_;
+      controllerGeneration_ = other.controllerGeneration_;
+      firmwareVersions_ = other.firmwareVersions_.Clone();
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public TargetIdentifier Clone() {
+      return new TargetIdentifier(this);
+    }
+
+    /// <summary>Field number for the "supply_voltage" field.</summary>
+    public const int SupplyVoltageFieldNumber = 1;
+    private global::Landalia.Projector.Model.SupplyVoltage supplyVoltage_ = global::Landalia.Projector.Model.SupplyVoltage.NotSpecified;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.Projector.Model.SupplyVoltage SupplyVoltage {
+      get { return supplyVoltage_; }
+      set {
+        supplyVoltage_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "controller_generation" field.</summary>
+    public const int ControllerGenerationFieldNumber = 2;
+    private global::Landalia.Projector.Model.ControllerGeneration controllerGeneration_ = global::Landalia.Projector.Model.ControllerGeneration.NotSpecified;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.Projector.Model.ControllerGeneration ControllerGeneration {
+      get { return controllerGeneration_; }
+      set {
+        controllerGeneration_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "firmware_versions" field.</summary>
+    public const int FirmwareVersionsFieldNumber = 3;
+    private static readonly pb::FieldCodec<string> _repeated_firmwareVersions_codec
+        = pb::FieldCodec.ForString(26);
+    private readonly pbc::RepeatedField<string> firmwareVersions_ = new pbc::RepeatedField<string>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::RepeatedField<string> FirmwareVersions {
+      get { return firmwareVersions_; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as TargetIdentifier);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(TargetIdentifier other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (SupplyVoltage != other.SupplyVoltage) return false;
+      if (ControllerGeneration != other.ControllerGeneration) return false;
+      if(!firmwareVersions_.Equals(other.firmwareVersions_)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (SupplyVoltage != global::Landalia.Projector.Model.SupplyVoltage.NotSpecified) hash ^= SupplyVoltage.GetHashCode();
+      if (ControllerGeneration != global::Landalia.Projector.Model.ControllerGeneration.NotSpecified) hash ^= ControllerGeneration.GetHashCode();
+      hash ^= firmwareVersions_.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (SupplyVoltage != global::Landalia.Projector.Model.SupplyVoltage.NotSpecified) {
+        output.WriteRawTag(8);
+        output.WriteEnum((int) SupplyVoltage);
+      }
+      if (ControllerGeneration != global::Landalia.Projector.Model.ControllerGeneration.NotSpecified) {
+        output.WriteRawTag(16);
+        output.WriteEnum((int) ControllerGeneration);
+      }
+      firmwareVersions_.WriteTo(output, _repeated_firmwareVersions_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (SupplyVoltage != global::Landalia.Projector.Model.SupplyVoltage.NotSpecified) {
+        output.WriteRawTag(8);
+        output.WriteEnum((int) SupplyVoltage);
+      }
+      if (ControllerGeneration != global::Landalia.Projector.Model.ControllerGeneration.NotSpecified) {
+        output.WriteRawTag(16);
+        output.WriteEnum((int) ControllerGeneration);
+      }
+      firmwareVersions_.WriteTo(ref output, _repeated_firmwareVersions_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (SupplyVoltage != global::Landalia.Projector.Model.SupplyVoltage.NotSpecified) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) SupplyVoltage);
+      }
+      if (ControllerGeneration != global::Landalia.Projector.Model.ControllerGeneration.NotSpecified) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ControllerGeneration);
+      }
+      size += firmwareVersions_.CalculateSize(_repeated_firmwareVersions_codec);
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(TargetIdentifier other) {
+      if (other == null) {
+        return;
+      }
+      if (other.SupplyVoltage != global::Landalia.Projector.Model.SupplyVoltage.NotSpecified) {
+        SupplyVoltage = other.SupplyVoltage;
+      }
+      if (other.ControllerGeneration != global::Landalia.Projector.Model.ControllerGeneration.NotSpecified) {
+        ControllerGeneration = other.ControllerGeneration;
+      }
+      firmwareVersions_.Add(other.firmwareVersions_);
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 8: {
+            SupplyVoltage = (global::Landalia.Projector.Model.SupplyVoltage) input.ReadEnum();
+            break;
+          }
+          case 16: {
+            ControllerGeneration = (global::Landalia.Projector.Model.ControllerGeneration) input.ReadEnum();
+            break;
+          }
+          case 26: {
+            firmwareVersions_.AddEntriesFrom(input, _repeated_firmwareVersions_codec);
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            SupplyVoltage = (global::Landalia.Projector.Model.SupplyVoltage) input.ReadEnum();
+            break;
+          }
+          case 16: {
+            ControllerGeneration = (global::Landalia.Projector.Model.ControllerGeneration) input.ReadEnum();
+            break;
+          }
+          case 26: {
+            firmwareVersions_.AddEntriesFrom(ref input, _repeated_firmwareVersions_codec);
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class MachineInfo : pb::IMessage<MachineInfo>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<MachineInfo> _parser = new pb::MessageParser<MachineInfo>(() => new MachineInfo());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<MachineInfo> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Landalia.Projector.Model.ProjectorModelReflection.Descriptor.MessageTypes[10]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public MachineInfo() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public MachineInfo(MachineInfo other) : this() {
+      name_ = other.name_;
+      displayName_ = other.displayName_;
+      machineType_ = other.machineType_;
+      version_ = other.version_;
+      supportedVoltages_ = other.supportedVoltages_.Clone();
+      supportedTargets_ = other.supportedTargets_.Clone();
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public MachineInfo Clone() {
+      return new MachineInfo(this);
+    }
+
+    /// <summary>Field number for the "name" field.</summary>
+    public const int NameFieldNumber = 1;
+    private string name_ = "";
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public string Name {
+      get { return name_; }
+      set {
+        name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "display_name" field.</summary>
+    public const int DisplayNameFieldNumber = 2;
+    private string displayName_ = "";
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public string DisplayName {
+      get { return displayName_; }
+      set {
+        displayName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "machine_type" field.</summary>
+    public const int MachineTypeFieldNumber = 3;
+    private global::Landalia.Projector.Model.MachineType machineType_ = global::Landalia.Projector.Model.MachineType.NotSpecified;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.Projector.Model.MachineType MachineType {
+      get { return machineType_; }
+      set {
+        machineType_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "version" field.</summary>
+    public const int VersionFieldNumber = 4;
+    private string version_ = "";
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public string Version {
+      get { return version_; }
+      set {
+        version_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "supported_voltages" field.</summary>
+    public const int SupportedVoltagesFieldNumber = 5;
+    private static readonly pb::FieldCodec<global::Landalia.Projector.Model.SupplyVoltage> _repeated_supportedVoltages_codec
+        = pb::FieldCodec.ForEnum(42, x => (int) x, x => (global::Landalia.Projector.Model.SupplyVoltage) x);
+    private readonly pbc::RepeatedField<global::Landalia.Projector.Model.SupplyVoltage> supportedVoltages_ = new pbc::RepeatedField<global::Landalia.Projector.Model.SupplyVoltage>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::RepeatedField<global::Landalia.Projector.Model.SupplyVoltage> SupportedVoltages {
+      get { return supportedVoltages_; }
+    }
+
+    /// <summary>Field number for the "supported_targets" field.</summary>
+    public const int SupportedTargetsFieldNumber = 6;
+    private static readonly pb::FieldCodec<global::Landalia.Projector.Model.TargetIdentifier> _repeated_supportedTargets_codec
+        = pb::FieldCodec.ForMessage(50, global::Landalia.Projector.Model.TargetIdentifier.Parser);
+    private readonly pbc::RepeatedField<global::Landalia.Projector.Model.TargetIdentifier> supportedTargets_ = new pbc::RepeatedField<global::Landalia.Projector.Model.TargetIdentifier>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::RepeatedField<global::Landalia.Projector.Model.TargetIdentifier> SupportedTargets {
+      get { return supportedTargets_; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as MachineInfo);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(MachineInfo other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Name != other.Name) return false;
+      if (DisplayName != other.DisplayName) return false;
+      if (MachineType != other.MachineType) return false;
+      if (Version != other.Version) return false;
+      if(!supportedVoltages_.Equals(other.supportedVoltages_)) return false;
+      if(!supportedTargets_.Equals(other.supportedTargets_)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Name.Length != 0) hash ^= Name.GetHashCode();
+      if (DisplayName.Length != 0) hash ^= DisplayName.GetHashCode();
+      if (MachineType != global::Landalia.Projector.Model.MachineType.NotSpecified) hash ^= MachineType.GetHashCode();
+      if (Version.Length != 0) hash ^= Version.GetHashCode();
+      hash ^= supportedVoltages_.GetHashCode();
+      hash ^= supportedTargets_.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (Name.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(Name);
+      }
+      if (DisplayName.Length != 0) {
+        output.WriteRawTag(18);
+        output.WriteString(DisplayName);
+      }
+      if (MachineType != global::Landalia.Projector.Model.MachineType.NotSpecified) {
+        output.WriteRawTag(24);
+        output.WriteEnum((int) MachineType);
+      }
+      if (Version.Length != 0) {
+        output.WriteRawTag(34);
+        output.WriteString(Version);
+      }
+      supportedVoltages_.WriteTo(output, _repeated_supportedVoltages_codec);
+      supportedTargets_.WriteTo(output, _repeated_supportedTargets_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Name.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(Name);
+      }
+      if (DisplayName.Length != 0) {
+        output.WriteRawTag(18);
+        output.WriteString(DisplayName);
+      }
+      if (MachineType != global::Landalia.Projector.Model.MachineType.NotSpecified) {
+        output.WriteRawTag(24);
+        output.WriteEnum((int) MachineType);
+      }
+      if (Version.Length != 0) {
+        output.WriteRawTag(34);
+        output.WriteString(Version);
+      }
+      supportedVoltages_.WriteTo(ref output, _repeated_supportedVoltages_codec);
+      supportedTargets_.WriteTo(ref output, _repeated_supportedTargets_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (Name.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
+      }
+      if (DisplayName.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(DisplayName);
+      }
+      if (MachineType != global::Landalia.Projector.Model.MachineType.NotSpecified) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) MachineType);
+      }
+      if (Version.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Version);
+      }
+      size += supportedVoltages_.CalculateSize(_repeated_supportedVoltages_codec);
+      size += supportedTargets_.CalculateSize(_repeated_supportedTargets_codec);
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(MachineInfo other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Name.Length != 0) {
+        Name = other.Name;
+      }
+      if (other.DisplayName.Length != 0) {
+        DisplayName = other.DisplayName;
+      }
+      if (other.MachineType != global::Landalia.Projector.Model.MachineType.NotSpecified) {
+        MachineType = other.MachineType;
+      }
+      if (other.Version.Length != 0) {
+        Version = other.Version;
+      }
+      supportedVoltages_.Add(other.supportedVoltages_);
+      supportedTargets_.Add(other.supportedTargets_);
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 10: {
+            Name = input.ReadString();
+            break;
+          }
+          case 18: {
+            DisplayName = input.ReadString();
+            break;
+          }
+          case 24: {
+            MachineType = (global::Landalia.Projector.Model.MachineType) input.ReadEnum();
+            break;
+          }
+          case 34: {
+            Version = input.ReadString();
+            break;
+          }
+          case 42:
+          case 40: {
+            supportedVoltages_.AddEntriesFrom(input, _repeated_supportedVoltages_codec);
+            break;
+          }
+          case 50: {
+            supportedTargets_.AddEntriesFrom(input, _repeated_supportedTargets_codec);
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            Name = input.ReadString();
+            break;
+          }
+          case 18: {
+            DisplayName = input.ReadString();
+            break;
+          }
+          case 24: {
+            MachineType = (global::Landalia.Projector.Model.MachineType) input.ReadEnum();
+            break;
+          }
+          case 34: {
+            Version = input.ReadString();
+            break;
+          }
+          case 42:
+          case 40: {
+            supportedVoltages_.AddEntriesFrom(ref input, _repeated_supportedVoltages_codec);
+            break;
+          }
+          case 50: {
+            supportedTargets_.AddEntriesFrom(ref input, _repeated_supportedTargets_codec);
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class MachineInfoList : pb::IMessage<MachineInfoList>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<MachineInfoList> _parser = new pb::MessageParser<MachineInfoList>(() => new MachineInfoList());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<MachineInfoList> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Landalia.Projector.Model.ProjectorModelReflection.Descriptor.MessageTypes[11]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public MachineInfoList() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public MachineInfoList(MachineInfoList other) : this() {
+      machines_ = other.machines_.Clone();
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public MachineInfoList Clone() {
+      return new MachineInfoList(this);
+    }
+
+    /// <summary>Field number for the "machines" field.</summary>
+    public const int MachinesFieldNumber = 1;
+    private static readonly pb::FieldCodec<global::Landalia.Projector.Model.MachineInfo> _repeated_machines_codec
+        = pb::FieldCodec.ForMessage(10, global::Landalia.Projector.Model.MachineInfo.Parser);
+    private readonly pbc::RepeatedField<global::Landalia.Projector.Model.MachineInfo> machines_ = new pbc::RepeatedField<global::Landalia.Projector.Model.MachineInfo>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::RepeatedField<global::Landalia.Projector.Model.MachineInfo> Machines {
+      get { return machines_; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as MachineInfoList);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(MachineInfoList other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if(!machines_.Equals(other.machines_)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      hash ^= machines_.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      machines_.WriteTo(output, _repeated_machines_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      machines_.WriteTo(ref output, _repeated_machines_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      size += machines_.CalculateSize(_repeated_machines_codec);
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(MachineInfoList other) {
+      if (other == null) {
+        return;
+      }
+      machines_.Add(other.machines_);
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 10: {
+            machines_.AddEntriesFrom(input, _repeated_machines_codec);
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            machines_.AddEntriesFrom(ref input, _repeated_machines_codec);
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  /// <summary>
+  /// The projector writes this as JSON to stderr when it fails.
+  /// </summary>
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class Error : pb::IMessage<Error>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<Error> _parser = new pb::MessageParser<Error>(() => new Error());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<Error> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Landalia.Projector.Model.ProjectorModelReflection.Descriptor.MessageTypes[12]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public Error() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public Error(Error other) : this() {
+      code_ = other.code_;
+      message_ = other.message_;
+      type_ = other.type_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public Error Clone() {
+      return new Error(this);
+    }
+
+    /// <summary>Field number for the "code" field.</summary>
+    public const int CodeFieldNumber = 1;
+    private int code_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Code {
+      get { return code_; }
+      set {
+        code_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "message" field.</summary>
+    public const int MessageFieldNumber = 2;
+    private string message_ = "";
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public string Message {
+      get { return message_; }
+      set {
+        message_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "type" field.</summary>
+    public const int TypeFieldNumber = 3;
+    private string type_ = "";
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public string Type {
+      get { return type_; }
+      set {
+        type_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as Error);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(Error other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Code != other.Code) return false;
+      if (Message != other.Message) return false;
+      if (Type != other.Type) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Code != 0) hash ^= Code.GetHashCode();
+      if (Message.Length != 0) hash ^= Message.GetHashCode();
+      if (Type.Length != 0) hash ^= Type.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (Code != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(Code);
+      }
+      if (Message.Length != 0) {
+        output.WriteRawTag(18);
+        output.WriteString(Message);
+      }
+      if (Type.Length != 0) {
+        output.WriteRawTag(26);
+        output.WriteString(Type);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Code != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(Code);
+      }
+      if (Message.Length != 0) {
+        output.WriteRawTag(18);
+        output.WriteString(Message);
+      }
+      if (Type.Length != 0) {
+        output.WriteRawTag(26);
+        output.WriteString(Type);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (Code != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Code);
+      }
+      if (Message.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Message);
+      }
+      if (Type.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Type);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(Error other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Code != 0) {
+        Code = other.Code;
+      }
+      if (other.Message.Length != 0) {
+        Message = other.Message;
+      }
+      if (other.Type.Length != 0) {
+        Type = other.Type;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 8: {
+            Code = input.ReadInt32();
+            break;
+          }
+          case 18: {
+            Message = input.ReadString();
+            break;
+          }
+          case 26: {
+            Type = input.ReadString();
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            Code = input.ReadInt32();
+            break;
+          }
+          case 18: {
+            Message = input.ReadString();
+            break;
+          }
+          case 26: {
+            Type = input.ReadString();
             break;
           }
         }

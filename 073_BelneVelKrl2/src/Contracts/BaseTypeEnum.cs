@@ -83,6 +83,22 @@ namespace BelneVel.Krl2.Contracts
         /// <summary>
         /// A numeric value whose exact type (INT or REAL) is not fixed.
         /// </summary>
-        PrimitiveAtom
+        PrimitiveAtom,
+
+        /// <summary>
+        /// System structure types and integer variants the interpreter distinguishes.
+        /// </summary>
+        Struc,
+        INTEGER,
+        UNSIGNED_INTEGER,
+        FDAT,
+        LDAT,
+        PDAT,
+        LOAD,
+        KRLMSG_T,
+        CONTROLSTRUC,
+        BASE_DATA,
+        ENTRY_TYPE,
+        ASYNCHRONOUS_PATH_FILE
     }
 }

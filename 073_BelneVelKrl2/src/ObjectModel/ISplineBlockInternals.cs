@@ -6,5 +6,7 @@ namespace BelneVel.Krl2.ObjectModel
         /// Returns the entry that was added.
         /// </summary>
         SplineEntry AddEntry(SplineEntry entry);
+
+        Interfaces.StatementList Statements { get; }
     }
 }

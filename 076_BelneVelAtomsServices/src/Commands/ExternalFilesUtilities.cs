@@ -492,7 +492,7 @@ namespace BelneVel.AtomsServices.Commands
     /// <param name="atomsServices">AtomsServices object that contains the cell.</param>
     /// <param name="archiveFileUri">The archive file URI.</param>
     /// <returns>ExternalFile connected with parent</returns>
-    public static IExternalFile GetExternalFile(IAtomsServices atomsServices, Uri archiveFileUri)
+    public static IExternalFile GetExternalFile(this IAtomsServices atomsServices, Uri archiveFileUri)
     {
       var parent = GetArchiveFileParent(atomsServices, archiveFileUri);
       if (parent == null)

@@ -173,7 +173,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
                 }
 
                 //if kinematic machine is a robot then increase firstRobotAxisIndex for every axis so that each machine starts at 0
-                if (kinematicMachine.GetTypeOfKinematic() == KinematicMachineServices.KinematicType.SixAxisRobot)
+                if (kinematicMachine.GetTypeOfKinematic() == AtomsServicesInterfaces.KinematicMachineServices.KinematicType.SixAxisRobot)
                 {
                     foreach (IKinematicNode node in kinematicMachine.KinematicNodes)
                     {

@@ -2,6 +2,7 @@ using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.Atoms.PhysicalObject;
 using Syritia.ObjectStore;
+using Syritia.ObjectStore.DomainObjects;
 
 namespace BelneVel.AtomsServices.ExtensionMethods
 {

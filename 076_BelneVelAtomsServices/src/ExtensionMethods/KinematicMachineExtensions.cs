@@ -57,7 +57,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
         {
             // Images live under the "Images" folder of the machine's external files, and an
             // existing file of the same name is replaced.
-            IArchiveFile imageFile = ExternalFilesUtilities.GetArchiveFile(machine.GetService<IObjectStore>(), string.Format(@"{0}\{1}", @"Images", imageName), machine);
+            IArchiveFile imageFile = ExternalFilesUtilities.GetArchiveFile(machine.GetService<IObjectStore>() as IArchiveFolder, string.Format(@"{0}\{1}", @"Images", imageName), machine);
 
             if (imageFile.Exists)
             {
@@ -234,7 +234,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
         /// </summary>
         public static Stream GetImage(this IKinematicMachine machine, string imageName)
         {
-            IArchiveFile imageFile = ExternalFilesUtilities.GetArchiveFile(machine.GetService<IObjectStore>(), @"Images\" + imageName, machine);
+            IArchiveFile imageFile = ExternalFilesUtilities.GetArchiveFile(machine.GetService<IObjectStore>() as IArchiveFolder, @"Images\" + imageName, machine);
             if (imageFile.Exists)
             {
                 return imageFile.OpenRead();
@@ -245,7 +245,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
 
         public static IEnumerable<string> GetImageNames(this IKinematicMachine machine)
         {
-            var imagesFolder = machine.GetService<IObjectStore>().GetKnownDirectory(ExternalFilesUtilities.KnownDirectories.ExternalFiles, machine).GetFolder("Images");
+            var imagesFolder = ExternalFilesUtilities.GetExternalFilesRepository(machine.GetService<IObjectStore>(), machine).GetFolder("Images");
 
             if (!(imagesFolder.Exists))
             {
@@ -438,7 +438,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
 
         public static void RemoveImage(this IKinematicMachine machine, string imageName)
         {
-            IArchiveFile imageFile = ExternalFilesUtilities.GetArchiveFile(machine.GetService<IObjectStore>(), @"Images\" + imageName, machine);
+            IArchiveFile imageFile = ExternalFilesUtilities.GetArchiveFile(machine.GetService<IObjectStore>() as IArchiveFolder, @"Images\" + imageName, machine);
 
             if (imageFile.Exists)
             {

@@ -262,7 +262,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
             IAccessRightsManager mgr = physicalObject.GetService<IAccessRightsManager>();
             // The property is created even when no access-rights manager is available; only the
             // visibility setting then gets skipped.
-            IPropertyDescription prop = physicalObject.PropertiesRoot.CreateProperty(OwnerOptionIdentifierPropertyName, optionIdentifier);
+            IPropertyDescription prop = PropertiesNodeExtensions.CreateProperty(physicalObject.PropertiesRoot, OwnerOptionIdentifierPropertyName, optionIdentifier);
             if (mgr == null)
             {
                 return;

@@ -56,7 +56,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
         /// <exception cref="System.ArgumentNullException">robotsNetwork is null</exception>
         public static int GetSafetyId(this IRobotsNetwork robotsNetwork, IDeviceController controller)
         {
-            List<IDeviceController> allControllers = robotsNetwork.GetAllControllers();
+            IList<IDeviceController> allControllers = robotsNetwork.GetAllControllers();
             if (allControllers.Contains(controller))
             {
                 return controller.SafetyDescription.SafetyId;

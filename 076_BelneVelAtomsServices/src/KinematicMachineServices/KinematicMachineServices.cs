@@ -2,6 +2,7 @@ using System;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using BelneVel.Atoms.KinematicMachine;
+using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.AtomsServicesInterfaces.KinematicMachineServices;
 
 namespace BelneVel.AtomsServices.KinematicMachineServices

@@ -169,7 +169,7 @@ namespace BelneVel.AtomsServices.OptionHandling
         /// Walks up nested option parents; returns null when the topmost option does not sit
         /// directly under a device controller.
         /// </summary>
-        public static IDeviceController? GetOptionDeviceController(IOptionDescription option)
+        public static IDeviceController? GetOptionDeviceController(this IOptionDescription option)
         {
             while (option.Parent is IOptionDescription parent)
             {
@@ -483,7 +483,7 @@ namespace BelneVel.AtomsServices.OptionHandling
         internal static void ExecuteManualOptionUpdate(IOptionDescription projectOption)
         {
             projectOption.SetProperty(LastOfflineVersionPropertyName, projectOption.MinVersion);
-            OptionPropertiesRoot.SetOptionInstallIntegrated(projectOption, integrate: false);
+            OptionPropertiesRoot.SetOptionInstallIntegrated(projectOption, installedIntegrated: false);
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace BelneVel.AtomsServices.OptionHandling
             return archivePath;
         }
 
-        public static IArchiveFolder GetObjectRootFolder(IDomainObject domainObject)
+        public static IArchiveFolder GetObjectRootFolder(this IDomainObject domainObject)
         {
             var rootPath = ExternalFilesUtilities.GetRootPath(domainObject);
             var root = domainObject.Root();
@@ -178,7 +178,7 @@ namespace BelneVel.AtomsServices.OptionHandling
             }
         }
 
-        internal static void DeleteExistingExternalFile(IDomainObjectList<IExternalFile> externalFiles, IArchiveFile archiveFile)
+        internal static void DeleteExistingExternalFile(this IDomainObjectList<IExternalFile> externalFiles, IArchiveFile archiveFile)
         {
             if (!archiveFile.Exists)
             {
@@ -211,7 +211,7 @@ namespace BelneVel.AtomsServices.OptionHandling
             }
         }
 
-        internal static void DeleteExistingArchiveFileIfDifferentCasing(IArchiveFile targetArchiveFile, IExternalFile existingExternalFile)
+        internal static void DeleteExistingArchiveFileIfDifferentCasing(this IArchiveFile targetArchiveFile, IExternalFile existingExternalFile)
         {
             // A missing target or no recorded external file means there is nothing whose casing
             // could clash, so nothing is removed here.

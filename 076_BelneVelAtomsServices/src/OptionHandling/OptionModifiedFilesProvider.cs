@@ -132,7 +132,7 @@ namespace BelneVel.AtomsServices.OptionHandling
                 throw new ArgumentNullException("queuedOptionInstallationData");
             }
 
-            var walker = new DependencyHierarchyWalker();
+            var walker = new DependencyHierarchyWalker(null);
             var controllerType = deviceController.GetControllerType();
             var controllerVersion = deviceController.GetFirmwareVersion();
             
@@ -202,7 +202,7 @@ namespace BelneVel.AtomsServices.OptionHandling
                 throw new ArgumentNullException("queuedOptionInstallationData");
             }
 
-            var walker = new DependencyHierarchyWalker();
+            var walker = new DependencyHierarchyWalker(null);
             var controllerType = deviceController.GetControllerType();
             var controllerVersion = deviceController.GetFirmwareVersion();
             var controllerExternalFiles = deviceController.ExternalFiles.ToList();
@@ -536,7 +536,7 @@ namespace BelneVel.AtomsServices.OptionHandling
                 targetFilePaths.AddRange(movedExternalFilesInR1.Select(x => x.Manifest.ActionParameter));
             }
 
-            IArchive rootArchiveFolder = domainRoot.CustomFileArchive;
+            IArchive rootArchiveFolder = (IArchive)domainRoot.CustomFileArchive;
 
             foreach (var targetFilePath in targetFilePaths)
             {

@@ -491,7 +491,7 @@ namespace BelneVel.Dtms.Base.Base
                     BusCategories = this.BusCategories,
                     ChannelModes = new ChannelModes
                     {
-                        ChannelMode = new[] { new ChannelMode { channelMode = channelMode.normal } }
+                        ChannelMode = new[] { new ChannelMode { channelMode = channelMode.communication } }
                     }
                 };
             }

@@ -129,7 +129,7 @@ namespace BelneVel.Dtms.Base.Base
                                                            new IdSoftwareRevision {ident_protocolSpecificName = "Software Revision"},
                                                        IdTypeID = new IdTypeID {ident_protocolSpecificName = "Product Code"},
 
-                                                       ident_idDTMSupportLevel = idDTMSupportLevel.LEVEL_3_ASYNCHRONEITY
+                                                       ident_idDTMSupportLevel = idDTMSupportLevel.specificSupport
                                                    }
                                                }
                    };

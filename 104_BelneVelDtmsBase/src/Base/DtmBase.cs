@@ -1518,7 +1518,7 @@ namespace BelneVel.Dtms.Base.Base
                 {
                     fdt_DtmDeviceType = DeviceDescription.ToDtmDeviceType(this),
                     fdt_dataSetState = DataSetState.ToDataSetState(),
-                    fdt_storageState = ParametersAreDirty ? storageState.modified : storageState.original,
+                    fdt_storageState = ParametersAreDirty ? storageState.transient : storageState.persistent,
                     DtmDevice = new DtmDevice
                     {
                         BusInformation = new BusInformation[]
@@ -2489,21 +2489,21 @@ namespace BelneVel.Dtms.Base.Base
         {
             switch (UserMessage(textResource, titleResource, icon, buttons, defaultButton, parameters).resultMessage)
             {
-                case resultMessage.abort:
+                case resultMessage.buttonAbort:
                     return System.Windows.Forms.DialogResult.Abort;
-                case resultMessage.cancel:
+                case resultMessage.buttonCancel:
                     return System.Windows.Forms.DialogResult.Cancel;
-                case resultMessage.ignore:
+                case resultMessage.buttonIgnore:
                     return System.Windows.Forms.DialogResult.Ignore;
-                case resultMessage.no:
+                case resultMessage.buttonNo:
                     return System.Windows.Forms.DialogResult.No;
-                case resultMessage.ok:
+                case resultMessage.buttonOk:
                     return System.Windows.Forms.DialogResult.OK;
-                case resultMessage.retry:
+                case resultMessage.buttonRetry:
                     return System.Windows.Forms.DialogResult.Retry;
-                case resultMessage.yes:
+                case resultMessage.buttonYes:
                     return System.Windows.Forms.DialogResult.Yes;
-                case resultMessage.none:
+                case resultMessage.nobutton:
                     return System.Windows.Forms.DialogResult.None;
                 // Results outside the known set throw instead of being mapped.
                 default:

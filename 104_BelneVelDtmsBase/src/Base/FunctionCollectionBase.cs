@@ -479,7 +479,7 @@ namespace BelneVel.Dtms.Base.Base
         /// Only functions that create a GUI depend on PrivateDialogEnabled, so the change is fired
         /// once, and only when such a function exists.
         /// </summary>
-        private void owner_PrivateDialogEnabledChanged(object sender, EventArgs e)
+        private void owner_PrivateDialogEnabledChanged(object sender, System.EventArgs e)
         {
             foreach (var current in this)
             {
@@ -606,7 +606,7 @@ namespace BelneVel.Dtms.Base.Base
 
         private DtmStates LastState = DtmStates.None;
 
-        private void owner_OnStateChanged(object sender, EventArgs e)
+        private void owner_OnStateChanged(object sender, System.EventArgs e)
         {
             var currentState = Owner.CurrentState;
             // Offline states are ignored and also leave LastState unchanged, so the next online

@@ -611,7 +611,7 @@ namespace BelneVel.Dtms.Base.Base
             var initializeParameters = Save();
             Reset();
             // Here true means the reload failed and a rollback is needed.
-            var result = Load(initializeParameters) != LoadError.Success;
+            var result = Load(initializeParameters) != LoadError.None;
             if (!result && showRequest)
             {
                 // After a failed reload the user may still keep the update; answering No, the
@@ -621,7 +621,7 @@ namespace BelneVel.Dtms.Base.Base
             if (result)
             {
                 this.Reset();
-                if (this.Load(storedParameters) != LoadError.Success)
+                if (this.Load(storedParameters) != LoadError.None)
                 {
                     DtmMessageNotifier.NotifyError("Base_FailedToRollBack");
                 }

@@ -15,7 +15,7 @@ namespace BelneVel.Dtms.Base.EngineeringInterfaces
         /// Has the EventHandler signature so it can be subscribed to an event. It forwards to the
         /// callback, which must not be null.
         /// </summary>
-        public void process_Exited(Object sender, EventArgs e)
+        public void process_Exited(Object sender, System.EventArgs e)
         {
             ToolExited();
         }

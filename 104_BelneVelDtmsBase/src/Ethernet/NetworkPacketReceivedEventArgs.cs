@@ -3,7 +3,7 @@ using System;
 namespace BelneVel.Dtms.Base.Ethernet
 {
     [CLSCompliant(false)]
-    public class NetworkPacketReceivedEventArgs : EventArgs
+    public class NetworkPacketReceivedEventArgs : System.EventArgs
     {
         public IEthernetPacket Package { get; private set; }
 

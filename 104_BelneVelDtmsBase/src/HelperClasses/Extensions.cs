@@ -352,7 +352,7 @@ namespace BelneVel.Dtms.Base.HelperClasses
             // the state flag set and an equal value. The first match is returned, and null if
             // there is none.
             foreach (DeviceIcon icon in icons)
-                if (state == deviceGraphicState.DEVICEGRAPHICNOTDEFINED && icon.deviceGraphicStateSpecified == false)
+                if (state == deviceGraphicState.Unknown && icon.deviceGraphicStateSpecified == false)
                     return icon;
                 else if (icon.deviceGraphicState == state && icon.deviceGraphicStateSpecified)
                     return icon;
@@ -387,10 +387,10 @@ namespace BelneVel.Dtms.Base.HelperClasses
                 switch (protocol.ChannelType)
                 {
                     case ChannelTypes.Required:
-                        value = communicationType.REQUIRED;
+                        value = communicationType.required;
                         break;
                     case ChannelTypes.Supported:
-                        value = communicationType.SUPPORTED;
+                        value = communicationType.supported;
                         break;
                     default:
                         throw new InvalidOperationException();
@@ -415,13 +415,13 @@ namespace BelneVel.Dtms.Base.HelperClasses
             switch (value)
             {
                 case DataSetStates.AllDataLoaded:
-                    return dataSetState.ALLDATALOADED;
+                    return dataSetState.allDataLoaded;
                 case DataSetStates.InvalidModified:
-                    return dataSetState.INVALIDMODIFIED;
+                    return dataSetState.invalidModified;
                 case DataSetStates.ValidModified:
-                    return dataSetState.VALIDMODIFIED;
+                    return dataSetState.validModified;
                 case DataSetStates.Default:
-                    return dataSetState.DEFAULT;
+                    return dataSetState.default_1;
                 default:
                     // States outside the four listed ones are rejected.
                     throw new ArgumentException();
@@ -442,7 +442,7 @@ namespace BelneVel.Dtms.Base.HelperClasses
             // The loop does not stop at the first match. Among icons with no state or with state
             // OPERATE, the last one that loads wins.
             foreach (DeviceIcon iconInformation in value.DeviceIcon)
-                if (iconInformation.deviceGraphicStateSpecified == false || (iconInformation.deviceGraphicStateSpecified && iconInformation.deviceGraphicState == deviceGraphicState.OPERATE))
+                if (iconInformation.deviceGraphicStateSpecified == false || (iconInformation.deviceGraphicStateSpecified && iconInformation.deviceGraphicState == deviceGraphicState.device))
                     try
                     {
                         if (!String.IsNullOrEmpty( iconInformation.path ) && File.Exists( iconInformation.path ))
@@ -493,12 +493,12 @@ namespace BelneVel.Dtms.Base.HelperClasses
             string basePath = Path.Combine( Path.Combine( GetBasePath( dtm ), "DeviceIcons" ),
                 imageHasher.GetIconHashCode( device.DeviceIcon ) );
 
-            iconCollection.AddIfNotNull( device.DeviceIcon.CreateIcon( deviceGraphicState.OPERATE, basePath ) );
+            iconCollection.AddIfNotNull( device.DeviceIcon.CreateIcon( deviceGraphicState.device, basePath ) );
 
             if (device.DeviceIcon != null)
                 iconCollection.Add( new DeviceIcon()
                 {
-                    deviceGraphicState = deviceGraphicState.OPERATE,
+                    deviceGraphicState = deviceGraphicState.device,
                     deviceGraphicStateSpecified = true,
                     path = Path.Combine( GetBasePath( dtm ), basePath )
                 } );
@@ -533,17 +533,17 @@ namespace BelneVel.Dtms.Base.HelperClasses
             switch (state)
             {
                 case DtmStates.Offline:
-                    return dtmStateMachine.OFFLINE;
+                    return dtmStateMachine.communicationSet;
                 case DtmStates.OfflineError:
-                    return dtmStateMachine.OFFLINEERROR;
+                    return dtmStateMachine.communicationSet;
                 case DtmStates.Online:
-                    return dtmStateMachine.ONLINE;
+                    return dtmStateMachine.online;
                 case DtmStates.OnlineError:
-                    return dtmStateMachine.ONLINEERROR;
+                    return dtmStateMachine.online;
                 default:
                     // Any state without a matching FDT value, including ones added later, reports
                     // as DTMIDLE.
-                    return dtmStateMachine.DTMIDLE;
+                    return dtmStateMachine.Unknown;
             }
         }
 
@@ -622,9 +622,9 @@ namespace BelneVel.Dtms.Base.HelperClasses
         {
             switch (value)
             {
-                case communicationType.SUPPORTED:
+                case communicationType.supported:
                     return ChannelTypes.Supported;
-                case communicationType.REQUIRED:
+                case communicationType.required:
                     return ChannelTypes.Required;
                 default:
                     // Any communication type other than SUPPORTED or REQUIRED is rejected.
@@ -745,7 +745,7 @@ namespace BelneVel.Dtms.Base.HelperClasses
             /// Raised on the owner's event thread. It only signals, and the waiting thread does the
             /// state check.
             /// </summary>
-            private void OwnerStateChanged( object sender, EventArgs e )
+            private void OwnerStateChanged( object sender, System.EventArgs e )
             {
                 stateChanged.Set();
             }

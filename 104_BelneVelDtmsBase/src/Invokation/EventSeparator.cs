@@ -80,7 +80,7 @@ namespace BelneVel.Dtms.Base.Invokation
             }
         }
 
-        public void Invoke(Action<object, EventArgs> handler, object sender, EventArgs e)
+        public void Invoke(Action<object, System.EventArgs> handler, object sender, System.EventArgs e)
         {
             lock (synchObject)
             {

@@ -44,7 +44,7 @@ namespace BelneVel.Dtms.Base.Invokation
         #region Firing events
 
         [CLSCompliant(false)]
-        public static void Fire<T>(this IDtmBase dtm, EventHandler<T> handler, T eventArgs) where T : EventArgs
+        public static void Fire<T>(this IDtmBase dtm, EventHandler<T> handler, T eventArgs) where T : System.EventArgs
         {
             // A null eventArgs is a caller error and throws; a null handler only means there are
             // no subscribers and returns quietly.

@@ -1,5 +1,4 @@
 using BelneVel.Dtms.Base.Base;
-using BelneVel.Dtms.Base.Diagnosis.Common;
 using BelneVel.Dtms.Base.Interfaces;
 
 namespace BelneVel.Dtms.Base.Persistency

@@ -36,19 +36,19 @@ namespace BelneVel.Dtms.Base.UserInterface
             base.Dispose(disposing);
         }
 
-        private void Child_OnChanged(object sender, EventArgs e)
+        private void Child_OnChanged(object sender, System.EventArgs e)
         {
             if (OnChanged != null)
                 OnChanged(sender, e);
         }
 
-        private void Child_OnIsValidChanged(object sender, EventArgs e)
+        private void Child_OnIsValidChanged(object sender, System.EventArgs e)
         {
             if (OnIsValidChanged != null)
                 OnIsValidChanged(sender, e);
         }
 
-        private void Child_OnModifiedChanged(object sender, EventArgs e)
+        private void Child_OnModifiedChanged(object sender, System.EventArgs e)
         {
             if (OnModifiedChanged != null)
                 OnModifiedChanged(sender, e);

@@ -51,12 +51,12 @@ namespace BelneVel.Dtms.Base.UserInterface
         #endregion
 
         #region event handler
-        private void DtmTabPage_OnIsValidChanged(object sender, EventArgs e)
+        private void DtmTabPage_OnIsValidChanged(object sender, System.EventArgs e)
         {
             UpdateIcon();
         }
 
-        private void DtmTabPage_OnModifiedChanged(object sender, EventArgs e)
+        private void DtmTabPage_OnModifiedChanged(object sender, System.EventArgs e)
         {
             UpdateIcon();
         }
@@ -286,7 +286,7 @@ namespace BelneVel.Dtms.Base.UserInterface
         /// their Left. For each following control, prev is the control just before it in creation
         /// order.
         /// </summary>
-        private void control_AutoSizeChanged(object sender, EventArgs e)
+        private void control_AutoSizeChanged(object sender, System.EventArgs e)
         {
             bool first = false;
             Control prev = null;
@@ -311,7 +311,7 @@ namespace BelneVel.Dtms.Base.UserInterface
             }
         }
 
-        private void result_OnChanged(object sender, EventArgs e)
+        private void result_OnChanged(object sender, System.EventArgs e)
         {
             if (OnChanged != null)
             {
@@ -325,7 +325,7 @@ namespace BelneVel.Dtms.Base.UserInterface
         /// Recomputes from all controls rather than trusting the event, because one control
         /// becoming unmodified does not make the page unmodified.
         /// </summary>
-        private void result_OnModifiedChanged(object sender, EventArgs e)
+        private void result_OnModifiedChanged(object sender, System.EventArgs e)
         {
             bool res = false;
             foreach (var item in dtmControls)
@@ -335,7 +335,7 @@ namespace BelneVel.Dtms.Base.UserInterface
             Modified = res;
         }
 
-        private void result_OnIsValidChanged(object sender, EventArgs e)
+        private void result_OnIsValidChanged(object sender, System.EventArgs e)
         {
             // An empty page counts as valid, the same as the initial isValid value.
             bool res = true;

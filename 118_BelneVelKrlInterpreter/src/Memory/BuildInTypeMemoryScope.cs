@@ -22,7 +22,7 @@ namespace BelneVel.KrlInterpreter.Memory
                 StrucDeclaration.FromType(BaseDataType.Axis),
                 StrucDeclaration.FromType(BaseDataType.E3Axis),
                 StrucDeclaration.FromType(BaseDataType.E6Axis),
-                StrucDeclaration.FromType(BaseDataType.CallStack),
+                StrucDeclaration.FromName("CALL_STACK"),
             };
 
             // The scope is created with no parent and no value factory; it holds only type

@@ -4,10 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.ObjectModel;
-using BelneVel.KrlInterpreter.BuildInTypes;
 using BelneVel.KrlInterpreter.Exceptions;
-using BelneVel.KrlInterpreter.Interface;
-using BelneVel.KrlInterpreter.Logging;
 
 namespace BelneVel.KrlInterpreter.Memory
 {
@@ -90,9 +87,9 @@ namespace BelneVel.KrlInterpreter.Memory
         {
             switch (module.ModuleType)
             {
-                case ModuleType.BuiltIn:
+                case ModuleType.Custom:
                     return 4;
-                case ModuleType.Program:
+                case ModuleType.Operate:
                     if (string.Equals(module.Name, "$OPERATE", StringComparison.OrdinalIgnoreCase))
                         return 0;
 
@@ -237,7 +234,7 @@ namespace BelneVel.KrlInterpreter.Memory
 
                 switch (module.ModuleType)
                 {
-                    case ModuleType.BuiltIn:
+                    case ModuleType.Custom:
                         // Only built-in modules with a public dat file contribute, and only
                         // declarations IsGlobalDeclaration accepts; program and system modules
                         // contribute every declaration.
@@ -249,7 +246,7 @@ namespace BelneVel.KrlInterpreter.Memory
                             }
                         }
                         break;
-                    case ModuleType.Program:
+                    case ModuleType.Operate:
                         foreach (IKrlDeclaration declaration in module.DeclarationList)
                         {
                             OperateDeclarations.Add(new InitializationData(declaration, operateDefaultValueProvider, moduleOrderKey, GetDeclarationOrderKey(declaration)));

@@ -279,7 +279,7 @@ namespace BelneVel.KrlInterpreter.Memory
       // dereferenced, so it must not be null when this is reached.
       IKrlModule module = variableDeclaration.Module;
 
-      return module is { ModuleType: ModuleType.Sys };
+      return module is { ModuleType: ModuleType.Operate };
     }
 
     #endregion

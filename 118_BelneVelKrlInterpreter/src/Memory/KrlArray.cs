@@ -309,19 +309,19 @@ namespace BelneVel.KrlInterpreter.Memory
             {
                 switch (baseType.Type)
                 {
-                    case BaseTypeEnum.INT:
+                    case BaseTypeEnum.Integer:
                     case BaseTypeEnum.UNSIGNED_INTEGER: return typeof(object);
-                    case BaseTypeEnum.BOOL: return typeof(bool?);
-                    case BaseTypeEnum.CHAR: return typeof(char?);
+                    case BaseTypeEnum.Bool: return typeof(bool?);
+                    case BaseTypeEnum.Char: return typeof(char?);
                     case BaseTypeEnum.INTEGER: return typeof(int?);
-                    case BaseTypeEnum.REAL: return typeof(double?);
-                    case BaseTypeEnum.STRING: return typeof(string);
-                    case BaseTypeEnum.FRAME:
+                    case BaseTypeEnum.Real: return typeof(double?);
+                    case BaseTypeEnum.String: return typeof(string);
+                    case BaseTypeEnum.Frame:
                     case BaseTypeEnum.ASYNCHRONOUS_PATH_FILE:
                     case BaseTypeEnum.BASE_DATA:
                     case BaseTypeEnum.ENTRY_TYPE:
-                    case BaseTypeEnum.E6AXIS:
-                    case BaseTypeEnum.E6POS:
+                    case BaseTypeEnum.E6Axis:
+                    case BaseTypeEnum.E6Pos:
                     case BaseTypeEnum.KRLMSG_T:
                     case BaseTypeEnum.LOAD: return typeof(StructureWrapper);
                     default: return typeof(object);

@@ -410,7 +410,7 @@ namespace BelneVel.KrlInterpreter.Memory
 
       if (memoryScope?.Model != null)
       {
-        Module module = new Module(ModuleType.Classical) { Model = memoryScope.Model };
+        Module module = new Module(ModuleType.Custom) { Model = (Krl2.KrlModel)memoryScope.Model };
         Function function = new Function(module)
         {
           Parent = (KrlNode)(object)module.SourceFile

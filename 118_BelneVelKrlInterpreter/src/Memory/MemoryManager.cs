@@ -440,7 +440,7 @@ namespace BelneVel.KrlInterpreter.Memory
       // Ticks make the scope name unique among repeated calls of the same function.
       VolatileMemoryScope scope = new VolatileMemoryScope(this, parentScope, $"FunctionScope-{function.Name}-{DateTime.Now.Ticks}", this.OnFunctionScopeDisposed, function)
       {
-        Type = function.IsModuleFunction ? ScopeType.ModuleFunction : ScopeType.Function
+        Type = function.IsModuleFunction ? ScopeType.ModuleFunction : ScopeType.SubFunction
       };
 
       List<IKrlDeclaration> declarations = function.GetStatements().OfType<IKrlDeclaration>().ToList();
@@ -532,7 +532,7 @@ namespace BelneVel.KrlInterpreter.Memory
         Type = ScopeType.Module
       };
 
-      if (module.ModuleType == ModuleType.Classical && module.HasDatFile())
+      if (module.ModuleType == ModuleType.Custom && module.HasDatFile())
       {
         ScopeInitializer initializer = new ScopeInitializer(scope);
         initializer.InitializeScope(GetNotGlobalDeclarations(module));

@@ -366,7 +366,7 @@ namespace BelneVel.KrlInterpreter.Memory
         /// </summary>
         private bool MatchesResolveType(MemoryResolveType resolveType, IMemoryValue memoryValue)
         {
-            if (resolveType == MemoryResolveType.Default)
+            if (resolveType == MemoryResolveType.Undefined)
             {
                 return true;
             }

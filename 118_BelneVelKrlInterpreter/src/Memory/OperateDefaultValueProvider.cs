@@ -80,7 +80,7 @@ namespace BelneVel.KrlInterpreter.Memory
                         return false;
 
                     case BaseTypeEnum.Char:
-                    case BaseTypeEnum.Int:
+                    case BaseTypeEnum.Integer:
                         return 0;
 
                     case BaseTypeEnum.Real:
@@ -143,7 +143,7 @@ namespace BelneVel.KrlInterpreter.Memory
             // Char arrays are created with a null element value.
             if (DataTypeExtensions.IsCharArray(variableDeclaration.Type))
             {
-                value = new KrlArray(variableDeclaration, null, identifier.Indices.ToArray());
+                value = new KrlArray(variableDeclaration, (object)null, identifier.Indices.ToArray());
                 return true;
             }
             

@@ -89,7 +89,7 @@ namespace BelneVel.KrlInterpreter.Memory
             // nothing.
             if (this.scope is IInternalMemoryScope internalScope)
             {
-                internalScope.Allocate("@Exception");
+                internalScope.Allocate("@Exception", null);
 
                 // $ERR is only allocated when ERROR_T is defined in the scope; otherwise only
                 // @Exception is added.
@@ -101,7 +101,7 @@ namespace BelneVel.KrlInterpreter.Memory
 
                     // $ERR is filled with the current module and function names and then made
                     // constant.
-                    internalScope.Allocate("$ERR", value: errorT, constant: true);
+                    internalScope.Allocate("$ERR", null, errorT, true);
                 }
             }
         }
@@ -184,7 +184,7 @@ namespace BelneVel.KrlInterpreter.Memory
                         return TypeCode.Boolean;
                     case BaseTypeEnum.Char:
                         return TypeCode.Char;
-                    case BaseTypeEnum.Int:
+                    case BaseTypeEnum.Integer:
                         return TypeCode.Int32;
                     case BaseTypeEnum.Real:
                         return TypeCode.Double;

@@ -98,36 +98,36 @@ namespace BelneVel.KrlInterpreter.Memory
         {
             switch (baseTypeEnum)
             {
-                case BaseTypeEnum.BOOL:
+                case BaseTypeEnum.Bool:
                     return false;
 
-                case BaseTypeEnum.CHAR:
-                case BaseTypeEnum.INT:
+                case BaseTypeEnum.Char:
+                case BaseTypeEnum.Integer:
                     // CHAR shares the INT default, so a default CHAR is the integer 0, not a char.
                     return 0;
 
-                case BaseTypeEnum.REAL:
+                case BaseTypeEnum.Real:
                     return 0d;
 
-                case BaseTypeEnum.FRAME:
+                case BaseTypeEnum.Frame:
                     return new Frame();
 
-                case BaseTypeEnum.POS:
+                case BaseTypeEnum.Pos:
                     return new Pos();
 
-                case BaseTypeEnum.E3POS:
+                case BaseTypeEnum.E3Pos:
                     return new E3Pos();
 
-                case BaseTypeEnum.E6POS:
+                case BaseTypeEnum.E6Pos:
                     return new E6Pos();
 
-                case BaseTypeEnum.AXIS:
+                case BaseTypeEnum.Axis:
                     return new Axis();
 
-                case BaseTypeEnum.E3AXIS:
+                case BaseTypeEnum.E3Axis:
                     return new E3Axis();
 
-                case BaseTypeEnum.E6AXIS:
+                case BaseTypeEnum.E6Axis:
                     return new E6Axis();
 
                 case BaseTypeEnum.CONTROLSTRUC:
@@ -145,25 +145,25 @@ namespace BelneVel.KrlInterpreter.Memory
         {
             switch (baseTypeEnum)
             {
-                case BaseTypeEnum.FRAME:
+                case BaseTypeEnum.Frame:
                     return new Frame();
 
-                case BaseTypeEnum.POS:
+                case BaseTypeEnum.Pos:
                     return new Pos();
 
-                case BaseTypeEnum.E3POS:
+                case BaseTypeEnum.E3Pos:
                     return new E3Pos();
 
-                case BaseTypeEnum.E6POS:
+                case BaseTypeEnum.E6Pos:
                     return new E6Pos();
 
-                case BaseTypeEnum.AXIS:
+                case BaseTypeEnum.Axis:
                     return new Axis();
 
-                case BaseTypeEnum.E3AXIS:
+                case BaseTypeEnum.E3Axis:
                     return new E3Axis();
 
-                case BaseTypeEnum.E6AXIS:
+                case BaseTypeEnum.E6Axis:
                     return new E6Axis();
 
                 case BaseTypeEnum.CONTROLSTRUC:

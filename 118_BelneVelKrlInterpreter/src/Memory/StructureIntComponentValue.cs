@@ -11,7 +11,7 @@ namespace BelneVel.KrlInterpreter.Memory
     {
         private int? currentValue;
 
-        public StructureIntComponentValue(string name, int? value)
+        public StructureIntComponentValue(string name, int? value = null)
         {
             this.Name = name ?? throw new ArgumentNullException(nameof(name));
             this.currentValue = value;

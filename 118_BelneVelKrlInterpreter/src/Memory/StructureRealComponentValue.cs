@@ -11,7 +11,7 @@ namespace BelneVel.KrlInterpreter.Memory
     {
         private double? currentValue;
 
-        public StructureRealComponentValue(string name, double? value)
+        public StructureRealComponentValue(string name, double? value = null)
         {
             Name = name ?? throw new ArgumentNullException(nameof(name));
             currentValue = value;

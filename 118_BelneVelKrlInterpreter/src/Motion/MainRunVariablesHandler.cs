@@ -256,7 +256,7 @@ namespace BelneVel.KrlInterpreter.Motion
             /// A pair stays in the dictionary after disposal, so every use checks both sides are
             /// still alive.
             /// </summary>
-            [Pure]
+            [System.Diagnostics.Contracts.Pure]
             public bool IsValid
             {
                 get

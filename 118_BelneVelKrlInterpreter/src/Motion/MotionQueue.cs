@@ -268,7 +268,7 @@ namespace BelneVel.KrlInterpreter.Motion
 			MemorySnapshot snapshot = new MemorySnapshot();
 			// Only default blocks snapshot main-run variables and function generators; other types
 			// get an empty snapshot.
-			if (type == MotionBlockType.Default)
+			if (type == MotionBlockType.Motion)
 			{
 				mainRunVariablesHandler?.StoreSnapshotValues(snapshot);
 				functionGeneratorHandler?.StoreSnapshotValues(snapshot);

@@ -187,7 +187,7 @@ namespace BelneVel.KrlInterpreter.Motion
 		private bool IsMotionCompleted()
 		{
 			// Outside Advanced mode, only the interrupt target counts as pending motion.
-			if (motionQueue.MotionMode != MotionMode.Advanced)
+			if (motionQueue.MotionMode != MotionMode.DefaultMotion)
 			{
 				return motionQueue.InterruptTarget == null;
 			}
@@ -202,7 +202,7 @@ namespace BelneVel.KrlInterpreter.Motion
 		/// <returns>Value</returns>
 		private bool IsMotionAdvanceAllowed(int advance)
 		{
-			if (motionQueue.MotionMode != MotionMode.Advanced)
+			if (motionQueue.MotionMode != MotionMode.DefaultMotion)
 			{
 				return motionQueue.InterruptTarget == null;
 			}

@@ -1,6 +1,4 @@
 using Landalia.Logging;
-using BelneVel.Krl2.Language;
-using BelneVel.Krl2.Runtime;
 namespace BelneVel.KrlInterpreter.MotionExecution
 {
     /// <summary>

@@ -1,7 +1,5 @@
 using System;
 using Landalia.Logging;
-using BelneVel.Krl2.Language;
-using BelneVel.Krl2.Runtime;
 namespace BelneVel.KrlInterpreter.MotionExecution
 {
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.Contracts.Expressions;
 using BelneVel.KrlInterpreter.Memory;
 using BelneVel.KrlInterpreter.Processing.Evaluators;
 

@@ -6,12 +6,8 @@ namespace BelneVel.KrlInterpreter.Processing
 
 	using BelneVel.Krl2.Contracts;
 	using BelneVel.Krl2.ObjectModel;
-	using BelneVel.KrlInterpreter.Messages;
-	using BelneVel.KrlInterpreter.Messages.Contracts;
 	using BelneVel.KrlInterpreter.Processing;
-	using BelneVel.KrlInterpreter.Processing.Errors;
 	using BelneVel.KrlInterpreter.Processing.Evaluators;
-	using BelneVel.KrlInterpreter.Processing.ExecutionQueues;
 	using BelneVel.KrlInterpreter.Processing.SystemCalls;
 
 	internal static class ProcessingExtensions
@@ -41,7 +37,7 @@ namespace BelneVel.KrlInterpreter.Processing
 		/// </summary>
 		public static void RemoveLocalInterrupts(this IInterpreterContext context, bool deactivateAdvanceRunStop)
 		{
-			if (context == null || context.FunctionStack.Type == FunctionStackType.Global)
+			if (context == null || context.FunctionStack.Type == Stacks.FunctionType.Main)
 			{
 				return;
 			}

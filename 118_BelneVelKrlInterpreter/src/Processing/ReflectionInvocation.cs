@@ -7,12 +7,10 @@ namespace BelneVel.KrlInterpreter.Processing
 	using System.Reflection;
 
 	using BelneVel.Krl2.ObjectModel;
-	using BelneVel.KrlInterpreter.Messages;
 	using BelneVel.KrlInterpreter.Processing;
-	using BelneVel.KrlInterpreter.Processing.Errors;
 	using BelneVel.KrlInterpreter.Processing.Evaluators;
-	using BelneVel.KrlInterpreter.Processing.ExecutionQueues;
 	using BelneVel.KrlInterpreter.Processing.SystemCalls;
+	using ParameterInfo = System.Reflection.ParameterInfo;
 
 	/// <summary>
 	/// Base for built-in functions backed by a reflected method; subclasses decide how the target

@@ -4,12 +4,8 @@ namespace BelneVel.KrlInterpreter.Processing
 
 	using BelneVel.Krl2.Contracts;
 	using BelneVel.Krl2.ObjectModel;
-	using BelneVel.KrlInterpreter.Messages;
-	using BelneVel.KrlInterpreter.Messages.Contracts;
 	using BelneVel.KrlInterpreter.Processing;
-	using BelneVel.KrlInterpreter.Processing.Errors;
 	using BelneVel.KrlInterpreter.Processing.Evaluators;
-	using BelneVel.KrlInterpreter.Processing.ExecutionQueues;
 	using BelneVel.KrlInterpreter.Processing.Statements;
 	using BelneVel.KrlInterpreter.Processing.SystemCalls;
 	using BelneVel.KrlInterpreter.Stacks;

@@ -6,10 +6,8 @@ namespace BelneVel.KrlInterpreter.Processing
 	using System.Reflection;
 
 	using BelneVel.Krl2.ObjectModel;
-	using BelneVel.KrlInterpreter.Messages;
 	using BelneVel.KrlInterpreter.Processing;
 	using BelneVel.KrlInterpreter.Processing.Evaluators;
-	using BelneVel.KrlInterpreter.Processing.ExecutionQueues;
 	using BelneVel.KrlInterpreter.Processing.SystemCalls;
 
 	/// <summary>

@@ -3,11 +3,8 @@ namespace BelneVel.KrlInterpreter.Processing
 	using System;
 
 	using BelneVel.Krl2.ObjectModel;
-	using BelneVel.KrlInterpreter.Messages;
 	using BelneVel.KrlInterpreter.Processing;
-	using BelneVel.KrlInterpreter.Processing.Errors;
 	using BelneVel.KrlInterpreter.Processing.Evaluators;
-	using BelneVel.KrlInterpreter.Processing.ExecutionQueues;
 	using BelneVel.KrlInterpreter.Processing.SystemCalls;
 
 	/// <summary>
@@ -31,7 +28,7 @@ namespace BelneVel.KrlInterpreter.Processing
 		/// </summary>
 		private ISignatureInfoProvider GetInfoProviderFromSignature(string signature)
 		{
-			var declarations = Krl2.UnitTesting.Create.DeclarationList().WithStatement(signature).DoneInternal();
+			var declarations = (DeclarationList)new Krl2.KrlModel(new Krl2.ErrorHandling.ThrowOnErrorStrategy()).Parse("UNNAMED.dat", "DEFDAT UNNAMED\r\n" + signature + "\r\nENDDAT").DeclarationList;
 			var extBase = declarations[0] as ExtBase;
 			return new FunctionSignatureInfoProvider(extBase.Function);
 		}

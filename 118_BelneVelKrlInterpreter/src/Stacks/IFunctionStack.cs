@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Landalia.Common;
 using BelneVel.KrlInterpreter.Interrupts;
 using BelneVel.KrlInterpreter.Memory;
 using BelneVel.Krl2.Contracts;

@@ -1,4 +1,3 @@
-using Landalia.Common.Diagnostics;
 using BelneVel.Krl2.Contracts;
 using System;
 using System.Collections.Generic;

@@ -172,7 +172,7 @@ namespace BelneVel.KrlInterpreter.Timers
         {
             ValueChanged?.Invoke(
                 this,
-                new ArrayChangedEventArgs(new ChangeInfo(oldFlag, newFlag, krlIndex)));
+                new ArrayChangedEventArgs(new ChangeInfo(oldFlag, newFlag, new[] { krlIndex })));
         }
 
         public void RaiseChanging(ArrayChangingEventArgs e)

@@ -147,7 +147,7 @@ namespace BelneVel.KrlInterpreter.Timers
                 arg =>
                 {
                     Manager.SetTimerStop(krlIndex, newValue);
-                    return new ChangeInfo(oldValue, newValue, krlIndex);
+                    return new ChangeInfo(oldValue, newValue, new[] { krlIndex });
                 });
 
             var changingEventArgs = new ArrayChangingEventArgs(

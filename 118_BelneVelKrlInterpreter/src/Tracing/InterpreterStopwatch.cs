@@ -27,7 +27,7 @@ namespace BelneVel.KrlInterpreter.Tracing
         /// </summary>
         static InterpreterStopwatch()
         {
-            if (!QueryPerformanceFrequency(out Frequency))
+            if (!TryQueryPerformanceFrequency(out Frequency))
             {
                 IsHighResolution = false;
                 Frequency = TimeSpan.TicksPerSecond;
@@ -43,6 +43,14 @@ namespace BelneVel.KrlInterpreter.Tracing
             }
         }
         
+        // kernel32 exists only on Windows; elsewhere the DateTime fallback above is taken.
+        private static bool TryQueryPerformanceFrequency(out long value)
+        {
+            value = 0;
+            try { return QueryPerformanceFrequency(out value); }
+            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException) { return false; }
+        }
+
         /// <summary>
         /// Set in the static constructor but never read. The getters recompute the same ratio
         /// inline.
@@ -69,7 +77,7 @@ namespace BelneVel.KrlInterpreter.Tracing
         /// </summary>
         private static bool IsSignalWait(WaitType waitType)
         {
-            return waitType == BelneVel.KrlInterpreter.WaitType.WaitForExpression
+            return waitType == BelneVel.KrlInterpreter.WaitType.WaitFor
                    || waitType == BelneVel.KrlInterpreter.WaitType.ConditionalMove
                    || waitType == BelneVel.KrlInterpreter.WaitType.ConditionalAxisPosition
                    || waitType == BelneVel.KrlInterpreter.WaitType.ConditionalDigitalOutput

@@ -24,10 +24,10 @@ namespace BelneVel.KrlInterpreter.Tracing
         public TraceRecorder(IKrlInterpreter interpreter, ITraceDataCollector traceDataCollector)
         {
             this.Interpreter = interpreter ?? throw new ArgumentNullException(nameof(interpreter));
-            if (this.Interpreter.State != InterpreterState.Initialized)
+            if (this.Interpreter.State != InterpreterExecutionState.Initialized)
             {
                 throw new InvalidOperationException(
-                    $"Invalid interpreter state {this.Interpreter.State}. Expected {nameof(InterpreterState.Initialized)}.");
+                    $"Invalid interpreter state {this.Interpreter.State}. Expected {nameof(InterpreterExecutionState.Initialized)}.");
             }
 
             this.TraceDataCollector = traceDataCollector ?? throw new ArgumentNullException(nameof(traceDataCollector));

@@ -53,7 +53,7 @@ namespace BelneVel.Merge.UI
 
         // Each action maps to one template property. A template property left unset also returns
         // null for its action.
-        if (action == MergeAction.Equal)
+        if (action == MergeAction.None)
         {
           return EqualTemplate;
         }

@@ -6,5 +6,7 @@ namespace Syritia.ObjectStore.DomainObjects
 	{
 		string Name { get; }
 		Type Member { get; }
+		string SourceCatalogName { get; }
+		Version Version { get; }
 	}
 }

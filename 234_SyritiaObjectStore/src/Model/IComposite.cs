@@ -7,7 +7,7 @@ namespace Syritia.ObjectStore.Model
 	/// <summary>
 	/// An object holding child objects.
 	/// </summary>
-	public interface IComposite : IObject
+	public interface IComposite : IObject, System.Collections.IEnumerable
 	{
 		event ListChangedEventHandler ListChanged;
 
@@ -15,7 +15,7 @@ namespace Syritia.ObjectStore.Model
 		int Count { get; }
 		IObject this[string name] { get; }
 		bool Contains(string name);
-		void Add(IObject child);
+		IObject Add(IObject child);
 		void Insert(int index, IObject child);
 		void Remove(IObject child);
 		bool HasChildren();
@@ -28,5 +28,7 @@ namespace Syritia.ObjectStore.Model
 		T GetFirstChild<T>() where T : class;
 		IEnumerable<T> Select<T>() where T : class;
 		IEnumerable<T> Select<T>(bool recursive) where T : class;
+		bool ContainsProperty(string name);
+		IProperty CreateProperty(string name, object value);
 	}
 }

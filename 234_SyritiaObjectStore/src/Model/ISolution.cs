@@ -30,6 +30,7 @@ namespace Syritia.ObjectStore.Model
 		bool ReadOnly { get; }
 		bool Unnamed { get; }
 		bool IsOpen { get; }
+		bool IsSaving { get; }
 		bool IsDirty { get; set; }
 		bool Released { get; }
 		string Name { get; }

@@ -15,6 +15,7 @@ namespace Syritia.ObjectStore
 		void Paste(IComposite target);
 		IDataObject GetDragData(object[] objects);
 		ObjectDescriptor[] GetDropData(IDataObject dataObject);
+		ObjectDescriptor GetDescriptor(object obj);
 		object GetObject(ObjectDescriptor descriptor);
 		object GetObject(ObjectDescriptor descriptor, object target);
 	}

@@ -59,6 +59,11 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 			public string Name => this.Member.Name;
 
 			public Type Member { get; }
+
+			/// <summary>Module types here are made from the object's interface, not taken from a catalog.</summary>
+			public string SourceCatalogName => null;
+
+			public Version Version => null;
 		}
 	}
 }

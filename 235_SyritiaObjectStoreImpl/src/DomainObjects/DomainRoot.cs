@@ -87,19 +87,30 @@ namespace Syritia.ObjectStoreImpl.DomainObjects
 
 		IList<IObject> IComposite.Children => this.ChildObjects.OfType<IObject>().ToList();
 
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => this.ChildObjects.OfType<IObject>().GetEnumerator();
+
 		int IComposite.Count => this.ChildObjects.Count();
 
 		IObject IComposite.this[string name] => this.ChildObjects.OfType<IObject>().FirstOrDefault(o => o.Name == name);
 
 		public bool Contains(string name) => this.ChildObjects.Any(o => o.Name == name);
 
-		void IComposite.Add(IObject child) => this.AttachChild("Contents", (AutomationObject)child, int.MaxValue, true);
+		IObject IComposite.Add(IObject child)
+		{
+			this.AttachChild("Contents", (AutomationObject)child, int.MaxValue, true);
+			return child;
+		}
 
 		void IComposite.Insert(int index, IObject child) => this.AttachChild("Contents", (AutomationObject)child, index, true);
 
 		void IComposite.Remove(IObject child) => this.DetachChild((AutomationObject)child);
 
 		bool IComposite.HasChildren() => this.ChildObjects.Any();
+
+		/// <summary>A project or catalog holds no dynamic properties of its own, only child objects.</summary>
+		bool IComposite.ContainsProperty(string name) => false;
+
+		IProperty IComposite.CreateProperty(string name, object value) => throw new NotSupportedException("A project or catalog holds no dynamic properties.");
 
 		public int IndexOf(IObject child) => this.ChildObjects.ToList().IndexOf(child as AutomationObject);
 

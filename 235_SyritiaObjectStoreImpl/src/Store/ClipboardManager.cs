@@ -78,6 +78,11 @@ namespace Syritia.Internal.ObjectStore.Model
 			return dataObject?.GetData(ObjectDescriptor.DataFormatName) as ObjectDescriptor[];
 		}
 
+		public ObjectDescriptor GetDescriptor(object obj)
+		{
+			return obj is AutomationObject o ? new ObjectDescriptor(o.InterfaceType, this.PathOf(o)) : null;
+		}
+
 		/// <summary>The object the descriptor names.</summary>
 		public object GetObject(ObjectDescriptor descriptor)
 		{

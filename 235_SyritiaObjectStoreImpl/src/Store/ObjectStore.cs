@@ -18,7 +18,7 @@ namespace Syritia.Internal.ObjectStore.Model
 	/// The object store: holds the open solution, creates, copies, moves and finds its domain objects,
 	/// records their changes in transactions and reports them through <see cref="ObjectStoreChanged"/>.
 	/// </summary>
-	public class ObjectStore : IStoreOwner, IDomainObjectManager, IObjectManager, IGlobalStringPool, IMessageHandler
+	public partial class ObjectStore : IStoreOwner, IDomainObjectManager, IObjectManager, IGlobalStringPool, IMessageHandler
 	{
 		private readonly IComponent owner;
 		private readonly Dictionary<Type, Type> implementations = new Dictionary<Type, Type>();
@@ -37,8 +37,15 @@ namespace Syritia.Internal.ObjectStore.Model
 		}
 
 		public ObjectStore(IComponent owner)
+			: this(owner, null)
+		{
+		}
+
+		/// <summary>Creates a store that keeps its folders and archive type in <paramref name="configuration"/> (a new one if null).</summary>
+		public ObjectStore(IComponent owner, ObjectStoreConfiguration configuration)
 		{
 			this.owner = owner;
+			this.Configuration = configuration ?? new ObjectStoreConfiguration();
 			this.solution = new Solution(this);
 			this.clipboardManager = new ClipboardManager(this);
 			this.catalogRegistry = new CatalogRegistry(this.Configuration);
@@ -67,7 +74,7 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public ICatalogRegistry CatalogRegistry => this.catalogRegistry;
 
-		public ObjectStoreConfiguration Configuration { get; } = new ObjectStoreConfiguration();
+		public ObjectStoreConfiguration Configuration { get; }
 
 		public IObjectManager ObjectManager => this;
 

@@ -18,12 +18,21 @@ namespace Syritia.ObjectStore
 		/// <summary>The property <paramref name="name"/> marked <see cref="CompositionAttribute"/> on the type or its interfaces.</summary>
 		public static PropertyInfo CompositionProperty(this Type type, string name) => RelationProperty(type, name, typeof(CompositionAttribute));
 
+		/// <summary>The property <paramref name="name"/> declared on the type or one of its interfaces.</summary>
+		public static PropertyInfo Property(this Type type, string name) => new[] { type }.Concat(type.GetInterfaces()).Select(t => t.GetProperty(name)).FirstOrDefault(p => p != null);
+
 		public static T Attribute<T>(this PropertyInfo property) where T : Attribute => (T)System.Attribute.GetCustomAttribute(property, typeof(T), true);
 
 		/// <summary>The objects held in the compositions of <paramref name="domainObject"/>.</summary>
 		public static IEnumerable<IDomainObject> Children(this IDomainObject domainObject)
 		{
 			return ((domainObject as AutomationComposite)?.ChildObjects ?? Enumerable.Empty<AutomationObject>()).OfType<IDomainObject>();
+		}
+
+		/// <summary>All objects below <paramref name="domainObject"/> in its compositions, depth first.</summary>
+		public static IEnumerable<IDomainObject> Descendants(this IDomainObject domainObject)
+		{
+			return ((domainObject as AutomationObject)?.SelfAndDescendants().Skip(1) ?? Enumerable.Empty<AutomationObject>()).OfType<IDomainObject>();
 		}
 
 		/// <summary>The root (project or catalog) the object belongs to.</summary>
@@ -50,6 +59,12 @@ namespace Syritia.ObjectStore
 		public static string RelativePath(this IDomainObject domainObject, IDomainObject reference)
 		{
 			return (domainObject as AutomationObject)?.ObjectStore?.DomainObjectManager.GetPath(reference, domainObject);
+		}
+
+		/// <summary>The name of the composition that holds <paramref name="domainObject"/> in its parent.</summary>
+		public static string CompositionName(this IDomainObject domainObject)
+		{
+			return (domainObject as AutomationObject)?.CompositionName;
 		}
 
 		public static string SimpleName(this IDomainObject domainObject)

@@ -48,6 +48,8 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public SolutionStates State { get; private set; }
 
+		public bool IsSaving => this.State == SolutionStates.Saving;
+
 		public bool ReadOnly => this.Root?.ReadOnly ?? false;
 
 		public bool Unnamed => string.IsNullOrEmpty(this.ConnectionString);

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

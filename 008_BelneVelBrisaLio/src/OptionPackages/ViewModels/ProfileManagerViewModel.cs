@@ -7,6 +7,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using Syritia.ObjectStore;
 using JetBrains.Annotations;
 using BelneVel.AFApplicationCore.Contracts;

@@ -38,5 +38,37 @@ namespace BelneVel.Dtms.Common.Xml.FDTApplicationIdSchema {
         fdtMainOperation,
         
         fdtNetworkManagement,
+        
+        ConfigMax,
+        
+        ConfigMin,
+        
+        Configuration,
+        
+        Diagnosis,
+        
+        ExtendedDiagnosis,
+        
+        FdtMetaDataReply,
+        
+        Maintenance,
+        
+        MasterData,
+        
+        ProcessData,
+        
+        Service,
+        
+        Shared,
+        
+        SystemConfiguration,
+        
+        SystemDevice,
+        
+        SystemProcessData,
+        
+        UserRetentive,
+        
+        VendorSpecific,
     }
 }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Syritia.ObjectStore.DomainObjects;
 using JetBrains.Annotations;
+using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.Algorithms.TopologicalSorting;
 

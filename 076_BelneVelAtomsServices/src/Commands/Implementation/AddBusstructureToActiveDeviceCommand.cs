@@ -35,7 +35,7 @@ namespace BelneVel.AtomsServices.Commands.Implementation
         {
             // Adding to the device's parent gives back the stored controller; the original stays
             // untouched as the copy source.
-            var clonedDeviceController = ActiveDevice.Parent.Add(DeviceController) as IDeviceController;
+            var clonedDeviceController = ((Syritia.ObjectStore.Model.IComposite)ActiveDevice.Parent).Add((Syritia.ObjectStore.Model.IObject)DeviceController) as IDeviceController;
 
             ExternalFilesUtilities.CopyDirectoriesFromCatalog(DeviceController, clonedDeviceController);
 

@@ -4,6 +4,7 @@ using Syritia.ObjectStore;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.PhysicalObject;
+using BelneVel.AtomsServices.ExtensionMethods.DotNet;
 using BelneVel.CoreUtil.ExtensionMethods;
 
 namespace BelneVel.AtomsServices.Commands.Implementation

@@ -116,7 +116,7 @@ namespace BelneVel.AtomsServices.Commands.Implementation
                 foreach (var pos in gFrame.GeometricPositions)
                 {
                     // A frame position used by any motion node also blocks deletion.
-                    if (pos.GetCustomers(typeof(IMotionNode)).Count > 0)
+                    if (((BelneVel.Atoms.INamedDomainObject)pos).GetCustomers(typeof(IMotionNode)).Count > 0)
                     {
                         WriteInfo("CannotDeleteObjectPositionsAreUsed");
                         return false;

@@ -21,7 +21,7 @@ namespace BelneVel.AtomsServices.Interfaces.FileHistoryManager
 		/// </summary>
 		/// <param name="externalFile">file containing the property structure</param>
 		/// <returns>enumerable of <see cref="ChangeHistoryEntry"/>, sorted by time</returns>
-		public static IEnumerable<ChangeHistoryEntry> GetChangeHistoryEntries(IExternalFile externalFile)
+		public static IEnumerable<ChangeHistoryEntry> GetChangeHistoryEntries(this IExternalFile externalFile)
 		{
 			// A file without a properties structure has no history, so an empty sequence is
 			// returned.
@@ -57,7 +57,7 @@ namespace BelneVel.AtomsServices.Interfaces.FileHistoryManager
 		/// </summary>
 		/// <param name="historyEntries">change history entries to write</param>
 		/// <param name="externalFile">file containing the property structure</param>
-		public static void SetChangeHistoryEntries(IEnumerable<ChangeHistoryEntry> historyEntries, IExternalFile externalFile)
+		public static void SetChangeHistoryEntries(this IEnumerable<ChangeHistoryEntry> historyEntries, IExternalFile externalFile)
 		{
 			// The History root node is created on first write, so writing never needs the node to
 			// exist beforehand.

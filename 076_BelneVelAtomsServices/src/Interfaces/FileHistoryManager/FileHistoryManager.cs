@@ -681,7 +681,7 @@ namespace BelneVel.AtomsServices.Interfaces.FileHistoryManager
                 // A node without a list just gets an empty list, and there is nothing to delete.
                 if (historiesNode.GetProperty(FileHistoriesNodeName) == null)
                 {
-                    historiesNode.CreateProperty(FileHistoriesNodeName, new List<FileHistory>().SerializeObject());
+                    PropertiesNodeExtensions.CreateProperty(historiesNode, FileHistoriesNodeName, new List<FileHistory>().SerializeObject());
                     return;
                 }
 
@@ -698,7 +698,7 @@ namespace BelneVel.AtomsServices.Interfaces.FileHistoryManager
                     cell.ExternalFiles.Remove(externalFile);
                 }
 
-                historiesNode.CreateProperty(FileHistoriesNodeName, new List<FileHistory>().SerializeObject());
+                PropertiesNodeExtensions.CreateProperty(historiesNode, FileHistoriesNodeName, new List<FileHistory>().SerializeObject());
             }
             catch
             {
@@ -756,7 +756,7 @@ namespace BelneVel.AtomsServices.Interfaces.FileHistoryManager
             // relies on this exact format.
             if (namedDomainObject is IDeviceController)
             {
-                newExternalFile.PropertiesRoot.CreateProperty(ManifestActionPropertyName, newExternalFile.Manifest.Action);
+                PropertiesNodeExtensions.CreateProperty(newExternalFile.PropertiesRoot, ManifestActionPropertyName, newExternalFile.Manifest.Action);
                 SetExternalFileManifest(newExternalFile, ExternalFileHistoryPrefix + newExternalFile.Manifest.ActionParameter.Replace(":", string.Empty), "none");
             }
 

@@ -72,7 +72,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations
 
             // The search is recursive when any external-tool action asks for it, and then it
             // applies to the whole target pattern.
-            var isRecursive = fileManipulation.Actions.Any(m => m.Tool == FileManipulationActionTool.External && m.GetIsRecursiveSearch());
+            var isRecursive = fileManipulation.Actions.Any(m => m.Tool == FileManipulationTool.XchgFile && m.GetIsRecursiveSearch());
 
             var externalFiles = GetTargetPathForExternalFilesToManipulate(fileManipulation.TargetFile, deviceControllerExternalFiles, isRecursive, this.searchPathComparer);
             return externalFiles;

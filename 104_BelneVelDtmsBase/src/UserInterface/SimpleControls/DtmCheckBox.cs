@@ -213,7 +213,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
             OnIsValidChanged += DtmCheckBox_OnIsValidChanged;
         }
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void checkBox1_CheckedChanged(object sender, System.EventArgs e)
         {
             Modified = OldValue != systemCheckBox1.Checked;
 
@@ -245,12 +245,12 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
             Controls.Add(systemCheckBox1);
         }
 
-        private void DtmCheckBox_OnIsValidChanged(object sender, EventArgs e)
+        private void DtmCheckBox_OnIsValidChanged(object sender, System.EventArgs e)
         {
             UpdateImage();
         }
 
-        private void DtmCheckBox_OnModifiedChanged(object sender, EventArgs e)
+        private void DtmCheckBox_OnModifiedChanged(object sender, System.EventArgs e)
         {
             UpdateImage();
         }

@@ -61,7 +61,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
             ComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
         }
 
-        private void ComboBoxSelectedIndexChanged(object sender, EventArgs e)
+        private void ComboBoxSelectedIndexChanged(object sender, System.EventArgs e)
         {
             // OldValue is internal; with a translation table it is mapped to its display string so
             // it can be compared with the list item.

@@ -115,7 +115,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
             }
         }
 
-        private void maskedTextBox1_OnIsTextValidChanged(object sender, EventArgs e)
+        private void maskedTextBox1_OnIsTextValidChanged(object sender, System.EventArgs e)
         {
             this.UpdateIsValid();
         }
@@ -136,7 +136,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
             }
         }
 
-        private void DtmEditField_OnIsValidChanged(object sender, EventArgs e)
+        private void DtmEditField_OnIsValidChanged(object sender, System.EventArgs e)
         {
             this.UpdateIcon();
             this.UpdateImageToolTip();
@@ -147,7 +147,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
             this.toolTip.SetToolTip(this.picture1, this.IsValid ? string.Empty : this.ValidationErrorToolTip);
         }
 
-        private void DtmEditField_OnModifiedChanged(object sender, EventArgs e)
+        private void DtmEditField_OnModifiedChanged(object sender, System.EventArgs e)
         {
             this.UpdateIcon();
         }
@@ -166,7 +166,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
         /// SetReference or Apply, so typing text that parses back to the old value clears the
         /// modified state.
         /// </summary>
-        private void MaskedTextBox1TextChanged(object sender, EventArgs e)
+        private void MaskedTextBox1TextChanged(object sender, System.EventArgs e)
         {
             if (this.Value == null)
             {

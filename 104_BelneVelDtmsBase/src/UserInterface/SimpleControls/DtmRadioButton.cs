@@ -220,12 +220,12 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
 
         #region Event handling
 
-        private void DtmRadioButton_OnIsValidChanged(object sender, EventArgs e)
+        private void DtmRadioButton_OnIsValidChanged(object sender, System.EventArgs e)
         {
             this.UpdateImage();
         }
 
-        private void DtmRadioButton_OnModifiedChanged(object sender, EventArgs e)
+        private void DtmRadioButton_OnModifiedChanged(object sender, System.EventArgs e)
         {
             this.UpdateImage();
         }
@@ -262,7 +262,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
             this.radioButton.Height = this.radioButton.Font.Height;
         }
 
-        private void RadioButtonCheckedChanged(object sender, EventArgs e)
+        private void RadioButtonCheckedChanged(object sender, System.EventArgs e)
         {
             // OnModifiedChanged fires on every check change, even when Modified stays the same.
             this.Modified = this.OldValue != this.radioButton.Checked;

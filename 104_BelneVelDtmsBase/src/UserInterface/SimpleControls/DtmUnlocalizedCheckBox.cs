@@ -272,7 +272,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
 
         #region Private Methods
 
-        private void CheckBox1CheckedChanged(object sender, EventArgs e)
+        private void CheckBox1CheckedChanged(object sender, System.EventArgs e)
         {
             // Compared with the baseline, so checking and then unchecking again clears Modified.
             Modified = OldValue != checkBox1.Checked;

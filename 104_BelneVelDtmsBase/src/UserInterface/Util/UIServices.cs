@@ -31,7 +31,7 @@ namespace BelneVel.Dtms.Base.UserInterface.Util
     /// </summary>
     /// <param name="sender">Timer</param>
     /// <param name="e">Not used</param>
-    private static void dispatcherTimer_Tick(object sender, EventArgs e)
+    private static void dispatcherTimer_Tick(object sender, System.EventArgs e)
     {
       DispatcherTimer dispatcherTimer = sender as DispatcherTimer;
       if (dispatcherTimer != null)

@@ -41,7 +41,7 @@ namespace BelneVel.KrlInterpreter.Memory.Rules
 
 		public static IAccessRule DigitalOutputs { get; } = new OutputsAccessRule();
 
-		public static IAccessRule WritableFromRobotInterpreterOnly { get; } = new WritableForInterpreterTypeAccessRule(InterpreterType.RobotInterpreter);
+		public static IAccessRule WritableFromRobotInterpreterOnly { get; } = new WritableForInterpreterTypeAccessRule(InterpreterType.Robot);
 
 		public static IAccessRule WritableFromSystemOnly { get; } = new WritableForSystemAccessRule();
 

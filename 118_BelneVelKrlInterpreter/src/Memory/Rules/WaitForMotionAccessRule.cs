@@ -34,7 +34,7 @@ namespace BelneVel.KrlInterpreter.Memory.Rules
 			var interpreter = requester as IInterpreterRequester;
 			// Requesters that are not interpreters, or interpreters other than the main program,
 			// never wait here; a null requester also falls through.
-			if (interpreter?.InterpreterType == InterpreterType.MainProgram)
+			if (interpreter?.InterpreterType == InterpreterType.Robot)
 			{
 				// Uses the interpreter's token, so cancelling that interpreter ends the wait.
 				this.motionQueueWait.WaitForCompletedMotion(interpreter.CancellationToken, true);
@@ -48,7 +48,7 @@ namespace BelneVel.KrlInterpreter.Memory.Rules
 			    return;
 			}
 			var interpreter = requester as IInterpreterRequester;
-			if (interpreter?.InterpreterType == InterpreterType.MainProgram)
+			if (interpreter?.InterpreterType == InterpreterType.Robot)
 			{
 				this.motionQueueWait.WaitForCompletedMotion(interpreter.CancellationToken, true);
 			}

@@ -1,4 +1,3 @@
-using BelneVel.KrlInterpreter.MotionExecution.MotionData;
 
 namespace BelneVel.KrlInterpreter.MotionExecution.Commands
 {

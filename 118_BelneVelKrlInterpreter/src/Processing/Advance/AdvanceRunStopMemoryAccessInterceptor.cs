@@ -13,7 +13,7 @@ namespace BelneVel.KrlInterpreter.Processing.Advance
     /// first waits for the motion queue, keeping advance run from running ahead of the robot for
     /// those values.
     /// </summary>
-    internal class AdvanceRunStopMemoryAccessInterceptor : IMemoryAccess
+    internal class AdvanceRunStopMemoryAccessInterceptor : IMemoryAccess, IDisposable
     {
         /// <summary>
         /// Compared case-insensitively because KRL names are not case sensitive; $EXTSTARTTYP,

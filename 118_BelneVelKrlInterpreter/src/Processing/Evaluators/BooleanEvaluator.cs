@@ -22,7 +22,7 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
         {
             // When there is a comparison operator, both operand types must be known before
             // evaluations are built. The right type is found with the left type as a hint.
-            if (expression.Operator.OperatorType != EqualityOperatorType.Unknown)
+            if (expression.Operator.OperatorType != EqualityOperatorType.None)
             {
                 IKrlDataType leftDataType = expression.LeftOperand.GetDataType();
                 if (leftDataType.IsUnknown())

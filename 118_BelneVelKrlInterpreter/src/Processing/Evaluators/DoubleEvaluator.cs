@@ -36,11 +36,11 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
                                    // Operator i-1 sits between operand i-1 and operand i, so there
                                    // is always one operator fewer than operands.
                                    var op = addition.Operators[i - 1];
-                                   if (op.OperatorType == ArithmeticOperators.Addition)
+                                   if (op.OperatorType == ArithmeticOperators.Plus)
                                    {
                                        result += operandResults[i];
                                    }
-                                   else if (op.OperatorType == ArithmeticOperators.Subtraction)
+                                   else if (op.OperatorType == ArithmeticOperators.Minus)
                                    {
                                        result -= operandResults[i];
                                    }
@@ -65,7 +65,7 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
                                     for (int i = 1; i < operandResults.Count; i++)
                                     {
                                         var op = multiplication.Operators[i - 1];
-                                        if (op.OperatorType == ArithmeticOperators.Multiplication)
+                                        if (op.OperatorType == ArithmeticOperators.Multiply)
                                         {
                                             result *= operandResults[i];
                                         }

@@ -195,24 +195,24 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
             {
                 switch (baseDataType.Type)
                 {
-                    case BaseTypeEnum.BOOL:
+                    case BaseTypeEnum.Bool:
                         return booleanEvaluator;
-                    case BaseTypeEnum.INT:
+                    case BaseTypeEnum.Integer:
                         return integerEvaluator;
-                    case BaseTypeEnum.REAL:
+                    case BaseTypeEnum.Real:
                         return doubleEvaluator;
-                    case BaseTypeEnum.CHAR:
+                    case BaseTypeEnum.Char:
                     // STRING targets share the char evaluator, so a string constant yields only
                     // its first character.
-                    case BaseTypeEnum.STRING:
+                    case BaseTypeEnum.String:
                         return charEvaluator;
-                    case BaseTypeEnum.FRAME:
-                    case BaseTypeEnum.POS:
-                    case BaseTypeEnum.E3POS:
-                    case BaseTypeEnum.E6POS:
-                    case BaseTypeEnum.AXIS:
-                    case BaseTypeEnum.E3AXIS:
-                    case BaseTypeEnum.E6AXIS:
+                    case BaseTypeEnum.Frame:
+                    case BaseTypeEnum.Pos:
+                    case BaseTypeEnum.E3Pos:
+                    case BaseTypeEnum.E6Pos:
+                    case BaseTypeEnum.Axis:
+                    case BaseTypeEnum.E3Axis:
+                    case BaseTypeEnum.E6Axis:
                     case BaseTypeEnum.LOAD:
                         return new StructureEvaluator(this, type);
                     default:

@@ -29,7 +29,7 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
             return new CalculatedListEvaluation<int?[]>(processors, idReference, (il, c) => il.ToList());
         }
 
-        public static IEvaluateProcessor EvaluateToMemoryValue(IKrlIdentifierReference idReference, IRequester requester, IEvaluator mainEvaluator)
+        public static IEvaluateProcessor EvaluateToMemoryValue(this IKrlIdentifierReference idReference, IRequester requester, IEvaluator mainEvaluator)
         {
             return new CalculatedEvaluation<IList<int?[]>>(EvaluateIndices(idReference, mainEvaluator),
                 idReference, (il, c) => GetMemoryValue(idReference, requester, c.MemoryAccess, il));

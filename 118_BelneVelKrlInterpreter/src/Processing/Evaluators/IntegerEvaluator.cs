@@ -95,7 +95,7 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
                     {
                         result = result * right;
                     }
-                    else if (op.OperatorType == ArithmeticOperators.Divide)
+                    else if (op.OperatorType == ArithmeticOperators.Division)
                     {
                         // A zero divisor raises a division-by-zero evaluation error; other
                         // divisions truncate toward zero, so 7 / 2 gives 3 and -7 / 2 gives -3.
@@ -153,7 +153,7 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
             {
                 case LogicalOperatorType.Or:
                     return left | right;
-                case LogicalOperatorType.Xor:
+                case LogicalOperatorType.Exor:
                     return left ^ right;
                 case LogicalOperatorType.And:
                     return left & right;

@@ -8,14 +8,14 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
         /// <summary>
         /// Only one of KrlType and DotNetType is set, depending on which constructor runs.
         /// </summary>
-        public ParameterInfo(IKrlDataType type, string name, bool callByValue)
+        public ParameterInfo(IKrlDataType type, string name, bool callByValue = false)
         {
             KrlType = type ?? throw new ArgumentNullException(nameof(type));
             Name = name;
             CallByValue = callByValue;
         }
 
-        public ParameterInfo(Type type, string name, bool callByValue)
+        public ParameterInfo(Type type, string name, bool callByValue = false)
         {
             DotNetType = type ?? throw new ArgumentNullException(nameof(type));
             Name = name;

@@ -119,7 +119,7 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
                 return info;
             }
 
-            throw InterpreterException.Unknown($"Function {value.ToKrl()} could not be resolved.");
+            throw Exceptions.InterpreterException.Unknown($"Function {value.ToKrl()} could not be resolved.");
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using JetBrains.Annotations;
 using BelneVel.KrlInterpreter.Exceptions;
-using BelneVel.KrlInterpreter.Processing.Evaluators.CreateEvaluations;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.ObjectModel;
 
@@ -25,7 +24,7 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
         {
             // Only a single left operand with the plain equal operator counts as a bare value; any
             // comparison or second operand is rejected.
-            if (expression.RightOperand != null || expression.Operator.OperatorType != EqualityOperatorType.Equal)
+            if (expression.RightOperand != null || expression.Operator.OperatorType != EqualityOperatorType.None)
             {
                 throw new EvaluationException(
                     "An expression with two operands can not be evaluated to a value of type " + TargetTypeName);

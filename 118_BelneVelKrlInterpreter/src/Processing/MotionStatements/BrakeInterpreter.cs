@@ -65,7 +65,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
 
             // When the motion was running in brake mode, the routine is marked so that default
             // motion resumes when it exits.
-            if (context.MotionQueue.MotionMode == MotionMode.MotionWithBrake)
+            if (context.MotionQueue.MotionMode == MotionMode.InterruptMotion)
             {
                 context.FunctionStack.SetResumeDefaultMotionOnExit();
             }

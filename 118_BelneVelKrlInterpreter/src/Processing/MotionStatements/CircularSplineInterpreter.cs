@@ -207,7 +207,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
                 (IE6Pos) point.ConvertTo<E6Pos>().Clone(), memoryAccess, context.InterpreterRequester)
             {
                 Approximation1 = ToApproxCriteria(motionStatement.BlendingParameter),
-                Approximation2 = ToApproxCriteria(BlendingParameters.Fine),
+                Approximation2 = ToApproxCriteria(BlendingParameters.None),
                 TargetType = GetTargetType(motionStatement)
             };
 
@@ -215,7 +215,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
                 (IE6Pos) helpPoint.ConvertTo<E6Pos>().Clone(), memoryAccess, context.InterpreterRequester);
 
             // Adjust blending if spline context wants to overwrite
-            if (targetPosition.Approximation1 == ApproxCriteria.Default)
+            if (targetPosition.Approximation1 == ApproximationCriteria.None)
             {
                 var splineBlock = motionStatement.Block as SplineBlock;
                 if (splineBlock != null)
@@ -240,7 +240,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
             var relativeStatement = motionStatement as IKrlRelativeSplineStatement;
             if (relativeStatement != null)
             {
-                return relativeStatement.RelativeDirection == RelativeType.TOOL
+                return relativeStatement.RelativeDirection == RelativeType.Tool
                     ? TargetType.Tool
                     : TargetType.Base;
             }

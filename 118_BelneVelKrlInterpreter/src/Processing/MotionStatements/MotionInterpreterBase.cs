@@ -5,7 +5,6 @@ using System.Linq;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Interfaces;
 using BelneVel.Krl2.ObjectModel;
-using BelneVel.KrlInterpreter.Contracts;
 using BelneVel.KrlInterpreter.Exceptions;
 using BelneVel.KrlInterpreter.Memory;
 using BelneVel.KrlInterpreter.Memory.Spline;
@@ -80,17 +79,17 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
             {
                 case BlendingParameters.None:
                     return ApproximationCriteria.None;
-                case BlendingParameters.CDis:
+                case BlendingParameters.C_Dis:
                     return ApproximationCriteria.CDIS;
-                case BlendingParameters.CVel:
+                case BlendingParameters.C_Vel:
                     return ApproximationCriteria.CVEL;
-                case BlendingParameters.COri:
+                case BlendingParameters.C_Ori:
                     return ApproximationCriteria.CORI;
-                case BlendingParameters.CPTP:
+                case BlendingParameters.C_Ptp:
                     return ApproximationCriteria.CPTP;
-                case BlendingParameters.CSpl:
+                case BlendingParameters.C_Spl:
                     return ApproximationCriteria.CSPL;
-                case BlendingParameters.CApx:
+                case BlendingParameters.C_Apx:
                     return ApproximationCriteria.CAPX;
                 default:
                     // Any blending value not mapped here throws, so a new value must be added to

@@ -86,7 +86,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
                 // The structure decides the target kind: a Cartesian structure becomes an E6Pos
                 // target and anything else an E6Axis joint target. Both are cloned so the command
                 // does not share the evaluated structure.
-                var motionTargetDescription = (IMotionTargetDescription)(!isCartesianPosition ? new JointsTargetDescription(structure.ConvertTo<E6Axis>().Clone()) : new CartesianTargetDescription(structure.ConvertTo<E6Pos>().Clone(), context.MemoryAccess, context.InterpreterRequester));
+                var motionTargetDescription = (IMotionTargetDescription)(!isCartesianPosition ? new JointsTargetDescription((IE6Axis)structure.ConvertTo<E6Axis>().Clone()) : new CartesianTargetDescription((IE6Pos)structure.ConvertTo<E6Pos>().Clone(), context.MemoryAccess, context.InterpreterRequester));
 
                 motionTargetDescription.Approximation1 = ToApproxCriteria(((MovementBase)motionStatement).BlendingParameterFirst);
                 motionTargetDescription.Approximation2 = ToApproxCriteria(((MovementBase)motionStatement).BlendingParameterSecond);
@@ -94,7 +94,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
 
                 // The cast must match the description built above, which is why the same
                 // isCartesianPosition flag picks both.
-                var motionCommand = !isCartesianPosition ? MotionCommands.Ptp(targetRegistration.Target.Id, motionData, (IJointsTargetDescription)motionTargetDescription) : MotionCommands.Ptp(targetRegistration.Target.Id, motionData, (ICartesianTargetDescription)motionTargetDescription);
+                var motionCommand = !isCartesianPosition ? (IMotionCommand)MotionCommands.Ptp(targetRegistration.Target.Id, motionData, (IJointsTargetDescription)motionTargetDescription) : MotionCommands.Ptp(targetRegistration.Target.Id, motionData, (ICartesianTargetDescription)motionTargetDescription);
 
                 targetRegistration.AssignCommand(motionCommand);
 

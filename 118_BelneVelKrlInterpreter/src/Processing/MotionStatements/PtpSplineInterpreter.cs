@@ -153,17 +153,17 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
 
             var isCartesianPosition = structure.IsCartesianPosition();
 
-            var motionTargetDescription = (IMotionTargetDescription)(!isCartesianPosition ? new JointsTargetDescription(structure.ConvertTo<E6Axis>().Clone()) : new CartesianTargetDescription(structure.ConvertTo<E6Pos>().Clone(), memoryAccess, interpreterRequester));
+            var motionTargetDescription = (IMotionTargetDescription)(!isCartesianPosition ? new JointsTargetDescription((IE6Axis)structure.ConvertTo<E6Axis>().Clone()) : new CartesianTargetDescription((IE6Pos)structure.ConvertTo<E6Pos>().Clone(), memoryAccess, interpreterRequester));
 
             motionTargetDescription.Approximation1 = ToApproxCriteria(motionStatement.BlendingParameter);
             // A spline PTP segment has only one blending parameter, so the second approximation is
             // always Off.
-            motionTargetDescription.Approximation2 = ToApproxCriteria(BlendingParameters.Off);
+            motionTargetDescription.Approximation2 = ToApproxCriteria(BlendingParameters.None);
             motionTargetDescription.TargetType = GetTargetType(motionStatement, isCartesianPosition);
 
             // A segment with blending Off inside a PTP spline block takes the block's blending
             // instead; a segment's own blending value always wins.
-            if (motionTargetDescription.Approximation1 == ApproxCriteria.Off)
+            if (motionTargetDescription.Approximation1 == ApproximationCriteria.None)
             {
                 if (((IKrlSplineElement)motionStatement).Block is PtpSplineBlock ptpSplineBlock)
                 {
@@ -171,7 +171,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
                 }
             }
 
-            var motionCommand = !isCartesianPosition ? MotionCommands.SPtp(targetRegistration.Target.Id, motionData, (IJointsTargetDescription)motionTargetDescription) : MotionCommands.SPtp(targetRegistration.Target.Id, motionData, (ICartesianTargetDescription)motionTargetDescription);
+            var motionCommand = !isCartesianPosition ? (IMotionCommand)MotionCommands.SPtp(targetRegistration.Target.Id, motionData, (IJointsTargetDescription)motionTargetDescription) : MotionCommands.SPtp(targetRegistration.Target.Id, motionData, (ICartesianTargetDescription)motionTargetDescription);
 
             targetRegistration.AssignCommand(motionCommand);
 

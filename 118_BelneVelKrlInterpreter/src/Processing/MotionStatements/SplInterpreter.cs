@@ -187,12 +187,12 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
 
             targetDescription.Approximation1 = ToApproxCriteria(motionStatement.BlendingParameter);
             // The second approximation is always fixed to position.
-            targetDescription.Approximation2 = ToApproxCriteria(BlendingParameters.Position);
+            targetDescription.Approximation2 = ToApproxCriteria(BlendingParameters.None);
             targetDescription.TargetType = GetTargetType(motionStatement, isCartesianPosition);
 
             // A segment with position blending takes the blending of its enclosing spline block,
             // when it has one.
-            if (targetDescription.Approximation1 == ApproximationCriteria.Position)
+            if (targetDescription.Approximation1 == ApproximationCriteria.None)
             {
                 var block = ((IKrlSplineElement)motionStatement).Block as SplineBlock;
                 if (block != null)

@@ -48,7 +48,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
 
             // Segments that finished on an earlier pass are read from runtime data, so only the
             // segment that stopped is evaluated again.
-            if (!ProcessSegmentStatements(step, context, registration, splineBlockStatement.Statements, out List<IMotionCommand> motionCommands))
+            if (!ProcessSegmentStatements(step, context, registration, ((ISplineBlockInternals)splineBlockStatement).Statements, out List<IMotionCommand> motionCommands))
             {
                 return StatementProcessResult.PartiallyProcessed;
             }
@@ -202,7 +202,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
 
                 // A PTP spline block and a general spline block are built by different command
                 // factories from the same segment list.
-                var motionCommandBlock = !isPtpSplineBlock ? MotionCommands.SplineBlock(registration.Block.Id, motionData, motionCommands) : MotionCommands.PtpSplineBlock(registration.Block.Id, motionData, motionCommands);
+                var motionCommandBlock = !isPtpSplineBlock ? (IMotionCommandBlock)MotionCommands.SplineBlock(registration.Block.Id, motionData, motionCommands) : MotionCommands.PtpSplineBlock(registration.Block.Id, motionData, motionCommands);
 
                 context.MotionExecution.Execute(motionCommandBlock);
 

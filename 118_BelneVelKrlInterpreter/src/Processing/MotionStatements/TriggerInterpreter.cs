@@ -184,7 +184,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
             // Without a path expression this is a distance trigger, and the distance value is
             // reduced to a flag: for example 0 gives true and 1 gives false.
             var command = trigger.PathExpression == null
-                ? MotionCommands.DistanceTrigger(commandRegistration.Trigger.Id, pathOrDistance < 1, delay)
+                ? (IMotionCommand)MotionCommands.DistanceTrigger(commandRegistration.Trigger.Id, pathOrDistance < 1, delay)
                 : MotionCommands.PathTrigger(commandRegistration.Trigger.Id, pathOrDistance, trigger.OnStart,
                     delay);
             commandRegistration.AssignCommand(command);

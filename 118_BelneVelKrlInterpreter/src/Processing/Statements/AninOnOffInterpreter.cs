@@ -2,14 +2,12 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
 {
     using System;
     using System.Linq;
-    using KrlExceptions;
     using Krl2.Contracts;
     using Krl2.ObjectModel;
     using BelneVel.KrlInterpreter.Cyclic;
     using BelneVel.KrlInterpreter.Exceptions;
     using BelneVel.KrlInterpreter.Memory;
     using BelneVel.KrlInterpreter.Stacks;
-    using BelneVel.KrlInterpreter.Utils;
     using BelneVel.Krl2;
     using Properties;
 

@@ -3,7 +3,6 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
     using System;
     using BelneVel.KrlInterpreter.Exceptions;
     using BelneVel.KrlInterpreter.Stacks;
-    using BelneVel.KrlInterpreter.Utils;
     using BelneVel.Krl2;
     using BelneVel.Krl2.Contracts;
     using BelneVel.Krl2.ObjectModel;

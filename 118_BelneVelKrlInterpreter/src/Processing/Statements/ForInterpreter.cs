@@ -145,7 +145,7 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
         private static bool IsValidForCounter(IKrlIdentifierReference fromIdReference)
         {
             var identifierType = fromIdReference.GetDataType() as BaseDataType;
-            if (identifierType != null && identifierType.Type == Krl2.Contracts.BaseTypeEnum.INT)
+            if (identifierType != null && identifierType.Type == Krl2.Contracts.BaseTypeEnum.Integer)
             {
                 var decl = fromIdReference.GetDeclaration() as IVariableDeclaration;
                 if (decl != null && !decl.Type.IsArray())

@@ -1,6 +1,5 @@
 using System;
 using BelneVel.KrlInterpreter.Stacks;
-using BelneVel.Base;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.ObjectModel;
 

@@ -48,10 +48,10 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
         {
             switch (statementType)
             {
-                case InterruptStatementType.Activate:
+                case InterruptStatementType.On:
                     interruptManager.ActivateAll();
                     break;
-                case InterruptStatementType.Deactivate:
+                case InterruptStatementType.Off:
                     interruptManager.DeactivateAll();
                     break;
                 case InterruptStatementType.Enable:
@@ -73,10 +73,10 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
         {
             switch (statementType)
             {
-                case InterruptStatementType.Activate:
+                case InterruptStatementType.On:
                     interruptManager.Activate(priority);
                     break;
-                case InterruptStatementType.Deactivate:
+                case InterruptStatementType.Off:
                     interruptManager.Deactivate(priority);
                     break;
                 case InterruptStatementType.Enable:

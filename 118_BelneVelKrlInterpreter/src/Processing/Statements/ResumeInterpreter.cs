@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using BelneVel.KrlInterpreter.Interrupts;
-using BelneVel.KrlInterpreter.Logging;
 using BelneVel.KrlInterpreter.Stacks;
 using BelneVel.Krl2.ObjectModel;
 
@@ -45,7 +44,7 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
             CheckProgramStructureAllowsResume(context.CallStack, interrupt, context.FunctionStack.Priority.Value);
 
             // wait for motion to finish if motion mode is 'MotionMode.IndividualMotions'
-            if (context.MotionQueue.MotionMode == MotionMode.IndividualMotions)
+            if (context.MotionQueue.MotionMode == Motion.MotionMode.InterruptMotion)
             {
                 context.MotionQueue.Wait.WaitForCompletedMotion(context.CancellationToken, true);
             }

@@ -16,7 +16,7 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
     [StatementType(typeof(Switch), typeof(IKrlSwitchStatement), typeof(EndSwitch))]
     internal class SwitchInterpreter : StatementInterpreter, IStackModifier
     {
-        public override StatementProcessResult Process([NotNull] KrlInterpreter.Stacks.IMutableInterpreterStep step, [NotNull] IInterpreterContext context)
+        public override StatementProcessResult Process([NotNull] Stacks.IMutableInterpreterStep step, [NotNull] IInterpreterContext context)
         {
             if (step.Statement is EndSwitch)
                 return StatementProcessResult.CompletelyProcessed;
@@ -26,7 +26,7 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
             if (switchStatement == null)
                 throw new ArgumentException("Statement must be a switch statement.");
 
-            KrlInterpreter.Stacks.IMutableFunctionStack stack = context.FunctionStack;
+            Stacks.IMutableFunctionStack stack = context.FunctionStack;
 
             // The evaluation may need several steps; until it yields a value the step stays
             // partially processed and is re-entered with the cached evaluator.
@@ -100,7 +100,7 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
             return (int)Convert.ChangeType(evaluateObject, TypeCode.Int32);
         }
 
-        private static bool TryEvaluateExpression(KrlInterpreter.Stacks.IMutableInterpreterStep step, IInterpreterContext context,
+        private static bool TryEvaluateExpression(Stacks.IMutableInterpreterStep step, IInterpreterContext context,
             IKrlExpression switchStatementExpression, out Evaluators.IEvaluateProcessor evaluateProcessor)
         {
             // The evaluator is cached in the step's runtime data so a re-entered step resumes the

@@ -70,7 +70,7 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
 
                     var condition = waitFor.ToKrl();
                     context.MemoryAccess.SetValue("$WAIT_STATE", new EnumValue("WAIT_BOOL_EXPR"), Requesters.System);
-                    context.MemoryAccess.SetStringValue("$WAIT_FOR", Requesters.System, condition);
+                    context.MemoryAccess.SetStringValue("$WAIT_FOR", Requesters.System, condition, true);
 
                     try
                     {
@@ -81,7 +81,7 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
                         // Resets the wait variables even when the wait is cancelled, so no stale
                         // wait state stays visible.
                         context.MemoryAccess.SetValue("$WAIT_STATE", new EnumValue("NOT_WAITING"), Requesters.System);
-                        context.MemoryAccess.SetStringValue("$WAIT_FOR", Requesters.System, string.Empty);
+                        context.MemoryAccess.SetStringValue("$WAIT_FOR", Requesters.System, string.Empty, true);
                     }
                 }
 

@@ -37,7 +37,7 @@ namespace BelneVel.KrlInterpreter.Processing.SystemCalls
         {
             var valueState = value.GetState(Requesters.System);
             // Uninitialized or disposed arguments are rejected before the structure is read.
-            if (valueState == MemoryValueState.NotInitialized || valueState == MemoryValueState.Disposed)
+            if (valueState == MemoryValueState.Uninitialized || valueState == MemoryValueState.Disposed)
                 throw new InvalidInvocationException(InterpreterError.InvalidArgument(value.Name));
 
             var structure = value.GetValue<IStructure>(Requesters.System);

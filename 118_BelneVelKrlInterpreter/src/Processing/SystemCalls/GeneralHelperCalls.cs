@@ -112,7 +112,7 @@ namespace BelneVel.KrlInterpreter.Processing.SystemCalls
 			// "FOO_R1.DAT" becomes "FOO.SRC".
 			string AdjustFileName(string name)
 			{
-				return variableDeclaration.Module.ModuleType == ModuleType.RobotDataModule
+				return variableDeclaration.Module.ModuleType == ModuleType.Custom
 					? System.IO.Path.ChangeExtension(name.Replace("_R1", string.Empty), ".SRC")
 					: name;
 			}
@@ -287,12 +287,12 @@ namespace BelneVel.KrlInterpreter.Processing.SystemCalls
 			var signalType = declaration.GetSignalType();
 			// Signals that are neither input nor output are reported as "INV".
 			var signalTypeName = "INV";
-			if (signalType == SignalType.In)
+			if (signalType == Krl2.Contracts.SignalType.DigitalInput)
 			{
 				signalTypeName = "IN";
 			}
 
-			if (signalType == SignalType.Out)
+			if (signalType == Krl2.Contracts.SignalType.DigitalOutput)
 			{
 				signalTypeName = "OUT";
 			}

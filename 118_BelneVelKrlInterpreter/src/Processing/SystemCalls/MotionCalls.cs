@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BelneVel.KrlInterpreter.Exceptions;
 using BelneVel.KrlInterpreter.MotionExecution;
-using BelneVel.KrlInterpreter.MotionExecution.Defaults;
 using BelneVel.KrlInterpreter.MotionExecution.Types;
 using BelneVel.KrlInterpreter.Memory;
 
@@ -31,7 +30,7 @@ namespace BelneVel.KrlInterpreter.Processing.SystemCalls
             
             // Stopping or releasing the robot from the robot interpreter itself is rejected. This
             // call is accepted only from other interpreters.
-            if (context.Interpreter.InterpreterType == InterpreterType.RobotInterpreter)
+            if (context.Interpreter.InterpreterType == InterpreterType.Robot)
             {
                 throw new InterpreterException(InterpreterError.RobotStopOnlyInSubmit);
             }
@@ -324,7 +323,7 @@ namespace BelneVel.KrlInterpreter.Processing.SystemCalls
             // This uses the same interpreter restriction as ROB_STOP_RELEASE. The stop type is
             // mapped before the feature is called, so an unknown type throws without stopping
             // anything.
-            if (context.Interpreter.InterpreterType == InterpreterType.RobotInterpreter)
+            if (context.Interpreter.InterpreterType == InterpreterType.Robot)
             {
                 throw new InterpreterException(InterpreterError.RobotStopOnlyInSubmit);
             }

@@ -20,7 +20,7 @@ namespace BelneVel.Merge.UI.MergeActionOverlay
         public ScrollOverlay()
         {
             noPen = new Pen(null, 0);
-            drawnChangeMarks = new List<Tuple<Rect, IMergeNodeChangeMark>>();
+            drawnChangeMarks = new List<System.Tuple<Rect, IMergeNodeChangeMark>>();
             delayInvoker = new DelayInvoker(Refresh, TimeSpan.FromMilliseconds(100));
             brushes = InitializeBrushes();
             lastChangeMarks = null;
@@ -100,7 +100,7 @@ namespace BelneVel.Merge.UI.MergeActionOverlay
                     var changeMarkRect = new Rect(0, changeMark.Y, RenderSize.Width, ChangeMarkHeight);
                     dc.DrawRectangle(GetBrushForMergeAction(changeMark.MergeAction, changeMark.SourceSelected), noPen, changeMarkRect);
 
-                    drawnChangeMarks.Add(new Tuple<Rect, IMergeNodeChangeMark>(changeMarkRect, changeMark));
+                    drawnChangeMarks.Add(new System.Tuple<Rect, IMergeNodeChangeMark>(changeMarkRect, changeMark));
                 }
             }
 
@@ -225,7 +225,7 @@ namespace BelneVel.Merge.UI.MergeActionOverlay
         private readonly Dictionary<string, Brush> brushes;
         private readonly DelayInvoker delayInvoker;
         private readonly Pen noPen;
-        private readonly List<Tuple<Rect, IMergeNodeChangeMark>> drawnChangeMarks;
+        private readonly List<System.Tuple<Rect, IMergeNodeChangeMark>> drawnChangeMarks;
         private IChangeMarksProvider changeMarksProvider;
         private ScrollViewer scrollViewer;
         private ICollection<IMergeNodeChangeMark> lastChangeMarks;

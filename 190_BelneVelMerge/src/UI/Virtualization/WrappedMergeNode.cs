@@ -35,7 +35,6 @@ namespace BelneVel.Merge.UI.Virtualization
 		/// <param name="parentCollection"> The parent of this node. </param>
 		/// <param name="node"> The <see cref="IMergeNode"/> to wrap. </param>
 		/// <param name="visibleIndex"> <see cref="VisibleIndex"/> </param>
-		[ContractAnnotation("node: notnull => notnull")]
 		public WrappedMergeNode(WrappedMergeNodeCollection parentCollection, IMergeNode node, int visibleIndex)
 		{
 			IsHeaderNode     = false;

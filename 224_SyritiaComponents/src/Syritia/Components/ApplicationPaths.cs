@@ -31,6 +31,9 @@ namespace Syritia.Components
         /// <summary>Gets the temporary folder of this product.</summary>
         public static string TempPath => Configured(nameof(TempPath)) ?? Path.Combine(Path.GetTempPath(), Product);
 
+        /// <summary>Gets the path service handed to <see cref="Initialize"/>, or null.</summary>
+        internal static ISyritiaApplicationPathService PathService => configuredPaths;
+
         private static Assembly EntryAssembly => Assembly.GetEntryAssembly() ?? typeof(ApplicationPaths).Assembly;
 
         private static string Product =>

@@ -169,7 +169,7 @@ namespace Syritia.Components
         }
 
         /// <summary>
-        /// Finds a service: the framework's own (itself, the configuration and the common resources), a component declaring it with <see cref="SyritiaComponentServiceAttribute"/>
+        /// Finds a service: the framework's own (itself, the configuration, the common resources and the application paths), a component declaring it with <see cref="SyritiaComponentServiceAttribute"/>
         /// (created if loaded on demand), a component implementing it, or a component that serves it as
         /// <see cref="IServiceProvider"/>. Returns null if none does.
         /// </summary>
@@ -188,6 +188,11 @@ namespace Syritia.Components
             if (serviceType == typeof(ICommonResourceService2))
             {
                 return this.commonResourceService;
+            }
+
+            if (serviceType == typeof(ISyritiaApplicationPathService))
+            {
+                return ApplicationPaths.PathService;
             }
 
             HashSet<Type> resolving = servicesBeingResolved ?? (servicesBeingResolved = new HashSet<Type>());

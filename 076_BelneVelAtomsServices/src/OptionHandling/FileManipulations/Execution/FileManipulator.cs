@@ -312,7 +312,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution
                 {
                     string resolvedTargetFile = resolver.ResolveAbsolutePath(fileManipulationAction.FileManipulation.TargetFile);
                     
-                    if (fileManipulationAction.Tool == XchgFileTool.XchgFile)
+                    if (fileManipulationAction.Tool == FileManipulationTool.XchgFile)
                     {
                         LogInfo(context.Logger, "Determining which file manipulation mechanism to use");
                         // The control file is extracted without the placeholder so V2 can decide

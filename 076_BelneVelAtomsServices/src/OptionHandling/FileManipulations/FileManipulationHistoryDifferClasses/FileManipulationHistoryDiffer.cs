@@ -7,6 +7,7 @@ using BelneVel.AtomsServices.Interfaces.FileHistoryManager;
 using BelneVel.AtomsServices.Interfaces.FileManipulationHistory;
 using BelneVel.AtomsServices.OptionHandling.Contracts;
 using BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.XchgFile.XchgFileInputActionData;
+using XchgFileInputActionData = BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.XchgFile.XchgFileInputActionData;
 // ReSharper disable PossibleMultipleEnumeration
 
 namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.FileManipulationHistoryDifferClasses

@@ -9,6 +9,7 @@ using System.Windows.Threading;
 using BelneVel.Controls.DragDrop;
 using BelneVel.Dtms.Base.Interfaces;
 using BelneVel.Dtms.Base.Resources;
+using BelneVel.CoreUtil.Windows;
 
 namespace BelneVel.Dtms.Base.UserInterface.ModuleEditor.ViewModel
 {

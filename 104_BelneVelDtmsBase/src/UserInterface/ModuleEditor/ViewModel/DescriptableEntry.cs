@@ -1,4 +1,5 @@
 using System.Linq;
+using BelneVel.CoreUtil.Windows;
 
 namespace BelneVel.Dtms.Base.UserInterface.ModuleEditor.ViewModel
 {

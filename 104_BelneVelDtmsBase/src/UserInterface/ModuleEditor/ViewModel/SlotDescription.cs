@@ -13,6 +13,7 @@ using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.Dtms.Base.Annotations;
 using BelneVel.Dtms.Common.UserInterface;
 using BelneVel.Dtms.Common.UserInterface.ModuleEditor;
+using BelneVel.CoreUtil.Windows.Input;
 
 namespace BelneVel.Dtms.Base.UserInterface.ModuleEditor.ViewModel
 {

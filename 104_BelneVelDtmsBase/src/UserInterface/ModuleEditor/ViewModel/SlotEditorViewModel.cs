@@ -17,6 +17,8 @@ using BelneVel.Dtms.Base.Resources;
 using BelneVel.Dtms.Base.UserInterface.Common;
 using BelneVel.Dtms.Base.UserInterface.ModuleEditor.Configuration.Parser;
 using BelneVel.Dtms.Base.UserInterface.ModuleEditor.View;
+using BelneVel.CoreUtil.Windows;
+using BelneVel.CoreUtil.Windows.Input;
 
 namespace BelneVel.Dtms.Base.UserInterface.ModuleEditor.ViewModel
 {

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using JetBrains.Annotations;
 using BelneVel.Dtms.Base.UserInterface.WpfSimpleControls.Interfaces;
 using BelneVel.Dtms.Base.UserInterface.ModuleEditor.ViewModel;
+using BelneVel.CoreUtil.Windows;
 
 namespace BelneVel.Dtms.Base.UserInterface.WpfSimpleControls.ViewModel
 {

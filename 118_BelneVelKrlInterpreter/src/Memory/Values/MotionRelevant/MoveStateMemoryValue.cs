@@ -23,7 +23,7 @@ namespace BelneVel.KrlInterpreter.Memory.Values.MotionRelevant
         {
             // Only the master interpreter's queue drives the state; other interpreters are
             // ignored.
-            if (krlInterpreter.InterpreterType != KrlInterpreterType.Master)
+            if (krlInterpreter.InterpreterType != InterpreterType.Robot)
             {
                 return;
             }

@@ -64,7 +64,7 @@ namespace BelneVel.KrlInterpreter.Memory.Values.MotionRelevant
 				return;
 			}
 
-			var desiredMode = desiredBool == false ? PalletizingMode.Inactive : PalletizingMode.Active;
+			var desiredMode = desiredBool == false ? PalletizingMode.NotActive : PalletizingMode.Active;
 
 			var supportPalletizingMode = motion as IMotionFeaturePalletizingMode;
 			supportPalletizingMode?.SetPalletizingMode(desiredMode);

@@ -41,7 +41,7 @@ namespace BelneVel.KrlInterpreter.Memory.Values.MotionRelevant
 		/// </summary>
 		public void RegisterInterpreter(IMutableKrlInterpreter krlInterpreter)
 		{
-			if (krlInterpreter.InterpreterType != KrlInterpreter.InterpreterType.RobotInterpreter)
+			if (krlInterpreter.InterpreterType != BelneVel.KrlInterpreter.InterpreterType.Robot)
 			{
 				return;
 			}
@@ -100,7 +100,7 @@ namespace BelneVel.KrlInterpreter.Memory.Values.MotionRelevant
 
 			// Only the Resetting state restores defaults; the exchange then fires
 			// OnStructureChanged, which turns the application velocity off.
-			if (robotInterpreter.State == KrlInterpreterState.Resetting)
+			if (robotInterpreter.State == InterpreterExecutionState.Initialized)
 			{
 				Reset();
 			}

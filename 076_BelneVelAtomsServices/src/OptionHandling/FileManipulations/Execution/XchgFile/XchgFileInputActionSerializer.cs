@@ -9,8 +9,10 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
     using CoreUtil.ExtensionMethods;
     using CoreUtil.IniParser;
     using BelneVel.AtomsServices.Interfaces.FileManipulation;
+    using BelneVel.AtomsServices.ExtensionMethods.DotNet;
     using XchgFileInputActionData;
     using CoreUtil.FeatureFlags;
+    using FeatureFlagManagerComponent = BelneVel.CoreUtil.FeatureFlags.FeatureFlagManagerComponent;
 
     /// <summary>
     /// Implements the serializer for <see cref="BaseXchgFileInputAction"/> to file and from file.

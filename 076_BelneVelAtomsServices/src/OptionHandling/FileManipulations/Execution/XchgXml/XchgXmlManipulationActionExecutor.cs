@@ -115,7 +115,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
                         targetFile);
                 }
 
-                if (manipulateMode == ManipulateMode.Install)
+                if (manipulateMode == ManipulateMode.Installation)
                 {
                     currentValueFromFile = GetCurrentValueFromFile(targetFile, xchgXmlInputAction);
 

@@ -5,7 +5,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Infrastructure
     /// <summary>
     /// Carries one port insert or removal, identified by system tag, slot and subslot.
     /// </summary>
-    public class PortsChangedEventArgs : EventArgs
+    public class PortsChangedEventArgs : System.EventArgs
     {
         public PortsChangedEventArgs(string systemTag,
                                      string portName,

@@ -3,7 +3,7 @@ using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Interfaces;
 
 namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Infrastructure
 {
-    public class PortsConnectionChangedEventArgs : EventArgs
+    public class PortsConnectionChangedEventArgs : System.EventArgs
     {
         /// <summary>
         /// Either port may be null; no check is made here.

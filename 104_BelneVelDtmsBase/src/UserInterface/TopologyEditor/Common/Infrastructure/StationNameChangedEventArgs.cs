@@ -7,7 +7,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Infrastructure
     /// Carries a station rename for the device identified by the system tag, with both the new and
     /// the old name.
     /// </summary>
-    public class StationNameChangedEventArgs : EventArgs
+    public class StationNameChangedEventArgs : System.EventArgs
     {
         public StationNameChangedEventArgs(string systemTag,
                                            ITopologyNameOfStation newStationName,

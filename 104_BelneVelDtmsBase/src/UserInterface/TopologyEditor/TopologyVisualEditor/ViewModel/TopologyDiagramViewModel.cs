@@ -15,6 +15,7 @@ using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Infrastructure;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Interfaces;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.ViewModel.Connection;
 using Northwoods.GoXam.Model;
+using BelneVel.CoreUtil.Windows.Input;
 
 namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.ViewModel
 {

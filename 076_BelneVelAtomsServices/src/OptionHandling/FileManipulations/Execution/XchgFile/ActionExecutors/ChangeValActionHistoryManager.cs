@@ -53,7 +53,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
 
          // Any mode other than install or undo returns the result unchanged, carrying only the
          // original TargetFileChange.
-         if (dataContext.ManipulateMode == ManipulateMode.InstallInEnvironment)
+         if (dataContext.ManipulateMode == ManipulateMode.Installation)
          {
             result = InstallAction(dataContext, action, result);
          }
@@ -108,7 +108,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
 
       private ActionExecutionResult InstallIniChangeValue(IActionExecutionDataContext dataContext, ChangeValXchgFileInputAction action, ActionExecutionResult result)
       {
-         ChangeValXchgFileInputAction clonedAction = action.Clone();
+         ChangeValXchgFileInputAction clonedAction = action.Clone<ChangeValXchgFileInputAction>();
          string oldHistoryValue = dataContext.TargetFileChange.ReplacedValue;
          string targetFileContent = string.Join(Environment.NewLine, dataContext.TargetFileContent);
          clonedAction.Content = action.Content;
@@ -136,7 +136,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
 
       private ActionExecutionResult InstallTextChangeValue(IActionExecutionDataContext dataContext, ChangeValXchgFileInputAction action, ActionExecutionResult result)
       {
-         ChangeValXchgFileInputAction clonedAction = action.Clone();
+         ChangeValXchgFileInputAction clonedAction = action.Clone<ChangeValXchgFileInputAction>();
          string oldHistoryValue = dataContext.TargetFileChange.ReplacedValue;
          string targetFileContent = string.Join(Environment.NewLine, dataContext.TargetFileContent);
          clonedAction.Content = action.Content;
@@ -197,7 +197,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
 
       private ActionExecutionResult UndoIniChangeValue(IActionExecutionDataContext dataContext, ChangeValXchgFileInputAction action, ActionExecutionResult result)
       {
-         ChangeValXchgFileInputAction clonedAction = action.Clone();
+         ChangeValXchgFileInputAction clonedAction = action.Clone<ChangeValXchgFileInputAction>();
          string oldHistory = dataContext.TargetFileChange.ReplacedValue;
          // Normalised to CRLF for the same reason, so the "=-" entries below are found on separate
          // lines.
@@ -253,7 +253,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
 
       private ActionExecutionResult UndoTextChangeValue(IActionExecutionDataContext dataContext, ChangeValXchgFileInputAction action, ActionExecutionResult result)
       {
-         ChangeValXchgFileInputAction clonedAction = action.Clone();
+         ChangeValXchgFileInputAction clonedAction = action.Clone<ChangeValXchgFileInputAction>();
          string oldHistory = dataContext.TargetFileChange.ReplacedValue;
          string targetFileContent = string.Join(Environment.NewLine, dataContext.TargetFileContent);
 

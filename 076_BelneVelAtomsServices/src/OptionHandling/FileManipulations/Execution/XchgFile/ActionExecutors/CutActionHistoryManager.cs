@@ -63,7 +63,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
          // fails on dereference.
          IniFileXchgFileInputAction action = dataContext.Action as IniFileXchgFileInputAction;
 
-         if (dataContext.ManipulateMode == ManipulateMode.InstallInEnvironment)
+         if (dataContext.ManipulateMode == ManipulateMode.Installation)
          {
             result = InstallAction(dataContext, action, result);
          }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Syritia.Components;
 using JetBrains.Annotations;
+using BelneVel.AtomsServices.Interfaces.FileManipulation;
 using BelneVel.AtomsServices.Interfaces.FileManipulationHistory;
 using BelneVel.AtomsServices.OptionHandling.FileManipulations.Contracts;
 using BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.XchgFile.XchgFileInputActionData;

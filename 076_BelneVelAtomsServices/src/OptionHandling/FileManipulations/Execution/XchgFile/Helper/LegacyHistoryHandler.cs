@@ -23,7 +23,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
         public ILegacyHistoryContainer GetLegacyHistoryContainer(IActionExecutionDataContext actionExecutionDataContext,
             FileManipulationActionExecutionResult result, IList<ChangedValuePair> legacyHistoryEntries)
         {
-            switch (actionExecutionDataContext.ManipulateMode == ManipulateMode.ManipulateTargetFile)
+            switch (actionExecutionDataContext.ManipulateMode == ManipulateMode.Installation)
             {
                 case true:
                     switch (actionExecutionDataContext.Action.Type)

@@ -11,6 +11,7 @@ using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.Dtms.Base.UserInterface.ModuleEditor.ViewModel;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Infrastructure;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Interfaces;
+using BelneVel.CoreUtil.Windows;
 
 namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Device
 {

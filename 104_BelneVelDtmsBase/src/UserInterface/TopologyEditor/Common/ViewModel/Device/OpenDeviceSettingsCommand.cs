@@ -1,5 +1,6 @@
 using System;
 using BelneVel.Dtms.Base.UserInterface.ModuleEditor.ViewModel;
+using BelneVel.CoreUtil.Windows.Input;
 
 namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Device
 {

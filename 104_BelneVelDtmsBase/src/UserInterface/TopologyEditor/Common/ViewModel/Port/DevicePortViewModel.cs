@@ -10,6 +10,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Port
     using CoreUtil.Windows.Input;
     using Interfaces;
     using Resources;
+    using BelneVel.CoreUtil.Windows.Input;
 
     /// <summary>
     /// Base for a port that belongs to a device. It keeps the configured (offline) and live

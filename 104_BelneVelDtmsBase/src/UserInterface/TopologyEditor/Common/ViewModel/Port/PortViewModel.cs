@@ -4,6 +4,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Port
     using System.ComponentModel;
     using Interfaces;
     using ModuleEditor.ViewModel;
+    using BelneVel.CoreUtil.Windows;
 
     /// <summary>
     /// Plain port view model that re-raises PortIdentification changes as its own, so FullName and

@@ -7,6 +7,7 @@ using BelneVel.Dtms.Base.UserInterface.ModuleEditor.ViewModel;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Interfaces;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Device;
+using BelneVel.CoreUtil.Windows;
 namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Topology
 {
     /// <summary>
@@ -625,7 +626,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Topol
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
-        private void VirtualDevicePortsChanged(object sender, EventArgs e)
+        private void VirtualDevicePortsChanged(object sender, System.EventArgs e)
         {
             if (DevicePortsChanged != null)
             {

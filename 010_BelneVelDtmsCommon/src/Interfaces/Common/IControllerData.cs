@@ -1,0 +1,9 @@
+namespace BelneVel.Dtms.Common.Interfaces.Common
+{
+    /// <summary>
+    /// Marks a DTM that carries data of the robot controller it is configured for.
+    /// </summary>
+    public interface IControllerData
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace BelneVel.Dtms.Base.Annotations
+{
+  /// <summary>
+  /// Indicates that the value of the marked element could never be <c>null</c>.
+  /// </summary>
+  [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.Delegate | AttributeTargets.Field)]
+  public sealed class NotNullAttribute : Attribute
+  {
+  }
+}

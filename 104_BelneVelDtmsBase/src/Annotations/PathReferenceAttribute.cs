@@ -1,0 +1,12 @@
+using System;
+
+namespace BelneVel.Dtms.Base.Annotations
+{
+  /// <summary>
+  /// Indicates that a parameter is a path to a file or a folder within a web project.
+  /// </summary>
+  [AttributeUsage(AttributeTargets.Parameter)]
+  public class PathReferenceAttribute : Attribute
+  {
+  }
+}

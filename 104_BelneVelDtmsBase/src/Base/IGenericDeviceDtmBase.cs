@@ -1,0 +1,6 @@
+namespace BelneVel.Dtms.Base.Base
+{
+    public interface IGenericDeviceDtmBase : IDtmBase
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Syritia.Fdt.Container
+{
+    /// <summary>
+    /// FDT standard functions a frame application can ask a DTM for.
+    /// </summary>
+    public enum ApplicationID
+    {
+        DlgFull
+    }
+}

@@ -1,0 +1,9 @@
+namespace Syritia.Fdt.Container
+{
+    public enum DtmState
+    {
+        OK,
+        NotInstalled,
+        Error
+    }
+}

@@ -1,0 +1,9 @@
+namespace Syritia.Fdt.Container
+{
+    public enum DtmType
+    {
+        Device,
+        Communication,
+        DeviceGateway
+    }
+}

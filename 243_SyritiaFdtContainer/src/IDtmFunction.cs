@@ -1,0 +1,7 @@
+namespace Syritia.Fdt.Container
+{
+    public interface IDtmFunction
+    {
+        string Name { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Syritia.Fdt.Container
+{
+    /// <summary>
+    /// The functions a DTM offers to the frame application.
+    /// </summary>
+    public interface IDtmFunctions
+    {
+        IDtmFunction GetStandardFunction(ApplicationID applicationId);
+    }
+}

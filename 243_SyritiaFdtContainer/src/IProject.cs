@@ -1,0 +1,20 @@
+using System.Collections.ObjectModel;
+
+namespace Syritia.Fdt.Container
+{
+    /// <summary>
+    /// The FDT project of the container, with its top-level nodes.
+    /// </summary>
+    public interface IProject
+    {
+        ReadOnlyCollection<IProjectNode> Children { get; }
+
+        string Date { get; set; }
+
+        string Notes { get; set; }
+
+        bool ProjectChanged { get; set; }
+
+        string Version { get; set; }
+    }
+}

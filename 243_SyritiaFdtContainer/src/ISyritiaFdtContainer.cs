@@ -1,0 +1,32 @@
+using System;
+using System.ComponentModel;
+using Syritia.Fdt.Container.XmlWrapper;
+
+namespace Syritia.Fdt.Container
+{
+    /// <summary>
+    /// The FDT frame application with its project and DTM catalog.
+    /// </summary>
+    public interface ISyritiaFdtContainer
+    {
+        event EventHandler<CatalogUpdatedEventArgs> CatalogUpdated;
+
+        event EventHandler<ProjectCreatedEventArgs> ProjectCreated;
+
+        event EventHandler<ProjectLoadedEventArgs> ProjectLoaded;
+
+        event EventHandler<ProjectLoadedEventArgs> ProjectLoadedSilent;
+
+        IDtmCatalog DtmCatalog { get; }
+
+        IProject Project { get; }
+
+        ISite Site { get; }
+
+        IDtmProxy GetDtmProxyBySystemTag(string systemTag);
+
+        void RemoveChild(IDtmProxy dtmProxy);
+
+        void SaveProject();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Syritia.Fdt.Container.XmlWrapper
+{
+    public interface IBusCategories
+    {
+        IEnumerable<IBusCategory> BusCategoryList { get; }
+    }
+}

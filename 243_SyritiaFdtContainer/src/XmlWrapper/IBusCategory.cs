@@ -1,0 +1,9 @@
+using System;
+
+namespace Syritia.Fdt.Container.XmlWrapper
+{
+    public interface IBusCategory
+    {
+        Guid BusCategoryValue { get; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the FDT 1.x COM interop interfaces (the vendor interop assembly is not available here): only the members this code calls.
+namespace Jigfdt.Fdt100
+{
+    public interface IDtm2
+    {
+        bool Environment2(string systemTag, IFdtContainer container, string frameInfo);
+
+        bool SetSystemGuiLabel(string systemGuiLabel);
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the FDT 1.x COM interop interfaces (the vendor interop assembly is not available here): only the members this code calls.
+namespace Jigfdt.Fdt100
+{
+    public interface IDtmSingleInstanceDataAccess
+    {
+        string GetItemList();
+
+        string Read(string itemSelectionList);
+
+        string Write(string itemList);
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the FDT 1.x COM interop interfaces (the vendor interop assembly is not available here): only the members this code calls.
+namespace Jigfdt.Fdt100
+{
+    public interface IFdtCommunicationEvents
+    {
+        void OnAbort(string communicationReference);
+
+        void OnConnectResponse(string invokeId, string response);
+
+        void OnDisconnectResponse(string invokeId, string response);
+
+        void OnTransactionResponse(string invokeId, string response);
+    }
+}

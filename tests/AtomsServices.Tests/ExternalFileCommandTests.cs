@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Linq;
+using BelneVel.Atoms;
+using BelneVel.Atoms.Device;
+using BelneVel.Atoms.Extensions;
+using BelneVel.AtomsServices.Commands;
+using Xunit;
+using Store = Syritia.Internal.ObjectStore.Model.ObjectStore;
+
+namespace AtomsServices.Tests
+{
+	public class ExternalFileCommandTests : IDisposable
+	{
+		private readonly string folder = Path.Combine(Path.GetTempPath(), "ExternalFileCommandTests" + Guid.NewGuid().ToString("N"));
+
+		public ExternalFileCommandTests()
+		{
+			Directory.CreateDirectory(this.folder);
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(this.folder, true);
+		}
+
+		[Fact]
+		public void AddExternalFileCopiesDiskFileIntoControllerFiles()
+		{
+			var source = Path.Combine(this.folder, "Main.src");
+			File.WriteAllText(source, "DEF Main()\nEND");
+			var store = new Store();
+			store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+			var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+			var controller = store.CreateDomainObject<IDeviceController>("KRC1");
+			cell.DeviceControllers.Add(controller);
+
+			var command = CommandProvider.GetInstance(store).GetCommand<IAddExternalFileCommand>();
+			command.Execute(controller, new ExternalFileManifest("File", "Copy", @"KRC:\R1\Program\Main.src", null, null, null), source, @"KRC\R1\Program\Main.src");
+
+			var added = controller.ExternalFiles.Single();
+			Assert.Same(added, command.CreatedFile);
+			using (var reader = new StreamReader(added.GetArchiveFile(store).OpenRead()))
+			{
+				Assert.Equal("DEF Main()\nEND", reader.ReadToEnd());
+			}
+		}
+
+		[Fact]
+		public void AddingTheSameArchivePathAgainReusesTheEntryWithTheNewContent()
+		{
+			var source = Path.Combine(this.folder, "Main.src");
+			var store = new Store();
+			store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+			var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+			var controller = store.CreateDomainObject<IDeviceController>("KRC1");
+			cell.DeviceControllers.Add(controller);
+			var manifest = new ExternalFileManifest("File", "Copy", @"KRC:\R1\Program\Main.src", null, null, null);
+			var provider = CommandProvider.GetInstance(store);
+
+			File.WriteAllText(source, "first");
+			provider.GetCommand<IAddExternalFileCommand>().Execute(controller, manifest, source, @"KRC\R1\Program\Main.src");
+			File.WriteAllText(source, "second");
+			var again = provider.GetCommand<IAddExternalFileCommand>();
+			again.OverwriteExisting = true;
+			again.Execute(controller, manifest, source, @"KRC\R1\Program\Main.src");
+
+			var added = controller.ExternalFiles.Single();
+			Assert.Same(added, again.CreatedFile);
+			using (var reader = new StreamReader(added.GetArchiveFile(store).OpenRead()))
+			{
+				Assert.Equal("second", reader.ReadToEnd());
+			}
+		}
+	}
+}

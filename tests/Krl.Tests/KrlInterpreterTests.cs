@@ -1,0 +1,74 @@
+using System.Threading;
+using BelneVel.Krl2;
+using BelneVel.Krl2.Contracts;
+using BelneVel.Krl2.ErrorHandling;
+using BelneVel.KrlInterpreter;
+using BelneVel.KrlInterpreter.Exceptions;
+using BelneVel.KrlInterpreter.Memory;
+using Xunit;
+
+namespace Krl.Tests
+{
+    public class KrlInterpreterTests
+    {
+        private const string Dat =
+            "DEFDAT CALC\r\n" +
+            "DECL INT SUM=0\r\n" +
+            "DECL INT COUNT=0\r\n" +
+            "DECL REAL AVG=0.0\r\n" +
+            "DECL BOOL BIG=FALSE\r\n" +
+            "DECL INT DIVISOR=0\r\n" +
+            "ENDDAT\r\n";
+
+        private IKrlModule module;
+
+        private IKrlInterpreter Run(string body)
+        {
+            var model = new KrlModel(new ThrowOnErrorStrategy());
+            model.Parse("CALC.DAT", Dat);
+            module = model.Parse("CALC.SRC", "DEF CALC( )\r\n" + body + "END\r\n" +
+                "DEFFCT INT TWICE(X:IN)\r\n  INT X\r\n  RETURN X * 2\r\nENDFCT\r\n");
+            var interpreter = KrlInterpreterBuilder.ForFunction(module.SourceFile.MainFunction).BuildAndInitialize();
+            interpreter.Execute(CancellationToken.None);
+            return interpreter;
+        }
+
+        private T Get<T>(IKrlInterpreter interpreter, string name)
+        {
+            return interpreter.MemoryManager.GetModuleScope(module).GetValue<T>(name, Requesters.Default);
+        }
+
+        [Fact]
+        public void RunsVariablesArithmeticLoopsBranchesAndCalls()
+        {
+            var interpreter = Run(
+                "  DECL INT I\r\n" +
+                "  FOR I = 1 TO 4\r\n" +
+                "    SUM = SUM + I\r\n" +
+                "  ENDFOR\r\n" +
+                "  WHILE COUNT < 3\r\n" +
+                "    COUNT = COUNT + 1\r\n" +
+                "  ENDWHILE\r\n" +
+                "  SUM = SUM + TWICE(COUNT)\r\n" +
+                "  AVG = SUM / 4.0\r\n" +
+                "  IF SUM > 10 THEN\r\n" +
+                "    BIG = TRUE\r\n" +
+                "  ELSE\r\n" +
+                "    BIG = FALSE\r\n" +
+                "  ENDIF\r\n");
+
+            Assert.Equal(InterpreterExecutionState.End, interpreter.State);
+            Assert.Equal(16, Get<int>(interpreter, "SUM"));
+            Assert.Equal(3, Get<int>(interpreter, "COUNT"));
+            Assert.Equal(4.0, Get<double>(interpreter, "AVG"));
+            Assert.True(Get<bool>(interpreter, "BIG"));
+        }
+
+        [Fact]
+        public void DivisionByZeroIsRaisedAsInterpreterError()
+        {
+            var error = Assert.ThrowsAny<InterpreterException>(() => Run("  SUM = 7 / DIVISOR\r\n"));
+            Assert.Equal(ErrorType.DivisionByZero, error.ErrorType);
+        }
+    }
+}
