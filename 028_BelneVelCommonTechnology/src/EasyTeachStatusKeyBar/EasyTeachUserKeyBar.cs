@@ -952,7 +952,7 @@ namespace BelneVel.Common.Technology.EasyTeachStatusKeyBar
                 {
                     // we have a name of a position
                     string dataX = "X" + match.Groups["pointName"].Value;
-                    if (inlineFormProvider.Variables.IsVariableInitialized(dataX) && inlineFormProvider.Variables.GetTypeOfVariable(dataX) == KrlVariableTypes.E6pos)
+                    if (inlineFormProvider.Variables.IsVariableInitialized(dataX) && inlineFormProvider.Variables.GetTypeOfVariable(dataX) == Krl.KrlVariableTypes.E6pos)
                     {
                         Dictionary<string, string> e6posValues = CheckTouchUpHelper.GetE6POSvalues(inlineFormProvider.Variables.GetVariable<string>(dataX));
                         // Parsed with the invariant culture because the values come from the

@@ -29,7 +29,7 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
         public InlineFormBoolField AddBoolField(
             string key,
             bool value,
-            Action<ChildBase, bool, bool> onChangedAction)
+            Action<ChildBase, bool, bool> onChangedAction = null)
         {
             if (string.IsNullOrEmpty(key))
             {
@@ -52,7 +52,7 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
             int min,
             int max,
             int value,
-            Action<ChildBase, int, int> onChangedAction)
+            Action<ChildBase, int, int> onChangedAction = null)
         {
             if (string.IsNullOrEmpty(key))
             {
@@ -86,7 +86,7 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
         public InlineFormListField AddListField(
             string key,
             Dictionary<string, string> items,
-            Action<ChildBase, string, string> onChangedAction)
+            Action<ChildBase, string, string> onChangedAction = null)
         {
             if (string.IsNullOrEmpty(key))
             {
@@ -126,7 +126,7 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
             double min,
             double max,
             double value,
-            Action<ChildBase, double, double> onChangedAction)
+            Action<ChildBase, double, double> onChangedAction = null)
         {
             if (string.IsNullOrEmpty(key))
             {
@@ -258,7 +258,7 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
             string key,
             int index,
             bool value,
-            Action<ChildBase, bool, bool> onChangedAction)
+            Action<ChildBase, bool, bool> onChangedAction = null)
         {
             if (string.IsNullOrEmpty(key))
             {
@@ -290,7 +290,7 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
             int min,
             int max,
             int value,
-            Action<ChildBase, int, int> onChangedAction)
+            Action<ChildBase, int, int> onChangedAction = null)
         {
             if (string.IsNullOrEmpty(key))
             {
@@ -329,7 +329,7 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
             string key,
             int index,
             Dictionary<string, string> items,
-            Action<ChildBase, string, string> onChangedAction)
+            Action<ChildBase, string, string> onChangedAction = null)
         {
             if (string.IsNullOrEmpty(key))
             {
@@ -370,7 +370,7 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
             double min,
             double max,
             double value,
-            Action<ChildBase, double, double> onChangedAction)
+            Action<ChildBase, double, double> onChangedAction = null)
         {
             if (string.IsNullOrEmpty(key))
             {

@@ -63,5 +63,10 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
         {
             return int.Parse(value, CultureInfo.InvariantCulture);
         }
+
+        protected override bool IsEqual(int value1, int value2)
+        {
+            return value1 == value2;
+        }
     }
 }

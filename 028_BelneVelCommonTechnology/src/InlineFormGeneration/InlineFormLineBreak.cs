@@ -23,5 +23,11 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
             xml.AppendFormat(@"<LineBreak Key=""{0}""/>", Key);
             xml.AppendLine();
         }
+
+        internal override string GetCurrentValue()
+        {
+            // A line break holds no value.
+            throw new System.NotSupportedException();
+        }
     }
 }

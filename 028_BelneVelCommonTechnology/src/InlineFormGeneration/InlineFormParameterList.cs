@@ -387,7 +387,7 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
 		{
 			// Midpoint rounding away from zero: 2.5 becomes 3 and -2.5 becomes -3, instead of
 			// banker's 2 and -2.
-			return (int)Math.Round(value, 0, MidpointRounding.AwayFromZero);
+			return (int)System.Math.Round(value, 0, MidpointRounding.AwayFromZero);
 		}
 
 		private void AddBoolField(GenericStructure data, PropertyInfo propertyInfo, InlineFormGroup inlineFormGroup)
@@ -665,7 +665,7 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
 					}
 					else if (type == typeof(string))
 					{
-						string propertyListName = GenericStructure.GetValueFromAttribute<IsListAttribute>(propertyInfo);
+						string propertyListName = GenericStructure.GetValueFromAttribute<IsListAttribute>(propertyInfo, null);
 						if (propertyListName != null)
 						{
 							this.AddListField(data, propertyInfo, propertyListName, inlineFormGroup);

@@ -53,5 +53,10 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
         {
             return value;
         }
+
+        protected override bool IsEqual(string value1, string value2)
+        {
+            return string.Equals(value1, value2, StringComparison.Ordinal);
+        }
     }
 }

@@ -1033,6 +1033,20 @@ namespace BelneVel.Common.Technology.Krl
         }
 
         /// <summary>
+        /// Gets the KRL values for the initialize method from the preset of this struct's declaration in the model.
+        /// </summary>
+        private Dictionary<string, string> GetKrlValuesFromKrlParser(KrlModel model)
+        {
+            var declaration = model.module.GetDeclaration(VariableName) as BelneVel.Krl.DeclarationWithPreset;
+            if (declaration?.Constant == null)
+            {
+                return new Dictionary<string, string>();
+            }
+
+            return GetKrlValuesFromString(declaration.Constant.ToKrl(new Version(), new BelneVel.Krl.Serialization.IndentationCounter()));
+        }
+
+        /// <summary>
         /// Gets the KRL values for the initialize method from the variables provider.
         /// </summary>
         private Dictionary<string, string> GetKrlValuesFromVariablesProvider(VariableProvider variableProvider)

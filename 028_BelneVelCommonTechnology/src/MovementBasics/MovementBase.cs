@@ -264,7 +264,7 @@ namespace BelneVel.Common.Technology.MovementBasics
                 {
                     // The PTP field is integer. A value of 42.5 is shown as 43 because of
                     // away-from-zero rounding.
-                    velocityPtpField.Value = (int) Math.Round(value, 0, MidpointRounding.AwayFromZero);
+                    velocityPtpField.Value = (int) System.Math.Round(value, 0, MidpointRounding.AwayFromZero);
                 }
             }
         }
@@ -754,11 +754,11 @@ namespace BelneVel.Common.Technology.MovementBasics
                 InitializeProperties(parameters);
             }
 
-            var self = this as SplineBase;
-            if (self != null)
+            var spline = this as SplineBase;
+            if (spline != null)
             {
-                self.InitializeAngle(parameters);
-                self.InitializeSplineActionData(parameters);
+                spline.InitializeAngle(parameters);
+                spline.InitializeSplineActionData(parameters);
             }
 
             // The hook runs after all data is initialized and before anything is redeclared, so
@@ -811,7 +811,7 @@ namespace BelneVel.Common.Technology.MovementBasics
             return code;
         }
 
-        internal void OnTouchUpEndPoint(object[] args)
+        internal void OnTouchUpEndPoint(object[] args = null)
         {
             InlineFormGenerator.UpdatePendingInputs();
             var pointName = NameGeneratorVariable["Point"];
@@ -825,7 +825,7 @@ namespace BelneVel.Common.Technology.MovementBasics
             }
         }
 
-        internal void OnTouchUpHelpPoint(object[] args)
+        internal void OnTouchUpHelpPoint(object[] args = null)
         {
             InlineFormGenerator.UpdatePendingInputs();
             var pointName = NameGeneratorVariable["HelpPoint"];
@@ -2321,7 +2321,7 @@ namespace BelneVel.Common.Technology.MovementBasics
                 }
 
                 var listButton = InlineFormGenerator.AddParameterListButton(id, OnPointNameChanged,
-                    parameterTypes: genericStructures.ToArray());
+                    null, genericStructures.ToArray());
                 listButton.Value = FrameData.DisplayName;
                 listButton.Label = PointParamData.IsGlobal ? GlobalMarker : string.Empty;
                 listButton.Key = id;
@@ -2407,7 +2407,7 @@ namespace BelneVel.Common.Technology.MovementBasics
             velocityPtpField = InlineFormGenerator.AddIntField("Landalia.VelocityPtp",
                 Configuration.GetValue("BelneVel.Techhandler.MovementBasics.MovementBase.VelocityPtp.Min", 1),
                 maxValue,
-                (int) Math.Round(data.Velocity, 0, MidpointRounding.AwayFromZero),
+                (int) System.Math.Round(data.Velocity, 0, MidpointRounding.AwayFromZero),
                 OnVelocityPtpChanged);
             velocityPtpField.Label = "Vel=";
             velocityPtpField.Step =
@@ -2888,7 +2888,7 @@ namespace BelneVel.Common.Technology.MovementBasics
             MovementData.DisplayName = NameGeneratorDisplay.GetInitialDisplayName("MovementData", parameters);
         }
 
-        internal void InitializePositions(InlineFormParameters parameters, KrlModel model)
+        internal void InitializePositions(InlineFormParameters parameters, KrlModel model = null)
         {
             PointParamData = new PointParameterData(this);
 
@@ -3201,6 +3201,11 @@ namespace BelneVel.Common.Technology.MovementBasics
         private void OnHelpPointNameChanged(ChildBase field, string oldValue, string newValue)
         {
             NameGeneratorDisplay.SetNameInCache("HelpPoint", newValue);
+        }
+
+        private void OnPointNameChanged(ChildBase field, string oldValue, string newValue)
+        {
+            NameGeneratorDisplay.SetNameInCache("Point", newValue);
         }
 
         private void OnMovementDataStrucNameChanged(ChildBase child, string oldValue, string newValue)

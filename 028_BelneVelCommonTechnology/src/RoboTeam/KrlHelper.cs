@@ -8,7 +8,7 @@ namespace BelneVel.Common.Technology.RoboTeam
         {
             var exp = new ExpressionArithmetic();
             // The bitmask is written as a hexadecimal constant in the generated line.
-            exp.SetConstant(new ConstantInteger(bitmask) { Style = OutputStyle.Hexadecimal });
+            exp.SetConstant(new ConstantInteger(bitmask) { Style = OutputStyle.Hex });
 
             var entity = new ExpressionComparableEntity();
             entity.ArithmeticExpression = exp;

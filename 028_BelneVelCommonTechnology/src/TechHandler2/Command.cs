@@ -16,9 +16,9 @@ namespace BelneVel.Common.Technology.TechHandler2
             this.ResourceKey = resourceKey;
         }
 
-        public string Id { get; private set; }
+        public string Id { get; internal set; }
 
-        public string ResourceKey { get; private set; }
+        public string ResourceKey { get; internal set; }
 
         internal void Execute(params object[] args)
         {

@@ -586,7 +586,7 @@ namespace BelneVel.Common.Technology.TechHandler2
 					{
 						return CanExternalInlineFormInsertCode(providerName, provider)
 							       ? canPasteAnswer
-							       : EditAnswers.Orange;
+							       : EditAnswers.NotAllowed;
 					}
 				}
 			}

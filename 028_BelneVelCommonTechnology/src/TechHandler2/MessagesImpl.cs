@@ -172,7 +172,7 @@ namespace BelneVel.Common.Technology.TechHandler2
             // it must not be kept by the dialog.
             using (FrameworkResourceAccessor resourceAccessor = this.resources.GetResourceAccessor(module))
             {
-                return this.dialogService.ModalMessageBox(resourceAccessor, captionKey, symbol, buttons.ToArray(), messageKey, messageParams).Key;
+                return this.dialogService.ModalMessageBox(resourceAccessor, captionKey, (MessageBoxSymbol)symbol, buttons.ToArray(), messageKey, messageParams).Key;
             }
         }
 
@@ -249,7 +249,7 @@ namespace BelneVel.Common.Technology.TechHandler2
             // disposed.
             using (FrameworkResourceAccessor resourceAccessor = this.resources.GetResourceAccessor(module))
             {
-                return this.dialogService.ModalMessageBox(resourceAccessor, captionKey, symbol, buttons, messageKey, messageParams);
+                return (MessageBoxButtons)this.dialogService.ModalMessageBox(resourceAccessor, captionKey, (MessageBoxSymbol)symbol, (ApplicationServices.Dialogs.MessageBoxButtons)buttons, messageKey, messageParams);
             }
         }
 

@@ -1,5 +1,6 @@
 namespace BelneVel.Common.Technology.TechHandler2
 {
+    using System;
     using System.Collections.Generic;
     using System.Globalization;
     using System.Linq;

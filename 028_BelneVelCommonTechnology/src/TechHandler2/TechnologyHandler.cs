@@ -980,7 +980,7 @@ namespace BelneVel.Common.Technology.TechHandler2
 		/// Gets the parameters that belong to a provider.
 		/// </summary>
 		/// <returns>Propably null if no parameters could be extracted.</returns>
-		protected InlineFormParameters GetParameters(ICodeRead codeRead, int lineNumber, bool isConverter = false)
+		protected InlineFormParameters GetParameters(ICodeRead codeRead, int lineNumber = 0, bool isConverter = false)
 		{
 			foreach (var parser in ProvidersManager.FoldParamsParsers)
 			{

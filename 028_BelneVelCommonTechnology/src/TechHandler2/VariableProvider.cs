@@ -28,6 +28,8 @@ namespace BelneVel.Common.Technology.TechHandler2
 
         public virtual T GetLocalVariable<T>(string name) where T : class => this.implementation.GetLocalVariable<T>(name);
 
+        public virtual double GetLocalDoubleVariable(string name) => this.implementation.GetLocalDoubleVariable(name);
+
         public virtual string GetPathOfVariable(string name) => this.implementation.GetPathOfVariable(name);
 
         public virtual KrlVariableTypes GetTypeOfVariable(string name) => this.implementation.GetTypeOfVariable(name);

@@ -219,7 +219,7 @@ namespace BelneVel.Common.Technology.Trace
                                      { "OFF", "OFF" }
                                  };
 
-            this.InlineFormGenerator.AddListField(this.InlineFormCommandKey, dictionary, this.OnTraceTypeChanged).Value =
+            this.InlineFormGenerator.AddListField(InlineFormCommandKey, dictionary, this.OnTraceTypeChanged).Value =
                 this.TraceType;
 
             var inlineFormListField = this.InlineFormGenerator.AddListField(
@@ -281,9 +281,9 @@ namespace BelneVel.Common.Technology.Trace
             this.ReadTraceDefinitions();
 
             // A trace type restored from parameters takes priority over the provider command.
-            if (parameters != null && parameters.ContainsKey(this.InlineFormCommandKey))
+            if (parameters != null && parameters.ContainsKey(InlineFormCommandKey))
             {
-                this.TraceType = parameters[this.InlineFormCommandKey];
+                this.TraceType = parameters[InlineFormCommandKey];
             }
             else
             {

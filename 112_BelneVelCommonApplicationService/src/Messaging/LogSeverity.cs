@@ -5,6 +5,7 @@ namespace BelneVel.Common.ApplicationServices.Messaging {
   public enum LogSeverity {
     Info = 0,
     Warning = 1,
-    Error = 2
+    Error = 2,
+    Debug = 3
   }
 }

@@ -11,6 +11,8 @@ namespace BelneVel.Common.ApplicationServices.Messaging {
     Process = 5,
     Operating = 6,
     CodeGeneration = 7,
-    Online = 8
+    Online = 8,
+    Technology = 9,
+    User = 10
   }
 }

@@ -20,6 +20,10 @@ namespace BelneVel.Common.Technology.AbstractionLayer.IlfAbstractionLayer
             {
                 return InternalCommand.Id;
             }
+            set
+            {
+                InternalCommand.Id = value;
+            }
         }
 
         /// <summary>
@@ -36,6 +40,10 @@ namespace BelneVel.Common.Technology.AbstractionLayer.IlfAbstractionLayer
             get
             {
                 return InternalCommand.ResourceKey;
+            }
+            set
+            {
+                InternalCommand.ResourceKey = value;
             }
         }
     }

@@ -88,11 +88,11 @@ namespace BelneVel.Common.Technology.MovementBasics.Behaviours
             if (moveBase.IsBlendingEnabled)
             {
                 if (moveBase.IsAPXEnabled)
-                    blendingParameters = BlendingParameters.C_APO;
+                    blendingParameters = BlendingParameters.C_Apx;
                 else if (distanceCriteriaPtp)
-                    blendingParameters = BlendingParameters.C_PTP;
+                    blendingParameters = BlendingParameters.C_Ptp;
                 else
-                    blendingParameters = BlendingParameters.C_DIS;
+                    blendingParameters = BlendingParameters.C_Dis;
             }
 
             var pointGeometricSimpleId = new ExpressionGeometricSimpleId { IdReference = new IdReference() };

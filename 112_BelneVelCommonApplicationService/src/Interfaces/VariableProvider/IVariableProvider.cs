@@ -155,6 +155,22 @@ namespace BelneVel.Common.ApplicationServices.Interfaces.VariableProvider {
     ErrorAngleModificationOutOfTouchUpRange = 10,
     ErrorDistanceExternalAxesOutOfTouchUpRange = 11,
     ErrorDatFileNotAvailable = 12,
-    ErrorGlobalPointsNotAvailable = 13
+    ErrorGlobalPointsNotAvailable = 13,
+
+    // The same results under the names the technology handler's touch-up code uses.
+    Ok = TouchUpOk,
+    NewPointSaved = TouchUpOkNewPointCreated,
+    RobotIsNotCalibrated = ErrorRobotNotCalibrated,
+    RobotIsInSingularity = ErrorRobotInSingularity,
+    TargetIsOverSoftwareLimit = ErrorRobotOverSoftwareLimit,
+    MotionProfileSelectedIsOverSoftwareLimitForAsyncAxes = ErrorRobotOverSoftwareLimitAsync,
+    UserDoesntHaveEnoughtRights = ErrorUserHasNotEnougthRights,
+    UserDoesNotHaveAccessToTouchUp = ErrorUserIsNotAllowedToTouchUp,
+    TouchUpOfRuntimeVariablesNotAllowed = ErrorPointVariableIsRuntimeVariable,
+    CartesianCorrectionDistanceOutOfTouchUpRange = ErrorCartesianDistanceOutOfTouchUpRange,
+    OrientationModificationAngleOutOfTouchUpRange = ErrorAngleModificationOutOfTouchUpRange,
+    CorrectionDistanceOfExternalAxesOutOfTouchUpRange = ErrorDistanceExternalAxesOutOfTouchUpRange,
+    DatFileNotAvailable = ErrorDatFileNotAvailable,
+    GlobalPointsNotAvailable = ErrorGlobalPointsNotAvailable
   };
 }

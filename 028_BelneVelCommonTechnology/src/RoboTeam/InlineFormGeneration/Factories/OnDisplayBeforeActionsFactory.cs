@@ -101,7 +101,7 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.Factories
               var parametersGatherer = new ParametersReader.SplineMovementParametersGatherer(
                 teamConfiguration,
                 inlineFormParameters,
-                injectionParameters.Get<FileWork.Module>(InjectionData.Module),
+                injectionParameters.Get<TechHandler2.FileWork.Module>(InjectionData.Module),
                 injectionParameters.Get<Messages>(InjectionData.Messages));
               yield return
                 new ParametersGatherAction(
@@ -131,7 +131,7 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.Factories
               var parametersGatherer = new ParametersReader.SplineMovementParametersGatherer(
                 teamConfiguration,
                 inlineFormParameters,
-                injectionParameters.Get<FileWork.Module>(InjectionData.Module),
+                injectionParameters.Get<TechHandler2.FileWork.Module>(InjectionData.Module),
                 injectionParameters.Get<Messages>(InjectionData.Messages));
               yield return
                 new ParametersGatherAction(

@@ -49,7 +49,7 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.Factories
         var parametersGatherer = new SplineMovementParametersGatherer(
           teamConfiguration,
           inlineFormParameters,
-          injectionParameters.Get<FileWork.Module>(InjectionData.Module),
+          injectionParameters.Get<TechHandler2.FileWork.Module>(InjectionData.Module),
           injectionParameters.Get<Messages>(InjectionData.Messages));
         yield return new ParametersGatherAction(parametersGatherer, teamConfiguration, new InjectionFacade(this.injectionManager), ilfInformationFacade.MovementBase);
       }
