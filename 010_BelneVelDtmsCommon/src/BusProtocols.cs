@@ -44,5 +44,7 @@ namespace BelneVel.Dtms.Common
         ArcLink = ArcLinkXT,
         Interbus = InterbusPcp,
         Profibus = ProfibusDpV1,
+        PROFIBUS = ProfibusDpV1,
+        Dev = DevIO,
     }
 }

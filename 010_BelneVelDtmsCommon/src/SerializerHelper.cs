@@ -314,6 +314,15 @@ namespace BelneVel.Dtms.Common
             t.ReadXml(reader);
             return t;
         }
+        public static T Read<T>(Stream stream) where T : IXmlReadable, new()
+        {
+            T result = new T();
+            using (XmlReader xmlReader = XmlReader.Create(stream, new XmlReaderSettings { CheckCharacters = false }))
+            {
+                xmlReader.Deserialize(new Action<XmlReader>(result.ReadXml));
+            }
+            return result;
+        }
         public static T[] ReadArray<T>(this XmlReader reader, string localName) where T : IXmlReadable, new()
         {
             return ReadArray<T>(reader, localName, string.Empty);

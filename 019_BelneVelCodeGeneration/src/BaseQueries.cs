@@ -50,7 +50,7 @@ namespace BelneVel.CodeGeneration
       return this.GetDynamicProperty(this.ObjectStore.Solution.WorkingProject as Syritia.ObjectStore.DomainObjects.IDomainObject, "Strategy", "LANDALIA").DomainValue;
     }
 
-    public IEnumerable<T> Select<T>()
+    public IEnumerable<T> Select<T>() where T : class
     {
       return ((Syritia.ObjectStore.Model.IComposite)this.ObjectStore.Solution.WorkingProject).Select<T>();
     }

@@ -277,7 +277,7 @@ namespace BelneVel.CodeGeneration
     {
       // These paths are only lowercased, not normalized, so they match targetFilePath only when
       // both already share the same form.
-      return new HashSet<string>(deviceController.ExternalFiles.Where(f => f.Manifest.AdditionType == ExternalFileAdditionType.ForceManual).Select(f => f.Manifest.ActionParameter.ToLowerInvariant()));
+      return new HashSet<string>(deviceController.ExternalFiles.Where(f => f.Manifest.AdditionType == ExternalFileAdditionType.ForcedManual).Select(f => f.Manifest.ActionParameter.ToLowerInvariant()));
     }
 
     private ITarget GetTargetFor(object item)

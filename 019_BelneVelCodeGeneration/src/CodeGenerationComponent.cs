@@ -16,8 +16,6 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.AtomsServicesInterfaces;
-using BelneVel.CodeGeneration.Algorithm;
-using BelneVel.CodeGeneration.Algorithm.Symbols;
 using BelneVel.CodeGeneration.CodeGeneration.Rules;
 using BelneVel.CodeGeneration.PlugIn;
 using BelneVel.CoreUtil.Attributes;

@@ -7,10 +7,8 @@ using Syritia.ObjectStore.Model;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServicesInterfaces;
-using BelneVel.CodeGeneration.CodeGeneration.Profile;
 using BelneVel.CodeGeneration.Contracts;
 using BelneVel.CodeGeneration.PlugIn;
-using BelneVel.CoreUtil.Exceptions;
 using BelneVel.DeploymentPackage;
 
 namespace BelneVel.CodeGeneration

@@ -19,8 +19,6 @@ namespace BelneVel.CodeGeneration
     using BelneVel.CodeGeneration.PlugIn;
     using BelneVel.CoreUtil.ExceptionHandling;
     using BelneVel.AtomsServices;
-    using Transformer;
-    using SymbolTable = BelneVel.AtomsServices.Interfaces.CodeGeneration.SymbolTable;
 
     /// <summary>
     /// Build step that runs every plug-in transformer for one controller and stores the resulting

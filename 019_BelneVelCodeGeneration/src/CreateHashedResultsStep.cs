@@ -11,7 +11,6 @@ namespace BelneVel.CodeGeneration
     using BelneVel.Atoms.Device;
     using BelneVel.AtomsServices;
     using BelneVel.AtomsServices.Commands;
-    using BelneVel.AtomsServices.OS.Build;
     using BelneVel.CoreUtil.IO;
 
     /// <summary>

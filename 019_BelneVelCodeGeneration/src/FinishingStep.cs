@@ -3,7 +3,6 @@ namespace BelneVel.CodeGeneration
     using System;
     using Syritia.Archive;
     using Syritia.ObjectStore;
-    using Syritia.ObjectStore.Query;
     using Contracts;
 
     /// <summary>
@@ -41,6 +40,11 @@ namespace BelneVel.CodeGeneration
         public string Title
         {
             get { return BelneVel.CodeGeneration.Properties.Resources.Done; }
+        }
+
+        public void Run(IBuildRun buildRun)
+        {
+            buildRun.EnterNextStep(this.Title, this.Message, this.PrecentualWeight);
         }
     }
 }

@@ -42,7 +42,7 @@ namespace BelneVel.CodeGeneration
 		/// </summary>
 		/// <typeparam name="T">gew黱schter Typ</typeparam>
 		/// <returns>Menge von Objekten</returns>
-		IEnumerable<T> Select<T>();
+		IEnumerable<T> Select<T>() where T : class;
 
         /// <summary>
         /// Gets the extensions that should be supressed for this configuration

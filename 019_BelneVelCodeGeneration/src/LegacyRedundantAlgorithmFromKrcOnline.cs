@@ -26,7 +26,7 @@ namespace BelneVel.CodeGeneration
             var updates = new OnlineUpdates();
             foreach (IDomainObject domainObject in sourceWithSymbols)
             {
-                foreach (AtomsServices.Interfaces.CodeGeneration.Symbol symbol in symbols.GetSymbolsFor(domainObject))
+                foreach (Symbol symbol in symbols.GetSymbolsFor(domainObject))
                 {
                     // One list per target; several updates may pile up on the same target.
                     if (!updates.Table.ContainsKey(symbol.Target))
@@ -92,7 +92,7 @@ namespace BelneVel.CodeGeneration
             return krlString;
         }
 
-        private static OnlineUpdate CalculateOnlineUpdate(AtomsServices.Interfaces.CodeGeneration.Symbol generatedSymbol, IDomainObject source)
+        private static OnlineUpdate CalculateOnlineUpdate(Symbol generatedSymbol, IDomainObject source)
         {
             var onlineUpdate = new OnlineUpdate { Name = generatedSymbol.VariableName };
 
@@ -106,7 +106,7 @@ namespace BelneVel.CodeGeneration
                 {
                     onlineUpdate.Data = motionNode.CartesianPosition.ToKRL();
                 }
-                else if (!motionNode.IsCartesian && motionNode.Path.PathType == PathType.Axis && generatedSymbol.Target != null)
+                else if (!motionNode.IsCartesian && motionNode.Path.PathType == PathType.Axes && generatedSymbol.Target != null)
                 {
                     onlineUpdate.Data = AxisToKrl(motionNode.AxesPositions);
                 }

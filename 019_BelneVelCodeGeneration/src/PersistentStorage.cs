@@ -27,7 +27,7 @@ namespace BelneVel.CodeGeneration
       this.Save<ICell>(toSave, uniqueNameToRemember);
     }
 
-    private System.Collections.Generic.IEnumerable<Composite> GetComposites<Composite>() where Composite : IDomainObject
+    private System.Collections.Generic.IEnumerable<Composite> GetComposites<Composite>() where Composite : class, IDomainObject
     {
       return ((IComposite)store.Solution.WorkingProject).Select<Composite>();
     }
@@ -36,7 +36,7 @@ namespace BelneVel.CodeGeneration
     /// Overwrites the entry in the first composite that already has this name; otherwise it writes
     /// into the first composite found, which is null when there are none.
     /// </summary>
-    private void Save<Composite>(object toSave, string uniqueNameToRemember) where Composite : IDomainObject
+    private void Save<Composite>(object toSave, string uniqueNameToRemember) where Composite : class, IDomainObject
     {
       IComposite composite = null;
       foreach (var item in this.GetComposites<Composite>())
@@ -58,7 +58,7 @@ namespace BelneVel.CodeGeneration
       WriteNew(composite, toSave, this.store, uniqueNameToRemember);
     }
 
-    private object Load<Composite>(string nameUsedForSaving) where Composite : IDomainObject
+    private object Load<Composite>(string nameUsedForSaving) where Composite : class, IDomainObject
     {
       foreach (var item in this.GetComposites<Composite>())
       {

@@ -19,5 +19,7 @@ namespace BelneVel.Contracts
         SetPin = 1,
         [EnumMember]
         RemovePin = 2,
+        PreservePinnedState = None,
+        Unpin = RemovePin,
     }
 }

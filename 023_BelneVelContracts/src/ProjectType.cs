@@ -21,5 +21,15 @@ namespace BelneVel.Contracts
         InitialProject = 4,
         [EnumMember]
         NotActivatedPackage = 5,
+        [EnumMember]
+        Active,
+        [EnumMember]
+        Base,
+        [EnumMember]
+        Initial,
+        [EnumMember]
+        Deployed,
+        [EnumMember]
+        WorkVisual,
     }
 }

@@ -1,5 +1,4 @@
 using BelneVel.CoreUtil.Diagnostics;
-using BelneVel.CoreUtil.Interfaces;
 using BelneVel.CoreUtil.Logging;
 
 namespace BelneVel.ProjectGenerator

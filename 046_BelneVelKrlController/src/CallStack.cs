@@ -6,6 +6,8 @@ using System.Reactive.Linq;
 using BelneVel.Krl2.Contracts;
 using BelneVel.KrlController.Core;
 using BelneVel.KrlInterpreter.Stacks;
+using IInterpreterStep = BelneVel.KrlController.Core.IInterpreterStep;
+using ICallStack = BelneVel.KrlController.Core.ICallStack;
 
 namespace BelneVel.KrlController
 {

@@ -71,17 +71,17 @@ namespace BelneVel.KrlController
         {
             switch (messageInfoType)
             {
-                case MessageType.None:
-                    return MessageSeverity.None;
+                case MessageType.Notify:
+                    return MessageSeverity.Info;
 
-                case MessageType.Info:
-                    return MessageSeverity.Information;
+                case MessageType.State:
+                    return MessageSeverity.State;
 
-                case MessageType.Warning:
-                    return MessageSeverity.Warning;
+                case MessageType.Quit:
+                    return MessageSeverity.Acknowledgment;
 
-                case MessageType.Error:
-                    return MessageSeverity.Error;
+                case MessageType.Waiting:
+                    return MessageSeverity.Wait;
             }
 
             // Any unmapped MessageType throws rather than falling back to a default severity.

@@ -9,6 +9,7 @@ using BelneVel.KrlController.Core.Messaging;
 using BelneVel.KrlInterpreter;
 using BelneVel.KrlInterpreter.Exceptions;
 using Landalia.Logging;
+using InterpreterType = BelneVel.KrlController.Core.InterpreterType;
 
 namespace BelneVel.KrlController
 {
@@ -62,7 +63,7 @@ namespace BelneVel.KrlController
             // Setting Play while the field is still at its default may return early without
             // raising an event.
             callStack = new CallStack(this, krlModel, originalInterpreter.DebugCallStack, krlController);
-            StepMode = StepMode.Play;
+            StepMode = StepMode.Go;
         }
 
         /// <inheritdoc />
@@ -155,7 +156,7 @@ namespace BelneVel.KrlController
 
                 switch (StepMode)
                 {
-                    case StepMode.SingleStep:
+                    case StepMode.Interpreter:
                         // SingleStep ignores breakCondition, so lineToStop only affects Motion and
                         // Play.
                         executingTask = OriginalInterpreter.ExecuteSingleStepAsync(executingCancellation.Token)
@@ -167,7 +168,7 @@ namespace BelneVel.KrlController
                             .ContinueWith(ExecuteCompleted);
 
                         break;
-                    case StepMode.Play:
+                    case StepMode.Go:
                         executingTask = OriginalInterpreter.ExecuteAsync(executingCancellation.Token, breakCondition)
                             .ContinueWith(ExecuteCompleted);
 
@@ -207,8 +208,8 @@ namespace BelneVel.KrlController
             {
                 // Reset is refused only in Started and Moving. Waiting, Idle and Finished all
                 // allow it.
-                if (OriginalInterpreter.State == InterpreterExecutionState.Started ||
-                    OriginalInterpreter.State == InterpreterExecutionState.Moving)
+                if (OriginalInterpreter.State == InterpreterExecutionState.Active ||
+                    OriginalInterpreter.State == InterpreterExecutionState.ActiveMotionWait)
                 {
                     throw new InvalidOperationException("Reset is not allowed. Interpreter state is active.");
                 }
@@ -265,18 +266,18 @@ namespace BelneVel.KrlController
         {
             switch (state)
             {
-                case InterpreterExecutionState.Idle:
-                    return InterpreterState.Idle;
+                case InterpreterExecutionState.Initialized:
+                    return InterpreterState.Reset;
 
-                case InterpreterExecutionState.Started:
-                case InterpreterExecutionState.Moving:
+                case InterpreterExecutionState.Active:
+                case InterpreterExecutionState.ActiveMotionWait:
                     return InterpreterState.Active;
 
-                case InterpreterExecutionState.Waiting:
-                    return InterpreterState.Waiting;
+                case InterpreterExecutionState.Stop:
+                    return InterpreterState.Stop;
 
-                case InterpreterExecutionState.Finished:
-                    return InterpreterState.Finished;
+                case InterpreterExecutionState.End:
+                    return InterpreterState.End;
             }
 
             throw new ArgumentOutOfRangeException("state", state, null);
@@ -299,7 +300,7 @@ namespace BelneVel.KrlController
                 // InterpreterException also passes its Error payload along.
                 foreach (var ex in t.Exception.Flatten().InnerExceptions)
                 {
-                    krlController.AddMessage(MessageSeverity.Error, ex.Message, (ex as InterpreterException)?.Error);
+                    krlController.AddMessage(MessageSeverity.Acknowledgment, ex.Message, (ex as InterpreterException)?.Error);
                 }
 
                 Logger.Error(string.Format("Error running interpreter '{0}'.", InterpreterType), t.Exception);
@@ -319,7 +320,7 @@ namespace BelneVel.KrlController
         private void OnCurrentWaitChanged(object sender, WaitChangedEventArgs e)
         {
             // Wait messages are shown only for the motion interpreter.
-            if (InterpreterType != InterpreterType.Motion)
+            if (InterpreterType != InterpreterType.Robot)
             {
                 return;
             }

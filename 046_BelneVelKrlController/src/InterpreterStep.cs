@@ -18,7 +18,7 @@ namespace BelneVel.KrlController
             Line = GetLine(debugStep.Statement, lineNumberBehavior);
             // Both Interrupt and Trap function types count as interrupts.
             IsInterrupt = debugStep.FunctionType == FunctionType.Interrupt ||
-                          debugStep.FunctionType == FunctionType.Trap;
+                          debugStep.FunctionType == FunctionType.Trigger;
         }
 
         /// <inheritdoc />
@@ -93,7 +93,7 @@ namespace BelneVel.KrlController
 
         private static int GetLine(IKrlNode statement, LineNumberBehavior lineNumberBehavior)
         {
-            if (lineNumberBehavior == LineNumberBehavior.OverAll)
+            if (lineNumberBehavior == LineNumberBehavior.IncludeModuleAttributes)
             {
                 return statement.Line;
             }

@@ -18,6 +18,7 @@ using BelneVel.KrlInterpreter.Memory;
 using BelneVel.KrlInterpreter.Motion;
 using BelneVel.KrlInterpreter.MotionExecution;
 using InterpreterType = BelneVel.KrlController.Core.InterpreterType;
+using MessageSeverity = BelneVel.KrlController.Core.Messaging.MessageSeverity;
 
 namespace BelneVel.KrlController
 {
@@ -249,7 +250,7 @@ namespace BelneVel.KrlController
 
                     // The main interpreter is never restarted automatically. A submit is restarted
                     // only if it was Running before the reload.
-                    if (interpreter.InterpreterType != InterpreterType.Main && data.State == InterpreterState.Running)
+                    if (interpreter.InterpreterType != InterpreterType.Robot && data.State == InterpreterState.Active)
                     {
                         interpreter.Start();
                     }
@@ -343,11 +344,11 @@ namespace BelneVel.KrlController
             interpreter.Dispose();
 
             interpreters.Remove(interpreterType);
-            OnInterpretersChanged(new InterpetersChangedEventArgs(InterpreterChangeType.Removed, interpreter));
+            OnInterpretersChanged(new InterpetersChangedEventArgs(InterpreterChangeType.Deselected, interpreter));
 
             // After the main interpreter goes away, the variables no longer point at its call
             // stack.
-            if (interpreterType == InterpreterType.Main)
+            if (interpreterType == InterpreterType.Robot)
             {
                 variables.SetCallStack(null);
             }
@@ -361,7 +362,6 @@ namespace BelneVel.KrlController
             memoryManager = new MemoryManager(model.Model);
             variables = new Variables(memoryManager);
             positionData = new PositionData(MotionExecution);
-            signals = new SignalData(memoryManager);
 
             // Every extension receives OnControllerCreated before any receives
             // OnControllerInitialized.
@@ -371,6 +371,8 @@ namespace BelneVel.KrlController
                     this,
                     new KrlControllerCreationContext(memoryManager, MotionExecution, model.Model));
             }
+
+            signals = new SignalData(memoryManager);
 
             foreach (IKrlControllerExtension extension in controllerExtensions)
             {
@@ -427,12 +429,12 @@ namespace BelneVel.KrlController
                 // Submits get their own SubmitMotionExecution wrapper; only Main drives the
                 // controller's motion execution directly.
                 IMotionExecution motionExecution =
-                    interpreterType != InterpreterType.Main
+                    interpreterType != InterpreterType.Robot
                         ? SubmitMotionExecution.ForMotionExecution(MotionExecution)
                         : (IMotionExecution)MotionExecution;
                 // Main is never throttled; submits use the current SubmitThrottlingAction, read at
                 // selection time.
-                var submitThrottlingAction = interpreterType == InterpreterType.Main ? (Action)null : SubmitThrottlingAction;
+                var submitThrottlingAction = interpreterType == InterpreterType.Robot ? (Action)null : SubmitThrottlingAction;
                 IUninitializedKrlInterpreter originalInterpreter = KrlInterpreterBuilder
                     .ForFunction(krlModule.SourceFile.MainFunction)
                     .WithInterpreterType(interpreterType.ToKrlInterpreterInterpreterType())
@@ -453,9 +455,9 @@ namespace BelneVel.KrlController
                 // The interpreter is registered and announced before controller extensions are
                 // notified, so they can already find it through GetInterpreter.
                 interpreters.Add(interpreterType, interpreter);
-                OnInterpretersChanged(new InterpetersChangedEventArgs(InterpreterChangeType.Added, interpreter));
+                OnInterpretersChanged(new InterpetersChangedEventArgs(InterpreterChangeType.Selected, interpreter));
 
-                if (interpreterType == InterpreterType.Main)
+                if (interpreterType == InterpreterType.Robot)
                 {
                     variables.SetCallStack(originalInterpreter.CallStack);
                 }
@@ -466,7 +468,7 @@ namespace BelneVel.KrlController
             {
                 // The failure is recorded as a controller message and then rethrown, so callers
                 // still see the exception.
-                AddMessage(MessageSeverity.Error, e.Message);
+                AddMessage(MessageSeverity.Acknowledgment, e.Message);
 
                 throw;
             }
@@ -497,7 +499,7 @@ namespace BelneVel.KrlController
             // Maps each submit interpreter type to the system variable that names its module.
             var submits = new Dictionary<InterpreterType, string>
             {
-                {InterpreterType.Submit, "$PRO_I_O_SYS"},
+                {InterpreterType.Submit1, "$PRO_I_O_SYS"},
                 {InterpreterType.Submit2, "$PRO_I_O_PROC_ID3"},
                 {InterpreterType.Submit3, "$PRO_I_O_PROC_ID4"},
                 {InterpreterType.Submit4, "$PRO_I_O_PROC_ID5"},
@@ -516,7 +518,7 @@ namespace BelneVel.KrlController
                 }
                 catch (Exception e)
                 {
-                    AddMessage(MessageSeverity.Error, e.Message);
+                    AddMessage(MessageSeverity.Acknowledgment, e.Message);
                 }
             }
         }

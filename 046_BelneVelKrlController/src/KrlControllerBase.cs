@@ -11,6 +11,7 @@ using BelneVel.KrlInterpreter;
 using BelneVel.KrlInterpreter.Memory;
 using BelneVel.KrlInterpreter.MotionExecution;
 using InterpreterType = BelneVel.KrlController.Core.InterpreterType;
+using MessageSeverity = BelneVel.KrlController.Core.Messaging.MessageSeverity;
 
 namespace BelneVel.KrlController
 {

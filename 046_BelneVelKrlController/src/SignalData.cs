@@ -4,6 +4,7 @@ using System.Linq;
 using BelneVel.KrlController.Core.Signals;
 using BelneVel.KrlInterpreter;
 using BelneVel.KrlInterpreter.Memory;
+using SignalType = BelneVel.KrlController.Core.Signals.SignalType;
 
 namespace BelneVel.KrlController
 {
@@ -53,9 +54,9 @@ namespace BelneVel.KrlController
         {
             switch (type)
             {
-                case SignalType.Input:
+                case SignalType.DigitalInput:
                     return inputs.Length;
-                case SignalType.Output:
+                case SignalType.DigitalOutput:
                     return outputs.Length;
                 default:
                     return 0;
@@ -67,9 +68,9 @@ namespace BelneVel.KrlController
         {
             switch (type)
             {
-                case SignalType.Input:
+                case SignalType.DigitalInput:
                     return inputs.GetValue(index);
-                case SignalType.Output:
+                case SignalType.DigitalOutput:
                     return outputs.GetValue(index);
                 default:
                     return null;
@@ -81,10 +82,10 @@ namespace BelneVel.KrlController
         {
             switch (type)
             {
-                case SignalType.Input:
-                    return new Signal(index, SignalType.Input, inputs.GetValue(index));
-                case SignalType.Output:
-                    return new Signal(index, SignalType.Output, outputs.GetValue(index));
+                case SignalType.DigitalInput:
+                    return new Signal(index, SignalType.DigitalInput, inputs.GetValue(index));
+                case SignalType.DigitalOutput:
+                    return new Signal(index, SignalType.DigitalOutput, outputs.GetValue(index));
                 default:
                     throw new ArgumentOutOfRangeException(nameof(index), index, $"No {type} with index {index} found");
             }
@@ -95,10 +96,10 @@ namespace BelneVel.KrlController
         {
             switch (type)
             {
-                case SignalType.Input:
-                    return GetValues(inputs, SignalType.Input).AsReadOnly();
-                case SignalType.Output:
-                    return GetValues(outputs, SignalType.Output).AsReadOnly();
+                case SignalType.DigitalInput:
+                    return GetValues(inputs, SignalType.DigitalInput).AsReadOnly();
+                case SignalType.DigitalOutput:
+                    return GetValues(outputs, SignalType.DigitalOutput).AsReadOnly();
                 default:
                     return Enumerable.Empty<Signal>().ToList().AsReadOnly();
             }
@@ -125,10 +126,10 @@ namespace BelneVel.KrlController
         {
             switch (type)
             {
-                case SignalType.Input:
+                case SignalType.DigitalInput:
                     inputs.SetValue(value, index);
                     break;
-                case SignalType.Output:
+                case SignalType.DigitalOutput:
                     outputs.SetValue(value, index);
                     break;
                 default:
@@ -179,7 +180,7 @@ namespace BelneVel.KrlController
             {
                 foreach (int index in change.Indices)
                 {
-                    RaiseChanged(SignalType.Input, index, change.NewValue, change.OldValue);
+                    RaiseChanged(SignalType.DigitalInput, index, change.NewValue, change.OldValue);
                 }
             }
         }
@@ -190,7 +191,7 @@ namespace BelneVel.KrlController
             {
                 foreach (int index in change.Indices)
                 {
-                    RaiseChanged(SignalType.Output, index, change.NewValue, change.OldValue);
+                    RaiseChanged(SignalType.DigitalOutput, index, change.NewValue, change.OldValue);
                 }
             }
         }

@@ -15,6 +15,7 @@ namespace BelneVel.KrlController.Core
         DefaultProgramSelection = 1 << 3,
         MessageAcknowledgement = 1 << 4,
         VariableUpdate = 1 << 5,
-        PositionDataUpdate = 1 << 6
+        PositionDataUpdate = 1 << 6,
+        All = SetStepMode | Breakpoints | SubmitSelection | DefaultProgramSelection | MessageAcknowledgement | VariableUpdate | PositionDataUpdate
     }
 }

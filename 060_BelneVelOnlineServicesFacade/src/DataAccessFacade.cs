@@ -175,7 +175,7 @@ namespace BelneVel.OnlineServicesFacade
         {
             var req = new RequestReadDataAccess { Identifiers = new[] { identifier } };
 
-            Contracts.DataAccess.ResponseReadDataAccess res = ExecuteRequest(p => p.Read(req), "Read");
+            BelneVel.Contracts.DataAccess.ResponseReadDataAccess res = ExecuteRequest(p => p.Read(req), "Read");
 
             // Returns null if the service sends back no values; any values beyond the first are
             // discarded.
@@ -186,7 +186,7 @@ namespace BelneVel.OnlineServicesFacade
         {
             var request = new RequestWriteDataAccess { DataValues = new[] { value } };
 
-            Contracts.DataAccess.ResponseWriteDataAccess res = ExecuteRequest(p => p.Write(request), "Write");
+            BelneVel.Contracts.DataAccess.ResponseWriteDataAccess res = ExecuteRequest(p => p.Write(request), "Write");
 
             // Returns null both when Errors is null and when it is empty, so null means no error
             // was reported for the value.

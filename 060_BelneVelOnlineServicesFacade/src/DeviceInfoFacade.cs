@@ -442,7 +442,7 @@ namespace BelneVel.OnlineServicesFacade
 
       // The firmware version string is parsed, not the Version property checked above; if parsing
       // fails, the decision falls to the type test.
-      Contracts.Version version = Contracts.Version.ExtendedParse(fullDeviceInfo.FirmwareVersion, out _);
+      BelneVel.Contracts.Version version = BelneVel.Contracts.Version.ExtendedParse(fullDeviceInfo.FirmwareVersion, out _);
 
       // Firmware 8.2.50 or later is current: 8.2.49 is not, while 8.3.0 and 9.0.0 are.
       if (version != null && (version.Major > 8 || version.Major == 8 && (version.Minor > 2 || version.Minor == 2 && version.Revision >= 50)))

@@ -5,8 +5,8 @@ namespace BelneVel.OnlineServicesFacade
     using System.IO;
     using System.Linq;
     using CoreUtil.IO;
-    using Contracts.DeviceInfoService;
-    using Contracts.FileHandling;
+    using BelneVel.Contracts.DeviceInfoService;
+    using BelneVel.Contracts.FileHandling;
     using JetBrains.Annotations;
 
     /// <summary>

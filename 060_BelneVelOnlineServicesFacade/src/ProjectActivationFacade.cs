@@ -17,7 +17,6 @@ using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.CoreUtil;
 using BelneVel.CoreUtil.ExceptionHandling;
 using BelneVel.CoreUtil.Logging;
-using BelneVel.CoreUtil.Utility;
 using BelneVel.OnlineServicesFacade.Implementation;
 using BelneVel.Services;
 
@@ -756,7 +755,7 @@ namespace BelneVel.OnlineServicesFacade
                 if (handle == WaitHandle.WaitTimeout)
                 {
                     onlineLogger.WriteError($"Asynchronous operation was not finished within {timeOut} in project activation client.");
-                    throw new OnlineServiceFaultException(ExceptionHandler.CreateErrorInfo(ExceptionSource.Client, ErrorCode.ClientSiteTimeOut));
+                    throw new OnlineServiceFaultException(ExceptionHandler.CreateErrorInfo(ExceptionSource.Client, ErrorCode.ClientSiteTimeOut, null));
                 }
 
                 if (handle == handles.Count - 1)

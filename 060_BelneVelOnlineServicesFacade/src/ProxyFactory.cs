@@ -102,7 +102,7 @@ namespace BelneVel.OnlineServicesFacade
                 throw new ArgumentOutOfRangeException(nameof(serviceName), $"The service with name {serviceName} could not be found in configuration.");
             }
 
-            string url = ProxyFactoryHelper.CreateUrl("net.tcp", this.Target.BaseAddress, serviceInfoElement.Port, serviceInfoElement.EndpointName);
+            string url = ProxyFactoryHelper.CreateUrl("net.tcp", this.Target.BaseAddress, serviceInfoElement.Port, serviceInfoElement.EndpointName).AbsoluteUri;
             // The expected service identity is fixed and does not depend on the target address.
             var endpointIdentity = new DnsEndpointIdentity("Example Robotics Corp");
             var endpointAddress = new EndpointAddress(new Uri(url), endpointIdentity);

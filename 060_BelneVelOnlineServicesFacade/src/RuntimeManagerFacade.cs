@@ -1,7 +1,6 @@
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.Contracts.RuntimeManager;
 using BelneVel.CoreUtil.ExceptionHandling;
-using BelneVel.DiscoveryService.Implementation;
 using BelneVel.OnlineServicesFacade.Implementation;
 using System;
 using System.Collections.Generic;

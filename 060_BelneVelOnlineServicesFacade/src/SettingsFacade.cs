@@ -62,7 +62,7 @@ namespace BelneVel.OnlineServicesFacade
             }
 
             return ExecuteRequest(
-                p => p.BeginGet(request, OnInvocationCompleted, new AsyncStateInternal(userCallback, asyncState)),
+                p => p.BeginGet(request, OnInvocationCompleted, new AsyncStateInternal(userCallback, asyncState, null)),
                 completionMethodName);
         }
 
@@ -84,7 +84,7 @@ namespace BelneVel.OnlineServicesFacade
             }
 
             return ExecuteRequest(
-                p => p.BeginSet(request, OnInvocationCompleted, new AsyncStateInternal(userCallback, asyncState)),
+                p => p.BeginSet(request, OnInvocationCompleted, new AsyncStateInternal(userCallback, asyncState, null)),
                 completionMethodName);
         }
 

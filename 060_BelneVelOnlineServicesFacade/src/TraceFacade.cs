@@ -14,12 +14,12 @@ namespace BelneVel.OnlineServicesFacade
         {
         }
 
-        public TraceFacade(Contracts.DeviceInfoService.DeviceInfo target)
+        public TraceFacade(BelneVel.Contracts.DeviceInfoService.DeviceInfo target)
             : this(target, null)
         {
         }
 
-        public TraceFacade(Contracts.DeviceInfoService.DeviceInfo target, ICredentialProvider credentialProvider)
+        public TraceFacade(BelneVel.Contracts.DeviceInfoService.DeviceInfo target, ICredentialProvider credentialProvider)
             : base(target, credentialProvider)
         {
         }
@@ -30,7 +30,7 @@ namespace BelneVel.OnlineServicesFacade
         }
 
         public TraceFacade(string targetAddress, ICredentialProvider credentialProvider)
-            : this(new Contracts.DeviceInfoService.DeviceInfo
+            : this(new BelneVel.Contracts.DeviceInfoService.DeviceInfo
                    {
                        BaseAddress = targetAddress
                    }, credentialProvider)

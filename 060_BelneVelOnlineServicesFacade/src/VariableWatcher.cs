@@ -32,7 +32,7 @@ namespace BelneVel.OnlineServicesFacade
         #region Constructors
 
         public VariableWatcher(DeviceInfo deviceInfo)
-            : this(deviceInfo, null)
+            : this(deviceInfo, (ICredentialProvider)null)
         { }
 
 

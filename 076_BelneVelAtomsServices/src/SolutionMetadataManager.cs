@@ -74,7 +74,10 @@ namespace BelneVel.AtomsServices
             ContainedCatalogs,
             CreatingToolVersion,
             EditingToolVersion,
-            ProjectLeaseTime
+            ProjectLeaseTime,
+            DeployedDeviceIdentifier,
+            DeviceId,
+            LeaseTime,
         }
 
         #endregion

@@ -7,6 +7,7 @@ using BelneVel.Dtms.Common;
 using BelneVel.Dtms.Common.Xml.Eni;
 using BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
 using BelneVel.Dtms.Common.Xml.FDTEtherCatEniChannelParameterSchema;
+using Variable = BelneVel.Dtms.Common.Xml.Eni.Variable;
 using System.Globalization;
 
 namespace BelneVel.Dtms.EtherCatEni

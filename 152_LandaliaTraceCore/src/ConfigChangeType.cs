@@ -23,6 +23,26 @@ namespace Landalia.Trace.Core
 		/// <summary>
 		/// Visibility of the trace channel
 		/// </summary>
-		ChannelVisualization
+		ChannelVisualization,
+
+		/// <summary>
+		/// A robot was selected: the diagram is completely reinitialized
+		/// </summary>
+		FullReInit,
+
+		/// <summary>
+		/// A channel was added in the diagram configuration: axes and lines are reinitialized
+		/// </summary>
+		DiagramConfigChanged,
+
+		/// <summary>
+		/// The channel subset of the diagram configuration changed
+		/// </summary>
+		DiagramSubsetConfigChanged,
+
+		/// <summary>
+		/// The channel range of the diagram configuration changed
+		/// </summary>
+		DiagramRangeConfigChanged
 	}
 }

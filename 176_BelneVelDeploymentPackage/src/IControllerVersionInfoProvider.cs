@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BelneVel.BrisaLio.OptionPackages.Logic;
 using BelneVel.DeploymentPackage.OptionPackage;
 
 namespace BelneVel.DeploymentPackage

@@ -9,7 +9,6 @@
  using BelneVel.AtomsServices;
  using BelneVel.AtomsServicesInterfaces;
  using BelneVel.Contracts;
- using BelneVel.Contracts.Configuration;
  using BelneVel.Contracts.Deployment;
  using BelneVel.CoreUtil;
  using BelneVel.CoreUtil.ExceptionHandling;

@@ -72,7 +72,7 @@ namespace BelneVel.ProjectExtractor
     {
       // This instance is created here with the object store from this component, not by the
       // container.
-      TypeLoader.Register<AtomsServicesInterfaces>(new AtomsServicesComponent(ObjectStore)).WithLifetime(Lifetime.Singleton);
+      TypeLoader.Register<BelneVel.AtomsServicesInterfaces.IAtomsServices>(new AtomsServicesComponent(ObjectStore)).WithLifetime(Lifetime.Singleton);
       TypeLoader.Register<IFileSystemAccess, FileSystemAccess>().WithLifetime(Lifetime.Singleton);
       TypeLoader.Register<ILogger>(ProjectExtractorLogger.Instance).WithLifetime(Lifetime.Singleton);
       TypeLoader.Register<IExtractor, Extractor>().WithLifetime(Lifetime.Singleton);

@@ -7,7 +7,7 @@ namespace Syritia.UIFramework
     /// <summary>
     /// The window of an open editor.
     /// </summary>
-    public interface IEditorFrame2
+    public interface IEditorFrame2 : IServiceProvider
     {
         event EventHandler Closed;
 

@@ -7,5 +7,9 @@ namespace Syritia.UIFramework
     /// </summary>
     public interface ISyritiaStatusBarPanelCollection2 : IEnumerable<ISyritiaStatusBarPanel2>
     {
+        /// <summary>
+        /// Adds a new empty panel to the status bar.
+        /// </summary>
+        ISyritiaStatusBarPanel2 CreatePanel();
     }
 }

@@ -1,9 +1,9 @@
 // Stand-in for the FDT 1.x COM interop interfaces (the vendor interop assembly is not available here): only the members this code calls.
 namespace Jigfdt.Fdt100
 {
-    public interface IFdtContainer
+    public interface IFdtContainer : IFdtTopology
     {
-        IDtm GetDtmForSystemTag(string systemTag);
+        new IDtm GetDtmForSystemTag(string systemTag);
 
         string GetXmlSchemaPath();
 

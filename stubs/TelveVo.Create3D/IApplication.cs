@@ -10,5 +10,7 @@ namespace TelveVo.Create3D
         event EventHandler<LayoutClosedEventArgs> LayoutClosed;
 
         ISimulation Simulation { get; }
+        bool IsInHeadlessMode { get; }
+        IWorld World { get; }
     }
 }

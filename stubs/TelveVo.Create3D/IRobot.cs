@@ -4,5 +4,7 @@ namespace TelveVo.Create3D
     public interface IRobot : INamed
     {
         ISimComponent Component { get; }
+        IRobotExecutor Executor { get; }
+        IRobotController RobotController { get; }
     }
 }

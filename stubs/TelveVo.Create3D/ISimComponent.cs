@@ -4,5 +4,10 @@ namespace TelveVo.Create3D
     public interface ISimComponent
     {
         IBehavior GetBehavior(BehaviorType type);
+        string Name { get; }
+        IComponentMetadata ComponentMetadata { get; }
+        ISimNode RootNode { get; }
+        ISimProperty GetProperty(string name);
+        IRobot GetRobot();
     }
 }

@@ -6,5 +6,9 @@ namespace TelveVo.Create3D
     public interface ISimulation
     {
         event EventHandler SimulationStarted;
+        event EventHandler SimulationReset;
+        bool IsRunning { get; }
+        void ScheduleCallback(double delay, SimEventSchedulingOrder order, Action<double> callback);
+        void Update();
     }
 }

@@ -55,8 +55,40 @@ namespace BelneVel.Contracts.Deployment
     /// Hide an existing file by abbreviation from visibility
     /// </summary>
     [EnumMember]
-    HiddenExecute
+    HiddenExecute,
 
     #endregion
+    [EnumMember]
+    Added,
+    [EnumMember]
+    ChildrenModified,
+    [EnumMember]
+    DeactivatedWithUserIntervention,
+    [EnumMember]
+    FileManipulation,
+    [EnumMember]
+    InstalledPackage,
+    [EnumMember]
+    Modified,
+    [EnumMember]
+    NoModification,
+    [EnumMember]
+    OptionInstall,
+    [EnumMember]
+    OptionUninstall,
+    [EnumMember]
+    Removed,
+    [EnumMember]
+    RestoreUserFiles,
+    [EnumMember]
+    Unchanged,
+    [EnumMember]
+    Unknown,
+    [EnumMember]
+    UpdateDowngrade,
+    [EnumMember]
+    UserFiles,
+    [EnumMember]
+    WriteKrcInfo,
   }
 }

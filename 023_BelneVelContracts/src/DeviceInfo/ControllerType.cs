@@ -40,6 +40,12 @@ namespace BelneVel.Contracts.DeviceInfo
     [EnumMember]
     NVC,
     [EnumMember]
-    CellTierController
+    CellTierController,
+    [EnumMember]
+    TP,
+    [EnumMember]
+    VIRTUAL,
+    [EnumMember]
+    RSIVIRTUAL,
   }
 }

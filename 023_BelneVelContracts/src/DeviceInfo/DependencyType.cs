@@ -45,6 +45,10 @@ namespace BelneVel.Contracts.DeviceInfo
     ControllerVersion,
 
     [EnumMember]
-    Software
+    Software,
+    [EnumMember]
+    OptionPackage,
+    [EnumMember]
+    Requires,
   }
 }

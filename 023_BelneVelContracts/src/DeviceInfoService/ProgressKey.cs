@@ -136,7 +136,17 @@ namespace BelneVel.Contracts.DeviceInfoService
     /// if you want to keep alive the activation/installation process.
     /// </summary>
     [EnumMember]
-    KeepAlive
+    KeepAlive,
+    [EnumMember]
+    CreateProgressInstallPackage,
+    [EnumMember]
+    CreateProgressRollbackFailedPackage,
+    [EnumMember]
+    CreateProgressRollbackPackage,
+    [EnumMember]
+    CreatingListOfModifications,
+    [EnumMember]
+    SyncingSytemTime
     
     #endregion
   }

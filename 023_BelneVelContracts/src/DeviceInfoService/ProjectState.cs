@@ -26,5 +26,14 @@ namespace BelneVel.Contracts.DeviceInfoService
     Error,
     [EnumMember]
     Rollback,
+    [EnumMember]
+    Processing,
+    [EnumMember]
+    Canceled,
+    NotReady = None,
+    PrepareCompleted = ReadyForInstallation,
+    Installed = ReadyForActivation,
+    Activated = Active,
+    Selected = Active,
   }
 }

@@ -16,6 +16,14 @@ namespace BelneVel.Contracts.Discovery
     Remove,
     Change,
     Create = Add,
-    Delete = Remove
+    Delete = Remove,
+    NoChanges = None,
+    Unchanged = None,
+    Added = Add,
+    Removed = Remove,
+    Modified = Change,
+    Updated = Change,
+    Cleared = Reset,
+    ProbeFinished = Finished
   }
 }

@@ -20,6 +20,8 @@ namespace BelneVel.Contracts.FileHandling
     /// <summary>
     /// Must stay the OR of all flags, 0xF.
     /// </summary>
-    All = Md5Checksum | KrlModuleInfo | FileLength | FileProperties
+    All = Md5Checksum | KrlModuleInfo | FileLength | FileProperties,
+    CheckMd5 = Md5Checksum,
+    Files = FileLength | FileProperties
   }
 }

@@ -138,7 +138,13 @@ namespace BelneVel.Contracts.ProjectMonitoring
         /// UPS to reinit its LANDALIA resources.
         /// </summary>
         [EnumMember]
-        LandaliaInlineForm = 0x8
+        LandaliaInlineForm = 0x8,
+
+        [EnumMember]
+        InitKRC = 0x10,
+
+        [EnumMember]
+        InitKOP = 0x20
     }
 
 }

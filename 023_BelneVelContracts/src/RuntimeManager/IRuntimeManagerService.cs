@@ -337,7 +337,10 @@ namespace BelneVel.Contracts.RuntimeManager
         /// </summary>
         /// <remarks>This value is only internally used.</remarks>
         [System.Runtime.Serialization.EnumMember]
-        None = -1
+        None = -1,
+
+        [System.Runtime.Serialization.EnumMember]
+        All = -2
     }
 
     /// <summary>
@@ -446,6 +449,8 @@ namespace BelneVel.Contracts.RuntimeManager
         /// The last statement of the program is processed the program is located in a HALT statement.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        End = 5
+        End = 5,
+
+        Inactive = Free
     }
 }

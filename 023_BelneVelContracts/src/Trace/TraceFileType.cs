@@ -12,6 +12,8 @@ namespace BelneVel.Contracts.Trace
         TraceConfig,
 
         [EnumMember]
-        Trace
+        Trace,
+
+        TraceResult = Trace
     }
 }

@@ -2,10 +2,8 @@ namespace BelneVel.ProjectGenerator.Implementation
 {
     using System;
 
-    using Syritia.ObjectStore.ProjectDomain;
 
     using BelneVel.Atoms;
-    using BelneVel.Atoms.Model.AtomProject;
     using BelneVel.AtomsServicesInterfaces;
     using BelneVel.CoreUtil.ExceptionHandling;
     using BelneVel.Contracts;
@@ -15,7 +13,6 @@ namespace BelneVel.ProjectGenerator.Implementation
     using BelneVel.ProjectGenerator.Action;
     using BelneVel.ProjectGenerator.Mappings;
     using BelneVel.AtomsServices.Interfaces;
-    using BelneVel.AtomsServicesInterfaces.Undo;
 
     /// <summary>
     /// Reads device info from a target controller and uploads a project's deployment package to it.

@@ -466,7 +466,7 @@ namespace BelneVel.ProjectGenerator.Implementation
 			{
 				kssPath = kssMapping.Parameters["KSSPath"];
 			}
-			else if (TheApplication.CurrentToolGuid == AccessRights.KnownTools.WorkVisual)
+			else if (TheApplication.CurrentToolGuid == BelneVel.AtomsServices.AccessRights.KnownTools.WorkVisual)
 			{
 				// the current implementation uses the version number to search for version configuration folders.
 				return GetLatestKssSetupDirectory(kssMapping, Environment.KSSRoot);

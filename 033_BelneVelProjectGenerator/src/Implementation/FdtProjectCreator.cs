@@ -9,7 +9,6 @@ using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.Commands;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.CoreUtil;
-using BelneVel.CoreUtil.Enum;
 using BelneVel.CoreUtil.ExceptionHandling;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.IO;
@@ -852,7 +851,7 @@ namespace BelneVel.ProjectGenerator.Implementation
             //extract version number
             string barcode = this.environment.GetParameter("Barcode");
 
-            ArticleInfo articleInfo = BarcodeParser.Parse(barcode);
+            BarcodeParameter articleInfo = BarcodeParser.Parse(barcode);
 
             //get the corresponding xml file
             string pathToArticleInfoCsv = SapInputReader.CreateBsiFullPath(new FileSystemAccess(), this.environment, environment.BsiCsvPaths, articleInfo.ArticleNumber);

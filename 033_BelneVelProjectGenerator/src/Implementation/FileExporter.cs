@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 
+using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.Commands;
 using BelneVel.AtomsServices.Interfaces;

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 
 using BelneVel.ProjectGenerator.Mappings;
-using BelneVel.SafetyConfig.Common;
 
 namespace BelneVel.ProjectGenerator.Implementation
 {

@@ -220,6 +220,11 @@ namespace BelneVel.ProjectGenerator.Implementation
             WriteLog(messageFormat, id, TraceEventType.Warning, args);
         }
 
+        internal static void WriteWarning(string messageFormat, params object[] args)
+        {
+            WriteWarning(messageFormat, 0, args);
+        }
+
         #endregion
     }
 }

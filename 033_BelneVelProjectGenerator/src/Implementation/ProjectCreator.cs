@@ -237,7 +237,7 @@ namespace BelneVel.ProjectGenerator.Implementation
 
       // Components already present, for example defaults kept by the synchronization step, make
       // this action a no-op.
-      if (parentDeviceController.ControllerComponents.Contains(addControllerComponentAction.Mapping.CatalogElement))
+      if (parentDeviceController.ControllerComponents.Contains(((ElementMapping)addControllerComponentAction.Mapping).CatalogElement))
       {
         // If controller component is already part of controller, do nothing here, it is fine
         return;

@@ -9,9 +9,7 @@ namespace BelneVel.ProjectGenerator.Implementation
     using BelneVel.AtomsServicesInterfaces;
     using BelneVel.Atoms;
     using BelneVel.Atoms.Device;
-    using BelneVel.Atoms.ProjectGeneration;
     using BelneVel.CoreUtil.ExceptionHandling;
-    using BelneVel.OnlineVerifier;
     using BelneVel.ProjectGenerator.Action;
     using System;
     using System.Collections.Generic;

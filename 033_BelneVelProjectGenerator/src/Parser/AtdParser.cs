@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using JetBrains.Annotations;
 using BelneVel.CoreUtil;
-using BelneVel.CoreUtil.AdapterCode;
 using BelneVel.CoreUtil.ExceptionHandling;
 
 namespace BelneVel.ProjectGenerator.Parser

@@ -1,6 +1,5 @@
 using JetBrains.Annotations;
 using BelneVel.CoreUtil.ExceptionHandling;
-using BelneVel.Hydra.FDT.CabinetAware.CabinetInitialization;
 using System.IO;
 using System.Text.RegularExpressions;
 

@@ -37,8 +37,29 @@ namespace BelneVel.Atoms.Device
         OnCopy = 0x20,
         [EnumMember]
         DefaultFile = 0x40,
+        [EnumMember]
+        Generated = 0x80,
+        [EnumMember]
+        Negotiable = 0x100,
+        [EnumMember]
+        Updated = 0x200,
+        [EnumMember]
+        DataOnlyForReconfiguration = 0x400,
+        [EnumMember]
+        NotAdditional = 0x800,
+        [EnumMember]
+        SimpleFile = 0x1000,
+        [EnumMember]
+        Deployment = 0x2000,
+        [EnumMember]
+        Target = 0x4000,
+        [EnumMember]
+        TargetOutput = 0x8000,
         Automatically = Automatic,
         AddedAutomatically = Automatic,
         External = SavedExternal,
+        ExternalFile = SavedExternal,
+        [EnumMember]
+        AddToDevice = 0x10000,
     }
 }

@@ -9,5 +9,6 @@ namespace BelneVel.Atoms.Device
         Communication = 1,
         Gateway = 2,
         Device = 3,
+        Master = 4,
     }
 }

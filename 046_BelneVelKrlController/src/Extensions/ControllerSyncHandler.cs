@@ -20,6 +20,7 @@ using BelneVel.KrlInterpreter.MotionExecution;
 using BelneVel.KrlInterpreter.Processing;
 using BelneVel.KrlInterpreter.Processing.Statements;
 using BelneVel.KrlInterpreter.Processing.SystemCalls;
+using InterpreterType = BelneVel.KrlController.Core.InterpreterType;
 
 namespace BelneVel.KrlController.Extensions
 {
@@ -334,7 +335,7 @@ namespace BelneVel.KrlController.Extensions
 
             // The action may already have run at registration, in which case it is not reported as
             // enqueued.
-            if (action.State == MotionActionState.Queued)
+            if (action.State == MotionActionState.Planned)
                 Logger.Trace(this.Name + " enqueued sync point '" + syncLabel.Id + "' into motion queue.");
         }
 
@@ -419,14 +420,14 @@ namespace BelneVel.KrlController.Extensions
         {
             try
             {
-                var interpreter = target.Controller.GetInterpreter(InterpreterType.KRLInterpreter);
+                var interpreter = target.Controller.GetInterpreter(InterpreterType.Robot);
                 switch (command.Action)
                 {
                     case InterpreterCommandAction.Run:
                         // RUN takes a program name with optional trailing parentheses. For
                         // example, "RUN MAIN()" selects "MAIN".
                         var lineName = command.Argument.TrimEnd('(', ')');
-                        ((KrlControllerBase) target.Controller).Select(InterpreterType.KRLInterpreter, lineName);
+                        ((KrlControllerBase) target.Controller).Select(InterpreterType.Robot, lineName);
                         break;
                     case InterpreterCommandAction.Stop:
                         if (interpreter == null) return true;
@@ -435,10 +436,10 @@ namespace BelneVel.KrlController.Extensions
                         return true;
                     case InterpreterCommandAction.Cancel:
                         // CANCEL refuses to deselect while the target interpreter is running.
-                        if (interpreter.State == InterpreterState.Running)
+                        if (interpreter.State == InterpreterState.Active)
                             return false;
 
-                        target.Controller.Deselect(InterpreterType.KRLInterpreter);
+                        target.Controller.Deselect(InterpreterType.Robot);
                         return true;
                     case InterpreterCommandAction.Reset:
                         interpreter.Reset();
@@ -650,7 +651,7 @@ namespace BelneVel.KrlController.Extensions
         {
             // In Execute mode the take blocks on the real token; in any other mode a fast
             // non-blocking take is tried first.
-            if (executeMode == MotionActionExecuteMode.Execute)
+            if (executeMode == MotionActionExecuteMode.MainRun)
             {
                 this.TakeWorkspace(context, spaceId, cancellationToken);
                 return;
@@ -748,14 +749,14 @@ namespace BelneVel.KrlController.Extensions
             return false;
         }
 
-        private static WaitSimulateCancellation SetCurrentWaitToWorkspaceWait(IInvocationContext context,
+        private WaitSimulateCancellation SetCurrentWaitToWorkspaceWait(IInvocationContext context,
             string workSpaceName, CancellationToken cancellationToken)
         {
             var simulateCancellation = new WaitSimulateCancellation(cancellationToken);
 
             var wait = new Wait(
                 (IKrlStatement) context.Interpreter.CallStack.CurrentStep.Statement,
-                WaitType.WorkspaceSemaphore,
+                WaitType.WorkSpace,
                 TimeSpan.Zero,
                 () => { simulateCancellation.Simulate(); })
             {

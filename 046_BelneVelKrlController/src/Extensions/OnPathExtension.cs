@@ -3,6 +3,7 @@ using BelneVel.KrlController.Core;
 using BelneVel.KrlInterpreter;
 using BelneVel.KrlInterpreter.Motion;
 using BelneVel.KrlInterpreter.Memory;
+using InterpreterType = BelneVel.KrlInterpreter.InterpreterType;
 
 namespace BelneVel.KrlController.Extensions
 {

@@ -84,7 +84,7 @@ namespace BelneVel.KrlController.Extensions
             RoboTeamSyncManager.UnregisterController(controller);
         }
 
-        public override void OnInterpreterCreated(IKrlController controller, KrlController.Core.IInterpreter interpreter, KrlInterpreter.IKrlInterpreter krlInterpreter)
+        public override void OnInterpreterCreated(IKrlController controller, Core.IInterpreter interpreter, KrlInterpreter.IKrlInterpreter krlInterpreter)
         {
             EnsureNotDisposed();
 
@@ -118,7 +118,7 @@ namespace BelneVel.KrlController.Extensions
             krlInterpreter.SystemCallManager.RegisterMotionSyncHandler(syncHandler);
         }
 
-        public override void OnInterpreterDisposing(IKrlController controller, KrlController.Core.IInterpreter interpreter, KrlInterpreter.IKrlInterpreter krlInterpreter)
+        public override void OnInterpreterDisposing(IKrlController controller, Core.IInterpreter interpreter, KrlInterpreter.IKrlInterpreter krlInterpreter)
         {
             if (Disposed)
             {

@@ -7,7 +7,6 @@ using System.Threading;
 using BelneVel.Krl2.Contracts;
 using BelneVel.KrlInterpreter;
 using BelneVel.KrlInterpreter.Motion;
-using BelneVel.KrlInterpreter.SyncLabels;
 
 namespace BelneVel.KrlController.Extensions
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BelneVel.KrlInterpreter.SyncLabels;
 
 namespace BelneVel.KrlController.Extensions
 {

@@ -360,17 +360,17 @@ namespace BelneVel.KrlController.Memory
             EvaluateError = null;
 
             // evaluate
-            if (currentMemoryValues.Any(r => r.GetState(Requesters.Default) == MemoryValueState.Released))
+            if (currentMemoryValues.Any(r => r.GetState(Requesters.Default) == MemoryValueState.Disposed))
             {
                 State = MonitorState.VariableNotExists;
                 SetValues(null, null);
                 return;
             }
 
-            if (currentMemoryValues.Any(r => r.GetState(Requesters.Default) == MemoryValueState.Unvalued))
+            if (currentMemoryValues.Any(r => r.GetState(Requesters.Default) == MemoryValueState.Uninitialized))
             {
                 State = MonitorState.VariableUnitialized;
-                SetValues(null, CreateVariable(VariableState.Unvalued, null));
+                SetValues(null, CreateVariable(VariableState.Uninitialized, null));
                 return;
             }
 
@@ -388,7 +388,7 @@ namespace BelneVel.KrlController.Memory
                         // array without indices
                         State = MonitorState.Evaluated;
                         SetValues(null, 
-                            CreateVariable(VariableState.Valid, array));
+                            CreateVariable(VariableState.Initialized, array));
                         return;
                     }
                 }
@@ -397,7 +397,7 @@ namespace BelneVel.KrlController.Memory
                 evaluator.CreateEvaluation(expression, expression.GetResultingType()).TryGetValue(null, currentScope, Requesters.Default, out value);
 
                 State = MonitorState.Evaluated;
-                SetValues(null, CreateVariable(VariableState.Valid, value));
+                SetValues(null, CreateVariable(VariableState.Initialized, value));
             }
             catch (Exception e)
             {

@@ -29,21 +29,21 @@ namespace BelneVel.KrlController.Messaging
         {
             Wait = wait;
             Id = GetNextId();
-            Severity = MessageSeverity.Warning;
+            Severity = MessageSeverity.Wait;
 
             switch (wait.WaitType)
             {
-                case WaitType.Wait:
+                case WaitType.WaitFor:
                     // Wait and Time types assume the statement is the matching KRL type; any other
                     // cast throws.
                     Text = string.Format(Resources.WaitFor, ((IKrlWaitFor)wait.WaitStatement).Expression.ToKrl());
                     break;
-                case WaitType.Time:
+                case WaitType.WaitSec:
                     Text = string.Format(Resources.WaitSec, ((IKrlWaitSecStatement)wait.WaitStatement).Seconds.ToKrl());
                     break;
-                case WaitType.WorkspaceNotFree:
-                case WaitType.TransformationPending:
-                case WaitType.Timeout:
+                case WaitType.WorkSpace:
+                case WaitType.ProgSync:
+                case WaitType.MotionSync:
                     Text = wait.WaitMessage;
                     break;
                 default:

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using BelneVel.KrlController.Core.IO;
 using BelneVel.Krl2;
+using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.ErrorHandling;
 using BelneVel.Krl2.Parsing;
 
@@ -35,7 +36,7 @@ namespace BelneVel.KrlController.Model
         {
             // Listing files runs on a worker thread; parsing below stays on the calling context.
             List<IKrlFileInfo> files = await Task.Run(() => fileSystem.GetAllFiles().ToList());
-            KrlModel model = new KrlModel(new DefaultErrorStrategy(), new SystemModulesProvider());
+            KrlModel model = new KrlModel(new DefaultErrorStrategy(), new SystemModulesProvider(), null, false);
 
             var modules = new Dictionary<string, KrlFileModuleMap>(StringComparer.InvariantCultureIgnoreCase);
 
@@ -51,7 +52,7 @@ namespace BelneVel.KrlController.Model
 
                     // A .dat file maps to the module's data file and any other file to its source
                     // file, so both halves of a module get separate entries.
-                    var modelFile = ".dat".Equals(Path.GetExtension(file.FullPath), System.StringComparison.InvariantCultureIgnoreCase)
+                    IKrlFile modelFile = ".dat".Equals(Path.GetExtension(file.FullPath), System.StringComparison.InvariantCultureIgnoreCase)
                         ? module.DatFile
                         : module.SourceFile;
 
@@ -77,7 +78,7 @@ namespace BelneVel.KrlController.Model
                     {
                         var m = Model.Parse(file.FullPath, stream);
 
-                        var modelFile = ".dat".Equals(Path.GetExtension(file.FullPath), System.StringComparison.InvariantCultureIgnoreCase)
+                        IKrlFile modelFile = ".dat".Equals(Path.GetExtension(file.FullPath), System.StringComparison.InvariantCultureIgnoreCase)
                             ? m.DatFile
                             : m.SourceFile;
 

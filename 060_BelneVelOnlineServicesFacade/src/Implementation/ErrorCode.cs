@@ -20,6 +20,8 @@ namespace BelneVel.OnlineServicesFacade.Implementation
     InvalidCredentials          = 104,
     NoCredentialsAvailable      = 105,
     SecurityValidation          = 106,
-    SecurityValidationClockSkew = 107
+    SecurityValidationClockSkew = 107,
+    InvalidSignatureToken       = 108,
+    InvalidSecurityToken        = 109
   }
 }

@@ -47,7 +47,7 @@ namespace BelneVel.ProjectAnalysis.Analyzers
 
             // The configured digital I/O count is the MaxCount of the hardware I/O resource, keyed
             // by the enum name as a string.
-            int numberOfDigitalIOs = deviceController.Resources[PredefinedResourceList.HardwareIO.ToString()].MaxCount;
+            int numberOfDigitalIOs = deviceController.Resources[PredefinedResourceList.DigitalInputs.ToString()].MaxCount;
             // Materialized once, because the list is used both for the membership test and to
             // build one solution per supported count.
             List<int> supportedIoNumbers = atomsServices.GetSupportedIoNumbers(deviceController, deviceController.FirmwareVersion).ToList();

@@ -82,22 +82,22 @@ namespace BelneVel.ProjectAnalysis.Analyzers
                                 // available; if it is still available afterwards, the close was
                                 // not completed and the application stays open.
                                 if ((this.closeSolutionCommand.GetCommandState(null)
-                                     & Syritia.Components.CommandState.Available)
-                                    == Syritia.Components.CommandState.Available)
+                                     & Syritia.Components.CommandStates.Available)
+                                    == Syritia.Components.CommandStates.Available)
                                 {
                                     this.closeSolutionCommand.Execute(null);
                                 }
 
                                 if ((this.closeSolutionCommand.GetCommandState(null)
-                                     & Syritia.Components.CommandState.Available)
-                                    == Syritia.Components.CommandState.Available)
+                                     & Syritia.Components.CommandStates.Available)
+                                    == Syritia.Components.CommandStates.Available)
                                 {
                                     return false;
                                 }
                             }
 
                             // The application is also closed when no close command exists.
-                            this.extensionManager.CloseApplication(fExcludeSelf: true);
+                            this.extensionManager.CloseApplication(restart: true);
                             return true;
                         },
                         null));

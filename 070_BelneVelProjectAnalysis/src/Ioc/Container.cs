@@ -387,7 +387,7 @@ namespace BelneVel.ProjectAnalysis.Ioc
     {
       switch (entry.Lifetime)
       {
-        case Lifetime.Transient:
+        case Lifetime.None:
           // A transient entry runs a factory on every call. A singleton entry returns its stored
           // instance.
           return entry.FactoryMethods.Last()(this);

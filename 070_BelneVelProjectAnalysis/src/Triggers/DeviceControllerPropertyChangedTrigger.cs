@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using BelneVel.CoreUtil.Cells;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using BelneVel.Atoms.Device;

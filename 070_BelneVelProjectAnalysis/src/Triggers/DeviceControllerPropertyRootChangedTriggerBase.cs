@@ -1,13 +1,11 @@
 using System;
 using System.ComponentModel;
-using Syritia.ComponentModel;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServicesInterfaces;
-using BelneVel.CoreUtil.Events;
 using BelneVel.ProjectAnalysis.Contracts;
 
 namespace BelneVel.ProjectAnalysis.Triggers

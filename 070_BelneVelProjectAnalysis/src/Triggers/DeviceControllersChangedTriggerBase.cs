@@ -1,9 +1,7 @@
 namespace BelneVel.ProjectAnalysis.Triggers
 {
     using System;
-    using ComponentModel;
     using Contracts;
-    using CoreUtil.Events;
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Linq;
@@ -11,7 +9,6 @@ namespace BelneVel.ProjectAnalysis.Triggers
     using Syritia.ObjectStore.DomainObjects;
     using Syritia.ObjectStore.Model;
     using BelneVel.Atoms;
-    using BelneVel.Atoms.Cells;
     using BelneVel.Atoms.Device;
     using BelneVel.AtomsServicesInterfaces;
 

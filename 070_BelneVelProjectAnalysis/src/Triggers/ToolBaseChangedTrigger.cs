@@ -1,4 +1,3 @@
-using BelneVel.Atoms.Cells;
 using System.Collections.Generic;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;

@@ -1,4 +1,4 @@
-using Landalia.Trace.Core.Model.ChannelVisualization;
+using static Landalia.Trace.Core.Model.ChannelVisualization;
 using System;
 using System.Globalization;
 using System.Windows.Data;

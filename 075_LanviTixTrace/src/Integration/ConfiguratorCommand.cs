@@ -27,7 +27,7 @@ namespace LanviTix.Trace.Integration
         private bool isChecked;
 
         [ImportingConstructor]
-        internal ConfiguratorCommand([Import] IApplication application) : base("TraceSettingsPlugin", Landalia.Trace.Ui.Properties.Resources.tooltip_settingPanel_header, Sim.Trace.Icons.IconNames.SettingsIcon, null, "ToggleButton", false, true)
+        internal ConfiguratorCommand([Import] IApplication application) : base("TraceSettingsPlugin", Landalia.Trace.Ui.Properties.Resources.tooltip_settingPanel_header, Icons.IconNames.SettingsIcon, null, "ToggleButton", false, true)
         {
             // Subscribes before the headless check, so the close handler is hooked even when no UI
             // is set up.

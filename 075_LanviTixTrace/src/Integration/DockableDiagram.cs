@@ -32,7 +32,7 @@ namespace LanviTix.Trace.Integration
         private readonly LayoutAdapter layoutAdapter;
         private DiagramView view;
         private readonly XamDockManager dockingManager;
-        private readonly IMessenger messenger = Constants.Messenger;
+        private readonly IMessenger messenger = Landalia.Trace.Core.Constants.Messenger;
         private bool isEnabled;
         #endregion
 

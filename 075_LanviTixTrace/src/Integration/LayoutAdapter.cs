@@ -6,10 +6,11 @@ using LanviTix.ProgrammingCore;
 using Landalia.Trace.Core;
 using Landalia.Trace.Core.Message;
 using Landalia.Trace.Core.Model;
-using Landalia.Trace.Core.Model.ChannelVisualization;
-using Landalia.Trace.Core.Model.RecordStore;
-using Landalia.Trace.Core.Model.RecordStore.RecordCollection;
+using static Landalia.Trace.Core.Model.ChannelVisualization;
+using static Landalia.Trace.Core.Model.RecordStore;
+using static Landalia.Trace.Core.Model.RecordStore.RecordCollection;
 using Landalia.Trace.Core.Model.Serialization;
+using Channel = Landalia.Trace.Core.Model.Channel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,7 +61,7 @@ namespace LanviTix.Trace.Integration
 
             // These subscriptions are never removed here, so the adapter stays reachable from the
             // world, the selection manager and the static theme event as long as they live.
-            GetService<IObjectStore>(componentFramework).Solution.SolutionSaving += SolutionSaving;
+            componentFramework.GetService<IObjectStore>().Solution.SolutionSaving += SolutionSaving;
             application.World.ComponentAdded += ComponentAdded;
             application.World.ComponentRemoving += ComponentRemoving;
             selectionManager.SelectionChanged += SelectionChanged;
@@ -400,7 +401,7 @@ namespace LanviTix.Trace.Integration
             }
         }
 
-        private void ApplicationThemeChanged(object sender, ThemeChangedEventArgs e) => messenger.Send(new ValueChangedMessage<string>(Constants.ApplicationThemeChanged));
+        private void ApplicationThemeChanged(object sender, ThemeChangedEventArgs e) => messenger.Send(new ValueChangedMessage<string>(Landalia.Trace.Core.Constants.ApplicationThemeChanged));
 
         private void SolutionSaving(object sender, SolutionCancelEventArgs e)
         {

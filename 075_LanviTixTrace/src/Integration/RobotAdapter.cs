@@ -1,6 +1,6 @@
 using LanviTix.ProgrammingCore.Execution;
 using Landalia.Trace.Core.Model;
-using Landalia.Trace.Core.Model.ChannelVisualization;
+using static Landalia.Trace.Core.Model.ChannelVisualization;
 using BelneVel.KrlInterpreter.MotionExecution;
 using System;
 using System.Collections.Generic;

@@ -95,11 +95,11 @@ namespace LanviTix.Trace.Integration
 			UpdateIsChecked(p1);
 			if (IsChecked)
 			{
-				Message.TraceEnabled.Send(messenger);
+				Landalia.Trace.Core.Message.TraceEnabled.Send(messenger);
 			}
 			else
 			{
-				Message.TraceDisabled.Send(messenger);
+				Landalia.Trace.Core.Message.TraceDisabled.Send(messenger);
 			}
 
 			EventMng.Publish(new ActionItemExecutedMessage(this));

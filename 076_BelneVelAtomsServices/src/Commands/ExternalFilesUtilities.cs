@@ -724,7 +724,7 @@ namespace BelneVel.AtomsServices.Commands
     /// </summary>
     /// <param name="externalFile">ExternalFile</param>
     /// <returns>Saved MD5Hash</returns>
-    public static string SaveMD5Hash(IExternalFile externalFile)
+    public static string SaveMD5Hash(this IExternalFile externalFile)
     {
       IObjectStore objectStore = externalFile.GetService<IObjectStore>();
       // CreateProperty is used rather than a setter, so calling this on a file that already has

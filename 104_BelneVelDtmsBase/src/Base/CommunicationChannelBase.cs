@@ -464,7 +464,7 @@ namespace BelneVel.Dtms.Base.Base
         {
             lock (this)
             {
-                return this.Invoke(this.SetChildrenAddresses, dtmDeviceList);
+                return this.Owner.Invoke(SetChildrenAddresses, dtmDeviceList);
             }
         }
 

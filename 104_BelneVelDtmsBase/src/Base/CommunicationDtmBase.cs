@@ -102,6 +102,19 @@ namespace BelneVel.Dtms.Base.Base
 
         #region DtmBase
 
+        // A communication DTM is the root of its bus and has no parent channel: it never builds or
+        // answers connect and disconnect frames, so going on- or offline only involves its own
+        // channels.
+        public override bool Connected(IXmlSerializable fieldbusFrame) => true;
+
+        public override bool Disconnected(IXmlSerializable fieldbusFrame) => true;
+
+        public override IXmlSerializable CreateConnectRequest() => null;
+
+        public override IXmlSerializable CreateDisconnectRequest() => null;
+
+        public override IXmlSerializable ParseFieldbusFrame(string fieldbusFrame) => null;
+
         /// <summary>
         /// Gets the device identification information.
         /// </summary>

@@ -987,7 +987,7 @@ namespace BelneVel.Dtms.Base.Base
                     if (GetType().GetOptionalAttribute<DeveloperUseOnlyAttribute>() == null)
                         isUseable = true;
                     else
-                        isUseable = Extensions.IsUseable;
+                        isUseable = HelperClasses.Extensions.IsUseable;
                 }
 
                 return isUseable.Value;
@@ -2485,7 +2485,7 @@ namespace BelneVel.Dtms.Base.Base
         /// </summary>
         public System.Windows.Forms.DialogResult MessageBox(string textResource, string titleResource,
             System.Windows.Forms.MessageBoxIcon icon, System.Windows.Forms.MessageBoxButtons buttons,
-            System.Windows.Forms.MessageBoxDefaultButton defaultButton, object[] parameters)
+            System.Windows.Forms.MessageBoxDefaultButton defaultButton, params object[] parameters)
         {
             switch (UserMessage(textResource, titleResource, icon, buttons, defaultButton, parameters).resultMessage)
             {

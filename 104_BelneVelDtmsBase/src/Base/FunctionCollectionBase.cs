@@ -642,7 +642,7 @@ namespace BelneVel.Dtms.Base.Base
                 // Methods marked DeveloperUseOnly are included only when Extensions.IsUseable is
                 // set.
                 if ((functionAttribute != null) &&
-                    ((method.GetOptionalAttribute<DeveloperUseOnlyAttribute>() == null) || (Extensions.IsUseable)))
+                    ((method.GetOptionalAttribute<DeveloperUseOnlyAttribute>() == null) || (HelperClasses.Extensions.IsUseable)))
                     {
                     // A function method must return bool and take no parameters; anything else
                     // stops the whole reset with a DtmException.
@@ -661,7 +661,7 @@ namespace BelneVel.Dtms.Base.Base
             foreach (var functionReferenceAttribute in ownerType.GetAttributes<FunctionReferenceAttribute>())
             {
                 if ((functionReferenceAttribute.UserInterface.GetOptionalAttribute<DeveloperUseOnlyAttribute>() == null) ||
-                    (Extensions.IsUseable))
+                    (HelperClasses.Extensions.IsUseable))
                 {
                     Add(new UserFunction(Owner, functionReferenceAttribute));
                 }

@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using JetBrains.Annotations;
 using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.Description;
-using BelneVel.Dtms.Base.Globalization;
 using BelneVel.Dtms.Base.HelperClasses;
 using BelneVel.Dtms.Base.Invokation;
 using BelneVel.Dtms.Base.Persistency;
@@ -753,7 +752,7 @@ namespace BelneVel.Dtms.Base.Base
                     }
                 case UnsupportedReason.KBus:
                     {
-                        DtmMessageNotifier.NotifyWarning("Base_UnsupportedDeviceDescription", ignoreAttribute.Name, Resources.Base_UnsupportedReasonKBus);
+                        DtmMessageNotifier.NotifyWarning("Base_UnsupportedDeviceDescription", ignoreAttribute.Name, Resources.Resources.Base_UnsupportedReasonKBus);
                         break;
                     }
                 default:

@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using BelneVel.Dtms.Base.Globalization;
 
 using BelneVel.Dtms.Base.UserInterface;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Infrastructure;

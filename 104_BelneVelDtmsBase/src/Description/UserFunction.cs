@@ -379,7 +379,7 @@ namespace BelneVel.Dtms.Base.Description
 		private class EmptyFunctionCollection : FunctionCollectionBase
 		{
 			public EmptyFunctionCollection()
-				: base(readOnly: true)
+				: base(isReadOnly: true)
 			{
 			}
 
@@ -434,7 +434,7 @@ namespace BelneVel.Dtms.Base.Description
 		private class SubfunctionCollection : FunctionCollectionBase
 		{
 			public SubfunctionCollection(UserFunction owner)
-				: base(readOnly: false)
+				: base(isReadOnly: false)
 			{
 				Owner = owner;
 			}

@@ -8,7 +8,7 @@ using BelneVel.Dtms.Base.Persistency;
 using BelneVel.Dtms.Common;
 using BelneVel.Dtms.Common.Tci.Tpf;
 using BelneVel.Dtms.Common.Xml.DTMParameterSchema;
-using BelneVel.Dtms.Common.Communication;
+using Module = BelneVel.Dtms.Common.Tci.Tpf.Module;
 
 namespace BelneVel.Dtms.Base.EngineeringInterfaces
 {

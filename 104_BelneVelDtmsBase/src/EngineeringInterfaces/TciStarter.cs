@@ -6,7 +6,6 @@ using Jigfdt.Fdt100;
 using BelneVel.Dtms.Base.Description;
 using BelneVel.Dtms.Base.HelperClasses;
 using BelneVel.Dtms.Common;
-using BelneVel.Dtms.Common.Communication;
 using BelneVel.Dtms.Common.Tci.Tpf;
 
 namespace BelneVel.Dtms.Base.EngineeringInterfaces
@@ -77,7 +76,7 @@ namespace BelneVel.Dtms.Base.EngineeringInterfaces
                 WorkingDirectory = WorkingDirectory
             };
             var list = new List<Subsystem>();
-            foreach (var channel in ChannelProvider.GetChannels())
+            foreach (IFdtChannel channel in ChannelProvider.GetChannels())
             {
                 var communicationChannel = channel as IFdtCommunication;
                 if (communicationChannel != null)

@@ -393,11 +393,11 @@ namespace BelneVel.Dtms.Base.EngineeringInterfaces
                     Name = "C2",
                     OptionalFeatures = null
                 },
-                DocumentInfo = new DocumentInfo
+                DocumentInfo = new global::BelneVel.Dtms.Common.Tci.Tpf.DocumentInfo
                 {
                     Version = "1.1"
                 },
-                General = new General
+                General = new global::BelneVel.Dtms.Common.Tci.Tpf.General
                 {
                     BusCategory = null,
                     CommServerProgID = null,

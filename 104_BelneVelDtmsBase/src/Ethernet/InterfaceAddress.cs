@@ -63,7 +63,7 @@ namespace BelneVel.Dtms.Base.Ethernet
         return null;
       }
 
-      var structure = Convert<SocketAddress>(address);
+      var structure = Convert<WinPcap.SocketAddress>(address);
       switch (structure.family) {
         case 2: // IPv4
           // The bytes are read in host order, which is little-endian on Windows and matches what

@@ -43,7 +43,7 @@ namespace BelneVel.Dtms.Base.HelperClasses
         /// <typeparam name="type">type of attribute</typeparam>
         /// <param name="member">derived from <c>System.Reflection.ICustomAttributeProvider</c></param>
         /// <returns></returns>
-        public static type[] GetAttributes<type>(ICustomAttributeProvider member) where type : Attribute
+        public static type[] GetAttributes<type>(this ICustomAttributeProvider member) where type : Attribute
         {
             // inherit true also returns attributes declared on base classes, so a derived class
             // sees markers of its ancestors unless the attribute sets Inherited false.
@@ -211,7 +211,7 @@ namespace BelneVel.Dtms.Base.HelperClasses
         /// <typeparam name="type">type of attribute</typeparam>
         /// <param name="member">derived from <c>System.Reflection.ICustomAttributeProvider</c></param>
         /// <returns></returns>
-        public static type GetOptionalAttribute<type>(ICustomAttributeProvider member) where type : Attribute
+        public static type GetOptionalAttribute<type>(this ICustomAttributeProvider member) where type : Attribute
         {
             IList<type> attributes = GetAttributes<type>(member);
 
@@ -449,7 +449,7 @@ namespace BelneVel.Dtms.Base.HelperClasses
         /// <param name="type">Type to scan for properties with a specific attribute.</param>
         /// <param name="attributeType">Attribute type to scan <paramref name="type"/> for.</param>
         /// <returns>Dictionary with property names as keys and <see cref="PropertyInfo"/> objects as values for <paramref name="type"/>.</returns>
-        public static IDictionary<string, PropertyInfo> GetPropertiesWithAttribute(Type type, Type attributeType)
+        public static IDictionary<string, PropertyInfo> GetPropertiesWithAttribute(this Type type, Type attributeType)
         {
             IDictionary<string, PropertyInfo> propertiesWithAttribute = new Dictionary<string, PropertyInfo>();
             // GetProperties with no binding flags returns public instance and static properties
@@ -473,7 +473,7 @@ namespace BelneVel.Dtms.Base.HelperClasses
         /// </summary>
         /// <param name="properties">IEnumerable to scan for decorated properties with a DtmVariableAttribute.</param>
         /// <returns>Dictionary with alternative variable names as keys and <see cref="PropertyInfo"/> objects as values for <paramref name="properties"/>.</returns>
-        public static IDictionary<string, PropertyInfo> GetDictionaryOfAlternativePropertyNames(IEnumerable<PropertyInfo> properties)
+        public static IDictionary<string, PropertyInfo> GetDictionaryOfAlternativePropertyNames(this IEnumerable<PropertyInfo> properties)
         {
             Dictionary<string, PropertyInfo> alternativePropertiesWithAttribute = new Dictionary<string, PropertyInfo>();
             Type atttributeType = typeof(Attributes.DtmVariableAttribute);

@@ -56,7 +56,7 @@ namespace BelneVel.Dtms.Base.HelperClasses
                     {
                         try
                         {
-                            Overrun(this, EventArgs.Empty);
+                            Overrun(this, System.EventArgs.Empty);
                         }
                         catch (Exception)
                         {}

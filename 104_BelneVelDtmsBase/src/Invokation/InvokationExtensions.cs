@@ -64,7 +64,7 @@ namespace BelneVel.Dtms.Base.Invokation
             if (handler == null)
                 return;
 
-            Fire(dtm.DtmMessageNotifier, handler.GetInvocationList(), new object[] { dtm, EventArgs.Empty });        
+            Fire(dtm.DtmMessageNotifier, handler.GetInvocationList(), new object[] { dtm, System.EventArgs.Empty });        
         }
 
         [CLSCompliant(false)]
@@ -77,7 +77,7 @@ namespace BelneVel.Dtms.Base.Invokation
 
             // Here the sender is the owned object, not its owner; only the logger comes from the
             // owner.
-            Fire(sender.Owner.DtmMessageNotifier, handler.GetInvocationList(), new object[] { sender, EventArgs.Empty });
+            Fire(sender.Owner.DtmMessageNotifier, handler.GetInvocationList(), new object[] { sender, System.EventArgs.Empty });
         }
 
         public static void Fire(this IExceptionLogger sender, EventHandler handler)
@@ -85,7 +85,7 @@ namespace BelneVel.Dtms.Base.Invokation
             if (handler == null)
                 return;
 
-            Fire(sender, handler.GetInvocationList(), new object[] { sender, EventArgs.Empty });
+            Fire(sender, handler.GetInvocationList(), new object[] { sender, System.EventArgs.Empty });
         }
 
         #endregion Firing events

@@ -8,6 +8,7 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.Base;
+using BelneVel.Dtms.Common;
 using BelneVel.Dtms.Common.Xml;
 using BelneVel.Dtms.Common.Xml.DTMParameterSchema;
 

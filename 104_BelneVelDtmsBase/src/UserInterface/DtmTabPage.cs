@@ -363,7 +363,7 @@ namespace BelneVel.Dtms.Base.UserInterface
                     return;
                 modified = value;
                 if (OnModifiedChanged != null)
-                    OnModifiedChanged(this, EventArgs.Empty);
+                    OnModifiedChanged(this, System.EventArgs.Empty);
             }
         }
 
@@ -381,7 +381,7 @@ namespace BelneVel.Dtms.Base.UserInterface
                     return;
                 isValid = value;
                 if (OnIsValidChanged != null)
-                    OnIsValidChanged(this, EventArgs.Empty);
+                    OnIsValidChanged(this, System.EventArgs.Empty);
             }
         }
 

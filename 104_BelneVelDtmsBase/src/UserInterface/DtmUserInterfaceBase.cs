@@ -15,7 +15,6 @@ using BelneVel.AtomsServices;
 using BelneVel.CoreUtil;
 using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.Base;
-using BelneVel.Dtms.Base.DataTypes;
 using BelneVel.Dtms.Base.Description;
 using BelneVel.Dtms.Base.EventArgs;
 using BelneVel.Dtms.Base.Interfaces;
@@ -160,7 +159,7 @@ namespace BelneVel.Dtms.Base.UserInterface{
 
                 isValid = value;
 
-                this.Fire(OnIsValidChanged);
+                ((IExceptionLogger)this).Fire(OnIsValidChanged);
             }
         }
 
@@ -460,12 +459,12 @@ namespace BelneVel.Dtms.Base.UserInterface{
         {
             UIServices.SetBusyState();
 
-            return this.Invoke(Init, invokeId, functionCall, dtm);
+            return ((IExceptionLogger)this).Invoke(Init, invokeId, functionCall, dtm);
         }
 
         bool IDtmActiveXControl.PrepareToRelease()
         {
-            return this.Invoke(PrepareToRelease);
+            return ((IExceptionLogger)this).Invoke(PrepareToRelease);
         }
 
         #endregion

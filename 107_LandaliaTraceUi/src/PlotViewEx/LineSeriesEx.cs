@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Landalia.Trace.Core.Extensions;
 using OxyPlot;
 using OxyPlot.Series;
 

@@ -2,6 +2,7 @@ namespace Landalia.Trace.Ui.PlotViewEx {
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using CommunityToolkit.Mvvm.Messaging;
     using Core.Model;
     using OxyPlot;
     using OxyPlot.Axes;

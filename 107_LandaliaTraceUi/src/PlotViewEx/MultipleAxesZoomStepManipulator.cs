@@ -152,7 +152,7 @@ namespace Landalia.Trace.Ui.PlotViewEx {
             // keeps the starting MinValue and MaxValue.
             foreach (var lineSeries in PlotView.ActualModel.Series.OfType<LineSeries>()) {
                 if (lineSeries.Tag is Channel channel &&
-                    channel.Visualization.YAxis == ChannelVisualization.YAxisKind.PrimaryAxis) {
+                    channel.Visualization.YAxis == ChannelVisualization.YAxisKind.Primary) {
                     primaryMax = Math.Max(primaryMax, lineSeries.MaxY);
                     primaryMin = Math.Min(primaryMin, lineSeries.MinY);
                 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Landalia.Trace.Core.Extensions;
 using System.Windows;
 using System.Windows.Media;
 using OxyPlot;
@@ -238,7 +239,7 @@ public class PlotModelEx : PlotModel
         return Select(pointIndices, anchor, append: false, toggle: false, select: true, null, raiseEvents: true);
     }
 
-    public bool Select(IDictionary<ISelectableDataPointSeries, IList<int>> pointIndices, AnchorType anchor, bool append, bool toggle, bool select, ISelectableDataPointSeries? newAnchorPointSeries, bool raiseEvents)
+    public bool Select(IDictionary<ISelectableDataPointSeries, IList<int>> pointIndices, AnchorType anchor, bool append = false, bool toggle = false, bool select = true, ISelectableDataPointSeries? newAnchorPointSeries = null, bool raiseEvents = true)
     {
         bool flag = false;
         bool flag2 = false;

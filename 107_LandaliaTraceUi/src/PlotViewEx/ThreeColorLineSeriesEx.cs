@@ -2,6 +2,7 @@ namespace Landalia.Trace.Ui.PlotViewEx
 {
     using System;
     using System.Collections.Generic;
+    using Core.Extensions;
 
     using OxyPlot;
     using OxyPlot.Series;

@@ -268,9 +268,9 @@ namespace Landalia.Trace.Ui.ViewModel
         private ChannelVisualization Convert(ChannelViewModel channel, ChannelVisualization.YAxisKind yAxis)
         {
             // The right axis never shows limit ranges; only the left axis does.
-            if (yAxis == ChannelVisualization.YAxisKind.Right)
+            if (yAxis == ChannelVisualization.YAxisKind.Secondary)
                 return CreateSimple(channel, yAxis);
-            if (yAxis != ChannelVisualization.YAxisKind.Left)
+            if (yAxis != ChannelVisualization.YAxisKind.Primary)
                 throw new ArgumentOutOfRangeException(nameof(yAxis));
             switch (VisualizationKind)
             {
@@ -302,28 +302,28 @@ namespace Landalia.Trace.Ui.ViewModel
                 ranges = new ChannelVisualization.Ranges(
                     ColorPaletteManager.GetColorByIndex(DefaultColor),
                     channel.LineThickness,
-                    ChannelVisualization.YAxisKind.Left,
+                    ChannelVisualization.YAxisKind.Primary,
                     new ChannelVisualization.Range(UpperLimitValue, ColorPaletteManager.GetColorByIndex(HighColor)),
                     new ChannelVisualization.Range(LowerLimitValue, ColorPaletteManager.GetColorByIndex(HighColor)));
             else if (hasUpperLimit)
                 ranges = new ChannelVisualization.Ranges(
                     ColorPaletteManager.GetColorByIndex(DefaultColor),
                     channel.LineThickness,
-                    ChannelVisualization.YAxisKind.Left,
+                    ChannelVisualization.YAxisKind.Primary,
                     new ChannelVisualization.Range(UpperLimitValue, ColorPaletteManager.GetColorByIndex(HighColor)),
                     new ChannelVisualization.Range(UpperLimitValue, ColorPaletteManager.GetColorByIndex(DefaultColor)));
             else if (hasLowerLimit)
                 ranges = new ChannelVisualization.Ranges(
                     ColorPaletteManager.GetColorByIndex(DefaultColor),
                     channel.LineThickness,
-                    ChannelVisualization.YAxisKind.Left,
+                    ChannelVisualization.YAxisKind.Primary,
                     new ChannelVisualization.Range(LowerLimitValue, ColorPaletteManager.GetColorByIndex(DefaultColor)),
                     new ChannelVisualization.Range(LowerLimitValue, ColorPaletteManager.GetColorByIndex(HighColor)));
             else
                 ranges = new ChannelVisualization.Ranges(
                     ColorPaletteManager.GetColorByIndex(DefaultColor),
                     channel.LineThickness,
-                    ChannelVisualization.YAxisKind.Left,
+                    ChannelVisualization.YAxisKind.Primary,
                     new ChannelVisualization.Range(0.0, ColorPaletteManager.GetColorByIndex(DefaultColor)),
                     new ChannelVisualization.Range(0.0, ColorPaletteManager.GetColorByIndex(DefaultColor)));
             return ranges;

@@ -76,16 +76,16 @@ public class ConfiguratorViewModel : ObservableRecipient,
     /// notified.
     /// </summary>
     public void Receive(PropertyChangedMessage<ChannelViewModel> message) {
-        NotifyVisualizationChanged(ConfigChangeType.ComparisonCriteriaChanged);
+        NotifyVisualizationChanged(ConfigChangeType.DiagramSubsetConfigChanged);
     }
 
     public void Receive(PropertyChangedMessage<ChannelGroupViewModel> message) {
-        NotifyVisualizationChanged(ConfigChangeType.ComparisonCriteriaChanged);
+        NotifyVisualizationChanged(ConfigChangeType.DiagramRangeConfigChanged);
     }
 
     public void Receive(ValueChangedMessage<string> message) {
         if (message.Value == Constants.DiagramColorsUpdated) {
-            NotifyVisualizationChanged(ConfigChangeType.ComparisonCriteriaChanged);
+            NotifyVisualizationChanged(ConfigChangeType.DiagramSubsetConfigChanged);
         }
     }
 
@@ -161,7 +161,7 @@ public class ConfiguratorViewModel : ObservableRecipient,
         OnPropertyChanged(nameof(SelectedRobot));
         // Raised after the id is stored, because it is routed through SelectedRobot and would
         // otherwise reach the previous robot.
-        NotifyVisualizationChanged(ConfigChangeType.RobotSelected);
+        NotifyVisualizationChanged(ConfigChangeType.FullReInit);
         vm.Notify3DVisualizationChanged();
         vm.Notify3DSyncChanged();
     }
@@ -169,7 +169,7 @@ public class ConfiguratorViewModel : ObservableRecipient,
     private void UnselectSimulatedRobot() {
         selectedRobotId = null;
         OnPropertyChanged(nameof(SelectedRobot));
-        NotifyVisualizationChanged(ConfigChangeType.RobotSelected);
+        NotifyVisualizationChanged(ConfigChangeType.FullReInit);
     }
 
     private SimulatedRobotViewModel? FindRobot(Guid? robotId) {

@@ -156,7 +156,7 @@ namespace Landalia.Trace.Ui.ViewModel
                     // The secondary list leaves out the current primary, so it must be raised
                     // again whenever the primary changes.
                     OnPropertyChanged(nameof(SecondaryChannelGroups));
-                    NotifyVisualizationChanged(ConfigChangeType.NewChannelGroup);
+                    NotifyVisualizationChanged(ConfigChangeType.DiagramConfigChanged);
                 }
             }
         }
@@ -169,7 +169,7 @@ namespace Landalia.Trace.Ui.ViewModel
                 if (SetProperty(ref secondaryGroup, value))
                 {
                     OnPropertyChanged();
-                    NotifyVisualizationChanged(ConfigChangeType.NewChannelGroup);
+                    NotifyVisualizationChanged(ConfigChangeType.DiagramConfigChanged);
                 }
             }
         }
@@ -345,14 +345,14 @@ namespace Landalia.Trace.Ui.ViewModel
         /// Channels for the primary axis come first, then those for the secondary axis. The empty
         /// group is still asked for its channels.
         /// </summary>
-        private IEnumerable<Channel> CollectChannels(IEnumerable<ChannelConfiguration> channelConfigurations)
+        private IEnumerable<Core.Model.Channel> CollectChannels(IEnumerable<ChannelConfiguration> channelConfigurations)
         {
             // Collect channels for primary axis
             if (PrimaryGroup != null)
             {
                 foreach (var channel in PrimaryGroup.CollectChannels(
                     channelConfigurations,
-                    YAxisKind.PrimaryCategoryAxis))
+                    YAxisKind.Primary))
                 {
                     yield return channel;
                 }
@@ -363,7 +363,7 @@ namespace Landalia.Trace.Ui.ViewModel
             {
                 foreach (var channel in SecondaryGroup.CollectChannels(
                     channelConfigurations,
-                    YAxisKind.SecondaryCategoryAxis))
+                    YAxisKind.Secondary))
                 {
                     yield return channel;
                 }
@@ -392,9 +392,9 @@ namespace Landalia.Trace.Ui.ViewModel
             };
         }
 
-        private Channel Serialize(ChannelViewModel channel)
+        private Core.Model.Serialization.Channel Serialize(ChannelViewModel channel)
         {
-            return new Channel
+            return new Core.Model.Serialization.Channel
             {
                 ChannelName = channel.ChannelName,
                 ChannelGroupName = channel.ChannelGroupName,

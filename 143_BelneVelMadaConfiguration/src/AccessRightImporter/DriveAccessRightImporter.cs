@@ -8,8 +8,6 @@ using BelneVel.AtomsServices.Interfaces;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.Model;
 using JetBrains.Annotations;
-using BelneVel.Atoms.Datatypes;
-using BelneVel.CoreUtil.Extensions;
 
 namespace BelneVel.MadaConfiguration.AccessRightImporter
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Syritia.ObjectStore.DomainObjects;
 using JetBrains.Annotations;
-using BelneVel.Atoms.Attributes;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.Atoms.PhysicalObject;

@@ -5,7 +5,6 @@ using Syritia.ObjectStore.DomainObjects;
 using JetBrains.Annotations;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.KinematicMachine;
-using BelneVel.Atoms.KinematicMachine.KinematicNodes;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.AccessRights;
 using BelneVel.AtomsServices.ExtensionMethods;

@@ -8,7 +8,6 @@ using BelneVel.AtomsServices.AccessRights;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
-using BelneVel.MadaConfiguration.Extensions;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.KrcTypes;
 using BelneVel.MadaConfiguration.Model;

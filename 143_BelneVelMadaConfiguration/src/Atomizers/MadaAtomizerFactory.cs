@@ -12,7 +12,6 @@ using BelneVel.MadaConfiguration.Exceptions;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.Model;
 using BelneVel.MadaConfiguration.Parameters;
-using BelneVel.Notifier.Contracts;
 
 namespace BelneVel.MadaConfiguration.Atomizers
 {

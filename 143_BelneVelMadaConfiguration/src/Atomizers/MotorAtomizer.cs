@@ -6,15 +6,12 @@ using Syritia.ObjectStore.Model;
 using JetBrains.Annotations;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.AccessRights;
-using BelneVel.AtomsServices.ObjectStore;
 using BelneVel.Atoms;
-using BelneVel.Atoms.CodeGeneration;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.Model;
 using BelneVel.MadaConfiguration.Parameters;
 using BelneVel.MadaConfiguration.Parsing;
-using BelneVel.Notifier.Contracts;
 
 namespace BelneVel.MadaConfiguration.Atomizers
 {

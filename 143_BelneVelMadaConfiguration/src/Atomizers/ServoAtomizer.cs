@@ -4,14 +4,12 @@ using System.Linq;
 using Syritia.ObjectStore.DomainObjects;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.AccessRights;
-using BelneVel.AtomsServices.ObjectStore;
 using BelneVel.Atoms;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.Model;
 using BelneVel.MadaConfiguration.Parameters;
 using BelneVel.MadaConfiguration.Parsing;
-using BelneVel.Notifier.Contracts;
 
 namespace BelneVel.MadaConfiguration.Atomizers
 {

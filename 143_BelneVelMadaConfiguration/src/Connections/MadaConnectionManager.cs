@@ -10,7 +10,6 @@ using JetBrains.Annotations;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
-using BelneVel.Atoms.Variables;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.Algorithms.Topology;
 using BelneVel.AtomsServices.DeviceControllerServices;

@@ -4,12 +4,10 @@ using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.MadaConfiguration.Configuration;
-using BelneVel.MadaConfiguration.Constants;
 using BelneVel.MadaConfiguration.Helpers;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.Parsing;
 using JetBrains.Annotations;
-using BelneVel.Atoms.KinematicMachine.ServiceExtension;
 
 namespace BelneVel.MadaConfiguration.FileGenerators
 {

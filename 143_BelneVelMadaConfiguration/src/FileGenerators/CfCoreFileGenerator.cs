@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
-using BelneVel.Atoms.Device.Drives;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.ExtensionMethods;

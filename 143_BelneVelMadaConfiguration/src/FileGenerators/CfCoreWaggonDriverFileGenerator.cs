@@ -9,7 +9,6 @@ using BelneVel.MadaConfiguration.Database;
 using BelneVel.MadaConfiguration.Exceptions;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.Parsing;
-using BelneVel.MadaConfiguration.Parsing.Validation;
 using JetBrains.Annotations;
 
 namespace BelneVel.MadaConfiguration.FileGenerators

@@ -1,7 +1,5 @@
-using Landalia.Common;
 
 using BelneVel.Atoms.Device;
-using BelneVel.Atoms.Enums;
 using BelneVel.CoreUtil.ExceptionHandling;
 using BelneVel.MadaConfiguration.Exceptions;
 

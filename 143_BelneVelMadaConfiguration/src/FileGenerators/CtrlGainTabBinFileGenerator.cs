@@ -10,7 +10,6 @@ using BelneVel.AtomsServices.Commands;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.Parameters;
 using BelneVel.MadaConfiguration.Parsing;
-using BelneVel.MadaConfiguration.Services;
 
 namespace BelneVel.MadaConfiguration.FileGenerators
 {

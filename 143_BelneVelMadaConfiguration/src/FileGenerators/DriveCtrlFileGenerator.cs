@@ -1,6 +1,5 @@
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
-using BelneVel.MadaConfiguration.Data;
 using BelneVel.MadaConfiguration.Database;
 using BelneVel.MadaConfiguration.Exceptions;
 using BelneVel.MadaConfiguration.Interfaces;
@@ -9,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using BelneVel.MadaConfiguration.Parsing.Validation;
 
 namespace BelneVel.MadaConfiguration.FileGenerators
 {

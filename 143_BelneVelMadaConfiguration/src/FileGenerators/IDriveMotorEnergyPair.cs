@@ -1,6 +1,5 @@
 using BelneVel.Atoms;
 using BelneVel.Atoms.KinematicMachine;
-using BelneVel.MadaConfiguration.FileGenerators.Internal;
 using BelneVel.MadaConfiguration.Parsing;
 
 namespace BelneVel.MadaConfiguration.FileGenerators

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
-using BelneVel.MadaConfiguration.FileGenerators.Internal;
 using BelneVel.MadaConfiguration.Parsing;
 
 namespace BelneVel.MadaConfiguration.FileGenerators

@@ -13,7 +13,6 @@ using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.CoreUtil.Collections.Combinatorics;
-using BelneVel.CoreUtil.Tracing;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.KrcTypes;
 using BelneVel.MadaConfiguration.MachinesCatalog.Convert;
@@ -21,6 +20,7 @@ using BelneVel.MadaConfiguration.Model;
 using BelneVel.MadaConfiguration.Parsing;
 using BelneVel.MadaConfiguration.Properties;
 using BelneVel.MadaConfiguration.ViewModel;
+using SupplyVoltage = BelneVel.MadaConfiguration.KrcTypes.SupplyVoltage;
 
 namespace BelneVel.MadaConfiguration.FileGenerators {
     public class MadaControllerVerification : IMadaControllerVerification {

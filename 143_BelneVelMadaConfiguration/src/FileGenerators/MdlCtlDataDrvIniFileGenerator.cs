@@ -1,4 +1,3 @@
-using Landalia.Common;
 
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.Interfaces;
-using BelneVel.CoreUtil.Check;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.Parameters;
 using BelneVel.MadaConfiguration.Parsing;

@@ -7,7 +7,6 @@ using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices;
 using BelneVel.CoreUtil;
-using BelneVel.MadaConfiguration.AtomsExtensions;
 using BelneVel.MadaConfiguration.Atomizers;
 using BelneVel.MadaConfiguration.Configuration;
 using BelneVel.MadaConfiguration.Connections.AutoConfiguration;

@@ -8,7 +8,6 @@ using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices;
 using BelneVel.MadaConfiguration.Configuration;
-using BelneVel.MadaConfiguration.Constants;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.Parsing;
 

@@ -3,7 +3,6 @@ using BelneVel.AtomsServices.Interfaces;
 using BelneVel.AtomsServices.Interfaces.CodeGeneration;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
-using BelneVel.Atoms.QueryInterfaces;
 using BelneVel.CoreUtil.ExceptionHandling;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.Krl.CodeGeneration;

@@ -1,4 +1,3 @@
-using Landalia.Common;
 using System;
 using BelneVel.Atoms.Device;
 using BelneVel.MadaConfiguration.Helpers;

@@ -9,7 +9,6 @@ namespace BelneVel.MadaConfiguration.Helpers
     using System.Windows;
     using BelneVel.Atoms.Kinematic;
     using BelneVel.Atoms.PhysicalObject;
-    using BelneVel.Atoms.Presentation;
 
     /// <summary>
     /// Contains functions used for reading a tables of values from the clipboard. Used for copying values in a empty line from 

@@ -1,4 +1,3 @@
-using BelneVel.AtomsServices.ProxyService;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.MadaConfiguration.BrakeTest;

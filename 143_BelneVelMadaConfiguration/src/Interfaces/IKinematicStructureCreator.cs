@@ -3,7 +3,7 @@ namespace BelneVel.MadaConfiguration.Interfaces
     using Atoms.Kinematic;
     using Atoms.KinematicMachine;
     using AtomsServices.AccessRights;
-    using GarlatixTypes;
+    using KrcTypes;
     using System.Collections.Generic;
 
     public interface IKinematicStructureCreator

@@ -2,7 +2,7 @@ namespace BelneVel.MadaConfiguration.Interfaces
 {
     using System.Collections.Generic;
     using Atoms.KinematicMachine;
-    using GarlatixTypes;
+    using KrcTypes;
     using Model;
 
     /// <summary>

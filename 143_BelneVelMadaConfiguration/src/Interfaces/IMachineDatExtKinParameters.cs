@@ -1,6 +1,6 @@
 namespace BelneVel.MadaConfiguration.Interfaces
 {
-    using GarlatixTypes;
+    using KrcTypes;
     using Model;
 
     /// <summary>

@@ -2,7 +2,7 @@ namespace BelneVel.MadaConfiguration.Interfaces
 {
     using Atoms.Kinematic;
     using AtomsServices.KinematicMachineServices;
-    using GarlatixTypes;
+    using KrcTypes;
 
     /// <summary>
     /// Defines the Machine.dat file parameters

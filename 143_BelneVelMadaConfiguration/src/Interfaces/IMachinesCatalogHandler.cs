@@ -3,7 +3,7 @@ namespace BelneVel.MadaConfiguration.Interfaces
     using AtomsServices.DeviceControllerServices;
     using Landalia.MachineConfig.Catalogs;
     using Landalia.MachineConfig.Catalogs.Supply;
-    using GarlatixTypes;
+    using KrcTypes;
     using System;
     using System.Collections.Generic;
 

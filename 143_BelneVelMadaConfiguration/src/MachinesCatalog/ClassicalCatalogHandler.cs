@@ -10,6 +10,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog
     using KrcTypes;
     using Landalia.MachineConfig.Catalogs;
     using Landalia.MachineConfig.Catalogs.Supply;
+    using ICatalog = Syritia.ObjectStore.Model.ICatalog;
 
     /// <summary>
     /// Lists machines held directly in an object-store catalog or project. It has no supply or

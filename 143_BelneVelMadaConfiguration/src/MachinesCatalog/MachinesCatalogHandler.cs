@@ -10,6 +10,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog
     using Landalia.MachineConfig.Catalogs.Machines;
     using Landalia.MachineConfig.Catalogs.Supply;
     using Landalia.MachineConfig.Model;
+    using SupplyVoltage = BelneVel.MadaConfiguration.KrcTypes.SupplyVoltage;
 
     /// <summary>
     /// Works on a compact catalog; machines are rebuilt on every call, and only the image cache is

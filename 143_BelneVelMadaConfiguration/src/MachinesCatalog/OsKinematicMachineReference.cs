@@ -17,6 +17,7 @@ using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.KrcTypes;
 using BelneVel.MadaConfiguration.MachinesCatalog.Convert;
 using BelneVel.MadaConfiguration.ViewModel;
+using SupplyVoltage = BelneVel.MadaConfiguration.KrcTypes.SupplyVoltage;
 using ConversionExtensions = BelneVel.MadaConfiguration.MachinesCatalog.Convert.ConvertExtensions;
 
 namespace BelneVel.MadaConfiguration.MachinesCatalog

@@ -8,6 +8,7 @@ using BelneVel.Atoms.KinematicMachine;
 using Landalia.MachineConfig;
 using BelneVel.Atoms.Device;
 using BelneVel.MadaConfiguration.MachinesCatalog.Convert;
+using SupplyVoltage = BelneVel.MadaConfiguration.KrcTypes.SupplyVoltage;
 using ConversionExtensions = BelneVel.MadaConfiguration.MachinesCatalog.Convert.ConvertExtensions;
 
 namespace BelneVel.MadaConfiguration.MachinesCatalog

@@ -12,6 +12,7 @@ using Landalia.MachineConfig.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SupplyVoltage = BelneVel.MadaConfiguration.KrcTypes.SupplyVoltage;
 
 namespace BelneVel.MadaConfiguration.MachinesCatalog
 {

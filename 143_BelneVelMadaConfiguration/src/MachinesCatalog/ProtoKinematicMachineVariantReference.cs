@@ -14,6 +14,7 @@ using Landalia.MachineConfig.Catalogs.Machines;
 using Landalia.MachineConfig.Model;
 using System;
 using System.Text;
+using SupplyVoltage = BelneVel.MadaConfiguration.KrcTypes.SupplyVoltage;
 
 namespace BelneVel.MadaConfiguration.MachinesCatalog
 {

@@ -2,7 +2,6 @@ namespace BelneVel.MadaConfiguration.Model
 {
   using System;
   using System.Collections.Generic;
-  using Landalia.CoreUtilities;
   using BelneVel.Atoms;
   using BelneVel.Atoms.KinematicMachine;
   using BelneVel.MadaConfiguration.Exceptions;

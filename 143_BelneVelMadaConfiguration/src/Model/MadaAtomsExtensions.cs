@@ -1,7 +1,6 @@
 using JetBrains.Annotations;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
-using BelneVel.Atoms.Expert;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices.ExtensionMethods;
 

@@ -32,7 +32,6 @@ using BelneVel.MadaConfiguration.Helpers;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.KrcTypes;
 using BelneVel.MadaConfiguration.MachinesCatalog.Convert;
-using BelneVel.MadaConfiguration.Model.Atomizers;
 using BelneVel.MadaConfiguration.Parameters;
 using BelneVel.MadaConfiguration.Parsing;
 using BelneVel.MadaConfiguration.Tracing;

@@ -1,7 +1,6 @@
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices.AccessRights;
 using BelneVel.AtomsServices.Interfaces;
-using BelneVel.Common.ViewModelBase.Visualization;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.KrcTypes;
 using BelneVel.MadaConfiguration.Model;

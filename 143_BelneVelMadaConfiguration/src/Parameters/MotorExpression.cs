@@ -3,12 +3,9 @@ using System.IO;
 using Syritia.Components;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.AtomsServices.AccessRights;
-using BelneVel.AtomsServices.Converters;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.MadaConfiguration.Interfaces;
-using BelneVel.MadaConfiguration.Resources;
 using BelneVel.AtomsServices;
-using BelneVel.AtomsServices.Helper;
 using BelneVel.Atoms;
 
 namespace BelneVel.MadaConfiguration.Parameters

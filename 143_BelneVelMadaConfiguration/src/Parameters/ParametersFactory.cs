@@ -1,9 +1,6 @@
 using BelneVel.Atoms;
-using BelneVel.Atoms.Base;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
-using BelneVel.Atoms.Material;
-using BelneVel.MadaConfiguration.Types;
 using BelneVel.MadaConfiguration.Exceptions;
 using BelneVel.AtomsServices.AccessRights;
 using BelneVel.MadaConfiguration.Parameters;

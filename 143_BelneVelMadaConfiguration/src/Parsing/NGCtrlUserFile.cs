@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml.Linq;
 using BelneVel.CoreUtil.ExtensionMethods;
-using BelneVel.CoreUtil.XMLModels;
 using ILoader = BelneVel.MadaConfiguration.Interfaces.IMadaFileLoader;
 
 namespace BelneVel.MadaConfiguration.Parsing

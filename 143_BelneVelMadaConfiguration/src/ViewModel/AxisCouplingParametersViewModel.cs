@@ -4,16 +4,15 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using BelneVel.Atoms;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.AccessRights;
-using BelneVel.AtomsServices.AccessRights.Contracts;
 using BelneVel.Common.LockHandling;
 using BelneVel.CoreUtil.Windows.Input;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
-using BelneVel.Common.ViewModelBase;
 
 namespace BelneVel.MadaConfiguration.ViewModel
 {

@@ -4,7 +4,6 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices;
 using BelneVel.Common.LockHandling;
-using BelneVel.MadaConfiguration.Common;
 using BelneVel.MadaConfiguration.Interfaces;
 
 namespace BelneVel.MadaConfiguration.ViewModel

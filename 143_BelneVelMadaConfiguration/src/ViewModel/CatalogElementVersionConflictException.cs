@@ -1,5 +1,4 @@
 using BelneVel.Atoms;
-using BelneVel.CoreUtil.Extensions;
 using BelneVel.MadaConfiguration.Exceptions;
 
 namespace BelneVel.MadaConfiguration.ViewModel

@@ -1,7 +1,7 @@
 using System;
 using JetBrains.Annotations;
 using BelneVel.Atoms;
-using BelneVel.MadaConfiguration.GarlatixTypes;
+using BelneVel.MadaConfiguration.KrcTypes;
 using BelneVel.Common.LockHandling;
 
 namespace BelneVel.MadaConfiguration.ViewModel
@@ -10,7 +10,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
     ///     Parameter view model for the GARLATIX type "FRA".
     /// </summary>
     /// <seealso
-    ///     cref="BelneVel.MadaConfiguration.ViewModel.PropertyViewModelGeneric{BelneVel.MadaConfiguration.GarlatixTypes.Fra}" />
+    ///     cref="BelneVel.MadaConfiguration.ViewModel.PropertyViewModelGeneric{BelneVel.MadaConfiguration.KrcTypes.Fra}" />
     public sealed class DividerParameterViewModel : PropertyViewModelGeneric<Fra>
     {
         public DividerParameterViewModel(IPropertiesNode node, [NotNull] IServiceProvider serviceProvider,

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BelneVel.Atoms.Krl.Parameter;
 using BelneVel.MadaConfiguration.Interfaces;
 
 namespace BelneVel.MadaConfiguration.ViewModel

@@ -4,7 +4,6 @@ using System.Linq;
 using JetBrains.Annotations;
 using Syritia.ObjectStore;
 using BelneVel.Atoms;
-using BelneVel.Atoms.PhysicalObject.MetaData;
 using BelneVel.CoreUtil.Misc;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.MadaConfiguration.KrcTypes;

@@ -3,10 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using JetBrains.Annotations;
-using BelneVel.MadaConfiguration.GarlatixTypes;
+using BelneVel.MadaConfiguration.KrcTypes;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.Atoms.Kinematic;
 using System.Linq;
@@ -118,7 +119,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
 
         public bool IsRobotRotaionAvailable { get; set; }
 
-        public GarlatixTypes.MachineOrientation MaschineRotation
+        public KrcTypes.MachineOrientation MaschineRotation
         {
             get { return GetMaschineRotation(); }
             set
@@ -132,8 +133,8 @@ namespace BelneVel.MadaConfiguration.ViewModel
         {
             get
             {
-                return rotateMaschineToCeiling ?? (rotateMaschineToCeiling = new RelayCommand(o => DoRotateMaschineTo(GarlatixTypes.MachineOrientation.Ceiling),
-                   o => DoRotateMaschineTo_CanExecute(GarlatixTypes.MachineOrientation.Ceiling)));
+                return rotateMaschineToCeiling ?? (rotateMaschineToCeiling = new RelayCommand(o => DoRotateMaschineTo(KrcTypes.MachineOrientation.Ceiling),
+                   o => DoRotateMaschineTo_CanExecute(KrcTypes.MachineOrientation.Ceiling)));
             }
         }
 
@@ -141,8 +142,8 @@ namespace BelneVel.MadaConfiguration.ViewModel
         {
             get
             {
-                return rotateMaschineToFloor ?? (rotateMaschineToFloor = new RelayCommand(o => DoRotateMaschineTo(GarlatixTypes.MachineOrientation.Floor),
-                  o => DoRotateMaschineTo_CanExecute(GarlatixTypes.MachineOrientation.Floor)));
+                return rotateMaschineToFloor ?? (rotateMaschineToFloor = new RelayCommand(o => DoRotateMaschineTo(KrcTypes.MachineOrientation.Floor),
+                  o => DoRotateMaschineTo_CanExecute(KrcTypes.MachineOrientation.Floor)));
             }
         }
 
@@ -150,8 +151,8 @@ namespace BelneVel.MadaConfiguration.ViewModel
         {
             get
             {
-                return rotateMaschineToWall ?? (rotateMaschineToWall = new RelayCommand(o => DoRotateMaschineTo(GarlatixTypes.MachineOrientation.Wall),
-                   o => DoRotateMaschineTo_CanExecute(GarlatixTypes.MachineOrientation.Wall)));
+                return rotateMaschineToWall ?? (rotateMaschineToWall = new RelayCommand(o => DoRotateMaschineTo(KrcTypes.MachineOrientation.Wall),
+                   o => DoRotateMaschineTo_CanExecute(KrcTypes.MachineOrientation.Wall)));
             }
         }
 
@@ -245,15 +246,15 @@ namespace BelneVel.MadaConfiguration.ViewModel
         {
             switch (orientation)
             {
-                case GarlatixTypes.MachineOrientation.Wall:
+                case KrcTypes.MachineOrientation.Wall:
                     SetFrameItem("B", 90);
                     SetFrameItem("C", 0);
                     break;
-                case GarlatixTypes.MachineOrientation.Ceiling:
+                case KrcTypes.MachineOrientation.Ceiling:
                     SetFrameItem("B", 0);
                     SetFrameItem("C", 180);
                     break;
-                case GarlatixTypes.MachineOrientation.Floor:
+                case KrcTypes.MachineOrientation.Floor:
                     SetFrameItem("B", 0);
                     SetFrameItem("C", 0);
                     break;
@@ -269,11 +270,11 @@ namespace BelneVel.MadaConfiguration.ViewModel
             }
         }
 
-        private GarlatixTypes.MachineOrientation GetMaschineRotation()
+        private KrcTypes.MachineOrientation GetMaschineRotation()
         {
             // Orientation is derived from B and C only; the first angle is passed as zero. A
             // missing item reads as 0.
-            return GarlatixTypes.MachineOrientationUtil.GetOrienation(0, GetFrameValue("B"), GetFrameValue("C"));
+            return KrcTypes.MachineOrientationUtil.GetOrienation(0, GetFrameValue("B"), GetFrameValue("C"));
         }
 
         private FrameItem GetFrameItem(string farmeName)

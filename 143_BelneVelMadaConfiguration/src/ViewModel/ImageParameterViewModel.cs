@@ -7,7 +7,6 @@ using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.Common.LockHandling;
 using BelneVel.CoreUtil.IO;
-using BelneVel.MadaConfiguration.Resources;
 
 namespace BelneVel.MadaConfiguration.ViewModel
 {

@@ -3,7 +3,6 @@ using Syritia.ObjectStore.DomainObjects;
 using JetBrains.Annotations;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.Common.LockHandling;
-using BelneVel.MadaConfiguration.Resources;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

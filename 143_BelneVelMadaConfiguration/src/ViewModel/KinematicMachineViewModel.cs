@@ -8,7 +8,6 @@ using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.Common.LockHandling;
 using BelneVel.MadaConfiguration.FileGenerators;
 using BelneVel.MadaConfiguration.Interfaces;
-using BelneVel.MadaConfiguration.Resources;
 using System;
 using System.Linq;
 using BelneVel.AtomsServicesInterfaces;

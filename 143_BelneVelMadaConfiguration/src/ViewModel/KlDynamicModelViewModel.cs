@@ -7,11 +7,8 @@ using System.Linq;
 using System.Windows.Input;
 using JetBrains.Annotations;
 
-using Landalia.MachineConfig.ModelInterface.Interfaces;
 using BelneVel.Atoms.KinematicMachine;
-using BelneVel.Atoms.OS;
 using BelneVel.AtomsServices;
-using BelneVel.AtomsServices.Extensions;
 using BelneVel.AtomsServices.Interfaces.CellServices;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.CoreUtil.Windows.Input;

@@ -6,10 +6,8 @@ namespace BelneVel.MadaConfiguration.ViewModel
   using Syritia.ObjectStore.DomainObjects;
   using JetBrains.Annotations;
   using BelneVel.Atoms;
-  using BelneVel.Atoms.VariableDescription;
   using BelneVel.Common.LockHandling;
   using BelneVel.MadaConfiguration.Model;
-  using BelneVel.MadaConfiguration.ViewModel.Editors;
 
   /// <summary>
   /// View model for all parameters based on a <see cref="ValueType"/>.

@@ -15,8 +15,8 @@ using Syritia.Online.Services;
 using Syritia.Text.Extensions;
 using Syritia.Text.Internal.Text;
 using Syritia.Text.Properties;
-using Syritia.Text.Resources;
 using Syritia.UIFramework;
+using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Collections.ObjectModel;
 using System.Drawing;
@@ -571,7 +571,7 @@ namespace Syritia.Text
                 case IndentionMode.Block:
                     this.AutoIndentMode = AutoIndentMode.Block;
                     break;
-                case IndentionMode.Sticky:
+                case IndentionMode.Smart:
                     this.AutoIndentMode = AutoIndentMode.Smart;
                     break;
             }

@@ -12,10 +12,8 @@ using Syritia.Documents;
 using Syritia.Documents.Design;
 using Syritia.Online;
 using Syritia.UIFramework;
-using Syritia.UIFramework.Commands;
 
-using Syritia.Internal.Text.Tracing;
-using Syritia.Internal.Documents;
+using static Syritia.Internal.Text.Tracing;
 
 namespace Syritia.Text
 {

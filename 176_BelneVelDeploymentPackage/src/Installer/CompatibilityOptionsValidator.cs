@@ -7,7 +7,6 @@ using BelneVel.AtomsServices.OptionHandling;
 using BelneVel.AtomsServices.OptionHandling.Contracts;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.CoreUtil.ExceptionHandling;
-using BelneVel.CoreUtil.ExceptionHandling.Errors;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.DeploymentPackage.Installer.Implementation;
 

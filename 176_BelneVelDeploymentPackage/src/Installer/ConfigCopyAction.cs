@@ -1,6 +1,5 @@
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.OptionHandling;
-using BelneVel.AtomsServices.StringTools;
 using BelneVel.Contracts.Deployment;
 using BelneVel.DeploymentPackage.Installer.Implementation;
 using BelneVel.DeploymentPackage.Logging;

@@ -1,7 +1,6 @@
 using System;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.OptionHandling;
-using BelneVel.AtomsServices.StringTools;
 using BelneVel.Contracts.Deployment;
 using BelneVel.DeploymentPackage.Installer.Implementation;
 using BelneVel.DeploymentPackage.Logging;

@@ -8,7 +8,6 @@ using BelneVel.Contracts.Deployment;
 using BelneVel.CoreUtil.ExceptionHandling;
 using BelneVel.CoreUtil.IO;
 using BelneVel.DeploymentPackage.Logging;
-using BelneVel.DeploymentPackage.Resources;
 
 namespace BelneVel.DeploymentPackage.Installer
 {

@@ -5,7 +5,6 @@ using System.IO;
 using BelneVel.Contracts;
 using BelneVel.Atoms.Device;
 using BelneVel.Contracts.DeviceInfoService;
-using BelneVel.CoreUtil.Application;
 
 
 namespace BelneVel.DeploymentPackage.Installer

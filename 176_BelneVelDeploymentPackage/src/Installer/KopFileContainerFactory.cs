@@ -20,7 +20,6 @@ namespace BelneVel.DeploymentPackage.Installer
     using BelneVel.DeploymentPackage.OptionPackage;
     using BelneVel.DeploymentPackage.OptionPackage.KopConfiguration;
     using BelneVel.Atoms;
-    using ExtensionMethods;
 
     /// <summary>
     /// The implementation of the kop file container factory.

@@ -33,7 +33,7 @@ using BelneVel.DeploymentPackage.OptionPackage.CatalogAccess;
 using BelneVel.DeploymentPackage.OptionPackage.ProjectInstallation;
 using BelneVel.DeploymentPackage.Properties;
 using InstallationAction = BelneVel.DeploymentPackage.OptionPackage.InstallationAction;
-using PackageElementInfo = BelneVel.Contracts.Deployment.PackageElementInfo;
+using PackageElementInfo = BelneVel.DeploymentPackage.Installer.PackageElementInfo;
 using IDeviceController = BelneVel.Atoms.Device.IDeviceController;
 
 namespace BelneVel.DeploymentPackage.Installer

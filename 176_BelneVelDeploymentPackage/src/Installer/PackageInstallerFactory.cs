@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using KopFileContainer;
-using KopFileContainer.Contracts;
-using SchemaInfo;
 using BelneVel.AtomsServices.Interfaces.OptionHandling;
 using BelneVel.AtomsServices.OptionHandling;
 using BelneVel.AtomsServices.OptionHandling.Dependencies;
 using BelneVel.AtomsServices.OptionHandling.DependencyNode;
 using BelneVel.AtomsServices.OptionHandling.FileManipulations;
-using BelneVel.AtomsServices.OptionHandling.ScriptHandling;
 using JetBrains.Annotations;
 using BelneVel.AtomsServices.OptionHandling.Contracts;
 using BelneVel.CoreUtil.IO;
@@ -26,7 +22,6 @@ using BelneVel.DeploymentPackage.OptionPackage.ProjectInstallation;
 using BelneVel.DeploymentPackage.OptionPackage.UserFiles;
 using BelneVel.DeploymentPackage.Logging;
 using Syritia.ObjectStore;
-using BelneVel.DeploymentPackage.OptionPackage.Device;
 
 namespace BelneVel.DeploymentPackage.Installer
 {

@@ -1,7 +1,6 @@
 using System;
 using BelneVel.Atoms.Device;
 using BelneVel.Contracts.DeviceInfoService;
-using BelneVel.CoreUtil.DynamicLoading.Contracts;
 using BelneVel.DeploymentPackage.OptionPackage;
 
 namespace BelneVel.DeploymentPackage.Logging

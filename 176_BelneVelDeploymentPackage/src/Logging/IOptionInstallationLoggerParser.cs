@@ -1,7 +1,6 @@
 using JetBrains.Annotations;
 using BelneVel.Atoms.Device;
 using BelneVel.Contracts.DeviceInfoService;
-using BelneVel.CoreUtil.DynamicLoading.Contracts;
 using BelneVel.DeploymentPackage.OptionPackage;
 using System;
 using System.Collections.Generic;

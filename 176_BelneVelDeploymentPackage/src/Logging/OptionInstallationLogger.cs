@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using JetBrains.Annotations;
 using BelneVel.Atoms.Device;
-using BelneVel.AtomsServices.StringTools;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.CoreUtil.ExtensionMethods;
 

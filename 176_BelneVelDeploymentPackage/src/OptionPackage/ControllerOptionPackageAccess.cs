@@ -10,7 +10,6 @@ using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.AtomsServices.OptionHandling.Enums;
 using BelneVel.Contracts;
 using BelneVel.Contracts.DeviceInfoService;
-using BelneVel.Contracts.Xaml;
 using BelneVel.CoreUtil.IO;
 using BelneVel.Atoms.Device;
 using BelneVel.Common.Configuration;

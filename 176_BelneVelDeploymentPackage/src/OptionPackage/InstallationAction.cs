@@ -8,6 +8,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage
     {
         Installation,
         Uninstallation,
-        Update
+        Update,
+        Renew,
     }
 }

@@ -50,3 +50,37 @@ namespace BelneVel.DeploymentPackage.OptionPackage
         UnknownError
     }
 }
+
+namespace BelneVel.DeploymentPackage.OptionPackage
+{
+    using System.Collections.Generic;
+    using BelneVel.Contracts.DeviceInfoService;
+
+    /// <summary>
+    /// An option package file (.kop) together with the option data read from it.
+    /// </summary>
+    public class LandaliaOptionPackage
+    {
+        public LandaliaOptionPackage([NotNull] OptionData optionData)
+        {
+            OptionData = optionData ?? throw new System.ArgumentNullException(nameof(optionData));
+        }
+
+        public OptionData OptionData { get; }
+
+        public string Name => OptionData.Name;
+
+        public string DisplayName => string.IsNullOrEmpty(OptionData.DisplayName) ? OptionData.Name : OptionData.DisplayName;
+
+        public BelneVel.Contracts.Version Version => OptionData.Version;
+
+        public string Path { get; set; }
+
+        public List<string> CatalogPaths { get; set; } = new List<string>();
+
+        /// <summary>
+        /// The package icon lies beside the package file under the same name.
+        /// </summary>
+        public string ImagePath => Path == null ? null : System.IO.Path.ChangeExtension(Path, ".png");
+    }
+}

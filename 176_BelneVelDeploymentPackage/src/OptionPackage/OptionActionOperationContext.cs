@@ -17,7 +17,6 @@ using BelneVel.DeploymentPackage.OptionPackage.Actions.BackupSystemForCompensate
 using BelneVel.DeploymentPackage.OptionPackage.Common;
 using BelneVel.DeploymentPackage.OptionPackage.KopConfiguration;
 using BelneVel.DeploymentPackage.OptionPackage.UserFiles;
-using BelneVel.Contracts.AtomsService;
 
 namespace BelneVel.DeploymentPackage.OptionPackage
 {

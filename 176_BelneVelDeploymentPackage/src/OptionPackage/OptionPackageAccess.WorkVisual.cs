@@ -3,11 +3,8 @@ using System.Collections.Generic;
 
 using BelneVel.Contracts;
 using BelneVel.Contracts.DeviceInfoService;
-using BelneVel.Contracts.Integration;
 using BelneVel.DeploymentPackage.OptionPackage.CatalogAccess;
-using BelneVel.DeploymentPackage.FileResources;
 using Syritia.ObjectStore;
-using BelneVel.DeploymentPackage.OptionPackage.VersionResolver;
 using System.IO;
 
 using BelneVel.AFApplicationCore;

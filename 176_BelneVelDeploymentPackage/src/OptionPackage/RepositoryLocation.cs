@@ -10,6 +10,8 @@ namespace BelneVel.DeploymentPackage.OptionPackage
         /// </summary>
         RootInstallationDirectory = 0,
         WorkVisualDownloadDirectory = 1,
-        WorkVisualInstallationDirectory = 2
+        WorkVisualInstallationDirectory = 2,
+        OptionMetaDataDirectory,
+        OptionRepositoryDirectory,
     }
 }

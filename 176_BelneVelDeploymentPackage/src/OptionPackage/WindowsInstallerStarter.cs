@@ -11,7 +11,6 @@ namespace BelneVel.DeploymentPackage.OptionPackage
     using BelneVel.DeploymentPackage.Installer.Implementation;
     using BelneVel.DeploymentPackage.Logging;
     using BelneVel.DeploymentPackage.OptionPackage.ExternalTools;
-    using BelneVel.DeploymentPackage.OptionPackage.ExternalTools.Installation;
     
     using MsiInstallationAction = BelneVel.DeploymentPackage.Installer.ExternalTools.MsiInstallationAction;
 

@@ -61,6 +61,8 @@ namespace BelneVel.CoreUtil.ExceptionHandling
             Client = 0,
 
             Server = 1,
+
+            Off = 2,
         }
 
         public MessageInfo Error { get; }

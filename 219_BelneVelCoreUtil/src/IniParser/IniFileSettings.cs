@@ -9,5 +9,10 @@ namespace BelneVel.CoreUtil.IniParser
         /// The texts that start a comment line (default ";" and "#"); none makes every line content.
         /// </summary>
         public static string[] CommentChars { get; set; } = { ";", "#" };
+
+        /// <summary>
+        /// Whether section and key names of files opened from now on compare with case.
+        /// </summary>
+        public static bool CaseSensitive { get; set; }
     }
 }

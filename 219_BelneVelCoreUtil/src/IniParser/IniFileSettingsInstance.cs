@@ -8,7 +8,7 @@ namespace BelneVel.CoreUtil.IniParser
         /// <summary>
         /// Whether section names and keys are compared with regard to case (default: no).
         /// </summary>
-        public bool CaseSensitive { get; set; }
+        public bool CaseSensitive { get; set; } = IniFileSettings.CaseSensitive;
 
         /// <summary>
         /// What separates a key from its value (default "=").

@@ -17,5 +17,6 @@ namespace Syritia.ObjectStore.Model
 		public string Name { get; }
 		public Version Version { get; }
 		public string DisplayName { get; }
+		public string Description { get; set; }
 	}
 }

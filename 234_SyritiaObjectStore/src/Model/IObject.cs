@@ -16,6 +16,7 @@ namespace Syritia.ObjectStore.Model
 		Type InterfaceType { get; }
 		bool IsCatalogObject { get; }
 		string Path { get; }
+		IList<IProperty> Properties { get; }
 		void Remove();
 		bool IsDescendant(IObject ancestor);
 		IList<IObject> GetCustomers();

@@ -24,6 +24,9 @@ namespace Syritia.ObjectStore
 
 		public string CatalogExtension { get; set; } = ".afc";
 
+		/// <summary>Extension of the zipped project copy that is sent to a controller.</summary>
+		public string DeployedProjectExtension { get; set; } = ".zip";
+
 		/// <summary>Whether a project keeps the catalog elements it uses in a catalog of its own.</summary>
 		public bool UseProjectCatalog { get; set; }
 	}

@@ -83,6 +83,8 @@ namespace Syritia.ObjectStoreImpl.DomainObjects
 
 		string IObject.Path => this.Name;
 
+		IList<IProperty> IObject.Properties => new List<IProperty>();
+
 		string IPersistentObject.TypeInfo => typeof(DomainRoot).FullName + ", Syritia.ObjectStoreImpl";
 
 		IList<IObject> IComposite.Children => this.ChildObjects.OfType<IObject>().ToList();

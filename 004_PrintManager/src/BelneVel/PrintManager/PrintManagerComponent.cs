@@ -22,6 +22,7 @@ using Syritia.UIFramework;
 using BelneVel.AtomsServices;
 using BelneVel.Common.ViewModel;
 using BelneVel.CoreUtil.Logging;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace BelneVel.PrintManager
 {

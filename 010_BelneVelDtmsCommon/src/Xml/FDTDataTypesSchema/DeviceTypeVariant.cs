@@ -1,17 +1,17 @@
 namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
     using System.Xml;
-    using System.Xml.Linq;
     using System.Xml.Serialization;
 
     /// <summary>
-    /// One variant of a device type.
-    /// Nothing here reads its parts, so the element is kept whole and written back unchanged.
+    /// One variant of a device type: its name and a description.
     /// </summary>
     [System.Serializable]
     [System.CodeDom.Compiler.GeneratedCode("DomGenerator", "1.0.0.0")]
     public class DeviceTypeVariant : IXmlSerializable, IXmlWritable, IXmlReadable {
 
-        private XElement element;
+        public string deviceTypeVariant { get; set; }
+
+        public string deviceTypeVariantInfo { get; set; }
 
         public System.Xml.Schema.XmlSchema GetSchema() {
             return null;
@@ -19,18 +19,24 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
 
         public void ReadXml(XmlReader reader) {
             SerializerHelper.Expect(reader, XmlNodeType.Element, "DeviceTypeVariant", "x-schema:FDTDataTypesSchema.xml");
-            using (XmlReader subtree = reader.ReadSubtree()) {
-                subtree.MoveToContent();
-                this.element = XElement.Load(subtree);
+            bool isEmpty = reader.IsEmptyElement;
+            this.deviceTypeVariant = reader.GetAttribute("deviceTypeVariant");
+            this.deviceTypeVariantInfo = reader.GetAttribute("deviceTypeVariantInfo");
+            // The element has no content; the reader is left on its end tag, as the parent expects.
+            if (!isEmpty) {
+                while (reader.Read() && reader.NodeType != XmlNodeType.EndElement) {
+                }
             }
         }
 
         public void WriteXml(XmlWriter writer) {
-            if (this.element != null) {
-                this.element.WriteTo(writer);
-                return;
-            }
             writer.WriteStartElement("DeviceTypeVariant", "x-schema:FDTDataTypesSchema.xml");
+            if (this.deviceTypeVariant != null) {
+                writer.WriteAttributeString("deviceTypeVariant", null, this.deviceTypeVariant);
+            }
+            if (this.deviceTypeVariantInfo != null) {
+                writer.WriteAttributeString("deviceTypeVariantInfo", null, this.deviceTypeVariantInfo);
+            }
             writer.WriteEndElement();
         }
     }

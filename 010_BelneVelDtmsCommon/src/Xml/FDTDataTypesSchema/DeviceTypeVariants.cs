@@ -1,17 +1,16 @@
 namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
+    using System.Collections.Generic;
     using System.Xml;
-    using System.Xml.Linq;
     using System.Xml.Serialization;
 
     /// <summary>
     /// The variants of a device type.
-    /// Nothing here reads its parts, so the element is kept whole and written back unchanged.
     /// </summary>
     [System.Serializable]
     [System.CodeDom.Compiler.GeneratedCode("DomGenerator", "1.0.0.0")]
     public class DeviceTypeVariants : IXmlSerializable, IXmlWritable, IXmlReadable {
 
-        private XElement element;
+        public DeviceTypeVariant[] DeviceTypeVariant { get; set; }
 
         public System.Xml.Schema.XmlSchema GetSchema() {
             return null;
@@ -19,18 +18,27 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
 
         public void ReadXml(XmlReader reader) {
             SerializerHelper.Expect(reader, XmlNodeType.Element, "DeviceTypeVariants", "x-schema:FDTDataTypesSchema.xml");
-            using (XmlReader subtree = reader.ReadSubtree()) {
-                subtree.MoveToContent();
-                this.element = XElement.Load(subtree);
+            var variants = new List<DeviceTypeVariant>();
+            if (!reader.IsEmptyElement) {
+                while (reader.Read()) {
+                    if (reader.NodeType == XmlNodeType.EndElement) {
+                        break;
+                    }
+                    if (reader.NodeType == XmlNodeType.Element && reader.LocalName == "DeviceTypeVariant") {
+                        var variant = new DeviceTypeVariant();
+                        variant.ReadXml(reader);
+                        variants.Add(variant);
+                    }
+                }
             }
+            this.DeviceTypeVariant = variants.ToArray();
         }
 
         public void WriteXml(XmlWriter writer) {
-            if (this.element != null) {
-                this.element.WriteTo(writer);
-                return;
-            }
             writer.WriteStartElement("DeviceTypeVariants", "x-schema:FDTDataTypesSchema.xml");
+            foreach (var variant in this.DeviceTypeVariant ?? new DeviceTypeVariant[0]) {
+                variant.WriteXml(writer);
+            }
             writer.WriteEndElement();
         }
     }

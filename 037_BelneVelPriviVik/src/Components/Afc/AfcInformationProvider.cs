@@ -7,7 +7,6 @@ using Syritia.ObjectStore.Model;
 using JetBrains.Annotations;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.FileInfoProvider;
-using BelneVel.CoreUtil.Tracing;
 using BelneVel.PriviVik.Resources;
 
 namespace BelneVel.PriviVik.Components.Afc

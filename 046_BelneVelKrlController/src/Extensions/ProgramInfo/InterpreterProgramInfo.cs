@@ -6,6 +6,8 @@ using BelneVel.KrlInterpreter;
 using BelneVel.KrlInterpreter.Memory;
 using BelneVel.KrlInterpreter.Stacks;
 using BelneVel.KrlController.Extensions.ProgramInfo.Memory;
+using InterpreterType = BelneVel.KrlController.Core.InterpreterType;
+using IInterpreterStep = BelneVel.KrlController.Core.IInterpreterStep;
 
 namespace BelneVel.KrlController.Extensions.ProgramInfo
 {
@@ -200,17 +202,17 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo
                     case "NAME_C":
                         // NAME_C, SNR_C and P_ARRIVED have values only for the main interpreter.
                         // Other interpreters get null.
-                        return this.owner.InterpreterType == InterpreterType.MainInterpreter
+                        return this.owner.InterpreterType == InterpreterType.Robot
                             ? this.NameC
                             : (object)null;
                     case "SNR_C":
-                        return this.owner.InterpreterType == InterpreterType.MainInterpreter
+                        return this.owner.InterpreterType == InterpreterType.Robot
                             ? this.SnrC
                             : (object)null;
                     case "I_EXECUTED":
                         return this.IsExecuted;
                     case "P_ARRIVED":
-                        return this.owner.InterpreterType == InterpreterType.MainInterpreter
+                        return this.owner.InterpreterType == InterpreterType.Robot
                             ? 0
                             : (object)null;
                     default:

@@ -35,7 +35,7 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo
                     return StateReset;
                 case InterpreterState.Active:
                     return StateActive;
-                case InterpreterState.Ready:
+                case InterpreterState.End:
                     return StateEnd;
                 default:
                     throw new ArgumentOutOfRangeException("state", state, null);
@@ -50,11 +50,11 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo
         {
             switch (stepMode)
             {
-                case StepMode.InterpreterStep:
+                case StepMode.Interpreter:
                     return StepModeInterpreter;
-                case StepMode.MotionStep:
+                case StepMode.Motion:
                     return StepModeMotion;
-                case StepMode.GoHalt:
+                case StepMode.Go:
                     return StepModeGo;
                 default:
                     throw new ArgumentOutOfRangeException("stepMode", stepMode, null);

@@ -5,6 +5,7 @@ using BelneVel.KrlController.Core;
 using BelneVel.KrlController.Extensions.ProgramInfo.Memory;
 using BelneVel.KrlInterpreter;
 using BelneVel.KrlInterpreter.Memory;
+using InterpreterType = BelneVel.KrlController.Core.InterpreterType;
 
 namespace BelneVel.KrlController.Extensions.ProgramInfo
 {
@@ -20,6 +21,7 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo
         private readonly IMemoryManager memoryManager;
         private readonly ProgramInfoMemoryValues programInfoMemoryValues;
         private readonly Dictionary<InterpreterType, InterpreterProgramInfo> currentInterpreters;
+        private const InterpreterType UnknownInterpreterType = (InterpreterType)(-1);
 
         private bool disposed;
 
@@ -79,29 +81,29 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo
             // If $INTERPRETER cannot be read, the result is Unknown, and every getter then treats
             // that type as not selected.
             if (!memoryManager.GetGlobalScope().TryGetValue("$INTERPRETER", Requesters.Default, out currentInterpreterId))
-                return InterpreterType.Unknown;
+                return UnknownInterpreterType;
 
             // Ids outside 2 to 9 map to Unknown. Id 1 is also unmapped and gives Unknown.
             switch (currentInterpreterId)
             {
                 case 2:
-                    return InterpreterType.Ik;
+                    return InterpreterType.Submit1;
                 case 3:
-                    return InterpreterType.Sps;
+                    return InterpreterType.Submit2;
                 case 4:
-                    return InterpreterType.Env;
+                    return InterpreterType.Submit3;
                 case 5:
-                    return InterpreterType.Neu;
+                    return InterpreterType.Submit4;
                 case 6:
-                    return InterpreterType.String;
+                    return InterpreterType.Submit5;
                 case 7:
-                    return InterpreterType.Key;
+                    return InterpreterType.Submit6;
                 case 8:
-                    return InterpreterType.Tb;
+                    return InterpreterType.Submit7;
                 case 9:
-                    return InterpreterType.Ap;
+                    return InterpreterType.Submit8;
                 default:
-                    return InterpreterType.Unknown;
+                    return UnknownInterpreterType;
             }
         }
 
@@ -148,7 +150,7 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo
         public object GetCombinedSubmitProState()
         {
             IList<InterpreterProgramInfo> programInfos = currentInterpreters.Values
-                .Where(i => i.InterpreterType != InterpreterType.Interpreter).ToList();
+                .Where(i => i.InterpreterType != InterpreterType.Robot).ToList();
 
             if (programInfos.Count == 0)
                 return ProgramInfoEnumValues.StateFree;

@@ -1,5 +1,4 @@
 using BelneVel.AtomsServices.Interfaces.Safety;
-using BelneVel.AtomsServices.Interfaces.Safety.DevUserSettingsDescription;
 
 namespace BelneVel.SafetyConfig.Repositories.ParameterInfoRepositories.DevUserSettings
 {

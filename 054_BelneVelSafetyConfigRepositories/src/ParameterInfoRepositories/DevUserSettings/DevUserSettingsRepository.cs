@@ -9,7 +9,6 @@ namespace BelneVel.SafetyConfig.Repositories.ParameterInfoRepositories.DevUserSe
     using System.Xml.Schema;
 
     using BelneVel.Interfaces.Safety;
-    using BelneVel.Interfaces.Safety.Devices;
 
     /// <summary>
     /// Lazily builds parameter and group infos from the device XML on first access and caches them

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
-using BelneVel.AtomsServices.Interfaces.Safety.DevUserSettingsDescription;
 
 namespace BelneVel.SafetyConfig.Repositories.ParameterInfoRepositories.SafeDevContainer
 {

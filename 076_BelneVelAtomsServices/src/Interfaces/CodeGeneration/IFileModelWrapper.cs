@@ -14,7 +14,11 @@ namespace BelneVel.AtomsServices.Interfaces.CodeGeneration
         Empty,
         Loaded,
         ParseError,
-        FileNotFound 
+        FileNotFound,
+        Init,
+        Existing,
+        NotExisting,
+        Error
     }
 
     /// <summary>

@@ -19,6 +19,7 @@ namespace BelneVel.AtomsServices.Interfaces.FileHistoryManager
     /// <summary>
     /// File history for files that are actually gone on robot controller due to option uninstall process
     /// </summary>
-    FileDelete
+    FileDelete,
+    Delete,
   }
 }

@@ -14,5 +14,6 @@ namespace BelneVel.AtomsServices.Interfaces.FileManipulation
     /// Uninstall.
     /// </summary>
     Uninstall,
+    Export,
   }
 }

@@ -19,5 +19,8 @@ namespace BelneVel.AtomsServices.Interfaces.FileManipulation
     /// the manipulations on robot controller during uninstallation of option
     /// </summary>
     Uninstallation,
+    Additional,
+    Install,
+    Uninstall,
   }
 }

@@ -61,7 +61,14 @@ namespace BelneVel.AtomsServices.OptionHandling.Contracts
         /// <summary>
         /// Downgrades an option
         /// </summary>
-        Downgrade
+        Downgrade,
+        Corrupt,
+        Installation,
+        New,
+        Process,
+        Remove,
+        SetAngleOffset,
+        Uninstallation,
     }
 
     /// <summary>
@@ -77,7 +84,8 @@ namespace BelneVel.AtomsServices.OptionHandling.Contracts
         /// <summary>
         /// The target option of this instruction is depending on another option
         /// </summary>
-        Dependent
+        Dependent,
+        Option,
     }
 
     /// <summary>
@@ -108,7 +116,9 @@ namespace BelneVel.AtomsServices.OptionHandling.Contracts
         /// <summary>
         /// The action updates a file
         /// </summary>
-        FileUpdate
+        FileUpdate,
+        Installation,
+        Deinstallation,
     }
 
     /// <summary>
@@ -182,7 +192,19 @@ namespace BelneVel.AtomsServices.OptionHandling.Contracts
         /// <summary>
         /// The dependent options would cause cyclic references.
         /// </summary>
-        DependentOptionCausesCyclicReferences
+        DependentOptionCausesCyclicReferences,
+        CyclicDependenciesFound,
+        DependentOptionDowngradesAreNotAllowed,
+        DependentOptionIsStillInstalled,
+        IncompatibleWithCurrentControllerType,
+        IsExplicitIncompatible,
+        IsIncompatible,
+        KrcVersionIsIncompatible,
+        MissingCatalog,
+        OriginOptionDowngradesAreNotAllowed,
+        UnableToInstallAsEitherDependentOptionMissing,
+        UnableToInstallAsParentOptionXorDependentOptionIsInstalled,
+        UnableToInstallAsXorDependentOptionIsInstalled,
     }
 
     /// <summary>
@@ -211,6 +233,10 @@ namespace BelneVel.AtomsServices.OptionHandling.Contracts
         /// <summary>
         /// Option installed automatically
         /// </summary>
-        Autoinstall = 3
+        Autoinstall = 3,
+        Both,
+        Delivery,
+        Developing,
+        Triggered,
     }
 }

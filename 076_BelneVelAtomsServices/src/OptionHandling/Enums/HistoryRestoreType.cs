@@ -23,6 +23,9 @@ namespace BelneVel.AtomsServices.OptionHandling.Enums
         /// <summary>
         /// Keep the setting the controller already has
         /// </summary>
-        DefaultValue
+        DefaultValue,
+        Default,
+        KeepHistory,
+        Optional,
     }
 }

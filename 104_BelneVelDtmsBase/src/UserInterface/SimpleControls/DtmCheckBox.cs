@@ -41,7 +41,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
                 modified = value;
 
                 if (OnModifiedChanged != null)
-                    OnModifiedChanged(this, EventArgs.Empty);
+                    OnModifiedChanged(this, System.EventArgs.Empty);
             }
         }
 
@@ -133,7 +133,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
             {
                 // Modified = false already raised this event, so listeners get it a second time
                 // here.
-                OnModifiedChanged(this, EventArgs.Empty);
+                OnModifiedChanged(this, System.EventArgs.Empty);
                 UpdateImage();
             }
         }

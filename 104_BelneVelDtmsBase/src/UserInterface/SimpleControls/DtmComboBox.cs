@@ -266,7 +266,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
                 UpdateIsValid();
 
                 if (OnChanged != null)
-                    OnChanged(this, EventArgs.Empty);
+                    OnChanged(this, System.EventArgs.Empty);
             }
         }
 
@@ -285,7 +285,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
                 Icon.Image = DtmUserInterfaceBase.GetImage(this);
 
                 if (OnModifiedChanged != null)
-                    OnModifiedChanged(this, EventArgs.Empty);
+                    OnModifiedChanged(this, System.EventArgs.Empty);
             }
         }
 
@@ -339,7 +339,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
                     Icon.Image = DtmUserInterfaceBase.GetImage(this);
 
                     if (OnIsValidChanged != null)
-                        OnIsValidChanged(this, EventArgs.Empty);
+                        OnIsValidChanged(this, System.EventArgs.Empty);
                 }
             }
         }
@@ -405,7 +405,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
             // Inform others
             if (modified && OnModifiedChanged != null)
             {
-                OnModifiedChanged(this, EventArgs.Empty);
+                OnModifiedChanged(this, System.EventArgs.Empty);
                 Icon.Image = DtmUserInterfaceBase.GetImage(this);
             }
         }
@@ -451,7 +451,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
             Modified = false;
 
             if (modified && OnModifiedChanged != null)
-                OnModifiedChanged(this, EventArgs.Empty);
+                OnModifiedChanged(this, System.EventArgs.Empty);
         }
 
         public event EventHandler OnChanged;

@@ -349,7 +349,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
 
                     if (this.OnModifiedChanged != null)
                     {
-                        this.OnModifiedChanged(this, EventArgs.Empty);
+                        this.OnModifiedChanged(this, System.EventArgs.Empty);
                     }
 
                     // The icon is updated twice: once by the OnModifiedChanged handler and once
@@ -373,7 +373,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
 
                     if (this.OnIsValidChanged != null)
                     {
-                        this.OnIsValidChanged(this, EventArgs.Empty);
+                        this.OnIsValidChanged(this, System.EventArgs.Empty);
                     }
                 }
             }

@@ -56,7 +56,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
         /// <summary>
         /// The tooltip belongs to the value label, not to the caption.
         /// </summary>
-        public string DtmToolTip
+        public virtual string DtmToolTip
         {
             set
             {
@@ -116,6 +116,14 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
         }
 
         #endregion
+
+        /// <summary>
+        /// Shows the text as the value's tooltip as it is, without localization.
+        /// </summary>
+        protected void SetToolTip(string text)
+        {
+            this.toolTip.SetToolTip(this.label2, text);
+        }
 
         public void UpdateLocalizedStrings()
         {

@@ -83,7 +83,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
             // the icon is not refreshed here.
             if (oldModified && (this.OnModifiedChanged != null))
             {
-                this.OnModifiedChanged(this, EventArgs.Empty);
+                this.OnModifiedChanged(this, System.EventArgs.Empty);
 
                 this.UpdateImage();
             }
@@ -128,7 +128,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
 
             if (oldModified && (this.OnModifiedChanged != null))
             {
-                this.OnModifiedChanged(this, EventArgs.Empty);
+                this.OnModifiedChanged(this, System.EventArgs.Empty);
             }
 
             this.UpdateImage();
@@ -269,7 +269,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
 
             if (this.OnModifiedChanged != null)
             {
-                this.OnModifiedChanged(this, EventArgs.Empty);
+                this.OnModifiedChanged(this, System.EventArgs.Empty);
             }
             
             if (this.OnChanged != null)

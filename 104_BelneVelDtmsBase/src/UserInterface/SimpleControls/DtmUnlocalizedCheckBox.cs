@@ -75,7 +75,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
                 }
 
                 modified = value;
-                OnModifiedChanged?.Invoke(this, EventArgs.Empty);
+                OnModifiedChanged?.Invoke(this, System.EventArgs.Empty);
             }
         }
 
@@ -170,7 +170,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
             // Raised only when there were edits to apply, after the state icon has been refreshed.
             if (old)
             {
-                OnModifiedChanged?.Invoke(this, EventArgs.Empty);
+                OnModifiedChanged?.Invoke(this, System.EventArgs.Empty);
             }
         }
 

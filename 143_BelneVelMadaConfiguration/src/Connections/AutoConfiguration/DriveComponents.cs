@@ -2,8 +2,6 @@ using JetBrains.Annotations;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices;
 using BelneVel.CoreUtil.Collections.Combinatorics;
-using BelneVel.Krl.DataTypes;
-using BelneVel.MadaConfiguration.Constants;
 using BelneVel.MadaConfiguration.Interfaces;
 using System;
 using System.Collections.Generic;

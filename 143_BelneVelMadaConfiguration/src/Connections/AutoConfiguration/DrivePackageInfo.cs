@@ -3,8 +3,6 @@ using BelneVel.Atoms;
 using System.Collections.Generic;
 using System.Text;
 using BelneVel.MadaConfiguration.Connections.AutoConfiguration;
-using BelneVel.MadaConfiguration.Connections.PowerSupplySearch;
-using BelneVel.MadaConfiguration.Modules.DynamicModel;
 using Atoms = BelneVel.Atoms;
 using BelneVel.MadaConfiguration;
 using Landalia.MachineConfig.Model;

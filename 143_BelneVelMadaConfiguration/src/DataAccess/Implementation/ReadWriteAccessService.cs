@@ -6,7 +6,6 @@ using Syritia.ObjectStore.DomainObjects;
 using JetBrains.Annotations;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.ExtensionMethods;
-using BelneVel.AtomsServices.Helper;
 using BelneVel.Atoms;
 using BelneVel.CoreUtil;
 using BelneVel.CoreUtil.Logging;

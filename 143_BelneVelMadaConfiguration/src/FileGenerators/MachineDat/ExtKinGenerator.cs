@@ -3,7 +3,7 @@ using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.MadaConfiguration.Exceptions;
 using BelneVel.MadaConfiguration.Interfaces;
-using BelneVel.MadaConfiguration.GarlatixTypes;
+using BelneVel.MadaConfiguration.KrcTypes;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,7 @@ using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices.KinematicMachineServices;
 using BelneVel.MadaConfiguration.Exceptions;
 using BelneVel.MadaConfiguration.Interfaces;
-using BelneVel.MadaConfiguration.GarlatixTypes;
+using BelneVel.MadaConfiguration.KrcTypes;
 using System;
 using System.Linq;
 
@@ -109,8 +109,8 @@ namespace BelneVel.MadaConfiguration.FileGenerators.MachineDat
             // already been partly filled.
             ProcessAxisGroups(robot, machineServices, machineDatModel);
 
-            var is5Axis = machineServices.IsRobotType(MadaConfiguration.GarlatixTypes.RobotType.FiveAxisPA);
-            var is4Axis = machineServices.IsRobotType(MadaConfiguration.GarlatixTypes.RobotType.FourAxisPA);
+            var is5Axis = machineServices.IsRobotType(MadaConfiguration.KrcTypes.RobotType.FiveAxisPA);
+            var is4Axis = machineServices.IsRobotType(MadaConfiguration.KrcTypes.RobotType.FourAxisPA);
 
             // Both the four-axis and five-axis PA types set A4Fix, while only the four-axis type
             // sets A5Link.

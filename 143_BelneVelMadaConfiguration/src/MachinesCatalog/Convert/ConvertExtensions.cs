@@ -17,8 +17,8 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert
   using BelneVel.AtomsServices.DeviceControllerServices;
   using Landalia.MachineConfig;
   using Landalia.MachineConfig.Model;
+  using ControllerGeneration = Landalia.MachineConfig.Model.ControllerGeneration;
 
-  using BelneVel.MadaConfiguration.Common;
   using BelneVel.MadaConfiguration.KrcTypes;
   using BelneVel.MadaConfiguration.MachinesCatalog;
   using BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToMachine;

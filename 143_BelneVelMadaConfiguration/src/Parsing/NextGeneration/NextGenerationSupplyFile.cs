@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml.Linq;
 using JetBrains.Annotations;
-using BelneVel.Core;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.MadaConfiguration.Interfaces;
 using Landalia.MachineConfig.Files.SupplyFile;
@@ -12,7 +11,6 @@ using System.Linq;
 // ReSharper disable once CheckNamespace
 namespace BelneVel.MadaConfiguration.Parsing.NextGeneration
 {
-    using Landalia.MachineConfig.Properties;
 
     /// <summary>
     /// Supply-file model. Info and Modes wrap child elements of the loaded root, while Type,

@@ -2,7 +2,7 @@ using System;
 using Syritia.Components;
 using System.Reflection;
 
-namespace Syritia.Internal.Text
+namespace Syritia.Text.Internal.Text
 {
     /// <summary>
     /// Command bound by name to a public method and an optional bool property of the context

@@ -2,7 +2,7 @@ using Syritia.Components;
 using Syritia.Text;
 using System.IO;
 
-namespace Syritia.Internal.Text
+namespace Syritia.Text.Internal.Text
 {
     internal class SaveCommand : Command
     {

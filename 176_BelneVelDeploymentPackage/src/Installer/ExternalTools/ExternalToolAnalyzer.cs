@@ -4,7 +4,6 @@ using BelneVel.CoreUtil;
 using BelneVel.CoreUtil.IO;
 using JetBrains.Annotations;
 using BelneVel.Contracts;
-using BelneVel.DeploymentPackage.Helper;
 using BelneVel.DeploymentPackage.OptionPackage.ExternalTools;
 
 namespace BelneVel.DeploymentPackage.Installer.ExternalTools

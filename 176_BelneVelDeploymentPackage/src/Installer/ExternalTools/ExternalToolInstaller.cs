@@ -9,7 +9,6 @@ using OptionPackage;
 using OptionPackage.Actions;
 using OptionPackage.Common;
 using OptionPackage.ExternalTools;
-using OptionPackage.Options;
 
 public class ExternalToolInstaller : IExternalToolInstaller
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 #pragma warning disable 1591
 using Atoms.Device;
 using OptionPackage.ExternalTools;
-using OptionPackage.Options;
 
 public class MsiExecution
 {

@@ -7,7 +7,6 @@ namespace BelneVel.DeploymentPackage.Installer.Implementation
     using System.IO;
 
     using Atoms.Device;
-    using Atoms.OptionHandling.Dependencies;
 
     using AtomsServices.OptionHandling.DependencyNode.Interfaces;
 
@@ -18,7 +17,6 @@ namespace BelneVel.DeploymentPackage.Installer.Implementation
 
     using JetBrains.Annotations;
 
-    using OptionPackage.Exceptions;
     using OptionPackage.ExternalTools;
 
     /// <summary>

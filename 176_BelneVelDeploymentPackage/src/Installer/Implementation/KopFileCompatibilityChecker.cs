@@ -3,7 +3,6 @@ namespace BelneVel.DeploymentPackage.Installer.Implementation
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using CoreUtil.IO.Logging;
     using JetBrains.Annotations;
     using BelneVel.AtomsServices.OptionHandling;
     using BelneVel.AtomsServices.OptionHandling.Contracts;

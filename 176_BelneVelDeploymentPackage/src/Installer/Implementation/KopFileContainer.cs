@@ -26,7 +26,8 @@ namespace BelneVel.DeploymentPackage.Installer.Implementation
   using BelneVel.DeploymentPackage.OptionPackage.Templates;
   using BelneVel.DeploymentPackage.OptionPackage.UserFiles;
   using CoreUtil.IO;
-  using Wildcard = BelneVel.AFApplicationCore.Windows.Wildcard;
+  using Wildcard = BelneVel.DeploymentPackage.Installer.Wildcard;
+  using Version = System.Version;
 
   /// <summary>
   /// Wraps one option package whose contents are read through an IKopFileCache. It serves files by

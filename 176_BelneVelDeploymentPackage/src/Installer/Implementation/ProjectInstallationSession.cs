@@ -9,8 +9,6 @@ namespace BelneVel.DeploymentPackage.Installer.Implementation
 
     using Atoms;
     using Atoms.Device;
-    using Atoms.ExtensionMethods;
-    using Atoms.LobSystem;
 
     using Common.Configuration;
 
@@ -21,7 +19,6 @@ namespace BelneVel.DeploymentPackage.Installer.Implementation
 
     using Logging;
 
-    using OptionPackage.Exceptions;
 
     public class ProjectInstallationSession : LandaliaInstallationSession<ProjectInfo>
     {

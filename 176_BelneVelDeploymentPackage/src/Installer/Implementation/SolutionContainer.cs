@@ -13,8 +13,7 @@ using BelneVel.Atoms.Device;
 using BelneVel.Contracts;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.CoreUtil;
-using BelneVel.DeploymentPackage.Helper;
-using Action = BelneVel.Atoms.Device.Action;
+using Action = BelneVel.DeploymentPackage.Action;
 
 namespace BelneVel.DeploymentPackage.Installer.Implementation
 {

@@ -8,7 +8,6 @@ using BelneVel.AtomsServices.OptionHandling;
 using BelneVel.AtomsServices.OptionHandling.Contracts.ModifiedFiles;
 using BelneVel.AtomsServices.OptionHandling.Enums;
 using BelneVel.AtomsServices.OptionHandling.Logging;
-using BelneVel.AtomsServices.OptionHandling.Registry;
 using BelneVel.Common.Configuration;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.IO;

@@ -6,6 +6,7 @@ using BelneVel.DeploymentPackage.Installer;
 using System;
 using System.Collections.Generic;
 using Op = BelneVel.AtomsServices.OptionHandling;
+using Version = System.Version;
 
 namespace BelneVel.DeploymentPackage.OptionPackage.Actions
 {

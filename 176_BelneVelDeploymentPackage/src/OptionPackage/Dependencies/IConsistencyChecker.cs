@@ -28,6 +28,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Dependencies
         /// The version ini is checked separately from the metadata, so either file can be missing
         /// alone.
         /// </summary>
-        VersionIniNotFound = 5
+        VersionIniNotFound = 5,
+        None = Consistent,
     }
 }

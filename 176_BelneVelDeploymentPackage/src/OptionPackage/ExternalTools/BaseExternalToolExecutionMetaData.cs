@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 
-using BelneVel.CoreUtil.IO.Xml;
 
 
 namespace BelneVel.DeploymentPackage.OptionPackage.ExternalTools

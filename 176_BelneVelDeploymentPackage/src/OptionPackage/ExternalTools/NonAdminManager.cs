@@ -5,7 +5,6 @@ using JetBrains.Annotations;
 
 using BelneVel.Contracts;
 using BelneVel.Contracts.DeviceInfoService;
-using BelneVel.CoreUtil.Assembly;
 using BelneVel.CoreUtil.Logging;
 
 

@@ -7,7 +7,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.FileManipulation
     using CoreUtil.ExceptionHandling;
     using DeploymentPackage.Installer;
     using DeploymentPackage.Installer.Implementation;
-    using OptionHandling.FileManipulation;
+    using DeploymentPackage.Logging;
 
     /// <summary>
     ///     Determines a <see cref="InstallerException" /> from given file manipulation errors.
@@ -80,7 +80,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.FileManipulation
                     {
                         // ReSharper disable once MergeConditionalExpression
                         // we need different conditional expression to assign valid enum value to the variable
-                        ErrorCode code = installationAction == InstallationAction.Install
+                        ErrorCode code = installationAction == InstallationAction.Installation
                             ? ErrorCode.UnableToInstallOptionFileManipulationNoTargetFile
                             : ErrorCode.UnableToUninstallOptionFileManipulationNoTargetFile;
                         // The braces give the case its own scope so that code does not clash with
@@ -99,7 +99,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.FileManipulation
                     case FileManipulationErrorType.FileCommandFilesDoNotMatch:
                         // ReSharper disable once MergeConditionalExpression
                         // we need different conditional expression to assign valid enum value to the variable
-                        ErrorCode errorCode = installationAction == InstallationAction.Install
+                        ErrorCode errorCode = installationAction == InstallationAction.Installation
                             ? ErrorCode.UnableToInstallOptionFileManipulation
                             : ErrorCode.UnableToUninstallOptionFileManipulation;
                         throw CreateInstallerException(error, errorCode, optionDescription, fileManipulation, actionName,

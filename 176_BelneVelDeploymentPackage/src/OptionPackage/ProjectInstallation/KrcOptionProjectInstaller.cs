@@ -25,7 +25,6 @@ using BelneVel.AtomsServices.OptionHandling.FileManipulations.Extract;
 using BelneVel.AtomsServices.OptionHandling.FileManipulations.Progress;
 using BelneVel.AtomsServices.OptionHandling.FileUpdate;
 using BelneVel.AtomsServices.OptionHandling.Logging;
-using BelneVel.AtomsServices.OptionHandling.ModifiedFiles;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.DeploymentPackage.Logging;

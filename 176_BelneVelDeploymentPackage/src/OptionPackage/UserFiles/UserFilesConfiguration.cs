@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 
-using BelneVel.DeploymentPackage.OptionPackage.Catalog;
 
 namespace BelneVel.DeploymentPackage.OptionPackage.UserFiles
 {

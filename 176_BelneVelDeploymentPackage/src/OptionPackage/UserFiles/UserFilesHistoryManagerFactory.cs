@@ -1,4 +1,3 @@
-using BelneVel.AtomsServices.OptionHandling.DeploymentSteps;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.DeploymentPackage.Logging;
 using BelneVel.AtomsServices.OptionHandling.FileManipulations;

@@ -6,6 +6,11 @@ namespace BelneVel.DeploymentPackage.OptionPackage.UserFiles
     public enum UserFilesHistoryType
     {
         UnInstall,
-        Reinstall
+        Reinstall,
+        Backup,
+        Restore,
+        Uninstall,
+        UserFileAdded,
+        UserFileDeleted,
     }
 }

@@ -4,5 +4,9 @@ namespace TelveVo.Create3D.Rrs.Landalia
     public interface IRrsLandaliaMotionController : IRrsMotionController
     {
         bool SetSafeInputSignalValue(int signalNumber, int signalValue, out int returnCode);
+        void InitEnergyCalculation(ref int returnCode, ref int statusIndicatorNumber);
+        void StartEnergyCalculation(int mode, ref int returnCode);
+        void GetEnergyConsumption(int axis, ref int returnCode, ref EnergyConsumption energyConsumption);
+        void GetMotionData(string name, ref int returnCode, ref int statusIndicatorNumber, ref System.Collections.Generic.IList<double> values);
     }
 }

@@ -593,5 +593,16 @@ namespace BelneVel.Krl.CodeGeneration
         {
             return base.GetVariablesOfType<T>();
         }
+
+        T IKrlDatModel.GetKrlType<T>(string name)
+        {
+            KrlComposedCustomTypeClass type;
+            if (this.CustomTypesDictionary.TryGetValue(name, out type) || (this.PredefinedTypesDictionary != null && this.PredefinedTypesDictionary.TryGetValue(name, out type)))
+            {
+                return type as T;
+            }
+
+            return null;
+        }
     }
 }

@@ -3,6 +3,7 @@ using BelneVel.Krl2.Contracts;
 using BelneVel.KrlController.Core;
 using BelneVel.KrlInterpreter;
 using BelneVel.KrlInterpreter.Memory;
+using InterpreterType = BelneVel.KrlController.Core.InterpreterType;
 
 namespace BelneVel.KrlController.Extensions.ProgramInfo.Memory
 {

@@ -7,6 +7,8 @@ using System.Windows.Media;
 
 namespace BelneVel.Controls.HighlightingTextBlock
 {
+    using TextBlock = System.Windows.Controls.TextBlock;
+
     /// <summary>
     /// Draws Text through a TextBlock named PART_TEXT in its template, splitting it into plain and
     /// highlighted runs according to HighlightingMode.

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using TextBox = BelneVel.Dtms.Base.UserInterface.ModuleEditor.Controls.TextBox;
 using TextBlock = System.Windows.Controls.TextBlock;
 
 namespace BelneVel.Dtms.Base.UserInterface.ModuleEditor.View

@@ -159,7 +159,7 @@ namespace BelneVel.Dtms.Base.UserInterface.ModuleEditor.ViewModel
 
         public void TryPlugInModule()
         {
-            OnDoubleClick?.Invoke(this, EventArgs.Empty);
+            OnDoubleClick?.Invoke(this, System.EventArgs.Empty);
         }
 
         public event EventHandler OnDoubleClick;

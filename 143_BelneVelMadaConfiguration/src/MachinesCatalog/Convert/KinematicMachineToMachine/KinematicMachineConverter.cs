@@ -24,6 +24,8 @@ using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.Interfaces.LinearUnit;
 using BelneVel.MadaConfiguration.Parameters;
 using BelneVel.MadaConfiguration.Parameters.LinearUnit;
+using AxesWorkspace = Landalia.MachineConfig.Model.AxesWorkspace;
+using LoadData = Landalia.MachineConfig.Model.LoadData;
 using Frame = Landalia.MachineConfig.Model.Frame;
 
 namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToMachine

@@ -13,6 +13,9 @@ using BelneVel.AtomsServices.Interfaces;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.KrcTypes;
 using BelneVel.MadaConfiguration.Parameters;
+using AxisWorkspaceRange = Landalia.MachineConfig.Model.AxisWorkspaceRange;
+using AxisHomePosition = Landalia.MachineConfig.Model.AxisHomePosition;
+using AxisCoupling = Landalia.MachineConfig.Model.AxisCoupling;
 
 namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToMachine
 {

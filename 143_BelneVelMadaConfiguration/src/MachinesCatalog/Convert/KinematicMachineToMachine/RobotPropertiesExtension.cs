@@ -11,6 +11,7 @@ using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.MadaConfiguration.FileGenerators;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.Parameters;
+using ControlParameter = Landalia.MachineConfig.Model.ControlParameter;
 
 namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToMachine
 {

@@ -12,7 +12,6 @@ using Landalia.MachineConfig.Model;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
-using BelneVel.Atoms.Mada;
 using BelneVel.AtomsServices.AccessRights;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.MadaConfiguration.AccessRightImporter;
@@ -52,10 +51,6 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
 
   using Google.Protobuf;
 
-  using BelneVel.Atoms.Applications;
-  using BelneVel.Atoms.Connectivity;
-  using BelneVel.Atoms.Devices.Controllers;
-  using BelneVel.Atoms.Mada;
   using BelneVel.AtomsServices;
   using BelneVel.AtomsServices.AccessRights;
 

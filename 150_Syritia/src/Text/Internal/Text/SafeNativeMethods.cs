@@ -14,6 +14,11 @@ namespace Syritia.Text.Internal.Text
     {
         internal const int WM_USER = 0x400;
 
+        internal enum BackgroundMode
+        {
+            TRANSPARENT = 1,
+        }
+
         [DllImport("gdi32.dll", CharSet = CharSet.Unicode)]
         internal static extern int TextOut(IntPtr hdc, int left, int right, string text, int textLength );
         [DllImport("gdi32.dll", CharSet = CharSet.Auto)]

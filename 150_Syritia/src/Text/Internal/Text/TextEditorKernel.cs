@@ -167,6 +167,19 @@ namespace Syritia.Text.Internal.Text
         }
 
         /// <summary>
+        /// Hides the tooltip the kernel shows over the text.
+        /// </summary>
+        public void HideToolTip()
+        {
+            if (this.editorKernel != null)
+            {
+                MethodInfo hideToolTip = this.editorKernel.GetType().GetMethod("HideToolTip", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (hideToolTip != null)
+                    hideToolTip.Invoke(this.editorKernel, null);
+            }
+        }
+
+        /// <summary>
         /// Gets a value whether the selected text ws dragged to another positon.
         /// </summary>
         public bool DraggingSelectedText

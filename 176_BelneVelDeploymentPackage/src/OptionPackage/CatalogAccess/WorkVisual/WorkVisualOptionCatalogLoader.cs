@@ -3,7 +3,6 @@ using System.IO;
 using Syritia.ObjectStore;
 using JetBrains.Annotations;
 using BelneVel.AFApplicationCore;
-using BelneVel.AFApplicationCore.Logging;
 using BelneVel.CoreUtil.IO;
 
 namespace BelneVel.DeploymentPackage.OptionPackage.CatalogAccess.WorkVisual

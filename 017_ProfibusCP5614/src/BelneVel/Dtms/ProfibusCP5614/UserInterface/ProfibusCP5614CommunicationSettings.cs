@@ -1,7 +1,9 @@
 using System;
 using System.Runtime.InteropServices;
 
+using BelneVel.Dtms.Base;
 using BelneVel.Dtms.Base.Attributes;
+using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.HelperClasses;
 using BelneVel.Dtms.Base.UserInterface;
 using BelneVel.Dtms.Base.UserInterface.SimpleControls;
@@ -12,7 +14,7 @@ namespace BelneVel.Dtms.ProfibusCP5614.UserInterface
 	/// <summary>
 	/// The UI for the communication module settings.
 	/// </summary>
-	[Function(FdtStandardFunction.ParameterManager)]
+	[Function(FdtStandardFunction.Configuration)]
 	[Guid("3ECF9DB5-6A8A-43EE-AF03-70FC64A4067B")]
 	[ComVisible(true)]
 	[System.ComponentModel.ToolboxItem(false)]

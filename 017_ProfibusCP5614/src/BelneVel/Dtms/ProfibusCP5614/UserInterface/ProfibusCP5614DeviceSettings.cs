@@ -17,7 +17,7 @@ namespace BelneVel.Dtms.ProfibusCP5614.UserInterface
     [ToolboxItem(false)]
     [ComVisible(true)]
     [Guid("2E010159-3E7D-4E46-82B9-5E280C1A5FBD")]
-    [Function(FdtStandardFunction.DeviceSettings)]
+    [Function(FdtStandardFunction.Configuration)]
     public class ProfibusCP5614DeviceSettings : DtmUserInterfaceBase
     {
         /// <summary>

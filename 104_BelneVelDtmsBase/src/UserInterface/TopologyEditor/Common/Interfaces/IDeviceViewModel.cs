@@ -1,5 +1,4 @@
 using BelneVel.Controls.TreeList;
-using BelneVel.Dtms.Base.Diagnosis.Common;
 using BelneVel.Dtms.Base.Enums;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows;
-using BelneVel.Dtms.Base.UserInterface.Utilities;
 
 namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.Model
 {

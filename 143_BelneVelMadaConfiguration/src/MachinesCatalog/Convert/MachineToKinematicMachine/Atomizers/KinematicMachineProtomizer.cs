@@ -30,7 +30,7 @@ using BelneVel.MadaConfiguration.Parameters;
 using BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicMachine.Atomizers;
 using Google.Protobuf;
 using System.Text;
-using BelneVel.AtomsServices.KinematicMachineServices.Exceptions;
+using AxisCoupling = Landalia.MachineConfig.Model.AxisCoupling;
 using Frame = BelneVel.Atoms.Kinematic.Frame;
 
 namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicMachine.Atomizers

@@ -10,11 +10,9 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
 
   using BelneVel.Atoms.KinematicMachine;
   using BelneVel.MadaConfiguration.Atomizers;
-  using BelneVel.MadaConfiguration.Converters;
   using BelneVel.MadaConfiguration.Interfaces;
   using BelneVel.MadaConfiguration.KrcTypes;
   using BelneVel.MadaConfiguration.Model;
-  using BelneVel.MadaConfiguration.SDKShared;
   using Landalia.MachineConfig.Files.AxisData;
 
   using Axis = Landalia.MachineConfig.Model.Axis;

@@ -355,7 +355,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Devic
                 }
             }
 
-            PortsChanged?.Invoke(this, new EventArgs());
+            PortsChanged?.Invoke(this, new System.EventArgs());
 
             CheckIsVisibleChanged();
         }
@@ -390,7 +390,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Devic
         protected void SortPortsBySubslotNumber()
         {
             availablePortsCollection.Sort();
-            PortsChanged?.Invoke(this, new EventArgs());
+            PortsChanged?.Invoke(this, new System.EventArgs());
         }
 
         #endregion Implementation

@@ -160,7 +160,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Topol
 
 		private static void SetNewAlternatingConnection(IDevicePortViewModel alwaysAvailablePort, IDevicePortViewModel notAlwaysAvailablePort)
 		{
-			alwaysAvailablePort.PartnerPortOffline = new AlternatingPortViewModel(notAlwaysAvailablePort);
+			alwaysAvailablePort.PartnerPortOffline = new AlternatingPortViewModel(new[] { notAlwaysAvailablePort });
 		}
 
 		private static void UpdateAlternatingConnection(IAlternatingPortViewModel alternatingPort, IDevicePortViewModel notAlwaysAvailablePort)

@@ -1,0 +1,46 @@
+using System;
+using BelneVel.ProjectAnalysis.Contracts;
+
+namespace BelneVel.ProjectAnalysis.Triggers
+{
+    /// <summary>
+    /// The base class for triggers that raise their change themselves.
+    /// </summary>
+    public abstract class AnalyzerTriggerBase : IAnalyzerTrigger, IDisposable
+    {
+        /// <summary>
+        /// Whether the trigger has been disposed.
+        /// </summary>
+        protected bool disposed;
+
+        /// <inheritdoc />
+        public event EventHandler<TriggerEventArgs> Changed;
+
+        /// <inheritdoc />
+        public abstract string Name { get; }
+
+        /// <summary>
+        /// Raises the change event of the trigger.
+        /// </summary>
+        public void RaiseChanged()
+        {
+            this.Changed?.Invoke(this, new TriggerEventArgs(this.Name));
+        }
+
+        /// <inheritdoc />
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// Detaches the trigger from what it observes.
+        /// </summary>
+        /// <param name="disposing"><c>True</c> if disposing; <c>false</c> otherwise.</param>
+        protected virtual void Dispose(bool disposing)
+        {
+            this.disposed = true;
+        }
+    }
+}

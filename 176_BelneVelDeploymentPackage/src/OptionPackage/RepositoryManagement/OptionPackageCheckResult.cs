@@ -1,0 +1,30 @@
+using System;
+
+namespace BelneVel.DeploymentPackage.OptionPackage.RepositoryManagement
+{
+    /// <summary>
+    /// Result of looking for an option package in an on-demand repository.
+    /// </summary>
+    public class OptionPackageCheckResult
+    {
+        public OptionPackageCheckResult(OptionPackageAvailability availability, string optionPackagePath = null, Version packageVersion = null,
+            IOnDemandOptionPackageRepositoryAccessor optionPackageRepositoryAccessor = null, Exception exception = null)
+        {
+            Availability = availability;
+            OptionPackagePath = optionPackagePath;
+            PackageVersion = packageVersion;
+            OptionPackageRepositoryAccessor = optionPackageRepositoryAccessor;
+            Exception = exception;
+        }
+
+        public OptionPackageAvailability Availability { get; }
+
+        public string OptionPackagePath { get; }
+
+        public Version PackageVersion { get; }
+
+        public IOnDemandOptionPackageRepositoryAccessor OptionPackageRepositoryAccessor { get; }
+
+        public Exception Exception { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Syritia.Online.Services
+{
+    public interface IOnlineItem
+    {
+        string ItemId { get; }
+
+        object ClientHandle { get; }
+
+        void Delete();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Syritia.Online.Services
+{
+    public interface IPlcInfoService
+    {
+        DeviceState DeviceState { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Syritia.Online.Services
+{
+    public enum StepKind
+    {
+        Into,
+        Out,
+        Over,
+    }
+}

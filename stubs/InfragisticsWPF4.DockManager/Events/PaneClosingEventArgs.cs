@@ -1,0 +1,10 @@
+// Stand-in for the commercial docking library (not served here): only the members this code calls.
+using System.ComponentModel;
+
+namespace Infragistics.Windows.DockManager.Events
+{
+    /// <summary>Raised before a pane closes; the sender is the pane.</summary>
+    public class PaneClosingEventArgs : CancelEventArgs
+    {
+    }
+}

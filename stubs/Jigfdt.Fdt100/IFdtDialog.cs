@@ -1,0 +1,8 @@
+// Stand-in for the FDT 1.x COM interop interfaces (the vendor interop assembly is not available here): only the members this code calls.
+namespace Jigfdt.Fdt100
+{
+    public interface IFdtDialog
+    {
+        string UserDialog(string invokeId, string userMessage);
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the GoXam diagram library (a commercial WPF control library, not served): only the members this code calls.
+namespace Northwoods.GoXam
+{
+    /// <summary>A diagram part shown for a link data item, drawn along its route.</summary>
+    public class Link : Part
+    {
+        public Route Route { get; } = new Route();
+    }
+}

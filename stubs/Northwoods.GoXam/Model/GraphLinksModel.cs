@@ -1,0 +1,40 @@
+// Stand-in for the GoXam diagram library (a commercial WPF control library, not served): only the members this code calls.
+using System.Collections;
+
+namespace Northwoods.GoXam.Model
+{
+    /// <summary>A model of node data and link data, the links naming their ends by node key and port.</summary>
+    public class GraphLinksModel<NodeType, NodeKey, PortKey, LinkType> : IDiagramModel
+    {
+        public bool Modifiable { get; set; }
+
+        /// <summary>The property path of a node data's key.</summary>
+        public string NodeKeyPath { get; set; }
+
+        public IEnumerable NodesSource { get; set; }
+
+        public IEnumerable LinksSource { get; set; }
+
+        /// <summary>Copies one node data; the node itself when no copy is made.</summary>
+        protected virtual NodeType CopyNode1(NodeType nodedata, CopyDictionary env)
+        {
+            return nodedata;
+        }
+
+        protected virtual void DeleteNode(NodeType nodedata)
+        {
+            (NodesSource as IList)?.Remove(nodedata);
+        }
+
+        protected virtual void DeleteLink(LinkType linkdata)
+        {
+            (LinksSource as IList)?.Remove(linkdata);
+        }
+
+        /// <summary>Makes the link data for a new link; none by default.</summary>
+        protected virtual LinkType InsertLink(NodeType fromdata, PortKey fromparam, NodeType todata, PortKey toparam)
+        {
+            return default(LinkType);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the GoXam diagram library (a commercial WPF control library, not served): only the members this code calls.
+namespace Northwoods.GoXam.Model
+{
+    /// <summary>A model of nodes and links that a diagram shows.</summary>
+    public interface IDiagramModel
+    {
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the GoXam diagram library (a commercial WPF control library, not served): only the members this code calls.
+using System.Windows;
+using Northwoods.GoXam.Model;
+
+namespace Northwoods.GoXam
+{
+    /// <summary>Makes the parts of a diagram from the model data.</summary>
+    public class PartManager
+    {
+        /// <summary>Chooses the template a node is shown with; none by default.</summary>
+        protected virtual DataTemplate FindTemplateForNode(object nodeData, IDiagramModel model, bool isGroup, bool isLinkLabel, string category)
+        {
+            return null;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    public interface IRobotController : INamed
+    {
+        IList<IJoint> Joints { get; }
+        IList<IJoint> ExternalJoints { get; }
+        IEnumerable<IFrame> Tools { get; }
+        Matrix CurrentBaseInWorld { get; }
+        Matrix ToolCenterPoint { get; }
+    }
+}

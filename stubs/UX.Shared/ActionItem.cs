@@ -1,0 +1,41 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using System;
+using System.Windows;
+using Caliburn.Micro;
+
+namespace TelveVo.UX.Shared
+{
+    /// <summary>A ribbon command taking a parameter of type T; derived classes set executeAction and canExecute.</summary>
+    public abstract class ActionItem<T> : BaseActionItem, IActionItem
+    {
+        protected Action<T> executeAction;
+        protected Func<bool> canExecute;
+
+        protected ActionItem(string id, string content, string icon, string shortcut, string controlType, bool isDefault, bool isVisible)
+        {
+            Id = id;
+            Content = content;
+        }
+
+        public string Id { get; }
+        public string Content { get; }
+        public bool CanExecute { get; private set; }
+        public Visibility ToolTipVisibility { get; set; }
+        public string ToolTipHeader { get; set; }
+        public string ToolTipContent { get; set; }
+        public Visibility ToolTipHeaderSeparatorVisibility { get; set; }
+        public Visibility ToolTipFooterSeparatorVisibility { get; set; }
+        public ToolSizingMode ToolSize { get; set; }
+
+        protected IEventAggregator EventMng => IoC.Get<IEventAggregator>();
+
+        public virtual void Execute(T parameter) => executeAction?.Invoke(parameter);
+
+        /// <summary>Reads canExecute again and tells bound views.</summary>
+        public void EvaluateCanExecute()
+        {
+            CanExecute = canExecute?.Invoke() ?? false;
+            NotifyOfPropertyChange(nameof(CanExecute));
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+using Infragistics.Windows.DockManager;
+using Infragistics.Windows.DockManager.Events;
+
+namespace TelveVo.UX.Shared
+{
+    /// <summary>The host's window manager that docks the registered screens.</summary>
+    public interface IDockAwareWindowManager
+    {
+        event EventHandler<PaneClosingEventArgs> DockPaneClosing;
+        XamDockManager DockManager { get; }
+        IEnumerable<IDockableScreen> DockPanels { get; }
+        void SetScreenVisibility(IDockableScreen screen, bool isVisible);
+    }
+}

@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using System.Threading;
+using BelneVel.KrlController;
+using BelneVel.KrlController.Core;
+using BelneVel.KrlController.Core.Messaging;
+using BelneVel.KrlController.Core.Signals;
+using BelneVel.KrlController.IO;
+using ErrorType = BelneVel.KrlInterpreter.ErrorType;
+using InterpreterError = BelneVel.KrlInterpreter.InterpreterError;
+using Xunit;
+
+namespace Krl.Tests
+{
+    public class KrlControllerTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "krlctrl_" + Guid.NewGuid().ToString("N"));
+
+        private KrlControllerBase Load(string name, string body)
+        {
+            Directory.CreateDirectory(Path.Combine(root, "R1", "Program"));
+            File.WriteAllText(Path.Combine(root, "R1", "$OPERATE.dat"), "DEFDAT $OPERATE PUBLIC\r\n" +
+                "DECL GLOBAL BOOL $IN[8]\r\nDECL GLOBAL BOOL $OUT[8]\r\n$IN[5]=FALSE\r\n$OUT[2]=FALSE\r\n$OUT[3]=FALSE\r\n$OUT[4]=FALSE\r\nENDDAT\r\n");
+            File.WriteAllText(Path.Combine(root, "R1", "Program", name + ".dat"), "DEFDAT " + name + "\r\nENDDAT\r\n");
+            File.WriteAllText(Path.Combine(root, "R1", "Program", name + ".src"), "DEF " + name + "( )\r\n" + body + "END\r\n");
+            return (KrlControllerBase)KrlControllerBuilder.ForFileSystem(new KrlFileSystem(root)).Build();
+        }
+
+        private static void WaitUntil(Func<bool> condition)
+        {
+            for (int i = 0; i < 500 && !condition(); i++)
+                Thread.Sleep(10);
+            Assert.True(condition());
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void LoadedProgramRunsToItsEndSettingOutputsAndCanBeStoppedAndReset()
+        {
+            using (var controller = Load("MAIN",
+                "  $OUT[2] = TRUE\r\n  WHILE NOT $IN[5]\r\n  ENDWHILE\r\n  $OUT[3] = TRUE\r\n"))
+            {
+                controller.Select(InterpreterType.Robot, "KRC:/R1/Program/MAIN.src");
+                var interpreter = controller.GetInterpreter(InterpreterType.Robot);
+                Assert.Equal(InterpreterState.Reset, interpreter.State);
+
+                interpreter.Start();
+                WaitUntil(() => true.Equals(controller.Signals.GetValue(SignalType.DigitalOutput, 2)));
+                Assert.Equal(InterpreterState.Active, interpreter.State);
+                Assert.False((bool)controller.Signals.GetValue(SignalType.DigitalOutput, 3));
+
+                interpreter.Stop();
+                WaitUntil(() => interpreter.State == InterpreterState.Stop);
+                interpreter.Reset();
+                Assert.Equal(InterpreterState.Reset, interpreter.State);
+
+                controller.Signals.SetValue(SignalType.DigitalInput, 5, true);
+                interpreter.Start();
+                WaitUntil(() => interpreter.State == InterpreterState.End);
+                Assert.True((bool)controller.Signals.GetValue(SignalType.DigitalOutput, 3));
+            }
+        }
+
+        [Fact]
+        public void RuntimeErrorStopsTheProgramAndBecomesAControllerMessage()
+        {
+            using (var controller = Load("FAIL", "  $OUT[2] = TRUE\r\n  $OUT[3] = 1 / 0 > 0\r\n  $OUT[4] = TRUE\r\n"))
+            {
+                controller.Select(InterpreterType.Robot, "FAIL");
+                var interpreter = controller.GetInterpreter(InterpreterType.Robot);
+                IMessage message = null;
+                controller.Messages.Changed += (s, e) => message = e.Message?.Tag is InterpreterError ? e.Message : message;
+                interpreter.Start();
+
+                WaitUntil(() => message != null);
+                Assert.Equal(MessageSeverity.Acknowledgment, message.Severity);
+                Assert.Equal(ErrorType.DivisionByZero, ((InterpreterError)message.Tag).ErrorType);
+                WaitUntil(() => interpreter.State == InterpreterState.Stop);
+                Assert.True((bool)controller.Signals.GetValue(SignalType.DigitalOutput, 2));
+                Assert.False((bool)controller.Signals.GetValue(SignalType.DigitalOutput, 4));
+            }
+        }
+    }
+}
