@@ -102,6 +102,19 @@ namespace BelneVel.Dtms.Common
             }
             return result;
         }
+        public static T Deserialize<T>(Stream stream)
+        {
+            if (typeof(IXmlReadable).IsAssignableFrom(typeof(T)))
+            {
+                IXmlReadable result = (IXmlReadable)Activator.CreateInstance(typeof(T));
+                using (XmlReader xmlReader = XmlReader.Create(stream, new XmlReaderSettings { CheckCharacters = false }))
+                {
+                    xmlReader.Deserialize(new Action<XmlReader>(result.ReadXml));
+                }
+                return (T)result;
+            }
+            return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+        }
         public static void Expect(this XmlReader reader, XmlNodeType nodeType, string name)
         {
             Expect(reader, nodeType, name, string.Empty);

@@ -389,6 +389,8 @@ namespace BelneVel.Contracts
       return new Version(version);
     }
 
+    public static implicit operator System.Version([CanBeNull] Version version) => version == null ? null : ToSystemVersion(version);
+
     /// <summary>
     /// Returns a <see cref="System.Version"/> that is equal to the given <paramref name="version"/>.
     /// </summary>

@@ -15,6 +15,37 @@ namespace BelneVel.AtomsServices
         /// </summary>
         private const string RestoreHistoryProperty = "RestoreHistory";
 
+        /// <summary>
+        /// The property set when the project was restored from a backup manager backup; absent otherwise.
+        /// </summary>
+        private const string BackupManagerRestoreHistoryProperty = "BackupManagerRestoreHistory";
+
+        public static HistoryRestoreType GetRestoreHistory(IDeviceController deviceController)
+        {
+            return deviceController.ContainsProperty(RestoreHistoryProperty)
+                ? deviceController.GetPropertyValue<HistoryRestoreType>(RestoreHistoryProperty)
+                : HistoryRestoreType.Default;
+        }
+
+        public static bool? GetBackupManagerRestoreHistory(this IDeviceController deviceController)
+        {
+            return deviceController.ContainsProperty(BackupManagerRestoreHistoryProperty)
+                ? deviceController.GetPropertyValue<bool>(BackupManagerRestoreHistoryProperty)
+                : (bool?)null;
+        }
+
+        public static void SetBackupManagerRestoreHistory(IDeviceController deviceController, bool? restoreHistory)
+        {
+            if (restoreHistory.HasValue)
+            {
+                deviceController.SetProperty(BackupManagerRestoreHistoryProperty, restoreHistory.Value);
+            }
+            else
+            {
+                deviceController.DeleteProperty(BackupManagerRestoreHistoryProperty);
+            }
+        }
+
         public static void SetRestoreHistory(IDeviceController deviceController, HistoryRestoreType historyRestoreType)
         {
             deviceController.SetProperty(RestoreHistoryProperty, historyRestoreType);

@@ -81,7 +81,7 @@ namespace BelneVel.Dtms.EtherCatEni
         protected override IEnumerable<DeviceDescription> GetSupportedDevices()
         {
             List<DeviceDescription> devices = new List<DeviceDescription>();
-            BusProtocol[] busProtocols = new BusProtocol[] { new BusProtocol(BusProtocols.EtherCAT, ChannelTypes.Io) };
+            BusProtocol[] busProtocols = new BusProtocol[] { new BusProtocol(BusProtocols.EtherCAT, ChannelTypes.Supported) };
 
             // One description is made per configured segment; its Name is later matched against
             // DeviceDescription.Name in Segment.

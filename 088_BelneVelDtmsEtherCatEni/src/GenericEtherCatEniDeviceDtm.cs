@@ -69,7 +69,7 @@ namespace BelneVel.Dtms.EtherCatEni
                     {
                         ident_protocolSpecificName = "Product Code",
                     },
-                    ident_idDTMSupportLevel = BelneVel.Dtms.Common.Xml.DTMIdentSchema.idDTMSupportLevel.KReadKWrite,
+                    ident_idDTMSupportLevel = BelneVel.Dtms.Common.Xml.DTMIdentSchema.idDTMSupportLevel.genericSupport,
                 }
             };
 
@@ -145,7 +145,7 @@ namespace BelneVel.Dtms.EtherCatEni
             var descriptions = new List<DeviceDescription>();
             descriptions.Add(new DeviceDescription()
             {
-                BusProtocols = new BusProtocol[] { new BusProtocol(BusProtocols.EtherCAT, ChannelTypes.Generic) },
+                BusProtocols = new BusProtocol[] { new BusProtocol(BusProtocols.EtherCAT, ChannelTypes.Required) },
                 Date = fi.LastWriteTime,
                 DeviceIcon = null,
                 DeviceIconName = null,

@@ -4,6 +4,7 @@ using BelneVel.AtomsServices;
 using BelneVel.CodeGeneration;
 using BelneVel.Atoms.Device;
 using BelneVel.MadaConfiguration.Interfaces;
+using BelneVel.MadaConfiguration.FileGenerators;
 
 namespace BelneVel.MadaConfiguration
 {

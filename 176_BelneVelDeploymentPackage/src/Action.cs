@@ -45,5 +45,11 @@ namespace BelneVel.DeploymentPackage
         /// Does a coldstart of the robot controller at destination.
         /// </summary>
         ColdStart,
+        Add,
+        Install,
+        Nothing,
+        Replace,
+        Send,
+        Undefined,
     }
 }

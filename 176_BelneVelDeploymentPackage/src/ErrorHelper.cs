@@ -61,6 +61,11 @@ namespace BelneVel.DeploymentPackage
             return errorInfo;
         }
 
+        public static InstallerException CreateException(ExceptionSource exceptionSource, ErrorCode code, string[] parameters)
+        {
+            return CreateException(exceptionSource, code, (ExternalFileManifest)null, null, parameters);
+        }
+
         public static InstallerException CreateException(ExceptionSource exceptionSource, ErrorCode code, ExternalFileManifest elementManifest, params string[] args)
         {
             return CreateException(exceptionSource, code, elementManifest, null, args);

@@ -33,6 +33,16 @@ namespace BelneVel.DeploymentPackage
 
         ProConOs,
 
-        Authorization
+        Authorization,
+
+        None,
+
+        Project,
+
+        SPS,
+
+        KcWorkingArea,
+
+        WorkingAreaFilter
     }
 }

@@ -57,7 +57,7 @@ namespace BelneVel.DeploymentPackage
             }
             else
             {
-                uiDispatcher.Invoke(new Action(CloseProjectPrivate));
+                uiDispatcher.Invoke(new System.Action(CloseProjectPrivate));
             }
         }
 
@@ -80,7 +80,7 @@ namespace BelneVel.DeploymentPackage
             }
             else
             {
-                uiDispatcher.Invoke(new Action(() => { objectStore.Solution.Open(connectionString); }));
+                uiDispatcher.Invoke(new System.Action(() => { objectStore.Solution.Open(connectionString); }));
             }
 
             // Set only after Open returns without throwing, so a failed open keeps the previous

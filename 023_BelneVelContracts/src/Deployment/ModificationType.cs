@@ -90,5 +90,7 @@ namespace BelneVel.Contracts.Deployment
     UserFiles,
     [EnumMember]
     WriteKrcInfo,
+    [EnumMember]
+    Install,
   }
 }

@@ -93,7 +93,7 @@ namespace BelneVel.Dtms.EtherCatEni.Configuration
             {
                 foreach (var version in config.TargetVersions)
                 {
-                    if (version.Matches(firmwareVersion, Base.Configuration.ProductClass.Firmware))
+                    if (version.Matches(firmwareVersion, Base.Configuration.ProductClass.None))
                     {
                         return config.Name;
                     }

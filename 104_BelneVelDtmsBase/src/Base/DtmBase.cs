@@ -1633,7 +1633,7 @@ namespace BelneVel.Dtms.Base.Base
         /// <exception cref="DtmException">
         /// Thrown if you didn't ask for write access and try to tell the access and the changes have been finished.
         /// </exception>
-        public bool ReleaseParameterAccess(bool parametersHaveChanged)
+        public bool ReleaseParameterAccess(bool parametersHaveChanged = true)
         {
             lock (parameterAccessLockObject)
             {

@@ -15,10 +15,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Frame = BelneVel.Atoms.Kinematic.Frame;
-using Model = Landalia.MachineConfig.Model;
 
 namespace BelneVel.MadaConfiguration.Helpers
 {
+    using Model = Landalia.MachineConfig.Model;
     internal class DynamicTransformationHandler : IDynamicTransformation
     {
         private readonly string dynamicTransformationBlob;

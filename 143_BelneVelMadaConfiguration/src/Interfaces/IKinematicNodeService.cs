@@ -77,7 +77,7 @@ namespace BelneVel.MadaConfiguration.Interfaces
         [System.Obsolete("Use IKinematicNode.GetIndex() instead ! Will be removed in WorkVisual 3.1 or later")]
         int GetAxisIndex(AxisIndexScope scope, int baseIndex = 0, bool ignoreRobot = false);
 
-        bool IsGarlatixInterpolatorAxis();
+        bool IsKrcInterpolatorAxis();
 
         int GetRampStopGroup();
     }

@@ -1,6 +1,7 @@
 namespace BelneVel.MadaConfiguration.Interfaces
 {
     using System;
+    using System.Collections.Generic;
 
     using BelneVel.AtomsServices.AccessRights;
 
@@ -47,5 +48,32 @@ namespace BelneVel.MadaConfiguration.Interfaces
         public bool IsWriteable { get; }
 
         public bool IsRestorable { get; }
+
+        public bool IsAllowedToWrite(IEnvironmentContext context) => this.IsWriteable;
+
+        public bool SetValue(IEnvironmentContext context, T value)
+        {
+            this.Value = value;
+            return true;
+        }
+
+        // Nothing is persisted, so access rights, metadata and removal have nowhere to go.
+        public void SetAccessRight(IEnvironmentContext context, Guid toolGuid, AccessRights accessRightsToReset, AccessRights accessRightsToSet)
+        {
+        }
+
+        public bool SetValueAndAccessRights(IEnvironmentContext context, T value, IList<AccessRightEntry> accessRightEntries) => this.SetValue(context, value);
+
+        public void SetAccessRights(IEnvironmentContext context, IList<AccessRightEntry> accessRightEntries)
+        {
+        }
+
+        public void AddMetaData(string key, object value)
+        {
+        }
+
+        public void Remove()
+        {
+        }
     }
 }

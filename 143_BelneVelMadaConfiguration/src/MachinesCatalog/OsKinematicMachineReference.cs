@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
 using Syritia.ObjectStore;
-using DeviceControllerExtension = BelneVel.Atoms.Device.DeviceControllerExtension;
 using JetBrains.Annotations;
 using Landalia.MachineConfig;
 using Landalia.MachineConfig.Model;

@@ -113,6 +113,20 @@ namespace BelneVel.MadaConfiguration.Model
     #region public methods
 
     /// <summary>
+    ///   Sets the value when the context allows writing.
+    /// </summary>
+    public bool SetValue(IEnvironmentContext context, T value)
+    {
+      if (!this.IsAllowedToWrite(context))
+      {
+        return false;
+      }
+
+      this.Value = value;
+      return true;
+    }
+
+    /// <summary>
     /// Property is null while the path does not exist, so metadata can only be added after a value
     /// has been written.
     /// </summary>

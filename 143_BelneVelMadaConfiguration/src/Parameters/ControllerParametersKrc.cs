@@ -89,5 +89,47 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         private IProperty<bool> retroFitActivated;
         public IProperty<bool> RetroFitActivated => retroFitActivated ?? (retroFitActivated = this.GetPropertyDescription<bool>(RetroFitPath, "Activated"));
+
+        private IProperty<bool> powerDownByPlcActivated;
+        public IProperty<bool> PowerDownByPlcActivated => powerDownByPlcActivated ?? (powerDownByPlcActivated = this.GetPropertyDescription<bool>(PowerDownByPlcPath, "Activated"));
+
+        private IProperty<string> powerDownByPlcOutputDriver;
+        public IProperty<string> PowerDownByPlcOutputDriver => powerDownByPlcOutputDriver ?? (powerDownByPlcOutputDriver = this.GetPropertyDescription<string>(PowerDownByPlcOutputPath, "Driver"));
+
+        private IProperty<string> powerDownByPlcOutputBus;
+        public IProperty<string> PowerDownByPlcOutputBus => powerDownByPlcOutputBus ?? (powerDownByPlcOutputBus = this.GetPropertyDescription<string>(PowerDownByPlcOutputPath, "Bus"));
+
+        private IProperty<int> powerDownByPlcOutputOffset;
+        public IProperty<int> PowerDownByPlcOutputOffset => powerDownByPlcOutputOffset ?? (powerDownByPlcOutputOffset = this.GetPropertyDescription<int>(PowerDownByPlcOutputPath, "Offset"));
+
+        private IProperty<string> powerDownByPlcInputDriver;
+        public IProperty<string> PowerDownByPlcInputDriver => powerDownByPlcInputDriver ?? (powerDownByPlcInputDriver = this.GetPropertyDescription<string>(PowerDownByPlcInputPath, "Driver"));
+
+        private IProperty<string> powerDownByPlcInputBus;
+        public IProperty<string> PowerDownByPlcInputBus => powerDownByPlcInputBus ?? (powerDownByPlcInputBus = this.GetPropertyDescription<string>(PowerDownByPlcInputPath, "Bus"));
+
+        private IProperty<int> powerDownByPlcInputOffset;
+        public IProperty<int> PowerDownByPlcInputOffset => powerDownByPlcInputOffset ?? (powerDownByPlcInputOffset = this.GetPropertyDescription<int>(PowerDownByPlcInputPath, "Offset"));
+
+        private IProperty<bool> userInterfaceActivated;
+        public IProperty<bool> UserInterfaceActivated => userInterfaceActivated ?? (userInterfaceActivated = this.GetPropertyDescription<bool>(UserInterfacePath, "Activated"));
+
+        private IProperty<string> userInterfaceOutputDriver;
+        public IProperty<string> UserInterfaceOutputDriver => userInterfaceOutputDriver ?? (userInterfaceOutputDriver = this.GetPropertyDescription<string>(UserInterfaceInputPath, "Driver"));
+
+        private IProperty<string> userInterfaceOutputBus;
+        public IProperty<string> UserInterfaceOutputBus => userInterfaceOutputBus ?? (userInterfaceOutputBus = this.GetPropertyDescription<string>(UserInterfaceInputPath, "Bus"));
+
+        private IProperty<int> userInterfaceOutputOffset;
+        public IProperty<int> UserInterfaceOutputOffset => userInterfaceOutputOffset ?? (userInterfaceOutputOffset = this.GetPropertyDescription<int>(UserInterfaceInputPath, "Offset"));
+
+        private IProperty<string> retroFitInputDriver;
+        public IProperty<string> RetroFitInputDriver => retroFitInputDriver ?? (retroFitInputDriver = this.GetPropertyDescription<string>(RetroFitInputPath, "Driver"));
+
+        private IProperty<string> retroFitInputBus;
+        public IProperty<string> RetroFitInputBus => retroFitInputBus ?? (retroFitInputBus = this.GetPropertyDescription<string>(RetroFitInputPath, "Bus"));
+
+        private IProperty<int> retroFitInputOffset;
+        public IProperty<int> RetroFitInputOffset => retroFitInputOffset ?? (retroFitInputOffset = this.GetPropertyDescription<int>(RetroFitInputPath, "Offset"));
     }
 }

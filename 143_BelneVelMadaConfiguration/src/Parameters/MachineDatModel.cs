@@ -41,6 +41,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public bool A4Fix
         {
+            get
+            {
+                return machineDat.GetVariable<KrlBooleanClass>("$DEF_A4FIX").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$DEF_A4FIX", value);
@@ -49,6 +54,21 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public A4Parallel A4Parallel
         {
+            get
+            {
+                switch (machineDat.GetVariable<KrlIntegerClass>("$A4PAR").Value)
+                {
+                    case 0:
+                        return A4Parallel.NotParallel;
+                    case 1:
+                        return A4Parallel.Parallel;
+                    case 2:
+                        return A4Parallel.SpecialKinematic;
+                    default:
+                        throw new ArgumentOutOfRangeException("$A4PAR");
+                }
+            }
+
             set
             {
                 // The enum is mapped to the controller codes 0, 1 and 2; any other value throws.
@@ -71,6 +91,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public bool A5Link
         {
+            get
+            {
+                return machineDat.GetVariable<KrlBooleanClass>("$DEF_A5LINK").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$DEF_A5LINK", value);
@@ -79,6 +104,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int ActValDif
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$ACT_VAL_DIF").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$ACT_VAL_DIF", value);
@@ -87,6 +117,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int ActiveAxesMask
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$ACTIVE_AXIS_MASK").Value;
+            }
+
             set
             {
                 // Written as a binary literal so that each bit shows one axis in the file.
@@ -97,6 +132,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int ActiveCartesianMask
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$ACTIVE_KAR_MASK").Value;
+            }
+
             set
             {
                 // Writes the same variable as ActiveKarMask; whichever property is set last wins.
@@ -107,6 +147,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int ActiveKarMask
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$ACTIVE_KAR_MASK").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$ACTIVE_KAR_MASK", value).OutputStyle =
@@ -116,6 +161,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int AsyncT1Fast
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$ASYNC_T1_FAST").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$ASYNC_T1_FAST", value).OutputStyle = OutputStyle.BinaryLiteral;
@@ -124,6 +174,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int[] AxisSeq
         {
+            get
+            {
+                return ReadIntArray("$AXIS_SEQ");
+            }
+
             set
             {
                 KrlArrayClass<KrlIntegerClass> array = machineDat.CreateArray<KrlIntegerClass>("$AXIS_SEQ", 6);
@@ -175,6 +230,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int BrakeMode
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$BRK_MODE").Value;
+            }
+
             set
             {
                 // On firmware 8.5.0 or later the value is dropped, because Cleanup deletes
@@ -188,6 +248,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public AccCar CartesianAccelerationLimit
         {
+            get
+            {
+                return AccCar.Convert(machineDat.GetVariable<KrlStructClass>("$ACC_CAR_LIMIT"));
+            }
+
             set
             {
                 var krlStruct = machineDat.CreateStructFromType("ACC_CAR", "$ACC_CAR_LIMIT");
@@ -197,6 +262,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int CartesianDefaultFilter
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$DEF_FLT_CP").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$DEF_FLT_CP", value);
@@ -205,6 +275,12 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public Frame CartesianIncrement
         {
+            get
+            {
+                var array = machineDat.GetVariable<KrlArrayClass<KrlRealClass>>("$INC_CAR");
+                return new Frame(array[1].Value, array[2].Value, array[3].Value, array[4].Value, array[5].Value, array[6].Value);
+            }
+
             set
             {
                 // Elements 1 to 6 hold X, Y, Z, A, B and C in that order.
@@ -220,6 +296,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public Frame CartesianMonitoringFrame
         {
+            get
+            {
+                return machineDat.GetVariable<KrlFrameClass>("$ACC_CAR_TOOL").ToFrame();
+            }
+
             set
             {
                 ((KrlPredefinedMovementTypeClass) machineDat.CreateFrame("$ACC_CAR_TOOL")).SetValues(value.ToArray());
@@ -228,6 +309,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double CartesianPositioningWindowRotation
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$IN_POS_ORI").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$IN_POS_ORI", value);
@@ -236,6 +322,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double CartesianPositioningWindowTranslation
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$IN_POS_CAR").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$IN_POS_CAR", value);
@@ -244,6 +335,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int CommandModeBrakeDelay
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$BRK_DEL_COM").Value;
+            }
+
             set
             {
                 if (!IsNewBrakeModeAndDelaySetting())
@@ -255,6 +351,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public string ControllerVersion
         {
+            get
+            {
+                return machineDat.GetVariable<KrlCharArrayClass>("$V_R1MADA").GetString();
+            }
+
             set
             {
                 ((machineDat.CreateArray<KrlCharClass>("$V_R1MADA", 32)) as KrlCharArrayClass).SetString(value);
@@ -263,6 +364,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double CooldownTime
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$COOLDOWN_TIME").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$COOLDOWN_TIME", value);
@@ -297,6 +403,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int DefaultOverride
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$DEF_OV_JOG").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$DEF_OV_JOG", value);
@@ -305,6 +416,13 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public DHart Dh4
         {
+            get
+            {
+                var dhart = new DHart();
+                dhart.FillByStruct(machineDat.GetVariable<KrlStructClass>("$DH_4"));
+                return dhart;
+            }
+
             set
             {
                 var krlStruct = machineDat.CreateStructFromType("DHART", "$DH_4");
@@ -314,6 +432,13 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public DHart Dh5
         {
+            get
+            {
+                var dhart = new DHart();
+                dhart.FillByStruct(machineDat.GetVariable<KrlStructClass>("$DH_5"));
+                return dhart;
+            }
+
             set
             {
                 var krlStruct = machineDat.CreateStructFromType("DHART", "$DH_5");
@@ -323,6 +448,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double DisWrp1
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$DIS_WRP1").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$DIS_WRP1", value);
@@ -331,6 +461,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double DisWrp2
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$DIS_WRP2").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$DIS_WRP2", value);
@@ -339,6 +474,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double DseMaximumBrakingResponseTime
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$SR_TIME_D").Value;
+            }
+
             set
             {
                 // On firmware 8.5.5 or later the value is dropped, because Cleanup deletes
@@ -352,6 +492,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int EmergencyStopTime
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$EMSTOP_TIME").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$EMSTOP_TIME", value);
@@ -360,6 +505,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public bool EnableCartesianMonitoring
         {
+            get
+            {
+                return machineDat.GetVariable<KrlBooleanClass>("$ACC_CAR_STOP").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$ACC_CAR_STOP", value);
@@ -368,6 +518,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public bool EnableIllegalSpeedMonitoring
         {
+            get
+            {
+                return machineDat.GetVariable<KrlBooleanClass>("$MONITOR_ILLEGAL_SPEED").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$MONITOR_ILLEGAL_SPEED", value);
@@ -376,6 +531,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public bool EnableWarmUpFunctionality
         {
+            get
+            {
+                return machineDat.GetVariable<KrlBooleanClass>("$WARMUP_RED_VEL").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$WARMUP_RED_VEL", value);
@@ -384,6 +544,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public Frame ErSysRoot
         {
+            get
+            {
+                return machineDat.GetVariable<KrlFrameClass>("$ERSYSROOT").ToFrame();
+            }
+
             set
             {
                 ((KrlPredefinedMovementTypeClass) machineDat.CreateFrame("$ERSYSROOT")).SetValues(value.ToArray());
@@ -401,6 +566,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int ExternalAxesBrakeDelay
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$BRK_DEL_EX").Value;
+            }
+
             set
             {
                 if (!IsNewBrakeModeAndDelaySetting())
@@ -412,6 +582,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int ExternalAxisCount
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$EX_AX_NUM").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$EX_AX_NUM", value);
@@ -420,6 +595,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public bool GearTorqueMonitoring
         {
+            get
+            {
+                return machineDat.GetVariable<KrlBooleanClass>("$GEARTORQ_MON").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$GEARTORQ_MON", value);
@@ -428,6 +608,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public Frame HandMountTransformation
         {
+            get
+            {
+                return machineDat.GetVariable<KrlFrameClass>("$TX3P3").ToFrame();
+            }
+
             set
             {
                 ((KrlPredefinedMovementTypeClass) machineDat.CreateFrame("$TX3P3")).SetValues(value.ToArray());
@@ -436,6 +621,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int IllegalSpeed
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$ILLEGAL_SPEED").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$ILLEGAL_SPEED", value);
@@ -444,6 +634,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int InStillMa
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$IN_STILL_MA").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$IN_STILL_MA", value);
@@ -452,6 +647,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public IndividualMames IndividualMames
         {
+            get
+            {
+                return (IndividualMames)Enum.Parse(typeof(IndividualMames), machineDat.GetVariable<KrlEnumerationClass>("$INDIVIDUAL_MAMES").Value.GetString(), true);
+            }
+
             set
             {
                 var krlEnum = machineDat.CreateEnumFromType("INDIVIDUAL_MAMES", "$INDIVIDUAL_MAMES");
@@ -463,6 +663,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public Frame InternalTransformationRobrootToRobot
         {
+            get
+            {
+                return machineDat.GetVariable<KrlFrameClass>("$TIRORO").ToFrame();
+            }
+
             set
             {
                 ((KrlPredefinedMovementTypeClass) machineDat.CreateFrame("$TIRORO")).SetValues(value.ToArray());
@@ -471,6 +676,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double JerkCp
         {
+            get
+            {
+                return JerkStruc.Convert(machineDat.GetVariable<KrlStructClass>("$JERK_MA")).Cp;
+            }
+
             set
             {
                 // $JERK_MA is shared with JerkOri and MaximumJerk; the current struct is read back
@@ -484,6 +694,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double JerkOri
         {
+            get
+            {
+                return JerkStruc.Convert(machineDat.GetVariable<KrlStructClass>("$JERK_MA")).Ori;
+            }
+
             set
             {
                 // Read, modify and write, so that the Cp value set by JerkCp is kept.
@@ -496,6 +711,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public KinematicClass KinematicClass
         {
+            get
+            {
+                return (KinematicClass)Enum.Parse(typeof(KinematicClass), machineDat.GetVariable<KrlEnumerationClass>("$KINCLASS").Value.GetString(), true);
+            }
+
             set
             {
                 var krlEnum = machineDat.CreateEnumFromType("KINCLASS", "$KINCLASS");
@@ -505,6 +725,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double LengthBaseAxisA
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$LENGTH_A").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$LENGTH_A", value);
@@ -513,6 +738,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double LengthBaseAxisB
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$LENGTH_B").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$LENGTH_B", value);
@@ -521,6 +751,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public MainAxisModelType MainAxisType
         {
+            get
+            {
+                return (MainAxisModelType)Enum.Parse(typeof(MainAxisModelType), machineDat.GetVariable<KrlEnumerationClass>("$MAIN_AXIS").Value.GetString(), true);
+            }
+
             set
             {
                 var krlEnum = machineDat.CreateEnumFromType("MAIN_AXIS", "$MAIN_AXIS");
@@ -530,6 +765,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double MaxT1Velocity
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$VEL_CP_T1").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$VEL_CP_T1", value);
@@ -538,6 +778,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public CP MaxTcpAcceleration
         {
+            get
+            {
+                return CP.Convert(machineDat.GetVariable<KrlStructClass>("$ACC_MA"));
+            }
+
             set
             {
                 var krlStruct = machineDat.CreateStructFromType("CP", "$ACC_MA");
@@ -547,6 +792,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int MaximumBrakeTime
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$BRK_MAX_TM").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$BRK_MAX_TM", value);
@@ -555,6 +805,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public JerkStruc MaximumJerk
         {
+            get
+            {
+                return JerkStruc.Convert(machineDat.GetVariable<KrlStructClass>("$JERK_MA"));
+            }
+
             set
             {
                 // Overwrites the whole $JERK_MA struct, replacing any earlier JerkCp or JerkOri
@@ -566,6 +821,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int MaximumNominalAcceleration
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$ACC_ACT_MA").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$ACC_ACT_MA", value);
@@ -574,6 +834,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int MaximumNominalVelocity
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$VEL_ACT_MA").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$VEL_ACT_MA", value);
@@ -582,6 +847,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public CP MaximumVelocity
         {
+            get
+            {
+                return CP.Convert(machineDat.GetVariable<KrlStructClass>("$VEL_MA"));
+            }
+
             set
             {
                 var krlStruct = machineDat.CreateStructFromType("CP", "$VEL_MA");
@@ -591,6 +861,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int MinimumConstantTravelPhase
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$TM_CON_VEL").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$TM_CON_VEL", value);
@@ -599,6 +874,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int NumAx
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$NUM_AX").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$NUM_AX", value);
@@ -607,6 +887,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int OrientationCheck
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$ORI_CHECK").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$ORI_CHECK", value);
@@ -615,11 +900,21 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public CP OverrideChangeAcceleration
         {
+            get
+            {
+                return CP.Convert(machineDat.GetVariable<KrlStructClass>("$ACC_OV"));
+            }
+
             set
             {
                 var krlStruct = machineDat.CreateStructFromType("CP", "$ACC_OV");
                 value.FillStruct(krlStruct);
             }
+        }
+
+        private int[] ReadIntArray(string variableName)
+        {
+            return machineDat.GetVariable<KrlArrayClass<KrlIntegerClass>>(variableName).Select(x => x.Value).ToArray();
         }
 
         /// <summary>
@@ -673,6 +968,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int ProgramModeBrakeDelay
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>(IsNewBrakeModeAndDelaySetting() ? "$BRK_DEL" : "$BRK_DEL_PRO").Value;
+            }
+
             set
             {
                 // Firmware 8.5.0 and later uses a single $BRK_DEL variable in place of the
@@ -685,6 +985,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int PtpDefaultFilter
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$DEF_FLT_PTP").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$DEF_FLT_PTP", value);
@@ -693,6 +998,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int RedAccDyn
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$RED_ACC_DYN").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$RED_ACC_DYN", value);
@@ -701,6 +1011,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int RedCalSd
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$RED_CAL_SD").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$RED_CAL_SD", value);
@@ -709,6 +1024,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int RedCalSf
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$RED_CAL_SF").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$RED_CAL_SF", value);
@@ -717,6 +1037,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double RedJusUeb
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$RED_JUS_UEB").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$RED_JUS_UEB", value);
@@ -725,6 +1050,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double ReducedAccelerationCartesian
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$RED_ACC_CPC").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$RED_ACC_CPC", value);
@@ -733,6 +1063,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double ReducedVelocityCartesian
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$RED_VEL_CPC").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$RED_VEL_CPC", value);
@@ -741,6 +1076,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public Frame RobRoot
         {
+            get
+            {
+                return machineDat.GetVariable<KrlFrameClass>("$ROBROOT").ToFrame();
+            }
+
             set
             {
                 ((KrlPredefinedMovementTypeClass) machineDat.CreateFrame("$ROBROOT")).SetValues(value.ToArray());
@@ -749,6 +1089,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double SafeRdcOverrideSafetyFactor
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$SR_TIME_N").Value;
+            }
+
             set
             {
                 if (!IsNewSafeRobotHandling())
@@ -760,6 +1105,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int[] SingularityRobotResponse
         {
+            get
+            {
+                return ReadIntArray("$SINGUL_POS");
+            }
+
             set
             {
                 KrlArrayClass<KrlIntegerClass> array = machineDat.CreateArray<KrlIntegerClass>("$SINGUL_POS", 3);
@@ -775,6 +1125,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int[] SingularityStatusChange
         {
+            get
+            {
+                return ReadIntArray("$POS_SWB");
+            }
+
             set
             {
                 KrlArrayClass<KrlIntegerClass> array = machineDat.CreateArray<KrlIntegerClass>("$POS_SWB", 3);
@@ -790,6 +1145,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double SpeedLimitTeachMode
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$SPEED_LIMIT_TEACH_MODE").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$SPEED_LIMIT_TEACH_MODE", value);
@@ -799,6 +1159,11 @@ namespace BelneVel.MadaConfiguration.Parameters
         [Obsolete("Obsolete since KRC4. Use $AXIS_TYPE[] instead.")]
         public bool Spindle
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$SPINDLE").Value != 0;
+            }
+
             set
             {
                 // The controller stores this setting as an integer, so true is written as 1 and
@@ -809,6 +1174,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int StTolTime
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$ST_TOL_TIME").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$ST_TOL_TIME", value);
@@ -817,6 +1187,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public SupplyVoltage SupplyVoltage
         {
+            get
+            {
+                return (SupplyVoltage)Enum.Parse(typeof(SupplyVoltage), machineDat.GetVariable<KrlEnumerationClass>("$SUPPLY_VOLTAGE").Value.GetString(), true);
+            }
+
             set
             {
                 var krlEnum = machineDat.CreateEnumFromType("SUPPLY_VOLTAGE", "$SUPPLY_VOLTAGE");
@@ -825,6 +1200,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int T1ReductionFactor
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$RED_T1").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$RED_T1", value);
@@ -833,6 +1213,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double TcSym
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$TC_SYM").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$TC_SYM", value);
@@ -841,6 +1226,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int TechMax
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$TECH_MAX").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$TECH_MAX", value);
@@ -849,6 +1239,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int TlComVal
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$TL_COM_VAL").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$TL_COM_VAL", value);
@@ -857,6 +1252,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public MaxTool ToolLimits
         {
+            get
+            {
+                return MaxTool.Convert(machineDat.GetVariable<KrlStructClass>("$SR_MAX_TOOL"));
+            }
+
             set
             {
                 if (!IsNewSafeRobotHandling())
@@ -869,6 +1269,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int TrafoAxisCount
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$TRAFO_AXIS").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$TRAFO_AXIS", value);
@@ -877,6 +1282,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public string Trafoname
         {
+            get
+            {
+                return machineDat.GetVariable<KrlCharArrayClass>("$TRAFONAME").GetString();
+            }
+
             set
             {
                 ((machineDat.CreateArray<KrlCharClass>("$TRAFONAME", 32)) as KrlCharArrayClass).SetString(value);
@@ -885,6 +1295,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public Frame TransformationHandToFlange
         {
+            get
+            {
+                return machineDat.GetVariable<KrlFrameClass>("$TFLWP").ToFrame();
+            }
+
             set
             {
                 ((KrlPredefinedMovementTypeClass) machineDat.CreateFrame("$TFLWP")).SetValues(value.ToArray());
@@ -893,6 +1308,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int VelEncCo
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$VEL_ENC_CO").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$VEL_ENC_CO", value);
@@ -901,6 +1321,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int WarmupCurrentLimit
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$WARMUP_CURR_LIMIT").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$WARMUP_CURR_LIMIT", value);
@@ -909,6 +1334,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public int WarmupMinFac
         {
+            get
+            {
+                return machineDat.GetVariable<KrlIntegerClass>("$WARMUP_MIN_FAC").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$WARMUP_MIN_FAC", value);
@@ -917,6 +1347,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double WarmupSlewRate
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$WARMUP_SLEW_RATE").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$WARMUP_SLEW_RATE", value);
@@ -925,6 +1360,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double WarmupTime
         {
+            get
+            {
+                return machineDat.GetVariable<KrlRealClass>("$WARMUP_TIME").Value;
+            }
+
             set
             {
                 machineDat.SetVariable("$WARMUP_TIME", value);
@@ -933,6 +1373,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public WristAxisModelType WristAxisType
         {
+            get
+            {
+                return (WristAxisModelType)Enum.Parse(typeof(WristAxisModelType), machineDat.GetVariable<KrlEnumerationClass>("$WRIST_AXIS").Value.GetString(), true);
+            }
+
             set
             {
                 var krlEnum = machineDat.CreateEnumFromType("WRIST_AXIS", "$WRIST_AXIS");

@@ -144,6 +144,25 @@ namespace BelneVel.MadaConfiguration.Parsing
         }
 
         /// <summary>
+        /// Rebuilds the Parameter children from the Parameter list, so added parameters are written.
+        /// </summary>
+        public override XDocument CreateDocument()
+        {
+            var rootElement = this.Document.Root;
+            if (rootElement != null)
+            {
+                var parameters = this.Parameter;
+                rootElement.Elements("Parameter").Remove();
+                foreach (var param in parameters)
+                {
+                    rootElement.Add(param.ToXElement());
+                }
+            }
+
+            return this.Document;
+        }
+
+        /// <summary>
         /// For example motor M1, converter C2, 400 V, 20, empty key and version 3 gives
         /// S_M1_C2_400V_20__V3.xml; an empty key leaves a double underscore.
         /// </summary>

@@ -47,7 +47,7 @@ namespace BelneVel.MadaConfiguration.Tracing
     /// <param name="parameters">
     ///   The parameters.
     /// </param>
-    [StringFormatMethod("message", FormatParameterName = "parameters")]
+    [StringFormatMethod("message")]
     public static void Debug(string message, params object[] parameters)
     {
       WriteLine(message, TraceEventType.Verbose, parameters);
@@ -62,7 +62,7 @@ namespace BelneVel.MadaConfiguration.Tracing
     /// <param name="parameters">
     ///   The parameters.
     /// </param>
-    [StringFormatMethod("message", FormatParameterName = "parameters")]
+    [StringFormatMethod("message")]
     public static void Error(string message, params object[] parameters)
     {
       WriteLine(message, TraceEventType.Error, parameters);
@@ -104,7 +104,7 @@ namespace BelneVel.MadaConfiguration.Tracing
     /// <param name="parameters">
     ///   The parameters.
     /// </param>
-    [StringFormatMethod("message", FormatParameterName = "parameters")]
+    [StringFormatMethod("message")]
     public static void Info(string message, params object[] parameters)
     {
       WriteLine(message, TraceEventType.Information, parameters);
@@ -158,7 +158,7 @@ namespace BelneVel.MadaConfiguration.Tracing
     /// <param name="parameters">
     ///   The parameters.
     /// </param>
-    [StringFormatMethod("message", FormatParameterName = "parameters")]
+    [StringFormatMethod("message")]
     public static void Warning(string message, params object[] parameters)
     {
       WriteLine(message, TraceEventType.Warning, parameters);
@@ -176,7 +176,7 @@ namespace BelneVel.MadaConfiguration.Tracing
     /// <param name="parameters">
     ///   The parameters.
     /// </param>
-    [StringFormatMethod("message", FormatParameterName = "parameters")]
+    [StringFormatMethod("message")]
     public static void WriteLine(string message, TraceEventType type, params object[] parameters)
     {
       // The event id is always 1. Flushing after each event keeps output current at the cost of
@@ -185,13 +185,13 @@ namespace BelneVel.MadaConfiguration.Tracing
       TraceSource.Flush();
     }
 
-    [StringFormatMethod("message", FormatParameterName = "parameters")]
+    [StringFormatMethod("message")]
     void IMadaLogger.Debug(string message, params object[] parameters)
     {
       Debug(message, parameters);
     }
 
-    [StringFormatMethod("message", FormatParameterName = "parameters")]
+    [StringFormatMethod("message")]
     void IMadaLogger.Error(string message, params object[] parameters)
     {
       Error(message, parameters);
@@ -202,7 +202,7 @@ namespace BelneVel.MadaConfiguration.Tracing
       Indent();
     }
 
-    [StringFormatMethod("message", FormatParameterName = "parameters")]
+    [StringFormatMethod("message")]
     void IMadaLogger.Info(string message, params object[] parameters)
     {
       Info(message, parameters);
@@ -218,7 +218,7 @@ namespace BelneVel.MadaConfiguration.Tracing
       Warning(message, parameters);
     }
 
-    [StringFormatMethod("message", FormatParameterName = "parameters")]
+    [StringFormatMethod("message")]
     void IMadaLogger.WriteLine(string message, TraceEventType level, params object[] parameters)
     {
       WriteLine(message, level, parameters);

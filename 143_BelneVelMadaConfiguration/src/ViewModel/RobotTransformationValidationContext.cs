@@ -97,6 +97,34 @@ namespace BelneVel.MadaConfiguration.ViewModel
             }
         }
 
+        public void Remove(IValidationContextMember memberToRemove)
+        {
+            if (memberToRemove == null)
+            {
+                return;
+            }
+
+            if (memberToRemove == mainAxisModel)
+            {
+                mainAxisModel = null;
+            }
+
+            if (memberToRemove == wristAxisModel)
+            {
+                wristAxisModel = null;
+            }
+
+            if (memberToRemove == afourParallel)
+            {
+                afourParallel = null;
+            }
+
+            if (memberToRemove == dH5)
+            {
+                dH5 = null;
+            }
+        }
+
         public string GetError(IValidationContextMember propertyViewModel)
         {
             if (errorCache.ContainsKey(propertyViewModel))

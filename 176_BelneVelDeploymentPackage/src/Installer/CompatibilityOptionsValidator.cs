@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BelneVel.Atoms.Device;
+using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.AtomsServices.OptionHandling;
 using BelneVel.AtomsServices.OptionHandling.Contracts;

@@ -2,6 +2,7 @@ using JetBrains.Annotations;
 using BelneVel.AtomsServices.Interfaces.CriticalParameters;
 using BelneVel.Atoms.Device;
 using BelneVel.Contracts.CriticalParameters;
+using BelneVel.Contracts.Deployment;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.DeploymentPackage.Installer.Implementation;
 using System;

@@ -205,6 +205,8 @@ namespace BelneVel.DeploymentPackage.Installer
 
 		protected void Log(LoggingCategory category, string message, int? id, params object[] parameters) => PackageInstallationLogger.Log(this.OptionInstallationLogger, category, message, id, parameters);
 
+		protected void Log(LoggingCategory category, string message) => this.Log(category, message, null);
+
 		protected void OnProgressRaised(InstallerProgressEventArgs e) {
 			// The handler is copied into a local first, so an unsubscribe on another thread
 			// between the check and the call cannot cause a null call.

@@ -14,6 +14,10 @@ namespace BelneVel.DeploymentPackage.Installer {
         public InstallerException() {
         }
 
+        public InstallerException(MessageInfo messageInfo)
+                                : this(messageInfo, null) {
+        }
+
         public InstallerException(MessageInfo messageInfo, ExternalFileManifest elementManifest)
                                 : this(messageInfo, elementManifest, null) {
         }

@@ -27,6 +27,12 @@ namespace BelneVel.DeploymentPackage.Installer
         public PackageElementInfo(ExternalFileManifest manifest, int elementIndex) : this(manifest, null, null, elementIndex, ExternalFileAttribute.None) {
         }
 
+        public PackageElementInfo(ExternalFileManifest manifest) : this(manifest, 0) {
+        }
+
+        public PackageElementInfo(ExternalFileManifest manifest, string fileContainerName, string fileContainerDisplayName, int elementIndex = 0) : this(manifest, fileContainerName, fileContainerDisplayName, elementIndex, ExternalFileAttribute.None) {
+        }
+
         public bool AlwaysOverrideFileAttributes { get; set; }
 
         public int ElementIndex {  get; private set; }

@@ -532,7 +532,7 @@ namespace BelneVel.DeploymentPackage.Installer
 			// in the wrong state.
 			if (this.Session.NewFileContainer == null)
 			{
-				throw ErrorHelper.CreateException(ExceptionSource.PackageInstaller, ErrorCode.InvalidTargetStateForInstallation, null);
+				throw ErrorHelper.CreateException(ExceptionSource.PackageInstaller, ErrorCode.InvalidTargetStateForInstallation, (global::BelneVel.Atoms.Device.ExternalFileManifest)null);
 			}
 
 			//write in Option Installation Log file that installation has started

@@ -1,4 +1,5 @@
 using System.Runtime.InteropServices;
+using BelneVel.Dtms.Base;
 using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.HelperClasses;

@@ -16,6 +16,7 @@ namespace Syritia.ObjectStore
 
 		public string DefaultSolutionDirectory { get; set; }
 		public string DefaultCatalogDirectory { get; set; }
+		public string DefaultBackupDirectory { get; set; }
 
 		/// <summary>Assembly-qualified name of the archive class project files are read with.</summary>
 		public string ArchiveType { get; set; } = "Syritia.Internal.Archive.ProjectArchive, Syritia.ObjectStoreImpl";

@@ -45,6 +45,14 @@ namespace BelneVel.MadaConfiguration.FileGenerators.MachineDat
         #region INodeGenerator Members
 
         /// <summary>
+        /// This generator is made for no single axis, so it needs the axis passed in.
+        /// </summary>
+        void IElementGenerator<IKinematicNode>.GenerateElement(IMachineDatModel machineDatModel)
+        {
+            throw new InvalidOperationException("The axis generator needs the axis: use GenerateElement(IKinematicNode, IMachineDatModel).");
+        }
+
+        /// <summary>
         /// Copies one axis's settings into its machine data entry. Couplings are built before the
         /// home, mastering, eco and workspace steps, which each touch only their own fields.
         /// </summary>

@@ -56,7 +56,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators.MachineDat
         {
             // All scalar entries below are read from this one parameter set, which is resolved for
             // the robot in the current environment context.
-            var machineParameters = parametersFactory.GetParameters<IKinematicMachineParametersGarlatix>(robot, environmentContext);
+            var machineParameters = parametersFactory.GetParameters<IKinematicMachineParametersKrc>(robot, environmentContext);
             IKinematicMachineServices machineServices = this.madaServices.GetKinematicMachineServices(robot);
 
             machineDatModel.IndividualMames = propertyAccess.GetPropertyValue(machineParameters.IndividualMames);
@@ -143,7 +143,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators.MachineDat
             SetAxesWorkspaces(machineParameters.AxesWorkspaces, machineDatModel);
         }
 
-        private void SetAxisSequence(IKinematicMachineParametersGarlatix machineParameters, IMachineDatModel model)
+        private void SetAxisSequence(IKinematicMachineParametersKrc machineParameters, IMachineDatModel model)
         {
             var properties = machineParameters.AxisSequence;
             // The values are copied in list order, so their positions in AxisSeq follow the order

@@ -29,7 +29,7 @@ namespace BelneVel.DeploymentPackage.Installer.Helper
         /// <returns>
         /// List of filtered files
         /// </returns>
-        internal static Dictionary<string, FileElementInfo> FilterFilesByDirectoryPath(Dictionary<string, FileElementInfo> files, string pathFilter)
+        internal static Dictionary<string, FileElementInfo> FilterFilesByDirectoryPath(this Dictionary<string, FileElementInfo> files, string pathFilter)
         {
             // Keys must start with a backslash followed by the filter. The match is a
             // case-sensitive, culture-aware prefix test.
@@ -42,7 +42,7 @@ namespace BelneVel.DeploymentPackage.Installer.Helper
         /// <param name="packageElementInfo">The package element info.</param>
         /// <param name="regularExpressions">The regular expressions.</param>
         /// <returns>is true if the file is in the list, otherwise false</returns>
-        internal static bool IsFileMatchingAnyExtension(PackageElementInfo packageElementInfo, params Regex[] regularExpressions)
+        internal static bool IsFileMatchingAnyExtension(this PackageElementInfo packageElementInfo, params Regex[] regularExpressions)
         {
             // With no patterns given, nothing matches.
             if (regularExpressions == null || regularExpressions.Length == 0)

@@ -4,19 +4,19 @@ namespace BelneVel.DeploymentPackage.Installer.Helper
 {
     public class Retry
     {
-        private readonly Action actionToRetry;
+        private readonly System.Action actionToRetry;
         private readonly IDelayer delayer;
 
         /// <summary>
         /// The chained constructor already sets the action; the assignment repeats it.
         /// </summary>
-        public Retry(Action actionToRetry)
+        public Retry(System.Action actionToRetry)
             : this(actionToRetry, new ThreadDelayer())
         {
             this.actionToRetry = actionToRetry;
         }
 
-        internal Retry(Action actionToRetry, IDelayer delayer)
+        internal Retry(System.Action actionToRetry, IDelayer delayer)
         {
             this.actionToRetry = actionToRetry;
             this.delayer = delayer;

@@ -32,7 +32,7 @@ namespace BelneVel.DeploymentPackage.Installer.Implementation
     internal static void CloseArchiveLog()
     {
       DebugLogger.WriteInfo(logCategory, "#----------------o0o---------------#");
-      var listener = TraceSource.Listeners[tracelistenerName] as TextWriterTraceListener;
+      var listener = TraceSource.Listeners[tracelistenerName] as System.Diagnostics.TextWriterTraceListener;
 
       if (listener != null)
       {
@@ -44,7 +44,7 @@ namespace BelneVel.DeploymentPackage.Installer.Implementation
     {
       // The current listener is closed first, so its writer no longer holds the log file while the
       // file is copied and reopened.
-      var listener = TraceSource.Listeners[tracelistenerName] as TextWriterTraceListener;
+      var listener = TraceSource.Listeners[tracelistenerName] as System.Diagnostics.TextWriterTraceListener;
 
       if (listener != null)
       {
@@ -86,6 +86,12 @@ namespace BelneVel.DeploymentPackage.Installer.Implementation
     {
       DebugLogger.WriteError(logCategory, exception);
     }
+
+    internal static void WriteError(string messageFormat, params object[] args) => WriteError(messageFormat, 0, args);
+
+    internal static void WriteInfo(string messageFormat, params object[] args) => WriteInfo(messageFormat, 0, args);
+
+    internal static void WriteWarning(string messageFormat, params object[] args) => WriteWarning(messageFormat, 0, args);
 
     internal static void WriteError(string messageFormat, int id, params object[] args)
     {

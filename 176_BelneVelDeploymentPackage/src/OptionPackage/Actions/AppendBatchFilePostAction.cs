@@ -24,6 +24,15 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
 
         private readonly IRegistrySetupOptionMarker registrySetupOptionMarker;
 
+        internal AppendBatchFilePostAction(string optionName, string batchFilePath, IRegistrySetupOptionMarker registrySetupOptionMarker, InstallationAction installationAction)
+            : base(new Installer.PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = optionName, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Setup) }), nameof(Installer.InstallSequence.Setup), batchFilePath, (int)Installer.InstallSequence.Setup, IgnoreReboot)
+        {
+            this.optionName = optionName;
+            this.batchFilePath = batchFilePath;
+            this.registrySetupOptionMarker = registrySetupOptionMarker;
+            this.installationAction = installationAction;
+        }
+
         #endregion
 
         #region Public Methods and Operators

@@ -45,6 +45,15 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
 
         private string backupPath;
 
+        internal AppendOptionInstallationKrcInfoAction(OptionData metaData, Atoms.Device.IOptionDescription optionDescription, InstallationAction installationAction, string krcInfoPath)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = optionDescription.Identifier, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.Last), krcInfoPath, (int)InstallSequence.Last, true)
+        {
+            this.metaData = metaData;
+            this.optionDescription = optionDescription;
+            this.installationAction = installationAction;
+            this.krcInfoPath = krcInfoPath;
+        }
+
         #endregion
 
         #region Public Methods and Operators

@@ -27,6 +27,15 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
 
         private readonly IUserFilesHistoryManager userFilesHistoryManager;
 
+        internal BackupUserFilesAction(IList<HistoryFileDescription> filesToWriteHistory, InstallationAction installationAction, IOptionDescription optionDescription, IUserFilesHistoryManager userFilesHistoryManager)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = optionDescription.Identifier, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.UserFilesHandling), optionDescription.Identifier, (int)InstallSequence.UserFilesHandling)
+        {
+            this.filesToWriteHistory = filesToWriteHistory;
+            this.installationAction = installationAction;
+            this.optionDescription = optionDescription;
+            this.userFilesHistoryManager = userFilesHistoryManager;
+        }
+
         #endregion
 
         #region Public Methods and Operators

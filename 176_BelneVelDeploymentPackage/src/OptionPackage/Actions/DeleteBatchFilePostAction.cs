@@ -16,6 +16,12 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
 
         private readonly string optionInstallerBatchFile;
 
+        internal DeleteBatchFilePostAction(string optionInstallerBatchFile)
+            : base(new Installer.PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = optionInstallerBatchFile, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Setup) }), nameof(Installer.InstallSequence.Setup), optionInstallerBatchFile, (int)Installer.InstallSequence.Setup, IgnoreReboot)
+        {
+            this.optionInstallerBatchFile = optionInstallerBatchFile;
+        }
+
         #endregion
 
         #region Public Methods and Operators

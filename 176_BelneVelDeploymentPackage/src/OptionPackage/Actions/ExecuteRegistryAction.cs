@@ -17,6 +17,13 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
 
         private readonly string registryFilePath;
 
+        internal ExecuteRegistryAction(IProcessStarter processStarter, string registryFilePath)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = registryFilePath, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Registry) }), nameof(InstallSequence.ExecuteRegistryFile), registryFilePath, (int)InstallSequence.ExecuteRegistryFile)
+        {
+            this.processStarter = processStarter;
+            this.registryFilePath = registryFilePath;
+        }
+
         #endregion
 
         #region Public Methods and Operators

@@ -24,6 +24,12 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
 
         private readonly IOptionDescription optionDescription;
 
+        internal GeneralManualSetupInfoLoggingAction(IOptionDescription optionDescription)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = optionDescription.Identifier, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.Last), optionDescription.Identifier, (int)InstallSequence.Last, GlobalAction)
+        {
+            this.optionDescription = optionDescription;
+        }
+
         #endregion
 
         #region Public Methods and Operators

@@ -56,6 +56,24 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
         private readonly IFileSystemAccess fileSystemAccess;
 
         private readonly ITargetFileResolver targetFileResolver;
+
+        internal HardDriveFileManipulationAction(IOptionDescription optionDescription, ISolutionContainer newSolutionContainer, ISolutionContainer currentSolutionContainer, ICompensateBackupManager compensateBackupManager,
+            FileManipulationModifiedFile fileManipulationModifiedFile, InstallationAction installationAction, IOptionFileManipulationService optionFileManipulationService,
+            IFileManipulationHistoryManager fileManipulationHistoryKrcManager, string krcDirectory, int subOrder, IFileSystemAccess fileSystemAccess)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = fileManipulationModifiedFile.FileManipulation.Name, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.File) }),
+                   nameof(InstallSequence.ExecuteFileManipulation), fileManipulationModifiedFile.FileManipulation.Name, (int)InstallSequence.ExecuteFileManipulation, subOrder, GlobalAction)
+        {
+            this.optionDescription = optionDescription;
+            this.newSolutionContainer = newSolutionContainer;
+            this.currentSolutionContainer = currentSolutionContainer;
+            this.compensateBackupManager = compensateBackupManager;
+            this.fileManipulationModifiedFile = fileManipulationModifiedFile;
+            this.installationAction = installationAction;
+            this.optionFileManipulationService = optionFileManipulationService;
+            this.fileManipulationHistoryKrcManager = fileManipulationHistoryKrcManager;
+            this.targetFileResolver = new ControllerTargetFileResolver(krcDirectory);
+            this.fileSystemAccess = fileSystemAccess;
+        }
         #endregion
 
         #region Public Methods and Operators

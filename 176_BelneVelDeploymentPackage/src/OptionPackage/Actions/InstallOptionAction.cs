@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using JetBrains.Annotations;
 using BelneVel.Atoms.Device;
+using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.OptionHandling;
 using BelneVel.AtomsServices.OptionHandling.Contracts.ModifiedFiles;
 using BelneVel.AtomsServices.OptionHandling.Enums;
@@ -38,6 +39,18 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
         private readonly IOptionActionOperationContext operationContext;
         private readonly ISolutionContainer solutionContainer;
         private IInstallationSession session;
+
+        internal InstallOptionAction(OptionActionDataContext dataContext, IOptionActionOperationContext operationContext)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = dataContext.KopFileContainer.OptionName, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }),
+                   nameof(InstallSequence.InstallOption), dataContext.KopFileContainer.OptionName, (int)InstallSequence.InstallOption, GlobalAction)
+        {
+            this.dataContext = dataContext;
+            this.operationContext = operationContext;
+            this.kopFileContainer = dataContext.KopFileContainer;
+            this.krcDirectory = dataContext.KrcDirectory;
+            this.solutionContainer = dataContext.NewSolutionContainer;
+            this.kopFileTargetProvider = new KopFileTargetProvider(this.kopFileContainer, operationContext.LandaliaCpcChecker, new UserFileTargetProvider());
+        }
 
         public InstallAction InstallAction { get; }
 

@@ -19,6 +19,13 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
         private readonly string optionName;
         private readonly string krcTechFolder;
 
+        internal KrcTechIniFileAction(string optionName, string krcTechFolder)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = optionName, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Config) }), nameof(InstallSequence.Config), krcTechFolder, (int)InstallSequence.Config, GlobalAction)
+        {
+            this.optionName = optionName;
+            this.krcTechFolder = krcTechFolder;
+        }
+
         private IEnumerable<string> FileContent
         {
             get

@@ -16,6 +16,12 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
 
         private readonly InstallationAction installationAction;
 
+        internal OptionInstallationFailedLoggingAction(InstallationAction installationAction)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = installationAction.ToString(), ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.None), installationAction.ToString(), (int)InstallSequence.None, GlobalAction)
+        {
+            this.installationAction = installationAction;
+        }
+
         public override void Compensate()
         {
             switch (installationAction)

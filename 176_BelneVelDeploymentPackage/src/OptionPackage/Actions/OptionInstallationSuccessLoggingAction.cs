@@ -10,6 +10,12 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
 
     private readonly InstallationAction installationAction;
 
+    internal OptionInstallationSuccessLoggingAction(InstallationAction installationAction)
+        : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = installationAction.ToString(), ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.Last), installationAction.ToString(), (int)InstallSequence.Last, GlobalAction)
+    {
+        this.installationAction = installationAction;
+    }
+
     /// <summary>
     /// Nothing to undo, because Execute only writes log lines.
     /// </summary>

@@ -34,6 +34,19 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
 
     private List<string> filesToDelete;
 
+    internal ProjectFilesToDeleteAction(OptionActionDataContext dataContext, IOptionActionOperationContext operationContext)
+        : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = dataContext.KopFileContainer.OptionName, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.ProjectFilesToDelete), dataContext.KopFileContainer.OptionName, (int)InstallSequence.ProjectFilesToDelete)
+    {
+        this.dataContext = dataContext;
+        this.fileHistoryManager = operationContext.FileHistoryManager;
+        this.targetFileResolver = operationContext.TargetFileResolver;
+        this.optionFileDeleteProvider = operationContext.OptionFileDeleteProvider;
+        this.packageElementActionHandler = operationContext.PackageElementActionHandler;
+        this.newSolutionContainer = dataContext.NewSolutionContainer;
+        this.optionDescription = dataContext.KopFileContainer.Option;
+        this.createdFileHistories = new List<FileHistory>();
+    }
+
     /// <summary>
     /// Undoes only the histories this action created, so entries that existed before remain
     /// untouched.

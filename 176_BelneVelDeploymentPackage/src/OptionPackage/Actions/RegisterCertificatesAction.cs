@@ -15,6 +15,13 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
     private readonly string landaliaCpcFolder;
     private readonly IProcessStarter processStarter;
 
+    internal RegisterCertificatesAction(string optionName, IProcessStarter processStarter, string landaliaCpcFolder)
+        : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = optionName, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.RegisterCertificates), optionName, (int)InstallSequence.RegisterCertificates, GlobalAction)
+    {
+        this.processStarter = processStarter;
+        this.landaliaCpcFolder = landaliaCpcFolder;
+    }
+
     public override void Compensate()
     {
     }

@@ -13,6 +13,13 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
     protected string ComFilePath { get; }
     private IProcessStarter ProcessStarter { get; }
 
+    protected RegisterComFileAction(IProcessStarter processStarter, string comFilePath)
+      : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = comFilePath, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.File) }), nameof(InstallSequence.File), comFilePath, (int)InstallSequence.File)
+    {
+      this.ProcessStarter = processStarter;
+      this.ComFilePath = comFilePath;
+    }
+
     protected void ExecuteComRegistration(string fileName, string arguments, ErrorCode errorCode)
     {
       var exitCode = this.ProcessStarter.StartProcessAndWaitForExit(fileName, arguments, this.OptionInstallationLogger);

@@ -10,6 +10,13 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
     private readonly string optionName;
     private readonly IControllerOptionRegistryAccess controllerOptionRegistryAccess;
 
+    internal RegisterKfdFolderAction(string optionName, IControllerOptionRegistryAccess controllerOptionRegistryAccess)
+        : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = optionName, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.UserTechHandling), optionName, (int)InstallSequence.UserTechHandling, GlobalAction)
+    {
+        this.optionName = optionName;
+        this.controllerOptionRegistryAccess = controllerOptionRegistryAccess;
+    }
+
     public override void Compensate()
     {
       // Reverses Execute by unregistering the same option's KFD folder.

@@ -21,6 +21,17 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
     private readonly IKopFileContainer kopFileContainer;
     private readonly IList<IOptionDescription> projectOptions;
 
+    internal RegisterOptionAction(IKopFileContainer kopFileContainer, IControllerOptionRegistryAccess controllerOptionRegistryAccess, IDependencyHierarchyWalker dependencyHierarchyWalker, ControllerType controllerType, Version firmwareVersion, IList<IOptionDescription> projectOptions)
+        : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = kopFileContainer.OptionName, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.InstallOption), kopFileContainer.OptionName, (int)InstallSequence.InstallOption, GlobalAction)
+    {
+        this.kopFileContainer = kopFileContainer;
+        this.controllerOptionRegistryAccess = controllerOptionRegistryAccess;
+        this.dependencyHierarchyWalker = dependencyHierarchyWalker;
+        this.controllerType = controllerType;
+        this.firmwareVersion = firmwareVersion;
+        this.projectOptions = projectOptions;
+    }
+
     /// <summary>
     /// Unregisters by the option's identifier, while Execute registers the whole option. Undo
     /// therefore does not depend on the version appendix or dependencies.

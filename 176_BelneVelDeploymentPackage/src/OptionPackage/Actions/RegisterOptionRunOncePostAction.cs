@@ -16,6 +16,15 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
     private readonly IRegistrySetupOptionMarker registrySetupOptionMarker;
     private readonly ProjectInfo projectInfo;
 
+    internal RegisterOptionRunOncePostAction(string batchFileName, IControllerOptionRegistryAccess controllerOptionRegistryAccess, IRegistrySetupOptionMarker registrySetupOptionMarker, ProjectInfo projectInfo)
+        : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = batchFileName, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Setup) }), nameof(InstallSequence.Setup), batchFileName, (int)InstallSequence.Setup, IgnoreReboot)
+    {
+        this.batchFileName = batchFileName;
+        this.controllerOptionRegistryAccess = controllerOptionRegistryAccess;
+        this.registrySetupOptionMarker = registrySetupOptionMarker;
+        this.projectInfo = projectInfo;
+    }
+
     public override void Compensate()
     {
       controllerOptionRegistryAccess.UnregisterRunOnceAction(registrySetupOptionMarker);

@@ -8,6 +8,12 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
     private const bool GlobalAction = true;
     private readonly TemplateInstallationMetadata template;
 
+    internal RegisterTemplateAction(TemplateInstallationMetadata template)
+        : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = template.Template.Name, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.RegisterTemplate), template.Template.Name, (int)InstallSequence.RegisterTemplate, GlobalAction)
+    {
+        this.template = template;
+    }
+
     /// <summary>
     /// Unregisters first and logs afterwards, so the log line appears only if unregistration did
     /// not throw.

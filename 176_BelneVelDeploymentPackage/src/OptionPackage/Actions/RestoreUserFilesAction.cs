@@ -13,6 +13,17 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
     private readonly string optionName;
     private readonly BackupSystemForCompensate.ICompensateBackupManager compensateBackupManager;
 
+    internal RestoreUserFilesAction(BackupSystemForCompensate.ICompensateBackupManager compensateBackupManager, IEnumerable<string> filesForCompensate, InstallationAction installationAction, IEnumerable<string> userFilesToIgnoreHistory, string optionName, IUserFilesHistoryManager userFilesHistoryManager)
+        : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = optionName, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.UserFilesHandling), optionName, (int)InstallSequence.UserFilesHandling)
+    {
+      this.compensateBackupManager = compensateBackupManager;
+      this.filesForCompensate = filesForCompensate;
+      this.installationAction = installationAction;
+      this.userFilesToIgnoreHistory = userFilesToIgnoreHistory;
+      this.optionName = optionName;
+      this.userFilesHistoryManager = userFilesHistoryManager;
+    }
+
     /// <summary>
     /// Restores only what SaveForCompensate stored. If Execute returned early, no backup was made
     /// by this action.

@@ -17,6 +17,13 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
         private readonly RestoreUserFilesDataContext dataContext;
         private readonly IFileSystemAccess fileSystemAccess;
 
+        internal RestoreUserFilesDuringControllerUpdateAction(RestoreUserFilesDataContext dataContext, IFileSystemAccess fileSystemAccess)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = dataContext.OptionDescription.Identifier, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.UserFilesHandling), dataContext.OptionDescription.Identifier, (int)InstallSequence.UserFilesHandling)
+        {
+            this.dataContext = dataContext;
+            this.fileSystemAccess = fileSystemAccess;
+        }
+
         public override void Compensate()
         {
             this.WriteCompensating(this);

@@ -32,6 +32,18 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
         private readonly KopFileTargetProvider kopFileTargetProvider;
         private IInstallationSession installationSession;
 
+        internal UninstallOptionAction(OptionActionDataContext dataContext, IOptionActionOperationContext operationContext)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = dataContext.KopFileContainer.OptionName, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }),
+                   nameof(InstallSequence.UninstallOption), dataContext.KopFileContainer.OptionName, (int)InstallSequence.UninstallOption, GlobalAction)
+        {
+            this.dataContext = dataContext;
+            this.operationContext = operationContext;
+            this.kopFileContainer = dataContext.KopFileContainer;
+            this.krcDirectory = dataContext.KrcDirectory;
+            this.newSolutionContainer = dataContext.NewSolutionContainer;
+            this.kopFileTargetProvider = new KopFileTargetProvider(this.kopFileContainer, operationContext.LandaliaCpcChecker, new UserFileTargetProvider());
+        }
+
         #endregion
 
         #region properties
@@ -332,7 +344,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
         /// </summary>
         private void AddAppendBatchFilePostAction()
         {
-            if (Modification == ModificationType.Removed)
+            if (Modification == global::BelneVel.Contracts.Deployment.ModificationType.Removed)
             {
                 return;
             }

@@ -18,6 +18,13 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
 
         private IProcessStarter ProcessStarter { get; }
 
+        protected UnregisterComFileAction(IProcessStarter processStarter, string comFilePath)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = comFilePath, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.File) }), nameof(InstallSequence.UnregisterComFile), comFilePath, (int)InstallSequence.UnregisterComFile)
+        {
+            this.ProcessStarter = processStarter;
+            this.ComFilePath = comFilePath;
+        }
+
         /// <summary>
         /// Executes the command line COM file registration.
         /// </summary>

@@ -17,6 +17,16 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
         private readonly System.Version firmwareVersion;
         private readonly IKopFileContainer kopFileContainer;
 
+        internal UnregisterOptionAction(IKopFileContainer kopFileContainer, IControllerOptionRegistryAccess controllerOptionRegistryAccess, IDependencyHierarchyWalker dependencyHierarchyWalker, ControllerType controllerType, System.Version firmwareVersion)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = kopFileContainer.OptionName, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.UninstallOption), kopFileContainer.OptionName, (int)InstallSequence.UninstallOption, GlobalAction)
+        {
+            this.kopFileContainer = kopFileContainer;
+            this.controllerOptionRegistryAccess = controllerOptionRegistryAccess;
+            this.dependencyHierarchyWalker = dependencyHierarchyWalker;
+            this.controllerType = controllerType;
+            this.firmwareVersion = firmwareVersion;
+        }
+
         /// <inheritDoc/>
         public override void Compensate()
         {

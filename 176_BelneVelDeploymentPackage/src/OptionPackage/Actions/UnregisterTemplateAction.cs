@@ -11,6 +11,12 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
         private const bool GlobalAction = true;
         private readonly TemplateInstallationMetadata template;
 
+        internal UnregisterTemplateAction(TemplateInstallationMetadata template)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = template.Template.Name, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.UnregisterTemplate), template.Template.Name, (int)InstallSequence.UnregisterTemplate, GlobalAction)
+        {
+            this.template = template;
+        }
+
         /// <inheritDoc/>
         public override void Compensate()
         {

@@ -12,6 +12,13 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
         private readonly string optionName;
         private readonly IControllerOptionRegistryAccess controllerOptionRegistryAccess;
 
+        internal UnregisterUninstallPreparedRegistryAction(string optionName, IControllerOptionRegistryAccess controllerOptionRegistryAccess)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = optionName, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.UninstallOption), optionName, (int)InstallSequence.UninstallOption, GlobalAction)
+        {
+            this.optionName = optionName;
+            this.controllerOptionRegistryAccess = controllerOptionRegistryAccess;
+        }
+
         public override void Compensate()
         {
         }

@@ -22,6 +22,13 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
         private string userFilesHistoryPath;
         private UserFilesHistoryType userFilesHistoryType;
 
+        internal UserFilesDeleteHistoryAction(IUserFilesHandlingDataContext userFilesHandlingDataContext, IUserFilesHandlingOperationContext userFilesHandlingOperationContext)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = userFilesHandlingDataContext.OptionDescription.Identifier, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.UserFilesHistoryDelete), (int)InstallSequence.UserFilesHistoryDelete)
+        {
+            this.userFilesHandlingDataContext = userFilesHandlingDataContext;
+            this.userFilesHandlingOperationContext = userFilesHandlingOperationContext;
+        }
+
         /// <inheritdoc />
         public override void Compensate()
         {

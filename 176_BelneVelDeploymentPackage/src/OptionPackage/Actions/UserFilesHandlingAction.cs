@@ -29,6 +29,13 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
         private readonly IUserFilesHandlingDataContext userFilesHandlingDataContext;
         private readonly IUserFilesHandlingOperationContext userFilesOperationContext;
 
+        public UserFilesHandlingAction(IUserFilesHandlingOperationContext userFilesOperationContext, IUserFilesHandlingDataContext userFilesHandlingDataContext)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = userFilesHandlingDataContext.OptionDescription.Identifier, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.UserFilesHandling), userFilesHandlingDataContext.OptionDescription.Identifier, (int)InstallSequence.UserFilesHandling)
+        {
+            this.userFilesOperationContext = userFilesOperationContext;
+            this.userFilesHandlingDataContext = userFilesHandlingDataContext;
+        }
+
         public override void Compensate()
         {
         }

@@ -20,6 +20,18 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
         private readonly string optionIdentifier;
         private readonly IEnumerable<FileElementInfo> userTechFiles;
 
+        public UserTechHandlingAction(InstallationAction installationAction, IEnumerable<FileElementInfo> userTechFiles, bool isOptionUpdate, string krcDirectory, string optionIdentifier, IControllerOptionRegistryAccess controllerOptionRegistryAccess, IKopFileTargetProvider kopFileTargetProvider)
+            : base(new PackageElementInfo(new global::BelneVel.Atoms.Device.ExternalFileManifest { Action = optionIdentifier, ElementType = nameof(global::BelneVel.DeploymentPackage.KrcElementType.Option) }), nameof(InstallSequence.UserTechHandling), optionIdentifier, (int)InstallSequence.UserTechHandling)
+        {
+            this.installationAction = installationAction;
+            this.userTechFiles = userTechFiles;
+            this.isOptionUpdate = isOptionUpdate;
+            this.krcDirectory = krcDirectory;
+            this.optionIdentifier = optionIdentifier;
+            this.controllerOptionRegistryAccess = controllerOptionRegistryAccess;
+            this.kopFileTargetProvider = kopFileTargetProvider;
+        }
+
         public override void Compensate()
         {
         }

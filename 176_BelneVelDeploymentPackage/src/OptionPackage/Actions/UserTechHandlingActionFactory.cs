@@ -13,7 +13,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
         public UserTechHandlingAction Create(OptionActionDataContext dataContext, IOptionActionOperationContext operationContext, InstallationAction installationAction,
                                              IKopFileTargetProvider kopFileTargetProvider, IEnumerable<FileElementInfo> userTechFiles)
         {
-            return new UserTechHandlingAction(installationAction, userTechFiles, dataContext.KopFileContainer.InstallationAction == DeploymentPackage.InstallationAction.Update, dataContext.KrcDirectory,
+            return new UserTechHandlingAction(installationAction, userTechFiles, dataContext.KopFileContainer.InstallationAction == OptionPackage.InstallationAction.Update, dataContext.KrcDirectory,
                                               dataContext.KopFileContainer.OptionName, operationContext.ControllerOptionRegistryAccess, kopFileTargetProvider);
         }
     }

@@ -176,6 +176,8 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Common
         /// The kop file type.
         /// </param>
         /// <returns>The target directory.</returns>
+        public string GetTargetDirectory(KopFileType kopFileType) => this.GetTargetDirectory(kopFileType, null);
+
         public string GetTargetDirectory(KopFileType kopFileType, string krcDirectory)
         {
             var optionName = this.kopFileContainer.OptionName;

@@ -109,7 +109,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.KopConfiguration
             else 
             {
                 // if schema version is new enough and no config file is found, the file must be deleted later on
-                if (new Version(schemaVersion) < Constants.NewStructuresSchemaVersion)
+                if (new Version(schemaVersion) < Dependencies.Constants.NewStructuresSchemaVersion)
                 {
                     return new KopConfigurationContainer();
                 }
@@ -130,7 +130,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.KopConfiguration
                 }
 
                 // if schema version is new enough and no config file is found, the file must be deleted later on
-                if (new Version(schemaVersion) < Constants.NewStructuresSchemaVersion)
+                if (new Version(schemaVersion) < Dependencies.Constants.NewStructuresSchemaVersion)
                 {
                     return new KopConfigurationContainer();
                 }

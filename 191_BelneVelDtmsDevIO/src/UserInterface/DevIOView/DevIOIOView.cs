@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
+using BelneVel.Dtms.Base;
 using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.Interfaces;
@@ -9,7 +10,6 @@ using BelneVel.Dtms.Base.UserInterface;
 using BelneVel.Dtms.Common;
 using BelneVel.Dtms.Common.Xml.Kdml;
 using BelneVel.Dtms.DevIO.UserInterface.DevIOView;
-using BelneVel.Dtms.DevIO.DeviceDtm;
 
 namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
 {

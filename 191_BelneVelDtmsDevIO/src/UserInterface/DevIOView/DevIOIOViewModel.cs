@@ -4,10 +4,8 @@ using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Common;
 using BelneVel.Dtms.Common.Xml.Kdml;
 using System.Windows.Threading;
-using BelneVel.Dtms.DevIO.DeviceDtm;
 using System.IO;
 using System.Xml.Serialization;
-using BelneVel.Dtms.Common.Xml.FDTNetworkDataChannelSchema;
 
 namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
 {

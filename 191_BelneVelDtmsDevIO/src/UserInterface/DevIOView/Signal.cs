@@ -4,6 +4,8 @@ using System.ComponentModel;
 using System.Globalization;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Common.Xml;
+using FDTDataTypesSchema = BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
+using FDTDevIOChannelParameterSchema = BelneVel.Dtms.Common.Xml.FDTDevIOChannelParameterSchema;
 using BelneVel.Dtms.Common.Xml.Kdml;
 using BelneVel.Dtms.DevIO;
 using BelneVel.Dtms.DevIO.Resources;

@@ -2,6 +2,8 @@ using System;
 using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 
+using Jigfdt.Fdt100;
+using BelneVel.Dtms.Base;
 using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.Description;
@@ -214,7 +216,7 @@ namespace BelneVel.Dtms.ProfibusCP5614
 					this.ReleaseParameterAccess();
 
 					// check if the DTM has run through the reset operation.
-					if (CurrentState != DtmStates.Create)
+					if (CurrentState != DtmStates.Created)
 					{
 						// distribute the setting to the children.
 						foreach (IDtm child in this.CommunicationChannels[0].Children)

@@ -100,7 +100,7 @@ namespace BelneVel.Dtms.ProfibusCP5614
 				{
 					fdt_tag = string.Empty,
 					fdt_id = id,
-					fdt_dataType = dataType.UNSIGNED_BINARY,
+					fdt_dataType = dataType.binary,
 					fdt_signalType = signalType,
 					protectedByChannelAssignment = false,
 					frameApplicationTag = string.Empty,

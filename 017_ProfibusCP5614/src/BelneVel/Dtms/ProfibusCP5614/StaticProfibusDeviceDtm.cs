@@ -294,7 +294,7 @@ namespace BelneVel.Dtms.ProfibusCP5614
 								                                                {
 									                                                ident_protocolSpecificName = "Product Code"
 								                                                },
-							                                     ident_idDTMSupportLevel = idDTMSupportLevel.Base
+							                                     ident_idDTMSupportLevel = idDTMSupportLevel.genericSupport
 						                                     }
 				                                     };
 

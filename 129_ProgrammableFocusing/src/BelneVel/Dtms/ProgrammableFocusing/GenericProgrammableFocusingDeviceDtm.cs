@@ -135,7 +135,7 @@ namespace BelneVel.Dtms.ProgrammableFocusing
                         {
                             ident_protocolSpecificName = "Product Code",
                         },
-                        ident_idDTMSupportLevel = idDTMSupportLevel.Level3ProfiSafeSupport
+                        ident_idDTMSupportLevel = idDTMSupportLevel.specificSupport
                     },
                 },
             };
@@ -183,7 +183,7 @@ namespace BelneVel.Dtms.ProgrammableFocusing
             // and the entry is told apart by its file path.
             devices.Add(new DeviceDescription
             {
-                BusProtocols = new[] { new BusProtocol(BusProtocols.ProgrammableFocusing, ChannelTypes.IO) },
+                BusProtocols = new[] { new BusProtocol(BusProtocols.ProgrammableFocusing, ChannelTypes.Required) },
                 Date = device.Date,
                 DeviceIcon = LoadIcon(device.Icon),
                 DeviceIconName = device.Icon,
@@ -210,7 +210,6 @@ namespace BelneVel.Dtms.ProgrammableFocusing
             {
                 case IecDataType.BOOL: return iecDataType.BOOL;
                 case IecDataType.BYTE: return iecDataType.BYTE;
-                case IecDataType.CHAR: return iecDataType.CHAR;
                 case IecDataType.DINT: return iecDataType.DINT;
                 case IecDataType.DWORD: return iecDataType.DWORD;
                 case IecDataType.INT: return iecDataType.INT;
@@ -219,16 +218,14 @@ namespace BelneVel.Dtms.ProgrammableFocusing
                 case IecDataType.STRING: return iecDataType.STRING;
                 case IecDataType.UDINT: return iecDataType.UDINT;
                 case IecDataType.UINT: return iecDataType.UINT;
-                case IecDataType.UINT32: return iecDataType.UINT32;
                 case IecDataType.USINT: return iecDataType.USINT;
                 case IecDataType.WORD: return iecDataType.WORD;
                 case IecDataType.WSTRING: return iecDataType.WSTRING;
-                case IecDataType.DATE_AND_TIME: return iecDataType.DATEANDTIME;
+                case IecDataType.DATEANDTIME: return iecDataType.DATEANDTIME;
                 case IecDataType.TIME: return iecDataType.TIME;
-                case IecDataType.BIT: return iecDataType.BIT;
-                case IecDataType.TIME_OF_DAY: return iecDataType.TIMEOFDAY;
+                case IecDataType.TIMEOFDAY: return iecDataType.TIMEOFDAY;
                 case IecDataType.DATE: return iecDataType.DATE;
-                default: return iecDataType.invalid;
+                default: return iecDataType.Unknown;
             }
         }
 
@@ -241,7 +238,7 @@ namespace BelneVel.Dtms.ProgrammableFocusing
             {
                 case Direction.Input: return signalType.input;
                 case Direction.Output: return signalType.output;
-                default: return signalType.invalid;
+                default: return signalType.Unknown;
             }
         }
 

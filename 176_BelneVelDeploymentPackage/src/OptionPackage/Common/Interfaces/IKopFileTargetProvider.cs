@@ -32,6 +32,8 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Common.Interfaces
         /// <returns>Returns the target directory.</returns>
         string GetTargetDirectory(KopFileType kopFileType, string krcDirectory);
 
+        string GetTargetDirectory(KopFileType kopFileType);
+
         /// <summary>
         /// Gets <see cref="TemplateActionDefinition"/> from the given list of <see cref="FileElementInfo"/>. 
         /// </summary>

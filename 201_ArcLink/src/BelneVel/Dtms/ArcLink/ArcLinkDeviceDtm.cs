@@ -140,7 +140,7 @@ namespace BelneVel.Dtms.ArcLink
 
             // One protocol entry is shared by the description and the icon lookup, so both always
             // refer to the same protocol.
-            var busProtocols = new[] { new BusProtocol(BusProtocols.ArcLink, ChannelTypes.Sio) };
+            var busProtocols = new[] { new BusProtocol(BusProtocols.ArcLink, ChannelTypes.Required) };
 
             deviceDescriptions.Add(
                 new DeviceDescription
@@ -247,7 +247,7 @@ namespace BelneVel.Dtms.ArcLink
                     {
                         ident_protocolSpecificName = "Product Code"
                     },
-                    ident_idDTMSupportLevel = idDTMSupportLevel.Slave
+                    ident_idDTMSupportLevel = idDTMSupportLevel.specificSupport
                 }
             };
 
@@ -302,8 +302,8 @@ namespace BelneVel.Dtms.ArcLink
     inputsChannel.Initialize(
         AssemblyCompany,  // vendor
         inputsChannel.Id,  // id
-        signalType.Input,  // INPUT data
-        iecDataType.peek,
+        signalType.input,  // INPUT data
+        iecDataType.UNKNOWN_1,
         0,                 // bitPosition
         0x100);            // bitLength 256
     
@@ -319,8 +319,8 @@ namespace BelneVel.Dtms.ArcLink
     outputsChannel.Initialize(
         AssemblyCompany,   // vendor
         outputsChannel.Id, // id
-        signalType.Output, // OUTPUT data
-        iecDataType.peek,
+        signalType.output, // OUTPUT data
+        iecDataType.UNKNOWN_1,
         0x100,             // bitPosition
         0x100);            // bitLength
             

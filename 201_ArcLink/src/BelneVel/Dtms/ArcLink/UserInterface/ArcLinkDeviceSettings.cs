@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Net;
 using System.Runtime.InteropServices;
+using BelneVel.Dtms.Base;
 using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.UserInterface;
@@ -18,7 +19,7 @@ namespace BelneVel.Dtms.ArcLink.UserInterface
     /// </summary>
     [ComVisible(true)]
     [Guid("F3DEC3E5-5C3B-4A68-B40F-3F1E3406F3F0")]
-    [Function(FdtStandardFunction.ConfigureDevice)]
+    [Function(FdtStandardFunction.Configuration)]
     [ToolboxItem(false)]
     public class ArcLinkDeviceSettings : DtmUserInterfaceBase
     {
@@ -91,7 +92,7 @@ namespace BelneVel.Dtms.ArcLink.UserInterface
 
             this.Gateway = this.SettingsTab.Create<IDtmEditField>("Gateway");
             this.Gateway.Regex = RegularExpressions.IpAddress;
-            this.Gateway.ValidationCallback = this.ValidateGatewayAddress;
+            this.Gateway.ValidationCallback = ValidateGatewayAddress;
         }
 
         protected override void OnApply()

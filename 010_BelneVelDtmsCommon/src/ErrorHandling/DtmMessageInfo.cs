@@ -1,0 +1,16 @@
+namespace BelneVel.Dtms.Common.ErrorHandling
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// A localizable DTM message: the resource holding the text, its key and the format arguments.
+    /// </summary>
+    public class DtmMessageInfo
+    {
+        public string MessageResource { get; set; }
+
+        public string MessageKey { get; set; }
+
+        public List<string> MessageArguments { get; set; }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.ComponentModel;
+using System.Linq.Expressions;
+using Syritia.Components;
+
+namespace BelneVel.MadaConfiguration.ViewModel
+{
+    /// <summary>
+    ///     Base of the view models that live as components of the framework and reach its services through their site.
+    /// </summary>
+    public abstract class SharedViewModel : SyritiaComponent, INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        ///     Gets a service; a required service that no component offers throws.
+        /// </summary>
+        protected T GetService<T>(bool required) where T : class
+        {
+            return required ? GetServiceSafe<T>() : GetService<T>();
+        }
+
+        protected void FirePropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        protected void FirePropertyChanged<TProperty>(Expression<Func<TProperty>> property)
+        {
+            FirePropertyChanged(((MemberExpression)property.Body).Member.Name);
+        }
+    }
+}
