@@ -152,10 +152,10 @@ namespace BelneVel.Dtms.Interbus
               },
               IdBusProtocol = new Common.Xml.FDTInterbusDeviceTypeIdentSchema.IdBusProtocol
               {
-                ibsident_busProtocol = Common.Xml.FDTInterbusIdentSchema.busProtocol.INTERBUS,
+                ibsident_busProtocol = Common.Xml.FDTInterbusIdentSchema.busProtocol.protocol_IBS,
                 ibsident_busProtocolSpecified = true
               },
-              ibsident_idDTMSupportLevel = Common.Xml.FDTInterbusIdentSchema.idDTMSupportLevel.SimpleIdentCode,
+              ibsident_idDTMSupportLevel = Common.Xml.FDTInterbusIdentSchema.idDTMSupportLevel.genericSupport,
               IdTypeID = new Common.Xml.FDTInterbusDeviceTypeIdentSchema.IdTypeID
               {
                 ibsident_deviceName = description.DtmSpecificData
@@ -205,7 +205,7 @@ namespace BelneVel.Dtms.Interbus
       var deviceIconName = information.GetDeviceIconName();
       var xml = information.GetInterbus();
       var busProtocols = new[] {
-        new BusProtocol(BusProtocols.Interbus, ChannelTypes.Fieldbus)
+        new BusProtocol(BusProtocols.Interbus, ChannelTypes.Required)
       };
       descriptions.Add(new DeviceDescription
       {
@@ -265,24 +265,24 @@ namespace BelneVel.Dtms.Interbus
         var channel = (InterbusIOChannel)Channels.CreateChannel(typeof(InterbusIOChannel), name);
         // Items whose direction is neither input nor output still get a channel, typed undefined,
         // but are not counted.
-        if (signalType == BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.Input)
+        if (signalType == BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.input)
         {
           if (bitLength > inputBitByteLength)
           {
             inputBitByteLength = bitLength;
           }
-          if (dataType == BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.Boolean)
+          if (dataType == BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.bitString)
           {
             ++numberOfLogicalInputs;
           }
         }
-        if (signalType == BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.Output)
+        if (signalType == BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.output)
         {
           if (bitLength > outputBitByteLength)
           {
             outputBitByteLength = bitLength;
           }
-          if (dataType == BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.Boolean)
+          if (dataType == BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.bitString)
           {
             ++numberOfLogicalOutputs;
           }
@@ -309,8 +309,8 @@ namespace BelneVel.Dtms.Interbus
           version,
           modificationDate,
           name,
-          signalType.Input,
-          dataType.OctetString,
+          signalType.input,
+          dataType.binary,
           0,
           numberOfLogicalInputs);
       }
@@ -323,8 +323,8 @@ namespace BelneVel.Dtms.Interbus
           version,
           modificationDate,
           name,
-          signalType.Output,
-          dataType.OctetString,
+          signalType.output,
+          dataType.binary,
           0,
           numberOfLogicalOutputs);
       }
@@ -406,7 +406,7 @@ namespace BelneVel.Dtms.Interbus
       switch (dataType.Value.GetType().ToString())
       {
         case "BelneVel.Dtms.Common.Xml.Fdcml.Bool":
-          return BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.Boolean;
+          return BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.bitString;
 
         case "BelneVel.Dtms.Common.Xml.Fdcml.Bitstring":
         case "BelneVel.Dtms.Common.Xml.Fdcml.OctetString1":
@@ -418,19 +418,19 @@ namespace BelneVel.Dtms.Interbus
         case "BelneVel.Dtms.Common.Xml.Fdcml.Bitstring16":
         case "BelneVel.Dtms.Common.Xml.Fdcml.Bitstring32":
         case "BelneVel.Dtms.Common.Xml.Fdcml.Bitstring64":
-          return BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.OctetString;
+          return BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.binary;
 
         case "BelneVel.Dtms.Common.Xml.Fdcml.Unsigned8":
         case "BelneVel.Dtms.Common.Xml.Fdcml.Unsigned16":
         case "BelneVel.Dtms.Common.Xml.Fdcml.Unsigned32":
         case "BelneVel.Dtms.Common.Xml.Fdcml.Unsigned64":
-          return BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.UnsignedInt;
+          return BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.unsigned;
 
         case "BelneVel.Dtms.Common.Xml.Fdcml.Integer8":
         case "BelneVel.Dtms.Common.Xml.Fdcml.Integer16":
         case "BelneVel.Dtms.Common.Xml.Fdcml.Integer32":
         case "BelneVel.Dtms.Common.Xml.Fdcml.Integer64":
-          return BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.SignedInt;
+          return BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.int_1;
 
         default:
           throw new ArgumentException("dataType");
@@ -442,13 +442,13 @@ namespace BelneVel.Dtms.Interbus
       switch (processDataItemDirection)
       {
         case ProcessDataItemDirection.Input:
-          return BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.Input;
+          return BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.input;
 
         case ProcessDataItemDirection.Output:
-          return BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.Output;
+          return BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.output;
 
         default:
-          return BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.undefined;
+          return BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.Unknown;
       }
     }
 

@@ -116,7 +116,7 @@ namespace BelneVel.Dtms.Interbus
           {
             fdt_busCategory = BusProtocols.Interbus.ToGuid(),
             ScanIdentification_IBS_PCP = identifications.ToArray(),
-            resultState = resultState.Normal
+            resultState = resultState.final
           }
         };
     }
@@ -133,7 +133,7 @@ namespace BelneVel.Dtms.Interbus
       {
         IdBusProtocol = new IdBusProtocol
         {
-          ibsident_busProtocol = Common.Xml.FDTInterbusIdentSchema.busProtocol.INTERBUS
+          ibsident_busProtocol = Common.Xml.FDTInterbusIdentSchema.busProtocol.protocol_IBS
         },
         IdentCode = new IdentCode { ibsident_identCode = device.DeviceCode },
         ProcessLength = new ProcessLength { ibsident_PDLength = (byte)device.ProcessImageBitLength },

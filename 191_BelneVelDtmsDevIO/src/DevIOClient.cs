@@ -398,7 +398,7 @@ namespace BelneVel.Dtms.DevIO
 
 			if (changed && (this.SignalsChanged != null))
 			{
-				this.SignalsChanged(this, new SignalsChangedEventHandlerArgs() { SignalType = signalType.sigDATAOUT });
+				this.SignalsChanged(this, new SignalsChangedEventHandlerArgs() { SignalType = signalType.output });
 			}
 		}
 
@@ -439,7 +439,7 @@ namespace BelneVel.Dtms.DevIO
 
 			if (changed && (this.SignalsChanged != null))
 			{
-				this.SignalsChanged(this, new SignalsChangedEventHandlerArgs() { SignalType = signalType.sigDATAIN });
+				this.SignalsChanged(this, new SignalsChangedEventHandlerArgs() { SignalType = signalType.input });
 			}
 		}
 
@@ -469,7 +469,7 @@ namespace BelneVel.Dtms.DevIO
 
 			if (changed && (this.SignalsChanged != null))
 			{
-				this.SignalsChanged(this, new SignalsChangedEventHandlerArgs() { SignalType = signalType.sigDATAOUT });
+				this.SignalsChanged(this, new SignalsChangedEventHandlerArgs() { SignalType = signalType.output });
 			}
 		}
 

@@ -79,19 +79,19 @@ namespace BelneVel.Dtms.DevIO
 		public override IXmlSerializable Connect(BusProtocols busProtocol, IXmlSerializable fieldbusFrame, Guid communicationReference)
 		{
 			ConnectRequest request = ((FDTDevIOCommunicationRoot)fieldbusFrame).ConnectRequest;
-			communicationError error = communicationError.communicationError_none;
+			communicationError error = communicationError.Unknown;
 
 			// The reference is stored even when the connect fails, so a later disconnect frame
 			// carrying it still matches.
 			this.communicationReference = communicationReference;
 			if (!IsConnected)
 			{
-				error = communicationError.communicationError_busConnectionLost;
+				error = communicationError.noConnection;
 			}
 
 			return new FDTDevIOCommunicationRoot()
 			{
-				ConnectResponse = (error != communicationError.communicationError_none ? null : new ConnectResponse()
+				ConnectResponse = (error != communicationError.Unknown ? null : new ConnectResponse()
 				{
 					communicationReference = communicationReference,
 					fdt_CommunicationError = error.ToCommunicationError(),
@@ -113,13 +113,13 @@ namespace BelneVel.Dtms.DevIO
 		public override IXmlSerializable Disconnect(IXmlSerializable fieldbusFrame)
 		{
 			Guid reference = ((FDTDevIOCommunicationRoot)fieldbusFrame).DisconnectRequest.communicationReference;
-			communicationError error = communicationError.communicationError_none;
+			communicationError error = communicationError.Unknown;
 
 			// A disconnect with a reference other than the stored one is answered as a version
 			// conflict and leaves the stored reference in place.
 			if (!reference.Equals(communicationReference))
 			{
-				error = communicationError.communicationError_versionConflict;
+				error = communicationError.invalidCommunicationReference;
 			}
 			else
 			{

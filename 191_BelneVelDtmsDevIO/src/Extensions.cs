@@ -58,7 +58,7 @@ namespace BelneVel.Dtms.DevIO
                 foreach (DevIOIOChannel ioChannel in ((IDtmBase)item).IoChannels)
                 {
                     // Every signal type other than Input counts as output, Unknown included.
-                    if ((ioChannel.SignalType == signalType.Input) == isInput)
+                    if ((ioChannel.SignalType == signalType.input) == isInput)
                     {
                         num = Math.Min(num, ioChannel.BitPosition);
                     }
@@ -88,7 +88,7 @@ namespace BelneVel.Dtms.DevIO
             foreach (IOChannel iOChannel in kdmlProfile.Device.IOChannels)
             {
                 // Any direction other than input, including unknown values, counts as output.
-                if ((iOChannel.Direction == Direction.input) == isInput)
+                if ((iOChannel.Direction == Direction.Input) == isInput)
                 {
                     num = Math.Min(num, iOChannel.BitOffset + (iOChannel.ByteOffset << 3));
                 }
@@ -109,8 +109,8 @@ namespace BelneVel.Dtms.DevIO
             // offset is shared by reference, so the output loop continues where the input loop
             // stopped. Example: 2 input bytes in byte mode leave offset at 16 for the first
             // output.
-            CreateIoChannels(dtm, ref offset, dtm.InputSize, signalType.Input);
-            CreateIoChannels(dtm, ref offset, dtm.OutputSize, signalType.Output);
+            CreateIoChannels(dtm, ref offset, dtm.InputSize, signalType.input);
+            CreateIoChannels(dtm, ref offset, dtm.OutputSize, signalType.output);
             ((DtmBase)dtm).ResumeNotifications();
         }
 
@@ -128,7 +128,7 @@ namespace BelneVel.Dtms.DevIO
             {
                 // The four-digit, one-based number keeps names unique and in sorting order within
                 // a direction. A count above 9999 widens the number.
-                string text = $"{i:0000} {((signalType == signalType.Input) ? "Input" : "Output")}";
+                string text = $"{i:0000} {((signalType == signalType.input) ? "Input" : "Output")}";
                 DevIOIOChannel obj = (DevIOIOChannel)((DtmBase)dtm).Channels.CreateChannel(typeof(DevIOIOChannel), text);
                 obj.Initialize("BelneVel GmbH", text, signalType, dataType, offset, num, 0uL);
                 offset += num;
@@ -160,7 +160,7 @@ namespace BelneVel.Dtms.DevIO
         /// </summary>
         internal static CommunicationError ToCommunicationError(this communicationError error)
         {
-            if (error == communicationError.No_Error)
+            if (error == communicationError.Unknown)
             {
                 return null;
             }
@@ -178,10 +178,10 @@ namespace BelneVel.Dtms.DevIO
         {
             switch (direction)
             {
-                case Direction.input:
-                    return signalType.Input;
-                case Direction.output:
-                    return signalType.Output;
+                case Direction.Input:
+                    return signalType.input;
+                case Direction.Output:
+                    return signalType.output;
                 default:
                     return signalType.Unknown;
             }
@@ -197,40 +197,40 @@ namespace BelneVel.Dtms.DevIO
             {
                 case IecDataType.BOOL:
                     return iecDataType.BOOL;
-                case IecDataType.UINT8:
-                    return iecDataType.UINT8;
-                case IecDataType.INT8:
-                    return iecDataType.INT8;
+                case IecDataType.USINT:
+                    return iecDataType.USINT;
+                case IecDataType.SINT:
+                    return iecDataType.SINT;
                 case IecDataType.WORD:
                     return iecDataType.WORD;
                 case IecDataType.DWORD:
                     return iecDataType.DWORD;
                 case IecDataType.LWORD:
                     return iecDataType.LWORD;
-                case IecDataType.INT16:
-                    return iecDataType.INT16;
-                case IecDataType.INT32:
-                    return iecDataType.INT32;
-                case IecDataType.INT64:
-                    return iecDataType.INT64;
-                case IecDataType.UINT16:
-                    return iecDataType.UINT16;
-                case IecDataType.UINT32:
-                    return iecDataType.UINT32;
-                case IecDataType.REAL32:
-                    return iecDataType.REAL32;
-                case IecDataType.REAL64:
-                    return iecDataType.REAL64;
-                case IecDataType.UINT64:
-                    return iecDataType.UINT64;
+                case IecDataType.INT:
+                    return iecDataType.INT;
+                case IecDataType.DINT:
+                    return iecDataType.DINT;
+                case IecDataType.LINT:
+                    return iecDataType.LINT;
+                case IecDataType.UINT:
+                    return iecDataType.UINT;
+                case IecDataType.UDINT:
+                    return iecDataType.UDINT;
+                case IecDataType.REAL:
+                    return iecDataType.REAL;
+                case IecDataType.LREAL:
+                    return iecDataType.LREAL;
+                case IecDataType.ULINT:
+                    return iecDataType.ULINT;
                 case IecDataType.TIME:
                     return iecDataType.TIME;
-                case IecDataType.TIME_OF_DAY:
-                    return iecDataType.TIME_OF_DAY;
+                case IecDataType.TIMEOFDAY:
+                    return iecDataType.TIMEOFDAY;
                 case IecDataType.DATE:
                     return iecDataType.DATE;
-                case IecDataType.DATE_AND_TIME:
-                    return iecDataType.DATE_AND_TIME;
+                case IecDataType.DATEANDTIME:
+                    return iecDataType.DATEANDTIME;
                 case IecDataType.STRING:
                     return iecDataType.STRING;
                 case IecDataType.WSTRING:

@@ -141,7 +141,7 @@ namespace BelneVel.Dtms.DevIO
 					{
 						ident_protocolSpecificName = "Product Code"
 					},
-					ident_idDTMSupportLevel = idDTMSupportLevel.Create_Connector
+					ident_idDTMSupportLevel = idDTMSupportLevel.genericSupport
 				}
 			};
 			return dTMDeviceTypeIdentRoot;
@@ -178,7 +178,7 @@ namespace BelneVel.Dtms.DevIO
 			DeviceDescription deviceDescription = new DeviceDescription();
 			deviceDescription.BusProtocols = new BusProtocol[1]
 			{
-				new BusProtocol(BusProtocols.DevIO, ChannelTypes.Master)
+				new BusProtocol(BusProtocols.DevIO, ChannelTypes.Required)
 			};
 			deviceDescription.Date = device.Date;
 			deviceDescription.DeviceIcon = base.LoadIcon(device.Icon);

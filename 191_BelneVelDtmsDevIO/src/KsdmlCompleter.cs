@@ -68,8 +68,8 @@ namespace BelneVel.Dtms.DevIO
             {
                 switch (ioChannel.DataType)
                 {
-                    case IecDataType.INT64:
-                    case IecDataType.UINT64:
+                    case IecDataType.LINT:
+                    case IecDataType.ULINT:
                     case IecDataType.LWORD:
                         ioChannel.BitLength = 64u;
                         ioChannel.BitLengthSpecified = true;
@@ -78,20 +78,20 @@ namespace BelneVel.Dtms.DevIO
                         ioChannel.BitLength = 1u;
                         ioChannel.BitLengthSpecified = true;
                         break;
-                    case IecDataType.INT8:
-                    case IecDataType.UINT8:
+                    case IecDataType.SINT:
+                    case IecDataType.USINT:
                     case IecDataType.BYTE:
                         ioChannel.BitLength = 8u;
                         ioChannel.BitLengthSpecified = true;
                         break;
-                    case IecDataType.INT16:
-                    case IecDataType.UINT16:
+                    case IecDataType.INT:
+                    case IecDataType.UINT:
                     case IecDataType.WORD:
                         ioChannel.BitLength = 16u;
                         ioChannel.BitLengthSpecified = true;
                         break;
-                    case IecDataType.INT32:
-                    case IecDataType.UINT32:
+                    case IecDataType.DINT:
+                    case IecDataType.UDINT:
                     case IecDataType.DWORD:
                         ioChannel.BitLength = 32u;
                         ioChannel.BitLengthSpecified = true;
@@ -106,23 +106,23 @@ namespace BelneVel.Dtms.DevIO
 
             switch (ioChannel.DataType)
             {
-                case IecDataType.UINT64:
+                case IecDataType.ULINT:
                     ioChannel.CalibrationFactor = ulong.MaxValue;
                     ioChannel.CalibrationFactorSpecified = true;
                     break;
-                case IecDataType.INT8:
-                case IecDataType.INT16:
-                case IecDataType.INT32:
-                case IecDataType.INT64:
+                case IecDataType.SINT:
+                case IecDataType.INT:
+                case IecDataType.DINT:
+                case IecDataType.LINT:
                     // The signed maximum uses the channel's BitLength. Example: 16 bits gives (1
                     // << 15) - 1 = 32767. A BitLength of zero makes the shift count -1, which C#
                     // masks to 63.
                     ioChannel.CalibrationFactor = (1uL << (int)ioChannel.BitLength - 1) - 1;
                     ioChannel.CalibrationFactorSpecified = true;
                     break;
-                case IecDataType.UINT8:
-                case IecDataType.UINT16:
-                case IecDataType.UINT32:
+                case IecDataType.USINT:
+                case IecDataType.UINT:
+                case IecDataType.UDINT:
                     // Example: 8 bits gives 255. UINT64 is handled separately because shifting by
                     // 64 wraps to a shift of 0 in C#.
                     ioChannel.CalibrationFactor = (1uL << (int)ioChannel.BitLength) - 1;

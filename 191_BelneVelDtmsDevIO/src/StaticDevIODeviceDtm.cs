@@ -57,7 +57,7 @@ namespace BelneVel.Dtms.DevIO
                     ((DtmBase)this).WaitForParameterAccess();
                     inputSize = value;
                     this.CreateIoChannels();
-                    ((DtmBase)this).ReleaseParameterAccess(changed: true);
+                    ((DtmBase)this).ReleaseParameterAccess(parametersHaveChanged: true);
                 }
             }
         }
@@ -76,7 +76,7 @@ namespace BelneVel.Dtms.DevIO
                     ((DtmBase)this).WaitForParameterAccess();
                     outputSize = value;
                     this.CreateIoChannels();
-                    ((DtmBase)this).ReleaseParameterAccess(changed: true);
+                    ((DtmBase)this).ReleaseParameterAccess(parametersHaveChanged: true);
                 }
             }
         }
@@ -95,7 +95,7 @@ namespace BelneVel.Dtms.DevIO
                     ((DtmBase)this).WaitForParameterAccess();
                     useAsBits = value;
                     this.CreateIoChannels();
-                    ((DtmBase)this).ReleaseParameterAccess(changed: true);
+                    ((DtmBase)this).ReleaseParameterAccess(parametersHaveChanged: true);
                 }
             }
         }
@@ -131,7 +131,7 @@ namespace BelneVel.Dtms.DevIO
                     {
                         ident_protocolSpecificName = "Product Code"
                     },
-                    ident_idDTMSupportLevel = idDTMSupportLevel.Create_Connector
+                    ident_idDTMSupportLevel = idDTMSupportLevel.genericSupport
                 }
             };
             return dTMDeviceTypeIdentRoot;

@@ -813,7 +813,7 @@ namespace BelneVel.Dtms.Base.Base
         /// <param name="deviceIconName">Name of the device icon.</param>
         /// <param name="transparentColor">The color, that should become transparent</param>
         /// <returns>The loaded icon or <value>null</value> if it could not be loaded.</returns>
-        protected Icon LoadIconToSquare16(String deviceIconName, Color? transparentColor)
+        protected Icon LoadIconToSquare16(String deviceIconName, Color? transparentColor = null)
         {
             if (deviceIconName == null)
             {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using BelneVel.Dtms.Base;
 using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.HelperClasses;
 using BelneVel.Dtms.Base.UserInterface;

@@ -1,4 +1,5 @@
 using System.Runtime.InteropServices;
+using BelneVel.Dtms.Base;
 using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.UserInterface;
 using BelneVel.Dtms.Base.UserInterface.SimpleControls;

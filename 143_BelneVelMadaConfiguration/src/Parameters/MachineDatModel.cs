@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using BelneVel.Krl;
 using BelneVel.Krl.CodeGeneration;
 using BelneVel.Krl.CodeGeneration.KrlDataTypes;
@@ -377,6 +378,39 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public CylindricWorkspace[] CylindricWorkspaces
         {
+            get
+            {
+                var workspaceArray = machineDat.GetVariable<KrlArrayClass<KrlStructClass>>("$CYLWORKSPACE");
+                var result = new List<CylindricWorkspace>();
+                int index = 1;
+                foreach (var krlStruct in workspaceArray)
+                {
+                    result.Add(new CylindricWorkspace
+                    {
+                        X = krlStruct.GetTypedValue<int>("X"),
+                        Y = krlStruct.GetTypedValue<int>("Y"),
+                        Z = krlStruct.GetTypedValue<int>("Z"),
+                        A = krlStruct.GetTypedValue<int>("A"),
+                        B = krlStruct.GetTypedValue<int>("B"),
+                        C = krlStruct.GetTypedValue<int>("C"),
+                        Z1 = krlStruct.GetTypedValue<int>("Z1"),
+                        Z2 = krlStruct.GetTypedValue<int>("Z2"),
+                        Radius = krlStruct.GetTypedValue<int>("R"),
+                        Reference = ((KrlEnumerationClass)krlStruct["REFERENCE"]).Value.GetString() == "ROBROOT" ? Reference.Robroot : Reference.World,
+                        Mode = ReadBoxMode((KrlEnumerationClass)krlStruct["MODE"]),
+                        Name = machineDat.GetVariable<KrlCharArrayClass>("$CYLWORKSPACE_NAME" + index).GetString()
+                    });
+
+                    index++;
+                    if (index > 8)
+                    {
+                        break;
+                    }
+                }
+
+                return result.ToArray();
+            }
+
             set
             {
                 var workspaceArray = machineDat.CreateArray<KrlStructClass>("$CYLWORKSPACE", "CYLINDER", 8);
@@ -557,6 +591,20 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public ExKin ExKinTypes
         {
+            get
+            {
+                var krlStruct = machineDat.GetVariable<KrlStructClass>("$EX_KIN");
+                return new ExKin
+                {
+                    Et1 = ReadEnum<ExKinType>(krlStruct, "ET1"),
+                    Et2 = ReadEnum<ExKinType>(krlStruct, "ET2"),
+                    Et3 = ReadEnum<ExKinType>(krlStruct, "ET3"),
+                    Et4 = ReadEnum<ExKinType>(krlStruct, "ET4"),
+                    Et5 = ReadEnum<ExKinType>(krlStruct, "ET5"),
+                    Et6 = ReadEnum<ExKinType>(krlStruct, "ET6")
+                };
+            }
+
             set
             {
                 var krlStruct = machineDat.CreateStructFromType("EX_KIN", "$EX_KIN");
@@ -912,6 +960,30 @@ namespace BelneVel.MadaConfiguration.Parameters
             }
         }
 
+        private static T ReadEnum<T>(KrlStructClass krlStruct, string member)
+        {
+            return (T)Enum.Parse(typeof(T), ((KrlEnumerationClass)krlStruct[member]).Value.GetString(), true);
+        }
+
+        private static BoxMode ReadBoxMode(KrlEnumerationClass mode)
+        {
+            switch (mode.Value.GetString())
+            {
+                case "OFF":
+                    return BoxMode.Off;
+                case "INSIDE":
+                    return BoxMode.Inside;
+                case "OUTSIDE":
+                    return BoxMode.Outside;
+                case "INSIDE_STOP":
+                    return BoxMode.InsideSop;
+                case "OUTSIDE_STOP":
+                    return BoxMode.OutsideStop;
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(mode));
+            }
+        }
+
         private int[] ReadIntArray(string variableName)
         {
             return machineDat.GetVariable<KrlArrayClass<KrlIntegerClass>>(variableName).Select(x => x.Value).ToArray();
@@ -937,6 +1009,21 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public double[,] PolygonalLineForCartesianBreakDistance
         {
+            get
+            {
+                var array = machineDat.GetVariable<KrlArrayClass<KrlRealClass>>("$SR_CART_BRK_POLY");
+                var result = new double[8, 2];
+                for (int j = 0; j < 2; j++)
+                {
+                    for (int i = 0; i < 8; i++)
+                    {
+                        result[i, j] = array[i + 1, j + 1].Value;
+                    }
+                }
+
+                return result;
+            }
+
             set
             {
                 // From firmware 8.5.5 on, the polygon is not written at all, and Cleanup deletes
@@ -1387,6 +1474,11 @@ namespace BelneVel.MadaConfiguration.Parameters
 
         public DeltaWorkspace DeltaWorkspace
         { 
+            get
+            {
+                return DeltaWorkspace.Convert(machineDat.GetVariable<KrlStructClass>("$DELTA_WORKSPACE"));
+            }
+
             set
             {
                 var krlStruct = machineDat.CreateStructFromType("DELTA_WORKSPACE", "$DELTA_WORKSPACE");

@@ -18,7 +18,7 @@ namespace BelneVel.CoreUtil.IO
             }
         }
 
-        public static void SerializeToFile<T>(T value, string fileName)
+        public static void SerializeToFile<T>(this T value, string fileName)
         {
             using (var writer = XmlWriter.Create(fileName, new XmlWriterSettings { Indent = true }))
             {

@@ -5,6 +5,7 @@ namespace BelneVel.DeploymentPackage.Installer.Implementation
   using CoreUtil.ExtensionMethods;
   using CoreUtil.Logging;
   using CoreUtil.Logging.Formatter;
+  using CoreUtil.Logging.Implementation;
   using CoreUtil.Logging.TraceListeners;
   using JetBrains.Annotations;
   using BelneVel.DeploymentPackage.Logging;

@@ -53,7 +53,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
     /// </summary>
     public override void Compensate()
     {
-      var removeFileFromProjectFileHistoryCommand = new AtomsServices.RemoveFileFromProjectFileHistoryCommand(newSolutionContainer.ObjectStore, fileHistoryManager);
+      var removeFileFromProjectFileHistoryCommand = new AtomsServices.Commands.Implementation.RemoveFileFromProjectFileHistoryCommand(newSolutionContainer.ObjectStore, fileHistoryManager);
       foreach (var createdFileHistory in createdFileHistories) {
         removeFileFromProjectFileHistoryCommand.Execute(createdFileHistory, newSolutionContainer.DeviceController);
       }
@@ -66,7 +66,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
         // Files that no longer exist on disk get no history entry, but a child delete action is
         // still queued for them.
         if (File.Exists(absoluteFilePath)) {
-          var createdFileHistory = new AtomsServices.AddFileToProjectFileHistoryCommand(newSolutionContainer.ObjectStore, fileHistoryManager, targetFileResolver)
+          var createdFileHistory = new AtomsServices.Commands.Implementation.AddFileToProjectFileHistoryCommand(newSolutionContainer.ObjectStore, fileHistoryManager, targetFileResolver)
             .Execute(absoluteFilePath, optionDescription, newSolutionContainer.DeviceController);
           createdFileHistories.Add(createdFileHistory);
         }

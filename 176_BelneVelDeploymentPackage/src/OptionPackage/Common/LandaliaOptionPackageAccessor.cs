@@ -52,7 +52,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Common
                         }
 
                         os.Solution.Open(solutionPath);
-                        var fms = os.GetDomainObject<IOptionDescription>().GetAllFileChangesManipulations<FileManipulation>();
+                        var fms = os.GetDomainObject<IOptionDescription>().GetAllFileChangesManipulations<BelneVel.AtomsServices.Interfaces.FileManipulation.FileManipulation>();
 
                         fms.ForEach(fm =>
                         {

@@ -95,6 +95,17 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Dependencies
 			return true;
 		}
 
+		/// <summary>
+		/// Valid only for a consistent package, which is then returned read from its metadata.
+		/// </summary>
+		public ConsistencyResult GetPackageConsistency(string pathToKopFile, out LandaliaOptionPackage optionPackage)
+		{
+			optionPackage = null;
+			if (this.GetPackageConsistency(pathToKopFile) != OptionPackageConsistencyErrors.Consistent) return ConsistencyResult.Invalid;
+			optionPackage = new LandaliaOptionPackage(GetMetadata(pathToKopFile)) { Path = pathToKopFile };
+			return ConsistencyResult.Valid;
+		}
+
 		private static OptionData GetMetadata(string pathToKopFile)
 		{
 			// A missing metadata.xml yields null and a warning, but metadata that cannot be

@@ -8,6 +8,8 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Dependencies
         /// <param name="pathToKopFile">Path to the *.kop file</param>
         /// <returns><see cref="OptionPackageConsistencyErrors"/>Enumeration with consistency type.</returns>
         OptionPackageConsistencyErrors GetPackageConsistency(string pathToKopFile);
+
+        ConsistencyResult GetPackageConsistency(string pathToKopFile, out LandaliaOptionPackage optionPackage);
     }
 
     /// <summary>

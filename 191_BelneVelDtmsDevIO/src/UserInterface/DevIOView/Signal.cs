@@ -100,7 +100,7 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
                     {
                         IsDigital = true,
                         IsSigned = false,
-                        Value = ioChannel.Direction == Direction.input ? DevIOClient.GetInputValue(bitPosition) : DevIOClient.GetOutputValue(bitPosition),
+                        Value = ioChannel.Direction == Direction.Input ? DevIOClient.GetInputValue(bitPosition) : DevIOClient.GetOutputValue(bitPosition),
                         Name = string.Format(CultureInfo.InvariantCulture, "{0}#{1}", ioChannel.Name, i),
                         BitPosition = bitPosition,
                         BitLength = 1,
@@ -466,7 +466,7 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
             List<Signal> signals = new List<Signal>();
             foreach (IOChannel ioChannel in kdml.Device.IOChannels)
             {
-                if ((ioChannel.Direction == Direction.input) == isInput)
+                if ((ioChannel.Direction == Direction.Input) == isInput)
                 {
                     bool isSignalDigital = IsDigitalSignal(ioChannel);
                     if (isDigital == isSignalDigital)
@@ -475,7 +475,7 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
                         {
                             IsDigital = isSignalDigital,
                             IsSigned = IsSignedSignal(ioChannel),
-                            Value = ioChannel.DataType == IecDataType.BOOL ? ioChannel.Direction == Direction.input ? devIoClient.GetInputValue(ioChannel.BitOffset) : devIoClient.GetOutputValue(ioChannel.BitOffset) : false,
+                            Value = ioChannel.DataType == IecDataType.BOOL ? ioChannel.Direction == Direction.Input ? devIoClient.GetInputValue(ioChannel.BitOffset) : devIoClient.GetOutputValue(ioChannel.BitOffset) : false,
                             Name = ioChannel.Name,
                             BitPosition = ioChannel.BitOffset,
                             BitLength = ioChannel.BitLength,
@@ -547,9 +547,9 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
             switch (ioChannel.DataType)
             {
                 case FDTDevIOChannelParameterSchema.iecDataType.BOOL:
-                case FDTDevIOChannelParameterSchema.iecDataType.DATE_AND_TIME:
+                case FDTDevIOChannelParameterSchema.iecDataType.DATEANDTIME:
                 case FDTDevIOChannelParameterSchema.iecDataType.TIME:
-                case FDTDevIOChannelParameterSchema.iecDataType.TIME_OF_DAY:
+                case FDTDevIOChannelParameterSchema.iecDataType.TIMEOFDAY:
                 case FDTDevIOChannelParameterSchema.iecDataType.DATE:
                     return true;
             }
@@ -560,9 +560,9 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
             switch (ioChannel.DataType)
             {
                 case IecDataType.BOOL:
-                case IecDataType.DATE_AND_TIME:
+                case IecDataType.DATEANDTIME:
                 case IecDataType.TIME:
-                case IecDataType.TIME_OF_DAY:
+                case IecDataType.TIMEOFDAY:
                 case IecDataType.DATE:
                     return true;
             }
@@ -577,7 +577,7 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
             {
                 case FDTDevIOChannelParameterSchema.iecDataType.SINT:
                 case FDTDevIOChannelParameterSchema.iecDataType.INT:
-                case FDTDevIOChannelParameterSchema.iecDataType.DINT_and_LINT:
+                case FDTDevIOChannelParameterSchema.iecDataType.DINT: case FDTDevIOChannelParameterSchema.iecDataType.LINT:
                 case FDTDevIOChannelParameterSchema.iecDataType.TIME:
                     return true;
             }
@@ -589,7 +589,7 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
             {
                 case IecDataType.SINT:
                 case IecDataType.INT:
-                case IecDataType.DINT_and_LINT:
+                case IecDataType.DINT: case IecDataType.LINT:
                 case IecDataType.TIME:
                     return true;
             }

@@ -161,6 +161,29 @@ namespace BelneVel.CoreUtil.IO.Compression.Zip
             }
         }
 
+        /// <summary>
+        /// Extracts the entries whose file name matches the selection (a name or a * / ? pattern);
+        /// an empty directoryPathInArchive selects from every folder. Entries keep their folders.
+        /// </summary>
+        public void ExtractSelectedEntries(string selectionCriteria, string directoryPathInArchive, string extractDirectory, ExtractExistingFileAction existingFileAction)
+        {
+            var pattern = new System.Text.RegularExpressions.Regex("^" + System.Text.RegularExpressions.Regex.Escape(selectionCriteria).Replace(@"\*", ".*").Replace(@"\?", ".") + "$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            foreach (var entry in this.entries.ToList())
+            {
+                var directory = System.IO.Path.GetDirectoryName(entry.FileName) ?? string.Empty;
+                if (pattern.IsMatch(System.IO.Path.GetFileName(entry.FileName))
+                    && (string.IsNullOrEmpty(directoryPathInArchive) || string.Equals(Normalize(directory), Normalize(directoryPathInArchive), StringComparison.OrdinalIgnoreCase)))
+                {
+                    entry.Extract(extractDirectory, existingFileAction);
+                }
+            }
+        }
+
+        public IEnumerator<ZipEntry> GetEnumerator()
+        {
+            return this.entries.GetEnumerator();
+        }
+
         public void Save()
         {
             if (string.IsNullOrEmpty(this.Name))

@@ -1,0 +1,18 @@
+namespace BelneVel.CoreUtil.IO
+{
+    using System.IO;
+
+    /// <summary>
+    /// File system operations on whole folders.
+    /// </summary>
+    public static class FileSystem
+    {
+        /// <summary>
+        /// Copies the folder with all its files and subfolders to the destination path.
+        /// </summary>
+        public static void CopyTo(DirectoryInfo sourceDirectory, string destinationPath)
+        {
+            sourceDirectory.CopyTo(destinationPath);
+        }
+    }
+}
