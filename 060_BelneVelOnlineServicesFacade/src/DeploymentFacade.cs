@@ -13,6 +13,7 @@ using BelneVel.OnlineServicesFacade.Implementation;
 namespace BelneVel.OnlineServicesFacade
 {
   using System.IO;
+  using ErrorCode = BelneVel.OnlineServicesFacade.Implementation.ErrorCode;
 
 
   /// <summary>

@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using BelneVel.Atoms.Device;
+using BelneVel.DeploymentPackage.Installer;
 
 namespace BelneVel.DeploymentPackage
 {
@@ -10,6 +13,48 @@ namespace BelneVel.DeploymentPackage
         public static ExternalFileManifest GetElementManifest(KrcElementType elementType, string actionParameter, Action action)
         {
             return new ExternalFileManifest(elementType.ToString(), action.ToString(), actionParameter, null, null, null);
+        }
+
+        public static ExternalFileManifest GetElementManifest(KrcElementType elementType, string actionParameter, Action action, Action preAction, Action postAction, ExternalFileAdditionType additionType)
+        {
+            return new ExternalFileManifest(elementType.ToString(), action.ToString(), actionParameter, preAction.ToString(), postAction.ToString(), null, additionType);
+        }
+
+        /// <summary>
+        /// The element kind of a controller file from its target path: Config:\ and ProConOs:\ paths by their symbol,
+        /// machine data by its Mada folder, KRL modules by extension, a working area filter by its name; else a plain file.
+        /// </summary>
+        public static KrcElementType GetElementType(string targetPath)
+        {
+            if (string.IsNullOrEmpty(targetPath))
+            {
+                return KrcElementType.None;
+            }
+
+            if (FilePackageElementHandler.IsConfigPath(targetPath))
+            {
+                return KrcElementType.Config;
+            }
+
+            if (FilePackageElementHandler.IsProConOsPath(targetPath))
+            {
+                return KrcElementType.ProConOs;
+            }
+
+            if (targetPath.IndexOf("\\Mada\\", StringComparison.OrdinalIgnoreCase) >= 0)
+            {
+                return KrcElementType.Mada;
+            }
+
+            if (Path.GetFileNameWithoutExtension(targetPath).IndexOf("WorkingAreaFilter", StringComparison.OrdinalIgnoreCase) >= 0)
+            {
+                return KrcElementType.WorkingAreaFilter;
+            }
+
+            var extension = Path.GetExtension(targetPath);
+            return ".src".Equals(extension, StringComparison.OrdinalIgnoreCase) || ".dat".Equals(extension, StringComparison.OrdinalIgnoreCase) || ".sub".Equals(extension, StringComparison.OrdinalIgnoreCase)
+                ? KrcElementType.Krl
+                : KrcElementType.File;
         }
     }
 }

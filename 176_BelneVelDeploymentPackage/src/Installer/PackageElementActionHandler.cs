@@ -414,11 +414,11 @@ namespace BelneVel.DeploymentPackage.Installer
         // resolution, but not in the new package; NormalizePath runs first so both sides use
         // resolved paths.
         elementsToDelete = projectSession.CurrentFileContainer
-            .GetFileList(ignoreHistory: false)
+            .GetFileList(false)
             .Select(this.NormalizePath)
             .ToList()
             .Except(packageElementInfos, new PackageElementInfoFileNameComparer())
-            .Where(pei => !projectSession.Strategy.IgnoreExternalFiles || ((pei.Manifest.AdditionType & AdditionTypes.External) != AdditionTypes.External))
+            .Where(pei => !projectSession.Strategy.IgnoreExternalFiles || ((pei.Manifest.AdditionType & BelneVel.Atoms.Device.ExternalFileAdditionType.External) != BelneVel.Atoms.Device.ExternalFileAdditionType.External))
             .ToList();
 
         // Surplus files are typed and validated like installed ones, so an unknown type in the old

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using Syritia.Components;
 
 namespace Syritia.ObjectStore.Model
 {
@@ -65,5 +66,6 @@ namespace Syritia.ObjectStore.Model
 		CatalogLabel GetCatalogLabel(string fileName);
 		void AddLanguage(CultureInfo culture);
 		bool Contains(CultureInfo culture);
+		ISolutionInfo GetMetadata(string solutionName);
 	}
 }

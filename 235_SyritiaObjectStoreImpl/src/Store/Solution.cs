@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Syritia.Archive;
+using Syritia.Components;
 using Syritia.Internal.Archive;
 using Syritia.ObjectStore.Model;
 using Syritia.ObjectStoreImpl.DomainObjects;
@@ -14,7 +15,7 @@ namespace Syritia.Internal.ObjectStore.Model
 	/// The file open in a store: a project (or catalog) root with its archive, saved as a zip file holding
 	/// the archive's files and the model file, plus the catalogs added to it (opened read-only).
 	/// </summary>
-	internal class Solution : ISolution
+	internal class Solution : ISolution, ISolutionInfoService
 	{
 		/// <summary>Version written into saved files; files of another version raise <see cref="SolutionVersionConflict"/>.</summary>
 		internal static readonly Version PlatformVersion = new Version(6, 0, 0, 0);
@@ -239,6 +240,11 @@ namespace Syritia.Internal.ObjectStore.Model
 		}
 
 		public bool Contains(CultureInfo culture) => this.languages.Contains(culture);
+
+		public ISolutionInfo GetMetadata() => this.Unnamed ? null : this.GetMetadata(this.ConnectionString);
+
+		/// <summary>Reads the metadata saved in the project file <paramref name="solutionName"/>; null when the file does not exist.</summary>
+		public ISolutionInfo GetMetadata(string solutionName) => File.Exists(solutionName) ? new SolutionInfo(solutionName) : null;
 
 		/// <summary>Opens the file; <paramref name="acceptOtherVersion"/> (used by the upgrader) skips the version conflict.</summary>
 		internal void Open(string connectionString, bool acceptOtherVersion)
