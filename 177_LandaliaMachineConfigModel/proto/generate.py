@@ -78,8 +78,14 @@ for name in own:
 subprocess.check_call([protoc, '-I' + proto_dir, '-I' + include, '--descriptor_set_in=' + os.path.join(tmp, 'embedded.pb'),
                        '--csharp_out=' + gen_dir] + [n + '.proto' for n in own] + [n + '.proto' for n in embedded.values()])
 
+# C# names of ControllerType values as its callers spell them (protoc would write Krc4Default, Krc4Sr, ...)
+controller_types = {'Krc4Default': 'KRC4Default', 'Krc4Extended': 'KRC4Extended', 'Krc4Sr': 'KRC4SR', 'Krc4Ss': 'KRC4SS',
+                    'Krc4Ss2': 'KRC4SS2', 'Krc4HeavyDuty': 'KRC4HeavyDuty', 'Krc5Micro': 'KRC5Micro', 'Krc5Default': 'KRC5Default'}
 for name in own:
-    open(os.path.join(src, name + '.cs'), 'w').write(open(os.path.join(gen_dir, name + '.cs')).read())
+    text = open(os.path.join(gen_dir, name + '.cs')).read()
+    if name == 'Controller':
+        text = re.sub(r'\b(%s)\b(?= = \d)' % '|'.join(controller_types), lambda m: controller_types[m.group(1)], text)
+    open(os.path.join(src, name + '.cs'), 'w').write(text)
 for name in embedded.values():
     text = open(os.path.join(gen_dir, name + '.cs')).read()
     start = text.index('  /// <summary>Holder for reflection')

@@ -26,48 +26,68 @@ namespace Landalia.MachineConfig.Model {
           string.Concat(
             "ChBDb250cm9sbGVyLnByb3RvEhhLdWthLk1hY2hpbmVDb25maWcuTW9kZWwa",
             "Hmdvb2dsZS9wcm90b2J1Zi93cmFwcGVycy5wcm90bxoNTWFjaGluZS5wcm90",
-            "byK/AwoKQ29udHJvbGxlchIMCgRuYW1lGAEgASgJEhcKD2NvbnRyb2xsZXJf",
-            "dHlwZRgCIAEoCRI9Cg1maXJtd2FyZV90eXBlGAMgASgOMiYuS3VrYS5NYWNo",
-            "aW5lQ29uZmlnLk1vZGVsLkZpcm13YXJlVHlwZRIYChBmaXJtd2FyZV92ZXJz",
-            "aW9uGAQgASgJEj8KDnN1cHBseV92b2x0YWdlGAUgASgOMicuS3VrYS5NYWNo",
-            "aW5lQ29uZmlnLk1vZGVsLlN1cHBseVZvbHRhZ2USQwoIbWFjaGluZXMYBiAD",
-            "KAsyMS5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFjaGluZVZhcmlhbnRS",
-            "ZWZlcmVuY2USPAoJcmVsYXRpb25zGAcgAygLMikuS3VrYS5NYWNoaW5lQ29u",
-            "ZmlnLk1vZGVsLk1hY2hpbmVSZWxhdGlvbhIWCg5jb250cm9sbGVyX2J1cxgI",
-            "IAEoCRJVChpjb250cm9sbGVyX2J1c19jb25uZWN0aW9ucxgJIAMoCzIxLkt1",
-            "a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5Db250cm9sbGVyQnVzQ29ubmVjdGlv",
-            "biJgChdNYWNoaW5lVmFyaWFudFJlZmVyZW5jZRIKCgJpZBgBIAEoCRI5Cgd2",
-            "YXJpYW50GAIgASgLMiguS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1hY2hp",
-            "bmVWYXJpYW50IoMBCg9NYWNoaW5lUmVsYXRpb24SOwoEdHlwZRgBIAEoDjIt",
-            "Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5NYWNoaW5lUmVsYXRpb25UeXBl",
-            "EhkKEXBhcmVudF92YXJpYW50X2lkGAIgASgJEhgKEGNoaWxkX3ZhcmlhbnRf",
-            "aWQYAyABKAkiTQoORHJpdmVSZWZlcmVuY2USEgoKdmFyaWFudF9pZBgBIAEo",
-            "CRISCgpheGlzX2luZGV4GAIgASgFEhMKC2RyaXZlX2luZGV4GAMgASgFIsYC",
-            "ChdDb250cm9sbGVyQnVzQ29ubmVjdGlvbhJDCgR0eXBlGAEgASgOMjUuS3Vr",
-            "YS5NYWNoaW5lQ29uZmlnLk1vZGVsLkNvbnRyb2xsZXJCdXNDb25uZWN0aW9u",
-            "VHlwZRI+Cgxzb3VyY2VfZHJpdmUYAiABKAsyKC5LdWthLk1hY2hpbmVDb25m",
-            "aWcuTW9kZWwuRHJpdmVSZWZlcmVuY2USPgoMdGFyZ2V0X2RyaXZlGAMgASgL",
-            "MiguS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkRyaXZlUmVmZXJlbmNlEhMK",
-            "C2RldmljZV9ndWlkGAQgASgJEg8KB2NoYW5uZWwYBSABKAUSQAoNdGFyZ2V0",
-            "X2RldmljZRgGIAEoCzIpLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5EZXZp",
-            "Y2VSZWZlcmVuY2Ui2AEKD0RldmljZVJlZmVyZW5jZRIuCgl2ZW5kb3JfaWQY",
-            "ASABKAsyGy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1ZRIxCgxwcm9kdWN0",
-            "X2NvZGUYAiABKAsyGy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1ZRIuCglv",
-            "Y2N1cmVuY2UYAyABKAsyGy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1ZRIy",
-            "Cg1jaGFubmVsX2luZGV4GAQgASgLMhsuZ29vZ2xlLnByb3RvYnVmLkludDMy",
-            "VmFsdWUqkwEKE01hY2hpbmVSZWxhdGlvblR5cGUSIwofTUFDSElORV9SRUxB",
-            "VElPTl9UWVBFX1VOREVGSU5FRBAAEiwKKE1BQ0hJTkVfUkVMQVRJT05fVFlQ",
-            "RV9BVFRBQ0hFRF9UT19GTEFOR0UQARIpCiVNQUNISU5FX1JFTEFUSU9OX1RZ",
-            "UEVfQ09VUExFRF9WSUFfQlVTEAIqswEKG0NvbnRyb2xsZXJCdXNDb25uZWN0",
-            "aW9uVHlwZRIsCihDT05UUk9MTEVSX0JVU19DT05ORUNUSU9OX1RZUEVfVU5E",
-            "RUZJTkVEEAASMgouQ09OVFJPTExFUl9CVVNfQ09OTkVDVElPTl9UWVBFX1NB",
-            "RkVUWV9QT1NJVElPThABEjIKLkNPTlRST0xMRVJfQlVTX0NPTk5FQ1RJT05f",
-            "VFlQRV9TQUZFVFlfQUNUVUFUT1IQAkIfqgIcTGFuZGFsaWEuTWFjaGluZUNv",
-            "bmZpZy5Nb2RlbGIGcHJvdG8z"));
+            "byKSBAoKQ29udHJvbGxlchIMCgRuYW1lGAEgASgJEkEKD2NvbnRyb2xsZXJf",
+            "dHlwZRgCIAEoDjIoLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5Db250cm9s",
+            "bGVyVHlwZRI9Cg1maXJtd2FyZV90eXBlGAMgASgOMiYuS3VrYS5NYWNoaW5l",
+            "Q29uZmlnLk1vZGVsLkZpcm13YXJlVHlwZRIYChBmaXJtd2FyZV92ZXJzaW9u",
+            "GAQgASgJEj8KDnN1cHBseV92b2x0YWdlGAUgASgOMicuS3VrYS5NYWNoaW5l",
+            "Q29uZmlnLk1vZGVsLlN1cHBseVZvbHRhZ2USQwoIbWFjaGluZXMYBiADKAsy",
+            "MS5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFjaGluZVZhcmlhbnRSZWZl",
+            "cmVuY2USPAoJcmVsYXRpb25zGAcgAygLMikuS3VrYS5NYWNoaW5lQ29uZmln",
+            "Lk1vZGVsLk1hY2hpbmVSZWxhdGlvbhI/Cg5jb250cm9sbGVyX2J1cxgIIAEo",
+            "CzInLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5Db250cm9sbGVyQnVzElUK",
+            "GmNvbnRyb2xsZXJfYnVzX2Nvbm5lY3Rpb25zGAkgAygLMjEuS3VrYS5NYWNo",
+            "aW5lQ29uZmlnLk1vZGVsLkNvbnRyb2xsZXJCdXNDb25uZWN0aW9uIkwKDUNv",
+            "bnRyb2xsZXJCdXMSOwoEcm9vdBgBIAEoCzItLkt1a2EuTWFjaGluZUNvbmZp",
+            "Zy5Nb2RlbC5Db250cm9sbGVyQnVzRGV2aWNlIv4BChNDb250cm9sbGVyQnVz",
+            "RGV2aWNlEhQKDHByb2R1Y3RfY29kZRgBIAEoDRIRCgl2ZW5kb3JfaWQYAiAB",
+            "KA0SPgoHY2hpbGRfYhgDIAEoCzItLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2Rl",
+            "bC5Db250cm9sbGVyQnVzRGV2aWNlEj4KB2NoaWxkX2MYBCABKAsyLS5LdWth",
+            "Lk1hY2hpbmVDb25maWcuTW9kZWwuQ29udHJvbGxlckJ1c0RldmljZRI+Cgdj",
+            "aGlsZF9kGAUgASgLMi0uS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkNvbnRy",
+            "b2xsZXJCdXNEZXZpY2UiYAoXTWFjaGluZVZhcmlhbnRSZWZlcmVuY2USCgoC",
+            "aWQYASABKAkSOQoHdmFyaWFudBgCIAEoCzIoLkt1a2EuTWFjaGluZUNvbmZp",
+            "Zy5Nb2RlbC5NYWNoaW5lVmFyaWFudCKDAQoPTWFjaGluZVJlbGF0aW9uEjsK",
+            "BHR5cGUYASABKA4yLS5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFjaGlu",
+            "ZVJlbGF0aW9uVHlwZRIZChFwYXJlbnRfdmFyaWFudF9pZBgCIAEoCRIYChBj",
+            "aGlsZF92YXJpYW50X2lkGAMgASgJIk0KDkRyaXZlUmVmZXJlbmNlEhIKCnZh",
+            "cmlhbnRfaWQYASABKAkSEgoKYXhpc19pbmRleBgCIAEoBRITCgtkcml2ZV9p",
+            "bmRleBgDIAEoBSLGAgoXQ29udHJvbGxlckJ1c0Nvbm5lY3Rpb24SQwoEdHlw",
+            "ZRgBIAEoDjI1Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5Db250cm9sbGVy",
+            "QnVzQ29ubmVjdGlvblR5cGUSPgoMc291cmNlX2RyaXZlGAIgASgLMiguS3Vr",
+            "YS5NYWNoaW5lQ29uZmlnLk1vZGVsLkRyaXZlUmVmZXJlbmNlEj4KDHRhcmdl",
+            "dF9kcml2ZRgDIAEoCzIoLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5Ecml2",
+            "ZVJlZmVyZW5jZRITCgtkZXZpY2VfZ3VpZBgEIAEoCRIPCgdjaGFubmVsGAUg",
+            "ASgFEkAKDXRhcmdldF9kZXZpY2UYBiABKAsyKS5LdWthLk1hY2hpbmVDb25m",
+            "aWcuTW9kZWwuRGV2aWNlUmVmZXJlbmNlItgBCg9EZXZpY2VSZWZlcmVuY2US",
+            "LgoJdmVuZG9yX2lkGAEgASgLMhsuZ29vZ2xlLnByb3RvYnVmLkludDMyVmFs",
+            "dWUSMQoMcHJvZHVjdF9jb2RlGAIgASgLMhsuZ29vZ2xlLnByb3RvYnVmLklu",
+            "dDMyVmFsdWUSLgoJb2NjdXJlbmNlGAMgASgLMhsuZ29vZ2xlLnByb3RvYnVm",
+            "LkludDMyVmFsdWUSMgoNY2hhbm5lbF9pbmRleBgEIAEoCzIbLmdvb2dsZS5w",
+            "cm90b2J1Zi5JbnQzMlZhbHVlKuEBChNNYWNoaW5lUmVsYXRpb25UeXBlEiMK",
+            "H01BQ0hJTkVfUkVMQVRJT05fVFlQRV9VTkRFRklORUQQABIsCihNQUNISU5F",
+            "X1JFTEFUSU9OX1RZUEVfQVRUQUNIRURfVE9fRkxBTkdFEAESKQolTUFDSElO",
+            "RV9SRUxBVElPTl9UWVBFX0NPVVBMRURfVklBX0JVUxACEiMKH01BQ0hJTkVf",
+            "UkVMQVRJT05fVFlQRV9LSU5FTUFUSUMQAxInCiNNQUNISU5FX1JFTEFUSU9O",
+            "X1RZUEVfQVhJU19DT1VQTElORxAEKrECCg5Db250cm9sbGVyVHlwZRIbChdD",
+            "T05UUk9MTEVSX1RZUEVfVU5LTk9XThAAEiAKHENPTlRST0xMRVJfVFlQRV9L",
+            "UkM0X0RFRkFVTFQQARIhCh1DT05UUk9MTEVSX1RZUEVfS1JDNF9FWFRFTkRF",
+            "RBACEhsKF0NPTlRST0xMRVJfVFlQRV9LUkM0X1NSEAMSGwoXQ09OVFJPTExF",
+            "Ul9UWVBFX0tSQzRfU1MQBBIcChhDT05UUk9MTEVSX1RZUEVfS1JDNF9TUzIQ",
+            "BRIjCh9DT05UUk9MTEVSX1RZUEVfS1JDNF9IRUFWWV9EVVRZEAYSHgoaQ09O",
+            "VFJPTExFUl9UWVBFX0tSQzVfTUlDUk8QBxIgChxDT05UUk9MTEVSX1RZUEVf",
+            "S1JDNV9ERUZBVUxUEAgqswEKG0NvbnRyb2xsZXJCdXNDb25uZWN0aW9uVHlw",
+            "ZRIsCihDT05UUk9MTEVSX0JVU19DT05ORUNUSU9OX1RZUEVfVU5ERUZJTkVE",
+            "EAASMgouQ09OVFJPTExFUl9CVVNfQ09OTkVDVElPTl9UWVBFX1NBRkVUWV9Q",
+            "T1NJVElPThABEjIKLkNPTlRST0xMRVJfQlVTX0NPTk5FQ1RJT05fVFlQRV9T",
+            "QUZFVFlfQUNUVUFUT1IQAkIfqgIcTGFuZGFsaWEuTWFjaGluZUNvbmZpZy5N",
+            "b2RlbGIGcHJvdG8z"));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, global::Landalia.MachineConfig.Model.MachineReflection.Descriptor, },
-          new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Landalia.MachineConfig.Model.MachineRelationType), typeof(global::Landalia.MachineConfig.Model.ControllerBusConnectionType), }, null, new pbr::GeneratedClrTypeInfo[] {
+          new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Landalia.MachineConfig.Model.MachineRelationType), typeof(global::Landalia.MachineConfig.Model.ControllerType), typeof(global::Landalia.MachineConfig.Model.ControllerBusConnectionType), }, null, new pbr::GeneratedClrTypeInfo[] {
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.Controller), global::Landalia.MachineConfig.Model.Controller.Parser, new[]{ "Name", "ControllerType", "FirmwareType", "FirmwareVersion", "SupplyVoltage", "Machines", "Relations", "ControllerBus", "ControllerBusConnections" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.ControllerBus), global::Landalia.MachineConfig.Model.ControllerBus.Parser, new[]{ "Root" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.ControllerBusDevice), global::Landalia.MachineConfig.Model.ControllerBusDevice.Parser, new[]{ "ProductCode", "VendorId", "ChildB", "ChildC", "ChildD" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineVariantReference), global::Landalia.MachineConfig.Model.MachineVariantReference.Parser, new[]{ "Id", "Variant" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineRelation), global::Landalia.MachineConfig.Model.MachineRelation.Parser, new[]{ "Type", "ParentVariantId", "ChildVariantId" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.DriveReference), global::Landalia.MachineConfig.Model.DriveReference.Parser, new[]{ "VariantId", "AxisIndex", "DriveIndex" }, null, null, null, null),
@@ -83,6 +103,20 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("MACHINE_RELATION_TYPE_UNDEFINED")] Undefined = 0,
     [pbr::OriginalName("MACHINE_RELATION_TYPE_ATTACHED_TO_FLANGE")] AttachedToFlange = 1,
     [pbr::OriginalName("MACHINE_RELATION_TYPE_COUPLED_VIA_BUS")] CoupledViaBus = 2,
+    [pbr::OriginalName("MACHINE_RELATION_TYPE_KINEMATIC")] Kinematic = 3,
+    [pbr::OriginalName("MACHINE_RELATION_TYPE_AXIS_COUPLING")] AxisCoupling = 4,
+  }
+
+  public enum ControllerType {
+    [pbr::OriginalName("CONTROLLER_TYPE_UNKNOWN")] Unknown = 0,
+    [pbr::OriginalName("CONTROLLER_TYPE_KRC4_DEFAULT")] KRC4Default = 1,
+    [pbr::OriginalName("CONTROLLER_TYPE_KRC4_EXTENDED")] KRC4Extended = 2,
+    [pbr::OriginalName("CONTROLLER_TYPE_KRC4_SR")] KRC4SR = 3,
+    [pbr::OriginalName("CONTROLLER_TYPE_KRC4_SS")] KRC4SS = 4,
+    [pbr::OriginalName("CONTROLLER_TYPE_KRC4_SS2")] KRC4SS2 = 5,
+    [pbr::OriginalName("CONTROLLER_TYPE_KRC4_HEAVY_DUTY")] KRC4HeavyDuty = 6,
+    [pbr::OriginalName("CONTROLLER_TYPE_KRC5_MICRO")] KRC5Micro = 7,
+    [pbr::OriginalName("CONTROLLER_TYPE_KRC5_DEFAULT")] KRC5Default = 8,
   }
 
   public enum ControllerBusConnectionType {
@@ -136,7 +170,7 @@ namespace Landalia.MachineConfig.Model {
       supplyVoltage_ = other.supplyVoltage_;
       machines_ = other.machines_.Clone();
       relations_ = other.relations_.Clone();
-      controllerBus_ = other.controllerBus_;
+      controllerBus_ = other.controllerBus_ != null ? other.controllerBus_.Clone() : null;
       controllerBusConnections_ = other.controllerBusConnections_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
@@ -161,13 +195,13 @@ namespace Landalia.MachineConfig.Model {
 
     /// <summary>Field number for the "controller_type" field.</summary>
     public const int ControllerTypeFieldNumber = 2;
-    private string controllerType_ = "";
+    private global::Landalia.MachineConfig.Model.ControllerType controllerType_ = global::Landalia.MachineConfig.Model.ControllerType.Unknown;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string ControllerType {
+    public global::Landalia.MachineConfig.Model.ControllerType ControllerType {
       get { return controllerType_; }
       set {
-        controllerType_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+        controllerType_ = value;
       }
     }
 
@@ -231,13 +265,13 @@ namespace Landalia.MachineConfig.Model {
 
     /// <summary>Field number for the "controller_bus" field.</summary>
     public const int ControllerBusFieldNumber = 8;
-    private string controllerBus_ = "";
+    private global::Landalia.MachineConfig.Model.ControllerBus controllerBus_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string ControllerBus {
+    public global::Landalia.MachineConfig.Model.ControllerBus ControllerBus {
       get { return controllerBus_; }
       set {
-        controllerBus_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+        controllerBus_ = value;
       }
     }
 
@@ -274,7 +308,7 @@ namespace Landalia.MachineConfig.Model {
       if (SupplyVoltage != other.SupplyVoltage) return false;
       if(!machines_.Equals(other.machines_)) return false;
       if(!relations_.Equals(other.relations_)) return false;
-      if (ControllerBus != other.ControllerBus) return false;
+      if (!object.Equals(ControllerBus, other.ControllerBus)) return false;
       if(!controllerBusConnections_.Equals(other.controllerBusConnections_)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
@@ -284,13 +318,13 @@ namespace Landalia.MachineConfig.Model {
     public override int GetHashCode() {
       int hash = 1;
       if (Name.Length != 0) hash ^= Name.GetHashCode();
-      if (ControllerType.Length != 0) hash ^= ControllerType.GetHashCode();
+      if (ControllerType != global::Landalia.MachineConfig.Model.ControllerType.Unknown) hash ^= ControllerType.GetHashCode();
       if (FirmwareType != global::Landalia.MachineConfig.Model.FirmwareType.None) hash ^= FirmwareType.GetHashCode();
       if (FirmwareVersion.Length != 0) hash ^= FirmwareVersion.GetHashCode();
       if (SupplyVoltage != global::Landalia.MachineConfig.Model.SupplyVoltage.None) hash ^= SupplyVoltage.GetHashCode();
       hash ^= machines_.GetHashCode();
       hash ^= relations_.GetHashCode();
-      if (ControllerBus.Length != 0) hash ^= ControllerBus.GetHashCode();
+      if (controllerBus_ != null) hash ^= ControllerBus.GetHashCode();
       hash ^= controllerBusConnections_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
@@ -314,9 +348,9 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(10);
         output.WriteString(Name);
       }
-      if (ControllerType.Length != 0) {
-        output.WriteRawTag(18);
-        output.WriteString(ControllerType);
+      if (ControllerType != global::Landalia.MachineConfig.Model.ControllerType.Unknown) {
+        output.WriteRawTag(16);
+        output.WriteEnum((int) ControllerType);
       }
       if (FirmwareType != global::Landalia.MachineConfig.Model.FirmwareType.None) {
         output.WriteRawTag(24);
@@ -332,9 +366,9 @@ namespace Landalia.MachineConfig.Model {
       }
       machines_.WriteTo(output, _repeated_machines_codec);
       relations_.WriteTo(output, _repeated_relations_codec);
-      if (ControllerBus.Length != 0) {
+      if (controllerBus_ != null) {
         output.WriteRawTag(66);
-        output.WriteString(ControllerBus);
+        output.WriteMessage(ControllerBus);
       }
       controllerBusConnections_.WriteTo(output, _repeated_controllerBusConnections_codec);
       if (_unknownFields != null) {
@@ -351,9 +385,9 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(10);
         output.WriteString(Name);
       }
-      if (ControllerType.Length != 0) {
-        output.WriteRawTag(18);
-        output.WriteString(ControllerType);
+      if (ControllerType != global::Landalia.MachineConfig.Model.ControllerType.Unknown) {
+        output.WriteRawTag(16);
+        output.WriteEnum((int) ControllerType);
       }
       if (FirmwareType != global::Landalia.MachineConfig.Model.FirmwareType.None) {
         output.WriteRawTag(24);
@@ -369,9 +403,9 @@ namespace Landalia.MachineConfig.Model {
       }
       machines_.WriteTo(ref output, _repeated_machines_codec);
       relations_.WriteTo(ref output, _repeated_relations_codec);
-      if (ControllerBus.Length != 0) {
+      if (controllerBus_ != null) {
         output.WriteRawTag(66);
-        output.WriteString(ControllerBus);
+        output.WriteMessage(ControllerBus);
       }
       controllerBusConnections_.WriteTo(ref output, _repeated_controllerBusConnections_codec);
       if (_unknownFields != null) {
@@ -387,8 +421,8 @@ namespace Landalia.MachineConfig.Model {
       if (Name.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
       }
-      if (ControllerType.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(ControllerType);
+      if (ControllerType != global::Landalia.MachineConfig.Model.ControllerType.Unknown) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ControllerType);
       }
       if (FirmwareType != global::Landalia.MachineConfig.Model.FirmwareType.None) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) FirmwareType);
@@ -401,8 +435,8 @@ namespace Landalia.MachineConfig.Model {
       }
       size += machines_.CalculateSize(_repeated_machines_codec);
       size += relations_.CalculateSize(_repeated_relations_codec);
-      if (ControllerBus.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(ControllerBus);
+      if (controllerBus_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(ControllerBus);
       }
       size += controllerBusConnections_.CalculateSize(_repeated_controllerBusConnections_codec);
       if (_unknownFields != null) {
@@ -420,7 +454,7 @@ namespace Landalia.MachineConfig.Model {
       if (other.Name.Length != 0) {
         Name = other.Name;
       }
-      if (other.ControllerType.Length != 0) {
+      if (other.ControllerType != global::Landalia.MachineConfig.Model.ControllerType.Unknown) {
         ControllerType = other.ControllerType;
       }
       if (other.FirmwareType != global::Landalia.MachineConfig.Model.FirmwareType.None) {
@@ -434,8 +468,11 @@ namespace Landalia.MachineConfig.Model {
       }
       machines_.Add(other.machines_);
       relations_.Add(other.relations_);
-      if (other.ControllerBus.Length != 0) {
-        ControllerBus = other.ControllerBus;
+      if (other.controllerBus_ != null) {
+        if (controllerBus_ == null) {
+          ControllerBus = new global::Landalia.MachineConfig.Model.ControllerBus();
+        }
+        ControllerBus.MergeFrom(other.ControllerBus);
       }
       controllerBusConnections_.Add(other.controllerBusConnections_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -461,8 +498,8 @@ namespace Landalia.MachineConfig.Model {
             Name = input.ReadString();
             break;
           }
-          case 18: {
-            ControllerType = input.ReadString();
+          case 16: {
+            ControllerType = (global::Landalia.MachineConfig.Model.ControllerType) input.ReadEnum();
             break;
           }
           case 24: {
@@ -486,7 +523,10 @@ namespace Landalia.MachineConfig.Model {
             break;
           }
           case 66: {
-            ControllerBus = input.ReadString();
+            if (controllerBus_ == null) {
+              ControllerBus = new global::Landalia.MachineConfig.Model.ControllerBus();
+            }
+            input.ReadMessage(ControllerBus);
             break;
           }
           case 74: {
@@ -516,8 +556,8 @@ namespace Landalia.MachineConfig.Model {
             Name = input.ReadString();
             break;
           }
-          case 18: {
-            ControllerType = input.ReadString();
+          case 16: {
+            ControllerType = (global::Landalia.MachineConfig.Model.ControllerType) input.ReadEnum();
             break;
           }
           case 24: {
@@ -541,11 +581,594 @@ namespace Landalia.MachineConfig.Model {
             break;
           }
           case 66: {
-            ControllerBus = input.ReadString();
+            if (controllerBus_ == null) {
+              ControllerBus = new global::Landalia.MachineConfig.Model.ControllerBus();
+            }
+            input.ReadMessage(ControllerBus);
             break;
           }
           case 74: {
             controllerBusConnections_.AddEntriesFrom(ref input, _repeated_controllerBusConnections_codec);
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class ControllerBus : pb::IMessage<ControllerBus>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<ControllerBus> _parser = new pb::MessageParser<ControllerBus>(() => new ControllerBus());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<ControllerBus> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Landalia.MachineConfig.Model.ControllerReflection.Descriptor.MessageTypes[1]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ControllerBus() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ControllerBus(ControllerBus other) : this() {
+      root_ = other.root_ != null ? other.root_.Clone() : null;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ControllerBus Clone() {
+      return new ControllerBus(this);
+    }
+
+    /// <summary>Field number for the "root" field.</summary>
+    public const int RootFieldNumber = 1;
+    private global::Landalia.MachineConfig.Model.ControllerBusDevice root_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.MachineConfig.Model.ControllerBusDevice Root {
+      get { return root_; }
+      set {
+        root_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as ControllerBus);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(ControllerBus other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (!object.Equals(Root, other.Root)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (root_ != null) hash ^= Root.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (root_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(Root);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (root_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(Root);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (root_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(Root);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(ControllerBus other) {
+      if (other == null) {
+        return;
+      }
+      if (other.root_ != null) {
+        if (root_ == null) {
+          Root = new global::Landalia.MachineConfig.Model.ControllerBusDevice();
+        }
+        Root.MergeFrom(other.Root);
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 10: {
+            if (root_ == null) {
+              Root = new global::Landalia.MachineConfig.Model.ControllerBusDevice();
+            }
+            input.ReadMessage(Root);
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            if (root_ == null) {
+              Root = new global::Landalia.MachineConfig.Model.ControllerBusDevice();
+            }
+            input.ReadMessage(Root);
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class ControllerBusDevice : pb::IMessage<ControllerBusDevice>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<ControllerBusDevice> _parser = new pb::MessageParser<ControllerBusDevice>(() => new ControllerBusDevice());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<ControllerBusDevice> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Landalia.MachineConfig.Model.ControllerReflection.Descriptor.MessageTypes[2]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ControllerBusDevice() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ControllerBusDevice(ControllerBusDevice other) : this() {
+      productCode_ = other.productCode_;
+      vendorId_ = other.vendorId_;
+      childB_ = other.childB_ != null ? other.childB_.Clone() : null;
+      childC_ = other.childC_ != null ? other.childC_.Clone() : null;
+      childD_ = other.childD_ != null ? other.childD_.Clone() : null;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ControllerBusDevice Clone() {
+      return new ControllerBusDevice(this);
+    }
+
+    /// <summary>Field number for the "product_code" field.</summary>
+    public const int ProductCodeFieldNumber = 1;
+    private uint productCode_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public uint ProductCode {
+      get { return productCode_; }
+      set {
+        productCode_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "vendor_id" field.</summary>
+    public const int VendorIdFieldNumber = 2;
+    private uint vendorId_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public uint VendorId {
+      get { return vendorId_; }
+      set {
+        vendorId_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "child_b" field.</summary>
+    public const int ChildBFieldNumber = 3;
+    private global::Landalia.MachineConfig.Model.ControllerBusDevice childB_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.MachineConfig.Model.ControllerBusDevice ChildB {
+      get { return childB_; }
+      set {
+        childB_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "child_c" field.</summary>
+    public const int ChildCFieldNumber = 4;
+    private global::Landalia.MachineConfig.Model.ControllerBusDevice childC_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.MachineConfig.Model.ControllerBusDevice ChildC {
+      get { return childC_; }
+      set {
+        childC_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "child_d" field.</summary>
+    public const int ChildDFieldNumber = 5;
+    private global::Landalia.MachineConfig.Model.ControllerBusDevice childD_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.MachineConfig.Model.ControllerBusDevice ChildD {
+      get { return childD_; }
+      set {
+        childD_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as ControllerBusDevice);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(ControllerBusDevice other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (ProductCode != other.ProductCode) return false;
+      if (VendorId != other.VendorId) return false;
+      if (!object.Equals(ChildB, other.ChildB)) return false;
+      if (!object.Equals(ChildC, other.ChildC)) return false;
+      if (!object.Equals(ChildD, other.ChildD)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (ProductCode != 0) hash ^= ProductCode.GetHashCode();
+      if (VendorId != 0) hash ^= VendorId.GetHashCode();
+      if (childB_ != null) hash ^= ChildB.GetHashCode();
+      if (childC_ != null) hash ^= ChildC.GetHashCode();
+      if (childD_ != null) hash ^= ChildD.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (ProductCode != 0) {
+        output.WriteRawTag(8);
+        output.WriteUInt32(ProductCode);
+      }
+      if (VendorId != 0) {
+        output.WriteRawTag(16);
+        output.WriteUInt32(VendorId);
+      }
+      if (childB_ != null) {
+        output.WriteRawTag(26);
+        output.WriteMessage(ChildB);
+      }
+      if (childC_ != null) {
+        output.WriteRawTag(34);
+        output.WriteMessage(ChildC);
+      }
+      if (childD_ != null) {
+        output.WriteRawTag(42);
+        output.WriteMessage(ChildD);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (ProductCode != 0) {
+        output.WriteRawTag(8);
+        output.WriteUInt32(ProductCode);
+      }
+      if (VendorId != 0) {
+        output.WriteRawTag(16);
+        output.WriteUInt32(VendorId);
+      }
+      if (childB_ != null) {
+        output.WriteRawTag(26);
+        output.WriteMessage(ChildB);
+      }
+      if (childC_ != null) {
+        output.WriteRawTag(34);
+        output.WriteMessage(ChildC);
+      }
+      if (childD_ != null) {
+        output.WriteRawTag(42);
+        output.WriteMessage(ChildD);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (ProductCode != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ProductCode);
+      }
+      if (VendorId != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(VendorId);
+      }
+      if (childB_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(ChildB);
+      }
+      if (childC_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(ChildC);
+      }
+      if (childD_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(ChildD);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(ControllerBusDevice other) {
+      if (other == null) {
+        return;
+      }
+      if (other.ProductCode != 0) {
+        ProductCode = other.ProductCode;
+      }
+      if (other.VendorId != 0) {
+        VendorId = other.VendorId;
+      }
+      if (other.childB_ != null) {
+        if (childB_ == null) {
+          ChildB = new global::Landalia.MachineConfig.Model.ControllerBusDevice();
+        }
+        ChildB.MergeFrom(other.ChildB);
+      }
+      if (other.childC_ != null) {
+        if (childC_ == null) {
+          ChildC = new global::Landalia.MachineConfig.Model.ControllerBusDevice();
+        }
+        ChildC.MergeFrom(other.ChildC);
+      }
+      if (other.childD_ != null) {
+        if (childD_ == null) {
+          ChildD = new global::Landalia.MachineConfig.Model.ControllerBusDevice();
+        }
+        ChildD.MergeFrom(other.ChildD);
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 8: {
+            ProductCode = input.ReadUInt32();
+            break;
+          }
+          case 16: {
+            VendorId = input.ReadUInt32();
+            break;
+          }
+          case 26: {
+            if (childB_ == null) {
+              ChildB = new global::Landalia.MachineConfig.Model.ControllerBusDevice();
+            }
+            input.ReadMessage(ChildB);
+            break;
+          }
+          case 34: {
+            if (childC_ == null) {
+              ChildC = new global::Landalia.MachineConfig.Model.ControllerBusDevice();
+            }
+            input.ReadMessage(ChildC);
+            break;
+          }
+          case 42: {
+            if (childD_ == null) {
+              ChildD = new global::Landalia.MachineConfig.Model.ControllerBusDevice();
+            }
+            input.ReadMessage(ChildD);
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            ProductCode = input.ReadUInt32();
+            break;
+          }
+          case 16: {
+            VendorId = input.ReadUInt32();
+            break;
+          }
+          case 26: {
+            if (childB_ == null) {
+              ChildB = new global::Landalia.MachineConfig.Model.ControllerBusDevice();
+            }
+            input.ReadMessage(ChildB);
+            break;
+          }
+          case 34: {
+            if (childC_ == null) {
+              ChildC = new global::Landalia.MachineConfig.Model.ControllerBusDevice();
+            }
+            input.ReadMessage(ChildC);
+            break;
+          }
+          case 42: {
+            if (childD_ == null) {
+              ChildD = new global::Landalia.MachineConfig.Model.ControllerBusDevice();
+            }
+            input.ReadMessage(ChildD);
             break;
           }
         }
@@ -570,7 +1193,7 @@ namespace Landalia.MachineConfig.Model {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Landalia.MachineConfig.Model.ControllerReflection.Descriptor.MessageTypes[1]; }
+      get { return global::Landalia.MachineConfig.Model.ControllerReflection.Descriptor.MessageTypes[3]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -814,7 +1437,7 @@ namespace Landalia.MachineConfig.Model {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Landalia.MachineConfig.Model.ControllerReflection.Descriptor.MessageTypes[2]; }
+      get { return global::Landalia.MachineConfig.Model.ControllerReflection.Descriptor.MessageTypes[4]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1086,7 +1709,7 @@ namespace Landalia.MachineConfig.Model {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Landalia.MachineConfig.Model.ControllerReflection.Descriptor.MessageTypes[3]; }
+      get { return global::Landalia.MachineConfig.Model.ControllerReflection.Descriptor.MessageTypes[5]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1358,7 +1981,7 @@ namespace Landalia.MachineConfig.Model {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Landalia.MachineConfig.Model.ControllerReflection.Descriptor.MessageTypes[4]; }
+      get { return global::Landalia.MachineConfig.Model.ControllerReflection.Descriptor.MessageTypes[6]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1768,7 +2391,7 @@ namespace Landalia.MachineConfig.Model {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Landalia.MachineConfig.Model.ControllerReflection.Descriptor.MessageTypes[5]; }
+      get { return global::Landalia.MachineConfig.Model.ControllerReflection.Descriptor.MessageTypes[7]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]

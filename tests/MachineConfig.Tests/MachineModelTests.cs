@@ -17,7 +17,7 @@ namespace MachineConfig.Tests
 
         // A controller with a six-axis robot and one linear external axis, as the model's JSON file holds it.
         private const string ControllerJson = @"{
-  ""name"": ""Cell1"", ""controllerType"": ""KRC"", ""firmwareType"": ""FIRMWARE_TYPE_KSS"", ""firmwareVersion"": ""8.7.0"",
+  ""name"": ""Cell1"", ""controllerType"": ""CONTROLLER_TYPE_KRC4_DEFAULT"", ""firmwareType"": ""FIRMWARE_TYPE_KSS"", ""firmwareVersion"": ""8.7.0"",
   ""supplyVoltage"": ""SUPPLY_VOLTAGE_N400"",
   ""machines"": [
     { ""id"": ""R1"", ""variant"": { ""name"": ""ROBOT_6"", ""robotProperties"": { ""trafoName"": ""ROBOT_6"", ""stiffTab"": { ""id"": ""f1"", ""name"": ""StiffTab.bin"" } },
