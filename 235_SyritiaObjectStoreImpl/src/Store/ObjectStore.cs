@@ -429,7 +429,7 @@ namespace Syritia.Internal.ObjectStore.Model
 		{
 			var candidates = AppDomain.CurrentDomain.GetAssemblies()
 				.SelectMany(LoadableTypes)
-				.Where(t => t.IsClass && !t.IsAbstract && typeof(AutomationObject).IsAssignableFrom(t) && type.IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+				.Where(t => IsImplementationOf(t, type))
 				.ToList();
 			var byInterface = candidates.Where(t => ((AutomationObject)Activator.CreateInstance(t)).InterfaceType == type).ToList();
 			var pool = byInterface.Count > 0 ? byInterface : candidates;
@@ -440,6 +440,19 @@ namespace Syritia.Internal.ObjectStore.Model
 			}
 
 			throw new InvalidOperationException("No single implementation of '" + type.FullName + "' is loaded (" + pool.Count + " found).");
+		}
+
+		// A type whose base or interfaces cannot be loaded (e.g. WPF types under Mono) is no candidate.
+		private static bool IsImplementationOf(Type t, Type type)
+		{
+			try
+			{
+				return t.IsClass && !t.IsAbstract && typeof(AutomationObject).IsAssignableFrom(t) && type.IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null;
+			}
+			catch (Exception e) when (e is NullReferenceException || e is TypeLoadException || e is System.IO.FileNotFoundException)
+			{
+				return false;
+			}
 		}
 
 		private static IEnumerable<Type> LoadableTypes(Assembly assembly)
