@@ -40,6 +40,13 @@ namespace LanviTix.WelcomeWindow
             _layoutLoadingStatus = message.LoadingStatus;
         }
 
+        // Caliburn.Micro 5 delivers published messages through HandleAsync.
+        public System.Threading.Tasks.Task HandleAsync(LayoutLoadedMessage message, System.Threading.CancellationToken cancellationToken)
+        {
+            Handle(message);
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
         public void Initialize()
         {
             if (_configurationManager.IsWelcomeWindowDeactivated)

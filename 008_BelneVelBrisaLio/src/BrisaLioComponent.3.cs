@@ -2,9 +2,7 @@ namespace BelneVel.BrisaLio
 {
     using Syritia.Components;
     using Syritia.Fdt.Container;
-    using Syritia.Fdt.Mediator;
     using Syritia.ObjectStore;
-    using Syritia.ObjectStore.Attributes;
     using Syritia.ObjectStore.Model;
     using Syritia.ObjectStoreUI;
     using Syritia.UIFramework;
@@ -17,28 +15,18 @@ namespace BelneVel.BrisaLio
     using BelneVel.AtomsServices.Interfaces.FileManipulation;
     using BelneVel.AtomsServices.Interfaces.FileUpdate;
     using BelneVel.AtomsServices.OptionHandling.FileManipulations.Progress;
-    using BelneVel.CommandDefinition.Command;
     using BelneVel.Common.ApplicationServices.Dialogs;
     using BelneVel.Common.WorkVisual;
     using BelneVel.Controls.MessageBox;
-    using BelneVel.DataPackage;
-    using BelneVel.DeploymentPackage.ExtensionManager;
-    using BelneVel.DeploymentPackage.ExtensionManager.Logic;
     using BelneVel.DeploymentPackage.OptionPackage;
     using BelneVel.DeploymentPackage.OptionPackage.OptionProfile;
     using BelneVel.DeploymentPackage.Recovery;
     using BelneVel.Interfaces.ImportExportWizard;
     using BelneVel.BrisaLio.CredentialsProvider;
     using BelneVel.BrisaLio.Dialogs.DtmSelectionDialog;
-    using BelneVel.BrisaLio.ExtensionManager;
     using BelneVel.BrisaLio.OptionPackages.Logic.InstallationActions;
-    using BelneVel.BrisaLio.ProjectExplorer;
-    using BelneVel.BrisaLio.ProjectHandling;
     using BelneVel.BrisaLio.ProjectManager;
-    using BelneVel.BrisaLio.ProjectManager.Dialog;
     using BelneVel.BrisaLio.Properties;
-    using BelneVel.BrisaLio.UpdateManager;
-    using BelneVel.OptionPackages;
     using BelneVel.OnlineServicesFacade;
     using BelneVel.WorkVisualCommonUI.Dialogs.Options.ViewModels;
     using BelneVel.WorkVisualCommonUI.Dialogs.Options.Views;

@@ -20,116 +20,50 @@ using Microsoft.Win32;
 
 using BelneVel.Common.ApplicationServices.Dialogs;
 using BelneVel.Common.ApplicationServices.Interfaces.Dialogs;
-using BelneVel.Common.ApplicationServices.TaskExecution;
 using BelneVel.Common.OptionPackage;
-using BelneVel.Common.OptionPackage.ConfigTypes;
 using BelneVel.Common.ResourceAccess;
-using BelneVel.Common.ViewModelBase;
 using BelneVel.Common.WorkVisual;
 
 using BelneVel.Contracts;
-using BelneVel.Contracts.Errors;
-using BelneVel.Contracts.ForMada;
 
 using BelneVel.DeploymentPackage;
-using BelneVel.DeploymentPackage.FileHandling;
-using BelneVel.DeploymentPackage.LanguageHandling;
-using BelneVel.DeploymentPackage.MsiInterop;
 using BelneVel.DeploymentPackage.OptionPackage;
 using BelneVel.DeploymentPackage.OptionPackage.OptionProfile;
-using BelneVel.DeploymentPackage.Explorer;
 
 using BelneVel.Interfaces.ImportExportWizard;
 
 using Syritia.Components;
 using Syritia.ObjectStore;
-using Syritia.ObjectStore.ConfigSection;
 using Syritia.ObjectStore.Model;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.ObjectStoreUI.ConfigSections;
 using Syritia.ObjectStoreUI;
 using Syritia.UIFramework;
-using Syritia.UIFramework.Controls;
-using Syritia.UIFramework.Controls.Explorer;
-using Syritia.UIFramework.Controls.PropertyGrid;
-using Syritia.UIFramework.DockingPanels;
-using Syritia.UIFramework.WindowContent;
-using Syritia.UIFramework.WindowProperties.SettingsDialog;
-using Syritia.UIFramework.WorkspaceManagement;
 
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.FeatureAccess;
 using BelneVel.AtomsServices.Interfaces;
-using BelneVel.AtomsServices.Interfaces.Configurations;
 using BelneVel.AtomsServices.Interfaces.FileDelete;
 using BelneVel.AtomsServices.Interfaces.FileManipulation;
 using BelneVel.AtomsServices.Interfaces.FileUpdate;
-using BelneVel.AtomsServices.Interfaces.Models.Model;
 using BelneVel.AtomsServices.OptionHandling;
 using BelneVel.AtomsServices.OptionHandling.Contracts;
 using BelneVel.AtomsServices.OptionHandling.FileManipulations;
 using BelneVel.AtomsServices.OptionHandling.FileManipulations.Progress;
-using BelneVel.AtomsServices.OptionHandling.FileManipulations.Validation;
 using BelneVel.AtomsServices.ExtensionMethods;
 
 using BelneVel.AFApplicationCore;
 using BelneVel.AFApplicationCore.ExtensionHandling.DataContracts;
-using BelneVel.AFApplicationCore.ExtensionHandling.Managing;
-using BelneVel.AFApplicationCore.ForAtoms;
-using BelneVel.AFApplicationCore.ForHOPE;
-using BelneVel.AFApplicationCore.ForMada;
-using BelneVel.AFApplicationCore.ForMada.SharedRoot;
-using BelneVel.AFApplicationCore.LANDALIA_OnlineServices.OnlineServices;
 using BelneVel.AFApplicationCore.OptionHandling;
-using BelneVel.AFApplicationCore.ProgressHandling;
 
 using BelneVel.CoreUtil;
 using BelneVel.CoreUtil.Logging;
 
-using BelneVel.BrisaLio.Atomic;
-using BelneVel.BrisaLio.Atomic.AtomExecution;
-using BelneVel.BrisaLio.ComparisonTool;
-using BelneVel.BrisaLio.ComparisonTool.Util;
-using BelneVel.BrisaLio.ConfigurationHandling;
-using BelneVel.BrisaLio.Documents;
-using BelneVel.BrisaLio.EditorHandling;
-using BelneVel.BrisaLio.Explorer;
 using BelneVel.BrisaLio.Internal;
-using BelneVel.BrisaLio.LandaliaControlWrapper;
-using BelneVel.BrisaLio.LanguageHandling;
-using BelneVel.BrisaLio.ModelSync;
 using BelneVel.BrisaLio.OptionPackages;
 using BelneVel.BrisaLio.OptionPackages.FeaturesAccess;
 using BelneVel.BrisaLio.OptionPackages.Logic;
-using BelneVel.BrisaLio.OptionPackages.WizardFramework;
-using BelneVel.BrisaLio.OptionPackages.WorkVisualCommands;
-using BelneVel.BrisaLio.ParameterSetter;
-using BelneVel.BrisaLio.ParameterSetter.Service;
-using BelneVel.BrisaLio.PrivilegeManagement;
-using BelneVel.BrisaLio.PrjExtension;
-using BelneVel.BrisaLio.ProgressHandling;
 using BelneVel.BrisaLio.ProjectManager;
-using BelneVel.BrisaLio.ProjectRevision.Services;
 using BelneVel.BrisaLio.Properties;
-using BelneVel.BrisaLio.ReferenceManager;
-using BelneVel.BrisaLio.ReferenceView;
-using BelneVel.BrisaLio.RemoteDeviceExplorer;
-using BelneVel.BrisaLio.RuntimeBusFieldbuses;
-using BelneVel.BrisaLio.ScriptView;
-using BelneVel.BrisaLio.Settings;
-using BelneVel.BrisaLio.Setup;
-using BelneVel.BrisaLio.SwitchCommunication;
-using BelneVel.BrisaLio.Tasks;
-using BelneVel.BrisaLio.UI.Controls;
-using BelneVel.BrisaLio.UI.ErrorPopup;
-using BelneVel.BrisaLio.UI.Expert;
-using BelneVel.BrisaLio.UI.Load;
-using BelneVel.BrisaLio.UpdateManager;
-using BelneVel.BrisaLio.UpdateManager.MigrationDlg;
-using BelneVel.BrisaLio.UpdateService;
-using BelneVel.BrisaLio.Utils;
-using BelneVel.BrisaLio.VkrTransport;
-using BelneVel.BrisaLio.Wizards.Helper;
 using BelneVel.BrisaLio.WorkspaceMediator;
 
 namespace BelneVel.BrisaLio

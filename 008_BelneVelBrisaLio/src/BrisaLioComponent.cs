@@ -44,14 +44,12 @@ using BelneVel.BrisaLio.OptionHandling;
 using BelneVel.BrisaLio.OptionPackages.FeaturesAccess;
 using BelneVel.BrisaLio.Properties;
 using BelneVel.BrisaLio.ProjectManager;
-using BelneVel.BrisaLio.UpdateManager;
 using BelneVel.Online;
 using BelneVel.OnlineServicesFacade;
 using BelneVel.WorkVisualCommonUI.Progress;
 
 using Syritia.Components;
 using Syritia.Fdt.Container;
-using Syritia.Fdt.Mediator;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.Model;
 using Syritia.ObjectStoreUI;

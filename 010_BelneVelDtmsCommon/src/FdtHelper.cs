@@ -1,10 +1,13 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading;
 using Jigfdt.Fdt100;
 using BelneVel.Dtms.Common.Interfaces.Common;
 using BelneVel.Dtms.Common.Xml.DTMParameterSchema;
 using BelneVel.Dtms.Common.Xml.DTMSystemTagListSchema;
+using BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
 
 namespace BelneVel.Dtms.Common
 {
@@ -90,6 +93,46 @@ namespace BelneVel.Dtms.Common
             }
 
             return childDtms;
+        }
+
+        /// <summary>
+        /// Gets the value of a variable the DTM exports in its parameters, converted to the given type.
+        /// </summary>
+        /// <param name="dtm">The DTM.</param>
+        /// <param name="variableName">The name of the exported variable.</param>
+        /// <param name="type">The type the displayed value is converted to.</param>
+        /// <returns>The value, or null when the DTM does not export the variable.</returns>
+        public static object GetVariable(this IDtm dtm, string variableName, Type type)
+        {
+            var text = FindVariable(dtm.GetParameters()?.DtmDevice?.ExportedVariables?.fdt_DtmVariables, variableName)?.Value?.Display?.@string;
+            return text == null ? null : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        private static DtmVariable FindVariable(DtmVariables variables, string variableName)
+        {
+            if (variables == null)
+            {
+                return null;
+            }
+
+            foreach (var variable in variables.DtmVariable ?? new DtmVariable[0])
+            {
+                if (variable.name == variableName)
+                {
+                    return variable;
+                }
+            }
+
+            foreach (var group in variables.DtmVariables_1 ?? new DtmVariables[0])
+            {
+                var variable = FindVariable(group, variableName);
+                if (variable != null)
+                {
+                    return variable;
+                }
+            }
+
+            return null;
         }
 
         /// <summary>

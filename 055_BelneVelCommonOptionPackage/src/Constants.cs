@@ -18,6 +18,11 @@ namespace BelneVel.Common.OptionPackage
         internal const string KrcSetupVersionIni = @"KRCSetup\Version.ini";
 
         /// <summary>
+        /// Schema version an option package is saved with; the one the installer reads.
+        /// </summary>
+        internal static Version ActualOptionPackageSchemaVersion => DeploymentPackage.OptionPackage.Dependencies.Constants.ActualOptionPackageSchemaVersion;
+
+        /// <summary>
         /// Relative path from the external file repository root where files that should be packaged in to the option are stored.
         /// </summary>
         internal const string RelativeExternalFilePath = @"INTERNAT\KRCSETUP\KRC\ROBOTER\KRC";

@@ -5,6 +5,7 @@ using System.Linq;
 using BelneVel.Common.OptionPackage.Contracts;
 using BelneVel.Common.OptionPackage.Properties;
 using BelneVel.CoreUtil.ExtensionMethods;
+using BelneVel.Common.OptionPackage.Validation;
 
 namespace BelneVel.Common.OptionPackage
 {

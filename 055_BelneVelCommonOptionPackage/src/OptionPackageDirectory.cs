@@ -25,6 +25,11 @@ namespace BelneVel.Common.OptionPackage
 		private bool canBeUninstalled;
 		private string name;
 
+		public OptionPackageDirectory(string absolutePath)
+			: this(absolutePath, null)
+		{
+		}
+
 		public OptionPackageDirectory(string absolutePath, OptionPackageDirectory parent)
 		{
 			Parent = parent;

@@ -41,7 +41,6 @@ using BelneVel.DeploymentPackage.OptionPackage.Dependencies;
 using BelneVel.DeploymentPackage.OptionPackage.ExternalTools;
 using BelneVel.DeploymentPackage.OptionPackage.KopConfiguration;
 using BelneVel.DeploymentPackage.OptionPackage.UserFiles;
-using BelneVel.DeploymentPackage.Tools;
 using BelneVel.AtomsServices;
 using Version = BelneVel.Contracts.Version;
 using Action = BelneVel.DeploymentPackage.Action;
@@ -120,7 +119,7 @@ namespace BelneVel.Common.OptionPackage
             if (IsOptionPackageNewlyCreated)
             {
                 //In case of a new option package the installation type is hybrid
-                this.OptionInstallationType = OptionInstallationType.hybrid;
+                this.OptionInstallationType = OptionInstallationType.Hybrid;
                 this.HasCodeGenerator = false;
                 this.GenerateDeviceDescriptionsFolders();
             }
@@ -661,8 +660,8 @@ namespace BelneVel.Common.OptionPackage
             this.krcSetupDirectory.Refresh();
             // A full installation without Setup.exe is silently downgraded to hybrid before
             // anything is written.
-            if (OptionInstallationType == OptionInstallationType.full && !CheckSetupExeExists())
-                this.OptionInstallationType = OptionInstallationType.hybrid;
+            if (OptionInstallationType == OptionInstallationType.Full && !CheckSetupExeExists())
+                this.OptionInstallationType = OptionInstallationType.Hybrid;
 
             string metaDataPath = Path.Combine(this.optionPackageStore.KopTempDirPath, "MetaData.xml");
 
@@ -699,7 +698,7 @@ namespace BelneVel.Common.OptionPackage
                 OptionPropertiesRoot.SetHasCodeGenerator(this.OptionDescription, HasCodeGenerator);
                 // Hybrid installations never restore user files after an update; the property is
                 // forced off and then persisted.
-                if (this.optionPackageStore.Current.OptionInstallationType == OptionInstallationType.hybrid)
+                if (this.optionPackageStore.Current.OptionInstallationType == OptionInstallationType.Hybrid)
                 {
                     this.RestoreUserFilesAfterKssUpdate = false;
                 }

@@ -1,5 +1,4 @@
 using System;
-using BelneVel.CoreUtil.Core;
 
 namespace BelneVel.Common.OptionPackage
 {

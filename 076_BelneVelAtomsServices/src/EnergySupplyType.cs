@@ -6,5 +6,10 @@ namespace BelneVel.AtomsServices;
 public enum EnergySupplyType
 {
     AC,
-    DC
+    DC,
+    // Names used by the MadaConfiguration code.
+    ENERGRIZE = 2,
+    Recuperative = 3,
+    Storage = 4,
+    Type3 = 5
 }

@@ -6,5 +6,7 @@ namespace BelneVel.AtomsServices;
 public enum RdcType
 {
     Standard,
-    Micro
+    Micro,
+    // Names used by the MadaConfiguration code.
+    StandardV2 = 2
 }

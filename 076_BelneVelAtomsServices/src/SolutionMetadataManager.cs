@@ -78,6 +78,7 @@ namespace BelneVel.AtomsServices
             DeployedDeviceIdentifier,
             DeviceId,
             LeaseTime,
+            CreatorVersion,
         }
 
         #endregion

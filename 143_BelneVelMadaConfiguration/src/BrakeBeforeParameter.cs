@@ -40,7 +40,7 @@ namespace BelneVel.MadaConfiguration
         {
           new AccessRightEntry( KnownTools.SmartHMI,   AccessRights.Admin, AccessRights.RemoteModify ),
           new AccessRightEntry( KnownTools.WorkVisual, AccessRights.Admin, AccessRights.RemoteModify ),
-          new AccessRightEntry( KnownTools.CatalogEditor, (AccessRights)(-1), unchecked((AccessRights)(int)0xFFFF0000) )
+          new AccessRightEntry( KnownTools.CatalogEditor, unchecked((AccessRights)(-1)), unchecked((AccessRights)(int)0xFFFF0000) )
         };
       }
     }

@@ -22,5 +22,7 @@ namespace BelneVel.MadaConfiguration
         KRC5,
         VKRC5_MICRO,
         VKRC5,
+        C5Micro80M480,
+        C5Micro120MpX120,
     }
 }

@@ -447,7 +447,7 @@ namespace BelneVel.MadaConfiguration
 
             yield return parent as IFolder;
 
-            while (parent.Parent != null && parent.Parent is IFolder && (parent.Parent is ICatalog == false))
+            while (parent.Parent != null && parent.Parent is IFolder && (parent.Parent is Syritia.ObjectStore.Model.ICatalog == false))
             {
                 parent = parent.Parent;
                 yield return (IFolder)parent;

@@ -466,7 +466,7 @@ namespace BelneVel.MadaConfiguration
         {
             IParametersFactory parametersFactory =
                 (IParametersFactory)this.GetService(typeof(IParametersFactory));
-            var environmentContext = new WorkVisualEnvironmentContext(controller);
+            var environmentContext = new ViewModel.WorkVisualEnvironmentContext(controller);
 
             foreach (var node in agilus.KinematicNodes)
             {
@@ -515,7 +515,7 @@ namespace BelneVel.MadaConfiguration
 
         private void OnActiveDevicesChanged(
             object sender,
-            ControllerChildsChangedEventArgs<IActiveDevice> e)
+            BelneVel.AtomsServices.Interfaces.DeviceControllerServices.ControllerChildsChangedEventArgs<IActiveDevice> e)
         {
             // Only additions are handled; removals and other changes of the active device list are
             // ignored.

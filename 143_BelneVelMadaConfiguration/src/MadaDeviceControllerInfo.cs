@@ -106,7 +106,7 @@ namespace BelneVel.MadaConfiguration
         {
             // A new context is built on every call, but only the first one reaches the cached
             // services.
-            var ctx = new WorkVisualEnvironmentContext(this.deviceController);
+            var ctx = new ViewModel.WorkVisualEnvironmentContext(this.deviceController);
             return
               this.madaServices ??
               (this.madaServices =

@@ -8,5 +8,10 @@ namespace BelneVel.Krl
         Hex = 0,
         Decimal = 1,
         Binary = 2,
+        // Names used by the MadaConfiguration code.
+        BinaryLiteral = Binary,
+        Default = Decimal,
+        ForceOutputOfDefaultValue = Decimal,
+        AlwaysArrayStyle = Decimal
     }
 }

@@ -51,5 +51,11 @@ namespace BelneVel.DeploymentPackage
         Replace,
         Send,
         Undefined,
+        Ignore,
+        Deploy,
+        none,
+        copy,
+        create,
+        delete,
     }
 }

@@ -13,6 +13,7 @@ namespace BelneVel.DeploymentPackage
 
         ElementTypeUnknown = 003,
         ActionUnknownForElementType = 004,
+        UnknownAction = ActionUnknownForElementType,
 
         InvalidPackage = 005,
         InvalidProject = 006,

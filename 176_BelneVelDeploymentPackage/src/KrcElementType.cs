@@ -43,6 +43,13 @@ namespace BelneVel.DeploymentPackage
 
         KcWorkingArea,
 
-        WorkingAreaFilter
+        WorkingAreaFilter,
+
+        SAFETY,
+
+        OLD_COMMON,
+
+        KrcCommon,
+
     }
 }

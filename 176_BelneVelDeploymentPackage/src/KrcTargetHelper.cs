@@ -56,5 +56,13 @@ namespace BelneVel.DeploymentPackage
                 ? KrcElementType.Krl
                 : KrcElementType.File;
         }
+
+        /// <summary>
+        /// The element kind of a file named fileName at targetPath (a folder or the file's full path).
+        /// </summary>
+        public static KrcElementType GetElementType(string targetPath, string fileName)
+        {
+            return GetElementType(string.IsNullOrEmpty(fileName) || (targetPath ?? string.Empty).EndsWith(fileName, StringComparison.OrdinalIgnoreCase) ? targetPath : Path.Combine(targetPath ?? string.Empty, fileName));
+        }
     }
 }

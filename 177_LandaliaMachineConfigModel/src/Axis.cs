@@ -17,6 +17,12 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("AXIS_TYPE_LINEAR")] Linear = 1,
     [pbr::OriginalName("AXIS_TYPE_ROTATORY")] Rotatory = 3,
     [pbr::OriginalName("AXIS_TYPE_ENDLESS")] Endless = 5,
+    [pbr::OriginalName("AXIS_TYPE_ROTATIONAL")] Rotational = 6,
+    [pbr::OriginalName("AXIS_TYPE_TRANSLATIONAL")] Translational = 7,
+    [pbr::OriginalName("AXIS_TYPE_INTERNAL_ROTATIONAL_MOTOR")] InternalRotationalMotor = 8,
+    [pbr::OriginalName("AXIS_TYPE_TRANSLATORY")] Translatory = 9,
+    [pbr::OriginalName("AXIS_TYPE_SPECIAL")] Special = 10,
+    [pbr::OriginalName("AXIS_TYPE_UNSPECIFIED")] Unspecified = 11,
   }
 
   public enum ControlType {
@@ -30,12 +36,15 @@ namespace Landalia.MachineConfig.Model {
   public enum CalibrationDirection {
     [pbr::OriginalName("CALIBRATION_DIRECTION_POSITIVE")] Positive = 0,
     [pbr::OriginalName("CALIBRATION_DIRECTION_NEGATIVE")] Negative = 1,
+    [pbr::OriginalName("CALIBRATION_DIRECTION_FORWARD")] Forward = 2,
+    [pbr::OriginalName("CALIBRATION_DIRECTION_BACKWARD")] Backward = 3,
   }
 
   public enum AxisDirection {
     [pbr::OriginalName("AXIS_DIRECTION_UNDEFINED")] Undefined = 0,
     [pbr::OriginalName("AXIS_DIRECTION_POSITIVE")] Positive = 1,
     [pbr::OriginalName("AXIS_DIRECTION_NEGATIVE")] Negative = -1,
+    [pbr::OriginalName("AXIS_DIRECTION_UNSPECIFIED")] Unspecified = 2,
   }
 
   #endregion

@@ -52,36 +52,43 @@ namespace Landalia.MachineConfig.Model {
             "ZVJlbGF0aW9uVHlwZRIZChFwYXJlbnRfdmFyaWFudF9pZBgCIAEoCRIYChBj",
             "aGlsZF92YXJpYW50X2lkGAMgASgJIk0KDkRyaXZlUmVmZXJlbmNlEhIKCnZh",
             "cmlhbnRfaWQYASABKAkSEgoKYXhpc19pbmRleBgCIAEoBRITCgtkcml2ZV9p",
-            "bmRleBgDIAEoBSLGAgoXQ29udHJvbGxlckJ1c0Nvbm5lY3Rpb24SQwoEdHlw",
+            "bmRleBgDIAEoBSKIAwoXQ29udHJvbGxlckJ1c0Nvbm5lY3Rpb24SQwoEdHlw",
             "ZRgBIAEoDjI1Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5Db250cm9sbGVy",
             "QnVzQ29ubmVjdGlvblR5cGUSPgoMc291cmNlX2RyaXZlGAIgASgLMiguS3Vr",
             "YS5NYWNoaW5lQ29uZmlnLk1vZGVsLkRyaXZlUmVmZXJlbmNlEj4KDHRhcmdl",
             "dF9kcml2ZRgDIAEoCzIoLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5Ecml2",
             "ZVJlZmVyZW5jZRITCgtkZXZpY2VfZ3VpZBgEIAEoCRIPCgdjaGFubmVsGAUg",
             "ASgFEkAKDXRhcmdldF9kZXZpY2UYBiABKAsyKS5LdWthLk1hY2hpbmVDb25m",
-            "aWcuTW9kZWwuRGV2aWNlUmVmZXJlbmNlItgBCg9EZXZpY2VSZWZlcmVuY2US",
-            "LgoJdmVuZG9yX2lkGAEgASgLMhsuZ29vZ2xlLnByb3RvYnVmLkludDMyVmFs",
-            "dWUSMQoMcHJvZHVjdF9jb2RlGAIgASgLMhsuZ29vZ2xlLnByb3RvYnVmLklu",
-            "dDMyVmFsdWUSLgoJb2NjdXJlbmNlGAMgASgLMhsuZ29vZ2xlLnByb3RvYnVm",
-            "LkludDMyVmFsdWUSMgoNY2hhbm5lbF9pbmRleBgEIAEoCzIbLmdvb2dsZS5w",
-            "cm90b2J1Zi5JbnQzMlZhbHVlKuEBChNNYWNoaW5lUmVsYXRpb25UeXBlEiMK",
-            "H01BQ0hJTkVfUkVMQVRJT05fVFlQRV9VTkRFRklORUQQABIsCihNQUNISU5F",
-            "X1JFTEFUSU9OX1RZUEVfQVRUQUNIRURfVE9fRkxBTkdFEAESKQolTUFDSElO",
-            "RV9SRUxBVElPTl9UWVBFX0NPVVBMRURfVklBX0JVUxACEiMKH01BQ0hJTkVf",
-            "UkVMQVRJT05fVFlQRV9LSU5FTUFUSUMQAxInCiNNQUNISU5FX1JFTEFUSU9O",
-            "X1RZUEVfQVhJU19DT1VQTElORxAEKrECCg5Db250cm9sbGVyVHlwZRIbChdD",
-            "T05UUk9MTEVSX1RZUEVfVU5LTk9XThAAEiAKHENPTlRST0xMRVJfVFlQRV9L",
-            "UkM0X0RFRkFVTFQQARIhCh1DT05UUk9MTEVSX1RZUEVfS1JDNF9FWFRFTkRF",
-            "RBACEhsKF0NPTlRST0xMRVJfVFlQRV9LUkM0X1NSEAMSGwoXQ09OVFJPTExF",
-            "Ul9UWVBFX0tSQzRfU1MQBBIcChhDT05UUk9MTEVSX1RZUEVfS1JDNF9TUzIQ",
-            "BRIjCh9DT05UUk9MTEVSX1RZUEVfS1JDNF9IRUFWWV9EVVRZEAYSHgoaQ09O",
-            "VFJPTExFUl9UWVBFX0tSQzVfTUlDUk8QBxIgChxDT05UUk9MTEVSX1RZUEVf",
-            "S1JDNV9ERUZBVUxUEAgqswEKG0NvbnRyb2xsZXJCdXNDb25uZWN0aW9uVHlw",
-            "ZRIsCihDT05UUk9MTEVSX0JVU19DT05ORUNUSU9OX1RZUEVfVU5ERUZJTkVE",
-            "EAASMgouQ09OVFJPTExFUl9CVVNfQ09OTkVDVElPTl9UWVBFX1NBRkVUWV9Q",
-            "T1NJVElPThABEjIKLkNPTlRST0xMRVJfQlVTX0NPTk5FQ1RJT05fVFlQRV9T",
-            "QUZFVFlfQUNUVUFUT1IQAkIfqgIcTGFuZGFsaWEuTWFjaGluZUNvbmZpZy5N",
-            "b2RlbGIGcHJvdG8z"));
+            "aWcuTW9kZWwuRGV2aWNlUmVmZXJlbmNlEkAKDXNvdXJjZV9kZXZpY2UYByAB",
+            "KAsyKS5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuRGV2aWNlUmVmZXJlbmNl",
+            "ItgBCg9EZXZpY2VSZWZlcmVuY2USLgoJdmVuZG9yX2lkGAEgASgLMhsuZ29v",
+            "Z2xlLnByb3RvYnVmLkludDMyVmFsdWUSMQoMcHJvZHVjdF9jb2RlGAIgASgL",
+            "MhsuZ29vZ2xlLnByb3RvYnVmLkludDMyVmFsdWUSLgoJb2NjdXJlbmNlGAMg",
+            "ASgLMhsuZ29vZ2xlLnByb3RvYnVmLkludDMyVmFsdWUSMgoNY2hhbm5lbF9p",
+            "bmRleBgEIAEoCzIbLmdvb2dsZS5wcm90b2J1Zi5JbnQzMlZhbHVlKuEBChNN",
+            "YWNoaW5lUmVsYXRpb25UeXBlEiMKH01BQ0hJTkVfUkVMQVRJT05fVFlQRV9V",
+            "TkRFRklORUQQABIsCihNQUNISU5FX1JFTEFUSU9OX1RZUEVfQVRUQUNIRURf",
+            "VE9fRkxBTkdFEAESKQolTUFDSElORV9SRUxBVElPTl9UWVBFX0NPVVBMRURf",
+            "VklBX0JVUxACEiMKH01BQ0hJTkVfUkVMQVRJT05fVFlQRV9LSU5FTUFUSUMQ",
+            "AxInCiNNQUNISU5FX1JFTEFUSU9OX1RZUEVfQVhJU19DT1VQTElORxAEKrEC",
+            "Cg5Db250cm9sbGVyVHlwZRIbChdDT05UUk9MTEVSX1RZUEVfVU5LTk9XThAA",
+            "EiAKHENPTlRST0xMRVJfVFlQRV9LUkM0X0RFRkFVTFQQARIhCh1DT05UUk9M",
+            "TEVSX1RZUEVfS1JDNF9FWFRFTkRFRBACEhsKF0NPTlRST0xMRVJfVFlQRV9L",
+            "UkM0X1NSEAMSGwoXQ09OVFJPTExFUl9UWVBFX0tSQzRfU1MQBBIcChhDT05U",
+            "Uk9MTEVSX1RZUEVfS1JDNF9TUzIQBRIjCh9DT05UUk9MTEVSX1RZUEVfS1JD",
+            "NF9IRUFWWV9EVVRZEAYSHgoaQ09OVFJPTExFUl9UWVBFX0tSQzVfTUlDUk8Q",
+            "BxIgChxDT05UUk9MTEVSX1RZUEVfS1JDNV9ERUZBVUxUEAgqpAMKG0NvbnRy",
+            "b2xsZXJCdXNDb25uZWN0aW9uVHlwZRIsCihDT05UUk9MTEVSX0JVU19DT05O",
+            "RUNUSU9OX1RZUEVfVU5ERUZJTkVEEAASMgouQ09OVFJPTExFUl9CVVNfQ09O",
+            "TkVDVElPTl9UWVBFX1NBRkVUWV9QT1NJVElPThABEjIKLkNPTlRST0xMRVJf",
+            "QlVTX0NPTk5FQ1RJT05fVFlQRV9TQUZFVFlfQUNUVUFUT1IQAhIoCiRDT05U",
+            "Uk9MTEVSX0JVU19DT05ORUNUSU9OX1RZUEVfQUNUT1IQAxItCilDT05UUk9M",
+            "TEVSX0JVU19DT05ORUNUSU9OX1RZUEVfRV9MSU5LX09VVBAEEjQKMENPTlRS",
+            "T0xMRVJfQlVTX0NPTk5FQ1RJT05fVFlQRV9FWFRFUk5BTF9SRVNPTFZFUhAF",
+            "EjMKL0NPTlRST0xMRVJfQlVTX0NPTk5FQ1RJT05fVFlQRV9QT1NJVElPTl9U",
+            "UkFDS0VSEAYSKwonQ09OVFJPTExFUl9CVVNfQ09OTkVDVElPTl9UWVBFX1JF",
+            "U09MVkVSEAdCH6oCHExhbmRhbGlhLk1hY2hpbmVDb25maWcuTW9kZWxiBnBy",
+            "b3RvMw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, global::Landalia.MachineConfig.Model.MachineReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Landalia.MachineConfig.Model.MachineRelationType), typeof(global::Landalia.MachineConfig.Model.ControllerType), typeof(global::Landalia.MachineConfig.Model.ControllerBusConnectionType), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -91,7 +98,7 @@ namespace Landalia.MachineConfig.Model {
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineVariantReference), global::Landalia.MachineConfig.Model.MachineVariantReference.Parser, new[]{ "Id", "Variant" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineRelation), global::Landalia.MachineConfig.Model.MachineRelation.Parser, new[]{ "Type", "ParentVariantId", "ChildVariantId" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.DriveReference), global::Landalia.MachineConfig.Model.DriveReference.Parser, new[]{ "VariantId", "AxisIndex", "DriveIndex" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.ControllerBusConnection), global::Landalia.MachineConfig.Model.ControllerBusConnection.Parser, new[]{ "Type", "SourceDrive", "TargetDrive", "DeviceGuid", "Channel", "TargetDevice" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.ControllerBusConnection), global::Landalia.MachineConfig.Model.ControllerBusConnection.Parser, new[]{ "Type", "SourceDrive", "TargetDrive", "DeviceGuid", "Channel", "TargetDevice", "SourceDevice" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.DeviceReference), global::Landalia.MachineConfig.Model.DeviceReference.Parser, new[]{ "VendorId", "ProductCode", "Occurence", "ChannelIndex" }, null, null, null, null)
           }));
     }
@@ -123,6 +130,11 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("CONTROLLER_BUS_CONNECTION_TYPE_UNDEFINED")] Undefined = 0,
     [pbr::OriginalName("CONTROLLER_BUS_CONNECTION_TYPE_SAFETY_POSITION")] SafetyPosition = 1,
     [pbr::OriginalName("CONTROLLER_BUS_CONNECTION_TYPE_SAFETY_ACTUATOR")] SafetyActuator = 2,
+    [pbr::OriginalName("CONTROLLER_BUS_CONNECTION_TYPE_ACTOR")] Actor = 3,
+    [pbr::OriginalName("CONTROLLER_BUS_CONNECTION_TYPE_E_LINK_OUT")] ELinkOut = 4,
+    [pbr::OriginalName("CONTROLLER_BUS_CONNECTION_TYPE_EXTERNAL_RESOLVER")] ExternalResolver = 5,
+    [pbr::OriginalName("CONTROLLER_BUS_CONNECTION_TYPE_POSITION_TRACKER")] PositionTracker = 6,
+    [pbr::OriginalName("CONTROLLER_BUS_CONNECTION_TYPE_RESOLVER")] Resolver = 7,
   }
 
   #endregion
@@ -2007,6 +2019,7 @@ namespace Landalia.MachineConfig.Model {
       deviceGuid_ = other.deviceGuid_;
       channel_ = other.channel_;
       targetDevice_ = other.targetDevice_ != null ? other.targetDevice_.Clone() : null;
+      sourceDevice_ = other.sourceDevice_ != null ? other.sourceDevice_.Clone() : null;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -2088,6 +2101,18 @@ namespace Landalia.MachineConfig.Model {
       }
     }
 
+    /// <summary>Field number for the "source_device" field.</summary>
+    public const int SourceDeviceFieldNumber = 7;
+    private global::Landalia.MachineConfig.Model.DeviceReference sourceDevice_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.MachineConfig.Model.DeviceReference SourceDevice {
+      get { return sourceDevice_; }
+      set {
+        sourceDevice_ = value;
+      }
+    }
+
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override bool Equals(object other) {
@@ -2109,6 +2134,7 @@ namespace Landalia.MachineConfig.Model {
       if (DeviceGuid != other.DeviceGuid) return false;
       if (Channel != other.Channel) return false;
       if (!object.Equals(TargetDevice, other.TargetDevice)) return false;
+      if (!object.Equals(SourceDevice, other.SourceDevice)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -2122,6 +2148,7 @@ namespace Landalia.MachineConfig.Model {
       if (DeviceGuid.Length != 0) hash ^= DeviceGuid.GetHashCode();
       if (Channel != 0) hash ^= Channel.GetHashCode();
       if (targetDevice_ != null) hash ^= TargetDevice.GetHashCode();
+      if (sourceDevice_ != null) hash ^= SourceDevice.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -2164,6 +2191,10 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(50);
         output.WriteMessage(TargetDevice);
       }
+      if (sourceDevice_ != null) {
+        output.WriteRawTag(58);
+        output.WriteMessage(SourceDevice);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -2198,6 +2229,10 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(50);
         output.WriteMessage(TargetDevice);
       }
+      if (sourceDevice_ != null) {
+        output.WriteRawTag(58);
+        output.WriteMessage(SourceDevice);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -2225,6 +2260,9 @@ namespace Landalia.MachineConfig.Model {
       }
       if (targetDevice_ != null) {
         size += 1 + pb::CodedOutputStream.ComputeMessageSize(TargetDevice);
+      }
+      if (sourceDevice_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(SourceDevice);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -2264,6 +2302,12 @@ namespace Landalia.MachineConfig.Model {
           TargetDevice = new global::Landalia.MachineConfig.Model.DeviceReference();
         }
         TargetDevice.MergeFrom(other.TargetDevice);
+      }
+      if (other.sourceDevice_ != null) {
+        if (sourceDevice_ == null) {
+          SourceDevice = new global::Landalia.MachineConfig.Model.DeviceReference();
+        }
+        SourceDevice.MergeFrom(other.SourceDevice);
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -2317,6 +2361,13 @@ namespace Landalia.MachineConfig.Model {
             input.ReadMessage(TargetDevice);
             break;
           }
+          case 58: {
+            if (sourceDevice_ == null) {
+              SourceDevice = new global::Landalia.MachineConfig.Model.DeviceReference();
+            }
+            input.ReadMessage(SourceDevice);
+            break;
+          }
         }
       }
     #endif
@@ -2367,6 +2418,13 @@ namespace Landalia.MachineConfig.Model {
               TargetDevice = new global::Landalia.MachineConfig.Model.DeviceReference();
             }
             input.ReadMessage(TargetDevice);
+            break;
+          }
+          case 58: {
+            if (sourceDevice_ == null) {
+              SourceDevice = new global::Landalia.MachineConfig.Model.DeviceReference();
+            }
+            input.ReadMessage(SourceDevice);
             break;
           }
         }

@@ -17,12 +17,22 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("DRIVE_AXIS_TYPE_EXECUTION_ROTATOR")] Rotator = 1,
     [pbr::OriginalName("DRIVE_AXIS_TYPE_EXECUTION_TRANSLATOR")] Translator = 2,
     [pbr::OriginalName("DRIVE_AXIS_TYPE_EXECUTION_SPINDLE")] Spindle = 3,
+    [pbr::OriginalName("DRIVE_AXIS_TYPE_EXECUTION_PHYSICAL")] Physical = 4,
+    [pbr::OriginalName("DRIVE_AXIS_TYPE_EXECUTION_VIRTUAL")] Virtual = 5,
+    [pbr::OriginalName("DRIVE_AXIS_TYPE_EXECUTION_SIMULATED")] Simulated = 6,
+    [pbr::OriginalName("DRIVE_AXIS_TYPE_EXECUTION_ACTIVE")] Active = 7,
+    [pbr::OriginalName("DRIVE_AXIS_TYPE_EXECUTION_PASSIVE")] Passive = 8,
+    [pbr::OriginalName("DRIVE_AXIS_TYPE_EXECUTION_PASSIVE_MATH")] PassiveMath = 9,
   }
 
   public enum DriveSimulationMode {
     [pbr::OriginalName("DRIVE_SIMULATION_MODE_UNDEFINED")] Undefined = 0,
     [pbr::OriginalName("DRIVE_SIMULATION_MODE_ON")] On = 1,
     [pbr::OriginalName("DRIVE_SIMULATION_MODE_OFF")] Off = 2,
+    [pbr::OriginalName("DRIVE_SIMULATION_MODE_OLD_SIM")] OLD_SIM = 3,
+    [pbr::OriginalName("DRIVE_SIMULATION_MODE_NEW_SIM")] NEW_SIM = 4,
+    [pbr::OriginalName("DRIVE_SIMULATION_MODE_SIMULATION")] Simulation = 5,
+    [pbr::OriginalName("DRIVE_SIMULATION_MODE_REAL")] Real = 6,
   }
 
   public enum DriveSlaveType {
@@ -30,6 +40,14 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("DRIVE_SLAVE_TYPE_POSITION_SLAVE")] PositionSlave = 1,
     [pbr::OriginalName("DRIVE_SLAVE_TYPE_TORQUE_SLAVE")] TorqueSlave = 2,
     [pbr::OriginalName("DRIVE_SLAVE_TYPE_TENSION_SLAVE")] TensionSlave = 3,
+    [pbr::OriginalName("DRIVE_SLAVE_TYPE_UNSPECIFIC")] Unspecific = 4,
+    [pbr::OriginalName("DRIVE_SLAVE_TYPE_AC")] AC = 5,
+    [pbr::OriginalName("DRIVE_SLAVE_TYPE_EC")] EC = 6,
+    [pbr::OriginalName("DRIVE_SLAVE_TYPE_ECCONTI")] ECConti = 7,
+    [pbr::OriginalName("DRIVE_SLAVE_TYPE_MASTER_SYNCHRON")] MasterSynchron = 8,
+    [pbr::OriginalName("DRIVE_SLAVE_TYPE_SLAVE_SYNCHRON")] SlaveSynchron = 9,
+    [pbr::OriginalName("DRIVE_SLAVE_TYPE_MASTER_ASYNCHRON")] MasterAsynchron = 10,
+    [pbr::OriginalName("DRIVE_SLAVE_TYPE_SLAVE_ASYNCHRON")] SlaveAsynchron = 11,
   }
 
   #endregion

@@ -34,19 +34,19 @@ namespace Landalia.MachineConfig.Model {
             "Q29uZmlnLk1vZGVsLkxpbmVhclVuaXRWYXJpYXRpb24idAoTTGluZWFyVW5p",
             "dFZhcmlhdGlvbhIMCgRuYW1lGAEgASgJEg4KBnNlcmllcxgCIAEoCRI/Cglw",
             "ZWRlc3RhbHMYAyADKAsyLC5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuTGlu",
-            "ZWFyVW5pdFBlZGVzdGFsIoMBChJMaW5lYXJVbml0UGVkZXN0YWwSLAoGaGVp",
-            "Z2h0GAEgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEiwKBndl",
-            "aWdodBgCIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRIRCglw",
-            "b3NpdGlvbnMYAyADKAEijQIKF0xpbmVhclVuaXRDb25maWd1cmF0aW9uEjUK",
-            "D3BlZGVzdGFsX3dlaWdodBgBIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3Vi",
-            "bGVWYWx1ZRI3ChFyb2JvdF9sb2FkX3dlaWdodBgCIAEoCzIcLmdvb2dsZS5w",
-            "cm90b2J1Zi5Eb3VibGVWYWx1ZRI7Cgd0ZW5kZXJzGAMgAygLMiouS3VrYS5N",
-            "YWNoaW5lQ29uZmlnLk1vZGVsLkxpbmVhclVuaXRUZW5kZXISDgoGc2VyaWVz",
-            "GAQgASgJEjUKD3BlZGVzdGFsX2hlaWdodBgFIAEoCzIcLmdvb2dsZS5wcm90",
-            "b2J1Zi5Eb3VibGVWYWx1ZSJzChBMaW5lYXJVbml0VGVuZGVyEiwKBndlaWdo",
-            "dBgBIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRIxCgtsb2Fk",
-            "X3dlaWdodBgCIAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZUIf",
-            "qgIcTGFuZGFsaWEuTWFjaGluZUNvbmZpZy5Nb2RlbGIGcHJvdG8z"));
+            "ZWFyVW5pdFBlZGVzdGFsIoIBChJMaW5lYXJVbml0UGVkZXN0YWwSKwoGaGVp",
+            "Z2h0GAEgASgLMhsuZ29vZ2xlLnByb3RvYnVmLkludDMyVmFsdWUSLAoGd2Vp",
+            "Z2h0GAIgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEhEKCXBv",
+            "c2l0aW9ucxgDIAMoASKMAgoXTGluZWFyVW5pdENvbmZpZ3VyYXRpb24SNQoP",
+            "cGVkZXN0YWxfd2VpZ2h0GAEgASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJs",
+            "ZVZhbHVlEjcKEXJvYm90X2xvYWRfd2VpZ2h0GAIgASgLMhwuZ29vZ2xlLnBy",
+            "b3RvYnVmLkRvdWJsZVZhbHVlEjsKB3RlbmRlcnMYAyADKAsyKi5LdWthLk1h",
+            "Y2hpbmVDb25maWcuTW9kZWwuTGluZWFyVW5pdFRlbmRlchIOCgZzZXJpZXMY",
+            "BCABKAkSNAoPcGVkZXN0YWxfaGVpZ2h0GAUgASgLMhsuZ29vZ2xlLnByb3Rv",
+            "YnVmLkludDMyVmFsdWUicwoQTGluZWFyVW5pdFRlbmRlchIsCgZ3ZWlnaHQY",
+            "ASABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWUSMQoLbG9hZF93",
+            "ZWlnaHQYAiABKAsyHC5nb29nbGUucHJvdG9idWYuRG91YmxlVmFsdWVCH6oC",
+            "HExhbmRhbGlhLk1hY2hpbmVDb25maWcuTW9kZWxiBnByb3RvMw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
@@ -693,11 +693,11 @@ namespace Landalia.MachineConfig.Model {
 
     /// <summary>Field number for the "height" field.</summary>
     public const int HeightFieldNumber = 1;
-    private static readonly pb::FieldCodec<double?> _single_height_codec = pb::FieldCodec.ForStructWrapper<double>(10);
-    private double? height_;
+    private static readonly pb::FieldCodec<int?> _single_height_codec = pb::FieldCodec.ForStructWrapper<int>(10);
+    private int? height_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public double? Height {
+    public int? Height {
       get { return height_; }
       set {
         height_ = value;
@@ -745,7 +745,7 @@ namespace Landalia.MachineConfig.Model {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(Height, other.Height)) return false;
+      if (Height != other.Height) return false;
       if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(Weight, other.Weight)) return false;
       if(!positions_.Equals(other.positions_)) return false;
       return Equals(_unknownFields, other._unknownFields);
@@ -755,7 +755,7 @@ namespace Landalia.MachineConfig.Model {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (height_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(Height);
+      if (height_ != null) hash ^= Height.GetHashCode();
       if (weight_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(Weight);
       hash ^= positions_.GetHashCode();
       if (_unknownFields != null) {
@@ -830,7 +830,7 @@ namespace Landalia.MachineConfig.Model {
         return;
       }
       if (other.height_ != null) {
-        if (height_ == null || other.Height != 0D) {
+        if (height_ == null || other.Height != 0) {
           Height = other.Height;
         }
       }
@@ -860,8 +860,8 @@ namespace Landalia.MachineConfig.Model {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
           case 10: {
-            double? value = _single_height_codec.Read(input);
-            if (height_ == null || value != 0D) {
+            int? value = _single_height_codec.Read(input);
+            if (height_ == null || value != 0) {
               Height = value;
             }
             break;
@@ -898,8 +898,8 @@ namespace Landalia.MachineConfig.Model {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 10: {
-            double? value = _single_height_codec.Read(ref input);
-            if (height_ == null || value != 0D) {
+            int? value = _single_height_codec.Read(ref input);
+            if (height_ == null || value != 0) {
               Height = value;
             }
             break;
@@ -1025,11 +1025,11 @@ namespace Landalia.MachineConfig.Model {
 
     /// <summary>Field number for the "pedestal_height" field.</summary>
     public const int PedestalHeightFieldNumber = 5;
-    private static readonly pb::FieldCodec<double?> _single_pedestalHeight_codec = pb::FieldCodec.ForStructWrapper<double>(42);
-    private double? pedestalHeight_;
+    private static readonly pb::FieldCodec<int?> _single_pedestalHeight_codec = pb::FieldCodec.ForStructWrapper<int>(42);
+    private int? pedestalHeight_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public double? PedestalHeight {
+    public int? PedestalHeight {
       get { return pedestalHeight_; }
       set {
         pedestalHeight_ = value;
@@ -1056,7 +1056,7 @@ namespace Landalia.MachineConfig.Model {
       if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(RobotLoadWeight, other.RobotLoadWeight)) return false;
       if(!tenders_.Equals(other.tenders_)) return false;
       if (Series != other.Series) return false;
-      if (!pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.Equals(PedestalHeight, other.PedestalHeight)) return false;
+      if (PedestalHeight != other.PedestalHeight) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -1068,7 +1068,7 @@ namespace Landalia.MachineConfig.Model {
       if (robotLoadWeight_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(RobotLoadWeight);
       hash ^= tenders_.GetHashCode();
       if (Series.Length != 0) hash ^= Series.GetHashCode();
-      if (pedestalHeight_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(PedestalHeight);
+      if (pedestalHeight_ != null) hash ^= PedestalHeight.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -1175,7 +1175,7 @@ namespace Landalia.MachineConfig.Model {
         Series = other.Series;
       }
       if (other.pedestalHeight_ != null) {
-        if (pedestalHeight_ == null || other.PedestalHeight != 0D) {
+        if (pedestalHeight_ == null || other.PedestalHeight != 0) {
           PedestalHeight = other.PedestalHeight;
         }
       }
@@ -1221,8 +1221,8 @@ namespace Landalia.MachineConfig.Model {
             break;
           }
           case 42: {
-            double? value = _single_pedestalHeight_codec.Read(input);
-            if (pedestalHeight_ == null || value != 0D) {
+            int? value = _single_pedestalHeight_codec.Read(input);
+            if (pedestalHeight_ == null || value != 0) {
               PedestalHeight = value;
             }
             break;
@@ -1269,8 +1269,8 @@ namespace Landalia.MachineConfig.Model {
             break;
           }
           case 42: {
-            double? value = _single_pedestalHeight_codec.Read(ref input);
-            if (pedestalHeight_ == null || value != 0D) {
+            int? value = _single_pedestalHeight_codec.Read(ref input);
+            if (pedestalHeight_ == null || value != 0) {
               PedestalHeight = value;
             }
             break;

@@ -71,7 +71,7 @@ namespace Landalia.MachineConfig.Model {
             "Lk1hY2hpbmVQcm9kdWN0SW5mbxJKChBwcm9kdWN0X21ldGFkYXRhGAcgASgL",
             "MjAuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLk1hY2hpbmVQcm9kdWN0TWV0",
             "YWRhdGESRQoIdmFyaWFudHMYCCADKAsyMy5LdWthLk1hY2hpbmVDb25maWcu",
-            "TW9kZWwuTWFjaGluZVZhcmlhbnRJbmZvcm1hdGlvbiLfAgoZTWFjaGluZVZh",
+            "TW9kZWwuTWFjaGluZVZhcmlhbnRJbmZvcm1hdGlvbiKqAwoZTWFjaGluZVZh",
             "cmlhbnRJbmZvcm1hdGlvbhIMCgRuYW1lGAEgASgJEk0KFWNvbnRyb2xsZXJf",
             "Z2VuZXJhdGlvbhgCIAEoDjIuLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5D",
             "b250cm9sbGVyR2VuZXJhdGlvbhI9Cg1maXJtd2FyZV90eXBlGAMgASgOMiYu",
@@ -79,46 +79,58 @@ namespace Landalia.MachineConfig.Model {
             "d2FyZV92ZXJzaW9uGAQgASgJEj8KDnN1cHBseV92b2x0YWdlGAUgASgOMicu",
             "S3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLlN1cHBseVZvbHRhZ2USFwoPdmFy",
             "aWFudF92ZXJzaW9uGAggASgJEhQKDGV4cGVyaW1lbnRhbBgJIAEoCBIcChR2",
-            "YXJpYW50X2Rpc3BsYXlfbmFtZRgKIAEoCSJdChtNYWNoaW5lSW5mb3JtYXRp",
-            "b25Db250YWluZXISPgoIbWFjaGluZXMYASADKAsyLC5LdWthLk1hY2hpbmVD",
-            "b25maWcuTW9kZWwuTWFjaGluZUluZm9ybWF0aW9uIqwEChJNYWNoaW5lUHJv",
-            "ZHVjdEluZm8SFAoMZGlzcGxheV9uYW1lGAEgASgJEhYKDmFydGljbGVfbnVt",
-            "YmVyGAIgASgJEhAKCGNhdGVnb3J5GAMgASgJEg4KBmZhbWlseRgEIAEoCRIO",
-            "CgZzZXJpZXMYBSABKAkSDgoGb3B0aW9uGAYgASgJEhQKDG9wdGlvbl9ncm91",
-            "cBgHIAEoCRIMCgRwYXRoGAggASgJEi8KCmF4ZXNfY291bnQYCSABKAsyGy5n",
-            "b29nbGUucHJvdG9idWYuSW50MzJWYWx1ZRIxCgxkcml2ZXNfY291bnQYCiAB",
-            "KAsyGy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1ZRItCgdwYXlsb2FkGAsg",
-            "ASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEisKBXJhbmdlGAwg",
-            "ASgLMhwuZ29vZ2xlLnByb3RvYnVmLkRvdWJsZVZhbHVlEiwKBndlaWdodBgN",
-            "IAEoCzIcLmdvb2dsZS5wcm90b2J1Zi5Eb3VibGVWYWx1ZRIUCgxlbnZpcm9u",
-            "bWVudHMYDiADKAkSNQoEaWNvbhgPIAEoCzInLkt1a2EuTWFjaGluZUNvbmZp",
-            "Zy5Nb2RlbC5GaWxlUmVmZXJlbmNlEjcKBmltYWdlcxgQIAMoCzInLkt1a2Eu",
-            "TWFjaGluZUNvbmZpZy5Nb2RlbC5GaWxlUmVmZXJlbmNlEg4KBnZlbmRvchgR",
-            "IAEoCSKIAQoWTWFjaGluZVByb2R1Y3RNZXRhZGF0YRI1CgRpY29uGAEgASgL",
-            "MicuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkZpbGVSZWZlcmVuY2USNwoG",
-            "aW1hZ2VzGAIgAygLMicuS3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkZpbGVS",
-            "ZWZlcmVuY2UqmwEKC01hY2hpbmVUeXBlEhoKFk1BQ0hJTkVfVFlQRV9VTkRF",
-            "RklORUQQABIZChVNQUNISU5FX1RZUEVfU1RBTkRBUkQQARIYChRNQUNISU5F",
-            "X1RZUEVfU1BFQ0lBTBACEhYKEk1BQ0hJTkVfVFlQRV9ST0JPVBADEiMKH01B",
-            "Q0hJTkVfVFlQRV9FWFRFUk5BTF9LSU5FTUFUSUMQBCp2ChRDb250cm9sbGVy",
-            "R2VuZXJhdGlvbhIeChpDT05UUk9MTEVSX0dFTkVSQVRJT05fTk9ORRAAEh4K",
-            "GkNPTlRST0xMRVJfR0VORVJBVElPTl9LUkM0EAESHgoaQ09OVFJPTExFUl9H",
-            "RU5FUkFUSU9OX0tSQzUQAiqJAQoMRmlybXdhcmVUeXBlEhYKEkZJUk1XQVJF",
-            "X1RZUEVfTk9ORRAAEhUKEUZJUk1XQVJFX1RZUEVfS1NTEAESFQoRRklSTVdB",
-            "UkVfVFlQRV9WU1MQAhIZChVGSVJNV0FSRV9UWVBFX1NVTlJJU0UQAxIYChRG",
-            "SVJNV0FSRV9UWVBFX0RFVklDRRAEKtsBCg1TdXBwbHlWb2x0YWdlEhcKE1NV",
-            "UFBMWV9WT0xUQUdFX05PTkUQABIXChNTVVBQTFlfVk9MVEFHRV9ONDAwEAES",
-            "FwoTU1VQUExZX1ZPTFRBR0VfTjY4MBACEhcKE1NVUFBMWV9WT0xUQUdFX043",
-            "ODAQAxIXChNTVVBQTFlfVk9MVEFHRV9OODMwEAQSFwoTU1VQUExZX1ZPTFRB",
-            "R0VfTjg4MBAFEhkKFVNVUFBMWV9WT0xUQUdFX0VVUjIwMBAGEhkKFVNVUFBM",
-            "WV9WT0xUQUdFX0VVUjIyMBAHKocCChpNYWNoaW5lTW91bnRpbmdPcmllbnRh",
-            "dGlvbhIqCiZNQUNISU5FX01PVU5USU5HX09SSUVOVEFUSU9OX1VOREVGSU5F",
-            "RBAAEiYKIk1BQ0hJTkVfTU9VTlRJTkdfT1JJRU5UQVRJT05fRkxPT1IQARIw",
-            "CixNQUNISU5FX01PVU5USU5HX09SSUVOVEFUSU9OX0ZMT09SX09WRVJfVE9P",
-            "TBACEjIKLk1BQ0hJTkVfTU9VTlRJTkdfT1JJRU5UQVRJT05fQ0VJTElOR19P",
-            "VkVSX1RPT0wQAxIvCitNQUNISU5FX01PVU5USU5HX09SSUVOVEFUSU9OX1dB",
-            "TExfT1ZFUl9UT09MEARCH6oCHExhbmRhbGlhLk1hY2hpbmVDb25maWcuTW9k",
-            "ZWxiBnByb3RvMw=="));
+            "YXJpYW50X2Rpc3BsYXlfbmFtZRgKIAEoCRJJCgtvcmllbnRhdGlvbhgMIAEo",
+            "DjI0Lkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5NYWNoaW5lTW91bnRpbmdP",
+            "cmllbnRhdGlvbiJdChtNYWNoaW5lSW5mb3JtYXRpb25Db250YWluZXISPgoI",
+            "bWFjaGluZXMYASADKAsyLC5LdWthLk1hY2hpbmVDb25maWcuTW9kZWwuTWFj",
+            "aGluZUluZm9ybWF0aW9uIqwEChJNYWNoaW5lUHJvZHVjdEluZm8SFAoMZGlz",
+            "cGxheV9uYW1lGAEgASgJEhYKDmFydGljbGVfbnVtYmVyGAIgASgJEhAKCGNh",
+            "dGVnb3J5GAMgASgJEg4KBmZhbWlseRgEIAEoCRIOCgZzZXJpZXMYBSABKAkS",
+            "DgoGb3B0aW9uGAYgASgJEhQKDG9wdGlvbl9ncm91cBgHIAEoCRIMCgRwYXRo",
+            "GAggASgJEi8KCmF4ZXNfY291bnQYCSABKAsyGy5nb29nbGUucHJvdG9idWYu",
+            "SW50MzJWYWx1ZRIxCgxkcml2ZXNfY291bnQYCiABKAsyGy5nb29nbGUucHJv",
+            "dG9idWYuSW50MzJWYWx1ZRItCgdwYXlsb2FkGAsgASgLMhwuZ29vZ2xlLnBy",
+            "b3RvYnVmLkRvdWJsZVZhbHVlEisKBXJhbmdlGAwgASgLMhwuZ29vZ2xlLnBy",
+            "b3RvYnVmLkRvdWJsZVZhbHVlEiwKBndlaWdodBgNIAEoCzIcLmdvb2dsZS5w",
+            "cm90b2J1Zi5Eb3VibGVWYWx1ZRIUCgxlbnZpcm9ubWVudHMYDiADKAkSNQoE",
+            "aWNvbhgPIAEoCzInLkt1a2EuTWFjaGluZUNvbmZpZy5Nb2RlbC5GaWxlUmVm",
+            "ZXJlbmNlEjcKBmltYWdlcxgQIAMoCzInLkt1a2EuTWFjaGluZUNvbmZpZy5N",
+            "b2RlbC5GaWxlUmVmZXJlbmNlEg4KBnZlbmRvchgRIAEoCSKIAQoWTWFjaGlu",
+            "ZVByb2R1Y3RNZXRhZGF0YRI1CgRpY29uGAEgASgLMicuS3VrYS5NYWNoaW5l",
+            "Q29uZmlnLk1vZGVsLkZpbGVSZWZlcmVuY2USNwoGaW1hZ2VzGAIgAygLMicu",
+            "S3VrYS5NYWNoaW5lQ29uZmlnLk1vZGVsLkZpbGVSZWZlcmVuY2UqtwEKC01h",
+            "Y2hpbmVUeXBlEhoKFk1BQ0hJTkVfVFlQRV9VTkRFRklORUQQABIZChVNQUNI",
+            "SU5FX1RZUEVfU1RBTkRBUkQQARIYChRNQUNISU5FX1RZUEVfU1BFQ0lBTBAC",
+            "EhYKEk1BQ0hJTkVfVFlQRV9ST0JPVBADEiMKH01BQ0hJTkVfVFlQRV9FWFRF",
+            "Uk5BTF9LSU5FTUFUSUMQBBIaChZNQUNISU5FX1RZUEVfS0lORU1BVElDEAUq",
+            "tgEKFENvbnRyb2xsZXJHZW5lcmF0aW9uEh4KGkNPTlRST0xMRVJfR0VORVJB",
+            "VElPTl9OT05FEAASHgoaQ09OVFJPTExFUl9HRU5FUkFUSU9OX0tSQzQQARIe",
+            "ChpDT05UUk9MTEVSX0dFTkVSQVRJT05fS1JDNRACEh4KGkNPTlRST0xMRVJf",
+            "R0VORVJBVElPTl9LUkMxEAMSHgoaQ09OVFJPTExFUl9HRU5FUkFUSU9OX0tS",
+            "QzIQBCqhAQoMRmlybXdhcmVUeXBlEhYKEkZJUk1XQVJFX1RZUEVfTk9ORRAA",
+            "EhUKEUZJUk1XQVJFX1RZUEVfS1NTEAESFQoRRklSTVdBUkVfVFlQRV9WU1MQ",
+            "AhIZChVGSVJNV0FSRV9UWVBFX1NVTlJJU0UQAxIYChRGSVJNV0FSRV9UWVBF",
+            "X0RFVklDRRAEEhYKEkZJUk1XQVJFX1RZUEVfV1NDVBAFKokDCg1TdXBwbHlW",
+            "b2x0YWdlEhcKE1NVUFBMWV9WT0xUQUdFX05PTkUQABIXChNTVVBQTFlfVk9M",
+            "VEFHRV9ONDAwEAESFwoTU1VQUExZX1ZPTFRBR0VfTjY4MBACEhcKE1NVUFBM",
+            "WV9WT0xUQUdFX043ODAQAxIXChNTVVBQTFlfVk9MVEFHRV9OODMwEAQSFwoT",
+            "U1VQUExZX1ZPTFRBR0VfTjg4MBAFEhkKFVNVUFBMWV9WT0xUQUdFX0VVUjIw",
+            "MBAGEhkKFVNVUFBMWV9WT0xUQUdFX0VVUjIyMBAHEhYKElNVUFBMWV9WT0xU",
+            "QUdFX09FRBAIEhcKE1NVUFBMWV9WT0xUQUdFX1YyMDAQCRIXChNTVVBQTFlf",
+            "Vk9MVEFHRV9WMjMwEAoSFwoTU1VQUExZX1ZPTFRBR0VfVjM4MBALEhcKE1NV",
+            "UFBMWV9WT0xUQUdFX1Y0MDAQDBIXChNTVVBQTFlfVk9MVEFHRV9WNDQwEA0S",
+            "FwoTU1VQUExZX1ZPTFRBR0VfVjQ4MBAOKs4DChpNYWNoaW5lTW91bnRpbmdP",
+            "cmllbnRhdGlvbhIqCiZNQUNISU5FX01PVU5USU5HX09SSUVOVEFUSU9OX1VO",
+            "REVGSU5FRBAAEiYKIk1BQ0hJTkVfTU9VTlRJTkdfT1JJRU5UQVRJT05fRkxP",
+            "T1IQARIwCixNQUNISU5FX01PVU5USU5HX09SSUVOVEFUSU9OX0ZMT09SX09W",
+            "RVJfVE9PTBACEjIKLk1BQ0hJTkVfTU9VTlRJTkdfT1JJRU5UQVRJT05fQ0VJ",
+            "TElOR19PVkVSX1RPT0wQAxIvCitNQUNISU5FX01PVU5USU5HX09SSUVOVEFU",
+            "SU9OX1dBTExfT1ZFUl9UT09MEAQSJAogTUFDSElORV9NT1VOVElOR19PUklF",
+            "TlRBVElPTl9BTlkQBRIoCiRNQUNISU5FX01PVU5USU5HX09SSUVOVEFUSU9O",
+            "X0NFSUxJTkcQBhIlCiFNQUNISU5FX01PVU5USU5HX09SSUVOVEFUSU9OX1dB",
+            "TEwQBxIlCiFNQUNISU5FX01PVU5USU5HX09SSUVOVEFUSU9OX05PTkUQCBIn",
+            "CiNNQUNISU5FX01PVU5USU5HX09SSUVOVEFUSU9OX0NVU1RPTRAJQh+qAhxM",
+            "YW5kYWxpYS5NYWNoaW5lQ29uZmlnLk1vZGVsYgZwcm90bzM="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, global::Landalia.MachineConfig.Model.BasicReflection.Descriptor, global::Landalia.MachineConfig.Model.AxisReflection.Descriptor, global::Landalia.MachineConfig.Model.MachinePropertiesReflection.Descriptor, global::Landalia.MachineConfig.Model.DynamicTransformationReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Landalia.MachineConfig.Model.MachineType), typeof(global::Landalia.MachineConfig.Model.ControllerGeneration), typeof(global::Landalia.MachineConfig.Model.FirmwareType), typeof(global::Landalia.MachineConfig.Model.SupplyVoltage), typeof(global::Landalia.MachineConfig.Model.MachineMountingOrientation), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -126,7 +138,7 @@ namespace Landalia.MachineConfig.Model {
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineVariant), global::Landalia.MachineConfig.Model.MachineVariant.Parser, new[]{ "Name", "ControllerGeneration", "FirmwareType", "FirmwareVersion", "SupplyVoltage", "VariantVersion", "Experimental", "VariantDisplayName", "Orientation", "Transformation", "AdditionalTransformations", "CommonProperties", "RobotProperties", "ExternalKinematicProperties", "Axes", "Resources", "DynamicTransformation" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineResources), global::Landalia.MachineConfig.Model.MachineResources.Parser, new[]{ "MachineInfo", "Files" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineInformation), global::Landalia.MachineConfig.Model.MachineInformation.Parser, new[]{ "Name", "DisplayName", "MachineVersion", "Type", "ProductInfo", "ProductInfoExtended", "ProductMetadata", "Variants" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineVariantInformation), global::Landalia.MachineConfig.Model.MachineVariantInformation.Parser, new[]{ "Name", "ControllerGeneration", "FirmwareType", "FirmwareVersion", "SupplyVoltage", "VariantVersion", "Experimental", "VariantDisplayName" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineVariantInformation), global::Landalia.MachineConfig.Model.MachineVariantInformation.Parser, new[]{ "Name", "ControllerGeneration", "FirmwareType", "FirmwareVersion", "SupplyVoltage", "VariantVersion", "Experimental", "VariantDisplayName", "Orientation" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineInformationContainer), global::Landalia.MachineConfig.Model.MachineInformationContainer.Parser, new[]{ "Machines" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineProductInfo), global::Landalia.MachineConfig.Model.MachineProductInfo.Parser, new[]{ "DisplayName", "ArticleNumber", "Category", "Family", "Series", "Option", "OptionGroup", "Path", "AxesCount", "DrivesCount", "Payload", "Range", "Weight", "Environments", "Icon", "Images", "Vendor" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Landalia.MachineConfig.Model.MachineProductMetadata), global::Landalia.MachineConfig.Model.MachineProductMetadata.Parser, new[]{ "Icon", "Images" }, null, null, null, null)
@@ -146,12 +158,15 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("MACHINE_TYPE_SPECIAL")] Special = 2,
     [pbr::OriginalName("MACHINE_TYPE_ROBOT")] Robot = 3,
     [pbr::OriginalName("MACHINE_TYPE_EXTERNAL_KINEMATIC")] ExternalKinematic = 4,
+    [pbr::OriginalName("MACHINE_TYPE_KINEMATIC")] Kinematic = 5,
   }
 
   public enum ControllerGeneration {
     [pbr::OriginalName("CONTROLLER_GENERATION_NONE")] None = 0,
     [pbr::OriginalName("CONTROLLER_GENERATION_KRC4")] Krc4 = 1,
     [pbr::OriginalName("CONTROLLER_GENERATION_KRC5")] Krc5 = 2,
+    [pbr::OriginalName("CONTROLLER_GENERATION_KRC1")] KRC1 = 3,
+    [pbr::OriginalName("CONTROLLER_GENERATION_KRC2")] KRC2 = 4,
   }
 
   public enum FirmwareType {
@@ -160,6 +175,7 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("FIRMWARE_TYPE_VSS")] Vss = 2,
     [pbr::OriginalName("FIRMWARE_TYPE_SUNRISE")] Sunrise = 3,
     [pbr::OriginalName("FIRMWARE_TYPE_DEVICE")] Device = 4,
+    [pbr::OriginalName("FIRMWARE_TYPE_WSCT")] WSCT = 5,
   }
 
   public enum SupplyVoltage {
@@ -171,6 +187,13 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("SUPPLY_VOLTAGE_N880")] N880 = 5,
     [pbr::OriginalName("SUPPLY_VOLTAGE_EUR200")] Eur200 = 6,
     [pbr::OriginalName("SUPPLY_VOLTAGE_EUR220")] Eur220 = 7,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_OED")] OED = 8,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_V200")] V200 = 9,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_V230")] V230 = 10,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_V380")] V380 = 11,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_V400")] V400 = 12,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_V440")] V440 = 13,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_V480")] V480 = 14,
   }
 
   public enum MachineMountingOrientation {
@@ -179,6 +202,11 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("MACHINE_MOUNTING_ORIENTATION_FLOOR_OVER_TOOL")] FloorOverTool = 2,
     [pbr::OriginalName("MACHINE_MOUNTING_ORIENTATION_CEILING_OVER_TOOL")] CeilingOverTool = 3,
     [pbr::OriginalName("MACHINE_MOUNTING_ORIENTATION_WALL_OVER_TOOL")] WallOverTool = 4,
+    [pbr::OriginalName("MACHINE_MOUNTING_ORIENTATION_ANY")] Any = 5,
+    [pbr::OriginalName("MACHINE_MOUNTING_ORIENTATION_CEILING")] Ceiling = 6,
+    [pbr::OriginalName("MACHINE_MOUNTING_ORIENTATION_WALL")] Wall = 7,
+    [pbr::OriginalName("MACHINE_MOUNTING_ORIENTATION_NONE")] None = 8,
+    [pbr::OriginalName("MACHINE_MOUNTING_ORIENTATION_CUSTOM")] Custom = 9,
   }
 
   #endregion
@@ -2191,6 +2219,7 @@ namespace Landalia.MachineConfig.Model {
       variantVersion_ = other.variantVersion_;
       experimental_ = other.experimental_;
       variantDisplayName_ = other.variantDisplayName_;
+      orientation_ = other.orientation_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -2296,6 +2325,18 @@ namespace Landalia.MachineConfig.Model {
       }
     }
 
+    /// <summary>Field number for the "orientation" field.</summary>
+    public const int OrientationFieldNumber = 12;
+    private global::Landalia.MachineConfig.Model.MachineMountingOrientation orientation_ = global::Landalia.MachineConfig.Model.MachineMountingOrientation.Undefined;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::Landalia.MachineConfig.Model.MachineMountingOrientation Orientation {
+      get { return orientation_; }
+      set {
+        orientation_ = value;
+      }
+    }
+
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override bool Equals(object other) {
@@ -2319,6 +2360,7 @@ namespace Landalia.MachineConfig.Model {
       if (VariantVersion != other.VariantVersion) return false;
       if (Experimental != other.Experimental) return false;
       if (VariantDisplayName != other.VariantDisplayName) return false;
+      if (Orientation != other.Orientation) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -2334,6 +2376,7 @@ namespace Landalia.MachineConfig.Model {
       if (VariantVersion.Length != 0) hash ^= VariantVersion.GetHashCode();
       if (Experimental != false) hash ^= Experimental.GetHashCode();
       if (VariantDisplayName.Length != 0) hash ^= VariantDisplayName.GetHashCode();
+      if (Orientation != global::Landalia.MachineConfig.Model.MachineMountingOrientation.Undefined) hash ^= Orientation.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -2384,6 +2427,10 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(82);
         output.WriteString(VariantDisplayName);
       }
+      if (Orientation != global::Landalia.MachineConfig.Model.MachineMountingOrientation.Undefined) {
+        output.WriteRawTag(96);
+        output.WriteEnum((int) Orientation);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -2426,6 +2473,10 @@ namespace Landalia.MachineConfig.Model {
         output.WriteRawTag(82);
         output.WriteString(VariantDisplayName);
       }
+      if (Orientation != global::Landalia.MachineConfig.Model.MachineMountingOrientation.Undefined) {
+        output.WriteRawTag(96);
+        output.WriteEnum((int) Orientation);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -2459,6 +2510,9 @@ namespace Landalia.MachineConfig.Model {
       }
       if (VariantDisplayName.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(VariantDisplayName);
+      }
+      if (Orientation != global::Landalia.MachineConfig.Model.MachineMountingOrientation.Undefined) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Orientation);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -2495,6 +2549,9 @@ namespace Landalia.MachineConfig.Model {
       }
       if (other.VariantDisplayName.Length != 0) {
         VariantDisplayName = other.VariantDisplayName;
+      }
+      if (other.Orientation != global::Landalia.MachineConfig.Model.MachineMountingOrientation.Undefined) {
+        Orientation = other.Orientation;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -2547,6 +2604,10 @@ namespace Landalia.MachineConfig.Model {
             VariantDisplayName = input.ReadString();
             break;
           }
+          case 96: {
+            Orientation = (global::Landalia.MachineConfig.Model.MachineMountingOrientation) input.ReadEnum();
+            break;
+          }
         }
       }
     #endif
@@ -2596,6 +2657,10 @@ namespace Landalia.MachineConfig.Model {
           }
           case 82: {
             VariantDisplayName = input.ReadString();
+            break;
+          }
+          case 96: {
+            Orientation = (global::Landalia.MachineConfig.Model.MachineMountingOrientation) input.ReadEnum();
             break;
           }
         }

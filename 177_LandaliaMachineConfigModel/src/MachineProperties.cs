@@ -17,6 +17,7 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("INDIVIDUAL_MAMES_NONE")] None = 1,
     [pbr::OriginalName("INDIVIDUAL_MAMES_RDC")] Rdc = 2,
     [pbr::OriginalName("INDIVIDUAL_MAMES_HD")] Hd = 3,
+    [pbr::OriginalName("INDIVIDUAL_MAMES_NONE2")] None2 = 4,
   }
 
   public enum KinematicClass {
@@ -26,6 +27,7 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("KINEMATIC_CLASS_TEST")] Test = 3,
     [pbr::OriginalName("KINEMATIC_CLASS_NONE")] None = 4,
     [pbr::OriginalName("KINEMATIC_CLASS_DELTA")] Delta = 5,
+    [pbr::OriginalName("KINEMATIC_CLASS_NONE_X")] NONE_X = 6,
   }
 
   public enum A4Parallel {
@@ -33,6 +35,9 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("A4_PARALLEL_NOT_PARALLEL")] NotParallel = 1,
     [pbr::OriginalName("A4_PARALLEL_PARALLEL")] Parallel = 2,
     [pbr::OriginalName("A4_PARALLEL_SPECIAL_KINEMATIC")] SpecialKinematic = 3,
+    [pbr::OriginalName("A4_PARALLEL_SPECIAL_KINEMATIK")] SpecialKinematik = 4,
+    [pbr::OriginalName("A4_PARALLEL_A4_PARALLEL_ACTIVE")] A4ParallelActive = 5,
+    [pbr::OriginalName("A4_PARALLEL_A4_PARALLEL_INACTIVE")] A4ParallelInactive = 6,
   }
 
   public enum BoxMode {
@@ -52,12 +57,16 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("DELTA_WORKSPACE_MODE_UNDEFINED")] Undefined = 0,
     [pbr::OriginalName("DELTA_WORKSPACE_MODE_OFF")] Off = 1,
     [pbr::OriginalName("DELTA_WORKSPACE_MODE_ON")] On = 2,
+    [pbr::OriginalName("DELTA_WORKSPACE_MODE_RESTRICTED")] Restricted = 3,
   }
 
   public enum ControlParameter {
     [pbr::OriginalName("CONTROL_PARAMETER_UNDEFINED")] Undefined = 0,
     [pbr::OriginalName("CONTROL_PARAMETER_STANDARD")] Standard = 1,
     [pbr::OriginalName("CONTROL_PARAMETER_MODEL")] Model = 2,
+    [pbr::OriginalName("CONTROL_PARAMETER_UNSPECIFIED")] Unspecified = 3,
+    [pbr::OriginalName("CONTROL_PARAMETER_NONE")] None = 4,
+    [pbr::OriginalName("CONTROL_PARAMETER_SAFETY_DATA")] SafetyData = 5,
   }
 
   public enum PreferredPosition {
@@ -65,6 +74,9 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("PREFERRED_POSITION_NONE")] None = 1,
     [pbr::OriginalName("PREFERRED_POSITION_TOOL")] Tool = 2,
     [pbr::OriginalName("PREFERRED_POSITION_ROB_ROOT")] RobRoot = 3,
+    [pbr::OriginalName("PREFERRED_POSITION_CEILING")] Ceiling = 4,
+    [pbr::OriginalName("PREFERRED_POSITION_FLOOR")] Floor = 5,
+    [pbr::OriginalName("PREFERRED_POSITION_PREFERRED_POSITION_STOPPER")] PreferredPositionStopper = 6,
   }
 
   public enum MainAxisModelType {
@@ -79,6 +91,17 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("MAIN_AXIS_MODEL_TYPE_RN")] Rn = 8,
     [pbr::OriginalName("MAIN_AXIS_MODEL_TYPE_NS")] Ns = 9,
     [pbr::OriginalName("MAIN_AXIS_MODEL_TYPE_LR")] Lr = 10,
+    [pbr::OriginalName("MAIN_AXIS_MODEL_TYPE_JOINTED")] Jointed = 11,
+    [pbr::OriginalName("MAIN_AXIS_MODEL_TYPE_YOKE")] Yoke = 12,
+    [pbr::OriginalName("MAIN_AXIS_MODEL_TYPE_LINEAR")] Linear = 13,
+    [pbr::OriginalName("MAIN_AXIS_MODEL_TYPE_LINEAR_VERTICAL")] LinearVertical = 14,
+    [pbr::OriginalName("MAIN_AXIS_MODEL_TYPE_ARTICULATED")] Articulated = 15,
+    [pbr::OriginalName("MAIN_AXIS_MODEL_TYPE_DELTA_PARALLEL")] DeltaParallel = 16,
+    [pbr::OriginalName("MAIN_AXIS_MODEL_TYPE_CARTESIAN")] Cartesian = 17,
+    [pbr::OriginalName("MAIN_AXIS_MODEL_TYPE_PORTAL")] Portal = 18,
+    [pbr::OriginalName("MAIN_AXIS_MODEL_TYPE_NO1_LINEAR")] No1Linear = 19,
+    [pbr::OriginalName("MAIN_AXIS_MODEL_TYPE_NOT2_LINEAR")] Not2Linear = 20,
+    [pbr::OriginalName("MAIN_AXIS_MODEL_TYPE_UNKNOWN")] UNKNOWN = 21,
   }
 
   public enum WristAxisModelType {
@@ -89,12 +112,26 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("WRIST_AXIS_MODEL_TYPE_DSH")] Dsh = 4,
     [pbr::OriginalName("WRIST_AXIS_MODEL_TYPE_WIH")] Wih = 5,
     [pbr::OriginalName("WRIST_AXIS_MODEL_TYPE_WSH")] Wsh = 6,
+    [pbr::OriginalName("WRIST_AXIS_MODEL_TYPE_JOINTED")] Jointed = 7,
+    [pbr::OriginalName("WRIST_AXIS_MODEL_TYPE_YOKE")] Yoke = 8,
+    [pbr::OriginalName("WRIST_AXIS_MODEL_TYPE_LINEAR")] Linear = 9,
+    [pbr::OriginalName("WRIST_AXIS_MODEL_TYPE_SPHERICAL")] Spherical = 10,
+    [pbr::OriginalName("WRIST_AXIS_MODEL_TYPE_NO1_LINEAR")] No1Linear = 11,
+    [pbr::OriginalName("WRIST_AXIS_MODEL_TYPE_NOT2_LINEAR")] Not2Linear = 12,
+    [pbr::OriginalName("WRIST_AXIS_MODEL_TYPE_UNKNOWN")] UNKNOWN = 13,
+    [pbr::OriginalName("WRIST_AXIS_MODEL_TYPE_WHH1_350")] WHH1_350 = 14,
+    [pbr::OriginalName("WRIST_AXIS_MODEL_TYPE_WHH1_350_NH")] WHH1_350_NH = 15,
+    [pbr::OriginalName("WRIST_AXIS_MODEL_TYPE_WHH1_800")] WHH1_800 = 16,
+    [pbr::OriginalName("WRIST_AXIS_MODEL_TYPE_WHH1_800_NH")] WHH1_800_NH = 17,
+    [pbr::OriginalName("WRIST_AXIS_MODEL_TYPE_WHH1_800_3")] WHH1_800_3 = 18,
+    [pbr::OriginalName("WRIST_AXIS_MODEL_TYPE_WHH2_650")] WHH2_650 = 19,
   }
 
   public enum CounterbalancingType {
     [pbr::OriginalName("COUNTERBALANCING_TYPE_NONE")] None = 0,
     [pbr::OriginalName("COUNTERBALANCING_TYPE_EXPANSION")] Expansion = 1,
     [pbr::OriginalName("COUNTERBALANCING_TYPE_COMPRESSION")] Compression = -1,
+    [pbr::OriginalName("COUNTERBALANCING_TYPE_UNSPECIFIED")] Unspecified = 2,
   }
 
   #endregion

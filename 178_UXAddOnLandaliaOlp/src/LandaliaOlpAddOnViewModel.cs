@@ -11,6 +11,7 @@ namespace UXAddOn.Landalia.Olp
     using global::LanviTix.ApplicationCore;
     using TelveVo.Create3D;
     using TelveVo.eCatalogue.DataModel.Data;
+    using TelveVo.Licensor;
     using TelveVo.UX;
     using TelveVo.UX.Shared;
 

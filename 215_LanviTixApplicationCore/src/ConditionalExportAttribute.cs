@@ -36,7 +36,7 @@ namespace LanviTix.ApplicationCore
         /// exported under INoExport so importers of contractType never see it.
         /// </summary>
         public ConditionalExportAttribute(ExportEnvironment environment, Type contractType)
-            : base(environment == ExportEnvironment.LanviTix && IsLanviTixEnvironment ? contractType : typeof(INoExport))
+            : base(environment == ExportEnvironment.Sim && IsLanviTixEnvironment ? contractType : typeof(INoExport))
         {
         }
 

@@ -5,6 +5,10 @@ namespace Syritia.SignalConnection
   /// </summary>
   public class ConnectedSignal
   {
+    public ConnectedSignal()
+    {
+    }
+
     public ConnectedSignal(string signalSystemName, string signalProviderSystemName, string displayPath)
     {
       SignalSystemName = signalSystemName;
@@ -12,10 +16,10 @@ namespace Syritia.SignalConnection
       DisplayPath = displayPath;
     }
 
-    public string SignalSystemName { get; }
+    public string SignalSystemName { get; set; }
 
-    public string SignalProviderSystemName { get; }
+    public string SignalProviderSystemName { get; set; }
 
-    public string DisplayPath { get; }
+    public string DisplayPath { get; set; }
   }
 }

@@ -8,5 +8,7 @@ namespace Syritia.SignalConnection
   public interface IConnectionList
   {
     IEnumerable<IConnection> AllConnections { get; }
+
+    void AddConnection(IConnection connection);
   }
 }

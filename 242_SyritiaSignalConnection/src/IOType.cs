@@ -13,6 +13,7 @@ namespace Syritia.SignalConnection
     Input = SignalIn,
     SignalOut = 2,
     Output = SignalOut,
+    InputOutput = SignalIn | SignalOut,
     Unknown = 4,
   }
 }

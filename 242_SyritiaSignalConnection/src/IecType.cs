@@ -6,5 +6,20 @@ namespace Syritia.SignalConnection
   public enum IecType
   {
     Unknown,
+    Bool,
+    Byte,
+    Word,
+    DWord,
+    LWord,
+    SInt,
+    Int,
+    DInt,
+    LInt,
+    USInt,
+    UInt,
+    UDInt,
+    ULInt,
+    Real,
+    LReal,
   }
 }

@@ -4,6 +4,9 @@ namespace Syritia.Fdt.Container
     {
         Device,
         Communication,
-        DeviceGateway
+        DeviceGateway,
+        DeviceBundle,
+        System,
+        Detailed
     }
 }

@@ -9,6 +9,8 @@ namespace Syritia.Fdt.Container
     /// </summary>
     public interface IDtmProxy : IProjectNode
     {
+        string BusAddress { get; }
+
         ReadOnlyCollection<IBusCategory> BusCategories { get; }
 
         string DeviceTypeId { get; }
@@ -20,6 +22,8 @@ namespace Syritia.Fdt.Container
         DtmType DtmType { get; }
 
         object EncapsulatedObject { get; }
+
+        string InitializationState { get; }
 
         ReadOnlyCollection<IDtmSignal> FieldbusSignals { get; }
 
@@ -33,20 +37,36 @@ namespace Syritia.Fdt.Container
 
         bool IsNodeExpanded { get; set; }
 
+        string Notes { get; set; }
+
         string OriginalName { get; }
+
+        string State { get; }
 
         ISyritiaFdtContainer SyritiaFdtContainer { get; }
 
         string SystemTag { get; }
 
+        string Vendor { get; }
+
         string Version { get; }
 
+        string XmlDtmInfo { get; }
+
+        object Clone();
+
+        object Clone(bool withChildren);
+
         void Disconnect();
+
+        string GetParametersAsString();
 
         bool HasChildren();
 
         void InvokeDefaultStandardFunction();
 
         void InvokeFunction(IDtmFunction function);
+
+        bool SetParameters(string parameters);
     }
 }

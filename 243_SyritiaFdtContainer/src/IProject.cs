@@ -5,10 +5,8 @@ namespace Syritia.Fdt.Container
     /// <summary>
     /// The FDT project of the container, with its top-level nodes.
     /// </summary>
-    public interface IProject
+    public interface IProject : IProjectNode
     {
-        ReadOnlyCollection<IProjectNode> Children { get; }
-
         string Date { get; set; }
 
         string Notes { get; set; }

@@ -1,3 +1,5 @@
+using System.Collections.ObjectModel;
+
 namespace Syritia.Fdt.Container
 {
     /// <summary>
@@ -5,6 +7,10 @@ namespace Syritia.Fdt.Container
     /// </summary>
     public interface IProjectNode
     {
-        string Name { get; }
+        ReadOnlyCollection<IProjectNode> Children { get; }
+
+        object EncapsulatedObject { get; }
+
+        string Name { get; set; }
     }
 }

@@ -23,10 +23,24 @@ namespace Syritia.Fdt.Container
 
         ISite Site { get; }
 
+        void AddChild(IProjectNode parent, IDtmProxy child);
+
+        void CloseProject();
+
+        void CreateProject(string projectPath);
+
+        bool EnsureIsInitialized(IDtmProxy dtmProxy);
+
         IDtmProxy GetDtmProxyBySystemTag(string systemTag);
 
-        void RemoveChild(IDtmProxy dtmProxy);
+        void LoadProject(IProject project);
+
+        bool RemoveChild(IDtmProxy dtmProxy);
+
+        void SaveCatalog();
 
         void SaveProject();
+
+        void StartUpdateCatalog();
     }
 }

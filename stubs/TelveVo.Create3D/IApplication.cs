@@ -9,6 +9,8 @@ namespace TelveVo.Create3D
 
         event EventHandler<LayoutClosedEventArgs> LayoutClosed;
 
+        event EventHandler MainWindowShown;
+
         ISimulation Simulation { get; }
         bool IsInHeadlessMode { get; }
         IWorld World { get; }

@@ -5,6 +5,10 @@ namespace TelveVo.Create3D
     {
         T GetSection<T>() where T : ISection;
 
-        void RefreshSection(ISection section);
+        ISection RefreshSection(ISection section);
+
+        void RefreshSections();
+
+        string UserConfigFolder { get; }
     }
 }

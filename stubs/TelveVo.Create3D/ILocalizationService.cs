@@ -3,5 +3,6 @@ namespace TelveVo.Create3D
 {
     public interface ILocalizationService
     {
+        string CurrentLanguage { get; }
     }
 }

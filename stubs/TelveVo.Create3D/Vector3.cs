@@ -3,6 +3,10 @@ namespace TelveVo.Create3D
 {
     public class Vector3
     {
+        public Vector3()
+        {
+        }
+
         public Vector3(double x, double y, double z)
         {
             X = x;

@@ -4,5 +4,7 @@ namespace TelveVo.UX.Shared
     public interface ICommandRegistry
     {
         void RegisterActionItem(IActionItem actionItem, UXSiteSetup setup);
+
+        IActionItem FindItem(string id);
     }
 }

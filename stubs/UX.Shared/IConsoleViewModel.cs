@@ -4,5 +4,9 @@ namespace TelveVo.UX.Shared
     public interface IConsoleViewModel
     {
         void AppendMessage(string message);
+
+        void AppendError(string message);
+
+        void AppendError(string message, System.Exception exception);
     }
 }

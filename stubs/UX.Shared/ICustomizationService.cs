@@ -3,5 +3,6 @@ namespace TelveVo.UX.Shared
 {
     public interface ICustomizationService
     {
+        string GetImagePath(string imageName);
     }
 }

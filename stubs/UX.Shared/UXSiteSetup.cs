@@ -6,6 +6,7 @@ namespace TelveVo.UX.Shared
     {
         public string EntryId { get; set; }
         public string EntryCaption { get; set; }
+        public int EntryIndex { get; set; }
         public string UXSiteCaption { get; set; }
         /// <summary>Tab and group ids separated by '/', e.g. "Tab/Group".</summary>
         public string UXSiteIdPath { get; set; }

@@ -1,7 +1,6 @@
 using System.ComponentModel.Composition;
 using LanviTix.WelcomeWindow.Icons;
 using LanviTix.WelcomeWindow.Properties;
-using LanviTix.WelcomeWindow.UI.Commands;
 using TelveVo.Create3D;
 using TelveVo.UX.Ribbon;
 using TelveVo.UX.Shared;

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using Syritia.Components;
-using Syritia.Core;
 using Syritia.Fdt.Container;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Syritia.Components;
-using Syritia.Core;
 using Syritia.UIFramework;
 using BelneVel.CoreUtil.Logging;
 

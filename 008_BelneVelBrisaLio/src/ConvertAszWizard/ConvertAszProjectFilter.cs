@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms.Integration;
-using Syritia.Core;
 using BelneVel.Interfaces.ImportExportWizard;
 using BelneVel.BrisaLio.ConvertAszWizard;
 

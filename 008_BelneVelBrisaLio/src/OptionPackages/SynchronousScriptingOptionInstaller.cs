@@ -15,7 +15,6 @@ using BelneVel.CoreUtil.IO;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.Common.OptionPackage;
 using BelneVel.DeploymentPackage.OptionPackage.OptionProfile;
-using BelneVel.SignalConnection.Common.SystemVariables.OxvNode;
 using OptionProfile = BelneVel.AFApplicationCore.OptionHandling.DataContracts.OptionProfile;
 
 namespace BelneVel.BrisaLio.OptionPackages

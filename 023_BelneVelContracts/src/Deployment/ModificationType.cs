@@ -92,5 +92,15 @@ namespace BelneVel.Contracts.Deployment
     WriteKrcInfo,
     [EnumMember]
     Install,
+    [EnumMember]
+    Updated,
+    [EnumMember]
+    NewlyInstalled,
+    [EnumMember]
+    AnotherVersionInstalled,
+    [EnumMember]
+    NotThere,
+    [EnumMember]
+    New,
   }
 }

@@ -47,5 +47,7 @@ namespace BelneVel.Contracts.DeviceInfo
     VIRTUAL,
     [EnumMember]
     RSIVIRTUAL,
+    [EnumMember]
+    Robot,
   }
 }

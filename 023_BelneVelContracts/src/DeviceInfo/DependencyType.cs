@@ -50,5 +50,15 @@ namespace BelneVel.Contracts.DeviceInfo
     OptionPackage,
     [EnumMember]
     Requires,
+    [EnumMember]
+    LandaliaOption,
+    [EnumMember]
+    AutomaticOption,
+    [EnumMember]
+    EitherOption,
+    [EnumMember]
+    ModuleDependency,
+    [EnumMember]
+    OptionDependency,
   }
 }

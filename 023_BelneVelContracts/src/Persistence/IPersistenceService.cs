@@ -63,6 +63,10 @@ namespace BelneVel.Contracts.Persistence
         /// rather than reuse this one.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Cib = 2
+        Cib = 2,
+        [System.Runtime.Serialization.EnumMember]
+        Default = 3,
+        [System.Runtime.Serialization.EnumMember]
+        Config = 4,
     }
 }

@@ -105,7 +105,7 @@ namespace BelneVel.WorkVisualCommonUI.OnlineAccess
       // directories are copied only after it ends.
       using (var transaction = new OsTrans(this.objectStore, "AddControllerToCatalog"))
       {
-        clonedDeviceController = (IDeviceController)newCatalog.Add(localDeviceController);
+        clonedDeviceController = (IDeviceController)newCatalog.Add((IObject)localDeviceController);
         this.CopyControllerComponentProperties(localDeviceController, clonedDeviceController);
         transaction.EndUpdate();
       }

@@ -3,7 +3,7 @@ namespace BelneVel.WorkVisualCommonUI.TreeList
   using System.Collections.ObjectModel;
   using System.Linq;
 
-  using Common.ViewModel;
+  using BelneVel.Common.ViewModel;
 
   using CoreUtil.ExtensionMethods;
 

@@ -1,4 +1,4 @@
-using Syritia.Components;
+using ISyritiaComponentFramework = Syritia.Components.ISyritiaComponentFramework;
 using Syritia.Fdt.Container;
 using Syritia.Fdt.Container.XmlWrapper;
 using Syritia.Fdt.Mediator;

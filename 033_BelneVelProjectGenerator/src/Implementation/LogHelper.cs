@@ -7,6 +7,7 @@ using BelneVel.CoreUtil.ExceptionHandling;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.CoreUtil.Logging.Formatter;
 using BelneVel.CoreUtil.Logging.TraceListeners;
+using TextWriterTraceListener = BelneVel.CoreUtil.Logging.TraceListeners.TextWriterTraceListener;
 
 namespace BelneVel.ProjectGenerator.Implementation
 {
@@ -169,6 +170,11 @@ namespace BelneVel.ProjectGenerator.Implementation
             WriteLog(messageFormat, id, TraceEventType.Error, args);
         }
 
+        internal static void WriteError(string messageFormat, params object[] args)
+        {
+            WriteError(messageFormat, 0, args);
+        }
+
         /// <summary>
         /// Write a message with information level
         /// </summary>
@@ -177,6 +183,11 @@ namespace BelneVel.ProjectGenerator.Implementation
         internal static void WriteInfo(string messageFormat, int id, params object[] args)
         {
             WriteLog(messageFormat, id, TraceEventType.Information, args);
+        }
+
+        internal static void WriteInfo(string messageFormat, params object[] args)
+        {
+            WriteInfo(messageFormat, 0, args);
         }
 
         /// <summary>

@@ -23,6 +23,7 @@ namespace BelneVel.ProjectGenerator.Implementation
   using BelneVel.MadaConfiguration.Connections;
   using BelneVel.MadaConfiguration.Interfaces;
   using BelneVel.WorkVisualCommonUI.PropertyGrid.WorkVisualWrappers;
+  using BelneVel.ProjectGenerator.Mappings;
   using DeployTarget = DeploymentPackage.KrcTargetHelper;
   using IUIFramework2 = Syritia.UIFramework.IUIFramework2;
 
@@ -961,7 +962,7 @@ namespace BelneVel.ProjectGenerator.Implementation
         // Matching is a prefix test on the component name, so a component named with a suffix
         // after the catalog element name still matches; several actions can match one component,
         // but only the first still enabled one is consumed.
-        foreach (var toBeAddedComponentActionDescription in listOfActions.OfType<BelneVel.ProjectGenerator.Action.AddControllerComponentAction>().Where(action => controllerComponent.Name.StartsWith(action.Mapping.CatalogElement)))
+        foreach (var toBeAddedComponentActionDescription in listOfActions.OfType<BelneVel.ProjectGenerator.Action.AddControllerComponentAction>().Where(action => controllerComponent.Name.StartsWith(((ElementMapping)action.Mapping).CatalogElement)))
         {
           if (toBeAddedComponentActionDescription.Enabled)
           {

@@ -7,6 +7,7 @@ namespace BelneVel.Atoms.Device
     {
         SmallInputOutputRange = 4096,
         ExtendedInputOutputRange = 8192,
-        All = ExtendedInputOutputRange
+        All = ExtendedInputOutputRange,
+        IO4096 = SmallInputOutputRange
     }
 }

@@ -61,5 +61,47 @@ namespace BelneVel.Atoms.Device
         ExternalFile = SavedExternal,
         [EnumMember]
         AddToDevice = 0x10000,
+        [EnumMember]
+        Always = 0x20000,
+        [EnumMember]
+        SeparateFile = 0x40000,
+        // Names used by the MadaConfiguration code.
+        [EnumMember]
+        FromBlob = 0x80000,
+        [EnumMember]
+        First = 0x100000,
+        [EnumMember]
+        Third = 0x200000,
+        [EnumMember]
+        System = 0x400000,
+        [EnumMember]
+        FromMc = 0x800000,
+        [EnumMember]
+        Replace = 0x1000000,
+        [EnumMember]
+        KrcAxesFile = 0x2000000,
+        [EnumMember]
+        MoveToConfigFolder = 0x4000000,
+        [EnumMember]
+        UniquePerRobotController = 0x8000000,
+        [EnumMember]
+        OverwriteIfNewerVersion = 0x10000000,
+        [EnumMember]
+        InsertIfNotExists = 0x20000000,
+        [EnumMember]
+        DoNotAdd = 0x40000000,
+        Add = AddToDevice,
+        Copy = OnCopy,
+        CopyAndOverwrite = OnCopy | Replace,
+        CopyOverrideIfExistsAndCreateFolder = OnCopy | Replace,
+        OVERWRITE_OR_COPY_IF_MISSING = OnCopy | Replace,
+        CopyAndInsertIfNotPresent = OnCopy | InsertIfNotExists,
+        AlwaysJustTemp = Always | DoNotAdd,
+        [EnumMember]
+        SpecificController = 0x20000,
+        [EnumMember]
+        AnyController = 0x40000,
+        [EnumMember]
+        Substitution = 0x80000,
     }
 }

@@ -9,6 +9,8 @@ namespace BelneVel.Atoms.Kinematic
     {
         Point,
         Line,
-        Plane
+        Plane,
+        X,
+        Y
     }
 }

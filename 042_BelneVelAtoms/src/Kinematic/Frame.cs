@@ -31,6 +31,12 @@ namespace BelneVel.Atoms.Kinematic
         {
         }
 
+        /// <summary>The values in the order X, Y, Z, A, B, C.</summary>
+        public Frame(double[] values)
+            : this(values[0], values[1], values[2], values[3], values[4], values[5])
+        {
+        }
+
         /// <summary>The frame <paramref name="other"/> given relative to this frame, expressed in the parent of this frame.</summary>
         public Frame Multiply(Frame other) => (new ComputationalFrame(this) * new ComputationalFrame(other)).ToFrame();
 

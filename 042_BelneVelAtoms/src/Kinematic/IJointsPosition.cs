@@ -11,7 +11,7 @@ namespace BelneVel.Atoms.Kinematic
     /// different axis values.
     /// </summary>
     [TypeConverter(typeof(GenericExpandableTypeConverter))]
-    public interface IJointsPosition : IBasePosition
+    public interface IJointsPosition : IBasePosition, INamedDomainObject
     {
         /// <summary>
         /// Obsolete array form; Positions holds one entry per kinematic node instead.

@@ -14,6 +14,8 @@ namespace BelneVel.Atoms.Kinematic
             Underload = underload;
         }
 
+        public static LdcReaction Empty => default(LdcReaction);
+
         public LdcMode Overload { get; set; }
 
         public LdcMode Underload { get; set; }

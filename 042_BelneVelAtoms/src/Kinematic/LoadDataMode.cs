@@ -18,7 +18,8 @@ namespace BelneVel.Atoms.Kinematic
         AUT = 4, //same as AUT in 2.5
         EX = 5,  //(MASS)set by command due to altering the load (tool)
         MANUAL = 6,
-        Xyz = 7
-
+        Xyz = 7,
+        // Names used by the MadaConfiguration code.
+        User = 8
     }
 }

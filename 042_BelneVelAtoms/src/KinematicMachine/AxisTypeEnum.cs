@@ -11,5 +11,15 @@ namespace BelneVel.Atoms.KinematicMachine
         Endless = 5,
         Translational = Linear,
         External = 7,
+        // Names used by the MadaConfiguration code.
+        Rotational = Rotatory,
+        Rotation = Rotatory,
+        Translatory = Linear,
+        InternalRotationalMotor = 9,
+        VtTwist = 11,
+        CircularAxis = 13,
+        JaCpElValve = 15,
+        Roboter = 17,
+        Swivel = 19
     }
 }

@@ -8,5 +8,12 @@ namespace BelneVel.Atoms.KinematicMachine
         Rotator = 0,
         Translator = 1,
         Spindle = 2,
+        // Names used by the MadaConfiguration code.
+        Physical = 3,
+        Virtual = 4,
+        Simulated = 5,
+        Active = 6,
+        Passive = 7,
+        PassiveMath = 8
     }
 }

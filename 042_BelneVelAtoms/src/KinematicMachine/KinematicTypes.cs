@@ -17,6 +17,11 @@ namespace BelneVel.Atoms.KinematicMachine
 		/// Wrist axis model.
 		/// </summary>
 		WristAxisModel = 2,
+		// Names used by the MadaConfiguration code.
+		MainAxes = MainAxisModel,
+		MainAxis = MainAxisModel,
+		WristAxes = WristAxisModel,
+		WristAxis = WristAxisModel
 	}
 
 	/// <summary>
@@ -33,6 +38,11 @@ namespace BelneVel.Atoms.KinematicMachine
 		/// </summary>
 		ExternalKinematic = 1,
 		SER = 2,
+		// Names used by the MadaConfiguration code.
+		External = ExternalKinematic,
+		ExternalAxis = ExternalKinematic,
+		Serial = SER,
+		Machine = 3
 	}
 
 	/// <summary>

@@ -17,6 +17,16 @@ namespace BelneVel.Atoms.KinematicMachine
 		Machine,
 		Controllerwide = Controller,
 		Machinewide = Machine,
+		// Names used by the MadaConfiguration code.
+		Interpolator = Controller,
+		KinematicMachine = Machine,
+		Kinematic = Machine,
+		MachineLevel = Machine,
+		System = Controller,
+		All = Controller,
+		Robot = Machine,
+		CurrentExec,
+		UniqueCurrentDevice,
 	}
 
 	/// <summary>
@@ -40,6 +50,28 @@ namespace BelneVel.Atoms.KinematicMachine
 		/// Tension slave.
 		/// </summary>
 		TensionSlave,
+		// Names used by the MadaConfiguration code.
+		NONE = None,
+		Position = PositionSlave,
+		Torque = TorqueSlave,
+		Tension = TensionSlave,
+		Unspecific = 4,
+		AC = 5,
+		EC = 6,
+		ECConti = 7,
+		QS = 8,
+		GEARBOX = 9,
+		COUPION = 10,
+		KIN_FOLLOW = 11,
+		MasterSynchron = 12,
+		SlaveSynchron = 13,
+		Asynchron = 14,
+		AsynchronReverse = 15,
+		Master,
+		Slave,
+		Standalone,
+		Dependent,
+		AnalogOnly,
 	}
 
 	/// <summary>

@@ -30,5 +30,15 @@ namespace BelneVel.Atoms.Path
 		/// Approximation with respect to the orientation of the tool.
 		/// </summary>
 		Orientation,
+
+		/// <summary>
+		/// No approximation defined (spline approximation switched off).
+		/// </summary>
+		Nonexisting,
+
+		/// <summary>
+		/// Spline approximation.
+		/// </summary>
+		Spline,
 	}
 }

@@ -137,5 +137,16 @@ namespace BelneVel.Atoms.Path
 		Ptp = PTP,
 
 		Spline = SPLINE,
+
+		// Interpolation types offered for the motion nodes of non-normal paths.
+		None,
+
+		Manual,
+
+		Spiral,
+
+		Helix,
+
+		Lin = LIN,
 	}
 }

@@ -73,6 +73,8 @@ namespace BelneVel.Atoms.PhysicalObject
 
 		// Names of the classification the implementation computes.
 		Undefined = UndefinedTool,
+
+		Tool = NormalTool,
 		ToolTcpOfMachine = TcpDefinition,
 		SharedTcp = ExternalTool,
 		ToolTransformation = NormalTool,

@@ -19,7 +19,6 @@ namespace BelneVel.Common.OptionPackage.Commands
     using CoreUtil.ExtensionMethods;
     using DeploymentPackage;
     using DeploymentPackage.OptionPackage.Dependencies;
-    using ExtensionMethods;
     using AccessRights = AtomsServices.AccessRights.AccessRights;
     using Action = DeploymentPackage.Action;
 

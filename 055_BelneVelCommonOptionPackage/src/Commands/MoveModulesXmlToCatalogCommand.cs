@@ -14,10 +14,8 @@ namespace BelneVel.Common.OptionPackage.Commands
     using AtomsServices.Commands;
     using Contracts;
     using OptionPackage.Contracts;
-    using DeploymentPackage.OptionPackage.Dependencies;
     using CoreUtil.ExtensionMethods;
     using DeploymentPackage;
-    using ExtensionMethods;
 
     /// <summary>
     ///   Adds the XML, that contains the description for the driver.

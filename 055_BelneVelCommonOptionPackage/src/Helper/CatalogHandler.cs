@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.Model;
 using JetBrains.Annotations;
@@ -103,7 +104,7 @@ namespace BelneVel.Common.OptionPackage.Helper
                 try
                 {
                     IOptionDescription optionDescription = optionPackageStore.CreateOptionDescription(identifier, version);
-                    objectStore.Solution.WorkingCatalog.Insert(0, optionDescription);
+                    objectStore.Solution.WorkingCatalog.Insert(0, (IObject)optionDescription);
                     objectStore.CurrentTransactionDomain.CommitTransaction(startTransaction);
 
                     objectStore.Solution.Save();

@@ -6,10 +6,8 @@ using System.Linq;
 
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.AtomsServices.Interfaces.EitherOptionDependency;
-using BelneVel.AtomsServices.Interfaces.ExternalTools;
 using BelneVel.AtomsServices.Interfaces.FileDelete;
 using BelneVel.AtomsServices.Interfaces.FileManipulation;
-using BelneVel.AtomsServices.Interfaces.FileManipulationCondition;
 using BelneVel.AtomsServices.Interfaces.FileUpdate;
 using BelneVel.AtomsServices.Interfaces.PlatformDependency;
 using BelneVel.AtomsServices.OptionHandling.DependencyNode;
@@ -289,7 +287,7 @@ namespace BelneVel.Common.OptionPackage.Helper {
                     // location inside the package.
                     var additionalFileMapConfig = new ObjectMapper<IOptionPackageFile, AdditionalFileMetaData> {
                         MapConfigs = {
-                                         new MapConfig(nameof(IOptionPackageFile.Path), nameof(AdditionalFileMetaData.PathInKop))
+                                         new MapConfig(nameof(AdditionalFileMetaData.Path), nameof(IOptionPackageFile.PathInKop))
                                      }
                     };
                     var additionalFilesMetaData = additionalFileMapConfig.Map(additionalFile);

@@ -1,6 +1,5 @@
 using System;
 using JetBrains.Annotations;
-using BelneVel.AFApplicationCore.Logging.Facade;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.Common.OptionPackage.Properties;
 

@@ -33,7 +33,7 @@ namespace BelneVel.Common.OptionPackage.SchemaUpdate
             }
         }
 
-        internal static IEnumerable<string> GetSectionEntriesParts(string iniFile, string sectionName, LinePart part, bool keepConditions)
+        internal static IEnumerable<string> GetSectionEntriesParts(string iniFile, string sectionName, LinePart part, bool keepConditions = false)
         {
             // Lazy: the file is read only when the result is enumerated.
             return GetSectionEntries(iniFile, sectionName).Select(sectionEntry => GetPartOfLine(sectionEntry, part, keepConditions));

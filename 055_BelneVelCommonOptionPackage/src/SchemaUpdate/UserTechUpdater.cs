@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using Syritia.Components;
 using BelneVel.Common.OptionPackage.Contracts;
 using BelneVel.Common.OptionPackage.Properties;
+using BelneVel.Common.OptionPackage.Updater;
 using BelneVel.CoreUtil.Logging;
 
 namespace BelneVel.Common.OptionPackage.SchemaUpdate

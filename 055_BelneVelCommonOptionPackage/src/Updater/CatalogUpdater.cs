@@ -13,7 +13,6 @@ using BelneVel.Common.OptionPackage.Contracts;
 using BelneVel.CoreUtil.IO;
 using System.Collections.Generic;
 using BelneVel.Contracts.DeviceInfoService;
-using BelneVel.CoreUtil.VersionParser;
 
 namespace BelneVel.Common.OptionPackage.Updater
 {

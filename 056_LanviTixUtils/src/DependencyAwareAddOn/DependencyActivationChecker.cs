@@ -27,7 +27,7 @@ namespace LanviTix.Utils.DependencyAwareAddOn
 
             DependencyAwareAddOns = dependencyAwareAddOns;
             DependencyChecker = new DependencyChecker();
-            OptionPackageAccess = OptionPackageAccess.Instance;
+            OptionPackageAccess = BelneVel.DeploymentPackage.OptionPackage.OptionPackageAccess.Instance;
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace LanviTix.Utils.DependencyAwareAddOn
 
             // The package is matched by Name equal to OptionPackageId in the local repository. If
             // none matches, ArgumentException is thrown, which Check turns into a prompt.
-            var myOptionPackage = OptionPackageAccess.GetOptionPackages(RepositoryLocation.Local).Where(optionPackage => optionPackage.Name == myAddOn.OptionPackageId).FirstOrDefault();
+            var myOptionPackage = OptionPackageAccess.GetOptionPackages(RepositoryLocation.WorkVisualDownloadDirectory).Where(optionPackage => optionPackage.Name == myAddOn.OptionPackageId).FirstOrDefault();
             if (myOptionPackage == null)
             {
                 throw new ArgumentException("OptionPackageId = " + myAddOn.OptionPackageId + " was not found in option packages.", nameof(myAddOn));
@@ -114,7 +114,7 @@ namespace LanviTix.Utils.DependencyAwareAddOn
 
             // Dependent children without a loaded add-on are ignored. Every active one is
             // collected, so the message lists all of them.
-            foreach (var dependentChildOption in DependencyChecker.GetDependentChildOptions(myAddOn.OptionPackageId, OptionPackageAccess.GetOptionPackages(RepositoryLocation.Local)))
+            foreach (var dependentChildOption in DependencyChecker.GetDependentChildOptions(myAddOn.OptionPackageId, OptionPackageAccess.GetOptionPackages(RepositoryLocation.WorkVisualDownloadDirectory)))
             {
                 var dependencyAddOn = DependencyAwareAddOns.ToList().Where(addOn => addOn.OptionPackageId == dependentChildOption.Name).FirstOrDefault();
                 if (dependencyAddOn != null)

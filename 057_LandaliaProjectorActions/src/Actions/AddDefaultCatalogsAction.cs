@@ -4,6 +4,7 @@ using System.IO;
 using JetBrains.Annotations;
 using Landalia.Logging;
 using Landalia.Projector.ActionsCore;
+using Landalia.Projector.ActionsCore.DeviceControllerActions;
 using BelneVel.AtomsServices.Interfaces;
 
 namespace Landalia.Projector.Actions.Actions

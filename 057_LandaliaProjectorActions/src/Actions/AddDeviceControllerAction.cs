@@ -233,13 +233,13 @@ namespace Landalia.Projector.Actions.Actions
         {
             if (string.IsNullOrEmpty(controllerGeneration))
             {
-                return ControllerGenerationType.None;
+                return ControllerGenerationType.Undefined;
             }
 
             ControllerGenerationType result;
             if (!Enum.TryParse(controllerGeneration, true, out result))
             {
-                return ControllerGenerationType.None;
+                return ControllerGenerationType.Undefined;
             }
 
             return result;
@@ -247,7 +247,7 @@ namespace Landalia.Projector.Actions.Actions
 
         private static void FilterByControllerGeneration(ControllerGenerationType controllerGeneration, List<IDeviceController> controllers)
         {
-            if (controllerGeneration == ControllerGenerationType.None)
+            if (controllerGeneration == ControllerGenerationType.Undefined)
             {
                 return; // filter disabled
             }
@@ -256,7 +256,7 @@ namespace Landalia.Projector.Actions.Actions
             {
                 var value = controllers[i].GetControllerGenerationType();
                 // Controllers without a known generation (None) are kept.
-                if ((value != ControllerGenerationType.None) && (value != controllerGeneration))
+                if ((value != ControllerGenerationType.Undefined) && (value != controllerGeneration))
                 {
                     controllers.RemoveAt(i);
                 }

@@ -8,6 +8,7 @@ using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.MadaConfiguration.Interfaces;
+using MotionRelationType = Landalia.Projector.ActionsCore.MotionRelationType;
 
 namespace Landalia.Projector.Actions.Actions
 {
@@ -65,7 +66,7 @@ namespace Landalia.Projector.Actions.Actions
             // Any Type value outside the two handled cases throws.
             switch (Type)
             {
-                case MotionRelationType.AttachToFlange:
+                case MotionRelationType.AttachedToFlange:
                     var child = context.Get<BelneVel.Atoms.PhysicalObject.IPhysicalObject>(ChildId);
                     if (child == null)
                     {
@@ -91,7 +92,7 @@ namespace Landalia.Projector.Actions.Actions
                         logger.Warn($"Attaching '{child.DisplayName}' to the flange of '{parentMachine.DisplayName}' is not possible.");
                     }
                     break;
-                case MotionRelationType.CoupleMathematically:
+                case MotionRelationType.CoupledMathematically:
                     // Unlike the flange case, a missing child machine is not checked here before
                     // use.
                     var childMachine = context.Get<IKinematicMachine>(ChildId);

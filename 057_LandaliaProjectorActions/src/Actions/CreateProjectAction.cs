@@ -10,6 +10,7 @@ using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.Model;
 using BelneVel.Atoms;
+using BelneVel.AtomsServices.ExtensionMethods.DotNet;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.AtomsServices.ProjectTemplatesHandling;
 

@@ -13,6 +13,11 @@ namespace BelneVel.ProjectAnalysis.Triggers
         /// </summary>
         protected bool disposed;
 
+        /// <summary>
+        /// The pending delayed raise, created by the first <see cref="RaiseChangedDelayed"/>.
+        /// </summary>
+        private Call delayedCall;
+
         /// <inheritdoc />
         public event EventHandler<TriggerEventArgs> Changed;
 
@@ -25,6 +30,24 @@ namespace BelneVel.ProjectAnalysis.Triggers
         public void RaiseChanged()
         {
             this.Changed?.Invoke(this, new TriggerEventArgs(this.Name));
+        }
+
+        /// <summary>
+        /// Raises the change event once the delay has passed; a further request within the delay
+        /// starts the delay again, so a burst of changes ends in one raise.
+        /// </summary>
+        /// <param name="milliseconds">The delay in milliseconds.</param>
+        protected void RaiseChangedDelayed(int milliseconds)
+        {
+            if (this.delayedCall == null)
+            {
+                this.delayedCall = new Call(this.RaiseChanged);
+                this.delayedCall.After(milliseconds);
+            }
+            else
+            {
+                this.delayedCall.Reset();
+            }
         }
 
         /// <inheritdoc />

@@ -8,6 +8,8 @@ namespace BelneVel.AtomsServices.AccessRights
 	/// </summary>
 	public class AccessRightEntry
 	{
+		public const AccessRights FullAccess = AccessRights.GrantAll;
+
 		#region Constructors
 
 		public AccessRightEntry(Guid toolGuid, AccessRights accessRightsToReset, AccessRights accessRightsToSet)

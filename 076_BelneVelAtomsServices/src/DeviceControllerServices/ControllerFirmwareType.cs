@@ -8,6 +8,9 @@ namespace BelneVel.AtomsServices.DeviceControllerServices
         Undefined,
         Kss,
         Vss,
-        Sunrise
+        Sunrise,
+        // Names used by the MadaConfiguration code.
+        Firmware82OrOlder = 4,
+        Firmware8OrNewerThan82 = 5
     }
 }

@@ -23,7 +23,23 @@ namespace BelneVel.AtomsServices.DeviceControllerServices
 		/// <summary>
 		/// Represents an empty or currently unknown controller type.
 		/// </summary>
-		Undefined
+		Undefined,
+		// Names used by the MadaConfiguration code.
+		Unknown = Undefined,
+		KRC5 = Krc5,
+		KRC1 = 3,
+		KRC2 = 4,
+		KRC5_Mini = 5,
+		KrcMicro = 6,
+		EvolutionStage82OrOlder = 7,
+		EvolutionStage8OrNewerThan82 = 8,
+		VersionKR8To83 = 9,
+		VersionKRC5ToC5 = 10,
+		X4,
+		SideLine,
+		KR_C5,
+		KR_C4,
+		Krc4Pc,
 	}
 
 	/// <summary>

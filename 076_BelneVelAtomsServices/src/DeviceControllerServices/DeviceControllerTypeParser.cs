@@ -26,6 +26,7 @@ namespace BelneVel.AtomsServices.DeviceControllerServices
 		/// Type is undefined or of unknown type.
 		/// </summary>
 		None,
+		KC4,
 	}
 
 	/// <summary>
@@ -52,7 +53,19 @@ namespace BelneVel.AtomsServices.DeviceControllerServices
 		/// <summary>
 		/// Micro controller subtype.
 		/// </summary>
-		Micro
+		Micro,
+		KRC4RoboTeamChecker,
+		TwinCAT_RSv20,
+		Tiny,
+		Small,
+		SUBKRC5MicroTower,
+		SIM_C905STD,
+		KonceptECanVR,
+		KRC4Compact,
+		KPI,
+		KP,
+		Standard,
+		MasterHand,
 	}
 
 	/// <summary>

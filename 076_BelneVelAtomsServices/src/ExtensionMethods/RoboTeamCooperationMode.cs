@@ -8,6 +8,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
         None,
         TimeSync,
         ProgramCooperation,
-        MotionCooperation
+        MotionCooperation,
+        Master,
     }
 }

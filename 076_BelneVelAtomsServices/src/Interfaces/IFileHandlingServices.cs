@@ -20,7 +20,9 @@ namespace BelneVel.AtomsServices.Interfaces
         /// <summary>
         /// All submodules of module are renamed, the user is asked if he wants to rename AE or AM files
         /// </summary>
-        ModuleWithRequest
+        ModuleWithRequest,
+
+        ReferenceUpdated
     }
 
     /// <summary>

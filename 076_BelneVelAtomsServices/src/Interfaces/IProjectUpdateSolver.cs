@@ -11,7 +11,9 @@ namespace BelneVel.AtomsServices.Interfaces
         Success,
         Error,
         NotSupported,
-        SolutionNewerThanApplication
+        SolutionNewerThanApplication,
+        Succeeded = Success,
+        Failed = Error
     }
 
     /// <summary>

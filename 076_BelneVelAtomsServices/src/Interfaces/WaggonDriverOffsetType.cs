@@ -7,6 +7,8 @@ namespace BelneVel.AtomsServices.Interfaces
     {
         Undefined,
         Input,
-        Output
+        Output,
+        // Names used by the MadaConfiguration code.
+        None = Undefined
     }
 }

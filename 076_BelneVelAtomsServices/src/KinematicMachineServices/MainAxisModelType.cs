@@ -54,5 +54,17 @@ namespace BelneVel.AtomsServices.KinematicMachineServices
         /// main axis model type according to official configuration.
         /// </summary>
         LR,
+        // Names used by the MadaConfiguration code.
+        Jointed = 10,
+        Yoke = 11,
+        Linear = 12,
+        LinearVertical = 13,
+        Articulated = 14,
+        DeltaParallel = 15,
+        Cartesian = 16,
+        Portal = 17,
+        No1Linear = 18,
+        Not2Linear = 19,
+        ANTHROPOMORPH = 20
     }
 }

@@ -34,5 +34,20 @@ namespace BelneVel.AtomsServices.KinematicMachineServices
         /// wrist axis model type according to official configuration.
         /// </summary>
         WSH = 5,
+        // Names used by the MadaConfiguration code.
+        Jointed = 6,
+        Yoke = 7,
+        Linear = 8,
+        Spherical = 9,
+        No1Linear = 10,
+        Not2Linear = 11,
+        WHH1_350 = 12,
+        WHH1_350_NH = 13,
+        WHH1_800 = 14,
+        WHH1_800_NH = 15,
+        WHH1_800_NH_2 = 16,
+        Whh2_650 = 17,
+        Wrist1 = 18,
+        Y = 19
     }
 }

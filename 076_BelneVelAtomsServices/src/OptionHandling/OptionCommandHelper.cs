@@ -193,7 +193,7 @@ namespace BelneVel.AtomsServices.OptionHandling
         /// <summary>
         /// Only an Update instruction can be a manual update.
         /// </summary>
-        public static bool IsManualOptionUpdate([CanBeNull] OptionInstallationData? optionToUpdate)
+        public static bool IsManualOptionUpdate([CanBeNull] this OptionInstallationData? optionToUpdate)
         {
             if (optionToUpdate == null)
             {

@@ -74,7 +74,7 @@ namespace BelneVel.SafetyConfig.Analyzers
                         // reported for each mismatching node.
                         var description = SafetyWorkVisualResources.GetString(this, "FSoESafeIosNotEqual",
                                                                                fieldbusNodeFso.DisplayName);
-                        yield return AnalyzerResult.Error(this, "FSoESafeIosNotEqual", description);
+                        yield return AnalyzerResult.Error(this, "FSoESafeIosNotEqual", description, new Solution[0]);
                     }
                 }
             }

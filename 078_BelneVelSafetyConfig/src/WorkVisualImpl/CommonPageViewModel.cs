@@ -372,7 +372,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
         /// </summary>
         private string FormatNumberToReversedHex(uint input)
         {
-            byte[] value = BitConverter.GetBytes(input).Reverse().ToArray();
+            byte[] value = Enumerable.Reverse(BitConverter.GetBytes(input)).ToArray();
             return SCHelpers.ConvertToHexString(value);
         }
 

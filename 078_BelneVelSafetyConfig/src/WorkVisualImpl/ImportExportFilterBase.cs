@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
-using BelneVel.AtomsServices.AtomsServices;
 using BelneVel.CoreUtil.Attributes;
 using BelneVel.CoreUtil.ExceptionHandling;
 using BelneVel.Interfaces.ImportExportWizard;

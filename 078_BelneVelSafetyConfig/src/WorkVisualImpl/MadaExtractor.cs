@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using BelneVel.Atoms.Device;
+using BelneVel.AtomsServices.Interfaces;
 using BelneVel.AtomsServices.Interfaces.CodeGeneration;
 using BelneVel.CodeGeneration;
 using BelneVel.CoreUtil.Attributes;

@@ -201,7 +201,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
             // 1 so the text reads page 1 of 1.
             this.PageInfo =
                 string.Format(
-                    Resources.SafetyConfig.PageNumber,
+                    global::BelneVel.SafetyConfig.Resources.SafetyConfig.PageNumber,
                     this.CollectionView.CurrentPage,
                     this.CollectionView.PageCount == 0 ? 1 : this.CollectionView.PageCount);
 

@@ -115,7 +115,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
       }
       catch (SafetyConfigException ex)
       {
-        ICommonResourceService2 commonResourceService = ((IServiceProvider) this.ComponentFramework).GetServiceSafe<ICommonResourceService2>();
+        ICommonResourceService2 commonResourceService = AtomModelExtensions.GetServiceSafe<ICommonResourceService2>((IServiceProvider) this.ComponentFramework);
         this.WorkVisualMessageLog.AddError(SafetyConfigWorkVisual.ErrorOnPrintRequest, new object[1]
         {
           (object) commonResourceService.GetString(((LocalizableException) ex).Error.MessageKey)
@@ -159,7 +159,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
       {
         // Without an explicitly set cell, the cell is read from the atoms services of the
         // component framework on every access.
-        return this.theCell ?? (this.GetService(typeof (Syritia.Components.ISyritiaComponentFramework)) as IServiceProvider).GetServiceSafe<AtomsServicesInterfaces.IAtomsServices>().TheCell;
+        return this.theCell ?? AtomModelExtensions.GetServiceSafe<AtomsServicesInterfaces.IAtomsServices>(this.GetService(typeof (Syritia.Components.ISyritiaComponentFramework)) as IServiceProvider).TheCell;
       }
       protected set
       {
@@ -358,7 +358,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
       }
       else
       {
-        WPFViewBase result = this.EditorWindowFactory.CreateEditorWindow<ISafetyConfigWorkVisualVM>(this.GetOrCreateViewModel(deviceController));
+        WPFViewBase result = EditorWindowFactory.CreateEditorWindow(this.GetOrCreateViewModel(deviceController));
         Syritia.UIFramework.IUIFramework2 serviceSafe = this.GetService(typeof (Syritia.UIFramework.IUIFramework2)) as Syritia.UIFramework.IUIFramework2;
         if (serviceSafe == null)
           throw new SafetyConfigException("Service not found: IUIFramework2");

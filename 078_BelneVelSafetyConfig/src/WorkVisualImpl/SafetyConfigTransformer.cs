@@ -14,6 +14,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
 	using BelneVel.CodeGeneration;
 	using BelneVel.Interfaces.Safety;
 	using SafetyConfig.CodeGeneration;
+	using CodeGenerationHelper = BelneVel.SafetyConfig.CodeGeneration.CodeGenerationHelper;
 	using SafetyConfig.Common;
 	using SafetyConfig.Common.Descriptions;
 	using SafetyConfig.ViewModel.Interfaces;

@@ -5,7 +5,6 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
     using Common;
     using CoreUtil.ExceptionHandling;
     using CoreUtil.Logging;
-    using DeploymentPackage.Targets;
     using ViewModel.Interfaces;
     using BelneVel.AtomsServices.Interfaces.CodeGeneration;
     using BelneVel.SafetyConfig.CodeGeneration;

@@ -1,5 +1,4 @@
 using System.Windows;
-using BelneVel.CoreUtil.Comparers;
 
 namespace BelneVel.SafetyConfig.WorkVisualView
 {

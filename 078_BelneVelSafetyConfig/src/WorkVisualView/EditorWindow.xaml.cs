@@ -5,7 +5,6 @@ namespace BelneVel.SafetyConfig.WorkVisualView
   using System.Windows;
   using System.Windows.Controls;
   using System.Windows.Data;
-  using BelneVel.Atoms.Patterns;
   using BelneVel.CoreUtil.Attributes;
   using BelneVel.Common.ViewModel;
   using BelneVel.SafetyConfig.WorkVisualImpl;

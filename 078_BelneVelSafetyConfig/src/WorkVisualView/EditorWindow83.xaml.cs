@@ -66,7 +66,7 @@ namespace BelneVel.SafetyConfig.WorkVisualView
                 {
                     return;
                 }
-                tabItem.Pages[index].DataContext = senderHeaderButton.DataContext;
+                ((FrameworkElement)tabItem.Pages[index]).DataContext = senderHeaderButton.DataContext;
                 tabItem.SelectPage(index);
             }
         }

@@ -1,6 +1,5 @@
 namespace BelneVel.SafetyConfig.WorkVisualView {
     using BelneVel.CoreUtil.Attributes;
-    using BelneVel.SafetyConfig.BackgroundParsing;
     using System.Windows.Controls;
 
     public partial class ParseInfoPage : UserControl {

@@ -5,7 +5,6 @@ using BelneVel.CoreUtil.Attributes;
 using BelneVel.Interfaces.Safety;
 using BelneVel.SafetyConfig.CommonWpf;
 using BelneVel.SafetyConfig.ViewModel;
-using BelneVel.SafetyConfig.WorkVisualModel;
 using DragEventArgs = System.Windows.DragEventArgs;
 
 namespace BelneVel.SafetyConfig.WorkVisualView

@@ -5,7 +5,6 @@ using System.Windows.Data;
 
 using BelneVel.CoreUtil.Attributes;
 using BelneVel.Common.ResourceAccess;
-using BelneVel.SafetyConfig.ViewModel.ExtendedData;
 using BelneVel.SafetyConfig.ViewModel.Helpers;
 using BelneVel.SafetyConfig.ViewModel.ValueData;
 

@@ -9,11 +9,7 @@ using BelneVel.CoreUtil;
 using BelneVel.CoreUtil.Attributes;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.SafetyConfig.Common;
-using BelneVel.SafetyConfig.Common.Devices;
 using BelneVel.SafetyConfig.Interfaces;
-using BelneVel.AtomsServices.Commands.Exceptions;
-using BelneVel.Common.Interfaces;
-using BelneVel.Controls.Services.Message;
 using BelneVel.Interfaces.Safety;
 
 namespace BelneVel.SafetyConfig.CodeGeneration
@@ -103,7 +99,7 @@ namespace BelneVel.SafetyConfig.CodeGeneration
         private static void ExtractArchiveFile(IExternalFile externalFile, IObjectStore objectStore, string targetPath)
         {
             var internalFile = externalFile.GetArchiveFile(objectStore);
-            internalFile.Copy(new FileInfo(targetPath), force: false, publish: true);
+            internalFile.Copy(new FileInfo(targetPath), readOnly: false, overwrite: false);
         }
 
         /// <summary>
@@ -138,7 +134,7 @@ namespace BelneVel.SafetyConfig.CodeGeneration
         /// <param name="pathToMotionDriverIni">The path to motion driver ini file.</param>
         private void UpdateBrakeTestSettingInMotionDriverFile(IDeviceController targetDevice, string pathToMotionDriverIni)
         {
-            var mdHandler = new MotionDriverHandler(targetDevice, pathToMotionDriverIni, isInKrcSync: false);
+            var mdHandler = new ViewModel.MotionDriverHandler(targetDevice, pathToMotionDriverIni, fileMustExist: false);
             // Brake tests are switched on if SafeOperation is enabled or the handler reports them
             // as forced, and off otherwise. IsBrakeTestForced is not evaluated when SafeOperation
             // is already enabled.

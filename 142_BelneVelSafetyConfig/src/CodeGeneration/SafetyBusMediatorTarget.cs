@@ -7,7 +7,6 @@ using BelneVel.SafetyBusconfigService.Infrastructure.SafetyBusDescription;
 using BelneVel.SafetyConfig.Common;
 using BelneVel.SafetyConfig.Common.BusConfiguration;
 using BelneVel.SafetyConfig.Common.Descriptions;
-using BelneVel.SafetyConfig.CodeGeneration.Helper;
 using BelneVel.CoreUtil.Logging;
 using System;
 using BelneVel.CoreUtil.ExceptionHandling;

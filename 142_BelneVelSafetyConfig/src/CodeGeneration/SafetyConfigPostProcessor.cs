@@ -2,17 +2,14 @@ using System;
 using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.UIFramework;
-using BelneVel.AtomsServices.Commands.RobotGroupConfiguration.RobotDataModel;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.CodeGeneration;
 using BelneVel.CoreUtil.Attributes;
 using BelneVel.SafetyConfig.Common;
 using BelneVel.SafetyConfig.Common.Descriptions;
-using BelneVel.SafetyConfig.Common.Devices;
 using BelneVel.SafetyConfig.Interfaces;
 using BelneVel.SafetyConfig.ViewModel;
 using BelneVel.SafetyConfig.ViewModel.Interfaces;
-using BelneVel.SafetyConfig.ViewModel.RobotConfigSummery;
 
 namespace BelneVel.SafetyConfig.CodeGeneration
 {

@@ -11,6 +11,7 @@ namespace BelneVel.SafetyConfig.CodeGeneration
     using BelneVel.Atoms.Device;
     using BelneVel.CodeGeneration;
     using BelneVel.CoreUtil.Attributes;
+    using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
     using BelneVel.SafetyBusconfigService.Infrastructure.SafetyBusDescription;
     using BelneVel.SafetyConfig.Common;
     using BelneVel.SafetyConfig.Common.BusConfiguration;

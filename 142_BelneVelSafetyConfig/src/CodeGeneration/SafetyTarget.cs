@@ -3,7 +3,6 @@ using System.IO;
 using System.Windows;
 using BelneVel.Atoms.Device;
 using BelneVel.CodeGeneration;
-using BelneVel.Contracts.Utilities;
 using BelneVel.DeploymentPackage;
 using BelneVel.SafetyConfig.Common;
 using Action = BelneVel.DeploymentPackage.Action;

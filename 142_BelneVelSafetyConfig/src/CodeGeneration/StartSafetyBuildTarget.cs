@@ -35,7 +35,7 @@ namespace BelneVel.SafetyConfig.CodeGeneration
 
             // Produces no file. The result carries neither a target path nor a deployment
             // description.
-            var result = new BuildResult(succeeded: false, targetPath: null, deploymentDescription: null);
+            var result = new BuildResult(buildSucceeded: false, targetPath: null, deploymentDescription: null);
             return result;
         }
     }

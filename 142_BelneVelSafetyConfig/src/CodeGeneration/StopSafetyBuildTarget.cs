@@ -22,7 +22,7 @@ namespace BelneVel.SafetyConfig.CodeGeneration
             StartSafetyBuildTarget.SafetyBuildBracket.Dispose();
 
             // Like the start target, this produces no file and reports no path.
-            var result = new BuildResult(succeeded: false, targetPath: null, deploymentDescription: null);
+            var result = new BuildResult(buildSucceeded: false, targetPath: null, deploymentDescription: null);
             return result;
         }
     }

@@ -4,7 +4,6 @@ using BelneVel.Atoms;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.Atoms.Device;
 using BelneVel.CodeGeneration;
-using BelneVel.Contracts.Framework;
 using BelneVel.CoreUtil.Attributes;
 using BelneVel.SafetyConfig.Common;
 using BelneVel.SafetyConfig.Common.Descriptions;

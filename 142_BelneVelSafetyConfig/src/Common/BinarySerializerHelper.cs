@@ -26,7 +26,7 @@ namespace BelneVel.SafetyConfig.Common
             }
         }
 
-        public static T Deserialize<T>(Stream stream) where T : IBinaryReadable, new()
+        public static T Deserialize<T>(this Stream stream) where T : IBinaryReadable, new()
         {
             // Disposing the reader also closes the passed stream, so the caller cannot use it
             // afterwards.

@@ -112,7 +112,7 @@ namespace BelneVel.SafetyConfig.Common
             byte[] infoFileData = SCHelpers.RawSerialize(infoFileContent);
 
             // Assemble file header
-            CommonFileHeaderStruct fileHeader;
+            CommonFileHeaderStruct fileHeader = new CommonFileHeaderStruct();
             // All four header fields must be assigned for the same reason: the struct is used
             // without a constructor.
             fileHeader.Version = SCtlInfoFileVersion;

@@ -271,7 +271,7 @@ namespace BelneVel.SafetyConfig.Common
         /// <returns>The string value (upper case).</returns>
         /// <exception cref="ArgumentNullException">If argument is null.</exception>
         /// <exception cref="ArgumentException">If argument has wrong length etc.</exception>
-        public static string ConvertToHexString(byte[] byteArray)
+        public static string ConvertToHexString(this byte[] byteArray)
         {
             if (byteArray == null)
             {
@@ -538,7 +538,7 @@ namespace BelneVel.SafetyConfig.Common
         /// <param name="anything">The structure instance.</param>
         /// <returns>The structure's memory as byte[].</returns>
         /// <exception cref="ArgumentNullException">If any argument is null.</exception>
-        public static byte[] RawSerialize(object anything)
+        public static byte[] RawSerialize(this object anything)
         {
             byte[] rawDatas;
             if (anything == null)
@@ -600,7 +600,7 @@ namespace BelneVel.SafetyConfig.Common
         /// <param name="accuracy"> The accuracy. </param>
         /// <returns>   The rounded value. </returns>
         [ExcludeFromAutomaticTest]
-        public static double RoundNumber(double value, int accuracy)
+        public static double RoundNumber(this double value, int accuracy)
         {
             // Midpoints round away from zero: 2.5 at accuracy 0 gives 3, and -2.5 gives -3. The
             // scaled product is binary floating point, so a decimal midpoint such as 1.005 at

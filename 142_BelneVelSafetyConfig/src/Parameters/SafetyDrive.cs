@@ -60,7 +60,7 @@ namespace BelneVel.SafetyConfig.Parameters
                 IKinematicNode node = this.drive.GetNode();
                 IDeviceController controller = node.KinematicMachine.Controller;
                 // The index is taken in CurrentExec scope, the same scope NodeNumber uses.
-                return this.madaServices.GetAxisIndex(controller, node, IndexScope.CurrentExec);
+                return this.madaServices.GetAxisIndex(controller, node);
             }
         }
 
@@ -102,7 +102,7 @@ namespace BelneVel.SafetyConfig.Parameters
         }
 
         /// <inheritdoc />
-        public uint NodeNumber => (uint)this.drive.GetNode().GetIndex(IndexScope.CurrentExec, IndexScope.CurrentExec);
+        public uint NodeNumber => (uint)this.drive.GetNode().GetIndex(IndexScope.CurrentExec);
 
         /// <inheritdoc />
         public string MachineName => this.drive.GetNode().KinematicMachine.DisplayName;
@@ -193,19 +193,19 @@ namespace BelneVel.SafetyConfig.Parameters
         /// <inheritdoc />
         public string ToString(CultureInfo culture)
         {
-            return this.drive.ToString(culture);
+            return this.drive.DisplayName;
         }
 
         /// <inheritdoc />
         public string ToString(bool fullName)
         {
-            return this.drive.ToString(fullName);
+            return this.drive.DisplayName;
         }
 
         /// <inheritdoc />
         public string ToString(bool fullName, CultureInfo culture)
         {
-            return this.drive.ToString(fullName, culture);
+            return this.drive.DisplayName;
         }
 
         /// <inheritdoc />
@@ -320,7 +320,7 @@ namespace BelneVel.SafetyConfig.Parameters
         /// <inheritdoc />
         public IPropertiesNode GetProperties()
         {
-            return this.drive.GetProperties();
+            return this.drive.PropertiesRoot;
         }
 
         /// <inheritdoc />

@@ -29,7 +29,7 @@ namespace BelneVel.SafetyConfig.SafeGridParameters
 		private readonly IDictionary<uint, Regex> rangeAxesEnabledDict = new Dictionary<uint, Regex>();
 		private readonly IDictionary<string, Regex> rangeAxisDict = new Dictionary<string, Regex>();
 
-        public AxisRangeParameter(IIndexedResourceAccessor resources)
+        public AxisRangeParameter(IIndexedResourceAccessor resources = null)
 		{
 			this.resources = resources;
 		}

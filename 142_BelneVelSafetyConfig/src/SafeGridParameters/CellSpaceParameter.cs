@@ -15,7 +15,7 @@ namespace BelneVel.SafetyConfig.SafeGridParameters
 
 		protected readonly IIndexedResourceAccessor resources;
 
-		public CellSpaceParameter(IIndexedResourceAccessor resources)
+		public CellSpaceParameter(IIndexedResourceAccessor resources = null)
 		{
 			this.resources = resources;
 		}

@@ -1,7 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
 using BelneVel.CoreUtil.Attributes;
-using BelneVel.SafetyConfig.ParameterService;
 
 
 namespace BelneVel.SafetyConfig.SafeGridParameters

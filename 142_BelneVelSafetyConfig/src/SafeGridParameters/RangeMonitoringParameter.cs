@@ -15,7 +15,7 @@ namespace BelneVel.SafetyConfig.SafeGridParameters
         private readonly IIndexedResourceAccessor resources;
 
         public RangeMonitoringParameter(
-            IIndexedResourceAccessor resources)
+            IIndexedResourceAccessor resources = null)
         {
             this.resources = resources;
         }

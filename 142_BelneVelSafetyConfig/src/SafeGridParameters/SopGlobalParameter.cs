@@ -12,7 +12,7 @@ namespace BelneVel.SafetyConfig.SafeGridParameters
         private readonly IIndexedResourceAccessor resources;
 
         public SopGlobalParameter(
-            IIndexedResourceAccessor resources)
+            IIndexedResourceAccessor resources = null)
         {
             this.resources = resources;
         }

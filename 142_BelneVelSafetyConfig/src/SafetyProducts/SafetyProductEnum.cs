@@ -10,5 +10,14 @@ namespace BelneVel.SafetyConfig.SafetyProducts
         SafeRangeMonitoring = 64u,
         SafeVelocityMonitoring = 128u,
         SafeOperation = 255u,
+        All,
+        AnySafeOperation,
+        EXM,
+        SICx32,
+        SICx46,
+        SICx48,
+        SafeSingleBreak = SafeSingleBrake,
+        Sco,
+        Sop83,
     }
 }

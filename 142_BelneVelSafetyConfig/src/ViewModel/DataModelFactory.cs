@@ -6,18 +6,12 @@ using BelneVel.SafetyConfig.Common;
 using BelneVel.SafetyConfig.Common.BusConfiguration;
 using BelneVel.SafetyConfig.Common.DirectoryResource;
 using BelneVel.SafetyConfig.Common.SafeGridAdaptation;
-using BelneVel.SafetyConfig.Common.SafetyConfigFileAccess;
-using BelneVel.SafetyConfig.Common.SafetyFileHandler;
-using BelneVel.SafetyConfig.Common.SafetyFileHandler.Settings.SafetyFile;
-using BelneVel.SafetyConfig.Common.SafetyFileHandler.Settings.ZipFile;
 using BelneVel.SafetyConfig.Interfaces;
 using BelneVel.SafetyConfig.MachineData;
-using BelneVel.SafetyConfig.ParameterServices.ParameterInfo;
 using BelneVel.SafetyConfig.Repositories.ParameterInfoRepositories.DevUserSettings;
 using BelneVel.SafetyConfig.Repositories.ParameterValueRepositories;
 using BelneVel.SafetyConfig.SafetyProducts;
 using BelneVel.SafetyConfig.ViewModel.Builder;
-using BelneVel.SafetyConfig.ViewModel.ExternalSafeguards2;
 using BelneVel.SafetyConfig.ViewModel.Interfaces;
 
 namespace BelneVel.SafetyConfig.ViewModel

@@ -11,5 +11,7 @@ namespace BelneVel.SafetyConfig.ViewModel
         WorkVisual = 3,
         ProjectGenerator = 4,
         Sim = 5,
+        Unknown,
+        VcApplication,
     }
 }

@@ -178,23 +178,23 @@ namespace BelneVel.SafetyConfig.ViewModel
             IParameterInfo paramInfo = this.ParameterInfoRepository.Get(id);
 
             // if parameter is a bool
-            ParameterValue temporaryValue;
+            Repositories.ParameterValueRepositories.ParameterValue temporaryValue;
             if (paramInfo.DataType == typeof(bool))
             {
                 // Bool and byte parameters are converted from their invariant-culture text, so
                 // callers may pass, for example, a string or an int for them.
                 bool resultBool = (bool)ParameterValueConverter.ConvertToBool(value.ToString(CultureInfo.InvariantCulture));
-                temporaryValue = new ParameterValue(id, resultBool);
+                temporaryValue = new Repositories.ParameterValueRepositories.ParameterValue(id, resultBool);
             }
             else if (paramInfo.DataType == typeof(byte))
             {
                 var resultByte = ParameterValueConverter.ConvertToByte(value.ToString(CultureInfo.InvariantCulture));
-                temporaryValue = new ParameterValue(id, resultByte);
+                temporaryValue = new Repositories.ParameterValueRepositories.ParameterValue(id, resultByte);
             }
             else
             {
                 // Any other data type is stored as the given value without conversion.
-                temporaryValue = new ParameterValue(id, value);
+                temporaryValue = new Repositories.ParameterValueRepositories.ParameterValue(id, value);
             }
 
             // The edit only goes into temporary storage. It is persisted only when SaveAll is

@@ -1,4 +1,3 @@
-using BelneVel.CoreUtil.Argument;
 using BelneVel.CoreUtil.IO;
 using BelneVel.SafetyConfig.Common;
 using BelneVel.SafetyConfig.ParameterService;

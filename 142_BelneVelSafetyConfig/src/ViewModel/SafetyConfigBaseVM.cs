@@ -6,9 +6,7 @@ using BelneVel.SafetyConfig.Common.BusConfiguration;
 using BelneVel.SafetyConfig.Interfaces;
 using BelneVel.Common.Attributes;
 using BelneVel.CoreUtil.Attributes;
-using BelneVel.SafetyConfig.Common.Exceptions;
-using BelneVel.SafetyConfig.ModelObjects;
-using BelneVel.SafetyConfig.ModelValueObjects.ValueDataObjects;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using BelneVel.SafetyConfig.SafeGridParameters;
 
 namespace BelneVel.SafetyConfig.ViewModel
@@ -79,11 +77,11 @@ namespace BelneVel.SafetyConfig.ViewModel
 
             // Common data is reset without machine values; the other parameter objects receive
             // them.
-            SafetyConfigResetter.ResetParameterObjectToDefaults( Mediator, CommonData, null );
-            SafetyConfigResetter.ResetParameterObjectToDefaults( Mediator, AxisData, MachineData.Values );
-            SafetyConfigResetter.ResetParameterObjectToDefaults( Mediator, SpaceData, MachineData.Values );
-            SafetyConfigResetter.ResetParameterObjectToDefaults( Mediator, ToolData, MachineData.Values );
-            SafetyConfigResetter.ResetParameterObjectToDefaults( Mediator, BrakeBeforeRestrictedAreasData, MachineData.Values );
+            SafetyConfigResetter.ResetParameterObjectToDefaults( Mediator, (Interfaces.IParameterDataObject)CommonData, null );
+            SafetyConfigResetter.ResetParameterObjectToDefaults( Mediator, (Interfaces.IParameterDataObject)AxisData, MachineData.Values );
+            SafetyConfigResetter.ResetParameterObjectToDefaults( Mediator, (Interfaces.IParameterDataObject)SpaceData, MachineData.Values );
+            SafetyConfigResetter.ResetParameterObjectToDefaults( Mediator, (Interfaces.IParameterDataObject)ToolData, MachineData.Values );
+            SafetyConfigResetter.ResetParameterObjectToDefaults( Mediator, (Interfaces.IParameterDataObject)BrakeBeforeRestrictedAreasData, MachineData.Values );
 
             SafetyConfigResetter.ResetAllUsedDriveNumbers( this.CreateAtomsElementAccess( Mediator.DeviceController ), Mediator.DeviceController );
 
@@ -123,7 +121,7 @@ namespace BelneVel.SafetyConfig.ViewModel
 
                 // Device data and mediator were saved just above; this pass stores only the safety
                 // config settings.
-                UpdateAll( saveChanges: false, saveSafetyConfigSettings: true );
+                UpdateAll( reloadValues: false, resetChanges: true );
 
                 FirePropertyChanged( nameof( ProjectData ) );
                 FirePropertyChanged( nameof( SafeOperationEnabled ) );

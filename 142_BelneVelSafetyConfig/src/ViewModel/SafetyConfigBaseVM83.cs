@@ -6,9 +6,7 @@ using BelneVel.SafetyConfig.Common.BusConfiguration;
 using BelneVel.SafetyConfig.Interfaces;
 using BelneVel.Common.Attributes;
 using BelneVel.CoreUtil.Attributes;
-using BelneVel.SafetyConfig.Common.Exceptions;
-using BelneVel.SafetyConfig.ModelObjects;
-using BelneVel.SafetyConfig.ModelValueObjects.ValueDataObjects;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using BelneVel.SafetyConfig.SafeGridParameters;
 
 namespace BelneVel.SafetyConfig.ViewModel
@@ -60,7 +58,7 @@ namespace BelneVel.SafetyConfig.ViewModel
                 DeviceManagementData.SaveChanges( false );
                 Mediator.Save();
 
-                UpdateAll( saveChanges: false, saveSafetyConfigSettings: true );
+                UpdateAll( reloadValues: false, resetChanges: true );
 
                 FirePropertyChanged( nameof( ProjectData ) );
                 FirePropertyChanged( nameof( SafeOperationEnabled ) );

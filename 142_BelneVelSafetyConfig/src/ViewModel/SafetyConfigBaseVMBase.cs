@@ -12,6 +12,7 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.DeviceControllerServices;
 using BelneVel.AtomsServices.Interfaces.DeviceControllerServices;
+using BelneVel.AtomsServices.Interfaces.Safety;
 using BelneVel.CoreUtil.Attributes;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.Interfaces.Safety;

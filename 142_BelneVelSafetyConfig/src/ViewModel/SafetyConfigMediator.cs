@@ -987,11 +987,11 @@ namespace BelneVel.SafetyConfig.ViewModel
             return result;
         }
 
-        private ParameterValue CreateDefaultParameterValueFromParameterDescription(IParameterInfo parameterDescription)
+        private Repositories.ParameterValueRepositories.ParameterValue CreateDefaultParameterValueFromParameterDescription(IParameterInfo parameterDescription)
         {
             // Defaults are turned into strings and converted to the declared data type. This needs
             // ParameterAccess to be set beforehand.
-            return new ParameterValue(parameterDescription.Id, ParameterValueConverter.ConvertValue(parameterDescription.DefaultValue.ToString(), ParameterAccess.GetParameterInfo(parameterDescription.Id).DataType));
+            return new Repositories.ParameterValueRepositories.ParameterValue(parameterDescription.Id, ParameterValueConverter.ConvertValue(parameterDescription.DefaultValue.ToString(), ParameterAccess.GetParameterInfo(parameterDescription.Id).DataType));
         }
 
         private void DeleteSafeGridFileFromProjectDir()

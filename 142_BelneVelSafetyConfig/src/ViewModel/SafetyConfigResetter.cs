@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Syritia.ObjectStore;
-using BelneVel.Atoms.Blobs;
 using BelneVel.Atoms.Device;
-using BelneVel.Atoms.Services.Messages;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.Commands;
 using BelneVel.AtomsServices.DeviceControllerServices;

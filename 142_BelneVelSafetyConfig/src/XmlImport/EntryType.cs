@@ -8,6 +8,7 @@ namespace BelneVel.SafetyConfig.XmlImport
         Info,
         ValidationError,
         Warning,
-        Error
+        Error,
+        Hint,
     }
 }

@@ -10,6 +10,7 @@ namespace BelneVel.SafetyConfig.XmlImport
         Equals = 0,
         Differs = 1,
         Error = 2,
-        Filtered = 3
+        Filtered = 3,
+        DataEqual,
     }
 }

@@ -198,7 +198,7 @@ namespace BelneVel.SafetyConfig.XmlImport
         [ExcludeFromAutomaticTest]
         public class MessageEntry
         {
-            public MessageEntry(string key, object[] parameter)
+            public MessageEntry(string key, params object[] parameter)
             {
                 this.Key = key;
                 this.Parameter = parameter;

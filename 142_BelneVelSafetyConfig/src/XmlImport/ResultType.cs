@@ -11,6 +11,14 @@ namespace BelneVel.SafetyConfig.XmlImport
         Error = -3,
         ErrorButListNotEmpty = -2,
         PartialSuccess = -1,
-        Success = 0
+        Success = 0,
+        DataEqual,
+        DataNotEqual,
+        LoadError,
+        NoDifference,
+        Ok,
+        OkWithDifferences,
+        ReadOnly,
+        SchemaError,
     };
 }

@@ -67,7 +67,7 @@ namespace BelneVel.MadaConfiguration.AccessRightImporter
             // The last kinematic node is identified by index; this assumes node indices run from
             // zero to KinematicNodes.Count - 1 with no gaps. For a machine with 7 nodes, only
             // index 6 counts as the last drive.
-            var isLastDrive = drive.GetNode().GetIndex() == drive.GetNode().GetMachine().KinematicNodes.Count - 1;
+            var isLastDrive = drive.GetNode().GetIndex(IndexScope.Machine) == drive.GetNode().GetMachine().KinematicNodes.Count - 1;
             // Three outcomes: a Landalia last drive gets SmartHMI read with editor write, any
             // non-Landalia drive gets editor write, and every other Landalia drive denies all
             // tools except restorable access.

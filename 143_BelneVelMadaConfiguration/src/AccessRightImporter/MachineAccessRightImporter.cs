@@ -108,7 +108,7 @@ namespace BelneVel.MadaConfiguration.AccessRightImporter
                 if (isLandalia)
                 {
                     this.RightsManager.SetAccessRightsForTool(domainObjectForRights, KnownTools.WorkVisual, AccessRights.Read, AccessRights.ReadExtended);
-                    this.RightsManager.SetAccessRightsForTool(domainObjectForRights, KnownTools.CatalogEditor, AccessRights.Read);
+                    this.RightsManager.SetAccessRightsForTool(domainObjectForRights, KnownTools.CatalogEditor, AccessRights.Read, AccessRights.None);
                 }
                 else
                 {

@@ -43,7 +43,7 @@ namespace BelneVel.MadaConfiguration.Atomizers
         // 30 is only an initial capacity; the dictionary grows as needed.
         this.catalogDrives = new Dictionary<string, IList<IDrive>>(30);
 
-        IList<IDrive> catalogDrive = driveCatalog.GetChildrenOfType<IDrive>(true);
+        IList<IDrive> catalogDrive = new List<IDrive>(driveCatalog.GetChildrenOfType<IDrive>(true));
         foreach (var drive in catalogDrive)
         {
           // Only catalog drives whose motor and servo share a display name are indexed, keyed by

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using BelneVel.Atoms.Kinematic;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.Atoms;
@@ -31,6 +33,24 @@ namespace BelneVel.MadaConfiguration.Atomizers
         }
 
         public IKinematicMachine Machine { get; set; }
+
+        /// <summary>
+        /// The offsets of the six axes of a DH-described robot, each relative to the one before: A1 at $TIRORO,
+        /// A2 at length A along X, A3 at length B along X, A4 at $TX3P3 (the wrist point), A5 in the wrist point,
+        /// and A6 carrying the flange offset $TFLWP.
+        /// </summary>
+        public static IList<Frame> ConvertLandaliaSixAxisInFrames(LandaliaDhSixAxesRobot robot)
+        {
+            return new List<Frame>
+            {
+                robot.TiRoRo,
+                new Frame(robot.LengthA, 0, 0, 0, 0, 0),
+                new Frame(robot.LengthB, 0, 0, 0, 0, 0),
+                robot.Tx3p3,
+                Frame.Zero,
+                robot.Tflwp,
+            };
+        }
 
         public ITransactionService TransactionService { get; set; }
 

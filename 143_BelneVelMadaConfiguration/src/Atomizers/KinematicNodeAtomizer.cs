@@ -432,7 +432,7 @@ namespace BelneVel.MadaConfiguration.Atomizers
             // ID 3.
             var sensorData = this.MadaFileLoader.GetFile<NGSensorFile>(string.Format("Sensor{0}.xml", nextGenAxis.AxisFile.LinkedSensors[0].ID));
             kinematicNodeParametersKrc.SensorSimulation.SetValue(MadaAtomizer.EnvironmentContext, sensorData.SensorSimulation);
-            var encoderData = new EncoderData
+            var encoderData = new KrcTypes.EncoderData
             {
                 Available = sensorData.EncoderData.Available,
                 Offset = sensorData.EncoderData.Offset,

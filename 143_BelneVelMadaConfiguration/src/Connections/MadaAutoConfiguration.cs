@@ -448,7 +448,7 @@ namespace BelneVel.MadaConfiguration.Connections
 				{
 					// Adds one position tracker per count the machine reports; nothing is added
 					// when no tracker component is available.
-					for (int i = 1; i <= kinematicMachine.GetPositionTrackerCount(madaServices); i++)
+					for (int i = 1; i <= PositionSensorHelper.GetPositionTrackerCount(kinematicMachine, madaServices); i++)
 					{
 						dynamicComponents.Add(positionTracker);
 					}

@@ -25,6 +25,10 @@ namespace BelneVel.MadaConfiguration.Connections
         /// </summary>
         private Dictionary<ProposalItemState, int> stateCounter;
 
+        public ProposalControllerItem(IMadaServices madaService, IDeviceController deviceController, ControllerProposal controllerProposal) : this(madaService, deviceController, controllerProposal, 1)
+        {
+        }
+
         public ProposalControllerItem(IMadaServices madaService, IDeviceController deviceController, ControllerProposal controllerProposal, int proposalCount) : this(madaService, deviceController, controllerProposal, proposalCount, ProposalHeaderType.DriveComponents)
         {
         }
@@ -252,7 +256,7 @@ namespace BelneVel.MadaConfiguration.Connections
         /// </summary>
         private static bool ComponentIsVisible(IControllerComponent controllerComponent)
         {
-            return controllerComponent.AccessRights.ToArray().All(r => r.Mode != AtomTemplateAccRight.atomtemplateaccright_NONE);
+            return controllerComponent.AccessRights.ToArray().All(r => r.Mode != BelneVel.Atoms.AccessRightMode.None);
         }
 
         /// <summary>

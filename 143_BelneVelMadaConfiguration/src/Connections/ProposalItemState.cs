@@ -8,6 +8,7 @@ namespace BelneVel.MadaConfiguration.Connections
         Unchanged = 0,
         Replaced = 1,
         Added = 2,
-        Deleted = 3
+        Deleted = 3,
+        Required = Added
     }
 }

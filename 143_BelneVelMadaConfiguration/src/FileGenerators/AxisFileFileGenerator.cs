@@ -86,7 +86,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
             for(int driveIndex = 0; driveIndex < drives.Count; driveIndex++)
             {
                 var drive = drives[driveIndex];
-                var driveParameters = ParametersFactory.GetParameters<IDriveParametersKrc>(drive);
+                var driveParameters = ParametersFactory.GetParameters<IDriveParametersKrc>(drive, EnvironmentContext);
                 // Axis-wide values are taken from the first drive only; later drives contribute
                 // only tool motors, sensors and brake test data.
                 if(driveIndex == 0)

@@ -116,7 +116,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
             {
                 // The same message is used for every missing element, so the element name does not
                 // show in the error.
-                throw ExceptionHelper.GetMadaConfigException("CabControl.xml is invalid.", null);
+                throw ExceptionHelper.GetMadaConfigException("CabControl.xml is invalid.", (Exception)null);
             }
 
             cabinetInformation.SetAttributeValue("kind", GetCabinetType(DeviceController.ControllerType));
@@ -130,7 +130,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
 
             if(climateDevice == null)
             {
-                throw ExceptionHelper.GetMadaConfigException("CabControl.xml is invalid.", null);
+                throw ExceptionHelper.GetMadaConfigException("CabControl.xml is invalid.", (Exception)null);
             }
 
             // The boolean property is written as "on" or "off", the format the monitoring
@@ -149,7 +149,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
 
             if(trafoTemp == null)
             {
-                throw ExceptionHelper.GetMadaConfigException("CabControl.xml is invalid.", null);
+                throw ExceptionHelper.GetMadaConfigException("CabControl.xml is invalid.", (Exception)null);
             }
 
             var monitoring = propertyAccess.GetPropertyValue<bool>(controllerParametersKrc.TrafoTempMonitoring)
@@ -166,7 +166,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
 
             if(retroFit == null)
             {
-                throw ExceptionHelper.GetMadaConfigException("CabControl.xml is invalid.", null);
+                throw ExceptionHelper.GetMadaConfigException("CabControl.xml is invalid.", (Exception)null);
             }
 
             var activated = propertyAccess.GetPropertyValue<bool>(controllerParametersKrc.RetroFitActivated)

@@ -37,7 +37,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
       // passed to the parameters factory.
       IKinematicMachine kinematicMachine = robots.FirstOrDefault();
 
-      IKinematicMachineParametersKrc kinematicMachineParameters = ParametersFactory.GetParameters<IKinematicMachineParametersKrc>(kinematicMachine, new WorkVisualEnvironmentContext(DeviceController));
+      IKinematicMachineParametersKrc kinematicMachineParameters = ParametersFactory.GetParameters<IKinematicMachineParametersKrc>(kinematicMachine, new ViewModel.WorkVisualEnvironmentContext(DeviceController));
 
       ControllerTypeCorrector corrector = new ControllerTypeCorrector();
       ControlParameterEnumKrc controlParameter = kinematicMachineParameters.ControlParameter.Value;

@@ -58,7 +58,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
 			var kinematicMachines = DeviceController.ActiveDevices.OfType<IKinematicMachine>().ToList();
 			foreach (var kinematicMachine in kinematicMachines)
 			{
-				ElementVersionCheck.HasMinimalMadaVersion(kinematicMachine, throwException: true);
+				ElementVersionCheck.HasMinimalMadaVersion(kinematicMachine, throwOnInvalid: true);
 			}
 
 			// Runs before any entry is written, so a rejected configuration adds no file to the

@@ -287,7 +287,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators {
                         madaServices.ParametersFactory.GetParameters<IDriveParametersKrc>(node.MasterDrive,
                             madaServices.EnvironmentContext);
                     if ((driveParameters.MotionDriverSimulation.Exists
-                         && (driveParameters.MotionDriverSimulation.Value != DriveSimulationMode.OFF))) {
+                         && (driveParameters.MotionDriverSimulation.Value != BelneVel.Atoms.KinematicMachine.DriveSimulationMode.Off))) {
                         ++numberOfSimulatedNodesInCouplingGroup;
                     }
                 }

@@ -38,7 +38,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
             this.serviceProvider = serviceProvider;
             // Resolved eagerly, unlike the lazily resolved services below; only the custom dat
             // getter uses it, and it must not be null by then.
-            defaultFileProvider = this.serviceProvider.GetServiceSafe<IDefaultFileProvider>();
+            defaultFileProvider = AtomModelExtensions.GetServiceSafe<IDefaultFileProvider>(this.serviceProvider);
             // Built last because the entries are bound to this instance's methods; none of them is
             // invoked yet, so no generator is created in the constructor.
             factoryFunctions = CreateFactoryFunctions();
@@ -101,7 +101,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
                 {
                     var madaServices = MadaServicesFactory.GetMadaServices(DeviceController);
                     var connectionManager = MadaServicesFactory.GetConnectionManager(DeviceController);
-                    var machineConfigController = DeviceControllerToController.DeviceControllerToControllerConverter.ToController(DeviceController, madaServices, connectionManager);
+                    var machineConfigController = MachinesCatalog.Convert.DeviceControllerToController.DeviceControllerToControllerConverter.ToController(DeviceController, madaServices, connectionManager);
                     controllerGenerationContext = ControllerGenerationContext.Create(machineConfigController);
                 }
                 return controllerGenerationContext;

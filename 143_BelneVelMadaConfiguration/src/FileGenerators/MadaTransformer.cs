@@ -107,7 +107,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
 
                 CheckForDeviceDescriptions(deviceController, model);
                 
-                IEnvironmentContext environmentContext = new WorkVisualEnvironmentContext(deviceController);
+                IEnvironmentContext environmentContext = new ViewModel.WorkVisualEnvironmentContext(deviceController);
                 IMadaFileModel fileModel = fileModelFactory.GetModel(deviceController, environmentContext, model);                
                 fileModel.GenerateFiles(new ContextInfo());
                 
@@ -204,7 +204,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
                 // array.
                 List<string> args = error.Message.MessageArguments ?? new List<string>(0);
 
-                if (error.Severity == ErrorSeverity.Error)
+                if (error.Severity == ConnectionErrorSeverity.Error)
                 {
                     MessageLogger.WriteError("General", key, resource, args.ToArray());
                     hasMajorError = true;

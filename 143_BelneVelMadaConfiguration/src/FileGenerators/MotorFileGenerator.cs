@@ -23,7 +23,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
             var driveParameters = ParametersFactory.GetParameters<IDriveParametersKrc>(drive, EnvironmentContext);
 
             // Get the device that presents the servo channel assigned to the drive
-            var servoChannel = MadaServices.GetServo(drive, out var servoChannelIndex);
+            var servoChannel = MadaServices.GetServo(drive, out int servoChannelIndex);
 
             // Stays 0 when there is no servo, for example for a simulated drive; the closest match
             // search below then picks the expression whose current is nearest 0.

@@ -328,7 +328,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
                     // One channel entry per channel variable; the variable content is not used.
                     for (var index = 0; index < channel.ChannelVariables.Count; index++)
                     {
-                        nextGenDriveTechFile.FastMeasuring.Channel.Add(new Channel(
+                        nextGenDriveTechFile.FastMeasuring.Channel.Add(new Parsing.Channel(
                             fastMeasuringChannelCount,
                             $"FastMeasureChannel {fastMeasuringChannelCount}"));
 
@@ -577,7 +577,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
                 return controllerParametersKrc.NominalSupplyVoltage.Value;
             }
 
-            return controllerParametersKrc.NominalSupplyVoltage.Value.ToIntermediateVoltage();
+            return ConverterExtensions.ToIntermediateVoltage(controllerParametersKrc.NominalSupplyVoltage.Value);
         }
 
         private string GetDriveIdentifier(int driveId, IKinematicNode kinematicNode)

@@ -239,7 +239,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
          // Machines without a root have no file repository and are skipped.
          if (machine.Root() != null)
          {
-            IArchiveFolder externalFilesRepository = machine.GetExternalFilesRepository();
+            IArchiveFolder externalFilesRepository = BelneVel.AtomsServices.Commands.ExternalFilesUtilities.GetExternalFilesRepository(machine);
             foreach (var supplyName in supplyNames)
             {
                string path = System.IO.Path.Combine(@"Mada\Model\SupplyServo", supplyName);

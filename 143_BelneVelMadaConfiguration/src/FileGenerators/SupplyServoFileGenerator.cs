@@ -88,7 +88,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
         {
             if (machine.Root() != null)
             {
-                var editableArchive = machine.GetExternalFilesRepository();
+                var editableArchive = BelneVel.AtomsServices.Commands.ExternalFilesUtilities.GetExternalFilesRepository(machine);
                 foreach (var servoName in servoNames)
                 {
                     var completeServoFileName = Path.Combine(@"Mada\Model\SupplyServo", servoName);

@@ -9,6 +9,8 @@ namespace BelneVel.MadaConfiguration.Interfaces
     public enum AxisIndexScope
     {
         Controller = 0,
-        Machine = 1
+        Machine = 1,
+        // Names used by the MadaConfiguration code.
+        Interpolator = Controller
     }
 }

@@ -38,6 +38,11 @@ namespace BelneVel.MadaConfiguration.Interfaces
         /// <summary>
         /// The constant is used when starting the MaDa configuration from the initial project setup.
         /// </summary>
-        InitialProjectSetup
+        InitialProjectSetup,
+        // Names used by the MadaConfiguration code.
+        Undefined = -1,
+        None = Undefined,
+        Invalid = -2,
+        Target = InitialProjectSetup + 1
     }
 }

@@ -11,6 +11,8 @@ namespace BelneVel.MadaConfiguration.Interfaces
         E3 = 3,
         E4 = 4,
         E5 = 5,
-        E6 = 6
+        E6 = 6,
+        // Names used by the MadaConfiguration code.
+        None = NONE
     }
 }

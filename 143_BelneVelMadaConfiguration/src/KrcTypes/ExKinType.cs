@@ -13,6 +13,14 @@ namespace BelneVel.MadaConfiguration.KrcTypes
 		EESYS,
 		EFSYS,
 		ERSYS,
-		CONVEYOR
+		CONVEYOR,
+		// Names used by the MadaConfiguration code.
+		ROBOT = CONVEYOR + 1,
+		ROBROOT,
+		UNIVERSAL,
+		POSITIONER,
+		GANTRY,
+		TAISAXIS,
+		PLCROBOT
 	}
 }

@@ -10,6 +10,8 @@ namespace BelneVel.MadaConfiguration.KrcTypes
 		FiveAxisPA,
 		FourAxisPA,
 		Scara,
-		Delta
+		Delta,
+		KrArcA,
+		KrArcA2
 	}
 }

@@ -36,6 +36,17 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog
 
         #endregion Fields
 
+        public OsKinematicMachineReference(IKinematicMachine kinematicMachine)
+        {
+            this.kinematicMachine = kinematicMachine;
+            // The machine is its own single variant.
+            this.kinematicMachineAsVariant = new OsKinematicMachineVariantReference(this, kinematicMachine);
+            this.Variants = new List<IKinematicMachineVariantReference> { this.kinematicMachineAsVariant };
+            this.lazyGetType = new Lazy<KinematicTypeEnum>(() => kinematicMachine.KinematikType);
+            this.lazySlowProductInfo = new Lazy<MachineProductInformation>(kinematicMachine.GetMachineProductInformation);
+            this.AlternativeDisplayNames = new string[0];
+        }
+
         #region Properties
 
         /// <summary>
@@ -140,7 +151,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog
             if (typeof(T) == typeof(ImageSource))
             {
                 // Converted on every call, so repeated requests produce separate image objects.
-                return (T) (object) mada.ToBitmapSource();
+                return (T) (object) mada.ToBitmap().ToBitmapSource();
             }
 
             return default(T);

@@ -290,7 +290,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog
             // to its wrapper.
             var variantList = VariantSelector.GetVariants(machineInformation.Variants, target, selectionMode.ToSelectionMode());
 
-            return variantList.Select(v => variantMapping[v.GetIdentifier()]).ToList();
+            return variantList.Select(v => variantMapping[v.GetIdentifier()]).ToList<IKinematicMachineVariantReference>();
         }
     }
 }

@@ -83,7 +83,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog
                 return null;
             }
 
-            var machineConverter = new MachineToKinematicMachine.MachineCreator(
+            var machineConverter = new Convert.MachineToKinematicMachine.MachineCreator(
                 objectStore,
                 catalog.FilesCatalog,
                 accessRightsManager);

@@ -160,7 +160,7 @@ namespace BelneVel.MadaConfiguration.Model
         {
             if (IsRobotAxis())
             {
-                return node.GetIndex(state: IndexScope.Machine, baseIndex: 1);
+                return node.GetIndex(scope: IndexScope.Machine, baseIndex: 1);
             }
 
             var machine = node.KinematicMachine;
@@ -169,7 +169,7 @@ namespace BelneVel.MadaConfiguration.Model
                 return 1;
             }
 
-            return machine.Controller == null ? node.GetIndex(state: IndexScope.Machine, baseIndex: 7, ignoreRobot: true) : GetTheAxisIndex(machine.Controller, node, 7);
+            return machine.Controller == null ? node.GetIndex(scope: IndexScope.Machine, baseIndex: 7, ignoreRobot: true) : GetTheAxisIndex(machine.Controller, node, 7);
         }
 
         public string GetAxisIdentifier()
@@ -592,7 +592,7 @@ namespace BelneVel.MadaConfiguration.Model
                 currentIndex++;
             }
 
-            return theNode.GetIndex(state: IndexScope.Interpolator, baseIndex: 7, ignoreRobot: true);
+            return theNode.GetIndex(scope: IndexScope.Interpolator, baseIndex: 7, ignoreRobot: true);
         }
 
         private bool IsBaseKinematic(IKinematicMachine kinematicMachine)

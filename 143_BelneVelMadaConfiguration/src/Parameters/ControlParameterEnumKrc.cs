@@ -12,6 +12,10 @@ namespace BelneVel.MadaConfiguration.Parameters
 
 		MODEL,
 
-		OFFICE_MODEL
+		OFFICE_MODEL,
+		// Names used by the MadaConfiguration code.
+		Undefined = OFFICE_MODEL + 1,
+		TwinCat,
+		Krc4
 	}
 }

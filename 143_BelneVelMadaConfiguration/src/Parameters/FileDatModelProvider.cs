@@ -29,7 +29,7 @@ namespace BelneVel.MadaConfiguration.Parameters
                     // Only created when no model exists yet, so a model built by the other branch
                     // is returned instead of reloading the file.
                     var fileForAtoms = madaFileLoader.GetFile<KrlMadaFile>("$machine.dat");
-                    machineDatModel = new MachineDatModel(fileForAtoms.Data, madaServices);
+                    machineDatModel = new MachineDatModel(fileForAtoms.Data, madaServices, null, null);
                 }
 
                 return (T)machineDatModel;
@@ -42,7 +42,7 @@ namespace BelneVel.MadaConfiguration.Parameters
                     // while the model content starts empty and is filled from defaults.
                     var fileForExKin = madaFileLoader.GetFile<UntouchedMadaFile>("$machine.dat");
                     var fileForKrl = new Krl.CodeGeneration.KrlModuleModelWrapper(true);
-                    machineDatModel = new MachineDatModel(fileForKrl, madaServices, exKinMachineDatCreator: new Atomizers.ExKinMachineDatCreator(fileForExKin.StringContent));
+                    machineDatModel = new MachineDatModel(fileForKrl, madaServices, null, new Atomizers.ExKinMachineDatCreator(fileForExKin.StringContent));
                     // Must follow construction so the default machine data exists before the model
                     // is returned.
                     machineDatModel.InitDefaultMachineDat();

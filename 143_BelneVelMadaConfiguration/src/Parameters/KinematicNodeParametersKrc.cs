@@ -115,7 +115,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 			get
 			{
 				return new GenericPropertyDescription<IEnumerable<IAxisCouplingConnection>>(
-					() => this.KinematicNode.GetConnections<IAxisCouplingConnection>().Where(acc => object.Equals(acc.Source, this.KinematicNode)));
+					() => this.KinematicNode.GetConnections<IAxisCouplingConnection>().Where(acc => object.Equals(acc.Source, this.KinematicNode)), null);
 			}
 		}
 
@@ -170,7 +170,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 				// node's "CouplingGroupId" entry through a dedicated description that also
 				// receives the access rights manager.
 				return this.decouplingPossible ?? (this.decouplingPossible =
-					new CouplingGroupPropertyDescription(this.PropertiesAccessor, this.accessRightsManager, string.Format("{0}/{1}", this.RootPath, "CouplingGroupId")));
+					new CouplingGroupPropertyDescription(this.PropertiesAccessor, this.accessRightsManager, string.Format("{0}/{1}", RootPath, "CouplingGroupId")));
 			}
 		}
 

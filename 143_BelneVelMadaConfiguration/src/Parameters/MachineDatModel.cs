@@ -12,6 +12,7 @@ using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.AtomsServices.KinematicMachineServices;
 using BelneVel.MadaConfiguration.KrcTypes;
+using BelneVel.MadaConfiguration.Atomizers;
 using System.Linq;
 
 namespace BelneVel.MadaConfiguration.Parameters
@@ -256,7 +257,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 
             set
             {
-                var krlStruct = machineDat.CreateStructFromType("ACC_CAR", "$ACC_CAR_LIMIT");
+                var krlStruct = machineDat.CreateStructFromType("ACC_CAR", "$ACC_CAR_LIMIT", true);
                 value.FillKrlStruct(krlStruct);
             }
         }
@@ -459,7 +460,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 
             set
             {
-                var krlStruct = machineDat.CreateStructFromType("DHART", "$DH_4");
+                var krlStruct = machineDat.CreateStructFromType("DHART", "$DH_4", true);
                 value.FillStruct(krlStruct);
             }
         }
@@ -475,7 +476,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 
             set
             {
-                var krlStruct = machineDat.CreateStructFromType("DHART", "$DH_5");
+                var krlStruct = machineDat.CreateStructFromType("DHART", "$DH_5", true);
                 value.FillStruct(krlStruct);
             }
         }
@@ -607,7 +608,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 
             set
             {
-                var krlStruct = machineDat.CreateStructFromType("EX_KIN", "$EX_KIN");
+                var krlStruct = machineDat.CreateStructFromType("EX_KIN", "$EX_KIN", true);
                 value.FillStruct(krlStruct);
             }
         }
@@ -733,7 +734,7 @@ namespace BelneVel.MadaConfiguration.Parameters
             {
                 // $JERK_MA is shared with JerkOri and MaximumJerk; the current struct is read back
                 // first so that only the Cp field changes.
-                var krlStruct = machineDat.CreateStructFromType("JERK_STRUC", "$JERK_MA");
+                var krlStruct = machineDat.CreateStructFromType("JERK_STRUC", "$JERK_MA", true);
                 var jerkStruct = JerkStruc.Convert(krlStruct);
                 jerkStruct.Cp = value;
                 jerkStruct.FillStruct(krlStruct);
@@ -750,7 +751,7 @@ namespace BelneVel.MadaConfiguration.Parameters
             set
             {
                 // Read, modify and write, so that the Cp value set by JerkCp is kept.
-                var krlStruct = machineDat.CreateStructFromType("JERK_STRUC", "$JERK_MA");
+                var krlStruct = machineDat.CreateStructFromType("JERK_STRUC", "$JERK_MA", true);
                 var jerkStruct = JerkStruc.Convert(krlStruct);
                 jerkStruct.Ori = value;
                 jerkStruct.FillStruct(krlStruct);
@@ -833,7 +834,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 
             set
             {
-                var krlStruct = machineDat.CreateStructFromType("CP", "$ACC_MA");
+                var krlStruct = machineDat.CreateStructFromType("CP", "$ACC_MA", true);
                 value.FillStruct(krlStruct);
             }
         }
@@ -862,7 +863,7 @@ namespace BelneVel.MadaConfiguration.Parameters
             {
                 // Overwrites the whole $JERK_MA struct, replacing any earlier JerkCp or JerkOri
                 // value.
-                var krlStruct = machineDat.CreateStructFromType("JERK_STRUC", "$JERK_MA");
+                var krlStruct = machineDat.CreateStructFromType("JERK_STRUC", "$JERK_MA", true);
                 value.FillStruct(krlStruct);
             }
         }
@@ -902,7 +903,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 
             set
             {
-                var krlStruct = machineDat.CreateStructFromType("CP", "$VEL_MA");
+                var krlStruct = machineDat.CreateStructFromType("CP", "$VEL_MA", true);
                 value.FillStruct(krlStruct);
             }
         }
@@ -955,7 +956,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 
             set
             {
-                var krlStruct = machineDat.CreateStructFromType("CP", "$ACC_OV");
+                var krlStruct = machineDat.CreateStructFromType("CP", "$ACC_OV", true);
                 value.FillStruct(krlStruct);
             }
         }
@@ -1348,7 +1349,7 @@ namespace BelneVel.MadaConfiguration.Parameters
             {
                 if (!IsNewSafeRobotHandling())
                 {
-                    var krlStruct = machineDat.CreateStructFromType("MAXTOOL", "$SR_MAX_TOOL");
+                    var krlStruct = machineDat.CreateStructFromType("MAXTOOL", "$SR_MAX_TOOL", true);
                     value.FillKrlStruct(krlStruct);
                 }
             }
@@ -1481,7 +1482,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 
             set
             {
-                var krlStruct = machineDat.CreateStructFromType("DELTA_WORKSPACE", "$DELTA_WORKSPACE");
+                var krlStruct = machineDat.CreateStructFromType("DELTA_WORKSPACE", "$DELTA_WORKSPACE", true);
                 value.FillKrlStruct(krlStruct);
             }
         }

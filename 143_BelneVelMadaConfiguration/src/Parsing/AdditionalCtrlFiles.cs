@@ -37,7 +37,7 @@ namespace BelneVel.MadaConfiguration.Parsing
         /// </summary>
         public AdditionalCtrlFile GetFile(string fileName)
         {
-            var pathProvider = new FilePathProvider();
+            var pathProvider = new Interfaces.FilePathProvider();
             fileName = pathProvider.NormalizeRelativePath(fileName);
             foreach (var additionalCtrlFile in AdditionalCtrlFile)
             {

@@ -239,7 +239,7 @@ namespace BelneVel.MadaConfiguration.Parsing
 
             // The output file name is derived from the properties set above, so they must be
             // assigned first.
-            var relativeFilePath = Path.Combine(rootDirectory, this.GetSupplyFileName());
+            var relativeFilePath = System.IO.Path.Combine(rootDirectory, this.GetSupplyFileName());
             // The path decides how many "../" steps the schema location gets, as
             // GetRelativeSchemaPath counts segments after "Config:".
             var document = this.CreateRootElement("Supply", relativeFilePath, "Supply.xsd");
@@ -489,7 +489,7 @@ namespace BelneVel.MadaConfiguration.Parsing
         public static string GetSupplyNameForOutput(string type, int voltage, int ballastResistor, string clockingVoltage)
         {
             // Same name as the output file without ".xml", for example "KPP_400V_16".
-            return Path.GetFileNameWithoutExtension(GetSupplyFileNameForOutput(type, voltage, ballastResistor, clockingVoltage));
+            return System.IO.Path.GetFileNameWithoutExtension(GetSupplyFileNameForOutput(type, voltage, ballastResistor, clockingVoltage));
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace BelneVel.MadaConfiguration.Parsing
             this.BallastResistorPackPower = ballastResistorPackPower;
             this.ClockingVoltage = clockingVoltage;
 
-            var filePath = Path.Combine(rootDirectory, this.GetServoFileName());
+            var filePath = System.IO.Path.Combine(rootDirectory, this.GetServoFileName());
             var rootElement = CreateRootElement("ServoFile", filePath, "Servofile.xsd");
             this.Document = new XDocument(rootElement);
         }
@@ -145,7 +145,7 @@ namespace BelneVel.MadaConfiguration.Parsing
 
         public static string GetServoNameForOutput(string type, int voltage, int ballastResistor, string clockingVoltage)
         {
-            return Path.GetFileNameWithoutExtension(SupplyServoFile.GetServoFileNameForOutput(type, voltage, ballastResistor, clockingVoltage));
+            return System.IO.Path.GetFileNameWithoutExtension(SupplyServoFile.GetServoFileNameForOutput(type, voltage, ballastResistor, clockingVoltage));
         }
 
         /// <summary>

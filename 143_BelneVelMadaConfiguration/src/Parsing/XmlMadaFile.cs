@@ -172,7 +172,7 @@ namespace BelneVel.MadaConfiguration.Parsing
         /// <returns>The relative schema path.</returns>
         private string GetRelativeSchemaPath(string filePath)
         {
-            char[] separator = { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar };
+            char[] separator = { System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar };
             var startIndex = filePath.IndexOf(@"Config:", StringComparison.OrdinalIgnoreCase) + @"Config:".Length;
             var splitIndex =
                 filePath.Substring(startIndex + 1).Split(separator).Length;

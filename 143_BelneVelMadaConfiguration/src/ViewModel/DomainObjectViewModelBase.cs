@@ -47,7 +47,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
             }
         }
 
-        protected IServiceProvider ServiceProvider { get; }
+        public IServiceProvider ServiceProvider { get; }
 
         protected Func<string, string> ResolveResource { get; }
 

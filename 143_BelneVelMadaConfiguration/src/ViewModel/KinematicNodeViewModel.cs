@@ -91,10 +91,10 @@ namespace BelneVel.MadaConfiguration.ViewModel
         // to the catalog editor environment.
         if (DomainObject.KinematicMachine == null || DomainObject.KinematicMachine.Controller == null)
         {
-          return MadaServicesFactory.GetMadaServices(new CatalogEditorEnvironmentContext());
+          return BelneVel.AtomsServices.ExtensionMethods.DomainObjectExtensions.GetService<IMadaServicesFactory>(DomainObject).GetMadaServices(new CatalogEditorEnvironmentContext());
         }
 
-        return MadaServicesFactory.GetMadaServices(DomainObject.KinematicMachine.Controller);
+        return BelneVel.AtomsServices.ExtensionMethods.DomainObjectExtensions.GetService<IMadaServicesFactory>(DomainObject).GetMadaServices(DomainObject.KinematicMachine.Controller);
       }
     }
 

@@ -655,7 +655,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
             UpdateTransformationProperties();
         }
 
-        private void OnActiveDeviceChanged(object sender, ControllerChildsChangedEventArgs<BelneVel.Atoms.Device.IActiveDevice> e)
+        private void OnActiveDeviceChanged(object sender, BelneVel.AtomsServices.Interfaces.DeviceControllerServices.ControllerChildsChangedEventArgs<BelneVel.Atoms.Device.IActiveDevice> e)
         {
             UpdateTransformationProperties();
         }

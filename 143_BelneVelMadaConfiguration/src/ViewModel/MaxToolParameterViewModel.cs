@@ -21,7 +21,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
       LockCondition canParameterEditCondition)
       : base(propertyOwner, serviceProvider, resolveResource, canParameterEditCondition)
     {
-      ParameterType = nameof(ViewModelTypes.NumericFloat);
+      ParameterType = "NumericFloat";
       
       // Each item is keyed by a member name of MaxTool; MaxToolItem only accepts these six names.
       MaxToolItems = new List<MaxToolItem>

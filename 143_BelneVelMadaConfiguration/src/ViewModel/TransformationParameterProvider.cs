@@ -56,7 +56,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
         if (Machine.ContainsDynamicTransformation())
         {
           // Add input transformation with output to transformations
-          DynamicTransformation = new DynamicTransformationViewModel(Machine.CreateDynamicTransformationHandler(), Transformations.Cast<IExternalTransformationProxy>().ToArray(), this);
+          DynamicTransformation = new DynamicTransformationViewModel(Machine.CreateDynamicTransformationHandler(), Transformations.Cast<Interfaces.IExternalTransformationProxy>().ToArray(), this);
         }
       }
     }

@@ -328,7 +328,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
             // First, create models for virtual axes.
             int number = 0;
             IKinematicNodeService physicalAxis = null;
-            int machineNumber = machineServices.GetKrcMachineIndex(0, throwOnFailure: false);
+            int machineNumber = machineServices.GetKrcMachineIndex(0);
 
             // A machine index of 0 is treated as machine 1, so descriptions read "$ET1_..."
             // instead of "$ET0_...".

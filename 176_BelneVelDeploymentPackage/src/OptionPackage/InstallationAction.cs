@@ -10,5 +10,6 @@ namespace BelneVel.DeploymentPackage.OptionPackage
         Uninstallation,
         Update,
         Renew,
+        Install = Installation,
     }
 }

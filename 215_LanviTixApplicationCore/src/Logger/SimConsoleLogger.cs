@@ -3,6 +3,7 @@ using System.Diagnostics;
 using Landalia.Logging;
 using Landalia.Logging.Loggers;
 using TelveVo.Create3D;
+using TelveVo.UX.Shared;
 
 namespace LanviTix.ApplicationCore.Logger
 {
@@ -74,7 +75,7 @@ namespace LanviTix.ApplicationCore.Logger
             string formattedMessage =
                 $"{System.DateTime.Now:HH:mm:ss.fff} [{level.ToString().Substring(0, 1)}]: {message}";
             this.simConsole.AppendMessage(formattedMessage);
-            Trace.WriteLine(formattedMessage);
+            System.Diagnostics.Trace.WriteLine(formattedMessage);
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using Caliburn.Micro;
 using Landalia.Logging;
 using TelveVo.Create3D;
+using TelveVo.UX.Shared;
 
 namespace LanviTix.ApplicationCore.Logger
 {

@@ -15,6 +15,16 @@ namespace BelneVel.CoreUtil.ExtensionMethods
             return element.Attribute(name)?.Value;
         }
 
+        public static string GetAttributeValue(this XElement element, string name, string defaultValue)
+        {
+            return element.Attribute(name)?.Value ?? defaultValue;
+        }
+
+        public static bool ContainsAttribute(this XElement element, XName name)
+        {
+            return element.Attribute(name) != null;
+        }
+
         /// <summary>
         /// Gets the value of an attribute converted to T, or the default of T (see the overload with a default value).
         /// </summary>
@@ -45,6 +55,14 @@ namespace BelneVel.CoreUtil.ExtensionMethods
             {
                 return defaultValue;
             }
+        }
+
+        /// <summary>
+        /// Removes the attribute of that name, if the element has it.
+        /// </summary>
+        public static void RemoveAttribute(this XElement element, XName name)
+        {
+            element.Attribute(name)?.Remove();
         }
     }
 }

@@ -82,6 +82,11 @@ namespace BelneVel.CoreUtil.IO
             return Path.GetFileName(path?.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
         }
 
+        public static string GetNameWithoutExtension(this string path)
+        {
+            return Path.GetFileNameWithoutExtension(path.GetName());
+        }
+
         public static string GetMd5Hash(this string path)
         {
             using (var stream = File.OpenRead(path))

@@ -13,5 +13,7 @@ namespace BelneVel.CoreUtil.IO
         bool IsReadOnly { get; set; }
 
         Stream OpenRead();
+
+        void Delete();
     }
 }

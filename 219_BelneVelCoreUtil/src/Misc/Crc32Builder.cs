@@ -32,11 +32,44 @@ namespace BelneVel.CoreUtil.Misc
         }
 
         /// <summary>
+        /// Adds the eight bytes of the value, least significant first.
+        /// </summary>
+        public void CalcCrc32(double value)
+        {
+            this.Add(BitConverter.GetBytes(value));
+        }
+
+        /// <summary>
         /// Adds the text's UTF-8 bytes.
         /// </summary>
+        public static uint CalculateCrc32(byte[] data)
+        {
+            return CalculateCrc32(data, 0u, (uint)data.Length);
+        }
+
+        public static uint CalculateCrc32(byte[] data, uint offset, uint length)
+        {
+            var builder = new Crc32Builder();
+            builder.Add(data, offset, length);
+            return builder.ActualCrc32;
+        }
+
+        public void CalcCrc32(byte[] data, uint length)
+        {
+            this.Add(data, 0u, length);
+        }
+
         public void CalcStringCrc32(string text)
         {
             this.Add(Encoding.UTF8.GetBytes(text ?? string.Empty));
+        }
+
+        private void Add(byte[] data, uint offset, uint length)
+        {
+            for (var i = offset; i < offset + length; i++)
+            {
+                this.register = Table[(this.register ^ data[i]) & 0xFF] ^ (this.register >> 8);
+            }
         }
 
         private void Add(byte[] data)

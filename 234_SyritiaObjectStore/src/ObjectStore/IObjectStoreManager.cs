@@ -7,7 +7,7 @@ namespace Syritia.ObjectStore
 	/// </summary>
 	public interface IObjectStoreManager
 	{
-		IServiceProvider Services { get; }
+		System.Collections.Generic.IEnumerable<IObjectStore> Services { get; }
 		IObjectStore Create();
 		Guid GetId(IObjectStore objectStore);
 		IObjectStore GetObjectStore(Guid id);

@@ -16,11 +16,10 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public ObjectStoreManager(IServiceProvider services)
 		{
-			this.Services = services;
 			DomainObjectsHelper.CommonResourceService = services?.GetService(typeof(ICommonResourceService2)) as ICommonResourceService2 ?? DomainObjectsHelper.CommonResourceService;
 		}
 
-		public IServiceProvider Services { get; }
+		public IEnumerable<IObjectStore> Services => this.stores.Values;
 
 		public IObjectStore Create()
 		{

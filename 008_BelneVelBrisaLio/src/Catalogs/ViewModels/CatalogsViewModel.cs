@@ -16,7 +16,7 @@ using Microsoft.Win32;
 using BelneVel.AtomsServicesInterfaces;
 using BelneVel.Atoms.Device;
 using BelneVel.Common.WorkVisual;
-using BelneVel.Common.ExtensionMethods;
+using BelneVel.CoreUtil.Windows;
 using Syritia.ObjectStore.DomainObjects;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.Logging;

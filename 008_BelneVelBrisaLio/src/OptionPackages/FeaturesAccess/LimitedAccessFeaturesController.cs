@@ -3,7 +3,6 @@ using Syritia.ObjectStore.Model;
 using Syritia.UIFramework;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.Commands;
-using BelneVel.AtomsServices.DataObjectProvider;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.AtomsServices.FeatureAccess;
 using BelneVel.AtomsServices.Interfaces;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using BelneVel.AFApplicationCore.OptionHandling.DataContracts;
-using BelneVel.AFApplicationCore.OptionHandling.Interfaces;
 
 namespace BelneVel.BrisaLio.OptionPackages.ViewModels
 {

@@ -1,4 +1,3 @@
-using Syritia.Core;
 using JetBrains.Annotations;
 using BelneVel.Common.OptionPackage;
 using BelneVel.CoreUtil.Logging;

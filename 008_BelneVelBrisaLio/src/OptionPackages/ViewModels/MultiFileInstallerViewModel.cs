@@ -22,7 +22,7 @@ using BelneVel.DeploymentPackage.OptionPackage.OptionProfile;
 using BelneVel.BrisaLio.OptionPackages.Logic;
 using BelneVel.BrisaLio.OptionPackages.Resources;
 using BelneVel.BrisaLio.Properties;
-using Syncfusion.Windows.Forms.Tools.Navigation;
+using System.Collections.ObjectModel;
 
 namespace BelneVel.BrisaLio.OptionPackages.ViewModels
 {

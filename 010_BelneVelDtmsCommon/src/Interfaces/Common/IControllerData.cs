@@ -5,5 +5,6 @@ namespace BelneVel.Dtms.Common.Interfaces.Common
     /// </summary>
     public interface IControllerData
     {
+        bool SetControllerData(string controllerType, string firmwareVersion, string remoteIp);
     }
 }

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Syritia.Components;
-using Syritia.Components.Interfaces.Views;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
@@ -676,7 +675,7 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel
         {
             helpCommand = DiagramProvider.GetHelpCommand(new object[] { DiagramProvider });
 
-            foreach (var command in DiagramProvider.DiagramToggleCommands)
+            foreach (Command command in DiagramProvider.DiagramToggleCommands)
             {
                 ContextControl.AddToggleCommand(command, DiagramProvider.GetCommandInfoForCommand(command));
             }

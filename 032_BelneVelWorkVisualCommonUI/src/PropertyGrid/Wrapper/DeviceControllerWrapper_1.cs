@@ -75,7 +75,7 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid.Wrapper
                             new OsTrans(this.OriginalObject))
                     {
                         this.OriginalObject.PropertiesRoot.CreateProperty(
-                            BallastResistorName, value);
+                            BallastResistorName, (object)value);
                         transaction.EndUpdate();
                     }
                 }

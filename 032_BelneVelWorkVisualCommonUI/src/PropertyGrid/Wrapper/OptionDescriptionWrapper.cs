@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using BelneVel.AFApplicationCore;
 using BelneVel.Atoms;

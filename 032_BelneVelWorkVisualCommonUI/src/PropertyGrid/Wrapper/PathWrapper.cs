@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
-using BelneVel.Atoms.Cell;
 using BelneVel.Atoms.Path;
 using BelneVel.Atoms.PhysicalObject;
 using BelneVel.AtomsServices;

@@ -106,6 +106,15 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid.Wrapper
         private readonly string category;
         private readonly string description;
 
+        public PropertyDescriptorReadOnlyTyped(object owner, object tag, Func<object, object, T> getter, string displayName,
+            string category, string description) : base(displayName, new Attribute[] { new ReadOnlyAttribute(true) })
+        {
+            this.owner = owner;
+            this.tag = tag;
+            this.getter = getter;
+            this.category = category;
+            this.description = description;
+        }
 
         public override Type ComponentType => owner != null ? owner.GetType() : typeof(T);
 

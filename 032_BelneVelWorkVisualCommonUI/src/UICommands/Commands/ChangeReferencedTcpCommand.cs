@@ -4,9 +4,9 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.PhysicalObject;
 using BelneVel.CoreUtil.ExtensionMethods;
+using BelneVel.AtomsServices.ExtensionMethods.DotNet;
 using BelneVel.WorkVisualCommonUI.UICommands.Dialogs;
 using BelneVel.AFApplicationCore;
-using BelneVel.Atoms.AddInService;
 using System.Linq;
 
 namespace BelneVel.WorkVisualCommonUI.UICommands.Commands

@@ -4,7 +4,6 @@ using JetBrains.Annotations;
 using BelneVel.Atoms.PhysicalObject;
 using BelneVel.AtomsServices.Interfaces.ToolBaseManagement;
 using BelneVel.WorkVisualCommonUI.Properties;
-using BelneVel.Atoms.AddInService;
 
 namespace BelneVel.WorkVisualCommonUI.UICommands.Commands
 {

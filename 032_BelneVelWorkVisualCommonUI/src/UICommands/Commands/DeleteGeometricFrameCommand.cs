@@ -6,7 +6,6 @@ using BelneVel.AtomsServices.Commands.Implementation;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.AtomsServices.Interfaces.ToolBaseManagement;
 using BelneVel.WorkVisualCommonUI.Properties;
-using BelneVel.Atoms.AddInService;
 
 namespace BelneVel.WorkVisualCommonUI.UICommands.Commands
 {

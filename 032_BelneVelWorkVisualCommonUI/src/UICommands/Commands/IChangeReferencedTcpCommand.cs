@@ -1,6 +1,5 @@
 using Syritia.ObjectStore;
 
-using BelneVel.Atoms.MotionProgram;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.PhysicalObject;
 

@@ -25,5 +25,10 @@ namespace BelneVel.WorkVisualCommonUI.UICommands.Dialogs
       // Null means the user chose to create a new frame rather than an existing one.
       get { return ((ChooseGeometricFrameViewModel) DataContext).ChoosenGeometricFrame.ExistingGeometricFrame; }
     }
+
+    private void ChooseClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+    {
+      ((ChooseGeometricFrameViewModel) DataContext).ChooseGeometricFrame();
+    }
   }
 }

@@ -31,6 +31,11 @@ namespace BelneVel.WorkVisualCommonUI.UICommands.Dialogs
       // A null result means the user picked the "create new" entry, which carries no existing tcp.
       get { return ((ChooseTcpViewModel) DataContext).ChoosenTcp.ExistingTcp; }
     }
+
+    private void ChooseClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+    {
+      ((ChooseTcpViewModel) DataContext).ChooseTcp();
+    }
   }
 
   ///<summary>View model for the choose tcp dialog</summary>

@@ -7,6 +7,8 @@ namespace BelneVel.SafetyConfig.Repositories.ParameterInfoRepositories.DevUserSe
     {
         Version,
 
-        Length
+        Length,
+        Conglomerate,
+        InternalConglomerate,
     }
 }

@@ -1,4 +1,3 @@
-using BelneVel.Common.OptionPackage.ProviderHelper;
 
 namespace BelneVel.Common.OptionPackage.Commands.Contracts
 {
@@ -19,6 +18,6 @@ namespace BelneVel.Common.OptionPackage.Commands.Contracts
         /// This object must not be an <see cref="IParentObjectWrapper{TParent}" />.
         /// </param>
         /// <returns>Created command.</returns>
-        T GetCommand<T>(object parentObject) where T : class;
+        T GetCommand<T>(object parentObject = null) where T : class;
     }
 }

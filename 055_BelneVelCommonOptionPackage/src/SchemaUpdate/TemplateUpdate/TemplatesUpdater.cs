@@ -7,6 +7,7 @@ using BelneVel.CoreUtil.IO;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.Common.OptionPackage.Contracts;
 using BelneVel.Common.OptionPackage.Properties;
+using BelneVel.Common.OptionPackage.Updater;
 
 namespace BelneVel.Common.OptionPackage.SchemaUpdate.TemplateUpdate
 {

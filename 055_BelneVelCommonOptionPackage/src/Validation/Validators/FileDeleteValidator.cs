@@ -8,6 +8,7 @@ namespace BelneVel.Common.OptionPackage.Validation.Validators
     using AtomsServices.OptionHandling.DependencyNode.Data;
     using AtomsServices.OptionHandling.DependencyNode.Interfaces;
     using DeploymentPackage.OptionPackage.Actions;
+    using DeploymentPackage.OptionPackage.Common;
     using Properties;
 
     /// <summary>

@@ -18,7 +18,10 @@ namespace BelneVel.AtomsServices.Interfaces.CodeGeneration
         Init,
         Existing,
         NotExisting,
-        Error
+        Error,
+        Broken,
+        // Name used by the MadaConfiguration code.
+        Prefilled
     }
 
     /// <summary>

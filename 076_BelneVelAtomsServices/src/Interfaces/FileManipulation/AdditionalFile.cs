@@ -24,6 +24,6 @@ namespace BelneVel.AtomsServices.Interfaces.FileManipulation
     /// <summary>
     /// Gets the file name.
     /// </summary>
-    public string Name { get; private set; }
+    public string Name { get; set; }
   }
 }

@@ -15,5 +15,7 @@ namespace BelneVel.AtomsServices.Interfaces.FileManipulation
     /// </summary>
     Uninstall,
     Export,
+      Copy = Install,
+      Delete = Uninstall,
   }
 }

@@ -105,5 +105,16 @@ namespace BelneVel.AtomsServices.Interfaces.FileManipulation
     TimeoutLogEndReachedButDidNotStart,
     TimeoutLogStartWasCalledButTheEndWasNeverReached,
     Unknown,
+      XchgInfoObjectMissing = XchgInfoObjectError,
+      XchgXmlFileDoesNotExist = XchgXmlFileDoesNotExistError,
+      TargetFileCouldNotBeModified = TargetFileModificationError,
+      UnhandledException = UnhandledExceptionError,
+      UnknownSourceType = UnknownSourceTypeError,
+      TargetFileReadOnly = FileIsWriteProtected,
+      CompilerError = LogFileContainsErrors,
+      TargetFileOpenInKrlEditor = TargetFileIsOpenNotSavedKrlEditor,
+      TargetDriveIsNotAllowed = TargetDriveNotAllowed,
+      UnknownError = Unknown,
+      WrongMadaLevelInstalled,
   }
 }

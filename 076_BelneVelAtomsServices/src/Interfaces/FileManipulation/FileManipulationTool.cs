@@ -13,6 +13,16 @@ namespace BelneVel.AtomsServices.Interfaces.FileManipulation
     /// <summary>
     /// Xml file manipulation tool
     /// </summary>
-    XchgXml
+    XchgXml,
+
+    /// <summary>
+    /// Xml file manipulation tool, as named by file update actions
+    /// </summary>
+    XmlFileManipulator = XchgXml,
+
+    /// <summary>
+    /// Krl file manipulation tool, as named by file update actions
+    /// </summary>
+    FileDataManipulator = XchgFile
   }
 }

@@ -69,6 +69,7 @@ namespace BelneVel.AtomsServices.OptionHandling.Contracts
         Remove,
         SetAngleOffset,
         Uninstallation,
+        Install = Installation,
     }
 
     /// <summary>
@@ -86,6 +87,7 @@ namespace BelneVel.AtomsServices.OptionHandling.Contracts
         /// </summary>
         Dependent,
         Option,
+        Auto = Dependent,
     }
 
     /// <summary>
@@ -205,6 +207,20 @@ namespace BelneVel.AtomsServices.OptionHandling.Contracts
         UnableToInstallAsEitherDependentOptionMissing,
         UnableToInstallAsParentOptionXorDependentOptionIsInstalled,
         UnableToInstallAsXorDependentOptionIsInstalled,
+        // Names used by the option dialogs
+        OptionInRuntimeCompatible,
+        OptionsNotInRuntimeCompatible,
+        RuntimeVariableMissing,
+        RuntimeVariableLengthExceeded,
+        IgnoredDeleteDependencyInPreviousOption,
+        MissingUpdateDependencyInPreviousOption,
+        OptionDependencyCycleDetected,
+        AlreadyInstructionExists,
+        PreviousInstructionDoesNotExists,
+        OptionRelevantFileMissing,
+        OptionDependencyDuplicated,
+        RuntimeVariableDowngraded,
+        KrlNameConflict,
     }
 
     /// <summary>
@@ -238,5 +254,9 @@ namespace BelneVel.AtomsServices.OptionHandling.Contracts
         Delivery,
         Developing,
         Triggered,
+        Undefined,
+        Copy,
+        Move,
+        Full,
     }
 }

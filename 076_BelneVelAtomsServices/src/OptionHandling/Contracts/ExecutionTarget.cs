@@ -17,5 +17,6 @@ namespace BelneVel.AtomsServices.OptionHandling.Contracts
         /// Applies only to the controller.
         /// </summary>
         Krc = 2,
+        KRC = Krc,
     }
 }

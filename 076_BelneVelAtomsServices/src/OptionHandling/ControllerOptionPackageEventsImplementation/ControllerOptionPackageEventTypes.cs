@@ -23,6 +23,16 @@ namespace BelneVel.AtomsServices.OptionHandling.ControllerOptionPackageEventsImp
         /// <summary>
         /// An option was removed.
         /// </summary>
-        OptionRemoved = 3
+        OptionRemoved = 3,
+
+        /// <summary>
+        /// An option package was created.
+        /// </summary>
+        OptionPackageCreated = 4,
+
+        /// <summary>
+        /// An option package was deleted.
+        /// </summary>
+        OptionPackageDeleted = 5
     }
 }

@@ -27,5 +27,8 @@ namespace BelneVel.AtomsServices.OptionHandling.Enums
         Default,
         KeepHistory,
         Optional,
+        UseOurDefaultSettings,
+        LoadExactlyAsItIs,
+        NotSet = None,
     }
 }

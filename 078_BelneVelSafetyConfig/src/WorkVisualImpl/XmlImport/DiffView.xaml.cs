@@ -5,6 +5,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl.XmlImport
     using System.Windows.Controls.Primitives;
 
     using BelneVel.Controls.TreeList;
+    using TreeNode = BelneVel.Controls.TreeList.TreeNode;
     using BelneVel.SafetyConfig.XmlImport;
     using BelneVel.SafetyConfig.XmlImport.DiffViewModel.DiffTreeNodes;
 

@@ -302,9 +302,9 @@ namespace Syritia.ObjectStoreViews
                     case TreeSelectionMode.Single:
                         return StructureViewSelectionMode.Single;
                     case TreeSelectionMode.MultiSelectSameLevel:
-                        return StructureViewSelectionMode.Path;
+                        return StructureViewSelectionMode.MultiSelectSameLevel;
                     default:
-                        return StructureViewSelectionMode.Multiple;
+                        return StructureViewSelectionMode.MultiSelectAll;
 
                 }
             }
@@ -315,7 +315,7 @@ namespace Syritia.ObjectStoreViews
                     case StructureViewSelectionMode.Single:
                         innerTreeView.SelectionMode = TreeSelectionMode.Single;
                         break;
-                    case StructureViewSelectionMode.Path:
+                    case StructureViewSelectionMode.MultiSelectSameLevel:
                         innerTreeView.SelectionMode = TreeSelectionMode.MultiSelectSameLevel;
                         break;
                     default:

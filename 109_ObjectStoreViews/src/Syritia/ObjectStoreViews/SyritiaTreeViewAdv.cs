@@ -771,13 +771,13 @@ namespace Syritia.ObjectStoreViews
         switch (dropPosition)
         {
           case TreeViewDropPositions.DropBeforeNode:
-            insertMode = InsertMode.Before;
+            insertMode = InsertMode.AboveSibling;
             break;
           case TreeViewDropPositions.DropAfterNode:
-            insertMode = InsertMode.After;
+            insertMode = InsertMode.BelowSibling;
             break;
           default:
-            insertMode = InsertMode.AsChild;
+            insertMode = InsertMode.Child;
             break;
         }
 
@@ -839,13 +839,13 @@ namespace Syritia.ObjectStoreViews
         switch (dragDropPosition)
         {
           case TreeViewDropPositions.DropBeforeNode:
-            insertMode = InsertMode.Before;
+            insertMode = InsertMode.AboveSibling;
             break;
           case TreeViewDropPositions.DropAfterNode:
-            insertMode = InsertMode.After;
+            insertMode = InsertMode.BelowSibling;
             break;
           default:
-            insertMode = InsertMode.AsChild;
+            insertMode = InsertMode.Child;
             break;
         }
 

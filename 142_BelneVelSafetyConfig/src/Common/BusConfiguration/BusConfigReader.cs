@@ -212,7 +212,7 @@ namespace BelneVel.SafetyConfig.Common.BusConfiguration
       var profiSafeRevision = (int)profiSafeDeviceConfiguration.Revision;
 
       // Mode None gives an empty list, not null as in the EtherNet/IP case.
-      if (profiSafeMode == ProfiSafeMode.None)
+      if (profiSafeMode == ProfiSafeMode.NoProfiSafe)
       {
         return new List<BusConfigDeviceData>().AsReadOnly();
       }
@@ -310,11 +310,11 @@ namespace BelneVel.SafetyConfig.Common.BusConfiguration
     {
       switch (profiSafeMode)
       {
-        case ProfiSafeMode.TypeA:
-        case ProfiSafeMode.TypeAIsolated:
+        case ProfiSafeMode.ProfiSafe24:
+        case ProfiSafeMode.ProfiSafe24IPara:
           return 0;
-        case ProfiSafeMode.TypeBWithF3:
-        case ProfiSafeMode.TypeBWithF3Isolated:
+        case ProfiSafeMode.ProfiSafe261:
+        case ProfiSafeMode.ProfiSafe261Ipara:
           return 0x60;
       }
 

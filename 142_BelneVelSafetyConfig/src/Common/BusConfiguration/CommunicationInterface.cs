@@ -9,6 +9,7 @@ using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.SafetyConfig.Common;
 using BelneVel.SafetyConfig.ViewModel.Model;
+using DeviceControllerServices = BelneVel.AtomsServices.DeviceControllerServices;
 namespace BelneVel.SafetyConfig.Common.BusConfiguration
 {
     public class CommunicationInterface : ICommunicationInterface
@@ -21,6 +22,14 @@ namespace BelneVel.SafetyConfig.Common.BusConfiguration
             // false and "8.5.0" true. A firmware string that does not parse throws from the
             // Version constructor.
             return fsoESupport.ToString(2) != new Version(8, 4).ToString(2) && fsoESupport >= new Version(8, 3, 13);
+        }
+
+        /// <summary>
+        /// FSoE on a secondary controller of a team needs FSoE support and firmware 8.7.6 or later.
+        /// </summary>
+        public bool IsFsoESecondarySupported(IDeviceController deviceController)
+        {
+            return IsFsoESupported(deviceController) && new Version(deviceController.FirmwareVersion) >= new Version(8, 7, 6);
         }
 
         public bool ExistsDeviceForMasteringTestInputAtCabinet(IDeviceController deviceController)

@@ -47,6 +47,8 @@ namespace BelneVel.SafetyConfig.Common.BusConfiguration
 
         bool IsFsoESupported(IDeviceController deviceController);
 
+        bool IsFsoESecondarySupported(IDeviceController deviceController);
+
         bool IsFullSafetyCommunicationInterface(IDeviceController deviceController);
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using BelneVel.Atoms.Device;
-using BelneVel.SafetyConfig.Common.Atoms.Types;
 
 namespace BelneVel.SafetyConfig.Common.BusConfiguration
 {

@@ -7,11 +7,7 @@ using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.AtomsServices.Interfaces;
-using BelneVel.Atoms.Services;
-using BelneVel.CoreUtil.Contracts;
 using BelneVel.Atoms;
-using BelneVel.CoreUtil.Trace;
-using BelneVel.CoreUtil.Trace.Interfaces;
 using BelneVel.SafetyConfig.Common.SafFileSerializer.CsScid;
 using BelneVel.SafetyConfig.Repositories;
 

@@ -1,16 +1,12 @@
-using Syritia.ViewModels;
 using BelneVel.Atoms;
-using BelneVel.Atoms.Common;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.Common.Attributes;
 using BelneVel.CoreUtil.ExtensionMethods;
-using BelneVel.Interfaces.Geometry.Numerics;
 using BelneVel.Interfaces.Safety;
 using BelneVel.SafetyConfig.Common;
 using BelneVel.SafetyConfig.Interfaces;
 using BelneVel.SafetyConfig.SafeGridParameters;
-using BelneVel.SafetyConfig.SafeGridParameters.FileSafeG;
 using BelneVel.SafetyConfig.ViewModel.Interfaces;
 using BelneVel.SafetyConfig.ViewModel.Model;
 using BelneVel.SafetyConfig.ViewModel.ValueData;

@@ -449,7 +449,7 @@ namespace BelneVel.SafetyConfig.ViewModel.AxisMonitoringModel
         private void InitializeViews()
         {
             // Unused axes are hidden from this view.
-            this.AxesView = new CustomListCollectionView(this.Axes)
+            this.AxesView = new CustomListCollectionView((System.Collections.IList)this.Axes)
             {
                 Filter = FilterDrives
             };

@@ -274,7 +274,7 @@ namespace BelneVel.SafetyConfig.ViewModel.AxisMonitoringModel
         /// </summary>
         private void InitializeViews()
         {
-            this.AxesView = new CustomListCollectionView(this.Axes);
+            this.AxesView = new CustomListCollectionView((System.Collections.IList)this.Axes);
             // The filter is evaluated only on Refresh, so changes to IsUsed show only after
             // RefreshAxesView runs.
             this.AxesView.Filter = this.FilterAxes;

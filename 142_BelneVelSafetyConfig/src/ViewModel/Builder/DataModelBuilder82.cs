@@ -9,13 +9,11 @@ using BelneVel.SafetyConfig.Common.BusConfiguration;
 using BelneVel.SafetyConfig.Common.Descriptions;
 using BelneVel.SafetyConfig.Infrastructure;
 using BelneVel.SafetyConfig.Interfaces;
-using BelneVel.SafetyConfig.ViewModel.AlgorithmServices;
 using BelneVel.SafetyConfig.ViewModel.AxisMonitoringModel;
 using BelneVel.SafetyConfig.ViewModel.BrakeBeforeRestrictedAreasDataModel;
 using BelneVel.SafetyConfig.ViewModel.CommonDataModel;
 using BelneVel.SafetyConfig.ViewModel.Interfaces;
 using BelneVel.SafetyConfig.ViewModel.MachineDataModel;
-using BelneVel.SafetyConfig.ViewModel.Parameters;
 using BelneVel.SafetyConfig.ViewModel.SpaceMonitoringModel;
 using BelneVel.SafetyConfig.ViewModel.ToolMonitoringModel;
 

@@ -11,13 +11,11 @@ using BelneVel.SafetyConfig.Common.Descriptions;
 using BelneVel.SafetyConfig.Infrastructure;
 using BelneVel.SafetyConfig.Interfaces;
 using BelneVel.SafetyConfig.Parameters;
-using BelneVel.SafetyConfig.ViewModel.AlgorithmServices;
 using BelneVel.SafetyConfig.ViewModel.AxisMonitoringModel;
 using BelneVel.SafetyConfig.ViewModel.BrakeBeforeRestrictedAreasDataModel;
 using BelneVel.SafetyConfig.ViewModel.CommonDataModel;
 using BelneVel.SafetyConfig.ViewModel.Interfaces;
 using BelneVel.SafetyConfig.ViewModel.MachineDataModel;
-using BelneVel.SafetyConfig.ViewModel.Parameters;
 using BelneVel.SafetyConfig.ViewModel.SpaceMonitoringModel;
 using BelneVel.SafetyConfig.ViewModel.ToolMonitoringModel;
 
@@ -104,7 +102,7 @@ namespace BelneVel.SafetyConfig.ViewModel.Builder
 
         public ISafetyMachineData BuildMachineData(ISafetyConfigBaseVM viewModel, ISafetyConfigMediator mediator)
         {
-            MachineData machineData = new MachineData(viewModel, this.madaServicesFactory);
+            MachineDataModel.MachineData machineData = new MachineDataModel.MachineData(viewModel, this.madaServicesFactory);
             // Initialization reads viewModel.CommonData, so common data has to be built first.
             // Unlike the other variant, MachineData here also gets the mada services factory.
             return machineData.InitializeFromParameter(viewModel.CommonData, mediator.ParameterAccess, mediator.Data);

@@ -3,6 +3,7 @@ namespace BelneVel.SafetyConfig.ViewModel.Builder
     using System;
     using Atoms.Device;
     using MadaConfiguration.Interfaces;
+    using BelneVel.Interfaces.Safety;
     using SafetyConfig.Common;
     using SafetyConfig.Common.Descriptions;
     using SafetyConfig.ViewModel.Interfaces;

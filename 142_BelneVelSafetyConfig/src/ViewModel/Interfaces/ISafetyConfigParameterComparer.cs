@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using BelneVel.Atoms.MultiUseDictionary.Contracts;
 using BelneVel.DeploymentPackage;
-using BelneVel.DeploymentPackage.Datatypes;
 using BelneVel.SafetyConfig.Common.Scid;
 
 namespace BelneVel.SafetyConfig.ViewModel.Interfaces

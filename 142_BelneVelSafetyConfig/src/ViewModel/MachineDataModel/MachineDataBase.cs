@@ -17,6 +17,7 @@ using BelneVel.SafetyConfig.ViewModel.Helpers;
 using BelneVel.SafetyConfig.ViewModel.Interfaces;
 using BelneVel.SafetyConfig.ViewModel.Model;
 using BelneVel.SafetyConfig.ViewModel.ValueData;
+using IMadaParameter = BelneVel.SafetyConfig.SafeGridParameters.IMadaParameter;
 
 namespace BelneVel.SafetyConfig.ViewModel.MachineDataModel
 {

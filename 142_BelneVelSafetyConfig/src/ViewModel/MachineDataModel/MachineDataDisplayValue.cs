@@ -45,7 +45,7 @@ namespace BelneVel.SafetyConfig.ViewModel.MachineDataModel
    /// <param name="overwriteLabel">Method to overwrite label.</param>
    /// <param name="overwriteCurrentValue">Method to overwrite current value.</param>
    /// <param name="additionalInfos">Additional infos for this parameter to show in the machine data view.</param>
-   public MachineDataDisplayValue(ParameterDataObject parent, IValueData originalData, Func<MachineDataDisplayValue, string> overwriteLabel, Func<MachineDataDisplayValue, string> overwriteCurrentValue, IDictionary<string, object> additionalInfos)
+   public MachineDataDisplayValue(ParameterDataObject parent, IValueData originalData, Func<MachineDataDisplayValue, string> overwriteLabel, Func<MachineDataDisplayValue, string> overwriteCurrentValue, IDictionary<string, object> additionalInfos = null)
      : this(parent, originalData, null, overwriteLabel, overwriteCurrentValue, additionalInfos)
    {
    }

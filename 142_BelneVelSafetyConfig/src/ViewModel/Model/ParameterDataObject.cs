@@ -10,7 +10,6 @@ using BelneVel.Interfaces.Safety;
 using BelneVel.SafetyConfig.Common;
 using BelneVel.SafetyConfig.ViewModel.Helpers;
 using BelneVel.SafetyConfig.ViewModel.Interfaces;
-using BelneVel.SafetyConfig.ViewModel.Properties;
 
 namespace BelneVel.SafetyConfig.ViewModel.Model
 {

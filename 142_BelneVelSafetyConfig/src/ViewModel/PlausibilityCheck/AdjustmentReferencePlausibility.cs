@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BelneVel.Interfaces.Safety;
 using BelneVel.SafetyConfig.Common;
-using BelneVel.SafetyConfig.Common.ErrorCorrection;
 using BelneVel.SafetyConfig.ViewModel.Helpers;
 using BelneVel.SafetyConfig.ViewModel.Interfaces;
 

@@ -2,7 +2,6 @@ using System;
 using BelneVel.Atoms.Device;
 using BelneVel.Interfaces.Safety;
 using BelneVel.MadaConfiguration;
-using BelneVel.SafetyConfig.ParameterService;
 using BelneVel.SafetyConfig.SafeGridParameters;
 using BelneVel.SafetyConfig.Common.BusConfiguration;
 using BelneVel.SafetyConfig.ViewModel.Interfaces;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BelneVel.SafetyConfig.Common.ErrorCorrection;
 using BelneVel.SafetyConfig.ViewModel.Interfaces;
 
 namespace BelneVel.SafetyConfig.ViewModel.PlausibilityCheck

@@ -13,7 +13,8 @@ namespace BelneVel.SafetyConfig.ViewModel.PlausibilityCheck
         Acknowledged,
         ResolveFailed,
         ResolveCircular,
-        Resolved
+        Resolved,
+        Rejected,
     };
 
     /// <summary>
@@ -26,13 +27,18 @@ namespace BelneVel.SafetyConfig.ViewModel.PlausibilityCheck
         AutomaticCorrectionPossible,
         OptionConsistenceAutomaticCorrection, //Dont Warn User Correction Done
         Normal, //General Message No AutomatisCorrection
-        NormalAndMessageForced //General Message  and no way ahead except Overwite
+        NormalAndMessageForced, //General Message  and no way ahead except Overwite
+        DataError,
+        Error,
+        NotResolved,
+        OptionConsistency,
     };
 
     public enum SummaryType
     {
         Info,
         Warning,
-        Error
+        Error,
+        Information,
     };
 }

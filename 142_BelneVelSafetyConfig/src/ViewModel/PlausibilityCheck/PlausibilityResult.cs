@@ -16,6 +16,14 @@ namespace BelneVel.SafetyConfig.ViewModel.PlausibilityCheck
         private readonly ILocalizedMessage originalMessage;
 
         /// <summary>
+        /// A result of the normal plausibility type.
+        /// </summary>
+        public PlausibilityResult(ILocalizedMessage plausibilityErrorInfo)
+            : this(plausibilityErrorInfo, PlausibilityType.Normal)
+        {
+        }
+
+        /// <summary>
         /// Only the first of the given solutions is kept. With none, Solution stays null.
         /// </summary>
         public PlausibilityResult(ILocalizedMessage plausibilityErrorInfo, PlausibilityType plausibilityType, params PlausibilitySolution[] solutions)

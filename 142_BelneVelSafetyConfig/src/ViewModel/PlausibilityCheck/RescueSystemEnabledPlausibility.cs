@@ -69,7 +69,7 @@ namespace BelneVel.SafetyConfig.ViewModel.PlausibilityCheck
                         return false;
                     }
 
-                    SCHelpers.TraceVerbose($" - Force \"{nameof(ISafetyMachineData.RescueSystemEnabled)}\" to {goodValue}.");
+                    SCHelpers.TraceVerbose($" - Force \"{nameof(ICommonSafetyData.RescueSystemEnabled)}\" to {goodValue}.");
                     return true;
                 }, this.evaluationParameters.RescueSystemEnabled);
         }

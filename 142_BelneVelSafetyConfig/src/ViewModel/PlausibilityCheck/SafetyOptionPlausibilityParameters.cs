@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 using BelneVel.Interfaces.Safety;
-using BelneVel.SafetyConfig.Dataclass;
 using BelneVel.SafetyConfig.Repositories;
 using BelneVel.SafetyConfig.SafeGridParameters;
 using BelneVel.SafetyConfig.ViewModel.Interfaces;

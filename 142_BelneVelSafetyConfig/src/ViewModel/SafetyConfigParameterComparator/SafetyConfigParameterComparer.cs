@@ -92,7 +92,7 @@ namespace BelneVel.SafetyConfig.ViewModel.SafetyConfigParameterComparator
                 SafetyConfigParameterData safetyConfigParameterModel = BaseConfigDeepClone(item);
                 // Null when the list has no value with this id or the value is not a
                 // ParameterValue.
-                safetyConfigParameterModel.ParameterValue = parameterValues.FirstOrDefault(p => p.ParameterId.Equals(parameterId)) as ParameterValue;
+                safetyConfigParameterModel.ParameterValue = parameterValues.FirstOrDefault(p => p.ParameterId.Equals(parameterId)) as Repositories.ParameterValueRepositories.ParameterValue;
                 yield return safetyConfigParameterModel;
             } 
         }

@@ -6,7 +6,7 @@ namespace BelneVel.SafetyConfig.ViewModel.SpaceMonitoringModel
     using System.Collections.Generic;
     using System.Linq;
     using CoreUtil.Attributes;
-    using Interfaces.Safety;
+    using BelneVel.Interfaces.Safety;
     using JetBrains.Annotations;
     using PlausibilityCheck;
 

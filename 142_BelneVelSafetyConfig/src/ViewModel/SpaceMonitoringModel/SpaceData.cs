@@ -241,7 +241,7 @@ namespace BelneVel.SafetyConfig.ViewModel.SpaceMonitoringModel
         {
             if (SortedPolygonNodeListChanged != null)
             {
-                SortedPolygonNodeListChanged(sender, new EventArgs());
+                SortedPolygonNodeListChanged(this, new EventArgs());
             }
         }
 

@@ -216,7 +216,7 @@ namespace BelneVel.SafetyConfig.ViewModel.SpaceMonitoringModel
 
         private void OnSortedPolygonNodeListChanged()
         {
-            SortedPolygonNodeListChanged?.Invoke(sender, new EventArgs());
+            SortedPolygonNodeListChanged?.Invoke(this, new EventArgs());
         }
 
         private void UpdateSortedCellSpacePolygonNodes()

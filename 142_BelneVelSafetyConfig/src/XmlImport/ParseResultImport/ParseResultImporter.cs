@@ -1,7 +1,6 @@
 namespace BelneVel.SafetyConfig.XmlImport.ParseResultImport
 {
     using System;
-    using Syritia.Win.UIFramework.ViewModels.ModelItems;
 
     using BelneVel.Interfaces.Safety;
     using BelneVel.SafetyConfig.SafeGridParameters;

@@ -4,7 +4,6 @@ namespace BelneVel.SafetyConfig.XmlImport.ParseResultImport
     using System.Collections.Generic;
 
     using Syritia.Components;
-    using Syritia.Win.UIFramework.ViewModels.ModelItems;
 
     using BelneVel.CoreUtil.ExceptionHandling;
     using BelneVel.Interfaces.Safety;

@@ -105,9 +105,9 @@ namespace BelneVel.MadaConfiguration.Connections.AutoConfiguration
                     var isCoupled = madaServices.IsCouplingNode(kinematicNode);
 
                     // forces only for non-coupling nodes
-                    if (!isCoupled && kinematicNode.IsForceControlled())
+                    if (!isCoupled && ForceSensorHelper.IsForceControlled(kinematicNode))
                     {
-                        var requiredForceSensor = kinematicNode.GetPreferredForceSensor();
+                        var requiredForceSensor = ForceSensorHelper.GetPreferredForceSensor(kinematicNode);
                         if (!string.IsNullOrEmpty(requiredForceSensor))
                         {
                             required.RequiredForceSensorChannelsCount++;

@@ -77,7 +77,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators.MachineDat
             // End node k uses the parameter set at start index plus k. For example, with a start
             // index of 3, the third end node writes to set 5. The order of GetEndNodes therefore
             // decides which set each chain lands in.
-            var machineStartIndex = madaServices.GetKinematicMachineServices(machine).GetGarlatixMachineIndex(1, true);
+            var machineStartIndex = madaServices.GetKinematicMachineServices(machine).GetKrcMachineIndex(1, true);
             var index = 0;
 
             foreach (var endNode in this.machine.GetEndNodes())

@@ -164,10 +164,10 @@ namespace BelneVel.MadaConfiguration.FileGenerators.MachineDat
 
             if (mainAxisGroup == null)
             {
-                throw ExceptionHelper.GetMadaConfigException($"No MainAxis-Model found on Robot: {robot.DisplayName}");
+                throw ExceptionHelper.GetMadaConfigException($"No MainAxis-Model found on Robot: {robot.DisplayName}", (Exception)null);
             }
 
-            var mainAxisParameters = parametersFactory.GetParameters<IKinematicNodeGroupParametersGarlatix>(mainAxisGroup, environmentContext);
+            var mainAxisParameters = parametersFactory.GetParameters<IKinematicNodeGroupParametersKrc>(mainAxisGroup, environmentContext);
             machineDatModel.MainAxisType = propertyAccess.GetPropertyValue(mainAxisParameters.MainAxisModel);
 
             // Get Subaxis-Model-Data.
@@ -181,7 +181,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators.MachineDat
                 return;
             }
 
-            var wristAxisParameters = parametersFactory.GetParameters<IKinematicNodeGroupParametersGarlatix>(wristAxisGroup, environmentContext);
+            var wristAxisParameters = parametersFactory.GetParameters<IKinematicNodeGroupParametersKrc>(wristAxisGroup, environmentContext);
             machineDatModel.WristAxisType = propertyAccess.GetPropertyValue(wristAxisParameters.WristAxisModel);
         }
 
@@ -196,7 +196,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators.MachineDat
 
             foreach (var axis in axes)
             {
-                var axisParameters = parametersFactory.GetParameters<IKinematicNodeParametersGarlatix>(axis, environmentContext);
+                var axisParameters = parametersFactory.GetParameters<IKinematicNodeParametersKrc>(axis, environmentContext);
                 var garlatixIndex = machineServices.GetAxisIndex(axis, 0);
                 // An axis counts as active only if it has a master drive. When the JoggingPossible
                 // parameter exists, that parameter can then still switch the axis off, but it

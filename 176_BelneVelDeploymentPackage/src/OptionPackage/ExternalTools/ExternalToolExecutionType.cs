@@ -14,5 +14,20 @@ namespace BelneVel.DeploymentPackage.OptionPackage.ExternalTools
         /// Starts executables or batch files when an option is uninstalled.
         /// </summary>
         Uninstall,
+
+        /// <summary>
+        /// Starts before the option setup.
+        /// </summary>
+        Before,
+
+        /// <summary>
+        /// Starts after the option setup.
+        /// </summary>
+        After,
+
+        /// <summary>
+        /// Starts at the installation step given by the execution time.
+        /// </summary>
+        Startup,
     }
 }

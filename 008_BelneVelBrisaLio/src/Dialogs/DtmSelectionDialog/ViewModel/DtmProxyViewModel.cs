@@ -1,5 +1,6 @@
 using Syritia.Fdt.Container;
 using BelneVel.CoreUtil.ExtensionMethods;
+using BelneVel.CoreUtil.Windows;
 using System;
 using System.IO;
 using System.Linq;

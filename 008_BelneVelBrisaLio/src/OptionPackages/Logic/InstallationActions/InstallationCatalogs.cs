@@ -16,7 +16,6 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.InstallationActions
     using BelneVel.CoreUtil.IO.Compression.Zip;
     using BelneVel.CoreUtil.Logging;
     using BelneVel.Common.OptionPackage.Contracts;
-    using BelneVel.Common.ViewModelBase;
     using BelneVel.BrisaLio.Properties;
     using BelneVel.Common.OptionPackage;
     /// <summary>

@@ -4,6 +4,7 @@ using Syritia.ObjectStore.Model;
 using JetBrains.Annotations;
 using BelneVel.Atoms.Device;
 using BelneVel.AFApplicationCore;
+using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.Interfaces.FileDelete;
 using BelneVel.AtomsServices.Interfaces.FileManipulation;
 using BelneVel.AtomsServices.OptionHandling;

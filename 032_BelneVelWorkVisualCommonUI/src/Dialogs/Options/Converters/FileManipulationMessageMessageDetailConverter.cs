@@ -7,7 +7,6 @@ using System.Windows.Data;
 using BelneVel.AtomsServices.Interfaces.FileManipulation;
 using BelneVel.CoreUtil;
 using BelneVel.CoreUtil.ExtensionMethods;
-using BelneVel.MadaConfiguration;
 using BelneVel.WorkVisualCommonUI.Dialogs.Options.ViewModels;
 
 using UIResources = BelneVel.WorkVisualCommonUI.Properties.Resources;

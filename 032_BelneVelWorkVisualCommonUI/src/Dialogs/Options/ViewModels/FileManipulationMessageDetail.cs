@@ -1,5 +1,4 @@
 using Syritia.Components;
-using BelneVel.AtomsServices.OptionHandling.SimpleModification;
 using BelneVel.CoreUtil.Windows;
 
 namespace BelneVel.WorkVisualCommonUI.Dialogs.Options.ViewModels

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Input;
 
 using Syritia.Components;
-using Syritia.ObjectStore;
 
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.Interfaces.FileManipulation;
@@ -23,12 +22,6 @@ namespace BelneVel.WorkVisualCommonUI.Dialogs.Options.ViewModels
     /// </summary>
     public class FileManipulationsMessagesDialogViewModel
     {
-        public enum ManipulationType
-        {
-            FileManipulations,
-            FileUpdate
-        }
-
         public FileManipulationsMessagesDialogViewModel(ManipulationType manipulationType, IOptionDescription optionDescription, IEnumerable<FileManipulationError> errors, string logFilePath, FileManipulationActionType? actionType = null)
         {
             // This is checked before the switch, because the FileManipulations case reads

@@ -53,6 +53,21 @@ namespace BelneVel.Interfaces.ImportExportWizard
         /// <summary>
         /// There must be at least one device controller in the project.
         /// </summary>
-        HasAtLeastOneDeviceController
+        HasAtLeastOneDeviceController,
+
+        /// <summary>
+        /// The filter can start.
+        /// </summary>
+        Ok,
+
+        /// <summary>
+        /// The project holds no device controller the filter can work on.
+        /// </summary>
+        NoControllerFound,
+
+        /// <summary>
+        /// A safety configuration is already present.
+        /// </summary>
+        SafetyPresent
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 
 namespace BelneVel.Interfaces.Safety
 {
@@ -6,7 +7,7 @@ namespace BelneVel.Interfaces.Safety
     /// Safety settings of one axis. An axis can be a master with slaves or a slave of one master
     /// drive.
     /// </summary>
-    public interface ISafetyAxis
+    public interface ISafetyAxis : INotifyPropertyChanged
     {
         #region Properties
 

@@ -13,6 +13,11 @@ namespace BelneVel.AtomsServices.OptionHandling.Contracts.KopFileInformation
         /// <summary>
         /// Kop file builder
         /// </summary>
-        KopFileBuilder
+        KopFileBuilder,
+
+        /// <summary>
+        /// Engineering studio
+        /// </summary>
+        EngineeringStudio
     }
 }

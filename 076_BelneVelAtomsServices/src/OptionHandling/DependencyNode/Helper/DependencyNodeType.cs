@@ -26,6 +26,11 @@ namespace BelneVel.AtomsServices.OptionHandling.DependencyNode.Helper
         /// <summary>
         /// Option node.
         /// </summary>
-        Option = 8
+        Option = 8,
+
+        /// <summary>
+        /// A plain version folder: no dependency node marker in its name.
+        /// </summary>
+        VersionNode = Common
     }
 }

@@ -36,9 +36,9 @@ namespace BelneVel.SafetyConfig.Common.Descriptions.Model
         /// <param name="devDescriptionCrcArray">The device description crc array.</param>
         /// <param name="resDescriptionCrcArray">The resource description  crc array.</param>
         /// <exception cref="System.ArgumentNullException"><paramref name="vendor"/> is null.</exception>
-        internal DeviceDescription(VendorClass vendor, uint productID, uint revision,
-            string devDescriptionPath, string devDescrResPath, string suppLangs,
-            uint[] devDescriptionCrcArray, uint[] resDescriptionCrcArray)
+        internal DeviceDescription(VendorClass vendor, uint productID = 0, uint revision = 0,
+            string devDescriptionPath = null, string devDescrResPath = null, string suppLangs = null,
+            uint[] devDescriptionCrcArray = null, uint[] resDescriptionCrcArray = null)
         {
             // Vendor is required because IsDeviceType reads Vendor.Id without a null check.
             if (vendor == null)
@@ -207,7 +207,7 @@ namespace BelneVel.SafetyConfig.Common.Descriptions.Model
         /// <exception cref="ArgumentNullException">Given ID is null.</exception>
         /// <exception cref="SafetyConfigException">Parameter with given id is not of expected type.</exception>
         /// <returns>The parameter for the given unique ID.</returns>
-        public virtual IParameterInfo GetParameterById(string id, [CanBeNull]Type expectedType)
+        public virtual IParameterInfo GetParameterById(string id, [CanBeNull]Type expectedType = null)
         {
             // Empty IDs are also rejected with ArgumentNullException.
             if (string.IsNullOrEmpty(id))

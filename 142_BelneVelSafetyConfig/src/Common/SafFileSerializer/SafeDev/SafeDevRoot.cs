@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using BelneVel.CoreUtil.Contracts;
 using BelneVel.SafetyConfig.Common.SafeDevSaf;
 
 namespace BelneVel.SafetyConfig.Common.SafFileSerializer.SafeDev

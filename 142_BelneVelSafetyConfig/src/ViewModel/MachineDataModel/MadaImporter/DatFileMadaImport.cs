@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 
 using BelneVel.CoreUtil.Attributes;
 using BelneVel.SafetyConfig.Common;
-using BelneVel.SafetyConfig.Common.SCHelpers;
+using static BelneVel.SafetyConfig.Common.SCHelpers;
 using BelneVel.SafetyConfig.ViewModel.MachineDataModel.MadaComparer;
 
 namespace BelneVel.SafetyConfig.ViewModel.MachineDataModel.MadaImporter

@@ -1,18 +1,12 @@
 using System;
-using BelneVel.Atoms.Common;
 using BelneVel.Atoms.Device;
-using BelneVel.Common.ViewModelBase;
 using BelneVel.SafetyConfig.Common.BusConfiguration;
-using BelneVel.SafetyConfig.Diagnosis;
 using BelneVel.SafetyConfig.Interfaces;
 using BelneVel.SafetyConfig.MachineData;
 using BelneVel.SafetyConfig.Repositories;
 using BelneVel.SafetyConfig.SafeGridParameters;
 using BelneVel.SafetyConfig.SafetyProducts;
-using BelneVel.SafetyConfig.ViewModel.Diagnosis;
 using BelneVel.SafetyConfig.ViewModel.Interfaces;
-using BelneVel.SafetyConfig.ViewModel.PlausibilityCheck.Validity.Parameter;
-using BelneVel.SafetyConfig.ViewModel.PlausibilityCheck.Validity.Parameter.InvalidDataValues;
 using BelneVel.SafetyConfig.ViewModel.SpaceMonitoringModel;
 
 namespace BelneVel.SafetyConfig.ViewModel.PlausibilityCheck.Factory

@@ -383,7 +383,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.DeviceControllerToC
             }
             else if (wovController.ControllerType != null && wovController.ControllerType.StartsWith("V", StringComparison.InvariantCultureIgnoreCase))
             {
-                return FirmwareType.KSS;
+                return FirmwareType.Kss;
             }
 
             return FirmwareType.WSCT;

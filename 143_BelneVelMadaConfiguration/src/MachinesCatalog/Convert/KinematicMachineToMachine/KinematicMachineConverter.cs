@@ -188,7 +188,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToM
     public static LinearUnitConfiguration ToLinearUnitConfiguration(this IKinematicMachine wovMachine)
     {
       var wovProperties = new ExternalKinematicMachineParameters(wovMachine.GetPropertiesAccessor(),
-        DummyRightsManager.Instance);
+        DummyRightsManager.Instance, null);
       var unitConfiguration = new LinearUnitConfiguration();
       if (wovProperties.Pedestal.Exists)
       {
@@ -222,7 +222,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToM
     /// <returns>LinearUnitMetadata object.</returns>
     public static LinearUnitMetadata ToLinearUnitMetadata(this IKinematicMachine wovMachine)
     {
-      var wovMetadata = new LinearUnitConfigurationProposal(wovMachine.GetPropertiesAccessor(), DummyRightsManager.Instance);
+      var wovMetadata = new LinearUnitConfigurationProposal(wovMachine.GetPropertiesAccessor(), DummyRightsManager.Instance, null);
       var metadata = new LinearUnitMetadata
       {
         CarriageWeight = wovMetadata.CarriageWeight.ToNullableDoubleValue(),
@@ -332,7 +332,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToM
         RequiredIntermediateCircuitVoltage = wovMachineProperties.RequiredIntermediateCircuitVoltage.ToNullableValue(),
         SupplyType = wovMachineProperties.SupplyType.ToNullableValue()
       };
-      var repository = wovMachine.GetService<IObjectStore>().GetExternalFilesRepository(wovMachine);
+      var repository = ExternalFilesUtilities.GetExternalFilesRepository(wovMachine.GetService<IObjectStore>(), wovMachine);
       if (wovMachineProperties.SupplyFileName.Exists)
       {
         // Supply files are looked up in the SupplyServo folder of the machine's external file
@@ -573,13 +573,13 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToM
       // machines with fewer groups keep UNKNOWN or default values.
       if (wovMachine.KinematicNodeGroups.Count >= 1)
       {
-        var nodeGroupParameters = new KinematicNodeGroupParametersKrc(wovMachine.KinematicNodeGroups[0].GetPropertiesAccessor(), DummyRightsManager.Instance);
+        var nodeGroupParameters = new KinematicNodeGroupParametersKrc(wovMachine.KinematicNodeGroups[0].GetPropertiesAccessor(), DummyRightsManager.Instance, null);
         properties.MainAxisModelType = nodeGroupParameters.MainAxisModel.ToMainAxisModelType();
       }
 
       if (wovMachine.KinematicNodeGroups.Count >= 2)
       {
-        var nodeGroupParameters = new KinematicNodeGroupParametersKrc(wovMachine.KinematicNodeGroups[1].GetPropertiesAccessor(), DummyRightsManager.Instance);
+        var nodeGroupParameters = new KinematicNodeGroupParametersKrc(wovMachine.KinematicNodeGroups[1].GetPropertiesAccessor(), DummyRightsManager.Instance, null);
         properties.WristAxisModelType = nodeGroupParameters.WristAxisModel.ToWristAxisModelType();
       }
 
@@ -897,7 +897,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToM
         case BelneVel.MadaConfiguration.KrcTypes.BoxMode.Outside:
           return BoxMode.Outside;
         case BelneVel.MadaConfiguration.KrcTypes.BoxMode.InsideSop:
-          return BoxMode.InsideSop;
+          return BoxMode.InsideStop;
         // The source member InsideSop maps to InsideSop, and OutsideStop maps to OutsideStop.
         case BelneVel.MadaConfiguration.KrcTypes.BoxMode.OutsideStop:
           return BoxMode.OutsideStop;
@@ -991,7 +991,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToM
         case BelneVel.MadaConfiguration.KrcTypes.KinematicClass.NONE:
           return KinematicClass.None;
         case BelneVel.MadaConfiguration.KrcTypes.KinematicClass.DELTA_KIN:
-          return KinematicClass.DeltaKin;
+          return KinematicClass.Delta;
         default:
           throw new ArgumentOutOfRangeException(nameof(kinematicClass), kinematicClass, null);
       }

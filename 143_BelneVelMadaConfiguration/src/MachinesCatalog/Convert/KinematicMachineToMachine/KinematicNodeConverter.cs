@@ -111,7 +111,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToM
 
       return new AxisCoupling
       {
-        CouplingAxisNumber = ((IKinematicNode)connection.Sink).GetIndex(),
+        CouplingAxisNumber = ((IKinematicNode)connection.Sink).GetIndex(IndexScope.Machine),
         CouplingFactor = fraction
       };
     }
@@ -291,7 +291,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToM
 
       var axis = new Axis
       {
-        Number = wovKinematicNode.GetIndex(),
+        Number = wovKinematicNode.GetIndex(IndexScope.Machine),
         MasterDrive = wovKinematicNode.MasterDrive.ToDrive(filesCatalogBuilder),
         Properties = wovKinematicNode.ToAxisProperties()
       };
@@ -407,7 +407,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToM
     /// </summary>
     public static IKinematicNodeParametersKrc GetNodeParameters(this IKinematicNode wovKinematicNode)
     {
-      return new KinematicNodeParametersKrc(wovKinematicNode, wovKinematicNode.GetPropertiesAccessor(), DummyRightsManager.Instance);
+      return new KinematicNodeParametersKrc(wovKinematicNode, wovKinematicNode.GetPropertiesAccessor(), DummyRightsManager.Instance, null);
     }
 
     /// <summary>

@@ -99,7 +99,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
       ImageItem imageItem = this.GetMachineIcon(machine);
       if (imageItem != null && imageItem.Image != null)
       {
-        kinematicMachine.Image = imageItem.Image;
+        kinematicMachine.Image = imageItem;
       }
 
       // The order matters: base and product data first, then the Mada import, and access rights
@@ -265,13 +265,13 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
       var properties = kinematicMachine.PropertiesRoot;
       if (machineVariantCommon.PreferredRdc != null)
       {
-        properties.CreateProperty("PreferredRdc", machineVariantCommon.PreferredRdc);
+        BelneVel.Atoms.PropertiesNodeExtensions.CreateProperty(properties, "PreferredRdc", machineVariantCommon.PreferredRdc);
       }
 
       // A null or empty list creates no property.
       if ((machineVariantCommon.AdditionalComponents?.Any() ?? false))
       {
-        properties.CreateProperty("AdditionalComponents", machineVariantCommon.AdditionalComponents.ToArray());
+        BelneVel.Atoms.PropertiesNodeExtensions.CreateProperty(properties, "AdditionalComponents", machineVariantCommon.AdditionalComponents.ToArray());
       }
     }
 

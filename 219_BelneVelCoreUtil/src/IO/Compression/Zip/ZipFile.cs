@@ -138,6 +138,32 @@ namespace BelneVel.CoreUtil.IO.Compression.Zip
             }
         }
 
+        /// <summary>
+        /// Adds a file, or a directory tree, under the given archive directory (the root when empty).
+        /// </summary>
+        public void AddItem(string fileOrDirectoryName, string directoryPathInArchive)
+        {
+            if (Directory.Exists(fileOrDirectoryName))
+            {
+                this.AddDirectory(fileOrDirectoryName, directoryPathInArchive);
+            }
+            else
+            {
+                this.AddFile(fileOrDirectoryName, directoryPathInArchive);
+            }
+        }
+
+        /// <summary>
+        /// The entries whose path (or, for a selection without a folder, whose file name) matches the
+        /// selection: a name or a * / ? pattern, optionally in single quotes.
+        /// </summary>
+        public ICollection<ZipEntry> SelectEntries(string selectionCriteria)
+        {
+            var selection = Normalize(selectionCriteria.Trim().Trim('\''));
+            var pattern = new System.Text.RegularExpressions.Regex("^" + System.Text.RegularExpressions.Regex.Escape(selection).Replace(@"\*", ".*").Replace(@"\?", ".") + "$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            return this.entries.Where(e => pattern.IsMatch(selection.Contains("/") ? e.FileName : System.IO.Path.GetFileName(e.FileName))).ToList();
+        }
+
         public ZipEntry AddDirectoryByName(string directoryNameInArchive)
         {
             return this.AddEntry(Normalize(directoryNameInArchive).TrimEnd('/') + "/", new byte[0]);

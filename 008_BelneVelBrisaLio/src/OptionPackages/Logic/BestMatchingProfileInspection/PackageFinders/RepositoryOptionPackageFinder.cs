@@ -37,10 +37,10 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.BestMatchingProfileInspection.P
         public int Ordinal => 2;
 
         /// <inheritdoc />
-        public OptionPackageFinder.PackagePlace Source => OptionPackageFinder.PackagePlace.RepositoryOrUsb;
+        public PackagePlace Source => PackagePlace.RepositoryOrUsb;
 
         /// <inheritdoc />
-        public async Task<OptionPackageFinder.PackageFindResult> FindPackage(OptionPackageInfo optionPackageInfo, CancellationToken cancellationToken)
+        public async Task<PackageFindResult> FindPackage(OptionPackageInfo optionPackageInfo, CancellationToken cancellationToken)
         {
             if (optionPackageInfo == null)
             {

@@ -3,7 +3,6 @@ using JetBrains.Annotations;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.DeploymentPackage.OptionPackage.OptionProfile;
 using BelneVel.DeploymentPackage.OptionPackage.RepositoryManagement;
-using BelneVel.DeploymentPackage.SolutionScan;
 using System;
 
 namespace BelneVel.BrisaLio.OptionPackages.Logic.BestMatchingProfileInspection.ProfilesOnDemand

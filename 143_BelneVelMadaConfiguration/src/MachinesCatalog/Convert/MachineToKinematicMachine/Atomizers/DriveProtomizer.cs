@@ -24,7 +24,7 @@ internal class DriveProtomizer : MadaAtomizer
 
     public DriveProtomizer(IEnvironmentContext environmentContext, IParametersFactory parametersFactory,
         Drive protoDrive, IFilesCatalog filesCatalog)
-        : base(environmentContext, parametersFactory: parametersFactory)
+        : base(environmentContext, null, null, parametersFactory: parametersFactory)
     {
         this.protoDrive = protoDrive;
         this.filesCatalog = filesCatalog;

@@ -562,7 +562,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
 
             if (this.protoMachineVariant.DynamicTransformation != null)
             {               
-                this.Machine.PropertiesRoot.CreateProperty(@"Mada\Model\DynamicTransformation", this.protoMachineVariant.DynamicTransformation.ToByteString().ToBase64());
+                BelneVel.Atoms.PropertiesNodeExtensions.CreateProperty(this.Machine.PropertiesRoot, @"Mada\Model\DynamicTransformation", this.protoMachineVariant.DynamicTransformation.ToByteString().ToBase64());
             }
 
             kinematicMachineParameters.BrkDelEx.SetValueIfHasValue(
@@ -728,7 +728,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
             {
                 var mountingOptions = basicInfo.Get<MachineMontageVariantsInfo>("MachineMontageVariants");
                 kinematicMachineParameters.MachineMontageVariants.SetValueIfHasValue(
-                    this.EnvironmentContext,
+                    EnvironmentContext,
                     mountingOptions);
             }
 
@@ -793,31 +793,31 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
 
             if (this.protoMachineVariant.Transformation != null)
             {
-                this.Machine.PropertiesRoot.CreateProperty(@"Mada\Model\Transformation", this.protoMachineVariant.Transformation.ToByteString().ToBase64());
+                BelneVel.Atoms.PropertiesNodeExtensions.CreateProperty(this.Machine.PropertiesRoot, @"Mada\Model\Transformation", this.protoMachineVariant.Transformation.ToByteString().ToBase64());
             }
 
             var eko = this.protoMachineVariant.RobotProperties?.EkoProperties;
             if (eko != null)
             {
-                this.Machine.PropertiesRoot.CreateProperty(@"Mada\Model\Eko", eko.ToByteString().ToBase64());
+                BelneVel.Atoms.PropertiesNodeExtensions.CreateProperty(this.Machine.PropertiesRoot, @"Mada\Model\Eko", eko.ToByteString().ToBase64());
             }
 
             var motionModes = this.protoMachineVariant.RobotProperties?.MotionModes;
             if (motionModes != null)
             {
-                this.Machine.PropertiesRoot.CreateProperty(@"Mada\Model\MotionModes", motionModes.ToByteString().ToBase64());
+                BelneVel.Atoms.PropertiesNodeExtensions.CreateProperty(this.Machine.PropertiesRoot, @"Mada\Model\MotionModes", motionModes.ToByteString().ToBase64());
             }
 
             var counterbalancingType = this.protoMachineVariant.RobotProperties?.CounterbalancingType;
             if (counterbalancingType.HasValue)
             {
-                this.Machine.PropertiesRoot.CreateProperty(@"Mada\Model\CounterbalancingType", counterbalancingType.ToString());
+                BelneVel.Atoms.PropertiesNodeExtensions.CreateProperty(this.Machine.PropertiesRoot, @"Mada\Model\CounterbalancingType", counterbalancingType.ToString());
             }
 
             var defaultFlangeLoadData = this.protoMachineVariant.RobotProperties?.DefaultFlangeLoadData;
             if (defaultFlangeLoadData != null)
             {
-                this.Machine.PropertiesRoot.CreateProperty(@"Mada\Model\DefaultFlangeLoadData", defaultFlangeLoadData.ToByteString().ToBase64());
+                BelneVel.Atoms.PropertiesNodeExtensions.CreateProperty(this.Machine.PropertiesRoot, @"Mada\Model\DefaultFlangeLoadData", defaultFlangeLoadData.ToByteString().ToBase64());
 
                 var defaultEndNode = this.Machine.DefaultEndNode();
 
@@ -830,7 +830,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
             var staticRigidBody = this.protoMachineVariant.RobotProperties?.StaticRigidBody;
             if (staticRigidBody != null)
             {
-                this.Machine.PropertiesRoot.CreateProperty(@"Mada\Model\StaticRigidBody", staticRigidBody.ToByteString().ToBase64());
+                BelneVel.Atoms.PropertiesNodeExtensions.CreateProperty(this.Machine.PropertiesRoot, @"Mada\Model\StaticRigidBody", staticRigidBody.ToByteString().ToBase64());
             }
 
             // The structure is added only after all axis nodes, groups and couplings exist, and
@@ -865,7 +865,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
             if (this.protoMachineVariant.RobotProperties?.DhParameters != null)
             {
                 kinematicMachineParameters.DenavitHartenbergParameters.SetValue(
-                    this.EnvironmentContext,
+                    EnvironmentContext,
                     this.protoMachineVariant.RobotProperties.DhParameters.ToByteString().ToBase64());
             }
 
@@ -1223,7 +1223,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
 
             // Workspace names start at "Workspace1" and follow the catalog order.
             var workspaceCount = 0;
-            foreach (AxesWorkspace workspace in this.protoMachineVariant.RobotProperties.AxesWorkspaces)
+            foreach (Landalia.MachineConfig.Model.AxesWorkspace workspace in this.protoMachineVariant.RobotProperties.AxesWorkspaces)
             {
                 IAxesWorkspace workspaceParameter = parameters.AxesWorkspaces.AddNew(
                     string.Format("Workspace{0}", ++workspaceCount));

@@ -120,7 +120,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
         KinematicNode.PropertiesRoot.CreateProperty("Mada\\Model\\MotionModes", motionModes.ToByteString().ToBase64());
       }
 
-      nodeParameters.DecouplingPossible.SetValueIfHasValue(this.EnvironmentContext, false);
+      nodeParameters.DecouplingPossible.SetValueIfHasValue(EnvironmentContext, false);
 
       // The drive index is always 1 because only the master drive is created.
       mergedContextInfo.Add("DriveIndex", 1);
@@ -129,13 +129,13 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
       // AxisNumber as the drive id used when the motor has no id.
       CreateDrives(protoAxis, axisNumber, mergedContextInfo);
 
-      nodeParameters.PositionTrackerRequired.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.PositionTrackerRequired);
-      nodeParameters.ForwardMastering.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.ForwardMastering);
-      nodeParameters.DriveSide.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.DriveSide);
-      nodeParameters.VelocityEcoReduction.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.VelocityReductionEcoMode);
-      nodeParameters.AccelerationEcoReduction.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.AccelerationReductionEcoMode);
-      nodeParameters.ModelControlled.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.ModelControlled);
-      nodeParameters.SensorSimulation.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.SensorSimulation);
+      nodeParameters.PositionTrackerRequired.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.PositionTrackerRequired);
+      nodeParameters.ForwardMastering.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.ForwardMastering);
+      nodeParameters.DriveSide.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.DriveSide);
+      nodeParameters.VelocityEcoReduction.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.VelocityReductionEcoMode);
+      nodeParameters.AccelerationEcoReduction.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.AccelerationReductionEcoMode);
+      nodeParameters.ModelControlled.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.ModelControlled);
+      nodeParameters.SensorSimulation.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.SensorSimulation);
 
       // Missing Available or Offset default to the type default, and missing IsLinear means not
       // linear.
@@ -175,7 +175,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
       // a drive already owned by this node.
       KinematicNode.MasterDrive = drive;
 
-      DriveProtomizer protomizer = new DriveProtomizer(this.EnvironmentContext, ParametersFactory, protoAxis.MasterDrive, filesCatalog)
+      DriveProtomizer protomizer = new DriveProtomizer(EnvironmentContext, ParametersFactory, protoAxis.MasterDrive, filesCatalog)
       {
         ObjectStoreConnector = ObjectStoreConnector,
         AccessRightsManager = AccessRightsManager,
@@ -200,12 +200,12 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
         // once per machine; invariant formatting keeps the decimal point independent of the
         // current culture.
         var value = protoAxis.BrakeTest.SafetyFactor.Value.ToString(System.Globalization.NumberFormatInfo.InvariantInfo);
-        this.ParametersFactory.GetParameters<IKinematicMachineParametersKrc>(this.KinematicNode.KinematicMachine, this.EnvironmentContext).BrakeTestMaxSafetyFactor.SetValueIfHasValue(this.EnvironmentContext, value);
+        this.ParametersFactory.GetParameters<IKinematicMachineParametersKrc>(this.KinematicNode.KinematicMachine, EnvironmentContext).BrakeTestMaxSafetyFactor.SetValueIfHasValue(EnvironmentContext, value);
       }
 
-      parameters.BrakeTestAxisVel.SetValueIfHasValue(this.EnvironmentContext, brakeTestAxisVel);
-      parameters.BrakeTestTravAngle.SetValueIfHasValue(this.EnvironmentContext, brakeTestTravAngle);
-      parameters.BrakeTestActivated.SetValueIfHasValue(this.EnvironmentContext, brakeTestActivated);
+      parameters.BrakeTestAxisVel.SetValueIfHasValue(EnvironmentContext, brakeTestAxisVel);
+      parameters.BrakeTestTravAngle.SetValueIfHasValue(EnvironmentContext, brakeTestTravAngle);
+      parameters.BrakeTestActivated.SetValueIfHasValue(EnvironmentContext, brakeTestActivated);
     }
 
     private void ImportDefaultLoadData(Axis protoAxis)
@@ -226,7 +226,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
       }
 
       // Convert to persistent xml string
-      AxisElement axisElement = protoAxis.DynamicData.ToAxisElement();
+      AxisElement axisElement = protoAxis.DynamicData.ToAxisElement(protoAxis.Number);
       // The dynamic data is kept as the string form of the axis element.
       nodeParameters.DynamicModelData.SetValueIfHasValue(EnvironmentContext, axisElement.ToString());
     }
@@ -244,39 +244,39 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
       }
 
       // Interpolator
-      kinematicNodeParametersKrc.Interpolator.SetValueIfHasValue(this.EnvironmentContext, "KRC");
+      kinematicNodeParametersKrc.Interpolator.SetValueIfHasValue(EnvironmentContext, "KRC");
 
       // Tool axis is the last one
       bool isToolAxis = axisIndex == axisCount - 1;
 
-      kinematicNodeParametersKrc.AxisType.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.AxisType.ToAtomsAxisType());
-      kinematicNodeParametersKrc.AdjustmentVelocity.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.MasteringVelocity);
-      kinematicNodeParametersKrc.MaximumAdjustmentDistance.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.MaximumMasteringDistance);
-      kinematicNodeParametersKrc.StandstillVelocityTolerance.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.StandstillVelocityTolerance);
-      kinematicNodeParametersKrc.PositioningTime.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.PositioningTime);
-      kinematicNodeParametersKrc.VelocityCpInT1.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.VelocityCpInT1);
-      kinematicNodeParametersKrc.VelMotMon.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.VelMotMon);
-      kinematicNodeParametersKrc.RotationSpeedLimit.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.RotationSpeedLimit);
-      kinematicNodeParametersKrc.JerkMa.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.MaximumJerk);
-      kinematicNodeParametersKrc.StepDistance.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.StepDistance);
-      kinematicNodeParametersKrc.AxisJerk.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.AxisJerk);
-      kinematicNodeParametersKrc.MotorAxisGearRatio.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.MotorAxisGearRatio.ToAtomsFraction());
-      kinematicNodeParametersKrc.RedAccAxc.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.RedAccAxc);
-      kinematicNodeParametersKrc.RedAccEmx.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.RedAccEmx);
-      kinematicNodeParametersKrc.ReducedAccelerationOverride.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.ReducedAccelerationOverride);
-      kinematicNodeParametersKrc.RedVelAxc.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.RedVelAxc);
-      kinematicNodeParametersKrc.ApoDistancePtp.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.ApoDistancePtp);
-      kinematicNodeParametersKrc.PositioningWindow.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.PositioningWindow);
-      kinematicNodeParametersKrc.NominalVelocity.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.NominalVelocity);
-      kinematicNodeParametersKrc.Mames.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.Mames);
+      kinematicNodeParametersKrc.AxisType.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.AxisType.ToAtomsAxisType());
+      kinematicNodeParametersKrc.AdjustmentVelocity.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.MasteringVelocity);
+      kinematicNodeParametersKrc.MaximumAdjustmentDistance.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.MaximumMasteringDistance);
+      kinematicNodeParametersKrc.StandstillVelocityTolerance.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.StandstillVelocityTolerance);
+      kinematicNodeParametersKrc.PositioningTime.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.PositioningTime);
+      kinematicNodeParametersKrc.VelocityCpInT1.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.VelocityCpInT1);
+      kinematicNodeParametersKrc.VelMotMon.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.VelMotMon);
+      kinematicNodeParametersKrc.RotationSpeedLimit.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.RotationSpeedLimit);
+      kinematicNodeParametersKrc.JerkMa.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.MaximumJerk);
+      kinematicNodeParametersKrc.StepDistance.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.StepDistance);
+      kinematicNodeParametersKrc.AxisJerk.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.AxisJerk);
+      kinematicNodeParametersKrc.MotorAxisGearRatio.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.MotorAxisGearRatio.ToAtomsFraction());
+      kinematicNodeParametersKrc.RedAccAxc.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.RedAccAxc);
+      kinematicNodeParametersKrc.RedAccEmx.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.RedAccEmx);
+      kinematicNodeParametersKrc.ReducedAccelerationOverride.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.ReducedAccelerationOverride);
+      kinematicNodeParametersKrc.RedVelAxc.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.RedVelAxc);
+      kinematicNodeParametersKrc.ApoDistancePtp.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.ApoDistancePtp);
+      kinematicNodeParametersKrc.PositioningWindow.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.PositioningWindow);
+      kinematicNodeParametersKrc.NominalVelocity.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.NominalVelocity);
+      kinematicNodeParametersKrc.Mames.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.Mames);
       // A missing bounds or limit message passes null, which is handed to SetValueIfHasValue as
       // is.
-      kinematicNodeParametersKrc.SoftwareBoundLower.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.SoftwareBounds?.Lower);
-      kinematicNodeParametersKrc.SoftwareBoundUpper.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.SoftwareBounds?.Upper);
-      kinematicNodeParametersKrc.RotationLimitLower.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.RotationLimit?.Lower);
-      kinematicNodeParametersKrc.RotationLimitUpper.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.RotationLimit?.Upper);
-      kinematicNodeParametersKrc.AxisDirection.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.AxisDirection.ToAtomsAxisDirection());
-      kinematicNodeParametersKrc.MasteringDirection.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.MasteringDirection.ToAtomsCalibrationDirection());
+      kinematicNodeParametersKrc.SoftwareBoundLower.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.SoftwareBounds?.Lower);
+      kinematicNodeParametersKrc.SoftwareBoundUpper.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.SoftwareBounds?.Upper);
+      kinematicNodeParametersKrc.RotationLimitLower.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.RotationLimit?.Lower);
+      kinematicNodeParametersKrc.RotationLimitUpper.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.RotationLimit?.Upper);
+      kinematicNodeParametersKrc.AxisDirection.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.AxisDirection.ToAtomsAxisDirection());
+      kinematicNodeParametersKrc.MasteringDirection.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.MasteringDirection.ToAtomsCalibrationDirection());
 
       kinematicNodeParametersKrc.Interpolator.AddMetaData("ViewModelType", "InterpolatorParameterViewModel");
       kinematicNodeParametersKrc.MotorAxisGearRatio.AddMetaData("Group", "AxisParameters");
@@ -288,7 +288,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
       kinematicNodeParametersKrc.Mames.AddMetaData("Group", "AxisParameters");
       kinematicNodeParametersKrc.AxisDirection.AddMetaData("Group", "AxisParameters");
 
-      kinematicNodeParametersKrc.MaximumSpeedFactor.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.MaximumSpeedFactor);
+      kinematicNodeParametersKrc.MaximumSpeedFactor.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.MaximumSpeedFactor);
 
       // Only the last axis of this vendor's machines shows its axis type in the axis parameter
       // group.
@@ -302,19 +302,19 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
       if (this.protoMachineVariant.IsRobot())
       {
         // Robot specific parameters
-        kinematicNodeParametersKrc.InterpolatorSimulation.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.InterpolatorSimulation);
-        kinematicNodeParametersKrc.JoggingPossible.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.JoggingPossible);
-        kinematicNodeParametersKrc.EmergencyStopGearTorque.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.EmergencyStopGearTorque);
-        kinematicNodeParametersKrc.MasteringSequence.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.MasteringSequence);
+        kinematicNodeParametersKrc.InterpolatorSimulation.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.InterpolatorSimulation);
+        kinematicNodeParametersKrc.JoggingPossible.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.JoggingPossible);
+        kinematicNodeParametersKrc.EmergencyStopGearTorque.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.EmergencyStopGearTorque);
+        kinematicNodeParametersKrc.MasteringSequence.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.MasteringSequence);
       }
       else
       {
         // Machine specific parameters
-        kinematicNodeParametersKrc.MoveAsynchronously.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.MoveAsynchronously);
-        kinematicNodeParametersKrc.AsyncT1Fast.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.AsyncT1Fast);
+        kinematicNodeParametersKrc.MoveAsynchronously.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.MoveAsynchronously);
+        kinematicNodeParametersKrc.AsyncT1Fast.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.AsyncT1Fast);
         // ModelControlled is set here for machines and again for every axis after the drive is
         // created, so the later call decides the final value.
-        kinematicNodeParametersKrc.ModelControlled.SetValueIfHasValue(this.EnvironmentContext, protoAxis.Properties.ModelControlled);
+        kinematicNodeParametersKrc.ModelControlled.SetValueIfHasValue(EnvironmentContext, protoAxis.Properties.ModelControlled);
       }
 
       // Set the HomePositions of the axis.
@@ -362,7 +362,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
         // Rights are applied to the whole list node on every pass; repeating it six times gives
         // the same result as once, but it must follow AddNew so the new entry exists under the
         // node being secured.
-        this.AccessRightsManager.SetAccessRightsForTools(kinematicNodeParametersKrc.HomePositions.GetListNode(), this.WovAndCatalogEditorWriteAccess);
+        this.AccessRightsManager.SetAccessRightsForTools(kinematicNodeParametersKrc.HomePositions.GetListNode(), WovAndCatalogEditorWriteAccess);
 
         // AddNew is checked only after the rights call above, so a null result still leaves the
         // list node's rights changed before the exception.
@@ -374,8 +374,8 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
             kinematicNodeParametersKrc));
         }
 
-        destHomePosition.Position.SetValueIfHasValue(this.EnvironmentContext, protoHomePositions[index].Position);
-        destHomePosition.Tolerance.SetValueIfHasValue(this.EnvironmentContext, protoHomePositions[index].Tolerance);
+        destHomePosition.Position.SetValueIfHasValue(EnvironmentContext, protoHomePositions[index].Position);
+        destHomePosition.Tolerance.SetValueIfHasValue(EnvironmentContext, protoHomePositions[index].Tolerance);
       }
     }
 

@@ -82,9 +82,9 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
         private void SetAccessRightsForThisMotor()
         {
             // All rights on, none off, for each of the three tools.
-            AccessRightsManager.SetAccessRightsForTool(Motor, KnownTools.SmartHMI, AccessRights.AccessRights.AllRightsOn, AccessRights.AccessRights.AllRightsOff);
-            AccessRightsManager.SetAccessRightsForTool(Motor, KnownTools.WorkVisual, AccessRights.AccessRights.AllRightsOn, AccessRights.AccessRights.AllRightsOff);
-            AccessRightsManager.SetAccessRightsForTool(Motor, KnownTools.CatalogEditor, AccessRights.AccessRights.AllRightsOn, AccessRights.AccessRights.AllRightsOff);
+            AccessRightsManager.SetAccessRightsForTool(Motor, KnownTools.SmartHMI, AccessRights.AllRightsOn, AccessRights.AllRightsOff);
+            AccessRightsManager.SetAccessRightsForTool(Motor, KnownTools.WorkVisual, AccessRights.AllRightsOn, AccessRights.AllRightsOff);
+            AccessRightsManager.SetAccessRightsForTool(Motor, KnownTools.CatalogEditor, AccessRights.AllRightsOn, AccessRights.AllRightsOff);
         }
 
         private void SetMotorExpressionData(MotorServoData protoMotorServoData, IMotorExpression motorExpression)

@@ -149,7 +149,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
                     return BoxMode.Inside;
                 case Landalia.MachineConfig.Model.BoxMode.Outside:
                     return BoxMode.Outside;
-                case Landalia.MachineConfig.Model.BoxMode.InsideSop:
+                case Landalia.MachineConfig.Model.BoxMode.InsideStop:
                     return BoxMode.InsideSop;
                 case Landalia.MachineConfig.Model.BoxMode.OutsideStop:
                     return BoxMode.OutsideStop;
@@ -223,7 +223,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
                 case Landalia.MachineConfig.Model.ControlParameter.Unspecified:
                 case Landalia.MachineConfig.Model.ControlParameter.Standard:
                     return ControlParameterEnumKrc.STANDARD;
-                case Landalia.MachineConfig.Model.ControlParameter.ModelBased:
+                case Landalia.MachineConfig.Model.ControlParameter.Model:
                     return ControlParameterEnumKrc.MODEL;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(controlParameter), controlParameter, null);
@@ -319,9 +319,9 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
                 case IndividualMames.None:
                 case IndividualMames.None2:
                     return KrcTypes.IndividualMames.NONE;
-                case IndividualMames.RDC:
+                case IndividualMames.Rdc:
                     return KrcTypes.IndividualMames.RDC;
-                case IndividualMames.HD:
+                case IndividualMames.Hd:
                     return KrcTypes.IndividualMames.HD;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(individualMames), individualMames, null);
@@ -332,15 +332,15 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
         {
             switch (kinematicClass)
             {
-                case Landalia.MachineConfig.Model.KinematicClass.STANDARD:
+                case Landalia.MachineConfig.Model.KinematicClass.Standard:
                     return KinematicClass.STANDARD;
-                case Landalia.MachineConfig.Model.KinematicClass.SPECIAL:
+                case Landalia.MachineConfig.Model.KinematicClass.Special:
                     return KinematicClass.SPECIAL;
-                case Landalia.MachineConfig.Model.KinematicClass.TEST:
+                case Landalia.MachineConfig.Model.KinematicClass.Test:
                     return KinematicClass.TEST;
-                case Landalia.MachineConfig.Model.KinematicClass.DELTA_KIN:
+                case Landalia.MachineConfig.Model.KinematicClass.Delta:
                     return KinematicClass.DELTA_KIN;
-                case Landalia.MachineConfig.Model.KinematicClass.NONE:
+                case Landalia.MachineConfig.Model.KinematicClass.None:
                 case Landalia.MachineConfig.Model.KinematicClass.NONE_X:
                     return KinematicClass.NONE;
                 default:

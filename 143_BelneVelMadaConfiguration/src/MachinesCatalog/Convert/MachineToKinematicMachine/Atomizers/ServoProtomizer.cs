@@ -77,9 +77,9 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
         private void SetAccessRightsForThisServo()
         {
             // All rights on, none off, for each of the three tools.
-            AccessRightsManager.SetAccessRightsForTool(Servo, KnownTools.SmartHMI, AccessRights.AccessRights.AllRightsOn, AccessRights.AccessRights.AllRightsOff);
-            AccessRightsManager.SetAccessRightsForTool(Servo, KnownTools.WorkVisual, AccessRights.AccessRights.AllRightsOn, AccessRights.AccessRights.AllRightsOff);
-            AccessRightsManager.SetAccessRightsForTool(Servo, KnownTools.CatalogEditor, AccessRights.AccessRights.AllRightsOn, AccessRights.AccessRights.AllRightsOff);
+            AccessRightsManager.SetAccessRightsForTool(Servo, KnownTools.SmartHMI, AccessRights.AllRightsOn, AccessRights.AllRightsOff);
+            AccessRightsManager.SetAccessRightsForTool(Servo, KnownTools.WorkVisual, AccessRights.AllRightsOn, AccessRights.AllRightsOff);
+            AccessRightsManager.SetAccessRightsForTool(Servo, KnownTools.CatalogEditor, AccessRights.AllRightsOn, AccessRights.AllRightsOff);
         }
 
         private void SetServoExpressionData(MotorServoData protoMotorServoData, IServoExpression servoExpression)

@@ -1,0 +1,9 @@
+namespace Syritia.Fdt.Container
+{
+    /// <summary>
+    /// A channel of a DTM: the parent node that devices on a bus are added to.
+    /// </summary>
+    public interface IFdtChannelProxy : IProjectNode
+    {
+    }
+}

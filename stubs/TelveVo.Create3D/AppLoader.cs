@@ -1,0 +1,27 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.IO;
+using System.Reflection;
+
+namespace TelveVo.Create3D
+{
+    /// <summary>Loads add-on assemblies into the host and holds the parts it exports.</summary>
+    public class AppLoader
+    {
+        private readonly CompositionContainer container = new CompositionContainer();
+
+        public static AppLoader Instance { get; } = new AppLoader();
+
+        public void AddExportedValue<T>(T value)
+        {
+            container.ComposeExportedValue(value);
+        }
+
+        /// <summary>Loads the assembly at the given path relative to <see cref="PathUtility.BaseDirectory"/>.</summary>
+        public Assembly LoadUserAssembly(object logger, string relativePath)
+        {
+            return Assembly.LoadFrom(Path.Combine(PathUtility.BaseDirectory, relativePath));
+        }
+    }
+}

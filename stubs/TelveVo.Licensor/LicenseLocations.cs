@@ -1,0 +1,13 @@
+// Stand-in for the 3D host licensing API (the host program and its licence server are not available here): only the members this code calls.
+using System;
+
+namespace TelveVo.Licensor
+{
+    [Flags]
+    public enum LicenseLocations
+    {
+        Client = 1,
+        Server = 2,
+        All = Client | Server,
+    }
+}

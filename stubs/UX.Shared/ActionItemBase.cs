@@ -1,0 +1,33 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using System;
+
+namespace TelveVo.UX.Shared
+{
+    /// <summary>A ribbon command without parameter; derived classes set canExecute and override Execute.</summary>
+    public abstract class ActionItem : BaseActionItem, IActionItem
+    {
+        protected Func<bool> canExecute;
+
+        protected ActionItem(string id, string content, string icon, string shortcut, string controlType, bool isDefault, bool isVisible)
+        {
+            Id = id;
+            Content = content;
+        }
+
+        public string Id { get; }
+        public string Content { get; }
+        public bool CanExecute { get; private set; }
+
+        /// <summary>Name of the host context in which the command is offered.</summary>
+        public string ContextFilter { get; set; }
+
+        public abstract void Execute();
+
+        /// <summary>Reads canExecute again and tells bound views.</summary>
+        public void EvaluateCanExecute()
+        {
+            CanExecute = canExecute?.Invoke() ?? false;
+            NotifyOfPropertyChange(nameof(CanExecute));
+        }
+    }
+}
