@@ -86,6 +86,7 @@ namespace BelneVel.Atoms {
 		DomainMask = Domains,
 		DefaultRead = GrantVisible | GrantExpandable,
 		DefaultWrite = GrantWriteable,
+		Write = GrantWriteable,
 		IgnoreWriteOnVisibleProperty = DenyWriteable,
 	};
 }

@@ -12,7 +12,6 @@
 // ReSharper disable once RedundantUsingDirective
 using System;
 
-using Syritia.Core;
 using Syritia.Fdt.Container;
 using Syritia.ObjectStore;
 using Syritia.SignalConnection;
@@ -22,7 +21,6 @@ using BelneVel.AtomsServices;
 using BelneVel.CoreUtil;
 using BelneVel.SignalConnection.Common;
 using Exception = System.Exception;
-using StringExtensions = Syritia.Text.StringExtensions;
 
 internal static class _BuildInfo
 {

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using Syritia.SignalConnection;
-using BelneVel.VisualConfig.Mediator;
+using Syritia.SignalConnection.Controls;
 
 namespace BelneVel.SignalConnection.Common
 {

@@ -32,7 +32,7 @@ namespace BelneVel.SignalConnection.Common
         /// Compares by position: the i-th required current must not exceed the servo's i-th
         /// current.
         /// </summary>
-        public static bool CouldHandleCurrent(IList<int> requiredCurrent, IFieldBusNode servo)
+        public static bool CouldHandleCurrent(this IList<int> requiredCurrent, IFieldBusNode servo)
         {
             // GetCurrents returns null when the node has no controller parent, so ToList would
             // then throw.
@@ -107,7 +107,7 @@ namespace BelneVel.SignalConnection.Common
             return fieldBusNodes.FirstOrDefault(b => b.FieldBusDescription.NodeType == FieldBusNodeType.Module && b.Name.Contains("LANDALIA Extension Bus (SYS-X44)"));
         }
 
-        public static IList<int> GetRequiredMainAxesCurrents(IKinematicMachine machine)
+        public static IList<int> GetRequiredMainAxesCurrents(this IKinematicMachine machine)
         {
             var currents = new List<int>();
             // The first three kinematic nodes count as main axes, the rest as wrist axes; 40 is
@@ -122,7 +122,7 @@ namespace BelneVel.SignalConnection.Common
             return currents;
         }
 
-        public static IList<int> GetRequiredWristAxesCurrents(IKinematicMachine machine)
+        public static IList<int> GetRequiredWristAxesCurrents(this IKinematicMachine machine)
         {
             var currents = new List<int>();
             foreach (var node in machine.KinematicNodes.Skip(3))

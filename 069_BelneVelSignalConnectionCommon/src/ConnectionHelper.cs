@@ -4,7 +4,6 @@ using Syritia.SignalConnection;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices;
-using BelneVel.SignalConnection.Common.FdtAdapter;
 using BelneVel.SignalConnection.Common.KrcSpecific;
 using BelneVel.Dtms.Common;
 using System;
@@ -159,7 +158,7 @@ namespace BelneVel.SignalConnection.Common
             var communicationDtms = new List<IDtmProxy>();
             if (container.Project != null)
             {
-                foreach (var dtm in container.Project.Children)
+                foreach (var dtm in container.Project.Children.OfType<IDtmProxy>())
                 {
                     if (dtm != null)
                     {

@@ -195,7 +195,7 @@ namespace BelneVel.SignalConnection.Common
         /// <returns>The IEC type width</returns>
         public static int GetBitWidth([MustNotHaveValue("DATE"), MustNotHaveValue("DATE_AND_TIME"),
                                       MustNotHaveValue("STRING"), MustNotHaveValue("TIME"),
-                                      MustNotHaveValue("TIME_OF_DAY")] IecType type)
+                                      MustNotHaveValue("TIME_OF_DAY")] this IecType type)
         {
             // The date, time and string types have no fixed width here and throw.
             switch (type)

@@ -110,6 +110,20 @@ namespace BelneVel.SignalConnection.Common
 		/// <summary>
 		/// Last member; values above this are undefined when cast from an integer.
 		/// </summary>
-		ArcLink
+		ArcLink,
+		ArclinkMaster,
+		Devio,
+		EthercatMaster,
+		EthercatSlave,
+		InterbusMaster,
+		Ppi,
+		ProfinetIoMasterFs,
+		ProfinetIoMasterRs,
+		ProfinetIoMasterSrs,
+		ProfinetIoMasterXFc,
+		ProfinetIoSlave,
+		ProfibusMasterCp5614,
+		ProfibusMaster19244,
+		Cc204
 	}
 }

@@ -7,7 +7,6 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.SignalConnection.Common.KrcSpecific;
-using BelneVel.SignalConnection.Common.Utilities;
 
 namespace BelneVel.SignalConnection.Common
 {

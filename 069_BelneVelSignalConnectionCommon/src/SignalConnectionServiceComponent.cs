@@ -9,7 +9,7 @@ using Syritia.Fdt.Container;
 using Syritia.SignalConnection;
 using Syritia.UIFramework;
 using BelneVel.CoreUtil.Logging;
-using BelneVel.VisualConfig.Mediator;
+using Syritia.SignalConnection.Controls;
 
 namespace BelneVel.SignalConnection.Common
 {
@@ -80,7 +80,7 @@ namespace BelneVel.SignalConnection.Common
 		/// <summary>
 		/// This method is not used and only added because of contract reasons.
 		/// </summary>
-		public void LoadConnections(IList<IConnection> connections)
+		public void LoadConnections(IList<Syritia.SignalConnection.IConnection> connections)
 		{
 			((IConnectionToolPersistence)this.OriginalService).LoadConnections(connections);
 		}
@@ -105,7 +105,7 @@ namespace BelneVel.SignalConnection.Common
 		/// Returns a list of all connections.
 		/// </summary>
 		/// <returns> A list of the connections. If there are no connections, an empty list is returned.</returns>
-		IList<IConnection> IConnectionToolPersistence.SaveConnections()
+		IList<Syritia.SignalConnection.IConnection> IConnectionToolPersistence.SaveConnections()
 		{
 			return ((IConnectionToolPersistence)this.OriginalService).SaveConnections();
 		}
@@ -360,7 +360,7 @@ namespace BelneVel.SignalConnection.Common
 			return signalsWithoutDoubles;
 		}
 
-		public IList<IConnection> GetConnections(ConnectableSignal signal)
+		public IList<Syritia.SignalConnection.IConnection> GetConnections(ConnectableSignal signal)
 		{
 			return this.OriginalService.Connections.GetConnections(signal);
 		}
@@ -458,7 +458,7 @@ namespace BelneVel.SignalConnection.Common
 			return result;
 		}
 
-		public void Disconnect(IEnumerable<IConnection> connections)
+		public void Disconnect(IEnumerable<Syritia.SignalConnection.IConnection> connections)
 		{
 			this.OriginalService.Disconnect(connections);
 		}

@@ -11,5 +11,8 @@ public enum EnergySupplyType
     ENERGRIZE = 2,
     Recuperative = 3,
     Storage = 4,
-    Type3 = 5
+    Type3 = 5,
+    // Names used by Landalia.Projector.Actions: the model's default supply, and energy recovery.
+    None = 6,
+    VKR0 = 7
 }

@@ -24,5 +24,8 @@ namespace BelneVel.MadaConfiguration
         VKRC5,
         C5Micro80M480,
         C5Micro120MpX120,
+        // Names used by the other-version callers (Landalia.Projector.Actions).
+        Small = KRC4_SMALLSIZE2,
+        SmallPlus = VKRC4_SMALLSIZE2,
     }
 }

@@ -16,6 +16,9 @@ namespace Landalia.MachineConfig
         /// <summary>
         /// Select only the machine variant when the given name, controller generation, firmware type and supply voltage match exactly.
         /// </summary>
-        ExactMatch = 1
+        ExactMatch = 1,
+
+        // Parsed by name from KinematicMachineSelectionMode.None.
+        None = InlcludeCompatible
     }
 }

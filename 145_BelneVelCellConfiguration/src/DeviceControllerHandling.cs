@@ -7,7 +7,7 @@ using Syritia.UIFramework;
 
 using BelneVel.Atoms.Device;
 using BelneVel.CellConfiguration.UpdateLogic;
-using BelneVel.CoreUtil.IO.StreamWithProgress;
+using static BelneVel.CoreUtil.IO.StreamWithProgress;
 using BelneVel.CoreUtil.Logging;
 
 using BelneVel.WorkVisualCommonUI.Progress;

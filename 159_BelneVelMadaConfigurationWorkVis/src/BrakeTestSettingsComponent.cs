@@ -29,6 +29,7 @@ using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.MadaConfiguration.BrakeTest;
+using BelneVel.MadaConfiguration.ViewModel;
 using BelneVel.MadaConfiguration.BrakeTestChecksum;
 using BelneVel.MadaConfiguration.FileGenerators;
 using BelneVel.MadaConfiguration.Interfaces;

@@ -12,6 +12,9 @@ namespace BelneVel.Krl
         BinaryLiteral = Binary,
         Default = Decimal,
         ForceOutputOfDefaultValue = Decimal,
-        AlwaysArrayStyle = Decimal
+        AlwaysArrayStyle = Decimal,
+        // Names used by the MadaConfig code.
+        HexadecimalNotation = Hex,
+        Definition = Decimal
     }
 }

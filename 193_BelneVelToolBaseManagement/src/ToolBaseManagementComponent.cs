@@ -57,6 +57,7 @@ using BelneVel.WorkVisualCommonUI.OnlineAccess;
 using BelneVel.WorkVisualCommonUI.Progress;
 using Container = BelneVel.CoreUtil.DependencyInjection.Container;
 using IContainer = BelneVel.CoreUtil.DependencyInjection.IContainer;
+using Version = System.Version;
 
 namespace BelneVel.ToolBaseManagement
 {
@@ -281,9 +282,9 @@ namespace BelneVel.ToolBaseManagement
             ComponentFramework.StartupCompleted += OnStartupCompleted;
         }
 
-        private static Contracts.ProjectInfo GetProjectInfo(FullDeviceInfo deviceInfo)
+        private static BelneVel.Contracts.ProjectInfo GetProjectInfo(FullDeviceInfo deviceInfo)
         {
-            Contracts.ProjectInfo activeProjectInfo;
+            BelneVel.Contracts.ProjectInfo activeProjectInfo;
             using (var dif = new DeviceInfoFacade((DeviceInfo)deviceInfo))
             {
                 activeProjectInfo = dif.GetProjects().ActiveProject;
@@ -463,7 +464,7 @@ namespace BelneVel.ToolBaseManagement
         /// <summary>
         ///     Extracts the $config.dat and $custom.dat files from the project file to local files.
         /// </summary>
-        private Tuple<FileInfo, FileInfo> ExtractDatFilesFromProject(FileInfo downloadProject)
+        private System.Tuple<FileInfo, FileInfo> ExtractDatFilesFromProject(FileInfo downloadProject)
         {
             // The downloaded project is opened as a local solution only to read the two files out,
             // then closed and deleted once both copies exist.
@@ -473,7 +474,7 @@ namespace BelneVel.ToolBaseManagement
             var customDat = ExtractFileFromProject(projectHandling, localController, @"KRC:\STEU\Mada\$custom.dat", "$custom.toolBaseBackToModel.dat");
             projectHandling.Close();
             projectHandling.Delete();
-            return new Tuple<FileInfo, FileInfo>(configDat, customDat);
+            return new System.Tuple<FileInfo, FileInfo>(configDat, customDat);
         }
 
         /// <summary>
@@ -1189,7 +1190,7 @@ namespace BelneVel.ToolBaseManagement
 
             if (!result.Cancelled && result.Error == null)
             {
-                var fileInfo = result.Result as Tuple<FileInfo, FileInfo>;
+                var fileInfo = result.Result as System.Tuple<FileInfo, FileInfo>;
                 if (fileInfo != null)
                 {
                     // Both files must exist; either missing aborts before anything is imported.

@@ -9,5 +9,6 @@ namespace BelneVel.MadaConfig
         WorkVisual = 2,
         SmartHMI = 3,
         CatalogEditor = 4,
+        OPERATOR = WorkVisual,
     }
 }

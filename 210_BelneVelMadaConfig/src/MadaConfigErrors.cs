@@ -15,5 +15,6 @@ namespace BelneVel.MadaConfig
         ReadingExternalFilesFailed = 8,
         AxisNameNotValid = 9,
         MadaParameterNotFound = 10,
+        GenerateFilesNotActivated = 11,
     }
 }

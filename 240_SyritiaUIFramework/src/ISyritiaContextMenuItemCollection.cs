@@ -11,6 +11,10 @@ namespace Syritia.UIFramework
 
         ISyritiaContextMenuItem this[int index] { get; }
 
+        void Add(ISyritiaContextMenuItem item);
+
+        void Insert(int index, ISyritiaContextMenuItem item);
+
         void Remove(ISyritiaContextMenuItem item);
     }
 }

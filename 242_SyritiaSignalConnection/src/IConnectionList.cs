@@ -10,5 +10,7 @@ namespace Syritia.SignalConnection
     IEnumerable<IConnection> AllConnections { get; }
 
     void AddConnection(IConnection connection);
+
+    IList<IConnection> GetConnections(ConnectableSignal signal);
   }
 }

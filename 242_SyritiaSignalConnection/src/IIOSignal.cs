@@ -16,5 +16,7 @@ namespace Syritia.SignalConnection
     IOType IOType { get; }
 
     bool IsSafeSignal { get; }
+
+    int UsedBitWidth { get; }
   }
 }

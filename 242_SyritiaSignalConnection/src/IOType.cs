@@ -15,5 +15,9 @@ namespace Syritia.SignalConnection
     Output = SignalOut,
     InputOutput = SignalIn | SignalOut,
     Unknown = 4,
+    Undefined = None,
+    In = SignalIn,
+    Out = SignalOut,
+    InOut = InputOutput,
   }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Syritia.SignalConnection
@@ -10,5 +11,11 @@ namespace Syritia.SignalConnection
     string DisplayName { get; }
 
     IEnumerable<ITreeItem> TreeItems { get; }
+
+    event EventHandler ContentsChanged;
+
+    event EventHandler SignalsChanged;
+
+    IList<IIOSignal> GetIOSignals(ITreeItem item);
   }
 }

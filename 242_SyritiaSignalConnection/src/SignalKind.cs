@@ -8,5 +8,11 @@ namespace Syritia.SignalConnection
     Single,
     Group,
     MultiSignal,
+    Original,
+    Array,
+    Concatenated,
+    SplitMember,
+    Variable,
+    Virtual,
   }
 }

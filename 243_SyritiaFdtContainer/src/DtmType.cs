@@ -7,6 +7,12 @@ namespace Syritia.Fdt.Container
         DeviceGateway,
         DeviceBundle,
         System,
-        Detailed
+        Detailed,
+        Module,
+        Submodule,
+        Generic,
+        Both,
+        Unknown,
+        Gateway = DeviceGateway
     }
 }

@@ -43,6 +43,10 @@ namespace Syritia.Fdt.Container
 
         string State { get; }
 
+        string SubDeviceType { get; }
+
+        IDtmProxy ProjectNode { get; }
+
         ISyritiaFdtContainer SyritiaFdtContainer { get; }
 
         string SystemTag { get; }

@@ -6,5 +6,7 @@ namespace Syritia.Fdt.Container
     public interface IDtmSignal
     {
         string Name { get; }
+
+        IDtmProxy ParentDtm { get; }
     }
 }

@@ -1,3 +1,6 @@
+using System.Collections.ObjectModel;
+using Syritia.Fdt.Container.XmlWrapper;
+
 namespace Syritia.Fdt.Container
 {
     /// <summary>
@@ -5,5 +8,6 @@ namespace Syritia.Fdt.Container
     /// </summary>
     public interface IFdtChannelProxy : IProjectNode
     {
+        ReadOnlyCollection<IBusCategory> BusCategories { get; }
     }
 }

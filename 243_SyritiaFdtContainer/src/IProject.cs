@@ -11,7 +11,11 @@ namespace Syritia.Fdt.Container
 
         string Notes { get; set; }
 
+        bool IsUniqueNames { get; }
+
         bool ProjectChanged { get; set; }
+
+        string UniqueNamesPattern { get; set; }
 
         string Version { get; set; }
     }

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Drawing;
 
 namespace Syritia.Fdt.Container
 {
@@ -12,5 +13,17 @@ namespace Syritia.Fdt.Container
         object EncapsulatedObject { get; }
 
         string Name { get; set; }
+
+        IProjectNode Parent { get; }
+
+        string ClassId { get; }
+
+        Icon Icon { get; }
+
+        bool IsRoot { get; }
+
+        string OriginalName { get; }
+
+        string SystemTag { get; }
     }
 }

@@ -7,7 +7,7 @@ namespace Syritia.Fdt.Container
     /// <summary>
     /// The FDT frame application with its project and DTM catalog.
     /// </summary>
-    public interface ISyritiaFdtContainer
+    public interface ISyritiaFdtContainer : IDisposable
     {
         event EventHandler<CatalogUpdatedEventArgs> CatalogUpdated;
 
@@ -17,17 +17,35 @@ namespace Syritia.Fdt.Container
 
         event EventHandler<ProjectLoadedEventArgs> ProjectLoadedSilent;
 
+        event EventHandler<ProjectCreatingEventArgs> ProjectCreating;
+
+        event EventHandler<ProjectSavedEventArgs> ProjectSaved;
+
+        event EventHandler<ProjectClosingEventArgs> ProjectClosing;
+
+        event EventHandler<ProjectNodeNameChangedEventsArgs> ProjectNodeNameChanged;
+
+        event EventHandler<TopologyChangedEventArgs> TopologyChanged;
+
+        event EventHandler<ParameterChangedEventArgs> ParameterChanged;
+
         IDtmCatalog DtmCatalog { get; }
+
+        bool IsWorkInProgress { get; set; }
+
+        bool ShowDtmControls { get; set; }
 
         IProject Project { get; }
 
         ISite Site { get; }
 
-        void AddChild(IProjectNode parent, IDtmProxy child);
+        bool AddChild(IProjectNode parent, IDtmProxy child);
 
         void CloseProject();
 
         void CreateProject(string projectPath);
+
+        void ForceProjectNodeNameChanged(IProjectNode projectNode);
 
         bool EnsureIsInitialized(IDtmProxy dtmProxy);
 

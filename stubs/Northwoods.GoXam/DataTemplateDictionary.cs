@@ -11,5 +11,10 @@ namespace Northwoods.GoXam
             get { return base[key] as DataTemplate; }
             set { base[key] = value; }
         }
+
+        public bool ContainsKey(string key)
+        {
+            return this.Contains(key);
+        }
     }
 }

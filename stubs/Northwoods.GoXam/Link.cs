@@ -5,5 +5,9 @@ namespace Northwoods.GoXam
     public class Link : Part
     {
         public Route Route { get; } = new Route();
+
+        public Node FromNode { get; set; }
+
+        public Node ToNode { get; set; }
     }
 }

@@ -12,5 +12,11 @@ namespace Northwoods.GoXam
         {
             return null;
         }
+
+        /// <summary>Chooses the template a link is shown with; none by default.</summary>
+        protected virtual DataTemplate FindTemplateForLink(object linkdata, IDiagramModel model, string category)
+        {
+            return null;
+        }
     }
 }

@@ -72,6 +72,9 @@ namespace Syncfusion.Windows.Forms.Tools
             }
         }
 
+        /// <summary>The texts from the top level down to this node, separated by a backslash.</summary>
+        public string FullPath => Parent == null || Parent.OwnerTree != null ? Text : Parent.FullPath + "\\" + Text;
+
         public bool Checked => CheckState == CheckState.Checked;
 
         public bool IsSelected => TreeView != null && TreeView.SelectedNodes.Contains(this);

@@ -1,6 +1,7 @@
 // Stand-in for the Syncfusion WinForms tree control (commercial, not served here): only the members this code calls.
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 
 namespace Syncfusion.Windows.Forms.Tools
 {
@@ -11,6 +12,8 @@ namespace Syncfusion.Windows.Forms.Tools
         private readonly TreeNodeAdv owner;
 
         internal TreeNodeAdvCollection(TreeNodeAdv owner) { this.owner = owner; }
+
+        public event CollectionChangeEventHandler CollectionChanged;
 
         public int Count => nodes.Count;
 
@@ -23,6 +26,7 @@ namespace Syncfusion.Windows.Forms.Tools
             node.Parent?.Nodes.Remove(node);
             node.Parent = owner;
             nodes.Insert(index, node);
+            CollectionChanged?.Invoke(this, new CollectionChangeEventArgs(CollectionChangeAction.Add, node));
         }
 
         public void Remove(TreeNodeAdv node)
@@ -30,8 +34,11 @@ namespace Syncfusion.Windows.Forms.Tools
             if (nodes.Remove(node))
             {
                 node.Parent = null;
+                CollectionChanged?.Invoke(this, new CollectionChangeEventArgs(CollectionChangeAction.Remove, node));
             }
         }
+
+        public void RemoveAt(int index) => Remove(nodes[index]);
 
         public void Clear()
         {

@@ -1,5 +1,6 @@
 // Stand-in for the Syncfusion WinForms tree control (commercial, not served here): only the members this code calls.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -27,7 +28,23 @@ namespace Syncfusion.Windows.Forms.Tools
 
         public event EventHandler AfterSelect;
 
+        public event ItemDragEventHandler ItemDrag;
+
         public TreeNodeAdvCollection Nodes => root.Nodes;
+
+        /// <summary>The invisible node holding the top-level nodes.</summary>
+        public TreeNodeAdv Root => root;
+
+        /// <summary>All expanded nodes below the root, in tree order.</summary>
+        public ArrayList ExpandedNodes
+        {
+            get
+            {
+                var result = new ArrayList();
+                CollectExpanded(root, result);
+                return result;
+            }
+        }
 
         public TreeNodeAdv ActiveNode { get; set; }
 
@@ -101,6 +118,43 @@ namespace Syncfusion.Windows.Forms.Tools
         public void EndUpdate() => ResumeLayout();
 
         public void EnsureVisible(TreeNodeAdv node) => node?.BringIntoView();
+
+        public void EnsureVisibleV(TreeNodeAdv node, bool scrollHorizontally) => node?.BringIntoView();
+
+        public void ExpandAll()
+        {
+            foreach (TreeNodeAdv node in Nodes)
+            {
+                node.ExpandAll();
+            }
+        }
+
+        /// <summary>Finds the node whose <see cref="TreeNodeAdv.FullPath"/> is the given path, or null.</summary>
+        public TreeNodeAdv GetNodeFromPath(string path)
+        {
+            var node = root;
+            foreach (var text in path.Split('\\'))
+            {
+                TreeNodeAdv next = null;
+                foreach (TreeNodeAdv child in node.Nodes)
+                {
+                    if (child.Text == text)
+                    {
+                        next = child;
+                        break;
+                    }
+                }
+
+                if (next == null)
+                {
+                    return null;
+                }
+
+                node = next;
+            }
+
+            return node;
+        }
 
         public TreeNodeAdv GetNodeAtPoint(Point point) => null;
 
@@ -184,9 +238,7 @@ namespace Syncfusion.Windows.Forms.Tools
         {
         }
 
-        protected virtual void OnItemDrag(ItemDragEventArgs e)
-        {
-        }
+        protected virtual void OnItemDrag(ItemDragEventArgs e) => ItemDrag?.Invoke(this, e);
 
         protected virtual void OnNodeEditorValidated(TreeNodeAdvEditEventArgs e)
         {
@@ -194,6 +246,19 @@ namespace Syncfusion.Windows.Forms.Tools
 
         protected virtual void OnNodeEditorValidating(TreeNodeAdvCancelableEditEventArgs e)
         {
+        }
+
+        private static void CollectExpanded(TreeNodeAdv node, ArrayList result)
+        {
+            foreach (TreeNodeAdv child in node.Nodes)
+            {
+                if (child.Expanded)
+                {
+                    result.Add(child);
+                }
+
+                CollectExpanded(child, result);
+            }
         }
 
         private static void CollectChecked(TreeNodeAdv node, List<TreeNodeAdv> result)

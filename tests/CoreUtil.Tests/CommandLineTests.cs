@@ -65,7 +65,7 @@ namespace CoreUtil.Tests
         {
             var parser = new CommandLineArgumentParser();
             parser.DefineNamedParameter("functionMaxDuration", typeof(int));
-            parser.Parse(new[] { "FunctionMaxDuration=30", "-help" }, false);
+            parser.Parse(new[] { @"C:\Tools\ProjectGeneratorConsole.exe", "FunctionMaxDuration=30", "-help" }, false);
 
             Assert.True(parser.HasOption("HELP"));
             Assert.False(parser.HasOption("h"));

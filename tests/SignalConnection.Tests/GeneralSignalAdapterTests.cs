@@ -24,11 +24,13 @@ namespace SignalConnection.Tests
             public IecType DataType { get; }
             public IOType IOType { get; }
             public bool IsSafeSignal => false;
+            public int UsedBitWidth => 0;
         }
 
         private class DtmSignal : Signal, IDtmSignal
         {
             public DtmSignal(string name, IecType dataType) : base(name, dataType, IOType.Input) { }
+            public IDtmProxy ParentDtm => null;
         }
 
         private static ReadOnlyCollection<ConnectableSignal> List(params IIOSignal[] signals)

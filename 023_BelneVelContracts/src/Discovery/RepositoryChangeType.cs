@@ -24,6 +24,7 @@ namespace BelneVel.Contracts.Discovery
     Modified = Change,
     Updated = Change,
     Cleared = Reset,
+    Clear = Reset,
     ProbeFinished = Finished
   }
 }

@@ -103,5 +103,18 @@ namespace BelneVel.Atoms.Device
         AnyController = 0x40000,
         [EnumMember]
         Substitution = 0x80000,
+        // Names used by the MadaConfig code.
+        AddOrOverwrite = AddToDevice | Replace,
+        AddOrReplaceAxes = KrcAxesFile,
+        Build = Generated,
+        NewFilesBuild = Generated | Replace,
+        CopyAfterExport = OnCopy,
+        OverwriteAfterExport = OnCopy | Replace,
+        CreateIfNotExists = InsertIfNotExists,
+        DefaultSearchForFile = DefaultFile,
+        File = SimpleFile,
+        // Names used by the CellConfiguration and RoboTeam code.
+        OverwriteExisting = Replace,
+        Apply = AddToDevice,
     }
 }

@@ -10,5 +10,10 @@ namespace BelneVel.Atoms.Device
         Gateway = 2,
         Device = 3,
         Master = 4,
+        None = 5,
+        DeviceNode = 6,
+        DiscoverNode = 7,
+        Module = 8,
+        Submodule = 9,
     }
 }

@@ -32,6 +32,12 @@ namespace BelneVel.Atoms.Device
         BinaryOutputResourceList = BinaryOutputs,
         ProcessParameterResourceList = ProcessParameters,
         DigitalIo = DigitalInputs,
+        DigitalInputList = DigitalInputs,
+        DigitalOutputList = DigitalOutputs,
+        AnalogInputList = AnalogInputs,
+        AnalogOutputList = AnalogOutputs,
+        IecBinaryInputList = BinaryInputs,
+        IecBinaryOutputList = BinaryOutputs,
         InputState = ProcessParameters + 1
     }
 }

@@ -20,6 +20,11 @@ namespace BelneVel.Atoms.KinematicMachine
         CircularAxis = 13,
         JaCpElValve = 15,
         Roboter = 17,
-        Swivel = 19
+        Swivel = 19,
+        // Names used by the MadaConfig code.
+        Prismatic = Linear,
+        rotational = Rotatory,
+        translational = Linear,
+        spindle = Endless
     }
 }

@@ -111,5 +111,7 @@ namespace BelneVel.Atoms.KinematicMachine
 		/// A Node Element parameter.
 		/// </summary>
 		NodeElement,
+		// Name used by the MadaConfig code.
+		None = -1,
 	}
 }

@@ -188,7 +188,10 @@ namespace Syritia.ObjectStoreUI.StructureProvider
 		/// Each row can be selected independently from the other's selection state, 
 		/// and the selection will be maintained on a per-row basis. No automatic selection is made.
 		/// </summary>
-		MultiSelectAll
+		MultiSelectAll,
+		One = Single,
+		MultiSameParent = MultiSelectSameLevel,
+		MultiAny = MultiSelectAll
 	}
 
 	/// <summary>
@@ -208,5 +211,10 @@ namespace Syritia.ObjectStoreUI.StructureProvider
 		/// Inserts the item as a sibling below of the target object.
 		/// </summary>
 		BelowSibling,
+		Add = Child,
+		InsertInto = Child,
+		InsertBefore = AboveSibling,
+		InsertAfter = BelowSibling,
+		After = BelowSibling,
 	}
 }

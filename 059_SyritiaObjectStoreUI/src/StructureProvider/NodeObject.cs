@@ -84,6 +84,24 @@ namespace Syritia.ObjectStoreUI.StructureProvider
 
         protected abstract IList InnerList { get; }
 
+        public virtual int Count => this.InnerList.Count;
+
+        /// <summary>Rebuilds the child list; nodes whose children are fixed keep the base, which does nothing.</summary>
+        protected virtual void UpdateInnerList()
+        {
+        }
+
+        /// <summary>Expands this node in the view that shows it.</summary>
+        public void Expand() => this.Provider.Control?.Expand(this);
+
+        public bool CanAdd(IDataObject dataObject) => this.CanAdd(dataObject, -1);
+
+        public bool CanMove(IDataObject dataObject) => this.CanMove(dataObject, -1);
+
+        public bool CanLink(IDataObject dataObject) => this.CanLink(dataObject, -1);
+
+        public void Add(IDataObject dataObject) => this.Add(dataObject, -1);
+
         public int IndexOf(object obj)
         {
             return this.InnerList.IndexOf(obj);

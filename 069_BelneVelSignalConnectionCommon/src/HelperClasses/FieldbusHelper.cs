@@ -496,13 +496,13 @@ namespace BelneVel.SignalConnection.Common.HelperClasses
         /// </summary>
         /// <param name="signalType">The SignalType</param>
         /// <returns>The IOType of the signal type</returns>
-        public static IOType GetIoType(SignalType signalType)
+        public static IOType GetIoType(signalType signalType)
         {
             switch (signalType)
             {
-                case SignalType.input:
+                case signalType.input:
                     return IOType.Input;
-                case SignalType.output:
+                case signalType.output:
                     return IOType.Output;
                 default:
                     return IOType.Unknown;

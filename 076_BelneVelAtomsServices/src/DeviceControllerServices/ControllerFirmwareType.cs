@@ -11,6 +11,8 @@ namespace BelneVel.AtomsServices.DeviceControllerServices
         Sunrise,
         // Names used by the MadaConfiguration code.
         Firmware82OrOlder = 4,
-        Firmware8OrNewerThan82 = 5
+        Firmware8OrNewerThan82 = 5,
+        // Name used by the PropertyGridWrappers code: the standard system software.
+        Standard = Kss
     }
 }

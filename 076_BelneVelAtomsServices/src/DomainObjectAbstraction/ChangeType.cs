@@ -10,6 +10,12 @@ namespace BelneVel.AtomsServices.DomainObjectAbstraction
         Removed,
         Added,
         Moved,
-        SelectionChanged
+        SelectionChanged,
+        DomainReference,
+        // Names used by the MadaConfig code.
+        Property = Changed,
+        Add = Added,
+        Remove = Removed,
+        GlobalSelect = SelectionChanged
     }
 }

@@ -24,7 +24,10 @@ namespace BelneVel.AtomsServices.Interfaces
         None,
         Started,
         Fished,
-        Failed
+        Failed,
+        Cancelled,
+        InProgress = Started,
+        Completed = Fished
     }
 
     /// <summary>

@@ -11,6 +11,11 @@ namespace Landalia.Projector.ActionsCore.DeviceControllerActions
 
         ModelDefault,
 
-        EnergyRecovery
+        EnergyRecovery,
+
+        // Names used by the other-version callers (Landalia.Projector.Actions).
+        None = ModelDefault,
+
+        VKR0 = EnergyRecovery
     }
 }

@@ -27,7 +27,7 @@ namespace BelneVel.PropertyGridWrappers.Common
                                                , T defaultValue
                                                , Action<T> validationCallback
                                                , string category
-                                               , string description)
+                                               , string description = null)
             : base(() => PositionSensorHelper.Getter(originalObject, path, defaultValue)
                  , v => Setter(originalObject, path, v, validationCallback)
                  , typeof(T)

@@ -19,7 +19,7 @@ namespace BelneVel.PropertyGridWrappers.Common
                                              , Func<object, object, T> getter
                                              , string displayName
                                              , string category
-                                             , string description)
+                                             , string description = null)
             : base(displayName, new Attribute[] { new ReadOnlyAttribute(true) })
         {
             this.owner = owner;

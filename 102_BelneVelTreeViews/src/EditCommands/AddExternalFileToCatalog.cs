@@ -1,21 +1,18 @@
 using System;
 using System.Diagnostics;
+using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 using Syritia.Archive;
 using Syritia.Components;
 using Syritia.ObjectStore;
-using Syritia.ObjectStore.Commands;
 using Syritia.UIFramework;
 using BelneVel.Atoms.Device;
-using BelneVel.Atoms.Model;
 using BelneVel.AtomsServices.Commands;
 using BelneVel.AtomsServices.Interfaces;
-using BelneVel.Schaltschrank.Device;
 using BelneVel.AFApplicationCore;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.DeploymentPackage;
-using BelneVel.TreeViews.EditCommands.Resources;
 
 namespace BelneVel.TreeViews.EditCommands
 {

@@ -24,7 +24,6 @@ namespace BelneVel.TreeViews.EditCommands
   using BelneVel.Atoms.Device;
   using BelneVel.Atoms.KinematicMachine;
   using BelneVel.AtomsServices.Commands;
-  using BelneVel.DeploymentPackageInterfaces;
   using BelneVel.MadaConfiguration.Interfaces;
   using BelneVel.Templates;
   using BelneVel.TreeViews.StructureProviders;

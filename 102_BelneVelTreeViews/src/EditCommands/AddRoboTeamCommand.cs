@@ -5,6 +5,7 @@ using Syritia.ObjectStoreUI.StructureProvider;
 using Syritia.UIFramework;
 using BelneVel.AFApplicationCore;
 using BelneVel.Atoms;
+using BelneVel.TreeViews.Nodes.HardwareView;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.Commands;
 

@@ -7,7 +7,7 @@ using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
-using Syritia.ObjectStoreUI.Commands.EditDeleteCommand;
+using static Syritia.ObjectStoreUI.Commands.EditDeleteCommand;
 using Syritia.UIFramework;
 using BelneVel.AFApplicationCore;
 using BelneVel.AFApplicationCore.Commands;
@@ -33,6 +33,7 @@ using BelneVel.CoreUtil.Logging;
 using BelneVel.TreeViews.Nodes;
 using BelneVel.WorkVisualCommonUI.Dialogs.Options.Behavior;
 using BelneVel.WorkVisualCommonUI.UICommands.Commands;
+using IDeleteGeometricFrameCommand = BelneVel.WorkVisualCommonUI.UICommands.Commands.IDeleteGeometricFrameCommand;
 
 namespace BelneVel.TreeViews.EditCommands
 {

@@ -5,14 +5,11 @@ using System.Windows.Forms;
 using Syritia.Archive;
 using Syritia.Components;
 using Syritia.ObjectStore;
-using Syritia.ObjectStore.Commands;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
-using Syritia.Tool.BaseControls;
 using Syritia.UIFramework;
 using BelneVel.AFApplicationCore;
 using BelneVel.Atoms.Device;
-using BelneVel.Atoms.Model;
 using BelneVel.AtomsServices;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.DeploymentPackage;
@@ -20,12 +17,8 @@ using BelneVel.Interfaces.ImportExportWizard;
 using BelneVel.PartialProjectHandler.ExportWizard;
 using BelneVel.PartialProjectHandler.ImportWizard;
 using BelneVel.PartialProjectHandler.Shared;
-using BelneVel.Schaltschrank.Device;
-using BelneVel.TreeViews.Dialogs.AllOptionsCatalog.Commands;
-using BelneVel.TreeViews.EditCommands.Resources;
 using BelneVel.TreeViews.Nodes.DocumentsView2;
 using BelneVel.TreeViews.Nodes.HardwareView;
-using BelneVel.TreeViews.Nodes.NetworkView;
 using BelneVel.TreeViews.Nodes.ProductView;
 
 namespace BelneVel.TreeViews.EditCommands

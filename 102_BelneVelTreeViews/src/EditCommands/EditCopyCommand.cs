@@ -3,9 +3,7 @@ using System.ComponentModel;
 using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.ObjectStoreUI.Commands;
-using Syritia.UIFramework.Commands;
 using BelneVel.CoreUtil.Logging;
-using BelneVel.TreeViews.Dialogs.AllOptionsCatalog.Commands;
 using BelneVel.TreeViews.Nodes;
 using BelneVel.TreeViews.StructureProviders;
 

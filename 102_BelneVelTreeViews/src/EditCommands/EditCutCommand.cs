@@ -4,12 +4,10 @@ using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.Model;
 using Syritia.ObjectStoreUI.Commands;
-using Syritia.ObjectStoreUI.ObjectViews;
 using Syritia.ObjectStoreUI.StructureProvider;
 using Syritia.ObjectStoreUI.Views;
 using Syritia.UIFramework;
 using BelneVel.CoreUtil.Logging;
-using BelneVel.TreeViews.Dialogs.AllOptionsCatalog.Commands;
 using BelneVel.TreeViews.Nodes;
 using BelneVel.TreeViews.StructureProviders;
 

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.ObjectStore.Handler;
 using Syritia.ObjectStore.Model;
 using Syritia.ObjectStoreUI.StructureProvider;
 using BelneVel.CoreUtil.Logging;

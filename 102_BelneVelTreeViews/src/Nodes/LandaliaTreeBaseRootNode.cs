@@ -7,7 +7,6 @@ namespace BelneVel.TreeViews.Nodes
     using System.Globalization;
 
     using Syritia.ObjectStore;
-    using Syritia.ObjectStore.Composite;
     using Syritia.ObjectStore.Model;
     using Syritia.ObjectStoreUI.StructureProvider;
 
@@ -15,7 +14,6 @@ namespace BelneVel.TreeViews.Nodes
     using BelneVel.CoreUtil.Logging;
     using BelneVel.TreeViews.EditCommands;
 
-    using Syncfusion.Collections;
     using Syncfusion.Windows.Forms.Tools;
 
     /// <summary>

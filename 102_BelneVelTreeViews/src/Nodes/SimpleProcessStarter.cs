@@ -19,5 +19,16 @@ namespace BelneVel.TreeViews.Nodes
         {
             Process.Start(fileName, arguments);
         }
+
+        public int StartProcessAndWaitForExit(string fileName, string arguments, IOptionInstallationLogger logger)
+        {
+            using (var process = Process.Start(fileName, arguments))
+            {
+                process.WaitForExit();
+                return process.ExitCode;
+            }
+        }
+
+        public string ResolveEnvironmentVariables(string input) => System.Environment.ExpandEnvironmentVariables(input);
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
 using Syritia.ObjectStoreUI;
@@ -10,8 +11,6 @@ using BelneVel.Atoms.Device;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.Atoms.PhysicalObject;
-using BelneVel.AtomsImpl.KinematicMachine;
-using BelneVel.AtomsImpl.Management;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.Commands;
 using BelneVel.AtomsServices.ExtensionMethods;

@@ -3,8 +3,6 @@ using Syritia.ObjectStoreUI;
 using Syritia.ObjectStoreUI.StructureProvider;
 using Syritia.UIFramework;
 using BelneVel.Atoms.Device;
-using BelneVel.AtomsImpl.Device;
-using BelneVel.AtomsImpl.KinematicMachine;
 using BelneVel.AtomsServices.Commands;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.MadaConfiguration;

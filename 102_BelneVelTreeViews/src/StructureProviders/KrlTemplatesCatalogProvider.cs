@@ -6,7 +6,6 @@ using Syritia.ObjectStore.Model;
 using Syritia.ObjectStoreUI.StructureProvider;
 using BelneVel.CoreUtil.Configuration;
 using BelneVel.Templates;
-using BelneVel.Tools.UI.WorkVisual.ViewProvider.ParameterListProvider;
 using BelneVel.TreeViews.Nodes.KrlTemplatesCatalog;
 using TemplateNode = BelneVel.TreeViews.Nodes.KrlTemplatesCatalog.TemplateNode;
 
@@ -43,6 +42,9 @@ namespace BelneVel.TreeViews.StructureProviders
 
             return result;
         }
+
+        /// <summary>A catalog view is rooted at its catalog, never at a project.</summary>
+        internal override Nodes.LandaliaTreeBaseRootNode CreateRootNode(IProject project) => null;
 
         protected override void Clean()
         {

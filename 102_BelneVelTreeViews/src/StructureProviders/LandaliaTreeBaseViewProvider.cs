@@ -21,6 +21,7 @@ using Syritia.Fdt.Container;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
+using IProject = Syritia.ObjectStore.Model.IProject;
 using Syritia.ObjectStoreUI.StructureProvider;
 using Syritia.UIFramework;
 using Syncfusion.Windows.Forms.Tools;

@@ -3,15 +3,12 @@ using System.Windows.Forms;
 
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.ObjectStore.Leaves;
 using Syritia.ObjectStore.Model;
-using Syritia.ObjectStoreUI.Mixins;
 using Syritia.ObjectStoreUI.StructureProvider;
 
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.TreeViews.Nodes;
 using BelneVel.TreeViews.Nodes.MachineService;
-using BelneVel.TreeViews.Nodes.Project;
 
 namespace BelneVel.TreeViews.StructureProviders
 {
@@ -40,6 +37,9 @@ namespace BelneVel.TreeViews.StructureProviders
 
             return base.GetObject(nodeObj);
         }
+
+        /// <summary>A catalog view is rooted at its catalog, never at a project.</summary>
+        internal override LandaliaTreeBaseRootNode CreateRootNode(IProject project) => null;
 
         protected override void Clean()
         {

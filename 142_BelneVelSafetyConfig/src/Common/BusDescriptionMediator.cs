@@ -83,6 +83,13 @@ namespace BelneVel.SafetyConfig.Common
             return device?.DeviceGuid ?? Guid.Empty;
         }
 
+        public string GetDeviceSafetyId(uint vendorId, uint productId, uint deviceTypeIndex)
+        {
+            ISafetyBusDescriptionDevice device = this.AllDevices().FirstOrDefault(
+                d => d.VendorId == vendorId && d.ProductId == productId && d.DeviceTypeIndex == deviceTypeIndex);
+            return device?.SafetyId.ToString() ?? string.Empty;
+        }
+
         /// <summary>
         /// The buses of the description with the devices present in the controller's bus
         /// configuration (all described devices when no controller is known).

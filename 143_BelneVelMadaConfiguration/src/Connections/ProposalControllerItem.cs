@@ -158,7 +158,7 @@ namespace BelneVel.MadaConfiguration.Connections
                 {
                     // Every state is seeded with 0, so the count properties never hit a missing
                     // key when no child has that state.
-                    this.stateCounter = Enum.GetValues(typeof(ProposalItemState)).Cast<ProposalItemState>().ToDictionary(t => t, t => 0);
+                    this.stateCounter = Enum.GetValues(typeof(ProposalItemState)).Cast<ProposalItemState>().Distinct().ToDictionary(t => t, t => 0);
                     foreach (var children in this.Children.GroupBy(c => c.State))
                     {
                         this.stateCounter[children.Key] = children.Count();

@@ -9,6 +9,9 @@ namespace BelneVel.MadaConfiguration.Connections
         Replaced = 1,
         Added = 2,
         Deleted = 3,
-        Required = Added
+        Required = Added,
+        // Names used by the other-version callers (Landalia.Projector.Actions).
+        Newcomer = Added,
+        Unused = Deleted
     }
 }

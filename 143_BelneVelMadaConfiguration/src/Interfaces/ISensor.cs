@@ -3,7 +3,8 @@ namespace BelneVel.MadaConfiguration.Interfaces
   public enum SensorType
   {
     Rotator,
-    Translator
+    Translator,
+    Absolute
   }
 
   /// <summary>

@@ -16,5 +16,9 @@ namespace BelneVel.MadaConfiguration.Interfaces
 		/// Returns only the kinematic machines that are compatible AND that bare the specified ID AND version.
 		/// </summary>
 		ExactMatch,
+		Exact = ExactMatch,
+
+		// Name used by the other-version callers (Landalia.Projector.Actions): no exact-match restriction.
+		None = InlcludeCompatible,
 	}
 }

@@ -14,7 +14,6 @@ using BelneVel.CoreUtil;
 using BelneVel.CoreUtil.DependencyInjection;
 using BelneVel.Contracts;
 using BelneVel.Atoms;
-using BelneVel.AtomsServices.Commands.Device;
 
 namespace BelneVel.CellConfiguration.Commands
 {

@@ -2,8 +2,6 @@ using Syritia.Components;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.Commands;
 using BelneVel.AtomsServices.Interfaces;
-using BelneVel.AtomsServices.Notifications.Cell;
-using BelneVel.AtomsServices.Ranges;
 using BelneVel.AtomsServicesInterfaces;
 using BelneVel.CellConfiguration.Properties;
 using BelneVel.CoreUtil.Logging;

@@ -5,7 +5,6 @@ using BelneVel.CellConfiguration.Contracts;
 using BelneVel.CellConfiguration.UpdateLogic;
 using BelneVel.CoreUtil.DependencyInjection;
 using BelneVel.Contracts.DeviceInfoService;
-using BelneVel.OnlineServicesFacade.OnlineServicesMemberInDevice;
 using BelneVel.WorkVisualCommonUI.OnlineAccess;
 using BelneVel.OnlineServicesFacade;
 

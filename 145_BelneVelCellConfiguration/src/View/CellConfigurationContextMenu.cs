@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Syritia.Components;
-using Syritia.Components.Collections;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.UIFramework;
 using BelneVel.AtomsServices.ExtensionMethods;

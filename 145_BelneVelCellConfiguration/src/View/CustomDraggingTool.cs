@@ -209,7 +209,7 @@ namespace BelneVel.CellConfiguration.View
         /// A node matches only when both base address and identifier equal the device info. Returns
         /// the first match, or null.
         /// </summary>
-        private Node ExisitingNodeByDeviceInfo(Contracts.DeviceInfoService.DeviceInfo deviceInfo)
+        private Node ExisitingNodeByDeviceInfo(BelneVel.Contracts.DeviceInfoService.DeviceInfo deviceInfo)
         {
             foreach (Node node in this.Diagram.Nodes)
             {
@@ -237,7 +237,7 @@ namespace BelneVel.CellConfiguration.View
         /// Any exception while reading the data object is swallowed and yields null, the same as
         /// when the format is absent.
         /// </summary>
-        private Contracts.DeviceInfoService.FullDeviceInfo GetDropDataDeviceInfo(IDataObject dataObject)
+        private BelneVel.Contracts.DeviceInfoService.FullDeviceInfo GetDropDataDeviceInfo(IDataObject dataObject)
         {
             if (dataObject == null)
             {
@@ -249,7 +249,7 @@ namespace BelneVel.CellConfiguration.View
             {
                 if (dataObject.GetDataPresent(DeviceInfoDescriptorName))
                 {
-                     return dataObject.GetData(DeviceInfoDescriptorName) as Contracts.DeviceInfoService.FullDeviceInfo;
+                     return dataObject.GetData(DeviceInfoDescriptorName) as BelneVel.Contracts.DeviceInfoService.FullDeviceInfo;
                 }
             }
             catch (Exception)

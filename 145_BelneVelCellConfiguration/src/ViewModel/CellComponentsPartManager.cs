@@ -1,6 +1,5 @@
 using Northwoods.GoXam;
 using Northwoods.GoXam.Model;
-using Northwoods.GoXam.ViewModel;
 using System;
 using System.Linq;
 using System.Windows;

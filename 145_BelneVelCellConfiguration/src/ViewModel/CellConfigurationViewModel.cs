@@ -1570,7 +1570,7 @@ namespace BelneVel.CellConfiguration.ViewModel
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="e">The <see cref="ControllerChildsChangedEventArgs{IActiveDevice}"/> instance containing the event data.</param>
-        private void OnActiveDevicesChanged(object sender, ControllerChildsChangedEventArgs<IActiveDevice> e)
+        private void OnActiveDevicesChanged(object sender, BelneVel.AtomsServices.Interfaces.DeviceControllerServices.ControllerChildsChangedEventArgs<IActiveDevice> e)
         {
             // Other list change kinds, such as moves, do not change which nodes or wires exist.
             if (e.ListChangedType != ListChangedType.Reset && e.ListChangedType != ListChangedType.ItemDeleted &&

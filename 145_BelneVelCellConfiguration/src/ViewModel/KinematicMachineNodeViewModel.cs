@@ -1,7 +1,6 @@
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices.ExtensionMethods;
-using BelneVel.WorkVisualCommonUI.Contracts.Graph;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
 

@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using Syritia.ObjectStore.Model;
+using Syritia.ObjectStore.DomainObjects;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.PhysicalObject;

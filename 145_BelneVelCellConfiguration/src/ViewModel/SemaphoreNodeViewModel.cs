@@ -1,7 +1,6 @@
 using System;
 using Syritia.ObjectStore.DomainObjects;
 using BelneVel.Atoms.Device;
-using BelneVel.WorkVisualCommonUI.Contracts.Graph;
 using Northwoods.GoXam.Model;
 using Resources = BelneVel.CellConfiguration.Properties.Resources;
 

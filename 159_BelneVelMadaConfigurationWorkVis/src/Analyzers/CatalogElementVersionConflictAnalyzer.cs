@@ -6,7 +6,6 @@ using JetBrains.Annotations;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices;
-using BelneVel.AtomsServices.Helper;
 using BelneVel.ProjectAnalysis.Analyzers;
 using BelneVel.ProjectAnalysis.Contracts;
 using BelneVel.MadaConfiguration.ViewModel;

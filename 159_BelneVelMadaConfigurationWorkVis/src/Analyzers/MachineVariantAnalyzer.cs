@@ -8,6 +8,7 @@ using Syritia.UIFramework;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.MadaConfiguration.FileGenerators;
+using BelneVel.MadaConfiguration.ViewModel;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.KrcTypes;
 using BelneVel.MadaConfiguration.WorkVisual.Properties;

@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using JetBrains.Annotations;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
-using BelneVel.AtomsServices.Helper;
 
 namespace BelneVel.MadaConfiguration.WorkVisual.EnableAdditionalAxes
 {

@@ -2,7 +2,6 @@
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.MadaConfiguration.WorkVisual.View;
-using BelneVel.Motor;
 using Northwoods.GoXam;
 using System;
 using System.Collections.Generic;
@@ -10,10 +9,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using BelneVel.AtomsServices.Algorithms.Topology;
-using BelneVel.Atoms.Diagnostics;
 using BelneVel.CoreUtil;
 using Syritia.ObjectStore;
-using Syritia.ObjectStore.Query;
 
 #endregion $REV_GUARD$
 

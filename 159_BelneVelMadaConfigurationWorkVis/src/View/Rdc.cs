@@ -2,16 +2,13 @@
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.MadaConfiguration.WorkVisual.View;
-using BelneVel.Motor;
 using Northwoods.GoXam;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using BelneVel.AtomsServices.Algorithms.Topology;
-using BelneVel.Atoms.Diagnostics;
 using BelneVel.CoreUtil;
 using Syritia.ObjectStore;
-using Syritia.ObjectStore.Query;
 
 #endregion $REV_GUARD$
 

@@ -12,7 +12,6 @@ namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel
     using BelneVel.AtomsServices.ExtensionMethods;
     using BelneVel.CoreUtil;
     using BelneVel.MadaConfiguration.FileGenerators;
-    using BelneVel.MadaConfiguration.Generate;
     using BelneVel.MadaConfiguration.Interfaces;
     using BelneVel.MadaConfiguration.ViewModel;
     using BelneVel.MadaConfiguration.WorkVisual.Properties;

@@ -20,6 +20,7 @@ using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.Merge;
 using BelneVel.ToolBaseManagement.Merge.Compare;
 using BelneVel.ToolBaseManagement.ToolBaseManagementService;
+using BelneVel.ToolBaseManagement.Merge.ViewModel;
 
 #endregion
 

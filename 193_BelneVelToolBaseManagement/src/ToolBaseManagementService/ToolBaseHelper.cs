@@ -13,7 +13,6 @@ namespace BelneVel.ToolBaseManagement.ToolBaseManagementService
   using BelneVel.AtomsServices.ExtensionMethods;
   using BelneVel.AtomsServices.Interfaces;
   using BelneVel.CoreUtil.Misc;
-  using BelneVel.Krl2.Commands.Objects;
   using BelneVel.ToolBaseManagement.Properties;
 
   using IFrameReference = BelneVel.Atoms.PhysicalObject.IFrameReference;

@@ -8,7 +8,6 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.KinematicMachine;
-using BelneVel.Atoms.Math;
 using BelneVel.Atoms.PhysicalObject;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.Commands;
@@ -464,6 +463,16 @@ namespace BelneVel.ToolBaseManagement.ToolBaseManagementService
         public IList<ITcpReference> GetAllExternalTcpReferences(IDeviceController controller)
         {
             return GetTcpReferencesForController(controller, TcpReferenceType.ExternalTool).OrderBy(r => r.Index).ToList();
+        }
+
+        public IList<ITcpReference> GetAllNonExternalTcpReferences(IDeviceController controller)
+        {
+            return GetAllTcpReferencesForController(controller).Where(r => r.Type != TcpReferenceType.ExternalTool).OrderBy(r => r.Index).ToList();
+        }
+
+        public IList<ITcpReference> GetAllTcpReferences(IDeviceController controller)
+        {
+            return GetAllTcpReferencesForController(controller).OrderBy(r => r.Index).ToList();
         }
 
         /// <summary>

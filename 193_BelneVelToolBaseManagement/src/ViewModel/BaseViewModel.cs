@@ -27,6 +27,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace BelneVel.ToolBaseManagement.ViewModel
 {

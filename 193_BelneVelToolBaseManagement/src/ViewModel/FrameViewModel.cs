@@ -1,7 +1,6 @@
 using System;
 using System.Linq.Expressions;
 using System.Windows.Input;
-using BelneVel.AtomsServices.CoreUtilExtensions;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.CoreUtil.Windows.Input;
 using BelneVel.MadaConfiguration.Helpers;

@@ -19,6 +19,7 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace BelneVel.ToolBaseManagement.ViewModel
 {

@@ -10,7 +10,6 @@ namespace BelneVel.ToolBaseManagement.ViewModel
     using Syritia.ObjectStore.DomainObjects;
     using Syritia.ObjectStore.Model;
     using BelneVel.Atoms;
-    using BelneVel.Atoms.Enums;
     using BelneVel.Atoms.KinematicMachine;
     using BelneVel.Atoms.PhysicalObject;
     using BelneVel.AtomsServices.ExtensionMethods;
@@ -21,7 +20,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
     using BelneVel.CoreUtil.Windows;
     using BelneVel.CoreUtil.Windows.Input;
     using BelneVel.ToolBaseManagement.Properties;
-    using BelneVel.WorkVisualCommonUI.View.Icons;
+    using ICommand = System.Windows.Input.ICommand;
 
     /// <summary>
     /// Lists the references held by one machine, keeps them in step with object store changes, and

@@ -25,6 +25,7 @@ using BelneVel.ToolBaseManagement.Properties;
 using BelneVel.ToolBaseManagement.View.Dialogs;
 using BelneVel.ToolBaseManagement.ViewModel.Dialogs;
 using BelneVel.WorkVisualCommonUI.UICommands.Commands;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace BelneVel.ToolBaseManagement.ViewModel
 {

@@ -21,6 +21,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
     using BelneVel.ToolBaseManagement.Properties;
     using BelneVel.ToolBaseManagement.View.Dialogs;
     using BelneVel.ToolBaseManagement.ViewModel.Dialogs;
+    using ICommand = System.Windows.Input.ICommand;
 
     /// <summary>
     /// The column for the cell's physical objects. It lists objects that are not robots, and keeps
@@ -164,7 +165,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
             // adds nothing.
             if (TheApplication.ShowWpfDialog(new PhysicalObjectDialog(dialogVM)) == true)
             {
-                ICommand addPhysicalObjectCommand = this.CommandProvider.GetCommand<IAddPhysicalObjectToCellCommand>();
+                Syritia.ObjectStore.ICommand addPhysicalObjectCommand = this.CommandProvider.GetCommand<IAddPhysicalObjectToCellCommand>();
                 addPhysicalObjectCommand.Execute(dialogVM.DisplayName);
             }
         }

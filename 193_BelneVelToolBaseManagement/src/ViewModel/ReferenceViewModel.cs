@@ -14,7 +14,6 @@ namespace BelneVel.ToolBaseManagement.ViewModel
     using BelneVel.AFApplicationCore;
     using BelneVel.Atoms;
     using BelneVel.Atoms.Device;
-    using BelneVel.Atoms.ExtensionMethods;
     using BelneVel.Atoms.Kinematic;
     using BelneVel.Atoms.KinematicMachine;
     using BelneVel.Atoms.PhysicalObject;
@@ -25,7 +24,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
     using BelneVel.CoreUtil.Windows.Input;
     using BelneVel.ToolBaseManagement.Properties;
     using BelneVel.WorkVisualCommonUI.UICommands.Commands;
-    using BelneVel.WorkVisualCommonUI.View.Icons;
+    using ICommand = System.Windows.Input.ICommand;
 
     /// <summary>
     /// One reference row in the tree: it shows the reference's name, index and linked objects, and

@@ -26,6 +26,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
     using BelneVel.ToolBaseManagement.Properties;
     using BelneVel.ToolBaseManagement.View;
     using BelneVel.ToolBaseManagement.View.Dialogs;
+    using ICommand = System.Windows.Input.ICommand;
     #endregion
     /// <summary>
     /// Shows one column per device controller that has a kinematic machine, plus one column for the

@@ -13,7 +13,6 @@ using BelneVel.AtomsServices.Interfaces;
 using BelneVel.AtomsServices.Interfaces.ToolBaseManagement;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.CoreUtil.Windows.Input;
-using BelneVel.CoreUtil.Windows.Interactivity.EventTrigger;
 using BelneVel.MadaConfiguration.Helpers;
 using BelneVel.ToolBaseManagement.Properties;
 using BelneVel.ToolBaseManagement.View.Dialogs;

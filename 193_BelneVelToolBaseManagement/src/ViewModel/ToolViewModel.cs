@@ -17,7 +17,6 @@ using BelneVel.ToolBaseManagement.ViewModel.Dialogs;
 using System.Windows.Input;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.PhysicalObject;
-using BelneVel.Atoms.Resources;
 using BelneVel.ToolBaseManagement.ToolBaseManagementService;
 
 namespace BelneVel.ToolBaseManagement.ViewModel

@@ -72,6 +72,11 @@ namespace BelneVel.ToolBaseManagement.ViewModel
             return Resources.ValueMustBeDouble;
         }
 
+        // One-argument forms used for the display name.
+        public string EmptyTextValidate(string text) => EmptyTextValidate(text, "DisplayName");
+
+        public string NameValidate(string text) => NameValidate(text, "DisplayName");
+
         public string EmptyTextValidate(string text, string propertyName)
         {
             // Unlike the other checks, this writes the entry directly; the indexer adds the key

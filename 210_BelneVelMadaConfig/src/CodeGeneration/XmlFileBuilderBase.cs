@@ -1,6 +1,5 @@
 using Syritia.ObjectStore;
 using BelneVel.Atoms.KinematicMachine;
-using BelneVel.MadaConfig.Resources;
 using System.Globalization;
 using System.IO;
 using System.Linq;

@@ -3,7 +3,6 @@ using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.CoreUtil.Logging;
-using BelneVel.MadaConfig.Contracts;
 using BelneVel.MadaConfig.ViewModel;
 using System;
 using System.Linq;

@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace BelneVel.MadaConfig.ViewModel
 {

@@ -6,7 +6,6 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices;
-using BelneVel.Common.ViewModelBase;
 using BelneVel.CoreUtil;
 using System.ComponentModel;
 using Syritia.ObjectStore.Model;

@@ -4,8 +4,6 @@ using BelneVel.Atoms.KinematicMachine;
 using BelneVel.CoreUtil.Windows.Input;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
-using BelneVel.MadaConfig.CodeGeneration.MadaXmlContentDictionaries;
-using BelneVel.Common.ViewModelBase;
 
 namespace BelneVel.MadaConfig.ViewModel
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using Syritia.ObjectStore;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.CoreUtil.Windows.Input;

@@ -10,6 +10,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace BelneVel.MadaConfig.ViewModel
 {

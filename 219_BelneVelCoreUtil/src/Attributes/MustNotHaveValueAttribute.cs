@@ -5,7 +5,7 @@ namespace BelneVel.CoreUtil.Attributes
     /// <summary>
     /// The marked value must not be the given one.
     /// </summary>
-    [AttributeUsage(AttributeTargets.All, Inherited = false)]
+    [AttributeUsage(AttributeTargets.All, Inherited = false, AllowMultiple = true)]
     public sealed class MustNotHaveValueAttribute : Attribute
     {
         public MustNotHaveValueAttribute(string value)

@@ -4,7 +4,7 @@ namespace BelneVel.CoreUtil.CommandLineArguments
 
     /// <summary>
     /// Splits command line arguments: <c>name=value</c> is a named argument, <c>-name</c> or
-    /// <c>/name</c> a switch (key with a null value).
+    /// <c>/name</c> a switch (key with a null value); other words are skipped.
     /// </summary>
     internal static class CommandLineTokens
     {
@@ -24,7 +24,8 @@ namespace BelneVel.CoreUtil.CommandLineArguments
                 {
                     if (!isSwitch)
                     {
-                        throw new CommandLineArgumentException("The argument '" + arg + "' has no value; write name=value or -switch.");
+                        // a plain word, such as the program's path that GetCommandLineArgs puts first, is no argument
+                        continue;
                     }
 
                     yield return new KeyValuePair<string, string>(text, null);

@@ -30,6 +30,12 @@ namespace BelneVel.CoreUtil.ExceptionHandling
             this.Error = error ?? throw new ArgumentNullException(nameof(error));
         }
 
+        public LocalizableException(MessageInfo error, SeverityLevel severityLevel)
+            : this(error)
+        {
+            this.SeverityLevelOfException = severityLevel;
+        }
+
         public LocalizableException(MessageInfo error, SeverityLevel severityLevel, LogLevel logLevel)
             : this(error)
         {

@@ -22,6 +22,7 @@ namespace Syritia.ObjectStore.DomainObjects
 		void Add(IDomainObject item);
 		void Insert(int index, IDomainObject item);
 		void Remove(IDomainObject item);
+		void Remove(string name);
 		void Clear();
 		void Move(IDomainObject item, IDomainObjectList destination);
 		void Move(IDomainObject item, IDomainObjectList destination, int index);

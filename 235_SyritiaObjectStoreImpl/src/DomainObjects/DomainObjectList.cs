@@ -109,6 +109,15 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 
 		void IDomainObjectList.Remove(IDomainObject item) => this.Remove((T)item);
 
+		public void Remove(string name)
+		{
+			var item = this.Items.FirstOrDefault(i => i.Name == name);
+			if (item != null)
+			{
+				this.RemoveCore(item);
+			}
+		}
+
 		public void Move(IDomainObject item, IDomainObjectList destination) => this.Move(item, destination, destination.Count);
 
 		public void Move(IDomainObject item, IDomainObjectList destination, int index)

@@ -96,6 +96,12 @@ namespace BelneVel.Common.ViewModel
         /// <summary>
         /// Binds the view; called after <see cref="OnConnected"/>. By default the view model is the DataContext.
         /// </summary>
+        /// <summary>Moves the keyboard focus to the view, so pending input in its elements is committed.</summary>
+        public void SetFocus()
+        {
+            this.Focus();
+        }
+
         protected virtual void SetDataContext(IViewModel viewModel)
         {
             this.DataContext = viewModel;

@@ -6,7 +6,18 @@ namespace Northwoods.GoXam.Model
     /// <summary>A model of node data and link data, the links naming their ends by node key and port.</summary>
     public class GraphLinksModel<NodeType, NodeKey, PortKey, LinkType> : IDiagramModel
     {
+        public string Name { get; set; }
+
         public bool Modifiable { get; set; }
+
+        /// <summary>Starts a named group of changes; changes are applied at once here.</summary>
+        public void StartTransaction(string tname)
+        {
+        }
+
+        public void CommitTransaction(string tname)
+        {
+        }
 
         /// <summary>The property path of a node data's key.</summary>
         public string NodeKeyPath { get; set; }
@@ -19,6 +30,11 @@ namespace Northwoods.GoXam.Model
         protected virtual NodeType CopyNode1(NodeType nodedata, CopyDictionary env)
         {
             return nodedata;
+        }
+
+        public void AddNode(NodeType nodedata)
+        {
+            (NodesSource as IList)?.Add(nodedata);
         }
 
         protected virtual void DeleteNode(NodeType nodedata)

@@ -13,6 +13,10 @@ namespace Northwoods.GoXam.Model
         private NodeKey to;
         private PortKey toPort;
 
+        public GraphLinksModelLinkData()
+        {
+        }
+
         public GraphLinksModelLinkData(NodeKey from, PortKey fromport, NodeKey to, PortKey toport)
         {
             this.from = from;
@@ -32,6 +36,11 @@ namespace Northwoods.GoXam.Model
         public PortKey ToPort { get { return this.toPort; } set { var old = this.toPort; this.toPort = value; RaisePropertyChanged("ToPort", old, value); } }
 
         /// <summary>Tells listeners that a property changed; nothing is raised when the value stayed equal.</summary>
+        protected void RaisePropertyChanged(string pname)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(pname));
+        }
+
         protected virtual void RaisePropertyChanged(string pname, object oldval, object newval)
         {
             if (Equals(oldval, newval))

@@ -4,5 +4,6 @@ namespace Northwoods.GoXam.Model
     /// <summary>A model of nodes and links that a diagram shows.</summary>
     public interface IDiagramModel
     {
+        string Name { get; }
     }
 }

@@ -473,6 +473,26 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema
                     return dataType.structured;
                 case "dtmSpecific":
                     return dataType.dtmSpecific;
+                case "bit":
+                    return dataType.bit;
+                case "boolean":
+                    return dataType.boolean;
+                case "structure":
+                    return dataType.structure;
+                case "octetString":
+                    return dataType.octetString;
+                case "unsignedInt":
+                    return dataType.unsignedInt;
+                case "signedInt":
+                    return dataType.signedInt;
+                case "integer":
+                    return dataType.integer;
+                case "floatingPoint":
+                    return dataType.floatingPoint;
+                case "doubleFloatingPoint":
+                    return dataType.doubleFloatingPoint;
+                case "visibleString":
+                    return dataType.visibleString;
                 default:
                     throw new System.InvalidOperationException(value + " is invalid for dataType");
             }
@@ -524,6 +544,26 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema
                     return "structured";
                 case dataType.dtmSpecific:
                     return "dtmSpecific";
+                case dataType.bit:
+                    return "bit";
+                case dataType.boolean:
+                    return "boolean";
+                case dataType.structure:
+                    return "structure";
+                case dataType.octetString:
+                    return "octetString";
+                case dataType.unsignedInt:
+                    return "unsignedInt";
+                case dataType.signedInt:
+                    return "signedInt";
+                case dataType.integer:
+                    return "integer";
+                case dataType.floatingPoint:
+                    return "floatingPoint";
+                case dataType.doubleFloatingPoint:
+                    return "doubleFloatingPoint";
+                case dataType.visibleString:
+                    return "visibleString";
                 default:
                     throw new System.InvalidOperationException(value.ToString() + " is invalid fo dataType");
             }

@@ -275,6 +275,28 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
         structured,
         
         dtmSpecific,
+        
+        bit,
+        
+        boolean,
+        
+        structure,
+        
+        octetString,
+        
+        unsignedInt,
+        
+        signedInt,
+        
+        integer,
+        
+        floatingPoint,
+        
+        doubleFloatingPoint,
+        
+        visibleString,
+        
+        visibleString_not_used_as_of_FDT_1_5,
     }
     
     [System.Serializable]

@@ -1,4 +1,3 @@
-using Landalia.AtomsProductSpecFile;
 using System.Diagnostics;
 using Xml = System.Xml.Serialization;
 

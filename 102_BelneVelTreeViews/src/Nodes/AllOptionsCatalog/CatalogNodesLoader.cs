@@ -9,10 +9,10 @@ using JetBrains.Annotations;
 using BelneVel.AFApplicationCore;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.Extensions;
+using BelneVel.TreeViews.Commands;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.AccessRights;
 using BelneVel.DeploymentPackage.OptionPackage;
-using BelneVel.TreeViews.Commands;
 
 namespace BelneVel.TreeViews.Nodes.AllOptionsCatalog
 {

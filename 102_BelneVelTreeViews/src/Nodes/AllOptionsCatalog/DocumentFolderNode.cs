@@ -8,10 +8,10 @@ using Syritia.ObjectStoreUI.StructureProvider;
 using JetBrains.Annotations;
 using BelneVel.AFApplicationCore;
 using BelneVel.CoreUtil.ExtensionMethods;
+using BelneVel.TreeViews.Commands;
 using BelneVel.CoreUtil.IO;
 using BelneVel.CoreUtil.IO.Compression.Zip;
 using BelneVel.DeploymentPackage.OptionPackage;
-using BelneVel.TreeViews.Commands;
 using BelneVel.TreeViews.Nodes.Interfaces;
 
 namespace BelneVel.TreeViews.Nodes.AllOptionsCatalog

@@ -1,6 +1,5 @@
 using BelneVel.AtomsServices;
 using Syritia.ObjectStore.Model;
-using BelneVel.TreeViews.Properties;
 
 namespace BelneVel.TreeViews.Nodes.AllOptionsCatalog
 {

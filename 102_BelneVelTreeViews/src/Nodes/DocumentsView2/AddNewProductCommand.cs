@@ -3,7 +3,6 @@ using Syritia.Components;
 using BelneVel.AFApplicationCore;
 using BelneVel.Atoms.Product;
 using BelneVel.AtomsServices;
-using BelneVel.DeploymentPackage.Protocol;
 using BelneVel.TreeViews.EditCommands;
 using BelneVel.TreeViews.StructureProviders;
 

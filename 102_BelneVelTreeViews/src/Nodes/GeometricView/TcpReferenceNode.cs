@@ -8,7 +8,6 @@ namespace BelneVel.TreeViews.Nodes.GeometricView
     using BelneVel.Atoms.KinematicMachine;
     using BelneVel.Atoms.Device;
     using BelneVel.Atoms.PhysicalObject;
-    using BelneVel.Atoms.ExtensionMethods;
     using System;
     using System.ComponentModel;
     using System.Globalization;

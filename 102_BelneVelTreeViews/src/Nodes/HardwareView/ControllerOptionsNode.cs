@@ -11,8 +11,6 @@ namespace BelneVel.TreeViews.Nodes.HardwareView
     using BelneVel.Atoms;
     using BelneVel.AtomsServices.OptionHandling;
     using BelneVel.Atoms.Device;
-    using BelneVel.TreeViews.FilterActionLabels;
-    using BelneVel.TreeViews.Services;
     using BelneVel.AtomsServices.ExtensionMethods;
 
     /// <summary>

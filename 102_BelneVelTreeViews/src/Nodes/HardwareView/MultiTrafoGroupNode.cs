@@ -1,4 +1,3 @@
-using Syritia.Components.ResourcesManager;
 using Syritia.ObjectStore;
 using Syritia.ObjectStoreUI.StructureProvider;
 using JetBrains.Annotations;

@@ -1,7 +1,6 @@
 using System;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.Contracts;
-using BelneVel.WorkVisualCommonUI.Projects;
 using BelneVel.WorkVisualCommonUI.OnlineAccess;
 using BelneVel.CellConfiguration.Properties;
 

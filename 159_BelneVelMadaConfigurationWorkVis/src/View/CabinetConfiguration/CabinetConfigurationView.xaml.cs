@@ -7,7 +7,6 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View.CabinetConfiguration
 
     using BelneVel.AtomsServices;
     using BelneVel.CoreUtil.Logging;
-    using BelneVel.MadaConfiguration.Serializer;
     using BelneVel.MadaConfiguration.Tracing;
     using BelneVel.MadaConfiguration.WorkVisual.ViewModel;
     using BelneVel.MadaConfiguration.WorkVisual.ViewModel.DriveConfiguration;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.ObjectStore.DomainObjects.DomainTypes;
-using BelneVel.Atoms.Common;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices;

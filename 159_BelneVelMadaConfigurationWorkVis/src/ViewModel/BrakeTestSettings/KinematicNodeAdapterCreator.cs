@@ -3,6 +3,7 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.MadaConfiguration.BrakeTestChecksum;
+using BelneVel.MadaConfiguration.ViewModel;
 using BelneVel.MadaConfiguration.FileGenerators;
 using BelneVel.MadaConfiguration.WorkVisual.Contracts.BrakeTestSettings.ViewModel;
 using System;

@@ -1,6 +1,5 @@
 using Syritia.ObjectStore.DomainObjects;
 using BelneVel.CoreUtil;
-using BelneVel.CoreUtil.Extensions;
 using BelneVel.MadaConfiguration.ViewModel;
 
 namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel.DriveConfiguration

@@ -1,7 +1,6 @@
 namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel.DriveConfiguration
 {
 	using Syritia.Components;
-	using Syritia.Core;
 	using Syritia.UIFramework;
 	using JetBrains.Annotations;
 	using BelneVel.AFApplicationCore;

@@ -1,15 +1,10 @@
 using System.Windows.Media;
 using Syritia.ObjectStore;
 using BelneVel.Atoms;
-using BelneVel.Atoms.BasicTypes;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices.ExtensionMethods;
-using BelneVel.AtomsServices.WorkVisual.ViewModel;
 using BelneVel.MadaConfiguration.Connections;
-using BelneVel.MadaConfiguration.WorkVisual.ViewModel.Commands;
-using BelneVel.MadaConfiguration.WorkVisual.ViewModel.DriveConfiguration.Behavior;
-using BelneVel.WorkVisualCommonUI.ViewModel.DriveConfiguration;
 
 namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel.DriveConfiguration
 {

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
-using BelneVel.Atoms.Interfaces.Kinematic;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.PhysicalObject;
 using BelneVel.AtomsServices.Interfaces.CodeGeneration;
@@ -13,6 +12,7 @@ using BelneVel.Krl;
 using BelneVel.Krl.CodeGeneration;
 using BelneVel.Krl.CodeGeneration.KrlDataTypes;
 using BelneVel.Krl.CodeGeneration.PredefinedDataTypes;
+using PredefinedDataTypes = BelneVel.Krl.CodeGeneration.PredefinedDataTypes;
 using BelneVel.ToolBaseManagement.FileHandling.IntermediateModel;
 
 namespace BelneVel.ToolBaseManagement.FileHandling.ConfigDat

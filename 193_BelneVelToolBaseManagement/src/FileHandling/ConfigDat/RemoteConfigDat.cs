@@ -18,7 +18,7 @@ namespace BelneVel.ToolBaseManagement.FileHandling.ConfigDat
     /// Reads controller variables one by one through the data access facade. The three size limits
     /// are read once at construction; everything else is read again on each call.
     /// </summary>
-    public class RemoteConfigDat : IConfigDat
+    public partial class RemoteConfigDat : IConfigDat
     {
         private readonly DataAccessFacade facade;
 

@@ -10,6 +10,7 @@ namespace BelneVel.ToolBaseManagement.Merge.Compare
     using BelneVel.Atoms.Kinematic;
     using BelneVel.CoreUtil.ExtensionMethods;
     using BelneVel.ToolBaseManagement.View.Controls;
+    using BelneVel.ToolBaseManagement.Merge.ViewModel;
 
     /// <summary>
     /// Defines the <see cref="FrameViewModel" />.

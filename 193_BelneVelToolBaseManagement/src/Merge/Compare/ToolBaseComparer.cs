@@ -11,7 +11,6 @@ using BelneVel.AtomsServices.Interfaces.ToolBaseManagement;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.Merge;
 using BelneVel.ToolBaseManagement.Properties;
-using BelneVel.ToolBaseManagement.Views;
 
 namespace BelneVel.ToolBaseManagement.Merge.Compare
 {

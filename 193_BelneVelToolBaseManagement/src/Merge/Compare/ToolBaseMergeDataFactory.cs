@@ -12,7 +12,7 @@ namespace BelneVel.ToolBaseManagement.Merge.Compare
     using BelneVel.AtomsServices.ExtensionMethods;
     using BelneVel.AtomsServices.Interfaces.ToolBaseManagement;
     using BelneVel.CoreUtil.Logging;
-    using BelneVel.ToolBaseManagement.Interfaces;
+    using BelneVel.ToolBaseManagement.Merge.ViewModel;
     using BelneVel.ToolBaseManagement.ToolBaseManagementService;
     using BelneVel.ToolBaseManagement.ViewModel;
 

@@ -6,6 +6,7 @@ namespace BelneVel.ToolBaseManagement.Merge.Compare
     using BelneVel.Merge;
     using BelneVel.Merge.UI;
     using BelneVel.ToolBaseManagement.Properties;
+    using BelneVel.ToolBaseManagement.Merge.ViewModel;
 
     /// <summary>
     /// The single entry for tool-base comparison.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.ToolBaseManagement.ViewModel;
+using BelneVel.ToolBaseManagement.Merge.Compare;
 
 namespace BelneVel.ToolBaseManagement.Merge.ViewModel {
   /// <summary>

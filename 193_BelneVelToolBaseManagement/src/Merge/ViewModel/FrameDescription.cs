@@ -1,4 +1,5 @@
 using BelneVel.Atoms.Kinematic;
+using BelneVel.ToolBaseManagement.Merge.Compare;
 
 namespace BelneVel.ToolBaseManagement.Merge.ViewModel {
   /// <summary>

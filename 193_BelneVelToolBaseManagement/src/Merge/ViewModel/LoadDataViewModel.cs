@@ -1,7 +1,7 @@
 using BelneVel.Atoms.PhysicalObject;
 using BelneVel.ToolBaseManagement.View.Controls;
 
-namespace BelneVel.ToolBaseManagement.Merge.ViewModel {
+namespace BelneVel.ToolBaseManagement.Merge.Compare {
   using System.Collections.Generic;
   using System.Diagnostics;
 

@@ -1,5 +1,6 @@
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.PhysicalObject;
+using BelneVel.ToolBaseManagement.Merge.Compare;
 
 namespace BelneVel.ToolBaseManagement.Merge.ViewModel {
   /// <summary>

@@ -5,6 +5,7 @@ using BelneVel.Atoms.PhysicalObject;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.ToolBaseManagement.ViewModel;
 using Syritia.Components;
+using BelneVel.ToolBaseManagement.Merge.Compare;
 
 namespace BelneVel.ToolBaseManagement.Merge.ViewModel {
   internal class ProjectToolBaseIconProvider : IToolBaseIconProvider {

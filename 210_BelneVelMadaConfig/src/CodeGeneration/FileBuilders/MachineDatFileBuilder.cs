@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Syritia.CoreUtil;
 using BelneVel.Atoms.Device;
-using BelneVel.Atoms.DO.Visitor;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.Atoms.PhysicalObject;
 using BelneVel.AtomsServices.ExtensionMethods;

@@ -143,7 +143,7 @@ namespace BelneVel.MadaConfig.CodeGeneration.FileBuilders
             {
                 Mode = driveChannel.AxisMode,
                 Type = driveChannel.DriveType,
-                Simulation = driveChannel.Simulation ? simulationType.In : simulationType.Out,
+                Simulation = driveChannel.Simulation ? simulationType.On : simulationType.Off,
                 MessageDisable = driveChannel.MessageDisable
             };
         }

@@ -14,6 +14,7 @@ namespace BelneVel.MadaConfig.CodeGeneration.FileBuilders
     using System.Collections.Generic;
     using BelneVel.CodeGeneration;
     using Version = FileHelper.Version;
+    using CtrlParam = FileModel.NGCtrlUser.CtrlParam;
 
     /// <summary>
     /// Handler for the "NextGenCtrlAddFct.xml" file building

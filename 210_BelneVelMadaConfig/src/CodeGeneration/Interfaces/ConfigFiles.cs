@@ -19,5 +19,7 @@ namespace BelneVel.MadaConfig.CodeGeneration.Interfaces
         CfCoreWaggonDriver = 10,
         ModulesSimu = 11,
         CabCtrl = 12,
+        NextgenSimuAxes = SimuAxis,
+        KrcSimuAxes = SimuAxisKrc,
     }
 }

@@ -1,5 +1,4 @@
 using BelneVel.CodeGeneration;
-using BelneVel.Common.ViewModelBase;
 
 namespace BelneVel.MadaConfig.CodeGeneration.Interfaces
 {

@@ -1,4 +1,3 @@
-using BelneVel.MadaConfig.CodeGeneration.Common;
 
 namespace BelneVel.MadaConfig.CodeGeneration.Interfaces
 {

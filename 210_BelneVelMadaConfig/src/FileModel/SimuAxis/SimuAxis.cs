@@ -415,4 +415,14 @@ namespace BelneVel.MadaConfig.FileModel.SimuAxis
             }
         }
     }
+
+    [XmlRoot(Namespace = "", IsNullable = false)]
+    public class SimuAxis
+    {
+        public BelneVel.MadaConfig.FileHelper.Version Version { get; set; }
+
+        public machineType Machine { get; set; }
+
+        public AxisData AxisData { get; set; }
+    }
 }

@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using Syritia.ObjectStore.DomainObjects;
 using BelneVel.Atoms.Device;
 using Syritia.ObjectStore.Model;
-using Syritia.ObjectStore.Transaction;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.MadaConfig.CodeGeneration.Factories;
 using BelneVel.MadaConfig.CodeGeneration.FileBuilders;
-using BelneVel.MadaConfig.CodeGeneration.TemplatePaths;
 using BelneVel.MadaConfig.CodeGeneration.ExternalAxisModel;
 using BelneVel.MadaConfig.CodeGeneration.Interfaces;
-using BelneVel.MadaConfig.CodeGeneration.MadaXmlContentDictionaries;
 using BelneVel.MadaConfig.FileModel.NGCtrlUser;
 using BelneVel.MadaConfig.MadaImport.PhysicalObjectCreators;
 

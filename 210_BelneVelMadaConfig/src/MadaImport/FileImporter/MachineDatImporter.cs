@@ -532,7 +532,7 @@ namespace BelneVel.MadaConfig.MadaImport.FileImporter
             SetMadaParameter(info.MachineData, "SoftNEnd", ((KrlRealClass)softNEnd[externalAxisNumber]).GetValue());
             // The direction is stored as a flag: only the value 1 gives true, and any other value
             // gives false.
-            SetMadaParameter(info.MachineData, "AxisDir", ((KrlIntegerClass)axisDir[externalAxisNumber]).GetValue() == 1);
+            SetMadaParameter(info.MachineData, "AxisDir", ((KrlIntegerClass)axisDir[externalAxisNumber]).Value == 1);
             // Unlike the other arrays, $INC_EXTAX is indexed by the external axis index alone (1
             // for E1), not by the combined axis number.
             SetMadaParameter(info.MachineData, "IncExtAx", ((KrlRealClass)incExtAx[kinematicNodeWrapper.AxisIndex]).GetValue());

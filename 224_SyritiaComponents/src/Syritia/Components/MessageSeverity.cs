@@ -36,5 +36,6 @@ namespace Syritia.Components
         Success,
         Verbose,
         WarningRTF,
+        Silent,
     }
 }

@@ -13,6 +13,10 @@ namespace BelneVel.WorkVisualCommonUI.Dialogs.Options.ViewModels
         /// <summary>
         /// Allows to choose different OptionPages
         /// </summary>
-        FileUpdate
+        FileUpdate,
+        /// <summary>
+        /// Activation of an option on a device.
+        /// </summary>
+        Activation
     }
 }

@@ -1,0 +1,7 @@
+namespace BelneVel.TreeViews.StructureViews
+{
+  public class CatalogTreeControlFactory : ITreeControlFactory
+  {
+    public CatalogTree CreateTreeControl() => new CatalogTree();
+  }
+}

@@ -1,0 +1,7 @@
+namespace BelneVel.TreeViews.StructureViews
+{
+  public class TabTreeControlFactory : ITreeControlFactory
+  {
+    public CatalogTree CreateTreeControl() => new TabTree();
+  }
+}

@@ -1,0 +1,9 @@
+namespace BelneVel.TreeViews.StructureViews
+{
+  using System;
+
+  public class TreeRefreshStateChangedEventArgs : EventArgs
+  {
+    public bool IsRefreshing { get; set; }
+  }
+}

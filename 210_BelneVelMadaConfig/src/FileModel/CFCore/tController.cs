@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+
+namespace BelneVel.MadaConfig.FileModel.CFCore
+{
+    public class tController
+    {
+        [XmlAttribute]
+        public string ID { get; set; }
+
+        [XmlAttribute]
+        public string ConfigFileName { get; set; }
+    }
+}

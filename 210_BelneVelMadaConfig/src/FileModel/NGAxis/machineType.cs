@@ -1,0 +1,10 @@
+using System.Xml.Serialization;
+
+namespace BelneVel.MadaConfig.FileModel.NGAxis
+{
+    public class machineType
+    {
+        [XmlAttribute]
+        public string Name { get; set; }
+    }
+}

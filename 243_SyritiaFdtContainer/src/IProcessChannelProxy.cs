@@ -1,0 +1,12 @@
+namespace Syritia.Fdt.Container
+{
+    /// <summary>
+    /// A process channel of a DTM in the project.
+    /// </summary>
+    public interface IProcessChannelProxy
+    {
+        IProjectNode Parent { get; }
+
+        string GetParametersAsString();
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the GoXam diagram library (a commercial WPF control library, not served): only the members this code calls.
+namespace Northwoods.GoXam
+{
+    /// <summary>How a link's route is computed.</summary>
+    public enum LinkRouting
+    {
+        Normal
+    }
+}

@@ -1,0 +1,37 @@
+// Stand-in for the GoXam diagram library (a commercial WPF control library, not served): only the members this code calls.
+using System;
+using System.ComponentModel;
+
+namespace Northwoods.GoXam.Model
+{
+    /// <summary>Node data with a key, optionally a group (subgraph) holding other nodes by key.</summary>
+    [Serializable]
+    public class GraphLinksModelNodeData<NodeKey> : INotifyPropertyChanged
+    {
+        private NodeKey key;
+        private bool isSubGraph;
+        private NodeKey subGraphKey;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public NodeKey Key { get { return this.key; } set { var old = this.key; this.key = value; RaisePropertyChanged("Key", old, value); } }
+
+        public bool IsSubGraph { get { return this.isSubGraph; } set { var old = this.isSubGraph; this.isSubGraph = value; RaisePropertyChanged("IsSubGraph", old, value); } }
+
+        /// <summary>The key of the group this node belongs to.</summary>
+        public NodeKey SubGraphKey { get { return this.subGraphKey; } set { var old = this.subGraphKey; this.subGraphKey = value; RaisePropertyChanged("SubGraphKey", old, value); } }
+
+        protected void RaisePropertyChanged(string pname)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(pname));
+        }
+
+        /// <summary>Tells listeners that a property changed; nothing is raised when the value stayed equal.</summary>
+        protected virtual void RaisePropertyChanged(string pname, object oldval, object newval)
+        {
+            if (Equals(oldval, newval))
+                return;
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(pname));
+        }
+    }
+}
