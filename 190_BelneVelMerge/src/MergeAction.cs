@@ -24,6 +24,17 @@ namespace BelneVel.Merge
         /// <summary>
         /// Object will be deleted
         /// </summary>
-        Delete
+        Delete,
+
+        // Used by the tool/base merge (BelneVel.ToolBaseManagement).
+        Equal,
+
+        FirstModified,
+
+        SecondModified,
+
+        BothModified,
+
+        Highlighting
     }
 }

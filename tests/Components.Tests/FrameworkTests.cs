@@ -74,7 +74,6 @@ namespace Components.Tests
             Assert.Throws<SyritiaComponentNotInstalledException>(() => framework.GetComponent("Other"));
             Assert.Throws<SyritiaCommandNotInstalledException>(() => framework.GetCommand("Other"));
             Assert.Null(framework.GetService<IMessageLogs2>());
-            Assert.Throws<ServiceNotFoundException>(() => ((IServiceProvider)framework).GetServiceSafe<IMessageLogs2>());
             Assert.False(framework.IsComponentAvailable("Other"));
         }
 

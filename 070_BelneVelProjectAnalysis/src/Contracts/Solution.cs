@@ -16,6 +16,11 @@ namespace BelneVel.ProjectAnalysis.Contracts
       Tag = tag;
     }
 
+    public Solution(string text, Func<object, bool> solveResult)
+      : this(text, solveResult, null)
+    {
+    }
+
     #endregion Public Constructors
 
     #region Public Properties

@@ -42,6 +42,12 @@ namespace BelneVel.TreeViews.Nodes
             this.project = project;
         }
 
+        /// <summary>Root of a catalog view, which belongs to no project.</summary>
+        protected LandaliaTreeBaseRootNode(IStructureProvider structureProvider)
+            : this(structureProvider, null)
+        {
+        }
+
         /// <summary>
         /// Gets the AllowRename.
         /// </summary>

@@ -192,7 +192,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
       {
         IGeometricTcp tcp = ToolBaseHelper.GetOrCreateGeometricTcp(ToolBaseHelper.GetOrCreatePhysicalObject(reference, CommandProvider), CommandProvider, reference.DisplayName, reference.Frame, reference.LoadData);
         IAddTcpReferenceToMachineCommand command = CommandProvider.GetCommand<IAddTcpReferenceToMachineCommand>();
-        IExternalToolReference referenceToMachine = command.Execute(owner, reference.DisplayName, reference.Index, reference.Frame, reference.LoadData, reference.Ldc);
+        ITcpReference referenceToMachine = command.Execute(owner, reference.DisplayName, reference.Index, reference.Frame, reference.LoadData, reference.Ldc);
         // The tool reference is attached to the geometric tool point that was taken or created on
         // the reference's physical object, which keeps the name, frame and load data.
         referenceToMachine.Tcp = tcp;

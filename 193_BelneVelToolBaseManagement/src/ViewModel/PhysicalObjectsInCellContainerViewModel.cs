@@ -165,7 +165,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
             // adds nothing.
             if (TheApplication.ShowWpfDialog(new PhysicalObjectDialog(dialogVM)) == true)
             {
-                Syritia.ObjectStore.ICommand addPhysicalObjectCommand = this.CommandProvider.GetCommand<IAddPhysicalObjectToCellCommand>();
+                var addPhysicalObjectCommand = this.CommandProvider.GetCommand<IAddPhysicalObjectToCellCommand>();
                 addPhysicalObjectCommand.Execute(dialogVM.DisplayName);
             }
         }

@@ -4,7 +4,7 @@ namespace BelneVel.CoreUtil.CommandLineArguments
 
     /// <summary>
     /// Splits command line arguments: <c>name=value</c> is a named argument, <c>-name</c> or
-    /// <c>/name</c> a switch (key with a null value); other words are skipped.
+    /// <c>/name</c> a switch (key with a null value), and so is a plain word.
     /// </summary>
     internal static class CommandLineTokens
     {
@@ -22,12 +22,7 @@ namespace BelneVel.CoreUtil.CommandLineArguments
                 var separator = text.IndexOf('=');
                 if (separator < 0)
                 {
-                    if (!isSwitch)
-                    {
-                        // a plain word, such as the program's path that GetCommandLineArgs puts first, is no argument
-                        continue;
-                    }
-
+                    // a plain word (such as the program's path that GetCommandLineArgs puts first) is read like a switch
                     yield return new KeyValuePair<string, string>(text, null);
                 }
                 else

@@ -13,12 +13,6 @@ namespace Syritia.Components
             return componentFramework.GetService(typeof(T)) as T;
         }
 
-        /// <exception cref="ServiceNotFoundException">No component offers the service.</exception>
-        public static T GetServiceSafe<T>(this IServiceProvider serviceProvider) where T : class
-        {
-            return serviceProvider.GetService(typeof(T)) as T ?? throw new ServiceNotFoundException(typeof(T).Name);
-        }
-
         public static T GetComponent<T>(this ISyritiaComponentFramework componentFramework, string name) where T : class
         {
             return componentFramework.GetComponent(name) as T;

@@ -23,6 +23,14 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel.Entities
         /// Rendered always at maximum distance.
         /// </summary>
         [Description("Dynamic")]
-        Dynamic
+        Dynamic,
+
+        /// <summary>
+        /// Connectors for incoming and outgoing links.
+        /// </summary>
+        [Description("Both")]
+        Both,
+
+        InAndOut = Both
     }
 }
