@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using Syritia.Components;
+using MessageSeverity = Syritia.Components.MessageSeverity;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.Model;
 using Syritia.ObjectStoreUI;

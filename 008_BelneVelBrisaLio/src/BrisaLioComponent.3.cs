@@ -2,6 +2,7 @@ namespace BelneVel.BrisaLio
 {
     using Syritia.Components;
     using Syritia.Fdt.Container;
+    using Syritia.Fdt.Mediator;
     using Syritia.ObjectStore;
     using Syritia.ObjectStore.Model;
     using Syritia.ObjectStoreUI;

@@ -38,6 +38,7 @@ using Syritia.ObjectStore.Model;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStoreUI;
 using Syritia.UIFramework;
+using Version = System.Version;
 
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.FeatureAccess;

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
+using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
 using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.Model;

@@ -2,6 +2,7 @@ namespace BelneVel.BrisaLio
 {
     using Syritia.Atom;
     using Syritia.Components;
+    using MessageSeverity = Syritia.Components.MessageSeverity;
     using Syritia.ObjectStore;
     using Syritia.SignalConnection;
     using Syritia.UIFramework;

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
 using System.Windows.Threading;
 using JetBrains.Annotations;
 using BelneVel.AFApplicationCore;
@@ -54,6 +55,7 @@ using Syritia.ObjectStore;
 using Syritia.ObjectStore.Model;
 using Syritia.ObjectStoreUI;
 using Syritia.UIFramework;
+using Syritia.Fdt.Mediator;
 
 namespace BelneVel.BrisaLio
 {

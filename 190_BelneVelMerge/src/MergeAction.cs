@@ -35,6 +35,34 @@ namespace BelneVel.Merge
 
         BothModified,
 
-        Highlighting
+        Highlighting,
+
+        // Used by the file and safety merge (BelneVel.Diff).
+
+        Added,
+
+        Changed,
+
+        Deleted,
+
+        Modified,
+
+        Unchanged,
+
+        Undecided,
+
+        Excluded,
+
+        Forbidden,
+
+        Source,
+
+        DestinationAndSource,
+
+        DestinationNoSource,
+
+        SourceRestored,
+
+        TargetRestored
     }
 }

@@ -23,6 +23,27 @@ namespace BelneVel.Merge
         /// <summary>
         /// There is no target
         /// </summary>
-        NoTarget = 3
+        NoTarget = 3,
+
+        Changed = Different,
+        Unchanged = None,
+
+        // Used by the file, safety and user area merge (BelneVel.Diff).
+
+        NoChange = None,
+
+        Change = Different,
+
+        Changes = Different,
+
+        Equal = 4,
+
+        EqualNotDraggable = 5,
+
+        UserAreaState = 6,
+
+        SpecialMMData = 7,
+
+        Offline = 8
     }
 }

@@ -923,7 +923,7 @@ namespace BelneVel.ToolBaseManagement
                 {
                     Machine machine = configDatImplementation.GetMachineDef(i);
                     // A machine is recorded only with a root frame and a mechanism type.
-                    if (machine != null && !machine.Root.IsEmpty && machine.MechType != MachineType.NoType)
+                    if (machine != null && !machine.Root.IsEmpty && machine.MechType != MechType.NONE)
                     {
                         originalToolBaseData[controller].Machines[i] = new ToolBaseObject(i, machine.Name, machine.Root); 
                     }

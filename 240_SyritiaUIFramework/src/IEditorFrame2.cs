@@ -34,7 +34,7 @@ namespace Syritia.UIFramework
         /// </summary>
         void Close();
 
-        void CloseWithoutCheck();
+        bool CloseWithoutCheck();
 
         /// <summary>
         /// Ends the set-up of a new frame and shows it.

@@ -15,6 +15,8 @@ namespace Syritia.Fdt.Container
 
         string DeviceTypeId { get; }
 
+        IDeviceIdentifications DeviceIdentifications { get; }
+
         ReadOnlyCollection<IDtmProxy> DtmChildren { get; }
 
         DtmState DtmState { get; }
@@ -72,5 +74,7 @@ namespace Syritia.Fdt.Container
         void InvokeFunction(IDtmFunction function);
 
         bool SetParameters(string parameters);
+
+        void Remove(IDtmProxy dtmProxy);
     }
 }

@@ -9,5 +9,7 @@ namespace Syritia.Fdt.Container
     public interface IFdtChannelProxy : IProjectNode
     {
         ReadOnlyCollection<IBusCategory> BusCategories { get; }
+
+        void Add(IDtmProxy dtmProxy);
     }
 }

@@ -18,5 +18,9 @@ namespace Syritia.Fdt.Container
         string UniqueNamesPattern { get; set; }
 
         string Version { get; set; }
+
+        void Add(IDtmProxy dtmProxy, bool notify);
+
+        void Remove(IProjectNode projectNode, bool withChildren, bool notify);
     }
 }

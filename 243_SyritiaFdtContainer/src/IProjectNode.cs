@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Drawing;
+using Syritia.Fdt.Container.XmlWrapper;
 
 namespace Syritia.Fdt.Container
 {
@@ -25,5 +26,11 @@ namespace Syritia.Fdt.Container
         string OriginalName { get; }
 
         string SystemTag { get; }
+
+        string ProgId { get; }
+
+        ReadOnlyCollection<IBusCategory> BusCategories { get; }
+
+        ISyritiaFdtContainer SyritiaFdtContainer { get; }
     }
 }

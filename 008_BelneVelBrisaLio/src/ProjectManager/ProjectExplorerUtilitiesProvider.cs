@@ -23,6 +23,7 @@ using BelneVel.Online;
 using BelneVel.OnlineServicesFacade;
 using BelneVel.BrisaLio.Properties;
 using System;
+using Version = System.Version;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;

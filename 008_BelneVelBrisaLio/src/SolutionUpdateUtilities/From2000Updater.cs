@@ -134,7 +134,7 @@ namespace BelneVel.BrisaLio.SolutionUpdateUtilities
             return controller;
         }
 
-        protected override void UpdateFdtProject(IProject fdtProject, IDeviceController newController)
+        protected override void UpdateFdtProject(Syritia.Fdt.Container.IProject fdtProject, IDeviceController newController)
         {
             // Renames the Profinet DTM ProgIds so that saved FDT projects refer to the current
             // device types.

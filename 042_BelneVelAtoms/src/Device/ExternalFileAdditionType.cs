@@ -116,5 +116,12 @@ namespace BelneVel.Atoms.Device
         // Names used by the CellConfiguration and RoboTeam code.
         OverwriteExisting = Replace,
         Apply = AddToDevice,
+        // Names used by the ToolBaseManagement code.
+        FileCopy = OnCopy,
+        [EnumMember]
+        ConfigDat = unchecked((int)0x80000000),
+        // Names used by the Diff code: no flag bit is left, so each is a combination no other member has.
+        BCO = ConfigDat | Manual,
+        Stream = ConfigDat | Automatic,
     }
 }

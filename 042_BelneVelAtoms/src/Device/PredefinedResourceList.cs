@@ -38,6 +38,16 @@ namespace BelneVel.Atoms.Device
         AnalogOutputList = AnalogOutputs,
         IecBinaryInputList = BinaryInputs,
         IecBinaryOutputList = BinaryOutputs,
-        InputState = ProcessParameters + 1
+        InputState = ProcessParameters + 1,
+        Signal,
+        DigitalInput,
+        DigitalOutput,
+        AnalogInput,
+        AnalogOutput,
+        AnaolgOutput,
+        Digital_Input,
+        Digital_Output,
+        Analog_Input,
+        Analog_Output
     }
 }

@@ -55,6 +55,14 @@ namespace BelneVel.Atoms.Kinematic
 
         public double C { get; set; }
 
+        public double ARad => A * Math.PI / 180.0;
+
+        public double BRad => B * Math.PI / 180.0;
+
+        public double CRad => C * Math.PI / 180.0;
+
+        public Vector Location => new Vector(X, Y, Z);
+
         public double[] ToArray()
         {
             return new[] { X, Y, Z, A, B, C };

@@ -16,6 +16,7 @@ namespace BelneVel.Atoms.Kinematic
         /// </summary>
         FlangeBase = 1,
         Default = NormalFrame,
-        IsFlangeBaseGeometricFrame = FlangeBase
+        IsFlangeBaseGeometricFrame = FlangeBase,
+        KinematicNode = 2
     }
 }

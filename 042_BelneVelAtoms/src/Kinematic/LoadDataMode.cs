@@ -20,6 +20,12 @@ namespace BelneVel.Atoms.Kinematic
         MANUAL = 6,
         Xyz = 7,
         // Names used by the MadaConfiguration code.
-        User = 8
+        User = 8,
+        // Names used by the ToolBaseManagement code.
+        Default = NONE,
+        None = NONE,
+        Manual = MANUAL,
+        OneCl = 9,
+        Calculated = 10
     }
 }

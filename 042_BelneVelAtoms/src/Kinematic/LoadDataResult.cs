@@ -28,7 +28,8 @@ namespace BelneVel.Atoms.Kinematic
         /// <summary>
         /// he tool is normal to good based on mounting criteria (PL 3a, PL 3b with cycletime 35s; Norm 0.86 ( -0.18/+4.77 deg))
         /// </summary>
-        CTCHCK = 4
+        CTCHCK = 4,
+        Default = NONE
             
     }
 }

@@ -15,5 +15,6 @@ namespace BelneVel.Atoms.Kinematic
         Default = Normal,
         IsRefPin = ReferencePin,
         IsMeasurementPin = MeasurementPin,
+        MountableTip = 5,
     }
 }

@@ -25,6 +25,8 @@ namespace BelneVel.Atoms.KinematicMachine
         Prismatic = Linear,
         rotational = Rotatory,
         translational = Linear,
-        spindle = Endless
+        spindle = Endless,
+        // Name used by the Diff code.
+        LinearUnit = 21
     }
 }

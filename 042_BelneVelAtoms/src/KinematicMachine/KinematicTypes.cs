@@ -42,7 +42,11 @@ namespace BelneVel.Atoms.KinematicMachine
 		External = ExternalKinematic,
 		ExternalAxis = ExternalKinematic,
 		Serial = SER,
-		Machine = 3
+		Machine = 3,
+		// Names used by the Diff code.
+		RobotType = Robot,
+		ExternalKinematicMachine = ExternalKinematic,
+		ExternalKinematicMachineType = ExternalKinematic
 	}
 
 	/// <summary>
@@ -114,5 +118,8 @@ namespace BelneVel.Atoms.KinematicMachine
 		/// Sidestep in minus direction.
 		/// </summary>
 		Minus = 3,
+		// Names used by the ToolBaseManagement code.
+		ToDriverNumber = 4,
+		DeviationOfSidestep = 5,
 	}
 }

@@ -66,5 +66,11 @@ namespace BelneVel.Atoms.PhysicalObject
 		OBJECT = FrameDefinition,
 		NULL,
 		CHILD,
+
+		// Names used by the ToolBaseManagement code.
+		Undefined = UndefinedBase,
+		Standard = UndefinedBase + 1,
+		Measurement,
+		Workpiece,
 	}
 }

@@ -80,5 +80,12 @@ namespace BelneVel.Atoms.PhysicalObject
 		ToolTransformation = NormalTool,
 		Error,
 		Constrained,
+
+		// Names used by the ToolBaseManagement code.
+		ExternalTcp = ExternalTool,
+		Standard = RemoteReferencePin + 1,
+		Measurement,
+		ToolInteracting,
+		ProbeInteracting,
 	}
 }

@@ -143,7 +143,7 @@ namespace BelneVel.Controls.TreeList
             get { return this.children; }
         }
 
-        internal bool IsExpandedOnce { get; set; }
+        public bool IsExpandedOnce { get; internal set; }
 
         /// <summary>
         /// All descendants that have a row while this node is expanded, in row order.

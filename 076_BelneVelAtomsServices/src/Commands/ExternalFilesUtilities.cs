@@ -550,7 +550,7 @@ namespace BelneVel.AtomsServices.Commands
     /// <param name="objectStore">The object store.</param>
     /// <param name="parent">The parent.</param>
     /// <returns>External file in ObjectStore</returns>
-    public static IArchiveFolder GetExternalFilesRepository(IObjectStore objectStore, IDomainObject parent)
+    public static IArchiveFolder GetExternalFilesRepository(this IObjectStore objectStore, IDomainObject parent)
     {
       return GetKnownDirectory(objectStore as IArchiveFolder, KnownDirectories.ExternalFiles, parent);
     }

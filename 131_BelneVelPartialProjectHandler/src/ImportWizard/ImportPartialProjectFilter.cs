@@ -9,7 +9,6 @@ namespace BelneVel.PartialProjectHandler.ImportWizard
 
     using Syritia.ObjectStore;
     using Syritia.ObjectStore.Model;
-    using Syritia.ObjectStore.Solutions;
     using JetBrains.Annotations;
     using BelneVel.Atoms;
     using BelneVel.Atoms.Device;

@@ -21,7 +21,6 @@ namespace BelneVel.PartialProjectHandler.IoOffset
 
     using KrcGroup;
 
-    using Navigation.ProjectNavigatorModel;
 
     using Properties;
 

@@ -6,7 +6,6 @@ using Syritia.Fdt.Container;
 using Syritia.Fdt.Mediator;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.ObjectStore.ExtensionMethods;
 using JetBrains.Annotations;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices;

@@ -117,7 +117,7 @@ namespace BelneVel.MadaConfiguration.Interfaces
         /// <param name="selectionMode">Selection mode.</param>
         /// <returns>Variant of machine or null if no valid variant is found.</returns>
         IKinematicMachineVariantReference GetVariant(ControllerGenerationType controllerGeneration, ControllerFirmwareType firmwareType, string firmwareVersion,
-            SupplyVoltage supplyVoltage, KinematicMachineSelectionMode selectionMode);
+            SupplyVoltage supplyVoltage, KinematicMachineSelectionMode selectionMode = KinematicMachineSelectionMode.Default);
 
         /// <summary>
         /// Gets instance of variant reference which fits stated device controller.

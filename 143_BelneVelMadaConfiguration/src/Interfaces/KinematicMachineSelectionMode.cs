@@ -17,6 +17,7 @@ namespace BelneVel.MadaConfiguration.Interfaces
 		/// </summary>
 		ExactMatch,
 		Exact = ExactMatch,
+		Default = InlcludeCompatible,
 
 		// Name used by the other-version callers (Landalia.Projector.Actions): no exact-match restriction.
 		None = InlcludeCompatible,

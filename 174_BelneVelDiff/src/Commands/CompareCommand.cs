@@ -15,9 +15,11 @@ using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.Diff.Components;
 using BelneVel.Diff.Contracts;
 using BelneVel.Diff.DataContracts;
+using CompareOptions = BelneVel.Diff.DataContracts.CompareOptions;
 using BelneVel.Diff.Properties;
 using BelneVel.Diff.ViewModels;
 using BelneVel.Diff.Views.ProgressBar;
+using ProgressDialogSettings = BelneVel.WorkVisualCommonUI.Progress.ProgressDialogSettings;
 
 namespace BelneVel.Diff.Commands
 {
@@ -93,13 +95,13 @@ namespace BelneVel.Diff.Commands
             var progressReporter = new ProgressReporterForwarder();
             if ((progressTypes & ProgressTypes.Application) == ProgressTypes.Application)
             {
-                progressReporter.Add(new ApplicationProgressReporter(Progress, UiFramework, startText, endText), disposeReporter: true);
+                progressReporter.Add(new ApplicationProgressReporter(Progress, UiFramework, startText, endText), isMaster: true);
             }
 
             if ((progressTypes & ProgressTypes.Dialog) == ProgressTypes.Dialog)
             {
                 var progressSettings = new ProgressDialogSettings();
-                progressReporter.Add(new DialogProgressReporter(startText, progressSettings), disposeReporter: true);
+                progressReporter.Add(new DialogProgressReporter(startText, progressSettings), isMaster: true);
             }
 
             return progressReporter;

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Linq;
 using Syritia.Components;
 using Syritia.ObjectStore;
-using Syritia.ObjectStore.DomainModel;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.UIFramework;
 using BelneVel.Atoms.Device;

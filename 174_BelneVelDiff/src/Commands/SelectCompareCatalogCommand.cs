@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Media.Media3D;
 using Syritia.Components;
 using Syritia.ObjectStore;
-using Syritia.ObjectStore.DomainModel;
 using Syritia.ObjectStore.Model;
 using Syritia.UIFramework;
 using BelneVel.Atoms.KinematicMachine;

@@ -99,7 +99,7 @@ namespace BelneVel.Diff.Components
         /// A instance of <see cref="ComparisonResult"/>.
         /// </returns>
         /// <exception cref="System.ArgumentNullException">Not all parameters can be null.</exception>
-        public ComparisonResult? Compare(object? actual, object? compare, IComparisonResult? parentResult, string displayName)
+        public ComparisonResult? Compare(object? actual, object? compare, IComparisonResult? parentResult = null, string displayName = null)
         {
             // A parent alone is enough to proceed; only the case with nothing at all to compare is
             // rejected.

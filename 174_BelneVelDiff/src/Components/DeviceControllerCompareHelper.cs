@@ -6,7 +6,6 @@ using Syritia.ObjectStore;
 using JetBrains.Annotations;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices.ExtensionMethods;
-using BelneVel.CoreUtil.Extensions;
 using BelneVel.Diff.Contracts;
 using BelneVel.Diff.Properties;
 using BelneVel.Diff.ViewModels;

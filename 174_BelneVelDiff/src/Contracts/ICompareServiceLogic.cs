@@ -31,7 +31,7 @@ namespace BelneVel.Diff.Contracts
         /// <param name="parentResult">The parent result.</param>
         /// <param name="displayName">The display name.</param>
         /// <returns>The comparison result.</returns>
-        ComparisonResult Compare(object actual, object compare, IComparisonResult? parentResult, string? displayName);
+        ComparisonResult Compare(object actual, object compare, IComparisonResult? parentResult = null, string? displayName = null);
 
         /// <summary>
         /// Merges the specified comparison result.
@@ -39,6 +39,6 @@ namespace BelneVel.Diff.Contracts
         /// <param name="comparisonResult">The comparison result.</param>
         /// <param name="parentResult">The parent merge result.</param>
         /// <returns>The merge result.</returns>
-        MergeResult Merge(IComparisonResult comparisonResult, MergeResult? parentResult);
+        MergeResult Merge(IComparisonResult comparisonResult, MergeResult? parentResult = null);
     }
 }

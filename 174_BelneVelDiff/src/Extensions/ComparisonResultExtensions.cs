@@ -33,7 +33,7 @@ namespace BelneVel.Diff.Extensions
             return numberOfChanges;
         }
 
-        public static ComparisonResult CreateComparisonResult(object actual, object compare, IComparisonResult parentResult, string displayName, ChangeType changeType)
+        public static ComparisonResult CreateComparisonResult(this object actual, object compare, IComparisonResult parentResult, string displayName, ChangeType changeType)
         {
             return new ComparisonResult(actual, compare, parentResult) { DisplayName = displayName, ChangeType = changeType };
         }

@@ -143,6 +143,16 @@ namespace BelneVel.Diff.Extensions
         }
 
         /// <summary>
+        /// Merge protocols are written to a "MergeProtocols" folder beside the open solution, or in the temp folder without one.
+        /// </summary>
+        public static string GetMergeProtocolDirectory(this IObjectStore objectStore)
+        {
+            var solutionFile = objectStore.Solution?.ConnectionString;
+            var baseDirectory = string.IsNullOrEmpty(solutionFile) ? Path.GetTempPath() : Path.GetDirectoryName(Path.GetFullPath(solutionFile));
+            return Path.Combine(baseDirectory, "MergeProtocols");
+        }
+
+        /// <summary>
         /// Resolves a relative directory against the folder of this assembly after stripping
         /// leading dots and backslashes, for example ".\\Catalogs" gives "&lt;assembly
         /// dir&gt;\\Catalogs".

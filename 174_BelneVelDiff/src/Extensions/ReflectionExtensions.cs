@@ -29,6 +29,14 @@ namespace BelneVel.Diff.Extensions {
         /// Returns the item type of the first IEnumerable&lt;T&gt; interface found, or null if
         /// none; a type that is itself an interface is not checked as one of its own interfaces.
         /// </summary>
+        /// <summary>
+        /// Public instance properties of a type; for an interface also those of the interfaces it extends.
+        /// </summary>
+        public static IEnumerable<PropertyInfo> Properties(this Type type) {
+            var types = type.IsInterface ? new[] { type }.Concat(type.GetInterfaces()) : new[] { type };
+            return types.SelectMany(t => t.GetProperties(BindingFlags.Public | BindingFlags.Instance));
+        }
+
         public static Type GetTypeOfEnumerableItems(this Type enumerableBaseType) {
             return (from baseInterface in enumerableBaseType.GetInterfaces()
                     where baseInterface.IsGenericType && baseInterface.GetGenericTypeDefinition() == typeof(IEnumerable<>)

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows;
 using Syritia.Components;
 using Syritia.UIFramework;
-using Syritia.UIFramework.Helpers;
 using BelneVel.CoreUtil.ExtensionMethods;
 
 namespace BelneVel.Diff.OptionPages
@@ -207,7 +206,7 @@ namespace BelneVel.Diff.OptionPages
 
             UseExpertView = configuration.UseExpertView;
             MergeProtocolEnabled = configuration.MergeProtocolEnabled;
-            ConfiguredMerge = configuration.UseFileBasedMerge ? MergeMode.FileBasedMerge : MergeMode.DataAdapterBasedMerge;
+            ConfiguredMerge = configuration.UseFileBasedMerge ? MergeMode.FileBasedMerge : MergeMode.ContextBasedMerge;
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Forms.Integration;
 using Syritia.Components;
 using Syritia.UIFramework;
-using Syritia.UIFramework.Helpers;
 
 namespace BelneVel.Diff.OptionPages
 {

@@ -6,7 +6,6 @@ namespace BelneVel.Diff.ViewModels
 
     using Syritia.ObjectStore.DomainObjects;
 
-    using BelneVel.AtomsServices.ApplicationServices;
     using BelneVel.CoreUtil.Windows;
     using BelneVel.CoreUtil.Windows.Input;
     using BelneVel.Diff.Components;

@@ -8,7 +8,6 @@ namespace BelneVel.Diff.ViewModels
 
     using Syritia.ObjectStore.Model;
 
-    using BelneVel.Atoms.Helper;
     using BelneVel.AtomsServices.ExtensionMethods;
     using BelneVel.Diff.DataContracts;
     using BelneVel.Diff.Extensions;

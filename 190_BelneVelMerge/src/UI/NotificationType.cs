@@ -8,6 +8,9 @@ namespace BelneVel.Merge.UI
         None,
         Information,
         Warning,
-        Error
+        Error,
+        Info = Information,
+
+        Hint
     }
 }

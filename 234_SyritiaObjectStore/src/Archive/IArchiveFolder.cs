@@ -16,7 +16,7 @@ namespace Syritia.Archive
 		IArchiveFile CreateFile(string path);
 		IArchiveFolder CreateFolder(string path);
 		void Copy(IArchiveFolder destination, bool overwrite);
-		void Copy(DirectoryInfo dir, bool readOnly, bool overwrite);
+		void Copy(DirectoryInfo dir, bool readOnly = false, bool overwrite = false);
 		IArchiveFolder Add(DirectoryInfo dir);
 		IArchiveFile Add(FileInfo file);
 	}

@@ -23,7 +23,7 @@ namespace Syritia.ObjectStore.DomainObjects
 		}
 
 		/// <summary>The stored data properties of the object: those marked <see cref="PersistentAttribute"/> on its domain interfaces.</summary>
-		public static IEnumerable<PropertyInfo> GetDataProperties(IDomainObject domainObject)
+		public static IEnumerable<PropertyInfo> GetDataProperties(this IDomainObject domainObject)
 		{
 			return DomainInterfaces(domainObject.GetType())
 				.SelectMany(t => t.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))

@@ -13,6 +13,7 @@ namespace Syritia.ObjectStore.Model
 		event EventHandler<CatalogEventArgs> CatalogAdded;
 		event EventHandler<CatalogEventArgs> CatalogOpened;
 		event EventHandler<CatalogEventArgs> CatalogRemoved;
+		event EventHandler<CatalogVersionConflictEventArgs> CatalogVersionConflict;
 		event EventHandler<MissingCatalogEventArgs> MissingCatalog;
 		event EventHandler<ModuleVersionConflictEventArgs> ModuleVersionConflict;
 		event EventHandler<ProjectEventArgs> ProjectAdded;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Globalization;
 
 namespace Syritia.ObjectStore
@@ -5,5 +6,7 @@ namespace Syritia.ObjectStore
 	public interface IGlobalStringPool
 	{
 		CultureInfo DefaultCulture { get; }
+
+		IEnumerable<CultureInfo> Cultures { get; }
 	}
 }

@@ -8,6 +8,7 @@ namespace Syritia.ObjectStore
 		ITransaction NextUndo { get; }
 		ITransaction NextRedo { get; }
 		bool IsTransactionActive { get; }
+		ITransaction CurrentTransaction { get; }
 		ITransaction StartTransaction(string name);
 		void CommitTransaction();
 		void RollbackTransaction();

@@ -121,6 +121,12 @@ namespace Syritia.Internal.ObjectStore.Model
 			}
 		}
 
+		/// <summary>Adds <paramref name="child"/> to the composition of its own name (merge of a missing object).</summary>
+		public void Add(AutomationObject child) => this.AttachChild(child.CompositionName, child, int.MaxValue, true);
+
+		/// <summary>Removes <paramref name="child"/> with its subtree from this object.</summary>
+		public void Remove(AutomationObject child) => this.DetachChild(child);
+
 		/// <summary>Puts <paramref name="child"/> into the composition (taking it out of its former place) and reports it.</summary>
 		internal void AttachChild(string name, AutomationObject child, int index, bool notify)
 		{

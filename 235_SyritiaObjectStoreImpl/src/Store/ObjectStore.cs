@@ -62,6 +62,8 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public CultureInfo DefaultCulture => CultureInfo.CurrentUICulture;
 
+		public IEnumerable<CultureInfo> Cultures => this.solution.Languages;
+
 		public ITransactionDomain CurrentTransactionDomain
 		{
 			get { return this.currentTransactionDomain; }

@@ -35,6 +35,7 @@ namespace Syritia.Internal.ObjectStore.Model
 		public event EventHandler<CatalogEventArgs> CatalogRemoved;
 		public event EventHandler<MissingCatalogEventArgs> MissingCatalog;
 		public event EventHandler<ModuleVersionConflictEventArgs> ModuleVersionConflict;
+		public event EventHandler<CatalogVersionConflictEventArgs> CatalogVersionConflict;
 		public event EventHandler<ProjectEventArgs> ProjectAdded;
 		public event EventHandler<EventArgs> SolutionClosed;
 		public event EventHandler<SolutionCancelEventArgs> SolutionClosing;
@@ -322,7 +323,16 @@ namespace Syritia.Internal.ObjectStore.Model
 				document = SolutionFile.ReadHeader(stream, out version, out type);
 			}
 
-			if (version != PlatformVersion && !acceptOtherVersion)
+			if (version != PlatformVersion && !acceptOtherVersion && type == "Catalog")
+			{
+				var catalogConflict = new CatalogVersionConflictEventArgs(Path.GetFileNameWithoutExtension(fileName), version, PlatformVersion);
+				this.CatalogVersionConflict?.Invoke(this, catalogConflict);
+				if (catalogConflict.Cancel || version > PlatformVersion)
+				{
+					throw new SolutionVersionException(catalogConflict.Name, version, AppDomain.CurrentDomain.FriendlyName, PlatformVersion);
+				}
+			}
+			else if (version != PlatformVersion && !acceptOtherVersion)
 			{
 				var conflict = new SolutionVersionConflictEventArgs(Path.GetFileNameWithoutExtension(fileName), version, PlatformVersion);
 				this.SolutionVersionConflict?.Invoke(this, conflict);

@@ -28,6 +28,8 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public bool IsTransactionActive => this.Current != null;
 
+		public ITransaction CurrentTransaction => this.Current;
+
 		internal bool Replaying { get; private set; }
 
 		public ITransaction StartTransaction(string name)

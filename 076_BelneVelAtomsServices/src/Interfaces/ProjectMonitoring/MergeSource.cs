@@ -6,6 +6,7 @@ namespace BelneVel.AtomsServices.Interfaces.ProjectMonitoring
   public enum MergeSource
   {
     FileTree,
-    ProjectMerge
+    ProjectMerge,
+    ExternalTool
   }
 }

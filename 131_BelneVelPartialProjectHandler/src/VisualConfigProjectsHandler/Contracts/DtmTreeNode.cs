@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using Syritia.Fdt.Container;
 using System.Diagnostics.CodeAnalysis;
-using BelneVel.CoreUtil.Exceptions;
 namespace BelneVel.PartialProjectHandler.VisualConfigProjectsHandler.Contracts
 {
    /// <summary>

@@ -7,6 +7,7 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.Diff.Contracts;
 using BelneVel.Diff.DataContracts;
+using CompareOptions = BelneVel.Diff.DataContracts.CompareOptions;
 
 namespace BelneVel.Diff.Components.Comparer
 {

@@ -5,6 +5,7 @@ using System.Linq;
 using JetBrains.Annotations;
 using BelneVel.Diff.Contracts;
 using BelneVel.Diff.DataContracts;
+using CompareOptions = BelneVel.Diff.DataContracts.CompareOptions;
 using BelneVel.Diff.Extensions;
 
 namespace BelneVel.Diff.Components.Comparer

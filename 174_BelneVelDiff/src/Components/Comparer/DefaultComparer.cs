@@ -8,8 +8,10 @@ namespace BelneVel.Diff.Components.Comparer
     using System.Linq.Expressions;
     using System.Reflection;
     using CoreUtil.ExtensionMethods;
+    using AtomsServices.ExtensionMethods.DotNet;
     using Contracts;
     using DataContracts;
+    using CompareOptions = BelneVel.Diff.DataContracts.CompareOptions;
     using Extensions;
 
     /// <summary>

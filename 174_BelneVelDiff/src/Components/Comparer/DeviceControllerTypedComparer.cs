@@ -5,7 +5,6 @@ using System.Linq;
 using Syritia.Archive;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.ObjectStore.DomainObjects.Impl;
 
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
@@ -35,7 +34,7 @@ namespace BelneVel.Diff.Components.Comparer
         /// differ only in these values produce no property differences.
         /// </summary>
         private readonly IList<string> propertiesToExclude = new List<string>
-            { nameof(IDomainObject.Identifier), nameof(IDeviceController.BaseAddress) };
+            { "Identifier", nameof(IDeviceController.BaseAddress) };
 
         /// <summary>
         /// Initializes a new instance of the <see cref="DeviceControllerTypedComparer"/> class.
@@ -200,8 +199,8 @@ namespace BelneVel.Diff.Components.Comparer
             IDeviceController compareDeviceController,
             ComparisonResult parentResult)
         {
-            var actualMultiprogProject = actualDeviceController.GetProjectFolder();
-            var compareMultiprogProject = compareDeviceController.GetProjectFolder();
+            var actualMultiprogProject = PlcCompareHelpers.GetProjectFolder(actualDeviceController);
+            var compareMultiprogProject = PlcCompareHelpers.GetProjectFolder(compareDeviceController);
 
             // No PLC result is added when neither controller has a project folder; if only one has
             // it, both wrappers are still built so the add or delete is reported.

@@ -9,6 +9,7 @@ using BelneVel.AtomsServices.Interfaces;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.Diff.Contracts;
 using BelneVel.Diff.DataContracts;
+using CompareOptions = BelneVel.Diff.DataContracts.CompareOptions;
 using BelneVel.Diff.Extensions;
 
 namespace BelneVel.Diff.Components.Comparer

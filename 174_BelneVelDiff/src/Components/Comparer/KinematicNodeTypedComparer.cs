@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.ObjectStore.DomainObjects.Impl;
 
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;

@@ -195,6 +195,14 @@ namespace BelneVel.Diff.ContextMerge.Files
         }
 
         /// <summary>
+        ///     Runs the merge operations of the tree that PrepareMerge computed.
+        /// </summary>
+        public void CompleteMerge()
+        {
+            this.merger.ExecuteMergeOperations(this.currentMerge, new FileMergeComparer(), this.mergeProgress);
+        }
+
+        /// <summary>
         ///     Discards the merge operation.
         /// </summary>
         public void DiscardMerge()

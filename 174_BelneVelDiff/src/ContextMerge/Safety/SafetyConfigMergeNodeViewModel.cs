@@ -34,7 +34,7 @@ namespace BelneVel.Diff.ContextMerge.Safety
         private readonly string safetyBaseParameterGroupName = "Safety configuration";
 
         public SafetyConfigMergeNodeViewModel(ISafetyConfigMergeNode safetyConfigMergeNode,
-                                              SafetyConfigMergeNodeViewModel parentNode)
+                                              SafetyConfigMergeNodeViewModel parentNode = null)
         {
             Parent = parentNode;
             isParent = Parent == null;

@@ -207,6 +207,8 @@ namespace BelneVel.Diff.MergeTools.Execution {
         /// <summary>
         /// Each call gets a fresh uniquely named folder under the user's temp path.
         /// </summary>
+        private static string PathCombine(params string[] parts) => parts.PathCombine();
+
         internal static string CreateTempDirectory() {
             return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
         }

@@ -72,7 +72,7 @@ namespace BelneVel.Diff.MergeTools.Views
                                                                          }),
                                  FinishProcessCommand = new RelayCommand(c => mergeExecutor.FinishMergeProcess()),
                                  FilePathHeader =
-                                     "{0} {1}".FormatInvariant(Resources.MergeDialogSubHeader, displayName)
+                                     "{0} {1}".FormatInvariant(Properties.Resources.MergeDialogSubHeader, displayName)
                              };
 
             DataContext = viewmodel;

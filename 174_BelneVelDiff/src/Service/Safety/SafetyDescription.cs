@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BelneVel.SafetyConfig.BusConfigurationServices.Description;
 using JetBrains.Annotations;
 using BelneVel.Atoms.Device;
 using System;

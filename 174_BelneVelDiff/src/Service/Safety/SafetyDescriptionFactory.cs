@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BelneVel.SafetyConfig.BusConfigurationServices.Description;
 using BelneVel.Atoms.Device;
 using BelneVel.CoreUtil.ExtensionMethods;
 using System;

@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using BelneVel.SafetyConfig.BusConfigurationServices.Description;
 using System;
 using System.Globalization;
 using BelneVel.Atoms.Device;

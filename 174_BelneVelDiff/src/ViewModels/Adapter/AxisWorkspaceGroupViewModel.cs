@@ -38,7 +38,7 @@ namespace BelneVel.Diff.ViewModels.Adapter
             List<IComparisonResult> filterdList = FilterList(comparisonTree).ToList();
             foreach (IComparisonResult comparisonResult in filterdList)
             {
-                yield return comparisonTree.Remove(comparisonResult, removeAll: true);
+                yield return comparisonTree.Remove(comparisonResult, setActualObject: true);
             }
         }
 

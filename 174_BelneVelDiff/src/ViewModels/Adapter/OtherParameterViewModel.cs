@@ -9,7 +9,6 @@ namespace BelneVel.Diff.ViewModels.Adapter
 	using BelneVel.AtomsServices.AccessRights;
 	using BelneVel.AtomsServices.ExtensionMethods;
 	using BelneVel.Diff.DataContracts;
-	using BelneVel.Diff.Images;
 	using BelneVel.Diff.Properties;
 
 	/// <summary>

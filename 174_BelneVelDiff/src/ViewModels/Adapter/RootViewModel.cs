@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BelneVel.AFApplicationCore;
 
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.AccessRights;

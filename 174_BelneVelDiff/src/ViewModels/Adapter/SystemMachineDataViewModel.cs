@@ -21,7 +21,6 @@ using BelneVel.Krl2.Compare;
 using BelneVel.Krl2.Contracts;
 using BelneVel.MadaConfiguration;
 using BelneVel.Merge;
-using BelneVel.Merge.Contracts;
 
 namespace BelneVel.Diff.ViewModels.Adapter
 {
@@ -194,7 +193,7 @@ namespace BelneVel.Diff.ViewModels.Adapter
       var @object = kinematicMachine as IObject;
 
       // An object with no root is treated like a catalog object.
-      return @object != null && (@object.IsCatalogObject || @object.Root() == null);
+      return @object != null && (@object.IsCatalogObject || kinematicMachine.Root() == null);
     }
 
     private static string GetCatalogPath(IDomainObject domainObject)

@@ -97,7 +97,7 @@ namespace BelneVel.Diff.ViewModels.Adapter
             {
                 // Each matching result is cut out with all its descendants and handed back as its
                 // own subtree.
-                yield return comparisonTree.Remove(comparisonResult, removeAll: true);
+                yield return comparisonTree.Remove(comparisonResult, setActualObject: true);
             }
         }
 

@@ -4,11 +4,9 @@ namespace BelneVel.Diff.ViewModels.Converters
     using System.Globalization;
     using System.Windows.Data;
 
-    using BelneVel.AtomsServices.ApplicationServices;
     using BelneVel.Diff.DataContracts;
     using Syritia.Components;
     using BelneVel.AFApplicationCore;
-    using Atoms.Helper;
     using Atoms.KinematicMachine;
 
     /// <summary>

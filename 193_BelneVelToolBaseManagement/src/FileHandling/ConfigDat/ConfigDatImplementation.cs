@@ -1213,6 +1213,20 @@ namespace BelneVel.ToolBaseManagement.FileHandling.ConfigDat
         }
 
         /// <summary>
+        /// Brings the NAME member of an existing JOINT_DEVICE_T struct to the current length; true if it changed.
+        /// </summary>
+        private bool UpdateJointDeviceStruct()
+        {
+            var changed = ConfigDatMemberUtils.SetStructMemberSize(this.ConfigDat, "JOINT_DEVICE_T", "NAME", NameSize);
+            if (changed && this.ConfigDat is KrlModuleModelManager moduleModelManager)
+            {
+                moduleModelManager.RefreshDictonaries();
+            }
+
+            return changed;
+        }
+
+        /// <summary>
         /// Creates the JOINT_DEVICE struct type and arrays when they are missing. Otherwise it
         /// brings the existing struct up to date. Returns true if the model changed.
         /// </summary>

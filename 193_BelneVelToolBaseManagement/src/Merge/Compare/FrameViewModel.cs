@@ -9,6 +9,7 @@ namespace BelneVel.ToolBaseManagement.Merge.Compare
 
     using BelneVel.Atoms.Kinematic;
     using BelneVel.CoreUtil.ExtensionMethods;
+    using BelneVel.AtomsServices.ExtensionMethods.DotNet;
     using BelneVel.ToolBaseManagement.View.Controls;
     using BelneVel.ToolBaseManagement.Merge.ViewModel;
 

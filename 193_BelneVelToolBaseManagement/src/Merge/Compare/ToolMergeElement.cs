@@ -5,6 +5,7 @@ namespace BelneVel.ToolBaseManagement.Merge.Compare
     using BelneVel.Atoms.Kinematic;
     using BelneVel.Atoms.PhysicalObject;
     using BelneVel.ToolBaseManagement.ViewModel;
+    using LdcViewModel = BelneVel.ToolBaseManagement.Merge.ViewModel.LdcViewModel;
 
     /// <summary>
     /// Defines the <see cref="ToolMergeElement" />.

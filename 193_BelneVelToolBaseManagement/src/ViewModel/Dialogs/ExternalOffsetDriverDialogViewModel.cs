@@ -8,6 +8,7 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.Controls.OkCancelDialogBase;
 using BelneVel.CoreUtil.ExtensionMethods;
+using BelneVel.AtomsServices.ExtensionMethods.DotNet;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.CoreUtil.Windows.Input;

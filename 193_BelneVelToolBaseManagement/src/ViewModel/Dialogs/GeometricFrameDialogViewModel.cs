@@ -1,4 +1,5 @@
 using BelneVel.CoreUtil.ExtensionMethods;
+using BelneVel.AtomsServices.ExtensionMethods.DotNet;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.PhysicalObject;
 using System.Collections.Generic;

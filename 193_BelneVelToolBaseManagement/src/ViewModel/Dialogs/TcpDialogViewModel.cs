@@ -6,6 +6,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel.Dialogs
   using BelneVel.Atoms.KinematicMachine;
   using BelneVel.Atoms.PhysicalObject;
   using BelneVel.CoreUtil.ExtensionMethods;
+  using BelneVel.AtomsServices.ExtensionMethods.DotNet;
 
   public class TcpDialogViewModel : FrameAndLoadDataDialogViewModel
   {

@@ -7,6 +7,10 @@ namespace BelneVel.AtomsServicesInterfaces.KinematicMachineServices
     {
         Undefined,
         SixAxisRobot,
-        SerialKinematic
+        SerialKinematic,
+        // Names used by the ToolBaseManagement code.
+        ROBOT,
+        EXTERNAL_MECH,
+        N_ACHSER
     }
 }

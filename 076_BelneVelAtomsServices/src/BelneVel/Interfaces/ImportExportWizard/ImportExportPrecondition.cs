@@ -68,6 +68,14 @@ namespace BelneVel.Interfaces.ImportExportWizard
         /// <summary>
         /// A safety configuration is already present.
         /// </summary>
-        SafetyPresent
+        SafetyPresent,
+
+        Project,
+
+        Application,
+
+        ControllerImportIntoProject,
+
+        ControllerImportIntoCatalog
     }
 }

@@ -59,7 +59,7 @@ namespace BelneVel.Diff.ContextMerge.Files.IO
 
             // A weak handler is used so that the device's file list does not keep this wrapper
             // alive.
-            WeakEventManager<IBindingList, System.ComponentModel.ListChangedEventArgs>.AddHandler(
+            WeakEventManager<IDomainObjectList, System.ComponentModel.ListChangedEventArgs>.AddHandler(
                 this.externalFilesList, nameof(this.externalFilesList.ListChanged), this.OnExternalFilesChanged);
         }
 

@@ -7,8 +7,6 @@ using Syritia.Documents;
 using Syritia.UIFramework;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
-using BelneVel.Atoms.Filesystem.Files;
-using BelneVel.Atoms.ObjectModel;
 using BelneVel.AFApplicationCore;
 using BelneVel.CoreUtil.Misc;
 using BelneVel.CoreUtil.Windows;

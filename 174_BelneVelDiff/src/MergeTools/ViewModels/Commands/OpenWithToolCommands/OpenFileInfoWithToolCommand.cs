@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using Syritia.Components;
-using Syritia.Core.View;
 using Syritia.ObjectStore;
 using Syritia.UIFramework;
 using BelneVel.Diff.MergeTools.DataContracts;

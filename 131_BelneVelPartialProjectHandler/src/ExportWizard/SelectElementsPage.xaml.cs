@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace BelneVel.PartialProjectHandler.ExportWizard
+{
+    public partial class SelectElementsPage : UserControl
+    {
+        public SelectElementsPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

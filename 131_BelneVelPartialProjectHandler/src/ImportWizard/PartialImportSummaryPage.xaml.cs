@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace BelneVel.PartialProjectHandler.ImportWizard
+{
+    public partial class PartialImportSummaryPage : UserControl
+    {
+        public PartialImportSummaryPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Syritia.Fdt.Container.XmlWrapper
+{
+    public interface IDeviceIdentifications
+    {
+        IList<IDeviceIdentification> DeviceIdentificationList { get; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the Syncfusion WinForms tools library (commercial, not served here): only the members this code calls.
+using System.Windows.Forms;
+
+namespace Syncfusion.Windows.Forms.Tools
+{
+    public class AutoLabel : Label
+    {
+    }
+}
