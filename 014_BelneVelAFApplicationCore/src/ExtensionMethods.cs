@@ -28,7 +28,7 @@ namespace BelneVel.AFApplicationCore
         /// an ISelection or an ISelectedObject implementation.
         /// </returns>
         [CanBeNull]
-        public static object GetSingleSelectedObject([CanBeNull]this IUIFramework2 uiFramework)
+        public static object GetSingleSelectedObject([CanBeNull]this IUIFramework uiFramework)
         {
             if (uiFramework == null)
             {

@@ -21,7 +21,6 @@ using BelneVel.AtomsServicesInterfaces;
 
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
-using BelneVel.Common.ViewModelBase;
 using BelneVel.Contracts;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.Controls.MessageBox;

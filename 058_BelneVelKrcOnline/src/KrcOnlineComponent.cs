@@ -1,12 +1,7 @@
-using Syritia.Base;
-using Syritia.Base.Interfaces;
-using Syritia.Base.Model;
-using Syritia.Base.Services;
 using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
-using Syritia.UIProcessing.Model;
 using Syritia.UIFramework;
 using System;
 using System.Collections;

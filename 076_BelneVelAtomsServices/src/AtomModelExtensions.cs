@@ -19,6 +19,12 @@ namespace BelneVel.AtomsServices
     /// </summary>
     public static class AtomModelExtensions
     {
+        /// <summary>The service <typeparamref name="T"/> of the named component, or null.</summary>
+        public static T GetServiceFromComponent<T>(this Syritia.Components.ISyritiaComponentFramework cf, string componentName) where T : class
+        {
+            return AtomsServicesComponent.GetServiceFromComponent<T>(cf, componentName);
+        }
+
         /// <summary>
         /// Function to Compute the Checksum of the given archivefile.
         /// </summary>

@@ -57,5 +57,9 @@ namespace BelneVel.DeploymentPackage
         copy,
         create,
         delete,
+        // Names used by the TreeViews code.
+        NONE = None,
+        COPY = Copy,
+        Unknown = Undefined,
     }
 }

@@ -51,5 +51,10 @@ namespace BelneVel.DeploymentPackage
 
         KrcCommon,
 
+        // Names used by the TreeViews code.
+        GeneralData,
+
+        GeneralElement,
+
     }
 }

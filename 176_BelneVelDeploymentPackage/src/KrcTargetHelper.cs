@@ -60,6 +60,11 @@ namespace BelneVel.DeploymentPackage
         /// <summary>
         /// The element kind of a file named fileName at targetPath (a folder or the file's full path).
         /// </summary>
+        public static bool IsKrlElementType(string fileName)
+        {
+            return GetElementType(fileName) == KrcElementType.Krl;
+        }
+
         public static KrcElementType GetElementType(string targetPath, string fileName)
         {
             return GetElementType(string.IsNullOrEmpty(fileName) || (targetPath ?? string.Empty).EndsWith(fileName, StringComparison.OrdinalIgnoreCase) ? targetPath : Path.Combine(targetPath ?? string.Empty, fileName));

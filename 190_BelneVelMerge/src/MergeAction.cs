@@ -63,6 +63,23 @@ namespace BelneVel.Merge
 
         SourceRestored,
 
-        TargetRestored
+        TargetRestored,
+
+        // Used by the MADA merge (BelneVel.MadaConfiguration.WorkVisual).
+        NoAction,
+
+        CopyToTarget,
+
+        DontCopy,
+
+        Ignore,
+
+        Merge,
+
+        Update,
+
+        Remove,
+
+        Removed
     }
 }

@@ -9,5 +9,7 @@ namespace Northwoods.GoXam
         public Node FromNode { get; set; }
 
         public Node ToNode { get; set; }
+
+        public System.Windows.FrameworkElement FromPort { get; set; }
     }
 }

@@ -13,7 +13,7 @@ namespace Northwoods.GoXam
             set { this.Bounds = new Rect(value, this.Bounds.Size); }
         }
 
-        /// <summary>The node's location; null while it has none.</summary>
-        public Point? Location { get; set; }
+        /// <summary>The node's location.</summary>
+        public Point Location { get; set; }
     }
 }

@@ -13,6 +13,11 @@ namespace Syncfusion.Drawing
             this.BackColor = color;
         }
 
+        public BrushInfo(GradientStyle style, Color foreColor, Color backColor)
+        {
+            this.BackColor = backColor;
+        }
+
         public Color BackColor { get; }
 
         public Brush CreateBrush()

@@ -26,5 +26,18 @@ namespace BelneVel.Dtms.Common.IconConversion
                 Icons[key] = icon;
             }
         }
+
+        /// <summary>Frees the GDI handles of all cached icons and empties the cache.</summary>
+        public static void Dispose()
+        {
+            lock (Icons)
+            {
+                foreach (var icon in Icons.Values)
+                {
+                    icon?.Dispose();
+                }
+                Icons.Clear();
+            }
+        }
     }
 }

@@ -86,6 +86,8 @@ namespace BelneVel.Atoms.Actions {
     /// Code of snippet is saved in external file that is stored on available file system
     /// </summary>
     FileInTheFileSystem,
-    Embedded = TextProperty
+    Embedded = TextProperty,
+    // Name used by the TreeViews code.
+    Reference = 3
   };
 }

@@ -123,5 +123,7 @@ namespace BelneVel.Atoms.Device
         // Names used by the Diff code: no flag bit is left, so each is a combination no other member has.
         BCO = ConfigDat | Manual,
         Stream = ConfigDat | Automatic,
+        // Name used by the TreeViews code: a file the user added.
+        USER = Manual,
     }
 }

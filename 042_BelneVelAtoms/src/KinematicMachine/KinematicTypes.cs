@@ -46,7 +46,10 @@ namespace BelneVel.Atoms.KinematicMachine
 		// Names used by the Diff code.
 		RobotType = Robot,
 		ExternalKinematicMachine = ExternalKinematic,
-		ExternalKinematicMachineType = ExternalKinematic
+		ExternalKinematicMachineType = ExternalKinematic,
+		// Names used by the TreeViews code.
+		AuxiliaryKinematics = ExternalKinematic,
+		AxisGroup = 4
 	}
 
 	/// <summary>

@@ -108,6 +108,8 @@ namespace BelneVel.Atoms.Path
 		Joint,
 
 		Cartesian,
+		// Name used by the TreeViews code.
+		PTP = PtpPath,
 	}
     /// <summary>
     /// Describes a type of motion interpolation.

@@ -47,7 +47,7 @@ namespace BelneVel.AtomsServices.Commands
             string displayName,
             string language,
             string body,
-            CodeSnippetStorageType storageType)
+            CodeSnippetStorageType storageType = CodeSnippetStorageType.TextProperty)
             : base(objectStore)
         {
             this.parent = parent;

@@ -13,6 +13,8 @@ namespace BelneVel.AtomsServices.DeviceControllerServices
         Firmware82OrOlder = 4,
         Firmware8OrNewerThan82 = 5,
         // Name used by the PropertyGridWrappers code: the standard system software.
-        Standard = Kss
+        Standard = Kss,
+        // Name used by the TreeViews code.
+        KSS = Kss
     }
 }

@@ -726,7 +726,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
         /// <param name="force">Always calculate an import.</param>
         /// <exception cref="ServiceNotFoundException">If <paramref name="toolBaseManagement"/> is null.</exception>
         /// <exception cref="ArgumentException">Thrown when validation of toolbase model fails.</exception> 
-        public static void ImportToolsBasesFromConfigFile(IDeviceController deviceController, IToolBaseManagement toolBaseManagement, bool force)
+        public static void ImportToolsBasesFromConfigFile(this IDeviceController deviceController, IToolBaseManagement toolBaseManagement, bool force)
         {
             // save values of the last import into the model to variables to check it after import
             string oldLastImportChecksum = deviceController.PropertiesRoot.GetValue<string>("LastToolBaseBackToModelChecksum", string.Empty);

@@ -22,6 +22,9 @@ namespace BelneVel.AtomsServices.Interfaces
         /// </summary>
         ModuleWithRequest,
 
+        // Name used by the TreeViews code.
+        FileSystemOnly = 3,
+
         ReferenceUpdated
     }
 

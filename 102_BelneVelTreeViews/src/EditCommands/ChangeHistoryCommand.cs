@@ -92,17 +92,17 @@ namespace BelneVel.TreeViews.EditCommands
             // The flags are tested in the order Automatic, Manual, SavedExternal, so when several
             // bits are set the first match decides the text. When no bit matches, or the file or
             // manifest is null, the text is empty.
-            if ((externalFile.Manifest.AdditionType & ExternalFileManifest.Type.Automatic) == ExternalFileManifest.Type.Automatic)
+            if ((externalFile.Manifest.AdditionType & ExternalFileAdditionType.Automatic) == ExternalFileAdditionType.Automatic)
             {
                 return Resources.FileAdditionTypeAutomatic;
             }
 
-            if ((externalFile.Manifest.AdditionType & ExternalFileManifest.Type.Manual) == ExternalFileManifest.Type.Manual)
+            if ((externalFile.Manifest.AdditionType & ExternalFileAdditionType.Manual) == ExternalFileAdditionType.Manual)
             {
                 return Resources.FileAdditionTypeManual;
             }
 
-            if ((externalFile.Manifest.AdditionType & ExternalFileManifest.Type.SavedExternal) == ExternalFileManifest.Type.SavedExternal)
+            if ((externalFile.Manifest.AdditionType & ExternalFileAdditionType.SavedExternal) == ExternalFileAdditionType.SavedExternal)
             {
                 return Resources.FileAdditionTypeSavedExternal;
             }

@@ -15,6 +15,7 @@ namespace BelneVel.TreeViews.ToolMediator
     using BelneVel.CoreUtil.Configuration;
     using BelneVel.CoreUtil.Logging;
     using BelneVel.Dtms.Common;
+    using IconConversion = BelneVel.Dtms.Common.IconConversion;
     using BelneVel.PartialProjectHandler;
     using BelneVel.TransformationService;
     using System;
@@ -479,7 +480,7 @@ namespace BelneVel.TreeViews.ToolMediator
             {
                 var childNode = propertiesNode.CreateNode(child.SystemTag);
 
-                childNode.CreateProperty("SystemTag", child.SystemTag);
+                PropertiesNodeExtensions.CreateProperty(childNode, "SystemTag", child.SystemTag);
                 childNode.SetDefaultName(child.Name);
                 this.SetIconProperty(childNode, child);
                 this.AddPropertiesNode(childNode, child);
@@ -1121,7 +1122,7 @@ namespace BelneVel.TreeViews.ToolMediator
                     // The icon is stored as a Base64 string of its .ico bytes, because properties
                     // hold strings.
                     fdtProjectNode.Icon.Save(stream);
-                    propertiesNode.CreateProperty("Icon", Convert.ToBase64String(stream.ToArray()));
+                    PropertiesNodeExtensions.CreateProperty(propertiesNode, "Icon", Convert.ToBase64String(stream.ToArray()));
                 }
             }
         }

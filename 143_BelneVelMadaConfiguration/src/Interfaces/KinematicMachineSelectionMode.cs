@@ -21,5 +21,9 @@ namespace BelneVel.MadaConfiguration.Interfaces
 
 		// Name used by the other-version callers (Landalia.Projector.Actions): no exact-match restriction.
 		None = InlcludeCompatible,
+
+		// Names used by the TreeViews code.
+		DefaultOnly = 2,
+		LatestFirmwarePreferred = 3,
 	}
 }

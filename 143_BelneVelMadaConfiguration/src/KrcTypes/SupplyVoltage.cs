@@ -21,6 +21,9 @@ namespace BelneVel.MadaConfiguration.KrcTypes
 
 		SV440 = +40,
 
-		SV480 = +80
+		SV480 = +80,
+
+		// Name used by the TreeViews code.
+		NotSet = Undefined
 	}
 }

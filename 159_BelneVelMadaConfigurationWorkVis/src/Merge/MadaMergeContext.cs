@@ -28,6 +28,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.Merge
     using BelneVel.Merge;
     using Managers;
     using Properties;
+    using CompareOptions = Diff.DataContracts.CompareOptions;
 
     /// <summary>
     /// The MadaMergeContext class containing all Functions necessary for the MadaMerge in WorkVisual

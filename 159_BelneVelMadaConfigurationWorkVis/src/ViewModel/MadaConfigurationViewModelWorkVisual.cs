@@ -430,7 +430,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel
         /// <summary>
         /// Initializes this instance.
         /// </summary>
-        protected override void Initialize()
+        public override void Initialize()
         {
             if (Machine.Controller != null)
             {

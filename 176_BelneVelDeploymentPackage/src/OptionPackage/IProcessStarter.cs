@@ -17,7 +17,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage
         /// <summary>
         /// Starts without waiting, so no exit code is available.
         /// </summary>
-        void Start([NotNull] string fileName, [CanBeNull] string arguments);
+        void Start([NotNull] string fileName, [CanBeNull] string arguments = null);
 
         /// <summary>
         /// Expands environment variables in the input text.

@@ -7,7 +7,7 @@ namespace Syritia.ObjectStore.Model
 	/// <summary>
 	/// An object holding child objects.
 	/// </summary>
-	public interface IComposite : IObject, System.Collections.IEnumerable
+	public interface IComposite : IObject, System.Collections.Generic.IEnumerable<IObject>
 	{
 		event ListChangedEventHandler ListChanged;
 

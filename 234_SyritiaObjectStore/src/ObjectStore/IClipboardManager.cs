@@ -10,10 +10,10 @@ namespace Syritia.ObjectStore
 	{
 		bool IsSupported(object data);
 		void Copy(object data);
-		void Cut(IObject[] objects);
+		void Cut(params IObject[] objects);
 		bool CanPaste(IComposite target);
 		void Paste(IComposite target);
-		IDataObject GetDragData(object[] objects);
+		IDataObject GetDragData(params object[] objects);
 		ObjectDescriptor[] GetDropData(IDataObject dataObject);
 		ObjectDescriptor GetDescriptor(object obj);
 		object GetObject(ObjectDescriptor descriptor);

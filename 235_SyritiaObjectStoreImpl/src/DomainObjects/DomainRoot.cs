@@ -91,6 +91,8 @@ namespace Syritia.ObjectStoreImpl.DomainObjects
 
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => this.ChildObjects.OfType<IObject>().GetEnumerator();
 
+		IEnumerator<IObject> IEnumerable<IObject>.GetEnumerator() => this.ChildObjects.OfType<IObject>().GetEnumerator();
+
 		int IComposite.Count => this.ChildObjects.Count();
 
 		IObject IComposite.this[string name] => this.ChildObjects.OfType<IObject>().FirstOrDefault(o => o.Name == name);

@@ -42,7 +42,7 @@ namespace Syritia.Internal.ObjectStore.Model
 			this.contents = Objects(data).Select(o => this.store.CopyObject(o, clipboardRoot)).ToList();
 		}
 
-		public void Cut(IObject[] objects)
+		public void Cut(params IObject[] objects)
 		{
 			this.Copy(objects);
 			foreach (var obj in objects)
@@ -67,7 +67,7 @@ namespace Syritia.Internal.ObjectStore.Model
 			}
 		}
 
-		public IDataObject GetDragData(object[] objects)
+		public IDataObject GetDragData(params object[] objects)
 		{
 			var descriptors = Objects(objects).Select(o => new ObjectDescriptor(o.InterfaceType, this.PathOf(o))).ToArray();
 			return new DataObject(ObjectDescriptor.DataFormatName, descriptors);

@@ -47,6 +47,23 @@ namespace Northwoods.GoXam.Model
             (LinksSource as IList)?.Remove(linkdata);
         }
 
+        protected virtual void InsertLink(LinkType linkdata)
+        {
+            (LinksSource as IList)?.Add(linkdata);
+        }
+
+        protected virtual void ModifyLinkFromPort(LinkType linkdata, NodeKey nodekey, PortKey portparam)
+        {
+        }
+
+        protected virtual void ModifyLinkToPort(LinkType linkdata, NodeKey nodekey, PortKey portparam)
+        {
+        }
+
+        protected virtual void OnChanged(ModelChangedEventArgs e)
+        {
+        }
+
         /// <summary>Makes the link data for a new link; none by default.</summary>
         protected virtual LinkType InsertLink(NodeType fromdata, PortKey fromparam, NodeType todata, PortKey toparam)
         {

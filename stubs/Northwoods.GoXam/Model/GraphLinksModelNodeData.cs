@@ -31,7 +31,12 @@ namespace Northwoods.GoXam.Model
         {
             if (Equals(oldval, newval))
                 return;
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(pname));
+            OnPropertyChanged(new ModelChangedEventArgs { Change = ModelChange.Property, Data = this, PropertyName = pname, OldValue = oldval, NewValue = newval });
+        }
+
+        public virtual void OnPropertyChanged(ModelChangedEventArgs e)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(e.PropertyName));
         }
     }
 }

@@ -27,6 +27,16 @@ namespace Northwoods.GoXam.Tool
         {
         }
 
+        public virtual void DoDrop(DragEventArgs e)
+        {
+        }
+
+        /// <summary>Whether the node may be added to the group; a group cannot contain itself.</summary>
+        public virtual bool IsValidMember(Group group, Node node)
+        {
+            return group != null && node != null && group != node;
+        }
+
         /// <summary>Drops the dragged parts at the point; nothing more to do here.</summary>
         protected virtual void DropOnto(Point pt)
         {

@@ -37,6 +37,27 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid.Wrapper
             ThrowOnError(Validate(type, value, minLength, maxLength, kinematicType));
         }
 
+        /// <summary>Shows the reason in a message box when <paramref name="value"/> is no valid KRL name.</summary>
+        public static bool ValidateAndShowMessageBox(Type type, string value, int minLength, int maxLength, params object[] kinematicType)
+        {
+            return ShowOnError(Validate(type, value, minLength, maxLength,
+                kinematicType.Length > 0 ? (KinematicTypeEnum?)kinematicType[0] : null));
+        }
+
+        public static bool ValidateAndShowMessageBox(Type type, string value, WizardMessageBoxButtons buttons, int maxLength, KinematicTypeEnum kinematicType)
+        {
+            return ShowOnError(Validate(type, value, 1, maxLength, kinematicType));
+        }
+
+        private static bool ShowOnError(string error)
+        {
+            if (error != null)
+            {
+                LandaliaMessageBox.Show(error, string.Empty, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+            }
+            return error == null;
+        }
+
         private static void ThrowOnError(string error)
         {
             if (error != null)

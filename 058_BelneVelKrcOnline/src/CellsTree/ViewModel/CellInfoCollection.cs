@@ -1,5 +1,3 @@
-using BelneVel.Atoms.Contracts;
-using BelneVel.Atoms.Contracts.AtomsProject;
 using BelneVel.CoreUtil.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 

@@ -26,6 +26,7 @@ using BelneVel.Online;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using Syritia.ObjectStore;
+using ICommand = System.Windows.Input.ICommand;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
 

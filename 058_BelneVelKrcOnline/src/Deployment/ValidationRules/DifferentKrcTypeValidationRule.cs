@@ -4,7 +4,6 @@ using BelneVel.AFApplicationCore;
 using BelneVel.Atoms.Device;
 using BelneVel.Contracts.DeviceInfoService;
 using System.Collections.Generic;
-using BelneVel.Controls.OkCancelDialog.ViewModel;
 using BelneVel.KrcOnline.OnlineSelection;
 using BelneVel.KrcOnline.Properties;
 

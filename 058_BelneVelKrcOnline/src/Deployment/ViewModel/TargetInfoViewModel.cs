@@ -4,6 +4,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Windows.Input;
 using Syritia.ObjectStore;
+using ICommand = System.Windows.Input.ICommand;
 using JetBrains.Annotations;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.ExtensionMethods;

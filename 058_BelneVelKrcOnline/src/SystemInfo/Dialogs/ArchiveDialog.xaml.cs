@@ -17,8 +17,6 @@ namespace BelneVel.KrcOnline.SystemInfo.Dialogs
 	using BelneVel.Contracts.Archive;
 	using BelneVel.CoreUtil.ExceptionHandling;
 	using BelneVel.CoreUtil.Logging;
-	using BelneVel.Controls.ContainerControls;
-	using BelneVel.KrcOnline.Common.Dialogs;
 	using BelneVel.KrcOnline.SystemInfo.Resources;
 	using BelneVel.KrcOnline.SystemInfo.ViewModel;
 	using BelneVel.KrcOnline.ViewModel;

@@ -19,7 +19,6 @@ namespace BelneVel.KrcOnline.SystemInfo.Dialogs
 	using BelneVel.Common.ResourceAccess;
 	using BelneVel.CoreUtil.ExceptionHandling;
 	using BelneVel.CoreUtil.Logging;
-	using BelneVel.KrcOnline.Common.Dialogs;
 	using BelneVel.KrcOnline.SystemInfo.Resources;
 	using BelneVel.KrcOnline.SystemInfo.ViewModel;
 	using BelneVel.KrcOnline.ViewModel;

@@ -7,7 +7,6 @@ namespace BelneVel.KrcOnline.UI.Cards
   using BelneVel.KrcOnline.UI.States;
   using Syncfusion.Windows.Forms.Tools;
   using System.ComponentModel;
-  using BelneVel.Common.ViewModelBase;
 
   /// <summary>
   /// Wizard page that runs code generation on the background worker, shows progress and errors,

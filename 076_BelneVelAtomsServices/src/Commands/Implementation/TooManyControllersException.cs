@@ -13,6 +13,10 @@ namespace BelneVel.AtomsServices.Commands.Implementation
             TooManyControllersInProject,
             TooManyControllersInTeam,
             TooManyControllersInRobotsNetwork,
+            // Names used by the TreeViews code.
+            TeamOverflow = TooManyControllersInTeam,
+            NetworkOverflow = TooManyControllersInRobotsNetwork,
+            OnlyOnePerCellAllowed = 3,
         }
 
         public TooManyControllersException(ExceptionReason reason, int maxNrOfControllers)

@@ -56,7 +56,7 @@ namespace BelneVel.TreeViews.Nodes.AllOptionsCatalog
         /// </summary>
         /// <param name="displayedObject">Children of this enumerable get loaded into nodes and are added to <paramref name="list"/>.</param>
         /// <param name="list">The list that the child nodes are added to.</param>
-        public void AddChildNodes(IEnumerable<Syritia.ObjectStore.Model.IObject> displayedObject, IList list, string kopFilePath)
+        public void AddChildNodes(IEnumerable<Syritia.ObjectStore.Model.IObject> displayedObject, IList list, string kopFilePath = null)
         {
             // we only place stuff that results in a browsable list of DomainObjects
             foreach (var logicalObject in displayedObject.OfType<Syritia.ObjectStore.DomainObjects.IDomainObject>())

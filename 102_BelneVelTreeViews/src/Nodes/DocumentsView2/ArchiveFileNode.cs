@@ -17,6 +17,7 @@ using BelneVel.AtomsServices.Interfaces.FileHistoryManager;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.DeploymentPackage;
+using Action = BelneVel.DeploymentPackage.Action;
 
 namespace BelneVel.TreeViews.Nodes.DocumentsView2
 {
@@ -294,7 +295,7 @@ namespace BelneVel.TreeViews.Nodes.DocumentsView2
             // The element type and manifest come from the archive sub path and the file name; the
             // new manifest is marked as manually added.
             string krcPath = archiveSubPath;
-            ElementType type = KrcTargetHelper.GetElementType( krcPath, this.ArchiveObject.Name );
+            KrcElementType type = KrcTargetHelper.GetElementType( krcPath, this.ArchiveObject.Name );
             return KrcTargetHelper.GetElementManifest( type,
                                                        krcPath,
                                                        Action.Copy,

@@ -102,6 +102,7 @@ namespace BelneVel.TreeViews.Nodes.HardwareView
         /// Set to null by Clean. Members that dereference it must not run after Clean.
         /// </summary>
         private IDeviceController deviceController;
+        private new IDeviceController Object => (IDeviceController)base.Object;
         private IDtmTreeBuilder dtmTreeBuilder;
         private IStructureProvider extensionStructureProvider;
         private IOptionFileManipulationService optionFileManipulationService;

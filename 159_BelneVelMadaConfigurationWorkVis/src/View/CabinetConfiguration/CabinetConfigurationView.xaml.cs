@@ -23,8 +23,6 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View.CabinetConfiguration
     using System.ComponentModel;
     using Northwoods.GoXam.Model;
     using Northwoods.GoXam.Tool;
-    using Northwoods.GoXam.Model.Algorithms;
-    using SearchAlgorithms;
     using Atoms;
 
     /// <summary>

@@ -1,0 +1,7 @@
+// Stand-in for the GoXam diagram library (a commercial WPF control library, not served): only the members this code calls.
+namespace Northwoods.GoXam.Layout
+{
+    public interface IDiagramLayout
+    {
+    }
+}

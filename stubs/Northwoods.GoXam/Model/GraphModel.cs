@@ -1,0 +1,13 @@
+// Stand-in for the GoXam diagram library (a commercial WPF control library, not served): only the members this code calls.
+using System.Collections;
+
+namespace Northwoods.GoXam.Model
+{
+    /// <summary>A model of node data only; nodes are grouped by key, without link data.</summary>
+    public class GraphModel<NodeType, NodeKey> : IDiagramModel
+    {
+        public string Name { get; set; }
+
+        public IEnumerable NodesSource { get; set; }
+    }
+}

@@ -1,0 +1,28 @@
+// Stand-in for the GoXam diagram library (a commercial WPF control library, not served): only the members this code calls.
+using System;
+
+namespace Northwoods.GoXam.Model
+{
+    public enum ModelChange
+    {
+        Property,
+        AddedNode,
+        RemovedNode,
+        AddedLink,
+        RemovedLink
+    }
+
+    /// <summary>Describes one change of a model or of one of its data objects.</summary>
+    public class ModelChangedEventArgs : EventArgs
+    {
+        public ModelChange Change { get; set; }
+
+        public object Data { get; set; }
+
+        public string PropertyName { get; set; }
+
+        public object OldValue { get; set; }
+
+        public object NewValue { get; set; }
+    }
+}
