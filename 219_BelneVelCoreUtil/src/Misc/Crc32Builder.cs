@@ -9,7 +9,7 @@ namespace BelneVel.CoreUtil.Misc
     /// </summary>
     public class Crc32Builder
     {
-        private static readonly uint[] Table = CreateTable();
+        internal static readonly uint[] Table = CreateTable();
 
         private uint register = 0xFFFFFFFF;
 

@@ -10,7 +10,6 @@ namespace BelneVel.CoreUtil.IO.Compression.Zlib
     public class CRC32
     {
         private const uint Polynomial = 0xEDB88320u;
-        private static readonly uint[] Table = CreateTable();
         private uint register = 0xFFFFFFFFu;
 
         /// <summary>
@@ -34,7 +33,7 @@ namespace BelneVel.CoreUtil.IO.Compression.Zlib
             {
                 for (int i = 0; i < count; i++)
                 {
-                    this.register = (this.register >> 8) ^ Table[(this.register ^ buffer[i]) & 0xFF];
+                    this.register = (this.register >> 8) ^ Misc.Crc32Builder.Table[(this.register ^ buffer[i]) & 0xFF];
                 }
             }
 
@@ -91,23 +90,6 @@ namespace BelneVel.CoreUtil.IO.Compression.Zlib
             while (len != 0);
 
             this.register = ~(crc1 ^ unchecked((uint)crc));
-        }
-
-        private static uint[] CreateTable()
-        {
-            var table = new uint[256];
-            for (uint n = 0; n < 256; n++)
-            {
-                uint c = n;
-                for (int k = 0; k < 8; k++)
-                {
-                    c = (c & 1) != 0 ? Polynomial ^ (c >> 1) : c >> 1;
-                }
-
-                table[n] = c;
-            }
-
-            return table;
         }
 
         private static uint MatrixTimes(uint[] matrix, uint vector)
