@@ -18,9 +18,11 @@ namespace Syritia.ObjectStoreUI.Commands
 			using (SaveFileDialog dialog = new SaveFileDialog())
 			{
 				bool catalog = Solution.SolutionType == SolutionType.Catalog || Solution.SolutionType == SolutionType.Clipboard;
-				dialog.Filter = catalog ? FileTypes.FilterAllTypesCatalog : FileTypes.FilterAllTypesProject;
-				dialog.DefaultExt = catalog ? FileTypes.Catalog : FileTypes.Project;
-				dialog.InitialDirectory = GetRootedPath(catalog ? Component.Configuration.DefaultCatalogDirectory : Component.Configuration.DefaultSolutionDirectory);
+				bool lexicon = Solution.SolutionType == SolutionType.Lexicon;
+				dialog.Filter = catalog ? FileTypes.FilterAllTypesCatalog : lexicon ? FileTypes.FilterAllTypesLexicon : FileTypes.FilterAllTypesProject;
+				dialog.DefaultExt = catalog ? FileTypes.Catalog : lexicon ? FileTypes.Lexicon : FileTypes.Project;
+				// Lexicons are kept in the catalog directory, where adding and opening them starts.
+				dialog.InitialDirectory = GetRootedPath(catalog || lexicon ? Component.Configuration.DefaultCatalogDirectory : Component.Configuration.DefaultSolutionDirectory);
 				dialog.FileName = Solution.Name;
 				if (dialog.ShowDialog() != DialogResult.OK)
 					return false;

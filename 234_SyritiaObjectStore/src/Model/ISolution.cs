@@ -14,7 +14,10 @@ namespace Syritia.ObjectStore.Model
 		event EventHandler<CatalogEventArgs> CatalogOpened;
 		event EventHandler<CatalogEventArgs> CatalogRemoved;
 		event EventHandler<CatalogVersionConflictEventArgs> CatalogVersionConflict;
+		event EventHandler<LexiconEventArgs> LexiconAdded;
+		event EventHandler<LexiconEventArgs> LexiconOpened;
 		event EventHandler<MissingCatalogEventArgs> MissingCatalog;
+		event EventHandler<MissingLexiconEventArgs> MissingLexicon;
 		event EventHandler<ModuleVersionConflictEventArgs> ModuleVersionConflict;
 		event EventHandler<ProjectEventArgs> ProjectAdded;
 		event EventHandler<EventArgs> SolutionClosed;
@@ -54,6 +57,7 @@ namespace Syritia.ObjectStore.Model
 		void NewCatalog(string connectionString);
 		void NewClipboard();
 		void NewLexicon();
+		void NewLexicon(string connectionString);
 		void Open(string connectionString);
 		void Save();
 		void SaveAs(string connectionString);

@@ -12,11 +12,11 @@ using Syritia.ObjectStore.Model;
 namespace Syritia.ObjectStoreImpl.DomainObjects
 {
 	/// <summary>
-	/// Root of a project or a catalog: its top objects (Contents), catalog folders (SubFolders) and the
+	/// Root of a project, a catalog or a lexicon: its top objects (Contents), catalog folders (SubFolders) and the
 	/// archive of files kept with it.
 	/// </summary>
 	[Serializable]
-	public class DomainRoot : AutomationRoot, IDomainProject, IDomainCatalog, IProject, ICatalog, IPersistentObject
+	public class DomainRoot : AutomationRoot, IDomainProject, IDomainCatalog, IProject, ICatalog, ILexicon, IPersistentObject
 	{
 		[Persistent]
 		private string displayName;
@@ -50,6 +50,8 @@ namespace Syritia.ObjectStoreImpl.DomainObjects
 		public bool IsReadOnly => this.ReadOnly;
 
 		public bool IsCatalog { get; internal set; }
+
+		public bool IsLexicon { get; internal set; }
 
 		public string DisplayName
 		{

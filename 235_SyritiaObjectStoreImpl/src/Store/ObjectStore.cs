@@ -231,7 +231,7 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public bool IsCatalogObject(IDomainObject obj) => (obj as AutomationObject)?.RootObject is DomainRoot root && root.IsCatalog;
 
-		public bool IsProjectObject(IDomainObject obj) => (obj as AutomationObject)?.RootObject is DomainRoot root && !root.IsCatalog;
+		public bool IsProjectObject(IDomainObject obj) => (obj as AutomationObject)?.RootObject is DomainRoot root && !root.IsCatalog && !root.IsLexicon;
 
 		public bool IsDescendant(IDomainObject ancestor, IDomainObject obj) => ((AutomationObject)obj).IsDescendantOf((AutomationObject)ancestor);
 

@@ -12,8 +12,8 @@ using Syritia.ObjectStoreImpl.DomainObjects;
 namespace Syritia.Internal.ObjectStore.Model
 {
 	/// <summary>
-	/// The file open in a store: a project (or catalog) root with its archive, saved as a zip file holding
-	/// the archive's files and the model file, plus the catalogs added to it (opened read-only).
+	/// The file open in a store: a project (catalog or lexicon) root with its archive, saved as a zip file holding
+	/// the archive's files and the model file, plus the catalogs and lexicons added to it (opened read-only).
 	/// </summary>
 	internal class Solution : ISolution, ISolutionInfoService
 	{
@@ -22,6 +22,7 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		private readonly ObjectStore store;
 		private readonly Dictionary<string, ICatalog> catalogs = new Dictionary<string, ICatalog>(StringComparer.OrdinalIgnoreCase);
+		private readonly Dictionary<string, ILexicon> lexicons = new Dictionary<string, ILexicon>(StringComparer.OrdinalIgnoreCase);
 		private readonly List<CultureInfo> languages = new List<CultureInfo>();
 		private IArchive archive;
 
@@ -34,6 +35,9 @@ namespace Syritia.Internal.ObjectStore.Model
 		public event EventHandler<CatalogEventArgs> CatalogOpened;
 		public event EventHandler<CatalogEventArgs> CatalogRemoved;
 		public event EventHandler<MissingCatalogEventArgs> MissingCatalog;
+		public event EventHandler<LexiconEventArgs> LexiconAdded;
+		public event EventHandler<LexiconEventArgs> LexiconOpened;
+		public event EventHandler<MissingLexiconEventArgs> MissingLexicon;
 		public event EventHandler<ModuleVersionConflictEventArgs> ModuleVersionConflict;
 		public event EventHandler<CatalogVersionConflictEventArgs> CatalogVersionConflict;
 		public event EventHandler<ProjectEventArgs> ProjectAdded;
@@ -76,15 +80,16 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public ICatalog WorkingCatalog => this.Root != null && this.Root.IsCatalog ? this.Root : null;
 
-		public IProject WorkingProject => this.Root != null && !this.Root.IsCatalog ? this.Root : null;
+		public IProject WorkingProject => this.Root != null && !this.Root.IsCatalog && !this.Root.IsLexicon ? this.Root : null;
 
-		public ILexicon WorkingLexicon => null;
+		public ILexicon WorkingLexicon => this.Root != null && this.Root.IsLexicon ? this.Root : null;
 
 		public IDictionary<string, ICatalog> Catalogs => this.catalogs;
 
 		public IDictionary<string, IProject> Projects => this.WorkingProject == null ? new Dictionary<string, IProject>() : new Dictionary<string, IProject> { { this.WorkingProject.Name, this.WorkingProject } };
 
-		public IDictionary<string, ILexicon> Lexicons => new Dictionary<string, ILexicon>();
+		/// <summary>The lexicons added to the solution, by file name without extension.</summary>
+		public IDictionary<string, ILexicon> Lexicons => this.lexicons;
 
 		public SolutionType SolutionType { get; private set; }
 
@@ -92,21 +97,33 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		internal DomainRoot Root { get; private set; }
 
-		internal IEnumerable<DomainRoot> Roots => new[] { this.Root }.Concat(this.catalogs.Values.Cast<DomainRoot>()).Where(r => r != null);
+		internal IEnumerable<DomainRoot> Roots => new[] { this.Root }.Concat(this.catalogs.Values.Cast<DomainRoot>()).Concat(this.lexicons.Values.Cast<DomainRoot>()).Where(r => r != null);
 
 		public void New() => this.New(null);
 
-		public void New(string connectionString) => this.Create(connectionString, false);
+		public void New(string connectionString) => this.Create(connectionString, SolutionType.Solution);
 
 		public void NewClipboard()
 		{
-			this.Create(null, true);
+			this.Create(null, SolutionType.Catalog);
 			this.SolutionType = SolutionType.Clipboard;
 		}
 
-		public void NewLexicon() => throw new NotSupportedException("Lexicons are not supported by this object store.");
+		public void NewLexicon() => this.NewLexicon(null);
 
-		public ILexicon AddLexicon(string fileName) => throw new NotSupportedException("Lexicons are not supported by this object store.");
+		/// <summary>Creates a new lexicon; it is saved as a lexicon file and can then be added to projects.</summary>
+		public void NewLexicon(string connectionString) => this.Create(connectionString, SolutionType.Lexicon);
+
+		/// <summary>Opens the lexicon file read-only beside the solution; the solution keeps it and opens it again with it.
+		/// A file that holds no lexicon throws <see cref="InvalidDataException"/>.</summary>
+		public ILexicon AddLexicon(string fileName)
+		{
+			var lexicon = this.ReadLexicon(fileName);
+			this.IsDirty = true;
+			this.LexiconAdded?.Invoke(this, new LexiconEventArgs(lexicon));
+			this.LexiconOpened?.Invoke(this, new LexiconEventArgs(lexicon));
+			return lexicon;
+		}
 
 		/// <summary>Writes a new empty catalog file <paramref name="name"/> into the default catalog directory and adds it.</summary>
 		public ICatalog CreateCatalog(string name, CatalogMode mode)
@@ -124,9 +141,9 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public void NewCatalog() => this.NewCatalog(null);
 
-		public void NewCatalog(string connectionString) => this.Create(connectionString, true);
+		public void NewCatalog(string connectionString) => this.Create(connectionString, SolutionType.Catalog);
 
-		/// <summary>Opens a project or catalog file. A file of another version raises <see cref="SolutionVersionConflict"/>;
+		/// <summary>Opens a project, catalog or lexicon file. A file of another version raises <see cref="SolutionVersionConflict"/>;
 		/// when a handler cancels, or the file is newer than the platform, <see cref="SolutionVersionException"/> is thrown.</summary>
 		public void Open(string connectionString)
 		{
@@ -149,7 +166,7 @@ namespace Syritia.Internal.ObjectStore.Model
 			var model = this.archive.CreateFile(SolutionFile.ModelFileName);
 			using (var stream = model.OpenWrite())
 			{
-				SolutionFile.Write(stream, this.Root, PlatformVersion, this.Root.IsCatalog ? "Catalog" : "Solution", this.catalogs.Values.Select(c => c.ConnectionString).ToArray());
+				SolutionFile.Write(stream, this.Root, PlatformVersion, this.Root.IsCatalog ? "Catalog" : this.Root.IsLexicon ? "Lexicon" : "Solution", this.catalogs.Values.Select(c => c.ConnectionString).ToArray(), this.lexicons.Values.Cast<DomainRoot>().Select(l => l.ConnectionString).ToArray());
 			}
 
 			this.archive.Export(this.ConnectionString);
@@ -184,6 +201,7 @@ namespace Syritia.Internal.ObjectStore.Model
 			this.archive = null;
 			this.Root = null;
 			this.catalogs.Clear();
+			this.lexicons.Clear();
 			this.ConnectionString = null;
 			this.IsDirty = false;
 			this.SolutionType = SolutionType.Unknown;
@@ -261,15 +279,20 @@ namespace Syritia.Internal.ObjectStore.Model
 			this.SetState(SolutionStates.Opening);
 			try
 			{
-				var root = this.ReadRoot(connectionString, false, out var version, out var catalogPaths, acceptOtherVersion);
+				var root = this.ReadRoot(connectionString, false, out var version, out var document, acceptOtherVersion);
 				this.Root = root;
 				this.archive = (IArchive)root.CustomFileArchive;
 				this.ConnectionString = connectionString;
-				this.SolutionType = root.IsCatalog ? SolutionType.Catalog : SolutionType.Solution;
+				this.SolutionType = root.IsCatalog ? SolutionType.Catalog : root.IsLexicon ? SolutionType.Lexicon : SolutionType.Solution;
 				this.IsDirty = version != PlatformVersion;
-				foreach (var path in catalogPaths)
+				foreach (var path in document.Elements("Catalog").Select(c => (string)c.Attribute("Path")))
 				{
 					this.AddKnownCatalog(path);
+				}
+
+				foreach (var path in document.Elements("Lexicon").Select(l => (string)l.Attribute("Path")))
+				{
+					this.AddKnownLexicon(path);
 				}
 			}
 			catch
@@ -306,7 +329,37 @@ namespace Syritia.Internal.ObjectStore.Model
 			this.CatalogOpened?.Invoke(this, new CatalogEventArgs(catalog));
 		}
 
-		private DomainRoot ReadRoot(string fileName, bool readOnly, out Version version, out string[] catalogPaths, bool acceptOtherVersion = false)
+		private void AddKnownLexicon(string path)
+		{
+			if (!File.Exists(path))
+			{
+				var missing = new MissingLexiconEventArgs(Path.GetFileNameWithoutExtension(path), path);
+				this.MissingLexicon?.Invoke(this, missing);
+				if (missing.Cancel || string.IsNullOrEmpty(missing.AlternativeLexiconPath))
+				{
+					return;
+				}
+
+				path = missing.AlternativeLexiconPath;
+			}
+
+			var lexicon = this.ReadLexicon(path);
+			this.LexiconOpened?.Invoke(this, new LexiconEventArgs(lexicon));
+		}
+
+		private DomainRoot ReadLexicon(string fileName)
+		{
+			var lexicon = this.ReadRoot(fileName, true, out _, out _);
+			if (!lexicon.IsLexicon)
+			{
+				throw new InvalidDataException("The file '" + fileName + "' holds no lexicon.");
+			}
+
+			this.lexicons[Path.GetFileNameWithoutExtension(fileName)] = lexicon;
+			return lexicon;
+		}
+
+		private DomainRoot ReadRoot(string fileName, bool readOnly, out Version version, out System.Xml.Linq.XElement document, bool acceptOtherVersion = false)
 		{
 			var fileArchive = this.store.CreateArchive();
 			fileArchive.Open(fileName, readOnly ? FileAccess.Read : FileAccess.ReadWrite);
@@ -316,7 +369,6 @@ namespace Syritia.Internal.ObjectStore.Model
 				throw new InvalidDataException("The file '" + fileName + "' holds no solution.");
 			}
 
-			System.Xml.Linq.XElement document;
 			string type;
 			using (var stream = model.OpenRead())
 			{
@@ -343,16 +395,18 @@ namespace Syritia.Internal.ObjectStore.Model
 			}
 
 			var root = this.store.CreateRoot(null, type == "Catalog");
-			this.store.Suspend(() => SolutionFile.ReadObjects(document, root));
+			var header = document;
+			this.store.Suspend(() => SolutionFile.ReadObjects(header, root));
 			root.ConnectionString = fileName;
 			root.CustomFileArchive = fileArchive;
 			root.ReadOnly = readOnly;
-			catalogPaths = document.Elements("Catalog").Select(c => (string)c.Attribute("Path")).ToArray();
+			root.IsLexicon = type == "Lexicon";
 			return root;
 		}
 
-		private void Create(string connectionString, bool catalog)
+		private void Create(string connectionString, SolutionType type)
 		{
+			var catalog = type == SolutionType.Catalog;
 			var creating = new SolutionCancelEventArgs(connectionString);
 			this.SolutionCreating?.Invoke(this, creating);
 			if (creating.Cancel)
@@ -363,12 +417,13 @@ namespace Syritia.Internal.ObjectStore.Model
 			this.Close();
 			this.archive = this.store.CreateArchive();
 			this.archive.Create(connectionString);
-			this.Root = this.store.CreateRoot(connectionString == null ? (catalog ? "Catalog" : "Project") : Path.GetFileNameWithoutExtension(connectionString), catalog);
+			this.Root = this.store.CreateRoot(connectionString == null ? (catalog ? "Catalog" : type == SolutionType.Lexicon ? "Lexicon" : "Project") : Path.GetFileNameWithoutExtension(connectionString), catalog);
+			this.Root.IsLexicon = type == SolutionType.Lexicon;
 			this.Root.ConnectionString = connectionString;
 			this.Root.CustomFileArchive = this.archive;
 			this.ConnectionString = connectionString;
-			this.SolutionType = catalog ? SolutionType.Catalog : SolutionType.Solution;
-			if (!catalog)
+			this.SolutionType = type;
+			if (type == SolutionType.Solution)
 			{
 				foreach (var entry in this.store.CatalogRegistry.Where(e => e.LoadOnNewSolution && File.Exists(e.Filename)))
 				{
@@ -377,7 +432,7 @@ namespace Syritia.Internal.ObjectStore.Model
 			}
 
 			this.SetState(SolutionStates.Open);
-			if (!catalog)
+			if (type == SolutionType.Solution)
 			{
 				this.ProjectAdded?.Invoke(this, new ProjectEventArgs(this.Root));
 			}

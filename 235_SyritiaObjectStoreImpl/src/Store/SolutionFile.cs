@@ -16,13 +16,14 @@ namespace Syritia.Internal.ObjectStore.Model
 	{
 		internal const string ModelFileName = ".objectstore.xml";
 
-		internal static void Write(Stream stream, DomainRoot root, Version version, string solutionType, string[] catalogs)
+		internal static void Write(Stream stream, DomainRoot root, Version version, string solutionType, string[] catalogs, string[] lexicons)
 		{
 			var document = new XElement(
 				"Solution",
 				new XAttribute("Version", version),
 				new XAttribute("Type", solutionType),
 				catalogs.Select(c => new XElement("Catalog", new XAttribute("Path", c))),
+				lexicons.Select(l => new XElement("Lexicon", new XAttribute("Path", l))),
 				WriteObject(root));
 			document.Save(stream);
 		}
