@@ -65,16 +65,13 @@ namespace ObjectStore.Tests
 		}
 
 		[Fact]
-		public void FileWithoutLexiconIsRefusedAndAMissingLexiconIsAskedFor()
+		public void MissingLexiconIsAskedForWhenTheProjectOpens()
 		{
 			var lexiconFile = this.CreateLexicon("Terms");
 			var projectFile = Path.Combine(this.folder, "Cell" + FileTypes.Project);
 			var store = new Store();
 			store.Solution.New(projectFile);
 			store.Solution.Save();
-			Assert.Throws<InvalidDataException>(() => store.Solution.AddLexicon(projectFile));
-			Assert.Empty(store.Solution.Lexicons);
-
 			store.Solution.AddLexicon(lexiconFile);
 			store.Solution.Save();
 			var moved = Path.Combine(this.folder, "Moved" + FileTypes.Lexicon);

@@ -58,7 +58,7 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 
 		string IPersistentObject.TypeInfo => this.GetType().AssemblyQualifiedName;
 
-		public bool IsCatalogObject => this.RootObject is ICatalog;
+		public bool IsCatalogObject => this.RootObject is Syritia.ObjectStoreImpl.DomainObjects.DomainRoot root && root.IsCatalog;
 
 		/// <summary>The project or catalog the object belongs to.</summary>
 		public IDomainRoot Root => this.RootObject as IDomainRoot;

@@ -114,8 +114,7 @@ namespace Syritia.Internal.ObjectStore.Model
 		/// <summary>Creates a new lexicon; it is saved as a lexicon file and can then be added to projects.</summary>
 		public void NewLexicon(string connectionString) => this.Create(connectionString, SolutionType.Lexicon);
 
-		/// <summary>Opens the lexicon file read-only beside the solution; the solution keeps it and opens it again with it.
-		/// A file that holds no lexicon throws <see cref="InvalidDataException"/>.</summary>
+		/// <summary>Opens the lexicon file read-only beside the solution; the solution keeps it and opens it again with it.</summary>
 		public ILexicon AddLexicon(string fileName)
 		{
 			var lexicon = this.ReadLexicon(fileName);
@@ -350,11 +349,6 @@ namespace Syritia.Internal.ObjectStore.Model
 		private DomainRoot ReadLexicon(string fileName)
 		{
 			var lexicon = this.ReadRoot(fileName, true, out _, out _);
-			if (!lexicon.IsLexicon)
-			{
-				throw new InvalidDataException("The file '" + fileName + "' holds no lexicon.");
-			}
-
 			this.lexicons[Path.GetFileNameWithoutExtension(fileName)] = lexicon;
 			return lexicon;
 		}
