@@ -7,14 +7,16 @@ using System.Xml.Linq;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices.DeviceControllerServices;
+using BelneVel.MadaConfiguration.Connections;
 using BelneVel.MadaConfiguration.Interfaces;
 
 namespace BelneVel.MadaConfiguration.Database
 {
     /// <summary>
     /// The MADA database read from MadaDatabase.xml: channel types, drivers, field bus devices, drive controllers,
-    /// supplies with their ballast resistor packs, and energy data. With controller data, entries marked with a
-    /// ControllerType attribute are kept only for that controller type.
+    /// supplies with their ballast resistor packs, energy data, and the preferred servo and resolver connections of
+    /// machines' drives. With controller data, entries marked with a ControllerType attribute are kept only for that
+    /// controller type.
     /// </summary>
     public class MadaDatabase : IMadaDataBase
     {
@@ -24,6 +26,7 @@ namespace BelneVel.MadaConfiguration.Database
         private readonly List<IDriveControllerInfo> driveControllers;
         private readonly List<XElement> supplies;
         private readonly List<EnergyData> energyData;
+        private readonly List<XElement> preferredConnections;
 
         public MadaDatabase(Stream stream) : this(stream, null)
         {
@@ -54,6 +57,7 @@ namespace BelneVel.MadaConfiguration.Database
             this.energyData = entries("EnergyData", "Energy").Select(e => new EnergyData((int)e.Attribute("Voltage"), (int)e.Attribute("BallastResistor"),
                 (double)e.Attribute("B1"), (double)e.Attribute("B2"), (double)e.Attribute("B3"), (double)e.Attribute("B4"),
                 (double)e.Attribute("B5"))).ToList();
+            this.preferredConnections = entries("PreferredConnections", "Machine").ToList();
         }
 
         public IEnumerable<IChannelType> ChannelTypes => this.channelTypes;
@@ -109,11 +113,34 @@ namespace BelneVel.MadaConfiguration.Database
         }
 
         /// <summary>
-        /// The database holds no preferred connections of drives, so every drive is left to the default connection rules.
+        /// Reads the preferred connections of the machine's entry (matched by product name and, where the entry names one, the
+        /// controller generation). Each Drive element names the axis (1-based position of the node in the machine) whose
+        /// master drive it holds; a machine without an entry gets an empty dictionary and is left to the default connection rules.
         /// </summary>
         public IDictionary<IDrive, IDrivePreferredConnections> GetPreferredDriveConnections(IKinematicMachine machine, ControllerGenerationType controllerGenerationType)
         {
-            return new Dictionary<IDrive, IDrivePreferredConnections>();
+            var result = new Dictionary<IDrive, IDrivePreferredConnections>();
+            XElement entry = this.preferredConnections.FirstOrDefault(m => (string)m.Attribute("ProductName") == machine.ProductName
+                && ((string)m.Attribute("ControllerGeneration") == null
+                    || (ControllerGenerationType)Enum.Parse(typeof(ControllerGenerationType), (string)m.Attribute("ControllerGeneration"), true) == controllerGenerationType));
+            if (entry == null)
+            {
+                return result;
+            }
+
+            List<IKinematicNode> nodes = machine.KinematicNodes.ToList();
+            foreach (XElement driveElement in entry.Elements("Drive"))
+            {
+                int axis = (int)driveElement.Attribute("Axis");
+                IDrive drive = axis >= 1 && axis <= nodes.Count ? nodes[axis - 1].MasterDrive : null;
+                if (drive != null)
+                {
+                    result[drive] = new DrivePreferredConnections(drive, PreferredConnection(driveElement.Element("Servo")),
+                        PreferredConnection(driveElement.Element("PositionResolver")));
+                }
+            }
+
+            return result;
         }
 
         private XElement GetBallastResistorPack(string type, int power, int voltage, string clockingVoltage)
@@ -128,6 +155,13 @@ namespace BelneVel.MadaConfiguration.Database
         {
             return element.Elements("Interface").Select(i => new InterfaceDescription((string)i.Attribute("Id"),
                 (bool?)i.Attribute("WaggonDriver") ?? false, (string)i.Attribute("Master"), (bool?)i.Attribute("OverwritesExisting") ?? false)).ToList();
+        }
+
+        private static IPreferredConnection PreferredConnection(XElement element)
+        {
+            return element == null
+                ? null
+                : new PreferredConnection((string)element.Attribute("Component"), (int)element.Attribute("Index"), (int)element.Attribute("Channel"));
         }
 
         private static ChannelIoType IoType(XElement element)
