@@ -3,16 +3,19 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using Jigfdt.Fdt100;
+using BelneVel.Dtms.Base.HelperClasses;
 using BelneVel.Dtms.Common;
 using BelneVel.Dtms.Common.Xml.DTMParameterSchema;
+using BelneVel.Dtms.Common.Xml.DTMStateSchema;
+using BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
 using BelneVel.Dtms.Common.Xml.FDTUserMessageSchema;
 
 namespace BelneVel.Dtms.Base.Base
 {
     /// <summary>
-    /// The FDT services the base DTM answers itself: offline compare and verify, user messages and
-    /// communication abort. Documentation, online diagnosis and single item access are not offered
-    /// by the base DTM; their calls answer null.
+    /// The FDT services the base DTM answers itself: offline compare and verify, documentation,
+    /// device status, single item access on the DTM variables, user messages and communication
+    /// abort. The online compare against the device is not offered by the base DTM and answers null.
     /// </summary>
     public abstract partial class DtmBase
     {
@@ -21,9 +24,12 @@ namespace BelneVel.Dtms.Base.Base
         /// </summary>
         private IDtmParameter compareDtm;
 
+        /// <summary>
+        /// The documentation is the DTM's parameter document, whatever function it is asked for.
+        /// </summary>
         private string GetDocumentation(string functionCall)
         {
-            return null;
+            return GetParameters("FDT");
         }
 
         private bool InitCompare(string systemTag)
@@ -68,24 +74,47 @@ namespace BelneVel.Dtms.Base.Base
             return null;
         }
 
+        /// <summary>
+        /// The status is the FDT state the DTM's current state stands for.
+        /// </summary>
         private string GetDeviceStatus()
         {
-            return null;
+            return new DTMStateRoot { DtmStateTransition = new DtmStateTransition { CurrentState = new CurrentState { fdt_dtmStateMachine = CurrentState.ToDtmStateMachine() } } }.ToString();
         }
 
+        /// <summary>
+        /// The items are the DTM variables of the parameter document, with their values.
+        /// </summary>
         private string GetItemList()
         {
-            return null;
+            return SerializerHelper.ToString(ItemsOf(Parameters));
         }
 
+        /// <summary>
+        /// Answers the items named in the selection with their values; unknown names are skipped.
+        /// </summary>
         private string Read(string itemSelectionList)
         {
-            return null;
+            DtmVariable[] selection = SerializerHelper.Parse<DtmVariables>(itemSelectionList).DtmVariable ?? new DtmVariable[0];
+            DtmVariables items = ItemsOf(Parameters);
+            items.DtmVariable = items.DtmVariable.Where(item => selection.Any(selected => selected.name == item.name)).ToArray();
+            return SerializerHelper.ToString(items);
         }
 
+        /// <summary>
+        /// Writes the items through the parameter document and answers them as read back.
+        /// </summary>
         private string Write(string itemList)
         {
-            return null;
+            DTMParameterRoot parameters = Parameters;
+            parameters.DtmDevice.ExportedVariables = new ExportedVariables { fdt_DtmVariables = SerializerHelper.Parse<DtmVariables>(itemList) };
+            Parameters = parameters;
+            return Read(itemList);
+        }
+
+        private static DtmVariables ItemsOf(DTMParameterRoot parameters)
+        {
+            return parameters.DtmDevice.ExportedVariables?.fdt_DtmVariables ?? new DtmVariables { name = "DtmVariables", DtmVariable = new DtmVariable[0] };
         }
 
         /// <summary>

@@ -612,7 +612,7 @@ namespace BelneVel.Dtms.Base.Base
             }
         }
 
-        private DtmStates currentState;
+        private DtmStates currentState = DtmStates.Created;
 
         /// <summary>
         /// Gets the name of the DTM.
