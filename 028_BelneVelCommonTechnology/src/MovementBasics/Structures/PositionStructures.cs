@@ -22,6 +22,11 @@ namespace BelneVel.Common.Technology.MovementBasics.Structures
             this.isHelpPoint = isHelpPoint;
         }
 
+        /// <summary>
+        /// The provider the position belongs to; positions computed from it belong to it too.
+        /// </summary>
+        internal MovementBase Provider => this.provider;
+
         [IsKrlEntry]
         public double E1 { get; set; }
 

@@ -1,0 +1,34 @@
+using System.IO;
+using System.Runtime.Serialization;
+using BelneVel.Common.Technology.MovementBasics.Structures;
+using BelneVel.Common.Technology.TechHandler2;
+using Xunit;
+
+namespace Technology.Tests
+{
+    public class MathTests
+    {
+        private static T Position<T>() => (T)FormatterServices.GetUninitializedObject(typeof(T));
+
+        /// <summary>
+        /// TechnologyHandler.CreateMath gives a new MathImpl (the handler and the positions'
+        /// movement provider cannot be loaded under Mono: they use WPF types, so the positions are
+        /// made without their provider). The math hands the transformation to the kernel system,
+        /// whose managed kernel library is loaded from the working directory; that library, the
+        /// wrapper of the native kernel, is not here, so the call ends at its load.
+        /// </summary>
+        [Fact]
+        public void ForwardTransformationGoesToTheKernelSystemLibrary()
+        {
+            var math = new MathImpl();
+            var axes = Position<PositionJointStructure>();
+            axes.A2 = -90;
+            axes.A3 = 90;
+            var frame = Position<PositionCartesianStructure>();
+
+            var error = Assert.Throws<FileNotFoundException>(() => math.TransformForward(axes, frame, frame));
+
+            Assert.Contains("managedkernelsystem.dll", (error.FileName ?? error.Message).ToLowerInvariant());
+        }
+    }
+}
