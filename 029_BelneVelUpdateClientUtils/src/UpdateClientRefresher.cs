@@ -79,7 +79,7 @@ namespace BelneVel.Update.ClientUtils
         {
             // Only clients in RefreshMode.Auto are refreshed; clients in any other mode are
             // skipped by the periodic refresh.
-            return updateClient.RefreshMode == RefreshMode.Automatic;
+            return updateClient.RefreshMode == RefreshMode.Auto;
         }
 
         #endregion

@@ -21,8 +21,44 @@ namespace BelneVel.Update.Client
 
     public enum RefreshMode
     {
+        /// <summary>
+        /// The client follows the service's notifications and the periodic refreshers refresh it.
+        /// </summary>
         Automatic,
 
-        Manual
+        /// <summary>
+        /// The client is refreshed only when its owner asks for it.
+        /// </summary>
+        Manual,
+
+        /// <summary>
+        /// The rollout target refresher refreshes the client on each of its cycles.
+        /// </summary>
+        Continuous,
+
+        /// <summary>
+        /// The rollout target refresher refreshes the client once a day at most.
+        /// </summary>
+        OneDay,
+
+        /// <summary>
+        /// Same as <see cref="Automatic"/>.
+        /// </summary>
+        Auto = Automatic,
+
+        /// <summary>
+        /// Same as <see cref="Automatic"/>.
+        /// </summary>
+        RefreshAutomatically = Automatic,
+
+        /// <summary>
+        /// Same as <see cref="Continuous"/>: no limit on how often the client is refreshed.
+        /// </summary>
+        None = Continuous,
+
+        /// <summary>
+        /// Same as <see cref="Manual"/>: no refresher refreshes the client.
+        /// </summary>
+        RefreshNever = Manual
     }
 }

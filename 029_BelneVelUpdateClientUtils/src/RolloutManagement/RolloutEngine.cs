@@ -696,7 +696,7 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
                 }
 
                 target.SetScheduleState(ScheduleState.Connecting);
-                service = GetOrCreateClient(target, RefreshMode.Manual);
+                service = GetOrCreateClient(target, RefreshMode.None);
                 if (service == null)
                 {
                     target.SetScheduleState(ScheduleState.None);
@@ -756,7 +756,7 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
                 {
                     // After a failure the client is set to refresh only once a day, so a broken
                     // target is not polled over and over.
-                    service.RefreshMode = RefreshMode.Manual;
+                    service.RefreshMode = RefreshMode.OneDay;
                 }
                 return;
             }
@@ -804,7 +804,7 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
                 //do not connect client if number of concurrent targets is too high
                 if (runtimeData.TargetCount > 50)
                 {
-                    updateClient.RefreshMode = RefreshMode.Manual;
+                    updateClient.RefreshMode = RefreshMode.OneDay;
                 }
             }
         }
@@ -1103,7 +1103,7 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
         {
             if (target.UpdateClient == null)
             {
-                var updateClient = new UpdateClientProxy(ClientFactory.CreateUpdateClient(target.ConnectionInfo, refreshMode ?? RefreshMode.Manual));
+                var updateClient = new UpdateClientProxy(ClientFactory.CreateUpdateClient(target.ConnectionInfo, refreshMode ?? RefreshMode.OneDay));
                 target.SetUpdateClient(updateClient);
             }
             else

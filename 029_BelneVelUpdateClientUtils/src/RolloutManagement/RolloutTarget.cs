@@ -27,9 +27,15 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
         /// Only used while no update client is attached. Once a client is set, the client's mode
         /// wins.
         /// </summary>
-        private RefreshMode refreshMode = RefreshMode.Manual;
+        private RefreshMode refreshMode = RefreshMode.Continuous;
         private ScheduleState scheduleState;
         private IUpdateJob updateJob;
+
+        /// <summary>
+        /// When <see cref="Refresh" /> last reached the update client; a client in
+        /// <see cref="RefreshMode.OneDay" /> is refreshed again one day later.
+        /// </summary>
+        private DateTime lastRefresh = DateTime.MinValue;
 
         /// <summary>
         ///     Initializes a new instance of the <see cref="RolloutTarget" /> class. All job ids are reset to null.
@@ -183,9 +189,14 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
 
             // Without a client there is nothing to compare against, so the target keeps asking to
             // be refreshed. Refresh itself returns early in that case.
-            if ((UpdateClient == null) || (UpdateClient.RefreshMode == RefreshMode.Manual))
+            if ((UpdateClient == null) || (UpdateClient.RefreshMode == RefreshMode.Continuous))
             {
                 return true;
+            }
+
+            if (UpdateClient.RefreshMode == RefreshMode.OneDay)
+            {
+                return DateTime.UtcNow - lastRefresh >= TimeSpan.FromDays(1);
             }
 
             return false;
@@ -203,6 +214,7 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
                     return;
                 }
 
+                lastRefresh = DateTime.UtcNow;
                 // While any id still lacks a job, jobs are fetched one by one instead of
                 // refreshing the client.
                 if (Jobs.Any(j => j.Value == null))

@@ -126,7 +126,7 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
                 {
                     // While the client is not accessible, None is reported, and setting the mode
                     // is silently ignored.
-                    return RefreshMode.Manual;
+                    return RefreshMode.None;
                 }
 
                 return this.instance.RefreshMode;
