@@ -2,9 +2,11 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Text;
 using BelneVel.Update.Core.Packages;
 using BelneVel.Update.PackageUtils;
 using BelneVel.Update.PackageUtils.Parsing;
+using OpenMcdf;
 using Xunit;
 
 namespace Update.Tests
@@ -34,6 +36,50 @@ namespace Update.Tests
             Assert.Equal("option", package.PackageType);
             Assert.False(package.CreationRequired);
             Assert.Null(new KopPackageProvider().GetPackage(Path.Combine(root, "missing.kop")));
+        }
+
+        [Fact]
+        public void MsiPackage_ReadsTheSummaryAndPropertyTable_AndAFileThatIsNoInstallerIsRefused()
+        {
+            var msi = Path.Combine(root, "Gripper.msi");
+            var texts = new[] { "ProductName", "Gripper Tools", "ProductCode", "{6F1C2A5E-8D3B-4C7A-9E21-3B5D7F9A1C42}", "ProductVersion", "2.4.1" };
+            using (var storage = RootStorage.Create(msi))
+            {
+                var pool = new BinaryWriter(new MemoryStream());
+                var data = new MemoryStream();
+                pool.Write(1252);
+                foreach (var bytes in texts.Select(Encoding.ASCII.GetBytes))
+                {
+                    pool.Write((ushort)bytes.Length);
+                    pool.Write((ushort)1);
+                    data.Write(bytes, 0, bytes.Length);
+                }
+
+                // Property table, column by column: the string ids of the names (1, 3, 5), then of the values.
+                var table = new BinaryWriter(new MemoryStream());
+                foreach (var id in new ushort[] { 1, 3, 5, 2, 4, 6 }) table.Write(id);
+
+                // Summary information property set with one section holding the Title (2) as VT_LPSTR.
+                var summary = new BinaryWriter(new MemoryStream());
+                summary.Write((ushort)0xFFFE); summary.Write((ushort)0); summary.Write(0); summary.Write(new byte[16]); summary.Write(1);
+                summary.Write(new byte[16]); summary.Write(48);
+                summary.Write(40); summary.Write(1); summary.Write(2); summary.Write(16); summary.Write(30); summary.Write(16);
+                summary.Write(Encoding.ASCII.GetBytes("Gripper Setup\0\0\0"));
+
+                Write(storage, MsiName("_StringPool"), pool);
+                Write(storage, MsiName("_StringData"), new BinaryWriter(data));
+                Write(storage, MsiName("Property"), table);
+                Write(storage, "\u0005SummaryInformation", summary);
+            }
+
+            var package = PackageProviders.All.GetPackage(msi);
+            var info = MsiUtils.GetPackageInfo(msi);
+
+            Assert.Equal(("Gripper Tools", "2.4.1", "msi"), (package.PackageName, package.PackageVersion, package.PackageType));
+            Assert.Equal("{6F1C2A5E-8D3B-4C7A-9E21-3B5D7F9A1C42}", info.ProductCode);
+            Assert.Equal("Gripper Setup", info.Title);
+            File.WriteAllText(Path.Combine(root, "Broken.msi"), "no installer");
+            Assert.Throws<Microsoft.Deployment.WindowsInstaller.InstallerException>(() => PackageProviders.MsiPackageProvider.GetPackage(Path.Combine(root, "Broken.msi")));
         }
 
         [Fact]
@@ -100,6 +146,24 @@ namespace Update.Tests
             var packages = PackageProviders.All.GetPackages(tree).ToList();
 
             Assert.Equal(new[] { "Script" }, packages.Select(p => p.PackageName));
+        }
+
+        private static void Write(RootStorage storage, string name, BinaryWriter content)
+        {
+            using (var stream = storage.CreateStream(name))
+                ((MemoryStream)content.BaseStream).WriteTo(stream);
+        }
+
+        /// <summary>A table's stream name as msi.dll writes it: 0x4840, then characters packed two to one.</summary>
+        private static string MsiName(string table)
+        {
+            const string alphabet = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz._";
+            var name = new StringBuilder("\u4840");
+            for (var i = 0; i < table.Length; i += 2)
+                name.Append(i + 1 < table.Length
+                    ? (char)(0x3800 + alphabet.IndexOf(table[i]) + (alphabet.IndexOf(table[i + 1]) << 6))
+                    : (char)(0x4800 + alphabet.IndexOf(table[i])));
+            return name.ToString();
         }
 
         [Fact]
