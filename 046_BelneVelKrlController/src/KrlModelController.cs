@@ -128,14 +128,14 @@ namespace BelneVel.KrlController
         }
 
         public override ControllerCapability Capabilities
-            => ControllerCapability.DefaultProgramSelection |
-               ControllerCapability.SubmitSelection |
-               ControllerCapability.Breakpoints |
-               ControllerCapability.MessageAcknowledgement |
-               ControllerCapability.PositionDataUpdate |
-               ControllerCapability.SetStepMode |
-               ControllerCapability.SetStepMode |
-               ControllerCapability.SetStepMode;
+            => ControllerCapability.Select |
+               ControllerCapability.Run |
+               ControllerCapability.Pause |
+               ControllerCapability.Stop |
+               ControllerCapability.Move |
+               ControllerCapability.StepOver |
+               ControllerCapability.StepInto |
+               ControllerCapability.StepOut;
 
         public IKrlExpressionInterpreter ExpressionInterpreter => expressionInterpreter;
 
@@ -342,7 +342,7 @@ namespace BelneVel.KrlController
             }
             catch (Exception exc)
             {
-                AddMessage(MessageSeverity.Acknowledgment, exc.Message);
+                AddMessage(MessageSeverity.Error, exc.Message);
             }
         }
 
@@ -393,7 +393,7 @@ namespace BelneVel.KrlController
                     }
                     catch (Exception exc)
                     {
-                        AddMessage(MessageSeverity.Acknowledgment, exc.Message);
+                        AddMessage(MessageSeverity.Error, exc.Message);
                     }
                 }
             });

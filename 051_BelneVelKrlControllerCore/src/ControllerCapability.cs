@@ -16,6 +16,15 @@ namespace BelneVel.KrlController.Core
         MessageAcknowledgement = 1 << 4,
         VariableUpdate = 1 << 5,
         PositionDataUpdate = 1 << 6,
+        Select = 1 << 7,
+        Run = 1 << 8,
+        Pause = 1 << 9,
+        Stop = 1 << 10,
+        Move = 1 << 11,
+        StepOver = 1 << 12,
+        StepInto = 1 << 13,
+        StepOut = 1 << 14,
         All = SetStepMode | Breakpoints | SubmitSelection | DefaultProgramSelection | MessageAcknowledgement | VariableUpdate | PositionDataUpdate
+            | Select | Run | Pause | Stop | Move | StepOver | StepInto | StepOut
     }
 }

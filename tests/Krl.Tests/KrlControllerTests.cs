@@ -35,7 +35,8 @@ namespace Krl.Tests
 
         public void Dispose()
         {
-            Directory.Delete(root, true);
+            if (Directory.Exists(root))
+                Directory.Delete(root, true);
         }
 
         [Fact]
@@ -82,6 +83,20 @@ namespace Krl.Tests
                 WaitUntil(() => interpreter.State == InterpreterState.Stop);
                 Assert.True((bool)controller.Signals.GetValue(SignalType.DigitalOutput, 2));
                 Assert.False((bool)controller.Signals.GetValue(SignalType.DigitalOutput, 4));
+            }
+        }
+
+        [Fact]
+        public void ModelControllerReportsBackgroundProgramsItCannotStartAsErrorsToAcknowledge()
+        {
+            // The model holds none of the $PRO_I_O_* structures, so each of the eight submit slots fails.
+            using (var controller = new KrlModelController(new BelneVel.Krl2.KrlModel(new BelneVel.Krl2.ErrorHandling.SwallowErrorsStrategy())))
+            {
+                WaitUntil(() => controller.Messages.Count == 8);
+                Assert.All(controller.Messages, m => Assert.Equal(MessageSeverity.Error, m.Severity));
+                foreach (var message in System.Linq.Enumerable.ToList(controller.Messages))
+                    controller.Messages.Acknowledge(message.Id);
+                Assert.Empty(controller.Messages);
             }
         }
     }

@@ -8,6 +8,11 @@ namespace BelneVel.KrlController.Core.Messaging
         Info,
         State,
         Acknowledgment,
-        Wait
+        Wait,
+
+        /// <summary>
+        /// An error: a message the user acknowledges, the same as <see cref="Acknowledgment"/>.
+        /// </summary>
+        Error = Acknowledgment
     }
 }
