@@ -52,8 +52,9 @@ namespace BelneVel.ProjectGenerator
 		}
 
 		/// <summary>
-		/// Built once on first read and then cached: the required BsiCsvPath comes first, followed
-		/// by any additional paths. A later change to settings is not picked up.
+		/// Built once on first read and then cached: BsiCsvPath comes first when set (an ini file sets
+		/// only the additional paths), followed by any additional paths. A later change to settings
+		/// is not picked up.
 		/// </summary>
 		public IList<string> BsiCsvPaths
 		{
@@ -65,10 +66,11 @@ namespace BelneVel.ProjectGenerator
 				}
 				if (allBsiCsvPaths == null)
 				{
-					allBsiCsvPaths = new List<string>
-					                 {
-						                 settings.BsiCsvPath
-					                 };
+					allBsiCsvPaths = new List<string>();
+					if (settings.BsiCsvPath != null)
+					{
+						allBsiCsvPaths.Add(settings.BsiCsvPath);
+					}
 					if (settings.AdditionalBsiCsvPaths != null)
 					{
 						allBsiCsvPaths.AddRange(settings.AdditionalBsiCsvPaths);
@@ -117,10 +119,11 @@ namespace BelneVel.ProjectGenerator
 				{
 					if (allBsiKRobPaths == null)
 					{
-						allBsiKRobPaths = new List<string>()
-						                  {
-							                  settings.BsiKRobCsvPath
-						                  };
+						allBsiKRobPaths = new List<string>();
+						if (settings.BsiKRobCsvPath != null)
+						{
+							allBsiKRobPaths.Add(settings.BsiKRobCsvPath);
+						}
 						if (settings.AdditionalBsiKRobCsvPaths != null)
 						{
 							allBsiKRobPaths.AddRange(settings.AdditionalBsiKRobCsvPaths);
@@ -459,10 +462,11 @@ namespace BelneVel.ProjectGenerator
 				{
 					if (allAtdCsvPathPaths == null)
 					{
-						allAtdCsvPathPaths = new List<string>
-						                     {
-							                     settings.AtdCsvPath
-						                     };
+						allAtdCsvPathPaths = new List<string>();
+						if (settings.AtdCsvPath != null)
+						{
+							allAtdCsvPathPaths.Add(settings.AtdCsvPath);
+						}
 						if (settings.AdditionalAtdCsvPaths != null)
 						{
 							allAtdCsvPathPaths.AddRange(settings.AdditionalAtdCsvPaths);

@@ -48,6 +48,19 @@ namespace ProjectGenerator.Tests
             Assert.Equal((int)ProjectGeneratorExitCode.ParameterError & 0xFF, exitCode & 0xFF);
         }
 
+        /// <summary>
+        /// A configuration file that does not exist is no argument error: the run prints no argument list and
+        /// returns ParameterError.
+        /// </summary>
+        [Fact]
+        public void MissingConfigurationFileEndsWithParameterErrorWithoutTheArgumentList()
+        {
+            string output = Run("-G Barcode=201234567800000000000004200 ConfigPath=\"" + Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".ini") + "\"", out int exitCode);
+
+            Assert.Equal(string.Empty, output);
+            Assert.Equal((int)ProjectGeneratorExitCode.ParameterError & 0xFF, exitCode & 0xFF);
+        }
+
         private static string Run(string arguments, out int exitCode)
         {
             string host = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ProjectGenerator.Tests.exe");

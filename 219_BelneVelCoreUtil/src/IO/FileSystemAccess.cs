@@ -51,7 +51,10 @@ namespace BelneVel.CoreUtil.IO
 
         public string[] GetFilesByExtension(string path, string extension, SearchOption searchOption)
         {
-            return Directory.GetFiles(path, "*." + extension.TrimStart('*', '.'), searchOption);
+            // A bare extension ("wvs", "*.wvs") matches every file with it; a file name mask (the
+            // generator's BSI masks) is searched as it is.
+            var bare = extension.TrimStart('*', '.');
+            return Directory.GetFiles(path, bare.Contains('.') ? extension : "*." + bare, searchOption);
         }
 
         public string[] GetFileNamesFromDirectory(string path, bool withExtension)
