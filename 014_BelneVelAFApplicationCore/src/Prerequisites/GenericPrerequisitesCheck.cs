@@ -5,6 +5,7 @@ namespace BelneVel.AFApplicationCore.Prerequisites
     using System.ComponentModel;
     using System.Diagnostics;
     using System.Linq;
+    using System.Reflection;
     using System.Windows.Forms;
     using BelneVel.CoreUtil.Logging;
 
@@ -71,7 +72,7 @@ namespace BelneVel.AFApplicationCore.Prerequisites
         {
             try
             {
-                var startInfo = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, InstallPrerequisitesArgument)
+                var startInfo = new ProcessStartInfo(Assembly.GetEntryAssembly().Location, InstallPrerequisitesArgument)
                 {
                     UseShellExecute = true,
                     Verb = "runas",

@@ -1,6 +1,8 @@
+using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
 using System.Security.Principal;
 using System.Text;
 using BelneVel.ProjectExtractor.Contracts;
@@ -16,7 +18,7 @@ namespace BelneVel.ProjectExtractor.Implementation
       // themselves contain quotes are not escaped.
       var arguments = new StringBuilder(string.Join(" ", args.Select(p => "\"" + p + "\"").ToArray()));
 
-      var processInfo = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName);
+      var processInfo = new ProcessStartInfo(Assembly.GetEntryAssembly().Location);
       if(restartWithAdminRights)
       {
         // The runas verb asks for elevation through UAC.
@@ -45,7 +47,15 @@ namespace BelneVel.ProjectExtractor.Implementation
     {
       // This checks whether the token owner SID is the Administrators group, not group membership
       // in general.
-      return WindowsIdentity.GetCurrent().Owner.IsWellKnown(WellKnownSidType.BuiltinAdministratorsSid);
+      try
+      {
+        return WindowsIdentity.GetCurrent().Owner.IsWellKnown(WellKnownSidType.BuiltinAdministratorsSid);
+      }
+      catch(NotImplementedException)
+      {
+        // Mono has no token owner; its role check answers for the administrators (root) group.
+        return new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
+      }
     }
   }
 }
