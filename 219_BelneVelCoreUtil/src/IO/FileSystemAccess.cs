@@ -73,9 +73,7 @@ namespace BelneVel.CoreUtil.IO
 
         public string GetTemporaryFolder()
         {
-            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            return folder;
+            return Path.GetTempPath();
         }
 
         public Stream OpenFile(string path, FileMode mode) => File.Open(path, mode);
