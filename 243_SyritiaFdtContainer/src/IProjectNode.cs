@@ -19,7 +19,7 @@ namespace Syritia.Fdt.Container
 
         string ClassId { get; }
 
-        Icon Icon { get; }
+        Icon Icon { get; set; }
 
         bool IsRoot { get; }
 

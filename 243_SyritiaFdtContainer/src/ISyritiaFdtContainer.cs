@@ -41,7 +41,11 @@ namespace Syritia.Fdt.Container
 
         bool AddChild(IProjectNode parent, IDtmProxy child);
 
+        void CloseAllUiControls();
+
         void CloseProject();
+
+        void PrepareToCloseProject();
 
         void CreateProject(string projectPath);
 

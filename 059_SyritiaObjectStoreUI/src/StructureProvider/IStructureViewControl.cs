@@ -169,6 +169,12 @@ namespace Syritia.ObjectStoreUI.StructureProvider
 		/// </summary>
 		/// <param name="obj">The object to expand.</param>
 		void ExpandAll(object obj);
+
+		/// <summary>
+		/// Runs the delegate later on the thread that owns the view.
+		/// </summary>
+		/// <param name="method">The delegate to run.</param>
+		IAsyncResult BeginInvoke(Delegate method);
 	}
 
 	/// <summary>

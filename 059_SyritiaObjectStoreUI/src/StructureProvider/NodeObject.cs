@@ -94,6 +94,9 @@ namespace Syritia.ObjectStoreUI.StructureProvider
         /// <summary>Expands this node in the view that shows it.</summary>
         public void Expand() => this.Provider.Control?.Expand(this);
 
+        /// <summary>Expands this node and all nodes below it in the view that shows it.</summary>
+        public void ExpandAll() => this.Provider.Control?.ExpandAll(this);
+
         public bool CanAdd(IDataObject dataObject) => this.CanAdd(dataObject, -1);
 
         public bool CanMove(IDataObject dataObject) => this.CanMove(dataObject, -1);

@@ -53,12 +53,20 @@ namespace BelneVel.Controls.TextBox
         }
 
         /// <summary>
-        /// The text of the last search.
+        /// The text of the last search; set, it becomes the text of the box, which is searched for as typed text is.
         /// </summary>
         public string SearchText
         {
             get { return (string)GetValue(SearchTextProperty); }
-            private set { SetValue(SearchTextProperty, value); }
+            set
+            {
+                if (Text != value)
+                {
+                    Text = value;
+                }
+
+                SetValue(SearchTextProperty, value);
+            }
         }
 
         public SearchMode SearchMode

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Syritia.Archive;
 using Syritia.Components;
 using Syritia.ObjectStore;
+using Syritia.ObjectStore.Model;
 using Syritia.UIFramework;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.Commands;

@@ -155,6 +155,11 @@ namespace BelneVel.ToolBaseManagement.ToolBaseManagementService
         /// robot's default end node. The new reference is added to the first geometric state, so
         /// that state must exist.
         /// </summary>
+        public IFrameReference CreateBase(IKinematicMachine robot, IGeometricFrame geometricFrame)
+        {
+            return CreateBase(robot, geometricFrame, 0);
+        }
+
         public IFrameReference CreateBase(IKinematicMachine robot, IGeometricFrame geometricFrame, int index)
         {
             IKinematicNode kinematicNode = robot.GetDefaultEndnode();
@@ -277,6 +282,11 @@ namespace BelneVel.ToolBaseManagement.ToolBaseManagementService
         /// other CreateTool overload, the index is not checked for uniqueness or against the tool
         /// count.
         /// </summary>
+        public ITcpReference CreateTool(IKinematicMachine robot, IGeometricTcp geometricTcp)
+        {
+            return CreateTool(robot, geometricTcp, 0);
+        }
+
         public ITcpReference CreateTool(IKinematicMachine robot, IGeometricTcp geometricTcp, int index)
         {
             IKinematicNode kinematicNode = robot.GetDefaultEndnode();

@@ -19,5 +19,6 @@ namespace Syritia.Archive
 		void Copy(DirectoryInfo dir, bool readOnly = false, bool overwrite = false);
 		IArchiveFolder Add(DirectoryInfo dir);
 		IArchiveFile Add(FileInfo file);
+		void Clear();
 	}
 }

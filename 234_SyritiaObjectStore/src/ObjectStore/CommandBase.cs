@@ -3,7 +3,7 @@ using System;
 namespace Syritia.ObjectStore
 {
 	/// <summary>
-	/// Runs <see cref="DoExecute"/> as one transaction of the store's current transaction domain:
+	/// Runs <see cref="DoExecute"/> as one transaction of the store's current transaction domain (or a given one):
 	/// committed when it returns, rolled back when it throws.
 	/// </summary>
 	public abstract class CommandBase : ICommand
@@ -21,7 +21,12 @@ namespace Syritia.ObjectStore
 
 		public virtual void Execute()
 		{
-			var domain = this.ObjectStore?.CurrentTransactionDomain;
+			this.Execute(this.ObjectStore?.CurrentTransactionDomain);
+		}
+
+		/// <summary>Runs <see cref="DoExecute"/> as one transaction of the given domain (without one when it is null).</summary>
+		public void Execute(ITransactionDomain domain)
+		{
 			if (domain == null)
 			{
 				this.DoExecute();

@@ -13,6 +13,7 @@ namespace Syritia.ObjectStore
 		void Cut(params IObject[] objects);
 		bool CanPaste(IComposite target);
 		void Paste(IComposite target);
+		void ClearClipboard();
 		IDataObject GetDragData(params object[] objects);
 		ObjectDescriptor[] GetDropData(IDataObject dataObject);
 		ObjectDescriptor GetDescriptor(object obj);

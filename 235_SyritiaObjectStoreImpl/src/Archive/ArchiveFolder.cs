@@ -36,6 +36,15 @@ namespace Syritia.Internal.Archive
 			return this.Find(path) as ArchiveFolder ?? this.NewObject(path, (folder, name) => new ArchiveFolder(this.ArchiveImpl, folder, name), false);
 		}
 
+		/// <summary>Removes every file and folder in this folder.</summary>
+		public void Clear()
+		{
+			foreach (var child in this.children.ToList())
+			{
+				child.Remove();
+			}
+		}
+
 		public IArchiveFolder[] GetFolders(string filter) => this.children.OfType<ArchiveFolder>().Where(f => Matches(f.Name, filter)).ToArray<IArchiveFolder>();
 
 		public IArchiveFile[] GetFiles(string filter) => this.children.OfType<ArchiveFile>().Where(f => Matches(f.Name, filter)).ToArray<IArchiveFile>();

@@ -67,6 +67,12 @@ namespace Syritia.Internal.ObjectStore.Model
 			}
 		}
 
+		/// <summary>Forgets what was copied or cut; nothing can be pasted afterwards.</summary>
+		public void ClearClipboard()
+		{
+			this.contents = new List<AutomationObject>();
+		}
+
 		public IDataObject GetDragData(params object[] objects)
 		{
 			var descriptors = Objects(objects).Select(o => new ObjectDescriptor(o.InterfaceType, this.PathOf(o))).ToArray();

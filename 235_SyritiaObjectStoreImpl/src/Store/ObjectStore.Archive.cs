@@ -59,6 +59,8 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		IArchiveFolder IArchiveFolder.CreateFolder(string path) => this.RootArchive.CreateFolder(path);
 
+		void IArchiveFolder.Clear() => this.RootArchive.Clear();
+
 		void IArchiveFolder.Copy(IArchiveFolder destination, bool overwrite) => this.RootArchive.Copy(destination, overwrite);
 
 		void IArchiveFolder.Copy(DirectoryInfo dir, bool readOnly, bool overwrite) => this.RootArchive.Copy(dir, readOnly, overwrite);

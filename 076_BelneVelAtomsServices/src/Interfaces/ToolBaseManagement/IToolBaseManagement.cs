@@ -167,6 +167,14 @@ namespace BelneVel.AtomsServices.Interfaces.ToolBaseManagement
         IFrameReference CreateBase(IKinematicMachine robot, IGeometricFrame geometricFrame, int index);
 
         /// <summary>
+        /// Creates a new base for a robot that is not yet assigned to an index of the controller configuration.
+        /// </summary>
+        /// <param name="robot">the robot the created base is used with.</param>
+        /// <param name="geometricFrame">The <see cref="IGeometricFrame"/> to associate with the base.</param>
+        /// <returns>The created base</returns>
+        IFrameReference CreateBase(IKinematicMachine robot, IGeometricFrame geometricFrame);
+
+        /// <summary>
         /// Create a custom frame reference.
         /// </summary>
         /// <param name="robot">Reference to <see cref="IRobot"/>.</param>
@@ -185,6 +193,14 @@ namespace BelneVel.AtomsServices.Interfaces.ToolBaseManagement
         /// <param name="index">The index of the base in the controller configuration.</param>
         /// <returns>The tool</returns>
         ITcpReference CreateTool(IKinematicMachine robot, IGeometricTcp geometricTcp, int index);
+
+        /// <summary>
+        /// Creates a new tool (TCP) for a robot that is not yet assigned to an index of the controller configuration.
+        /// </summary>
+        /// <param name="robot">the robot the created tool is used with.</param>
+        /// <param name="geometricTcp">The <see cref="IGeometricTcp"/> to associate with the tool.</param>
+        /// <returns>The tool</returns>
+        ITcpReference CreateTool(IKinematicMachine robot, IGeometricTcp geometricTcp);
 
         /// <summary>
         /// Create a custom tool reference.

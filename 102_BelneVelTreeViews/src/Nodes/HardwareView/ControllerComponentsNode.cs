@@ -8,6 +8,7 @@ namespace BelneVel.TreeViews.Nodes.HardwareView
 
     using BelneVel.Atoms;
     using BelneVel.Atoms.Device;
+    using BelneVel.TreeViews.FilterActionLabels;
 
     /// <summary>
     /// <c>ControllerComponentsNode</c> describes the Node of the Hardware Tree

@@ -219,11 +219,27 @@ namespace Syritia.Components
                 }
 
                 return current.FirstOrDefault(serviceType.IsInstanceOfType)
-                    ?? current.OfType<IServiceProvider>().Select(p => p.GetService(serviceType)).FirstOrDefault(s => s != null);
+                    ?? current.OfType<IServiceProvider>().Select(p => ServiceOf(p, serviceType)).FirstOrDefault(s => s != null);
             }
             finally
             {
                 resolving.Remove(serviceType);
+            }
+        }
+
+        /// <summary>
+        /// The service a component offers; none from a component whose class cannot be loaded on this runtime
+        /// (e.g. one with WPF types in its method signatures under Mono).
+        /// </summary>
+        private static object ServiceOf(IServiceProvider provider, Type serviceType)
+        {
+            try
+            {
+                return provider.GetService(serviceType);
+            }
+            catch (TypeLoadException)
+            {
+                return null;
             }
         }
 
