@@ -5,5 +5,10 @@ namespace Syritia.UIFramework
     /// </summary>
     public interface IControlBarControl
     {
+        /// <summary>
+        /// Called by the user interface once the control has its site (which serves the framework's services) and
+        /// its control bar frame.
+        /// </summary>
+        void Initialize();
     }
 }

@@ -7,6 +7,11 @@ namespace Syritia.UIFramework
     {
         object Control { get; }
 
+        /// <summary>
+        /// Gets the name the control bar is configured and looked up under.
+        /// </summary>
+        string SystemName { get; }
+
         bool Visible { get; set; }
 
         void Activate();

@@ -27,10 +27,15 @@ namespace Syritia.UIFramework
 
         bool Visible { get; set; }
 
+        /// <summary>
+        /// Gets the context the commands of the editor run in.
+        /// </summary>
+        string WindowContext { get; }
+
         void Activate();
 
         /// <summary>
-        /// Closes the editor; a modified editor control is asked first.
+        /// Closes the editor unless a handler of <see cref="Closing"/> cancels.
         /// </summary>
         void Close();
 

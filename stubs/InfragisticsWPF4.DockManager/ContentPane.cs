@@ -3,8 +3,8 @@ using System.Windows.Controls;
 
 namespace Infragistics.Windows.DockManager
 {
-    /// <summary>A pane of the dock manager; its DataContext is the screen it shows.</summary>
-    public class ContentPane : ContentControl
+    /// <summary>A pane of the dock manager with its header; its DataContext is the screen it shows.</summary>
+    public class ContentPane : HeaderedContentControl
     {
         internal XamDockManager DockManager { get; set; }
 

@@ -49,6 +49,29 @@ namespace UIFramework.Tests
             Assert.Equal("running in ProjectGeneratorConsole" + Environment.NewLine, output.ToString());
         }
 
+        /// <summary>
+        /// The control bars of the configuration are created at start: each control gets a site under its name that
+        /// serves the framework's services, is initialized, and its frame is listed under the name.
+        /// </summary>
+        [Fact]
+        public void ConfiguredControlBarsAreCreatedAndListedUnderTheirNames()
+        {
+            string config = Configs.FromProgramConfig(
+                "Syritia.ConsoleUI.ConsoleUIFramework, Syritia.StandardUIImpl",
+                new[] { "<Syritia.UIFramework.ControlBars type=\"Syritia.UIFramework.ControlBarConfiguration, Syritia.UIFramework\"><ControlBar SystemName=\"TestBar\" Type=\"UIFramework.Tests.TestControlBar, UIFramework.Tests\" /></Syritia.UIFramework.ControlBars>" },
+                "UIFramework.Tests.MenuCommandsComponent, UIFramework.Tests");
+            using (var framework = new SyritiaComponentFramework(config, Path.Combine(Path.GetDirectoryName(config), "user.config")) { UserInteractive = false })
+            {
+                framework.Init();
+                var ui = framework.GetService<IUIFramework2>();
+
+                IControlBarFrame2 frame = ui.ControlBarFrameDictionary["TestBar"];
+                Assert.Equal("TestBar/True", Assert.IsType<TestControlBar>(frame.Control).InitializedAs);
+                Assert.Equal("TestBar", frame.SystemName);
+                Assert.Null(ui.ControlBarFrameDictionary["SearchResults"]);
+            }
+        }
+
         [Fact]
         public void QuestionsAreAnsweredOnTheConsole()
         {

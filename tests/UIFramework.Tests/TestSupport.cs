@@ -57,6 +57,19 @@ namespace UIFramework.Tests
         }
     }
 
+    /// <summary>
+    /// A control bar control that records its initialization and the site it had then.
+    /// </summary>
+    public class TestControlBar : System.Windows.Forms.UserControl, IControlBarControl
+    {
+        public string InitializedAs { get; private set; }
+
+        public void Initialize()
+        {
+            this.InitializedAs = this.Site.Name + "/" + (this.Site.GetService(typeof(IUIFramework2)) != null);
+        }
+    }
+
     internal static class Configs
     {
         public const string ProgramConfig = "../../../../066_ProjectGenerator/ProjectGeneratorConsole.exe.config";
@@ -67,7 +80,22 @@ namespace UIFramework.Tests
         /// </summary>
         public static string FromProgramConfig(string uiType, params string[] components)
         {
+            return FromProgramConfig(uiType, null, components);
+        }
+
+        /// <summary>
+        /// As above, with the given sections added to the configuration (their declarations go to configSections).
+        /// </summary>
+        public static string FromProgramConfig(string uiType, string[] sections, params string[] components)
+        {
             string text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ProgramConfig));
+            foreach (string section in sections ?? new string[0])
+            {
+                string name = Regex.Match(section, "<([^ >]+)").Groups[1].Value;
+                text = text.Replace("</configSections>", "<section name=\"" + name + "\" type=\"Syritia.Internal.ConfigurationSectionHandler, Syritia.Components\" /></configSections>");
+                text = text.Replace("</configuration>", section + "</configuration>");
+            }
+
             text = Regex.Replace(text, "<Component Name=\"UIFramework\" Type=\"[^\"]*\"", "<Component Name=\"UIFramework\" Type=\"" + uiType + "\"");
             text = Regex.Replace(text, "\\s*<Component Name=\"(ProjectGeneratorComponent|GeneratorEnvironment)\"[^>]*/>", string.Empty);
             string list = string.Empty;

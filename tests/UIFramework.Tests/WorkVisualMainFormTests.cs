@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Configuration;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -7,10 +8,12 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using BelneVel.AFApplicationCore;
+using BelneVel.MadaConfig.View.AdditionalSettings;
 using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.ObjectStoreUI;
 using Syritia.StandardUI;
+using Syritia.UIFramework;
 using Xunit;
 
 namespace UIFramework.Tests
@@ -27,6 +30,106 @@ namespace UIFramework.Tests
         /// </summary>
         [Fact]
         public void ShippedConfigurationOpensTheMainFormWithTheCommandsOfItsComponents()
+        {
+            StartShell((framework, mainForm) =>
+            {
+                Assert.Equal("WorkVisual", mainForm.Text);
+                Assert.Equal(
+                    new[] { "&File", "AFCore", "ObjectStoreUI", "UserkeybarManager" },
+                    mainForm.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Text));
+                var menu = (ToolStripMenuItem)mainForm.MainMenuStrip.Items[2];
+                var ui = (ObjectStoreUIComponent)framework.GetComponent("ObjectStoreUI");
+                Assert.Same(framework.GetService<IObjectStore>(), ui.ObjectStore);
+                Assert.Same(ui.ObjectStore.CatalogRegistry, ui.CatalogRegistry);
+
+                menu.ShowDropDown();
+                Application.DoEvents();
+                Assert.True(menu.DropDownItems["File.Open"].Enabled);
+                Assert.False(menu.DropDownItems["File.Save"].Enabled);
+                using (var bitmap = new Bitmap(mainForm.Width, mainForm.Height))
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                {
+                    mainForm.Refresh();
+                    Application.DoEvents();
+                    graphics.CopyFromScreen(mainForm.Location, Point.Empty, bitmap.Size);
+                    bitmap.Save("/tmp/mainform108.png", ImageFormat.Png);
+                }
+
+                menu.HideDropDown();
+            });
+        }
+
+        /// <summary>
+        /// An editor opened in the shell as the additional settings component opens its editor (open, caption,
+        /// EndInit) is a tab of the main window's document area holding its control and the current editor; closed,
+        /// its Closing handler runs and the tab and the editor are gone.
+        /// </summary>
+        [Fact]
+        public void EditorOpensAsATabHoldingItsControl()
+        {
+            StartShell((framework, mainForm) =>
+            {
+                var ui = framework.GetService<IUIFramework2>();
+                var host = new EditorHost(null);
+                IEditorFrame2 editor = ui.OpenEditorWindow("AdditionalSettingsEditor", host);
+                editor.Caption = "[KRC1] Additional settings";
+                editor.EndInit();
+                int closing = 0;
+                editor.Closing += (s, e) => closing++;
+                Application.DoEvents();
+
+                Assert.Same(editor, Assert.Single(ui.Editors));
+                Assert.Same(editor, ui.CurrentEditor);
+                var tabs = (TabControl)mainForm.Controls["Editors"];
+                Assert.Same(host, tabs.SelectedTab.Controls[0]);
+                Assert.Equal("[KRC1] Additional settings", tabs.SelectedTab.Text);
+
+                editor.Close();
+                Assert.Equal(1, closing);
+                Assert.Empty(ui.Editors);
+                Assert.Empty(tabs.TabPages);
+                Assert.Null(ui.CurrentEditor);
+            });
+        }
+
+        /// <summary>
+        /// A panel created on the shell's status bar, as the project analysis component creates its indicator panel,
+        /// shows its control in the main window's status strip.
+        /// </summary>
+        [Fact]
+        public void StatusBarPanelShowsItsControlInTheMainWindowsStatusStrip()
+        {
+            StartShell((framework, mainForm) =>
+            {
+                ISyritiaStatusBarPanel2 panel = framework.GetService<IUIFramework2>().StatusBarPanels.CreatePanel();
+                panel.Text = "Analysis";
+                var indicator = new Label();
+                panel.Control = indicator;
+
+                StatusStrip statusStrip = mainForm.Controls.OfType<StatusStrip>().Single();
+                var host = (ToolStripControlHost)Assert.Single(statusStrip.Items.Cast<ToolStripItem>());
+                Assert.Same(indicator, host.Control);
+                Assert.Equal("Analysis", panel.Text);
+            });
+        }
+
+        /// <summary>
+        /// A control bar name the shell does not hold gives null, as the search component expects, so the object
+        /// store UI's jump, which looks up the solution view, does nothing.
+        /// </summary>
+        [Fact]
+        public void UnknownControlBarNamesGiveNull()
+        {
+            StartShell((framework, mainForm) =>
+            {
+                var ui = framework.GetService<IUIFramework2>();
+                Assert.Null(ui.ControlBarFrameDictionary["SearchResults"]);
+                Assert.Null(ui.ControlBarFrameDictionary["SolutionView"]);
+                ui.Jump(new Uri("objpath:/no-such-object"), null);
+            });
+        }
+
+        private static void StartShell(Action<SyritiaComponentFramework, Form> test)
         {
             string folder = Path.Combine(Path.GetTempPath(), "workvisual-start-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
@@ -45,30 +148,7 @@ namespace UIFramework.Tests
                     framework.Init();
                     mainForm.Show();
                     Application.DoEvents();
-
-                    Assert.Equal("WorkVisual", mainForm.Text);
-                    Assert.Equal(
-                        new[] { "&File", "AFCore", "ObjectStoreUI", "UserkeybarManager" },
-                        mainForm.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Text));
-                    var menu = (ToolStripMenuItem)mainForm.MainMenuStrip.Items[2];
-                    var ui = (ObjectStoreUIComponent)framework.GetComponent("ObjectStoreUI");
-                    Assert.Same(framework.GetService<IObjectStore>(), ui.ObjectStore);
-                    Assert.Same(ui.ObjectStore.CatalogRegistry, ui.CatalogRegistry);
-
-                    menu.ShowDropDown();
-                    Application.DoEvents();
-                    Assert.True(menu.DropDownItems["File.Open"].Enabled);
-                    Assert.False(menu.DropDownItems["File.Save"].Enabled);
-                    using (var bitmap = new Bitmap(mainForm.Width, mainForm.Height))
-                    using (Graphics graphics = Graphics.FromImage(bitmap))
-                    {
-                        mainForm.Refresh();
-                        Application.DoEvents();
-                        graphics.CopyFromScreen(mainForm.Location, Point.Empty, bitmap.Size);
-                        bitmap.Save("/tmp/mainform108.png", ImageFormat.Png);
-                    }
-
-                    menu.HideDropDown();
+                    test(framework, mainForm);
                 }
             }
             finally

@@ -14,9 +14,15 @@ namespace Syritia.UIFramework.Implementation
     /// application name.
     /// </summary>
     [SyritiaComponentConfiguration(ConfigurationSectionName, typeof(UIFrameworkConfiguration))]
+    [SyritiaComponentConfiguration(ControlBarsSectionName, typeof(ControlBarConfiguration))]
     public abstract class Framework : SyritiaComponent, IUIFramework2, ISyritiaCommandManager, IServiceProvider
     {
         public const string ConfigurationSectionName = "Syritia.UIFramework";
+
+        /// <summary>
+        /// The configuration section listing the control bars the user interface creates at start.
+        /// </summary>
+        public const string ControlBarsSectionName = "Syritia.UIFramework.ControlBars";
 
         private readonly Dictionary<string, IContext> contexts = new Dictionary<string, IContext>(StringComparer.Ordinal);
         private readonly Dictionary<string, CommandInfo> commandInfos = new Dictionary<string, CommandInfo>(StringComparer.Ordinal);
@@ -44,19 +50,16 @@ namespace Syritia.UIFramework.Implementation
             }
         }
 
-        public IDictionary<string, IControlBarFrame2> ControlBarFrameDictionary { get; } = new Dictionary<string, IControlBarFrame2>();
+        public IDictionary<string, IControlBarFrame2> ControlBarFrameDictionary { get; } = new ControlBarFrameDictionary();
 
         public IControlBarFrame2 CurrentControlBar { get; protected set; }
 
         public IEditorFrame2 CurrentEditor { get; protected set; }
 
-        public IEnumerable<IEditorFrame2> Editors
-        {
-            get
-            {
-                return this.EditorFrames.ToArray();
-            }
-        }
+        /// <summary>
+        /// Gets the open editors; an editor frame is added when it is opened.
+        /// </summary>
+        public IList<IEditorFrame2> Editors { get; } = new List<IEditorFrame2>();
 
         public IFrameworkWindow2 FocusedFrameworkWindow { get; protected set; }
 
@@ -84,8 +87,6 @@ namespace Syritia.UIFramework.Implementation
 
         public abstract object UIParent { get; }
 
-        protected List<IEditorFrame2> EditorFrames { get; } = new List<IEditorFrame2>();
-
         /// <summary>
         /// Reads the configuration and serves the common resources to <see cref="Syritia.UIFramework.CommonResourceService"/>.
         /// </summary>
@@ -94,6 +95,10 @@ namespace Syritia.UIFramework.Implementation
             base.Initialize();
             this.Configuration = this.ConfigurationService?.ReadConfiguration(ConfigurationSectionName) as UIFrameworkConfiguration;
             Syritia.UIFramework.CommonResourceService.Current = this.CommonResourceService;
+            if (this.ComponentFramework != null)
+            {
+                this.ComponentFramework.StartupCompleted += (sender, e) => this.CreateControlBars();
+            }
         }
 
         public abstract void Close();
@@ -105,7 +110,7 @@ namespace Syritia.UIFramework.Implementation
                 editor.Close();
             }
 
-            return editors.All(e => !this.EditorFrames.Contains(e));
+            return editors.All(e => !this.Editors.Contains(e));
         }
 
         public IDisposable DisplayWaitCursor()
@@ -192,10 +197,70 @@ namespace Syritia.UIFramework.Implementation
             return this.GetCommandInfo(commandName)?.GetCommandState(windowContext, activeWindowControl, parameters) ?? CommandStates.Disabled;
         }
 
+        IEnumerable<IEditorFrame2> IUIFramework.Editors
+        {
+            get
+            {
+                return this.Editors.ToArray();
+            }
+        }
+
         object IServiceProvider.GetService(Type serviceType)
         {
             return this.InternalGetService(serviceType);
         }
+
+        /// <summary>
+        /// Makes the editor the current editor and the focused window.
+        /// </summary>
+        internal void OnEditorActivated(IEditorFrame2 editor)
+        {
+            if (this.CurrentEditor != editor)
+            {
+                this.CurrentEditor = editor;
+                this.CurrentEditorChanged?.Invoke(this, EventArgs.Empty);
+            }
+
+            this.SetFocusedFrameworkWindow(editor as IFrameworkWindow2);
+        }
+
+        /// <summary>
+        /// Takes the closed editor from the editors; the editor opened last before it becomes the current editor.
+        /// </summary>
+        internal void OnEditorClosed(IEditorFrame2 editor)
+        {
+            this.Editors.Remove(editor);
+            if (this.CurrentEditor == editor)
+            {
+                IEditorFrame2 next = this.Editors.LastOrDefault();
+                if (next != null)
+                {
+                    next.Activate();
+                }
+                else
+                {
+                    this.CurrentEditor = null;
+                    this.CurrentEditorChanged?.Invoke(this, EventArgs.Empty);
+                    this.SetFocusedFrameworkWindow(null);
+                }
+            }
+        }
+
+        internal void OnControlBarActivated(IControlBarFrame2 controlBar)
+        {
+            if (this.CurrentControlBar != controlBar)
+            {
+                this.CurrentControlBar = controlBar;
+                this.CurrentControlBarChanged?.Invoke(this, EventArgs.Empty);
+            }
+
+            this.SetFocusedFrameworkWindow(controlBar as IFrameworkWindow2);
+        }
+
+        /// <summary>
+        /// Creates the frame that shows a configured control bar with its control.
+        /// </summary>
+        protected abstract ControlBarFrame CreateControlBarFrame(ControlBarConfiguration configuration, object control);
 
         /// <summary>
         /// Gets the commands of the components, in the order of the configuration.
@@ -232,9 +297,73 @@ namespace Syritia.UIFramework.Implementation
             this.Loaded?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// Creates the control bars of the configuration: each control gets a site serving the framework's services
+        /// under the control bar's name, its frame is listed in <see cref="ControlBarFrameDictionary"/>, then the
+        /// control is initialized. A control bar that cannot be created is reported and left out.
+        /// </summary>
+        private void CreateControlBars()
+        {
+            foreach (ControlBarConfiguration configuration in this.ConfigurationService?.ReadConfiguration(ControlBarsSectionName) as ControlBarConfiguration[] ?? new ControlBarConfiguration[0])
+            {
+                try
+                {
+                    object control = Activator.CreateInstance(Type.GetType(configuration.Type, true));
+                    if (control is IComponent component)
+                    {
+                        component.Site = new ControlBarSite(this, component, configuration.SystemName);
+                    }
+
+                    this.ControlBarFrameDictionary.Add(configuration.SystemName, this.CreateControlBarFrame(configuration, control));
+                    (control as IControlBarControl)?.Initialize();
+                }
+                catch (Exception ex)
+                {
+                    this.ComponentFramework.ReportUnexpectedException(ex, "Control bar '" + configuration.SystemName + "' cannot be created.");
+                }
+            }
+        }
+
+        private void SetFocusedFrameworkWindow(IFrameworkWindow2 window)
+        {
+            if (this.FocusedFrameworkWindow != window)
+            {
+                this.FocusedFrameworkWindow = window;
+                this.FocusedFrameworkWindowChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
         private Command FindCommand(string commandName)
         {
             return this.GetComponentCommands().Select(c => c.Value).FirstOrDefault(c => c.OriginalName == commandName);
+        }
+
+        /// <summary>
+        /// The site of a control bar's control: its name and the services of the framework.
+        /// </summary>
+        private sealed class ControlBarSite : ISite
+        {
+            private readonly Framework framework;
+
+            public ControlBarSite(Framework framework, IComponent component, string name)
+            {
+                this.framework = framework;
+                this.Component = component;
+                this.Name = name;
+            }
+
+            public IComponent Component { get; }
+
+            public IContainer Container => this.framework.Container;
+
+            public bool DesignMode => false;
+
+            public string Name { get; set; }
+
+            public object GetService(Type serviceType)
+            {
+                return this.framework.GetService(serviceType);
+            }
         }
 
         private sealed class WaitCursor : IDisposable

@@ -57,6 +57,7 @@ namespace Syritia.ConsoleUI
         public override void Initialize()
         {
             base.Initialize();
+            this.StatusBarPanels = new StatusBarPanelCollection();
             ((HiddenMainForm)GetMainForm()).Started += (sender, e) => this.OnLoaded();
         }
 
@@ -69,11 +70,13 @@ namespace Syritia.ConsoleUI
         }
 
         /// <summary>
-        /// A console has no editor windows.
+        /// Opens an editor without window: an entry of the open documents holding the control.
         /// </summary>
         public override IEditorFrame2 OpenEditorWindow(string documentType, object editorControl)
         {
-            return null;
+            var editorFrame = new ConsoleEditor(documentType, editorControl, this);
+            this.Editors.Add(editorFrame);
+            return editorFrame;
         }
 
         /// <summary>
@@ -98,6 +101,11 @@ namespace Syritia.ConsoleUI
                     char answer = Answer();
                     return answer == 'y' ? MessageBoxResult.Yes : answer == 'n' ? MessageBoxResult.No : MessageBoxResult.Cancel;
             }
+        }
+
+        protected override ControlBarFrame CreateControlBarFrame(ControlBarConfiguration configuration, object control)
+        {
+            return new ConsoleControlBar(configuration, control, this);
         }
 
         protected override object InternalGetService(Type serviceType)

@@ -11,7 +11,8 @@ namespace Syritia.StandardUI
 {
     /// <summary>
     /// The WinForms user interface: a main window whose menu bar holds a "File" menu and one menu per component
-    /// with the commands that component offers. Listed as a component; the application core gets the main form
+    /// with the commands that component offers, the editors as tabs of the document area, the configured control
+    /// bars docked at its sides and a status bar. Listed as a component; the application core gets the main form
     /// from <see cref="GetMainForm"/> and runs it.
     /// </summary>
     public class StandardUIFramework : Framework
@@ -23,6 +24,7 @@ namespace Syritia.StandardUI
 
         private static Form mainForm;
         private MenuStrip menuStrip;
+        private StatusStrip statusStrip;
 
         /// <summary>
         /// Gets the main form, created on first use.
@@ -37,6 +39,11 @@ namespace Syritia.StandardUI
             return mainForm;
         }
 
+        /// <summary>
+        /// Gets the document area of the main window, which holds the editors.
+        /// </summary>
+        internal TabControl EditorTabs { get; private set; }
+
         public override object UIParent
         {
             get
@@ -50,6 +57,12 @@ namespace Syritia.StandardUI
             base.Initialize();
             Form form = GetMainForm();
             form.Text = this.ApplicationName;
+            this.EditorTabs = new TabControl { Dock = DockStyle.Fill, Name = "Editors" };
+            this.EditorTabs.Selected += (sender, e) => (e.TabPage?.Tag as StandardEditor)?.Activate();
+            this.statusStrip = new StatusStrip();
+            form.Controls.Add(this.EditorTabs);
+            form.Controls.Add(this.statusStrip);
+            this.StatusBarPanels = new StatusStripPanelCollection(this.statusStrip);
             form.Shown += (sender, e) => this.OnLoaded();
             form.FormClosing += (sender, e) =>
             {
@@ -69,11 +82,31 @@ namespace Syritia.StandardUI
         }
 
         /// <summary>
-        /// Editor windows need the editor frames, which this user interface does not have yet.
+        /// Opens an editor holding the control (a WPF element is hosted); <see cref="IEditorFrame2.EndInit"/> shows it.
         /// </summary>
         public override IEditorFrame2 OpenEditorWindow(string documentType, object editorControl)
         {
-            throw new NotSupportedException("This user interface has no editor windows.");
+            return this.InternalOpenEditor(documentType, editorControl as Control ?? WpfElementHost.Host(editorControl));
+        }
+
+        /// <summary>
+        /// Creates the editor frame of an editor control and adds it to the editors.
+        /// </summary>
+        protected virtual EditorFrame InternalOpenEditor(string systemName, Control editorControl)
+        {
+            EditorFrame editorFrame = new StandardEditor(systemName, editorControl, this);
+            this.Editors.Add(editorFrame);
+            return editorFrame;
+        }
+
+        /// <summary>
+        /// Docks the control bar's panel at its configured side of the main window.
+        /// </summary>
+        protected override ControlBarFrame CreateControlBarFrame(ControlBarConfiguration configuration, object control)
+        {
+            var controlBar = new StandardControlBar(configuration, control as Control ?? WpfElementHost.Host(control), this);
+            GetMainForm().Controls.Add(controlBar.Panel);
+            return controlBar;
         }
 
         /// <summary>

@@ -4,6 +4,8 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using Infragistics.Windows.DockManager;
 using Syritia.Components;
 using Syritia.UIFramework;
 using Syritia.UIFramework.Implementation;
@@ -12,7 +14,8 @@ namespace BelneVel.BrisaLioFramework.Implementation
 {
     /// <summary>
     /// The WPF user interface: a main window whose menu bar holds a "File" menu and one menu per component with
-    /// the commands that component offers. Listed as a component; when the application setting
+    /// the commands that component offers, a dock manager holding the editors and the configured control bars as
+    /// content panes, and a status bar. Listed as a component; when the application setting
     /// UseLandaliaFramework is true the application core gets the main window from <see cref="GetMainWindow"/>
     /// and runs it.
     /// </summary>
@@ -26,6 +29,8 @@ namespace BelneVel.BrisaLioFramework.Implementation
         private static Window mainWindow;
         private static bool mainWindowClosed;
         private readonly Menu menu = new Menu();
+        private readonly StatusBar statusBar = new StatusBar();
+        private readonly XamDockManager dockManager = new XamDockManager();
 
         /// <summary>
         /// Gets the main window, created on first use (and again after it was closed).
@@ -66,6 +71,11 @@ namespace BelneVel.BrisaLioFramework.Implementation
             var dockPanel = (DockPanel)window.Content;
             DockPanel.SetDock(this.menu, Dock.Top);
             dockPanel.Children.Insert(0, this.menu);
+            DockPanel.SetDock(this.statusBar, Dock.Bottom);
+            dockPanel.Children.Add(this.statusBar);
+            dockPanel.Children.Add(this.dockManager);
+            this.StatusBarPanels = new StatusBarItemCollection(this.statusBar);
+            this.dockManager.ActivePaneChanged += (sender, e) => (e.NewValue?.Tag as LandaliaEditorPane)?.Activate();
             if (this.ComponentFramework != null)
             {
                 this.ComponentFramework.StartupCompleted += (sender, e) => this.BuildMenus();
@@ -78,11 +88,19 @@ namespace BelneVel.BrisaLioFramework.Implementation
         }
 
         /// <summary>
-        /// Editor windows need the editor frames, which this user interface does not have yet.
+        /// Opens an editor holding the control in a content pane of the dock manager; <see cref="IEditorFrame2.EndInit"/>
+        /// shows it.
         /// </summary>
         public override IEditorFrame2 OpenEditorWindow(string documentType, object editorControl)
         {
-            throw new NotSupportedException("This user interface has no editor windows.");
+            var editorFrame = new LandaliaEditorPane(documentType, editorControl, this, this.dockManager);
+            this.Editors.Add(editorFrame);
+            return editorFrame;
+        }
+
+        protected override ControlBarFrame CreateControlBarFrame(ControlBarConfiguration configuration, object control)
+        {
+            return new LandaliaControlBarPane(configuration, control, this, this.dockManager);
         }
 
         /// <summary>

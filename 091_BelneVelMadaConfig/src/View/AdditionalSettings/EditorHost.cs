@@ -1,17 +1,23 @@
-using System.Windows.Controls;
+using System.Windows.Forms;
 using BelneVel.MadaConfig.ViewModel;
 
 namespace BelneVel.MadaConfig.View.AdditionalSettings
 {
     /// <summary>
-    /// The control the additional settings editor window shows; its content is bound to the editor's view model.
+    /// The control the additional settings editor window shows (a control of the WinForms shell's editor frames),
+    /// holding the editor's view model.
     /// </summary>
     public class EditorHost : UserControl
     {
         public EditorHost(VMAdditionalSettingsEditor viewModel)
         {
-            this.DataContext = viewModel;
-            this.Content = viewModel;
+            this.Name = "EditorHost";
+            this.ViewModel = viewModel;
         }
+
+        /// <summary>
+        /// Gets the view model of the editor.
+        /// </summary>
+        public VMAdditionalSettingsEditor ViewModel { get; }
     }
 }
