@@ -16,8 +16,7 @@ namespace ProjectGenerator.Tests
     {
         private static int Main()
         {
-            string folder = AppDomain.CurrentDomain.BaseDirectory;
-            string config = Path.Combine(folder, "ProjectGeneratorConsole.exe.config");
+            string config = ShippedConfiguration.Write(Path.Combine(Path.GetTempPath(), "ProjectGeneratorConsole." + Guid.NewGuid().ToString("N") + ".config"));
             Type uiType = Type.GetType("Syritia.ConsoleUI.ConsoleUIFramework, Syritia.StandardUIImpl", true);
             var mainForm = (Form)uiType.GetMethod("GetMainForm", BindingFlags.Static | BindingFlags.Public).Invoke(null, null);
             using (var framework = new SyritiaComponentFramework(config, Path.Combine(Path.GetTempPath(), "ProjectGenerator.Tests.user.config")) { UserInteractive = false })
@@ -25,6 +24,8 @@ namespace ProjectGenerator.Tests
                 framework.Init();
                 Application.Run(mainForm);
             }
+
+            File.Delete(config);
 
             Type program = Type.GetType("BelneVel.ProjectGenerator.Program, ProjectGeneratorConsole", true);
             return (int)program.GetProperty("ReturnValue", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null, null);

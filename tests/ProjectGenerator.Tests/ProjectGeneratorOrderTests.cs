@@ -3,7 +3,10 @@ using System.IO;
 using System.Linq;
 using BelneVel.ProjectGenerator;
 using BelneVel.ProjectGenerator.Action;
+using BelneVel.MadaConfiguration.Interfaces;
+using BelneVel.TransformationService;
 using Syritia.Components;
+using Syritia.ObjectStore;
 using Xunit;
 
 namespace ProjectGenerator.Tests
@@ -52,7 +55,7 @@ namespace ProjectGenerator.Tests
                 + "<CustomerInterface><Id>X11</Id><Option>X11CustomerInterface</Option></CustomerInterface><Priority>1</Priority></Mapping>"));
             this.Write("mapping/KRC5/0002_1.kmf", string.Format(Mappings, Element("0002.1", "SystemSoftwareRelease", "KSS", "FirmwareVersion", "8.6.0", "FirmwareType", "KSS")));
 
-            string config = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ProjectGeneratorConsole.exe.config");
+            string config = ShippedConfiguration.Write(this.In("ProjectGeneratorConsole.exe.config"));
             using (var framework = new SyritiaComponentFramework(config, this.In("user.config")) { UserInteractive = false })
             {
                 framework.Init();
@@ -70,6 +73,23 @@ namespace ProjectGenerator.Tests
                 var robot = actions.OfType<AddKinematicMachineAction>().Single();
                 Assert.Equal(new[] { "Robots", "KR_TEST", "Controller", "000777" }, new[] { robot.Catalog, robot.Name, robot.ParentElement, robot.Mapping.Parameters["SerialNumber"] });
                 Assert.Equal(this.In("out/" + Barcode + ".wvs"), environment.ProjectPath);
+            }
+        }
+
+        /// <summary>
+        /// The shipped configuration lists the components that serve what the generate run asks for: the object
+        /// store (the project and the deployed project's conversion), the machine catalog (the ordered robot) and the
+        /// code generation. (The Mada services factory is built on the atoms services, left out here: ShippedConfiguration.)
+        /// </summary>
+        [Fact]
+        public void ShippedComponentsServeTheGenerateRun()
+        {
+            using (var framework = new SyritiaComponentFramework(ShippedConfiguration.Write(this.In("generator.config")), this.In("user.config")) { UserInteractive = false })
+            {
+                framework.Init();
+                Assert.All(
+                    new[] { typeof(IObjectStore), typeof(IObjectStoreManager), typeof(IMachineCatalogService), typeof(ITransformationService) },
+                    service => Assert.IsAssignableFrom(service, framework.GetService(service)));
             }
         }
 
