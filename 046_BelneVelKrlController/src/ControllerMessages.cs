@@ -71,6 +71,19 @@ namespace BelneVel.KrlController
         {
             switch (messageInfoType)
             {
+                case MessageType.None:
+                    return MessageSeverity.None;
+
+                case MessageType.Info:
+                    return MessageSeverity.Information;
+
+                case MessageType.Warning:
+                    return MessageSeverity.Warning;
+
+                case MessageType.Error:
+                    return MessageSeverity.Error;
+
+                // The interpreter's own KRL message types (#NOTIFY, #STATE, #QUIT, #WAITING).
                 case MessageType.Notify:
                     return MessageSeverity.Info;
 

@@ -63,7 +63,7 @@ namespace BelneVel.KrlController
             // Setting Play while the field is still at its default may return early without
             // raising an event.
             callStack = new CallStack(this, krlModel, originalInterpreter.DebugCallStack, krlController);
-            StepMode = StepMode.Go;
+            StepMode = StepMode.Play;
         }
 
         /// <inheritdoc />
@@ -156,7 +156,7 @@ namespace BelneVel.KrlController
 
                 switch (StepMode)
                 {
-                    case StepMode.Interpreter:
+                    case StepMode.SingleStep:
                         // SingleStep ignores breakCondition, so lineToStop only affects Motion and
                         // Play.
                         executingTask = OriginalInterpreter.ExecuteSingleStepAsync(executingCancellation.Token)
@@ -168,7 +168,7 @@ namespace BelneVel.KrlController
                             .ContinueWith(ExecuteCompleted);
 
                         break;
-                    case StepMode.Go:
+                    case StepMode.Play:
                         executingTask = OriginalInterpreter.ExecuteAsync(executingCancellation.Token, breakCondition)
                             .ContinueWith(ExecuteCompleted);
 
@@ -208,8 +208,8 @@ namespace BelneVel.KrlController
             {
                 // Reset is refused only in Started and Moving. Waiting, Idle and Finished all
                 // allow it.
-                if (OriginalInterpreter.State == InterpreterExecutionState.Active ||
-                    OriginalInterpreter.State == InterpreterExecutionState.ActiveMotionWait)
+                if (OriginalInterpreter.State == InterpreterExecutionState.Started ||
+                    OriginalInterpreter.State == InterpreterExecutionState.Moving)
                 {
                     throw new InvalidOperationException("Reset is not allowed. Interpreter state is active.");
                 }
@@ -266,18 +266,18 @@ namespace BelneVel.KrlController
         {
             switch (state)
             {
-                case InterpreterExecutionState.Initialized:
-                    return InterpreterState.Reset;
+                case InterpreterExecutionState.Idle:
+                    return InterpreterState.Idle;
 
-                case InterpreterExecutionState.Active:
-                case InterpreterExecutionState.ActiveMotionWait:
+                case InterpreterExecutionState.Started:
+                case InterpreterExecutionState.Moving:
                     return InterpreterState.Active;
 
-                case InterpreterExecutionState.Stop:
-                    return InterpreterState.Stop;
+                case InterpreterExecutionState.Waiting:
+                    return InterpreterState.Waiting;
 
-                case InterpreterExecutionState.End:
-                    return InterpreterState.End;
+                case InterpreterExecutionState.Finished:
+                    return InterpreterState.Finished;
             }
 
             throw new ArgumentOutOfRangeException("state", state, null);
@@ -300,7 +300,7 @@ namespace BelneVel.KrlController
                 // InterpreterException also passes its Error payload along.
                 foreach (var ex in t.Exception.Flatten().InnerExceptions)
                 {
-                    krlController.AddMessage(MessageSeverity.Acknowledgment, ex.Message, (ex as InterpreterException)?.Error);
+                    krlController.AddMessage(MessageSeverity.Error, ex.Message, (ex as InterpreterException)?.Error);
                 }
 
                 Logger.Error(string.Format("Error running interpreter '{0}'.", InterpreterType), t.Exception);
@@ -320,7 +320,7 @@ namespace BelneVel.KrlController
         private void OnCurrentWaitChanged(object sender, WaitChangedEventArgs e)
         {
             // Wait messages are shown only for the motion interpreter.
-            if (InterpreterType != InterpreterType.Robot)
+            if (InterpreterType != InterpreterType.Motion)
             {
                 return;
             }

@@ -18,7 +18,7 @@ namespace BelneVel.KrlController
             Line = GetLine(debugStep.Statement, lineNumberBehavior);
             // Both Interrupt and Trap function types count as interrupts.
             IsInterrupt = debugStep.FunctionType == FunctionType.Interrupt ||
-                          debugStep.FunctionType == FunctionType.Trigger;
+                          debugStep.FunctionType == FunctionType.Trap;
         }
 
         /// <inheritdoc />
@@ -93,7 +93,7 @@ namespace BelneVel.KrlController
 
         private static int GetLine(IKrlNode statement, LineNumberBehavior lineNumberBehavior)
         {
-            if (lineNumberBehavior == LineNumberBehavior.IncludeModuleAttributes)
+            if (lineNumberBehavior == LineNumberBehavior.OverAll)
             {
                 return statement.Line;
             }

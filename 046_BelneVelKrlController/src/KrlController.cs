@@ -250,7 +250,7 @@ namespace BelneVel.KrlController
 
                     // The main interpreter is never restarted automatically. A submit is restarted
                     // only if it was Running before the reload.
-                    if (interpreter.InterpreterType != InterpreterType.Robot && data.State == InterpreterState.Active)
+                    if (interpreter.InterpreterType != InterpreterType.Main && data.State == InterpreterState.Running)
                     {
                         interpreter.Start();
                     }
@@ -344,11 +344,11 @@ namespace BelneVel.KrlController
             interpreter.Dispose();
 
             interpreters.Remove(interpreterType);
-            OnInterpretersChanged(new InterpetersChangedEventArgs(InterpreterChangeType.Deselected, interpreter));
+            OnInterpretersChanged(new InterpetersChangedEventArgs(InterpreterChangeType.Removed, interpreter));
 
             // After the main interpreter goes away, the variables no longer point at its call
             // stack.
-            if (interpreterType == InterpreterType.Robot)
+            if (interpreterType == InterpreterType.Main)
             {
                 variables.SetCallStack(null);
             }
@@ -429,12 +429,12 @@ namespace BelneVel.KrlController
                 // Submits get their own SubmitMotionExecution wrapper; only Main drives the
                 // controller's motion execution directly.
                 IMotionExecution motionExecution =
-                    interpreterType != InterpreterType.Robot
+                    interpreterType != InterpreterType.Main
                         ? SubmitMotionExecution.ForMotionExecution(MotionExecution)
                         : (IMotionExecution)MotionExecution;
                 // Main is never throttled; submits use the current SubmitThrottlingAction, read at
                 // selection time.
-                var submitThrottlingAction = interpreterType == InterpreterType.Robot ? (Action)null : SubmitThrottlingAction;
+                var submitThrottlingAction = interpreterType == InterpreterType.Main ? (Action)null : SubmitThrottlingAction;
                 IUninitializedKrlInterpreter originalInterpreter = KrlInterpreterBuilder
                     .ForFunction(krlModule.SourceFile.MainFunction)
                     .WithInterpreterType(interpreterType.ToKrlInterpreterInterpreterType())
@@ -455,9 +455,9 @@ namespace BelneVel.KrlController
                 // The interpreter is registered and announced before controller extensions are
                 // notified, so they can already find it through GetInterpreter.
                 interpreters.Add(interpreterType, interpreter);
-                OnInterpretersChanged(new InterpetersChangedEventArgs(InterpreterChangeType.Selected, interpreter));
+                OnInterpretersChanged(new InterpetersChangedEventArgs(InterpreterChangeType.Added, interpreter));
 
-                if (interpreterType == InterpreterType.Robot)
+                if (interpreterType == InterpreterType.Main)
                 {
                     variables.SetCallStack(originalInterpreter.CallStack);
                 }
@@ -468,7 +468,7 @@ namespace BelneVel.KrlController
             {
                 // The failure is recorded as a controller message and then rethrown, so callers
                 // still see the exception.
-                AddMessage(MessageSeverity.Acknowledgment, e.Message);
+                AddMessage(MessageSeverity.Error, e.Message);
 
                 throw;
             }
@@ -499,7 +499,7 @@ namespace BelneVel.KrlController
             // Maps each submit interpreter type to the system variable that names its module.
             var submits = new Dictionary<InterpreterType, string>
             {
-                {InterpreterType.Submit1, "$PRO_I_O_SYS"},
+                {InterpreterType.Submit, "$PRO_I_O_SYS"},
                 {InterpreterType.Submit2, "$PRO_I_O_PROC_ID3"},
                 {InterpreterType.Submit3, "$PRO_I_O_PROC_ID4"},
                 {InterpreterType.Submit4, "$PRO_I_O_PROC_ID5"},
@@ -518,7 +518,7 @@ namespace BelneVel.KrlController
                 }
                 catch (Exception e)
                 {
-                    AddMessage(MessageSeverity.Acknowledgment, e.Message);
+                    AddMessage(MessageSeverity.Error, e.Message);
                 }
             }
         }

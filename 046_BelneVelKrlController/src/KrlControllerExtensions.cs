@@ -15,10 +15,10 @@ namespace BelneVel.KrlController
             {
                 // Main corresponds to Default on the interpreter side; every submit keeps the same
                 // name.
-                case InterpreterType.Robot:
-                    return KrlInterpreter.InterpreterType.Robot;
-                case InterpreterType.Submit1:
-                    return KrlInterpreter.InterpreterType.Submit1;
+                case InterpreterType.Main:
+                    return KrlInterpreter.InterpreterType.Default;
+                case InterpreterType.Submit:
+                    return KrlInterpreter.InterpreterType.Submit;
                 case InterpreterType.Submit2:
                     return KrlInterpreter.InterpreterType.Submit2;
                 case InterpreterType.Submit3:
@@ -43,10 +43,10 @@ namespace BelneVel.KrlController
         {
             switch (interpreterType)
             {
-                case KrlInterpreter.InterpreterType.Robot:
-                    return InterpreterType.Robot;
-                case KrlInterpreter.InterpreterType.Submit1:
-                    return InterpreterType.Submit1;
+                case KrlInterpreter.InterpreterType.Default:
+                    return InterpreterType.Main;
+                case KrlInterpreter.InterpreterType.Submit:
+                    return InterpreterType.Submit;
                 case KrlInterpreter.InterpreterType.Submit2:
                     return InterpreterType.Submit2;
                 case KrlInterpreter.InterpreterType.Submit3:

@@ -233,9 +233,9 @@ namespace BelneVel.KrlController
             CallControllerInterpreterExtensions(interpreter, false);
             interpreter.Dispose();
             interpreters.Remove(interpreterType);
-            OnInterpretersChanged(new InterpetersChangedEventArgs(InterpreterChangeType.Deselected, interpreter));
+            OnInterpretersChanged(new InterpetersChangedEventArgs(InterpreterChangeType.Removed, interpreter));
 
-            if (interpreterType == InterpreterType.Robot)
+            if (interpreterType == InterpreterType.Main)
             {
                 // Wichtig, weil sonst System-Aufrufe fehlschlagen (z.B. C_DIS)
                 variables.SetCallStack(null);
@@ -307,11 +307,11 @@ namespace BelneVel.KrlController
             {
                 // Background interpreters get a SubmitMotionExecution wrapper around the shared
                 // motion execution; only Main uses it directly.
-                IMotionExecution motionExecution = interpreterType == InterpreterType.Robot ? MotionExecution :
+                IMotionExecution motionExecution = interpreterType == InterpreterType.Main ? MotionExecution :
                     SubmitMotionExecution.ForMotionExecution(MotionExecution);
 
                 // Throttling applies only to background interpreters; Main runs without it.
-                var throttlingAction = interpreterType == InterpreterType.Robot ? null : SubmitThrottlingAction;
+                var throttlingAction = interpreterType == InterpreterType.Main ? null : SubmitThrottlingAction;
 
                 IUninitializedKrlInterpreter uninitializedInterpreter = KrlInterpreterBuilder.ForFunction(krlModule.SourceFile.MainFunction)
                     .WithInterpreterType(interpreterType.ToKrlInterpreterInterpreterType())
@@ -330,9 +330,9 @@ namespace BelneVel.KrlController
                 // Add throws if the slot is still occupied. That exception is caught below and
                 // reported as a message.
                 interpreters.Add(interpreterType, interpreter);
-                OnInterpretersChanged(new InterpetersChangedEventArgs(InterpreterChangeType.Selected, interpreter));
+                OnInterpretersChanged(new InterpetersChangedEventArgs(InterpreterChangeType.Added, interpreter));
 
-                if (interpreterType == InterpreterType.Robot)
+                if (interpreterType == InterpreterType.Main)
                 {
                     // Only the Main call stack backs the variables. Deselect clears it again.
                     variables.SetCallStack(uninitializedInterpreter.CallStack);
@@ -371,14 +371,14 @@ namespace BelneVel.KrlController
         {
             Dictionary<InterpreterType, string> submitRunVariables = new Dictionary<InterpreterType, string>
             {
-                { InterpreterType.Submit1, "$PRO_I_O_SYS" },
-                { InterpreterType.Submit2, "$PRO_I_O_PROC_ID3" },
-                { InterpreterType.Submit3, "$PRO_I_O_PROC_ID4" },
-                { InterpreterType.Submit4, "$PRO_I_O_PROC_ID5" },
-                { InterpreterType.Submit5, "$PRO_I_O_PROC_ID6" },
-                { InterpreterType.Submit6, "$PRO_I_O_PROC_ID7" },
-                { InterpreterType.Submit7, "$PRO_I_O_PROC_ID8" },
-                { InterpreterType.Submit8, "$PRO_I_O_PROC_ID9" }
+                { InterpreterType.Sub1, "$PRO_I_O_SYS" },
+                { InterpreterType.Sub2, "$PRO_I_O_PROC_ID3" },
+                { InterpreterType.Sub3, "$PRO_I_O_PROC_ID4" },
+                { InterpreterType.Sub4, "$PRO_I_O_PROC_ID5" },
+                { InterpreterType.Sub5, "$PRO_I_O_PROC_ID6" },
+                { InterpreterType.Sub6, "$PRO_I_O_PROC_ID7" },
+                { InterpreterType.Sub7, "$PRO_I_O_PROC_ID8" },
+                { InterpreterType.Sub8, "$PRO_I_O_PROC_ID9" }
             };
             // Runs on the thread pool, so the constructor returns before any background program is
             // selected. Each slot is wrapped separately, so one failing slot does not stop the

@@ -7,5 +7,7 @@ namespace BelneVel.KrlController
     {
         IncludeModuleAttributes,
         ExcludeModuleAttributes,
+
+        OverAll = IncludeModuleAttributes,
     }
 }

@@ -54,9 +54,9 @@ namespace BelneVel.KrlController
         {
             switch (type)
             {
-                case SignalType.DigitalInput:
+                case SignalType.Input:
                     return inputs.Length;
-                case SignalType.DigitalOutput:
+                case SignalType.Output:
                     return outputs.Length;
                 default:
                     return 0;
@@ -68,9 +68,9 @@ namespace BelneVel.KrlController
         {
             switch (type)
             {
-                case SignalType.DigitalInput:
+                case SignalType.Input:
                     return inputs.GetValue(index);
-                case SignalType.DigitalOutput:
+                case SignalType.Output:
                     return outputs.GetValue(index);
                 default:
                     return null;
@@ -82,10 +82,10 @@ namespace BelneVel.KrlController
         {
             switch (type)
             {
-                case SignalType.DigitalInput:
-                    return new Signal(index, SignalType.DigitalInput, inputs.GetValue(index));
-                case SignalType.DigitalOutput:
-                    return new Signal(index, SignalType.DigitalOutput, outputs.GetValue(index));
+                case SignalType.Input:
+                    return new Signal(index, SignalType.Input, inputs.GetValue(index));
+                case SignalType.Output:
+                    return new Signal(index, SignalType.Output, outputs.GetValue(index));
                 default:
                     throw new ArgumentOutOfRangeException(nameof(index), index, $"No {type} with index {index} found");
             }
@@ -96,10 +96,10 @@ namespace BelneVel.KrlController
         {
             switch (type)
             {
-                case SignalType.DigitalInput:
-                    return GetValues(inputs, SignalType.DigitalInput).AsReadOnly();
-                case SignalType.DigitalOutput:
-                    return GetValues(outputs, SignalType.DigitalOutput).AsReadOnly();
+                case SignalType.Input:
+                    return GetValues(inputs, SignalType.Input).AsReadOnly();
+                case SignalType.Output:
+                    return GetValues(outputs, SignalType.Output).AsReadOnly();
                 default:
                     return Enumerable.Empty<Signal>().ToList().AsReadOnly();
             }
@@ -126,10 +126,10 @@ namespace BelneVel.KrlController
         {
             switch (type)
             {
-                case SignalType.DigitalInput:
+                case SignalType.Input:
                     inputs.SetValue(value, index);
                     break;
-                case SignalType.DigitalOutput:
+                case SignalType.Output:
                     outputs.SetValue(value, index);
                     break;
                 default:
@@ -180,7 +180,7 @@ namespace BelneVel.KrlController
             {
                 foreach (int index in change.Indices)
                 {
-                    RaiseChanged(SignalType.DigitalInput, index, change.NewValue, change.OldValue);
+                    RaiseChanged(SignalType.Input, index, change.NewValue, change.OldValue);
                 }
             }
         }
@@ -191,7 +191,7 @@ namespace BelneVel.KrlController
             {
                 foreach (int index in change.Indices)
                 {
-                    RaiseChanged(SignalType.DigitalOutput, index, change.NewValue, change.OldValue);
+                    RaiseChanged(SignalType.Output, index, change.NewValue, change.OldValue);
                 }
             }
         }

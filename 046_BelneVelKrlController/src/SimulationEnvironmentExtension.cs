@@ -57,7 +57,7 @@ namespace BelneVel.KrlController
                 // start as true.
                 if (!scope.Contains(variableName))
                 {
-                    scope.Allocate(variableName, null, true);
+                    scope.Allocate(variableName, initialValue: true);
                 }
             }
         }

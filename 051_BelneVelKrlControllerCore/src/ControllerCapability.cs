@@ -24,6 +24,14 @@ namespace BelneVel.KrlController.Core
         StepOver = 1 << 12,
         StepInto = 1 << 13,
         StepOut = 1 << 14,
+        Offline = 1 << 15,
+        Memory = 1 << 16,
+        Execute = 1 << 17,
+        Write = 1 << 18,
+        AdvancedRemoteBackups = 1 << 19,
+        AdvancedRemoteAssetManagementAndOperations = 1 << 20,
+        VariableSetValue = VariableUpdate,
+        UpdatePosition = PositionDataUpdate,
         All = SetStepMode | Breakpoints | SubmitSelection | DefaultProgramSelection | MessageAcknowledgement | VariableUpdate | PositionDataUpdate
             | Select | Run | Pause | Stop | Move | StepOver | StepInto | StepOut
     }

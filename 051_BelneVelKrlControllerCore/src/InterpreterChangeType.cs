@@ -6,6 +6,9 @@ namespace BelneVel.KrlController.Core
     public enum InterpreterChangeType
     {
         Selected,
-        Deselected
+        Deselected,
+
+        Added = Selected,
+        Removed = Deselected
     }
 }

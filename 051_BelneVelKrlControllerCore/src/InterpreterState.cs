@@ -8,6 +8,16 @@ namespace BelneVel.KrlController.Core
         Stop = 2,
         Reset = 3,
         Active = 4,
-        End = 5
+        End = 5,
+
+        /// <summary>
+        /// Names of the other version: Idle is Reset, Running is Active, Waiting is Stop,
+        /// Finished and Ready are End.
+        /// </summary>
+        Idle = Reset,
+        Running = Active,
+        Waiting = Stop,
+        Finished = End,
+        Ready = End
     }
 }

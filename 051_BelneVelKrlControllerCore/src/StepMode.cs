@@ -8,6 +8,15 @@ namespace BelneVel.KrlController.Core
         Unknown,
         Interpreter,
         Motion,
-        Go
+        Go,
+
+        /// <summary>
+        /// Names of the other version: single/interpreter step, motion step, play and go-halt.
+        /// </summary>
+        SingleStep = Interpreter,
+        InterpreterStep = Interpreter,
+        MotionStep = Motion,
+        Play = Go,
+        GoHalt = Go
     }
 }

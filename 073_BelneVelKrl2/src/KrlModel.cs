@@ -31,6 +31,11 @@ namespace BelneVel.Krl2
         {
         }
 
+        public KrlModel(ErrorStrategy errorStrategy, ISystemModulesProvider systemModulesProvider)
+            : this(errorStrategy, systemModulesProvider, null, false)
+        {
+        }
+
         public KrlModel(ErrorStrategy errorStrategy, ISystemModulesProvider systemModulesProvider, string rootPath, bool loadSystemModules)
         {
             ErrorStrategy = errorStrategy ?? throw new ArgumentNullException(nameof(errorStrategy));

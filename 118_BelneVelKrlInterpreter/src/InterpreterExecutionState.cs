@@ -9,6 +9,17 @@ namespace BelneVel.KrlInterpreter
 		Active,
 		ActiveMotionWait,
 		Stop,
-		End
+		End,
+
+		/// <summary>
+		/// Names of the other version: Idle and NotRunning (reset, not started) are Initialized,
+		/// Started is Active, Moving is ActiveMotionWait, Waiting is Stop, Finished is End.
+		/// </summary>
+		Idle = Initialized,
+		NotRunning = Initialized,
+		Started = Active,
+		Moving = ActiveMotionWait,
+		Waiting = Stop,
+		Finished = End
 	}
 }

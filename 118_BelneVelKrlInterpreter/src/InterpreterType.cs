@@ -46,6 +46,20 @@ namespace BelneVel.KrlInterpreter
     /// KRL EXT $Submit interpreter type
     /// </summary>
     Submit8,
+
+    // Names of the other version: Default, MainInterpreter for Robot; Submit, SubmitInterpreter for
+    // Submit1; the extended submit interpreters 1 to 7 for Submit2 to Submit8.
+    Default = Robot,
+    MainInterpreter = Robot,
+    Submit = Submit1,
+    SubmitInterpreter = Submit1,
+    ExtendedSubmitInterpreter1 = Submit2,
+    ExtendedSubmitInterpreter2 = Submit3,
+    ExtendedSubmitInterpreter3 = Submit4,
+    ExtendedSubmitInterpreter4 = Submit5,
+    ExtendedSubmitInterpreter5 = Submit6,
+    ExtendedSubmitInterpreter6 = Submit7,
+    ExtendedSubmitInterpreter7 = Submit8,
   }
 
   /// <summary>

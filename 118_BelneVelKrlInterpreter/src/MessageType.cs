@@ -9,6 +9,10 @@ namespace BelneVel.KrlInterpreter
 		State,
 		Quit,
 		Waiting,
-		None
+		None,
+
+		Info,
+		Warning,
+		Error
 	}
 }

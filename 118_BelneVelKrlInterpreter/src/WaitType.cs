@@ -12,6 +12,18 @@ namespace BelneVel.KrlInterpreter
 		WorkSpace,
 		ConditionalMove,
 		ConditionalAxisPosition,
-		ConditionalDigitalOutput
+		ConditionalDigitalOutput,
+
+		TransformationPending,
+		Timeout,
+
+		/// <summary>
+		/// Names of the other version: Wait is WaitFor, Time is WaitSec, a workspace that is not free
+		/// (its semaphore taken) is WorkSpace.
+		/// </summary>
+		Wait = WaitFor,
+		Time = WaitSec,
+		WorkspaceNotFree = WorkSpace,
+		WorkspaceSemaphore = WorkSpace
 	}
 }

@@ -87,6 +87,25 @@ namespace Krl.Tests
         }
 
         [Fact]
+        public void WaitOfTheRobotProgramIsAWarningWhoseSimulationLetsTheProgramGoOn()
+        {
+            using (var controller = Load("WAITS", "  WAIT SEC 600\r\n  $OUT[2] = TRUE\r\n"))
+            {
+                controller.Select(InterpreterType.Robot, "WAITS");
+                var interpreter = controller.GetInterpreter(InterpreterType.Robot);
+                interpreter.Start();
+
+                IMessage message = null;
+                WaitUntil(() => (message = System.Linq.Enumerable.FirstOrDefault(controller.Messages, m => m.Severity == MessageSeverity.Warning)) != null);
+                Assert.Contains("600", message.Text);
+                controller.Messages.SimulateWait(message.Id);
+                WaitUntil(() => interpreter.State == InterpreterState.End);
+                Assert.True((bool)controller.Signals.GetValue(SignalType.DigitalOutput, 2));
+                Assert.DoesNotContain(message, controller.Messages);
+            }
+        }
+
+        [Fact]
         public void ModelControllerReportsBackgroundProgramsItCannotStartAsErrorsToAcknowledge()
         {
             // The model holds none of the $PRO_I_O_* structures, so each of the eight submit slots fails.

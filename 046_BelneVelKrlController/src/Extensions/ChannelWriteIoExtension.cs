@@ -14,7 +14,7 @@ namespace BelneVel.KrlController.Extensions
       var resolver = new RelayedChannelWriteResolver(c =>
         {
         },
-        c => c.ChannelType == CommandChannelType.FunctionCall && "krl_fclose_all".Equals(c.Value, System.StringComparison.InvariantCultureIgnoreCase));
+        c => c.ChannelType == CommandChannelType.Io && "krl_fclose_all".Equals(c.Value, System.StringComparison.InvariantCultureIgnoreCase));
 
       krlInterpreter.SystemCallManager.RegisterChannelWriteResolver(resolver);
     }

@@ -335,7 +335,7 @@ namespace BelneVel.KrlController.Extensions
 
             // The action may already have run at registration, in which case it is not reported as
             // enqueued.
-            if (action.State == MotionActionState.Planned)
+            if (action.State == MotionActionState.Queued)
                 Logger.Trace(this.Name + " enqueued sync point '" + syncLabel.Id + "' into motion queue.");
         }
 
@@ -420,14 +420,14 @@ namespace BelneVel.KrlController.Extensions
         {
             try
             {
-                var interpreter = target.Controller.GetInterpreter(InterpreterType.Robot);
+                var interpreter = target.Controller.GetInterpreter(InterpreterType.KRLInterpreter);
                 switch (command.Action)
                 {
                     case InterpreterCommandAction.Run:
                         // RUN takes a program name with optional trailing parentheses. For
                         // example, "RUN MAIN()" selects "MAIN".
                         var lineName = command.Argument.TrimEnd('(', ')');
-                        ((KrlControllerBase) target.Controller).Select(InterpreterType.Robot, lineName);
+                        ((KrlControllerBase) target.Controller).Select(InterpreterType.KRLInterpreter, lineName);
                         break;
                     case InterpreterCommandAction.Stop:
                         if (interpreter == null) return true;
@@ -436,10 +436,10 @@ namespace BelneVel.KrlController.Extensions
                         return true;
                     case InterpreterCommandAction.Cancel:
                         // CANCEL refuses to deselect while the target interpreter is running.
-                        if (interpreter.State == InterpreterState.Active)
+                        if (interpreter.State == InterpreterState.Running)
                             return false;
 
-                        target.Controller.Deselect(InterpreterType.Robot);
+                        target.Controller.Deselect(InterpreterType.KRLInterpreter);
                         return true;
                     case InterpreterCommandAction.Reset:
                         interpreter.Reset();
@@ -651,7 +651,7 @@ namespace BelneVel.KrlController.Extensions
         {
             // In Execute mode the take blocks on the real token; in any other mode a fast
             // non-blocking take is tried first.
-            if (executeMode == MotionActionExecuteMode.MainRun)
+            if (executeMode == MotionActionExecuteMode.Execute)
             {
                 this.TakeWorkspace(context, spaceId, cancellationToken);
                 return;
@@ -756,7 +756,7 @@ namespace BelneVel.KrlController.Extensions
 
             var wait = new Wait(
                 (IKrlStatement) context.Interpreter.CallStack.CurrentStep.Statement,
-                WaitType.WorkSpace,
+                WaitType.WorkspaceSemaphore,
                 TimeSpan.Zero,
                 () => { simulateCancellation.Simulate(); })
             {

@@ -100,7 +100,7 @@ namespace BelneVel.KrlController.Extensions
         {
             // Only the transition to NotRunning clears the signal; other states keep its last
             // value.
-            if (this.krlInterpreter.State == InterpreterExecutionState.Stop)
+            if (this.krlInterpreter.State == InterpreterExecutionState.NotRunning)
             {
                 this.onPathSignal.SetValue(false, Requesters.Default);
             }

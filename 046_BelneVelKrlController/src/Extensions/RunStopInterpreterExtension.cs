@@ -62,7 +62,7 @@ namespace BelneVel.KrlController.Extensions
         /// </summary>
         private static bool IsRunStopOrCancelCall(IChannelWriteCall call)
         {
-            if (call.ChannelType != CommandChannelType.Cmd)
+            if (call.ChannelType != CommandChannelType.Action)
             {
                 return false;
             }
@@ -91,7 +91,7 @@ namespace BelneVel.KrlController.Extensions
             // A module counts as a submit program only when its source path ends in ".sub". A null
             // source path counts as a normal program.
             bool isSubmit = commandAction.Module.SourcePath?.EndsWith(".sub", StringComparison.InvariantCultureIgnoreCase) ?? false;
-            InterpreterType defaultInterpreterType = isSubmit ? InterpreterType.Submit1 : InterpreterType.Robot;
+            InterpreterType defaultInterpreterType = isSubmit ? InterpreterType.SubmitInterpreter : InterpreterType.MainInterpreter;
 
             // An explicit interpreter number overrides the default only for submit programs, and
             // only when it is above 1. For example, "RUN x.sub>3" targets enum value 2, while a
@@ -117,7 +117,7 @@ namespace BelneVel.KrlController.Extensions
 
             IInterpreter interpreter = controller.GetInterpreter(defaultInterpreterType);
             // An interpreter that is still running is left alone and the command is dropped.
-            if (interpreter != null && interpreter.State == InterpreterState.Active)
+            if (interpreter != null && interpreter.State == InterpreterState.Running)
             {
                 return;
             }
@@ -153,7 +153,7 @@ namespace BelneVel.KrlController.Extensions
             }
 
             IInterpreter interpreter = controller.GetInterpreter(interpreterType);
-            if (interpreter != null && interpreter.State != InterpreterState.Active)
+            if (interpreter != null && interpreter.State != InterpreterState.Running)
             {
                 interpreter.Deselect();
             }

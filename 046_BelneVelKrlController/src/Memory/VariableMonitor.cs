@@ -360,17 +360,17 @@ namespace BelneVel.KrlController.Memory
             EvaluateError = null;
 
             // evaluate
-            if (currentMemoryValues.Any(r => r.GetState(Requesters.Default) == MemoryValueState.Disposed))
+            if (currentMemoryValues.Any(r => r.GetState(Requesters.Default) == MemoryValueState.Released))
             {
                 State = MonitorState.VariableNotExists;
                 SetValues(null, null);
                 return;
             }
 
-            if (currentMemoryValues.Any(r => r.GetState(Requesters.Default) == MemoryValueState.Uninitialized))
+            if (currentMemoryValues.Any(r => r.GetState(Requesters.Default) == MemoryValueState.Unvalued))
             {
                 State = MonitorState.VariableUnitialized;
-                SetValues(null, CreateVariable(VariableState.Uninitialized, null));
+                SetValues(null, CreateVariable(VariableState.Unvalued, null));
                 return;
             }
 
@@ -388,7 +388,7 @@ namespace BelneVel.KrlController.Memory
                         // array without indices
                         State = MonitorState.Evaluated;
                         SetValues(null, 
-                            CreateVariable(VariableState.Initialized, array));
+                            CreateVariable(VariableState.Valid, array));
                         return;
                     }
                 }
@@ -397,7 +397,7 @@ namespace BelneVel.KrlController.Memory
                 evaluator.CreateEvaluation(expression, expression.GetResultingType()).TryGetValue(null, currentScope, Requesters.Default, out value);
 
                 State = MonitorState.Evaluated;
-                SetValues(null, CreateVariable(VariableState.Initialized, value));
+                SetValues(null, CreateVariable(VariableState.Valid, value));
             }
             catch (Exception e)
             {

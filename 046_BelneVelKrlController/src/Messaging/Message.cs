@@ -29,19 +29,21 @@ namespace BelneVel.KrlController.Messaging
         {
             Wait = wait;
             Id = GetNextId();
-            Severity = MessageSeverity.Wait;
+            Severity = MessageSeverity.Warning;
 
             switch (wait.WaitType)
             {
-                case WaitType.WaitFor:
+                case WaitType.Wait:
                     // Wait and Time types assume the statement is the matching KRL type; any other
                     // cast throws.
                     Text = string.Format(Resources.WaitFor, ((IKrlWaitFor)wait.WaitStatement).Expression.ToKrl());
                     break;
-                case WaitType.WaitSec:
+                case WaitType.Time:
                     Text = string.Format(Resources.WaitSec, ((IKrlWaitSecStatement)wait.WaitStatement).Seconds.ToKrl());
                     break;
-                case WaitType.WorkSpace:
+                case WaitType.WorkspaceNotFree:
+                case WaitType.TransformationPending:
+                case WaitType.Timeout:
                 case WaitType.ProgSync:
                 case WaitType.MotionSync:
                     Text = wait.WaitMessage;

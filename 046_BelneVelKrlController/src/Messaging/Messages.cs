@@ -41,7 +41,7 @@ namespace BelneVel.KrlController.Messaging
         public void SimulateWait(int waitMessageId)
         {
             Message message = messages.FirstOrDefault(m => m.Id.Equals(waitMessageId));
-            if (message is not null && message.Severity == MessageSeverity.Wait)
+            if (message is not null && message.Severity == MessageSeverity.Warning)
             {
                 if (message.Wait is not null)
                 {
@@ -61,7 +61,7 @@ namespace BelneVel.KrlController.Messaging
             Message message = messages.FirstOrDefault(m => m.Id.Equals(messageId));
             if (message != null)
             {
-                if (message.Severity == MessageSeverity.Info || message.Severity == MessageSeverity.Acknowledgment)
+                if (message.Severity == MessageSeverity.Info || message.Severity == MessageSeverity.Error)
                 {
                     Remove(message);
                 }
@@ -82,7 +82,7 @@ namespace BelneVel.KrlController.Messaging
         public void Clear()
         {
             messages.Clear();
-            Changed?.Invoke(this, new MessagesChangedEventArgs(MessageChangeType.Reset, null));
+            Changed?.Invoke(this, new MessagesChangedEventArgs(MessageChangeType.Cleared, null));
         }
 
         /// <summary>

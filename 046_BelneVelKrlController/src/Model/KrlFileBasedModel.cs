@@ -36,7 +36,7 @@ namespace BelneVel.KrlController.Model
         {
             // Listing files runs on a worker thread; parsing below stays on the calling context.
             List<IKrlFileInfo> files = await Task.Run(() => fileSystem.GetAllFiles().ToList());
-            KrlModel model = new KrlModel(new DefaultErrorStrategy(), new SystemModulesProvider(), null, false);
+            KrlModel model = new KrlModel(new DefaultErrorStrategy(), new SystemModulesProvider());
 
             var modules = new Dictionary<string, KrlFileModuleMap>(StringComparer.InvariantCultureIgnoreCase);
 

@@ -6,6 +6,9 @@ namespace BelneVel.KrlController.Core.Memory
     public enum VariableState
     {
         Uninitialized,
-        Initialized
+        Initialized,
+
+        Unvalued = Uninitialized,
+        Valid = Initialized
     }
 }

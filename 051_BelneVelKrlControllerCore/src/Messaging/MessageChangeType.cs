@@ -7,6 +7,8 @@ namespace BelneVel.KrlController.Core.Messaging
     {
         Added,
         Removed,
-        Reset
+        Reset,
+
+        Cleared = Reset
     }
 }

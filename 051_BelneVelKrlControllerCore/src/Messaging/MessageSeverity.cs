@@ -11,6 +11,21 @@ namespace BelneVel.KrlController.Core.Messaging
         Wait,
 
         /// <summary>
+        /// No severity: a message of no type.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// A warning; wait messages carry it and can be simulated.
+        /// </summary>
+        Warning,
+
+        /// <summary>
+        /// An information, the same as <see cref="Info"/>.
+        /// </summary>
+        Information = Info,
+
+        /// <summary>
         /// An error: a message the user acknowledges, the same as <see cref="Acknowledgment"/>.
         /// </summary>
         Error = Acknowledgment

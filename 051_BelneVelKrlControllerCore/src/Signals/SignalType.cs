@@ -7,6 +7,9 @@ namespace BelneVel.KrlController.Core.Signals
     {
         Unknown,
         DigitalInput,
-        DigitalOutput
+        DigitalOutput,
+
+        Input = DigitalInput,
+        Output = DigitalOutput
     }
 }

@@ -7,6 +7,11 @@ namespace BelneVel.KrlInterpreter.Memory
 	{
 		Uninitialized,
 		Initialized,
-		Disposed
+		Disposed,
+
+		Unvalued = Uninitialized,
+		Exists = Initialized,
+		Released = Disposed,
+		Destroyed = Disposed
 	}
 }

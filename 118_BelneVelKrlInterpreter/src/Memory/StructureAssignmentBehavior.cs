@@ -6,6 +6,8 @@ namespace BelneVel.KrlInterpreter.Memory
 	public enum StructureAssignmentBehavior
 	{
 		AssignUninitializedComponents,
-		IgnoreUninitializedComponents
+		IgnoreUninitializedComponents,
+
+		Freeze
 	}
 }

@@ -59,6 +59,8 @@ namespace BelneVel.KrlInterpreter.Motion
         AdvanceRun,
 
         MainRun,
+
+        Execute = MainRun,
     }
     /// <summary>
     /// Lifecycle of a queued action; Executed and Discarded are final states.
@@ -72,6 +74,8 @@ namespace BelneVel.KrlInterpreter.Motion
         Executed,
 
         Discarded,
+
+        Queued = Planned,
     }
     public enum MotionBlockType
     {

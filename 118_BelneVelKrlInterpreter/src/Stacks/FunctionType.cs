@@ -23,6 +23,11 @@ namespace BelneVel.KrlInterpreter.Stacks
 		/// <summary>
 		/// The function stack represents an interrupt.
 		/// </summary>
-		Interrupt
+		Interrupt,
+
+		/// <summary>
+		/// A trap: the function stack of a trigger, the same as <see cref="Trigger"/>.
+		/// </summary>
+		Trap = Trigger
 	}
 }

@@ -202,17 +202,17 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo
                     case "NAME_C":
                         // NAME_C, SNR_C and P_ARRIVED have values only for the main interpreter.
                         // Other interpreters get null.
-                        return this.owner.InterpreterType == InterpreterType.Robot
+                        return this.owner.InterpreterType == InterpreterType.MainInterpreter
                             ? this.NameC
                             : (object)null;
                     case "SNR_C":
-                        return this.owner.InterpreterType == InterpreterType.Robot
+                        return this.owner.InterpreterType == InterpreterType.MainInterpreter
                             ? this.SnrC
                             : (object)null;
                     case "I_EXECUTED":
                         return this.IsExecuted;
                     case "P_ARRIVED":
-                        return this.owner.InterpreterType == InterpreterType.Robot
+                        return this.owner.InterpreterType == InterpreterType.MainInterpreter
                             ? 0
                             : (object)null;
                     default:

@@ -35,7 +35,7 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo
                     return StateReset;
                 case InterpreterState.Active:
                     return StateActive;
-                case InterpreterState.End:
+                case InterpreterState.Ready:
                     return StateEnd;
                 default:
                     throw new ArgumentOutOfRangeException("state", state, null);
@@ -50,11 +50,11 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo
         {
             switch (stepMode)
             {
-                case StepMode.Interpreter:
+                case StepMode.InterpreterStep:
                     return StepModeInterpreter;
-                case StepMode.Motion:
+                case StepMode.MotionStep:
                     return StepModeMotion;
-                case StepMode.Go:
+                case StepMode.GoHalt:
                     return StepModeGo;
                 default:
                     throw new ArgumentOutOfRangeException("stepMode", stepMode, null);

@@ -21,7 +21,6 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo
         private readonly IMemoryManager memoryManager;
         private readonly ProgramInfoMemoryValues programInfoMemoryValues;
         private readonly Dictionary<InterpreterType, InterpreterProgramInfo> currentInterpreters;
-        private const InterpreterType UnknownInterpreterType = (InterpreterType)(-1);
 
         private bool disposed;
 
@@ -81,29 +80,29 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo
             // If $INTERPRETER cannot be read, the result is Unknown, and every getter then treats
             // that type as not selected.
             if (!memoryManager.GetGlobalScope().TryGetValue("$INTERPRETER", Requesters.Default, out currentInterpreterId))
-                return UnknownInterpreterType;
+                return InterpreterType.Unknown;
 
             // Ids outside 2 to 9 map to Unknown. Id 1 is also unmapped and gives Unknown.
             switch (currentInterpreterId)
             {
                 case 2:
-                    return InterpreterType.Submit1;
+                    return InterpreterType.Ik;
                 case 3:
-                    return InterpreterType.Submit2;
+                    return InterpreterType.Sps;
                 case 4:
-                    return InterpreterType.Submit3;
+                    return InterpreterType.Env;
                 case 5:
-                    return InterpreterType.Submit4;
+                    return InterpreterType.Neu;
                 case 6:
-                    return InterpreterType.Submit5;
+                    return InterpreterType.String;
                 case 7:
-                    return InterpreterType.Submit6;
+                    return InterpreterType.Key;
                 case 8:
-                    return InterpreterType.Submit7;
+                    return InterpreterType.Tb;
                 case 9:
-                    return InterpreterType.Submit8;
+                    return InterpreterType.Ap;
                 default:
-                    return UnknownInterpreterType;
+                    return InterpreterType.Unknown;
             }
         }
 
@@ -150,7 +149,7 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo
         public object GetCombinedSubmitProState()
         {
             IList<InterpreterProgramInfo> programInfos = currentInterpreters.Values
-                .Where(i => i.InterpreterType != InterpreterType.Robot).ToList();
+                .Where(i => i.InterpreterType != InterpreterType.Interpreter).ToList();
 
             if (programInfos.Count == 0)
                 return ProgramInfoEnumValues.StateFree;

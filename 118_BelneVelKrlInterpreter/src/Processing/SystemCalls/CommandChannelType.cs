@@ -7,6 +7,12 @@ namespace BelneVel.KrlInterpreter.Processing.SystemCalls
     public enum CommandChannelType
     {
         Cmd,
-        FunctionCall
+        FunctionCall,
+
+        /// <summary>
+        /// Names of the other version: the action channel ($CMD) and the I/O function channel ($FCT_CALL).
+        /// </summary>
+        Action = Cmd,
+        Io = FunctionCall
     }
 }

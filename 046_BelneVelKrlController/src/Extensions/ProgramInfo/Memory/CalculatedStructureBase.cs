@@ -24,7 +24,7 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo.Memory
             // Not null-checked. A null original fails on the first member access.
             this.originalStructure = originalStructure;
             // Writes always throw, so the structure is marked frozen for assignment handling.
-            AssignmentBehavior = StructureAssignmentBehavior.AssignUninitializedComponents;
+            AssignmentBehavior = StructureAssignmentBehavior.Freeze;
         }
 
         /// <summary>

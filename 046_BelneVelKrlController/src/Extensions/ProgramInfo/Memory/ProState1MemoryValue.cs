@@ -31,7 +31,7 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo.Memory
 
         public override object GetValue(IRequester requester)
         {
-            return this.owner.GetProState(InterpreterType.Robot);
+            return this.owner.GetProState(InterpreterType.MainInterpreter);
         }
 
         public void RaiseChanged()

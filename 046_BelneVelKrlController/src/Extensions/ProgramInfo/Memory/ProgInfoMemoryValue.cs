@@ -40,15 +40,15 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo.Memory
             var structure = ((IStructurePointer)array.GetValue(0)).OriginalStructure;
             // Each lambda captures its own interpreter type, so a slot always reports its own
             // interpreter whatever the caller's context.
-            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.Robot, cn, defaultValue)), 0);
-            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.Submit1, cn, defaultValue)), 1);
-            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.Submit2, cn, defaultValue)), 2);
-            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.Submit3, cn, defaultValue)), 3);
-            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.Submit4, cn, defaultValue)), 4);
-            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.Submit5, cn, defaultValue)), 5);
-            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.Submit6, cn, defaultValue)), 6);
-            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.Submit7, cn, defaultValue)), 7);
-            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.Submit8, cn, defaultValue)), 8);
+            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.MainInterpreter, cn, defaultValue)), 0);
+            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.SubmitInterpreter, cn, defaultValue)), 1);
+            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.ExtendedSubmitInterpreter1, cn, defaultValue)), 2);
+            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.ExtendedSubmitInterpreter2, cn, defaultValue)), 3);
+            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.ExtendedSubmitInterpreter3, cn, defaultValue)), 4);
+            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.ExtendedSubmitInterpreter4, cn, defaultValue)), 5);
+            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.ExtendedSubmitInterpreter5, cn, defaultValue)), 6);
+            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.ExtendedSubmitInterpreter6, cn, defaultValue)), 7);
+            array.SetValue(new CalculatedStructure(structure, (cn, defaultValue) => this.GetComponentValue(InterpreterType.ExtendedSubmitInterpreter7, cn, defaultValue)), 8);
         }
 
         #endregion Constructors

@@ -62,7 +62,7 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo.Memory
 
         public MemoryValueState GetState(IRequester requester)
         {
-            return !this.disposed ? MemoryValueState.Initialized : MemoryValueState.Disposed;
+            return !this.disposed ? MemoryValueState.Exists : MemoryValueState.Destroyed;
         }
 
         public T GetValue<T>(IRequester requester)

@@ -118,7 +118,7 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo.Memory
                     {
                         // The 0 suffix maps to the submit interpreter and the 1 suffix to the main
                         // interpreter, matching the branches in OnStateChanged.
-                        this.proName0MemoryValue = new ProNameInterpreterMemoryValue(memoryScope, variableDeclaration, name, (IArray)value, this.Owner, InterpreterType.Submit1);
+                        this.proName0MemoryValue = new ProNameInterpreterMemoryValue(memoryScope, variableDeclaration, name, (IArray)value, this.Owner, InterpreterType.SubmitInterpreter);
                     }
 
                     return this.proName0MemoryValue;
@@ -126,7 +126,7 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo.Memory
                 case "$PRO_NAME1":
                     if (this.proName1MemoryValue == null)
                     {
-                        this.proName1MemoryValue = new ProNameInterpreterMemoryValue(memoryScope, variableDeclaration, name, (IArray)value, this.Owner, InterpreterType.Robot);
+                        this.proName1MemoryValue = new ProNameInterpreterMemoryValue(memoryScope, variableDeclaration, name, (IArray)value, this.Owner, InterpreterType.MainInterpreter);
                     }
 
                     return this.proName1MemoryValue;
@@ -142,7 +142,7 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo.Memory
                 case "$PRO_MODE0":
                     if (this.proMode0MemoryValue == null)
                     {
-                        this.proMode0MemoryValue = new ProModeInterpreterMemoryValue(memoryScope, variableDeclaration, name, this.Owner, InterpreterType.Submit1);
+                        this.proMode0MemoryValue = new ProModeInterpreterMemoryValue(memoryScope, variableDeclaration, name, this.Owner, InterpreterType.SubmitInterpreter);
                     }
 
                     return this.proMode0MemoryValue;
@@ -150,7 +150,7 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo.Memory
                 case "$PRO_MODE1":
                     if (this.proMode1MemoryValue == null)
                     {
-                        this.proMode1MemoryValue = new ProModeInterpreterMemoryValue(memoryScope, variableDeclaration, name, this.Owner, InterpreterType.Robot);
+                        this.proMode1MemoryValue = new ProModeInterpreterMemoryValue(memoryScope, variableDeclaration, name, this.Owner, InterpreterType.MainInterpreter);
                     }
 
                     return this.proMode1MemoryValue;
@@ -169,31 +169,31 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo.Memory
                     // Unlike the singletons, the numbered instruction pointers get a new instance
                     // on every request. Each one is added to the list, so the list grows with
                     // every lookup.
-                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.Robot);
+                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.MainInterpreter);
 
                 case "$PRO_IPS0":
-                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.Submit1);
+                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.SubmitInterpreter);
 
                 case "$PRO_IPS1":
-                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.Submit2);
+                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.ExtendedSubmitInterpreter1);
 
                 case "$PRO_IPS2":
-                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.Submit3);
+                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.ExtendedSubmitInterpreter2);
 
                 case "$PRO_IPS3":
-                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.Submit4);
+                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.ExtendedSubmitInterpreter3);
 
                 case "$PRO_IPS4":
-                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.Submit5);
+                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.ExtendedSubmitInterpreter4);
 
                 case "$PRO_IPS5":
-                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.Submit6);
+                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.ExtendedSubmitInterpreter5);
 
                 case "$PRO_IPS6":
-                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.Submit7);
+                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.ExtendedSubmitInterpreter6);
 
                 case "$PRO_IPS7":
-                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.Submit8);
+                    return this.CreatePropIpMemoryValue(memoryScope, variableDeclaration, name, (IStructure)value, KrlInterpreter.InterpreterType.ExtendedSubmitInterpreter7);
 
                 default:
                     return null;
@@ -226,7 +226,7 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo.Memory
 
             // Any interpreter other than the main one counts as a submit change, so the 0-suffixed
             // values also cover the extended submit interpreters.
-            if (interpreterType == InterpreterType.Robot)
+            if (interpreterType == InterpreterType.MainInterpreter)
             {
                 this.proState1MemoryValue?.RaiseChanged();
                 this.proName1MemoryValue?.RaiseChanged();
