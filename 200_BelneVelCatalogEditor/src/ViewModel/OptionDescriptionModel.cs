@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Syritia.ObjectStore.DomainObjects;
+using Syritia.ObjectStore;
 using Syritia.ObjectStore.Model;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices;

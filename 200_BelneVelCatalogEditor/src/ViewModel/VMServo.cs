@@ -1,4 +1,5 @@
 using Syritia.ObjectStore.DomainObjects;
+using Syritia.ObjectStore;
 using Syritia.ObjectStore.Model;
 using Syritia.UIFramework;
 using BelneVel.Atoms.KinematicMachine;
