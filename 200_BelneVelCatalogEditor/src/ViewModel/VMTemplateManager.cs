@@ -5,8 +5,6 @@ using System.Deployment.Application;
 using System.Collections;
 using System.Collections.Generic;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.Core;
-using BelneVel.Atoms.Overall;
 using Syritia.Components;
 
 namespace BelneVel.CatalogEditor.ViewModel
