@@ -26,6 +26,9 @@ namespace Syritia.ObjectStoreUI
 		/// <summary>
 		/// Open last opened solution. If no solution exists new solution will be opend.
 		/// </summary>
-		OpenLastOpenedSolutionOrNewSolution = 3
+		OpenLastOpenedSolutionOrNewSolution = 3,
+		EmptyProject = 4,
+		OpenProject = 5,
+		RecentProject = 6
 	}
 }

@@ -9,6 +9,10 @@ namespace BelneVel.DeploymentPackage
         Kss = 0,
 
         /// <summary>Vss controller</summary>
-        Vss = 1
+        Vss = 1,
+        KSS = Kss,
+        VSS = Vss,
+        Krc2,
+        Eremote
     }
 }

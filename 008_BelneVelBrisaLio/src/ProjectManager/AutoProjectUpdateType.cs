@@ -11,6 +11,7 @@ namespace BelneVel.BrisaLio.ProjectManager
     {
         Never = 0,
         RoboTeam = 1,
-        Allways = 2
+        Allways = 2,
+        None = Never
     };
 }

@@ -3451,5 +3451,618 @@ namespace BelneVel.BrisaLio.Properties {
                 return ((System.Drawing.Icon)(obj));
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Access to the repository was denied..
+        /// </summary>
+        public static string AccessDenied {
+            get {
+                return ResourceManager.GetString("AccessDenied", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Already installed in another profile.
+        /// </summary>
+        public static string AlreadyInstalledInAnotherProfile {
+            get {
+                return ResourceManager.GetString("AlreadyInstalledInAnotherProfile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Already installed in the dynamic profile.
+        /// </summary>
+        public static string AlreadyInstalledInDynamicProfile {
+            get {
+                return ResourceManager.GetString("AlreadyInstalledInDynamicProfile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to An I/O error occurred while accessing the repository..
+        /// </summary>
+        public static string AnIoError {
+            get {
+                return ResourceManager.GetString("AnIoError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Create matching profiles automatically.
+        /// </summary>
+        public static string AutomaticOnDemandProfileCreationCheckBoxText {
+            get {
+                return ResourceManager.GetString("AutomaticOnDemandProfileCreationCheckBoxText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Check which option packages the external repository offers.
+        /// </summary>
+        public static string CheckPackagesExternalTooltip {
+            get {
+                return ResourceManager.GetString("CheckPackagesExternalTooltip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Check which option packages the local repository directory holds.
+        /// </summary>
+        public static string CheckPackagesLocalTooltip {
+            get {
+                return ResourceManager.GetString("CheckPackagesLocalTooltip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Close the dialog.
+        /// </summary>
+        public static string CloseDialogButtonTooltip {
+            get {
+                return ResourceManager.GetString("CloseDialogButtonTooltip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Copying package.
+        /// </summary>
+        public static string CopyingPackage {
+            get {
+                return ResourceManager.GetString("CopyingPackage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Create matching profile.
+        /// </summary>
+        public static string CreateDynamicProfile {
+            get {
+                return ResourceManager.GetString("CreateDynamicProfile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The option packages could not be checked: access to the repository was denied..
+        /// </summary>
+        public static string CreateDynamicProfileButtonPackageCheckFailedAccessDeniedTooltip {
+            get {
+                return ResourceManager.GetString("CreateDynamicProfileButtonPackageCheckFailedAccessDeniedTooltip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The option packages could not be checked..
+        /// </summary>
+        public static string CreateDynamicProfileButtonPackageCheckFailedTooltip {
+            get {
+                return ResourceManager.GetString("CreateDynamicProfileButtonPackageCheckFailedTooltip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Create a profile with the option packages the project needs.
+        /// </summary>
+        public static string CreateDynamicProfileButtonTooltip {
+            get {
+                return ResourceManager.GetString("CreateDynamicProfileButtonTooltip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The option packages are being checked..
+        /// </summary>
+        public static string CreateMatchingProfileButtonPackageCheckingIsInProgressTooltip {
+            get {
+                return ResourceManager.GetString("CreateMatchingProfileButtonPackageCheckingIsInProgressTooltip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to A matching profile with exactly these option packages already exists..
+        /// </summary>
+        public static string ExactMatchingDynamicProfileAlreadyExist {
+            get {
+                return ResourceManager.GetString("ExactMatchingDynamicProfileAlreadyExist", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Exact version.
+        /// </summary>
+        public static string ExactVersion {
+            get {
+                return ResourceManager.GetString("ExactVersion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Finding package.
+        /// </summary>
+        public static string FindingPackage {
+            get {
+                return ResourceManager.GetString("FindingPackage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Installing package.
+        /// </summary>
+        public static string InstallingPackage {
+            get {
+                return ResourceManager.GetString("InstallingPackage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Invalid package.
+        /// </summary>
+        public static string InvalidPackage {
+            get {
+                return ResourceManager.GetString("InvalidPackage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The repository path is neither a valid local path nor a valid UNC path..
+        /// </summary>
+        public static string InvalidUncAndLocalPath {
+            get {
+                return ResourceManager.GetString("InvalidUncAndLocalPath", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to A matching profile with the latest versions of these option packages already exists..
+        /// </summary>
+        public static string LatestDynamicProfileAlreadyExists {
+            get {
+                return ResourceManager.GetString("LatestDynamicProfileAlreadyExists", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Latest version.
+        /// </summary>
+        public static string LatestVersion {
+            get {
+                return ResourceManager.GetString("LatestVersion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The local repository directory does not exist..
+        /// </summary>
+        public static string LocalDirectoryNotExist {
+            get {
+                return ResourceManager.GetString("LocalDirectoryNotExist", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to User name and password are needed for this repository..
+        /// </summary>
+        public static string MissingCredentials {
+            get {
+                return ResourceManager.GetString("MissingCredentials", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to A local repository needs no credentials..
+        /// </summary>
+        public static string NoConnectionRequiredForLocalRepository {
+            get {
+                return ResourceManager.GetString("NoConnectionRequiredForLocalRepository", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No option package was found in the repository directory..
+        /// </summary>
+        public static string NoPackageFoundInRepoDirectory {
+            get {
+                return ResourceManager.GetString("NoPackageFoundInRepoDirectory", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No repository is specified..
+        /// </summary>
+        public static string NoRepositorySpecified {
+            get {
+                return ResourceManager.GetString("NoRepositorySpecified", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Not all option packages the project needs are available..
+        /// </summary>
+        public static string NotAllPackagesAvailableMessage {
+            get {
+                return ResourceManager.GetString("NotAllPackagesAvailableMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Not compatible with the controller:.
+        /// </summary>
+        public static string NotCompatibleWithController {
+            get {
+                return ResourceManager.GetString("NotCompatibleWithController", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Not supported controller versions:.
+        /// </summary>
+        public static string NotSupportedControllerVersions {
+            get {
+                return ResourceManager.GetString("NotSupportedControllerVersions", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel the profile creation.
+        /// </summary>
+        public static string OnDemandCancelButtonTooltip {
+            get {
+                return ResourceManager.GetString("OnDemandCancelButtonTooltip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to WorkVisual must be restarted to finish the profile creation..
+        /// </summary>
+        public static string OnDemandCloseDialogDisabledRestartNeededButtonTooltip {
+            get {
+                return ResourceManager.GetString("OnDemandCloseDialogDisabledRestartNeededButtonTooltip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Installing the option packages the project needs.
+        /// </summary>
+        public static string OnDemandPackageInstallationWindowHeader {
+            get {
+                return ResourceManager.GetString("OnDemandPackageInstallationWindowHeader", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Create matching profile.
+        /// </summary>
+        public static string OnDemandPackageInstallationWindowTitle {
+            get {
+                return ResourceManager.GetString("OnDemandPackageInstallationWindowTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The matching profile could not be created..
+        /// </summary>
+        public static string OnDemandProfileCreationErrorBaseMessage {
+            get {
+                return ResourceManager.GetString("OnDemandProfileCreationErrorBaseMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Try the failed steps again.
+        /// </summary>
+        public static string OnDemandRetryButtonTooltip {
+            get {
+                return ResourceManager.GetString("OnDemandRetryButtonTooltip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Option packages in the project.
+        /// </summary>
+        public static string OptionsInProjectListTitle {
+            get {
+                return ResourceManager.GetString("OptionsInProjectListTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The repository could not be reached..
+        /// </summary>
+        public static string OptionsPage_OptionalProfiles_ConnectionError {
+            get {
+                return ResourceManager.GetString("OptionsPage_OptionalProfiles_ConnectionError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The connection to the repository was successful..
+        /// </summary>
+        public static string OptionsPage_OptionalProfiles_ConnectionSuccessful {
+            get {
+                return ResourceManager.GetString("OptionsPage_OptionalProfiles_ConnectionSuccessful", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to  No option package was found on the server..
+        /// </summary>
+        public static string OptionsPage_OptionalProfiles_NoPackageOnServer {
+            get {
+                return ResourceManager.GetString("OptionsPage_OptionalProfiles_NoPackageOnServer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to option packages found on the server..
+        /// </summary>
+        public static string OptionsPage_OptionalProfiles_PackagesFoundOnServer {
+            get {
+                return ResourceManager.GetString("OptionsPage_OptionalProfiles_PackagesFoundOnServer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Package copied.
+        /// </summary>
+        public static string PackageCopied {
+            get {
+                return ResourceManager.GetString("PackageCopied", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Package found in the external repository.
+        /// </summary>
+        public static string PackageFoundInExternalRepository {
+            get {
+                return ResourceManager.GetString("PackageFoundInExternalRepository", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to option packages found in the repository directory..
+        /// </summary>
+        public static string PackageFoundInRepoDirectory {
+            get {
+                return ResourceManager.GetString("PackageFoundInRepoDirectory", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Installation canceled.
+        /// </summary>
+        public static string PackageInstallationCanceled {
+            get {
+                return ResourceManager.GetString("PackageInstallationCanceled", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Installation failed.
+        /// </summary>
+        public static string PackageInstallationFailed {
+            get {
+                return ResourceManager.GetString("PackageInstallationFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Installation skipped.
+        /// </summary>
+        public static string PackageInstallationSkipped {
+            get {
+                return ResourceManager.GetString("PackageInstallationSkipped", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Package installed.
+        /// </summary>
+        public static string PackageInstalled {
+            get {
+                return ResourceManager.GetString("PackageInstalled", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The package was not found..
+        /// </summary>
+        public static string PackageIsNotFound {
+            get {
+                return ResourceManager.GetString("PackageIsNotFound", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Package not found.
+        /// </summary>
+        public static string PackageNotFound {
+            get {
+                return ResourceManager.GetString("PackageNotFound", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The removal of the package was canceled..
+        /// </summary>
+        public static string PackageRemovalCanceled {
+            get {
+                return ResourceManager.GetString("PackageRemovalCanceled", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Pending.
+        /// </summary>
+        public static string Pending {
+            get {
+                return ResourceManager.GetString("Pending", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The profile was created successfully..
+        /// </summary>
+        public static string ProfileCreatedSuccessfully {
+            get {
+                return ResourceManager.GetString("ProfileCreatedSuccessfully", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The profile creation was canceled..
+        /// </summary>
+        public static string ProfileCreationCanceled {
+            get {
+                return ResourceManager.GetString("ProfileCreationCanceled", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The profile creation finishes after WorkVisual restarts..
+        /// </summary>
+        public static string ProfileCreationFinishAfterRestart {
+            get {
+                return ResourceManager.GetString("ProfileCreationFinishAfterRestart", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to This profile name is reserved..
+        /// </summary>
+        public static string ProfileNameReservedTooltip {
+            get {
+                return ResourceManager.GetString("ProfileNameReservedTooltip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Removing option packages that are not needed.
+        /// </summary>
+        public static string RemovingUnnecessaryPackages {
+            get {
+                return ResourceManager.GetString("RemovingUnnecessaryPackages", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The option packages that are not needed could not be removed..
+        /// </summary>
+        public static string RemovingUnnecessaryPackagesFailed {
+            get {
+                return ResourceManager.GetString("RemovingUnnecessaryPackagesFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to This repository path is already defined..
+        /// </summary>
+        public static string RepositoryPathAlreadyDefined {
+            get {
+                return ResourceManager.GetString("RepositoryPathAlreadyDefined", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Restart WorkVisual to activate the profile.
+        /// </summary>
+        public static string RestartButtonTooltip {
+            get {
+                return ResourceManager.GetString("RestartButtonTooltip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to A restart is possible when all packages are installed..
+        /// </summary>
+        public static string RestartDisabledButtonTooltip {
+            get {
+                return ResourceManager.GetString("RestartDisabledButtonTooltip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Retry.
+        /// </summary>
+        public static string RetryButtonText {
+            get {
+                return ResourceManager.GetString("RetryButtonText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select the local repository directory.
+        /// </summary>
+        public static string SelectLocalRepository {
+            get {
+                return ResourceManager.GetString("SelectLocalRepository", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The project {0} was recovered successfully..
+        /// </summary>
+        public static string SuccessfullyRecovered {
+            get {
+                return ResourceManager.GetString("SuccessfullyRecovered", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Supported controller versions:.
+        /// </summary>
+        public static string SupportedControllerVersions {
+            get {
+                return ResourceManager.GetString("SupportedControllerVersions", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Update matching profile.
+        /// </summary>
+        public static string UpdateDynamicProfileButtonText {
+            get {
+                return ResourceManager.GetString("UpdateDynamicProfileButtonText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Update the matching profile with the latest option packages.
+        /// </summary>
+        public static string UpdateDynamicProfileButtonTooltip {
+            get {
+                return ResourceManager.GetString("UpdateDynamicProfileButtonTooltip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        public static System.Drawing.Bitmap DefaultOptionPackageIcon {
+            get {
+                object obj = ResourceManager.GetObject("DefaultOptionPackageIcon", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }

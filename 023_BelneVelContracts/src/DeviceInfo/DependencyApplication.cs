@@ -9,6 +9,7 @@ namespace BelneVel.Contracts.DeviceInfo
     /// No EnumMember or DataContract, so this is not part of the serialized contract.
     /// </summary>
     WorkVisual,
-    LanviTix
+    LanviTix,
+    Wov = WorkVisual
   }
 }

@@ -22,5 +22,6 @@ namespace BelneVel.Controls.DragDrop
         /// Represents the mouse position after the actual item.
         /// </summary>
         AfterItem,
+        Undefined
     }
 }

@@ -23,6 +23,8 @@ namespace BelneVel.Controls.MessageBox
         /// <summary>
         /// The message box displays Yes and No buttons.
         /// </summary>
-    YesNo = 4
+    YesNo = 4,
+        Ok = OK,
+        OkCancel = OKCancel
     }
 }

@@ -28,6 +28,10 @@ namespace BelneVel.Controls.MessageBox
         /// <summary>
         /// The message box contains a symbol consisting of a green icon with «i».
         /// </summary>
-        Info
+        Info,
+        Alert,
+        Exclamation,
+        ExclamationMark = Exclamation,
+        Information = Info
     }
 }

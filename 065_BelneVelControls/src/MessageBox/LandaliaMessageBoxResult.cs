@@ -37,6 +37,7 @@ namespace BelneVel.Controls.MessageBox
         /// <summary>
         /// The result value of the message box is No.
         /// </summary>
-        No
+        No,
+        Ok = OK
     }
 }

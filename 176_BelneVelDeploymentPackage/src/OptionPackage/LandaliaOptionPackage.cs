@@ -12,7 +12,11 @@ namespace BelneVel.DeploymentPackage.OptionPackage
         NotAllPackagesFound,
         Failed,
         AccessDenied,
-        Canceled
+        Canceled,
+        AllPackagesAvailable = AllPackagesFound,
+        OptionPackagesNotAvailable = NotAllPackagesFound,
+        OperationFailed = Failed,
+        OperationInterrupted = Canceled
     }
     /// <summary>
     /// Steps and end states of an on-demand install, from the existence check through copying and
@@ -35,7 +39,11 @@ namespace BelneVel.DeploymentPackage.OptionPackage
         Failed,
         InvalidPackage,
         Canceled,
-        Skipped
+        Skipped,
+        NotAvailable = NotFound,
+        QueryManifestFileFailed,
+        Unpacked,
+        UnpackingFailed
     }
 
     /// <summary>
@@ -47,7 +55,14 @@ namespace BelneVel.DeploymentPackage.OptionPackage
         UpdateExists,
         NotExist,
         AccessDenied,
-        UnknownError
+        UnknownError,
+        Available = Exists,
+        AvailableInExternalRepository,
+        AvailableInLocalRepository,
+        DifferentVersionAvailable,
+        NewerVersionAvailable = UpdateExists,
+        NotAvailable = NotExist,
+        PackageNotExists
     }
 }
 

@@ -13,5 +13,12 @@ namespace BelneVel.DeploymentPackage.OptionPackage
         WorkVisualInstallationDirectory = 2,
         OptionMetaDataDirectory,
         OptionRepositoryDirectory,
+        Global,
+        INTERNAL,
+        Installed,
+        InstalledOnUserComputer,
+        InternalUserAccessible,
+        ServicePack,
+        UserPackages
     }
 }

@@ -69,6 +69,9 @@ namespace BelneVel.DeploymentPackage.OptionPackage
         ErrorInstallServiceSafeboot = 1652,
         ErrorRollbackDisabled = 1653,
         ErrorInstallRejected = 1654,
-        ErrorSuccessRebootRequired = 3010
+        ErrorSuccessRebootRequired = 3010,
+        Success = ErrorSuccess,
+        SuccessRebootNeeded = ErrorSuccessRebootRequired,
+        RebootNeeded = ErrorSuccessRebootInitiated
     }
 }

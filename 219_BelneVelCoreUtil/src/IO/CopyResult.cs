@@ -10,5 +10,6 @@ namespace BelneVel.CoreUtil.IO
         Successful = 1,
 
         Canceled = 2,
+        Success = Successful
     }
 }

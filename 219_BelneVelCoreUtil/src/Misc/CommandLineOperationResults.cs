@@ -3,7 +3,8 @@ namespace BelneVel.CoreUtil.Misc
     public enum GeneralOperationResult
     {
         Successful,
-        Failed
+        Failed,
+        Succeeded = Successful
     }
 
     /// <summary>
@@ -13,6 +14,7 @@ namespace BelneVel.CoreUtil.Misc
     {
         Successful,
         Failed,
-        Canceled
+        Canceled,
+        Success = Successful
     }
 }

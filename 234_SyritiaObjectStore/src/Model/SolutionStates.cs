@@ -7,5 +7,6 @@ namespace Syritia.ObjectStore.Model
 		Open,
 		Saving,
 		Closing,
+		Dirty
 	}
 }

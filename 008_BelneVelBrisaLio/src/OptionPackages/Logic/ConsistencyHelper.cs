@@ -3,6 +3,7 @@ using BelneVel.Contracts;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.CoreUtil.IO;
 using BelneVel.CoreUtil.Logging;
+using BelneVel.CoreUtil.IniParser;
 
 namespace BelneVel.BrisaLio.OptionPackages.Logic
 {

@@ -30,6 +30,7 @@ using BelneVel.BrisaLio.Properties;
 
 namespace BelneVel.BrisaLio.OptionPackages.Logic
 {
+    using Resources = BelneVel.BrisaLio.Properties.Resources;
     /// <summary>
     /// Installs the option files into robot directories.
     /// </summary>
@@ -92,7 +93,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
             var processStarter = new ProcessStarter(null);
             var externalToolAccess = new KopConfigurationAccess();
             var optionProfileManager = new OptionProfileManager(
-                OptionHandling.OptionProfileSelector.GetInstance(),
+                AFApplicationCore.OptionHandling.OptionProfileSelector.GetInstance(),
                 new FileSystemAccess(), 
                 this.optionPackageAccess);
 

@@ -14,6 +14,7 @@ using BelneVel.BrisaLio.Properties;
 
 namespace BelneVel.BrisaLio.OptionPackages.Logic
 {
+    using Resources = BelneVel.BrisaLio.Properties.Resources;
     public class OptionCompatibilityChecker : IOptionCompatibilityChecker
     {
         #region Fields 

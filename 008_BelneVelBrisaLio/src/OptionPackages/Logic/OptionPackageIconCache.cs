@@ -12,6 +12,7 @@ using BelneVel.BrisaLio.Properties;
 
 namespace BelneVel.BrisaLio.OptionPackages.Logic
 {
+    using Resources = BelneVel.BrisaLio.Properties.Resources;
     /// <summary>
     /// Caches decoded package icons keyed by "name_version", sharing one decoded bitmap between
     /// keys whose image bytes are identical.

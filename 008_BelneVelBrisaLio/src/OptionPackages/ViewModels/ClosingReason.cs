@@ -8,6 +8,8 @@ namespace BelneVel.BrisaLio.OptionPackages.ViewModels
     {
         AddRemoveOptions,
         ChangeProfileRestart,
-        ChangeProfileNoRestart
+        ChangeProfileNoRestart,
+        ActivateUiRestart,
+        ActivateSystemRestart
     }
 }

@@ -14,6 +14,7 @@ namespace BelneVel.BrisaLio.OptionPackages.ViewModels
         QuestionRemoveDependencies,
         Installing,
         InstallationError,
-        Installed
+        Installed,
+        None
     }
 }

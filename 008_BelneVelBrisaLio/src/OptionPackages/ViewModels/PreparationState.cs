@@ -9,6 +9,7 @@ namespace BelneVel.BrisaLio.OptionPackages.ViewModels
         RegisteredForUpdate,
         RegisteredForUninstall,
         RegisteredForInstall,
-        Uninstalled
+        Uninstalled,
+        Done
     }
 }

@@ -13,6 +13,13 @@ namespace BelneVel.DeploymentPackage.OptionPackage.RepositoryManagement
         /// <summary>
         /// The latest version.
         /// </summary>
-        LatestVersion
+        LatestVersion,
+        Static = ExactVersion,
+        Dynamic = LatestVersion,
+        UseLatestVersion = LatestVersion,
+        First,
+        SelectedGreater,
+        OnlyInform,
+        CreateRepositoryInProfilesAfterRestart
     }
 }

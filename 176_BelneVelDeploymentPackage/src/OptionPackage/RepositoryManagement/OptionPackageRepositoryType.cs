@@ -18,6 +18,8 @@ namespace BelneVel.DeploymentPackage.OptionPackage.RepositoryManagement
         /// <summary>
         /// The option repository is temporary and will be cleaned up.
         /// </summary>
-        TemporaryAutoCleanUp        
+        TemporaryAutoCleanUp,
+        LocalAdHoc,
+        LocalTemporary
     }
 }

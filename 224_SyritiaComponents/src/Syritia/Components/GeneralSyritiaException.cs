@@ -6,7 +6,7 @@ namespace Syritia.Components
     /// General error of the component framework and its components.
     /// </summary>
     [Serializable]
-    public class GeneralSyritiaException : Exception
+    public class GeneralSyritiaException : SyritiaException
     {
         public GeneralSyritiaException()
         {

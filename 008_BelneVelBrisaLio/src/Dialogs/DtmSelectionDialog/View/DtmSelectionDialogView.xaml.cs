@@ -42,7 +42,7 @@ namespace BelneVel.BrisaLio.Dialogs.DtmSelectionDialog.View
 				return;
 			}
 
-			var filterControl = columnHeader.Template.FindName("PART_GridViewColumnFilter", columnHeader) as Controls.FilterDataGrid.ColumnFilterControl;
+			var filterControl = columnHeader.Template.FindName("PART_GridViewColumnFilter", columnHeader) as BelneVel.Controls.FilterDataGrid.ColumnFilterControl;
 			if (filterControl == null)
 			{
 				return;

@@ -14,6 +14,7 @@ using Syritia.UIFramework;
 
 namespace BelneVel.BrisaLio.OptionPackages.Logic.BestMatchingProfileInspection
 {
+    using Resources = BelneVel.BrisaLio.Properties.Resources;
     /// <summary>
     /// Implementation of <see cref="IProfileActivator"/>. Provides methods to save profile infos and enforce their usage.
     /// </summary>

@@ -17,6 +17,7 @@ using BelneVel.AFApplicationCore.Contracts;
 
 namespace BelneVel.BrisaLio.OptionPackages.Logic.InstallationActions
 {
+    using Resources = BelneVel.BrisaLio.Properties.Resources;
     /// <summary>
     /// Installer for external tools in kop files.
     /// </summary>

@@ -11,6 +11,7 @@ using BelneVel.Contracts.DeviceInfoService;
 
 namespace BelneVel.BrisaLio.OptionPackages.Logic.InstallationActions
 {
+    using Resources = BelneVel.BrisaLio.Properties.Resources;
     /// <summary>
     /// Installer for user accessible data of option packages
     /// </summary>

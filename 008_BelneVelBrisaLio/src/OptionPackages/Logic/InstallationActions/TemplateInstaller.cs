@@ -8,6 +8,7 @@ using BelneVel.BrisaLio.Properties;
 
 namespace BelneVel.BrisaLio.OptionPackages.Logic.InstallationActions
 {
+    using Resources = BelneVel.BrisaLio.Properties.Resources;
     /// <summary>
     /// Installer for templates
     /// </summary>

@@ -5,6 +5,7 @@ using BelneVel.BrisaLio.Properties;
 
 namespace BelneVel.BrisaLio.OptionPackages.Logic.InstallationActions
 {
+    using Resources = BelneVel.BrisaLio.Properties.Resources;
     /// <summary>
     /// Installs tracefiles of a sigal option package to the system
     /// </summary>

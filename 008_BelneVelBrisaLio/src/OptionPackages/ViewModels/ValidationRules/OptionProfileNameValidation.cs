@@ -6,6 +6,7 @@ using Resources = BelneVel.BrisaLio.OptionPackages.Resources.ExtensionManagerRes
 
 namespace BelneVel.BrisaLio.OptionPackages.ViewModels.ValidationRules
 {
+    using Resources = BelneVel.BrisaLio.OptionPackages.Resources.ExtensionManagerResources;
     public class OptionProfileNameValidation : ValidationRule
     {
         private readonly IOptionProfileNameValidator optionProfileValidator;

@@ -7,6 +7,7 @@ using BelneVel.BrisaLio.Properties;
 
 namespace BelneVel.BrisaLio.OptionPackages.Views.Converters
 {
+	using Resources = BelneVel.BrisaLio.Properties.Resources;
 	/// <summary>
 	/// Converter for update strategy resources.
 	/// </summary>

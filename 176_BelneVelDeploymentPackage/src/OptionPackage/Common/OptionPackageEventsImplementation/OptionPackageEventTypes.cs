@@ -9,6 +9,9 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Common.OptionPackageEventsImp
         Installed = 1,
         Updating = 2,
         Deleting = 3,
-        Deleted = 4
+        Deleted = 4,
+        RemoveRequested = Deleting,
+        RemoveCompleted = Deleted,
+        Updating_Remove = 5
     }
 }

@@ -18,6 +18,8 @@ namespace BelneVel.DeploymentPackage.OptionPackage.RepositoryManagement.OptionPa
         /// <summary>
         /// A source repository
         /// </summary>
-        Repository
+        Repository,
+        OtherProfile = AnotherProfile,
+        RepositoryOrUsb = Repository
     }
 }
