@@ -7,5 +7,7 @@ namespace Syritia.ObjectStore.DomainObjects
 	{
 		IDomainModuleType ModuleType { get; }
 		ImageItem Image { get; set; }
+		bool IsModuleHead { get; }
+		bool IsExemplarHead { get; }
 	}
 }

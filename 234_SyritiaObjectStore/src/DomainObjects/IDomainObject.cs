@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Syritia.ObjectStore.Model;
 
 namespace Syritia.ObjectStore.DomainObjects
@@ -10,10 +11,14 @@ namespace Syritia.ObjectStore.DomainObjects
 	public interface IDomainObject
 	{
 		event EventHandler<ObjectChangedEventArgs> ObjectChanged;
+		event EventHandler<ObjectChangedEventArgs> ObjectChanging;
 
 		string Name { get; set; }
 		IDomainObject Parent { get; }
 		Type InterfaceType { get; }
 		void Remove();
+		string ToString(CultureInfo culture);
+		string ToString(bool fullName);
+		string ToString(bool fullName, CultureInfo culture);
 	}
 }

@@ -19,7 +19,8 @@ namespace Syritia.ObjectStore.DomainObjects
 		IDomainObject CreateDomainObject(Type type, IDomainRoot root);
 		IDomainObject CreateDomainObject(Type type, IDomainRoot root, string name);
 		IDomainObject AddNew(Type type, string name);
-		IDomainObject Copy(IDomainObject obj, IDomainRoot root = null);
+		IDomainObject Copy(IDomainObject obj);
+		IDomainObject Copy(IDomainObject obj, IDomainRoot root);
 		void Move(IDomainObject obj, IDomainObjectList destinationList, int index);
 		void Move(IDomainObject obj, IDomainObject newCompositionParent, PropertyInfo newCompositionProperty);
 		void Move(IDomainObject obj, IDomainObject newCompositionParent, PropertyInfo newCompositionProperty, int index);
@@ -45,5 +46,6 @@ namespace Syritia.ObjectStore.DomainObjects
 		IEnumerable<IDomainObject> SelectChildren(IDomainObject context);
 		IDomainObject GetSubject(IDomainObject observer);
 		IDomainModule GetModuleHead(IDomainObject obj);
+		PropertyConstraintAttribute[] Validate(IDomainObject obj, string propertyName, object value);
 	}
 }

@@ -43,6 +43,12 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 
 		public IDomainModuleType ModuleType => new DomainModuleType(this.InterfaceType);
 
+		/// <summary>Every domain module heads its module (<see cref="IDomainObjectManager.GetModuleHead"/> stops at it).</summary>
+		public bool IsModuleHead => true;
+
+		/// <summary>Whether this module is an exemplar of a catalog (lives in a catalog root).</summary>
+		public bool IsExemplarHead => this.RootObject is Syritia.ObjectStoreImpl.DomainObjects.DomainRoot root && root.IsCatalog;
+
 		public ImageItem Image
 		{
 			get { return DefaultImageAttribute.GetValue(this) is System.Drawing.Icon icon ? new ImageItem(icon, DefaultImageAttribute.GetName(this)) : null; }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Runtime.Serialization;
 using Syritia.Internal.ObjectStore.Data;
 using Syritia.ObjectStore;
@@ -72,6 +73,9 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public event EventHandler<ObjectChangedEventArgs> ObjectChanged;
 
+		/// <summary>Raised before the object is changed (once its state is recorded for undo).</summary>
+		public event EventHandler<ObjectChangedEventArgs> ObjectChanging;
+
 		public int Id { get; internal set; }
 
 		public int Index { get; internal set; }
@@ -128,6 +132,27 @@ namespace Syritia.Internal.ObjectStore.Model
 		public override string ToString()
 		{
 			return this.name;
+		}
+
+		public string ToString(CultureInfo culture) => this.ToString(false, culture);
+
+		public string ToString(bool fullName) => this.ToString(fullName, CultureInfo.CurrentCulture);
+
+		/// <summary>The name, or with <paramref name="fullName"/> the path of names from the root down to this object.</summary>
+		public string ToString(bool fullName, CultureInfo culture)
+		{
+			if (!fullName)
+			{
+				return this.ToString();
+			}
+
+			var names = new List<string>();
+			for (AutomationObject current = this; current != null; current = current.Parent)
+			{
+				names.Insert(0, current.Name);
+			}
+
+			return string.Join("/", names);
 		}
 
 		internal Dictionary<string, ListChangedEventHandler> ListChangedHandlers { get; } = new Dictionary<string, ListChangedEventHandler>();
@@ -215,6 +240,7 @@ namespace Syritia.Internal.ObjectStore.Model
 		{
 			if (!this.IsSnapshot)
 			{
+				this.ObjectChanging?.Invoke(this, new ObjectChangedEventArgs(AlterationType.Alteration, null));
 				this.RootObject?.Owner?.RecordMemento(this);
 			}
 		}

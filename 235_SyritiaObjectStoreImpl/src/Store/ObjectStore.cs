@@ -146,6 +146,9 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public IDomainObject AddNew(Type type, string name) => (IDomainObject)this.WorkingRoot.AddObject(type, name);
 
+		/// <summary>Copies <paramref name="obj"/> with its children into the working root.</summary>
+		public IDomainObject Copy(IDomainObject obj) => this.Copy(obj, null);
+
 		/// <summary>Copies <paramref name="obj"/> with its children into <paramref name="root"/> (not yet placed);
 		/// references to objects inside the copied tree are pointed at their copies.</summary>
 		public IDomainObject Copy(IDomainObject obj, IDomainRoot root) => (IDomainObject)this.CopyObject((AutomationObject)obj, (AutomationRoot)(root ?? this.WorkingRoot));
@@ -256,6 +259,19 @@ namespace Syritia.Internal.ObjectStore.Model
 			}
 
 			return null;
+		}
+
+		/// <summary>The constraints on <paramref name="propertyName"/> of <paramref name="obj"/> that
+		/// <paramref name="value"/> breaks (empty when the value may be set).</summary>
+		public PropertyConstraintAttribute[] Validate(IDomainObject obj, string propertyName, object value)
+		{
+			var property = obj.GetType().GetProperty(propertyName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (property == null)
+			{
+				return new PropertyConstraintAttribute[0];
+			}
+
+			return property.GetCustomAttributes(typeof(PropertyConstraintAttribute), true).Cast<PropertyConstraintAttribute>().Where(c => !c.IsValid(value)).ToArray();
 		}
 
 		public IObject CreateObject(Type type) => this.CreateDomainObject(type) as IObject;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using Syritia.Atom;
-using Syritia.ObjectStore.Device;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
 using JetBrains.Annotations;
@@ -173,6 +172,18 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
 			{
 				// Image can be read but not replaced. The getter returns the wrapped controller's
 				// object as it is.
+				throw new NotSupportedException("Setting property Image is not allowed on readonly device controller.");
+			}
+		}
+
+		Syritia.ObjectStore.ImageItem IDomainModule.Image
+		{
+			get
+			{
+				return this.deviceController.Image;
+			}
+			set
+			{
 				throw new NotSupportedException("Setting property Image is not allowed on readonly device controller.");
 			}
 		}

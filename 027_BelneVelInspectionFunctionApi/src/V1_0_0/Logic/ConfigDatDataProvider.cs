@@ -6,6 +6,8 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using BelneVel.Atoms.Kinematic;
+using BelneVel.Atoms.PhysicalObject;
+using BelneVel.InspectionFunctionApi.Contracts;
 using BelneVel.InspectionFunctionApi.Contracts.ReadOnlySyritiaComponents;
 using BelneVel.InspectionFunctionApi.V1_0_0.Contracts;
 using BelneVel.Krl;
@@ -225,6 +227,49 @@ namespace BelneVel.InspectionFunctionApi.V1_0_0.Logic
             EnsureVariables();
 
             return ToFrame(this.toolDataArray[toolNumber]);
+        }
+
+        /// <summary>
+        /// Gets the load data (mass, center of mass and inertia) of the given tool number.
+        /// </summary>
+        public LoadData GetToolLoadData(int toolNumber)
+        {
+            this.EnsureVariables();
+            return ToLoadData(this.toolLoadData[toolNumber]);
+        }
+
+        /// <summary>
+        /// Gets the additional load LOAD_&lt;instance&gt;_DATA; a load that is not declared is empty.
+        /// </summary>
+        public AdditionalLoadData GetAdditionalLoadData(string instance)
+        {
+            string name = "LOAD_" + instance + "_DATA";
+            KrlStructClass load = this.ConfigDatModel.GetVariable<KrlStructClass>(name);
+            return new AdditionalLoadData
+            {
+                Name = name,
+                Instance = instance,
+                LoadData = load != null ? ToLoadData(load) : LoadData.Default
+            };
+        }
+
+        /// <summary>
+        /// Converts a KRL LOAD structure (M, CM, J) to the atoms load data.
+        /// </summary>
+        private static LoadData ToLoadData(KrlStructClass load)
+        {
+            KrlStructClass inertia = (KrlStructClass)load["J"];
+            return new LoadData
+            {
+                Mass = (double)((KrlRealClass)load["M"]).GetValue(),
+                MassCenterPoint = ToFrame((KrlFrameClass)load["CM"]),
+                Inertia = new Frame
+                {
+                    X = (double)((KrlRealClass)inertia["X"]).GetValue(),
+                    Y = (double)((KrlRealClass)inertia["Y"]).GetValue(),
+                    Z = (double)((KrlRealClass)inertia["Z"]).GetValue()
+                }
+            };
         }
 
         public string GetToolIdentifier(int toolNumber)

@@ -7,6 +7,8 @@ namespace BelneVel.InspectionFunctionApi.V1_1_0.Logic
     using JetBrains.Annotations;
     using BelneVel.InspectionFunctionApi.Contracts.ReadOnlySyritiaComponents;
     using BelneVel.Atoms.Kinematic;
+    using BelneVel.Atoms.PhysicalObject;
+    using BelneVel.InspectionFunctionApi.Contracts;
     using BelneVel.Krl;
     using BelneVel.Krl.CodeGeneration.KrlDataTypes;
     using BelneVel.Krl.CodeGeneration.PredefinedDataTypes;
@@ -266,7 +268,7 @@ namespace BelneVel.InspectionFunctionApi.V1_1_0.Logic
             // The cast assumes MACH_DEF_INDEX is an integer member of each MACHINE_FRAME_DAT
             // entry; any other type throws InvalidCastException.
             KrlIntegerClass data = (KrlIntegerClass)this.machineFrameDatArray[baseNumber]["MACH_DEF_INDEX"];
-            return data.GetValue();
+            return (int)data.GetValue();
         }
 
         /// <summary>
@@ -284,7 +286,7 @@ namespace BelneVel.InspectionFunctionApi.V1_1_0.Logic
             }
 
             KrlIntegerClass data = (KrlIntegerClass)this.machineToolDatArray[toolNumber]["MACH_DEF_INDEX"];
-            return data.GetValue();
+            return (int)data.GetValue();
         }
 
         /// <summary>
@@ -321,6 +323,49 @@ namespace BelneVel.InspectionFunctionApi.V1_1_0.Logic
             this.EnsureVariables();
             return ToFrame(this.toolDataArray[toolNumber]);
 
+        }
+
+        /// <summary>
+        /// Gets the load data (mass, center of mass and inertia) of the given tool number.
+        /// </summary>
+        public LoadData GetToolLoadData(int toolNumber)
+        {
+            this.EnsureVariables();
+            return ToLoadData(this.toolLoadData[toolNumber]);
+        }
+
+        /// <summary>
+        /// Gets the additional load LOAD_&lt;instance&gt;_DATA; a load that is not declared is empty.
+        /// </summary>
+        public AdditionalLoadData GetAdditionalLoadData(string instance)
+        {
+            string name = "LOAD_" + instance + "_DATA";
+            KrlStructClass load = this.ConfigDatModel.GetVariable<KrlStructClass>(name);
+            return new AdditionalLoadData
+            {
+                Name = name,
+                Instance = instance,
+                LoadData = load != null ? ToLoadData(load) : LoadData.Default
+            };
+        }
+
+        /// <summary>
+        /// Converts a KRL LOAD structure (M, CM, J) to the atoms load data.
+        /// </summary>
+        private static LoadData ToLoadData(KrlStructClass load)
+        {
+            KrlStructClass inertia = (KrlStructClass)load["J"];
+            return new LoadData
+            {
+                Mass = (double)((KrlRealClass)load["M"]).GetValue(),
+                MassCenterPoint = ToFrame((KrlFrameClass)load["CM"]),
+                Inertia = new Frame
+                {
+                    X = (double)((KrlRealClass)inertia["X"]).GetValue(),
+                    Y = (double)((KrlRealClass)inertia["Y"]).GetValue(),
+                    Z = (double)((KrlRealClass)inertia["Z"]).GetValue()
+                }
+            };
         }
 
         /// <summary>
@@ -454,7 +499,7 @@ namespace BelneVel.InspectionFunctionApi.V1_1_0.Logic
             this.cachedToolDeclarations = new Dictionary<int, DeclArrayPreset>();
             foreach (DeclArrayPreset decl in toolNameDecls)
             {
-                int? index = decl.IdReference.GetIndex();
+                int? index = decl.IdReference.GetIndex(0);
                 if (index != null)
                 {
                     this.cachedToolDeclarations.Add(index.Value, decl);
@@ -466,7 +511,7 @@ namespace BelneVel.InspectionFunctionApi.V1_1_0.Logic
             this.cachedBaseDeclarations = new Dictionary<int, DeclArrayPreset>();
             foreach (DeclArrayPreset decl in baseNameDecls)
             {
-                int? index = decl.IdReference.GetIndex();
+                int? index = decl.IdReference.GetIndex(0);
                 if (index != null)
                 {
                     this.cachedBaseDeclarations.Add(index.Value, decl);
@@ -478,7 +523,7 @@ namespace BelneVel.InspectionFunctionApi.V1_1_0.Logic
             this.cachedMachineDeclarations = new Dictionary<int, DeclArrayPreset>();
             foreach (DeclArrayPreset decl in machineDefDecls)
             {
-                int? index = decl.IdReference.GetIndex();
+                int? index = decl.IdReference.GetIndex(0);
                 if (index != null)
                 {
                     this.cachedMachineDeclarations.Add(index.Value, decl);

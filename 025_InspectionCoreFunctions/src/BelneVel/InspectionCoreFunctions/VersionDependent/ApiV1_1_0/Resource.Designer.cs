@@ -1,4 +1,4 @@
-namespace BelneVel.InspectionCoreFunctions.VersionDependent.ApiV1_1_0
+namespace BelneVel.InspectionCoreFunctions.Properties
 {
     using System;
 

@@ -1,0 +1,105 @@
+using JetBrains.Annotations;
+using BelneVel.CoreUtil.ExtensionMethods;
+using BelneVel.InspectionFunctionApi.V1_0_0.Contracts;
+using BelneVel.InspectionFunctionApi.V1_1_0.Resources;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+namespace BelneVel.InspectionFunctionApi.V1_0_0
+{
+	/// <summary>
+	/// Checks supplied parameter values against the parameters the inspection function declares.
+	/// </summary>
+	internal class InspectionFunctionValidationService : IInspectionFunctionValidationService
+	{
+		/// <summary>
+		/// Null or empty values count as valid. Every invalid value adds one message, so all
+		/// problems are reported together rather than stopping at the first.
+		/// </summary>
+		public InspectionFunctionParameterValuesValidationResult ValidateInspectionFunctionParameterValues([NotNull] InspectionFunction inspectionFunction, IEnumerable<InspectionFunctionParameterValue> inspectionFunctionParameterValues)
+		{
+			if (inspectionFunction == null)
+			{
+				throw new ArgumentNullException("inspectionFunction");
+			}
+			if (inspectionFunctionParameterValues == null)
+			{
+				return new InspectionFunctionParameterValuesValidationResult(true);
+			}
+			List<InspectionFunctionParameterValue> list = inspectionFunctionParameterValues.ToList();
+			if (!list.Any())
+			{
+				return new InspectionFunctionParameterValuesValidationResult(true);
+			}
+			var readOnlyCollection = inspectionFunction.GetParameters();
+			// Having values to check but no declared parameters is an error, not a pass.
+			if (readOnlyCollection == null)
+			{
+				string text = Resources.ValidationServiceNoInspectionFunctionParametersErrorMessage.FormatInvariant(inspectionFunction.Name);
+				return new InspectionFunctionParameterValuesValidationResult(false, (IList<string>)new List<string>
+				{
+					text
+				});
+			}
+			List<string> list2 = new List<string>();
+			foreach (InspectionFunctionParameterValue item in list)
+			{
+				if (IsValidInspectionFunctionParameterValue(item, readOnlyCollection))
+				{
+					continue;
+				}
+				// Falls back to a placeholder name when the value has no parameter or an empty
+				// identifier, so the message always names something.
+				string obj = Resources.UnknowParameterIdentifier;
+				if (item.Parameter != null)
+				{
+					obj = item.Parameter.Identifier;
+					if (string.IsNullOrEmpty(obj))
+					{
+						obj = Resources.UnknowParameterIdentifier;
+					}
+				}
+				string item2 = Resources.InvalidInspectionFunctionParameterValueErrorMessage.FormatInvariant(obj, inspectionFunction.Name);
+				list2.Add(item2);
+			}
+			if (!list2.Any())
+			{
+				return new InspectionFunctionParameterValuesValidationResult(true);
+			}
+			return new InspectionFunctionParameterValuesValidationResult(false, (IList<string>)list2);
+		}
+
+		/// <summary>
+		/// Valid only when the identifier matches a declared parameter, the value is non-null, and
+		/// its runtime type equals the declared type exactly; a derived type or a boxed type with
+		/// different width, such as int for double, fails.
+		/// </summary>
+		private bool IsValidInspectionFunctionParameterValue([NotNull] InspectionFunctionParameterValue inspectionFunctionParameterValue, [NotNull] IEnumerable<InspectionFunctionParameter> inspectionFunctionParameters)
+		{
+			if (inspectionFunctionParameterValue == null)
+			{
+				throw new ArgumentNullException("inspectionFunctionParameterValue");
+			}
+			if (inspectionFunctionParameters == null)
+			{
+				throw new ArgumentNullException("inspectionFunctionParameters");
+			}
+			InspectionFunctionParameter parameter = inspectionFunctionParameterValue.Parameter;
+			if (parameter == null)
+			{
+				return false;
+			}
+			// On duplicate identifiers, the first declared parameter wins.
+			InspectionFunctionParameter inspectionFunctionParameter = inspectionFunctionParameters.FirstOrDefault((InspectionFunctionParameter p) => p.Identifier == parameter.Identifier);
+			if (inspectionFunctionParameter == null)
+			{
+				return false;
+			}
+			if (inspectionFunctionParameterValue.Value == null)
+			{
+				return false;
+			}
+			return inspectionFunctionParameter.ParameterType == inspectionFunctionParameterValue.Value.GetType();
+		}
+	}
+}
