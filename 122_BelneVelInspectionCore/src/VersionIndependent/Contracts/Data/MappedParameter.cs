@@ -1,6 +1,5 @@
 using System;
 using JetBrains.Annotations;
-using BelneVel.InspectionCore.VersionIndependent.Contracts.Data.Abstract;
 using BelneVel.InspectionCore.VersionIndependent.Contracts.Data.Configuration;
 
 namespace BelneVel.InspectionCore.VersionIndependent.Contracts.Data

@@ -12,7 +12,7 @@ namespace BelneVel.InspectionCore.VersionIndependent.Contracts.Data.Result
             get; set;
         }
 
-        internal static Robot Create(Atoms.IKinematicMachine source)
+        internal static Robot Create(Atoms.KinematicMachine.IKinematicMachine source)
         {
             return new Robot
             {
