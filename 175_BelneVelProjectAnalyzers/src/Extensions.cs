@@ -73,7 +73,7 @@ namespace BelneVel.ProjectAnalyzers
 
             if (fdtContainer?.Project != null)
             {
-                foreach (var item in fdtContainer.Project.Children)
+                foreach (IDtmProxy item in fdtContainer.Project.Children)
                 {
                     foreach (var prog in progId)
                     {

@@ -5,6 +5,7 @@ namespace Syritia.Fdt.Container
     /// </summary>
     public enum ApplicationID
     {
-        DlgFull
+        DlgFull,
+        SettingsApp
     }
 }

@@ -5,6 +5,6 @@ namespace Syritia.Fdt.Container
     /// </summary>
     public interface IDtmFunctions
     {
-        IDtmFunction GetStandardFunction(ApplicationID applicationId);
+        IDtmStandardFunction GetStandardFunction(ApplicationID applicationId);
     }
 }

@@ -43,6 +43,8 @@ namespace Syritia.Fdt.Container
 
         string OriginalName { get; }
 
+        bool IsUserCatalogObject { get; set; }
+
         string State { get; }
 
         string SubDeviceType { get; }

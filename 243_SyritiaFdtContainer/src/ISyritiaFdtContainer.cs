@@ -11,6 +11,8 @@ namespace Syritia.Fdt.Container
     {
         event EventHandler<CatalogUpdatedEventArgs> CatalogUpdated;
 
+        event EventHandler<CatalogChangedEventArgs> CatalogChanged;
+
         event EventHandler<ProjectCreatedEventArgs> ProjectCreated;
 
         event EventHandler<ProjectLoadedEventArgs> ProjectLoaded;
@@ -22,6 +24,8 @@ namespace Syritia.Fdt.Container
         event EventHandler<ProjectSavedEventArgs> ProjectSaved;
 
         event EventHandler<ProjectClosingEventArgs> ProjectClosing;
+
+        event EventHandler<ProjectClosedEventArgs> ProjectClosed;
 
         event EventHandler<ProjectNodeNameChangedEventsArgs> ProjectNodeNameChanged;
 

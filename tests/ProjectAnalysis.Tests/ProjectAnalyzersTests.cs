@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BelneVel.Atoms;
+using BelneVel.Atoms.Device;
+using BelneVel.Atoms.Extensions;
+using BelneVel.AtomsServices.Commands;
+using BelneVel.AtomsServices.Interfaces;
+using BelneVel.ProjectAnalysis;
+using BelneVel.ProjectAnalysis.Analyzers;
+using BelneVel.ProjectAnalysis.Contracts;
+using BelneVel.ProjectAnalysis.Ioc;
+using Xunit;
+using Store = Syritia.Internal.ObjectStore.Model.ObjectStore;
+
+namespace ProjectAnalysis.Tests
+{
+    public class ProjectAnalyzersTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "ProjectAnalyzersTests" + Guid.NewGuid().ToString("N"));
+
+        public ProjectAnalyzersTests()
+        {
+            Directory.CreateDirectory(this.folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(this.folder, true);
+        }
+
+        [Fact]
+        public void ConfiguredInvalidPathNameAnalyzerReportsTheFolderWithADotOnly()
+        {
+            var store = new Store();
+            store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+            var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+            var controller = store.CreateDomainObject<IDeviceController>("KRC1");
+            cell.DeviceControllers.Add(controller);
+            foreach (var path in new[] { @"KRC\R1\Program\Good.src", @"KRC\R1\Pro.gram\Bad.src" })
+            {
+                var file = store.CreateDomainObject<IExternalFile>(Path.GetFileName(path));
+                file.ArchiveFolderPath = path;
+                controller.ExternalFiles.Add(file);
+            }
+
+            // As the analysis component loads the analyzers listed in its configuration.
+            var container = new Container();
+            container.Register<IAnalyzerLogger>(c => AnalyzerLogger.GetInstance()).WithLifetime(Lifetime.Singleton);
+            container.Register<ICommandProvider>(CommandProvider.GetInstance(store));
+            var configuration = new ProjectAnalysisConfiguration();
+            configuration.Analyzers.Add(new ProjectAnalyzerConfigElement { Name = "InvalidPathName", Type = "BelneVel.ProjectAnalyzers.FileConsistency.InvalidPathNameAnalyzer, BelneVel.ProjectAnalyzers" });
+            var loaded = new List<IProjectAnalyzer>();
+            new AnalyzerLoader(container, null, AnalyzerLogger.GetInstance()).LoadAnalyzers(configuration, loaded.Add);
+
+            var analyzer = Assert.IsAssignableFrom<AnalyzerBase<IDeviceController>>(Assert.Single(loaded));
+            var result = Assert.Single(analyzer.Analyze(controller));
+            Assert.Contains("Pro.gram", result.Message);
+        }
+    }
+}
