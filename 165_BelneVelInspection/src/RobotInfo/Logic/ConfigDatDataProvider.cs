@@ -7,7 +7,10 @@ using System.Text.RegularExpressions;
 using BelneVel.Inspection.RobotInfo.Contracts.Operation;
 using BelneVel.Krl.CodeGeneration.KrlDataTypes;
 using BelneVel.Krl.CodeGeneration.PredefinedDataTypes;
+using PredefinedDataTypes = BelneVel.Krl.CodeGeneration.PredefinedDataTypes;
 using BelneVel.Atoms.Kinematic;
+using BelneVel.Atoms.PhysicalObject;
+using BelneVel.Inspection.RobotInfo.Contracts.Data;
 using BelneVel.Krl;
 using BelneVel.AtomsServices.Interfaces.CodeGeneration;
 using BelneVel.Krl.CodeGeneration;
@@ -218,6 +221,49 @@ namespace BelneVel.Inspection.RobotInfo.Logic
 
       return ToFrame(this.toolDataArray[toolNumber]);
 
+    }
+
+    /// <summary>
+    /// Gets the load data (mass, center of mass and inertia) of the given tool number.
+    /// </summary>
+    public LoadData GetToolLoadData(int toolNumber)
+    {
+      EnsureVariables();
+      return ToLoadData(this.toolLoadData[toolNumber]);
+    }
+
+    /// <summary>
+    /// Gets the additional load LOAD_&lt;instance&gt;_DATA; a load that is not declared is empty.
+    /// </summary>
+    public AdditionalLoadDataInformation GetAdditionalLoadData(string instance)
+    {
+      string name = "LOAD_" + instance + "_DATA";
+      KrlStructClass load = this.ConfigDatModel.GetVariable<KrlStructClass>(name);
+      return new AdditionalLoadDataInformation
+      {
+        Name = name,
+        Instance = instance,
+        LoadData = load != null ? ToLoadData(load) : LoadData.Default
+      };
+    }
+
+    /// <summary>
+    /// Converts a KRL LOAD structure (M, CM, J) to the atoms load data.
+    /// </summary>
+    private static LoadData ToLoadData(KrlStructClass load)
+    {
+      KrlStructClass inertia = (KrlStructClass)load["J"];
+      return new LoadData
+      {
+        Mass = (double)((KrlRealClass)load["M"]).GetValue(),
+        MassCenterPoint = ToFrame((PredefinedDataTypes.KrlFrameClass)load["CM"]),
+        Inertia = new Frame
+        {
+          X = (double)((KrlRealClass)inertia["X"]).GetValue(),
+          Y = (double)((KrlRealClass)inertia["Y"]).GetValue(),
+          Z = (double)((KrlRealClass)inertia["Z"]).GetValue()
+        }
+      };
     }
 
     /// <summary>

@@ -3,7 +3,6 @@ using BelneVel.Atoms.Device;
 using BelneVel.Inspection.RobotInfo.Contracts.Data;
 using BelneVel.Inspection.RobotInfo.Contracts.Operation;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.ObjectModel.ModifyingCommands;
 
 namespace BelneVel.Inspection.RobotInfo.Logic
 {

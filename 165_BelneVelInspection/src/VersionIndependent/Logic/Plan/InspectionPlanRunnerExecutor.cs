@@ -2,6 +2,7 @@ using JetBrains.Annotations;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.Inspection.Checksum;
 using BelneVel.Inspection.VersionIndependent.Contracts.Operation;
+using BelneVel.Inspection.VersionIndependent.Contracts.Operation.Plan;
 using BelneVel.Inspection.VersionIndependent.Contracts.Views;
 using BelneVel.Inspection.Properties;
 using BelneVel.InspectionCore.VersionIndependent.Contracts.Data;

@@ -15,7 +15,6 @@ namespace BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.Imp
     using BelneVel.CoreUtil.IO;
     using BelneVel.CoreUtil.Logging;
     using BelneVel.Inspection.VersionIndependent.Contracts.Data;
-    using BelneVel.Inspection.VersionIndependent.Contracts.Data.Inspection;
     using BelneVel.Inspection.VersionIndependent.Contracts.Operation;
     using BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.DataContracts;
     using BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.DataContracts.BatchExecutor;
@@ -23,7 +22,7 @@ namespace BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.Imp
     using BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.OperationContracts.BatchExecutor;
     using BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.OperationContracts.ProjectExecutor;
     using BelneVel.InspectionCore.VersionIndependent.Contracts.Data.Enums;
-    using BelneVel.InspectionCore.VersionIndependent.Contracts.Data.InspectionPlan;
+    using BelneVel.InspectionCore.VersionIndependent.Contracts.Data;
     using BelneVel.InspectionCore.VersionIndependent.Contracts.Data.Result;
     using BelneVel.InspectionCore.VersionIndependent.Contracts.Operation;
 

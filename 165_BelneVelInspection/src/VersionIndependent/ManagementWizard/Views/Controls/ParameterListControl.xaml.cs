@@ -1,7 +1,6 @@
 namespace BelneVel.Inspection.VersionIndependent.ManagementWizard.Views.Controls {
     using ViewModels.Adapters;
     using System.Windows;
-    using Common.ViewModelBase;
     using System.Windows.Controls;
 
     public partial class ParameterListControl : UserControl {

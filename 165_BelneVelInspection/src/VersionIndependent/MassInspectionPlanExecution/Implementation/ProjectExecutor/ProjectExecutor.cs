@@ -22,6 +22,7 @@ using BelneVel.InspectionCore.VersionIndependent.Contracts.Operation;
 using BelneVel.InspectionCore.VersionIndependent.Logic.Plan;
 using BelneVel.InspectionFunctionApi.Contracts.ReadOnlySyritiaComponents;
 using BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponents;
+using ExecutionResult = BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.DataContracts.ProjectExecutor.ExecutionResult;
 
 namespace BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.Implementation.ProjectExecutor
 {

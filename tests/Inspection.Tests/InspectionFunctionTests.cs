@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Linq;
+using BelneVel.Atoms;
+using BelneVel.Atoms.Device;
+using BelneVel.Atoms.Extensions;
+using BelneVel.AtomsServices.Commands;
+using BelneVel.CoreUtil.DependencyInjection;
+using BelneVel.InspectionCoreFunctions.VersionDependent.ApiV1_1_0;
+using BelneVel.InspectionFunctionApi.Contracts.ReadOnlySyritiaComponents;
+using BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponents;
+using Xunit;
+using Store = Syritia.Internal.ObjectStore.Model.ObjectStore;
+
+namespace Inspection.Tests
+{
+    public class InspectionFunctionTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "InspectionFunctionTests" + Guid.NewGuid().ToString("N"));
+
+        public InspectionFunctionTests()
+        {
+            Directory.CreateDirectory(this.folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(this.folder, true);
+        }
+
+        [Theory]
+        [InlineData("$OUT[1]", true)]
+        [InlineData("$IN[7]", false)]
+        public void InspectProjectFilesRunsOnTheProjectThroughTheReadOnlyObjectStore(string text, bool found)
+        {
+            var store = new Store();
+            store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+            var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+            var controller = store.CreateDomainObject<IDeviceController>("KRC1");
+            cell.DeviceControllers.Add(controller);
+            var source = Path.Combine(this.folder, "Main.src");
+            File.WriteAllText(source, "DEF Main()\n$OUT[1] = TRUE\nEND");
+            CommandProvider.GetInstance(store).GetCommand<IAddExternalFileCommand>()
+                .Execute(controller, new ExternalFileManifest("File", "Copy", "KRC:/R1/Program/Main.src", null, null, null), source, @"KRC\R1\Program\Main.src");
+
+            var container = new Container();
+            container.Register<IReadOnlyObjectStore>(new ReadOnlyObjectStore(store));
+            var function = new InspectProjectFilesFunction();
+            var context = function.CreateInspectionFunctionContext(container);
+            context.ParameterValues.First(v => v.Parameter.Identifier == "TextToSearchFor").Value = text;
+            // Path.GetDirectoryName splits on '/' only under Mono, so the paths here use '/'.
+            context.ParameterValues.First(v => v.Parameter.Identifier == "SearchDirectory").Value = "KRC:/R1";
+            var result = function.Validate(function.CreateInspectionFunctionContextAdapter(context));
+
+            Assert.Equal(found, result.Succeeded);
+            Assert.Equal(found, result.Messages.Contains("KRC:/R1/Program/Main.src"));
+        }
+    }
+}
