@@ -79,6 +79,11 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
             throw new NotSupportedException("not allowed on readonly archive file");
         }
 
+        public void Clear()
+        {
+            throw new NotSupportedException("not allowed on readonly archive file");
+        }
+
         /// <summary>
         /// A new list of wrappers on every read; changing it does not change the folder.
         /// </summary>
