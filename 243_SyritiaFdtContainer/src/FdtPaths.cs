@@ -12,5 +12,13 @@ namespace Syritia.Fdt.Container
         {
             get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Fdt", "DeviceDescriptions"); }
         }
+
+        /// <summary>
+        /// The folder of the FDT XML schemas the container gives the DTMs.
+        /// </summary>
+        public static string XmlSchemaPath
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fdt", "XmlSchemas"); }
+        }
     }
 }

@@ -1,11 +1,638 @@
+using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using BelneVel.Dtms.Common.Xml.DTMSystemTagListSchema;
+using BelneVel.Dtms.Common.Xml.FDTUserInformationSchema;
+using Jigfdt.COMInterop;
+using Jigfdt.Fdt100;
+using Syritia.Fdt.Container.XmlWrapper;
 
 namespace Syritia.Fdt.Container
 {
     /// <summary>
-    /// Base of the container component; DTMs reach the component framework through its site.
+    /// The FDT frame application: holds a project's DTMs in a tree (bus masters, their channels, the devices on them),
+    /// creates each DTM as a frame does (Environment, then InitNew or Load of its saved data, then Config), keeps each
+    /// DTM's data with the project and answers the DTMs' calls to the frame. DTMs reach the component framework through its site.
     /// </summary>
-    public class SyritiaFdtContainer : Component
+    public class SyritiaFdtContainer : Component, ISyritiaFdtContainer, IFdtContainer, IDtmEvents
     {
+        private readonly Dictionary<string, DtmProxy> liveDtms = new Dictionary<string, DtmProxy>(StringComparer.OrdinalIgnoreCase);
+        private readonly HashSet<string> lockedDataSets = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        private readonly userLevel userLevel;
+        private readonly bool oemService;
+        private DtmCatalog catalog;
+        private ISite site;
+        private FdtProject project;
+        private bool closing;
+
+        /// <param name="site">The site the DTMs get the framework's services from.</param>
+        /// <param name="userLevel">The FDT user level the DTMs are configured with.</param>
+        /// <param name="oemService">True when the user works as the manufacturer's service.</param>
+        /// <param name="catalog">The installed DTMs.</param>
+        public SyritiaFdtContainer(ISite site, userLevel userLevel, bool oemService, DtmCatalog catalog)
+        {
+            this.site = site;
+            this.userLevel = userLevel;
+            this.oemService = oemService;
+            this.catalog = catalog;
+            this.ShowDtmControls = true;
+        }
+
+        public event EventHandler<CatalogUpdatedEventArgs> CatalogUpdated;
+
+        public event EventHandler<ProjectCreatedEventArgs> ProjectCreated;
+
+        public event EventHandler<ProjectLoadedEventArgs> ProjectLoaded;
+
+        public event EventHandler<ProjectLoadedEventArgs> ProjectLoadedSilent;
+
+        public event EventHandler<ProjectCreatingEventArgs> ProjectCreating;
+
+        public event EventHandler<ProjectSavedEventArgs> ProjectSaved;
+
+        public event EventHandler<ProjectClosingEventArgs> ProjectClosing;
+
+        public event EventHandler<ProjectNodeNameChangedEventsArgs> ProjectNodeNameChanged;
+
+        public event EventHandler<TopologyChangedEventArgs> TopologyChanged;
+
+        public event EventHandler<ParameterChangedEventArgs> ParameterChanged;
+
+        public IDtmCatalog DtmCatalog
+        {
+            get { return this.catalog; }
+        }
+
+        public bool IsWorkInProgress { get; set; }
+
+        public bool ShowDtmControls { get; set; }
+
+        public IProject Project
+        {
+            get { return this.project; }
+        }
+
+        /// <summary>
+        /// The file the project is written to on <see cref="SaveProject"/>; null writes none.
+        /// </summary>
+        public string ProjectPath { get; set; }
+
+        /// <summary>
+        /// The site given at creation; the container is not one of the framework's components.
+        /// </summary>
+        public override ISite Site
+        {
+            get { return this.site; }
+            set { this.site = value; }
+        }
+
+        public bool AddChild(IProjectNode parent, IDtmProxy child)
+        {
+            var node = child as DtmProxy;
+            if (parent == null || node == null || this.project == null)
+            {
+                return false;
+            }
+
+            node.Container = this;
+            if (parent.IsRoot)
+            {
+                this.project.Add(node, true);
+                return true;
+            }
+
+            FdtChannelProxy channel = parent as FdtChannelProxy ?? (parent as DtmProxy)?.ChildList.OfType<FdtChannelProxy>().FirstOrDefault();
+            if (channel == null && parent is DtmProxy owner && this.EnsureIsInitialized(owner))
+            {
+                channel = owner.ChildList.OfType<FdtChannelProxy>().FirstOrDefault();
+            }
+
+            if (channel == null || !this.EnsureIsInitialized((DtmProxy)channel.Parent) || !this.EnsureIsInitialized(node))
+            {
+                return false;
+            }
+
+            var topology = channel.Channel as IFdtChannelSubTopology;
+            if (topology != null && !topology.ValidateAddChild(node.SystemTag))
+            {
+                this.Release(node);
+                return false;
+            }
+
+            channel.ChildList.Add(node);
+            node.SetParent(channel);
+            topology?.OnAddChild(node.SystemTag);
+            this.project.ProjectChanged = true;
+            this.OnTopologyChanged(channel);
+            return true;
+        }
+
+        /// <summary>
+        /// The container hosts no DTM user interface itself, so there is none to close.
+        /// </summary>
+        public void CloseAllUiControls()
+        {
+        }
+
+        public void CloseProject()
+        {
+            if (this.project == null)
+            {
+                return;
+            }
+
+            if (!this.closing)
+            {
+                this.PrepareToCloseProject();
+            }
+
+            foreach (DtmProxy node in this.liveDtms.Values.ToList())
+            {
+                this.Release(node);
+            }
+
+            this.lockedDataSets.Clear();
+            this.project = null;
+            this.ProjectPath = null;
+            this.closing = false;
+        }
+
+        public void PrepareToCloseProject()
+        {
+            this.closing = true;
+            this.ProjectClosing?.Invoke(this, new ProjectClosingEventArgs());
+            this.CloseAllUiControls();
+        }
+
+        public void CreateProject(string projectPath)
+        {
+            this.CloseProject();
+            this.ProjectCreating?.Invoke(this, new ProjectCreatingEventArgs());
+            this.project = new FdtProject(projectPath == null ? "Project" : Path.GetFileNameWithoutExtension(projectPath)) { Container = this };
+            this.ProjectPath = projectPath;
+            this.ProjectCreated?.Invoke(this, new ProjectCreatedEventArgs());
+        }
+
+        public void ForceProjectNodeNameChanged(IProjectNode projectNode)
+        {
+            this.ProjectNodeNameChanged?.Invoke(this, new ProjectNodeNameChangedEventsArgs(projectNode));
+        }
+
+        /// <summary>
+        /// Creates the DTM of the node if it has none yet: as a frame does, the DTM gets its saved data (Load) and its
+        /// environment, or the environment and its device type (InitNew), then the user information (Config), and
+        /// the node gets the DTM's channels. False when the DTM class is not installed or the DTM refuses a step.
+        /// </summary>
+        public bool EnsureIsInitialized(IDtmProxy dtmProxy)
+        {
+            var node = dtmProxy as DtmProxy;
+            if (node == null || node.SystemTag == null || node.IsRoot)
+            {
+                return false;
+            }
+
+            if (node.EncapsulatedObject != null)
+            {
+                return true;
+            }
+
+            node.Container = this;
+            Type type = Type.GetType(node.TypeName, false);
+            if (type == null)
+            {
+                node.Attach(null, DtmState.NotInstalled);
+                return false;
+            }
+
+            object instance = Activator.CreateInstance(type);
+            var dtm = (IDtm)instance;
+            node.Attach(instance, DtmState.OK);
+            this.liveDtms[node.SystemTag] = node;
+            bool initialized;
+            if (node.Data != null)
+            {
+                ((UCOMIPersistStreamInit)instance).Load(new PersistenceContainer(node.Data));
+                initialized = dtm.Environment(node.SystemTag, this);
+            }
+            else
+            {
+                initialized = dtm.Environment(node.SystemTag, this) && dtm.InitNew(node.InitDocument);
+            }
+
+            if (!initialized || !dtm.Config(this.UserInformation()))
+            {
+                this.Release(node);
+                node.Attach(null, DtmState.Error);
+                return false;
+            }
+
+            this.AttachChannels(node, dtm);
+            return true;
+        }
+
+        public IDtmProxy GetDtmProxyBySystemTag(string systemTag)
+        {
+            if (string.IsNullOrEmpty(systemTag))
+            {
+                return null;
+            }
+
+            return Find(this.project, systemTag) ?? (this.liveDtms.TryGetValue(systemTag, out DtmProxy live) ? live : null);
+        }
+
+        /// <summary>
+        /// Takes <paramref name="project"/> (e.g. read from a project file) as the open project; its DTMs are created when used.
+        /// </summary>
+        public void LoadProject(IProject project)
+        {
+            var loaded = project as FdtProject;
+            if (loaded == null)
+            {
+                throw new ArgumentException("The project was not written by an FDT container.", nameof(project));
+            }
+
+            this.CloseProject();
+            this.project = loaded;
+            SetContainer(loaded, this);
+            var args = new ProjectLoadedEventArgs(true);
+            if (this.ShowDtmControls)
+            {
+                this.ProjectLoaded?.Invoke(this, args);
+            }
+            else
+            {
+                this.ProjectLoadedSilent?.Invoke(this, args);
+            }
+        }
+
+        /// <summary>
+        /// Removes the DTM with the devices below it from the project, if its parent channel allows it.
+        /// </summary>
+        public bool RemoveChild(IDtmProxy dtmProxy)
+        {
+            var node = dtmProxy as DtmProxy;
+            if (node == null || node.Parent == null)
+            {
+                return false;
+            }
+
+            if (node.Parent is FdtChannelProxy channel)
+            {
+                var topology = this.EnsureIsInitialized((DtmProxy)channel.Parent) ? channel.Channel as IFdtChannelSubTopology : null;
+                if (topology != null && !topology.ValidateRemoveChild(node.SystemTag))
+                {
+                    return false;
+                }
+
+                channel.ChildList.Remove(node);
+                topology?.OnRemoveChild(node.SystemTag);
+            }
+            else
+            {
+                this.project.Remove(node, true, false);
+            }
+
+            foreach (DtmProxy below in Descendants(node).Prepend(node).Reverse())
+            {
+                if (below.EncapsulatedObject is IDtm dtm)
+                {
+                    dtm.PrepareToDelete();
+                }
+
+                this.Release(below);
+            }
+
+            node.SetParent(null);
+            this.project.ProjectChanged = true;
+            this.OnTopologyChanged(this.project);
+            return true;
+        }
+
+        public void SaveCatalog()
+        {
+            this.catalog.Save();
+        }
+
+        /// <summary>
+        /// Each DTM of the project saves its data into its node; with a project path the project is written there.
+        /// </summary>
+        public void SaveProject()
+        {
+            if (this.project == null)
+            {
+                return;
+            }
+
+            foreach (DtmProxy node in Descendants(this.project))
+            {
+                this.SaveData(node);
+            }
+
+            if (this.ProjectPath != null)
+            {
+                using (Stream stream = File.Create(this.ProjectPath))
+                {
+                    FdtProject.Save(this.project, stream);
+                }
+            }
+
+            this.project.ProjectChanged = false;
+            this.ProjectSaved?.Invoke(this, new ProjectSavedEventArgs());
+        }
+
+        /// <summary>
+        /// Looks for the installed DTMs in the background; <see cref="CatalogUpdated"/> tells when done.
+        /// </summary>
+        public void StartUpdateCatalog()
+        {
+            Task.Run(() => this.UpdateCatalog());
+        }
+
+        /// <summary>
+        /// Looks for the installed DTMs in the program folder.
+        /// </summary>
+        public void UpdateCatalog()
+        {
+            this.catalog.Update(AppDomain.CurrentDomain.BaseDirectory);
+            this.CatalogUpdated?.Invoke(this, new CatalogUpdatedEventArgs(this.catalog.DtmTypes));
+        }
+
+        IDtm IFdtContainer.GetDtmForSystemTag(string systemTag)
+        {
+            return this.GetDtmForSystemTag(systemTag);
+        }
+
+        IDtm IFdtTopology.GetDtmForSystemTag(string systemTag)
+        {
+            return this.GetDtmForSystemTag(systemTag);
+        }
+
+        /// <summary>
+        /// The system tags of the devices on the DTM's channel <paramref name="channelPath"/> (all channels when empty).
+        /// </summary>
+        public string GetChildNodes(string systemTag, string channelPath)
+        {
+            var node = this.GetDtmProxyBySystemTag(systemTag) as DtmProxy;
+            IEnumerable<FdtChannelProxy> channels = node == null ? Enumerable.Empty<FdtChannelProxy>()
+                : node.ChildList.OfType<FdtChannelProxy>().Where(c => string.IsNullOrEmpty(channelPath) || c.Name == channelPath);
+            return new DTMSystemTagListRoot
+            {
+                DtmChildList = new DtmChildList { DtmSystemTagList = TagList(channels.SelectMany(c => c.Children)) }
+            }.ToString();
+        }
+
+        /// <summary>
+        /// The system tag of the DTM whose channel holds the device.
+        /// </summary>
+        public string GetParentNodes(string systemTag)
+        {
+            var node = this.GetDtmProxyBySystemTag(systemTag);
+            IProjectNode parent = (node?.Parent as FdtChannelProxy)?.Parent;
+            var list = new DtmParentList { DtmSystemTagList = TagList(parent == null ? Enumerable.Empty<IProjectNode>() : new[] { parent }) };
+            if (parent != null)
+            {
+                list.DtmPrimaryParentSystemTag = new DtmPrimaryParentSystemTag { systemTag = parent.SystemTag };
+            }
+
+            return new DTMSystemTagListRoot { DtmParentList = list }.ToString();
+        }
+
+        public string GetXmlSchemaPath()
+        {
+            return FdtPaths.XmlSchemaPath;
+        }
+
+        /// <summary>
+        /// One DTM at a time may change a data set.
+        /// </summary>
+        public bool LockDataSet(string systemTag)
+        {
+            return this.lockedDataSets.Add(systemTag);
+        }
+
+        public bool UnlockDataSet(string systemTag)
+        {
+            return this.lockedDataSets.Remove(systemTag);
+        }
+
+        /// <summary>
+        /// The DTM asks to have its data saved: it goes into the DTM's node.
+        /// </summary>
+        public bool SaveRequest(string systemTag)
+        {
+            return this.GetDtmProxyBySystemTag(systemTag) is DtmProxy node && this.SaveData(node);
+        }
+
+        public void OnApplicationClosed(string invokeId)
+        {
+        }
+
+        public void OnErrorMessage(string systemTag, string errorMessage)
+        {
+            Trace.TraceError("DTM {0}: {1}", this.GetDtmProxyBySystemTag(systemTag)?.Name ?? systemTag, errorMessage);
+        }
+
+        public void OnFunctionChanged(string systemTag)
+        {
+        }
+
+        public void OnInvokedFunctionFinished(string invokeId, bool success)
+        {
+        }
+
+        public void OnOnlineStateChanged(string systemTag, bool onlineState)
+        {
+        }
+
+        public void OnParameterChanged(string systemTag)
+        {
+            if (this.project != null)
+            {
+                this.project.ProjectChanged = true;
+            }
+
+            this.ParameterChanged?.Invoke(this, new ParameterChangedEventArgs());
+        }
+
+        public void OnPreparedToRelease(string systemTag)
+        {
+        }
+
+        public void OnPreparedToReleaseCommunication(string systemTag)
+        {
+        }
+
+        public void OnScanResponse(string invokeId, string response)
+        {
+        }
+
+        public void OnStateChanged(string systemTag, string dtmState)
+        {
+        }
+
+        /// <summary>
+        /// The initialised DTM of <paramref name="node"/> saves its data into the node; false when it has no DTM.
+        /// </summary>
+        internal bool SaveData(DtmProxy node)
+        {
+            if (!(node.EncapsulatedObject is UCOMIPersistStreamInit persist))
+            {
+                return false;
+            }
+
+            var stream = new PersistenceContainer();
+            persist.Save(stream, true);
+            node.Data = stream.ToArray();
+            return true;
+        }
+
+        internal void OnNodeNameChanged(IProjectNode node)
+        {
+            if (this.project != null)
+            {
+                this.project.ProjectChanged = true;
+            }
+
+            this.ForceProjectNodeNameChanged(node);
+        }
+
+        internal void OnTopologyChanged(IProjectNode node)
+        {
+            this.TopologyChanged?.Invoke(this, new TopologyChangedEventArgs(node));
+        }
+
+        protected override object GetService(Type service)
+        {
+            return this.site?.GetService(service);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                this.CloseProject();
+            }
+
+            base.Dispose(disposing);
+        }
+
+        private IDtm GetDtmForSystemTag(string systemTag)
+        {
+            var node = this.GetDtmProxyBySystemTag(systemTag);
+            return node != null && this.EnsureIsInitialized(node) ? (IDtm)node.EncapsulatedObject : null;
+        }
+
+        private string UserInformation()
+        {
+            return new FDTUserInformationRoot
+            {
+                FDTUserInformation = new FDTUserInformation
+                {
+                    projectName = this.project?.Name ?? string.Empty,
+                    userName = Environment.UserName,
+                    userLevel = this.userLevel,
+                    oemService = this.oemService,
+                    oemServiceSpecified = true
+                }
+            }.ToString();
+        }
+
+        /// <summary>
+        /// The DTM's channels: a channel that takes devices becomes a child node (kept from the saved project when
+        /// its path is there), a process data channel a signal of the DTM.
+        /// </summary>
+        private void AttachChannels(DtmProxy node, IDtm dtm)
+        {
+            var signals = new List<IDtmSignal>();
+            IFdtChannelCollection channels = (dtm as IDtmChannel)?.GetChannels();
+            System.Collections.IEnumerator enumerator = channels?.GetEnumerator();
+            while (enumerator != null && enumerator.MoveNext())
+            {
+                var channel = (IFdtChannel)enumerator.Current;
+                string path = channel.GetChannelPath();
+                if (!(channel is IFdtChannelSubTopology))
+                {
+                    signals.Add(new DtmSignal(path, node));
+                    continue;
+                }
+
+                FdtChannelProxy proxy = node.ChildList.OfType<FdtChannelProxy>().FirstOrDefault(c => c.Name == path);
+                if (proxy == null)
+                {
+                    proxy = new FdtChannelProxy(path, node);
+                    node.ChildList.Add(proxy);
+                }
+
+                proxy.Channel = channel;
+            }
+
+            node.SetSignals(signals);
+        }
+
+        private void Release(DtmProxy node)
+        {
+            if (node.EncapsulatedObject is IDtm dtm)
+            {
+                dtm.PrepareToRelease();
+            }
+
+            node.Attach(null, node.DtmState);
+            foreach (FdtChannelProxy channel in node.ChildList.OfType<FdtChannelProxy>())
+            {
+                channel.Channel = null;
+            }
+
+            if (node.SystemTag != null)
+            {
+                this.liveDtms.Remove(node.SystemTag);
+                this.lockedDataSets.Remove(node.SystemTag);
+            }
+        }
+
+        private static DtmSystemTagList TagList(IEnumerable<IProjectNode> nodes)
+        {
+            return new DtmSystemTagList { DtmSystemTag = nodes.Select(n => new DtmSystemTag { systemTag = n.SystemTag }).ToArray() };
+        }
+
+        private static IDtmProxy Find(IProjectNode node, string systemTag)
+        {
+            return node == null ? null : Descendants(node).FirstOrDefault(d => string.Equals(d.SystemTag, systemTag, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// The DTM nodes below <paramref name="node"/>, parents before their devices.
+        /// </summary>
+        private static IEnumerable<DtmProxy> Descendants(IProjectNode node)
+        {
+            foreach (IProjectNode child in node.Children)
+            {
+                if (child is DtmProxy dtmNode)
+                {
+                    yield return dtmNode;
+                }
+
+                foreach (DtmProxy below in Descendants(child))
+                {
+                    yield return below;
+                }
+            }
+        }
+
+        private static void SetContainer(IProjectNode node, SyritiaFdtContainer container)
+        {
+            if (node is DtmProxy dtmNode)
+            {
+                dtmNode.Container = container;
+            }
+
+            foreach (IProjectNode child in node.Children)
+            {
+                SetContainer(child, container);
+            }
+        }
     }
 }

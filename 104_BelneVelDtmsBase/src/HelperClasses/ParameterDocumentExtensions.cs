@@ -8,7 +8,7 @@ namespace BelneVel.Dtms.Base.HelperClasses
     /// <summary>
     /// Converts DTM variable values to and from the FDT variant of the parameter document.
     /// Numbers are written as number data, times as time data, byte arrays as binary data and
-    /// everything else (strings, enums, ...) as invariant text.
+    /// everything else (strings, enums, IP addresses ...) as invariant text.
     /// </summary>
     internal static class ParameterDocumentExtensions
     {
@@ -61,7 +61,11 @@ namespace BelneVel.Dtms.Base.HelperClasses
             var text = value.StringData?.@string;
             if (target == typeof(string) || text == null)
                 return text;
-            return TypeDescriptor.GetConverter(target).ConvertFromInvariantString(text);
+            // Types without a text converter (IPAddress) are read back with their Parse method,
+            // the inverse of the ToString the writing side falls back to.
+            TypeConverter converter = TypeDescriptor.GetConverter(target);
+            var parse = converter.CanConvertFrom(typeof(string)) ? null : target.GetMethod("Parse", new[] { typeof(string) });
+            return parse != null ? parse.Invoke(null, new object[] { text }) : converter.ConvertFromInvariantString(text);
         }
     }
 }

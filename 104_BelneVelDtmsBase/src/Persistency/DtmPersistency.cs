@@ -10,12 +10,15 @@ using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Common;
 using BelneVel.Dtms.Common.Xml;
+using BelneVel.Dtms.Base.HelperClasses;
+using BelneVel.Dtms.Common.Xml.DTMInitSchema;
 using BelneVel.Dtms.Common.Xml.DTMParameterSchema;
 
 namespace BelneVel.Dtms.Base.Persistency
 {
     /// <summary>
-    /// Writes a DTM to a stream and reads it back: the parameter document, then the properties
+    /// Writes a DTM to a stream and reads it back: the device type it was initialised with, the
+    /// parameter document, then the properties
     /// marked with <see cref="DtmPersistencyAttribute"/> of the DTM and of each of its channels,
     /// each value behind a <see cref="PropertyType"/> tag.
     /// </summary>
@@ -27,6 +30,7 @@ namespace BelneVel.Dtms.Base.Persistency
         {
             var writer = new BinaryWriter(stream);
             writer.Write(Version);
+            writer.Write(dtm.DeviceDescription == null ? string.Empty : new DTMInitRoot { fdt_DtmDeviceType = dtm.DeviceDescription.ToDtmDeviceType(dtm) }.ToString());
             writer.Write(dtm.Parameters == null ? string.Empty : SerializerHelper.ToString(dtm.Parameters));
             var objects = new List<object> { dtm };
             objects.AddRange(dtm.Channels.Cast<object>());
@@ -53,10 +57,15 @@ namespace BelneVel.Dtms.Base.Persistency
             {
                 if (reader.ReadInt32() != Version)
                     return LoadError.InvalidVersion;
+                string deviceType = reader.ReadString();
                 string parameters = reader.ReadString();
                 collector?.SetParameter(parameters);
                 if (dtm == null)
                     return LoadError.None;
+                // The device type comes first: it gives the DTM its device description and
+                // channels, whose properties follow.
+                if (deviceType.Length > 0 && !dtm.Initialize(DTMInitRoot.Parse(deviceType).fdt_DtmDeviceType))
+                    return LoadError.DataCorrupt;
                 if (parameters.Length > 0)
                     dtm.Parameters = DTMParameterRoot.Parse(parameters);
                 var objects = new List<object> { dtm };

@@ -1,0 +1,113 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization.Formatters;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Xml.Linq;
+
+namespace Syritia.Fdt.Container
+{
+    /// <summary>
+    /// The FDT project: the root node, whose children are the top-level DTMs (the bus masters). It is stored as a
+    /// whole with the binary formatter, each DTM with the data it saved.
+    /// </summary>
+    [Serializable]
+    public class FdtProject : DtmProxy, IProject
+    {
+        public FdtProject(string name)
+            : base(name)
+        {
+            this.Date = DateTime.Now.ToString("s", CultureInfo.InvariantCulture);
+            this.Version = "1.0";
+        }
+
+        public string Date { get; set; }
+
+        public bool IsUniqueNames
+        {
+            get { return !string.IsNullOrEmpty(this.UniqueNamesPattern); }
+        }
+
+        public bool ProjectChanged { get; set; }
+
+        public string UniqueNamesPattern { get; set; }
+
+        public new string Version { get; set; }
+
+        public override bool IsRoot
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// Reads a project written by <see cref="Save"/>.
+        /// </summary>
+        /// <exception cref="System.Runtime.Serialization.SerializationException">The stream holds no project.</exception>
+        public static IProject Load(Stream stream)
+        {
+            return (IProject)CreateFormatter().Deserialize(stream);
+        }
+
+        /// <summary>
+        /// Writes the project with the data its DTMs saved last.
+        /// </summary>
+        public static void Save(IProject project, Stream stream)
+        {
+            CreateFormatter().Serialize(stream, project);
+        }
+
+        /// <summary>
+        /// The project's own data, as the project has no DTM.
+        /// </summary>
+        public override string GetParametersAsString()
+        {
+            return new XElement("FdtProject", new XAttribute("name", this.Name ?? string.Empty), new XAttribute("version", this.Version ?? string.Empty),
+                new XAttribute("date", this.Date ?? string.Empty), new XAttribute("notes", this.Notes ?? string.Empty)).ToString();
+        }
+
+        public void Add(IDtmProxy dtmProxy, bool notify)
+        {
+            var node = (DtmProxy)dtmProxy;
+            node.SetParent(this);
+            this.ChildList.Add(node);
+            this.ProjectChanged = true;
+            if (notify)
+            {
+                this.Container?.OnTopologyChanged(this);
+            }
+        }
+
+        public void Remove(IProjectNode projectNode, bool withChildren, bool notify)
+        {
+            var node = (DtmProxy)projectNode;
+            this.ChildList.Remove(node);
+            if (!withChildren)
+            {
+                // The devices below move up to the project.
+                foreach (FdtChannelProxy channel in node.ChildList.OfType<FdtChannelProxy>())
+                {
+                    foreach (DtmProxy child in channel.ChildList.Cast<DtmProxy>())
+                    {
+                        this.ChildList.Add(child);
+                        child.SetParent(this);
+                    }
+
+                    channel.ChildList.Clear();
+                }
+            }
+
+            node.SetParent(null);
+            this.ProjectChanged = true;
+            if (notify)
+            {
+                this.Container?.OnTopologyChanged(this);
+            }
+        }
+
+        private static BinaryFormatter CreateFormatter()
+        {
+            return new BinaryFormatter { AssemblyFormat = FormatterAssemblyStyle.Simple };
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace Syritia.Fdt.Container.XmlWrapper
+{
+    /// <summary>
+    /// The manufacturer and type id of a device type.
+    /// </summary>
+    [Serializable]
+    public class DeviceIdentification : IDeviceIdentification
+    {
+        public DeviceIdentification(string manufacturerId, string typeId)
+        {
+            this.IdManufacturer = new IdentificationValue(manufacturerId);
+            this.IdTypeID = new IdentificationValue(typeId);
+        }
+
+        public IIdentificationValue IdManufacturer { get; }
+
+        public IIdentificationValue IdTypeID { get; }
+    }
+}
