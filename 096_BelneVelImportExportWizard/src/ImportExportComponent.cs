@@ -32,6 +32,14 @@ namespace BelneVel.ImportExportWizard
 
         #region Properties
 
+        /// <summary>
+        /// The command that shows the wizard.
+        /// </summary>
+        public override System.Collections.IEnumerable Commands
+        {
+            get { return new Command[] { new GlobalSyritiaCommand("ImportExport.DisplayWizard", DisplayWizard) }; }
+        }
+
         public static IAtomsServices AtomsServices { get; internal set; }
 
         public static IUIFramework2 UIFramework { get; internal set; }

@@ -1,6 +1,5 @@
 using Syritia.Components;
 using Syritia.UIFramework;
-using BelneVel.AtomsServices.Component;
 using BelneVel.CoreUtil;
 using BelneVel.WorkVisualCommonUI;
 

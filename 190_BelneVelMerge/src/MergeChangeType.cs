@@ -44,6 +44,16 @@ namespace BelneVel.Merge
 
         SpecialMMData = 7,
 
-        Offline = 8
+        Offline = 8,
+
+        // Used by the symbol table merge (BelneVel.SymbolTable).
+
+        NoChanges = None,
+
+        Modified = Different,
+
+        Added = NoSource,
+
+        Deleted = NoTarget
     }
 }

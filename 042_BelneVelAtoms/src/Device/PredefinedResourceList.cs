@@ -32,6 +32,7 @@ namespace BelneVel.Atoms.Device
         BinaryOutputResourceList = BinaryOutputs,
         ProcessParameterResourceList = ProcessParameters,
         DigitalIo = DigitalInputs,
+        DigitalIOs = DigitalInputs,
         DigitalInputList = DigitalInputs,
         DigitalOutputList = DigitalOutputs,
         AnalogInputList = AnalogInputs,

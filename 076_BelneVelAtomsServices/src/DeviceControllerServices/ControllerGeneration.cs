@@ -27,6 +27,8 @@ namespace BelneVel.AtomsServices.DeviceControllerServices
 		// Names used by the MadaConfiguration code.
 		Unknown = Undefined,
 		KRC5 = Krc5,
+		// Name used by the import/export wizard.
+		KRC4 = Krc4,
 		KRC1 = 3,
 		KRC2 = 4,
 		KRC5_Mini = 5,

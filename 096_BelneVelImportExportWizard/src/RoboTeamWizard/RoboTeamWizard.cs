@@ -12,8 +12,6 @@ using BelneVel.Atoms.Device;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.ImportExportWizard.RoboTeamWizard.Model;
 using BelneVel.Interfaces.ImportExportWizard;
-using BelneVel.Interfaces.ObjectStore.ModelExtensions;
-using BelneVel.Interfaces.ProjectConfiguration.ProjectConfigurationObjectStore.ModelExtensions;
 using BelneVel.MadaConfiguration;
 using BelneVel.MadaConfiguration.Interfaces;
 using Control = System.Windows.Forms.Control;

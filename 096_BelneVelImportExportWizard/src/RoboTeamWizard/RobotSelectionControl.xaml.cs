@@ -2,6 +2,7 @@ using System.Windows;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.CatalogServices;
 using BelneVel.ImportExportWizard.RoboTeamWizard.Model;
+using Visibility = System.Windows.Visibility;
 
 namespace BelneVel.ImportExportWizard.RoboTeamWizard
 {

@@ -10,7 +10,7 @@ namespace BelneVel.MadaConfiguration.Interfaces
     /// <summary>
     /// Describes the MADA catalog structure and provides the needed handling for accessing .XMLU files
     /// </summary>
-    public interface IMachinesCatalogHandler : IDisposable
+    public interface IMachinesCatalogHandler : IDisposable, IMachineCatalog
     {
         /// <summary>
         /// The format tells which catalog layout is being read.

@@ -22,6 +22,9 @@ namespace BelneVel.MadaConfiguration.Interfaces
 		// Name used by the other-version callers (Landalia.Projector.Actions): no exact-match restriction.
 		None = InlcludeCompatible,
 
+		// Name used by the import/export wizard: the user may select a different, compatible machine.
+		UserSelection = InlcludeCompatible,
+
 		// Names used by the TreeViews code.
 		DefaultOnly = 2,
 		LatestFirmwarePreferred = 3,

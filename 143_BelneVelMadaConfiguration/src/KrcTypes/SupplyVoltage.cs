@@ -24,6 +24,9 @@ namespace BelneVel.MadaConfiguration.KrcTypes
 		SV480 = +80,
 
 		// Name used by the TreeViews code.
-		NotSet = Undefined
+		NotSet = Undefined,
+
+		// Name used by the import/export wizard.
+		NotDefined = Undefined
 	}
 }

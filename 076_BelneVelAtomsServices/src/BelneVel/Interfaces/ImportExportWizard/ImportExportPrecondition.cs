@@ -76,6 +76,34 @@ namespace BelneVel.Interfaces.ImportExportWizard
 
         ControllerImportIntoProject,
 
-        ControllerImportIntoCatalog
+        ControllerImportIntoCatalog,
+
+        /// <summary>
+        /// The filter is offered on the start page of the wizard; no precondition of its own.
+        /// </summary>
+        StartPage,
+
+        /// <summary>
+        /// The filter creates something new (e.g. a RoboTeam project); no precondition of its own.
+        /// </summary>
+        New,
+
+        // Names used by the import/export wizard (BelneVel.ImportExportWizard).
+
+        ActiveDeviceControllerSet = DeviceControllerSetActive,
+
+        ActiveDeviceControllerSetAndKinemaricsMachineAvailable = DeviceControllerSetActiveAndKinematicMachineAvailable,
+
+        ProjectHasDeviceControllerAndIsActiveDeviceControllerNotSet = HasDeviceControllerAndIsNotActive,
+
+        /// <summary>
+        /// A project is open and no device controller is active.
+        /// </summary>
+        ProjectOpenOrActiveDeviceControllerSet = NoActiveDeviceController,
+
+        /// <summary>
+        /// The project's cell is needed: a project is open.
+        /// </summary>
+        Cell = ProjectOpen
     }
 }
