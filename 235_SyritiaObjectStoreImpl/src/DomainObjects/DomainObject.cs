@@ -17,7 +17,7 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 	/// dynamic (virtual) properties.
 	/// </summary>
 	[Serializable]
-	public abstract class DomainObject : AutomationComposite, IDomainObject, IPersistentObject
+	public abstract class DomainObject : AutomationComposite, IDomainObject, IPersistentObject, IComposite
 	{
 		private const string VirtualPropertyPrefix = "~";
 		private Dictionary<string, object> virtualProperties = new Dictionary<string, object>();
@@ -55,6 +55,108 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 		}
 
 		IDomainObject IDomainObject.Parent => this.Parent as IDomainObject;
+
+		/// <summary>Raised when a child is added to or removed from one of the object's compositions.</summary>
+		event System.ComponentModel.ListChangedEventHandler IComposite.ListChanged
+		{
+			add
+			{
+				foreach (var composition in this.Compositions)
+				{
+					this.ListChangedHandlers.TryGetValue(composition.Key, out var handler);
+					this.ListChangedHandlers[composition.Key] = handler + value;
+				}
+			}
+
+			remove
+			{
+				foreach (var composition in this.Compositions)
+				{
+					if (this.ListChangedHandlers.TryGetValue(composition.Key, out var handler))
+					{
+						this.ListChangedHandlers[composition.Key] = handler - value;
+					}
+				}
+			}
+		}
+
+		IComposite IObject.Parent => this.Parent as IComposite;
+
+		long IObject.Id => this.Id;
+
+		IRoot IObject.Root => this.RootObject as IRoot;
+
+		/// <summary>The names from the root down to this object, separated by '/'.</summary>
+		string IObject.Path => this.Parent is IObject parent ? parent.Path + "/" + this.Name : this.Name;
+
+		/// <summary>The dynamic properties of the object.</summary>
+		IList<IProperty> IObject.Properties => this.virtualProperties.Keys.Select(name => (IProperty)new VirtualProperty(this, name)).ToList();
+
+		/// <summary>The child objects of all compositions, then the dynamic properties.</summary>
+		IList<IObject> IComposite.Children => this.ChildObjects.OfType<IObject>().Concat(((IObject)this).Properties.OfType<IObject>()).ToList();
+
+		int IComposite.Count => ((IComposite)this).Children.Count;
+
+		/// <summary>A child object or a dynamic property of that name.</summary>
+		IObject IComposite.this[string name] => ((IComposite)this).Children.FirstOrDefault(o => o.Name == name);
+
+		IEnumerator<IObject> IEnumerable<IObject>.GetEnumerator() => ((IComposite)this).Children.GetEnumerator();
+
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => ((IComposite)this).Children.GetEnumerator();
+
+		bool IObject.IsDescendant(IObject ancestor) => ancestor is AutomationObject automationObject && this.IsDescendantOf(automationObject);
+
+		/// <summary>The objects whose associations refer to this object.</summary>
+		IList<IObject> IObject.GetCustomers() => this.FindConsumers(null).OfType<IObject>().ToList();
+
+		IList<IObject> IObject.GetCustomers(Type type) => this.FindConsumers(null).OfType<IObject>().Where(type.IsInstanceOfType).ToList();
+
+		bool IComposite.Contains(string name) => ((IComposite)this)[name] != null;
+
+		/// <summary>Adds the child to the composition it belongs to (its composition name).</summary>
+		IObject IComposite.Add(IObject child)
+		{
+			this.Add((AutomationObject)child);
+			return child;
+		}
+
+		void IComposite.Insert(int index, IObject child)
+		{
+			var automationObject = (AutomationObject)child;
+			this.AttachChild(automationObject.CompositionName, automationObject, index, true);
+		}
+
+		void IComposite.Remove(IObject child) => this.DetachChild((AutomationObject)child);
+
+		bool IComposite.HasChildren() => ((IComposite)this).Count > 0;
+
+		int IComposite.IndexOf(IObject child) => ((IComposite)this).Children.IndexOf(child);
+
+		private bool IsRootReadOnly => (this.RootObject as IRoot)?.ReadOnly ?? false;
+
+		bool IComposite.CanAdd(Type type, string compositionName) => !this.IsRootReadOnly;
+
+		bool IComposite.CanRemove(IObject child, string compositionName) => !this.IsRootReadOnly && ((IComposite)this).IndexOf(child) >= 0;
+
+		/// <summary>An object can move to a writable composite that is neither the object itself nor below it.</summary>
+		bool IComposite.CanMove(IObject child, IComposite newParent, int index, string compositionName)
+		{
+			return ((IComposite)this).CanRemove(child, compositionName) && !newParent.Root.ReadOnly && newParent != child && !newParent.IsDescendant(child);
+		}
+
+		void IComposite.Move(IObject child, IComposite newParent, int index)
+		{
+			var automationObject = (AutomationObject)child;
+			((AutomationComposite)newParent).AttachChild(automationObject.CompositionName, automationObject, index, true);
+		}
+
+		IEnumerable<T> IComposite.GetChildren<T>() => ((IComposite)this).Children.OfType<T>();
+
+		T IComposite.GetFirstChild<T>() => ((IComposite)this).Children.OfType<T>().FirstOrDefault();
+
+		IEnumerable<T> IComposite.Select<T>() => ((IComposite)this).Select<T>(true);
+
+		IEnumerable<T> IComposite.Select<T>(bool recursive) => recursive ? this.SelfAndDescendants().Skip(1).OfType<T>() : ((IComposite)this).GetChildren<T>();
 
 		string IPersistentObject.TypeInfo => this.GetType().AssemblyQualifiedName;
 
@@ -272,7 +374,8 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 			return References(candidate).Any(r => r.Value == target && (associationName == null || r.Key == associationName));
 		}
 
-		private sealed class VirtualProperty : IProperty
+		/// <summary>A dynamic property; as a store object it is a child of its owner.</summary>
+		private sealed class VirtualProperty : IProperty, IObject
 		{
 			private readonly DomainObject owner;
 
@@ -295,6 +398,34 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 				get { return this.owner.GetVirtualProperty<object>(this.Name); }
 				set { this.owner.SetVirtualProperty(this.Name, value); }
 			}
+
+			event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged
+			{
+				add { this.owner.PropertyChanged += value; }
+				remove { this.owner.PropertyChanged -= value; }
+			}
+
+			long IObject.Id => 0;
+
+			IComposite IObject.Parent => this.owner;
+
+			IRoot IObject.Root => ((IObject)this.owner).Root;
+
+			Type IObject.InterfaceType => typeof(IProperty);
+
+			bool IObject.IsCatalogObject => this.owner.IsCatalogObject;
+
+			string IObject.Path => ((IObject)this.owner).Path + "/" + this.Name;
+
+			IList<IProperty> IObject.Properties => new List<IProperty>();
+
+			public void Remove() => this.owner.DeleteProperty(this.Name);
+
+			bool IObject.IsDescendant(IObject ancestor) => ancestor == this.owner || ((IObject)this.owner).IsDescendant(ancestor);
+
+			IList<IObject> IObject.GetCustomers() => new List<IObject>();
+
+			IList<IObject> IObject.GetCustomers(Type type) => new List<IObject>();
 		}
 	}
 }
