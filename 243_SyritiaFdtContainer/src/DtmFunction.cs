@@ -3,13 +3,19 @@ namespace Syritia.Fdt.Container
     /// <summary>
     /// A function a DTM offers, with the id the DTM invokes it by.
     /// </summary>
-    public class DtmFunction : IDtmFunction
+    public class DtmFunction : IDtmStandardFunction
     {
-        public DtmFunction(string name, int functionId)
+        public DtmFunction(string name, int functionId, ApplicationID applicationId = ApplicationID.DlgFull)
         {
             this.Name = name;
             this.FunctionId = functionId;
+            this.ApplicationId = applicationId;
         }
+
+        /// <summary>
+        /// The standard application the function serves.
+        /// </summary>
+        public ApplicationID ApplicationId { get; }
 
         public string Name { get; }
 

@@ -20,7 +20,7 @@ namespace Syritia.Fdt.Container
         /// <summary>
         /// The DTM's standard function for the application, or null when the DTM offers none.
         /// </summary>
-        public IDtmFunction GetStandardFunction(ApplicationID applicationId)
+        public IDtmStandardFunction GetStandardFunction(ApplicationID applicationId)
         {
             string document = this.dtm.GetFunctions("offline");
             if (string.IsNullOrEmpty(document))
@@ -31,13 +31,13 @@ namespace Syritia.Fdt.Container
             Functions functions = DTMFunctionsRoot.Parse(document).Functions;
             StandardFunction standardFunction = functions?.StandardFunction?.FirstOrDefault(
                 f => f.appId_ApplicationId != null && f.appId_ApplicationId.applicationId == ToApplicationId(applicationId));
-            return standardFunction == null ? null : new DtmFunction(standardFunction.fdt_name, standardFunction.functionId);
+            return standardFunction == null ? null : new DtmFunction(standardFunction.fdt_name, standardFunction.functionId, applicationId);
         }
 
         private static applicationId ToApplicationId(ApplicationID id)
         {
-            // DlgFull (the only one) is the DTM's full configuration dialog.
-            return applicationId.Configuration;
+            // DlgFull is the DTM's full configuration dialog, SettingsApp its offline parameterization.
+            return id == ApplicationID.SettingsApp ? applicationId.fdtOfflineParameterize : applicationId.Configuration;
         }
     }
 }

@@ -204,6 +204,11 @@ namespace Syritia.Fdt.Container
             get { return false; }
         }
 
+        /// <summary>
+        /// Whether the DTM type comes from the user's own catalog rather than an installed one.
+        /// </summary>
+        public bool IsUserCatalogObject { get; set; }
+
         public bool IsNodeExpanded
         {
             get { return this.isNodeExpanded; }

@@ -44,6 +44,10 @@ namespace Syritia.Fdt.Container
 
         public event EventHandler<CatalogUpdatedEventArgs> CatalogUpdated;
 
+        public event EventHandler<CatalogChangedEventArgs> CatalogChanged;
+
+        public event EventHandler<ProjectClosedEventArgs> ProjectClosed;
+
         public event EventHandler<ProjectCreatedEventArgs> ProjectCreated;
 
         public event EventHandler<ProjectLoadedEventArgs> ProjectLoaded;
@@ -159,6 +163,7 @@ namespace Syritia.Fdt.Container
             this.project = null;
             this.ProjectPath = null;
             this.closing = false;
+            this.ProjectClosed?.Invoke(this, new ProjectClosedEventArgs());
         }
 
         public void PrepareToCloseProject()
@@ -359,6 +364,7 @@ namespace Syritia.Fdt.Container
         {
             this.catalog.Update(AppDomain.CurrentDomain.BaseDirectory);
             this.CatalogUpdated?.Invoke(this, new CatalogUpdatedEventArgs(this.catalog.DtmTypes));
+            this.CatalogChanged?.Invoke(this, new CatalogChangedEventArgs());
         }
 
         IDtm IFdtContainer.GetDtmForSystemTag(string systemTag)
