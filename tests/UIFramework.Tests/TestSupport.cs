@@ -75,8 +75,8 @@ namespace UIFramework.Tests
         public const string ProgramConfig = "../../../../066_ProjectGenerator/ProjectGeneratorConsole.exe.config";
 
         /// <summary>
-        /// The shipped configuration of the console program with its two components that cannot be built here
-        /// (project generator library and program) replaced by the given components.
+        /// The shipped configuration of the console program with the UI framework alone: its other components (the
+        /// project generator and the services it asks for) replaced by the given components.
         /// </summary>
         public static string FromProgramConfig(string uiType, params string[] components)
         {
@@ -97,7 +97,7 @@ namespace UIFramework.Tests
             }
 
             text = Regex.Replace(text, "<Component Name=\"UIFramework\" Type=\"[^\"]*\"", "<Component Name=\"UIFramework\" Type=\"" + uiType + "\"");
-            text = Regex.Replace(text, "\\s*<Component Name=\"(ProjectGeneratorComponent|GeneratorEnvironment)\"[^>]*/>", string.Empty);
+            text = Regex.Replace(text, "\\s*<Component Name=\"(?!UIFramework\"|ProjectGeneratorApp\")[^\"]*\"[^>]*/>", string.Empty);
             string list = string.Empty;
             foreach (string component in components)
             {
