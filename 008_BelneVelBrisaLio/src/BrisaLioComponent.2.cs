@@ -24,6 +24,8 @@ using BelneVel.AFApplicationCore.OptionHandling;
 using BelneVel.AFApplicationCore.OptionHandling.DataContracts;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices;
+using CatalogServices = BelneVel.AtomsServices.CatalogServices;
+using OptionPackageEventsImplementation = BelneVel.DeploymentPackage.OptionPackage.Common.OptionPackageEventsImplementation;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.AtomsServices.Interfaces.FileDelete;
 using BelneVel.AtomsServices.Interfaces.FileManipulation;

@@ -197,7 +197,7 @@ namespace BelneVel.BrisaLio
 
       foreach (InstallationExtensionError extensionError in ExtensionManager.ExtensionInstallationErrors)
       {
-        this.LogExtensionInstallationError(extensionError);
+        LogExtensionInstallationError(extensionError);
       }
 
       this.InstallExtensionsAfterRestart();

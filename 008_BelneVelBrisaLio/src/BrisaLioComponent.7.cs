@@ -57,7 +57,7 @@ namespace BelneVel.BrisaLio
                 if (!File.Exists(ObjectStore.Solution.ConnectionString) && !Directory.Exists(ObjectStore.Solution.ConnectionString))
                 {
                     // File was renamed or deleted by the file system
-                    this.LogError("ErrorSavingProjectFileNotExist", ObjectStore.Solution.ConnectionString);
+                    LogError("ErrorSavingProjectFileNotExist", ObjectStore.Solution.ConnectionString);
                     // The solution is closed here and false is returned straight away, so
                     // ForceSolutionClose below does not run on this path.
                     ObjectStore.Solution.Close();

@@ -537,6 +537,17 @@ namespace BelneVel.Contracts
       return ToSystemVersion(this);
     }
 
+    /// <summary>
+    /// Returns the <see cref="System.Version"/> of this version with every undefined field set to 0, so that
+    /// "1.2" and "1.2.0.0" compare equal.
+    /// </summary>
+    /// <returns>a new system version</returns>
+    public System.Version NormalizeVersion()
+    {
+      System.Version version = ToSystemVersion(this);
+      return new System.Version(version.Major, Math.Max(version.Minor, 0), Math.Max(version.Build, 0), Math.Max(version.Revision, 0));
+    }
+
     #region IEquatable
     /// <summary>
     /// Compares the argument against this version instance.

@@ -79,6 +79,10 @@ namespace BelneVel.AtomsServices
             DeviceId,
             LeaseTime,
             CreatorVersion,
+            VkrcLeaseTime,
+            RobotType,
+            ControllerId,
+            ProgramVersion,
         }
 
         #endregion

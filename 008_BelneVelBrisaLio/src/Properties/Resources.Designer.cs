@@ -2473,6 +2473,15 @@ namespace BelneVel.BrisaLio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to &apos;{0}&apos; changes the active controller. The project is saved and the active controller reset. Continue?.
+        /// </summary>
+        public static string SaveAndResetActiveControllerQuestion {
+            get {
+                return ResourceManager.GetString("SaveAndResetActiveControllerQuestion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Would you like to save the project &apos;{0}&apos;?.
         /// </summary>
         public static string QuestionSaveProject {

@@ -13,7 +13,11 @@ namespace BelneVel.AtomsServices.Interfaces
         NotSupported,
         SolutionNewerThanApplication,
         Succeeded = Success,
-        Failed = Error
+        Failed = Error,
+        Successful = Success,
+        SolutionInFutureVersion = SolutionNewerThanApplication,
+        UnsupportedUpdateVersion = NotSupported,
+        None = 5
     }
 
     /// <summary>

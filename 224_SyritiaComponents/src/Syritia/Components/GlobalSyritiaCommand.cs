@@ -26,6 +26,8 @@ namespace Syritia.Components
         {
         }
 
+        // A state method given as an overloaded method group matches both state delegates; the plain one is taken.
+        [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
         public GlobalSyritiaCommand(string originalName, ExecuteCommandMethod executeMethod, CommandStateMethod stateMethod)
             : this(originalName, Wrap(executeMethod), Wrap(stateMethod))
         {
@@ -36,6 +38,8 @@ namespace Syritia.Components
         {
         }
 
+        // A state method given as an overloaded method group matches both state delegates; the plain one is taken.
+        [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
         public GlobalSyritiaCommand(string originalName, ExecuteCommandMethodWithParams executeMethodWithParams, CommandStateMethod stateMethod)
             : this(originalName, executeMethodWithParams, Wrap(stateMethod))
         {
