@@ -54,7 +54,8 @@ def string_field(data, number):
 # added to a copy of those descriptors for generation only; those of the files here are in the files. A value's proto
 # name is ENUM_NAME_ + its C# name in upper case with underscores; the C# name is written as given.
 extra_values = {
-    'A4Parallel': ['SpecialKinematik', 'A4ParallelActive', 'A4ParallelInactive'],
+    'A4Parallel': ['SpecialKinematik', 'A4ParallelActive', 'A4ParallelInactive', '_90gegeneinander', '_180gegeneinander',
+                   '_270gegeneinander'],
     'ControlParameter': ['Unspecified', 'None', 'SafetyData'],
     'KinematicClass': ['NONE_X'],
     'IndividualMames': ['None2'],
@@ -75,6 +76,11 @@ extra_values = {
     'FirmwareType': ['WSCT'],
     'SupplyVoltage': ['OED'],
 }
+
+# Second C# names of values, as 144's machine data reader spells them: written after the enum's last value.
+aliases = {'KinematicClass': {'Untersetzung': 'Delta'},
+           'BoxMode': {'InsideWithStop': 'InsideStop', 'OutsideWithStop': 'OutsideStop', 'TcpInsideWithStop': 'TcpInsideStop',
+                       'TcpOutsideWithStop': 'TcpOutsideStop'}}
 
 
 def shouty(name):
@@ -153,6 +159,13 @@ controller_types = {'Krc4Default': 'KRC4Default', 'Krc4Extended': 'KRC4Extended'
 csharp_names = {'%s_%s' % (shouty(enum), shouty(value)): value for enum, values in extra_values.items() for value in values}
 rename = lambda text: re.sub(r'(\[pbr::OriginalName\("(\w+)"\)\] )\w+(?= = )',
                              lambda m: m.group(1) + csharp_names.get(m.group(2), m.group(0)[len(m.group(1)):]), text)
+add_aliases = lambda text: re.sub(r'(public enum (\w+) \{\n(?:    .*\n)*?)(  \})', lambda m: m.group(1) + ''.join(
+    '    %s = %s,\n' % pair for pair in aliases.get(m.group(2), {}).items()) + m.group(3), text)
+for name in list(own) + list(embedded.values()):
+    if not os.path.exists(os.path.join(gen_dir, name + '.cs')):
+        continue
+    text = add_aliases(open(os.path.join(gen_dir, name + '.cs')).read())
+    open(os.path.join(gen_dir, name + '.cs'), 'w').write(text)
 for name in own:
     text = rename(open(os.path.join(gen_dir, name + '.cs')).read())
     if name == 'Controller':

@@ -28,6 +28,7 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("KINEMATIC_CLASS_NONE")] None = 4,
     [pbr::OriginalName("KINEMATIC_CLASS_DELTA")] Delta = 5,
     [pbr::OriginalName("KINEMATIC_CLASS_NONE_X")] NONE_X = 6,
+    Untersetzung = Delta,
   }
 
   public enum A4Parallel {
@@ -38,6 +39,9 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("A4_PARALLEL_SPECIAL_KINEMATIK")] SpecialKinematik = 4,
     [pbr::OriginalName("A4_PARALLEL_A4_PARALLEL_ACTIVE")] A4ParallelActive = 5,
     [pbr::OriginalName("A4_PARALLEL_A4_PARALLEL_INACTIVE")] A4ParallelInactive = 6,
+    [pbr::OriginalName("A4_PARALLEL__90GEGENEINANDER")] _90gegeneinander = 7,
+    [pbr::OriginalName("A4_PARALLEL__180GEGENEINANDER")] _180gegeneinander = 8,
+    [pbr::OriginalName("A4_PARALLEL__270GEGENEINANDER")] _270gegeneinander = 9,
   }
 
   public enum BoxMode {
@@ -51,6 +55,10 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("BOX_MODE_TCP_OUTSIDE")] TcpOutside = 7,
     [pbr::OriginalName("BOX_MODE_TCP_INSIDE_STOP")] TcpInsideStop = 8,
     [pbr::OriginalName("BOX_MODE_TCP_OUTSIDE_STOP")] TcpOutsideStop = 9,
+    InsideWithStop = InsideStop,
+    OutsideWithStop = OutsideStop,
+    TcpInsideWithStop = TcpInsideStop,
+    TcpOutsideWithStop = TcpOutsideStop,
   }
 
   public enum DeltaWorkspaceMode {

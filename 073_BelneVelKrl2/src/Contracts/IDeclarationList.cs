@@ -34,6 +34,13 @@ namespace BelneVel.Krl2.Contracts
         void AcceptVisitor([NotNull] IStatementVisitor visitor);
 
         /// <summary>
+        /// Gets the declarations of type <typeparamref name="T"/>, in their order.
+        /// </summary>
+        /// <typeparam name="T">The kind of declaration.</typeparam>
+        /// <returns>The declarations of that type.</returns>
+        System.Collections.Generic.IEnumerable<T> GetDeclarations<T>() where T : IKrlDeclaration;
+
+        /// <summary>
         /// Gets an IKrlDeclaration by the specified name. A null will be returned if no match will be found.
         /// </summary>
         /// <param name="name">

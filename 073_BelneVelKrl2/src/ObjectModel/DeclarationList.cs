@@ -261,6 +261,12 @@ namespace BelneVel.Krl2.ObjectModel
     public ISymbolTable SymbolTable { get; }
 
     /// <inheritdoc />
+    public IEnumerable<T> GetDeclarations<T>() where T : IKrlDeclaration
+    {
+      return items.OfType<T>();
+    }
+
+    /// <inheritdoc />
     public IEnumerable<T> GetDeclarations<T>(string name) where T : IKrlDeclaration
     {
       foreach (var declaration in items.OfType<T>())

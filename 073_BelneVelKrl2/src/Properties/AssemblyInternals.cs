@@ -1,3 +1,4 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("BelneVel.KrlInterpreter")]
+[assembly: InternalsVisibleTo("Landalia.MachineConfig")]

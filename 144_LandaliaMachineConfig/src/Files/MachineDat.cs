@@ -9,7 +9,7 @@ using BelneVel.Krl2.ErrorHandling;
 using BelneVel.Krl2.ObjectModel;
 using BelneVel.Krl2.Parsing;
 using ConstantAggregate = BelneVel.Krl2.ObjectModel.ConstantAggregate; 
-using IConstant = BelneVel.Krl2.Interfaces.IConstant; 
+using IConstant = BelneVel.Krl2.Contracts.IKrlConstant;
 using Frame = Landalia.MachineConfig.Model.Frame;
 using BelneVel.Krl2;
 using BelneVel.Krl2.Interfaces;
@@ -391,6 +391,56 @@ namespace Landalia.MachineConfig.Files
         }
 
         /// <inheritdoc />
+        public IEnumerable<string> GetAxisIdentifiers(int machineNumber)
+        {
+            // The robot (machine 0) has the axes A1 to A$NUM_AX. An external kinematic has the axes named in
+            // $ET{n}_AX (TR_A1 to TR_A3, e.g. #E1) without the unused #NONE entries; none when $ET{n}_AX is missing.
+            if (machineNumber == 0)
+            {
+                return Enumerable.Range(1, GetValue<int>("$NUM_AX")).Select(i => $"A{i}").ToList();
+            }
+
+            if (!Module.DeclarationList.SymbolTable.TryGetDeclaration($"$ET{machineNumber}_AX", out IVariableDeclaration variable)
+                || variable.Constant is not ConstantAggregate constant)
+            {
+                return new List<string>(0);
+            }
+
+            return Enumerable.Range(1, 3)
+                .Select(i => constant.Value.GetComponent($"TR_A{i}")?.Constant.ToKrl().TrimStart('#'))
+                .Where(name => !string.IsNullOrEmpty(name) && !"NONE".Equals(name, StringComparison.InvariantCultureIgnoreCase))
+                .ToList();
+        }
+
+        /// <inheritdoc />
+        public DeltaWorkspace GetDeltaWorkspace()
+        {
+            // Only parallel (delta) robots declare $DELTA_WORKSPACE; the others have none (null).
+            if (!Module.DeclarationList.SymbolTable.TryGetDeclaration("$DELTA_WORKSPACE", out IVariableDeclaration variable)
+                || variable.Constant is not ConstantAggregate constant)
+            {
+                return null;
+            }
+
+            double? Read(string member)
+            {
+                var value = constant.Value.GetComponent(member)?.Constant.GetValue();
+                return value == null ? null : Convert.ToDouble(value, CultureInfo.InvariantCulture);
+            }
+
+            var modeText = constant.Value.GetComponent("MODE")?.Constant.ToKrl().TrimStart('#');
+            return new DeltaWorkspace
+            {
+                Z1 = Read("Z1"),
+                Z2 = Read("Z2"),
+                Z3 = Read("Z3"),
+                R1 = Read("R1"),
+                R2 = Read("R2"),
+                Mode = Enum.TryParse(modeText, true, out DeltaWorkspaceMode mode) ? mode : DeltaWorkspaceMode.Undefined
+            };
+        }
+
+        /// <inheritdoc />
         public IEnumerable<int> GetExternalTransformationAxisSequence(int machineNumber)
         {
             // "NONE" maps to -1. Other values have E or e trimmed from both ends before parsing,
@@ -430,7 +480,7 @@ namespace Landalia.MachineConfig.Files
         }
 
         /// <inheritdoc/>
-        protected double? GetAxisSpecificValueFromJerkStruc(Aggregate aggregate, int axisNumber, Func<double?> defaultValue)
+        private protected double? GetAxisSpecificValueFromJerkStruc(Aggregate aggregate, int axisNumber, Func<double?> defaultValue)
         {
             string ComputeMemberName()
             {

@@ -2,12 +2,14 @@ using Landalia.MachineConfig.Files;
 using Landalia.MachineConfig.Files.AxisData;
 using Landalia.MachineConfig.Files.CFCore;
 using Landalia.MachineConfig.Files.ChainData.GeneratedClasses;
+using Landalia.MachineConfig.Files.CtrlFile;
 using Landalia.MachineConfig.Files.EkoData;
 using Landalia.MachineConfig.Files.KrcAxes;
 using Landalia.MachineConfig.Files.MachineInformation;
 using Landalia.MachineConfig.Files.MMAxisAdapter;
 using Landalia.MachineConfig.Files.MotionModes;
 using Landalia.MachineConfig.Files.NextGenDriveTech;
+using Landalia.MachineConfig.Files.PropertiesXml;
 
 namespace Landalia.MachineConfig.Io
 {

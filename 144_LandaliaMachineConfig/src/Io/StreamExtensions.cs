@@ -16,5 +16,13 @@ namespace Landalia.MachineConfig.Io
                 return memory.ToArray();
             }
         }
+
+        /// <summary>
+        /// Reads the whole file.
+        /// </summary>
+        public static byte[] ReadAllBytes(this IFileInfo fileInfo)
+        {
+            return fileInfo.OpenRead().ReadAllBytes();
+        }
     }
 }

@@ -1,14 +1,10 @@
 using Landalia.MachineConfig.Model;
-using Landalia.Math;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Landalia.MachineConfig.Catalogs.Machines.ModelProcessing;
-using Landalia.MachineConfig.CommonTypes;
 using Landalia.MachineConfig.Files;
-using Landalia.MachineConfig.Helpers;
-using Landalia.Linq;
 using Landalia.Logging;
 
 namespace Landalia.MachineConfig.Catalogs.Machines

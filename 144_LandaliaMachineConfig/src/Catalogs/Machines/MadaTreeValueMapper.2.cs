@@ -6,7 +6,6 @@ namespace Landalia.MachineConfig.Catalogs.Machines
   using System.Linq;
   using Google.Protobuf;
   using Io;
-  using Io.DynamicTransformation;
   using Landalia.Logging;
   using Landalia.MachineConfig.Files;
   using Landalia.MachineConfig.Files.AxisData;
@@ -24,7 +23,6 @@ namespace Landalia.MachineConfig.Catalogs.Machines
   using Chain = Files.ChainData.Chain;
   using ChainV9 = Files.ChainData.ChainV9;
   using Convert = Tools.Convert;
-  using Employment = Files.AxisFile.Employment;
   using Frame = Model.Frame;
   using Link = Files.ChainData.Link;
 

@@ -4,14 +4,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Landalia.Logging;
-using Landalia.MachineConfig.Catalogs.Machines.Mda;
 using Landalia.MachineConfig.Catalogs.Machines.ModelProcessing;
 using Landalia.MachineConfig.Files;
 using Landalia.MachineConfig.Files.EkoData;
 using Landalia.MachineConfig.Files.MotionModes;
 using Landalia.MachineConfig.Io;
-using Landalia.MachineConfig.Mdx;
 using Landalia.MachineConfig.Model;
+using SpringAdaptionType = Landalia.MachineConfig.Files.EkoData.SpringAdaptionType;
 
 namespace Landalia.MachineConfig.Catalogs.Machines
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Landalia.MachineConfig.Model;
 using Landalia.MachineConfig.Catalogs.Machines.ModelProcessing;
-using Landalia.MachineConfig.Catalogs.Machines.NativeModel;
 using static Landalia.MachineConfig.Catalogs.Machines.MadaTreeValueMapper;
 
 namespace Landalia.MachineConfig.Catalogs.Machines

@@ -1,10 +1,8 @@
-using Landalia.MachineConfig.Catalogs.AsciView;
 using Landalia.MachineConfig.Catalogs.Machines.ModelProcessing;
 using Landalia.MachineConfig.Files;
 using Landalia.MachineConfig.Files.EkoData;
 using Landalia.MachineConfig.Files.Robcor;
 using Landalia.MachineConfig.Model;
-using Landalia.MachineConfig.Model.BaseConfig;
 
 namespace Landalia.MachineConfig.Catalogs.Machines
 {

@@ -10,6 +10,12 @@ namespace Landalia.MachineConfig.Files.EkoData
         /// meaning.
         /// </summary>
         None = 0,
-        Table = 1
+        Table = 1,
+
+        /// <summary>
+        /// Damper adaption switched off or on by $ROBCOR.DAT's EKO value (the model's numbers).
+        /// </summary>
+        Off = 2,
+        On = 3
     }
 }

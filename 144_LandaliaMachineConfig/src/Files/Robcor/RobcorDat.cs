@@ -45,10 +45,10 @@ namespace Landalia.MachineConfig.Files.Robcor
 
         public bool IsDynamicModelActive()
         {
-            // Both variables must exist and both must hold exactly "#STEP2" (ordinal,
-            // case-sensitive); a missing variable gives false.
-            bool flag = this.DatModel.Contains("$ADAP_ACC") && this.DatModel.GetValue<string>("$ADAP_ACC") == "#STEP2";
-            return flag && this.DatModel.Contains("$OPT_MOVE") && this.DatModel.GetValue<string>("$OPT_MOVE") == "#STEP2";
+            // Both variables must exist and both must hold #STEP2 (ordinal, case-sensitive; the parser gives enum
+            // values without their '#'); a missing variable gives false.
+            bool flag = this.DatModel.Contains("$ADAP_ACC") && this.DatModel.GetValue<string>("$ADAP_ACC")?.TrimStart('#') == "STEP2";
+            return flag && this.DatModel.Contains("$OPT_MOVE") && this.DatModel.GetValue<string>("$OPT_MOVE")?.TrimStart('#') == "STEP2";
         }
 
         public EkoAxis GetEko(int axisNumber)
