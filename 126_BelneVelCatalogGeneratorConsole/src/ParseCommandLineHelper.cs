@@ -4,6 +4,7 @@ namespace BelneVel.CatalogGeneratorConsole
     using System.Collections.Generic;
     using System.Linq;
     using Configuration;
+    using Implementation;
     using CoreUtil.CommandLineArguments;
     using BelneVel.MadaConfiguration.CatalogGeneration;
     using Common.Configuration;

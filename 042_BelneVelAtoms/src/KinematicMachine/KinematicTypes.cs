@@ -49,7 +49,9 @@ namespace BelneVel.Atoms.KinematicMachine
 		ExternalKinematicMachineType = ExternalKinematic,
 		// Names used by the TreeViews code.
 		AuxiliaryKinematics = ExternalKinematic,
-		AxisGroup = 4
+		AxisGroup = 4,
+		// Name used by the CatalogGenerator code.
+		Parallel = ExternalKinematic
 	}
 
 	/// <summary>

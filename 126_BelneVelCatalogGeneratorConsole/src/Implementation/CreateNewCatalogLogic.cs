@@ -12,7 +12,6 @@ using System.Xml.Linq;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using Syritia.ObjectStore;
-using Syritia.ObjectStore.ApplicationFramework;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
 using BelneVel.Atoms;
@@ -37,7 +36,6 @@ using BelneVel.MadaConfiguration.AccessRightImporter;
 using BelneVel.MadaConfiguration.Atomizers;
 using BelneVel.MadaConfiguration.CatalogGeneration;
 using BelneVel.MadaConfiguration.Interfaces;
-using BelneVel.MadaConfiguration.Kmc.Atomizers;
 using BelneVel.MadaConfiguration.KrcTypes;
 using BelneVel.MadaConfiguration.Model;
 using BelneVel.MadaConfiguration.Parameters;
@@ -987,12 +985,12 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation
 
           if (reference.RDC != null)
           {
-            machine.PropertiesRoot.CreateProperty("PreferredRdc", reference.RDC);
+            machine.PropertiesRoot.CreateProperty("PreferredRdc", (object)reference.RDC);
           }
 
           if (reference.Components != null && reference.Components.Any())
           {
-            machine.PropertiesRoot.CreateProperty("AdditionalComponents", reference.Components.ToArray());
+            machine.PropertiesRoot.CreateProperty("AdditionalComponents", (object)reference.Components.ToArray());
           }
         }
         else

@@ -67,6 +67,33 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation
         }
 
         /// <summary>
+        /// Writes the message as it is to the log file
+        /// </summary>
+        /// <param name="message">The message</param>
+        public static void WriteError(string message)
+        {
+            WriteLog("{0}", 0, TraceEventType.Error, message);
+        }
+
+        /// <summary>
+        /// Writes the message as it is to the log file
+        /// </summary>
+        /// <param name="message">The message</param>
+        public static void WriteInfo(string message)
+        {
+            WriteLog("{0}", 0, TraceEventType.Information, message);
+        }
+
+        /// <summary>
+        /// Writes the message as it is to the log file
+        /// </summary>
+        /// <param name="message">The message</param>
+        public static void WriteWarning(string message)
+        {
+            WriteLog("{0}", 0, TraceEventType.Warning, message);
+        }
+
+        /// <summary>
         /// Writes the information with the specified MessageKey, error Id and additional arguments the log file
         /// </summary>
         /// <param name="messageFormat">The message format</param>

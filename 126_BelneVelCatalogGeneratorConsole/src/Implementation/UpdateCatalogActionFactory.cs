@@ -72,7 +72,8 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation
 								 {
                                      SourceDirectory = configuration.MadaRootPath,
 									 ZipArchiveDirectory = fileSystemAccessor.GetTemporaryFolder(),
-                                     CatalogPath = configuration.ExistingCatalogPath
+                                     CatalogPath = configuration.ExistingCatalogPath,
+                                     SuppressBackupOfExistingCatalog = configuration.SuppressBackupOfExistingCatalog
 								 };
 
 			// The order matters: the archives must exist before they are added to the catalog.
@@ -92,5 +93,7 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation
 		public string ZipArchiveDirectory { get; set; }
 
 		public string CatalogPath { get; set; }
+
+		public bool SuppressBackupOfExistingCatalog { get; set; }
 	}
 }

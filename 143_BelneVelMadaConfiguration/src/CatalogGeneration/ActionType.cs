@@ -7,6 +7,11 @@ namespace BelneVel.MadaConfiguration.CatalogGeneration
     {
         DisplayHelp = 0,
         CreateNewCatalog = 1,
-        UpdateExistingCatalog = 2
+        UpdateExistingCatalog = 2,
+        // Names used by the CatalogGenerator code; Help and Version select no build action.
+        None = DisplayHelp,
+        Help = DisplayHelp,
+        Create = CreateNewCatalog,
+        Update = UpdateExistingCatalog
     }
 }

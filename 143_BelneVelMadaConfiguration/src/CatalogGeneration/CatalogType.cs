@@ -12,6 +12,10 @@ namespace BelneVel.MadaConfiguration.CatalogGeneration
         DriveKinematic,
         Misc,
         Controller,
-        Raw
+        Raw,
+        // Names used by the CatalogGenerator code.
+        KinematicMachine = Robot,
+        ExtKin = ExternalKinematic,
+        DrivesChain = Kmc
     }
 }

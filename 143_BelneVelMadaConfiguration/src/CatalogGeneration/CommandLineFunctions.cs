@@ -8,6 +8,11 @@ namespace BelneVel.MadaConfiguration.CatalogGeneration
         C = 0,
         U = 1,
         h = 2,
-        H = 3
+        H = 3,
+        // Command switches of the CatalogGenerator code (-Create, -Update, -Help, -Version).
+        Create = 4,
+        Update = 5,
+        Help = 6,
+        Version = 7
     }
 }

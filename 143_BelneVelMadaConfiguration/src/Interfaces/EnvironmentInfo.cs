@@ -43,6 +43,8 @@ namespace BelneVel.MadaConfiguration.Interfaces
         Undefined = -1,
         None = Undefined,
         Invalid = -2,
-        Target = InitialProjectSetup + 1
+        Target = InitialProjectSetup + 1,
+        // Name used by the CatalogGenerator code: generating catalogs of KRC machine data.
+        KRC2011 = Target + 1
     }
 }

@@ -21,20 +21,27 @@ namespace BelneVel.CoreUtil.CommandLineArguments
 
         private readonly HashSet<string> options;
 
+        private readonly bool ignoreCase;
+
         public CommandLineArgumentParser()
-            : this(false)
+            : this(true)
         {
         }
 
-        public CommandLineArgumentParser(bool caseSensitive)
+        /// <summary>
+        /// With <paramref name="ignoreCase"/> names are matched without regard to case and the used
+        /// parameters are reported in lower case.
+        /// </summary>
+        public CommandLineArgumentParser(bool ignoreCase)
         {
-            this.comparer = caseSensitive ? StringComparer.InvariantCulture : StringComparer.InvariantCultureIgnoreCase;
+            this.ignoreCase = ignoreCase;
+            this.comparer = ignoreCase ? StringComparer.InvariantCultureIgnoreCase : StringComparer.InvariantCulture;
             this.definedParameters = new Dictionary<string, Type>(this.comparer);
             this.parameterValues = new Dictionary<string, string>(this.comparer);
             this.options = new HashSet<string>(this.comparer);
         }
 
-        public IEnumerable<string> UsedParameters => this.parameterValues.Keys;
+        public IEnumerable<string> UsedParameters => this.parameterValues.Keys.Select(k => this.ignoreCase ? k.ToLowerInvariant() : k);
 
         public IEnumerable<string> UsedOptions => this.options;
 

@@ -7,6 +7,6 @@ namespace Syritia.ObjectStore.DomainObjects
 		string Name { get; }
 		Type Member { get; }
 		string SourceCatalogName { get; }
-		Version Version { get; }
+		Version Version { get; set; }
 	}
 }

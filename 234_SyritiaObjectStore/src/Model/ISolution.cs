@@ -56,6 +56,7 @@ namespace Syritia.ObjectStore.Model
 		void NewCatalog();
 		void NewCatalog(string connectionString);
 		void NewClipboard();
+		void NewClipboard(string connectionString);
 		void NewLexicon();
 		void NewLexicon(string connectionString);
 		void Open(string connectionString);

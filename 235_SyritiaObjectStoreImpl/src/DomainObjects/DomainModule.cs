@@ -41,7 +41,7 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 		{
 		}
 
-		public IDomainModuleType ModuleType => new DomainModuleType(this.InterfaceType);
+		public IDomainModuleType ModuleType => new DomainModuleType(this.InterfaceType, this);
 
 		public ImageItem Image
 		{
@@ -51,9 +51,15 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 
 		private sealed class DomainModuleType : IDomainModuleType
 		{
-			internal DomainModuleType(Type member)
+			/// <summary>Name of the property that keeps the module's version with the object.</summary>
+			private const string VersionProperty = "ModuleVersion";
+
+			private readonly DomainModule module;
+
+			internal DomainModuleType(Type member, DomainModule module)
 			{
 				this.Member = member;
+				this.module = module;
 			}
 
 			public string Name => this.Member.Name;
@@ -63,7 +69,12 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 			/// <summary>Module types here are made from the object's interface, not taken from a catalog.</summary>
 			public string SourceCatalogName => null;
 
-			public Version Version => null;
+			/// <summary>The version given to the module (for instance a catalog element's catalog version), null when none was given.</summary>
+			public Version Version
+			{
+				get { return Version.TryParse(this.module.GetVirtualProperty<string>(VersionProperty), out var version) ? version : null; }
+				set { this.module.SetVirtualProperty(VersionProperty, value?.ToString()); }
+			}
 		}
 	}
 }

@@ -103,9 +103,12 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public void New(string connectionString) => this.Create(connectionString, SolutionType.Solution);
 
-		public void NewClipboard()
+		public void NewClipboard() => this.NewClipboard(null);
+
+		/// <summary>Creates a new clipboard catalog, saved under <paramref name="connectionString"/> when one is given.</summary>
+		public void NewClipboard(string connectionString)
 		{
-			this.Create(null, SolutionType.Catalog);
+			this.Create(connectionString, SolutionType.Catalog);
 			this.SolutionType = SolutionType.Clipboard;
 		}
 

@@ -70,13 +70,35 @@ namespace BelneVel.CoreUtil.IO.Compression.Zip
             return zipFile;
         }
 
+        /// <summary>When to write Zip64 records; the archive writer adds them where sizes or counts need them.</summary>
+        public Zip64Option UseZip64WhenSaving { get; set; }
+
         public static bool IsZipFile(string fileName)
+        {
+            return IsZipFile(fileName, false);
+        }
+
+        /// <summary>
+        /// Whether the file is a zip archive; with <paramref name="testExtract"/> every entry is also read through.
+        /// </summary>
+        public static bool IsZipFile(string fileName, bool testExtract)
         {
             try
             {
                 using (var stream = File.OpenRead(fileName))
-                using (new ZipArchive(stream, ZipArchiveMode.Read))
+                using (var archive = new ZipArchive(stream, ZipArchiveMode.Read))
                 {
+                    if (testExtract)
+                    {
+                        foreach (var entry in archive.Entries)
+                        {
+                            using (var entryStream = entry.Open())
+                            {
+                                entryStream.CopyTo(Stream.Null);
+                            }
+                        }
+                    }
+
                     return true;
                 }
             }
