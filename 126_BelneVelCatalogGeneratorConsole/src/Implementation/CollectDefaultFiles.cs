@@ -306,7 +306,7 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation
                     ReleaseFile releaseFile = new ReleaseFile
                                                   {
                                                       Path = file,
-                                                      RelativePath = file.Replace(releasePath, String.Empty).Trim('\\')
+                                                      RelativePath = file.Replace(releasePath, String.Empty).Trim('\\', Path.DirectorySeparatorChar)
                                                   };
                     result.Add(releaseFile);
                 }

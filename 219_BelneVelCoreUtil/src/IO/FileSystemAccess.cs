@@ -18,7 +18,17 @@ namespace BelneVel.CoreUtil.IO
 
         public void CreateDirectory(string path) => Directory.CreateDirectory(path);
 
-        public void Copy(string sourceFileName, string destFileName) => File.Copy(sourceFileName, destFileName, true);
+        /// <summary>Copies the file, overwriting the target; the target's folder is created when missing.</summary>
+        public void Copy(string sourceFileName, string destFileName)
+        {
+            var directory = Path.GetDirectoryName(destFileName);
+            if (!string.IsNullOrEmpty(directory))
+            {
+                Directory.CreateDirectory(directory);
+            }
+
+            File.Copy(sourceFileName, destFileName, true);
+        }
 
         public void Move(string sourceFileName, string destFileName) => FileExtended.Move(sourceFileName, destFileName);
 

@@ -26,6 +26,8 @@ namespace Syritia.Internal.ObjectStore.Model
 		private readonly List<CultureInfo> languages = new List<CultureInfo>();
 		private IArchive archive;
 
+		private SolutionInfo metadata;
+
 		internal Solution(ObjectStore store)
 		{
 			this.store = store;
@@ -172,6 +174,7 @@ namespace Syritia.Internal.ObjectStore.Model
 			}
 
 			this.archive.Export(this.ConnectionString);
+			this.metadata?.Save();
 			this.IsDirty = false;
 			this.SetState(SolutionStates.Open);
 			this.SolutionSaved?.Invoke(this, EventArgs.Empty);
@@ -179,6 +182,7 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public void SaveAs(string connectionString)
 		{
+			this.metadata = null;
 			this.ConnectionString = connectionString;
 			this.Root.ConnectionString = connectionString;
 			this.Save();
@@ -199,6 +203,7 @@ namespace Syritia.Internal.ObjectStore.Model
 			}
 
 			this.SetState(SolutionStates.Closing);
+			this.metadata = null;
 			this.archive?.Dispose();
 			this.archive = null;
 			this.Root = null;
@@ -262,7 +267,9 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public bool Contains(CultureInfo culture) => this.languages.Contains(culture);
 
-		public ISolutionInfo GetMetadata() => this.Unnamed ? null : this.GetMetadata(this.ConnectionString);
+		/// <summary>The metadata of the open solution, kept while it is open (also before its file is first written) and
+		/// written into the file again each time the solution is saved.</summary>
+		public ISolutionInfo GetMetadata() => this.Unnamed ? null : this.IsOpen ? this.metadata ?? (this.metadata = new SolutionInfo(this.ConnectionString)) : this.GetMetadata(this.ConnectionString);
 
 		/// <summary>Reads the metadata saved in the project file <paramref name="solutionName"/>; null when the file does not exist.</summary>
 		public ISolutionInfo GetMetadata(string solutionName) => File.Exists(solutionName) ? new SolutionInfo(solutionName) : null;

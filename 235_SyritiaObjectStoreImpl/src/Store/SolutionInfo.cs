@@ -24,6 +24,11 @@ namespace Syritia.Internal.ObjectStore.Model
 		internal SolutionInfo(string path)
 		{
 			this.path = path;
+			if (!File.Exists(path))
+			{
+				return;
+			}
+
 			using (var zip = ZipFile.OpenRead(path))
 			{
 				var entry = zip.GetEntry(FileName);
