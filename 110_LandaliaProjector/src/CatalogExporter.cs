@@ -8,7 +8,6 @@ using Syritia.ObjectStore;
 using Landalia.Logging;
 using Landalia.Projector.CatalogExport;
 using Landalia.Projector.Commands.ExportCatalog;
-using Landalia.Projector.Common;
 using Landalia.Projector.Model;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.MadaConfiguration.Interfaces;

@@ -3,7 +3,6 @@ using ConsoLovers.ConsoleToolkit.Core;
 using ConsoLovers.ConsoleToolkit.Core.CommandLineArguments;
 using JetBrains.Annotations;
 using Landalia.Logging;
-using BelneVel.AtomsServices.CatalogTypes;
 using BelneVel.AtomsServices.Interfaces;
 
 namespace Landalia.Projector

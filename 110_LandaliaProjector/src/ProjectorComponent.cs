@@ -8,6 +8,8 @@ using BelneVel.AFApplicationCore;
 using BelneVel.CoreUtil.DependencyInjection;
 using BelneVel.CoreUtil.Logging;
 using Landalia.Logging;
+using ILogger = Landalia.Logging.ILogger;
+using LoggerFactory = Landalia.Logging.LoggerFactory;
 using Landalia.Projector.ActionsCore;
 using Landalia.Projector.Commands.CreateProject;
 using Landalia.Projector.Commands.ExportCatalog;

@@ -51,7 +51,10 @@ namespace BelneVel.Atoms.KinematicMachine
 		AuxiliaryKinematics = ExternalKinematic,
 		AxisGroup = 4,
 		// Name used by the CatalogGenerator code.
-		Parallel = ExternalKinematic
+		Parallel = ExternalKinematic,
+		// Names used by the Projector's catalog export.
+		ROBOTICS = Robot,
+		EXTERN = ExternalKinematic
 	}
 
 	/// <summary>

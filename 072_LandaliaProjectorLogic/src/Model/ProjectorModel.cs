@@ -130,6 +130,17 @@ namespace Landalia.Projector.Model {
     [pbr::OriginalName("SUPPLY_VOLTAGE_400V")] _400V = 4,
     [pbr::OriginalName("SUPPLY_VOLTAGE_440V")] _440V = 5,
     [pbr::OriginalName("SUPPLY_VOLTAGE_480V")] _480V = 6,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_DC_170V")] Dc170 = 7,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_DC_20V")] Dc20 = 8,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_DC_40V")] Dc40 = 9,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_DC_80V")] Dc80 = 10,
+    // Names used by the Projector program (the catalog's supply voltages and the controller supplies of its samples).
+    [pbr::OriginalName("SUPPLY_VOLTAGE_NOT_SPECIFIED", PreferredAlias = false)] None = NotSpecified,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_200V", PreferredAlias = false)] Ac200 = _200V,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_400V", PreferredAlias = false)] Ac400 = _400V,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_230V", PreferredAlias = false)] Landalia2 = _230V,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_400V", PreferredAlias = false)] Landalia4 = _400V,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_480V", PreferredAlias = false)] Landalia5 = _480V,
   }
 
   /// <summary>
@@ -161,6 +172,10 @@ namespace Landalia.Projector.Model {
   public enum ControllerGeneration {
     [pbr::OriginalName("CONTROLLER_GENERATION_NOT_SPECIFIED")] NotSpecified = 0,
     [pbr::OriginalName("CONTROLLER_GENERATION_KR_AGILUS_SERIES_8")] KR_AGILUS_Series_8 = 1,
+    [pbr::OriginalName("CONTROLLER_GENERATION_KRC2_MATH")] Krc2Math = 2,
+    [pbr::OriginalName("CONTROLLER_GENERATION_KRC4")] Krc4 = 3,
+    // Name used by the Projector program's catalog export.
+    [pbr::OriginalName("CONTROLLER_GENERATION_NOT_SPECIFIED", PreferredAlias = false)] None = NotSpecified,
   }
 
   public enum AxisType {

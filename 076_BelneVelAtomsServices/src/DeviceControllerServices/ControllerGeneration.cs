@@ -40,6 +40,10 @@ namespace BelneVel.AtomsServices.DeviceControllerServices
 		KR_C5,
 		KR_C4,
 		Krc4Pc,
+		// Names used by the Projector's catalog export.
+		None = Undefined,
+		KRC4_8_x = Krc4,
+		KRC2_MATH,
 	}
 
 	/// <summary>

@@ -12,6 +12,9 @@ using Landalia.Logging;
 using Landalia.MachineConfig.Model;
 using Landalia.Projector.Commands.ExportCatalog;
 using Landalia.Projector.Model;
+using ControllerGeneration = Landalia.Projector.Model.ControllerGeneration;
+using MachineType = Landalia.Projector.Model.MachineType;
+using TargetIdentifier = Landalia.Projector.Model.TargetIdentifier;
 using KrcSupplyVoltage = BelneVel.MadaConfiguration.KrcTypes.SupplyVoltage;
 
 namespace Landalia.Projector.CatalogExport

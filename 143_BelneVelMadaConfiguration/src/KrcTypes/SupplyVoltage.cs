@@ -24,6 +24,14 @@ namespace BelneVel.MadaConfiguration.KrcTypes
 		SV480 = +80,
 
 		// Name used by the TreeViews code.
-		NotSet = Undefined
+		NotSet = Undefined,
+		// Names used by the Projector's catalog export: the alternating and direct current supplies.
+		None = Undefined,
+		AC200 = SV200,
+		AC400 = SV400,
+		DC20 = 1020,
+		DC40 = 1040,
+		DC80 = 1080,
+		DC170 = 1170
 	}
 }

@@ -1,4 +1,3 @@
-using ConsoLovers.ConsoleToolkit.Console.Attributes;
 
 namespace Landalia.Projector.Commands.ExportCatalog
 {
