@@ -49,7 +49,12 @@ namespace BelneVel.Atoms.KinematicMachine
 		ExternalKinematicMachineType = ExternalKinematic,
 		// Names used by the TreeViews code.
 		AuxiliaryKinematics = ExternalKinematic,
-		AxisGroup = 4
+		AxisGroup = 4,
+		// Name used by the CatalogGenerator code.
+		Parallel = ExternalKinematic,
+		// Names used by the Projector's catalog export.
+		ROBOTICS = Robot,
+		EXTERN = ExternalKinematic
 	}
 
 	/// <summary>

@@ -27,6 +27,15 @@ namespace BelneVel.MadaConfiguration.KrcTypes
 		NotSet = Undefined,
 
 		// Name used by the import/export wizard.
-		NotDefined = Undefined
+		NotDefined = Undefined,
+
+		// Names used by the Projector's catalog export: the alternating and direct current supplies.
+		None = Undefined,
+		AC200 = SV200,
+		AC400 = SV400,
+		DC20 = 1020,
+		DC40 = 1040,
+		DC80 = 1080,
+		DC170 = 1170
 	}
 }
