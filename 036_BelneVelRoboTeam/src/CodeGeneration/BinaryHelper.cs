@@ -8,7 +8,7 @@ namespace BelneVel.RoboTeam.CodeGeneration
         /// <summary>
         /// The byte order follows BitConverter, so it depends on the machine's endianness.
         /// </summary>
-        internal static IEnumerable<byte> GetCrc16Bytes(byte[] block, int offset, int length)
+        internal static IEnumerable<byte> GetCrc16Bytes(this byte[] block, int offset, int length)
         {
             var crc = Crc16Builder.BuildCrc16(block, offset, length);
             return BitConverter.GetBytes(crc);

@@ -2,7 +2,7 @@ using BelneVel.Atoms;
 
 namespace BelneVel.RoboTeam.CodeGeneration
 {
-    public class DefaultDomainObjectNameProvider : INameProvider<INamedDomainObject>
+    public class DefaultDomainObjectNameProvider : INameProvider<INamedDomainObject>, IDomainObjectNameProvider
     {
         private readonly bool lower83;
 

@@ -68,6 +68,22 @@ namespace BelneVel.RoboTeam.CodeGeneration
         }
 
         /// <summary>
+        /// A new KNet in the current (8.3) format.
+        /// </summary>
+        public IKnetModel GetKNet()
+        {
+            return new KNetModel83(new BelneVel.RoboTeam.FileModel.KSS83.KNet(), new XmlHandler());
+        }
+
+        /// <summary>
+        /// A new KNet configuration, which holds no shared memory addresses yet.
+        /// </summary>
+        public IKNetConfigModel GetKNetConfig()
+        {
+            return new Import.KNetConfigModel(string.Empty);
+        }
+
+        /// <summary>
         /// Only major and minor go into the Info version, so 8.3.7 yields "LANDALIA V8.3"; the
         /// schema version is always "1".
         /// </summary>

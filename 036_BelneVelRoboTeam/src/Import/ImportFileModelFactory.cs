@@ -4,14 +4,12 @@ using BelneVel.AtomsServices.Interfaces;
 using BelneVel.AtomsServices.Interfaces.CodeGeneration;
 using BelneVel.AtomsServicesInterfaces;
 using BelneVel.RoboTeam.Import;
-using BelneVel.ProjectAnalysis.ServicesInterface;
 using BelneVel.RoboTeam.Interfaces;
 using BelneVel.RoboTeam.CodeGeneration;
 using BelneVel.RoboTeam.FileModel;
 using BelneVel.RoboTeam.FileModel.KSS82;
 using BelneVel.RoboTeam.FileModel.KSS83;
 using System;
-using BelneVel.RoboTeam.Utilities;
 using JetBrains.Annotations;
 
 namespace BelneVel.RoboTeam.Import
@@ -45,6 +43,15 @@ namespace BelneVel.RoboTeam.Import
         return GetKNet83();
     }
 
+    /// <summary>
+    /// The KNet is the controller's imported one; the other file models are new ones.
+    /// </summary>
+    public T GetFileModel<T>(IDeviceController deviceController)
+    {
+      if (typeof(T) == typeof(IKnetModel))
+        return (T)GetKNet();
+      return new FileModelFactory().GetFileModel<T>(deviceController);
+    }
     public IKNetConfigModel GetKNetConfig()
     {
       string content = externalFileProvider.GetFileContent(controller, knetConfigPath);

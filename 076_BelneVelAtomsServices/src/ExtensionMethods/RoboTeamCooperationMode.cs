@@ -10,5 +10,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
         ProgramCooperation,
         MotionCooperation,
         Master,
+        NoCooperation = None,
+        SafetyModeControl,
     }
 }

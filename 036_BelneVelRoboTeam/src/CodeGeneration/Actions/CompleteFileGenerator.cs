@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Diagnostics.CodeAnalysis;
-using BelneVel.Atoms.DeviceManagement.Domain;
-using BelneVel.CodeGeneration.Domain;
 using BelneVel.DeploymentPackage;
 using ExternalFileManifest = BelneVel.Atoms.Device.ExternalFileManifest;
 using ExternalFileAdditionType = BelneVel.Atoms.Device.ExternalFileAdditionType;

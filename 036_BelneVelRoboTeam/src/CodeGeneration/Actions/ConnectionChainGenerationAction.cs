@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using BelneVel.Atoms.Domain;
 using BelneVel.DeploymentPackage;
 using BelneVel.RoboTeam.CodeGeneration.ControllerModel;
 using BelneVel.RoboTeam.CodeGeneration.Helper;

@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+
+namespace BelneVel.RoboTeam.FileModel.KSS83
+{
+    /// <summary>
+    /// Version of the controller software a file is written for, e.g. "LANDALIA V8.3".
+    /// </summary>
+    public class Info
+    {
+        [XmlAttribute("Version")]
+        public string Version { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+
+namespace BelneVel.RoboTeam.FileModel.KSS83
+{
+    /// <summary>
+    /// Version of the XML schema a file follows.
+    /// </summary>
+    public class Schema
+    {
+        [XmlAttribute("Version")]
+        public string Version { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Xml.Serialization;
+
+namespace BelneVel.RoboTeam.FileModel
+{
+    /// <summary>
+    /// Version header of the controller's XML configuration files.
+    /// </summary>
+    public class Version
+    {
+        [XmlElement("Info")]
+        public Info Info { get; set; }
+
+        [XmlElement("Schema")]
+        public Schema Schema { get; set; }
+
+        [XmlAttribute("Label")]
+        public string Label { get; set; }
+    }
+}
