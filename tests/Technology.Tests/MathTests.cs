@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Runtime.Serialization;
 using BelneVel.Common.Technology.MovementBasics.Structures;
@@ -14,8 +15,9 @@ namespace Technology.Tests
         /// TechnologyHandler.CreateMath gives a new MathImpl (the handler and the positions'
         /// movement provider cannot be loaded under Mono: they use WPF types, so the positions are
         /// made without their provider). The math hands the transformation to the kernel system,
-        /// whose managed kernel library is loaded from the working directory; that library, the
-        /// wrapper of the native kernel, is not here, so the call ends at its load.
+        /// whose managed kernel library is loaded from the working directory (the program folder
+        /// bin/); its robot is created in the native kinematics kernel, the controller's software,
+        /// which is not here, so the call ends at that native library.
         /// </summary>
         [Fact]
         public void ForwardTransformationGoesToTheKernelSystemLibrary()
@@ -26,9 +28,19 @@ namespace Technology.Tests
             axes.A3 = 90;
             var frame = Position<PositionCartesianStructure>();
 
-            var error = Assert.Throws<FileNotFoundException>(() => math.TransformForward(axes, frame, frame));
+            string programFolder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../bin"));
+            string workingDirectory = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = programFolder;
+            try
+            {
+                var error = Assert.Throws<DllNotFoundException>(() => math.TransformForward(axes, frame, frame));
 
-            Assert.Contains("managedkernelsystem.dll", (error.FileName ?? error.Message).ToLowerInvariant());
+                Assert.Contains("BelneVel.ManagedKernelSystem.Native", error.Message);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = workingDirectory;
+            }
         }
     }
 }

@@ -42,6 +42,25 @@ namespace BelneVel.ManagedKernelSystem.Mada
 				return new string(CKrcMessage_GetKrcMsgShortTxt(message)).ToString();			}
 		}
 		
+        public virtual string Parameter1 {
+			get {
+				return this.GetParameter(0);			}
+		}
+
+        public virtual string Parameter2 {
+			get {
+				return this.GetParameter(1);			}
+		}
+
+        public virtual string Parameter3 {
+			get {
+				return this.GetParameter(2);			}
+		}
+
+		private unsafe string GetParameter(int index) {
+			return new string(CKrcMessage_GetParameter(message, index));
+		}
+
 		internal unsafe CKrcMessage* GetUnmanaged() {
 			return message;
 		}

@@ -79,36 +79,42 @@ namespace BelneVel.ManagedKernelSystem.Math
 		}
 		
 		public virtual unsafe double X {
+		    get { return CCartesianPosition_Get(position, 0); }
 		    set {
 				CCartesianPosition_SetX(position, value);
 			}
 		}
 		
 		public virtual unsafe double Y {
+			get { return CCartesianPosition_Get(position, 1); }
 			set {
 				CCartesianPosition_SetY(position, value);
 			}
 		}
 		
 		public virtual unsafe double Z {
+			get { return CCartesianPosition_Get(position, 2); }
 			set {
 				CCartesianPosition_SetZ(position, value);
 			}
 		}
 		
 		public virtual unsafe double A {
+			get { return CCartesianPosition_Get(position, 3); }
 			set {
 				CCartesianPosition_SetA(position, value);
 			}
 		}
 		
 		public virtual unsafe double B {
+			get { return CCartesianPosition_Get(position, 4); }
 			set {
 				CCartesianPosition_SetB(position, value);
 			}
 		}
 		
 		public virtual unsafe double C {
+			get { return CCartesianPosition_Get(position, 5); }
 			set {
 				CCartesianPosition_SetC(position, value);
 			}
@@ -120,6 +126,7 @@ namespace BelneVel.ManagedKernelSystem.Math
         /// </summary>
         public virtual unsafe double? E1
  		{
+            get { return CCartesianPosition_Get(position, EExtAxisNames.E1); }
             set {
 				if (value == null)
                     CCartesianPosition_Remove(position, EExtAxisNames.E1);
@@ -133,6 +140,7 @@ namespace BelneVel.ManagedKernelSystem.Math
  
         public virtual unsafe double? E2
  		{
+            get { return CCartesianPosition_Get(position, EExtAxisNames.E2); }
             set {
 				if (value == null)
                     CCartesianPosition_Remove(position, EExtAxisNames.E2);
@@ -146,6 +154,7 @@ namespace BelneVel.ManagedKernelSystem.Math
  
         public virtual unsafe double? E3
  		{
+            get { return CCartesianPosition_Get(position, EExtAxisNames.E3); }
             set {
 				if (value == null)
                     CCartesianPosition_Remove(position, EExtAxisNames.E3);
@@ -159,6 +168,7 @@ namespace BelneVel.ManagedKernelSystem.Math
  
         public virtual unsafe double? E4
  		{
+            get { return CCartesianPosition_Get(position, EExtAxisNames.E4); }
             set {
 				if (value == null)
                     CCartesianPosition_Remove(position, EExtAxisNames.E4);
@@ -172,6 +182,7 @@ namespace BelneVel.ManagedKernelSystem.Math
  
         public virtual unsafe double? E5
  		{
+            get { return CCartesianPosition_Get(position, EExtAxisNames.E5); }
             set {
 				if (value == null)
                     CCartesianPosition_Remove(position, EExtAxisNames.E5);
@@ -185,6 +196,7 @@ namespace BelneVel.ManagedKernelSystem.Math
  
         public virtual unsafe double? E6
  		{
+            get { return CCartesianPosition_Get(position, EExtAxisNames.E6); }
             set {
 				if (value == null)
                     CCartesianPosition_Remove(position, EExtAxisNames.E6);
@@ -198,6 +210,7 @@ namespace BelneVel.ManagedKernelSystem.Math
  		}
 		
 		public virtual unsafe int Status {
+			get { return CCartesianPosition_GetStatus(position); }
 			set {
 				CCartesianPosition_SetStatus(position, value);
 			}
@@ -208,6 +221,7 @@ namespace BelneVel.ManagedKernelSystem.Math
 		/// set after Turn.
 		/// </summary>
 		public virtual unsafe int Turn {
+		    get { return CCartesianPosition_GetTurn(position); }
 		    set {
 				CCartesianPosition_SetTurn(position, value);
                 CCartesianPosition_Set(position, EExtAxisNames.E1, 0.0);

@@ -32,6 +32,15 @@ namespace BelneVel.ManagedKernelSystem.Math
                 throw;
             }
         }
+        /// <summary>
+        /// The angles a (about Z), b (about Y) and c (about X) in degrees.
+        /// </summary>
+        public unsafe EulerZYX(double a, double b, double c)
+        {
+            ml_CEulerZYX* p = (ml_CEulerZYX*)@new(24u);
+            euler = (p != null) ? CEulerZYX_Create(p, a, b, c) : null;
+        }
+
         public unsafe EulerZYX()
         {
             ml_CEulerZYX* p = (ml_CEulerZYX*)@new(24u);

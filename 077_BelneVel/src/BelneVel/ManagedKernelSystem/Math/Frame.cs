@@ -75,6 +75,16 @@ namespace BelneVel.ManagedKernelSystem.Math
             return new Frame(Orientation, Position);
         }
         
+        /// <summary>
+        /// This frame times the given one (which must be this library's Frame), as a new frame.
+        /// </summary>
+        public virtual unsafe BelneVel.KernelSystem.Math.IFrame Multiply(BelneVel.KernelSystem.Math.IFrame frame)
+        {
+            Frame result = new Frame();
+            CFrame_Multiply(result.GetUnmanaged(), this.frame, ((Frame)frame).GetUnmanaged());
+            return result;
+        }
+
         public virtual unsafe BelneVel.KernelSystem.Math.IVector3 Position 
         {
             get

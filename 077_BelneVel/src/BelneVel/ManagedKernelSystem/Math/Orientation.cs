@@ -64,6 +64,31 @@ namespace BelneVel.ManagedKernelSystem.Math
 		public virtual unsafe void Invert() {
 			COriMatrix_Invert(orientation);		}
 		
+		/// <summary>
+		/// Builds the matrix from the ZYX Euler angles a, b, c in degrees.
+		/// </summary>
+		public unsafe Orientation(double a, double b, double c)
+			: this(new EulerZYX(a, b, c)) {
+		}
+
+		/// <summary>
+		/// This orientation times the inverse of ori (which must be this library's Orientation).
+		/// </summary>
+		public virtual unsafe BelneVel.KernelSystem.Math.IOrientation MultiplyInverseOf(BelneVel.KernelSystem.Math.IOrientation ori) {
+			Orientation result = new Orientation();
+			COriMatrix_MultiplyInverse(result.orientation, orientation, ((Orientation)ori).GetUnmanaged());
+			return result;
+		}
+
+		/// <summary>
+		/// The matrix element at row index1 and column index2 (0 to 2).
+		/// </summary>
+		public virtual unsafe double this[int index1, int index2] {
+			get {
+				return COriMatrix_At(orientation, index1, index2);
+			}
+		}
+
 		internal unsafe ml_COriMatrix* GetUnmanaged() {
 			return orientation;
 		}

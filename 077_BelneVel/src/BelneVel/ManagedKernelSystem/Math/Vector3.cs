@@ -25,6 +25,15 @@ namespace BelneVel.ManagedKernelSystem.Math
           }
 		}
 		
+		/// <summary>
+		/// A new vector of the three components.
+		/// </summary>
+		public unsafe Vector3(double x, double y, double z) : this() {
+			*CVector3_GetX(vector) = x;
+			*CVector3_GetY(vector) = y;
+			*CVector3_GetZ(vector) = z;
+		}
+
 		public unsafe Vector3() {		
           ml_CVector3* p = (ml_CVector3*)@new(24u);
           try
