@@ -43,7 +43,17 @@ namespace BelneVel.KernelSystemWrapper.Mada
         /// <summary>
         /// no error (name used by the kernel system provider).
         /// </summary>
-        NONE = OK
+        NONE = OK,
+
+        /// <summary>
+        /// Names used by the robot of the 8.3 and 8.6 kernel systems for the values above.
+        /// </summary>
+        ROBOTRETURN_OK = OK,
+        ROBOT_CONFIG_ERROR = ERROR,
+        ROBOT_NO_MADA = MADA_INVALID,
+        ROBOT_NO_DYN_CONFIG = DYNAMIC_MODEL_NOT_CONFIGURED,
+        ROBOT_NO_TRAFO_CONFIG = TRANSFORMATION_NOT_CONFIGURED,
+        ROBOT_INPUT_NOT_VALID = INPUTS_INVALID
     }
 
     /// <summary>

@@ -72,6 +72,12 @@ namespace BelneVel.KernelSystem86.Mada
 			}
 		}
 		
+		public virtual unsafe string Parameter1 => new string(Module1.KrcMessage_GetParameter(this.message, 0));
+
+		public virtual unsafe string Parameter2 => new string(Module1.KrcMessage_GetParameter(this.message, 1));
+
+		public virtual unsafe string Parameter3 => new string(Module1.KrcMessage_GetParameter(this.message, 2));
+
 		internal unsafe CKrcMessage* GetUnmanaged()
 		{
 			return this.message;

@@ -80,6 +80,31 @@ namespace BelneVel.KernelSystem86.Math
             }
         }
 
+        public virtual unsafe int Status => this.position->GetStatus();
+
+        public virtual unsafe int Turn => this.position->GetTurn();
+
+        /// <summary>
+        /// The external axes that are set, keyed by their number (0 for E1).
+        /// </summary>
+        public virtual unsafe System.Collections.Generic.Dictionary<int, double> ExternalAxisPositions
+        {
+            get
+            {
+                var values = new System.Collections.Generic.Dictionary<int, double>();
+                for (int i = 0; i < 6; i++)
+                {
+                    double value = this.position->GetExternalAxis(i);
+                    if (value != NativeMethods.DInvalid())
+                    {
+                        values.Add(i, value);
+                    }
+                }
+
+                return values;
+            }
+        }
+
         private unsafe void ReleaseNative()
         {
             NativeMethods.Delete((void*)this.position);

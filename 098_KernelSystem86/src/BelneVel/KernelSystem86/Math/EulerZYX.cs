@@ -84,6 +84,15 @@ namespace BelneVel.KernelSystem86.Math
 			}
 		}
 		
+		/// <summary>
+		/// A, B and C are the angles about Z, Y and X (Alpha, Beta, Gamma) in degrees.
+		/// </summary>
+		public virtual double A => this.Alpha;
+
+		public virtual double B => this.Beta;
+
+		public virtual double C => this.Gamma;
+
 		internal unsafe ml_CEulerZYX* GetUnmanaged()
 		{
 			return this.euler;

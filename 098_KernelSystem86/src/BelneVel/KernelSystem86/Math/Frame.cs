@@ -97,6 +97,16 @@ namespace BelneVel.KernelSystem86.Math
 			return this.frame;
 		}
 		
+		/// <summary>
+		/// This frame times the given one (which must be this library's Frame), as a new frame.
+		/// </summary>
+		public virtual unsafe BelneVel.KernelSystemWrapper.Math.IFrame Multiply(BelneVel.KernelSystemWrapper.Math.IFrame frame)
+		{
+			Frame result = new Frame();
+			Module1.FrameMultiply(result.GetUnmanaged(), this.frame, ((Frame)frame).GetUnmanaged());
+			return result;
+		}
+
 		public virtual unsafe void Invert()
 		{
 			// Inverts the frame in place, but Pos and Ori values that were already cached keep

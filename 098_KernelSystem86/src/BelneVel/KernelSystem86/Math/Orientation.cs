@@ -61,6 +61,15 @@ namespace BelneVel.KernelSystem86.Math
 			this.orientation = ptr;
 		}
 		
+		/// <summary>
+		/// The orientation of the ZYX Euler angles a, b, c in degrees.
+		/// </summary>
+		public unsafe Orientation(double a, double b, double c)
+			: this()
+		{
+			NativeMath.Rotation(this.orientation, a, b, c);
+		}
+
 		public unsafe Orientation()
 		{
 			ml_COriMatrix* memory = (ml_COriMatrix*)Module1.@new(72u);
@@ -84,6 +93,23 @@ namespace BelneVel.KernelSystem86.Math
 			this.orientation = ptr;
 		}
 		
+		/// <summary>
+		/// This orientation times the inverse of ori (which must be this library's Orientation).
+		/// </summary>
+		public virtual unsafe BelneVel.KernelSystemWrapper.Math.IOrientation MultiplyInverseOf(BelneVel.KernelSystemWrapper.Math.IOrientation ori)
+		{
+			Orientation result = new Orientation();
+			ml_COriMatrix inverse = *((Orientation)ori).GetUnmanaged();
+			NativeMath.Transpose((double*)&inverse);
+			NativeMath.Multiply((double*)result.GetUnmanaged(), (double*)this.orientation, (double*)&inverse);
+			return result;
+		}
+
+		/// <summary>
+		/// The matrix element at row index1 and column index2 (0 to 2).
+		/// </summary>
+		public virtual unsafe double this[int index1, int index2] => ((double*)this.orientation)[(index1 * 3) + index2];
+
 		public virtual unsafe void Invert()
 		{
 			// Inverts the matrix in place, so every holder of this object sees the change.

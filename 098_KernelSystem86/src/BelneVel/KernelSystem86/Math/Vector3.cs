@@ -35,6 +35,15 @@ namespace BelneVel.KernelSystem86.Math
 			this.vector = ptr;
 		}
 		
+		/// <summary>
+		/// A new vector of the three components.
+		/// </summary>
+		public unsafe Vector3(double x, double y, double z)
+			: this()
+		{
+			NativeMath.Vector(this.vector, x, y, z);
+		}
+
 		public unsafe Vector3()
 		{
 			ml_CVector3* memory = (ml_CVector3*)Module1.@new(24u);

@@ -1,0 +1,58 @@
+using System;
+using System.Reflection;
+using BelneVel.KernelSystemProvider;
+using BelneVel.KernelSystemWrapper.Math;
+using Xunit;
+
+namespace Kinematics.Tests
+{
+    public class KernelSystemProviderTests
+    {
+        /// <summary>
+        /// The provider takes the wrapper of the controller's firmware version (8.6 here) by the
+        /// name its template builds and creates its robot, which is made in the native kernel of
+        /// that version; the kernel library is the controller's software and is not here, so the
+        /// robot's creation ends at that library.
+        /// </summary>
+        [Fact]
+        public void GetRobotLoadsTheWrapperOfTheFirmwareVersion()
+        {
+            var provider = new KernelSystemProvider("V8.6.3");
+
+            var error = Assert.Throws<TargetInvocationException>(() => provider.GetRobot("mada", "config", "motor"));
+
+            Assert.IsType<DllNotFoundException>(error.InnerException);
+            Assert.Contains("BelneVel.KernelSystem8.6", error.InnerException.Message);
+            Assert.Equal("BelneVel.KernelSystemWrapper8.6", provider.GetFrame().GetType().Assembly.GetName().Name);
+        }
+
+        /// <summary>
+        /// The 8.6 wrapper's frame math: the frame of a pose gives its position and angles back,
+        /// and the frame times its inverse is the identity.
+        /// </summary>
+        [Fact]
+        public void FrameOfAPoseConvertsBackAndForth()
+        {
+            var provider = new KernelSystemProvider("8.6");
+            IFrame frame = provider.GetFrame(100, -200, 300, 30, -45, 60);
+
+            IEulerZYX angles = provider.GetEuler(frame.Ori);
+            Assert.Equal(new[] { 100.0, -200.0, 300.0 }, new[] { frame.Pos.X, frame.Pos.Y, frame.Pos.Z });
+            Assert.Equal(30, angles.A, 9);
+            Assert.Equal(-45, angles.B, 9);
+            Assert.Equal(60, angles.C, 9);
+
+            IFrame inverse = provider.GetFrame(frame.Ori, frame.Pos);
+            inverse.Invert();
+            IFrame identity = frame.Multiply(inverse);
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.Equal(0, identity.Pos[i], 9);
+                for (int j = 0; j < 3; j++)
+                {
+                    Assert.Equal(i == j ? 1 : 0, identity.Ori[i, j], 9);
+                }
+            }
+        }
+    }
+}
