@@ -28,7 +28,13 @@ namespace Technology.Tests
             axes.A3 = 90;
             var frame = Position<PositionCartesianStructure>();
 
-            string programFolder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../bin"));
+            // The factory lower-cases the working directory's path, as on Windows: the library is put into a
+            // folder whose path is lower-case already.
+            string programFolder = Path.Combine(Path.GetTempPath().ToLowerInvariant(), "kernel-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(programFolder);
+            File.Copy(
+                Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../bin/BelneVel.ManagedKernelSystem.dll")),
+                Path.Combine(programFolder, "BelneVel.ManagedKernelSystem.dll"));
             string workingDirectory = Environment.CurrentDirectory;
             Environment.CurrentDirectory = programFolder;
             try
