@@ -17,7 +17,7 @@ namespace BelneVel.WorkVisualUpdaterComponent.UpdateSearchers
 
          if (VersionName.StartsWith("LANDALIA."))
          {
-            VersionName = VersionName.Substring(5);
+            VersionName = VersionName.Substring("LANDALIA.".Length);
          }
       }
 

@@ -21,7 +21,12 @@ namespace BelneVel.ProjectAnalysis.Contracts
         /// <summary>
         /// Value which indicates an error.
         /// </summary>
-        Error
+        Error,
+
+        /// <summary>
+        /// Name of <see cref="Info"/> that the update notification uses.
+        /// </summary>
+        Informational = Info
     }
 
     #endregion Public Static

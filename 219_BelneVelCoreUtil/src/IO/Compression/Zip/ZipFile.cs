@@ -35,6 +35,8 @@ namespace BelneVel.CoreUtil.IO.Compression.Zip
 
         public event EventHandler<SaveProgressEventArgs> SaveProgress;
 
+        public event EventHandler<ExtractProgressEventArgs> ExtractProgress;
+
         public string Name { get; private set; }
 
         /// <summary>
@@ -61,6 +63,25 @@ namespace BelneVel.CoreUtil.IO.Compression.Zip
             }
 
             return new ZipFile(fileName);
+        }
+
+        /// <summary>
+        /// Reads the zip file, telling <see cref="ReadOptions.ReadProgress"/> of each entry; a cancel there stops with the entries read so far.
+        /// </summary>
+        public static ZipFile Read(string fileName, ReadOptions options)
+        {
+            var zipFile = Read(fileName);
+            for (int i = 0; i < zipFile.entries.Count && options?.ReadProgress != null; i++)
+            {
+                var progress = new ReadProgressEventArgs(zipFile.entries[i], zipFile.entries.Count);
+                options.ReadProgress(zipFile, progress);
+                if (progress.Cancel)
+                {
+                    zipFile.entries.RemoveRange(i, zipFile.entries.Count - i);
+                }
+            }
+
+            return zipFile;
         }
 
         public static ZipFile Read(Stream stream)
@@ -181,9 +202,16 @@ namespace BelneVel.CoreUtil.IO.Compression.Zip
 
         public void ExtractAll(string path, ExtractExistingFileAction existingFileAction)
         {
-            foreach (var entry in this.entries)
+            for (int i = 0; i < this.entries.Count; i++)
             {
-                entry.Extract(path, existingFileAction);
+                var progress = new ExtractProgressEventArgs(this.entries[i], i, this.entries.Count);
+                this.ExtractProgress?.Invoke(this, progress);
+                if (progress.Cancel)
+                {
+                    break;
+                }
+
+                this.entries[i].Extract(path, existingFileAction);
             }
         }
 

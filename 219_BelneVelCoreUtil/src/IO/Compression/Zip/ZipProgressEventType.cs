@@ -2,6 +2,8 @@ namespace BelneVel.CoreUtil.IO.Compression.Zip
 {
     public enum ZipProgressEventType
     {
-        Saving_AfterWriteEntry
+        Saving_AfterWriteEntry,
+        Reading_BeforeReadEntry,
+        Extracting_BeforeExtractEntry
     }
 }

@@ -1,0 +1,8 @@
+// Stand-in for the ShareFile API client library (vendor SDK, not served): only the members this code calls.
+namespace ShareFile.Api.Client
+{
+    public interface IShareFileClient
+    {
+        ISharesEntity Shares { get; }
+    }
+}
