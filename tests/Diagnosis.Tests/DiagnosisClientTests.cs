@@ -18,7 +18,7 @@ namespace Diagnosis.Tests
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -28,7 +28,7 @@ namespace Diagnosis.Tests
         }
 
         /// <summary>A master with two slaves; the second reports a lost link.</summary>
-        private static DiagnoseCombineResult TwoDevices()
+        internal static DiagnoseCombineResult TwoDevices()
         {
             var coupler = new DiagnoseResult
             {
