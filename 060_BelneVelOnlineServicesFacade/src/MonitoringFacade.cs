@@ -105,6 +105,14 @@ namespace BelneVel.OnlineServicesFacade
             return response;
         }
 
+        /// <summary>
+        /// All data sources of the controller (no filter).
+        /// </summary>
+        public IList<DataSourceDescription> GetDataSources()
+        {
+            return GetDataSources(null);
+        }
+
         public IList<DataSourceDescription> GetDataSources(string filter)
         {
             var request = new RequestGetDataSources

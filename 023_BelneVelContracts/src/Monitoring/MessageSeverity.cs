@@ -32,6 +32,11 @@ namespace BelneVel.Contracts.Monitoring
     /// <summary>
     /// Equals 0x1F.
     /// </summary>
-    All = Critical | Error | Warning | Information | Verbose
+    All = Critical | Error | Warning | Information | Verbose,
+
+    // Names the diagnosis monitor (148) uses: a note is an information; fatal and actual are severities of their own.
+    Note = Information,
+    Fatal = 0x20,
+    Actual = 0x40
   }
 }

@@ -35,6 +35,11 @@ namespace BelneVel.Contracts.Monitoring
     /// <summary>
     /// Equals 0x100F.
     /// </summary>
-    All = Info | State | Quitt | Wait | Withdraw
+    All = Info | State | Quitt | Wait | Withdraw,
+
+    // Names the diagnosis monitor (148) uses: an announcement is an info message, an error one to acknowledge, a warning a state message.
+    Announcement = Info,
+    Error = Quitt,
+    Warning = State
   }
 }

@@ -33,6 +33,9 @@ namespace BelneVel.Contracts.Monitoring
     LinearMomentum,
     AngularMomentum,
     Stiffness,
-    Damping
+    Damping,
+
+    // Name the diagnosis monitor (148) uses.
+    None = NoUnit
   };
 }

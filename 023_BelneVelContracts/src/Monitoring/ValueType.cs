@@ -20,6 +20,25 @@ namespace BelneVel.Contracts.Monitoring
     String,
     StdString,
     Enum,
-    Bitfield
+    Bitfield,
+
+    // Names the diagnosis monitor (148) uses: the same kinds under other names, and two kinds of its own.
+    BitField = Bitfield,
+    Byte = UChar,
+    Word = UShort,
+    Dword = UInt,
+    Lword = UInt64,
+    SByte = Char,
+    Long = Int64,
+    BoolPoint = Bool,
+    IntPoint = Short,
+    DIntPoint = Int,
+    RealPoint = Float,
+    LRealPoint = Double,
+    CharPoint = Char,
+    StringPoint = String,
+    EnumPoint = Enum,
+    Reserved = 15,
+    EnumPoint2 = 16
   };
 }
