@@ -8,11 +8,9 @@ namespace BelneVel.Diagnostics
 	using Syritia.UIFramework;
 	using Contracts.DeviceInfoService;
 	using DiagnosisUi;
-	using BelneVel.DiagnosisClient;
 	using BelneVel.Diagnostics.CellDiagnosticsControl;
 	using BelneVel.Diagnostics.DiagnosticsMonitor;
 	using BelneVel.Diagnostics.LogViewer;
-	using Common.Interfaces.LogViewer;
 	using Common.ResourceAccess;
 	using CoreUtil.Logging;
 	using WorkVisualCommonUI;

@@ -189,7 +189,18 @@ namespace BelneVel.Contracts.PortSniffer
         /// Gets returned if the service is currently not available.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        ServiceNotAvailable = 16
+        ServiceNotAvailable = 16,
+
+        // Names the capture wizard (064) uses: the same codes under other names, and one of its own.
+        Ok = Success,
+        ErrorOccurred = Unknown,
+        NothingCapturedYet = NothingCaptured,
+        FilterStringNotValid = FilterNotValid,
+        AnotherCaptureIsStillRunning = OtherSnifferActive,
+        OpenNiTcpDeviceError = DeviceNotAvailable,
+        NetworkInterfaceNotFound = InterfaceNotFound,
+        NetworkHasBeenCapturedAlready = ServiceNotAvailable,
+        IpAddressNotValid = 17
     }
 
     /// <summary>

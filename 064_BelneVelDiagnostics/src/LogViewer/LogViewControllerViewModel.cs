@@ -34,6 +34,7 @@ using WpfContextMenu = System.Windows.Controls.ContextMenu;
 using WpfMessageBox = System.Windows.MessageBox;
 using Cursor = System.Windows.Forms.Cursor;
 using Cursors = System.Windows.Forms.Cursors;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace BelneVel.Diagnostics.LogViewer
 {
