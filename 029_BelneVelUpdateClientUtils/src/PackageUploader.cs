@@ -36,6 +36,7 @@ namespace BelneVel.Update.ClientUtils
         private readonly BlockingCollection<UploadTaskData> uploads;
         private readonly ReaderWriterLockSlim uploadsLock;
         private readonly CancellationTokenSource cancellationTokenSource;
+        private readonly System.Runtime.Serialization.ObjectIDGenerator jobNumbers = new System.Runtime.Serialization.ObjectIDGenerator();
         private bool disposed;
 
         public PackageUploader(int maxConcurrentUploads)
@@ -161,11 +162,16 @@ namespace BelneVel.Update.ClientUtils
             return $"{package.Name} ({package.Version}) [{package.PackageType},{package.PackageFormat}]";
         }
 
-        private static string GetKey([NotNull] IPackage package, [NotNull] IUpdateJob updateJob)
+        private string GetKey([NotNull] IPackage package, [NotNull] IUpdateJob updateJob)
         {
-            // The job id prefix keeps the same package apart across jobs, for example "7->Tool
-            // (1.2) [App,zip]".
-            return $"{updateJob.Id}->{package.Name} ({package.Version}) [{package.PackageType},{package.PackageFormat}]";
+            // The job prefix keeps the same package apart across jobs, for example "7#1->Tool
+            // (1.2) [App,zip]"; jobs of different targets may share an id, so the job object is numbered too.
+            long jobNumber;
+            lock (this.jobNumbers)
+            {
+                jobNumber = this.jobNumbers.GetId(updateJob, out _);
+            }
+            return $"{updateJob.Id}#{jobNumber}->{package.Name} ({package.Version}) [{package.PackageType},{package.PackageFormat}]";
         }
 
         private void AttachUpdateJob(IUpdateJob updateJob)

@@ -121,6 +121,59 @@ namespace Update.Tests
             }
         }
 
+        /// <summary>
+        /// The update manager's rollout job: a rollout of two packages to two controllers is cloned, the clone runs to
+        /// its end on both (each controller gets both packages uploaded), and the original, started and cancelled, has its jobs
+        /// cancelled on both controllers.
+        /// </summary>
+        [Fact]
+        public void RolloutManager_ClonesAndRunsARolloutOfTwoPackagesToTwoTargets_AndCancelsTheOriginal()
+        {
+            File.WriteAllText(Path.Combine(root, "ArcTech.kop"), "arc");
+            File.WriteAllText(Path.Combine(root, "GripperTech.kop"), "gripper");
+            var instructionFile = Path.Combine(root, "two.xml");
+            new UpdateInstructionSet(new List<IUpdateInstruction>
+            {
+                UpdateInstruction.CreateInstalledInstruction("ArcTech", "option", null, new UpdatePackage("4.2", "ArcTech.kop", "kop", ChecksumType.None, null)),
+                UpdateInstruction.CreateInstalledInstruction("GripperTech", "option", null, new UpdatePackage("3.1", "GripperTech.kop", "kop", ChecksumType.None, null))
+            }).SaveAsXml(instructionFile);
+
+            var secondPort = FreePort();
+            using (var second = new StandInUpdateService(secondPort))
+            using (var manager = new RolloutManager(new MemoryPersistence(), new UpdateClientFactory()))
+            {
+                var targets = new[] { new TargetConnectionInfo(address), new TargetConnectionInfo($"http://127.0.0.1:{secondPort}") };
+                var settings = new RolloutSettings { PackageProvisioningMethod = BelneVel.Update.ClientUtils.PackageProvisionMethod.Upload };
+                var original = manager.CreateRollout("Weekly", instructionFile, targets, settings);
+
+                IRollout clone;
+                using (var template = manager.CloneRollout("Weekly", null))
+                {
+                    Assert.Equal("Weekly1", template.Name);
+                    Assert.Equal(2, template.TargetConnectionInfos.Count);
+                    clone = template.Create();
+                }
+
+                clone.Start();
+                var deadline = DateTime.UtcNow.AddSeconds(60);
+                while (clone.IsRunning && DateTime.UtcNow < deadline) Thread.Sleep(100);
+                Assert.All(clone.GetTargets(), t => Assert.Equal(UpdateJobState.Succeeded, t.LastJobState));
+                foreach (var uploaded in new[] { service.UploadedPackages, second.UploadedPackages })
+                    Assert.Equal(new[] { "arc", "gripper" }, new[] { "ArcTech", "GripperTech" }.Select(p => Encoding.UTF8.GetString(uploaded[p])));
+
+                original.Start();
+                deadline = DateTime.UtcNow.AddSeconds(30);
+                while (original.GetTargets().Any(t => t.UpdateJob == null) && DateTime.UtcNow < deadline) Thread.Sleep(50);
+                original.Cancel();
+                deadline = DateTime.UtcNow.AddSeconds(60);
+                while (original.IsRunning && DateTime.UtcNow < deadline) Thread.Sleep(100);
+                Assert.False(original.IsRunning);
+                // Every job was cancelled on its controller, so no target succeeded: the rollout ends failed.
+                Assert.All(original.GetTargets(), t => Assert.Equal(UpdateJobState.Cancelled, t.LastJobState));
+                Assert.Equal(RolloutState.Failed, original.State);
+            }
+        }
+
         [Fact]
         public void ResumedRollout_RefreshesItsTargetOnceADay_NotOnEveryCycle()
         {
