@@ -247,7 +247,7 @@ namespace BelneVel.Diagnostics
         /// </summary>
         /// <param name="selectedNode">The selected project node in the FDT Containers project.</param>
         /// <returns>The communication DTM, null if there is non communication DTM in the project.</returns>
-        public static IDtmProxy GetComDtmOfProjectNode(IProjectNode selectedNode)
+        public static IDtmProxy GetComDtmOfProjectNode(this IProjectNode selectedNode)
         {
             IDtmProxy result = null;
             if(selectedNode is IDtmProxy || selectedNode is IFdtChannelProxy)

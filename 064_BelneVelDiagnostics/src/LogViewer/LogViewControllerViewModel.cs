@@ -816,6 +816,50 @@ namespace BelneVel.Diagnostics.LogViewer
       return new ObservableCheckedItemCollection { new CheckedComboBoxItem(MessageSeverity.State.ToString(), true), new CheckedComboBoxItem(MessageSeverity.Quit.ToString(), true), new CheckedComboBoxItem(MessageSeverity.Wait.ToString(), true), new CheckedComboBoxItem(MessageSeverity.Information.ToString(), true), new CheckedComboBoxItem(MessageSeverity.Alarm.ToString(), true) };
     }
 
+    /// <summary>
+    /// Takes a batch read by the message collector: system log entries join the system log (and their modules the
+    /// module filter), message log entries the message list, where a withdrawal removes the message it withdraws.
+    /// </summary>
+    private void AddMessages(LogMessageResult result)
+    {
+      if (result.Source == SystemLogIdentifier)
+      {
+        foreach (var message in result.Messages)
+        {
+          systemLogs.Add(message);
+          if (!ModuleFilterList.Cast<CheckedComboBoxItem>().Any(item => item.DisplayName == message.Module))
+            ModuleFilterList.Add(new CheckedComboBoxItem(message.Module, true));
+        }
+        SystemLogProgBarValue += result.Messages.Count;
+        if (result.ItemsLeft <= 0)
+        {
+          SystemLogProgBarVisibility = Visibility.Hidden;
+          StatusBarText = string.Empty;
+        }
+        return;
+      }
+
+      foreach (var message in result.Messages)
+      {
+        if (message.Type == MessageType.Withdraw)
+        {
+          var withdrawn = messageLogs.FirstOrDefault(m => m.Number == message.Number && m.Module == message.Module);
+          if (withdrawn != null)
+            messageLogs.Remove(withdrawn);
+        }
+        else
+        {
+          messageLogs.Add(new LogMessageViewModel(message, this));
+        }
+      }
+
+      QuitMesCnt = messageLogs.Count(m => m.Type == MessageType.Quitt);
+      StateMesCnt = messageLogs.Count(m => m.Type == MessageType.State);
+      InfoMesCnt = messageLogs.Count(m => m.Type == MessageType.Info);
+      WaitMesCnt = messageLogs.Count(m => m.Type == MessageType.Wait);
+      ErrorMessage = string.Empty;
+    }
+
     private void OnMessagesAvailable(LogMessageResult logMessageResult)
     {
       if (logMessageResult != null)
