@@ -44,5 +44,13 @@ namespace Syritia.UIFramework
         {
             this.Command?.Execute(windowContext, parameters);
         }
+
+        /// <summary>
+        /// Runs the command without a window context.
+        /// </summary>
+        public void Execute()
+        {
+            this.Execute(null);
+        }
     }
 }

@@ -31,6 +31,11 @@ namespace BelneVel.Interfaces.ImportExportWizard
         DeviceControllerSetActive,
 
         /// <summary>
+        /// Name the network capture filter (064) uses: the I/O controller, a device controller, must be set active.
+        /// </summary>
+        IoController = DeviceControllerSetActive,
+
+        /// <summary>
         /// No device controller must be set active.
         /// </summary>
         NoActiveDeviceController,
