@@ -9,7 +9,6 @@ using Syritia.Tool;
 using Syritia.Archive;
 using Syritia.UIFramework;
 using Syritia.ObjectStore;
-using Syritia.Services.Component;
 
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;

@@ -10,8 +10,6 @@ using System.Runtime.Serialization;
 using System.Security.Permissions;
 using Syritia.Components;
 using MP = BelneVel.VisualConfig.Mediator;
-using Interop.ADEAPPMNGLib;
-using SYRITIA = Interop.SYRITIALib;
 
 namespace BelneVel.ToolMediator
 {

@@ -33,6 +33,8 @@ namespace Syritia.Fdt.Container
 
         event EventHandler<ParameterChangedEventArgs> ParameterChanged;
 
+        event EventHandler<ProjectChangedEventArgs> ProjectChanged;
+
         IDtmCatalog DtmCatalog { get; }
 
         bool IsWorkInProgress { get; set; }

@@ -66,6 +66,8 @@ namespace Syritia.Fdt.Container
 
         public event EventHandler<ParameterChangedEventArgs> ParameterChanged;
 
+        public event EventHandler<ProjectChangedEventArgs> ProjectChanged;
+
         public IDtmCatalog DtmCatalog
         {
             get { return this.catalog; }
@@ -462,6 +464,7 @@ namespace Syritia.Fdt.Container
             }
 
             this.ParameterChanged?.Invoke(this, new ParameterChangedEventArgs());
+            this.OnProjectChanged();
         }
 
         public void OnPreparedToRelease(string systemTag)
@@ -504,11 +507,24 @@ namespace Syritia.Fdt.Container
             }
 
             this.ForceProjectNodeNameChanged(node);
+            this.OnProjectChanged();
         }
 
         internal void OnTopologyChanged(IProjectNode node)
         {
             this.TopologyChanged?.Invoke(this, new TopologyChangedEventArgs(node));
+            this.OnProjectChanged();
+        }
+
+        /// <summary>
+        /// Tells that the open project was changed (topology, parameters or a node name).
+        /// </summary>
+        private void OnProjectChanged()
+        {
+            if (this.project != null)
+            {
+                this.ProjectChanged?.Invoke(this, new ProjectChangedEventArgs());
+            }
         }
 
         protected override object GetService(Type service)

@@ -1,0 +1,8 @@
+using System;
+
+namespace Syritia.Fdt.Container
+{
+    public class ProjectChangedEventArgs : EventArgs
+    {
+    }
+}
