@@ -29,6 +29,10 @@ namespace Syritia.Fdt.Container
             get { return !string.IsNullOrEmpty(this.UniqueNamesPattern); }
         }
 
+        /// <summary>
+        /// Unsaved changes; not written into the project file, so an opened project starts unchanged.
+        /// </summary>
+        [field: NonSerialized]
         public bool ProjectChanged { get; set; }
 
         public string UniqueNamesPattern { get; set; }

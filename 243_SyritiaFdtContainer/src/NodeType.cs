@@ -12,5 +12,8 @@ namespace Syritia.Fdt.Container
         Dtm = DeviceTypeManager,
         DtmProxy = DeviceTypeManager,
         Device = DeviceTypeManager,
+
+        /// <summary>A DTM without DTMs below it.</summary>
+        Leaf,
     }
 }
