@@ -15,5 +15,17 @@ namespace Syritia.Fdt.Container
 
         /// <summary>A DTM without DTMs below it.</summary>
         Leaf,
+
+        /// <summary>A module DTM of a device.</summary>
+        Module,
+
+        /// <summary>A submodule DTM of a module.</summary>
+        SubModule,
+
+        /// <summary>A module of a TCI invocation.</summary>
+        ModuleItem,
+
+        /// <summary>A submodule of a TCI invocation.</summary>
+        SubmoduleItem,
     }
 }
