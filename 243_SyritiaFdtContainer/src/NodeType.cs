@@ -12,5 +12,20 @@ namespace Syritia.Fdt.Container
         Dtm = DeviceTypeManager,
         DtmProxy = DeviceTypeManager,
         Device = DeviceTypeManager,
+
+        /// <summary>A DTM without DTMs below it.</summary>
+        Leaf,
+
+        /// <summary>A module DTM of a device.</summary>
+        Module,
+
+        /// <summary>A submodule DTM of a module.</summary>
+        SubModule,
+
+        /// <summary>A module of a TCI invocation.</summary>
+        ModuleItem,
+
+        /// <summary>A submodule of a TCI invocation.</summary>
+        SubmoduleItem,
     }
 }
