@@ -1,26 +1,85 @@
-// Stand-in for SQL Server Compact (its engine cannot be had here): only the members this code calls; opening a database is refused.
+// Stand-in for SQL Server Compact (its engine cannot be had here): only the members this code calls, handing the work on to SQLite (Microsoft.Data.Sqlite).
+using Microsoft.Data.Sqlite;
+
 namespace System.Data.SqlServerCe
 {
+    /// <summary>
+    /// One SQL statement with its parameters, run by SQLite on the connection's database. SQLite takes the SQL Server
+    /// Compact statements these programs use as written (bracketed names, nvarchar/image column types, @ parameters).
+    /// </summary>
     public sealed class SqlCeCommand : IDisposable
     {
+        private readonly string commandText;
+
+        private readonly SqlCeConnection connection;
+
         public SqlCeCommand(string commandText, SqlCeConnection connection)
         {
+            this.commandText = commandText;
+            this.connection = connection;
         }
 
         public SqlCeParameterCollection Parameters { get; } = new SqlCeParameterCollection();
 
         public SqlCeDataReader ExecuteReader()
         {
-            throw SqlCeUnavailable.Error();
+            var command = this.CreateCommand();
+            try
+            {
+                return new SqlCeDataReader(command, command.ExecuteReader());
+            }
+            catch (SqliteException e)
+            {
+                command.Dispose();
+                throw new SqlCeException(e.Message, e);
+            }
         }
 
         public int ExecuteNonQuery()
         {
-            throw SqlCeUnavailable.Error();
+            using (var command = this.CreateCommand())
+            {
+                try
+                {
+                    return command.ExecuteNonQuery();
+                }
+                catch (SqliteException e)
+                {
+                    throw new SqlCeException(e.Message, e);
+                }
+            }
         }
 
         public void Dispose()
         {
+        }
+
+        private SqliteCommand CreateCommand()
+        {
+            if (this.connection?.Connection == null)
+            {
+                throw new InvalidOperationException("The connection is not open.");
+            }
+
+            var command = this.connection.Connection.CreateCommand();
+            command.CommandText = this.commandText;
+            foreach (var parameter in this.Parameters)
+            {
+                var value = parameter.Value ?? DBNull.Value;
+                // Enumerations (e.g. file attributes) are stored as their number, as SQL Server Compact does.
+                if (value is Enum)
+                {
+                    value = Convert.ToInt64(value);
+                }
+
+                var sqliteParameter = command.Parameters.AddWithValue(parameter.ParameterName, value);
+                if (parameter.DbType == SqlDbType.Image)
+                {
+                    sqliteParameter.SqliteType = SqliteType.Blob;
+                }
+            }
+
+            return command;
         }
     }
 }

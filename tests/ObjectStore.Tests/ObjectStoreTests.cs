@@ -94,19 +94,6 @@ namespace ObjectStore.Tests
 		}
 
 		[Fact]
-		public void SqlCeProjectIsRefused()
-		{
-			var fileName = this.FileName("Sql.wvs");
-			var store = new Store();
-			BuildProject(store, fileName);
-			store.Solution.Save();
-
-			var opened = new Store();
-			opened.Configuration.ArchiveType = "Syritia.Internal.Archive.SqlCeArchive, Syritia.ObjectStoreImpl";
-			Assert.Throws<NotSupportedException>(() => opened.Solution.Open(fileName));
-		}
-
-		[Fact]
 		public void CopyAndDeleteReportChangesAndUnlinkReferences()
 		{
 			var store = new Store();

@@ -90,7 +90,7 @@ namespace Syritia.Internal.Archive
 			this.StateChanged?.Invoke(this, EventArgs.Empty);
 		}
 
-		private void ReadEntries(string dataSource)
+		protected virtual void ReadEntries(string dataSource)
 		{
 			using (var zip = System.IO.Compression.ZipFile.OpenRead(dataSource))
 			{
@@ -128,7 +128,7 @@ namespace Syritia.Internal.Archive
 		}
 
 		/// <summary>Writes all folders and files to <paramref name="dataSource"/> as a zip file.</summary>
-		public void Compact(string dataSource)
+		public virtual void Compact(string dataSource)
 		{
 			var temp = dataSource + ".tmp";
 			using (var zip = System.IO.Compression.ZipFile.Open(temp, ZipArchiveMode.Create))
@@ -261,7 +261,7 @@ namespace Syritia.Internal.Archive
 			}
 		}
 
-		private System.Collections.Generic.IEnumerable<ArchiveObject> AllObjects(ArchiveFolder folder)
+		protected System.Collections.Generic.IEnumerable<ArchiveObject> AllObjects(ArchiveFolder folder)
 		{
 			foreach (var child in folder.Children)
 			{

@@ -262,7 +262,7 @@ namespace Syritia.Internal.ObjectStore.Model
 		public ISolutionInfo GetMetadata() => this.Unnamed ? null : this.GetMetadata(this.ConnectionString);
 
 		/// <summary>Reads the metadata saved in the project file <paramref name="solutionName"/>; null when the file does not exist.</summary>
-		public ISolutionInfo GetMetadata(string solutionName) => File.Exists(solutionName) ? new SolutionInfo(solutionName) : null;
+		public ISolutionInfo GetMetadata(string solutionName) => File.Exists(solutionName) ? new SolutionInfo(solutionName, this.store.CreateArchive) : null;
 
 		/// <summary>Opens the file; <paramref name="acceptOtherVersion"/> (used by the upgrader) skips the version conflict.</summary>
 		internal void Open(string connectionString, bool acceptOtherVersion)

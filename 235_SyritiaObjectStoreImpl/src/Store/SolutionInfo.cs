@@ -1,39 +1,43 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Xml.Linq;
+using Syritia.Archive;
 using Syritia.Components;
 
 namespace Syritia.Internal.ObjectStore.Model
 {
 	/// <summary>
-	/// The descriptive metadata of a project file, kept as the entry <see cref="FileName"/> of the file's zip beside the
-	/// model file: one Field element per text value, one List element per list, one Extended element per user value.
+	/// The descriptive metadata of a project file, kept as the entry <see cref="FileName"/> of the file (read and written
+	/// through the store's archive type) beside the model file: one Field element per text value, one List element per list, one Extended element per user value.
 	/// </summary>
 	internal class SolutionInfo : ISolutionInfo
 	{
 		internal const string FileName = ".metadata.xml";
 
 		private readonly string path;
+		private readonly Func<IArchive> createArchive;
 		private readonly Dictionary<string, string> fields = new Dictionary<string, string>();
 		private readonly Dictionary<string, IList<string>> lists = new Dictionary<string, IList<string>>();
 		private NameValueCollection extendedInfo = new NameValueCollection();
 
-		internal SolutionInfo(string path)
+		internal SolutionInfo(string path, Func<IArchive> createArchive)
 		{
 			this.path = path;
-			using (var zip = ZipFile.OpenRead(path))
+			this.createArchive = createArchive;
+			using (var archive = createArchive())
 			{
-				var entry = zip.GetEntry(FileName);
-				if (entry == null)
+				archive.Open(path, FileAccess.Read);
+				var entry = archive.GetFile(FileName);
+				if (!entry.Exists)
 				{
 					return;
 				}
 
 				XElement document;
-				using (var stream = entry.Open())
+				using (var stream = entry.OpenRead())
 				{
 					document = XElement.Load(stream);
 				}
@@ -100,13 +104,15 @@ namespace Syritia.Internal.ObjectStore.Model
 				this.fields.Where(f => f.Value != null).Select(f => new XElement("Field", new XAttribute("Name", f.Key), f.Value)),
 				this.lists.Select(l => new XElement("List", new XAttribute("Name", l.Key), l.Value.Select(i => new XElement("Item", i)))),
 				this.extendedInfo.AllKeys.SelectMany(k => this.extendedInfo.GetValues(k).Select(v => new XElement("Extended", new XAttribute("Name", k), v))));
-			using (var zip = ZipFile.Open(this.path, ZipArchiveMode.Update))
+			using (var archive = this.createArchive())
 			{
-				zip.GetEntry(FileName)?.Delete();
-				using (var stream = zip.CreateEntry(FileName).Open())
+				archive.Open(this.path, FileAccess.ReadWrite);
+				using (var stream = archive.CreateFile(FileName).OpenWrite())
 				{
 					document.Save(stream);
 				}
+
+				archive.Compact(this.path);
 			}
 		}
 
