@@ -1,4 +1,5 @@
 // Stand-in for SQL Server Compact (its engine cannot be had here): only the members this code calls, handing the work on to SQLite (Microsoft.Data.Sqlite).
+using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
 
 namespace System.Data.SqlServerCe
@@ -9,6 +10,9 @@ namespace System.Data.SqlServerCe
     /// </summary>
     public sealed class SqlCeCommand : IDisposable
     {
+        /// <summary>Text column types of a CREATE TABLE statement.</summary>
+        private static readonly Regex TextColumn = new Regex(@"\b(n?varchar|n?char|ntext)\s*(\(\s*\d+\s*\))?", RegexOptions.IgnoreCase);
+
         private readonly string commandText;
 
         private readonly SqlCeConnection connection;
@@ -63,6 +67,12 @@ namespace System.Data.SqlServerCe
 
             var command = this.connection.Connection.CreateCommand();
             command.CommandText = this.commandText;
+            // SQL Server Compact compares text case-insensitively by default: text columns get SQLite's NOCASE.
+            if (this.commandText.TrimStart().StartsWith("CREATE TABLE", StringComparison.OrdinalIgnoreCase))
+            {
+                command.CommandText = TextColumn.Replace(this.commandText, "$0 COLLATE NOCASE");
+            }
+
             foreach (var parameter in this.Parameters)
             {
                 var value = parameter.Value ?? DBNull.Value;
