@@ -269,10 +269,10 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		/// <summary>The metadata of the open solution, kept while it is open (also before its file is first written) and
 		/// written into the file again each time the solution is saved.</summary>
-		public ISolutionInfo GetMetadata() => this.Unnamed ? null : this.IsOpen ? this.metadata ?? (this.metadata = new SolutionInfo(this.ConnectionString)) : this.GetMetadata(this.ConnectionString);
+		public ISolutionInfo GetMetadata() => this.Unnamed ? null : this.IsOpen ? this.metadata ?? (this.metadata = new SolutionInfo(this.ConnectionString, this.store.CreateArchive)) : this.GetMetadata(this.ConnectionString);
 
 		/// <summary>Reads the metadata saved in the project file <paramref name="solutionName"/>; null when the file does not exist.</summary>
-		public ISolutionInfo GetMetadata(string solutionName) => File.Exists(solutionName) ? new SolutionInfo(solutionName) : null;
+		public ISolutionInfo GetMetadata(string solutionName) => File.Exists(solutionName) ? new SolutionInfo(solutionName, this.store.CreateArchive) : null;
 
 		/// <summary>Opens the file; <paramref name="acceptOtherVersion"/> (used by the upgrader) skips the version conflict.</summary>
 		internal void Open(string connectionString, bool acceptOtherVersion)
