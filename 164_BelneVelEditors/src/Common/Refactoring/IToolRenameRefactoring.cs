@@ -6,7 +6,7 @@ namespace BelneVel.Editors.Common.Refactoring
     /// <summary>
     /// Rename refactoring for tools, started from a tool-name array initialisation.
     /// </summary>
-    public interface IToolRenameRefactoring : IRefactoring<IKrlContext>
+    public partial interface IToolRenameRefactoring : IRefactoring<IKrlContext>
     {
         RenameInfo GetUserRenameInfo(IKrlArrayInitialization toolNamePreset);
     }

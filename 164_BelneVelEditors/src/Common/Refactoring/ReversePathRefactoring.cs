@@ -8,7 +8,7 @@ using ICSharpCode.AvalonEdit.Editing;
 using BelneVel.Krl2;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Manipulation;
-using IRefactoring = BelneVel.Editors.Krl.Refactoring.IRefactoring<BelneVel.Krl2.Contracts.IKrlContext>;
+using IRefactoring = BelneVel.Editors.Krl.Refactoring.IRefactoring<BelneVel.Editors.Common.Refactoring.IKrlContext>;
 using RefactoringParameters = BelneVel.Editors.Krl.Refactoring.RefactoringParameters;
 
 namespace BelneVel.Editors.Common.Refactoring

@@ -11,12 +11,12 @@ using BelneVel.Editors.Krl.Refactoring;
 using BelneVel.Editors.Properties;
 using BelneVel.Krl2;
 using BelneVel.Krl2.Contracts;
-using IRefactoring = BelneVel.Editors.Krl.Refactoring.IRefactoring<BelneVel.Krl2.Contracts.IKrlContext>;
+using IRefactoring = BelneVel.Editors.Krl.Refactoring.IRefactoring<BelneVel.Editors.Common.Refactoring.IKrlContext>;
 using RefactoringParameters = BelneVel.Editors.Krl.Refactoring.RefactoringParameters;
 
 namespace BelneVel.Editors.Common.Refactoring
 {
-    public interface IToolRenameRefactoring : IRefactoring
+    public partial interface IToolRenameRefactoring : IRefactoring
     {
     }
 
