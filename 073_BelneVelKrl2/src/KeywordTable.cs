@@ -34,6 +34,11 @@ namespace BelneVel.Krl2
         /// </summary>
         public static IKeywordTable Instance { get; } = new KeywordTable();
 
+        /// <summary>
+        /// All reserved words, in upper case.
+        /// </summary>
+        public static IEnumerable<string> AllKeywords => Keywords;
+
         public bool IsKeyword(string identifier) => identifier != null && Keywords.Contains(identifier);
 
         public bool AllowedAsModule(string identifier) => IsAllowedName(identifier);

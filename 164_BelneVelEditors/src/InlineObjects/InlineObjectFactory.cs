@@ -1,6 +1,7 @@
 using BelneVel.Editors.Krl.SmartHmiView;
 using System.Windows;
 using System.Windows.Controls;
+using ICSharpCode.AvalonEdit.Folding;
 
 namespace BelneVel.Editors.InlineObjects
 {

@@ -11,6 +11,7 @@ using BelneVel.Krl2.ObjectModel;
 
 namespace BelneVel.Editors.Krl
 {
+    using Snippet = ICSharpCode.AvalonEdit.Snippets.Snippet;
     /// <summary>
     /// Snippet macro for circular motion that declares a missing end point, auxiliary point, FDAT
     /// and LDAT in the module's data file.

@@ -10,6 +10,7 @@ using BelneVel.Krl2.ObjectModel;
 
 namespace BelneVel.Editors.Krl
 {
+    using Snippet = ICSharpCode.AvalonEdit.Snippets.Snippet;
     /// <summary>
     /// Snippet macro that declares the E6POS, FDAT and LDAT data a motion line refers to, in the
     /// module's data file, skipping names already declared there.

@@ -11,6 +11,7 @@ using BelneVel.Krl2.ObjectModel;
 
 namespace BelneVel.Editors.Krl
 {
+    using Snippet = ICSharpCode.AvalonEdit.Snippets.Snippet;
     /// <summary>
     /// Snippet macro that adds any missing point, FDAT and PDAT declarations to the module's data
     /// file.

@@ -23,7 +23,6 @@ using BelneVel.Editors.Krl.CompletionData;
 using BelneVel.Editors.Krl.ContextActions;
 using BelneVel.Editors.Krl.Folding;
 using BelneVel.Editors.Krl.Refactoring;
-using BelneVel.Editors.Krl.Refactoring.Commands;
 using BelneVel.Editors.Krl.ToolTips;
 using BelneVel.Krl2;
 using BelneVel.Krl2.Analysers;
@@ -31,7 +30,6 @@ using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Messenger;
 using BelneVel.Krl2.ObjectModel;
 using AnalyserResult = BelneVel.Krl2.Analysers.AnalyserResult;
-using IDocument = BelneVel.Editors.Common.Contracts.IDocument;
 using Point = System.Windows.Point;
 
 namespace BelneVel.Editors.Krl {

@@ -79,11 +79,12 @@ namespace ICSharpCode.AvalonEdit.Folding
         /// <summary>Kept hidden when the view shows the text (smart view).</summary>
         public bool Hidden { get; set; }
 
-        /// <summary>What is shown in place of the folded text (set by the inline object handlers).</summary>
-        public object TextContent { get; set; }
-
-        /// <summary>The text the folding covers.</summary>
-        public string TextContentText => this.Manager?.Document == null ? string.Empty : this.Manager.Document.GetText(this.StartOffset, this.Length);
+        /// <summary>The text the folding covers; setting it replaces that text in the document.</summary>
+        public string TextContent
+        {
+            get => this.Manager?.Document == null ? string.Empty : this.Manager.Document.GetText(this.StartOffset, this.Length);
+            set => this.Manager?.Document?.Replace(this.StartOffset, this.Length, value ?? string.Empty);
+        }
 
         public object Tag { get; set; }
 

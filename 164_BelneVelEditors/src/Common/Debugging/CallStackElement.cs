@@ -2,7 +2,7 @@ namespace BelneVel.Editors.Common.Debugging
 {
     using System;
     using System.Windows.Media;
-    using Common.Sidebars.IconBar;
+    using BelneVel.Editors.Common.Sidebars.IconBar;
 
     /// <summary>
     ///     Used to represent a program run pointer that moved up through the code by law of a CALL or UCALL

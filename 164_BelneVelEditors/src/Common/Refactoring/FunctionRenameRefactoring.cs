@@ -4,14 +4,12 @@ using System.Linq;
 using System.Windows;
 using ICSharpCode.AvalonEdit;
 using ICSharpCode.AvalonEdit.Document;
-using BelneVel.CoreUtil.I18n;
 using BelneVel.Editors.Common.Contracts;
 using BelneVel.Editors.Krl;
 using BelneVel.Editors.Krl.Refactoring;
 using BelneVel.Editors.Properties;
 using BelneVel.Krl2;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.Contracts.Refactoring;
 using BelneVel.Krl2.ObjectModel;
 
 namespace BelneVel.Editors.Common.Refactoring

@@ -5,6 +5,7 @@ using ICSharpCode.AvalonEdit.Snippets;
 
 namespace BelneVel.Editors.Common.Refactoring
 {
+    using Snippet = ICSharpCode.AvalonEdit.Snippets.Snippet;
     /// <summary>
     /// Inserts an interactive snippet at a line and column. Only works through the editor overload,
     /// because the document-only Perform does nothing.

@@ -3,7 +3,6 @@ using System.IO;
 
 using BelneVel.Krl2;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.Validation;
 
 namespace BelneVel.Editors.Common.Refactoring
 {

@@ -7,7 +7,6 @@ using BelneVel.Editors.Common.ContextActions;
 using BelneVel.Editors.Common.Contracts;
 using BelneVel.Editors.Krl;
 using BelneVel.Editors.Krl.Refactoring;
-using BelneVel.Editors.Krl.Refactoring.Contracts;
 using BelneVel.Editors.Properties;
 using BelneVel.Krl2.Contracts;
 

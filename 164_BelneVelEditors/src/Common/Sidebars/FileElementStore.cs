@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Linq;
-using BelneVel.Editors.Common.Sidebars.Breakpoint;
-using BelneVel.Editors.Common.Sidebars.ChangeTracking;
-using BelneVel.Editors.Common.Sidebars.ExecutionLocation;
 using BelneVel.Editors.Common.Sidebars.IconBar;
 
 namespace BelneVel.Editors.Common.Sidebars

@@ -11,6 +11,7 @@ using BelneVel.Editors.Properties;
 
 namespace BelneVel.Editors.Common.Snippets
 {
+    using Snippet = ICSharpCode.AvalonEdit.Snippets.Snippet;
     internal class MacroExecutionHandler
     {
         #region Non-public members

@@ -6,6 +6,7 @@ using BelneVel.CoreUtil.ExtensionMethods;
 
 namespace BelneVel.Editors.Common.Snippets
 {
+	using Snippet = ICSharpCode.AvalonEdit.Snippets.Snippet;
 	public class SnippetInfo
 	{
 		/// <summary>

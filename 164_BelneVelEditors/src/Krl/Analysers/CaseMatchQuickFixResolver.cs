@@ -2,7 +2,6 @@ using BelneVel.Editors.Common.Contracts;
 using BelneVel.Editors.Common.Refactoring;
 using BelneVel.Editors.Krl.QuickFix;
 using BelneVel.Krl2.Analysers;
-using BelneVel.Krl2.KrlAnalysers;
 using System.Collections.Generic;
 using System;
 
@@ -12,7 +11,7 @@ namespace BelneVel.Editors.Krl.Analysers
     /// Offers fixes for identifiers whose casing differs from their declaration, either by changing
     /// the usage, every usage, or the declaration itself.
     /// </summary>
-    [AnalyserId(nameof(IdCaseMatchAnalyser.CaseMismatch))]
+    [AnalyserId("CaseMismatch")]
     public class CaseMatchQuickFixResolver : QuickFixResolverBase
     {
         public CaseMatchQuickFixResolver(IRefactoringManager refactoringManager) : base(refactoringManager) { }

@@ -10,7 +10,7 @@ namespace BelneVel.Editors.Krl.Analysers
     /// <summary>
     /// Moves a declaration that sits among statements up into the declaration section.
     /// </summary>
-    [AnalyserId(nameof(GlobalSemanticsAnalyser.DeclarationNotInDeclarationPart))]
+    [AnalyserId("DeclarationNotInDeclarationPart")]
     public class MoveToDeclarationPartQuickFixResolver : QuickFixResolverBase
     {
         public MoveToDeclarationPartQuickFixResolver(IRefactoringManager refactoringManager) : base(refactoringManager) { }

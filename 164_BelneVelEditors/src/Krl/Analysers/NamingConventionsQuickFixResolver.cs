@@ -10,7 +10,7 @@ namespace BelneVel.Editors.Krl.Analysers
     /// <summary>
     /// Offers renaming a variable whose name clashes with a system name.
     /// </summary>
-    [AnalyserId(nameof(KrlAnalyser.SystemNameUsed))]
+    [AnalyserId("SystemNameUsed")]
     public class NamingConventionsQuickFixResolver : QuickFixResolverBase
     {
         public NamingConventionsQuickFixResolver(IRefactoringManager refactoringManager) : base(refactoringManager) { }

@@ -16,6 +16,7 @@ using BelneVel.Editors.Properties;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+    using Snippet = ICSharpCode.AvalonEdit.Snippets.Snippet;
     [AnalyserId("UndeclaredFunction", "ReturnValueNotEvaluated")]
     class UndeclaredFunctionQuickFixResolver : QuickFixResolverBase
     {

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using ICSharpCode.AvalonEdit;
 using ICSharpCode.AvalonEdit.Editing;
 using BelneVel.Editors.Common;
-using BelneVel.Editors.Common.AvalonEditExtensions;
 using BelneVel.Editors.Common.Contracts;
 using BelneVel.Editors.Common.ContextActions;
 using BelneVel.Editors.Common.Refactoring;

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using ICSharpCode.AvalonEdit.CodeCompletion;
 using JetBrains.Annotations;
 using BelneVel.Editors.Common.CodeCompletion;
-using BelneVel.Editors.Krl.CompletionData.PositionDataTypes;
 using BelneVel.Krl2;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.ObjectModel;

@@ -2,13 +2,13 @@ using System;
 using System.Windows.Media;
 using BelneVel.CoreUtil;
 using BelneVel.Editors.Common.CodeCompletion;
-using BelneVel.Editors.Common.Project;
 using BelneVel.Editors.Properties;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.ObjectModel;
 
 namespace BelneVel.Editors.Krl.CompletionData
 {
+    using CompletionData = BelneVel.Editors.Common.CodeCompletion.CompletionData;
     /// <summary>
     /// Completion entry for a variable. The comment of its declaration, if any, is shown as the
     /// tooltip.

@@ -2,11 +2,9 @@ namespace BelneVel.Editors.Krl.ContextActions
 {
   using System;
   using System.Linq;
-  using CoreUtil.EqualityExtension;
   using Common.ContextActions;
   using Common.Contracts;
   using Common.Refactoring;
-  using Common.Utils;
   using JetBrains.Annotations;
   using Krl2.Contracts;
   using Krl2.Interfaces;

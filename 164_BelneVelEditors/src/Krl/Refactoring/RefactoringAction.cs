@@ -1,4 +1,3 @@
-using BelneVel.Editors.Common.Base;
 using BelneVel.Editors.Common.Contracts;
 using BelneVel.Editors.Common.Refactoring;
 
@@ -29,6 +28,14 @@ namespace BelneVel.Editors.Krl.Refactoring
         }
 
         public abstract void Execute(T context, IRefactoringParameters parameters);
+
+        /// <summary>
+        /// Runs the action on the context given at construction.
+        /// </summary>
+        public virtual void Execute(IRefactoringParameters parameters)
+        {
+            Execute((T)Context, parameters);
+        }
 
         /// <summary>
         /// Stored as the general context interface, not as T, and only set in the constructor.

@@ -5,6 +5,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using ICSharpCode.AvalonEdit.Editing;
 using ICSharpCode.AvalonEdit.Rendering;
+using ICSharpCode.AvalonEdit.Folding;
 
 namespace BelneVel.Editors.Krl.SmartHmiView
 {

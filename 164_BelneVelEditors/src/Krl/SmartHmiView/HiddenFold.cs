@@ -1,6 +1,6 @@
 namespace BelneVel.Editors.Krl.SmartHmiView
 {
-  public class HiddenFold : ICSharpCode.AvalonEdit.Folding.FoldingDescription
+  public class HiddenFold : FoldingDescription
   {
     public HiddenFold(int startOffset, int endOffset)
       :base(startOffset, endOffset)

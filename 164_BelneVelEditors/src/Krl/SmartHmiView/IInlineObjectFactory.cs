@@ -1,4 +1,5 @@
 using System.Windows;
+using ICSharpCode.AvalonEdit.Folding;
 
 namespace BelneVel.Editors.Krl.SmartHmiView
 {

@@ -9,6 +9,7 @@ using BelneVel.Editors.Common.ContextActions;
 
 namespace BelneVel.Editors.Common.Snippets.Macros
 {
+    using Snippet = ICSharpCode.AvalonEdit.Snippets.Snippet;
     /// <summary>
     /// Manager of the macro life cycle.
     /// </summary>
