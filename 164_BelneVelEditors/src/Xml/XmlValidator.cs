@@ -21,6 +21,7 @@ using System.Diagnostics.CodeAnalysis;
  */
 
 namespace BelneVel.Editors.Xml {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Validates editor text against the schema named in the root's noNamespaceSchemaLocation
     /// attribute. Parse and schema errors are reported only through ValidationError.

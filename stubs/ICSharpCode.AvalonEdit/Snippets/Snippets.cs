@@ -206,6 +206,13 @@ namespace ICSharpCode.AvalonEdit.Snippets
     /// </summary>
     public class Snippet : SnippetContainerElement
     {
+        /// <summary>The current text of the named field, or defaultValue when the snippet has no such field.</summary>
+        public string GetElementValue(string name, string defaultValue = null)
+        {
+            SnippetReplaceableTextElement field = this.Elements.OfType<SnippetReplaceableTextElement>().FirstOrDefault(e => string.Equals(e.Name, name, StringComparison.OrdinalIgnoreCase));
+            return field == null ? defaultValue : field.CurrentText;
+        }
+
         public event EventHandler<SnippetInsertionEventArgs> Inserting;
 
         public event EventHandler<SnippetCompletionEventArgs> Completed;
@@ -261,23 +268,49 @@ namespace ICSharpCode.AvalonEdit.Snippets
     /// <summary>A field of a snippet whose text the user can replace; bound elements repeat it.</summary>
     public class SnippetReplaceableTextElement : SnippetTextElement
     {
+        private readonly Action<TextArea, IActiveElement> activated;
+
+        public SnippetReplaceableTextElement()
+        {
+        }
+
+        /// <summary>A named field; activated runs once the snippet is inserted (e.g. a macro filling the field).</summary>
+        public SnippetReplaceableTextElement(string name, Action<TextArea, IActiveElement> activated)
+        {
+            this.Name = name;
+            this.activated = activated;
+        }
+
+        /// <summary>The field's name ($name$ in a snippet file).</summary>
+        public string Name { get; set; }
+
+        /// <summary>The field's current text: as typed in the document once inserted, else its default text.</summary>
+        public string CurrentText => this.Inserted != null ? this.Inserted.Text : this.Text;
+
+        internal ReplaceableActiveElement Inserted { get; private set; }
+
         public override void Insert(InsertionContext context)
         {
             int start = context.InsertionPosition;
             base.Insert(context);
             int end = context.InsertionPosition;
-            context.RegisterActiveElement(this, new ReplaceableActiveElement(context, start, end));
+            this.Inserted = new ReplaceableActiveElement(context, start, end, this.activated);
+            context.RegisterActiveElement(this, this.Inserted);
         }
 
         /// <summary>The field in the document after insertion.</summary>
         public sealed class ReplaceableActiveElement : IActiveElement
         {
             private readonly AnchorSegment segment;
+            private readonly TextArea textArea;
+            private readonly Action<TextArea, IActiveElement> activated;
 
-            internal ReplaceableActiveElement(InsertionContext context, int start, int end)
+            internal ReplaceableActiveElement(InsertionContext context, int start, int end, Action<TextArea, IActiveElement> activated)
             {
                 this.segment = new AnchorSegment(context.Document, start, end - start);
                 this.Document = context.Document;
+                this.textArea = context.TextArea;
+                this.activated = activated;
             }
 
             private TextDocument Document { get; }
@@ -290,6 +323,7 @@ namespace ICSharpCode.AvalonEdit.Snippets
 
             public void OnInsertionCompleted()
             {
+                this.activated?.Invoke(this.textArea, this);
             }
 
             public void Deactivate(SnippetEventArgs e)
@@ -301,21 +335,68 @@ namespace ICSharpCode.AvalonEdit.Snippets
     /// <summary>Repeats the text of a replaceable element, optionally converted.</summary>
     public class SnippetBoundElement : SnippetElement
     {
+        private readonly Func<string, string> converter;
+
         public SnippetBoundElement()
         {
         }
 
+        /// <summary>Repeats the target's text, converted by the converter.</summary>
+        public SnippetBoundElement(SnippetReplaceableTextElement targetElement, Func<string, string> converter)
+        {
+            this.TargetElement = targetElement;
+            this.converter = converter;
+        }
+
         public SnippetReplaceableTextElement TargetElement { get; set; }
 
-        public virtual string ConvertText(string input) => input;
+        public virtual string ConvertText(string input) => this.converter == null ? input : this.converter(input);
 
         public override void Insert(InsertionContext context)
         {
-            if (this.TargetElement != null)
+            if (this.TargetElement == null)
+                return;
+            if (this.TargetElement.Inserted == null && this.TargetElement.Text == null)
             {
-                string text = this.ConvertText(this.TargetElement.Text);
-                if (text != null)
-                    context.InsertText(text);
+                // The target comes later and gets its text when the snippet is complete (e.g. from a macro):
+                // the bound text is written then.
+                TextAnchor anchor = context.Document.CreateAnchor(context.InsertionPosition);
+                anchor.MovementType = AnchorMovementType.BeforeInsertion;
+                context.RegisterActiveElement(this, new DeferredBoundElement(this, context.Document, anchor));
+                return;
+            }
+
+            string text = this.ConvertText(this.TargetElement.CurrentText);
+            if (text != null)
+                context.InsertText(text);
+        }
+
+        private sealed class DeferredBoundElement : IActiveElement
+        {
+            private readonly SnippetBoundElement owner;
+            private readonly TextDocument document;
+            private readonly TextAnchor anchor;
+
+            public DeferredBoundElement(SnippetBoundElement owner, TextDocument document, TextAnchor anchor)
+            {
+                this.owner = owner;
+                this.document = document;
+                this.anchor = anchor;
+            }
+
+            public bool IsEditable => false;
+
+            public ISegment Segment => new SimpleSegment(this.anchor.Offset, 0);
+
+            public void OnInsertionCompleted()
+            {
+            }
+
+            public void Deactivate(SnippetEventArgs e)
+            {
+                string text = this.owner.ConvertText(this.owner.TargetElement.CurrentText ?? string.Empty);
+                if (!string.IsNullOrEmpty(text) && !this.anchor.IsDeleted)
+                    this.document.Insert(this.anchor.Offset, text);
             }
         }
     }
@@ -444,7 +525,7 @@ namespace ICSharpCode.AvalonEdit.Snippets
                     snippet.Elements.Add(new SnippetBoundElement { TargetElement = field });
                 else
                 {
-                    field = new SnippetReplaceableTextElement { Text = defaults.TryGetValue(name, out string value) ? value : name };
+                    field = new SnippetReplaceableTextElement { Name = name, Text = defaults.TryGetValue(name, out string value) ? value : name };
                     fields[name] = field;
                     snippet.Elements.Add(field);
                 }

@@ -5,6 +5,7 @@ using System.Windows.Input;
 using ICSharpCode.AvalonEdit;
 using ICSharpCode.AvalonEdit.Editing;
 using ICSharpCode.AvalonEdit.Rendering;
+using ICSharpCode.AvalonEdit.Folding;
 using JetBrains.Annotations;
 using BelneVel.Editors.Common.Printing;
 using BelneVel.Editors.Krl.SmartHmiView;
@@ -12,6 +13,7 @@ using BelneVel.Editors.Properties;
 
 namespace BelneVel.Editors.Common.Commands
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Editor routed commands with their default key gestures, owned by LandaliaTextEditor. The
     /// static handlers below are meant to be wired into command bindings.

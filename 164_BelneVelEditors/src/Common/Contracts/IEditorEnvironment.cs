@@ -46,7 +46,7 @@ namespace BelneVel.Editors.Common.Contracts
         /// <summary>
         /// The navigation info tells the editor where to move after it opens the file.
         /// </summary>
-        LandaliaTextEditor Open(string filePath, NavigationInfo info);
+        LandaliaTextEditor Open(string filePath, NavigationInfo info = null);
 
         /// <summary>
         /// Nullable in the same way as WPF Window.ShowDialog: null means no result was set.

@@ -7,6 +7,7 @@ using ICSharpCode.AvalonEdit.Rendering;
 
 namespace BelneVel.Editors.Common.Debugging
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Icon bar marker for an debugger advance pointer.
     /// </summary>

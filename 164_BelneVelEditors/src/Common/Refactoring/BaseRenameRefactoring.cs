@@ -12,6 +12,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Common.Refactoring
 {
+  using Resources = BelneVel.Editors.Properties.Resources;
   internal class BaseRenameRefactoring : FrameDataRefactoring, IBaseRenameRefactoring, IRefactoring<IKrlContext>
   {
     /// <summary>

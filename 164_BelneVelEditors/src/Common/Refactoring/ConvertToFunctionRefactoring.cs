@@ -13,6 +13,7 @@ using BelneVel.Krl2.Interfaces;
 
 namespace BelneVel.Editors.Common.Refactoring
 {
+  using Resources = BelneVel.Editors.Properties.Resources;
   internal class ConversionData
   {
     public ConversionData()

@@ -14,6 +14,7 @@ using BelneVel.Krl2.ObjectModel;
 
 namespace BelneVel.Editors.Common.Refactoring
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Represents a refactoring used to rename KRL functions.
     /// </summary>

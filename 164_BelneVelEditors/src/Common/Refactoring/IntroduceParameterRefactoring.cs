@@ -11,6 +11,7 @@ using BelneVel.Krl2.ObjectModel;
 
 namespace BelneVel.Editors.Common.Refactoring
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     internal partial class IntroduceParameterRefactoring : IIntroduceParameterRefactoring
     {
         public IntroduceParameterRefactoring([NotNull] IRefactoringManager refactoringManager)

@@ -14,6 +14,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Common.Refactoring
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Implements a refactoring manager to add refactoring capabilities to LANDALIA Editors.
     /// </summary>

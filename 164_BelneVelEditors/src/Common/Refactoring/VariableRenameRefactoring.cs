@@ -12,6 +12,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Common.Refactoring
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Renames a variable either within the current routine or across files. Passing a "NewName"
     /// parameter runs the rename without user interaction; leaving it out starts inline editing or

@@ -11,6 +11,7 @@ using BelneVel.Editors.Properties;
 
 namespace BelneVel.Editors.Common.Snippets
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     using Snippet = ICSharpCode.AvalonEdit.Snippets.Snippet;
     internal class MacroExecutionHandler
     {

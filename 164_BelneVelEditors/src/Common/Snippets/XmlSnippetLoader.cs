@@ -9,6 +9,8 @@ using BelneVel.Editors.Properties;
 
 namespace BelneVel.Editors.Common.Snippets
 {
+    using Snippet = ICSharpCode.AvalonEdit.Snippets.Snippet;
+    using Resources = BelneVel.Editors.Properties.Resources;
     public class XmlSnippetLoader : ISnippetLoader
     {
         public event EventHandler<SnippetLoadingErrorEventArgs> LoadingError;

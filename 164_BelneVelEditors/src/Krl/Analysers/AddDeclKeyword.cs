@@ -8,6 +8,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+  using Resources = BelneVel.Editors.Properties.Resources;
   /// <summary>
   /// Quick fix for the MissingDeclKeyword analyser. It rebuilds the declaration with the
   /// declaration keyword set.

@@ -8,6 +8,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     [AnalyserId("NeedlessOutParameter")]
     internal class ConvertModifierQuickFixResolver : QuickFixResolverBase
     {

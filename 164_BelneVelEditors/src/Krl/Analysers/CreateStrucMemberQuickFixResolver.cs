@@ -10,6 +10,7 @@ using BelneVel.Krl2.ObjectModel;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Offers a quick fix that adds the missing member to a structure declaration and rewrites that
     /// declaration line in place.

@@ -10,6 +10,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Offers to add a parameter to a routine when a call passes more arguments than the routine
     /// declares.

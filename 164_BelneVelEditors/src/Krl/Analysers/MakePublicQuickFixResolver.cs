@@ -7,6 +7,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     [AnalyserId("GlobalOnlyPublic")]
     internal class MakePublicQuickFixResolver : QuickFixResolverBase
     {

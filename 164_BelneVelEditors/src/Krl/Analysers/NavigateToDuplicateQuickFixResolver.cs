@@ -9,6 +9,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Handles both duplicate declarations and declarations that hide a global variable by opening
     /// the other declaration.

@@ -11,6 +11,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Shares its analyser id with the introduce-parameter fix, so the same finding offers both
     /// adding a parameter and removing arguments.

@@ -9,6 +9,7 @@ using BelneVel.Krl2.Analysers;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Offers to remove header lines that break the file header format: either a comment or an
     /// empty line.

@@ -11,6 +11,7 @@ using BelneVel.Krl2.ObjectModel;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+  using Resources = BelneVel.Editors.Properties.Resources;
   /// <summary>
   /// QuickFix-Resolver, der die Def-Zeile um die jeweilige Variable anpasst und die Verwendung dieser Funktion entsprechend korrigiert
   /// </summary>

@@ -12,6 +12,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Removes redundant expressions 'a == TRUE' or 'a == FALSE'
     /// </summary>

@@ -8,6 +8,7 @@ using BelneVel.Krl2.Analysers;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+  using Resources = BelneVel.Editors.Properties.Resources;
   /// <summary>
   /// Analyser-QuickFix, der unerreichbaren Code entfernt.
   /// </summary>

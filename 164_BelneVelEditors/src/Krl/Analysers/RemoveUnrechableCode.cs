@@ -7,6 +7,7 @@ using BelneVel.Krl2.Analysers;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     [AnalyserId("UnreachableCode")]
     internal class RemoveUnrechableCode : QuickFixResolverBase
     {

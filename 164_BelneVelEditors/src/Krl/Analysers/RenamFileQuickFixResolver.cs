@@ -11,6 +11,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     [AnalyserId("WrongMainfunctionName")]
     internal class RenamFileQuickFixResolver : QuickFixResolverBase
     {

@@ -9,6 +9,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+  using Resources = BelneVel.Editors.Properties.Resources;
   /// <summary>
   /// QuickFix-Resolver, der die Funktion umbenennt.
   /// </summary>

@@ -8,6 +8,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Quickfix resolution for a tool or base without a type in the dat file.
     /// </summary>

@@ -13,6 +13,7 @@ using System.Linq;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+	using Resources = BelneVel.Editors.Properties.Resources;
 	/// <summary>
 	/// Handles results of the "UnusedId" analyser by offering to remove or comment out the unused
 	/// declaration.

@@ -12,6 +12,7 @@ using System.Collections.Generic;
 
 namespace BelneVel.Editors.Krl.Analysers
 {
+	using Resources = BelneVel.Editors.Properties.Resources;
 	/// <summary>
 	/// Handles both unused functions and unused programs with a single "Remove" fix.
 	/// </summary>

@@ -15,6 +15,7 @@ using BelneVel.Krl2.ObjectModel;
 
 namespace BelneVel.Editors.Krl.Commands
 {
+	using Resources = BelneVel.Editors.Properties.Resources;
 	/// <summary>
 	/// F12 jumps from the word under the caret to its declaration.
 	/// </summary>

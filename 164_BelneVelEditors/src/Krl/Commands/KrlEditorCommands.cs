@@ -20,6 +20,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Krl.Commands
 {
+  using Resources = BelneVel.Editors.Properties.Resources;
   /// <summary>
   /// Routed commands for the KRL editor. Each command has a CanX handler for the command binding, a
   /// bool overload that holds the actual rule, and an Execute handler that resolves editor services

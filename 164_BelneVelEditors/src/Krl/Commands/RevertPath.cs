@@ -11,6 +11,7 @@ using BelneVel.Editors.Krl.Refactoring;
 
 namespace BelneVel.Editors.Krl.Commands
 {
+	using Resources = BelneVel.Editors.Properties.Resources;
 	public static class RevertPath
 	{
 		/// <summary>

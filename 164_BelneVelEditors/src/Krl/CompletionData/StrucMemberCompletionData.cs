@@ -9,6 +9,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Krl.CompletionData
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     using CompletionData = BelneVel.Editors.Common.CodeCompletion.CompletionData;
     /// <summary>
     /// Completion entry for one member name of a structure. The member name is used as both the

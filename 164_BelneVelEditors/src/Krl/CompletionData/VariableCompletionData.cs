@@ -8,6 +8,7 @@ using BelneVel.Krl2.ObjectModel;
 
 namespace BelneVel.Editors.Krl.CompletionData
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     using CompletionData = BelneVel.Editors.Common.CodeCompletion.CompletionData;
     /// <summary>
     /// Completion entry for a variable. The comment of its declaration, if any, is shown as the

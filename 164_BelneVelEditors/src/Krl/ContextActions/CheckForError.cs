@@ -12,6 +12,7 @@ using ICSharpCode.AvalonEdit.Snippets;
 
 namespace BelneVel.Editors.Krl.ContextActions
 {
+    using Snippet = ICSharpCode.AvalonEdit.Snippets.Snippet;
     /// <summary>
     /// Quick action that wraps the assignment under the caret in ON_ERROR_PROCEED followed by an IF
     /// on $ERR.NUMBER; the root instance also offers an assert variant as a child action.

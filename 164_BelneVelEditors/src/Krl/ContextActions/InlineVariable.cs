@@ -10,6 +10,7 @@ using List = System.Collections.Generic.List<BelneVel.Editors.Common.Refactoring
 
 namespace BelneVel.Editors.Krl.ContextActions
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Replaces every read of a local variable with the expression of its single assignment, then
     /// removes the assignment and the declaration.

@@ -8,6 +8,7 @@ using BelneVel.Editors.Properties;
 
 namespace BelneVel.Editors.Krl.ContextActions
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Wraps one analyser resolution as an editor action; child resolutions become nested actions
     /// that share the same resolver.

@@ -9,6 +9,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Krl.ContextActions
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Inserts a CASE label for every enumeration value the switch does not handle, plus DEFAULT
     /// when it is missing.

@@ -6,6 +6,7 @@ using BelneVel.Editors.Properties;
 
 namespace BelneVel.Editors.Krl.Refactoring
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Backs RenameDialog. Each validation rule returns null for an acceptable name, or a message
     /// that explains the refusal.

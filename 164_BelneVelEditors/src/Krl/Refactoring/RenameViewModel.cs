@@ -5,6 +5,7 @@ using BelneVel.Editors.Properties;
 
 namespace BelneVel.Editors.Krl.Refactoring
 {
+  using Resources = BelneVel.Editors.Properties.Resources;
   /// <summary>
   /// The view model for the rename element dialog
   /// </summary>

@@ -10,6 +10,7 @@ using BelneVel.Krl2.Interfaces;
 
 namespace BelneVel.Editors.Krl.Refactoring
 {
+  using Resources = BelneVel.Editors.Properties.Resources;
   /// <summary>
   /// Collects ReplaceChange edits into ChangeMap through PrepareRename and applies them all in
   /// Execute. ChangeMap keeps every change added since construction.

@@ -5,7 +5,6 @@ using System.Windows.Media;
 using ICSharpCode.AvalonEdit.Document;
 using ICSharpCode.AvalonEdit.Folding;
 using ICSharpCode.AvalonEdit.Rendering;
-using ICSharpCode.AvalonEdit.TextRenderer;
 using BelneVel.Editors.Common;
 using BelneVel.Editors.Krl.Folding;
 

@@ -7,6 +7,7 @@ using BelneVel.Editors.Properties;
 
 namespace BelneVel.Editors.Common.ContextActions.Actions
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Klappt oder expandiert mehrere Faltungen der aktiven Zeile und ihrer Unterordnung.
     /// </summary>

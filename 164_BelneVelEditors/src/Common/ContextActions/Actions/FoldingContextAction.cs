@@ -7,6 +7,7 @@ using BelneVel.Editors.Properties;
 
 namespace BelneVel.Editors.Common.ContextActions.Actions
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Klappt oder expandiert eine Faltung.
     /// </summary>

@@ -1,10 +1,12 @@
 using System.Windows;
 using ICSharpCode.AvalonEdit;
+using ICSharpCode.AvalonEdit.Editing;
 using static ICSharpCode.AvalonEdit.AvalonEditCommands;
 using BelneVel.Editors.Properties;
 
 namespace BelneVel.Editors.Common.ContextActions.Actions
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Wandelt die textuelle Auswahl in Großbuchstaben um.
     /// </summary>

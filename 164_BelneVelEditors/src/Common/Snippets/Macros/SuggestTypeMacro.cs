@@ -11,6 +11,7 @@ using ICSharpCode.AvalonEdit.CodeCompletion;
 
 namespace BelneVel.Editors.Common.Snippets.Macros
 {
+	using Common = BelneVel.Editors.Common;
 	/// <summary>
 	/// Snippet activation macro that opens code completion with the data types usable in the
 	/// current file.

@@ -11,6 +11,7 @@ using BelneVel.Krl2.ObjectModel;
 
 namespace BelneVel.Editors.Common.Snippets.Macros
 {
+	using Common = BelneVel.Editors.Common;
 	/// <summary>
 	/// Activation macro that offers variables visible in the function at the caret, optionally
 	/// limited to one type name passed as a macro parameter.

@@ -10,6 +10,7 @@ using BelneVel.Editors.Properties;
 
 namespace BelneVel.Editors.Krl.Refactoring.CleanUp
 {
+  using Resources = BelneVel.Editors.Properties.Resources;
   public class CleanUpViewmodel : NotifyPropertyChanged, ICloseRequest
   {
     private ICommand confirmCommand;

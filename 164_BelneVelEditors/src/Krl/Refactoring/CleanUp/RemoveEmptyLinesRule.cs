@@ -5,6 +5,7 @@ using BelneVel.Editors.Properties;
 
 namespace BelneVel.Editors.Krl.Refactoring.CleanUp
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Marks every line that holds only spaces and tabs for removal, so runs of blank lines are
     /// removed completely rather than collapsed.

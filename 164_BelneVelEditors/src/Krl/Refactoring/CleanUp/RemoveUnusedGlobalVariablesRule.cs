@@ -7,6 +7,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Krl.Refactoring.CleanUp
 {
+  using Resources = BelneVel.Editors.Properties.Resources;
   /// <summary>
   /// Collects removal changes for unreferenced global variables of the editor's module. It edits
   /// nothing itself.

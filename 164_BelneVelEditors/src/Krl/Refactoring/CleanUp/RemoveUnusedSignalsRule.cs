@@ -7,6 +7,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Krl.Refactoring.CleanUp
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Removes signal declarations that no function of the module's source file references.
     /// </summary>

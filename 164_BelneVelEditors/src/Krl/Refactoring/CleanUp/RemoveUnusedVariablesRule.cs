@@ -6,6 +6,7 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Krl.Refactoring.CleanUp
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Removes non-global variable declarations without references, either whole lines or single
     /// names within multi-name declarations.
