@@ -48,6 +48,12 @@ namespace ICSharpCode.AvalonEdit.Document
                 this.openGroup = new List<KeyValuePair<TextDocument, DocumentChangeEventArgs>>();
         }
 
+        /// <summary>Opens an undo group; the descriptor names it (an inner group is merged into the open one).</summary>
+        public void StartUndoGroup(object groupDescriptor)
+        {
+            this.StartUndoGroup();
+        }
+
         public void StartContinuedUndoGroup(object groupDescriptor = null)
         {
             this.StartUndoGroup();

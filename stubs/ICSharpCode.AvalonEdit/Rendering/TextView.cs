@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Threading;
 using ICSharpCode.AvalonEdit.Document;
 
 namespace ICSharpCode.AvalonEdit.Rendering
@@ -127,6 +128,11 @@ namespace ICSharpCode.AvalonEdit.Rendering
         }
 
         public void Redraw(int offset, int length)
+        {
+            this.Redraw();
+        }
+
+        public void Redraw(VisualLine visualLine, DispatcherPriority redrawPriority = DispatcherPriority.Normal)
         {
             this.Redraw();
         }

@@ -42,6 +42,9 @@ namespace ICSharpCode.AvalonEdit.Rendering
 
         public int GetVisualColumn(int relativeTextOffset) => relativeTextOffset;
 
+        /// <summary>The visual column at a point of the text view (one column per character width).</summary>
+        public int GetVisualColumn(Point point) => Math.Max(0, Math.Min(this.VisualLength, (int)Math.Round(point.X / Math.Max(1.0, this.textView.WideSpaceWidth))));
+
         public int GetRelativeOffset(int visualColumn) => visualColumn;
 
         public Point GetVisualPosition(int visualColumn, VisualYPosition yPositionMode)
