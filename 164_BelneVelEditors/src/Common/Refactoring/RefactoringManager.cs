@@ -9,12 +9,12 @@ using BelneVel.Editors.Common.ContextActions;
 using BelneVel.Editors.Common.Contracts;
 using BelneVel.Editors.Krl;
 using BelneVel.Editors.Krl.Refactoring;
-using BelneVel.Editors.Krl.Refactoring.Contracts;
 using BelneVel.Editors.Properties;
 using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Common.Refactoring
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Implements a refactoring manager to add refactoring capabilities to LANDALIA Editors.
     /// </summary>

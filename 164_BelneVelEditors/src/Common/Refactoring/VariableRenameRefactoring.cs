@@ -7,12 +7,12 @@ using BelneVel.Editors.Common.ContextActions;
 using BelneVel.Editors.Common.Contracts;
 using BelneVel.Editors.Krl;
 using BelneVel.Editors.Krl.Refactoring;
-using BelneVel.Editors.Krl.Refactoring.Contracts;
 using BelneVel.Editors.Properties;
 using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.Editors.Common.Refactoring
 {
+    using Resources = BelneVel.Editors.Properties.Resources;
     /// <summary>
     /// Renames a variable either within the current routine or across files. Passing a "NewName"
     /// parameter runs the rename without user interaction; leaving it out starts inline editing or
