@@ -43,6 +43,8 @@ using BelneVel.BrisaLio.OptionPackages.Logic;
 using BelneVel.BrisaLio.OptionPackages.Logic.BestMatchingProfileInspection;
 using BelneVel.BrisaLio.OptionPackages.ViewModels;
 using BelneVel.BrisaLio.OptionPackages.Views;
+using BelneVel.BrisaLio.OptionPackages.ViewModels.BestMatchingProfileInspection;
+using BelneVel.BrisaLio.OptionPackages.Views.BestMatchingProfileInspection;
 using BelneVel.BrisaLio.SafetyHandling;
 using BelneVel.Online;
 using StringExtensions = BelneVel.CoreUtil.ExtensionMethods.StringExtensions;

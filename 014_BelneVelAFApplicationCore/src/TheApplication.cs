@@ -133,6 +133,31 @@ namespace BelneVel.AFApplicationCore
       GetService<IUIFramework2>().Close();
     }
 
+    /// <summary>
+    ///   Closes the application like <see cref="CloseApplication"/>, but a restarted instance is
+    ///   not told the current option profile, so it starts with the profile that is active then.
+    /// </summary>
+    /// <param name="restart">If set to <c>true</c> a new instance of the application is started.</param>
+    /// <param name="closeWithoutCheck">If set to <c>true</c> the application exits without asking the UI framework.</param>
+    /// <param name="openProject">The project the restarted application opens.</param>
+    public void CloseApplicationWithoutProfiles(bool restart, bool closeWithoutCheck = false, string openProject = null)
+    {
+      if (restart)
+      {
+        string fileName = Process.GetCurrentProcess().MainModule.FileName;
+        string arguments = string.Format("/waitfor={0}", Process.GetCurrentProcess().Id);
+        if (openProject != null)
+        {
+          arguments = "\"" + openProject + "\" " + arguments;
+        }
+
+        DebugLogger.WriteInfo("General", "Command line for restart : " + fileName + " " + arguments, 0);
+        Process.Start(new ProcessStartInfo(fileName, arguments));
+      }
+
+      CloseApplication(false, closeWithoutCheck, openProject);
+    }
+
     #endregion
 
     #region Constructors and Destructors

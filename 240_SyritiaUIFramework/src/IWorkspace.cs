@@ -12,5 +12,10 @@ namespace Syritia.UIFramework
         string IconName { get; }
 
         string ToolTipText { get; }
+
+        /// <summary>
+        /// Gets whether the workspace can be chosen.
+        /// </summary>
+        bool Enabled { get; }
     }
 }

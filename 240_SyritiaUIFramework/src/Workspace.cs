@@ -19,5 +19,7 @@ namespace Syritia.UIFramework
         public string IconName => this.configuration.IconName;
 
         public string ToolTipText => this.configuration.ToolTipText;
+
+        public bool Enabled => this.configuration.Enabled;
     }
 }

@@ -81,13 +81,25 @@ namespace Syritia.Fdt.Container
         }
 
         /// <summary>
+        /// Finds the DTMs installed in <paramref name="folder"/> and replaces the list with them,
+        /// telling <paramref name="progress"/> the percentage done and the file being scanned.
+        /// </summary>
+        public void Update(string folder, Action<int, string> progress)
+        {
+            this.dtmTypes = Scan(folder, progress);
+        }
+
+        /// <summary>
         /// The catalog entries of the DTM classes in the assemblies of <paramref name="folder"/> that use the FDT interfaces.
         /// </summary>
-        public static List<IDtmProxy> Scan(string folder)
+        public static List<IDtmProxy> Scan(string folder, Action<int, string> progress = null)
         {
             var found = new List<IDtmProxy>();
-            foreach (string file in Directory.GetFiles(folder, "*.dll").OrderBy(f => f, StringComparer.Ordinal))
+            var files = Directory.GetFiles(folder, "*.dll").OrderBy(f => f, StringComparer.Ordinal).ToList();
+            for (int index = 0; index < files.Count; index++)
             {
+                string file = files[index];
+                progress?.Invoke(index * 100 / files.Count, Path.GetFileName(file));
                 Assembly assembly = LoadFdtAssembly(file);
                 if (assembly == null)
                 {

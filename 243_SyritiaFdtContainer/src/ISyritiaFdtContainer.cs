@@ -68,5 +68,10 @@ namespace Syritia.Fdt.Container
         void SaveProject();
 
         void StartUpdateCatalog();
+
+        /// <summary>
+        /// Tells how far a long operation such as the catalog update has come.
+        /// </summary>
+        event EventHandler<ProgressChangedEventArgs> ProgressChanged;
     }
 }

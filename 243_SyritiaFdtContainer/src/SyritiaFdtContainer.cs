@@ -46,6 +46,8 @@ namespace Syritia.Fdt.Container
 
         public event EventHandler<CatalogChangedEventArgs> CatalogChanged;
 
+        public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
+
         public event EventHandler<ProjectClosedEventArgs> ProjectClosed;
 
         public event EventHandler<ProjectCreatedEventArgs> ProjectCreated;
@@ -362,7 +364,7 @@ namespace Syritia.Fdt.Container
         /// </summary>
         public void UpdateCatalog()
         {
-            this.catalog.Update(AppDomain.CurrentDomain.BaseDirectory);
+            this.catalog.Update(AppDomain.CurrentDomain.BaseDirectory, (percent, name) => this.ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(percent, name)));
             this.CatalogUpdated?.Invoke(this, new CatalogUpdatedEventArgs(this.catalog.DtmTypes));
             this.CatalogChanged?.Invoke(this, new CatalogChangedEventArgs());
         }

@@ -6,7 +6,7 @@ namespace Syncfusion.Windows.Forms
 {
     public class ButtonAdv : Button
     {
-        public ButtonAdvState State { get; set; }
+        public ButtonAdvState State { get; set; } = ButtonAdvState.Normal;
 
         public Tools.ButtonTypes ButtonType { get; set; }
 
@@ -39,9 +39,45 @@ namespace Syncfusion.Windows.Forms
         Sunken, SunkenInner, SunkenOuter, Flat, Office2007
     }
 
-    public enum ButtonAdvState
+    /// <summary>
+    /// The state flags of a button (normal, pressed, under the mouse, checked), combined with
+    /// | and &amp;. Flags of another flags enum given with the same bit values (e.g. a renderer's
+    /// own normal = 1, clicked = 2, inverted = 4) convert to these.
+    /// </summary>
+    [System.Serializable]
+    public struct ButtonAdvState : System.IEquatable<ButtonAdvState>
     {
-        Normal, Pressed, MouseOver, Checked
+        public static readonly ButtonAdvState Normal = new ButtonAdvState(1);
+        public static readonly ButtonAdvState Pressed = new ButtonAdvState(2);
+        public static readonly ButtonAdvState MouseOver = new ButtonAdvState(4);
+        public static readonly ButtonAdvState Checked = new ButtonAdvState(8);
+
+        private readonly int value;
+
+        private ButtonAdvState(int value)
+        {
+            this.value = value;
+        }
+
+        public static implicit operator ButtonAdvState(System.Enum flags) => new ButtonAdvState(System.Convert.ToInt32(flags));
+
+        public static ButtonAdvState operator |(ButtonAdvState left, ButtonAdvState right) => new ButtonAdvState(left.value | right.value);
+
+        public static ButtonAdvState operator &(ButtonAdvState left, ButtonAdvState right) => new ButtonAdvState(left.value & right.value);
+
+        public static ButtonAdvState operator ~(ButtonAdvState state) => new ButtonAdvState(~state.value);
+
+        public static bool operator ==(ButtonAdvState left, ButtonAdvState right) => left.value == right.value;
+
+        public static bool operator !=(ButtonAdvState left, ButtonAdvState right) => left.value != right.value;
+
+        public bool Equals(ButtonAdvState other) => this.value == other.value;
+
+        public override bool Equals(object obj) => obj is ButtonAdvState other && this.Equals(other);
+
+        public override int GetHashCode() => this.value;
+
+        public override string ToString() => this.value.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public static class ButtonOfficeXPColors

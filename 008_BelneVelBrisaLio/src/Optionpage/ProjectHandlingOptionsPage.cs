@@ -4,6 +4,7 @@ using Syritia.ObjectStore;
 using Syritia.ObjectStoreUI;
 using Syritia.UIFramework;
 using BelneVel.BrisaLio.OptionPackages.Logic;
+using BelneVel.BrisaLio.OptionPackages.Logic.BestMatchingProfileInspection;
 using BelneVel.BrisaLio.ProjectManager;
 using BelneVel.BrisaLio.Properties;
 using System.ComponentModel;

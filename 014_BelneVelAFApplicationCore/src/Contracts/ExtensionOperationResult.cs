@@ -39,5 +39,10 @@ namespace BelneVel.AFApplicationCore.Contracts
         /// Restart needed.
         /// </summary>
         NeedRestart = 1 << 12,
+
+        /// <summary>
+        /// The loaded extension takes effect after a restart; the same as <see cref="NeedRestart"/>.
+        /// </summary>
+        RestartRequired = NeedRestart,
     }
 }

@@ -56,5 +56,10 @@ namespace BelneVel.AFApplicationCore.Contracts
         /// close checks.
         /// </summary>
         void CloseApplication(bool restart, bool closeWithoutCheck = false, string openProject = null);
+
+        /// <summary>
+        /// Like CloseApplication, but a restarted instance is not given the current option profile.
+        /// </summary>
+        void CloseApplicationWithoutProfiles(bool restart, bool closeWithoutCheck = false, string openProject = null);
     }
 }

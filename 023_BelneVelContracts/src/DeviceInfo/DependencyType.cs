@@ -60,5 +60,10 @@ namespace BelneVel.Contracts.DeviceInfo
     ModuleDependency,
     [EnumMember]
     OptionDependency,
+    /// <summary>
+    /// An external tool the package needs (e.g. a program the installation starts).
+    /// </summary>
+    [EnumMember]
+    Tool,
   }
 }

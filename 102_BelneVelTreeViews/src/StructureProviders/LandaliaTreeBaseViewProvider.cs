@@ -25,6 +25,7 @@ using IProject = Syritia.ObjectStore.Model.IProject;
 using Syritia.ObjectStoreUI.StructureProvider;
 using Syritia.UIFramework;
 using Syncfusion.Windows.Forms.Tools;
+using ProgressChangedEventArgs = System.ComponentModel.ProgressChangedEventArgs;
 
 namespace BelneVel.TreeViews.StructureProviders
 {

@@ -19,7 +19,7 @@ namespace BelneVel.CoreUtil.ExtensionMethods
         }
 
         /// <summary>The sequence itself when it already is a list, else a list of its items (enumerated once).</summary>
-        public static IList<T> AsList<T>(this IEnumerable<T> source) => source as IList<T> ?? source.ToList();
+        public static List<T> AsList<T>(this IEnumerable<T> source) => source as List<T> ?? source.ToList();
 
         public static void ForEach<T>(this IEnumerable<T> source, System.Action<T> action)
         {

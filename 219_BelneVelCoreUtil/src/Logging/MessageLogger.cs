@@ -46,6 +46,24 @@ namespace BelneVel.CoreUtil.Logging
             Write(category, TraceEventType.Error, messageKey, messageResource, args);
         }
 
+        /// <summary>
+        /// Writes an error given by name only: the text of the resource property named by
+        /// <paramref name="messageResourceKey"/> formatted with <paramref name="formatArgs"/>, or
+        /// else the plain <paramref name="message"/>.
+        /// </summary>
+        public static void WriteError(string category, object[] formatArgs = null, Expression<Func<string>> messageResourceKey = null, string message = null)
+        {
+            if (messageResourceKey != null)
+            {
+                var key = (messageResourceKey.Body as MemberExpression)?.Member.Name;
+                WriteText(category, TraceEventType.Error, key, messageResourceKey, formatArgs ?? new object[0]);
+            }
+            else
+            {
+                DebugLogger.WriteError(category, message, 0);
+            }
+        }
+
         public static void WriteError<T>(string category, string messageKey, Expression<Func<T>> messageText, params object[] args)
         {
             WriteText(category, TraceEventType.Error, messageKey, messageText, args);

@@ -10,5 +10,7 @@ namespace Syritia.ObjectStore.Model
 		string ContentType { get; }
 		string ConnectionString { get; }
 		IArchiveFolder CustomFileArchive { get; }
+		/// <summary>Whether the catalog holds what was copied to the clipboard.</summary>
+		bool IsClipboardObject { get; }
 	}
 }

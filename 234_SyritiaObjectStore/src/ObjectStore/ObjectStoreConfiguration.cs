@@ -28,6 +28,9 @@ namespace Syritia.ObjectStore
 		/// <summary>Extension of the zipped project copy that is sent to a controller.</summary>
 		public string DeployedProjectExtension { get; set; } = ".zip";
 
+		/// <summary>Extension of the packed catalog that an option package carries (e.g. Catalog.acz).</summary>
+		public string DeployedCatalogExtension { get; set; } = ".acz";
+
 		/// <summary>Whether a project keeps the catalog elements it uses in a catalog of its own.</summary>
 		public bool UseProjectCatalog { get; set; }
 	}

@@ -64,6 +64,8 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 
 			public string Name => this.Member.Name;
 
+			public string SimpleName => this.Member.Name;
+
 			public Type Member { get; }
 
 			/// <summary>Module types here are made from the object's interface, not taken from a catalog.</summary>

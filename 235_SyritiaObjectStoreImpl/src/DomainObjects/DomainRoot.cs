@@ -53,6 +53,9 @@ namespace Syritia.ObjectStoreImpl.DomainObjects
 
 		public bool IsLexicon { get; internal set; }
 
+		/// <summary>Whether the root holds what was copied to the clipboard.</summary>
+		public bool IsClipboardObject { get; internal set; }
+
 		public string DisplayName
 		{
 			get { return this.displayName ?? this.Name; }

@@ -39,6 +39,7 @@ namespace Syritia.Internal.ObjectStore.Model
 			}
 
 			var clipboardRoot = this.store.CreateRoot("Clipboard", false);
+			clipboardRoot.IsClipboardObject = true;
 			this.contents = Objects(data).Select(o => this.store.CopyObject(o, clipboardRoot)).ToList();
 		}
 

@@ -27,6 +27,7 @@ using BelneVel.DeploymentPackage.OptionPackage.KopConfiguration;
 using BelneVel.DeploymentPackage.OptionPackage.OptionProfile;
 using BelneVel.BrisaLio.OptionPackages.Logic.InstallationActions;
 using BelneVel.BrisaLio.Properties;
+using ProgressChangedEventArgs = System.ComponentModel.ProgressChangedEventArgs;
 
 namespace BelneVel.BrisaLio.OptionPackages.Logic
 {

@@ -41,7 +41,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
         public OptionPackageCheckResult IsOptionPackageExists(LandaliaOptionPackageName optionPackageName, Version version)
         {
             var result = optionPackageRepositoryAccessor.IsOptionPackageExists(RepositoryPath.FullName, optionPackageName, version);
-            return new OptionPackageCheckResult(result.PackageAvailability, result.PackageFileInfo?.FullName, result.Version, this, result.Exception);
+            return new OptionPackageCheckResult(result.PackageAvailability, result.PackageFileInfo, result.Version, this, result.Exception);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Media;
 using BelneVel.Controls;
+using BelneVel.CoreUtil;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.BrisaLio.OptionPackages.Resources;

@@ -1,3 +1,4 @@
+using RequiredRestartOperation = BelneVel.BrisaLio.OptionPackages.ViewModels.RestartOperation;
 namespace BelneVel.BrisaLio.OptionPackages.Views
 {
     using ViewModels;

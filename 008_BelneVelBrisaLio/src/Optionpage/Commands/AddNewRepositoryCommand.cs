@@ -25,7 +25,7 @@ namespace BelneVel.BrisaLio.Optionpage.Commands
                 RepositoryName = name,
                 RepositoryPath = string.Empty,
                 RepositoryType = OptionPackageRepositoryType.Persistent,
-                CredentialsProvider = credentialsProviderFactory.Create(name)
+                CredentialsProvider = credentialsProviderFactory.Create(name).Name
             };
             var adapter = new OptionPackageRepositoryInfoAdapter(viewModel, info, credentialsProviderFactory, viewModel.OptionPackageRepositoryInfos.Count);
             viewModel.OptionPackageRepositoryInfos.Add(adapter);

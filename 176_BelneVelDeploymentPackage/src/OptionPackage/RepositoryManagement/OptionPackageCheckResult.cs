@@ -1,4 +1,5 @@
 using System;
+using BelneVel.CoreUtil.IO;
 
 namespace BelneVel.DeploymentPackage.OptionPackage.RepositoryManagement
 {
@@ -7,7 +8,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.RepositoryManagement
     /// </summary>
     public class OptionPackageCheckResult
     {
-        public OptionPackageCheckResult(OptionPackageAvailability availability, string optionPackagePath = null, Version packageVersion = null,
+        public OptionPackageCheckResult(OptionPackageAvailability availability, IFileInfo optionPackagePath = null, Version packageVersion = null,
             IOnDemandOptionPackageRepositoryAccessor optionPackageRepositoryAccessor = null, Exception exception = null)
         {
             Availability = availability;
@@ -19,7 +20,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.RepositoryManagement
 
         public OptionPackageAvailability Availability { get; }
 
-        public string OptionPackagePath { get; }
+        public IFileInfo OptionPackagePath { get; }
 
         public Version PackageVersion { get; }
 

@@ -11,6 +11,9 @@ namespace BelneVel.DeploymentPackage.OptionPackage.RepositoryManagement
 
         public OptionPackageRepositoryType RepositoryType { get; set; }
 
-        public ICredentialsProvider CredentialsProvider { get; set; }
+        /// <summary>
+        /// The name of the credentials provider that gives the credentials for the repository (empty for none).
+        /// </summary>
+        public string CredentialsProvider { get; set; }
     }
 }

@@ -37,6 +37,16 @@ namespace BelneVel.CoreUtil.Network.NetworkConnection
 
         ConnectCmdSaveCred = 0x00001000,
 
-        ConnectCredReset = 0x00002000
+        ConnectCredReset = 0x00002000,
+
+        /// <summary>
+        /// A connection only for the time of one check; the same as <see cref="ConnectTemporary"/>.
+        /// </summary>
+        Temporary = ConnectTemporary,
+
+        /// <summary>
+        /// The share is reached by its UNC path under the given credentials, without mapping a drive.
+        /// </summary>
+        UncImpersonation = 0x00010000
     }
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using BelneVel.CoreUtil.IO.Compression.Zip;
 using BelneVel.Common.OptionPackage.Contracts;
 using BelneVel.AFApplicationCore.Contracts;
+using LoadExtensionResult = BelneVel.AFApplicationCore.Contracts.ExtensionOperationResult;
 
 namespace BelneVel.BrisaLio.OptionPackages.Logic.InstallationActions
 {

@@ -104,6 +104,19 @@ namespace BelneVel.Interfaces.ImportExportWizard
         /// <summary>
         /// The project's cell is needed: a project is open.
         /// </summary>
-        Cell = ProjectOpen
+        Cell = ProjectOpen,
+
+        // Flags a filter combines with | to name the cases it handles; the wizard leaves a
+        // combination to the filter's own checks.
+
+        /// <summary>
+        /// A package (project) is open and no workspace is active.
+        /// </summary>
+        PackageOpenedWithoutActiveWorkspace = 1 << 8,
+
+        /// <summary>
+        /// No package (project) is open and no workspace is active.
+        /// </summary>
+        PackageNotOpenedWithoutActiveWorkspace = 1 << 9
     }
 }

@@ -72,6 +72,11 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.BestMatchingProfileInspection.P
         /// <summary>
         ///   Gets the Exception.
         /// </summary>
+        /// <summary>
+        ///   The <see cref="Result" /> of a creation that succeeded.
+        /// </summary>
+        public const GeneralCancelableOperationResult Success = GeneralCancelableOperationResult.Success;
+
         public Exception Exception { get; }
 
         /// <summary>
