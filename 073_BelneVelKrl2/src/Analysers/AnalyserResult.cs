@@ -55,6 +55,11 @@ namespace BelneVel.Krl2.Analysers
         public int? EndLine { get; set; }
 
         /// <summary>
+        /// Gets the end line under the name the editors' quick fixes read.
+        /// </summary>
+        public int? EndlineLine => this.EndLine;
+
+        /// <summary>
         /// Gets the identifier.
         /// </summary>
         /// <value>The identifier.</value>

@@ -41,6 +41,11 @@ namespace BelneVel.Krl2.Analysers
         /// <summary>
         /// The result is supressed or has been a false-positive.
         /// </summary>
-        None = 0x0040
+        None = 0x0040,
+        Info = Information,
+        Critical = 0x0080,
+        Style = 0x0100,
+        Variable = 0x0200,
+        Exception = 0x0400
     }
 }

@@ -12,6 +12,12 @@ namespace BelneVel.Krl2.Analysers
         /// Gets the settings.
         /// </summary>
         /// <value>The settings.</value>
+        /// <summary>User data key of a result's line where a suppression comment goes.</summary>
+        public const string SuppressCommentLine = nameof(SuppressCommentLine);
+
+        /// <summary>Header parameter that turns the editor's settings on.</summary>
+        public const string EditorSettings = nameof(EditorSettings);
+
         protected Dictionary<string, IDictionary<string, IAnalyserSetting>> Settings { get; } =
             new Dictionary<string, IDictionary<string, IAnalyserSetting>>();
 

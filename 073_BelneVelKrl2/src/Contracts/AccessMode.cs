@@ -48,6 +48,8 @@ namespace BelneVel.Krl2.Contracts
         /// <example>
         /// Counter;
         /// </example>
-        None
+        None,
+        ReadIndex,
+        Declaration
     }
 }

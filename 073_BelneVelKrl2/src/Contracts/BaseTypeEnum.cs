@@ -99,6 +99,12 @@ namespace BelneVel.Krl2.Contracts
         CONTROLSTRUC,
         BASE_DATA,
         ENTRY_TYPE,
-        ASYNCHRONOUS_PATH_FILE
+        ASYNCHRONOUS_PATH_FILE,
+        Custom,
+        Enum,
+        Status,
+        Turn,
+        E6Pos_Base_PosRedu,
+        Int = Integer
     }
 }

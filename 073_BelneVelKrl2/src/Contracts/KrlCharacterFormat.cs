@@ -13,6 +13,10 @@ namespace BelneVel.Krl2.Contracts
     Hex = 4,
     Binary = 8,
     HexChar = Hex | Char,
-    BinaryChar = Binary | Char
+    BinaryChar = Binary | Char,
+    DoubleQuote = 16,
+    Ascii = Char,
+    Number = Decimal,
+    Hexadecimal = Hex
   }
 }

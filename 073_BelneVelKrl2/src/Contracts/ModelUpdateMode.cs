@@ -7,6 +7,7 @@ namespace BelneVel.Krl2.Contracts
   {
     NoUpdate,
     Synchronous,
-    Asynchronous
+    Asynchronous,
+    LoadFromSourceWithChangeNotification
   }
 }

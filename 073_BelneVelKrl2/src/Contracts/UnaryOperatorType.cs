@@ -7,6 +7,7 @@ namespace BelneVel.Krl2.Contracts
   {
     None,
     Not,
-    BinaryNot
+    BinaryNot,
+    Negation = Not
   }
 }

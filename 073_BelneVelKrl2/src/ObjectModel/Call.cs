@@ -112,6 +112,11 @@ namespace BelneVel.Krl2.ObjectModel
             int expectedArgumentCount = function.ParameterDefinitions.Count;
             int actualArgumentCount = this.Arguments.Count;
 
+            if (precision == MatchPrecision.Name)
+            {
+                return true;
+            }
+
             if (expectedArgumentCount < actualArgumentCount)
             {
                 return false;

@@ -16,6 +16,10 @@ namespace BelneVel.Krl2.ObjectModel
         // Other names of the same values, as the expression helpers use them: a lone operand is an assignment.
         Assignment = None,
         LessOrEqual = LessEqual,
-        GreaterOrEqual = GreaterEqual
+        GreaterOrEqual = GreaterEqual,
+        LessThan = Less,
+        GreaterThan = Greater,
+        LessThanEqual = LessEqual,
+        GreaterThanEqual = GreaterEqual
     }
 }

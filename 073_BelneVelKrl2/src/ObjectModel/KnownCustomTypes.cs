@@ -7,6 +7,7 @@ namespace BelneVel.Krl2.ObjectModel
     {
         Unknown = 0,
         Struc = 1,
-        Enum = 2
+        Enum = 2,
+        Enumeration = Enum
     }
 }

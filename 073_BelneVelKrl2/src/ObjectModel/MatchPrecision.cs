@@ -7,6 +7,7 @@ namespace BelneVel.Krl2.ObjectModel
     {
         ParameterCount = 0,
         ExactMatchAllowUnknown = 1,
-        ExactMatch = 2
+        ExactMatch = 2,
+        Name = 3
     }
 }

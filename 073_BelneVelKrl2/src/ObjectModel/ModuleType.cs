@@ -7,6 +7,7 @@ namespace BelneVel.Krl2.ObjectModel
     {
         Custom = 0,
         Operate = 1,
-        System = 2
+        System = 2,
+        Program = 3
     }
 }

@@ -8,6 +8,12 @@ namespace BelneVel.Krl2.ObjectModel
         Local = 0,
         Module = 1,
         Global = 2,
-        Ascending = 3
+        Ascending = 3,
+        File = 4,
+        Name = 5,
+        Current = Local,
+        ModuleAndSubScopes = Module,
+        GlobalAndModuleAndSubScopes = Ascending,
+        All = Ascending
     }
 }

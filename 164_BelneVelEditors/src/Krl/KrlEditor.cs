@@ -31,6 +31,7 @@ using BelneVel.Krl2.Messenger;
 using BelneVel.Krl2.ObjectModel;
 using AnalyserResult = BelneVel.Krl2.Analysers.AnalyserResult;
 using Point = System.Windows.Point;
+using KnownMarkerColors = BelneVel.Editors.Common.KnownMarkerColors;
 
 namespace BelneVel.Editors.Krl {
   public class KrlEditor : LandaliaTextEditor, IKrlSource, IExtendTextCopyAndPaste {

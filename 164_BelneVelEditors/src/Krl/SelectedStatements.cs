@@ -142,6 +142,11 @@ namespace BelneVel.Editors.Krl
             }
         }
 
+        private static List<T> ToList<T>(IEnumerable<T> items)
+        {
+            return new List<T>(items);
+        }
+
         private static IEnumerable<T> GetInvolvedStatements<T>(ISourceFile sourceFile, int startLine, int endLine)
         {
             return GetInvolvedStatements(sourceFile, startLine, endLine).OfType<T>();

@@ -8,6 +8,7 @@ namespace BelneVel.Editors.Merge
         None,
         Changed,
         Added,
-        Deleted
+        Deleted,
+        Unchanged = None
     }
 }

@@ -225,7 +225,7 @@ namespace BelneVel.Editors.Xml
                 // A document that fails to parse is left unchanged; only a warning is posted.
                 if (WriteXmlMessages)
                 {
-                    PostWarning(Resources.NoFormatForInvalidDocument, -1, -1, 0);
+                    PostWarning(Properties.Resources.NoFormatForInvalidDocument, -1, -1, 0);
                 }
             }
         }

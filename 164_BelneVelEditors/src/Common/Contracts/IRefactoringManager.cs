@@ -33,6 +33,12 @@ namespace BelneVel.Editors.Common.Contracts
 
         RefactoringResult MakeChanges(IList<ChangeBase> changes, bool silent, bool sortChanges, bool refocusCurrentEditor);
 
+        /// <summary>
+        /// The form with named options: several changes to one document are applied in order
+        /// (sorted), the current editor is refocused (and redrawn) when rehighlighting.
+        /// </summary>
+        RefactoringResult MakeChanges(IList<ChangeBase> changes, bool silent = false, bool makeMultiChanges = false, bool rehighlightAfterChange = true, bool returnOverwriteResult = false);
+
         bool? ShowDialog(Window dialog);
 
         void ShowError(string message);

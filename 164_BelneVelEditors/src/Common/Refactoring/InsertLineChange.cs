@@ -8,7 +8,7 @@ namespace BelneVel.Editors.Common.Refactoring
     /// </summary>
     public class InsertLineChange : ChangeBase
     {
-        public InsertLineChange(string filePath, int line, string newLineText, bool keepLineIndent)
+        public InsertLineChange(string filePath, int line, string newLineText, bool keepLineIndent = true)
             : base(filePath)
         {
             Line = line;

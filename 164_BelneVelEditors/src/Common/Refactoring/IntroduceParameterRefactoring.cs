@@ -324,6 +324,15 @@ namespace BelneVel.Editors.Common.Refactoring
             return GetFunctionOfIdentifier(context, identifier);
         }
 
+        /// <summary>
+        /// The function whose body holds the identifier: the parameter is introduced there.
+        /// </summary>
+        [CanBeNull]
+        private static IKrlFunction GetFunctionOfIdentifier(IKrlContext context, [NotNull] IKrlIdentifier identifier)
+        {
+            return identifier.GetParentNode<IKrlFunction>() ?? context.CurrentElement?.GetParentNode<IKrlFunction>();
+        }
+
         [CanBeNull]
         private IKrlIdentifier GetIdentifier(IKrlContext context, IRefactoringParameters parameters)
         {

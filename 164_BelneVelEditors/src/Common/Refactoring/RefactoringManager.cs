@@ -236,6 +236,11 @@ namespace BelneVel.Editors.Common.Refactoring
         /// <returns>
         /// Returns the refactoring result.
         /// </returns>
+        public RefactoringResult MakeChanges(IList<ChangeBase> changes, bool silent = false, bool makeMultiChanges = false, bool rehighlightAfterChange = true, bool returnOverwriteResult = false)
+        {
+            return this.MakeChanges(changes, silent, makeMultiChanges, rehighlightAfterChange);
+        }
+
         public RefactoringResult MakeChanges(IList<ChangeBase> changes, bool silent)
         {
             // Defaults: no sorting, and the editor that was current is refocused afterwards.

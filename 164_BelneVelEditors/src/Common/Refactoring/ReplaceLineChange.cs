@@ -15,7 +15,7 @@ namespace BelneVel.Editors.Common.Refactoring
         /// <param name="line">The line.</param>
         /// <param name="newText">The NEW text.</param>
         /// <param name="keepLineIndent">if set to <c>true</c> [keep line indent].</param>
-        public ReplaceLineChange(string filePath, int line, string newText, bool keepLineIndent)
+        public ReplaceLineChange(string filePath, int line, string newText, bool keepLineIndent = true)
             : base(filePath)
         {
             this.Line = line;

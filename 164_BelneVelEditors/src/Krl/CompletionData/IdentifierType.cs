@@ -6,6 +6,7 @@ namespace BelneVel.Editors.Krl.CompletionData
     internal enum IdentifierType
     {
         None,
+        Unknown,
         Type,
         VariableName,
         FunctionName

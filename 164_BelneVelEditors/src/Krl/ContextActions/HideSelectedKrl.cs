@@ -62,6 +62,19 @@ namespace BelneVel.Editors.Krl.ContextActions
         /// Succeeds only when the caret is on an identifier whose parent is a function, such as its
         /// name in the header; any exception is treated as not found.
         /// </summary>
+        /// <summary>
+        /// The first comment that belongs to the function (its leading comment part), or null.
+        /// </summary>
+        private static string GetComment(IKrlFunction function)
+        {
+            foreach (string comment in function.GetComments())
+            {
+                return comment;
+            }
+
+            return null;
+        }
+
         private static Boolean TryGetFunction(EditorContext context, out IKrlFunction function)
         {
             try

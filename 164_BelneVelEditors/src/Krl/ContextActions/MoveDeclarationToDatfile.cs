@@ -138,7 +138,7 @@ namespace BelneVel.Editors.Krl.ContextActions
         // the first match wins.
         if (emptyLine.Comment.Contains("Make here your modifications"))
         {
-          placeHolder = emptyLine;
+          placeHolder = (IKrlDeclaration)emptyLine;
           return true;
         }
       }

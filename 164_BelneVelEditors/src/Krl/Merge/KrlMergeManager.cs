@@ -49,7 +49,7 @@ namespace BelneVel.Editors.Krl.Merge
             var mergeRun = new MergeFactory().CreateDatFileMerger(CreateOptions()).Merge(leftContent, rightContent);
 
             var mergeElements = new List<IMergeElement>(mergeRun.MergeElements.Count);
-            foreach (var difference in mergeRun.MergeElements.Where(x => x.Action != ElementType.Unchanged))
+            foreach (var difference in mergeRun.MergeElements.Where(x => (ElementType)x.Action != ElementType.Unchanged))
             {
                 var newElement = CreateComparisonElement(difference, mergeRun.DestinationFile, mergeRun.SourceFile);
                 // Child elements are converted one level deep; deeper children are not carried
@@ -213,7 +213,7 @@ namespace BelneVel.Editors.Krl.Merge
             var destinationNode = difference.Destination != null ? new KrlMergeNode(difference.Destination) : CreateNode(destinationFile);
             var sourceNode = difference.Source != null ? new KrlMergeNode(difference.Source) : CreateNode(sourceFile);
 
-            var mergeElement = new MergeElement(destinationNode, sourceNode, this) { Type = difference.Action };
+            var mergeElement = new MergeElement(destinationNode, sourceNode, this) { Type = (ElementType)difference.Action };
             if (destinationNode != null)
             {
                 destinationNode.Element = mergeElement;

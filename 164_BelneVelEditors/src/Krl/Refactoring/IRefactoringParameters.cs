@@ -45,13 +45,6 @@ namespace BelneVel.Editors.Krl.Refactoring
         T GetValue<T>(Func<T> defaultValue);
 
         /// <summary>
-        /// Gets the parameter with the given name, or uses the given function to determine 
-        /// its value.
-        /// </summary>
-        /// <typeparam name="T">The type of the parameter.</typeparam>
-        T GetValue<T>(string name, Func<T> defaultValue);
-
-        /// <summary>
         /// Gets the parameter with the given name, or uses the given value.
         /// </summary>
         /// <typeparam name="T">The type of the parameter.</typeparam>
