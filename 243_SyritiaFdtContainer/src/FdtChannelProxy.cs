@@ -36,6 +36,11 @@ namespace Syritia.Fdt.Container
             get { return this.children.AsReadOnly(); }
         }
 
+        public bool HasChildren()
+        {
+            return this.children.Count > 0;
+        }
+
         public object EncapsulatedObject
         {
             get { return this.channel; }

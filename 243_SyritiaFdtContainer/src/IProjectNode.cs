@@ -32,5 +32,10 @@ namespace Syritia.Fdt.Container
         ReadOnlyCollection<IBusCategory> BusCategories { get; }
 
         ISyritiaFdtContainer SyritiaFdtContainer { get; }
+
+        /// <summary>
+        /// Whether the node has children in the project tree.
+        /// </summary>
+        bool HasChildren();
     }
 }

@@ -61,6 +61,11 @@ namespace Syritia.Fdt.Container
 
         IDtmProxy GetDtmProxyBySystemTag(string systemTag);
 
+        /// <summary>
+        /// The parameter document of the DTM with <paramref name="systemTag"/>.
+        /// </summary>
+        IDtmParameters GetParameters(string systemTag);
+
         void LoadProject(IProject project);
 
         bool RemoveChild(IDtmProxy dtmProxy);

@@ -252,6 +252,15 @@ namespace Syritia.Fdt.Container
         }
 
         /// <summary>
+        /// The DTM's parameter document (path "FDT") read by its proxy; a document without device when there is no
+        /// such DTM or it gives none.
+        /// </summary>
+        public IDtmParameters GetParameters(string systemTag)
+        {
+            return new DtmParameters(this.GetDtmProxyBySystemTag(systemTag)?.GetParametersAsString());
+        }
+
+        /// <summary>
         /// Takes <paramref name="project"/> (e.g. read from a project file) as the open project; its DTMs are created when used.
         /// </summary>
         public void LoadProject(IProject project)

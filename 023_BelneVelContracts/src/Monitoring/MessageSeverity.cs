@@ -37,6 +37,13 @@ namespace BelneVel.Contracts.Monitoring
     // Names the diagnosis monitor (148) uses: a note is an information; fatal and actual are severities of their own.
     Note = Information,
     Fatal = 0x20,
-    Actual = 0x40
+    Actual = 0x40,
+
+    // Names the log view (064) filters by: a controller's state, acknowledgement (quit), wait and alarm messages,
+    // each a severity of its own.
+    State = 0x80,
+    Quit = 0x100,
+    Wait = 0x200,
+    Alarm = 0x400
   }
 }

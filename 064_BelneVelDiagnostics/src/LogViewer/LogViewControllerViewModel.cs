@@ -35,6 +35,7 @@ using WpfMessageBox = System.Windows.MessageBox;
 using Cursor = System.Windows.Forms.Cursor;
 using Cursors = System.Windows.Forms.Cursors;
 using ICommand = System.Windows.Input.ICommand;
+using MessageSeverity = BelneVel.Contracts.Monitoring.MessageSeverity;
 
 namespace BelneVel.Diagnostics.LogViewer
 {
