@@ -9,31 +9,35 @@ namespace Kinematics.Tests
     public class KernelSystemProviderTests
     {
         /// <summary>
-        /// The provider takes the wrapper of the controller's firmware version (8.6 here) by the
+        /// The provider takes the wrapper of the controller's firmware version by the
         /// name its template builds and creates its robot, which is made in the native kernel of
         /// that version; the kernel library is the controller's software and is not here, so the
         /// robot's creation ends at that library.
         /// </summary>
-        [Fact]
-        public void GetRobotLoadsTheWrapperOfTheFirmwareVersion()
+        [Theory]
+        [InlineData("V8.3.12", "8.3")]
+        [InlineData("V8.6.3", "8.6")]
+        public void GetRobotLoadsTheWrapperOfTheFirmwareVersion(string firmwareVersion, string version)
         {
-            var provider = new KernelSystemProvider("V8.6.3");
+            var provider = new KernelSystemProvider(firmwareVersion);
 
             var error = Assert.Throws<TargetInvocationException>(() => provider.GetRobot("mada", "config", "motor"));
 
             Assert.IsType<DllNotFoundException>(error.InnerException);
-            Assert.Contains("BelneVel.KernelSystem8.6", error.InnerException.Message);
-            Assert.Equal("BelneVel.KernelSystemWrapper8.6", provider.GetFrame().GetType().Assembly.GetName().Name);
+            Assert.Contains("BelneVel.KernelSystem" + version, error.InnerException.Message);
+            Assert.Equal("BelneVel.KernelSystemWrapper" + version, provider.GetFrame().GetType().Assembly.GetName().Name);
         }
 
         /// <summary>
-        /// The 8.6 wrapper's frame math: the frame of a pose gives its position and angles back,
-        /// and the frame times its inverse is the identity.
+        /// The wrapper's frame math: the frame of a pose gives its position and angles back, and
+        /// the frame times its inverse is the identity.
         /// </summary>
-        [Fact]
-        public void FrameOfAPoseConvertsBackAndForth()
+        [Theory]
+        [InlineData("8.3")]
+        [InlineData("8.6")]
+        public void FrameOfAPoseConvertsBackAndForth(string version)
         {
-            var provider = new KernelSystemProvider("8.6");
+            var provider = new KernelSystemProvider(version);
             IFrame frame = provider.GetFrame(100, -200, 300, 30, -45, 60);
 
             IEulerZYX angles = provider.GetEuler(frame.Ori);

@@ -53,7 +53,14 @@ namespace BelneVel.KernelSystemWrapper.Mada
         ROBOT_NO_MADA = MADA_INVALID,
         ROBOT_NO_DYN_CONFIG = DYNAMIC_MODEL_NOT_CONFIGURED,
         ROBOT_NO_TRAFO_CONFIG = TRANSFORMATION_NOT_CONFIGURED,
-        ROBOT_INPUT_NOT_VALID = INPUTS_INVALID
+        ROBOT_INPUT_NOT_VALID = INPUTS_INVALID,
+
+        /// <summary>
+        /// Names used by the robot of the 8.3 kernel system.
+        /// </summary>
+        ROBOT_OK = OK,
+        ERS_ERROR = ERROR,
+        INVALID_ERS_MADA = MADA_INVALID
     }
 
     /// <summary>

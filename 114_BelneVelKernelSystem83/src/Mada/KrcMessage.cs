@@ -81,6 +81,21 @@ namespace BelneVel.KernelSystem83.Mada
         /// Returns the internal CKrcMessage*-pointer to access the MADA
         /// </summary>
         /// <returns></returns>
+        public virtual unsafe string Parameter1
+        {
+            get { return new string(message->getParameter(0)); }
+        }
+
+        public virtual unsafe string Parameter2
+        {
+            get { return new string(message->getParameter(1)); }
+        }
+
+        public virtual unsafe string Parameter3
+        {
+            get { return new string(message->getParameter(2)); }
+        }
+
         internal unsafe CKrcMessage* GetUnmanaged()
         {
             return message;

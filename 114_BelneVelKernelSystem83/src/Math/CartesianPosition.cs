@@ -65,6 +65,37 @@ namespace BelneVel.KernelSystem83.Math
         /// Releases the unmanaged cartesian position
         /// </summary>
         /// <param name="disposing">true when called from Dispose</param>
+        public virtual unsafe int Status
+        {
+            get { return position->GetStatus(); }
+        }
+
+        public virtual unsafe int Turn
+        {
+            get { return position->GetTurn(); }
+        }
+
+        /// <summary>
+        /// The external axes that are set, keyed by their number (0 for E1).
+        /// </summary>
+        public virtual unsafe System.Collections.Generic.Dictionary<int, double> ExternalAxisPositions
+        {
+            get
+            {
+                var values = new System.Collections.Generic.Dictionary<int, double>();
+                for (int i = 0; i < 6; i++)
+                {
+                    double value = position->GetExternalAxis(i);
+                    if (value != CMadaWForCSharp.DInvalid())
+                    {
+                        values.Add(i, value);
+                    }
+                }
+
+                return values;
+            }
+        }
+
         protected virtual unsafe void Dispose(bool disposing)
         {
             if (position != null)

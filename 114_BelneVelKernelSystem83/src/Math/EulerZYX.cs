@@ -74,6 +74,24 @@ namespace BelneVel.KernelSystem83.Math
         /// Return the internal C*-pointer to access the MADA
         /// </summary>
         /// <returns></returns>
+        /// <summary>
+        /// A, B and C are the angles about Z, Y and X (Alpha, Beta, Gamma) in degrees.
+        /// </summary>
+        public virtual double A
+        {
+            get { return Alpha; }
+        }
+
+        public virtual double B
+        {
+            get { return Beta; }
+        }
+
+        public virtual double C
+        {
+            get { return Gamma; }
+        }
+
         internal unsafe ml_CEulerZYX* GetUnmanaged()
         {
             return euler;

@@ -68,6 +68,16 @@ namespace BelneVel.KernelSystem83.Math
         /// <summary>
         /// Inverts the transformation
         /// </summary>
+        /// <summary>
+        /// This frame times the given one (which must be this library's Frame), as a new frame.
+        /// </summary>
+        public virtual unsafe IFrame Multiply(IFrame frame)
+        {
+            Frame result = new Frame();
+            Module1.FrameMultiply(result.GetUnmanaged(), this.frame, ((Frame)frame).GetUnmanaged());
+            return result;
+        }
+
         public virtual unsafe void Invert()
         {
             // Inverts only the native frame; a Pos or Ori value cached before this call keeps the

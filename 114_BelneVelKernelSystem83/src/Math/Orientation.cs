@@ -49,6 +49,15 @@ namespace BelneVel.KernelSystem83.Math
         /// <summary>
         /// Finalizer - releases the unmanaged orientation
         /// </summary>
+        /// <summary>
+        /// The orientation of the ZYX Euler angles a, b, c in degrees.
+        /// </summary>
+        public unsafe Orientation(double a, double b, double c)
+            : this()
+        {
+            NativeMath.Rotation(orientation, a, b, c);
+        }
+
         ~Orientation()
         {
             Dispose(false);
@@ -57,6 +66,26 @@ namespace BelneVel.KernelSystem83.Math
         /// <summary>
         /// Invert the orientation
         /// </summary>
+        /// <summary>
+        /// This orientation times the inverse of ori (which must be this library's Orientation).
+        /// </summary>
+        public virtual unsafe IOrientation MultiplyInverseOf(IOrientation ori)
+        {
+            Orientation result = new Orientation();
+            ml_COriMatrix inverse = new ml_COriMatrix(((Orientation)ori).GetUnmanaged());
+            inverse.invERT();
+            NativeMath.Multiply((double*)result.GetUnmanaged(), (double*)orientation, (double*)&inverse);
+            return result;
+        }
+
+        /// <summary>
+        /// The matrix element at row index1 and column index2 (0 to 2).
+        /// </summary>
+        public virtual unsafe double this[int index1, int index2]
+        {
+            get { return ((double*)orientation)[(index1 * 3) + index2]; }
+        }
+
         public virtual unsafe void Invert()
         {
             // Inverts in place; any Frame that handed out this Orientation is not updated by this

@@ -38,6 +38,15 @@ namespace BelneVel.KernelSystem83.Math
         /// <summary>
         /// Finalizer - releases the unmanaged vector
         /// </summary>
+        /// <summary>
+        /// A new vector of the three components.
+        /// </summary>
+        public unsafe Vector3(double x, double y, double z)
+            : this()
+        {
+            NativeMath.Vector(vector, x, y, z);
+        }
+
         ~Vector3()
         {
             Dispose(false);
