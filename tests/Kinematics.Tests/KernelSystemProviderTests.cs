@@ -33,6 +33,7 @@ namespace Kinematics.Tests
         /// the frame times its inverse is the identity.
         /// </summary>
         [Theory]
+        [InlineData("8.2")]
         [InlineData("8.3")]
         [InlineData("8.6")]
         public void FrameOfAPoseConvertsBackAndForth(string version)

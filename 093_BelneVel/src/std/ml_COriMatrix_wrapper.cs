@@ -116,6 +116,32 @@ namespace BelneVel.KernelSystem82
 			}
 
 			/// <summary>
+			/// The orientation of the ZYX Euler angles a, b, c in degrees.
+			/// </summary>
+			public unsafe Orientation(double a, double b, double c)
+				: this()
+			{
+				NativeMath.Rotation(this.orientation, a, b, c);
+			}
+
+			/// <summary>
+			/// This orientation times the inverse of ori (which must be this library's Orientation).
+			/// </summary>
+			public virtual unsafe IOrientation MultiplyInverseOf(IOrientation ori)
+			{
+				Orientation result = new Orientation();
+				ml_COriMatrix inverse = *((Orientation)ori).GetUnmanaged();
+				inverse.Invert();
+				NativeMath.Multiply((double*)result.GetUnmanaged(), (double*)this.orientation, (double*)&inverse);
+				return result;
+			}
+
+			/// <summary>
+			/// The matrix element at row index1 and column index2 (0 to 2).
+			/// </summary>
+			public virtual unsafe double this[int index1, int index2] => ((double*)this.orientation)[(index1 * 3) + index2];
+
+			/// <summary>
 			/// Inverts in place, so everything holding this instance sees the inverted matrix.
 			/// </summary>
 			public virtual void Invert()

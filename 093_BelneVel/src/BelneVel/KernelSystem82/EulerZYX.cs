@@ -80,6 +80,15 @@ namespace BelneVel.KernelSystem82
 				get { unsafe { return euler->get_C(); } }
 			}
 
+			/// <summary>
+			/// A, B and C are the angles about Z, Y and X (Alpha, Beta, Gamma) in degrees.
+			/// </summary>
+			public virtual double A => this.Alpha;
+
+			public virtual double B => this.Beta;
+
+			public virtual double C => this.Gamma;
+
             /// <summary>
             /// Returns the owned pointer; callers must not free it or keep it past Dispose.
             /// </summary>

@@ -72,6 +72,12 @@ namespace BelneVel.KernelSystem82
                 }
             }
 
+            public virtual unsafe string Parameter1 => new String(message->get_Parameter(0));
+
+            public virtual unsafe string Parameter2 => new String(message->get_Parameter(1));
+
+            public virtual unsafe string Parameter3 => new String(message->get_Parameter(2));
+
             private static int MAX_MESSAGE_STR_LEN;
             private static int MAX_PARAM_CNT;
             private static int MAX_PARAM_STR_LEN;

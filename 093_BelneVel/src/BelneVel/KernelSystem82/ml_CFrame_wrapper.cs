@@ -23,6 +23,17 @@ public struct ml_CFrame
         NativeMethods.ConstructFrame(frame2, frame);
     }
 
+    /// <summary>
+    /// Inverts the frame in place.
+    /// </summary>
+    public unsafe void Invert()
+    {
+        fixed (ml_CFrame* p = &this)
+        {
+            BelneVel.KernelSystem82.Math.NativeMath.InvertFrame((double*)p);
+        }
+    }
+
 }
 namespace BelneVel.KernelSystem82
 {
@@ -57,6 +68,15 @@ namespace BelneVel.KernelSystem82
 					        }
 					    }
 					}
+			}
+
+			/// <summary>
+			/// A new vector of the three components.
+			/// </summary>
+			public unsafe Vector3(double x, double y, double z)
+				: this()
+			{
+				NativeMath.Vector(this.vector, x, y, z);
 			}
 
 			public unsafe Vector3()
@@ -266,6 +286,16 @@ namespace BelneVel.KernelSystem82
 			public unsafe ml_CFrame* GetUnmanaged()
 			{
 				return frame;
+			}
+
+			/// <summary>
+			/// This frame times the given one (which must be this library's Frame), as a new frame.
+			/// </summary>
+			public virtual unsafe IFrame Multiply(IFrame frame)
+			{
+				Frame result = new Frame();
+				NativeMath.MultiplyFrames((double*)result.GetUnmanaged(), (double*)this.frame, (double*)((Frame)frame).GetUnmanaged());
+				return result;
 			}
 
 			/// <summary>
