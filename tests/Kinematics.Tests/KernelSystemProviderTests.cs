@@ -15,6 +15,7 @@ namespace Kinematics.Tests
         /// robot's creation ends at that library.
         /// </summary>
         [Theory]
+        [InlineData("V8.2.24", "8.2")]
         [InlineData("V8.3.12", "8.3")]
         [InlineData("V8.6.3", "8.6")]
         public void GetRobotLoadsTheWrapperOfTheFirmwareVersion(string firmwareVersion, string version)
