@@ -17,6 +17,7 @@ namespace Kinematics.Tests
         [Theory]
         [InlineData("V8.2.24", "8.2")]
         [InlineData("V8.3.12", "8.3")]
+        [InlineData("V8.4.10", "8.4")]
         [InlineData("V8.6.3", "8.6")]
         public void GetRobotLoadsTheWrapperOfTheFirmwareVersion(string firmwareVersion, string version)
         {
@@ -36,6 +37,7 @@ namespace Kinematics.Tests
         [Theory]
         [InlineData("8.2")]
         [InlineData("8.3")]
+        [InlineData("8.4")]
         [InlineData("8.6")]
         public void FrameOfAPoseConvertsBackAndForth(string version)
         {

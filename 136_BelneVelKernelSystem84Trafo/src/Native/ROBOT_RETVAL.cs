@@ -1,0 +1,29 @@
+/// <summary>
+/// Results of the 8.4 kernel's robot functions (the values of ROBOT_RETURN_TYPE, which the robot
+/// casts them to).
+/// </summary>
+public enum ROBOT_RETVAL
+{
+    RET_OK = 0,
+    RET_NOK = -1,
+    RET_MADAS_INVALID = -2,
+    RET_DYMODEL_NOT_CONFIGURED = -3,
+    RET_TRAFO_NOT_CONFIGURED = -4,
+    RET_INPUT_INVALID = -5,
+
+    /// <summary>
+    /// The trafo's table buffer is exhausted.
+    /// </summary>
+    RRLOC_TBUFF_EXHAUST = -6,
+
+    /// <summary>
+    /// The trafo's check sum is wrong.
+    /// </summary>
+    RRLOC_CHECK_SUM = -7,
+
+    /// <summary>
+    /// Names the 8.4 transformations use: a failure, and a failure of the inverse transformation.
+    /// </summary>
+    ERROR = RET_NOK,
+    ROBOTINVTRAFO_ERROR = -8
+}
