@@ -142,6 +142,39 @@ namespace Syritia.UIFramework.Implementation
 
         public abstract IEditorFrame2 OpenEditorWindow(string documentType, object editorControl);
 
+        /// <summary>
+        /// Finds the provider listed for the document type in "Syritia.Documents.DocumentProviders"
+        /// (space-separated types, dot and case ignored), reads the document through it and has the
+        /// editor factory of that component create the editor, which opens its window through
+        /// <see cref="OpenEditorWindow"/>.
+        /// </summary>
+        /// <exception cref="InvalidOperationException">No provider is configured for the type, or the
+        /// configured component is no document provider and editor factory.</exception>
+        public IEditorFrame2 OpenEditor(string documentType, Uri uri, bool writeAccess)
+        {
+            string wanted = documentType.TrimStart('.');
+            var providers = this.ConfigurationService?.ReadConfiguration("Syritia.Documents.DocumentProviders") as Syritia.Documents.DocumentProviderConfiguration[];
+            string type = null;
+            var configuration = providers?.FirstOrDefault(pc => (type = pc.DocumentTypes?.Split(' ')
+                .FirstOrDefault(t => string.Equals(t.TrimStart('.'), wanted, StringComparison.OrdinalIgnoreCase))) != null);
+            if (configuration == null)
+            {
+                throw new InvalidOperationException("No document provider is configured for the document type '" + documentType + "'.");
+            }
+
+            var component = this.ComponentFramework?.GetComponent(configuration.Provider);
+            var provider = component as Syritia.Documents.IDocumentProvider2;
+            var factory = component as IEditorFactory2;
+            if (provider == null || factory == null)
+            {
+                throw new InvalidOperationException("The component '" + configuration.Provider + "' is no document provider and editor factory.");
+            }
+
+            object data = provider.OpenDocument(uri, type, writeAccess, out bool writeAccessAllowed);
+            return factory.CreateEditor(type, new UriDocument(uri, type, data, !writeAccessAllowed, provider));
+        }
+
+
         public bool Contains(string commandName)
         {
             return this.GetCommandInfo(commandName) != null;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using JetBrains.Annotations;
 using BelneVel.AFApplicationCore.Contracts;
@@ -29,6 +30,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
         private readonly IKopFileInstallerFactory kopFileInstallerFactory;
         private readonly bool waitForOptionPackageRemoval;
         private readonly IOptionPackageEventsHandler optionPackageEventsHandler;
+        private readonly string backupFolder;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="OptionAndOptionDependenciesRemover"/> class.
@@ -122,6 +124,36 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
             // Only this constructor can enable synchronous removal; it passes null for the message
             // box launcher, which the other constructor accepts without a check.
             this.waitForOptionPackageRemoval = waitForOptionPackageRemoval;
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="OptionAndOptionDependenciesRemover"/> class that can
+        /// keep a copy of every option package it removes.
+        /// </summary>
+        /// <param name="createBackup">If set to <c>true</c> each removed package file is copied first into
+        /// the "Recovered Options" folder under the temporary folder of <paramref name="fileSystemAccess"/>.</param>
+        public OptionAndOptionDependenciesRemover(
+            [NotNull] IDependencyChecker dependencyChecker,
+            [NotNull] IExtensionManager extensionManager,
+            [NotNull] IExtensionManagerDependencyChecker extensionManagerDependencyChecker,
+            [NotNull] IKopFileInstallerFactory kopFileInstallerFactory,
+            [NotNull] IKopFileInfoBuilder kopFileInfoBuilder,
+            [NotNull] IFileSystemAccess fileSystemAccess,
+            bool waitForOptionPackageRemoval = false,
+            bool createBackup = false)
+            : this(
+                dependencyChecker,
+                extensionManager,
+                extensionManagerDependencyChecker,
+                kopFileInstallerFactory,
+                kopFileInfoBuilder,
+                fileSystemAccess,
+                waitForOptionPackageRemoval)
+        {
+            if (createBackup)
+            {
+                this.backupFolder = Path.Combine(fileSystemAccess.GetTemporaryFolder(), "Recovered Options");
+            }
         }
 
         /// <summary>
@@ -263,6 +295,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
 
                     // Packages that need a restart are only registered with the extension manager;
                     // no RemoveCompleted event is raised for them here.
+                    this.BackupOptionPackage(landaliaOptionPackageAdapter.Package);
                     if (this.extensionManager.IsRestartNeededForUninstall(landaliaOptionPackageAdapter.Package.Name))
                     {
                         this.PrepareManagerForRestart(landaliaOptionPackageAdapter);
@@ -291,6 +324,27 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Copies the package file into the backup folder (overwriting an earlier copy) when backups
+        /// are on and the file still exists.
+        /// </summary>
+        private void BackupOptionPackage(LandaliaOptionPackage optionPackage)
+        {
+            if (this.backupFolder == null || !this.fileSystemAccess.FileExists(optionPackage.Path))
+            {
+                return;
+            }
+
+            this.fileSystemAccess.CreateDirectory(this.backupFolder);
+            var target = Path.Combine(this.backupFolder, Path.GetFileName(optionPackage.Path));
+            if (this.fileSystemAccess.FileExists(target))
+            {
+                this.fileSystemAccess.DeleteFile(target);
+            }
+
+            this.fileSystemAccess.Copy(optionPackage.Path, target);
         }
 
         private void AwaitRemoveOptionPackageFromDisk(InstalledOptionData landaliaOptionPackageAdapter)

@@ -12,6 +12,8 @@ using Syritia.Components;
 using JetBrains.Annotations;
 using BelneVel.Atoms.Device;
 using BelneVel.Common.ApplicationServices;
+using BelneVel.AtomsServicesInterfaces;
+using BelneVel.Controls.MessageBox;
 using BelneVel.Controls.MessageBoxWithCounter;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.Logging;
@@ -32,7 +34,7 @@ using BelneVel.BrisaLio.OptionPackages.Logic.Commands;
 /// on-demand packages for creating or updating the dynamic profile, and stores the automatic-switch
 /// and "never show again" choices.
 /// </summary>
-public class ProfileSwitcherViewModel : Common.WorkVisual.ViewModel, IProfileSwitcherViewModel
+public class ProfileSwitcherViewModel : Common.WorkVisual.ViewModel, IProfileSwitcherViewModel, IDisposable
 {
     private readonly ISyritiaConfigurationService configurationService;
 
@@ -116,6 +118,61 @@ public class ProfileSwitcherViewModel : Common.WorkVisual.ViewModel, IProfileSwi
 
         // The setters run by ReadConfiguration can leave IsDirty true, so a freshly loaded screen
         // is reset to clean here.
+        this.IsDirty = false;
+    }
+
+    /// <summary>
+    /// Constructor of the earlier version, for the switch dialog the component opens itself: the
+    /// collaborators of the constructor above come from the site's services where registered and
+    /// are otherwise built from the existing classes; the on-demand checker, the package collection
+    /// factory and the create command exist only when the site registers them.
+    /// </summary>
+    public ProfileSwitcherViewModel(
+        [NotNull] IServiceProvider serviceProvider,
+        [NotNull] ExtendedOptionProfile activeProfile,
+        [NotNull] ILandaliaMessageBoxLauncher messageBoxLauncher,
+        [NotNull] IOptionProfileManager optionProfileManager)
+        : base(serviceProvider)
+    {
+        if (activeProfile == null)
+        {
+            throw new ArgumentNullException(nameof(activeProfile));
+        }
+
+        if (messageBoxLauncher == null)
+        {
+            throw new ArgumentNullException(nameof(messageBoxLauncher));
+        }
+
+        this.optionProfileManager = optionProfileManager ?? throw new ArgumentNullException(nameof(optionProfileManager));
+        this.solutionPackageProvider = serviceProvider.GetService(typeof(ISolutionPackageProvider)) as ISolutionPackageProvider
+                                       ?? new SolutionPackageProvider((IAtomsServices)serviceProvider.GetService(typeof(IAtomsServices)));
+        this.matchingProfileChecker = serviceProvider.GetService(typeof(IMatchingProfileChecker)) as IMatchingProfileChecker
+                                      ?? new MatchingProfileChecker(optionProfileManager);
+        this.onDemandPackageChecker = serviceProvider.GetService(typeof(IOnDemandPackageChecker)) as IOnDemandPackageChecker;
+        var onDemandPackageFactory = serviceProvider.GetService(typeof(IOnDemandPackageFactory)) as IOnDemandPackageFactory;
+        this.onDemandPackageCollectionFactory = serviceProvider.GetService(typeof(IOnDemandPackageCollectionFactory)) as IOnDemandPackageCollectionFactory
+                                                ?? (onDemandPackageFactory != null ? new OnDemandPackageCollectionFactory(onDemandPackageFactory) : null);
+        this.CreateDynamicProfileCommand = serviceProvider.GetService(typeof(ICreateDynamicProfileCommand)) as ICreateDynamicProfileCommand;
+
+        var dynamicProfileData = optionProfileManager.GetProfiles().FirstOrDefault(x => x.Name == FeatureConstants.DynamicProfileName);
+        isDynamicProfileExist = dynamicProfileData != null;
+        IsDynamicProfileActive = dynamicProfileData != null && dynamicProfileData.IsActive;
+
+        OptionDescriptionsInProject = solutionPackageProvider.GetOptionsInCurrentProject();
+
+        var counterLauncher = messageBoxLauncher as ILandaliaMessageBoxWithCounterLauncher
+                              ?? serviceProvider.GetService(typeof(ILandaliaMessageBoxWithCounterLauncher)) as ILandaliaMessageBoxWithCounterLauncher
+                              ?? new UntimedMessageBoxLauncher(messageBoxLauncher);
+        this.SwitchButtonCommand = new ActivateMatchingProfileCommand(this, optionProfileManager, counterLauncher, activeProfile);
+
+        configurationService = ServiceProvider.GetService(typeof(ISyritiaConfigurationService)) as ISyritiaConfigurationService
+                               ?? throw new InvalidOperationException("ConfigurationService could not be loaded");
+
+        ReadConfiguration();
+
+        this.SaveCommand = new RelayCommand(this.ExecuteSave);
+        this.Profiles.CollectionChanged += this.Profiles_CollectionChanged;
         this.IsDirty = false;
     }
 
@@ -588,4 +645,42 @@ public class ProfileSwitcherViewModel : Common.WorkVisual.ViewModel, IProfileSwi
     }
 
     IServiceProvider IProfileSwitcherViewModel.ServiceProvider => ServiceProvider;
+
+    /// <summary>
+    /// Releases the subscription to the profile list made by the constructors.
+    /// </summary>
+    public void Dispose()
+    {
+        this.Profiles.CollectionChanged -= this.Profiles_CollectionChanged;
+    }
+
+    /// <summary>
+    /// Launcher of the earlier version handed to the switch command: it has no counter, so the
+    /// timed prompt is shown with the same buttons and waits for the user's answer.
+    /// </summary>
+    private sealed class UntimedMessageBoxLauncher : ILandaliaMessageBoxWithCounterLauncher
+    {
+        private readonly ILandaliaMessageBoxLauncher launcher;
+
+        public UntimedMessageBoxLauncher(ILandaliaMessageBoxLauncher launcher)
+        {
+            this.launcher = launcher;
+        }
+
+        public LandaliaMessageBoxResult Show(string message, LandaliaMessageBoxMessageType type) => this.launcher.Show(message, type);
+
+        public LandaliaMessageBoxResult Show(string message, string title, LandaliaMessageBoxMessageType type) => this.launcher.Show(message, title, type);
+
+        public LandaliaMessageBoxResult Show(string message, string title, LandaliaMessageBoxMessageType type, string automationId) =>
+            this.launcher.Show(message, title, type, automationId);
+
+        public LandaliaMessageBoxResult Show(string message, string title, LandaliaMessageBoxMessageType type, LandaliaMessageBoxButton button) =>
+            this.launcher.Show(message, title, type, button);
+
+        public LandaliaMessageBoxResult Show(string message, string title, LandaliaMessageBoxMessageType type, string yesButtonText, string noButtonText, string cancelButtonText) =>
+            this.launcher.Show(message, title, type, yesButtonText, noButtonText, cancelButtonText);
+
+        public LandaliaMessageBoxResult Show(string message, string title, LandaliaMessageBoxMessageType type, LandaliaMessageBoxButton button, TimeSpan duration, LandaliaMessageBoxButtons countdownButton) =>
+            this.launcher.Show(message, title, type, button);
+    }
 }
