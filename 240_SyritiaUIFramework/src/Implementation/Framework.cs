@@ -153,7 +153,10 @@ namespace Syritia.UIFramework.Implementation
         public IEditorFrame2 OpenEditor(string documentType, Uri uri, bool writeAccess)
         {
             string wanted = documentType.TrimStart('.');
-            var providers = this.ConfigurationService?.ReadConfiguration("Syritia.Documents.DocumentProviders") as Syritia.Documents.DocumentProviderConfiguration[];
+            // The configuration service answers a section of this type with its first entry, a list type with an array.
+            object section = this.ConfigurationService?.ReadConfiguration("Syritia.Documents.DocumentProviders");
+            var providers = section as Syritia.Documents.DocumentProviderConfiguration[]
+                            ?? (section is Syritia.Documents.DocumentProviderConfiguration single ? new[] { single } : null);
             string type = null;
             var configuration = providers?.FirstOrDefault(pc => (type = pc.DocumentTypes?.Split(' ')
                 .FirstOrDefault(t => string.Equals(t.TrimStart('.'), wanted, StringComparison.OrdinalIgnoreCase))) != null);
@@ -171,7 +174,14 @@ namespace Syritia.UIFramework.Implementation
             }
 
             object data = provider.OpenDocument(uri, type, writeAccess, out bool writeAccessAllowed);
-            return factory.CreateEditor(type, new UriDocument(uri, type, data, !writeAccessAllowed, provider));
+            var document = new UriDocument(uri, type, data, !writeAccessAllowed, provider);
+            IEditorFrame2 frame = factory.CreateEditor(type, document);
+            if (frame is EditorFrame editorFrame && editorFrame.Document == null)
+            {
+                editorFrame.Document = document;
+            }
+
+            return frame;
         }
 
 
