@@ -142,6 +142,49 @@ namespace Syritia.UIFramework.Implementation
 
         public abstract IEditorFrame2 OpenEditorWindow(string documentType, object editorControl);
 
+        /// <summary>
+        /// Finds the provider listed for the document type in "Syritia.Documents.DocumentProviders"
+        /// (space-separated types, dot and case ignored), reads the document through it and has the
+        /// editor factory of that component create the editor, which opens its window through
+        /// <see cref="OpenEditorWindow"/>.
+        /// </summary>
+        /// <exception cref="InvalidOperationException">No provider is configured for the type, or the
+        /// configured component is no document provider and editor factory.</exception>
+        public IEditorFrame2 OpenEditor(string documentType, Uri uri, bool writeAccess)
+        {
+            string wanted = documentType.TrimStart('.');
+            // The configuration service answers a section of this type with its first entry, a list type with an array.
+            object section = this.ConfigurationService?.ReadConfiguration("Syritia.Documents.DocumentProviders");
+            var providers = section as Syritia.Documents.DocumentProviderConfiguration[]
+                            ?? (section is Syritia.Documents.DocumentProviderConfiguration single ? new[] { single } : null);
+            string type = null;
+            var configuration = providers?.FirstOrDefault(pc => (type = pc.DocumentTypes?.Split(' ')
+                .FirstOrDefault(t => string.Equals(t.TrimStart('.'), wanted, StringComparison.OrdinalIgnoreCase))) != null);
+            if (configuration == null)
+            {
+                throw new InvalidOperationException("No document provider is configured for the document type '" + documentType + "'.");
+            }
+
+            var component = this.ComponentFramework?.GetComponent(configuration.Provider);
+            var provider = component as Syritia.Documents.IDocumentProvider2;
+            var factory = component as IEditorFactory2;
+            if (provider == null || factory == null)
+            {
+                throw new InvalidOperationException("The component '" + configuration.Provider + "' is no document provider and editor factory.");
+            }
+
+            object data = provider.OpenDocument(uri, type, writeAccess, out bool writeAccessAllowed);
+            var document = new UriDocument(uri, type, data, !writeAccessAllowed, provider);
+            IEditorFrame2 frame = factory.CreateEditor(type, document);
+            if (frame is EditorFrame editorFrame && editorFrame.Document == null)
+            {
+                editorFrame.Document = document;
+            }
+
+            return frame;
+        }
+
+
         public bool Contains(string commandName)
         {
             return this.GetCommandInfo(commandName) != null;
