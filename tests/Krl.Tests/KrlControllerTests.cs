@@ -96,7 +96,18 @@ namespace Krl.Tests
                 interpreter.Start();
 
                 IMessage message = null;
-                WaitUntil(() => (message = System.Linq.Enumerable.FirstOrDefault(controller.Messages, m => m.Severity == MessageSeverity.Warning)) != null);
+                // The interpreter thread adds its messages while the list is read: a read that meets a change is tried again.
+                WaitUntil(() =>
+                {
+                    try
+                    {
+                        return (message = System.Linq.Enumerable.FirstOrDefault(controller.Messages, m => m.Severity == MessageSeverity.Warning)) != null;
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        return false;
+                    }
+                });
                 Assert.Contains("600", message.Text);
                 controller.Messages.SimulateWait(message.Id);
                 WaitUntil(() => interpreter.State == InterpreterState.End);
