@@ -539,7 +539,7 @@ namespace TelveVo.Rrs2
 
         private unsafe delegate void NextTargetDelegate(int timeStamp, int mechanism, int targetHandle, NativeCopyValue* values);
 
-        private unsafe delegate void OuputChangedDelegate(Rrs2.Signal* signal);
+        private unsafe delegate void OuputChangedDelegate(global::Signal* signal);
 
         private delegate void TargetReachedDelegate(int timeStamp, int mechanism, int targetHandle);
 
