@@ -28,6 +28,7 @@ using BelneVel.CoreUtil.JobPool;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.OnlineServicesFacade;
 using Polly;
+using ProgressInfo = BelneVel.BackupManagerService.ProgressInfo;
 
 namespace BelneVel.BackupManager
 {

@@ -8,5 +8,15 @@ namespace BelneVel.OnlineServicesFacade
         NoHistory,
         HistoryDownloaded,
         Error,
+
+        // Names of the backup manager service for the same results.
+        /// <summary>The option has no history; nothing was downloaded.</summary>
+        LookForZkopOption = NoHistory,
+
+        /// <summary>The option history was downloaded.</summary>
+        ZipOptionDownloaded = HistoryDownloaded,
+
+        /// <summary>The download failed; no history was stored.</summary>
+        NoOptionHistory = Error,
     }
 }

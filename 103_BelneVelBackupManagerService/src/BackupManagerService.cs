@@ -5,7 +5,6 @@ namespace BelneVel.BackupManagerService
 
    using Syritia.Components;
    using BelneVel.Atoms;
-   using BelneVel.Atoms.Extensions;
    using BelneVel.BackupManagerService.Configuration;
    using BelneVel.BackupManagerService.ErrorHandling;
    using BelneVel.BackupManagerService.Implementation;

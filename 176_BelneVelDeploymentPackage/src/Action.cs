@@ -57,6 +57,11 @@ namespace BelneVel.DeploymentPackage
         copy,
         create,
         delete,
+
+        /// <summary>
+        /// Starts the item at destination (e.g. a backup to be restored).
+        /// </summary>
+        Start,
         // Names used by the TreeViews code.
         NONE = None,
         COPY = Copy,

@@ -56,5 +56,10 @@ namespace BelneVel.DeploymentPackage
 
         GeneralElement,
 
+        /// <summary>
+        /// A backup of the controller's project (restored by the backup manager).
+        /// </summary>
+        Backup,
+
     }
 }

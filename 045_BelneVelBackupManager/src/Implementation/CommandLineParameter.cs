@@ -13,6 +13,12 @@ namespace BelneVel.BackupManager.Implementation
 			Aliases = aliases ?? new string[0];
 		}
 
+		/// <summary>
+		/// An optional parameter without aliases.
+		/// </summary>
+		public CommandLineParameter(string name) : this(name, true) {
+		}
+
 		public bool IsOptional { get; private set; }
 
 		public string Name { get; private set; }

@@ -5,6 +5,7 @@ using BelneVel.BackupManager.Configuration;
 using BelneVel.BackupManagerService.Implementation;
 using BelneVel.CoreUtil.CommandLineArguments;
 using BelneVel.Common.Configuration;
+using ApplicationInstallationType = BelneVel.Common.Configuration.KRCInstallationType;
 
 namespace BelneVel.BackupManager.Implementation
 {

@@ -59,6 +59,8 @@ namespace BelneVel.BackupManagerService.Enums
 		UserCanceledExecutionWithAdministratorRights = 321,
 		InsufficientRights                       = 322,
 		AccessDenied                             = 330,
+		BackupStartOnKrcDenied                   = 331,
+		AcquiringTokenFromLandaliaUserFailed     = 341,
 		UserSessionDenied                        = 340,
 
 		//Rest
@@ -68,9 +70,11 @@ namespace BelneVel.BackupManagerService.Enums
 		RdcRestoreFailed                         = 710,
 
 		BackupManagerServiceAlreadyInUse         = 920,
+		RunningBackupManagerIPAddress            = 921,
 		BackupSignalConfigurationNotValid        = 930,
 
 		NoRestoreOnOfflineProgrammingSystem      = 990,
+		NoRestoreTarget                          = 991,
 
 		/// <summary>
 		/// This value stays at 1000 for compatibility, as the comment at the top of the enum says.

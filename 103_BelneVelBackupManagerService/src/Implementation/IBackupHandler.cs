@@ -1,4 +1,3 @@
-using BelneVel.Atoms.Project;
 using BelneVel.BackupManagerService.Implementation;
 using BelneVel.Contracts.RestorePoints;
 using BelneVel.CoreUtil.IO;

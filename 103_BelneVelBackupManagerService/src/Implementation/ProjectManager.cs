@@ -115,7 +115,7 @@ namespace BelneVel.BackupManagerService.Implementation
     /// Restore <see cref="ProjectAccess.WorkingProjectPath"/> project from package file.
     /// </summary>
     /// <param name="packageFilePath">full path to package file</param>
-    public Contracts.ProjectInfo UploadPackage(string packageFilePath)
+    public BelneVel.Contracts.ProjectInfo UploadPackage(string packageFilePath)
     {
       try
       {

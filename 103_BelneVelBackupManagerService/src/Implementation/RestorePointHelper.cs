@@ -8,7 +8,6 @@ using System.Text.RegularExpressions;
 
 using JetBrains.Annotations;
 
-using BelneVel.Atoms.Io;
 
 using BelneVel.CoreUtil.IO;
 

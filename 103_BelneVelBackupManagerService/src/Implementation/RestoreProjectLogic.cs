@@ -13,7 +13,6 @@ namespace BelneVel.BackupManagerService.Implementation
     using BelneVel.BackupManagerService.Interfaces;
     using BelneVel.Contracts;
     using BelneVel.Contracts.DeviceInfoService;
-    using BelneVel.Contracts.DeviceInfoService.Enums;
     using BelneVel.CoreUtil.ExceptionHandling;
     using BelneVel.CoreUtil.IO;
     using BelneVel.CoreUtil.IO.Temp;

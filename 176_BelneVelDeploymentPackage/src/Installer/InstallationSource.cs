@@ -43,6 +43,11 @@ namespace BelneVel.DeploymentPackage.Installer
         /// <summary>
         /// Implicit value 7.
         /// </summary>
-        ProjectManager
+        ProjectManager,
+
+        /// <summary>
+        /// The installation is executed over the network by a restore of the backup manager.
+        /// </summary>
+        NetworkInstallByRestore
     }
 }

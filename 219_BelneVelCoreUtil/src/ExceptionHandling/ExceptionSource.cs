@@ -166,5 +166,7 @@ namespace BelneVel.CoreUtil.ExceptionHandling
         Validation,
 
         WorkVisualUI,
+
+        BackupJob,
     }
 }

@@ -26,6 +26,8 @@ namespace BelneVel.CoreUtil.IO
             set => this.fileInfo.IsReadOnly = value;
         }
 
+        public System.DateTime CreationTime => this.fileInfo.CreationTime;
+
         public Stream OpenRead() => this.fileInfo.OpenRead();
 
         public void Delete() => this.fileInfo.Delete();

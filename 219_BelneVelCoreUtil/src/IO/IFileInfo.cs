@@ -12,6 +12,8 @@ namespace BelneVel.CoreUtil.IO
 
         bool IsReadOnly { get; set; }
 
+        System.DateTime CreationTime { get; }
+
         Stream OpenRead();
 
         void Delete();

@@ -258,5 +258,16 @@ namespace BelneVel.AtomsServices.OptionHandling.Contracts
         Copy,
         Move,
         Full,
+
+        // Names of the backup manager for the same installation types.
+        /// <summary>
+        /// Always installed integrated.
+        /// </summary>
+        Mandatory = Integrated,
+
+        /// <summary>
+        /// Installed integrated when its install-integrated flag is set, else manually.
+        /// </summary>
+        Installable = Both,
     }
 }
