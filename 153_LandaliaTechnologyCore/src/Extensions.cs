@@ -114,6 +114,40 @@ namespace Landalia.TechnologyCore
             return moduleVariables.CreateVariable(variableName, value, modifiers);
         }
 
+        /// <summary>
+        /// Creates or updates a variable in the given responsible module variables (see
+        /// <see cref="FindModuleVariablesForVariableName"/>); without them in the module variables themselves.
+        /// </summary>
+        public static IVariable CreateOrUpdateVariable<T>(this IModuleVariables moduleVariables,
+            IModuleVariables responsibleVariables, string variableName, T value, VariableModifiers modifiers)
+        {
+            return (responsibleVariables ?? moduleVariables).CreateOrUpdateVariable(variableName, value, modifiers);
+        }
+
+        /// <summary>
+        /// Finds the module variables that hold the variable of the given name: the module's own when it
+        /// declares it (or nobody does), else those of the module of the model that declares it as global.
+        /// </summary>
+        public static IModuleVariables FindModuleVariablesForVariableName(this IModuleVariables moduleVariables,
+            string variableName)
+        {
+            if (moduleVariables == null)
+            {
+                throw new ArgumentNullException("moduleVariables");
+            }
+
+            if (string.IsNullOrEmpty(variableName) || moduleVariables.ContainsVariable(variableName) ||
+                moduleVariables.ModelVariables == null)
+            {
+                return moduleVariables;
+            }
+
+            return moduleVariables.ModelVariables.GetModuleVariables()
+                       .FirstOrDefault(m => m.IsPublic && m.ContainsVariable(variableName) &&
+                                            (m.GetVariable(variableName).Modifiers & VariableModifiers.Global) != 0) ??
+                   moduleVariables;
+        }
+
         public static void CreatePDat(this IVariableGenerationContext context)
         {
             string variableName;
@@ -626,6 +660,11 @@ namespace Landalia.TechnologyCore
         public static double GetTransferVelocity(this IDictionary<string, ICommandParameter> parameters)
         {
             return parameters.GetValue("HopTransferVelocity", () => 0.0);
+        }
+
+        public static string GetTransferVelocityAsString(this IDictionary<string, ICommandParameter> parameters)
+        {
+            return parameters.GetTransferVelocityAsString(null);
         }
 
         public static string GetTransferVelocityAsString(this IDictionary<string, ICommandParameter> parameters,

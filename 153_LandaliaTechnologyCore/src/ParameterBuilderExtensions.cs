@@ -5,6 +5,7 @@ namespace Landalia.TechnologyCore
     using System.Linq;
     using ParameterAttributes;
     using BelneVel.Krl2.Annotations;
+    using NotNullAttribute = BelneVel.Krl2.Annotations.NotNullAttribute;
     using BelneVel.Krl2.DataModel;
     using Properties;
     using Utils;

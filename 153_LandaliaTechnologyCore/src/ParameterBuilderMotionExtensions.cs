@@ -953,8 +953,8 @@ namespace Landalia.TechnologyCore
                 .CreateBoolReferenceParameter("IsExternalTcp", variableParameter)
                 .WithDisplayName(Resources.IsExternalTcpDisplayName)
                 .WithGroup(Resources.FrameDataGroupName)
-                .WithGetter<IKrlFDat>(x => x.IpoFrame.GetValueOrDefault() == KrlIpoMode.Flange)
-                .WithSetter<IKrlFDat>((x, v) => x.IpoFrame = v.GetValueOrDefault() ? KrlIpoMode.Flange : KrlIpoMode.Base)
+                .WithGetter<IKrlFDat>(x => x.IpoFrame.GetValueOrDefault() == KrlIpoMode.Tcp)
+                .WithSetter<IKrlFDat>((x, v) => x.IpoFrame = v.GetValueOrDefault() ? KrlIpoMode.Tcp : KrlIpoMode.Base)
                 .Done();
 
             return builder;

@@ -7,7 +7,7 @@ namespace Landalia.TechnologyCore
 	/// Base for containers keyed by parameter name; the default dictionary ignores case, so "Speed"
 	/// and "speed" collide on add.
 	/// </summary>
-	public abstract class ParameterContainer : IParameterContainer
+	public abstract class ParameterContainer : IParameterContainer, ICommandParameterValue
 	{
 		private bool disposed;
 

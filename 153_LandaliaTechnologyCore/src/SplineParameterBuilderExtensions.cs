@@ -1,7 +1,6 @@
 using System;
 using BelneVel.Krl2.DataModel;
 using Landalia.TechnologyCore.Properties;
-using Landalia.TechnologyCore.Services;
 
 namespace Landalia.TechnologyCore
 {

@@ -33,7 +33,7 @@ namespace Landalia.TechnologyCore
         /// Initializes a new instance of the <see cref="SplineTrigger"/> class.
         /// </summary>
         public SplineTrigger()
-            : base(CreateParameters(), changeTrackingEnabled: true)
+            : base(CreateParameters(), enableRaisingEvents: true)
         {
             // Runs once at construction so the initial visibilities match the default type OUT;
             // after that only a change of TriggerType updates them.

@@ -25,7 +25,7 @@ namespace Landalia.TechnologyCore
         /// Initializes a new instance of the <see cref="SplineTriggers"/> class.
         /// </summary>
         public SplineTriggers()
-            : base(CreateParameters(), changeTrackingEnabled: true)
+            : base(CreateParameters(), enableRaisingEvents: true)
         {
         }
 
@@ -233,5 +233,20 @@ namespace Landalia.TechnologyCore
         {
             RemoveParameter(parameterName);
         }
+
+        /// <inheritdoc />
+        IEnumerable<object> IParameterList.GetElements() => Triggers;
+
+        /// <inheritdoc />
+        Type IParameterList.ElementType => typeof(SplineTrigger);
+
+        /// <inheritdoc />
+        int IParameterList.Count => Triggers.Count();
+
+        /// <inheritdoc />
+        object IParameterList.GetElementAt(int index) => Triggers.ElementAt(index);
+
+        /// <inheritdoc />
+        void IParameterList.AddElement(object element) => AddTrigger((SplineTrigger)element);
     }
 }

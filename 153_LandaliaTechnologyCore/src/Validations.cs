@@ -82,7 +82,7 @@ namespace Landalia.TechnologyCore
                 var strategy = new DefaultErrorStrategy();
                 // The text must parse as a KRL expression that is a bare identifier reference. For
                 // example, "A+B" parses but is rejected.
-                var identifier = variableName.FromString<BelneVel.Krl2.Contracts.IKrlExpression>(strategy);
+                var identifier = FromString<BelneVel.Krl2.Contracts.IKrlExpression>(variableName, strategy);
                 return strategy.HasErrors || !identifier.IsIdentifierReference()
                     ? Resources.VariableNameInvalid
                     : null;
@@ -164,7 +164,7 @@ namespace Landalia.TechnologyCore
             try
             {
                 var strategy = new DefaultErrorStrategy();
-                condition.FromString<BelneVel.Krl2.Contracts.IKrlExpression>(strategy);
+                FromString<BelneVel.Krl2.Contracts.IKrlExpression>(condition, strategy);
                 if (strategy.HasErrors)
                 {
                     var sb = new StringBuilder();

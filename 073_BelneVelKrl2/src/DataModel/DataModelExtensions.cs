@@ -48,6 +48,35 @@ namespace BelneVel.Krl2.DataModel
         }
 
         /// <summary>
+        /// Gets a constant as <typeparamref name="T"/> (the form another version of the model offers on the constant itself).
+        /// </summary>
+        public static T GetDataValue<T>([NotNull] this IKrlConstant constant)
+        {
+            if (constant == null)
+            {
+                throw new ArgumentNullException(nameof(constant));
+            }
+
+            return ConvertConstant<T>(constant);
+        }
+
+        /// <summary>
+        /// Gets an aggregate as a structure of type <typeparamref name="T"/> (the form another version of the model
+        /// offers on the aggregate itself).
+        /// </summary>
+        public static T GetStructDataValue<T>([NotNull] this IKrlAggregate aggregate) where T : IKrlStruct
+        {
+            if (aggregate == null)
+            {
+                throw new ArgumentNullException(nameof(aggregate));
+            }
+
+            var result = CreateWithActivator<T>();
+            result.InitializeFrom(aggregate);
+            return result;
+        }
+
+        /// <summary>
         /// Creates an instance of <typeparamref name="T"/>; for an interface the type its <see cref="ImplementationAttribute"/> names.
         /// </summary>
         public static T CreateWithActivator<T>()

@@ -8,6 +8,9 @@ namespace BelneVel.Krl2.DataModel
     {
         Invalid = 0,
         Interpolate = 1,
+
+        /// <summary>The name another version of the model gives #INTERPOLATE (declared after it, so the value still prints as INTERPOLATE).</summary>
+        Comp = 1,
         Extrapolate = 2
     }
 }

@@ -9,6 +9,9 @@ namespace BelneVel.Krl2.DataModel
     public enum VariableModifiers
     {
         None = 0,
+        /// <summary>The name another version of the model gives a typed declaration (DECL).</summary>
+        Type = 1,
+
         Decl = 1,
         Global = 2,
         Const = 4,

@@ -10,7 +10,7 @@ namespace Landalia.TechnologyCore.CodeGenerators
     ///     A code generation scope keeps track of code generated in a block and manages scope for child scopes.
     /// </summary>
     [DebuggerDisplay("{Id} : {Code}")]
-    public class CodeGenerationScope : ICodeGenerationScope
+    public class CodeGenerationScope : ICodeGenerationScope, IDisposable
     {
         /// <summary>
         ///     Represents the id for this scope.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using BelneVel.Krl2.Annotations;
+using NotNullAttribute = BelneVel.Krl2.Annotations.NotNullAttribute;
 using Landalia.TechnologyCore.Properties;
 
 namespace Landalia.TechnologyCore.CodeGenerators

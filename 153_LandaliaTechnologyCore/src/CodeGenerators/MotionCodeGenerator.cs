@@ -306,7 +306,7 @@ namespace Landalia.TechnologyCore.CodeGenerators
             MotionSync motionSync = this.GetParameterValue("MotionSync", p => (MotionSync)null);
             if(motionSync is not null)
             {
-                motionSync.AppendToFold(context, fullFold: false);
+                motionSync.AppendToFold(context, runsInsideBlock: true);
             }
         }
 

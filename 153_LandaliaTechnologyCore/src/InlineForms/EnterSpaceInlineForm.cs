@@ -51,7 +51,7 @@ namespace Landalia.TechnologyCore.InlineForms
       base.ConfigurationChanged(propertyName);
       // Only a change to WorkSpaces refreshes the names; other configuration changes are handled
       // by the base class alone.
-      if (string.Equals(propertyName, nameof(RoboTeamBasisConfiguration.WorkSpaces), StringComparison.Ordinal))
+      if (string.Equals(propertyName, nameof(TpBasisConfiguration.WorkSpaces), StringComparison.Ordinal))
       {
         UpdateWorkSpaceNames();
       }

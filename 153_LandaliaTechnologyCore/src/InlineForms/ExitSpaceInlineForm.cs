@@ -62,7 +62,7 @@ namespace Landalia.TechnologyCore.InlineForms
     protected override void ConfigurationChanged(string propertyName)
     {
       base.ConfigurationChanged(propertyName);
-      if (string.Equals(propertyName, nameof(RoboTeamBasisConfiguration.WorkSpaces), StringComparison.Ordinal))
+      if (string.Equals(propertyName, nameof(TpBasisConfiguration.WorkSpaces), StringComparison.Ordinal))
       {
         UpdateWorkSpaceNames();
       }

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Landalia.TechnologyCore.Contracts;
 using BelneVel.Krl2;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.DataModel;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using BelneVel.Krl2.Annotations;
+using NotNullAttribute = BelneVel.Krl2.Annotations.NotNullAttribute;
 using Landalia.TechnologyCore.ParameterAttributes;
 using Landalia.TechnologyCore.Properties;
 

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Landalia.TechnologyCore.Contracts;
 using System.Linq;
 using BelneVel.Krl2.Annotations;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.Contracts.Extensions;
 using BelneVel.Krl2.ObjectModel;
 
 namespace Landalia.TechnologyCore.InlineForms

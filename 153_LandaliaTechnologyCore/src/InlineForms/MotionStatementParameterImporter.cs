@@ -162,8 +162,8 @@ namespace Landalia.TechnologyCore.InlineForms
             var pointName = this.InlineForm.GetParameter(pointNameIdentifier)?.Value as string;
             if (pointName != null)
             {
-                var pointVarRef = krlStatements
-                    .GetIdReferences(true)
+                var pointVarRef = ModelWalker
+                    .GetIdReferences(krlStatements, true)
                     .FirstOrDefault(x => string.Equals(x.Name, $"X{pointName}", System.StringComparison.OrdinalIgnoreCase));
                 if (pointVarRef != null)
                 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using Landalia.TechnologyCore.CodeGenerators;
 using Landalia.TechnologyCore.ParameterAttributes;
-using Landalia.TechnologyCore.ParameterValidation;
 using Landalia.TechnologyCore.Properties;
 
 namespace Landalia.TechnologyCore.InlineForms

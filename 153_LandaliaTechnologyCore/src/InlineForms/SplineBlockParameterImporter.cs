@@ -6,7 +6,6 @@ using BelneVel.Krl2;
 using BelneVel.Krl2.Annotations;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.DataModel;
-using BelneVel.Krl2.KrlNodes;
 using BelneVel.Krl2.ObjectModel;
 
 namespace Landalia.TechnologyCore.InlineForms

@@ -1,4 +1,5 @@
 using BelneVel.Krl2.Annotations;
+using NotNullAttribute = BelneVel.Krl2.Annotations.NotNullAttribute;
 using System;
 using System.Collections.Generic;
 using Landalia.TechnologyCore.CodeGenerators;

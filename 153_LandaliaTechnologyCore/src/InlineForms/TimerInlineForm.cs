@@ -2,6 +2,7 @@ using Landalia.TechnologyCore.CodeGenerators;
 using Landalia.TechnologyCore.ParameterAttributes;
 using Landalia.TechnologyCore.Properties;
 using BelneVel.Krl2.Annotations;
+using NotNullAttribute = BelneVel.Krl2.Annotations.NotNullAttribute;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,0 +1,14 @@
+namespace Landalia.TechnologyCore
+{
+    /// <summary>
+    /// IBase contract of the inline-form core.
+    /// </summary>
+    public interface IBase
+    {
+        /// <summary>Gets or sets the index of the base.</summary>
+        int Index { get; set; }
+
+        /// <summary>Gets or sets the name of the base.</summary>
+        string Name { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+namespace Landalia.TechnologyCore
+{
+    using System.ComponentModel;
+
+    /// <summary>
+    /// IParameterAttribute contract of the inline-form core.
+    /// </summary>
+    public interface IParameterAttribute : INotifyPropertyChanged
+    {
+        /// <summary>Gets or sets the parameter the attribute belongs to.</summary>
+        ICommandParameter Parameter { get; set; }
+
+        /// <summary>Called before the attribute is taken from its parameter.</summary>
+        void BeforeRemovingFromParameter();
+    }
+}
