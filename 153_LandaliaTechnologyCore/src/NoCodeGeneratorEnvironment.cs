@@ -82,7 +82,7 @@ namespace Landalia.TechnologyCore
 
             // The module name is upper-cased, and the module is parsed as an empty DEFDAT with a
             // .dat path.
-            string moduleName = Path.GetFileNameWithoutExtension(hintPath).ToUpperInvariant();
+            string moduleName = Path.GetFileNameWithoutExtension(hintPath.Replace('\\', Path.DirectorySeparatorChar)).ToUpperInvariant();
             string unportableKrlCode = $@"DEFDAT {moduleName}{Environment.NewLine}ENDDAT";
             return KrlModel.Parse(Path.ChangeExtension(hintPath, ".dat"), unportableKrlCode);
         }
@@ -102,7 +102,7 @@ namespace Landalia.TechnologyCore
             // Compares the path without its extension plus the module name, both ignoring case;
             // the first module that matches is returned.
             string modulePath = Path.ChangeExtension(hintPath, string.Empty).TrimEnd('.');
-            string moduleName = Path.GetFileNameWithoutExtension(hintPath);
+            string moduleName = Path.GetFileNameWithoutExtension(hintPath.Replace('\\', Path.DirectorySeparatorChar));
             foreach (BelneVel.Krl2.Contracts.IKrlModule module in KrlModel.GetModules())
             {
                 if (module.Path.EndsWith(modulePath, StringComparison.OrdinalIgnoreCase) && string.Equals(moduleName, module.Name, StringComparison.OrdinalIgnoreCase))

@@ -122,7 +122,6 @@ namespace Landalia.TechnologyCore
         {
             var builder = CreateNew()
                 .AddProvider("belnevel.basistech.inlineforms.movement.hop")
-                .AddIlfCommand("HOP")
                 .AddPointName()
                 .AddPoint()
                 .AddIsGlobal()
@@ -193,7 +192,6 @@ namespace Landalia.TechnologyCore
         {
             return CreateNew()
                 .AddProvider("belnevel.basistech.inlineforms.logics.out.out")
-                .AddIlfCommand("OUT")
                 .AddIoNumber()
                 .AddIoNumberExpression()
                 .AddIoName()
@@ -213,7 +211,6 @@ namespace Landalia.TechnologyCore
         {
             return CreateNew()
                 .AddProvider("belnevel.basistech.inlineforms.logics.out.pulse")
-                .AddIlfCommand("PULSE")
                 .AddIoNumber()
                 .AddIoExpression()
                 .AddIoName()
@@ -235,7 +232,6 @@ namespace Landalia.TechnologyCore
         {
             return CreateNew()
                 .AddProvider("belnevel.basistech.inlineforms.logics.out.synout")
-                .AddIlfCommand("SYN OUT")
                 .AddIoNumber()
                 .AddIoName()
                 .AddIoState()
@@ -252,7 +248,6 @@ namespace Landalia.TechnologyCore
         {
             return CreateNew()
                 .AddProvider("belnevel.basistech.inlineforms.logics.out.synpulse")
-                .AddIlfCommand("SYN PULSE")
                 .AddIoNumber()
                 .AddIoName()
                 .AddIoState()
@@ -270,7 +265,6 @@ namespace Landalia.TechnologyCore
         {
             return CreateNew()
                 .AddProvider("belnevel.basistech.inlineforms.logics.wait")
-                .AddIlfCommand("WAIT")
                 .AddWaitTime()
                 .AddWaitTimeExpression()
                 .AddComment()
@@ -286,7 +280,6 @@ namespace Landalia.TechnologyCore
         {
             return CreateNew()
                 .AddProvider("belnevel.basistech.inlineforms.logics.waitfor")
-                .AddIlfCommand("WAITFOR")
                 .AddWaitForCondition()
                 .AddWaitForContinue();
         }
@@ -299,7 +292,6 @@ namespace Landalia.TechnologyCore
         {
             return CreateNew()
                 .AddProvider("belnevel.basistech.inlineforms.logics.timer")
-                .AddIlfCommand("TIMER")
                 .AddTimerAction()
                 .AddTimerNumber()
                 .AddTimerValue()

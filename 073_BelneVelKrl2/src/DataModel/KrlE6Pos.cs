@@ -40,5 +40,21 @@ namespace BelneVel.Krl2.DataModel
             set { this.ChangeComponent(ref this.e6, value, "E6"); }
         }
 
+        /// <summary>
+        /// Creates an E6POS from its KRL aggregate, e.g. <c>{X 10, Y 0, Z 5, A 0, B 0, C 0, S 2, T 10, E1 0 ...}</c>
+        /// (the <see cref="KrlPos.FromString"/> it hides creates a POS, which has no external axes).
+        /// </summary>
+        /// <exception cref="System.ArgumentNullException">Parameter aggregate is null.</exception>
+        public static new KrlE6Pos FromString(string aggregate)
+        {
+            if (aggregate == null)
+            {
+                throw new System.ArgumentNullException(nameof(aggregate));
+            }
+
+            var result = new KrlE6Pos();
+            result.InitializeFrom(aggregate);
+            return result;
+        }
     }
 }

@@ -6,7 +6,7 @@ namespace Landalia.TechnologyCore.ParameterAttributes
     /// <summary>
     ///     Represents an parameter attribute that defines a valid value range.
     /// </summary>
-    public class ValueRange : ParameterAttribute, IValueRange
+    public class ValueRange : ParameterAttribute, IValueRange, IParameterValidator
     {
         private IComparable maximum;
         private IComparable minimum;
