@@ -1,7 +1,7 @@
 namespace Landalia.TechnologyCore
 {
     /// <summary>
-    /// IActionContext contract of the inline-form core.
+    /// What an action parameter's callback gets: the parameter whose action runs.
     /// </summary>
     public interface IActionContext
     {

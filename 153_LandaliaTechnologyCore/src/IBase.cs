@@ -1,7 +1,7 @@
 namespace Landalia.TechnologyCore
 {
     /// <summary>
-    /// IBase contract of the inline-form core.
+    /// A robot base: its index and name.
     /// </summary>
     public interface IBase
     {

@@ -5,7 +5,7 @@ namespace Landalia.TechnologyCore
     using BelneVel.Krl2.DataModel;
 
     /// <summary>
-    /// ICodeGeneratorEnvironment contract of the inline-form core.
+    /// Where generated code goes: the KRL model and the variables of the module (points, FDAT, PDAT ...).
     /// </summary>
     public interface ICodeGeneratorEnvironment : IDisposable
     {

@@ -1,7 +1,7 @@
 namespace Landalia.TechnologyCore
 {
     /// <summary>
-    /// ICodeGeneratorResult contract of the inline-form core.
+    /// The code a code generator produced.
     /// </summary>
     public interface ICodeGeneratorResult
     {

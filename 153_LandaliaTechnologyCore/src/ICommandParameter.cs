@@ -4,7 +4,8 @@ namespace Landalia.TechnologyCore
     using System.Collections.Generic;
 
     /// <summary>
-    /// ICommandParameter contract of the inline-form core.
+    /// A parameter of an inline form or code generator: a typed value with attributes (visibility, allowed values,
+    /// validations ...) that validates each new value before it takes it.
     /// </summary>
     public interface ICommandParameter
     {

@@ -3,7 +3,7 @@ namespace Landalia.TechnologyCore
     using System;
 
     /// <summary>
-    /// ICommandParameterGroup contract of the inline-form core.
+    /// A parameter whose value is a parameter container of its own (e.g. motion sync, triggers).
     /// </summary>
     public interface ICommandParameterGroup : ICommandParameter, IOwnedCommandParameter, IRequiresValidationContext
     {

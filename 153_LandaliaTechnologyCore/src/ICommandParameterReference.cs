@@ -1,7 +1,7 @@
 namespace Landalia.TechnologyCore
 {
     /// <summary>
-    /// ICommandParameterReference contract of the inline-form core.
+    /// A parameter that reads and writes a part of another parameter's value (e.g. the velocity inside the PDAT).
     /// </summary>
     public interface ICommandParameterReference : ICommandParameter, IOwnedCommandParameter, IRequiresValidationContext
     {

@@ -1,7 +1,7 @@
 namespace Landalia.TechnologyCore
 {
     /// <summary>
-    /// IOwnedCommandParameter contract of the inline-form core.
+    /// A parameter that learns the container it was added to.
     /// </summary>
     public interface IOwnedCommandParameter
     {

@@ -3,7 +3,7 @@ namespace Landalia.TechnologyCore
     using System.ComponentModel;
 
     /// <summary>
-    /// IParameterAttribute contract of the inline-form core.
+    /// An attribute of a parameter (visibility, range, allowed values ...); it tells when it changes.
     /// </summary>
     public interface IParameterAttribute : INotifyPropertyChanged
     {

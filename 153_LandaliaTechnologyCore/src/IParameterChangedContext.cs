@@ -1,7 +1,7 @@
 namespace Landalia.TechnologyCore
 {
     /// <summary>
-    /// IParameterChangedContext contract of the inline-form core.
+    /// What a parameter-changed callback of an inline form gets: the parameter and its previous value.
     /// </summary>
     public interface IParameterChangedContext
     {

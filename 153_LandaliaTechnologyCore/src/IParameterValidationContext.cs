@@ -1,7 +1,7 @@
 namespace Landalia.TechnologyCore
 {
     /// <summary>
-    /// IParameterValidationContext contract of the inline-form core.
+    /// The parameters a value is validated against (the inline form holding the parameter).
     /// </summary>
     public interface IParameterValidationContext : IParameterContainer
     {    }

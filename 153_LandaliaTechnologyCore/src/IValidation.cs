@@ -1,7 +1,7 @@
 namespace Landalia.TechnologyCore
 {
     /// <summary>
-    /// IValidation contract of the inline-form core.
+    /// A validation attribute: a parameter validator given by a function.
     /// </summary>
     public interface IValidation : IParameterValidator
     {    }
