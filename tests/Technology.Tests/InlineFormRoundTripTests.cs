@@ -40,6 +40,27 @@ namespace Technology.Tests
         }
 
         [Fact]
+        public void WaitForConditionIsImportedBackFromItsFold()
+        {
+            var technology = new TpBasis();
+            Assert.True(technology.TryGetInlineForm("WAITFOR", out var form));
+            form.SetParameterValue("WaitForCondition", "( $IN[3] AND NOT $OUT[2] ) OR ( $TIMER_FLAG[1] )");
+
+            using (var environment = new NoCodeGeneratorEnvironment())
+            {
+                var code = form.GetCodeGenerator("krl").GenerateCode(environment).Code;
+                Assert.Contains(";FOLD WAIT FOR ( IN 3 '' AND NOT OUT 2 '' ) OR ( TIMER 1 '' )", code);
+                Assert.Contains("( $IN[3] AND NOT $OUT[2] ) OR ( $TIMER_FLAG[1] )", code);
+
+                var module = environment.KrlModel.Parse("R1/Program/Main.src",
+                    "DEF Main()" + Environment.NewLine + code + Environment.NewLine + "END");
+                var imported = technology.GetImportHandler(new KrlContext(module.SourceFile.MainFunction.Statements.ToList())).Import();
+
+                Assert.Equal("( $IN[3] AND NOT $OUT[2] ) OR ( $TIMER_FLAG[1] )", imported.GetParameterValue<string>("WaitForCondition"));
+            }
+        }
+
+        [Fact]
         public void VelocityOutOfRangeIsRefusedWithTheValidationMessage()
         {
             var technology = new TpBasis();
