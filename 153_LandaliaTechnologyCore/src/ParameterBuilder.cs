@@ -125,6 +125,8 @@ namespace Landalia.TechnologyCore
                 .AddPointName()
                 .AddPoint()
                 .AddIsGlobal()
+                .AddIsBlendingEnabled()
+                .AddApxEnabled()
                 .AddFrameData(out var frameDataParameter, false)
                 .AddHopData(null, out var hopDataParameter)
                 .AddHopDataName(hopDataParameter)
