@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Linq;
+using BelneVel.Editors.Common.Refactoring;
+using BelneVel.Editors.Krl;
+using BelneVel.Krl2;
+using BelneVel.Krl2.Contracts;
+using BelneVel.Krl2.ErrorHandling;
+using BelneVel.Editors.Krl.Refactoring;
+using ICSharpCode.AvalonEdit.Document;
+using Xunit;
+
+namespace Krl.Tests
+{
+    /// <summary>
+    /// The KRL editor's jobs on a .src/.dat pair, through the editor library's own classes
+    /// (the editor controls themselves are WPF and do not load under Mono).
+    /// </summary>
+    public class KrlEditorJobsTests : IDisposable
+    {
+        private const string Src =
+            "DEF job( )\r\n" +
+            "counter = 1\r\n" +
+            "IF counter > 0 THEN\r\n" +
+            "counter = counter + 1\r\n" +
+            "ENDIF\r\n" +
+            "END\r\n";
+
+        private const string Dat =
+            "DEFDAT job\r\n" +
+            "DECL INT counter = 0\r\n" +
+            "DECL INT other = 0\r\n" +
+            "ENDDAT\r\n";
+
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "krl-editor-" + Guid.NewGuid().ToString("N"));
+
+        public KrlEditorJobsTests()
+        {
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(SrcPath, Src);
+            File.WriteAllText(DatPath, Dat);
+        }
+
+        private string SrcPath => Path.Combine(folder, "job.src");
+
+        private string DatPath => Path.Combine(folder, "job.dat");
+
+        private IKrlModule Parse()
+        {
+            var model = new KrlModel(new SwallowErrorsStrategy());
+            model.Parse(DatPath, Dat);
+            return model.Parse(SrcPath, Src);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void FormatIndentsSourceBlocksAndDataDeclarations()
+        {
+            var src = new TextDocument(Src);
+            var dat = new TextDocument("DEFDAT job\r\n   DECL INT counter = 0\r\n\r\n\r\nENDDAT\r\n");
+            var formatter = new KrlFormatter { RemoveEmptyLinesWhenFormatting = true };
+
+            formatter.Format(src, SrcPath);
+            formatter.Format(dat, DatPath);
+
+            Assert.Equal("DEF job( )", src.GetText(src.GetLineByNumber(1)));
+            Assert.Equal("\tcounter = 1", src.GetText(src.GetLineByNumber(2)));
+            Assert.Equal("\t\tcounter = counter + 1", src.GetText(src.GetLineByNumber(4)));
+            Assert.Equal("\tENDIF", src.GetText(src.GetLineByNumber(5)));
+            Assert.Equal("DEFDAT job\r\n\tDECL INT counter = 0\r\n\t\r\nENDDAT\r\n", dat.Text);
+        }
+
+        [Fact]
+        public void RenameChangesTheVariableInSourceAndDataFile()
+        {
+            var module = Parse();
+            var context = new RefactoringContext(null, 4, 1, SrcPath, "counter");
+            var rename = new RenamingAction(null, context, module);
+
+            Assert.True(rename.CanRename("counter", "total"));
+            Assert.True(rename.PrepareRename("counter", "total"));
+
+            var documents = new[] { SrcPath, DatPath }.ToDictionary(p => p, p => new TextDocument(File.ReadAllText(p)), StringComparer.OrdinalIgnoreCase);
+            foreach (var change in rename.ChangeMap)
+            {
+                change.Perform(documents[change.FilePath]);
+            }
+            Assert.Equal(Src.Replace("counter", "total"), documents[SrcPath].Text);
+            Assert.Equal(Dat.Replace("counter", "total"), documents[DatPath].Text);
+        }
+
+        [Fact]
+        public void RenameToANameOfTheDataFileIsRefused()
+        {
+            var context = new RefactoringContext(null, 4, 1, SrcPath, "counter");
+            var rename = new RenamingAction(null, context, Parse());
+
+            Assert.False(rename.CanRename("counter", "other"));
+            Assert.StartsWith("Name does already exist in dat-file", rename.CanNotRenameReason);
+        }
+    }
+}
