@@ -83,6 +83,11 @@ namespace BelneVel.Krl2
                 return modules.TryGetValue(GetModulePath(path), out var module) ? module : null;
         }
 
+        /// <summary>
+        /// Gets the modules of the model (the same as <see cref="GetModules"/>).
+        /// </summary>
+        public IKrlModule[] Modules => GetModules();
+
         public IKrlModule[] GetModules()
         {
             lock (syncRoot)

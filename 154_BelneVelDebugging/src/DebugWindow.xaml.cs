@@ -1,9 +1,6 @@
 using JetBrains.Annotations;
-using BelneVel.Contracts.PresentationLayer;
 using BelneVel.Controls;
 using BelneVel.Editors.Common.Contracts;
-using BelneVel.Editors.Common.ControlHost;
-using BelneVel.AFApplicationCore.DocumentManager;
 using BelneVel.CoreUtil.Logging;
 using System.Diagnostics.CodeAnalysis;
 using Syritia.UIFramework;

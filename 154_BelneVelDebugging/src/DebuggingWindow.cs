@@ -1,6 +1,5 @@
 using System;
 using Syritia.UIFramework;
-using BelneVel.CoreUtil.Constants;
 using BelneVel.CoreUtil.Logging;
 using JetBrains.Annotations;
 

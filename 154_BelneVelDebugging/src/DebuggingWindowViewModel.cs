@@ -1,5 +1,4 @@
 using BelneVel.CoreUtil;
-using BelneVel.CoreUtil.Constants;
 using BelneVel.CoreUtil.Windows;
 
 namespace BelneVel.Debugging

@@ -52,8 +52,8 @@ namespace BelneVel.Debugging
         /// <value>The step mode.</value>
         public StepModes StepMode
         {
-            get => this.runtimeInterpreter.Mode;
-            set => this.runtimeInterpreter.SetProgramMode(value);
+            get => (StepModes)this.runtimeInterpreter.Mode;
+            set => this.runtimeInterpreter.SetProgramMode((BelneVel.Contracts.RuntimeManager.ProModes)value);
         }
 
         /// <summary>

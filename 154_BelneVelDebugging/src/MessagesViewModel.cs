@@ -61,12 +61,12 @@ namespace BelneVel.Debugging
             get
             {
                 if (IsExpanded)
-                    return new HeaderModel { ShortText = Resources.SmartHmiMessages };
+                    return new HeaderModel { ShortText = Properties.Resources.SmartHmiMessages };
 
                 if (LastMessage == null)
-                    return new HeaderModel { ShortText = Resources.SmartHmiMessages, Image = null, Text = Resources.NoMessageAvailable };
+                    return new HeaderModel { ShortText = Properties.Resources.SmartHmiMessages, Image = null, Text = Properties.Resources.NoMessageAvailable };
 
-                return new HeaderModel { ShortText = Resources.SmartHmiMessages, Image = LastMessage.Image, Text = LastMessage.Text };
+                return new HeaderModel { ShortText = Properties.Resources.SmartHmiMessages, Image = LastMessage.Image, Text = LastMessage.Text };
             }
         }
 

@@ -106,19 +106,19 @@ namespace BelneVel.Debugging
             {
                 // When expanded the full list is visible, so the header shows only its title.
                 if (IsExpanded)
-                    return new HeaderModel { ShortText = Resources.CurrentPosition };
+                    return new HeaderModel { ShortText = Properties.Resources.CurrentPosition };
 
                 if (Positions == null)
-                    return new HeaderModel { ShortText = Resources.CurrentPosition };
+                    return new HeaderModel { ShortText = Properties.Resources.CurrentPosition };
 
                 var cartesian = Positions.FirstOrDefault(p => p.Type == PositionModel.PositionType.Cartesian);
                 if (cartesian == null)
-                    return new HeaderModel { ShortText = Resources.CurrentPosition };
+                    return new HeaderModel { ShortText = Properties.Resources.CurrentPosition };
 
                 // When collapsed the header previews the Cartesian position, if one is present.
                 return new HeaderModel
                 {
-                    ShortText = Resources.CurrentPosition,
+                    ShortText = Properties.Resources.CurrentPosition,
                     Image = cartesian.Image,
                     Text = cartesian.Text
                 };

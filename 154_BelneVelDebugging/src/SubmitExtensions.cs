@@ -13,17 +13,17 @@ namespace BelneVel.Debugging
             switch (interpreterState)
             {
                 case InterpreterState.Unknown:
-                    return Resources.InterpreterStateUnknown;
+                    return Properties.Resources.InterpreterStateUnknown;
                 case InterpreterState.Free:
-                    return Resources.InterpreterStateFree;
+                    return Properties.Resources.InterpreterStateFree;
                 case InterpreterState.Stop:
-                    return Resources.InterpreterStateStop;
+                    return Properties.Resources.InterpreterStateStop;
                 case InterpreterState.Reset:
-                    return Resources.InterpreterStateReset;
+                    return Properties.Resources.InterpreterStateReset;
                 case InterpreterState.Active:
-                    return Resources.InterpreterStateActive;
+                    return Properties.Resources.InterpreterStateActive;
                 case InterpreterState.End:
-                    return Resources.InterpreterStateEnd;
+                    return Properties.Resources.InterpreterStateEnd;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(interpreterState), interpreterState, null);
             }
@@ -38,23 +38,23 @@ namespace BelneVel.Debugging
             switch (interpreterType)
             {
                 case InterpreterType.Submit:
-                    return Resources.InterpreterTypeSubmit;
+                    return Properties.Resources.InterpreterTypeSubmit;
                 case InterpreterType.Robot:
-                    return Resources.InterpreterTypeRobot;
+                    return Properties.Resources.InterpreterTypeRobot;
                 case InterpreterType.SubExt1:
-                    return string.Format(Resources.InterpreterTypeSubExt, 1);
+                    return string.Format(Properties.Resources.InterpreterTypeSubExt, 1);
                 case InterpreterType.SubExt2:
-                    return string.Format(Resources.InterpreterTypeSubExt, 2);
+                    return string.Format(Properties.Resources.InterpreterTypeSubExt, 2);
                 case InterpreterType.SubExt3:
-                    return string.Format(Resources.InterpreterTypeSubExt, 3);
+                    return string.Format(Properties.Resources.InterpreterTypeSubExt, 3);
                 case InterpreterType.SubExt4:
-                    return string.Format(Resources.InterpreterTypeSubExt, 4);
+                    return string.Format(Properties.Resources.InterpreterTypeSubExt, 4);
                 case InterpreterType.SubExt5:
-                    return string.Format(Resources.InterpreterTypeSubExt, 5);
+                    return string.Format(Properties.Resources.InterpreterTypeSubExt, 5);
                 case InterpreterType.SubExt6:
-                    return string.Format(Resources.InterpreterTypeSubExt, 6);
+                    return string.Format(Properties.Resources.InterpreterTypeSubExt, 6);
                 case InterpreterType.SubExt7:
-                    return string.Format(Resources.InterpreterTypeSubExt, 7);
+                    return string.Format(Properties.Resources.InterpreterTypeSubExt, 7);
                 default:
                     // Interpreter types without a mapping throw instead of showing empty text.
                     throw new ArgumentOutOfRangeException(nameof(interpreterType), interpreterType, null);

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Syritia.UIFramework;
 using JetBrains.Annotations;
+using MenuStatus = Syritia.Components.CommandStates;
 
 namespace BelneVel.Debugging
 {

@@ -44,5 +44,35 @@ namespace BelneVel.Contracts.Monitoring
     /// </summary>
     [EnumMember]
     Event = 0x20,
+
+    /// <summary>
+    /// The other name of <see cref="Info"/>.
+    /// </summary>
+    InformationReport = Info,
+
+    /// <summary>
+    /// The other name of <see cref="State"/>.
+    /// </summary>
+    StatusReport = State,
+
+    /// <summary>
+    /// The other name of <see cref="Quitt"/>.
+    /// </summary>
+    AcknowledgeReport = Quitt,
+
+    /// <summary>
+    /// The other name of <see cref="Wait"/>.
+    /// </summary>
+    WaitReport = Wait,
+
+    /// <summary>
+    /// The other name of <see cref="Dialog"/>.
+    /// </summary>
+    DialogQueries = Dialog,
+
+    /// <summary>
+    /// The other name of <see cref="Event"/>.
+    /// </summary>
+    EventReport = Event,
   }
 }

@@ -369,7 +369,12 @@ namespace BelneVel.Contracts.RuntimeManager
         /// number instead of being inserted between the existing ones.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Reached = 2
+        Reached = 2,
+
+        /// <summary>
+        /// The other name of <see cref="Reached"/>: the robot stands on the point of the motion.
+        /// </summary>
+        HALT = Reached
     }
 
     /// <summary>
@@ -451,6 +456,11 @@ namespace BelneVel.Contracts.RuntimeManager
         [System.Runtime.Serialization.EnumMember]
         End = 5,
 
-        Inactive = Free
+        Inactive = Free,
+
+        /// <summary>
+        /// The other name of <see cref="Active"/>: the program runs.
+        /// </summary>
+        Running = Active
     }
 }

@@ -15,6 +15,11 @@ namespace BelneVel.Controls.CodeCompletion
         /// is replaced by the chosen code completion, so if the user typed “RESUME” before the cursor position,
         /// it is replaced by the chosen code completion text.
         /// </summary>
-        CompletesLastWord
+        CompletesLastWord,
+
+        /// <summary>
+        /// The other name of <see cref="CompletesText"/>: the chosen completion replaces the whole content.
+        /// </summary>
+        Exhaustive = CompletesText
     }
 }

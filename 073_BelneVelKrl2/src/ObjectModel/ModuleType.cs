@@ -8,6 +8,12 @@ namespace BelneVel.Krl2.ObjectModel
         Custom = 0,
         Operate = 1,
         System = 2,
-        Program = 3
+        Program = 3,
+
+        /// <summary>
+        /// A module of a data file only (the name other callers use); this model types its modules by their path and
+        /// gives none this value.
+        /// </summary>
+        Dat = 4
     }
 }
