@@ -9,6 +9,8 @@ namespace Syritia.Fdt.Container
     /// </summary>
     public interface ISyritiaFdtContainer : IDisposable
     {
+        event EventHandler<CatalogUpdatingEventArgs> CatalogUpdating;
+
         event EventHandler<CatalogUpdatedEventArgs> CatalogUpdated;
 
         event EventHandler<CatalogChangedEventArgs> CatalogChanged;

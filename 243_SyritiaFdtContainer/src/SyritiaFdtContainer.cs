@@ -42,6 +42,8 @@ namespace Syritia.Fdt.Container
             this.ShowDtmControls = true;
         }
 
+        public event EventHandler<CatalogUpdatingEventArgs> CatalogUpdating;
+
         public event EventHandler<CatalogUpdatedEventArgs> CatalogUpdated;
 
         public event EventHandler<CatalogChangedEventArgs> CatalogChanged;
@@ -375,9 +377,10 @@ namespace Syritia.Fdt.Container
         /// </summary>
         public void UpdateCatalog()
         {
+            this.CatalogUpdating?.Invoke(this, new CatalogUpdatingEventArgs(this.catalog.DtmTypes.ToList()));
             this.catalog.Update(AppDomain.CurrentDomain.BaseDirectory, (percent, name) => this.ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(percent, name)));
             this.CatalogUpdated?.Invoke(this, new CatalogUpdatedEventArgs(this.catalog.DtmTypes));
-            this.CatalogChanged?.Invoke(this, new CatalogChangedEventArgs());
+            this.CatalogChanged?.Invoke(this, new CatalogChangedEventArgs(this.catalog));
         }
 
         IDtm IFdtContainer.GetDtmForSystemTag(string systemTag)
