@@ -41,6 +41,23 @@ namespace Syritia.Fdt.Container
         /// <summary>
         /// The saved catalog, or an empty one when none was saved or the file cannot be read.
         /// </summary>
+        public IDictionary<string, IDtmProxy> DtmHashKeyToDtmProxyTable
+        {
+            get
+            {
+                var table = new Dictionary<string, IDtmProxy>();
+                foreach (IDtmProxy dtmType in this.DtmTypes)
+                {
+                    if (!table.ContainsKey(dtmType.HashKey))
+                    {
+                        table.Add(dtmType.HashKey, dtmType);
+                    }
+                }
+
+                return table;
+            }
+        }
+
         public static DtmCatalog Load()
         {
             try

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
+using System.Runtime.Serialization;
 using Jigfdt.Fdt100;
 using Syritia.Fdt.Container.XmlWrapper;
 
@@ -17,6 +18,12 @@ namespace Syritia.Fdt.Container
     [Serializable]
     public class DtmProxy : IDtmProxy
     {
+        [OptionalField]
+        private bool notUsable;
+
+        [OptionalField]
+        private bool isExternalSynchronized;
+
         private readonly string classId;
         private readonly string progId;
         private readonly string typeName;
@@ -291,6 +298,56 @@ namespace Syritia.Fdt.Container
             get { return this.VersionInformation?.Attribute("version")?.Value; }
         }
 
+        public string HashKey
+        {
+            get { return string.Join("_", this.originalName, this.Version, this.Date, this.progId, this.DeviceTypeId ?? this.SubDeviceType ?? "0"); }
+        }
+
+        public string ModuleTypeId
+        {
+            get { return this.DeviceTypeAttribute("moduleTypeId"); }
+        }
+
+        public string Date
+        {
+            get { return this.VersionInformation?.Attribute("date")?.Value; }
+        }
+
+        public bool IsInstalled
+        {
+            get { return this.typeName == null || Type.GetType(this.typeName) != null; }
+        }
+
+        /// <summary>
+        /// Catalog entries have no system tag; project nodes get one when made.
+        /// </summary>
+        public bool IsCatalogObject
+        {
+            get { return this.systemTag == null; }
+        }
+
+        public bool IsExternalSynchronized
+        {
+            get { return this.isExternalSynchronized; }
+            set { this.isExternalSynchronized = value; }
+        }
+
+        public bool IsUsable
+        {
+            get { return !this.notUsable; }
+            set { this.notUsable = !value; }
+        }
+
+        public void InitializeFunction()
+        {
+            this.container?.EnsureIsInitialized(this);
+        }
+
+        public IDtmParameters GetParameters()
+        {
+            return new DtmParameters(this.GetParametersAsString());
+        }
+
         public string XmlDtmInfo
         {
             get { return this.xmlDtmInfo; }
@@ -383,6 +440,30 @@ namespace Syritia.Fdt.Container
         public virtual string GetParametersAsString()
         {
             return this.container != null && this.container.EnsureIsInitialized(this) ? ((IDtmParameter)this.dtm).GetParameters("FDT") : null;
+        }
+
+        public object Clone(IProjectNode parent, string systemTag, bool withChildren)
+        {
+            var clone = (DtmProxy)this.Clone(withChildren);
+            if (!string.IsNullOrEmpty(systemTag))
+            {
+                clone.systemTag = systemTag;
+            }
+
+            if (parent != null)
+            {
+                clone.SetParent(parent);
+            }
+
+            return clone;
+        }
+
+        /// <summary>
+        /// Sets the DTM's parameter document from <paramref name="parameters"/> with the values set through it.
+        /// </summary>
+        public bool SetParameters(IDtmParameters parameters)
+        {
+            return parameters != null && this.SetParameters(parameters.ToString());
         }
 
         public bool HasChildren()

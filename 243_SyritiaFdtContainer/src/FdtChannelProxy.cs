@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Drawing;
+using System.Linq;
+using System.Runtime.Serialization;
 using Jigfdt.Fdt100;
 using Syritia.Fdt.Container.XmlWrapper;
 
@@ -13,6 +15,9 @@ namespace Syritia.Fdt.Container
     [Serializable]
     public class FdtChannelProxy : IFdtChannelProxy
     {
+        [OptionalField]
+        private bool notUsable;
+
         private string name;
         private readonly DtmProxy owner;
         private readonly List<IProjectNode> children = new List<IProjectNode>();
@@ -34,6 +39,21 @@ namespace Syritia.Fdt.Container
         public ReadOnlyCollection<IProjectNode> Children
         {
             get { return this.children.AsReadOnly(); }
+        }
+
+        public bool IsUsable
+        {
+            get { return !this.notUsable; }
+            set { this.notUsable = !value; }
+        }
+
+        /// <summary>
+        /// The owning DTM cloned as <see cref="IProjectNode.Clone(IProjectNode, string, bool)"/> tells, and its channel of this path.
+        /// </summary>
+        public object Clone(IProjectNode parent, string systemTag, bool withChildren)
+        {
+            var owner = (DtmProxy)this.owner.Clone(parent, systemTag, withChildren);
+            return owner.Children.OfType<FdtChannelProxy>().FirstOrDefault(c => c.Name == this.name) ?? new FdtChannelProxy(this.name, owner);
         }
 
         public bool HasChildren()

@@ -61,6 +61,46 @@ namespace Syritia.Fdt.Container
 
         string XmlDtmInfo { get; }
 
+        /// <summary>
+        /// The key of the DTM's device type in the catalog: name, version, date, ProgId and device type id joined by "_".
+        /// </summary>
+        string HashKey { get; }
+
+        /// <summary>
+        /// The module type id of the device type (its "moduleTypeId" attribute), if any.
+        /// </summary>
+        string ModuleTypeId { get; }
+
+        /// <summary>
+        /// The date of the DTM version.
+        /// </summary>
+        string Date { get; }
+
+        /// <summary>
+        /// Whether the DTM class of this node can be loaded here.
+        /// </summary>
+        bool IsInstalled { get; }
+
+        /// <summary>
+        /// Whether this is an entry of the DTM catalog rather than a node of the project.
+        /// </summary>
+        bool IsCatalogObject { get; }
+
+        /// <summary>
+        /// Whether the node was made or is kept in step by an outside tool (TCI).
+        /// </summary>
+        bool IsExternalSynchronized { get; set; }
+
+        /// <summary>
+        /// Initialises the DTM of the node (creates it and loads its data).
+        /// </summary>
+        void InitializeFunction();
+
+        /// <summary>
+        /// The DTM's parameter document.
+        /// </summary>
+        IDtmParameters GetParameters();
+
         object Clone();
 
         object Clone(bool withChildren);
@@ -76,6 +116,11 @@ namespace Syritia.Fdt.Container
         void InvokeFunction(IDtmFunction function);
 
         bool SetParameters(string parameters);
+
+        /// <summary>
+        /// Sets the DTM's parameter document from <paramref name="parameters"/> (read by <see cref="GetParameters"/> and changed).
+        /// </summary>
+        bool SetParameters(IDtmParameters parameters);
 
         void Remove(IDtmProxy dtmProxy);
     }

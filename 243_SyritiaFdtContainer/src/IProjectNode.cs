@@ -36,6 +36,17 @@ namespace Syritia.Fdt.Container
         /// <summary>
         /// Whether the node has children in the project tree.
         /// </summary>
+        /// <summary>
+        /// Whether the node can be used (its DTM is installed and its parent is usable).
+        /// </summary>
+        bool IsUsable { get; set; }
+
         bool HasChildren();
+
+        /// <summary>
+        /// A new project node of this node's DTM under <paramref name="parent"/> (none when null) with
+        /// <paramref name="systemTag"/> (a new one when null or empty).
+        /// </summary>
+        object Clone(IProjectNode parent, string systemTag, bool withChildren);
     }
 }

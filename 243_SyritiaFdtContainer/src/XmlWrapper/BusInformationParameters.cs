@@ -14,8 +14,15 @@ namespace Syritia.Fdt.Container.XmlWrapper
         {
             this.UserDefinedBusses = (busInformation.UserDefinedBus == null ? new UserDefinedBus[0] : new[] { busInformation.UserDefinedBus })
                 .Select(u => new UserDefinedBusParameters(u)).ToList().AsReadOnly();
+            this.MasterSlaveBusses = (busInformation.MasterSlaveBus == null ? new MasterSlaveBus[0] : new[] { busInformation.MasterSlaveBus })
+                .Select(m => new MasterSlaveBusParameters(m)).ToList().AsReadOnly();
         }
 
         public ReadOnlyCollection<UserDefinedBusParameters> UserDefinedBusses { get; }
+
+        /// <summary>
+        /// The master-slave bus (e.g. PROFIBUS) settings of the device.
+        /// </summary>
+        public ReadOnlyCollection<MasterSlaveBusParameters> MasterSlaveBusses { get; }
     }
 }

@@ -7,12 +7,22 @@ namespace Syritia.Fdt.Container.XmlWrapper
     /// </summary>
     public class DtmParameters : IDtmParameters
     {
+        private readonly DTMParameterRoot root;
+
         public DtmParameters(string parameterDocument)
         {
-            var root = string.IsNullOrEmpty(parameterDocument) ? null : DTMParameterRoot.Parse(parameterDocument);
-            this.DtmDevice = root?.DtmDevice == null ? null : new DtmDeviceParameters(root.DtmDevice);
+            this.root = string.IsNullOrEmpty(parameterDocument) ? null : DTMParameterRoot.Parse(parameterDocument);
+            this.DtmDevice = this.root?.DtmDevice == null ? null : new DtmDeviceParameters(this.root.DtmDevice);
         }
 
         public DtmDeviceParameters DtmDevice { get; }
+
+        /// <summary>
+        /// The parameter document with the values set through <see cref="DtmDevice"/> (null when there was none).
+        /// </summary>
+        public override string ToString()
+        {
+            return this.root?.ToString();
+        }
     }
 }

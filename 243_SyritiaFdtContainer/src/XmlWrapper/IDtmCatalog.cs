@@ -8,5 +8,10 @@ namespace Syritia.Fdt.Container.XmlWrapper
     public interface IDtmCatalog
     {
         ReadOnlyCollection<IDtmProxy> DtmTypes { get; }
+
+        /// <summary>
+        /// The DTM types by their <see cref="IDtmProxy.HashKey"/> (the first of equal keys).
+        /// </summary>
+        System.Collections.Generic.IDictionary<string, IDtmProxy> DtmHashKeyToDtmProxyTable { get; }
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.ObjectModel;
+using System.Linq;
 using BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema;
 
 namespace Syritia.Fdt.Container.XmlWrapper
@@ -10,8 +12,14 @@ namespace Syritia.Fdt.Container.XmlWrapper
         public ProfinetDeviceListParameters(DeviceList deviceList)
         {
             this.Network = deviceList.Network == null ? null : new ProfinetNetworkParameters(deviceList.Network);
+            this.Devices = (deviceList.Device ?? new Device[0]).Select(d => (IProfinetDevice)new ProfinetDeviceParameters(d)).ToList().AsReadOnly();
         }
 
         public ProfinetNetworkParameters Network { get; }
+
+        /// <summary>
+        /// The devices of the list.
+        /// </summary>
+        public ReadOnlyCollection<IProfinetDevice> Devices { get; }
     }
 }

@@ -16,5 +16,10 @@ namespace Syritia.Fdt.Container.XmlWrapper
         /// The Profinet device list; null when the bus is no Profinet bus.
         /// </summary>
         public ProfinetDeviceListParameters ProfinetDeviceList { get; }
+
+        /// <summary>
+        /// The INTERBUS address of the device; null, as the parameter documents of the DTMs here hold none.
+        /// </summary>
+        public InterbusAddressParameters InterbusAddress { get; }
     }
 }

@@ -23,6 +23,14 @@ namespace Syritia.Tci.FdtConnector
     public static class GlobalVariables
     {
         /// <summary>
+        /// The bus categories of the FDT frame (PROFIBUS DP/V0, DP/V1, PROFINET IO, INTERBUS PCP).
+        /// </summary>
+        public static readonly System.Guid ProfibusDPV0Id = Syritia.Fdt.Container.GlobalVariables.ProfibusDPV0Id;
+        public static readonly System.Guid ProfibusDPV1Id = Syritia.Fdt.Container.GlobalVariables.ProfibusDPV1Id;
+        public static readonly System.Guid ProfinetIOId = Syritia.Fdt.Container.GlobalVariables.ProfinetIOId;
+        public static readonly System.Guid InterbusPCPId = Syritia.Fdt.Container.GlobalVariables.InterbusPCPId;
+
+        /// <summary>
         /// Windows registry key access constants.
         /// </summary>
         public const string HKeYLocalMachine = "HKEY_LOCAL_MACHINE";

@@ -13,6 +13,7 @@ using System.ComponentModel;
 
 using Syritia.Fdt.Container;
 using Syritia.Fdt.Container.XmlWrapper;
+using Syritia.Fdt.ContainerUtil;
 using Syritia.Tci.FdtConnector.XmlWrapper;
 
 using Microsoft.Win32;

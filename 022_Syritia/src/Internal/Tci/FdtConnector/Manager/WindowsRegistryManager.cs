@@ -3,6 +3,7 @@ using System.Text;
 using Microsoft.Win32;
 using Syritia.Tci.FdtConnector;
 using Syritia.Fdt.Container;
+using Syritia.Fdt.ContainerUtil;
 using System.Resources;
 using static Syritia.Tci.FdtConnector.GlobalVariables;
 

@@ -13,6 +13,7 @@ namespace Syritia.Internal.Tci.FdtConnector.XmlWrapper
     {
         private IModuleList moduleList;
         private string systemTag;
+        private string deviceReference;
 
         public IModuleList ModuleList
         {
@@ -24,6 +25,15 @@ namespace Syritia.Internal.Tci.FdtConnector.XmlWrapper
         {
             get { return this.systemTag; }
             set { this.systemTag = value; }
+        }
+
+        /// <summary>
+        /// The reference of the device in the calling system (schema "1.1"); the system tags of its modules start with it.
+        /// </summary>
+        public string DeviceReference
+        {
+            get { return this.deviceReference; }
+            set { this.deviceReference = value; }
         }
 
         public override NodeType NodeType
@@ -43,6 +53,7 @@ namespace Syritia.Internal.Tci.FdtConnector.XmlWrapper
         public DeviceItem(ResourceManager resourceManager, string schemaVersion, XmlReader xmlReader)
             : base(resourceManager, xmlReader)
         {
+            this.deviceReference = xmlReader.GetAttribute("DeviceReference");
             XmlReader subTreeReader = xmlReader.ReadSubtree();
             while (subTreeReader.Read())
             {
@@ -74,6 +85,7 @@ namespace Syritia.Internal.Tci.FdtConnector.XmlWrapper
             }
 
             this.systemTag = GetClonedString(deviceItem.SystemTag);
+            this.deviceReference = GetClonedString(deviceItem.DeviceReference);
         }
 
         public override object Clone()
@@ -94,6 +106,11 @@ namespace Syritia.Internal.Tci.FdtConnector.XmlWrapper
             if (this.IsSelected)
             {
                 xmlWriter.WriteAttributeString("IsSelected", this.IsSelected.ToString());
+            }
+
+            if (this.deviceReference != null)
+            {
+                xmlWriter.WriteAttributeString("DeviceReference", this.deviceReference);
             }
 
             if (this.ParameterList != null)
