@@ -41,6 +41,16 @@ namespace Syritia.Fdt.Container
             get { return this.children.AsReadOnly(); }
         }
 
+        public string Vendor
+        {
+            get { return this.owner.Vendor; }
+        }
+
+        public string Version
+        {
+            get { return this.owner.Version; }
+        }
+
         public bool IsUsable
         {
             get { return !this.notUsable; }

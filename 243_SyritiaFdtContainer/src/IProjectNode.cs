@@ -41,6 +41,16 @@ namespace Syritia.Fdt.Container
         /// </summary>
         bool IsUsable { get; set; }
 
+        /// <summary>
+        /// The vendor of the node's DTM.
+        /// </summary>
+        string Vendor { get; }
+
+        /// <summary>
+        /// The version of the node's DTM.
+        /// </summary>
+        string Version { get; }
+
         bool HasChildren();
 
         /// <summary>

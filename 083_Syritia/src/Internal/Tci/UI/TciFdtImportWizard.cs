@@ -9,6 +9,7 @@ using Syritia.Tci.FdtConnector.XmlWrapper;
 using Syritia.Tci.UI;
 using Syritia.Tci.UI.Controls;
 using IProject = Syritia.Fdt.Container.IProject;
+using GlobalVariables = Syritia.Fdt.Container.GlobalVariables;
 
 namespace Syritia.Internal.Tci.UI
 {
