@@ -69,10 +69,11 @@ namespace Syritia.Fdt.Mediator
             get { return this.catalog ?? (this.catalog = DtmCatalog.Load()); }
         }
 
-        public void CloseProject()
+        public bool CloseProject()
         {
             this.Container.CloseProject();
             this.ProjectFilePath = null;
+            return this.Container.Project == null;
         }
 
         /// <summary>
@@ -94,10 +95,11 @@ namespace Syritia.Fdt.Mediator
                 known => known.ClassId == installed.ClassId && known.XmlDtmInfo == installed.XmlDtmInfo));
         }
 
-        public void NewProject()
+        public bool NewProject()
         {
             this.Container.CreateProject(null);
             this.ProjectFilePath = null;
+            return this.Container.Project != null;
         }
 
         /// <summary>

@@ -31,13 +31,19 @@ namespace Syritia.Fdt.Mediator
 
         string XmlSchemaDirectory { get; }
 
-        void CloseProject();
+        /// <summary>
+        /// Closes the open project; true when it is closed.
+        /// </summary>
+        bool CloseProject();
 
         ISyritiaFdtContainer CreateFdtContainer(UserLevel userLevel, ISite site);
 
         bool IsNewDTMInstalled();
 
-        void NewProject();
+        /// <summary>
+        /// Creates a new, unsaved project; true when it is created.
+        /// </summary>
+        bool NewProject();
 
         bool OpenProject(string projectFilePath);
 
