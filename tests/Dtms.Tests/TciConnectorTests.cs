@@ -1,0 +1,130 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Syritia.Components;
+using Syritia.Fdt.Container;
+using Syritia.Fdt.Mediator;
+using Syritia.Internal.Tci.FdtConnector.Manager;
+using Syritia.Tci.FdtConnector;
+using Syritia.Tci.FdtConnector.XmlWrapper;
+using Xunit;
+
+namespace Dtms.Tests
+{
+    public class TciConnectorTests
+    {
+        /// <summary>
+        /// A TCI call of an engineering system for a PROFIBUS subsystem: the connector reads the call file, finds no
+        /// project of the call, has the frame create and save it in the call's project folder, updates it from the
+        /// call's devices (the selected device without a fitting DTM is left for the assistant) and finds it there when
+        /// the call comes again.
+        /// </summary>
+        [Fact]
+        public void ATciCallCreatesItsProjectWhichTheNextCallFinds()
+        {
+            // The connector registers the program it runs in as the TCI tool, so the call runs inside a program:
+            // this assembly's Main in a domain of its own, as a program started in the test folder.
+            AppDomain program = AppDomain.CreateDomain("TciProgram", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            try
+            {
+                Assert.Equal(0, program.ExecuteAssembly(typeof(TciConnectorTests).Assembly.Location, new[] { "TciCall" }));
+            }
+            finally
+            {
+                AppDomain.Unload(program);
+            }
+        }
+
+        /// <summary>
+        /// The program of the test above: runs the TCI call; a failed check ends it with its exception.
+        /// </summary>
+        public static int Main(string[] args)
+        {
+            try
+            {
+                RunTciCall();
+            }
+            catch (Exception failure)
+            {
+                // The checks' exceptions cannot cross the domain; their text does.
+                throw new InvalidOperationException(failure.ToString());
+            }
+
+            return 0;
+        }
+
+        private static void RunTciCall()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "TciConnector" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string projectFolder = Path.Combine(folder, "Projects");
+            string callFile = Path.Combine(folder, "Call.tpf");
+            File.WriteAllText(callFile,
+                "<TCI-ToolCall><DocumentInfo Version=\"1.1\" /><ConformanceClass Name=\"C3\" />"
+                + "<General CurrentLanguage=\"en\" ProjectRelatedPath=\"" + projectFolder + "\" PlcName=\"PLC_1\" PlcID=\"1\" SchemaPath=\"" + folder + "\" DisplayNameES=\"ES\" />"
+                + "<SubsystemList><SubsystemItem Name=\"DP master system\" ID=\"100\" BusCategory=\"PROFIBUS\"><DeviceList>"
+                + "<DeviceItem Name=\"Slave 3\" IsSelected=\"true\"><ParameterList><ParameterItem Name=\"IdentNumber\" Value=\"0x809F\" /></ParameterList></DeviceItem>"
+                + "</DeviceList></SubsystemItem></SubsystemList></TCI-ToolCall>");
+
+            using (var framework = StartFramework(folder))
+            {
+                var mediator = framework.GetService<IFdtMediator2>();
+                var container = framework.GetService<ISyritiaFdtContainer>();
+                mediator.SilentUpdateCatalog(true);
+
+                IInvocationInterface call = XmlDocumentManager.RetrieveInvokationInformation(callFile, folder, false);
+                Assert.Equal("Slave 3", Assert.Single(Assert.Single(call.SubSystemList.SubSystemItems).DeviceList.DeviceItems).Name);
+
+                var connector = new SyritiaTciFdtConnector();
+                connector.Initialize(container, null, mediator.XmlSchemaDirectory, Guid.NewGuid().ToString("B"), mediator.ProjectFileExtension, false);
+                var created = new ManualResetEventSlim();
+                connector.CreateNewProject += (sender, e) =>
+                {
+                    Assert.True(mediator.NewProject());
+                    mediator.SaveProject(e.ProjectPath);
+                };
+                bool assistantAsked = false;
+                connector.StartingTciProjectCreationAssistant += (sender, e) =>
+                {
+                    assistantAsked = true;
+                    e.WizardExecutionMode = WizardExecutionMode.OperationSuccessful;
+                };
+                connector.ProjectCreated += (sender, e) => created.Set();
+
+                string projectFile;
+                Assert.False(connector.CheckForExistingTciFdtProject(call, out projectFile));
+                Assert.Equal(Path.Combine(projectFolder, "PLC_1." + mediator.ProjectFileExtension), projectFile);
+                connector.StartTciBasedProjectCreation(call, FdtProjectStatus.NewOrNoProject, projectFile);
+                Assert.True(created.Wait(TimeSpan.FromSeconds(30)));
+
+                Assert.True(mediator.IsProjectOpen);
+                Assert.True(File.Exists(projectFile));
+
+                // No DTM here masters a standard PROFIBUS bus, so the selected device waits for its DTM to be chosen.
+                Assert.True(assistantAsked);
+                IAbstractItem device = Assert.Single(call.AllSetupRequiringItems);
+                Assert.Equal("Slave 3", device.Name);
+                Assert.Equal(ConfigurationStatus.Invalid, device.ConfigurationStatus);
+                Assert.True(connector.CheckForExistingTciFdtProject(call, out string again));
+                Assert.Equal(projectFile, again);
+                mediator.CloseProject();
+            }
+
+            Directory.Delete(folder, true);
+        }
+
+        private static SyritiaComponentFramework StartFramework(string folder)
+        {
+            string config = Path.Combine(folder, "Program.exe.config");
+            File.WriteAllText(config, "<configuration><configSections>"
+                + "<section name=\"Syritia.SyritiaComponentFramework.Components\" type=\"Syritia.Internal.ConfigurationSectionHandler, Syritia.Components\" /></configSections>"
+                + "<Syritia.SyritiaComponentFramework.Components type=\"Syritia.Components.ComponentReferenceConfiguration, Syritia.Components\">"
+                + "<Component Name=\"FdtMediator\" Type=\"Syritia.Fdt.Mediator.FdtMediatorComponent, Syritia.Fdt.Mediator\" LoadOnDemand=\"false\" />"
+                + "</Syritia.SyritiaComponentFramework.Components></configuration>");
+            var framework = new SyritiaComponentFramework(config, null);
+            framework.Init();
+            return framework;
+        }
+    }
+}
