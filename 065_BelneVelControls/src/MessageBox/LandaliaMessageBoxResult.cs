@@ -38,6 +38,7 @@ namespace BelneVel.Controls.MessageBox
         /// The result value of the message box is No.
         /// </summary>
         No,
-        Ok = OK
+        Ok = OK,
+        Undefined = None
     }
 }

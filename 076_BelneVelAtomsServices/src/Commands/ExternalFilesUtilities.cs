@@ -694,7 +694,7 @@ namespace BelneVel.AtomsServices.Commands
     /// </summary>
     /// <param name="filePath">The file path.</param>
     /// <returns>True if the URI starts with the archive file URI prefix</returns>
-    public static bool IsArchiveFileUri(string filePath)
+    public static bool IsArchiveFileUri(this string filePath)
     {
       return filePath != null && filePath.StartsWith(ObjectStoreArchiveFileUriPrefix);
     }

@@ -14,5 +14,10 @@ namespace BelneVel.Inspection.PrintDocuments
             // from there, not from this constructor.
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Gets the paginator that prints or writes the sheet page by page.
+        /// </summary>
+        public DocumentPaginator DocumentPaginator => ((IDocumentPaginatorSource)this).DocumentPaginator;
     }
 }

@@ -962,6 +962,12 @@ namespace BelneVel.Inspection.Properties {
             }
         }
         
+        public static string InspectionPlanRunReportSaveErrorMessage {
+            get {
+                return ResourceManager.GetString("InspectionPlanRunReportSaveErrorMessage", resourceCulture);
+            }
+        }
+        
         public static string InspectionPlanSaveErrorMessage {
             get {
                 return ResourceManager.GetString("InspectionPlanSaveErrorMessage", resourceCulture);

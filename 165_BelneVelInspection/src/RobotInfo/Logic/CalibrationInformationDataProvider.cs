@@ -10,7 +10,6 @@ using BelneVel.AtomsServices.Commands;
 using BelneVel.CoreUtil.IniParser;
 using BelneVel.Inspection.RobotInfo.Contracts.Data;
 using BelneVel.Inspection.RobotInfo.Contracts.Operation;
-using BelneVel.BrisaLio.ArcPackages;
 
 namespace BelneVel.Inspection.RobotInfo.Logic
 {

@@ -9,6 +9,7 @@ using BelneVel.Inspection.RobotInfo.Contracts.Operation;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Interfaces;
 using BelneVel.Krl2.ObjectModel;
+using Syritia.ObjectStore;
 
 namespace BelneVel.Inspection.RobotInfo.Logic
 {
@@ -62,8 +63,8 @@ namespace BelneVel.Inspection.RobotInfo.Logic
         {
             switch (interruptStatement.StatementType)
             {
-                case InterruptStatementType.Activate:
-                case InterruptStatementType.ActivatePrefetch:
+                case InterruptStatementType.On:
+                case InterruptStatementType.Enable:
                     // Each module is listed at most once per list, however many matching
                     // statements it holds.
                     if (interruptDeclaration.ActivatedIn.Any(x => x.Equals(interruptStatement.Module.Name)))
@@ -71,8 +72,8 @@ namespace BelneVel.Inspection.RobotInfo.Logic
                     interruptDeclaration.ActivatedIn.Add(interruptStatement.Module.Name);
                     break;
 
-                case InterruptStatementType.Deactivate:
-                case InterruptStatementType.DeactivatePrefetch:
+                case InterruptStatementType.Off:
+                case InterruptStatementType.Disable:
                     if (interruptDeclaration.DeactivatedIn.Any(x => x.Equals(interruptStatement.Module.Name)))
                         return;
                     interruptDeclaration.DeactivatedIn.Add(interruptStatement.Module.Name);

@@ -40,6 +40,16 @@ namespace BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution
 
         CommandLineError = -1,
 
-        Success = 0
+        Success = 0,
+
+        /// <summary>
+        /// The name the batch runner's callers give <see cref="Success"/>.
+        /// </summary>
+        Ok = Success,
+
+        /// <summary>
+        /// The name the batch run result interpreter gives <see cref="Success"/>.
+        /// </summary>
+        OK = Success
     }
 }

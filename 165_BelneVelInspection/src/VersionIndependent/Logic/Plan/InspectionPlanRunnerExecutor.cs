@@ -89,7 +89,7 @@ namespace BelneVel.Inspection.VersionIndependent.Logic.Plan
                 this.inspectionLogger.WriteInfo("Inspection plan executed");
 
                 this.inspectionLogger.WriteInfo("Try save the inspection run result");
-                this.reportGenerator.GenerateRunReport(inspectionPlanRunResult, this.inspectionPlanFolder, renameExistingReport: true, dateTimeOfGeneratingReport: runDateTime);
+                this.reportGenerator.GenerateRunReport(inspectionPlanRunResult, this.inspectionPlanFolder, false, runDateTime);
                 this.inspectionLogger.WriteInfo("Inspection run result saved");
             }
             catch (ReportGenerationException reportGenerationException) {

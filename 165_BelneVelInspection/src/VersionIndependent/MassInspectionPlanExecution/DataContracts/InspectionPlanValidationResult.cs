@@ -8,6 +8,8 @@ namespace BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.Dat
 
         NoInspectionPlan = -1,
 
-        Success = 0
+        Success = 0,
+
+        Valid = Success
     }
 }

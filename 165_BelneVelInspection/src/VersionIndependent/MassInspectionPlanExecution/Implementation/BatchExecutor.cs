@@ -351,7 +351,7 @@ namespace BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.Imp
             // PostProcess.
             if (this.batchExecutorOperationContext.FileSystemAccess.DirectoryExists(projectCopyFolderPath))
             {
-                this.batchExecutorOperationContext.FileSystemAccess.DeleteDirectoryFailSafe(projectCopyFolderPath, removeDirectory: true);
+                this.batchExecutorOperationContext.FileSystemAccess.DeleteDirectoryFailSafe(projectCopyFolderPath, recursive: true);
             }
         }
 

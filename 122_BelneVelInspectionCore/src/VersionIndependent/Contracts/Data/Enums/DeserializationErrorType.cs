@@ -19,5 +19,15 @@ namespace BelneVel.InspectionCore.VersionIndependent.Contracts.Data.Enums
         /// This value is set if the inspection plan file isn't found.
         /// </summary>
         InspectionPlanFileNotFound,
+
+        /// <summary>
+        /// The name the batch executor gives <see cref="DeserializationFailed"/>.
+        /// </summary>
+        HasMissingDeserializableType = DeserializationFailed,
+
+        /// <summary>
+        /// The name the batch executor gives <see cref="InspectionPlanFileNotFound"/>.
+        /// </summary>
+        FileDoesNotExist = InspectionPlanFileNotFound,
     }
 }

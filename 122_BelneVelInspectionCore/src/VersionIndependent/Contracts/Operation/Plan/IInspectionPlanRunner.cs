@@ -27,7 +27,7 @@ namespace BelneVel.InspectionCore.VersionIndependent.Contracts.Operation.Plan
         /// <param name="executedOn">Describes the start time of the inspection.</param>
         /// <param name="originalProjectPath">Path to the robot project (.src) file.</param>
         /// <returns>Returns an inspection plan run result.</returns>
-        InspectionPlanRunResult Run([NotNull] InspectionPlan inspectionPlan, [NotNull] IContainer dataContainer, [NotNull]IProgress progress, int maxStepExecutionDuration, bool isProjectInspectionPlan, DateTime executedOn, [CanBeNull] string originalProjectPath);
+        InspectionPlanRunResult Run([NotNull] InspectionPlan inspectionPlan, [NotNull] IContainer dataContainer, [NotNull]IProgress progress, int maxStepExecutionDuration, bool isProjectInspectionPlan, DateTime executedOn, [CanBeNull] string originalProjectPath = null);
         #endregion Methods
     }
 }

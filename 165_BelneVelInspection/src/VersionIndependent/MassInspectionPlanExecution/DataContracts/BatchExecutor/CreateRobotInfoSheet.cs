@@ -19,5 +19,10 @@ namespace BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.Dat
         /// Inspection plans to be run are ignored.
         /// </summary>
         CreateOnlyRobotInfoSheet,
+
+        /// <summary>
+        /// The name the project executor gives <see cref="DontCreate"/>.
+        /// </summary>
+        DoNotCreateRobotInfoSheet = DontCreate,
     }
 }

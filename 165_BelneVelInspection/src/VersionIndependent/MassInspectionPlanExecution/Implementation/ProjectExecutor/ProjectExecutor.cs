@@ -644,6 +644,34 @@ namespace BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.Imp
                     projectExecutionContext.ReadOnlyObjectStore);
         }
 
+        /// <summary>
+        /// Opens the (copied) project in the read-only object store of the run and collects what
+        /// the run needs of it: its name and paths, the controllers of its working cell and, when
+        /// the project's own plans are used, the inspection plans stored on those controllers.
+        /// </summary>
+        private ProjectInfo GetProjectInfo(FileCopy fileCopy, IProjectExecutionContext projectExecutionContext, RunnerEnvironment runnerEnvironment)
+        {
+            var solution = projectExecutionContext.ReadOnlyObjectStore.Solution;
+            if (solution.IsOpen)
+            {
+                solution.Close();
+            }
+
+            solution.Open(fileCopy.ProjectPath);
+
+            var deviceControllers = this.GetWorkingCellDeviceControllers(projectExecutionContext.AtomsServices, projectExecutionContext.Logger);
+            return new ProjectInfo
+            {
+                ProjectName = Path.GetFileNameWithoutExtension(fileCopy.OriginalProjectPath),
+                ProjectPath = fileCopy.ProjectPath,
+                OriginalProjectPath = fileCopy.OriginalProjectPath,
+                DeviceControllers = deviceControllers.Cast<Atoms.Device.IDeviceController>().ToList(),
+                InspectionPlans = runnerEnvironment.UseProjectInspectionPlans
+                    ? this.GetProjectInternalInspectionPlans(projectExecutionContext, deviceControllers).ToList()
+                    : new List<InspectionPlan>()
+            };
+        }
+
         private static ReadOnlyCollection<IReadOnlyDeviceController> ToReadOnly(IEnumerable<Atoms.Device.IDeviceController> controllers)
         {
             // Controllers that already implement the read-only interface are used as they are; the
