@@ -3,13 +3,10 @@ using Syritia.ObjectStore;
 using BelneVel.AtomsServices.Interfaces.CodeGeneration;
 using BelneVel.CoreUtil.DependencyInjection;
 using BelneVel.CoreUtil.DependencyInjection.Logic;
-using BelneVel.CoreUtil.Expressions;
-using BelneVel.CoreUtil.Interaction;
 using BelneVel.CoreUtil.IO;
 using BelneVel.CoreUtil.IO.FileSystemAccessFeatures;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.Inspection.PrintDocuments;
-using BelneVel.Inspection.VersionIndependent.Contracts.Definition;
 using BelneVel.Inspection.VersionIndependent.Contracts.Operation;
 using BelneVel.Inspection.VersionIndependent.Logic;
 using BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.Implementation;
@@ -18,7 +15,6 @@ using BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.Operati
 using BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.OperationContracts.BatchExecutor;
 using BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.OperationContracts.ProjectExecutor;
 using BelneVel.InspectionCore.Properties;
-using BelneVel.InspectionCore.VersionIndependent.Contracts.Definition;
 using BelneVel.InspectionCore.VersionIndependent.Contracts.Operation;
 using BelneVel.InspectionCore.VersionIndependent.Contracts.Operation.Plan;
 using BelneVel.InspectionCore.VersionIndependent.Contracts.Operation.Run;
@@ -34,6 +30,8 @@ using System;
 
 namespace BelneVel.InspectionPlanRunner
 {
+    using InspectionPlanRunner = BelneVel.InspectionCore.VersionIndependent.Logic.Plan.InspectionPlanRunner;
+
     public class InspectionPlanRunnerComponent : SyritiaComponent, IServiceProvider, ILifeContextHandler
     {
         #region Methods

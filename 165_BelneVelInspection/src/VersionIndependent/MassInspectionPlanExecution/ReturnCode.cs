@@ -50,6 +50,21 @@ namespace BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution
         /// <summary>
         /// The name the batch run result interpreter gives <see cref="Success"/>.
         /// </summary>
-        OK = Success
+        OK = Success,
+
+        /// <summary>
+        /// The runner program's name of <see cref="CommandLineError"/>: its arguments are invalid.
+        /// </summary>
+        FatalErrorInvalidRunnerArguments = CommandLineError,
+
+        /// <summary>
+        /// The runner program's name of <see cref="ComponentFrameworkInitializationError"/>.
+        /// </summary>
+        FatalErrorInitializationFailed = ComponentFrameworkInitializationError,
+
+        /// <summary>
+        /// The runner program's name of <see cref="UnknownError"/>: an unforeseen error ended the run.
+        /// </summary>
+        FatalError = UnknownError
     }
 }
