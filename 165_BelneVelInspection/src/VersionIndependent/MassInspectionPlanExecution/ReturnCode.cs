@@ -40,6 +40,31 @@ namespace BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution
 
         CommandLineError = -1,
 
-        Success = 0
+        Success = 0,
+
+        /// <summary>
+        /// The name the batch runner's callers give <see cref="Success"/>.
+        /// </summary>
+        Ok = Success,
+
+        /// <summary>
+        /// The name the batch run result interpreter gives <see cref="Success"/>.
+        /// </summary>
+        OK = Success,
+
+        /// <summary>
+        /// The runner program's name of <see cref="CommandLineError"/>: its arguments are invalid.
+        /// </summary>
+        FatalErrorInvalidRunnerArguments = CommandLineError,
+
+        /// <summary>
+        /// The runner program's name of <see cref="ComponentFrameworkInitializationError"/>.
+        /// </summary>
+        FatalErrorInitializationFailed = ComponentFrameworkInitializationError,
+
+        /// <summary>
+        /// The runner program's name of <see cref="UnknownError"/>: an unforeseen error ended the run.
+        /// </summary>
+        FatalError = UnknownError
     }
 }
