@@ -14,5 +14,8 @@ public enum EnergySupplyType
     Type3 = 5,
     // Names used by Landalia.Projector.Actions: the model's default supply, and energy recovery.
     None = 6,
-    VKR0 = 7
+    VKR0 = 7,
+    // Names used by the scripting API: an energy supply line carrying power or media.
+    Power = 8,
+    Media = 9
 }

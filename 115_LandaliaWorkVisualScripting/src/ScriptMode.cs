@@ -17,6 +17,16 @@ namespace Landalia.WorkVisual.Scripting
     /// <summary>
     /// The <see cref="ScriptMode.Release"/> configuration.
     /// </summary>
-    Release = 1
+    Release = 1,
+
+    /// <summary>
+    /// A script run from its file: compiled against the file with debugging symbols, as <see cref="ScriptMode.Debug"/>.
+    /// </summary>
+    File = Debug,
+
+    /// <summary>
+    /// A script without a file (interactive submissions): no debugging symbols, as <see cref="ScriptMode.Release"/>.
+    /// </summary>
+    Normal = Release
   }
 }

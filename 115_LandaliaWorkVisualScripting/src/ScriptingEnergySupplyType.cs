@@ -19,7 +19,17 @@ namespace Landalia.WorkVisual.Scripting
     /// <summary>
     /// DC Supply Type.
     /// </summary>
-    DC = 1 
+    DC = 1,
+
+    /// <summary>
+    /// Power supply line.
+    /// </summary>
+    Power = 2,
+
+    /// <summary>
+    /// Media supply line.
+    /// </summary>
+    Media = 3
     #endregion fields
   }
 }

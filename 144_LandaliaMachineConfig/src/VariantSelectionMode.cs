@@ -19,6 +19,10 @@ namespace Landalia.MachineConfig
         ExactMatch = 1,
 
         // Parsed by name from KinematicMachineSelectionMode.None.
-        None = InlcludeCompatible
+        None = InlcludeCompatible,
+
+        // Parsed by name from KinematicMachineSelectionMode.Exact and .Strict (names of ExactMatch).
+        Exact = ExactMatch,
+        Strict = ExactMatch
     }
 }

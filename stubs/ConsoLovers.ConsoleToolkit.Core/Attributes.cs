@@ -66,6 +66,9 @@ namespace ConsoLovers.ConsoleToolkit.Core.CommandLineArguments
         }
 
         public string Text { get; }
+
+        /// <summary>Arguments of a type are listed in the help by descending priority (0 by default).</summary>
+        public int Priority { get; set; }
     }
 
     /// <summary>The <see cref="TypeHelpProvider"/> that writes the header and footer of a type's help.</summary>

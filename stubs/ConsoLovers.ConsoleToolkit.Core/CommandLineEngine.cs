@@ -130,7 +130,8 @@ namespace ConsoLovers.ConsoleToolkit.Core.CommandLineArguments
                 }
             }
 
-            var arguments = Properties<CommandLineAttribute>(type).Where(p => !(p.GetCustomAttribute<CommandLineAttribute>() is CommandAttribute)).ToList();
+            var arguments = Properties<CommandLineAttribute>(type).Where(p => !(p.GetCustomAttribute<CommandLineAttribute>() is CommandAttribute))
+                .OrderByDescending(p => p.GetCustomAttribute<HelpTextAttribute>()?.Priority ?? 0).ToList();
             if (arguments.Count > 0)
             {
                 console.WriteLine("Arguments:");

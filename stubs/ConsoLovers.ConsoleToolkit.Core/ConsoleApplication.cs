@@ -113,5 +113,65 @@ namespace ConsoLovers.ConsoleToolkit.Core
             application.Run(args);
             return application;
         }
+
+        /// <summary>
+        /// Runs with a whole command line (e.g. <see cref="Environment.CommandLine"/>): split at white space outside
+        /// double quotes (the quotes are removed, <c>\"</c> is a quote); a first part naming the program itself is
+        /// dropped.
+        /// </summary>
+        public T Run(string commandLine)
+        {
+            var args = Split(commandLine ?? string.Empty);
+            var entry = Assembly.GetEntryAssembly()?.Location;
+            if (args.Count > 0 && entry != null && string.Equals(System.IO.Path.GetFileName(args[0]), System.IO.Path.GetFileName(entry), StringComparison.OrdinalIgnoreCase))
+            {
+                args.RemoveAt(0);
+            }
+
+            return this.Run(args.ToArray());
+        }
+
+        private static System.Collections.Generic.List<string> Split(string commandLine)
+        {
+            var args = new System.Collections.Generic.List<string>();
+            var current = new System.Text.StringBuilder();
+            bool quoted = false, any = false;
+            for (int i = 0; i < commandLine.Length; i++)
+            {
+                char c = commandLine[i];
+                if (c == '\\' && i + 1 < commandLine.Length && commandLine[i + 1] == '"')
+                {
+                    current.Append('"');
+                    i++;
+                    any = true;
+                }
+                else if (c == '"')
+                {
+                    quoted = !quoted;
+                    any = true;
+                }
+                else if (char.IsWhiteSpace(c) && !quoted)
+                {
+                    if (any)
+                    {
+                        args.Add(current.ToString());
+                        current.Clear();
+                        any = false;
+                    }
+                }
+                else
+                {
+                    current.Append(c);
+                    any = true;
+                }
+            }
+
+            if (any)
+            {
+                args.Add(current.ToString());
+            }
+
+            return args;
+        }
     }
 }

@@ -8,6 +8,9 @@ namespace BelneVel.Atoms.Device
         SmallInputOutputRange = 4096,
         ExtendedInputOutputRange = 8192,
         All = ExtendedInputOutputRange,
-        IO4096 = SmallInputOutputRange
+        IO4096 = SmallInputOutputRange,
+        // Names used by the scripting API.
+        Normal = SmallInputOutputRange,
+        Extended = ExtendedInputOutputRange
     }
 }

@@ -125,5 +125,7 @@ namespace BelneVel.Atoms.Device
         Stream = ConfigDat | Automatic,
         // Name used by the TreeViews code: a file the user added.
         USER = Manual,
+        // Name used by the scripting API: a file a script adds to a controller, copied on export and import.
+        NewWithExportAndImportActions = Manual | OnCopy,
     }
 }

@@ -49,6 +49,9 @@ namespace BelneVel.Atoms.Device
         Digital_Input,
         Digital_Output,
         Analog_Input,
-        Analog_Output
+        Analog_Output,
+        // Names used by the scripting API: the cyclic flags, and the controller's PROFINET input/output size.
+        CyclicFlags = CycFlags,
+        PROFINET_IOSIZE = Analog_Output + 1
     }
 }

@@ -560,7 +560,7 @@ namespace BelneVel.AtomsServices.Commands
     /// </summary>
     /// <param name="parent">The parent.</param>
     /// <returns><see cref="IArchiveFolder"/> object</returns>
-    public static IArchiveFolder GetExternalFilesRepository(IDomainObject parent)
+    public static IArchiveFolder GetExternalFilesRepository(this IDomainObject parent)
     {
       // The parent must have a domain root, and its custom file archive must be a true archive
       // root, or GetKnownDirectory throws.

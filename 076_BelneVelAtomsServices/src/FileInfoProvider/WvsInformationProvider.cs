@@ -52,7 +52,7 @@ namespace BelneVel.AtomsServices.FileInfoProvider
 		/// No Services without supported objects are loaded, thats the reason why we cant use the correct service, but just the interface
 		/// 
 		/// </summary>
-		public static IInformation DoGetInformation(CultureInfo cultureInfo, IObjectStore objectStore, bool canSaveData)
+		public static IInformation DoGetInformation(CultureInfo cultureInfo, IObjectStore objectStore, bool canSaveData = false)
 		{
 			WvsInformation result = new WvsInformation();
 			result.FileInfo = new System.IO.FileInfo(objectStore.Solution.ConnectionString);

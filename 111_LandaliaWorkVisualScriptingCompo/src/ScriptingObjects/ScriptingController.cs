@@ -13,6 +13,7 @@ using Landalia.WorkVisual.ScriptingComponent.Extensions;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using IContainer = BelneVel.CoreUtil.DependencyInjection.IContainer;
 using System.Linq;
 
 namespace Landalia.WorkVisual.ScriptingComponent.ScriptingObjects

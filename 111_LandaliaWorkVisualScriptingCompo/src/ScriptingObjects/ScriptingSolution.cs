@@ -14,7 +14,6 @@ using BelneVel.AtomsServices.FileInfoProvider;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.AtomsServices.ProjectTemplatesHandling;
 using BelneVel.CoreUtil.DependencyInjection;
-using BelneVel.DeploymentPackage.ProjectConverter;
 
 namespace Landalia.WorkVisual.ScriptingComponent.ScriptingObjects
 {

@@ -32,5 +32,10 @@ namespace Landalia.WorkVisual.Scripting.Templates
     /// The file is an image file.
     /// </summary>
     Image = 4,
+
+    /// <summary>
+    /// The file is a debug or task configuration of the editor (e.g. .vscode/launch.json), with placeholders.
+    /// </summary>
+    DebugConfiguration = 5,
   }
 }

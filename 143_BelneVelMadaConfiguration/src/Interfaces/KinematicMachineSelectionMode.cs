@@ -17,6 +17,9 @@ namespace BelneVel.MadaConfiguration.Interfaces
 		/// </summary>
 		ExactMatch,
 		Exact = ExactMatch,
+
+		// Name used by the scripting API: only the variant matching the controller exactly.
+		Strict = ExactMatch,
 		Default = InlcludeCompatible,
 
 		// Name used by the other-version callers (Landalia.Projector.Actions): no exact-match restriction.

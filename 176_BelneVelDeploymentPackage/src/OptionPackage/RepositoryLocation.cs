@@ -19,6 +19,9 @@ namespace BelneVel.DeploymentPackage.OptionPackage
         InstalledOnUserComputer,
         InternalUserAccessible,
         ServicePack,
-        UserPackages
+        UserPackages,
+
+        // Name used by the scripting API: the repository the installed option packages are kept in.
+        SystemRepository = OptionRepositoryDirectory
     }
 }
