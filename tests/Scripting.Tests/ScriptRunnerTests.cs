@@ -1,0 +1,112 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Landalia.WorkVisual.Scripting;
+using Xunit;
+
+namespace Scripting.Tests
+{
+    /// <summary>
+    /// wvsr's commands run through ScriptRunnerComponent in the component framework of the runner's shipped
+    /// configuration with the console user interface (ScriptRunnerHost, started as a process).
+    /// </summary>
+    public class ScriptRunnerTests
+    {
+        /// <summary>
+        /// Update: each #r of a script naming the scripting API assembly is pointed at the installed one; a
+        /// reference no extension knows is left as it is.
+        /// </summary>
+        [Fact]
+        public void UpdatePointsTheScriptingReferenceOfEachScriptAtTheInstalledAssembly()
+        {
+            string directory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "wvsr-" + Guid.NewGuid().ToString("N"))).FullName;
+            string script = Path.Combine(directory, "main.csx");
+            File.WriteAllText(script, "#r \"/old/lib/Landalia.WorkVisual.Scripting.dll\"\n#r \"/old/lib/Other.dll\"\nreturn 0;\n");
+
+            string output = Run("Update Directory=\"" + directory + "\"", out int exitCode);
+
+            string[] lines = File.ReadAllLines(script);
+            Assert.Equal("#r \"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Landalia.WorkVisual.Scripting.dll") + "\"", lines[0]);
+            Assert.Equal("#r \"/old/lib/Other.dll\"", lines[1]);
+            Assert.Contains("[Skipped]", output);
+            Assert.Equal(ScriptExecutorReturnCodes.ExecutionSuccessful, exitCode);
+            Directory.Delete(directory, true);
+        }
+
+        /// <summary>
+        /// Update of a directory without scripts is a parameter error.
+        /// </summary>
+        [Fact]
+        public void UpdateOfADirectoryWithoutScriptsIsAParameterError()
+        {
+            string directory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "wvsr-" + Guid.NewGuid().ToString("N"))).FullName;
+
+            string output = Run("Update Directory=\"" + directory + "\"", out int exitCode);
+
+            Assert.Contains("does not contain any scripts", output);
+            Assert.Equal(ScriptExecutorReturnCodes.InvalidCommandLineParameters & 0xFF, exitCode & 0xFF);
+            Directory.Delete(directory, true);
+        }
+
+        /// <summary>
+        /// Info lists the scripting API and the scripting component with their versions.
+        /// </summary>
+        [Fact]
+        public void InfoListsTheScriptingAssemblies()
+        {
+            string output = Run("Info", out int exitCode);
+
+            Assert.Contains(" Landalia.WorkVisual.Scripting ", output);
+            Assert.Contains(" Landalia.WorkVisual.ScriptingComponent ", output);
+            Assert.Equal(0, exitCode);
+        }
+
+        /// <summary>
+        /// ExecuteScript of a script the test writes: the runner finds the script and builds the script host, whose
+        /// environment reads TheApplication (014, WPF members Mono cannot load); under Mono the run ends there with
+        /// the unknown execution error, before the script is compiled.
+        /// </summary>
+        [Fact]
+        public void ExecuteScriptReachesTheScriptHost()
+        {
+            string script = Path.Combine(Path.GetTempPath(), "wvsr-" + Guid.NewGuid().ToString("N") + ".csx");
+            File.WriteAllText(script, "return Solution == null ? 1 : 0;\n");
+
+            string output = Run("ExecuteScript ScriptPath=\"" + script + "\"", out int exitCode);
+
+            File.Delete(script);
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                Assert.Contains("Unknown Error during script execution.", output);
+                Assert.Equal(ScriptExecutorReturnCodes.UnknownExecutionError & 0xFF, exitCode & 0xFF);
+            }
+            else
+            {
+                Assert.Equal(0, exitCode);
+            }
+        }
+
+        private static string Run(string arguments, out int exitCode)
+        {
+            string host = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Scripting.Tests.exe");
+            bool mono = Type.GetType("Mono.Runtime") != null;
+            var startInfo = new ProcessStartInfo(mono ? "mono" : host, (mono ? "\"" + host + "\" " : string.Empty) + arguments)
+            {
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+            };
+            using (Process process = Process.Start(startInfo))
+            {
+                process.ErrorDataReceived += (s, e) => { };
+                process.BeginErrorReadLine();
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                exitCode = process.ExitCode;
+                return output;
+            }
+        }
+    }
+}
