@@ -34,6 +34,44 @@ namespace Scripting.Tests
         }
 
         /// <summary>
+        /// Add: the extension configured in wvsr.exe.config (ToolsAndBases, "toolBase") is referenced (#r) and imported
+        /// in scriptrunner.csx and imported in the script named.
+        /// </summary>
+        [Fact]
+        public void AddReferencesAConfiguredExtensionInTheScripts()
+        {
+            string directory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "wvsr-" + Guid.NewGuid().ToString("N"))).FullName;
+            File.WriteAllText(Path.Combine(directory, "scriptrunner.csx"), "using System;\n");
+            File.WriteAllText(Path.Combine(directory, "main.csx"), "using System;\nreturn 0;\n");
+            File.WriteAllText(Path.Combine(directory, "other.csx"), "return 0;\n");
+
+            Run("Add Name=toolBase FileName=main Directory=\"" + directory + "\"", out int exitCode);
+
+            string assembly = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Landalia.WorkVisual.Scripting.ToolsAndBases.dll");
+            string[] runner = File.ReadAllLines(Path.Combine(directory, "scriptrunner.csx"));
+            Assert.Contains("#r \"" + assembly + "\"", runner);
+            Assert.Contains("using Landalia.WorkVisual.Scripting.ToolsAndBases;", runner);
+            string[] main = File.ReadAllLines(Path.Combine(directory, "main.csx"));
+            Assert.Contains("using Landalia.WorkVisual.Scripting.ToolsAndBases;", main);
+            Assert.DoesNotContain(main, l => l.StartsWith("#r"));
+            Assert.Equal("return 0;\n", File.ReadAllText(Path.Combine(directory, "other.csx")));
+            Assert.Equal(ScriptExecutorReturnCodes.ExecutionSuccessful, exitCode);
+            Directory.Delete(directory, true);
+        }
+
+        /// <summary>
+        /// Add of an extension name nobody configured is a parameter error.
+        /// </summary>
+        [Fact]
+        public void AddOfAnUnknownExtensionIsAParameterError()
+        {
+            string output = Run("Add Name=nosuch Directory=\"" + Path.GetTempPath() + "\"", out int exitCode);
+
+            Assert.Contains("An extension with the name nosuch could not be found.", output);
+            Assert.Equal(ScriptExecutorReturnCodes.InvalidCommandLineParameters & 0xFF, exitCode & 0xFF);
+        }
+
+        /// <summary>
         /// Update of a directory without scripts is a parameter error.
         /// </summary>
         [Fact]

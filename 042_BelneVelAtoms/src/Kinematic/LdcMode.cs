@@ -31,6 +31,11 @@ namespace BelneVel.Atoms.Kinematic
         /// <summary>
         /// there is an low stop and warning - robot motion stop
         /// </summary>
-        STOPROBOT = 2
+        STOPROBOT = 2,
+
+        // Names used by the scripting API (ToolsAndBases).
+        None = NONE,
+        WarnOnly = WARNONLY,
+        StopRobot = STOPROBOT
     }
 }

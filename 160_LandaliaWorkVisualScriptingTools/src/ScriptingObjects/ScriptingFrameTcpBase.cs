@@ -5,7 +5,6 @@ using BelneVel.Atoms.PhysicalObject;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.Interfaces.ToolBaseManagement;
 using BelneVel.CoreUtil.DependencyInjection;
-using Landalia.Logging.Extensions;
 using Landalia.WorkVisual.ScriptingComponent.Extensions;
 
 namespace Landalia.WorkVisual.Scripting.ToolsAndBases.ScriptingObjects

@@ -3,7 +3,6 @@ using System.Linq;
 using BelneVel.Atoms.PhysicalObject;
 using BelneVel.AtomsServices.Interfaces.ToolBaseManagement;
 using BelneVel.CoreUtil.DependencyInjection;
-using Landalia.Logging.Extensions;
 
 namespace Landalia.WorkVisual.Scripting.ToolsAndBases.ScriptingObjects
 {

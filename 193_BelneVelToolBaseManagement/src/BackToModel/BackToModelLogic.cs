@@ -133,13 +133,13 @@ namespace BelneVel.ToolBaseManagement.BackToModel
     /// <param name="controller">Device controller match to the $config.dat</param>
     /// <param name="configDat">$config.dat (provided by the B2M transfer task)</param>
     /// <param name="customDat">$custom.dat if exist (provided by the B2M transfer task)</param>
-    /// <param name="forceUpdate">Forces the update of the tools and bases even if the controller was already initialized with the $config.dat</param>
-    public void Run(IDeviceController controller, IConfigDat configDat, ICustomDat customDat, bool forceUpdate)
+    /// <param name="forceImport">Forces the update of the tools and bases even if the controller was already initialized with the $config.dat</param>
+    public void Run(IDeviceController controller, IConfigDat configDat, ICustomDat customDat, bool forceImport)
     {
       try
       {
         var checksum = GetLastToolBaseBackToModelChecksum(controller);
-        var configWasUpdated = forceUpdate;
+        var configWasUpdated = forceImport;
 
         // A missing stored checksum counts as changed, so the first import of a controller always
         // runs.
