@@ -17,6 +17,7 @@ using BelneVel.WorkVisual.Trace.Config.Logic;
 using BelneVel.WorkVisual.Trace.Config.Logic.OperationContracts;
 using BelneVel.WorkVisual.Trace.Config.Properties;
 using BelneVel.WorkVisual.Trace.Config.Util;
+using Constants = BelneVel.WorkVisual.Trace.Config.Util.Constants;
 using BelneVel.WorkVisual.Trace.Config.Util.Extensions;
 using BelneVel.WorkVisual.Trace.Config.View;
 using BelneVel.WorkVisual.Trace.Config.ViewModel;
@@ -38,7 +39,6 @@ using BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration.OperationContracts;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfigurationUpdate;
 using BelneVel.Common.ViewModel;
-using BelneVel.Contracts.Configuration.ContentSource.CoreApi.Receive;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.Contracts.Discovery;
 using BelneVel.Contracts.Trace.Model.Features;
@@ -46,6 +46,9 @@ using BelneVel.CoreUtil.IO;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.Trace.Config.util;
 using BelneVel.WorkVisualCommonUI;
+using Syritia.Components;
+using BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration.Collectors;
+using BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration.UpdaterInstructionBuilders;
 
 namespace BelneVel.WorkVisual.Trace.Config
 {

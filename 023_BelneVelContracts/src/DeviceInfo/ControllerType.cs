@@ -49,5 +49,12 @@ namespace BelneVel.Contracts.DeviceInfo
     RSIVIRTUAL,
     [EnumMember]
     Robot,
+    // Names of the trace configuration (124) for the same kinds of controller software.
+    Kss = KSS,
+    Vss = VSS,
+    Sensor = KSS,
+    Industrial = VSS,
+    [EnumMember]
+    Invalid,
   }
 }

@@ -14,6 +14,11 @@ namespace BelneVel.Contracts.Trace
         [EnumMember]
         Trace,
 
-        TraceResult = Trace
+        TraceResult = Trace,
+
+        // Names of the trace configuration (124): configurations and results on the controller.
+        AppData = TraceConfig,
+
+        Results = TraceResult
     }
 }

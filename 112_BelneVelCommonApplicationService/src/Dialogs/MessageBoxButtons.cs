@@ -14,5 +14,9 @@ namespace BelneVel.Common.ApplicationServices.Dialogs {
     Yes = 0x02,
     No = 0x04,
     Cancel = 0x08,
+    OK = Ok,
+    OKCancel = Ok | Cancel,
+    YesNo = Yes | No,
+    YesNoCancel = Yes | No | Cancel,
   }
 }

@@ -26,6 +26,11 @@ namespace BelneVel.WorkVisual.Trace.Config.Logic
             this.cloner = cloner;
         }
 
+        public IList<ChannelDetails> GetChannelDetails(TraceFeatureData traceFeatureData, List<int> instances)
+        {
+            return GetChannelDetails(traceFeatureData, instances, false, false);
+        }
+
         public IList<ChannelDetails> GetChannelDetails(TraceFeatureData traceFeatureData, List<int> instances, bool group, bool excludeFilterElements, params string[] typeFilter)
         {
             var channels = new List<ChannelDetails>();

@@ -48,6 +48,15 @@ namespace BelneVel.WorkVisual.Trace.Config.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to All.
+        /// </summary>
+        public static string All {
+            get {
+                return ResourceManager.GetString("All", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to To configure the hardware platform &apos;{0}&apos;, please activate and apply the feature &apos;{1}&apos;..
         /// </summary>
         public static string ApplyVersionSelection {

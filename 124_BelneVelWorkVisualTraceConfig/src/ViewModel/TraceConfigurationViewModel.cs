@@ -14,6 +14,7 @@ using BelneVel.Trace.Config.util;
 using BelneVel.WorkVisual.Trace.Config.DataContracts;
 using BelneVel.WorkVisual.Trace.Config.Logic.OperationContracts;
 using BelneVel.WorkVisual.Trace.Config.Util;
+using Constants = BelneVel.WorkVisual.Trace.Config.Util.Constants;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.Adapters;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.Commands;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.Contracts;

@@ -9,6 +9,7 @@ namespace BelneVel.WorkVisual.Trace.Config.DataContracts.Enums
         /// None means the load succeeded.
         /// </summary>
         None,
+        NoError = None,
         SchemaFileNotFound,
         ValidationFailed,
         DeserializationFailed,

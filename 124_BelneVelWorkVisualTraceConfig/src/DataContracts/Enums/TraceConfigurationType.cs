@@ -6,12 +6,14 @@ namespace BelneVel.WorkVisual.Trace.Config.DataContracts.Enums
     public enum TraceConfigurationType
     {
         New,
+        Built = New,
         UserSpecific,
         OptionDependent,
         /// <summary>
         /// TraceConfigurationFileInformation uses the enum name as its default UI group, so
         /// renaming a member changes that grouping text.
         /// </summary>
-        Landalia
+        Landalia,
+        Template
     }
 }

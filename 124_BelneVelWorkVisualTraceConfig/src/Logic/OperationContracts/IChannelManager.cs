@@ -17,6 +17,11 @@ namespace BelneVel.WorkVisual.Trace.Config.Logic.OperationContracts
         IList<ChannelDetails> GetChannelDetails(TraceFeatureData traceFeatureData, List<int> instances, bool group, bool excludeFilterElements, params string[] typeFilter);
 
         /// <summary>
+        /// Gets all channels of the feature for the instances, one entry per channel (not grouped, nothing filtered).
+        /// </summary>
+        IList<ChannelDetails> GetChannelDetails(TraceFeatureData traceFeatureData, List<int> instances);
+
+        /// <summary>
         /// Builds details only for the channel IDs listed in the given module.
         /// </summary>
         IList<ChannelDetails> GetChannelDetailsByIds(TraceFeatureData traceFeatureData, Module module, bool group, bool excludeFilterElements, params string[] typeFilter);

@@ -4,7 +4,6 @@ using System.IO;
 using JetBrains.Annotations;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.Contracts.Trace;
-using BelneVel.Controls.Dialogs;
 using BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Configuration;
 using BelneVel.WorkVisualCommonUI;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.Dialogs.ServiceNotRespondingDialog;

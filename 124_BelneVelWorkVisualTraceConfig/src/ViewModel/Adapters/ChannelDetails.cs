@@ -6,10 +6,8 @@ using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 
 using BelneVel.Common.ResourceAccess;
-using BelneVel.Common.ViewModelBase.Attributes;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.Contracts.Trace.Model.Features;
-using BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Features;
 
 namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Adapters
 {

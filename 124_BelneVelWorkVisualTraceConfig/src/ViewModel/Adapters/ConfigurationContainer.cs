@@ -2,6 +2,7 @@ using BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Configuration;
 
 namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Adapters
 {
+    using TraceConfiguration = BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Configuration.TraceConfiguration;
     /// <summary>Container to store the adapted configuration info(s).</summary>
     public class ConfigurationContainer : CanExecuteEnabledPropertyChangedNotifier
     {

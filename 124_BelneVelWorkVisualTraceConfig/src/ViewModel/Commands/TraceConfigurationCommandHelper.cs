@@ -9,7 +9,6 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands
     using DataContracts.Enums;
     using Logic.OperationContracts;
     using DataContracts.Model.Configuration;
-    using DataContracts.Model.Info;
     using JetBrains.Annotations;
     using Util;
     using Util.Extensions;

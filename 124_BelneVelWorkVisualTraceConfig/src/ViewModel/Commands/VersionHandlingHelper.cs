@@ -83,7 +83,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands
       MessageLogger.WriteWarning(
         "General",
         Constants.InvalidControllerVersionFormat,
-        formatArgs: invalidVersion);
+        null, invalidVersion);
     }
 
     /// <param name="selectedContainer">CreateFileDialog's or SaveAsDialog's ConfigurationContainer</param>
@@ -113,7 +113,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands
       MessageLogger.WriteWarning(
         "General",
         Constants.NoFeatureForSpecifiedVersionMessage,
-        formatArgs: new object[] { controllerTypeAndVersion, loadedVersion });
+        null, new object[] { controllerTypeAndVersion, loadedVersion });
     }
 
     /// <summary>

@@ -86,6 +86,17 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration
 			}
 		}
 
+		public bool Save(ITraceConfigurationViewModel traceConfigurationViewModel, string fileName,
+			TraceConfiguration traceConfiguration, ConfigurationSource configurationSource, bool saveIfNotChanged,
+			bool wipeNonNecessaryItems)
+		{
+			// Without changes there is nothing to write unless the caller asks for it.
+			if (!saveIfNotChanged && !traceConfigurationViewModel.ConfigChanged)
+				return true;
+
+			return Save(traceConfigurationViewModel, fileName, traceConfiguration, configurationSource, true, wipeNonNecessaryItems, false);
+		}
+
 		public bool SaveAs(ITraceConfigurationViewModel traceConfigurationViewModel, string newFileName)
 		{
 			ICommonPageViewModel commonPageViewModel = traceConfigurationViewModel.CommonPageVM;

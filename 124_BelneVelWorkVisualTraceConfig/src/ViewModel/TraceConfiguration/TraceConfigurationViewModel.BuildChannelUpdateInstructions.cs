@@ -1,14 +1,12 @@
 namespace BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration
 {
     using System;
-    using BelneVel.Common.ViewModelBase;
     using JetBrains.Annotations;
     using BelneVel.CoreUtil.Logging;
     using BelneVel.CoreUtil.IO;
     using BelneVel.WorkVisual.Trace.Config.Logic.OperationContracts;
     using BelneVel.WorkVisual.Trace.Config.DataContracts;
     using BelneVel.WorkVisual.Trace.Config.DataContracts.Enums;
-    using BelneVel.WorkVisual.Trace.Config.Resources;
     using BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration.OperationContracts;
     using System.Collections.Generic;
     using System.Linq;

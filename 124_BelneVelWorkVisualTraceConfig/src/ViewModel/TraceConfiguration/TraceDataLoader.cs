@@ -14,7 +14,6 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration
     using BelneVel.CoreUtil.Logging;
     using BelneVel.Trace.Config.util;
     using BelneVel.WorkVisual.Trace.Config.DataContracts;
-    using BelneVel.WorkVisual.Trace.Config.DataContracts.Attributes;
     using BelneVel.WorkVisual.Trace.Config.DataContracts.Enums;
     using BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Configuration;
     using BelneVel.WorkVisual.Trace.Config.Logic;
@@ -28,6 +27,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration
     using BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfigurationUpdate.Adapters;
     using BelneVel.WorkVisual.Trace.Config.View.Dialogs;
     using BelneVel.WorkVisual.Trace.Config.Util;
+    using Constants = BelneVel.WorkVisual.Trace.Config.Util.Constants;
 
     /// <summary>
 

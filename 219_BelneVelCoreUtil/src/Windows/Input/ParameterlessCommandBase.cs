@@ -18,6 +18,11 @@ namespace BelneVel.CoreUtil.Windows.Input
 
         public abstract void Execute();
 
+        /// <summary>
+        /// Runs the command; the parameter is not used.
+        /// </summary>
+        public void Execute(object parameter) => this.Execute();
+
         public void RaiseCanExecuteChanged() => CommandManager.InvalidateRequerySuggested();
 
         bool ICommand.CanExecute(object parameter) => this.CanExecute();

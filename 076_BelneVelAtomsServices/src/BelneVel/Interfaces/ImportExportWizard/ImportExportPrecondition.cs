@@ -93,6 +93,8 @@ namespace BelneVel.Interfaces.ImportExportWizard
         /// </summary>
         New,
 
+        InstalledAdagc,
+
         // Names used by the import/export wizard (BelneVel.ImportExportWizard).
 
         ActiveDeviceControllerSet = DeviceControllerSetActive,

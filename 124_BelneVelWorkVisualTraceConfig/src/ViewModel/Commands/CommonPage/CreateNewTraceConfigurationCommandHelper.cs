@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BelneVel.Contracts.DeviceInfoService;
-using BelneVel.CoreUtil.ExtensionMethods.EnumerableExtensions;
+using static BelneVel.CoreUtil.ExtensionMethods.EnumerableExtensions;
 using BelneVel.WorkVisual.Trace.Config.Logic.OperationContracts;
 using BelneVel.WorkVisual.Trace.Config.DataContracts.Enums;
 using BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Configuration;

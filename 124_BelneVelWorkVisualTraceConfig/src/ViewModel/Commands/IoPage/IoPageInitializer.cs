@@ -10,6 +10,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.IoPage
     using BelneVel.WorkVisual.Trace.Config.Logic.OperationContracts;
     using BelneVel.WorkVisual.Trace.Config.ViewModel.Adapters;
     using BelneVel.WorkVisual.Trace.Config.ViewModel.Contracts;
+    using BelneVel.WorkVisual.Trace.Config.ViewModel.PreparationHelper.Results;
 
     using JetBrains.Annotations;
 

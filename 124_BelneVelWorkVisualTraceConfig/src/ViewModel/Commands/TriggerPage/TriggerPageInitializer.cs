@@ -6,7 +6,6 @@ using System.Linq;
 
 using BelneVel.Contracts.Trace;
 using BelneVel.Contracts.Trace.Model.Features;
-using BelneVel.Contracts.Trace.Model.Parameters;
 using BelneVel.SmartHMI.Trace.util;
 using BelneVel.Trace.Config.util;
 using BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Configuration;

@@ -4,7 +4,6 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.UserPage
     using System.Linq;
     using Adapters;
     using Contracts;
-    using CoreUtil.Resources;
     using CoreUtil.Windows.Input;
     using DataContracts.Model.Configuration;
     using JetBrains.Annotations;

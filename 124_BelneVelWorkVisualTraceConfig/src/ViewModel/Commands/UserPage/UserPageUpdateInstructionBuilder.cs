@@ -13,7 +13,6 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.UserPage
     using BelneVel.WorkVisual.Trace.Config.ViewModel.Contracts;
     using BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration;
     // ReSharper disable once RedundantUsingDirective
-    using BelneVel.WorkVisual.Trace.Config.ViewModel.Extensions;
 
     /// <summary>
     /// Builds channel update instructions for the user page, with instance modules as the source

@@ -16,6 +16,7 @@ using BelneVel.WorkVisual.Trace.Config.Util.Extensions;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.Adapters;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.Dialogs.CreateFileDialog;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.Contracts;
+using BelneVel.WorkVisual.Trace.Config.ViewModel.Commands;
 
 namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Dialogs.CreateFileDialog
 {

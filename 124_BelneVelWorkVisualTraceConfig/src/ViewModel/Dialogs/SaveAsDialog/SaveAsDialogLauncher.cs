@@ -13,7 +13,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Dialogs.SaveAsDialog
     /// </summary>
     public DialogResult ShowDialog(ISaveAsDialogViewModel saveAsDialogViewModel)
     {
-      RelayCommand generateProposedFileNameCommand = saveAsDialogViewModel.GenerateProposedFileNameCommand;
+      System.Windows.Input.ICommand generateProposedFileNameCommand = saveAsDialogViewModel.GenerateProposedFileNameCommand;
       // A file name is proposed only when the command allows it, before the dialog is shown so the
       // field is already filled.
       if (generateProposedFileNameCommand.CanExecute(null))

@@ -117,7 +117,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Dialogs.SaveAsDialog
     /// </summary>
     public string LocalizedShowAllText
     {
-      get { return Resources.All; }
+      get { return Properties.Resources.All; }
     }
 
     public string ControllerTypeFilter

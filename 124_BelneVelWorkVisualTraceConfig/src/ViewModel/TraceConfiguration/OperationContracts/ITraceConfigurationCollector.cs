@@ -3,6 +3,7 @@ using BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Configuration;
 
 namespace BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration.OperationContracts
 {
+  using TraceConfiguration = BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Configuration.TraceConfiguration;
   /// <summary>
   /// Component that collects the updated configuration information from the viewmodel. 
   /// </summary>

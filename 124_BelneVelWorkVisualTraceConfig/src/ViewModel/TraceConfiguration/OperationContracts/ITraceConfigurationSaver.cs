@@ -4,6 +4,7 @@ using BelneVel.WorkVisual.Trace.Config.ViewModel.Contracts;
 
 namespace BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration.OperationContracts
 {
+  using TraceConfiguration = BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Configuration.TraceConfiguration;
   /// <summary>
   /// Writes trace configurations to a file or controller.
   /// </summary>
@@ -15,6 +16,11 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration.Operatio
         /// the user see the validation outcome before writing.
         /// </summary>
         bool Save(ITraceConfigurationViewModel traceConfigurationViewModel, string fileName, TraceConfiguration traceConfiguration, ConfigurationSource configurationSource, bool askForValidationResult, bool collectViewModelChanges, bool activateTraceConfigurationOnline);
+        /// <summary>
+        /// Saves after asking about validation errors; without changes only when saveIfNotChanged
+        /// is set. wipeNonNecessaryItems rebuilds modules and triggers from the pages.
+        /// </summary>
+        bool Save(ITraceConfigurationViewModel traceConfigurationViewModel, string fileName, TraceConfiguration traceConfiguration, ConfigurationSource configurationSource, bool saveIfNotChanged, bool wipeNonNecessaryItems);
         /// <summary>
         /// Saves the editor's current configuration under a new file name.
         /// </summary>

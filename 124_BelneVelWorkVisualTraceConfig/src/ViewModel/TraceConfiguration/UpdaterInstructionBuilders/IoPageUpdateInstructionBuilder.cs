@@ -8,6 +8,7 @@ using BelneVel.WorkVisual.Trace.Config.Logic.OperationContracts;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.Adapters;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.Contracts;
+using BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.IoPage;
 
 namespace BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration.UpdaterInstructionBuilders
 {

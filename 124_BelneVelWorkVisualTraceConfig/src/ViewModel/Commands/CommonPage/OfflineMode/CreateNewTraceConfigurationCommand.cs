@@ -20,6 +20,7 @@ using BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration.OperationCon
 
 namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage.OfflineMode
 {
+    using TraceConfiguration = BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Configuration.TraceConfiguration;
     /// <summary>
     /// Creates a user configuration, either from built-in defaults or from a template chosen in the
     /// create dialog. It saves the new configuration and then selects and loads it.
@@ -255,9 +256,9 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage.Offline
                                              traceConfigurationFileInformation.DisplayName,
                                              loadedConfigurationContainer.TraceConfiguration,
                                              loadedConfigurationContainer.Source,
-                                             saveOnline: false,
-                                             saveOffline: true,
-                                             selectFileAfterSave: false);
+                                             askForValidationResult: false,
+                                             collectViewModelChanges: true,
+                                             activateTraceConfigurationOnline: false);
             }
 
             commonPageViewModel.IsNewFileCreation = false;

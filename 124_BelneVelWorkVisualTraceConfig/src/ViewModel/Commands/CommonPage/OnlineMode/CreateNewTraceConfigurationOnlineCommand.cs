@@ -16,6 +16,7 @@ using System.Linq;
 
 namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage.OnlineMode
 {
+    using TraceConfiguration = BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Configuration.TraceConfiguration;
     /// <summary>
     /// Creates a new trace configuration on the client.
     /// </summary>

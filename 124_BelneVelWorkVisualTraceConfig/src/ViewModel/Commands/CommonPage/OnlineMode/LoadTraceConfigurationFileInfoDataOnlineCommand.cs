@@ -2,8 +2,6 @@ using JetBrains.Annotations;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.WorkVisual.Trace.Config.DataContracts.Enums;
 using BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Configuration;
-using BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Core;
-using BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Keys;
 using BelneVel.WorkVisual.Trace.Config.Logic.OperationContracts;
 using BelneVel.WorkVisual.Trace.Config.Util;
 using BelneVel.WorkVisual.Trace.Config.Util.Extensions;

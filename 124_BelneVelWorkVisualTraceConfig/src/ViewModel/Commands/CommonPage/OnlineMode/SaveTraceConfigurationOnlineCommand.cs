@@ -1,13 +1,10 @@
 using JetBrains.Annotations;
-using BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Core;
-using BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Keys;
 using BelneVel.WorkVisual.Trace.Config.Logic.OperationContracts;
 using BelneVel.WorkVisual.Trace.Config.Util;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.ConnectionMode;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.Contracts;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration.OperationContracts;
 using System;
-using BelneVel.WorkVisual.Trace.Config.ViewModel.OperationContracts;
 
 namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage.OnlineMode
 {

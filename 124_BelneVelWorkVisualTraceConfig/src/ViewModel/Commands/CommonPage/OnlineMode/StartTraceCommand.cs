@@ -221,9 +221,9 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage.OnlineM
                                              configurationContainer.ConfigInfo.FileName,
                                              configurationContainer.TraceConfiguration,
                                              configurationContainer.Source,
-                                             saveOnline: true,
-                                             saveOffline: true,
-                                             selectFileAfterSave: true);
+                                             askForValidationResult: false,
+                                             collectViewModelChanges: true,
+                                             activateTraceConfigurationOnline: true);
             }
         }
 

@@ -1,18 +1,14 @@
 using JetBrains.Annotations;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.WorkVisual.Trace.Config.DataContracts.Enums;
-using BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Core;
-using BelneVel.WorkVisual.Trace.Config.DataContracts.Model.Keys;
 using BelneVel.WorkVisual.Trace.Config.Logic.OperationContracts;
 using BelneVel.WorkVisual.Trace.Config.Util;
 using BelneVel.WorkVisual.Trace.Config.Util.Extensions;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.Adapters;
-using BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.Regular;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.Contracts;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.Dialogs.ConfigSaverDialog;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration.OperationContracts;
 using System;
-using BelneVel.WorkVisual.Trace.Config.ViewModel.OperationContracts;
 using BelneVel.Contracts.DeviceInfoService;
 
 namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage.OnlineMode

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BelneVel.CoreUtil.ExtensionMethods.EnumerableExtensions;
+using static BelneVel.CoreUtil.ExtensionMethods.EnumerableExtensions;
 using BelneVel.WorkVisual.Trace.Config.Logic.OperationContracts;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.Adapters;
 using BelneVel.WorkVisual.Trace.Config.ViewModel.Contracts;
