@@ -77,11 +77,6 @@ namespace BelneVel.Krl2
 
         public IKrlModule GetModule(string path) => GetModuleInternal(path);
 
-        /// <summary>
-        /// The modules of the model, as <see cref="GetModules"/> gives them.
-        /// </summary>
-        public IEnumerable<IKrlModule> Modules => GetModules();
-
         internal Module GetModuleInternal(string path)
         {
             lock (syncRoot)
