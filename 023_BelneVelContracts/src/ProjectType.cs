@@ -31,5 +31,7 @@ namespace BelneVel.Contracts
         Deployed,
         [EnumMember]
         WorkVisual,
+        [EnumMember]
+        UserProject,
     }
 }

@@ -83,6 +83,7 @@ namespace BelneVel.AtomsServices
             RobotType,
             ControllerId,
             ProgramVersion,
+            LastActivatedDevice,
         }
 
         #endregion

@@ -54,6 +54,13 @@ namespace BelneVel.Merge
 
         Added = NoSource,
 
-        Deleted = NoTarget
+        Deleted = NoTarget,
+
+        // Used by the merge dialog's context preview (BelneVel.MergeComponent): what merging does to the
+        // target; an element only in the source is added, one only in the target is deleted.
+
+        Add = NoTarget,
+
+        Delete = NoSource
     }
 }

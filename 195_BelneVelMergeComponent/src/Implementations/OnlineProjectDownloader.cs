@@ -3,6 +3,7 @@ using System.Threading;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.Model;
 using BelneVel.Atoms.Device;
+using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.Contracts;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.CoreUtil.Logging;

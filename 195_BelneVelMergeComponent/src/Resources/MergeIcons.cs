@@ -1,4 +1,4 @@
-namespace BelneVel.MergeComponent.Resources
+namespace BelneVel.MergeComponent.Images
 {
     using System;
     using System.Diagnostics.CodeAnalysis;
