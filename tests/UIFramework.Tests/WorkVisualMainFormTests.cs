@@ -35,7 +35,7 @@ namespace UIFramework.Tests
             {
                 Assert.Equal("WorkVisual", mainForm.Text);
                 Assert.Equal(
-                    new[] { "&File", "AFCore", "ObjectStoreUI", "UserkeybarManager", "EditCommands", "BelneVel.TreeViews.ToolMediator.ToolMediatorComponent", "WorkVisualUpdater" },
+                    new[] { "&File", "AFCore", "ObjectStoreUI", "UserkeybarManager", "EditCommands", "BelneVel.TreeViews.ToolMediator.ToolMediatorComponent", "WorkVisualUpdater", "MergeManager" },
                     mainForm.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Text));
                 var menu = (ToolStripMenuItem)mainForm.MainMenuStrip.Items[2];
                 var ui = (ObjectStoreUIComponent)framework.GetComponent("ObjectStoreUI");
