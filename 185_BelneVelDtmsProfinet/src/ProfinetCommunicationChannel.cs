@@ -1,4 +1,5 @@
 using BelneVel.CoreUtil.ExtensionMethods;
+using FDTDataTypesSchema = BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
 using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.EventArgs;

@@ -36,6 +36,7 @@ using BelneVel.Dtms.Common.FileSystem;
 using BelneVel.Dtms.Common.Interfaces.Common;
 using BelneVel.Dtms.Common.Profinet;
 using BelneVel.Dtms.Common.Xml;
+using FDTProfinetIOChannelParameterSchema = BelneVel.Dtms.Common.Xml.FDTProfinetIOChannelParameterSchema;
 using BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
 using BelneVel.Dtms.Common.Xml.LANDALIAProfinetDeviceExportImportSchema;
 using BelneVel.Dtms.Profinet.Infrastructure;

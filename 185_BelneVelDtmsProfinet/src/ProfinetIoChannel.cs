@@ -4,6 +4,8 @@ using System.Xml.Serialization;
 
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Common.Xml;
+using FDTProfinetIOChannelParameterSchema = BelneVel.Dtms.Common.Xml.FDTProfinetIOChannelParameterSchema;
+using FDTDataTypesSchema = BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
 
 
 namespace BelneVel.Dtms.Profinet

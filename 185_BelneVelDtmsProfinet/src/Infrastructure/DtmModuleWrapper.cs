@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using BelneVel.Dtms.Common.Xml;
+using FDTProfinetIOParameterSchema = BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema;
 using BelneVel.Dtms.Profinet.Xml.Gsdml.Interfaces;
 
 namespace BelneVel.Dtms.Profinet.Infrastructure

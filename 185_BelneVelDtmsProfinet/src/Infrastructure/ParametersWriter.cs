@@ -8,6 +8,7 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
     using BelneVel.Dtms.Common.UserInterface;
     using BelneVel.Dtms.Common.UserInterface.ModuleEditor;
     using BelneVel.Dtms.Common.Xml;
+    using FDTProfinetIOParameterSchema = BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema;
     using BelneVel.Dtms.Profinet.Interfaces;
     using BelneVel.Dtms.Profinet.UserInterface;
     using BelneVel.Dtms.Profinet.Xml.Gsdml.Enumerations;

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Xml;
 using System.Xml.Linq;
 using BelneVel.Dtms.Common.Xml;
+using FDTDataTypesSchema = BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
 
 namespace BelneVel.Dtms.Profinet.SignalNameProvider
 {

@@ -1,4 +1,5 @@
 using BelneVel.Dtms.Common.Xml;
+using FDTDataTypesSchema = BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
 using BelneVel.Dtms.Profinet.Types;
 using BelneVel.Dtms.Profinet.UserInterface.Diagnostics;
 using BelneVel.Dtms.Profinet.Xml.Gsdml.Enumerations;

@@ -4,6 +4,7 @@ using System.Linq;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Common.Xml;
+using FDTDataTypesSchema = BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
 using BelneVel.Dtms.Profinet.Interfaces;
 using BelneVel.Dtms.Profinet.Network.DceRpc.Pnio;
 using BelneVel.Dtms.Profinet.UserInterface.Diagnostics;

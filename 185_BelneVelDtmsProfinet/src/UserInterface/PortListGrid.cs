@@ -1,6 +1,7 @@
 namespace BelneVel.Dtms.Profinet.UserInterface
 {
     using System;
+    using FDTProfinetIOParameterSchema = BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema;
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Drawing;

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using BelneVel.Dtms.Base;
 using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.UserInterface;

@@ -6,6 +6,7 @@ using BelneVel.Dtms.Profinet.Xml.Ippnio1;
 using System.Net;
 using BelneVel.Dtms.Profinet.Xml.Interfaces;
 using BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema;
+using Network = BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema.Network;
 
 namespace BelneVel.Dtms.Profinet.Xml.Ippnio2
 {

@@ -5,6 +5,7 @@ using BelneVel.Dtms.Base.HelperClasses;
 using BelneVel.Dtms.Common;
 using BelneVel.Dtms.Common.Xml;
 using BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema;
+using Network = BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema.Network;
 using BelneVel.Dtms.Profinet.UserInterface;
 using BelneVel.Dtms.Profinet.Xml.Gsdml.Enumerations;
 using BelneVel.Dtms.Profinet.Xml.Gsdml.Interfaces;
