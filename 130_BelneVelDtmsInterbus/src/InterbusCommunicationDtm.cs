@@ -520,7 +520,7 @@ namespace BelneVel.Dtms.Interbus
     {
       // Defaults are reapplied only in the Configuration state; in any other state the current
       // settings stay unchanged.
-      if (base.CurrentState == Base.DtmStates.Configured)
+      if (base.CurrentState == Common.DtmStates.Configuration)
       {
         this.ApplyDefaultConfiguration();
       }

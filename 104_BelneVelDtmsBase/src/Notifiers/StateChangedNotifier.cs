@@ -1,4 +1,5 @@
 using BelneVel.Dtms.Base.Base;
+using BelneVel.Dtms.Common;
 using Jigfdt.Fdt100;
 
 namespace BelneVel.Dtms.Base.Notifiers

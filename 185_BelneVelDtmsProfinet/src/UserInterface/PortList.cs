@@ -8,8 +8,8 @@ namespace BelneVel.Dtms.Profinet.UserInterface
     using System.Threading.Tasks;
     using System.Windows.Forms;
 
-    using BelneVel.Dtms.Base;
     using BelneVel.Dtms.Base.Attributes;
+    using BelneVel.Dtms.Common;
     using BelneVel.Dtms.Base.Topology.Interfaces;
     using BelneVel.Dtms.Base.UserInterface;
     using BelneVel.Dtms.Base.UserInterface.SimpleControls;

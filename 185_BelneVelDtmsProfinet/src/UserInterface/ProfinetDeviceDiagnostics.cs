@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using BelneVel.Dtms.Base;
 using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.UserInterface;

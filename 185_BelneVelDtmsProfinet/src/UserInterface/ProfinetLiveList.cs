@@ -10,7 +10,6 @@ namespace BelneVel.Dtms.Profinet.UserInterface
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
 
-    using BelneVel.Dtms.Base;
     using BelneVel.Dtms.Base.Attributes;
     using BelneVel.Dtms.Base.Base;
     using BelneVel.Dtms.Base.EventArgs;

@@ -6,10 +6,11 @@ using BelneVel.Dtms.Profinet.Xml.Ippnio1;
 using System.Net;
 using BelneVel.Dtms.Profinet.Xml.Interfaces;
 using BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema;
-using Network = BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema.Network;
 
 namespace BelneVel.Dtms.Profinet.Xml.Ippnio2
 {
+    using Network = BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema.Network;
+
     /// <summary>
     /// Identity and network addressing of one IO device as written into the controller
     /// configuration.

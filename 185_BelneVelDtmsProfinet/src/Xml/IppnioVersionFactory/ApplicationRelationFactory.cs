@@ -5,16 +5,18 @@ using BelneVel.Dtms.Base.HelperClasses;
 using BelneVel.Dtms.Common;
 using BelneVel.Dtms.Common.Xml;
 using BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema;
-using Network = BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema.Network;
 using BelneVel.Dtms.Profinet.UserInterface;
 using BelneVel.Dtms.Profinet.Xml.Gsdml.Enumerations;
 using BelneVel.Dtms.Profinet.Xml.Gsdml.Interfaces;
 using BelneVel.Dtms.Profinet.Xml.Interfaces;
+using Jigfdt.Fdt100;
 using BelneVel.Dtms.Profinet.Xml.Ippnio1;
 using BelneVel.Dtms.Profinet.Xml.Ippnio2;
 
 namespace BelneVel.Dtms.Profinet.Xml.IppnioVersionFactory
 {
+    using Network = BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema.Network;
+
     /// <summary>
     /// Builds one application relation per device DTM and chooses the Ippnio1 or Ippnio2 form by
     /// controller version.

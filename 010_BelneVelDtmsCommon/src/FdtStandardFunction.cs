@@ -1,4 +1,4 @@
-namespace BelneVel.Dtms.Base
+namespace BelneVel.Dtms.Common
 {
     /// <summary>
     /// The FDT standard function a DTM function stands for; each maps to the application id of

@@ -1,6 +1,6 @@
 using System;
 
-namespace BelneVel.Dtms.Base
+namespace BelneVel.Dtms.Common
 {
     /// <summary>
     /// States of the FDT DTM state machine. Masks group the states in which a function is offered.
@@ -32,6 +32,12 @@ namespace BelneVel.Dtms.Base
         READY_FOR_BERING_ONLINE = GoingOnline,
         READY_FOR_BERING_OFFLINE = Online,
         GOING_OFFLINE = GoingOffline,
+        ONLINE = Online,
+
+        /// <summary>
+        /// The state in which the DTM is configured and its configuration may be changed.
+        /// </summary>
+        Configuration = Configured,
 
         DTMOffline = Configured | BusOffline | Offline | OfflineError,
         DTMOnline = GoingOnline | Online | GoingOffline | OnlineError | TryingConnect,
