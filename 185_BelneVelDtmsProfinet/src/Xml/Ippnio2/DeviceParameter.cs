@@ -9,6 +9,8 @@ using BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema;
 
 namespace BelneVel.Dtms.Profinet.Xml.Ippnio2
 {
+    using Network = BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema.Network;
+
     /// <summary>
     /// Identity and network addressing of one IO device as written into the controller
     /// configuration.
