@@ -1,5 +1,4 @@
 using BelneVel.Dtms.Base.Base;
-using BelneVel.Dtms.Base.Util;
 using BelneVel.Dtms.Common;
 using BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
 using BelneVel.Dtms.Common.Xml.FDTEtherCATChannelParameterSchema;

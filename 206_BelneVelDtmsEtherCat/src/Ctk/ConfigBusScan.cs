@@ -1,4 +1,3 @@
-using BelneVel.Dtms.EtherCat.EcDtm.Base.Devices;
 using EcCore;
 
 namespace BelneVel.Dtms.EtherCat.Ctk

@@ -6,7 +6,6 @@ using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.AtomsServices.Interfaces;
-using BelneVel.AtomsServices.KinematicMachine;
 using BelneVel.Dtms.Base.Infrastructure;
 using BelneVel.Dtms.Base.Interfaces;
 

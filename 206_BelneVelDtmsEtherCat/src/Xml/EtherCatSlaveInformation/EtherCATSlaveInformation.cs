@@ -2,7 +2,6 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 {
     using System.Collections.Generic;
     using BelneVel.Dtms.Common;
-    using BelneVel.Dtms.Common.Utility;
     using System.Xml;
 
     internal class ModulePdoGroup : IXmlReadable, IXmlWritable

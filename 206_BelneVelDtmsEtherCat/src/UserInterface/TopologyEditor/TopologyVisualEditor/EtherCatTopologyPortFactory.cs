@@ -1,11 +1,8 @@
 using JetBrains.Annotations;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Interfaces;
-using BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.Common;
 using BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEditor.ViewModel;
 using BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEditor.ViewModel.ConnectionsSynchronizer;
 using BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEditor.ViewModel.Device;
-using BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEditor.ViewModel.Device.Port;
-using BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEditor.ViewModel.Device.Port.PhysicalType;
 
 namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEditor
 {
