@@ -11,6 +11,7 @@ using BelneVel.RoboTeam.FileModel.KSS82;
 using BelneVel.RoboTeam.FileModel.KSS83;
 using System;
 using JetBrains.Annotations;
+using Version = System.Version;
 
 namespace BelneVel.RoboTeam.Import
 {

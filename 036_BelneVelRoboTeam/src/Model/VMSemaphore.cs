@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using BelneVel.Atoms.Device;
+using BelneVel.WorkVisualCommonUI.Common.ViewModel;
 using BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel;
 
 namespace BelneVel.RoboTeam.Model

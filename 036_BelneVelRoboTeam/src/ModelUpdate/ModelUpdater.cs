@@ -8,7 +8,6 @@ using BelneVel.Atoms.Device;
 using BelneVel.Atoms.PhysicalObject;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.CoreUtil.Configuration;
-using BelneVel.ProjectAnalysis.ServicesInterface;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.RoboTeam.CodeGeneration;
 using BelneVel.RoboTeam.Interfaces;

@@ -125,5 +125,9 @@ namespace BelneVel.Atoms.Device
         Stream = ConfigDat | Automatic,
         // Name used by the TreeViews code: a file the user added.
         USER = Manual,
+        // Names used by the RoboTeam code: default files it copies into a controller's files
+        // (a development file such as $config.dat, a machine data file such as $custom.dat).
+        Development = DefaultFile | Manual,
+        Mada = DefaultFile | System,
     }
 }

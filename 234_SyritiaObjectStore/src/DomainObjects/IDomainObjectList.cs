@@ -19,6 +19,7 @@ namespace Syritia.ObjectStore.DomainObjects
 		IDomainObject this[int index] { get; }
 		IDomainObject this[string name] { get; }
 		bool Contains(string name);
+		bool Contains(IDomainObject item);
 		void Add(IDomainObject item);
 		void Insert(int index, IDomainObject item);
 		void Remove(IDomainObject item);

@@ -61,6 +61,8 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 
 		public bool Contains(T item) => this.Items.Contains(item as AutomationObject);
 
+		bool IDomainObjectList.Contains(IDomainObject item) => this.Items.Contains(item as AutomationObject);
+
 		public int IndexOf(T item) => this.Items.IndexOf(item as AutomationObject);
 
 		public T Add(T item) => this.Insert(this.Count, item);

@@ -73,7 +73,7 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel
 
     #region Public methods
 
-    public void AddCommand(Command command, CommandInfo commandInfo, object[] parameters)
+    public void AddCommand(Command command, CommandInfo commandInfo, params object[] parameters)
     {
       // The parameters are fixed when the button is added and are passed on every execution. The
       // parameter that WPF supplies to Execute is not forwarded.

@@ -13,6 +13,16 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel
         /// <summary>
         /// command for dragging a new relation model
         /// </summary>
-        DefineRelation
+        DefineRelation,
+
+        /// <summary>
+        /// The select tool: the same command as <see cref="Select"/>.
+        /// </summary>
+        SelectTool = Select,
+
+        /// <summary>
+        /// The define-relation tool: the same command as <see cref="DefineRelation"/>.
+        /// </summary>
+        DefineRelationTool = DefineRelation
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using BelneVel.Atoms.Device;
 
 namespace BelneVel.RoboTeam.CodeGeneration.ControllerModel
@@ -14,7 +15,20 @@ namespace BelneVel.RoboTeam.CodeGeneration.ControllerModel
             NetworkConfiguration = new NetworkConfiguration();
             SafetyConfiguration = new SafetyConfiguration();
             TeamConfiguration = new TeamConfiguration();
+            Machines = new List<Machine>();
+            Bases = new List<TeamFrame>();
+            Tools = new List<TeamFrame>();
+            Workspaces = new List<string>();
         }
+
+        public IList<Machine> Machines { get; private set; }
+
+        public IList<TeamFrame> Bases { get; private set; }
+
+        public IList<TeamFrame> Tools { get; private set; }
+
+        /// <summary>The KRL names of the team's work spaces (its semaphores), in order.</summary>
+        public IList<string> Workspaces { get; private set; }
 
         public IDeviceController DeviceController { get; set; }
 

@@ -17,6 +17,9 @@ namespace BelneVel.RoboTeam.CodeGeneration.ControllerModel
 
         public bool IsTeamMember { get; set; }
 
+        /// <summary>Whether the controllers restore their work spaces at start.</summary>
+        public bool WorkspaceRestore { get; set; }
+
         public IList<Controller> TeamControllers { get; private set; }
     }
 }

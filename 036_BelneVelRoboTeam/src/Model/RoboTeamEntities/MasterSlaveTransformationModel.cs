@@ -7,7 +7,6 @@ using BelneVel.Atoms.Device;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.Atoms.PhysicalObject;
-using BelneVel.CoreUtil.Utility;
 using BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel;
 using BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel.Entities;
 

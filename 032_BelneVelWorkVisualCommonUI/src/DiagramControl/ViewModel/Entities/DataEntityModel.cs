@@ -9,6 +9,7 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel.Entities
     public class DataEntityModel : EntityModel
     {
         private readonly List<JointModel> joints = new List<JointModel>();
+        private System.Drawing.Icon flagIcon;
 
         public DataEntityModel(IViewModel parent)
             : base(parent)
@@ -20,6 +21,19 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel.Entities
         public event JointEventHandler JointDetaching;
 
         public ConnectorModes ConnectorMode { get; set; }
+
+        /// <summary>
+        /// A small icon flagging the entity (e.g. the time master); null for none.
+        /// </summary>
+        public System.Drawing.Icon FlagIcon
+        {
+            get { return flagIcon; }
+            set
+            {
+                flagIcon = value;
+                FirePropertyChanged("FlagIcon");
+            }
+        }
 
         public List<JointModel> GetJoints()
         {

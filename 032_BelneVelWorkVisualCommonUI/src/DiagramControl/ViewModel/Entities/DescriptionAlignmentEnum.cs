@@ -13,6 +13,16 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel.Entities
         /// <summary>
         /// description will be rendered at bottom
         /// </summary>
-        Bottom
+        Bottom,
+
+        /// <summary>
+        /// description will be rendered at the left
+        /// </summary>
+        Left,
+
+        /// <summary>
+        /// description will be rendered at the upper right
+        /// </summary>
+        RightUpper
     }
 }

@@ -28,6 +28,11 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel.Entities
 
         public double DescriptionSizeFactor { get; set; }
 
+        /// <summary>
+        /// Where the description is drawn beside the entity.
+        /// </summary>
+        public DescriptionAlignmentEnum DescriptionAlignment { get; set; }
+
         public Point Position
         {
             get { return position; }

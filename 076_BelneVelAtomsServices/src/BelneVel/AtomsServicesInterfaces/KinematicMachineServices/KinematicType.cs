@@ -11,6 +11,10 @@ namespace BelneVel.AtomsServicesInterfaces.KinematicMachineServices
         // Names used by the ToolBaseManagement code.
         ROBOT,
         EXTERNAL_MECH,
-        N_ACHSER
+        N_ACHSER,
+        // Names used by the RoboTeam code.
+        Robot,
+        ExternalKinematic,
+        unspecifiedKinematic
     }
 }
