@@ -286,7 +286,21 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 		/// <summary>The object whose association <paramref name="associationName"/> refers to this object.</summary>
 		protected T GetConsumer<T>(string associationName) where T : class
 		{
-			return this.FindConsumers(associationName).OfType<T>().FirstOrDefault();
+			// The consumer holds the reference under its own list's name, which the property's
+			// association attribute names (e.g. a controller's Team is in the team's Controllers).
+			string oppositeName = this.OppositeName(associationName);
+			return this.FindConsumers(associationName).OfType<T>().FirstOrDefault()
+				?? (oppositeName == null ? null : this.FindConsumers(oppositeName).OfType<T>().FirstOrDefault());
+		}
+
+		private string OppositeName(string associationName)
+		{
+			var attribute = this.GetType().GetInterfaces()
+				.Select(i => i.GetProperty(associationName))
+				.Where(p => p != null)
+				.SelectMany(p => p.GetCustomAttributes(typeof(AssociationAttribute), true).OfType<AssociationAttribute>())
+				.FirstOrDefault(a => !string.IsNullOrEmpty(a.OppositeName));
+			return attribute?.OppositeName;
 		}
 
 		protected IEnumerable<T> GetConsumers<T>()
