@@ -127,5 +127,9 @@ namespace BelneVel.Atoms.Device
         USER = Manual,
         // Name used by the scripting API: a file a script adds to a controller, copied on export and import.
         NewWithExportAndImportActions = Manual | OnCopy,
+        // Names used by the RoboTeam code: default files it copies into a controller's files
+        // (a development file such as $config.dat, a machine data file such as $custom.dat).
+        Development = DefaultFile | Manual,
+        Mada = DefaultFile | System,
     }
 }
