@@ -1,10 +1,5 @@
 namespace BelneVel.Debugging
 {
-    public enum InterpreterState
-    {
-        Unknown, Free, Stop, Reset, Active, End
-    }
-
     public enum StepModes
     {
         Unknown, MStep, IStep, Go, BStep

@@ -14,6 +14,8 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.EditorsAdapter.Common.Commands
 {
+    using KrlEditor = BelneVel.Editors.Krl.KrlEditor;
+
     /// <summary>
     /// Command that adjusts external axes of the movement statements selected in a KRL editor, run
     /// as a job through the refactoring manager.

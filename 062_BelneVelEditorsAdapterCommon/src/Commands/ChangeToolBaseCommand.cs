@@ -16,6 +16,8 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.EditorsAdapter.Common.Commands
 {
+    using KrlEditor = BelneVel.Editors.Krl.KrlEditor;
+
     /// <summary>
     /// Command that changes tools and bases of the selected motion statements, using frame data
     /// from the module's configuration.

@@ -4,11 +4,9 @@ using System.Linq;
 using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.ObjectStore.ExtensionMethods;
 using BelneVel.Atoms;
 using BelneVel.Atoms.PhysicalObject;
 using BelneVel.AtomsServices.ExtensionMethods;
-using BelneVel.Controls.Contracts;
 using BelneVel.Editors;
 using BelneVel.Editors.Common;
 using BelneVel.Editors.Common.Contracts;
@@ -17,7 +15,6 @@ using BelneVel.Editors.Events;
 using BelneVel.Editors.Krl;
 using BelneVel.Editors.Krl.Commands;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.Scopes;
 using Syritia.UIFramework;
 
 namespace BelneVel.EditorsAdapter.Common.Commands

@@ -6,7 +6,6 @@ using BelneVel.Editors.Krl;
 using BelneVel.Editors.Krl.Commands;
 using BelneVel.Krl2;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.Instructions;
 using System.Linq;
 using System.Collections;
 using BelneVel.Krl2.Interfaces;
@@ -15,6 +14,8 @@ using Syritia.UIFramework;
 
 namespace BelneVel.EditorsAdapter.Common.Commands
 {
+    using KrlEditor = BelneVel.Editors.Krl.KrlEditor;
+
     /// <summary>
     /// Base class for commands that work on the statements of the KRL module open in the current
     /// editor.

@@ -15,6 +15,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using IMessageBox = Syritia.UIFramework.Dialogs.IMessageBox;
 
 namespace BelneVel.EditorsAdapter.Common.Commands
 {

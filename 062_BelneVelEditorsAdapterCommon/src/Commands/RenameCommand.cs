@@ -5,6 +5,8 @@ using Syritia.UIFramework;
 
 namespace BelneVel.EditorsAdapter.Common.Commands
 {
+    using KrlEditor = BelneVel.Editors.Krl.KrlEditor;
+
     public class RenameCommand : TextEditorCommand
     {
         public RenameCommand(IUIFramework2 uiFramework2) : base(uiFramework2)

@@ -4,11 +4,12 @@ using Syritia.UIFramework;
 
 using BelneVel.Editors.Common;
 using BelneVel.Editors.Common.Contracts;
-using BelneVel.Editors.Common.Text;
 using BelneVel.Editors.Krl;
 
 namespace BelneVel.EditorsAdapter.Common.Commands
 {
+  using KrlEditor = BelneVel.Editors.Krl.KrlEditor;
+
   /// <summary>
   /// Editor command that reverts motion paths in a KRL editor, delegating the text work to the
   /// shared RevertPath routine.

@@ -20,6 +20,8 @@ using Syritia.UIFramework;
 
 namespace BelneVel.EditorsAdapter.Common.Commands
 {
+    using KrlEditor = BelneVel.Editors.Krl.KrlEditor;
+
     /// <summary>
     /// Hosts a single program file outside a project: one editor window, one model built from that
     /// file alone, and options passed through to an optional outer provider.

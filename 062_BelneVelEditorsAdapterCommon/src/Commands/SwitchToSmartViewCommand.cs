@@ -6,6 +6,8 @@ using BelneVel.Krl2;
 
 namespace BelneVel.EditorsAdapter.Common.Commands
 {
+  using KrlEditor = BelneVel.Editors.Krl.KrlEditor;
+
   /// <summary>
   /// Switches a KRL editor to the simplified view of the program.
   /// </summary>

@@ -18,6 +18,8 @@ using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.EditorsAdapter.Common.Commands
 {
+  using KrlEditor = BelneVel.Editors.Krl.KrlEditor;
+
   /// <summary>
   /// Transforms the motion positions of the selected KRL movement statements, after checking that
   /// tool and base data agree.

@@ -6,7 +6,6 @@ using System.Windows.Threading;
 
 using ICSharpCode.AvalonEdit;
 
-using BelneVel.CoreUtil.Extensions;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.Debugging;
 using BelneVel.Editors.Krl;
@@ -15,6 +14,8 @@ using BelneVel.EditorsAdapter.Common.Properties;
 
 namespace BelneVel.EditorsAdapter.Common.Debugging
 {
+    using KrlEditor = BelneVel.Editors.Krl.KrlEditor;
+
     /// <summary>
     /// Keeps the registered KRL editors bound to the matching debugger and follows the controller's
     /// program position by scrolling, activating or opening editors.

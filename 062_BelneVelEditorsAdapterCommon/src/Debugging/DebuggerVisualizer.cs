@@ -11,7 +11,6 @@ namespace BelneVel.EditorsAdapter.Common.Debugging
     using CoreUtil.Windows;
     using BelneVel.Debugging;
     using BelneVel.OnlineServicesFacade;
-    using CommitHandling = Editors.Common.CommitHandling;
 
     /// <summary>
     /// Marks the run pointer, advance pointer and call stack of one debugger in one editor. While

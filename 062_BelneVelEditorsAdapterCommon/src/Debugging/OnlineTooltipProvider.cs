@@ -9,7 +9,6 @@ namespace BelneVel.EditorsAdapter.Common.Debugging
     using Krl2.Contracts;
     using BelneVel.OnlineServicesFacade;
     using System.Windows;
-    using CommitHandling = Editors.Common.CommitHandling;
 
     /// <summary>
     /// Supplies tooltips with live values from a variable watcher for identifiers in one file's

@@ -2,7 +2,6 @@ namespace BelneVel.EditorsAdapter.Common.Debugging
 {
     using System.ComponentModel;
     using System.Windows.Controls;
-    using CommitHandling = Editors.Common.CommitHandling;
     using Contracts.DataAccess;
     using Properties;
 

@@ -4,7 +4,6 @@ using BelneVel.AtomsServices.DocumentProviders;
 using BelneVel.EditorsAdapter.Common.Properties;
 using BelneVel.Editors.Common.Contracts;
 using BelneVel.Krl2.Interfaces;
-using BelneVel.Krl2.Interfaces.Parser.CodeDom;
 using Syritia.Documents;
 using System;
 using System.Globalization;

@@ -5,8 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using JetBrains.Annotations;
 using BelneVel.AFApplicationCore;
-using BelneVel.Controls.Procon;
-using BelneVel.Controls.Procon.Docking;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.Editors.Common;
 using BelneVel.Editors.Common.Contracts;

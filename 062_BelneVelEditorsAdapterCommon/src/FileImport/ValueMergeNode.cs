@@ -4,7 +4,6 @@ using System.Diagnostics;
 
 using JetBrains.Annotations;
 
-using BelneVel.CoreUtil.Extensions;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.EditorsAdapter.Common.Properties;
 using BelneVel.Krl2.Compare;

@@ -1,3 +1,5 @@
+using BelneVel.EditorsAdapter.Common.Documents;
+
 namespace BelneVel.EditorsAdapter.Common.KinematicTransformation
 {
 	/// <summary>

@@ -1,7 +1,6 @@
 namespace BelneVel.EditorsAdapter.Common.KrlModifications
 {
   using Preview;
-  using Preview.Margins;
   using Preview.Visual;
   using System;
   using System.Linq;

@@ -10,7 +10,6 @@ namespace BelneVel.EditorsAdapter.Common.KrlModifications
 	using JetBrains.Annotations;
 
 	using BelneVel.Controls.DialogBase;
-	using BelneVel.Controls.Localization;
 	using BelneVel.EditorsAdapter.Common.KrlModifications.Converters;
 
 	/// <summary>

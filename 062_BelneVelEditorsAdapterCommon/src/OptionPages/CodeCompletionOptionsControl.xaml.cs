@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using BelneVel.Editors.Common;
+using BelneVel.Debugging;
 
 
 namespace BelneVel.EditorsAdapter.Common.OptionPages

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using BelneVel.CoreUtil;
 using BelneVel.Editors;
 using BelneVel.Editors.Common;
+using BelneVel.Debugging;
 
 namespace BelneVel.EditorsAdapter.Common.OptionPages
 {

@@ -3,6 +3,7 @@ namespace BelneVel.EditorsAdapter.Common.OptionPages
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
+    using BelneVel.Debugging;
 
     /// <summary>
     /// Interaction logic for ColorOptionsControl.xaml

@@ -3,6 +3,7 @@ namespace BelneVel.EditorsAdapter.Common.OptionPages
     using System.Windows.Input;
     using BelneVel.CoreUtil.Windows.Input;
     using BelneVel.Editors.Properties;
+    using BelneVel.Debugging;
 
     /// <summary>
     /// The view model of the colors options page.

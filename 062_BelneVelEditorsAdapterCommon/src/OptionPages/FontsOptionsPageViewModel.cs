@@ -1,6 +1,7 @@
 namespace BelneVel.EditorsAdapter.Common.OptionPages
 {
     using BelneVel.Editors.Properties;
+    using BelneVel.Debugging;
 
     /// <summary>
     /// The view model of the font options page

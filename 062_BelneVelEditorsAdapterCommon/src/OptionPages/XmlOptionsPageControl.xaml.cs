@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using BelneVel.Debugging;
 
 namespace BelneVel.EditorsAdapter.Common.OptionPages
 {

@@ -1,3 +1,5 @@
+using BelneVel.Debugging;
+
 namespace BelneVel.EditorsAdapter.Common.OptionPages
 {
     /// <summary>

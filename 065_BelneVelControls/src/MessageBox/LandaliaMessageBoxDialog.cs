@@ -72,7 +72,7 @@ namespace BelneVel.Controls.MessageBox
             var button = new System.Windows.Controls.Button { Content = caption, MinWidth = 70, Margin = new Thickness(5, 0, 0, 0), IsCancel = result == MessageBoxResult.Cancel };
             button.Click += (sender, e) =>
             {
-                viewModel.Result = result;
+                viewModel.Result = (BelneVel.Editors.Common.Contracts.MessageResult)result;
                 this.DialogResult = result != MessageBoxResult.Cancel && result != MessageBoxResult.No;
             };
             this.buttons.Children.Add(button);

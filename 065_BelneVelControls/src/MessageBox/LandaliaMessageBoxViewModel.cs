@@ -1,4 +1,5 @@
 using System.Windows;
+using BelneVel.Editors.Common.Contracts;
 
 namespace BelneVel.Controls.MessageBox
 {
@@ -13,7 +14,7 @@ namespace BelneVel.Controls.MessageBox
             this.Caption = caption;
             this.Buttons = buttons;
             this.Image = image;
-            this.Result = buttons == MessageBoxButton.OK ? MessageBoxResult.OK : MessageBoxResult.Cancel;
+            this.Result = buttons == MessageBoxButton.OK ? MessageResult.OK : MessageResult.Cancel;
         }
 
         public string Message { get; }
@@ -25,8 +26,8 @@ namespace BelneVel.Controls.MessageBox
         public MessageBoxImage Image { get; }
 
         /// <summary>
-        /// Gets or sets the button the user chose; closing the dialog otherwise answers Cancel (OK for a box with only OK).
+        /// Gets or sets the button the user chose (the editors' <see cref="MessageResult"/>, whose values are the WPF ones); closing the dialog otherwise answers Cancel (OK for a box with only OK).
         /// </summary>
-        public MessageBoxResult Result { get; set; }
+        public MessageResult Result { get; set; }
     }
 }

@@ -7,6 +7,12 @@ namespace BelneVel.Editors.Common
     {
         OnDemand,
         Always,
-        Never
+        Never,
+
+        /// <summary>
+        /// The other version's name of <see cref="OnDemand"/> (its stored editor options default to it,
+        /// as <see cref="EditorOptions"/> default to OnDemand): the extensions take part when the user asks.
+        /// </summary>
+        Explicit = OnDemand
     }
 }

@@ -30,6 +30,8 @@ namespace Syritia.UIFramework.Implementation
 
         public IDocumentProvider2 Provider { get; }
 
+        IDocumentProvider IDocument.Provider => this.Provider as IDocumentProvider;
+
         /// <summary>
         /// Lets the editors put their current data into the document, then saves it through the provider.
         /// </summary>

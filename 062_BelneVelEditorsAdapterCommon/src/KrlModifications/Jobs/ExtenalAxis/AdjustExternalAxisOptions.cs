@@ -6,7 +6,6 @@ using BelneVel.CoreUtil.Misc;
 using BelneVel.Editors.Common.Common;
 using BelneVel.EditorsAdapter.Common.Properties;
 using BelneVel.Controls.CodeCompletion;
-using BelneVel.EditorsAdapter.Common.KrlModifications.Jobs.Macros;
 
 namespace BelneVel.EditorsAdapter.Common.KrlModifications.Jobs.ExtenalAxis
 {
