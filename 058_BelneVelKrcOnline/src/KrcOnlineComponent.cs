@@ -20,6 +20,7 @@ using BelneVel.AtomsServices.Interfaces.Activation;
 using BelneVel.AtomsServicesInterfaces;
 using BelneVel.CoreUtil;
 using BelneVel.CoreUtil.DependencyInjection;
+using BelneVel.CoreUtil.DependencyInjection.Logic;
 using BelneVel.CoreUtil.IO;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.KrcOnline.Codegeneration;
