@@ -650,6 +650,11 @@ namespace BelneVel.ProjectAnalysis
 
             // The same caller is passed in AsyncArgs because EndInvoke must be called on the
             // delegate that began the call.
+            lock (workersLock)
+            {
+                runningWorkers++;
+            }
+
             caller.BeginInvoke(analyzer, target, OnAnalyzerFinished<T>, new AsyncArgs<T>(caller, analyzer, target, stopwatch));
         }
 

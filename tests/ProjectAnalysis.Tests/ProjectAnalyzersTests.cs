@@ -8,9 +8,9 @@ using BelneVel.Atoms.Extensions;
 using BelneVel.AtomsServices.Commands;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.ProjectAnalysis;
-using BelneVel.ProjectAnalysis.Analyzers;
 using BelneVel.ProjectAnalysis.Contracts;
 using BelneVel.ProjectAnalysis.Ioc;
+using BelneVel.ProjectAnalysis.View;
 using Xunit;
 using Store = Syritia.Internal.ObjectStore.Model.ObjectStore;
 
@@ -31,7 +31,7 @@ namespace ProjectAnalysis.Tests
         }
 
         [Fact]
-        public void ConfiguredInvalidPathNameAnalyzerReportsTheFolderWithADotOnly()
+        public void ConfiguredInvalidPathNameAnalyzerRunByTheManagerReportsTheFolderWithADotOnly()
         {
             var store = new Store();
             store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
@@ -54,8 +54,13 @@ namespace ProjectAnalysis.Tests
             var loaded = new List<IProjectAnalyzer>();
             new AnalyzerLoader(container, null, AnalyzerLogger.GetInstance()).LoadAnalyzers(configuration, loaded.Add);
 
-            var analyzer = Assert.IsAssignableFrom<AnalyzerBase<IDeviceController>>(Assert.Single(loaded));
-            var result = Assert.Single(analyzer.Analyze(controller));
+            // Registered with the analyzer manager, which runs it over the cell and hands its results to the analysis view.
+            var notifications = new AnalyzerViewModel(null);
+            var manager = new AnalyzerManager(AnalyzerLogger.GetInstance(), notifications, null);
+            manager.AddAnalyzer(Assert.Single(loaded));
+            manager.RunAnalyzers(cell, manager.Analyzers);
+
+            var result = Assert.Single(notifications.Notifications);
             Assert.Contains("Pro.gram", result.Message);
         }
     }
