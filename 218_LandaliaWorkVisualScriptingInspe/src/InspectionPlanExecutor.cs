@@ -40,12 +40,15 @@ using BelneVel.InspectionCore.VersionMapping.Contracts;
 using BelneVel.InspectionFunctionApi.Contracts.ReadOnlySyritiaComponents;
 using BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponents;
 using BelneVel.CoreUtil.DependencyInjection;
+using BelneVel.CoreUtil.DependencyInjection.Logic;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.IO;
 using BelneVel.CoreUtil.IO.FileSystemAccessFeatures;
 using BelneVel.CoreUtil.MultiThreading;
 using Syritia.Components;
 using Syritia.ObjectStore;
+using IResourceManagerWrapper = BelneVel.InspectionCore.VersionIndependent.Contracts.Operation.IResourceManagerWrapper;
+using ResourceManagerWrapper = BelneVel.InspectionCore.VersionIndependent.Logic.ResourceManagerWrapper;
 
 namespace Landalia.WorkVisual.Scripting.InspectionPlan
 {

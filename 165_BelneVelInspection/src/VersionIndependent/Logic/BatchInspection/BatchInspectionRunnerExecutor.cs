@@ -57,7 +57,22 @@ namespace BelneVel.Inspection.VersionIndependent.Logic.BatchInspection
       await Task.Run(() => this.RunAsync(runnerParameters, batchExecutionRunViewModel, batchExecutorProgressReporter)).ConfigureAwait(false);
     }
 
-    private void RunAsync(RunnerParameters runnerParameters, IBatchExecutionRunViewModel batchExecutionRunViewModel, IBatchExecutorProgressReporter batchExecutorProgressReporter)
+    public Task<BatchRunResult> RunCoreAsync(RunnerParameters runnerParameters, IBatchExecutorProgressReporter batchExecutorProgressReporter)
+    {
+      if (runnerParameters == null)
+      {
+        throw new ArgumentNullException(nameof(runnerParameters));
+      }
+
+      if (batchExecutorProgressReporter == null)
+      {
+        throw new ArgumentNullException(nameof(batchExecutorProgressReporter));
+      }
+
+      return Task.Run(() => this.RunAsync(runnerParameters, null, batchExecutorProgressReporter));
+    }
+
+    private BatchRunResult RunAsync(RunnerParameters runnerParameters, IBatchExecutionRunViewModel batchExecutionRunViewModel, IBatchExecutorProgressReporter batchExecutorProgressReporter)
     {
       // This is only a placeholder; every path below replaces it before finalizing.
       var batchRunResult = BatchRunResult.Running;
@@ -96,8 +111,18 @@ namespace BelneVel.Inspection.VersionIndependent.Logic.BatchInspection
       {
         // Runs on success, failure and exception alike, so the progress reporter is always ended
         // and the view model always reset.
-        this.batchInspectionRunnerExecutorFinalizer.FinalizeRun(batchExecutionRunViewModel, batchExecutorProgressReporter, inspectionResultFilePath, batchRunResult);
+        // Without a view model (scripting run) only the reporter is ended.
+        if (batchExecutionRunViewModel != null)
+        {
+          this.batchInspectionRunnerExecutorFinalizer.FinalizeRun(batchExecutionRunViewModel, batchExecutorProgressReporter, inspectionResultFilePath, batchRunResult);
+        }
+        else
+        {
+          batchExecutorProgressReporter.End();
+        }
       }
+
+      return batchRunResult;
     }
 
     private void LogBatchRunResult(BatchRunResult batchRunResult)
