@@ -24,15 +24,19 @@ namespace Dtms.Tests
         public void ATciCallCreatesItsProjectWhichTheNextCallFinds()
         {
             // The connector registers the program it runs in as the TCI tool, so the call runs inside a program:
-            // this assembly's Main in a domain of its own, as a program started in the test folder.
-            AppDomain program = AppDomain.CreateDomain("TciProgram", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
-            try
+            // this assembly's Main, started in the test folder as a process of its own.
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetFileName(typeof(TciConnectorTests).Assembly.Location));
+            var start = new System.Diagnostics.ProcessStartInfo("mono", "\"" + exe + "\" TciCall")
             {
-                Assert.Equal(0, program.ExecuteAssembly(typeof(TciConnectorTests).Assembly.Location, new[] { "TciCall" }));
-            }
-            finally
+                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+                UseShellExecute = false,
+                RedirectStandardError = true,
+            };
+            using (var program = System.Diagnostics.Process.Start(start))
             {
-                AppDomain.Unload(program);
+                string errors = program.StandardError.ReadToEnd();
+                program.WaitForExit();
+                Assert.True(program.ExitCode == 0, errors);
             }
         }
 
@@ -47,7 +51,7 @@ namespace Dtms.Tests
             }
             catch (Exception failure)
             {
-                // The checks' exceptions cannot cross the domain; their text does.
+                // The checks' exceptions end the program; their text goes to its error output.
                 throw new InvalidOperationException(failure.ToString());
             }
 
