@@ -31,13 +31,7 @@ internal static unsafe partial class Module1
         }
     }
 
-    public static void MarshalByManagedPointer(void* p)
-    {
-        if (p != null)
-        {
-            Marshal.FreeHGlobal(new IntPtr(p));
-        }
-    }
+    public static void MarshalByManagedPointer(void* p) => delete(p, 0);
 
     [DllImport(LibraryName, EntryPoint = "cdObjectConstruct")]
     public static extern CdObject* Create(CdObject* storage);

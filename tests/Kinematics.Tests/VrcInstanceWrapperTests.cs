@@ -21,9 +21,7 @@ namespace Kinematics.Tests
                 }
             });
 
-            Assert.Contains(Module1Name, error.Message);
+            Assert.Contains("TelveVo.Rrs2.Vrc", error.Message);
         }
-
-        private const string Module1Name = "TelveVo.Rrs2.Vrc";
     }
 }

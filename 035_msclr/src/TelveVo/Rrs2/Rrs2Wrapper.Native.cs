@@ -66,13 +66,7 @@ namespace TelveVo.Rrs2
             get
             {
                 var manager = this.VrcManagerPtr;
-                var versions = new List<string>();
-                for (int i = 0; i < Module1.SoftwareVersionCount(manager); i++)
-                {
-                    versions.Add(Marshal.PtrToStringUni(new IntPtr(Module1.SoftwareVersion(manager, i))));
-                }
-
-                return versions.AsReadOnly();
+                return ReadNames(Module1.SoftwareVersionCount(manager), i => new IntPtr(Module1.SoftwareVersion(manager, i)));
             }
         }
 
@@ -84,14 +78,20 @@ namespace TelveVo.Rrs2
             get
             {
                 var manager = this.VrcManagerPtr;
-                var names = new List<string>();
-                for (int i = 0; i < Module1.InstanceCount(manager); i++)
-                {
-                    names.Add(Marshal.PtrToStringUni(new IntPtr(Module1.InstanceName(manager, i))));
-                }
-
-                return names.AsReadOnly();
+                return ReadNames(Module1.InstanceCount(manager), i => new IntPtr(Module1.InstanceName(manager, i)));
             }
+        }
+
+        private ReadOnlyCollection<string> ReadNames(int count, Func<int, IntPtr> name)
+        {
+            var names = new List<string>(count);
+            for (int i = 0; i < count; i++)
+            {
+                names.Add(Marshal.PtrToStringUni(name(i)));
+            }
+
+            GC.KeepAlive(this);
+            return names.AsReadOnly();
         }
 
         public unsafe VrcInstanceWrapper CreateInstance(string softwareVersion, string hostName)
