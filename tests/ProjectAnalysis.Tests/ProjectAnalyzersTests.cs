@@ -55,7 +55,8 @@ namespace ProjectAnalysis.Tests
             new AnalyzerLoader(container, null, AnalyzerLogger.GetInstance()).LoadAnalyzers(configuration, loaded.Add);
 
             // Registered with the analyzer manager, which runs it over the cell and hands its results to the analysis view.
-            var notifications = new AnalyzerViewModel(null);
+            // Made off the test thread, so it holds no xunit context to post results to later (the shell makes it on the UI thread).
+            var notifications = System.Threading.Tasks.Task.Run(() => new AnalyzerViewModel(null)).Result;
             var manager = new AnalyzerManager(AnalyzerLogger.GetInstance(), notifications, null);
             manager.AddAnalyzer(Assert.Single(loaded));
             manager.RunAnalyzers(cell, manager.Analyzers);
