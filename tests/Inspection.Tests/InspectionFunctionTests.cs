@@ -1,14 +1,19 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.Extensions;
 using BelneVel.AtomsServices.Commands;
 using BelneVel.CoreUtil.DependencyInjection;
+using BelneVel.InspectionCore.VersionIndependent.Logic;
+using BelneVel.InspectionCore.VersionMapping;
+using BelneVel.InspectionCoreFunctions.VersionDependent.ApiV1_0_0;
 using BelneVel.InspectionCoreFunctions.VersionDependent.ApiV1_1_0;
 using BelneVel.InspectionFunctionApi.Contracts.ReadOnlySyritiaComponents;
 using BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponents;
+using Syritia.Components;
 using Xunit;
 using Store = Syritia.Internal.ObjectStore.Model.ObjectStore;
 
@@ -54,6 +59,29 @@ namespace Inspection.Tests
 
             Assert.Equal(found, result.Succeeded);
             Assert.Equal(found, result.Messages.Contains("KRC:/R1/Program/Main.src"));
+        }
+
+        [Fact]
+        public void FunctionsOfEveryApiVersionAreFoundThroughTheComponentsThePlanRunnerConfigures()
+        {
+            // The runner's shipped component list, without AtomsServices and the runner itself (they reach the WPF host).
+            var components = XDocument.Load(Path.Combine(InspectionPlanRunnerProgramTests.Bin, "BelneVel.InspectionPlanRunner.exe.config"))
+                .Descendants("Component").Where(c => (string)c.Attribute("Name") != "AtomsServices" && (string)c.Attribute("Name") != "BelneVel.InspectionPlanRunner.InspectionPlanRunnerComponent");
+            var config = Path.Combine(this.folder, "Runner.exe.config");
+            new XDocument(new XElement("configuration",
+                new XElement("configSections", new XElement("section", new XAttribute("name", "Syritia.SyritiaComponentFramework.Components"), new XAttribute("type", "Syritia.Internal.ConfigurationSectionHandler, Syritia.Components"))),
+                new XElement("Syritia.SyritiaComponentFramework.Components", new XAttribute("type", "Syritia.Components.ComponentReferenceConfiguration, Syritia.Components"), components))).Save(config);
+            var framework = new SyritiaComponentFramework(config, null);
+            framework.Init();
+            var folders = new FolderResolver();
+            folders.RegisterInspectionFunctionsRootPath(this.folder);
+
+            var result = new InspectionFunctionProvider(framework, folders, new InspectionLogger()).GetAllInspectionFunctions();
+
+            Assert.Equal(7, components.Count());
+            Assert.Empty(result.Messages);
+            Assert.Contains(result.InspectionFunctions, f => f.Name == new IsSpecifiedOptionInstalledInspectionFunction().Name);
+            Assert.Contains(result.InspectionFunctions, f => f.Name == new InspectProjectFilesFunction().Name);
         }
     }
 }

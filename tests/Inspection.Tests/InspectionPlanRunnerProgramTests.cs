@@ -22,7 +22,7 @@ namespace Inspection.Tests
     /// </summary>
     public class InspectionPlanRunnerProgramTests : IDisposable
     {
-        private static readonly string Bin = FindBin();
+        internal static readonly string Bin = FindBin();
 
         private readonly string folder = Path.Combine(Path.GetTempPath(), "InspectionPlanRunnerTests" + Guid.NewGuid().ToString("N"));
 
