@@ -24,6 +24,39 @@ namespace Microsoft.Research.DynamicDataDisplay
             this.layout.Children.Add(this.area);
             this.Content = this.layout;
             this.Children.CollectionChanged += this.OnChildrenChanged;
+            this.ContextMenu = new ContextMenu();
+            this.ContextMenu.Items.Add(new MenuItem { Header = "Fit to view" });
+        }
+
+        /// <summary>The visible area in data coordinates.</summary>
+        public Rect Visible { get; set; } = new Rect(0, 0, 1, 1);
+
+        public Viewport2D Viewport { get; } = new Viewport2D();
+
+        /// <summary>Sets the visible area to the bounds of the points of all line graphs.</summary>
+        public void FitToView()
+        {
+            var points = System.Linq.Enumerable.ToList(System.Linq.Enumerable.SelectMany(
+                System.Linq.Enumerable.Where(System.Linq.Enumerable.OfType<LineGraph>(this.Children), line => line.DataSource != null),
+                line => line.DataSource.GetPoints()));
+            if (points.Count == 0) return;
+            var bounds = new Rect(points[0], points[0]);
+            foreach (var point in points)
+            {
+                bounds.Union(point);
+            }
+
+            this.Visible = bounds;
+        }
+
+        /// <summary>Adds a line through the points of the data source and a graph of its markers; answers both.</summary>
+        public LineAndMarker<ElementMarkerPointsGraph> AddLineGraph(IPointDataSource pointSource, Pen linePen, ShapeElementPointMarker marker, Description description)
+        {
+            var line = new LineGraph(pointSource) { LinePen = linePen, Description = description };
+            var markers = new ElementMarkerPointsGraph { DataSource = pointSource, Marker = marker };
+            this.Children.Add(line);
+            this.Children.Add(markers);
+            return new LineAndMarker<ElementMarkerPointsGraph> { LineGraph = line, MarkerGraph = markers };
         }
 
         public ChildrenCollection Children { get; } = new ChildrenCollection();

@@ -42,6 +42,12 @@ namespace Microsoft.Research.DynamicDataDisplay
 
         public Description Description { get; set; }
 
+        /// <summary>Filters applied to the screen points before drawing, when <see cref="FilteringEnabled"/>.</summary>
+        public System.Collections.ObjectModel.Collection<Microsoft.Research.DynamicDataDisplay.Filters.PointsFilterBase> Filters { get; } =
+            new System.Collections.ObjectModel.Collection<Microsoft.Research.DynamicDataDisplay.Filters.PointsFilterBase>();
+
+        public bool FilteringEnabled { get; set; } = true;
+
         public void OnPlotterAttached(ChartPlotter plotter) => this.InvalidateVisual();
 
         public void OnPlotterDetaching(ChartPlotter plotter)
@@ -57,6 +63,13 @@ namespace Microsoft.Research.DynamicDataDisplay
             double minY = points.Min(p => p.Y), maxY = points.Max(p => p.Y);
             double width = Math.Max(maxX - minX, double.Epsilon), height = Math.Max(maxY - minY, double.Epsilon);
             var screen = points.Select(p => new Point((p.X - minX) / width * this.ActualWidth, this.ActualHeight - (p.Y - minY) / height * this.ActualHeight)).ToList();
+            if (this.FilteringEnabled)
+            {
+                foreach (var filter in this.Filters)
+                {
+                    screen = filter.Filter(screen);
+                }
+            }
 
             for (int i = 1; i < screen.Count; i++)
             {

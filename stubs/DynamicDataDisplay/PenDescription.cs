@@ -4,6 +4,11 @@ namespace Microsoft.Research.DynamicDataDisplay
     /// <summary>The legend text of a line.</summary>
     public class PenDescription : Description
     {
+        public PenDescription()
+            : base(string.Empty)
+        {
+        }
+
         public PenDescription(string description)
             : base(description)
         {

@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.WorkVisual.Trace.Analysis.util;
+using ChannelHeader = Landalia.Trace.Core.FileReader.ChannelHeader;
+using GlobalHeader = Landalia.Trace.Core.FileReader.GlobalHeader;
 
 namespace BelneVel.WorkVisual.Trace.Analysis.TraceFileImporter
 {
@@ -293,6 +295,110 @@ namespace BelneVel.WorkVisual.Trace.Analysis.TraceFileImporter
             }
         }
 
+
+        /// <summary>
+        /// reads the result file (*_PROG.TXT) of a trace: the recording's data and the motion
+        /// infos of the program run while it was recorded.
+        /// The file holds "KEY: value" lines (keys in any case): first TRACENAME, TRIGGERID,
+        /// TRACEHELPER, ROBOTTYPE and BEGIN ("dd.MM.yyyy HH:mm:ss"), then one block per motion,
+        /// each starting with a line "#MOTION": TIME and ENDTIME (ms from the start of the
+        /// recording), POINT, MODULE, LINE, TYPE, FUNCTION, SIGNAL, IPOMODE, BLENDING,
+        /// BLENDINGPARAMETER, POS, BASE, TOOL, LOAD, VEL and ACC (in the robot language's
+        /// aggregate syntax). Numbers use '.' as decimal separator; unknown keys are skipped.
+        /// </summary>
+        /// <param name="resultFile">result file path</param>
+        /// <returns>the trace info, or null when the file does not exist or cannot be read</returns>
+        public TraceInfo readTraceInfo(String resultFile)
+        {
+            if (!File.Exists(resultFile))
+            {
+                log("Trace result file not found: " + resultFile);
+                return null;
+            }
+
+            NumberFormatInfo ni = TraceNumberFormatInfo.Instance;
+            FileInfo fi = new FileInfo(resultFile);
+            TraceInfo info = new TraceInfo();
+            info.MotionInfo = new List<TraceMotionInfo>();
+            info.TraceDirectory = fi.DirectoryName + Path.DirectorySeparatorChar;
+            info.TraceName = fi.Name.EndsWith(Constants.TraceResultEnding, StringComparison.OrdinalIgnoreCase)
+                ? fi.Name.Substring(0, fi.Name.Length - Constants.TraceResultEnding.Length)
+                : Path.GetFileNameWithoutExtension(fi.Name);
+
+            TraceMotionInfo motion = null;
+            StringBuilder raw = null;
+            try
+            {
+                foreach (String line in File.ReadAllLines(resultFile, Encoding.GetEncoding(Constants.DatFileEncoding)))
+                {
+                    String text = line.Trim();
+                    if (text.Length == 0) continue;
+
+                    if (text.Equals("#MOTION", StringComparison.OrdinalIgnoreCase))
+                    {
+                        if (motion != null) motion.RawData = raw.ToString();
+                        motion = new TraceMotionInfo();
+                        raw = new StringBuilder();
+                        info.MotionInfo.Add(motion);
+                        continue;
+                    }
+
+                    int colon = text.IndexOf(':');
+                    if (colon < 0) continue;
+                    String key = text.Substring(0, colon).Trim().ToUpperInvariant();
+                    String value = text.Substring(colon + 1).Trim();
+
+                    if (motion == null)
+                    {
+                        switch (key)
+                        {
+                            case "TRACENAME": info.TraceName = value; break;
+                            case "TRIGGERID": info.TriggerID = int.Parse(value, ni); break;
+                            case "TRACEHELPER": info.TraceHelperName = value; break;
+                            case "ROBOTTYPE": info.RobotType = value; break;
+                            case "BEGIN":
+                                info.Begin = DateTime.ParseExact(value, "dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+                                break;
+                        }
+
+                        continue;
+                    }
+
+                    raw.AppendLine(text);
+                    switch (key)
+                    {
+                        case "TIME": motion.Time = double.Parse(value, ni); break;
+                        case "ENDTIME":
+                            motion.EndTime = double.Parse(value, ni);
+                            motion.HasEndTime = true;
+                            break;
+                        case "POINT": motion.PointName = value; break;
+                        case "MODULE": motion.Module = value; break;
+                        case "LINE": motion.Line = int.Parse(value, ni); break;
+                        case "TYPE": motion.Type = value; break;
+                        case "FUNCTION": motion.Function = value; break;
+                        case "SIGNAL": motion.Signal = value; break;
+                        case "IPOMODE": motion.IpoMode = value; break;
+                        case "BLENDING": motion.Blending = value; break;
+                        case "BLENDINGPARAMETER": motion.BlendingParameter = value; break;
+                        case "POS": motion.PointCoordinates = PointExt.Parse(value, ni); break;
+                        case "BASE": motion.Base = Point.Parse(value, ni); break;
+                        case "TOOL": motion.Tool = Point.Parse(value, ni); break;
+                        case "LOAD": motion.Load = Load.Parse(value, ni); break;
+                        case "VEL": motion.Velocities = Axis.Parse(value, ni); break;
+                        case "ACC": motion.Accelerations = Axis.Parse(value, ni); break;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                log("Error reading trace result " + resultFile + ": " + e.GetType().Name);
+                return null;
+            }
+
+            if (motion != null) motion.RawData = raw.ToString();
+            return info;
+        }
 
         /// <summary>
         /// Without subscribers the message is dropped.

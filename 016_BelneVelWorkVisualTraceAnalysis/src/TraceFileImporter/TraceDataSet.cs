@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Landalia.Trace.Core.FileReader;
 
 namespace BelneVel.WorkVisual.Trace.Analysis.TraceFileImporter
 {

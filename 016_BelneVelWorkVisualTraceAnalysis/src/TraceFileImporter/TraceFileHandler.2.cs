@@ -5,6 +5,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.TraceFileImporter
 	using System.Diagnostics.CodeAnalysis;
 
 	using BelneVel.CoreUtil.Logging;
+	using Landalia.Trace.Core.FileReader;
 
 
 	/// <summary>

@@ -10,7 +10,6 @@ using BelneVel.WorkVisual.Trace.Analysis.util;
 using BelneVel.WorkVisual.Trace.Analysis.View.Controls;
 using Microsoft.Research.DynamicDataDisplay;
 using System.Windows.Media;
-using Microsoft.Research.DynamicDataDisplay.Charts.Filters;
 using Microsoft.Research.DynamicDataDisplay.Charts.Navigation;
 using BelneVel.WorkVisual.Trace.Analysis.util.DataSets;
 using BelneVel.WorkVisual.Trace.Analysis.ViewModel;

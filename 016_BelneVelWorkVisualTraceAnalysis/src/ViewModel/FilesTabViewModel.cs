@@ -22,6 +22,7 @@ using BelneVel.WorkVisual.Trace.Analysis.util.DataSets;
 using BelneVel.WorkVisual.Trace.Analysis.ViewModel.Commands;
 using BelneVel.WorkVisual.Trace.Analysis.ViewModel.Contracts;
 using BelneVel.WorkVisual.Trace.Analysis.WcfClient;
+using Constants = BelneVel.WorkVisual.Trace.Analysis.util.Constants;
 
 namespace BelneVel.WorkVisual.Trace.Analysis.ViewModel
 {

@@ -4,7 +4,6 @@ using Microsoft.Win32;
 
 using BelneVel.Common.ApplicationServices.Dialogs;
 using BelneVel.Common.ResourceAccess;
-using BelneVel.WorkVisual.Common.UI;
 
 using MessageBoxButton = System.Windows.MessageBoxButton;
 using MessageBoxImage = System.Windows.MessageBoxImage;

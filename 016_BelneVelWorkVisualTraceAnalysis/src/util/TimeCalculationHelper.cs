@@ -6,6 +6,8 @@ using System.Linq;
 namespace BelneVel.WorkVisual.Trace.Analysis.util
 {
     using BelneVel.WorkVisual.Trace.Analysis.TraceFileImporter;
+    using ChannelHeader = Landalia.Trace.Core.FileReader.ChannelHeader;
+    using GlobalHeader = Landalia.Trace.Core.FileReader.GlobalHeader;
 
     /// <summary>
     /// This class helps by calculation time like zero time

@@ -19,6 +19,9 @@ namespace BelneVel.Contracts.Trace
         // Names of the trace configuration (124): configurations and results on the controller.
         AppData = TraceConfig,
 
-        Results = TraceResult
+        Results = TraceResult,
+
+        // Name of the trace analysis (016): the recorded trace results.
+        FILE_TYPE_ANALYSIS_RESULT = TraceResult
     }
 }

@@ -18,5 +18,7 @@ namespace BelneVel.Common.ApplicationServices.Dialogs {
     OKCancel = Ok | Cancel,
     YesNo = Yes | No,
     YesNoCancel = Yes | No | Cancel,
+    // Name used by the trace analysis (016).
+    OkCancel = OKCancel,
   }
 }

@@ -15,6 +15,10 @@ namespace BelneVel.Common.ApplicationServices.Dialogs {
     Warning = 3,
     Error = 4,
     Application = 5,
-    Busy = 6
+    Busy = 6,
+    // Symbols of the trace analysis (016): stop and critical are values of their own, Info is Information.
+    Stop = 7,
+    Critical = 8,
+    Info = Information
   }
 }

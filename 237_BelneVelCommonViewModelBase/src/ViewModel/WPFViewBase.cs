@@ -9,7 +9,7 @@ namespace BelneVel.Common.ViewModel
     /// Base of the WPF views: connected to its view model by the view manager (the view model becomes
     /// the DataContext), it attaches the <see cref="IRegisteredViewElement"/>s it contains.
     /// </summary>
-    public class WPFViewBase : UserControl, IView
+    public class WPFViewBase : UserControl, IView, IDisposable
     {
         private readonly List<IRegisteredViewElement> registeredViewElements = new List<IRegisteredViewElement>();
 
@@ -90,6 +90,18 @@ namespace BelneVel.Common.ViewModel
         }
 
         protected virtual void OnDisconnecting()
+        {
+        }
+
+        /// <summary>Releases what the view holds (e.g. its subscriptions to the view model).</summary>
+        public void Dispose()
+        {
+            this.OnDisposing(true);
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>Called once by <see cref="Dispose"/>; derived views drop their subscriptions here.</summary>
+        protected virtual void OnDisposing(bool disposing)
         {
         }
 

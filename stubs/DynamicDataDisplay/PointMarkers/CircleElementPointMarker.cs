@@ -5,7 +5,7 @@ namespace Microsoft.Research.DynamicDataDisplay.PointMarkers
     using System.Windows.Media;
 
     /// <summary>A circle around each point.</summary>
-    public class CircleElementPointMarker : PointMarker
+    public class CircleElementPointMarker : ShapeElementPointMarker
     {
         public double Size { get; set; } = 5;
 

@@ -2,7 +2,6 @@ using System.Windows;
 using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.Charts;
 using Microsoft.Research.DynamicDataDisplay.Common;
-using Microsoft.Research.DynamicDataDisplay.Navigation;
 
 namespace BelneVel.WorkVisual.Trace.Analysis.View.Controls
 {

@@ -9,6 +9,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.ViewModel.Commands
     using BelneVel.WorkVisual.Trace.Analysis.util.Contracts;
     using BelneVel.WorkVisual.Trace.Analysis.util.DataSets;
     using BelneVel.WorkVisual.Trace.Analysis.ViewModel.Contracts;
+    using ChannelHeader = Landalia.Trace.Core.FileReader.ChannelHeader;
 
     public class RemoveTraceChannelCommand : TypedCommandBase<TraceChannelRemoveContext>
     {

@@ -95,6 +95,9 @@ namespace BelneVel.Interfaces.ImportExportWizard
 
         InstalledAdagc,
 
+        // The trace analysis (016): import and export without a project; the wizard leaves it to the filter.
+        Offline,
+
         // Names used by the import/export wizard (BelneVel.ImportExportWizard).
 
         ActiveDeviceControllerSet = DeviceControllerSetActive,
