@@ -27,6 +27,10 @@ namespace BelneVel.KrcFileLib
 	public enum ItemListFlags : int
 	{
 		None			= 0,
+		/// <summary>
+		/// The items of the folder itself: the same as <see cref="None"/>.
+		/// </summary>
+		Default			= None,
 		Recursive		= 1,
 		Expand			= 2,
 		LongFormat		= 4,

@@ -10,6 +10,10 @@ namespace BelneVel.KrcFileLib
     public enum CopyFlags
     {
         None = 0x00000000,
+        /// <summary>
+        /// Copy a file: no further option (the same as <see cref="None"/>).
+        /// </summary>
+        File = None,
         Archive = 0x00000001,
         Modify = 0x00000003,
         Continue = 0x00000004,
@@ -17,6 +21,10 @@ namespace BelneVel.KrcFileLib
         Refresh = 0x00000010,
         Update = 0x00000030,
         OverwriteExist = 0x00000040,
+        /// <summary>
+        /// Overwrite an existing target: the same as <see cref="OverwriteExist"/>.
+        /// </summary>
+        Overwrite = OverwriteExist,
         NoDirEntries = 0x00000080,
         JunkDir = 0x00000100,
         ForceBinary = 0x00000200,
@@ -30,6 +38,14 @@ namespace BelneVel.KrcFileLib
     public enum DeleteFlags
     {
         None = 0x00000000,
+        /// <summary>
+        /// Delete only when allowed: the same as <see cref="None"/>.
+        /// </summary>
+        DeleteNone = None,
+        /// <summary>
+        /// Delete a file: no further option (the same as <see cref="None"/>).
+        /// </summary>
+        File = None,
         DeleteAlways = 0x00000001,
         /// <summary>
         /// Same bit as CopyFlags.NoKrlAnalysis.

@@ -71,6 +71,14 @@ namespace BelneVel.KRCModel.CrossKrc
 		}
 
 		/// <summary>
+		/// True once the controller has answered.
+		/// </summary>
+		protected bool IsCompleted
+		{
+			get { return this.isCompleted; }
+		}
+
+		/// <summary>
 		/// Throws an exception if an error is occured.
 		/// </summary>
 		public void ThrowOnError()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using BelneVel.Common.ApplicationServices.Popups;
 
 namespace BelneVel.KRCModel.HmiPopus
 {

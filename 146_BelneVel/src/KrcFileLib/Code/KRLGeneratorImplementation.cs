@@ -1,7 +1,6 @@
 using System;
 
 using BelneVel.KrcFileLib;
-using BelneVel.KrcFileLib.Utilities;
 using BelneVel.KrcFileLib.Code.KRLDOM;
 using System.CodeDom.Compiler;
 

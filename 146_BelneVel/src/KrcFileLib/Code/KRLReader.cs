@@ -2,7 +2,6 @@ using System.Xml;
 using System.IO;
 using BelneVel.KrcFileLib;
 using BelneVel.KrcFileLib.Code.KRLDOM;
-using BelneVel.KrcFileLib.Utilities;
 
 
 namespace BelneVel.KrcFileLib.Code

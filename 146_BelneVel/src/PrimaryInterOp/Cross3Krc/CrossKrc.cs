@@ -20,6 +20,18 @@ namespace PrimaryInterOp.Cross3Krc
 
         [MethodImpl(MethodImplOptions.InternalCall)]
         void Unadvise();
+
+        /// <summary>
+        /// Answers the dialog with the given handle; slots after Unadvise.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        void Answer([In, MarshalAs(UnmanagedType.Interface)] ICKConsumeMessage pConsumer, [In] int nID, [In] int nDialogHandle, [In] short nAnswer);
+
+        /// <summary>
+        /// Confirms the message with the given handle; a handle of 0 confirms all that can be confirmed.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        void Confirm([In, MarshalAs(UnmanagedType.Interface)] ICKConsumeMessage pConsumer, [In] int nID, [In] int nMessageHandle);
     }
 
     /// <summary>

@@ -65,6 +65,10 @@ namespace BelneVel.KRCModel.Robot.Kcp
     public enum KcpStartKey
     {
         Unknown = 0,
+        /// <summary>
+        /// No start key: the same as <see cref="Unknown"/>.
+        /// </summary>
+        None = Unknown,
         StartPlus = 1,
         StartMinus = 2,
     }
@@ -75,6 +79,10 @@ namespace BelneVel.KRCModel.Robot.Kcp
     internal enum LogDBEntries
     {
         LogStartPlus = 1,
+        /// <summary>
+        /// The start (plus) key: the same entry as <see cref="LogStartPlus"/>.
+        /// </summary>
+        LogStart = LogStartPlus,
         LogStartMinus = 2,
         LogStop = 3,
     }

@@ -11,6 +11,10 @@ namespace BelneVel.KRCModel.Robot.Movement
         Active = 1,
         Cancelled = 2,
         Reached = 3,
+        /// <summary>
+        /// The motion has ended at its target: the same as <see cref="Reached"/>.
+        /// </summary>
+        Finished = Reached,
     }
 
     /// <summary>

@@ -622,7 +622,7 @@ namespace BelneVel.KRCModel.Robot.Interpreter.Implementation
             // A default VarStates value is taken to mean the controller does not know the
             // variable. Returning null here makes CallerStack, ProIP and ProIPChanged degrade
             // quietly instead of reading a missing variable.
-            if (krlVars.GetVarState(varName) == default(VarStates))
+            if (krlVars.GetVarState(varName) == default(VarState))
             {
                 // Var doesn't exists
                 return null;

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using JetBrains.Annotations;
-using BelneVel.KRCModel.Robot.Arm;
 using BelneVel.KRCModel.Robot.Variables;
 using KRCServices = PrimaryInterOp.Cross3Krc;
 
