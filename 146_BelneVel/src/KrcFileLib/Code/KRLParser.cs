@@ -18,11 +18,10 @@ namespace BelneVel.KrcFileLib.Code
         /// Parses the input KRL source file.
         /// </summary>
         /// <param name="codeStream">The input source.</param>
-        /// <returns>Always <c>null</c>.</returns>
+        /// <returns>The module: its header, a method for each DEF/DEFFCT and the data list members of its DEFDAT.</returns>
         public KRLModule Parse(TextReader codeStream)
         {
-            // Nothing is parsed and the reader is not read.
-            return null;
+            return new KRLSourceParser(codeStream).ParseModule();
         }
     }
 }
