@@ -8,7 +8,6 @@ using System.Collections.Specialized;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using BRAVIDOR.KRC.VW.Utility;
 
 namespace BRAVIDOR.KRC.VW.Design
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using BRAVIDOR.KRC.VW.Common;
 
 namespace BRAVIDOR.KRC.VW.Design
 {

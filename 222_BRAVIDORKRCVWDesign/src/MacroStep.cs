@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Specialized;
-using BRAVIDOR.KRC.VW.Common;
 
 namespace BRAVIDOR.KRC.VW.Design
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Specialized;
-using BRAVIDOR.KRC.VW.Common;
 
 namespace BRAVIDOR.KRC.VW.Design
 {

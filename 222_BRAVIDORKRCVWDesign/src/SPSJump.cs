@@ -1,5 +1,4 @@
 using System.Collections;
-using BRAVIDOR.KRC.VW.Common;
 
 namespace BRAVIDOR.KRC.VW.Design
 {

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Collections;
 using System.Collections.Specialized;
-using BRAVIDOR.KRC.VW.Common;
 
 namespace BRAVIDOR.KRC.VW.Design
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Specialized;
 using System.Globalization;
-using BRAVIDOR.KRC.VW.Common;
 
 namespace BRAVIDOR.KRC.VW.Design
 {

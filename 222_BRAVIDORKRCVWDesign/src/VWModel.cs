@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Specialized;
 
-using BRAVIDOR.KRC.VW.Schmitti;
 
 namespace BRAVIDOR.KRC.VW.Design
 {		
