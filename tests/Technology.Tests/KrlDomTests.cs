@@ -79,6 +79,38 @@ namespace Technology.Tests
         }
 
         [Fact]
+        public void GeneratorWritesTheParsedModuleAsSourceAndDataList()
+        {
+            KRLModule module = KRLDomProvider.CreateParser().Parse(new StringReader(Module));
+            var source = new StringWriter();
+            var data = new StringWriter();
+
+            KRLDomProvider.CreateGenerator().GenerateCodeFromModule(module, data, source, null);
+
+            var sourceLines = Lines(source);
+            Assert.Contains("&COMMENT pick part", sourceLines);
+            int def = sourceLines.IndexOf("DEF demo()");
+            Assert.True(def >= 0);
+            Assert.Equal(MotionFold.Replace(";%{", " ;%{"), sourceLines[def + 1]);
+            Assert.Equal("PTP XP1", sourceLines[def + 2]);
+            Assert.Equal(";ENDFOLD", sourceLines[def + 3]);
+            Assert.StartsWith("LIN {X 100.0", sourceLines[def + 4]);
+            Assert.Contains("END", sourceLines);
+
+            var dataLines = Lines(data);
+            Assert.Contains("DEFDAT demo", dataLines);
+            Assert.Contains("DECL GLOBAL INT limit = 5", dataLines);
+            Assert.Contains("DECL REAL speeds[2]", dataLines);
+            Assert.Contains("speeds[1]=0.5", dataLines);
+            Assert.Equal("ENDDAT", dataLines.Last());
+        }
+
+        private static System.Collections.Generic.List<string> Lines(StringWriter writer)
+        {
+            return writer.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).ToList();
+        }
+
+        [Fact]
         public void ParseRefusesAFoldWithoutEnd()
         {
             var text = string.Join(Environment.NewLine, "DEF demo( )", MotionFold, "PTP XP1", "END");
