@@ -86,7 +86,7 @@ namespace BelneVel.EditorsAdapter.Common
             landaliaTextEditor.IsModified = false;
             var container = new EditorContainer(landaliaTextEditor);
 
-            var krlEditor = landaliaTextEditor as KrlEditor;
+            var krlEditor = landaliaTextEditor as BelneVel.Editors.Krl.KrlEditor;
             // FilePath is compared whole and case-insensitively, so only a path equal to
             // "OPERATE.dat" skips the marker and function bars; a path with a folder in front
             // still gets them.
@@ -216,7 +216,7 @@ namespace BelneVel.EditorsAdapter.Common
         /// </summary>
         private LandaliaTextEditor CreateKrlEditor(string filePath)
         {
-            var krlEditor = new KrlEditor(filePath, this.EditorEnvironment);
+            var krlEditor = new BelneVel.Editors.Krl.KrlEditor(filePath, this.EditorEnvironment);
             krlEditor.TextArea.TextView.Services.AddService(typeof(IFileAccess), this.fileAccess);
             krlEditor.TextArea.TextView.Services.AddService(typeof(IKrlModelManager), this.KrlModelManager);
             krlEditor.TextArea.TextView.Services.AddService(typeof(IAnalyzerManager), this.analyserManager);

@@ -18,6 +18,16 @@ namespace BelneVel.EditorsAdapter.Common
     {
         #region Public Methods and Operators
 
+        /// <summary>Whether the given tool may write the file under the project's access rights.</summary>
+        /// <param name="externalFile">The external file.</param>
+        /// <param name="accessRightsManager">The access rights manager of the project.</param>
+        /// <param name="toolGuid">The tool asking.</param>
+        /// <returns>True when the tool's access rights allow writing.</returns>
+        public static bool IsWritable(this IExternalFile externalFile, BelneVel.AtomsServices.AccessRights.IAccessRightsManager accessRightsManager, Guid toolGuid)
+        {
+            return accessRightsManager.IsWritable(accessRightsManager.GetAccessRightsForTool(externalFile, toolGuid));
+        }
+
         /// <summary>The get extension.</summary>
         /// <param name="externalFile">The external file.</param>
         /// <param name="toLower">set to true to convert the Extension to lower characters</param>

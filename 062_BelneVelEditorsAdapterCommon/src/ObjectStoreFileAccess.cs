@@ -19,6 +19,7 @@ namespace BelneVel.EditorsAdapter.Common
     using BelneVel.Editors.Common;
     using BelneVel.Editors.Common.Contracts;
     using BelneVel.Editors.Krl;
+    using BelneVel.EditorsAdapter.Common.Documents;
     using BelneVel.Krl2.Contracts;
     using BelneVel.Krl2.Interfaces;
 
@@ -324,7 +325,7 @@ namespace BelneVel.EditorsAdapter.Common
                 // other matching editors fall through to the object store.
                 if (editor.Document != null && editor.Document.Uri == uri)
                 {
-                    var krlEditor = editor.Control as KrlEditor;
+                    var krlEditor = editor.Control as BelneVel.Editors.Krl.KrlEditor;
                     if (krlEditor != null)
                     {
                         string content = string.Empty;

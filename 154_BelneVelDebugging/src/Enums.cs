@@ -19,5 +19,7 @@ namespace BelneVel.Debugging
         SubExt5=7,
         SubExt6=8,
         SubExt7=9,
+        // Name of the other version for the robot interpreter, whose state the editors show.
+        Cbs=Robot,
     }
 }

@@ -4,6 +4,7 @@ using Syritia.UIFramework;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.Debugging;
 using BelneVel.Editors.Common;
+using BelneVel.EditorsAdapter.Common.Documents;
 
 namespace BelneVel.EditorsAdapter.Common.Commands
 {

@@ -117,7 +117,7 @@ namespace BelneVel.EditorsAdapter.Common.Debugging
                 // Loading takes precedence over any DataValue already set.
                 if (this.IsLoading)
                 {
-                    return Resources.LoadingValue;
+                    return Properties.Resources.LoadingValue;
                 }
      
                 if (this.DataValue == null)
@@ -155,12 +155,12 @@ namespace BelneVel.EditorsAdapter.Common.Debugging
             // not exist, even if it is also unavailable.
             if (!value.Exists)
             {
-                return Resources.DataDoesNotExist;
+                return Properties.Resources.DataDoesNotExist;
             }
 
             if (!value.IsAvailable)
             {
-                return Resources.DataNotAvailable;
+                return Properties.Resources.DataNotAvailable;
             }
 
             return value.CurrentValue.Value.ToString();

@@ -1,4 +1,5 @@
 using JetBrains.Annotations;
+using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.Commands;
 using BelneVel.AtomsServices.DocumentProviders;
 using BelneVel.EditorsAdapter.Common.Properties;

@@ -36,7 +36,7 @@ namespace BelneVel.EditorsAdapter.Common.FileImport
             this.element = element;
             this.Parent = parent;
             this.Name = this.Element.GetRelevantObject().ToKrl();
-            this.MergeAction = element.Action;
+            this.MergeAction = (MergeAction)element.Action;
             this.HasChildren = false;
         }
 

@@ -239,7 +239,7 @@ namespace BelneVel.EditorsAdapter.Common.KrlIo
                 CreateArchiveFolder(((ArchiveKrlDirectory)parent).ArchiveFolder, name);
                 // The new directory is taken from the tree rather than built here, so the
                 // archive's created event must already have added it by this point.
-                return parent.GetDirectory(name);
+                return (KrlDirectoryBase)parent.GetDirectory(name);
             }
             finally
             {
@@ -262,7 +262,7 @@ namespace BelneVel.EditorsAdapter.Common.KrlIo
                 // filled in. Only then is its project record created in a transaction.
                 var myFile = (ArchiveKrlFile)parent.GetFile(name);
 
-                var manifest = ExternalFilesUtilities.CreateManifest(parent.FullPath, myFile.Name);
+                var manifest = ExternalFilesUtilities.CreateManifest(parent.FullPath, myFile.Name, ExternalFileAdditionType.Manual);
                 using (var transaction = this.TransactionService.GetTransaction())
                 {
                     CreateExternalFile(myFile.ArchiveFile, manifest);

@@ -7,7 +7,7 @@ namespace BelneVel.EditorsAdapter.Common.KrlModifications {
    /// Contract for one batch edit: the job owns its per-line items and applies them all when
    /// Execute is called.
    /// </summary>
-   public interface IModificationJob {
+   public interface IModificationJob : System.IDisposable {
       /// <summary>
       /// Never null; a job with nothing to change exposes an empty list.
       /// </summary>

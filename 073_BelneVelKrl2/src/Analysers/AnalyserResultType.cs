@@ -46,6 +46,14 @@ namespace BelneVel.Krl2.Analysers
         Critical = 0x0080,
         Style = 0x0100,
         Variable = 0x0200,
-        Exception = 0x0400
+        Exception = 0x0400,
+        // The option pages' names: Notification is the information severity; Secondary and Deprecated are
+        // additional flags shown as transparent and red (Off = no additional flag).
+        Notification = Information,
+        Secondary = 0x0800,
+        Deprecated = 0x1000,
+        Transparent = Secondary,
+        Red = Deprecated,
+        Off = None
     }
 }

@@ -23,6 +23,8 @@ namespace BelneVel.Krl2.Compare
         /// <summary>
         /// Delete the destination object.
         /// </summary>
-        Delete
+        Delete,
+        // Name of the other version for a changed element.
+        Update = Change
     }
 }

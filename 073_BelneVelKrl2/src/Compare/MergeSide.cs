@@ -13,6 +13,9 @@ namespace BelneVel.Krl2.Compare
         /// <summary>
         /// Syntax tree that modfication should be applied on.
         /// </summary>
-        Destination
+        Destination,
+        // Names of the other version: the first data is the destination, the second the source.
+        Data1 = Destination,
+        Data2 = Source
     }
 }

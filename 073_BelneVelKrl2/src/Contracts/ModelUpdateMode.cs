@@ -8,6 +8,8 @@ namespace BelneVel.Krl2.Contracts
     NoUpdate,
     Synchronous,
     Asynchronous,
-    LoadFromSourceWithChangeNotification
+    LoadFromSourceWithChangeNotification,
+    // Name of the other version: the model is updated at once.
+    Immediate = Synchronous
   }
 }

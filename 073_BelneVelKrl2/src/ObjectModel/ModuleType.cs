@@ -14,6 +14,7 @@ namespace BelneVel.Krl2.ObjectModel
         /// A module of a data file only (the name other callers use); this model types its modules by their path and
         /// gives none this value.
         /// </summary>
-        Dat = 4
+        Dat = 4,
+        Interrupt = 5
     }
 }

@@ -25,7 +25,13 @@ namespace BelneVel.AtomsServices.Interfaces
         // Name used by the TreeViews code.
         FileSystemOnly = 3,
 
-        ReferenceUpdated
+        ReferenceUpdated,
+
+        // Names of the editors' rename handlers: a plain file rename, a module rename without asking,
+        // and a module rename that asks for the other files.
+        SimpleFile = SingleFileOnly,
+        ForceModule = ModuleSilent,
+        AutomaticallyDistinct = ModuleWithRequest
     }
 
     /// <summary>

@@ -94,7 +94,7 @@ namespace BelneVel.Krl2.Io.Base
         DeleteDirectoryInternal(directory);
     }
 
-    internal void RaiseFileChanged(KrlFileBase file)
+    protected internal void RaiseFileChanged(KrlFileBase file)
     {
       FileChanged?.Invoke(this, new KrlFileEventArgs(file));
     }

@@ -13,5 +13,9 @@ namespace BelneVel.AtomsServices.Interfaces.Search
     /// search for all matches in the search object
     /// </summary>
     All,
+    /// <summary>
+    /// search only within the selected text
+    /// </summary>
+    Selected,
   }
 }

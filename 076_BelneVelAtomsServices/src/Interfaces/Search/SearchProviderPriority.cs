@@ -33,5 +33,10 @@ namespace BelneVel.AtomsServices.Interfaces.Search
     /// Best fit as soon as available (e.g. for search in whole robot controller or search in current open document)
     /// </summary>
     BestFitWhenAvailable = 2000,
+    // Names of the editors' search providers: the current document is the best fit, a selection
+    // of several lines outranks it, the search over all open documents outranks both.
+    DEFAULT_LOW = BestFitWhenAvailable,
+    HIGH = 3000,
+    VeryHigh = 4000,
   }
 }

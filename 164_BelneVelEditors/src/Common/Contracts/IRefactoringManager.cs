@@ -35,9 +35,10 @@ namespace BelneVel.Editors.Common.Contracts
 
         /// <summary>
         /// The form with named options: several changes to one document are applied in order
-        /// (sorted), the current editor is refocused (and redrawn) when rehighlighting.
+        /// (sorted), the current editor is refocused (and redrawn) when rehighlighting; with saveAfterRefactor
+        /// the changed files that are open in an editor are written back.
         /// </summary>
-        RefactoringResult MakeChanges(IList<ChangeBase> changes, bool silent = false, bool makeMultiChanges = false, bool rehighlightAfterChange = true, bool returnOverwriteResult = false);
+        RefactoringResult MakeChanges(IList<ChangeBase> changes, bool silent = false, bool makeMultiChanges = false, bool rehighlightAfterChange = true, bool returnOverwriteResult = false, bool saveAfterRefactor = false);
 
         bool? ShowDialog(Window dialog);
 

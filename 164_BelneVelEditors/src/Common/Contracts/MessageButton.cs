@@ -9,6 +9,9 @@ namespace BelneVel.Editors.Common.Contracts
         OK = 0,
         OKCancel = 1,
         YesNoCancel = 3,
-        YesNo = 4
+        YesNo = 4,
+        // Names of the other version: OK/Cancel, and Yes with a second button that refuses (shown as Yes/No).
+        OkCancel = OKCancel,
+        YesCancel = YesNo
     }
 }

@@ -9,6 +9,7 @@ namespace BelneVel.Editors.Common.Contracts
         OK = 1,
         Cancel = 2,
         Yes = 6,
-        No = 7
+        No = 7,
+        Ok = OK
     }
 }

@@ -9,6 +9,7 @@ namespace BelneVel.Editors.Common.Contracts
         Error,
         Warning,
         Question,
-        Info
+        Info,
+        Information = Info
     }
 }

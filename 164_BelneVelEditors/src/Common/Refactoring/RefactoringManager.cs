@@ -236,9 +236,23 @@ namespace BelneVel.Editors.Common.Refactoring
         /// <returns>
         /// Returns the refactoring result.
         /// </returns>
-        public RefactoringResult MakeChanges(IList<ChangeBase> changes, bool silent = false, bool makeMultiChanges = false, bool rehighlightAfterChange = true, bool returnOverwriteResult = false)
+        public RefactoringResult MakeChanges(IList<ChangeBase> changes, bool silent = false, bool makeMultiChanges = false, bool rehighlightAfterChange = true, bool returnOverwriteResult = false, bool saveAfterRefactor = false)
         {
-            return this.MakeChanges(changes, silent, makeMultiChanges, rehighlightAfterChange);
+            RefactoringResult result = this.MakeChanges(changes, silent, makeMultiChanges, rehighlightAfterChange);
+            if (saveAfterRefactor && changes != null)
+            {
+                // Files not open in an editor were written by the changes; the open ones are written back here.
+                foreach (string file in changes.Select(c => c.FilePath).Distinct())
+                {
+                    LandaliaTextEditor editor = this.Environment.GetEditor(file);
+                    if (editor != null)
+                    {
+                        this.FileAccess.SetText(file, editor.Document.Text);
+                    }
+                }
+            }
+
+            return result;
         }
 
         public RefactoringResult MakeChanges(IList<ChangeBase> changes, bool silent)

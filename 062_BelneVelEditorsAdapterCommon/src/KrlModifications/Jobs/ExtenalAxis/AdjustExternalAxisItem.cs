@@ -12,6 +12,8 @@ using BelneVel.Krl2.ObjectModel;
 
 namespace BelneVel.EditorsAdapter.Common.KrlModifications.Jobs.ExtenalAxis
 {
+   using Resources = BelneVel.EditorsAdapter.Common.Properties.Resources;
+
   /// <summary>
   /// One previewed edit of a single motion target aggregate: keeps the original E1..E6 values,
   /// applies a transformation to them and rebuilds the line, widening or rejecting the declared

@@ -10,6 +10,8 @@ using BelneVel.EditorsAdapter.Common.Properties;
 
 namespace BelneVel.EditorsAdapter.Common.KrlModifications.Jobs.ExtenalAxis
 {
+   using Resources = BelneVel.EditorsAdapter.Common.Properties.Resources;
+
   /// <summary>
   /// Compiles the user's formula in a sandbox, re-previews all items whenever the options change,
   /// and applies the enabled items as saved line replacements.

@@ -9,6 +9,8 @@ using BelneVel.Controls.CodeCompletion;
 
 namespace BelneVel.EditorsAdapter.Common.KrlModifications.Jobs.ExtenalAxis
 {
+   using Resources = BelneVel.EditorsAdapter.Common.Properties.Resources;
+
    public class AdjustExternalAxisOptions : NotifyPropertyChanged, IAdjustExternalAxisOptions
    {
       #region Fields

@@ -23,7 +23,7 @@ namespace BelneVel.EditorsAdapter.Common.KrlModifications.Jobs.ExtenalAxis
          this.timebox = timebox;
       }
 
-      public void Execute(Action<Func<ExternalAxisData, ExternalAxisData>> function, Func<ExternalAxisData, ExternalAxisData> parameter)
+      public void Execute<T>(Action<Func<T, T>> function, Func<T, T> parameter)
       {
          var resetEvent = new AutoResetEvent(false);
          Exception exception = null;

@@ -68,6 +68,22 @@ namespace BelneVel.EditorsAdapter.Common.KrlModifications.Jobs.PositionTransform
       return GetInlineFrame(movementStatement, "$TOOL");
     }
 
+    /// <summary>
+    /// The initial value of the frame data variable (FDAT_ACT) that gives the motion its tool and base numbers;
+    /// null for spline segments and when the motion names no declared frame data.
+    /// </summary>
+    internal IKrlAggregate GetFrameData([NotNull] IKrlMovementStatement movementStatement)
+    {
+      if (movementStatement is IKrlSplineSegment)
+      {
+        return null;
+      }
+
+      var declaration = this.GetIdentifierFromMovement(movementStatement)?.GetDeclaration() as IVariableDeclaration;
+      var initialization = declaration?.Constant as IKrlConstantAggregate;
+      return initialization?.Value;
+    }
+
     #region private
 
     /// <summary>
