@@ -1,0 +1,35 @@
+namespace BelneVel.Dtms.Common.Helpers
+{
+    /// <summary>
+    /// How a line of a configuration comparison differs between the old and the new configuration.
+    /// </summary>
+    public enum DifferenceInformationType
+    {
+        /// <summary>Both configurations hold the same value.</summary>
+        Same,
+
+        /// <summary>The entry stands in the new configuration only.</summary>
+        Added,
+
+        /// <summary>The entry stands in the old configuration only.</summary>
+        Removed,
+
+        /// <summary>Both configurations hold the entry with different values.</summary>
+        Modified,
+
+        /// <summary>A line shown for orientation, no change in it.</summary>
+        NoChange = Same,
+
+        /// <summary>Equal values.</summary>
+        Equal = Same,
+
+        /// <summary>A changed value.</summary>
+        Changed = Modified,
+
+        /// <summary>A value only the new configuration holds.</summary>
+        NewValue = Added,
+
+        /// <summary>A value only the old configuration holds.</summary>
+        DeletedValue = Removed,
+    }
+}
