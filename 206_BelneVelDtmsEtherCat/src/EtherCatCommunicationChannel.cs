@@ -16,7 +16,7 @@ namespace BelneVel.Dtms.EtherCat
     using Common.Xml.FDTEtherCATScanIdentSchema;
     using Configuration;
     using DeviceModel;
-    using Ethernet;
+    using Base.Ethernet;
     using Interfaces;
     using Syritia.Fdt.Container.TopologyScan.States;
     using System;

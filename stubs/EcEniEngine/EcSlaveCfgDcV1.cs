@@ -14,6 +14,14 @@ namespace EcCore
         /// <summary>One sync unit (SYNC0/SYNC1).</summary>
         public partial class SyncUnit
         {
+            /// <summary>How the cycle time is given.</summary>
+            public ECylceTime Mode { get; set; }
+
+            /// <summary>The cycle time in ns.</summary>
+            public double CycleTime { get; set; }
+
+            /// <summary>The shift time in ns.</summary>
+            public double ShiftTime { get; set; }
         }
     }
 }

@@ -6,10 +6,7 @@ using System.Globalization;
 using Syritia.Fdt.Container.TopologyScan.States;
 using EcCore;
 using EcEniEngine;
-using BelneVel.Dtms.Base.FdtProxies;
 using BelneVel.Dtms.Base.Exceptions;
-using BelneVel.Dtms.Base.Controls;
-using BelneVel.Dtms.Common.Config;
 using BelneVel.Dtms.Common.Xml;
 using BelneVel.Dtms.EtherCat.Resources;
 

@@ -2,7 +2,6 @@ using System;
 
 using EcEniEngine;
 
-using BelneVel.Dtms.EtherCat.Forms;
 using BelneVel.Dtms.EtherCat.Resources;
 using Syritia.Fdt.Container.TopologyScan.States;
 

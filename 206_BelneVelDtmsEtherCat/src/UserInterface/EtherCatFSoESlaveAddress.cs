@@ -1,10 +1,8 @@
 using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.Base;
-using BelneVel.Dtms.Base.Properties;
 using BelneVel.Dtms.Base.UserInterface;
 using BelneVel.Dtms.Base.UserInterface.SimpleControls;
 using BelneVel.Dtms.Common;
-using BelneVel.Dtms.Common.Processes;
 using BelneVel.Dtms.Common.Xml.FDTEtherCATCommunicationSchema;
 using System;
 using System.Collections;

@@ -1,6 +1,5 @@
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.EventArgs;
-using BelneVel.Dtms.Base.Topology.Device;
 using BelneVel.Dtms.Base.UserInterface.Common;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Interfaces;
 using BelneVel.Dtms.Common.Interfaces.EtherCat;

@@ -3,7 +3,7 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
     using System.Collections.Generic;
     using System.Linq;
     using Base.UserInterface.TopologyEditor.Common.Interfaces;
-    using Ctk.EcCtk;
+    using static Ctk.EcCtk;
 
     internal static class PortUtil
     {
