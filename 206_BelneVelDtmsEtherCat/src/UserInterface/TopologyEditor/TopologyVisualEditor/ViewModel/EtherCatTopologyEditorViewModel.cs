@@ -1,3 +1,4 @@
+using BelneVel.CoreUtil.Windows;
 using System;
 using System.Linq;
 using System.Windows.Input;
@@ -8,7 +9,6 @@ using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Infrastructure;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Interfaces;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Device;
-using BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.Common;
 using BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEditor.Interfaces;
 using BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEditor.ViewModel.Device;
 

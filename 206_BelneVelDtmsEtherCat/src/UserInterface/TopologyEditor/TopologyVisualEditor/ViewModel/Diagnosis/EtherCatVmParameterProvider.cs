@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Interfaces;
 using BelneVel.Dtms.Common.Xml;
+using BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema;
 using BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEditor.Interfaces;
 
 namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEditor.ViewModel.Diagnosis

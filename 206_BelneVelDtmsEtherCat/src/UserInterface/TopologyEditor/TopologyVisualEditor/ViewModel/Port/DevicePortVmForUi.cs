@@ -1,3 +1,4 @@
+using BelneVel.CoreUtil.Windows;
 using BelneVel.Dtms.Base.UserInterface.ModuleEditor.ViewModel;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Interfaces;
 using BelneVel.Dtms.EtherCat.LayoutCalculator;

@@ -1,3 +1,4 @@
+using BelneVel.CoreUtil.Windows;
 namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEditor.ViewModel.Port
 {
     using System.Collections.Generic;

@@ -1,0 +1,9 @@
+namespace BelneVel.Dtms.EtherCat
+{
+    /// <summary>
+    /// Marks the communication channel of the EtherCAT master DTM.
+    /// </summary>
+    public interface IEtherCatCommunicationChannel
+    {
+    }
+}
