@@ -316,6 +316,12 @@ namespace EcMasterDotNet
         COE_SDO_DOWNLOAD                = 0,        /* lib internal */
         COE_SDO_UPLOAD                  = 1,        /* lib internal */
 
+        /// <summary>
+        /// A transfer whose notification carries only the header (type, status, error code): the
+        /// download, first in the order of the notification switch.
+        /// </summary>
+        ECAT                            = COE_SDO_DOWNLOAD,
+
         COE_GETODLIST                   = 2,        /* Read CoE od list */
         COE_GETOBDESC                   = 3,        /* Get CoE object description  */
         COE_GETENTRYDESC                = 4,        /* Get CoE Entry Description */
