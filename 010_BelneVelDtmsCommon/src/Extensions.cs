@@ -1,7 +1,10 @@
 namespace BelneVel.Dtms.Common
 {
+    using System;
     using System.IO;
     using System.Net.NetworkInformation;
+
+    using Jigfdt.Fdt100;
 
     /// <summary>
     /// Small helpers the readers of the XML and binary files share.
@@ -24,6 +27,33 @@ namespace BelneVel.Dtms.Common
         public static byte[] ReadBytes(this BinaryReader reader, uint count)
         {
             return reader.ReadBytes(checked((int)count));
+        }
+
+        /// <summary>
+        /// The value of the DTM's variable (its public property) of that name, or null when the DTM
+        /// has no such variable or its value is not of the asked type.
+        /// </summary>
+        public static object GetVariable(IDtm dtm, string name, Type type)
+        {
+            var property = dtm?.GetType().GetProperty(name);
+            var value = property?.CanRead == true ? property.GetValue(dtm, null) : null;
+            return value != null && type.IsInstanceOfType(value) ? value : null;
+        }
+
+        /// <summary>
+        /// Sets the DTM's variable (its public property) of that name; false when the DTM has no
+        /// such writable variable.
+        /// </summary>
+        public static bool SetVariable(IDtm dtm, string name, object value)
+        {
+            var property = dtm?.GetType().GetProperty(name);
+            if (property?.CanWrite != true)
+            {
+                return false;
+            }
+
+            property.SetValue(dtm, value, null);
+            return true;
         }
     }
 }

@@ -501,7 +501,7 @@ namespace BelneVel.Dtms.Profinet
         /// first byte of 0x80 or more gives a negative value. startIndex + 3 must lie within the
         /// array.
         /// </summary>
-        public static int ReadProfinetInt(Byte[] data, int startIndex)
+        public static int ReadProfinetInt(this Byte[] data, int startIndex)
         {
             var identifier =
                 ((data[startIndex + 0] & 255) << 24) +
@@ -515,7 +515,7 @@ namespace BelneVel.Dtms.Profinet
         /// Reads two bytes big-endian. Values from 0x8000 upward come out negative, for example FF
         /// FE gives -2.
         /// </summary>
-        public static short ReadProfinetShort(Byte[] data, int startIndex)
+        public static short ReadProfinetShort(this Byte[] data, int startIndex)
         {
             return (short) (((data[startIndex] & 255) << 8) + ((data[startIndex + 1] & 255) << 0));
         }

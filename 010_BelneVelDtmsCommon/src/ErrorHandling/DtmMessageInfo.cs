@@ -11,6 +11,11 @@ namespace BelneVel.Dtms.Common.ErrorHandling
 
         public string MessageKey { get; set; }
 
+        /// <summary>
+        /// The text already formatted, where the message is not looked up by its key.
+        /// </summary>
+        public string Message { get; set; }
+
         public List<string> MessageArguments { get; set; }
     }
 }

@@ -19,6 +19,9 @@ namespace BelneVel.Dtms.Common.Helpers
         public static readonly Regex ProfinetSubnetMask = new Regex(
             @"^((255\.){3}" + MaskOctet + @"|(255\.){2}" + MaskOctet + @"\.0|255\." + MaskOctet + @"\.0\.0|" + MaskOctet + @"\.0\.0\.0)$");
 
+        /// <summary>The user (AR) id of a PROFINET device: a number from 0 to 65535.</summary>
+        public static readonly Regex ProfinetUserId = PortNumber;
+
         public static readonly Regex HexadecimalNumberLength4 = new Regex(@"^[0-9A-Fa-f]{1,4}$");
 
         public static readonly Regex SvcFilename = new Regex(@"^.+\.[Ss][Vv][Cc]$");

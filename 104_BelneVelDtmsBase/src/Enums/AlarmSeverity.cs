@@ -9,5 +9,9 @@ namespace BelneVel.Dtms.Base.Enums
         MaintenanceDemanded = 1,
         MaintenanceRequired = 2,
         Normal = 3,
+        Error = Fault,
+        Maintenance_demanded = MaintenanceDemanded,
+        Maintenance_required = MaintenanceRequired,
+        Information = Normal,
     }
 }

@@ -20,6 +20,7 @@ namespace BelneVel.Dtms.Base.Ethernet
         IEEE802_1VLAN = 0x88A8,
         EtherCAT = 0x88A4,
         EPL = 0x88AB,
-        SERCOS = 0x88CD
+        SERCOS = 0x88CD,
+        Profinet = PNIO
     }
 }

@@ -325,5 +325,35 @@ namespace BelneVel.Dtms.Base.Ethernet {
       return networkAdapter.Send(packetData);
     }
     #endregion
+
+    /// <summary> Lese Unsigned-Short in Netzwerk-Byte-Reihenfolge </summary>
+    public static ushort ReadUshort(byte[] data, ref int addr) {
+      return ReadUshort(data, ref addr, false);
+    }
+
+    /// <summary> Lese Unsigned-Short in Netzwerk-Byte-Reihenfolge </summary>
+    public static ushort ReadUshort(byte[] data, int addr) {
+      return ReadUshort(data, ref addr, false);
+    }
+
+    /// <summary> Lese Unsigned-Integer in Netzwerk-Byte-Reihenfolge </summary>
+    public static uint ReadUint(byte[] data, int addr) {
+      return ReadUint(data, ref addr, false);
+    }
+
+    /// <summary> Schreibe Unsigned-Short-Wert in Netzwerk-Byte-Reihenfolge </summary>
+    public static void Write(byte[] data, ref int addr, ushort value) {
+      Write(data, ref addr, value, false);
+    }
+
+    /// <summary> Schreibe Unsigned-Short-Wert in Netzwerk-Byte-Reihenfolge </summary>
+    public static void Write(byte[] data, int addr, ushort value) {
+      Write(data, ref addr, value, false);
+    }
+
+    /// <summary> Schreibe Unsigned-Integer-Wert in Netzwerk-Byte-Reihenfolge </summary>
+    public static void Write(byte[] data, int addr, uint value) {
+      Write(data, ref addr, value, false);
+    }
   }
 }

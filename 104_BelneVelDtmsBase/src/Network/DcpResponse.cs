@@ -9,6 +9,15 @@ namespace BelneVel.Dtms.Base.Network
         Unknown = 0,
         Success = 1,
         Timeout = 2,
-        UnknownError = 3
+        UnknownError = 3,
+
+        /// <summary>
+        /// The device answered that it does not support the request.
+        /// </summary>
+        NotSupported = 4,
+
+        None = Unknown,
+        TimedOut = Timeout,
+        Failure = UnknownError
     }
 }

@@ -35,6 +35,10 @@ namespace BelneVel.Dtms.Base.Resources
 
         public static string ProfinetStationName_MustBeUnique => ResourceManager.GetString("ProfinetStationName_MustBeUnique", Culture);
 
+        public static string ProfinetStationName_AllowedUnicodeCharacters => ResourceManager.GetString("ProfinetStationName_AllowedUnicodeCharacters", Culture);
+
+        public static string Profinet_Alarm_Header => ResourceManager.GetString("Profinet_Alarm_Header", Culture);
+
         public static string TopologyTableEditor_AlternatingPartner => ResourceManager.GetString("TopologyTableEditor_AlternatingPartner", Culture);
 
         public static string TopologyTableEditor_PartnerPortFullNameSynchronizationFailed => ResourceManager.GetString("TopologyTableEditor_PartnerPortFullNameSynchronizationFailed", Culture);

@@ -48,6 +48,8 @@ namespace BelneVel.Dtms.Base.Resources
 
         public static string Copy => ResourceManager.GetString("Copy", Culture);
 
+        public static string DeviceDtm_UsableSubmodules => ResourceManager.GetString("DeviceDtm_UsableSubmodules", Culture);
+
         public static string Cut => ResourceManager.GetString("Cut", Culture);
 
         public static string Delete => ResourceManager.GetString("Delete", Culture);

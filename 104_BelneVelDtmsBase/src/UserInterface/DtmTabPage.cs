@@ -80,6 +80,15 @@ namespace BelneVel.Dtms.Base.UserInterface
             return Create<T>(name, (string)null);
         }
 
+        /// <summary>
+        /// A control without a name of its own (its caller names it).
+        /// </summary>
+        public T Create<T>()
+            where T : class, IDtmControl
+        {
+            return Create<T>(null);
+        }
+
         public T Create<T>(string name, DockStyle dockStyle)
             where T : class, IDtmControl
         {

@@ -31,6 +31,22 @@ namespace BelneVel.Dtms.Profinet.Network
         private readonly Semaphore semaphore;
         private int reservations;
 
+        /// <summary>
+        /// A client on the given adapter; it listens to the adapter's packets from now on, and the
+        /// adapter is opened by <see cref="Reserve"/> or by the first request.
+        /// </summary>
+        public DcpClient(INetworkAdapter networkAdapter)
+        {
+            this.networkAdapter = networkAdapter;
+            dcpFramesLockObject = new object();
+            dcpReceived = DebugableEvent.CreateAutoResetEvent(false, nameof(dcpReceived));
+            semaphore = new Semaphore(1, 1);
+            if (networkAdapter != null)
+            {
+                networkAdapter.PacketReceived += OnNetworkAdapterPacketReceived;
+            }
+        }
+
         public DcpResponse Name(PhysicalAddress devicePhysicalAddress, ITopologyNameOfStation deviceEditName)
         {
             // A name already in use by any device found on the network is refused without sending.

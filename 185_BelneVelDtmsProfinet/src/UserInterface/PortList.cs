@@ -151,7 +151,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
             {
                 foreach (ITopologyPort port in responseData.Ports)
                 {
-                    this.list.AddRow(responseData as IPnioResponseData, selectedDevice ?? dtm, onlineDeviceProxy, port as PnioResponse.Port);
+                    this.list.AddRow(responseData as IPnioResponseData, selectedDevice ?? dtm, onlineDeviceProxy, port as Network.DceRpc.PnioResponse.Port);
                 }
             }
             else

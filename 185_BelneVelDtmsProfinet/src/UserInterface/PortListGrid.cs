@@ -149,7 +149,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
             }
         }
 
-        internal void AddRow(IPnioResponseData pniodata, Jigfdt.Fdt100.IDtm dtm, IDeviceOnlineProxy device, PnioResponse.Port port)
+        internal void AddRow(IPnioResponseData pniodata, Jigfdt.Fdt100.IDtm dtm, IDeviceOnlineProxy device, Network.DceRpc.PnioResponse.Port port)
         {
             // Calls from another thread are marshalled to the UI thread; proxies that are not
             // ConfiguredDeviceOnlineProxy are dropped without adding a row when called off the UI
@@ -158,7 +158,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
             {
                 if (device is ConfiguredDeviceOnlineProxy)
                 {
-                    this.Invoke(new Action<IPnioResponseData, Jigfdt.Fdt100.IDtm, ConfiguredDeviceOnlineProxy, PnioResponse.Port>(this.AddRow), pniodata, dtm, device, port);
+                    this.Invoke(new Action<IPnioResponseData, Jigfdt.Fdt100.IDtm, ConfiguredDeviceOnlineProxy, Network.DceRpc.PnioResponse.Port>(this.AddRow), pniodata, dtm, device, port);
                 }
 
                 return;
@@ -221,7 +221,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
             {
                 // Only rows that got a Tag from a connection take part; the first row for a key
                 // wins, later duplicates are skipped.
-                if (row.Tag is KeyValuePair<Jigfdt.Fdt100.IDtm, PnioResponse.Connection> tag)
+                if (row.Tag is KeyValuePair<Jigfdt.Fdt100.IDtm, Network.DceRpc.PnioResponse.Connection> tag)
                 {
                     IDeviceAccessPointItem deviceAccessPoint = tag.Key.GetDeviceAccessPoint();
                     if (deviceAccessPoint?.SystemDefinedSubmoduleList != null)
@@ -244,7 +244,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
 
             foreach (DataGridViewRow row in this.Rows)
             {
-                if (!(row.Tag is KeyValuePair<Jigfdt.Fdt100.IDtm, PnioResponse.Connection> tag))
+                if (!(row.Tag is KeyValuePair<Jigfdt.Fdt100.IDtm, Network.DceRpc.PnioResponse.Connection> tag))
                 {
                     row.Cells[11].Value = string.Empty;
                     continue;
@@ -385,7 +385,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
         /// <param name="pnioResponseData">The pnio response data.</param>
         /// <param name="onlineDeviceInfo">The online device information.</param>
         /// <param name="port">The port.</param>
-        private static void FillRowWithPortInformationIfAvailable(DataGridViewRow row, Jigfdt.Fdt100.IDtm dtm, IPnioResponseData pnioResponseData, IOnlineDeviceInformation onlineDeviceInfo, PnioResponse.Port port)
+        private static void FillRowWithPortInformationIfAvailable(DataGridViewRow row, Jigfdt.Fdt100.IDtm dtm, IPnioResponseData pnioResponseData, IOnlineDeviceInformation onlineDeviceInfo, Network.DceRpc.PnioResponse.Port port)
         {
             // Without a port or online data the row keeps whatever was written earlier.
             if ((row == null) || (pnioResponseData == null) || (onlineDeviceInfo == null) || (port == null))

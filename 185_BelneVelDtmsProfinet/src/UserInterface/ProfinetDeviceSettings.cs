@@ -23,7 +23,6 @@ using BelneVel.Dtms.Common.UserInterface;
 using BelneVel.Dtms.Common.Xml;
 using BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema;
 using BelneVel.Dtms.Profinet.Infrastructure;
-using BelneVel.Dtms.Profinet.Infrastructure.Exceptions;
 using BelneVel.Dtms.Profinet.Interfaces;
 using BelneVel.Dtms.Profinet.UserInterface.Function;
 using BelneVel.Dtms.Profinet.UserInterface.Mappers;
@@ -337,7 +336,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
             ModuleEditorViewModel.ResetModified();
         }
 
-        private void DeviceDtmOnCanCallReplaceDtm(object sender, ReplaceProfinetDevice.BoolEventArgs eventArgs)
+        private void DeviceDtmOnCanCallReplaceDtm(object sender, Function.ReplaceProfinetDevice.BoolEventArgs eventArgs)
         {
             if (!CanClose)
             {

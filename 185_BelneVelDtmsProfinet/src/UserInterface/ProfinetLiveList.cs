@@ -760,5 +760,19 @@ namespace BelneVel.Dtms.Profinet.UserInterface
     [Function("Device_NamingDialog", States = DtmStates.Offline)]
     public class NamingDevice : DtmUserInterfaceBase
     {
+        /// <summary>
+        /// The dialog has no fields of its own: naming is done in the live list.
+        /// </summary>
+        protected override void AttachToDtm(IDtmBase dtm)
+        {
+        }
+
+        protected override void DetachFromDtm()
+        {
+        }
+
+        protected override void InitializeFields()
+        {
+        }
     }
 }

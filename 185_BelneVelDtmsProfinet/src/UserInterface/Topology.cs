@@ -11,7 +11,6 @@ using BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.TopologyTableEditor.Vi
 using BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.TopologyTableEditor.ViewModel.Topology;
 using BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.TopologyVisualEditor.View;
 using BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.TopologyVisualEditor.ViewModel;
-using Northwoods.GoWpf.Demo.UI;
 
 namespace BelneVel.Dtms.Profinet.UserInterface
 {

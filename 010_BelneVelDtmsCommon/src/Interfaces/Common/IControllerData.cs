@@ -5,6 +5,11 @@ namespace BelneVel.Dtms.Common.Interfaces.Common
     /// </summary>
     public interface IControllerData
     {
+        /// <summary>
+        /// The controller type last set through <see cref="SetControllerData"/>.
+        /// </summary>
+        string ControllerType { get; }
+
         bool SetControllerData(string controllerType, string firmwareVersion, string remoteIp);
     }
 }

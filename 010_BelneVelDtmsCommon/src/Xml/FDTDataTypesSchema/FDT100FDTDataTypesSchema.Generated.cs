@@ -13,6 +13,10 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema
 		Unknown, 
 		input, 
 		output, 
+		@in = input,
+		Input = input,
+		Output = output,
+		@out = output,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),

@@ -202,6 +202,18 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
         notSupportedFeature,
         
         sequenceTimeExpired,
+
+        /// <summary>
+        /// No error: never written, a request that succeeded carries no communication error.
+        /// </summary>
+        noError,
+        OK = noError,
+        NoDevice = noConnection,
+        NoCommunication = noConnection,
+        NoProtocol = dtmSpecific,
+        OperationNotSupported = notSupportedFeature,
+        Timeout = timeout,
+        WrongCommunicationReference = invalidCommunicationReference,
     }
     
     [System.Serializable]
@@ -297,6 +309,25 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
         visibleString,
         
         visibleString_not_used_as_of_FDT_1_5,
+
+        /// <summary>
+        /// A channel holding an object rather than data; such channels are not shown.
+        /// </summary>
+        @object,
+        Undefined = Unknown,
+        BOOLEAN_Data = boolean,
+        BIT_ARRAY_Data = bitString,
+        SIGNED_INTEGER_Data = signedInt,
+        UNSIGNED_INTEGER_Data = unsignedInt,
+        OCTET_STRING_Data = octetString,
+        REAL_Data = floatingPoint,
+        String = visibleString,
+        STRING_6_1_31_7_6_16_3 = ascii,
+        TIME_VALUE = date,
+        DATE_AND_TIME = dateAndTime,
+        DATE_AND_TIME_differnce = duration,
+        unsigned8 = byte_1,
+        unsignedByte = byte_1,
     }
     
     [System.Serializable]

@@ -60,6 +60,18 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
                 this.stringField = value;
             }
         }
+
+        /// <summary>
+        /// The text under the name another generation of the schema classes gives it.
+        /// </summary>
+        public string string_1 {
+            get {
+                return this.@string;
+            }
+            set {
+                this.@string = value;
+            }
+        }
         
         public global::System.Xml.Schema.XmlSchema GetSchema() {
             return null;

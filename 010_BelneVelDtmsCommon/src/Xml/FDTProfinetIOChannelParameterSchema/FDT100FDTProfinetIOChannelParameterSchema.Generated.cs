@@ -13,5 +13,11 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOChannelParameterSchema
 		Unknown, 
 		IOCS, 
 		IOPS, 
+		NA = Unknown,
+		avalid = Unknown,
+		iocs = IOCS,
+		iops = IOPS,
+		IO_CS = IOCS,
+		IO_PS = IOPS,
 	}
 }

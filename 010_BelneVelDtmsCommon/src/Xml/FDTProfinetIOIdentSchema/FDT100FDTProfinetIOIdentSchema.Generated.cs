@@ -13,6 +13,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOIdentSchema
 		Unknown, 
 		protocol_DCP, 
 		protocol_IM, 
+		Profinet = protocol_DCP,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),
@@ -24,6 +25,11 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOIdentSchema
 		ProfinetIO_Device, 
 		ProfinetIO_MultiDevice, 
 		ProfinetIO_Supervisor, 
+		Undefined = Unknown,
+		Controller = ProfinetIO_Controller,
+		Device = ProfinetIO_Device,
+		IOSupervisor = ProfinetIO_Supervisor,
+		Supervisor = ProfinetIO_Supervisor,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),

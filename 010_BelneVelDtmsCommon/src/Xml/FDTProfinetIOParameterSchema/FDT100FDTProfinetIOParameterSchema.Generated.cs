@@ -22,6 +22,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
 		Unknown, 
 		Expected, 
 		Zero, 
+		Item1 = Expected,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),
@@ -32,6 +33,9 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
 		Input, 
 		Output, 
 		InputAndOutput, 
+		input = Input,
+		output = Output,
+		both = InputAndOutput,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),
@@ -41,6 +45,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
 		Unknown, 
 		Expected, 
 		Zero, 
+		Item1 = Expected,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),
@@ -50,6 +55,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
 		Unknown, 
 		Expected, 
 		Zero, 
+		Item1 = Expected,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),
@@ -59,6 +65,9 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
 		Unknown, 
 		IOController, 
 		IOControllerShare, 
+		no = IOController,
+		NoSharedInput = IOController,
+		SharedInput = IOControllerShare,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),
@@ -67,5 +76,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
 	{
 		Legacy, 
 		Advanced, 
+		advanced = Advanced,
 	}
 }

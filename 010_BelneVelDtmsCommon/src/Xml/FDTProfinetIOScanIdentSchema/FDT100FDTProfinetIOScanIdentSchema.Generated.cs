@@ -25,5 +25,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOScanIdentSchema
 		provisional, 
 		final, 
 		error, 
+		ok = final,
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BelneVel.Dtms.Base.UserInterface.ModuleEditor.ViewModel;
-using BelneVel.Dtms.Profinet.Services;
 
 namespace BelneVel.Dtms.Profinet.UserInterface.DeviceSettings
 {

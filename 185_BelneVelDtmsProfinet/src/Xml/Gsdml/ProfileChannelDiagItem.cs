@@ -40,7 +40,7 @@ namespace BelneVel.Dtms.Profinet.Xml.Gsdml
                     case "MaintenanceAlarmState":
                         // The attribute holds a token list; each token is parsed on its own and
                         // unknown tokens become MaintenanceAlarmState.Unknown.
-                        this.MaintenanceAlarmState = TokenList1<MaintenanceAlarmState>.Parse(x => EnumHelper.ParseEnum(x, MaintenanceAlarmState.Unknown), string.Intern(reader.ReadContentAsString()));
+                        this.MaintenanceAlarmState = TokenList1<MaintenanceAlarmState>.Parse(x => EnumHelper.ParseEnum(x, Enumerations.MaintenanceAlarmState.Unknown), string.Intern(reader.ReadContentAsString()));
                         this.MaintenanceAlarmStateSpecified = true;
                         continue;
                 }

@@ -6,6 +6,7 @@ namespace BelneVel.Dtms.Profinet.Xml.Ippnio1
     public enum AlarmParameterType
     {
         DataRtaPdu,
-        UdpRtaPdu
+        UdpRtaPdu,
+        ExtDataRtaPdu = UdpRtaPdu
     }
 }

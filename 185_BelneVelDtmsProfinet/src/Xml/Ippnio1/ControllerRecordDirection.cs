@@ -6,6 +6,8 @@ namespace BelneVel.Dtms.Profinet.Xml.Ippnio1
     public enum ControllerRecordDirection
     {
         Inputs,
-        Outputs
+        Outputs,
+        Input = Inputs,
+        Output = Outputs
     }
 }

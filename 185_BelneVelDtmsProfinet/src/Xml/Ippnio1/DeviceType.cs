@@ -7,5 +7,9 @@ namespace BelneVel.Dtms.Profinet.Xml.Ippnio1
     {
         Single,
         Shared,
+        IoDevice = Single,
+        IoController = Shared,
+        IoAr = Single,
+        IoArCr = Shared,
     }
 }

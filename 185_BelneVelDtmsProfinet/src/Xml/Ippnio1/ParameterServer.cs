@@ -5,6 +5,7 @@ namespace BelneVel.Dtms.Profinet.Xml.Ippnio1
     /// </summary>
     public enum ParameterServer
     {
-        Initiator
+        Initiator,
+        CmInitiator = Initiator
     }
 }

@@ -8,6 +8,7 @@ namespace BelneVel.Dtms.Profinet.Xml.Ippnio1
         NeitherInputNorOutput,
         Input,
         Output,
-        IO
+        IO,
+        NONE = NeitherInputNorOutput
     }
 }

@@ -6,6 +6,8 @@ namespace BelneVel.Dtms.Profinet.Xml.Ippnio2
     public enum StartUpMode
     {
         LEGACY,
-        ADVANCED
+        ADVANCED,
+        Legacy = LEGACY,
+        Advanced = ADVANCED
     }
 }

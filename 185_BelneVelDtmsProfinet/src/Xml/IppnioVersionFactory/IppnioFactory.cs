@@ -9,7 +9,6 @@ using BelneVel.Dtms.Base.Topology.Interfaces;
 using BelneVel.Dtms.Profinet.Interfaces;
 using BelneVel.Dtms.Profinet.Xml.Interfaces;
 using BelneVel.Dtms.Profinet.Xml.Ippnio1;
-using BelneVel.Dtms.Profinet.Xml.Ippnio1.GsdmlFiles;
 
 namespace BelneVel.Dtms.Profinet.Xml.IppnioVersionFactory
 {

@@ -386,7 +386,7 @@ namespace BelneVel.Dtms.Base.UserInterface.ModuleEditor.ViewModel
                         {
                             for (var i = 0; i < category.Parameters.Length; i++)
                             {
-                                descriptors.Add(new SlotPropertyDescriptor(this, index, i));
+                                descriptors.Add(CreateSlotPropertyDescriptor(index, i));
                             }
                         }
 
@@ -692,15 +692,7 @@ namespace BelneVel.Dtms.Base.UserInterface.ModuleEditor.ViewModel
             // edits in one slot never reach the template or another slot built from it.
             foreach (var subslot in currentModule.Subslots)
             {
-                var slot = new SlotDescription(this, subslot.Index, subslot.DisplayName, subslot.PluggableModuleIds,
-                    subslot.Fixed)
-                {
-                    Description = subslot.Description,
-                    Parameters = subslot.Parameters,
-                    Module = subslot.Module,
-                    Values = subslot.Values?.Select(v => v?.ToArray()).ToArray(),
-                    ParameterizationDisallowed = subslot.ParameterizationDisallowed
-                };
+                var slot = CreateSlotDescription(subslot);
 
                 Subslots.Add(slot);
             }
@@ -708,11 +700,36 @@ namespace BelneVel.Dtms.Base.UserInterface.ModuleEditor.ViewModel
             this.FirePropertyChanged(() => CountOfFixedSubSlots);
         }
 
-        private class SlotPropertyDescriptor : PropertyDescriptor
+        /// <summary>
+        /// The property descriptor of one parameter of this slot; a derived slot description may
+        /// create its own (see <see cref="CreateSlotPropertyDescriptor"/>).
+        /// </summary>
+        protected virtual SlotPropertyDescriptor CreateSlotPropertyDescriptor(int categoryIndex, int index)
         {
-            private readonly int categoryIndex;
-            private readonly int parameterIndex;
-            private readonly SlotDescription slotDescription;
+            return new SlotPropertyDescriptor(this, categoryIndex, index);
+        }
+
+        /// <summary>
+        /// A subslot of this slot built from the module's subslot: its value arrays are copied.
+        /// </summary>
+        protected virtual SlotDescription CreateSlotDescription(SlotDescription moduleSubSlot)
+        {
+            return new SlotDescription(this, moduleSubSlot.Index, moduleSubSlot.DisplayName, moduleSubSlot.PluggableModuleIds,
+                moduleSubSlot.Fixed)
+            {
+                Description = moduleSubSlot.Description,
+                Parameters = moduleSubSlot.Parameters,
+                Module = moduleSubSlot.Module,
+                Values = moduleSubSlot.Values?.Select(v => v?.ToArray()).ToArray(),
+                ParameterizationDisallowed = moduleSubSlot.ParameterizationDisallowed
+            };
+        }
+
+        protected class SlotPropertyDescriptor : PropertyDescriptor
+        {
+            protected readonly int categoryIndex;
+            protected readonly int parameterIndex;
+            protected readonly SlotDescription slotDescription;
 
             private object lastSavedValue;
 

@@ -6,6 +6,8 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Epm
     public enum DceRpcEpmOperations : ushort
     {
         LookUp = 0x02,
-        LookUpHandleFree = 0x04
+        LookUpHandleFree = 0x04,
+        Lookup = LookUp,
+        LookupHandleFree = LookUpHandleFree
     }
 }

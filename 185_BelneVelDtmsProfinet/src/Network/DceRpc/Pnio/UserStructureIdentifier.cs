@@ -18,6 +18,8 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
         UploadAndRetrieval = 0x8200,
         iParameter = 0x8201,
 
-        SequenceOfEvents = 0x8300
+        SequenceOfEvents = 0x8300,
+        ExtensibleChannelDiagnosis = ExtChannelDiagnosis,
+        ManufacturerExtensionChannelDiagnosis = QualifiedChannelDiagnosis
     }
 }

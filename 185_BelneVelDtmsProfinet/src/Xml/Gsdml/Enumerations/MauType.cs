@@ -32,6 +32,14 @@ namespace BelneVel.Dtms.Profinet.Xml.Gsdml.Enumerations
         Cable1000BASETFD = 0x1E,
 
         [Description("10GigBASEFX")]
-        Cable10GigBASEFX = 0x1F
+        Cable10GigBASEFX = 0x1F,
+        [Description("1000BASECXFD")]
+        Cable1000BASECXFD = 0x1C,
+        [Description("1000BASETXFD")]
+        Cable1000BASETXFD = Cable1000BASETFD,
+        [Description("10GigBASEER")]
+        Cable10GBASEER = 0x22,
+        [Description("10GigBASELR")]
+        Cable10GBASELR = 0x23
     }
 }

@@ -195,6 +195,8 @@ namespace BelneVel.Dtms.Profinet.Xml.Gsdml.Enumerations
 
         [SupportedVersion(GSDML.V2_32)]
         [Description("Unipolar2.16")]
-        Unipolar2_16 = 125
+        Unipolar2_16 = 125,
+        ProfiSafeV1 = FailsafeMessageTrailer4,
+        ProfiSafeV2 = FailsafeMessageTrailer5
     }
 }

@@ -19,6 +19,15 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Infrastructure
         /// <summary>
         /// Online information is available.
         /// </summary>
-        Online
+        Online,
+
+        /// <summary>
+        /// The network was scanned once and the connection to it has been lost since.
+        /// </summary>
+        ConnectionLost,
+
+        ConnectionPending = NetworkScanning,
+
+        Connected = Online
     }
 }

@@ -33,7 +33,9 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Infrastructure
         public enum PortChange
         {
             Remove,
-            Insert
+            Insert,
+            Removed = Remove,
+            Inserted = Insert
         }
     }
 }

@@ -13,7 +13,6 @@ using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Port;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Topology.ConnectionsSynchronizer;
 using BelneVel.Dtms.Profinet.Interfaces;
 using BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.Common.Infrastructure;
-using Version = BelneVel.Dtms.Base.Base.Version;
 
 namespace BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.Common.ViewModel.Topology
 {

@@ -100,9 +100,9 @@ namespace BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.TopologyVisualEdit
             this.VendorId = identificationMaintenance0Data.VendorId.ToString(CultureInfo.InvariantCulture);
             this.Version = identificationMaintenance0Data.Version;
             // The raw profile id is shown as the provider's profile name, not as a number.
-            this.ProfileId = ProfileIdProvider.GetProfileName(profileId: identificationMaintenance0Data.ProfileId);
+            this.ProfileId = ProfileIdProvider.GetProfileName(identificationMaintenance0Data.ProfileId);
             // The profile specific type id is mapped to a name the same way.
-            this.ProfileSpecificType = ProfileSpecificTypeProvider.GetProfileSpecificName(profileSpecificTypeId: identificationMaintenance0Data.ProfileSpecificType);
+            this.ProfileSpecificType = ProfileSpecificTypeProvider.GetProfileSpecificName(identificationMaintenance0Data.ProfileSpecificType);
 
             // The level value is appended to a fixed prefix using the current culture's default
             // formatting. For example, a value that formats as 4 gives "I&M4".
