@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading;
@@ -170,6 +171,43 @@ namespace BelneVel.Dtms.Common
         /// <param name="container">The container.</param>
         /// <param name="channel">The channel.</param>
         /// <returns>A list of IDtm objects.</returns>
+        /// <summary>
+        /// All channels of a DTM as its FDT channel collection gives them.
+        /// </summary>
+        public static IEnumerable<IFdtChannel> GetAllChannels(this IDtm dtm)
+        {
+            var collection = (dtm as IDtmChannel)?.GetChannels();
+            if (collection == null)
+            {
+                yield break;
+            }
+
+            var enumerator = collection.GetEnumerator();
+            while (enumerator.MoveNext())
+            {
+                if (enumerator.Current is IFdtChannel channel)
+                {
+                    yield return channel;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The channels of a DTM that are shown (a channel with a Visible flag that is off is left out).
+        /// </summary>
+        public static IEnumerable<IFdtChannel> GetVisibleChannels(this IDtm dtm)
+        {
+            return dtm.GetAllChannels().Where(channel => !(channel.GetType().GetProperty("Visible")?.GetValue(channel, null) is bool visible) || visible);
+        }
+
+        /// <summary>
+        /// Gets the channel DTMs for a channel as the channel collection of a DTM enumerates it.
+        /// </summary>
+        public static IDictionary<string, IDtm> GetDtmsForChannel(this IFdtContainer container, object channel)
+        {
+            return GetDtmsForChannel(container, (IFdtChannel)channel);
+        }
+
         [SuppressMessage("Microsoft.Design", "CA1062:ValidateArgumentsOfPublicMethods", Justification = "The method is diabled in the release build")]
         public static IDictionary<string, IDtm> GetDtmsForChannel(this IFdtContainer container, IFdtChannel channel)
         {

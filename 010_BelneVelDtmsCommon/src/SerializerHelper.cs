@@ -327,7 +327,7 @@ namespace BelneVel.Dtms.Common
             t.ReadXml(reader);
             return t;
         }
-        public static T Read<T>(Stream stream) where T : IXmlReadable, new()
+        public static T Read<T>(this Stream stream) where T : IXmlReadable, new()
         {
             T result = new T();
             using (XmlReader xmlReader = XmlReader.Create(stream, new XmlReaderSettings { CheckCharacters = false }))

@@ -1109,8 +1109,8 @@ namespace BelneVel.Dtms.Profinet
             // throws.
             return index switch
             {
-                0 => SerializerHelper.WriteXmlToByteArray<ProfinetCommunicationDtm, bool, IIppnioRoot>(IppnioVersionFactory.IppnioFactory.Create, this, false),
-                1 => SerializerHelper.WriteXmlToByteArray<ProfinetCommunicationDtm, bool, IIppnioRoot>(IppnioVersionFactory.IppnioFactory.Create, this, true),
+                0 => SerializerHelper.WriteXmlToByteArray<ProfinetCommunicationDtm, bool, IIppnioRoot>(Xml.IppnioVersionFactory.IppnioFactory.Create, this, false),
+                1 => SerializerHelper.WriteXmlToByteArray<ProfinetCommunicationDtm, bool, IIppnioRoot>(Xml.IppnioVersionFactory.IppnioFactory.Create, this, true),
                 _ => throw new ArgumentException(@"index"),
             };
         }

@@ -98,7 +98,7 @@ namespace BelneVel.Dtms.Base.Base
 
         event EventHandler StateChanged;
 
-        DialogResult MessageBox(string textResource, string titleResource, MessageBoxIcon icon, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, object[] parameters);
+        DialogResult MessageBox(string textResource, string titleResource, MessageBoxIcon icon, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, params object[] parameters);
 
         void ActionCompleted(IAction action);
 

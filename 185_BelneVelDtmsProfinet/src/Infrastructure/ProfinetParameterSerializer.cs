@@ -261,13 +261,13 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
           switch (dataType)
           {
               case ProfinetDataType.E2:
-                  data = LinearFixedPoints.E2.Serialize((LinearFixedPoints.E2)value);
+                  data = Types.LinearFixedPoints.E2.Serialize((Types.LinearFixedPoints.E2)value);
                   break;
               case ProfinetDataType.C4:
-                  data = LinearFixedPoints.C4.Serialize((LinearFixedPoints.C4)value);
+                  data = Types.LinearFixedPoints.C4.Serialize((Types.LinearFixedPoints.C4)value);
                   break;
               case ProfinetDataType.Unipolar2_16:
-                  data = LinearFixedPoints.Unipolar216.Serialize((LinearFixedPoints.Unipolar216)value);
+                  data = Types.LinearFixedPoints.Unipolar216.Serialize((Types.LinearFixedPoints.Unipolar216)value);
                   break;
           }
 
@@ -279,11 +279,11 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
           switch (profinetType)
           {
               case ProfinetDataType.E2:
-                  return (Double)LinearFixedPoints.E2.Deserialize(stream);
+                  return (Double)Types.LinearFixedPoints.E2.Deserialize(stream);
               case ProfinetDataType.C4:
-                  return (Double)LinearFixedPoints.C4.Deserialize(stream);
+                  return (Double)Types.LinearFixedPoints.C4.Deserialize(stream);
               case ProfinetDataType.Unipolar2_16:
-                  return (Double)LinearFixedPoints.Unipolar216.Deserialize(stream);
+                  return (Double)Types.LinearFixedPoints.Unipolar216.Deserialize(stream);
               default:
                   throw new InvalidOperationException("profinetType");
           }
@@ -296,16 +296,16 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
           switch (dataType)
           {
               case ProfinetDataType.X2:
-                  data = NormalizedVariables.X2.Serialize((NormalizedVariables.X2)value);
+                  data = Types.NormalizedVariables.X2.Serialize((Types.NormalizedVariables.X2)value);
                   break;
               case ProfinetDataType.X4:
-                  data = NormalizedVariables.X4.Serialize((NormalizedVariables.X4)value);
+                  data = Types.NormalizedVariables.X4.Serialize((Types.NormalizedVariables.X4)value);
                   break;
               case ProfinetDataType.N2:
-                  data = NormalizedVariables.N2.Serialize((NormalizedVariables.N2)value);
+                  data = Types.NormalizedVariables.N2.Serialize((Types.NormalizedVariables.N2)value);
                   break;
               case ProfinetDataType.N4:
-                  data = NormalizedVariables.N4.Serialize((NormalizedVariables.N4)value);
+                  data = Types.NormalizedVariables.N4.Serialize((Types.NormalizedVariables.N4)value);
                   break;
           }
           return data;
@@ -316,13 +316,13 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
           switch (profinetType)
           {
               case ProfinetDataType.X2:
-                  return (Double)NormalizedVariables.X2.Deserialize(stream);
+                  return (Double)Types.NormalizedVariables.X2.Deserialize(stream);
               case ProfinetDataType.X4:
-                  return (Double)NormalizedVariables.X4.Deserialize(stream);
+                  return (Double)Types.NormalizedVariables.X4.Deserialize(stream);
               case ProfinetDataType.N2:
-                  return (Double)NormalizedVariables.N2.Deserialize(stream);
+                  return (Double)Types.NormalizedVariables.N2.Deserialize(stream);
               case ProfinetDataType.N4:
-                  return (Double)NormalizedVariables.N4.Deserialize(stream);
+                  return (Double)Types.NormalizedVariables.N4.Deserialize(stream);
               default:
                   throw new InvalidOperationException("profinetType");
           }
@@ -338,16 +338,16 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
                   // The value is unboxed, so it must hold exactly the type named in the cast. A
                   // Double is needed for D2, a UInt16 for T2 and R2, and a UInt32 for T4. Any
                   // other boxed type throws InvalidCastException.
-                  data = TimeConstants.D2.Serialize((TimeConstants.D2)(Double)value);
+                  data = Types.TimeConstants.D2.Serialize((Types.TimeConstants.D2)(Double)value);
                   break;
               case ProfinetDataType.T2:
-                  data = TimeConstants.T2.Serialize((TimeConstants.T2)(UInt16)value);
+                  data = Types.TimeConstants.T2.Serialize((Types.TimeConstants.T2)(UInt16)value);
                   break;
               case ProfinetDataType.T4:
-                  data = TimeConstants.T4.Serialize((TimeConstants.T4)(UInt32)value);
+                  data = Types.TimeConstants.T4.Serialize((Types.TimeConstants.T4)(UInt32)value);
                   break;
               case ProfinetDataType.R2:
-                  data = TimeConstants.R2.Serialize((TimeConstants.R2)(UInt16)value);
+                  data = Types.TimeConstants.R2.Serialize((Types.TimeConstants.R2)(UInt16)value);
                   break;
           }
 
@@ -359,13 +359,13 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
           switch (profinetType)
           {
               case ProfinetDataType.D2:
-                  return (Double)TimeConstants.D2.Deserialize(stream);
+                  return (Double)Types.TimeConstants.D2.Deserialize(stream);
               case ProfinetDataType.T2:
-                  return (UInt16)TimeConstants.T2.Deserialize(stream);
+                  return (UInt16)Types.TimeConstants.T2.Deserialize(stream);
               case ProfinetDataType.T4:
-                  return (UInt32)TimeConstants.T4.Deserialize(stream);
+                  return (UInt32)Types.TimeConstants.T4.Deserialize(stream);
               case ProfinetDataType.R2:
-                  return (UInt16)TimeConstants.R2.Deserialize(stream);
+                  return (UInt16)Types.TimeConstants.R2.Deserialize(stream);
               default:
                   throw new InvalidOperationException("profinetType");
           }

@@ -48,28 +48,28 @@ namespace BelneVel.Dtms.Profinet.UserInterface
         {
             var communicationDtm = (ProfinetCommunicationDtm)dtm;
 
-            stationName.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.StationName));
-            numberOfIos.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.NumberOfIOs));
-            numberOfSafeIos.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.NumberOfSafeIOs));
-            profiSafeMode.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.ProfiSafeMode));
-            useDeviceStack.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.UseDeviceStack));
-            diagnosticAlarmActive.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.DiagnosticAlarmActive));
-            nestedAlarmActive.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.NestedAlarmActive));
+            Bind(stationName, communicationDtm, nameof(ProfinetCommunicationDtm.StationName));
+            Bind(numberOfIos, communicationDtm, nameof(ProfinetCommunicationDtm.NumberOfIOs));
+            Bind(numberOfSafeIos, communicationDtm, nameof(ProfinetCommunicationDtm.NumberOfSafeIOs));
+            Bind(profiSafeMode, communicationDtm, nameof(ProfinetCommunicationDtm.ProfiSafeMode));
+            Bind(useDeviceStack, communicationDtm, nameof(ProfinetCommunicationDtm.UseDeviceStack));
+            Bind(diagnosticAlarmActive, communicationDtm, nameof(ProfinetCommunicationDtm.DiagnosticAlarmActive));
+            Bind(nestedAlarmActive, communicationDtm, nameof(ProfinetCommunicationDtm.NestedAlarmActive));
 
-            enableBusErrorBit.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.EnableBusErrorBit));
-            indexBusError.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.IndexBusError));
-            invertBusErrorBit.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.InvertBusErrorBit));
-            enableDiagnosticAlarmBit.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.EnableDiagnosticAlarmBit));
-            indexDiagnosticAlarm.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.IndexDiagnosticAlarm));
-            invertDiagnosticAlarmBit.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.InvertDiagnosticAlarmBit));
-            enableMaintenanceDemandBit.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.EnableMaintenanceDemandBit));
-            indexMaintenanceDemand.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.IndexMaintenanceDemand));
-            invertMaintenanceDemandBit.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.InvertMaintenanceDemandBit));
-            enableMaintenanceRequestBit.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.EnableMaintenanceRequestBit));
-            indexMaintenanceRequest.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.IndexMaintenanceRequest));
-            invertMaintenanceRequestBit.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.InvertMaintenanceRequestBit));
+            Bind(enableBusErrorBit, communicationDtm, nameof(ProfinetCommunicationDtm.EnableBusErrorBit));
+            Bind(indexBusError, communicationDtm, nameof(ProfinetCommunicationDtm.IndexBusError));
+            Bind(invertBusErrorBit, communicationDtm, nameof(ProfinetCommunicationDtm.InvertBusErrorBit));
+            Bind(enableDiagnosticAlarmBit, communicationDtm, nameof(ProfinetCommunicationDtm.EnableDiagnosticAlarmBit));
+            Bind(indexDiagnosticAlarm, communicationDtm, nameof(ProfinetCommunicationDtm.IndexDiagnosticAlarm));
+            Bind(invertDiagnosticAlarmBit, communicationDtm, nameof(ProfinetCommunicationDtm.InvertDiagnosticAlarmBit));
+            Bind(enableMaintenanceDemandBit, communicationDtm, nameof(ProfinetCommunicationDtm.EnableMaintenanceDemandBit));
+            Bind(indexMaintenanceDemand, communicationDtm, nameof(ProfinetCommunicationDtm.IndexMaintenanceDemand));
+            Bind(invertMaintenanceDemandBit, communicationDtm, nameof(ProfinetCommunicationDtm.InvertMaintenanceDemandBit));
+            Bind(enableMaintenanceRequestBit, communicationDtm, nameof(ProfinetCommunicationDtm.EnableMaintenanceRequestBit));
+            Bind(indexMaintenanceRequest, communicationDtm, nameof(ProfinetCommunicationDtm.IndexMaintenanceRequest));
+            Bind(invertMaintenanceRequestBit, communicationDtm, nameof(ProfinetCommunicationDtm.InvertMaintenanceRequestBit));
 
-            enableProfiEnergy.SetReference(communicationDtm, nameof(ProfinetCommunicationDtm.EnableProfiEnergy));
+            Bind(enableProfiEnergy, communicationDtm, nameof(ProfinetCommunicationDtm.EnableProfiEnergy));
         }
 
         protected override void DetachFromDtm()
@@ -107,6 +107,11 @@ namespace BelneVel.Dtms.Profinet.UserInterface
 
             var profiEnergyTab = CreateTab("ProfiEnergy");
             enableProfiEnergy = profiEnergyTab.Create<IDtmCheckBox>("ProfiEnergy_EnableProfiEnergy");
+        }
+
+        private static void Bind(IDtmControl control, ProfinetCommunicationDtm communicationDtm, string propertyName)
+        {
+            control.SetReference(communicationDtm, typeof(ProfinetCommunicationDtm).GetProperty(propertyName));
         }
 
         private static void CreateStatusBitFields(DtmTabPage tab, string caption, out IDtmCheckBox enable, out IDtmEditField index, out IDtmCheckBox invert)

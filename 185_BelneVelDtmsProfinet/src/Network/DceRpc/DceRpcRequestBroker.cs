@@ -178,7 +178,7 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc
 
     }
 
-    public static partial class Extensions
+    public static class Extensions
     {
         public static byte[] EmptyHandle = new byte[20];
 

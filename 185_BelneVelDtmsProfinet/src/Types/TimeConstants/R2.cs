@@ -135,6 +135,19 @@ namespace BelneVel.Dtms.Profinet.Types.TimeConstants
 			return !(left.internalValue == right);
 		}
 
+		/// <summary>
+		/// Comparison with an integer literal, e.g. the unset bound 0.
+		/// </summary>
+		public static bool operator ==(R2 left, int right)
+		{
+			return left.internalValue == right;
+		}
+
+		public static bool operator !=(R2 left, int right)
+		{
+			return left.internalValue != right;
+		}
+
 		public static R2 operator *(R2 x, R2 y)
 		{
 			return (R2)(ushort)(x.internalValue * y.internalValue);

@@ -132,6 +132,19 @@ namespace BelneVel.Dtms.Profinet.Types.TimeConstants
 			return !(left.internalValue == right);
 		}
 
+		/// <summary>
+		/// Comparison with an integer literal, e.g. the unset bound 0.
+		/// </summary>
+		public static bool operator ==(T2 left, int right)
+		{
+			return left.internalValue == right;
+		}
+
+		public static bool operator !=(T2 left, int right)
+		{
+			return left.internalValue != right;
+		}
+
 		public static T2 operator *(T2 x, T2 y)
 		{
 			return (T2)(ushort)(x.internalValue * y.internalValue);

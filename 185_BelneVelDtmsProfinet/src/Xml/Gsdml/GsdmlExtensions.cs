@@ -89,19 +89,19 @@ namespace BelneVel.Dtms.Profinet.Xml.Gsdml
                 case ProfinetDataType.Unsigned16:
                     return ushort.Parse(value);
                 case ProfinetDataType.R2:
-                    return TimeConstants.R2.Parse(value);
+                    return Types.TimeConstants.R2.Parse(value);
                 case ProfinetDataType.T2:
-                    return TimeConstants.T2.Parse(value);
+                    return Types.TimeConstants.T2.Parse(value);
                 case ProfinetDataType.D2:
-                    return TimeConstants.D2.Parse(value);
+                    return Types.TimeConstants.D2.Parse(value);
                 case ProfinetDataType.T4:
-                    return TimeConstants.T4.Parse(value);
+                    return Types.TimeConstants.T4.Parse(value);
                 case ProfinetDataType.E2:
-                    return LinearFixedPoints.E2.Parse(value);
+                    return Types.LinearFixedPoints.E2.Parse(value);
                 case ProfinetDataType.C4:
-                    return LinearFixedPoints.C4.Parse(value);
+                    return Types.LinearFixedPoints.C4.Parse(value);
                 case ProfinetDataType.Unipolar2_16:
-                    return LinearFixedPoints.Unipolar216.Parse(value);
+                    return Types.LinearFixedPoints.Unipolar216.Parse(value);
                 case ProfinetDataType.Unsigned32:
                     return uint.Parse(value);
                 case ProfinetDataType.Unsigned64:
@@ -111,15 +111,15 @@ namespace BelneVel.Dtms.Profinet.Xml.Gsdml
                     // machine's locale.
                     return float.Parse(value, CultureInfo.InvariantCulture);
                 case ProfinetDataType.X2:
-                    return NormalizedVariables.X2.Parse(value);
+                    return Types.NormalizedVariables.X2.Parse(value);
                 case ProfinetDataType.X4:
-                    return NormalizedVariables.X4.Parse(value);
+                    return Types.NormalizedVariables.X4.Parse(value);
                 case ProfinetDataType.Float64:
                     return double.Parse(value, CultureInfo.InvariantCulture);
                 case ProfinetDataType.N2:
-                    return NormalizedVariables.N2.Parse(value);
+                    return Types.NormalizedVariables.N2.Parse(value);
                 case ProfinetDataType.N4:
-                    return NormalizedVariables.N4.Parse(value);
+                    return Types.NormalizedVariables.N4.Parse(value);
                 // These types keep the raw text unchanged. Together with the float cases, they are
                 // the only branches that do not convert the value.
                 case ProfinetDataType.VisibleString:

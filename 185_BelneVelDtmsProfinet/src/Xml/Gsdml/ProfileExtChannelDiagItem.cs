@@ -37,7 +37,7 @@ namespace BelneVel.Dtms.Profinet.Xml.Gsdml
                     case "MaintenanceAlarmState":
                         // Each token of the list is parsed separately; tokens that cannot be
                         // parsed give MaintenanceAlarmState.Unknown.
-                        this.MaintenanceAlarmState = TokenList1<MaintenanceAlarmState>.Parse(x => EnumHelper.ParseEnum(x, MaintenanceAlarmState.Unknown), string.Intern(reader.ReadContentAsString()));
+                        this.MaintenanceAlarmState = TokenList1<MaintenanceAlarmState>.Parse(x => EnumHelper.ParseEnum(x, Enumerations.MaintenanceAlarmState.Unknown), string.Intern(reader.ReadContentAsString()));
                         this.MaintenanceAlarmStateSpecified = true;
                         continue;
                 }

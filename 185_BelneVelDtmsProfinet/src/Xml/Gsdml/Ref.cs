@@ -178,9 +178,9 @@ namespace BelneVel.Dtms.Profinet.Xml.Gsdml
     public Range<double> AllowedValues { get; set; }
 
     /// <summary>
-    /// Gets or sets <see cref="System.UInt16"/> BitLength
+    /// Gets or sets <see cref="System.Int32"/> BitLength
     /// </summary>
-    public ushort BitLength { get; set; }
+    public int BitLength { get; set; }
 
     /// <summary>
     /// Gets or sets a value indicating whether BitLength is specified

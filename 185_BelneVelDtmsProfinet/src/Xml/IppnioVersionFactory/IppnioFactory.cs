@@ -6,6 +6,7 @@ using Jigfdt.Fdt100;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.HelperClasses;
 using BelneVel.Dtms.Base.Topology.Interfaces;
+using BelneVel.Dtms.Profinet.Infrastructure;
 using BelneVel.Dtms.Profinet.Interfaces;
 using BelneVel.Dtms.Profinet.Xml.Interfaces;
 using BelneVel.Dtms.Profinet.Xml.Ippnio1;

@@ -67,6 +67,10 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
         /// <summary>
         /// Equals Response combined with ExpectedSubmoduleBlockReq, 0x8000 plus 0x0104.
         /// </summary>
-        ModuleDiffBlock = 0x8104
+        ModuleDiffBlock = 0x8104,
+        ApplicationRelation = ARBlockReq,
+        IoCommunicationReference = CRBlockReq,
+        AlarmCommunicationReference = AlarmCRBlockReq,
+        ExpectedSubmoduleBlock = ExpectedSubmoduleBlockReq
     }
 }

@@ -9,7 +9,7 @@ namespace BelneVel.Dtms.Profinet.Xml.Gsdml.Enumerations
   {
     #region Methods
 
-      public static TEnum ParseEnum<TEnum>(string value, TEnum unknown)
+      public static TEnum ParseEnum<TEnum>(this string value, TEnum unknown)
           where TEnum : struct, IComparable, IFormattable, IConvertible
       {
           // Text that does not parse is passed to SerializerHelper.Unexpected together with the

@@ -24,7 +24,7 @@ namespace BelneVel.Dtms.Profinet.Xml.Gsdml.Interfaces
 
         bool Changeable { get; set; }
 
-        ushort BitLength { get; set; }
+        int BitLength { get; set; }
 
         ushort BitOffset { get; set; }
 

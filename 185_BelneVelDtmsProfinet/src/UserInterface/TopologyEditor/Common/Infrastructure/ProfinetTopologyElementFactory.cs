@@ -1,6 +1,7 @@
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Interfaces;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Device;
 using BelneVel.Dtms.Profinet.Infrastructure;
+using BelneVel.Dtms.Profinet.Interfaces;
 using BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.Common.ViewModel.Device;
 
 namespace BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.Common.Infrastructure

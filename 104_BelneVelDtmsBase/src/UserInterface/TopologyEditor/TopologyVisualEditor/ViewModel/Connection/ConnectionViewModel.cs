@@ -49,6 +49,11 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.V
 
 		public OfflineConnectionViewModel(IDevicePortViewModel portFrom, IDevicePortViewModel portTo) : base(portFrom, portTo) { }
 
+		/// <summary>
+		/// A connection to the offline partner of a port; the partner must be a port of a device.
+		/// </summary>
+		public OfflineConnectionViewModel(IDevicePortViewModel portFrom, IPortViewModel portTo) : this(portFrom, (IDevicePortViewModel)portTo) { }
+
 
 		public override bool IsRemovable => true;
 		

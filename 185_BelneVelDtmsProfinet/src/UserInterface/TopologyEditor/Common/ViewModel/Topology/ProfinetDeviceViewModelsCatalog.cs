@@ -19,6 +19,13 @@ namespace BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.Common.ViewModel.T
         {
         }
 
+        /// <summary>
+        /// A catalog without a topology editor, as the port list uses it.
+        /// </summary>
+        public ProfinetDeviceViewModelsCatalog(ITopologyServices topologyServices, ICommunicationDtmBase communicationDtm) : this(topologyServices, communicationDtm, null)
+        {
+        }
+
         public override VirtualDeviceViewModel CreateNewVirtualPortViewModel(ITopologyServices topologyServices, ITopologyNameOfStation stationName, ITopologyEditorViewModel topologyEditorViewModel)
         {
             return new ProfinetVirtualDeviceViewModel(topologyServices, stationName, topologyEditorViewModel);

@@ -22,8 +22,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.Common.ViewModel.T
         {
             foreach (var port in ports)
             {
-                var subslotNumber = (port.PortIdentification as IProfinetPortIdentification)?.SubslotNumber ?? 0;
-                port.SetIsEnabled(optionLogic.CheckIsEnable(subslotNumber));
+                port.SetIsEnabled(optionLogic.CheckIsEnable(port.SubslotNumber));
             }
         }
     }

@@ -3,14 +3,25 @@ using System.Net;
 using System.Net.NetworkInformation;
 using System.Text;
 
-namespace BelneVel.Dtms.Profinet.Network.DceRpc
+namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
 {
     /// <summary>
     /// Reading and writing the fields of PNIO blocks: numbers and UUIDs big-endian (network order),
-    /// strings ASCII with a one- or two-byte length in front or of fixed length.
+    /// strings ASCII with a one- or two-byte length in front or of fixed length; the text of a PNIO
+    /// status.
     /// </summary>
-    public static partial class Extensions
+    public static class Extensions
     {
+        /// <summary>
+        /// A PNIO status (error code, decode, code 1 and 2) as text, e.g. "0xDE 0x80 0xB0 0x00".
+        /// </summary>
+        public static string ErrorToString(byte errorCode, byte errorDecode, byte errorCode1, byte errorCode2)
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                "ErrorCode 0x{0:X2}, ErrorDecode 0x{1:X2}, ErrorCode1 0x{2:X2}, ErrorCode2 0x{3:X2}",
+                errorCode, errorDecode, errorCode1, errorCode2);
+        }
+
         public static byte ReadByte(this byte[] data, int offset)
         {
             return data[offset];
