@@ -21,18 +21,14 @@ using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.Description;
 using BelneVel.Dtms.Base.EngineeringInterfaces;
-using BelneVel.Dtms.Base.ErrorNotifier;
 using BelneVel.Dtms.Base.Ethernet;
 using BelneVel.Dtms.Base.EventArgs;
 using BelneVel.Dtms.Base.Exceptions;
-using BelneVel.Dtms.Base.ExportImport;
 using BelneVel.Dtms.Base.HelperClasses;
 using BelneVel.Dtms.Base.Network;
-using BelneVel.Dtms.Base.Project;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Interfaces;
 using BelneVel.Dtms.Common;
 using BelneVel.Dtms.Common.Enums;
-using BelneVel.Dtms.Common.FileSystem;
 using BelneVel.Dtms.Common.Interfaces.Common;
 using BelneVel.Dtms.Common.Profinet;
 using BelneVel.Dtms.Common.Xml;
@@ -1113,8 +1109,8 @@ namespace BelneVel.Dtms.Profinet
             // throws.
             return index switch
             {
-                0 => SerializerHelper.WriteXmlToByteArray<ProfinetCommunicationDtm, bool, IIppnioRoot>(IppnioVersionFactory.IppnioFactory.Create, this, false),
-                1 => SerializerHelper.WriteXmlToByteArray<ProfinetCommunicationDtm, bool, IIppnioRoot>(IppnioVersionFactory.IppnioFactory.Create, this, true),
+                0 => SerializerHelper.WriteXmlToByteArray<ProfinetCommunicationDtm, bool, IIppnioRoot>(Xml.IppnioVersionFactory.IppnioFactory.Create, this, false),
+                1 => SerializerHelper.WriteXmlToByteArray<ProfinetCommunicationDtm, bool, IIppnioRoot>(Xml.IppnioVersionFactory.IppnioFactory.Create, this, true),
                 _ => throw new ArgumentException(@"index"),
             };
         }

@@ -6,10 +6,10 @@ using Jigfdt.Fdt100;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.HelperClasses;
 using BelneVel.Dtms.Base.Topology.Interfaces;
+using BelneVel.Dtms.Profinet.Infrastructure;
 using BelneVel.Dtms.Profinet.Interfaces;
 using BelneVel.Dtms.Profinet.Xml.Interfaces;
 using BelneVel.Dtms.Profinet.Xml.Ippnio1;
-using BelneVel.Dtms.Profinet.Xml.Ippnio1.GsdmlFiles;
 
 namespace BelneVel.Dtms.Profinet.Xml.IppnioVersionFactory
 {
