@@ -27,5 +27,12 @@ namespace BelneVel.MadaConfiguration
         // Names used by the other-version callers (Landalia.Projector.Actions).
         Small = KRC4_SMALLSIZE2,
         SmallPlus = VKRC4_SMALLSIZE2,
+        // Names used by the drive configuration (159): the real and virtual cabinets of each size.
+        SmallSize = KRC4_SMALLSIZE,
+        CompactGen4ExtraSmallSize = VKRC4_SMALLSIZE,
+        SmallSizeP06Cabinet = KRC4_SMALLSIZE2,
+        CompactGen4ExtraSmallSize2 = VKRC4_SMALLSIZE2,
+        CompactGen2 = KRC4_COMPACT,
+        CompactGen3 = VKRC4_COMPACT,
     }
 }

@@ -600,7 +600,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual
 			MoveNode(brakeTestViewModel, affectedKinematicMachine, newIndex);
 		}
 
-		private void OnActiveDevicesChanged(object sender, ControllerChildsChangedEventArgs<IActiveDevice> e)
+		private void OnActiveDevicesChanged(object sender, BelneVel.AtomsServices.Interfaces.DeviceControllerServices.ControllerChildsChangedEventArgs<IActiveDevice> e)
 		{
 			if (e.DeviceController == null)
 			{

@@ -678,7 +678,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual
 		/// When a kinematic machine is added to a controller, missing brake-before parameters are
 		/// filled in within their own transaction. Other list changes are ignored.
 		/// </summary>
-		private void OnActiveDeviceChanged(object sender, ControllerChildsChangedEventArgs<IActiveDevice> args)
+		private void OnActiveDeviceChanged(object sender, BelneVel.AtomsServices.Interfaces.DeviceControllerServices.ControllerChildsChangedEventArgs<IActiveDevice> args)
 		{
 			if (args.ListChangedType == ListChangedType.ItemAdded)
 			{

@@ -61,6 +61,12 @@ namespace BelneVel.Merge
 
         Add = NoTarget,
 
-        Delete = NoSource
+        Delete = NoSource,
+
+        // Used by the machine-data merge preview (159): the controller is gone from the source.
+
+        Removed = NoSource,
+
+        HasChanges = Different
     }
 }

@@ -19,7 +19,7 @@ namespace Syritia.UIFramework
 
         string DocumentType { get; }
 
-        IDocument2 Document { get; }
+        IDocument2 Document { get; set; }
 
         string IconName { get; set; }
 

@@ -17,6 +17,8 @@ namespace Northwoods.GoXam
     {
         private DraggingTool draggingTool;
         private LinkingTool linkingTool;
+        private RelinkingTool relinkingTool;
+        private CommandHandler commandHandler;
 
         public Diagram()
         {
@@ -29,6 +31,8 @@ namespace Northwoods.GoXam
         public event SelectionChangedEventHandler SelectionChanged;
 
         public event EventHandler<DiagramEventArgs> SelectionDeleting;
+
+        public event EventHandler<DiagramEventArgs> SelectionDeleted;
 
         public event EventHandler<DiagramEventArgs> TemplateApplied;
 
@@ -55,6 +59,18 @@ namespace Northwoods.GoXam
         {
             get { return this.linkingTool; }
             set { this.linkingTool = value; if (value != null) value.Diagram = this; }
+        }
+
+        public RelinkingTool RelinkingTool
+        {
+            get { return this.relinkingTool; }
+            set { this.relinkingTool = value; if (value != null) value.Diagram = this; }
+        }
+
+        public CommandHandler CommandHandler
+        {
+            get { return this.commandHandler; }
+            set { this.commandHandler = value; if (value != null) value.Diagram = this; }
         }
 
         public IList<Node> Nodes { get; } = new List<Node>();
@@ -91,6 +107,17 @@ namespace Northwoods.GoXam
             this.SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(Selector.SelectionChangedEvent, removed, part == null ? new List<Part>() : new List<Part> { part }));
         }
 
+        /// <summary>Makes the parts the selected ones.</summary>
+        public void Select(IEnumerable<Part> parts)
+        {
+            var removed = this.SelectedParts.ToList();
+            var added = (parts ?? Enumerable.Empty<Part>()).ToList();
+            this.SelectedParts.Clear();
+            foreach (var part in added)
+                this.SelectedParts.Add(part);
+            this.SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(Selector.SelectionChangedEvent, removed, added));
+        }
+
         public void LayoutDiagram()
         {
             this.LayoutManager.LayoutDiagram();
@@ -114,7 +141,10 @@ namespace Northwoods.GoXam
             var e = new DiagramEventArgs();
             this.SelectionDeleting?.Invoke(this, e);
             if (!e.Handled)
+            {
                 this.SelectedParts.Clear();
+                this.SelectionDeleted?.Invoke(this, new DiagramEventArgs());
+            }
         }
     }
 }

@@ -11,5 +11,16 @@ namespace Northwoods.GoXam
         public Node ToNode { get; set; }
 
         public System.Windows.FrameworkElement FromPort { get; set; }
+
+        public System.Windows.FrameworkElement ToPort { get; set; }
+
+        /// <summary>The port id at the link's start: the one set, else the start port element's.</summary>
+        public string FromPortId { get { return this.fromPortId ?? Node.GetPortId(this.FromPort); } set { this.fromPortId = value; } }
+
+        public string ToPortId { get { return this.toPortId ?? Node.GetPortId(this.ToPort); } set { this.toPortId = value; } }
+
+        private string fromPortId;
+
+        private string toPortId;
     }
 }

@@ -7,6 +7,25 @@ namespace Northwoods.GoXam
     /// <summary>Makes the parts of a diagram from the model data.</summary>
     public class PartManager
     {
+        /// <summary>The data context of a part's template: the part and the data it shows.</summary>
+        public class PartBinding
+        {
+            public PartBinding(Part part, object data)
+            {
+                this.Part = part;
+                this.Data = data;
+            }
+
+            public Part Part { get; }
+
+            public object Data { get; }
+        }
+
+        /// <summary>Makes the link elements again after nodes moved; links are drawn from their nodes' bounds here, so nothing is kept to rebuild.</summary>
+        public void RebuildLinkElements()
+        {
+        }
+
         /// <summary>Chooses the template a node is shown with; none by default.</summary>
         protected virtual DataTemplate FindTemplateForNode(object nodeData, IDiagramModel model, bool isGroup, bool isLinkLabel, string category)
         {

@@ -4,6 +4,6 @@ namespace Northwoods.GoXam
     /// <summary>How the diagram scales its contents.</summary>
     public enum StretchPolicy
     {
-        Unstretched, Uniform
+        None, Unstretched, Uniform
     }
 }

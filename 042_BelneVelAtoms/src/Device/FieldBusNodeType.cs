@@ -15,5 +15,8 @@ namespace BelneVel.Atoms.Device
         DiscoverNode = 7,
         Module = 8,
         Submodule = 9,
+        // Used by the drive configuration (159): the controller bus's own devices and drivers.
+        InternalDevice = 10,
+        InternalDriver = 11,
     }
 }

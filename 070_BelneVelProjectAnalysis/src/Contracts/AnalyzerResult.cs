@@ -81,6 +81,14 @@ namespace BelneVel.ProjectAnalysis.Contracts
     }
 
     /// <summary>
+    /// An error that offers no solution (only the ignore entry).
+    /// </summary>
+    public static AnalyzerResult Error(IProjectAnalyzer source, string id, string message)
+    {
+      return Create(source, id, ResultType.Error, message, new Solution[0]);
+    }
+
+    /// <summary>
     /// This overload takes whole sequences of solutions. Each sequence is added in order before the
     /// ignore entry.
     /// </summary>

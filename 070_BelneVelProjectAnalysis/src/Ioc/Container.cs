@@ -148,6 +148,11 @@ namespace BelneVel.ProjectAnalysis.Ioc
       return Register(typeof(T), implementation);
     }
 
+    public IContainerEntry Register<T>(T implementation) where T : class
+    {
+      return Register(typeof(T), (object)implementation);
+    }
+
     public IContainerEntry Register<TSer, TImpl>() where TSer : class where TImpl : class
     {
       return Register(typeof(TSer), typeof(TImpl));

@@ -163,6 +163,14 @@ namespace BelneVel.ProjectAnalysis.Ioc
         IContainerEntry Register<T>([NotNull] object implementation) where T : class;
 
         /// <summary>
+        /// Registers the instance under its own (inferred) type.
+        /// </summary>
+        /// <typeparam name="T">The type which will be registered.</typeparam>
+        /// <param name="implementation">The instance which will be registered.</param>
+        /// <returns>An IContainerEntry instance from which further registration configurations can be performed.</returns>
+        IContainerEntry Register<T>([NotNull] T implementation) where T : class;
+
+        /// <summary>
         /// Registers the specified service type to map to the specified type.
         /// In the case that the specified type has no constructor which has no arguments, 
         /// Inject must be used for the resolving of the constructor arguments.

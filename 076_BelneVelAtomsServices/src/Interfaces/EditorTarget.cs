@@ -6,6 +6,9 @@ namespace BelneVel.AtomsServices.Interfaces
     public enum EditorTarget
     {
         MadaConfiguration,
-        DriveConfiguration
+        DriveConfiguration,
+        // Names used by the drive configuration's jump links (159).
+        MachineConfiguration = MadaConfiguration,
+        CabinetConfiguration = DriveConfiguration
     }
 }

@@ -10,7 +10,10 @@ namespace BelneVel.AtomsServices.PropertiesRootNotification
         Unknown,
         Removed,
         Added,
-        Changed
+        Changed,
+        // Names used by the drive configuration (159).
+        Inserted = Added,
+        PropertyRemoved = Removed
     }
 
     /// <summary>

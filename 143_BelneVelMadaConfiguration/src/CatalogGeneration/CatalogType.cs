@@ -16,6 +16,8 @@ namespace BelneVel.MadaConfiguration.CatalogGeneration
         // Names used by the CatalogGenerator code.
         KinematicMachine = Robot,
         ExtKin = ExternalKinematic,
-        DrivesChain = Kmc
+        DrivesChain = Kmc,
+        // Name used by the machine-data analyzers (159).
+        Kinematic = Robot
     }
 }

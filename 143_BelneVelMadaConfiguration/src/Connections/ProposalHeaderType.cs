@@ -6,6 +6,9 @@ namespace BelneVel.MadaConfiguration.Connections
     public enum ProposalHeaderType
     {
         DriveComponents = 0,
-        DriveAndPositionSensorComponents = 1
+        DriveAndPositionSensorComponents = 1,
+        // Names used by the drive configuration (159).
+        Standard = DriveComponents,
+        PositionSensor = DriveAndPositionSensorComponents
     }
 }

@@ -12,6 +12,12 @@ namespace BelneVel.MadaConfiguration.Connections
         Required = Added,
         // Names used by the other-version callers (Landalia.Projector.Actions).
         Newcomer = Added,
-        Unused = Deleted
+        Unused = Deleted,
+        // Names used by the drive configuration (159).
+        Add = Added,
+        New = Added,
+        Replace = Replaced,
+        Delete = Deleted,
+        Remove = Deleted
     }
 }

@@ -31,5 +31,7 @@ namespace BelneVel.MadaConfiguration.Interfaces
 		// Names used by the TreeViews code.
 		DefaultOnly = 2,
 		LatestFirmwarePreferred = 3,
+		// Name used by the machine-data analyzers (159): the variant the machine data names exactly.
+		MachineData = ExactMatch,
 	}
 }

@@ -9,5 +9,7 @@ namespace BelneVel.MadaConfiguration.KrcTypes
 		Floor,
 		Ceiling,
 		Wall,
+		// Used by the machine position analyzer (159): no measurement data to derive an orientation from.
+		DoesntCare,
 	}
 }

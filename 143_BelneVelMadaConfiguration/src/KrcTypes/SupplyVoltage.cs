@@ -28,6 +28,8 @@ namespace BelneVel.MadaConfiguration.KrcTypes
 
 		// Name used by the import/export wizard.
 		NotDefined = Undefined,
+		// Name used by the machine-data analyzers (159).
+		NA = Undefined,
 
 		// Names used by the Projector's catalog export: the alternating and direct current supplies.
 		None = Undefined,

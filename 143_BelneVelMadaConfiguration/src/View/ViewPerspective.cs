@@ -7,6 +7,9 @@ namespace BelneVel.MadaConfiguration.View
   {
     Perspective1,
 
-    Perspective2
+    Perspective2,
+    // Names used by the drive configuration (159).
+    Mechanical = Perspective1,
+    Kinematical = Perspective2
   }
 }

@@ -63,6 +63,17 @@ namespace BelneVel.MadaConfiguration.ViewModel
         public abstract void UpdateParameters();
 
         /// <summary>
+        /// Takes back the unsaved edits of every parameter.
+        /// </summary>
+        public virtual void UndoChanges()
+        {
+            foreach (var parameter in Parameters)
+            {
+                parameter.UndoChanges();
+            }
+        }
+
+        /// <summary>
         ///     Resolves the culture dependent texts of all parameters again.
         /// </summary>
         public virtual void UpdateCultureDependentValues()

@@ -59,7 +59,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.Triggers
             get { return "ControllerComponentsChanged"; }
         }
 
-        private void OnControllerComponentsChanged(object sender, ControllerChildsChangedEventArgs<IControllerComponent> e)
+        private void OnControllerComponentsChanged(object sender, BelneVel.AtomsServices.Interfaces.DeviceControllerServices.ControllerChildsChangedEventArgs<IControllerComponent> e)
         {
             // Unlike the active-devices trigger, this raises through RaiseChangedDelayed with
             // tickDelta, not immediately.

@@ -32,6 +32,14 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View
         private DriveOrGroup                     drive2 = null;
         private DriveOrGroup                     drive3 = null;
 
+        /// <summary>
+        /// A Kpp placed by the supplier view, which knows no EtherCAT topology node of it.
+        /// </summary>
+        public Kpp(IEnumerable<Northwoods.GoXam.Node> nodes, IControllerComponent component, Northwoods.GoXam.Node node)
+            : this(nodes, component, node, null)
+        {
+        }
+
         public Kpp(IEnumerable<Northwoods.GoXam.Node> nodes, IControllerComponent component, Northwoods.GoXam.Node node, IEtherCatTopologyNode etherCatTopologyNode)
             : base(nodes, component, node, etherCatTopologyNode)
         {

@@ -24,6 +24,14 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View
         /// <summary>
         /// No Kpp is passed to the base class for this variant.
         /// </summary>
+        /// <summary>
+        /// A Ksp300x2 placed by the supplier view, which knows no EtherCAT topology node of it.
+        /// </summary>
+        public Ksp300x2(IEnumerable<Node> nodes, IControllerComponent component, Node node)
+            : this(nodes, component, node, null)
+        {
+        }
+
         public Ksp300x2(IEnumerable<Node> nodes, IControllerComponent component, Node node, IEtherCatTopologyNode etherCatTopologyNode)
             : base(nodes, component, node, etherCatTopologyNode, null)
         {
@@ -126,6 +134,14 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View
     {
         private DriveOrGroup drive4;
 
+        /// <summary>
+        /// A Ksp300x4 placed by the supplier view, which knows no EtherCAT topology node of it.
+        /// </summary>
+        public Ksp300x4(IEnumerable<Node> nodes, IControllerComponent component, Node node)
+            : this(nodes, component, node, null)
+        {
+        }
+
         public Ksp300x4(IEnumerable<Node> nodes, IControllerComponent component, Node node, IEtherCatTopologyNode etherCatTopologyNode)
             : base(nodes, component, node, etherCatTopologyNode, null)
         {
@@ -176,6 +192,14 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View
         private DriveOrGroup drive5;
 
         private DriveOrGroup drive6;
+
+        /// <summary>
+        /// A Ksp300x6 placed by the supplier view, which knows no EtherCAT topology node of it.
+        /// </summary>
+        public Ksp300x6(IEnumerable<Node> nodes, IControllerComponent component, Node node)
+            : this(nodes, component, node, null)
+        {
+        }
 
         public Ksp300x6(IEnumerable<Node> nodes, IControllerComponent component, Node node, IEtherCatTopologyNode etherCatTopologyNode)
             : base(nodes, component, node, etherCatTopologyNode, null)
@@ -271,6 +295,14 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View
         private DriveOrGroup drive5;
 
         private DriveOrGroup drive6;
+
+        /// <summary>
+        /// A Ksp600 placed by the supplier view, which knows no EtherCAT topology node of it.
+        /// </summary>
+        public Ksp600(IEnumerable<Node> nodes, IControllerComponent component, Node node)
+            : this(nodes, component, node, null)
+        {
+        }
 
         public Ksp600(IEnumerable<Node> nodes, IControllerComponent component, Node node, IEtherCatTopologyNode etherCatTopologyNode)
             : base(nodes, component, node, etherCatTopologyNode, null)
@@ -392,6 +424,14 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View
     {
         private DriveOrGroup drive7;
 
+        /// <summary>
+        /// A Ksp600x7 placed by the supplier view, which knows no EtherCAT topology node of it.
+        /// </summary>
+        public Ksp600x7(IEnumerable<Node> nodes, IControllerComponent component, Node node)
+            : this(nodes, component, node, null)
+        {
+        }
+
         public Ksp600x7(IEnumerable<Node> nodes, IControllerComponent component, Node node, IEtherCatTopologyNode etherCatTopologyNode)
             : base(nodes, component, node, etherCatTopologyNode)
         {
@@ -478,6 +518,14 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View
     /// </summary>
     public class Ksp600x3 : Ksp
     {
+        /// <summary>
+        /// A Ksp600x3 placed by the supplier view, which knows no EtherCAT topology node and no Kpp of it.
+        /// </summary>
+        public Ksp600x3(IEnumerable<Node> nodes, IControllerComponent component, Node node)
+            : this(nodes, component, node, null, null)
+        {
+        }
+
         public Ksp600x3(IEnumerable<Node> nodes, IControllerComponent component, Node node, IEtherCatTopologyNode etherCatTopologyNode, Kpp kpp)
             : base(nodes, component, node, etherCatTopologyNode, kpp)
         {

@@ -13,6 +13,9 @@ namespace BelneVel.Diff.DataContracts
         /// <summary>
         /// Identical AccessRights shall be grouped together.
         /// </summary>
-        GroupBy
+        GroupBy,
+
+        // Name used by the machine-data merge (159).
+        ignoreAccessRightsOnComparison = Ignore
     }
 }

@@ -20,6 +20,9 @@ namespace BelneVel.Diff.DataContracts
         /// <summary>
         /// Deleted type.
         /// </summary>
-        Deleted
+        Deleted,
+        // Names used by the machine-data merge (159).
+        Modified = Changed,
+        Unchanged = None
     }
 }

@@ -13,6 +13,11 @@ namespace BelneVel.Diff.DataContracts
         /// <summary>
         /// Scope used to compare the same kinematic machine between two controllers.
         /// </summary>
-        KinematicMachineMerge
+        KinematicMachineMerge,
+
+        // Names used by the machine-data merge (159): a whole machine, or a matched pair of machines.
+        full = ProjectMerge,
+
+        simple = KinematicMachineMerge
     }
 }

@@ -8,7 +8,7 @@ namespace BelneVel.CoreUtil.Logging
     /// </summary>
     public interface IOutputWindow
     {
-        IDisposable CreateBracket(string text);
+        ILogBracket CreateBracket(string text);
 
         void Debug(string format, params object[] args);
 

@@ -6,7 +6,7 @@ namespace BelneVel.CoreUtil.Logging
     /// <summary>
     /// Writes a start line when created and an end line with the elapsed time when disposed.
     /// </summary>
-    internal sealed class LogBracket : IDisposable
+    internal sealed class LogBracket : ILogBracket
     {
         private readonly Action<string> write;
 
@@ -23,6 +23,9 @@ namespace BelneVel.CoreUtil.Logging
         }
 
         private bool LogTime { get; }
+
+        /// <summary>The output window the bracket was made by (none for brackets of other writers).</summary>
+        public IOutputWindow Logger { get; set; }
 
         public void Dispose()
         {

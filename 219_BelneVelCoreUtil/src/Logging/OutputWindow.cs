@@ -46,9 +46,9 @@ namespace BelneVel.CoreUtil.Logging
                 this.category = category;
             }
 
-            public IDisposable CreateBracket(string text)
+            public ILogBracket CreateBracket(string text)
             {
-                return new LogBracket(t => this.WriteLine(t, TraceEventType.Verbose), text);
+                return new LogBracket(t => this.WriteLine(t, TraceEventType.Verbose), text) { Logger = this };
             }
 
             public void Debug(string format, params object[] args) => this.WriteLine(MessageText.Format(format, args), TraceEventType.Verbose);

@@ -152,29 +152,33 @@ namespace Syritia.UIFramework.Implementation
         /// configured component is no document provider and editor factory.</exception>
         public IEditorFrame2 OpenEditor(string documentType, Uri uri, bool writeAccess)
         {
-            string wanted = documentType.TrimStart('.');
-            // The configuration service answers a section of this type with its first entry, a list type with an array.
-            object section = this.ConfigurationService?.ReadConfiguration("Syritia.Documents.DocumentProviders");
-            var providers = section as Syritia.Documents.DocumentProviderConfiguration[]
-                            ?? (section is Syritia.Documents.DocumentProviderConfiguration single ? new[] { single } : null);
-            string type = null;
-            var configuration = providers?.FirstOrDefault(pc => (type = pc.DocumentTypes?.Split(' ')
-                .FirstOrDefault(t => string.Equals(t.TrimStart('.'), wanted, StringComparison.OrdinalIgnoreCase))) != null);
-            if (configuration == null)
-            {
-                throw new InvalidOperationException("No document provider is configured for the document type '" + documentType + "'.");
-            }
-
-            var component = this.ComponentFramework?.GetComponent(configuration.Provider);
+            var component = this.FindDocumentComponent(documentType, out string type);
             var provider = component as Syritia.Documents.IDocumentProvider2;
             var factory = component as IEditorFactory2;
             if (provider == null || factory == null)
             {
-                throw new InvalidOperationException("The component '" + configuration.Provider + "' is no document provider and editor factory.");
+                throw new InvalidOperationException("The component configured for '" + documentType + "' is no document provider and editor factory.");
             }
 
             object data = provider.OpenDocument(uri, type, writeAccess, out bool writeAccessAllowed);
             var document = new UriDocument(uri, type, data, !writeAccessAllowed, provider);
+            return this.CreateEditor(factory, type, document);
+        }
+
+        /// <summary>
+        /// Shows a document the caller made (no provider reads it) through the editor factory configured
+        /// for the document type in "Syritia.Documents.DocumentProviders".
+        /// </summary>
+        /// <exception cref="InvalidOperationException">No editor factory is configured for the type.</exception>
+        public IEditorFrame2 OpenEditor(string documentType, Syritia.Documents.IDocument2 document)
+        {
+            var factory = this.FindDocumentComponent(documentType, out string type) as IEditorFactory2
+                          ?? throw new InvalidOperationException("The component configured for '" + documentType + "' is no editor factory.");
+            return this.CreateEditor(factory, type, document);
+        }
+
+        private IEditorFrame2 CreateEditor(IEditorFactory2 factory, string type, Syritia.Documents.IDocument2 document)
+        {
             IEditorFrame2 frame = factory.CreateEditor(type, document);
             if (frame is EditorFrame editorFrame && editorFrame.Document == null)
             {
@@ -182,6 +186,25 @@ namespace Syritia.UIFramework.Implementation
             }
 
             return frame;
+        }
+
+        private object FindDocumentComponent(string documentType, out string type)
+        {
+            string wanted = documentType.TrimStart('.');
+            // The configuration service answers a section of this type with its first entry, a list type with an array.
+            object section = this.ConfigurationService?.ReadConfiguration("Syritia.Documents.DocumentProviders");
+            var providers = section as Syritia.Documents.DocumentProviderConfiguration[]
+                            ?? (section is Syritia.Documents.DocumentProviderConfiguration single ? new[] { single } : null);
+            string found = null;
+            var configuration = providers?.FirstOrDefault(pc => (found = pc.DocumentTypes?.Split(' ')
+                .FirstOrDefault(t => string.Equals(t.TrimStart('.'), wanted, StringComparison.OrdinalIgnoreCase))) != null);
+            type = found;
+            if (configuration == null)
+            {
+                throw new InvalidOperationException("No document provider is configured for the document type '" + documentType + "'.");
+            }
+
+            return this.ComponentFramework?.GetComponent(configuration.Provider);
         }
 
 

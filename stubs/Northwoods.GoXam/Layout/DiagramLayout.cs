@@ -5,7 +5,7 @@ using System.Windows;
 namespace Northwoods.GoXam.Layout
 {
     /// <summary>Positions the nodes of a diagram; the base keeps them where they are.</summary>
-    public class DiagramLayout
+    public class DiagramLayout : IDiagramLayout
     {
         public string Id { get; set; }
 

@@ -11,5 +11,13 @@ namespace Northwoods.GoXam.Layout
         public TreeArrangement Arrangement { get; set; }
 
         public IEnumerable<Node> Roots { get; set; }
+
+        public TreeAlignment Alignment { get; set; }
+
+        /// <summary>Whether the layout sets the spot of the parent's port.</summary>
+        public bool SetsPortSpot { get; set; } = true;
+
+        /// <summary>Whether the layout sets the spot of the children's ports.</summary>
+        public bool SetsChildPortSpot { get; set; } = true;
     }
 }

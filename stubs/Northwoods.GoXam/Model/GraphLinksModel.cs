@@ -1,5 +1,7 @@
 // Stand-in for the GoXam diagram library (a commercial WPF control library, not served): only the members this code calls.
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace Northwoods.GoXam.Model
 {
@@ -25,6 +27,34 @@ namespace Northwoods.GoXam.Model
         public IEnumerable NodesSource { get; set; }
 
         public IEnumerable LinksSource { get; set; }
+
+        /// <summary>The node data whose key (read along NodeKeyPath, else Key) equals the key; null when none.</summary>
+        public NodeType FindNodeByKey(NodeKey key)
+        {
+            return (this.NodesSource ?? new NodeType[0]).OfType<NodeType>().FirstOrDefault(n => Equals(this.FindKeyForNode(n), key));
+        }
+
+        /// <summary>The key of a node data.</summary>
+        public NodeKey FindKeyForNode(NodeType nodedata)
+        {
+            object value = nodedata;
+            foreach (var name in (string.IsNullOrEmpty(this.NodeKeyPath) ? "Key" : this.NodeKeyPath).Split('.'))
+                value = value?.GetType().GetProperty(name)?.GetValue(value, null);
+            return value is NodeKey ? (NodeKey)value : default(NodeKey);
+        }
+
+        /// <summary>The link data that start or end at the node (by the links' From and To keys).</summary>
+        public IEnumerable<LinkType> GetLinksForNode(NodeType nodedata)
+        {
+            var key = this.FindKeyForNode(nodedata);
+            return (this.LinksSource ?? new LinkType[0]).OfType<LinkType>()
+                .Where(l => Equals(ReadKey(l, "From"), key) || Equals(ReadKey(l, "To"), key)).ToList();
+        }
+
+        private static object ReadKey(LinkType linkdata, string name)
+        {
+            return linkdata?.GetType().GetProperty(name)?.GetValue(linkdata, null);
+        }
 
         /// <summary>Copies one node data; the node itself when no copy is made.</summary>
         protected virtual NodeType CopyNode1(NodeType nodedata, CopyDictionary env)

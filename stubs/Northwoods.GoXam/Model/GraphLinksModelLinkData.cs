@@ -27,6 +27,11 @@ namespace Northwoods.GoXam.Model
 
         public event PropertyChangedEventHandler PropertyChanged;
 
+        private string category;
+
+        /// <summary>The name of the template the link is shown with.</summary>
+        public string Category { get { return this.category; } set { var old = this.category; this.category = value; RaisePropertyChanged("Category", old, value); } }
+
         public NodeKey From { get { return this.from; } set { var old = this.from; this.from = value; RaisePropertyChanged("From", old, value); } }
 
         public PortKey FromPort { get { return this.fromPort; } set { var old = this.fromPort; this.fromPort = value; RaisePropertyChanged("FromPort", old, value); } }

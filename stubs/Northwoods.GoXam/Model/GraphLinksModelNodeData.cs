@@ -1,6 +1,7 @@
 // Stand-in for the GoXam diagram library (a commercial WPF control library, not served): only the members this code calls.
 using System;
 using System.ComponentModel;
+using System.Windows;
 
 namespace Northwoods.GoXam.Model
 {
@@ -13,6 +14,18 @@ namespace Northwoods.GoXam.Model
         private NodeKey subGraphKey;
 
         public event PropertyChangedEventHandler PropertyChanged;
+
+        private string text;
+        private string category;
+        private Point location;
+
+        /// <summary>The text shown for the node.</summary>
+        public string Text { get { return this.text; } set { var old = this.text; this.text = value; RaisePropertyChanged("Text", old, value); } }
+
+        /// <summary>The name of the template the node is shown with.</summary>
+        public string Category { get { return this.category; } set { var old = this.category; this.category = value; RaisePropertyChanged("Category", old, value); } }
+
+        public Point Location { get { return this.location; } set { var old = this.location; this.location = value; RaisePropertyChanged("Location", old, value); } }
 
         public NodeKey Key { get { return this.key; } set { var old = this.key; this.key = value; RaisePropertyChanged("Key", old, value); } }
 

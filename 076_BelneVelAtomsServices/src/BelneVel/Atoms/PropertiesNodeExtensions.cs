@@ -169,6 +169,15 @@ namespace BelneVel.Atoms
         /// Creates any missing parent nodes, then creates the property or overwrites its value. The
         /// value is assigned before Add, so a new property is never in the list without its value.
         /// </summary>
+        public static IPropertyDescription CreateProperty<T>(this IPropertiesNode node, string propertyPath, T value)
+        {
+            return node.CreateProperty(propertyPath, (object)value);
+        }
+
+        /// <summary>
+        /// Creates any missing parent nodes, then creates the property or overwrites its value. The
+        /// value is assigned before Add, so a new property is never in the list without its value.
+        /// </summary>
         public static IPropertyDescription CreateProperty(this IPropertiesNode node, string propertyPath, object value)
         {
             IObjectStore store = node.GetService<IObjectStore>();

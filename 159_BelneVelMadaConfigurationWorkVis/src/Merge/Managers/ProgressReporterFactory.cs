@@ -2,6 +2,7 @@ using BelneVel.Diff.Contracts;
 using BelneVel.Diff.Properties;
 using BelneVel.Diff.ViewModels;
 using BelneVel.Diff.Views.ProgressBar;
+using ProgressDialogSettings = BelneVel.WorkVisualCommonUI.Progress.ProgressDialogSettings;
 
 namespace BelneVel.MadaConfiguration.WorkVisual.Merge.Managers
 {

@@ -13,7 +13,7 @@ using BelneVel.MadaConfiguration.WorkVisual.ViewModel.BrakeTestSettings.Commands
 namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel.BrakeTestSettings
 {
     /// <summary>Brake test settings of one controller; dirty while the current checksum differs from the saved one.</summary>
-    public class BrakeTestSettingsEditorViewModel : PropertyChangedNotifier
+    public class BrakeTestSettingsEditorViewModel : PropertyChangedNotifier, BelneVel.CoreUtil.Windows.ICanSave
     {
         private readonly IChecksumCalculator checksumCalculator;
         private readonly SaveBrakeTestSettingsCommand saveCommand;

@@ -1,6 +1,7 @@
 namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel.DriveConfiguration
 {
 	using Syritia.Components;
+	using static Syritia.ObjectStore.ObjectStoreExtensions;
 	using Syritia.UIFramework;
 	using JetBrains.Annotations;
 	using BelneVel.AFApplicationCore;

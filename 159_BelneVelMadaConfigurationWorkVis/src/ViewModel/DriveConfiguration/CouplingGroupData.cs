@@ -15,6 +15,18 @@ namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel.DriveConfiguration
         #region Constructors
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="CouplingGroupData"/> class from the groups' names.
+        /// </summary>
+        /// <param name="parent">The master coupling group, or <code>null</code>.</param>
+        /// <param name="id">The coupling group id.</param>
+        /// <param name="nodes">The nodes.</param>
+        /// <param name="index">Index of the coupling drive.</param>
+        public CouplingGroupData([CanBeNull] CouplingGroupData parent, [NotNull] string id, [NotNull] IEnumerable<IKinematicNode> nodes, int index)
+            : this(parent, id, nodes as IList<IKinematicNode> ?? nodes?.ToList(), index)
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="CouplingGroupData"/> class.
         /// </summary>
         /// <param name="masterCouplingGroup">The master coupling group if this coupling group is a slave to another. <code>null</code> otherwise.</param>

@@ -113,6 +113,9 @@ namespace BelneVel.Interfaces.ImportExportWizard
         /// </summary>
         Cell = ProjectOpen,
 
+        // Name used by the kinematics export (159).
+        CellIsRequired = ProjectOpen,
+
         // Flags a filter combines with | to name the cases it handles; the wizard leaves a
         // combination to the filter's own checks.
 

@@ -1,4 +1,5 @@
 using Syritia.ObjectStore;
+using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices;
 using BelneVel.CoreUtil.Windows.Input;
