@@ -1,0 +1,120 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using BelneVel.Atoms;
+using BelneVel.Atoms.Device;
+using BelneVel.Atoms.KinematicMachine;
+using BelneVel.AtomsServices;
+using BelneVel.AtomsServices.ExtensionMethods;
+using BelneVel.AtomsServicesInterfaces;
+using BelneVel.MadaConfiguration.BrakeTestChecksum;
+using BelneVel.MadaConfiguration.WorkVisual;
+using BelneVel.MadaConfiguration.WorkVisual.Contracts.BrakeTestSettings.ViewModel;
+using BelneVel.MadaConfiguration.WorkVisual.ViewModel.BrakeTestSettings;
+using BelneVel.ProjectAnalysis.Ioc;
+using Syritia.Components;
+using Syritia.ObjectStore;
+using Xunit;
+
+namespace MadaConfig.Tests
+{
+    public class BrakeTestSettingsTests : IDisposable
+    {
+        private const string ShippedConfig = "../../../../bin/WorkVisual.exe.config";
+
+        private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "BrakeTestSettings" + Guid.NewGuid().ToString("N"))).FullName;
+
+        public void Dispose()
+        {
+            Directory.Delete(this.folder, true);
+        }
+
+        /// <summary>
+        /// The brake test settings component, started from the shell's shipped configuration, makes the settings of a
+        /// controller with a robot as its editor does (its window is WPF, so the view model is followed): switching
+        /// the brake test on changes the checksum and makes the settings dirty; saving writes the switch into the
+        /// controller and the checksum of a settings editor made afresh equals the saved one.
+        /// </summary>
+        [Fact]
+        public void BrakeTestSwitchedOnChangesTheChecksumAndIsSavedIntoTheController()
+        {
+            string config = this.ShellConfigWith("ObjectStore", "BrakeTestSettings");
+            using (var framework = new SyritiaComponentFramework(config, Path.Combine(this.folder, "user.config")))
+            {
+                framework.Add(new AtomsServicesComponent(), "AtomsServices");
+                Assembly.Load("BelneVel.AtomsImpl");
+                framework.Init();
+                var component = (BrakeTestSettingsComponent)framework.GetComponent("BrakeTestSettings");
+                var store = framework.GetService<IObjectStore>();
+                store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+                var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+                var controller = store.CreateDomainObject<IDeviceController>("KRC1");
+                controller.DisplayName = "KRC1";
+                controller.FirmwareVersion = "8.6.0";
+                cell.DeviceControllers.Add(controller);
+                var robot = store.CreateDomainObject<IKinematicMachine>("Robot");
+                cell.PhysicalObjects.Add(robot);
+                for (int axis = 1; axis <= 6; axis++)
+                {
+                    robot.KinematicNodes.AddNew("A" + axis).MasterDrive = store.CreateDomainObject<IDrive>("Drive" + axis);
+                }
+
+                controller.ActiveDevices.Add(robot);
+
+                var settings = OpenSettings(component, controller);
+                Assert.False(settings.IsBrakeTestActive);
+                Assert.Equal(6, settings.KinematicNodes.Count);
+                string before = settings.SavedChecksum;
+                Assert.False(settings.IsDirty);
+
+                settings.IsBrakeTestActive = true;
+
+                Assert.True(settings.IsDirty);
+                Assert.NotEqual(before, settings.Checksum);
+                string switchedOn = settings.Checksum;
+
+                settings.Save();
+
+                Assert.False(settings.IsDirty);
+                Assert.True(controller.PropertiesRoot.Nodes["BrakeTestSettings"].GetValue("BrakeTestEnabled", false));
+                var reopened = OpenSettings(component, controller);
+                Assert.True(reopened.IsBrakeTestActive);
+                Assert.Equal(switchedOn, reopened.SavedChecksum);
+            }
+        }
+
+        /// <summary>As the component fills the editor it opens for a controller (its window itself is WPF).</summary>
+        private static BrakeTestSettingsEditorViewModel OpenSettings(BrakeTestSettingsComponent component, IDeviceController controller)
+        {
+            var services = component.AtomsServices.GetDeviceControllerServices(controller);
+            var create = typeof(BrakeTestSettingsComponent).GetMethod("CreateBrakeTestViewModel", BindingFlags.NonPublic | BindingFlags.Instance);
+            var initialize = typeof(BrakeTestSettingsComponent).GetMethod("InitializeViewModel", BindingFlags.NonPublic | BindingFlags.Instance);
+            var settings = (BrakeTestSettingsEditorViewModel)create.Invoke(component, new object[] { controller, services });
+            initialize.Invoke(component, new object[]
+            {
+                component.TypeLoader.Resolve<IKinematicNodeAdapterCreator>(),
+                component.TypeLoader.Resolve<IChecksumCalculator>(),
+                controller.GetKinematicMachines(),
+                settings,
+            });
+            return settings;
+        }
+
+        /// <summary>The shipped configuration of the shell, with only the named components, written into the test's folder.</summary>
+        private string ShellConfigWith(params string[] components)
+        {
+            string text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ShippedConfig));
+            foreach (string name in components)
+            {
+                Assert.Contains("<Component Name=\"" + name + "\"", text);
+            }
+
+            text = Regex.Replace(text, "\\s*<Component Name=\"([^\"]*)\"[^>]*/>", m => components.Contains(m.Groups[1].Value) ? m.Value : string.Empty);
+            string config = Path.Combine(this.folder, "WorkVisual.exe.config");
+            File.WriteAllText(config, text);
+            return config;
+        }
+    }
+}
