@@ -31,11 +31,9 @@ using BelneVel.CoreUtil.ExceptionHandling;
 using BelneVel.CoreUtil.IO;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.DeploymentPackage;
-using BelneVel.Inspection.Implementation.Deployment.OnlineInspection;
 using BelneVel.Inspection.VersionIndependent.Contracts.Data.ViewModels;
 using BelneVel.Inspection.VersionIndependent.Contracts.Operation;
 using BelneVel.Inspection.VersionIndependent.Contracts.Operation.Plan;
-using BelneVel.Inspection.VersionIndependent.Contracts.Operation.ProjectAccess;
 using BelneVel.Inspection.VersionIndependent.ManagementWizard.Commands.Run;
 using BelneVel.InspectionCore.VersionIndependent.Contracts.Operation;
 using BelneVel.KrcOnline.Deployment;
@@ -44,7 +42,6 @@ using static BelneVel.KrcOnline.Deployment.ErrorMessages;
 using BelneVel.KrcOnline.Deployment.ViewModel;
 using BelneVel.KrcOnline.Deployment.WizardSteps;
 using BelneVel.KrcOnline.OnlineSelection;
-using BelneVel.KrcOnline.Resources;
 using BelneVel.Online;
 using BelneVel.OnlineServicesFacade;
 
@@ -439,15 +436,15 @@ namespace BelneVel.KrcOnline
             lifetimeContext.Register<Lazy<IInspectionPlanRunViewModel>>(container => new Lazy<IInspectionPlanRunViewModel>(container.
                 Resolve<RunInspectionPlanViewModel>));
             lifetimeContext.Register<OpenResultFileCommand>(c => new OpenResultFileCommand(
-                 runningInspection: c.Resolve<Lazy<IInspectionPlanRunViewModel>>(),
-                 fileAccess: c.Resolve<IFileSystemAccess>(),
-                 messageBoxLauncher: c.Resolve<ILandaliaMessageBoxLauncher>(),
-                 logger: c.Resolve<IInspectionLogger>()));
+                 runViewModelLazy: c.Resolve<Lazy<IInspectionPlanRunViewModel>>(),
+                 fileSystemAccess: c.Resolve<IFileSystemAccess>(),
+                 landaliaMessageBoxLauncher: c.Resolve<ILandaliaMessageBoxLauncher>(),
+                 inspectionLogger: c.Resolve<IInspectionLogger>()));
             lifetimeContext.Register<RunInspectionPlanViewModel>(instanceContainer => new RunInspectionPlanViewModel(
-                   deploymentWizard: instanceContainer.Resolve<DeploymentWizard>(),
+                   wizard: instanceContainer.Resolve<DeploymentWizard>(),
                    openResultFileCommand: instanceContainer.Resolve<OpenResultFileCommand>(),
-                   planProvider : instanceContainer.Resolve<ICodeGenerationInspectionPlanProvider>(),
-                   onlineInspectionPlanRunnerExecutor : instanceContainer.Resolve<IInspectionPlanRunnerExecutor>()));
+                   codeGenerationInspectionPlanProvider : instanceContainer.Resolve<ICodeGenerationInspectionPlanProvider>(),
+                   inspectionPlanRunnerExecutor : instanceContainer.Resolve<IInspectionPlanRunnerExecutor>()));
         }
 
         /// <summary>

@@ -30,6 +30,14 @@ namespace BelneVel.Contracts.DeviceInfoService
     Processing,
     [EnumMember]
     Canceled,
+    [EnumMember]
+    NotActivated,
+    [EnumMember]
+    Activation,
+    [EnumMember]
+    Createprojectstructure,
+    [EnumMember]
+    Userinstallation,
     NotReady = None,
     PrepareCompleted = ReadyForInstallation,
     Installed = ReadyForActivation,

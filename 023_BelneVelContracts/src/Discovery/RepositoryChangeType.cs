@@ -25,6 +25,21 @@ namespace BelneVel.Contracts.Discovery
     Updated = Change,
     Cleared = Reset,
     Clear = Reset,
-    ProbeFinished = Finished
+    ProbeFinished = Finished,
+    ProbingStarting,
+    Progress,
+    Refreshed,
+    StateOnlineChanged,
+    ProbingFinished = Finished,
+    RepositoryProbe = ProbingStarting,
+    AddDevice = Add,
+    DeviceFound = Add,
+    RepositoryAdd = Add,
+    DeviceRemoved = Remove,
+    RepositoryRemove = Remove,
+    Changed = Change,
+    DeviceChanged = Change,
+    RepositoryChange = Change,
+    RepositoryCleared = Reset
   }
 }

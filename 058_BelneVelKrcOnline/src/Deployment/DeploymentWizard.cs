@@ -10,7 +10,6 @@ namespace BelneVel.KrcOnline.Deployment
 
     using BelneVel.AFApplicationCore;
     using BelneVel.AtomsServices.Interfaces.Deployment;
-    using BelneVel.AtomsServices.Interfaces.SecureProject;
     using BelneVel.AtomsServicesInterfaces;
     using BelneVel.Contracts;
     using BelneVel.Controls;

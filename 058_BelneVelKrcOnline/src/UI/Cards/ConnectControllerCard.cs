@@ -10,7 +10,6 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Contracts.Discovery;
 using BelneVel.Contracts.DeviceInfoService;
-using BelneVel.Krc.UI.Resources;
 using BelneVel.KrcOnline.UI.Properties;
 using BelneVel.Online;
 

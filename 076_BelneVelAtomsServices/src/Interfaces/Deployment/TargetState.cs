@@ -9,6 +9,13 @@ namespace BelneVel.AtomsServices.Interfaces.Deployment
         Active,
         Canceled,
         Failed,
-        Successfull
+        Successfull,
+        Busy,
+        Ok,
+        Error,
+        Success,
+        Failure,
+        Unknown,
+        Inactive
     }
 }

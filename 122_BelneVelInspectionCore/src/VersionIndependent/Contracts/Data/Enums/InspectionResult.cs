@@ -28,5 +28,11 @@ namespace BelneVel.InspectionCore.VersionIndependent.Contracts.Data.Enums
         /// No result could be determined, because the run ended before its results were interpreted.
         /// </summary>
         Undefined,
+
+        Successful,
+
+        FailedWithWarning,
+
+        FailedWithError,
     }
 }
