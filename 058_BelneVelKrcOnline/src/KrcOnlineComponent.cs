@@ -326,7 +326,7 @@ namespace BelneVel.KrcOnline
 				deployment.Workflow.CurrentTargetCell = cellDescription;
 				deployment.Workflow.CurrentProjectInfo = projectInfo;
 
-				deployment.ShowDialog(this.UIFramework.UIParent.Owner);
+				deployment.ShowDialog(((Form)this.UIFramework.UIParent).Owner);
 			}
 		}
 
@@ -375,7 +375,7 @@ namespace BelneVel.KrcOnline
 					: WorkFlowParameters.NoCodeGeneration;
 				deployment.Workflow.CurrentProjectInfo = this.OnlineDevices.CurrentProject.Info;
 
-				deployment.ShowDialog(this.UIFramework.UIParent.Owner);
+				deployment.ShowDialog(((Form)this.UIFramework.UIParent).Owner);
 
 				var hasCodeGenerated = deployment.Workflow.HasCodeGenerated;
 				// Saving only after generation keeps the reset metadata and version in the stored

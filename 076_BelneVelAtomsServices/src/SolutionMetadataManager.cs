@@ -84,6 +84,8 @@ namespace BelneVel.AtomsServices
             ControllerId,
             ProgramVersion,
             LastActivatedDevice,
+            DateInitiated,
+            GeneratedDateTime,
         }
 
         #endregion

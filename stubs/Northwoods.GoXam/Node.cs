@@ -15,5 +15,20 @@ namespace Northwoods.GoXam
 
         /// <summary>The node's location.</summary>
         public Point Location { get; set; }
+
+        /// <summary>The groups of the diagram holding this node as a member.</summary>
+        public System.Collections.Generic.IEnumerable<Group> ContainingGroups
+        {
+            get
+            {
+                var diagram = this.Diagram;
+                if (diagram == null)
+                {
+                    return System.Linq.Enumerable.Empty<Group>();
+                }
+
+                return System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(System.Linq.Enumerable.OfType<Group>(diagram.Nodes), g => System.Linq.Enumerable.Contains(g.MemberNodes, this)));
+            }
+        }
     }
 }

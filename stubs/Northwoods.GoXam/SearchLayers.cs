@@ -9,6 +9,7 @@ namespace Northwoods.GoXam
     {
         Nodes = 1,
         Links = 2,
-        Adornments = 4
+        Adornments = 4,
+        Parts = Nodes | Links
     }
 }

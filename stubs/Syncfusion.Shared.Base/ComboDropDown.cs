@@ -57,5 +57,28 @@ namespace Syncfusion.Windows.Forms.Tools
     public class GradientPanel : Panel
     {
         public System.Drawing.Color BorderColor { get; set; }
+
+        private Syncfusion.Drawing.BrushInfo backgroundColor;
+
+        public Syncfusion.Drawing.BrushInfo BackgroundColor
+        {
+            get => this.backgroundColor;
+            set
+            {
+                this.backgroundColor = value;
+                if (value != null)
+                {
+                    this.BackColor = value.BackColor;
+                }
+            }
+        }
+
+        public Border3DStyle Border3DStyle { get; set; }
+
+        public Border3DSide BorderSides { get; set; }
+
+        public ButtonBorderStyle BorderSingle { get; set; }
+
+        public bool ThemesEnabled { get; set; }
     }
 }

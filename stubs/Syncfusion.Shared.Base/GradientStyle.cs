@@ -4,6 +4,7 @@ namespace Syncfusion.Drawing
     public enum GradientStyle
     {
         None,
-        BackwardDiagonal
+        BackwardDiagonal,
+        Vertical
     }
 }

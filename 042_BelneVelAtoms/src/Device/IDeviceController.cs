@@ -36,6 +36,9 @@ namespace BelneVel.Atoms.Device
         bool IsOutOfDate { get; set; }
         [Persistent]
         string ControllerType { get; set; }
+
+        /// <summary>Gets the product data (serial number, name, vendor ...) of the controller.</summary>
+        IProductData ProductData { get; }
         [Persistent]
         string ControllerGeneration { get; set; }
 

@@ -10,6 +10,7 @@ namespace BelneVel.Controls.TransitonPanel
         /// </summary>
         None = 0,
         Slide,
-        Fade
+        Fade,
+        DodgingLeft
     }
 }

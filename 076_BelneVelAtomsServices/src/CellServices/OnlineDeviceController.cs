@@ -250,6 +250,9 @@ namespace BelneVel.AtomsServices.CellServices
         throw new NotSupportedException();
       }
     }
+    /// <summary>The online controller holds its own product data.</summary>
+    public IProductData ProductData => this;
+
     public string SerialNumber
     {
       get

@@ -14,5 +14,6 @@ namespace BelneVel.AtomsServices.Deployment
     {
         None = 0,
         AutoNextEnabled = 1,
+        ShiftPressed = 2,
     }
 }

@@ -46,6 +46,8 @@ namespace BelneVel.AtomsServices.DeviceControllerServices
 		None = Undefined,
 		KRC4_8_x = Krc4,
 		KRC2_MATH,
+		// Name used by the deployment targets (a virtual KRC4).
+		Vkrc4,
 	}
 
 	/// <summary>

@@ -368,6 +368,9 @@ namespace BelneVel.Atoms.Device
       }
     }
 
+    /// <summary>The controller holds its own product data.</summary>
+    public virtual IProductData ProductData => this;
+
     public virtual string SerialNumber
     {
       get

@@ -33,6 +33,9 @@ namespace BelneVel.CoreUtil.DependencyInjection
 
         protected IServiceProvider ServiceProvider { get; }
 
+        /// <summary>Gets or sets the options of the container (which properties BuildUp sets).</summary>
+        public ContainerOptions Options { get; set; }
+
         public object Create(Type type)
         {
             return this.InRequest(() => this.BuildInstance(type));
@@ -50,7 +53,9 @@ namespace BelneVel.CoreUtil.DependencyInjection
                 throw new ArgumentNullException(nameof(instance));
             }
 
-            foreach (var property in instance.GetType().GetProperties().Where(p => p.CanWrite && p.IsDefined(typeof(DependencyAttribute), true)))
+            var properties = this.Options?.PropertySelectionStrategy?.SelectProperties(instance.GetType())
+                ?? instance.GetType().GetProperties().Where(p => p.CanWrite && p.IsDefined(typeof(DependencyAttribute), true));
+            foreach (var property in properties)
             {
                 var value = this.Resolve(property.PropertyType);
                 if (value != null)

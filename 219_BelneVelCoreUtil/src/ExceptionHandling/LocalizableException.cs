@@ -69,6 +69,8 @@ namespace BelneVel.CoreUtil.ExceptionHandling
             Server = 1,
 
             Off = 2,
+
+            Debug = 3,
         }
 
         public MessageInfo Error { get; }

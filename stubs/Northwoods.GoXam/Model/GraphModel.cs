@@ -8,6 +8,14 @@ namespace Northwoods.GoXam.Model
     {
         public string Name { get; set; }
 
+        public bool Modifiable { get; set; }
+
         public IEnumerable NodesSource { get; set; }
+
+        /// <summary>Removes a node's data from the nodes source.</summary>
+        public void RemoveNode(NodeType nodedata)
+        {
+            (this.NodesSource as IList)?.Remove(nodedata);
+        }
     }
 }

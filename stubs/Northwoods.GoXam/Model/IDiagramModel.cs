@@ -5,5 +5,8 @@ namespace Northwoods.GoXam.Model
     public interface IDiagramModel
     {
         string Name { get; }
+
+        /// <summary>Whether users may change the model (add, remove, relink).</summary>
+        bool Modifiable { get; set; }
     }
 }

@@ -525,6 +525,11 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
 		}
 
 		/// <summary>
+		/// The read-only controller is its own product data (its setters throw).
+		/// </summary>
+		public IProductData ProductData => this;
+
+		/// <summary>
 		/// <para lang="en"><see cref="IProductData.SerialNumber">See interface <see cref="IProductData"/></see>.</para>
 		/// <para lang="de"><see cref="IProductData.SerialNumber">Siehe Interface <see cref="IProductData"/></see>.</para>
 		/// </summary>

@@ -202,7 +202,7 @@ namespace BelneVel.KrcOnline.CellDefinitionEditor.Configuration
         {
             var viewModel = new AskDialogViewModel( header, text, selection );
             var askdialog = new View.AskDialog ( viewModel );
-            var dialogResult = AFApplicationCore.ShowWpfDialog ( askdialog );
+            var dialogResult = BelneVel.AFApplicationCore.TheApplication.ShowWpfDialog ( askdialog );
             // The check box is read after the dialog closes, whichever button was used.
             hideMessage = viewModel.HideMessage;
             // A null result from closing the window counts as cancel.

@@ -577,7 +577,7 @@ namespace BelneVel.KrcOnline.CellDefinitionEditor.ViewModel
 			// BeginInvoke queues the call, so the raising thread does not wait.
 			if( TheApplication.SynchronizeInvoke.InvokeRequired )
 			{
-				TheApplication.SynchronizeInvoke.BeginInvoke( new Action<object,DevicesChangedEventArgs>( this.OnDevicesChanged ), sender, e );
+				TheApplication.SynchronizeInvoke.BeginInvoke( new Action<object,DevicesChangedEventArgs>( this.OnDevicesChanged ), new object[] { sender, e } );
 			}
 			else
 			{

@@ -190,6 +190,26 @@ namespace BelneVel.KrcOnline.Deployment.ValidationRules
         }
 
         /// <summary>
+        /// The controller holds additional axes options the project's controller does not have:
+        /// the conflict names them and offers to add the missing options to the project's
+        /// controller when that is possible.
+        /// </summary>
+        private DeploymentConflict OptionsMismatchConflict(List<string> installedOptionNames, IDeviceController controller)
+        {
+            var conflict = new DeploymentConflict(
+                Resources.OptionMismatch,
+                string.Format(Resources.OptionMismatchDescription, string.Join(", ", installedOptionNames), controller.DisplayName),
+                ConflictType.OptionCompatibilityMismatch);
+
+            if (additionalAxesHandling.CanAggregateOptions(controller, out var optionsToAdd))
+            {
+                conflict.AddResolution(new AddAdditionalOptionsResolution(additionalAxesHandling, optionsToAdd, controller) {IsDefault = true});
+            }
+
+            return conflict;
+        }
+
+        /// <summary>
         /// The conflict can end up with no resolution when neither aggregating nor replacing is
         /// possible.
         /// </summary>

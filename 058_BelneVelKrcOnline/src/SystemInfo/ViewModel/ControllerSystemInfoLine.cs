@@ -18,5 +18,18 @@ namespace BelneVel.KrcOnline.SystemInfo.ViewModel
         public FullDeviceInfo DeviceInfo { get; }
 
         public ControllerStateViewModel ControllerState { get; }
+
+        public ControllerInfoViewModel ControllerInfo => this.controllerInfo ?? (this.controllerInfo = new ControllerInfoViewModel(this));
+
+        public InstalledOptionsViewModel InstalledOptions => this.installedOptions ?? (this.installedOptions = new InstalledOptionsViewModel(this));
+
+        public ProjectInfoViewModel ProjectInfo => this.projectInfo ?? (this.projectInfo = new ProjectInfoViewModel(this));
+
+        public RobotInfoViewModel RobotInfo => this.robotInfo ?? (this.robotInfo = new RobotInfoViewModel(this));
+
+        private ControllerInfoViewModel controllerInfo;
+        private InstalledOptionsViewModel installedOptions;
+        private ProjectInfoViewModel projectInfo;
+        private RobotInfoViewModel robotInfo;
     }
 }

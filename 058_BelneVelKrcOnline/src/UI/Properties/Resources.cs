@@ -1,10 +1,11 @@
+using System.Drawing;
 using System.Globalization;
 using System.Resources;
 
 namespace BelneVel.KrcOnline.UI.Properties
 {
     /// <summary>
-    /// Strings of the deployment cards, looked up by name.
+    /// Strings and images of the deployment cards, looked up by name.
     /// </summary>
     public class Resources
     {
@@ -14,19 +15,19 @@ namespace BelneVel.KrcOnline.UI.Properties
 
         public static CultureInfo Culture { get; set; }
 
-        public static string CodeGeneration_Error_IR => ResourceManager.GetString("CodeGeneration_Error_IR", Culture);
+        public static Image CodeGeneration_Error_IR => (Image)ResourceManager.GetObject("CodeGeneration_Error_IR", Culture);
 
-        public static string CodeGeneration_Ready => ResourceManager.GetString("CodeGeneration_Ready", Culture);
+        public static Image CodeGeneration_Ready => (Image)ResourceManager.GetObject("CodeGeneration_Ready", Culture);
 
-        public static string DialogProblem => ResourceManager.GetString("DialogProblem", Culture);
+        public static Image DialogProblem => (Image)ResourceManager.GetObject("DialogProblem", Culture);
 
-        public static string DialogRobOK => ResourceManager.GetString("DialogRobOK", Culture);
+        public static Image DialogRobOK => (Image)ResourceManager.GetObject("DialogRobOK", Culture);
 
-        public static string DialogRobOldProgram => ResourceManager.GetString("DialogRobOldProgram", Culture);
+        public static Image DialogRobOldProgram => (Image)ResourceManager.GetObject("DialogRobOldProgram", Culture);
 
-        public static string DialogRobProblem => ResourceManager.GetString("DialogRobProblem", Culture);
+        public static Image DialogRobProblem => (Image)ResourceManager.GetObject("DialogRobProblem", Culture);
 
-        public static string DialogRobProgress => ResourceManager.GetString("DialogRobProgress", Culture);
+        public static Image DialogRobProgress => (Image)ResourceManager.GetObject("DialogRobProgress", Culture);
 
         public static string ErrorIncompatibleDeviceTypes => ResourceManager.GetString("ErrorIncompatibleDeviceTypes", Culture);
 
@@ -39,5 +40,21 @@ namespace BelneVel.KrcOnline.UI.Properties
         public static string ErrorNoDeviceFoundTitel => ResourceManager.GetString("ErrorNoDeviceFoundTitel", Culture);
 
         public static string NewCellName => ResourceManager.GetString("NewCellName", Culture);
+
+        public static Image Deployment_Error_IR => (Image)ResourceManager.GetObject("Deployment_Error_IR", Culture);
+
+        public static Image Deployment_Ready => (Image)ResourceManager.GetObject("Deployment_Ready", Culture);
+
+        public static Image TreeCell => (Image)ResourceManager.GetObject("TreeCell", Culture);
+
+        public static Image TreeDeviceControllerOffline => (Image)ResourceManager.GetObject("TreeDeviceControllerOffline", Culture);
+
+        public static Image TreeDeviceControllerReal => (Image)ResourceManager.GetObject("TreeDeviceControllerReal", Culture);
+
+        public static Image TreeDeviceControllerUnknown => (Image)ResourceManager.GetObject("TreeDeviceControllerUnknown", Culture);
+
+        public static Image TreeDeviceControllerVirtual => (Image)ResourceManager.GetObject("TreeDeviceControllerVirtual", Culture);
+
+        public static string TargetIsNotReachableByNetwork => ResourceManager.GetString("TargetIsNotReachableByNetwork", Culture);
     }
 }

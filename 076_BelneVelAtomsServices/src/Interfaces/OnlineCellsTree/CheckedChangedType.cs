@@ -23,6 +23,10 @@ namespace BelneVel.AtomsServices.Interfaces.OnlineCellsTree
     /// <summary>
     /// The reset
     /// </summary>
-    Reset
+    Reset,
+
+    ClearAll,
+
+    ProbingStarted
   }
 }

@@ -13,6 +13,25 @@ namespace BelneVel.CoreUtil.Collections.ObjectModel
 
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>
+        /// Gets the item of a key; setting replaces the item of that key, or adds it when the key is new.
+        /// </summary>
+        public new TItem this[TKey key]
+        {
+            get => base[key];
+            set
+            {
+                if (this.Contains(key))
+                {
+                    this.SetItem(this.IndexOf(base[key]), value);
+                }
+                else
+                {
+                    this.Add(value);
+                }
+            }
+        }
+
         protected override void InsertItem(int index, TItem item)
         {
             base.InsertItem(index, item);
