@@ -25,6 +25,21 @@ namespace BelneVel.Contracts.Discovery
     Updated = Change,
     Cleared = Reset,
     Clear = Reset,
-    ProbeFinished = Finished
+    ProbeFinished = Finished,
+    ProbingStarting = 6,
+    Progress = 7,
+    Refreshed = 8,
+    StateOnlineChanged = 9,
+    ProbingFinished = Finished,
+    RepositoryProbe = ProbingStarting,
+    AddDevice = Add,
+    DeviceFound = Add,
+    RepositoryAdd = Add,
+    DeviceRemoved = Remove,
+    RepositoryRemove = Remove,
+    Changed = Change,
+    DeviceChanged = Change,
+    RepositoryChange = Change,
+    RepositoryCleared = Reset
   }
 }
