@@ -71,18 +71,20 @@ namespace Northwoods.GoXam
         public void Move(Point newpos, bool animated)
         {
             this.Position = newpos;
+        }
+
         /// <summary>The groups of the diagram holding this node as a member.</summary>
-        public System.Collections.Generic.IEnumerable<Group> ContainingGroups
+        public IEnumerable<Group> ContainingGroups
         {
             get
             {
                 var diagram = this.Diagram;
                 if (diagram == null)
                 {
-                    return System.Linq.Enumerable.Empty<Group>();
+                    return Enumerable.Empty<Group>();
                 }
 
-                return System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(System.Linq.Enumerable.OfType<Group>(diagram.Nodes), g => System.Linq.Enumerable.Contains(g.MemberNodes, this)));
+                return diagram.Nodes.OfType<Group>().Where(g => g.MemberNodes.Contains(this)).ToList();
             }
         }
     }

@@ -12,7 +12,6 @@ namespace Northwoods.GoXam.Model
         private NodeKey key;
         private bool isSubGraph;
         private NodeKey subGraphKey;
-        private string text;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -31,9 +30,6 @@ namespace Northwoods.GoXam.Model
         public NodeKey Key { get { return this.key; } set { var old = this.key; this.key = value; RaisePropertyChanged("Key", old, value); } }
 
         public bool IsSubGraph { get { return this.isSubGraph; } set { var old = this.isSubGraph; this.isSubGraph = value; RaisePropertyChanged("IsSubGraph", old, value); } }
-
-        /// <summary>The text shown for the node.</summary>
-        public string Text { get { return this.text; } set { var old = this.text; this.text = value; RaisePropertyChanged("Text", old, value); } }
 
         /// <summary>The key of the group this node belongs to.</summary>
         public NodeKey SubGraphKey { get { return this.subGraphKey; } set { var old = this.subGraphKey; this.subGraphKey = value; RaisePropertyChanged("SubGraphKey", old, value); } }
