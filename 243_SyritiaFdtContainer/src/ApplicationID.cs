@@ -6,6 +6,14 @@ namespace Syritia.Fdt.Container
     public enum ApplicationID
     {
         DlgFull,
-        SettingsApp
+        SettingsApp,
+        OnlineParameter,
+        OfflineParameter,
+        OfflineCompare,
+        OnlineCompare,
+        Configuration,
+        Observe,
+        Diagnosis,
+        Info
     }
 }

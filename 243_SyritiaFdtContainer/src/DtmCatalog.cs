@@ -58,6 +58,11 @@ namespace Syritia.Fdt.Container
             }
         }
 
+        public bool Contains(IDtmProxy dtmProxy)
+        {
+            return dtmProxy != null && this.dtmTypes.Any(t => t.HashKey == dtmProxy.HashKey);
+        }
+
         public static DtmCatalog Load()
         {
             try

@@ -20,6 +20,19 @@ namespace Syritia.Fdt.Container
         public string Name { get; }
 
         /// <summary>
+        /// The menu text the DTM gives; the name when it gives none.
+        /// </summary>
+        public string Label
+        {
+            get { return this.label ?? this.Name; }
+            set { this.label = value; }
+        }
+
+        public DtmFunctionStatus DtmFunctionStatus { get; set; }
+
+        private string label;
+
+        /// <summary>
         /// The id the DTM numbered the function with in its functions document.
         /// </summary>
         public int FunctionId { get; }

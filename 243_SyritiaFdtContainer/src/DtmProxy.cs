@@ -55,6 +55,9 @@ namespace Syritia.Fdt.Container
         [NonSerialized]
         private List<IDtmSignal> signals;
 
+        [field: NonSerialized]
+        public event EventHandler<OnlineStateChangedEventArgs> OnlineStateChanged;
+
         /// <summary>
         /// A catalog entry: the DTM class <paramref name="type"/> with one device type of its information document.
         /// </summary>
@@ -428,10 +431,7 @@ namespace Syritia.Fdt.Container
         /// </summary>
         public void Disconnect()
         {
-            if (this.dtm is IDtm live)
-            {
-                live.ReleaseCommunication();
-            }
+            ((IProjectNode)this).Disconnect();
         }
 
         /// <summary>
@@ -508,9 +508,225 @@ namespace Syritia.Fdt.Container
             this.container?.RemoveChild(dtmProxy);
         }
 
+        public string IconName
+        {
+            get { return null; }
+        }
+
+        public virtual bool IsVisible
+        {
+            get { return true; }
+        }
+
+        public IDtmProxy ParentDtm
+        {
+            get
+            {
+                var owner = (this.parent is FdtChannelProxy ? this.parent.Parent : this.parent) as IDtmProxy;
+                return owner != null && !owner.IsRoot ? owner : null;
+            }
+        }
+
+        public bool SupportsIDtm2
+        {
+            get { return this.dtm is IDtm2; }
+        }
+
+        /// <summary>
+        /// The channels of this DTM take DTMs that fit on their bus; the project takes any DTM.
+        /// </summary>
+        public virtual bool CanAdd(IProjectNode child, ref string statusMessage)
+        {
+            return this.GetListOfFdtChannelProxyUsableForAddOperation(child as IDtmProxy, ref statusMessage).Count > 0;
+        }
+
+        public virtual bool CanAddAny(ref string statusMessage)
+        {
+            if (this.IsUsable && this.busCategories.Any(c => c.Supported))
+            {
+                return true;
+            }
+
+            statusMessage = string.Format("'{0}' has no channel that takes devices.", this.name);
+            return false;
+        }
+
+        public virtual bool CanCopy(ref string statusMessage)
+        {
+            return !this.IsCatalogObject && this.IsUsable;
+        }
+
+        public virtual bool CanCut(ref string statusMessage)
+        {
+            return this.CanCopy(ref statusMessage) && this.parent != null && this.parent.CanRemove(this, ref statusMessage);
+        }
+
+        public virtual bool CanPaste(ref string statusMessage)
+        {
+            return ProjectNodeRules.CanPaste(this, ref statusMessage) || (this.parent != null && this.parent.CanPaste(ref statusMessage));
+        }
+
+        public virtual bool CanRename(ref string statusMessage)
+        {
+            return !this.IsCatalogObject;
+        }
+
+        public bool CanRemove(IProjectNode child, ref string statusMessage)
+        {
+            return ProjectNodeRules.CanRemove(this, child, ref statusMessage);
+        }
+
+        public bool CanMove(IDtmProxy child, IProjectNode target, ref string statusMessage)
+        {
+            return ProjectNodeRules.CanMove(this, child, target, ref statusMessage);
+        }
+
+        public bool CanScanTopology(ref string statusMessage)
+        {
+            return this.Channels(ref statusMessage).Any(c => c.Channel is IFdtChannelSubTopology);
+        }
+
+        public bool CanScanTopology2(ref string statusMessage)
+        {
+            return this.Channels(ref statusMessage).Any(c => c.Channel is IFdtChannelScan);
+        }
+
+        public bool CanReloadDtm(ref string statusMessage)
+        {
+            if (this.systemTag != null && !this.IsRoot && this.dtm == null && this.dtmState != DtmState.OK && this.IsInstalled)
+            {
+                return true;
+            }
+
+            statusMessage = string.Format("The DTM of '{0}' is loaded or cannot be loaded.", this.name);
+            return false;
+        }
+
+        /// <summary>
+        /// The DTM gets the communication of the channel it is on (a top-level DTM has its own) and goes online.
+        /// </summary>
+        public void Connect()
+        {
+            if (this.container == null || !this.container.EnsureIsInitialized(this))
+            {
+                return;
+            }
+
+            var communication = (this.parent as FdtChannelProxy)?.Channel as IFdtCommunication;
+            if (this.parent is FdtChannelProxy && (communication == null || !((IDtm)this.dtm).SetCommunication(communication)))
+            {
+                return;
+            }
+
+            this.SetOnline(true);
+        }
+
+        public bool Download()
+        {
+            return this.dtmState == DtmState.FullModelAndOnlineData && this.dtm is IDtmOnlineParameter online && online.DownloadRequest(Guid.NewGuid().ToString(), string.Empty);
+        }
+
+        public bool Upload()
+        {
+            return this.dtmState == DtmState.FullModelAndOnlineData && this.dtm is IDtmOnlineParameter online && online.UploadRequest(Guid.NewGuid().ToString(), string.Empty);
+        }
+
+        public IDtmOnlineCompare GetOnlineCompare()
+        {
+            string result = this.dtmState == DtmState.FullModelAndOnlineData && this.dtm is IDtmOnlineDiagnosis diagnosis ? diagnosis.Compare() : null;
+            return string.IsNullOrEmpty(result) ? null : new DtmOnlineCompare(result);
+        }
+
+        public IList<IFdtChannelProxy> GetListOfFdtChannelProxyUsableForAddOperation(IDtmProxy child)
+        {
+            string statusMessage = string.Empty;
+            return this.GetListOfFdtChannelProxyUsableForAddOperation(child, ref statusMessage);
+        }
+
+        public IList<IFdtChannelProxy> GetListOfFdtChannelProxyUsableForAddClipBoardNodeOperation()
+        {
+            IDtmProxy clipboard = this.container?.ClipboardNode;
+            return clipboard == null ? new List<IFdtChannelProxy>() : this.GetListOfFdtChannelProxyUsableForAddOperation(clipboard);
+        }
+
+        bool IProjectNode.Disconnect()
+        {
+            foreach (DtmProxy below in this.DtmChildren.OfType<DtmProxy>())
+            {
+                if (!((IProjectNode)below).Disconnect())
+                {
+                    return false;
+                }
+            }
+
+            if (this.dtm is IDtm live && this.dtmState == DtmState.FullModelAndOnlineData && !live.ReleaseCommunication())
+            {
+                return false;
+            }
+
+            this.SetOnline(false);
+            return true;
+        }
+
         public override string ToString()
         {
             return this.name;
+        }
+
+        /// <summary>
+        /// The DTM's channels that take devices; the DTM is initialised first if it has none yet.
+        /// </summary>
+        internal List<FdtChannelProxy> Channels(ref string statusMessage)
+        {
+            if (this.IsRoot || this.systemTag == null)
+            {
+                return new List<FdtChannelProxy>();
+            }
+
+            if (this.dtm == null && this.container != null)
+            {
+                this.container.EnsureIsInitialized(this);
+            }
+
+            List<FdtChannelProxy> channels = this.children.OfType<FdtChannelProxy>().ToList();
+            if (channels.Count == 0)
+            {
+                statusMessage = string.Format("'{0}' has no channel that takes devices.", this.name);
+            }
+
+            return channels;
+        }
+
+        private IList<IFdtChannelProxy> GetListOfFdtChannelProxyUsableForAddOperation(IDtmProxy child, ref string statusMessage)
+        {
+            var usable = new List<IFdtChannelProxy>();
+            if (child == null || !ProjectNodeRules.CanBeChild(this, child, ref statusMessage))
+            {
+                return usable;
+            }
+
+            foreach (FdtChannelProxy channel in this.Channels(ref statusMessage))
+            {
+                if (channel.CanAdd(child, ref statusMessage))
+                {
+                    usable.Add(channel);
+                }
+            }
+
+            return usable;
+        }
+
+        internal void SetOnline(bool online)
+        {
+            DtmState state = online ? DtmState.FullModelAndOnlineData : this.dtm != null ? DtmState.OK : this.dtmState;
+            if (state == this.dtmState)
+            {
+                return;
+            }
+
+            this.dtmState = state;
+            this.OnlineStateChanged?.Invoke(this, new OnlineStateChangedEventArgs(online));
+            this.container?.OnDtmStateChanged(this);
         }
 
         internal void SetParent(IProjectNode node)

@@ -4,6 +4,12 @@ namespace Syritia.Fdt.Container
     {
         OK,
         NotInstalled,
-        Error
+        Error,
+
+        /// <summary>The DTM's parameters were changed and not yet saved.</summary>
+        FlaggedAsPropertyModified,
+
+        /// <summary>The DTM is online: it has its full model and the data read from the device.</summary>
+        FullModelAndOnlineData
     }
 }

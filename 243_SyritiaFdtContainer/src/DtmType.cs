@@ -13,6 +13,8 @@ namespace Syritia.Fdt.Container
         Generic,
         Both,
         Unknown,
+        Hart,
+        Cip,
         Gateway = DeviceGateway
     }
 }

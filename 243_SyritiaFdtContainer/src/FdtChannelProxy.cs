@@ -141,6 +141,102 @@ namespace Syritia.Fdt.Container
             this.owner.Container?.AddChild(this, dtmProxy);
         }
 
+        public string IconName
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// Hidden when its DTM hides used channels and devices are on it, or unused channels and none is.
+        /// </summary>
+        public bool IsVisible
+        {
+            get { return this.children.Count > 0 ? !this.owner.HideUsedChannels : !this.owner.HideUnusedChannels; }
+        }
+
+        /// <summary>
+        /// A usable DTM that fits on the channel's bus.
+        /// </summary>
+        public bool CanAdd(IProjectNode child, ref string statusMessage)
+        {
+            return ProjectNodeRules.CanBeChild(this, child, ref statusMessage) && ProjectNodeRules.Fits(this.BusCategories, (IDtmProxy)child, this.name, ref statusMessage);
+        }
+
+        public bool CanAddAny(ref string statusMessage)
+        {
+            return this.IsUsable;
+        }
+
+        public bool CanCopy(ref string statusMessage)
+        {
+            statusMessage = "A channel belongs to its DTM and cannot be copied.";
+            return false;
+        }
+
+        public bool CanCut(ref string statusMessage)
+        {
+            return this.CanCopy(ref statusMessage);
+        }
+
+        public bool CanPaste(ref string statusMessage)
+        {
+            return ProjectNodeRules.CanPaste(this, ref statusMessage);
+        }
+
+        public bool CanRename(ref string statusMessage)
+        {
+            statusMessage = "A channel is named by its DTM.";
+            return false;
+        }
+
+        public bool CanRemove(IProjectNode child, ref string statusMessage)
+        {
+            return ProjectNodeRules.CanRemove(this, child, ref statusMessage);
+        }
+
+        public bool CanMove(IDtmProxy child, IProjectNode target, ref string statusMessage)
+        {
+            return ProjectNodeRules.CanMove(this, child, target, ref statusMessage);
+        }
+
+        public bool CanScanTopology(ref string statusMessage)
+        {
+            return this.ScanChannel(ref statusMessage) is IFdtChannelSubTopology;
+        }
+
+        public bool CanScanTopology2(ref string statusMessage)
+        {
+            return this.ScanChannel(ref statusMessage) is IFdtChannelScan;
+        }
+
+        /// <summary>
+        /// Takes the devices on the channel offline.
+        /// </summary>
+        public bool Disconnect()
+        {
+            return this.children.All(c => c.Disconnect());
+        }
+
+        /// <summary>
+        /// Asks the channel's sub-topology for the devices on its bus; the answer comes through the container's scan response.
+        /// </summary>
+        public bool ScanChannelTopology()
+        {
+            string statusMessage = string.Empty;
+            return this.ScanChannel(ref statusMessage) is IFdtChannelSubTopology topology && topology.ScanRequest(Guid.NewGuid().ToString());
+        }
+
+        private IFdtChannel ScanChannel(ref string statusMessage)
+        {
+            this.owner.Channels(ref statusMessage);
+            if (this.channel == null)
+            {
+                statusMessage = string.Format("The DTM of '{0}' is not loaded.", this.name);
+            }
+
+            return this.channel;
+        }
+
         public override string ToString()
         {
             return this.name;

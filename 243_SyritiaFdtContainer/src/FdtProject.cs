@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -106,6 +107,89 @@ namespace Syritia.Fdt.Container
             if (notify)
             {
                 this.Container?.OnTopologyChanged(this);
+            }
+        }
+
+        public void Add(IDtmProxy dtmProxy, int index, bool notify)
+        {
+            var node = (DtmProxy)dtmProxy;
+            node.SetParent(this);
+            this.ChildList.Insert(index < 0 || index > this.ChildList.Count ? this.ChildList.Count : index, node);
+            this.ProjectChanged = true;
+            if (notify)
+            {
+                this.Container?.OnTopologyChanged(this);
+            }
+        }
+
+        public bool IsUnique(string name)
+        {
+            return !this.AllNodes().Any(n => string.Equals(n.Name, name, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public void EnforceUniqueNames()
+        {
+            var names = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            foreach (DtmProxy node in this.AllNodes())
+            {
+                string name = node.Name;
+                for (int i = 1; names.Contains(name); i++)
+                {
+                    name = node.Name + "_" + i.ToString(CultureInfo.InvariantCulture);
+                }
+
+                names.Add(name);
+                node.Name = name;
+            }
+        }
+
+        /// <summary>
+        /// The project takes any usable DTM as a top-level node.
+        /// </summary>
+        public override bool CanAdd(IProjectNode child, ref string statusMessage)
+        {
+            return ProjectNodeRules.CanBeChild(this, child, ref statusMessage);
+        }
+
+        public override bool CanAddAny(ref string statusMessage)
+        {
+            return true;
+        }
+
+        public override bool CanCopy(ref string statusMessage)
+        {
+            statusMessage = "The project cannot be copied.";
+            return false;
+        }
+
+        public override bool CanPaste(ref string statusMessage)
+        {
+            return ProjectNodeRules.CanPaste(this, ref statusMessage);
+        }
+
+        public override bool CanRename(ref string statusMessage)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// The DTM nodes of the project, parents before the devices below them.
+        /// </summary>
+        private IEnumerable<DtmProxy> AllNodes()
+        {
+            var stack = new Stack<IProjectNode>(this.Children.Reverse());
+            while (stack.Count > 0)
+            {
+                IProjectNode node = stack.Pop();
+                if (node is DtmProxy dtmNode)
+                {
+                    yield return dtmNode;
+                }
+
+                foreach (IProjectNode child in node.Children.Reverse())
+                {
+                    stack.Push(child);
+                }
             }
         }
 

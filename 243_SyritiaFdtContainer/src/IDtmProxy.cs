@@ -123,5 +123,55 @@ namespace Syritia.Fdt.Container
         bool SetParameters(IDtmParameters parameters);
 
         void Remove(IDtmProxy dtmProxy);
+
+        /// <summary>
+        /// Tells when the DTM goes online or offline.
+        /// </summary>
+        event System.EventHandler<OnlineStateChangedEventArgs> OnlineStateChanged;
+
+        /// <summary>
+        /// The DTM whose channel this DTM is on, or null for a top-level DTM.
+        /// </summary>
+        IDtmProxy ParentDtm { get; }
+
+        /// <summary>
+        /// Whether the DTM implements the FDT 1.2.1 interface IDtm2.
+        /// </summary>
+        bool SupportsIDtm2 { get; }
+
+        /// <summary>
+        /// Takes the DTM online: it gets the communication of the channel it is on.
+        /// </summary>
+        void Connect();
+
+        /// <summary>
+        /// Writes the DTM's parameters into the device; false when the DTM cannot.
+        /// </summary>
+        bool Download();
+
+        /// <summary>
+        /// Reads the device's parameters into the DTM; false when the DTM cannot.
+        /// </summary>
+        bool Upload();
+
+        /// <summary>
+        /// Whether the DTM can be created anew (it failed or is not installed but is in the catalog now).
+        /// </summary>
+        bool CanReloadDtm(ref string statusMessage);
+
+        /// <summary>
+        /// The DTM's comparison of its data with the device's, or null when it gives none.
+        /// </summary>
+        IDtmOnlineCompare GetOnlineCompare();
+
+        /// <summary>
+        /// The channels of this DTM that take <paramref name="child"/>.
+        /// </summary>
+        System.Collections.Generic.IList<IFdtChannelProxy> GetListOfFdtChannelProxyUsableForAddOperation(IDtmProxy child);
+
+        /// <summary>
+        /// The channels of this DTM that take the DTM copied or cut last.
+        /// </summary>
+        System.Collections.Generic.IList<IFdtChannelProxy> GetListOfFdtChannelProxyUsableForAddClipBoardNodeOperation();
     }
 }

@@ -11,5 +11,10 @@ namespace Syritia.Fdt.Container
         ReadOnlyCollection<IBusCategory> BusCategories { get; }
 
         void Add(IDtmProxy dtmProxy);
+
+        /// <summary>
+        /// Asks the channel for the devices on its bus (its sub-topology scan); false when it cannot scan.
+        /// </summary>
+        bool ScanChannelTopology();
     }
 }

@@ -21,6 +21,21 @@ namespace Syritia.Fdt.Container
 
         void Add(IDtmProxy dtmProxy, bool notify);
 
+        /// <summary>
+        /// Adds a top-level DTM at <paramref name="index"/> (at the end when out of range).
+        /// </summary>
+        void Add(IDtmProxy dtmProxy, int index, bool notify);
+
+        /// <summary>
+        /// Whether no node of the project has the name <paramref name="name"/>.
+        /// </summary>
+        bool IsUnique(string name);
+
+        /// <summary>
+        /// Renames nodes whose names repeat an earlier node's name (name, name_1, name_2 ...).
+        /// </summary>
+        void EnforceUniqueNames();
+
         void Remove(IProjectNode projectNode, bool withChildren, bool notify);
     }
 }

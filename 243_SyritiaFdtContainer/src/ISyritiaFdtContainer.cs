@@ -49,6 +49,66 @@ namespace Syritia.Fdt.Container
 
         bool AddChild(IProjectNode parent, IDtmProxy child);
 
+        /// <summary>
+        /// Adds <paramref name="child"/> below the project or a channel at <paramref name="index"/> (at the end when -1).
+        /// </summary>
+        bool AddChild(IProjectNode parent, IDtmProxy child, int index);
+
+        /// <summary>
+        /// Adds a copy of <paramref name="child"/> (with the devices below it) below <paramref name="parent"/>.
+        /// </summary>
+        bool CopyChild(IProjectNode parent, IDtmProxy child, int index);
+
+        /// <summary>
+        /// Moves <paramref name="child"/> (with the devices below it) below <paramref name="parent"/>.
+        /// </summary>
+        bool MoveChild(IProjectNode parent, IDtmProxy child, int index);
+
+        /// <summary>
+        /// Keeps <paramref name="dtmProxy"/> to be copied by the next <see cref="Paste"/>.
+        /// </summary>
+        void Copy(IDtmProxy dtmProxy);
+
+        /// <summary>
+        /// Keeps <paramref name="dtmProxy"/> to be moved by the next <see cref="Paste"/>.
+        /// </summary>
+        void Cut(IDtmProxy dtmProxy);
+
+        /// <summary>
+        /// Pastes the DTM copied or cut last below <paramref name="target"/> at <paramref name="index"/> (at the end when -1).
+        /// </summary>
+        bool Paste(IProjectNode target, int index = -1);
+
+        /// <summary>
+        /// The DTM copied or cut last, or null.
+        /// </summary>
+        IDtmProxy ClipboardNode { get; }
+
+        /// <summary>
+        /// Tells the views that the node's tree (e.g. its shown channels) changed.
+        /// </summary>
+        void ForceTopologyUpdate(IDtmProxy dtmProxy);
+
+        /// <summary>
+        /// Asks each channel of the DTM for the devices on its bus; false when none can scan.
+        /// </summary>
+        bool StartTopologyScan(IDtmProxy dtmProxy);
+
+        /// <summary>
+        /// Asks the channel <paramref name="channel"/> of the DTM for the devices on its bus.
+        /// </summary>
+        bool StartTopologyScan(IDtmProxy dtmProxy, IFdtChannelProxy channel);
+
+        /// <summary>
+        /// The standard menu entries of a node, enabled as the node's DTM allows.
+        /// </summary>
+        IUiMenuManager MenuManager { get; }
+
+        /// <summary>
+        /// Tells that the state of a DTM (online, modified) changed.
+        /// </summary>
+        event EventHandler<DTMStateChangedExEventArgs> DtmStateChangedEx;
+
         void CloseAllUiControls();
 
         void CloseProject();

@@ -28,6 +28,9 @@ namespace Syritia.Fdt.Container
         private ISite site;
         private FdtProject project;
         private bool closing;
+        private IDtmProxy clipboardNode;
+        private bool clipboardIsCut;
+        private IUiMenuManager menuManager;
 
         /// <param name="site">The site the DTMs get the framework's services from.</param>
         /// <param name="userLevel">The FDT user level the DTMs are configured with.</param>
@@ -102,16 +105,23 @@ namespace Syritia.Fdt.Container
 
         public bool AddChild(IProjectNode parent, IDtmProxy child)
         {
+            return this.AddChild(parent, child, -1);
+        }
+
+        public bool AddChild(IProjectNode parent, IDtmProxy child, int index)
+        {
             var node = child as DtmProxy;
             if (parent == null || node == null || this.project == null)
             {
                 return false;
             }
 
-            node.Container = this;
+            SetContainer(node, this);
             if (parent.IsRoot)
             {
-                this.project.Add(node, true);
+                // The DTM is created when it joins the project, so the node has its channels when the views show it.
+                this.EnsureIsInitialized(node);
+                this.project.Add(node, index, true);
                 return true;
             }
 
@@ -133,12 +143,165 @@ namespace Syritia.Fdt.Container
                 return false;
             }
 
-            channel.ChildList.Add(node);
+            channel.ChildList.Insert(index < 0 || index > channel.ChildList.Count ? channel.ChildList.Count : index, node);
             node.SetParent(channel);
             topology?.OnAddChild(node.SystemTag);
             this.project.ProjectChanged = true;
             this.OnTopologyChanged(channel);
             return true;
+        }
+
+        public bool CopyChild(IProjectNode parent, IDtmProxy child, int index)
+        {
+            string statusMessage = string.Empty;
+            return child != null && parent != null && parent.CanAdd(child, ref statusMessage) && this.AddChild(parent, (IDtmProxy)child.Clone(true), index);
+        }
+
+        /// <summary>
+        /// Takes <paramref name="child"/> from its channel (or the project) and adds it below <paramref name="parent"/>; it goes
+        /// back to its old place when the new parent refuses it.
+        /// </summary>
+        public bool MoveChild(IProjectNode parent, IDtmProxy child, int index)
+        {
+            var node = child as DtmProxy;
+            string statusMessage = string.Empty;
+            if (node == null || parent == null || node.Parent == null || !node.Parent.CanMove(node, parent, ref statusMessage))
+            {
+                return false;
+            }
+
+            IProjectNode oldParent = node.Parent;
+            int oldIndex = oldParent.Children.IndexOf(node);
+            var oldChannel = oldParent as FdtChannelProxy;
+            var topology = oldChannel?.Channel as IFdtChannelSubTopology;
+            if (topology != null && !topology.ValidateRemoveChild(node.SystemTag))
+            {
+                return false;
+            }
+
+            if (oldChannel != null)
+            {
+                oldChannel.ChildList.Remove(node);
+                topology?.OnRemoveChild(node.SystemTag);
+            }
+            else
+            {
+                this.project.Remove(node, true, false);
+            }
+
+            if (oldParent == parent && index > oldIndex)
+            {
+                index--;
+            }
+
+            if (this.AddChild(parent, node, index))
+            {
+                this.OnTopologyChanged(oldParent);
+                return true;
+            }
+
+            if (oldChannel != null)
+            {
+                oldChannel.ChildList.Insert(oldIndex, node);
+                node.SetParent(oldChannel);
+                topology?.OnAddChild(node.SystemTag);
+            }
+            else
+            {
+                this.project.Add(node, oldIndex, false);
+            }
+
+            return false;
+        }
+
+        public IDtmProxy ClipboardNode
+        {
+            get { return this.clipboardNode; }
+        }
+
+        public void Copy(IDtmProxy dtmProxy)
+        {
+            this.clipboardNode = dtmProxy;
+            this.clipboardIsCut = false;
+        }
+
+        public void Cut(IDtmProxy dtmProxy)
+        {
+            this.clipboardNode = dtmProxy;
+            this.clipboardIsCut = true;
+        }
+
+        /// <summary>
+        /// A copied DTM is added as a new copy (and can be pasted again); a cut one is moved and then no longer kept.
+        /// </summary>
+        public bool Paste(IProjectNode target, int index = -1)
+        {
+            if (this.clipboardNode == null || target == null)
+            {
+                return false;
+            }
+
+            if (!this.clipboardIsCut)
+            {
+                return this.CopyChild(target, this.clipboardNode, index);
+            }
+
+            bool moved = this.MoveChild(target, this.clipboardNode, index);
+            if (moved)
+            {
+                this.clipboardNode = null;
+            }
+
+            return moved;
+        }
+
+        public void ForceTopologyUpdate(IDtmProxy dtmProxy)
+        {
+            this.TopologyChanged?.Invoke(this, new TopologyChangedEventArgs(dtmProxy));
+        }
+
+        public bool StartTopologyScan(IDtmProxy dtmProxy)
+        {
+            string statusMessage = string.Empty;
+            var node = dtmProxy as DtmProxy;
+            bool started = false;
+            foreach (FdtChannelProxy channel in node?.Channels(ref statusMessage) ?? new List<FdtChannelProxy>())
+            {
+                started |= this.StartTopologyScan(node, channel);
+            }
+
+            return started;
+        }
+
+        /// <summary>
+        /// The channel's FDT 1.2.1 scan, else its sub-topology scan; the devices found come through <see cref="OnScanResponse"/>.
+        /// </summary>
+        public bool StartTopologyScan(IDtmProxy dtmProxy, IFdtChannelProxy channel)
+        {
+            var channelProxy = channel as FdtChannelProxy;
+            if (channelProxy == null || channelProxy.Parent != dtmProxy || !this.EnsureIsInitialized(dtmProxy))
+            {
+                return false;
+            }
+
+            if (channelProxy.Channel is IFdtChannelScan scan)
+            {
+                return scan.ScanRequest(Guid.NewGuid().ToString(), string.Empty);
+            }
+
+            return channelProxy.ScanChannelTopology();
+        }
+
+        public IUiMenuManager MenuManager
+        {
+            get { return this.menuManager ?? (this.menuManager = new UiMenuManager(this)); }
+        }
+
+        public event EventHandler<DTMStateChangedExEventArgs> DtmStateChangedEx;
+
+        internal void OnDtmStateChanged(IProjectNode node)
+        {
+            this.DtmStateChangedEx?.Invoke(this, new DTMStateChangedExEventArgs(node));
         }
 
         /// <summary>
@@ -166,6 +329,7 @@ namespace Syritia.Fdt.Container
             }
 
             this.lockedDataSets.Clear();
+            this.clipboardNode = null;
             this.project = null;
             this.ProjectPath = null;
             this.closing = false;
@@ -468,6 +632,7 @@ namespace Syritia.Fdt.Container
 
         public void OnOnlineStateChanged(string systemTag, bool onlineState)
         {
+            (this.GetDtmProxyBySystemTag(systemTag) as DtmProxy)?.SetOnline(onlineState);
         }
 
         public void OnParameterChanged(string systemTag)

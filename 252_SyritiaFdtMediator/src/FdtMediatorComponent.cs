@@ -14,7 +14,7 @@ namespace Syritia.Fdt.Mediator
     /// <see cref="ISyritiaFdtContainer"/>) with the DTM catalog, opens, saves and closes its project files, and creates
     /// further containers on the same catalog.
     /// </summary>
-    public class FdtMediatorComponent : SyritiaComponent, IFdtMediator2, IServiceProvider
+    public class FdtMediatorComponent : SyritiaComponent, IFdtMediator2, IServiceProvider, IFdtMediatorDeactivatedMenuEntry
     {
         private DtmCatalog catalog;
         private SyritiaFdtContainer container;
@@ -168,6 +168,14 @@ namespace Syritia.Fdt.Mediator
         {
             this.Container.UpdateCatalog();
             this.Container.SaveCatalog();
+        }
+
+        /// <summary>
+        /// The mediator switches off no context menu entry of a DTM: all stay as the DTM and the user's rights allow.
+        /// </summary>
+        public System.Collections.Generic.ICollection<string> GetDeactivatedMenuEntriesforDtm(string progId)
+        {
+            return new System.Collections.Generic.List<string>();
         }
 
         object IServiceProvider.GetService(Type serviceType)

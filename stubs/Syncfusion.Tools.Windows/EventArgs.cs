@@ -8,6 +8,10 @@ namespace Syncfusion.Windows.Forms.Tools
 {
     public delegate void TreeNodeAdvEventHandler(object sender, TreeNodeAdvEventArgs e);
 
+    public delegate void TreeNodeAdvEditEventHandler(object sender, TreeNodeAdvEditEventArgs e);
+
+    public delegate void TreeNodeAdvCancelableEditEventHandler(object sender, TreeNodeAdvCancelableEditEventArgs e);
+
     public delegate void QueryAllowedPositionsEventHandler(object sender, QueryAllowedPositionsEventArgs e);
 
     public class TreeNodeAdvEventArgs : EventArgs

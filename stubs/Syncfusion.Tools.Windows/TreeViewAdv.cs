@@ -30,6 +30,10 @@ namespace Syncfusion.Windows.Forms.Tools
 
         public event ItemDragEventHandler ItemDrag;
 
+        public event TreeNodeAdvCancelableEditEventHandler NodeEditorValidating;
+
+        public event TreeNodeAdvEditEventHandler NodeEditorValidated;
+
         public TreeNodeAdvCollection Nodes => root.Nodes;
 
         /// <summary>The invisible node holding the top-level nodes.</summary>
@@ -240,13 +244,9 @@ namespace Syncfusion.Windows.Forms.Tools
 
         protected virtual void OnItemDrag(ItemDragEventArgs e) => ItemDrag?.Invoke(this, e);
 
-        protected virtual void OnNodeEditorValidated(TreeNodeAdvEditEventArgs e)
-        {
-        }
+        protected virtual void OnNodeEditorValidated(TreeNodeAdvEditEventArgs e) => NodeEditorValidated?.Invoke(this, e);
 
-        protected virtual void OnNodeEditorValidating(TreeNodeAdvCancelableEditEventArgs e)
-        {
-        }
+        protected virtual void OnNodeEditorValidating(TreeNodeAdvCancelableEditEventArgs e) => NodeEditorValidating?.Invoke(this, e);
 
         private static void CollectExpanded(TreeNodeAdv node, ArrayList result)
         {

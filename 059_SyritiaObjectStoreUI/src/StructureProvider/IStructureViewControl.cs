@@ -222,5 +222,6 @@ namespace Syritia.ObjectStoreUI.StructureProvider
 		InsertBefore = AboveSibling,
 		InsertAfter = BelowSibling,
 		After = BelowSibling,
+		Before = AboveSibling,
 	}
 }

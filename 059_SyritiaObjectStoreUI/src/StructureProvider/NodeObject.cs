@@ -91,6 +91,12 @@ namespace Syritia.ObjectStoreUI.StructureProvider
         {
         }
 
+        /// <summary>Whether <paramref name="obj"/> is shown as a child; nodes that hide some of their objects say so.</summary>
+        protected virtual bool IsVisible(object obj)
+        {
+            return true;
+        }
+
         /// <summary>Expands this node in the view that shows it.</summary>
         public void Expand() => this.Provider.Control?.Expand(this);
 

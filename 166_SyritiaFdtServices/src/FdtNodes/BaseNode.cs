@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Syritia.Fdt.Container;
 using Syritia.ObjectStoreUI.StructureProvider;
 using Syritia.Fdt.Container.Utils;
-using Syritia.Fdt.Interface;
 
 namespace Syritia.Fdt.Services.FdtNodes
 {

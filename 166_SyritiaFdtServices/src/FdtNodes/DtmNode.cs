@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using Syritia.Fdt.Container;
+using Syritia.Fdt.Container.Utils;
 using Syritia.ObjectStoreUI.StructureProvider;
 
 namespace Syritia.Fdt.Services.FdtNodes

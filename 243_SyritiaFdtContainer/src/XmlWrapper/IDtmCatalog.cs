@@ -13,5 +13,10 @@ namespace Syritia.Fdt.Container.XmlWrapper
         /// The DTM types by their <see cref="IDtmProxy.HashKey"/> (the first of equal keys).
         /// </summary>
         System.Collections.Generic.IDictionary<string, IDtmProxy> DtmHashKeyToDtmProxyTable { get; }
+
+        /// <summary>
+        /// Whether the catalog holds the device type of <paramref name="dtmProxy"/> (a catalog entry or a project node made from one).
+        /// </summary>
+        bool Contains(IDtmProxy dtmProxy);
     }
 }

@@ -1,0 +1,4 @@
+using System.Reflection;
+
+[assembly: AssemblyTitle("Syritia.Fdt.UIImpl")]
+[assembly: AssemblyProduct("Syritia FDT views")]

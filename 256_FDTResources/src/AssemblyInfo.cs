@@ -1,0 +1,4 @@
+using System.Reflection;
+
+[assembly: AssemblyTitle("FDTResources")]
+[assembly: AssemblyProduct("Syritia FDT views")]
