@@ -10,6 +10,11 @@ namespace Syritia.Fdt.Container
         /// </summary>
         public static NodeType GetNodeType(this IProjectNode node)
         {
+            if (node.IsRoot)
+            {
+                return NodeType.Project;
+            }
+
             if (node is IDtmProxy)
             {
                 return NodeType.DeviceTypeManager;
@@ -20,7 +25,7 @@ namespace Syritia.Fdt.Container
                 return NodeType.FdtChannel;
             }
 
-            return node.IsRoot ? NodeType.Project : NodeType.Unknown;
+            return NodeType.Unknown;
         }
     }
 }
