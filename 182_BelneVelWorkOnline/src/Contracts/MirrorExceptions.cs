@@ -4,42 +4,6 @@ using System.Runtime.Serialization;
 namespace BelneVel.WorkOnline.Contracts
 {
     /// <summary>
-    /// The synchronization exception.
-    /// </summary>
-    [Serializable]
-    public class SynchronizationException : Exception
-    {
-        /// <summary>
-        /// Base of the file-opened, file-system and access-denied failures below, so one catch of
-        /// this type handles all of them.
-        /// </summary>
-        public SynchronizationException()
-        {
-        }
-
-        public SynchronizationException(string message)
-            : base(message)
-        {
-        }
-
-        public SynchronizationException(string message, Exception inner)
-            : base(message, inner)
-        {
-        }
-
-        /// <summary>
-        /// Deserialization constructor the runtime formatter calls for [Serializable] types; keep
-        /// it so the exception round-trips.
-        /// </summary>
-        protected SynchronizationException(
-          SerializationInfo info,
-          StreamingContext context)
-            : base(info, context)
-        {
-        }
-    }
-
-    /// <summary>
     /// The file opened exception.
     /// </summary>
     public class FileOpenedException : SynchronizationException

@@ -7,6 +7,7 @@ namespace BelneVel.WorkOnline.Contracts
     /// Base error for synchronization failures. ErrorCode stays null unless a constructor that
     /// takes errorCode is used.
     /// </summary>
+    [Serializable]
     public class SynchronizationException : Exception
     {
         public SynchronizationException(string errorCode, string localizedMessage) : base(localizedMessage)

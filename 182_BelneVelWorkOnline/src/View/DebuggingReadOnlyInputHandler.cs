@@ -7,6 +7,7 @@ using BelneVel.WorkOnline.Contracts;
 using BelneVel.WorkOnline.Properties;
 using BelneVel.WorkOnline.ViewModel;
 using System.Windows;
+using IDragDropHandler = BelneVel.MultiSelectTreeView.IDragDropHandler;
 
 namespace BelneVel.WorkOnline.View
 {

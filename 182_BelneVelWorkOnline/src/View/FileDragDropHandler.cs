@@ -12,6 +12,8 @@ namespace BelneVel.WorkOnline.View
     using BelneVel.WorkOnline.FileOperationsUtil;
     using BelneVel.WorkOnline.ViewModel;
 
+    using IDragDropHandler = BelneVel.WorkOnline.Contracts.IDragDropHandler;
+
     /// <summary>
     /// Handles drops of file paths onto existing directories. Drags started here also carry the
     /// selected nodes under a private format, which is how a drop tells internal drags from

@@ -1,6 +1,6 @@
 namespace BelneVel.WorkOnline.ViewModel
 {
-    using Debugging;
+    using BelneVel.Debugging;
 
     using BelneVel.WorkOnline.Contracts;
     using BelneVel.WorkOnline.Modifications;

@@ -44,6 +44,7 @@ namespace BelneVel.MultiSelectTreeView.Controls
         public void PushInputHandler(IStackedInputHandler handler)
         {
             this.inputHandlers.Add(handler);
+            (handler as ITreeViewConnector)?.OnPushed(this);
         }
 
         /// <summary>
@@ -58,6 +59,7 @@ namespace BelneVel.MultiSelectTreeView.Controls
 
             IStackedInputHandler top = this.inputHandlers[this.inputHandlers.Count - 1];
             this.inputHandlers.RemoveAt(this.inputHandlers.Count - 1);
+            (top as ITreeViewConnector)?.OnPopped();
             return top;
         }
 
