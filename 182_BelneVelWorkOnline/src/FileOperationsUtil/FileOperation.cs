@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using BelneVel.CoreUtil.IO;
 using BelneVel.WorkOnline.Contracts;
-using BelneVel.WorkOnline.NodeFactories.DragAndDrop;
 using BelneVel.WorkOnline.Properties;
 using BelneVel.WorkOnline.View;
 

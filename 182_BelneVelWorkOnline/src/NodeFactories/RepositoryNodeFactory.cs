@@ -1,17 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
-using Syritia.Controls.MultiSelectTreeView;
 using BelneVel.CoreUtil;
 using BelneVel.CoreUtil.DependencyInjection;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.Debugging;
 using BelneVel.WorkOnline.Contracts;
 using BelneVel.WorkOnline.FileOperationsUtil;
-using BelneVel.WorkOnline.NodeFactories.DragAndDrop;
 using BelneVel.WorkOnline.Properties;
 using BelneVel.WorkOnline.View;
 using BelneVel.WorkOnline.ViewModel;
-using BelneVel.Krl2.Language.Descriptions;
 
 namespace BelneVel.WorkOnline.NodeFactories
 {

@@ -221,5 +221,25 @@ namespace BelneVel.WorkOnline.Properties
         public static string TheDirectory => ResourceManager.GetString("TheDirectory", Culture);
 
         public static string TheFile => ResourceManager.GetString("TheFile", Culture);
+
+        public static string UploadConflict_FileDoesNotExistOnController => ResourceManager.GetString("UploadConflict_FileDoesNotExistOnController", Culture);
+
+        public static string UploadConflict_FileOnDeviceControllerWasModified => ResourceManager.GetString("UploadConflict_FileOnDeviceControllerWasModified", Culture);
+
+        public static string UploadConflict_FileWithIdenticalContentOnController => ResourceManager.GetString("UploadConflict_FileWithIdenticalContentOnController", Culture);
+
+        public static string UploadConflict_MoveOrRenameDirectoryManuallyPerformed => ResourceManager.GetString("UploadConflict_MoveOrRenameDirectoryManuallyPerformed", Culture);
+
+        public static string UploadConflict_MoveOrRenameFileManuallyPerformed => ResourceManager.GetString("UploadConflict_MoveOrRenameFileManuallyPerformed", Culture);
+
+        public static string UploadConflict_OriginalDirectoryDoesNotExistOnController => ResourceManager.GetString("UploadConflict_OriginalDirectoryDoesNotExistOnController", Culture);
+
+        public static string UploadConflict_OriginalFileDoesNotExistOnController => ResourceManager.GetString("UploadConflict_OriginalFileDoesNotExistOnController", Culture);
+
+        public static string UploadConflict_TargetDirectoryNameExistsAlreadyOnController => ResourceManager.GetString("UploadConflict_TargetDirectoryNameExistsAlreadyOnController", Culture);
+
+        public static string UploadConflict_TargetFileAlreadyExistsAndWasChangedOnController => ResourceManager.GetString("UploadConflict_TargetFileAlreadyExistsAndWasChangedOnController", Culture);
+
+        public static string UploadConflict_TargetFileNameExistsAlreadyOnController => ResourceManager.GetString("UploadConflict_TargetFileNameExistsAlreadyOnController", Culture);
     }
 }

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using BelneVel.CoreUtil.IO;
 using BelneVel.CoreUtil.Logging;
-using BelneVel.CoreUtil.Utils;
 using BelneVel.WorkOnline.Contracts;
 using BelneVel.WorkOnline.FileOperationsUtil;
 using BelneVel.WorkOnline.Properties;

@@ -15,11 +15,9 @@ using BelneVel.CoreUtil.Windows;
 using BelneVel.WorkOnline.Contracts;
 using BelneVel.WorkOnline.Debugging;
 using BelneVel.WorkOnline.FileOperationsUtil;
-using BelneVel.WorkOnline.Meta;
 using BelneVel.WorkOnline.Modifications;
 using BelneVel.WorkOnline.Properties;
 using BelneVel.WorkOnline.Repository;
-using BelneVel.WorkOnline.Util;
 
 namespace BelneVel.WorkOnline.ViewModel
 {
