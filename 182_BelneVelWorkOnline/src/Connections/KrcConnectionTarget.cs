@@ -26,6 +26,8 @@ namespace BelneVel.WorkOnline.Connections
 
   using BelneVel.WorkOnline.Contracts;
   using Version = BelneVel.Contracts.Version;
+  using TargetDirectoryInfo = BelneVel.WorkOnline.Contracts.TargetDirectoryInfo;
+  using TargetFileInfo = BelneVel.WorkOnline.Contracts.TargetFileInfo;
 
   /// <summary>
   /// Instances of this class represent a connection to a landalia robot controller.

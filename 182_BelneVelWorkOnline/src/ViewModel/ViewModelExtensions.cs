@@ -16,7 +16,7 @@ namespace BelneVel.WorkOnline.ViewModel
         /// </summary>
         /// <param name="interpreter">Interpreter to describe.</param>
         /// <returns>A human readable interpreter description.</returns>
-        public static string GetInterpreterDescription(IInterpreter interpreter)
+        public static string GetInterpreterDescription(this IInterpreter interpreter)
         {
             // A null interpreter yields an empty description rather than an exception, so callers
             // can format it directly.
@@ -45,7 +45,7 @@ namespace BelneVel.WorkOnline.ViewModel
         /// </summary>
         /// <param name="interpreter">The selected interpreter.</param>
         /// <returns>A human readable description for the state of the selected interpreter.</returns>
-        public static string GetSelectedModuleDescription(IInterpreter interpreter)
+        public static string GetSelectedModuleDescription(this IInterpreter interpreter)
         {
             // The description is taken before the null check because it already handles null and
             // returns an empty string.
