@@ -13,6 +13,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using Resource = global::BelneVel.WorkOnline.Properties.Resources;
 
 namespace BelneVel.WorkOnline.View
 {

@@ -18,6 +18,7 @@ using BelneVel.WorkOnline.FileOperationsUtil;
 using BelneVel.WorkOnline.Modifications;
 using BelneVel.WorkOnline.Properties;
 using BelneVel.WorkOnline.Repository;
+using Resource = global::BelneVel.WorkOnline.Properties.Resources;
 
 namespace BelneVel.WorkOnline.ViewModel
 {
