@@ -40,5 +40,9 @@ namespace BelneVel.Vrp.KcpControl
         ActivePassiveNotSupported = 24,
 
         DisconnectByOther = 25,
+
+        ConnectionTimeout = 26,
+        ConnectionOtherEstablished = 27,
+        ConnectionLost = 28,
     }
 }

@@ -8,5 +8,11 @@ namespace BelneVel.Vrp.Repository
         UserRequest,
         Rdp,
         SmartPad,
+
+        /// <summary>No error.</summary>
+        None,
+
+        /// <summary>An error the user asked for (e.g. a disconnection): not traced as a failure.</summary>
+        Expected = UserRequest,
     }
 }

@@ -16,6 +16,7 @@ using BelneVel.Common.XmlResources.RuntimeClient;
 using BelneVel.Vrp.Base;
 using BelneVel.Vrp.Interfaces;
 using BelneVel.Vrp.MainWindow;
+using BelneVel.Vrp.Tracing;
 using Application = System.Windows.Application;
 
 namespace BelneVel.Vrp.VrpApplication
@@ -90,10 +91,10 @@ namespace BelneVel.Vrp.VrpApplication
                     exceptionHandling = new ExceptionHandling();
 
                     //Setup core assemblies to route trace output to the Application trace
-                    Trace.Listeners.Clear();
+                    System.Diagnostics.Trace.Listeners.Clear();
                     // Clearing the listeners first means Trace output goes only to the Core source
                     // and no longer reaches the default listener.
-                    Trace.Listeners.Add(new RoutingTraceListener(TraceSourceFactory.GetSource(PredefinedTraceSource.Core)));
+                    System.Diagnostics.Trace.Listeners.Add(new RoutingTraceListener(TraceSourceFactory.GetSource(PredefinedTraceSource.Core)));
 
                     theApplication = new VrpApplication();
                     // Note: this is necessary to shut down the application cleanly when the
