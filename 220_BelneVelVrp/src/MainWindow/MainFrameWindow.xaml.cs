@@ -4,10 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using BelneVel.Common.Controls;
-using BelneVel.Common.Logging.AspectOriented;
 using BelneVel.Common.ResourceAccess;
-using BelneVel.Common.Wpf;
-using BelneVel.Common.Wpf.Converters;
 using BelneVel.Common.LogicalDisplays;
 using BelneVel.Vrp.MainWindow;
 

@@ -11,8 +11,6 @@ using System.Windows.Threading;
 using BelneVel.Common.Attributes;
 using BelneVel.Common.UsbHelper;
 using BelneVel.Contracts.DataAccess;
-using BelneVel.CoreUtil.FormatUtil;
-using BelneVel.CoreUtil.ViewModelBase;
 using BelneVel.OnlineServicesFacade;
 using BelneVel.Vrp.Base;
 using BelneVel.Vrp.KcpControl;
