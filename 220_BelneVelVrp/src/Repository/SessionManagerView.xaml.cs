@@ -1,7 +1,6 @@
 using BelneVel.Common.Attributes;
 using BelneVel.Common.ViewModel;
 using BelneVel.Vrp.Base;
-using BelneVel.Vrp.ViewBase;
 using System.Windows.Controls;
 
 namespace BelneVel.Vrp.Repository
