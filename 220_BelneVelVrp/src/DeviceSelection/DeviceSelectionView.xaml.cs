@@ -117,7 +117,7 @@ namespace BelneVel.Vrp.DeviceSelection
         {
             // The selected-devices filter depends only on CurrentGroup, so other property changes
             // are ignored.
-            if(e.PropertyName != nameof(DeviceGroupsViewModel.CurrentGroup))
+            if(e.PropertyName != nameof(DeviceGroupCollection.CurrentGroup))
                 return;
 
             selectedDevicesViewSource.View?.Refresh();

@@ -260,10 +260,16 @@ namespace BelneVel.Vrp.Repository
 			foreach (var source in list)
 			{
 				var entry = this.devices.FirstOrDefault(d => d.BaseAddress.Equals(source.BaseAddress))
-					?? new DeviceEntry(this, source.BaseAddress);
+					?? new DeviceEntry(this, new DeviceEntryConfiguration
+					{
+						BaseAddressString = source.BaseAddress.ToString(),
+						HostName = source.HostName,
+						DeviceName = source.DeviceName,
+						SerialNumber = source.SerialNumber,
+						ReleaseType = source.ReleaseType,
+						ReleaseVersionString = source.ReleaseVersion != null ? source.ReleaseVersion.ToString() : null,
+					});
 				entry.GroupName = source.GroupName;
-				entry.HostName = source.HostName;
-				entry.DeviceName = source.DeviceName;
 				int current = this.devices.IndexOf(entry);
 				if (current < 0)
 				{
