@@ -29,6 +29,9 @@ namespace BelneVel.Vrp.Base
         {
             Add,
             Remove,
+
+            /// <summary>The name another version's callers give <see cref="Add"/>.</summary>
+            Arrival = Add,
         }
     }
 }

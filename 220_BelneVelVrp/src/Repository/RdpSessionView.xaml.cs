@@ -8,6 +8,7 @@ using BelneVel.Common.ViewModel;
 using BelneVel.Common.Tracing;
 using BelneVel.Common.UsbHelper;
 using BelneVel.Vrp.Base;
+using UsbDeviceChangeType = BelneVel.Vrp.Base.UsbDeviceChangeEventArgs.DeviceChangeType;
 
 namespace BelneVel.Vrp.Repository
 {
