@@ -1,4 +1,4 @@
-using BelneVel.ProjectMerge.DiffBuilder;
+using BelneVel.Diff.ContextMerge.Files.Comparer;
 using System;
 using System.ComponentModel;
 using System.Linq;

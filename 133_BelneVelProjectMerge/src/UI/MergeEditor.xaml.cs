@@ -1,14 +1,11 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
-using BelneVel.ProjectMerge.Controllers;
-using BelneVel.ProjectMerge.DiffBuilder;
+using BelneVel.Diff.ContextMerge.Files.Comparer;
 using BelneVel.ProjectMerge.MergeHelpers;
-using BelneVel.ProjectMerge.MergeHelpers.Managers;
 using BelneVel.ProjectMerge.MergeHelpers.TreeNodes;
 using BelneVel.ProjectMerge.Properties;
 using BelneVel.ProjectMerge.UI;
-using BelneVel.ProjectMerge.UI.TextEditor;
 using BelneVel.ProjectMerge.Utilities;
 using System.ComponentModel;
 using System.Windows.Input;

@@ -1,4 +1,4 @@
-using BelneVel.ProjectMerge.DiffBuilder;
+using BelneVel.Diff.ContextMerge.Files.Comparer;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -45,7 +45,7 @@ namespace BelneVel.ProjectMerge.UI
         protected override void OnRender(DrawingContext drawingContext)
         {
             base.OnRender(drawingContext);
-            DiffBuilder.DiffBuilder model = this.DataContext as DiffBuilder.DiffBuilder;
+            DiffBuilder model = this.DataContext as DiffBuilder;
             if (model == null)
             {
                 return;

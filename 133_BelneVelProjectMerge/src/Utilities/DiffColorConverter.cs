@@ -7,7 +7,7 @@ namespace BelneVel.ProjectMerge.Utilities
     using System.Windows.Data;
     using System.Windows.Media;
 
-    using BelneVel.ProjectMerge.DiffBuilder;
+    using BelneVel.Diff.ContextMerge.Files.Comparer;
 
     /// <summary>
     /// Converter to get the color depending on the diff status.

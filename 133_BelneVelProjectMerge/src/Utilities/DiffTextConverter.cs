@@ -7,7 +7,7 @@ namespace BelneVel.ProjectMerge.Utilities
     using System.Text;
     using System.Windows.Data;
 
-    using BelneVel.ProjectMerge.DiffBuilder;
+    using BelneVel.Diff.ContextMerge.Files.Comparer;
 
     /// <summary>
     /// Converter to compute the text of a diff.

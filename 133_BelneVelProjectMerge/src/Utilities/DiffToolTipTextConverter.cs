@@ -5,7 +5,7 @@ namespace BelneVel.ProjectMerge.Utilities
     using System.Globalization;
     using System.Windows.Data;
 
-    using BelneVel.ProjectMerge.DiffBuilder;
+    using BelneVel.Diff.ContextMerge.Files.Comparer;
     using BelneVel.ProjectMerge.Properties;
 
     /// <summary>

@@ -8,7 +8,7 @@ using BelneVel.AtomsServices.Commands;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.AtomsServices.Interfaces.ProjectMonitoring;
 using BelneVel.CoreUtil.IO;
-using BelneVel.ProjectMerge.DiffBuilder;
+using BelneVel.Diff.ContextMerge.Files.Comparer;
 using BelneVel.Atoms.Device;
 using BelneVel.ProjectMerge.Properties;
 

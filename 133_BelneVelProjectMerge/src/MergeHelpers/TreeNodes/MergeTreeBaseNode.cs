@@ -6,7 +6,7 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
     using BelneVel.Diff.DataContracts;
     using BelneVel.Diff.Extensions;
     using BelneVel.Diff.ViewModels.Adapter;
-    using BelneVel.ProjectMerge.DiffBuilder;
+    using BelneVel.Diff.ContextMerge.Files.Comparer;
     using BelneVel.ProjectMerge.Properties;
     using System;
     using System.Collections;
@@ -134,7 +134,7 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
         /// <summary>
         /// Gets or sets the difference builder.
         /// </summary>
-        public BelneVel.ProjectMerge.DiffBuilder.DiffBuilder DiffBuilder { get; protected set; }
+        public BelneVel.Diff.ContextMerge.Files.Comparer.DiffBuilder DiffBuilder { get; protected set; }
 
         /// <summary>
         /// Gets the display name of the node.

@@ -76,5 +76,17 @@ namespace BelneVel.Diff.ContextMerge.Files.Comparer
         {
             return string.Format("[-] {0}", text);
         }
+
+        /// <summary>
+        /// The block types under the names the project merge editor uses.
+        /// </summary>
+        internal static class DiffTypeEnum
+        {
+            /// <summary>
+            /// Surrounding lines that are the same on both sides: listed, but not counted or
+            /// navigated as a difference.
+            /// </summary>
+            internal const TextLineDiffType AddLines = TextLineDiffType.Identical;
+        }
     }
 }
