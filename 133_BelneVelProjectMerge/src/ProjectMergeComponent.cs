@@ -26,6 +26,8 @@ using BelneVel.ProjectMerge.MergeHelpers;
 using BelneVel.ProjectMerge.Properties;
 using BelneVel.ProjectMerge.UI;
 using BelneVel.ProjectMerge.Utilities;
+using Action = System.Action;
+using Version = System.Version;
 
 namespace BelneVel.ProjectMerge
 {

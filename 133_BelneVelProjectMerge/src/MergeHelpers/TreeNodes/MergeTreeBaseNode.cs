@@ -446,7 +446,7 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
         /// </summary>
         /// <param name="parent">The parent.</param>
         /// <returns>Enumerable of children</returns>
-        public IEnumerable GetChildren(object parent)
+        public IEnumerable GetChildren(object parent = null)
         {
             // Children are filled lazily, once, on the first GetChildren or HasChildren call. The
             // Children property does not trigger this, so code that reads Children directly sees
@@ -479,7 +479,7 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
         /// </summary>
         /// <param name="parent">The parent.</param>
         /// <returns>True if node has children otherwise false</returns>
-        public bool HasChildren(object parent)
+        public bool HasChildren(object parent = null)
         {
             this.EnsureChildrenInitialized();
 

@@ -10,6 +10,7 @@ using BelneVel.Diff.Components;
 using BelneVel.Diff.Contracts;
 using BelneVel.Diff.DataContracts;
 using BelneVel.ProjectMerge.Properties;
+using CompareOptions = BelneVel.Diff.DataContracts.CompareOptions;
 
 namespace BelneVel.ProjectMerge.Utilities.Commands
 {

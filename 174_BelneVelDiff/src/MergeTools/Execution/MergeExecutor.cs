@@ -69,6 +69,45 @@ namespace BelneVel.Diff.MergeTools.Execution
             return Start(tool, workingPaths, null, ExternalToolHelper.CreateSaveChangesAction(workingPaths.OutputFilePath, archiveFile, projectMonitoring, this));
         }
 
+        /// <summary>
+        /// The project merge editor's form: merges the online file into the offline one with the
+        /// tool. The result stays outside the project: when the tool has written changes, they
+        /// are kept in the returned file (which does not exist otherwise).
+        /// </summary>
+        /// <returns>The path of the merged file, or null when the tool could not be started.</returns>
+        public string StartMergeProcessFromProjectMerge(ExternalTool tool, IExternalFile offlineFile, IExternalFile onlineFile, IObjectStore objectStore)
+        {
+            if (!ExternalToolHelper.AreArgumentsValid(tool))
+            {
+                return null;
+            }
+
+            var offlineArchiveFile = ExternalFilesUtilities.GetArchiveFile(offlineFile);
+            var onlineArchiveFile = ExternalFilesUtilities.GetArchiveFile(onlineFile);
+            var workingPaths = ExternalToolHelper.BuildMergeFilePaths(tool, offlineArchiveFile.Name, onlineArchiveFile.Name, ExternalToolHelper.CreateTempDirectory());
+            return ExternalToolHelper.CopyFiles(workingPaths, offlineArchiveFile, onlineArchiveFile)
+                ? this.StartForResult(tool, workingPaths, offlineArchiveFile.Name)
+                : null;
+        }
+
+        /// <summary>
+        /// As above, starting from an earlier merge result on disk instead of the offline file.
+        /// </summary>
+        /// <returns>The path of the merged file, or null when the tool could not be started.</returns>
+        public string StartMergeProcessFromProjectMerge(ExternalTool tool, string offlineFilePath, IExternalFile onlineFile, IObjectStore objectStore)
+        {
+            if (!ExternalToolHelper.AreArgumentsValid(tool))
+            {
+                return null;
+            }
+
+            var onlineArchiveFile = ExternalFilesUtilities.GetArchiveFile(onlineFile);
+            var workingPaths = ExternalToolHelper.BuildMergeFilePaths(tool, Path.GetFileName(offlineFilePath), onlineArchiveFile.Name, ExternalToolHelper.CreateTempDirectory());
+            return ExternalToolHelper.CopyFiles(workingPaths, offlineFilePath, onlineArchiveFile)
+                ? this.StartForResult(tool, workingPaths, Path.GetFileName(offlineFilePath))
+                : null;
+        }
+
         public void CancelMergeProcess()
         {
             saveChangesAction = null;
@@ -95,6 +134,18 @@ namespace BelneVel.Diff.MergeTools.Execution
                 TryDeleteDirectory(paths.TargetDirectory);
                 RaiseFileMergeFinished(this, new FileProcessFinishedEventArgs(hasChanges));
             }
+        }
+
+        private string StartForResult(ExternalTool tool, WorkingFilePaths workingPaths, string fileName)
+        {
+            var resultPath = Path.Combine(ExternalToolHelper.CreateTempDirectory(), fileName);
+            return Start(tool, workingPaths, null, hasChanges =>
+            {
+                if (hasChanges)
+                {
+                    File.Copy(workingPaths.OutputFilePath, resultPath, true);
+                }
+            }) ? resultPath : null;
         }
 
         private bool Start(ExternalTool tool, WorkingFilePaths workingPaths, WorkingFileInfo workingFileInfo, Action<bool> saveAction)

@@ -28,6 +28,14 @@ namespace BelneVel.Diff.ContextMerge.Files.Comparer
         {
         }
 
+        /// <summary>
+        /// The project merge editor's form: a text builder that compares the lines as they are
+        /// (false), or with blanks, comments, empty lines and case all ignored (true).
+        /// </summary>
+        internal FileDiffBuilder(bool ignoreAll) : this(new FileMergeComparerOptions(ignoreAll, ignoreAll, ignoreAll, ignoreAll), FileMergeComparerOptions.ComparerFileType.Text)
+        {
+        }
+
         public event EventHandler OptionsChanged;
 
         public FileMergeComparerOptions.ComparerFileType ComparerFileType { get; }
