@@ -6,7 +6,7 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
     using BelneVel.Diff.DataContracts;
     using BelneVel.Diff.Extensions;
     using BelneVel.Diff.ViewModels.Adapter;
-    using BelneVel.ProjectMerge.DiffBuilder;
+    using BelneVel.Diff.ContextMerge.Files.Comparer;
     using BelneVel.ProjectMerge.Properties;
     using System;
     using System.Collections;
@@ -134,7 +134,7 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
         /// <summary>
         /// Gets or sets the difference builder.
         /// </summary>
-        public BelneVel.ProjectMerge.DiffBuilder.DiffBuilder DiffBuilder { get; protected set; }
+        public BelneVel.Diff.ContextMerge.Files.Comparer.DiffBuilder DiffBuilder { get; protected set; }
 
         /// <summary>
         /// Gets the display name of the node.
@@ -446,7 +446,7 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
         /// </summary>
         /// <param name="parent">The parent.</param>
         /// <returns>Enumerable of children</returns>
-        public IEnumerable GetChildren(object parent)
+        public IEnumerable GetChildren(object parent = null)
         {
             // Children are filled lazily, once, on the first GetChildren or HasChildren call. The
             // Children property does not trigger this, so code that reads Children directly sees
@@ -479,7 +479,7 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
         /// </summary>
         /// <param name="parent">The parent.</param>
         /// <returns>True if node has children otherwise false</returns>
-        public bool HasChildren(object parent)
+        public bool HasChildren(object parent = null)
         {
             this.EnsureChildrenInitialized();
 
