@@ -14,5 +14,7 @@ namespace BelneVel.Krl
         C_Ptp = 4,
         C_Spl = 5,
         C_Apx = 6,
+        C_DIS = C_Dis,
+        APO_DIST = 7,
     }
 }

@@ -23,6 +23,7 @@ namespace BelneVel.Common.Technology.Krl
         SignalBool,
         SignalInt,
         SignalReal,
-        Unknown
+        Unknown,
+        Signal
     }
 }

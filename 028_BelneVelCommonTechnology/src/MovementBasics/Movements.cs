@@ -15,5 +15,6 @@ namespace BelneVel.Common.Technology.MovementBasics
 		SplineBlock,
 		SplineBlockPtp,
 		HOP,
+		Hop = HOP,
 	}
 }

@@ -26,7 +26,30 @@ namespace BelneVel.Common.Technology.TechHandler2
       BlockChange,
       ParentChanged,
       Convert,
-      QuickNew
+      QuickNew,
+      Edit,
+      CalledByOpenAfterChange,
+      TextEdit,
+      ReplaceCurrentFold,
+      Renew,
+      OpenChangeStatement,
+      Move,
+      ModifyBlock,
+      InsertComment,
+      InlineFormDeclVarIni,
+      InlineFormDeclVarChange,
+      InlineFormChange,
+      ChangeComment,
+      Add,
+      OpenNewStatement,
+      NewLine,
+      ModifyLine,
+      ModifyInlineForm,
+      InsertFold,
+      InlineFormEditing,
+      FromProgramEditor,
+      DeclarationForm,
+      ChangeParameter
    }
 
    /// <summary>
@@ -56,7 +79,8 @@ namespace BelneVel.Common.Technology.TechHandler2
       Ok = 0x01,
       Yes = 0x02,
       No = 0x04,
-      Cancel = 0x08
+      Cancel = 0x08,
+      YesNo = Yes | No
    }
 
    /// <summary>

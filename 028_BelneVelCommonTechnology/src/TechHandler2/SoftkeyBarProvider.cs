@@ -35,6 +35,14 @@ namespace BelneVel.Common.Technology.TechHandler2
             this.implementation.AddSoftKeyBar(id, commandIdButton2, commandIdButton3, commandIdButton4, commandIdButton5, commandIdButton6);
         }
 
+        /// <summary>
+        /// Bar with commands on soft keys 2 to 4 only; keys 5 and 6 stay without a command.
+        /// </summary>
+        public virtual void AddSoftKeyBar(string id, string commandIdButton2, string commandIdButton3, string commandIdButton4)
+        {
+            this.AddSoftKeyBar(id, commandIdButton2, commandIdButton3, commandIdButton4, null, null);
+        }
+
         public static string LastShownSoftKeyBarId { get; set; }
     }
 }

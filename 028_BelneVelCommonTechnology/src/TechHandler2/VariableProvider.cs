@@ -30,6 +30,8 @@ namespace BelneVel.Common.Technology.TechHandler2
 
         public virtual double GetLocalDoubleVariable(string name) => this.implementation.GetLocalDoubleVariable(name);
 
+        public virtual int GetLocalIntVariable(string name) => this.implementation.GetLocalIntVariable(name);
+
         public virtual string GetPathOfVariable(string name) => this.implementation.GetPathOfVariable(name);
 
         public virtual KrlVariableTypes GetTypeOfVariable(string name) => this.implementation.GetTypeOfVariable(name);

@@ -2,24 +2,13 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Windows.Controls;
-using BelneVel.Atoms;
-using BelneVel.AtomsServices;
 using BelneVel.Common.ApplicationServices.CodeEdit;
-using BelneVel.Common.KfdXml.PublicApi;
 using BelneVel.Common.Technology;
 using BelneVel.Common.Technology.InlineFormGeneration;
-using BelneVel.Common.Technology.ModeHandler;
 using BelneVel.Common.Technology.MovementBasics;
-using BelneVel.Common.Technology.SoftKeyDefinitionFramework;
-using BelneVel.Common.Technology.SoftKeys;
 using BelneVel.Common.Technology.TechHandler2;
 using BelneVel.Common.Technology.TechHandler2.FileWork;
-using BelneVel.Common.Technology.TechHandler2.NodeHierarchy;
 using BelneVel.Common.Technology.TechHandler2.ParameterParser;
-using BelneVel.Krl.Module;
-using BelneVel.Krl.Module.Collections;
-using BelneVel.LegacyKrcServiceLib;
-using Manipulator = BelneVel.Atoms.Manipulator;
 using BelneVel.BasisTech.InlineForms.Helper;
 
 namespace BelneVel.BasisTech.InlineForms.Comments

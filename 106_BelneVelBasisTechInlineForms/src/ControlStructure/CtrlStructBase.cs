@@ -7,15 +7,10 @@ namespace BelneVel.BasisTech.InlineForms.ControlStructure
     using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
-    using BelneVel.BasisTech.InlineForms.WaitForList;
     using BelneVel.Common.Technology;
     using BelneVel.Common.Technology.InlineFormGeneration;
-    using BelneVel.Common.Technology.KrlTextGeneration;
-    using BelneVel.Common.Technology.MaskGeneration;
-    using BelneVel.Common.Technology.ParameterHandling;
     using BelneVel.Common.Technology.TechHandler2;
     using BelneVel.Common.Technology.TechHandler2.FileWork;
-    using BelneVel.Common.Technology.TechHandler2.TemplateHandling;
     using BelneVel.Krl;
     using Common.Technology.MovementBasics;
 

@@ -9,7 +9,6 @@ using BelneVel.BasisTech.InlineForms.Helper;
 using BelneVel.Common.Technology.InlineFormGeneration;
 using BelneVel.Common.Technology.TechHandler2;
 using BelneVel.Common.Technology.TechHandler2.ParameterParser;
-using BelneVel.Krl.Technology;
 
 namespace BelneVel.BasisTech.InlineForms.ControlStructure
 {

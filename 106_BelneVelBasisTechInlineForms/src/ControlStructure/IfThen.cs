@@ -2,13 +2,10 @@ using System;
 
 using BelneVel.Common.Technology.TechHandler2;
 using BelneVel.Common.Technology.InlineFormGeneration;
-using BelneVel.Common.Technology.InlineFormGeneration.Utility;
 using BelneVel.BasisTech.InlineForms.Helper;
 using BelneVel.KRCModel.Language;
 using BelneVel.Krl;
 using BelneVel.Common.Technology.Krl;
-using BelneVel.KRCModel.Miscellaneous;
-using BelneVel.Krc.Variables;
 
 namespace BelneVel.BasisTech.InlineForms.ControlStructure
 {

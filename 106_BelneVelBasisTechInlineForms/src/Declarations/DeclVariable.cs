@@ -12,6 +12,7 @@ namespace BelneVel.BasisTech.InlineForms.Declarations
     using BelneVel.Common.Technology.TechHandler2;
     using BelneVel.Common.Technology.TechHandler2.FileWork;
     using BelneVel.Krl;
+    using Module = BelneVel.Common.Technology.TechHandler2.FileWork.Module;
 
     #endregion
 

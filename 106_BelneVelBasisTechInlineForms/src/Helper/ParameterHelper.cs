@@ -1,3 +1,4 @@
+using System;
 using BelneVel.Common.Technology.TechHandler2;
 using BelneVel.Common.Technology.TechHandler2.ParameterParser;
 

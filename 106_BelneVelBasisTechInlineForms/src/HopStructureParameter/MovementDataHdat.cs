@@ -7,7 +7,6 @@ using BelneVel.Common.Technology.Krl;
 using BelneVel.Common.Technology.Krl.Attributes;
 using BelneVel.Common.Technology.MovementBasics;
 using BelneVel.Common.Technology.MovementBasics.Structures;
-using BelneVel.Common.Technology.Properties;
 
 
 namespace BelneVel.BasisTech.InlineForms.HopStructureParameter

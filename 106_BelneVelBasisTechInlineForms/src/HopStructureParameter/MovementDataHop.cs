@@ -1,7 +1,6 @@
 using BelneVel.BasisTech.InlineForms.Movement;
 using BelneVel.Common.Technology.Krl.Attributes;
 using BelneVel.Common.Technology.MovementBasics;
-using BelneVel.Common.Technology.Properties;
 
 namespace BelneVel.BasisTech.InlineForms.HopStructureParameter
 {

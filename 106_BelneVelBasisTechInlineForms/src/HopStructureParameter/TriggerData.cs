@@ -8,8 +8,8 @@ using BelneVel.Common.Technology.InlineFormGeneration;
 using BelneVel.Common.Technology.Krl;
 using BelneVel.Common.Technology.MovementBasics;
 using BelneVel.Common.Technology.TechHandler2;
-using BelneVel.Common.Technology.TechHandler2.Context;
 using BelneVel.Krl;
+using MovementBase = BelneVel.Common.Technology.MovementBasics.MovementBase;
 
 namespace BelneVel.BasisTech.InlineForms.HopStructureParameter
 {

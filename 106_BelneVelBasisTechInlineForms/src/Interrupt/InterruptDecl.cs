@@ -6,7 +6,6 @@ using BelneVel.KRCModel.Language;
 using BelneVel.BasisTech.InlineForms.ControlStructure;
 using BelneVel.BasisTech.InlineForms.Helper;
 using BelneVel.Common.ApplicationServices.CodeEdit;
-using BelneVel.Common.KfdXml.Contracts.IO;
 using BelneVel.Common.Technology;
 using BelneVel.Common.Technology.InlineFormGeneration;
 using BelneVel.Common.Technology.Krl;

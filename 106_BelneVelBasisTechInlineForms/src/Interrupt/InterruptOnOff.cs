@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Controls;
 using BelneVel.BasisTech.InlineForms.Helper;
 using BelneVel.Common.ApplicationServices.CodeEdit;
-using BelneVel.Common.KfdXml.Contracts.IO;
 using BelneVel.Common.Technology;
 using BelneVel.Common.Technology.InlineFormGeneration;
 using BelneVel.Common.Technology.Krl;

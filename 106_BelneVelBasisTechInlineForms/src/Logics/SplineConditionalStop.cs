@@ -10,7 +10,6 @@ namespace BelneVel.BasisTech.InlineForms.Logics
     using BelneVel.Common.ApplicationServices;
     using BelneVel.Common.Technology.Krl;
     using BelneVel.Common.Technology.TechHandler2.ParameterParser;
-    using BelneVel.LegacyKrcServiceLib;
 
     public class SplineConditionalStop : InlineFormProviderBase
     {

@@ -5,7 +5,6 @@ using BelneVel.Common.Technology;
 using BelneVel.Common.Technology.InlineFormGeneration;
 using BelneVel.Common.Technology.Krl;
 using BelneVel.Common.Technology.MovementBasics;
-using BelneVel.Common.Technology.SoftKeyBarFile;
 using BelneVel.Common.Technology.TechHandler2;
 using BelneVel.Common.Technology.TechHandler2.FileWork;
 using BelneVel.Common.Technology.TechHandler2.ParameterParser;

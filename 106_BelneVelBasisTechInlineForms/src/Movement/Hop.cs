@@ -5,7 +5,6 @@ using System.Linq;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.BasisTech.InlineForms.Helper;
 using BelneVel.BasisTech.InlineForms.HopStructureParameter;
-using BelneVel.Common.Technology.Htd;
 using BelneVel.Common.Technology.InlineFormGeneration;
 using BelneVel.Common.Technology.Krl;
 using BelneVel.Common.Technology.MovementBasics;
@@ -13,7 +12,6 @@ using BelneVel.Common.Technology.MovementBasics.Behaviours;
 using BelneVel.Common.Technology.MovementBasics.NameGenerators;
 using BelneVel.Common.Technology.TechHandler2;
 using BelneVel.Common.Technology.TechHandler2.FileWork;
-using BelneVel.AtomsServicesInterfaces;
 using BelneVel.BasisTech.InlineForms.Movement.MovementBehaviours;
 using BelneVel.BasisTech.InlineForms.Movement.NameGenerators;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using BelneVel.Common.Technology.InlineFormGeneration;
-using BelneVel.Common.Technology.JobFile;
 using BelneVel.Common.Technology.Krl;
 using BelneVel.Common.Technology.TechHandler2;
 using BelneVel.Common.Technology.TechHandler2.FileWork;

@@ -4,6 +4,7 @@ namespace BelneVel.Common.ApplicationServices.Messaging {
   /// </summary>
   public enum LogSeverity {
     Info = 0,
+    Information = Info,
     Warning = 1,
     Error = 2,
     Debug = 3

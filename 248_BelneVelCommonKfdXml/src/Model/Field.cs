@@ -13,5 +13,10 @@ namespace BelneVel.Common.KfdXml.Model
         public bool IsInputValid { get; set; } = true;
 
         public string InvalidInputMessageText { get; set; }
+
+        /// <summary>
+        /// The field's value as the teach pendant shows it (for a list field the key of the chosen entry).
+        /// </summary>
+        public string TPValueString { get; set; }
     }
 }

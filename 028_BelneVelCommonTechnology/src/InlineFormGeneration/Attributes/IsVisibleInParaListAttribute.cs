@@ -29,6 +29,16 @@ namespace BelneVel.Common.Technology.InlineFormGeneration.Attributes
         }
 
         /// <summary>
+        /// Form used by the hop data: <paramref name="dynConditionIndex"/> is the position in the list and
+        /// <paramref name="dynConditionValue"/> the group, both of which a structure may change per instance
+        /// (<c>GetPositionInParameterList</c>).
+        /// </summary>
+        public IsVisibleInParaListAttribute(int dynConditionIndex, int dynConditionValue, bool dynamic = true)
+            : this(dynConditionIndex, dynConditionValue)
+        {
+        }
+
+        /// <summary>
         /// Internal setter lets this assembly renumber positions after construction, for example
         /// while sorting entries.
         /// </summary>

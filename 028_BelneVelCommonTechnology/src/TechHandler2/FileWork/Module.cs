@@ -225,6 +225,14 @@ namespace BelneVel.Common.Technology.TechHandler2.FileWork
         /// Passes the fold list, the new lines and the line count unchanged; how they are paired up
         /// is decided by the implementation.
         /// </summary>
+        /// <summary>
+        /// Whether the module's KRL model declares a variable of this name.
+        /// </summary>
+        public virtual bool IsVariableExisting(string name)
+        {
+            return this.KrlModel.IsVariableExisting(name);
+        }
+
         public virtual void ReplaceFolds(System.Collections.Generic.List<FoldModelFold> foldList, System.Collections.Generic.List<string> foldLines, int numberOfLinesToReplace)
         {
             implementation.ReplaceFolds(foldList, foldLines, numberOfLinesToReplace);

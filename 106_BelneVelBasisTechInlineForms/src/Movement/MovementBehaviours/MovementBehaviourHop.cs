@@ -11,6 +11,9 @@ using BelneVel.Krl;
 
 namespace BelneVel.BasisTech.InlineForms.Movement.MovementBehaviours
 {
+    using Lin = BelneVel.Krl.Lin;
+    using Ptp = BelneVel.Krl.Ptp;
+
     /// <summary>
     /// Inline form and program code for the HOP motion; the motion is cartesian, needs no help
     /// point and keeps its frame data on the target position.
