@@ -31,7 +31,8 @@ namespace BelneVel.Common.Technology.InlineFormGeneration.Attributes
         /// <summary>
         /// Form used by the hop data: <paramref name="dynConditionIndex"/> is the position in the list and
         /// <paramref name="dynConditionValue"/> the group, both of which a structure may change per instance
-        /// (<c>GetPositionInParameterList</c>).
+        /// (<c>GetPositionInParameterList</c>). The hop data names both arguments, and <paramref name="dynamic"/> only
+        /// keeps this form apart from (position, group).
         /// </summary>
         public IsVisibleInParaListAttribute(int dynConditionIndex, int dynConditionValue, bool dynamic = true)
             : this(dynConditionIndex, dynConditionValue)
