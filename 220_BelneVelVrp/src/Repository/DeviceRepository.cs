@@ -42,8 +42,10 @@ namespace BelneVel.Vrp.Repository
 			this.Configuration = configuration;
 			this.KcpControl = kcpControl;
 			this.Random = new Random();
-			this.RdpEncryption = new SimpleStringEncryption(
-				SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("VirtualRemotePendant")));
+			// The product's key is not known here: a key of this run, so only credentials entered in this run decrypt.
+			var rdpKey = new byte[32];
+			RandomNumberGenerator.Create().GetBytes(rdpKey);
+			this.RdpEncryption = new SimpleStringEncryption(rdpKey);
 			this.dispatcher = Dispatcher.CurrentDispatcher;
 			this.GroupCollection = new DeviceGroupCollection(configuration.MaxDeviceGroups);
 
