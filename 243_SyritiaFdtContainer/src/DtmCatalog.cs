@@ -58,6 +58,14 @@ namespace Syritia.Fdt.Container
             }
         }
 
+        public IEnumerable<IDtmProxy> FindDevices(string manufacturerId, string typeId)
+        {
+            return this.DtmTypes.Where(dtmType => dtmType.DeviceIdentifications != null
+                && dtmType.DeviceIdentifications.DeviceIdentificationList.Any(identification =>
+                    string.Equals(identification.IdManufacturer?.Value, manufacturerId, StringComparison.OrdinalIgnoreCase)
+                    && string.Equals(identification.IdTypeID?.Value, typeId, StringComparison.OrdinalIgnoreCase)));
+        }
+
         public static DtmCatalog Load()
         {
             try

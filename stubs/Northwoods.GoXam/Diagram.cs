@@ -13,7 +13,7 @@ using Northwoods.GoXam.Tool;
 namespace Northwoods.GoXam
 {
     /// <summary>The diagram control.</summary>
-    public class Diagram : Control
+    public partial class Diagram : Control
     {
         private DraggingTool draggingTool;
         private LinkingTool linkingTool;

@@ -4,7 +4,7 @@ using System.Windows;
 namespace Northwoods.GoXam
 {
     /// <summary>A diagram part shown for a node data item.</summary>
-    public class Node : Part
+    public partial class Node : Part
     {
         /// <summary>The top-left corner of the node in model coordinates.</summary>
         public Point Position

@@ -7,7 +7,7 @@ using Northwoods.GoXam.Model;
 namespace Northwoods.GoXam
 {
     /// <summary>A diagram element shown for one data item.</summary>
-    public class Part : ContentPresenter
+    public partial class Part : ContentPresenter
     {
         /// <summary>The model data this part shows.</summary>
         public object Data { get; set; }

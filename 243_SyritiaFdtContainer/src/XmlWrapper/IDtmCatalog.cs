@@ -13,5 +13,10 @@ namespace Syritia.Fdt.Container.XmlWrapper
         /// The DTM types by their <see cref="IDtmProxy.HashKey"/> (the first of equal keys).
         /// </summary>
         System.Collections.Generic.IDictionary<string, IDtmProxy> DtmHashKeyToDtmProxyTable { get; }
+
+        /// <summary>
+        /// The DTM types one of whose device identifications has this manufacturer id and device type id.
+        /// </summary>
+        System.Collections.Generic.IEnumerable<IDtmProxy> FindDevices(string manufacturerId, string typeId);
     }
 }

@@ -9,7 +9,9 @@ namespace Northwoods.GoXam.Model
         AddedNode,
         RemovedNode,
         AddedLink,
-        RemovedLink
+        RemovedLink,
+
+        ReplaceLinkModel
     }
 
     /// <summary>Describes one change of a model or of one of its data objects.</summary>
