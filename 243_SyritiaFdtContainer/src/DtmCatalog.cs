@@ -61,6 +61,12 @@ namespace Syritia.Fdt.Container
         public bool Contains(IDtmProxy dtmProxy)
         {
             return dtmProxy != null && this.dtmTypes.Any(t => t.HashKey == dtmProxy.HashKey);
+        public IEnumerable<IDtmProxy> FindDevices(string manufacturerId, string typeId)
+        {
+            return this.DtmTypes.Where(dtmType => dtmType.DeviceIdentifications != null
+                && dtmType.DeviceIdentifications.DeviceIdentificationList.Any(identification =>
+                    string.Equals(identification.IdManufacturer?.Value, manufacturerId, StringComparison.OrdinalIgnoreCase)
+                    && string.Equals(identification.IdTypeID?.Value, typeId, StringComparison.OrdinalIgnoreCase)));
         }
 
         public static DtmCatalog Load()
