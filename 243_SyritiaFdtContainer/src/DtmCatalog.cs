@@ -61,6 +61,8 @@ namespace Syritia.Fdt.Container
         public bool Contains(IDtmProxy dtmProxy)
         {
             return dtmProxy != null && this.dtmTypes.Any(t => t.HashKey == dtmProxy.HashKey);
+        }
+
         public IEnumerable<IDtmProxy> FindDevices(string manufacturerId, string typeId)
         {
             return this.DtmTypes.Where(dtmType => dtmType.DeviceIdentifications != null

@@ -16,8 +16,6 @@ namespace Northwoods.GoXam
 
         public event EventHandler<DiagramEventArgs> LinkReshaped;
 
-        public event EventHandler<DiagramEventArgs> SelectionDeleted;
-
         public event EventHandler<DiagramEventArgs> SelectionMoved;
 
         public DataTemplateDictionary NodeTemplateDictionary

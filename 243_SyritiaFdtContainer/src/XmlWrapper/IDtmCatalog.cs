@@ -18,6 +18,8 @@ namespace Syritia.Fdt.Container.XmlWrapper
         /// Whether the catalog holds the device type of <paramref name="dtmProxy"/> (a catalog entry or a project node made from one).
         /// </summary>
         bool Contains(IDtmProxy dtmProxy);
+
+        /// <summary>
         /// The DTM types one of whose device identifications has this manufacturer id and device type id.
         /// </summary>
         System.Collections.Generic.IEnumerable<IDtmProxy> FindDevices(string manufacturerId, string typeId);
