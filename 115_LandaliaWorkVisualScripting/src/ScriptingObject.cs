@@ -32,6 +32,15 @@ namespace Landalia.WorkVisual.Scripting
             this.Container = container;
         }
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ScriptingObject" /> class without an original object.
+        /// </summary>
+        /// <param name="container">The container.</param>
+        public ScriptingObject([NotNull] IContainer container)
+            : this(container, null)
+        {
+        }
+
         /// <inheritdoc />
         public object OriginalObject { get; }
 

@@ -21,6 +21,7 @@ using BelneVel.AtomsServices.Interfaces;
 using BelneVel.MadaConfiguration.Tracing;
 using Landalia.WorkVisual.ScriptingComponent.ScriptingObjects;
 using Landalia.WorkVisual.Scripting.MadaConfiguration.DriveConfiguration;
+using INamedDomainObjectAtomizer = BelneVel.MadaConfiguration.Interfaces.IMadaAtomizer;
 
 namespace Landalia.WorkVisual.Scripting.MadaConfiguration
 {

@@ -60,6 +60,16 @@ namespace BelneVel.MadaConfiguration.Atomizers
             ObjectStoreConnector = storeConnector;
         }
 
+        /// <summary>
+        /// Creates the factory without drive default values (the drive atomizers then keep the loaded values).
+        /// </summary>
+        public MadaAtomizerFactory(IEnvironmentContext environmentContext, IMadaFileLoader loader,
+            IParametersFactory parametersFactory, IObjectStoreConnector storeConnector, ICatalog driveCatalog,
+            IServiceProvider serviceProvider)
+            : this(environmentContext, loader, parametersFactory, storeConnector, driveCatalog, serviceProvider, null)
+        {
+        }
+
         public IMadaAtomizer GetAtomizer(INamedDomainObject domainObject)
         {
             // The type checks run in this order and the first match wins, so an object that

@@ -45,6 +45,11 @@ namespace BelneVel.MadaConfiguration.Interfaces
         Invalid = -2,
         Target = InitialProjectSetup + 1,
         // Name used by the CatalogGenerator code: generating catalogs of KRC machine data.
-        KRC2011 = Target + 1
+        KRC2011 = Target + 1,
+
+        /// <summary>
+        /// The constant is used when the scripting API imports an external machine from its machine data folder.
+        /// </summary>
+        ExternalMachine = KRC2011 + 1
     }
 }

@@ -16,6 +16,9 @@ namespace BelneVel.MadaConfiguration.Parameters
 		// Names used by the MadaConfiguration code.
 		Undefined = OFFICE_MODEL + 1,
 		TwinCat,
-		Krc4
+		Krc4,
+		// Names used by the scripting API (151) for the same values.
+		Standard = STANDARD,
+		Model = MODEL
 	}
 }

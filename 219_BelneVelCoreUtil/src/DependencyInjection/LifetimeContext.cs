@@ -23,6 +23,11 @@ namespace BelneVel.CoreUtil.DependencyInjection
             return this.Remember(this.container.Register<T>((object)instance));
         }
 
+        public IContainerEntry Register<T>(object instance) where T : class
+        {
+            return this.Remember(this.container.Register<T>(instance));
+        }
+
         public IContainerEntry Register<T>(Func<IContainer, object> handler) where T : class
         {
             return this.Remember(this.container.Register<T>(handler));
