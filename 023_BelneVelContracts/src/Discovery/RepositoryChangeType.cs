@@ -40,6 +40,10 @@ namespace BelneVel.Contracts.Discovery
     Changed = Change,
     DeviceChanged = Change,
     RepositoryChange = Change,
-    RepositoryCleared = Reset
+    RepositoryCleared = Reset,
+    ProbingDoneChange = Finished,
+    NewDevice = Add,
+    RemoveDevice = Remove,
+    ContentChange = Change
   }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using BelneVel.Common.ResourceAccess;
 
 namespace BelneVel.Common.ViewModel
 {
@@ -18,6 +19,12 @@ namespace BelneVel.Common.ViewModel
         public bool IsConnected { get; private set; }
 
         public IViewModel ConnectedViewModel { get; private set; }
+
+        /// <summary>The resources of the connected view model (null while the view is not connected).</summary>
+        protected IResourceAccessor ViewModelResources
+        {
+            get { return (this.ConnectedViewModel as ViewModelBase)?.Resources; }
+        }
 
         public virtual bool CanDisconnect
         {

@@ -27,6 +27,18 @@ namespace BelneVel.Common.XmlResources.RuntimeClient
 		}
 
 		/// <summary>
+		/// Ends the use of the language database at the application's end: the modules read so far are released
+		/// (a later lookup reads its module anew).
+		/// </summary>
+		public static void Exit()
+		{
+			lock (instance.modules)
+			{
+				instance.modules.Clear();
+			}
+		}
+
+		/// <summary>
 		/// The text of <paramref name="key"/> in <paramref name="module"/>; false (and the key as text) when there is none.
 		/// </summary>
 		public bool TryGetString(string module, string key, out string text)
