@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using BelneVel.Common.Tracing;
+using BelneVel.Vrp.KcpControl;
+using BelneVel.Vrp.Repository;
+using Syritia.Components;
+using Xunit;
+
+namespace Diagnosis.Tests
+{
+    public class VirtualRemotePendantDeviceListTests
+    {
+        /// <summary>
+        /// The device repository component of the Virtual Remote Pendant reads the controllers of its configuration
+        /// section (address, group, name). Its repository is not built here: each device asks its info through the
+        /// online facade at once, which fails under Mono, and the failure is posted by the Dispatcher.BeginInvoke
+        /// form Mono's WindowsBase does not implement.
+        /// </summary>
+        [Fact]
+        public void TheDeviceRepositoryComponentReadsTheDevicesOfItsConfiguration()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "Vrp" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string config = Path.Combine(folder, "VirtualRemotePendant.exe.config");
+            File.WriteAllText(config, "<configuration><configSections>"
+                + "<section name=\"Syritia.SyritiaComponentFramework.Components\" type=\"Syritia.Internal.ConfigurationSectionHandler, Syritia.Components\" />"
+                + "<section name=\"BelneVel.Vrp.Devices\" type=\"Syritia.Internal.ConfigurationSectionHandler, Syritia.Components\" /></configSections>"
+                + "<Syritia.SyritiaComponentFramework.Components type=\"Syritia.Components.ComponentReferenceConfiguration, Syritia.Components\">"
+                + "<Component Name=\"BelneVel.Vrp.Repository.DeviceRepositoryViewModel\" Type=\"BelneVel.Vrp.Repository.DeviceRepositoryViewModel, VirtualRemotePendant\" LoadOnDemand=\"false\" />"
+                + "</Syritia.SyritiaComponentFramework.Components>"
+                + "<BelneVel.Vrp.Devices type=\"BelneVel.Vrp.Repository.DeviceEntryConfiguration, VirtualRemotePendant\">"
+                + "<Device Address=\"127.0.0.1\" Group=\"Cell 1\" DeviceName=\"Robot1\" />"
+                + "<Device Address=\"::1\" Group=\"Cell 1\" DeviceName=\"Robot2\" />"
+                + "</BelneVel.Vrp.Devices></configuration>");
+            try
+            {
+                using (var framework = new SyritiaComponentFramework(config, null))
+                {
+                    framework.Init();
+                    var viewModel = (DeviceRepositoryViewModel)framework.GetComponent("BelneVel.Vrp.Repository.DeviceRepositoryViewModel");
+                    var devices = ((IEnumerable<DeviceEntryConfiguration>)viewModel.ConfigurationService.ReadConfiguration(DeviceRepositoryViewModel.DevicesSectionName)).ToArray();
+                    Assert.Equal(new[] { "127.0.0.1", "::1" }, devices.Select(d => d.BaseAddressString));
+                    Assert.Equal(new[] { "Robot1", "Robot2" }, devices.Select(d => d.DeviceName));
+                    Assert.All(devices, d => Assert.Equal("Cell 1", d.GroupName));
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// A connect request to a controller goes to the pendant control library, which exists on Windows only: here
+        /// it ends in the request's failure event for that controller.
+        /// </summary>
+        [Fact]
+        public void AConnectWithoutThePendantControlLibraryEndsInItsFailureEvent()
+        {
+            var client = new KcpControlClient(TraceSourceFactory.GetSource(PredefinedTraceSource.Application));
+            var events = new List<KcpControlEventArgs>();
+            client.KcpControlEvent += (s, e) => events.Add(e);
+
+            client.Connect(IPAddress.Loopback, new Version(8, 7));
+
+            KcpControlEventArgs failure = Assert.Single(events);
+            Assert.Equal(KcpControlEventType.ConnectFailed, failure.EventType);
+            Assert.Equal(IPAddress.Loopback, failure.Address);
+        }
+    }
+}
