@@ -674,6 +674,22 @@ namespace Syritia.Fdt.Container
         }
 
         /// <summary>
+        /// Releases the DTM instance the proxy holds: its communication is released first, then the
+        /// instance is disposed and dropped, so it is initialised again when it is needed.
+        /// </summary>
+        public void Dispose()
+        {
+            if (this.dtm == null)
+            {
+                return;
+            }
+
+            ((IProjectNode)this).Disconnect();
+            (this.dtm as System.IDisposable)?.Dispose();
+            this.dtm = null;
+        }
+
+        /// <summary>
         /// The DTM's channels that take devices; the DTM is initialised first if it has none yet.
         /// </summary>
         internal List<FdtChannelProxy> Channels(ref string statusMessage)

@@ -15,6 +15,8 @@ namespace Syritia.Fdt.Container
         Unknown,
         Hart,
         Cip,
-        Gateway = DeviceGateway
+        Gateway = DeviceGateway,
+        // Name used by the ProjectMerge code: a DTM of a bus, which is a communication DTM.
+        Bus = Communication
     }
 }

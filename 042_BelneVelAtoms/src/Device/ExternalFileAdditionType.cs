@@ -131,5 +131,7 @@ namespace BelneVel.Atoms.Device
         // (a development file such as $config.dat, a machine data file such as $custom.dat).
         Development = DefaultFile | Manual,
         Mada = DefaultFile | System,
+        // Name used by the ProjectMerge code: a file an extension adds automatically.
+        Extension = Automatic,
     }
 }

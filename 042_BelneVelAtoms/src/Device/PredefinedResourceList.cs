@@ -52,6 +52,9 @@ namespace BelneVel.Atoms.Device
         Analog_Output,
         // Names used by the scripting API: the cyclic flags, and the controller's PROFINET input/output size.
         CyclicFlags = CycFlags,
-        PROFINET_IOSIZE = Analog_Output + 1
+        PROFINET_IOSIZE = Analog_Output + 1,
+        // Names used by the ProjectMerge code: the controller's lists of inputs and outputs by their names IN and OUT.
+        IN,
+        OUT
     }
 }

@@ -8,5 +8,7 @@ namespace BelneVel.AtomsServices.Interfaces
         None = 0,
         CompleteForDeployment = 1,
         CompleteSilent = 2,
+        // Name used by the ProjectMerge code for a merge the deployment started.
+        CalledFromDeployment = CompleteForDeployment,
     }
 }

@@ -15,6 +15,11 @@ namespace BelneVel.Diff.DataContracts
         /// </summary>
         GroupBy,
 
+        /// <summary>
+        /// Children the access rights manager denies are left out while the children are loaded.
+        /// </summary>
+        FilterAccessDeniedWhileLoadingChildren,
+
         // Name used by the machine-data merge (159).
         ignoreAccessRightsOnComparison = Ignore
     }

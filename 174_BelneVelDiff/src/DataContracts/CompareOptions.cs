@@ -23,6 +23,14 @@ namespace BelneVel.Diff.DataContracts
             DomainObjectDisplayNameResolver = new DomainObjectDisplayNameResolver();
         }
 
+        /// <summary>
+        /// Options of a compare within the project merge (scope <see cref="DataContracts.CompareScope.ProjectMerge"/>).
+        /// </summary>
+        public CompareOptions(IProgressReporter progressReporter, AccessRightsHandling accessRightsHandling, IAccessRightsManager accessRightsManager)
+            : this(progressReporter, accessRightsHandling, accessRightsManager, CompareScope.ProjectMerge)
+        {
+        }
+
         #region public properties
 
         public IProgressReporter ProgressReporter { get; private set; }

@@ -22,6 +22,12 @@ namespace Syritia.ObjectStore.DomainObjects
 			return service == null ? resourceId : service.GetString(resourceId, resourceId, culture ?? CultureInfo.CurrentUICulture);
 		}
 
+		/// <summary>The string of <paramref name="resourceId"/> in the current UI culture; the id itself when it is not found or no service is set.</summary>
+		public static string GetResourceString(this string resourceId)
+		{
+			return GetResourceString(null, resourceId);
+		}
+
 		/// <summary>The stored data properties of the object: those marked <see cref="PersistentAttribute"/> on its domain interfaces.</summary>
 		public static IEnumerable<PropertyInfo> GetDataProperties(this IDomainObject domainObject)
 		{

@@ -33,5 +33,8 @@ namespace Syritia.ObjectStore
 
 		/// <summary>Whether a project keeps the catalog elements it uses in a catalog of its own.</summary>
 		public bool UseProjectCatalog { get; set; }
+
+		/// <summary>Whether copies keep their module type; switched off for a copy whose module type the store does not know.</summary>
+		public bool SupportsModules { get; set; } = true;
 	}
 }

@@ -7,6 +7,8 @@ namespace BelneVel.AtomsServices.Interfaces.ProjectMonitoring
   {
     FileTree,
     ProjectMerge,
-    ExternalTool
+    ExternalTool,
+    // Used by the ProjectMerge code for a file merged in the merge editor's source pane.
+    SourcePane
   }
 }
