@@ -37,13 +37,14 @@ namespace BelneVel.InspectionFunctionApi.V1_0_0
 				try
 				{
 					System.ComponentModel.IComponent component = base.ComponentFramework.GetComponent(componentReferenceConfiguration.Name);
-					string assemblyLocation = component == null ? null : Assembly.GetAssembly(component.GetType()).Location;
+					Assembly assembly = component == null ? null : Assembly.GetAssembly(component.GetType());
+					string assemblyLocation = assembly?.Location;
 					if (assemblyLocation == null || evaluatedAssemblies.Contains(assemblyLocation) || !assemblyLocation.ToLowerInvariant().StartsWith(inspectionFunctionsRootPath.ToLowerInvariant()))
 					{
 						continue;
 					}
 					evaluatedAssemblies.Add(assemblyLocation);
-					List<InspectionFunction> functions = GetInspectionFunctions(Assembly.GetAssembly(component.GetType()).GetTypes()
+					List<InspectionFunction> functions = GetInspectionFunctions(assembly.GetTypes()
 						.Where(type => type != typeof(InspectionFunction) && typeof(InspectionFunction).IsAssignableFrom(type))).ToList();
 					if (functions.Any())
 					{
