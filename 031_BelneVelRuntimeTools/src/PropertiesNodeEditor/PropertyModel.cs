@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using Syritia.ObjectStore;
 using BelneVel.Atoms;
 using BelneVel.Common.ViewModel;

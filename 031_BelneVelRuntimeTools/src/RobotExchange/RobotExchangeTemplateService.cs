@@ -16,6 +16,7 @@ using BelneVel.RuntimeTools.Resources;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using IContainer = BelneVel.CoreUtil.DependencyInjection.IContainer;
 using System.IO;
 using System.Linq;
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using Syritia.ObjectStore;
 using BelneVel.AFApplicationCore;
 using BelneVel.AtomsServices.Interfaces;
