@@ -1,4 +1,5 @@
 using Syritia.Fdt.Container;
+using BelneVel.RuntimeTools.FdtContainerEventLogger.Events;
 
 namespace BelneVel.RuntimeTools.FdtContainerEventLogger
 {

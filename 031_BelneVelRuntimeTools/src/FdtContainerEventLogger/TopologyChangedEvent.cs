@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Syritia.Fdt.Container;
+using BelneVel.RuntimeTools.FdtContainerEventLogger.Events;
 
 namespace BelneVel.RuntimeTools.FdtContainerEventLogger
 {
