@@ -70,7 +70,7 @@ namespace BelneVel.RuntimeTools
                 return CommandStates.Disabled;
             }
             AF.IDeviceController activeDevice = null;
-            IUIContext activeDeviceContext = this.UiFramework.GetContext("BelneVel.ActiveDeviceController");
+            IContext activeDeviceContext = this.UiFramework.GetContext("BelneVel.ActiveDeviceController");
             activeDevice = activeDeviceContext.Value as AF.IDeviceController;
             if (activeDevice == null)
             {
@@ -185,7 +185,7 @@ namespace BelneVel.RuntimeTools
                 return CommandStates.Disabled;
             }
             AF.IDeviceController activeDevice = null;
-            IUIContext activeDeviceContext = this.UiFramework.GetContext("BelneVel.ActiveDeviceController");
+            IContext activeDeviceContext = this.UiFramework.GetContext("BelneVel.ActiveDeviceController");
             activeDevice = activeDeviceContext.Value as AF.IDeviceController;
             if (activeDevice == null)
             {

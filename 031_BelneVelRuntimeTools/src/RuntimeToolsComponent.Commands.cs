@@ -22,7 +22,6 @@ namespace BelneVel.RuntimeTools
 
   using BelneVel.Atoms.Device;
   using BelneVel.Dtms.Common.Interfaces.Common;
-  using BelneVel.Interfaces.IoC;
   using BelneVel.Interfaces.ImportExportWizard;
   using BelneVel.RuntimeTools.DtmCatalogViewer;
   using BelneVel.RuntimeTools.DtmPlcToolAnnexEditor;
@@ -32,14 +31,11 @@ namespace BelneVel.RuntimeTools
   using BelneVel.AtomsServices.Commands;
   using BelneVel.AtomsServices.CatalogServices;
   using BelneVel.AtomsServices.Interfaces;
-  using BelneVel.CoreUtil.Command;
   using BelneVel.CoreUtil.IO.Compression.Zip;
   using BelneVel.CoreUtil.Reflection;
-  using BelneVel.Fundamentals.Util;
   using Atoms.PhysicalObject;
   using System.Net;
   using System.Runtime.InteropServices;
-  using BelneVel.Atoms.Xml;
   using System.Xml.Linq;
 
   public partial class RuntimeToolsComponent : SyritiaComponent, IImportExportFactory, BelneVel.RuntimeTools.Interfaces.ISmartPadService, IServiceProvider

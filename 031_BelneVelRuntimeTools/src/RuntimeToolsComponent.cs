@@ -16,7 +16,6 @@ namespace BelneVel.RuntimeTools
     using BelneVel.RuntimeTools.CatalogsCommand;
     using BelneVel.RuntimeTools.DeviceDescriptionExport;
     using BelneVel.RuntimeTools.ExternalTools;
-    using BelneVel.RuntimeTools.Forms;
     using BelneVel.RuntimeTools.Interfaces;
     using BelneVel.RuntimeTools.SmartPadService;
     using BelneVel.TransformationService;

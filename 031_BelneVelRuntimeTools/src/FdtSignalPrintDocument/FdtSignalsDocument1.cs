@@ -9,7 +9,7 @@ namespace BelneVel.RuntimeTools.FdtSignalPrintDocument
   /// Printable signal list with one table per driver, instance and device group. Each table starts
   /// on a new page.
   /// </summary>
-  public class FdtSignalsDocument1 : Interfaces.PrintManager.IPrintableDocument
+  public class FdtSignalsDocument1 : BelneVel.Interfaces.PrintManager.IPrintableDocument
   {
     private readonly IEnumerable<FdtSignal> signals;
 
@@ -125,7 +125,7 @@ namespace BelneVel.RuntimeTools.FdtSignalPrintDocument
     }
 
     // Don't print
-    public IEnumerable<Interfaces.PrintManager.IPrintableDocument> Documents => null;
+    public IEnumerable<BelneVel.Interfaces.PrintManager.IPrintableDocument> Documents => null;
 
     public string Title => @"Feldbussignale Signalliste";
 

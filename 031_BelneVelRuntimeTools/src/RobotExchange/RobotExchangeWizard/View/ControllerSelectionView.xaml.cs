@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Xml.Serialization;
 using JetBrains.Annotations;
 using BelneVel.Contracts.DeviceInfoService;
-using BelneVel.Contracts.Krc.KrcInfoService;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.RuntimeTools.RobotExchange.RobotExchangeWizard.ViewModels;
 using BelneVel.Controls.Wizard.Contracts;
