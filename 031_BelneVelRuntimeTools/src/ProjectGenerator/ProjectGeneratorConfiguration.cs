@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using JetBrains.Annotations;
-using BelneVel.Atoms.Model;
 
 namespace BelneVel.RuntimeTools.ProjectGenerator
 {

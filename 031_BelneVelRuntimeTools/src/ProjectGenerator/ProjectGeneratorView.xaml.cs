@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Threading;
 using ICSharpCode.AvalonEdit;
-using BelneVel.Common.Controls.TextEditor;
 
 namespace BelneVel.RuntimeTools.ProjectGenerator
 {
