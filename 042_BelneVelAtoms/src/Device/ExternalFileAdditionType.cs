@@ -133,5 +133,13 @@ namespace BelneVel.Atoms.Device
         Mada = DefaultFile | System,
         // Name used by the ProjectMerge code: a file an extension adds automatically.
         Extension = Automatic,
+        // Names used by the RuntimeTools code: no flag bit is left, so each is a combination no other member has.
+        AddReadOnly = ConfigDat | SavedExternal,
+        OpenAsReadOnly = AddReadOnly,
+        ByRule = ConfigDat | ForcedManual,
+        ExcludeFromCodeGeneration = ConfigDat | ProjectDocumentation,
+        AdditionalInput = ConfigDat | OnCopy,
+        Conditional = ConfigDat | DefaultFile,
+        XmlManipulate = ConfigDat | Generated,
     }
 }

@@ -11,6 +11,8 @@ namespace BelneVel.Controls.TransitonPanel
         None = 0,
         Slide,
         Fade,
-        DodgingLeft
+        DodgingLeft,
+        // Name used by the robot exchange wizard: the pages slide in linearly.
+        Linear = Slide
     }
 }

@@ -703,7 +703,7 @@ namespace BelneVel.AtomsServices.Commands
     /// Removes MD5 Hash
     /// </summary>
     /// <param name="externalFile">ExternalFile</param>
-    public static void RemoveMD5Hash(IExternalFile externalFile)
+    public static void RemoveMD5Hash(this IExternalFile externalFile)
     {
       if (!externalFile.ContainsProperty("MD5Hash"))
       {

@@ -15,5 +15,7 @@ namespace BelneVel.AtomsServices.Deployment
         None = 0,
         AutoNextEnabled = 1,
         ShiftPressed = 2,
+        // Name used by the robot exchange: a plain deployment, no option set.
+        Deploy = None,
     }
 }

@@ -10,5 +10,8 @@ namespace BelneVel.AtomsServices.Interfaces
         CompleteSilent = 2,
         // Name used by the ProjectMerge code for a merge the deployment started.
         CalledFromDeployment = CompleteForDeployment,
+        // Used by the robot exchange: a merge of a controller's active project into the template
+        // project, whose dialog warns about renamed objects.
+        RenameWarningText = 3,
     }
 }
