@@ -18,5 +18,16 @@ namespace Syritia.ObjectStore
 		void Undo();
 		void Redo();
 		void ClearTransactions();
+
+		/// <summary>Raised when the undo history changed (commit, undo, redo, clear).</summary>
+		event System.EventHandler<UndoRedoChangedEventArgs> UndoRedoChanged;
+
+		event System.EventHandler<UndoRedoEventArgs> UndoingTransaction;
+
+		event System.EventHandler<UndoRedoEventArgs> UndoneTransaction;
+
+		event System.EventHandler<UndoRedoEventArgs> RedoingTransaction;
+
+		event System.EventHandler<UndoRedoEventArgs> RedoneTransaction;
 	}
 }

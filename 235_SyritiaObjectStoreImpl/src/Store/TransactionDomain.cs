@@ -20,6 +20,16 @@ namespace Syritia.Internal.ObjectStore.Model
 			this.finished = finished;
 		}
 
+		public event EventHandler<UndoRedoChangedEventArgs> UndoRedoChanged;
+
+		public event EventHandler<UndoRedoEventArgs> UndoingTransaction;
+
+		public event EventHandler<UndoRedoEventArgs> UndoneTransaction;
+
+		public event EventHandler<UndoRedoEventArgs> RedoingTransaction;
+
+		public event EventHandler<UndoRedoEventArgs> RedoneTransaction;
+
 		public ITransaction NextUndo => this.undo.Count > 0 ? this.undo.Peek() : null;
 
 		public ITransaction NextRedo => this.redo.Count > 0 ? this.redo.Peek() : null;
@@ -55,6 +65,7 @@ namespace Syritia.Internal.ObjectStore.Model
 			{
 				this.undo.Push(transaction);
 				this.redo.Clear();
+				this.OnUndoRedoChanged();
 			}
 
 			this.finished(true);
@@ -107,6 +118,7 @@ namespace Syritia.Internal.ObjectStore.Model
 		{
 			this.undo.Clear();
 			this.redo.Clear();
+			this.OnUndoRedoChanged();
 		}
 
 		public void Undo()
@@ -117,8 +129,11 @@ namespace Syritia.Internal.ObjectStore.Model
 			}
 
 			var transaction = this.undo.Pop();
+			this.UndoingTransaction?.Invoke(this, new UndoRedoEventArgs(transaction));
 			this.Replay(transaction.Undo);
 			this.redo.Push(transaction);
+			this.UndoneTransaction?.Invoke(this, new UndoRedoEventArgs(transaction));
+			this.OnUndoRedoChanged();
 			this.finished(true);
 		}
 
@@ -130,9 +145,23 @@ namespace Syritia.Internal.ObjectStore.Model
 			}
 
 			var transaction = this.redo.Pop();
+			this.RedoingTransaction?.Invoke(this, new UndoRedoEventArgs(transaction));
 			this.Replay(transaction.Redo);
 			this.undo.Push(transaction);
+			this.RedoneTransaction?.Invoke(this, new UndoRedoEventArgs(transaction));
+			this.OnUndoRedoChanged();
 			this.finished(true);
+		}
+
+		private void OnUndoRedoChanged()
+		{
+			var history = new List<string>();
+			foreach (var transaction in this.undo)
+			{
+				history.Insert(0, transaction.Name);
+			}
+
+			this.UndoRedoChanged?.Invoke(this, new UndoRedoChangedEventArgs(history));
 		}
 
 		private void Replay(Action action)
