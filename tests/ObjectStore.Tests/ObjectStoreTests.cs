@@ -120,6 +120,27 @@ namespace ObjectStore.Tests
 		}
 
 		[Fact]
+		public void UndoAndRedoReportTheTransactionAndTheHistory()
+		{
+			var store = new Store();
+			var plant = BuildProject(store, null);
+			var domain = store.CurrentTransactionDomain;
+			var log = new System.Collections.Generic.List<string>();
+			domain.UndoingTransaction += (s, e) => log.Add("undoing " + e.Transaction.Name);
+			domain.UndoneTransaction += (s, e) => log.Add("undone " + e.Transaction.Name);
+			domain.RedoneTransaction += (s, e) => log.Add("redone " + e.Transaction.Name);
+			domain.UndoRedoChanged += (s, e) => log.Add(e.Count + ": " + string.Join("=>", e.GetHistory()));
+
+			domain.StartTransaction("Speed");
+			plant.Machines["M1"].Speed = 5;
+			domain.CommitTransaction();
+			domain.Undo();
+			domain.Redo();
+
+			Assert.Equal(new[] { "1: Speed", "undoing Speed", "undone Speed", "0: ", "redone Speed", "1: Speed" }, log);
+		}
+
+		[Fact]
 		public void CommandIsOneUndoableTransaction()
 		{
 			var store = new Store();
