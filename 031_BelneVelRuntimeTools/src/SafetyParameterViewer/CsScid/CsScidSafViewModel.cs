@@ -1,4 +1,5 @@
 using BelneVel.Atoms;
+using Device = BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.Commands;
 using BelneVel.SafetyConfig.Common;
 using BelneVel.SafetyConfig.Common.SafFileSerializer.CsScid;

@@ -1,5 +1,6 @@
 using Syritia.ObjectStore.Model;
 using BelneVel.Atoms;
+using Device = BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.Commands;
 using BelneVel.SafetyBusconfigService.Infrastructure.SafetyBusDescription;
 using BelneVel.SafetyConfig.Common;

@@ -1,6 +1,5 @@
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.Commands;
-using BelneVel.CoreUtil.UI;
 using BelneVel.SafetyConfig.Common;
 using BelneVel.SafetyConfig.Common.SafFileSerializer.SctlCrcImg;
 using System.Collections.Generic;
