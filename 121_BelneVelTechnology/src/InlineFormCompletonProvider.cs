@@ -87,12 +87,12 @@ namespace BelneVel.Technology
             }
 
             public override object Description =>
-                string.Format(Resources.InlineFormCodeCompletionDescription, Text);
+                string.Format(Properties.Resources.InlineFormCodeCompletionDescription, Text);
 
             /// <summary>
             /// The bitmap is converted on first access and then cached for this item.
             /// </summary>
-            public override ImageSource Image => image ?? (image = Resources.SymbolInfo.ToBitmapSource());
+            public override ImageSource Image => image ?? (image = Properties.Resources.SymbolInfo.ToBitmapSource());
 
             public override string Text { get; }
 

@@ -122,7 +122,7 @@ namespace BelneVel.Technology
 
             // Each button docks to the right, so the first one added sits rightmost. Adding them
             // in reverse keeps the on-screen order the same as the array order.
-            foreach (string resourceKey in buttonResourceKeys.Reverse())
+            foreach (string resourceKey in Enumerable.Reverse(buttonResourceKeys))
             {
                 var button = new Button
                 {

@@ -23,9 +23,11 @@ using BelneVel.Editors.Common.Contracts;
 using BelneVel.Editors.Krl;
 using BelneVel.EditorsAdapter;
 using BelneVel.EditorsAdapter.Common;
+using BelneVel.EditorsAdapter.Common.Documents;
 using BelneVel.Krl2;
 using BelneVel.Krl2.Contracts;
 using BelneVel.KRCModel.Language;
+using IMessageBox = Syritia.UIFramework.Dialogs.IMessageBox;
 
 namespace BelneVel.Technology
 {

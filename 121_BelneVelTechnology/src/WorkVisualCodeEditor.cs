@@ -13,6 +13,7 @@ using BelneVel.Editors.Common.Folding;
 using BelneVel.Editors.Common.Refactoring;
 using BelneVel.Editors.Krl;
 using BelneVel.Krl2.Contracts;
+using LineSpan = BelneVel.Common.ApplicationServices.CodeEdit.LineSpan;
 
 namespace BelneVel.Technology
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Syritia.UIFramework;
 using BelneVel.Common.ApplicationServices.Commands;
 using BelneVel.Common.ApplicationServices.Commands.Implementation;
+using CommandInfo = BelneVel.Common.ApplicationServices.Commands.Implementation.CommandInfo;
 
 namespace BelneVel.Technology
 {

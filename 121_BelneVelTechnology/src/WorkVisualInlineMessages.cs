@@ -11,6 +11,7 @@ using BelneVel.Editors.Common.ContextActions;
 using BelneVel.Editors.Common.Contracts;
 using BelneVel.Editors.Events;
 using BelneVel.Technology.InlineFormHandling;
+using IMessageBox = Syritia.UIFramework.Dialogs.IMessageBox;
 
 namespace BelneVel.Technology
 {

@@ -2,7 +2,6 @@ using System;
 using BelneVel;
 using BelneVel.Common;
 using BelneVel.Common.ApplicationServices.Interfaces.VariableProvider;
-using BelneVel.Common.Core.DataModel.Rights;
 using BelneVel.Common.Technology.TechHandler2;
 using BelneVel.Editors.Common.Contracts;
 using BelneVel.Editors.Common.Refactoring;
@@ -12,6 +11,7 @@ using IMessageBox = Syritia.UIFramework.Dialogs.IMessageBox;
 using MessageBoxButton = Syritia.UIFramework.Dialogs.MessageBoxButton;
 using MessageBoxImage = Syritia.UIFramework.Dialogs.MessageBoxImage;
 using MessageBoxResult = Syritia.UIFramework.Dialogs.MessageBoxResult;
+using IpoMode = BelneVel.Common.Technology.TechHandler2.IpoMode;
 using JetBrains.Annotations;
 using BelneVel.Common.ApplicationServices.Messaging;
 

@@ -56,5 +56,9 @@ namespace BelneVel.Contracts.DeviceInfo
     Industrial = VSS,
     [EnumMember]
     Invalid,
+    [EnumMember]
+    KRC5,
+    [EnumMember]
+    VKRC4,
   }
 }

@@ -64,7 +64,16 @@ namespace BelneVel.Common.Technology.TechHandler2
       Warning = 3,
       Error = 4,
       Application = 5,
-      Busy = 6
+      Busy = 6,
+      // The names another version of the technology handler uses: the same symbols, and new ones.
+      NoSymbol = None,
+      QuestionInformation = Question,
+      Exclamation = Warning,
+      Stop = Error,
+      Hand = 7,
+      Asterisk = 8,
+      Security = 9,
+      Logo = 10
    }
 
    /// <summary>
@@ -92,7 +101,12 @@ namespace BelneVel.Common.Technology.TechHandler2
       DontChangeExistingPoint = 0,
       TouchUpPoint = 1,
       CancelOperation = 2,
-      CopyCoordinatesOfOldPoint = 3
+      CopyCoordinatesOfOldPoint = 3,
+      // The answers another version of the jogging checks gives: no touch-up, a touch-up, or the
+      // existing point overwritten.
+      No = CancelOperation,
+      DoTouchUp = TouchUpPoint,
+      Overwrite = 4
    }
 
    /// <summary>

@@ -105,6 +105,27 @@ namespace BelneVel.Krl2.Contracts
         Status,
         Turn,
         E6Pos_Base_PosRedu,
+
+        /// <summary>
+        /// Types another version of the variable provider tells apart.
+        /// </summary>
+        SIGNAL,
+        EXT,
+        POINT2,
+
+        /// <summary>
+        /// The upper-case names another version uses for the same types.
+        /// </summary>
+        CHAR = Char,
+        INT = Integer,
+        REAL = Real,
+        BOOL = Bool,
+        FRAME = Frame,
+        AXIS = Axis,
+        E6POS = E6Pos,
+        E6AXIS = E6Axis,
+        POS = Pos,
+        STRING = String,
         Int = Integer
     }
 }

@@ -45,7 +45,7 @@ namespace BelneVel.Krl2.Contracts
     /// <summary>
     /// The user state is handed back unchanged to the callback when loading completes.
     /// </summary>
-    void RegisterLoadedCallback(Action<ILazyLoadingModel, object> loadedCallback, object userState);
+    void RegisterLoadedCallback(Action<ILazyLoadingModel, object> loadedCallback, object userState = null);
 
     /// <summary>
     /// Raised when the model is released; holders should drop their references then.

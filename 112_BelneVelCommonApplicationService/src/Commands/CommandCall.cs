@@ -156,6 +156,12 @@ namespace BelneVel.Common.ApplicationServices.Commands
 		/// <summary>
 		/// Gets the state of the called command; any failure is traced and gives a disabled state.
 		/// </summary>
+		/// <summary>
+		/// Gets whether the called command is enabled now (see <see cref="SafeGetState"/>).
+		/// </summary>
+		public bool IsEnabled => ( SafeGetState() & CommandStates.Enabled ) == CommandStates.Enabled;
+
+
 		public CommandStates SafeGetState()
 		{
 			try

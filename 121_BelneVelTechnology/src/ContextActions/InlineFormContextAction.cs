@@ -9,6 +9,7 @@ using BelneVel.Editors.Common.ContextActions;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Technology.Resources;
 using InlineFormOpenReasons = BelneVel.Common.Technology.TechHandler2.InlineFormOpenReasons;
+using TechHandler2 = BelneVel.Common.Technology.TechHandler2;
 
 namespace BelneVel.Technology.ContextActions
 {

@@ -5,6 +5,7 @@ using BelneVel.Common.Technology;
 using BelneVel.Editors.Common.ContextActions;
 using BelneVel.Technology.InlineFormHandling;
 using BelneVel.Technology.Resources;
+using TechHandler2 = BelneVel.Common.Technology.TechHandler2;
 
 namespace BelneVel.Technology.ContextActions
 {

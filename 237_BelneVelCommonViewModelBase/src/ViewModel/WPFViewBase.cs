@@ -20,6 +20,9 @@ namespace BelneVel.Common.ViewModel
 
         public IViewModel ConnectedViewModel { get; private set; }
 
+        /// <summary>The system name the view manager connected the view under (null while not connected).</summary>
+        public string ViewSystemName { get; private set; }
+
         /// <summary>The resources of the connected view model (null while the view is not connected).</summary>
         protected IResourceAccessor ViewModelResources
         {
@@ -45,6 +48,7 @@ namespace BelneVel.Common.ViewModel
         public void Connect(IViewModel viewModel, string viewSystemName, object connectionArgument)
         {
             this.ConnectedViewModel = viewModel;
+            this.ViewSystemName = viewSystemName;
             this.IsConnected = true;
             this.OnConnected(viewSystemName, connectionArgument);
             this.SetDataContext(viewModel);
@@ -60,6 +64,7 @@ namespace BelneVel.Common.ViewModel
             this.registeredViewElements.Clear();
             this.DataContext = null;
             this.ConnectedViewModel = null;
+            this.ViewSystemName = null;
             this.IsConnected = false;
         }
 
@@ -81,6 +86,31 @@ namespace BelneVel.Common.ViewModel
         {
             region = Rect.Empty;
             return false;
+        }
+
+        /// <summary>
+        /// The area an element of the view covers: relative to the view, or on the screen. False (and an empty area)
+        /// for an element that is not shown.
+        /// </summary>
+        protected bool TryGetElementBounds(FrameworkElement element, bool relativeToView, out Rect region)
+        {
+            region = Rect.Empty;
+            if (element == null || !element.IsVisible || PresentationSource.FromVisual(element) == null)
+            {
+                return false;
+            }
+
+            var size = new Size(element.ActualWidth, element.ActualHeight);
+            if (relativeToView)
+            {
+                region = new Rect(element.TranslatePoint(new Point(0, 0), this), size);
+            }
+            else
+            {
+                region = new Rect(element.PointToScreen(new Point(0, 0)), size);
+            }
+
+            return true;
         }
 
         /// <summary>

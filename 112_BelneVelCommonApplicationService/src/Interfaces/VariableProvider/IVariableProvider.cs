@@ -129,6 +129,16 @@ namespace BelneVel.Common.ApplicationServices.Interfaces.VariableProvider {
     SignalInt = 16,
     SignalReal = 17,
     Unknown = 18,
+
+    // The names another version's variable provider uses: the same types, and signal and other types it tells apart.
+    Struct = Struc,
+    E6Pos = E6pos,
+    AnalogOut = 19,
+    Out = 20,
+    Input = 21,
+    Ext = 22,
+    Point2 = 23,
+    String = 24,
   }
 
   /// <summary>
@@ -171,6 +181,14 @@ namespace BelneVel.Common.ApplicationServices.Interfaces.VariableProvider {
     OrientationModificationAngleOutOfTouchUpRange = ErrorAngleModificationOutOfTouchUpRange,
     CorrectionDistanceOfExternalAxesOutOfTouchUpRange = ErrorDistanceExternalAxesOutOfTouchUpRange,
     DatFileNotAvailable = ErrorDatFileNotAvailable,
-    GlobalPointsNotAvailable = ErrorGlobalPointsNotAvailable
+    GlobalPointsNotAvailable = ErrorGlobalPointsNotAvailable,
+
+    // The names another version's touch-up code uses, and the results it adds.
+    NoError = TouchUpOk,
+    ErrorUserNotAllowedToTouchUp = ErrorUserIsNotAllowedToTouchUp,
+    ErrorUserHasNotEnougthRightsToTouchUp = ErrorUserHasNotEnougthRights,
+    ErrorRuntimeVariableTouchUpNotAllowed = ErrorPointVariableIsRuntimeVariable,
+    DataLoss = 14,
+    File_is_read_only = 15
   };
 }

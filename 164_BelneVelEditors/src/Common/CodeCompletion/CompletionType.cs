@@ -8,6 +8,8 @@ namespace BelneVel.Editors.Common.CodeCompletion
         Default,
         ExplicitRequest,
         CompletionKey,
-        ScopeChange
+        ScopeChange,
+        KeyToken,
+        DirectiveToken
     }
 }
