@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using BelneVel.Common.KfdXml.ParameterLists;
 using BelneVel.Contracts.DeviceInfo;
 using BelneVel.EditorsAdapter.Common;
 using BelneVel.Technology;
@@ -55,20 +56,22 @@ namespace Technology.Tests
 
         /// <summary>
         /// The inline form manager as the technology handler manager of the shell's configuration creates it (over the
-        /// configuration service of the component framework). The manager component itself holds the WPF popup
-        /// manager, which Mono cannot load, so it is started on Windows only; here the framework starts without it.
+        /// configuration service of the component framework), next to the configured parameter list service the forms
+        /// show their parameters in. The manager component itself holds the WPF popup manager, which Mono cannot load,
+        /// so it is started on Windows only; here the framework starts without it.
         /// </summary>
         private IInlineFormManager StartManager(ControllerInfo controller)
         {
             string text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ShippedConfig));
             Assert.Contains("<Component Name=\"TechnologyHandlerManager\" Type=\"BelneVel.Technology.TechnologyHandlerManger, BelneVel.Technology\"", text);
-            text = Regex.Replace(text, "\\s*<Component Name=\"([^\"]*)\"[^>]*/>", string.Empty);
+            text = Regex.Replace(text, "\\s*<Component Name=\"([^\"]*)\"[^>]*/>", m => m.Groups[1].Value == "ParameterList" ? m.Value : string.Empty);
             string config = Path.Combine(this.folder, Guid.NewGuid().ToString("N") + ".config");
             File.WriteAllText(config, text);
 
             var framework = new SyritiaComponentFramework(config, Path.Combine(this.folder, "user.config"));
             framework.Add(new ControllerInfoProviderComponent(controller), "ControllerInfoProvider");
             framework.Init();
+            Assert.IsType<ParamListViewModel>(framework.GetService<IParameterList>());
             return new InlineFormManager(framework.GetService<ISyritiaConfigurationService>(), framework.GetService<IControllerInfoProvider>());
         }
 
