@@ -30,6 +30,7 @@ namespace Syritia.SignalConnection
     Enum,
     Struct,
     NotDefined = Unknown,
+    None = Unknown,
     UNKNOWN = Unknown,
     BOOL = Bool,
     BYTE = Byte,

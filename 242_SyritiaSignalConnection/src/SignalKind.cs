@@ -14,5 +14,8 @@ namespace Syritia.SignalConnection
     SplitMember,
     Variable,
     Virtual,
+    SingleChannel,
+    SingleSignal = Single,
+    SignalCollection = MultiSignal,
   }
 }

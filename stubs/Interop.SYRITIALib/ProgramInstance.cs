@@ -1,0 +1,14 @@
+// Stand-in for the soft-PLC IDE's COM type library (a COM server of another program, not installed here): only the members this code calls.
+namespace SYRITIALib
+{
+    public interface ProgramInstance
+    {
+        string Name { get; }
+
+        string LogicalName { get; }
+
+        Variables Variables { get; }
+
+        FbInstances FbInstances { get; }
+    }
+}

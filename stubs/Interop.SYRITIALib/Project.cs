@@ -1,0 +1,14 @@
+// Stand-in for the soft-PLC IDE's COM type library (a COM server of another program, not installed here): only the members this code calls.
+namespace SYRITIALib
+{
+    public interface Project
+    {
+        string Name { get; }
+
+        Hardware Hardware { get; }
+
+        bool Close(SyritiaConfirmRule confirmRule);
+
+        object GetObjectByLogicalName(string logicalName, ref SyritiaObjectType objectType);
+    }
+}

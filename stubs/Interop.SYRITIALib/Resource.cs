@@ -1,0 +1,16 @@
+// Stand-in for the soft-PLC IDE's COM type library (a COM server of another program, not installed here): only the members this code calls.
+namespace SYRITIALib
+{
+    public interface Resource
+    {
+        string Name { get; }
+
+        string LogicalName { get; }
+
+        bool ReadOnly { get; }
+
+        Variables Variables { get; }
+
+        Tasks Tasks { get; }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the soft-PLC IDE's COM type library (a COM server of another program, not installed here): only the members this code calls.
+namespace SYRITIALib
+{
+    public interface Variables : System.Collections.IEnumerable
+    {
+        string LogicalName { get; }
+
+        int Count { get; }
+
+        object Parent { get; }
+
+        Variable Item(object index);
+
+        Variable Add(string name, string dataType);
+    }
+}
