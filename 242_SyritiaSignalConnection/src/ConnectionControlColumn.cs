@@ -27,9 +27,14 @@ namespace Syritia.SignalConnection
       ColumnContentImage = Image,
     }
 
+    /// <summary>How the column's width is set: from its content, or the absolute (fixed) <see cref="Width"/>.</summary>
     public enum ColumnSizeType
     {
       AutoSize,
+      Auto = AutoSize,
+      AbsoluteSize,
+      Absolute = AbsoluteSize,
+      Fixed = AbsoluteSize,
     }
 
     public string Name { get; set; }

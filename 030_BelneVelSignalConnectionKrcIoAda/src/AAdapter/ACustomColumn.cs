@@ -1,6 +1,6 @@
 using JetBrains.Annotations;
 using Syritia.SignalConnection;
-using Syritia.SignalConnection.ConnectionControlColumn;
+using static Syritia.SignalConnection.ConnectionControlColumn;
 
 
 namespace BelneVel.SignalConnection.KrcIoAdapter.AAdapter

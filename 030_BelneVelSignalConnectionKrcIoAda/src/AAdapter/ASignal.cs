@@ -5,7 +5,7 @@ using JetBrains.Annotations;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.SignalConnection;
-using Syritia.SignalConnection.ConnectionControlColumn;
+using static Syritia.SignalConnection.ConnectionControlColumn;
 
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
