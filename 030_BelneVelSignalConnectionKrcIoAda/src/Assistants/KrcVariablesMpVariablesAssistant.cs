@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using Syritia.Components;
-using Syritia.Services;
 using Syritia.SignalConnection;
 using Syritia.UIFramework;
 

@@ -18,7 +18,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter
     /// <summary>
     /// Base class for FDT signals.
     /// </summary>
-    public abstract class AFdtSignal : ASignal<AFdtSignal>, IFdtSignal
+    public abstract partial class AFdtSignal : ASignal<AFdtSignal>, IFdtSignal
     {
         /// <summary>
         /// The communication dtm proxy.

@@ -6,7 +6,6 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
 	using Syritia.SignalConnection;
 	using BelneVel.SignalConnection.Common;
 	using BelneVel.SignalConnection.Common.KrcSpecific;
-	using BelneVel.SignalConnection.XmlGeneration.Internal;
 
 	[System.CLSCompliant(false)]
 	public class ProfibusCP5614Provider : IBusAddressProvider

@@ -1,7 +1,6 @@
 using Syritia.Archive;
 using Syritia.Components;
 using Syritia.Fdt.Container;
-using BelneVel.Atoms.Fdt;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.Dtms.Common;
 using BelneVel.SignalConnection.Common;

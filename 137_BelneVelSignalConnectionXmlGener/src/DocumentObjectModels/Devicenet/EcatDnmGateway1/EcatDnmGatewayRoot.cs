@@ -3,7 +3,6 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using BelneVel.SignalConnection.Common;
-using BelneVel.Dtms.Common.Interfaces.Devicenet;
 using System.Diagnostics.CodeAnalysis;
 using Syritia.Fdt.Container;
 

@@ -5,8 +5,6 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using BelneVel.SignalConnection.Common;
 using Syritia.Fdt.Container;
-using BelneVel.Dtms.Common.Interfaces.Devicenet;
-using BelneVel.Dtms.Common.Devicenet;
 
 namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Devicenet.EcatDnmGateway1
 {

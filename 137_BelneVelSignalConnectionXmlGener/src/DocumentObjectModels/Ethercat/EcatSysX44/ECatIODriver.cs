@@ -1,5 +1,4 @@
 using Syritia.Fdt.Container;
-using BelneVel.Dtms.Common.Interfaces.Devicenet;
 using BelneVel.Dtms.Common.Interfaces.EtherCat;
 using BelneVel.Dtms.Common.Interfaces.Profibus;
 using BelneVel.Dtms.Common.Interfaces.Varan;

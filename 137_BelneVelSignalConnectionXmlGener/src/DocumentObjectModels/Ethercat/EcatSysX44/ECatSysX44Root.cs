@@ -1,7 +1,6 @@
 using Syritia.Fdt.Container;
 using BelneVel.Atoms.Device;
 using BelneVel.Dtms.Common;
-using BelneVel.Dtms.Common.DataExchange;
 using BelneVel.Dtms.Common.Interfaces.EtherCat;
 using BelneVel.SignalConnection.Common;
 using BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet;

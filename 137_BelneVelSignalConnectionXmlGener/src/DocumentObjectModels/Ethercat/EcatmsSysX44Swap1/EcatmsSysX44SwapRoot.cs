@@ -1,6 +1,4 @@
 using Syritia.Fdt.Container;
-using BelneVel.Atoms.Fdt;
-using BelneVel.Dtms.Common.DataExchange;
 using BelneVel.SignalConnection.Common;
 using BelneVel.SignalConnection.Common.KrcSpecific;
 using System;

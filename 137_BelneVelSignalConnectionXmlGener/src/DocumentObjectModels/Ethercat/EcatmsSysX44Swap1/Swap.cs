@@ -1,6 +1,5 @@
 using Syritia.Fdt.Container;
 using Syritia.SignalConnection;
-using BelneVel.Dtms.Common.DataExchange;
 using BelneVel.SignalConnection.Common;
 using BelneVel.SignalConnection.Common.KrcSpecific;
 using System;

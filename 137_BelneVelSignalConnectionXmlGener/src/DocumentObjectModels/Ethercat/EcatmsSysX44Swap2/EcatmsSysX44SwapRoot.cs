@@ -1,5 +1,4 @@
 using Syritia.Fdt.Container;
-using BelneVel.Dtms.Common.DataExchange;
 using BelneVel.SignalConnection.Common;
 using BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Ethercat.EcatmsSysX44Swap1;
 using System;

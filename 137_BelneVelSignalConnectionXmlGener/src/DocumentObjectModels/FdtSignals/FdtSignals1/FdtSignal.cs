@@ -1,4 +1,3 @@
-using BelneVel.Dtms.Common.DataExchange;
 using BelneVel.SignalConnection.Common;
 using BelneVel.SignalConnection.Common.KrcSpecific;
 using System;

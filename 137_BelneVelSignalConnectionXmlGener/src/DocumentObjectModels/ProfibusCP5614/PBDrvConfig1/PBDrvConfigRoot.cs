@@ -28,7 +28,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.ProfibusC
         internal uint LandaliaVersion { get; set; }
 
         [XmlIgnore]
-        internal Common.Version Version { get; set; }
+        internal Version Version { get; set; }
         #endregion
 
         #region IXmlSerializableMembers
@@ -52,7 +52,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.ProfibusC
 
             BusName = "Profibus";
             LandaliaVersion = 3;
-            Version = new Common.Version(string.Empty, string.Empty, 100);
+            Version = new Version(string.Empty, string.Empty, 100);
             CommonSettings = new CommonSettings(communicationDtm);
             // Reads every DTM setting and signal swap while initializing, so a parse error in any
             // setting fails here.

@@ -56,7 +56,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
         internal List<PnModule> Modules { get; set; }
 
         [XmlIgnore]
-        internal Common.Version Version { get; set; }
+        internal Version Version { get; set; }
 
         /// <summary>
         /// Reads the device settings from the device DTM and builds the modules
@@ -90,7 +90,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
             var profiSaveModus = deviceDtm.ProfiSaveModus();
 
             LandaliaVersion = 1;
-            Version = new Common.Version(string.Empty, string.Empty, SchemaVersion);
+            Version = new Version(string.Empty, string.Empty, SchemaVersion);
 
             GenerateProfinetDeviceModules(deviceName, version, isVkrc, numberOfIOs, profiSaveModus);
         }
