@@ -45,7 +45,20 @@ namespace Northwoods.GoXam
 
         public DiagramLayout Layout { get; set; }
 
-        public PartManager PartManager { get; set; }
+        public PartManager PartManager
+        {
+            get { return this.partManager; }
+            set
+            {
+                this.partManager = value;
+                if (value != null)
+                {
+                    value.Diagram = this;
+                }
+            }
+        }
+
+        private PartManager partManager;
 
         public StretchPolicy Stretch { get; set; }
 

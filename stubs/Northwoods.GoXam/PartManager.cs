@@ -1,4 +1,5 @@
 // Stand-in for the GoXam diagram library (a commercial WPF control library, not served): only the members this code calls.
+using System.Linq;
 using System.Windows;
 using Northwoods.GoXam.Model;
 
@@ -19,6 +20,15 @@ namespace Northwoods.GoXam
             public Part Part { get; }
 
             public object Data { get; }
+        }
+
+        /// <summary>The diagram whose parts this manager makes.</summary>
+        public Diagram Diagram { get; internal set; }
+
+        /// <summary>The node of the diagram that shows the given data, or null.</summary>
+        public Node FindNodeForData(object nodedata, IDiagramModel model)
+        {
+            return this.Diagram?.Nodes.FirstOrDefault(n => Equals(n.Data, nodedata));
         }
 
         /// <summary>Makes the link elements again after nodes moved; links are drawn from their nodes' bounds here, so nothing is kept to rebuild.</summary>

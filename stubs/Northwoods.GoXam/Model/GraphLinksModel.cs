@@ -12,6 +12,8 @@ namespace Northwoods.GoXam.Model
 
         public bool Modifiable { get; set; }
 
+        public event System.EventHandler<ModelChangedEventArgs> Changed;
+
         /// <summary>Starts a named group of changes; changes are applied at once here.</summary>
         public void StartTransaction(string tname)
         {
@@ -92,6 +94,7 @@ namespace Northwoods.GoXam.Model
 
         protected virtual void OnChanged(ModelChangedEventArgs e)
         {
+            this.Changed?.Invoke(this, e);
         }
 
         /// <summary>Makes the link data for a new link; none by default.</summary>

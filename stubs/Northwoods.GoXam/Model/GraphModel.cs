@@ -10,6 +10,14 @@ namespace Northwoods.GoXam.Model
 
         public bool Modifiable { get; set; }
 
+        public event System.EventHandler<ModelChangedEventArgs> Changed;
+
+        /// <summary>Tells the Changed handlers about a change of the model.</summary>
+        protected virtual void RaiseChanged(ModelChangedEventArgs e)
+        {
+            this.Changed?.Invoke(this, e);
+        }
+
         public IEnumerable NodesSource { get; set; }
 
         /// <summary>Removes a node's data from the nodes source.</summary>

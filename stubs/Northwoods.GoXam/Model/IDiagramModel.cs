@@ -8,5 +8,8 @@ namespace Northwoods.GoXam.Model
 
         /// <summary>Whether users may change the model (add, remove, relink).</summary>
         bool Modifiable { get; set; }
+
+        /// <summary>Raised after the model changed (data added, removed or replaced).</summary>
+        event System.EventHandler<ModelChangedEventArgs> Changed;
     }
 }

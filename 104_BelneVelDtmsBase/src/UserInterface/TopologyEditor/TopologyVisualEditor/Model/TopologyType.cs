@@ -10,6 +10,11 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.M
         /// <summary>
         /// represents a Profinet network topology
         /// </summary>
-        Profinet
+        Profinet,
+
+        /// <summary>
+        /// the other version's name of the Profinet (Ethernet) network topology
+        /// </summary>
+        Ethernet = Profinet
     }
 }

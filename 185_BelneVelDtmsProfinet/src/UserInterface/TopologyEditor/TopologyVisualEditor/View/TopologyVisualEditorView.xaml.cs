@@ -24,6 +24,8 @@ using Northwoods.GoXam;
 using Northwoods.GoXam.Layout;
 using Northwoods.GoXam.Model;
 using Point = System.Windows.Point;
+using AdditionalDeviceInfo = BelneVel.Dtms.Profinet.Infrastructure.AdditionalDeviceInfo;
+using TopologyLine = BelneVel.Dtms.Profinet.Infrastructure.TopologyLine;
 
 namespace BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.TopologyVisualEditor.View
 {

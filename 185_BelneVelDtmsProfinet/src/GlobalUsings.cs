@@ -1,0 +1,2 @@
+// The other version's name of the DTM state enumeration (010's DtmStates), used by the visual topology editor.
+global using DtmState = BelneVel.Dtms.Common.DtmStates;
