@@ -11,6 +11,8 @@ using BelneVel.Dtms.Common.Enums;
 using BelneVel.Dtms.Profinet;
 using BelneVel.Dtms.Profinet.Infrastructure;
 using BelneVel.Dtms.Profinet.Network;
+using BelneVel.Dtms.Profinet.Network.DceRpc;
+using BelneVel.Dtms.Profinet.Network.DceRpc.Pnio;
 using BelneVel.Dtms.Profinet.Xml.Gsdml;
 using BelneVel.Dtms.Profinet.Xml.Gsdml.Exceptions;
 using Syritia.Components;
@@ -158,6 +160,35 @@ namespace Dtms.Tests
                 Assert.Equal(IPAddress.Loopback, found.IPAddress);
                 Assert.Equal(AnsweringAdapter.DeviceMac, found.PhysicalAddress);
             }
+        }
+
+        /// <summary>
+        /// A DCE-RPC PNIO read request (the implicit read of I&amp;M0 the broker sends to a device) is built and read
+        /// back from its bytes: RPC header fields in the sender's integer representation, the PNIO arguments and
+        /// the read header block with its slot, subslot and index.
+        /// </summary>
+        [Fact]
+        public void APnioReadRequestRoundTripsThroughItsBytes()
+        {
+            var objectUuid = Guid.NewGuid();
+            var activity = Guid.NewGuid();
+            var target = Guid.NewGuid();
+            var header = new ReadHeader(PnioObjectIndex.IM0, 0, 1, target);
+            var request = new PnioDatagram(objectUuid, DceRpcPacketType.Request, PnioOperations.ReadImplicit, header, activity, DceRpcDatagram.PnioDeviceUuid);
+
+            var parsed = new PnioDatagram(request.Bytes);
+
+            Assert.Equal(DceRpcPacketType.Request, parsed.PacketType);
+            Assert.Equal(PnioOperations.ReadImplicit, parsed.Operation);
+            Assert.Equal(objectUuid, parsed.ObjectUUID);
+            Assert.Equal(activity, parsed.Activity);
+            Assert.Equal(DceRpcDatagram.PnioDeviceUuid, parsed.Interface);
+            Assert.Equal((uint)header.Bytes.Length, parsed.ArgsLength);
+            Assert.Equal(parsed.ArgsLength, parsed.ArrayActualCount);
+            Assert.Equal(header.Bytes, request.Bytes.Skip(100).ToArray());
+            Assert.Equal((ushort)1, header.SubslotNumber);
+            Assert.Equal(target, header.TargetUuid);
+            Assert.Equal(0x1000u, header.RecordDataLength);
         }
 
         private static SyritiaComponentFramework StartFramework(string folder)

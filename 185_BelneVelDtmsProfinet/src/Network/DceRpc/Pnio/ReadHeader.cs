@@ -61,11 +61,11 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
         #region properties
         public UInt32 Api { get { return (Extensions.ReadUint(Bytes, 24)); } }
         public Guid ArUuid { get { return Extensions.ReadUuid(Bytes, 8); } }
-        public UInt32 RecordDataLength { get { return (Extensions.ReadUint(Bytes, 34)); } }
+        public UInt32 RecordDataLength { get { return (Extensions.ReadUint(Bytes, 36)); } }
         public UInt16 SequenceNumber { get { return (Extensions.ReadUshort(Bytes, 6)); } }
         public UInt16 SlotNumber { get { return (Extensions.ReadUshort(Bytes, 28)); } }
         public UInt16 SubslotNumber { get { return (Extensions.ReadUshort(Bytes, 30)); } }
-        public Guid TargetUuid { get { return Extensions.ReadUuid(Bytes, 38); } }
+        public Guid TargetUuid { get { return Extensions.ReadUuid(Bytes, 40); } }
         #endregion
     }
 }
