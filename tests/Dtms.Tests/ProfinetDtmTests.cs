@@ -8,6 +8,7 @@ using System.Text;
 using BelneVel.Dtms.Base.Ethernet;
 using BelneVel.Dtms.Base.Network;
 using BelneVel.Dtms.Common.Enums;
+using BelneVel.Dtms.Common.Interfaces.Profinet;
 using BelneVel.Dtms.Profinet;
 using BelneVel.Dtms.Profinet.Infrastructure;
 using BelneVel.Dtms.Profinet.Network;
@@ -104,7 +105,8 @@ namespace Dtms.Tests
                     Assert.Equal("1 byte in", dtm.GetModuleName("M_In"));
                     Assert.True(dtm.ArId >= 2);
 
-                    var profiSafe = new ProfiSafeComponent();
+                    // The DTMs ask the container's site for the PROFIsafe service, as the program's configuration lists it.
+                    var profiSafe = Assert.IsAssignableFrom<IProfiSafe>(container.Site.GetService(typeof(IProfiSafe)));
                     var stack = (ProfinetCommunicationDtm)controller.EncapsulatedObject;
                     stack.ProfiSafeMode = ProfiSafeMode.Profisafe16;
                     Assert.Equal(13u, profiSafe.GetInDataLen(container));
@@ -198,6 +200,7 @@ namespace Dtms.Tests
                 + "<section name=\"Syritia.SyritiaComponentFramework.Components\" type=\"Syritia.Internal.ConfigurationSectionHandler, Syritia.Components\" /></configSections>"
                 + "<Syritia.SyritiaComponentFramework.Components type=\"Syritia.Components.ComponentReferenceConfiguration, Syritia.Components\">"
                 + "<Component Name=\"FdtMediator\" Type=\"Syritia.Fdt.Mediator.FdtMediatorComponent, Syritia.Fdt.Mediator\" LoadOnDemand=\"false\" />"
+                + "<Component Name=\"ProfiSafe\" Type=\"BelneVel.Dtms.Profinet.ProfiSafeComponent, BelneVel.Dtms.Profinet\" LoadOnDemand=\"false\" />"
                 + "</Syritia.SyritiaComponentFramework.Components></configuration>");
             var framework = new SyritiaComponentFramework(config, null);
             framework.Init();
