@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.Description;
+using BelneVel.Dtms.Base.EngineeringInterfaces;
 using BelneVel.Dtms.Base.Enums;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Infrastructure;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Interfaces;
@@ -22,6 +23,8 @@ using BelneVel.Dtms.Profinet.Resources;
 using BelneVel.Dtms.Profinet.Xml.Gsdml;
 using BelneVel.Dtms.Profinet.Xml.Gsdml.Enumerations;
 using BelneVel.Dtms.Profinet.Xml.Gsdml.Interfaces;
+using Jigfdt.Fdt100;
+using Syritia.Fdt.Container;
 using Com = BelneVel.Dtms.Common.Xml.FDTProfinetIOCommunicationSchema;
 using Pnio = BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema;
 
@@ -38,12 +41,12 @@ namespace BelneVel.Dtms.Profinet
     [DeviceDescriptionFilenamePattern("^GSDML-.*\\.xml$", "GSDML", "GSDML-*.xml")]
     [BusProtocol(BusProtocols.Profinet)]
     [ComVisible(true)]
-    public partial class GenericProfinetDeviceDtm : GenericDeviceDtmBase, IGenericProfinetDeviceDtm
+    public partial class GenericProfinetDeviceDtm : GenericDeviceDtmBase, IGenericProfinetDeviceDtm, ITciDevice
     {
         /// <summary>
         /// Vendor id of the robot controllers, which act as PROFINET devices of another controller.
         /// </summary>
-        private const ushort LandaliaVendorId = 0x0185;
+        private const ushort LandaliaVendorId = 0x60C8;
 
         private UserDefinedBus userDefinedBus = new UserDefinedBus { pnio_DeviceList = new Pnio.DeviceList() };
         private Guid communicationReference;
@@ -495,14 +498,29 @@ namespace BelneVel.Dtms.Profinet
             return module?.ModuleInfo?.Name == null ? moduleId : GsdmlProxy.TranslateGsdmlText(module.ModuleInfo.Name.TextId);
         }
 
+        /// <summary>
+        /// The GSDML text id of the channel diagnosis with the given error type (the device's own
+        /// diagnosis texts); null when the device description names none.
+        /// </summary>
         public string GetLocalizableResourcesName(ushort errorNumber)
         {
-            return "ProfinetError_" + errorNumber.ToString("X4", CultureInfo.InvariantCulture);
+            var items = GsdmlProxy?.ApplicationProcess?.ChannelDiagsItemBase ?? new Common.IXmlReadable[0];
+            var item = items.OfType<ChannelDiagItem>().FirstOrDefault(i => i.ErrorType == errorNumber);
+            return item?.Name?.TextId;
         }
 
+        /// <summary>
+        /// A text of the device description (its external text list, in the UI language where the
+        /// file has it); null for an id the file does not hold, so the caller reports it missing.
+        /// </summary>
         public string GetLocalizableString(string resourceName, CultureInfo culture)
         {
-            return ProfinetWrapperDtmResources.ResourceManager.GetString(resourceName, culture) ?? resourceName;
+            if (GsdmlProxy == null || string.IsNullOrEmpty(resourceName))
+            {
+                return null;
+            }
+            var text = GsdmlProxy.TranslateGsdmlText(resourceName);
+            return text == resourceName ? null : text;
         }
 
         /// <summary>
@@ -517,11 +535,23 @@ namespace BelneVel.Dtms.Profinet
         }
 
         /// <summary>
-        /// The device's functions in the TCI menu follow its functions; the menu is rebuilt from them.
+        /// The TCI submenu of the device's functions (the engineering tools registered for its
+        /// vendor and device id), null without tools.
+        /// </summary>
+        public UserFunction TciFunction { get; set; }
+
+        TciSystem ITciDevice.System => TciSystem.Profinet;
+
+        IDtmBase ITciDevice.Dtm => this;
+
+        /// <summary>
+        /// Builds the TCI menu once the device sits on a PROFINET network: the communication DTM
+        /// above its channel keeps the tools' project data and provides the channels.
         /// </summary>
         public void CreateTciMenu()
         {
-            ParameterChanged.Notify();
+            var communicationDtm = (DtmProxy as IProjectNode)?.Parent?.Parent?.EncapsulatedObject;
+            TciStarter.CreateTciMenu(this, communicationDtm as ITciStorage, communicationDtm as IDtmChannel);
         }
     }
 }
