@@ -65,7 +65,7 @@ namespace Dtms.Tests
         /// The GSDML file installed where the DTMs look for device descriptions is read into the model, the catalog
         /// lists its access point, and the device is added to the PROFINET network of the controller in a new
         /// project: it gets the access point's modules, its IO channels and an AR id from the network. The
-        /// PROFIsafe lengths follow the controller's device stack.
+        /// PROFIsafe lengths follow the controller's device stack. The device keeps its configuration through save and open.
         /// </summary>
         [Fact]
         public void AGsdmlDeviceIsAddedToTheProfinetNetworkOfAControllerInAProject()
@@ -112,6 +112,17 @@ namespace Dtms.Tests
                     Assert.Equal(13u, profiSafe.GetInDataLen(container));
                     stack.ProfiSafeMode = ProfiSafeMode.Profisafe58;
                     Assert.Equal(12u, profiSafe.GetOutDataLen(container));
+
+                    string file = Path.Combine(folder, "Project" + mediator.ProjectFileExtension);
+                    mediator.SaveProject(file);
+                    mediator.CloseProject();
+                    Assert.True(mediator.OpenProject(file));
+                    IDtmProxy reopenedProxy = container.GetDtmProxyBySystemTag(device.SystemTag);
+                    Assert.True(container.EnsureIsInitialized(reopenedProxy));
+                    var reopened = Assert.IsType<GenericProfinetDeviceDtm>(reopenedProxy.EncapsulatedObject);
+                    Assert.Equal("DAP1", reopened.DeviceAccessPointItem.ID);
+                    Assert.Equal(3, reopened.DeviceList.Device[0].AR[0].ModuleList.Count);
+                    Assert.Equal(dtm.ArId, reopened.ArId);
                     mediator.CloseProject();
                 }
             }
