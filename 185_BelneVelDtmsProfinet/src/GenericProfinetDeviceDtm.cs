@@ -436,9 +436,14 @@ namespace BelneVel.Dtms.Profinet
 
         public void UpdatePartnerConnections(ITopologyNameOfStation oldPartnerStationName, ITopologyNameOfStation newPartnerStationName)
         {
-            foreach (var partner in GetAllPartnerConnections().Where(p => p.PartnerStationName == oldPartnerStationName.ToString()))
+            var renamed = GetAllPartnerConnections().Where(p => p.PartnerStationName == oldPartnerStationName.DisplayName).ToList();
+            foreach (var partner in renamed)
             {
-                partner.PartnerStationName = newPartnerStationName.ToString();
+                partner.PartnerStationName = newPartnerStationName.DisplayName;
+            }
+            if (renamed.Count > 0)
+            {
+                ParameterChanged.Notify();
             }
         }
 
