@@ -17,6 +17,8 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema
 		Input = input,
 		Output = output,
 		@out = output,
+		signalTypeInput = input,
+		signalTypeOutput = output,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),

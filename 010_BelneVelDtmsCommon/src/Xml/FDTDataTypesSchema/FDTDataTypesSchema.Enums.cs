@@ -328,6 +328,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
         DATE_AND_TIME_differnce = duration,
         unsigned8 = byte_1,
         unsignedByte = byte_1,
+        dataTypeByte = byte_1,
     }
     
     [System.Serializable]
