@@ -23,6 +23,8 @@ namespace BelneVel.Dtms.Common
         SystemDevice,
         SystemProcessData,
         UserRetentive,
-        VendorSpecific
+        VendorSpecific,
+        Communication,
+        DownloadFromDevice
     }
 }

@@ -23,7 +23,14 @@ namespace Syritia.Fdt.Container
 
         event EventHandler<ProjectCreatingEventArgs> ProjectCreating;
 
+        event EventHandler<ProjectSavingEventArgs> ProjectSaving;
+
         event EventHandler<ProjectSavedEventArgs> ProjectSaved;
+
+        /// <summary>
+        /// The state of the topology scan last started, to which the scanning DTM reports its progress.
+        /// </summary>
+        TopologyScan.States.IScanState TopologyScanState { get; }
 
         event EventHandler<ProjectClosingEventArgs> ProjectClosing;
 

@@ -63,7 +63,11 @@ namespace Syritia.Fdt.Container
 
         public event EventHandler<ProjectCreatingEventArgs> ProjectCreating;
 
+        public event EventHandler<ProjectSavingEventArgs> ProjectSaving;
+
         public event EventHandler<ProjectSavedEventArgs> ProjectSaved;
+
+        public TopologyScan.States.IScanState TopologyScanState { get; private set; } = new TopologyScanState();
 
         public event EventHandler<ProjectClosingEventArgs> ProjectClosing;
 
@@ -284,6 +288,7 @@ namespace Syritia.Fdt.Container
                 return false;
             }
 
+            this.TopologyScanState = new TopologyScanState();
             if (channelProxy.Channel is IFdtChannelScan scan)
             {
                 return scan.ScanRequest(Guid.NewGuid().ToString(), string.Empty);
@@ -511,6 +516,7 @@ namespace Syritia.Fdt.Container
                 return;
             }
 
+            this.ProjectSaving?.Invoke(this, new ProjectSavingEventArgs());
             foreach (DtmProxy node in Descendants(this.project))
             {
                 this.SaveData(node);

@@ -7,5 +7,9 @@ namespace BelneVel.Dtms.Base.Attributes
         /// </summary>
         None = 0,
         KBus = 1,
+        /// <summary>
+        /// The file is not supported for a reason the DTM does not name.
+        /// </summary>
+        Unknown = 2,
     }
 }

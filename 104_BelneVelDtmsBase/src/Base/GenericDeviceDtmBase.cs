@@ -755,6 +755,11 @@ namespace BelneVel.Dtms.Base.Base
                         DtmMessageNotifier.NotifyWarning("Base_UnsupportedDeviceDescription", ignoreAttribute.Name, Resources.Resources.Base_UnsupportedReasonKBus);
                         break;
                     }
+                case UnsupportedReason.Unknown:
+                    {
+                        DtmMessageNotifier.NotifyWarning("Base_UnsupportedDeviceDescription", ignoreAttribute.Name, string.Empty);
+                        break;
+                    }
                 default:
                     {
                         // New UnsupportedReason values need their own case, or scanning throws for
@@ -762,6 +767,27 @@ namespace BelneVel.Dtms.Base.Base
                         throw new NotSupportedException(ignoreAttribute.Reason.ToString());
                     }
             }
+        }
+
+        #endregion
+
+        #region Topology
+
+        /// <summary>
+        /// Gets a value indicating whether the device can be placed freely in the topology (its ports connected to
+        /// any partner port) rather than only in the order of its parent's channel.
+        /// </summary>
+        protected virtual bool EnableFreeTopology
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// Gets a value indicating whether the device's bus information needs its user defined bus part.
+        /// </summary>
+        protected virtual bool UserDefinedBusRequired
+        {
+            get { return false; }
         }
 
         #endregion

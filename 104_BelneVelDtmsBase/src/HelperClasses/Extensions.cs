@@ -194,6 +194,10 @@ namespace BelneVel.Dtms.Base.HelperClasses
                     return applicationId.UserRetentive;
                 case FdtStandardFunction.VendorSpecific:
                     return applicationId.VendorSpecific;
+                case FdtStandardFunction.Communication:
+                    return applicationId.Communication;
+                case FdtStandardFunction.DownloadFromDevice:
+                    return applicationId.DownloadFromDevice;
                 default:
                     throw new InvalidOperationException();
             }
@@ -241,6 +245,10 @@ namespace BelneVel.Dtms.Base.HelperClasses
                     return FdtStandardFunction.UserRetentive;
                 case applicationId.VendorSpecific:
                     return FdtStandardFunction.VendorSpecific;
+                case applicationId.Communication:
+                    return FdtStandardFunction.Communication;
+                case applicationId.DownloadFromDevice:
+                    return FdtStandardFunction.DownloadFromDevice;
                 default:
                     throw new InvalidOperationException();
             }

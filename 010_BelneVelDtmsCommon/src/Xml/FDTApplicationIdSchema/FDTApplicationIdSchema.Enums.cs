@@ -70,5 +70,9 @@ namespace BelneVel.Dtms.Common.Xml.FDTApplicationIdSchema {
         UserRetentive,
         
         VendorSpecific,
+        
+        Communication,
+        
+        DownloadFromDevice,
     }
 }

@@ -7,7 +7,6 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
     using Base.UserInterface.TopologyEditor.Common.ViewModel.Port;
     using Common.Xml.FDTProfinetIOParameterSchema;
     using Interfaces;
-    using Utils;
 
     public class EtherCatConfiguredPortViewModel : ConfiguredPortViewModel, IEtherCatConfiguredPortViewModel
     {
