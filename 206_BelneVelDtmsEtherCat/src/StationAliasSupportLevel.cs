@@ -9,6 +9,10 @@ namespace BelneVel.Dtms.EtherCat
         /// <summary>
         /// Register indicates that alias support goes through a register.
         /// </summary>
-        Register = 1
+        Register = 1,
+        /// <summary>
+        /// The name the slave information's writer compares with: no alias support.
+        /// </summary>
+        NotSupported = None
     }
 }

@@ -44,7 +44,7 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 								switch (reader.LocalName)
 								{
 									case "Type":
-										Type = global::BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.EnumHelper.ParseExecutionUnitType(reader.ReadString());
+										Type = global::BelneVel.Dtms.EtherCat.Xml.EnumHelper.ParseExecutionUnitType(reader.ReadString());
 										hasType = true;
 										break;
 									case "RxDelay":
@@ -89,7 +89,7 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 			{
 				// All three children are always written, matching the requirement enforced on
 				// read.
-				global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "Type", global::BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.EnumHelper.ToXmlString(this.Type));
+				global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "Type", global::BelneVel.Dtms.EtherCat.Xml.EnumHelper.ToXmlString(this.Type));
 				global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "RxDelay", RxDelay);
 				global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "TxDelay", TxDelay);
 				writer.WriteEndElement();

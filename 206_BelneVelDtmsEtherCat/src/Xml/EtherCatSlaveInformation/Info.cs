@@ -91,7 +91,7 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 									case "StationAliasSupported":
 										// There is no Specified flag here. Whether this element is
 										// written is decided by comparing against NotSupported.
-										StationAliasSupported = global::BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.EnumHelper.ParseStationAliasSupportLevel(reader.ReadString());
+										StationAliasSupported = global::BelneVel.Dtms.EtherCat.Xml.EnumHelper.ParseStationAliasSupportLevel(reader.ReadString());
 										break;
 									case "IdentificationReg134":
 										IdentificationReg134 = reader.ReadElementContentAsBoolean();
@@ -146,8 +146,8 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 					this.ExecutionUnit.WriteXml(writer);
 				}
 				// StationAliasSupported is omitted when it is NotSupported.
-				if (StationAliasSupported != global::BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.StationAliasSupportLevel.NotSupported)
-					global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "StationAliasSupported", global::BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.EnumHelper.ToXmlString(this.StationAliasSupported));
+				if (StationAliasSupported != global::BelneVel.Dtms.EtherCat.StationAliasSupportLevel.NotSupported)
+					global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "StationAliasSupported", global::BelneVel.Dtms.EtherCat.Xml.EnumHelper.ToXmlString(this.StationAliasSupported));
 				if (this.VendorSpecific != null)
 				{
 					this.VendorSpecific.WriteXml(writer);

@@ -70,14 +70,14 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 									case "Access":
 										// EnumHelper maps the text to the enum. How unknown text
 										// is handled is decided there.
-										Access = global::BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.EnumHelper.ParseAccess(reader.ReadString());
+										Access = global::BelneVel.Dtms.EtherCat.Xml.EnumHelper.ParseAccess(reader.ReadString());
 										break;
 									case "Category":
-										Category = global::BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.EnumHelper.ParseCategory(reader.ReadString());
+										Category = global::BelneVel.Dtms.EtherCat.Xml.EnumHelper.ParseCategory(reader.ReadString());
 										CategorySpecified = true;
 										break;
 									case "PdoMapping":
-										PdoMapping = global::BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.EnumHelper.ParsePdoMapping(reader.ReadString());
+										PdoMapping = global::BelneVel.Dtms.EtherCat.Xml.EnumHelper.ParsePdoMapping(reader.ReadString());
 										PdoMappingSpecified = true;
 										break;
 									case "Backup":
@@ -90,11 +90,11 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 										SettingSpecified = true;
 										break;
 									case "SdoAccess":
-										SdoAccess = global::BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.EnumHelper.ParseSdoAccess(reader.ReadString());
+										SdoAccess = global::BelneVel.Dtms.EtherCat.Xml.EnumHelper.ParseSdoAccess(reader.ReadString());
 										SdoAccessSpecified = true;
 										break;
 									case "SafetyMapping":
-										SafetyMapping = global::BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.EnumHelper.ParseSafetyMapping(reader.ReadString());
+										SafetyMapping = global::BelneVel.Dtms.EtherCat.Xml.EnumHelper.ParseSafetyMapping(reader.ReadString());
 										SafetyMappingSpecified = true;
 										break;
 									default:
@@ -122,15 +122,15 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 		{
 			writer.WriteStartElement("Flags");
 			{
-				global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "Access", global::BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.EnumHelper.ToXmlString(this.Access));
+				global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "Access", global::BelneVel.Dtms.EtherCat.Xml.EnumHelper.ToXmlString(this.Access));
 				if (CategorySpecified)
-					global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "Category", global::BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.EnumHelper.ToXmlString(this.Category));
+					global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "Category", global::BelneVel.Dtms.EtherCat.Xml.EnumHelper.ToXmlString(this.Category));
 				if (PdoMappingSpecified)
-					global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "PdoMapping", global::BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.EnumHelper.ToXmlString(this.PdoMapping));
+					global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "PdoMapping", global::BelneVel.Dtms.EtherCat.Xml.EnumHelper.ToXmlString(this.PdoMapping));
 				if (SdoAccessSpecified)
-					global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "SdoAccess", global::BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.EnumHelper.ToXmlString(this.SdoAccess));
+					global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "SdoAccess", global::BelneVel.Dtms.EtherCat.Xml.EnumHelper.ToXmlString(this.SdoAccess));
 				if (SafetyMappingSpecified)
-					global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "SafetyMapping", global::BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.EnumHelper.ToXmlString(this.SafetyMapping));
+					global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "SafetyMapping", global::BelneVel.Dtms.EtherCat.Xml.EnumHelper.ToXmlString(this.SafetyMapping));
 				if (BackupSpecified)
 					global::BelneVel.Dtms.Common.SerializerHelper.WriteElement(writer, "Backup", Backup);
 				if (SettingSpecified)
