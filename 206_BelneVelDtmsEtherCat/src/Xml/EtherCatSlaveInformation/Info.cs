@@ -76,7 +76,7 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 									case "IdentificationAdo":
 										// Read through the EtherCAT helper rather than XmlConvert,
 										// so the accepted number formats are defined there.
-										IdentificationAdo = global::BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.EtherCatSerializerHelper.ReadElementContentAsEtherCatUShort(reader);
+										IdentificationAdo = global::BelneVel.Dtms.EtherCat.EtherCatSerializerHelper.ReadElementContentAsEtherCatUShort(reader);
 										IdentificationAdoSpecified = true;
 										break;
 									case "Port":
