@@ -15,6 +15,8 @@ using BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
 using BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema;
 using BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation;
 using DataType = BelneVel.Dtms.EtherCat.DeviceModel.DataType;
+using Transition = BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema.Transition;
+using VendorSpecific = BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation.VendorSpecific;
 
 namespace BelneVel.Dtms.EtherCat.Ctk
 {

@@ -214,6 +214,15 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
         OperationNotSupported = notSupportedFeature,
         Timeout = timeout,
         WrongCommunicationReference = invalidCommunicationReference,
+        communicationErrorNone = noError,
+        communicationErrorTimeout = timeout,
+        communicationErrorWrongReference = invalidCommunicationReference,
+        communicationErrorDeviceOffline = noConnection,
+        communicationErrorChannelClosed = noConnection,
+        /// <summary>
+        /// Another application holds the device (single point of control).
+        /// </summary>
+        communicationErrorSpocActive = busy,
     }
     
     [System.Serializable]

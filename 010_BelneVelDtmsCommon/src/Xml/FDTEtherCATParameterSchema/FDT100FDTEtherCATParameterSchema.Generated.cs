@@ -56,5 +56,14 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
 		II, 
 		PP, 
 		SS, 
+		/// <summary>Bootstrap to pre-operational.</summary>
+		BP,
+		/// <summary>Init to safe-operational.</summary>
+		IS,
+		/// <summary>Operational to bootstrap.</summary>
+		OB,
+		/// <summary>Bootstrap to operational.</summary>
+		BO,
+		UNKNOWN_0 = Unknown,
 	}
 }

@@ -646,6 +646,11 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
         LW_EQ,
         
         LW_EQ_HW_EQ_OR_G,
+        
+        /// <summary>
+        /// Greater than or equal: the name the configuration engine's check types use.
+        /// </summary>
+        GEQ = EQ_OR_G,
     }
     
     internal static class EnumerationHelper {
@@ -740,6 +745,14 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                     return FDTEtherCATParameterSchema.transitionType.PP;
                 case "SS":
                     return FDTEtherCATParameterSchema.transitionType.SS;
+                case "BP":
+                    return FDTEtherCATParameterSchema.transitionType.BP;
+                case "IS":
+                    return FDTEtherCATParameterSchema.transitionType.IS;
+                case "OB":
+                    return FDTEtherCATParameterSchema.transitionType.OB;
+                case "BO":
+                    return FDTEtherCATParameterSchema.transitionType.BO;
                 default:
                     throw new System.InvalidOperationException(value + " is invalid for transitionType");
             }
@@ -775,6 +788,14 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                     return "PP";
                 case FDTEtherCATParameterSchema.transitionType.SS:
                     return "SS";
+                case FDTEtherCATParameterSchema.transitionType.BP:
+                    return "BP";
+                case FDTEtherCATParameterSchema.transitionType.IS:
+                    return "IS";
+                case FDTEtherCATParameterSchema.transitionType.OB:
+                    return "OB";
+                case FDTEtherCATParameterSchema.transitionType.BO:
+                    return "BO";
                 default:
                     throw new System.InvalidOperationException(value + " is invalid fo transitionType");
             }
