@@ -14,6 +14,14 @@ namespace Syritia.Fdt.Container
         }
 
         /// <summary>
+        /// The user's folder of the container's application data (caches and logs of the DTMs).
+        /// </summary>
+        public static string ApplicationDataPath
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Fdt"); }
+        }
+
+        /// <summary>
         /// The folder of the FDT XML schemas the container gives the DTMs.
         /// </summary>
         public static string XmlSchemaPath

@@ -92,6 +92,11 @@ namespace BelneVel.Dtms.Base.Base
 
         UserDefinedBus UserDefinedBus { get; set; }
 
+        /// <summary>
+        /// The IP address of the controller the DTM connects to.
+        /// </summary>
+        System.Net.IPAddress RemoteIp { get; set; }
+
         ChannelCollection Channels { get; }
 
         Version ControllerVersion { get; }
