@@ -19,6 +19,12 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema
 		@out = output,
 		signalTypeInput = input,
 		signalTypeOutput = output,
+		INPUT = input,
+		OUTPUT = output,
+		SigTypeINPUT = input,
+		SigTypeOUTPUT = output,
+		DIn = input,
+		DOut = output,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),

@@ -338,6 +338,19 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
         unsigned8 = byte_1,
         unsignedByte = byte_1,
         dataTypeByte = byte_1,
+        /// <summary>
+        /// Names of another version of the schema: ItemN is the N-th value of the FDT data type enumeration.
+        /// </summary>
+        Item1 = byte_1,
+        Item2 = float_1,
+        Item3 = double_1,
+        Item4 = int_1,
+        Item5 = unsigned,
+        Item12 = bitString,
+        Item18 = binary,
+        Item20 = dtmSpecific,
+        UNKNOWN_0 = Unknown,
+        BYTE = byte_1,
     }
     
     [System.Serializable]
