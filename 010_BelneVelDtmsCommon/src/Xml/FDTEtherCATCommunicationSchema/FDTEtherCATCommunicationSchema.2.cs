@@ -605,6 +605,19 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATCommunicationSchema
         [Description("")]    Operational,
 
         [Description("")]    Error,
+
+        /// <summary>
+        /// The state could not be read (no such slave); the schema has no name for it.
+        /// </summary>
+        unknown,
+
+        // Names the EtherCAT DTMs use.
+        None = unknown,
+        init = Init,
+        boot = BootStrap,
+        preop = PreOp,
+        saveop = SafeOp,
+        initializationError = Error,
     }
 
     public enum accessRights

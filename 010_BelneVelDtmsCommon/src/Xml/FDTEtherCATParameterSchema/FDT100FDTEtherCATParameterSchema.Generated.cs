@@ -24,6 +24,11 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
 		B, 
 		C, 
 		D, 
+		// Names of another version: the output ports, counted from port 1 (port 0, A, is the input).
+		open1 = B,
+		open2 = C,
+		open3 = D,
+		Port1 = B,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),
