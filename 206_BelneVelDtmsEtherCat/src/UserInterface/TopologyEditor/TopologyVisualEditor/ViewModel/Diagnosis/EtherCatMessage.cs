@@ -9,6 +9,10 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
         NoAlias,
         DuplicateAddress,
         DuplicateMasterClock,
-        DcNotSupported
+        DcNotSupported,
+        /// <summary>
+        /// A device is connected to another port of its previous device than the one configured.
+        /// </summary>
+        NotExpectedPort
     }
 }
