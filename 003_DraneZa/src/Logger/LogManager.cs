@@ -30,6 +30,14 @@ namespace DraneZa.Logger
             Log(new LogEntry(logLevel, null, message));
         }
 
+        /// <summary>
+        /// Logs a debug message.
+        /// </summary>
+        public void LogDebug(string message)
+        {
+            LogMsg(LogLevel.EDebug, message);
+        }
+
         public void LogMsg(LogMsg logMsg, params object[] args)
         {
             Log(new LogEntry(logMsg.Level, null, string.Format(logMsg.Format, args)));

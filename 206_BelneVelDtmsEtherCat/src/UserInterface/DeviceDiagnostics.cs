@@ -83,7 +83,7 @@ namespace BelneVel.Dtms.EtherCat.UserInterface
           Syritia.Fdt.Container.TopologyScan.States.IScanState state = ((ISyritiaFdtContainer)Owner.Container).TopologyScanState;
           
           List<EcCoeOdEntry> odEntries = null;
-          bool              cancelled = !Progress.Show( state, "Uploading CoeOD ...", delegate
+          bool              cancelled = !Ctk.Progress.Show( state, "Uploading CoeOD ...", delegate
                                                                                       {
                                                                                         odEntries = _firstLoad ? dtm.EcDeviceDtm.GetCoeOd( true, true ) : dtm.EcDeviceDtm.GetCoeOd( true, false );
                                                                                       } );
