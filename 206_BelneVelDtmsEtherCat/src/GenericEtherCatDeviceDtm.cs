@@ -70,7 +70,7 @@ namespace BelneVel.Dtms.EtherCat
    [SchemaPath(BelneVel.Dtms.Common.BusProtocols.EtherCAT, "XmlSchemas\\EtherCAT")]
    [FunctionReference(typeof(DeviceDiagnostics))]
    [BusProtocol(BelneVel.Dtms.Common.BusProtocols.EtherCAT)]
-   public class GenericEtherCatDeviceDtm : GenericDeviceDtmBase,
+   public partial class GenericEtherCatDeviceDtm : GenericDeviceDtmBase,
        IEtherCatDeviceConfig, IEtherCatAliasAddress,
        BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEditor.Interfaces.IGenericEtherCatDeviceDtm,
        BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEditor.Interfaces.IEtherCatDeviceDtm
