@@ -29,13 +29,5 @@ namespace BelneVel.Dtms.Common
 
         EBusBackplane = EBusBackPlane,
         EbusCable = EBusCable,
-        EBUS_Backplane = EBusBackPlane,
-        EBUS_Cable = EBusCable,
-        E_b_bus = EBusBackPlane,
-        E_b_bus_cable = EBusCable,
-        /// <summary>
-        /// The Ethernet cable EtherCAT runs on (100BASE-TX full duplex).
-        /// </summary>
-        Ethernet = FastEthernetBaseTXFD,
     }
 }

@@ -17,9 +17,6 @@ namespace Syritia.Fdt.Container
         Cip,
         Gateway = DeviceGateway,
         // Name used by the ProjectMerge code: a DTM of a bus, which is a communication DTM.
-        Bus = Communication,
-        // Names used by the EtherCAT DTMs: the DTM of a fieldbus (its master) and a module on a fieldbus device.
-        FieldBus = Communication,
-        FieldBusModule = Module
+        Bus = Communication
     }
 }

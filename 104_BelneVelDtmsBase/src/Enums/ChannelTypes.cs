@@ -9,17 +9,5 @@ namespace BelneVel.Dtms.Base.Enums
         Required = 1,
         Supported = 2,
         IoChannel = 3,
-        /// <summary>
-        /// The device hangs on a parent's channel (a required protocol).
-        /// </summary>
-        Channel = Required,
-        /// <summary>
-        /// The device offers a channel point for further devices (a supported protocol).
-        /// </summary>
-        ChannelPoint = Supported,
-        /// <summary>
-        /// The bus master offers the bus (a supported protocol).
-        /// </summary>
-        Master = Supported,
     }
 }

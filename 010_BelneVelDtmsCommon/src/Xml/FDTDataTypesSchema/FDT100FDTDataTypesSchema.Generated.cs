@@ -14,17 +14,12 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema
 		input, 
 		output, 
 		@in = input,
+		// Declared before Input so that the name an input value prints as (its ToString) stays Input.
+		signalTypeInput = input,
 		Input = input,
 		Output = output,
 		@out = output,
-		signalTypeInput = input,
 		signalTypeOutput = output,
-		INPUT = input,
-		OUTPUT = output,
-		SigTypeINPUT = input,
-		SigTypeOUTPUT = output,
-		DIn = input,
-		DOut = output,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),

@@ -214,15 +214,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
         OperationNotSupported = notSupportedFeature,
         Timeout = timeout,
         WrongCommunicationReference = invalidCommunicationReference,
-        communicationErrorNone = noError,
-        communicationErrorTimeout = timeout,
-        communicationErrorWrongReference = invalidCommunicationReference,
-        communicationErrorDeviceOffline = noConnection,
-        communicationErrorChannelClosed = noConnection,
-        /// <summary>
-        /// Another application holds the device (single point of control).
-        /// </summary>
-        communicationErrorSpocActive = busy,
     }
     
     [System.Serializable]
@@ -338,19 +329,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
         unsigned8 = byte_1,
         unsignedByte = byte_1,
         dataTypeByte = byte_1,
-        /// <summary>
-        /// Names of another version of the schema: ItemN is the N-th value of the FDT data type enumeration.
-        /// </summary>
-        Item1 = byte_1,
-        Item2 = float_1,
-        Item3 = double_1,
-        Item4 = int_1,
-        Item5 = unsigned,
-        Item12 = bitString,
-        Item18 = binary,
-        Item20 = dtmSpecific,
-        UNKNOWN_0 = Unknown,
-        BYTE = byte_1,
     }
     
     [System.Serializable]

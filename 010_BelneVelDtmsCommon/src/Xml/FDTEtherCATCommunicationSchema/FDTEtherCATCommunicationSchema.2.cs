@@ -611,13 +611,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATCommunicationSchema
         /// </summary>
         unknown,
 
-        // Names the EtherCAT DTMs use.
-        None = unknown,
-        init = Init,
-        boot = BootStrap,
-        preop = PreOp,
-        saveop = SafeOp,
-        initializationError = Error,
     }
 
     public enum accessRights

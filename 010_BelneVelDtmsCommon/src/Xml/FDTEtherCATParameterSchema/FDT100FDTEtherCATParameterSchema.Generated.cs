@@ -24,11 +24,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
 		B, 
 		C, 
 		D, 
-		// Names of another version: the output ports, counted from port 1 (port 0, A, is the input).
-		open1 = B,
-		open2 = C,
-		open3 = D,
-		Port1 = B,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),
@@ -69,6 +64,5 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
 		OB,
 		/// <summary>Bootstrap to operational.</summary>
 		BO,
-		UNKNOWN_0 = Unknown,
 	}
 }

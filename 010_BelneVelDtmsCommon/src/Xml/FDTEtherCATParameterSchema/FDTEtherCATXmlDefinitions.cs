@@ -646,11 +646,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
         LW_EQ,
         
         LW_EQ_HW_EQ_OR_G,
-        
-        /// <summary>
-        /// Greater than or equal: the name the configuration engine's check types use.
-        /// </summary>
-        GEQ = EQ_OR_G,
+
     }
     
     internal static class EnumerationHelper {
