@@ -14,9 +14,12 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema
 		input, 
 		output, 
 		@in = input,
+		// Declared before Input so that the name an input value prints as (its ToString) stays Input.
+		signalTypeInput = input,
 		Input = input,
 		Output = output,
 		@out = output,
+		signalTypeOutput = output,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),

@@ -605,6 +605,12 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATCommunicationSchema
         [Description("")]    Operational,
 
         [Description("")]    Error,
+
+        /// <summary>
+        /// The state could not be read (no such slave); the schema has no name for it.
+        /// </summary>
+        unknown,
+
     }
 
     public enum accessRights

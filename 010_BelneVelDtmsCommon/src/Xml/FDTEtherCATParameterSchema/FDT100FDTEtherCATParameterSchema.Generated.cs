@@ -56,5 +56,13 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
 		II, 
 		PP, 
 		SS, 
+		/// <summary>Bootstrap to pre-operational.</summary>
+		BP,
+		/// <summary>Init to safe-operational.</summary>
+		IS,
+		/// <summary>Operational to bootstrap.</summary>
+		OB,
+		/// <summary>Bootstrap to operational.</summary>
+		BO,
 	}
 }
