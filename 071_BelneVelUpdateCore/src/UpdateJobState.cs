@@ -15,6 +15,15 @@ namespace BelneVel.Update.Core
         Executing = 7,
         Cancelled = 8,
         Succeeded = 9,
-        Failed = 10
+        Failed = 10,
+
+        /// <summary>
+        /// States a rollout target shows without a job of the service: the package is already installed,
+        /// the user postponed the update, the rollout prepares the job or transmits its packages.
+        /// </summary>
+        Installed = 11,
+        PostponedByUser = 12,
+        Preparing = 13,
+        PackageTransmission = 14
     }
 }
