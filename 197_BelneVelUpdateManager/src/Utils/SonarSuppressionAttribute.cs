@@ -15,7 +15,7 @@ namespace BelneVel.UpdateManager.Utils
     {
         private readonly string[] suppressedRules;
 
-        public SonarSuppressionAttribute(string[] suppressedRules)
+        public SonarSuppressionAttribute(params string[] suppressedRules)
         {
             if (suppressedRules == null)
             {
