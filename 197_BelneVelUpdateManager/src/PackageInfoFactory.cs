@@ -4,6 +4,7 @@ using System.Security.Cryptography;
 using JetBrains.Annotations;
 using BelneVel.Update.PackageUtils;
 using BelneVel.UpdateManager.Contracts;
+using BelneVel.UpdateManager.BundleManagement.Model;
 using BelneVel.UpdateManager.Utils;
 
 namespace BelneVel.UpdateManager

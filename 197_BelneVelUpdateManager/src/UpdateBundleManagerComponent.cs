@@ -18,6 +18,7 @@ using BelneVel.UpdateManager.Commands.BundleManager;
 using BelneVel.UpdateManager.Contracts;
 using BelneVel.UpdateManager.Persistence;
 using BelneVel.UpdateManager.Utils;
+using IPackageProvider = BelneVel.UpdateManager.Contracts.IPackageProvider;
 
 namespace BelneVel.UpdateManager
 {

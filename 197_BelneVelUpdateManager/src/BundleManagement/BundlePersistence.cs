@@ -5,6 +5,7 @@ using System.IO.Compression;
 using System.Linq;
 using JetBrains.Annotations;
 using BelneVel.UpdateManager.BundleManagement.Persistence;
+using BelneVel.UpdateManager.BundleManagement.Model;
 using BelneVel.Update.Core;
 using BelneVel.UpdateManager.Utils;
 using IPath = BelneVel.UpdateManager.Utils.IPath;

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using BelneVel.UpdateManager.BundleManagement.Model;
 
 namespace BelneVel.UpdateManager.BundleManagement
 {

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
+using BelneVel.UpdateManager.BundleManagement.Model;
 
 using Syritia.UIFramework;
 

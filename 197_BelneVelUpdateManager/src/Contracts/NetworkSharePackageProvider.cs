@@ -6,6 +6,7 @@ using JetBrains.Annotations;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.Update.PackageUtils;
 using BelneVel.UpdateManager.BundleManagement;
+using BelneVel.UpdateManager.BundleManagement.Model;
 using BelneVel.UpdateManager.Utils;
 
 namespace BelneVel.UpdateManager.Contracts

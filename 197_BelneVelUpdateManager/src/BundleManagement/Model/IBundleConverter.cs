@@ -14,10 +14,10 @@ namespace BelneVel.UpdateManager.BundleManagement.Model
         IUpdateInstructionSet ConvertToInstructionSet([NotNull] IBundle bundle, [NotNull] IBundleSettings settings);
 
         [NotNull]
-        IEnumerable<(string Name, IPackage Package)> GetPackagesFrom([NotNull] IBundle bundle);
+        IEnumerable<(string path, IPackage package)> GetPackagesFrom([NotNull] IBundle bundle);
 
         [NotNull]
-        IEnumerable<(string Name, string Url)> GetDownloadUrlsFrom([NotNull] IBundle bundle);
+        IEnumerable<(string name, string url)> GetDownloadUrlsFrom([NotNull] IBundle bundle);
 
         [NotNull]
         IEnumerable<string> GetPackageReferences([NotNull] IBundle bundle);

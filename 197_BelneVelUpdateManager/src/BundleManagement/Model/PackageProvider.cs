@@ -7,6 +7,7 @@ using BelneVel.CoreUtil.Logging;
 using BelneVel.UpdateManager.Contracts;
 using BelneVel.Update.PackageUtils;
 using BelneVel.UpdateManager.Utils;
+using IPackageProvider = BelneVel.UpdateManager.Contracts.IPackageProvider;
 
 namespace BelneVel.UpdateManager.BundleManagement.Model
 {

@@ -15,6 +15,7 @@ namespace BelneVel.UpdateManager.BundleManagement.ViewModel
     using BelneVel.UpdateManager.Utils;
     using BelneVel.Update.Core;
     using BelneVel.Update.UiBase;
+    using IDispatcher = BelneVel.Update.UiBase.IDispatcher;
 
     [UsedImplicitly]
     public class BundleManagerViewModel : NotifyPropertyChanged

@@ -12,6 +12,7 @@ using JetBrains.Annotations;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.Update.UiBase;
+using IDispatcher = BelneVel.Update.UiBase.IDispatcher;
 using BelneVel.UpdateManager.BundleManagement.Model;
 using BelneVel.UpdateManager.Contracts;
 

@@ -26,6 +26,7 @@ namespace BelneVel.UpdateManager.MainWindow.ViewModel
   using MainWindow.Model;
   using CommonResources = Update.Common.Resources.ResourcesAdapter;
   using RelayCommand = CoreUtil.Windows.Input.RelayCommand;
+  using IDispatcher = Update.UiBase.IDispatcher;
   using UpdateManager.CredentialDialog.View;
   using UpdateManager.CredentialDialog.ViewModel;
   using UpdateManager.Utils;
