@@ -23,6 +23,11 @@ namespace BelneVel.CoreUtil.Windows.Input
         /// </summary>
         public void Execute(object parameter) => this.Execute();
 
+        /// <summary>
+        /// Whether the command can run; the parameter is not used.
+        /// </summary>
+        public bool CanExecute(object parameter) => this.CanExecute();
+
         public void RaiseCanExecuteChanged() => CommandManager.InvalidateRequerySuggested();
 
         bool ICommand.CanExecute(object parameter) => this.CanExecute();
