@@ -18,7 +18,6 @@ using BelneVel.Controls;
 using BelneVel.Controls.MessageBox;
 using BelneVel.CoreUtil;
 using BelneVel.CoreUtil.DependencyInjection;
-using BelneVel.CoreUtil.Extensions;
 using BelneVel.CoreUtil.IO;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.CoreUtil.Windows;
@@ -37,7 +36,6 @@ using BelneVel.UpdateManager.RolloutManagement.View;
 using BelneVel.UpdateManager.RolloutManagement.ViewModels;
 using BelneVel.UpdateManager.SessionManagement;
 using BelneVel.UpdateManager.Utils;
-using BelneVel.WorkVisualCommonUI.Windows;
 using IContainer = BelneVel.CoreUtil.DependencyInjection.IContainer;
 
 namespace BelneVel.UpdateManager

@@ -2,13 +2,11 @@ using System;
 using System.Linq;
 
 using Syritia.Components;
-using Syritia.Components.UiFramework;
 using Syritia.UIFramework.Dialogs;
 
 using JetBrains.Annotations;
 
 using BelneVel.AFApplicationCore;
-using BelneVel.CoreUtil.Exceptions;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.Update.ClientUtils.RolloutManagement;
 using BelneVel.UpdateManager.Properties;

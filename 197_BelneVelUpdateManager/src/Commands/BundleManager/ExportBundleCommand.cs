@@ -6,12 +6,10 @@ using BelneVel.AFApplicationCore.View;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.IO;
 using BelneVel.CoreUtil.Logging;
-using BelneVel.CoreUtil.Warnings;
 using BelneVel.CoreUtil.Windows.Input;
 using BelneVel.UpdateManager.BundleManagement;
 using BelneVel.UpdateManager.BundleManagement.Model;
 using BelneVel.UpdateManager.BundleManagement.ViewModel;
-using BelneVel.UpdateManager.Commands.Source;
 
 namespace BelneVel.UpdateManager.Commands.BundleManager
 {

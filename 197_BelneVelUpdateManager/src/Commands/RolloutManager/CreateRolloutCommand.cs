@@ -6,7 +6,6 @@ using JetBrains.Annotations;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.Update.ClientUtils.RolloutManagement;
-using BelneVel.Update.RolloutManagement.DataModel;
 using BelneVel.UpdateManager.MainWindow.ViewModel;
 using BelneVel.UpdateManager.Properties;
 using BelneVel.UpdateManager.RolloutManagement.View;

@@ -9,7 +9,6 @@ using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.CoreUtil.Windows.Input;
 using BelneVel.Update.ClientUtils.RolloutManagement;
-using BelneVel.Update.RolloutManagement.DataModel;
 using BelneVel.UpdateManager.RolloutManagement.ViewModels;
 
 namespace BelneVel.UpdateManager.Commands.RolloutManager

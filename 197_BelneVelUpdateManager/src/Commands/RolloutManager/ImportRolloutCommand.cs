@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows.Input;
 using System.Xml.Linq;
 using JetBrains.Annotations;
-using BelneVel.AFApplicationCore.Infrastructure;
 using BelneVel.AFApplicationCore.View;
 using BelneVel.Controls.MessageBox;
 using BelneVel.CoreUtil;

@@ -8,7 +8,6 @@ using BelneVel.Controls.ConfirmationDialogWithCheckBox;
 using BelneVel.Controls.MessageBox;
 using BelneVel.CoreUtil.Windows.Input;
 using BelneVel.Update.ClientUtils.RolloutManagement;
-using BelneVel.UpdateManager.Commands.Source;
 using BelneVel.UpdateManager.RolloutManagement.View;
 using BelneVel.UpdateManager.RolloutManagement.ViewModels;
 

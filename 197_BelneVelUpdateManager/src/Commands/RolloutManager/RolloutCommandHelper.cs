@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows;
 using Syritia.Components;
 
-using BelneVel.UpdateManager.Commands.SessionManager;
 using BelneVel.AFApplicationCore.Contracts;
 using BelneVel.Controls.ConfirmationDialogWithCheckBox;
 using BelneVel.Controls.MessageBox;

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using JetBrains.Annotations;
 using Landalia.Logging;
 using BelneVel.Update.ClientUtils.RolloutManagement;
-using BelneVel.Update.Commands;
 using BelneVel.Update.UiBase;
 using BelneVel.UpdateManager.MainWindow.Model;
 using BelneVel.UpdateManager.Persistence.Data;

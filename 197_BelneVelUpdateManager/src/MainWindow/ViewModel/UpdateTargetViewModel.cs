@@ -10,7 +10,6 @@ using JetBrains.Annotations;
 using Landalia.Logging;
 using BelneVel.Update.Client;
 using BelneVel.Update.ClientUtils.RolloutManagement;
-using BelneVel.Update.Commands;
 using BelneVel.Update.Core;
 using BelneVel.Update.Core.Messages;
 using BelneVel.Update.UiBase;

@@ -1,5 +1,4 @@
 using BelneVel.CoreUtil.Windows;
-using BelneVel.Update.ClientUtils.Credentials;
 using BelneVel.Update.Core.Credentials;
 using BelneVel.UpdateManager.CredentialDialog;
 
