@@ -8,6 +8,7 @@ using System.Windows.Input;
 using JetBrains.Annotations;
 using Landalia.Logging;
 using BelneVel.Update.ClientUtils.RolloutManagement;
+using BelneVel.CoreUtil.Misc;
 using BelneVel.Update.UiBase;
 using BelneVel.UpdateManager.MainWindow.Model;
 using BelneVel.UpdateManager.Persistence.Data;
