@@ -24,7 +24,7 @@ namespace BelneVel.UpdateManager.MainWindow.ViewModel
   using Filtering.View;
   using Filtering.ViewModel;
   using MainWindow.Model;
-  using CommonResources = Update.Common.Resources.ResourcesAdapter;
+  using CommonResources = BelneVel.UpdateManager.CommonResources;
   using RelayCommand = CoreUtil.Windows.Input.RelayCommand;
   using IDispatcher = Update.UiBase.IDispatcher;
   using UpdateManager.CredentialDialog.View;
