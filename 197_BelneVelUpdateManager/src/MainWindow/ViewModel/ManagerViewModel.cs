@@ -24,8 +24,9 @@ namespace BelneVel.UpdateManager.MainWindow.ViewModel
   using Filtering.View;
   using Filtering.ViewModel;
   using MainWindow.Model;
-  using CommonResources = Update.Common.Resources.ResourcesAdapter;
+  using CommonResources = BelneVel.UpdateManager.CommonResources;
   using RelayCommand = CoreUtil.Windows.Input.RelayCommand;
+  using IDispatcher = Update.UiBase.IDispatcher;
   using UpdateManager.CredentialDialog.View;
   using UpdateManager.CredentialDialog.ViewModel;
   using UpdateManager.Utils;
