@@ -1,5 +1,4 @@
 using BelneVel.KrcFileLib.Code.KRLDOM;
-using BelneVel.VWCodeGenerator.CodeGenerator.CodeStrings;
 
 namespace BelneVel.VWCodeGenerator
 {

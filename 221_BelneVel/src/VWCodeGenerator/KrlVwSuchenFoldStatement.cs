@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using BRAVIDOR.KRC.VW.Design;
 using BelneVel.KrcFileLib.Code.KRLDOM;
-using BelneVel.VWCodeGenerator.CodeGenerator.CodeStrings;
 
 namespace BelneVel.VWCodeGenerator
 {

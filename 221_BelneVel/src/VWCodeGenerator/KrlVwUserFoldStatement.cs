@@ -1,7 +1,6 @@
 using System;
 
 using BelneVel.KrcFileLib.Code.KRLDOM;
-using BelneVel.VWCodeGenerator.CodeGenerator.CodeStrings;
 
 namespace BelneVel.VWCodeGenerator
 {

@@ -4,9 +4,8 @@ using System.IO;
 using System.Linq;
 using BelneVel.VWCodeGenerator.Spline;
 using KRCKrlTools = BelneVel.KrcFileLib.Code.KRLDOM;
-using KRCFileTools = BelneVel.KrcFileLib.IO;
+using KRCFileTools = BelneVel.KrcFileLib;
 using KDLCNCTOOLS = BRAVIDOR.KRC.VW.Design;
-using BelneVel.VWCodeGenerator.Code.Utilities;
 
 namespace BelneVel.VWCodeGenerator
 {

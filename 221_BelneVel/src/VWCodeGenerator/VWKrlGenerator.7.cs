@@ -3,12 +3,9 @@ namespace BelneVel.VWCodeGenerator
     using System;
     using System.Text.RegularExpressions;
     using BelneVel.KrcFileLib.Code.KRLDOM;
-    using BelneVel.KrcFileLib.Code.CodeGenerators;
     using BRAVIDOR.KRC.VW.Design;
     using System.Diagnostics;
     using System.Text;
-    using BelneVel.VWCodeGenerator.Workframe;
-    using BelneVel.VWCodeGenerator.Advance;
     using BelneVel.VWCodeGenerator.Spline;
 
     public partial class VWKrlGenerator

@@ -2,7 +2,6 @@ namespace BelneVel.VWCodeGenerator
 {
   using System;
   using System.Collections.Generic;
-  using BelneVel.KAdvanceLib.Advance;
   using BelneVel.KrcFileLib.Code;
   using BelneVel.KrcFileLib.Code.KRLDOM;
   using BelneVel.VWCodeGenerator.Vv_user;

@@ -3,7 +3,6 @@ using System.IO;
 using BelneVel.KrcFileLib.Code.KRLDOM;
 using BelneVel.VWCodeGenerator.Interfaces;
 using BelneVel.VWUser;
-using VWParser;
 using BRAVIDOR.KRC.VW.Parser;
 using BRAVIDOR.KRC.VW.Design;
 using System.Text;

@@ -2,9 +2,6 @@ using BRAVIDOR.KRC.VW.Design;
 using BRAVIDOR.KRC.VW.Design.Spline;
 
 using BelneVel.KrcFileLib.Code.KRLDOM;
-using BelneVel.KrcFileLib.Code.KRLDOM.Collections;
-using BelneVel.KrcFileLib.Code.KRLDOM.Expressions;
-using BelneVel.KrcFileLib.Code.KRLDOM.TypeReferences;
 using BelneVel.VWCodeGenerator.Spline;
 
 using System;

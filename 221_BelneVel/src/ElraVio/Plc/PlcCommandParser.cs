@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using BRAVIDOR.KRC.VW.Design;
 using BRAVIDOR.KRC.VW.Parser;
+using BelneVel.VWCodeGenerator.Plc;
 
 namespace BelneVel.ElraVio.Plc
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
-using IKrlLib;
 using BelneVel.VWCodeGenerator.IlfFactory;
 
 namespace BelneVel.VWCodeGenerator.Interfaces

@@ -10,7 +10,7 @@ namespace BelneVel.VWCodeGenerator.Plc
     /// <summary>
     /// variables used by boolean expression
     /// </summary>
-    public class BooleanExp : IBooleanExpression
+    public partial class BooleanExp : IBooleanExpression
     {
         /// <summary>
         /// Tokens in visit order; nothing joins them, so callers join them as they need.

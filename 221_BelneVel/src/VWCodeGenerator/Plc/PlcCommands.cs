@@ -7,7 +7,7 @@ namespace BelneVel.VWCodeGenerator.Plc
     /// Visitor that turns a logic expression tree into a flat token list; statements add their
     /// source text, operators and operands add one symbol each, in visit order.
     /// </summary>
-    public class PlcCommands : IPlcCommands, IBooleanExpression
+    public partial class PlcCommands : IPlcCommands, IBooleanExpression
     {
         /// <summary>
         /// Grows for the object's lifetime and is never cleared here, so reuse one instance per

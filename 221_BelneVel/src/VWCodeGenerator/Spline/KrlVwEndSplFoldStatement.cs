@@ -6,7 +6,6 @@ using System.Text;
 using BRAVIDOR.KRC.VW.Design.Spline;
 
 using BelneVel.KrcFileLib.Code.KRLDOM;
-using BelneVel.KrcFileLib.Code.KRLParser;
 
 namespace BelneVel.VWCodeGenerator.Spline
 {

@@ -2,25 +2,7 @@ using System;
 using System.Globalization;
 using System.Text;
 using BRAVIDOR.KRC.VW.Design.Spline;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.Execute.KrlAssembly.KrlAssemblerServices;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.Execute.KrlAssembly.KrlGenerators;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.Execute.Move;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.Execute.SpotonMove.Model;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.IncidentalMoves.IncidentalMovePoint.Model;
 using BelneVel.KrcFileLib.Code.KRLDOM;
-using BelneVel.Procedure;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.Execute.RelativeMove.DirectionMove.FoldGeneration;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.Execute.RelativeMove.XYZMove.FoldGeneration;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.Execute.SpotonMove.FoldGeneration;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.Execute.StretchedMove.FoldGeneration;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.IncidentalMoves.IncidentalMoveCommon.FoldGeneration;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.IncidentalMoves.IncidentalMovePoint.FoldGeneration;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.IncidentalMoves.IncidentalMoveRoutine.FoldGeneration;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.IncidentalMoves.IncidentalMoveScreen.FoldGeneration;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.Jump.JumpFold.FoldGeneration;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.LPos.FoldGeneration;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.PositionalOverride.FoldGeneration;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.PositionalStop.FoldGeneration;
 
 // ReSharper disable CheckNamespace
 namespace BelneVel.VWCodeGenerator.Spline

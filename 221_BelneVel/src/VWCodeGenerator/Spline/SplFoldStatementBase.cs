@@ -1,16 +1,6 @@
 using System;
 using BRAVIDOR.KRC.VW.Design.Interfaces;
 using BRAVIDOR.KRC.VW.Design.Spline;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.Execute.KrlAssembly.KrlAssemblerServices;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.Execute.KrlAssembly.KrlGenerators;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.Execute.SpotonMove.Model;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.IncidentalMoves.IncidentalMovePoint.Model;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.Jump.JumpFold.Model.Path;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.LPos.Model;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.Path.Model.Path;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.PositionalOverride.Model;
-using BRAVIDOR.KRC.VW.Features.Standardplugins.PositionalStop.Model;
-using BRAVIDOR.KRC.VW.Features.TimerPlugin;
 using BelneVel.KrcFileLib.Code.KRLDOM;
 
 // ReSharper disable once CheckNamespace
