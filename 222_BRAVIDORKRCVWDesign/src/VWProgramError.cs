@@ -46,6 +46,41 @@ namespace BRAVIDOR.KRC.VW.Design
 
         WrongMovementType,
         ToManyOps,
-        SignNotAllowed
+        SignNotAllowed,
+
+        // Errors of the PLC command parser and the VW code generator (221):
+        ArithOperandRequired,
+        ArithOperandRequiresConstOrVar,
+        BadArg1AnaStatement,
+        BadArg2AnaStatement,
+        BadArg3AnaStatement,
+        BadOperand,
+        EOFError,
+        EquationSign,
+        ErrorNumberOutsideRange,
+        ErrorValueOutsideRange,
+        IllegalArithOperand,
+        IllegalArithOperandShift,
+        IllegalBoolOperand,
+        IllegalBooleanOperand2,
+        IllegalOperatorInBooleanOperand,
+        IllegalRelationalCompare,
+        IllegalStatement,
+        MoveTypeConstant,
+        NoBooleanExpression,
+        NoProgram,
+        NotArithExpression,
+        NotBooleanCondition,
+        NotBooleanConst,
+        NotBooleanOperand1,
+        NotNULNForProgNum,
+        NotOutputOperand,
+        NotPLCStatement,
+        ParsingEquation,
+        PointNumberNotFound,
+        ProgrammingError,
+        RelationalOperandRequired,
+        UnmatchedLParenthesis,
+        UnmatchedRParenthesis
     }
 }

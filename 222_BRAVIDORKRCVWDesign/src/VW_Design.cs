@@ -617,7 +617,14 @@ namespace BRAVIDOR.KRC.VW.Design {
 
 	public enum SgCommandType {
 		Unknown, Schweissen, Messen, Andocken, Abdocken, Fraesen, Setzhub, Wartung,
-		Asynchron, Synchron, Service
+		Asynchron, Synchron, Service,
+		// The servo gun generator's names for these commands (another version of the VW model):
+		Spot = Schweissen, SPOT = Schweissen, Couple = Andocken, Decouple = Abdocken,
+		Dress = Fraesen, TIP_DRESS = Fraesen, SETZHUB = Setzhub, Maintenance = Wartung,
+		MAINTENANCE = Wartung, ASYNCHRON = Asynchron, SYNCHRON = Synchron, SERVICE = Service,
+		// Servo gun commands this parser does not produce yet:
+		Init, INIT = Init, Enable, ENABLE = Enable, Disable, DISABLE = Disable, ForceClosing,
+		SpotAuto, SG_Auto_parallel
 	}
 	public WeldProgramCall(string theGunNumber, string theSourceString, int theLineNumber): base(
 	    theSourceString, theLineNumber) {

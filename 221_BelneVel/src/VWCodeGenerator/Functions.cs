@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using BelneVel.ElraVio;
 
 namespace BelneVel.VWCodeGenerator
 {

@@ -11,7 +11,7 @@ namespace BelneVel.VWCodeGenerator
     /// <summary>
     /// Fold marked Hidden by default; it also produces E6POS declarations.
     /// </summary>
-    public class KrlVwHiddenStatement : KRLFoldStatement
+    public partial class KrlVwHiddenStatement : KRLFoldStatement
     {
 
         public KrlVwHiddenStatement() : base(String.Empty, FoldAttributes.Hidden, String.Empty)

@@ -8,7 +8,7 @@ namespace BelneVel.VWCodeGenerator
     /// Base PLC fold in module KUKATPVW; it carries the hidden, trigger, analog VPROP and spline
     /// pre-trigger statement lists.
     /// </summary>
-    public class KrlVwSpsFoldStatement : KRLTechFoldStatement
+    public partial class KrlVwSpsFoldStatement : KRLTechFoldStatement
     {
         public bool SecondTrigger;
 

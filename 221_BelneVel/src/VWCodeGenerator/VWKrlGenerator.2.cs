@@ -9,6 +9,7 @@ using BelneVel.KrcFileLib;
 using BelneVel.KrcFileLib.Code;
 using BelneVel.KrcFileLib.Code.KRLDOM;
 using BRAVIDOR.KRC.VW.Parser;
+using BelneVel.ElraVio;
 
 namespace BelneVel.VWCodeGenerator
 {
@@ -217,7 +218,7 @@ namespace BelneVel.VWCodeGenerator
                 TextWriter tw = new StringWriter(sb);
                 TextWriter twHeader = new StringWriter(sbHeader);
 
-                KRLCodeGenerator generator = KRLDomProvider.CreateGenerator();
+                KRLGenerator generator = KRLDomProvider.CreateGenerator();
                 generator.GenerateCodeFromModule(currentKrlModule, tw, twHeader, null);
                 // Truncating first keeps bytes of a longer earlier output from remaining after the
                 // new text; sourceOut must support SetLength.

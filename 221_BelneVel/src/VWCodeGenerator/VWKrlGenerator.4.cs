@@ -3,6 +3,7 @@ using BelneVel.KrcFileLib.Code.KRLDOM;
 using BelneVel.VWCodeGenerator.Spline;
 using System;
 using System.Linq;
+using BelneVel.ElraVio;
 
 namespace BelneVel.VWCodeGenerator
 {

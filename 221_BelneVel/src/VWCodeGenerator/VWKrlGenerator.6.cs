@@ -6,6 +6,7 @@ using BelneVel.VWCodeGenerator.Spline;
 using KRCKrlTools = BelneVel.KrcFileLib.Code.KRLDOM;
 using KRCFileTools = BelneVel.KrcFileLib;
 using KDLCNCTOOLS = BRAVIDOR.KRC.VW.Design;
+using BelneVel.ElraVio;
 
 namespace BelneVel.VWCodeGenerator
 {

@@ -9,6 +9,12 @@ namespace BelneVel.VWCodeGenerator
   using BRAVIDOR.KRC.VW.Design;
   using BRAVIDOR.KRC.VW.Design.Logging;
   using BRAVIDOR.KRC.VW.Parser;
+  using MainGroup = BelneVel.VWUser.MainGroup;
+  using Flag = BRAVIDOR.KRC.VW.Design.Flag;
+  using TimerFlag = BRAVIDOR.KRC.VW.Design.TimerFlag;
+  using SensorFlag = BRAVIDOR.KRC.VW.Design.SensorFlag;
+  using BooleanLiteral = BRAVIDOR.KRC.VW.Design.BooleanLiteral;
+  using Timer = BRAVIDOR.KRC.VW.Design.Timer;
 
   /// <summary>
   /// Class for generating KRL code.

@@ -377,7 +377,7 @@ namespace BelneVel.VWCodeGenerator
             // The stored name has no path and no extension, but the type is taken from the full
             // name passed in. GenerateCode passes that name already upper-cased.
             this.moduleName = Path.GetFileNameWithoutExtension(moduleName);
-            modulType = VWParser.Functions.GetVWType(moduleName);
+            modulType = Functions.GetVWType(moduleName);
             // Makro uses the macro settings file. The other macro kinds, including MakroSubmit,
             // use the submit file, and anything else uses the default file.
             switch (modulType)
@@ -420,7 +420,7 @@ namespace BelneVel.VWCodeGenerator
         /// </summary>
         public bool IsVW_UserAllowed(string moduleNamelocal)
         {
-            Functions.KnownTypes localModulType = VWParser.Functions.GetVWType(moduleNamelocal);
+            Functions.KnownTypes localModulType = Functions.GetVWType(moduleNamelocal);
             VW_UserConfig config = XMLConfig.GetVW_UserConfig();
             switch (localModulType)
             {
@@ -677,7 +677,7 @@ namespace BelneVel.VWCodeGenerator
                 // The servo gun interrupt 84 and its INT84 flag are declared only when a servo gun
                 // is detected. In UP, the declaration is additionally skipped when INT84 is
                 // already set.
-                if (VWParser.Functions.IsServoGun())
+                if (Functions.IsServoGun())
                 {
                     mainMethode.Statements.Add(new KRLSnippetStatement(
                         "INTERRUPT DECL 84 WHEN EG_TIP_DRESSING DO MAKROSG()\r\n" +
@@ -716,7 +716,7 @@ namespace BelneVel.VWCodeGenerator
                     "   INTERRUPT ON 10\r\n" +
                     "   INTERRUPT ON 99\r\n" +
                     "   INT10=TRUE"));
-                if (VWParser.Functions.IsServoGun())
+                if (Functions.IsServoGun())
                 {
                     mainMethode.Statements.Add(new KRLSnippetStatement(
                     "   IF NOT INT84 THEN\r\n" +

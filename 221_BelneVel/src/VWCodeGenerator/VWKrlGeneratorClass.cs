@@ -4,6 +4,7 @@ using System.Linq;
 using BelneVel.KrcFileLib.Code.KRLDOM;
 using BRAVIDOR.KRC.VW.Design;
 using BelneVel.KrcFileLib;
+using BelneVel.ElraVio;
 
 
 

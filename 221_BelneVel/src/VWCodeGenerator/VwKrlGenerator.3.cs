@@ -7,6 +7,7 @@ using BelneVel.VWCodeGenerator.Spline;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BelneVel.ElraVio;
 
 namespace BelneVel.VWCodeGenerator
 {

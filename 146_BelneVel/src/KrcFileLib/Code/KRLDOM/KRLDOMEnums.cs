@@ -23,7 +23,26 @@ namespace BelneVel.KrcFileLib.Code.KRLDOM
 		Hidden			= 2,
 		Parent			= 4,
 		NoLineNumber	= 8,
-		Spline			= 16
+		Spline			= 16,
+		// Fold states and levels the VW code generator (221) sets on the folds it builds:
+		OnlyCollapseMode	= 32,
+		KrlStatement		= 64,
+		Closed			= 128,
+		Folded			= Closed,
+		Expanded		= 256,
+		ExpandedOnOpen	= 512,
+		ClosedContainer	= 1024,
+		ClosedContainerOnClose	= 2048,
+		Anonymous		= 4096,
+		Start			= 8192,
+		End				= 16384,
+		HexStart		= 32768,
+		HexEnd			= 65536,
+		Static			= 131072,
+		Visible			= 262144,
+		Level			= 524288,
+		FoldLevel3		= 1048576,
+		FoldLevel5		= 2097152
 	}
 
 	/// <summary>
