@@ -1,4 +1,5 @@
 using System;
+using BelneVel.VWCodeGenerator;
 using System.IO;
 using System.Text.RegularExpressions;
 using BelneVel.ElraVio;

@@ -72,12 +72,11 @@ namespace BelneVel.VWCodeGenerator
         public KrlVwMoveFoldStatement(TreeNode motion, string command, string variant)
             : base(string.Empty, FoldAttributes.OnlyCollapseMode | FoldAttributes.KrlStatement, "KUKATPVW", command, variant)
         {
-            this.MotionNode = motion;
+            this.MotionNode = motion as IFoldExtension;
             this.Statements.Add(this.Hidden);
-            IFoldExtension foldExtension = motion as IFoldExtension;
-            if (foldExtension != null)
+            if (this.MotionNode != null)
             {
-                this.SetPointAndTriggerNumber(foldExtension);
+                this.SetPointAndTriggerNumber(this.MotionNode);
             }
             else
             {
@@ -86,18 +85,24 @@ namespace BelneVel.VWCodeGenerator
         }
 
         /// <summary>
-        /// Starts the point and trigger counters of a new module.
+        /// A fold without motion; with resetIndexes the point and trigger counters start again
+        /// for a new module (the generator makes one when it creates a module).
         /// </summary>
-        public static void ResetIndexes()
+        public KrlVwMoveFoldStatement(string text, bool resetIndexes)
+            : base(text, FoldAttributes.OnlyCollapseMode | FoldAttributes.KrlStatement, "KUKATPVW", null, null)
         {
-            nextPointIndex = 1;
-            nextTriggerIndex = 0;
+            this.Statements.Add(this.Hidden);
+            if (resetIndexes)
+            {
+                nextPointIndex = 1;
+                nextTriggerIndex = 0;
+            }
         }
 
         /// <summary>
         /// The motion statement of the VW program this fold was made for.
         /// </summary>
-        public TreeNode MotionNode { get; private set; }
+        public IFoldExtension MotionNode { get; private set; }
 
         /// <summary>
         /// The fold text of a program version whose motions carry no base number.

@@ -8,6 +8,11 @@ namespace BRAVIDOR.KRC.VW.Design.Interfaces
         #region Public Properties
 
         /// <summary>
+        ///     Target position of the motion command
+        /// </summary>
+        E6Pos Destination { get; }
+
+        /// <summary>
         ///     Index of help point belonging to the motion command
         /// </summary>
         int HelpPointNumber { get; }

@@ -53,9 +53,9 @@ namespace BelneVel.VWCodeGenerator.IlfFactory
                 var xml = new StringBuilder();
                 xml.AppendFormat("<InlineForm Title=\"{0}\" DefField=\"{1}\">{2}",
                     System.Security.SecurityElement.Escape(this.Title ?? string.Empty), this.DefFlield, Environment.NewLine);
-                foreach (IBaseIlfElement field in this.fields)
+                foreach (IBaseIlfElement element in this.fields)
                 {
-                    xml.Append(field.XMLString);
+                    xml.Append(element.XMLString);
                 }
                 xml.Append("</InlineForm>" + Environment.NewLine);
                 return xml.ToString();
