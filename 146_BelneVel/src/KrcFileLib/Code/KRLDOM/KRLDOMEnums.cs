@@ -24,9 +24,11 @@ namespace BelneVel.KrcFileLib.Code.KRLDOM
 		Parent			= 4,
 		NoLineNumber	= 8,
 		Spline			= 16,
-		// Fold states and levels the VW code generator (221) sets on the folds it builds:
-		OnlyCollapseMode	= 32,
-		KrlStatement		= 64,
+		// Fold states and levels the VW code generator (221) sets on the folds it builds. Its VW
+		// folds are written ";%{PE}" like the VW sources it reads, so these two name the P and E
+		// letters of that version:
+		OnlyCollapseMode	= Parent,
+		KrlStatement		= Expert,
 		Closed			= 128,
 		Folded			= Closed,
 		Expanded		= 256,

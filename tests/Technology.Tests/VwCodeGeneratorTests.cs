@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using BelneVel.VWCodeGenerator;
+using BelneVel.VWCodeGenerator.Interfaces;
+using Xunit;
+
+namespace Technology.Tests
+{
+    public class VwCodeGeneratorTests
+    {
+        private const string UserCall = "%P 2:Kleben.KLEBEN CN=101 P1=5 P2=1 P3=1 P4=1 P5=1 P6=1 P7=0 P8=0 P9=0 P10=EIN,3:USER";
+
+        private static readonly string[] PtpWithOutput =
+        {
+            ";FOLD PTP VB=100% VE=0% ACC=100% RobWzg=1 Base=0 SPSTrig=0[1/100s] PUNKT1;%{PE}%MKUKATPVW,%CMOVE,%VPTP,%P 1:PTP, 2:PUNKT1",
+            ";FOLD A12=EIN;%{PE}%MKUKATPVW,%CVW_SPS,%VOUT", "$OUT[12]=TRUE", ";ENDFOLD",
+            "PTP PUNKT1", ";ENDFOLD",
+        };
+
+        // The VW user ini shipped with 221 (Init/vw_user.ini, copied beside the assembly).
+        private static VWKrlGenerator Generator()
+        {
+            string folder = Path.GetDirectoryName(new Uri(typeof(VWKrlGenerator).Assembly.CodeBase).LocalPath);
+            return new VWKrlGenerator(Path.Combine(folder, "Init", "vw_user.ini"), (ITechAccess)null);
+        }
+
+        [Fact]
+        public void UserFormShowsTheIniGroupAndGeneratesTheUserCallFromItsParameters()
+        {
+            var service = new VWUserService(Generator(), "test");
+
+            service.GetVWUserILF(UserCall);
+            string form = null, command = null, variant = null, revision = null;
+            int flags = 0;
+            service.GetInlineForm(ref form, ref flags, UserCall, "folge1.src", 1, 0, ref command, ref variant, ref revision);
+
+            Assert.Contains("<Item Disp=\"Kleben\"/>", form);
+            Assert.Contains("<Number Value=\"5\"", form);
+            Assert.Equal(UserCall.Substring("%P 2:".Length), service.GetParamString(string.Empty));
+            Assert.Contains("VW_USR_R(#unspecified ,101,5,1,1,1,1,1,0,0,0,TRUE)", service.GetVWUserFoldString(string.Empty));
+        }
+
+        [Fact]
+        public void OperandIndexBeyondItsRangeIsSetToTheLargestIndex()
+        {
+            var service = new VWUserService(Generator(), "test");
+
+            service.GetVWUserILF(UserCall.Replace("P1=5", "P1=p300").Replace("P10=EIN", "P10=!E3"));
+
+            Assert.Contains(" P1=p256 ", service.GetParamString(string.Empty));
+            Assert.Contains("VW_USR_R(#unspecified ,101,PROCPAR[256],1,1,1,1,1,0,0,0,NOT $IN[3])", service.GetVWUserFoldString(string.Empty));
+        }
+
+        [Fact]
+        public void MotionFoldIsGeneratedWithItsTriggerAndReadsBackTheSame()
+        {
+            string fold, trigger, secondTrigger;
+            Assert.True(Generator().GenerateFoldKrl("folge1.src", PtpWithOutput, 5, 0, 3, 0, out fold, out trigger, out secondTrigger));
+
+            Assert.Contains("%{PE}%MKUKATPVW,%CPTP", fold);
+            Assert.Contains("TRIGGER WHEN DISTANCE=1 DELAY=0 DO SPS_TRIG(3) PRIO=-1", fold);
+            Assert.Contains("PTP P5 C_PTP", fold);
+            Assert.Equal("$OUT[12] = TRUE", trigger.Trim());
+
+            string again, triggerAgain, secondAgain;
+            Assert.True(Generator().GenerateFoldKrl("folge1.src", fold.Replace("\r", string.Empty).Split('\n'), 5, 0, 3, 0, out again, out triggerAgain, out secondAgain));
+            Assert.Equal(fold, again);
+        }
+    }
+}
