@@ -2,14 +2,12 @@ using BRAVIDOR.KRC.VW.Design;
 using BRAVIDOR.KRC.VW.Design.Spline;
 
 using BelneVel.KrcFileLib.Code.KRLDOM;
-using BelneVel.KrcFileLib.Code.KRLDOM.Collections;
-using BelneVel.KrcFileLib.Code.KRLDOM.Expressions;
-using BelneVel.KrcFileLib.Code.KRLDOM.TypeReferences;
 using BelneVel.VWCodeGenerator.Spline;
 
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BelneVel.ElraVio;
 
 namespace BelneVel.VWCodeGenerator
 {
