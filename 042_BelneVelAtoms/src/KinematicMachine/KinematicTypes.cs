@@ -54,7 +54,9 @@ namespace BelneVel.Atoms.KinematicMachine
 		Parallel = ExternalKinematic,
 		// Names used by the Projector's catalog export.
 		ROBOTICS = Robot,
-		EXTERN = ExternalKinematic
+		EXTERN = ExternalKinematic,
+		// Name used by the scripting API for a kinematic without a machine type of its own: a robot.
+		Undefined = Robot
 	}
 
 	/// <summary>

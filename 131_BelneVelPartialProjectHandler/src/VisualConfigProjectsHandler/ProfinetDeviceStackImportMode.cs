@@ -19,5 +19,11 @@ namespace BelneVel.PartialProjectHandler.VisualConfigProjectsHandler
         /// Automatic import
         /// </summary>
         AutomaticImport,
+
+        /// <summary>
+        /// Names used by the scripting API: the device stack is imported and gets new settings, or is left out.
+        /// </summary>
+        AssignNewSettings = AutomaticImport,
+        IgnoreSettings = NoImport,
     }
 }

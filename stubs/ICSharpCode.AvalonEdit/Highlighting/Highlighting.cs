@@ -220,6 +220,20 @@ namespace ICSharpCode.AvalonEdit.Highlighting
         }
     }
 
+
+    /// <summary>A highlighting definition file is not valid.</summary>
+    [Serializable]
+    public class HighlightingDefinitionInvalidException : Exception
+    {
+        public HighlightingDefinitionInvalidException(string message)
+            : base(message)
+        {
+        }
+    }
+}
+
+namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
+{
     /// <summary>Reads highlighting definitions (.xshd).</summary>
     public static class HighlightingLoader
     {
@@ -266,19 +280,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting
         }
     }
 
-    /// <summary>A highlighting definition file is not valid.</summary>
-    [Serializable]
-    public class HighlightingDefinitionInvalidException : Exception
-    {
-        public HighlightingDefinitionInvalidException(string message)
-            : base(message)
-        {
-        }
-    }
-}
-
-namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
-{
     /// <summary>The root of a .xshd file.</summary>
     public class XshdSyntaxDefinition
     {
