@@ -124,6 +124,28 @@ namespace Scripting.Tests
             }
         }
 
+        /// <summary>
+        /// Add of the "partialProject" extension configured in wvsr.exe.config (067) references the partial project
+        /// API in scriptrunner.csx, so a script can call controller.ImportPartialProject (which runs through
+        /// ExecuteScript, stopping under Mono at the script host, see above).
+        /// </summary>
+        [Fact]
+        public void AddReferencesThePartialProjectApi()
+        {
+            string directory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "wvsr-" + Guid.NewGuid().ToString("N"))).FullName;
+            File.WriteAllText(Path.Combine(directory, "scriptrunner.csx"), "using System;\n");
+            File.WriteAllText(Path.Combine(directory, "main.csx"), "return 0;\n");
+
+            Run("Add Name=partialProject FileName=main Directory=\"" + directory + "\"", out int exitCode);
+
+            string[] runner = File.ReadAllLines(Path.Combine(directory, "scriptrunner.csx"));
+            string assembly = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Landalia.WorkVisual.Scripting.PartialProject.dll");
+            Assert.Contains("#r \"" + assembly + "\"", runner);
+            Assert.Contains("using Landalia.WorkVisual.Scripting.PartialProject;", runner);
+            Assert.Equal(ScriptExecutorReturnCodes.ExecutionSuccessful, exitCode);
+            Directory.Delete(directory, true);
+        }
+
         private static string Run(string arguments, out int exitCode)
         {
             string host = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Scripting.Tests.exe");

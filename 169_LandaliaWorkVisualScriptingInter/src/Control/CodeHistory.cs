@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// History of evaluated code, walked with the Up and Down keys like a console's history.
 /// </summary>
-internal class CodeHistory
+public class CodeHistory
 {
     /// <summary> Evaluated code, oldest first. </summary>
     private readonly List<string> entries = new List<string>();
