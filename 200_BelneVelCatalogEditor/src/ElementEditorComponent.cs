@@ -227,7 +227,7 @@ namespace BelneVel.CatalogEditor
                 }
 
                 var name = ResourceService.GetString(Path.GetFileNameWithoutExtension(folder));
-                var image = (System.Drawing.Icon)GetIcon(folder).Image;
+                var image = GetIcon(folder).Icon;
 
                 viewModelTemplateManager.AddTemplate(groupType,
                     templateType,

@@ -56,7 +56,11 @@ namespace BelneVel.Atoms.KinematicMachine
 		ROBOTICS = Robot,
 		EXTERN = ExternalKinematic,
 		// Name used by the scripting API for a kinematic without a machine type of its own: a robot.
-		Undefined = Robot
+		Undefined = Robot,
+		// Names used by the catalog editor: an (external) kinematic machine, and a machine driven by a
+		// kinematic motion controller (KMC).
+		Kinematic = ExternalKinematic,
+		Kmc = 5
 	}
 
 	/// <summary>

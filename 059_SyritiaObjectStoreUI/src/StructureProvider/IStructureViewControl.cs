@@ -223,5 +223,7 @@ namespace Syritia.ObjectStoreUI.StructureProvider
 		InsertAfter = BelowSibling,
 		After = BelowSibling,
 		Before = AboveSibling,
+		// Name used by the catalog editor: an insert into the target node.
+		Insert = Child,
 	}
 }

@@ -17,7 +17,13 @@ namespace BelneVel.AtomsServices.Interfaces
         Successful = Success,
         SolutionInFutureVersion = SolutionNewerThanApplication,
         UnsupportedUpdateVersion = NotSupported,
-        None = 5
+        None = 5,
+        // Names used by the catalog editor's update: the catalog was changed (updated), the user cancelled,
+        // the catalog's export version is too small, an update from version 2 is not supported.
+        Changed = Success,
+        CanceledUpdate = UserDeny,
+        ExportVersionToSmall = 6,
+        VersionTwoNotSupported = NotSupported
     }
 
     /// <summary>

@@ -1,21 +1,14 @@
 using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.UIFramework;
-using BelneVel.Atoms.Overall;
 using BelneVel.AtomsServices.ExtensionMethods;
-using BelneVel.AtomsServices.Utilities;
-using BelneVel.Common.Catalog;
 using BelneVel.CatalogEditor.Gui;
-using BelneVel.CatalogEditor.UIFramework;
-using BelneVel.CatalogEditor.Util;
 using BelneVel.CatalogEditor.ViewModel;
 using Syritia.ObjectStore.Model;
-using Syritia.UIFramework.ViewModel;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.MadaConfiguration;
 using BelneVel.MadaConfiguration.WorkVisual;
 using BelneVel.AFApplicationCore;
-using BelneVel.AtomsErrorHandling;
 using BelneVel.CatalogEditor.Gui.SetProperties;
 using BelneVel.AtomsServices;
 

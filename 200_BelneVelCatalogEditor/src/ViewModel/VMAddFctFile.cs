@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 using Syritia.ObjectStore;
+using ICommand = System.Windows.Input.ICommand;
 using Syritia.ObjectStore.DomainObjects;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServicesInterfaces;

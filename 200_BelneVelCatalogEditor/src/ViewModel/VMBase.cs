@@ -10,7 +10,7 @@ namespace BelneVel.CatalogEditor.ViewModel
     /// Base for the element editor view models. The domain object may be null, and then no change
     /// subscription is made.
     /// </summary>
-    public class VMBase : Common.ViewModel.ViewModelBase
+    public partial class VMBase : Common.ViewModel.ViewModelBase
     {
         protected readonly IDomainObject domainObject;
         protected readonly IObjectStore objectStore;

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Input;
 using Syritia.ObjectStore;
+using ICommand = System.Windows.Input.ICommand;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
 using BelneVel.Atoms.KinematicMachine;

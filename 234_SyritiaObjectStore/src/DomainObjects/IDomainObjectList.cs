@@ -5,9 +5,10 @@ using System.ComponentModel;
 namespace Syritia.ObjectStore.DomainObjects
 {
 	/// <summary>
-	/// The objects one composition or association of <see cref="Context"/> holds.
+	/// The objects one composition or association of <see cref="Context"/> holds; also a plain
+	/// <see cref="IList"/> of them (the catalog editor hands the lists to list code).
 	/// </summary>
-	public interface IDomainObjectList : IEnumerable
+	public interface IDomainObjectList : IList
 	{
 		event ListChangedEventHandler ListChanged;
 
@@ -15,8 +16,8 @@ namespace Syritia.ObjectStore.DomainObjects
 		string Name { get; }
 		string Relation { get; }
 		Type InterfaceType { get; }
-		int Count { get; }
-		IDomainObject this[int index] { get; }
+		new int Count { get; }
+		new IDomainObject this[int index] { get; }
 		IDomainObject this[string name] { get; }
 		bool Contains(string name);
 		bool Contains(IDomainObject item);
@@ -24,7 +25,7 @@ namespace Syritia.ObjectStore.DomainObjects
 		void Insert(int index, IDomainObject item);
 		void Remove(IDomainObject item);
 		void Remove(string name);
-		void Clear();
+		new void Clear();
 		void Move(IDomainObject item, IDomainObjectList destination);
 		void Move(IDomainObject item, IDomainObjectList destination, int index);
 	}

@@ -12,7 +12,7 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 	/// Common part of <see cref="CompositionList{T}"/> and <see cref="AssociationList{T}"/>: a typed view of
 	/// the objects one relation of an owner holds.
 	/// </summary>
-	public abstract class DomainObjectList<T> : IDomainObjectList<T>
+	public abstract partial class DomainObjectList<T> : IDomainObjectList<T>
 	{
 		protected DomainObjectList(AutomationObject owner, string name)
 		{

@@ -7,7 +7,6 @@ using Syritia.Archive;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.Model;
 using Syritia.ObjectStoreUI;
-using Syritia.ObjectStoreUI.InterfaceForProviders;
 using Syritia.ObjectStoreUI.StructureProvider;
 using Syritia.UIFramework;
 

@@ -3,7 +3,6 @@ namespace BelneVel.CatalogEditor.Gui.Tree
     using Syritia.ObjectStoreUI.StructureProvider;
     using System.ComponentModel;
     using BelneVel.Atoms.Device;
-    using BelneVel.CatalogEditor.Gui.Service;
 
     /// <summary>
     /// Leaf tree entry for one attached file, shown with the file icon.

@@ -8,7 +8,6 @@ namespace BelneVel.CatalogEditor.Gui.Tree
     using System.IO;
     using System.Windows.Forms;
     using BelneVel.Atoms.Device;
-    using BelneVel.CatalogEditor.Gui.Service;
     using BelneVel.CatalogEditor.ViewModel;
     using BelneVel.CoreUtil.Logging;
     using BelneVel.CatalogEditor.Properties;

@@ -10,7 +10,6 @@ namespace BelneVel.CatalogEditor.Gui.Tree
     using System.Windows.Forms;
     using BelneVel.Atoms.KinematicMachine;
     using BelneVel.AtomsServices;
-    using BelneVel.CatalogEditor.Gui.Service;
     using BelneVel.CatalogEditor.ObjectStoreLogic;
     using BelneVel.CatalogEditor.ViewModel;
 

@@ -8,6 +8,7 @@ using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStoreUI.StructureProvider;
 using BelneVel.Atoms;
+using BelneVel.AtomsServices.ExtensionMethods.DotNet;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices;
@@ -192,7 +193,7 @@ namespace BelneVel.CatalogEditor.Gui.Tree
           // written onto it in both places.
           var copiedElement = list.Last();
           DefaultImageAttribute.SetValue(copiedElement, image);
-          ((IKinematicMachine)copiedElement).Image = image;
+          ((IKinematicMachine)copiedElement).Image = new ImageItem(image as System.Drawing.Icon, DefaultImageAttribute.GetName(machine));
         }
 
         transaction.EndUpdate();

@@ -3,7 +3,6 @@ namespace BelneVel.CatalogEditor.Gui.Tree
    using System.ComponentModel;
 
    using BelneVel.Atoms.Device;
-   using BelneVel.CatalogEditor.Gui.Controls;
    using BelneVel.CatalogEditor.ViewModel;
 
    using Syritia.ObjectStoreUI.StructureProvider;

@@ -5,6 +5,7 @@ using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStoreUI.StructureProvider;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices;
+using BelneVel.AtomsServices.ExtensionMethods.DotNet;
 using BelneVel.AtomsServicesInterfaces;
 using BelneVel.CatalogEditor.Properties;
 using BelneVel.CatalogEditor.ViewModel;

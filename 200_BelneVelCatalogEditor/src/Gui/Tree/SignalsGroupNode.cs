@@ -1,15 +1,14 @@
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
-using Syritia.ObjectStore.ObjectStoreAtomsExtensions;
 using Syritia.ObjectStoreUI.StructureProvider;
 using BelneVel.Atoms;
+using BelneVel.AtomsServices.ExtensionMethods.DotNet;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.CatalogEditor.ViewModel;
 using BelneVel.CoreUtil.ExtensionMethods;
-using BelneVel.MadaConfiguration.Objects;
 using System;
 using System.Collections;
 using System.Collections.Generic;
