@@ -54,7 +54,13 @@ namespace BelneVel.Atoms.KinematicMachine
 		Parallel = ExternalKinematic,
 		// Names used by the Projector's catalog export.
 		ROBOTICS = Robot,
-		EXTERN = ExternalKinematic
+		EXTERN = ExternalKinematic,
+		// Name used by the scripting API for a kinematic without a machine type of its own: a robot.
+		Undefined = Robot,
+		// Names used by the catalog editor: an (external) kinematic machine, and a machine driven by a
+		// kinematic motion controller (KMC).
+		Kinematic = ExternalKinematic,
+		Kmc = 5
 	}
 
 	/// <summary>
