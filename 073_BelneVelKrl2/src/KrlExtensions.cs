@@ -86,7 +86,7 @@ namespace BelneVel.Krl2
         /// <param name="datStream">        The stream for the resulting dat file. </param>
         /// <param name="newName">          The new name of the dat file. </param>
         /// <param name="isPublic">  True if the resulting dat file shall be public, otherwise not. </param>
-        public static void ConvertSrcToDat(Stream sourceStream, Stream datStream, string newName, bool isPublic)
+        public static void ConvertSrcToDat(this Stream sourceStream, Stream datStream, string newName, bool isPublic)
         {
             // Same conversion as the overload above, except that the DEFDAT line takes newName
             // instead of the name read from the header. newName is written without any check.

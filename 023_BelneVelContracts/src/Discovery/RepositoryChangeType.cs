@@ -41,6 +41,7 @@ namespace BelneVel.Contracts.Discovery
     DeviceChanged = Change,
     RepositoryChange = Change,
     RepositoryCleared = Reset,
+    RepositoryReset = Reset,
     ProbingDoneChange = Finished,
     NewDevice = Add,
     RemoveDevice = Remove,

@@ -459,6 +459,11 @@ namespace BelneVel.Contracts.RuntimeManager
         Inactive = Free,
 
         /// <summary>
+        /// The other name of <see cref="Free"/>: no program is active.
+        /// </summary>
+        NotAct = Free,
+
+        /// <summary>
         /// The other name of <see cref="Active"/>: the program runs.
         /// </summary>
         Running = Active

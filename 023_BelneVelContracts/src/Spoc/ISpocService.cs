@@ -151,7 +151,34 @@ namespace BelneVel.Contracts.Spoc
         /// A terminate notification has been sent (dialog is currently displayed).
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Terminating = 4
+        Terminating = 4,
+
+        /// <summary>
+        /// The SPoC has been refused.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Deny = 5,
+
+        /// <summary>
+        /// The state is not known (yet).
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Undefined = 6,
+
+        /// <summary>
+        /// The SPoC is requested and not granted yet.
+        /// </summary>
+        Pending = Requesting,
+
+        /// <summary>
+        /// The SPoC has been granted.
+        /// </summary>
+        Grant = Remote,
+
+        /// <summary>
+        /// The SPoC has been granted and remote operating is running.
+        /// </summary>
+        Executing = RemoteOperating
     }
 
     /// <summary>
@@ -171,6 +198,13 @@ namespace BelneVel.Contracts.Spoc
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Granted = 1,
+
+        /// <summary>
+        /// The request ended without an answer to wait for (e.g. the requester went away); the
+        /// caller checks the access itself.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Conditional = 2,
     }
 
     /// <summary>

@@ -10,6 +10,21 @@ namespace BelneVel.Krl2.Logging
         Info,
         Warn,
         Error,
-        Fatal
+        Fatal,
+
+        /// <summary>
+        /// Nothing is logged.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// The other name of <see cref="Trace"/>.
+        /// </summary>
+        Diagnostic = Trace,
+
+        /// <summary>
+        /// The other name of <see cref="Warn"/>.
+        /// </summary>
+        Warning = Warn
     }
 }

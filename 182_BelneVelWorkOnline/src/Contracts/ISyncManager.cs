@@ -52,6 +52,7 @@ namespace BelneVel.WorkOnline.Contracts
     {
         Success,
         None,
-        Error
+        Error,
+        SynchSucceeded = Success
     }
 }

@@ -15,5 +15,7 @@ namespace BelneVel.WorkOnline.Contracts
         Added = 0x4,
         Deleted = 0x8,
         Moved = 0x10,
+        Unknown = 0x20,
+        Unchanged = 0x40,
     }
 }

@@ -301,7 +301,7 @@ namespace BelneVel.WorkOnline.Repository
                     builder.AppendFormat("{3}. FSEvent: [{0}]: {1} (Error: {2})", fileSystemEvent, action.Key.FullPath, actionError, actionNumber);
                     actionNumber--;
                 }
-                DebugLogger.WriteError(builder.ToString());
+                DebugLogger.WriteError(DebugLogger.DefaultCategory, builder.ToString());
             }
 
             // Store file system event in buffer whether it had an error or not

@@ -9,7 +9,9 @@ namespace BelneVel.WorkOnline.ViewModel
     NoConnection,
     Available,
     NotAvailable,
-    DebuggerAttached
+    DebuggerAttached,
+    Connected = Available,
+    Offline = NotAvailable
   }
   #endregion
 }

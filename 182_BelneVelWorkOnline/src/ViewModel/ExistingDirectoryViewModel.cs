@@ -475,7 +475,7 @@ namespace BelneVel.WorkOnline.ViewModel
                 sb.Append(actionBuffer.GetActionInformation());
             }
 
-            DebugLogger.WriteError(sb.ToString());
+            DebugLogger.WriteError(DebugLogger.DefaultCategory, sb.ToString());
         }
 
         private void OnDebugStateChanged(object sender, PropertyChangedEventArgs e)

@@ -22,7 +22,8 @@ namespace BelneVel.WorkOnline.ViewModel
     /// Unknown uses 0x20, which ActionType assigns to Directory, so this bit does not cast between
     /// the two enums.
     /// </summary>
-    Unknown = 0x00000020 // state is unknown
+    Unknown = 0x00000020, // state is unknown
+    Unchanged = 0x00000040 // no change left
   }
   #endregion
 }

@@ -150,6 +150,30 @@ namespace BelneVel.WorkOnline.ViewModel
         }
 
         /// <summary>
+        /// Adds the node(s) the tree manager creates for <paramref name="nodeObject"/> (a file or
+        /// directory that appeared) at their sorted position; nothing when a child already stands
+        /// for it.
+        /// </summary>
+        /// <returns>True when a node was added.</returns>
+        protected bool AddNode(object nodeObject)
+        {
+            if (this.TreeManager == null || this.GetChildForNodeObject(nodeObject) != null)
+            {
+                return false;
+            }
+
+            bool added = false;
+            foreach (NodeViewModel child in this.TreeManager.CreateNodes(this, nodeObject).ToList())
+            {
+                int position = this.NodeComparer == null ? this.Children.Count : this.NodeComparer.GetPosition(child, this.Children.ToList());
+                this.Children.Insert(position, child);
+                added = true;
+            }
+
+            return added;
+        }
+
+        /// <summary>
         /// Takes <paramref name="child"/> out of the children, tells its listeners and disposes it.
         /// </summary>
         public void Remove(NodeViewModel child)

@@ -107,9 +107,9 @@ namespace BelneVel.CoreUtil.IO
         }
 
         /// <summary>
-        /// A quick checksum: the sum of all bytes of the stream.
+        /// A quick checksum: the sum of all bytes of the stream, written as a decimal number.
         /// </summary>
-        public static long GetSimpleChecksum(Stream stream)
+        public static string GetSimpleChecksum(this Stream stream)
         {
             long sum = 0;
             var buffer = new byte[81920];
@@ -122,7 +122,7 @@ namespace BelneVel.CoreUtil.IO
                 }
             }
 
-            return sum;
+            return sum.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 }

@@ -14,5 +14,14 @@ namespace BelneVel.CoreUtil.IO
         {
             sourceDirectory.CopyTo(destinationPath);
         }
+
+        /// <summary>
+        /// Copies the folder with all its files and subfolders to the target folder, overwriting
+        /// files that are there already.
+        /// </summary>
+        public static void CopyDirectory(string sourceDirectory, string targetDirectory)
+        {
+            DirectoryExtended.Copy(sourceDirectory, targetDirectory);
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace BelneVel.CoreUtil.IO
         /// <summary>
         /// Copies the rest of the source stream to the target stream.
         /// </summary>
-        public static void CopyStream(Stream source, Stream target)
+        public static void CopyStream(this Stream source, Stream target)
         {
             source.CopyTo(target);
             target.Flush();

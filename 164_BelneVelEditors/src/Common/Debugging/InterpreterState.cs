@@ -11,6 +11,31 @@ namespace BelneVel.Editors.Common.Debugging
         Stop,
         Reset,
         Active,
-        End
+        End,
+
+        /// <summary>
+        /// The selected program could not be parsed by the interpreter.
+        /// </summary>
+        ParsingFailed,
+
+        /// <summary>
+        /// The other name of <see cref="Free"/>: the program is parsed and selected, not started.
+        /// </summary>
+        ParsingSuccessful = Free,
+
+        /// <summary>
+        /// The other name of <see cref="Stop"/>.
+        /// </summary>
+        Stopped = Stop,
+
+        /// <summary>
+        /// The other name of <see cref="Active"/>.
+        /// </summary>
+        Running = Active,
+
+        /// <summary>
+        /// The other name of <see cref="End"/>.
+        /// </summary>
+        ProgramEnded = End
     }
 }
