@@ -7,7 +7,6 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
 	using System.Linq;
 	using Syritia.Components;
 	using CoreUtil.ExtensionMethods;
-	using CoreUtil.ExtensionMethods.Windows;
 	using ViewModel;
 	using WorkOnline.Contracts;
 	using WorkOnline.ViewModel;

@@ -8,12 +8,8 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
     using BelneVel.AFApplicationCore;
     using BelneVel.AtomsServices;
     using BelneVel.AtomsServices.Commands.Parameters;
-    using BelneVel.AtomsServices.ErrorHandling;
     using BelneVel.Contracts.DeviceInfoService;
     using BelneVel.CoreUtil;
-    using BelneVel.Diagnostic.View;
-    using BelneVel.Diff.MergeTools.DataContracts.Configuration;
-    using BelneVel.Templates.AtomModelTypes;
     using BelneVel.WorkOnline;
     using BelneVel.WorkOnline.Contracts;
     using BelneVel.WorkOnline.Repository;

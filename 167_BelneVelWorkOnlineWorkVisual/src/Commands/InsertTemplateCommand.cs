@@ -8,15 +8,12 @@ using BelneVel.AFApplicationCore;
 using BelneVel.AtomsServices;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.CoreUtil.Logging;
-using BelneVel.CoreUtil.Types;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Templates;
-using BelneVel.WorkOnline.Atoms;
 using BelneVel.WorkOnline.Contracts;
 using BelneVel.WorkOnline.Connections;
 using BelneVel.WorkOnline.Repository;
 using BelneVel.WorkOnline.ViewModel;
-using BelneVel.WorkOnline.Workspace;
 using BelneVel.WorkOnlineWorkVisual.Properties;
 using Syritia.Components;
 

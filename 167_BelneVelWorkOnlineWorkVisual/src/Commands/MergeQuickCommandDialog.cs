@@ -8,10 +8,8 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
     using BelneVel.AtomsServices;
     using BelneVel.Diff.MergeTools.DataContracts;
     using BelneVel.Diff.MergeTools.DataContracts.Enums;
-    using BelneVel.Diff.MergeTools.DataContracts.Types;
     using BelneVel.WorkOnline.Contracts;
     using BelneVel.WorkOnline.FileOperationsUtil;
-    using BelneVel.WorkOnline.Repository.Konfigurator;
     using BelneVel.WorkOnline.ViewModel;
 
     /// <summary>

@@ -5,12 +5,10 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
 	using System.Linq;
 	using System.Windows;
 	using Syritia.Components;
-	using Atoms.Contracts;
 	using AtomsServices;
 	using CoreUtil.ExtensionMethods;
 	using CoreUtil.IO;
 	using CoreUtil.Logging;
-	using DataContracts;
 	using Diff.MergeTools.DataContracts;
 	using Diff.MergeTools.DataContracts.Enums;
 	using Diff.MergeTools.Execution;

@@ -9,7 +9,6 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
     using AtomsServices;
     using AtomsServices.Commands;
     using AtomsServices.Commands.Parameters;
-    using CoreUtil.DotNet;
     using CoreUtil.Logging;
     using WorkOnline.Connections;
     using WorkOnline.Contracts;

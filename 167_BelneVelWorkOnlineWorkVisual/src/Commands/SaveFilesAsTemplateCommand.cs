@@ -13,9 +13,7 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
     using WorkOnline.ViewModel;
     using JetBrains.Annotations;
     using System.Collections.Generic;
-    using BelneVel.CoreUtil.DotNet;
     using BelneVel.CoreUtil.IO;
-    using BelneVel.CoreUtil.Xml.Linq;
     using BelneVel.Krl2;
     using AFApplicationCore;
 

@@ -6,11 +6,8 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
     using CoreUtil.Windows;
     using Controls.DialogBase;
     using JetBrains.Annotations;
-    using Templates;
-    using Templates.View;
-    using Templates.View.Navigation;
-    using Templates.View.Tree;
-    using WorkOnline.Extensions;
+    using BelneVel.Templates;
+    using BelneVel.Templates.View;
 
     /// <summary>
     /// Interaction logic for TemplateManagerDialog.xaml

@@ -6,21 +6,16 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
     using Syritia.Components;
     using AtomsServices;
     using AtomsServices.Commands.Parameters;
-    using CoreUtil.Disposable;
     using CoreUtil.Windows;
     using BelneVel.CoreUtil.Logging;
-    using BelneVel.CoreUtil.Windows.ViewModels;
     using BelneVel.WorkOnline.ViewModel;
-    using BelneVel.WorkVisualCommonUI.View;
     using JetBrains.Annotations;
     using WorkOnline.Contracts;
     using WorkOnline.Synchronization;
     using WorkOnline.View;
-    using WorkOnline.ViewModel.Modeless;
     using System.Windows.Controls;
     using System.Windows.Input;
     using Path = System.IO.Path;
-    using BelneVel.AtomsServices.Commands.Args;
     using WorkVisualCommonUI.Progress;
     using AFApplicationCore;
 

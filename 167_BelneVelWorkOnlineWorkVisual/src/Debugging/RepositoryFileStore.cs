@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using BelneVel.Debugging;
-using BelneVel.Krl2.Atoms.Model;
-using BelneVel.WorkOnline.Atoms;
 using BelneVel.WorkOnline.Contracts;
 
 namespace BelneVel.WorkOnlineWorkVisual.Debugging

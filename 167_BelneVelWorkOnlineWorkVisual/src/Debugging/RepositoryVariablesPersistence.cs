@@ -7,7 +7,6 @@ using BelneVel.Debugging;
 using BelneVel.Debugging.Watch;
 using BelneVel.OnlineServicesFacade;
 using BelneVel.WorkOnline.Repository;
-using BelneVel.WorkOnline.Repository.Git;
 
 namespace BelneVel.WorkOnlineWorkVisual.Debugging
 {

@@ -3,7 +3,6 @@ using BelneVel.Contracts;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.OnlineServicesFacade;
 using BelneVel.WorkOnline.ViewModel;
-using BelneVel.WorkOnline.Workspace;
 
 namespace BelneVel.WorkOnlineWorkVisual.ViewModel
 {
