@@ -9,6 +9,7 @@ namespace BelneVel.WorkOnline.Contracts
         OKCancel,
         YesNoCancel = 3,
         YesNo = 4,
+        Ok = OK,
     }
 
     /// <summary>
@@ -31,7 +32,11 @@ namespace BelneVel.WorkOnline.Contracts
         None = 0,
         Error = 1,
         Warning = 2,
-        Question = 3
+        Question = 3,
+        Information = None,
+        Stop = Error,
+        YesNoCancel = Question,
+        OkCancel = Question
     }
 
     /// <summary>

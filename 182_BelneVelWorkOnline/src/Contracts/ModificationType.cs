@@ -17,5 +17,7 @@ namespace BelneVel.WorkOnline.Contracts
         Moved = 0x10,
         Unknown = 0x20,
         Unchanged = 0x40,
+        Removed = Deleted,
+        LocallyDeleted = Deleted,
     }
 }

@@ -13,6 +13,7 @@ namespace BelneVel.WorkOnline.ViewModel
     /// Bits 0x01 to 0x10 match the same-named ActionType flags, so those states convert by value.
     /// </summary>
     None = 0, // no new state
+    Initial = None, // not refreshed yet
     Changed = 0x00000001, // file changed
     Renamed = 0x00000002, // was renamed
     Added = 0x00000004, // new file or directory added

@@ -53,7 +53,7 @@ namespace BelneVel.WorkOnline.ViewModel
             var uploadItem = syncItem as UploadSyncItem;
             if (uploadItem != null && uploadItem.Conflict != null && !uploadItem.Conflict.IsEmpty())
             {
-                this.Conflict = new SynchronizeItemConflictViewModel(uploadItem.Conflict, this);
+                this.ConflictViewModel = new SynchronizeItemConflictViewModel(uploadItem.Conflict, this);
             }
 
             syncItem.SynchronizationActionsChanged += this.OnSyncActionChanged;
@@ -82,7 +82,17 @@ namespace BelneVel.WorkOnline.ViewModel
         /// <summary>
         /// Gets the conflict of this item, or null when it has none.
         /// </summary>
-        public SynchronizeItemConflictViewModel Conflict { get; private set; }
+        public SynchronizeItemConflictViewModel ConflictViewModel { get; private set; }
+
+        /// <summary>
+        /// Gets a value indicating whether this item has a conflict.
+        /// </summary>
+        public bool HasConflict => this.ConflictViewModel != null;
+
+        /// <summary>
+        /// Gets a value indicating whether this item is a directory.
+        /// </summary>
+        public bool IsDirectory => this.Item.IsDirectory;
 
         /// <summary>
         /// Gets the name displayed in the list.
@@ -108,7 +118,7 @@ namespace BelneVel.WorkOnline.ViewModel
         /// <summary>
         /// Gets a value indicating whether this item has a conflict the user has not solved yet.
         /// </summary>
-        public bool HasUnsolvedConflict => this.Conflict != null && this.Conflict.IsUnsolved;
+        public bool HasUnsolvedConflict => this.ConflictViewModel != null && this.ConflictViewModel.IsUnsolved;
 
         /// <summary>
         /// Gets or sets a value indicating whether this item is synchronized. An item with an error
@@ -128,10 +138,10 @@ namespace BelneVel.WorkOnline.ViewModel
                     return;
                 }
 
-                if (value && this.Conflict != null && this.Conflict.IsUnsolved)
+                if (value && this.ConflictViewModel != null && this.ConflictViewModel.IsUnsolved)
                 {
                     // Activating an item with a conflict is the user's decision to solve it.
-                    this.Conflict.Solve = true;
+                    this.ConflictViewModel.Solve = true;
                 }
 
                 this.Item.IsActive = value;
@@ -239,7 +249,7 @@ namespace BelneVel.WorkOnline.ViewModel
         /// Takes over the active state of the item and tells the view.
         /// </summary>
         /// <param name="active">The new state.</param>
-        protected void ChangeActiveState(bool active)
+        public void ChangeActiveState(bool active)
         {
             if (this.isActive != active)
             {

@@ -62,6 +62,23 @@ namespace BelneVel.WorkOnline.ViewModel
         public event CancelEventHandler CloseRequest;
 
         /// <summary>
+        /// Gets or sets what creates the command comparing a conflicting item's versions (set by the
+        /// dialog's owner).
+        /// </summary>
+        public Func<SyncJobViewModel, string, ICommand> CreateDiffConflictCommand { get; set; }
+
+        /// <summary>
+        /// Gets or sets what creates the command merging a conflicting item's versions (set by the
+        /// dialog's owner).
+        /// </summary>
+        public Func<SyncJobViewModel, string, ICommand> CreateMergeConflictCommand { get; set; }
+
+        /// <summary>
+        /// Gets the items of the job.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<SyncItemViewModel> SyncItems => this.Items;
+
+        /// <summary>
         /// Gets a value indicating whether the job is being prepared or run.
         /// </summary>
         public bool IsBusy
@@ -152,6 +169,28 @@ namespace BelneVel.WorkOnline.ViewModel
                     this.ProgressPercentage = precentage;
                     this.ProgressMessage = message;
                 });
+        }
+
+        /// <summary>
+        /// Marks every item without an error for synchronisation.
+        /// </summary>
+        public void CheckAll()
+        {
+            foreach (var item in this.Items.Where(i => !i.Item.HasError))
+            {
+                item.IsActive = true;
+            }
+        }
+
+        /// <summary>
+        /// Takes every item out of the synchronisation.
+        /// </summary>
+        public void UncheckAll()
+        {
+            foreach (var item in this.Items)
+            {
+                item.IsActive = false;
+            }
         }
 
         /// <summary>

@@ -36,6 +36,21 @@ namespace BelneVel.WorkOnline.ViewModel
         public SyncItemViewModel Item { get; private set; }
 
         /// <summary>
+        /// Gets a value indicating whether the conflict is shown to the user (silent ones are not).
+        /// </summary>
+        public bool Visible => !this.Conflict.Silent;
+
+        /// <summary>
+        /// Gets the command that compares the item's two versions, as the dialog's owner creates it.
+        /// </summary>
+        public System.Windows.Input.ICommand DiffCommand => this.Item.Parent?.CreateDiffConflictCommand?.Invoke(this.Item.Parent, this.Item.TargetPath);
+
+        /// <summary>
+        /// Gets the command that merges the item's two versions, as the dialog's owner creates it.
+        /// </summary>
+        public System.Windows.Input.ICommand MergeCommand => this.Item.Parent?.CreateMergeConflictCommand?.Invoke(this.Item.Parent, this.Item.TargetPath);
+
+        /// <summary>
         /// Gets a value indicating whether the conflict still waits for the user's decision;
         /// silent conflicts never wait.
         /// </summary>
