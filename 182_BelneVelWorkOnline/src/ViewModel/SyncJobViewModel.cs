@@ -76,7 +76,7 @@ namespace BelneVel.WorkOnline.ViewModel
         /// <summary>
         /// Gets the items of the job.
         /// </summary>
-        public System.Collections.Generic.IEnumerable<SyncItemViewModel> SyncItems => this.Items;
+        public System.Collections.Generic.IList<SyncItemViewModel> SyncItems => this.Items;
 
         /// <summary>
         /// Gets a value indicating whether the job is being prepared or run.
