@@ -13,6 +13,7 @@ namespace BelneVel.WorkOnline.ViewModel
     /// Bits 0x01 to 0x10 match the same-named ActionType flags, so those states convert by value.
     /// </summary>
     None = 0, // no new state
+    Initial = None, // not refreshed yet
     Changed = 0x00000001, // file changed
     Renamed = 0x00000002, // was renamed
     Added = 0x00000004, // new file or directory added
@@ -22,7 +23,8 @@ namespace BelneVel.WorkOnline.ViewModel
     /// Unknown uses 0x20, which ActionType assigns to Directory, so this bit does not cast between
     /// the two enums.
     /// </summary>
-    Unknown = 0x00000020 // state is unknown
+    Unknown = 0x00000020, // state is unknown
+    Unchanged = 0x00000040 // no change left
   }
   #endregion
 }
