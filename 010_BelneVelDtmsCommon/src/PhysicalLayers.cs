@@ -27,6 +27,9 @@ namespace BelneVel.Dtms.Common
         GigabitEthernetBaseTFD,
         TenGigabitEthernetBaseFX,
 
+        /// <summary>Ethernet of any kind (a channel that takes every Ethernet layer).</summary>
+        Ethernet,
+
         EBusBackplane = EBusBackPlane,
         EbusCable = EBusCable,
     }

@@ -10,6 +10,14 @@ namespace Northwoods.GoXam
         public static readonly DependencyProperty NodeTemplateDictionaryProperty = DependencyProperty.Register(
             "NodeTemplateDictionary", typeof(DataTemplateDictionary), typeof(Diagram), new FrameworkPropertyMetadata(null));
 
+        /// <summary>The data template of a node without a category.</summary>
+        public static readonly DependencyProperty NodeTemplateProperty = DependencyProperty.Register(
+            "NodeTemplate", typeof(DataTemplate), typeof(Diagram), new FrameworkPropertyMetadata(null));
+
+        /// <summary>The data template of a link.</summary>
+        public static readonly DependencyProperty LinkTemplateProperty = DependencyProperty.Register(
+            "LinkTemplate", typeof(DataTemplate), typeof(Diagram), new FrameworkPropertyMetadata(null));
+
         public event EventHandler<DiagramEventArgs> InitialLayoutCompleted;
 
         public event EventHandler<DiagramEventArgs> LayoutCompleted;
@@ -22,6 +30,18 @@ namespace Northwoods.GoXam
         {
             get { return (DataTemplateDictionary)this.GetValue(NodeTemplateDictionaryProperty); }
             set { this.SetValue(NodeTemplateDictionaryProperty, value); }
+        }
+
+        public DataTemplate NodeTemplate
+        {
+            get { return (DataTemplate)this.GetValue(NodeTemplateProperty); }
+            set { this.SetValue(NodeTemplateProperty, value); }
+        }
+
+        public DataTemplate LinkTemplate
+        {
+            get { return (DataTemplate)this.GetValue(LinkTemplateProperty); }
+            set { this.SetValue(LinkTemplateProperty, value); }
         }
     }
 }

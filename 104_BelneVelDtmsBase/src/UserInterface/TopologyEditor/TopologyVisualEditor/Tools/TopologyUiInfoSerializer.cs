@@ -24,6 +24,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.T
         private const string LinesTag = "TopologyLines";
         private const string LineTag = "TopologyLine";
         private const string DevicesTag = "AdditionalDeviceInfos";
+        private const string VersionTag = "TopologyVersion";
 
         /// <summary>
         /// The name of the topology file of a communication DTM.
@@ -78,13 +79,14 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.T
         }
 
         /// <summary>
-        /// The XML form of the info: the lines (name and route) and the device positions.
+        /// The XML form of the info: its version, the lines (name and route) and the device positions.
         /// </summary>
         public static XDocument Write(TopologyUiInfo topologyUiInfo)
         {
             var lines = new XElement(LinesTag, topologyUiInfo.TopologyLines.Select(line => WriteElement(line, LineTag)));
             var devices = new XElement(DevicesTag, topologyUiInfo.AdditionalDeviceInfos.Select(device => WriteElement(device, null)));
-            return new XDocument(new XElement(RootTag, lines, devices));
+            var version = WriteElement(topologyUiInfo.TopologyVersion, VersionTag);
+            return new XDocument(new XElement(RootTag, version, lines, devices));
         }
 
         /// <summary>
@@ -99,7 +101,9 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.T
             }
             var lines = root.Element(LinesTag)?.Elements(LineTag).Select(e => (ITopologyLine)ReadElement(new TopologyLine(), e)) ?? Enumerable.Empty<ITopologyLine>();
             var devices = root.Element(DevicesTag)?.Elements().Select(e => (IAdditionalDeviceInfo)ReadElement(new AdditionalDeviceInfo(), e)) ?? Enumerable.Empty<IAdditionalDeviceInfo>();
-            return new TopologyUiInfo(lines.ToList(), devices.ToList());
+            var versionElement = root.Element(VersionTag);
+            var version = versionElement == null ? new TopologyVersion() : ReadElement(new TopologyVersion(), versionElement);
+            return new TopologyUiInfo(lines.ToList(), devices.ToList(), version);
         }
 
         private static IServiceProvider GetSite(IDtmBase dtm)

@@ -10,7 +10,6 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
     using System.Windows.Threading;
 
     using Syritia.Fdt.Container;
-    using Syritia.Fdt.Container.BusinessObjects;
     using Syritia.UIFramework;
     using BelneVel.AtomsServices.Services;
     using BelneVel.Dtms.Base.UserInterface.Common;
