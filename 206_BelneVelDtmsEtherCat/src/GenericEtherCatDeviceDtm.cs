@@ -497,22 +497,22 @@ namespace BelneVel.Dtms.EtherCat
       /// </summary>
       public Guid CommunicationReference { get; private set; }
 
-      private static readonly Base.Description.BusProtocol EthercatRequired = new Base.Description.BusProtocol(BusProtocols.EtherCAT, ChannelTypes.Channel);
+      private static readonly Base.Description.BusProtocol EthercatRequired = new Base.Description.BusProtocol(BusProtocols.EtherCAT, ChannelTypes.Required);
 
       private static readonly Base.Description.BusProtocol EthernetRequired = new Base.Description.BusProtocol(BusProtocols.EtherCAT,
-          PhysicalLayers.Ethernet, ChannelTypes.Channel);
+          PhysicalLayers.Ethernet, ChannelTypes.Required);
 
       private static readonly Base.Description.BusProtocol EBusRequired = new Base.Description.BusProtocol(BusProtocols.EtherCAT,
-          PhysicalLayers.E_b_bus, ChannelTypes.Channel);
+          PhysicalLayers.EBusBackPlane, ChannelTypes.Required);
 
       private static readonly Base.Description.BusProtocol EBusSupported = new Base.Description.BusProtocol(BusProtocols.EtherCAT,
-          PhysicalLayers.E_b_bus, ChannelTypes.ChannelPoint);
+          PhysicalLayers.EBusBackPlane, ChannelTypes.Supported);
 
       private static readonly Base.Description.BusProtocol EBusCableRequired = new Base.Description.BusProtocol(BusProtocols.EtherCAT,
-          PhysicalLayers.E_b_bus_cable, ChannelTypes.Channel);
+          PhysicalLayers.EBusCable, ChannelTypes.Required);
 
       private static readonly Base.Description.BusProtocol EBusCableSupported = new Base.Description.BusProtocol(BusProtocols.EtherCAT,
-          PhysicalLayers.E_b_bus_cable, ChannelTypes.ChannelPoint);
+          PhysicalLayers.EBusCable, ChannelTypes.Supported);
 
       protected const uint ManufacturerIdBeckhoff = 2;
 
@@ -1430,7 +1430,7 @@ namespace BelneVel.Dtms.EtherCat
          {
             // Every ChannelPoint EtherCAT protocol adds an E-bus backplane channel, so children
             // can attach.
-            if (protocol.ChannelType == ChannelTypes.ChannelPoint && protocol.Protocol == BelneVel.Dtms.Common.BusProtocols.EtherCAT)
+            if (protocol.ChannelType == ChannelTypes.Supported && protocol.Protocol == BelneVel.Dtms.Common.BusProtocols.EtherCAT)
             {
                Channels.CreateChannel(typeof(EBusBackPlaneChannel), "EBus");
             }

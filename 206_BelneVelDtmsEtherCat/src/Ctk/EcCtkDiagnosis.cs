@@ -571,7 +571,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
             EcEtherCatState ecSlaveState = diagSlave.GetSlaveStateByAddressFromCache();
             if (ecSlaveState == EcEtherCatState.Boot)
             {
-                return FDTEtherCATCommunicationSchema.slaveState.boot;
+                return FDTEtherCATCommunicationSchema.slaveState.BootStrap;
             }
             if (ecSlaveState == EcEtherCatState.InitErr)
             {
@@ -579,15 +579,15 @@ namespace BelneVel.Dtms.EtherCat.Ctk
             }
             if (ecSlaveState == EcEtherCatState.Init)
             {
-                return FDTEtherCATCommunicationSchema.slaveState.init;
+                return FDTEtherCATCommunicationSchema.slaveState.Init;
             }
             if (ecSlaveState == EcEtherCatState.Preop)
             {
-                return FDTEtherCATCommunicationSchema.slaveState.preop;
+                return FDTEtherCATCommunicationSchema.slaveState.PreOp;
             }
             if (ecSlaveState == EcEtherCatState.Safeop)
             {
-                return FDTEtherCATCommunicationSchema.slaveState.saveop;
+                return FDTEtherCATCommunicationSchema.slaveState.SafeOp;
             }
             return FDTEtherCATCommunicationSchema.slaveState.unknown;
         }
@@ -600,7 +600,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
             }
 
             EcEtherCatState ecSlaveState = EcEtherCatState.Undefined;
-            if (state == FDTEtherCATCommunicationSchema.slaveState.boot)
+            if (state == FDTEtherCATCommunicationSchema.slaveState.BootStrap)
             {
                 ecSlaveState = EcEtherCatState.Boot;
             }
@@ -608,15 +608,15 @@ namespace BelneVel.Dtms.EtherCat.Ctk
             {
                 ecSlaveState = EcEtherCatState.InitErr;
             }
-            else if (state == FDTEtherCATCommunicationSchema.slaveState.init)
+            else if (state == FDTEtherCATCommunicationSchema.slaveState.Init)
             {
                 ecSlaveState = EcEtherCatState.Init;
             }
-            else if (state == FDTEtherCATCommunicationSchema.slaveState.preop)
+            else if (state == FDTEtherCATCommunicationSchema.slaveState.PreOp)
             {
                 ecSlaveState = EcEtherCatState.Preop;
             }
-            else if (state == FDTEtherCATCommunicationSchema.slaveState.saveop)
+            else if (state == FDTEtherCATCommunicationSchema.slaveState.SafeOp)
             {
                 ecSlaveState = EcEtherCatState.Safeop;
             }

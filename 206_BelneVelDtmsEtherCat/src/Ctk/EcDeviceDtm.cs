@@ -732,7 +732,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 			{
 				case ECheckType.GEQ:
 				{
-					identity.checkRevisionNumber = checkRevisionNumber.GEQ;
+					identity.checkRevisionNumber = checkRevisionNumber.EQ_OR_G;
 					break;
 				}
 				case ECheckType.EQ:
@@ -751,7 +751,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 		{
 			switch (checkRevisionNumber)
 			{
-				case checkRevisionNumber.GEQ:
+				case checkRevisionNumber.EQ_OR_G:
 				{
 					return ECheckType.GEQ;
 				}
@@ -772,7 +772,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 			{
 				case ECheckType.GEQ:
 				{
-					return checkRevisionNumber.GEQ;
+					return checkRevisionNumber.EQ_OR_G;
 				}
 				case ECheckType.EQ:
 				{

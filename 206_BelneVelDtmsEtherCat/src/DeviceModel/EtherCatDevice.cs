@@ -30,10 +30,10 @@ namespace BelneVel.Dtms.EtherCat.DeviceModel
      BusProtocolExtensions.ToGuid(BusProtocols.EtherCAT);
 
     private static readonly Guid ebusCableGuid =
-        BusProtocolExtensions.ToGuid(PhysicalLayers.EBUS_Cable);
+        BusProtocolExtensions.ToGuid(PhysicalLayers.EBusCable);
 
     private static readonly Guid ebusBackplaneGuid =
-        BusProtocolExtensions.ToGuid(PhysicalLayers.EBUS_Backplane);
+        BusProtocolExtensions.ToGuid(PhysicalLayers.EBusBackPlane);
 
     private DTMParameterRoot parameters;
     private ReadOnlyCollection<IFdtChannel> channels;
@@ -41,7 +41,7 @@ namespace BelneVel.Dtms.EtherCat.DeviceModel
 
 
 
-    internal static readonly port[] PortsToConsiderForAddressing = new port[] { port.open1, port.open2, port.open3 };
+    internal static readonly port[] PortsToConsiderForAddressing = new port[] { port.B, port.C, port.D };
 
     /// <summary>
     /// Force <see cref="Parameters"/> to be reloaded
