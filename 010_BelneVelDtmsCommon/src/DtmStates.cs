@@ -26,6 +26,18 @@ namespace BelneVel.Dtms.Common
         TryingConnect = 0x4000,
 
         /// <summary>
+        /// States of a device in the project (not of the FDT state machine): not configured yet,
+        /// not editable at the user's level, taken over from an existing device, a draft, deleted
+        /// from the device, a duplicate of another device.
+        /// </summary>
+        NotConfigured = 0x8000,
+        WrongUserLevel = 0x10000,
+        Existing = 0x20000,
+        Draft = 0x40000,
+        DeviceDeleted = 0x80000,
+        Duplicated = 0x100000,
+
+        /// <summary>
         /// Names of the online and offline actions for the same states.
         /// </summary>
         READY_FOR_CONFIGURATION = BusOffline,

@@ -194,26 +194,26 @@ namespace BelneVel.Dtms.EtherCat
             FDTEtherCATCommunicationRoot frame = (FDTEtherCATCommunicationRoot)fieldbusFrame;
             var dtm = this.GetDtmBySystemTag(frame.ConnectRequest.fdt_systemTag);
 
-            communicationError error = communicationError.communicationErrorNone;
+            communicationError error = communicationError.noError;
             if (!this.IsConnected)
             {
-                error = communicationError.communicationErrorChannelClosed;
+                error = communicationError.noConnection;
             }
 
             // This check comes after the channel-closed check, so a missing device takes
             // precedence over a closed channel in the reported error.
             if (dtm == null)
             {
-                error = communicationError.communicationErrorDeviceOffline;
+                error = communicationError.noConnection;
             }
 
-            if (error != communicationError.communicationErrorNone)
+            if (error != communicationError.noError)
             {
                 var responseFrame = new FDTEtherCATCommunicationRoot();
                 responseFrame.ConnectResponse = new ConnectResponse()
                 {
                     communicationReference = communicationReference,
-                    fdt_CommunicationError = error != communicationError.communicationErrorNone ? new CommunicationError
+                    fdt_CommunicationError = error != communicationError.noError ? new CommunicationError
                     {
                         communicationError = error,
                         errorCode = 0x98110180u.ToByteArray()
@@ -276,11 +276,11 @@ namespace BelneVel.Dtms.EtherCat
             var reference = frame.DisconnectRequest.communicationReference;
 
             var connection = this.GetConnection(reference);
-            communicationError error = communicationError.communicationErrorNone;
+            communicationError error = communicationError.noError;
 
             if (connection == null)
             {
-                error = communicationError.communicationErrorWrongReference;
+                error = communicationError.invalidCommunicationReference;
             }
             else
             {
@@ -294,7 +294,7 @@ namespace BelneVel.Dtms.EtherCat
                 DisconnectResponse = new DisconnectResponse()
                 {
                     communicationReference = reference,
-                    fdt_CommunicationError = error != communicationError.communicationErrorNone
+                    fdt_CommunicationError = error != communicationError.noError
                         ? new CommunicationError { communicationError = error }
                         : null
                 }
@@ -921,7 +921,7 @@ namespace BelneVel.Dtms.EtherCat
             // DeviceOffline.
             if (x is InvalidCommunicationReferenceException)
             {
-                errorId = communicationError.communicationErrorWrongReference;
+                errorId = communicationError.invalidCommunicationReference;
                 errorCode = 0x98110180u.ToByteArray();
             }
             else
@@ -929,12 +929,12 @@ namespace BelneVel.Dtms.EtherCat
                 MasterStackException exception = x as MasterStackException;
                 if (exception == null)
                 {
-                    errorId = communicationError.communicationErrorDeviceOffline;
+                    errorId = communicationError.noConnection;
                     errorCode = 0x98110180u.ToByteArray();
                 }
                 else if (MasterStackException.IsSpocError(exception.ErrorCode))
                 {
-                    errorId = communicationError.communicationErrorSpocActive;
+                    errorId = communicationError.dtmSpecific;
                     errorCode = exception.ErrorCode.ToByteArray();
                 }
                 else
@@ -942,15 +942,15 @@ namespace BelneVel.Dtms.EtherCat
                     switch (exception.ErrorCode)
                     {
                         case 0x98110010u:
-                            errorId = communicationError.communicationErrorTimeout;
+                            errorId = communicationError.timeout;
                             break;
 
                         case 0x9811002Eu:
-                            errorId = communicationError.communicationErrorChannelClosed;
+                            errorId = communicationError.noConnection;
                             break;
 
                         default:
-                            errorId = communicationError.communicationErrorDeviceOffline;
+                            errorId = communicationError.noConnection;
                             break;
                     }
 

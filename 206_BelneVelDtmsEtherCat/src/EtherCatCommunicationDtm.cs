@@ -766,7 +766,7 @@ public bool IsExtensionBus
                 true,
                 UserLevels.Service,
                 OperationPhases.All,
-                DtmStates.Any,
+                DtmStates.All,
                 false,
                 callBack,
                 names,

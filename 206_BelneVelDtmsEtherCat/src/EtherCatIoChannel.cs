@@ -33,16 +33,16 @@ namespace BelneVel.Dtms.EtherCat
           fdt_bitLengthSpecified = true,
           fdt_signalType = signalType,
           fdt_name = data == null ? entry.Name : data.Name,
-          fdt_dataType = data == null ? BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.BYTE : data.FdtType,
+          fdt_dataType = data == null ? BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.byte_1 : data.FdtType,
           iecDataType = data == null ? Common.Xml.FDTEtherCATChannelParameterSchema.iecDataType.BYTE : data.IecType,
           iecDataTypeSpecified = true,
           scale = null,
-          TxPdoRef = signalType == Common.Xml.FDTDataTypesSchema.signalType.SigTypeINPUT? new TxPdoRef()
+          TxPdoRef = signalType == Common.Xml.FDTDataTypesSchema.signalType.Input? new TxPdoRef()
           {
             fdt_bitPosition = bitOffset,
             fdt_index = pdoIndex
           }: null,
-          RxPdoRef = signalType == Common.Xml.FDTDataTypesSchema.signalType.SigTypeOUTPUT? new RxPdoRef()
+          RxPdoRef = signalType == Common.Xml.FDTDataTypesSchema.signalType.Output? new RxPdoRef()
           {
             fdt_bitPosition = bitOffset,
             fdt_index = pdoIndex

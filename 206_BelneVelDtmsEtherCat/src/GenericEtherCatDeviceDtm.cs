@@ -201,7 +201,7 @@ namespace BelneVel.Dtms.EtherCat
       private bool IsPrimaryDevice()
       {
          // A device is primary unless its parent DTM is a fieldbus DTM.
-         return DtmProxy.ParentDtm.DtmType != Syritia.Fdt.Container.DtmType.FieldBus;
+         return DtmProxy.ParentDtm.DtmType != Syritia.Fdt.Container.DtmType.Communication;
       }
 
       private bool IsEL6695()
@@ -956,11 +956,11 @@ namespace BelneVel.Dtms.EtherCat
             var slotFinder = create ? new SlotFinder(EcDeviceDtm) : null;
             CreateIoChannels(UserDefinedBus.ecat_EtherCAT.TxPdoList, pdos.Where(p => !p.IsOutput).ToArray(),
                 variables.Where(v => v.IsInput).ToArray(),
-                signalType.DIn, slotFinder, ethercatIoChannels);
+                signalType.Input, slotFinder, ethercatIoChannels);
 
             CreateIoChannels(UserDefinedBus.ecat_EtherCAT.RxPdoList, pdos.Where(p => p.IsOutput).ToArray(),
                 variables.Where(v => !v.IsInput).ToArray(),
-                signalType.DOut, slotFinder, ethercatIoChannels);
+                signalType.Output, slotFinder, ethercatIoChannels);
 
             // restore the iochannel info and persist it.
             EthercatIoChannelsAsBytes = ethercatIoChannels.ToBytes();
@@ -2100,7 +2100,7 @@ namespace BelneVel.Dtms.EtherCat
          var flag = EtherCatDeviceData.CompareEtherCatData(allComparisonFlags, dtmData, commData);
 
          var dev = dtm as GenericDeviceDtmBase;
-         if (dev != null && dev.DtmProxy.DtmType == Syritia.Fdt.Container.DtmType.FieldBusModule)
+         if (dev != null && dev.DtmProxy.DtmType == Syritia.Fdt.Container.DtmType.Module)
          {
             // For modules, differences in PDOs alone are treated as equal, since their diagnosis
             // objects and module PDO parameters come out the same.
@@ -2173,7 +2173,7 @@ namespace BelneVel.Dtms.EtherCat
       public IEnumerable<IDifferenceInformation> GetDifferences(IMergeableDtm dtm)
       {
          // PDO differences are shown unless this DTM is a fieldbus module.
-         return GetEthercatDifferences(dtm, DtmProxy == null || DtmProxy.DtmType != Syritia.Fdt.Container.DtmType.FieldBusModule).Children;
+         return GetEthercatDifferences(dtm, DtmProxy == null || DtmProxy.DtmType != Syritia.Fdt.Container.DtmType.Module).Children;
       }
 
       public virtual EcDifferenceInformation GetEthercatDifferences(IMergeableDtm dtm, bool showPdos)

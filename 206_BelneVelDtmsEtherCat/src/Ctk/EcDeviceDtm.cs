@@ -2015,7 +2015,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 						OdSubIndex = (byte)((null != var.PdoEntry.Subindex) ? (uint)var.PdoEntry.Subindex : 0),
 						BitLength = var.PdoEntry.BitLen,
 						SignalType = var.IsInput ? signalType.Input : signalType.Output,
-						DataType = dataType.UNKNOWN_0,
+						DataType = dataType.Unknown,
 						Name = var.PdoEntry.Name,
 						Comment = var.PdoEntry.Comment,
 						DataTypeAsString = var.PdoEntry.Datatype,

@@ -155,7 +155,7 @@ namespace BelneVel.Dtms.EtherCat.DeviceModel
                 {
                     result.Add(new DataType()
                     {
-                        FdtType = FDTDataTypesSchema.dataType.Item12,
+                        FdtType = FDTDataTypesSchema.dataType.bitString,
                         IecType = IecDataType.BOOL,
                         BitLength = 1,
                         Name = name + "[" + i.ToString(CultureInfo.InvariantCulture) + "]",
@@ -168,7 +168,7 @@ namespace BelneVel.Dtms.EtherCat.DeviceModel
                 {
                     result.Add(new DataType()
                     {
-                        FdtType = FDTDataTypesSchema.dataType.Item12,
+                        FdtType = FDTDataTypesSchema.dataType.bitString,
                         IecType = IecDataType.BOOL,
                         BitLength = 1,
                         Name = name + "[" + i.ToString(CultureInfo.InvariantCulture) + "]",
@@ -181,7 +181,7 @@ namespace BelneVel.Dtms.EtherCat.DeviceModel
                 {
                     result.Add(new DataType()
                     {
-                        FdtType = FDTDataTypesSchema.dataType.Item12,
+                        FdtType = FDTDataTypesSchema.dataType.bitString,
                         IecType = IecDataType.BOOL,
                         BitLength = 1,
                         Name = name,
@@ -232,37 +232,37 @@ namespace BelneVel.Dtms.EtherCat.DeviceModel
         /// </summary>
         private static DataType[] DataTypes = new DataType[]
         {
-            new DataType(IecDataType.USINT, FDTDataTypesSchema.dataType.Item18, 8, "USINT"),
-            new DataType(IecDataType.BOOL, FDTDataTypesSchema.dataType.Item1, 1, "BOOL"),
-            new DataType(IecDataType.BOOL, FDTDataTypesSchema.dataType.Item12, 1, "BOOL"),
-            new DataType(IecDataType.BYTE, FDTDataTypesSchema.dataType.Item1, 8, "BYTE"),
-            new DataType(IecDataType.DINT, FDTDataTypesSchema.dataType.Item4, 32, "DINT"),
-            new DataType(IecDataType.DOMAIN, FDTDataTypesSchema.dataType.Item20, 32, "DOMAIN"),
-            new DataType(IecDataType.INT, FDTDataTypesSchema.dataType.Item4, 16, "INT"),
-            new DataType(IecDataType.INT, FDTDataTypesSchema.dataType.Item4, 12, "INT12"),
-            new DataType(IecDataType.DINT, FDTDataTypesSchema.dataType.Item4, 24, "INT24"),
-            new DataType(IecDataType.LINT, FDTDataTypesSchema.dataType.Item4, 40, "INT40"),
-            new DataType(IecDataType.LINT, FDTDataTypesSchema.dataType.Item4, 48, "INT48"),
-            new DataType(IecDataType.LINT, FDTDataTypesSchema.dataType.Item4, 56, "INT56"),
-            new DataType(IecDataType.LINT, FDTDataTypesSchema.dataType.Item4, 64, "LINT"),
-            new DataType(IecDataType.LREAL, FDTDataTypesSchema.dataType.Item3, 64, "LREAL"),
-            new DataType(IecDataType.REAL, FDTDataTypesSchema.dataType.Item2, 32, "REAL"),
-            new DataType(IecDataType.UINT, FDTDataTypesSchema.dataType.Item5, 16, "UINT"),
-            new DataType(IecDataType.SINT, FDTDataTypesSchema.dataType.Item4, 8, "SINT"),
-            new DataType(IecDataType.UDINT, FDTDataTypesSchema.dataType.Item5, 32, "UDINT"),
-            new DataType(IecDataType.UINT, FDTDataTypesSchema.dataType.Item5, 32, "UINT32"),
-            new DataType(IecDataType.UINT, FDTDataTypesSchema.dataType.Item5, 16, "UINT"),
-            new DataType(IecDataType.UINT, FDTDataTypesSchema.dataType.Item5, 16, "UINT16"),
-            new DataType(IecDataType.UINT, FDTDataTypesSchema.dataType.Item5, 12, "UINT12"),
-            new DataType(IecDataType.UDINT, FDTDataTypesSchema.dataType.Item5, 24, "UINT24"),
-            new DataType(IecDataType.ULINT, FDTDataTypesSchema.dataType.Item5, 40, "UINT40"),
-            new DataType(IecDataType.ULINT, FDTDataTypesSchema.dataType.Item5, 48, "UINT48"),
-            new DataType(IecDataType.ULINT, FDTDataTypesSchema.dataType.Item5, 56, "UINT56"),
-            new DataType(IecDataType.ULINT, FDTDataTypesSchema.dataType.Item5, 64, "ULINT"),
-            new DataType(IecDataType.USINT, FDTDataTypesSchema.dataType.Item5, 8, "USINT"),
-            new DataType(IecDataType.WORD, FDTDataTypesSchema.dataType.Item5, 16, "WORD"),
-            new DataType(IecDataType.BYTE, FDTDataTypesSchema.dataType.Item1, 8, "BITARR8"),
-            new DataType(IecDataType.DWORD, FDTDataTypesSchema.dataType.Item5, 32, "DWORD")
+            new DataType(IecDataType.USINT, FDTDataTypesSchema.dataType.binary, 8, "USINT"),
+            new DataType(IecDataType.BOOL, FDTDataTypesSchema.dataType.byte_1, 1, "BOOL"),
+            new DataType(IecDataType.BOOL, FDTDataTypesSchema.dataType.bitString, 1, "BOOL"),
+            new DataType(IecDataType.BYTE, FDTDataTypesSchema.dataType.byte_1, 8, "BYTE"),
+            new DataType(IecDataType.DINT, FDTDataTypesSchema.dataType.int_1, 32, "DINT"),
+            new DataType(IecDataType.DOMAIN, FDTDataTypesSchema.dataType.dtmSpecific, 32, "DOMAIN"),
+            new DataType(IecDataType.INT, FDTDataTypesSchema.dataType.int_1, 16, "INT"),
+            new DataType(IecDataType.INT, FDTDataTypesSchema.dataType.int_1, 12, "INT12"),
+            new DataType(IecDataType.DINT, FDTDataTypesSchema.dataType.int_1, 24, "INT24"),
+            new DataType(IecDataType.LINT, FDTDataTypesSchema.dataType.int_1, 40, "INT40"),
+            new DataType(IecDataType.LINT, FDTDataTypesSchema.dataType.int_1, 48, "INT48"),
+            new DataType(IecDataType.LINT, FDTDataTypesSchema.dataType.int_1, 56, "INT56"),
+            new DataType(IecDataType.LINT, FDTDataTypesSchema.dataType.int_1, 64, "LINT"),
+            new DataType(IecDataType.LREAL, FDTDataTypesSchema.dataType.double_1, 64, "LREAL"),
+            new DataType(IecDataType.REAL, FDTDataTypesSchema.dataType.float_1, 32, "REAL"),
+            new DataType(IecDataType.UINT, FDTDataTypesSchema.dataType.unsigned, 16, "UINT"),
+            new DataType(IecDataType.SINT, FDTDataTypesSchema.dataType.int_1, 8, "SINT"),
+            new DataType(IecDataType.UDINT, FDTDataTypesSchema.dataType.unsigned, 32, "UDINT"),
+            new DataType(IecDataType.UINT, FDTDataTypesSchema.dataType.unsigned, 32, "UINT32"),
+            new DataType(IecDataType.UINT, FDTDataTypesSchema.dataType.unsigned, 16, "UINT"),
+            new DataType(IecDataType.UINT, FDTDataTypesSchema.dataType.unsigned, 16, "UINT16"),
+            new DataType(IecDataType.UINT, FDTDataTypesSchema.dataType.unsigned, 12, "UINT12"),
+            new DataType(IecDataType.UDINT, FDTDataTypesSchema.dataType.unsigned, 24, "UINT24"),
+            new DataType(IecDataType.ULINT, FDTDataTypesSchema.dataType.unsigned, 40, "UINT40"),
+            new DataType(IecDataType.ULINT, FDTDataTypesSchema.dataType.unsigned, 48, "UINT48"),
+            new DataType(IecDataType.ULINT, FDTDataTypesSchema.dataType.unsigned, 56, "UINT56"),
+            new DataType(IecDataType.ULINT, FDTDataTypesSchema.dataType.unsigned, 64, "ULINT"),
+            new DataType(IecDataType.USINT, FDTDataTypesSchema.dataType.unsigned, 8, "USINT"),
+            new DataType(IecDataType.WORD, FDTDataTypesSchema.dataType.unsigned, 16, "WORD"),
+            new DataType(IecDataType.BYTE, FDTDataTypesSchema.dataType.byte_1, 8, "BITARR8"),
+            new DataType(IecDataType.DWORD, FDTDataTypesSchema.dataType.unsigned, 32, "DWORD")
         }; 
 
         public IecDataType IecType { get; private set; }
