@@ -1148,7 +1148,7 @@ namespace BelneVel.Dtms.EtherCat
         private FDTEtherCATCommunicationRoot GetSlaveStateRequest(GetSlaveStateRequest request)
         {
             CommunicationError result = null;
-            slaveState slaveState = slaveState.None;
+            slaveState slaveState = slaveState.unknown;
             UInt16 physAddress = this.GetPhysicalAddress(request.communicationReference);
 
             try

@@ -1112,7 +1112,7 @@ namespace BelneVel.Dtms.EtherCat
 
                         // adjust offset for bit aligned variables with respect to the minimum offset of all.
                         var offset = variable.Offset;
-                        var all = variables.Where(v => (v.PdoIndex == pdo.odIndex) && (v.IsInput == (signalType == signalType.DIn))).ToArray();
+                        var all = variables.Where(v => (v.PdoIndex == pdo.odIndex) && (v.IsInput == (signalType == signalType.Input))).ToArray();
 
                         if (all.Any())
                         {

@@ -575,7 +575,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
             }
             if (ecSlaveState == EcEtherCatState.InitErr)
             {
-                return FDTEtherCATCommunicationSchema.slaveState.initializationError;
+                return FDTEtherCATCommunicationSchema.slaveState.Error;
             }
             if (ecSlaveState == EcEtherCatState.Init)
             {
@@ -604,7 +604,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
             {
                 ecSlaveState = EcEtherCatState.Boot;
             }
-            else if (state == FDTEtherCATCommunicationSchema.slaveState.initializationError)
+            else if (state == FDTEtherCATCommunicationSchema.slaveState.Error)
             {
                 ecSlaveState = EcEtherCatState.InitErr;
             }

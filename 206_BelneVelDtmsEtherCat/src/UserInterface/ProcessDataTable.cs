@@ -93,7 +93,7 @@ namespace BelneVel.Dtms.EtherCat.UserInterface
       foreach (var row in this.rows.Where(r => r.Changed))
       {
         row.Pdo.SyncManager = row.SyncManager;
-        var wasAssigned = row.Pdo.Assignment == PdoAssignment.Enabled;
+        var wasAssigned = IsAssigned(row.Pdo);
         if (dtm != null && row.Assigned != wasAssigned && !dtm.OnActivatePdo(row.Pdo.Index, row.Assigned))
         {
           row.Assigned = wasAssigned;
@@ -146,6 +146,14 @@ namespace BelneVel.Dtms.EtherCat.UserInterface
     }
 
     /// <summary>
+    /// A PDO is in the process image when it is enabled or assigned to a sync manager.
+    /// </summary>
+    private static bool IsAssigned(IProcessDataObject pdo)
+    {
+      return pdo.Assignment == PdoAssignment.Enabled || pdo.Assignment == PdoAssignment.Fixed;
+    }
+
+    /// <summary>
     /// One PDO as a row of the table.
     /// </summary>
     private sealed class Row
@@ -153,7 +161,7 @@ namespace BelneVel.Dtms.EtherCat.UserInterface
       public Row(IProcessDataObject pdo)
       {
         this.Pdo = pdo;
-        this.Assigned = pdo.Assignment == PdoAssignment.Enabled;
+        this.Assigned = IsAssigned(pdo);
         this.SyncManager = pdo.SyncManager;
       }
 

@@ -10,7 +10,11 @@ namespace BelneVel.Dtms.Common.Interfaces.EtherCat.ProcessDataObjects
         /// <summary>Default setting of not specified PDOs</summary>
         Enabled,
         /// <summary>Not selected PDOs in the UI.</summary>
-        Disabled
+        Disabled,
+        /// <summary>A PDO assigned to a sync manager.</summary>
+        Fixed,
+        /// <summary>A PDO that may be assigned to a sync manager but is not.</summary>
+        Mappable
     };
 
     /// <summary>
