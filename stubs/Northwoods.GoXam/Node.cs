@@ -46,6 +46,8 @@ namespace Northwoods.GoXam
 
         public IEnumerable<Node> NodesOutOf { get { return this.LinksOutOf.Select(l => l.ToNode).Where(n => n != null).Distinct().ToList(); } }
 
+        public IEnumerable<Node> NodesConnected { get { return this.LinksConnected.Select(l => l.FromNode == this ? l.ToNode : l.FromNode).Where(n => n != null && n != this).Distinct().ToList(); } }
+
         public IEnumerable<Node> NodesInto { get { return this.LinksInto.Select(l => l.FromNode).Where(n => n != null).Distinct().ToList(); } }
 
         /// <summary>The links that come into the port of this node with the given id.</summary>

@@ -503,6 +503,44 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 			return this.SaveConfig(false, true);
 		}
 
+		/// <summary>
+		/// Runs one of the debug functions <see cref="EcCtk.GetExportFunctions"/> offers: the ENI or
+		/// the CTK configuration is written to a file the user picks, the dependencies are rebuilt,
+		/// or the configuration is taken over again. Other functions are only logged.
+		/// </summary>
+		internal void RunExportFunction(string name)
+		{
+			switch (name)
+			{
+				case "ExportEniFile":
+					SaveToFile(this.GenerateEniByCommDtm(), "ENI (*.xml)|*.xml");
+					break;
+				case "ExportEccFile":
+					SaveToFile(this.SaveConfig(false, true), "ECC (*.ecc)|*.ecc");
+					break;
+				case "RebuildEni":
+					this.UpdateDependencies();
+					break;
+				case "UpdateConfig":
+					this.dtm.SetCtkConfig(this.SaveConfig(false, false), false, null);
+					break;
+				default:
+					EcCtk.Instance.LogDebug("Export function " + name + " of " + this.GetSystemTag());
+					break;
+			}
+		}
+
+		private static void SaveToFile(byte[] content, string filter)
+		{
+			using (var dialog = new System.Windows.Forms.SaveFileDialog { Filter = filter })
+			{
+				if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+				{
+					File.WriteAllBytes(dialog.FileName, content);
+				}
+			}
+		}
+
 		internal uint GetProcessImageByteSize()
 		{
 			lock (EcCtk.GetSyncObject(this.syncObject))

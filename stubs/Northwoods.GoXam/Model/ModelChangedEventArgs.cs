@@ -11,7 +11,13 @@ namespace Northwoods.GoXam.Model
         AddedLink,
         RemovedLink,
 
-        ReplaceLinkModel
+        ReplaceLinkModel,
+
+        /// <summary>A data object was inserted into the model.</summary>
+        ModelInserted,
+
+        /// <summary>The key of a data object was taken from it.</summary>
+        KeyFromModelObject
     }
 
     /// <summary>Describes one change of a model or of one of its data objects.</summary>

@@ -93,7 +93,7 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
             {
                 // Re-routes all links of the linear topology so that lines keep AvoidLineOffset
                 // apart. A failure is reported and does not stop the layout.
-                var linkLayoutOptimizer = new LinkLayoutOptimizer(this.diagram.Links.ToList(), TopologyType.LinearTopology);
+                var linkLayoutOptimizer = new LinkLayoutOptimizer(this.diagram.Links.ToList(), TopologyType.EtherCat);
                 linkLayoutOptimizer.AvoidLineZone(TopologyVisualEditorView.AvoidLineOffset);
             }
             catch (Exception exception)
@@ -697,7 +697,7 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
 
                 var linkLayoutOptimizer = new LinkLayoutOptimizer(
                    this.diagram.Links.ToList(),
-                   TopologyType.LinearTopology);
+                   TopologyType.EtherCat);
                 // Only the new link is moved out of the way of existing lines, and then the
                 // diagram is laid out again.
                 linkLayoutOptimizer.AvoidLineZone(link, TopologyVisualEditorView.AvoidLineOffset);
