@@ -201,7 +201,7 @@ namespace BelneVel.Dtms.EtherCat
       private bool IsPrimaryDevice()
       {
          // A device is primary unless its parent DTM is a fieldbus DTM.
-         return DtmProxy.ParentDtm.DtmType != Syritia.Fdt.Container.DtmType.FieldBus;
+         return DtmProxy.ParentDtm.DtmType != Syritia.Fdt.Container.DtmType.Communication;
       }
 
       private bool IsEL6695()
@@ -497,22 +497,22 @@ namespace BelneVel.Dtms.EtherCat
       /// </summary>
       public Guid CommunicationReference { get; private set; }
 
-      private static readonly Base.Description.BusProtocol EthercatRequired = new Base.Description.BusProtocol(BusProtocols.EtherCAT, ChannelTypes.Channel);
+      private static readonly Base.Description.BusProtocol EthercatRequired = new Base.Description.BusProtocol(BusProtocols.EtherCAT, ChannelTypes.Required);
 
       private static readonly Base.Description.BusProtocol EthernetRequired = new Base.Description.BusProtocol(BusProtocols.EtherCAT,
-          PhysicalLayers.Ethernet, ChannelTypes.Channel);
+          PhysicalLayers.Ethernet, ChannelTypes.Required);
 
       private static readonly Base.Description.BusProtocol EBusRequired = new Base.Description.BusProtocol(BusProtocols.EtherCAT,
-          PhysicalLayers.E_b_bus, ChannelTypes.Channel);
+          PhysicalLayers.EBusBackPlane, ChannelTypes.Required);
 
       private static readonly Base.Description.BusProtocol EBusSupported = new Base.Description.BusProtocol(BusProtocols.EtherCAT,
-          PhysicalLayers.E_b_bus, ChannelTypes.ChannelPoint);
+          PhysicalLayers.EBusBackPlane, ChannelTypes.Supported);
 
       private static readonly Base.Description.BusProtocol EBusCableRequired = new Base.Description.BusProtocol(BusProtocols.EtherCAT,
-          PhysicalLayers.E_b_bus_cable, ChannelTypes.Channel);
+          PhysicalLayers.EBusCable, ChannelTypes.Required);
 
       private static readonly Base.Description.BusProtocol EBusCableSupported = new Base.Description.BusProtocol(BusProtocols.EtherCAT,
-          PhysicalLayers.E_b_bus_cable, ChannelTypes.ChannelPoint);
+          PhysicalLayers.EBusCable, ChannelTypes.Supported);
 
       protected const uint ManufacturerIdBeckhoff = 2;
 
@@ -956,11 +956,11 @@ namespace BelneVel.Dtms.EtherCat
             var slotFinder = create ? new SlotFinder(EcDeviceDtm) : null;
             CreateIoChannels(UserDefinedBus.ecat_EtherCAT.TxPdoList, pdos.Where(p => !p.IsOutput).ToArray(),
                 variables.Where(v => v.IsInput).ToArray(),
-                signalType.DIn, slotFinder, ethercatIoChannels);
+                signalType.Input, slotFinder, ethercatIoChannels);
 
             CreateIoChannels(UserDefinedBus.ecat_EtherCAT.RxPdoList, pdos.Where(p => p.IsOutput).ToArray(),
                 variables.Where(v => !v.IsInput).ToArray(),
-                signalType.DOut, slotFinder, ethercatIoChannels);
+                signalType.Output, slotFinder, ethercatIoChannels);
 
             // restore the iochannel info and persist it.
             EthercatIoChannelsAsBytes = ethercatIoChannels.ToBytes();
@@ -1112,7 +1112,7 @@ namespace BelneVel.Dtms.EtherCat
 
                         // adjust offset for bit aligned variables with respect to the minimum offset of all.
                         var offset = variable.Offset;
-                        var all = variables.Where(v => (v.PdoIndex == pdo.odIndex) && (v.IsInput == (signalType == signalType.DIn))).ToArray();
+                        var all = variables.Where(v => (v.PdoIndex == pdo.odIndex) && (v.IsInput == (signalType == signalType.Input))).ToArray();
 
                         if (all.Any())
                         {
@@ -1430,7 +1430,7 @@ namespace BelneVel.Dtms.EtherCat
          {
             // Every ChannelPoint EtherCAT protocol adds an E-bus backplane channel, so children
             // can attach.
-            if (protocol.ChannelType == ChannelTypes.ChannelPoint && protocol.Protocol == BelneVel.Dtms.Common.BusProtocols.EtherCAT)
+            if (protocol.ChannelType == ChannelTypes.Supported && protocol.Protocol == BelneVel.Dtms.Common.BusProtocols.EtherCAT)
             {
                Channels.CreateChannel(typeof(EBusBackPlaneChannel), "EBus");
             }
@@ -2100,7 +2100,7 @@ namespace BelneVel.Dtms.EtherCat
          var flag = EtherCatDeviceData.CompareEtherCatData(allComparisonFlags, dtmData, commData);
 
          var dev = dtm as GenericDeviceDtmBase;
-         if (dev != null && dev.DtmProxy.DtmType == Syritia.Fdt.Container.DtmType.FieldBusModule)
+         if (dev != null && dev.DtmProxy.DtmType == Syritia.Fdt.Container.DtmType.Module)
          {
             // For modules, differences in PDOs alone are treated as equal, since their diagnosis
             // objects and module PDO parameters come out the same.
@@ -2173,7 +2173,7 @@ namespace BelneVel.Dtms.EtherCat
       public IEnumerable<IDifferenceInformation> GetDifferences(IMergeableDtm dtm)
       {
          // PDO differences are shown unless this DTM is a fieldbus module.
-         return GetEthercatDifferences(dtm, DtmProxy == null || DtmProxy.DtmType != Syritia.Fdt.Container.DtmType.FieldBusModule).Children;
+         return GetEthercatDifferences(dtm, DtmProxy == null || DtmProxy.DtmType != Syritia.Fdt.Container.DtmType.Module).Children;
       }
 
       public virtual EcDifferenceInformation GetEthercatDifferences(IMergeableDtm dtm, bool showPdos)

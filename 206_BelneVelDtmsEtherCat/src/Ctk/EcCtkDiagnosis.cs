@@ -571,23 +571,23 @@ namespace BelneVel.Dtms.EtherCat.Ctk
             EcEtherCatState ecSlaveState = diagSlave.GetSlaveStateByAddressFromCache();
             if (ecSlaveState == EcEtherCatState.Boot)
             {
-                return FDTEtherCATCommunicationSchema.slaveState.boot;
+                return FDTEtherCATCommunicationSchema.slaveState.BootStrap;
             }
             if (ecSlaveState == EcEtherCatState.InitErr)
             {
-                return FDTEtherCATCommunicationSchema.slaveState.initializationError;
+                return FDTEtherCATCommunicationSchema.slaveState.Error;
             }
             if (ecSlaveState == EcEtherCatState.Init)
             {
-                return FDTEtherCATCommunicationSchema.slaveState.init;
+                return FDTEtherCATCommunicationSchema.slaveState.Init;
             }
             if (ecSlaveState == EcEtherCatState.Preop)
             {
-                return FDTEtherCATCommunicationSchema.slaveState.preop;
+                return FDTEtherCATCommunicationSchema.slaveState.PreOp;
             }
             if (ecSlaveState == EcEtherCatState.Safeop)
             {
-                return FDTEtherCATCommunicationSchema.slaveState.saveop;
+                return FDTEtherCATCommunicationSchema.slaveState.SafeOp;
             }
             return FDTEtherCATCommunicationSchema.slaveState.unknown;
         }
@@ -600,23 +600,23 @@ namespace BelneVel.Dtms.EtherCat.Ctk
             }
 
             EcEtherCatState ecSlaveState = EcEtherCatState.Undefined;
-            if (state == FDTEtherCATCommunicationSchema.slaveState.boot)
+            if (state == FDTEtherCATCommunicationSchema.slaveState.BootStrap)
             {
                 ecSlaveState = EcEtherCatState.Boot;
             }
-            else if (state == FDTEtherCATCommunicationSchema.slaveState.initializationError)
+            else if (state == FDTEtherCATCommunicationSchema.slaveState.Error)
             {
                 ecSlaveState = EcEtherCatState.InitErr;
             }
-            else if (state == FDTEtherCATCommunicationSchema.slaveState.init)
+            else if (state == FDTEtherCATCommunicationSchema.slaveState.Init)
             {
                 ecSlaveState = EcEtherCatState.Init;
             }
-            else if (state == FDTEtherCATCommunicationSchema.slaveState.preop)
+            else if (state == FDTEtherCATCommunicationSchema.slaveState.PreOp)
             {
                 ecSlaveState = EcEtherCatState.Preop;
             }
-            else if (state == FDTEtherCATCommunicationSchema.slaveState.saveop)
+            else if (state == FDTEtherCATCommunicationSchema.slaveState.SafeOp)
             {
                 ecSlaveState = EcEtherCatState.Safeop;
             }

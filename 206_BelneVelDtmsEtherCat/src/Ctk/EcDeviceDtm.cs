@@ -732,7 +732,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 			{
 				case ECheckType.GEQ:
 				{
-					identity.checkRevisionNumber = checkRevisionNumber.GEQ;
+					identity.checkRevisionNumber = checkRevisionNumber.EQ_OR_G;
 					break;
 				}
 				case ECheckType.EQ:
@@ -751,7 +751,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 		{
 			switch (checkRevisionNumber)
 			{
-				case checkRevisionNumber.GEQ:
+				case checkRevisionNumber.EQ_OR_G:
 				{
 					return ECheckType.GEQ;
 				}
@@ -772,7 +772,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 			{
 				case ECheckType.GEQ:
 				{
-					return checkRevisionNumber.GEQ;
+					return checkRevisionNumber.EQ_OR_G;
 				}
 				case ECheckType.EQ:
 				{
@@ -2015,7 +2015,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 						OdSubIndex = (byte)((null != var.PdoEntry.Subindex) ? (uint)var.PdoEntry.Subindex : 0),
 						BitLength = var.PdoEntry.BitLen,
 						SignalType = var.IsInput ? signalType.Input : signalType.Output,
-						DataType = dataType.UNKNOWN_0,
+						DataType = dataType.Unknown,
 						Name = var.PdoEntry.Name,
 						Comment = var.PdoEntry.Comment,
 						DataTypeAsString = var.PdoEntry.Datatype,
