@@ -12,7 +12,6 @@ using BelneVel.AtomsServices;
 using BelneVel.CoreUtil;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.CoreUtil.Windows.Input;
-using BelneVel.FieldbusMerge.Configuration;
 using BelneVel.FieldbusMerge.Interfaces;
 using BelneVel.FieldbusMerge.Model.Common;
 using BelneVel.FieldbusMerge.Model.Common.MergeTasks;
@@ -30,10 +29,10 @@ using Syritia.Components;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.SignalConnection;
 using BelneVel.AtomsServices.ExtensionMethods;
-using BelneVel.CoreUtil.ExtensionMethods.EnumerableExtensions;
+using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.FeatureFlags;
-using BelneVel.FieldbusMerge.Model.G1;
 using Syritia.ObjectStore;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace BelneVel.FieldbusMerge
 {

@@ -24,7 +24,7 @@ namespace BelneVel.FieldbusMerge
         private const string SplitXElementName = "ArrayOfSplitSignal";
         private const string SplPrjFileName = "vc.spl";
         private readonly string conectionRootDirectory;
-        private IList<IConnection<Contracts.ISignal>> connectionsList;
+        private IList<IConnection<ISignal>> connectionsList;
         private IList<IGroup> groupsList;
         private IList<Split> splitsList;
 
@@ -41,7 +41,7 @@ namespace BelneVel.FieldbusMerge
 
         #region IProjectConnectionsInformation<ISignal> Members
 
-        public void AddConnection(IConnection<Contracts.ISignal> conn)
+        public void AddConnection(IConnection<ISignal> conn)
         {
             // Group signals are matched by provider and display name and take the system name of
             // the local group, so the connection points at this project's group id.
@@ -94,7 +94,7 @@ namespace BelneVel.FieldbusMerge
         /// </summary>
         public void RemoveNodeConnections(Predicate<ISignal> filter)
         {
-            List<IConnection<Contracts.ISignal>> copy = new List<IConnection<Contracts.ISignal>>(connectionsList);
+            List<IConnection<ISignal>> copy = new List<IConnection<ISignal>>(connectionsList);
             List<int> indexToRemove = new List<int>();
             for (int i = 0; i < copy.Count; i++)
             {
@@ -129,8 +129,8 @@ namespace BelneVel.FieldbusMerge
             }
         }
 
-        public IEnumerable<IConnection<Contracts.ISignal>> FilterConnections(
-            Predicate<IConnection<Contracts.ISignal>> filter)
+        public IEnumerable<IConnection<ISignal>> FilterConnections(
+            Predicate<IConnection<ISignal>> filter)
         {
             // Lazily evaluated over the current list; enumerating after RemoveNodeConnections sees
             // the list as it was when this was called.
@@ -230,21 +230,21 @@ namespace BelneVel.FieldbusMerge
 
         private void InitializeConnections(XContainer connections)
         {
-            connectionsList = new List<IConnection<Contracts.ISignal>>();
+            connectionsList = new List<IConnection<ISignal>>();
             foreach (XElement xel in connections.Elements())
             {
                 connectionsList.Add(ConnectionFactory(xel));
             }
         }
 
-        private IConnection<Contracts.ISignal> ConnectionFactory(IConnection<Contracts.ISignal> conenction)
+        private IConnection<ISignal> ConnectionFactory(IConnection<ISignal> conenction)
         {
-            return new ConnectionCache<Contracts.ISignal>(conenction);
+            return new ConnectionCache<ISignal>(conenction);
         }
 
-        private IConnection<Contracts.ISignal> ConnectionFactory(XElement element)
+        private IConnection<ISignal> ConnectionFactory(XElement element)
         {
-            IConnection<Contracts.ISignal> connection = new Connection(element);
+            IConnection<ISignal> connection = new Connection(element);
             return ConnectionFactory(connection);
         }
 

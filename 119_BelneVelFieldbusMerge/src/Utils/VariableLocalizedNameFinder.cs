@@ -22,6 +22,18 @@ namespace BelneVel.FieldbusMerge.Utils
             this.resourceCollector = resourceCollector;
         }
 
+        public string GetName(object obj, string propertyName)
+        {
+            // The property's LocalizedName attribute names it through the resource collector; a
+            // property without one, or an unknown property, keeps its own name.
+            var property = obj?.GetType().GetProperty(propertyName);
+            var attribute = property == null
+                ? null
+                : (Dtms.Common.Helpers.LocalizedNameAttribute)Attribute.GetCustomAttribute(property, typeof(Dtms.Common.Helpers.LocalizedNameAttribute));
+            var name = attribute != null ? resourceCollector?.GetVariableLocalizedName(attribute) : null;
+            return string.IsNullOrEmpty(name) ? propertyName : name;
+        }
+
         public string GetSubModulName(string subModuleId)
         {
             // With no accessor the submodule id is returned as is.

@@ -6,7 +6,6 @@ namespace BelneVel.FieldbusMerge.Model.Common
     using System.Linq;
     using Syritia.Fdt.Container;
     using Syritia.Fdt.Container.XmlWrapper;
-    using Syritia.Internal.Fdt.Container;
     using BelneVel.Atoms.Device;
     using BelneVel.CoreUtil.Logging;
     using BelneVel.Dtms.Base.Base;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using BelneVel.FieldbusMerge.Commands.Common;
 
 namespace BelneVel.FieldbusMerge.Model.Common
 {

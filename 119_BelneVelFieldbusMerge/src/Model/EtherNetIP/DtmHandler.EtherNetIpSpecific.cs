@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using BelneVel.CoreUtil.Container;
 using BelneVel.CoreUtil.Interpreters.EtherNetIpExtentedParameters;
 using BelneVel.Dtms.Common.Helpers;
-using BelneVel.FieldbusMerge.Enums;
 using BelneVel.FieldbusMerge.Utils;
 
 namespace BelneVel.FieldbusMerge.Model.EtherNetIP

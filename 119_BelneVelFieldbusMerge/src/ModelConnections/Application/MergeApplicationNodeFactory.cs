@@ -1,5 +1,4 @@
 using BelneVel.FieldbusMerge.Interfaces;
-using BelneVel.FieldbusMerge.ModelConnections.Application.MergeNode;
 using BelneVel.FieldbusMerge.ModelConnections.Common.MergeNode;
 using BelneVel.PartialProjectHandler.VisualConfigProjectsHandler.Contracts;
 

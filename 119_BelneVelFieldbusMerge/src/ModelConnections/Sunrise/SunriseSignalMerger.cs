@@ -1,4 +1,3 @@
-using BelneVel.FieldbusMerge.ModelConnections.Common.Interface;
 using BelneVel.FieldbusMerge.ModelConnections.Sunrise.MergeService;
 using BelneVel.PartialProjectHandler.VisualConfigProjectsHandler.Contracts;
 

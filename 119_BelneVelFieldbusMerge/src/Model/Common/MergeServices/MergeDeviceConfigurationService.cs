@@ -12,6 +12,7 @@ using BelneVel.Dtms.Common.Helpers;
 using BelneVel.Dtms.Common.Xml.DTMParameterSchema;
 using BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
 using BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema;
+using Module = BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema.Module;
 using BelneVel.FieldbusMerge.Interfaces;
 using BelneVel.FieldbusMerge.Properties;
 using BelneVel.FieldbusMerge.Utils;

@@ -2,7 +2,6 @@ using System;
 
 using BelneVel.Atoms.Device;
 using BelneVel.FieldbusMerge.Model.Common;
-using BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.Encapsulations;
 using BelneVel.PartialProjectHandler.VisualConfigProjectsHandler.Contracts;
 using BelneVel.FieldbusMerge.Interfaces;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using Syritia.FDT;
 using BelneVel.Dtms.Base;
 using BelneVel.FieldbusMerge.Interfaces;
 using BelneVel.FieldbusMerge.Model.Common;

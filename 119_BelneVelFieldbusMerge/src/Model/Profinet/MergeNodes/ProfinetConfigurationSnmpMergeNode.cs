@@ -5,7 +5,6 @@ using BelneVel.FieldbusMerge.Model.Common.MergeNodes;
 using System.Collections.Generic;
 using BelneVel.FieldbusMerge.Model.Profinet.MergeServices;
 using BelneVel.FieldbusMerge.Model.Profinet.MergeTasks;
-using Syritia.Atom.Helpers;
 using BelneVel.FieldbusMerge.Properties;
 
 namespace BelneVel.FieldbusMerge.Model.Profinet.MergeNodes

@@ -6,7 +6,6 @@ using BelneVel.FieldbusMerge.Model.Common.MergeServices;
 using BelneVel.FieldbusMerge.Model.Common.MergeTasks;
 using BelneVel.FieldbusMerge.Model.Profinet.MergeTasks;
 using BelneVel.Merge;
-using Syritia.Atom.Helpers;
 
 namespace BelneVel.FieldbusMerge.Model.Profinet.MergeNodes
 {

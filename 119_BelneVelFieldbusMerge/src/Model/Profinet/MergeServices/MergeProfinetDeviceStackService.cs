@@ -4,7 +4,6 @@ using System.Linq;
 
 using BelneVel.Atoms.Device;
 using BelneVel.Dtms.Common.Helpers;
-using BelneVel.Dtms.Common.Helpers.Profinet;
 using BelneVel.Dtms.Common.Interfaces.Profinet;
 using BelneVel.FieldbusMerge.Interfaces;
 using BelneVel.FieldbusMerge.Model.Common;

@@ -1,6 +1,5 @@
 using BelneVel.PartialProjectHandler.VisualConfigProjectsHandler.Contracts;
 using BelneVel.CoreUtil.Logging;
-using BelneVel.FieldbusMerge.ModelConnections.KRC.SignalMapping;
 using BelneVel.FieldbusMerge.Interfaces;
 using BelneVel.FieldbusMerge.Utils;
 using BelneVel.Merge;

@@ -1,4 +1,3 @@
-using BelneVel.FieldbusMerge.ModelConnections.Sunrise.SunriseSignal;
 using BelneVel.FieldbusMerge.Utils.XMLMerger;
 using BelneVel.PartialProjectHandler.VisualConfigProjectsHandler.Contracts;
 
