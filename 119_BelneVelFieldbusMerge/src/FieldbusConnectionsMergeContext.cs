@@ -12,6 +12,7 @@ using BelneVel.AtomsServices;
 using BelneVel.CoreUtil;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.CoreUtil.Windows.Input;
+using BelneVel.FieldbusMerge.Configuration;
 using BelneVel.FieldbusMerge.Interfaces;
 using BelneVel.FieldbusMerge.Model.Common;
 using BelneVel.FieldbusMerge.Model.Common.MergeTasks;
@@ -31,6 +32,7 @@ using Syritia.SignalConnection;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.FeatureFlags;
+using FeatureFlagManagerComponent = BelneVel.CoreUtil.FeatureFlags.FeatureFlagManagerComponent;
 using Syritia.ObjectStore;
 using ICommand = System.Windows.Input.ICommand;
 

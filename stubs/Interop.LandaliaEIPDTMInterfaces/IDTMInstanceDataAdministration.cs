@@ -3,5 +3,8 @@ namespace Interop.LandaliaEIPDTMInterfaces
 {
     public interface IDTMInstanceDataAdministration
     {
+        void ApplyModificationsToInstanceDataSet();
+
+        void PublishInstanceDataSetModifications();
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BelneVel.CoreUtil.Interpreters.EtherNetIpExtentedParameters;
 using BelneVel.Dtms.Common.Helpers;
 using BelneVel.FieldbusMerge.Utils;
 

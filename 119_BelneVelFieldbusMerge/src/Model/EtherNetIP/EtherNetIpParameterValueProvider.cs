@@ -1,5 +1,4 @@
 using System.Xml;
-using BelneVel.CoreUtil.Interpreters.EtherNetIpExtentedParameters;
 
 namespace BelneVel.FieldbusMerge.Model.EtherNetIP
 {

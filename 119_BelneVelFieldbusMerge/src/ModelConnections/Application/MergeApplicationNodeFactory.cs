@@ -1,4 +1,5 @@
 using BelneVel.FieldbusMerge.Interfaces;
+using BelneVel.FieldbusMerge.ModelConnections.Application.MergeNode;
 using BelneVel.FieldbusMerge.ModelConnections.Common.MergeNode;
 using BelneVel.PartialProjectHandler.VisualConfigProjectsHandler.Contracts;
 

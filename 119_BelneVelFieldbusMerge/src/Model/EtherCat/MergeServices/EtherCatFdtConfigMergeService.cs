@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Common.Localization;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Dtms.Common.Helpers;

@@ -10,6 +10,7 @@ using BelneVel.FieldbusMerge.Utils;
 using BelneVel.Merge;
 using DiffType = Interop.LandaliaProfibusInterfaces.DiffType;
 using IDifferenceInformation = BelneVel.Dtms.Common.Helpers.IDifferenceInformation;
+using IMergeableDtm = Interop.LandaliaProfibusInterfaces.IMergeableDtm;
 
 namespace BelneVel.FieldbusMerge.Model.Profibus.MergeServices
 {

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Syritia.Fdt.Container;
+using Syritia.Internal.Fdt.Container;
 using BelneVel.Dtms.Base.Persistency;
 using BelneVel.Dtms.Common.Profibus;
 using BelneVel.FieldbusMerge.Interfaces;

@@ -4,6 +4,7 @@ using Syritia.Fdt.Container;
 using BelneVel.Dtms.Common.Helpers;
 using BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
 using BelneVel.FieldbusMerge.Interfaces;
+using BelneVel.FieldbusMerge.Model.Profinet.Utils;
 using BelneVel.FieldbusMerge.Utils;
 
 namespace BelneVel.FieldbusMerge.Model.Profinet.MergeServices

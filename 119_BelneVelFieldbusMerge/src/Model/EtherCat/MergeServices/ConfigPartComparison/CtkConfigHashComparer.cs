@@ -3,7 +3,6 @@ using BelneVel.FieldbusMerge.Model.Common.Pipelines;
 using BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.Interfaces;
 using System.Collections.Generic;
 using System.Linq;
-using Common.Localization;
 using BelneVel.Dtms.Common.Helpers;
 using BelneVel.Dtms.Common.Interfaces.EtherCat;
 using BelneVel.Dtms.Common.Interfaces.EtherCat.Modules;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Common.Localization;
 using BelneVel.Dtms.Common.Helpers;
 using BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema;
 using BelneVel.FieldbusMerge.Model.Common.Pipelines;
