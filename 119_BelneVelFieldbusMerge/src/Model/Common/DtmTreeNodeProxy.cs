@@ -6,6 +6,7 @@ namespace BelneVel.FieldbusMerge.Model.Common
     using System.Linq;
     using Syritia.Fdt.Container;
     using Syritia.Fdt.Container.XmlWrapper;
+    using Syritia.Internal.Fdt.Container;
     using BelneVel.Atoms.Device;
     using BelneVel.CoreUtil.Logging;
     using BelneVel.Dtms.Base.Base;
@@ -15,6 +16,7 @@ namespace BelneVel.FieldbusMerge.Model.Common
     using BelneVel.FieldbusMerge.Interfaces;
     using BelneVel.FieldbusMerge.Model.EtherNetIP.TreeNodes;
     using BelneVel.PartialProjectHandler.VisualConfigProjectsHandler.Contracts;
+    using BusCategory = BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.BusCategory;
 
     /// <inheritdoc/>
     public class DtmTreeNodeProxy : IDtmTreeNodeProxy, IActiveDtmTreeNode, IEquatable<IDtmTreeNodeProxy>

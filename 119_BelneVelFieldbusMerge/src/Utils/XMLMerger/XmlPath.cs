@@ -9,6 +9,14 @@ namespace BelneVel.FieldbusMerge.Utils.XMLMerger
     internal class XmlPath : List<XmlNode>
     {
         /// <summary>
+        /// The whole path, every node included.
+        /// </summary>
+        public string GetXPath()
+        {
+            return this.GetXPath(0);
+        }
+
+        /// <summary>
         /// Drops the last revert segments. For example, with three segments and revert 1 it joins
         /// the first two. When revert equals Count the result is empty, and when it is above Count
         /// the result is null.
