@@ -30,10 +30,11 @@ using Syritia.Components;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.SignalConnection;
 using BelneVel.AtomsServices.ExtensionMethods;
-using BelneVel.CoreUtil.ExtensionMethods.EnumerableExtensions;
+using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.FeatureFlags;
-using BelneVel.FieldbusMerge.Model.G1;
+using FeatureFlagManagerComponent = BelneVel.CoreUtil.FeatureFlags.FeatureFlagManagerComponent;
 using Syritia.ObjectStore;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace BelneVel.FieldbusMerge
 {

@@ -16,6 +16,7 @@ namespace BelneVel.FieldbusMerge.Model.Common
     using BelneVel.FieldbusMerge.Interfaces;
     using BelneVel.FieldbusMerge.Model.EtherNetIP.TreeNodes;
     using BelneVel.PartialProjectHandler.VisualConfigProjectsHandler.Contracts;
+    using BusCategory = BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.BusCategory;
 
     /// <inheritdoc/>
     public class DtmTreeNodeProxy : IDtmTreeNodeProxy, IActiveDtmTreeNode, IEquatable<IDtmTreeNodeProxy>

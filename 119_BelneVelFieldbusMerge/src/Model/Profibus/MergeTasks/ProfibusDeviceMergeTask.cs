@@ -5,7 +5,6 @@ using System.Reflection;
 using Syritia.Fdt.Container;
 using Syritia.Internal.Fdt.Container;
 using BelneVel.Dtms.Base.Persistency;
-using BelneVel.Dtms.Base.Tools;
 using BelneVel.Dtms.Common.Profibus;
 using BelneVel.FieldbusMerge.Interfaces;
 using BelneVel.FieldbusMerge.Model.Common;
