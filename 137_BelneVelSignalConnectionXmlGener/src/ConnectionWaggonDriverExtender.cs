@@ -9,6 +9,8 @@ using BelneVel.SignalConnection.Common.KrcSpecific;
 
 namespace BelneVel.SignalConnection.XmlGeneration
 {
+    using IConnection = Syritia.SignalConnection.IConnection;
+
     /// <summary>
     /// Supplies per-signal memory offsets for controller-bus devices connected to KRC or RSI I/O.
     /// </summary>

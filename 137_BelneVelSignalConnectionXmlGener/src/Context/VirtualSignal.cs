@@ -8,6 +8,8 @@ using BelneVel.SignalConnection.Common.KrcSpecific;
 
 namespace BelneVel.SignalConnection.XmlGeneration.Context
 {
+    using IConnection = Syritia.SignalConnection.IConnection;
+
     internal class VirtualSignal : IFieldbusSignal, IIOSignal
     {
         /// <summary>

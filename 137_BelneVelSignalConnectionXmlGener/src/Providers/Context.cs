@@ -17,6 +17,8 @@ using System.Text;
 
 namespace BelneVel.SignalConnection.XmlGeneration.Providers
 {
+    using IConnection = BelneVel.SignalConnection.Common.IConnection;
+
     [CLSCompliant(false)]
     public class Context : IXmlGenerationContext
     {
@@ -1364,7 +1366,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
             return null;
         }
 
-        internal List<IConnection> GetTransferApplicationConnections(IList<IConnection> remainingConnections)
+        internal List<IConnection> GetTransferApplicationConnections(IList<Syritia.SignalConnection.IConnection> remainingConnections)
         {
             var transfer = new List<IConnection>();
 
@@ -1372,7 +1374,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
             // visited. The same pattern is used in every collecting loop.
             for (int i = remainingConnections.Count - 1; i >= 0; i--)
             {
-                IConnection connection = remainingConnections[i];
+                Syritia.SignalConnection.IConnection connection = remainingConnections[i];
 
                 if (!this.SignalConnectionService.IsFieldbusSignal(connection.From) ||
                     !this.SignalConnectionService.IsFieldbusSignal(connection.To))
@@ -1401,12 +1403,12 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
             return transfer;
         }
 
-        private IEnumerable<IConnection> GetFieldbusConnections(IList<IConnection> remainingConnections)
+        private IEnumerable<IConnection> GetFieldbusConnections(IList<Syritia.SignalConnection.IConnection> remainingConnections)
         {
             var result = new List<IConnection>();
             for (int i = remainingConnections.Count - 1; i >= 0; i--)
             {
-                IConnection connection = remainingConnections[i];
+                Syritia.SignalConnection.IConnection connection = remainingConnections[i];
                 bool fromFieldbus = this.SignalConnectionService.IsFieldbusSignal(connection.From);
                 bool toFieldbus = this.SignalConnectionService.IsFieldbusSignal(connection.To);
                 // The non-fieldbus side is always the application end. A pair with two fieldbus
@@ -1426,13 +1428,13 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
             return result;
         }
 
-        private IEnumerable<IConnection> CreateBackLinks(IList<IConnection> remainingConnections, IList<IConnection> fieldbusConnections)
+        private IEnumerable<IConnection> CreateBackLinks(IList<Syritia.SignalConnection.IConnection> remainingConnections, IList<IConnection> fieldbusConnections)
         {
             var result = new List<IConnection>();
 
             for (int i = remainingConnections.Count - 1; i >= 0; i--)
             {
-                IConnection connection = remainingConnections[i];
+                Syritia.SignalConnection.IConnection connection = remainingConnections[i];
                 IConnection backLink = this.CreateBackLinkIfPossible(fieldbusConnections, connection.From);
                 if (backLink == null)
                 {
@@ -1469,13 +1471,13 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
         /// connections outside the known adapters, any connection that touches controller
         /// variables, and controller-to-controller I/O.
         /// </summary>
-        internal IList<IConnection> GetAllCrossConnectedSignals()
+        internal IList<Syritia.SignalConnection.IConnection> GetAllCrossConnectedSignals()
         {
-            List<IConnection> connections = new List<IConnection>(this.SignalConnectionService.Connections.AllConnections);
+            List<Syritia.SignalConnection.IConnection> connections = new List<Syritia.SignalConnection.IConnection>(this.SignalConnectionService.Connections.AllConnections);
 
             for (int i = connections.Count - 1; i >= 0; i--)
             {
-                IConnection connection = connections[i];
+                Syritia.SignalConnection.IConnection connection = connections[i];
 
                 if (connection.Error)
                 {
@@ -1526,13 +1528,13 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
         /// helper signal in the virtual I/O driver bank. The helper takes the bit width of the From
         /// side.
         /// </summary>
-        private IEnumerable<IConnection> CreateVirtualLinks(IList<IConnection> remainingConnections)
+        private IEnumerable<IConnection> CreateVirtualLinks(IList<Syritia.SignalConnection.IConnection> remainingConnections)
         {
             var virtualConnections = new List<IConnection>();
 
             for (int i = remainingConnections.Count - 1; i >= 0; i--)
             {
-                IConnection connection = remainingConnections[i];
+                Syritia.SignalConnection.IConnection connection = remainingConnections[i];
                 if (this.SignalConnectionService.IsFieldbusSignal(connection.From) ||
                     this.SignalConnectionService.IsFieldbusSignal(connection.To))
                 {

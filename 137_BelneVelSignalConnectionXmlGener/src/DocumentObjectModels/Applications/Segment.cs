@@ -10,6 +10,8 @@ using BelneVel.SignalConnection.XmlGeneration;
 
 namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Applications
 {
+  using IConnection = BelneVel.SignalConnection.Common.IConnection;
+
   /// <summary>
   /// A byte range of one driver's bus instance in one direction. Equality and the hash use only
   /// driver, bus instance, ByteOffset and ByteSize. Direction, MixedAccess, SegmentId and masks are
