@@ -24,6 +24,29 @@ namespace BelneVel.Dtms.Common
             return value == null ? null : string.Intern(value);
         }
 
+        /// <summary>
+        /// The name as a DeviceNet or PROFIBUS device name: only ASCII letters, digits and
+        /// underscores are kept, every other character is removed (null stays null).
+        /// </summary>
+        public static string DeviceNetProfibusDeviceNameRemoveInvalidChars(this string name)
+        {
+            if (name == null)
+            {
+                return null;
+            }
+
+            var result = new System.Text.StringBuilder(name.Length);
+            foreach (var c in name)
+            {
+                if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || c == '_')
+                {
+                    result.Append(c);
+                }
+            }
+
+            return result.ToString();
+        }
+
         public static byte[] ReadBytes(this BinaryReader reader, uint count)
         {
             return reader.ReadBytes(checked((int)count));

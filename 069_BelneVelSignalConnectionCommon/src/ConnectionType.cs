@@ -44,5 +44,7 @@ namespace BelneVel.SignalConnection.Common
 		///     Specifies a connection in a bin declaration, where the symbol of the signal can be referenced.
 		/// </summary>
 		BinaryDeclaration,
+		// A connection between two applications of the controller (name used by the XML generation).
+		InterApplication = 100,
 	}
 }

@@ -124,6 +124,15 @@ namespace BelneVel.SignalConnection.Common
 		ProfinetIoSlave,
 		ProfibusMasterCp5614,
 		ProfibusMaster19244,
-		Cc204
+		Cc204,
+		// Names used by the XML generation: the controller's internal buses and no fieldbus.
+		None = 100,
+		Vsp = 101,
+		Xfc = 102,
+		Kvp = 103,
+		Ecb = 104,
+		EcbUsed = 105,
+		Kcb = 106,
+		ProfinetClassC = 107,
 	}
 }

@@ -24,5 +24,16 @@ namespace BelneVel.SignalConnection.Common
         /// Controller and device process image.
         /// </summary>
         Both = 3,
+        // Names used by the XML generation: the driver instance of the inputs, of the outputs, of both (All), one
+        // instance shared by both directions (Share); the PROFINET addressing scope (device stack, partial, complete).
+        Input = 4,
+        Output = 5,
+        All = 6,
+        Share = 7,
+        DeviceStack = 8,
+        Partial = 9,
+        Complete = 10,
+        Inputs = Input,
+        Outputs = Output,
     }
 }

@@ -54,6 +54,14 @@ namespace Syritia.SignalConnection.Adapter.MP
             get { return comment; }
         }
 
+        /// <summary>
+        /// The variable's comment, as the description of the signal.
+        /// </summary>
+        public string Description
+        {
+            get { return comment; }
+        }
+
         public string SignalProviderSystemName
         {
             get { return signalProviderSystemName; }

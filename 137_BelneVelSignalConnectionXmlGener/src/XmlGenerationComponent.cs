@@ -570,7 +570,7 @@ namespace BelneVel.SignalConnection.XmlGeneration
         /// <see cref="IXmlGenerationService.GetGenerationContext"/>
         public IXmlGenerationContext GetGenerationContext()
         {
-            var context = new Context();
+            var context = new Providers.Context();
 
             context.Init(this.DeviceController, this.SignalConnectionService, this.FdtContainer, this.MpMediator, this, this.MessageLog);
 
@@ -580,7 +580,7 @@ namespace BelneVel.SignalConnection.XmlGeneration
         /// <see cref="IXmlGenerationService.Build"/>
         public IList<IConfigurationBuildResult> Build()
         {
-            var context = new Context();
+            var context = new Providers.Context();
             // If initialization fails, the error is only logged and the build goes on with a
             // partly initialized context.
             try

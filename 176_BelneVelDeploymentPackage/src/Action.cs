@@ -66,5 +66,8 @@ namespace BelneVel.DeploymentPackage
         NONE = None,
         COPY = Copy,
         Unknown = Undefined,
+        // Names used by the XML generation: a file brought up to date, a file left as it is.
+        Update = 100,
+        Skip = 101,
     }
 }

@@ -60,6 +60,10 @@ namespace BelneVel.DeploymentPackage
         /// A backup of the controller's project (restored by the backup manager).
         /// </summary>
         Backup,
-
+        // Names used by the XML generation's build results.
+        RobotData = 100,
+        SystemFile = 101,
+        ProconosX = 102,
+        ExternalKrcFile = 103,
     }
 }

@@ -65,6 +65,15 @@ namespace BelneVel.DeploymentPackage
             return GetElementType(fileName) == KrcElementType.Krl;
         }
 
+        /// <summary>
+        /// True for a file of the soft PLC (ProConOs): a path on its drive symbol, or its boot project (.pro).
+        /// </summary>
+        public static bool IsProconosElementType(string fileName)
+        {
+            return GetElementType(fileName) == KrcElementType.ProConOs
+                || ".pro".Equals(Path.GetExtension(fileName ?? string.Empty), StringComparison.OrdinalIgnoreCase);
+        }
+
         public static KrcElementType GetElementType(string targetPath, string fileName)
         {
             return GetElementType(string.IsNullOrEmpty(fileName) || (targetPath ?? string.Empty).EndsWith(fileName, StringComparison.OrdinalIgnoreCase) ? targetPath : Path.Combine(targetPath ?? string.Empty, fileName));

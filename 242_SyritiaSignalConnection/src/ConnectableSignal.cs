@@ -34,5 +34,14 @@ namespace Syritia.SignalConnection
     public IecType DataType { get; }
 
     public IOType IOType { get; }
+
+    /// <summary>
+    /// The bit of the original signal at which this signal starts (a split member starts inside
+    /// its original signal); 0 for a whole signal, which this one is.
+    /// </summary>
+    public int SplitStartBit
+    {
+      get { return 0; }
+    }
   }
 }

@@ -21,5 +21,11 @@ namespace Syritia.SignalConnection
     public string SignalProviderSystemName { get; set; }
 
     public string DisplayPath { get; set; }
+
+    /// <summary>The name shown for this end in messages: its display path, else its system name.</summary>
+    public string DisplayName
+    {
+      get { return string.IsNullOrEmpty(DisplayPath) ? SignalSystemName : DisplayPath; }
+    }
   }
 }

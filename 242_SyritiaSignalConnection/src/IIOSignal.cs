@@ -18,5 +18,8 @@ namespace Syritia.SignalConnection
     bool IsSafeSignal { get; }
 
     int UsedBitWidth { get; }
+
+    /// <summary>The signal's description (comment) as its provider shows it.</summary>
+    string Description { get; }
   }
 }

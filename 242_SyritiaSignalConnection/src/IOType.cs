@@ -19,5 +19,10 @@ namespace Syritia.SignalConnection
     In = SignalIn,
     Out = SignalOut,
     InOut = InputOutput,
+    // A signal without a direction (the XML generation's helper signals).
+    Invalid = 8,
+    IN = In,
+    OUT = Out,
+    NONE = None,
   }
 }

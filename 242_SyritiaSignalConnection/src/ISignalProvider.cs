@@ -17,5 +17,14 @@ namespace Syritia.SignalConnection
     event EventHandler SignalsChanged;
 
     IList<IIOSignal> GetIOSignals(ITreeItem item);
+
+    /// <summary>The provider's system name (the name its signals carry as SignalProviderSystemName).</summary>
+    string SystemName { get; }
+
+    /// <summary>The provider's signal of a full name, or null.</summary>
+    IIOSignal GetIOSignal(string fullName);
+
+    /// <summary>The tree item that holds a signal of this provider.</summary>
+    ITreeItem GetTreeItem(IIOSignal signal);
   }
 }

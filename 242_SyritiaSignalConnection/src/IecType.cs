@@ -55,5 +55,7 @@ namespace Syritia.SignalConnection
     TIME_OF_DAY = TimeOfDay,
     ENUM = Enum,
     STRUCT = Struct,
+    // The data type of a helper signal that has none of its own.
+    Invalid = 100,
   }
 }

@@ -17,5 +17,10 @@ namespace Syritia.SignalConnection
     SingleChannel,
     SingleSignal = Single,
     SignalCollection = MultiSignal,
+    // Names used by the XML generation: a structure of signals, a plain signal, one bit of a split signal, a bus signal.
+    Structure = 100,
+    Normal = 101,
+    Bit = 102,
+    BusSignal = 103,
   }
 }

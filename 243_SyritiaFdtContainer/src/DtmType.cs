@@ -17,6 +17,8 @@ namespace Syritia.Fdt.Container
         Cip,
         Gateway = DeviceGateway,
         // Name used by the ProjectMerge code: a DTM of a bus, which is a communication DTM.
-        Bus = Communication
+        Bus = Communication,
+        // A DTM of no special kind (name used by the XML generation).
+        Standard = 100,
     }
 }

@@ -25,6 +25,7 @@ namespace SignalConnection.Tests
             public IOType IOType { get; }
             public bool IsSafeSignal => false;
             public int UsedBitWidth => 0;
+            public string Description => string.Empty;
         }
 
         private class DtmSignal : Signal, IDtmSignal

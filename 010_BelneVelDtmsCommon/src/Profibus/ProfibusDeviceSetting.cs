@@ -7,7 +7,7 @@ namespace BelneVel.Dtms.Common.Profibus
     {
         public string DeviceName { get; set; }
 
-        public int DeviceId { get; set; }
+        public ushort DeviceId { get; set; }
 
         public bool IsActive { get; set; }
     }

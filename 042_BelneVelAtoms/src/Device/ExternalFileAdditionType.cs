@@ -133,5 +133,7 @@ namespace BelneVel.Atoms.Device
         Mada = DefaultFile | System,
         // Name used by the ProjectMerge code: a file an extension adds automatically.
         Extension = Automatic,
+        // Name used by the XML generation: a configuration file it generates and adds to the controller by itself.
+        ConfigurationFile = Generated | Automatic,
     }
 }

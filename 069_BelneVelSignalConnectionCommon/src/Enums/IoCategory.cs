@@ -28,6 +28,11 @@ namespace BelneVel.SignalConnection.Common.Enums
         /// <summary>
         /// Analog output.
         /// </summary>
-        AnalogOut
+        AnalogOut,
+        // Names used by the XML generation.
+        DigitalInput = DigitalIn,
+        DigitalOutput = DigitalOut,
+        AnalogInput = AnalogIn,
+        AnalogOutput = AnalogOut,
     }
 }

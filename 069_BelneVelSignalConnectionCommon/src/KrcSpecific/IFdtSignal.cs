@@ -13,6 +13,21 @@ namespace BelneVel.SignalConnection.Common.KrcSpecific
     public interface IFdtSignal : IDtmSignal, IFieldbusSignal
     {
         /// <summary>
+        /// Gets the signal's name (the one name of the DTM signal and of the I/O signal).
+        /// </summary>
+        new string Name { get; }
+
+        /// <summary>
+        /// Gets the name of the communication DTM whose bus carries the signal.
+        /// </summary>
+        string CommunicationDtmName { get; }
+
+        /// <summary>
+        /// Gets the path of the signal's process channel in its DTM.
+        /// </summary>
+        string ChannelPath { get; }
+
+        /// <summary>
         /// gets the number of bytes that need to be swapped at the beginning of the signal so that a javascript piece of code that does the swapping at runtime can extract the correct signal data.
         /// </summary>
         int SwappedBytes { get; }

@@ -8,5 +8,9 @@ namespace BelneVel.SignalConnection.Common.XmlGeneration
         None,
         Primary,
         Secondary,
+        // Names used by the XML generation: the two sides of an EL6692 bridge, and no special role.
+        EL6692Primary = 3,
+        EL6692Secondary = 4,
+        NoSpeciallyUsedDtm = None,
     }
 }

@@ -9,6 +9,10 @@ namespace BelneVel.AtomsServices.Interfaces
         Input,
         Output,
         // Names used by the MadaConfiguration code.
-        None = Undefined
+        None = Undefined,
+        // Names used by the XML generation (Unkonwn as spelt there).
+        AnalogInput = 10,
+        AnalogOutput = 11,
+        Unkonwn = Undefined,
     }
 }

@@ -6,6 +6,7 @@ using System.Xml;
 using System.Xml.XPath;
 using System.Xml.Serialization;
 using Syritia.Fdt.Container;
+using BelneVel.SignalConnection.Common;
 
 namespace BelneVel.SignalConnection.XmlGeneration.Configuration
 {

@@ -1,6 +1,7 @@
 using Syritia.SignalConnection;
 using System;
 using System.Diagnostics.CodeAnalysis;
+using BelneVel.CoreUtil.Misc;
 
 namespace BelneVel.SignalConnection.XmlGeneration.PrintDocuments
 {

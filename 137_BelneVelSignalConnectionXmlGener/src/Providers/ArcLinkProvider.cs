@@ -32,7 +32,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
         {
           var fdtSignal = new BusAddress
           {
-            MemoryOffset = signal.Address.TotalBitOffset,
+            MemoryOffset = (ulong)signal.Address.TotalBitOffset,
             BitLength = (ushort)signal.GetBitWidth(),
             Direction = signal.IOType,
             Owner = busInstance

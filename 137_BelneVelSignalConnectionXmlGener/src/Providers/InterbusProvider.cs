@@ -68,7 +68,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
         {
           // A signal's own offset inside the device is added to that device's start in its
           // direction.
-          var busOffset = signal.Address.TotalBitOffset + (signal.IOType == Syritia.SignalConnection.IOType.Input ? inputBitOffsetTotal : outputBitOffsetTotal);
+          var busOffset = (ulong)signal.Address.TotalBitOffset + (signal.IOType == Syritia.SignalConnection.IOType.Input ? inputBitOffsetTotal : outputBitOffsetTotal);
           var length = (ushort)signal.GetBitWidth();
           if (signal.IOType == Syritia.SignalConnection.IOType.Input)
           {
@@ -177,7 +177,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
 
         // Length is the furthest end bit of the signals in the given direction, or 0 if the device
         // has none.
-        deviceBitLength = Math.Max(deviceBitLength, signal.Address.TotalBitOffset + (ulong)signal.GetBitWidth());
+        deviceBitLength = Math.Max(deviceBitLength, (ulong)signal.Address.TotalBitOffset + (ulong)signal.GetBitWidth());
       }
 
       return deviceBitLength;

@@ -70,13 +70,13 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
             case IOType.Input:
               // The signal address is added to the current base. Slave offsets only move the base
               // once the slave is done.
-              fdtSignal.MemoryOffset = (ulong)inputBase + signal.Address.TotalBitOffset;
+              fdtSignal.MemoryOffset = (ulong)inputBase + (ulong)signal.Address.TotalBitOffset;
               // This sums the widths rather than taking the furthest end bit, so gaps between
               // signals are not counted.
               slaveInOffset += fdtSignal.BitLength;
               break;
             case IOType.Output:
-              fdtSignal.MemoryOffset = (ulong)outputBase + signal.Address.TotalBitOffset;
+              fdtSignal.MemoryOffset = (ulong)outputBase + (ulong)signal.Address.TotalBitOffset;
               slaveOutOffset += fdtSignal.BitLength;
               break;
             default:

@@ -10,6 +10,8 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
   using BelneVel.Dtms.Common.Enums;
   using BelneVel.Dtms.Common.Interfaces.Profinet;
   using BelneVel.Dtms.Common.Xml;
+  using FDTDataTypesSchema = BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
+  using FDTProfinetIOChannelParameterSchema = BelneVel.Dtms.Common.Xml.FDTProfinetIOChannelParameterSchema;
   using System;
   using System.Collections.Generic;
 
@@ -91,7 +93,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
 
     private static void AddChannelOffset(IDictionary<string, ulong> channelOffset, IDtmChannel channelCollection)
     {
-      foreach (var fdtChannel in channelCollection.GetChannels())
+      foreach (IFdtChannel fdtChannel in channelCollection.GetChannels())
       {
         if (fdtChannel is IFdtChannelSubTopology)
           continue;
@@ -207,7 +209,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
       {
         // This adds the distance between the merged signal and its original signal. It relies on
         // unsigned wraparound when that distance is negative.
-        entry.Value.MemoryOffset += signal.Address.TotalBitOffset - userSignal.OriginalSignal.Address.TotalBitOffset;
+        entry.Value.MemoryOffset += (ulong)(signal.Address.TotalBitOffset - userSignal.OriginalSignal.Address.TotalBitOffset);
       }
     }
 
@@ -266,7 +268,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
 
       var offsets = new Dictionary<ushort, ulong>();
 
-      foreach (var fdtChannel in dtmChannel.GetChannels())
+      foreach (IFdtChannel fdtChannel in dtmChannel.GetChannels())
       {
         if (fdtChannel is IFdtChannelSubTopology)
           continue;

@@ -17,6 +17,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema
 		Input = input,
 		Output = output,
 		@out = output,
+		Item1 = input,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),

@@ -6,6 +6,9 @@ namespace BelneVel.Krl.CodeGeneration.PredefinedDataTypes
     public enum SignalDirection
     {
         In,
-        Out
+        Out,
+        // Names used by the XML generation.
+        Input = In,
+        Output = Out,
     }
 }

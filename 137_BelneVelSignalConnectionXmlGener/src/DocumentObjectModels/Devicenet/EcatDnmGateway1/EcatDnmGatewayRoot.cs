@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using BelneVel.SignalConnection.Common;
 using System.Diagnostics.CodeAnalysis;
 using Syritia.Fdt.Container;
+using BelneVel.Dtms.Common.Interfaces.Devicenet;
 
 namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Devicenet.EcatDnmGateway1
 {

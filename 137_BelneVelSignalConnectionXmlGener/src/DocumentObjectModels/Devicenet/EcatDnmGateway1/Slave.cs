@@ -5,6 +5,8 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using BelneVel.SignalConnection.Common;
 using Syritia.Fdt.Container;
+using BelneVel.Dtms.Common.Devicenet;
+using BelneVel.Dtms.Common.Interfaces.Devicenet;
 
 namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Devicenet.EcatDnmGateway1
 {

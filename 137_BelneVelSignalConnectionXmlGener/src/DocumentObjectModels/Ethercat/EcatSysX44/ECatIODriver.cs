@@ -2,6 +2,7 @@ using Syritia.Fdt.Container;
 using BelneVel.Dtms.Common.Interfaces.EtherCat;
 using BelneVel.Dtms.Common.Interfaces.Profibus;
 using BelneVel.Dtms.Common.Interfaces.Varan;
+using BelneVel.Dtms.Common.Interfaces.Devicenet;
 using System.Xml;
 using System.Xml.Serialization;
 

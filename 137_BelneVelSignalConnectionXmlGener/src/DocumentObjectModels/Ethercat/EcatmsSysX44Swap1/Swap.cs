@@ -111,7 +111,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Ethercat.
                 if (fdtSignal.SwappedBytes > 1)
                 {
                     // get conatainer relative offset
-                    memoryOffset = context.GetAddress(fdtSignal).MemoryOffset >> 3;
+                    memoryOffset = (long)(context.GetAddress(fdtSignal).MemoryOffset >> 3);
 
                     // make relative offset to absolute offset
                     if (fdtSignal.IOType == IOType.Input)

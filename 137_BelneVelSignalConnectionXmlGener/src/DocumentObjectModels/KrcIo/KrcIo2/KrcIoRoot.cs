@@ -1,6 +1,7 @@
 namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.KrcIo.KrcIo2
 {
     using System;
+    using Version = BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Version;
     using System.Xml;
     using System.Xml.Schema;
     using System.Xml.Serialization;

@@ -41,7 +41,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.ProfibusC
             if (string.IsNullOrEmpty(SlaveName))
             {
                 IDtm slaveDtm = (IDtm)deviceDtm.EncapsulatedObject;
-                Jigfdt.Fdt100.DtmParameters slaveParameters = FdtHelper.GetParameters(slaveDtm);
+                var slaveParameters = FdtHelper.GetParameters(slaveDtm);
                 SlaveName = BelneVel.Dtms.Common.Extensions.DeviceNetProfibusDeviceNameRemoveInvalidChars(slaveParameters.fdt_DtmDeviceType.VersionInformation.name);
             }
             IsActive = deviceSetting.IsActive;

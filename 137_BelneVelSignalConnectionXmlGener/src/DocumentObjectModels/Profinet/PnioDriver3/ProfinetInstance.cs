@@ -38,7 +38,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
 
 			if (commDtm.Children.Count > 0)
 			{
-				foreach (var deviceDtm in commDtm.Children[0].Children)
+				foreach (Syritia.Fdt.Container.IDtmProxy deviceDtm in commDtm.Children[0].Children)
 				{
 					devices.Add(new ProfinetDevice(context, deviceDtm));
 				}

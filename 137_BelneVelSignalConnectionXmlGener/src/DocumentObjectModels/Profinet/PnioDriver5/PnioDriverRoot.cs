@@ -56,7 +56,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
 
 			if (commDtm.Children != null && commDtm.Children.Count > 0)
 			{
-				foreach (var deviceDtm in commDtm.Children[0].Children)
+				foreach (IDtmProxy deviceDtm in commDtm.Children[0].Children)
 				{
 					devices.Add(new Device(deviceDtm, context));
 				}

@@ -4,6 +4,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
     using Syritia.SignalConnection;
     using BelneVel.SignalConnection.Common;
     using System;
+    using Version = BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Version;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Xml;
