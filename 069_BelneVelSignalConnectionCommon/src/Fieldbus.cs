@@ -125,8 +125,9 @@ namespace BelneVel.SignalConnection.Common
 		ProfibusMasterCp5614,
 		ProfibusMaster19244,
 		Cc204,
-		// Names used by the XML generation: the controller's internal buses and no fieldbus.
-		None = 100,
+		// Names used by the XML generation: the controller's internal buses, and None (no fieldbus, which the
+		// generation compares with Unknown).
+		None = Unknown,
 		Vsp = 101,
 		Xfc = 102,
 		Kvp = 103,

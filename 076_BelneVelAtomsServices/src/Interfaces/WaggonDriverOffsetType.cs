@@ -10,9 +10,9 @@ namespace BelneVel.AtomsServices.Interfaces
         Output,
         // Names used by the MadaConfiguration code.
         None = Undefined,
-        // Names used by the XML generation (Unkonwn as spelt there).
-        AnalogInput = 10,
-        AnalogOutput = 11,
+        // Names used by the XML generation, whose offsets are of inputs or outputs (Unkonwn as spelt there).
+        AnalogInput = Input,
+        AnalogOutput = Output,
         Unkonwn = Undefined,
     }
 }
