@@ -7,6 +7,8 @@ namespace SYRITIALib
 
         Hardware Hardware { get; }
 
+        DataTypes DataTypes { get; }
+
         bool Close(SyritiaConfirmRule confirmRule);
 
         object GetObjectByLogicalName(string logicalName, ref SyritiaObjectType objectType);

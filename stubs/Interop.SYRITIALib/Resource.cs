@@ -12,5 +12,7 @@ namespace SYRITIALib
         Variables Variables { get; }
 
         Tasks Tasks { get; }
+
+        IoGroups IoGroups { get; }
     }
 }

@@ -12,5 +12,8 @@ namespace SYRITIALib
         Variable Item(object index);
 
         Variable Add(string name, string dataType);
+
+        Variable Create(string name, string dataType, SyritiaVariableBlockType blockType, string description, string initialValue,
+            string address, bool retain);
     }
 }

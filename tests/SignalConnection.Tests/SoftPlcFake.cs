@@ -72,6 +72,7 @@ namespace SignalConnection.Tests
 
             public string Name => "Plant";
             public Hardware Hardware => this;
+            DataTypes Project.DataTypes => null;
             string Hardware.Name => "Hardware";
             string Hardware.LogicalName => "Hardware";
             Variables Hardware.Variables => null;
@@ -147,6 +148,7 @@ namespace SignalConnection.Tests
             public Tasks Tasks => this;
             int Tasks.Count => 0;
             Resource Tasks.Parent => this;
+            IoGroups Resource.IoGroups => null;
             IEnumerator IEnumerable.GetEnumerator() => new object[0].GetEnumerator();
         }
 
@@ -174,6 +176,13 @@ namespace SignalConnection.Tests
             {
                 var variable = new PlcVariable(this) { Name = name, DataType = dataType, Comment = string.Empty };
                 this.Items.Add(variable);
+                return variable;
+            }
+
+            public Variable Create(string name, string dataType, SyritiaVariableBlockType blockType, string description, string initialValue, string address, bool retain)
+            {
+                var variable = (PlcVariable)this.Add(name, dataType);
+                variable.Comment = description;
                 return variable;
             }
 

@@ -14,7 +14,6 @@ using BelneVel.SignalConnection.Common;
 using BelneVel.SignalConnection.Common.Enums;
 using BelneVel.SignalConnection.Common.KrcSpecific;
 
-using BelneVel.Krl.RuntimeTypes;
 
 
 namespace BelneVel.SignalConnection.KrcIoAdapter.AAdapter

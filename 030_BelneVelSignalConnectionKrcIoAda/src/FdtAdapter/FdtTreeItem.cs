@@ -6,7 +6,6 @@ using System.Xml.Linq;
 using Syritia.Fdt.Container;
 using Syritia.Fdt.Container.XmlWrapper;
 using Syritia.Fdt.Container.XmlWrapper.FdtFa;
-using Syritia.Ude.Core;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.SignalConnection.Common;
 using BelneVel.SignalConnection.Common.Enums;
@@ -15,7 +14,6 @@ using BelneVel.SignalConnection.Common.KrcSpecific;
 namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter
 {
   using BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter.SignalEditor;
-  using BelneVel.CoreUtil.Conversion;
   using BelneVel.SignalConnection.Common.Synchronization;
   using BelneVel.Atoms.Device;
   using Syritia.ObjectStore.DomainObjects;

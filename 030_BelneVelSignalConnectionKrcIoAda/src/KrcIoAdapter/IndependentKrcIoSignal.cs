@@ -3,6 +3,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.KrcIoAdapter
     using Syritia.Atom;
     using Syritia.ObjectStore;
     using Syritia.SignalConnection;
+    using IOType = Syritia.SignalConnection.IOType;
     using BelneVel.Atoms.Device;
     using BelneVel.AtomsServicesInterfaces;
     using BelneVel.SignalConnection.Common;

@@ -6,7 +6,6 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.KrcIoAdapter
   using BelneVel.CoreUtil.Diagnostics;
   using BelneVel.SignalConnection.Common;
   using BelneVel.SignalConnection.Common.KrcSpecific;
-  using BelneVel.SignalConnection.Common.ViewModels;
   using BelneVel.SignalConnection.KrcIoAdapter.AAdapter;
   using System;
   using System.ComponentModel;

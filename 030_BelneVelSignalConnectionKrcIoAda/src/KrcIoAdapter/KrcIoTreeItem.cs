@@ -7,7 +7,6 @@ using BelneVel.Atoms.Device;
 using BelneVel.CodeGeneration;
 using BelneVel.SignalConnection.Common;
 using BelneVel.SignalConnection.KrcIoAdapter.AAdapter;
-using BelneVel.SignalConnection.KrcIoAdapter.Properties;
 
 namespace BelneVel.SignalConnection.KrcIoAdapter.KrcIoAdapter
 {

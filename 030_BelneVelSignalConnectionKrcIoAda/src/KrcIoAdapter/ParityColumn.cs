@@ -1,6 +1,5 @@
 using Syritia.SignalConnection;
 using BelneVel.SignalConnection.KrcIoAdapter.AAdapter;
-using BelneVel.SignalConnection.KrcIoAdapter.Properties;
 
 namespace BelneVel.SignalConnection.KrcIoAdapter.KrcIoAdapter
 {

@@ -9,6 +9,8 @@ using System.Linq;
 
 namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
 {
+    using IConnection = Syritia.SignalConnection.IConnection;
+
     public class MpConnectionsCheck
     {
         public MpConnectionsCheck(IMpMediator mpMediator, ISignalConnection signalService, IConnectionLogic connectionLogic)

@@ -5,6 +5,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
     using System.Linq;
     using BelneVel.SignalConnection.Common;
 
+#if EARLIER_PROBLEM_TYPES // ProblemType and MultiprogProblems of an earlier version; the fuller ones are ProblemType.cs and MultiprogProblems.cs.
     /// <summary>
     /// The message type.
     /// </summary>
@@ -33,6 +34,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
             this[type] = message;
         }
     }
+#endif
 
     /// <summary>
     /// Static class containing method for validating a set of KRL segment variables.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Syritia.Components;
-using Syritia.Fdt.Manager;
 using Syritia.SignalConnection;
 using Syritia.UIFramework;
 using BelneVel.CoreUtil.Windows;

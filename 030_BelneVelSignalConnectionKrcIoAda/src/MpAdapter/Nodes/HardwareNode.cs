@@ -5,7 +5,6 @@ using SYRITIALib;
 using Syritia.Components;
 
 using BelneVel.AtomsServices;
-using BelneVel.CoreUtility;
 
 namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.Nodes
 {
@@ -141,7 +140,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.Nodes
             }
         }
 
-        private void RefreshConfigurationNode(List<MpNodeBase> updateList, Configuration config, ICollection<MpNodeBase> copy)
+        private void RefreshConfigurationNode(List<MpNodeBase> updateList, SYRITIALib.Configuration config, ICollection<MpNodeBase> copy)
         {
             var node = copy.GetNode<ConfigurationNode>(config.LogicalName);
             if (node != null)

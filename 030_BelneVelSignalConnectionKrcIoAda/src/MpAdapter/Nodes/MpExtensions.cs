@@ -54,7 +54,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.Nodes
         /// Probes a property. A COMException means the underlying project object is gone. Any other
         /// exception propagates.
         /// </summary>
-        public static bool IsMpObjectValid(this Configuration o)
+        public static bool IsMpObjectValid(this SYRITIALib.Configuration o)
         {
             try
             {

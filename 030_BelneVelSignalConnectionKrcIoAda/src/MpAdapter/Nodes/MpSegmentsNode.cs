@@ -1,12 +1,8 @@
 namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.Nodes
 {
     using System.Collections.Generic;
-    using Syritia.Resource;
 
-    using global::BelneVel.Krl.Definition;
-    using global::BelneVel.Krl.Definition.Constants;
     using global::BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.DataProvider;
-    using global::BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.Environment;
 
     /// <summary>
     /// Lists the IO segments of one resource and loads them lazily: a refresh only marks the list
