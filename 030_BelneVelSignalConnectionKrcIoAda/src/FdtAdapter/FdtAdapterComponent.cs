@@ -17,6 +17,7 @@ using Syritia.Fdt.Container.XmlWrapper.FdtFa;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.SignalConnection;
+using Syritia.SignalConnection.Interfaces;
 using Syritia.UIFramework;
 using Jigfdt.Fdt100;
 using Jigfdt.FdtFa;
@@ -38,7 +39,6 @@ using BelneVel.SignalConnection.KrcIoAdapter.SignalFiltering;
 using BelneVel.AFApplicationCore;
 using BelneVel.VisualConfig.Mediator;
 using MessageSeverity = Syritia.Components.MessageSeverity;
-using XMLElementFactory = Syritia.Fdt.Container.XMLElementFactory;
 
 namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter
 {
