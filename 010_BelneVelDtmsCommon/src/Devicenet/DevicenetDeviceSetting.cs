@@ -5,6 +5,9 @@ namespace BelneVel.Dtms.Common.Devicenet
     /// <summary>
     /// One DeviceNet slave as a gateway master sees it: its name, MAC id and whether it is active.
     /// Two settings are equal when all three values are.
+    /// <summary>
+    /// One DeviceNet slave as a gateway master sees it: its name, MAC id, whether it is active and
+    /// whether the master goes on with a warning when the slave does not answer.
     /// </summary>
     public class DevicenetDeviceSetting
     {
@@ -24,5 +27,10 @@ namespace BelneVel.Dtms.Common.Devicenet
         {
             return ((DeviceName?.GetHashCode() ?? 0) * 397) ^ (MacId << 1) ^ (IsActive ? 1 : 0);
         }
+        public ushort MacId { get; set; }
+
+        public bool IsActive { get; set; }
+
+        public bool ContinueWithWarning { get; set; }
     }
 }

@@ -16,7 +16,6 @@ using Syritia.Fdt.Container.XmlWrapper;
 using Syritia.Fdt.Container.XmlWrapper.FdtFa;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.ObjectStore.Query;
 using Syritia.SignalConnection;
 using Syritia.SignalConnection.Interfaces;
 using Syritia.UIFramework;
@@ -40,7 +39,6 @@ using BelneVel.SignalConnection.KrcIoAdapter.SignalFiltering;
 using BelneVel.AFApplicationCore;
 using BelneVel.VisualConfig.Mediator;
 using MessageSeverity = Syritia.Components.MessageSeverity;
-using XMLElementFactory = Syritia.Fdt.Container.XMLElementFactory;
 
 namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter
 {

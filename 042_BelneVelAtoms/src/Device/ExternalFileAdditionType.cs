@@ -141,5 +141,7 @@ namespace BelneVel.Atoms.Device
         AdditionalInput = ConfigDat | OnCopy,
         Conditional = ConfigDat | DefaultFile,
         XmlManipulate = ConfigDat | Generated,
+        // Name used by the XML generation: a configuration file it generates and adds to the controller by itself.
+        ConfigurationFile = Generated | Automatic,
     }
 }

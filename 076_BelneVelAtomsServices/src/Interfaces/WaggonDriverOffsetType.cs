@@ -9,6 +9,10 @@ namespace BelneVel.AtomsServices.Interfaces
         Input,
         Output,
         // Names used by the MadaConfiguration code.
-        None = Undefined
+        None = Undefined,
+        // Names used by the XML generation, whose offsets are of inputs or outputs (Unkonwn as spelt there).
+        AnalogInput = Input,
+        AnalogOutput = Output,
+        Unkonwn = Undefined,
     }
 }

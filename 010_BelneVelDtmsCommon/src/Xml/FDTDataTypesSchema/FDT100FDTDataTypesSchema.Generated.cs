@@ -20,6 +20,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema
 		Output = output,
 		@out = output,
 		signalTypeOutput = output,
+		Item1 = input,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),
