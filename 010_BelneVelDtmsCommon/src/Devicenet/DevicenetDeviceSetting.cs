@@ -3,11 +3,9 @@ namespace BelneVel.Dtms.Common.Devicenet
     using System;
 
     /// <summary>
-    /// One DeviceNet slave as a gateway master sees it: its name, MAC id and whether it is active.
-    /// Two settings are equal when all three values are.
-    /// <summary>
     /// One DeviceNet slave as a gateway master sees it: its name, MAC id, whether it is active and
     /// whether the master goes on with a warning when the slave does not answer.
+    /// Two settings are equal when name, MAC id and active state are.
     /// </summary>
     public class DevicenetDeviceSetting
     {
@@ -16,6 +14,8 @@ namespace BelneVel.Dtms.Common.Devicenet
         public UInt16 MacId { get; set; }
 
         public bool IsActive { get; set; }
+
+        public bool ContinueWithWarning { get; set; }
 
         public override bool Equals(object obj)
         {
@@ -27,10 +27,5 @@ namespace BelneVel.Dtms.Common.Devicenet
         {
             return ((DeviceName?.GetHashCode() ?? 0) * 397) ^ (MacId << 1) ^ (IsActive ? 1 : 0);
         }
-        public ushort MacId { get; set; }
-
-        public bool IsActive { get; set; }
-
-        public bool ContinueWithWarning { get; set; }
     }
 }

@@ -8,19 +8,9 @@ namespace BelneVel.Dtms.Common.Interfaces.Devicenet
     /// </summary>
     public interface IEtherCatDevicenetMasterGatewayDtm
     {
-        Dictionary<string, DevicenetDeviceSetting> DeviceSettings { get; set; }
-using BelneVel.Dtms.Common.Devicenet;
-
-namespace BelneVel.Dtms.Common.Interfaces.Devicenet
-{
-    /// <summary>
-    /// The members of the EtherCAT DeviceNet master gateway DTM that other components use.
-    /// </summary>
-    public interface IEtherCatDevicenetMasterGatewayDtm
-    {
         /// <summary>
         /// The settings of the gateway's DeviceNet slaves by their system tags.
         /// </summary>
-        System.Collections.Generic.Dictionary<string, DevicenetDeviceSetting> DeviceSettings { get; }
+        Dictionary<string, DevicenetDeviceSetting> DeviceSettings { get; set; }
     }
 }
