@@ -210,7 +210,7 @@ namespace BelneVel.DraraNor.InlineForms.Configuration
     /// </summary>
     public class HmiConfigAccess : IAcceleratedConfigAccess
     {
-        public HmiConfigAccess(TechHandler2.ConfigurationAccess configurationAccess)
+        public HmiConfigAccess(Common.Technology.TechHandler2.ConfigurationAccess configurationAccess)
         {
             this.ReadConfiguration(configurationAccess);
         }
@@ -259,7 +259,7 @@ namespace BelneVel.DraraNor.InlineForms.Configuration
             throw new InvalidOperationException("Type of " + typeof(T) + " not supported.");
         }
 
-        public void ReadConfiguration(TechHandler2.ConfigurationAccess configurationAccess)
+        public void ReadConfiguration(Common.Technology.TechHandler2.ConfigurationAccess configurationAccess)
         {
             this.MapConfigurationItems(configurationAccess);
         }
@@ -268,7 +268,7 @@ namespace BelneVel.DraraNor.InlineForms.Configuration
         /// Iterates the configuration items and records the hmi main configuration file data into a dictionary
         /// </summary>
         /// <param name="configuration">Configuration object to iterate</param>
-        public virtual void MapConfigurationItems(TechHandler2.ConfigurationAccess configuration)
+        public virtual void MapConfigurationItems(Common.Technology.TechHandler2.ConfigurationAccess configuration)
         {
             List<Syritia.Components.SyritiaComponentConfigurationListItem> configurationItems = null;
             this.ConfigurationValues = new Dictionary<string, string>();

@@ -1,0 +1,16 @@
+namespace BelneVel.DraraNor.InlineForms.Configuration.Logic
+{
+    using System.Xml.Serialization;
+
+    /// <summary>
+    /// Fields of a set shown together, with the softkey bar they share.
+    /// </summary>
+    public class LogicIlfConfigurationLogicInlineFormSetGroup
+    {
+        [XmlAttribute]
+        public string SoftKeyBar { get; set; } = string.Empty;
+
+        [XmlElement("Field")]
+        public LogicIlfConfigurationLogicInlineFormSetGroupField[] Field { get; set; } = new LogicIlfConfigurationLogicInlineFormSetGroupField[0];
+    }
+}
