@@ -3,6 +3,7 @@ namespace BelneVel.DraraNor.InlineForms.Helper
     using System;
     using System.Globalization;
     using BelneVel.KRCModel.Robot.Movement;
+    using BelneVel.KRCModel.Robot;
     using BelneVel.DraraNor.InlineForms.Interfaces;
 
     /// <summary>

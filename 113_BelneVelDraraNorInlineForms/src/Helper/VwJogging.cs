@@ -3,7 +3,6 @@ namespace BelneVel.DraraNor.InlineForms.Helper
     using System;
     using System.Globalization;
 
-    using BelneVel.KrcJoggingServices.Implementation;
     using BelneVel.KrcJoggingServices.Interfaces;
     using BelneVel.Common.ApplicationServices.Interfaces.VariableProvider;
     using BelneVel.DraraNor.InlineForms.Interfaces;

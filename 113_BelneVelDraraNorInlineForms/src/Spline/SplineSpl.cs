@@ -4,7 +4,6 @@ using BelneVel.DraraNor.InlineForms.Behavior;
 using BelneVel.DraraNor.InlineForms.Configuration;
 using BelneVel.DraraNor.InlineForms.Helper;
 using BelneVel.DraraNor.InlineForms.Interfaces;
-using BelneVel.DraraNor.InlineForms.Messages;
 using BelneVel.DraraNor.InlineForms.Parser.Params;
 using System;
 using System.Collections.Generic;

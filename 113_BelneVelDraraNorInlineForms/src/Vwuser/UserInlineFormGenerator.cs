@@ -6,6 +6,7 @@ namespace BelneVel.DraraNor.InlineForms.Vwuser
     using BelneVel.VWCodeGenerator.IlfFactory;
     using BelneVel.VWCodeGenerator.Parser;
     using Common.KfdXml.Model;
+    using ListField = Common.KfdXml.Model.ListField;
     using Common.Technology.InlineFormGeneration;
     using Common.Technology.TechHandler2;
 

@@ -5,9 +5,9 @@ namespace BelneVel.DraraNor.InlineForms.Vwuser
     using BelneVel.VWCodeGenerator;
     using Common.Technology.TechHandler2;
     using Common.Technology.TechHandler2.FileWork;
-    using VwBasis.InlineForms.Helper;
-    using VwBasis.InlineForms.Parser.Params;
-    using VwBasis.InlineForms.Provider;
+    using BelneVel.DraraNor.InlineForms.Helper;
+    using BelneVel.DraraNor.InlineForms.Parser.Params;
+    using BelneVel.DraraNor.InlineForms.Provider;
     using CodeGenFunctions = BelneVel.VWCodeGenerator.Functions;
 
     /// <summary>

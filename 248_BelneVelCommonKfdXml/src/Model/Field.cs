@@ -18,5 +18,8 @@ namespace BelneVel.Common.KfdXml.Model
         /// The field's value as the teach pendant shows it (for a list field the key of the chosen entry).
         /// </summary>
         public string TPValueString { get; set; }
+
+        /// <summary>Whether the field is shown.</summary>
+        public bool IsVisible { get; set; } = true;
     }
 }

@@ -19,6 +19,12 @@ namespace BelneVel.Common.KfdXml.Model
 
         public List<Field> AllFields { get; } = new List<Field>();
 
+        /// <summary>The fields in the groups the form shows them in (each field in one group).</summary>
+        public List<IVisualGroup> Groups { get; } = new List<IVisualGroup>();
+
+        /// <summary>Title of the form.</summary>
+        public string Title { get; set; }
+
         public int DefaultFieldIndex { get; set; }
 
         public int CurrentFieldIndex

@@ -10,7 +10,6 @@ using BelneVel.Common.Technology.TechHandler2.FileWork;
 using BelneVel.Common.Technology.TechHandler2.ParameterParser;
 using BelneVel.DraraNor.InlineForms.Configuration;
 using BelneVel.DraraNor.InlineForms.Helper;
-using Robot = BelneVel.SmartHMI.LegacySupport.Robot;
 
 namespace BelneVel.DraraNor.InlineForms.Parser.Params
 {
