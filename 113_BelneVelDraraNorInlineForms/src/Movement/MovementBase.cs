@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Threading;
 using BelneVel.Common.Technology.Common.Injection;
 using BelneVel.Common.Technology.FdataHandler;
+using CurrentFieldIndexChangedEventArgs = BelneVel.Common.Technology.CurrentFieldIndexChangedEventArgs;
 using BelneVel.Common.Technology.InlineFormGeneration;
 using BelneVel.Common.Technology.TechHandler2;
 using BelneVel.Common.Technology.TechHandler2.FileWork;

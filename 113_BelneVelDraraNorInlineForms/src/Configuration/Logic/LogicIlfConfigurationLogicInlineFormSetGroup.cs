@@ -10,6 +10,18 @@ namespace BelneVel.DraraNor.InlineForms.Configuration.Logic
         [XmlAttribute]
         public string SoftKeyBar { get; set; } = string.Empty;
 
+        /// <summary>
+        /// "setkey;fieldkey" of the field whose value shows the group; empty when always shown.
+        /// </summary>
+        [XmlAttribute]
+        public string Visibility { get; set; } = string.Empty;
+
+        /// <summary>
+        /// Values of that field that show the group.
+        /// </summary>
+        [XmlAttribute]
+        public string VisibilityValues { get; set; } = string.Empty;
+
         [XmlElement("Field")]
         public LogicIlfConfigurationLogicInlineFormSetGroupField[] Field { get; set; } = new LogicIlfConfigurationLogicInlineFormSetGroupField[0];
     }
