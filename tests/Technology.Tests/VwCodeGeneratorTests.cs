@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using BelneVel.Common.KfdXml.Model;
 using BelneVel.VWCodeGenerator;
 using BelneVel.VWCodeGenerator.Interfaces;
 using Xunit;
@@ -38,6 +40,24 @@ namespace Technology.Tests
             Assert.Contains("<Number Value=\"5\"", form);
             Assert.Equal(UserCall.Substring("%P 2:".Length), service.GetParamString(string.Empty));
             Assert.Contains("VW_USR_R(#unspecified ,101,5,1,1,1,1,1,0,0,0,TRUE)", service.GetVWUserFoldString(string.Empty));
+        }
+
+        [Fact]
+        public void UserFormXmlIsReadIntoTheFieldsTheInlineFormShows()
+        {
+            var service = new VWUserService(Generator(), "test");
+            service.GetVWUserILF(UserCall);
+            string form = null, command = null, variant = null, revision = null;
+            int flags = 0;
+            service.GetInlineForm(ref form, ref flags, UserCall, "folge1.src", 1, 0, ref command, ref variant, ref revision);
+
+            InlineForm model = form.DeserializeXmlStringToInlineForm();
+
+            ListField mainGroup = model.AllFields.OfType<ListField>().First();
+            Assert.Equal("Kleben", mainGroup.Items[int.Parse(mainGroup.InitialSelectedId) - 1].DisplayString);
+            NumberField p1 = model.AllFields.OfType<NumberField>().First(f => f.InitialValue == 5);
+            Assert.InRange(5, p1.Minimum, p1.Maximum);
+            Assert.Equal(model.AllFields.Count, model.Groups.Sum(g => g.Fields.Count));
         }
 
         [Fact]
