@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using BelneVel.Common.ApplicationServices.TechHandler;
 using BelneVel.Common.Technology.InlineFormGeneration;
 using BelneVel.Common.Technology.TechHandler2;
 using BelneVel.Common.Technology.TechHandler2.FileWork;

@@ -14,8 +14,8 @@ using BelneVel.DraraNor.InlineForms.Helper;
 using BelneVel.DraraNor.InlineForms.Interfaces;
 using BelneVel.DraraNor.InlineForms.Logic;
 using BelneVel.DraraNor.InlineForms.Parser.Params;
-using BelneVel.DraraNor.InlineForms.Properties;
 using BelneVel.DraraNor.InlineForms.Provider;
+using InlineForm = BelneVel.Common.KfdXml.Model.InlineForm;
 
 namespace BelneVel.DraraNor.InlineForms.JumpLabel
 {

@@ -7,7 +7,6 @@ using BelneVel.Common.Technology.TechHandler2.FileWork;
 using BelneVel.DraraNor.InlineForms.Configuration.Logic;
 using BelneVel.DraraNor.InlineForms.Interfaces;
 using BelneVel.DraraNor.InlineForms.Parser.Params;
-using BelneVel.DraraNor.InlineForms.Service;
 
 using System.Linq;
 using System.Text.RegularExpressions;

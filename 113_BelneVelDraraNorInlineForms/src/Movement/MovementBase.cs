@@ -7,7 +7,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Threading;
 using BelneVel.Common.Technology.Common.Injection;
-using BelneVel.Common.Technology.FdataHandler;
 using CurrentFieldIndexChangedEventArgs = BelneVel.Common.Technology.CurrentFieldIndexChangedEventArgs;
 using BelneVel.Common.Technology.InlineFormGeneration;
 using BelneVel.Common.Technology.TechHandler2;

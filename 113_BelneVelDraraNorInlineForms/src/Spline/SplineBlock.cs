@@ -12,11 +12,7 @@ using BelneVel.Common.Technology.TechHandler2;
 using BelneVel.Common.Technology.TechHandler2.FileWork;
 using BelneVel.DraraNor.InlineForms.Behavior;
 using BelneVel.DraraNor.InlineForms.Configuration;
-using BelneVel.DraraNor.InlineForms.Generation;
 using BelneVel.DraraNor.InlineForms.Helper;
-using VWCodeGeneration;
-using VWCodeGeneration.CodeGeneration;
-using VWCodeGeneration.Generators;
 using BelneVel.DraraNor.InlineForms.Interfaces;
 using BelneVel.DraraNor.InlineForms.Fields;
 

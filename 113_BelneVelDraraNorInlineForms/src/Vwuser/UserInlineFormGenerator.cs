@@ -4,7 +4,6 @@ namespace BelneVel.DraraNor.InlineForms.Vwuser
     using Helper;
     using BelneVel.VWCodeGenerator;
     using BelneVel.VWCodeGenerator.IlfFactory;
-    using BelneVel.VWCodeGenerator.Parser;
     using Common.KfdXml.Model;
     using ListField = Common.KfdXml.Model.ListField;
     using Common.Technology.InlineFormGeneration;

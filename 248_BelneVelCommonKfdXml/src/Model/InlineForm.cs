@@ -19,6 +19,9 @@ namespace BelneVel.Common.KfdXml.Model
 
         public List<Field> AllFields { get; } = new List<Field>();
 
+        /// <summary>The fields CurrentFieldIndex counts in (the same list as AllFields).</summary>
+        public List<Field> Fields => this.AllFields;
+
         /// <summary>The fields in the groups the form shows them in (each field in one group).</summary>
         public List<IVisualGroup> Groups { get; } = new List<IVisualGroup>();
 

@@ -6,9 +6,7 @@ namespace BelneVel.DraraNor.InlineForms.Logic.Behavior
 
 	using BelneVel.DraraNor.InlineForms.Configuration;
 	using BelneVel.DraraNor.InlineForms.Configuration.Logic;
-	using BelneVel.DraraNor.InlineForms.Extensions;
 	using BelneVel.DraraNor.InlineForms.Helper;
-	using BelneVel.DraraNor.InlineForms.Helper.Interfaces;
 	using BelneVel.DraraNor.InlineForms.Interfaces;
 	using BelneVel.DraraNor.InlineForms.Parser.Params;
 
