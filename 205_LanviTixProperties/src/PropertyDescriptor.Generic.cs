@@ -1,0 +1,33 @@
+using System;
+
+namespace LanviTix.Properties
+{
+    /// <summary>
+    /// A <see cref="PropertyDescriptor"/> of a value of type <typeparamref name="T"/>.
+    /// </summary>
+    public class PropertyDescriptor<T> : PropertyDescriptor
+    {
+        public PropertyDescriptor(string name)
+            : base(name, typeof(T))
+        {
+        }
+
+        public new Func<T> GetValue
+        {
+            get => base.GetValue == null ? null : new Func<T>(() => (T)base.GetValue());
+            set => base.GetValue = value == null ? null : new Func<object>(() => value());
+        }
+
+        public new Action<T> SetValue
+        {
+            get => base.SetValue == null ? null : new Action<T>(v => base.SetValue(v));
+            set => base.SetValue = value == null ? null : new Action<object>(v => value((T)v));
+        }
+
+        public new T Value
+        {
+            get => base.Value is T typed ? typed : default(T);
+            set => base.Value = value;
+        }
+    }
+}

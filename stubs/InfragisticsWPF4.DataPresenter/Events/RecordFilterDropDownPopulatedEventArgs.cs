@@ -1,0 +1,20 @@
+// Stand-in for the commercial data grid library (not served here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+
+namespace Infragistics.Windows.DataPresenter.Events
+{
+    /// <summary>The filter drop down of a field is being filled.</summary>
+    public class RecordFilterDropDownPopulatedEventArgs : EventArgs
+    {
+        public RecordFilterDropDownPopulatedEventArgs(Field field, List<FilterDropDownItem> dropDownItems)
+        {
+            this.Field = field;
+            this.DropDownItems = dropDownItems;
+        }
+
+        public Field Field { get; }
+
+        public List<FilterDropDownItem> DropDownItems { get; }
+    }
+}

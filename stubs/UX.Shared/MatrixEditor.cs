@@ -1,0 +1,10 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using System.Windows.Controls;
+
+namespace TelveVo.UX.Shared
+{
+    /// <summary>The host's editor of a position matrix (translation and rotation fields).</summary>
+    public class MatrixEditor : Control
+    {
+    }
+}
