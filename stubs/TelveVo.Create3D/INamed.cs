@@ -3,6 +3,6 @@ namespace TelveVo.Create3D
 {
     public interface INamed
     {
-        string Name { get; }
+        string Name { get; set; }
     }
 }

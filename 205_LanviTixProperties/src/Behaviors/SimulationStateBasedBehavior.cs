@@ -9,7 +9,7 @@ namespace LanviTix.Properties.Behaviors
 	/// <summary>
 	/// Behavior for enabling visibility of given grid based on associated simulation state.
 	/// </summary>
-	internal class SimulationStateBasedBehavior : Behavior<Grid>
+	internal class SimulationStateBasedBehavior : Behavior<System.Windows.Controls.Grid>
 	{
 		public static readonly DependencyProperty ApplicationProperty = DependencyProperty.Register(
 			nameof(Application), typeof(IApplication), typeof(SimulationStateBasedBehavior), new PropertyMetadata(null, OnApplicationChanged));

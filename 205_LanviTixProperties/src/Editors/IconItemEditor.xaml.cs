@@ -5,12 +5,11 @@ namespace LanviTix.Properties.Editors
     using System.IO;
     using System.Windows;
     using System.Windows.Controls;
-    using Utils.Extensions;
 
     /// <summary>
     /// Interaction logic for IconItemEditor.xaml
     /// </summary>
-    [StyleTypedPropertyAttribute(Property = "ItemContainerStyle", StyleTargetType = typeof(PropertyItem))]
+    [StyleTypedPropertyAttribute(Property = "ItemContainerStyle", StyleTargetType = typeof(Grid.PropertyItem))]
     public partial class IconItemEditor : UserControl, IStylablePropertyItemEditor
     {
         /// <summary>

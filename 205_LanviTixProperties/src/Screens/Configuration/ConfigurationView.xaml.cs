@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using LanviTix.Utils.Validation;
 using TelveVo.Create3D;
 
 namespace LanviTix.Properties.Screens.Configuration

@@ -1,0 +1,33 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace TelveVo.Create3D
+{
+    /// <summary>A simulation property of a host object.</summary>
+    public interface IProperty : INotifyPropertyChanged
+    {
+        string Name { get; }
+
+        string Category { get; }
+
+        string Description { get; }
+
+        bool IsReadOnly { get; }
+
+        bool IsVisible { get; }
+
+        Type PropertyType { get; }
+
+        object Value { get; set; }
+
+        IUnit Unit { get; }
+
+        IList<IAllowedValue> AllowedValues { get; }
+
+        object AllowedMaximum { get; }
+
+        object AllowedMinimum { get; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System.ComponentModel;
+
+namespace TelveVo.Create3D
+{
+    /// <summary>The host's move/rotate tool: the frame in which it edits positions.</summary>
+    public interface ITranslationRotationService : INotifyPropertyChanged
+    {
+        CoordinateSystem CoordinateSystem { get; set; }
+    }
+}

@@ -1,0 +1,58 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using TelveVo.Create3D;
+
+namespace TelveVo.UX.Shared
+{
+    /// <summary>A property of the host's UI that holds its own value of type T.</summary>
+    public class UxProperty<T> : IProperty
+    {
+        private object value;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public string Name { get; set; }
+
+        /// <summary>When set, each value change is announced through PropertyChanged.</summary>
+        public bool NotifyOnChanges { get; set; }
+
+        public string Category { get; set; }
+
+        public string Description { get; set; }
+
+        public bool IsReadOnly { get; set; }
+
+        public bool IsVisible { get; set; } = true;
+
+        public Type PropertyType => typeof(T);
+
+        public object Value
+        {
+            get => this.value ?? default(T);
+            set
+            {
+                object converted = value is T || value == null ? value : Convert.ChangeType(value, typeof(T));
+                if (Equals(this.value, converted))
+                {
+                    return;
+                }
+
+                this.value = converted;
+                if (this.NotifyOnChanges)
+                {
+                    this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(this.Value)));
+                }
+            }
+        }
+
+        public IUnit Unit { get; set; }
+
+        public IList<IAllowedValue> AllowedValues { get; set; }
+
+        public object AllowedMaximum { get; set; }
+
+        public object AllowedMinimum { get; set; }
+    }
+}
