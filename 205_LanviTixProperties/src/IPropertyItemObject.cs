@@ -21,6 +21,8 @@ namespace LanviTix.Properties
 
         string Description { get; }
 
+        string DisplayName { get; }
+
         IDictionary<string, object> Metadata { get; }
     }
 }

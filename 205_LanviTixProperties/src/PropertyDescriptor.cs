@@ -7,7 +7,12 @@ namespace LanviTix.Properties
         PropertyGrid,
         Cell,
         CellEdit,
-        Standalone
+        Standalone,
+        PropertyPanel,
+        QuickInfo,
+        Compact,
+        Inline,
+        Toolbar
     }
 
 

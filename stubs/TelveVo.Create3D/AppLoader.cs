@@ -13,6 +13,12 @@ namespace TelveVo.Create3D
 
         public static AppLoader Instance { get; } = new AppLoader();
 
+        /// <summary>The part exporting T, created when first asked for.</summary>
+        public System.Lazy<T> GetExport<T>()
+        {
+            return container.GetExport<T>();
+        }
+
         public void AddExportedValue<T>(T value)
         {
             container.ComposeExportedValue(value);

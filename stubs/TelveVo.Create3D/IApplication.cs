@@ -6,6 +6,7 @@ namespace TelveVo.Create3D
     public interface IApplication
     {
         event EventHandler InitializedChanged;
+        bool Initialized { get; }
 
         event EventHandler<LayoutClosedEventArgs> LayoutClosed;
 

@@ -4,5 +4,8 @@ namespace TelveVo.Create3D
     public interface ILocalizationService
     {
         string CurrentLanguage { get; }
+
+        /// <summary>The translated text of a key given by its parts (e.g. type name, property name, "Name"); null when none.</summary>
+        string GetText(params string[] keyParts);
     }
 }

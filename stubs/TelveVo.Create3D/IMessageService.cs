@@ -3,6 +3,6 @@ namespace TelveVo.Create3D
 {
     public interface IMessageService
     {
-        void AppendMessage(string message, MessageLevel level);
+        void AppendMessage(string message, MessageLevel level = MessageLevel.Info);
     }
 }

@@ -26,8 +26,8 @@ namespace TelveVo.Create3D
 
         IList<IAllowedValue> AllowedValues { get; }
 
-        object AllowedMaximum { get; }
+        IComparable AllowedMaximum { get; }
 
-        object AllowedMinimum { get; }
+        IComparable AllowedMinimum { get; }
     }
 }

@@ -7,6 +7,7 @@ namespace TelveVo.Create3D
         string Name { get; }
         IComponentMetadata ComponentMetadata { get; }
         ISimNode RootNode { get; }
+        System.Collections.Generic.IEnumerable<ISimNode> Nodes { get; }
         ISimProperty GetProperty(string name);
         IRobot GetRobot();
     }

@@ -7,6 +7,7 @@ namespace TelveVo.Create3D
     {
         event EventHandler SimulationStarted;
         event EventHandler SimulationReset;
+        event EventHandler SimulationStopped;
         bool IsRunning { get; }
         void ScheduleCallback(double delay, SimEventSchedulingOrder order, Action<double> callback);
         void Update();

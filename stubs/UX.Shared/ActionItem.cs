@@ -15,10 +15,12 @@ namespace TelveVo.UX.Shared
         {
             Id = id;
             Content = content;
+            ControlType = controlType;
         }
 
         public string Id { get; }
         public string Content { get; }
+        public string ControlType { get; }
         public bool CanExecute { get; private set; }
         public Visibility ToolTipVisibility { get; set; }
         public string ToolTipHeader { get; set; }
@@ -30,6 +32,9 @@ namespace TelveVo.UX.Shared
         protected IEventAggregator EventMng => IoC.Get<IEventAggregator>();
 
         public virtual void Execute(T parameter) => executeAction?.Invoke(parameter);
+
+        /// <summary>Runs the action without a parameter.</summary>
+        public void Execute() => Execute(default(T));
 
         /// <summary>Reads canExecute again and tells bound views.</summary>
         public void EvaluateCanExecute()

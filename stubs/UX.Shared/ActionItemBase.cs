@@ -12,10 +12,12 @@ namespace TelveVo.UX.Shared
         {
             Id = id;
             Content = content;
+            ControlType = controlType;
         }
 
         public string Id { get; }
         public string Content { get; }
+        public string ControlType { get; }
         public bool CanExecute { get; private set; }
 
         /// <summary>Name of the host context in which the command is offered.</summary>

@@ -4,6 +4,7 @@ namespace TelveVo.UX.Shared
     public enum DesiredPaneLocation
     {
         RightBottom,
-        StackBelow
+        StackBelow,
+        Document
     }
 }

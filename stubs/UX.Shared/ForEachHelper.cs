@@ -6,7 +6,7 @@ namespace TelveVo.UX.Shared
 {
     public static class ForEachHelper
     {
-        public static void ForEach<T>(IEnumerable<T> items, Action<T> action)
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
         {
             foreach (var item in items)
             {

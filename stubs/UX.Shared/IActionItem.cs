@@ -4,5 +4,10 @@ namespace TelveVo.UX.Shared
     public interface IActionItem
     {
         string Id { get; }
+
+        /// <summary>How the item is shown (text button, image button ...).</summary>
+        string ControlType { get; }
+
+        void Execute();
     }
 }

@@ -13,5 +13,8 @@ namespace TelveVo.UX.Shared
         XamDockManager DockManager { get; }
         IEnumerable<IDockableScreen> DockPanels { get; }
         void SetScreenVisibility(IDockableScreen screen, bool isVisible);
+
+        /// <summary>Shows a screen as a document in the host's document area.</summary>
+        void ShowDocumentHostContent(string title, object content);
     }
 }

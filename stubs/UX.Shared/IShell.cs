@@ -4,5 +4,8 @@ namespace TelveVo.UX.Shared
     public interface IShell
     {
         bool IsInteractionAllowed { get; set; }
+
+        /// <summary>The icon of the host's main window.</summary>
+        object ApplicationTaskBarIcon { get; }
     }
 }

@@ -51,8 +51,8 @@ namespace TelveVo.UX.Shared
 
         public IList<IAllowedValue> AllowedValues { get; set; }
 
-        public object AllowedMaximum { get; set; }
+        public IComparable AllowedMaximum { get; set; }
 
-        public object AllowedMinimum { get; set; }
+        public IComparable AllowedMinimum { get; set; }
     }
 }

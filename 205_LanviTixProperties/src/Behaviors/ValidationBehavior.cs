@@ -93,7 +93,7 @@ namespace LanviTix.Properties.Behaviors
 
 		protected void ClearInvalid(BindingExpressionBase bindingExpression)
 		{
-			Validation.ClearInvalid(bindingExpression);
+			System.Windows.Controls.Validation.ClearInvalid(bindingExpression);
 			// Mirrors the error message into automation help text, and resets it to empty when the
 			// value is valid.
 			AutomationProperties.SetHelpText(this, string.Empty);
@@ -101,7 +101,7 @@ namespace LanviTix.Properties.Behaviors
 
 		protected void MarkInvalid(BindingExpressionBase bindingExpression, string errorText)
 		{
-			Validation.MarkInvalid(bindingExpression, new ValidationError(DummyRule.Instance, bindingExpression, errorText, null));
+			System.Windows.Controls.Validation.MarkInvalid(bindingExpression, new ValidationError(DummyRule.Instance, bindingExpression, errorText, null));
 			AutomationProperties.SetHelpText(this, errorText);
 		}
 

@@ -14,7 +14,7 @@ namespace LanviTix.Properties.Editors
     /// <summary>
     /// Defines an editor for <see cref="IPropertyItem"/> objects which allows to select multiple entries from a drop down list and to edit the selection based on the selected item.
     /// </summary>
-    [StyleTypedPropertyAttribute(Property = "ItemContainerStyle", StyleTargetType = typeof(Grid.PropertyItem))]
+    [StyleTypedPropertyAttribute(Property = "ItemContainerStyle", StyleTargetType = typeof(LanviTix.Properties.Grid.PropertyItem))]
     public class EditableComboBoxItemEditor : Control, IPropertyItemEditor, IPropertyItemEditorRefresh, IPropertyItemEditorValidation
     {
         /// <summary>

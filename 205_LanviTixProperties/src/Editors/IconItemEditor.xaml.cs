@@ -9,7 +9,7 @@ namespace LanviTix.Properties.Editors
     /// <summary>
     /// Interaction logic for IconItemEditor.xaml
     /// </summary>
-    [StyleTypedPropertyAttribute(Property = "ItemContainerStyle", StyleTargetType = typeof(Grid.PropertyItem))]
+    [StyleTypedPropertyAttribute(Property = "ItemContainerStyle", StyleTargetType = typeof(LanviTix.Properties.Grid.PropertyItem))]
     public partial class IconItemEditor : UserControl, IStylablePropertyItemEditor
     {
         /// <summary>

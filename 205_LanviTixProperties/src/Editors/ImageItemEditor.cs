@@ -9,7 +9,7 @@ namespace LanviTix.Properties.Editors
     /// <summary>
     /// Defines an editor for <see cref="IPropertyItem"/> objects which use <see cref="Uri"/> or <see cref="Image"/> values.
     /// </summary>
-    [StyleTypedPropertyAttribute(Property = "ItemContainerStyle", StyleTargetType = typeof(Grid.PropertyItem))]
+    [StyleTypedPropertyAttribute(Property = "ItemContainerStyle", StyleTargetType = typeof(LanviTix.Properties.Grid.PropertyItem))]
     public class ImageItemEditor : Control, IStylablePropertyItemEditor, IPropertyItemEditorRefresh
     {
         /// <summary>

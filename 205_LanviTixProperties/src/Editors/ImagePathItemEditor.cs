@@ -9,7 +9,7 @@ namespace LanviTix.Properties.Editors
     /// <summary>
     /// Defines an editor for <see cref="IPropertyItem"/> objects which use an <see cref="ImagePath"/> value.
     /// </summary>
-    [StyleTypedPropertyAttribute(Property = "ItemContainerStyle", StyleTargetType = typeof(Grid.PropertyItem))]
+    [StyleTypedPropertyAttribute(Property = "ItemContainerStyle", StyleTargetType = typeof(LanviTix.Properties.Grid.PropertyItem))]
     public class ImagePathItemEditor : Control, IStylablePropertyItemEditor
     {
         /// <summary>

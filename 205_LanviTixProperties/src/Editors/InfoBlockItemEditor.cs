@@ -215,7 +215,7 @@ namespace LanviTix.Properties.Editors
                 }
             }
 
-            return Properties.InfoBlockStyle.Default;
+            return LanviTix.Properties.InfoBlockStyle.Default;
         }
     }
 }

@@ -103,44 +103,44 @@ namespace LanviTix.Properties.Editors
             {
                 // None collapses the label so the editor spans all three columns.
                 case LabelMode.None:
-                    Grid.SetColumn(labelTextBlock, 0);
-                    Grid.SetColumnSpan(labelTextBlock, 1);
-                    Grid.SetRow(labelTextBlock, 1);
-                    Grid.SetColumn(contentPresenter, 0);
-                    Grid.SetColumnSpan(contentPresenter, 3);
-                    Grid.SetRow(contentPresenter, 1);
+                    System.Windows.Controls.Grid.SetColumn(labelTextBlock, 0);
+                    System.Windows.Controls.Grid.SetColumnSpan(labelTextBlock, 1);
+                    System.Windows.Controls.Grid.SetRow(labelTextBlock, 1);
+                    System.Windows.Controls.Grid.SetColumn(contentPresenter, 0);
+                    System.Windows.Controls.Grid.SetColumnSpan(contentPresenter, 3);
+                    System.Windows.Controls.Grid.SetRow(contentPresenter, 1);
                     labelTextBlock.Visibility = Visibility.Collapsed;
                     break;
                 // Empty hides the label but keeps its space, so the editor stays aligned in column
                 // 2 with labelled rows.
                 case LabelMode.Empty:
-                    Grid.SetColumn(labelTextBlock, 0);
-                    Grid.SetColumnSpan(labelTextBlock, 1);
-                    Grid.SetRow(labelTextBlock, 1);
-                    Grid.SetColumn(contentPresenter, 2);
-                    Grid.SetColumnSpan(contentPresenter, 1);
-                    Grid.SetRow(contentPresenter, 1);
+                    System.Windows.Controls.Grid.SetColumn(labelTextBlock, 0);
+                    System.Windows.Controls.Grid.SetColumnSpan(labelTextBlock, 1);
+                    System.Windows.Controls.Grid.SetRow(labelTextBlock, 1);
+                    System.Windows.Controls.Grid.SetColumn(contentPresenter, 2);
+                    System.Windows.Controls.Grid.SetColumnSpan(contentPresenter, 1);
+                    System.Windows.Controls.Grid.SetRow(contentPresenter, 1);
                     labelTextBlock.Visibility = Visibility.Hidden;
                     break;
                 // Top puts the label in row 0 and lets the editor span the full width below it.
                 case LabelMode.Top:
-                    Grid.SetColumn(labelTextBlock, 0);
-                    Grid.SetColumnSpan(labelTextBlock, 1);
-                    Grid.SetRow(labelTextBlock, 0);
-                    Grid.SetColumn(contentPresenter, 0);
-                    Grid.SetColumnSpan(contentPresenter, 3);
-                    Grid.SetRow(contentPresenter, 1);
+                    System.Windows.Controls.Grid.SetColumn(labelTextBlock, 0);
+                    System.Windows.Controls.Grid.SetColumnSpan(labelTextBlock, 1);
+                    System.Windows.Controls.Grid.SetRow(labelTextBlock, 0);
+                    System.Windows.Controls.Grid.SetColumn(contentPresenter, 0);
+                    System.Windows.Controls.Grid.SetColumnSpan(contentPresenter, 3);
+                    System.Windows.Controls.Grid.SetRow(contentPresenter, 1);
                     labelTextBlock.Visibility = Visibility.Visible;
                     break;
                 // Any other value, including Default, puts the label in column 0 and the editor in
                 // column 2 of the same row.
                 default:
-                    Grid.SetColumn(labelTextBlock, 0);
-                    Grid.SetColumnSpan(labelTextBlock, 1);
-                    Grid.SetRow(labelTextBlock, 1);
-                    Grid.SetColumn(contentPresenter, 2);
-                    Grid.SetColumnSpan(contentPresenter, 1);
-                    Grid.SetRow(contentPresenter, 1);
+                    System.Windows.Controls.Grid.SetColumn(labelTextBlock, 0);
+                    System.Windows.Controls.Grid.SetColumnSpan(labelTextBlock, 1);
+                    System.Windows.Controls.Grid.SetRow(labelTextBlock, 1);
+                    System.Windows.Controls.Grid.SetColumn(contentPresenter, 2);
+                    System.Windows.Controls.Grid.SetColumnSpan(contentPresenter, 1);
+                    System.Windows.Controls.Grid.SetRow(contentPresenter, 1);
                     labelTextBlock.Visibility = Visibility.Visible;
                     break;
             }

@@ -192,7 +192,7 @@ namespace LanviTix.Properties.Editors
                         Grid.ColumnDefinitions.Add(columnDef);
                         // The column index follows the value index, so the order of the boxes
                         // matches the order of Values.
-                        Grid.SetColumn(propertyView, index);
+                        System.Windows.Controls.Grid.SetColumn(propertyView, index);
                         Grid.Children.Add(propertyView);
                     }
                 }

@@ -253,7 +253,7 @@ namespace LanviTix.Properties.Editors.ItemContainer
                                         {
                                            Width = new GridLength( 1, GridUnitType.Star )
                                         } );
-            Grid.SetColumn( uIEditor, i );
+            System.Windows.Controls.Grid.SetColumn( uIEditor, i );
          }
          else if( containerItemConfig.Orientation == Orientation.Vertical )
          {
@@ -261,7 +261,7 @@ namespace LanviTix.Properties.Editors.ItemContainer
                                      {
                                         Height = new GridLength( 1, GridUnitType.Star )
                                      } );
-            Grid.SetRow( uIEditor, i );
+            System.Windows.Controls.Grid.SetRow( uIEditor, i );
          }
 
          uIEditor.HorizontalAlignment =

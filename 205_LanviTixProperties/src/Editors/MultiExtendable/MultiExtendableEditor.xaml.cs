@@ -89,8 +89,8 @@ namespace LanviTix.Properties.Editors.MultiExtendable
         /// </summary>
         public void SetEditor(UIElement propertyEditor, int columnIndex)
         {
-            Grid.SetColumn(propertyEditor, columnIndex);
-            Grid.SetRow(propertyEditor, 0);
+            System.Windows.Controls.Grid.SetColumn(propertyEditor, columnIndex);
+            System.Windows.Controls.Grid.SetRow(propertyEditor, 0);
             if (!MainGrid.Children.Contains(propertyEditor))
                 MainGrid.Children.Add(propertyEditor);
         }
@@ -130,8 +130,8 @@ namespace LanviTix.Properties.Editors.MultiExtendable
         /// </summary>
         private void SetLabel(IPropertyItem propertyItem)
         {
-            Grid.SetColumn(label, 0);
-            Grid.SetRow(label, 0);
+            System.Windows.Controls.Grid.SetColumn(label, 0);
+            System.Windows.Controls.Grid.SetRow(label, 0);
             if (!Grid.Children.Contains(label))
                 Grid.Children.Add(label);
             label.PropertyItem = propertyItem;
