@@ -3,5 +3,12 @@ namespace TelveVo.Create3D
 {
     public interface ISimNode
     {
+        string Name { get; }
+
+        /// <summary>Whether the node is shown in the host's trees.</summary>
+        bool IsVisibleInUI { get; }
+
+        /// <summary>Whether the node is the root node of its component.</summary>
+        bool IsComponentRoot { get; }
     }
 }
