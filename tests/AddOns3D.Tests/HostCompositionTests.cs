@@ -1,0 +1,91 @@
+using System;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.ComponentModel.Composition.Primitives;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Caliburn.Micro;
+using log4net.Appender;
+using log4net.Config;
+using LanviTix.ApplicationCore;
+using TelveVo.Create3D;
+using TelveVo.UX.Shared;
+using Xunit;
+
+namespace AddOns3D.Tests
+{
+    /// <summary>
+    /// The 3D host's part and no more: compose the add-on assemblies of the host's folder with MEF,
+    /// hand the container to Caliburn's IoC and call each IPlugin's Initialize. The bootstrap of 215
+    /// asks for the OLP add-on's licence while its export is read; the host's licensing refuses, so
+    /// loading of the add-ons stays rejected.
+    /// </summary>
+    public class HostCompositionTests
+    {
+        [Fact]
+        public void HostComposesAddOnsInitializesEachPluginAndTheOlpAddOnIsRefused()
+        {
+            var log = new MemoryAppender();
+            BasicConfigurator.Configure(log);
+
+            var catalog = new AggregateCatalog();
+            var addOnFiles = Directory.GetFiles(PathUtility.BaseDirectory, "LanviTix.*.dll")
+                .Concat(Directory.GetFiles(PathUtility.BaseDirectory, "UXAddOn.*.dll"));
+            foreach (string file in addOnFiles)
+            {
+                catalog.Catalogs.Add(LoadableParts(Assembly.LoadFrom(file)));
+            }
+
+            using (var container = new CompositionContainer(catalog))
+            {
+                IoC.GetInstance = (type, key) => container
+                    .GetExportedValues<object>(key ?? AttributedModelServices.GetContractName(type))
+                    .First();
+
+                var plugins = container.GetExportedValues<IPlugin>().ToList();
+                foreach (IPlugin plugin in plugins)
+                {
+                    plugin.Initialize();
+                }
+
+                Assert.Contains(plugins, p => p is LanviTixApplication);
+                Assert.Contains(log.GetEvents(), e => e.RenderedMessage.Contains("AddOn is disabled or not licensed"));
+                Assert.DoesNotContain(log.GetEvents(), e => e.RenderedMessage.StartsWith("Register assembly 'LanviTix"));
+            }
+        }
+
+        /// <summary>
+        /// The parts of an add-on assembly. Mono cannot load WPF types, so only the types whose
+        /// part definition can be read here take part (the views are followed through their view
+        /// models).
+        /// </summary>
+        private static ComposablePartCatalog LoadableParts(Assembly assembly)
+        {
+            Type[] types;
+            try
+            {
+                types = assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                types = e.Types.Where(t => t != null).ToArray();
+            }
+
+            return new TypeCatalog(types.Where(IsReadablePart));
+        }
+
+        private static bool IsReadablePart(Type type)
+        {
+            try
+            {
+                var definition = AttributedModelServices.CreatePartDefinition(type, null);
+                return definition.ExportDefinitions.Any() && definition.ImportDefinitions.All(i => i.ContractName != null);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+    }
+}
