@@ -1,0 +1,18 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    public interface IExecutor : IBehavior
+    {
+        IProgram Program { get; }
+        IProgram ActiveProgram { get; set; }
+        IList<IProgram> Programs { get; }
+        IProgram CreateProgram();
+        IProgram CreateProgram(string name);
+        void DeleteProgram(IProgram program);
+        ISignalMap DigitalInputSignals { get; set; }
+        ISignalMap DigitalOutputSignals { get; set; }
+    }
+}

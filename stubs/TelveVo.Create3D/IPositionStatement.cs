@@ -1,0 +1,15 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    public interface IPositionStatement : IStatement
+    {
+        string Name { get; }
+        IList<IPositionFrame> Positions { get; }
+        IFrame Tool { get; }
+        event EventHandler<PositionFrameAddedEventArgs> PositionAdded;
+        event EventHandler<PositionFrameRemovingEventArgs> PositionRemoving;
+    }
+}

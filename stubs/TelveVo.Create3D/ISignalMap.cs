@@ -1,0 +1,18 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    public interface ISignalMap
+    {
+        int PortCount { get; }
+        int StartIndex { get; }
+        IEnumerable<int> ConnectedExternalPorts { get; }
+        IEnumerable<object> ConnectedExternalSignals { get; }
+        bool GetPortValue(int port);
+        void SetPortValue(int port, bool value);
+        void Disconnect(int port);
+        event EventHandler<SignalMapSignalValueChangedEventArgs> SignalValueChanged;
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    public interface IStatementScope
+    {
+        IStatement ParentStatement { get; }
+        IList<IStatement> Statements { get; }
+        T AddStatement<T>() where T : IStatement;
+        event EventHandler<StatementAddedEventArgs> StatementAdded;
+        event EventHandler<StatementMovedEventArgs> StatementMoved;
+        event EventHandler<StatementRemovingEventArgs> StatementRemoving;
+        event EventHandler<StatementRemovedEventArgs> StatementRemoved;
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    /// <summary>How a property's values are constrained.</summary>
+    public enum PropertyConstraintType
+    {
+        Default,
+        NotConstrained,
+        Unrestricted,
+        None,
+        List,
+        AllowedValues,
+        MinMax,
+        Limits,
+        Internal,
+        WritableMemberOfContainer
+    }
+}

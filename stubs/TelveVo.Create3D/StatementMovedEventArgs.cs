@@ -1,0 +1,18 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+
+namespace TelveVo.Create3D
+{
+    public class StatementMovedEventArgs : EventArgs
+    {
+        public StatementMovedEventArgs(IStatement statement, IStatementScope oldScope)
+        {
+            this.Statement = statement;
+            this.OldScope = oldScope;
+        }
+
+        public IStatement Statement { get; }
+
+        public IStatementScope OldScope { get; }
+    }
+}
