@@ -1,0 +1,20 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    public interface ISimInterface : IBehavior
+    {
+        string Name { get; }
+        ISimNode Node { get; }
+        IBehavior Behavior { get; }
+        bool IsConnected { get; }
+        bool IsOneToMany { get; }
+        IEnumerable<ISimInterface> ConnectedInterfaces { get; }
+        IEnumerable<ISimInterfaceSection> Sections { get; }
+        bool Connect(ISimInterface other, bool notify);
+        void Disconnect();
+        bool IsCompatibleWith(ISimInterface other);
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    /// <summary>A section of a component interface: its named fields.</summary>
+    public interface ISimInterfaceSection
+    {
+        string Name { get; }
+
+        IEnumerable<object> Fields { get; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+
+namespace TelveVo.Create3D
+{
+    public class ProgramRemovingEventArgs : EventArgs
+    {
+        public ProgramRemovingEventArgs(IProgram program)
+        {
+            this.Program = program;
+        }
+
+        public IProgram Program { get; }
+    }
+}
