@@ -14,8 +14,16 @@ namespace TelveVo.Create3D
             Z = z;
         }
 
+        /// <summary>A vector with a fourth (homogeneous) component.</summary>
+        public Vector3(double x, double y, double z, double w)
+            : this(x, y, z)
+        {
+            W = w;
+        }
+
         public double X { get; }
         public double Y { get; }
         public double Z { get; }
+        public double W { get; }
     }
 }
