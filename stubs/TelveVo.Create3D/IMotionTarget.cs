@@ -18,8 +18,8 @@ namespace TelveVo.Create3D
         MotionType MotionType { get; set; }
         TargetMode TargetMode { get; set; }
         Matrix TargetMatrix { get; set; }
-        IEnumerable<IFrame> NamedBases { get; }
-        IEnumerable<IFrame> NamedTools { get; }
+        IEnumerable<IFrameFeature> NamedBases { get; }
+        IEnumerable<IFrameFeature> NamedTools { get; }
         double[] GetAllJointValues();
         double[] GetExternalJointValues();
         void SetAllJointValues(IEnumerable<double> values);

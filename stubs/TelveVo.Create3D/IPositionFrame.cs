@@ -11,7 +11,7 @@ namespace TelveVo.Create3D
         IStatement Statement { get; }
         IList<IStatement> Statements { get; }
         IRobotController Controller { get; }
-        IFrame Base { get; }
+        IFrameFeature Base { get; }
         int Configuration { get; set; }
         bool IsLocal { get; }
         bool IsValid { get; }

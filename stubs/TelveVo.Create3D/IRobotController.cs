@@ -7,7 +7,7 @@ namespace TelveVo.Create3D
     {
         IList<IJoint> Joints { get; }
         IList<IJoint> ExternalJoints { get; }
-        IEnumerable<IFrame> Tools { get; }
+        IEnumerable<IFrameFeature> Tools { get; }
         Matrix CurrentBaseInWorld { get; }
         Matrix ToolCenterPoint { get; }
     }

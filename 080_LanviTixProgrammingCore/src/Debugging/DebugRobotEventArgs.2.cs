@@ -6,7 +6,7 @@ namespace LanviTix.ProgrammingCore.Debugging
     /// <summary>
     /// Event data for robot added and removed notifications of the debug manager.
     /// </summary>
-    public class DebugRobotEventArgs : EventArgs
+    public partial class DebugRobotEventArgs : EventArgs
     {
         /// <summary>
         /// Gets the IRobotDebugScope.

@@ -3,7 +3,7 @@ using TelveVo.Create3D;
 
 namespace LanviTix.ProgrammingCore.Debugging
 {
-	public class DebugRobotEventArgs : EventArgs
+	public partial class DebugRobotEventArgs : EventArgs
 	{
 		#region Public Constructors
 
