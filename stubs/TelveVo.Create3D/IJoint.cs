@@ -5,5 +5,6 @@ namespace TelveVo.Create3D
     {
         double Value { get; set; }
         IDegreeOfFreedom Dof { get; }
+        JointType Type { get; }
     }
 }

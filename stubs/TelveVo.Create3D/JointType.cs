@@ -1,0 +1,11 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    /// <summary>How a joint of the host's kinematics moves.</summary>
+    public enum JointType
+    {
+        Rotational,
+        Translational,
+        RailEntityR
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D.Rrs
+{
+    /// <summary>A Cartesian position of an RRS target.</summary>
+    public class CartesianTarget
+    {
+        public CartesianTarget(Matrix position, bool isPositionSet, bool isOrientationSet)
+        {
+            this.Position = position;
+            this.IsPositionSet = isPositionSet;
+            this.IsOrientationSet = isOrientationSet;
+        }
+
+        public Matrix Position { get; }
+
+        public bool IsPositionSet { get; }
+
+        public bool IsOrientationSet { get; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D.Rrs
+{
+    /// <summary>Joint positions sent by the RRS controller.</summary>
+    public class RrsJointPositionType
+    {
+        public IList<RrsJointTarget> Joints { get; } = new List<RrsJointTarget>();
+    }
+}
