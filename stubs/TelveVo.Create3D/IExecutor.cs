@@ -8,11 +8,11 @@ namespace TelveVo.Create3D
     {
         IProgram Program { get; }
         IProgram ActiveProgram { get; set; }
-        IList<IProgram> Programs { get; }
+        IEnumerable<IProgram> Programs { get; }
         IProgram CreateProgram();
         IProgram CreateProgram(string name);
         void DeleteProgram(IProgram program);
-        ISignalMap DigitalInputSignals { get; set; }
-        ISignalMap DigitalOutputSignals { get; set; }
+        ISignalMap DigitalInputSignals { get; }
+        ISignalMap DigitalOutputSignals { get; }
     }
 }
