@@ -1,0 +1,65 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    /// <summary>The host's base of add-on statements that hold statements of their own.</summary>
+    public abstract class CustomScopeStatementBase : CustomStatementBase, IStatementScope
+    {
+        private readonly List<IStatement> statements = new List<IStatement>();
+
+        public event EventHandler<StatementAddedEventArgs> StatementAdded;
+
+        public event EventHandler<StatementMovedEventArgs> StatementMoved;
+
+        public event EventHandler<StatementRemovingEventArgs> StatementRemoving;
+
+        public event EventHandler<StatementRemovedEventArgs> StatementRemoved;
+
+        public IStatement ParentStatement => this;
+
+        public IList<IStatement> Statements => this.statements;
+
+        public T AddStatement<T>() where T : IStatement
+        {
+            T statement = Activator.CreateInstance<T>();
+            if (statement is CustomStatementBase custom)
+            {
+                custom.ParentScope = this;
+                custom.Routine = this.Routine;
+            }
+
+            this.statements.Add(statement);
+            (statement as CustomStatementBase)?.OnAdd();
+            this.StatementAdded?.Invoke(this, new StatementAddedEventArgs(statement));
+            return statement;
+        }
+
+        /// <summary>Removes a statement of this scope, telling listeners before and after.</summary>
+        public void RemoveStatement(IStatement statement)
+        {
+            if (!this.statements.Contains(statement))
+            {
+                return;
+            }
+
+            this.StatementRemoving?.Invoke(this, new StatementRemovingEventArgs(statement));
+            (statement as CustomStatementBase)?.OnRemove();
+            this.statements.Remove(statement);
+            this.StatementRemoved?.Invoke(this, new StatementRemovedEventArgs(statement));
+        }
+
+        /// <summary>Moves a statement from another scope into this one.</summary>
+        public void MoveStatement(IStatement statement, IStatementScope oldScope)
+        {
+            this.statements.Add(statement);
+            if (statement is CustomStatementBase custom)
+            {
+                custom.ParentScope = this;
+            }
+
+            this.StatementMoved?.Invoke(this, new StatementMovedEventArgs(statement, oldScope));
+        }
+    }
+}

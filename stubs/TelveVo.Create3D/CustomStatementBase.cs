@@ -1,0 +1,97 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace TelveVo.Create3D
+{
+    /// <summary>
+    /// The host's base of statements an add-on defines: the host places it in a scope of a routine,
+    /// keeps its properties and calls the overridable steps (initialize, add, remove, execute).
+    /// </summary>
+    public abstract class CustomStatementBase : IStatement
+    {
+        private readonly Dictionary<string, IProperty> properties = new Dictionary<string, IProperty>(StringComparer.Ordinal);
+
+        public IStatementScope ParentScope { get; set; }
+
+        public IRoutine Routine { get; set; }
+
+        public virtual bool IsLoop => false;
+
+        public virtual bool IsValid => true;
+
+        public IEnumerable<IProperty> Properties => this.properties.Values.ToList();
+
+        public IProperty GetProperty(string name) => name != null && this.properties.TryGetValue(name, out IProperty property) ? property : null;
+
+        public T GetPropertyValue<T>(string name, T defaultValue)
+        {
+            return this.GetProperty(name)?.Value is T value ? value : defaultValue;
+        }
+
+        public IProperty SetPropertyValue(string name, object value) => this.SetPropertyValue(name, value, true);
+
+        /// <summary>Sets the value, creating the property (of the value's type) when missing.</summary>
+        public IProperty SetPropertyValue(string name, object value, bool createIfMissing)
+        {
+            IProperty property = this.GetProperty(name);
+            if (property == null)
+            {
+                if (!createIfMissing)
+                {
+                    return null;
+                }
+
+                property = new HostProperty(name, value?.GetType() ?? typeof(object), value);
+                this.properties[name] = property;
+                return property;
+            }
+
+            property.Value = value;
+            return property;
+        }
+
+        public void RemoveProperty(string name)
+        {
+            if (name != null)
+            {
+                this.properties.Remove(name);
+            }
+        }
+
+        public virtual void Initialize(bool isRestored)
+        {
+        }
+
+        /// <summary>Copies the properties of the statement this one is a copy of.</summary>
+        public virtual void Initialize(CustomStatementBase original)
+        {
+            if (original == null)
+            {
+                return;
+            }
+
+            foreach (IProperty property in original.Properties)
+            {
+                this.SetPropertyValue(property.Name, property.Value, true);
+            }
+        }
+
+        public virtual void OnAdd()
+        {
+        }
+
+        public virtual void OnRemove()
+        {
+        }
+
+        public virtual void Execute(IExecutor executor)
+        {
+        }
+
+        public virtual void ExecuteImmediate(IExecutor executor)
+        {
+        }
+    }
+}

@@ -1,0 +1,57 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace TelveVo.Create3D
+{
+    /// <summary>A simulation property the host creates on a statement: name, type and value.</summary>
+    internal sealed class HostProperty : IProperty
+    {
+        private object value;
+
+        public HostProperty(string name, Type propertyType, object value)
+        {
+            this.Name = name;
+            this.PropertyType = propertyType;
+            this.value = value;
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public string Name { get; }
+
+        public string Category => null;
+
+        public string Description => null;
+
+        public bool IsReadOnly => false;
+
+        public bool IsVisible => true;
+
+        public Type PropertyType { get; }
+
+        public IUnit Unit => null;
+
+        public IList<IAllowedValue> AllowedValues => null;
+
+        public IComparable AllowedMaximum => null;
+
+        public IComparable AllowedMinimum => null;
+
+        public object Value
+        {
+            get => this.value;
+            set
+            {
+                if (Equals(this.value, value))
+                {
+                    return;
+                }
+
+                this.value = value;
+                this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(this.Value)));
+            }
+        }
+    }
+}
