@@ -1,7 +1,8 @@
 // Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
 using System.Collections.Generic;
+using TelveVo.Create3D.Rrs;
 
-namespace TelveVo.Create3D.Rrs
+namespace TelveVo.Create3D
 {
     /// <summary>A motion target of the host's realistic robot simulation.</summary>
     public interface IRrsMotionTarget
