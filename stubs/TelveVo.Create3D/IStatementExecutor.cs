@@ -7,7 +7,7 @@ namespace TelveVo.Create3D
     /// <summary>An executor of statement programs: its programs and the active one.</summary>
     public interface IStatementExecutor : IExecutor
     {
-        event EventHandler ActiveProgramChanged;
+        event EventHandler<EventArgs> ActiveProgramChanged;
 
         event EventHandler<ProgramAddedEventArgs> ProgramAdded;
 

@@ -1,0 +1,11 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    /// <summary>Whether a robot needs converting.</summary>
+    public enum RobotConversionStatus
+    {
+        UpToDate,
+        NeedsConversion,
+        NotConvertible
+    }
+}
