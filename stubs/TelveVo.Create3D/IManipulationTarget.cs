@@ -1,0 +1,15 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+
+namespace TelveVo.Create3D
+{
+    /// <summary>What the host's jog/manipulation handle moves.</summary>
+    public interface IManipulationTarget : IDisposable
+    {
+        bool IsHandleFixed { get; }
+
+        Matrix TransformationInWorld { get; }
+
+        Matrix ParentTransformationInWorld { get; }
+    }
+}

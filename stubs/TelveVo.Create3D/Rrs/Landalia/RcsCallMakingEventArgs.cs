@@ -1,0 +1,16 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+
+namespace TelveVo.Create3D.Rrs.Landalia
+{
+    /// <summary>The motion controller is about to call the robot controller simulation (RCS) with an operation code.</summary>
+    public class RcsCallMakingEventArgs : EventArgs
+    {
+        public RcsCallMakingEventArgs(int opCode)
+        {
+            this.OpCode = opCode;
+        }
+
+        public int OpCode { get; }
+    }
+}
