@@ -1,8 +1,8 @@
 // Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
 namespace TelveVo.Create3D
 {
-    public interface IFrame : INamed
+    /// <summary>Marks a host object whose changes can be batched.</summary>
+    public interface IBatchModeObject
     {
-        Matrix TransformationInWorld { get; }
     }
 }
