@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using BelneVel.UpdateManager.MainWindow.ViewModel;
+using BelneVel.UpdateManager.RolloutManagement.ViewModels;
 
 namespace BelneVel.UpdateManager.Filtering.Model
 {
@@ -9,5 +10,10 @@ namespace BelneVel.UpdateManager.Filtering.Model
     public interface ICondition
     {
         IEnumerable<TargetViewModel> Apply(IEnumerable<TargetViewModel> list);
+
+        /// <summary>
+        /// Whether one job of a rollout satisfies the condition.
+        /// </summary>
+        bool Evaluate(RolloutJobViewModel rolloutJob);
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BelneVel.Update.Core;
 using BelneVel.UpdateManager.Filtering.Model.Filterers;
+using BelneVel.UpdateManager.MainWindow.ViewModel;
 using BelneVel.UpdateManager.RolloutManagement.ViewModels;
 
 namespace BelneVel.UpdateManager.Filtering.Model
@@ -34,6 +35,34 @@ namespace BelneVel.UpdateManager.Filtering.Model
                     return children.Any(x => x.Evaluate(rolloutJob));
                 case LogicalOperators.And:
                     return children.All(x => x.Evaluate(rolloutJob));
+                default:
+                    throw new System.ArgumentOutOfRangeException();
+            }
+        }
+
+        /// <summary>
+        /// And keeps the controllers every child keeps, Or those any child keeps, Not those its one
+        /// child drops; the order of the given list is kept.
+        /// </summary>
+        public IEnumerable<TargetViewModel> Apply(IEnumerable<TargetViewModel> list)
+        {
+            var controllers = list.ToList();
+            switch (logicalOperator)
+            {
+                case LogicalOperators.Not:
+                    var kept = new HashSet<TargetViewModel>(children.Single().Apply(controllers));
+                    return controllers.Where(x => !kept.Contains(x)).ToList();
+                case LogicalOperators.Or:
+                    var any = new HashSet<TargetViewModel>(children.SelectMany(x => x.Apply(controllers)));
+                    return controllers.Where(any.Contains).ToList();
+                case LogicalOperators.And:
+                    IEnumerable<TargetViewModel> result = controllers;
+                    foreach (var child in children)
+                    {
+                        result = child.Apply(result).ToList();
+                    }
+
+                    return result;
                 default:
                     throw new System.ArgumentOutOfRangeException();
             }
