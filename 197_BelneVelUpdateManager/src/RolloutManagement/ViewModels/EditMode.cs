@@ -7,6 +7,15 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
     {
         Create,
         Edit,
-        Clone
+        Clone,
+
+        /// <summary>
+        /// Modes of the rollout management screen: nothing opened, a rollout shown without changes,
+        /// several rollouts selected and changed together, or shown together without changes.
+        /// </summary>
+        None,
+        ReadOnly,
+        MultiSelectEdit,
+        MultiSelectReadonly
     }
 }
