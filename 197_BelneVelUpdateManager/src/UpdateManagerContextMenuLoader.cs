@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Syritia.UIFramework;
+using Syritia.Components;
 using JetBrains.Annotations;
 using Size = System.Drawing.Size;
 

@@ -7,6 +7,7 @@ using BelneVel.Update.ClientUtils;
 using BelneVel.Update.ClientUtils.RolloutManagement;
 using BelneVel.Update.Core;
 using BelneVel.Update.Core.Credentials;
+using BelneVel.UpdateManager.BundleManagement;
 using BelneVel.UpdateManager.BundleManagement.Model;
 using BelneVel.UpdateManager.RolloutManagement.View;
 using BelneVel.UpdateManager.RolloutManagement.ViewModels;

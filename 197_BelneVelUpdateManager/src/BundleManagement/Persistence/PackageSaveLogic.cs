@@ -23,7 +23,7 @@ namespace BelneVel.UpdateManager.BundleManagement.Persistence
         /// The job file is staged inside the resource directory so it ends up inside the archive
         /// beside the packages.
         /// </summary>
-        protected override string JobFilePath => Path.Combine(ResourcesDirectory, $"{BundleSettings.Name}{Model.BundleFileExtension.ScatterJobExtension}");
+        protected override string JobFilePath => Path.Combine(ResourcesDirectory, $"{BundleSettings.Name}{BundleFileExtension.ScatterJobExtension}");
 
         /// <summary>
         /// Order matters: the archive is built from the staged directory, so an existing bundle

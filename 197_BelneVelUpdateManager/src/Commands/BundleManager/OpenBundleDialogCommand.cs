@@ -7,6 +7,7 @@ using BelneVel.AFApplicationCore;
 using BelneVel.Controls.MessageBox;
 using BelneVel.CoreUtil.DependencyInjection;
 using BelneVel.CoreUtil.Logging;
+using BelneVel.UpdateManager.BundleManagement;
 using BelneVel.UpdateManager.BundleManagement.Model;
 using BelneVel.UpdateManager.BundleManagement.View;
 using BelneVel.UpdateManager.BundleManagement.ViewModel;

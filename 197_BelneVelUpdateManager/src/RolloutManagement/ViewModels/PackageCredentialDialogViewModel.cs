@@ -12,6 +12,7 @@ using BelneVel.CoreUtil.Windows;
 using BelneVel.CoreUtil.Windows.Input;
 using BelneVel.Update.ClientUtils.RolloutManagement;
 using BelneVel.Update.Core.Credentials;
+using BelneVel.UpdateManager.BundleManagement;
 using BelneVel.UpdateManager.BundleManagement.Model;
 using BelneVel.UpdateManager.Properties;
 
