@@ -1038,5 +1038,29 @@ namespace BelneVel.UpdateManager {
                 return ResourceManager.GetString("UpgradeStrategy_KeepExistingData", resourceCulture);
             }
         }
+
+        public static string FilesInFolderAlreadyExistTitle {
+            get {
+                return ResourceManager.GetString("FilesInFolderAlreadyExistTitle", resourceCulture);
+            }
+        }
+
+        public static string NewNameText {
+            get {
+                return ResourceManager.GetString("NewNameText", resourceCulture);
+            }
+        }
+
+        public static string OverwriteText {
+            get {
+                return ResourceManager.GetString("OverwriteText", resourceCulture);
+            }
+        }
+
+        public static string RolloutManagement_Export_RolloutsAlreadyExists {
+            get {
+                return ResourceManager.GetString("RolloutManagement_Export_RolloutsAlreadyExists", resourceCulture);
+            }
+        }
     }
 }

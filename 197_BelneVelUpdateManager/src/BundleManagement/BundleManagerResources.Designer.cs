@@ -681,5 +681,29 @@ namespace BelneVel.UpdateManager.BundleManagement {
                 return ResourceManager.GetString("UpdateBundleManagerComponent_OpenEditor_ToolTip", resourceCulture);
             }
         }
+
+        public static string BundleManager_BundleExportError_AccessDenied {
+            get {
+                return ResourceManager.GetString("BundleManager_BundleExportError_AccessDenied", resourceCulture);
+            }
+        }
+
+        public static string BundleManager_BundleExportedSuccessfully {
+            get {
+                return ResourceManager.GetString("BundleManager_BundleExportedSuccessfully", resourceCulture);
+            }
+        }
+
+        public static string BundleManager_SaveAsTitle {
+            get {
+                return ResourceManager.GetString("BundleManager_SaveAsTitle", resourceCulture);
+            }
+        }
+
+        public static string FileExtensionMismatchByExportMessage {
+            get {
+                return ResourceManager.GetString("FileExtensionMismatchByExportMessage", resourceCulture);
+            }
+        }
     }
 }

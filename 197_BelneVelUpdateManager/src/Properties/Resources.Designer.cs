@@ -1060,5 +1060,89 @@ namespace BelneVel.UpdateManager.Properties
                 return ResourceManager.GetString("VerifyProvisionWithoutDownloadCredentials", resourceCulture);
             }
         }
+
+        public static string AbandonTargetCredentialsWarning {
+            get {
+                return ResourceManager.GetString("AbandonTargetCredentialsWarning", resourceCulture);
+            }
+        }
+
+        public static string DeleteRolloutConfirmations {
+            get {
+                return ResourceManager.GetString("DeleteRolloutConfirmations", resourceCulture);
+            }
+        }
+
+        public static string DeleteRolloutsConfirmationCaption {
+            get {
+                return ResourceManager.GetString("DeleteRolloutsConfirmationCaption", resourceCulture);
+            }
+        }
+
+        public static string ErrorWhileExportingRolloutAccessDenied {
+            get {
+                return ResourceManager.GetString("ErrorWhileExportingRolloutAccessDenied", resourceCulture);
+            }
+        }
+
+        public static string ErrorWhileLoadingRolloutImportMessage {
+            get {
+                return ResourceManager.GetString("ErrorWhileLoadingRolloutImportMessage", resourceCulture);
+            }
+        }
+
+        public static string ExportRolloutFolderBrowserDescription {
+            get {
+                return ResourceManager.GetString("ExportRolloutFolderBrowserDescription", resourceCulture);
+            }
+        }
+
+        public static string ExportRolloutToFolderSuccessfulMessage {
+            get {
+                return ResourceManager.GetString("ExportRolloutToFolderSuccessfulMessage", resourceCulture);
+            }
+        }
+
+        public static string ImportRolloutTitle {
+            get {
+                return ResourceManager.GetString("ImportRolloutTitle", resourceCulture);
+            }
+        }
+
+        public static string OpenRolloutWithoutPasswordWarningTitle {
+            get {
+                return ResourceManager.GetString("OpenRolloutWithoutPasswordWarningTitle", resourceCulture);
+            }
+        }
+
+        public static string RolloutAlreadyExistsImportMessage {
+            get {
+                return ResourceManager.GetString("RolloutAlreadyExistsImportMessage", resourceCulture);
+            }
+        }
+
+        public static string RolloutNameCanNotStartWithDotImportMessage {
+            get {
+                return ResourceManager.GetString("RolloutNameCanNotStartWithDotImportMessage", resourceCulture);
+            }
+        }
+
+        public static string SaveRolloutFileDialogCaption {
+            get {
+                return ResourceManager.GetString("SaveRolloutFileDialogCaption", resourceCulture);
+            }
+        }
+
+        public static string UnknownErrorWhileDeletingRollout {
+            get {
+                return ResourceManager.GetString("UnknownErrorWhileDeletingRollout", resourceCulture);
+            }
+        }
+
+        public static string XmlFiles {
+            get {
+                return ResourceManager.GetString("XmlFiles", resourceCulture);
+            }
+        }
     }
 }
