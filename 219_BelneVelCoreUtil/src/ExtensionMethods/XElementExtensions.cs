@@ -58,6 +58,38 @@ namespace BelneVel.CoreUtil.ExtensionMethods
         }
 
         /// <summary>
+        /// Gets the text of the child element of that name, or null if the element has no such child.
+        /// </summary>
+        public static string GetElementValue(this XElement element, string name)
+        {
+            return element.Element(name)?.Value;
+        }
+
+        /// <summary>
+        /// Gets the value of the child element of that name, or the default value if the child is
+        /// missing or its text is not a value of that type.
+        /// </summary>
+        public static T GetElementValue<T>(this XElement element, string name, T defaultValue = default(T))
+        {
+            string text = element.Element(name)?.Value;
+            if (text == null)
+            {
+                return defaultValue;
+            }
+
+            try
+            {
+                return typeof(T).IsEnum
+                    ? (T)Enum.Parse(typeof(T), text, true)
+                    : (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromString(null, CultureInfo.InvariantCulture, text);
+            }
+            catch (Exception ex) when (ex is FormatException || ex is ArgumentException || ex is NotSupportedException || ex.InnerException is FormatException)
+            {
+                return defaultValue;
+            }
+        }
+
+        /// <summary>
         /// Removes the attribute of that name, if the element has it.
         /// </summary>
         public static void RemoveAttribute(this XElement element, XName name)

@@ -126,7 +126,7 @@ namespace BelneVel.UpdateManager.FileImporter.Model
         {
             if (options.SeparationMode == SeparationMode.Separated)
             {
-                return line.Split(options.Separator.Character).Select(x => x.Trim().Trim('"')).ToList();
+                return line.Split(options.Separator.Separator).Select(x => x.Trim().Trim('"')).ToList();
             }
 
             var fields = new List<string>();

@@ -14,7 +14,7 @@ namespace BelneVel.UpdateManager.FileImporter.Model
 
         private SeparatorInfo(char character, string displayName)
         {
-            Character = character;
+            Separator = character;
             DisplayName = displayName;
         }
 
@@ -23,14 +23,14 @@ namespace BelneVel.UpdateManager.FileImporter.Model
         /// </summary>
         public static IReadOnlyList<SeparatorInfo> All { get; } = new[] { SemiColon, Comma };
 
-        public char Character { get; }
+        public char Separator { get; }
 
         public string DisplayName { get; }
 
         /// <summary>
         /// The offered separator of <paramref name="character"/>, or null for any other character.
         /// </summary>
-        public static SeparatorInfo FromChar(char character) => All.FirstOrDefault(s => s.Character == character);
+        public static SeparatorInfo FromChar(char character) => All.FirstOrDefault(s => s.Separator == character);
 
         public override string ToString() => DisplayName;
     }
