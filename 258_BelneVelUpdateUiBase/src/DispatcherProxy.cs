@@ -23,6 +23,8 @@ namespace BelneVel.Update.UiBase
         public object Invoke(Delegate method, params object[] args) =>
             dispatcher.CheckAccess() ? method.DynamicInvoke(args) : dispatcher.Invoke(method, args);
 
+        public T Invoke<T>(Func<T> method) => dispatcher.CheckAccess() ? method() : dispatcher.Invoke(method);
+
         public void BeginInvoke(Delegate method, params object[] args) => dispatcher.BeginInvoke(method, args);
     }
 }

@@ -18,6 +18,11 @@ namespace BelneVel.Update.UiBase
         object Invoke(Delegate method, params object[] args);
 
         /// <summary>
+        /// Runs the function on the dispatcher's thread and returns its result.
+        /// </summary>
+        T Invoke<T>(Func<T> method);
+
+        /// <summary>
         /// Queues <paramref name="method"/> on the dispatcher's thread.
         /// </summary>
         void BeginInvoke(Delegate method, params object[] args);

@@ -40,7 +40,7 @@ namespace BelneVel.UpdateManager.Commands
         /// or
         /// commandParameters
         /// </exception>
-        public WpfCommand([NotNull] Command syritiaCommand, [NotNull] object[] commandParameters)
+        public WpfCommand([NotNull] Command syritiaCommand, [NotNull] params object[] commandParameters)
         {
             if (syritiaCommand == null)
                 throw new ArgumentNullException(nameof(syritiaCommand));

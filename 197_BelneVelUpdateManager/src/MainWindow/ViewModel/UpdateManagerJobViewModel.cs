@@ -8,6 +8,7 @@ using BelneVel.Update.Core;
 using BelneVel.Update.Core.ResultFiles;
 using BelneVel.Update.UiBase;
 using BelneVel.Update.UiBase.ViewModels;
+using RelayCommand = BelneVel.Update.UiBase.RelayCommand;
 using BelneVel.UpdateManager.MainWindow.ViewModel.ResultFileWriter;
 
 namespace BelneVel.UpdateManager.MainWindow.ViewModel
