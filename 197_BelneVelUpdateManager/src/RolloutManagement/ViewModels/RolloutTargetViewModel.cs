@@ -28,7 +28,7 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
             target.ErrorStateChanged += (s, e) => Notify(nameof(ErrorState));
             target.ScheduleStateChanged += (s, e) => Notify(nameof(ScheduleState));
             target.LastJobStateChanged += (s, e) => Notify(nameof(JobState));
-            target.UpdateJobChanged += (s, e) => SetUpdateJob(e.UpdateJob);
+            target.UpdateJobChanged += (s, e) => SetUpdateJob(e.NewUpdateJob);
             SetUpdateJob(target.UpdateJob);
         }
 
@@ -54,6 +54,11 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
         /// The job the rollout started on this controller, or null before it has one.
         /// </summary>
         public RolloutJobViewModel UpdateJob => updateJob;
+
+        /// <summary>
+        /// A target opens to show its job's details, so it can expand once it has a job.
+        /// </summary>
+        public bool CanExpand => updateJob != null;
 
         public override IEnumerable<string> GetFilterableProperties()
         {
@@ -115,7 +120,7 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
             }
             else
             {
-                dispatcher.BeginInvoke(new Action(() => FirePropertyChanged(propertyName)));
+                dispatcher.BeginInvoke(new System.Action(() => FirePropertyChanged(propertyName)));
             }
         }
     }
