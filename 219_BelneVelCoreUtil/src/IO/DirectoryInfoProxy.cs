@@ -43,6 +43,9 @@ namespace BelneVel.CoreUtil.IO
         public IDirectoryInfo[] GetDirectories() =>
             this.directoryInfo.GetDirectories().Select(d => (IDirectoryInfo)new DirectoryInfoProxy(d)).ToArray();
 
+        public IDirectoryInfo[] GetDirectories(string searchPattern) =>
+            this.directoryInfo.GetDirectories(searchPattern).Select(d => (IDirectoryInfo)new DirectoryInfoProxy(d)).ToArray();
+
         public IFileInfo[] GetFiles() =>
             this.directoryInfo.GetFiles().Select(f => (IFileInfo)new FileInfoProxy(f.FullName)).ToArray();
 
@@ -51,5 +54,8 @@ namespace BelneVel.CoreUtil.IO
 
         public IEnumerable<IFileInfo> EnumerateFiles(string searchPattern, SearchOption searchOption) =>
             this.directoryInfo.EnumerateFiles(searchPattern, searchOption).Select(f => (IFileInfo)new FileInfoProxy(f.FullName));
+
+        public IEnumerable<IFileInfo> EnumerateFiles() =>
+            this.directoryInfo.EnumerateFiles().Select(f => (IFileInfo)new FileInfoProxy(f.FullName));
     }
 }

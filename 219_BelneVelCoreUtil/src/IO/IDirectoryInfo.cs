@@ -16,6 +16,13 @@ namespace BelneVel.CoreUtil.IO
 
         IDirectoryInfo[] GetDirectories();
 
+        IDirectoryInfo[] GetDirectories(string searchPattern);
+
+        /// <summary>
+        /// Reads the directory's state from the file system again.
+        /// </summary>
+        void Refresh();
+
         IFileInfo[] GetFiles();
 
         IFileInfo[] GetFiles(string searchPattern);
@@ -29,5 +36,10 @@ namespace BelneVel.CoreUtil.IO
         /// Enumerates the files matching <paramref name="searchPattern"/>, in this directory only or in its subdirectories too.
         /// </summary>
         System.Collections.Generic.IEnumerable<IFileInfo> EnumerateFiles(string searchPattern, System.IO.SearchOption searchOption);
+
+        /// <summary>
+        /// Enumerates all files of this directory (not of its subdirectories).
+        /// </summary>
+        System.Collections.Generic.IEnumerable<IFileInfo> EnumerateFiles();
     }
 }
