@@ -9,7 +9,13 @@ namespace BelneVel.Update.Client
 
         NoConnection,
 
-        Connected
+        Connected,
+
+        /// <summary>
+        /// Names of <see cref="NoConnection"/> the Update Manager's add-controller dialog and address probe use.
+        /// </summary>
+        Disconnected = NoConnection,
+        NotConnected = NoConnection
     }
 
     public enum MissingFeatureErrorStrategy

@@ -32,6 +32,11 @@ namespace BelneVel.Controls.MessageBox
         Alert,
         Exclamation,
         ExclamationMark = Exclamation,
-        Information = Info
+        Information = Info,
+
+        /// <summary>
+        /// Name of <see cref="Warning"/> the Update Manager's rollout import uses.
+        /// </summary>
+        Warn = Warning
     }
 }
