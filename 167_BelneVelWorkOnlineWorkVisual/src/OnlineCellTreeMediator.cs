@@ -156,9 +156,9 @@ namespace BelneVel.WorkOnlineWorkVisual
         var controllerTreeItem = e.Item as IControllerTreeItem;
         if (controllerTreeItem == null)
           return;
-        if (e.ChangedType == CheckedChangedType.Added)
+        if (e.ChangedType == CheckedChangedType.Checked)
           this.AddOrHighlightNode(controllerTreeItem.DeviceInfo);
-        else if (e.ChangedType == CheckedChangedType.Removed)
+        else if (e.ChangedType == CheckedChangedType.Unchecked)
           this.RemoveOrUnhighlightNode(controllerTreeItem.DeviceInfo);
       }
     }
@@ -184,7 +184,7 @@ namespace BelneVel.WorkOnlineWorkVisual
             this.AddIfIsChecked(e.Device);
           }
         }
-        if (e.ChangeType == RepositoryChangeType.StopDiscovery)
+        if (e.ChangeType == RepositoryChangeType.Cleared)
         {
           this.RemoveNodeAll();
         }

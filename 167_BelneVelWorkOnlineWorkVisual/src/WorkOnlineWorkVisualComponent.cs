@@ -42,6 +42,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using IProgressReporter = BelneVel.WorkVisualCommonUI.Progress.IProgressReporter;
 
 namespace BelneVel.WorkOnlineWorkVisual
 {
@@ -134,7 +135,7 @@ namespace BelneVel.WorkOnlineWorkVisual
       {
         // Created on first use and handed the external tool service that is looked up at that
         // moment.
-        return this.externalToolOnlineService ?? (this.externalToolOnlineService = (BelneVel.WorkOnlineWorkVisual.Commands.IExternalToolOnlineService) new BelneVel.WorkOnlineWorkVisual.Commands.ExternalToolOnlineServices((SyritiaComponent) this, ((IServiceProvider) this).GetServiceSafe<IExternalToolService>()));
+        return this.externalToolOnlineService ?? (this.externalToolOnlineService = (BelneVel.WorkOnlineWorkVisual.Commands.IExternalToolOnlineService) new BelneVel.WorkOnlineWorkVisual.Commands.ExternalToolOnlineServices(this, ((IServiceProvider) this).GetServiceSafe<IExternalToolService>()));
       }
     }
 
@@ -621,7 +622,7 @@ namespace BelneVel.WorkOnlineWorkVisual
           return true;
         VersionRange versionRange = versionRangeParser.ParseRange(supportedKrcVersion.VersionRange);
         if (supportedVersionHint == null)
-          supportedVersionHint = string.Format(resourceManager.GetString(supportedKrcVersion.Error), (object) type, (object) versionRange.LowerBound);
+          supportedVersionHint = string.Format(resourceManager.GetString(supportedKrcVersion.Error), (object) type, (object) versionRange.Minimum);
       }
       return false;
     }
@@ -670,7 +671,7 @@ namespace BelneVel.WorkOnlineWorkVisual
         {
           CommandInfo commandInfo = this.CommandManager.GetCommandInfo(toolbarItem.Command);
           ImageSource imageSource = this.GetImageSource(toolbarItem, commandInfo);
-          CommandProxy commandProxy = new CommandProxy(commandInfo, (IToolbarItemGroup) toolbarItem, imageSource, this.GetToolTip(commandInfo), (object) "KrcExplorer");
+          CommandProxy commandProxy = new CommandProxy(commandInfo, toolbarItem, imageSource, this.GetToolTip(commandInfo), (object) "KrcExplorer");
           commandProxyList.Add(commandProxy);
         }
         catch (Exception ex)
@@ -739,7 +740,7 @@ namespace BelneVel.WorkOnlineWorkVisual
       {
         // A silent rename uses SilentTest, any other uses SilentNoTest. The result is inverted
         // into Cancel.
-        e.Cancel = !this.FileHandlingServices.Rename(e.Path, e.NewPath, e.Silent ? RenameMode.SilentTest : RenameMode.SilentNoTest);
+        e.Cancel = !this.FileHandlingServices.Rename(e.Path, e.NewPath, e.Silent ? RenameMode.ModuleSilent : RenameMode.ModuleWithRequest);
         // After a successful rename the framework selection is refreshed from the tree's selected
         // node.
         if (!e.Cancel)

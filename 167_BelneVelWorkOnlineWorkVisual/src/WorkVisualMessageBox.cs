@@ -25,7 +25,7 @@ namespace BelneVel.WorkOnlineWorkVisual
 
         public MessageResult Show(string message, string title, MessageType type, MessageButton buttons, string automationId)
         {
-            return LandaliaMessageBox.Show(message, title, buttons, GetIcon(type), automationId);
+            return (MessageResult)LandaliaMessageBox.Show(message, title, (MessageBoxButton)buttons, GetIcon(type));
         }
 
         private static MessageBoxButton GetButtons(MessageType type)

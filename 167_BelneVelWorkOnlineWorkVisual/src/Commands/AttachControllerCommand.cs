@@ -170,7 +170,7 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
                             return;
                         }
 
-                        var interpreter = debugger.GetInterpreter(InterpreterType.Krl);
+                        var interpreter = debugger.GetInterpreter(InterpreterType.Robot);
                         interpreter.SelectProgram(path);
                     });
             }

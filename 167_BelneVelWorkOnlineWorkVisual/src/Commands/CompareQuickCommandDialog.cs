@@ -11,7 +11,7 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
         public CompareQuickCommandDialog([NotNull] WorkOnlineWorkVisualComponent component, [NotNull] string commandName)
             : base(component, commandName, "SynchronizeDialog")
         {
-            ToolType = ExternalToolType.BeyondCompare;
+            ToolType = ExternalToolType.Compare;
         }
     }
 }

@@ -7,6 +7,7 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
 	using System.Linq;
 	using Syritia.Components;
 	using CoreUtil.ExtensionMethods;
+	using AtomsServices.ExtensionMethods.DotNet;
 	using ViewModel;
 	using WorkOnline.Contracts;
 	using WorkOnline.ViewModel;

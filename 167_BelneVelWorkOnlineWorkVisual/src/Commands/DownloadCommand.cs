@@ -89,7 +89,7 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
 
                 // Repository events stay suspended while the dialog runs; the inner finally always
                 // resumes them, even when the dialog throws or the download is canceled.
-                SyncData.Repository.SuspendEvents(SuspendFlags.SuspendAll);
+                SyncData.Repository.SuspendEvents(SuspendFlags.All);
                 SetActiveFrameworkWindow(dialog);
                 downloadSucceeded = TheApplication.ShowWpfDialog(dialog).GetValueOrDefault();
                 if (downloadSucceeded)
@@ -121,7 +121,7 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
                 finally
                 {
                     syncJob.Dispose();
-                    SyncData.Repository.ResumeEvents(SuspendFlags.SuspendAll);
+                    SyncData.Repository.ResumeEvents(SuspendFlags.All);
                 }
             }
         }

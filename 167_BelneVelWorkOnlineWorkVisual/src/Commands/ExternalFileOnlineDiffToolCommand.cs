@@ -26,7 +26,7 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
             // Returns the first registered compare command that reports itself visible for these
             // parameters. It returns null when none qualifies, which hides this command.
             var commandInfos = ToolOnlineService.GetCommands<CompareExternalFileWithToolCommand>(
-                ExternalToolType.BeyondCompare,
+                ExternalToolType.Compare,
                 cmdParams.TargetPath).ToList();
 
             if (!commandInfos.Any())

@@ -114,7 +114,7 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
             }
             // Matches on normalized paths and skips directories. It returns null when no file item
             // matches.
-            return syncItems.FirstOrDefault(i => FileOperationsUtil.Normalize.ArePathsEqual(i.Item.Modification.CurrentPath, filePath) && !i.IsDirectory);
+            return syncItems.FirstOrDefault(i => WorkOnline.FileOperationsUtil.Normalize.ArePathsEqual(i.Item.Modification.CurrentPath, filePath) && !i.IsDirectory);
         }
 
         protected override void OnExecute(object context, params object[] parameters)

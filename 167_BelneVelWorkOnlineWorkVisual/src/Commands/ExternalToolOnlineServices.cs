@@ -48,11 +48,11 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
                 IList<CommandInfo> commands;
                 switch (toolType)
                 {
-                    case ExternalToolType.CompareTool:
+                    case ExternalToolType.Compare:
                         commands = this.diffService.GetCommands<CompareFileInfoWithToolCommand>(toolType, filePath);
                         break;
 
-                    case ExternalToolType.MergeTool:
+                    case ExternalToolType.Merge:
                         commands = this.diffService.GetCommands<MergeFileInfoWithToolCommand>(toolType, filePath);
                         break;
 
@@ -87,21 +87,21 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
 
         public IEnumerable<Command> InitializeCollectionCommands()
         {
-            yield return new MergeToolSelectorCommand(this.component, ExternalToolType.CompareTool, "DiffComponent.CompareWith");
+            yield return new MergeToolSelectorCommand(this.component, ExternalToolType.Compare, "DiffComponent.CompareWith");
 
-            yield return new MergeToolSelectorCommand(this.component, ExternalToolType.MergeTool, "DiffComponent.MergeWith");
+            yield return new MergeToolSelectorCommand(this.component, ExternalToolType.Merge, "DiffComponent.MergeWith");
         }
 
         public IEnumerable<Command> InitializeQuickCommands()
         {
             yield return new MergeToolQuickCommandTree(this.component, "WorkOnline.DiffComponent.CompareWith")
             {
-                ToolType = ExternalToolType.CompareTool
+                ToolType = ExternalToolType.Compare
             };
 
             yield return new MergeToolQuickCommandTree(this.component, "WorkOnline.DiffComponent.MergeWith")
             {
-                ToolType = ExternalToolType.MergeTool
+                ToolType = ExternalToolType.Merge
             };
 
             // Shares the compare name with the tree quick command but opens a dialog instead.

@@ -23,7 +23,7 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
         public MergeQuickCommandDialog(WorkOnlineWorkVisualComponent component, string commandName)
             : base(component, commandName, "SynchronizeDialog")
         {
-            ToolType = ExternalToolType.MergeTool;
+            ToolType = ExternalToolType.Merge;
         }
 
         public override CommandStates GetCommandState(object context, params object[] parameters)

@@ -158,7 +158,7 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
         /// </summary>
         private static string ComputeTemplatePath(string templateName)
         {
-            string templatePath = TemplatePaths.UserTemplates;
+            string templatePath = BelneVel.Templates.TemplatePaths.UserTemplates;
             if (!Directory.Exists(templatePath))
             {
                 Directory.CreateDirectory(templatePath);

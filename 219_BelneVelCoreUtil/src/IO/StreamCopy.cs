@@ -16,7 +16,7 @@ namespace BelneVel.CoreUtil.IO
         /// <summary>
         /// Writes the rest of the stream to a file (replacing it), creating its directory.
         /// </summary>
-        public static void SaveStreamToFile(Stream stream, string fileName)
+        public static void SaveStreamToFile(this Stream stream, string fileName)
         {
             var directory = Path.GetDirectoryName(Path.GetFullPath(fileName));
             Directory.CreateDirectory(directory);

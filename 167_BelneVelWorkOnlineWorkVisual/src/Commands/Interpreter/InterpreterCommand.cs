@@ -66,7 +66,7 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands.Interpreter
                 return CommandStates.None;
             }
 
-            var interpreter = debugger.GetInterpreter(InterpreterType.Simulation);
+            var interpreter = debugger.GetInterpreter(InterpreterType.Robot);
             return GetCommandStateOverride(interpreter, filePath);
         }
 
@@ -109,7 +109,7 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands.Interpreter
                 {
                     return;
                 }
-                var interpreter = debugger.GetInterpreter(InterpreterType.Simulation);
+                var interpreter = debugger.GetInterpreter(InterpreterType.Robot);
                 if (interpreter == null)
                 {
                     return;

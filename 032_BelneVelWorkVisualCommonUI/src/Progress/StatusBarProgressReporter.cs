@@ -1,14 +1,13 @@
 using System.Globalization;
 using BelneVel.AFApplicationCore;
-using BelneVel.WorkVisualCommonUI.Progress;
 using Syritia.UIFramework;
 
-namespace BelneVel.BrisaLio
+namespace BelneVel.WorkVisualCommonUI.Progress
 {
     /// <summary>
     ///     Shows the progress of a named operation in the status text of the main window.
     /// </summary>
-    internal class StatusBarProgressReporter : IProgressReporter
+    public class StatusBarProgressReporter : IProgressReporter
     {
         private readonly string name;
         private readonly bool cancelable;
