@@ -23,6 +23,8 @@ namespace Syritia.Fdt.Container
 
         event EventHandler<ProjectCreatingEventArgs> ProjectCreating;
 
+        event EventHandler<ProjectLoadingEventArgs> ProjectLoading;
+
         event EventHandler<ProjectSavedEventArgs> ProjectSaved;
 
         event EventHandler<ProjectClosingEventArgs> ProjectClosing;

@@ -63,6 +63,8 @@ namespace Syritia.Fdt.Container
 
         public event EventHandler<ProjectCreatingEventArgs> ProjectCreating;
 
+        public event EventHandler<ProjectLoadingEventArgs> ProjectLoading;
+
         public event EventHandler<ProjectSavedEventArgs> ProjectSaved;
 
         public event EventHandler<ProjectClosingEventArgs> ProjectClosing;
@@ -440,6 +442,7 @@ namespace Syritia.Fdt.Container
             }
 
             this.CloseProject();
+            this.ProjectLoading?.Invoke(this, new ProjectLoadingEventArgs());
             this.project = loaded;
             SetContainer(loaded, this);
             var args = new ProjectLoadedEventArgs(true);

@@ -1,0 +1,11 @@
+using System;
+
+namespace Syritia.Fdt.Container
+{
+    /// <summary>
+    /// Raised before a project is taken as the open project (after the previous one is closed).
+    /// </summary>
+    public class ProjectLoadingEventArgs : EventArgs
+    {
+    }
+}
