@@ -316,7 +316,7 @@ namespace BelneVel.RuntimeTools
                     return;
                 }
 
-                EniViewer.EniViewerWindow.Show(dialog.FileName);
+                BelneVel.RuntimeTools.EniViewer.EniViewerWindow.Show(dialog.FileName);
             }
             catch (Exception ex)
             {

@@ -25,6 +25,7 @@ namespace BelneVel.RuntimeTools
 	using Syritia.Archive;
 	using Syritia.Components;
 	using Syritia.Fdt.Container;
+	using IProject = Syritia.Fdt.Container.IProject;
 	using Syritia.ObjectStore;
 	using Syritia.ObjectStore.DomainObjects;
 	using Syritia.ObjectStore.Model;

@@ -65,7 +65,7 @@ namespace BelneVel.RuntimeTools
 
       var addExternalFileCommand =
           ObjectStore.GetService<ICommandProvider>().GetCommand<IAddExternalFileCommand>();
-      addExternalFileCommand.Manifest = this.CreateManifest(externalFile);
+      addExternalFileCommand.Manifest = CreateManifest(externalFile);
       // ActionParameter supplies both the archive folder path and, through its last segment, the
       // display name of the added file.
       addExternalFileCommand.ArchiveFolderPath = addExternalFileCommand.Manifest.ActionParameter;

@@ -77,6 +77,8 @@ namespace BelneVel.ProjectGenerator
         SapMissingControllerInformation = 1018,
         // The names the console program uses.
         InternalServiceMissing = ServiceNotFound,
+        // The name the runtime tools' project generator uses (a service it needs is missing).
+        RequestedCompomentNotAvailable = ServiceNotFound,
         MissingArgumentOption = ConsoleArgumentsNotFound
     }
 }

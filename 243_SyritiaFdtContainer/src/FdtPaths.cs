@@ -20,5 +20,13 @@ namespace Syritia.Fdt.Container
         {
             get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fdt", "XmlSchemas"); }
         }
+
+        /// <summary>
+        /// The same folder of FDT XML schemas, by the name the runtime tools' DOM generator uses.
+        /// </summary>
+        public static string FdtSchemasPath
+        {
+            get { return XmlSchemaPath; }
+        }
     }
 }

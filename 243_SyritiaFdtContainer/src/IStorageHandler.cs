@@ -6,5 +6,8 @@ namespace Syritia.Fdt.Container
     public interface IStorageHandler
     {
         object LoadProject(string path);
+
+        /// <summary>Loads an FDT project from a stream (e.g. a project copied out of the project archive).</summary>
+        object LoadProject(System.IO.Stream stream);
     }
 }

@@ -1,6 +1,7 @@
 using Syritia.Components;
 using Syritia.UIFramework;
 using BelneVel.Atoms;
+using Device = BelneVel.Atoms.Device;
 using BelneVel.AtomsServices.Commands;
 using BelneVel.AtomsServices.Interfaces;
 using BelneVel.AtomsServicesInterfaces;

@@ -54,7 +54,9 @@ namespace BelneVel.Atoms.KinematicMachine
 		Parallel = ExternalKinematic,
 		// Names used by the Projector's catalog export.
 		ROBOTICS = Robot,
-		EXTERN = ExternalKinematic
+		EXTERN = ExternalKinematic,
+		// A one-axis kinematic that moves a robot (runtime tools' "define as linear unit").
+		LinearUnit = 5
 	}
 
 	/// <summary>

@@ -10,6 +10,9 @@ namespace BelneVel.Controls.FilePicker
         /// </summary>
         OpenFile,
         FolderBrowser,
-        SaveFile
+        SaveFile,
+        // Names the project generator's views use.
+        File = OpenFile,
+        Directory = FolderBrowser
     }
 }

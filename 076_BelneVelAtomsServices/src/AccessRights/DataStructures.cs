@@ -75,7 +75,15 @@ public enum AccessRights : uint
     AllRightsOff = None,
     AllRightsOn = All,
     Any = All,
-    AllIncludingRestorable = All
+    AllIncludingRestorable = All,
+    // Names the runtime tools (031) use: as rights to reset, Unlocked/Unrestricted clear every
+    // deny bit; as rights to set, FullControl grants all, ReadAndWrite grants visible and
+    // writeable, ConfigureExperts grants visible, writeable and expandable.
+    Unlocked = DenyAll,
+    Unrestricted = DenyAll,
+    FullControl = GrantAll,
+    ReadAndWrite = GrantVisibleWriteable,
+    ConfigureExperts = GrantVisibleWriteableExpandable
 }
 
 /// <summary>

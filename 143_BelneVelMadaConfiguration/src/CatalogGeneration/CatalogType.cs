@@ -18,6 +18,10 @@ namespace BelneVel.MadaConfiguration.CatalogGeneration
         ExtKin = ExternalKinematic,
         DrivesChain = Kmc,
         // Name used by the machine-data analyzers (159).
-        Kinematic = Robot
+        Kinematic = Robot,
+        // Names used by the runtime tools' catalog icons (031).
+        Motor = Drive,
+        ExtRobot = ExternalKinematic,
+        ManipulationMachine = 8
     }
 }

@@ -87,7 +87,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
             return DefaultXsdDataType[dotNetType];
         }
 
-        public static string GetDotNetTypeForXsdType(string xsdType)
+        public static string GetDotNetTypeForXsdType(this string xsdType)
         {
             return DotNetTypes[xsdType];
         }

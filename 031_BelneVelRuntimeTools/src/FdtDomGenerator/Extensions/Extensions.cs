@@ -55,7 +55,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
         /// </summary>
         /// <param name="name">XML name as "PREFIX:LOCALNAME".</param>
         /// <returns>Prefix of XML name.</returns>
-        public static string GetPrefix(string name)
+        public static string GetPrefix(this string name)
         {
             // A name without a colon has no prefix and yields null rather than an empty string, so
             // callers can tell "no prefix" from an empty one.
@@ -74,7 +74,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
         /// </summary>
         /// <param name="name">XML name as "PREFIX:LOCALNAME".</param>
         /// <returns>LOCALNAME part of XML name.</returns>
-        public static string GetLocalName(string name)
+        public static string GetLocalName(this string name)
         {
             // Splits at the first colon, so for "a:b:c" the local name is "b:c".
             int pos = name.IndexOf(':');
@@ -93,7 +93,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
         /// <param name="otherSymbols">The already known symbols.</param>
         /// <param name="reservedPostfixes">A set of post fixes that the created symbol must not conflict with.</param>
         /// <returns>A unique symbol.</returns>
-        public static string CreateSymbol(string originalName, IEnumerable<string> otherSymbols, string[] reservedPostfixes)
+        public static string CreateSymbol(this string originalName, IEnumerable<string> otherSymbols, string[] reservedPostfixes)
         {
             // Maps the name onto identifier characters: letters and '_' are kept, '-', '.' and ':'
             // become '_', and any other character throws. For example "1-Foo.Bar" becomes
@@ -172,7 +172,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
         /// Same as the enumerable overload, but it also records the result in the list. That way
         /// later calls on the same list cannot return the same symbol.
         /// </summary>
-        public static string CreateSymbol(string originalName, IList<string> otherSymbols, string[] reservedPostfixes)
+        public static string CreateSymbol(this string originalName, IList<string> otherSymbols, string[] reservedPostfixes)
         {
             string name = CreateSymbol(originalName, (IEnumerable<string>)otherSymbols, reservedPostfixes);
             otherSymbols.Add(name);
@@ -184,7 +184,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
         /// </summary>
         /// <param name="schema">Schema.</param>
         /// <returns>Namespace for schema.</returns>
-        public static string GetNamespace(string schema)
+        public static string GetNamespace(this string schema)
         {
             // Each schema is mapped once, so repeated calls return the same namespace even though
             // CreateSymbol would pick a new suffix on a second run.
@@ -478,7 +478,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
         /// </summary>
         /// <param name="name">The file name of the XML or XSD schema.</param>
         /// <returns>A generator for the given schema.</returns>
-        public static CodeDom GetCode(string name)
+        public static CodeDom GetCode(this string name)
         {
             if (Schemas.ContainsKey(name))
             {

@@ -20,7 +20,6 @@ using IContainer = BelneVel.CoreUtil.DependencyInjection.IContainer;
 
 namespace BelneVel.RuntimeTools.RobotExchange.RobotExchangeWizard.ViewModels
 {
-    using System.ComponentModel;
     using System.Net.NetworkInformation;
 
     /// <summary>

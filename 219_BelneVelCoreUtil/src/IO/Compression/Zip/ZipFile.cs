@@ -44,6 +44,9 @@ namespace BelneVel.CoreUtil.IO.Compression.Zip
         /// </summary>
         public int ParallelDeflateThreshold { get; set; }
 
+        /// <summary>The archive comment (end of central directory record), written by Save and read with the entries.</summary>
+        public string Comment { get; set; }
+
         /// <summary>Folder of the temporary file that Save() writes before it replaces the zip file; null writes the zip file directly.</summary>
         public string TempFileFolder { get; set; }
 
@@ -315,6 +318,78 @@ namespace BelneVel.CoreUtil.IO.Compression.Zip
                     }
                 }
             }
+
+            this.WriteComment(stream);
+        }
+
+        private const int EndOfCentralDirectorySignature = 0x06054b50;
+
+        private const int EndOfCentralDirectoryLength = 22;
+
+        /// <summary>Sets the comment length of the end record the archive writer left at the stream's end (comment 0) and appends the comment.</summary>
+        private void WriteComment(Stream stream)
+        {
+            if (string.IsNullOrEmpty(this.Comment) || !stream.CanSeek || stream.Length < EndOfCentralDirectoryLength)
+            {
+                return;
+            }
+
+            byte[] comment = Encoding.UTF8.GetBytes(this.Comment);
+            if (comment.Length > ushort.MaxValue)
+            {
+                throw new InvalidOperationException("The zip comment is too long.");
+            }
+
+            long end = stream.Length;
+            var record = new byte[EndOfCentralDirectoryLength];
+            stream.Position = end - EndOfCentralDirectoryLength;
+            stream.Read(record, 0, record.Length);
+            if (BitConverter.ToInt32(record, 0) != EndOfCentralDirectorySignature)
+            {
+                throw new InvalidDataException("The zip archive has no end of central directory record.");
+            }
+
+            stream.Position = end - 2;
+            stream.Write(BitConverter.GetBytes((ushort)comment.Length), 0, 2);
+            stream.Write(comment, 0, comment.Length);
+        }
+
+        /// <summary>The comment of the end of central directory record at the stream's end (searched back over the longest comment), or null.</summary>
+        private static string ReadComment(Stream stream)
+        {
+            if (!stream.CanSeek || stream.Length < EndOfCentralDirectoryLength)
+            {
+                return null;
+            }
+
+            int tailLength = (int)Math.Min(stream.Length, EndOfCentralDirectoryLength + ushort.MaxValue);
+            var tail = new byte[tailLength];
+            stream.Position = stream.Length - tailLength;
+            int read = 0;
+            while (read < tailLength)
+            {
+                int n = stream.Read(tail, read, tailLength - read);
+                if (n <= 0)
+                {
+                    return null;
+                }
+
+                read += n;
+            }
+
+            for (int i = tailLength - EndOfCentralDirectoryLength; i >= 0; i--)
+            {
+                if (BitConverter.ToInt32(tail, i) == EndOfCentralDirectorySignature)
+                {
+                    int length = BitConverter.ToUInt16(tail, i + 20);
+                    if (i + EndOfCentralDirectoryLength + length == tailLength)
+                    {
+                        return length == 0 ? string.Empty : Encoding.UTF8.GetString(tail, i + EndOfCentralDirectoryLength, length);
+                    }
+                }
+            }
+
+            return null;
         }
 
         public void Dispose()
@@ -333,6 +408,13 @@ namespace BelneVel.CoreUtil.IO.Compression.Zip
 
         private void Load(Stream stream)
         {
+            long start = stream.CanSeek ? stream.Position : 0;
+            this.Comment = ReadComment(stream);
+            if (stream.CanSeek)
+            {
+                stream.Position = start;
+            }
+
             using (var archive = new ZipArchive(stream, ZipArchiveMode.Read, true))
             {
                 foreach (var archiveEntry in archive.Entries)
