@@ -104,6 +104,11 @@ namespace Syritia.Fdt.Container
             get { return this.channel?.GetChannelPath() ?? this.name; }
         }
 
+        public string ChannelPath
+        {
+            get { return this.channel?.GetChannelPath() ?? this.name; }
+        }
+
         public string SystemTag
         {
             get { return this.owner.SystemTag; }

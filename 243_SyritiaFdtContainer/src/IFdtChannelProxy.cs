@@ -10,6 +10,11 @@ namespace Syritia.Fdt.Container
     {
         ReadOnlyCollection<IBusCategory> BusCategories { get; }
 
+        /// <summary>
+        /// The channel's path in its DTM (the DTM's channel path), else the channel's name.
+        /// </summary>
+        string ChannelPath { get; }
+
         void Add(IDtmProxy dtmProxy);
 
         /// <summary>

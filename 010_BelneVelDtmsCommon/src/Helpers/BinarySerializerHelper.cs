@@ -19,7 +19,7 @@ namespace BelneVel.Dtms.Common.Helpers
         /// <typeparam name="T">Type of the object to deserialize</typeparam>
         /// <param name="stream">The stream to read from</param>
         /// <returns>The object the stream is read into</returns>
-        public static T Deserialize<T>(Stream stream) where T : IBinaryReadable, new()
+        public static T Deserialize<T>(this Stream stream) where T : IBinaryReadable, new()
         {
             // Disposing the reader also closes the caller's stream, so the stream cannot be reused
             // after this call.

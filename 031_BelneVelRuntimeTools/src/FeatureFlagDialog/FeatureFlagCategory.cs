@@ -32,5 +32,13 @@ namespace BelneVel.RuntimeTools.FeatureFlagDialog
 
         [NotNull]
         public string Name { get; }
+
+        /// <summary>
+        /// Lets the category's flags announce a change of the category's derived state (<see cref="IsActive"/>).
+        /// </summary>
+        internal new void FirePropertyChanged(string propertyName)
+        {
+            base.FirePropertyChanged(propertyName);
+        }
     }
 }

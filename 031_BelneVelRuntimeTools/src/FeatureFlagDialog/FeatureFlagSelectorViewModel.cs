@@ -1,6 +1,7 @@
 namespace BelneVel.RuntimeTools.FeatureFlagDialog
 {
   using BelneVel.CoreUtil.FeatureFlags;
+  using FeatureFlagManagerComponent = BelneVel.CoreUtil.FeatureFlags.FeatureFlagManagerComponent;
   using BelneVel.CoreUtil.Windows;
   using BelneVel.CoreUtil.Windows.Input;
   using BelneVel.RuntimeTools.Resources;

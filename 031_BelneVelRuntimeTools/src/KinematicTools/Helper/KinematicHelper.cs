@@ -4,6 +4,7 @@ using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
 using BelneVel.Atoms.KinematicMachine;
+using CatalogFolder = Syritia.ObjectStore.DomainObjects.IDomainCatalogFolder;
 
 namespace BelneVel.RuntimeTools.KinematicTools.Helper
 {
@@ -15,7 +16,7 @@ namespace BelneVel.RuntimeTools.KinematicTools.Helper
         /// <summary>
         /// A catalogue that is not an IDomainObject gives an empty list, never null.
         /// </summary>
-        public static List<IKinematicMachine> FindAllGuns(ICatalog catalog)
+        public static List<IKinematicMachine> FindAllGuns(this ICatalog catalog)
         {
             var catalogObject = catalog as IDomainObject;
             var unassignedServoGuns = new List<IKinematicMachine>();
@@ -27,7 +28,7 @@ namespace BelneVel.RuntimeTools.KinematicTools.Helper
             return unassignedServoGuns;
         }
 
-        public static List<string> GetDisplayNamesExceedingRange(List<IKinematicMachine> kinematicMachines)
+        public static List<string> GetDisplayNamesExceedingRange(this List<IKinematicMachine> kinematicMachines)
         {
             var displayNames = new List<string>();
             foreach (IKinematicMachine kin in kinematicMachines)
