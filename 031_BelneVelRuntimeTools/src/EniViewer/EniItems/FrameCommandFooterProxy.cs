@@ -95,7 +95,7 @@ namespace BelneVel.RuntimeTools.EniViewer.EniItems
               10 + (bitOffset + bitLength / 2) * this.root.BitWidth - frameCommandCounter.Width / 2,
               150 - frameCommandCounter.Height / 2));
 
-      FormattedText addressInformation = new FormattedText(BelneVel.Common.Extensions.ToAddressString(bitOffset),
+      FormattedText addressInformation = new FormattedText(Extensions.ToAddressString(bitOffset),
                           System.Globalization.CultureInfo.InvariantCulture,
                           System.Windows.FlowDirection.LeftToRight,
                           Constants.DefaultTypeface,

@@ -156,7 +156,7 @@ namespace BelneVel.RuntimeTools.EniViewer.EniItems
               10 + (bitOffset + bitLength / 2) * this.root.BitWidth - frameCommand.Width / 2,
               150 - frameCommand.Height / 2));
 
-      FormattedText addressInformation = new FormattedText(BelneVel.Common.Extensions.ToAddressString(bitOffset),
+      FormattedText addressInformation = new FormattedText(Extensions.ToAddressString(bitOffset),
                           System.Globalization.CultureInfo.InvariantCulture,
                           System.Windows.FlowDirection.LeftToRight,
                           Constants.DefaultTypeface,

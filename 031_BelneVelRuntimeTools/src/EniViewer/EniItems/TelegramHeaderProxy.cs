@@ -72,7 +72,7 @@ namespace BelneVel.RuntimeTools.EniViewer.EniItems
           new Point(10 + bitOffset * this.root.BitWidth, 120),
           new Point(10 + bitOffset * this.root.BitWidth, 180));
 
-      FormattedText addressInformation = new FormattedText(BelneVel.Common.Extensions.ToAddressString(bitOffset),
+      FormattedText addressInformation = new FormattedText(Extensions.ToAddressString(bitOffset),
                           System.Globalization.CultureInfo.InvariantCulture,
                           System.Windows.FlowDirection.LeftToRight,
                           Constants.DefaultTypeface,
