@@ -645,7 +645,8 @@ namespace Syritia.Fdt.Container
                 this.project.ProjectChanged = true;
             }
 
-            this.ParameterChanged?.Invoke(this, new ParameterChangedEventArgs());
+            IDtmProxy dtm = this.GetDtmProxyBySystemTag(systemTag);
+            this.ParameterChanged?.Invoke((object)dtm ?? this, new ParameterChangedEventArgs(dtm?.GetParametersAsString()));
             this.OnProjectChanged();
         }
 

@@ -2,10 +2,9 @@ namespace BelneVel.SafetyConfig.Common.SafeDevSaf
 {
   using System;
   using System.IO;
-  using BelneVel.SafetyConfig.Common.BusConfiguration;
 
   /// <summary>
-  /// Record of file version 2 (firmware 8.0 to 8.2), 4 bytes: 16-bit safety ID, flags, type.
+  /// Record of file version 2: GUID, safety ID, type and flags (20 bytes).
   /// </summary>
   public class SafeDevice2 : SafeDevice
   {
@@ -25,19 +24,9 @@ namespace BelneVel.SafetyConfig.Common.SafeDevSaf
         throw new ArgumentNullException("reader");
       }
 
-      return new SafeDevice2
-      {
-        SafetyId = reader.ReadUInt16(),
-        Flags = (DeviceFlags)reader.ReadByte(),
-        Type = (DeviceType)reader.ReadByte()
-      };
-    }
-
-    public override void WriteBinary(BinaryWriter writer)
-    {
-      writer.Write((ushort)SafetyId);
-      writer.Write((byte)Flags);
-      writer.Write((byte)Type);
+      var record = new SafeDevice2();
+      record.ReadFields(reader);
+      return record;
     }
   }
 }

@@ -2,11 +2,10 @@ namespace BelneVel.SafetyConfig.Common.SafeDevSaf
 {
   using System;
   using System.IO;
-  using BelneVel.SafetyConfig.Common.BusConfiguration;
 
   /// <summary>
-  /// Record of file version 3 (firmware 8.3 to 8.5), SafeDevSafFileManager.SafeDevRecord3Size
-  /// bytes: safety ID, type and flags as 32-bit values.
+  /// Record of file version 3: the version 2 fields, the safe input and output lengths (UInt16
+  /// each), a reserved byte and a reserved UInt16 (27 bytes).
   /// </summary>
   public class SafeDevice3 : SafeDevice
   {
@@ -18,6 +17,14 @@ namespace BelneVel.SafetyConfig.Common.SafeDevSaf
     {
       Fill(device);
     }
+
+    public ushort InputLength { get; set; }
+
+    public ushort OutputLength { get; set; }
+
+    public byte Reserved1 { get; set; }
+
+    public ushort Reserved2 { get; set; }
 
     public static SafeDevice3 Read(BinaryReader reader)
     {
@@ -33,16 +40,20 @@ namespace BelneVel.SafetyConfig.Common.SafeDevSaf
 
     public override void WriteBinary(BinaryWriter writer)
     {
-      writer.Write(SafetyId);
-      writer.Write((uint)Type);
-      writer.Write((uint)Flags);
+      base.WriteBinary(writer);
+      writer.Write(this.InputLength);
+      writer.Write(this.OutputLength);
+      writer.Write(this.Reserved1);
+      writer.Write(this.Reserved2);
     }
 
-    protected void ReadFields(BinaryReader reader)
+    protected override void ReadFields(BinaryReader reader)
     {
-      SafetyId = reader.ReadUInt32();
-      Type = (DeviceType)reader.ReadUInt32();
-      Flags = (DeviceFlags)reader.ReadUInt32();
+      base.ReadFields(reader);
+      this.InputLength = reader.ReadUInt16();
+      this.OutputLength = reader.ReadUInt16();
+      this.Reserved1 = reader.ReadByte();
+      this.Reserved2 = reader.ReadUInt16();
     }
   }
 }

@@ -4,24 +4,29 @@ namespace BelneVel.SafetyConfig.Common.SafeDevSaf
   using System.IO;
 
   /// <summary>
-  /// Record of file version 4 (firmware 8.6 and later): the version 3 record followed by the
-  /// device GUID.
+  /// Record of file version 4: the version 2 fields, the first F-parameter flag byte, the safe
+  /// input and output lengths (UInt16 each) and a reserved UInt16 (27 bytes).
   /// </summary>
-  public class SafeDevice4 : SafeDevice3
+  public class SafeDevice4 : SafeDevice
   {
     public SafeDevice4()
     {
     }
 
     public SafeDevice4(SafetyDevice device)
-      : base(device)
     {
-      DeviceGuid = device.DeviceGuid;
+      Fill(device);
     }
 
-    public Guid DeviceGuid { get; set; }
+    public byte FPrmFlag1 { get; set; }
 
-    public static new SafeDevice4 Read(BinaryReader reader)
+    public ushort InputLength { get; set; }
+
+    public ushort OutputLength { get; set; }
+
+    public ushort Reserved { get; set; }
+
+    public static SafeDevice4 Read(BinaryReader reader)
     {
       if (reader == null)
       {
@@ -30,14 +35,25 @@ namespace BelneVel.SafetyConfig.Common.SafeDevSaf
 
       var record = new SafeDevice4();
       record.ReadFields(reader);
-      record.DeviceGuid = new Guid(reader.ReadBytes(16));
       return record;
     }
 
     public override void WriteBinary(BinaryWriter writer)
     {
       base.WriteBinary(writer);
-      writer.Write(DeviceGuid.ToByteArray());
+      writer.Write(this.FPrmFlag1);
+      writer.Write(this.InputLength);
+      writer.Write(this.OutputLength);
+      writer.Write(this.Reserved);
+    }
+
+    protected override void ReadFields(BinaryReader reader)
+    {
+      base.ReadFields(reader);
+      this.FPrmFlag1 = reader.ReadByte();
+      this.InputLength = reader.ReadUInt16();
+      this.OutputLength = reader.ReadUInt16();
+      this.Reserved = reader.ReadUInt16();
     }
   }
 }
