@@ -17,6 +17,7 @@ using BelneVel.Dtms.Common.Xml.LANDALIAProfinetDeviceExportImportSchema;
 using BelneVel.Dtms.Common.Xml.Ldb;
 using BelneVel.Dtms.Profinet;
 using BelneVel.Dtms.Profinet.Xml;
+using IppnioVersionFactory = BelneVel.Dtms.Profinet.Xml.IppnioVersionFactory;
 using BelneVel.Dtms.Profinet.Xml.Ippnio1;
 using BelneVel.Dtms.Profinet.Xml.Interfaces;
 using BelneVel.Interfaces.ImportExportWizard;

@@ -10,6 +10,11 @@ namespace Syritia.SignalConnection
   {
     string DisplayName { get; }
 
+    /// <summary>
+    /// The provider's system name, the one its signals carry as <c>SignalProviderSystemName</c>.
+    /// </summary>
+    string SystemName { get; }
+
     IEnumerable<ITreeItem> TreeItems { get; }
 
     event EventHandler ContentsChanged;

@@ -33,9 +33,9 @@ namespace Syritia.Fdt.Container
             get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Fdt", "DtmCatalog.bin"); }
         }
 
-        public ReadOnlyCollection<IDtmProxy> DtmTypes
+        public DtmTypeCollection DtmTypes
         {
-            get { return this.dtmTypes.AsReadOnly(); }
+            get { return new DtmTypeCollection(this.dtmTypes); }
         }
 
         /// <summary>
@@ -100,6 +100,24 @@ namespace Syritia.Fdt.Container
             {
                 new BinaryFormatter { AssemblyFormat = FormatterAssemblyStyle.Simple }.Serialize(stream, this);
             }
+        }
+
+        /// <summary>
+        /// Adds the DTM types that are not in the catalog yet; the number added.
+        /// </summary>
+        public int Add(IEnumerable<IDtmProxy> types)
+        {
+            int added = 0;
+            foreach (IDtmProxy type in types)
+            {
+                if (!this.Contains(type))
+                {
+                    this.dtmTypes.Add(type);
+                    added++;
+                }
+            }
+
+            return added;
         }
 
         /// <summary>

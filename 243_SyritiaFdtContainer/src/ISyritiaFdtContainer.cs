@@ -25,6 +25,18 @@ namespace Syritia.Fdt.Container
 
         event EventHandler<ProjectLoadingEventArgs> ProjectLoading;
 
+        /// <summary>A DTM reported a change of its process image (FDT-FA).</summary>
+        event ProcessImageChangedDelegate OnProcessImageChangedEvent;
+
+        /// <summary>A DTM answered the request for its process image (FDT-FA).</summary>
+        event GetProcessImageOperationFinishedDelegate OnGetProcessImageOperationFinishedEvent;
+
+        /// <summary>
+        /// Looks for the DTM classes with that ProgId in the program folder and adds those not in the catalog yet;
+        /// raises the catalog events like a full update.
+        /// </summary>
+        void AddDtmToCatalog(string progId);
+
         event EventHandler<ProjectSavedEventArgs> ProjectSaved;
 
         event EventHandler<ProjectClosingEventArgs> ProjectClosing;

@@ -65,6 +65,10 @@ namespace Syritia.Fdt.Container
 
         public event EventHandler<ProjectLoadingEventArgs> ProjectLoading;
 
+        public event ProcessImageChangedDelegate OnProcessImageChangedEvent;
+
+        public event GetProcessImageOperationFinishedDelegate OnGetProcessImageOperationFinishedEvent;
+
         public event EventHandler<ProjectSavedEventArgs> ProjectSaved;
 
         public event EventHandler<ProjectClosingEventArgs> ProjectClosing;
@@ -539,6 +543,15 @@ namespace Syritia.Fdt.Container
             Task.Run(() => this.UpdateCatalog());
         }
 
+        public void AddDtmToCatalog(string progId)
+        {
+            this.CatalogUpdating?.Invoke(this, new CatalogUpdatingEventArgs(this.catalog.DtmTypes.ToList()));
+            this.catalog.Add(Syritia.Fdt.Container.DtmCatalog.Scan(AppDomain.CurrentDomain.BaseDirectory)
+                .Where(type => string.Equals(type.ProgId, progId, StringComparison.OrdinalIgnoreCase)));
+            this.CatalogUpdated?.Invoke(this, new CatalogUpdatedEventArgs(this.catalog.DtmTypes));
+            this.CatalogChanged?.Invoke(this, new CatalogChangedEventArgs(this.catalog));
+        }
+
         /// <summary>
         /// Looks for the installed DTMs in the program folder.
         /// </summary>
@@ -572,6 +585,84 @@ namespace Syritia.Fdt.Container
             {
                 DtmChildList = new DtmChildList { DtmSystemTagList = TagList(channels.SelectMany(c => c.Children)) }
             }.ToString();
+        }
+
+        /// <summary>
+        /// Adds a new instance of the catalog DTM whose DTM info document is <paramref name="dtmInfo"/> under the channel
+        /// with the path <paramref name="parentPath"/> (the project root when empty); the new DTM's system tag, or null
+        /// when there is no such DTM type or channel, or the channel refuses the DTM.
+        /// </summary>
+        public string CreateChild(string dtmInfo, string parentPath)
+        {
+            IDtmProxy type = this.catalog.DtmTypes.FirstOrDefault(t => string.Equals(t.XmlDtmInfo, dtmInfo, StringComparison.Ordinal));
+            if (type == null || this.project == null)
+            {
+                return null;
+            }
+
+            IProjectNode parent = string.IsNullOrEmpty(parentPath) ? (IProjectNode)this.project : FindChannel(this.project, parentPath);
+            var child = (IDtmProxy)type.Clone(true);
+            return parent != null && this.AddChild(parent, child) ? child.SystemTag : null;
+        }
+
+        /// <summary>
+        /// The DTM info documents of the catalog's DTMs, as the children of one <c>DtmInfoList</c> element.
+        /// </summary>
+        public string GetDtmInfoList()
+        {
+            var list = new System.Xml.Linq.XElement("DtmInfoList");
+            foreach (IDtmProxy type in this.catalog.DtmTypes)
+            {
+                if (string.IsNullOrEmpty(type.XmlDtmInfo))
+                {
+                    continue;
+                }
+
+                try
+                {
+                    list.Add(System.Xml.Linq.XElement.Parse(type.XmlDtmInfo));
+                }
+                catch (System.Xml.XmlException)
+                {
+                    list.Add(new System.Xml.Linq.XComment("DTM info of " + type.ProgId + " is no XML document"));
+                }
+            }
+
+            return new System.Xml.Linq.XDocument(list).ToString();
+        }
+
+        private static FdtChannelProxy FindChannel(DtmProxy node, string channelPath)
+        {
+            foreach (IProjectNode child in node.ChildList)
+            {
+                var channel = child as FdtChannelProxy;
+                if (channel != null)
+                {
+                    if (string.Equals(channel.ChannelPath, channelPath, StringComparison.Ordinal))
+                    {
+                        return channel;
+                    }
+
+                    foreach (DtmProxy device in channel.ChildList.OfType<DtmProxy>())
+                    {
+                        FdtChannelProxy found = FindChannel(device, channelPath);
+                        if (found != null)
+                        {
+                            return found;
+                        }
+                    }
+                }
+                else if (child is DtmProxy dtm)
+                {
+                    FdtChannelProxy found = FindChannel(dtm, channelPath);
+                    if (found != null)
+                    {
+                        return found;
+                    }
+                }
+            }
+
+            return null;
         }
 
         /// <summary>
@@ -636,6 +727,22 @@ namespace Syritia.Fdt.Container
         public void OnOnlineStateChanged(string systemTag, bool onlineState)
         {
             (this.GetDtmProxyBySystemTag(systemTag) as DtmProxy)?.SetOnline(onlineState);
+        }
+
+        /// <summary>
+        /// Callback of an FDT-FA DTM: its process image changed (the ids of the changed parameters).
+        /// </summary>
+        public void OnProcessImageChanged(string systemTag, System.Collections.IEnumerator parameterIds)
+        {
+            this.OnProcessImageChangedEvent?.Invoke(systemTag, parameterIds);
+        }
+
+        /// <summary>
+        /// Callback of an FDT-FA DTM: it answered the request for its process image.
+        /// </summary>
+        public void OnGetProcessImageOperationFinished(string systemTag, bool success, XmlWrapper.FdtFa.IFdtFaProcessImage processImage)
+        {
+            this.OnGetProcessImageOperationFinishedEvent?.Invoke(systemTag, success, success ? processImage : null);
         }
 
         public void OnParameterChanged(string systemTag)

@@ -8,5 +8,11 @@ namespace Jigfdt.Fdt100
         IDtm GetDtmForSystemTag(string systemTag);
 
         string GetParentNodes(string systemTag);
+
+        /// <summary>Creates an instance of the catalog DTM with that DTM info document under the channel path (project root when empty); its system tag.</summary>
+        string CreateChild(string dtmInfo, string parentPath);
+
+        /// <summary>The DTM info documents of the catalog's DTMs as one list document.</summary>
+        string GetDtmInfoList();
     }
 }

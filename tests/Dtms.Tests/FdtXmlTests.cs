@@ -20,6 +20,10 @@ namespace Dtms.Tests
             public IDtm GetDtmForSystemTag(string systemTag) => null;
 
             public string GetParentNodes(string systemTag) => this.Parents;
+
+            public string CreateChild(string dtmInfo, string parentPath) => null;
+
+            public string GetDtmInfoList() => null;
         }
 
         [Fact]

@@ -81,6 +81,14 @@ namespace BelneVel.RuntimeTools.GotoProviders
         internal IObjectStore ObjectStore { get; private set; }
 
         /// <summary>
+        /// The cell's objects: the cell's domain object is the object store composite the walk starts at.
+        /// </summary>
+        private static IEnumerable<INamedDomainObject> GetDomainObjects(BelneVel.Atoms.ICell cell)
+        {
+            return GetDomainObjects(cell as Syritia.ObjectStore.Model.IComposite);
+        }
+
+        /// <summary>
         /// Depth-first walk. The composite itself comes first if it is named. For each named child
         /// that is a composite, the results from its children come before the child itself. Unnamed
         /// children are skipped with their whole subtree, and only composite grandchildren are

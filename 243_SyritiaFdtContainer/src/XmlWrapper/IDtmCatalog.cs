@@ -7,7 +7,7 @@ namespace Syritia.Fdt.Container.XmlWrapper
     /// </summary>
     public interface IDtmCatalog
     {
-        ReadOnlyCollection<IDtmProxy> DtmTypes { get; }
+        DtmTypeCollection DtmTypes { get; }
 
         /// <summary>
         /// The DTM types by their <see cref="IDtmProxy.HashKey"/> (the first of equal keys).
