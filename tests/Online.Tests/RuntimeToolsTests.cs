@@ -1,0 +1,45 @@
+namespace Online.Tests
+{
+    using BelneVel.RuntimeTools;
+    using BelneVel.RuntimeTools.ConfigDatViewer;
+    using Syritia.Components;
+    using Xunit;
+
+    /// <summary>
+    /// Runtime tools (031): the domain check every tool command goes through, and the config.dat
+    /// viewer's reading of a controller's $config.dat.
+    /// </summary>
+    public class RuntimeToolsTests
+    {
+        [Fact]
+        public void ToolCommandsStayHiddenOutsideTheCompanyDomain()
+        {
+            bool executed = false;
+            var command = new RuntimeToolsCommand("RuntimeTools.CheckMD5", () => executed = true, () => CommandStates.Enabled);
+
+            // The Active Directory check confirms no company domain here, so the tool is not offered,
+            // whatever its own state says.
+            Assert.Equal(CommandStates.Invisible, command.GetCommandState(null));
+            Assert.False(executed);
+        }
+
+        [Fact]
+        public void ConfigDatViewerReadsTheToolOfItsIndex()
+        {
+            const string configDat =
+                "TOOL_DATA[1]={X 10.0,Y 0.0,Z 120.5,A 0.0,B 0.0,C 0.0}\r\n" +
+                "TOOL_DATA[10]={X 1.0,Y 2.0,Z 3.0,A 0.0,B 0.0,C 0.0}\r\n" +
+                "TOOL_TYPE[1]=#NONE\r\n" +
+                "LOAD_DATA[1]={M 4.5,CM {X 0.0,Y 0.0,Z 60.0,A 0.0,B 0.0,C 0.0},J {X 0.0,Y 0.0,Z 0.0}}\r\n" +
+                "TOOL_NAME[1,]=\"Gripper\"\r\n";
+
+            var tool = new Tool(configDat, 1);
+
+            Assert.Equal("Gripper", tool.Name);
+            Assert.Equal("{X 10.0,Y 0.0,Z 120.5,A 0.0,B 0.0,C 0.0}", tool.Offset);
+            Assert.Equal("#NONE", tool.Type);
+            Assert.StartsWith("{M 4.5,", tool.LoadData);
+            Assert.Equal(string.Empty, new Tool(configDat, 2).Name);
+        }
+    }
+}
