@@ -1,7 +1,9 @@
 namespace Online.Tests
 {
     using BelneVel.RuntimeTools;
+    using BelneVel.CoreUtil.FeatureFlags;
     using BelneVel.RuntimeTools.ConfigDatViewer;
+    using BelneVel.RuntimeTools.FeatureFlagDialog;
     using Syritia.Components;
     using Xunit;
 
@@ -40,6 +42,30 @@ namespace Online.Tests
             Assert.Equal("#NONE", tool.Type);
             Assert.StartsWith("{M 4.5,", tool.LoadData);
             Assert.Equal(string.Empty, new Tool(configDat, 2).Name);
+        }
+
+        [Fact]
+        public void FeatureFlagCategoryIsMixedUntilItSwitchesAllItsFlags()
+        {
+            var category = new FeatureFlagCategory("Merge");
+            var onFlag = new FeatureFlag { Name = "MergeOnActiveController", Category = "Merge", IsActive = true };
+            var offFlag = new FeatureFlag { Name = "MergeSafety", Category = "Merge", IsActive = false };
+            category.FeatureFlags.Add(new FeatureFlagAdapter(onFlag, category));
+            category.FeatureFlags.Add(new FeatureFlagAdapter(offFlag, category));
+            var changed = new System.Collections.Generic.List<string>();
+            category.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+
+            Assert.Null(category.IsActive);
+
+            category.FeatureFlags[1].IsActive = true;
+            Assert.True(category.IsActive);
+            Assert.Contains(nameof(FeatureFlagCategory.IsActive), changed);
+
+            // The selector's third state switches every flag of the category off.
+            category.IsActive = null;
+            Assert.False(onFlag.IsActive);
+            Assert.False(offFlag.IsActive);
+            Assert.False(category.IsActive);
         }
     }
 }
