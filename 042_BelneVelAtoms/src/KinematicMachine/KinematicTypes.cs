@@ -61,6 +61,8 @@ namespace BelneVel.Atoms.KinematicMachine
 		// kinematic motion controller (KMC).
 		Kinematic = ExternalKinematic,
 		Kmc = 5
+		// A one-axis kinematic that moves a robot (runtime tools' "define as linear unit").
+		LinearUnit = 5
 	}
 
 	/// <summary>
