@@ -23,9 +23,6 @@ namespace Syritia.SignalConnection
 
     IList<IIOSignal> GetIOSignals(ITreeItem item);
 
-    /// <summary>The provider's system name (the name its signals carry as SignalProviderSystemName).</summary>
-    string SystemName { get; }
-
     /// <summary>The provider's signal of a full name, or null.</summary>
     IIOSignal GetIOSignal(string fullName);
 

@@ -60,9 +60,9 @@ namespace BelneVel.Atoms.KinematicMachine
 		// Names used by the catalog editor: an (external) kinematic machine, and a machine driven by a
 		// kinematic motion controller (KMC).
 		Kinematic = ExternalKinematic,
-		Kmc = 5
+		Kmc = 5,
 		// A one-axis kinematic that moves a robot (runtime tools' "define as linear unit").
-		LinearUnit = 5
+		LinearUnit = 6
 	}
 
 	/// <summary>
