@@ -16,6 +16,8 @@ namespace Dtms.Tests
         {
             public IDtm GetDtmForSystemTag(string systemTag) => null;
             public string GetChildNodes(string systemTag, string channelPath) => null;
+            public string CreateChild(string dtmInfo, string parentPath) => null;
+            public string GetDtmInfoList() => null;
             public string GetParentNodes(string systemTag) => null;
             public string GetXmlSchemaPath() => null;
             public bool LockDataSet(string systemTag) => true;
