@@ -1,17 +1,25 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.Extensions;
 using BelneVel.AtomsServices.Commands;
+using BelneVel.Inspection.VersionIndependent.Contracts.Data;
 using BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution;
+using BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.DataContracts.BatchExecutor;
+using BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.OperationContracts.BatchExecutor;
 using BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.Implementation;
 using BelneVel.InspectionCore.VersionIndependent.Contracts.Data;
+using BelneVel.InspectionCore.VersionIndependent.Contracts.Data.Configuration;
 using BelneVel.InspectionCore.VersionIndependent.Contracts.Data.Enums;
+using BelneVel.InspectionCore.VersionIndependent.Contracts.Operation;
+using BelneVel.InspectionCore.VersionIndependent.Contracts.Operation.Plan;
 using BelneVel.InspectionCore.VersionIndependent.Logic;
 using BelneVel.InspectionCore.VersionIndependent.Logic.Plan;
 using BelneVel.CoreUtil.IO;
+using Syritia.Components;
 using Xunit;
 using Store = Syritia.Internal.ObjectStore.Model.ObjectStore;
 
@@ -37,7 +45,7 @@ namespace Inspection.Tests
         }
 
         [Fact]
-        public void RunOverTwoProjectsStopsWhereTheAtomsServicesComponentReachesTheWpfApplication()
+        public void RunOverTwoProjectsStartsItsComponentsFindsBothProjectsAndStopsAtTheReportFolderAccessCheck()
         {
             this.CreateProject("Passing", "DEF Main()\n$OUT[1] = TRUE\nEND");
             this.CreateProject("Failing", "DEF Main()\n$IN[7] = TRUE\nEND");
@@ -46,13 +54,52 @@ namespace Inspection.Tests
             // Relative paths: the program takes every argument holding '/' for a switch.
             var (exitCode, output) = Run("projectFolderRootPath=projects", "inspectionPlanPath=plan.xml", "reportFolder=reports", "searchMode=Default");
 
-            Assert.Contains("Runner parameters validated", output);
-            Assert.Contains("Initialize component framework.", output);
-            // The shipped configuration lists AtomsServices (the runner's project contexts need its
-            // IFileModelWrapperProvider); its start reads TheApplication (014), whose WPF members Mono cannot load.
-            Assert.Contains("PresentationFramework", output);
-            Assert.Contains("Component framework could not be created and initialized without errors.", output);
-            Assert.Equal((int)ReturnCode.ComponentFrameworkInitializationError, (sbyte)exitCode);
+            // The shipped components start (AtomsServices' option handling reaches TheApplication, 014, whose WPF
+            // signatures Mono cannot load; the framework reports it and starts the others).
+            Assert.Contains("Initialized component framework has been created.", output);
+            Assert.Contains("Start-up of component 'AtomsServices' stopped", output);
+            Assert.Contains("2 / 0 projects completed.", output);
+            // The report folder check reads the folder's ACL (Directory.GetAccessControl), which Mono does not
+            // support on Linux, so the run ends with the code of an inaccessible report folder.
+            Assert.Contains("No write access for specified report folder.", output);
+            Assert.Equal((int)ReturnCode.ReportDirectoryAccessError, (sbyte)exitCode);
+        }
+
+        [Fact]
+        public void RunnerComponentOfTheShippedConfigurationInspectsBothProjectsAndWritesTheReports()
+        {
+            this.CreateProject("Passing", "DEF Main()\n$OUT[1] = TRUE\nEND");
+            this.CreateProject("Failing", "DEF Main()\n$IN[7] = TRUE\nEND");
+            this.CreatePlan("plan.xml");
+            string reports = Directory.CreateDirectory(Path.Combine(this.folder, "reports")).FullName;
+            var framework = new SyritiaComponentFramework(Path.Combine(Bin, "BelneVel.InspectionPlanRunner.exe.config"), null) { UserInteractive = false };
+            framework.Init();
+            var runner = (IServiceProvider)framework.GetComponent("BelneVel.InspectionPlanRunner.InspectionPlanRunnerComponent");
+            var parameters = new RunnerParameters
+            {
+                ProjectFolderPath = Path.Combine(this.folder, "projects"),
+                InspectionPlanFilePath = Path.Combine(this.folder, "plan.xml"),
+                ReportFolderPath = reports,
+                FunctionFolderPath = Bin,
+                MaxExecutionDuration = 30,
+            };
+            ((IFolderResolver)runner.GetService(typeof(IFolderResolver))).RegisterInspectionFunctionsRootPath(Bin);
+            // As BatchExecutor.Prepare leaves it after its checks (the report folder's ACL check cannot run under Mono).
+            var environment = new RunnerEnvironment { RunnerParameters = parameters };
+            environment.ProjectPaths.Add(Path.Combine(parameters.ProjectFolderPath, "Failing", "Failing.wvs"));
+            environment.ProjectPaths.Add(Path.Combine(parameters.ProjectFolderPath, "Passing", "Passing.wvs"));
+            environment.GlobalInspectionPlan = ((IInspectionPlanProvider)runner.GetService(typeof(IInspectionPlanProvider))).LoadInspectionPlan(parameters.InspectionPlanFilePath).InspectionPlan;
+            var batchExecutor = (IBatchExecutor)runner.GetService(typeof(IBatchExecutor));
+
+            var result = batchExecutor.Execute(environment, (IBatchExecutorProgressReporter)runner.GetService(typeof(IBatchExecutorProgressReporter)));
+            batchExecutor.PostProcess(result, parameters);
+
+            Assert.Equal(ReturnCode.Success, result.ReturnCode);
+            Assert.Equal(InspectionResult.Succeeded, result.InspectionPlanRunResults.Single(r => r.ProjectName == "Passing").Result);
+            Assert.Equal(InspectionResult.Failed, result.InspectionPlanRunResults.Single(r => r.ProjectName == "Failing").Result);
+            Assert.True(File.Exists(result.BatchReportFilePath));
+            Assert.Single(Directory.GetFiles(reports, "Passing_Outputs_*_Result.xml"));
+            Assert.Single(Directory.GetFiles(reports, "Failing_Outputs_*_Result.html"));
         }
 
         [Fact]
@@ -97,8 +144,9 @@ namespace Inspection.Tests
 
         private void CreateProject(string name, string program)
         {
+            Directory.CreateDirectory(Path.Combine(this.folder, "projects", name));
             var store = new Store();
-            store.Solution.New(Path.Combine(this.folder, "projects", name + ".wvs"));
+            store.Solution.New(Path.Combine(this.folder, "projects", name, name + ".wvs"));
             var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
             var controller = store.CreateDomainObject<IDeviceController>("KRC1");
             cell.DeviceControllers.Add(controller);
@@ -114,7 +162,11 @@ namespace Inspection.Tests
         {
             var function = new InspectionFunction(Guid.Parse("62383F98-FE1A-446A-A685-D56F9E53C06C"), "InspectProjectFiles", "Searches project files", new Version(1, 1, 0), new Version(1, 0), SeverityType.Error);
             var plan = new InspectionPlan(Guid.NewGuid(), fileName, "Outputs");
-            plan.InspectionSteps.Add(new InspectionStep(function, new MappedParameterFactory()));
+            var step = new InspectionStep(function, new MappedParameterFactory());
+            // The step passes where a project file holds $OUT[1] (paths with '/', as Mono's Path splits them).
+            step.InspectionStepConfiguration.ParameterConfigurations.Add(new ParameterConfiguration("TextToSearchFor", "System.String", "$OUT[1]"));
+            step.InspectionStepConfiguration.ParameterConfigurations.Add(new ParameterConfiguration("SearchDirectory", "System.String", "KRC:/R1"));
+            plan.InspectionSteps.Add(step);
             new ConfigurationDataAccess(new FileSystemAccess(), new Logger())
                 .SaveInspectionPlan(InspectionPlanProvider.CreateInspectionPlanConfiguration(plan), Path.Combine(this.folder, fileName));
         }

@@ -125,7 +125,7 @@ namespace Syritia.Components
                 this.InitializeComponent(component);
             }
 
-            this.StartupCompleting?.Invoke(this, EventArgs.Empty);
+            this.RaiseStartupCompleting();
             this.StartupCompleted?.Invoke(this, EventArgs.Empty);
         }
 
@@ -386,6 +386,41 @@ namespace Syritia.Components
 
             this.Add(component, reference.Name);
             return component;
+        }
+
+        /// <summary>
+        /// Calls each component's start-up handler in turn. A handler that meets a type this runtime cannot load
+        /// (a WPF signature under Mono) ends that component's start-up work only: it is reported, and the other
+        /// components still start.
+        /// </summary>
+        private void RaiseStartupCompleting()
+        {
+            EventHandler handlers = this.StartupCompleting;
+            if (handlers == null)
+            {
+                return;
+            }
+
+            foreach (EventHandler handler in handlers.GetInvocationList())
+            {
+                try
+                {
+                    handler(this, EventArgs.Empty);
+                }
+                catch (TypeLoadException ex)
+                {
+                    string message = "Start-up of component '" + ((handler.Target as IComponent)?.Site?.Name ?? handler.Method.DeclaringType?.FullName)
+                        + "' stopped at a type this runtime cannot load: " + ex.Message;
+                    if (this.UnexpectedException != null)
+                    {
+                        this.ReportUnexpectedException(ex, message);
+                    }
+                    else
+                    {
+                        Console.Error.WriteLine(message);
+                    }
+                }
+            }
         }
 
         private void InitializeComponent(IComponent component)
