@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Xml.Linq;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.Extensions;
@@ -64,21 +63,14 @@ namespace Inspection.Tests
         [Fact]
         public void FunctionsOfEveryApiVersionAreFoundThroughTheComponentsThePlanRunnerConfigures()
         {
-            // The runner's shipped component list, without AtomsServices and the runner itself (they reach the WPF host).
-            var components = XDocument.Load(Path.Combine(InspectionPlanRunnerProgramTests.Bin, "BelneVel.InspectionPlanRunner.exe.config"))
-                .Descendants("Component").Where(c => (string)c.Attribute("Name") != "AtomsServices" && (string)c.Attribute("Name") != "BelneVel.InspectionPlanRunner.InspectionPlanRunnerComponent");
-            var config = Path.Combine(this.folder, "Runner.exe.config");
-            new XDocument(new XElement("configuration",
-                new XElement("configSections", new XElement("section", new XAttribute("name", "Syritia.SyritiaComponentFramework.Components"), new XAttribute("type", "Syritia.Internal.ConfigurationSectionHandler, Syritia.Components"))),
-                new XElement("Syritia.SyritiaComponentFramework.Components", new XAttribute("type", "Syritia.Components.ComponentReferenceConfiguration, Syritia.Components"), components))).Save(config);
-            var framework = new SyritiaComponentFramework(config, null);
+            // The runner's shipped component list.
+            var framework = new SyritiaComponentFramework(Path.Combine(InspectionPlanRunnerProgramTests.Bin, "BelneVel.InspectionPlanRunner.exe.config"), null);
             framework.Init();
             var folders = new FolderResolver();
             folders.RegisterInspectionFunctionsRootPath(this.folder);
 
             var result = new InspectionFunctionProvider(framework, folders, new InspectionLogger()).GetAllInspectionFunctions();
 
-            Assert.Equal(7, components.Count());
             Assert.Empty(result.Messages);
             Assert.Contains(result.InspectionFunctions, f => f.Name == new IsSpecifiedOptionInstalledInspectionFunction().Name);
             Assert.Contains(result.InspectionFunctions, f => f.Name == new InspectProjectFilesFunction().Name);
