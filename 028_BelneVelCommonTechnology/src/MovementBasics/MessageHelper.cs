@@ -19,7 +19,9 @@ namespace BelneVel.Common.Technology.MovementBasics
         {
             Point,
             HelpPoint,
-            Cancel
+            Cancel,
+            // The name another version of the dialog gives the target point.
+            TargetPoint = Point
         }
 
         private readonly Messages messages;

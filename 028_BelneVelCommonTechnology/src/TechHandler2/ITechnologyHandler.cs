@@ -49,7 +49,42 @@ namespace BelneVel.Common.Technology.TechHandler2
       InlineFormEditing,
       FromProgramEditor,
       DeclarationForm,
-      ChangeParameter
+      ChangeParameter,
+      // The names another version of the technology handler uses: the same actions, and new ones.
+      CUT = Cut,
+      COPY = Copy,
+      OA_EDIT = Edit,
+      Modify = ModifyInlineForm,
+      ActionModify = ModifyInlineForm,
+      EditBlock = ModifyBlock,
+      BlockChangePaste = BlockChange,
+      OpenCommand = OpenChangeStatement,
+      InsertCommand = OpenNewStatement,
+      Insert = New,
+      PasteIlf = Paste,
+      PasteInlineForm = Paste,
+      pasteCommand = Paste,
+      OA_TOUCH_UP = 100,
+      AddPasteBlockAfterInstruction,
+      AddPasteBlockBeforeInstruction,
+      DoApproachLoad,
+      DoBlockBackward,
+      DoBlockForward,
+      EditInlineFormAttribute,
+      Initialize,
+      InsertUp,
+      LineWasDeleted,
+      OpenedByUser,
+      PasteAfterCursor,
+      ShowSelectedIlf,
+      TechGroupChanged,
+      TransformMovementCommand,
+      Trigger,
+      UserClipboardInsert,
+      UserCreation,
+      UserDoubleClick,
+      UserKlebefunktion,
+      ToolControl
    }
 
    /// <summary>
@@ -73,7 +108,8 @@ namespace BelneVel.Common.Technology.TechHandler2
       Hand = 7,
       Asterisk = 8,
       Security = 9,
-      Logo = 10
+      Logo = 10,
+      OK = 11
    }
 
    /// <summary>
@@ -89,7 +125,14 @@ namespace BelneVel.Common.Technology.TechHandler2
       Yes = 0x02,
       No = 0x04,
       Cancel = 0x08,
-      YesNo = Yes | No
+      YesNo = Yes | No,
+      // The names another version of the technology handler uses: the same buttons, and new ones.
+      OK = Ok,
+      OKCancel = Ok | Cancel,
+      OkCancel = OKCancel,
+      YesNoCancel = Yes | No | Cancel,
+      NoYes = 0x10,
+      YesInaxis = 0x20
    }
 
    /// <summary>
@@ -494,7 +537,25 @@ namespace BelneVel.Common.Technology.TechHandler2
    {
       HandledByProvider,
       DefaultHandling,
-      NotAllowed
+      NotAllowed,
+      // The answers another version of the technology handler gives: the same, and new ones.
+      NOT_ALLOWED = NotAllowed,
+      AKTION_ABLEHNEN = NotAllowed,
+      Default = DefaultHandling,
+      Yes = 3,
+      Answer_Yes = Yes,
+      No,
+      NO = No,
+      OK,
+      Cancel,
+      Canceled = Cancel,
+      Abort,
+      Continue,
+      NoContinue,
+      Delete,
+      GANZES_FOLD_KOPIEREN,
+      GANZES_FOLD_LOESCHEN,
+      MarkedLinesDeleted
    }
 
    /// <summary>
@@ -507,14 +568,32 @@ namespace BelneVel.Common.Technology.TechHandler2
    {
       Delete,
       CutDelete,
-      CutInsert
+      CutInsert,
+      // The operations another version of the technology handler names: the same, and new ones.
+      DELETE = Delete,
+      Deletion = Delete,
+      Cut = CutDelete,
+      None = 3,
+      Unknown,
+      DeleteBlock,
+      DeleteComplete
    }
 
    public enum HandleChildChanged
    {
       HandledByMe,
       RelayToParent,
-      None
+      None,
+      // The results another version of the technology handler names: the same, and new ones.
+      Handled = HandledByMe,
+      NotHandled = RelayToParent,
+      Unhandled = RelayToParent,
+      NoHandling = None,
+      OK = 3,
+      Succeeded = OK,
+      Failed,
+      Rejected,
+      NoSaveChangesAndNoWrite
    }
    /// <summary>
    /// Migration providers map older provider names to the current ones through

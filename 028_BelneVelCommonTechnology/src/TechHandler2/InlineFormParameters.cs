@@ -10,7 +10,7 @@ namespace BelneVel.Common.Technology.TechHandler2
     /// Contains the parameters of a fold.
     /// The parameters are internaly stored in a <see cref="Dictionary{TKey,TValue}"/> with the key as a <c>string</c> and the value as a <c>string</c>.
     /// </summary>
-    public class InlineFormParameters : Dictionary<string, string>
+    public partial class InlineFormParameters : Dictionary<string, string>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="InlineFormParameters"/> class.

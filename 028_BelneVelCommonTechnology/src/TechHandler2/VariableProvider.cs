@@ -5,7 +5,7 @@ namespace BelneVel.Common.Technology.TechHandler2
     /// <summary>
     /// Wrapper inline form providers use to read and write KRL variables.
     /// </summary>
-    public class VariableProvider
+    public partial class VariableProvider
     {
         private readonly IVariableProviderTechHandler2 implementation;
 

@@ -286,7 +286,7 @@ namespace BelneVel.DraraNor.InlineForms.Configuration
             {
                 foreach (Syritia.Components.SyritiaComponentConfigurationListItem item in configurationItems)
                 {
-                    TechHandler2.Entry entry = (TechHandler2.Entry)item;
+                    Common.Technology.TechHandler2.Entry entry = (Common.Technology.TechHandler2.Entry)item;
 
                     string key = entry.Key.ToLower();
                     if (!this.ConfigurationValues.ContainsKey(key))

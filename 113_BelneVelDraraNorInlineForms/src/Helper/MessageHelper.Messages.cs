@@ -283,7 +283,7 @@ namespace BelneVel.DraraNor.InlineForms.Helper
         /// <summary>
         /// BsSwitchPointValuePtpInvalid.
         /// </summary>
-        public MessageBoxButtons DlgBsSwitchPointValuePtpInvalid(object[] messageParameter)
+        public MessageBoxButtons DlgBsSwitchPointValuePtpInvalid(params object[] messageParameter)
         {
             return messages.ShowMessageBox("VwInlineForms#TpvwDialogCaption",
                                             "VwInlineForms#BsSwitchPointValuePtpInvalid",

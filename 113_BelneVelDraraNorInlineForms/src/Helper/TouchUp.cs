@@ -175,7 +175,7 @@ namespace BelneVel.DraraNor.InlineForms.Helper
         {
             // The help point is only required when the form was opened through ToolControl or
             // switched to a CIR movement, and only until it has been touched up once.
-            if ((this.movement.OpenReason.OpenAction == TechHandler2.OpenActions.ToolControl) || this.movement.ChangedFromDefaultToCirMovement)
+            if ((this.movement.OpenReason.OpenAction == Common.Technology.TechHandler2.OpenActions.ToolControl) || this.movement.ChangedFromDefaultToCirMovement)
             {
                 if (this.InlineFormBehavior.NeedsHelpPoint)
                 {
@@ -203,7 +203,7 @@ namespace BelneVel.DraraNor.InlineForms.Helper
 
             // Under ToolControl the confirmation shows the line after the top-level line.
             int lineNumber = IlfFunctions.GetTopLevelLineNumber(this.movement.Module);
-            if (this.movement.OpenReason.OpenAction == TechHandler2.OpenActions.ToolControl)
+            if (this.movement.OpenReason.OpenAction == Common.Technology.TechHandler2.OpenActions.ToolControl)
             {
                 lineNumber++;
             }
@@ -230,7 +230,7 @@ namespace BelneVel.DraraNor.InlineForms.Helper
             }
 
             int lineNumber = IlfFunctions.GetTopLevelLineNumber(this.movement.Module);
-            if (this.movement.OpenReason.OpenAction == TechHandler2.OpenActions.ToolControl)
+            if (this.movement.OpenReason.OpenAction == Common.Technology.TechHandler2.OpenActions.ToolControl)
             {
                 lineNumber++;
             }

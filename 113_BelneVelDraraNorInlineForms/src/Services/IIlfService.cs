@@ -50,6 +50,6 @@ namespace BelneVel.DraraNor.InlineForms.Services
     /// The param array fills the placeholders of the message selected by messageKey and
     /// messageNumber.
     /// </summary>
-    void AddInfoMessage(string messageKey, int messageNumber, string[] param);
+    void AddInfoMessage(string messageKey, int messageNumber, params string[] param);
   }
 }

@@ -224,7 +224,7 @@ namespace BelneVel.DraraNor.InlineForms.Services
         /// Posts an info message through the legacy interface with every parameter visible; param
         /// must not be null, and an empty array gives an empty visibility array.
         /// </summary>
-        public void AddInfoMessage(string messageKey, int messageNumber, string[] param)
+        public void AddInfoMessage(string messageKey, int messageNumber, params string[] param)
         {
             bool[] visibility = new bool[param.Length];
             for (int i = 0; i < visibility.Length; i++)

@@ -6,6 +6,7 @@ using BelneVel.Common.Technology.TechHandler2.FileWork;
 using BelneVel.Common.Technology.TechHandler2;
 using BelneVel.VWCodeGenerator;
 using BelneVel.DraraNor.InlineForms.Helper;
+using Functions = BelneVel.DraraNor.InlineForms.Helper.Functions;
 
 namespace BelneVel.DraraNor.InlineForms.Step
 {

@@ -9,9 +9,7 @@ using BelneVel.DraraNor.InlineForms.Provider;
 using BelneVel.Common.Technology.InlineFormGeneration;
 using BelneVel.Common.Technology.TechHandler2;
 using BelneVel.Common.Technology.TechHandler2.FileWork;
-using BelneVel.DraraNor.InlineForms.Helper.ComfiUtilities;
 using BelneVel.VWCodeGenerator.Plc;
-using BelneVel.DraraNor.InlineForms.Configuration.Logic.CodeSegments;
 using Syritia.Components;
 
 namespace BelneVel.DraraNor.InlineForms.Step

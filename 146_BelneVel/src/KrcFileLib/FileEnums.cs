@@ -192,7 +192,11 @@ namespace BelneVel.KrcFileLib
 		Cancel1		= 128,
 		ReSelect0	= 256,
 		ReSelect1	= 512,
-		AutoSelect	= 1024
+		AutoSelect	= 1024,
+		/// <summary>
+		/// Exclusive read/write opening, as another version names it.
+		/// </summary>
+		ExclusivEditModeSync	= ReadWrite | Exclusive
 	}
 
 	/// <summary>

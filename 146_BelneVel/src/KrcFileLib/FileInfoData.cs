@@ -19,6 +19,9 @@ namespace BelneVel.KrcFileLib
         FullEdit = 0,
         ProCor = 2,
         ReadOnly = 3,
+        // Exclusive edit of the file, synchronous or asynchronous, as another version names it.
+        ExclusivEditModeSync = 4,
+        ExclusivEditModeAsync = 5,
     }
 
     /// <summary>

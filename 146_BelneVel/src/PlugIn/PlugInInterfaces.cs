@@ -171,7 +171,8 @@ namespace BelneVel.PlugIn
 		HTMLBrowser		= 5,
 		ParameterList	= 6,
 		ErrorView		= 7,
-		Service			= 8
+		Service			= 8,
+		XEditor			= 9
 	}
 
 	/// <summary>

@@ -33,7 +33,22 @@ namespace BelneVel.VWCodeGenerator
 			Select = 0x800,
 			VWUser = 0x1000,
 			MakroNeustart = 0x2000,
-			MakroSubmit = 0x4000
+			MakroSubmit = 0x4000,
+			// The names another version of the inline forms uses: the same module types, and new ones.
+			ModuleSub = Up,
+			ModuleMacro = Makro,
+			TypeMacro = Makro,
+			MacroTrigger = MakroTrigger,
+			Sps = 0x8000,
+			Trp = 0x10000,
+			TypeInters = 0x20000,
+			TypeExits = 0x40000,
+			INLINE_FORMS = 0x80000,
+			DirectorySafetyFile = 0x100000,
+			DirectorySingularityModule = 0x200000,
+			BackwardDirectoryRestart = 0x400000,
+			Src = 0x800000,
+			Dat = 0x1000000
 		};
 
 		private Functions() { }

@@ -17,5 +17,13 @@ namespace BelneVel.VWCodeGenerator
 		/// Submit user config
 		/// </summary>
 		Submit = 2,
+		/// <summary>
+		/// Submit (SPS) user config, as another version names it
+		/// </summary>
+		VW_USER_SPS = Submit,
+		/// <summary>
+		/// Makro user config, as another version names it
+		/// </summary>
+		VW_USER_MACRO = Makro,
 	}
 }

@@ -4,7 +4,6 @@ namespace BelneVel.DraraNor.InlineForms.Logic.Behavior
 	using System.Linq;
 	
 	using BelneVel.DraraNor.InlineForms.Configuration;
-	using BelneVel.DraraNor.InlineForms.Extensions;
 	using BelneVel.DraraNor.InlineForms.Helper;
 	using BelneVel.DraraNor.InlineForms.Configuration.Logic;
 	using BelneVel.DraraNor.InlineForms.Parser.Params;

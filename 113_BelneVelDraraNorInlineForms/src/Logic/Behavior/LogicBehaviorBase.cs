@@ -11,7 +11,6 @@ namespace BelneVel.DraraNor.InlineForms.Logic.Behavior
 	using BelneVel.DraraNor.InlineForms.Helper;
 	using BelneVel.DraraNor.InlineForms.Interfaces;
 	using BelneVel.DraraNor.InlineForms.Configuration.Logic;
-	using BelneVel.DraraNor.InlineForms.Extensions;
 	using BelneVel.Common.Technology.TechHandler2.FileWork;
 	using BelneVel.Common.Technology.TechHandler2;
 

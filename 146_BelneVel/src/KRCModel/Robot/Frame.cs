@@ -5,7 +5,7 @@ namespace BelneVel.KRCModel.Robot
 	/// <summary>
 	/// A cartesian KRL FRAME: X, Y, Z and the angles A, B, C.
 	/// </summary>
-	public class Frame
+	public partial class Frame
 	{
 		public double X { get; set; }
 		public double Y { get; set; }
