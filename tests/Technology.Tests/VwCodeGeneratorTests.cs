@@ -77,7 +77,7 @@ namespace Technology.Tests
             string fold, trigger, secondTrigger;
             Assert.True(Generator().GenerateFoldKrl("folge1.src", PtpWithOutput, 5, 0, 3, 0, out fold, out trigger, out secondTrigger));
 
-            Assert.Contains("%{PE}%MKUKATPVW,%CPTP", fold);
+            Assert.Contains("%{PE}%MKUKATPVW,%CMOVE8,%VPTP", fold);
             Assert.Contains("TRIGGER WHEN DISTANCE=1 DELAY=0 DO SPS_TRIG(3) PRIO=-1", fold);
             Assert.Contains("PTP P5 C_PTP", fold);
             Assert.Equal("$OUT[12] = TRUE", trigger.Trim());

@@ -199,8 +199,8 @@ namespace BelneVel.DraraNor.InlineForms.Helper
         }
 
         /// <summary>
-        /// A logic command of the given type can go into the module: servo gun commands only where a
-        /// servo gun exists, and any logic command only outside an end spline fold.
+        /// A logic command of the given type can go into the module: not into a read-only one, and
+        /// none into an opened end spline fold.
         /// </summary>
         public static bool CanSPSBePastedToModule(Module module, LogicTypes logicType, Messages messages, IIlfService ilfService)
         {
@@ -209,10 +209,13 @@ namespace BelneVel.DraraNor.InlineForms.Helper
                 return false;
             }
 
+            // Inside a spline block a logic command goes only as a child of its motions, not as a
+            // fold of its own on the end spline fold.
             FoldModelFold top = GetTopLevelFold(module, module.LineCursorWasOnOpening);
-            if (top != null && SplineEndRegex.IsMatch(top.StartLine.Text) && module.CursorWasOnClosedFoldOnOpening && top.StartLine.LineNumber == module.LineCursorWasOnOpening)
+            if (top != null && SplineEndRegex.IsMatch(top.StartLine.Text) && !module.CursorWasOnClosedFoldOnOpening)
             {
-                return true;
+                ilfService?.AddInfoMessage("CommandNotAllowedInSplineBlock", 78, logicType.ToString().GetTranslationKeyOfInlineForm());
+                return false;
             }
 
             return true;
@@ -263,42 +266,34 @@ namespace BelneVel.DraraNor.InlineForms.Helper
         }
 
         /// <summary>
-        /// Whether a BS child of the motion holds a switch point other than 0 where none is allowed:
-        /// at a PTP motion, or at an exact stop (end velocity 0).
+        /// Whether a BS child of the motion holds a switch point out of its range: at a PTP motion
+        /// only 0 is allowed, at an exact stop (end velocity 0) no positive value.
         /// </summary>
         public static bool ChildsContainInvalidBsSwitchPointValue(string foldText, MovementTypes movementType, int endVelocity = 0)
         {
-            if (string.IsNullOrEmpty(foldText))
-            {
-                return false;
-            }
-
-            bool ptp = IsPtp(movementType);
-            if (!ptp && endVelocity != 0)
-            {
-                return false;
-            }
-
-            return ChildFoldLines(foldText).Any(l => BsRegex.IsMatch(l) && Functions.GetSwitchPointValueFromParams(l) != 0);
+            return !string.IsNullOrEmpty(foldText) && ChildFoldLines(foldText).Any(l => IsInvalidSwitchPoint(l, movementType, endVelocity));
         }
 
         /// <summary>
-        /// Asks whether the invalid switch points of the BS children are to be set to 0 and, if so,
-        /// returns the fold text with each set to 0; else the fold text unchanged.
+        /// Shows the validation message for the first invalid switch point of the BS children
+        /// (its value and the motion) and, when the user confirms, returns the fold text with each
+        /// invalid switch point set to 0; else the fold text unchanged.
         /// </summary>
         public static string ChangeBsSwitchPointValues(string foldText, int lineNumber, MovementTypes movementType, Module module, Messages messages, string pointName, MessageHelper messageHelper)
         {
-            if (string.IsNullOrEmpty(foldText) || !ChildsContainInvalidBsSwitchPointValue(foldText, movementType))
+            string invalid = string.IsNullOrEmpty(foldText) ? null : ChildFoldLines(foldText).FirstOrDefault(l => IsInvalidSwitchPoint(l, movementType, 0));
+            if (invalid == null)
             {
                 return foldText;
             }
 
-            if (messageHelper != null && messageHelper.DlgBsSwitchPointValuePtpInvalid(new object[] { pointName, lineNumber }) != MessageBoxButtons.OK)
+            string value = Functions.GetSwitchPointValueFromParams(invalid).ToString(System.Globalization.CultureInfo.InvariantCulture);
+            if (messageHelper == null || messageHelper.DlgBsSwitchPointValuePtpInvalid(value, movementType.ToString().ToUpper()) != MessageBoxButtons.OK)
             {
                 return foldText;
             }
 
-            return SetSwitchPointsToZero(foldText);
+            return SetSwitchPointsToZero(foldText, movementType, 0);
         }
 
         /// <summary>Sets the invalid BS switch points of the child folds to 0 in the module.</summary>
@@ -311,9 +306,9 @@ namespace BelneVel.DraraNor.InlineForms.Helper
 
             foreach (FoldModelFold child in childFolds.ToList())
             {
-                if (BsRegex.IsMatch(child.StartLine.Text) && Functions.GetSwitchPointValueFromParams(child.StartLine.Text) != 0 && IsPtp(movementType))
+                if (IsInvalidSwitchPoint(child.StartLine.Text, movementType, 0))
                 {
-                    module.ReplaceFold(child, SetSwitchPointsToZero(child.Text));
+                    module.ReplaceFold(child, SetSwitchPointsToZero(child.Text, movementType, 0));
                 }
             }
         }
@@ -851,9 +846,25 @@ namespace BelneVel.DraraNor.InlineForms.Helper
             return SplitLines(foldText).Where(IsFoldStart).Skip(1);
         }
 
-        private static string SetSwitchPointsToZero(string foldText)
+        private static bool IsInvalidSwitchPoint(string foldLine, MovementTypes movementType, int endVelocity)
         {
-            return string.Join(Environment.NewLine, SplitLines(foldText).Select(l => BsRegex.IsMatch(l) ? Regex.Replace(l, @"(Schaltpkt:\s*)(\-?\d+)", "${1}0") : l));
+            if (!BsRegex.IsMatch(foldLine) || !Regex.IsMatch(foldLine, @"Schaltpkt:\s*\-?\d+"))
+            {
+                return false;
+            }
+
+            int value = Functions.GetSwitchPointValueFromParams(foldLine);
+            if (IsPtp(movementType))
+            {
+                return value != 0;
+            }
+
+            return endVelocity == 0 && value > 0;
+        }
+
+        private static string SetSwitchPointsToZero(string foldText, MovementTypes movementType, int endVelocity)
+        {
+            return string.Join(Environment.NewLine, SplitLines(foldText).Select(l => IsInvalidSwitchPoint(l, movementType, endVelocity) ? Regex.Replace(l, @"Schaltpkt:\s*\-?\d+", "Schaltpkt: 0") : l));
         }
     }
 }

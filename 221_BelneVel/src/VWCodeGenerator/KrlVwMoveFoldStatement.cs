@@ -64,8 +64,12 @@ namespace BelneVel.VWCodeGenerator
         private int triggerIndex = -1;
         private int secondTriggerIndex = -1;
 
-        public KrlVwMoveFoldStatement(TreeNode motion, string command)
-            : this(motion, command, null)
+        /// <summary>
+        /// A motion fold of the VW motion forms: command MOVE8, the motion (PTP, LIN, CIR ...) as
+        /// its variant, which the forms' parameter import reads back.
+        /// </summary>
+        public KrlVwMoveFoldStatement(TreeNode motion, string variant)
+            : this(motion, "MOVE8", variant)
         {
         }
 
@@ -332,7 +336,7 @@ namespace BelneVel.VWCodeGenerator
         /// </summary>
         protected virtual void AddMoveCommand()
         {
-            string motion = this.Command;
+            string motion = this.Variant ?? this.Command;
             string approximation = " C_DIS";
             if (this.MotionNode is PTPMotion || this.MotionNode is KPTPMotion)
             {
