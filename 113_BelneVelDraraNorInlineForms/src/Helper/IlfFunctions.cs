@@ -132,8 +132,9 @@ namespace BelneVel.DraraNor.InlineForms.Helper
         }
 
         /// <summary>
-        /// Answer to a delete/cut of the form at the cursor: a spline block start or end with
-        /// children asks before the whole block goes; anything else is left to the default handling.
+        /// Answer to a delete/cut of the form at the cursor: on a spline block start or end with
+        /// children the user is asked whether the whole block goes (then it is deleted here), else
+        /// the delete is refused; anything else is left to the default handling.
         /// </summary>
         public static EditAnswers CanDeleteInlineform(EditOperations operation, Module module, Messages messages)
         {
@@ -153,13 +154,16 @@ namespace BelneVel.DraraNor.InlineForms.Helper
             bool isBlockEnd = SplineEndRegex.IsMatch(top.StartLine.Text);
             if ((isBlockStart || isBlockEnd) && HasSplineBlockChildren(module, line))
             {
-                if (messages == null)
+                if (messages == null || new MessageHelper(messages).DlgDeleteCompleteSplineBlock() != MessageBoxButtons.Yes)
                 {
-                    return EditAnswers.NotAllowed;
+                    return EditAnswers.AKTION_ABLEHNEN;
                 }
 
-                MessageBoxButtons answer = messages.ShowMessageBox("TechHandlerDialogCaption", "VwInlineForms#DeleteCompleteSplineBlock", MessageBoxButtons.YesNo, MessageBoxSymbols.Question);
-                return answer == MessageBoxButtons.Yes ? EditAnswers.GANZES_FOLD_LOESCHEN : EditAnswers.AKTION_ABLEHNEN;
+                // The whole block goes here, start fold to end fold; the form then only logs it.
+                List<FoldModelFold> block = GetSplineBlockFolds(module, line);
+                int start = block.First().StartLine.LineNumber;
+                module.DeleteLines(start, block.Last().EndLine.LineNumber - start + 1);
+                return EditAnswers.GANZES_FOLD_LOESCHEN;
             }
 
             return EditAnswers.DefaultHandling;
@@ -178,24 +182,18 @@ namespace BelneVel.DraraNor.InlineForms.Helper
         }
 
         /// <summary>
-        /// A logic command can be added while the controller has no program selected (the
-        /// variable $PRO_STATE is not running) or when no variables can be asked.
+        /// A PLC (SPS trigger) command can be added while the next free trigger number of the
+        /// module's data list (VW_NFREE_SPS) does not exceed its maximum (VW_MAX_SPS); a data
+        /// list without the two declarations sets no limit.
         /// </summary>
         public static bool CanPlcCommandBeAdded(VariableProvider variables)
         {
-            if (variables == null)
+            if (variables == null || !variables.IsLocalVariableDeclared("VW_NFREE_SPS") || !variables.IsLocalVariableDeclared("VW_MAX_SPS"))
             {
                 return true;
             }
 
-            try
-            {
-                return !variables.IsVariableDeclared("$PRO_STATE1") || !string.Equals(variables.GetVariable<string>("$PRO_STATE1"), "#P_ACTIVE", StringComparison.OrdinalIgnoreCase);
-            }
-            catch (Exception)
-            {
-                return true;
-            }
+            return variables.GetLocalIntVariable("VW_NFREE_SPS") <= variables.GetLocalIntVariable("VW_MAX_SPS");
         }
 
         /// <summary>
@@ -632,11 +630,19 @@ namespace BelneVel.DraraNor.InlineForms.Helper
             return true;
         }
 
-        /// <summary>Whether the cursor stands on a global comment fold (VW_COM).</summary>
+        /// <summary>Whether the cursor stands on a global (constant) comment fold.</summary>
         public static bool IsCursorOnGlobalFold(Module module)
         {
             FoldModelFold fold = GetTopLevelFold(module, module.LineCursorWasOnOpening);
-            return fold != null && Regex.IsMatch(fold.StartLine.Text, @"%CVW_COM\b", RegexOptions.IgnoreCase);
+            if (fold == null)
+            {
+                return false;
+            }
+
+            var parameters = new FoldParams();
+            parameters.Parse(fold.StartLine.Text);
+            string provider;
+            return parameters.TryGetValue("IlfProvider", out provider) && provider == "draranor.global.constantcomment";
         }
 
         /// <summary>Whether the module is a Folge or an Up.</summary>
