@@ -22,6 +22,12 @@ namespace EcEniEngine
 
         public string LogFileName { get; set; }
 
+        /// <summary>The engine's log file.</summary>
+        public string GetLogFileName()
+        {
+            return this.LogFileName;
+        }
+
         /// <summary>The folder of the engine's assembly, with a trailing separator.</summary>
         public static string GetInstallDir()
         {

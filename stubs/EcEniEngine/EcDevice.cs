@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace EcCore
 {
     /// <summary>A configured EtherCAT device (master) with its slaves in bus order.</summary>
-    public partial class EcDevice
+    public partial class EcDevice : EcTreeEntity
     {
         private readonly List<EcSlave> slaves = new List<EcSlave>();
 
@@ -18,8 +18,10 @@ namespace EcCore
         public EcSlave AddSlave(string name, uint vendorId, uint productCode, uint revisionNo)
         {
             var slave = new EcSlave(this, name, vendorId, productCode, revisionNo);
-            slave.Address = (uint)(1001 + this.slaves.Count);
+            slave.Address = this.NextStationAddress;
+            var parent = this.slaves.Count == 0 ? (EcTreeEntity)this : this.slaves[this.slaves.Count - 1];
             this.slaves.Add(slave);
+            this.Tree.Connect(slave, parent, parent == this ? 0u : 1u);
             return slave;
         }
 
@@ -32,6 +34,7 @@ namespace EcCore
             }
 
             this.slaves.Clear();
+            this.Tree.Entries.Clear();
         }
     }
 }

@@ -24,6 +24,8 @@ namespace EcEniEngine
         /// <summary>Receives the errors found while an ENI file is read or written.</summary>
         public partial interface IErrorHandler
         {
+            /// <summary>A notification of the ENI engine.</summary>
+            void HandleEniEngineNotification(EcEniEngineCode code, params object[] args);
         }
 
         /// <summary>

@@ -7,6 +7,9 @@ namespace EcEniEngine
     /// </summary>
     public abstract class EcProgress
     {
+        /// <summary>The receiver of the progress of the engine's running operation; null when none listens.</summary>
+        public static EcProgress Current { get; set; }
+
         /// <summary>True when the user cancelled the operation.</summary>
         public abstract bool CancelPressed();
 

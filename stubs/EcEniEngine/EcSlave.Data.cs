@@ -6,6 +6,8 @@ namespace EcCore
     /// <summary>The identity, address and configuration parts the engine keeps for a slave.</summary>
     public partial class EcSlave
     {
+        private static uint lastUniqueId;
+
         private readonly EcSlaveCfgPdo pdosData = new EcSlaveCfgPdo();
 
         /// <summary>A slave of a device.</summary>
@@ -16,14 +18,14 @@ namespace EcCore
             this.VendorId = vendorId;
             this.ProductCode = productCode;
             this.RevisionNo = revisionNo;
-            this.UniqueId = Guid.NewGuid();
+            this.UniqueId = ++lastUniqueId;
         }
 
         /// <summary>The device (master) the slave belongs to.</summary>
         public EcDevice Device { get; internal set; }
 
         /// <summary>An id of the slave that stays the same while the configuration lives.</summary>
-        public Guid UniqueId { get; }
+        public uint UniqueId { get; }
 
         /// <summary>The name of the slave.</summary>
         public string Name { get; set; }

@@ -21,12 +21,16 @@ namespace EcCore
                 UNKNOWN = -1,
                 P0,
                 IN_P1S,
+                P1,
+                P2,
+                P3,
             }
 
             /// <summary>The physical kind of a port.</summary>
             public enum PortType
             {
                 EBus,
+                Ethernet,
             }
         }
     }

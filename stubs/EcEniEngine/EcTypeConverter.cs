@@ -9,7 +9,7 @@ namespace EcEniEngine
     public static class EcTypeConverter
     {
         /// <summary>The bytes as hexadecimal text, two digits per byte (e.g. "0a1b"); empty for null.</summary>
-        public static string ConvertByteArrayToString(byte[] data)
+        public static string ConvertByteArrayToString(this byte[] data)
         {
             if (data == null)
             {

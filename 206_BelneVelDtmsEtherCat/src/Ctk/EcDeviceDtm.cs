@@ -981,7 +981,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 				{
 					syncManagers.Add(new EcSm
 					{
-						SmType = syncManager.Type
+						SmType = (ESyncManagerType)syncManager.Type
 					});
 				}
 
@@ -1079,7 +1079,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 
 				switch (feature)
 				{
-					case EFeature.EOd:
+					case EFeature.ECoe:
 					{
 						return
 							(slave.IsSupportedByEniSlave(EcEniEngine.EcEniSlave.EFeature.Od) ||
