@@ -901,7 +901,7 @@ namespace BelneVel.Dtms.EtherCat
         {
             // Only an owner that is online is told about the loss. When offline, the event is
             // ignored.
-            if (this.Owner.CurrentState == Jigfdt.Fdt100.FdtDeviceState.Online)
+            if (this.Owner.CurrentState == DtmStates.Online)
             {
                 this.Owner.OnConnectionLost();
             }

@@ -990,11 +990,11 @@ public bool IsExtensionBus
             // throws FormatException.
             if (controllerType.StartsWith("KRC"))
             {
-                return ProductClass.Kr;
+                return ProductClass.KRC;
             }
             if (controllerType.StartsWith("VKRC"))
             {
-                return ProductClass.Vkr;
+                return ProductClass.VKRC;
             }
 
             string errstr = String.Format("Unknown controller type of device controller: {0}", controllerType);

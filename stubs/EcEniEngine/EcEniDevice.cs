@@ -37,16 +37,17 @@ namespace EcEniEngine
                 return tree;
             }
 
-            /// <summary>True for a tree of the same connections in the same order.</summary>
+            /// <summary>True for a tree of the same connections.</summary>
             public override bool Equals(object obj)
             {
-                return obj is EniDeviceTree other && this.Entries.SequenceEqual(other.Entries);
+                return obj is EniDeviceTree other
+                    && this.Entries.OrderBy(e => e.SlaveAddress).SequenceEqual(other.Entries.OrderBy(e => e.SlaveAddress));
             }
 
             /// <summary>A hash of the connections.</summary>
             public override int GetHashCode()
             {
-                return this.Entries.Aggregate(17, (h, e) => (h * 31) + e.GetHashCode());
+                return this.Entries.OrderBy(e => e.SlaveAddress).Aggregate(17, (h, e) => (h * 31) + e.GetHashCode());
             }
 
             /// <summary>One connection: the slave's input on port <see cref="Port"/> of the parent (0: the master).</summary>

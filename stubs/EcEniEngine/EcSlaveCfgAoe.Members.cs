@@ -36,8 +36,8 @@ namespace EcCore
         /// <summary>The AoE settings of a slave.</summary>
         public class AoeSettings
         {
-            /// <summary>The AMS net id (e.g. "5.1.2.3.4.1").</summary>
-            public string NetId { get; set; }
+            /// <summary>The AMS net id (six bytes, e.g. 5.1.2.3.4.1).</summary>
+            public byte[] NetId { get; set; }
 
             /// <summary>True when the user gave the net id.</summary>
             public bool UserdefinedNetId { get; set; }

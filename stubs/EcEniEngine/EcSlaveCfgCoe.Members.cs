@@ -88,6 +88,9 @@ namespace EcCore
             /// <summary>The default value, typed after <see cref="TypeAsString"/>.</summary>
             public object Value { get; set; }
 
+            /// <summary>The value as text.</summary>
+            public string ValueAsString => this.ValueToString(this.Value);
+
             /// <summary>The access and mapping flags of the sub-index.</summary>
             public List<EcEniSlaveCoe.ECoeOdFlags> Flags { get; } = new List<EcEniSlaveCoe.ECoeOdFlags>();
 

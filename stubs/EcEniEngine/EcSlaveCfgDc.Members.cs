@@ -38,27 +38,27 @@ namespace EcCore
         public class DcRegHelper
         {
             /// <summary>The AssignActivate word.</summary>
-            public uint AssignActivate { get; set; }
+            public ushort AssignActivate { get; set; }
 
             /// <summary>True when the cyclic unit drives the SYNC signals.</summary>
             public bool SyncOutEnabled
             {
                 get => (this.AssignActivate & 0x0100) != 0;
-                set => this.AssignActivate = value ? this.AssignActivate | 0x0100 : this.AssignActivate & ~0x0700u;
+                set => this.AssignActivate = (ushort)(value ? this.AssignActivate | 0x0100 : this.AssignActivate & ~0x0700);
             }
 
             /// <summary>Latch unit 0 on.</summary>
             public bool Latch0Enabled
             {
                 get => (this.AssignActivate & 0x0001) != 0;
-                set => this.AssignActivate = value ? this.AssignActivate | 0x0001 : this.AssignActivate & ~0x0001u;
+                set => this.AssignActivate = (ushort)(value ? this.AssignActivate | 0x0001 : this.AssignActivate & ~0x0001);
             }
 
             /// <summary>Latch unit 1 on.</summary>
             public bool Latch1Enabled
             {
                 get => (this.AssignActivate & 0x0002) != 0;
-                set => this.AssignActivate = value ? this.AssignActivate | 0x0002 : this.AssignActivate & ~0x0002u;
+                set => this.AssignActivate = (ushort)(value ? this.AssignActivate | 0x0002 : this.AssignActivate & ~0x0002);
             }
 
             /// <summary>SYNC0 cycle time in ns (0: the master's cycle).</summary>

@@ -56,7 +56,7 @@ namespace EcCore
         {
             var reg = mode.RegHelper;
             var on = unit.Mode != ECylceTime.DISABLED;
-            reg.AssignActivate = on ? reg.AssignActivate | 0x0200 : reg.AssignActivate & ~0x0200u;
+            reg.AssignActivate = (ushort)(on ? reg.AssignActivate | 0x0200 : reg.AssignActivate & ~0x0200);
             reg.Sync0CycleTime = unit.CycleTime;
             reg.Sync0ShiftTime = unit.ShiftTime;
         }
@@ -66,7 +66,7 @@ namespace EcCore
         {
             var reg = mode.RegHelper;
             var on = unit.Mode != ECylceTime.DISABLED;
-            reg.AssignActivate = on ? reg.AssignActivate | 0x0400 : reg.AssignActivate & ~0x0400u;
+            reg.AssignActivate = (ushort)(on ? reg.AssignActivate | 0x0400 : reg.AssignActivate & ~0x0400);
             reg.Sync1CycleTime = unit.CycleTime;
             reg.Sync1ShiftTime = unit.ShiftTime;
         }

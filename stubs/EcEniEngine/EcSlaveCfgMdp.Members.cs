@@ -118,6 +118,9 @@ namespace EcCore
             /// <summary>The module in it.</summary>
             public ModuleEntry ModuleEntry => this.Slot.ModuleEntry;
 
+            /// <summary>The name of the module in the slot (the user's one if given).</summary>
+            public string Name => this.Slot.CustomModuleName ?? this.ModuleEntry.Name;
+
             /// <summary>The object indices of the module (its own shifted by the slot: index + 0x10 * slot number for 0x6000..0x7FFF and 0x8000..0x9FFF).</summary>
             public IList<uint> RelatedOdEntries =>
                 this.ModuleEntry.OdIndices.Select(i => i >= 0x6000 && i < 0xA000 ? i + 0x10 * this.Slot.Nr : i).ToList();

@@ -56,6 +56,19 @@ namespace EcCore
 
             /// <summary>The object's name.</summary>
             public string Name { get; set; }
+
+            /// <summary>The sub-indices read.</summary>
+            public List<OdSubEntry> SubEntries { get; } = new List<OdSubEntry>();
+        }
+
+        /// <summary>A sub-index read from the slave.</summary>
+        public class OdSubEntry
+        {
+            /// <summary>The sub-index.</summary>
+            public uint SubIndex { get; set; }
+
+            /// <summary>The name.</summary>
+            public string Name { get; set; }
         }
     }
 }

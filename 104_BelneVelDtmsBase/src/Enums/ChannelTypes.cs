@@ -9,5 +9,6 @@ namespace BelneVel.Dtms.Base.Enums
         Required = 1,
         Supported = 2,
         IoChannel = 3,
+        Master = 4,
     }
 }

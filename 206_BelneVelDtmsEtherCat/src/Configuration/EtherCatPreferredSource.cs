@@ -30,7 +30,7 @@ namespace BelneVel.Dtms.EtherCat.Configuration
             if (string.IsNullOrEmpty(portstring))
             {
                 // A missing or empty Port attribute defaults to Port1.
-                this.Port = FDTEtherCATParameterSchema.port.Port1;
+                this.Port = FDTEtherCATParameterSchema.port.B;
             }
             else
             {

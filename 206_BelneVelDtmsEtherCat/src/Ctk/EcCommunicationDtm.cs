@@ -321,6 +321,86 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 
 		#endregion
 
+		#region GUI configuration tree
+
+		/// <summary>
+		/// The bus tree as the master DTM's device DTMs give it: each device's address, the address
+		/// of its previous device (0: the master) and the number of the previous device's port
+		/// (B = 1, C = 2, D = 3); null without a CTK side.
+		/// </summary>
+		internal static EcEniDevice.EniDeviceTree BuildGuiConfigTree(EtherCatCommunicationDtm dtm)
+		{
+			var commDtm = dtm == null ? null : dtm.EcCommDtm;
+			if (commDtm == null)
+			{
+				return null;
+			}
+
+			lock (EcCtk.GetSyncObject(commDtm.syncObject))
+			{
+				var tree = new EcEniDevice.EniDeviceTree();
+				foreach (var deviceDtm in commDtm.OrderByPreviousPort())
+				{
+					var previous = deviceDtm.GetPreviousSlave();
+					tree.Entries.Add(new EcEniDevice.EniDeviceTree.Entry
+					{
+						SlaveAddress = deviceDtm.GetAddress(),
+						ParentAddress = previous == null ? 0u : previous.GetAddress(),
+						Port = previous == null ? 0u : EcTree.PortNameToPort(EcEniSlave.SlavePort.ParseShortName(deviceDtm.GetPreviousPortName())),
+					});
+				}
+
+				return tree;
+			}
+		}
+
+		/// <summary>
+		/// After a bus scan: gives each device without a previous port the one the scan found (the
+		/// scanned slave of its address hangs on a port of the scanned slave of another device's
+		/// address); true when one was set.
+		/// </summary>
+		internal bool InitializeUnconnectedPorts(IList<DeviceModel.EtherCatDevice> devices)
+		{
+			lock (EcCtk.GetSyncObject(this.syncObject))
+			{
+				var changed = false;
+				foreach (var device in devices.Where(d => !d.IsMaster))
+				{
+					var identity = device.Parameters.GetEtherCatParameters().EtherCATDeviceIdentity;
+					var deviceDtm = this.Dtms.FirstOrDefault(d => d.GetSystemTag() == device.SystemTag);
+					if (identity.PreviousPort != null || deviceDtm == null)
+					{
+						continue;
+					}
+
+					var scanned = this.GetDiagSlaveByAddress(deviceDtm.GetAddress());
+					var parent = scanned == null ? null : scanned.Device.Tree.GetConnectedSlave(scanned, EcSlave.SlavePort.PortName.P0) as EcSlave;
+					var parentPort = parent == null ? null : scanned.Device.Tree.GetConnectedSlavePort(parent, scanned);
+					var parentDtm = parent == null ? null : this.Dtms.FirstOrDefault(d => d.GetAddress() == parent.Address);
+					var parentDevice = parentDtm == null ? null : devices.FirstOrDefault(d => d.SystemTag == parentDtm.GetSystemTag());
+					if (parentDevice == null || parentPort == null)
+					{
+						continue;
+					}
+
+					Common.Xml.FDTEtherCATParameterSchema.port port;
+					if (Enum.TryParse(EcSlave.SlavePort.GetPortShortName(parentPort.Name), out port))
+					{
+						identity.PreviousPort = new Common.Xml.FDTEtherCATParameterSchema.PreviousPort
+						{
+							fdt_systemTag = parentDevice.SystemTag,
+							port = port,
+						};
+						changed = true;
+					}
+				}
+
+				return changed;
+			}
+		}
+
+		#endregion
+
 		#region bus scan
 
 		internal void SetScanResult(List<ConfigBusScan> busScanSlaves)

@@ -2500,7 +2500,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 				case EcSlaveCfgInitCmd.ETransition.BoTransition:
 					return transitionType.BO;
 				default:
-					return transitionType.UNKNOWN_0;
+					return transitionType.Unknown;
 			}
 		}
 		/// <summary>

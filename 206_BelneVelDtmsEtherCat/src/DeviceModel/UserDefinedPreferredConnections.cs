@@ -85,7 +85,7 @@ namespace BelneVel.Dtms.EtherCat.DeviceModel
     public static void ExportStandardFileTo(string exportToFile)
     {
       // File.Copy without overwrite throws if exportToFile already exists.
-      File.Copy(Extensions.EthercatConfigurationFile, exportToFile);
+      File.Copy(BelneVel.Dtms.EtherCat.Extensions.EthercatConfigurationFile, exportToFile);
       List<string> toRemove = new List<string> { "EtherCatDeviceTypes", "EtherCatPreferredConnections" };
       List<XmlNode> nodesToRemove = new List<XmlNode>();
 

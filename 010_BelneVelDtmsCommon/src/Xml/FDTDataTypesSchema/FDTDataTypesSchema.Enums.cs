@@ -27,6 +27,8 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
         moduleSlot,
         
         processValue,
+        Reconfigurable,
+        gateway,
     }
     
     [System.Serializable]

@@ -33,5 +33,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATChannelParameterSchema
 		LWORD, 
 		WSTRING, 
 		UNKNOWN_1, 
+		DOMAIN,
 	}
 }

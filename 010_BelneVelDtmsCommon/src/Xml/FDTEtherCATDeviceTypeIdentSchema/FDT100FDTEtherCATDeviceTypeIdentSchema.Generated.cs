@@ -12,5 +12,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATDeviceTypeIdentSchema
 	{
 		Unknown, 
 		genericSupport, 
+		Devcom,
 	}
 }

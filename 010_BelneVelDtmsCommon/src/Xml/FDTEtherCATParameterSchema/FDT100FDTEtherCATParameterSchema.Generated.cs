@@ -35,6 +35,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
 		MBoxIn, 
 		Outputs, 
 		Inputs, 
+		Unused,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),

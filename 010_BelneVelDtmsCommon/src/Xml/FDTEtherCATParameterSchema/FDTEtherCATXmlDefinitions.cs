@@ -647,6 +647,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
         
         LW_EQ_HW_EQ_OR_G,
 
+        GT,
     }
     
     internal static class EnumerationHelper {

@@ -15,6 +15,9 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATScanIdentSchema
 		configuredAndNotPhysicallyAvailable, 
 		availableButNotConfigured, 
 		notApplicable, 
+		AddressValid = 0x100,
+		AddressSet = 0x200,
+		AddressValidAndSet = AddressValid | AddressSet,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),
@@ -25,5 +28,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATScanIdentSchema
 		provisional, 
 		final, 
 		error, 
+		All,
+		scanNotGoodOrWrongDevice,
 	}
 }
