@@ -69,6 +69,9 @@ namespace EcCore
 
             /// <summary>The name.</summary>
             public string Name { get; set; }
+
+            /// <summary>The value read, as text.</summary>
+            public string ValueAsString { get; set; }
         }
     }
 }

@@ -42,7 +42,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.View
             get { return this.modified; }
             protected set
             {
-                if (this.modified == value)
+                if (this.modified == value || (value && this.BlockModify))
                 {
                     return;
                 }
@@ -52,6 +52,12 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.View
                 this.OnChanged?.Invoke(this, System.EventArgs.Empty);
             }
         }
+
+        /// <summary>
+        /// While true, changes in the editor do not mark it modified (e.g. while the view builds
+        /// its diagram from the stored topology).
+        /// </summary>
+        public bool BlockModify { get; protected set; }
 
         /// <summary>
         /// The DTM whose topology is edited; setting it tells the view through <see cref="OnOwnerDtmChanged"/>.

@@ -416,7 +416,7 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
             // If the controller device is being deleted, skip, handling this case here.
             // The topology deinitializes anyway and the devices are removed
             // via callback from a higher level
-            if (this.communicationDtm.CurrentState == ObjectState.Loaded)
+            if (this.communicationDtm.CurrentState == BelneVel.Dtms.Common.DtmStates.Loaded)
             {
                 return;
             }

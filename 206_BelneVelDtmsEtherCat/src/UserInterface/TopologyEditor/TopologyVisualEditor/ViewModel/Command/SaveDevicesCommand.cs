@@ -72,11 +72,11 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
             string? partnerPort = null;
             if (etherCatDeviceVm.AvailablePorts.Any())
             {
-                var port = etherCatDeviceVm.AvailablePorts.FirstOrDefault((x) => x.PortIdentification.PortData.Name == "A");
+                var port = etherCatDeviceVm.AvailablePorts.FirstOrDefault((x) => ((IEtherCatPortIdentification)x.PortIdentification).PortData.Name == "A");
                 if (port?.PartnerPortOffline != null)
                 {
-                    partnerTag = port.PartnerPortOffline.OwnerDevice.SystemTag;
-                    partnerPort = port.PartnerPortOffline.PortIdentification.PortData.Name;
+                    partnerTag = ((IDevicePortViewModel)port.PartnerPortOffline).OwnerDevice.SystemTag;
+                    partnerPort = ((IEtherCatPortIdentification)port.PartnerPortOffline.PortIdentification).PortData.Name;
                 }
             }
 

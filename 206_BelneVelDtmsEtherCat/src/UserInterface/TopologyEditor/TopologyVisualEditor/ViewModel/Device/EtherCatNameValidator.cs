@@ -8,7 +8,7 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
     /// Validator that accepts everything: station names get an empty error list and every port name
     /// check returns true.
     /// </summary>
-    public class EtherCatNameValidator : INameValidator
+    public class EtherCatNameValidator : INameValidator, ITopolgyNameValidator
     {
         public ValidationResult ValidateStationName(string stationName)
         {
