@@ -37,6 +37,12 @@ namespace BelneVel.Dtms.Common
         DeviceDeleted = 0x80000,
         Duplicated = 0x100000,
 
+        /// <summary>A parameterization (e.g. a gateway's configuration download) is running.</summary>
+        ParameterizationActive = 0x200000,
+
+        /// <summary>The scan of the parameterization (the gateway's sub-bus) has completed.</summary>
+        ParameterizationHAScanCompleted = 0x400000,
+
         /// <summary>
         /// Names of the online and offline actions for the same states.
         /// </summary>

@@ -30,6 +30,12 @@ namespace BelneVel.Dtms.Common
         /// <summary>Ethernet of any kind (a channel that takes every Ethernet layer).</summary>
         Ethernet,
 
+        /// <summary>A DeviceNet line (the bus side of a DeviceNet gateway).</summary>
+        Devicenet,
+
+        /// <summary>An EtherCAT line (a device reached through EtherCAT, e.g. a gateway slave).</summary>
+        EtherCat,
+
         EBusBackplane = EBusBackPlane,
         EbusCable = EBusCable,
     }

@@ -5,14 +5,14 @@ namespace BelneVel.Dtms.EtherCat
     /// <summary>
     /// Writing of raw bytes to streams.
     /// </summary>
-    internal static class StreamExtensions
+    public static class StreamExtensions
     {
         /// <summary>
         /// Writes the bytes at the stream's position, in the order given.
         /// </summary>
         /// <param name="stream">The stream written to.</param>
         /// <param name="bytes">The bytes.</param>
-        internal static void WriteBytes(this Stream stream, params byte[] bytes)
+        public static void WriteBytes(this Stream stream, params byte[] bytes)
         {
             stream.Write(bytes, 0, bytes.Length);
         }

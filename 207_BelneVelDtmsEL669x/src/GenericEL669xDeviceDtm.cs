@@ -258,7 +258,7 @@ namespace BelneVel.Dtms.EL669x
         {
             // Rebuilds the mapping once, when the state moves from New to Connected, so the counts
             // and types restored before then take effect.
-            if (oldState == DtmStates.New && CurrentState == DtmStates.Connected)
+            if (oldState == DtmStates.Created && CurrentState == DtmStates.Online)
             {
                 UpdateUserDefinedBus();
             }
@@ -318,8 +318,8 @@ namespace BelneVel.Dtms.EL669x
                     (byte)i,
                     startOffset,
                     pdoEntrySize,
-                    forInputs ? global::BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.INPUT_SIGNAL : global::BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.OUTPUT_SIGNAL,
-                    pdoEntrySize < 8 ? global::BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.Float : global::BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.UInt8,
+                    forInputs ? global::BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.input : global::BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.output,
+                    pdoEntrySize < 8 ? global::BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.float_1 : global::BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.dataType.byte_1,
                     entryName,
                     true);
 

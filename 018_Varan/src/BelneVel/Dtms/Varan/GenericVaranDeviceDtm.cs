@@ -8,6 +8,7 @@ using BelneVel.Dtms.Common;
 using BelneVel.Dtms.Common.Interfaces;
 using BelneVel.Dtms.Common.Interfaces.Varan;
 using BelneVel.Dtms.Common.Xml;
+using FDTEtherCATParameterSchema = BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema;
 using BelneVel.Dtms.EtherCat;
 using BelneVel.Dtms.EtherCat.Ctk;
 using BelneVel.Dtms.EtherCat.UserInterface;

@@ -1,7 +1,6 @@
 using BelneVel.Dtms.Base.Attributes;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.Description;
-using BelneVel.Dtms.Base.Gateways;
 using BelneVel.Dtms.Common;
 using BelneVel.Dtms.Common.Xml;
 using BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema;

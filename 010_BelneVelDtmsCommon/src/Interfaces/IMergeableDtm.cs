@@ -1,6 +1,7 @@
 using System.Collections.Generic;
+using BelneVel.Dtms.Common.Helpers;
 
-namespace BelneVel.Dtms.Common.Helpers
+namespace BelneVel.Dtms.Common.Interfaces
 {
     /// <summary>
     /// A DTM whose configuration can be compared with and taken over from another DTM of its kind
