@@ -24,6 +24,9 @@ namespace BelneVel.Dtms.Common.Helpers
 
         public static readonly Regex HexadecimalNumberLength4 = new Regex(@"^[0-9A-Fa-f]{1,4}$");
 
+        /// <summary>A DeviceNet or PROFIBUS device name: ASCII letters, digits and underscores only (see DeviceNetProfibusDeviceNameRemoveInvalidChars).</summary>
+        public static readonly Regex ProfibusDeviceNetDeviceName = new Regex(@"^[A-Za-z0-9_]+$");
+
         public static readonly Regex SvcFilename = new Regex(@"^.+\.[Ss][Vv][Cc]$");
     }
 }

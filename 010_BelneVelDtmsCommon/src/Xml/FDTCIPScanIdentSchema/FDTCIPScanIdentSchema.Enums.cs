@@ -27,5 +27,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPScanIdentSchema {
         final,
         
         error,
+        idle,
     }
 }

@@ -209,6 +209,9 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
         /// No error: never written, a request that succeeded carries no communication error.
         /// </summary>
         noError,
+
+        /// <summary>The request lacked data it needs (e.g. an unknown request type).</summary>
+        missingRequestData,
         OK = noError,
         NoDevice = noConnection,
         NoCommunication = noConnection,
