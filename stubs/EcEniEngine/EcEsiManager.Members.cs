@@ -131,6 +131,24 @@ namespace EcEniEngine
             foreach (var element in root.Descendants("Device").Where(d => d.Element("Type") != null))
             {
                 var type = element.Element("Type");
+                var typeName = type.Value;
+
+                // A device must name its product code and revision: without them it is reported and left out.
+                if (type.Attribute("ProductCode") == null || type.Attribute("RevisionNo") == null)
+                {
+                    handler?.OnInvalidDeviceFound(path, vendor.Id, ParseHex((string)type.Attribute("ProductCode")), ParseHex((string)type.Attribute("RevisionNo")), typeName, "ProductCode or RevisionNo missing");
+                    continue;
+                }
+
+                var productCode = ParseHex((string)type.Attribute("ProductCode"));
+                var revisionNo = ParseHex((string)type.Attribute("RevisionNo"));
+                var twin = info.EsiFile.Devices.FirstOrDefault(d => d.ProductCode == productCode && d.RevisionNo == revisionNo);
+                if (twin != null)
+                {
+                    handler?.OnDuplicateDeviceFound(path, path, vendor.Id, productCode, revisionNo, twin.Type, typeName);
+                    continue;
+                }
+
                 var device = new Device
                 {
                     FileId = info.Id,
