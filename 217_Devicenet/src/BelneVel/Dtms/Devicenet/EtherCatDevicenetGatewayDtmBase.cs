@@ -28,6 +28,12 @@ namespace BelneVel.Dtms.Devicenet
 
         private ushort macId;
 
+        private bool enableQuickConnect;
+
+        private uint baudrate = 125u;
+
+        private uint ioCycletime = 10u;
+
         /// <summary>
         /// Rebuilds the process data whenever a child's parameters change, and once when the DTM
         /// goes online after its children were loaded.
@@ -52,6 +58,59 @@ namespace BelneVel.Dtms.Devicenet
                 {
                     this.WaitForParameterAccess();
                     this.macId = value;
+                    this.ReleaseParameterAccess(true);
+                }
+            }
+        }
+
+        /// <summary>Whether the gateway connects its devices with DeviceNet quick connect.</summary>
+        [DtmVariable]
+        public bool EnableQuickConnect
+        {
+            get { return this.enableQuickConnect; }
+            set
+            {
+                if (this.enableQuickConnect != value)
+                {
+                    this.WaitForParameterAccess();
+                    this.enableQuickConnect = value;
+                    this.ReleaseParameterAccess(true);
+                }
+            }
+        }
+
+        /// <summary>The DeviceNet baud rate in kbit/s: 125, 250 or 500.</summary>
+        [DtmVariable]
+        public uint Baudrate
+        {
+            get { return this.baudrate; }
+            set
+            {
+                if (value != 125u && value != 250u && value != 500u)
+                {
+                    throw new ArgumentException("Baudrate");
+                }
+
+                if (this.baudrate != value)
+                {
+                    this.WaitForParameterAccess();
+                    this.baudrate = value;
+                    this.ReleaseParameterAccess(true);
+                }
+            }
+        }
+
+        /// <summary>The I/O cycle time on the DeviceNet line in ms.</summary>
+        [DtmVariable]
+        public uint IoCycletime
+        {
+            get { return this.ioCycletime; }
+            set
+            {
+                if (this.ioCycletime != value)
+                {
+                    this.WaitForParameterAccess();
+                    this.ioCycletime = value;
                     this.ReleaseParameterAccess(true);
                 }
             }
@@ -168,8 +227,23 @@ namespace BelneVel.Dtms.Devicenet
         private void UpdateCoEInitCmds(EtherCatDeviceData data, IList<IDtm> children)
         {
             data.CoEInitCmds.Clear();
-            ushort index = 0x8000;
             var counter = 0;
+
+            // The gateway's own settings (object 0xF800): its MAC ID, the baud rate (0 = 125, 1 = 250, 2 = 500 kbit/s),
+            // quick connect and the I/O cycle time in ms.
+            var cycle = BitConverter.GetBytes((ushort)Math.Min(this.IoCycletime, ushort.MaxValue));
+            data.CoEInitCmds.Add(new CoEInitCmd
+            {
+                Transition = new[] { new Transition { transitionType = transitionType.PS } },
+                odIndex = 0xF800,
+                odSubIndex = 0x00,
+                fixed_1 = true,
+                completeAccess = true,
+                fdt_name = string.Format("EL6752 CoE Init Cmd {0} (F800:00)", counter++),
+                fdt_binData = new[] { (byte)this.MacId, (byte)(this.Baudrate == 500u ? 2 : this.Baudrate == 250u ? 1 : 0), (byte)(this.EnableQuickConnect ? 1 : 0), cycle[0], cycle[1] },
+            });
+
+            ushort index = 0x8000;
             foreach (var device in children)
             {
                 var mac = this.GetMacId(device);
