@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Landalia.WorkVisual.Scripting.API;
 
 namespace Landalia.WorkVisual.Scripting.KrcOnline
 {

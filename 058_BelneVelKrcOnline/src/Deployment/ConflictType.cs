@@ -73,6 +73,14 @@ namespace BelneVel.KrcOnline.Deployment
         /// <summary>
         /// The additional axes option is insufficient.
         /// </summary>
-        InsufficientAdditionalAxesOption = 13
+        InsufficientAdditionalAxesOption = 13,
+
+        // Names the scripting API (100) uses for the same conflicts.
+        ProjectControllerVersionMismatch = ControllerVersionMismatch,
+        ControllersOfDifferentKrcTypes = DifferentKrcTypes,
+        ControllerIncomplete = ControllerInComplete,
+        ProjectOptionVersionMismatch = OptionVersionMismatch,
+        ProjectDoubleExternal = DoubleExternalFile,
+        ProjectControllerOptionCompatibilityMismatch = OptionCompatibilityMismatch
     }
 }

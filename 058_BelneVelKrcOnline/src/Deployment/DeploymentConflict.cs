@@ -30,6 +30,12 @@ namespace BelneVel.KrcOnline.Deployment
 
         public string Header { get; }
 
+        /// <summary>Gets the title that identifies and groups similar conflicts (the header).</summary>
+        public string Title => Header;
+
+        /// <summary>Gets or sets the resolution chosen for the conflict (null: none chosen).</summary>
+        public DeploymentConflictResolution SelectedResolution { get; set; }
+
         public string Description { get; }
 
         public int Priority { get; }

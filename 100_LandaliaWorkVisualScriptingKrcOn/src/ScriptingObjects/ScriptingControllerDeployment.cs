@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using IContainer = BelneVel.CoreUtil.DependencyInjection.IContainer;
 using System.Linq;
 using System.Net;
 using System.Threading;

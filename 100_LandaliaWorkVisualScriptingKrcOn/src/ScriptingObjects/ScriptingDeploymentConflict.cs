@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using Landalia.WorkVisual.Scripting.API;
-using Landalia.WorkVisual.Scripting.KrcOnline.Extensions;
 using BelneVel.CoreUtil.DependencyInjection;
 using BelneVel.KrcOnline.Deployment;
 

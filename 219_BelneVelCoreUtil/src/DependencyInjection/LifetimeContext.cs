@@ -40,6 +40,16 @@ namespace BelneVel.CoreUtil.DependencyInjection
             return this.Remember(this.container.Register<TService, TImplementation>());
         }
 
+        /// <summary>Registers an implementation type with the given lifetime (e.g. one instance per context).</summary>
+        public IContainerEntry Register<TService, TImplementation>(Lifetime lifetime)
+            where TService : class
+            where TImplementation : class, TService
+        {
+            IContainerEntry entry = this.Register<TService, TImplementation>();
+            entry.WithLifetime(lifetime);
+            return entry;
+        }
+
         public IContainerEntry Register<TService, TImplementation>(TImplementation instance)
             where TService : class
             where TImplementation : class, TService

@@ -49,6 +49,12 @@ namespace BelneVel.KrcOnline.Deployment.ViewModel
 
         public string LastError { get; private set; }
 
+        /// <summary>Gets a value indicating whether the last <see cref="Deploy"/> uploaded the package.</summary>
+        public bool ControllerDeployed { get; private set; }
+
+        /// <summary>Gets or sets the callback told the upload's percentage and progress text.</summary>
+        public Action<int, string> ProgressChanged { get; set; }
+
         public string ProgressText
         {
             get => this.progressText;
@@ -99,11 +105,18 @@ namespace BelneVel.KrcOnline.Deployment.ViewModel
                 }
 
                 cancellationToken.ThrowIfCancellationRequested();
+                this.ControllerDeployed = false;
                 using (var facade = new DeploymentFacade(this.DeviceInfo, this.credentialProvider))
                 {
+                    facade.ProgressChanged += (sender, e) =>
+                    {
+                        this.ProgressValue = e.ProgressPercentage;
+                        this.ProgressChanged?.Invoke(e.ProgressPercentage, this.ProgressText);
+                    };
                     facade.UploadPackage(this.package);
                 }
 
+                this.ControllerDeployed = true;
                 this.State = TargetState.Success;
             }
             catch (Exception exception)

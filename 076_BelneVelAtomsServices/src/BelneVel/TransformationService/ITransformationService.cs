@@ -19,7 +19,10 @@ namespace BelneVel.TransformationService
         Skipped,
         Success,
         Canceled,
-        Error
+        Error,
+
+        /// <summary>The scripting API's name for <see cref="Success"/>.</summary>
+        Successful = Success
     }
 
     /// <summary>

@@ -16,6 +16,9 @@ namespace BelneVel.AtomsServices.Interfaces.Deployment
         Success,
         Failure,
         Unknown,
-        Inactive
+        Inactive,
+
+        /// <summary>The target's package was deployed (the scripting API's name for <see cref="Success"/>).</summary>
+        Deployed = Success
     }
 }
