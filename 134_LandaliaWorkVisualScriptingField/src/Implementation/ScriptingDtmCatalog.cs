@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Syritia.Fdt.Container;
+using Syritia.Fdt.Container.XmlWrapper;
 
 namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation
 {

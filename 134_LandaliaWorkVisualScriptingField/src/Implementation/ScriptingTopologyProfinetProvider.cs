@@ -4,7 +4,7 @@ using System.Linq;
 using Syritia.Fdt.Container;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Interfaces;
-using BelneVel.Dtms.Common.Xml;
+using FDTProfinetIOParameterSchema = BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema;
 using BelneVel.Dtms.Profinet;
 using BelneVel.Dtms.Profinet.Infrastructure;
 using BelneVel.Dtms.Profinet.Interfaces;
