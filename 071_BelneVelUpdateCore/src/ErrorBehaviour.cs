@@ -6,6 +6,7 @@ namespace BelneVel.Update.Core
     public enum ErrorBehaviour
     {
         StopExecuting,
-        ContinueExecuting
+        ContinueExecuting,
+        RollBack
     }
 }

@@ -6,6 +6,7 @@ namespace BelneVel.Update.Core
     public enum InstallationAction
     {
         Install,
-        Uninstall
+        Uninstall,
+        Enable
     }
 }

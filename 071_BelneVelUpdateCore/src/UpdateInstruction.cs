@@ -19,6 +19,22 @@ namespace BelneVel.Update.Core
             Package = package;
         }
 
+        /// <summary>
+        /// An instruction on a package known only through its interface (the bundle manager builds its packages so).
+        /// </summary>
+        public UpdateInstruction(string packageName, string packageType, InstallationAction desiredAction, string condition,
+            UpgradeStrategy upgradeStrategy, ErrorBehaviour errorBehaviour, RestartBehaviour restartBehaviour, IUpdatePackage package)
+        {
+            PackageName = packageName;
+            PackageType = packageType;
+            DesiredAction = desiredAction;
+            Condition = condition;
+            UpgradeStrategy = upgradeStrategy;
+            ErrorBehaviour = errorBehaviour;
+            RestartBehaviour = restartBehaviour;
+            Package = package;
+        }
+
         public string PackageName { get; }
 
         public string PackageType { get; }
@@ -51,6 +67,14 @@ namespace BelneVel.Update.Core
         {
             return new UpdateInstruction(packageName, packageType, InstallationAction.Install, condition, upgradeStrategy,
                 errorBehaviour, restartBehaviour, package);
+        }
+
+        /// <summary>
+        /// An uninstall carries no package.
+        /// </summary>
+        public static IUpdateInstruction CreateUninstallInstruction(string packageName, string packageType, string condition)
+        {
+            return CreateUninstallInstruction(packageName, packageType, condition, ErrorBehaviour.StopExecuting, RestartBehaviour.Automatic);
         }
 
         /// <summary>

@@ -29,7 +29,15 @@ namespace BelneVel.Update.PackageUtils
                 PackageName = name;
                 PackageVersion = version;
             }
+
+            ContainsCodeGeneration = HasCodeGenerationEntries(kopFilePath);
         }
+
+        /// <summary>
+        /// Gets a value indicating whether the option brings code generation parts (entries in its
+        /// CodeGeneration folder).
+        /// </summary>
+        public bool ContainsCodeGeneration { get; }
 
         public string PackageFileName { get; }
 
@@ -89,6 +97,22 @@ namespace BelneVel.Update.PackageUtils
             }
 
             return value;
+        }
+
+        private static bool HasCodeGenerationEntries(string kopPath)
+        {
+            using (var zip = ZipFile.OpenRead(kopPath))
+            {
+                foreach (var entry in zip.Entries)
+                {
+                    if (entry.FullName.Replace('\\', '/').StartsWith("CodeGeneration/", StringComparison.OrdinalIgnoreCase))
+                    {
+                        return true;
+                    }
+                }
+            }
+
+            return false;
         }
 
         private bool TryGetNameAndVersion(string kopPath, out string name, out string version)

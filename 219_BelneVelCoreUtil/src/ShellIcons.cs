@@ -10,5 +10,28 @@ namespace BelneVel.CoreUtil
     public static class ShellIcons
     {
         public static Dictionary<string, Icon> Icons { get; } = new Dictionary<string, Icon>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// Looks up the shell's small icon of each extension not known yet and keeps it; an extension the shell
+        /// has no icon for gets the generic one.
+        /// </summary>
+        public static void AddRange(IEnumerable<string> extensions)
+        {
+            foreach (var extension in extensions)
+            {
+                if (string.IsNullOrEmpty(extension))
+                {
+                    continue;
+                }
+
+                lock (Icons)
+                {
+                    if (!Icons.ContainsKey(extension))
+                    {
+                        Icons[extension] = IconHandler.IconFromExtension(extension, IconSize.Small);
+                    }
+                }
+            }
+        }
     }
 }

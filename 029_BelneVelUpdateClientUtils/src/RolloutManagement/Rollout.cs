@@ -785,6 +785,11 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
 
         private void EnsureAddingTargetsIsAllowed(params TargetConnectionInfo[] connectionInfos)
         {
+            if (!this.CanAddTargets())
+            {
+                throw new RolloutImmutableException($"The rollout {this.Name} takes no further targets in its state {this.State}.");
+            }
+
             var uniqueCheck = new HashSet<TargetConnectionInfo>();
 
             foreach (var connectionInfo in connectionInfos)

@@ -8,6 +8,8 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
         None,
         Scheduled,
         Canceled,
-        Connecting
+        Connecting,
+        NotScheduled,
+        Postponed
     }
 }

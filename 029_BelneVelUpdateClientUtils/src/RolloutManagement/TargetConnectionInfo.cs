@@ -60,12 +60,18 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
 
         public override string ToString() => DisplayName;
 
+        /// <summary>
+        /// Gets a value indicating whether a user name or a password is set for the target.
+        /// </summary>
+        public bool HasCredentials => !string.IsNullOrEmpty(Username) || !string.IsNullOrEmpty(Password);
+
         private void Set(ref string field, string value, string propertyName)
         {
             if (field == value) return;
             field = value;
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
             if (propertyName == nameof(ServerName)) PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(DisplayName)));
+            if (propertyName == nameof(Username) || propertyName == nameof(Password)) PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(HasCredentials)));
         }
     }
 }

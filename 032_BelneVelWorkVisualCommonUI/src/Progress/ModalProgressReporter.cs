@@ -24,12 +24,12 @@ namespace BelneVel.WorkVisualCommonUI.Progress
 
         public bool Canceled { get; set; }
 
-        public void CancelRequested()
+        /// <summary>
+        /// Whether the user asked to cancel (only possible when the cancel button is shown); long work polls it.
+        /// </summary>
+        public bool CancelRequested()
         {
-            if (Settings.ShowCancelButton)
-            {
-                Canceled = true;
-            }
+            return Settings.ShowCancelButton && Canceled;
         }
 
         public virtual void Progress(double progressPercentage, object userState)

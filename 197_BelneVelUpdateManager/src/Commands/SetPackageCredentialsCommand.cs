@@ -42,7 +42,7 @@ namespace BelneVel.UpdateManager.Commands
             // Only rollouts driven by a scatter job file with centrally provisioned packages need
             // download credentials.
             if (mediator.IsRolloutManager() && rollout.InstructionFile.EndsWith(BundleFileExtension.ScatterJobExtension)
-                && rollout.Settings.PackageProvisioningMethod == PackageProvisionMethod.CentralProvisioned)
+                && rollout.Settings.PackageProvisioningMethod == PackageProvisionMethod.FileServer)
                 return CommandStates.Executable;
 
             return CommandStates.Disabled;

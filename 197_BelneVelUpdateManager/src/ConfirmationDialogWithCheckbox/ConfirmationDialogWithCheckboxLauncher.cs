@@ -26,7 +26,7 @@ namespace BelneVel.UpdateManager.ConfirmationDialogWithCheckbox
 
             // The checkbox state is returned whatever button was pressed, including Cancel.
             isCheckboxChecked = viewModel.IsCheckboxChecked;
-            return viewModel.Result;
+            return (LandaliaMessageBoxResult)viewModel.Result;
         }
     }
 }

@@ -38,5 +38,11 @@ namespace BelneVel.UpdateManager.Contracts
         /// </summary>
         [XmlAttribute]
         public string ServerPath { get; set; }
+
+        /// <summary>
+        /// Gets or sets the user name the network share is connected with.
+        /// </summary>
+        [XmlAttribute]
+        public string UserName { get; set; }
     }
 }

@@ -4,10 +4,11 @@ using System.Linq;
 using JetBrains.Annotations;
 using BelneVel.CoreUtil.IO;
 using BelneVel.Update.Core;
-using BelneVel.UpdateManager.Utils;
 
 namespace BelneVel.UpdateManager.BundleManagement.Model
 {
+    using BelneVel.UpdateManager.Utils;
+
     /// <summary>
     /// Converts an edited bundle into an installation instruction set and derives package file
     /// names and download locations. Computed checksums are cached per instruction, and each public

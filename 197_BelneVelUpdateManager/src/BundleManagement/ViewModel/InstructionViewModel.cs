@@ -47,10 +47,10 @@ namespace BelneVel.UpdateManager.BundleManagement.ViewModel
 
             condition = "IsInstalled";
             desiredAction = InstallationAction.Enable;
-            errorBehaviour = ErrorBehaviour.Stop;
-            restartBehaviour = RestartBehaviour.Auto;
+            errorBehaviour = ErrorBehaviour.StopExecuting;
+            restartBehaviour = RestartBehaviour.Automatic;
             packageType = "option";
-            upgradeStrategy = UpgradeStrategy.Incremental;
+            upgradeStrategy = UpgradeStrategy.KeepExistingData;
             Icon = DefaultIcon;
             ProviderName = BundleManagerResources.InstructionViewModel_ProviderName_UserDefined;
             Size = 0L;
@@ -80,8 +80,8 @@ namespace BelneVel.UpdateManager.BundleManagement.ViewModel
             condition = "IsInstalled";
             desiredAction = InstallationAction.Install;
             errorBehaviour = ErrorBehaviour.RollBack;
-            restartBehaviour = RestartBehaviour.Auto;
-            upgradeStrategy = UpgradeStrategy.Incremental;
+            restartBehaviour = RestartBehaviour.Automatic;
+            upgradeStrategy = UpgradeStrategy.KeepExistingData;
         }
 
         /// <summary>

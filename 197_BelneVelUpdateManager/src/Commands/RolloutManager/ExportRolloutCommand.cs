@@ -153,14 +153,14 @@ namespace BelneVel.UpdateManager.Commands.RolloutManager
                 {
                     // Cancel ends the export silently. Any other result throws, so a new button
                     // needs its own case here.
-                    case LandaliaMessageBoxResult.CancelButtonResult:
+                    case LandaliaMessageBoxResult.Cancel:
                         break;
                     // The buttons are ordered new name, overwrite, cancel, so the second button
                     // means rename and the third means overwrite.
-                    case LandaliaMessageBoxResult.SecondButtonResult:
+                    case LandaliaMessageBoxResult.Yes:
                         ExportEachRollout(multipleRolloutsToExport, destinationFolder, false, rolloutDirectories);
                         break;
-                    case LandaliaMessageBoxResult.ThirdButtonResult:
+                    case LandaliaMessageBoxResult.No:
                         ExportEachRollout(multipleRolloutsToExport, destinationFolder, true, rolloutDirectories);
                         break;
                     default:

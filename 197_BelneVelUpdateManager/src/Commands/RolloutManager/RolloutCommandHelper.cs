@@ -84,7 +84,7 @@ namespace BelneVel.UpdateManager.Commands.RolloutManager
 
             // Running is blocked only if IsRunning is set and the state is Running, TimedOut or
             // Paused; any other combination counts as valid.
-            bool rolloutInInvalidStateForRunning = rollout.State == RolloutState.Running
+            bool rolloutInInvalidStateForRunning = rollout.State == RolloutState.Active
                                                    || rollout.State == RolloutState.TimedOut
                                                    || rollout.State == RolloutState.Paused;
 

@@ -37,6 +37,24 @@ namespace BelneVel.UpdateManager.MainWindow.ViewModel
         private SortDescription sortDescription;
         private IUpdateTargets targets;
 
+        /// <summary>
+        /// Targets added are refreshed by the update target refresher, started one second after the first one.
+        /// </summary>
+        public UpdateManagerViewModel(
+            [NotNull] BelneVel.AFApplicationCore.Contracts.ITheApplication theApplication,
+            [NotNull] IUpdateSessionManager updateSessionManager,
+            [NotNull] IViewModelFactory viewModelFactory,
+            [NotNull] IDispatcher dispatcher,
+            [NotNull] IDialogService dialogService,
+            [NotNull] IProgressDialogFactory progressDialogFactory)
+            : base(theApplication, dispatcher, viewModelFactory, dialogService, progressDialogFactory)
+        {
+            this.updateSessionManager = updateSessionManager ?? throw new ArgumentNullException(nameof(updateSessionManager));
+            this.viewModelFactory = viewModelFactory;
+            Refresher = new UpdateTargetRefresher();
+            startRefresher = new DelayInvoker(Refresher.Start, TimeSpan.FromSeconds(1));
+        }
+
         [UsedImplicitly]
         public ICommand CreateRolloutCommand { get; set; }
 

@@ -112,7 +112,7 @@ namespace BelneVel.UpdateManager.MainWindow.ViewModel
                     case UpdateJobType.Update:
                         return $"{Resources.UpdateJobTypeUpdate}: {LastOrActiveUpdateJob.LastMessage.Message}";
 
-                    case UpdateJobType.PackageDistribution:
+                    case UpdateJobType.PackageProvisioning:
                         return $"{Resources.UpdateJobTypePackageDistribution}: {LastOrActiveUpdateJob.LastMessage.Message}";
 
                     default:
@@ -153,7 +153,7 @@ namespace BelneVel.UpdateManager.MainWindow.ViewModel
             // Only jobs that have not gone past WaitingForTargetsToDownload can be cancelled; this
             // relies on the enum order of UpdateJobState.
             return activeJob != null && activeJob.IsActive
-                                    && activeJob.State <= UpdateJobState.WaitingForTargetsToDownload;
+                                    && activeJob.State <= UpdateJobState.WaitForInstallationPermission;
         }
 
         public override void CancelActiveJob()

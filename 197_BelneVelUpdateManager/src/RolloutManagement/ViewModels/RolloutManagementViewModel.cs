@@ -79,7 +79,7 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
             var rolloutsToDispose = Rollouts.Where(r =>
                 r.Rollout != null &&
                 !openedRollouts.Contains(r.Rollout.Name)  &&
-                r.Rollout?.State != RolloutState.UpdateInProgress).ToArray();
+                r.Rollout?.State != RolloutState.Active).ToArray();
 
             foreach (var rolloutSettingsViewModel in rolloutsToDispose)
             {
@@ -227,7 +227,7 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
         private bool DiscardNeeded(IRolloutSettingsViewModel selectedRollout)
         {
             // Despite its name, this is true for any loaded rollout that is not mid-update.
-            var isRolloutOpenedInUpdateManagerAndIsActive = selectedRollout.Rollout != null && selectedRollout.Rollout.State != RolloutState.UpdateInProgress;
+            var isRolloutOpenedInUpdateManagerAndIsActive = selectedRollout.Rollout != null && selectedRollout.Rollout.State != RolloutState.Active;
             return selectedRollout.EditMode == EditMode.Edit && isRolloutOpenedInUpdateManagerAndIsActive && selectedRollout.IsSaveNeeded();
         }
 

@@ -104,7 +104,7 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
                 // The "allowed" tooltip is shown only for .scatterJob instruction files
                 // provisioned from the file system.
                 return (rollout.InstructionFile.EndsWith(".scatterJob")
-                    && rollout.Settings.PackageProvisioningMethod == PackageProvisionMethod.FileSystem)
+                    && rollout.Settings.PackageProvisioningMethod == PackageProvisionMethod.FileServer)
                     ? Resources.ChangePackageCredentialsToolTip
                     : Resources.ChangePackageCredentialsToolTipWhenDenied;
             }

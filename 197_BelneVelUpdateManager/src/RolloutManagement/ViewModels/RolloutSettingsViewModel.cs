@@ -217,10 +217,10 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
             {
                 // Listed in this fixed order, which sets the order of the choices offered to the
                 // user.
-                yield return PackageProvisionMethod.Push;
-                yield return PackageProvisionMethod.Provide;
-                yield return PackageProvisionMethod.Link;
-                yield return PackageProvisionMethod.DoNotCopy;
+                yield return PackageProvisionMethod.Upload;
+                yield return PackageProvisionMethod.Automatic;
+                yield return PackageProvisionMethod.FileServer;
+                yield return PackageProvisionMethod.None;
             }
         }
 

@@ -14,7 +14,7 @@ namespace BelneVel.UpdateManager.BundleManagement.View.Converters
             // an InstallationAction, leaves the target unchanged.
             var installationAction = value as InstallationAction?;
             if (!installationAction.HasValue) return Binding.DoNothing;
-            return installationAction != InstallationAction.UNINSTALL;
+            return installationAction != InstallationAction.Uninstall;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

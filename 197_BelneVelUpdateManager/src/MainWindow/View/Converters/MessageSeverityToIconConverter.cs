@@ -34,7 +34,7 @@ namespace BelneVel.UpdateManager.MainWindow.View.Converters
                 {
                     case UpdateMessageSeverity.Info:
                         return InfoImageUri;
-                    case UpdateMessageSeverity.Warning:
+                    case UpdateMessageSeverity.Warn:
                         return WarningImageUri;
                     case UpdateMessageSeverity.Error:
                         return ErrorImageUri;

@@ -25,7 +25,7 @@ namespace BelneVel.UpdateManager.MainWindow.View.Converters
                     {
                         return UpdateIcon;
                     }
-                    if (updateJobType == UpdateJobType.Distribution)
+                    if (updateJobType == UpdateJobType.PackageProvisioning)
                     {
                         return DistributionIcon;
                     }

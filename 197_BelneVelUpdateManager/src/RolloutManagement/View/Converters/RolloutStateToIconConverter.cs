@@ -54,11 +54,11 @@ namespace BelneVel.UpdateManager.RolloutManagement.View.Converters
                 switch (errorState)
                 {
                     case ErrorState.ServerNotFound:
-                    case ErrorState.NoAccess:
-                    case ErrorState.UpdateInProcess:
-                    case ErrorState.ConnectionWasReset:
+                    case ErrorState.UnauthorizedAccess:
+                    case ErrorState.UpdateInProgress:
+                    case ErrorState.Timeout:
                     case ErrorState.UnknownError:
-                    case ErrorState.FeatureNotSupported:
+                    case ErrorState.NotSupported:
                         errorIcon = ErrorIcon;
                         return true;
                     default:

@@ -55,17 +55,17 @@ namespace BelneVel.UpdateManager.RolloutManagement.View.Converters
             {
                 switch (errorState)
                 {
-                    case ErrorState.UpdateInProcess:
+                    case ErrorState.UpdateInProgress:
                         return Resources.RolloutTargetStateUpdateInProgress;
-                    case ErrorState.ConnectionWasReset:
+                    case ErrorState.Timeout:
                         return Resources.RolloutTargetStateTimeout;
                     case ErrorState.ServerNotFound:
                         return Resources.RolloutTargetStateServerNotFound;
-                    case ErrorState.NoAccess:
+                    case ErrorState.UnauthorizedAccess:
                         return Resources.RolloutTargetStateUnauthorizedAccess;
                     case ErrorState.UnknownError:
                         return Resources.RolloutTargetStateUnknownError;
-                    case ErrorState.FeatureNotSupported:
+                    case ErrorState.NotSupported:
                         return Resources.RolloutTargetFeatureNotSupported;
                     case ErrorState.None:
                         UpdateJobState? jobStateNullable;
