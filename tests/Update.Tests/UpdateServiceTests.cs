@@ -9,6 +9,11 @@ using System.Threading;
 using BelneVel.Update.Client;
 using BelneVel.Update.ClientUtils.RolloutManagement;
 using BelneVel.Update.Core;
+using BelneVel.Update.Core.Credentials;
+using BelneVel.UpdateManager.MainWindow.ViewModel;
+using BelneVel.UpdateManager.MainWindow.ViewModel.ResultFileWriter;
+using BelneVel.UpdateManager.Persistence;
+using BelneVel.UpdateManager.Utils;
 using UpdateServiceStandIn;
 using Xunit;
 
@@ -122,8 +127,10 @@ namespace Update.Tests
         }
 
         /// <summary>
-        /// The update manager's rollout job: a rollout of two packages to two controllers is cloned, the clone runs to
-        /// its end on both (each controller gets both packages uploaded), and the original, started and cancelled, has its jobs
+        /// The update manager's rollout job, with the rollout folders the update manager keeps them in (197's
+        /// FolderRolloutPersistence): a rollout of two packages to two controllers with credentials under a password is
+        /// cloned (only with that password), the clone runs to its end on both (each controller gets both packages uploaded)
+        /// and a job's result file is written to the result folder; the original, started and cancelled, has its jobs
         /// cancelled on both controllers.
         /// </summary>
         [Fact]
@@ -139,18 +146,29 @@ namespace Update.Tests
             }).SaveAsXml(instructionFile);
 
             var secondPort = FreePort();
+            var rollouts = Path.Combine(root, "Rollouts");
             using (var second = new StandInUpdateService(secondPort))
-            using (var manager = new RolloutManager(new MemoryPersistence(), new UpdateClientFactory()))
+            using (var manager = new RolloutManager(new FolderRolloutPersistence(rollouts), new UpdateClientFactory()))
             {
-                var targets = new[] { new TargetConnectionInfo(address), new TargetConnectionInfo($"http://127.0.0.1:{secondPort}") };
-                var settings = new RolloutSettings { PackageProvisioningMethod = BelneVel.Update.ClientUtils.PackageProvisionMethod.Upload };
+                var targets = new[] { new TargetConnectionInfo(address) { Username = "operator", Password = "op-pw" }, new TargetConnectionInfo($"http://127.0.0.1:{secondPort}") };
+                var settings = new RolloutSettings
+                {
+                    PackageProvisioningMethod = BelneVel.Update.ClientUtils.PackageProvisionMethod.Upload, Password = "secret",
+                    DownloadCredentials = new ICredential[] { new Credential(AuthenticationTypes.BasicAuthentication, "http://127.0.0.1/", "dl", "dl-pw") }
+                };
                 var original = manager.CreateRollout("Weekly", instructionFile, targets, settings);
+                var stored = File.ReadAllText(Path.Combine(rollouts, "Weekly", "RolloutInfo.xml")) + File.ReadAllText(Path.Combine(rollouts, "Weekly", "Targets.xml"));
+                Assert.DoesNotContain("op-pw", stored);
+                Assert.DoesNotContain("dl-pw", stored);
+                Assert.Throws<InvalidPasswordException>(() => manager.CloneRollout("Weekly", "wrong"));
 
                 IRollout clone;
-                using (var template = manager.CloneRollout("Weekly", null))
+                using (var template = manager.CloneRollout("Weekly", "secret"))
                 {
                     Assert.Equal("Weekly1", template.Name);
                     Assert.Equal(2, template.TargetConnectionInfos.Count);
+                    Assert.Equal("op-pw", template.TargetConnectionInfos.Single(t => t.Address == address).Password);
+                    Assert.Equal("dl-pw", template.Settings.DownloadCredentials.Single().Password);
                     clone = template.Create();
                 }
 
@@ -160,6 +178,17 @@ namespace Update.Tests
                 Assert.All(clone.GetTargets(), t => Assert.Equal(UpdateJobState.Succeeded, t.LastJobState));
                 foreach (var uploaded in new[] { service.UploadedPackages, second.UploadedPackages })
                     Assert.Equal(new[] { "arc", "gripper" }, new[] { "ArcTech", "GripperTech" }.Select(p => Encoding.UTF8.GetString(uploaded[p])));
+
+                // A result file opened in the job list is written to the result folder (as OpenFileCommand does before
+                // handing it to the associated program).
+                var done = clone.GetTargets().First();
+                var writer = new ResultFileWriter(new FileStreamFactory(), new FileProxy(), new DirectoryProxy()) { ResultWriterStrategy = new ResultFolder(root) };
+                var jobView = new UpdateManagerJobViewModel(done.UpdateJob, done.UpdateClient, writer, new ResultFolder(root));
+                jobView.Refresh();
+                var resultFile = jobView.ResultFiles.First();
+                var written = writer.WriteToFile((MemoryStream)resultFile.ResultFile.OpenRead(), resultFile.Name);
+                Assert.Equal(Path.Combine(root, resultFile.Name), written);
+                Assert.NotEmpty(File.ReadAllText(written));
 
                 original.Start();
                 deadline = DateTime.UtcNow.AddSeconds(30);
@@ -203,6 +232,17 @@ namespace Update.Tests
                 Assert.False(target.IsRefreshRequired());
                 Assert.NotEqual(UpdateJobState.Succeeded, target.UpdateJob.State);
             }
+        }
+
+        private sealed class ResultFolder : IResultWriterStrategy
+        {
+            private readonly string path;
+
+            public ResultFolder(string path) => this.path = path;
+
+            public string SubFolderName { get; set; }
+
+            public string GetPath() => path;
         }
 
         private static int FreePort()
