@@ -14,6 +14,9 @@ namespace BelneVel.Update.Client.Model {
         Install = 0,
         /// Uninstall a package.
         [EnumMember(Value = "uninstall")]
-        Uninstall = 1
+        Uninstall = 1,
+        /// Enable an installed package.
+        [EnumMember(Value = "enable")]
+        Enable = 2
     }
 }

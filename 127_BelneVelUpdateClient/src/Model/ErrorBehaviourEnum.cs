@@ -17,6 +17,9 @@ namespace BelneVel.Update.Client.Model {
         /// Do not interfere with the job. This error behaviour will log the action as
         /// error state but continue with the job.
         [EnumMember(Value = "continueExecuting")]
-        ContinueExecuting = 1
+        ContinueExecuting = 1,
+        /// Stop the job and roll back what it has installed; the job will result in an error state.
+        [EnumMember(Value = "rollBack")]
+        RollBack = 2
     }
 }

@@ -54,6 +54,8 @@ namespace BelneVel.Update.Client.Model.Converter
                     return ErrorBehaviour.StopExecuting;
                 case ErrorBehaviourEnum.ContinueExecuting:
                     return ErrorBehaviour.ContinueExecuting;
+                case ErrorBehaviourEnum.RollBack:
+                    return ErrorBehaviour.RollBack;
                 default:
                     throw new System.ArgumentOutOfRangeException(nameof(errorBehaviour), errorBehaviour, null);
             }
@@ -90,13 +92,18 @@ namespace BelneVel.Update.Client.Model.Converter
         }
 
         /// <summary>
-        /// Only Uninstall is recognised; null and every other value fall through to Install.
+        /// Uninstall and Enable are recognised; null and every other value fall through to Install.
         /// </summary>
         public static InstallationAction ToInstallationState(this DesiredActionEnum? desiredAction)
         {
             if (desiredAction == DesiredActionEnum.Uninstall)
             {
                 return InstallationAction.Uninstall;
+            }
+
+            if (desiredAction == DesiredActionEnum.Enable)
+            {
+                return InstallationAction.Enable;
             }
 
             // Default case

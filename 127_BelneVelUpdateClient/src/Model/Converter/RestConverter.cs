@@ -44,6 +44,7 @@ namespace BelneVel.Update.Client.Model.Converter
             {
                 case InstallationAction.Install: return DesiredActionEnum.Install;
                 case InstallationAction.Uninstall: return DesiredActionEnum.Uninstall;
+                case InstallationAction.Enable: return DesiredActionEnum.Enable;
                 default: throw new ArgumentOutOfRangeException(nameof(installationAction), installationAction, null);
             }
         }
@@ -212,6 +213,7 @@ namespace BelneVel.Update.Client.Model.Converter
             {
                 case ErrorBehaviour.StopExecuting: return ErrorBehaviourEnum.StopExecuting;
                 case ErrorBehaviour.ContinueExecuting: return ErrorBehaviourEnum.ContinueExecuting;
+                case ErrorBehaviour.RollBack: return ErrorBehaviourEnum.RollBack;
                 default: throw new ArgumentOutOfRangeException(nameof(errorBehaviour), errorBehaviour, null);
             }
         }
