@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using BelneVel.Common.Tracing;
+using BelneVel.Vrp.DeviceSelection;
 using BelneVel.Vrp.KcpControl;
 using BelneVel.Vrp.Repository;
 using Syritia.Components;
@@ -51,6 +52,30 @@ namespace Diagnosis.Tests
             {
                 Directory.Delete(folder, true);
             }
+        }
+
+        /// <summary>
+        /// Controller selection by IP entry: a typed address is taken at once and may be added, a number that is no
+        /// address is refused with its message, and clearing the entry leaves nothing to add.
+        /// </summary>
+        [Fact]
+        public void AControllerIsChosenByTypingItsAddress()
+        {
+            var viewModel = new DeviceSelectionViewModel { SelectionMode = DeviceSelectionMode.Manual };
+
+            viewModel.ManualAddressInput = "127.0.0.1";
+            Assert.Equal(AddressInputState.Valid, viewModel.ManualAddressInputState);
+            Assert.True(viewModel.CanAddDevice);
+            Assert.Equal(string.Empty, viewModel.InputMessageResourceKey);
+
+            viewModel.ManualAddressInput = "300.1.2.3";
+            Assert.Equal(AddressInputState.Invalid, viewModel.ManualAddressInputState);
+            Assert.False(viewModel.CanAddDevice);
+            Assert.Equal("InputMessageInvalid", viewModel.InputMessageResourceKey);
+
+            viewModel.ManualAddressInput = string.Empty;
+            Assert.Equal(AddressInputState.Empty, viewModel.ManualAddressInputState);
+            Assert.False(viewModel.CanAddDevice);
         }
 
         /// <summary>
