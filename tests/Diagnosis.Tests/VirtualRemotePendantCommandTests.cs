@@ -1,9 +1,13 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using BelneVel.Common.ResourceAccess;
+using BelneVel.Common.Tracing;
 using BelneVel.Vrp.CommandInfo.Language;
+using BelneVel.Vrp.CommandInfo.Troubleshooting;
+using BelneVel.Vrp.Tracing;
 using Syritia.Components;
 using Xunit;
 
@@ -32,6 +36,43 @@ namespace Diagnosis.Tests
             {
                 CultureSwitch.CurrentCulture = before;
                 CultureInfo.DefaultThreadCurrentUICulture = defaultBefore;
+            }
+        }
+
+        /// <summary>
+        /// Diagnosis package: the command is offered once the pendant's log file (the flat file listener of the system
+        /// trace) has been written, and the package is a copy of that log, as the command saves it after its dialog.
+        /// </summary>
+        [Fact]
+        public void TheDiagnosisPackageIsOfferedOnceTheLogIsWrittenAndCopiesIt()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "VrpDiag" + Guid.NewGuid().ToString("N"));
+            var source = TraceSourceFactory.GetSource(PredefinedTraceSource.SystemTrace);
+            var level = source.Switch.Level;
+            var listener = new FlatFileTraceListener(Path.Combine(folder, "Vrp.log"));
+            source.Listeners.Add(listener);
+            source.Switch.Level = SourceLevels.All;
+            try
+            {
+                Assert.Equal(CommandStates.Disabled, new DiagProviderImpl().Commands.Cast<Command>().Single().GetCommandState(null));
+
+                source.TraceEvent(TraceEventType.Error, 0, "Controller 127.0.0.1 not reachable");
+                var command = new DiagProviderImpl().Commands.Cast<Command>().Single();
+                Assert.Equal("DiagProvider.CreateDiag", command.OriginalName);
+                Assert.Equal(CommandStates.Enabled, command.GetCommandState(null));
+
+                var package = Path.Combine(folder, "Diag.log");
+                Assert.True(listener.TryCopyTo(package));
+                Assert.Contains("Controller 127.0.0.1 not reachable", File.ReadAllText(package));
+            }
+            finally
+            {
+                source.Listeners.Remove(listener);
+                source.Switch.Level = level;
+                if (Directory.Exists(folder))
+                {
+                    Directory.Delete(folder, true);
+                }
             }
         }
 
