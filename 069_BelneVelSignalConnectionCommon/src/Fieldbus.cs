@@ -135,5 +135,7 @@ namespace BelneVel.SignalConnection.Common
 		EcbUsed = 105,
 		Kcb = 106,
 		ProfinetClassC = 107,
+		// Name used by the KRC I/O adapter: a device on the controller's Ethernet (EtherNet/IP).
+		Ethernet = EthernetIp,
 	}
 }

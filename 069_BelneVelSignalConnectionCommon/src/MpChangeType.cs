@@ -29,5 +29,10 @@ namespace BelneVel.SignalConnection.Common
         /// The error state has been changed.
         /// </summary>
         ErrorChanged = 4,
+        // Names of the PLC project data: nothing, a deletion, a modification, an insertion.
+        None = 5,
+        Delete = BeforeDeleted,
+        Modify = Changed,
+        Insert = Added,
     }
 }

@@ -14,5 +14,15 @@ namespace BelneVel.SignalConnection.Common
         /// Connection by segments.
         /// </summary>
         Segments = 1,
+        // Names of other versions: the variables and segments modes, the default mode, and the owners of the
+        // PLC data sets (the KRC-connectable variables, the stored PLC project, the read-only catalog).
+        MpVariable = Variables,
+        Absolute = Variables,
+        TooleServices = Variables,
+        Krc = Variables,
+        Segment = Segments,
+        Segmented = Segments,
+        Multiprog = 2,
+        ReadOnly = 3,
     }
 }

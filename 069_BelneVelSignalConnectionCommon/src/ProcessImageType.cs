@@ -35,5 +35,7 @@ namespace BelneVel.SignalConnection.Common
         Complete = 10,
         Inputs = Input,
         Outputs = Output,
+        ProcessImageInput = Input,
+        ProcessImageOutput = Output,
     }
 }

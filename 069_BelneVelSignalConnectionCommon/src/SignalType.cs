@@ -24,5 +24,9 @@ namespace BelneVel.SignalConnection.Common
         /// Binary signal.
         /// </summary>
         Binary = 3,
+        // Names of the KRC I/O adapter's signal tree: digital inputs, digital outputs, raw (binary) signals.
+        Input = 4,
+        Output = 5,
+        Raw = Binary,
     }
 }

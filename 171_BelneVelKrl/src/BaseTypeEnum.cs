@@ -20,5 +20,8 @@ namespace BelneVel.Krl
         CallStack = 12,
         Unknown = 13,
         None = 14,
+        FRAME = Frame,
+        POS = Pos,
+        Int = Integer,
     }
 }

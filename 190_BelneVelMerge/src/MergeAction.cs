@@ -80,6 +80,12 @@ namespace BelneVel.Merge
 
         Remove,
 
-        Removed
+        Removed,
+        // Used by the PLC merge (BelneVel.SignalConnection.KrcIoAdapter): the source replaces the target, is added to
+        // it, the target element is removed or replaced.
+        Replace = Change,
+        Addition = Add,
+        TargetRemoval = Remove,
+        TargetReplacement = Update
     }
 }

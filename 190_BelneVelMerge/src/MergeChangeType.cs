@@ -67,6 +67,10 @@ namespace BelneVel.Merge
 
         Removed = NoSource,
 
-        HasChanges = Different
+        HasChanges = Different,
+        // Used by the PLC merge (BelneVel.SignalConnection.KrcIoAdapter): the controller exists only in the target
+        // (removal) or only in the source (addition).
+        Removal = NoSource,
+        Addition = NoTarget,
     }
 }

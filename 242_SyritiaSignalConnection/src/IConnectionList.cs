@@ -12,5 +12,13 @@ namespace Syritia.SignalConnection
     void AddConnection(IConnection connection);
 
     IList<IConnection> GetConnections(ConnectableSignal signal);
+
+    /// <summary>The connections of a provider's signals: those from them, those to them, or both.</summary>
+    IList<IConnection> GetConnections(ISignalProvider provider, ConnectionFilter filter);
+
+    /// <summary>The connections from or to a provider's signals.</summary>
+    IList<IConnection> GetConnections(ISignalProvider provider);
+
+    void RemoveConnection(IConnection connection);
   }
 }

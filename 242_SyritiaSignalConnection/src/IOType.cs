@@ -24,5 +24,13 @@ namespace Syritia.SignalConnection
     IN = In,
     OUT = Out,
     NONE = None,
+    // Names of the KRC I/O adapter: the signal directions, all of them, no direction, and the group and
+    // fieldbus nodes of the signal tree.
+    InputSignal = SignalIn,
+    OutputSignal = SignalOut,
+    All = InputOutput,
+    Undef = None,
+    Group = 16,
+    Fieldbus = 32,
   }
 }

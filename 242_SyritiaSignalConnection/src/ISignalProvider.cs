@@ -28,5 +28,8 @@ namespace Syritia.SignalConnection
 
     /// <summary>The tree item that holds a signal of this provider.</summary>
     ITreeItem GetTreeItem(IIOSignal signal);
+
+    /// <summary>The path of a signal of this provider as connections show it.</summary>
+    string GetDisplayPath(IIOSignal signal);
   }
 }

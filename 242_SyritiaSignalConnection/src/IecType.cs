@@ -57,5 +57,24 @@ namespace Syritia.SignalConnection
     STRUCT = Struct,
     // The data type of a helper signal that has none of its own.
     Invalid = 100,
+    // Names of the KRC I/O adapter.
+    Sint = SInt,
+    Dint = DInt,
+    Lint = LInt,
+    Usint = USInt,
+    Uint = UInt,
+    Udint = UDInt,
+    Ulint = ULInt,
+    Lreal = LReal,
+    Double = LReal,
+    Dword = DWord,
+    Lword = LWord,
+    DT_BOOL = Bool,
+    DT_BYTE = Byte,
+    DT_INT = Int,
+    DT_REAL = Real,
+    DT_UNICODESTRING = String,
+    // A PLC segment: an array of bytes.
+    Byte_Array = 100,
   }
 }

@@ -146,7 +146,7 @@ namespace Syritia.Fdt.Container
                 var list = new List<IDeviceIdentification>();
                 if (this.DeviceTypeAttribute("manufacturerId") != null)
                 {
-                    list.Add(new DeviceIdentification(this.DeviceTypeAttribute("manufacturerId"), this.DeviceTypeId));
+                    list.Add(new DeviceIdentification(this.DeviceTypeAttribute("manufacturerId"), this.DeviceTypeId, this.DeviceTypeAttribute("hardwareRevision")));
                 }
 
                 return new DeviceIdentifications(list);

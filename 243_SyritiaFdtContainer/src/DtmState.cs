@@ -10,6 +10,8 @@ namespace Syritia.Fdt.Container
         FlaggedAsPropertyModified,
 
         /// <summary>The DTM is online: it has its full model and the data read from the device.</summary>
-        FullModelAndOnlineData
+        FullModelAndOnlineData,
+        // The DTM holds its full model and online data.
+        Online = FullModelAndOnlineData
     }
 }

@@ -53,6 +53,9 @@ namespace Syritia.Fdt.Container
 
         event EventHandler<TopologyChangedEventArgs> TopologyChanged;
 
+        /// <summary>Raised when a topology scan has put the devices it found into the project.</summary>
+        event EventHandler<AfterTopologyScanEventArgs> AfterTopologyScan;
+
         event EventHandler<ParameterChangedEventArgs> ParameterChanged;
 
         event EventHandler<ProjectChangedEventArgs> ProjectChanged;

@@ -13,6 +13,17 @@ namespace Syritia.Fdt.Container
             Success = success;
         }
 
+        public ProjectLoadedEventArgs(bool success, IProject project)
+            : this(success)
+        {
+            Project = project;
+        }
+
+        /// <summary>
+        /// The project that was loaded; null when the sender did not name it.
+        /// </summary>
+        public IProject Project { get; }
+
         /// <summary>
         /// True when a project was loaded without error.
         /// </summary>

@@ -18,7 +18,7 @@ namespace Syritia.Fdt.Container
     /// creates each DTM as a frame does (Environment, then InitNew or Load of its saved data, then Config), keeps each
     /// DTM's data with the project and answers the DTMs' calls to the frame. DTMs reach the component framework through its site.
     /// </summary>
-    public class SyritiaFdtContainer : Component, ISyritiaFdtContainer, IFdtContainer, IDtmEvents
+    public partial class SyritiaFdtContainer : Component, ISyritiaFdtContainer, IFdtContainer, IDtmEvents
     {
         private readonly Dictionary<string, DtmProxy> liveDtms = new Dictionary<string, DtmProxy>(StringComparer.OrdinalIgnoreCase);
         private readonly HashSet<string> lockedDataSets = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
@@ -299,8 +299,16 @@ namespace Syritia.Fdt.Container
                 return scan.ScanRequest(Guid.NewGuid().ToString(), string.Empty);
             }
 
-            return channelProxy.ScanChannelTopology();
+            bool scanned = channelProxy.ScanChannelTopology();
+            if (scanned)
+            {
+                this.AfterTopologyScan?.Invoke(this, new AfterTopologyScanEventArgs(dtmProxy));
+            }
+
+            return scanned;
         }
+
+        public event EventHandler<AfterTopologyScanEventArgs> AfterTopologyScan;
 
         public IUiMenuManager MenuManager
         {
@@ -453,7 +461,7 @@ namespace Syritia.Fdt.Container
             this.ProjectLoading?.Invoke(this, new ProjectLoadingEventArgs());
             this.project = loaded;
             SetContainer(loaded, this);
-            var args = new ProjectLoadedEventArgs(true);
+            var args = new ProjectLoadedEventArgs(true, loaded);
             if (this.ShowDtmControls)
             {
                 this.ProjectLoaded?.Invoke(this, args);

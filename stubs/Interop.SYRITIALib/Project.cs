@@ -5,6 +5,12 @@ namespace SYRITIALib
     {
         string Name { get; }
 
+        string FullName { get; }
+
+        Pous Pous { get; }
+
+        Libraries Libraries { get; }
+
         Hardware Hardware { get; }
 
         DataTypes DataTypes { get; }

@@ -13,6 +13,16 @@ namespace SYRITIALib
 
         Variables Parent { get; }
 
+        /// <summary>The id the IDE gives the variable (unique in its project).</summary>
+        int Id { get; }
+
+        string IecAddress { get; set; }
+
+        /// <summary>Whether the variable is a process data directory (PDD) variable.</summary>
+        bool PDD { get; set; }
+
+        VariableGroup Group { get; }
+
         void Delete();
     }
 }

@@ -6,5 +6,7 @@ namespace SYRITIALib
         string Name { get; }
 
         bool ReadOnly { get; }
+
+        Variables Variables { get; }
     }
 }

@@ -9,6 +9,8 @@ namespace SYRITIALib
 
         object Parent { get; }
 
+        VariableGroups Groups { get; }
+
         Variable Item(object index);
 
         Variable Add(string name, string dataType);

@@ -68,6 +68,25 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.AAdapter
         /// Takes the declaration's own fields, then sets the four values the declaration does not
         /// carry. DataType is copied from the declaration here, with no bit width adjustment.
         /// </summary>
+        /// <summary>
+        /// A signal of a controller resource: its bit width follows from its data type, it has no address of its own.
+        /// </summary>
+        protected ASignal([NotNull] IecType dataType,
+            [CanBeNull] string description,
+            [NotNull] string fullName,
+            IOType ioType,
+            [NotNull] string name,
+            [NotNull] string signalProviderSystemName,
+            Connectivity connectivity)
+            : this(dataType, description, fullName, ioType, name, signalProviderSystemName, 0, string.Empty, false)
+        {
+            this.Connectivity = connectivity;
+        }
+
+        /// <summary>How the signal keeps its connections.</summary>
+        [XmlIgnore]
+        public Connectivity Connectivity { get; private set; }
+
         protected ASignal([NotNull] ISignalDeclaration signal, [NotNull] string signalProviderSystemName, [NotNull] string fullName, int usedBitWidth, bool isSafeSignal)
             : this(signal)
         {

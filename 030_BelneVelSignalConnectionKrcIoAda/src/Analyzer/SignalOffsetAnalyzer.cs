@@ -1,6 +1,7 @@
 using Syritia.Components;
 using Syritia.SignalConnection;
 using BelneVel.CoreUtil.ExtensionMethods;
+using BelneVel.AtomsServices.ExtensionMethods.DotNet;
 using System;
 using System.Collections.Generic;
 using System.Linq;

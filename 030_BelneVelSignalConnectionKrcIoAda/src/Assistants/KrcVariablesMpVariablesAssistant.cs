@@ -14,6 +14,8 @@ using BelneVel.SignalConnection.Common;
 using BelneVel.SignalConnection.Common.KrcSpecific;
 using BelneVel.SignalConnection.KrcIoAdapter.Configuration;
 using BelneVel.VisualConfig.Mediator;
+using Syritia.SignalConnection.Controls;
+using IConnection = Syritia.SignalConnection.IConnection;
 
 namespace BelneVel.SignalConnection.KrcIoAdapter.Assistants
 {

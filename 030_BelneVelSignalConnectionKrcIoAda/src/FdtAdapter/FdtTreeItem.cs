@@ -524,7 +524,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter
                 var channelReferenceList = channelReferences?.ChannelReferenceList;
                 var topology = device?.InternalTopology;
                 var internalChannels = topology?.InternalChannels;
-                foreach(var channel in channels)
+                foreach(Jigfdt.Fdt100.IFdtChannel channel in channels)
                 {
                     // Sub-topology channels describe structure, not process data, so they are
                     // skipped.
@@ -721,7 +721,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter
             {
                 // if device is null, we're coming from offline mode (which means safety library 8.3 is referenced) 
                 var firmwareVersion = (this.Owner.DeviceController == null) ? new System.Version(8, 3) : new System.Version(this.Owner.DeviceController.FirmwareVersion);
-                var deviceSignals = new SafeDeviceSignals(this.Owner.ComponentFramework, this.Dtm, firmwareVersion, this.DriverInstanceName, null);
+                var deviceSignals = new SafeDeviceSignals(this.Owner.ComponentFramework, this.Dtm, firmwareVersion, this.DriverInstanceName, (string)null);
                 // Safety states are set only when the safe device data could be built; otherwise
                 // the signals are shown without them.
                 if (deviceSignals.IsValid)

@@ -34,6 +34,16 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter
            address, FdtHelper.IsSafeSignal(channel), isMaster)
         { }
 
+        /// <summary>
+        /// A channel proxy of a signal of an FDT-FA process image, whose IO block names its direction the FDT way.
+        /// </summary>
+        public static ProcessChannelProxy Create(IDtmProxy dtm, Guid busCategory, string name, BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType fdtSignalType, uint? address, faIecDataType dataType, uint dataLength, bool isSafe, bool isMaster)
+        {
+            var signalType = fdtSignalType == BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.input ? SignalType.Input
+                : fdtSignalType == BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.output ? SignalType.Output : SignalType.Unknown;
+            return Create(dtm, busCategory, name, signalType, address, dataType, dataLength, isSafe, isMaster);
+        }
+
         public static ProcessChannelProxy Create(IDtmProxy dtm, Guid busCategory, string name, SignalType signalType, uint? address, faIecDataType dataType, uint dataLength, bool isSafe, bool isMaster)
         {
             ProcessChannelProxy result = null;

@@ -4,6 +4,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.KrcIoAdapter
     using Syritia.ObjectStore;
     using Syritia.SignalConnection;
     using IOType = Syritia.SignalConnection.IOType;
+    using IecType = Syritia.Atom.IecType;
     using BelneVel.Atoms.Device;
     using BelneVel.AtomsServicesInterfaces;
     using BelneVel.SignalConnection.Common;

@@ -3,6 +3,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
     using System.Collections.Generic;
     using Syritia.SignalConnection;
     using Common;
+    using IConnection = Syritia.SignalConnection.IConnection;
 
     /// <summary>
     /// Beinhaltet zwei über eine Connection (siehe <see cref="ISignalConnectionService"/>) verbundene Signale.

@@ -143,5 +143,9 @@ namespace BelneVel.Atoms.Device
         XmlManipulate = ConfigDat | Generated,
         // Name used by the XML generation: a configuration file it generates and adds to the controller by itself.
         ConfigurationFile = Generated | Automatic,
+        // Names used by the soft PLC editor: a file that goes into the controller's firmware packet, one that goes
+        // into its boot archive (no flag bit is left, so each is a combination no other member has).
+        FirmwarePacket = ConfigDat | AnyController,
+        BootArchive = ConfigDat | Substitution,
     }
 }

@@ -33,6 +33,11 @@ namespace BelneVel.Controls.ByteArea
         /// <summary>
         /// Represents a placeholder byte area.
         /// </summary>
-        Placeholder
+        Placeholder,
+        // Names of the PLC segment view: a variable, a range of a segment, an overlaid variable, unused bytes.
+        Variable = Default,
+        Range = NoBitMark,
+        Overlaid = DefaultWithConnection,
+        Unused = Placeholder,
     }
 }

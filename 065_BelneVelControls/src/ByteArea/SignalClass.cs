@@ -29,5 +29,8 @@ namespace BelneVel.Controls.ByteArea
         /// Signal class: floating point.
         /// </summary>
         Float,
+        // Names of the PLC segment view: a bit, a number.
+        Bool = Digital,
+        Number = Unsigned,
     }
 }

@@ -19,5 +19,7 @@ namespace BelneVel.SignalConnection.Common.Enums
         /// Unsigned analog signal.
         /// </summary>
         Unsigned,
+        SignedInteger = Signed,
+        UnsignedInteger = Unsigned,
     }
 }

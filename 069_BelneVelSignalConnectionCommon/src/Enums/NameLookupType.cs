@@ -19,5 +19,9 @@ namespace BelneVel.SignalConnection.Common.Enums
         /// Looks up, compares with names of type DisplayName.
         /// </summary>
         DisplayName = 2,
+        // Names of the FDT adapter: by channel path, by name, or either.
+        Either = Auto,
+        ChannelPath = SystemName,
+        Name = DisplayName,
     }
 }

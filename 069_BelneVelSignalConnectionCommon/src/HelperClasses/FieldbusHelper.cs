@@ -73,7 +73,7 @@ namespace BelneVel.SignalConnection.Common.HelperClasses
         /// </summary>
         /// <param name="parameterDocument">Parameter document</param>
         /// <returns>The XML element of the channel type of null</returns>
-        public static XElement GetChannelType(XDocument parameterDocument)
+        public static XElement GetChannelType(this XDocument parameterDocument)
         {
             // Throws if the root has no xmlns attribute, because GetNamespace reads its value
             // unguarded.
@@ -86,7 +86,7 @@ namespace BelneVel.SignalConnection.Common.HelperClasses
         /// </summary>
         /// <param name="dataType">The fdt data type</param>
         /// <returns>The IEC data type of the fdt data type</returns>
-        public static IecType GetDataType(faIecDataType dataType)
+        public static IecType GetDataType(this faIecDataType dataType)
         {
             // Only a one-to-one mapping; any member not listed, including ones added later, maps
             // to Unknown.
@@ -430,7 +430,7 @@ namespace BelneVel.SignalConnection.Common.HelperClasses
         /// </summary>
         /// <param name="parameterDocument">Parameter document</param>
         /// <returns>The XML element of the fdt channel or null</returns>
-        public static XElement GetFdtChannel(XDocument parameterDocument)
+        public static XElement GetFdtChannel(this XDocument parameterDocument)
         {
             return parameterDocument.Root.Element("{" + GetNamespace(parameterDocument) + "}" + "FDTChannel");
         }
@@ -466,7 +466,7 @@ namespace BelneVel.SignalConnection.Common.HelperClasses
         /// </summary>
         /// <param name="fdtChannel">The FDTChannel element</param>
         /// <returns>The IOType of the fdt channel</returns>
-        public static IOType GetIoType(XElement fdtChannel)
+        public static IOType GetIoType(this XElement fdtChannel)
         {
             if (fdtChannel == null)
             {

@@ -15,6 +15,7 @@ namespace BelneVel.Krl2.ObjectModel
         /// gives none this value.
         /// </summary>
         Dat = 4,
-        Interrupt = 5
+        Interrupt = 5,
+        SystemModule = System
     }
 }

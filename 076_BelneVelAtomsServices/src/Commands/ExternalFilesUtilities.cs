@@ -266,7 +266,7 @@ namespace BelneVel.AtomsServices.Commands
     /// <param name="domainObject">The domain Object.</param>
     /// <param name="overwriteExisting">if set to <c>true</c> [overwrite existing].</param>
     /// <returns>File in ObjectStore</returns>
-    public static IArchiveFile CreateArchiveFile(IObjectStore objectStore, string archiveFolderPath, IDomainObject domainObject, bool overwriteExisting)
+    public static IArchiveFile CreateArchiveFile(this IObjectStore objectStore, string archiveFolderPath, IDomainObject domainObject, bool overwriteExisting)
     {
       // The file is placed under the ExternalFiles folder of the domain object, and that folder is
       // created if missing. The object store must also be an archive root folder, or

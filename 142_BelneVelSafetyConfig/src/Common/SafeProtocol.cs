@@ -25,5 +25,12 @@ namespace BelneVel.SafetyConfig.Common
         NS_DELIM = 19,
         DIAG_FSOE = 32,
         DIAG_SAFE_PLC = 33,
+        // Names used by the safe signal computation: no protocol, the CIP and FSoE safety protocols (short and
+        // long frame).
+        None = UNDEFINED,
+        CSP = 40,
+        CSP2 = 41,
+        FSP = 42,
+        FSP2 = 43,
     }
 }

@@ -11,6 +11,9 @@ namespace Syritia.ObjectStore.Model
 	{
 		public static IObject Add(this IComposite composite, IDomainObject child) => composite.Add((IObject)child);
 
+		/// <summary>Removes a domain object (whose implementation is a store object) from a composite.</summary>
+		public static void Remove(this IComposite composite, IDomainObject child) => composite.Remove((IObject)child);
+
 		/// <summary>Whether the child may be removed from the composite (in whichever of its compositions it is).</summary>
 		public static bool CanRemove(this IComposite composite, IObject child, CanResult result) => composite.CanRemove(child, (string)null);
 

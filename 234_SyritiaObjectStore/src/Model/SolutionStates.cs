@@ -7,6 +7,8 @@ namespace Syritia.ObjectStore.Model
 		Open,
 		Saving,
 		Closing,
-		Dirty
+		Dirty,
+		Empty = Closed,
+		NoSolution = Closed
 	}
 }

@@ -21,7 +21,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter.SignalEditor
       this.IsProcessChannelProxy = pcp !=null;
       if (pcp != null)
       {
-        this.UserDefinedFdtSignal = new KrcIoAdapter.UserDefinedSignal(signal);
+        this.UserDefinedFdtSignal = new FdtAdapter.UserDefinedSignal(signal);
       }
       else
       {

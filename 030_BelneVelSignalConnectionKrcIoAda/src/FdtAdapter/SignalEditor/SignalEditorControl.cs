@@ -15,6 +15,7 @@ using BelneVel.SignalConnection.Common;
 using BelneVel.SignalConnection.Common.KrcSpecific;
 using BelneVel.SignalConnection.KrcIoAdapter.AAdapter;
 using Extensions = BelneVel.SignalConnection.KrcIoAdapter.AAdapter.Extensions;
+using IConnection = Syritia.SignalConnection.IConnection;
 
 namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter.SignalEditor
 {

@@ -13,6 +13,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.Controls
         /// <summary>
         /// The connections are visible.
         /// </summary>
-        Visible
+        Visible,
+        NoConnections = Hidden
     }
 }

@@ -36,7 +36,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.DataProvider {
         private readonly Dictionary<string, IMpDataType> dataTypes;
         private IOutputWindow logger;
         private IList<string> taskNames;
-        private TraceBracket compilationLoggerBracket;
+        private ILogBracket compilationLoggerBracket;
 
         private bool disposed;
 
@@ -186,7 +186,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.DataProvider {
             IList<IMpIOConfiguration> inputIOConfigs,
             IList<IMpIOConfiguration> outputIOConfigs
         ) {
-            foreach (Configuration cfg in ((Application) mpTool.CurrentApplicationInstance).ActiveProject.Hardware.Configurations) {
+            foreach (SYRITIALib.Configuration cfg in ((Application) mpTool.CurrentApplicationInstance).ActiveProject.Hardware.Configurations) {
                 foreach (Resource r in cfg.Resources) {
                     string resourceName = r.Name;
                     // The lambda captures resourceName from this iteration, so each resource

@@ -138,7 +138,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.DataProvider
             // Daten kommen vom Controller
             foreach (var group in deviceController.SignalGroups[storageName].SignalGroups)
             {
-                nodes.Add(new SignalGroupNode(this, parent: null, group: group));
+                nodes.Add(new SignalGroupNode(this, parent: null, signalGroup: group));
             }
         }
     }

@@ -134,7 +134,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.Nodes
         private void RefreshConfigurationNodes(List<MpNodeBase> updateList, ICollection<MpNodeBase> copy)
         {
             var configurations = this.activeHardware.Configurations;
-            foreach (Configuration config in configurations)
+            foreach (SYRITIALib.Configuration config in configurations)
             {
                 this.RefreshConfigurationNode(updateList, config, copy);
             }

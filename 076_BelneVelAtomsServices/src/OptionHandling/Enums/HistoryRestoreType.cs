@@ -30,5 +30,7 @@ namespace BelneVel.AtomsServices.OptionHandling.Enums
         UseOurDefaultSettings,
         LoadExactlyAsItIs,
         NotSet = None,
+        // Name used by the PLC merge: no history is restored.
+        NoHistory = None,
     }
 }

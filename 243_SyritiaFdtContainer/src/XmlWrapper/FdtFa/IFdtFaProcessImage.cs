@@ -9,5 +9,8 @@ namespace Syritia.Fdt.Container.XmlWrapper.FdtFa
     {
         /// <summary>The process image document as the DTM gave it.</summary>
         string Xml { get; }
+
+        /// <summary>The masters of the process image with their devices, IOs and signals.</summary>
+        FdtFaMasters Masters { get; }
     }
 }

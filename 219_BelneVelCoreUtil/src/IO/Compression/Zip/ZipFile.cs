@@ -169,6 +169,16 @@ namespace BelneVel.CoreUtil.IO.Compression.Zip
         }
 
         /// <summary>
+        /// Adds a file under its name in the given archive directory (the root when empty), replacing an entry of
+        /// that name.
+        /// </summary>
+        public ZipEntry UpdateFile(string fileName, string directoryPathInArchive = "")
+        {
+            this.RemoveEntry(Combine(directoryPathInArchive, Path.GetFileName(fileName)));
+            return this.AddFile(fileName, directoryPathInArchive);
+        }
+
+        /// <summary>
         /// Adds the files of a directory tree under the given archive directory (the root when empty).
         /// </summary>
         public void AddDirectory(string directoryName, string directoryPathInArchive = "")
