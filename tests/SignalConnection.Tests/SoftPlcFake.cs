@@ -73,6 +73,9 @@ namespace SignalConnection.Tests
             public string Name => "Plant";
             public Hardware Hardware => this;
             DataTypes Project.DataTypes => null;
+            string Project.FullName => "Plant.mwt";
+            Pous Project.Pous => null;
+            Libraries Project.Libraries => null;
             string Hardware.Name => "Hardware";
             string Hardware.LogicalName => "Hardware";
             Variables Hardware.Variables => null;
@@ -165,6 +168,7 @@ namespace SignalConnection.Tests
             public string LogicalName { get; }
             public int Count => this.Items.Count;
             public object Parent { get; }
+            VariableGroups Variables.Groups => null;
 
             public Variable Item(object index)
             {
@@ -203,6 +207,10 @@ namespace SignalConnection.Tests
             public string DataType { get; set; }
             public bool Disabled { get; set; }
             public Variables Parent => this.parent;
+            int Variable.Id => this.parent.Items.IndexOf(this) + 1;
+            public string IecAddress { get; set; }
+            public bool PDD { get; set; }
+            VariableGroup Variable.Group => null;
 
             public void Delete()
             {
