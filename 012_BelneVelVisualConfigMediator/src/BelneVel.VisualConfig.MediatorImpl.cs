@@ -11,6 +11,7 @@ namespace BelneVel.VisualConfig.Mediator {
     using System.Runtime.Serialization;
     using System.Security.Permissions;
     using Syritia.SignalConnection;
+    using BelneVel.VisualConfig.Mediator.Filter;
     using Syritia.SignalConnection.Controls;
     using Syritia.SignalConnection.UIImpl;
 

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using Syritia.Components;
 using Syritia.UIFramework;
 using Syritia.SignalConnection;
+using BelneVel.VisualConfig.Mediator.Filter;
 using System.Text;
 using Syritia.SignalConnection.Controls;
 using System.Globalization;

@@ -11,6 +11,7 @@ using System.Windows.Forms;
 
 using Syritia.Components;
 using Syritia.SignalConnection;
+using BelneVel.VisualConfig.Mediator.Filter;
 using Syritia.SignalConnection.Controls;
 using Syritia.SignalConnection.UI;
 using Syritia.MessageQueue;
