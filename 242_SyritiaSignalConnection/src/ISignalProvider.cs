@@ -31,5 +31,8 @@ namespace Syritia.SignalConnection
 
     /// <summary>The path of a signal of this provider as connections show it.</summary>
     string GetDisplayPath(IIOSignal signal);
+
+    /// <summary>Loads the provider's signals of the project opened (the URI of its project file).</summary>
+    void ProjectOpen(System.Uri uri);
   }
 }

@@ -1,7 +1,6 @@
 namespace BelneVel.SignalConnection.KrcIoAdapter.KrcIoAdapter
 {
     using System.Collections.ObjectModel;
-    using System.Linq;
     using BelneVel.Atoms.Device;
     using BelneVel.SignalConnection.Common;
     using BelneVel.SignalConnection.KrcIoAdapter.AAdapter;
@@ -44,7 +43,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.KrcIoAdapter
 
                 var list = controller.Resources[name];
                 var treeItem = new KrcIoTreeItem(string.IsNullOrEmpty(list.DisplayName) ? name : list.DisplayName, ioList.Icon, ioList.Direction, ioList.SignalType);
-                foreach (var element in list.Items.OrderBy(e => e.TargetIndex))
+                foreach (var element in list.Items)
                 {
                     treeItem.Items.Add(CreateSignal(owner, list, element, ioList.Direction, ioList.SignalType));
                 }
