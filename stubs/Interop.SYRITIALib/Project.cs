@@ -17,6 +17,11 @@ namespace SYRITIALib
 
         bool Close(SyritiaConfirmRule confirmRule);
 
+        void Save();
+
+        /// <summary>Compiles the project (all of it when rebuild); false when the compilation reported errors.</summary>
+        bool Compile(bool rebuild);
+
         object GetObjectByLogicalName(string logicalName, ref SyritiaObjectType objectType);
     }
 }

@@ -74,6 +74,8 @@ namespace SignalConnection.Tests
             public Hardware Hardware => this;
             DataTypes Project.DataTypes => null;
             string Project.FullName => "Plant.mwt";
+            void Project.Save() { }
+            bool Project.Compile(bool rebuild) => true;
             Pous Project.Pous => null;
             Libraries Project.Libraries => null;
             string Hardware.Name => "Hardware";

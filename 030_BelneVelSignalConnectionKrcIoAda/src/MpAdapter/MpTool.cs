@@ -153,6 +153,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
 		public void SaveProject()
 		{
 			this.EnsureProject();
+			this.application.ActiveProject.Save();
 			this.CurrentProjectModified = false;
 		}
 
@@ -183,13 +184,12 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
 
 		public void Make()
 		{
-			this.Compile();
+			this.Compile(false);
 		}
 
 		public void Rebuild()
 		{
-			this.CurrentProjectCompiled = false;
-			this.Compile();
+			this.Compile(true);
 		}
 
 		public string GetCommunicationParameter()
@@ -208,15 +208,30 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
 
 		private static SYRITIALib.SyritiaConfirmRule SyritiaConfirmRuleDefault => default(SYRITIALib.SyritiaConfirmRule);
 
-		private void Compile()
+		private void Compile(bool rebuild)
 		{
 			this.EnsureProject();
 			this.IsCompiling = true;
 			this.CompileStarted?.Invoke(this, EventArgs.Empty);
-			this.LastCompileException = null;
-			this.CurrentProjectCompiled = true;
-			this.IsCompiling = false;
-			this.CompileCompleted?.Invoke(this, EventArgs.Empty);
+			try
+			{
+				this.LastCompileException = null;
+				this.CurrentProjectCompiled = this.application.ActiveProject.Compile(rebuild);
+				if (!this.CurrentProjectCompiled)
+				{
+					this.LastCompileException = new MpCompilationFailedException();
+				}
+			}
+			catch (Exception e)
+			{
+				this.CurrentProjectCompiled = false;
+				this.LastCompileException = e;
+			}
+			finally
+			{
+				this.IsCompiling = false;
+				this.CompileCompleted?.Invoke(this, EventArgs.Empty);
+			}
 		}
 
 		private void EnsureProject()
