@@ -73,6 +73,11 @@ namespace SignalConnection.Tests
             public string Name => "Plant";
             public Hardware Hardware => this;
             DataTypes Project.DataTypes => null;
+            string Project.FullName => "Plant.mwt";
+            void Project.Save() { }
+            bool Project.Compile(bool rebuild) => true;
+            Pous Project.Pous => null;
+            Libraries Project.Libraries => null;
             string Hardware.Name => "Hardware";
             string Hardware.LogicalName => "Hardware";
             Variables Hardware.Variables => null;
@@ -165,6 +170,7 @@ namespace SignalConnection.Tests
             public string LogicalName { get; }
             public int Count => this.Items.Count;
             public object Parent { get; }
+            VariableGroups Variables.Groups => null;
 
             public Variable Item(object index)
             {
@@ -203,6 +209,10 @@ namespace SignalConnection.Tests
             public string DataType { get; set; }
             public bool Disabled { get; set; }
             public Variables Parent => this.parent;
+            int Variable.Id => this.parent.Items.IndexOf(this) + 1;
+            public string IecAddress { get; set; }
+            public bool PDD { get; set; }
+            VariableGroup Variable.Group => null;
 
             public void Delete()
             {
