@@ -13,6 +13,7 @@ namespace BelneVel.BrisaLio.CatalogExchange.ViewModels
         private string path;
         private bool isSelected;
         private bool isSaved;
+        private bool isActive;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -38,6 +39,16 @@ namespace BelneVel.BrisaLio.CatalogExchange.ViewModels
         {
             get { return this.isSaved; }
             set { this.Set(ref this.isSaved, value); }
+        }
+
+        /// <summary>
+        /// True for the catalog installed in the catalog directory (the one the program runs with),
+        /// false for a version kept in the repository.
+        /// </summary>
+        public bool IsActive
+        {
+            get { return this.isActive; }
+            set { this.Set(ref this.isActive, value); }
         }
 
         private void Set<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
