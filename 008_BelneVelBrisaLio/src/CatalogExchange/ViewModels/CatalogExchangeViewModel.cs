@@ -31,6 +31,8 @@ namespace BelneVel.BrisaLio.CatalogExchange.ViewModels
     {
         private readonly string catalogDirectory;
         private readonly IFileSystemAccess fileSystemAccess;
+        private readonly Lazy<ICommand> importNewCatalogCommand;
+        private readonly Lazy<ICommand> exchangeAndRestartCommand;
         private CatalogVersionViewModel selectedRobotCatalogVersion;
         private CatalogVersionViewModel selectedExternalKinematicsCatalogVersion;
         private Version robotCatalogVersion;
@@ -54,9 +56,12 @@ namespace BelneVel.BrisaLio.CatalogExchange.ViewModels
             this.OpenedProject = openedProject;
 
             this.ApplyChangesCommand = new ApplyChangesCommand(this);
-            this.ImportNewCatalogCommand = new ImportNewCatalogCommandWithParameter(this, openFileDialog, messageBoxLauncher, fileSystemAccess, directoryInfoFactory, theApplication, fileInfoFactory);
             this.RemoveSelectedCatalogCommand = new RemoveSelectedCatalogCommand(this, fileSystemAccess);
-            this.ExchangeAndRestartCommand = new RestartAfterExchange(this, fileSystemAccess, directoryInfoFactory, messageBoxLauncher, theApplication, fileInfoFactory);
+
+            // The application is asked for only by the import (its dialogs) and the exchange (its restart): these
+            // commands are made when first bound, on the dialog's thread, whose context the import posts back to.
+            this.importNewCatalogCommand = new Lazy<ICommand>(() => new ImportNewCatalogCommandWithParameter(this, openFileDialog, messageBoxLauncher, fileSystemAccess, directoryInfoFactory, theApplication, fileInfoFactory));
+            this.exchangeAndRestartCommand = new Lazy<ICommand>(() => new RestartAfterExchange(this, fileSystemAccess, directoryInfoFactory, messageBoxLauncher, theApplication, fileInfoFactory));
 
             this.CurrentRobotCatalogVersion = this.LoadVersions(CatalogTypeEnums.Robots, this.AvailableRobotsVersions);
             this.CurrentExternalKinematicsVersion = this.LoadVersions(CatalogTypeEnums.ExternalKinematics, this.AvailableExternalKinematicsVersions);
@@ -74,14 +79,14 @@ namespace BelneVel.BrisaLio.CatalogExchange.ViewModels
         /// <summary>
         /// Takes the <see cref="CatalogTypeEnums"/> to import as parameter.
         /// </summary>
-        public ICommand ImportNewCatalogCommand { get; }
+        public ICommand ImportNewCatalogCommand => this.importNewCatalogCommand.Value;
 
         /// <summary>
         /// Takes the <see cref="CatalogTypeEnums"/> whose selected version is removed as parameter.
         /// </summary>
         public ICommand RemoveSelectedCatalogCommand { get; }
 
-        public ICommand ExchangeAndRestartCommand { get; }
+        public ICommand ExchangeAndRestartCommand => this.exchangeAndRestartCommand.Value;
 
         public ObservableCollection<CatalogVersionViewModel> AvailableRobotsVersions { get; } = new ObservableCollection<CatalogVersionViewModel>();
 
