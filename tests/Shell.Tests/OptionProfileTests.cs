@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using BelneVel.Atoms.Device;
+using BelneVel.BrisaLio.OptionPackages.Logic.BestMatchingProfileInspection;
+using BelneVel.Contracts.DeviceInfoService;
+using BelneVel.DeploymentPackage.OptionPackage;
+using BelneVel.DeploymentPackage.OptionPackage.OptionProfile;
+using Xunit;
+
+namespace Shell.Tests
+{
+    public class OptionProfileTests
+    {
+        /// <summary>
+        /// The best-matching profile check (MatchingProfileChecker, as the profile switcher and the best-matching
+        /// inspection make it over the option profile manager) on three installed profiles and a project using
+        /// ArcTech 3.1 and SpotTech 4.0: only a profile holding both in these versions matches (a profile with
+        /// ArcTech 3.0 does not); for a project using ArcTech alone the profile holding just ArcTech is the exact
+        /// match, and an option held only across two profiles counts as installed.
+        /// The profiles come from a stand-in manager: the option profile manager marks the active profile from
+        /// TheApplication (014, WPF-bound), which Mono cannot load.
+        /// </summary>
+        [Fact]
+        public void MatchingProfileHoldsEveryProjectOptionInItsVersion()
+        {
+            var arc = Profile("Arc", Option("ArcTech", "3.1.0"));
+            var arcSpot = Profile("ArcSpot", Option("ArcTech", "3.1.0"), Option("SpotTech", "4.0.0"));
+            var old = Profile("Old", Option("ArcTech", "3.0.0"), Option("SpotTech", "4.0.0"));
+            var spot = Profile("Spot", Option("SpotTech", "4.0.0"));
+            var manager = new CallRecorder<IOptionProfileManager>(new Dictionary<string, object>
+            {
+                ["GetProfiles"] = new List<ExtendedOptionProfile> { arc, arcSpot, old },
+            });
+            var checker = new MatchingProfileChecker(manager.Instance);
+            var arcAndSpot = new[] { Used("ArcTech", 3, 1), Used("SpotTech", 4, 0) };
+
+            Assert.Equal(new[] { arcSpot }, checker.GetMatchingProfiles(arcAndSpot));
+            Assert.Empty(checker.GetExactMatchingProfiles(new[] { Used("ArcTech", 3, 0), Used("SpotTech", 4, 1) }));
+            Assert.Equal(new[] { arc, arcSpot }, checker.GetMatchingProfiles(new[] { Used("ArcTech", 3, 1) }));
+            Assert.Equal(new[] { arc }, checker.GetExactMatchingProfiles(new[] { Used("ArcTech", 3, 1) }));
+
+            var split = new CallRecorder<IOptionProfileManager>(new Dictionary<string, object>
+            {
+                ["GetProfiles"] = new List<ExtendedOptionProfile> { arc, spot },
+            });
+            Assert.True(new MatchingProfileChecker(split.Instance).AreOptionsInstalled(arcAndSpot));
+            Assert.Empty(new MatchingProfileChecker(split.Instance).GetMatchingProfiles(arcAndSpot));
+        }
+
+        private static LandaliaOptionPackage Option(string name, string version)
+        {
+            return new LandaliaOptionPackage(new OptionData(name, version));
+        }
+
+        /// <summary>An installed profile as the option profile manager builds it (its constructor is internal).</summary>
+        private static ExtendedOptionProfile Profile(string name, params LandaliaOptionPackage[] options)
+        {
+            return (ExtendedOptionProfile)Activator.CreateInstance(typeof(ExtendedOptionProfile), BindingFlags.Instance | BindingFlags.NonPublic, null,
+                new object[] { name, "/profiles/" + name, false, options.ToList() }, null);
+        }
+
+        /// <summary>An option the project uses, with the least version it needs.</summary>
+        private static IOptionDescription Used(string identifier, int major, int minor)
+        {
+            return new CallRecorder<IOptionDescription>(new Dictionary<string, object>
+            {
+                ["get_Identifier"] = identifier,
+                ["get_MinVersion"] = new Version(major, minor, 0),
+            }).Instance;
+        }
+    }
+}
