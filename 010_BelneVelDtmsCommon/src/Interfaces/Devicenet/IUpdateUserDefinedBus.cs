@@ -7,12 +7,6 @@ namespace BelneVel.Dtms.Common.Interfaces.Devicenet
     public interface IUpdateUserDefinedBus
     {
         /// <summary>Rebuilds the user defined bus from the current children.</summary>
-    /// A gateway DTM that holds a user defined sub-bus (its slaves' data as the user configured them) and updates it
-    /// when its child DTMs changed.
-    /// </summary>
-    public interface IUpdateUserDefinedBus
-    {
-        /// <summary>Reads the child DTMs' data into the DTM's user defined bus.</summary>
         void Update();
     }
 }
