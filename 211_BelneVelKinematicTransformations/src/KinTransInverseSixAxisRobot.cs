@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.KinematicMachine;
-using BelneVel.KernelSystemWrapperInterfaces;
 using BelneVel.KernelSystemProvider;
 using BelneVel.Atoms.PhysicalObject;
 

@@ -24,6 +24,10 @@ namespace BelneVel.AtomsServices.Interfaces.KinematicMachineServices
     Singularity = 4,
     InternalError = 8
                     ,
+    /// <summary>Another version's name of <see cref="Solved"/>.</summary>
+    Nothing = Solved,
+    /// <summary>No position could be computed (no kernel transformation, or the kernel call failed).</summary>
+    NoPositionInformation = 16,
   }
 
   /// <summary>

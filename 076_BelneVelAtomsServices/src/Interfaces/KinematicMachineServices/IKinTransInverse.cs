@@ -27,6 +27,10 @@ namespace BelneVel.AtomsServices.Interfaces.KinematicMachineServices
     Singularity = 8,
     InfiniteSolutions = 16,
     InternalError = 64,
+    /// <summary>Another version's name of <see cref="Solved"/>.</summary>
+    Ok = Solved,
+    /// <summary>The transformation lacks the parameters to solve (no kernel transformation, fewer than six axes).</summary>
+    TooLittleParameter = 128,
   }
 
   /// <summary>
