@@ -5,7 +5,7 @@ namespace BelneVel.AtomsServices.Interfaces.KinematicMachineServices
   /// <summary>
   /// Factory for inverse and forward kinematic transformer objects
   /// </summary>
-  public interface IKinTransFactory
+  public interface IKinTransFactory : System.ComponentModel.IComponent
   {
     /// <summary>
     /// Gets the backward Transformer for a given kinematic machine
