@@ -1,6 +1,7 @@
 namespace BelneVel.EditorsAdapter
 {
     using BelneVel.EditorsAdapter.Common;
+    using BelneVel.EditorsAdapter.Common.Documents;
     using BelneVel.WorkOnline.Contracts;
 
     /// <summary>

@@ -6,6 +6,7 @@ namespace BelneVel.EditorsAdapter
 
     using BelneVel.Editors.Common;
     using BelneVel.EditorsAdapter.Common;
+    using BelneVel.EditorsAdapter.Common.Documents;
     using BelneVel.WorkOnline.Contracts;
 
     /// <summary>

@@ -37,12 +37,26 @@ namespace BelneVel.EditorsAdapter
         /// </summary>
         private readonly Regex pointRegex = new Regex(@"Landalia\.PointName=(?<PointName>[^;]+)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
-        public override void Analyse(Module module, string filePath)
+        public void Analyse(Module module, string filePath)
         {
             foreach (Function function in module.SourceFile.GetFunctions())
             {
                 AnalyzeStatements(function.Statements);
             }
+        }
+
+        /// <summary>
+        /// The analysis runs on the object model's module, whose source file lists the functions.
+        /// </summary>
+        public override void Analyse(IKrlModule module, string filePath)
+        {
+            if (module is Module objectModule)
+                Analyse(objectModule, filePath);
+        }
+
+        public override object Clone()
+        {
+            return new InvalidInlineFormAnalyzer();
         }
 
         public override FileType GetAnalyserType()

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
-using BelneVel.CoreUtil.Windows;
 using BelneVel.Editors.Clipboard;
 using BelneVel.Editors.Common.Common;
 using BelneVel.Editors.Krl.Refactoring.CleanUp;

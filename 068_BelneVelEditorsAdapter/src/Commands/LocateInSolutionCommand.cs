@@ -6,7 +6,6 @@ using Syritia.ObjectStore;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.Editors.Common;
 using BelneVel.EditorsAdapter.Common.Commands;
-using BelneVel.EditorsAdapter.Common.Extensions;
 using BelneVel.AtomsServices.Commands;
 
 namespace BelneVel.EditorsAdapter.Commands

@@ -1,6 +1,5 @@
 using System.Windows.Forms.Integration;
 using Syritia.UIFramework;
-using BelneVel.CoreUtil.Log;
 using BelneVel.Editors.Krl.FindUsage;
 
 namespace BelneVel.EditorsAdapter.FindUsages

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
 using BelneVel.AtomsServices.Interfaces.GoTo;
-using BelneVel.EditorsAdapter.Common.Parser;
 using BelneVel.Krl2.Contracts;
 
 namespace BelneVel.EditorsAdapter.GoToProviders

@@ -1,6 +1,4 @@
-using BelneVel.EditorsAdapter.Common.Parser;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.Contracts.KrlObjects;
 
 namespace BelneVel.EditorsAdapter.GoToProviders
 {

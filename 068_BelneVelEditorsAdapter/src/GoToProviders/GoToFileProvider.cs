@@ -10,7 +10,6 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.CoreUtil;
 using BelneVel.CoreUtil.Logging;
-using Syritia.Core;
 
 namespace BelneVel.EditorsAdapter.GoToProviders
 {

@@ -1,7 +1,5 @@
 using BelneVel.AtomsServices.Interfaces.GoTo;
-using BelneVel.EditorsAdapter.Common.Parser;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.Contracts.KrlObjects;
 
 namespace BelneVel.EditorsAdapter.GoToProviders
 {

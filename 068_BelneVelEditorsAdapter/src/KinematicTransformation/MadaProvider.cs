@@ -4,7 +4,6 @@ using BelneVel.CoreUtil;
 using BelneVel.CoreUtil.Diagnostics;
 using BelneVel.CoreUtil.ExceptionHandling;
 using BelneVel.CoreUtil.ExtensionMethods;
-using BelneVel.Krl2.Contracts.FileExchange;
 
 namespace BelneVel.EditorsAdapter.KinematicTransformation
 {

@@ -2,6 +2,7 @@
 
 using System;
 using BelneVel.EditorsAdapter.Common;
+using BelneVel.EditorsAdapter.Common.Documents;
 using BelneVel.Krl2.Contracts;
 using BelneVel.WorkOnline;
 

@@ -9,6 +9,7 @@ using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using JetBrains.Annotations;
 using BelneVel.Atoms.Device;
+using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.Commands;
 using BelneVel.AtomsServices.Interfaces.FileWatchers;
 using BelneVel.KernelSystem;

@@ -2,6 +2,7 @@ using BelneVel.AtomsServices.Interfaces;
 using BelneVel.Editors.Events;
 using BelneVel.Editors.Krl.Events;
 using BelneVel.EditorsAdapter.Common;
+using BelneVel.EditorsAdapter.Common.Documents;
 
 namespace BelneVel.EditorsAdapter.RenameHandlers
 {

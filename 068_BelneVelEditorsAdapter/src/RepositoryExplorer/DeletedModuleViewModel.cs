@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using BelneVel.CoreUtil.Tracing;
 using BelneVel.CoreUtil.Windows;
 using BelneVel.EditorsAdapter.Properties;
 using BelneVel.WorkOnline.Contracts;

@@ -7,7 +7,6 @@ using Syritia.Components;
 using Syritia.UIFramework;
 using BelneVel.AtomsServices.Interfaces.Search;
 using BelneVel.AtomsServices.Interfaces.TextEditor;
-using BelneVel.CoreUtil.Tracing;
 using BelneVel.EditorsAdapter.Common.Documents;
 using BelneVel.EditorsAdapter.Common.Search;
 using BelneVel.EditorsAdapter.Properties;

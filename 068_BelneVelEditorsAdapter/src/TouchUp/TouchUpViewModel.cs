@@ -17,6 +17,7 @@ namespace BelneVel.EditorsAdapter.TouchUp
     using BelneVel.Krl2.Interfaces;
     using BelneVel.Krl2.ObjectModel;
     using BelneVel.OnlineServicesFacade;
+    using JetBrains.Annotations;
 
     using Resources = BelneVel.Editors.Properties.Resources;
 
