@@ -39,7 +39,7 @@ namespace BelneVel.EditorsAdapter
 
         public void Analyse(Module module, string filePath)
         {
-            foreach (Function function in module.SourceFile.GetFunctions())
+            foreach (IKrlFunction function in module.SourceFile.GetFunctions())
             {
                 AnalyzeStatements(function.Statements);
             }

@@ -21,5 +21,8 @@ namespace BelneVel.Debugging
         SubExt7=9,
         // Name of the other version for the robot interpreter, whose state the editors show.
         Cbs=Robot,
+        // Names of another version for the robot (program) interpreter, the one a debugger sets the line of or runs to.
+        RobotInterpreter=Robot,
+        KrlInterpreter=Robot,
     }
 }

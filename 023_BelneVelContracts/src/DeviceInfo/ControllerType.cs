@@ -60,5 +60,7 @@ namespace BelneVel.Contracts.DeviceInfo
     KRC5,
     [EnumMember]
     VKRC4,
+    // Name of the editors adapter (068) for the KR C4 controller, the KR C of the 8.x software.
+    KR_C4 = KRC,
   }
 }

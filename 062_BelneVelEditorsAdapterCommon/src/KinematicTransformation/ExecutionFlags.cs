@@ -11,6 +11,9 @@ namespace BelneVel.EditorsAdapter.Common.KinematicTransformation
     None = 0x00000000,
     IsEnabled = 0x00000001,
     IsActive = 0x00000002,
-    EnabledAndActive = IsEnabled | IsActive
+    EnabledAndActive = IsEnabled | IsActive,
+    // Names of the editors adapter's (068) kernel transformations: the item may be edited (enabled) and may run (active).
+    AllowEdit = IsEnabled,
+    AllowToIdle = IsActive
   }
 }

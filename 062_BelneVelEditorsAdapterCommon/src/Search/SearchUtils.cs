@@ -44,7 +44,7 @@ namespace BelneVel.EditorsAdapter.Common.Search
         /// <param name="text">The text.</param>
         /// <returns>Escaped string</returns>
         /// <example>InputString="My.String" will be converted to "My\.String"</example>
-        public static string EscapeString(string text)
+        public static string EscapeString(this string text)
         {
             // escape no regex search only for interactive search
             var escapedString = text.Replace("\\", "\\\\").Replace("+", "\\+").Replace("*", "\\*").Replace("?", "\\?").

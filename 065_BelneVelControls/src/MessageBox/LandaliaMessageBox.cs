@@ -11,5 +11,13 @@ namespace BelneVel
         {
             return MessageBox.Show(messageBoxText, caption, button, icon);
         }
+
+        /// <summary>
+        /// A notice with an OK button and no symbol.
+        /// </summary>
+        public static MessageBoxResult Show(string messageBoxText, string caption)
+        {
+            return Show(messageBoxText, caption, MessageBoxButton.OK, MessageBoxImage.None);
+        }
     }
 }

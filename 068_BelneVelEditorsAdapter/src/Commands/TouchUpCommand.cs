@@ -282,7 +282,7 @@ namespace BelneVel.EditorsAdapter.Commands
             }
             // The caret position is only valid in the tree of the file actually shown, so the data
             // tree is used for a data file and the source tree otherwise.
-            var krlNode = (!krlEditor.FilePath.IsDatFile()) ? module.SourceFile : module.DatFile;
+            var krlNode = (!krlEditor.FilePath.IsDatFile()) ? (IKrlFile)module.SourceFile : module.DatFile;
             if (krlNode == null)
             {
                 return string.Empty;

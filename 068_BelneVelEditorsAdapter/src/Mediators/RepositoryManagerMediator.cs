@@ -77,7 +77,7 @@ namespace BelneVel.EditorsAdapter.Mediators
             // Solution-dependent editors are skipped. ToList snapshots the matches because the
             // path is changed while iterating.
             foreach (IEditor editor in Source.Editors.Where(x => !x.IsSolutionDependant
-                                                                && FileOperationsUtil.FileOperation.EqualsOrStartsWith(x.FilePath, e.OldFullPath)).ToList())
+                                                                && WorkOnline.FileOperationsUtil.FileOperation.EqualsOrStartsWith(x.FilePath, e.OldFullPath)).ToList())
             {
                 // The old folder prefix is replaced by the new one, e.g. old "C:\A\B", file
                 // "C:\A\B\x.src", new "C:\A\C" gives "C:\A\C\x.src". TrimStart keeps Path.Combine
@@ -124,7 +124,7 @@ namespace BelneVel.EditorsAdapter.Mediators
             foreach (IKrlModule module in model.Modules.ToList())
             {
                 string oldPath = module.Path;
-                if (FileOperationsUtil.FileOperation.EqualsOrStartsWith(oldPath, args.OldFullPath))
+                if (WorkOnline.FileOperationsUtil.FileOperation.EqualsOrStartsWith(oldPath, args.OldFullPath))
                 {
                     string tempPath = oldPath.Remove(0, args.OldFullPath.Length)
                         .TrimStart('\\');

@@ -849,5 +849,50 @@ namespace BelneVel.EditorsAdapter.Properties {
                 return ResourceManager.GetString("WorkEnvelopeExceeded", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Exclude the folder {0} from the analysis.
+        /// </summary>
+        public static string ExcludeFolderFromAnalysisSolution {
+            get {
+                return ResourceManager.GetString("ExcludeFolderFromAnalysisSolution", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Exclude the folders {0} from the analysis.
+        /// </summary>
+        public static string ExcludeFoldersFromAnalysisSolution {
+            get {
+                return ResourceManager.GetString("ExcludeFoldersFromAnalysisSolution", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The inline form does not contain the help point {0} named in its parameters..
+        /// </summary>
+        public static string InconsistentHelpPointName {
+            get {
+                return ResourceManager.GetString("InconsistentHelpPointName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The inline form does not contain the point {0} named in its parameters..
+        /// </summary>
+        public static string InconsistentPointName {
+            get {
+                return ResourceManager.GetString("InconsistentPointName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The KRL files of {0} exceed the configured size of {1} for the analysis..
+        /// </summary>
+        public static string KrlFolderSizeToBigMessage {
+            get {
+                return ResourceManager.GetString("KrlFolderSizeToBigMessage", resourceCulture);
+            }
+        }
     }
 }

@@ -109,7 +109,7 @@ namespace BelneVel.EditorsAdapter.RepositoryExplorer
             get
             {
                 if (OriginalSourceModification == null) return null;
-                return OriginalSourceModification.Type;
+                return (NodeState)OriginalSourceModification.Type;
             }
         }
 
@@ -118,7 +118,7 @@ namespace BelneVel.EditorsAdapter.RepositoryExplorer
             get
             {
                 if (OriginalDatModification == null) return null;
-                return OriginalDatModification.Type;
+                return (NodeState)OriginalDatModification.Type;
             }
         }
 

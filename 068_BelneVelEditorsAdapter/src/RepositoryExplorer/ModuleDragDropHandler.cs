@@ -41,11 +41,11 @@ namespace BelneVel.EditorsAdapter.RepositoryExplorer
 
 			if (ModuleDragDropHandler.ShouldDropOperationBeAMove(args.Data, files, directory))
 			{
-				FileOperationsUtil.FileOperation.Move(target, files, directory.MessageBox);
+				WorkOnline.FileOperationsUtil.FileOperation.Move(target, files, directory.MessageBox);
 				return;
 			}
 
-			FileOperationsUtil.FileOperation.Copy(target, files, directory.MessageBox);
+			WorkOnline.FileOperationsUtil.FileOperation.Copy(target, files, directory.MessageBox);
 		}
 
 		public DragDropEffects OnDragOver(NodeViewModel node, DragEventArgs args)
@@ -58,7 +58,7 @@ namespace BelneVel.EditorsAdapter.RepositoryExplorer
 
 			var files = (string[])args.Data.GetData(DataFormats.FileDrop);
 
-			if (!FileOperationsUtil.FileOperation.IsDropAllowed(directoryViewModel.Directory.FullPath, files))
+			if (!WorkOnline.FileOperationsUtil.FileOperation.IsDropAllowed(directoryViewModel.Directory.FullPath, files))
 			{
 				return DragDropEffects.None;
 			}

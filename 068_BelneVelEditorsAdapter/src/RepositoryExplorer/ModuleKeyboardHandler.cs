@@ -27,11 +27,11 @@ namespace BelneVel.EditorsAdapter.RepositoryExplorer
                 {
                     // Only file paths on the clipboard are taken; an empty drop list still reaches
                     // the copy call.
-                    List<string> filesToCopy = Clipboard.GetFileDropList().OfType<string>().ToList();
+                    List<string> filesToCopy = System.Windows.Clipboard.GetFileDropList().OfType<string>().ToList();
                     ExistingDirectoryViewModel directoryNode = node as ExistingDirectoryViewModel;
                     if (directoryNode != null)
                     {
-                        FileOperationsUtil.FileOperation.Copy(directoryNode.Directory.FullPath, filesToCopy, directoryNode.MessageBox);
+                        WorkOnline.FileOperationsUtil.FileOperation.Copy(directoryNode.Directory.FullPath, filesToCopy, directoryNode.MessageBox);
                         // Returns false for non-directory targets so another handler can still
                         // take the paste.
                         return true;

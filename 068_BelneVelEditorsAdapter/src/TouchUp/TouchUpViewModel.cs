@@ -39,6 +39,34 @@ namespace BelneVel.EditorsAdapter.TouchUp
         private BaseTypeEnum type;
         private bool isNewPoint;
 
+        /// <summary>
+        /// A touch-up of the robot's current position (read from the controller and followed while the model lives)
+        /// into a point of the module; a point name that exists in the module edits that point.
+        /// </summary>
+        /// <param name="runtimeManager">The controller's runtime manager.</param>
+        /// <param name="module">The module the point is declared in.</param>
+        /// <param name="pointName">The point's name.</param>
+        public TouchUpViewModel([NotNull] IRuntimeManagerFacade runtimeManager, [NotNull] IKrlModule module, string pointName)
+        {
+            this.runtimeManager = runtimeManager ?? throw new ArgumentNullException(nameof(runtimeManager));
+            if (module == null)
+            {
+                throw new ArgumentNullException(nameof(module));
+            }
+
+            this.availableTypes = new List<BaseTypeEnum> { BaseTypeEnum.E6POS, BaseTypeEnum.POS, BaseTypeEnum.FRAME, BaseTypeEnum.E6AXIS, BaseTypeEnum.AXIS };
+            this.existingDeclarations = GetExistingDeclarations(module);
+            this.existingPoints = GetExistingPoints(module, this.availableTypes);
+            this.ExistingNames = this.existingPoints.Keys.ToList();
+            this.touchUpCommand = new RelayCommand(this.TouchUp, this.CanTouchUp);
+            this.type = BaseTypeEnum.E6POS;
+            this.currentPosition = runtimeManager.GetPosition();
+            this.runtimeManager.ConnectionErrorOccurred += this.OnConnectionErrorOccurred;
+            this.runtimeManager.PositionChanged += this.OnPositionChanged;
+            this.UpdateHeader();
+            this.Name = pointName;
+        }
+
         public event EventHandler<TouchUpErrorEventArgs> ErrorOccurred;
 
         public event EventHandler TouchUpAccepted;

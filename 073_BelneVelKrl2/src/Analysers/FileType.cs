@@ -31,6 +31,11 @@ namespace BelneVel.Krl2.Analysers
         /// <summary>
         /// src, dat and sub
         /// </summary>
-        All = Src | Dat | Sub
+        All = Src | Dat | Sub,
+
+        /// <summary>
+        /// Name of the editors adapter's analysers for the data part of a module (its *.dat file).
+        /// </summary>
+        DataSection = Dat
     }
 }

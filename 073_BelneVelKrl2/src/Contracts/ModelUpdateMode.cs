@@ -10,6 +10,8 @@ namespace BelneVel.Krl2.Contracts
     Asynchronous,
     LoadFromSourceWithChangeNotification,
     // Name of the other version: the model is updated at once.
-    Immediate = Synchronous
+    Immediate = Synchronous,
+    // Name of the editors adapter (068): the source's text is copied into the model at once.
+    Copy = Synchronous
   }
 }

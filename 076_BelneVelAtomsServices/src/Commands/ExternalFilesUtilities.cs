@@ -635,7 +635,7 @@ namespace BelneVel.AtomsServices.Commands
     /// </summary>
     /// <param name="externalFile">External File</param>
     /// <returns>MD5 Hash</returns>
-    public static string GetMD5Hash(IExternalFile externalFile)
+    public static string GetMD5Hash(this IExternalFile externalFile)
     {
       // A stored hash is returned without checking it against the current content. The checksum is
       // computed only when no hash is stored.

@@ -31,7 +31,10 @@ namespace BelneVel.AtomsServices.Interfaces
         // and a module rename that asks for the other files.
         SimpleFile = SingleFileOnly,
         ForceModule = ModuleSilent,
-        AutomaticallyDistinct = ModuleWithRequest
+        AutomaticallyDistinct = ModuleWithRequest,
+        // Name of the editors adapter for the module rename the editor's refactoring asks for (the editor has
+        // updated the references): the module's files are renamed without asking.
+        RenameAndKeepReferences = ModuleSilent
     }
 
     /// <summary>

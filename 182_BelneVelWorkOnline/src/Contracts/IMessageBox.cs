@@ -36,7 +36,9 @@ namespace BelneVel.WorkOnline.Contracts
         Information = None,
         Stop = Error,
         YesNoCancel = Question,
-        OkCancel = Question
+        OkCancel = Question,
+        // Name of the editors adapter (068) for an error that stops the action.
+        Critical = Error
     }
 
     /// <summary>

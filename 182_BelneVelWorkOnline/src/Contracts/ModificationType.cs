@@ -19,5 +19,10 @@ namespace BelneVel.WorkOnline.Contracts
         Unchanged = 0x40,
         Removed = Deleted,
         LocallyDeleted = Deleted,
+        // Names of the editors adapter (068): a changed file, a file whose type changed, a module of which only
+        // the data file is there.
+        Modified = Changed,
+        TypeChanged = 0x80,
+        OnlyDat = 0x100,
     }
 }

@@ -36,6 +36,11 @@ namespace BelneVel.WorkOnline.FileOperationsUtil
         /// <summary>
         ///     Delete even if the files are more than 1 GB
         /// </summary>
-        FileTooBigWarning = 0x4000
+        FileTooBigWarning = 0x4000,
+
+        // The shell's flag names (FOF_...) the editors adapter (068) uses for the same values.
+        FOF_SILENT = Silent,
+        FOF_NOCONFIRMATION = NoConfirmation,
+        FOF_WANTNUKEWARNING = FileTooBigWarning
     }
 }

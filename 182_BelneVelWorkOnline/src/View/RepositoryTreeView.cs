@@ -312,6 +312,40 @@ namespace BelneVel.WorkOnline.View
         }
 
         /// <summary>
+        /// Moves files or folders dropped from the explorer into a directory of the tree; a failure is reported.
+        /// </summary>
+        /// <param name="files">The paths dropped.</param>
+        /// <param name="target">The directory they are dropped on.</param>
+        public void ExplorerMove(string[] files, ExistingDirectoryViewModel target)
+        {
+            try
+            {
+                FileOperation.Move(target.Directory.FullPath, files, target.MessageBox);
+            }
+            catch (FileOperationException foe)
+            {
+                this.RaiseMoveFailed(foe.FilePath, foe);
+            }
+        }
+
+        /// <summary>
+        /// Copies files or folders dropped from the explorer into a directory of the tree; a failure is reported.
+        /// </summary>
+        /// <param name="files">The paths dropped.</param>
+        /// <param name="target">The directory they are dropped on.</param>
+        public void ExplorerCopy(string[] files, ExistingDirectoryViewModel target)
+        {
+            try
+            {
+                FileOperation.Copy(target.Directory.FullPath, files, target.MessageBox);
+            }
+            catch (FileOperationException foe)
+            {
+                this.RaiseCopyFailed(foe.FilePath, foe);
+            }
+        }
+
+        /// <summary>
         /// Reports a failed copy.
         /// </summary>
         /// <param name="fileOrFolder">The file or folder.</param>

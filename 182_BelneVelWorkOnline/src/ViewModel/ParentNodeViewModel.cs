@@ -130,6 +130,15 @@ namespace BelneVel.WorkOnline.ViewModel
         }
 
         /// <summary>
+        /// Adds a child at the place the node comparer gives it (at the end without one); call on the dispatcher's thread.
+        /// </summary>
+        public void InsertNode(NodeViewModel child)
+        {
+            int position = this.NodeComparer == null ? this.Children.Count : this.NodeComparer.GetPosition(child, this.Children.ToList());
+            this.Children.Insert(position, child);
+        }
+
+        /// <summary>
         /// Loads the children anew; a node whose children were not loaded yet stays so.
         /// </summary>
         public virtual void Refresh()

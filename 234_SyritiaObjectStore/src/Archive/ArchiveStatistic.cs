@@ -15,5 +15,11 @@ namespace Syritia.Archive
 		public int FileCount { get; }
 		public int FolderCount { get; }
 		public long Size { get; }
+
+		/// <summary>
+		/// The content's length in bytes as an int (the archive keeps files uncompressed, so it is <see cref="Size"/>;
+		/// larger contents give int.MaxValue).
+		/// </summary>
+		public int OriginalLength => this.Size > int.MaxValue ? int.MaxValue : (int)this.Size;
 	}
 }

@@ -17,5 +17,7 @@ namespace BelneVel.AtomsServices.Interfaces.Search
     /// search only within the selected text
     /// </summary>
     Selected,
+    // Name of the editors adapter's searches: the usual search from one match to the next.
+    Normal = Next,
   }
 }

@@ -38,5 +38,9 @@ namespace BelneVel.AtomsServices.Interfaces.Search
     DEFAULT_LOW = BestFitWhenAvailable,
     HIGH = 3000,
     VeryHigh = 4000,
+    // Names of the editors adapter's repository searches: all repositories are searched workspace-wide, the
+    // repository selected in the explorer within the current view.
+    Low = UsableWorkspaceWide,
+    Medium = UsableInCurrentView,
   }
 }
