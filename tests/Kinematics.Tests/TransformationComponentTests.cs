@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -9,6 +10,7 @@ using BelneVel.Atoms.Device;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices;
+using BelneVel.AtomsServices.Commands;
 using BelneVel.AtomsServices.Interfaces.KinematicMachineServices;
 using BelneVel.KinematicTransformations;
 using Syritia.Components;
@@ -45,8 +47,10 @@ namespace Kinematics.Tests
 
         /// <summary>
         /// A robot on a controller the kernel library handles (KRC4) gets the kernel's transformation (048): it
-        /// extracts the robot's machine data for the controller; a robot without them has no kernel robot, so the
-        /// forward transformation gives no position and the inverse asks for parameters. A robot on another
+        /// extracts the robot's machine data for the controller and loads the robot of the firmware's kernel wrapper,
+        /// whose native library is the controller's software and is not here; so the kernel robot is missing (the
+        /// warning names the library), the forward transformation gives no position and the inverse asks for
+        /// parameters. A robot on another
         /// controller gets the built-in chain: its two points (forward of two axis sets, each with the posture it
         /// computes) are solved back by the inverse to axis values that reach the same points.
         /// </summary>
@@ -59,8 +63,23 @@ namespace Kinematics.Tests
                 var factory = (IKinTransFactory)framework.GetComponent("TransformationComponent");
                 Assert.Same(factory, framework.GetService<IKinTransFactory>());
 
-                IKinematicMachine krc = this.AddRobot(store, "KRC1", "KRC4", "V8.6.3");
-                IKinTransForward kernelForward = factory.GetForward(krc);
+                IKinematicMachine krc = this.AddRobot(store, "KRC1", "KRC4", "8.6.3");
+                string mada = Directory.CreateDirectory(Path.Combine(this.folder, "Mada")).FullName;
+                File.WriteAllText(Path.Combine(mada, "$machine.dat"), "DEFDAT $MACHINE\r\nENDDAT\r\n");
+                new AddMadaDirToMachineCommand(store) { KinematicMachine = krc, KRCType = "KRC4", Version = new Version(8, 6, 3), MadaSourceDirectory = new DirectoryInfo(mada) }.Execute();
+                var warnings = new WarningListener();
+                Trace.Listeners.Add(warnings);
+                IKinTransForward kernelForward;
+                try
+                {
+                    kernelForward = factory.GetForward(krc);
+                }
+                finally
+                {
+                    Trace.Listeners.Remove(warnings);
+                }
+
+                Assert.Contains(warnings.Messages, m => m.Contains("BelneVel.KernelSystem8.6"));
                 Assert.Same(kernelForward, factory.GetForward(krc));
                 Assert.Equal(Frame.Zero, kernelForward.Transform(Axes(krc, 0, -90, 90, 0, 0, 0), Frame.Zero, Frame.Zero, null));
                 Assert.Equal(KinTransStatusForward.NoPositionInformation, kernelForward.KinematicStatus);
@@ -85,6 +104,24 @@ namespace Kinematics.Tests
 
                 Assert.Empty(inverse.Transform(new Frame(100000, 0, 0, 0, 0, 0), tool, Frame.Zero, null));
                 Assert.Equal(KinTransStatusInverse.Unreachable, inverse.KinematicStatus);
+            }
+        }
+
+        private sealed class WarningListener : TraceListener
+        {
+            public List<string> Messages { get; } = new List<string>();
+
+            public override void Write(string message)
+            {
+                lock (this.Messages)
+                {
+                    this.Messages.Add(message);
+                }
+            }
+
+            public override void WriteLine(string message)
+            {
+                this.Write(message);
             }
         }
 
