@@ -126,7 +126,17 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 			this.AttachChild(automationObject.CompositionName, automationObject, index, true);
 		}
 
-		void IComposite.Remove(IObject child) => this.DetachChild((AutomationObject)child);
+		/// <summary>Detaches a child object; a dynamic property (the indexer hands those out too) is deleted.</summary>
+		void IComposite.Remove(IObject child)
+		{
+			if (child is VirtualProperty property)
+			{
+				this.DeleteProperty(property.Name);
+				return;
+			}
+
+			this.DetachChild((AutomationObject)child);
+		}
 
 		bool IComposite.HasChildren() => ((IComposite)this).Count > 0;
 

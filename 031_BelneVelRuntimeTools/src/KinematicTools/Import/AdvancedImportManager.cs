@@ -160,6 +160,15 @@ namespace BelneVel.RuntimeTools.KinematicTools.Import
 					continue;
 				}
 
+				// A domain catalog's folders are domain objects of their own: merged the same way.
+				var catalogFolder = child as IDomainCatalogFolder;
+				var targetFolders = (target as IDomainCatalog)?.SubFolders;
+				if (catalogFolder != null && targetFolders != null)
+				{
+					this.Import(catalogFolder, targetFolders);
+					continue;
+				}
+
 				var domainObject = child as IDomainObject;
 				if (domainObject == null || target.Contains(child.Name))
 				{
@@ -169,6 +178,32 @@ namespace BelneVel.RuntimeTools.KinematicTools.Import
 				var copy = this.targetStore.DomainObjectManager.Copy(domainObject);
 				target.Add((IObject)copy);
 				this.imported.Add(new KeyValuePair<IDomainObject, IDomainObject>(domainObject, copy));
+			}
+		}
+
+		private void Import(IDomainCatalogFolder source, IDomainObjectList<IDomainCatalogFolder> targetFolders)
+		{
+			var targetFolder = targetFolders.FirstOrDefault(f => string.Equals(f.DisplayName, source.DisplayName, StringComparison.Ordinal));
+			if (targetFolder == null)
+			{
+				targetFolder = targetFolders.AddNew(source.DisplayName);
+			}
+
+			foreach (var subFolder in source.SubFolders.ToList())
+			{
+				this.Import(subFolder, targetFolder.SubFolders);
+			}
+
+			foreach (var item in source.Contents.ToList())
+			{
+				if (targetFolder.Contents.Any(o => ((IObject)o).Name == ((IObject)item).Name))
+				{
+					continue;
+				}
+
+				var copy = this.targetStore.DomainObjectManager.Copy(item);
+				targetFolder.Contents.Add(copy);
+				this.imported.Add(new KeyValuePair<IDomainObject, IDomainObject>(item, copy));
 			}
 		}
 	}
