@@ -8,6 +8,7 @@ using System.Xml.Linq;
 using System.Runtime.Serialization;
 using Jigfdt.Fdt100;
 using Syritia.Fdt.Container.XmlWrapper;
+using Syritia.Internal.Fdt.Container;
 
 namespace Syritia.Fdt.Container
 {
@@ -16,7 +17,7 @@ namespace Syritia.Fdt.Container
     /// from such an entry, a node of the project with its system tag, its channels and the data the DTM saved.
     /// </summary>
     [Serializable]
-    public class DtmProxy : IDtmProxy
+    public class DtmProxy : ProjectNode, IDtmProxy
     {
         [OptionalField]
         private bool notUsable;
@@ -31,7 +32,6 @@ namespace Syritia.Fdt.Container
         private readonly string initDocument;
         private readonly DtmType dtmType;
         private readonly List<IBusCategory> busCategories;
-        private readonly List<IProjectNode> children = new List<IProjectNode>();
         private string name;
         private string originalName;
         private string systemTag;
@@ -171,7 +171,7 @@ namespace Syritia.Fdt.Container
         /// <summary>
         /// The DTM object while it is initialised, else null.
         /// </summary>
-        public object EncapsulatedObject
+        public override object EncapsulatedObject
         {
             get { return this.dtm; }
         }

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Jigfdt.Fdt100;
 using Syritia.Fdt.Container.XmlWrapper;
+using Syritia.Internal.Fdt.Container;
 
 namespace Syritia.Fdt.Container
 {
@@ -13,17 +14,20 @@ namespace Syritia.Fdt.Container
     /// A communication channel of a DTM in the project, named by its channel path; the devices on its bus are its children.
     /// </summary>
     [Serializable]
-    public class FdtChannelProxy : IFdtChannelProxy
+    public class FdtChannelProxy : ProjectNode, IFdtChannelProxy
     {
         [OptionalField]
         private bool notUsable;
 
         private string name;
         private readonly DtmProxy owner;
-        private readonly List<IProjectNode> children = new List<IProjectNode>();
 
         [NonSerialized]
         private IFdtChannel channel;
+
+        // Set (by name) when a merge put a device into the children list without the channel's frame calls.
+        [NonSerialized]
+        private bool fdtChannelUpdateRequired;
 
         public FdtChannelProxy(string channelPath, DtmProxy owner)
         {
@@ -71,7 +75,7 @@ namespace Syritia.Fdt.Container
             return this.children.Count > 0;
         }
 
-        public object EncapsulatedObject
+        public override object EncapsulatedObject
         {
             get { return this.channel; }
         }
