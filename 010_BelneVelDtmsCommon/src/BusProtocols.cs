@@ -37,6 +37,8 @@ namespace BelneVel.Dtms.Common
         ProfientIOSystems,
         ProfibusCBA,
         ProfibusDP,
+        RawEthernet,
+        Sercos3,
 
         EtherCat = EtherCAT,
         Profinet = ProfinetIO,

@@ -560,7 +560,7 @@ namespace BelneVel.FieldbusMerge
                 return new PreviewData
                 {
                     ChangeType = mergeChangeType,
-                    Text = mergeChangeType == MergeChangeType.SourceNotAvailable
+                    Text = mergeChangeType == MergeChangeType.NoSource
                         ? Resources.NoTargetFDT
                         : Resources.NoSourceFDT
                 };
@@ -795,13 +795,13 @@ namespace BelneVel.FieldbusMerge
         {
             switch (diffType)
             {
-                case DifferenceInformationType.Identical:
+                case DifferenceInformationType.Same:
                     return showIdenticalInDiff;
-                case DifferenceInformationType.Change:
+                case DifferenceInformationType.Modified:
                     return showChangeInDiff;
-                case DifferenceInformationType.Delete:
+                case DifferenceInformationType.Removed:
                     return showDeleteInDiff;
-                case DifferenceInformationType.Add:
+                case DifferenceInformationType.Added:
                     return showAddInDiff;
             }
             return true;

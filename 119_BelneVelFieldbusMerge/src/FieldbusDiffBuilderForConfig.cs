@@ -55,7 +55,7 @@ namespace BelneVel.FieldbusMerge
                 // that are Modified, RightOnly or LeftOnly, so hidden lines are never counted.
                 foreach (var connectionDiffLine in item.Value.Where(x => filter(x.Item3)))
                 {
-                    if (connectionDiffLine.Item3 == TextLineDiffType.Modified || connectionDiffLine.Item3 == TextLineDiffType.RightOnly || connectionDiffLine.Item3 == TextLineDiffType.LeftOnly)
+                    if (connectionDiffLine.Item3 == TextLineDiffType.Changed || connectionDiffLine.Item3 == TextLineDiffType.RightOnly || connectionDiffLine.Item3 == TextLineDiffType.LeftOnly)
                         diffCount++;
 
                     // Item1 is rendered with the target-side text and Item2 with the source-side
@@ -77,7 +77,7 @@ namespace BelneVel.FieldbusMerge
 
                     // The header uses index 0 and type Equal, so it is not a counted difference.
                     // The same device name is placed on both sides.
-                    descriptions.Add(new DiffDescription(0, TextLineDiffType.Equal, new List<string> { signalDeviceName }, new List<string> { signalDeviceName }));
+                    descriptions.Add(new DiffDescription(0, TextLineDiffType.Identical, new List<string> { signalDeviceName }, new List<string> { signalDeviceName }));
 
                     foreach (var diffDescription in partialDescriptions)
                         descriptions.Add(diffDescription);

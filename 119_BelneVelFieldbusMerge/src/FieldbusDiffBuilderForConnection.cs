@@ -59,7 +59,7 @@ namespace BelneVel.FieldbusMerge
                 {
                     // The count still checks the raw TextLineDiffType, so it matches the config
                     // builder for the same set of shown lines.
-                    if (connectionDiffLine.Item3 == TextLineDiffType.Modified || connectionDiffLine.Item3 == TextLineDiffType.RightOnly || connectionDiffLine.Item3 == TextLineDiffType.LeftOnly)
+                    if (connectionDiffLine.Item3 == TextLineDiffType.Changed || connectionDiffLine.Item3 == TextLineDiffType.RightOnly || connectionDiffLine.Item3 == TextLineDiffType.LeftOnly)
                         diffCount++;
 
                     // Each visible line gets the next counter value. Header lines do not use the
@@ -81,7 +81,7 @@ namespace BelneVel.FieldbusMerge
                     // The header line has index 0 and type Equal, so it never adds to DiffCount.
                     // It does add to TotalLines.
                     descriptions.Add(new DiffDescription(0,
-                        TextLineDiffType.Equal, new List<string> { signalDeviceName }, new List<string> { signalDeviceName }));
+                        TextLineDiffType.Identical, new List<string> { signalDeviceName }, new List<string> { signalDeviceName }));
 
                     foreach (var diffDescription in partialDescriptions)
                         descriptions.Add(diffDescription);
@@ -101,7 +101,7 @@ namespace BelneVel.FieldbusMerge
             {
                 case TextLineDiffType.Unknown:
                     return DifferenceInformationType.Unknown;
-                case TextLineDiffType.Equal:
+                case TextLineDiffType.Identical:
                     // Equal lines have no matching category of their own and therefore map to
                     // Unknown.
                     return DifferenceInformationType.Unknown;
@@ -109,7 +109,7 @@ namespace BelneVel.FieldbusMerge
                     return DifferenceInformationType.Added;
                 case TextLineDiffType.LeftOnly:
                     return DifferenceInformationType.Removed;
-                case TextLineDiffType.Modified:
+                case TextLineDiffType.Changed:
                     return DifferenceInformationType.Modified;
                 default:
                     return DifferenceInformationType.Unknown;

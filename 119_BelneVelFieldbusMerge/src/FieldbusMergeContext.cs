@@ -518,7 +518,7 @@ namespace BelneVel.FieldbusMerge
                            {
                                ChangeType = changeType,
                                Text =
-                                   changeType == MergeChangeType.TargetNotAvailable
+                                   changeType == MergeChangeType.NoTarget
                                        ? Properties.Resources.NoTargetFDT
                                        : Properties.Resources.NoSourceFDT
                            };
@@ -789,7 +789,7 @@ namespace BelneVel.FieldbusMerge
             {
                 case DifferenceInformationType.Changed:
                     return showChangeInDiff;
-                case DifferenceInformationType.Deleted:
+                case DifferenceInformationType.Removed:
                     return showDeleteInDiff;
                 case DifferenceInformationType.Added:
                     return showAddInDiff;

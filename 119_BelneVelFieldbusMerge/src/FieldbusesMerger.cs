@@ -107,7 +107,7 @@ namespace BelneVel.FieldbusMerge
             }
 
             // Without a site no project can be loaded or created, so the change type is unknown.
-            changeType = MergeChangeType.Unkown;
+            changeType = MergeChangeType.Unknown;
             return null;
         }
 

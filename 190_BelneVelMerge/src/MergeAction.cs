@@ -80,6 +80,60 @@ namespace BelneVel.Merge
 
         Remove,
 
-        Removed
+        Removed,
+
+        // Used by the fieldbus merge (BelneVel.FieldbusMerge): the actions its merge nodes choose and its tasks carry out.
+
+        Adjust,
+
+        CheckPreconditions,
+
+        CopyConnection,
+
+        Copy_Child_Into_Parent,
+
+        DeleteRight,
+
+        DeleteTargetAddSource,
+
+        ExistsOnlyInSource,
+
+        IfDifferentTakeSource,
+
+        IgnoreConnection,
+
+        LeftToRight,
+
+        MergeInformation,
+
+        Replace,
+
+        ReplaceByDisplayName,
+
+        ReplaceById,
+
+        Reverse_Copy_Child_Into_Parent,
+
+        RightToLeft,
+
+        SetMissing,
+
+        SyncDfToFdt,
+
+        Transfer,
+
+        Transport,
+
+        TransportSourceToTarget,
+
+        Undefined,
+
+        UseLeft,
+
+        UseRight,
+
+        UserDependedConflict,
+
+        WriteToEcos,
     }
 }

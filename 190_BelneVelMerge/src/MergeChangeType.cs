@@ -67,6 +67,22 @@ namespace BelneVel.Merge
 
         Removed = NoSource,
 
-        HasChanges = Different
+        HasChanges = Different,
+
+        // Used by the fieldbus merge (BelneVel.FieldbusMerge).
+
+        A_and_B = 9,
+
+        A_only = 10,
+
+        B_only = 11,
+
+        Full = 12,
+
+        NewSpec = 13,
+
+        NewTarget = 14,
+
+        Unknown = 15,
     }
 }

@@ -55,6 +55,12 @@ namespace Syritia.Fdt.Container
         [NonSerialized]
         private List<IDtmSignal> signals;
 
+        [NonSerialized]
+        private PersistenceContainer internalData;
+
+        [NonSerialized]
+        private bool internalDataIsDirty;
+
         [field: NonSerialized]
         public event EventHandler<OnlineStateChangedEventArgs> OnlineStateChanged;
 
@@ -256,6 +262,7 @@ namespace Syritia.Fdt.Container
         public IProjectNode Parent
         {
             get { return this.parent; }
+            set { this.SetParent(value); }
         }
 
         public string ProgId
@@ -284,6 +291,29 @@ namespace Syritia.Fdt.Container
         public ISyritiaFdtContainer SyritiaFdtContainer
         {
             get { return this.container; }
+            set { this.container = value as SyritiaFdtContainer; }
+        }
+
+        public IPersistenceContainer DtmInternalData
+        {
+            get
+            {
+                if (this.internalData == null && this.data != null)
+                {
+                    this.internalData = new PersistenceContainer(this.data);
+                }
+
+                return this.internalData;
+            }
+        }
+
+        /// <summary>
+        /// Whether <see cref="DtmInternalData"/> was rewritten: the DTM is then loaded from it and it is what the node saves.
+        /// </summary>
+        public bool DtmInternalDataIsDirty
+        {
+            get { return this.internalDataIsDirty; }
+            set { this.internalDataIsDirty = value; }
         }
 
         public string SystemTag
@@ -377,8 +407,14 @@ namespace Syritia.Fdt.Container
         /// </summary>
         internal byte[] Data
         {
-            get { return this.data; }
-            set { this.data = value; }
+            get { return this.internalDataIsDirty && this.internalData != null ? this.internalData.ToArray() : this.data; }
+
+            set
+            {
+                this.data = value;
+                this.internalData = null;
+                this.internalDataIsDirty = false;
+            }
         }
 
         internal SyritiaFdtContainer Container

@@ -10,6 +10,12 @@ namespace Syritia.Fdt.Container
         FlaggedAsPropertyModified,
 
         /// <summary>The DTM is online: it has its full model and the data read from the device.</summary>
-        FullModelAndOnlineData
+        FullModelAndOnlineData,
+
+        // States the fieldbus merge (BelneVel.FieldbusMerge) reads.
+
+        Configured,
+
+        Destroyed,
     }
 }

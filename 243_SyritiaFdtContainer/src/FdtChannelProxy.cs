@@ -86,9 +86,19 @@ namespace Syritia.Fdt.Container
             set { this.name = value; }
         }
 
+        /// <summary>
+        /// The DTM owning the channel; a channel stays with its DTM, so it cannot be given another.
+        /// </summary>
         public IProjectNode Parent
         {
             get { return this.owner; }
+            set
+            {
+                if (value != this.owner)
+                {
+                    throw new InvalidOperationException("A channel stays with the DTM that owns it.");
+                }
+            }
         }
 
         public string ClassId
@@ -126,6 +136,7 @@ namespace Syritia.Fdt.Container
         public ISyritiaFdtContainer SyritiaFdtContainer
         {
             get { return this.owner.SyritiaFdtContainer; }
+            set { this.owner.SyritiaFdtContainer = value; }
         }
 
         internal List<IProjectNode> ChildList
@@ -148,6 +159,32 @@ namespace Syritia.Fdt.Container
         public void Add(IDtmProxy dtmProxy)
         {
             this.owner.Container?.AddChild(this, dtmProxy);
+        }
+
+        public void Add(IDtmProxy dtmProxy, bool notify)
+        {
+            this.Add(dtmProxy, -1, notify);
+        }
+
+        public void Add(IDtmProxy dtmProxy, int index, bool notify)
+        {
+            var node = (DtmProxy)dtmProxy;
+            node.SetParent(this);
+            this.children.Insert(index < 0 || index > this.children.Count ? this.children.Count : index, node);
+            SyritiaFdtContainer container = this.owner.Container;
+            if (container != null)
+            {
+                node.Container = container;
+                if (container.Project != null)
+                {
+                    container.Project.ProjectChanged = true;
+                }
+
+                if (notify)
+                {
+                    container.OnTopologyChanged(this);
+                }
+            }
         }
 
         public string IconName

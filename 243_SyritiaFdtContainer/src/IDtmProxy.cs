@@ -51,7 +51,13 @@ namespace Syritia.Fdt.Container
 
         IDtmProxy ProjectNode { get; }
 
-        ISyritiaFdtContainer SyritiaFdtContainer { get; }
+        ISyritiaFdtContainer SyritiaFdtContainer { get; set; }
+
+        /// <summary>
+        /// The DTM's saved data as a stream that can be read and rewritten while the DTM is not loaded; null when the
+        /// node holds no data.
+        /// </summary>
+        IPersistenceContainer DtmInternalData { get; }
 
         string SystemTag { get; }
 

@@ -15,7 +15,7 @@ namespace Syritia.Fdt.Container
 
         string Name { get; set; }
 
-        IProjectNode Parent { get; }
+        IProjectNode Parent { get; set; }
 
         string ClassId { get; }
 
@@ -31,7 +31,7 @@ namespace Syritia.Fdt.Container
 
         ReadOnlyCollection<IBusCategory> BusCategories { get; }
 
-        ISyritiaFdtContainer SyritiaFdtContainer { get; }
+        ISyritiaFdtContainer SyritiaFdtContainer { get; set; }
 
         /// <summary>
         /// Whether the node has children in the project tree.

@@ -1,7 +1,7 @@
 namespace Syritia.Fdt.Container
 {
     /// <summary>
-    /// Loads FDT projects from their storage; the site offers it as a service.
+    /// Loads FDT projects from their storage and writes them back; the site offers it as a service.
     /// </summary>
     public interface IStorageHandler
     {
@@ -9,5 +9,8 @@ namespace Syritia.Fdt.Container
 
         /// <summary>Loads an FDT project from a stream (e.g. a project copied out of the project archive).</summary>
         object LoadProject(System.IO.Stream stream);
+
+        /// <summary>Writes an FDT project to the file <paramref name="path"/>.</summary>
+        void SaveProject(IProject project, string path);
     }
 }

@@ -31,5 +31,33 @@ namespace BelneVel.Dtms.Common.Helpers
 
         /// <summary>A value only the old configuration holds.</summary>
         DeletedValue = Removed,
+
+        // Used by the fieldbus merge (BelneVel.FieldbusMerge): which side holds an item, and differences of other kinds.
+
+        ExistsInSource = 5,
+
+        ExistsInTarget = 6,
+
+        FileGreater = 7,
+
+        FileMissing = 8,
+
+        None = 9,
+
+        OnlyInOld = 10,
+
+        Other = 11,
+
+        SourceMissing = 12,
+
+        SourceOnly = 13,
+
+        SubConfigurationChanged = 14,
+
+        TargetMissing = 15,
+
+        TargetOnly = 16,
+
+        Unknown = 17,
     }
 }

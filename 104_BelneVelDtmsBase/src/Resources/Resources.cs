@@ -46,6 +46,8 @@ namespace BelneVel.Dtms.Base.Resources
 
         public static string Base_UnsupportedReasonKBus => ResourceManager.GetString("Base_UnsupportedReasonKBus", Culture);
 
+        public static string Base_UnhandeledException => ResourceManager.GetString("Base_UnhandeledException", Culture);
+
         public static string Copy => ResourceManager.GetString("Copy", Culture);
 
         public static string DeviceDtm_UsableSubmodules => ResourceManager.GetString("DeviceDtm_UsableSubmodules", Culture);

@@ -18,6 +18,16 @@ namespace BelneVel.FieldbusMerge.Interfaces
         object GetDtmInstance { get; }
 
         /// <summary>
+        ///     Gets the type of the dtm.
+        /// </summary>
+        Syritia.Fdt.Container.DtmType DtmType { get; }
+
+        /// <summary>
+        ///     Gets the parent node.
+        /// </summary>
+        IDtmTreeNodeProxy Parent { get; }
+
+        /// <summary>
         ///     Adds a child tree node into method parameter define ChildrenTagCollectionSelection choice system tags.
         /// </summary>
         ///  <param name="signalMerger">Signal merger to be used for child transfer</param>

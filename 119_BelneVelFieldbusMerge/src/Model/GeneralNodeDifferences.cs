@@ -58,11 +58,11 @@ namespace BelneVel.FieldbusMerge.Model
             switch (diffDiffType)
             {
                 case DifferenceInformationType.Changed:
-                    return TextLineDiffType.Modified;
+                    return TextLineDiffType.Changed;
                 case DifferenceInformationType.Added:
-                    return TextLineDiffType.Added;
+                    return TextLineDiffType.Inserted;
                 case DifferenceInformationType.Removed:
-                    return TextLineDiffType.Removed;
+                    return TextLineDiffType.Deleted;
                 case DifferenceInformationType.NoChange:
                     return TextLineDiffType.Unknown;
             }

@@ -73,6 +73,14 @@ namespace BelneVel.FieldbusMerge.Utils
             children = new List<IDifferenceInformation>();
         }
 
+        /// <summary>
+        /// A header with the differences found below it: the line is typed Modified.
+        /// </summary>
+        public DifferenceInformation(String header, IEnumerable<IDifferenceInformation> modifications)
+            : this(header, modifications, DifferenceInformationType.Modified)
+        {
+        }
+
         public DifferenceInformation(String header, IEnumerable<IDifferenceInformation> modifications, DifferenceInformationType diffType)
             : this(header, diffType)
         {

@@ -124,7 +124,7 @@ namespace BelneVel.FieldbusMerge.Utils
                 }
 
                 // A null right side marks left-only; a paired entry marks a changed connection.
-                ll.Add(new ConnectionDiffLine<T>(item.Item1, item.Item2, item.Item2 == null ? TextLineDiffType.LeftOnly : TextLineDiffType.Different));
+                ll.Add(new ConnectionDiffLine<T>(item.Item1, item.Item2, item.Item2 == null ? TextLineDiffType.LeftOnly : TextLineDiffType.Changed));
             }
 
             foreach (var item in addedLines)
@@ -150,7 +150,7 @@ namespace BelneVel.FieldbusMerge.Utils
                     result.Add(groupName, ll);
                 }
 
-                ll.Add(new ConnectionDiffLine<T>(bothItem.Item1, bothItem.Item2, TextLineDiffType.Same));
+                ll.Add(new ConnectionDiffLine<T>(bothItem.Item1, bothItem.Item2, TextLineDiffType.Identical));
             }
 
             return result;

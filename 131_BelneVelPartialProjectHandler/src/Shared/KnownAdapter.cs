@@ -39,5 +39,10 @@ namespace BelneVel.PartialProjectHandler.Shared
         /// Multiprog
         /// </summary>
         Multiprog,
+
+        /// <summary>
+        /// PLC (SPS) signals
+        /// </summary>
+        Sps,
     }
 }

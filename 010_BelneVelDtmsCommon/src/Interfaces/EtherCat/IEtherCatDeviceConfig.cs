@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using BelneVel.Dtms.Common.Interfaces.EtherCat.DistributedClock;
+using BelneVel.Dtms.Common.Interfaces.EtherCat.GeneralSettings;
 using BelneVel.Dtms.Common.Interfaces.EtherCat.Modules;
+using BelneVel.Dtms.Common.Interfaces.EtherCat.ProcessDataObjects;
 
 namespace BelneVel.Dtms.Common.Interfaces.EtherCat
 {
@@ -34,5 +37,14 @@ namespace BelneVel.Dtms.Common.Interfaces.EtherCat
 
         /// <summary>Whether the slave is the secondary side of an EL6695 bridge.</summary>
         bool IsEL6695Secondary();
+
+        /// <summary>The slave's general settings (identity and the checks made on it).</summary>
+        IEtherCatGeneralSettings GetGeneralSettings();
+
+        /// <summary>The slave's distributed clock settings.</summary>
+        IDistributedClock GetDistributedClock();
+
+        /// <summary>The slave's process data objects.</summary>
+        IList<IProcessDataObject> GetProcessDataObjects();
     }
 }

@@ -6,5 +6,14 @@ namespace BelneVel.Dtms.Common.Interfaces.EtherCat
     public interface IEtherCatStack
     {
         IEtherCatStackOptions GetStackOptions();
+
+        /// <summary>Takes over the driver options and saves them.</summary>
+        void Save(IEtherCatStackOptions stackOptions);
+
+        /// <summary>The hash of the configuration of the slave at the physical address.</summary>
+        string GetConfigHashOfDtm(uint physAddress);
+
+        /// <summary>Whether the bus configuration was read and may be used as it is.</summary>
+        bool IsReadForUse { get; set; }
     }
 }

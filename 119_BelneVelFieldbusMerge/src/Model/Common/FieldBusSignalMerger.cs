@@ -370,7 +370,7 @@ namespace BelneVel.FieldbusMerge.Model.Common
                 {
                     foreach (var additionalItem in item.Signals)
                     {
-                        yield return new DifferenceInformation(GetSignalDescription(additionalItem, true), DifferenceInformationType.IsAdded);
+                        yield return new DifferenceInformation(GetSignalDescription(additionalItem, true), DifferenceInformationType.Added);
                     }
                 }
                 yield break;
@@ -381,7 +381,7 @@ namespace BelneVel.FieldbusMerge.Model.Common
                 {
                     foreach (var missingItem in item.Signals)
                     {
-                        yield return new DifferenceInformation(GetSignalDescription(missingItem, false), DifferenceInformationType.IsMissing);
+                        yield return new DifferenceInformation(GetSignalDescription(missingItem, false), DifferenceInformationType.Removed);
                     }
                 }
                 yield break;

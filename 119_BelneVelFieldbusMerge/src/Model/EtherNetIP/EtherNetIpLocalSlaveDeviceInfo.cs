@@ -126,7 +126,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP
                 // Differences between parameters values  
                 if (!sourceSlaveInfo.DeviceParams.TryGetValue(kvp.Key, out devParam))
                 {
-                    yield return diffFactory.CreateDiff(new LocalizedNameAttribute(null, null, EtherNetIpResources.GetEnetIpResourceText(kvp.Key)), GetValueFromDescription(kvp.Value, localSlaveParameterValueProvider), DifferenceInformationType.Insert);
+                    yield return diffFactory.CreateDiff(new LocalizedNameAttribute(null, null, EtherNetIpResources.GetEnetIpResourceText(kvp.Key)), GetValueFromDescription(kvp.Value, localSlaveParameterValueProvider), DifferenceInformationType.Added);
                 }
 
                 if (!AreSameValues(kvp.Value, devParam, localSlaveParameterValueProvider))
@@ -137,11 +137,11 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP
                     // empty value on one side is reported as Delete or Insert, not as a change.
                     if (string.IsNullOrEmpty(sourceVal))
                     {
-                        yield return diffFactory.CreateDiff(new LocalizedNameAttribute(null, null, EtherNetIpResources.GetEnetIpResourceText(kvp.Key)), trgVal, DifferenceInformationType.Delete);
+                        yield return diffFactory.CreateDiff(new LocalizedNameAttribute(null, null, EtherNetIpResources.GetEnetIpResourceText(kvp.Key)), trgVal, DifferenceInformationType.Removed);
                     }
                     else if (string.IsNullOrEmpty(trgVal))
                     {
-                        yield return diffFactory.CreateDiff(new LocalizedNameAttribute(null, null, EtherNetIpResources.GetEnetIpResourceText(kvp.Key)), sourceVal, DifferenceInformationType.Insert);
+                        yield return diffFactory.CreateDiff(new LocalizedNameAttribute(null, null, EtherNetIpResources.GetEnetIpResourceText(kvp.Key)), sourceVal, DifferenceInformationType.Added);
                     }
                     else
                     {
@@ -156,7 +156,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP
                 {
                     yield return
                         diffFactory.CreateDiff(new LocalizedNameAttribute(null, null, EtherNetIpResources.GetEnetIpResourceText(item.Key)),
-                            GetValueFromDescription(item.Value, localSlaveParameterValueProvider), DifferenceInformationType.Delete);
+                            GetValueFromDescription(item.Value, localSlaveParameterValueProvider), DifferenceInformationType.Removed);
                 }
             }
         }

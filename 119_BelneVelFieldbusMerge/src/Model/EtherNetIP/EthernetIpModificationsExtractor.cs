@@ -399,7 +399,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP
                 case "New":
                     return DifferenceInformationType.Added;
             }
-            return DifferenceInformationType.Unchanged;
+            return DifferenceInformationType.Same;
         }
     }
 }

@@ -13,5 +13,8 @@ namespace BelneVel.Dtms.Common.Interfaces.EtherCat.GeneralSettings
 
         /// <summary>Must be greater than or equal.</summary>
         GEQ,
+
+        /// <summary>Must be less than or equal.</summary>
+        LW_EQ,
     }
 }

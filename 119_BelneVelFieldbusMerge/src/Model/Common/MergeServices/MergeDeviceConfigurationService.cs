@@ -86,9 +86,9 @@ namespace BelneVel.FieldbusMerge.Model.Common.MergeServices
             // target counts as Removed.
             if (xdtm == null && ydtm != null)
             {
-                if (filter(DifferenceInformationType.New))
+                if (filter(DifferenceInformationType.Added))
                 {
-                    yield return new DifferenceInformation(ydtm.Name, DifferenceInformationType.New);
+                    yield return new DifferenceInformation(ydtm.Name, DifferenceInformationType.Added);
                 }
                 yield break;
             }
@@ -348,7 +348,7 @@ namespace BelneVel.FieldbusMerge.Model.Common.MergeServices
                 {
                     if (i >= devices2.Length)
                     {
-                        yield return new DifferenceInformation($"{Resources.DiffResultModule}{i}", DifferenceInformationType.New);
+                        yield return new DifferenceInformation($"{Resources.DiffResultModule}{i}", DifferenceInformationType.Added);
                         break;
                     }
                     var devInfo = GetDeviceModifications(filter, devices1[i], devices2[i], nameFinder);
@@ -383,7 +383,7 @@ namespace BelneVel.FieldbusMerge.Model.Common.MergeServices
 
             if (module2 == null)
             {
-                return filter(DifferenceInformationType.New) ? new DifferenceInformation(GetModulName(module1, slot, nameFinder), DifferenceInformationType.New) : null;
+                return filter(DifferenceInformationType.Added) ? new DifferenceInformation(GetModulName(module1, slot, nameFinder), DifferenceInformationType.Added) : null;
             }
 
             var modulInfo = new DifferenceInformation(GetModulName(module1, slot, nameFinder), GetModulName(module2, slot, nameFinder));
@@ -524,7 +524,7 @@ namespace BelneVel.FieldbusMerge.Model.Common.MergeServices
 
             if (subMod2 == null)
             {
-                return filter(DifferenceInformationType.New) ? new DifferenceInformation(GetSubModuleName(subMod1, nameFinder), DifferenceInformationType.New) : null;
+                return filter(DifferenceInformationType.Added) ? new DifferenceInformation(GetSubModuleName(subMod1, nameFinder), DifferenceInformationType.Added) : null;
             }
 
             // The submodules are compared as serialized XML, so every written field counts. A
@@ -612,8 +612,8 @@ namespace BelneVel.FieldbusMerge.Model.Common.MergeServices
             var targetDocument = XDocument.Parse(b);
             var sourceDocument = XDocument.Parse(a);
 
-            var targetDtmDevice = targetDocument.Root?.Element(DtmParameterSchema + nameof(AbstractParameterRoot.DtmDevice));
-            var sourceDtmDevice = sourceDocument.Root?.Element(DtmParameterSchema + nameof(AbstractParameterRoot.DtmDevice));
+            var targetDtmDevice = targetDocument.Root?.Element(DtmParameterSchema + nameof(DTMParameterRoot.DtmDevice));
+            var sourceDtmDevice = sourceDocument.Root?.Element(DtmParameterSchema + nameof(DTMParameterRoot.DtmDevice));
             return elementComparer.CompareElements(targetDtmDevice, sourceDtmDevice);           
         }
     }

@@ -86,7 +86,7 @@ namespace BelneVel.FieldbusMerge.Model.DeviceNet.MergeNodes
                             Source);
                     break;
 
-                case MergeAction.InsertInBaseProject:
+                case MergeAction.Add:
                     // Inserting under a virtual parent goes through the virtual add task, not the
                     // device task.
                     if (Target.Parent.IsVirtual)
@@ -107,7 +107,7 @@ namespace BelneVel.FieldbusMerge.Model.DeviceNet.MergeNodes
                     }
                     break;
 
-                case MergeAction.RemoveFromBaseProject:
+                case MergeAction.Delete:
                     yield return
                         new DeviceNetDeviceMergeTask(
                             SignalMerger,
@@ -145,13 +145,13 @@ namespace BelneVel.FieldbusMerge.Model.DeviceNet.MergeNodes
 
                     break;
                 // Insert reports the source device as SourceOnly with no detail.
-                case  MergeAction.InsertInBaseProject:
+                case  MergeAction.Add:
                     yield return new DifferenceInformation(
                         Source.DisplayName,
                         DifferenceInformationType.SourceOnly);
                     break;
 
-                case MergeAction.RemoveFromBaseProject:
+                case MergeAction.Delete:
                     yield return new DifferenceInformation(
                         Target.DisplayName,
                         DifferenceInformationType.TargetOnly);

@@ -94,7 +94,7 @@ namespace BelneVel.FieldbusMerge.Model.DeviceNet.MergeNodes
                     }
                     break;
 
-                case MergeAction.InsertInBaseProject:
+                case MergeAction.Add:
                     // A virtual parent means the whole subtree is new, so the virtual add task is
                     // used.
                     if (Target.Parent.IsVirtual)
@@ -116,7 +116,7 @@ namespace BelneVel.FieldbusMerge.Model.DeviceNet.MergeNodes
                     }
                     break;
 
-                case MergeAction.RemoveFromBaseProject:
+                case MergeAction.Delete:
                     yield return
                         new EtherCatDeviceMergeTask(
                             SignalMerger,

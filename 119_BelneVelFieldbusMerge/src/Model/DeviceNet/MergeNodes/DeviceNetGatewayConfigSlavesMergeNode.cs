@@ -109,7 +109,7 @@ namespace BelneVel.FieldbusMerge.Model.DeviceNet.MergeNodes
                     }
                     break;
 
-                case MergeAction.InsertInBaseProject:
+                case MergeAction.Add:
                     // Under a virtual parent the node is added as a whole; otherwise the merge
                     // service is asked to insert it, which it does not support.
                     if (Target.Parent.IsVirtual)
@@ -131,7 +131,7 @@ namespace BelneVel.FieldbusMerge.Model.DeviceNet.MergeNodes
                     }
                     break;
 
-                case MergeAction.RemoveFromBaseProject:
+                case MergeAction.Delete:
                     yield return
                         new EtherCatDeviceMergeTask(
                             SignalMerger,

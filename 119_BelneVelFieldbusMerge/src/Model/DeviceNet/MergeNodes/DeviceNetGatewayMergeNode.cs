@@ -168,13 +168,13 @@ namespace BelneVel.FieldbusMerge.Model.DeviceNet.MergeNodes
             // no detailed or child differences.
             if (Source.IsVirtual)
             {
-                yield return new DifferenceInformation(Target.DisplayName, DifferenceInformationType.BecomesRemoved);
+                yield return new DifferenceInformation(Target.DisplayName, DifferenceInformationType.Removed);
                 yield break;
             }
 
             if (Target.IsVirtual)
             {
-                yield return new DifferenceInformation(Source.DisplayName, DifferenceInformationType.BecomesAdded);
+                yield return new DifferenceInformation(Source.DisplayName, DifferenceInformationType.Added);
                 yield break;
             }
 

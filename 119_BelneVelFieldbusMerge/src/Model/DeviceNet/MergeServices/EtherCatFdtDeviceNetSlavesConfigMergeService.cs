@@ -67,8 +67,8 @@ namespace BelneVel.FieldbusMerge.Model.DeviceNet.MergeServices
                     return true;
 
                 case MergeAction.CheckPreconditions:
-                case MergeAction.InsertInBaseProject:
-                case MergeAction.RemoveFromBaseProject:
+                case MergeAction.Add:
+                case MergeAction.Delete:
                     throw new System.NotSupportedException("action");
 
                 default:

@@ -64,11 +64,11 @@ namespace BelneVel.FieldbusMerge.Model.DeviceNet.MergeTasks
                     etherCatEncapsulationWithTarget.SetConfig(configXml, out diagnosticMessages);
                     break;
 
-                case MergeAction.InsertInBaseProject:
+                case MergeAction.Add:
                     AddExecute();
                     break;
 
-                case MergeAction.RemoveFromBaseProject:
+                case MergeAction.Delete:
                     DeleteExecute();
                     break;
 

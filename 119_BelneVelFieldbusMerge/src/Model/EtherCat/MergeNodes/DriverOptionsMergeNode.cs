@@ -64,7 +64,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes
                 case MergeAction.NoAction:
                     yield break;
 
-                case MergeAction.OverwriteTarget:
+                case MergeAction.Change:
                     foreach (var difference in mergeService.GetDetailedDifferencesInformation(filter, Source, Target))
                     {
                         yield return difference;
@@ -72,11 +72,11 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes
 
                     break;
 
-                case MergeAction.AddToTarget:
+                case MergeAction.Add:
                     yield return new DifferenceInformation(Source.DisplayName, DifferenceInformationType.Removed);
                     break;
 
-                case MergeAction.DeleteFromTarget:
+                case MergeAction.Delete:
                     yield return new DifferenceInformation(Target.DisplayName, DifferenceInformationType.OnlyInOld);
                     break;
             }
@@ -92,12 +92,12 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes
 
             switch (mergeAction)
             {
-                case MergeAction.OverwriteTarget:
+                case MergeAction.Change:
                     yield return new DriverOptionsMergeTask(SignalMerger, mergeService, mergeAction, Target, Source);
                     break;
                 case MergeAction.NoAction:
-                case MergeAction.AddToTarget:
-                case MergeAction.DeleteFromTarget:
+                case MergeAction.Add:
+                case MergeAction.Delete:
                     break;
             }
         }

@@ -63,7 +63,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes
         {
             var mergeAction = GetMergeAction();
 
-            if (mergeAction == MergeAction.OverwriteTarget)
+            if (mergeAction == MergeAction.Change)
             {
                 foreach (var childActionTask in ChildrenActionTasks)
                 {

@@ -94,10 +94,10 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes
                         yield return info;
                     break;
                 case MergeAction.DeleteTargetAddSource:
-                    yield return new DifferenceInformation(Source.DisplayName, DifferenceInformationType.MissingSource);
+                    yield return new DifferenceInformation(Source.DisplayName, DifferenceInformationType.SourceMissing);
                     break;
-                case MergeAction.AddTarget:
-                    yield return new DifferenceInformation(Target.DisplayName, DifferenceInformationType.MissingTarget);
+                case MergeAction.Add:
+                    yield return new DifferenceInformation(Target.DisplayName, DifferenceInformationType.TargetMissing);
                     break;
             }
         }
@@ -136,10 +136,10 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes
                         yield return new EtherCatDeviceMergeTask(SignalMerger, mergeService, mergeAction, Target, Source);
                     }
                     break;
-                case MergeAction.AddTarget:
+                case MergeAction.Add:
                     yield return new EtherCatDeviceMergeTask(SignalMerger, mergeService, mergeAction, Target, Source);
                     break;
-                case MergeAction.DoNotTouch:
+                case MergeAction.None:
                     break;
                 default:
                     throw new System.NotSupportedException();
@@ -263,7 +263,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes
         private static bool IsProfibusGateway(IDtmTreeNodeProxy treeNode)
         {
             var protocols = treeNode.SupportedFieldbusProtocols.ToList();
-            return protocols.Contains(BusProtocols.PROFIBUS) || protocols.Contains(BusProtocols.Ethernet);
+            return protocols.Contains(BusProtocols.PROFIBUS) || protocols.Contains(BusProtocols.IP);
         }
 
         /// <summary>

@@ -58,7 +58,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes
             {
                 // An overwrite collects only the tasks of children that actually differ, so
                 // unchanged children produce no work.
-                case MergeAction.OverwriteTarget:
+                case MergeAction.Change:
                     foreach (var child in Children.Where(mergeTreeNode => mergeTreeNode.AreConfigurationsDifferent))
                     {
                         foreach (var actionTask in child.GetMergeActionTask())
@@ -67,8 +67,8 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes
                         }
                     }
                     break;
-                case MergeAction.AddToTarget:
-                case MergeAction.DeleteFromTarget:
+                case MergeAction.Add:
+                case MergeAction.Delete:
                     // Adding or deleting is done as one task for the whole device, children
                     // included, rather than per child.
                     yield return new EtherCatDeviceMergeTask(SignalMerger, mergeService, GetMergeAction(), Target, Source);

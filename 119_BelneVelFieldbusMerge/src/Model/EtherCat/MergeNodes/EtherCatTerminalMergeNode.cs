@@ -55,7 +55,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes
                 case MergeAction.NoAction:
                     yield break;
 
-                case MergeAction.OverwriteTarget:
+                case MergeAction.Change:
                     foreach (var difference in mergeService.GetDetailedDifferencesInformation(filter, Source, Target))
                     {
                         yield return difference;
@@ -63,11 +63,11 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes
 
                     break;
 
-                case MergeAction.AddToTarget:
+                case MergeAction.Add:
                     yield return new DifferenceInformation(Source.DisplayName, DifferenceInformationType.Removed);
                     break;
 
-                case MergeAction.DeleteFromTarget:
+                case MergeAction.Delete:
                     yield return new DifferenceInformation(Target.DisplayName, DifferenceInformationType.OnlyInOld);
                     break;
             }
@@ -80,7 +80,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes
         public override IEnumerable<IDtmMergeActionTask> GetMergeActionTask()
         {
             var mergeAction = GetMergeAction();
-            if (mergeAction == MergeAction.AddToTarget)
+            if (mergeAction == MergeAction.Add)
             {
                 // When the parent on the target side is itself only a placeholder, the parent has
                 // to be created first, so the placeholder node adds itself instead of using the

@@ -24,8 +24,8 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices
                     configTarget.Save(sourceConfig.StackOptions);
                     return true;
                 case Merge.MergeAction.DeleteTargetAddSource:
-                case Merge.MergeAction.AddTarget:
-                case Merge.MergeAction.DoNotTouch:
+                case Merge.MergeAction.Add:
+                case Merge.MergeAction.None:
                     throw new System.NotSupportedException(nameof(action));
                 default:
                     throw new System.ArgumentOutOfRangeException(nameof(action), action, null);

@@ -56,8 +56,8 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices
                     return true;
 
                 case MergeAction.DeleteTargetAddSource:
-                case MergeAction.AddTarget:
-                case MergeAction.DoNotTouch:
+                case MergeAction.Add:
+                case MergeAction.None:
                     throw new NotSupportedException("action");
                 default:
                     throw new ArgumentOutOfRangeException(nameof(action), action, null);

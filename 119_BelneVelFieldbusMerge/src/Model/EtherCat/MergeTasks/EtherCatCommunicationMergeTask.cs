@@ -39,13 +39,13 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeTasks
                     return;
                 // Overwrite goes only through the driver options service; add and delete use the
                 // base class handlers.
-                case MergeAction.OverwriteTarget:
+                case MergeAction.Change:
                     mergeService.TransportInformation(action, Source, Target);
                     return;
-                case MergeAction.AddToTarget:
+                case MergeAction.Add:
                     AddExecute();
                     return;
-                case MergeAction.DeleteFromTarget:
+                case MergeAction.Delete:
                     DeleteExecute();
                     return;
                 default:

@@ -52,7 +52,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP.MergeNodes
             var mergeActionAction = GetMergeAction();
             switch (mergeActionAction)
             {
-                case MergeAction.ModifyInTarget:
+                case MergeAction.Change:
                     yield return new EtherNetIpMergeServiceTask(SignalMerger, mergeActionAction, Target, Source,
                         this.mergeService);
                     break;
@@ -62,7 +62,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP.MergeNodes
                     // selection.
                     yield return new DeviceAddTask(SignalMerger, Target, Source, ChildrenTagCollectionSelection.Base);
                     break;
-                case MergeAction.DoNothing:
+                case MergeAction.None:
                     break;
                 default:
                     yield return new EtherNetIpDeviceMergeTask(SignalMerger, mergeActionAction, Target, Source);

@@ -44,7 +44,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP.MergeNodes
             var mergeActionAction = GetMergeAction();
             switch (mergeActionAction)
             {
-                case MergeAction.ModifyInTarget:
+                case MergeAction.Change:
                     // GetMergeAction is called again here and is expected to give the same
                     // ModifyInTarget result.
                     yield return new EtherNetIpMergeServiceTask(SignalMerger, GetMergeAction(), Target,
@@ -62,7 +62,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP.MergeNodes
                     yield return new DeviceAddTask(SignalMerger, Target, Source,
                         ChildrenTagCollectionSelection.Selection);
                     break;
-                case MergeAction.DoNothing:
+                case MergeAction.None:
                     break;
                 default:
                     yield return new EtherNetIpDeviceMergeTask(SignalMerger, mergeActionAction, Target, Source);

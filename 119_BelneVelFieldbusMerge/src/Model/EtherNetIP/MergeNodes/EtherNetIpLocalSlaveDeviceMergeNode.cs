@@ -120,7 +120,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP.MergeNodes
                 if (configurationDiffs.Any())
                 {
                     yield return new DifferenceInformation(Resources.DiffResultConfiguration,
-                        configurationDiffs, DifferenceInformationType.PropertyDiff);
+                        configurationDiffs, DifferenceInformationType.Modified);
                 }
             }
 
@@ -142,7 +142,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP.MergeNodes
                 if (signalDiffs.Any())
                 {
                     yield return new DifferenceInformation(Resources.DiffResultSignals,
-                        signalDiffs, DifferenceInformationType.PropertyDiff);
+                        signalDiffs, DifferenceInformationType.Modified);
                 }
             }
         }
@@ -155,7 +155,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP.MergeNodes
         {
             if (this.sourceLocalSlaveInfo == null)
             {
-                return MergeAction.RemoveInTarget;
+                return MergeAction.Delete;
             }
             if (this.targetLocalSlaveInfo == null)
             {
@@ -163,9 +163,9 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP.MergeNodes
             }
             if (!AreConfigurationsDifferent)
             {
-                return MergeAction.DoNothing;
+                return MergeAction.None;
             }
-            return MergeAction.ModifyInTarget;
+            return MergeAction.Change;
         }
 
         /// <summary>
@@ -175,7 +175,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP.MergeNodes
         public override IEnumerable<IDtmMergeActionTask> GetMergeActionTask()
         {
             var mergeActionAction = GetMergeAction();
-            if (mergeActionAction != MergeAction.DoNothing)
+            if (mergeActionAction != MergeAction.None)
             {
                 yield return new EtherNetIpLocalSlaveDeviceMergeTask(SignalMerger, mergeActionAction,
                     Target, Source, this.targetLocalSlaveInfo, this.sourceLocalSlaveInfo);

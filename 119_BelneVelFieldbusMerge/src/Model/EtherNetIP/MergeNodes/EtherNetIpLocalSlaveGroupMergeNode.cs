@@ -55,7 +55,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP.MergeNodes
             var mergeActionAction = GetMergeAction();
             switch (mergeActionAction)
             {
-                case MergeAction.ModifyInTarget:
+                case MergeAction.Change:
                     foreach (var childrenActionTask in this.ChildrenActionTasks)
                     {
                         yield return childrenActionTask;
@@ -70,7 +70,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP.MergeNodes
                     }
                     yield return new DeviceAddTask(SignalMerger, Target, Source, ChildrenTagCollectionSelection.Selection);
                     break;
-                case MergeAction.DoNothing:
+                case MergeAction.None:
                     break;
                 default:
                     yield return new EtherNetIpDeviceMergeTask(SignalMerger, mergeActionAction, Target, Source);

@@ -39,7 +39,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP.MergeNodes
         public override IEnumerable<IDtmMergeActionTask> GetMergeActionTask()
         {
             var mergeActionAction = GetMergeAction();
-            if (mergeActionAction == MergeAction.ModifyInTarget)
+            if (mergeActionAction == MergeAction.Change)
             {
                 foreach (var childrenActionTask in this.ChildrenActionTasks)
                 {

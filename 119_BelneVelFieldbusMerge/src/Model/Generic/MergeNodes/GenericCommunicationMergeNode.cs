@@ -36,12 +36,12 @@ namespace BelneVel.FieldbusMerge.Model.Generic.MergeNodes
             if (Source.IsVirtual)
                 return MergeAction.Remove;
             if (Target.IsVirtual)
-                return MergeAction.CopyIn;
+                return MergeAction.CopyToTarget;
             if (!AreConfigurationsDifferent)
-                return MergeAction.NoChange;
+                return MergeAction.None;
             
             // Not reached while AreConfigurationsDifferent stays false.
-            return MergeAction.Overwrite;
+            return MergeAction.Change;
         }
 
         /// <inheritdoc />

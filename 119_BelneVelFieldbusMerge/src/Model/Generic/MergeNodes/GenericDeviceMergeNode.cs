@@ -38,7 +38,7 @@ namespace BelneVel.FieldbusMerge.Model.Generic.MergeNodes
             var a = GetMergeAction();
             switch (a)
             {
-                case MergeAction.CopyIn:
+                case MergeAction.CopyToTarget:
                     // A device whose parent is also missing is added through its virtual node, so
                     // the parent is created along with it.
                     if (Target.Parent.IsVirtual)
@@ -55,7 +55,7 @@ namespace BelneVel.FieldbusMerge.Model.Generic.MergeNodes
                     // Overwrite is not expected, because this node never reports a difference.
                     throw new NotSupportedException();
 
-                case MergeAction.NoChange:
+                case MergeAction.None:
                     break;
             }
 

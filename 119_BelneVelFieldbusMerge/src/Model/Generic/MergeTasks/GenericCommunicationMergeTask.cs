@@ -41,9 +41,9 @@ namespace BelneVel.FieldbusMerge.Model.Generic.MergeTasks
             // entry as it is.
             switch (action)
             {          
-                case MergeAction.NoChange:
+                case MergeAction.None:
                     break;
-                case MergeAction.CopyIn:
+                case MergeAction.CopyToTarget:
                     AddExecute();
                     break;
                 case MergeAction.Remove:

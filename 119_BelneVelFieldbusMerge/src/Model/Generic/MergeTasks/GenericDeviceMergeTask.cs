@@ -35,7 +35,7 @@ namespace BelneVel.FieldbusMerge.Model.Generic.MergeTasks
             // throws with the offending value attached.
             switch (action)
             {
-                case MergeAction.CopyIn:
+                case MergeAction.CopyToTarget:
                     AddExecute();
                     break;
                 case MergeAction.Remove:
@@ -43,7 +43,7 @@ namespace BelneVel.FieldbusMerge.Model.Generic.MergeTasks
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(action), action, null);
-                case MergeAction.NoChange:
+                case MergeAction.None:
                     break;
             }        
         }

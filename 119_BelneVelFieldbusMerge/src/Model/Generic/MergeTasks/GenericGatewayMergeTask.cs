@@ -45,7 +45,7 @@ namespace BelneVel.FieldbusMerge.Model.Generic.MergeTasks
                     DeleteExecute();
                     break;
                 // No operation leaves the target untouched on purpose.
-                case MergeAction.NoOperation:
+                case MergeAction.None:
                     {
                         break;
                     }

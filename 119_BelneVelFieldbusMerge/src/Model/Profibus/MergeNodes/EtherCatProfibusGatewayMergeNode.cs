@@ -82,7 +82,7 @@ namespace BelneVel.FieldbusMerge.Model.Profibus.MergeNodes
             var taskAction = this.GetMergeAction();
             switch (taskAction)
             {
-                case MergeAction.Overwrite:
+                case MergeAction.Change:
                     // Reads the cached field directly, so AreConfigurationsDifferentLocal must
                     // have been read before; otherwise Value throws on a null.
                     if (this.areConfigurationsDifferent.Value)

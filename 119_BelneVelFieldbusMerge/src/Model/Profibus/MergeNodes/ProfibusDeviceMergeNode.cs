@@ -79,7 +79,7 @@ namespace BelneVel.FieldbusMerge.Model.Profibus.MergeNodes
             var taskAction = this.GetMergeAction();
             switch (taskAction)
             {
-                case MergeAction.Overwrite:
+                case MergeAction.Change:
                     yield return new ProfibusDeviceMergeTask(this.SignalMerger, this.mergeService, taskAction, this.Target, this.Source);
                     break;
                 case MergeAction.SetMissing:
@@ -121,7 +121,7 @@ namespace BelneVel.FieldbusMerge.Model.Profibus.MergeNodes
 
             switch (this.GetMergeAction())
             {
-                case MergeAction.Overwrite:
+                case MergeAction.Change:
                     foreach (var child in base.GetDifferenceInformation(filter))
                     {
                         yield return child;

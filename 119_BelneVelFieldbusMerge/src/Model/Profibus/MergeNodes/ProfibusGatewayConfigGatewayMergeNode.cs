@@ -12,6 +12,7 @@ using BelneVel.FieldbusMerge.Model.Profibus.MergeServices;
 using BelneVel.FieldbusMerge.Utils;
 using EtherCatPipelines = BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.Pipelines;
 using BelneVel.FieldbusMerge.Properties;
+using BelneVel.Merge;
 
 namespace BelneVel.FieldbusMerge.Model.Profibus.MergeNodes
 {
@@ -103,7 +104,7 @@ namespace BelneVel.FieldbusMerge.Model.Profibus.MergeNodes
                     break;
                 default:
                     throw new NotSupportedException();
-                case MergeAction.Nothing:
+                case MergeAction.None:
                     break;
             }
         }

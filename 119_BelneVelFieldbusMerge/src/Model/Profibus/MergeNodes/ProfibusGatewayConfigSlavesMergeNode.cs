@@ -9,6 +9,7 @@ using BelneVel.FieldbusMerge.Model.EtherCat.MergeTasks;
 using BelneVel.FieldbusMerge.Model.Profibus.MergeServices;
 using BelneVel.FieldbusMerge.Utils;
 using BelneVel.FieldbusMerge.Properties;
+using BelneVel.Merge;
 
 namespace BelneVel.FieldbusMerge.Model.Profibus.MergeNodes
 {
@@ -97,7 +98,7 @@ namespace BelneVel.FieldbusMerge.Model.Profibus.MergeNodes
                     break;
                 default:
                     throw new NotSupportedException();
-                case MergeAction.Nothing:
+                case MergeAction.None:
                     break;
             }
         }

@@ -43,7 +43,7 @@ namespace BelneVel.FieldbusMerge.Model.Profibus.MergeServices
         {
             switch (action)
             {
-                case MergeAction.Overwrite:
+                case MergeAction.Change:
                     var configurationTarget = new EtherCatConfig(target);
 
                     // overwrite generic variables

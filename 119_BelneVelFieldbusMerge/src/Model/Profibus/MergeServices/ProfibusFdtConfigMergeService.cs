@@ -142,11 +142,11 @@ namespace BelneVel.FieldbusMerge.Model.Profibus.MergeServices
                     break;
 
                 case DiffType.Deleted:
-                    result = new DifferenceInformation(diff.OldValue(), DifferenceInformationType.Deleted);
+                    result = new DifferenceInformation(diff.OldValue(), DifferenceInformationType.Removed);
                     break;
 
                 case DiffType.Inserted:
-                    result = new DifferenceInformation(diff.NewValue(), DifferenceInformationType.Inserted);
+                    result = new DifferenceInformation(diff.NewValue(), DifferenceInformationType.Added);
                     break;
             }
 

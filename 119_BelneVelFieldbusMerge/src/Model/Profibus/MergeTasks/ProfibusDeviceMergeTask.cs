@@ -386,7 +386,7 @@ namespace BelneVel.FieldbusMerge.Model.Profibus.MergeTasks
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("action", action, null);
-                case MergeAction.Nothing:
+                case MergeAction.None:
                     break;
             }
         }

@@ -81,7 +81,7 @@ namespace BelneVel.FieldbusMerge.Model.Profinet.MergeNodes
                yield return new DifferenceInformation(Source.DisplayName, DifferenceInformationType.Added);
                break;
             case MergeAction.DeleteRight:
-               yield return new DifferenceInformation(Target.DisplayName, DifferenceInformationType.Deleted);
+               yield return new DifferenceInformation(Target.DisplayName, DifferenceInformationType.Removed);
                break;
             default:
                foreach (var diffInfo in base.GetDifferenceInformation(filter))

@@ -33,7 +33,7 @@ namespace BelneVel.FieldbusMerge.Model.Profinet.MergeTasks
             // delegate.
             switch (MergeAction)
             {
-                case MergeAction.CopyIn:
+                case MergeAction.CopyToTarget:
                     return () => AddExecute();
                 case MergeAction.Remove:
                     return () => DeleteExecute();

@@ -66,7 +66,7 @@ namespace BelneVel.FieldbusMerge.ModelConnections.Common.MergeNode
                 if (connectionProxyTarget == null ||
                     !connectionProxyTarget.Connections.Any())
                     return MergeAction.None;
-                return MergeAction.DeleteOnMergetarget;
+                return MergeAction.Delete;
             }
 
             if (connectionProxyTarget != null &&

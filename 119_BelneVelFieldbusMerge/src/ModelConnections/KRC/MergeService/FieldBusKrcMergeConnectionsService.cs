@@ -44,7 +44,7 @@ namespace BelneVel.FieldbusMerge.ModelConnections.KRC.MergeService
             {
                 switch ( action )
                 {
-                    case MergeAction.Copy_Into_Target:
+                    case MergeAction.CopyToTarget:
                     case MergeAction.Copy_Child_Into_Parent:
                         if ( target is IDtmTreeNodeConnectionProxy<T> tConnection )
                         {

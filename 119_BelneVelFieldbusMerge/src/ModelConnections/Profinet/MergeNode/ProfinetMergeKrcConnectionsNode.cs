@@ -42,7 +42,7 @@ namespace BelneVel.FieldbusMerge.ModelConnections.Profinet.MergeNode
             var sourceConnections = this.Source as IDtmTreeNodeConnectionProxy<T>;
             if (!this.AreConfigurationsDifferent)
             {
-                return MergeAction.NothingToDo;
+                return MergeAction.None;
             }
 
             if (sourceConnections != null && !sourceConnections.Connections.Any())
@@ -65,7 +65,7 @@ namespace BelneVel.FieldbusMerge.ModelConnections.Profinet.MergeNode
         public override IEnumerable<IDtmMergeActionTask> GetMergeActionTask()
         {
             var mergeAction = this.GetMergeAction();
-            if (mergeAction != MergeAction.NothingToDo)
+            if (mergeAction != MergeAction.None)
             {
                 yield return new FieldBusMergeConnectionsTask(this.SignalMerger, mergeAction, this.Target, this.Source, this.mergeService);
             }

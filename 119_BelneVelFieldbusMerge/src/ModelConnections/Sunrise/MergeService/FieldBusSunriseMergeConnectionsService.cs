@@ -53,7 +53,7 @@ namespace BelneVel.FieldbusMerge.ModelConnections.Sunrise.MergeService
             {
                 switch ( action )
                 {
-                    case MergeAction.Copy_Into_Target:
+                    case MergeAction.CopyToTarget:
                     case MergeAction.Copy_Child_Into_Parent:
                         if ( target is IDtmTreeNodeConnectionProxy<T> tConnection )
                         {

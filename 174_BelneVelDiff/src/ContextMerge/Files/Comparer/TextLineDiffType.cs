@@ -25,5 +25,15 @@ namespace BelneVel.Diff.ContextMerge.Files.Comparer
         /// Inserted line.
         /// </summary>
         Inserted,
+
+        // Used by the fieldbus merge (BelneVel.FieldbusMerge).
+
+        Default,
+
+        LeftOnly,
+
+        RightOnly,
+
+        Unknown,
     }
 }

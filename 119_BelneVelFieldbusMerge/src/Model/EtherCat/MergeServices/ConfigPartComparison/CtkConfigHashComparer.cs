@@ -51,7 +51,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.ConfigPartComparis
         var targetSlotPairs = this.targetConfig.ToolkitConfig.GetSlotModulePairs();
         var modulePairDifferences = GetDiffModulePair(targetSlotPairs, sourceSlotPairs);
         // The slot section is added even when the per-slot list turns out empty.
-        differences.Add(new DifferenceInformation("Module", modulePairDifferences, DifferenceInformationType.ModifiedItem));
+        differences.Add(new DifferenceInformation("Module", modulePairDifferences, DifferenceInformationType.Modified));
       }
 
       if (compareResult.Contains(EChangeFlag.CHANGE_MODULE_CONFIG))
@@ -63,7 +63,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.ConfigPartComparis
         this.Description = targetModuleParameters.Any() ? targetModuleParameters.First().GetLocalizedCategory() : sourceModuleParameters.First().GetLocalizedCategory();
         var modulePairDifferences = GetDiffModuleParameters(targetModuleParameters, sourceModuleParameters).ToList();
         if (modulePairDifferences.Any())
-          differences.Add(new DifferenceInformation(this.Description, modulePairDifferences, DifferenceInformationType.ModifiedItem));
+          differences.Add(new DifferenceInformation(this.Description, modulePairDifferences, DifferenceInformationType.Modified));
       }
 
       return differences;

@@ -137,7 +137,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.ConfigPartComparis
         private string GetVariableValue(DtmVariable sourceVariable)
         {
             // The displayed value is always read from the string slot of the variant.
-            return sourceVariable.Value.Variant.StringData.Value;
+            return sourceVariable.Value.Variant.StringData.@string;
         }
 
         private bool HasSameValue(DtmVariable sourceVariable, DtmVariable targetVariable)

@@ -143,7 +143,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.ConfigPartComparis
         /// </summary>
         private string GetCheckRevision(ECheckType checkRevisionType)
         {
-            if (checkRevisionType == ECheckType.Off)
+            if (checkRevisionType == ECheckType.NONE)
                 return "OFF";
             else if (checkRevisionType == ECheckType.EQ)
                 return "EQ";
