@@ -25,13 +25,13 @@ namespace Dtms.Tests
 {
     public class ProfinetDtmTests
     {
-        private const string GsdmlName = "GSDML-V2.3-TestVendor-TestDevice-20240101.xml";
+        internal const string GsdmlName = "GSDML-V2.3-TestVendor-TestDevice-20240101.xml";
 
         /// <summary>
         /// A small GSDML file: one access point (with its interface and one port) that uses two modules, an input and an
         /// output module of one byte each; each module holds one submodule.
         /// </summary>
-        private static string Gsdml(string pnioVersion = "V2.3", string startupMode = "Legacy") =>
+        internal static string Gsdml(string pnioVersion = "V2.3", string startupMode = "Legacy") =>
             "<?xml version=\"1.0\" encoding=\"utf-8\"?>"
             + "<ISO15745Profile xmlns=\"http://www.profibus.com/GSDML/2003/11/DeviceProfile\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\">"
             + "<ProfileHeader><ProfileIdentification>PROFINET Device Profile</ProfileIdentification><ProfileRevision>1.00</ProfileRevision>"
@@ -204,7 +204,7 @@ namespace Dtms.Tests
             Assert.Equal(0x1000u, header.RecordDataLength);
         }
 
-        private static SyritiaComponentFramework StartFramework(string folder)
+        internal static SyritiaComponentFramework StartFramework(string folder)
         {
             string config = Path.Combine(folder, "Program.exe.config");
             File.WriteAllText(config, "<configuration><configSections>"
@@ -218,7 +218,7 @@ namespace Dtms.Tests
             return framework;
         }
 
-        private static IDtmProxy CatalogEntry(ISyritiaFdtContainer container, Type dtmClass)
+        internal static IDtmProxy CatalogEntry(ISyritiaFdtContainer container, Type dtmClass)
         {
             return container.DtmCatalog.DtmTypes.First(t => t.ClassId == dtmClass.GUID.ToString());
         }

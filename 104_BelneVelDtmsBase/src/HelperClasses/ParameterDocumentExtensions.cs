@@ -19,7 +19,8 @@ namespace BelneVel.Dtms.Base.HelperClasses
                 case null:
                     return new Variant { dataType = dataType.Unknown };
                 case bool b:
-                    return new Variant { dataType = dataType.unsigned, NumberData = new NumberData { number = b ? 1 : 0 } };
+                    // As text "True"/"False": the partial project handler reads and writes flags such as UseDeviceStack so.
+                    return new Variant { dataType = dataType.ascii, StringData = new StringData { @string = b.ToString() } };
                 case byte[] bytes:
                     return new Variant { dataType = dataType.binary, BinaryVariable = new BinaryVariable { binData = bytes } };
                 case DateTime time:

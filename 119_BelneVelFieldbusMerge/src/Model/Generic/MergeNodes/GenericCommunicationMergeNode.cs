@@ -36,7 +36,7 @@ namespace BelneVel.FieldbusMerge.Model.Generic.MergeNodes
             if (Source.IsVirtual)
                 return MergeAction.Remove;
             if (Target.IsVirtual)
-                return MergeAction.CopyToTarget;
+                return MergeAction.Add;
             if (!AreConfigurationsDifferent)
                 return MergeAction.None;
             

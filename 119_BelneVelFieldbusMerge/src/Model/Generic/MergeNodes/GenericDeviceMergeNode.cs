@@ -38,7 +38,7 @@ namespace BelneVel.FieldbusMerge.Model.Generic.MergeNodes
             var a = GetMergeAction();
             switch (a)
             {
-                case MergeAction.CopyToTarget:
+                case MergeAction.Add:
                     // A device whose parent is also missing is added through its virtual node, so
                     // the parent is created along with it.
                     if (Target.Parent.IsVirtual)

@@ -36,7 +36,7 @@ namespace BelneVel.FieldbusMerge.Model.Generic.MergeNodes
             MergeAction a = GetMergeAction();
             switch (a)
             {
-                case MergeAction.CopyToTarget:
+                case MergeAction.Add:
                     // When the parent is virtual, the whole branch is missing on the target and is
                     // added through the virtual node rather than as a plain gateway copy.
                     if (Target.Parent.IsVirtual)

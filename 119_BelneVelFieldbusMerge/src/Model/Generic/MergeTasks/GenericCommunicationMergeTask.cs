@@ -43,7 +43,7 @@ namespace BelneVel.FieldbusMerge.Model.Generic.MergeTasks
             {          
                 case MergeAction.None:
                     break;
-                case MergeAction.CopyToTarget:
+                case MergeAction.Add:
                     AddExecute();
                     break;
                 case MergeAction.Remove:

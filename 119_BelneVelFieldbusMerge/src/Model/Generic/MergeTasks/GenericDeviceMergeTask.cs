@@ -35,7 +35,7 @@ namespace BelneVel.FieldbusMerge.Model.Generic.MergeTasks
             // throws with the offending value attached.
             switch (action)
             {
-                case MergeAction.CopyToTarget:
+                case MergeAction.Add:
                     AddExecute();
                     break;
                 case MergeAction.Remove:

@@ -33,7 +33,7 @@ namespace BelneVel.FieldbusMerge.Model.Profinet.MergeTasks
             // delegate.
             switch (MergeAction)
             {
-                case MergeAction.CopyToTarget:
+                case MergeAction.Add:
                     return () => AddExecute();
                 case MergeAction.Remove:
                     return () => DeleteExecute();
