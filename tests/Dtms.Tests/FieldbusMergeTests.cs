@@ -26,6 +26,27 @@ namespace Dtms.Tests
         [Fact]
         public void TheProfinetDeviceOnlyInTheSourceIsMergedIntoTheTargetNetwork()
         {
+            Merge(false, (target, targetNetwork, device) =>
+            {
+                IDtmProxy merged = Assert.IsAssignableFrom<IDtmProxy>(Assert.Single(targetNetwork.Children));
+                Assert.Equal(device.ClassId, merged.ClassId);
+                Assert.NotSame(device, merged);
+                Assert.True(target.EnsureIsInitialized(merged));
+                Assert.Equal("DAP1", Assert.IsType<GenericProfinetDeviceDtm>(merged.EncapsulatedObject).DeviceAccessPointItem.ID);
+            });
+        }
+
+        /// <summary>
+        /// A device only in the target's network is to be removed (Remove); merging takes it off the network.
+        /// </summary>
+        [Fact]
+        public void TheProfinetDeviceOnlyInTheTargetIsRemovedByTheMerge()
+        {
+            Merge(true, (target, targetNetwork, device) => Assert.Empty(targetNetwork.Children));
+        }
+
+        private static void Merge(bool deviceInTarget, Action<ISyritiaFdtContainer, IFdtChannelProxy, IDtmProxy> check)
+        {
             string gsdmlFolder = Path.Combine(FdtPaths.DeviceDescriptionPath, "GSDML");
             string gsdml = Path.Combine(gsdmlFolder, ProfinetDtmTests.GsdmlName);
             string targetFolder = Path.Combine(Path.GetTempPath(), "MergeTarget" + Guid.NewGuid().ToString("N"));
@@ -41,9 +62,10 @@ namespace Dtms.Tests
                 {
                     ISyritiaFdtContainer target = NewProjectWithController(targetFramework, out IFdtChannelProxy targetNetwork);
                     ISyritiaFdtContainer source = NewProjectWithController(sourceFramework, out IFdtChannelProxy sourceNetwork);
-                    var device = (IDtmProxy)ProfinetDtmTests.CatalogEntry(source, typeof(GenericProfinetDeviceDtm)).Clone();
-                    Assert.True(source.AddChild(sourceNetwork, device));
-                    Assert.True(source.EnsureIsInitialized(device));
+                    ISyritiaFdtContainer withDevice = deviceInTarget ? target : source;
+                    var device = (IDtmProxy)ProfinetDtmTests.CatalogEntry(withDevice, typeof(GenericProfinetDeviceDtm)).Clone();
+                    Assert.True(withDevice.AddChild(deviceInTarget ? targetNetwork : sourceNetwork, device));
+                    Assert.True(withDevice.EnsureIsInitialized(device));
 
                     var root = new RootFieldbusMergeNode(TreeOf(target), TreeOf(source));
                     root.InitializeChildrenList();
@@ -51,7 +73,7 @@ namespace Dtms.Tests
                     var network = Assert.IsType<ProfinetMergeNode>(Assert.Single(root.Children));
                     Assert.True(network.AreConfigurationsDifferent);
                     var deviceNode = Assert.Single(network.Children.OfType<ProfinetDtmMergeNode>());
-                    Assert.Equal(MergeAction.Add, deviceNode.GetMergeAction());
+                    Assert.Equal(deviceInTarget ? MergeAction.Remove : MergeAction.Add, deviceNode.GetMergeAction());
 
                     foreach (IDtmMergeActionTask task in network.GetMergeActionTask())
                     {
@@ -59,11 +81,7 @@ namespace Dtms.Tests
                         task.ExecuteMerge()?.Invoke();
                     }
 
-                    IDtmProxy merged = Assert.IsAssignableFrom<IDtmProxy>(Assert.Single(targetNetwork.Children));
-                    Assert.Equal(device.ClassId, merged.ClassId);
-                    Assert.NotSame(device, merged);
-                    Assert.True(target.EnsureIsInitialized(merged));
-                    Assert.Equal("DAP1", Assert.IsType<GenericProfinetDeviceDtm>(merged.EncapsulatedObject).DeviceAccessPointItem.ID);
+                    check(target, targetNetwork, device);
                 }
             }
             finally
