@@ -2,12 +2,12 @@ using System;
 using System.Linq;
 using Syritia.ObjectStore.Model;
 
-namespace BelneVel.AtomsServices.ExtensionMethods
+namespace BelneVel.FieldbusMerge
 {
     /// <summary>
     /// Reads and writes the named properties an object store object (e.g. a project's root) holds.
     /// </summary>
-    public static class CompositePropertyExtensions
+    internal static class CompositePropertyExtensions
     {
         /// <summary>
         /// The property of that name, or null when the object holds none.
