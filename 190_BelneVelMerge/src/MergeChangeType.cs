@@ -72,5 +72,21 @@ namespace BelneVel.Merge
         // (removal) or only in the source (addition).
         Removal = NoSource,
         Addition = NoTarget,
+
+        // Used by the fieldbus merge (BelneVel.FieldbusMerge).
+
+        A_and_B = 9,
+
+        A_only = 10,
+
+        B_only = 11,
+
+        Full = 12,
+
+        NewSpec = 13,
+
+        NewTarget = 14,
+
+        Unknown = 15,
     }
 }

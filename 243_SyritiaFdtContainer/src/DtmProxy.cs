@@ -8,6 +8,7 @@ using System.Xml.Linq;
 using System.Runtime.Serialization;
 using Jigfdt.Fdt100;
 using Syritia.Fdt.Container.XmlWrapper;
+using Syritia.Internal.Fdt.Container;
 
 namespace Syritia.Fdt.Container
 {
@@ -16,7 +17,7 @@ namespace Syritia.Fdt.Container
     /// from such an entry, a node of the project with its system tag, its channels and the data the DTM saved.
     /// </summary>
     [Serializable]
-    public class DtmProxy : IDtmProxy
+    public class DtmProxy : ProjectNode, IDtmProxy
     {
         [OptionalField]
         private bool notUsable;
@@ -31,7 +32,6 @@ namespace Syritia.Fdt.Container
         private readonly string initDocument;
         private readonly DtmType dtmType;
         private readonly List<IBusCategory> busCategories;
-        private readonly List<IProjectNode> children = new List<IProjectNode>();
         private string name;
         private string originalName;
         private string systemTag;
@@ -54,6 +54,12 @@ namespace Syritia.Fdt.Container
 
         [NonSerialized]
         private List<IDtmSignal> signals;
+
+        [NonSerialized]
+        private PersistenceContainer internalData;
+
+        [NonSerialized]
+        private bool internalDataIsDirty;
 
         [field: NonSerialized]
         public event EventHandler<OnlineStateChangedEventArgs> OnlineStateChanged;
@@ -171,7 +177,7 @@ namespace Syritia.Fdt.Container
         /// <summary>
         /// The DTM object while it is initialised, else null.
         /// </summary>
-        public object EncapsulatedObject
+        public override object EncapsulatedObject
         {
             get { return this.dtm; }
         }
@@ -256,6 +262,7 @@ namespace Syritia.Fdt.Container
         public IProjectNode Parent
         {
             get { return this.parent; }
+            set { this.SetParent(value); }
         }
 
         public string ProgId
@@ -284,6 +291,29 @@ namespace Syritia.Fdt.Container
         public ISyritiaFdtContainer SyritiaFdtContainer
         {
             get { return this.container; }
+            set { this.container = value as SyritiaFdtContainer; }
+        }
+
+        public IPersistenceContainer DtmInternalData
+        {
+            get
+            {
+                if (this.internalData == null && this.data != null)
+                {
+                    this.internalData = new PersistenceContainer(this.data);
+                }
+
+                return this.internalData;
+            }
+        }
+
+        /// <summary>
+        /// Whether <see cref="DtmInternalData"/> was rewritten: the DTM is then loaded from it and it is what the node saves.
+        /// </summary>
+        public bool DtmInternalDataIsDirty
+        {
+            get { return this.internalDataIsDirty; }
+            set { this.internalDataIsDirty = value; }
         }
 
         public string SystemTag
@@ -377,8 +407,14 @@ namespace Syritia.Fdt.Container
         /// </summary>
         internal byte[] Data
         {
-            get { return this.data; }
-            set { this.data = value; }
+            get { return this.internalDataIsDirty && this.internalData != null ? this.internalData.ToArray() : this.data; }
+
+            set
+            {
+                this.data = value;
+                this.internalData = null;
+                this.internalDataIsDirty = false;
+            }
         }
 
         internal SyritiaFdtContainer Container

@@ -13,5 +13,11 @@ namespace Syritia.Fdt.Container
         FullModelAndOnlineData,
         // The DTM holds its full model and online data.
         Online = FullModelAndOnlineData
+
+        // States the fieldbus merge (BelneVel.FieldbusMerge) reads.
+
+        Configured,
+
+        Destroyed,
     }
 }

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Jigfdt.Fdt100;
 using Syritia.Fdt.Container.XmlWrapper;
+using Syritia.Internal.Fdt.Container;
 
 namespace Syritia.Fdt.Container
 {
@@ -13,17 +14,20 @@ namespace Syritia.Fdt.Container
     /// A communication channel of a DTM in the project, named by its channel path; the devices on its bus are its children.
     /// </summary>
     [Serializable]
-    public class FdtChannelProxy : IFdtChannelProxy
+    public class FdtChannelProxy : ProjectNode, IFdtChannelProxy
     {
         [OptionalField]
         private bool notUsable;
 
         private string name;
         private readonly DtmProxy owner;
-        private readonly List<IProjectNode> children = new List<IProjectNode>();
 
         [NonSerialized]
         private IFdtChannel channel;
+
+        // Set (by name) when a merge put a device into the children list without the channel's frame calls.
+        [NonSerialized]
+        private bool fdtChannelUpdateRequired;
 
         public FdtChannelProxy(string channelPath, DtmProxy owner)
         {
@@ -71,7 +75,7 @@ namespace Syritia.Fdt.Container
             return this.children.Count > 0;
         }
 
-        public object EncapsulatedObject
+        public override object EncapsulatedObject
         {
             get { return this.channel; }
         }
@@ -82,9 +86,19 @@ namespace Syritia.Fdt.Container
             set { this.name = value; }
         }
 
+        /// <summary>
+        /// The DTM owning the channel; a channel stays with its DTM, so it cannot be given another.
+        /// </summary>
         public IProjectNode Parent
         {
             get { return this.owner; }
+            set
+            {
+                if (value != this.owner)
+                {
+                    throw new InvalidOperationException("A channel stays with the DTM that owns it.");
+                }
+            }
         }
 
         public string ClassId
@@ -122,6 +136,7 @@ namespace Syritia.Fdt.Container
         public ISyritiaFdtContainer SyritiaFdtContainer
         {
             get { return this.owner.SyritiaFdtContainer; }
+            set { this.owner.SyritiaFdtContainer = value; }
         }
 
         internal List<IProjectNode> ChildList
@@ -144,6 +159,32 @@ namespace Syritia.Fdt.Container
         public void Add(IDtmProxy dtmProxy)
         {
             this.owner.Container?.AddChild(this, dtmProxy);
+        }
+
+        public void Add(IDtmProxy dtmProxy, bool notify)
+        {
+            this.Add(dtmProxy, -1, notify);
+        }
+
+        public void Add(IDtmProxy dtmProxy, int index, bool notify)
+        {
+            var node = (DtmProxy)dtmProxy;
+            node.SetParent(this);
+            this.children.Insert(index < 0 || index > this.children.Count ? this.children.Count : index, node);
+            SyritiaFdtContainer container = this.owner.Container;
+            if (container != null)
+            {
+                node.Container = container;
+                if (container.Project != null)
+                {
+                    container.Project.ProjectChanged = true;
+                }
+
+                if (notify)
+                {
+                    container.OnTopologyChanged(this);
+                }
+            }
         }
 
         public string IconName
