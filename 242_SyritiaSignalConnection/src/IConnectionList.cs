@@ -12,5 +12,8 @@ namespace Syritia.SignalConnection
     void AddConnection(IConnection connection);
 
     IList<IConnection> GetConnections(ConnectableSignal signal);
+
+    /// <summary>The signal one end of a connection names (by its system name and its provider's).</summary>
+    IIOSignal GetSignal(ConnectedSignal signal);
   }
 }
