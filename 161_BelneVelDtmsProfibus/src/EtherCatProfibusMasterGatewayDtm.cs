@@ -3,7 +3,6 @@ namespace BelneVel.Dtms.Profibus
     using BelneVel.Dtms.Base;
     using BelneVel.Dtms.Base.Attributes;
     using BelneVel.Dtms.Common;
-    using BelneVel.Dtms.Common.EtherCat.DtmHistory;
     using BelneVel.Dtms.Common.Interfaces.Devicenet;
     using BelneVel.Dtms.Common.Interfaces.Profibus;
     using BelneVel.Dtms.Common.Profibus;
@@ -23,7 +22,7 @@ namespace BelneVel.Dtms.Profibus
     /// id from 2 upward, and builds the baud-rate table that carries this gateway's own id.
     /// </summary>
     [ComVisible(true)]
-    [Guid("49A54986-8A00-48e6-SYRITIA1-4A83E36D86DA")]
+    [Guid("49A54986-8A00-48e6-8A31-4A83E36D86DA")]
     [CommunicationChannel(typeof(ProfibusCommunicationChannel), "Profibus IO")]
     [DeviceDescriptionFilenamePattern("^Beckhoff\\sEL6xxx\\.xml$", "EtherCAT Slave Information", "*.xml")]
     [DeviceDescriptionFilenamePattern("^Beckhoff\\sEL67xx\\.xml$", "EtherCAT Slave Information 1", "*.xml")]

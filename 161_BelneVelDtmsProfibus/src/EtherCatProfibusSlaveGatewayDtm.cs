@@ -3,7 +3,6 @@ namespace BelneVel.Dtms.Profibus
     using BelneVel.Dtms.Base;
     using BelneVel.Dtms.Base.Attributes;
     using BelneVel.Dtms.Common;
-    using BelneVel.Dtms.Common.EtherCat.DtmHistory;
     using BelneVel.Dtms.EtherCat;
     using BelneVel.Dtms.EtherCat.UserInterface;
     using BelneVel.Dtms.Profibus.UserInterface;
@@ -13,6 +12,7 @@ namespace BelneVel.Dtms.Profibus
     using System.Linq;
     using System.Runtime.InteropServices;
     using Common.Xml.DTMParameterSchema;
+    using FDTDataTypesSchema = BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
     using System.IO;
 
     /// <summary>

@@ -14,5 +14,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDPV0CommunicationSchema
 		masterConnectedOnly, 
 		deviceAtLifeList, 
 		deviceInDataExchange, 
+		// No station answers at the requested bus address.
+		unknownBusAddress,
 	}
 }
