@@ -45,11 +45,6 @@ namespace BelneVel.Dtms.Common
         Interbus = InterbusPcp,
         Profibus = ProfibusDpV1,
         PROFIBUS = ProfibusDpV1,
-        // The two sides of a PROFIBUS gateway: the master speaks DP-V1, its slaves are read cyclically (DP-V0).
-        ProfibusMaster = ProfibusDpV1,
-        ProfibusSlave = ProfibusDpV0,
-        ProfiBus_DP_V0 = ProfibusDpV0,
-        ProfiBus_DP_V1 = ProfibusDpV1,
         Dev = DevIO,
     }
 }

@@ -51,7 +51,6 @@ namespace BelneVel.Dtms.Common
         READY_FOR_BERING_OFFLINE = Online,
         GOING_OFFLINE = GoingOffline,
         ONLINE = Online,
-        ModuleLoaded = Loaded,
 
         /// <summary>
         /// The state in which the DTM is configured and its configuration may be changed.

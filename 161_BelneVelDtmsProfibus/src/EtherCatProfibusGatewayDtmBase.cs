@@ -168,7 +168,7 @@ namespace BelneVel.Dtms.Profibus
         {
             // A rebuild happens only on the ModuleLoaded to Online transition; any other state
             // change just records the new state.
-            if (oldState == DtmStates.ModuleLoaded && CurrentState == DtmStates.Online) UpdateUserDefinedBus();
+            if (oldState == DtmStates.Loaded && CurrentState == DtmStates.Online) UpdateUserDefinedBus();
 
             oldState = CurrentState;
         }
@@ -489,7 +489,7 @@ namespace BelneVel.Dtms.Profibus
                                                    bitPosition,
                                                    8u,
                                                    signalType.Input,
-                                                   dataType.B,
+                                                   dataType.byte_1,
                                                    deviceName,
                                                    false);
 
@@ -509,7 +509,7 @@ namespace BelneVel.Dtms.Profibus
                                                bitPosition,
                                                8u,
                                                signalType.Input,
-                                               dataType.B,
+                                               dataType.byte_1,
                                                deviceName,
                                                false);
                 bitPosition += 8u;
@@ -522,7 +522,7 @@ namespace BelneVel.Dtms.Profibus
                                                bitPosition,
                                                8u,
                                                signalType.Input,
-                                               dataType.B,
+                                               dataType.byte_1,
                                                deviceName,
                                                false);
                 bitPosition += 8u;
@@ -537,7 +537,7 @@ namespace BelneVel.Dtms.Profibus
                                                bitPosition,
                                                1u,
                                                signalType.Input,
-                                               dataType.bool_,
+                                               dataType.boolean,
                                                deviceName,
                                                false);
                 bitPosition += 1u;
@@ -556,7 +556,7 @@ namespace BelneVel.Dtms.Profibus
                                                    bitPosition,
                                                    1u,
                                                    signalType.Input,
-                                                   dataType.bool_,
+                                                   dataType.boolean,
                                                    deviceName,
                                                    false);
 
@@ -575,7 +575,7 @@ namespace BelneVel.Dtms.Profibus
                                                bitPosition,
                                                16u - bitPosition % 16u,
                                                signalType.Input,
-                                               dataType.UINT,
+                                               dataType.unsignedInt,
                                                string.Empty,
                                                false);
         }
@@ -656,7 +656,7 @@ namespace BelneVel.Dtms.Profibus
                                                        inputProcBitOffset,
                                                        16u - inputProcBitOffset % 16u,
                                                        signalType.Input,
-                                                       dataType.UINT,
+                                                       dataType.unsignedInt,
                                                        string.Empty,
                                                        false);
 
@@ -670,7 +670,7 @@ namespace BelneVel.Dtms.Profibus
                                                        outputProcBitOffset,
                                                        16u - outputProcBitOffset % 16u,
                                                        signalType.Output,
-                                                       dataType.UINT,
+                                                       dataType.unsignedInt,
                                                        string.Empty,
                                                        false);
 
@@ -777,7 +777,7 @@ namespace BelneVel.Dtms.Profibus
             internal dataType DataType
             {
                 get { return dataType; }
-                set { dataType = dataType.USINT; }
+                set { dataType = dataType.unsigned; }
             }
 
             internal string Name { get; set; }

@@ -30,8 +30,8 @@ namespace BelneVel.Dtms.Profibus
     [BusProtocol(BusProtocols.Profibus, PhysicalLayers.EtherCat)]
     [FunctionReference(typeof(EtherCatProfibusMasterGatewaySettings))]
     [FunctionReference(typeof(DeviceDiagnostics))]
-    [SchemaPath(BusProtocols.ProfibusMaster, @"XmlSchemas\Profibus")]
-    [SchemaPath(BusProtocols.ProfibusSlave, @"XmlSchemas\Profibus")]
+    [SchemaPath(BusProtocols.ProfibusDpV1, @"XmlSchemas\Profibus")]
+    [SchemaPath(BusProtocols.ProfibusDpV0, @"XmlSchemas\Profibus")]
     public class EtherCatProfibusMasterGatewayDtm : EtherCatProfibusGatewayDtmBase, IEtherCatProfibusMasterGatewayDtm, IUpdateUserDefinedBus
     {
         /// <summary>
@@ -160,7 +160,7 @@ namespace BelneVel.Dtms.Profibus
         {
             get
             {
-                return BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.INPUT;
+                return BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.signalType.input;
             }
         }
 

@@ -105,7 +105,7 @@ namespace BelneVel.Dtms.Profibus
         {
             get
             {
-                return FDTDataTypesSchema.signalType.OUTPUT;
+                return FDTDataTypesSchema.signalType.output;
             }
         }
 

@@ -39,11 +39,11 @@ namespace BelneVel.Dtms.Profibus
         {
             if (fieldbusFrame is FDTProfibusDPV0CommunicationRoot)
             {
-                return BusProtocols.ProfiBus_DP_V0;
+                return BusProtocols.ProfibusDpV0;
             }
             if (fieldbusFrame is FDTProfibusDPV1CommunicationRoot)
             {
-                return BusProtocols.ProfiBus_DP_V1;
+                return BusProtocols.ProfibusDpV1;
             }
             throw new NotSupportedException();
         }
@@ -54,7 +54,7 @@ namespace BelneVel.Dtms.Profibus
         /// </summary>
         internal static Guid GetCommunicationReference(this IXmlSerializable fieldbusFrame)
         {
-            if (fieldbusFrame.GetBusProtocol() == BusProtocols.ProfiBus_DP_V0)
+            if (fieldbusFrame.GetBusProtocol() == BusProtocols.ProfibusDpV0)
             {
                 return fieldbusFrame.GetCommunicationReferenceDpV0();
             }
@@ -152,7 +152,7 @@ namespace BelneVel.Dtms.Profibus
             // One error object is built per call and attached to whichever response is returned.
             // The code 0x98110180 becomes the bytes 0x80, 0x01, 0x11, 0x98, least significant
             // first.
-            var error = new CommunicationError() { communicationError = communicationError.communicationException, errorCode = 0x98110180u.ToByteArray() };
+            var error = new CommunicationError() { communicationError = communicationError.unknownError, errorCode = 0x98110180u.ToByteArray() };
 
             // A connect request gets a fresh reference from GetCommunicationReference, so this
             // error reply carries a new Guid rather than one the caller already holds.
@@ -279,7 +279,7 @@ namespace BelneVel.Dtms.Profibus
             var frame = (FDTProfibusDPV1CommunicationRoot)fieldbusFrame;
             // Same error payload as the DP-V0 path: communicationException with the fixed code
             // serialized low byte first by ToByteArray.
-            var error = new CommunicationError() { communicationError = communicationError.communicationException, errorCode = 0x98110180u.ToByteArray() };
+            var error = new CommunicationError() { communicationError = communicationError.unknownError, errorCode = 0x98110180u.ToByteArray() };
 
             if (null != frame.ConnectRequest)
             {

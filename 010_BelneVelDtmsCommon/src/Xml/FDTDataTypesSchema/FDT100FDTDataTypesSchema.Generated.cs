@@ -21,8 +21,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema
 		@out = output,
 		signalTypeOutput = output,
 		Item1 = input,
-		INPUT = input,
-		OUTPUT = output,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("DomGenerator", "1.0.0.0"),

@@ -219,7 +219,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
         OperationNotSupported = notSupportedFeature,
         Timeout = timeout,
         WrongCommunicationReference = invalidCommunicationReference,
-        communicationException = unknownError,
     }
     
     [System.Serializable]
@@ -329,11 +328,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
         REAL_Data = floatingPoint,
         String = visibleString,
         STRING_6_1_31_7_6_16_3 = ascii,
-        // The EtherCAT gateways' (161) names of the PDO entry types.
-        B = byte_1,
-        bool_ = boolean,
-        UINT = unsignedInt,
-        USINT = unsigned,
         TIME_VALUE = date,
         DATE_AND_TIME = dateAndTime,
         DATE_AND_TIME_differnce = duration,
