@@ -20,5 +20,7 @@ namespace Syritia.SignalConnection
     IList<IConnection> GetConnections(ISignalProvider provider);
 
     void RemoveConnection(IConnection connection);
+    /// <summary>The signal one end of a connection names (by its system name and its provider's).</summary>
+    IIOSignal GetSignal(ConnectedSignal signal);
   }
 }
