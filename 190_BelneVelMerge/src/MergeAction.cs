@@ -86,7 +86,7 @@ namespace BelneVel.Merge
         Replace = Change,
         Addition = Add,
         TargetRemoval = Remove,
-        TargetReplacement = Update
+        TargetReplacement = Update,
 
         // Used by the fieldbus merge (BelneVel.FieldbusMerge): the actions its merge nodes choose and its tasks carry out.
 
@@ -111,8 +111,6 @@ namespace BelneVel.Merge
         LeftToRight,
 
         MergeInformation,
-
-        Replace,
 
         ReplaceByDisplayName,
 

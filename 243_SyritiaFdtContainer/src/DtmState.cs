@@ -12,7 +12,7 @@ namespace Syritia.Fdt.Container
         /// <summary>The DTM is online: it has its full model and the data read from the device.</summary>
         FullModelAndOnlineData,
         // The DTM holds its full model and online data.
-        Online = FullModelAndOnlineData
+        Online = FullModelAndOnlineData,
 
         // States the fieldbus merge (BelneVel.FieldbusMerge) reads.
 

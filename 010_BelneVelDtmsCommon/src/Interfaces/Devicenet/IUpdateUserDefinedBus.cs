@@ -1,12 +1,6 @@
 namespace BelneVel.Dtms.Common.Interfaces.Devicenet
 {
     /// <summary>
-    /// A gateway DTM whose user defined bus (the configuration of its sub-devices) is rebuilt from
-    /// its children when they have changed (e.g. after a merge or a change of the child list).
-    /// </summary>
-    public interface IUpdateUserDefinedBus
-    {
-        /// <summary>Rebuilds the user defined bus from the current children.</summary>
     /// A gateway DTM (DeviceNet or PROFIBUS master on EtherCAT) whose user defined bus is rebuilt from the settings of
     /// its slaves; the fieldbus merge hands it the settings of the other project's gateway.
     /// </summary>
