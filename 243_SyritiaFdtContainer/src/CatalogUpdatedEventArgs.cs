@@ -10,13 +10,24 @@ namespace Syritia.Fdt.Container
     public class CatalogUpdatedEventArgs : EventArgs
     {
         public CatalogUpdatedEventArgs(IList<IDtmProxy> dtmTypes)
+            : this(dtmTypes, OperationResult.Succeeded)
+        {
+        }
+
+        public CatalogUpdatedEventArgs(IList<IDtmProxy> dtmTypes, OperationResult operationResult)
         {
             this.DtmTypes = new ReadOnlyCollection<IDtmProxy>(dtmTypes);
+            this.OperationResult = operationResult;
         }
 
         /// <summary>
         /// The DTM types of the updated catalog.
         /// </summary>
         public ReadOnlyCollection<IDtmProxy> DtmTypes { get; }
+
+        /// <summary>
+        /// How the update ended.
+        /// </summary>
+        public OperationResult OperationResult { get; }
     }
 }

@@ -559,9 +559,10 @@ namespace Syritia.Fdt.Container
         public void AddDtmToCatalog(string progId)
         {
             this.CatalogUpdating?.Invoke(this, new CatalogUpdatingEventArgs(this.catalog.DtmTypes.ToList()));
-            this.catalog.Add(Syritia.Fdt.Container.DtmCatalog.Scan(AppDomain.CurrentDomain.BaseDirectory)
-                .Where(type => string.Equals(type.ProgId, progId, StringComparison.OrdinalIgnoreCase)));
-            this.CatalogUpdated?.Invoke(this, new CatalogUpdatedEventArgs(this.catalog.DtmTypes));
+            var found = Syritia.Fdt.Container.DtmCatalog.Scan(AppDomain.CurrentDomain.BaseDirectory)
+                .Where(type => string.Equals(type.ProgId, progId, StringComparison.OrdinalIgnoreCase)).ToList();
+            this.catalog.Add(found);
+            this.CatalogUpdated?.Invoke(this, new CatalogUpdatedEventArgs(this.catalog.DtmTypes, found.Count == 0 ? OperationResult.MissingDTMFile : OperationResult.Succeeded));
             this.CatalogChanged?.Invoke(this, new CatalogChangedEventArgs(this.catalog));
         }
 

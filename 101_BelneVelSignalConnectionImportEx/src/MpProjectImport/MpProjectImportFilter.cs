@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Syritia.FdtContainer;
 using Syritia.ObjectStore;
 using Syritia.UIFramework;
 using BelneVel.Atoms.Device;

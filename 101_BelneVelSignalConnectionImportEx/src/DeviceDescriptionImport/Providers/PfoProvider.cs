@@ -6,6 +6,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport.
 
     using Dtms.Common;
     using Dtms.Common.Xml.Kdml;
+    using Device = BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport.Device;
 
 
     /// <summary>
