@@ -29,7 +29,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards
         /// </summary>
         public IUIFramework2 UIFramework
         {
-            get { return this.GetServiceSafe<IUIFramework2>(); }
+            get { return this.GetService<IUIFramework2>(); }
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards
         /// </summary>
         public IObjectStore ObjectStore
         {
-            get { return this.GetServiceSafe<IObjectStore>(); }
+            get { return this.GetService<IObjectStore>(); }
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards
         /// </summary>
         public IAtomsServices AtomsServices
         {
-            get { return this.GetServiceSafe<IAtomsServices>(); }
+            get { return this.GetService<IAtomsServices>(); }
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards
         /// </summary>
         public ISyritiaFdtContainer FdtContainer
         {
-            get { return this.GetServiceSafe<ISyritiaFdtContainer>(); }
+            get { return this.GetService<ISyritiaFdtContainer>(); }
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards
         /// </summary>
         public void Log(string messageResource, MessageSeverity severity, params object[] parameters)
         {
-            IMessageLog2 log = this.GetServiceSafe<IMessageLogs2>()?.GetMessageLog("ImportExportWizards");
+            IMessageLog2 log = this.GetService<IMessageLogs2>()?.GetMessageLog("ImportExportWizards");
             if (log != null)
             {
                 log.LocalizableMessage(messageResource, severity, parameters);

@@ -76,5 +76,8 @@ namespace Syritia.SignalConnection
     DT_UNICODESTRING = String,
     // A PLC segment: an array of bytes.
     Byte_Array = 100,
+    // Names of the I/O connections import/export (101): a single bit of a bit-addressed signal, and UINT.
+    BIT = 101,
+    UInt16 = UInt,
   }
 }

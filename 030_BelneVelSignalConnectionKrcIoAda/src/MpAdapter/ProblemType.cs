@@ -13,6 +13,8 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
         /// <summary>
         /// Contains errors while compiling a multiprog segment.
         /// </summary>
-        MultiprogCompileErrors
+        MultiprogCompileErrors,
+        // Name of the PLC project export's error page (101).
+        MultiprogCompileError = MultiprogCompileErrors
     }
 }

@@ -21,5 +21,7 @@ namespace BelneVel.SignalConnection.Common.Enums
         Unsigned,
         SignedInteger = Signed,
         UnsignedInteger = Unsigned,
+        // Name of the I/O connections import/export (101): bit-based (digital) signals.
+        Bit = Digital,
     }
 }

@@ -23,5 +23,10 @@ namespace BelneVel.SignalConnection.Common.Enums
         Either = Auto,
         ChannelPath = SystemName,
         Name = DisplayName,
+        // Names of the I/O connections import/export (101): a user-defined signal found by its own name
+        // (it starts at an offset of its original signal) or by the name of the original signal.
+        Offset = 3,
+
+        Original = 4,
     }
 }

@@ -130,6 +130,35 @@ namespace BelneVel.Interfaces.ImportExportWizard
         /// <summary>
         /// No package (project) is open and no workspace is active.
         /// </summary>
-        PackageNotOpenedWithoutActiveWorkspace = 1 << 9
+        PackageNotOpenedWithoutActiveWorkspace = 1 << 9,
+
+        // Conditions of the signal connection filters (101); a filter checks them itself.
+
+        /// <summary>The filter needs no I/O devices (symbol tables).</summary>
+        IoDevicesNotRequired = 1 << 10,
+
+        /// <summary>The project holds at least one device controller.</summary>
+        AtLeastOneDeviceController = 1 << 11,
+
+        /// <summary>The project is not read-only.</summary>
+        ProjectNotReadOnly = 1 << 12,
+
+        /// <summary>The user may modify the project.</summary>
+        PermissionToModify = 1 << 13,
+
+        /// <summary>The filter works without the project (device description files).</summary>
+        OfflineSerializer = 1 << 14,
+
+        /// <summary>No device is selected when importing; the filter asks for the controller.</summary>
+        NoDeviceSelectedWhenImporting = 1 << 15,
+
+        /// <summary>A folder is selected (Simatic Manager export).</summary>
+        FolderSelected = 1 << 16,
+
+        /// <summary>The complete object store of the project is loaded.</summary>
+        CompleteObjectStore = 1 << 17,
+
+        /// <summary>A communication project (PROFINET) is open.</summary>
+        CommunicationProject = 1 << 18
     }
 }
