@@ -5,6 +5,7 @@ using BelneVel.SignalConnection.ImportExportWizards.Properties;
 
 namespace BelneVel.SignalConnection.ImportExportWizards.CP5614Import
 {
+  using Resources = BelneVel.SignalConnection.ImportExportWizards.Properties.Resources;
   [ToolboxItem(false)]
   public partial class CP5614ImportPage2 : UserControl
   {

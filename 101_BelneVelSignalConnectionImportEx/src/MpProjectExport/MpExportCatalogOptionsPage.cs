@@ -5,6 +5,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.MpProjectExport
     using System.Windows.Forms;
 
     using BelneVel.SignalConnection.Common;
+    using Resources = BelneVel.SignalConnection.ImportExportWizards.Properties.Resources;
 
     /// <summary>
     /// Page of the mp export wizard. Shows the option name field.

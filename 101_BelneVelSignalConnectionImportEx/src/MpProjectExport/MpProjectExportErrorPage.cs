@@ -7,6 +7,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.MpProjectExport
 
     using BelneVel.SignalConnection.Common;
     using BelneVel.SignalConnection.KrcIoAdapter.MpAdapter;
+    using Resources = BelneVel.SignalConnection.ImportExportWizards.Properties.Resources;
 
     public partial class MpProjectExportErrorPage : VerifiableUserControl
     {

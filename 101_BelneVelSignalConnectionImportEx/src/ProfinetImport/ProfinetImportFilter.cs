@@ -14,6 +14,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.ProfinetImport
     using BelneVel.Dtms.Common.Xml.FDTDataTypesSchema;
     using BelneVel.Dtms.Common.Xml.LANDALIAProfinetDeviceExportImportSchema;
     using BelneVel.Interfaces.ImportExportWizard;
+    using Resources = BelneVel.SignalConnection.ImportExportWizards.Properties.Resources;
 
     /// <summary>
     /// Represents the filter module for profinet device import.
