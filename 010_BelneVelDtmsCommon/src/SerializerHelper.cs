@@ -115,6 +115,17 @@ namespace BelneVel.Dtms.Common
             }
             return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
         }
+
+        /// <summary>
+        /// Reads a <typeparamref name="T"/> from the XML file <paramref name="filePath"/>.
+        /// </summary>
+        public static T Deserialize<T>(string filePath)
+        {
+            using (FileStream stream = File.OpenRead(filePath))
+            {
+                return Deserialize<T>(stream);
+            }
+        }
         public static void Expect(this XmlReader reader, XmlNodeType nodeType, string name)
         {
             Expect(reader, nodeType, name, string.Empty);

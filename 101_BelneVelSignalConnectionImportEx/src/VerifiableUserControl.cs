@@ -14,6 +14,11 @@ namespace BelneVel.SignalConnection.ImportExportWizards
         public event EventHandler ValidityChanged;
 
         /// <summary>
+        /// Whether the wizard runs its work when it leaves this page.
+        /// </summary>
+        public bool IsLastPageBeforeExecution { get; set; }
+
+        /// <summary>
         /// Whether the wizard may leave the page.
         /// </summary>
         public virtual bool IsPageValid()

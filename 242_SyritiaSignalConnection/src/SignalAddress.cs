@@ -17,5 +17,11 @@ namespace Syritia.SignalConnection
     {
       get { return this.TotalBitOffset >> 3; }
     }
+
+    /// <summary>The bit in that byte, e.g. bit 17 is bit 1 of byte 2.</summary>
+    public long BitOffset
+    {
+      get { return this.TotalBitOffset & 7; }
+    }
   }
 }

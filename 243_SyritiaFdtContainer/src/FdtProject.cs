@@ -83,10 +83,17 @@ namespace Syritia.Fdt.Container
             }
         }
 
-        public void Remove(IProjectNode projectNode, bool withChildren, bool notify)
+        /// <summary>
+        /// Takes the node out of the project; false when it is not a device of the project.
+        /// </summary>
+        public bool Remove(IProjectNode projectNode, bool withChildren, bool notify)
         {
             var node = (DtmProxy)projectNode;
-            this.ChildList.Remove(node);
+            if (!this.ChildList.Remove(node))
+            {
+                return false;
+            }
+
             if (!withChildren)
             {
                 // The devices below move up to the project.
@@ -108,6 +115,8 @@ namespace Syritia.Fdt.Container
             {
                 this.Container?.OnTopologyChanged(this);
             }
+
+            return true;
         }
 
         public void Add(IDtmProxy dtmProxy, int index, bool notify)

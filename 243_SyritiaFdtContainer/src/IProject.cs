@@ -36,6 +36,9 @@ namespace Syritia.Fdt.Container
         /// </summary>
         void EnforceUniqueNames();
 
-        void Remove(IProjectNode projectNode, bool withChildren, bool notify);
+        /// <summary>
+        /// Takes the node out of the project; false when it is not a device of the project.
+        /// </summary>
+        bool Remove(IProjectNode projectNode, bool withChildren, bool notify);
     }
 }

@@ -6,20 +6,20 @@ namespace BelneVel.SignalConnection.ImportExportWizards.Properties {
     internal partial class Resources {
         
         /// <summary>
-        ///   Looks up a localized string similar to Error
+        ///   The icon of a warning that is an error (blank placeholder).
         /// </summary>
-        internal static string DialogError {
+        internal static global::System.Drawing.Icon DialogError {
             get {
-                return ResourceManager.GetString("DialogError", resourceCulture);
+                return (global::System.Drawing.Icon)ResourceManager.GetObject("DialogError", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Problem
+        ///   The icon of a warning that is an problem (blank placeholder).
         /// </summary>
-        internal static string DialogProblem {
+        internal static global::System.Drawing.Icon DialogProblem {
             get {
-                return ResourceManager.GetString("DialogProblem", resourceCulture);
+                return (global::System.Drawing.Icon)ResourceManager.GetObject("DialogProblem", resourceCulture);
             }
         }
         
