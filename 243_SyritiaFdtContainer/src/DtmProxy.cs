@@ -356,6 +356,11 @@ namespace Syritia.Fdt.Container
             get { return this.xmlDtmInfo; }
         }
 
+        public string DtmInfo
+        {
+            get { return this.xmlDtmInfo; }
+        }
+
         /// <summary>
         /// The class of the DTM: its full name and assembly.
         /// </summary>

@@ -62,6 +62,11 @@ namespace Syritia.Fdt.Container
         string XmlDtmInfo { get; }
 
         /// <summary>
+        /// The DTM info document (the name the CP5614 import uses for <see cref="XmlDtmInfo"/>).
+        /// </summary>
+        string DtmInfo { get; }
+
+        /// <summary>
         /// The key of the DTM's device type in the catalog: name, version, date, ProgId and device type id joined by "_".
         /// </summary>
         string HashKey { get; }

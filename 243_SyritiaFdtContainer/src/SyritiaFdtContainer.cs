@@ -608,7 +608,8 @@ namespace Syritia.Fdt.Container
         /// </summary>
         public string CreateChild(string dtmInfo, string parentPath)
         {
-            IDtmProxy type = this.catalog.DtmTypes.FirstOrDefault(t => string.Equals(t.XmlDtmInfo, dtmInfo, StringComparison.Ordinal));
+            IDtmProxy type = this.catalog.DtmTypes.FirstOrDefault(t => string.Equals(t.XmlDtmInfo, dtmInfo, StringComparison.Ordinal))
+                ?? this.catalog.DtmTypes.FirstOrDefault(t => string.Equals(t.XmlDtmInfo, UnwrapFdtRoot(dtmInfo), StringComparison.Ordinal));
             if (type == null || this.project == null)
             {
                 return null;

@@ -14,5 +14,8 @@ namespace Jigfdt.Fdt100
 
         /// <summary>The DTM info documents of the catalog's DTMs as one list document.</summary>
         string GetDtmInfoList();
+
+        /// <summary>Removes the DTM with that system tag from the channel with that path; false when it is not there or may not go.</summary>
+        bool DeleteChild(string systemTag, string channelPath);
     }
 }
