@@ -22,6 +22,8 @@ namespace Dtms.Tests
             public string GetParentNodes(string systemTag) => null;
             public string CreateChild(string dtmInfo, string parentPath) => null;
             public string GetDtmInfoList() => null;
+
+            public bool DeleteChild(string systemTag, string channelPath) => false;
             public string GetXmlSchemaPath() => null;
             public bool LockDataSet(string systemTag) => true;
             public bool UnlockDataSet(string systemTag) => true;

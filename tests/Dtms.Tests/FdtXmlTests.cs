@@ -24,6 +24,8 @@ namespace Dtms.Tests
             public string CreateChild(string dtmInfo, string parentPath) => null;
 
             public string GetDtmInfoList() => null;
+
+            public bool DeleteChild(string systemTag, string channelPath) => false;
         }
 
         [Fact]

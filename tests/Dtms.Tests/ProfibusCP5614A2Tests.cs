@@ -18,6 +18,8 @@ namespace Dtms.Tests
             public string GetChildNodes(string systemTag, string channelPath) => null;
             public string CreateChild(string dtmInfo, string parentPath) => null;
             public string GetDtmInfoList() => null;
+
+            public bool DeleteChild(string systemTag, string channelPath) => false;
             public string GetParentNodes(string systemTag) => null;
             public string GetXmlSchemaPath() => null;
             public bool LockDataSet(string systemTag) => true;
