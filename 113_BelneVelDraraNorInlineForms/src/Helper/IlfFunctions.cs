@@ -522,31 +522,11 @@ namespace BelneVel.DraraNor.InlineForms.Helper
         /// </summary>
         public static int GetValuesFromIniFile(string path, string section, string key)
         {
-            if (!File.Exists(path))
-            {
-                return 0;
-            }
-
-            bool inSection = false;
-            foreach (string rawLine in File.ReadAllLines(path))
-            {
-                string line = rawLine.Trim();
-                if (line.StartsWith("["))
-                {
-                    inSection = string.Equals(line, section, StringComparison.OrdinalIgnoreCase);
-                    continue;
-                }
-
-                int eq = line.IndexOf('=');
-                if (inSection && eq > 0 && string.Equals(line.Substring(0, eq).Trim(), key, StringComparison.OrdinalIgnoreCase))
-                {
-                    int value;
-                    string text = line.Substring(eq + 1).Split(';')[0].Trim();
-                    return int.TryParse(text, out value) ? value : 0;
-                }
-            }
-
-            return 0;
+            string text;
+            int value;
+            return File.Exists(path)
+                && BelneVel.CoreUtil.IniParser.IniFile.FromFile(path).TryGetValue(section.Trim('[', ']'), key, out text)
+                && int.TryParse(text.Split(';')[0].Trim(), out value) ? value : 0;
         }
 
         /// <summary>The user ini type a module type reads: SPS modules the S file, macros the R file.</summary>
