@@ -8,6 +8,9 @@ using BelneVel.AtomsServices.Commands;
 using Xunit;
 using Store = Syritia.Internal.ObjectStore.Model.ObjectStore;
 
+// The test classes share static stores (command provider, component framework): they run one after the other.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace AtomsServices.Tests
 {
 	public class ExternalFileCommandTests : IDisposable

@@ -7,6 +7,9 @@ using Syritia.ComponentsImpl;
 using Syritia.Internal;
 using Xunit;
 
+// The test classes share static stores (command provider, component framework): they run one after the other.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Components.Tests
 {
     public class FrameworkTests

@@ -11,6 +11,9 @@ using BelneVel.Vrp.Tracing;
 using Syritia.Components;
 using Xunit;
 
+// The test classes share static stores (command provider, component framework): they run one after the other.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Diagnosis.Tests
 {
     public class VirtualRemotePendantCommandTests

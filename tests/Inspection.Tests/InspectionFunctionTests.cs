@@ -16,6 +16,9 @@ using Syritia.Components;
 using Xunit;
 using Store = Syritia.Internal.ObjectStore.Model.ObjectStore;
 
+// The test classes share static stores (command provider, component framework): they run one after the other.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Inspection.Tests
 {
     public class InspectionFunctionTests : IDisposable

@@ -4,6 +4,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using Syritia.Components;
 
+// The test classes share static stores (command provider, component framework): they run one after the other.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ProjectGenerator.Tests
 {
     /// <summary>

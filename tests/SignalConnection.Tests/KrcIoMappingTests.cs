@@ -17,6 +17,9 @@ using Moq;
 using Syritia.SignalConnection;
 using Xunit;
 
+// The test classes share static stores (command provider, component framework): they run one after the other.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace SignalConnection.Tests
 {
     /// <summary>
