@@ -58,6 +58,9 @@ namespace BelneVel.KrlController.Core
         String = Submit5,
         Key = Submit6,
         Tb = Submit7,
-        Ap = Submit8
+        Ap = Submit8,
+        Background = 9,
+        None = -2,
+        No = None
     }
 }

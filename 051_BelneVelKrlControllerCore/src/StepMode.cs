@@ -17,6 +17,7 @@ namespace BelneVel.KrlController.Core
         InterpreterStep = Interpreter,
         MotionStep = Motion,
         Play = Go,
-        GoHalt = Go
+        GoHalt = Go,
+        Null = 4
     }
 }

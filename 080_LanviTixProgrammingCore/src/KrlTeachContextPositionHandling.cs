@@ -4,7 +4,6 @@ using LanviTix.ProgrammingCore.Extensions;
 using LanviTix.ProgrammingCore.Statements;
 using BelneVel.Editors.Common;
 using BelneVel.Editors.Common.Contracts;
-using BelneVel.Editors.Common.DocumentModel;
 using BelneVel.Editors.Common.Refactoring;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.DataModel;

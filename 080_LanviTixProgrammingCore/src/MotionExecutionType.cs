@@ -18,6 +18,7 @@ namespace LanviTix.ProgrammingCore
         /// <summary>
         /// Represents motion execution via real robot controller.
         /// </summary>
-        Controller
+        Controller,
+        Online
     }
 }

@@ -15,6 +15,7 @@ namespace LanviTix.ProgrammingCore
         /// <summary>
         /// Defines Synchronizing mode, handles to get and Write files to the robot controller
         /// </summary>
-        Synchronizing
+        Synchronizing,
+        Direct
     }
 }

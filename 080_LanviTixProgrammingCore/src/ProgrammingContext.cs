@@ -819,7 +819,7 @@ namespace LanviTix.ProgrammingCore
         {
             // Only the MotionExecution property triggers a refresh here, since it alone decides
             // whether the online connection is attached.
-            if (e.PropertyName == nameof(IKrlRobotExecutorConfiguration.MotionExecution))
+            if (e.PropertyName == nameof(ISimulationConfiguration.MotionExecution))
                 Refresh();
         }
 

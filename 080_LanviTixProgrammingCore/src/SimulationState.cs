@@ -18,6 +18,8 @@ namespace LanviTix.ProgrammingCore
         /// <summary>
         /// Indicates that a simulation is paused.
         /// </summary>
-        Paused = 2
+        Paused = 2,
+        Stopped,
+        Uninitialized
     }
 }

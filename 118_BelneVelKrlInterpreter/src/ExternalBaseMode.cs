@@ -13,6 +13,8 @@ namespace BelneVel.KrlInterpreter
         /// <summary>
         /// External base in execute mode.
         /// </summary>
-        Execute
+        Execute,
+        External,
+        Gen
     }
 }

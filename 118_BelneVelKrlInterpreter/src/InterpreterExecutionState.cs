@@ -20,6 +20,7 @@ namespace BelneVel.KrlInterpreter
 		Started = Active,
 		Moving = ActiveMotionWait,
 		Waiting = Stop,
-		Finished = End
+		Finished = End,
+		Disposed
 	}
 }

@@ -3,6 +3,9 @@ namespace TelveVo.Create3D
 {
     public enum BehaviorType
     {
-        MotionController
+        MotionController,
+        RobotController,
+        RobotExecutor,
+        RrsRobotController
     }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>The host's base of add-on statements that hold statements of their own.</summary>
-    public abstract class CustomScopeStatementBase : CustomStatementBase, IStatementScope
+    public abstract partial class CustomScopeStatementBase : CustomStatementBase, IStatementScope
     {
         private readonly List<IStatement> statements = new List<IStatement>();
 

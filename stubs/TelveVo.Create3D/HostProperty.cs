@@ -6,7 +6,7 @@ using System.ComponentModel;
 namespace TelveVo.Create3D
 {
     /// <summary>A simulation property the host creates on a statement: name, type and value.</summary>
-    internal sealed class HostProperty : IProperty
+    internal sealed partial class HostProperty : IProperty
     {
         private object value;
 

@@ -6,7 +6,7 @@ using System.ComponentModel;
 namespace TelveVo.Create3D
 {
     /// <summary>A simulation property of a host object.</summary>
-    public interface IProperty : INotifyPropertyChanged
+    public partial interface IProperty : INotifyPropertyChanged
     {
         string Name { get; }
 

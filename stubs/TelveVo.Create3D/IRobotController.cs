@@ -3,11 +3,11 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface IRobotController : INamed
+    public partial interface IRobotController : INamed
     {
         IList<IJoint> Joints { get; }
         IList<IJoint> ExternalJoints { get; }
-        IEnumerable<IFrameFeature> Tools { get; }
+        IList<IRobotFrame> Tools { get; }
         Matrix CurrentBaseInWorld { get; }
         Matrix ToolCenterPoint { get; }
     }

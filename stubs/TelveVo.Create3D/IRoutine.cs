@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface IRoutine : IStatementScope, IPropertyContainer
+    public partial interface IRoutine : IStatementScope, IPropertyContainer
     {
         string Name { get; }
         IProgram Program { get; }

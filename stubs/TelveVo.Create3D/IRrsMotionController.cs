@@ -4,7 +4,7 @@ using TelveVo.Create3D.Rrs;
 namespace TelveVo.Create3D
 {
     /// <summary>The robot's motion controller of the host's realistic robot simulation (RRS).</summary>
-    public interface IRrsMotionController
+    public partial interface IRrsMotionController
     {
         /// <summary>Receives the interpolation data the controller sends while a motion runs.</summary>
         IRrsInterpolationDataReceiver InterpolationDataReceiver { get; set; }

@@ -3,7 +3,7 @@ using TelveVo.Create3D.Rrs;
 
 namespace TelveVo.Create3D
 {
-    public interface IRrsRobotController : IBehavior
+    public partial interface IRrsRobotController : IBehavior
     {
         string RcsModule { get; }
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface ISimInterface : IBehavior
+    public partial interface ISimInterface : IBehavior
     {
         string Name { get; }
         ISimNode Node { get; }
@@ -12,7 +12,7 @@ namespace TelveVo.Create3D
         bool IsConnected { get; }
         bool IsOneToMany { get; }
         IEnumerable<ISimInterface> ConnectedInterfaces { get; }
-        IEnumerable<ISimInterfaceSection> Sections { get; }
+        IList<ISimInterfaceSection> Sections { get; }
         bool Connect(ISimInterface other, bool notify);
         void Disconnect();
         bool IsCompatibleWith(ISimInterface other);

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>A section of a component interface: its named fields.</summary>
-    public interface ISimInterfaceSection
+    public partial interface ISimInterfaceSection
     {
         string Name { get; }
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface IStatement : IPropertyContainer
+    public partial interface IStatement : IPropertyContainer
     {
         IStatementScope ParentScope { get; }
         IRoutine Routine { get; }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface IStatementScope
+    public partial interface IStatementScope
     {
         IStatement ParentStatement { get; }
         IList<IStatement> Statements { get; }

@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>The unit of a simulation property.</summary>
-    public interface IUnit
+    public partial interface IUnit
     {
         string Suffix { get; }
     }

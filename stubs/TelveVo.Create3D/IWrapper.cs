@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>An object wrapping a host object; invalid once the wrapped object is gone.</summary>
-    public interface IWrapper
+    public partial interface IWrapper
     {
         bool IsValid { get; }
     }

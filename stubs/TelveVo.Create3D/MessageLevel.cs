@@ -4,6 +4,8 @@ namespace TelveVo.Create3D
     public enum MessageLevel
     {
         Info,
-        Error
+        Error,
+        Information,
+        Warning
     }
 }

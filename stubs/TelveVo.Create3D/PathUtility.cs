@@ -3,7 +3,7 @@ using System;
 
 namespace TelveVo.Create3D
 {
-    public static class PathUtility
+    public static partial class PathUtility
     {
         /// <summary>The folder the application was started from, ending with a separator.</summary>
         public static string BaseDirectory => AppDomain.CurrentDomain.BaseDirectory;

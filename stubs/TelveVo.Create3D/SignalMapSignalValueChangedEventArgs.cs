@@ -3,7 +3,7 @@ using System;
 
 namespace TelveVo.Create3D
 {
-    public class SignalMapSignalValueChangedEventArgs : EventArgs
+    public partial class SignalMapSignalValueChangedEventArgs : EventArgs
     {
         public SignalMapSignalValueChangedEventArgs(int port, bool value)
         {

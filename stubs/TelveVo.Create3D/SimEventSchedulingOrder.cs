@@ -4,6 +4,7 @@ namespace TelveVo.Create3D
     public enum SimEventSchedulingOrder
     {
         BeforeMovement,
-        AfterMovement
+        AfterMovement,
+        Normal
     }
 }

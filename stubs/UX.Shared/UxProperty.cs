@@ -7,7 +7,7 @@ using TelveVo.Create3D;
 namespace TelveVo.UX.Shared
 {
     /// <summary>A property of the host's UI that holds its own value of type T.</summary>
-    public class UxProperty<T> : IProperty
+    public partial class UxProperty<T> : IProperty
     {
         private object value;
 

@@ -10,6 +10,8 @@ namespace BelneVel.KrlController.Core.Signals
         DigitalOutput,
 
         Input = DigitalInput,
-        Output = DigitalOutput
+        Output = DigitalOutput,
+        In = DigitalInput,
+        Out = DigitalOutput
     }
 }

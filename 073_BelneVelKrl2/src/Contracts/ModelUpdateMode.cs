@@ -12,6 +12,9 @@ namespace BelneVel.Krl2.Contracts
     // Name of the other version: the model is updated at once.
     Immediate = Synchronous,
     // Name of the editors adapter (068): the source's text is copied into the model at once.
-    Copy = Synchronous
+    Copy = Synchronous,
+    File = 4,
+    OnlyUpdateThisSubset = 5,
+    WorkInProgress = 6
   }
 }

@@ -16,6 +16,8 @@ namespace BelneVel.Krl2.DataModel
         Global = 2,
         Const = 4,
         DeclGlobal = Decl | Global,
-        DeclConst = Decl | Const
+        DeclConst = Decl | Const,
+        Public = 8,
+        Readwrite = 16
     }
 }

@@ -74,7 +74,7 @@ namespace LanviTix.ProgrammingCore.Debugging
 
         private void OnProgramManagersChanged(object sender, ProgramManagersChangedEventArgs e)
         {
-            if (e.ChangeType != ProgramManagersChangedEventArgs.ChangeTypes.Added)
+            if (e.ChangeType != ProgramManagersChangeType.Added)
             {
                 return;
             }

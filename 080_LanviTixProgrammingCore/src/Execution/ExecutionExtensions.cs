@@ -1,5 +1,4 @@
 using System.Linq;
-using LanviTix.ProgrammingCore.Sensors;
 using TelveVo.Create3D;
 
 namespace LanviTix.ProgrammingCore.Execution

@@ -1,6 +1,5 @@
 using System;
 using Caliburn.Micro;
-using Create3D.Extensions.Components;
 using LanviTix.ProgrammingCore.Programs;
 
 namespace LanviTix.ProgrammingCore.Execution
@@ -70,7 +69,7 @@ namespace LanviTix.ProgrammingCore.Execution
                 return;
             }
 
-            if (e.ChangeType == ProgramManagerChangeType.Added)
+            if (e.ChangeType == ProgramManagersChangeType.Added)
             {
                 this.krlExecutor.ProgramManager = e.ProgramManager;
                 // In a view-only online connection the active manager stays with the online
@@ -101,7 +100,7 @@ namespace LanviTix.ProgrammingCore.Execution
                 return;
             }
 
-            if (e.ChangeType == ProgramManagerChangeType.Added)
+            if (e.ChangeType == ProgramManagersChangeType.Added)
             {
                 this.krlExecutor.OnlineProgramManager = e.ProgramManager;
                 if (IsViewOnlyOnlineConnectionActive())

@@ -2,6 +2,7 @@ using TelveVo.Create3D;
 using System.ComponentModel;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Io;
+using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
 
 namespace LanviTix.ProgrammingCore.Programs;
 

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using TelveVo.Create3D;
 using BelneVel.Krl2.Io;
+using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
 
 namespace LanviTix.ProgrammingCore.Programs;
 

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using TelveVo.Create3D;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Io;
+using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
 using LanviTix.ProgrammingCore.Programs.Synchronization;
 using Landalia.Logging;
 

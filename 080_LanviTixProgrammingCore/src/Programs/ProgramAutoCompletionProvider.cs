@@ -10,7 +10,6 @@ using BelneVel.Krl2.ObjectModel;
 using TelveVo.UX.Shared;
 using TelveVo.Create3D;
 using LanviTix.Properties;
-using BelneVel.Krl2.KrlSourceFiles;
 
 namespace LanviTix.ProgrammingCore.Programs
 {

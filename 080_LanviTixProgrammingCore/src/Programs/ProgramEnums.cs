@@ -101,4 +101,6 @@ public enum SynchronizationState
     /// Both the program and the KRL have changed.
     /// </summary>
     Conflict,
+    Equal,
+    InSync
 }

@@ -8,6 +8,7 @@ namespace LanviTix.ProgrammingCore.Programs
     using System.Linq;
     using Execution;
     using BelneVel.Krl2.Io;
+    using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
     using LanviTix.ProgrammingCore.Programs.Synchronization;
     using LanviTix.ProgrammingCore.Statements;
     using Landalia.Logging;

@@ -5,6 +5,7 @@ using System.Linq;
 using TelveVo.Create3D;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Io;
+using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
 using LanviTix.ProgrammingCore.Online;
 
 #nullable enable

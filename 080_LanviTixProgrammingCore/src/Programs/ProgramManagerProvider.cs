@@ -7,6 +7,7 @@ using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Io;
+using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
 using LanviTix.ProgrammingCore.Conversion;
 using LanviTix.ProgrammingCore.Execution;
 using LanviTix.ProgrammingCore.Online;

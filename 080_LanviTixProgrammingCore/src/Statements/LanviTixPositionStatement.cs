@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Landalia.ControllerFiles.Krl;
 using Landalia.Logging;
 using LanviTix.ProgrammingCore.Conversion;
 using LanviTix.ProgrammingCore.Programs;
@@ -10,7 +9,7 @@ using LanviTix.ProgrammingCore.Programs.Observer;
 using LanviTix.ProgrammingCore.Transformation;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.DataModel;
-using BelneVel.Krl2.Statements;
+using static BelneVel.Krl2.Statements;
 using TelveVo.Create3D;
 using Antlr.Runtime.Misc;
 

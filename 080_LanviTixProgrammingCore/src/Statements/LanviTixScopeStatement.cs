@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using LanviTix.ProgrammingCore.Conversion;
 using BelneVel.KrlController;
-using BelneVel.KrlController.TransformAndApply.Jobs;
 using TelveVo.Create3D;
 
 namespace LanviTix.ProgrammingCore.Statements

@@ -156,7 +156,7 @@ namespace LanviTix.ProgrammingCore.Statements
         /// Unlike the name lookup, this returns a declaration only for module-qualified references
         /// that are FDAT; an unqualified name gives null.
         /// </summary>
-        public static IVariableDeclaration FindFrameDataNameDeclarationInSplineAssignments(IEnumerable<IKrlAssignment> assignments)
+        public static IVariableDeclaration FindFrameDataNameDeclarationInSplineAssignments(this IEnumerable<IKrlAssignment> assignments)
         {
             var toolAssignment = assignments?.FirstOrDefault(a => "$TOOL".Equals(a.IdReference.Name, StringComparison.InvariantCultureIgnoreCase));
             if (toolAssignment != null)

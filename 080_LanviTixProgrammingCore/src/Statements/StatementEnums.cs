@@ -49,6 +49,8 @@ public enum PreviousStatementType
     /// </summary>
     ConditionalPrevious,
     UnconditionalPrevious,
+    Conditional,
+    Unconditional
 }
 
 /// <summary>
@@ -77,4 +79,7 @@ public enum StatementState
     Loading,
     Removing,
     Closing,
+    Disconnected,
+    TakingDown,
+    TransitionToDisconnected
 }

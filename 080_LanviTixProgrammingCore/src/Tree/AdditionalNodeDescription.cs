@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using LanviTix.ProgrammingCore.Resources;
 
 namespace LanviTix.ProgrammingCore.Tree
 {

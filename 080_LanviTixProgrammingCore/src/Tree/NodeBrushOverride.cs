@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Media;
-using LanviTix.ProgrammingCore.Resources;
 
 namespace LanviTix.ProgrammingCore.Tree
 {

@@ -28,6 +28,7 @@ namespace BelneVel.KrlInterpreter.Stacks
 		/// <summary>
 		/// A trap: the function stack of a trigger, the same as <see cref="Trigger"/>.
 		/// </summary>
-		Trap = Trigger
+		Trap = Trigger,
+		Function = 4
 	}
 }

@@ -23,6 +23,12 @@ namespace BelneVel.KrlInterpreter.Tracing
         /// <summary>
         /// The motion is completed.
         /// </summary>
-        Executed
+        Executed,
+        ActiveAndRobotStopped,
+        Completed,
+        Current,
+        Occurrent,
+        RobotStopped,
+        Running
     }
 }

@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D.Rrs
 {
     /// <summary>A Cartesian position of an RRS target.</summary>
-    public class CartesianTarget
+    public partial class CartesianTarget
     {
         public CartesianTarget(Matrix position, bool isPositionSet, bool isOrientationSet)
         {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D.Rrs
 {
     /// <summary>The RRS flyby of a target.</summary>
-    public class RrsFlybyParameters
+    public partial class RrsFlybyParameters
     {
         public RrsFlybyParameters(int qualifier, bool isEnabled, List<FlybyParameterData> parameters)
         {

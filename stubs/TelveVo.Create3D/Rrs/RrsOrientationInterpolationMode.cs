@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D.Rrs
 {
     /// <summary>The orientation interpolation of a motion.</summary>
-    public class RrsOrientationInterpolationMode
+    public partial class RrsOrientationInterpolationMode
     {
         public RrsOrientationInterpolationMode(int mode, int constnessOption)
         {

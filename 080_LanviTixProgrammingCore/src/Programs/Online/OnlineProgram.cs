@@ -8,6 +8,7 @@ using LanviTix.ProgrammingCore.Programs.Synchronization;
 using BelneVel.Krl2;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Io;
+using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
 using TelveVo.Create3D;
 
 namespace LanviTix.ProgrammingCore.Programs.Online

@@ -13,6 +13,7 @@ namespace LanviTix.ProgrammingCore.Programs.Online
   using LanviTix.ProgrammingCore.Transformation;
   using BelneVel.Krl2.Contracts;
   using BelneVel.Krl2.Io;
+  using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
   using TelveVo.Create3D;
   using Resources = LanviTix.ProgrammingCore.Properties.Resources;
 

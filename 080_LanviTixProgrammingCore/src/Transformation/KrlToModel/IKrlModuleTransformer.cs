@@ -39,4 +39,6 @@ public enum TransformMode
     All,
     DataOnly,
     SourceOnly,
+    Krl,
+    KrlWithDependencies
 }

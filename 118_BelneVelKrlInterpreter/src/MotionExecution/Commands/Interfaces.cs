@@ -12,7 +12,10 @@ namespace BelneVel.KrlInterpreter.MotionExecution.Commands
     {
         SingleMotion,
         Spline,
-        PtpSpline
+        PtpSpline,
+        PtpSplineBlock,
+        SingleCommand,
+        SplineBlock
     }
 
     public enum CommandType

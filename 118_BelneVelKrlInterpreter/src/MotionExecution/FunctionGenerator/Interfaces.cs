@@ -10,7 +10,10 @@ namespace BelneVel.KrlInterpreter.MotionExecution.FunctionGenerator
         Classical,
         ClassicalTechSys,
         ClassicalTechAngle,
-        Spline
+        Spline,
+        ClassicSensor,
+        ClassicTechPar,
+        ClassicWeaving
     }
 
     /// <summary>
@@ -20,7 +23,8 @@ namespace BelneVel.KrlInterpreter.MotionExecution.FunctionGenerator
     public enum FunctionGeneratorUpdateReason
     {
         BlockChange,
-        DirectChange
+        DirectChange,
+        MotionAfterParameterSetChange
     }
 
     public interface IFunctionGeneratorParameterSet

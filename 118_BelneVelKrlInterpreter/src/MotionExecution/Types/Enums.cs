@@ -3,7 +3,9 @@ namespace BelneVel.KrlInterpreter.MotionExecution.Types
     public enum CircType
     {
         Base,
-        Path
+        Path,
+        RELATIVE,
+        Tangential
     }
 
     /// <summary>
@@ -13,13 +15,15 @@ namespace BelneVel.KrlInterpreter.MotionExecution.Types
     {
         Base,
         Tool,
+        Tcp,
+        IP_RC
     }
 
-    public enum OrientationType { Variable, Constant, Joint, Ignore }
+    public enum OrientationType { Variable, Constant, Joint, Ignore, Unset, Direction }
 
     /// <summary>
     /// Absolute and Relative are the two target kinds; Base and Tool name the frame a relative
     /// target refers to.
     /// </summary>
-    public enum TargetType { Absolute, Relative, Base, Tool }
+    public enum TargetType { Absolute, Relative, Base, Tool, Last }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
 namespace TelveVo.Create3D.Rrs.Landalia
 {
-    public interface IRrsLandaliaMotionController : IRrsMotionController
+    public partial interface IRrsLandaliaMotionController : IRrsMotionController
     {
         bool SetSafeInputSignalValue(int signalNumber, int signalValue, out int returnCode);
         void InitEnergyCalculation(ref int returnCode, ref int statusIndicatorNumber);

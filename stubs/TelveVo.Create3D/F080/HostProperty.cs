@@ -1,0 +1,12 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    internal sealed partial class HostProperty
+    {
+        public PropertyConstraintType ConstraintType { get; set; }
+
+        public bool IsPersistent { get; set; } = true;
+
+        public int Order { get; set; }
+    }
+}

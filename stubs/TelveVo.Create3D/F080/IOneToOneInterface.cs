@@ -1,0 +1,12 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    /// <summary>A component interface with one connection.</summary>
+    public interface IOneToOneInterface : ISimInterface
+    {
+        IEnumerable<ISimComponent> ConnectedComponents { get; }
+        bool Connect(ISimInterface other);
+    }
+}

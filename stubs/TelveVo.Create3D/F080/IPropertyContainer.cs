@@ -1,0 +1,16 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    public partial interface IPropertyContainer
+    {
+        event EventHandler<PropertyContainerChangedEventArgs> PropertyContainerChanged;
+        IEnumerable<string> PropertyNames { get; }
+        IEnumerable<Tuple<string, object>> PropertyNamesAndValues { get; }
+        IProperty GetProperty(string name);
+        IProperty CreateProperty(Type type, PropertyConstraintType constraintType, string name);
+        void DeleteProperty(IProperty property);
+    }
+}

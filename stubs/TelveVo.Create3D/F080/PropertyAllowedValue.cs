@@ -1,0 +1,20 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    /// <summary>One value a list property may take.</summary>
+    public class PropertyAllowedValue : IAllowedValue
+    {
+        public PropertyAllowedValue(object value, string name, string localizedName)
+        {
+            this.Value = value;
+            this.Name = name;
+            this.LocalizedName = localizedName;
+        }
+
+        public object Value { get; }
+
+        public string Name { get; }
+
+        public string LocalizedName { get; }
+    }
+}

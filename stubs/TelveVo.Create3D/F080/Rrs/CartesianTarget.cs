@@ -1,0 +1,12 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D.Rrs
+{
+    public partial class CartesianTarget
+    {
+        public Matrix TargetMatrix => this.Position;
+
+        public bool PositionIsEnabled => this.IsPositionSet;
+
+        public bool OrientationIsEnabled => this.IsOrientationSet;
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+
+namespace TelveVo.Create3D.Rrs
+{
+    /// <summary>Creates the event specifications of trigger statements.</summary>
+    public static class RrsEventSpecification
+    {
+        public static IRrsEventSpecification FromLandaliaDistanceTrigger(int distance, TimeSpan delay) => new Specification(distance, delay, false);
+
+        private static int nextId;
+
+        public static IRrsEventSpecification FromLandaliaPathTrigger(double path, TimeSpan delay, bool onStart) => new Specification(path, delay, onStart);
+
+        private sealed class Specification : IRrsEventSpecification
+        {
+            public Specification(double position, TimeSpan delay, bool onStart)
+            {
+                this.Position = position;
+                this.Delay = delay;
+                this.OnStart = onStart;
+                this.Id = System.Threading.Interlocked.Increment(ref nextId);
+            }
+
+            public int Id { get; }
+
+            public double Position { get; }
+
+            public TimeSpan Delay { get; }
+
+            public bool OnStart { get; }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D.Rrs
+{
+    /// <summary>The motion targets the RRS controller runs as one trajectory.</summary>
+    public class RrsTrajectory : IRrsTrajectory
+    {
+        public IList<IRrsMotionTarget> Items { get; } = new List<IRrsMotionTarget>();
+
+        public string TeamSyncName { get; set; }
+
+        public IList<RcsHandleValue> TeamSyncMemberHandles { get; } = new List<RcsHandleValue>();
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D.Internal
+{
+    /// <summary>The spline velocity restriction parameters.</summary>
+    public enum SplVelRestrictionParameterNumber
+    {
+        OrientationVelocity,
+        CartesianAcceleration,
+        OrientationAcceleration,
+        CartesianJerk,
+        OrientationJerk,
+        RobotAxesAcceleration,
+        RobotAxesJerk,
+        ExternalAxesAcceleration,
+        ExternalAxesJerk
+    }
+}

@@ -1,0 +1,22 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    public partial class Vector3
+    {
+        /// <summary>The cross product a x b.</summary>
+        public static Vector3 Cross(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X);
+        }
+
+        public double Length => System.Math.Sqrt(this.X * this.X + this.Y * this.Y + this.Z * this.Z);
+
+        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
+
+        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
+
+        public static Vector3 operator *(double factor, Vector3 v) => new Vector3(factor * v.X, factor * v.Y, factor * v.Z);
+
+        public static Vector3 operator *(Vector3 v, double factor) => factor * v;
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using TelveVo.Create3D;
+
+namespace TelveVo.UX.Shared
+{
+    public partial class UxProperty<T>
+    {
+        public PropertyConstraintType ConstraintType { get; set; }
+
+        public bool IsPersistent { get; set; } = true;
+
+        public int Order { get; set; }
+    }
+}
