@@ -18,7 +18,7 @@ namespace LanviTix.ProgrammingCore
 	/// </summary>
 	public static class KrlTeachContextPositionHandling
 	{
-		public static bool IsPositionRelatedStatement(IKrlStatement statement)
+		public static bool IsPositionRelatedStatement(this IKrlStatement statement)
 		{
 			if (statement is IVariableDeclaration decl)
 			{
@@ -44,7 +44,7 @@ namespace LanviTix.ProgrammingCore
 		/// Returns null when the statement holds no position; a movement through a variable
 		/// resolves to that variable's declaration and is read from there.
 		/// </summary>
-		public static IKrlStruct GetPositionFromPositionRelatedStatement(IKrlStatement positionRelatedStatement)
+		public static IKrlStruct GetPositionFromPositionRelatedStatement(this IKrlStatement positionRelatedStatement)
 		{
 			if (positionRelatedStatement is IVariableDeclaration decl)
 			{
@@ -86,7 +86,7 @@ namespace LanviTix.ProgrammingCore
 		/// Only declarations and movements through a variable can have frame data; assignments and
 		/// inline aggregates always give null.
 		/// </summary>
-		public static IVariableDeclaration GetFrameDataDeclarationFromPositionRelatedStatement(IKrlStatement positionRelatedStatement)
+		public static IVariableDeclaration GetFrameDataDeclarationFromPositionRelatedStatement(this IKrlStatement positionRelatedStatement)
 		{
 			if (positionRelatedStatement is IVariableDeclaration decl)
 			{

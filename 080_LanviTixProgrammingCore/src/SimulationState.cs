@@ -19,7 +19,10 @@ namespace LanviTix.ProgrammingCore
         /// Indicates that a simulation is paused.
         /// </summary>
         Paused = 2,
-        Stopped,
-        Uninitialized
+
+        // Names of the other version: Stopped after a stop, Uninitialized and Idle before a start.
+        Stopped = 3,
+        Uninitialized = NotInitialized,
+        Idle = NotInitialized
     }
 }

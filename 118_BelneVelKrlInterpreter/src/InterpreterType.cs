@@ -60,6 +60,8 @@ namespace BelneVel.KrlInterpreter
     ExtendedSubmitInterpreter5 = Submit6,
     ExtendedSubmitInterpreter6 = Submit7,
     ExtendedSubmitInterpreter7 = Submit8,
+    // Name of the programming add-on (080): the robot interpreter, as opposed to the submits.
+    Normal = Robot,
   }
 
   /// <summary>

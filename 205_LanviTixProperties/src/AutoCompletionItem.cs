@@ -11,7 +11,18 @@ namespace LanviTix.Properties
         }
 
         /// <summary>The text inserted when the entry is chosen.</summary>
+        /// <summary>
+        /// An item with its priority: lists show items of a lower priority value first.
+        /// </summary>
+        public AutoCompletionItem(string text, int priority)
+            : this(text)
+        {
+            this.Priority = priority;
+        }
+
         public string Text { get; }
+
+        public int Priority { get; }
 
         public override string ToString() => this.Text;
     }

@@ -25,9 +25,9 @@ namespace TelveVo.Create3D
 
         public string Description => null;
 
-        public bool IsReadOnly => false;
+        public bool IsReadOnly { get; set; }
 
-        public bool IsVisible => true;
+        public bool IsVisible { get; set; } = true;
 
         public Type PropertyType { get; }
 
@@ -35,9 +35,9 @@ namespace TelveVo.Create3D
 
         public IList<IAllowedValue> AllowedValues => null;
 
-        public IComparable AllowedMaximum => null;
+        public IComparable AllowedMaximum { get; set; }
 
-        public IComparable AllowedMinimum => null;
+        public IComparable AllowedMinimum { get; set; }
 
         public object Value
         {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface IExecutor : IBehavior
+    public interface IExecutor : IStatementExecutor, IPropertyContainer
     {
         IProgram Program { get; }
         IProgram ActiveProgram { get; set; }
@@ -12,7 +12,7 @@ namespace TelveVo.Create3D
         IProgram CreateProgram();
         IProgram CreateProgram(string name);
         void DeleteProgram(IProgram program);
-        ISignalMap DigitalInputSignals { get; }
-        ISignalMap DigitalOutputSignals { get; }
+        ISignalMap DigitalInputSignals { get; set; }
+        ISignalMap DigitalOutputSignals { get; set; }
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface IMotionTarget
+    public partial interface IMotionTarget
     {
         IRobotController RobotController { get; }
         bool IsValid { get; }
@@ -18,8 +18,8 @@ namespace TelveVo.Create3D
         MotionType MotionType { get; set; }
         TargetMode TargetMode { get; set; }
         Matrix TargetMatrix { get; set; }
-        IEnumerable<IFrameFeature> NamedBases { get; }
-        IEnumerable<IFrameFeature> NamedTools { get; }
+        IEnumerable<string> NamedBases { get; }
+        IEnumerable<string> NamedTools { get; }
         double[] GetAllJointValues();
         double[] GetExternalJointValues();
         void SetAllJointValues(IEnumerable<double> values);

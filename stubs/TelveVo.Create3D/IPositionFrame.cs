@@ -8,10 +8,10 @@ namespace TelveVo.Create3D
     {
         string Name { get; set; }
         IProgram Program { get; }
-        IStatement Statement { get; }
+        IPositionStatement Statement { get; }
         IList<IStatement> Statements { get; }
         IRobotController Controller { get; }
-        IFrameFeature Base { get; }
+        IRobotFrame Base { get; }
         int Configuration { get; set; }
         bool IsLocal { get; }
         bool IsValid { get; }

@@ -14,9 +14,9 @@ namespace TelveVo.Create3D
 
         string Description { get; }
 
-        bool IsReadOnly { get; }
+        bool IsReadOnly { get; set; }
 
-        bool IsVisible { get; }
+        bool IsVisible { get; set; }
 
         Type PropertyType { get; }
 
@@ -26,8 +26,8 @@ namespace TelveVo.Create3D
 
         IList<IAllowedValue> AllowedValues { get; }
 
-        IComparable AllowedMaximum { get; }
+        IComparable AllowedMaximum { get; set; }
 
-        IComparable AllowedMinimum { get; }
+        IComparable AllowedMinimum { get; set; }
     }
 }

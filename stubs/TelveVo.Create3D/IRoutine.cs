@@ -6,7 +6,7 @@ namespace TelveVo.Create3D
 {
     public partial interface IRoutine : IStatementScope, IPropertyContainer
     {
-        string Name { get; }
+        string Name { get; set; }
         IProgram Program { get; }
         IList<IStatement> Statements { get; }
         void Clear();

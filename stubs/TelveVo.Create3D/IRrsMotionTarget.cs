@@ -23,7 +23,7 @@ namespace TelveVo.Create3D
         RrsFlybyParameters RrsFlybyData { get; set; }
         VCFlybyParameters VCFlybyData { get; set; }
         RrsOrientationInterpolationMode RrsOrientationInterpolationMode { get; set; }
-        object RrsPointAccuracyData { get; }
+        Rrs.RrsPointAccuracyData RrsPointAccuracyData { get; }
         RrsTargetParameterDefinition RrsTargetParameterDefinition { get; set; }
         void InitializeFrom(IRobotController robotController, RrsMotionTargetInitializationOptions options);
         void SetInternalJoints(ICollection<RrsJointTarget> joints);

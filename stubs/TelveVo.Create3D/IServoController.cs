@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface IServoController : IBehavior
+    public partial interface IServoController : IBehavior
     {
         string Name { get; }
         ISimNode Node { get; }

@@ -6,7 +6,7 @@ namespace TelveVo.Create3D
 {
     public partial interface ISimInterface : IBehavior
     {
-        string Name { get; }
+        string Name { get; set; }
         ISimNode Node { get; }
         IBehavior Behavior { get; }
         bool IsConnected { get; }

@@ -8,6 +8,6 @@ namespace TelveVo.Create3D
     {
         string Name { get; }
 
-        IEnumerable<object> Fields { get; }
+        IList<ISimInterfaceField> Fields { get; }
     }
 }

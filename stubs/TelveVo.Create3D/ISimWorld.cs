@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>The host's 3D world: the components in the layout.</summary>
-    public interface ISimWorld
+    public partial interface ISimWorld
     {
         IEnumerable<ISimComponent> Components { get; }
     }

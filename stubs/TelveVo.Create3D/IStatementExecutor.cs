@@ -5,8 +5,10 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>An executor of statement programs: its programs and the active one.</summary>
-    public interface IStatementExecutor : IExecutor
+    public interface IStatementExecutor : IBehavior
     {
+        IProgram Program { get; }
+
         event EventHandler<EventArgs> ActiveProgramChanged;
 
         event EventHandler<ProgramAddedEventArgs> ProgramAdded;

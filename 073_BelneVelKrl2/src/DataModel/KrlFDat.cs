@@ -13,6 +13,22 @@ namespace BelneVel.Krl2.DataModel
         /// </summary>
         public new const string Name = "FDAT";
 
+        /// <summary>
+        /// Creates an FDAT from its KRL aggregate, e.g. <c>{TOOL_NO 1, BASE_NO 0, IPO_FRAME #BASE}</c>.
+        /// </summary>
+        /// <exception cref="System.ArgumentNullException">Parameter aggregate is null.</exception>
+        public static KrlFDat FromString(string aggregate)
+        {
+            if (aggregate == null)
+            {
+                throw new System.ArgumentNullException(nameof(aggregate));
+            }
+
+            var result = new KrlFDat();
+            result.InitializeFrom(aggregate);
+            return result;
+        }
+
         private int? toolNumber;
         private int? baseNumber;
         private KrlIpoMode? ipoFrame;

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using LanviTix.ProgrammingCore.Programs;
 using BelneVel.Krl2.DataModel;
+using LanviTix.ProgrammingCore.Statements;
 using BelneVel.KrlInterpreter.MotionExecution;
 using TelveVo.Create3D;
 using static LanviTix.ProgrammingCore.Conversion.KinematicRelationExtensions;

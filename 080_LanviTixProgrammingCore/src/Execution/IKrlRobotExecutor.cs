@@ -119,6 +119,31 @@ namespace LanviTix.ProgrammingCore.Execution
         /// Null while no online connection is bound to this executor.
         /// </summary>
         IOnlineConnectionHandler OnlineConnection { get; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the KRL execution replaces the host's executor.
+        /// </summary>
+        bool IsEnabled { get; set; }
+
+        /// <summary>
+        /// Gets or sets the name of the module the robot interpreter starts.
+        /// </summary>
+        string ProgramModuleName { get; set; }
+
+        /// <summary>
+        /// Gets or sets the step mode the program starts in.
+        /// </summary>
+        StepMode ProgramStepMode { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the motion execution writes its log.
+        /// </summary>
+        bool MotionExecutionLog { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether trace data are recorded.
+        /// </summary>
+        bool TraceDataRecording { get; set; }
     }
 
     /// <summary>

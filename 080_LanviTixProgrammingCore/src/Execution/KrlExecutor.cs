@@ -24,7 +24,7 @@ namespace LanviTix.ProgrammingCore.Execution
     /// Execution of KRL programs starts by running the start statements in the KRC file followed by the main program.
     /// </summary>
     /// <remarks>There should only be one instance of this executor per simulation component.</remarks>
-    public class KrlExecutor : KrlExecutorBase, IKrlRobotExecutor, IKrlRobotExecutorInitializer
+    public partial class KrlExecutor : KrlExecutorBase, IKrlRobotExecutor, IKrlRobotExecutorInitializer
     {
         private IProgramManager activeProgramManager;
         private IProperty isEnabledProperty;
@@ -193,10 +193,10 @@ namespace LanviTix.ProgrammingCore.Execution
         }
 
         /// <inheritdoc />
-        ISignalMap IExecutor.DigitalInputSignals => GetOriginalExecutor(false)?.DigitalInputSignals;
+        ISignalMap IExecutor.DigitalInputSignals { get => GetOriginalExecutor(false)?.DigitalInputSignals; set => GetOriginalExecutor(true).DigitalInputSignals = value; }
 
         /// <inheritdoc />
-        ISignalMap IExecutor.DigitalOutputSignals => GetOriginalExecutor(false)?.DigitalOutputSignals;
+        ISignalMap IExecutor.DigitalOutputSignals { get => GetOriginalExecutor(false)?.DigitalOutputSignals; set => GetOriginalExecutor(true).DigitalOutputSignals = value; }
 
         /// <inheritdoc />
         public IProcessHandler StatementHandler { get; set; }

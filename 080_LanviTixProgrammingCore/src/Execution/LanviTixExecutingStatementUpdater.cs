@@ -5,6 +5,7 @@ using BelneVel.Krl2.Contracts;
 using BelneVel.KrlController;
 using BelneVel.KrlController.Core;
 using BelneVel.KrlInterpreter;
+using InterpreterType = BelneVel.KrlInterpreter.InterpreterType;
 using BelneVel.KrlInterpreter.Stacks;
 using LanviTix.ProgrammingCore.Programs;
 using TelveVo.Create3D;

@@ -698,7 +698,7 @@ namespace LanviTix.ProgrammingCore.Statements
 
             try
             {
-                if (Statements.FromString<IKrlExpression>(expression).TryGetIdentifierReference(out var reference))
+                if (BelneVel.Krl2.Statements.FromString<IKrlExpression>(expression).TryGetIdentifierReference(out var reference))
                     positionName = reference.Name;
 
                 return positionName != null;

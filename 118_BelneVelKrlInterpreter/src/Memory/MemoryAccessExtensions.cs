@@ -53,6 +53,14 @@ namespace BelneVel.KrlInterpreter.Memory
             return false;
         }
 
+        /// <summary>
+        /// The form another version offers: the value read for the default requester.
+        /// </summary>
+        public static bool TryGetValue<T>(this IMemoryAccess memoryAccess, string name, out T value)
+        {
+            return memoryAccess.TryGetValue(name, Requesters.Default, out value);
+        }
+
         public static IMemoryValue Get(this IMemoryAccess memoryAccess, string name)
         {
             return memoryAccess.Get(new MemoryResolveIdentifier(name));

@@ -19,6 +19,9 @@ namespace TelveVo.Create3D
 
         public event EventHandler<PropertyContainerChangedEventArgs> PropertyContainerChanged;
 
+        /// <summary>Gets or sets the name the behaviour was created with.</summary>
+        public string Name { get; set; }
+
         /// <summary>Gets or sets the node the host put this behaviour on.</summary>
         public ISimNode Node { get; set; }
 
@@ -70,6 +73,13 @@ namespace TelveVo.Create3D
             this.OnInvalidate();
             this.invalidated = true;
             this.ObjectInvalidated?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>Removes the behaviour from its node and invalidates it.</summary>
+        public void Destroy()
+        {
+            this.Node?.RemoveBehavior(this);
+            this.Invalidate();
         }
 
         /// <summary>Stops the program the executor runs.</summary>

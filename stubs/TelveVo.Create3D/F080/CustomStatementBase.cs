@@ -15,6 +15,11 @@ namespace TelveVo.Create3D
 
         IRobotFrame IStatement.Tool => (this as IPositionStatement)?.Tool;
 
+        public T GetPropertyValue<T>(string name, Func<T> defaultValue)
+        {
+            return this.GetProperty(name)?.Value is T value ? value : defaultValue();
+        }
+
         public IProperty CreateProperty(Type type, PropertyConstraintType constraintType, string name)
         {
             if (this.properties.TryGetValue(name, out IProperty existing))

@@ -8,5 +8,7 @@ namespace TelveVo.Create3D
         ISimNode Node { get; }
         bool IsValid { get; }
         event EventHandler ObjectInvalidated;
+        string Name { get; }
+        void Destroy();
     }
 }

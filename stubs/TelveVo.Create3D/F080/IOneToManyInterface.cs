@@ -6,6 +6,5 @@ namespace TelveVo.Create3D
     /// <summary>A component interface with many connections.</summary>
     public interface IOneToManyInterface : ISimInterface
     {
-        IEnumerable<ISimComponent> ConnectedComponents { get; }
     }
 }

@@ -6,7 +6,6 @@ namespace TelveVo.Create3D
     /// <summary>A component interface with one connection.</summary>
     public interface IOneToOneInterface : ISimInterface
     {
-        IEnumerable<ISimComponent> ConnectedComponents { get; }
         bool Connect(ISimInterface other);
     }
 }

@@ -4,7 +4,7 @@ namespace TelveVo.Create3D
     public partial interface IProperty
     {
         PropertyConstraintType ConstraintType { get; }
-        bool IsPersistent { get; }
+        bool IsPersistent { get; set; }
         int Order { get; set; }
     }
 }

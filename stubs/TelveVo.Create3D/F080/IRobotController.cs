@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public partial interface IRobotController
+    public partial interface IRobotController : IServoController
     {
         event EventHandler CurrentStateChange;
         IList<IRobotFrame> Bases { get; }

@@ -3,7 +3,7 @@ using System;
 
 namespace TelveVo.Create3D
 {
-    public partial interface IRobotExecutor : IStatementExecutor, IPropertyContainer
+    public partial interface IRobotExecutor : IExecutor
     {
         IRobotController Controller { get; }
         bool ExternalMode { get; set; }

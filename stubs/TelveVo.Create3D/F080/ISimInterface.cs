@@ -4,6 +4,8 @@ namespace TelveVo.Create3D
     public partial interface ISimInterface
     {
         bool IsLogical { get; set; }
+        bool IsApplication { get; }
+        System.Collections.Generic.IEnumerable<ISimComponent> ConnectedComponents { get; }
         ISimInterfaceSection CreateSection(string name);
     }
 }

@@ -5,5 +5,6 @@ namespace TelveVo.Create3D
     public interface ISimInterfaceField : IPropertyContainer
     {
         string Name { get; }
+        SimInterfaceFieldType Type { get; }
     }
 }

@@ -4,5 +4,8 @@ namespace TelveVo.Create3D
     public partial interface ISimInterfaceSection
     {
         T CreateField<T>(string name) where T : ISimInterfaceField;
+        bool IsConnected { get; }
+        ISimInterfaceSection ConnectedSection { get; }
+        ISimInterface Interface { get; }
     }
 }

@@ -11,6 +11,8 @@ namespace TelveVo.Create3D
         IList<IBehavior> Behaviors { get; }
         ISimComponent Component { get; }
         bool IsValid { get; }
+        bool IsWorldRootNode { get; }
+        void RemoveBehavior(IBehavior behavior);
         Matrix TransformationInReference { get; set; }
         Matrix TransformationInWorld { get; set; }
         void AttachTo(ISimNode parent);

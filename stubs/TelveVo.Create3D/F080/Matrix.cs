@@ -32,29 +32,32 @@ namespace TelveVo.Create3D
             return true;
         }
 
-        /// <summary>Inverts the frame in place (rotation transposed, position turned back).</summary>
-        public void Inverse()
+        /// <summary>The inverse frame (rotation transposed, position turned back); this matrix stays.</summary>
+        public Matrix Inverse()
         {
-            double[] r = (double[])this.m.Clone();
+            double[] r = this.m;
+            var inverse = new double[16];
             for (int i = 0; i < 3; i++)
             {
                 for (int j = 0; j < 3; j++)
                 {
-                    this.m[i * 4 + j] = r[j * 4 + i];
+                    inverse[i * 4 + j] = r[j * 4 + i];
                 }
+
+                inverse[i * 4 + 3] = -(r[0 * 4 + i] * r[3] + r[1 * 4 + i] * r[7] + r[2 * 4 + i] * r[11]);
             }
 
-            for (int i = 0; i < 3; i++)
-            {
-                this.m[i * 4 + 3] = -(r[0 * 4 + i] * r[3] + r[1 * 4 + i] * r[7] + r[2 * 4 + i] * r[11]);
-            }
+            inverse[15] = 1;
+            return new Matrix(inverse);
         }
 
         /// <summary>Makes the rotation orthonormal again (A from N and O, O from A and N).</summary>
         public void Uniform()
         {
-            Vector3 n = Normalize(this.GetN());
-            Vector3 a = Normalize(Vector3.Cross(n, this.GetO()));
+            Vector3 n = this.GetN();
+            n.Normalize();
+            Vector3 a = Vector3.Cross(n, this.GetO());
+            a.Normalize();
             Vector3 o = Vector3.Cross(a, n);
             this.SetAxes(n, o, a);
         }
@@ -129,12 +132,6 @@ namespace TelveVo.Create3D
             this.m[0] = n.X; this.m[4] = n.Y; this.m[8] = n.Z;
             this.m[1] = o.X; this.m[5] = o.Y; this.m[9] = o.Z;
             this.m[2] = a.X; this.m[6] = a.Y; this.m[10] = a.Z;
-        }
-
-        private static Vector3 Normalize(Vector3 v)
-        {
-            double length = Math.Sqrt(v.X * v.X + v.Y * v.Y + v.Z * v.Z);
-            return length > 0 ? new Vector3(v.X / length, v.Y / length, v.Z / length) : v;
         }
     }
 }

@@ -18,5 +18,19 @@ namespace TelveVo.Create3D
         public static Vector3 operator *(double factor, Vector3 v) => new Vector3(factor * v.X, factor * v.Y, factor * v.Z);
 
         public static Vector3 operator *(Vector3 v, double factor) => factor * v;
+
+        public static Vector3 operator /(Vector3 v, double divisor) => new Vector3(v.X / divisor, v.Y / divisor, v.Z / divisor);
+
+        /// <summary>Scales this vector to length 1 (the zero vector stays).</summary>
+        public void Normalize()
+        {
+            double length = this.Length;
+            if (length > 0)
+            {
+                this.X /= length;
+                this.Y /= length;
+                this.Z /= length;
+            }
+        }
     }
 }

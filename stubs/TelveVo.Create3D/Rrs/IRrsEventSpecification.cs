@@ -2,8 +2,8 @@
 namespace TelveVo.Create3D.Rrs
 {
     /// <summary>An event the RRS controller reports during a motion.</summary>
-    public interface IRrsEventSpecification
+    public partial interface IRrsEventSpecification
     {
-        int Id { get; }
+        int Id { get; set; }
     }
 }

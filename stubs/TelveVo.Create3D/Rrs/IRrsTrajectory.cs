@@ -6,7 +6,7 @@ namespace TelveVo.Create3D.Rrs
     /// <summary>The motion targets the RRS controller runs as one trajectory.</summary>
     public interface IRrsTrajectory
     {
-        IList<IRrsMotionTarget> Items { get; }
+        IList<object> Items { get; }
 
         string TeamSyncName { get; set; }
 

@@ -232,7 +232,7 @@ namespace LanviTix.ProgrammingCore.Debugging.VariableMonitoring
 		/// </summary>
 		private static bool IsNumericType(Type type)
 		{
-			switch(Type.GetTypeCode(type))
+			switch(System.Type.GetTypeCode(type))
 			{
 				case TypeCode.Byte:
 				case TypeCode.SByte:

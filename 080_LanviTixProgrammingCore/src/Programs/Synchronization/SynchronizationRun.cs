@@ -7,6 +7,7 @@ namespace LanviTix.ProgrammingCore.Programs.Synchronization
     using LanviTix.ProgrammingCore.Transformation.ModelToKrl;
     using BelneVel.Krl2.Contracts;
     using BelneVel.Krl2.Io;
+    using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;

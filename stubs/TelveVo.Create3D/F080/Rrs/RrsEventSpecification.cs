@@ -8,8 +8,6 @@ namespace TelveVo.Create3D.Rrs
     {
         public static IRrsEventSpecification FromLandaliaDistanceTrigger(int distance, TimeSpan delay) => new Specification(distance, delay, false);
 
-        private static int nextId;
-
         public static IRrsEventSpecification FromLandaliaPathTrigger(double path, TimeSpan delay, bool onStart) => new Specification(path, delay, onStart);
 
         private sealed class Specification : IRrsEventSpecification
@@ -19,10 +17,11 @@ namespace TelveVo.Create3D.Rrs
                 this.Position = position;
                 this.Delay = delay;
                 this.OnStart = onStart;
-                this.Id = System.Threading.Interlocked.Increment(ref nextId);
             }
 
-            public int Id { get; }
+            public int Id { get; set; }
+
+            public TimeSpan Resolution { get; set; }
 
             public double Position { get; }
 

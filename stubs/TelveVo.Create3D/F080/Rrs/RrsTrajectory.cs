@@ -6,7 +6,7 @@ namespace TelveVo.Create3D.Rrs
     /// <summary>The motion targets the RRS controller runs as one trajectory.</summary>
     public class RrsTrajectory : IRrsTrajectory
     {
-        public IList<IRrsMotionTarget> Items { get; } = new List<IRrsMotionTarget>();
+        public IList<object> Items { get; } = new List<object>();
 
         public string TeamSyncName { get; set; }
 

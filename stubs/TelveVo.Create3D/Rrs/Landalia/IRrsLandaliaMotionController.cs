@@ -7,6 +7,6 @@ namespace TelveVo.Create3D.Rrs.Landalia
         void InitEnergyCalculation(ref int returnCode, ref int statusIndicatorNumber);
         void StartEnergyCalculation(int mode, ref int returnCode);
         void GetEnergyConsumption(int axis, ref int returnCode, ref EnergyConsumption energyConsumption);
-        void GetMotionData(string name, ref int returnCode, ref int statusIndicatorNumber, ref System.Collections.Generic.IList<double> values);
+        bool GetMotionData(string name, out int returnCode, out int statusIndicatorNumber, out System.Collections.Generic.IList<double> values);
     }
 }
