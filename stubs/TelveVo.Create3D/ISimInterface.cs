@@ -11,7 +11,7 @@ namespace TelveVo.Create3D
         IBehavior Behavior { get; }
         bool IsConnected { get; }
         bool IsOneToMany { get; }
-        IEnumerable<ISimInterface> ConnectedInterfaces { get; }
+        System.Collections.ObjectModel.ReadOnlyCollection<ISimInterface> ConnectedInterfaces { get; }
         IList<ISimInterfaceSection> Sections { get; }
         bool Connect(ISimInterface other, bool notify);
         void Disconnect();

@@ -9,6 +9,10 @@ namespace TelveVo.Create3D
     {
         IProgram Program { get; }
 
+        IProgram ActiveProgram { get; set; }
+
+        IEnumerable<IProgram> Programs { get; }
+
         event EventHandler<EventArgs> ActiveProgramChanged;
 
         event EventHandler<ProgramAddedEventArgs> ProgramAdded;

@@ -20,6 +20,12 @@ namespace TelveVo.Create3D
             return this.GetProperty(name)?.Value is T value ? value : defaultValue();
         }
 
+        /// <summary>The text of a property, or the default's text when the property is missing or holds no text.</summary>
+        public string GetPropertyValue(string name, Func<string> defaultValue)
+        {
+            return this.GetProperty(name)?.Value is string value ? value : defaultValue();
+        }
+
         public IProperty CreateProperty(Type type, PropertyConstraintType constraintType, string name)
         {
             if (this.properties.TryGetValue(name, out IProperty existing))
