@@ -12,6 +12,7 @@ namespace BelneVel.EditorsAdapter
     using Syritia.UIFramework;
 
     using BelneVel.AtomsServices.DocumentProviders;
+    using BelneVel.AtomsServices.Interfaces.GoTo;
     using BelneVel.CoreUtil.Windows;
     using BelneVel.Debugging;
     using BelneVel.Editors.Common;
@@ -25,6 +26,7 @@ namespace BelneVel.EditorsAdapter
     using BelneVel.EditorsAdapter.Common.KrlEditor;
     using BelneVel.EditorsAdapter.Documents;
     using BelneVel.EditorsAdapter.EditorHandling;
+    using BelneVel.EditorsAdapter.GoToProviders;
     using BelneVel.EditorsAdapter.KinematicTransformation;
     using BelneVel.EditorsAdapter.KrlModelManagers;
     using BelneVel.EditorsAdapter.Mediators;
@@ -363,6 +365,15 @@ namespace BelneVel.EditorsAdapter
             if (workspace != null)
             {
                 this.mediators.Add(new WorkspaceMediator(this.EditorManager, workspace));
+            }
+
+            // Go to a KRL symbol, a line of the open editor or a file, through the shell's go-to box.
+            var gotoManager = this.GetService<IGotoManager>();
+            if (gotoManager != null && workspace != null)
+            {
+                gotoManager.AddGotoProvider(new KrlModelGoToProvider(this.KrlModelManager, this.RepositoryManager, this.AtomsServices, this.UIFramework, workspace));
+                gotoManager.AddGotoProvider(new LineNumberGoToProvider(this.UIFramework));
+                gotoManager.AddGotoProvider(new GoToFileProvider(workspace, this.AtomsServices, this.GetService<ISyritiaCommandManager>()));
             }
         }
     }

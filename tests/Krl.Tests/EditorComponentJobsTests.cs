@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using BelneVel.Debugging;
+using BelneVel.Editors.Krl.Analysers;
+using BelneVel.Krl2;
+using BelneVel.Krl2.Analysers;
+using BelneVel.Krl2.ErrorHandling;
+using Syritia.Components;
+using Xunit;
+
+namespace Krl.Tests
+{
+    /// <summary>
+    /// Jobs of the editor component (068's EditorsAdapterComponent, in 095's configuration) followed through the
+    /// classes it hands the editors: the editors and the component itself are WPF and do not load under Mono.
+    /// </summary>
+    public class EditorComponentJobsTests : IDisposable
+    {
+        private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "krl-component-" + Guid.NewGuid().ToString("N"))).FullName;
+
+        public void Dispose()
+        {
+            Directory.Delete(this.folder, true);
+        }
+
+        /// <summary>
+        /// The component's analyser manager runs the analysers fitting the open file's type as the editor does
+        /// (a .dat-only analyser is not run on the .src), hands each analyser's results on when it has finished,
+        /// and the quick fix for an unused declaration offers its removal and commenting with the code's texts.
+        /// Applying a resolution goes through the refactoring manager and the open editor (WPF), not run here.
+        /// </summary>
+        [Fact]
+        public void AnalysersOfTheOpenSourceFileReportAnUnusedVariableWithItsQuickFix()
+        {
+            var model = new KrlModel(new SwallowErrorsStrategy());
+            model.Parse("TEST.DAT", "DEFDAT TEST\r\nENDDAT\r\n");
+            var module = model.Parse("TEST.SRC", "DEF TEST( )\r\n  DECL INT I\r\n  DECL INT UNUSED\r\n  I = I + 1\r\nEND\r\n");
+            var manager = new AnalyserManager();
+            manager.LoadAnalysers(new[] { typeof(UnusedDeclarationAnalyser), typeof(PublicGlobalAnalyser) }, new AnalyserSettings());
+            var datOnly = manager.Analysers.Where(a => !a.CanAnalyseType(FileType.Src)).Select(a => a.Id).ToList();
+
+            var finished = new List<string>();
+            var results = new List<AnalyserResult>();
+            int expected = manager.Analysers.Count - datOnly.Count;
+            using (var done = new CountdownEvent(expected))
+            {
+                manager.AnalyzerCompleted += (s, e) =>
+                {
+                    var analyser = (BackgroundAnalyser)s;
+                    lock (results)
+                    {
+                        finished.Add(analyser.Id);
+                        results.AddRange(analyser.Results);
+                    }
+
+                    done.Signal();
+                };
+                manager.RunAnalyzers(module, "TEST.SRC");
+                Assert.True(done.Wait(10000), "the analysers did not finish");
+            }
+
+            Assert.Empty(finished.Intersect(datOnly));
+            Assert.Contains("UnusedId", manager.GetResultIds());
+            var unused = Assert.Single(results, r => r.Id == "UnusedId");
+            Assert.Equal(3, unused.Line);
+
+            var resolutions = new UnusedDeclarationQuickFixResolver(null).ProvideResolutions(unused);
+            Assert.Equal(new[] { "Remove", "Comment" }, resolutions.Select(r => r.Id));
+            Assert.Equal(new[] { "RemoveInFunction", "RemoveInFile" }, resolutions[0].ChildResolutions.Select(r => r.Id));
+        }
+
+        /// <summary>
+        /// The shell's configuration (108) starts 154's debugging component, which serves the debugger manager the
+        /// debug and watch windows ask for. No configured provider serves the offline interpreter (068's
+        /// SimulateDebuggingCommand, which would attach it, does nothing in the first commit), so a program has no
+        /// debugger to attach, and no breakpoint or watch follows.
+        /// </summary>
+        [Fact]
+        public void ShellConfigurationServesTheDebuggerManagerWithNoDebuggerForTheOfflineInterpreter()
+        {
+            string text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../bin/BelneVel.WorkVisual.exe.config"));
+            Assert.Contains("<Component Name=\"Debugging\"", text);
+            text = Regex.Replace(text, "\\s*<Component Name=\"([^\"]*)\"[^>]*/>", m => m.Groups[1].Value == "Debugging" ? m.Value : string.Empty);
+            string config = Path.Combine(this.folder, "BelneVel.WorkVisual.exe.config");
+            File.WriteAllText(config, text);
+
+            using (var framework = new SyritiaComponentFramework(config, Path.Combine(this.folder, "user.config")))
+            {
+                framework.Init();
+                var manager = framework.GetService<IDebuggerManager>();
+                Assert.NotNull(manager);
+                Assert.Same(manager, framework.GetService<IDebuggerManager>());
+                Assert.Null(manager.GetDebugger(Path.Combine(this.folder, "job.src")));
+                Assert.Empty(manager.Debuggers);
+            }
+        }
+    }
+}
