@@ -2,14 +2,24 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
+using BelneVel.AtomsServices;
+using BelneVel.AtomsServices.DocumentProviders;
+using BelneVel.AtomsServicesInterfaces;
 using BelneVel.Debugging;
+using BelneVel.Editors.Common.Contracts;
+using BelneVel.EditorsAdapter.Common.Documents;
+using BelneVel.EditorsAdapter.Documents;
+using BelneVel.EditorsAdapter.KrlModelManagers;
 using BelneVel.Editors.Krl.Analysers;
 using BelneVel.Krl2;
 using BelneVel.Krl2.Analysers;
 using BelneVel.Krl2.ErrorHandling;
 using Syritia.Components;
+using Syritia.ObjectStore;
+using Syritia.StandardUI;
 using Xunit;
 
 namespace Krl.Tests
@@ -25,6 +35,50 @@ namespace Krl.Tests
         public void Dispose()
         {
             Directory.Delete(this.folder, true);
+        }
+
+        /// <summary>
+        /// A .src/.dat pair is read for the editors as the editor component does it: 062's document factory with the
+        /// document types of the shell's configuration (095's "BelneVel.EditorsAdapter.DocumentFactory" section), 068's
+        /// file provider over the project (the files are no project files, so they are read from the file system) and
+        /// 068's combined model manager. A type the configuration does not name is refused with the code's message.
+        /// The editor control and its frame that the factory then opens are WPF (not run here).
+        /// </summary>
+        [Fact]
+        public void TheShellsDocumentFactoryReadsTheSrcDatPairAndRefusesAnotherType()
+        {
+            string src = Path.Combine(this.folder, "job.src");
+            string dat = Path.Combine(this.folder, "job.dat");
+            File.WriteAllText(src, "DEF job( )\r\ncounter = 1\r\nEND\r\n");
+            File.WriteAllText(dat, "DEFDAT job\r\nDECL INT counter = 0\r\nENDDAT\r\n");
+
+            string text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../bin/WorkVisual.exe.config"));
+            string[] components = { "UIFramework", "ObjectStore", "EditorsAdapter" };
+            text = Regex.Replace(text, "\\s*<Component Name=\"([^\"]*)\"[^>]*/>", m => components.Take(2).Contains(m.Groups[1].Value) ? m.Value : string.Empty);
+            string config = Path.Combine(this.folder, "WorkVisual.exe.config");
+            File.WriteAllText(config, text);
+            StandardUIFramework.GetMainForm();
+            using (var framework = new SyritiaComponentFramework(config, Path.Combine(this.folder, "user.config")))
+            {
+                framework.Add(new AtomsServicesComponent(), "AtomsServices");
+                Assembly.Load("BelneVel.AtomsImpl");
+                framework.Init();
+                framework.GetService<IObjectStore>().Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+                var atoms = framework.GetService<IAtomsServices>();
+                var models = new CombinedKrlModelManager(new ObjectStoreKrlModelManager(atoms, null, null), new RepositoryKrlModelManager(this.folder));
+                var factory = new DocumentFactory(new AtomsServiceFileProvider(atoms, models),
+                    new DocumentFactoryConfiguration(framework.GetService<ISyritiaConfigurationService>()), new DocumentProvidersContainer(new List<IDocumentFileProvider>()));
+
+                var srcDocument = factory.CreateDocument(src);
+                var datDocument = factory.CreateDocument(dat);
+                Assert.Equal(File.ReadAllText(src), srcDocument.Data);
+                Assert.Equal(".dat", datDocument.DocumentType);
+                Assert.Equal(File.ReadAllText(dat), datDocument.Data);
+                Assert.False(srcDocument.ReadOnly);
+
+                var refused = Assert.Throws<DocumentTypeNotSupportedException>(() => factory.CreateDocument(Path.Combine(this.folder, "job.exe")));
+                Assert.Equal("Unexpected Document Type", refused.Message);
+            }
         }
 
         /// <summary>
