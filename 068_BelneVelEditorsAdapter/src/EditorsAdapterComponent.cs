@@ -13,6 +13,7 @@ namespace BelneVel.EditorsAdapter
 
     using BelneVel.AtomsServices.DocumentProviders;
     using BelneVel.AtomsServices.Interfaces.GoTo;
+    using BelneVel.AtomsServices.Interfaces.Search;
     using BelneVel.CoreUtil.Windows;
     using BelneVel.Debugging;
     using BelneVel.Editors.Common;
@@ -24,12 +25,14 @@ namespace BelneVel.EditorsAdapter
     using BelneVel.EditorsAdapter.Common.EditorHandling;
     using BelneVel.EditorsAdapter.Common.KinematicTransformation;
     using BelneVel.EditorsAdapter.Common.KrlEditor;
+    using BelneVel.EditorsAdapter.Common.Search;
     using BelneVel.EditorsAdapter.Documents;
     using BelneVel.EditorsAdapter.EditorHandling;
     using BelneVel.EditorsAdapter.GoToProviders;
     using BelneVel.EditorsAdapter.KinematicTransformation;
     using BelneVel.EditorsAdapter.KrlModelManagers;
     using BelneVel.EditorsAdapter.Mediators;
+    using BelneVel.EditorsAdapter.Search;
     using BelneVel.Krl2.Analysers;
     using BelneVel.Krl2.Contracts;
     using BelneVel.Online;
@@ -46,7 +49,8 @@ namespace BelneVel.EditorsAdapter
     /// <see cref="IAnalyzerManager"/>, <see cref="IRefactoringManager"/>, <see cref="IEditorManager"/>,
     /// <see cref="IEditorControlFactory"/>, <see cref="IControllerInfoProvider"/>, <see cref="IFileAccess"/>).
     /// Offers the editor commands of 062 and 068; the mediators that keep the open editors in step with the
-    /// object store, the KRL models, the workspace and the transformations start when the shell has started.
+    /// object store, the KRL models, the workspace and the transformations start when the shell has started,
+    /// and then its search and go-to providers join the shell's search and go-to components.
     /// </summary>
     public class EditorsAdapterComponent : SyritiaComponent, IServiceProvider, IEditorFactory2, IDocumentProvider2
     {
@@ -365,6 +369,25 @@ namespace BelneVel.EditorsAdapter
             if (workspace != null)
             {
                 this.mediators.Add(new WorkspaceMediator(this.EditorManager, workspace));
+            }
+
+            // Search in the selection, the open document, the project's files and the controller repositories.
+            var searchManager = this.GetService<ISearchManager>();
+            if (searchManager != null)
+            {
+                searchManager.AddSearchProvider(new SelectionSearchProvider(this.EditorEnvironment));
+                searchManager.AddSearchProvider(new SingleDocumentSearchProvider(this.EditorEnvironment));
+                if (objectStore != null && workspace != null)
+                {
+                    searchManager.AddSearchProvider(new AtomsServiceMultiDocumentSearchProvider(this.UIFramework, objectStore, this.EditorEnvironment,
+                        this.AtomsServices, workspace, this.ConfigurationService));
+                }
+
+                if (this.RepositoryManager != null && workspace != null)
+                {
+                    searchManager.AddSearchProvider(new RepositorySearchProvider(this.EditorEnvironment, workspace, this.RepositoryManager, this.ConfigurationService));
+                    searchManager.AddSearchProvider(new SingleRepositorySearchProvider(this.EditorEnvironment, workspace, this.RepositoryManager, this.ConfigurationService));
+                }
             }
 
             // Go to a KRL symbol, a line of the open editor or a file, through the shell's go-to box.
