@@ -53,8 +53,10 @@ namespace Krl.Tests
             File.WriteAllText(dat, "DEFDAT job\r\nDECL INT counter = 0\r\nENDDAT\r\n");
 
             string text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../bin/WorkVisual.exe.config"));
-            string[] components = { "UIFramework", "ObjectStore", "EditorsAdapter" };
-            text = Regex.Replace(text, "\\s*<Component Name=\"([^\"]*)\"[^>]*/>", m => components.Take(2).Contains(m.Groups[1].Value) ? m.Value : string.Empty);
+            Assert.Contains("<Component Name=\"EditorsAdapter\" Type=\"BelneVel.EditorsAdapter.EditorsAdapterComponent, BelneVel.EditorsAdapter\"", text);
+            Assert.Matches("<Provider>EditorsAdapter</Provider>\\s*<DocumentTypes>src dat ", text);
+            string[] components = { "UIFramework", "ObjectStore" };
+            text = Regex.Replace(text, "\\s*<Component Name=\"([^\"]*)\"[^>]*/>", m => components.Contains(m.Groups[1].Value) ? m.Value : string.Empty);
             string config = Path.Combine(this.folder, "WorkVisual.exe.config");
             File.WriteAllText(config, text);
             StandardUIFramework.GetMainForm();
