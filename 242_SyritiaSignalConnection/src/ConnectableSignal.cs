@@ -5,7 +5,7 @@ namespace Syritia.SignalConnection
   /// <summary>
   /// A signal that can be connected; it stands for one original signal of a provider.
   /// </summary>
-  public class ConnectableSignal
+  public partial class ConnectableSignal
   {
     public ConnectableSignal(IIOSignal signal)
     {
@@ -37,11 +37,8 @@ namespace Syritia.SignalConnection
 
     /// <summary>
     /// The bit of the original signal at which this signal starts (a split member starts inside
-    /// its original signal); 0 for a whole signal, which this one is.
+    /// its original signal); 0 for a whole signal or a group.
     /// </summary>
-    public int SplitStartBit
-    {
-      get { return 0; }
-    }
+    public int SplitStartBit { get; }
   }
 }

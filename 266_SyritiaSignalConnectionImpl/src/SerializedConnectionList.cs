@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using System.Xml.Serialization;
+using Syritia.SignalConnection;
+
+namespace Syritia.SignalConnectionImpl
+{
+  /// <summary>
+  /// The connection list file of a project (root ArrayOfConnection, one Connection element each).
+  /// </summary>
+  [XmlRoot("ArrayOfConnection")]
+  public class SerializedConnectionList : List<Connection>
+  {
+  }
+}
