@@ -1,0 +1,238 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Serialization;
+using BelneVel.Atoms.Device;
+using BelneVel.AtomsServicesInterfaces;
+using BelneVel.SignalConnection.Common;
+using BelneVel.SignalConnection.Common.KrcSpecific;
+using Moq;
+using Syritia.Components;
+using Syritia.ObjectStore.DomainObjects;
+using Syritia.SignalConnection;
+using Syritia.SignalConnectionImpl;
+using Syritia.UIFramework;
+using Xunit;
+using IConnection = Syritia.SignalConnection.IConnection;
+
+namespace SignalConnection.Tests
+{
+    /// <summary>
+    /// The connection service of the I/O mapping (266, component "Syritia.SignalConnection.ConnectionTool" of 095's
+    /// configuration) over the controller's I/Os (the KRC I/O adapter of 095's configuration, with a project open) and
+    /// the signals of an EtherCAT device.
+    /// </summary>
+    public class ConnectionToolTests
+    {
+        private const string FdtAdapter = "Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter";
+        private static readonly string Shipped = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../095_WorkVisual/WorkVisual.exe.config"));
+
+        /// <summary>
+        /// A device's input byte is split into bits; two controller inputs are connected to two of the bits in one
+        /// step. The connections of a controller input and of the device are listed, the KRC adapter then refuses
+        /// the mapped input onto a device output, and the connections, after a save to the project's connection and
+        /// split files and a load, still name the split members. Disconnecting one leaves the other.
+        /// </summary>
+        [Fact]
+        public void TwoControllerInputsAreMappedOntoTheBitsOfASplitDeviceInput()
+        {
+            var setup = new Setup();
+            ConnectionTool tool = setup.Tool;
+            ConnectableSignal deviceByte = tool.GetConnectableSignal("EK1100/Term 2 (EL1008)/Inputs", FdtAdapter);
+            ConnectableSignal in1 = Krc(tool, "$IN[1]");
+            ConnectableSignal in2 = Krc(tool, "$IN[2]");
+
+            Assert.Equal(8, tool.GetSplitCount(IecType.Byte, IecType.Bool));
+            List<ConnectableSignal> bits = tool.SplitSignal(deviceByte, IecType.Bool).ToList();
+            Assert.Equal(8, bits.Count);
+            Assert.Equal(new[] { 0, 1 }, bits.Take(2).Select(b => b.SplitStartBit));
+            Assert.False(tool.CanSplitSignal(deviceByte, IecType.Bool));
+
+            var errors = new StringCollection();
+            Assert.False(tool.ConnectSignals(new[] { in1, in2 }, new[] { bits[0] }, errors));
+            Assert.True(tool.ConnectSignals(new[] { in1, in2 }, new[] { bits[0], bits[1] }, errors), string.Join("; ", errors.Cast<string>()));
+            Assert.True(tool.ConnectionListChanged);
+
+            IConnection connection = tool.Connections.GetConnections(in1).Single();
+            Assert.Equal(bits[0].SystemName, connection.To.SignalSystemName);
+            Assert.Equal("Digital inputs/$IN[1]", connection.From.DisplayPath);
+            Assert.Equal(2, tool.Connections.GetConnections(setup.Device.Object, ConnectionFilter.OnlyTo).Count);
+            Assert.False(tool.CanConnectSignals(new[] { in1 }, new[] { Device(tool, "EK1100/Term 3 (EL2008)/Output 1") }, errors));
+            Assert.Null(tool.UnsplitSignal(bits[0]));
+
+            string project = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Save(project + ".cnl", new SerializedConnectionList(), ((ConnectionList)tool.SaveConnections()).SerializableConnections);
+            Save(project + ".spl", new SerializedSplitSignalList(), ((IConnectionToolPersistence)tool).SaveSplitInfo());
+
+            var reopened = new Setup().Tool;
+            ((IConnectionToolPersistence)reopened).LoadSplitInfo(Load<SerializedSplitSignalList>(project + ".spl"));
+            var loaded = new ConnectionList(reopened) { SerializableConnections = Load<SerializedConnectionList>(project + ".cnl") };
+            Assert.True(reopened.LoadConnections(loaded));
+            Assert.Equal(0, reopened.ValidateConnections());
+            ConnectableSignal loadedBit = reopened.GetConnectableSignal(bits[1].SystemName, FdtAdapter);
+            Assert.Equal(SignalKind.SplitMember, loadedBit.SignalKind);
+            Assert.Equal(1, loadedBit.SplitStartBit);
+
+            reopened.DisconnectSignals(new[] { Krc(reopened, "$IN[2]") }, new[] { loadedBit });
+            Assert.Equal("KrcIoAdapter", reopened.Connections.AllConnections.Single().From.SignalProviderSystemName);
+        }
+
+        /// <summary>
+        /// A stored connection whose device signal is gone (the device was removed) is marked erroneous when the
+        /// project's connections are loaded; the other stays valid.
+        /// </summary>
+        [Fact]
+        public void AConnectionToAMissingSignalIsMarkedWhenLoaded()
+        {
+            var tool = new Setup().Tool;
+            var list = new ConnectionList(tool)
+            {
+                SerializableConnections = new List<Connection>
+                {
+                    new Connection { From = new ConnectedSignal(Krc(tool, "$IN[1]").SystemName, "KrcIoAdapter", "$IN[1]"), To = new ConnectedSignal("EK1100/Term 2 (EL1008)/Input 1", FdtAdapter, null) },
+                    new Connection { From = new ConnectedSignal(Krc(tool, "$IN[2]").SystemName, "KrcIoAdapter", "$IN[2]"), To = new ConnectedSignal("EK1100/Term 9/Input 1", FdtAdapter, null) },
+                },
+            };
+
+            tool.LoadConnections(list);
+
+            Assert.Equal(new[] { false, true }, tool.Connections.AllConnections.Select(c => c.Error));
+        }
+
+        private static void Save<T>(string path, List<T> list, IEnumerable<T> items)
+        {
+            list.AddRange(items);
+            using (var stream = File.Create(path))
+            {
+                new XmlSerializer(list.GetType()).Serialize(stream, list);
+            }
+        }
+
+        private static T Load<T>(string path)
+        {
+            using (var stream = File.OpenRead(path))
+            {
+                return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+            }
+        }
+
+        private static ConnectableSignal Krc(ConnectionTool tool, string name)
+        {
+            ISignalProvider krc = tool.GetSignalProvider("KrcIoAdapter");
+            IIOSignal signal = krc.GetIOSignals(krc.TreeItems.First()).Single(s => s.Name == name);
+            return tool.GetConnectableSignal(signal.FullName, "KrcIoAdapter");
+        }
+
+        private static ConnectableSignal Device(ConnectionTool tool, string name)
+        {
+            return tool.GetConnectableSignal(name, FdtAdapter);
+        }
+
+        /// <summary>
+        /// The components as 095's configuration creates them: the tool, its signal providers named in the section
+        /// "Syritia.SignalConnection.SignalProviders" (the KRC I/O adapter with a controller of two digital inputs, and
+        /// the device's signals), and the signal connection service the adapter asks for connected signals.
+        /// </summary>
+        private sealed class Setup
+        {
+            public Setup()
+            {
+                var framework = new Mock<ISyritiaComponentFramework>();
+                var configuration = new Mock<ISyritiaConfigurationService>();
+                var providers = Regex.Matches(Regex.Match(Shipped, "<Syritia.SignalConnection.SignalProviders[^>]*>(.*?)</Syritia.SignalConnection.SignalProviders>", RegexOptions.Singleline).Groups[1].Value, "ComponentName=\"([^\"]*)\"")
+                    .Cast<System.Text.RegularExpressions.Match>().Select(m => new SignalProviderConfiguration { ComponentName = m.Groups[1].Value }).ToArray();
+                configuration.Setup(c => c.ReadConfiguration(ConnectionTool.SignalProvidersSection)).Returns(providers);
+
+                this.Tool = (ConnectionTool)Create("Syritia.SignalConnection.ConnectionTool", new Dictionary<Type, object>
+                {
+                    { typeof(ISyritiaComponentFramework), framework.Object },
+                    { typeof(ISyritiaConfigurationService), configuration.Object },
+                });
+
+                // 069's service wraps the tool as the program's start joins them (its OriginalService, set at start).
+                var service = (ISignalConnection)Create("SignalConnectionService", new Dictionary<Type, object>());
+                service.GetType().GetProperty("OriginalService").SetValue(service, this.Tool);
+                var krc = (ISignalProvider)Create("KrcIoAdapter", KrcServices(framework, configuration.Object, service));
+                ((SyritiaComponent)krc).Initialize();
+                framework.Raise(f => f.StartupCompleted += null, EventArgs.Empty);
+                krc.ProjectOpen(new Uri("file:///tmp/cell.wvs"));
+
+                this.Device = new Mock<ISignalProvider>();
+                this.Device.As<IComponent>();
+                this.Device.Setup(d => d.SystemName).Returns(FdtAdapter);
+                var deviceSignals = new[]
+                {
+                    DeviceSignal("EK1100/Term 2 (EL1008)/Inputs", IOType.In, IecType.Byte),
+                    DeviceSignal("EK1100/Term 2 (EL1008)/Input 1", IOType.In, IecType.Bool),
+                    DeviceSignal("EK1100/Term 3 (EL2008)/Output 1", IOType.Out, IecType.Bool),
+                };
+                this.Device.Setup(d => d.GetIOSignal(It.IsAny<string>())).Returns<string>(n => deviceSignals.FirstOrDefault(s => s.FullName == n));
+                this.Device.Setup(d => d.GetDisplayPath(It.IsAny<IIOSignal>())).Returns<IIOSignal>(s => s.FullName);
+
+                var components = new Dictionary<string, object> { { "KrcIoAdapter", krc }, { FdtAdapter, this.Device.Object } };
+                framework.Setup(f => f.IsComponentAvailable(It.IsAny<string>())).Returns<string>(components.ContainsKey);
+                framework.Setup(f => f.GetComponent(It.IsAny<string>())).Returns<string>(n => components.TryGetValue(n, out var c) ? (IComponent)c : null);
+            }
+
+            public ConnectionTool Tool { get; }
+
+            public Mock<ISignalProvider> Device { get; }
+
+            private static IIOSignal DeviceSignal(string name, IOType direction, IecType type)
+            {
+                return Mock.Of<IFdtSignal>(s => s.Name == name && s.FullName == name && s.SignalProviderSystemName == FdtAdapter
+                    && s.IOType == direction && s.DataType == type);
+            }
+
+            private static Dictionary<Type, object> KrcServices(Mock<ISyritiaComponentFramework> framework, ISyritiaConfigurationService configuration, ISignalConnection service)
+            {
+                var controller = new Mock<IDeviceController>();
+                var resources = new Mock<IDomainObjectList<IResourceListDescription>>();
+                resources.Setup(r => r.Contains(It.IsAny<string>())).Returns(false);
+                var items = new[] { 1, 2 }.Select(i => Mock.Of<IResourceListElement>(e => e.TargetIndex == i && e.Name == "$IN[" + i + "]")).ToList();
+                var itemList = new Mock<IDomainObjectList<IResourceListElement>>();
+                itemList.As<IEnumerable<IResourceListElement>>().Setup(l => l.GetEnumerator()).Returns(() => items.GetEnumerator());
+                var list = Mock.Of<IResourceListDescription>(l => l.Name == "In#Digital]" && l.DisplayName == "Digital inputs" && l.TargetNamePattern == "$IN[%n%]" && l.Items == itemList.Object);
+                resources.Setup(r => r.Contains(PredefinedResourceList.DigitalInputs.ToString())).Returns(true);
+                resources.Setup(r => r[PredefinedResourceList.DigitalInputs.ToString()]).Returns(list);
+                controller.Setup(c => c.Resources).Returns(resources.Object);
+                controller.Setup(c => c.ControllerType).Returns("KRC4");
+                controller.Setup(c => c.FirmwareVersion).Returns("8.6.0");
+                controller.Setup(c => c.SignalGroups).Returns(new Mock<IDomainObjectList<ISignalsGroup>>().Object);
+
+                var ui = new Mock<IUIFramework2>();
+                var active = new Mock<IContext>();
+                active.Setup(c => c.Value).Returns(controller.Object);
+                var shared = new Mock<IContext>();
+                shared.SetupProperty(c => c.Value);
+                ui.Setup(u => u.GetContext("BelneVel.ActiveDeviceController")).Returns(active.Object);
+                ui.Setup(u => u.GetContext("BelneVel.DeviceControllerContext")).Returns(shared.Object);
+                var resourceService = new Mock<ICommonResourceService2>();
+                resourceService.Setup(r => r.GetString(It.IsAny<string>())).Returns<string>(k => k);
+                return new Dictionary<Type, object>
+                {
+                    { typeof(ISyritiaComponentFramework), framework.Object },
+                    { typeof(IUIFramework2), ui.Object },
+                    { typeof(ICommonResourceService2), resourceService.Object },
+                    { typeof(IAtomsServices), new Mock<IAtomsServices>().Object },
+                    { typeof(ISignalConnection), service },
+                    { typeof(ISyritiaConfigurationService), configuration },
+                };
+            }
+
+            private static IComponent Create(string componentName, IDictionary<Type, object> services)
+            {
+                string typeName = Regex.Match(Shipped, "<Component Name=\"" + Regex.Escape(componentName) + "\" Type=\"([^\"]*)\"").Groups[1].Value;
+                var component = (IComponent)Activator.CreateInstance(Type.GetType(typeName, true));
+                var site = new Mock<ISite>();
+                site.Setup(s => s.GetService(It.IsAny<Type>())).Returns<Type>(t => services.TryGetValue(t, out var service) ? service : null);
+                component.Site = site.Object;
+                return component;
+            }
+        }
+    }
+}
