@@ -22,5 +22,14 @@ namespace Syritia.SignalConnection
     void RemoveConnection(IConnection connection);
     /// <summary>The signal one end of a connection names (by its system name and its provider's).</summary>
     IIOSignal GetSignal(ConnectedSignal signal);
+
+    /// <summary>Whether a signal has a connection.</summary>
+    bool IsSignalConnected(ConnectableSignal signal);
+
+    /// <summary>The number of connections from or to a signal.</summary>
+    int ConnectionCount(ConnectableSignal signal);
+
+    /// <summary>Removes the repeats of a connection (the same two signals joined more than once).</summary>
+    void CleanDoubleConnections();
   }
 }

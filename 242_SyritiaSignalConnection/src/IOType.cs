@@ -32,5 +32,11 @@ namespace Syritia.SignalConnection
     Undef = None,
     Group = 16,
     Fieldbus = 32,
+    // Names of the I/O mapping window (012): the directions, no direction, and a signal internal to its provider.
+    IOInput = SignalIn,
+    IOOutput = SignalOut,
+    IONotSpecified = None,
+    Unspecified = None,
+    Internal = 64,
   }
 }

@@ -79,5 +79,9 @@ namespace Syritia.SignalConnection
     // Names of the I/O connections import/export (101): a single bit of a bit-addressed signal, and UINT.
     BIT = 101,
     UInt16 = UInt,
+    // Names of the I/O mapping window (012): a single bit, BOOL, and a wide string.
+    Bit = BIT,
+    IecBool = Bool,
+    WSTRING = 102,
   }
 }

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Syritia.SignalConnection;
 
-namespace Syritia.SignalConnectionImpl
+namespace Syritia.SignalConnection
 {
   /// <summary>
   /// The connections of a project: each joins a signal (From) to another (To), both named by their system name and
@@ -116,6 +115,35 @@ namespace Syritia.SignalConnectionImpl
 
       ISignalProvider provider = this.signalConnectionService.GetSignalProvider(signal.SignalProviderSystemName);
       return provider == null ? null : provider.GetIOSignal(signal.SignalSystemName);
+    }
+
+    /// <summary>Whether a signal has a connection.</summary>
+    public bool IsSignalConnected(ConnectableSignal signal)
+    {
+      return this.ConnectionCount(signal) > 0;
+    }
+
+    /// <summary>The number of connections from or to a signal.</summary>
+    public int ConnectionCount(ConnectableSignal signal)
+    {
+      return this.GetConnections(signal).Count;
+    }
+
+    /// <summary>Removes the repeats of a connection: the first of the connections joining the same two signals stays.</summary>
+    public void CleanDoubleConnections()
+    {
+      for (int i = this.connections.Count - 1; i > 0; i--)
+      {
+        IConnection connection = this.connections[i];
+        for (int j = 0; j < i; j++)
+        {
+          if (Same(this.connections[j].From, connection.From) && Same(this.connections[j].To, connection.To))
+          {
+            this.connections.RemoveAt(i);
+            break;
+          }
+        }
+      }
     }
 
     internal static bool Same(ConnectedSignal a, ConnectedSignal b)

@@ -859,7 +859,7 @@ namespace Syritia.SignalConnectionImpl
 
     private bool IsConnected(ConnectableSignal signal)
     {
-      return this.Connections.GetConnections(signal).Count > 0;
+      return this.Connections.IsSignalConnected(signal);
     }
 
     private bool AreConnected(ConnectableSignal a, ConnectableSignal b)

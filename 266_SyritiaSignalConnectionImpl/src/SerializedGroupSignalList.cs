@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Syritia.SignalConnection;
 
-namespace Syritia.SignalConnectionImpl
+namespace Syritia.SignalConnection
 {
   /// <summary>
   /// The signal group file of a project (root ArrayOfGroupSignal).

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Syritia.SignalConnection;
 
-namespace Syritia.SignalConnectionImpl
+namespace Syritia.SignalConnection
 {
   /// <summary>
   /// The split signal file of a project (root ArrayOfSplitSignal).

@@ -1,7 +1,7 @@
 using System.Xml.Serialization;
 using Syritia.Components;
 
-namespace Syritia.SignalConnectionImpl
+namespace Syritia.SignalConnection
 {
   /// <summary>
   /// One signal provider of the section "Syritia.SignalConnection.SignalProviders": the name of the component that
