@@ -106,7 +106,7 @@ namespace Syritia.SignalConnectionImpl
           this.LoadProviders();
         }
 
-        return this.providers;
+        return this.providers ?? new List<ISignalProvider>();
       }
     }
 
@@ -936,7 +936,12 @@ namespace Syritia.SignalConnectionImpl
       }
 
       this.providersByName = byName;
-      this.providers = list;
+
+      // Before the component is sited (no framework yet) nothing is kept, so the providers are read once it is.
+      if (framework != null)
+      {
+        this.providers = list;
+      }
     }
 
     #endregion
