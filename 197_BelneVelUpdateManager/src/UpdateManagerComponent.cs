@@ -42,7 +42,7 @@ namespace BelneVel.UpdateManager
 {
     [UsedImplicitly]
     [ExcludeFromCodeCoverage]
-    public class UpdateManagerComponent : SyritiaComponent, IUpdateManagerService
+    public partial class UpdateManagerComponent : SyritiaComponent, IUpdateManagerService
     {
         #region Properties (public)
 
@@ -287,7 +287,8 @@ namespace BelneVel.UpdateManager
                        container.Create<CollapseSelectionCommand>(),
                        container.Create<ExpandSelectionCommand>(),
                        container.Create<RemoveSelectedTargetCommand>(),
-                       container.Create<SetUserCredentialsCommand>()
+                       container.Create<SetUserCredentialsCommand>(),
+                       new OpenRolloutManagmentDialogCommand(this)
                    };
         }
 

@@ -93,6 +93,15 @@ namespace BelneVel.Contracts.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to  - Copy.
+        /// </summary>
+        public static string CopySuffix {
+            get {
+                return ResourceManager.GetString("CopySuffix", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to copy.
         /// </summary>
         public static string CopyProfileSuffix {

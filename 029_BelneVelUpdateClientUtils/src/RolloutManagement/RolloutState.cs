@@ -13,6 +13,13 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
         Monitoring,
         Finished,
         Deleted,
-        Failed
+        Failed,
+
+        /// <summary>
+        /// Running states of the rollout management dialog's version: the update service stopped waiting for the
+        /// targets, or the rollout was halted; like Active, a running rollout in these states cannot be run again.
+        /// </summary>
+        TimedOut,
+        Paused
     }
 }

@@ -14,7 +14,7 @@ namespace BelneVel.UpdateManager.Commands
     /// Verwaltet den Zugriff auf die Schnittstellen des Updatemanagers und kapselt diesen
     /// an einer zentralen Stelle.
     /// </summary>
-    internal class CommandMediator : ICommandMediator
+    internal partial class CommandMediator : ICommandMediator
     {
         #region Constructors and Destructor
 

@@ -10,7 +10,7 @@ namespace BelneVel.UpdateManager.Commands
     /// Verwaltet den Zugriff auf die Schnittstellen des Updatemanagers und kapselt diesen
     /// an einer zentralen Stelle.
     /// </summary>
-    public interface ICommandMediator
+    public partial interface ICommandMediator
     {
         /// <summary>
         /// Das UI-Framework der Anwendung.

@@ -6,7 +6,7 @@ namespace BelneVel.UpdateManager.ConfirmationDialogWithCheckbox
     /// <summary>
     /// Represents a confirmation dialog with checkbox.
     /// </summary>
-    public class ConfirmationDialogWithCheckboxLauncher : IConfirmationDialogWithCheckboxLauncher
+    public class ConfirmationDialogWithCheckboxLauncher : IConfirmationDialogWithCheckboxLauncher, BelneVel.Controls.ConfirmationDialogWithCheckBox.IConfirmationDialogWithCheckboxLauncher
     {
         /// <summary>
         /// Shows a dialog where the user can confirm or deny with an optional checkbox.

@@ -22,7 +22,7 @@ namespace BelneVel.UpdateManager.Persistence
     /// <summary>
     /// Simple persistence implementation with dump storage files.
     /// </summary>
-    internal class FlatFolderPersistence : IUpdateManagerPersistence
+    internal partial class FlatFolderPersistence : IUpdateManagerPersistence
     {
         /// <summary>
         /// All three directories are required; the bundle directory can later be replaced through

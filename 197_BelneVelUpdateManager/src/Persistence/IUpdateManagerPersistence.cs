@@ -8,7 +8,7 @@ namespace BelneVel.UpdateManager.Persistence
     /// <summary>
     /// Loads and saves target lists and update bundles.
     /// </summary>
-    public interface IUpdateManagerPersistence
+    public partial interface IUpdateManagerPersistence
     {
         IUpdateTargets LoadTargets(string name, LoadingOptions options);
 

@@ -20,17 +20,17 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
     /// <summary>
     /// Manipulation and validation of rollout settings.
     /// </summary>
-    public class RolloutSettingsViewModel : NotifyPropertyChanged 
+    public partial class RolloutSettingsViewModel : NotifyPropertyChanged 
     {
         private readonly HashSet<string> existingRollouts;
         private readonly IImportDistributionDialog importDialog;  
-        private readonly int lowerParallelismLimit;
-        private readonly int upperParallelismLimit;
+        protected readonly int lowerParallelismLimit;
+        protected readonly int upperParallelismLimit;
 
-        private EditMode editMode;
+        protected EditMode editMode;
         private ICommand importBundleCommand;
         private bool includeCredentials;
-        private int maximumDegreeOfParallelism;
+        protected int? maximumDegreeOfParallelism;
         private bool maximumDegreeOfparallelismIsValid;
         private string name;
         private bool nameIsValid;
@@ -38,8 +38,8 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
         private string passwordConfirmation;
         private bool passwordConfirmationIsValid;
         private bool passwordIsValid;
-        private BundleInfo selectedBundle;
-        private PackageProvisionMethod selectedProvisioningMethod;
+        protected BundleInfo selectedBundle;
+        protected PackageProvisionMethod? selectedProvisioningMethod;
         private RolloutSettings settings;
         private bool toggle;
 
@@ -122,7 +122,7 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
         
         public ICommand ApplyCommand { get; }
 
-        public ObservableCollection<BundleInfo> AvailableBundles { get; }
+        public ObservableCollection<BundleInfo> AvailableBundles { get; set; }
 
         public bool CanEditInstructionSet => EditMode == EditMode.Create;
 
@@ -130,11 +130,11 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
         /// The name is editable in every mode except Edit, while the bundle can be changed only in
         /// Create mode.
         /// </summary>
-        public bool CanEditName => EditMode != EditMode.Edit;
+        public bool CanEditName { get => canEditName ?? EditMode != EditMode.Edit; protected set => canEditName = value; }
 
-        public IList<ICredential> DownloadCredentials { get; }
+        public IList<ICredential> DownloadCredentials { get; set; }
 
-        public EditMode EditMode
+        public virtual EditMode EditMode
         {
             get => editMode;
             set
@@ -145,6 +145,7 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
                 }
                 
                 editMode = value;
+                SetEditableRules();
                 FirePropertyChanged(nameof(EditMode));
             }
         }
@@ -179,7 +180,7 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
             }
         }
 
-        public int MaximumDegreeOfParallelism
+        public virtual int? MaximumDegreeOfParallelism
         {
             get => maximumDegreeOfParallelism;
             set
@@ -257,7 +258,7 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
             }
         }
 
-        public BundleInfo SelectedBundle
+        public virtual BundleInfo SelectedBundle
         {
             get => selectedBundle;
             set
@@ -278,7 +279,7 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
             }
         }
 
-        public PackageProvisionMethod SelectedProvisioningMethod
+        public virtual PackageProvisionMethod? SelectedProvisioningMethod
         {
             get => selectedProvisioningMethod;
             set
@@ -317,11 +318,11 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
             // only when none was given.
             settings = settings ?? new RolloutSettings();
             settings.Password = Password;
-            settings.MaximumDegreeOfParallelism = MaximumDegreeOfParallelism;
+            settings.MaximumDegreeOfParallelism = MaximumDegreeOfParallelism.GetValueOrDefault();
             // Uploads use the same limit as the overall parallelism, so both settings always match
             // after conversion.
-            settings.MaximumParallelUploads = MaximumDegreeOfParallelism;
-            settings.PackageProvisioningMethod = SelectedProvisioningMethod;
+            settings.MaximumParallelUploads = MaximumDegreeOfParallelism.GetValueOrDefault();
+            settings.PackageProvisioningMethod = SelectedProvisioningMethod.GetValueOrDefault();
             settings.DownloadCredentials = DownloadCredentials;
             return settings;
         }
@@ -448,7 +449,7 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
             return null;
         }
 
-        private BundleInfo GetSelectedBundle(string instructionFile)
+        protected virtual BundleInfo GetSelectedBundle(string instructionFile)
         {
             if (string.IsNullOrWhiteSpace(instructionFile))
             {
