@@ -69,8 +69,19 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
             MasterRolloutTargets = rolloutData.Targets ?? new List<RolloutTargetData>();
             existingRollouts = new HashSet<string>(rolloutManager.GetRolloutNames());
             AvailableBundles = new ObservableCollection<BundleInfo>(persistence.GetBundleInfos());
-            DownloadCredentials = new List<ICredential>();
-            LoadValues(rolloutData.InstructionFile, rolloutData.Settings);
+            DownloadCredentials = new List<ICredential>(rolloutData.Settings?.DownloadCredentials ?? Enumerable.Empty<ICredential>());
+
+            // The values go to the fields, not through the (overridable) properties: a derived view model compares
+            // its own starting values only after this constructor.
+            if (rolloutData.Settings != null)
+            {
+                password = rolloutData.Settings.Password;
+                passwordConfirmation = rolloutData.Settings.Password;
+                maximumDegreeOfParallelism = rolloutData.Settings.MaximumDegreeOfParallelism;
+                selectedProvisioningMethod = rolloutData.Settings.PackageProvisioningMethod;
+            }
+
+            selectedBundle = string.IsNullOrEmpty(rolloutData.InstructionFile) ? null : GetSelectedBundle(rolloutData.InstructionFile);
 
             SaveCommand = new RelayCommand(o => Save(), o => CanSave());
             CancelCommand = new RelayCommand(o => CancelChanges());
