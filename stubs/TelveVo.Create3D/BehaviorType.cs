@@ -3,6 +3,17 @@ namespace TelveVo.Create3D
 {
     public enum BehaviorType
     {
-        MotionController
+        MotionController,
+        LengthSensor,
+        CylinderSensor,
+        PathSensor,
+        Signal,
+        SignalMap,
+        ActionDictionary,
+        Custom,
+        GenericBehavior,
+        TechnologyPacket,
+        TechPackageInterface,
+        RrsRobotController
     }
 }

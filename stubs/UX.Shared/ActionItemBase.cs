@@ -4,7 +4,7 @@ using System;
 namespace TelveVo.UX.Shared
 {
     /// <summary>A ribbon command without parameter; derived classes set canExecute and override Execute.</summary>
-    public abstract class ActionItem : BaseActionItem, IActionItem
+    public abstract partial class ActionItem : BaseActionItem, IActionItem
     {
         protected Func<bool> canExecute;
 
@@ -23,7 +23,8 @@ namespace TelveVo.UX.Shared
         /// <summary>Name of the host context in which the command is offered.</summary>
         public string ContextFilter { get; set; }
 
-        public abstract void Execute();
+        /// <summary>Runs the action given at construction; derived commands override it.</summary>
+        public virtual void Execute() => executeAction?.Invoke();
 
         /// <summary>Reads canExecute again and tells bound views.</summary>
         public void EvaluateCanExecute()

@@ -5,6 +5,13 @@ namespace TelveVo.UX.Shared
     {
         RightBottom,
         StackBelow,
-        Document
+        Document,
+        RightOrBottom,
+        BottomPane,
+        Bottom,
+        Left,
+        Right,
+        Floating,
+        FloatingOnTop
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
-namespace TelveVo.UX.Shared
+namespace TelveVo.Create3D
 {
-    public interface ICustomizationService
+    public partial interface ICustomizationService
     {
         string GetImagePath(string imageName);
     }

@@ -7,7 +7,7 @@ using Infragistics.Windows.DockManager.Events;
 namespace TelveVo.UX.Shared
 {
     /// <summary>The host's window manager that docks the registered screens.</summary>
-    public interface IDockAwareWindowManager
+    public partial interface IDockAwareWindowManager
     {
         event EventHandler<PaneClosingEventArgs> DockPaneClosing;
         XamDockManager DockManager { get; }

@@ -16,9 +16,8 @@ namespace LanviTix.CellDiagram.UI.ViewModel
     using BelneVel.CoreUtil.Misc;
     using Properties;
     using ProgrammingCore;
-    using UI.Interfaces;
     using UI.View;
-    using Util;
+    using LanviTix.CellDiagram.Util;
     using TelveVo.Create3D;
     using TelveVo.UX.Shared;
     using ICategoryNode = Interfaces.Nodes.ICategoryNode;

@@ -2,7 +2,6 @@ using LanviTix.CellDiagram.Interfaces.Nodes;
 using BelneVel.CoreUtil.Windows.Input;
 using System.Windows;
 using System.Windows.Input;
-using LanviTix.CellDiagram.UI.ViewModel.Nodes;
 using LanviTix.CellDiagram.UI.View;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;

@@ -1,0 +1,11 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    /// <summary>Camera of a 3D window.</summary>
+    public interface ICamera
+    {
+        void ChangeFocus(IEnumerable<IVisualObject> objects);
+    }
+}
