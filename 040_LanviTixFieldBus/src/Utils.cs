@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Syritia.Components;
 using Caliburn.Micro;
-using BelneVel.Atoms.Assets;
 using BelneVel.Atoms.Device;
 using TelveVo.Create3D;
-using TelveVo.Create3D.InteractionTools;
 using TelveVo.UX.Shared;
 
 

@@ -1,5 +1,6 @@
 using LanviTix.FieldBus.Interfaces;
 using TelveVo.Create3D;
+using ISignal = LanviTix.FieldBus.Interfaces.ISignal;
 
 namespace LanviTix.FieldBus.Implementation
 {

@@ -8,6 +8,7 @@ using LanviTix.FieldBus.Sim.Interfaces;
 using LanviTix.FieldBus.UI.IoMapping.ViewModel;
 using LanviTix.FieldBus.UI.IoMapping.ViewModel.Selection;
 using TelveVo.Create3D;
+using ISignal = LanviTix.FieldBus.Interfaces.ISignal;
 
 namespace LanviTix.FieldBus.Implementation
 {

@@ -7,6 +7,7 @@ using LanviTix.FieldBus.Sim.Implementation.Extension;
 using LanviTix.FieldBus.UI.IoMapping.ViewModel.Selection;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
+using ISignal = LanviTix.FieldBus.Interfaces.ISignal;
 
 namespace LanviTix.FieldBus.Implementation
 {

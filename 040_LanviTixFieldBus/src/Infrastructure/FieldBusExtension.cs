@@ -14,6 +14,8 @@ using LanviTix.FieldBus.UI.IoMapping.ViewModel;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 using IMainConnectionManager = LanviTix.FieldBus.Interfaces.IMainConnectionManager;
+using ILog = log4net.ILog;
+using LogManager = log4net.LogManager;
 
 namespace LanviTix.FieldBus.Infrastructure
 {

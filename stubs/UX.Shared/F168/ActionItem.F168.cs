@@ -23,12 +23,15 @@ namespace TelveVo.UX.Shared
         {
         }
 
-        protected ActionItem(string id, string content, string icon, Action execute, string controlType, bool getIconPathFromFile, bool isColoredIcon)
+        protected ActionItem(string id, string content, string icon, Action execute, string controlType, bool getIconPathFromFile = true, bool isColoredIcon = true)
             : this(id, content, icon, (string)null, controlType, false, true)
         {
             Icon = icon;
             executeAction = execute;
         }
+
+        /// <summary>Runs the command with the host's arguments; by default the action given at construction.</summary>
+        public virtual void Execute(TelveVo.Create3D.PropertyCollection args) => executeAction?.Invoke();
 
         /// <summary>Name of the icon shown for the command.</summary>
         public string Icon { get; protected set; }

@@ -7,7 +7,6 @@ using LanviTix.FieldBus.Interfaces;
 using LanviTix.FieldBus.Sim.Implementation.Sim.Signal;
 using LanviTix.FieldBus.Sim.Interfaces;
 using TelveVo.Create3D;
-using TelveVo.Create3D.Properties;
 using ISignal = LanviTix.FieldBus.Interfaces.ISignal;
 
 namespace LanviTix.FieldBus.Sim.Implementation

@@ -6,7 +6,6 @@ using Syritia.ObjectStore;
 using Caliburn.Micro;
 using LanviTix.CellDiagram.Extension;
 using LanviTix.FieldBus.Behavior;
-using LanviTix.FieldBus.DataTypes;
 using LanviTix.FieldBus.Enum;
 using LanviTix.FieldBus.Extensions;
 using LanviTix.FieldBus.Infrastructure;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Syritia.Components;
 using Syritia.SignalConnection;
-using Syritia.UIFramework.Core;
 using LanviTix.FieldBus.Implementation;
 using LanviTix.FieldBus.Interfaces;
 using LanviTix.FieldBus.Sim.Implementation.Sim.Signal;

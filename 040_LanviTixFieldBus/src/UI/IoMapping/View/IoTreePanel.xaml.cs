@@ -3,7 +3,6 @@ using System.Windows.Input;
 using Infragistics.Windows.DataPresenter;
 using LanviTix.FieldBus.Extensions;
 using LanviTix.FieldBus.Interfaces;
-using LanviTix.FieldBus.Models;
 using LanviTix.FieldBus.UI.IoMapping.Interface;
 
 

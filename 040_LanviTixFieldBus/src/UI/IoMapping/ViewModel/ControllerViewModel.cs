@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using Syritia.Components;
-using Syritia.ObjectStore.DomainObjects.Structure;
 using Syritia.UIFramework;
 using Caliburn.Micro;
 using LanviTix.CellDiagram.Extension;

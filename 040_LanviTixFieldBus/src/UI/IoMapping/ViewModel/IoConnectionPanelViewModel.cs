@@ -17,7 +17,7 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel
     /// Bottom panel that lists the connections of the bus node or signal picked in the left or
     /// right tree panel. Its content is rebuilt from scratch on every tree selection message.
     /// </summary>
-    internal class IoConnectionPanelViewModel : PropertyChangedBase, IIoConnectionPanelViewModel,
+    internal partial class IoConnectionPanelViewModel : PropertyChangedBase, IIoConnectionPanelViewModel,
         IHandle<System.Tuple<IIoTreePanelViewModel, ISelectionWrapper<ITreeNodeWrapper>[]>>, IHandle<EventType>
     {
         #region Fields

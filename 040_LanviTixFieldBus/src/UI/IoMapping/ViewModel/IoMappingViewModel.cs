@@ -24,7 +24,7 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel
     /// Docked bottom-pane editor that owns both tree panels and the connection panel and keeps the
     /// controller and fieldbus provider lists in step with the application.
     /// </summary>
-    internal sealed class IoMappingViewModel : DockableScreen, IIoMappingViewModel, IDisposable, IHandle<EventTypeArgs>, IDocumentContent
+    internal sealed partial class IoMappingViewModel : DockableScreen, IIoMappingViewModel, IDisposable, IHandle<EventTypeArgs>, IDocumentContent
     {
         #region Constructors
 

@@ -29,7 +29,7 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel
     /// View model for one side of the mapping view; the left and right panels each hold one
     /// instance, told apart by PanelPositionType.
     /// </summary>
-    internal class IoTreePanelViewModel : PropertyChangedBase, IIoTreePanelViewModel, IHandle<EventType>
+    internal partial class IoTreePanelViewModel : PropertyChangedBase, IIoTreePanelViewModel, IHandle<EventType>
     {
         private readonly IApplication application;
         private readonly CollectionViewSource busNodesCollection;

@@ -1,5 +1,4 @@
 using System;
-using Syritia.UIFramework.Core;
 using LanviTix.FieldBus.Interfaces;
 using LanviTix.FieldBus.Implementation;
 

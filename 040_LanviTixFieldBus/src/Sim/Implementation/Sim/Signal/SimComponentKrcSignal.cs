@@ -1,5 +1,4 @@
 using TelveVo.Create3D;
-using Syritia.UIFramework.Core;
 using LanviTix.FieldBus.Interfaces;
 
 namespace LanviTix.FieldBus.Sim.Implementation.Sim.Signal

@@ -1,6 +1,5 @@
 using System;
 using TelveVo.Create3D;
-using Syritia.UIFramework.Core;
 using LanviTix.FieldBus.Sim.Interfaces;
 using LanviTix.FieldBus.Interfaces;
 using ISignal = TelveVo.Create3D.ISignal;

@@ -13,7 +13,7 @@ namespace LanviTix.FieldBus.Sim.Implementation.Sim.Signal
     /// update tuples and applies them on the UI thread.
     /// </summary>
     [Export(typeof(IActionItem))]
-    public sealed class UpdateTechPacketSignalCommand:ActionItem,
+    public sealed partial class UpdateTechPacketSignalCommand:ActionItem,
         IHandle<
             Tuple<
                 ISimTechPacketSignal,

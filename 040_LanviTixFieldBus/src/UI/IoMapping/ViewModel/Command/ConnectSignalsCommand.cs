@@ -10,6 +10,7 @@ using LanviTix.FieldBus.Sim.Interfaces;
 using LanviTix.FieldBus.UI.IoMapping.Interface;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
+using ISignal = LanviTix.FieldBus.Interfaces.ISignal;
 
 namespace LanviTix.FieldBus.UI.IoMapping.ViewModel.Command
 {

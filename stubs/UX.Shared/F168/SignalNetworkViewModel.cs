@@ -1,0 +1,30 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using System;
+
+namespace TelveVo.UX.Shared
+{
+    /// <summary>The host's signal network panel; tells when the user connected or disconnected signals.</summary>
+    public class SignalNetworkViewModel : ISignalMapViewModel
+    {
+        public event EventHandler<AlteredConnection> ConnectionCreated;
+
+        public event EventHandler<AlteredConnection> ConnectionDeleted;
+
+        /// <summary>Tells the subscribers that a connection was made.</summary>
+        public void OnConnectionCreated(object connection) => ConnectionCreated?.Invoke(this, new AlteredConnection(connection));
+
+        /// <summary>Tells the subscribers that a connection was removed.</summary>
+        public void OnConnectionDeleted(object connection) => ConnectionDeleted?.Invoke(this, new AlteredConnection(connection));
+
+        /// <summary>The connection made or removed.</summary>
+        public class AlteredConnection : EventArgs
+        {
+            public AlteredConnection(object connection)
+            {
+                Connection = connection;
+            }
+
+            public object Connection { get; }
+        }
+    }
+}
