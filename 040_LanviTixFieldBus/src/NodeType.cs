@@ -30,6 +30,11 @@ namespace LanviTix.FieldBus
         KrcVariablesAdapter,
         MPSignalAdapter,
         FdtSignalAdapter,
-        KrcIo
+        KrcIo,
+        MainSim,
+        SetTimerSim,
+        ResetTimerSim,
+        TimerActiveSim,
+        TimerFinishedSim
     }
 }

@@ -79,5 +79,21 @@ namespace Syritia.SignalConnection
     // Names of the I/O connections import/export (101): a single bit of a bit-addressed signal, and UINT.
     BIT = 101,
     UInt16 = UInt,
+    // FDT names of the fieldbus add-in (040): an octet string and a domain are byte arrays.
+    IECT_BOOL = Bool,
+    IECT_BYTE = Byte,
+    IECT_WORD = Word,
+    IECT_DWORD = DWord,
+    IECT_SINT = SInt,
+    IECT_INT = Int,
+    IECT_DINT = DInt,
+    IECT_LINT = LInt,
+    IECT_UINT = UInt,
+    IECT_UDINT = UDInt,
+    IECT_ULINT = ULInt,
+    IECT_REAL = Real,
+    IECT_LREAL = LReal,
+    IECT_OCTETSTRING = 102,
+    IECT_DOMAIN = 103,
   }
 }

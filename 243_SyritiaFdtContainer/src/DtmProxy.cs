@@ -17,7 +17,7 @@ namespace Syritia.Fdt.Container
     /// from such an entry, a node of the project with its system tag, its channels and the data the DTM saved.
     /// </summary>
     [Serializable]
-    public class DtmProxy : ProjectNode, IDtmProxy
+    public partial class DtmProxy : ProjectNode, IDtmProxy
     {
         [OptionalField]
         private bool notUsable;

@@ -7,7 +7,7 @@ namespace Syritia.Fdt.Container
     /// <summary>
     /// A DTM as the container holds it: a node of the project tree and an entry of the DTM catalog.
     /// </summary>
-    public interface IDtmProxy : IProjectNode, System.IDisposable
+    public partial interface IDtmProxy : IProjectNode, System.IDisposable
     {
         string BusAddress { get; }
 

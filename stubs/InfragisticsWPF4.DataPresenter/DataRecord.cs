@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Infragistics.Windows.DataPresenter
 {
     /// <summary>One row of a grid, wrapping a data item.</summary>
-    public class DataRecord
+    public class DataRecord : Record
     {
         public object DataItem { get; set; }
 

@@ -5,7 +5,7 @@ using System.Windows.Data;
 namespace Infragistics.Windows.DataPresenter
 {
     /// <summary>One column of a field layout.</summary>
-    public class Field : DependencyObject
+    public class Field : FieldItem
     {
         public string Name { get; set; }
 

@@ -9,7 +9,7 @@ using Infragistics.Windows.DataPresenter.Events;
 namespace Infragistics.Windows.DataPresenter
 {
     /// <summary>A grid showing its data source as a tree of records; each field layout describes the columns.</summary>
-    public class XamTreeGrid : Control
+    public partial class XamTreeGrid : Control
     {
         public static readonly DependencyProperty DataSourceProperty = DependencyProperty.Register(
             nameof(DataSource), typeof(IEnumerable), typeof(XamTreeGrid), new PropertyMetadata(null));

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 namespace Infragistics.Windows.DockManager
 {
     /// <summary>A pane of the dock manager with its header; its DataContext is the screen it shows.</summary>
-    public class ContentPane : HeaderedContentControl
+    public partial class ContentPane : HeaderedContentControl
     {
         internal XamDockManager DockManager { get; set; }
 

@@ -4,13 +4,13 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface ISelectionManager
+    public partial interface ISelectionManager
     {
         event EventHandler SelectionChanged;
 
         object[] GetAllSelected();
 
-        IEnumerable<T> GetSelection<T>();
+        T[] GetSelection<T>();
 
         void SetSelection(object item);
 

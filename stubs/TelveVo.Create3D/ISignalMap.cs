@@ -4,12 +4,14 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface ISignalMap
+    public partial interface ISignalMap
     {
         int PortCount { get; }
         int StartIndex { get; }
-        IEnumerable<int> ConnectedExternalPorts { get; }
-        IEnumerable<object> ConnectedExternalSignals { get; }
+        /// <summary>Port, external signal map and its port, for each port connected to another map.</summary>
+        System.Collections.ObjectModel.ReadOnlyCollection<Tuple<int, ISignalMap, int>> ConnectedExternalPorts { get; }
+        /// <summary>Port and the component signal connected to it.</summary>
+        System.Collections.ObjectModel.ReadOnlyCollection<Tuple<int, ISignal>> ConnectedExternalSignals { get; }
         bool GetPortValue(int port);
         void SetPortValue(int port, bool value);
         void Disconnect(int port);

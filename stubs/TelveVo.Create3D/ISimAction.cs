@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>An action of a component (e.g. a signal reaction).</summary>
-    public interface ISimAction : INamed
+    public partial interface ISimAction : INamed
     {
     }
 }

@@ -4,7 +4,7 @@ using System.ComponentModel;
 namespace TelveVo.Create3D
 {
     /// <summary>The host's move/rotate tool: the frame in which it edits positions.</summary>
-    public interface ITranslationRotationService : INotifyPropertyChanged
+    public partial interface ITranslationRotationService : INotifyPropertyChanged
     {
         CoordinateSystem CoordinateSystem { get; set; }
     }

@@ -4,6 +4,7 @@ namespace TelveVo.Create3D
     public enum MessageLevel
     {
         Info,
-        Error
+        Error,
+        ERROR = Error
     }
 }

@@ -8,11 +8,13 @@ namespace TelveVo.UX.Shared
     {
         protected Func<bool> canExecute;
 
-        protected ActionItem(string id, string content, string icon, string shortcut, string controlType, bool isDefault, bool isVisible)
+        protected ActionItem(string id, string content, string image, Action clickAction = null, string uiVariant = "Button", bool isEnabled = true, bool isInitiallyVisible = true)
         {
             Id = id;
             Content = content;
-            ControlType = controlType;
+            ControlType = uiVariant;
+            Icon = image;
+            executeAction = clickAction;
         }
 
         public string Id { get; }

@@ -1,7 +1,7 @@
 // Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
 namespace TelveVo.UX.Shared
 {
-    public interface ICommandRegistry
+    public partial interface ICommandRegistry
     {
         void RegisterActionItem(IActionItem actionItem, UXSiteSetup setup);
 

@@ -11,8 +11,8 @@ namespace TelveVo.UX.Shared
     {
         event EventHandler<PaneClosingEventArgs> DockPaneClosing;
         XamDockManager DockManager { get; }
-        IEnumerable<IDockableScreen> DockPanels { get; }
-        void SetScreenVisibility(IDockableScreen screen, bool isVisible);
+        IList<IDockableScreen> DockPanels { get; }
+        void SetScreenVisibility(IDockableScreen screen, bool visibility);
 
         /// <summary>Shows a screen as a document in the host's document area.</summary>
         void ShowDocumentHostContent(string title, object content);

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace Infragistics.Windows.DataPresenter.Events
 {
     /// <summary>The filter drop down of a field is being filled.</summary>
-    public class RecordFilterDropDownPopulatingEventArgs : EventArgs
+    public partial class RecordFilterDropDownPopulatingEventArgs : EventArgs
     {
         public RecordFilterDropDownPopulatingEventArgs(Field field, List<FilterDropDownItem> dropDownItems)
         {

@@ -13,5 +13,8 @@ namespace TelveVo.Create3D
         IWindow3D ActiveWindow { get; }
 
         IEnumerable<IWindow3D> Windows { get; }
+
+        /// <summary>True while the layout is being closed.</summary>
+        bool IsClosingLayout { get; }
     }
 }

@@ -2,7 +2,9 @@
 namespace TelveVo.Create3D
 {
     /// <summary>A behaviour an add-on adds to components.</summary>
-    public interface ICustomBehavior : IBehavior
+    public interface ICustomBehavior : IBehavior, System.IDisposable
     {
+        /// <summary>The node of the component the behaviour belongs to.</summary>
+        ISimNode Node { get; }
     }
 }

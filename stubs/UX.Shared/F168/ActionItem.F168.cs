@@ -9,29 +9,15 @@ namespace TelveVo.UX.Shared
         protected Action executeAction;
 
         protected ActionItem(string id)
-            : this(id, id, null, null)
+            : this(id, id, null)
         {
-        }
-
-        protected ActionItem(string id, string content, string icon)
-            : this(id, content, icon, null)
-        {
-        }
-
-        protected ActionItem(string id, string content, string icon, Action execute)
-            : this(id, content, icon, execute, "Button", true, true)
-        {
-        }
-
-        protected ActionItem(string id, string content, string icon, Action execute, string controlType, bool getIconPathFromFile = true, bool isColoredIcon = true)
-            : this(id, content, icon, (string)null, controlType, false, true)
-        {
-            Icon = icon;
-            executeAction = execute;
         }
 
         /// <summary>Runs the command with the host's arguments; by default the action given at construction.</summary>
         public virtual void Execute(TelveVo.Create3D.PropertyCollection args) => executeAction?.Invoke();
+
+        /// <summary>Text of the command's tool tip.</summary>
+        public string ToolTipContent { get; set; }
 
         /// <summary>Name of the icon shown for the command.</summary>
         public string Icon { get; protected set; }

@@ -11,6 +11,15 @@ namespace BelneVel.PartialProjectHandler.ImportWizard.Sim
         /// <summary>
         /// Error is given an explicit value of 99, apart from the other results.
         /// </summary>
-        Error = 99
+        Error = 99,
+
+        /// <summary>
+        /// The user cancelled the import.
+        /// </summary>
+        Cancel = 100,
+
+        // Names of the fieldbus add-in (040).
+        OK = Ok,
+        Unsupported = NotSupported
     }
 }

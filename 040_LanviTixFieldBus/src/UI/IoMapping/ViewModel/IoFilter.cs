@@ -12,10 +12,10 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel
     {
         #region Konstruktoren, Destruktor
 
-        public IoFilter(bool input, bool output)
+        public IoFilter(bool isInput, bool isOutput)
         {
-            Input = input;
-            Output = output;
+            Input = isInput;
+            Output = isOutput;
         }
 
         #endregion

@@ -24,6 +24,7 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel
     using System.Windows.Data;
     using TelveVo.Create3D;
     using TelveVo.UX.Shared;
+    using ISignal = LanviTix.FieldBus.Interfaces.ISignal;
 
     /// <summary>
     /// View model for one side of the mapping view; the left and right panels each hold one

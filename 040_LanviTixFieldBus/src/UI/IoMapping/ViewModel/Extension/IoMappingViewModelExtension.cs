@@ -11,7 +11,7 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel.Extension
         /// controller, then WoV, and Sim otherwise.
         /// </summary>
         public static ComponentFilter GetComponentFilter(
-            IControllerViewModel selectedControllerLeft,
+            this IControllerViewModel selectedControllerLeft,
             IControllerViewModel selectedControllerRight, 
             PanelPositionType panelPositionType)
         {

@@ -18,6 +18,16 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel.Selection
 		/// <summary>
 		/// The bottom panel
 		/// </summary>
-		BottomPanel = 2
+		BottomPanel = 2,
+
+		/// <summary>
+		/// The left panel (name of the other version)
+		/// </summary>
+		Left = LeftPanel,
+
+		/// <summary>
+		/// The right panel (name of the other version)
+		/// </summary>
+		Right = RightPanel
 	}
 }

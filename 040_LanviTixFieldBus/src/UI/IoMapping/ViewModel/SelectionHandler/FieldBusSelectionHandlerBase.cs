@@ -5,6 +5,7 @@ using System.Linq;
 using Caliburn.Micro;
 using LanviTix.FieldBus.UI.IoMapping.Interface;
 using TelveVo.Create3D;
+using TelveVo.UX.Shared;
 
 namespace LanviTix.FieldBus.UI.IoMapping.ViewModel.SelectionHandler
 {

@@ -15,6 +15,7 @@ using LanviTix.FieldBus.UI.IoMapping.ViewModel.Selection;
 using LanviTix.Properties;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
+using ISignal = LanviTix.FieldBus.Interfaces.ISignal;
 
 namespace LanviTix.FieldBus.UI.IoMapping.ViewModel.Wrapper
 {
@@ -108,9 +109,6 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel.Wrapper
           case INode node:
             return node.Name;
 
-          case ISignalProvider provider:
-            return provider.Name;
-
           case ISignal signal:
             return signal.DisplayName;
         }
@@ -128,8 +126,6 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel.Wrapper
         {
           case INode node:
             return $"{node.BusNodeType}";
-          case ISignalProvider provider:
-            return $"{provider.BusNodeType}";
         }
 
         return "";

@@ -1,0 +1,11 @@
+namespace Syritia.Fdt.Container
+{
+    public partial class DtmProxy
+    {
+        /// <inheritdoc />
+        public string FdtTag
+        {
+            get { return this.OriginalName; }
+        }
+    }
+}

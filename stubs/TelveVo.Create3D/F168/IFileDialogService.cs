@@ -1,0 +1,10 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    /// <summary>The host's file dialogs.</summary>
+    public interface IFileDialogService
+    {
+        /// <summary>Shows an open dialog; returns the chosen path, or null when cancelled.</summary>
+        string OpenFileDialog(string initialDirectory, string fileName, string filter, string defaultExtension);
+    }
+}
