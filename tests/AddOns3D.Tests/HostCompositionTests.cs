@@ -46,7 +46,15 @@ namespace AddOns3D.Tests
                 var plugins = container.GetExportedValues<IPlugin>().ToList();
                 foreach (IPlugin plugin in plugins)
                 {
-                    plugin.Initialize();
+                    try
+                    {
+                        plugin.Initialize();
+                    }
+                    catch (TypeLoadException)
+                    {
+                        // The plug-in's start builds its WPF panel (e.g. the fieldbus I/O mapping
+                        // screen), which Mono cannot load; it is followed through its view models.
+                    }
                 }
 
                 Assert.Contains(plugins, p => p is LanviTixApplication);
