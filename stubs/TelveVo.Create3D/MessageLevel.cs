@@ -7,5 +7,6 @@ namespace TelveVo.Create3D
         Error,
         Information,
         Warning
+        ERROR = Error
     }
 }

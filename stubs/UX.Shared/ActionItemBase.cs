@@ -4,15 +4,17 @@ using System;
 namespace TelveVo.UX.Shared
 {
     /// <summary>A ribbon command without parameter; derived classes set canExecute and override Execute.</summary>
-    public abstract class ActionItem : BaseActionItem, IActionItem
+    public abstract partial class ActionItem : BaseActionItem, IActionItem
     {
         protected Func<bool> canExecute;
 
-        protected ActionItem(string id, string content, string icon, string shortcut, string controlType, bool isDefault, bool isVisible)
+        protected ActionItem(string id, string content, string image, Action clickAction = null, string uiVariant = "Button", bool isEnabled = true, bool isInitiallyVisible = true)
         {
             Id = id;
             Content = content;
-            ControlType = controlType;
+            ControlType = uiVariant;
+            Icon = image;
+            executeAction = clickAction;
         }
 
         public string Id { get; }
@@ -23,7 +25,8 @@ namespace TelveVo.UX.Shared
         /// <summary>Name of the host context in which the command is offered.</summary>
         public string ContextFilter { get; set; }
 
-        public abstract void Execute();
+        /// <summary>Runs the action given at construction; derived commands override it.</summary>
+        public virtual void Execute() => executeAction?.Invoke();
 
         /// <summary>Reads canExecute again and tells bound views.</summary>
         public void EvaluateCanExecute()
