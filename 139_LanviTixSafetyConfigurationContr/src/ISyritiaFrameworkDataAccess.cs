@@ -7,6 +7,7 @@ using BelneVel.Atoms.Device;
 using BelneVel.Interfaces.ImportExportWizard;
 using BelneVel.Interfaces.PrintManager;
 using BelneVel.Interfaces.Safety;
+using IBusSynchronization = BelneVel.AtomsServices.Interfaces.IBusSynchronization;
 
 namespace LanviTix.SafetyConfiguration.Contracts
 {

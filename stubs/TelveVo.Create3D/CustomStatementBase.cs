@@ -9,7 +9,7 @@ namespace TelveVo.Create3D
     /// The host's base of statements an add-on defines: the host places it in a scope of a routine,
     /// keeps its properties and calls the overridable steps (initialize, add, remove, execute).
     /// </summary>
-    public abstract class CustomStatementBase : IStatement
+    public abstract partial class CustomStatementBase : IStatement
     {
         private readonly Dictionary<string, IProperty> properties = new Dictionary<string, IProperty>(StringComparer.Ordinal);
 

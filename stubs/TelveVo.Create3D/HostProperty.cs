@@ -27,7 +27,7 @@ namespace TelveVo.Create3D
 
         public bool IsReadOnly => false;
 
-        public bool IsVisible => true;
+        public bool IsVisible { get; set; } = true;
 
         public Type PropertyType { get; }
 

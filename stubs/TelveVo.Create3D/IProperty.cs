@@ -16,7 +16,7 @@ namespace TelveVo.Create3D
 
         bool IsReadOnly { get; }
 
-        bool IsVisible { get; }
+        bool IsVisible { get; set; }
 
         Type PropertyType { get; }
 

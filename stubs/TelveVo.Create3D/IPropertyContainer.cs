@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>A host object holding simulation properties.</summary>
-    public interface IPropertyContainer
+    public partial interface IPropertyContainer
     {
         IEnumerable<IProperty> Properties { get; }
     }

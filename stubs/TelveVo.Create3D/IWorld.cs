@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface IWorld
+    public partial interface IWorld
     {
         event EventHandler<ComponentAddedEventArgs> ComponentAdded;
         event EventHandler<ComponentRemovingEventArgs> ComponentRemoving;

@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>Homogeneous 4x4 transformation, row-major; P is the translation column.</summary>
-    public class Matrix
+    public partial class Matrix
     {
         private readonly double[] m;
 

@@ -13,6 +13,10 @@ namespace TelveVo.Create3D
         MinMax,
         Limits,
         Internal,
-        WritableMemberOfContainer
+        WritableMemberOfContainer,
+        Const,
+        Free,
+        ReadOnly,
+        PropertyIsNonTransient
     }
 }

@@ -1,4 +1,3 @@
-using Create3D.Shared.SimCore;
 using LanviTix.SafetyConfiguration.Contracts.Enums;
 using System;
 using System.Linq;

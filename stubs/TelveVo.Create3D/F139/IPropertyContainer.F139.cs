@@ -1,0 +1,15 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    public partial interface IPropertyContainer
+    {
+        IEnumerable<string> PropertyNames { get; }
+
+        IProperty GetProperty(string name);
+
+        IProperty CreateProperty(Type type, PropertyConstraintType constraint, string name);
+    }
+}

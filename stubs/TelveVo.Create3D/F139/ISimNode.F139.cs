@@ -1,0 +1,18 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    public partial interface ISimNode
+    {
+        ISimComponent Component { get; }
+
+        IFeature RootFeature { get; }
+
+        IGeometry Geometry { get; }
+
+        Matrix TransformationInWorld { get; }
+
+        void AttachTo(ISimNode parent);
+
+        Matrix GetFeatureTransformationInWorld(IFeature feature);
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    public interface ITriangleSet : IGeometrySet
+    {
+        IList<Vector3> Points { get; }
+
+        int PointCount { get; }
+
+        void AddPoint(Vector3 point);
+
+        void AddTriangle(int first, int second, int third);
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+
+namespace TelveVo.Create3D
+{
+    /// <summary>An object the host shows in its 3D world (component, node feature).</summary>
+    public interface IVisualObject : INamed, IPropertyContainer
+    {
+        /// <summary>Raised when the host deletes or unloads the object.</summary>
+        event EventHandler ObjectInvalidated;
+
+        /// <summary>Raised when the object's pose changes.</summary>
+        event EventHandler TransformationChanged;
+
+        bool IsValid { get; }
+
+        bool IsVisible { get; set; }
+
+        bool IsHighlighted { get; set; }
+
+        /// <summary>Pose relative to the parent (node or feature).</summary>
+        Matrix TransformationInReference { get; set; }
+
+        void Rebuild();
+    }
+}
