@@ -24,7 +24,9 @@ namespace LanviTix.SafetySignalsCore {
         Initial = 0,
         Success = 1,
         Overridden = 2,
-        Error = 3
+        Error = 3,
+        /// <summary>The SafetyPlc's name for a signal whose write failed: it keeps the error state.</summary>
+        Quarantined = Error
     }
 
     /// <summary>

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using Syritia.ObjectStore.DomainObjects;
-using Syritia.ObjectStore.DomainObjects.Properties;
-using BelneVel.Atoms.Asset;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
 using LanviTix.AtomsUtils;

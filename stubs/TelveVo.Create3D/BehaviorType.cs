@@ -3,6 +3,7 @@ namespace TelveVo.Create3D
 {
     public enum BehaviorType
     {
-        MotionController
+        MotionController,
+        Python
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace TelveVo.Create3D
 {
-    public interface IApplication
+    public partial interface IApplication
     {
         event EventHandler InitializedChanged;
         bool Initialized { get; }

@@ -4,7 +4,7 @@ using System;
 namespace TelveVo.UX.Shared
 {
     /// <summary>A ribbon command without parameter; derived classes set canExecute and override Execute.</summary>
-    public abstract class ActionItem : BaseActionItem, IActionItem
+    public abstract partial class ActionItem : BaseActionItem, IActionItem
     {
         protected Func<bool> canExecute;
 

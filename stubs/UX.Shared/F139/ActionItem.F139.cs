@@ -1,0 +1,21 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using Caliburn.Micro;
+using TelveVo.Create3D;
+
+namespace TelveVo.UX.Shared
+{
+    public abstract partial class ActionItem
+    {
+        /// <summary>A command the host's scripts call by its id (cmd.execute(id, args ...)).</summary>
+        protected ActionItem(string id)
+            : this(id, id, null, null, null, false, true)
+        {
+        }
+
+        /// <summary>The host application.</summary>
+        protected IApplication Application => IoC.Get<IApplication>();
+
+        /// <summary>Runs the command with the arguments a script passed; without an override, as Execute().</summary>
+        public virtual void Execute(PropertyCollection args) => this.Execute();
+    }
+}
