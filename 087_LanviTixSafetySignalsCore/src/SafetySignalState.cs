@@ -37,6 +37,13 @@ namespace LanviTix.SafetySignalsCore {
         BadSignalNr = -104,
         BadSignalVal = -105,
         SignalNChange = -106,
-        Unknown = -9999
+        Unknown = -9999,
+
+        // The names the safety signals view (216) reads for the same codes.
+        Ok = None,
+        NoSafetyMonitoringAvailable = NoSafeMon,
+        InvalidSignalNumber = BadSignalNr,
+        InvalidSignalValue = BadSignalVal,
+        SignalNumberChangeNotAllowedInCurrentOperationMode = SignalNChange
     }
 }

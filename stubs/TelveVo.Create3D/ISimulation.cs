@@ -3,7 +3,7 @@ using System;
 
 namespace TelveVo.Create3D
 {
-    public interface ISimulation
+    public partial interface ISimulation
     {
         event EventHandler SimulationStarted;
         event EventHandler SimulationReset;

@@ -13,6 +13,11 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
         /// <summary>
         /// Range space in cartesian coordinates
         /// </summary>
-        Cartesian = 1 // 0000 0001
+        Cartesian = 1, // 0000 0001
+
+        /// <summary>
+        /// The name the safety signals view reads for <see cref="Cartesian"/>
+        /// </summary>
+        CartesianSpace = Cartesian
     }
 }
