@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>A material of the host's 3D world.</summary>
-    public interface IMaterial : INamed
+    public partial interface IMaterial : INamed
     {
     }
 }

@@ -23,7 +23,7 @@ namespace TelveVo.UX.Shared
         /// <summary>Name of the host context in which the command is offered.</summary>
         public string ContextFilter { get; set; }
 
-        public abstract void Execute();
+        public virtual void Execute() => this.executeAction?.Invoke();
 
         /// <summary>Reads canExecute again and tells bound views.</summary>
         public void EvaluateCanExecute()

@@ -58,6 +58,13 @@ namespace LanviTix.SafetyConfiguration._3D.CellSpace
 			GC.SuppressFinalize(this);
 		}
 
+		// Caliburn.Micro 5 delivers published messages through HandleAsync.
+		public System.Threading.Tasks.Task HandleAsync(CellSpaceCornerListHighlightMessage message, System.Threading.CancellationToken cancellationToken)
+		{
+			Handle(message);
+			return System.Threading.Tasks.Task.CompletedTask;
+		}
+
 		public void Handle(CellSpaceCornerListHighlightMessage message)
 		{
 			if (!message.ControllerId.Equals(ControllerId) || !(message.CornerId == CornerId))

@@ -21,6 +21,13 @@ namespace LanviTix.SafetyConfiguration._3D.CellSpace
             SetZ(AppService.GetCellSpaceDto(cornerFeature.ControllerId).ZMax.Value);
         }
 
+        // Caliburn.Micro 5 delivers published messages through HandleAsync.
+        public System.Threading.Tasks.Task HandleAsync(CellSpaceCornerListSelectionMessage message, System.Threading.CancellationToken cancellationToken)
+        {
+            Handle(message);
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
         public void Handle(CellSpaceCornerListSelectionMessage message)
         {
             if (!message.ControllerId.Equals(ControllerId) || message.CornerId != CornerId)

@@ -1,5 +1,4 @@
 using System;
-using Create3D.Shared;
 using TelveVo.UX.Shared;
 using Create = TelveVo.Create3D;
 

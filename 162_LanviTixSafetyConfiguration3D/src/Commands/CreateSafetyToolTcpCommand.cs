@@ -1,6 +1,5 @@
 using System.ComponentModel.Composition;
 using System.Linq;
-using Create3D.Shared;
 using LanviTix.SafetyConfiguration.Contracts.Modeling;
 using LanviTix.SafetyConfiguration._3D.Properties;
 

@@ -1,9 +1,7 @@
 using System;
 using System.ComponentModel.Composition;
-using Create3D.Shared;
 using LanviTix.SafetyConfiguration.Contracts;
 using LanviTix.SafetyConfiguration.Contracts.Enums;
-using LanviTix.SafetyConfiguration.Contracts.SafetyField;
 using LanviTix.SafetyConfiguration.Contracts.SpaceMonitoring;
 
 namespace LanviTix.SafetyConfiguration._3D.SpaceMonitoring

@@ -9,6 +9,12 @@ namespace TelveVo.Create3D
 
         IGeometry Geometry { get; }
 
+        /// <summary>All features of the node's feature tree.</summary>
+        System.Collections.Generic.IEnumerable<IFeature> Features { get; }
+
+        /// <summary>Whether this is the root node of the world (parent of unattached components).</summary>
+        bool IsWorldRootNode { get; }
+
         Matrix TransformationInWorld { get; }
 
         void AttachTo(ISimNode parent);

@@ -12,6 +12,15 @@ namespace TelveVo.UX.Shared
         {
         }
 
+        /// <summary>What Execute() runs unless a derived class overrides it.</summary>
+        protected System.Action executeAction;
+
+        /// <summary>A ribbon command with its text and icon ids.</summary>
+        protected ActionItem(string id, string textId, string iconName, string shortcut)
+            : this(id, textId, iconName, shortcut, null, false, true)
+        {
+        }
+
         /// <summary>The host application.</summary>
         protected IApplication Application => IoC.Get<IApplication>();
 
