@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using Caliburn.Micro;
-using BelneVel.Atoms.SnapshotEngine;
 using BelneVel.Interfaces.Safety;
 using LanviTix.SafetyConfiguration.Contracts;
 using LanviTix.SafetyConfiguration.Contracts.AxisMonitoring;
