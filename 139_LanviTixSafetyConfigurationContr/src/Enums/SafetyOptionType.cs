@@ -29,6 +29,33 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
         /// <summary>
         /// SafeOperation -> 1111 1111
         /// </summary>
-        SafeOperation = 255
+        SafeOperation = 255,
+
+        // The names the safety configuration (086) and its UI read for the same packages.
+
+        /// <summary>
+        /// No safety option: the standard safety configuration
+        /// </summary>
+        None = Standard,
+
+        Safe_Operation = SafeOperation,
+
+        Safe_Range_Monitoring = SafeRangeMonitoring,
+
+        Safe_Single_Brake = SafeSingleBrake,
+
+        Safe_Velocity_Monitoring = SafeVelocityMonitoring,
+
+        SafeRangeMonitored = SafeRangeMonitoring,
+
+        /// <summary>
+        /// The package holding all options (SafeOperation, all bits set)
+        /// </summary>
+        All = SafeOperation,
+
+        /// <summary>
+        /// The package holding all options (SafeOperation, all bits set)
+        /// </summary>
+        AllOptions = SafeOperation
     }
 }

@@ -18,6 +18,11 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
         /// <summary>
         /// The name the safety signals view reads for <see cref="Cartesian"/>
         /// </summary>
-        CartesianSpace = Cartesian
+        CartesianSpace = Cartesian,
+
+        /// <summary>
+        /// The name the safety configuration (086) reads for <see cref="AxisSpecific"/>
+        /// </summary>
+        Axisspecific = AxisSpecific
     }
 }

@@ -33,6 +33,11 @@ namespace BelneVel.AtomsServices.OptionHandling.ControllerOptionPackageEventsImp
         /// <summary>
         /// An option package was deleted.
         /// </summary>
-        OptionPackageDeleted = 5
+        OptionPackageDeleted = 5,
+
+        // The names the safety option provider (086) reads for the same events.
+        Installed = OptionAdded,
+
+        Removed = OptionRemoved
     }
 }
