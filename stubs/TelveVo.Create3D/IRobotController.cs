@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface IRobotController : INamed
+    public partial interface IRobotController : INamed
     {
         IList<IJoint> Joints { get; }
         IList<IJoint> ExternalJoints { get; }

@@ -5,6 +5,7 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.Interfaces;
+using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.AtomsServicesInterfaces;
 using BelneVel.Interfaces.ImportExportWizard;
 using BelneVel.Interfaces.PrintManager;

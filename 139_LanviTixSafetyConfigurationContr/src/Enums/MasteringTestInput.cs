@@ -14,5 +14,10 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
         /// By bus interface -> 0000 0001
         /// </summary>
         ByBusInterface = 1,
+
+        /// <summary>
+        /// The name the safety configuration (086) reads: the test input comes over the safe bus (PROFIsafe)
+        /// </summary>
+        ByProfiSafeTestable = ByBusInterface,
     }
 }

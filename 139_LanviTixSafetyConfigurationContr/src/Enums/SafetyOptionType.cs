@@ -56,6 +56,21 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
         /// <summary>
         /// The package holding all options (SafeOperation, all bits set)
         /// </summary>
-        AllOptions = SafeOperation
+        AllOptions = SafeOperation,
+
+        // Packages of other product lines, each its own value (own bits above the four packages'):
+        // a controller reports them only when its option catalog names them.
+
+        Safeoperation_SafeCartesian_SafeKinematic = 256U,
+
+        Safeoperation_SafeCartesian_SafeKinematic_SafeRangeMonitoring = 512U,
+
+        SafeOperationSlim = 1024U,
+
+        CollabBase = 2048U,
+
+        CollabSpeed = 4096U,
+
+        SafeoperationAndVariableTools = 8192U
     }
 }

@@ -23,6 +23,23 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
         /// The space is never active; 
         /// It doesn't get parsed into the safety configuration.
         /// </summary>
-        Inactive = 255 // 1111 1111
+        Inactive = 255, // 1111 1111
+
+        // The names the safety configuration (086) reads for the same states.
+
+        /// <summary>
+        /// The space is monitored without condition
+        /// </summary>
+        SpaceIsActive = AlwaysActive,
+
+        /// <summary>
+        /// The space slot is unused (its initial, unconfigured state)
+        /// </summary>
+        Initial = Inactive,
+
+        /// <summary>
+        /// The space slot is unused (its initial, unconfigured state)
+        /// </summary>
+        Unconfigured = Inactive
     }
 }

@@ -41,6 +41,25 @@ namespace LanviTix.SafetyConfiguration.Contracts.OptionHandling
           result = "SafeVelocityMonitoring";
           break;
 
+        // Packages of other product lines (named like their values).
+        case SafetyOptionType.Safeoperation_SafeCartesian_SafeKinematic:
+          result = "Safeoperation_SafeCartesian_SafeKinematic";
+          break;
+        case SafetyOptionType.Safeoperation_SafeCartesian_SafeKinematic_SafeRangeMonitoring:
+          result = "Safeoperation_SafeCartesian_SafeKinematic_SafeRangeMonitoring";
+          break;
+        case SafetyOptionType.SafeOperationSlim:
+          result = "SafeOperationSlim";
+          break;
+        case SafetyOptionType.CollabBase:
+          result = "CollabBase";
+          break;
+        case SafetyOptionType.CollabSpeed:
+          result = "CollabSpeed";
+          break;
+        case SafetyOptionType.SafeoperationAndVariableTools:
+          result = "SafeoperationAndVariableTools";
+          break;
         case SafetyOptionType.Standard:
           result = "Standard";
           break;
@@ -80,6 +99,31 @@ namespace LanviTix.SafetyConfiguration.Contracts.OptionHandling
 
         case "SafeVelocityMonitoring":
           result = SafetyOptionType.SafeVelocityMonitoring;
+          break;
+
+        // Packages of other product lines (named like their values).
+        case "Safeoperation_SafeCartesian_SafeKinematic":
+          result = SafetyOptionType.Safeoperation_SafeCartesian_SafeKinematic;
+          break;
+
+        case "Safeoperation_SafeCartesian_SafeKinematic_SafeRangeMonitoring":
+          result = SafetyOptionType.Safeoperation_SafeCartesian_SafeKinematic_SafeRangeMonitoring;
+          break;
+
+        case "SafeOperationSlim":
+          result = SafetyOptionType.SafeOperationSlim;
+          break;
+
+        case "CollabBase":
+          result = SafetyOptionType.CollabBase;
+          break;
+
+        case "CollabSpeed":
+          result = SafetyOptionType.CollabSpeed;
+          break;
+
+        case "SafeoperationAndVariableTools":
+          result = SafetyOptionType.SafeoperationAndVariableTools;
           break;
 
         case "Standard":

@@ -15,6 +15,9 @@ namespace BelneVel.SafetyConfig.ViewModel.PlausibilityCheck
         ResolveCircular,
         Resolved,
         Rejected,
+        // States of another version that 086 reads; this version sets neither.
+        IsNotProblematic,
+        Discarded,
     };
 
     /// <summary>
