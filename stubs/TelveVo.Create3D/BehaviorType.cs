@@ -17,5 +17,6 @@ namespace TelveVo.Create3D
         TechnologyPacket,
         TechPackageInterface,
         RrsRobotController
+        Python
     }
 }

@@ -8,7 +8,6 @@ namespace TelveVo.Create3D
         IComponentMetadata ComponentMetadata { get; }
         ISimNode RootNode { get; }
         System.Collections.Generic.IEnumerable<ISimNode> Nodes { get; }
-        ISimProperty GetProperty(string name);
         IRobot GetRobot();
     }
 }

@@ -1,0 +1,24 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    public partial interface ISimNode
+    {
+        ISimComponent Component { get; }
+
+        IFeature RootFeature { get; }
+
+        IGeometry Geometry { get; }
+
+        /// <summary>All features of the node's feature tree.</summary>
+        System.Collections.Generic.IEnumerable<IFeature> Features { get; }
+
+        /// <summary>Whether this is the root node of the world (parent of unattached components).</summary>
+        bool IsWorldRootNode { get; }
+
+        Matrix TransformationInWorld { get; }
+
+        void AttachTo(ISimNode parent);
+
+        Matrix GetFeatureTransformationInWorld(IFeature feature);
+    }
+}
