@@ -22,6 +22,9 @@ namespace LanviTix.ProgrammingCore
         /// <summary>
         /// Represents the type of a KRL 'SWITCH CASE' scope.
         /// </summary>
-        SwitchCaseScope = 2
+        SwitchCaseScope = 2,
+        Then = IfThenScope,
+        Else = IfElseScope,
+        Switch = SwitchCaseScope
     }
 }

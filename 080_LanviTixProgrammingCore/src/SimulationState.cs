@@ -23,6 +23,7 @@ namespace LanviTix.ProgrammingCore
         // Names of the other version: Stopped after a stop, Uninitialized and Idle before a start.
         Stopped = 3,
         Uninitialized = NotInitialized,
-        Idle = NotInitialized
+        Idle = NotInitialized,
+        Start = Running
     }
 }

@@ -6,6 +6,7 @@ namespace TelveVo.Create3D
         MotionController,
         RobotController,
         RobotExecutor,
-        RrsRobotController
+        RrsRobotController,
+        ActionContainer
     }
 }

@@ -13,7 +13,7 @@ namespace TelveVo.Create3D
 
         public event EventHandler<PositionFrameRemovingEventArgs> PositionRemoving;
 
-        public virtual string Name { get; set; }
+        public override string Name { get; set; }
 
         public IList<IPositionFrame> Positions => this.positions;
 

@@ -21,7 +21,8 @@ namespace TelveVo.Create3D
 
         public virtual bool IsValid => true;
 
-        public IEnumerable<IProperty> Properties => this.properties.Values.ToList();
+        // Explicit: inside statements the simple name Properties means their Properties namespace (resources).
+        IEnumerable<IProperty> IPropertyContainer.Properties => this.properties.Values.ToList();
 
         public IProperty GetProperty(string name) => name != null && this.properties.TryGetValue(name, out IProperty property) ? property : null;
 
@@ -72,7 +73,7 @@ namespace TelveVo.Create3D
                 return;
             }
 
-            foreach (IProperty property in original.Properties)
+            foreach (IProperty property in ((IPropertyContainer)original).Properties)
             {
                 this.SetPropertyValue(property.Name, property.Value, true);
             }

@@ -13,6 +13,18 @@ namespace TelveVo.Create3D
         MinMax,
         Limits,
         Internal,
-        WritableMemberOfContainer
+        WritableMemberOfContainer,
+        AllowedValueList = AllowedValues,
+        Choice = List,
+        Selection = List,
+        Option = List,
+        Free = NotConstrained,
+        NoConstraints = NotConstrained,
+        Normal = Default,
+        Range = MinMax,
+        Restricted = Limits,
+        Boolean = 20,
+        Connectable = 21,
+        StepValues = 22
     }
 }

@@ -28,6 +28,7 @@ namespace BelneVel.Krl2.Contracts
         /// <summary>
         /// The matrix multiplication (also known as cross product) operator.
         /// </summary>
-        MatrixMultiply
+        MatrixMultiply,
+        Times = Multiply
     }
 }

@@ -46,6 +46,7 @@ namespace BelneVel.Krl2.Contracts
         /// <summary>
         /// Takes CAPO into account for blending.
         /// </summary>
-        C_Apx = 6
+        C_Apx = 6,
+        NONE = None
     }
 }

@@ -6,6 +6,10 @@ namespace BelneVel.Krl2.Contracts
   public enum IoMode
   {
     On,
-    Off
+    Off,
+    Direct = 2,
+    Signal = 3,
+    Set = 4,
+    Undo = 5
   }
 }

@@ -7,6 +7,9 @@ namespace BelneVel.Krl2.Contracts
   {
     None,
     Base,
-    Tool
+    Tool,
+    Unselected = None,
+    Trans = 3,
+    Rot = 4
   }
 }

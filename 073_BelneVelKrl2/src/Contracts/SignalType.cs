@@ -10,6 +10,9 @@ namespace BelneVel.Krl2.Contracts
     DigitalOutput,
     AnalogInput,
     AnalogOutput,
-    NotValid
+    NotValid,
+    Boolean = 6,
+    Bool16 = 7,
+    Manual = 8
   }
 }

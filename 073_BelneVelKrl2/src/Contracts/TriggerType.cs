@@ -7,6 +7,7 @@ namespace BelneVel.Krl2.Contracts
   {
     Invalid,
     Path,
-    Distance
+    Distance,
+    WhenDistance = Distance
   }
 }

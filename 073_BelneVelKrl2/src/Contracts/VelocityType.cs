@@ -8,6 +8,7 @@ namespace BelneVel.Krl2.Contracts
     Invalid,
     Start,
     End,
-    Percentage
+    Percentage,
+    Cv = 5
   }
 }

@@ -18,6 +18,7 @@ namespace BelneVel.Krl2.DataModel
         DeclGlobal = Decl | Global,
         DeclConst = Decl | Const,
         Public = 8,
-        Readwrite = 16
+        Readwrite = 16,
+        Extern = 32
     }
 }

@@ -9,6 +9,10 @@ namespace BelneVel.Krl2.ObjectModel
         On = 1,
         Off = 2,
         Enable = 3,
-        Disable = 4
+        Disable = 4,
+        INTERRUPT_ON = On,
+        INTERRUPT_OFF = Off,
+        INTERRUPT_ENABLE = Enable,
+        INTERRUPT_DISABLE = Disable
     }
 }

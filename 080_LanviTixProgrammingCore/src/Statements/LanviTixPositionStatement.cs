@@ -16,7 +16,7 @@ using Antlr.Runtime.Misc;
 
 namespace LanviTix.ProgrammingCore.Statements
 {
-    public abstract class LanviTixPositionStatement : CustomPositionStatementBase, ILanviTixPositionStatement
+    public abstract partial class LanviTixPositionStatement : CustomPositionStatementBase, ILanviTixPositionStatement
     {
         protected const string HelpPointExpressionName = "HelpPointExpression";
         protected const string PointExpressionName = "PointExpression";

@@ -10,7 +10,7 @@ namespace LanviTix.ProgrammingCore.Statements
     /// Base for scope statements that tracks whether it was created, loaded or cloned, and guards
     /// OnAdd so its add handling runs at most once per instance.
     /// </summary>
-    public abstract class LanviTixScopeStatement : CustomScopeStatementBase, ILanviTixScopeStatement
+    public abstract partial class LanviTixScopeStatement : CustomScopeStatementBase, ILanviTixScopeStatement
     {
         private IStatementEnvironment environment;
         private LineSpan? lineSpan;

@@ -10,7 +10,7 @@ namespace LanviTix.ProgrammingCore.Statements
     /// Leaf statement with the same created, loaded and cloned tracking as the scope base, but
     /// without children to add and with empty execution.
     /// </summary>
-    public class LanviTixStatement : CustomStatementBase, ILanviTixStatement
+    public partial class LanviTixStatement : CustomStatementBase, ILanviTixStatement
     {
         private IStatementEnvironment environment;
         private LineSpan? lineSpan;

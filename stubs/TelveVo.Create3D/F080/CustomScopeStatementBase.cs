@@ -4,5 +4,8 @@ namespace TelveVo.Create3D
     public abstract partial class CustomScopeStatementBase
     {
         public int StatementCount => this.Statements.Count;
+
+        /// <summary>Removes a statement of this scope (see <see cref="RemoveStatement"/>).</summary>
+        public void DeleteStatement(IStatement statement) => this.RemoveStatement(statement);
     }
 }

@@ -13,6 +13,9 @@ namespace TelveVo.Create3D
 
         public IEnumerable<Tuple<string, object>> PropertyNamesAndValues => this.properties.Values.Select(p => Tuple.Create(p.Name, p.Value)).ToList();
 
+        /// <summary>Gets or sets the statement's name shown in the program tree.</summary>
+        public virtual string Name { get; set; }
+
         IRobotFrame IStatement.Tool => (this as IPositionStatement)?.Tool;
 
         public T GetPropertyValue<T>(string name, Func<T> defaultValue)

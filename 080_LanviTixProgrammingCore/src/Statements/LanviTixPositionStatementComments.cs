@@ -1,0 +1,23 @@
+using TelveVo.Create3D;
+
+namespace LanviTix.ProgrammingCore.Statements
+{
+    /// <summary>
+    /// The comment properties of the statement, for derived statements that call them as their own
+    /// members (see <see cref="StatementExtensions"/>).
+    /// </summary>
+    public abstract partial class LanviTixPositionStatement
+    {
+        /// <summary>Creates the statement's "Comment" property (kept when it exists).</summary>
+        protected IProperty CreateComment() => StatementExtensions.CreateComment(this);
+
+        /// <summary>Creates a further comment property of the given name (kept when it exists).</summary>
+        protected IProperty CreateComment(string commentName) => StatementExtensions.CreateComment(this, commentName);
+
+        /// <summary>Gets the statement's "Comment" property.</summary>
+        protected IProperty GetCommentProperty() => StatementExtensions.GetCommentProperty(this);
+
+        /// <summary>Gets the comment property of the given name.</summary>
+        protected IProperty GetCommentProperty(string commentName) => StatementExtensions.GetCommentProperty(this, commentName);
+    }
+}
