@@ -13,7 +13,7 @@ namespace LanviTix.ProgrammingCore
 		{
 		}
 
-		public PathElementAttribute(string elementType, string[] subTypes)
+		public PathElementAttribute(string elementType, params string[] subTypes)
 		{
 			if (string.IsNullOrEmpty(elementType)) throw new ArgumentException("Value cannot be null or empty.", nameof(elementType));
 

@@ -3,7 +3,6 @@ using LanviTix.Programming.Statements.Icons;
 using LanviTix.Programming.Statements.PropertyEditor;
 using LanviTix.Properties;
 using LanviTix.ProgrammingCore;
-using LanviTix.ProgrammingCore.Attributes;
 using LanviTix.ProgrammingCore.Statements;
 using TelveVo.Create3D;
 

@@ -1,6 +1,5 @@
 using LanviTix.Properties;
 using LanviTix.ProgrammingCore;
-using LanviTix.ProgrammingCore.Attributes;
 using LanviTix.ProgrammingCore.Statements;
 using TelveVo.Create3D;
 using LanviTix.Programming.Statements.Icons;

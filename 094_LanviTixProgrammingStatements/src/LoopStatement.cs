@@ -1,6 +1,5 @@
 using LanviTix.Properties;
 using LanviTix.ProgrammingCore;
-using LanviTix.ProgrammingCore.Attributes;
 using LanviTix.ProgrammingCore.Statements;
 using LanviTix.Programming.Statements.Icons;
 using LanviTix.Programming.Statements.PropertyEditor;

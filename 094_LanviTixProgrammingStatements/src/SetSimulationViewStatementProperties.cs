@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Create3D.Shared;
 using LanviTix.Properties;
 using LanviTix.Programming.Statements.Properties;
 using LanviTix.Programming.Statements;

@@ -15,7 +15,7 @@ namespace LanviTix.Programming.Statements
     /// <summary>
     /// Base class that provides properties for setting base data.
     /// </summary>
-    public abstract class SetToolBaseDataStatementBase : LanviTixStatement, IPropertyProvider
+    public abstract partial class SetToolBaseDataStatementBase : LanviTixStatement, IPropertyProvider
     {
         /// <summary>
         /// Gets the array name, e.g. $TOOL, $BASE, $LOAD.

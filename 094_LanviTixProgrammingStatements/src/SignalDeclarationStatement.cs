@@ -16,7 +16,7 @@ namespace LanviTix.Programming.Statements
     /// </summary>
     [PropertyTranslator(typeof(LanviTix.Programming.Statements.PropertyEditor.StatementDefaultPropertyTranslator))]
     [PythonIdentifier("SignalDeclaration", "Signal")]
-    public class SignalDeclarationStatement : LanviTixStatement, ICustomIcon
+    public partial class SignalDeclarationStatement : LanviTixStatement, ICustomIcon
     {
         /// <summary>
         /// Gets the icon name.

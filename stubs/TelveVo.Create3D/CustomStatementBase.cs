@@ -17,7 +17,7 @@ namespace TelveVo.Create3D
 
         public IRoutine Routine { get; set; }
 
-        public virtual bool IsLoop => false;
+        public bool IsLoop { get; set; }
 
         public virtual bool IsValid => true;
 

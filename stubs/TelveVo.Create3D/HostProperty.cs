@@ -19,7 +19,7 @@ namespace TelveVo.Create3D
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public string Name { get; }
+        public string Name { get; set; }
 
         public string Category => null;
 

@@ -8,7 +8,7 @@ namespace TelveVo.Create3D
     /// <summary>A simulation property of a host object.</summary>
     public partial interface IProperty : INotifyPropertyChanged
     {
-        string Name { get; }
+        string Name { get; set; }
 
         string Category { get; }
 

@@ -11,8 +11,8 @@ namespace BelneVel.Krl2.Contracts
     AnalogInput,
     AnalogOutput,
     NotValid,
-    Boolean = 6,
-    Bool16 = 7,
-    Manual = 8
+    Boolean = DigitalInput,
+    Bool16 = DigitalOutput,
+    Manual = Constant
   }
 }

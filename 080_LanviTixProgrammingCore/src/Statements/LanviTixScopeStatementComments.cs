@@ -3,7 +3,7 @@ using TelveVo.Create3D;
 namespace LanviTix.ProgrammingCore.Statements
 {
     /// <summary>
-    /// The comment properties of the statement, for derived statements that call them as their own
+    /// The comment and property helpers of the statement, for derived statements that call them as their own
     /// members (see <see cref="StatementExtensions"/>).
     /// </summary>
     public abstract partial class LanviTixScopeStatement
@@ -19,5 +19,11 @@ namespace LanviTix.ProgrammingCore.Statements
 
         /// <summary>Gets the comment property of the given name.</summary>
         protected IProperty GetCommentProperty(string commentName) => StatementExtensions.GetCommentProperty(this, commentName);
+
+        /// <summary>Creates a property with a value (kept when it exists).</summary>
+        protected IProperty CreateProperty<T>(string name, T value) => StatementExtensions.CreateProperty(this, name, value);
+
+        /// <summary>Creates a property of the given type (kept when it exists).</summary>
+        protected IProperty CreateProperty<T>(string name) => StatementExtensions.CreateProperty<T>(this, name);
     }
 }

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TelveVo.Create3D;
-using TelveVo.Create3D.Shapes;
 using TelveVo.UX.Shared;
 
 namespace LanviTix.Programming.Statements.PropertyEditor

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.Composition;
 using System.Linq;
-using LanviTix.ProgrammingCore.Helper;
 using LanviTix.ProgrammingCore.Statements;
 using LanviTix.ProgrammingCore.Transformation;
 using LanviTix.ProgrammingCore.Transformation.KrlToModel;

@@ -9,7 +9,7 @@ namespace LanviTix.Programming.Statements.Transformation
 {
 	[Export(typeof(ILanviTixStatementToKrlTransformer))]
 	[Export(typeof(IKrlToLanviTixStatementTransformer))]
-	public class SignalDeclarationStatementTransformer : StatementTransformer<SignalDeclarationStatement, IKrlSignalDeclaration>
+	public partial class SignalDeclarationStatementTransformer : StatementTransformer<SignalDeclarationStatement, IKrlSignalDeclaration>
 	{
 		/// <summary>
 		/// Priority -1 places this below specialized transformers such as the tool data one at 10.

@@ -18,11 +18,6 @@ namespace TelveVo.Create3D
 
         IRobotFrame IStatement.Tool => (this as IPositionStatement)?.Tool;
 
-        public T GetPropertyValue<T>(string name, Func<T> defaultValue)
-        {
-            return this.GetProperty(name)?.Value is T value ? value : defaultValue();
-        }
-
         /// <summary>The text of a property, or the default's text when the property is missing or holds no text.</summary>
         public string GetPropertyValue(string name, Func<string> defaultValue)
         {
