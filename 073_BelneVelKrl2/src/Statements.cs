@@ -13,7 +13,7 @@ namespace BelneVel.Krl2
     /// <summary>
     ///   Executes individual statements against the parser to create the object model for loose KRL statements.
     /// </summary>
-    public class Statements
+    public static class Statements
     {
         /// <summary>
         /// The extension decides whether the walker treats the text as a data file. Declarations
@@ -26,7 +26,7 @@ namespace BelneVel.Krl2
         ///   Creates the object model for single KRL statements (aka statement only) from a string.
         /// </summary>
         /// <param name="klrStatement">The KRL code as string.</param>
-        public static T FromString<T>(string klrStatement) where T : class, IKrlNode
+        public static T FromString<T>(this string klrStatement) where T : class, IKrlNode
         {
             return FromString<T>(klrStatement, null);
         }

@@ -11,5 +11,10 @@ namespace LanviTix.ProgrammingCore
         /// Gets the case scope type.
         /// </summary>
         LanviTixCaseScopeType CaseType { get; }
+
+        /// <summary>
+        /// Gets a value indicating whether the scope still belongs to the program.
+        /// </summary>
+        bool IsValid { get; }
     }
 }

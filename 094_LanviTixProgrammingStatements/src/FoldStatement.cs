@@ -18,7 +18,7 @@ namespace LanviTix.Programming.Statements
   {
     public string IconName { get { return IconNames.FoldStatementIcon; } }
 
-    public ILanviTixPathStatement ParentPath { get { return StatementWalker.GetParent<ILanviTixPathStatement>(this);} }
+    public ILanviTixPathStatement ParentPath { get { return StatementWalker.GetParent<ILanviTixPathStatement>((TelveVo.Create3D.IStatement)this);} }
     public PathElementType ElementType { get { return new PathElementType("FOLD"); } }
 
     public string Text

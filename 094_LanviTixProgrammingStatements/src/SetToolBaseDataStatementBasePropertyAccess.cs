@@ -10,6 +10,13 @@ namespace LanviTix.Programming.Statements
     /// </summary>
     public abstract partial class SetToolBaseDataStatementBase
     {
+        /// <summary>Gets or sets the statement's comment.</summary>
+        public string Comment
+        {
+            get => this.GetComment();
+            set => this.SetComment(value);
+        }
+
         private T GetPropertyValue<T>(T defaultValue, [CallerMemberName] string name = null) => StatementExtensions.GetPropertyValue(this, name, defaultValue);
 
         private IProperty SetPropertyValue<T>(T value, [CallerMemberName] string name = null) => StatementExtensions.SetPropertyValue(this, name, value);

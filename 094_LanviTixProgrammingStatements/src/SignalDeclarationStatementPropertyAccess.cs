@@ -10,6 +10,9 @@ namespace LanviTix.Programming.Statements
     /// </summary>
     public partial class SignalDeclarationStatement
     {
+        /// <summary>Gets the host statement this declaration is (for its routine, program and executor).</summary>
+        private IStatement Statement => this;
+
         private T GetPropertyValue<T>(T defaultValue, [CallerMemberName] string name = null) => StatementExtensions.GetPropertyValue(this, name, defaultValue);
 
         private IProperty SetPropertyValue<T>(T value, [CallerMemberName] string name = null) => StatementExtensions.SetPropertyValue(this, name, value);

@@ -23,7 +23,7 @@ namespace TelveVo.Create3D
 
         public string Category => null;
 
-        public string Description => null;
+        public string Description { get; set; }
 
         public bool IsReadOnly { get; set; }
 

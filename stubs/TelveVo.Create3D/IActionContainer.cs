@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>A component behavior holding the component's actions.</summary>
-    public interface IActionContainer : IBehavior
+    public partial interface IActionContainer : IBehavior
     {
         IEnumerable<ISimAction> Actions { get; }
 

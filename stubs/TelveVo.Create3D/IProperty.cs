@@ -12,7 +12,7 @@ namespace TelveVo.Create3D
 
         string Category { get; }
 
-        string Description { get; }
+        string Description { get; set; }
 
         bool IsReadOnly { get; set; }
 

@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>A signal of a component.</summary>
-    public interface ISignal : INamed
+    public partial interface ISignal : INamed
     {
     }
 }

@@ -14,7 +14,7 @@ namespace LanviTix.Programming.Statements.Commands
     [CommandLocation("Loops", 300)]
     [PartCreationPolicy(CreationPolicy.Shared)]
     public class CreateRepeatStatementCommand 
-        : CreateStatementCommand<RepeatStatement>
+        : CreateStatementCommand<RepeatStatement>, IStatementContextCommand
     {
         /// <summary>
         /// Constructor.

@@ -13,7 +13,7 @@ namespace LanviTix.Programming.Statements.Commands
     [CommandLocation("Interrupt", 610)]
     [PartCreationPolicy(CreationPolicy.Shared)]
     public class CreateResumeStatementCommand 
-        : CreateStatementCommand<ResumeStatement>
+        : CreateStatementCommand<ResumeStatement>, IStatementContextCommand
     {
         /// <summary>
         /// Constructor.

@@ -12,7 +12,7 @@ namespace LanviTix.Programming.Statements.Commands
     [CommandLocation("ControlFlow", 600)]
     [PartCreationPolicy(CreationPolicy.Shared)]
     public class CreateReturnStatementCommand 
-        : CreateStatementCommand<ReturnStatement>
+        : CreateStatementCommand<ReturnStatement>, IStatementContextCommand
     {
         /// <summary>
         /// Constructor.

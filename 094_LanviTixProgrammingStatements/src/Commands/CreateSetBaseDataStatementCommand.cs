@@ -15,7 +15,7 @@ namespace LanviTix.Programming.Statements.Commands
     [PartCreationPolicy(CreationPolicy.Shared)]
     [CommandLocation("LogicVariables", 350)]
     public class CreateSetBaseDataStatementCommand 
-        : CreateStatementCommand<SetBaseDataStatement>
+        : CreateStatementCommand<SetBaseDataStatement>, IStatementContextCommand
     {
         /// <summary>
         /// Constructor.

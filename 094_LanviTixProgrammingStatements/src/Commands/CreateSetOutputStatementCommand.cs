@@ -12,7 +12,7 @@ namespace LanviTix.Programming.Statements.Commands
     /// insert it into the sim program.
     /// </summary>
     public class CreateSetOutputStatementCommand 
-        : CreateStatementCommand<SetOutputStatement>
+        : CreateStatementCommand<SetOutputStatement>, IStatementContextCommand
     {
         /// <summary>
         /// Constructor.

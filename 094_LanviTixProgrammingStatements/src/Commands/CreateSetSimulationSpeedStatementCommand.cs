@@ -14,7 +14,7 @@ namespace LanviTix.Programming.Statements.Commands
     [PartCreationPolicy(CreationPolicy.Shared)]
     [CommandLocation("Simulation", 60)]
     public class CreateSetSimulationSpeedStatementCommand 
-        : CreateStatementCommand<SetSimulationSpeedStatement>
+        : CreateStatementCommand<SetSimulationSpeedStatement>, IStatementContextCommand
     {
         /// <summary>
         /// Constructor.

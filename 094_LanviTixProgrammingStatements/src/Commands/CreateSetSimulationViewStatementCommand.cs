@@ -15,7 +15,7 @@ namespace LanviTix.Programming.Statements.Commands
     [PartCreationPolicy(CreationPolicy.Shared)]
     [CommandLocation("Simulation", 90)]
     public class CreateSetSimulationViewStatementCommand 
-        : CreateStatementCommand<SetSimulationViewStatement>
+        : CreateStatementCommand<SetSimulationViewStatement>, IStatementContextCommand
     {
         /// <summary>
         /// Constructor.

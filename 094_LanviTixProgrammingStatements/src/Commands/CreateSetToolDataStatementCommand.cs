@@ -15,7 +15,7 @@ namespace LanviTix.Programming.Statements.Commands
     [PartCreationPolicy(CreationPolicy.Shared)]
     [CommandLocation("LogicVariables", 351)]
     public class CreateSetToolDataStatementCommand 
-        : CreateStatementCommand<SetToolDataStatement>
+        : CreateStatementCommand<SetToolDataStatement>, IStatementContextCommand
     {
         /// <summary>
         /// Constructor.

@@ -17,7 +17,7 @@ namespace LanviTix.Programming.Statements.Commands
     [PartCreationPolicy(CreationPolicy.Shared)]
     [CommandLocation("LogicVariables", 100)]
     public class CreateSignalDeclarationStatementCommand
-        : CreateStatementCommand<SignalDeclarationStatement>
+        : CreateStatementCommand<SignalDeclarationStatement>, IStatementContextCommand
     {
         /// <summary>
         /// Constructor.

@@ -551,7 +551,7 @@ namespace LanviTix.Programming.Statements.Commands
 		#endregion Private
 	}
 
-	public class CreateStatementCommand<T> : CreateStatementCommand where T : IStatement
+	public partial class CreateStatementCommand<T> : CreateStatementCommand where T : IStatement
 	{
 		protected CreateStatementCommand(string identifier, string displayName, string description, string iconName)
 			: base(identifier, displayName, description, iconName)

@@ -22,6 +22,9 @@ namespace TelveVo.Create3D
         /// <summary>Gets or sets the name the behaviour was created with.</summary>
         public string Name { get; set; }
 
+        /// <summary>Gets the kind of behaviour: an executor.</summary>
+        public virtual BehaviorType Type => BehaviorType.RobotExecutor;
+
         /// <summary>Gets or sets the node the host put this behaviour on.</summary>
         public ISimNode Node { get; set; }
 

@@ -8,5 +8,9 @@ namespace TelveVo.Create3D
         public bool IsPersistent { get; set; } = true;
 
         public int Order { get; set; }
+
+        public double UnitMagnitude { get; private set; } = 1.0;
+
+        public void SetUnitMagnitude(double magnitude) => this.UnitMagnitude = magnitude;
     }
 }

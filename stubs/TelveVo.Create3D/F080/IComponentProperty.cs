@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>A property of a component with the flags that say what a change does.</summary>
-    public interface IComponentProperty : IProperty
+    public partial interface IComponentProperty : IProperty
     {
         bool ConfiguresComponentWhenChanged { get; set; }
         bool IsEditableDuringSimulation { get; set; }

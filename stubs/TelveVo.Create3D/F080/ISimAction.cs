@@ -3,5 +3,10 @@ namespace TelveVo.Create3D
 {
     public partial interface ISimAction : IPropertyContainer
     {
+        bool IsValid { get; }
+        void Invalidate();
+
+        /// <summary>Creates an unnamed property; the caller names it.</summary>
+        IProperty CreateProperty(System.Type type, PropertyConstraintType constraintType);
     }
 }

@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>An object of the 3D world with properties.</summary>
-    public interface IVisualObject : IPropertyContainer, IWrapper
+    public partial interface IVisualObject : IPropertyContainer, IWrapper
     {
         Matrix TransformationInReference { get; set; }
     }

@@ -10,5 +10,9 @@ namespace TelveVo.UX.Shared
         public bool IsPersistent { get; set; } = true;
 
         public int Order { get; set; }
+
+        public double UnitMagnitude { get; private set; } = 1.0;
+
+        public void SetUnitMagnitude(double magnitude) => this.UnitMagnitude = magnitude;
     }
 }

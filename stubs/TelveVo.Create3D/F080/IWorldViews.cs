@@ -1,0 +1,12 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    public partial interface IWorld
+    {
+        IEnumerable<IView3D> Views { get; }
+        IView3D CreateView(string name);
+        ISimComponent FindComponent(string name);
+    }
+}
