@@ -18,5 +18,7 @@ namespace TelveVo.Create3D
         TechPackageInterface,
         RrsRobotController
         Python
+        RrsRobotController,
+        ActionContainer
     }
 }

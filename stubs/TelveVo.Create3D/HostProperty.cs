@@ -19,11 +19,11 @@ namespace TelveVo.Create3D
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public string Name { get; }
+        public string Name { get; set; }
 
         public string Category => null;
 
-        public string Description => null;
+        public string Description { get; set; }
 
         public bool IsReadOnly { get; set; }
 

@@ -8,11 +8,11 @@ namespace TelveVo.Create3D
     /// <summary>A simulation property of a host object.</summary>
     public partial interface IProperty : INotifyPropertyChanged
     {
-        string Name { get; }
+        string Name { get; set; }
 
         string Category { get; }
 
-        string Description { get; }
+        string Description { get; set; }
 
         bool IsReadOnly { get; set; }
 

@@ -18,5 +18,17 @@ namespace TelveVo.Create3D
         Free,
         ReadOnly,
         PropertyIsNonTransient
+        AllowedValueList = AllowedValues,
+        Choice = List,
+        Selection = List,
+        Option = List,
+        Free = NotConstrained,
+        NoConstraints = NotConstrained,
+        Normal = Default,
+        Range = MinMax,
+        Restricted = Limits,
+        Boolean = 20,
+        Connectable = 21,
+        StepValues = 22
     }
 }

@@ -13,12 +13,10 @@ namespace TelveVo.Create3D
 
         public IEnumerable<Tuple<string, object>> PropertyNamesAndValues => this.properties.Values.Select(p => Tuple.Create(p.Name, p.Value)).ToList();
 
-        IRobotFrame IStatement.Tool => (this as IPositionStatement)?.Tool;
+        /// <summary>Gets or sets the statement's name shown in the program tree.</summary>
+        public virtual string Name { get; set; }
 
-        public T GetPropertyValue<T>(string name, Func<T> defaultValue)
-        {
-            return this.GetProperty(name)?.Value is T value ? value : defaultValue();
-        }
+        IRobotFrame IStatement.Tool => (this as IPositionStatement)?.Tool;
 
         /// <summary>The text of a property, or the default's text when the property is missing or holds no text.</summary>
         public string GetPropertyValue(string name, Func<string> defaultValue)
