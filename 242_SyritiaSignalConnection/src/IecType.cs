@@ -97,7 +97,7 @@ namespace Syritia.SignalConnection
     IECT_ULINT = ULInt,
     IECT_REAL = Real,
     IECT_LREAL = LReal,
-    IECT_OCTETSTRING = 102,
-    IECT_DOMAIN = 103,
+    IECT_OCTETSTRING = 103,
+    IECT_DOMAIN = 104,
   }
 }

@@ -16,9 +16,8 @@ namespace TelveVo.Create3D
         GenericBehavior,
         TechnologyPacket,
         TechPackageInterface,
-        RrsRobotController
-        Python
         RrsRobotController,
+        Python,
         ActionContainer
     }
 }

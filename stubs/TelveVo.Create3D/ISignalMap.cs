@@ -8,7 +8,6 @@ namespace TelveVo.Create3D
     {
         int PortCount { get; }
         int StartIndex { get; }
-        System.Collections.ObjectModel.ReadOnlyCollection<Tuple<int, ISignalMap, int>> ConnectedExternalPorts { get; }
         /// <summary>Port, external signal map and its port, for each port connected to another map.</summary>
         System.Collections.ObjectModel.ReadOnlyCollection<Tuple<int, ISignalMap, int>> ConnectedExternalPorts { get; }
         /// <summary>Port and the component signal connected to it.</summary>

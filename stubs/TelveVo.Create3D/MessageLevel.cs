@@ -6,7 +6,7 @@ namespace TelveVo.Create3D
         Info,
         Error,
         Information,
-        Warning
+        Warning,
         ERROR = Error
     }
 }

@@ -15,9 +15,8 @@ namespace TelveVo.Create3D
         Internal,
         WritableMemberOfContainer,
         Const,
-        Free,
         ReadOnly,
-        PropertyIsNonTransient
+        PropertyIsNonTransient,
         AllowedValueList = AllowedValues,
         Choice = List,
         Selection = List,

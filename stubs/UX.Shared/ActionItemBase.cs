@@ -27,7 +27,6 @@ namespace TelveVo.UX.Shared
 
         /// <summary>Runs the action given at construction; derived commands override it.</summary>
         public virtual void Execute() => executeAction?.Invoke();
-        public virtual void Execute() => this.executeAction?.Invoke();
 
         /// <summary>Reads canExecute again and tells bound views.</summary>
         public void EvaluateCanExecute()

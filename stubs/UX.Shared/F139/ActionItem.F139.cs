@@ -6,18 +6,9 @@ namespace TelveVo.UX.Shared
 {
     public abstract partial class ActionItem
     {
-        /// <summary>A command the host's scripts call by its id (cmd.execute(id, args ...)).</summary>
-        protected ActionItem(string id)
-            : this(id, id, null, null, null, false, true)
-        {
-        }
-
-        /// <summary>What Execute() runs unless a derived class overrides it.</summary>
-        protected System.Action executeAction;
-
         /// <summary>A ribbon command with its text and icon ids.</summary>
         protected ActionItem(string id, string textId, string iconName, string shortcut)
-            : this(id, textId, iconName, shortcut, null, false, true)
+            : this(id, textId, iconName)
         {
         }
 

@@ -13,9 +13,6 @@ namespace TelveVo.UX.Shared
         {
         }
 
-        /// <summary>Runs the command with the host's arguments; by default the action given at construction.</summary>
-        public virtual void Execute(TelveVo.Create3D.PropertyCollection args) => executeAction?.Invoke();
-
         /// <summary>Text of the command's tool tip.</summary>
         public string ToolTipContent { get; set; }
 
