@@ -2,12 +2,9 @@
 namespace TelveVo.Create3D
 {
     /// <summary>A property of a component, with the host's reactions to changes.</summary>
-    public interface IComponentProperty : IProperty
+    public partial interface IComponentProperty : IProperty
     {
-        bool RebuildsComponentWhenChanged { get; set; }
 
-        bool UpdatesSimulationWhenChanged { get; set; }
 
-        bool ConfiguresComponentWhenChanged { get; set; }
     }
 }

@@ -2,10 +2,8 @@
 namespace TelveVo.Create3D
 {
     /// <summary>An object shown in the 3D world (component, feature, frame).</summary>
-    public interface IVisualObject
+    public partial interface IVisualObject
     {
-        bool IsValid { get; }
 
-        bool IsVisible { get; set; }
     }
 }
