@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using Caliburn.Micro;
+using BelneVel.Atoms.Device;
 using LanviTix.SafetyConfiguration.Contracts.Enums;
 using LanviTix.SafetyConfiguration.Contracts.Interfaces;
 using LanviTix.SafetyConfiguration.Contracts.OptionHandling;
+using LanviTix.SafetyConfiguration.Services;
 using LanviTix.SafetyPlc;
+using Syritia.ObjectStore.DomainObjects;
 using TelveVo.Create3D;
 using TelveVo.Create3D.Rrs;
 using TelveVo.Create3D.Rrs.Landalia;
@@ -13,24 +16,38 @@ using Xunit;
 namespace AddOns3D.Tests
 {
     /// <summary>
-    /// The safety option's trial check (139) and the safety PLC's script commands (189), which map a
+    /// The safety option's trial check (139 over 086's option provider) and the safety PLC's script commands (189), which map a
     /// PLC's safety space input onto the robot's safe input signals.
     /// </summary>
     public class SafetyTests
     {
-        private static ISafetyOptionPackage Package(string version) => HostFake<ISafetyOptionPackage>.Create(
-            new Dictionary<string, Func<object[], object>>
-            {
-                ["get_Version"] = a => new Version(version),
-                ["get_SafetyOptionType"] = a => SafetyOptionType.SafeOperation,
-            });
+        private static ISafetyOptionPackage InstalledPackage(string controllerId, string version)
+        {
+            IOptionDescription option = HostFake<IOptionDescription>.Create(
+                new Dictionary<string, Func<object[], object>>
+                {
+                    ["get_Identifier"] = a => "SafeOperation",
+                    ["get_Version"] = a => new Version(version),
+                });
+            IDomainObjectList<IOptionDescription> options = HostFake<IDomainObjectList<IOptionDescription>>.Create(
+                new Dictionary<string, Func<object[], object>> { ["GetEnumerator"] = a => new List<IOptionDescription> { option }.GetEnumerator() });
+            IDeviceControllerTracker tracker = HostFake<IDeviceControllerTracker>.Create(
+                new Dictionary<string, Func<object[], object>>
+                {
+                    ["GetDeviceControllerDto"] = a => new ControllerDto((string)a[0], null, options, "KRC", "KRC5", "8.7"),
+                });
+            return new SafetyOptionProvider(tracker).GetInstalledSafetyOptionPackage(controllerId);
+        }
 
         [Fact]
-        public void TrialCheckRefusesALicensedPackageAsTrial()
+        public void TrialCheckRefusesALicensedSafetyOperationPackage()
         {
-            // The licence-dependent controls unlock only for a trial package (minor and build 0).
-            Assert.True(Package("3.0.0").IsTrialVersion());
-            Assert.False(Package("3.2.0").IsTrialVersion());
+            // The provider reads the controller's installed safety option (086); the licence-dependent
+            // controls unlock only for a trial package (minor and build 0), not for a licensed one.
+            ISafetyOptionPackage licensed = InstalledPackage("/Cell/KRC1", "3.2.0");
+            Assert.Equal(SafetyOptionType.SafeOperation, licensed.SafetyOptionType);
+            Assert.False(licensed.IsTrialVersion());
+            Assert.True(InstalledPackage("/Cell/KRC2", "3.0.0").IsTrialVersion());
         }
 
         [Fact]
