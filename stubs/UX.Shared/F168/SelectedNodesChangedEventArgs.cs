@@ -1,0 +1,10 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using System;
+
+namespace TelveVo.UX.Shared
+{
+    /// <summary>Raised by a tree view when its selection changed.</summary>
+    public class SelectedNodesChangedEventArgs : EventArgs
+    {
+    }
+}
