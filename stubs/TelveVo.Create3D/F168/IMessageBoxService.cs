@@ -1,0 +1,15 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System.Windows;
+
+namespace TelveVo.Create3D
+{
+    /// <summary>The host's message boxes.</summary>
+    public interface IMessageBoxService
+    {
+        MessageBoxResult Show(string messageText, string caption, MessageBoxButton buttons, MessageBoxImage image);
+
+        MessageBoxResult Show(Window owner, string messageText, string caption, MessageBoxButton buttons, MessageBoxImage image);
+
+        MessageBoxResult Show(Window owner, string messageText, string caption, MessageBoxButton buttons, MessageBoxImage image, MessageBoxResult defaultResult);
+    }
+}
