@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>The view model of the host's position manipulator.</summary>
-    public interface IManipulateViewModel
+    public partial interface IManipulateViewModel
     {
     }
 }

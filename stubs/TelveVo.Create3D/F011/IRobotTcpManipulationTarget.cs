@@ -1,0 +1,11 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    /// <summary>A manipulation target that moves a robot's TCP to a frame or an item's position.</summary>
+    public interface IRobotTcpManipulationTarget : IManipulationTarget
+    {
+        void MoveToFrame(IPositionFrame frame);
+
+        void MoveToItem(object item);
+    }
+}
