@@ -1,0 +1,60 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using System;
+using Caliburn.Micro;
+
+namespace TelveVo.UX.Shared
+{
+    /// <summary>
+    /// A pick in the host's 3D view: started with a completion callback, finished by the host when
+    /// the user clicks an object, or cancelled. There is no 3D view here, so a pick only ends by Cancel.
+    /// </summary>
+    public class PickAction
+    {
+        private EventHandler<ResultCompletionEventArgs> completed;
+
+        public SelectionTypes Filter { get; set; } = SelectionTypes.Component | SelectionTypes.Shape;
+
+        public bool HighlightResult { get; set; }
+
+        public bool AbortOnSelection { get; set; }
+
+        public bool IsFinished { get; private set; }
+
+        public PickResult PickResult { get; private set; }
+
+        public void StartAction(EventHandler<ResultCompletionEventArgs> onCompleted, object context)
+        {
+            IsFinished = false;
+            PickResult = null;
+            completed = onCompleted;
+        }
+
+        /// <summary>Ends the pick with the object the host's view hit.</summary>
+        public void Complete(PickResult result)
+        {
+            if (IsFinished)
+            {
+                return;
+            }
+
+            PickResult = result;
+            Finish(false);
+        }
+
+        public void Cancel()
+        {
+            if (!IsFinished)
+            {
+                Finish(true);
+            }
+        }
+
+        private void Finish(bool cancelled)
+        {
+            IsFinished = true;
+            var handler = completed;
+            completed = null;
+            handler?.Invoke(this, new ResultCompletionEventArgs { WasCancelled = cancelled });
+        }
+    }
+}
