@@ -1,0 +1,11 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+namespace TelveVo.UX.Shared
+{
+    /// <summary>The host's ribbon: the active tab's name and the contextual tab groups shown.</summary>
+    public interface IRibbonViewModel
+    {
+        string ActiveTab { get; }
+
+        void ShowOrHideContextualtabGroup(string key, bool show);
+    }
+}
