@@ -24,7 +24,9 @@ namespace LanviTix.SafetySignalsCore {
         Initial = 0,
         Success = 1,
         Overridden = 2,
-        Error = 3
+        Error = 3,
+        /// <summary>The SafetyPlc's name for a signal whose write failed: it keeps the error state.</summary>
+        Quarantined = Error
     }
 
     /// <summary>
@@ -35,6 +37,13 @@ namespace LanviTix.SafetySignalsCore {
         BadSignalNr = -104,
         BadSignalVal = -105,
         SignalNChange = -106,
-        Unknown = -9999
+        Unknown = -9999,
+
+        // The names the safety signals view (216) reads for the same codes.
+        Ok = None,
+        NoSafetyMonitoringAvailable = NoSafeMon,
+        InvalidSignalNumber = BadSignalNr,
+        InvalidSignalValue = BadSignalVal,
+        SignalNumberChangeNotAllowedInCurrentOperationMode = SignalNChange
     }
 }

@@ -6,6 +6,19 @@ namespace TelveVo.Create3D
         MotionController,
         RobotController,
         RobotExecutor,
+        LengthSensor,
+        CylinderSensor,
+        PathSensor,
+        Signal,
+        SignalMap,
+        ActionDictionary,
+        Custom,
+        GenericBehavior,
+        TechnologyPacket,
+        TechPackageInterface,
         RrsRobotController
+        Python
+        RrsRobotController,
+        ActionContainer
     }
 }

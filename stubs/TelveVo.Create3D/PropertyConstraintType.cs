@@ -13,6 +13,22 @@ namespace TelveVo.Create3D
         MinMax,
         Limits,
         Internal,
-        WritableMemberOfContainer
+        WritableMemberOfContainer,
+        Const,
+        Free,
+        ReadOnly,
+        PropertyIsNonTransient
+        AllowedValueList = AllowedValues,
+        Choice = List,
+        Selection = List,
+        Option = List,
+        Free = NotConstrained,
+        NoConstraints = NotConstrained,
+        Normal = Default,
+        Range = MinMax,
+        Restricted = Limits,
+        Boolean = 20,
+        Connectable = 21,
+        StepValues = 22
     }
 }

@@ -7,12 +7,12 @@ using Infragistics.Windows.DockManager.Events;
 namespace TelveVo.UX.Shared
 {
     /// <summary>The host's window manager that docks the registered screens.</summary>
-    public interface IDockAwareWindowManager
+    public partial interface IDockAwareWindowManager
     {
         event EventHandler<PaneClosingEventArgs> DockPaneClosing;
         XamDockManager DockManager { get; }
-        IEnumerable<IDockableScreen> DockPanels { get; }
-        void SetScreenVisibility(IDockableScreen screen, bool isVisible);
+        IList<IDockableScreen> DockPanels { get; }
+        void SetScreenVisibility(IDockableScreen screen, bool visibility);
 
         /// <summary>Shows a screen as a document in the host's document area.</summary>
         void ShowDocumentHostContent(string title, object content);

@@ -10,6 +10,9 @@ namespace BelneVel.Krl2.Contracts
     DigitalOutput,
     AnalogInput,
     AnalogOutput,
-    NotValid
+    NotValid,
+    Boolean = DigitalInput,
+    Bool16 = DigitalOutput,
+    Manual = Constant
   }
 }
