@@ -14,7 +14,7 @@ namespace LanviTix.Programming
     /// selection is captured before the command runs and deleted afterwards.
     /// </summary>
     [Export(typeof(IPlugin))]
-    public class DeleteInterceptor : IPlugin, IHandle<ActionItemExecutingMessage>, IHandle<ActionItemExecutedMessage>
+    public partial class DeleteInterceptor : IPlugin, IHandle<ActionItemExecutingMessage>, IHandle<ActionItemExecutedMessage>
     {
         private readonly IApplication application;
         private readonly IRenderService renderService;

@@ -18,7 +18,7 @@ namespace LanviTix.Programming
     /// Plugin that handles showing and hiding of position frames.
     /// </summary>
     [Export(typeof(IPlugin)), Export(typeof(IPositionHandling))]
-    public class PositionHandling : IPlugin, IPositionHandling, Caliburn.Micro.IHandle<BeginInteractionMessage>, Caliburn.Micro.IHandle<EndInteractionMessage>
+    public partial class PositionHandling : IPlugin, IPositionHandling, Caliburn.Micro.IHandle<BeginInteractionMessage>, Caliburn.Micro.IHandle<EndInteractionMessage>
     {
         private static readonly ILogger Logger = LoggerFactory.GetLogger<PositionHandling>();
 

@@ -25,7 +25,7 @@ namespace LanviTix.Programming.Editor
 	/// between program and code, and saves code files before saves, layout saves and simulation
 	/// state changes.
 	/// </summary>
-	internal class MainProgramEditorHandler :
+	internal partial class MainProgramEditorHandler :
 		IHandle<ActionItemExecutingMessage>,
 		IHandle<SaveKrlFilesRequest>,
 		IDisposable

@@ -20,7 +20,7 @@ namespace LanviTix.Programming.PropertyEditor
     /// active after Initialize and stop after Exit.
     /// </summary>
     [Export(typeof(IPlugin))]
-    public class ComponentEditorSecondaryLayoutInterceptor : IPlugin, IHandle<SuppressPositionJog>
+    public partial class ComponentEditorSecondaryLayoutInterceptor : IPlugin, IHandle<SuppressPositionJog>
     {
         private readonly IApplication application;
 

@@ -10,7 +10,7 @@ using TelveVo.UX.Shared;
 
 namespace LanviTix.Programming.Editor.Ui.Models
 {
-    internal class ProgramExplorerInteractionHandler : IProgramExplorerInteractionHandler, IHandle<DirectoryRenameRequestMessage>, IHandle<ProgramRenameRequestMessage>
+    internal partial class ProgramExplorerInteractionHandler : IProgramExplorerInteractionHandler, IHandle<DirectoryRenameRequestMessage>, IHandle<ProgramRenameRequestMessage>
     {
         private readonly LandaliaProgramEditorContext owner;
         private bool disposed;
