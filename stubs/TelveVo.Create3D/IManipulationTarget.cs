@@ -4,7 +4,7 @@ using System;
 namespace TelveVo.Create3D
 {
     /// <summary>What the host's jog/manipulation handle moves.</summary>
-    public interface IManipulationTarget : IDisposable
+    public partial interface IManipulationTarget : IDisposable
     {
         bool IsHandleFixed { get; }
 
