@@ -6,7 +6,7 @@ using System.Windows.Controls;
 namespace TelveVo.UX.Shared
 {
     /// <summary>The host's multi-select tree view (a control; drawn by the host).</summary>
-    public class TreeViewEx : Control
+    public partial class TreeViewEx : Control
     {
         /// <summary>The selected nodes, in the order they were selected.</summary>
         public IList SelectedNodes { get; } = new List<TreeNodeEx>();
