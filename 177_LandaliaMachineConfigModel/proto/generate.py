@@ -80,7 +80,10 @@ extra_values = {
 # Second C# names of values, as 144's machine data reader spells them: written after the enum's last value.
 aliases = {'KinematicClass': {'Untersetzung': 'Delta'},
            'BoxMode': {'InsideWithStop': 'InsideStop', 'OutsideWithStop': 'OutsideStop', 'TcpInsideWithStop': 'TcpInsideStop',
-                       'TcpOutsideWithStop': 'TcpOutsideStop'}}
+                       'TcpOutsideWithStop': 'TcpOutsideStop'},
+           'ControlType': {'Unknown': 'Undefined'},
+           'CalibrationDirection': {'PositiveDirection': 'Positive'},
+           'DriveSlaveType': {'Default': 'Undefined'}}
 
 
 def shouty(name):

@@ -31,6 +31,7 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("CONTROL_TYPE_POSITION_TORQUE_CONTROL")] PositionTorqueControl = 2,
     [pbr::OriginalName("CONTROL_TYPE_POSITION_FORCE_CONTROL")] PositionForceControl = 3,
     [pbr::OriginalName("CONTROL_TYPE_VELOCITY_CONTROL")] VelocityControl = 4,
+    Unknown = Undefined,
   }
 
   public enum CalibrationDirection {
@@ -38,6 +39,7 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("CALIBRATION_DIRECTION_NEGATIVE")] Negative = 1,
     [pbr::OriginalName("CALIBRATION_DIRECTION_FORWARD")] Forward = 2,
     [pbr::OriginalName("CALIBRATION_DIRECTION_BACKWARD")] Backward = 3,
+    PositiveDirection = Positive,
   }
 
   public enum AxisDirection {

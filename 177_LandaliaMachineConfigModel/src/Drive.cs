@@ -48,6 +48,7 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("DRIVE_SLAVE_TYPE_SLAVE_SYNCHRON")] SlaveSynchron = 9,
     [pbr::OriginalName("DRIVE_SLAVE_TYPE_MASTER_ASYNCHRON")] MasterAsynchron = 10,
     [pbr::OriginalName("DRIVE_SLAVE_TYPE_SLAVE_ASYNCHRON")] SlaveAsynchron = 11,
+    Default = Undefined,
   }
 
   #endregion

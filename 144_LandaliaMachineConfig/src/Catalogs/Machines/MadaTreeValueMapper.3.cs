@@ -140,7 +140,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
 
             if (slaveConfiguration != null)
             {
-                return this.GetSlaveType(slaveConfiguration.SlaveType);
+                return GetSlaveType(slaveConfiguration.SlaveType);
             }
             else
             {
@@ -276,7 +276,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
                 var max = axisElement.Drivetrain.Gear?.Spring?.Adaption?.StiffnessLowLoad?.Max;
                 // An axis without low-load stiffness data still counts as handled, with Min and
                 // Max both null.
-                return ModelProcessing.MappingResult.HandledCompletely(new Model.Range { Min = min, Max = max });
+                return ModelProcessing.MappingResult.HandledCompletely(new Model.Range { Min = min.GetValueOrDefault(), Max = max.GetValueOrDefault() });
             }
             else if (this.madaFiles.RobcorDat.File.Exists)
             {
@@ -286,7 +286,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
                 // element exists.
                 if (result != null)
                 {
-                    return ModelProcessing.MappingResult.HandledCompletely(new Model.Range { Min = result.Min, Max = result.Max });
+                    return ModelProcessing.MappingResult.HandledCompletely(new Model.Range { Min = result.Min.GetValueOrDefault(), Max = result.Max.GetValueOrDefault() });
                 }
             }
 

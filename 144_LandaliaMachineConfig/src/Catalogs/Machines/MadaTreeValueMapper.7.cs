@@ -14,7 +14,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
         private void RegisterDynamicData()
         {
             Mappings.Register<DynamicData>(1, CreateWhenAvailable<DynamicDataGeometry>);
-            Mappings.RegisterComplete<DynamicDataGeometry, Frame>(2, GetGeometryFrame); 
+            Mappings.RegisterComplete<DynamicDataGeometry, Frame>(2, GetGeometryCenterOfMass); 
             Mappings.RegisterComplete<DynamicDataGeometry, Inertia>(3, GetGeometryInertia);
             // A missing axis element or a missing Mass yields null instead of throwing. Geometry
             // itself is dereferenced without a null check, as are Gear, Motor, AdditionalLoad and
@@ -28,9 +28,9 @@ namespace Landalia.MachineConfig.Catalogs.Machines
             Mappings.RegisterComplete<DynamicDataGear, double?>(7, context => GetAxisDataElement(context)?.Gear.Friction?.Rh);
             Mappings.RegisterComplete<DynamicDataGear, double?>(8, context => GetAxisDataElement(context)?.Gear.Friction?.Rv);
             Mappings.RegisterComplete<DynamicDataGear, double?>(9, context => GetAxisDataElement(context)?.Gear.Friction?.Rz);
-            Mappings.RegisterComplete<DynamicDataGear, XTorqueCharLine>(5, GetXTorqueChar);
-            Mappings.RegisterComplete<DynamicDataGear, YTorqueCharLine>(6, GetYTorqueChar);
-            Mappings.RegisterComplete<DynamicDataGear, ICollection<SpeedTorque>>(11, GetTorqueSpeed);
+            Mappings.RegisterComplete<DynamicDataGear, XTorqueCharLine>(5, GetGearTorqueCharLineXAxis);
+            Mappings.RegisterComplete<DynamicDataGear, YTorqueCharLine>(6, GetGearTorqueCharLineYAxis);
+            Mappings.RegisterComplete<DynamicDataGear, ICollection<SpeedTorque>>(11, GetGearSpeedTorques);
             Mappings.RegisterComplete<DynamicDataGear, double?>(4, context => GetAxisDataElement(context)?.Gear.DynamicLimits.Jerk);
             Mappings.RegisterComplete<DynamicDataGear, double?>(3, context => GetAxisDataElement(context)?.Gear.DynamicLimits.Mg_Em);
             Mappings.RegisterComplete<DynamicDataGear, double?>(1, context => GetAxisDataElement(context)?.Gear.DynamicLimits.Mg);            
@@ -43,15 +43,15 @@ namespace Landalia.MachineConfig.Catalogs.Machines
             Mappings.RegisterComplete<DynamicDataMotor, double?>(3, context => GetAxisDataElement(context)?.Motor.DynamicLimits.TrqRate_Em);
 
             Mappings.Register<DynamicData>(4, CreateWhenAvailable<LoadData>);
-            Mappings.RegisterComplete<LoadData, Frame>(2, GetLoadFrame);
-            Mappings.RegisterComplete<LoadData, Inertia>(3, GetLoadInertia);
+            Mappings.RegisterComplete<LoadData, Frame>(2, GetAdditionalLoadCenterOfMass);
+            Mappings.RegisterComplete<LoadData, Inertia>(3, GetAdditionalLoadInertia);
             Mappings.RegisterComplete<LoadData, double?>(1, context => GetAxisDataElement(context)?.AdditionalLoad.Mass?.M);
             // This is registered on DynamicData itself, not on LoadData, so the reference string
             // sits beside the load object rather than inside it.
             Mappings.RegisterComplete<DynamicData, string>(8, GetAdditionalLoadReference);
 
             Mappings.Register<DynamicData>(7, CreateWhenAvailable<DynamicDataPassiveGeometry>);
-            Mappings.RegisterComplete<DynamicDataPassiveGeometry, Frame>(2, GetPassiveGeometryFrame);
+            Mappings.RegisterComplete<DynamicDataPassiveGeometry, Frame>(2, GetPassiveGeometryCenterOfMass);
             Mappings.RegisterComplete<DynamicDataPassiveGeometry, Inertia>(3, GetPassiveGeometryInertia);
             Mappings.RegisterComplete<DynamicDataPassiveGeometry, double?>(1, context => GetAxisDataElement(context)?.PassiveGeometry.Mass?.M);
             Mappings.RegisterComplete<DynamicDataPassiveGeometry, double?>(4, context => GetAxisDataElement(context)?.PassiveGeometry.CouplingFactor.R);
@@ -64,7 +64,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
             Mappings.RegisterComplete<Model.Spring, double?>(6, context => GetAxisDataElement(context)?.CounterBalancingSystem?.Spring.L2);
             Mappings.RegisterComplete<Model.Spring, double?>(7, context => GetAxisDataElement(context)?.CounterBalancingSystem?.Spring.L3);
             Mappings.RegisterComplete<Model.Spring, double?>(3, context => GetAxisDataElement(context)?.CounterBalancingSystem?.Spring.L);
-            Mappings.RegisterComplete<Model.Spring, DynamicDataMountingType?>(8, GetSpringMountType);
+            Mappings.RegisterComplete<Model.Spring, DynamicDataMountingType?>(8, GetCounterBalancingMountingType);
             Mappings.RegisterComplete<Model.Spring, double?>(5, context => GetAxisDataElement(context)?.CounterBalancingSystem?.Spring.PreLoad);
             Mappings.RegisterComplete<Model.Spring, double?>(2, context => GetAxisDataElement(context)?.CounterBalancingSystem?.Spring.R);
             Mappings.RegisterComplete<Model.Spring, double?>(4, context => GetAxisDataElement(context)?.CounterBalancingSystem?.Spring.Rate);

@@ -23,7 +23,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
 			Mappings.RegisterComplete<EkoProperties, bool?>(2, (IProcessorContext context) => FromEkoGlobal((DeviceElement a) => a.Global?.UseStaticCorrection, (IRobcorDat r) => false));
 			// Drive properties get their correction subtree through
 			// CreateEkoPropertiesWhenAvailable rather than a direct value.
-			Mappings.Register<DriveProperties>(22, CreateEkoPropertiesWhenAvailable);
+			Mappings.Register<Model.DriveProperties>(22, CreateEkoPropertiesWhenAvailable);
 			Mappings.Register<EkoDriveProperties>(2, WhenEkoDataAvailable<EkoMotorProperties>);
 			Mappings.Register<EkoDriveProperties>(3, CreateEkoGearPropertiesWhenAvailable);
 			// Whether the axis is active also follows the axis-element-then-EkoAxis lookup.

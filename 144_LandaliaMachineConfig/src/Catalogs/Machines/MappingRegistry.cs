@@ -26,13 +26,13 @@ namespace Landalia.MachineConfig.Catalogs.Machines
 		/// A later registration for the same field replaces the earlier one. An unknown field
 		/// number gives a null descriptor, which the dictionary rejects as a key.
 		/// </summary>
-		public void Register<T>(int fieldNumber, Func<IProcessorContext, MappingResult> mappingFunction)
+		public void Register<T>(int fieldNumber, Func<IProcessorContext, MappingResult> func)
 			where T : class, Google.Protobuf.IMessage<T>, new()
 		{
 			Google.Protobuf.Reflection.FieldDescriptor fieldDescriptor =
 				GetMessageDescriptor<T>().FindFieldByNumber(fieldNumber);
 
-			this.descriptorMappings[fieldDescriptor] = mappingFunction;
+			this.descriptorMappings[fieldDescriptor] = func;
 		}
 
 		/// <summary>
