@@ -1,11 +1,32 @@
+using System;
+using BelneVel.CoreUtil.Logging;
+using BelneVel.Diff.Components;
+using BelneVel.Diff.Contracts;
+using BelneVel.Diff.DataContracts;
 using Syritia.Components;
 
 namespace BelneVel.Diff
 {
     /// <summary>
     /// The component of this assembly, loaded by the component framework; commands get their services through it.
+    /// It serves the compare service (<see cref="ICompareService"/>) that the compare commands and the project merges
+    /// ask the framework for, with the typed comparers of the <c>BelneVel.ObjectDiffService.Configuration</c> section.
     /// </summary>
-    public class DiffComponent : SyritiaComponent
+    public class DiffComponent : SyritiaComponent, IServiceProvider
     {
+        /// <summary>
+        /// The services this component offers to the framework: the compare service; none else.
+        /// </summary>
+        object IServiceProvider.GetService(Type service)
+        {
+            if (service == typeof(ICompareService))
+            {
+                return CompareService.GetInstance(
+                    OutputWindow.GetInstance("BelneVel.Diff"),
+                    this.ConfigurationService?.ReadConfiguration("BelneVel.ObjectDiffService.Configuration") as TypedComparerDescription[]);
+            }
+
+            return null;
+        }
     }
 }
