@@ -9,6 +9,9 @@ namespace TelveVo.Create3D
         TransZ,
         RotX,
         RotY,
-        RotZ
+        RotZ,
+        CustomA,
+        CustomB,
+        CustomC
     }
 }

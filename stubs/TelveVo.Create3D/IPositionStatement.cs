@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface IPositionStatement : IStatement
+    public partial interface IPositionStatement : IStatement
     {
         string Name { get; }
         IList<IPositionFrame> Positions { get; }

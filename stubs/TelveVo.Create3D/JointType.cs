@@ -6,6 +6,7 @@ namespace TelveVo.Create3D
     {
         Rotational,
         Translational,
-        RailEntityR
+        RailEntityR,
+        Custom
     }
 }

@@ -10,6 +10,9 @@ public enum MotionKind
     /// </summary>
     Classic,
     Spline,
+    CONVENTIONAL = Classic,
+    DEFAULT = Classic,
+    Normal = Classic
 }
 
 /// <summary>
@@ -22,6 +25,7 @@ public enum MotionSplineBlockType
     /// </summary>
     Spline,
     PtpSpline,
+    Ptp = PtpSpline
 }
 
 /// <summary>
@@ -37,6 +41,16 @@ public enum MotionStatementType
     Circ,
     Spl,
     Custom,
+    CIRC = Circ,
+    LIN = Lin,
+    PTP = Ptp,
+    SPL = Spl,
+    CircMotion = Circ,
+    Circular = Circ,
+    JointMotion = Ptp,
+    LinearMotion = Lin,
+    SplineMotion = Spl,
+    ExpertSpline = Spl
 }
 
 /// <summary>
@@ -65,6 +79,12 @@ public enum RelativeMotionRelation
     Undefined,
     Base,
     Tool,
+    None = Undefined,
+    Unselected = Undefined,
+    RelativeBase = Base,
+    RelativeTool = Tool,
+    Trans = 3,
+    Rot = 4
 }
 
 /// <summary>
