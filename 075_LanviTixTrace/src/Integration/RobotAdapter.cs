@@ -342,7 +342,7 @@ namespace LanviTix.Trace.Integration
 				if (bbraIndex is { } bbraIdx)
 				{
 					IList<double> result = new List<double>();
-					motionController.GetMotionData("OV_ACT", ref ec, ref statusIndicatorNumber, ref result);
+					motionController.GetMotionData("OV_ACT", out ec, out statusIndicatorNumber, out result);
 					// Assumes the override query returns at least one value.
 					values[bbraIdx] = result[0];
 				}

@@ -6,6 +6,9 @@ namespace TelveVo.Create3D
 {
     public partial interface IRobotController : IServoController
     {
+        /// <summary>The controller's name (one member for the names of INamed and IServoController).</summary>
+        new string Name { get; }
+
         event EventHandler CurrentStateChange;
         IList<IRobotFrame> Bases { get; }
         IEnumerable<string> Configurations { get; }
