@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using JetBrains.Annotations;
-using Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation.Contracts;
 
 namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration
 {

@@ -65,7 +65,7 @@ namespace BelneVel.Dtms.Profinet
     [SchemaPath(BusProtocols.Profinet, @"XmlSchemas\Profinet")]
     [Guid("7CC21B3C-AA89-4AE1-B4EF-730214B574DE")]
     [ComVisible(true)]
-    public class ProfinetCommunicationDtm : CommunicationDtmBase, ITciStorage, IProfinetCommunicationDtm, BelneVel.Dtms.Common.Interfaces.Profinet.IProfinetConfigParameters
+    public partial class ProfinetCommunicationDtm : CommunicationDtmBase, ITciStorage, IProfinetCommunicationDtm, BelneVel.Dtms.Common.Interfaces.Profinet.IProfinetConfigParameters
     {
         /// <summary>
         /// Factory providing the network adapters.

@@ -79,5 +79,8 @@ namespace Syritia.SignalConnection
     // Names of the I/O connections import/export (101): a single bit of a bit-addressed signal, and UINT.
     BIT = 101,
     UInt16 = UInt,
+    // IEC 61131-3 short names of the fieldbus configuration scripting API (134).
+    TOD = TimeOfDay,
+    DT = DateAndTime,
   }
 }

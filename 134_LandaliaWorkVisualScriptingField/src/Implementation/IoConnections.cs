@@ -10,7 +10,6 @@ using JetBrains.Annotations;
 using BelneVel.Atoms.Device;
 using BelneVel.CoreUtil.DependencyInjection;
 using BelneVel.CoreUtil.ExceptionHandling;
-using BelneVel.CoreUtil.ExceptionHandling.Exceptions;
 using BelneVel.SignalConnection.ImportExportWizards.IOConnections.Exchange;
 using BelneVel.SignalConnection.ImportExportWizards.IOConnections.Exchange.Data;
 

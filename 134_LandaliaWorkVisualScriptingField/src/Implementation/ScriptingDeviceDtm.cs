@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Syritia.Fdt.Container;
-using Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation.Contracts;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.Exceptions;

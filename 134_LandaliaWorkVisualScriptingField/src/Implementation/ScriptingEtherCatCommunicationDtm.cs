@@ -1,10 +1,8 @@
 using System;
 using Syritia.Fdt.Container;
-using Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation.Contracts;
 using BelneVel.CoreUtil;
 using BelneVel.Dtms.EtherCat;
 using BelneVel.Dtms.EtherCat.DeviceModel;
-using BelneVel.Dtms.EtherCat.UserInterface.UserControls;
 using System.Linq;
 
 namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Syritia.SignalConnection;
 using JetBrains.Annotations;
-using Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation.Contracts;
 using BelneVel.CoreUtil.DependencyInjection;
 
 namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation

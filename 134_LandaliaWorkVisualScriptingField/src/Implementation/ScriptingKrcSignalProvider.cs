@@ -1,6 +1,5 @@
 using Syritia.SignalConnection;
 using JetBrains.Annotations;
-using Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation.Contracts;
 using BelneVel.CoreUtil.DependencyInjection;
 
 namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation

@@ -1,4 +1,3 @@
-using Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation.Contracts;
 using BelneVel.Dtms.Profinet.Interfaces;
 
 namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation

@@ -1,7 +1,6 @@
 using System;
 using Syritia.SignalConnection;
 using JetBrains.Annotations;
-using Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation.Contracts;
 using BelneVel.CoreUtil.DependencyInjection;
 
 namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Syritia.SignalConnection;
 using JetBrains.Annotations;
-using Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation.Contracts;
 using BelneVel.CoreUtil.DependencyInjection;
 using BelneVel.SignalConnection.Common;
 

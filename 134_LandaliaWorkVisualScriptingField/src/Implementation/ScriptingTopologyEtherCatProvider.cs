@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Jigfdt.Fdt100;
+using Syritia.Fdt.Container;
 using BelneVel.Dtms.Base.Base;
 using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Interfaces;
 using BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema;

@@ -56,6 +56,16 @@ public interface IProfinetDeviceDtm : INamedDeviceDtm,
     void RemovePartnerConnections(string partnerSystemTag);
 
     /// <summary>
+    /// Removes the partner connections to the given port of the given partner station.
+    /// </summary>
+    void RemovePartnerConnections(string partnerSystemTag, string partnerStationName, string partnerPortName);
+
+    /// <summary>
+    /// The port submodules of the device's modules, each with the slot number of its module.
+    /// </summary>
+    IEnumerable<Tuple<ushort, SubModule>> GetPortSubmodulesWithModuleNr();
+
+    /// <summary>
     /// Replaces partner references from the old station name to the new one.
     /// </summary>
     void UpdatePartnerConnections(ITopologyNameOfStation oldPartnerStationName,

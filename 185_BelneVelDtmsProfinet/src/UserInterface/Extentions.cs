@@ -14,7 +14,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
     /// <summary>
     /// Helpers for reading access points, modules and slots from the device description.
     /// </summary>
-    internal static class Extentions
+    internal static partial class Extentions
     {
         /// <summary>
         /// Generic device DTMs already hold the access point and communication DTMs have none. Any

@@ -11,7 +11,7 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
     /// An error-severity alarm for one device, with its text taken from the EtherCAT resource
     /// strings.
     /// </summary>
-    public class EtherCatDeviceAlarmViewModel : DeviceAlarmViewModel, IEtherCatDeviceAlarmViewModel
+    public partial class EtherCatDeviceAlarmViewModel : DeviceAlarmViewModel, IEtherCatDeviceAlarmViewModel
     {
         private readonly Dictionary<EtherCatMessage, string> messageDict;
 
