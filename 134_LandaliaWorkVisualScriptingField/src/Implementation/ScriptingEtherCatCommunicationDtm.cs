@@ -11,7 +11,7 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation
     /// Wraps an EtherCAT communication DTM and tells the bus kind from the DTM's original name.
     /// Preferred connection presets and topology rebuild apply only to the controller bus.
     /// </summary>
-    internal class ScriptingEtherCatCommunicationDtm : ScriptingCommunicationDtm
+    internal class ScriptingEtherCatCommunicationDtm : ScriptingCommunicationDtm, IScriptingEtherCatCommunicationDtm
     {
         /// <summary>
         /// These names must match OriginalName exactly, because BusType compares them with a
