@@ -10,5 +10,7 @@ namespace BelneVel.SafetyConfig.XmlImport
         Warning,
         Error,
         Hint,
+        // An entry that stops the import (the scripting API, 026, logs it as an error).
+        Fatal,
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using Landalia.WorkVisual.Scripting.SafetyConfig.Features.Dynamic;
 using BelneVel.SafetyConfig.ParameterService.ParameterValue;
 using BelneVel.SafetyConfig.SafeGridParameters;
 

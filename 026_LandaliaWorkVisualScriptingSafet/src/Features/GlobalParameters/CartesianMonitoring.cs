@@ -1,7 +1,3 @@
-using Landalia.WorkVisual.Scripting.SafetyConfig.Features.Dynamic;
-using BelneVel.SafetyConfig.ViewModel.Infrastructure;
-using BelneVel.SafetyConfig.ViewModel.ViewModels;
-using BelneVel.SafetyConfig.ViewModel.ViewModels.Common;
 using BelneVel.SafetyConfig.WorkVisualImpl;
 
 namespace Landalia.WorkVisual.Scripting.SafetyConfig.Features.GlobalParameters

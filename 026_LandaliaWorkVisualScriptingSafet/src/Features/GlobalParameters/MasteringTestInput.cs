@@ -1,11 +1,6 @@
-using Landalia.WorkVisual.Scripting.SafetyConfig.Features.Dynamic;
 using BelneVel.SafetyConfig.SafeGridParameters;
 using BelneVel.SafetyConfig.ViewModel;
 using BelneVel.SafetyConfig.ViewModel.Helpers;
-using BelneVel.SafetyConfig.ViewModel.Infrastructure;
-using BelneVel.SafetyConfig.ViewModel.ViewModels;
-using BelneVel.SafetyConfig.ViewModel.ViewModels.Common;
-using BelneVel.SafetyConfig.ViewModel.ViewModels.Common.Parameters;
 using BelneVel.SafetyConfig.WorkVisualImpl;
 
 namespace Landalia.WorkVisual.Scripting.SafetyConfig.Features.GlobalParameters

@@ -1,13 +1,8 @@
-using Landalia.WorkVisual.Scripting.SafetyConfig.Features.Dynamic;
 using BelneVel.SafetyConfig.SafeGridParameters;
 using BelneVel.SafetyConfig.ViewModel;
 using BelneVel.SafetyConfig.ViewModel.Helpers;
-using BelneVel.SafetyConfig.ViewModel.Infrastructure;
-using BelneVel.SafetyConfig.ViewModel.ViewModels;
-using BelneVel.SafetyConfig.ViewModel.ViewModels.Common;
 using BelneVel.SafetyConfig.WorkVisualImpl;
 using BelneVel.AtomsServices.ExtensionMethods;
-using BelneVel.SafetyConfig.ViewModel.ViewModels.Common.HardwareOptions;
 using System;
 
 namespace Landalia.WorkVisual.Scripting.SafetyConfig.Features.GlobalParameters

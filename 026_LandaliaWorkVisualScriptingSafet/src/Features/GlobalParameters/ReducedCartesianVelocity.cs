@@ -1,9 +1,4 @@
 using System;
-using Landalia.WorkVisual.Scripting.SafetyConfig.Features.Dynamic;
-using BelneVel.SafetyConfig.ViewModel.Infrastructure;
-using BelneVel.SafetyConfig.ViewModel.ViewModels;
-using BelneVel.SafetyConfig.ViewModel.ViewModels.Common;
-using BelneVel.SafetyConfig.ViewModel.ViewModels.Common.Parameters;
 using BelneVel.SafetyConfig.WorkVisualImpl;
 
 namespace Landalia.WorkVisual.Scripting.SafetyConfig.Features.GlobalParameters

@@ -1,9 +1,5 @@
-using Landalia.WorkVisual.Scripting.SafetyConfig.Features.Dynamic;
 using BelneVel.SafetyConfig.SafeGridParameters;
 using BelneVel.SafetyConfig.ViewModel.Helpers;
-using BelneVel.SafetyConfig.ViewModel.Infrastructure;
-using BelneVel.SafetyConfig.ViewModel.ViewModels;
-using BelneVel.SafetyConfig.ViewModel.ViewModels.Common;
 using BelneVel.SafetyConfig.WorkVisualImpl;
 
 namespace Landalia.WorkVisual.Scripting.SafetyConfig.Features.HardwareOptions

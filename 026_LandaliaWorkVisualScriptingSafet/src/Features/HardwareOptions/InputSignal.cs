@@ -1,4 +1,3 @@
-using Landalia.WorkVisual.Scripting.SafetyConfig.Features.Dynamic;
 using BelneVel.SafetyConfig.SafeGridParameters;
 using BelneVel.SafetyConfig.ViewModel.Helpers;
 using BelneVel.SafetyConfig.WorkVisualImpl;
