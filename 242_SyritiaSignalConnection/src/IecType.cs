@@ -99,5 +99,8 @@ namespace Syritia.SignalConnection
     IECT_LREAL = LReal,
     IECT_OCTETSTRING = 103,
     IECT_DOMAIN = 104,
+    // IEC 61131-3 short names of the fieldbus configuration scripting API (134).
+    TOD = TimeOfDay,
+    DT = DateAndTime,
   }
 }
