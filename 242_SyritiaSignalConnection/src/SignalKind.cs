@@ -17,10 +17,11 @@ namespace Syritia.SignalConnection
     SingleChannel,
     SingleSignal = Single,
     SignalCollection = MultiSignal,
-    // Names used by the XML generation: a structure of signals, a plain signal, one bit of a split signal, a bus signal.
-    Structure = 100,
-    Normal = 101,
-    Bit = 102,
+    // Names used by the XML generation: a structure of signals (a group), a plain signal, one bit of a split signal,
+    // and a bus signal.
+    Structure = Group,
+    Normal = Single,
+    Bit = SplitMember,
     BusSignal = 103,
   }
 }

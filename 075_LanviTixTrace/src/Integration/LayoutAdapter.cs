@@ -18,6 +18,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.Mvvm.Messaging.Messages;
 using TelveVo.Create3D;
 using static BelneVel.AtomsServices.AtomModelExtensions;
+using Color = Landalia.Trace.Core.Model.ChannelVisualization.Color;
 
 namespace LanviTix.Trace.Integration
 {

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TelveVo.Create3D;
 using TelveVo.Create3D.Rrs;
+using Color = Landalia.Trace.Core.Model.ChannelVisualization.Color;
 
 namespace LanviTix.Trace.Integration
 {
