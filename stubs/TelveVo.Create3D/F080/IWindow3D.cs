@@ -5,5 +5,6 @@ namespace TelveVo.Create3D
     public interface IWindow3D
     {
         IView3D Camera { get; }
+        void Render();
     }
 }

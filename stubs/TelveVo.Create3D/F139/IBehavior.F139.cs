@@ -3,8 +3,6 @@ namespace TelveVo.Create3D
 {
     public partial interface IBehavior
     {
-        string Name { get; }
 
-        BehaviorType Type { get; }
     }
 }

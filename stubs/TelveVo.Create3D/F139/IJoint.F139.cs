@@ -8,12 +8,8 @@ namespace TelveVo.Create3D
         /// <summary>Raised when the joint value changes.</summary>
         event EventHandler ValueChanged;
 
-        /// <summary>The controller the joint belongs to.</summary>
-        IRobotController Controller { get; }
 
-        double MinValue { get; }
 
-        double MaxValue { get; }
 
         double SoftMinValue { get; }
 

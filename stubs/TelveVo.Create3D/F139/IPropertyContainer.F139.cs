@@ -6,10 +6,7 @@ namespace TelveVo.Create3D
 {
     public partial interface IPropertyContainer
     {
-        IEnumerable<string> PropertyNames { get; }
 
-        IProperty GetProperty(string name);
 
-        IProperty CreateProperty(Type type, PropertyConstraintType constraint, string name);
     }
 }

@@ -9,7 +9,6 @@ namespace TelveVo.Create3D
 
         bool IsLocked { get; set; }
 
-        Matrix TransformationInWorld { get; }
 
         /// <summary>All features of the component's nodes.</summary>
         IEnumerable<IFeature> Features { get; }

@@ -5,10 +5,7 @@ namespace TelveVo.Create3D
 {
     public partial interface ISimNode
     {
-        ISimNode Parent { get; }
 
-        IEnumerable<IBehavior> Behaviors { get; }
 
-        T CreateBehavior<T>(string name) where T : IBehavior;
     }
 }

@@ -3,7 +3,6 @@ namespace TelveVo.Create3D
 {
     public partial interface ISimNode
     {
-        ISimComponent Component { get; }
 
         IFeature RootFeature { get; }
 
@@ -12,12 +11,8 @@ namespace TelveVo.Create3D
         /// <summary>All features of the node's feature tree.</summary>
         System.Collections.Generic.IEnumerable<IFeature> Features { get; }
 
-        /// <summary>Whether this is the root node of the world (parent of unattached components).</summary>
-        bool IsWorldRootNode { get; }
 
-        Matrix TransformationInWorld { get; }
 
-        void AttachTo(ISimNode parent);
 
         Matrix GetFeatureTransformationInWorld(IFeature feature);
     }

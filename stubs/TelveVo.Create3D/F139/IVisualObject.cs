@@ -4,7 +4,7 @@ using System;
 namespace TelveVo.Create3D
 {
     /// <summary>An object the host shows in its 3D world (component, node feature).</summary>
-    public interface IVisualObject : INamed, IPropertyContainer
+    public partial interface IVisualObject : INamed, IPropertyContainer
     {
         /// <summary>Raised when the host deletes or unloads the object.</summary>
         event EventHandler ObjectInvalidated;
@@ -18,8 +18,6 @@ namespace TelveVo.Create3D
 
         bool IsHighlighted { get; set; }
 
-        /// <summary>Pose relative to the parent (node or feature).</summary>
-        Matrix TransformationInReference { get; set; }
 
         void Rebuild();
     }

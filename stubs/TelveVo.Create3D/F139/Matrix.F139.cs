@@ -3,41 +3,6 @@ namespace TelveVo.Create3D
 {
     public partial class Matrix
     {
-        /// <summary>Identity (no rotation, no translation).</summary>
-        public Matrix()
-            : this(new double[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 })
-        {
-        }
-
-        /// <summary>The inverse of this rigid transformation (transposed rotation, back-rotated negative translation).</summary>
-        public Matrix Inverse()
-        {
-            var r = new double[16];
-            for (int i = 0; i < 3; i++)
-            {
-                for (int j = 0; j < 3; j++)
-                {
-                    r[i * 4 + j] = m[j * 4 + i];
-                }
-            }
-
-            for (int i = 0; i < 3; i++)
-            {
-                r[i * 4 + 3] = -(r[i * 4] * m[3] + r[i * 4 + 1] * m[7] + r[i * 4 + 2] * m[11]);
-            }
-
-            r[15] = 1;
-            return new Matrix(r);
-        }
-
-        /// <summary>Sets the position; the orientation stays.</summary>
-        public void SetP(Vector3 p)
-        {
-            m[3] = p.X;
-            m[7] = p.Y;
-            m[11] = p.Z;
-        }
-
         /// <summary>Moves the frame along the world axes.</summary>
         public void TranslateAbs(Vector3 translation)
         {

@@ -6,15 +6,10 @@ namespace TelveVo.Create3D
 {
     public partial interface IApplication
     {
-        event EventHandler<LayoutClosingEventArgs> LayoutClosing;
 
-        event EventHandler<LayoutLoadedEventArgs> LayoutLoaded;
 
-        IWindow3D ActiveWindow { get; }
 
         IEnumerable<IWindow3D> Windows { get; }
 
-        /// <summary>True while the layout is being closed.</summary>
-        bool IsClosingLayout { get; }
     }
 }

@@ -3,7 +3,5 @@ namespace TelveVo.Create3D
 {
     public partial interface IPropertyContainer
     {
-        /// <summary>The property of that name, or null.</summary>
-        IProperty GetProperty(string name);
     }
 }

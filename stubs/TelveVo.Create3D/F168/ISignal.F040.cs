@@ -3,7 +3,6 @@ namespace TelveVo.Create3D
 {
     public partial interface ISignal
     {
-        ISimNode Node { get; }
 
         bool IsValid { get; }
     }

@@ -5,12 +5,7 @@ namespace TelveVo.Create3D
     {
         SignalMapDirection Direction { get; }
 
-        ISimNode Node { get; }
 
-        /// <summary>Connects the port to the port of another signal map.</summary>
-        void Connect(int port, ISignalMap otherMap, int otherPort);
 
-        /// <summary>Connects the port to a component signal.</summary>
-        void Connect(int port, ISignal signal);
     }
 }

@@ -5,10 +5,8 @@ namespace TelveVo.Create3D
 {
     public partial interface ISimComponent : IDisposable
     {
-        event EventHandler<BehaviorAddedEventArgs> BehaviorAdded;
 
         event EventHandler<BehaviorRemovedEventArgs> BehaviorRemoved;
 
-        event EventHandler<BehaviorRemovingEventArgs> BehaviorRemoving;
     }
 }

@@ -9,7 +9,6 @@ namespace TelveVo.Create3D
         /// <summary>Identifier of the component in the layout.</summary>
         string VCID { get; }
 
-        IEnumerable<IBehavior> Behaviors { get; }
 
         IEnumerable<Tuple<string, object>> PropertyNamesAndValues { get; }
 

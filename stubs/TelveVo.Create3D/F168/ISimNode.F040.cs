@@ -3,7 +3,5 @@ namespace TelveVo.Create3D
 {
     public partial interface ISimNode
     {
-        /// <summary>The component the node belongs to.</summary>
-        ISimComponent Component { get; }
     }
 }

@@ -3,7 +3,5 @@ namespace TelveVo.Create3D
 {
     public partial interface ISimulation
     {
-        /// <summary>True while a simulation is started (running or paused).</summary>
-        bool IsActive { get; }
     }
 }

@@ -3,6 +3,5 @@ namespace TelveVo.Create3D
 {
     public partial interface IWorld
     {
-        void DeleteComponent(ISimComponent component);
     }
 }
