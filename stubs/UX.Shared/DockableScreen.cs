@@ -7,7 +7,7 @@ using Caliburn.Micro;
 namespace TelveVo.UX.Shared
 {
     /// <summary>Screen shown in a dockable pane; the properties tell the host where to dock it.</summary>
-    public abstract class DockableScreen : Screen, IDockableScreen
+    public abstract partial class DockableScreen : Screen, IDockableScreen
     {
         public string PanelId { get; set; }
         public bool IsVisible { get; set; }

@@ -9,6 +9,6 @@ namespace TelveVo.UX.Shared
     public partial class TreeViewEx : Control
     {
         /// <summary>The selected nodes, in the order they were selected.</summary>
-        public IList SelectedNodes { get; } = new List<TreeNodeEx>();
+        public IList<TreeNodeEx> SelectedNodes { get; set; } = new List<TreeNodeEx>();
     }
 }

@@ -4,8 +4,6 @@ using LanviTix.CellDiagram.UI.ViewModel;
 
 using BelneVel.CoreUtil.ExtensionMethods;
 
-using TelveVo.UX.Shared;
-
 using Button = System.Windows.Controls.Button;
 using UserControl = System.Windows.Controls.UserControl;
 using RoutedEventArgs = System.Windows.RoutedEventArgs;

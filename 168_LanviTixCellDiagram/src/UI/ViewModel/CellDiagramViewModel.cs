@@ -22,6 +22,7 @@ namespace LanviTix.CellDiagram.UI.ViewModel
     using TelveVo.UX.Shared;
     using ICategoryNode = Interfaces.Nodes.ICategoryNode;
     using INamed = TelveVo.Create3D.INamed;
+    using SimulationStateChangedEventArgs = ProgrammingCore.SimulationStateChangedEventArgs;
 
     [Export(typeof(IDockableScreen))]
     public class CellDiagramViewModel : DockableScreen, ICellDiagramViewModel, IDisposable
