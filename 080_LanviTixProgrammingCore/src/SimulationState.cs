@@ -24,6 +24,7 @@ namespace LanviTix.ProgrammingCore
         Stopped = 3,
         Uninitialized = NotInitialized,
         Idle = NotInitialized,
-        Start = Running
+        Start = Running,
+        Stop = Stopped
     }
 }

@@ -40,6 +40,10 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
         /// <summary>
         /// The space slot is unused (its initial, unconfigured state)
         /// </summary>
-        Unconfigured = Inactive
+        Unconfigured = Inactive,
+
+        // The names the 3D add-on (162) reads: a space active without condition, and a switched-off one.
+        Unconditionally = AlwaysActive,
+        Off = Inactive
     }
 }

@@ -7,6 +7,7 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
+using SimulationStateChangedEventArgs = LanviTix.ProgrammingCore.SimulationStateChangedEventArgs;
 
 namespace LanviTix.SafetyConfiguration._3D.Actions
 {

@@ -22,7 +22,7 @@ namespace LanviTix.SafetyConfiguration._3D.SpaceMonitoring
   /// directions: configuration events reposition, resize, recolour or dispose it, and dragging the
   /// component or its block writes the new values back to the configuration.
   /// </summary>
-  public sealed class CartesianSpaceComponentAdapter : IDisposable, IHandle<SpaceListHighlightMessage>
+  public sealed partial class CartesianSpaceComponentAdapter : IDisposable, IHandle<SpaceListHighlightMessage>
   {
     private readonly IApplication application;
 

@@ -1,15 +1,11 @@
 using System;
 using LanviTix.CellDiagram.Extension;
 using Caliburn.Micro;
-using Create3D.Shared;
-using LanviTix.ProgrammingCore.Enums;
 using LanviTix.SafetyConfiguration.Contracts.Enums;
-using LanviTix.SafetyConfiguration.Contracts.SafetyField;
 using LanviTix.SafetyConfiguration.Contracts.SimComponents;
 using LanviTix.SafetyConfiguration.Contracts.SpaceMonitoring;
 using LanviTix.SafetySignals;
 using LanviTix.SafetySignalsCore;
-using BelneVel.CoreUtil.Localization;
 using Create = TelveVo.Create3D;
 
 namespace LanviTix.SafetyConfiguration._3D.SpaceMonitoring

@@ -12,7 +12,7 @@ namespace LanviTix.SafetyConfiguration._3D.Tools
     /// <summary>
     ///     Represents a sphere simulation geometry.
     /// </summary>
-    public sealed class SphereGeometryAdapter : IDisposable,
+    public sealed partial class SphereGeometryAdapter : IDisposable,
         IHandle<ToolSphereListSelectionMessage>,
         IHandle<ToolSphereListHighlightMessage>
     {

@@ -12,7 +12,7 @@ namespace LanviTix.SafetyConfiguration._3D.Tools
     /// <summary>
     /// Class that wraps sim component together with feature handling.
     /// </summary>
-    public sealed class ToolComponentAdapter : 
+    public sealed partial class ToolComponentAdapter : 
         IHandle<ToolTcpViewSelectionMessage>,
         IHandle<ToolListHighlightMessage>,
         IDisposable

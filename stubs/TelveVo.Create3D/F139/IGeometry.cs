@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>Geometry of a node or a geometry feature: a list of geometry sets.</summary>
-    public interface IGeometry
+    public partial interface IGeometry
     {
         IList<IGeometrySet> GeometrySets { get; }
 
