@@ -1,10 +1,8 @@
 using LanviTix.CellDiagram.Implementation;
 using LanviTix.CellDiagram.Interfaces.Nodes;
-using LanviTix.Contracts.Interfaces.CellDiagram;
 using LanviTix.Properties;
 using LanviTix.SafetyConfiguration.Contracts.Enums;
 using LanviTix.SafetyConfiguration.Contracts.Modeling;
-using LanviTix.SafetyConfiguration.Contracts.PhysicalObject;
 using LanviTix.SafetyConfiguration.Properties;
 using System.Collections.Generic;
 using TelveVo.Create3D;
