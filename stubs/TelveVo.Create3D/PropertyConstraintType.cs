@@ -28,6 +28,8 @@ namespace TelveVo.Create3D
         Restricted = Limits,
         Boolean = 20,
         Connectable = 21,
-        StepValues = 22
+        StepValues = 22,
+        OneOfList = List,
+        ValueIsFree = NotConstrained
     }
 }

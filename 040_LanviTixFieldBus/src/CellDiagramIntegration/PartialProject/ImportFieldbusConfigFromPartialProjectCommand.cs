@@ -112,7 +112,7 @@ namespace LanviTix.FieldBus.CellDiagramIntegration.PartialProject
                         MessageLevel.Info, true);
                     break;
                 case PartialProjectResult.Unsupported:
-                    messageBoxService.Show(Application.Current.MainWindow,
+                    messageBoxService.Show(System.Windows.Application.Current.MainWindow,
                         Properties.Resource.ImportFieldbusConfigNotSupportedProjectMessage,
                         Properties.Resource.ImportFieldbusConfigFromPartialProjectContextMenuEntry, MessageBoxButton.OK,
                         MessageBoxImage.Asterisk);
@@ -143,7 +143,7 @@ namespace LanviTix.FieldBus.CellDiagramIntegration.PartialProject
 
             // Cancel is the default button, so dismissing the prompt counts as cancel. Any result
             // other than Cancel moves on to the file dialog.
-            if (messageBoxService.Show(Application.Current?.MainWindow, 
+            if (messageBoxService.Show(System.Windows.Application.Current?.MainWindow, 
                     Properties.Resource.ImportFieldbusConfigFromPartialProjectMessage,
                     Properties.Resource.ImportFieldbusConfigFromPartialProjectContextMenuEntry, MessageBoxButton.OKCancel,
                     MessageBoxImage.Asterisk, MessageBoxResult.Cancel) == MessageBoxResult.Cancel)
