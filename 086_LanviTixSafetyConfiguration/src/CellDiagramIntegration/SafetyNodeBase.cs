@@ -9,7 +9,7 @@ namespace LanviTix.SafetyConfiguration.CellDiagramIntegration
     /// <summary>
     /// Base class for safety tree nodes. It owns its ChildNodes and disposes them with itself.
     /// </summary>
-    public class SafetyNodeBase : NodeBase
+    public partial class SafetyNodeBase : NodeBase
     {
         protected readonly IList<SafetyNodeBase> ChildNodes = new List<SafetyNodeBase>();
 

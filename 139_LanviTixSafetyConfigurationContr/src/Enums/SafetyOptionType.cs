@@ -58,6 +58,11 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
         /// </summary>
         AllOptions = SafeOperation,
 
+        /// <summary>
+        /// The package holding all options (SafeOperation, all bits set)
+        /// </summary>
+        AllSafetyOptionTypes = SafeOperation,
+
         // Packages of other product lines, each its own value (own bits above the four packages'):
         // a controller reports them only when its option catalog names them.
 
@@ -71,6 +76,10 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
 
         CollabSpeed = 4096U,
 
-        SafeoperationAndVariableTools = 8192U
+        SafeoperationAndVariableTools = 8192U,
+
+        F = 16384U,
+
+        FX2ProfiNet = 32768U
     }
 }

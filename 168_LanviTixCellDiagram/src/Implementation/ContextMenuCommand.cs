@@ -9,7 +9,7 @@ namespace LanviTix.CellDiagram.Implementation
     /// <summary>
     /// Context-menu entry that can only run while the simulation is neither active nor running.
     /// </summary>
-    public class ContextMenuCommand : ActionItem, IContextMenuCommand
+    public partial class ContextMenuCommand : ActionItem, IContextMenuCommand
     {
         public ContextMenuCommand(Action action, string id, string translatedText, string iconName, bool isDefault) :
             this(action, id, translatedText, iconName, isDefault, SimulationIsNotRunning)

@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>The host's file dialogs.</summary>
-    public interface IFileDialogService
+    public partial interface IFileDialogService
     {
         /// <summary>Shows an open dialog; returns the chosen path, or null when cancelled.</summary>
         string OpenFileDialog(string initialDirectory, string fileName, string filter, string defaultExtension);

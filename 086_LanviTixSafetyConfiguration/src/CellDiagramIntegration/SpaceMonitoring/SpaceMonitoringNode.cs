@@ -5,6 +5,7 @@ using LanviTix.CellDiagram.Interfaces;
 using LanviTix.CellDiagram.Interfaces.Nodes;
 using LanviTix.SafetyConfiguration.CellDiagramIntegration.PhysicalObjectSafetyData;
 using LanviTix.SafetyConfiguration.Contracts.Enums;
+using ActivationState = LanviTix.SafetyConfiguration.Contracts.Enums.SpaceActivation;
 using LanviTix.SafetyConfiguration.Contracts.Interfaces;
 using LanviTix.SafetyConfiguration.Contracts.SpaceMonitoring;
 using LanviTix.SafetyConfiguration.Properties;

@@ -3,6 +3,7 @@ using LanviTix.CellDiagram.Implementation;
 using LanviTix.CellDiagram.Interfaces.Nodes;
 using LanviTix.SafetyConfiguration._3D.SpaceMonitoring;
 using LanviTix.SafetyConfiguration.Contracts.Enums;
+using ActivationState = LanviTix.SafetyConfiguration.Contracts.Enums.SpaceActivation;
 using LanviTix.SafetyConfiguration.Contracts.Interfaces;
 using LanviTix.SafetyConfiguration.Contracts.SimComponents;
 using LanviTix.SafetyConfiguration.Contracts.SpaceMonitoring;
