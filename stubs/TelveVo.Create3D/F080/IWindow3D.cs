@@ -2,8 +2,9 @@
 namespace TelveVo.Create3D
 {
     /// <summary>A 3D window of the host with its camera.</summary>
-    public partial interface IWindow3D
+    public interface IWindow3D
     {
         IView3D Camera { get; }
+        void Render();
     }
 }
