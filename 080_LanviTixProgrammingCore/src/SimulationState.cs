@@ -26,5 +26,6 @@ namespace LanviTix.ProgrammingCore
         Idle = NotInitialized,
         Start = Running,
         Ready = Stopped
+        Stop = Stopped
     }
 }
