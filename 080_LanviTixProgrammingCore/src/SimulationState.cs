@@ -25,7 +25,7 @@ namespace LanviTix.ProgrammingCore
         Uninitialized = NotInitialized,
         Idle = NotInitialized,
         Start = Running,
-        Ready = Stopped
+        Ready = Stopped,
         Stop = Stopped
     }
 }
