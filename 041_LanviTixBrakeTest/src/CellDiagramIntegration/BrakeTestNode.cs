@@ -1,6 +1,5 @@
 using TelveVo.Create3D;
 using LanviTix.CellDiagram.Implementation;
-using BelneVel.CoreUtil.Mvvm;
 using System.ComponentModel.Composition;
 using LanviTix.CellDiagram.Interfaces;
 using LanviTix.CellDiagram.Interfaces.Nodes;
@@ -10,10 +9,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using LanviTix.BrakeTest.Properties;
-using BelneVel.CoreUtil.Mvvm.Commands;
 using BelneVel.CoreUtil.Windows;
 using System.Windows;
-using ResourceIconLoader = BelneVel.CoreUtil.Mvvm.ResourceIconLoader;
 
 namespace LanviTix.BrakeTest.CellDiagramIntegration
 {
