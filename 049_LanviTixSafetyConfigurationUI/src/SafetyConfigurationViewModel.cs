@@ -21,10 +21,8 @@ using LanviTix.Utils.LockConditions;
 using System.ComponentModel.Composition;
 using System.Data.SqlClient;
 
-using Create3D.Shared;
 
 using TelveVo.Create3D;
-using TelveVo.Create3D.Util;
 using TelveVo.UX.Shared;
 
 namespace LanviTix.SafetyConfiguration.UI

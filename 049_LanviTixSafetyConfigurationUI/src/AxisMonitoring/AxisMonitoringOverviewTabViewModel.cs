@@ -5,10 +5,7 @@ using System.Windows.Data;
 using Caliburn.Micro;
 using LanviTix.SafetyConfiguration.Contracts.AxisMonitoring;
 using LanviTix.SafetyConfiguration.Contracts.Interfaces;
-using LanviTix.SafetyConfiguration.UI.ViewModels;
 using LanviTix.Utils.LockConditions;
-using UX.Shared.ViewModels;
-using ViewModels.LockConditions;
 using Enumerable = System.Linq.Enumerable;
 using ListCollectionView = System.Windows.Data.ListCollectionView;
 

@@ -10,7 +10,6 @@ using LanviTix.SafetyConfiguration.Contracts.OptionHandling;
 using LanviTix.SafetyConfiguration.UI.Overview;
 using LanviTix.SafetyConfiguration.UI.Properties;
 using LanviTix.Utils.LockConditions;
-using ViewModels.LockConditions;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 

@@ -7,7 +7,6 @@ using Caliburn.Micro;
 using LanviTix.SafetyConfiguration.Contracts.AxisMonitoring;
 using LanviTix.SafetyConfiguration.Contracts.Interfaces;
 using LanviTix.Utils.LockConditions;
-using ViewModels.LockConditions;
 using ListCollectionView = System.Windows.Data.ListCollectionView;
 using PropertyChangedBase = Caliburn.Micro.PropertyChangedBase;
 

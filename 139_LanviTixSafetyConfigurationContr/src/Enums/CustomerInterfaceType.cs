@@ -29,6 +29,15 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
         /// <summary>
         /// Communication via Profisafe -> with Mode 2nd Brake for Medical -> 0110 0000 
         /// </summary>
-        ProfisafeWithMedical2NdBrake = 96
+        ProfisafeWithMedical2NdBrake = 96,
+
+        // The names the safety configuration UI (049) reads: the Profisafe interface, and the
+        // hardware options it lists by firmware version and controller type (own values).
+        Profisafe = ProfisafeWithMedical2NdBrake,
+        USE_HW_ID_FROM_ROBOT_SENSOR = 128,
+        CI8 = 256,
+        EFSYS_INIT = 512,
+        EFSYS_USED = 1024,
+        PROBE_CONNECTED = 2048
     }
 }

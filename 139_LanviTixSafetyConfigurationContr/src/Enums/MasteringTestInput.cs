@@ -19,5 +19,6 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
         /// The name the safety configuration (086) reads: the test input comes over the safe bus (PROFIsafe)
         /// </summary>
         ByProfiSafeTestable = ByBusInterface,
+        BusInterface = ByBusInterface,
     }
 }

@@ -14,5 +14,8 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
         /// External confirmation -> 0000 0001
         /// </summary>
         ExternalConfirmation = 1,
+
+        // The name the safety configuration UI (049) reads for the same value.
+        MasteringTestExternalPosition = ExternalConfirmation,
     }
 }

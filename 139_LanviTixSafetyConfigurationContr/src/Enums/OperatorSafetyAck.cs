@@ -14,5 +14,9 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
         /// Operator Safety By External Unit -> 0000 1111
         /// </summary>
         ExternalUnit = 15,
+
+        // The names the safety configuration UI (049) reads for the same values.
+        ButtonAndKcpAllowed = ByButton,
+        ExternalAckUnit = ExternalUnit,
     }
 }

@@ -9,6 +9,9 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
 
         Hexadecimal,
 
-        Decimal
+        Decimal,
+
+        // The name the safety configuration UI (049) reads for the formatted date input.
+        Date = Formatted
     }
 }

@@ -80,6 +80,16 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
 
         F = 16384U,
 
-        FX2ProfiNet = 32768U
+        FX2ProfiNet = 32768U,
+
+        // The names the safety configuration UI (049) reads: the full package (axes, spaces, tools),
+        // the range package (spaces only), and two packages of other product lines (own values).
+        SafetyL = SafeOperation,
+
+        SafetyM = SafeRangeMonitoring,
+
+        Dcs = 65536U,
+
+        Wss = 131072U
     }
 }

@@ -11,6 +11,7 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
 
         CartesianSpace,
 
-        ToolSphere
+        ToolSphere,
+        SafetyCartesianSpace = CartesianSpace
     }
 }

@@ -23,6 +23,9 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
         /// <summary>
         /// The name the safety configuration (086) reads for <see cref="AxisSpecific"/>
         /// </summary>
-        Axisspecific = AxisSpecific
+        Axisspecific = AxisSpecific,
+        AxSpecific = AxisSpecific,
+        Axis = AxisSpecific,
+        CartesianSize = Cartesian
     }
 }

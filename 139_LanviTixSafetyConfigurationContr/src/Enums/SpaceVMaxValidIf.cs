@@ -20,5 +20,12 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
         /// Velocity monitoring valid if space violated -> 0000 0110 
         /// </summary>
         Violated = 6,
+
+        // The names the safety configuration UI (049) reads for the same values; NoCondition is the
+        // lowest value, every value above it names a monitoring condition.
+        NoCondition = Deactivated,
+        DeactivateVMaxValid = Deactivated,
+        SpaceNotViolated = NotViolated,
+        SpaceViolated = Violated,
     }
 }

@@ -19,6 +19,11 @@ namespace LanviTix.SafetyConfiguration.Contracts.Enums
         /// <summary>
         /// Signal is set by KRC -> 0010 0001
         /// </summary>
-        ByKrc = 33
+        ByKrc = 33,
+
+        // The names the safety configuration UI (049) reads for the same values.
+        NoContactors = NotUsed,
+        TwoContactors = ByKrc,
+        PlcContactors = ByExternalPlc
     }
 }

@@ -8,7 +8,7 @@ namespace TelveVo.UX.Shared
     /// A pick in the host's 3D view: started with a completion callback, finished by the host when
     /// the user clicks an object, or cancelled. There is no 3D view here, so a pick only ends by Cancel.
     /// </summary>
-    public class PickAction
+    public partial class PickAction
     {
         private EventHandler<ResultCompletionEventArgs> completed;
 

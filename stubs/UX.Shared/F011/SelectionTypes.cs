@@ -11,5 +11,7 @@ namespace TelveVo.UX.Shared
         Component = 1,
         Shape = 2,
         Position = 4,
+        Node = 8,
+        Model = 16,
     }
 }

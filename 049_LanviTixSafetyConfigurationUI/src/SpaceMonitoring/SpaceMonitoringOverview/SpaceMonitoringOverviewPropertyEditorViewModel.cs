@@ -10,7 +10,6 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceMonitoringOvervie
     using global::LanviTix.Utils.LockConditions;
     using global::TelveVo.Create3D;
     using global::TelveVo.UX.Shared;
-    using ProgrammingCore.UI.Common;
 
     /// <summary>
     /// This class represents the properties editor for a designator of a space monitoring function.<br/>
