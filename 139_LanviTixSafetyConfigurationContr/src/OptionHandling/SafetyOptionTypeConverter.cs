@@ -63,6 +63,18 @@ namespace LanviTix.SafetyConfiguration.Contracts.OptionHandling
         case SafetyOptionType.Standard:
           result = "Standard";
           break;
+        case SafetyOptionType.F:
+          result = "F";
+          break;
+        case SafetyOptionType.FX2ProfiNet:
+          result = "FX2ProfiNet";
+          break;
+        case SafetyOptionType.Dcs:
+          result = "Dcs";
+          break;
+        case SafetyOptionType.Wss:
+          result = "Wss";
+          break;
 
         // Enum values without a name, including values cast from undefined integers, end here and
         // throw.
@@ -128,6 +140,22 @@ namespace LanviTix.SafetyConfiguration.Contracts.OptionHandling
 
         case "Standard":
           result = SafetyOptionType.Standard;
+          break;
+
+        case "F":
+          result = SafetyOptionType.F;
+          break;
+
+        case "FX2ProfiNet":
+          result = SafetyOptionType.FX2ProfiNet;
+          break;
+
+        case "Dcs":
+          result = SafetyOptionType.Dcs;
+          break;
+
+        case "Wss":
+          result = SafetyOptionType.Wss;
           break;
 
         default:
