@@ -10,12 +10,13 @@ namespace BelneVel.Diff
     /// <summary>
     /// The component of this assembly, loaded by the component framework; commands get their services through it.
     /// It serves the compare service (<see cref="ICompareService"/>) that the compare commands and the project merges
-    /// ask the framework for, with the typed comparers of the <c>BelneVel.ObjectDiffService.Configuration</c> section.
+    /// ask the framework for, with the typed comparers of the <c>BelneVel.ObjectDiffService.Configuration</c> section,
+    /// and the kinematic machine matcher (<see cref="IKinematicMachineMatcher"/>) the merge contexts pair machines with.
     /// </summary>
     public class DiffComponent : SyritiaComponent, IServiceProvider
     {
         /// <summary>
-        /// The services this component offers to the framework: the compare service; none else.
+        /// The services this component offers to the framework: the compare service and the kinematic machine matcher; none else.
         /// </summary>
         object IServiceProvider.GetService(Type service)
         {
@@ -24,6 +25,11 @@ namespace BelneVel.Diff
                 return CompareService.GetInstance(
                     OutputWindow.GetInstance("BelneVel.Diff"),
                     this.ConfigurationService?.ReadConfiguration("BelneVel.ObjectDiffService.Configuration") as TypedComparerDescription[]);
+            }
+
+            if (service == typeof(IKinematicMachineMatcher))
+            {
+                return new KinematicMachineMatcher();
             }
 
             return null;

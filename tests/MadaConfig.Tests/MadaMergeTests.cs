@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using BelneVel.AFApplicationCore;
+using BelneVel.Atoms;
+using BelneVel.Atoms.Device;
+using BelneVel.Atoms.KinematicMachine;
+using BelneVel.AtomsServices;
+using BelneVel.CoreUtil.DependencyInjection;
+using BelneVel.CoreUtil.Logging;
+using BelneVel.MadaConfiguration.WorkVisual.Merge;
+using BelneVel.MadaConfiguration.WorkVisual.Merge.ViewModels;
+using BelneVel.Merge;
+using Syritia.Components;
+using Syritia.ObjectStore;
+using Xunit;
+
+namespace MadaConfig.Tests
+{
+    public class MadaMergeTests : IDisposable
+    {
+        private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "MadaMerge" + Guid.NewGuid().ToString("N"))).FullName;
+
+        public void Dispose()
+        {
+            Directory.Delete(this.folder, true);
+        }
+
+        /// <summary>
+        /// Merge machine data: the machine-data context of the shell's <c>BelneVel.Merge.Context</c> section, made
+        /// as 195's merge container makes the configured contexts, compares the robots of two projects whose
+        /// controllers differ in A1's lower software bound; its preview sees the change, the software bounds node
+        /// offers A1 to copy, and with the other project's side chosen the merge writes its bound into the open project.
+        /// </summary>
+        [Fact]
+        public void MachineDataMergeTakesTheChosenSoftwareBound()
+        {
+            using (var framework = ShellConfig.Start(this.folder, "ObjectStore", "Diff", "MadaConfiguration"))
+            {
+                var sourceStore = framework.GetService<IObjectStoreManager>().Create();
+                var source = NewProject(sourceStore, Path.Combine(this.folder, "Other.wvs"), -160);
+                var target = NewProject(framework.GetService<IObjectStore>(), Path.Combine(this.folder, "Cell.wvs"), -170);
+
+                var container = new Container(framework);
+                container.Register<IDeviceController>(target);
+                var types = ((MergeContextConfiguration[])framework.GetService<ISyritiaConfigurationService>().ReadConfiguration("BelneVel.Merge.Context")).Select(x => x.Type);
+                var context = new InterfaceLoader(container, OutputWindow.GetInstance("BelneVel.Merge")).LoadTypes<IMergeContext>(types, e => true).OfType<MadaMergeContext>().Single();
+
+                Assert.True(context.IsAvailable(target, source).Available);
+                Assert.Equal(MergeChangeType.HasChanges, context.ComputePreview(target, source).ChangeType);
+                context.PrepareMerge(target, source);
+                var robot = (RootMadaMergeViewModel)Assert.Single(context.MadaMergeViewModels);
+                Assert.Equal(MergeAction.Modified, robot.MergeAction);
+                var bounds = robot.Children.OfType<MadaMergeNodeViewModel<SoftwareBoundsMergeViewModel>>().Single();
+                var a1 = Assert.Single(bounds.Children.OfType<MadaMergeNodeViewModel<SoftwareBoundsMergeViewModel>>(), n => n.MergeAction == MergeAction.CopyToTarget);
+                Assert.Equal(-160, a1.SourceViewModel.LowerBound);
+                Assert.Equal(-170, a1.TargetViewModel.LowerBound);
+
+                a1.SourceSelected = true;
+                context.CompleteMerge();
+
+                Assert.Equal(-160, LowerBound(target));
+                Assert.Equal(-160, LowerBound(source));
+            }
+        }
+
+        private static double LowerBound(IDeviceController controller)
+        {
+            var robot = controller.ActiveDevices.OfType<IKinematicMachine>().Single();
+            return robot.KinematicNodes["A1"].PropertiesRoot.GetValue("Mada/SoftwareBoundLower", 0.0);
+        }
+
+        /// <summary>A project with one controller and a robot of six axes, A1's lower software bound as given.</summary>
+        private static IDeviceController NewProject(IObjectStore store, string path, double lowerBoundA1)
+        {
+            store.Solution.New(path);
+            var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+            var controller = store.CreateDomainObject<IDeviceController>("KRC1");
+            controller.DisplayName = "KRC1";
+            controller.FirmwareVersion = "8.6.0";
+            cell.DeviceControllers.Add(controller);
+            var robot = store.CreateDomainObject<IKinematicMachine>("Robot");
+            robot.DisplayName = "Robot";
+            cell.PhysicalObjects.Add(robot);
+            robot.KinematicNodeGroups.AddNew("MainAxes").PropertiesRoot.CreateProperty("Mada/Krc/GroupType", KinematicGroupType.MainAxisModel.ToString());
+            for (int axis = 1; axis <= 6; axis++)
+            {
+                var node = robot.KinematicNodes.AddNew("A" + axis);
+                node.MasterDrive = store.CreateDomainObject<IDrive>("Drive" + axis);
+                node.PropertiesRoot.CreateProperty("Mada/SoftwareBoundLower", axis == 1 ? lowerBoundA1 : -100.0);
+                node.PropertiesRoot.CreateProperty("Mada/SoftwareBoundUpper", 100.0);
+            }
+
+            controller.ActiveDevices.Add(robot);
+            return controller;
+        }
+    }
+}
