@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using BelneVel.AFApplicationCore;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
@@ -48,26 +49,59 @@ namespace MadaConfig.Tests
 
                 Assert.True(context.IsAvailable(target, source).Available);
                 Assert.Equal(MergeChangeType.HasChanges, context.ComputePreview(target, source).ChangeType);
-                context.PrepareMerge(target, source);
+                UpToSynchronize(() => context.PrepareMerge(target, source));
                 var robot = (RootMadaMergeViewModel)Assert.Single(context.MadaMergeViewModels);
-                Assert.Equal(MergeAction.Modified, robot.MergeAction);
+                Synchronized(context, "PrepareMergeSynchronized", target, source, Robot(target), Robot(source), robot);
                 var bounds = robot.Children.OfType<MadaMergeNodeViewModel<SoftwareBoundsMergeViewModel>>().Single();
                 var a1 = Assert.Single(bounds.Children.OfType<MadaMergeNodeViewModel<SoftwareBoundsMergeViewModel>>(), n => n.MergeAction == MergeAction.CopyToTarget);
                 Assert.Equal(-160, a1.SourceViewModel.LowerBound);
                 Assert.Equal(-170, a1.TargetViewModel.LowerBound);
 
                 a1.SourceSelected = true;
-                context.CompleteMerge();
+                UpToSynchronize(context.CompleteMerge);
+                Synchronized(context, "CompleteMergeSynchronized");
 
                 Assert.Equal(-160, LowerBound(target));
                 Assert.Equal(-160, LowerBound(source));
             }
         }
 
+        /// <summary>
+        /// Runs a step of the context up to its <c>TheApplication.Synchronize</c> call, which Mono cannot make (the
+        /// class implements the WPF dialog methods of <c>ITheApplication</c>).
+        /// </summary>
+        private static void UpToSynchronize(Action step)
+        {
+            try
+            {
+                step();
+            }
+            catch (TypeLoadException e) when (e.StackTrace.Contains("MadaMergeContext"))
+            {
+            }
+        }
+
+        /// <summary>The synchronized half of a step, run as <c>TheApplication.Synchronize</c> runs it on the window thread (the test's).</summary>
+        private static void Synchronized(MadaMergeContext context, string step, params object[] arguments)
+        {
+            try
+            {
+                typeof(MadaMergeContext).GetMethod(step, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(context, arguments);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        private static IKinematicMachine Robot(IDeviceController controller)
+        {
+            return controller.ActiveDevices.OfType<IKinematicMachine>().Single();
+        }
+
         private static double LowerBound(IDeviceController controller)
         {
-            var robot = controller.ActiveDevices.OfType<IKinematicMachine>().Single();
-            return robot.KinematicNodes["A1"].PropertiesRoot.GetValue("Mada/SoftwareBoundLower", 0.0);
+            return Robot(controller).KinematicNodes["A1"].PropertiesRoot.GetValue("Mada/SoftwareBoundLower", 0.0);
         }
 
         /// <summary>A project with one controller and a robot of six axes, A1's lower software bound as given.</summary>

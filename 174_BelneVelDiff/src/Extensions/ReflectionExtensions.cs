@@ -30,11 +30,14 @@ namespace BelneVel.Diff.Extensions {
         /// none; a type that is itself an interface is not checked as one of its own interfaces.
         /// </summary>
         /// <summary>
-        /// Public instance properties of a type; for an interface also those of the interfaces it extends.
+        /// The stored data properties of a domain type (those marked <see cref="Syritia.ObjectStore.DomainObjects.PersistentAttribute"/>);
+        /// for an interface also those of the interfaces it extends. Compositions are compared as children and associations
+        /// merged by path, so neither is a property here (following them would lead back to the parent).
         /// </summary>
         public static IEnumerable<PropertyInfo> Properties(this Type type) {
             var types = type.IsInterface ? new[] { type }.Concat(type.GetInterfaces()) : new[] { type };
-            return types.SelectMany(t => t.GetProperties(BindingFlags.Public | BindingFlags.Instance));
+            return types.SelectMany(t => t.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+                .Where(p => p.IsDefined(typeof(Syritia.ObjectStore.DomainObjects.PersistentAttribute), true));
         }
 
         public static Type GetTypeOfEnumerableItems(this Type enumerableBaseType) {
