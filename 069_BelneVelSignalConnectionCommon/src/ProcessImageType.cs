@@ -25,11 +25,12 @@ namespace BelneVel.SignalConnection.Common
         /// </summary>
         Both = 3,
         // Names used by the XML generation: the driver instance of the inputs, of the outputs, of both (All), one
-        // instance shared by both directions (Share); the PROFINET addressing scope (device stack, partial, complete).
+        // instance shared by both directions (Share: the controller and device process image in one, as Both, which the
+        // EtherCAT address provider asks for); the PROFINET addressing scope (device stack, partial, complete).
         Input = 4,
         Output = 5,
         All = 6,
-        Share = 7,
+        Share = Both,
         DeviceStack = 8,
         Partial = 9,
         Complete = 10,

@@ -12,8 +12,7 @@ namespace Syritia.SignalConnection
     Array,
     Concatenated,
     SplitMember,
-    Variable,
-    Virtual,
+    Virtual = 8,
     SingleChannel,
     SingleSignal = Single,
     SignalCollection = MultiSignal,
@@ -22,6 +21,8 @@ namespace Syritia.SignalConnection
     Structure = Group,
     Normal = Single,
     Bit = SplitMember,
+    // The name 069's bit width rule gives a plain signal (its width is that of its data type).
+    Variable = Single,
     BusSignal = 103,
   }
 }

@@ -135,11 +135,13 @@ namespace SignalConnection.Tests
         /// <summary>
         /// The components as 095's configuration creates them: the tool, its signal providers named in the section
         /// "Syritia.SignalConnection.SignalProviders" (the KRC I/O adapter with a controller of two digital inputs, and
-        /// the device's signals), and the signal connection service the adapter asks for connected signals.
+        /// the device's signals), and the signal connection service the adapter asks for connected signals. The XML
+        /// generation tests build their project on it.
         /// </summary>
-        private sealed class Setup
+        internal sealed class Setup
         {
-            public Setup()
+            /// <param name="inputs">the controller's digital inputs and the device's bit inputs (Input 1 ...)</param>
+            public Setup(int inputs = 2)
             {
                 var framework = new Mock<ISyritiaComponentFramework>();
                 var configuration = new Mock<ISyritiaConfigurationService>();
@@ -156,7 +158,8 @@ namespace SignalConnection.Tests
                 // 069's service wraps the tool as the program's start joins them (its OriginalService, set at start).
                 var service = (ISignalConnection)Create("SignalConnectionService", new Dictionary<Type, object>());
                 service.GetType().GetProperty("OriginalService").SetValue(service, this.Tool);
-                var krc = (ISignalProvider)Create("KrcIoAdapter", KrcServices(framework, configuration.Object, service));
+                this.Services = KrcServices(framework, configuration.Object, service, inputs);
+                var krc = (ISignalProvider)Create("KrcIoAdapter", this.Services);
                 ((SyritiaComponent)krc).Initialize();
                 framework.Raise(f => f.StartupCompleted += null, EventArgs.Empty);
                 krc.ProjectOpen(new Uri("file:///tmp/cell.wvs"));
@@ -164,12 +167,9 @@ namespace SignalConnection.Tests
                 this.Device = new Mock<ISignalProvider>();
                 this.Device.As<IComponent>();
                 this.Device.Setup(d => d.SystemName).Returns(FdtAdapter);
-                var deviceSignals = new[]
-                {
-                    DeviceSignal("EK1100/Term 2 (EL1008)/Inputs", IOType.In, IecType.Byte),
-                    DeviceSignal("EK1100/Term 2 (EL1008)/Input 1", IOType.In, IecType.Bool),
-                    DeviceSignal("EK1100/Term 3 (EL2008)/Output 1", IOType.Out, IecType.Bool),
-                };
+                var deviceSignals = this.DeviceSignals = new[] { DeviceSignal("EK1100/Term 2 (EL1008)/Inputs", IOType.In, IecType.Byte) }
+                    .Concat(Enumerable.Range(1, inputs).Select(i => DeviceSignal("EK1100/Term 2 (EL1008)/Input " + i, IOType.In, IecType.Bool)))
+                    .Concat(new[] { DeviceSignal("EK1100/Term 3 (EL2008)/Output 1", IOType.Out, IecType.Bool) }).ToArray();
                 this.Device.Setup(d => d.GetIOSignal(It.IsAny<string>())).Returns<string>(n => deviceSignals.FirstOrDefault(s => s.FullName == n));
                 this.Device.Setup(d => d.GetDisplayPath(It.IsAny<IIOSignal>())).Returns<IIOSignal>(s => s.FullName);
 
@@ -182,18 +182,26 @@ namespace SignalConnection.Tests
 
             public Mock<ISignalProvider> Device { get; }
 
+            public IIOSignal[] DeviceSignals { get; }
+
+            /// <summary>
+            /// The services of the program's start the components are sited with (framework, UI with the active
+            /// controller, resources, the signal connection service ...).
+            /// </summary>
+            public Dictionary<Type, object> Services { get; }
+
             private static IIOSignal DeviceSignal(string name, IOType direction, IecType type)
             {
                 return Mock.Of<IFdtSignal>(s => s.Name == name && s.FullName == name && s.SignalProviderSystemName == FdtAdapter
                     && s.IOType == direction && s.DataType == type);
             }
 
-            private static Dictionary<Type, object> KrcServices(Mock<ISyritiaComponentFramework> framework, ISyritiaConfigurationService configuration, ISignalConnection service)
+            private static Dictionary<Type, object> KrcServices(Mock<ISyritiaComponentFramework> framework, ISyritiaConfigurationService configuration, ISignalConnection service, int inputs)
             {
                 var controller = new Mock<IDeviceController>();
                 var resources = new Mock<IDomainObjectList<IResourceListDescription>>();
                 resources.Setup(r => r.Contains(It.IsAny<string>())).Returns(false);
-                var items = new[] { 1, 2 }.Select(i => Mock.Of<IResourceListElement>(e => e.TargetIndex == i && e.Name == "$IN[" + i + "]")).ToList();
+                var items = Enumerable.Range(1, inputs).Select(i => Mock.Of<IResourceListElement>(e => e.TargetIndex == i && e.Name == "$IN[" + i + "]")).ToList();
                 var itemList = new Mock<IDomainObjectList<IResourceListElement>>();
                 itemList.As<IEnumerable<IResourceListElement>>().Setup(l => l.GetEnumerator()).Returns(() => items.GetEnumerator());
                 var list = Mock.Of<IResourceListDescription>(l => l.Name == "In#Digital]" && l.DisplayName == "Digital inputs" && l.TargetNamePattern == "$IN[%n%]" && l.Items == itemList.Object);
@@ -224,7 +232,7 @@ namespace SignalConnection.Tests
                 };
             }
 
-            private static IComponent Create(string componentName, IDictionary<Type, object> services)
+            internal static IComponent Create(string componentName, IDictionary<Type, object> services)
             {
                 string typeName = Regex.Match(Shipped, "<Component Name=\"" + Regex.Escape(componentName) + "\" Type=\"([^\"]*)\"").Groups[1].Value;
                 var component = (IComponent)Activator.CreateInstance(Type.GetType(typeName, true));

@@ -78,7 +78,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter.FieldbusChannels
         return true;
       }
 
-      return deviceDtm.Parent.Parent.ClassId.Equals("{49A54986-8A00-48E6-SYRITIA1-4A83E36D86DA}", StringComparison.InvariantCultureIgnoreCase);
+      return deviceDtm.Parent.Parent.ClassId.Equals("{49A54986-8A00-48E6-8A31-4A83E36D86DA}", StringComparison.InvariantCultureIgnoreCase);
     }
 
     /// <summary>
