@@ -12,7 +12,9 @@ using BelneVel.SignalConnection.Common;
 using BelneVel.SignalConnection.Common.KrcSpecific;
 using Moq;
 using Syritia.Components;
+using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
+using Syritia.ObjectStore.Model;
 using Syritia.SignalConnection;
 using Syritia.SignalConnectionImpl;
 using Syritia.UIFramework;
@@ -212,6 +214,13 @@ namespace SignalConnection.Tests
                 controller.Setup(c => c.FirmwareVersion).Returns("8.6.0");
                 controller.Setup(c => c.SignalGroups).Returns(new Mock<IDomainObjectList<ISignalsGroup>>().Object);
 
+                var resourceService = new Mock<ICommonResourceService2>();
+                resourceService.Setup(r => r.GetString(It.IsAny<string>())).Returns<string>(k => k);
+                // The controller lives in the project's object store, which offers the program's services.
+                var store = new Mock<IObjectManager>();
+                store.As<IObjectStore>().Setup(s => s.GetService<ICommonResourceService2>()).Returns(resourceService.Object);
+                controller.As<IComposite>().Setup(c => c.Root).Returns(Mock.Of<IRoot>(r => r.ObjectManager == store.Object));
+
                 var ui = new Mock<IUIFramework2>();
                 var active = new Mock<IContext>();
                 active.Setup(c => c.Value).Returns(controller.Object);
@@ -219,8 +228,6 @@ namespace SignalConnection.Tests
                 shared.SetupProperty(c => c.Value);
                 ui.Setup(u => u.GetContext("BelneVel.ActiveDeviceController")).Returns(active.Object);
                 ui.Setup(u => u.GetContext("BelneVel.DeviceControllerContext")).Returns(shared.Object);
-                var resourceService = new Mock<ICommonResourceService2>();
-                resourceService.Setup(r => r.GetString(It.IsAny<string>())).Returns<string>(k => k);
                 return new Dictionary<Type, object>
                 {
                     { typeof(ISyritiaComponentFramework), framework.Object },
