@@ -93,6 +93,7 @@ namespace SignalConnection.Tests
             var result = (IConfigurationBuildResult)written.Single();
             Assert.Equal("KRC_IO.xml", result.FileName);
             var file = XDocument.Load(result.TargetPath);
+            ((BelneVel.SignalConnection.XmlGeneration.BuildResult)result).Clean();
             var segment = file.Root.Element("ProcessData").Element("Segment");
             Assert.Equal("ECatIODriver", (string)segment.Attribute("drvName"));
             Assert.Equal("SYS-X44", (string)segment.Attribute("busInstanceName"));
