@@ -16,6 +16,7 @@ using BelneVel.MadaConfiguration;
 using BelneVel.MadaConfiguration.FileGenerators;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.KrcTypes;
+using BelneVel.MadaConfiguration.ViewModel;
 using TelveVo.Create3D;
 
 namespace LanviTix.MadaService

@@ -1,6 +1,5 @@
 using Landalia.Logging;
 using Landalia.Projector.Model;
-using BelneVel.CoreUtil.Utilities;
 using log4net;
 
 namespace LanviTix.MadaService

@@ -4,6 +4,8 @@ using BelneVel.Krl2.ErrorHandling;
 using BelneVel.Krl2.Interfaces;
 using BelneVel.KrlInterpreter;
 using BelneVel.KrlInterpreter.MotionExecution;
+using MotionExecution = BelneVel.KrlInterpreter.MotionExecution;
+using Conversion = LanviTix.ProgrammingCore.Conversion;
 using LanviTix.ProgrammingCore;
 using LanviTix.ProgrammingCore.Conversion;
 using LanviTix.ProgrammingCore.Conversion.ComponentData;

@@ -5,10 +5,8 @@ using System.Linq;
 using JetBrains.Annotations;
 using Landalia.MachineConfig;
 using Landalia.MachineConfig.Model;
-using BelneVel.Krl2.Compiler;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Io;
-using BelneVel.Krl2.Krc;
 using TelveVo.Create3D;
 
 namespace LanviTix.MadaService

@@ -167,6 +167,7 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("CONTROLLER_GENERATION_KRC5")] Krc5 = 2,
     [pbr::OriginalName("CONTROLLER_GENERATION_KRC1")] KRC1 = 3,
     [pbr::OriginalName("CONTROLLER_GENERATION_KRC2")] KRC2 = 4,
+    [pbr::OriginalName("CONTROLLER_GENERATION_KRC4", PreferredAlias = false)] KRC4 = 1,
   }
 
   public enum FirmwareType {
@@ -176,6 +177,7 @@ namespace Landalia.MachineConfig.Model {
     [pbr::OriginalName("FIRMWARE_TYPE_SUNRISE")] Sunrise = 3,
     [pbr::OriginalName("FIRMWARE_TYPE_DEVICE")] Device = 4,
     [pbr::OriginalName("FIRMWARE_TYPE_WSCT")] WSCT = 5,
+    [pbr::OriginalName("FIRMWARE_TYPE_V831")] V831 = 6,
   }
 
   public enum SupplyVoltage {

@@ -5,6 +5,8 @@ namespace TelveVo.Create3D
     public enum RobotFrameIpoMode
     {
         Base,
-        Tcp
+        Tcp,
+        BaseOriented,
+        ToolOriented
     }
 }

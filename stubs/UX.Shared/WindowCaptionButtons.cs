@@ -3,7 +3,7 @@ using System.Windows.Controls;
 
 namespace TelveVo.UX.Shared
 {
-    public class WindowCaptionButtons : Control
+    public partial class WindowCaptionButtons : Control
     {
     }
 }

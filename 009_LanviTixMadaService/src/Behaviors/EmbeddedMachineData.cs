@@ -100,23 +100,23 @@ namespace LanviTix.MadaService.Behaviors
             var addMachineData = GetMachines(out var catalogVersion);
             if (addMachineData.Count == 0)
             {
-                yield return PropertySetup.For<string>("Data", () => Properties.Resources.NotSpecified)
+                yield return PropertySetup.For<string>("Data", () => MadaService.Properties.Resources.NotSpecified)
                                           .SetReadOnly()
-                                          .WithDisplayName(Properties.Resources.DataInfo);
+                                          .WithDisplayName(MadaService.Properties.Resources.DataInfo);
             }
             else
             {
                 yield return PropertySetup.For<string>("Data", () => GetMachineDescription(addMachineData, catalogVersion))
                                           .UseMultiLineTextBox(6)
                                           .SetReadOnly()
-                                  .WithDisplayName(Properties.Resources.DataInfo);
+                                  .WithDisplayName(MadaService.Properties.Resources.DataInfo);
                 yield return PropertySetup.For<bool>(nameof(EmbeddedMachineData.PreferEmbeddedMachineData), () => PreferEmbeddedMachineData, value => PreferEmbeddedMachineData = value)
-                                          .WithDisplayName(Properties.Resources.PreferEmbeddedMachines);
+                                          .WithDisplayName(MadaService.Properties.Resources.PreferEmbeddedMachines);
             }
 
             yield return PropertySetup.For<bool>("Load")
                                       .UseButton(LoadMachineData)
-                                      .WithDisplayName(Properties.Resources.LoadMachineData);
+                                      .WithDisplayName(MadaService.Properties.Resources.LoadMachineData);
         }
 
         public ISimComponent CurrentComponent { get; set; }
@@ -282,7 +282,7 @@ namespace LanviTix.MadaService.Behaviors
         private void LoadMachineData()
         {
             var start = PathUtility.GetAppSettingPath("MyDocumentsProductFolder");
-            var filter = $"{Properties.Resources.Catalog} (*.afc)|*.afc";
+            var filter = $"{MadaService.Properties.Resources.Catalog} (*.afc)|*.afc";
             // Only .afc catalog files are offered. A cancelled dialog returns null or empty, and
             // nothing changes.
             var filePath = dialogService.OpenFileDialog(start, null, filter, "afc");
@@ -303,8 +303,8 @@ namespace LanviTix.MadaService.Behaviors
                     var toMerge = sourceCatalog.GetAllMachines().ToList();
                     if (toMerge.Count == 0)
                     {
-                        messageBoxService.Show(Properties.Resources.NoMachinesFoundInCatalog,
-                                               Properties.Resources.Catalog,
+                        messageBoxService.Show(MadaService.Properties.Resources.NoMachinesFoundInCatalog,
+                                               MadaService.Properties.Resources.Catalog,
                                                MessageBoxButton.OK,
                                                MessageBoxImage.Hand);
                         return;
@@ -327,8 +327,8 @@ namespace LanviTix.MadaService.Behaviors
                 // Any failure is shown to the user and not rethrown, so a bad file leaves the
                 // stored data unchanged.
                 Logger.Error("Failed to load machine data.", ex);
-                messageBoxService.Show(Properties.Resources.FailedToLoadMachineData + Environment.NewLine + ex.Message,
-                                       Properties.Resources.Catalog,
+                messageBoxService.Show(MadaService.Properties.Resources.FailedToLoadMachineData + Environment.NewLine + ex.Message,
+                                       MadaService.Properties.Resources.Catalog,
                                        MessageBoxButton.OK,
                                        MessageBoxImage.Hand);
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using TelveVo.Create3D;
+using LanviTix.SafetyConfiguration.Contracts.Interfaces;
 
 namespace LanviTix.MadaService.SceneOnlineDiff
 {

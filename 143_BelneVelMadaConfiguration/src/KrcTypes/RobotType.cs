@@ -12,6 +12,8 @@ namespace BelneVel.MadaConfiguration.KrcTypes
 		Scara,
 		Delta,
 		KrArcA,
-		KrArcA2
+		KrArcA2,
+		PAL,
+		PAL3
 	}
 }

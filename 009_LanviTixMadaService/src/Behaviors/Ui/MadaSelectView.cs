@@ -1,6 +1,5 @@
 namespace LanviTix.MadaService.Behaviors.Ui
 {
-    using MachineConfig.Model;
     using System.Windows.Controls;
 
     /// <summary>

@@ -30,7 +30,7 @@ namespace LanviTix.MadaService.Behaviors.Ui
 
         public void Cancel()
         {
-            TryClose();
+            TryCloseAsync();
         }
 
         public void Close()
@@ -38,7 +38,7 @@ namespace LanviTix.MadaService.Behaviors.Ui
             // Only this path sets the flag, so closing the window any other way counts as a
             // cancel.
             ChangesAccepted = true;
-            TryClose();
+            TryCloseAsync();
         }
 
         public static IReadOnlyList<MachineInformation> Select(IReadOnlyList<MachineInformation> machineInformations, IShell shell, IWindowManager windowManager)

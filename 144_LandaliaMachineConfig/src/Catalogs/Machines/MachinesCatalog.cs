@@ -9,7 +9,7 @@ using Landalia.MachineConfig.Model;
 
 namespace Landalia.MachineConfig.Catalogs.Machines
 {
-    public sealed class MachinesCatalog : IMachinesCatalog
+    public sealed class MachinesCatalog : IMachinesCatalog, IDisposable
     {
         /// <summary>
         /// Entries without an extension are taken as machines in the legacy scan, except these

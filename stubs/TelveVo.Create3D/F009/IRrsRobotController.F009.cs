@@ -1,0 +1,12 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    public partial interface IRrsRobotController
+    {
+        /// <summary>The robot controller this RRS controller drives.</summary>
+        IRobotController InternalController { get; }
+
+        /// <summary>The pack folder holding the robot data (machine data) of the controller.</summary>
+        IPackFolder RobotDataPackFolder { get; }
+    }
+}

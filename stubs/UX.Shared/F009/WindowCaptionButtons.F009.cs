@@ -1,0 +1,13 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+namespace TelveVo.UX.Shared
+{
+    public partial class WindowCaptionButtons
+    {
+        /// <summary>Which caption buttons a host window shows.</summary>
+        public enum CaptionType
+        {
+            Full,
+            CloseButtonOnly
+        }
+    }
+}
