@@ -32,7 +32,7 @@ namespace LanviTix.WoVIntegration
     using BelneVel.AtomsServices;
     using BelneVel.CoreUtil.IO;
     using BelneVel.DeploymentPackage.OptionPackage;
-    using BelneVel.Diff.Helpers;
+
 
     using TelveVo.Create3D;
     using TelveVo.UX;

@@ -7,7 +7,7 @@ using System.Reflection;
 namespace TelveVo.Create3D
 {
     /// <summary>Loads add-on assemblies into the host and holds the parts it exports.</summary>
-    public class AppLoader
+    public partial class AppLoader
     {
         private readonly CompositionContainer container = new CompositionContainer();
 

@@ -7,6 +7,8 @@ namespace TelveVo.Create3D
         Error,
         Information,
         Warning,
-        ERROR = Error
+        ERROR = Error,
+        CriticalError = 10,
+        Trace = 11
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace TelveVo.Create3D
 {
-    public class ThemeChangedEventArgs : EventArgs
+    public partial class ThemeChangedEventArgs : EventArgs
     {
     }
 }

@@ -12,6 +12,7 @@ using LanviTix.WoVIntegration.Configuration;
 using BelneVel.DeploymentPackage.OptionPackage;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
+using TelveVo.UX.Ribbon;
 using Button = System.Windows.Controls.Button;
 
 namespace LanviTix.WoVIntegration.AddOnWrappers

@@ -81,7 +81,7 @@ namespace LanviTix.WoVIntegration.Mediators
 		/// <summary>
 		/// Gets a collection of all available Workspaces.
 		/// </summary>
-		public ICollection Workspaces => this.originalImplementation.Workspaces;
+		public System.Collections.Generic.IEnumerable<IWorkspace> Workspaces => this.originalImplementation.Workspaces;
 
 		/// <summary>
 		/// Gets the current Workspace

@@ -32,7 +32,7 @@ namespace LanviTix.WoVIntegration.Startup
                 Directory.CreateDirectory(globalPackagesFolder);
             }
 
-            this.lanviTixProfile = new OptionProfile(OptionProfileSelector.DefaultProfileName, globalPackagesFolder, isCurrent: true);
+            this.lanviTixProfile = new OptionProfile(OptionProfileSelector.DefaultProfileName, globalPackagesFolder, isDefault: true);
         }
 
         /// <summary>
