@@ -15,6 +15,8 @@ using LanviTix.FieldBus.Wov.Implementation.SignalLogic;
 using LanviTix.FieldBus.Wov.Interfaces;
 using TelveVo.Create3D;
 using IDataType = LanviTix.FieldBus.Interfaces.IDataType;
+using ISignal = LanviTix.FieldBus.Interfaces.ISignal;
+using SignalType = LanviTix.FieldBus.Enum.SignalType;
 
 namespace LanviTix.FieldBus.Wov.Implementation
 {

@@ -1,6 +1,5 @@
 namespace LanviTix.FieldBus.Wov.Interfaces
 {
-    using Syritia.SignalConnection.Bus;
     using LanviTix.FieldBus.Interfaces;
 
     /// <summary>

@@ -2,7 +2,6 @@ namespace LanviTix.FieldBus.Wov.Interfaces
 {
     using System.Collections.Generic;
     using Syritia.SignalConnection;
-    using Syritia.SignalConnection.Bus;
     using LanviTix.FieldBus.Interfaces;
     using LanviTix.FieldBus.Wov.Implementation.SignalLogic;
 

@@ -8,7 +8,6 @@ namespace LanviTix.FieldBus.Wov.Implementation.Extension
     using BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter;
     using LanviTix.FieldBus.Interfaces;
     using LanviTix.FieldBus.Wov.Interfaces;
-    using LanviTix.FieldBus.Wov.Resources;
 
     public static class SignalsExtension
     {

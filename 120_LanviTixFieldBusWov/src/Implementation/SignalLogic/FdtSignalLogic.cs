@@ -6,7 +6,7 @@ namespace LanviTix.FieldBus.Wov.Implementation.SignalLogic
     using LanviTix.FieldBus.Interfaces;
     using LanviTix.FieldBus.Wov.Interfaces;
 
-    internal class FdtSignalLogic : ISignalLogic
+    internal partial class FdtSignalLogic : ISignalLogic
     {
         private readonly ISignalConnectionService service;
 

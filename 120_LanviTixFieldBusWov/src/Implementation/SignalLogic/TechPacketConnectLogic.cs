@@ -14,6 +14,7 @@ using System.Linq;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 using ISignalProvider = LanviTix.FieldBus.Interfaces.ISignalProvider;
+using ISignal = LanviTix.FieldBus.Interfaces.ISignal;
 
 namespace LanviTix.FieldBus.Wov.Implementation.SignalLogic
 {
