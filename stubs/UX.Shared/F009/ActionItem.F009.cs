@@ -5,12 +5,29 @@ namespace TelveVo.UX.Shared
 {
     public abstract partial class ActionItem
     {
-        public Visibility ToolTipVisibility { get; set; }
+        // Kept as plain numbers: a field of a WPF type would stop Mono from loading every action item.
+        private int toolTipVisibility;
+        private int toolTipHeaderSeparatorVisibility;
+        private int toolTipFooterSeparatorVisibility;
+
+        public Visibility ToolTipVisibility
+        {
+            get { return (Visibility)this.toolTipVisibility; }
+            set { this.toolTipVisibility = (int)value; }
+        }
 
         public string ToolTipHeader { get; set; }
 
-        public Visibility ToolTipHeaderSeparatorVisibility { get; set; }
+        public Visibility ToolTipHeaderSeparatorVisibility
+        {
+            get { return (Visibility)this.toolTipHeaderSeparatorVisibility; }
+            set { this.toolTipHeaderSeparatorVisibility = (int)value; }
+        }
 
-        public Visibility ToolTipFooterSeparatorVisibility { get; set; }
+        public Visibility ToolTipFooterSeparatorVisibility
+        {
+            get { return (Visibility)this.toolTipFooterSeparatorVisibility; }
+            set { this.toolTipFooterSeparatorVisibility = (int)value; }
+        }
     }
 }
