@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface IExecutor : IStatementExecutor, IPropertyContainer
+    public partial interface IExecutor : IStatementExecutor, IPropertyContainer
     {
         IProgram Program { get; }
         IProgram ActiveProgram { get; set; }

@@ -8,7 +8,7 @@ namespace TelveVo.Create3D
     {
         event EventHandler<ComponentAddedEventArgs> ComponentAdded;
         event EventHandler<ComponentRemovingEventArgs> ComponentRemoving;
-        IEnumerable<ISimComponent> Components { get; }
+        IReadOnlyList<ISimComponent> Components { get; }
         IEnumerable<ILayoutItem> LayoutItems { get; }
         ISimComponent CreateComponent(string name);
         T CreateLayoutItem<T>(string name) where T : ILayoutItem;

@@ -2,7 +2,7 @@
 namespace TelveVo.UX.Shared
 {
     /// <summary>One entry of the host's allowed-values list: the shown key and its value.</summary>
-    public class PropertyAllowedValueModel
+    public partial class PropertyAllowedValueModel
     {
         public string Key { get; set; }
 

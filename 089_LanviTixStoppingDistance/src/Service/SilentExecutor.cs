@@ -86,7 +86,7 @@ namespace LanviTix.StoppingDistance.Service
         {
             // Asynchronous so the background thread does not wait for the UI thread while it still
             // holds the run lock.
-            Caliburn.Micro.Execute.OnUIThreadAsync(() =>
+            Caliburn.Micro.Execute.OnUIThreadAsync(async () =>
             {
                 var instance = LandaliaStopPanelLockCondition.Instance;
                 instance.GetLockInfo().Clear();

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D.Rrs
 {
     /// <summary>Joint positions sent by the RRS controller.</summary>
-    public class RrsJointPositionType
+    public partial class RrsJointPositionType
     {
         public IList<RrsJointTarget> Joints { get; } = new List<RrsJointTarget>();
     }

@@ -1,0 +1,14 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    public partial interface IApplication
+    {
+        /// <summary>The materials of the layout.</summary>
+        IEnumerable<IMaterial> Materials { get; }
+
+        /// <summary>The material of that name; null if none.</summary>
+        IMaterial FindMaterial(string name);
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    /// <summary>Which part of a node an entry of a node list takes (the node only or with its children).</summary>
+    public enum NodeEntryScope
+    {
+        Node,
+        NodeAndChildren,
+    }
+}
