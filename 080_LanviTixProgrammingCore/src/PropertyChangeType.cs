@@ -11,6 +11,11 @@ namespace LanviTix.ProgrammingCore
         Added,
         Removed,
         Renamed,
-        ValueChanged
+        ValueChanged,
+
+        /// <summary>
+        /// Name of the other version (163) for ValueChanged.
+        /// </summary>
+        Value = ValueChanged
     }
 }

@@ -19,7 +19,7 @@ namespace LanviTix.Programming.Debugging.WatchWindow
 {
     [Export(typeof(IDockableScreen))]
     [Export(typeof(WatchWindowViewModel))]
-    public class WatchWindowViewModel
+    public partial class WatchWindowViewModel
         : DockableScreen, IHandle<RequestHighlightMessage<IVariableReference>>
     {
         readonly IDebugManager debugManager;

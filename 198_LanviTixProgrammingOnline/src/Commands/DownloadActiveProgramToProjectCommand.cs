@@ -11,6 +11,7 @@ using LanviTix.ProgrammingCore;
 using LanviTix.ProgrammingCore.Online;
 using LanviTix.Programming.Online.Connection;
 using LanviTix.Programming.Online.Icons;
+using Syritia.Components;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 using Resources = LanviTix.Programming.Online.Properties.Resources;

@@ -18,6 +18,7 @@ using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 using static BelneVel.AtomsServices.AtomModelExtensions;
 using CompType = TelveVo.Create3D.ISimComponent;
+using SimulationStateChangedEventArgs = LanviTix.ProgrammingCore.SimulationStateChangedEventArgs;
 
 namespace LanviTix.Programming.Online.Commands
 {

@@ -7,7 +7,7 @@ using BelneVel.KrlController;
 using System.Collections.Generic;
 using System.Windows;
 using TelveVo.Create3D;
-using TelveVo.Create3D.WpfApplication;
+using static TelveVo.Create3D.WpfApplication;
 
 namespace LanviTix.Programming.Online.KrlController
 {

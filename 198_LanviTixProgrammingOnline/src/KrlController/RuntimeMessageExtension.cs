@@ -2,6 +2,7 @@ using System;
 using LanviTix.Programming.Online.KrlController;
 using BelneVel.Contracts.Monitoring;
 using BelneVel.KrlController.Core.Messaging;
+using MessageSeverity = BelneVel.KrlController.Core.Messaging.MessageSeverity;
 
 namespace LanviTix.Programming.Online.KrlController
 {

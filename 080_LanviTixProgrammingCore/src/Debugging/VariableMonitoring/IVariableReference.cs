@@ -92,6 +92,18 @@ namespace LanviTix.ProgrammingCore.Debugging.VariableMonitoring
         /// The variable has been successfully read.
         /// </summary>
         Read,
+
+        /// <summary>
+        /// Names of the other version (163's watch window): Ok/Valid read, Uninitialized/Dead not
+        /// initialized yet, DoesntExist, NotAvailable and Error the failures above.
+        /// </summary>
+        Ok = Read,
+        Valid = Read,
+        Uninitialized = NotInitialized,
+        Dead = NotInitialized,
+        DoesntExist = VariableNotExists,
+        NotAvailable = DataNotAvailable,
+        Error = UnknownError,
     }
 
     /// <summary>
@@ -153,5 +165,17 @@ namespace LanviTix.ProgrammingCore.Debugging.VariableMonitoring
         /// The variable describes an expression.
         /// </summary>
         Expression,
+
+        /// <summary>
+        /// Names of the other version (163's watch window).
+        /// </summary>
+        BOOL = BoolVariable,
+        Array = ArrayVariable,
+        Character = CharVariable,
+        Enum = EnumVariable,
+        Error = ErrorVariable,
+        Number = NumberVariable,
+        Structure = StructVariable,
+        StringList = TextVariable,
     }
 }

@@ -14,6 +14,8 @@ using LanviTix.Programming.Online.Connection.ServiceHost;
 
 using TelveVo.Create3D;
 using Point = TelveVo.Create3D.Vector3;
+using Matrix = TelveVo.Create3D.Matrix;
+using JointValues = BelneVel.KrlController.Core.JointValues;
 
 using System;
 using System.Collections.Generic;

@@ -4,6 +4,7 @@ using BelneVel.KrlController.Core.Memory;
 using BelneVel.KrlController.Memory;
 using LanviTix.Programming.Debugging.WatchWindow.Grid.Rows;
 using LanviTix.ProgrammingCore.Debugging.VariableMonitoring;
+using VariableState = LanviTix.ProgrammingCore.Debugging.VariableMonitoring.VariableState;
 
 namespace LanviTix.Programming.Debugging.WatchWindow.Grid.Rows
 {

@@ -1,0 +1,63 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using System;
+using System.Windows;
+using Caliburn.Micro;
+using TelveVo.Create3D;
+
+namespace TelveVo.UX.Shared
+{
+    /// <summary>A ribbon command taking five parameters; derived classes set executeAction and canExecute.</summary>
+    public abstract class ActionItem<T1, T2, T3, T4, T5> : BaseActionItem, IActionItem
+    {
+        protected Action<T1, T2, T3, T4, T5> executeAction;
+        protected Func<bool> canExecute;
+
+        protected ActionItem(string id, string content, string icon, string shortcut, string controlType, bool isDefault, bool isVisible)
+        {
+            Id = id;
+            Content = content;
+            Icon = icon;
+            ControlType = controlType;
+        }
+
+        public string Id { get; }
+        public string Content { get; }
+        public string Icon { get; }
+        public string ControlType { get; }
+        public bool CanExecute { get; private set; }
+
+        /// <summary>Name of the host context in which the command is offered.</summary>
+        public string ContextFilter { get; set; }
+        public Visibility ToolTipVisibility { get; set; }
+        public string ToolTipHeader { get; set; }
+        public string ToolTipContent { get; set; }
+        public Visibility ToolTipHeaderSeparatorVisibility { get; set; }
+        public Visibility ToolTipFooterSeparatorVisibility { get; set; }
+
+        protected IEventAggregator EventMng => IoC.Get<IEventAggregator>();
+
+        /// <summary>The host application.</summary>
+        protected IApplication Application => IoC.Get<IApplication>();
+
+        /// <summary>Hook the host runs before the command; the base does nothing.</summary>
+        public virtual void BeforeExecute()
+        {
+        }
+
+        /// <summary>Runs the action with the parameters given.</summary>
+        public virtual void Execute(T1 p1, T2 p2, T3 p3, T4 p4, T5 p5) => executeAction?.Invoke(p1, p2, p3, p4, p5);
+
+        /// <summary>Runs the action with default parameters.</summary>
+        public virtual void Execute() => Execute(default(T1), default(T2), default(T3), default(T4), default(T5));
+
+        /// <summary>Runs the command with the arguments a script passed; without an override, as Execute().</summary>
+        public virtual void Execute(PropertyCollection args) => Execute();
+
+        /// <summary>Reads canExecute again and tells bound views.</summary>
+        public void EvaluateCanExecute()
+        {
+            CanExecute = canExecute?.Invoke() ?? false;
+            NotifyOfPropertyChange(nameof(CanExecute));
+        }
+    }
+}
