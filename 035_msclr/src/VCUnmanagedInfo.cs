@@ -42,7 +42,11 @@ public enum InstanceState
     Connected,
     Booted,
     Activated,
-    Completed
+    Completed,
+
+    // Names of the other version (198): Undefined is no state, Running an activated instance.
+    Undefined = None,
+    Running = Activated
 }
 
 public enum VirtualTimeState

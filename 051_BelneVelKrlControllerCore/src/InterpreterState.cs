@@ -18,6 +18,16 @@ namespace BelneVel.KrlController.Core
         Running = Active,
         Waiting = Stop,
         Finished = End,
-        Ready = End
+        Ready = End,
+
+        /// <summary>
+        /// Names of the other version (198): Busy runs, Halt and Stopped are stopped, Break is stopped at
+        /// a breakpoint, Deselected has no program selected.
+        /// </summary>
+        Busy = Active,
+        Halt = Stop,
+        Stopped = Stop,
+        Break = 6,
+        Deselected = 1
     }
 }

@@ -61,6 +61,22 @@ namespace BelneVel.KrlController.Core
         Ap = Submit8,
         Background = 9,
         None = -2,
-        No = None
+        No = None,
+
+        /// <summary>
+        /// Names of the other version (198's online controller): Application, Krl and MotionInterpreter
+        /// are the robot interpreter; the macro, tool/base and master interpreters of the controller's
+        /// runtime have values of their own.
+        /// </summary>
+        Application = Robot,
+        Krl = Robot,
+        MotionInterpreter = Robot,
+        KrlMacroInterpreter = 10,
+        ToolLeftHanded = 11,
+        ToolRightHanded = 12,
+        BaseLeftHanded = 13,
+        BaseRightHanded = 14,
+        MasterInterpreter = 15,
+        TestInterpreter = 16
     }
 }

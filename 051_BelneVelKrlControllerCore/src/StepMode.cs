@@ -18,6 +18,16 @@ namespace BelneVel.KrlController.Core
         MotionStep = Motion,
         Play = Go,
         GoHalt = Go,
-        Null = 4
+        Null = 4,
+
+        /// <summary>
+        /// Names of the other version (198): Continuously runs, Over steps motion by motion, Into steps
+        /// each statement, Out runs to the end of the current function; None, as 011 names it, runs.
+        /// </summary>
+        Continuously = Go,
+        Over = Motion,
+        Into = Interpreter,
+        Out = 5,
+        None = Go
     }
 }

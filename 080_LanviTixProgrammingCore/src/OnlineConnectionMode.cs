@@ -16,6 +16,17 @@ namespace LanviTix.ProgrammingCore
         /// Defines Synchronizing mode, handles to get and Write files to the robot controller
         /// </summary>
         Synchronizing,
-        Direct
+        Direct,
+
+        /// <summary>
+        /// Names of the other version (198): Active and OnlineTeaching synchronize, Connect and
+        /// ServiceHost work on the controller directly, FoldBack only reads from it; None is no mode.
+        /// </summary>
+        Active = Synchronizing,
+        OnlineTeaching = Synchronizing,
+        Connect = Direct,
+        ServiceHost = Direct,
+        FoldBack = ViewOnly,
+        None = 3
     }
 }

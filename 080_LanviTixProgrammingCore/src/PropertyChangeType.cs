@@ -12,10 +12,6 @@ namespace LanviTix.ProgrammingCore
         Removed,
         Renamed,
         ValueChanged,
-
-        /// <summary>
-        /// Name of the other version (163) for ValueChanged.
-        /// </summary>
-        Value = ValueChanged
+        Value = ValueChanged,
     }
 }

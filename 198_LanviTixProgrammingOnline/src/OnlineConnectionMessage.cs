@@ -7,7 +7,7 @@ namespace LanviTix.Programming.Online
     /// Immutable connection message. ResolveAction is an optional step the user can trigger to fix
     /// the cause, and it is null when the message has none.
     /// </summary>
-    internal class OnlineConnectionMessage : IOnlineConnectionMessage
+    internal partial class OnlineConnectionMessage : IOnlineConnectionMessage
     {
         public OnlineConnectionMessage(string shortDescription, string longDescription, OnlineConnectionMessageType messageType)
         {

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 namespace TelveVo.Create3D
 {
     /// <summary>The arguments the host's scripting hands to a command, as properties.</summary>
-    public class PropertyCollection : Collection<IProperty>
+    public partial class PropertyCollection : Collection<IProperty>
     {
     }
 }

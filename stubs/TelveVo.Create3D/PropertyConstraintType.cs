@@ -30,6 +30,11 @@ namespace TelveVo.Create3D
         Connectable = 21,
         StepValues = 22,
         OneOfList = List,
-        ValueIsFree = NotConstrained
+        ValueIsFree = NotConstrained,
+        // Names used by the ObjectStoreMagic code (105).
+        Fixed = Const,
+        Readwrite = Default,
+        // Name used by the RoboTeam code (147).
+        ReadWrite = Default,
     }
 }

@@ -45,6 +45,11 @@ namespace BelneVel.Contracts.Discovery
     ProbingDoneChange = Finished,
     NewDevice = Add,
     RemoveDevice = Remove,
-    ContentChange = Change
+    ContentChange = Change,
+
+    // Names of the other version (198): a device going online or offline.
+    Online = 10,
+    Offline = 11,
+    Undefined = None
   }
 }

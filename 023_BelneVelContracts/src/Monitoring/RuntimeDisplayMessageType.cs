@@ -74,5 +74,15 @@ namespace BelneVel.Contracts.Monitoring
     /// The other name of <see cref="Event"/>.
     /// </summary>
     EventReport = Event,
+
+    // Names of the other version (198): status, warning and error are the state, wait and
+    // acknowledge reports; stop errors, implicit starts and runtime state changes have flags of
+    // their own.
+    Status = State,
+    Warning = Wait,
+    Error = Quitt,
+    StopError = 0x40,
+    ImplicitStart = 0x80,
+    RuntimeState = 0x100,
   }
 }

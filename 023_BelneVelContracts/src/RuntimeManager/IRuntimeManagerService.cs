@@ -340,7 +340,34 @@ namespace BelneVel.Contracts.RuntimeManager
         None = -1,
 
         [System.Runtime.Serialization.EnumMember]
-        All = -2
+        All = -2,
+
+        /// <summary>
+        /// Names of the other version (198): the robot interpreter, and the runtime's macro, TCP/base and
+        /// master interpreters.
+        /// </summary>
+        RoboterInterpreter = Robot,
+
+        [System.Runtime.Serialization.EnumMember]
+        KrlMacroInterpreter = 10,
+
+        [System.Runtime.Serialization.EnumMember]
+        TcpLeftHanded = 11,
+
+        [System.Runtime.Serialization.EnumMember]
+        TcpRightHanded = 12,
+
+        [System.Runtime.Serialization.EnumMember]
+        BaseLeftHanded = 13,
+
+        [System.Runtime.Serialization.EnumMember]
+        BaseRightHanded = 14,
+
+        [System.Runtime.Serialization.EnumMember]
+        MasterInterpreter = 15,
+
+        [System.Runtime.Serialization.EnumMember]
+        TestInterpreter = 16
     }
 
     /// <summary>
@@ -411,7 +438,19 @@ namespace BelneVel.Contracts.RuntimeManager
         /// The execution is reverses and goes back to the last kind of step.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        BStep = 4
+        BStep = 4,
+
+        /// <summary>
+        /// Names of the other version (198): Continuous is Go, Step the motion step, Advance the
+        /// statement step, Backward the backward step; Next has a value of its own.
+        /// </summary>
+        Continuous = Go,
+        Step = MStep,
+        Advance = IStep,
+        Backward = BStep,
+
+        [System.Runtime.Serialization.EnumMember]
+        Next = 5
     }
 
     /// <summary>
@@ -466,6 +505,18 @@ namespace BelneVel.Contracts.RuntimeManager
         /// <summary>
         /// The other name of <see cref="Active"/>: the program runs.
         /// </summary>
-        Running = Active
+        Running = Active,
+
+        /// <summary>
+        /// Names of the other version (198): Deselected is free, Waiting selected (reset), Halting
+        /// stopped, Stopped at the end; Stopping has a value of its own.
+        /// </summary>
+        Deselected = Free,
+        Waiting = Reset,
+        Halting = Stop,
+        Stopped = End,
+
+        [System.Runtime.Serialization.EnumMember]
+        Stopping = 6
     }
 }

@@ -178,7 +178,16 @@ namespace BelneVel.Contracts.Spoc
         /// <summary>
         /// The SPoC has been granted and remote operating is running.
         /// </summary>
-        Executing = RemoteOperating
+        Executing = RemoteOperating,
+
+        /// <summary>
+        /// Names of the other version (198): Available is nobody holding the SPoC, Own is granted,
+        /// Requested is requesting; HeldInNcGuard has a value of its own.
+        /// </summary>
+        Available = None,
+        Own = Remote,
+        Requested = Requesting,
+        HeldInNcGuard = 7
     }
 
     /// <summary>
@@ -205,6 +214,12 @@ namespace BelneVel.Contracts.Spoc
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Conditional = 2,
+
+        /// <summary>
+        /// Name of the other version (198): the SPoC was held already.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        AlreadyAvailable = 3,
     }
 
     /// <summary>

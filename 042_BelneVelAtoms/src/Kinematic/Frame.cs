@@ -7,7 +7,7 @@ namespace BelneVel.Atoms.Kinematic
     /// Cartesian frame: position X, Y, Z and orientation A, B, C in degrees.
     /// </summary>
     [Serializable]
-    public struct Frame
+    public partial struct Frame
     {
         public static readonly Frame Zero = new Frame(0, 0, 0, 0, 0, 0);
 

@@ -9,6 +9,9 @@ namespace BelneVel.KrlController.Core.Memory
         Initialized,
 
         Unvalued = Uninitialized,
-        Valid = Initialized
+        Valid = Initialized,
+
+        Defined = Initialized,
+        Undefined = Uninitialized
     }
 }

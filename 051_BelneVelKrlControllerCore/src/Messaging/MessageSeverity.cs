@@ -28,6 +28,11 @@ namespace BelneVel.KrlController.Core.Messaging
         /// <summary>
         /// An error: a message the user acknowledges, the same as <see cref="Acknowledgment"/>.
         /// </summary>
-        Error = Acknowledgment
+        Error = Acknowledgment,
+
+        /// <summary>
+        /// Name of the other version (198): an error that stopped the program is acknowledged.
+        /// </summary>
+        StopError = Acknowledgment
     }
 }

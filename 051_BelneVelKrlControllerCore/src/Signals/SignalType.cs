@@ -12,6 +12,10 @@ namespace BelneVel.KrlController.Core.Signals
         Input = DigitalInput,
         Output = DigitalOutput,
         In = DigitalInput,
-        Out = DigitalOutput
+        Out = DigitalOutput,
+
+        BinaryOutput = DigitalOutput,
+        InBinary = DigitalInput,
+        OutBinary = DigitalOutput
     }
 }

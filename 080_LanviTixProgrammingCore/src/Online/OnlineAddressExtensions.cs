@@ -66,7 +66,7 @@ namespace LanviTix.ProgrammingCore.Online
         /// Prefers the host part and falls back to the IP part only when the host is empty. Strings
         /// without exactly one separator come back unchanged.
         /// </summary>
-        public static string GetValidAddress(string krlExecutorOnlineAddress)
+        public static string GetValidAddress(this string krlExecutorOnlineAddress)
         {
             if (string.IsNullOrEmpty(krlExecutorOnlineAddress))
             {

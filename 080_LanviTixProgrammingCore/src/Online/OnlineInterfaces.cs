@@ -143,6 +143,15 @@ public enum OnlineConnectionState
     /// The connection has been created.
     /// </summary>
     Connected,
+
+    /// <summary>
+    /// Names of the other version (198): Disconnected is no connection, NotAvailable below it (no
+    /// controller to connect to); SessionConnectionEstablished and Running are a made connection.
+    /// </summary>
+    Disconnected = NoConnection,
+    NotAvailable = -1,
+    SessionConnectionEstablished = Connected,
+    Running = Connected,
 }
 
 /// <summary>
@@ -191,6 +200,11 @@ public enum OnlineConnectionMessageType
     /// An error message.
     /// </summary>
     Error,
+
+    /// <summary>
+    /// Name of the other version (198) for an error message.
+    /// </summary>
+    Failure = Error,
 }
 
 /// <summary>
@@ -213,4 +227,14 @@ public enum SimulationMode
     /// The <see cref="SimulationMode"/> for the RCS.
     /// </summary>
     Rcs,
+
+    /// <summary>
+    /// Names of the other version (198): Offline is the debug simulation, Online the simulation
+    /// attached to a controller; Live (the controller's motion shown while it runs) and SafeOnline
+    /// (online with the safety of the controller) have values of their own.
+    /// </summary>
+    Offline = Debug,
+    Online = Attach,
+    Live = 3,
+    SafeOnline = 4,
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Landalia.Logging;
-using LanviTix.Programming.Online.ConnectionHandling;
 using LanviTix.Programming.Online.Connection.ServiceHost;
 using LanviTix.Programming.Online.Properties;
 using LanviTix.ProgrammingCore.Online;

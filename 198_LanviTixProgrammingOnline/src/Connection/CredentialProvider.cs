@@ -1,6 +1,5 @@
 using System.ComponentModel.Composition;
 using System.ServiceModel;
-using LanviTix.Programming.Online.ConnectionHandling;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.BrisaLio.CredentialsProvider;
 using BelneVel.OnlineServicesFacade;

@@ -26,6 +26,9 @@ namespace TelveVo.UX.Shared
         public string ControlType { get; }
         public bool CanExecute { get; private set; }
 
+        /// <summary>Whether the host shows the command.</summary>
+        public Visibility Visibility { get; set; }
+
         /// <summary>Name of the host context in which the command is offered.</summary>
         public string ContextFilter { get; set; }
         public Visibility ToolTipVisibility { get; set; }

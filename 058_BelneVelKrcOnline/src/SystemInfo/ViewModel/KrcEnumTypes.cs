@@ -13,7 +13,13 @@ namespace BelneVel.KrcOnline.SystemInfo.ViewModel
             T1,
             T2,
             AUT,
-            EX
+            EX,
+
+            // Names of the other version (198): automatic, external automatic, and Crd, the last of the
+            // manual modes.
+            Automatic = AUT,
+            ExternalAutomatic = EX,
+            Crd = T2
         }
 
         public enum ProgramState

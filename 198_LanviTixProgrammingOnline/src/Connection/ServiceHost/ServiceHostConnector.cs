@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Timers;
 using Landalia.Logging;
 using LanviTix.ProgrammingCore.Online;
-using LanviTix.ProgrammingCore.Signals;
 using LanviTix.ProgrammingCore.Simulation;
 using LanviTix.Programming.Online.IO;
 using LanviTix.Programming.Online.Simulation;
@@ -18,6 +17,7 @@ using BelneVel.KrlInterpreter.Memory;
 using BelneVel.OnlineServicesFacade;
 using BelneVel.Online;
 using Polly;
+using SignalType = BelneVel.KrlController.Core.Signals.SignalType;
 
 namespace LanviTix.Programming.Online.Connection.ServiceHost
 {

@@ -18,6 +18,7 @@ using LanviTix.Programming.Online.Properties;
 using TelveVo.Rrs2;
 using Action = System.Action;
 using Timer = System.Timers.Timer;
+using SignalType = BelneVel.KrlController.Core.Signals.SignalType;
 
 namespace LanviTix.Programming.Online.Connection.VRC
 {

@@ -16,6 +16,8 @@ using TelveVo.Create3D;
 using Point = TelveVo.Create3D.Vector3;
 using Matrix = TelveVo.Create3D.Matrix;
 using JointValues = BelneVel.KrlController.Core.JointValues;
+using ComplexType = BelneVel.Contracts.DataAccess.ComplexType;
+using ArrayIndicesResolver = BelneVel.KrlController.Memory.ArrayIndicesResolver;
 
 using System;
 using System.Collections.Generic;

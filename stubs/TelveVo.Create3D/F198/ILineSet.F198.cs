@@ -1,0 +1,12 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    public partial interface ILineSet
+    {
+        /// <summary>Removes all lines.</summary>
+        void Clear();
+
+        /// <summary>Hands the lines added to the renderer.</summary>
+        void Update();
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+
+namespace TelveVo.Create3D
+{
+    /// <summary>The host's angle conversions.</summary>
+    public static class MathHelper
+    {
+        /// <summary>Radians to degrees.</summary>
+        public static double ToDegrees(double radians) => radians * 180.0 / Math.PI;
+    }
+}
