@@ -12,6 +12,13 @@ namespace TelveVo.UX.Shared
         protected Action<T1, T2, T3, T4, T5> executeAction;
         protected Func<bool> canExecute;
 
+        // The visibilities are kept as numbers: a field of a WPF type would stop Mono from loading
+        // the command classes (PresentationCore is not there at run time).
+        private int visibility;
+        private int toolTipVisibility;
+        private int toolTipHeaderSeparatorVisibility;
+        private int toolTipFooterSeparatorVisibility;
+
         protected ActionItem(string id, string content, string icon, string shortcut, string controlType, bool isDefault, bool isVisible)
         {
             Id = id;
@@ -27,15 +34,15 @@ namespace TelveVo.UX.Shared
         public bool CanExecute { get; private set; }
 
         /// <summary>Whether the host shows the command.</summary>
-        public Visibility Visibility { get; set; }
+        public Visibility Visibility { get => (Visibility)visibility; set => visibility = (int)value; }
 
         /// <summary>Name of the host context in which the command is offered.</summary>
         public string ContextFilter { get; set; }
-        public Visibility ToolTipVisibility { get; set; }
+        public Visibility ToolTipVisibility { get => (Visibility)toolTipVisibility; set => toolTipVisibility = (int)value; }
         public string ToolTipHeader { get; set; }
         public string ToolTipContent { get; set; }
-        public Visibility ToolTipHeaderSeparatorVisibility { get; set; }
-        public Visibility ToolTipFooterSeparatorVisibility { get; set; }
+        public Visibility ToolTipHeaderSeparatorVisibility { get => (Visibility)toolTipHeaderSeparatorVisibility; set => toolTipHeaderSeparatorVisibility = (int)value; }
+        public Visibility ToolTipFooterSeparatorVisibility { get => (Visibility)toolTipFooterSeparatorVisibility; set => toolTipFooterSeparatorVisibility = (int)value; }
 
         protected IEventAggregator EventMng => IoC.Get<IEventAggregator>();
 
