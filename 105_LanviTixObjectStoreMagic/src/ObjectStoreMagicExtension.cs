@@ -51,7 +51,7 @@ using System.Windows.Threading;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 using TelveVo.Create3D.Dnc;
-using Program = LanviTix.ProgrammingCore.Program;
+using Matrix = TelveVo.Create3D.Matrix;
 
 // ReSharper disable StringLiteralTypo
 
@@ -59,7 +59,7 @@ namespace LanviTix.ObjectStoreMagic
 {
 	// should be transient; not declared in export attribute because class is not public API
 	[Export(typeof(IProjectIntegration))]
-	public class ObjectStoreMagicExtension : IProjectIntegration, IHandle<ActionItemExecutingMessage>, IHandle<ActionItemExecutedMessage>, IHandle<ComponentClonedMessage>
+	public partial class ObjectStoreMagicExtension : IProjectIntegration, IHandle<ActionItemExecutingMessage>, IHandle<ActionItemExecutedMessage>, IHandle<ComponentClonedMessage>
 	{
 		private static readonly ILogger Logger = LoggerFactory.GetLogger<ObjectStoreMagicExtension>();
 

@@ -19,6 +19,7 @@ using BelneVel.AtomsServices.DeviceControllerServices;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.TransformationService;
 using TelveVo.Create3D;
+using Matrix = TelveVo.Create3D.Matrix;
 
 namespace LanviTix.ObjectStoreMagic
 {

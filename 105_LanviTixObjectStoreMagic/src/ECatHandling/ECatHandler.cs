@@ -11,6 +11,7 @@ using Syritia.Archive;
 using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.Model;
+using Syritia.ObjectStore.DomainObjects;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.PhysicalObject;

@@ -1,0 +1,36 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+using Caliburn.Micro;
+using TelveVo.Create3D;
+
+namespace TelveVo.UX.Shared
+{
+    /// <summary>A command panel action with its own title, buttons and properties.</summary>
+    public interface ICommandPanelAction2 : ICommandPanelAction
+    {
+        string Title { get; }
+
+        string ApplyButtonText { get; }
+
+        string CancelButtonText { get; }
+
+        string Description { get; }
+
+        string AssociatedModelId { get; }
+
+        string AssociatedSiteId { get; }
+
+        List<IProperty> ActionProperties { get; }
+
+        string ErrorMessage { get; }
+
+        string CallingCommandName { get; }
+
+        bool CanApply { get; }
+
+        bool CanCancel { get; }
+
+        void StartAction(EventHandler<ResultCompletionEventArgs> completed = null);
+    }
+}
