@@ -506,7 +506,7 @@ namespace BelneVel.AtomsServices
         /// <param name="field">The field.</param>
         /// <param name="fieldValue">The field value.</param>
         /// <param name="save">if set to <c>true</c> save the changes to the solution metadata.</param>
-        public static void SetExtendedInfoField(ISolutionInfo solutionMetaData, PredefinedFields field, string fieldValue, bool save)
+        public static void SetExtendedInfoField(this ISolutionInfo solutionMetaData, PredefinedFields field, string fieldValue, bool save)
         {
             if (solutionMetaData == null)
             {

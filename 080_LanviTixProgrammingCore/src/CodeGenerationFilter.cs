@@ -47,6 +47,10 @@ namespace LanviTix.ProgrammingCore
 		/// <summary>
 		/// Filter the file deletion of statements.
 		/// </summary>
-		FileDelete = 256
+		FileDelete = 256,
+		// Names used by the ObjectStoreMagic code (105).
+		ProCon = ProConOs,
+		PackageBuilder = PackageBuilding,
+		DeleteFilesWithNoCodeGeneration = FileDelete,
 	}
 }

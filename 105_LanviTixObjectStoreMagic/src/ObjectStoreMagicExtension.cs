@@ -18,16 +18,12 @@ using BelneVel.AtomsServices.OptionHandling.CommandBehavior;
 using BelneVel.AtomsServicesInterfaces;
 using BelneVel.CoreUtil.ExtensionMethods;
 using BelneVel.CoreUtil.IO;
-using BelneVel.CoreUtil.Wpf.Helper;
-using BelneVel.EditorsAdapter.Common.Dialogs.OptionsManagement.CatalogOptions;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.MadaConfiguration.MeasurementDataAccessor;
 using BelneVel.TransformationService;
 using BelneVel.WorkVisualCommonUI.Dialogs.Options.Behavior;
 using Landalia.Logging;
 using LanviTix.AtomsUtils;
-using LanviTix.CellDiagram.GeometricConstraintSystem;
-using LanviTix.CellDiagram.GeometricConstraintSystem.Conversion;
 using LanviTix.ObjectStoreMagic.Contracts;
 using LanviTix.ObjectStoreMagic.DragDropHighlighting;
 using LanviTix.ObjectStoreMagic.FromWoV;
@@ -50,8 +46,8 @@ using System.Windows;
 using System.Windows.Threading;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
-using TelveVo.Create3D.Dnc;
 using Matrix = TelveVo.Create3D.Matrix;
+using IProperty = TelveVo.Create3D.IProperty;
 
 // ReSharper disable StringLiteralTypo
 
@@ -513,7 +509,7 @@ namespace LanviTix.ObjectStoreMagic
 			var supplyVoltage = IoC.Get<IApplicationSettingService>().GetSection<IGeneralSection>().GeneralElement.SupplyVoltage;
 			var controllerElementName = KinematicMachineHelper.GetDeviceControllerElementName(suggestedControllerVersion, supplyVoltage, out var correctedVersion, machineReference);
 
-			var controllers = catalog.GetChildrenOfType<IDeviceController>(recursive: true).ToList();
+			var controllers = catalog.GetChildrenOfType<IDeviceController>(true).ToList();
 
 			// Check, if best match from machine service can be used.
 			var deviceController = controllers.FirstOrDefault(c => NamesAreEquals(c.DisplayName, controllerElementName));

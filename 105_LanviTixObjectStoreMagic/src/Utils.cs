@@ -357,7 +357,7 @@ namespace LanviTix.ObjectStoreMagic
 			return GetSimComponent(domainObject.GetRelativeCellPath());
 		}
 
-		internal static ISimComponent GetSimComponent(string relativeCellPath)
+		internal static ISimComponent GetSimComponent(this string relativeCellPath)
 		{
 			// Compares paths case-insensitively against each component's WoVSystemPath; throws if
 			// relativeCellPath is null.
@@ -384,7 +384,7 @@ namespace LanviTix.ObjectStoreMagic
 		/// Mirrors GetLoadData: mass is converted back to canonical units and inertia is stored as
 		/// WPR angles.
 		/// </summary>
-		internal static void SetLoadData(IPropertyContainer robotFrame, LoadData loadData)
+		internal static void SetLoadData(this IPropertyContainer robotFrame, LoadData loadData)
 		{
 			IProperty massProperty = GetOrCreateProperty<double>(robotFrame, "Mass");
 			massProperty.Value = massProperty.Unit?.ConvertToCanonical(loadData.Mass) ?? loadData.Mass;

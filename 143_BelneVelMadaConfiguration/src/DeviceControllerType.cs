@@ -34,5 +34,12 @@ namespace BelneVel.MadaConfiguration
         CompactGen4ExtraSmallSize2 = VKRC4_SMALLSIZE2,
         CompactGen2 = KRC4_COMPACT,
         CompactGen3 = VKRC4_COMPACT,
+        // Names used by the ObjectStoreMagic code (105): the compact, small-size-2 and small-size cabinets.
+        KRC3Compact = KRC4_COMPACT,
+        KRC4Compact = VKRC4_COMPACT,
+        KRC2Small = KRC4_SMALLSIZE2,
+        KRC4Small = VKRC4_SMALLSIZE2,
+        KRC1Small = KRC4_SMALLSIZE,
+        KRC3Small = VKRC4_SMALLSIZE,
     }
 }

@@ -18,6 +18,9 @@ namespace TelveVo.Create3D
         TechPackageInterface,
         RrsRobotController,
         Python,
-        ActionContainer
+        ActionContainer,
+        // Names used by the ObjectStoreMagic code (105).
+        Robot = RrsRobotController,
+        BooleanSignalMap = 16,
     }
 }

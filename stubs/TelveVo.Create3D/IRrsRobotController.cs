@@ -5,7 +5,7 @@ namespace TelveVo.Create3D
 {
     public partial interface IRrsRobotController : IBehavior
     {
-        string RcsModule { get; }
+        string RcsModule { get; set; }
 
         IRrsRobotInstance GetRrsRobotInstance();
     }

@@ -4,7 +4,7 @@ namespace TelveVo.Create3D
     public partial interface ISimComponent
     {
         IBehavior GetBehavior(BehaviorType type);
-        string Name { get; }
+        string Name { get; set; }
         IComponentMetadata ComponentMetadata { get; }
         ISimNode RootNode { get; }
         System.Collections.Generic.IEnumerable<ISimNode> Nodes { get; }

@@ -7,6 +7,10 @@ namespace TelveVo.Create3D
         Rotational,
         Translational,
         RailEntityR,
-        Custom
+        Custom,
+        // Names used by the ObjectStoreMagic code (105).
+        Prismatic = Translational,
+        Prismaticspline = 4,
+        Rotationalspline = 5,
     }
 }

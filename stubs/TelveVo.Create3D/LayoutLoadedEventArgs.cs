@@ -4,7 +4,7 @@ using System;
 namespace TelveVo.Create3D
 {
     /// <summary>A layout was loaded.</summary>
-    public class LayoutLoadedEventArgs : EventArgs
+    public partial class LayoutLoadedEventArgs : EventArgs
     {
     }
 }

@@ -4,7 +4,7 @@ using System;
 namespace TelveVo.Create3D
 {
     /// <summary>A layout is about to be loaded.</summary>
-    public class LayoutLoadingEventArgs : EventArgs
+    public partial class LayoutLoadingEventArgs : EventArgs
     {
     }
 }

@@ -4,7 +4,7 @@ using System;
 namespace TelveVo.Create3D
 {
     /// <summary>The layout was saved.</summary>
-    public class LayoutSavedEventArgs : EventArgs
+    public partial class LayoutSavedEventArgs : EventArgs
     {
     }
 }

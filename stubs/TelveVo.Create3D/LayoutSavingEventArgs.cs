@@ -4,7 +4,7 @@ using System;
 namespace TelveVo.Create3D
 {
     /// <summary>The layout is about to be saved.</summary>
-    public class LayoutSavingEventArgs : EventArgs
+    public partial class LayoutSavingEventArgs : EventArgs
     {
     }
 }

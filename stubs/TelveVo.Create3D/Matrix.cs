@@ -76,8 +76,8 @@ namespace TelveVo.Create3D
 
         private static double Rad(double degrees) => degrees * System.Math.PI / 180.0;
 
-        public double Px => m[3];
-        public double Py => m[7];
+        public double Px { get => m[3]; set => m[3] = value; }
+        public double Py { get => m[7]; set => m[7] = value; }
         public double Pz => m[11];
 
         public static Matrix operator *(Matrix a, Matrix b)

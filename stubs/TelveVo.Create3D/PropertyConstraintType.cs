@@ -30,6 +30,9 @@ namespace TelveVo.Create3D
         Connectable = 21,
         StepValues = 22,
         OneOfList = List,
-        ValueIsFree = NotConstrained
+        ValueIsFree = NotConstrained,
+        // Names used by the ObjectStoreMagic code (105).
+        Fixed = Const,
+        Readwrite = Default,
     }
 }

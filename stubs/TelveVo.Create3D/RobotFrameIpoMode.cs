@@ -5,6 +5,10 @@ namespace TelveVo.Create3D
     public enum RobotFrameIpoMode
     {
         Base,
-        Tcp
+        Tcp,
+        // Names used by the ObjectStoreMagic code (105).
+        Tool = Tcp,
+        Axis = 2,
+        Spl = 3,
     }
 }

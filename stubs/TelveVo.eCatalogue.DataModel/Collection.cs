@@ -4,7 +4,7 @@ using System;
 namespace TelveVo.eCatalogue.DataModel.Data.Entities
 {
     /// <summary>A collection shown in the catalogue.</summary>
-    public class Collection
+    public partial class Collection
     {
         public Guid ID { get; set; }
     }

@@ -5,7 +5,7 @@ using TelveVo.eCatalogue.DataModel.Data.Entities;
 namespace TelveVo.eCatalogue.DataModel.Data
 {
     /// <summary>The catalogue database of the host.</summary>
-    public interface IECatDataContext
+    public partial interface IECatDataContext
     {
         DbSet<Collection> Collections { get; }
 

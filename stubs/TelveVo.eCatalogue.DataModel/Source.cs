@@ -4,7 +4,7 @@ using System;
 namespace TelveVo.eCatalogue.DataModel.Data.Entities
 {
     /// <summary>A source the catalogue reads its items from.</summary>
-    public class Source
+    public partial class Source
     {
         public Guid ID { get; set; }
     }

@@ -2,7 +2,7 @@
 namespace TelveVo.UX.Shared
 {
     /// <summary>A panel the host asks to apply or cancel when its command ends.</summary>
-    public interface ICommandViewModel
+    public partial interface ICommandViewModel
     {
         void Cancel();
         bool Apply();

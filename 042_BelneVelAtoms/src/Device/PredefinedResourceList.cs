@@ -55,6 +55,9 @@ namespace BelneVel.Atoms.Device
         PROFINET_IOSIZE = Analog_Output + 1,
         // Names used by the ProjectMerge code: the controller's lists of inputs and outputs by their names IN and OUT.
         IN,
-        OUT
+        OUT,
+        // Names used by the ObjectStoreMagic code (105): the controller's digital input and output lists of the robot's signal maps.
+        DigitumIn,
+        DigitumOut,
     }
 }

@@ -27,6 +27,9 @@ namespace BelneVel.Atoms.KinematicMachine
         translational = Linear,
         spindle = Endless,
         // Name used by the Diff code.
-        LinearUnit = 21
+        LinearUnit = 21,
+        // Names used by the ObjectStoreMagic code (105).
+        EAchse = External,
+        Revolut = Rotatory,
     }
 }

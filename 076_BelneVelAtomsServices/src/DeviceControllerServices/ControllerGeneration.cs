@@ -48,6 +48,8 @@ namespace BelneVel.AtomsServices.DeviceControllerServices
 		KRC2_MATH,
 		// Name used by the deployment targets (a virtual KRC4).
 		Vkrc4,
+		// Name used by the ObjectStoreMagic code (105): the KRC5 generation (KSS 8.5 and later).
+		KSS_V85_KRC5 = Krc5,
 	}
 
 	/// <summary>

@@ -12,5 +12,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
         Master,
         NoCooperation = None,
         SafetyModeControl,
+        // Name used by the ObjectStoreMagic code (105).
+        NotCooperating = None,
     }
 }

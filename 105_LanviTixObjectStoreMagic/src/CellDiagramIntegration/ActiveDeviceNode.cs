@@ -4,7 +4,6 @@ using System.Drawing;
 using LanviTix.CellDiagram.Interfaces;
 using LanviTix.CellDiagram.Implementation;
 using LanviTix.CellDiagram.Interfaces.Nodes;
-using LanviTix.ProgrammingCore.CatalogMetadata;
 using BelneVel.Atoms.Device;
 using TelveVo.Create3D;
 using BelneVel.AtomsServices.ExtensionMethods;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using TelveVo.Create3D;
-using TelveVo.UX.Input;
 using TelveVo.UX.Shared;
 using LanviTix.ObjectStoreMagic.DragDropHighlighting;
 using TelveVo.eCatalogue.DataModel.Data.Entities;

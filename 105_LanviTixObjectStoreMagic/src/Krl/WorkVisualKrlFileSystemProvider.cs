@@ -110,7 +110,7 @@ namespace LanviTix.ObjectStoreMagic.Krl
             }
 
             // First copy the data, and on later failure the data is still available
-            oldFileSystem.CopyTo(wovFileSystem, overwrite: true);
+            oldFileSystem.CopyTo(wovFileSystem, true);
 
             // The old store is deleted only after the copy has completed, so a failed copy leaves
             // the old data in place.

@@ -27,7 +27,7 @@ namespace LanviTix.ObjectStoreMagic.OptionsHandling
     /// </summary>
     [Export(typeof(TelveVo.UX.Shared.IPropertyEditorExtendedContent))]
     [PartCreationPolicy(CreationPolicy.Shared)]
-    public class ControllerOptionsViewModel : Screen, TelveVo.UX.Shared.IPropertyEditorExtendedContent
+    public partial class ControllerOptionsViewModel : Screen, TelveVo.UX.Shared.IPropertyEditorExtendedContent
     {
         #region Non-public instance fields
 

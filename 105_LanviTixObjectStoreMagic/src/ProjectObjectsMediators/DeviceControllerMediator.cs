@@ -1,7 +1,5 @@
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
-using Create3D.Core.Framework;
-using Landalia.Atoms.Utilities;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.Kinematic;
@@ -10,12 +8,10 @@ using BelneVel.Atoms.PhysicalObject;
 using BelneVel.AtomsServices.Interfaces.ToolBaseManagement;
 using BelneVel.CoreUtil.Configuration;
 using BelneVel.MadaConfiguration;
-using LanviTix.ObjectStoreMagic.ProjectObjectsMediators.Training;
 using LanviTix.ObjectStoreMagic.SimObjectsHelpers;
 using LanviTix.ProgrammingCore.Execution;
 using LanviTix.ProgrammingCore.Statements;
 using TelveVo.Create3D;
-using TelveVo.Create3D.Core.Geometry;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -25,10 +21,9 @@ using BelneVel.AtomsServices.ExtensionMethods;
 using LanviTix.ProgrammingCore.Conversion;
 using LanviTix.ProgrammingCore.Properties;
 using LanviTix.ProgrammingCore.Online;
-using LanviTix.ProgrammingCore.Execution.Kernel;
 
 namespace LanviTix.ObjectStoreMagic.ProjectObjectsMediators {
-  internal class DeviceControllerMediator : MediatorBase {
+  internal partial class DeviceControllerMediator : MediatorBase {
     private const string LanviTixRobotFramesNameFormat = "{0}_{1}";
     private readonly IToolBaseManagement toolBaseManagementService;
     private IKinematicMachine robot;

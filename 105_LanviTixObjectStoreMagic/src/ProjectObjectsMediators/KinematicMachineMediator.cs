@@ -6,6 +6,7 @@ using BelneVel.Atoms.KinematicMachine;
 using BelneVel.MadaConfiguration;
 using BelneVel.MadaConfiguration.FileGenerators;
 using BelneVel.MadaConfiguration.Interfaces;
+using BelneVel.MadaConfiguration.ViewModel;
 using System;
 using System.Collections.Generic;
 using TelveVo.Create3D;

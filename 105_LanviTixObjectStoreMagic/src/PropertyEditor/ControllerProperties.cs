@@ -4,7 +4,6 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.DeviceControllerServices;
-using LanviTix.AtomsUtils.Utility;
 using LanviTix.Properties;
 using LanviTix.ProgrammingCore;
 using LanviTix.ProgrammingCore.Statements;

@@ -1,6 +1,5 @@
 using Syritia.Components;
 using LanviTix.AtomsUtils;
-using LanviTix.AtomsUtils.Utility;
 using LanviTix.Properties;
 using LanviTix.ProgrammingCore.Conversion;
 using System.ComponentModel.Composition;

@@ -6,8 +6,6 @@ using System.Text.RegularExpressions;
 using Syritia.ObjectStore;
 
 using Landalia.Logging;
-using LanviTix.AtomsUtils.Atoms;
-using LanviTix.AtomsUtils.Atoms.IO;
 using LanviTix.ObjectStoreMagic.Properties;
 using LanviTix.ProgrammingCore;
 

@@ -9,6 +9,9 @@ namespace BelneVel.MadaConfiguration.Connections
         DriveAndPositionSensorComponents = 1,
         // Names used by the drive configuration (159).
         Standard = DriveComponents,
-        PositionSensor = DriveAndPositionSensorComponents
+        PositionSensor = DriveAndPositionSensorComponents,
+        // Names used by the ObjectStoreMagic code (105): headers naming the machine, with its position sensor family when several are used.
+        MachineName = DriveComponents,
+        MachineNameWithSensorFamily = DriveAndPositionSensorComponents,
     }
 }

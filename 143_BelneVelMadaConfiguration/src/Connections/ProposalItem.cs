@@ -8,7 +8,7 @@ namespace BelneVel.MadaConfiguration.Connections
     /// Base for rows in the proposal tree. Children and both images are computed on first access
     /// and cached; no change notification is raised for them.
     /// </summary>
-    public abstract class ProposalItem : NotifyPropertyChanged
+    public abstract partial class ProposalItem : NotifyPropertyChanged
     {
         private ICollection<ProposalItem> children;
         private bool childrensInit;

@@ -18,6 +18,9 @@ namespace BelneVel.MadaConfiguration.Connections
         New = Added,
         Replace = Replaced,
         Delete = Deleted,
-        Remove = Deleted
+        Remove = Deleted,
+        // Names used by the ObjectStoreMagic code (105): an item removed, and one proposed because the controller changed.
+        Removed = Deleted,
+        ControllerChanged = 4,
     }
 }

@@ -33,5 +33,7 @@ namespace BelneVel.MadaConfiguration.Interfaces
 		LatestFirmwarePreferred = 3,
 		// Name used by the machine-data analyzers (159): the variant the machine data names exactly.
 		MachineData = ExactMatch,
+		// Name used by the ObjectStoreMagic code (105): variants compatible with the deployed controller.
+		DeploymentCompatible = InlcludeCompatible,
 	}
 }

@@ -38,6 +38,11 @@ namespace BelneVel.MadaConfiguration.KrcTypes
 		DC20 = 1020,
 		DC40 = 1040,
 		DC80 = 1080,
-		DC170 = 1170
+		DC170 = 1170,
+		// Names used by the ObjectStoreMagic code (105); Any asks for every supply voltage.
+		V230 = SV230,
+		V380 = SV380,
+		V400 = SV400,
+		Any = Undefined,
 	}
 }

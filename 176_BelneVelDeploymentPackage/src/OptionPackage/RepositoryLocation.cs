@@ -22,6 +22,8 @@ namespace BelneVel.DeploymentPackage.OptionPackage
         UserPackages,
 
         // Name used by the scripting API: the repository the installed option packages are kept in.
-        SystemRepository = OptionRepositoryDirectory
+        SystemRepository = OptionRepositoryDirectory,
+        // Name used by the ObjectStoreMagic code (105): the option packages installed with the 3D host.
+        HostInstalled = Installed,
     }
 }

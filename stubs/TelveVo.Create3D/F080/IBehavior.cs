@@ -8,7 +8,7 @@ namespace TelveVo.Create3D
         ISimNode Node { get; }
         bool IsValid { get; }
         event EventHandler ObjectInvalidated;
-        string Name { get; }
+        string Name { get; set; }
         void Destroy();
     }
 }

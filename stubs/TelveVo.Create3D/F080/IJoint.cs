@@ -4,7 +4,7 @@ namespace TelveVo.Create3D
     public partial interface IJoint
     {
         IRobotController Controller { get; }
-        double MaxValue { get; }
-        double MinValue { get; }
+        double MaxValue { get; set; }
+        double MinValue { get; set; }
     }
 }

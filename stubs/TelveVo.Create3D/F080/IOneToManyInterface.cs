@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>A component interface with many connections.</summary>
-    public interface IOneToManyInterface : ISimInterface
+    public partial interface IOneToManyInterface : ISimInterface
     {
     }
 }

@@ -7,7 +7,7 @@ namespace TelveVo.Create3D
     public partial interface IRobotController : IServoController
     {
         /// <summary>The controller's name (one member for the names of INamed and IServoController).</summary>
-        new string Name { get; }
+        new string Name { get; set; }
 
         event EventHandler CurrentStateChange;
         IList<IRobotFrame> Bases { get; }

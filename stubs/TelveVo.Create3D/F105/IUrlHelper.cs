@@ -7,5 +7,7 @@ namespace TelveVo.Create3D
     public interface IUrlHelper
     {
         string UrlToLocalPath(Uri url);
+
+        string UrlToLocalPath(string url);
     }
 }

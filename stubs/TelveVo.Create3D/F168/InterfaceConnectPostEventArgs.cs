@@ -6,11 +6,11 @@ namespace TelveVo.Create3D
     /// <summary>Raised after an interface of a component was connected to or disconnected from another.</summary>
     public class InterfaceConnectPostEventArgs : EventArgs
     {
-        public InterfaceConnectPostEventArgs(IBehavior otherInterface)
+        public InterfaceConnectPostEventArgs(ISimInterface otherInterface)
         {
             OtherInterface = otherInterface;
         }
 
-        public IBehavior OtherInterface { get; }
+        public ISimInterface OtherInterface { get; }
     }
 }

@@ -9,13 +9,9 @@ namespace TelveVo.UX.Shared
     /// <summary>A command panel action with its own title, buttons and properties.</summary>
     public interface ICommandPanelAction2 : ICommandPanelAction
     {
-        string Title { get; }
-
         string ApplyButtonText { get; }
 
         string CancelButtonText { get; }
-
-        string Description { get; }
 
         string AssociatedModelId { get; }
 

@@ -6,6 +6,9 @@ namespace LanviTix.CellDiagram.Implementation.DragDrop
     public enum DropAction
     {
         Copy = 0,
-        Move = 1
+        Move = 1,
+        // Names used by the ObjectStoreMagic code (105): a drop that neither copies nor moves.
+        None = 2,
+        Unknown = None,
     }
 }

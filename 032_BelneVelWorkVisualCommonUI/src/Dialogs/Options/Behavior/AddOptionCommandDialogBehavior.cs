@@ -37,7 +37,7 @@ namespace BelneVel.WorkVisualCommonUI.Dialogs.Options.Behavior
     /// Dialog-driven behaviour for adding options. It asks the user before files change, records
     /// the chosen history handling, and shows file update and delete errors to the user.
     /// </summary>
-    public class AddOptionCommandDialogBehavior : OptionCommandDialogBehavior, IAddOptionCommandBehavior
+    public partial class AddOptionCommandDialogBehavior : OptionCommandDialogBehavior, IAddOptionCommandBehavior
     {
         private readonly IDeviceController deviceController;
 

@@ -1,0 +1,14 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    public partial interface IRobotController
+    {
+        void BeginChangeBatch();
+
+        void EndChangeBatch();
+
+        IRobotFrame CreateBase(string name, bool isPersistent);
+
+        IRobotFrame CreateTool(string name, bool isPersistent);
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    public partial interface ISimNode
+    {
+        IMaterial HighlightMaterial { get; set; }
+
+        bool IsHighlighted { get; set; }
+
+        IBehavior CreateBehaviorByType(BehaviorType type);
+    }
+}

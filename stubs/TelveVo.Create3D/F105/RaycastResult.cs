@@ -1,0 +1,11 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    /// <summary>What a ray through a screen position hit.</summary>
+    public class RaycastResult
+    {
+        public bool Hit { get; set; }
+
+        public ISimNode Node { get; set; }
+    }
+}

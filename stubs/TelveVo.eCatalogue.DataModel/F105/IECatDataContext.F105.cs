@@ -1,0 +1,13 @@
+// Stand-in for the 3D host electronic catalogue data model (the host program and its catalogue database are not available here): only the members this code calls.
+using System.Data.Entity;
+using TelveVo.eCatalogue.DataModel.Data.Entities;
+
+namespace TelveVo.eCatalogue.DataModel.Data
+{
+    public partial interface IECatDataContext
+    {
+        DbSet<Item> Items { get; }
+
+        int SaveChanges(bool acceptAllChangesOnSuccess, bool ignoreValidation);
+    }
+}
