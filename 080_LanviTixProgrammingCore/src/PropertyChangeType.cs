@@ -11,6 +11,9 @@ namespace LanviTix.ProgrammingCore
         Added,
         Removed,
         Renamed,
-        ValueChanged
+        ValueChanged,
+        // Names used by the RoboTeam code (147).
+        Changed = ValueChanged,
+        Updated = ValueChanged,
     }
 }

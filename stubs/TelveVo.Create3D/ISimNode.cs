@@ -3,7 +3,7 @@ namespace TelveVo.Create3D
 {
     public partial interface ISimNode
     {
-        string Name { get; }
+        string Name { get; set; }
 
         /// <summary>Whether the node is shown in the host's trees.</summary>
         bool IsVisibleInUI { get; }

@@ -34,5 +34,7 @@ namespace TelveVo.Create3D
         // Names used by the ObjectStoreMagic code (105).
         Fixed = Const,
         Readwrite = Default,
+        // Name used by the RoboTeam code (147).
+        ReadWrite = Default,
     }
 }

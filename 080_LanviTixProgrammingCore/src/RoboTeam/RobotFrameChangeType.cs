@@ -13,4 +13,6 @@ public enum RobotFrameChangeType
     Removed,
     PropertyChanged,
     TransformationChanged,
+    // Name used by the RoboTeam code (147): a frame about to be removed.
+    Removing = Removed,
 }

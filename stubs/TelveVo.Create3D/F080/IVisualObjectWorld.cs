@@ -3,6 +3,6 @@ namespace TelveVo.Create3D
 {
     public partial interface IVisualObject
     {
-        Matrix TransformationInWorld { get; }
+        Matrix TransformationInWorld { get; set; }
     }
 }

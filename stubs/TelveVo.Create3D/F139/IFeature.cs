@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>A feature of a node's feature tree (frame, block, sphere, geometry ...).</summary>
-    public interface IFeature : IVisualObject
+    public partial interface IFeature : IVisualObject
     {
         /// <summary>The root feature of the tree this feature belongs to.</summary>
         IFeature RootFeature { get; }

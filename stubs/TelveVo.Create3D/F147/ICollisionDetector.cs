@@ -1,0 +1,17 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    /// <summary>Tests the nodes of list A against the nodes of list B for collisions.</summary>
+    public interface ICollisionDetector : IDisposable
+    {
+        void SetNodeListA(IEnumerable<NodeListEntry> entries);
+
+        void SetNodeListB(IEnumerable<NodeListEntry> entries);
+
+        /// <summary>The colliding pairs found, at most one per node pair; empty when nothing collides.</summary>
+        IList<CollisionPair> TestOneCollision();
+    }
+}

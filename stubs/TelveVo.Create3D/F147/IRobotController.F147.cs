@@ -1,0 +1,16 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+
+namespace TelveVo.Create3D
+{
+    public partial interface IRobotController
+    {
+        event EventHandler<RobotFrameAddedEventArgs> BaseAdded;
+
+        event EventHandler<RobotFrameRemovingEventArgs> BaseRemoving;
+
+        event EventHandler<RobotFrameAddedEventArgs> ToolAdded;
+
+        event EventHandler<RobotFrameRemovingEventArgs> ToolRemoving;
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+
+namespace TelveVo.Create3D
+{
+    public partial interface ISimNode
+    {
+        event EventHandler<NameChangedEventArgs> NameChanged;
+
+        /// <summary>Adds a child node of the given name.</summary>
+        ISimNode AddChild(string name);
+
+        void Delete();
+    }
+}
