@@ -7,6 +7,7 @@ namespace LanviTix.ObjectStoreMagic.ActionItems
     using Syritia.Components;
     using Syritia.ObjectStore;
 
+    using TelveVo.Create3D;
     using TelveVo.UX.Shared;
 
     [Export(typeof(ICommandViewModel))]

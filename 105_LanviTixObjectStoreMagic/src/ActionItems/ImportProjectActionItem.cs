@@ -6,6 +6,7 @@ namespace LanviTix.ObjectStoreMagic.ActionItems
     using Syritia.ObjectStore;
     using LanviTix.ObjectStoreMagic.Contracts;
 
+    using TelveVo.Create3D;
     using TelveVo.UX.Shared;
 
     /// <summary>

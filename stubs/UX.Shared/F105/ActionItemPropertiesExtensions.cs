@@ -3,7 +3,7 @@ using TelveVo.Create3D;
 
 namespace TelveVo.UX.Shared
 {
-    public static class ActionItemExtensions
+    public static class ActionItemPropertiesExtensions
     {
         /// <summary>Runs the item for the given properties; the host hands them to the command's panel, here the item just runs.</summary>
         public static void Execute(this IActionItem actionItem, PropertyCollection properties)
