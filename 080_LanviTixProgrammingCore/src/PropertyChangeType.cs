@@ -13,5 +13,8 @@ namespace LanviTix.ProgrammingCore
         Renamed,
         ValueChanged,
         Value = ValueChanged,
+        // Names used by the RoboTeam code (147).
+        Changed = ValueChanged,
+        Updated = ValueChanged,
     }
 }

@@ -8,5 +8,9 @@ namespace TelveVo.Create3D
         Tcp,
         BaseOriented,
         ToolOriented
+        // Names used by the ObjectStoreMagic code (105).
+        Tool = Tcp,
+        Axis = 2,
+        Spl = 3,
     }
 }
