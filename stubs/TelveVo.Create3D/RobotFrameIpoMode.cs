@@ -7,10 +7,10 @@ namespace TelveVo.Create3D
         Base,
         Tcp,
         BaseOriented,
-        ToolOriented
+        ToolOriented,
         // Names used by the ObjectStoreMagic code (105).
         Tool = Tcp,
-        Axis = 2,
-        Spl = 3,
+        Axis = 4,
+        Spl = 5,
     }
 }
