@@ -4,6 +4,7 @@ using System.Diagnostics;
 using LanviTix.Properties;
 using LanviTix.Programming.TechnologyCore.Statements;
 using Landalia.TechnologyCore;
+using ParameterAttributes = Landalia.TechnologyCore.ParameterAttributes;
 
 namespace LanviTix.Programming.TechnologyCore
 {

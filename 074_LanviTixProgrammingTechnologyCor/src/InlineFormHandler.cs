@@ -9,10 +9,8 @@ using LanviTix.ProgrammingCore.Conversion;
 using LanviTix.ProgrammingCore.Programs;
 using LanviTix.ProgrammingCore.Statements;
 using Landalia.TechnologyCore;
-using Landalia.TechnologyCore.Extensions;
 using Landalia.TechnologyCore.InlineForms;
 using Landalia.TechnologyCore.ParameterAttributes;
-using Landalia.TechnologyCore.StatementProcessing;
 using BelneVel.Krl2.DataModel;
 using TelveVo.Create3D;
 

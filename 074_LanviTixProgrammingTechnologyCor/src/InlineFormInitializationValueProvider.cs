@@ -119,7 +119,7 @@ namespace LanviTix.Programming.TechnologyCore
         /// </summary>
         /// <param name="context">The KRL statement creation context</param>
         /// <returns>An initialization values provider</returns>
-        public static IInlineFormInitializationValueProvider ForKrlCreationContext(IKrlStatementCreationContext context)
+        public static InlineFormInitializationValueProvider ForKrlCreationContext(IKrlStatementCreationContext context)
         {
             return new InlineFormInitializationValueProvider(context);
         }

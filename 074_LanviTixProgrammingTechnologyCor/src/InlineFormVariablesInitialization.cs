@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using LanviTix.ProgrammingCore.Conversion;
-using LanviTix.ProgrammingCore.VariableNameResolving;
 using Landalia.TechnologyCore;
 using Landalia.TechnologyCore.InlineForms;
 using Landalia.TechnologyCore.ParameterAttributes;

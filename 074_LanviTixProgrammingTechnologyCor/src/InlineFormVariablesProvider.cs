@@ -213,7 +213,7 @@ namespace LanviTix.Programming.TechnologyCore
         /// </summary>
         /// <param name="context">The KRL statement creation context.</param>
         /// <returns>An initialized inline form variable provider.</returns>
-        public static IInlineFormVariablesProvider ForKrlCreationContext(IKrlStatementCreationContext context) =>
+        public static InlineFormVariablesProvider ForKrlCreationContext(IKrlStatementCreationContext context) =>
             new InlineFormVariablesProvider(context);
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Create3D.Shared.Utility;
 using LanviTix.ProgrammingCore.Conversion;
 using Landalia.TechnologyCore;
 using Landalia.TechnologyCore.InlineForms;

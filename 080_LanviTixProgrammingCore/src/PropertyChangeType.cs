@@ -11,6 +11,7 @@ namespace LanviTix.ProgrammingCore
         Added,
         Removed,
         Renamed,
-        ValueChanged
+        ValueChanged,
+        Value = ValueChanged,
     }
 }

@@ -12,6 +12,18 @@ namespace Landalia.TechnologyCore
 		SLin,
 		SCirc,
 		Spl,
-		Custom
+		Custom,
+		None = 100,
+		Other,
+		PtpRelative,
+		PtpRelAct,
+		PtpRelBase,
+		PtpRelTool,
+		PtpRelPallet,
+		PtpRelFrame,
+		LinRel,
+		PTP = Ptp,
+		LIN = Lin,
+		CIRC = Circ,
 	}
 }

@@ -12,6 +12,26 @@ namespace LanviTix.Properties
         {
         }
 
+        /// <summary>Calls <paramref name="callback"/> each time the value changes.</summary>
+        /// <returns>This descriptor.</returns>
+        public new PropertyDescriptor<T> OnPropertyValueChanged(System.Action callback)
+        {
+            base.OnPropertyValueChanged(callback);
+            return this;
+        }
+
+        /// <summary>Calls <paramref name="callback"/> with the new value each time the value changes.</summary>
+        /// <returns>This descriptor.</returns>
+        public PropertyDescriptor<T> OnPropertyValueChanged(System.Action<object> callback)
+        {
+            if (callback != null)
+            {
+                base.OnPropertyValueChanged(() => callback(this.Value));
+            }
+
+            return this;
+        }
+
         public new Func<T> GetValue
         {
             get => base.GetValue == null ? null : new Func<T>(() => (T)base.GetValue());

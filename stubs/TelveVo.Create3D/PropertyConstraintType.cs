@@ -30,6 +30,8 @@ namespace TelveVo.Create3D
         Connectable = 21,
         StepValues = 22,
         OneOfList = List,
-        ValueIsFree = NotConstrained
+        ValueIsFree = NotConstrained,
+        Modifiable = 30,
+        NotNull = 31,
     }
 }

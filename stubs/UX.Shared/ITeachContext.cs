@@ -1,8 +1,8 @@
 // Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
-namespace TelveVo.UX.Shared
+namespace TelveVo.Create3D
 {
     /// <summary>The host's teach context (the positions being taught).</summary>
-    public interface ITeachContext
+    public partial interface ITeachContext
     {
         void ClearContext();
     }

@@ -47,6 +47,9 @@ namespace BelneVel.Krl2.Contracts
         /// Takes CAPO into account for blending.
         /// </summary>
         C_Apx = 6,
-        NONE = None
+        NONE = None,
+        Off = None,
+        On = 7,
+        Standard = 8,
     }
 }

@@ -1,12 +1,12 @@
 using System.ComponentModel.Composition;
 using BelneVel.CoreUtil;
+using JetBrains.Annotations;
 using TelveVo.Create3D;
 using LanviTix.ProgrammingCore;
 using LanviTix.ProgrammingCore.Execution;
 using LanviTix.ProgrammingCore.Statements;
 using LanviTix.Programming.Statements.Icons;
 using LanviTix.Programming.Statements.Commands;
-using LanviTix.Programming.TechnologyCore.Statements.MotionStatements;
 using Res = LanviTix.Programming.TechnologyCore.Properties.Resources;
 
 namespace LanviTix.Programming.TechnologyCore.Commands

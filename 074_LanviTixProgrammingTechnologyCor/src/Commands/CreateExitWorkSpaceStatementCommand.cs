@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition;
 using BelneVel.CoreUtil;
+using JetBrains.Annotations;
 using Landalia.TechnologyCore;
 using Landalia.TechnologyCore.InlineForms;
 using LanviTix.Programming.TechnologyCore.Statements;

@@ -7,7 +7,6 @@ using LanviTix.Programming.Statements.Commands.Krl;
 using LanviTix.ProgrammingCore;
 using LanviTix.ProgrammingCore.Statements;
 using LanviTix.Programming.TechnologyCore.Statements;
-using LanviTix.Programming.TechnologyCore.Statements.MotionStatements;
 using Caliburn.Micro;
 using Res = LanviTix.Programming.TechnologyCore.Properties.Resources;
 

@@ -2,26 +2,14 @@ using Caliburn.Micro;
 using LanviTix.Programming.Statements;
 using LanviTix.Programming.Statements.Commands;
 using LanviTix.Programming.Statements.Commands.Krl;
-using LanviTix.Programming.Statements.Extensions;
 using LanviTix.Programming.TechnologyCore.Properties;
-using LanviTix.Programming.TechnologyCore.Resources;
 using LanviTix.Programming.TechnologyCore.Statements;
 using LanviTix.ProgrammingCore;
 using LanviTix.ProgrammingCore.Conversion;
 using LanviTix.ProgrammingCore.Statements;
 using LanviTix.Properties;
-using LanviTix.Utils.Logging;
 using Landalia.TechnologyCore;
-using BelneVel.Krl2.Code.AST;
-using BelneVel.Krl2.Code.Generator;
-using BelneVel.Krl2.Code.Modifier;
-using BelneVel.Krl2.Code.ParsingCore.CodeSnippets;
 using BelneVel.Krl2.Contracts;
-using BelneVel.Krl2.Contracts.AST;
-using BelneVel.Krl2.Contracts.Generator;
-using BelneVel.Krl2.Contracts.Modifier;
-using BelneVel.Krl2.Contracts.Serializer;
-using BelneVel.Krl2.Contracts.Tools;
 using TelveVo.Create3D;
 
 namespace LanviTix.Programming.TechnologyCore.Commands

@@ -1,7 +1,6 @@
 using Caliburn.Micro;
 using LanviTix.Programming.Statements.Commands;
 using LanviTix.Programming.TechnologyCore.Properties;
-using LanviTix.Programming.TechnologyCore.Resources;
 using LanviTix.Programming.TechnologyCore.Statements;
 using LanviTix.ProgrammingCore;
 using Landalia.TechnologyCore;

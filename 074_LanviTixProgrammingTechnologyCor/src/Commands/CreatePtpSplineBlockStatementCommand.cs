@@ -3,7 +3,6 @@ using LanviTix.Programming.Statements;
 using LanviTix.Programming.Statements.Commands;
 using LanviTix.Programming.Statements.Commands.Krl;
 using LanviTix.Programming.TechnologyCore.Properties;
-using LanviTix.Programming.TechnologyCore.Resources;
 using LanviTix.Programming.TechnologyCore.Statements;
 using LanviTix.ProgrammingCore;
 using Landalia.TechnologyCore;

@@ -8,6 +8,7 @@ using TelveVo.UX.Shared;
 using TelveVo.Create3D;
 using LanviTix.Programming.TechnologyCore.Statements;
 using ISimComponent = TelveVo.Create3D.ISimComponent;
+using SimulationStateChangedEventArgs = LanviTix.ProgrammingCore.SimulationStateChangedEventArgs;
 
 namespace LanviTix.Programming.TechnologyCore.Commands
 {

@@ -3,7 +3,6 @@ namespace LanviTix.Programming.TechnologyCore.Interactive
     using Landalia.TechnologyCore;
     using BelneVel.Krl2.Contracts;
     using BelneVel.Krl2.DataModel;
-    using BelneVel.Krl2.DataModel.Common;
 
     /// <summary>
     /// Creates model variables and their transaction lazily, so nothing is opened until a code

@@ -10,6 +10,7 @@ namespace LanviTix.Programming.TechnologyCore.Interactive
     using TelveVo.Create3D;
     using TelveVo.UX.Shared;
     using BelneVel.Krl2.Contracts;
+    using SimulationStateChangedEventArgs = LanviTix.ProgrammingCore.SimulationStateChangedEventArgs;
 
     /// <summary>
     /// Plugin that watches the editor selection and shows an interactive inline form for the

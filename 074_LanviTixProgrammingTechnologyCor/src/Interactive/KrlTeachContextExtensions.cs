@@ -7,6 +7,7 @@ using BelneVel.Editors.Common.Folding;
 using BelneVel.Editors.Krl;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Interfaces;
+using LanviTix.Programming.Statements.Commands;
 
 namespace LanviTix.Programming.TechnologyCore.Interactive
 {

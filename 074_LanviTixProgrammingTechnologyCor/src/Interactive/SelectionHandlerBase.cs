@@ -4,6 +4,7 @@ using System.Linq;
 using Caliburn.Micro;
 
 using TelveVo.Create3D;
+using TelveVo.UX.Shared;
 
 namespace LanviTix.Programming.TechnologyCore.Interactive
 {

@@ -7,7 +7,6 @@ using System.Threading;
 using TelveVo.Create3D;
 using Landalia.Logging;
 using LanviTix.ProgrammingCore;
-using LanviTix.ProgrammingCore.ApiHelper;
 using LanviTix.ProgrammingCore.Conversion;
 using LanviTix.ProgrammingCore.Programs;
 using LanviTix.ProgrammingCore.Programs.Observer;
@@ -1207,7 +1206,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 				}
 				// The point is detached from this statement without releasing it, so other users
 				// of the point are not affected.
-				RemovePoint(releaseExisting: false);
+				this.RemovePoint(releaseExisting: false);
 			}
 		}
 

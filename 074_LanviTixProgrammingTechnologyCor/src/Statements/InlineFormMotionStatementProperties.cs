@@ -15,7 +15,6 @@ using LanviTix.Programming.Statements;
 using LanviTix.Programming.TechnologyCore.Properties;
 using LanviTix.Properties;
 using Landalia.TechnologyCore;
-using UX.Shared;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 
@@ -668,7 +667,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 
         private IEnumerable<IPropertyDescriptor> GetDebugProperties()
         {
-            foreach (var p in statement.Properties)
+            foreach (var p in ((IPropertyContainer)statement).Properties)
             {
                 yield return
                     new SimPropertyDescriptor(p)

@@ -94,7 +94,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 
         private IEnumerable<IPropertyDescriptor> GetDebugProperties()
         {
-            foreach (IProperty prop in statement.Properties)
+            foreach (IProperty prop in ((IPropertyContainer)statement).Properties)
             {
                 yield return new SimPropertyDescriptor(prop)
                     .WithGroup("DEBUG")

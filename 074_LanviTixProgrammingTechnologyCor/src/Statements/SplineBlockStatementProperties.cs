@@ -116,7 +116,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
             {
                 // Temporary, non-persistent properties get a "(Temp)" suffix so they can be told
                 // apart from saved ones.
-                foreach (Create3D.IProperty item in statement.Properties)
+                foreach (Create3D.IProperty item in ((Create3D.IPropertyContainer)statement).Properties)
                 {
                     yield return new SimPropertyDescriptor(item)
                         .WithGroup("DEBUG")

@@ -2,6 +2,7 @@ using System;
 using Landalia.Logging;
 using Landalia.TechnologyCore;
 using Landalia.TechnologyCore.ParameterAttributes;
+using LanviTix.ProgrammingCore.Programs;
 using BelneVel.Krl2.DataModel;
 using Create3D = TelveVo.Create3D;
 

@@ -7,7 +7,6 @@ namespace LanviTix.Programming.TechnologyCore.Transformation
 
 	using global::LanviTix.ProgrammingCore.Conversion;
 	using global::LanviTix.ProgrammingCore.Statements;
-	using global::LanviTix.ProgrammingCore.Transformation;
 	using global::LanviTix.ProgrammingCore.Transformation.KrlToModel;
 	using global::LanviTix.ProgrammingCore.Transformation.ModelToKrl;
 	using global::LanviTix.Programming.TechnologyCore.Statements;

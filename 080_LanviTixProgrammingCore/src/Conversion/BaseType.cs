@@ -29,6 +29,15 @@ namespace LanviTix.ProgrammingCore.Conversion
         /// The base is a component that is connected to a kinematic. This same component is also identified
         /// with the controller syntax BAS; e.g. BASE_NO = 7 BAS, where 7 is any valid value from 1 to 32.
         /// </summary>
-        LinkedKinematic
+        LinkedKinematic,
+        Unknown = Unspecified,
+        BASE = World,
+        TOOL = ExternalKinematic,
+        EXTERNAL_TOOL = LinkedKinematic,
+        Robot = ExternalKinematic,
+        RobotAndAttachment = LinkedKinematic,
+        Selected = 10,
+        RobotEntity,
+        BasedOn,
     }
 }

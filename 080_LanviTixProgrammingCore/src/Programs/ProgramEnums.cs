@@ -102,5 +102,6 @@ public enum SynchronizationState
     /// </summary>
     Conflict,
     Equal,
-    InSync
+    InSync,
+    None = 10,
 }

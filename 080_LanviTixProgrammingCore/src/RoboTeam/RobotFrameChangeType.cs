@@ -13,4 +13,5 @@ public enum RobotFrameChangeType
     Removed,
     PropertyChanged,
     TransformationChanged,
+    Selected,
 }

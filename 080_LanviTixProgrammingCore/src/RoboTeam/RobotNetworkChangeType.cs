@@ -66,4 +66,10 @@ public enum RobotNetworkChangeType
     /// <see cref="ISimComponent"/> is removed as a member from a <see cref="IRoboTeam"/>.
     /// </summary>
     RoboTeamMemberRemoved,
+    RobotMemberAdded,
+    RobotMemberRemoved,
+    DeviceCoordinatorAdded,
+    DeviceCoordinatorRemoved,
+    IoCommunicationMemberAdded,
+    IoCommunicationMemberRemoved,
 }

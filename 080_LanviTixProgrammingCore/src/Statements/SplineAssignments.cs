@@ -91,7 +91,7 @@ namespace LanviTix.ProgrammingCore.Statements
             return null;
         }
 
-        public static string FindFrameDataNameInSplineAssignments(string assignmentsString)
+        public static string FindFrameDataNameInSplineAssignments(this string assignmentsString)
         {
             // With several $TOOL entries only the first is used; an empty or whitespace value
             // gives null.
@@ -112,7 +112,7 @@ namespace LanviTix.ProgrammingCore.Statements
             return toolVariable?.GetValue<IKrlFDat>().ToFrameData();
         }
 
-        public static FrameData? GetFrameDataFromSplineAssignments(string assignmentsString, IModuleVariables variables)
+        public static FrameData? GetFrameDataFromSplineAssignments(this string assignmentsString, IModuleVariables variables)
         {
             IVariable toolVariable = GetFrameDataVariableFromSplineAssignments(assignmentsString, variables);
             return toolVariable?.GetValue<IKrlFDat>().ToFrameData();
@@ -131,7 +131,7 @@ namespace LanviTix.ProgrammingCore.Statements
             return declaration?.GetDataValue<IKrlFDat>().ToFrameData();
         }
 
-        public static IVariable GetFrameDataVariableFromSplineAssignments(string assignmentsString, IModuleVariables variables)
+        public static IVariable GetFrameDataVariableFromSplineAssignments(this string assignmentsString, IModuleVariables variables)
         {
             string frameDataName = FindFrameDataNameInSplineAssignments(assignmentsString);
             if (!string.IsNullOrEmpty(frameDataName))

@@ -12,7 +12,11 @@ public enum MotionKind
     Spline,
     CONVENTIONAL = Classic,
     DEFAULT = Classic,
-    Normal = Classic
+    Normal = Classic,
+    Joint = Classic,
+    Ptp = 10,
+    Cpp,
+    Expert,
 }
 
 /// <summary>
@@ -25,7 +29,11 @@ public enum MotionSplineBlockType
     /// </summary>
     Spline,
     PtpSpline,
-    Ptp = PtpSpline
+    Ptp = PtpSpline,
+    PtpSplineBlock = PtpSpline,
+    PtpSplx = 10,
+    ExpertSpline,
+    Aux,
 }
 
 /// <summary>
@@ -50,7 +58,10 @@ public enum MotionStatementType
     JointMotion = Ptp,
     LinearMotion = Lin,
     SplineMotion = Spl,
-    ExpertSpline = Spl
+    ExpertSpline = Spl,
+    Spline = Spl,
+    Hop = 10,
+    Unknown,
 }
 
 /// <summary>
@@ -101,5 +112,10 @@ public enum StatementState
     Closing,
     Disconnected,
     TakingDown,
-    TransitionToDisconnected
+    TransitionToDisconnected,
+    Creating = 10,
+    Created,
+    Deserializing,
+    Deleted,
+    Removed,
 }

@@ -186,6 +186,15 @@ namespace LanviTix.ProgrammingCore.Statements
 			return container.GetPropertyValue(name, () => defaultValue);
 		}
 
+		/// <summary>
+		/// The text of a property (names of variables and forms are kept as text); a missing property
+		/// throws like <see cref="GetPropertyValue{T}(IPropertyContainer, string)"/>.
+		/// </summary>
+		public static string GetPropertyValue(this IPropertyContainer container, string name)
+		{
+			return container.GetPropertyValue<object>(name)?.ToString();
+		}
+
 		public static IProperty SetEnumPropertyValue<T>(this IPropertyContainer container, string name, T value)
 		{
 			return container.SetEnumPropertyValue(name, value, true);

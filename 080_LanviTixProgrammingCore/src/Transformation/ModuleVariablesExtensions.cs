@@ -70,6 +70,15 @@ namespace LanviTix.ProgrammingCore.Transformation
 		}
 
 		/// <summary>
+		/// Creates or updates a variable declared (DECL) in the module's data list, as motion and frame
+		/// data are.
+		/// </summary>
+		public static void GetOrCreateVariable<T>(this IModuleVariables variables, string name, T value)
+		{
+			GetOrCreateVariable(variables, name, value, VariableModifiers.Decl);
+		}
+
+		/// <summary>
 		/// Creates the variable, recreates it when the position kind changed, or updates its value;
 		/// modifiers are always reapplied.
 		/// </summary>

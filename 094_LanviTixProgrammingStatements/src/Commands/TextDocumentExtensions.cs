@@ -5,7 +5,7 @@ namespace LanviTix.Programming.Statements.Commands
     /// <summary>
     /// Line reading of the editor document for the statement commands.
     /// </summary>
-    internal static class TextDocumentExtensions
+    public static class TextDocumentExtensions
     {
         /// <summary>
         /// The part of the line (1-based number) after its leading spaces and tabs.

@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>A manipulation target that moves a robot's TCP to a frame or an item's position.</summary>
-    public interface IRobotTcpManipulationTarget : IManipulationTarget
+    public partial interface IRobotTcpManipulationTarget : IManipulationTarget
     {
         void MoveToFrame(IPositionFrame frame);
 

@@ -9,5 +9,7 @@ namespace TelveVo.Create3D
         Jog,
         JointManipulation,
         World,
+        TransRot,
+        TeachPoint,
     }
 }

@@ -170,5 +170,6 @@ public enum PositionChangeType
     /// <summary>
     /// The position object is no longer valid, and holders should drop it.
     /// </summary>
-    Invalidated
+    Invalidated,
+    Modified,
 }

@@ -10,4 +10,5 @@ public enum StatementGroupType
     /// </summary>
     Flat,
     Tree,
+    MotionStatements,
 }
