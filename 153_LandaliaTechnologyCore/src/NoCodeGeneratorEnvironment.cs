@@ -7,7 +7,7 @@ namespace Landalia.TechnologyCore
     /// <summary>
     /// The default implementation for simple code generation for e.g. parameter export.
     /// </summary>
-    public class NoCodeGeneratorEnvironment : ICodeGeneratorEnvironment
+    public class NoCodeGeneratorEnvironment : ICodeGeneratorEnvironment, IDisposable
     {
         private readonly KrlModel krlModel;
         private bool disposed;
