@@ -8,7 +8,7 @@ namespace TelveVo.Create3D
     {
         string Name { get; }
         IList<IPositionFrame> Positions { get; }
-        IRobotFrame Tool { get; }
+        IRobotFrame Tool { get; set; }
         event EventHandler<PositionFrameAddedEventArgs> PositionAdded;
         event EventHandler<PositionFrameRemovingEventArgs> PositionRemoving;
     }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface IRobotFrame : IPropertyContainer
+    public partial interface IRobotFrame : IPropertyContainer
     {
         string Name { get; set; }
         IBehavior Behavior { get; }

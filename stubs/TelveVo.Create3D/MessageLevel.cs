@@ -7,6 +7,7 @@ namespace TelveVo.Create3D
         Error,
         Information,
         Warning,
-        ERROR = Error
+        ERROR = Error,
+        Critical = 10
     }
 }

@@ -33,5 +33,6 @@ namespace TelveVo.Create3D
         ValueIsFree = NotConstrained,
         Modifiable = 30,
         NotNull = 31,
+        Generic = 32,
     }
 }

@@ -21,9 +21,9 @@ namespace TelveVo.Create3D
             W = w;
         }
 
-        public double X { get; private set; }
-        public double Y { get; private set; }
-        public double Z { get; private set; }
-        public double W { get; }
+        public double X { get; set; }
+        public double Y { get; set; }
+        public double Z { get; set; }
+        public double W { get; set; }
     }
 }

@@ -1,7 +1,9 @@
-// Stand-in for the 3D host's path snapper (the host program is not available here): only the members this code calls.
+
 namespace TelveVo.UX.PathSnapper
 {
+    /// <summary>Where the snapper's mouse focus is: the segment of the path as found.</summary>
     public interface ISnapperFocus
     {
+        ISnapperSegment OriginalFocusedSegment { get; }
     }
 }

@@ -1,7 +1,13 @@
-// Stand-in for the 3D host's path snapper (the host program is not available here): only the members this code calls.
+
+using System.Collections.Generic;
+
 namespace TelveVo.UX.PathSnapper
 {
+    /// <summary>A path the snapper built: its segments as found and as left after the path filters.</summary>
     public interface ISnapperPath
     {
+        IList<ISnapperSegment> OriginalSegments { get; }
+
+        IList<ISnapperSegment> FilteredSegments { get; }
     }
 }

@@ -1,7 +1,12 @@
-// Stand-in for the 3D host's path snapper (the host program is not available here): only the members this code calls.
+
+using System.Collections.Generic;
+using TelveVo.Create3D;
+
 namespace TelveVo.UX.PathSnapper
 {
-    public interface ISnapperSegment
+    /// <summary>A segment of a snapped path: its positions and properties.</summary>
+    public interface ISnapperSegment : ISnapperPropertyContainer
     {
+        IList<ISnapperPosition> Positions { get; }
     }
 }

@@ -11,6 +11,8 @@ namespace UX.LanviTix.ProcessLayer.Shared.Enums
 		/// <summary>Represents a circular motion along a path.</summary>
 		Circ,
 		/// <summary>Represents a spline (not yet supported) motion along a path.</summary>
-		Spline
+		Spline,
+		/// <summary>No segment type detected (yet).</summary>
+		None
 	}
 }

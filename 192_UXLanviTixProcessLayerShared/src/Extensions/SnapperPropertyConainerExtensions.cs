@@ -82,6 +82,14 @@ namespace UX.LanviTix.ProcessLayer.Shared.Extensions
                     isVisible: false);
 
         /// <summary>
+        /// Reads the property's value of type <typeparamref name="T"/>; false (and the type's default) when it is missing or of another type.
+        /// </summary>
+        public static Boolean HasContainerPropertyValue<T>(this Create3D.ISnapperPropertyContainer propertyContainer, String propertyName, out T value)
+        {
+            return HasContainerPropertyValue(propertyContainer, propertyName, out value, default(T));
+        }
+
+        /// <summary>
         /// Gets the <see cref="Create3D.ISnapperProperty"/> with the given name from a given <see cref="Create3D.ISnapperPropertyContainer"/>
         /// </summary>
         /// <param name="propertyName">the name of the property</param>

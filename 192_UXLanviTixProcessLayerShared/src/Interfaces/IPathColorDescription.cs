@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Media;
 
 using TelveVo.Create3D;
+using Color = System.Windows.Media.Color;
 
 namespace UX.LanviTix.ProcessLayer.Shared.Interfaces
 {

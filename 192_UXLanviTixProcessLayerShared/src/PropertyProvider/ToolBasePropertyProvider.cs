@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LanviTix.ProgrammingCore.Statements;
+using LanviTix.Properties;
 using UX.LanviTix.ProcessLayer.Shared.Properties;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;

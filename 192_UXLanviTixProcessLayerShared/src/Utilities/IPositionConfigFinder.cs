@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using TelveVo.Create3D;
-using TelveVo.UX.Shared.LogTaskLog;
-using TelveVo.UX.Shared.Translations;
 
 namespace UX.LanviTix.ProcessLayer.Shared.Utilities
 {

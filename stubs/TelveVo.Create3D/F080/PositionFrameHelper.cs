@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>Copies positions between position frames of statements and motion targets.</summary>
-    public static class PositionFrameHelper
+    public static partial class PositionFrameHelper
     {
         /// <summary>
         /// Takes the target's pose (and its joint values when asked) into the position frame; the

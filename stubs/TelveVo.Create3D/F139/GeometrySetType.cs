@@ -4,6 +4,7 @@ namespace TelveVo.Create3D
     public enum GeometrySetType
     {
         Line,
-        Triangle
+        Triangle,
+        Mesh
     }
 }

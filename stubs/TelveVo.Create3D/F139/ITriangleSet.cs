@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface ITriangleSet : IGeometrySet
+    public partial interface ITriangleSet : IGeometrySet
     {
         IList<Vector3> Points { get; }
 

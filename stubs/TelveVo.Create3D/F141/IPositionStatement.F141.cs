@@ -4,9 +4,9 @@ namespace TelveVo.Create3D
     public partial interface IPositionStatement
     {
         /// <summary>The base frame the positions are taught in.</summary>
-        IRobotFrame Base { get; }
+        IRobotFrame Base { get; set; }
 
         /// <summary>Whether the statement moves with an external (fixed) tool point.</summary>
-        bool ExternalTcp { get; }
+        bool ExternalTcp { get; set; }
     }
 }

@@ -1,7 +1,13 @@
 // Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System.Collections.Generic;
+
 namespace TelveVo.Create3D
 {
-    public interface ISnapperPosition : IPosition
+    /// <summary>A position of a snapped path, with the normals of the surfaces it lies on.</summary>
+    public interface ISnapperPosition : IPosition, ISnapperPropertyContainer
     {
+        IList<Vector3> SurfaceNormals { get; }
+
+        ISnapperPosition Clone();
     }
 }

@@ -3,6 +3,7 @@ using System.ComponentModel.Composition;
 using System.Windows.Media;
 using UX.LanviTix.ProcessLayer.Shared.Interfaces;
 using TelveVo.Create3D;
+using Color = System.Windows.Media.Color;
 
 namespace UX.LanviTix.ProcessLayer.Shared.PathColor.MotionColor
 {

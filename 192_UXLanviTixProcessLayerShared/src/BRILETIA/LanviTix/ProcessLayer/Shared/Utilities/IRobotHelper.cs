@@ -1,6 +1,6 @@
 using Create3D = TelveVo.Create3D;
 
-namespace BRILETIA.LanviTix.ProcessLayer.Shared.Utilities
+namespace UX.LanviTix.ProcessLayer.Shared.Utilities
 {
     /// <summary>
     /// Overloads accept a component, robot or controller, each resolving the robot's zero base

@@ -1,6 +1,6 @@
 using System;
 
-namespace BRILETIA.LanviTix.ProcessLayer.Shared.Utilities
+namespace UX.LanviTix.ProcessLayer.Shared.Utilities
 {
     /// <summary>
     /// Values are powers of two so styles combine bitwise; None is zero and means no style flag is

@@ -1,4 +1,4 @@
-namespace BRILETIA.LanviTix.ProcessLayer.Shared.ValidationRule
+namespace UX.LanviTix.ProcessLayer.Shared.ValidationRule
 {
     /// <summary>
     /// Wraps the numeric value a validation rule checks, which can be read and replaced.

@@ -1,4 +1,4 @@
-namespace BRILETIA.LanviTix.ProcessLayer.Shared.ValidationRule
+namespace UX.LanviTix.ProcessLayer.Shared.ValidationRule
 {
     /// <summary>
     /// Tells whether a threshold limits a value from below or from above.

@@ -1,0 +1,11 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    /// <summary>What the host's snapper found under the mouse: a position, if it found one.</summary>
+    public class SnapResult
+    {
+        public bool HasResult { get; set; }
+
+        public Vector3 Position { get; set; }
+    }
+}
