@@ -40,7 +40,7 @@ namespace UX.LanviTix.ProcessLayer.SplineRegression.Spline
 
             CircleParameters result = default(CircleParameters);
             // Null points are treated as the origin here.
-            MathUtils.CalculateCircleParameters(start?.Vector ?? default(Vector3), aux?.Vector ?? default(Vector3), target?.Vector ?? default(Vector3), ref result);
+            MathUtils.CalculateCircleParameters(start?.Vector ?? default(Vector3), aux?.Vector ?? default(Vector3), target?.Vector ?? default(Vector3), out result);
 
             m_p_aux = aux;
             m_center = new Point(result.Center);

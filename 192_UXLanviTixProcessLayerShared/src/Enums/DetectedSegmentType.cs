@@ -13,6 +13,10 @@ namespace UX.LanviTix.ProcessLayer.Shared.Enums
 		/// <summary>Represents a spline (not yet supported) motion along a path.</summary>
 		Spline,
 		/// <summary>No segment type detected (yet).</summary>
-		None
+		None,
+		/// <summary>The name another version gives a circular motion.</summary>
+		Circle = Circ,
+		/// <summary>The name another version gives a linear motion.</summary>
+		Line = Lin
 	}
 }
