@@ -13,9 +13,9 @@ namespace UX.LanviTix.ProcessLayer.SplineRegression.Spline
 
         #region homogen
 
-        private Vector3 m_a;
-        private Vector3 m_b;
-        private Vector3 m_c;
+        private Vector3 m_a = new Vector3();
+        private Vector3 m_b = new Vector3();
+        private Vector3 m_c = new Vector3();
         private Vector3 m_d;
         private Vector3 m_e;
         private Vector3 m_f;
