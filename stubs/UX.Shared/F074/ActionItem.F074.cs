@@ -5,10 +5,27 @@ namespace TelveVo.UX.Shared
 {
     public abstract partial class ActionItem
     {
-        public Visibility ToolTipVisibility { get; set; }
+        // Kept as numbers: a field of a WPF type would keep Mono from loading every command class.
+        private int toolTipVisibility;
+        private int toolTipHeaderSeparatorVisibility;
+        private int toolTipFooterSeparatorVisibility;
 
-        public Visibility ToolTipHeaderSeparatorVisibility { get; set; }
+        public Visibility ToolTipVisibility
+        {
+            get => (Visibility)this.toolTipVisibility;
+            set => this.toolTipVisibility = (int)value;
+        }
 
-        public Visibility ToolTipFooterSeparatorVisibility { get; set; }
+        public Visibility ToolTipHeaderSeparatorVisibility
+        {
+            get => (Visibility)this.toolTipHeaderSeparatorVisibility;
+            set => this.toolTipHeaderSeparatorVisibility = (int)value;
+        }
+
+        public Visibility ToolTipFooterSeparatorVisibility
+        {
+            get => (Visibility)this.toolTipFooterSeparatorVisibility;
+            set => this.toolTipFooterSeparatorVisibility = (int)value;
+        }
     }
 }
