@@ -10,5 +10,6 @@ namespace TelveVo.Create3D
         ERROR = Error,
         CriticalError = 10,
         Trace = 11
+        Critical = 10
     }
 }

@@ -36,5 +36,8 @@ namespace TelveVo.Create3D
         Readwrite = Default,
         // Name used by the RoboTeam code (147).
         ReadWrite = Default,
+        Modifiable = 30,
+        NotNull = 31,
+        Generic = 32,
     }
 }

@@ -25,5 +25,6 @@ namespace TelveVo.Create3D
         public double Y { get; set; }
         public double Z { get; set; }
         public double W { get; }
+        public double W { get; set; }
     }
 }

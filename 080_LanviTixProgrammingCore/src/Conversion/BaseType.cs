@@ -32,5 +32,14 @@ namespace LanviTix.ProgrammingCore.Conversion
         LinkedKinematic,
         // Name used by the RoboTeam code (147).
         Linked = LinkedKinematic,
+        Unknown = Unspecified,
+        BASE = World,
+        TOOL = ExternalKinematic,
+        EXTERNAL_TOOL = LinkedKinematic,
+        Robot = ExternalKinematic,
+        RobotAndAttachment = LinkedKinematic,
+        Selected = 10,
+        RobotEntity,
+        BasedOn,
     }
 }

@@ -94,4 +94,10 @@ public enum RobotNetworkChangeType
     MaterialChanged = 15,
     ComponentSet = 16,
     ComponentRemoved = 17,
+    RobotMemberAdded,
+    RobotMemberRemoved,
+    DeviceCoordinatorAdded,
+    DeviceCoordinatorRemoved,
+    IoCommunicationMemberAdded,
+    IoCommunicationMemberRemoved,
 }

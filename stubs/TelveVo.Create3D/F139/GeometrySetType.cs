@@ -6,5 +6,6 @@ namespace TelveVo.Create3D
         Line,
         Triangle,
         LineSet = Line
+        Mesh
     }
 }
