@@ -9,7 +9,7 @@ namespace TelveVo.Create3D
         Warning,
         ERROR = Error,
         CriticalError = 10,
-        Trace = 11
+        Trace = 11,
         Critical = 10
     }
 }

@@ -24,7 +24,6 @@ namespace TelveVo.Create3D
         public double X { get; set; }
         public double Y { get; set; }
         public double Z { get; set; }
-        public double W { get; }
         public double W { get; set; }
     }
 }

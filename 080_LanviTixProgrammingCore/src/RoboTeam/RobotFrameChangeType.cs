@@ -15,5 +15,5 @@ public enum RobotFrameChangeType
     TransformationChanged,
     // Name used by the RoboTeam code (147): a frame about to be removed.
     Removing = Removed,
-    Selected,
+    Selected = 4,
 }

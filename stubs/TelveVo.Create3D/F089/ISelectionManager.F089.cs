@@ -5,8 +5,5 @@ namespace TelveVo.Create3D
     {
         /// <summary>Selection of statements in the program editor.</summary>
         ISelectionHandler StatementSelectionHandler { get; }
-
-        /// <summary>The first selected item of type T; null if none.</summary>
-        T GetSelected<T>() where T : class;
     }
 }

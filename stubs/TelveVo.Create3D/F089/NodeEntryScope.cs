@@ -6,5 +6,8 @@ namespace TelveVo.Create3D
     {
         Node,
         NodeAndChildren,
+        // Names of the collision detector's lists (147).
+        OneObject = Node,
+        Hierarchy = NodeAndChildren,
     }
 }

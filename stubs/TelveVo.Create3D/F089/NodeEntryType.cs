@@ -6,5 +6,8 @@ namespace TelveVo.Create3D
     {
         Include,
         Exclude,
+        // Names of the collision detector's lists (147).
+        Monitor = Include,
+        NotMonitor = Exclude,
     }
 }

@@ -5,7 +5,7 @@ namespace TelveVo.Create3D
     {
         Line,
         Triangle,
-        LineSet = Line
-        Mesh
+        LineSet = Line,
+        Mesh = 2
     }
 }

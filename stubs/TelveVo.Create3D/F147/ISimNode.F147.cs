@@ -7,9 +7,6 @@ namespace TelveVo.Create3D
     {
         event EventHandler<NameChangedEventArgs> NameChanged;
 
-        /// <summary>Adds a child node of the given name.</summary>
-        ISimNode AddChild(string name);
-
         void Delete();
     }
 }

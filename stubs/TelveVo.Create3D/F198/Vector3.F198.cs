@@ -3,15 +3,6 @@ using System;
 
 namespace TelveVo.Create3D
 {
-    public partial class Vector3
-    {
-        /// <summary>a - b.</summary>
-        public static Vector3 Subtract(Vector3 a, Vector3 b) => a - b;
-
-        /// <summary>a + b.</summary>
-        public static Vector3 Add(Vector3 a, Vector3 b) => a + b;
-    }
-
     /// <summary>
     /// The host's Vector3 is a value type, so its callers test a missing position with HasValue and
     /// read it with Value; here Vector3 is a class and a missing position is null.

@@ -1,9 +1,0 @@
-// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
-namespace TelveVo.Create3D
-{
-    public partial interface ISimComponent
-    {
-        /// <summary>The first feature of the given name in the component's nodes, or null.</summary>
-        IFeature FindFeature(string name);
-    }
-}
