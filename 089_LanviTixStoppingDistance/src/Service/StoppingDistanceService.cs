@@ -807,7 +807,7 @@ namespace LanviTix.StoppingDistance.Service
         {
             // Motion statements with blending enabled are rejected as start or end points.
             if (selectedStatement is InlineFormMotionStatement blendingStatement &&
-                (bool)blendingStatement.Properties.FirstOrDefault(e => e.Name == Isblendingenabled).Value)
+                (bool)((IPropertyContainer)blendingStatement).Properties.FirstOrDefault(e => e.Name == Isblendingenabled).Value)
             {
                 PrintLine(Resources.BlendingNotSupported, true, true, MessageBoxImage.Hand);
                 return false;
