@@ -12,10 +12,12 @@ namespace Syritia.Fdt.Mediator
     /// <summary>
     /// The FDT mediator component: keeps the FDT container of the solution (offered as the service
     /// <see cref="ISyritiaFdtContainer"/>) with the DTM catalog, opens, saves and closes its project files, and creates
-    /// further containers on the same catalog.
+    /// further containers on the same catalog; the project files are read and written for others by the service
+    /// <see cref="IStorageHandler"/>.
     /// </summary>
     public class FdtMediatorComponent : SyritiaComponent, IFdtMediator2, IServiceProvider, IFdtMediatorDeactivatedMenuEntry
     {
+        private readonly StorageHandler storageHandler = new StorageHandler();
         private DtmCatalog catalog;
         private SyritiaFdtContainer container;
 
@@ -180,6 +182,11 @@ namespace Syritia.Fdt.Mediator
 
         object IServiceProvider.GetService(Type serviceType)
         {
+            if (serviceType == typeof(IStorageHandler))
+            {
+                return this.storageHandler;
+            }
+
             return serviceType == typeof(ISyritiaFdtContainer) ? this.Container : null;
         }
 
