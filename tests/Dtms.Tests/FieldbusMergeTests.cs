@@ -7,6 +7,11 @@ using BelneVel.FieldbusMerge.Interfaces;
 using BelneVel.FieldbusMerge.Model.Common;
 using BelneVel.FieldbusMerge.Model.Common.MergeNodes;
 using BelneVel.FieldbusMerge.Model.Profinet.MergeNodes;
+using BelneVel.FieldbusMerge;
+using BelneVel.FieldbusMerge.ModelConnections;
+using BelneVel.FieldbusMerge.ModelConnections.Common;
+using BelneVel.FieldbusMerge.ModelConnections.Common.MergeNode;
+using BelneVel.FieldbusMerge.ModelConnections.Profinet.MergeNode;
 using BelneVel.Merge;
 using BelneVel.PartialProjectHandler.VisualConfigProjectsHandler.Contracts;
 using Syritia.Components;
@@ -43,6 +48,129 @@ namespace Dtms.Tests
         public void TheProfinetDeviceOnlyInTheTargetIsRemovedByTheMerge()
         {
             Merge(true, (target, targetNetwork, device) => Assert.Empty(targetNetwork.Children));
+        }
+
+        /// <summary>
+        /// The merged target project is saved as the merge saves it (the container's DTMs save their data, the storage
+        /// handler the FDT mediator offers writes the project file); read back through the handler into a new container,
+        /// the merged device is on the network with its device access point.
+        /// </summary>
+        [Fact]
+        public void TheMergedProjectIsSavedThroughTheStorageHandler()
+        {
+            Merge(false, (target, targetNetwork, device) =>
+            {
+                var storageHandler = Assert.IsAssignableFrom<IStorageHandler>(target.Site.GetService(typeof(IStorageHandler)));
+                string file = Path.Combine(Path.GetTempPath(), "Merged" + Guid.NewGuid().ToString("N") + ".fdt");
+                try
+                {
+                    target.SaveProject();
+                    storageHandler.SaveProject(target.Project, file);
+
+                    var mediator = (IFdtMediator2)target.Site.GetService(typeof(IFdtMediator2));
+                    using (var reopened = (SyritiaFdtContainer)mediator.CreateFdtContainer(UserLevel.Engineer, target.Site))
+                    {
+                        reopened.LoadProject(storageHandler.LoadProject(file) as IProject);
+                        var controller = Assert.IsAssignableFrom<IDtmProxy>(Assert.Single(reopened.Project.Children));
+                        var network = Assert.IsAssignableFrom<IFdtChannelProxy>(Assert.Single(controller.Children));
+                        var merged = Assert.IsAssignableFrom<IDtmProxy>(Assert.Single(network.Children));
+                        Assert.True(reopened.EnsureIsInitialized(merged));
+                        Assert.Equal("DAP1", Assert.IsType<GenericProfinetDeviceDtm>(merged.EncapsulatedObject).DeviceAccessPointItem.ID);
+                    }
+                }
+                finally
+                {
+                    File.Delete(file);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The I/O connections of both projects' PROFINET controller (the project's VC connection list): the source has a
+        /// controller input connected to a controller I/O that the target lacks. The connections merge tree finds the
+        /// controller's connections different, and its merge task takes the source's connections onto the target's
+        /// controller, which the target's connection list then writes.
+        /// </summary>
+        [Fact]
+        public void AnIoConnectionOnlyInTheSourceIsMergedIntoTheTarget()
+        {
+            string targetFolder = Path.Combine(Path.GetTempPath(), "ConnTarget" + Guid.NewGuid().ToString("N"));
+            string sourceFolder = Path.Combine(Path.GetTempPath(), "ConnSource" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(targetFolder);
+            Directory.CreateDirectory(sourceFolder);
+            try
+            {
+                using (var targetFramework = ProfinetDtmTests.StartFramework(targetFolder))
+                using (var sourceFramework = ProfinetDtmTests.StartFramework(sourceFolder))
+                {
+                    ISyritiaFdtContainer target = NewProjectWithController(targetFramework, out _);
+                    ISyritiaFdtContainer source = NewProjectWithController(sourceFramework, out _);
+                    string targetTag = ((IDtmProxy)target.Project.Children[0]).SystemTag;
+                    string sourceTag = ((IDtmProxy)source.Project.Children[0]).SystemTag;
+                    File.WriteAllText(Path.Combine(targetFolder, "vc.cnl"), Connections(targetTag, 1));
+                    File.WriteAllText(Path.Combine(sourceFolder, "vc.cnl"), Connections(sourceTag, 1, 2));
+                    var targetConnections = new ProjectConnectionsInformation(targetFolder);
+
+                    RootFieldbusMergeConnectionsNode root = null;
+                    root = new RootFieldbusMergeConnectionsNode(new SignalResourceProvider(targetFramework.GetService<ICommonResourceService2>(), null, null), (node, tag, inTarget, fromTarget) => Partner(node, tag, inTarget, fromTarget),
+                        new DtmConnectionsTreeNodeProxy<ISignal>(targetConnections, dtm => null, TreeRoot(target)),
+                        new DtmConnectionsTreeNodeProxy<ISignal>(new ProjectConnectionsInformation(sourceFolder), dtm => null, TreeRoot(source)));
+                    root.InitializeChildrenList();
+
+                    IFieldbusMergeNode controllerNode = Find(root.Children, node => node is ProfinetMergeKrcConnectionsNode<ISignal>);
+                    Assert.NotNull(controllerNode);
+                    Assert.True(controllerNode.AreConfigurationsDifferent);
+                    foreach (IDtmMergeActionTask task in controllerNode.GetMergeActionTask())
+                    {
+                        task.ExecuteMerge()?.Invoke();
+                    }
+
+                    targetConnections.WriteAll();
+                    var written = new ProjectConnectionsInformation(targetFolder).FilterConnections(c => true).ToList();
+                    Assert.Equal(2, written.Count);
+                    Assert.Contains(written, c => c.Signal1.SystemName == targetTag + "/Input2" && c.Signal2.SystemName == "KrcIoAdapter/$IN[2]");
+                }
+            }
+            finally
+            {
+                Directory.Delete(targetFolder, true);
+                Directory.Delete(sourceFolder, true);
+            }
+        }
+
+        /// <summary>
+        /// A connection list (as the VC project keeps it) connecting the controller's inputs <paramref name="numbers"/> with
+        /// the controller I/Os of the same numbers.
+        /// </summary>
+        private static string Connections(string controllerTag, params int[] numbers)
+        {
+            return "<ArrayOfConnection>" + string.Concat(numbers.Select(n => "<Connection>"
+                + "<Signal1 SignalProviderSystemName=\"Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter\" SignalSystemName=\"" + controllerTag + "/Input" + n + "\" DisplayName=\"Input" + n + "\" />"
+                + "<Signal2 SignalProviderSystemName=\"KrcIoAdapter\" SignalSystemName=\"KrcIoAdapter/$IN[" + n + "]\" DisplayName=\"$IN[" + n + "]\" />"
+                + "</Connection>")) + "</ArrayOfConnection>";
+        }
+
+        /// <summary>
+        /// The device of the other side of the merge node found by system tag (as the connections merger pairs them).
+        /// </summary>
+        private static IDtmProxy Partner(RootFieldbusMergeConnectionsNode root, string systemTag, bool inTarget, bool fromTarget)
+        {
+            IFieldbusMergeNode found = Find(root.Children, node => string.Equals((inTarget ? node.Target : node.Source)?.SystemTag, systemTag));
+            return found == null ? null : fromTarget ? found.Target.DtmProxy : found.Source.DtmProxy;
+        }
+
+        private static IFieldbusMergeNode Find(IEnumerable<IFieldbusMergeNode> nodes, Func<IFieldbusMergeNode, bool> match)
+        {
+            foreach (IFieldbusMergeNode node in nodes)
+            {
+                IFieldbusMergeNode found = match(node) ? node : Find(node.Children, match);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+
+            return null;
         }
 
         private static void Merge(bool deviceInTarget, Action<ISyritiaFdtContainer, IFdtChannelProxy, IDtmProxy> check)
@@ -110,10 +238,15 @@ namespace Dtms.Tests
         /// </summary>
         private static IDtmTreeNodeProxy TreeOf(ISyritiaFdtContainer container)
         {
+            return new DtmTreeNodeProxy(dtm => null, TreeRoot(container));
+        }
+
+        private static DtmTreeNode TreeRoot(ISyritiaFdtContainer container)
+        {
             var root = new DtmTreeNode { DtmProxy = (IDtmProxy)container.Project };
             root.DtmProxyParametersAsString = root.DtmProxy.GetParametersAsString();
             Fill(root.Nodes, container.Project.Children.Cast<IDtmProxy>());
-            return new DtmTreeNodeProxy(dtm => null, root);
+            return root;
         }
 
         private static void Fill(ICollection<IDtmTreeNode> nodes, IEnumerable<IDtmProxy> dtms)

@@ -44,6 +44,9 @@ namespace BelneVel.FieldbusMerge.ModelConnections.Common.MergeService
             {
                 case MergeAction.ReplaceById:
                 case MergeAction.ReplaceByDisplayName:
+                case MergeAction.Replace:
+                case MergeAction.Add:
+                case MergeAction.CopyConnection:
                     // Logged before the null check, so a replace is reported even when the target
                     // node carries no connections and nothing is transferred.
                     logger.AddInfo("TransferedConnectionsFromTo", source.DisplayName, target.DisplayName);
