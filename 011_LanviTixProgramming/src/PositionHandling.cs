@@ -11,6 +11,7 @@ using LanviTix.ProgrammingCore.Conversion;
 using LanviTix.ProgrammingCore.Execution;
 using LanviTix.ProgrammingCore.Programs;
 using LanviTix.ProgrammingCore.Statements;
+using SimulationStateChangedEventArgs = LanviTix.ProgrammingCore.SimulationStateChangedEventArgs;
 
 namespace LanviTix.Programming
 {

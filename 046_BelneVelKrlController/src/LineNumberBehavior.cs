@@ -9,5 +9,6 @@ namespace BelneVel.KrlController
         ExcludeModuleAttributes,
 
         OverAll = IncludeModuleAttributes,
+        FromKrlController = ExcludeModuleAttributes,
     }
 }

@@ -18,6 +18,15 @@ namespace BelneVel.KrlController.Core
         Running = Active,
         Waiting = Stop,
         Finished = End,
-        Ready = End
+        Ready = End,
+        // Names of the other version (011); the new values are those of 164's InterpreterState.
+        Executing = Active,
+        ExecutionDone = End,
+        ProgramEndOfProgram = End,
+        ResetAndStop = Reset,
+        SingleStepping = 7,
+        Moving = 8,
+        MoveFailed = 9,
+        Switch = 10,
     }
 }

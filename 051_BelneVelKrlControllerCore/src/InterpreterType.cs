@@ -61,6 +61,7 @@ namespace BelneVel.KrlController.Core
         Ap = Submit8,
         Background = 9,
         None = -2,
-        No = None
+        No = None,
+        KRL = Robot,
     }
 }

@@ -18,6 +18,10 @@ namespace BelneVel.KrlController.Core
         MotionStep = Motion,
         Play = Go,
         GoHalt = Go,
-        Null = 4
+        Null = 4,
+        // Names of the other version (011).
+        None = Go,
+        SingleStepping = Interpreter,
+        MotionStepping = Motion,
     }
 }

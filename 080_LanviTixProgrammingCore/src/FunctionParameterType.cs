@@ -18,6 +18,9 @@ namespace LanviTix.ProgrammingCore
         /// <summary>
         /// An output parameter.
         /// </summary>
-        Out
+        Out,
+        // Names of the other version (011).
+        ByValue = In,
+        LOCAL = None,
     }
 }

@@ -26,6 +26,10 @@ namespace LanviTix.ProgrammingCore
         Idle = NotInitialized,
         Start = Running,
         Ready = Stopped,
-        Stop = Stopped
+        Stop = Stopped,
+        NotRunning = NotInitialized,
+        Run = Running,
+        Pause = Paused,
+        Reset = NotInitialized,
     }
 }

@@ -26,7 +26,9 @@ namespace LanviTix.SafetySignalsCore {
         Overridden = 2,
         Error = 3,
         /// <summary>The SafetyPlc's name for a signal whose write failed: it keeps the error state.</summary>
-        Quarantined = Error
+        Quarantined = Error,
+        // Name of the other version (011): setting the signal failed.
+        SetFailed = Error,
     }
 
     /// <summary>

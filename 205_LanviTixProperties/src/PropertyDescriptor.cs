@@ -23,6 +23,7 @@ namespace LanviTix.Properties
     {
         Normal,
         Warning,
-        Error
+        Error,
+        Info = Normal,
     }
 }

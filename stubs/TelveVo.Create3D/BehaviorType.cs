@@ -18,6 +18,7 @@ namespace TelveVo.Create3D
         TechPackageInterface,
         RrsRobotController,
         Python,
-        ActionContainer
+        ActionContainer,
+        RRSRobotController = RrsRobotController,
     }
 }

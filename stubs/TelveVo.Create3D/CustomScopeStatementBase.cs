@@ -1,6 +1,7 @@
 // Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 namespace TelveVo.Create3D
 {
@@ -19,7 +20,7 @@ namespace TelveVo.Create3D
 
         public IStatement ParentStatement => this;
 
-        public IList<IStatement> Statements => this.statements;
+        public ReadOnlyCollection<IStatement> Statements => this.statements.AsReadOnly();
 
         public T AddStatement<T>() where T : IStatement
         {

@@ -1,7 +1,7 @@
 // Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
 namespace TelveVo.Create3D
 {
-    public interface IAppConfigSettings
+    public partial interface IAppConfigSettings
     {
         T GetValue<T>(string key);
     }

@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>Marks a statement whose motion the host can interpolate for its path preview.</summary>
-    public interface IInterpolatable
+    public partial interface IInterpolatable
     {
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface IPositionFrame : IPropertyContainer
+    public partial interface IPositionFrame : IPropertyContainer
     {
         string Name { get; set; }
         IProgram Program { get; }

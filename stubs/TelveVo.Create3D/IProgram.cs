@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public interface IProgram : IPropertyContainer
+    public partial interface IProgram : IPropertyContainer
     {
         string Name { get; set; }
         bool IsPublic { get; set; }

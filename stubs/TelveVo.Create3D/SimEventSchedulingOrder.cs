@@ -5,6 +5,7 @@ namespace TelveVo.Create3D
     {
         BeforeMovement,
         AfterMovement,
-        Normal
+        Normal,
+        AfterHandlingSimulationEvents,
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace TelveVo.Create3D
 {
-    public class StatementMovedEventArgs : EventArgs
+    public partial class StatementMovedEventArgs : EventArgs
     {
         public StatementMovedEventArgs(IStatement statement, IStatementScope oldScope)
         {

@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace TelveVo.Create3D
 {
-    public static class WpfApplication
+    public static partial class WpfApplication
     {
         public static Window MainWindow
         {

@@ -6,7 +6,7 @@ using Caliburn.Micro;
 namespace TelveVo.UX.Shared
 {
     /// <summary>A ribbon command taking a parameter of type T; derived classes set executeAction and canExecute.</summary>
-    public abstract class ActionItem<T> : BaseActionItem, IActionItem
+    public abstract partial class ActionItem<T> : BaseActionItem, IActionItem
     {
         protected Action<T> executeAction;
         protected Func<bool> canExecute;

@@ -19,7 +19,7 @@ namespace TelveVo.UX.Shared
 
         public string Id { get; }
         public string Content { get; }
-        public string ControlType { get; }
+        public string ControlType { get; protected set; }
         public bool CanExecute { get; private set; }
 
         /// <summary>Name of the host context in which the command is offered.</summary>

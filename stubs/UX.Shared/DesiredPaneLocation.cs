@@ -12,6 +12,8 @@ namespace TelveVo.UX.Shared
         Left,
         Right,
         Floating,
-        FloatingOnTop
+        FloatingOnTop,
+        BottomCenter,
+        BottomDockOrDocumentTabGroup,
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
 namespace TelveVo.UX.Shared
 {
-    public interface ICommandPanelAction
+    public partial interface ICommandPanelAction
     {
         bool ActionFinished { get; }
         void CancelAction();

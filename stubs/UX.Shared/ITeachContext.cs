@@ -2,7 +2,7 @@
 namespace TelveVo.UX.Shared
 {
     /// <summary>The host's teach context (the positions being taught).</summary>
-    public interface ITeachContext
+    public partial interface ITeachContext
     {
         void ClearContext();
     }

@@ -3,6 +3,7 @@ using System;
 using System.ComponentModel;
 using System.Threading;
 using TelveVo.UX.Shared;
+using GroupDescription = LanviTix.ProgrammingCore.GroupDescription;
 
 namespace LanviTix.Programming.Commands
 {

@@ -23,7 +23,6 @@ using TelveVo.Create3D;
 
 using IoC = Caliburn.Micro.IoC;
 using Res = LanviTix.Programming.Properties.Resources;
-using LanviTix.ProgrammingCore.Synchronization;
 
 namespace LanviTix.Programming.Commands
 {

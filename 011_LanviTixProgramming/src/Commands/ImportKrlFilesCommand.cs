@@ -6,7 +6,6 @@ using LanviTix.Programming.Icons;
 using LanviTix.Programming.Properties;
 using LanviTix.ProgrammingCore;
 using LanviTix.ProgrammingCore.Programs;
-using LanviTix.Utils.Dialogs;
 using LanviTix.Utils.Utilities;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using TelveVo.Create3D;

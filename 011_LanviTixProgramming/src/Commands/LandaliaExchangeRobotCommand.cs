@@ -11,6 +11,7 @@ using LanviTix.ProgrammingCore.Exchange;
 using LanviTix.Properties;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
+using SimulationStateChangedEventArgs = LanviTix.ProgrammingCore.SimulationStateChangedEventArgs;
 
 namespace LanviTix.Programming.Commands
 {

@@ -6,6 +6,7 @@ using LanviTix.Programming.Icons;
 using LanviTix.Programming.Messages;
 using LanviTix.Programming.Properties;
 using TelveVo.Create3D;
+using TelveVo.UX.Shared;
 
 namespace LanviTix.Programming.Commands
 {

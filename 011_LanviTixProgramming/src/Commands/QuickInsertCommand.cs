@@ -14,6 +14,7 @@ using LanviTix.Programming.Ui.Controls;
 using LanviTix.ProgrammingCore;
 using TelveVo.UX.Shared;
 using IApplicationContext = TelveVo.Create3D.IApplicationContext;
+using SimulationStateChangedEventArgs = LanviTix.ProgrammingCore.SimulationStateChangedEventArgs;
 
 namespace LanviTix.Programming.Commands
 {
@@ -237,7 +238,7 @@ namespace LanviTix.Programming.Commands
             UIElement editor = ProgramEditorContext.Editor.MainVisual;
             if (editor == null || !editor.IsVisible)
             {
-                popup.PlacementTarget = Application.Current?.MainWindow;
+                popup.PlacementTarget = System.Windows.Application.Current?.MainWindow;
                 popup.Placement = PlacementMode.Center;
                 return;
             }

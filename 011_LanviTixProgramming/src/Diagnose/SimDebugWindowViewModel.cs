@@ -10,6 +10,7 @@ using LanviTix.ProgrammingCore.Execution;
 using BelneVel.KrlInterpreter.MotionExecution;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
+using SimulationStateChangedEventArgs = LanviTix.ProgrammingCore.SimulationStateChangedEventArgs;
 
 namespace LanviTix.Programming.Diagnose
 {

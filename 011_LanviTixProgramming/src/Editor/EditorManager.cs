@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Threading;
 using Caliburn.Micro;
 using ICSharpCode.AvalonEdit.Document;
-using Infragistics.Windows.Controls.Events;
 using Infragistics.Windows.DockManager;
 using Infragistics.Windows.DockManager.Events;
 using LanviTix.Programming.Editor.Ui;
@@ -37,6 +36,7 @@ using BelneVel.Krl2.Io;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 using Path = System.IO.Path;
+using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
 
 namespace LanviTix.Programming.Editor;
 

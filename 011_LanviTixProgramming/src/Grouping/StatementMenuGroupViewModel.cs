@@ -10,6 +10,7 @@ using LanviTix.Programming.Ui;
 using LanviTix.ProgrammingCore;
 using LanviTix.Utils.Utilities;
 using BelneVel.CoreUtil.ExtensionMethods;
+using GroupDescription = LanviTix.ProgrammingCore.GroupDescription;
 
 namespace LanviTix.Programming.Grouping
 {

@@ -8,6 +8,7 @@ using LanviTix.Programming.Icons;
 using LanviTix.Programming.Ui;
 using LanviTix.Programming.Ui.Input;
 using LanviTix.ProgrammingCore;
+using GroupDescription = LanviTix.ProgrammingCore.GroupDescription;
 
 namespace LanviTix.Programming.Grouping
 {

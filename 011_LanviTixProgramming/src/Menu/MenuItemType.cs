@@ -8,6 +8,7 @@ namespace LanviTix.Programming.Menu
 			Action,
 			Toggle,
 			Separator,
-			Group
-	}
+			Group,
+			NormalAction = Action,
+}
 }

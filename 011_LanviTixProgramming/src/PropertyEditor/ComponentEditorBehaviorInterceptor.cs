@@ -5,7 +5,6 @@ using System.Linq;
 using LanviTix.Programming.PropertyEditor.ViewModels;
 using LanviTix.ProgrammingCore;
 using LanviTix.ProgrammingCore.Execution;
-using LanviTix.ProgrammingCore.Execution.Wrapping;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Caliburn.Micro;
 using TelveVo.Create3D;
+using TelveVo.UX.Shared;
 
 namespace LanviTix.Programming.Selection
 {

@@ -7,6 +7,7 @@ using BelneVel.KrlController.Core;
 using BelneVel.KrlInterpreter;
 using BelneVel.KrlInterpreter.Tracing;
 using TelveVo.Create3D;
+using InterpreterType = BelneVel.KrlInterpreter.InterpreterType;
 
 namespace LanviTix.Programming.Simulation
 {

@@ -16,6 +16,8 @@ namespace BelneVel.Krl2.ObjectModel
         /// </summary>
         Dat = 4,
         Interrupt = 5,
-        SystemModule = System
+        SystemModule = System,
+        // A sample module of the other version (011).
+        Sample = 6,
     }
 }

@@ -242,7 +242,8 @@ namespace LanviTix.ProgrammingCore.Execution
         /// Indicates that the program is run repeatedly until the stop signal
         /// is actively sent to the simulation by the robot controller.
         /// </summary>
-        ContinuteSubmits
+        ContinuteSubmits,
+        ContinueSubmits = ContinuteSubmits,
     }
 
     /// <summary>

@@ -143,6 +143,11 @@ public enum OnlineConnectionState
     /// The connection has been created.
     /// </summary>
     Connected,
+    // Names of the other version (011).
+    NotConnected = NoConnection,
+    ConnectingNow = Connecting,
+    ConnectionEstablished = Connected,
+    ConnectionFailed = 3,
 }
 
 /// <summary>
@@ -170,6 +175,9 @@ public enum OnlineState
     /// The robot is connected and an error has occured.
     /// </summary>
     Error,
+    // Names of the other version (011).
+    Wait = 5,
+    Loading = 6,
 }
 
 /// <summary>
@@ -213,4 +221,9 @@ public enum SimulationMode
     /// The <see cref="SimulationMode"/> for the RCS.
     /// </summary>
     Rcs,
+    // Names of the other version (011).
+    DebugMode = Debug,
+    AttachToController = Attach,
+    OnlineSimulation = Attach,
+    Real = 3,
 }

@@ -185,6 +185,11 @@ public enum ProgramType
     /// Program of type SUB.
     /// </summary>
     Submit,
+    // Names of the other version (011).
+    SubmitProgram = Submit,
+    Sub = Submit,
+    Binary = 4,
+    Sequence = 5,
 }
 
 /// <summary>

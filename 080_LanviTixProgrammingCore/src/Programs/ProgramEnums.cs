@@ -38,6 +38,13 @@ public enum PositionParts
     /// Frame is only X, Y, Z, A, B and C (63 = 2^6 - 1), with no Status or Turn.
     /// </summary>
     Frame = 63,
+    // The robot's joint axes (011).
+    A1 = 16384,
+    A2 = 32768,
+    A3 = 65536,
+    A4 = 131072,
+    A5 = 262144,
+    A6 = 524288,
 }
 
 /// <summary>
@@ -75,6 +82,11 @@ public enum SynchronizationMode
     /// Synchronization is not allowed.
     /// </summary>
     NotAllowed,
+    // Names of the other version (011).
+    Bidirectional = Automatic,
+    Synchronized = Automatic,
+    None = NotAllowed,
+    SystemOnly = 3,
 }
 
 /// <summary>
@@ -102,5 +114,15 @@ public enum SynchronizationState
     /// </summary>
     Conflict,
     Equal,
-    InSync
+    InSync,
+    // Names of the other version (011).
+    UpToDate = Synchronized,
+    Healthy = Synchronized,
+    Original = Synchronized,
+    Changed = ProgramIsNewer,
+    Modified = ProgramIsNewer,
+    KrlOutOfSync = ProgramIsNewer,
+    None = 6,
+    Unsafe = 7,
+    VersionUpdateRequired = 8,
 }

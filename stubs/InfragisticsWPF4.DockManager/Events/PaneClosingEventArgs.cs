@@ -4,7 +4,7 @@ using System.ComponentModel;
 namespace Infragistics.Windows.DockManager.Events
 {
     /// <summary>Raised before a pane closes; the sender is the pane.</summary>
-    public class PaneClosingEventArgs : CancelEventArgs
+    public partial class PaneClosingEventArgs : CancelEventArgs
     {
     }
 }

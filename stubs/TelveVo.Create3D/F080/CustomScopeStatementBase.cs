@@ -14,8 +14,8 @@ namespace TelveVo.Create3D
             T statement = this.AddStatement<T>();
             if (index >= 0 && index < this.Statements.Count - 1)
             {
-                this.Statements.Remove(statement);
-                this.Statements.Insert(index, statement);
+                this.statements.Remove(statement);
+                this.statements.Insert(index, statement);
             }
 
             return statement;

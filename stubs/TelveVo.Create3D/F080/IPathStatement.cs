@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>A statement with a path of positions created from a schema.</summary>
-    public interface IPathStatement : IPositionStatement
+    public partial interface IPathStatement : IPositionStatement
     {
         IList<IPositionFrame> SchemaPositions { get; }
     }

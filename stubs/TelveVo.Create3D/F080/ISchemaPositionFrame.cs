@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>A position of a schema path.</summary>
-    public interface ISchemaPositionFrame : IPositionFrame
+    public partial interface ISchemaPositionFrame : IPositionFrame
     {
         IList<double> InternalJointValues { get; }
     }

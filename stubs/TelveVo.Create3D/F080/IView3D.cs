@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>A stored view (camera) of the 3D world.</summary>
-    public interface IView3D : INamed, ICamera
+    public partial interface IView3D : INamed, ICamera
     {
         Matrix ViewMatrix { get; set; }
         double NearZ { get; set; }

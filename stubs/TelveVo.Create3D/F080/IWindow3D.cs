@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>A 3D window of the host with its camera.</summary>
-    public interface IWindow3D
+    public partial interface IWindow3D
     {
         IView3D Camera { get; }
         void Render();

@@ -6,7 +6,7 @@ namespace TelveVo.Create3D
     /// <summary>The host's modeling (author) context: the component and node being edited.</summary>
     public interface IAuthorContext
     {
-        event EventHandler ActiveComponentChanged;
+        event EventHandler<ActiveComponentChangedEventArgs> ActiveComponentChanged;
 
         ISimComponent ActiveComponent { get; }
 

@@ -4,7 +4,7 @@ using System;
 namespace TelveVo.Create3D
 {
     /// <summary>A python script behavior of a node.</summary>
-    public interface IPythonScript : IBehavior, IDisposable
+    public partial interface IPythonScript : IBehavior, IDisposable
     {
         string Script { get; set; }
     }

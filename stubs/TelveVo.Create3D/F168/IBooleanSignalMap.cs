@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>Signal map of boolean signals of a robot controller.</summary>
-    public interface IBooleanSignalMap : IBehavior
+    public partial interface IBooleanSignalMap : IBehavior
     {
         SignalMapDirection Direction { get; }
 

@@ -1,5 +1,6 @@
 // Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
 using System.Collections;
+using System.Runtime.CompilerServices;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -13,7 +14,8 @@ namespace TelveVo.UX.Shared
     /// Node of the host's model trees: shows one source object, holds its child nodes, and is
     /// connected to its source while it is shown.
     /// </summary>
-    public class TreeNode : PropertyChangedBase, ITreeNode
+    /// <summary>The node of the host's model trees (statements, components); a node of its tree view.</summary>
+    public class TreeNode : TreeNodeEx, ITreeNode
     {
         protected INamed _source;
 
@@ -31,23 +33,22 @@ namespace TelveVo.UX.Shared
         public TreeNode(INamed source, TreeNodeType treeNodeType, ITreeViewModel ownerTree)
         {
             _source = source;
+            base.Source = source;
             TreeNodeType = treeNodeType;
             _ownerTree = ownerTree;
         }
 
-        public INamed Source => _source;
+        public new INamed Source => _source;
 
-        object ITreeNode.Source => _source;
-
-        public TreeNode Parent { get; private set; }
+        public new TreeNode Parent { get; private set; }
 
         ITreeNode ITreeNode.Parent => Parent;
 
         public TreeNodeType TreeNodeType { get; }
 
-        public ObservableCollection<TreeNode> Children => children;
+        public new ObservableCollection<TreeNode> Children => children;
 
-        public virtual object Content
+        public new virtual object Content
         {
             get => content ?? _source?.Name;
             set
@@ -74,13 +75,13 @@ namespace TelveVo.UX.Shared
         /// <summary>The icon shown now: the open icon while expanded (when there is one).</summary>
         public string IconResolved => IsExpanded && !string.IsNullOrEmpty(IconOpen) ? IconOpen : Icon;
 
-        public virtual IList ContextMenu
+        public new virtual IList ContextMenu
         {
             get => contextMenu;
             set
             {
                 contextMenu = value;
-                RaisePropertyChanged(nameof(ContextMenu));
+                base.ContextMenu = value;
             }
         }
 
@@ -100,37 +101,17 @@ namespace TelveVo.UX.Shared
 
         public virtual bool IsMarker => false;
 
-        public bool IsExpandable => children.Count > 0;
+        protected override bool GetIsExpandable() => children.Count > 0;
 
-        public bool IsExpanded
-        {
-            get => isExpanded;
-            set
-            {
-                if (isExpanded == value)
-                {
-                    return;
-                }
+        public bool HasChildren => children.Count > 0;
 
-                isExpanded = value;
-                if (value)
-                {
-                    OnExpanded();
-                }
-                else
-                {
-                    OnCollapsed();
-                }
+        /// <summary>Whether the node's host object still exists.</summary>
+        public virtual bool IsValid => _source is IStatement statement ? statement.IsValid : !(_source is IWrapper wrapper) || wrapper.IsValid;
 
-                RaisePropertyChanged(nameof(IsExpanded));
-                RaisePropertyChanged(nameof(IconResolved));
-            }
-        }
-
-        /// <summary>Whether Content shows the description instead of the source name.</summary>
         protected virtual bool IsContentDescription => false;
 
-        public void RaisePropertyChanged(string propertyName) => NotifyOfPropertyChange(propertyName);
+        /// <summary>Tells bound views that the property changed.</summary>
+        public void NotifyOfPropertyChange([CallerMemberName] string propertyName = null) => RaisePropertyChanged(propertyName);
 
         public virtual void Accept(VisitorBase visitor)
         {
@@ -158,14 +139,17 @@ namespace TelveVo.UX.Shared
         public void AddChild(TreeNode node, TreeNode after, bool constructingSubTree)
         {
             node.Parent = this;
+            ((TreeNodeEx)node).Parent = this;
             var index = after == null ? -1 : children.IndexOf(after);
             if (index < 0)
             {
                 children.Add(node);
+                ChildCollection.Add(node);
             }
             else
             {
                 children.Insert(index + 1, node);
+                ChildCollection.Insert(index + 1, node);
             }
 
             if (!constructingSubTree && _sourceConnected)
@@ -184,8 +168,10 @@ namespace TelveVo.UX.Shared
                 return false;
             }
 
+            ChildCollection.Remove(node);
             node.DisconnectSource();
             node.Parent = null;
+            ((TreeNodeEx)node).Parent = null;
             RaisePropertyChanged(nameof(IsExpandable));
             return true;
         }
@@ -196,9 +182,11 @@ namespace TelveVo.UX.Shared
             {
                 child.DisconnectSource();
                 child.Parent = null;
+                ((TreeNodeEx)child).Parent = null;
             }
 
             children.Clear();
+            ChildCollection.Clear();
             RaisePropertyChanged(nameof(IsExpandable));
         }
 
@@ -209,10 +197,11 @@ namespace TelveVo.UX.Shared
             if (oldIndex >= 0 && newIndex >= 0 && oldIndex < children.Count && newIndex < children.Count && oldIndex != newIndex)
             {
                 children.Move(oldIndex, newIndex);
+                ChildCollection.Move(oldIndex, newIndex);
             }
         }
 
-        public virtual bool CanAcceptData(IDataObject data, int position = -1) => false;
+        public override bool CanAcceptData(IDataObject data, int position = -1) => false;
 
         public virtual bool AcceptDrop(ITreeNode dragData, int position) => false;
 
@@ -224,15 +213,17 @@ namespace TelveVo.UX.Shared
         {
         }
 
-        public virtual void OnExpanded()
+        public override void OnExpanded()
         {
+            RaisePropertyChanged(nameof(IconResolved));
         }
 
-        public virtual void OnCollapsed()
+        public override void OnCollapsed()
         {
+            RaisePropertyChanged(nameof(IconResolved));
         }
 
-        public virtual void OnContextMenuOpening(ContextMenuEventArgs e)
+        public override void OnContextMenuOpening(ContextMenuEventArgs e)
         {
         }
 

@@ -4,7 +4,7 @@ using System;
 namespace TelveVo.UX.Shared
 {
     /// <summary>Raised by a tree view when a node was clicked.</summary>
-    public class NodeMouseButtonEventArgs : EventArgs
+    public partial class NodeMouseButtonEventArgs : EventArgs
     {
         public NodeMouseButtonEventArgs(TreeNodeEx node)
         {

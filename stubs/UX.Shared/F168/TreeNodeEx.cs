@@ -13,7 +13,7 @@ namespace TelveVo.UX.Shared
     /// Node of the host's tree view: content, children, expand state, context menu and the data
     /// it hands to drag and drop.
     /// </summary>
-    public class TreeNodeEx : INotifyPropertyChanged, ICloneable
+    public partial class TreeNodeEx : INotifyPropertyChanged, ICloneable
     {
         private bool isExpanded;
         private bool isVisible = true;
@@ -42,11 +42,32 @@ namespace TelveVo.UX.Shared
 
         private TreeViewEx treeView;
 
-        public virtual object Content => null;
+        private object content;
+        private bool? isExpandable;
+
+        /// <summary>The content shown for the node (null unless set).</summary>
+        public virtual object Content
+        {
+            get => content;
+            set
+            {
+                content = value;
+                RaisePropertyChanged(nameof(Content));
+            }
+        }
 
         public virtual bool IsSelectable => true;
 
-        public bool IsExpandable => GetIsExpandable();
+        /// <summary>Whether the node shows an expander: as set, else whether it has children.</summary>
+        public bool IsExpandable
+        {
+            get => isExpandable ?? GetIsExpandable();
+            set
+            {
+                isExpandable = value;
+                RaisePropertyChanged(nameof(IsExpandable));
+            }
+        }
 
         public bool IsExpanded
         {
@@ -56,6 +77,15 @@ namespace TelveVo.UX.Shared
                 if (isExpanded != value)
                 {
                     isExpanded = value;
+                    if (value)
+                    {
+                        OnExpanded();
+                    }
+                    else
+                    {
+                        OnCollapsed();
+                    }
+
                     RaisePropertyChanged(nameof(IsExpanded));
                 }
             }

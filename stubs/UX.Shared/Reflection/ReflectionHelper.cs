@@ -1,7 +1,7 @@
 // Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
 namespace TelveVo.UX.Shared.Reflection
 {
-    public static class ReflectionHelper
+    public static partial class ReflectionHelper
     {
         /// <summary>
         /// Sets the named property of the target, public or not.

@@ -14,6 +14,7 @@ using BelneVel.Krl2;
 using BelneVel.Krl2.Contracts;
 using BelneVel.EditorsAdapter.Common.Debugging;
 using TelveVo.Create3D;
+using TelveVo.UX.Shared;
 
 namespace LanviTix.Programming.Editor.UiCommands
 {

@@ -3,7 +3,6 @@ using System.ComponentModel.Composition;
 using LanviTix.Programming.Properties;
 using LanviTix.ProgrammingCore.Programs;
 using LanviTix.Properties;
-using LanviTix.Properties.Adapters;
 using IPropertyResolver = LanviTix.Properties.IPropertyResolver;
 
 namespace LanviTix.Programming.PropertyEditor.Resolvers {

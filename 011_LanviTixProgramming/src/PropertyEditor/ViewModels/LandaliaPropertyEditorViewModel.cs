@@ -14,14 +14,10 @@ namespace LanviTix.Programming.PropertyEditor.ViewModels
 
     using Infragistics.Windows.DockManager;
 
-    using LanviTix.Programming.PropertyEditor.Managers;
     using LanviTix.Programming.PropertyEditor.Views;
-    using LanviTix.Programming.PropertyEditor.Views.PropertyControls;
-    using LanviTix.Programming.PropertyEditor.Views.PropertyControls.Cursor;
     using LanviTix.Properties;
 
     using TelveVo.Create3D;
-    using TelveVo.UX.Input;
     using TelveVo.UX.Shared;
 
     using Binding = System.Windows.Data.Binding;
@@ -57,7 +53,7 @@ namespace LanviTix.Programming.PropertyEditor.ViewModels
             this.injectedResolvers = propertyResolvers.ToArray();
             // The default resolver always sits first, ahead of the injected ones; capacity is
             // their count plus one.
-            this.resolvers = new List<IPropertyResolver>(this.injectedResolvers.Length + 1) { Resolvers.DefaultPropertyResolver.Instance };
+            this.resolvers = new List<IPropertyResolver>(this.injectedResolvers.Length + 1) { LanviTix.Properties.Resolvers.DefaultPropertyResolver.Instance };
             this.resolvers.AddRange(this.injectedResolvers);
             this.extenders = propertyExtenders.ToList();
             // PickNode is handed to the grid environment so property controls can ask for an

@@ -170,5 +170,7 @@ public enum PositionChangeType
     /// <summary>
     /// The position object is no longer valid, and holders should drop it.
     /// </summary>
-    Invalidated
+    Invalidated,
+    ParentChanged = 6,
+    SequenceChanged = 7,
 }

@@ -10,4 +10,10 @@ public enum StatementGroupType
     /// </summary>
     Flat,
     Tree,
+    None = Flat,
+    Simple = 2,
+    Group = 3,
+    Subgroup = 4,
+    Complex = 5,
+    Branch = 6,
 }

@@ -36,6 +36,15 @@ namespace BelneVel.Editors.Common.Debugging
         /// <summary>
         /// The other name of <see cref="End"/>.
         /// </summary>
-        ProgramEnded = End
+        ProgramEnded = End,
+        // Names of the other version (011).
+        Executing = Active,
+        ExecutionDone = End,
+        ProgramEndOfProgram = End,
+        ResetAndStop = Reset,
+        SingleStepping = 7,
+        Moving = 8,
+        MoveFailed = 9,
+        Switch = 10,
     }
 }

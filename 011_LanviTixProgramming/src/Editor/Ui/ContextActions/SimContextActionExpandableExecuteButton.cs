@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using BelneVel.Editors.Common.ContextActions;
+using BelneVel.Editors.Common.ContextActions.Views;
 
 
 namespace LanviTix.Programming.Editor.Ui.ContextActions

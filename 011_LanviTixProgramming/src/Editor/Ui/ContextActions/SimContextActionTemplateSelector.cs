@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using BelneVel.Editors.Common.ContextActions;
+using BelneVel.Editors.Common.ContextActions.Views;
 
 namespace LanviTix.Programming.Editor.Ui.ContextActions
 {

@@ -8,6 +8,7 @@ using ICSharpCode.AvalonEdit;
 using ICSharpCode.AvalonEdit.Rendering;
 using BelneVel.Editors.Common;
 using BelneVel.Editors.Common.ContextActions;
+using BelneVel.Editors.Common.ContextActions.Views;
 
 namespace LanviTix.Programming.Editor.Ui.ContextActions
 {

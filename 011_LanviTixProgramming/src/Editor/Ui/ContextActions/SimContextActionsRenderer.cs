@@ -10,6 +10,7 @@ using ICSharpCode.AvalonEdit;
 using BelneVel.Editors.Common;
 using BelneVel.Editors.Common.ContextActions;
 using BelneVel.Editors.Common.Folding;
+using BelneVel.Editors.Common.ContextActions.Views;
 
 namespace LanviTix.Programming.Editor.Ui.ContextActions
 {

@@ -19,7 +19,6 @@ using BelneVel.Editors.Common.Sidebars.IconBar;
 using BelneVel.Editors.Debugging;
 using BelneVel.Editors.Krl;
 using BelneVel.Editors.Krl.CompletionData;
-using BelneVel.Editors.Krl.FindAndReplace;
 using BelneVel.Editors.Krl.Folding;
 using BelneVel.Editors.Krl.SmartHmiView;
 using BelneVel.Krl2.Analysers;
@@ -28,6 +27,7 @@ using BelneVel.Krl2.Io;
 using BelneVel.KrlController;
 using BelneVel.KrlController.Core;
 using TelveVo.Create3D;
+using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
 
 namespace LanviTix.Programming.Editor.Ui.Controls
 {

@@ -7,8 +7,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using LanviTix.ProgrammingCore.Programs;
-using LanviTix.ProgrammingCore.Util;
-using LanviTix.Programming.Data;
 
 namespace LanviTix.Programming.Editor.Ui.Controls
 {

@@ -19,7 +19,6 @@ using LanviTix.ProgrammingCore.Conversion;
 using LanviTix.ProgrammingCore.Programs;
 using LanviTix.ProgrammingCore.Tree;
 using TelveVo.Create3D;
-using TelveVo.UX.Input;
 using TelveVo.UX.Shared;
 using IManagedProgram = LanviTix.ProgrammingCore.Programs.IManagedProgram;
 using SynchronizationState = LanviTix.ProgrammingCore.Programs.SynchronizationState;
@@ -51,15 +50,15 @@ namespace LanviTix.Programming.Editor.Ui.Controls
 
         #region IScreen
 
-        public event EventHandler<ActivationEventArgs> Activated;
+        public event AsyncEventHandler<ActivationEventArgs> Activated;
         public event EventHandler<DeactivationEventArgs> AttemptingDeactivation;
-        public event EventHandler<DeactivationEventArgs> Deactivated;
+        public event AsyncEventHandler<DeactivationEventArgs> Deactivated;
 
         /// <summary>
         /// This control implements IScreen only as far as the editor needs. Lifecycle members
         /// throw, and IsActive reflects keyboard focus.
         /// </summary>
-        void IActivate.Activate()
+        System.Threading.Tasks.Task IActivate.ActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             throw new NotSupportedException();
         }
@@ -69,12 +68,12 @@ namespace LanviTix.Programming.Editor.Ui.Controls
             get { return IsKeyboardFocusWithin; }
         }
 
-        void IDeactivate.Deactivate(bool close)
+        System.Threading.Tasks.Task IDeactivate.DeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
             throw new NotSupportedException();
         }
 
-        void IClose.TryClose()
+        System.Threading.Tasks.Task IClose.TryCloseAsync(bool? dialogResult)
         {
             throw new NotSupportedException();
         }

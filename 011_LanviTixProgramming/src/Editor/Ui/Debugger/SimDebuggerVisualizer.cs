@@ -4,7 +4,6 @@ using BelneVel.CoreUtil.Windows;
 using BelneVel.Editors.Common.Debugging;
 using BelneVel.Editors.Debugging;
 using BelneVel.Editors.Krl;
-using BelneVel.Editors.Krl.Editor;
 using BelneVel.Krl2.Io;
 using BelneVel.KrlController.Core;
 

@@ -4,7 +4,6 @@ using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 using System.Windows;
 using System.Windows.Controls;
-using TelveVo.UX.Shared.Controls.Models;
 
 namespace LanviTix.Programming.Editor.Ui.Nodes
 {

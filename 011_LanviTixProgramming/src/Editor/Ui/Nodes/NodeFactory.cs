@@ -1,7 +1,6 @@
 using System;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
-using TelveVo.UX.Shared.Controls;
 using LanviTix.Programming.Editor.Ui.Controls;
 using LanviTix.ProgrammingCore;
 

@@ -10,8 +10,9 @@ using TelveVo.UX.Shared;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using TelveVo.UX.Shared.Controls;
 using LanviTix.Programming.Editor.Ui.Controls;
+using TelveVo.Licensor;
+using LogManager = log4net.LogManager;
 
 namespace LanviTix.Programming.Editor.Ui.Nodes
 {

@@ -11,6 +11,7 @@ using LanviTix.ProgrammingCore.Programs;
 using LanviTix.ProgrammingCore.Tree;
 using BelneVel.KrlController.Core;
 using TelveVo.Create3D;
+using Color = System.Windows.Media.Color;
 
 namespace LanviTix.Programming.Editor.Ui.TreeExtensions
 {

@@ -1,0 +1,9 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    public partial interface IAppConfigSettings
+    {
+        /// <summary>The application setting of the key, or the default when it is not set.</summary>
+        T GetAppValue<T>(string key, T defaultValue);
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    public partial interface IView3D
+    {
+        bool IsValid { get; }
+
+        Matrix CameraPosition { get; set; }
+
+        double CameraFarPlane { get; set; }
+
+        double CameraNearPlane { get; set; }
+
+        double CameraFieldOfViewY { get; set; }
+    }
+}

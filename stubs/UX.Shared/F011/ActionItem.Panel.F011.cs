@@ -1,0 +1,16 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using Caliburn.Micro;
+
+namespace TelveVo.UX.Shared
+{
+    public abstract partial class ActionItem
+    {
+        public ToolSizingMode ToolSize { get; set; }
+
+        /// <summary>The host's event aggregator.</summary>
+        protected IEventAggregator EventMng => IoC.Get<IEventAggregator>();
+
+        /// <summary>The host's texts of the add-on.</summary>
+        protected static HostLocalization Localization { get; } = new HostLocalization();
+    }
+}

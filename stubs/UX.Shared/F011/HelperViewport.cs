@@ -1,0 +1,16 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+namespace TelveVo.UX.Shared
+{
+    /// <summary>The host's helper for the 3D viewport: the position shown as focused and the pick (snap) mode.</summary>
+    public static class HelperViewport
+    {
+        /// <summary>The object shown as focused (hovered) in the 3D view.</summary>
+        public static object FocusedPosition { get; set; }
+
+        /// <summary>Whether a snap (pick) action runs in the 3D view.</summary>
+        public static bool IsSnapModeEnabled { get; set; }
+
+        /// <summary>Whether the running pick action may be aborted.</summary>
+        public static bool CanPickAbortAction { get; set; }
+    }
+}
