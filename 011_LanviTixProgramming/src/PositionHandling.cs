@@ -12,6 +12,7 @@ using LanviTix.ProgrammingCore.Execution;
 using LanviTix.ProgrammingCore.Programs;
 using LanviTix.ProgrammingCore.Statements;
 using SimulationStateChangedEventArgs = LanviTix.ProgrammingCore.SimulationStateChangedEventArgs;
+using Caliburn.Micro;
 
 namespace LanviTix.Programming
 {

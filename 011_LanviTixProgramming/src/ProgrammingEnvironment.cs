@@ -13,6 +13,7 @@ using LanviTix.ProgrammingCore;
 using LanviTix.ProgrammingCore.Conversion;
 using LanviTix.ProgrammingCore.Execution;
 using LanviTix.ProgrammingCore.Online;
+using ISettings = LanviTix.ProgrammingCore.Execution.IKrlRobotExecutorSettings;
 
 namespace LanviTix.Programming
 {

@@ -63,5 +63,6 @@ namespace BelneVel.KrlController.Core
         None = -2,
         No = None,
         KRL = Robot,
+        Program = Robot,
     }
 }

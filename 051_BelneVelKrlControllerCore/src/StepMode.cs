@@ -23,5 +23,7 @@ namespace BelneVel.KrlController.Core
         None = Go,
         SingleStepping = Interpreter,
         MotionStepping = Motion,
+        // Stepping by sections of the other version (011).
+        Section = 5,
     }
 }

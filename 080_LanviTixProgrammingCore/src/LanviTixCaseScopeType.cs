@@ -25,6 +25,8 @@ namespace LanviTix.ProgrammingCore
         SwitchCaseScope = 2,
         Then = IfThenScope,
         Else = IfElseScope,
-        Switch = SwitchCaseScope
+        Switch = SwitchCaseScope,
+        // The branch that is always there (an IF's THEN), in the other version's words (011).
+        DefaultCase = IfThenScope,
     }
 }

@@ -11,6 +11,10 @@ namespace LanviTix.ProgrammingCore
         Added,
         Removed,
         Renamed,
-        ValueChanged
+        ValueChanged,
+        // Names of the other version (011); a value changed by the user is a changed value.
+        PropertyAdded = Added,
+        PropertyRemoved = Removed,
+        ValueChangedManual = ValueChanged,
     }
 }

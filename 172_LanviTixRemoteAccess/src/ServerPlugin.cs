@@ -34,7 +34,7 @@ namespace LanviTix.RemoteAccess
                 new ChannelOption("grpc.max_receive_message_length", int.MaxValue),
                 new ChannelOption("grpc.max_send_message_length", int.MaxValue),
             });
-            this.server.Ports.Add("0.0.0.0", port, ServerCredentials.Insecure);
+            this.server.Ports.Add(this.appSettings.GetValue("RemoteAccessHost", "0.0.0.0"), port, ServerCredentials.Insecure);
             this.server.Services.Add(ProgrammingService.BindService(this.programmingService));
             this.server.Services.Add(ServerReflection.BindService(new ReflectionServiceImpl(ProgrammingService.Descriptor)));
             this.server.Start();

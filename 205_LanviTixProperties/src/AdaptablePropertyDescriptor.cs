@@ -8,7 +8,7 @@ namespace LanviTix.Properties
     /// A property descriptor whose texts, flags and metadata can be adapted after creation; raises
     /// <see cref="PropertyChanged"/> for each change and calls the registered value-changed callbacks.
     /// </summary>
-    public abstract class AdaptablePropertyDescriptor : IPropertyDescriptor, INotifyPropertyChanged
+    public abstract partial class AdaptablePropertyDescriptor : IPropertyDescriptor, INotifyPropertyChanged
     {
         private List<Action> valueChangedCallbacks = new List<Action>();
 
@@ -36,14 +36,12 @@ namespace LanviTix.Properties
 
         /// <summary>Calls <paramref name="callback"/> each time the value changes.</summary>
         /// <returns>This descriptor.</returns>
-        public AdaptablePropertyDescriptor OnPropertyValueChanged(Action callback)
+        internal void AddValueChangedCallback(Action callback)
         {
             if (callback != null)
             {
                 this.valueChangedCallbacks.Add(callback);
             }
-
-            return this;
         }
 
         /// <summary>Tells listeners that the value changed (also when it changed outside this descriptor).</summary>

@@ -1,3 +1,5 @@
+using System;
+
 namespace LanviTix.Properties
 {
     /// <summary>
@@ -45,6 +47,35 @@ namespace LanviTix.Properties
         public static T SetHidden<T>(this T property) where T : AdaptablePropertyDescriptor
         {
             property.IsVisible = false;
+            return property;
+        }
+
+        /// <summary>Calls <paramref name="callback"/> each time the value changes.</summary>
+        /// <returns>This descriptor.</returns>
+        public static T OnPropertyValueChanged<T>(this T property, Action callback) where T : AdaptablePropertyDescriptor
+        {
+            property.AddValueChangedCallback(callback);
+            return property;
+        }
+
+        /// <summary>Makes the property read-only or editable (as <see cref="SetReadOnly{T}"/>).</summary>
+        public static T SetIsReadOnly<T>(this T property, bool isReadOnly) where T : AdaptablePropertyDescriptor
+        {
+            property.IsReadOnly = isReadOnly;
+            return property;
+        }
+
+        /// <summary>Shows the property.</summary>
+        public static T SetVisible<T>(this T property) where T : AdaptablePropertyDescriptor
+        {
+            property.IsVisible = true;
+            return property;
+        }
+
+        /// <summary>Attaches the object to the property (<see cref="AdaptablePropertyDescriptor.Tag"/>).</summary>
+        public static T WithTag<T>(this T property, object tag) where T : AdaptablePropertyDescriptor
+        {
+            property.Tag = tag;
             return property;
         }
     }

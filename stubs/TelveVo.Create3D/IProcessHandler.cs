@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>The host's handler of process statements of an executor.</summary>
-    public interface IProcessHandler
+    public partial interface IProcessHandler
     {
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Licensor
 {
-    public interface ILicensingService
+    public partial interface ILicensingService
     {
         FeatureAvailability GetFeatureAvailability(string featureName, string version);
 

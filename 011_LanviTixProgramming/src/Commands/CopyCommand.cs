@@ -80,7 +80,7 @@ namespace LanviTix.Programming.Commands
             object[] allSelected = selectionManager.GetAllSelected();
             // Copies every selected object, not only the programs and directories checked in
             // CanExecuteCommand.
-            clipboardManager.SetFiles(allSelected.ToList(), move: false);
+            clipboardManager.SetFiles(allSelected.ToList(), false);
         }
 
         private void OnSelectionChanged(object sender, EventArgs e)

@@ -18,6 +18,7 @@ using BelneVel.KrlController.Core.Messaging;
 using BelneVel.KrlInterpreter;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
+using InterpreterType = BelneVel.KrlController.Core.InterpreterType;
 
 namespace LanviTix.Programming.Simulation
 {

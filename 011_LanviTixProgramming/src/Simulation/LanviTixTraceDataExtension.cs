@@ -7,7 +7,7 @@ using BelneVel.KrlController.Core;
 using BelneVel.KrlInterpreter;
 using BelneVel.KrlInterpreter.Tracing;
 using TelveVo.Create3D;
-using InterpreterType = BelneVel.KrlInterpreter.InterpreterType;
+using InterpreterType = BelneVel.KrlController.Core.InterpreterType;
 
 namespace LanviTix.Programming.Simulation
 {
@@ -52,7 +52,7 @@ namespace LanviTix.Programming.Simulation
         /// <inheritdoc />
         public void OnInterpreterCreated(IKrlController controller, IKrlInterpreter interpreter)
         {
-            var type = interpreter.InterpreterType;
+            var type = (InterpreterType)interpreter.InterpreterType;
             var debugScope = this.robotDebugScope.GetInterpreterDebugScope(type);
             var traceData = debugScope.TraceData;
             this.currentTraceData.Add(type, traceData);
@@ -64,7 +64,7 @@ namespace LanviTix.Programming.Simulation
         /// <inheritdoc />
         public void OnInterpreterDisposing(IKrlController controller, IKrlInterpreter interpreter)
         {
-            var type = interpreter.InterpreterType;
+            var type = (InterpreterType)interpreter.InterpreterType;
 
             // Tolerates interpreters that were never registered or were already removed.
             if (this.currentTraceData.TryGetValue(type, out var traceData))

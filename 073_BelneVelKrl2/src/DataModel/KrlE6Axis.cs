@@ -40,5 +40,20 @@ namespace BelneVel.Krl2.DataModel
             set { this.ChangeComponent(ref this.e6, value, "E6"); }
         }
 
+        /// <summary>
+        /// Creates an E6AXIS from its KRL aggregate, e.g. <c>{A1 0, A2 -90, A3 90, A4 0, A5 0, A6 0, E1 0 ...}</c>.
+        /// </summary>
+        /// <exception cref="System.ArgumentNullException">Parameter aggregate is null.</exception>
+        public static new KrlE6Axis FromString(string aggregate)
+        {
+            if (aggregate == null)
+            {
+                throw new System.ArgumentNullException(nameof(aggregate));
+            }
+
+            var result = new KrlE6Axis();
+            result.InitializeFrom(aggregate);
+            return result;
+        }
     }
 }

@@ -64,7 +64,7 @@ namespace LanviTix.ProgrammingCore.Conversion
 		/// <param name="robot">The RobotController to move.</param>
 		/// <param name="position">The KrlStruct position to use. FrameData fields are not used.</param>
 		/// <param name="frameData">The KrlFDat input of the motion.</param>
-		public static void MoveToPosition(IRobotController robot, IKrlStruct position, IKrlFDat frameData)
+		public static void MoveToPosition(this IRobotController robot, IKrlStruct position, IKrlFDat frameData)
 		{
 			// Only an axis struct is treated as a joint target; any other struct is cast to a
 			// frame and throws if it is neither.

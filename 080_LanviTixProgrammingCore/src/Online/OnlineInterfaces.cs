@@ -226,4 +226,6 @@ public enum SimulationMode
     AttachToController = Attach,
     OnlineSimulation = Attach,
     Real = 3,
+    // The integrated simulation without the virtual controller's interpreters (011).
+    IntegratedNoVCInterpreters = 4,
 }

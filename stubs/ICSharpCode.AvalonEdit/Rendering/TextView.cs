@@ -16,7 +16,7 @@ namespace ICSharpCode.AvalonEdit.Rendering
     /// Shows the document. The stand-in lays out one visual line per document line at a fixed line height and
     /// draws nothing; renderers, generators, transformers and services are held for the editors' own code.
     /// </summary>
-    public class TextView : FrameworkElement, IServiceProvider
+    public partial class TextView : FrameworkElement, IServiceProvider
     {
         public static readonly RoutedEvent PreviewMouseHoverEvent = EventManager.RegisterRoutedEvent("PreviewMouseHover", RoutingStrategy.Tunnel, typeof(MouseEventHandler), typeof(TextView));
 

@@ -10,7 +10,7 @@ using ICSharpCode.AvalonEdit.Document;
 namespace ICSharpCode.AvalonEdit.Rendering
 {
     /// <summary>One line as shown: a document line and the elements its generators and transformers made of it.</summary>
-    public sealed class VisualLine
+    public sealed partial class VisualLine
     {
         private readonly TextView textView;
 

@@ -5,5 +5,8 @@ namespace TelveVo.Create3D
     {
         /// <summary>The application setting of the key, or the default when it is not set.</summary>
         T GetAppValue<T>(string key, T defaultValue);
+
+        /// <summary>The setting of the key, or the default when it is not set.</summary>
+        T GetValue<T>(string key, T defaultValue);
     }
 }

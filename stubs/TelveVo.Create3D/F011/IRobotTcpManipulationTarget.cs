@@ -4,6 +4,9 @@ namespace TelveVo.Create3D
     /// <summary>A manipulation target that moves a robot's TCP to a frame or an item's position.</summary>
     public interface IRobotTcpManipulationTarget : IManipulationTarget
     {
+        /// <summary>The controller of the robot whose TCP the target moves.</summary>
+        IRobotController RobotController { get; }
+
         void MoveToFrame(IPositionFrame frame);
 
         void MoveToItem(object item);

@@ -4,7 +4,7 @@ using System.Windows;
 namespace TelveVo.Create3D
 {
     /// <summary>The host's message boxes.</summary>
-    public interface IMessageBoxService
+    public partial interface IMessageBoxService
     {
         MessageBoxResult Show(string messageText, string caption, MessageBoxButton buttons, MessageBoxImage image);
 

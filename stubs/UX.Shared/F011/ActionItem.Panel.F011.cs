@@ -5,6 +5,12 @@ namespace TelveVo.UX.Shared
 {
     public abstract partial class ActionItem
     {
+        /// <summary>A command with its text, icon, action and ribbon tool type, and its keyboard shortcut.</summary>
+        protected ActionItem(string id, string content, string image, System.Action executeAction, string controlType, bool isDefault, bool isVisible, string shortcut = null)
+            : this(id, content, image, executeAction, controlType, isDefault, isVisible)
+        {
+        }
+
         public ToolSizingMode ToolSize { get; set; }
 
         /// <summary>The host's event aggregator.</summary>

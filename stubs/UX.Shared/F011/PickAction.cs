@@ -10,6 +10,8 @@ namespace TelveVo.UX.Shared
     /// </summary>
     public class PickAction
     {
+        private Func<PickResult, bool> resultFilter;
+
         private EventHandler<ResultCompletionEventArgs> completed;
 
         public SelectionTypes Filter { get; set; } = SelectionTypes.Component | SelectionTypes.Shape;
@@ -30,9 +32,16 @@ namespace TelveVo.UX.Shared
         }
 
         /// <summary>Ends the pick with the object the host's view hit.</summary>
+        /// <summary>Starts picking; only results the filter accepts complete the action.</summary>
+        public void StartAction(EventHandler<ResultCompletionEventArgs> onCompleted, Func<PickResult, bool> filter)
+        {
+            StartAction(onCompleted, (object)null);
+            resultFilter = filter;
+        }
+
         public void Complete(PickResult result)
         {
-            if (IsFinished)
+            if (IsFinished || (resultFilter != null && !resultFilter(result)))
             {
                 return;
             }

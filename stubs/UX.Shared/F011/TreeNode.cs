@@ -136,6 +136,28 @@ namespace TelveVo.UX.Shared
         }
 
         /// <summary>Adds the node after the given sibling (at the end when none is given).</summary>
+        /// <summary>Inserts the node at the index among the children (at the end when the index is past them).</summary>
+        public void AddChild(TreeNode node, int index)
+        {
+            var after = index <= 0 || children.Count == 0 ? null : children[System.Math.Min(index, children.Count) - 1];
+            if (index <= 0 && children.Count > 0)
+            {
+                node.Parent = this;
+                ((TreeNodeEx)node).Parent = this;
+                children.Insert(0, node);
+                ChildCollection.Insert(0, node);
+                if (_sourceConnected)
+                {
+                    node.ConnectSource();
+                }
+
+                RaisePropertyChanged(nameof(IsExpandable));
+                return;
+            }
+
+            AddChild(node, after, false);
+        }
+
         public void AddChild(TreeNode node, TreeNode after, bool constructingSubTree)
         {
             node.Parent = this;

@@ -39,7 +39,7 @@ namespace TelveVo.UX.Shared
         /// <summary>Whether a node is being collapsed just now.</summary>
         public bool IsNodeCollapsing { get; private set; }
 
-        public IEnumerable<TreeNodeEx> SelectedItems => SelectedNodes;
+        public IList<TreeNodeEx> SelectedItems => SelectedNodes;
 
         /// <summary>The node that has the keyboard focus.</summary>
         public TreeNodeEx FocusedNode { get; private set; }

@@ -3,7 +3,7 @@ using TelveVo.Create3D;
 
 namespace TelveVo.UX.Shared
 {
-    public static class StatementHelper
+    public static partial class StatementHelper
     {
         /// <summary>
         /// The scope and index selected in the host's program editor. The host window is not here, so

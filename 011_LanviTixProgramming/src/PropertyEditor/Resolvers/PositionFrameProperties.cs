@@ -13,6 +13,7 @@ using LanviTix.Programming.Ui.Validations;
 using BelneVel.Krl2.DataModel;
 using TelveVo.Create3D;
 using Resources = LanviTix.Programming.Properties.Resources;
+using TelveVo.UX.Shared;
 
 namespace LanviTix.Programming.PropertyEditor.Resolvers
 {

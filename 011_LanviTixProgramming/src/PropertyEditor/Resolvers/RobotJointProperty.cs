@@ -8,7 +8,7 @@ using TelveVo.Create3D;
 
 namespace LanviTix.Programming.PropertyEditor.Resolvers
 {
-    internal class RobotJointProperty: SimPropertyDescriptor
+    internal partial class RobotJointProperty: SimPropertyDescriptor
     {
         private readonly IPositionFrame position;
         private readonly Action afterUpdate;

@@ -12,7 +12,7 @@ namespace LanviTix.Programming.PropertyEditor.ViewModels
 
     using TelveVo.Create3D;
 
-    public class SelectedObjectsViewModel : Screen
+    public partial class SelectedObjectsViewModel : Screen
     {
         private SelectedObjectsView selectedObjectsView;
 

@@ -173,4 +173,7 @@ public enum PositionChangeType
     Invalidated,
     ParentChanged = 6,
     SequenceChanged = 7,
+    // The position's initial statement or one of its properties changed (011).
+    InitialStatement = 8,
+    Property = PropertyChanged,
 }

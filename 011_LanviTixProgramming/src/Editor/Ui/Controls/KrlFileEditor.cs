@@ -747,7 +747,7 @@ namespace LanviTix.Programming.Editor.Ui.Controls
             // Without a file, a new GUID gives the editor a unique id so it is not confused with
             // any other editor in the model manager.
             var id = (file != null ? file.GetModelManagerPath() : null) ?? Guid.NewGuid().ToString();
-            var newEditor = new KrlEditor(id, EditorEnvironment ?? new UnspecifiedEnvironment());
+            var newEditor = new KrlEditor(id, (IEditorEnvironment)EditorEnvironment ?? new UnspecifiedEnvironment());
             InitializeKrlEditor(newEditor, EditorEnvironment, program?.Manager);
             // Changed is reset after SetText because the initial load must not count as a user
             // edit.

@@ -221,7 +221,7 @@ namespace LanviTix.Programming.Editor.Ui.Controls
             ProgramEditorContext?.Environment?.RenderService?.RequestRender();
         }
 
-        internal (IList<IAdditionalNodeContent>, IList<IAdditionalNodeDescription>, IList<INodeBrushOverride>) GetAdditional(TreeNodeViewModel node)
+        internal (IList<IAdditionalNodeContent> Contents, IList<IAdditionalNodeDescription> Descriptions, IList<INodeBrushOverride> Brushes) GetAdditional(TreeNodeViewModel node)
         {
             var context = new TreeExtensionContext(node);
 

@@ -128,7 +128,7 @@ namespace LanviTix.Programming.Editor.Ui.Debugger
             }
 
             // The call stack is rebuilt from scratch on every change rather than patched.
-            debuggerPositionElement.InterpreterState = Interpreter.State;
+            debuggerPositionElement.InterpreterState = (BelneVel.Editors.Common.Debugging.InterpreterState)Interpreter.State;
 
             debuggerPositionElement.Callstack.Clear();
 

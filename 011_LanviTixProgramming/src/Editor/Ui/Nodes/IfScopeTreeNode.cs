@@ -4,6 +4,7 @@ namespace LanviTix.Programming.Editor.Ui.Nodes
     using LanviTix.Programming.Editor.Ui.Controls;
     using LanviTix.ProgrammingCore;
     using TelveVo.Create3D;
+    using CaseType = LanviTix.ProgrammingCore.LanviTixCaseScopeType;
 
     /// <summary>
     /// Node for a then or else branch. It cannot be cloned, and the default case cannot be removed.

@@ -1,0 +1,18 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using System.Threading.Tasks;
+
+namespace TelveVo.UX.Shared
+{
+    public sealed partial class BusyScope
+    {
+        /// <summary>Runs the task while the busy dialog shows; the dialog's cancel button starts the cancel task.</summary>
+        public void ShowDialog(Task task, Task cancelTask)
+        {
+            this.CancelTask = cancelTask;
+            this.ShowDialog(task);
+        }
+
+        /// <summary>The task the dialog's cancel button starts.</summary>
+        public Task CancelTask { get; private set; }
+    }
+}
