@@ -55,6 +55,11 @@ namespace AddOns3D.Tests
                         // The plug-in's start builds its WPF panel (e.g. the fieldbus I/O mapping
                         // screen), which Mono cannot load; it is followed through its view models.
                     }
+                    catch (FileNotFoundException e) when (e.FileName != null && e.FileName.StartsWith("Presentation", StringComparison.Ordinal))
+                    {
+                        // The same for a start that reaches WPF directly (011's programming add-on
+                        // opens its dock panes and editors): Mono has no WPF assembly to load.
+                    }
                 }
 
                 Assert.Contains(plugins, p => p is LanviTixApplication);
