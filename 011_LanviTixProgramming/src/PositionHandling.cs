@@ -11,6 +11,8 @@ using LanviTix.ProgrammingCore.Conversion;
 using LanviTix.ProgrammingCore.Execution;
 using LanviTix.ProgrammingCore.Programs;
 using LanviTix.ProgrammingCore.Statements;
+using SimulationStateChangedEventArgs = LanviTix.ProgrammingCore.SimulationStateChangedEventArgs;
+using Caliburn.Micro;
 
 namespace LanviTix.Programming
 {

@@ -29,5 +29,14 @@ namespace BelneVel.KrlController.Core
         Stopped = Stop,
         Break = 6,
         Deselected = 1
+        // Names of the other version (011); the new values are those of 164's InterpreterState.
+        Executing = Active,
+        ExecutionDone = End,
+        ProgramEndOfProgram = End,
+        ResetAndStop = Reset,
+        SingleStepping = 7,
+        Moving = 8,
+        MoveFailed = 9,
+        Switch = 10,
     }
 }

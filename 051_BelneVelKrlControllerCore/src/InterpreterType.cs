@@ -78,5 +78,7 @@ namespace BelneVel.KrlController.Core
         BaseRightHanded = 14,
         MasterInterpreter = 15,
         TestInterpreter = 16
+        KRL = Robot,
+        Program = Robot,
     }
 }

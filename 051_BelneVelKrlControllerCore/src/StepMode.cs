@@ -29,5 +29,11 @@ namespace BelneVel.KrlController.Core
         Into = Interpreter,
         Out = 5,
         None = Go
+        // Names of the other version (011).
+        None = Go,
+        SingleStepping = Interpreter,
+        MotionStepping = Motion,
+        // Stepping by sections of the other version (011).
+        Section = 5,
     }
 }

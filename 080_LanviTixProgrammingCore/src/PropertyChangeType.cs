@@ -16,5 +16,9 @@ namespace LanviTix.ProgrammingCore
         // Names used by the RoboTeam code (147).
         Changed = ValueChanged,
         Updated = ValueChanged,
+        // Names of the other version (011); a value changed by the user is a changed value.
+        PropertyAdded = Added,
+        PropertyRemoved = Removed,
+        ValueChangedManual = ValueChanged,
     }
 }

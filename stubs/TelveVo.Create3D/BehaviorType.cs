@@ -22,5 +22,6 @@ namespace TelveVo.Create3D
         // Names used by the ObjectStoreMagic code (105).
         Robot = RrsRobotController,
         BooleanSignalMap = 16,
+        RRSRobotController = RrsRobotController,
     }
 }

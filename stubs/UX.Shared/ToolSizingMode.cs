@@ -6,5 +6,6 @@ namespace TelveVo.UX.Shared
         FixedSmall,
         Double,
         SmallIcon32
+        Large,
     }
 }

@@ -152,6 +152,11 @@ public enum OnlineConnectionState
     NotAvailable = -1,
     SessionConnectionEstablished = Connected,
     Running = Connected,
+    // Names of the other version (011).
+    NotConnected = NoConnection,
+    ConnectingNow = Connecting,
+    ConnectionEstablished = Connected,
+    ConnectionFailed = 3,
 }
 
 /// <summary>
@@ -179,6 +184,9 @@ public enum OnlineState
     /// The robot is connected and an error has occured.
     /// </summary>
     Error,
+    // Names of the other version (011).
+    Wait = 5,
+    Loading = 6,
 }
 
 /// <summary>
@@ -237,4 +245,11 @@ public enum SimulationMode
     Online = Attach,
     Live = 3,
     SafeOnline = 4,
+    // Names of the other version (011).
+    DebugMode = Debug,
+    AttachToController = Attach,
+    OnlineSimulation = Attach,
+    Real = 3,
+    // The integrated simulation without the virtual controller's interpreters (011).
+    IntegratedNoVCInterpreters = 4,
 }

@@ -172,4 +172,9 @@ public enum PositionChangeType
     /// </summary>
     Invalidated,
     Modified,
+    ParentChanged = 6,
+    SequenceChanged = 7,
+    // The position's initial statement or one of its properties changed (011).
+    InitialStatement = 8,
+    Property = PropertyChanged,
 }

@@ -11,4 +11,10 @@ public enum StatementGroupType
     Flat,
     Tree,
     MotionStatements,
+    None = Flat,
+    Simple = 2,
+    Group = 3,
+    Subgroup = 4,
+    Complex = 5,
+    Branch = 6,
 }

@@ -19,7 +19,6 @@ using BelneVel.Editors.Common.Sidebars.IconBar;
 using BelneVel.Editors.Debugging;
 using BelneVel.Editors.Krl;
 using BelneVel.Editors.Krl.CompletionData;
-using BelneVel.Editors.Krl.FindAndReplace;
 using BelneVel.Editors.Krl.Folding;
 using BelneVel.Editors.Krl.SmartHmiView;
 using BelneVel.Krl2.Analysers;
@@ -28,6 +27,7 @@ using BelneVel.Krl2.Io;
 using BelneVel.KrlController;
 using BelneVel.KrlController.Core;
 using TelveVo.Create3D;
+using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
 
 namespace LanviTix.Programming.Editor.Ui.Controls
 {
@@ -747,7 +747,7 @@ namespace LanviTix.Programming.Editor.Ui.Controls
             // Without a file, a new GUID gives the editor a unique id so it is not confused with
             // any other editor in the model manager.
             var id = (file != null ? file.GetModelManagerPath() : null) ?? Guid.NewGuid().ToString();
-            var newEditor = new KrlEditor(id, EditorEnvironment ?? new UnspecifiedEnvironment());
+            var newEditor = new KrlEditor(id, (IEditorEnvironment)EditorEnvironment ?? new UnspecifiedEnvironment());
             InitializeKrlEditor(newEditor, EditorEnvironment, program?.Manager);
             // Changed is reset after SetText because the initial load must not count as a user
             // edit.

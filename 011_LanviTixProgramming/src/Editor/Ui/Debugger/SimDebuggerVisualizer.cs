@@ -4,7 +4,6 @@ using BelneVel.CoreUtil.Windows;
 using BelneVel.Editors.Common.Debugging;
 using BelneVel.Editors.Debugging;
 using BelneVel.Editors.Krl;
-using BelneVel.Editors.Krl.Editor;
 using BelneVel.Krl2.Io;
 using BelneVel.KrlController.Core;
 
@@ -129,7 +128,7 @@ namespace LanviTix.Programming.Editor.Ui.Debugger
             }
 
             // The call stack is rebuilt from scratch on every change rather than patched.
-            debuggerPositionElement.InterpreterState = Interpreter.State;
+            debuggerPositionElement.InterpreterState = (BelneVel.Editors.Common.Debugging.InterpreterState)Interpreter.State;
 
             debuggerPositionElement.Callstack.Clear();
 
