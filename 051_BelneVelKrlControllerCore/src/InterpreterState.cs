@@ -28,7 +28,7 @@ namespace BelneVel.KrlController.Core
         Halt = Stop,
         Stopped = Stop,
         Break = 6,
-        Deselected = 1
+        Deselected = 1,
         // Names of the other version (011); the new values are those of 164's InterpreterState.
         Executing = Active,
         ExecutionDone = End,

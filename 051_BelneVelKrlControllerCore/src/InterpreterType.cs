@@ -77,7 +77,7 @@ namespace BelneVel.KrlController.Core
         BaseLeftHanded = 13,
         BaseRightHanded = 14,
         MasterInterpreter = 15,
-        TestInterpreter = 16
+        TestInterpreter = 16,
         KRL = Robot,
         Program = Robot,
     }

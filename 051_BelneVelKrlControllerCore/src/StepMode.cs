@@ -28,12 +28,10 @@ namespace BelneVel.KrlController.Core
         Over = Motion,
         Into = Interpreter,
         Out = 5,
-        None = Go
-        // Names of the other version (011).
         None = Go,
         SingleStepping = Interpreter,
         MotionStepping = Motion,
         // Stepping by sections of the other version (011).
-        Section = 5,
+        Section = 6,
     }
 }

@@ -5,7 +5,7 @@ namespace TelveVo.UX.Shared
     {
         FixedSmall,
         Double,
-        SmallIcon32
+        SmallIcon32,
         Large,
     }
 }

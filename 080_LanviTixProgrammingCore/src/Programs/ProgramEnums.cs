@@ -123,7 +123,6 @@ public enum SynchronizationState
     Changed = ProgramIsNewer,
     Modified = ProgramIsNewer,
     KrlOutOfSync = ProgramIsNewer,
-    None = 6,
     Unsafe = 7,
     VersionUpdateRequired = 8,
 }

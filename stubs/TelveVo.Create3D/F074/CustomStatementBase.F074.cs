@@ -6,16 +6,6 @@ namespace TelveVo.Create3D
     /// <summary>The host's statements are wrappers (invalid once disposed), script types and can be copied.</summary>
     public abstract partial class CustomStatementBase : IWrapper, IDisposable, IApiType, ICloneable<IStatement>, ICloneable
     {
-        public event EventHandler ObjectInvalidated;
-
-        /// <summary>Invalidates the statement: <see cref="ObjectInvalidated"/> is raised once.</summary>
-        public void Dispose()
-        {
-            EventHandler handler = this.ObjectInvalidated;
-            this.ObjectInvalidated = null;
-            handler?.Invoke(this, EventArgs.Empty);
-        }
-
         /// <summary>A new statement of the same type holding a copy of this one's properties.</summary>
         public IStatement Clone()
         {

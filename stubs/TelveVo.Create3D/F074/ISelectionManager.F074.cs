@@ -3,8 +3,6 @@ namespace TelveVo.Create3D
 {
     public partial interface ISelectionManager
     {
-        /// <summary>The last selected item of the type, or the type's default when none is selected.</summary>
-        T GetSelected<T>();
 
         /// <summary>Deselects the items of the type.</summary>
         void Clear<T>(bool raiseEvents);

@@ -31,7 +31,6 @@ namespace TelveVo.UX.Shared
             completed = onCompleted;
         }
 
-        /// <summary>Ends the pick with the object the host's view hit.</summary>
         /// <summary>Starts picking; only results the filter accepts complete the action.</summary>
         public void StartAction(EventHandler<ResultCompletionEventArgs> onCompleted, Func<PickResult, bool> filter)
         {
@@ -39,6 +38,7 @@ namespace TelveVo.UX.Shared
             resultFilter = filter;
         }
 
+        /// <summary>Ends the pick with the object the host's view hit.</summary>
         public void Complete(PickResult result)
         {
             if (IsFinished || (resultFilter != null && !resultFilter(result)))

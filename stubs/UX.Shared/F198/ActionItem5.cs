@@ -30,6 +30,8 @@ namespace TelveVo.UX.Shared
         public string Id { get; }
         public string Content { get; }
         public string Icon { get; }
+        public string IconName => Icon;
+        public object Tag { get; set; }
         public string ControlType { get; }
         public bool CanExecute { get; private set; }
 
