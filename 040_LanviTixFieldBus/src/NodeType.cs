@@ -35,6 +35,19 @@ namespace LanviTix.FieldBus
         SetTimerSim,
         ResetTimerSim,
         TimerActiveSim,
-        TimerFinishedSim
+        TimerFinishedSim,
+        // Names of the WorkVisual fieldbus integration (120) for the same nodes.
+        Unknown = None,
+        InputDigitalIO = Krc_Input_Digital,
+        OutputDigitalIO = Krc_Output_Digital,
+        InputAnalogIO = Krc_Input_Analog,
+        OutputAnalogIO = Krc_Output_Analog,
+        GObjDigitalInput = Krc_Input_Digital,
+        GObjDigitalOutput = Krc_Output_Digital,
+        KrcVariables = Variable,
+        KrcVariable = KrcVariablesAdapter,
+        KrcBitWordCollectionNode = KrcIoAdapter,
+        MpSignalAdapter = MPSignalAdapter,
+        Fdt = FdtSignalAdapter
     }
 }

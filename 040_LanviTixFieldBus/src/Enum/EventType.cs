@@ -13,6 +13,7 @@ namespace LanviTix.FieldBus.Enum
         AddComponent,
         RemoveComponent,
         BehaviorAdded,
-        BehaviorRemoving
+        BehaviorRemoving,
+        SignalsConsolidated
     }
 }

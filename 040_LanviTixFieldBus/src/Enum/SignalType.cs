@@ -8,6 +8,9 @@ namespace LanviTix.FieldBus.Enum
         None,
         Analog,
         Digital,
-        SimSignal
+        SimSignal,
+        // Names of the WorkVisual fieldbus integration (120): a boolean signal is digital, an integer one analog.
+        Bool = Digital,
+        Int = Analog
     }
 }

@@ -6,6 +6,7 @@ using Syritia.ObjectStore.DomainObjects;
 using Syritia.SignalConnection;
 using LanviTix.FieldBus.Interfaces;
 using LanviTix.FieldBus.Wov.Interfaces;
+using ISignalProvider = Syritia.SignalConnection.ISignalProvider;
 
 namespace LanviTix.FieldBus.Wov.Implementation
 {

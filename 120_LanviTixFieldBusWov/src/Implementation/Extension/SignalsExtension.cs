@@ -43,26 +43,26 @@ namespace LanviTix.FieldBus.Wov.Implementation.Extension
 
             if (bitWidth <= 8)
             {
-                return IecType.IecUsInt;
+                return IecType.USInt;
             }
 
             if (bitWidth <= 16)
             {
-                return IecType.IecUInt;
+                return IecType.UInt;
             }
 
             if (bitWidth <= 32)
             {
-                return IecType.IecUDInt;
+                return IecType.UDInt;
             }
 
             if (bitWidth <= 64)
             {
-                return IecType.IecULInt;
+                return IecType.ULInt;
             }
 
             // Widths above 64 bits have no fitting type and yield IecVoid.
-            return IecType.IecVoid;
+            return IecType.Unknown;
         }
 
         /// <summary>

@@ -15,6 +15,7 @@ using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 using ISignalProvider = LanviTix.FieldBus.Interfaces.ISignalProvider;
 using ISignal = LanviTix.FieldBus.Interfaces.ISignal;
+using IConnection = Syritia.SignalConnection.IConnection;
 
 namespace LanviTix.FieldBus.Wov.Implementation.SignalLogic
 {
