@@ -7,6 +7,12 @@ namespace TelveVo.Create3D
         CompletedMotionStepSendNextMotion,
         MotionCompletedToBlendingPointNoNewMotion,
         MotionFullyCompletedNoNewMotion,
-        StoppingAtApproximationPointNoNewMotion
+        StoppingAtApproximationPointNoNewMotion,
+
+        /// <summary>The target was reached.</summary>
+        Reached,
+
+        /// <summary>Blending towards the next target starts.</summary>
+        BlendingStart
     }
 }

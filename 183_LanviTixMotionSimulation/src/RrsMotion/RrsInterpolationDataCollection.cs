@@ -265,7 +265,7 @@ namespace LanviTix.MotionSimulation.RrsMotion
         /// </remarks>
         /// <param name="sender">The sender</param>
         /// <param name="args">The event argument</param>
-        private void MotionController_OnTargetReached(object sender, TargetReachedEventArgs args)
+        private void MotionController_OnTargetReached(object sender, TelveVo.Create3D.TargetReachedEventArgs args)
         {
             try
             {

@@ -1,4 +1,3 @@
-using CoreUtil.JetBrains.Annotations;
 using LanviTix.ProgrammingCore.Conversion;
 using TelveVo.Create3D;
 using TelveVo.Create3D.Rrs;

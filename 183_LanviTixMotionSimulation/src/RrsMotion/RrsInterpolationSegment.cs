@@ -1,4 +1,3 @@
-using CoreUtil.JetBrains.Annotations;
 using BelneVel.CoreUtil.Attributes;
 using LanviTix.MotionSimulationInterface.RrsMotion;
 using System.Collections.Generic;
