@@ -7,6 +7,9 @@ namespace LanviTix.MadaService
     public enum CodeGenerationMode
     {
         Full,
-        Simulation
+        Simulation,
+
+        /// <summary>Name of the motion simulation (183): code of the full program.</summary>
+        FullProgram = Full
     }
 }

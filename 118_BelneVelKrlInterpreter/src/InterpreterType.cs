@@ -62,6 +62,8 @@ namespace BelneVel.KrlInterpreter
     ExtendedSubmitInterpreter7 = Submit8,
     // Name of the programming add-on (080): the robot interpreter, as opposed to the submits.
     Normal = Robot,
+    // Name of the motion simulation (183): the robot interpreter as run by this (C#) interpreter.
+    CSharp = Robot,
   }
 
   /// <summary>

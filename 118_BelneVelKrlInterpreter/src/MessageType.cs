@@ -13,6 +13,14 @@ namespace BelneVel.KrlInterpreter
 
 		Info,
 		Warning,
-		Error
+		Error,
+
+		/// <summary>
+		/// Kinds the motion simulation (183) reports: a statement protocol line, a success note;
+		/// Wait is the other version's name of Waiting.
+		/// </summary>
+		Statement,
+		Success,
+		Wait = Waiting
 	}
 }

@@ -24,6 +24,14 @@ namespace BelneVel.KrlInterpreter
 		Wait = WaitFor,
 		Time = WaitSec,
 		WorkspaceNotFree = WorkSpace,
-		WorkspaceSemaphore = WorkSpace
+		WorkspaceSemaphore = WorkSpace,
+
+		/// <summary>
+		/// Waits of the motion simulation (183) that show their own wait message: an external tool
+		/// actor, an external start, and a wait without a name.
+		/// </summary>
+		ExternalToolActor,
+		ExtStart,
+		Unnamed
 	}
 }

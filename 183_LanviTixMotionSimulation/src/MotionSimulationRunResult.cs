@@ -15,6 +15,12 @@ namespace LanviTix.MotionSimulation
             Exception = exception;
         }
 
+        /// <summary>Result of a run that went to its end: status Ok, no exception.</summary>
+        public MotionSimulationRunResult(IMotionSimulationRun run)
+            : this(run, SimulationRunStatus.Ok, null)
+        {
+        }
+
         public IMotionSimulationRun Run { get; }
         public SimulationRunStatus Status { get; }
         public Exception Exception { get; }

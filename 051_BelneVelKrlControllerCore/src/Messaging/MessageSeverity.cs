@@ -33,6 +33,16 @@ namespace BelneVel.KrlController.Core.Messaging
         /// <summary>
         /// Name of the other version (198): an error that stopped the program is acknowledged.
         /// </summary>
-        StopError = Acknowledgment
+        StopError = Acknowledgment,
+
+        /// <summary>
+        /// A protocol line (a statement the interpreter ran), logged without acknowledgment (183).
+        /// </summary>
+        Protocol,
+
+        /// <summary>
+        /// A notification (e.g. a program finished successfully) (183).
+        /// </summary>
+        Notification
     }
 }

@@ -347,5 +347,10 @@ namespace LanviTix.ProgrammingCore.Execution
         /// Represents the fast simulation.
         /// </summary>
         FastSimulation,
+
+        /// <summary>
+        /// Name of the motion simulation (183): the real simulation through the robot control system module.
+        /// </summary>
+        Simulation = RealSimulation,
     }
 }

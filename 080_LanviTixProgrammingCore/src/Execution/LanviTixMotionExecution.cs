@@ -163,6 +163,27 @@ namespace LanviTix.ProgrammingCore.Execution
             : this(robotExecutor, null, messageService, simulationTimeProvider, machineInfoProvider, outputWindowLogging, dispatcher)
         { }
 
+        /// <summary>
+        /// Constructor of the motion simulation (183): the other version's flag for logging guard
+        /// decelerations; the output window logging stays off.
+        /// </summary>
+        public LanviTixMotionExecution(
+            IRobotExecutor robotExecutor,
+            IApplication application,
+            IMessageService messageService,
+            Func<TimeSpan> simulationTimeProvider,
+            IAdditionalMachineInfoProvider machineInfoProvider,
+            bool logGuardDeceleration,
+            Dispatcher dispatcher,
+            bool outputWindowLogging = false)
+            : this(robotExecutor, application, messageService, simulationTimeProvider, machineInfoProvider, outputWindowLogging, dispatcher)
+        {
+            LogGuardDeceleration = logGuardDeceleration;
+        }
+
+        /// <summary>Whether guard decelerations are logged (set by the motion simulation's constructor).</summary>
+        public bool LogGuardDeceleration { get; }
+
         public LanviTixMotionExecution(
             IRobotExecutor robotExecutor,
             IApplication application,

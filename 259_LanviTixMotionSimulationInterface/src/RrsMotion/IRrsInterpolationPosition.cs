@@ -5,13 +5,10 @@ using TelveVo.Create3D.Rrs;
 namespace LanviTix.MotionSimulationInterface.RrsMotion
 {
     /// <summary>
-    /// One interpolated position of a simulated path.
+    /// One interpolated position of a simulated path (its matrix is the host position's <see cref="IPosition.Position"/>).
     /// </summary>
-    public interface IRrsInterpolationPosition : ICloneable
+    public interface IRrsInterpolationPosition : ICloneable, IPosition
     {
-        /// <summary>The position (matrix).</summary>
-        Matrix Position { get; }
-
         /// <summary>True for a position added again by rounding or interpolation.</summary>
         bool IsDuplicate { get; }
 
@@ -29,5 +26,14 @@ namespace LanviTix.MotionSimulationInterface.RrsMotion
 
         /// <summary>The reference position of the target.</summary>
         Matrix ReferencePosition { get; }
+
+        /// <summary>Time since the start of the motion at which the position is reached.</summary>
+        double ElapsedTime { get; }
+
+        /// <summary>The base the position is expressed in (null: the robot's own origin).</summary>
+        IRobotFrame Base { get; }
+
+        /// <summary>The tool the position is reached with.</summary>
+        IRobotFrame Tool { get; }
     }
 }

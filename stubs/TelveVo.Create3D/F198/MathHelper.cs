@@ -4,7 +4,7 @@ using System;
 namespace TelveVo.Create3D
 {
     /// <summary>The host's angle conversions.</summary>
-    public static class MathHelper
+    public static partial class MathHelper
     {
         /// <summary>Radians to degrees.</summary>
         public static double ToDegrees(double radians) => radians * 180.0 / Math.PI;

@@ -6,9 +6,9 @@ namespace TelveVo.Create3D.Rrs
         IRrsMotionController GetMotionController();
 
         /// <summary>Resets the robot instance; status and parent instance id come back.</summary>
-        void Reset(int resetLevel, out int parentInstanceId, out int result);
+        bool Reset(int resetLevel, out int parentInstanceId, out int result);
 
         /// <summary>Moves the instance back to its initial position.</summary>
-        void SetInitialPosition();
+        bool SetInitialPosition();
     }
 }

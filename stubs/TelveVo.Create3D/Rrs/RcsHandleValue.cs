@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D.Rrs
 {
     /// <summary>A 64-bit handle of the controller, as two halves.</summary>
-    public class RcsHandleValue
+    public partial class RcsHandleValue
     {
         public RcsHandleValue(uint part1, uint part2)
         {
