@@ -16,7 +16,7 @@ namespace LanviTix.Properties
         /// <returns>This descriptor.</returns>
         public new PropertyDescriptor<T> OnPropertyValueChanged(System.Action callback)
         {
-            base.OnPropertyValueChanged(callback);
+            AddValueChangedCallback(callback);
             return this;
         }
 
@@ -26,7 +26,7 @@ namespace LanviTix.Properties
         {
             if (callback != null)
             {
-                base.OnPropertyValueChanged(() => callback(this.Value));
+                AddValueChangedCallback(() => callback(this.Value));
             }
 
             return this;
