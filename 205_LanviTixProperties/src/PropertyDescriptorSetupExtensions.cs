@@ -1,7 +1,7 @@
 namespace LanviTix.Properties
 {
     /// <summary>
-    /// Fluent setters of a descriptor's value, read-only state and visibility, for the property box's providers.
+    /// Fluent setters of a descriptor's value and visibility (read-only: AdaptablePropertyDescriptorExtensions.SetIsReadOnly), for the property box's providers.
     /// </summary>
     public static class PropertyDescriptorSetupExtensions
     {
@@ -9,13 +9,6 @@ namespace LanviTix.Properties
         public static T WithValue<T>(this T property, object value) where T : AdaptablePropertyDescriptor
         {
             property.Value = value;
-            return property;
-        }
-
-        /// <summary>Makes the descriptor read-only (or editable again) and returns it.</summary>
-        public static T SetIsReadOnly<T>(this T property, bool isReadOnly) where T : AdaptablePropertyDescriptor
-        {
-            property.IsReadOnly = isReadOnly;
             return property;
         }
 

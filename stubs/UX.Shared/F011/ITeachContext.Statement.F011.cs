@@ -1,7 +1,6 @@
 // Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
-using TelveVo.Create3D;
 
-namespace TelveVo.UX.Shared
+namespace TelveVo.Create3D
 {
     public partial interface ITeachContext
     {
