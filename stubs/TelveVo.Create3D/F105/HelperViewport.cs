@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>The host's 3D viewport control.</summary>
-    public class HelperViewport : System.Windows.FrameworkElement
+    public partial class HelperViewport : System.Windows.FrameworkElement
     {
     }
 }

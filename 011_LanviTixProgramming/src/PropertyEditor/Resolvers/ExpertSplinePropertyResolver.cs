@@ -5,7 +5,6 @@ using LanviTix.Programming.Statements;
 using LanviTix.Programming.TechnologyCore.Statements;
 using LanviTix.ProgrammingCore.Statements;
 using LanviTix.Properties;
-using LanviTix.Properties.Adapters;
 using PropertyDescriptor = LanviTix.Properties.PropertyDescriptor<object>;
 using IPropertyExtender = LanviTix.Properties.IPropertyExtender;
 using IExtendablePropertyBox = LanviTix.Properties.IExtendablePropertyBox;

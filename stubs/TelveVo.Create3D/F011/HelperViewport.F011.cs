@@ -1,8 +1,8 @@
-// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
-namespace TelveVo.UX.Shared
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
 {
     /// <summary>The host's helper for the 3D viewport: the position shown as focused and the pick (snap) mode.</summary>
-    public static class HelperViewport
+    public partial class HelperViewport
     {
         /// <summary>The object shown as focused (hovered) in the 3D view.</summary>
         public static object FocusedPosition { get; set; }
