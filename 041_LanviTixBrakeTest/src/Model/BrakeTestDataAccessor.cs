@@ -23,7 +23,6 @@ using BelneVel.Krl2.Interfaces;
 using BelneVel.MadaConfiguration.BrakeTestChecksum;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.Atoms;
-using BelneVel.KrlController.Core.Control;
 using BelneVel.KrlController.Core.Memory;
 using LanviTix.Programming.Online.KrlController;
 using TelveVo.UX.Shared;

@@ -19,7 +19,7 @@ namespace LanviTix.BrakeTest.Views
 
             // Parent is looked up only once the view is loaded, when it sits in the visual tree;
             // the editor's DataContext then receives the localized tab title.
-            Loaded += (sender, args) => ((IHaveDisplayName)this.Parent.GetProperty<IComponentEditorExViewModel>("DataContext")).DisplayName = Resources.BrakeTestConfiguration;
+            Loaded += (sender, args) => ((IHaveDisplayName)this.Parent.GetProperty<IComponentEditorExViewModel>("DataContext")).DisplayName = Properties.Resources.BrakeTestConfiguration;
         }
     }
 }

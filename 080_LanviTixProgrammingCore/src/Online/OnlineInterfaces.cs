@@ -157,6 +157,8 @@ public enum OnlineConnectionState
     ConnectingNow = Connecting,
     ConnectionEstablished = Connected,
     ConnectionFailed = 3,
+    // Name of the other version (041): its handler is 198's online simulation connection, so connected is connected to the live simulation.
+    ConnectedToLiveSimulation = Connected,
 }
 
 /// <summary>

@@ -4,7 +4,7 @@ using System;
 namespace TelveVo.Create3D
 {
     /// <summary>The host's application contexts (e.g. "Author", "Teach", "Configure"): which one is active.</summary>
-    public interface IApplicationContext
+    public partial interface IApplicationContext
     {
         event EventHandler ContextChanged;
 
