@@ -17,6 +17,7 @@ namespace LanviTix.Properties
         public new PropertyDescriptor<T> OnPropertyValueChanged(System.Action callback)
         {
             this.AddValueChangedCallback(callback);
+            AddValueChangedCallback(callback);
             return this;
         }
 
@@ -27,6 +28,7 @@ namespace LanviTix.Properties
             if (callback != null)
             {
                 this.AddValueChangedCallback(() => callback(this.Value));
+                AddValueChangedCallback(() => callback(this.Value));
             }
 
             return this;
