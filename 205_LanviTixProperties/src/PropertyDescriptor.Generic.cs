@@ -17,7 +17,6 @@ namespace LanviTix.Properties
         public new PropertyDescriptor<T> OnPropertyValueChanged(System.Action callback)
         {
             this.AddValueChangedCallback(callback);
-            AddValueChangedCallback(callback);
             return this;
         }
 
@@ -28,7 +27,6 @@ namespace LanviTix.Properties
             if (callback != null)
             {
                 this.AddValueChangedCallback(() => callback(this.Value));
-                AddValueChangedCallback(() => callback(this.Value));
             }
 
             return this;

@@ -2,7 +2,6 @@ namespace LanviTix.Properties
 {
     /// <summary>
     /// Fluent setters of a descriptor's value and visibility, for the property box's providers.
-    /// Fluent setters of a descriptor's value and visibility (read-only: AdaptablePropertyDescriptorExtensions.SetIsReadOnly), for the property box's providers.
     /// </summary>
     public static class PropertyDescriptorSetupExtensions
     {
