@@ -17,6 +17,17 @@ namespace BelneVel.Technology
         }
 
         /// <summary>
+        /// The display call under the parameter names another version of the handler uses (the ILF technology manager,
+        /// 135): the form for a motion command in the place of a changed fold, an inline command of the editor in the
+        /// place of a converted one, and the parameters handed on to the provider.
+        /// </summary>
+        public static Control DisplayInlineForm(this ITechnologyHandler technologyHandler, string providerName, string command, string variant,
+            InlineFormParameters parameters, InlineFormOpenReasons openReason, bool isInMotionCmd, bool isInlineCmdInEditor, object[] transferParameters)
+        {
+            return technologyHandler.DisplayInlineForm(providerName, command, variant, parameters, openReason, isInMotionCmd, isInlineCmdInEditor, transferParameters);
+        }
+
+        /// <summary>
         /// Gets whether a new form of the provider's command and variant can be shown (not as a converter).
         /// </summary>
         public static bool CanOpenInlineForm(this ITechnologyHandler technologyHandler, string providerName, string command, string variant)

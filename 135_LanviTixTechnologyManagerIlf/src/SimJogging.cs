@@ -12,6 +12,7 @@ namespace LanviTix.TechnologyManager.Ilf
   using BelneVel.Technology;
   using LanviTix.ProgrammingCore.Programs;
   using LanviTix.ProgrammingCore.Conversion;
+  using IpoMode = BelneVel.Common.Technology.TechHandler2.IpoMode;
 
   /// <summary>
   /// Saves the simulated robot's current pose as an E6POS declaration in a data file. Points whose

@@ -11,7 +11,6 @@ namespace LanviTix.TechnologyManager.Ilf
   using BelneVel.Common.ApplicationServices.FloatingDisplays;
   using BelneVel.Common.ApplicationServices.Popups;
   using BelneVel.Common.ApplicationServices.SystemEvents;
-  using BelneVel.Common.ViewModelBase;
 
   /// <summary>
   /// Shows a plain ListBox popup for a named popup and reports the chosen index through the

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 
 using LanviTix.ProgrammingCore.Programs;
-using LanviTix.TechnologyManager.Ilf.CommonLib.TechHandler;
+using BelneVel.Contracts.DeviceInfo;
 using LanviTix.TechnologyManager.Ilf.Ui;
 
 using BelneVel.Common.ApplicationServices.CodeEdit;

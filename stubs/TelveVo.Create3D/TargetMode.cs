@@ -7,6 +7,9 @@ namespace TelveVo.Create3D
         Local,
         ABC,
         AxisAngle,
-        TargetMatrix
+        TargetMatrix,
+        // The modes the ILF touch-up (135) sets: a pose in the base frame, or in axis values.
+        Base,
+        Joint
     }
 }

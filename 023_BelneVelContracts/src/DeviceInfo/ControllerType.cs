@@ -62,5 +62,7 @@ namespace BelneVel.Contracts.DeviceInfo
     VKRC4,
     // Name of the editors adapter (068) for the KR C4 controller, the KR C of the 8.x software.
     KR_C4 = KRC,
+    // Name of the ILF technology manager (135) for the controller software it assumes when no project tells one.
+    kssSYRITIA = KSS,
   }
 }

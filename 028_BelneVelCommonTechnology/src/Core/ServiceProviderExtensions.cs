@@ -19,5 +19,15 @@ namespace BelneVel.Common.Technology.Core
 
             return service;
         }
+
+        /// <summary>
+        /// The service of type T the provider offers; null when it offers none. Called by its class name (not as an
+        /// extension, so it does not compete with the component framework's own GetService extension).
+        /// </summary>
+        public static T GetService<T>(IServiceProvider serviceProvider)
+            where T : class
+        {
+            return serviceProvider?.GetService(typeof(T)) as T;
+        }
     }
 }

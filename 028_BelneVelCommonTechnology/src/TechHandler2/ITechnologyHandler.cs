@@ -109,7 +109,15 @@ namespace BelneVel.Common.Technology.TechHandler2
       Asterisk = 8,
       Security = 9,
       Logo = 10,
-      OK = 11
+      OK = 11,
+      // The names the ILF technology manager (135) uses: the same symbols; CRITICAL is the hand (stop) symbol.
+      NONE = None,
+      INFORMATION = Information,
+      QUESTION = Question,
+      WARNING = Warning,
+      ERROR = Error,
+      CRITICAL = Hand,
+      ASTERISK = Asterisk
    }
 
    /// <summary>
@@ -149,7 +157,12 @@ namespace BelneVel.Common.Technology.TechHandler2
       // existing point overwritten.
       No = CancelOperation,
       DoTouchUp = TouchUpPoint,
-      Overwrite = 4
+      Overwrite = 4,
+      // The answers of the ILF technology manager's jogging (135): cancel, keep the existing point, or touch up
+      // (overwriting the point when it exists).
+      CancelTouchUp = CancelOperation,
+      NoOverwriteOfPoints = DontChangeExistingPoint,
+      OverwriteCurrentPoints = TouchUpPoint
    }
 
    /// <summary>

@@ -3,15 +3,17 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml.Linq;
+using Syritia.Components;
 
 namespace BelneVel.Common.KfdXml.ParameterLists
 {
     /// <summary>
     /// The parameter list service of the parameter list view: holds the one list (KFD-XML) shown, identified by its
     /// handle, reports the user's changes (<see cref="ParametersChanging"/>) and the closing of the list
-    /// (<see cref="ParameterListClosed"/>). The view is connected while it is open.
+    /// (<see cref="ParameterListClosed"/>). The view is connected while it is open. A component, so a host without the
+    /// component framework can site and initialize it itself.
     /// </summary>
-    public class ParamListViewModel : IParameterList, INotifyPropertyChanged
+    public class ParamListViewModel : SyritiaComponent, IParameterList, INotifyPropertyChanged
     {
         private readonly List<string> errors = new List<string>();
 

@@ -189,6 +189,24 @@ namespace BelneVel.Common.ApplicationServices.Interfaces.VariableProvider {
     ErrorUserHasNotEnougthRightsToTouchUp = ErrorUserHasNotEnougthRights,
     ErrorRuntimeVariableTouchUpNotAllowed = ErrorPointVariableIsRuntimeVariable,
     DataLoss = 14,
-    File_is_read_only = 15
+    File_is_read_only = 15,
+
+    // The names the ILF technology manager's touch-up (135) uses, and the results it adds.
+    OK = TouchUpOk,
+    RobotNotCalibrated = ErrorRobotNotCalibrated,
+    RobotInSingularity = ErrorRobotInSingularity,
+    RobotOverSoftwareLimit = ErrorRobotOverSoftwareLimit,
+    RobotOverSoftwareLimitAsync = ErrorRobotOverSoftwareLimitAsync,
+    UserHasNotEnoughRightsToTouchUp = ErrorUserHasNotEnougthRights,
+    UserNotAllowedToTouchUp = ErrorUserIsNotAllowedToTouchUp,
+    TouchUpRuntimeVariableNotAllowed = ErrorPointVariableIsRuntimeVariable,
+    CartesianDistanceOutOfTouchUpRange = ErrorCartesianDistanceOutOfTouchUpRange,
+    AngleModificationOutOfTouchUpRange = ErrorAngleModificationOutOfTouchUpRange,
+    DistanceExternalAxesOutOfTouchUpRange = ErrorDistanceExternalAxesOutOfTouchUpRange,
+    DatNotAvailable = ErrorDatFileNotAvailable,
+    /// <summary>The user declined to redefine the point's motion style; nothing was written.</summary>
+    UserSaid_NoStyleRedefinition = 16,
+    /// <summary>The point exists and the user chose to keep it; nothing was written.</summary>
+    ExistingPointUserDoNotOverwrite = 17
   };
 }

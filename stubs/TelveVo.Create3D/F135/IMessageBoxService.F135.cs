@@ -1,0 +1,11 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System.Windows;
+
+namespace TelveVo.Create3D
+{
+    public partial interface IMessageBoxService
+    {
+        /// <summary>Shows a plain message with an OK button.</summary>
+        MessageBoxResult Show(string messageText);
+    }
+}
