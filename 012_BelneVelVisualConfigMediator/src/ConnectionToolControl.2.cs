@@ -9,7 +9,6 @@ namespace BelneVel.VisualConfig.Mediator
 	using Syritia.SignalConnection;
 	using Syritia.SignalConnection.Controls;
 	using Syritia.SignalConnection.UI;
-	using Syritia.Fdt.Browser;
 	
 	/// <summary>
 	/// Connection tool for signal connection.

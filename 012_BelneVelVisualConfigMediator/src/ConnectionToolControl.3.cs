@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Linq;
 using Syritia.AIF;
 using Syritia.Components;
-using Syritia.Components.Browser;
 using Syritia.SignalConnection;
 using Syritia.SignalConnection.Controls;
 using Syritia.SignalConnectionImpl;
@@ -492,7 +491,7 @@ namespace BelneVel.VisualConfig.Mediator
                 throw new ArgumentNullException("columnName");
             }
 
-            Syritia.Components.ListProvider temp = null;
+            ListProvider temp = null;
             if (sender == this.signalViewControlLeft)
             {
                 temp = this.browserSource;
@@ -634,7 +633,7 @@ namespace BelneVel.VisualConfig.Mediator
                 throw new ArgumentNullException("columnName");
             }
 
-            Syritia.Components.ListProvider temp = null;
+            ListProvider temp = null;
             if (sender == this.signalViewControlLeft)
             {
                 temp = this.browserSource;

@@ -6,7 +6,6 @@ namespace BelneVel.VisualConfig.Mediator
   using System.Drawing;
   using System.Windows.Forms;
   using Syritia.Components;
-  using Syritia.Fdt.Container.CustomData;
   using Syritia.Fdt.Mediator;
   using Syritia.SignalConnection;
   using Syritia.SignalConnection.Controls;

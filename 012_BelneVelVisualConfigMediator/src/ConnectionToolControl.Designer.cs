@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Syritia;
 using Syritia.SignalConnection;
 using Syritia.SignalConnection.Controls;
-using Syritia.Tool.SignalConnection;
 
 namespace BelneVel.VisualConfig.Mediator
 {

@@ -3,9 +3,9 @@ namespace Syritia.UIFramework
     /// <summary>
     /// A control bar (docked tool window).
     /// </summary>
-    public interface IControlBarFrame2
+    public interface IControlBarFrame2 : IFrameworkWindow2
     {
-        object Control { get; }
+        new object Control { get; }
 
         /// <summary>
         /// Gets the name the control bar is configured and looked up under.

@@ -10,8 +10,10 @@ namespace Syritia.UIFramework
     {
         public string ApplicationName { get; set; }
 
-        [XmlIgnore]
-        public Icon ApplicationIcon { get; set; }
+        /// <summary>
+        /// Gets or sets the resource id of the application's icon (the common resource service gives the icon).
+        /// </summary>
+        public string ApplicationIcon { get; set; }
 
         /// <summary>
         /// Gets or sets whether the user interface is laid out for touch input.

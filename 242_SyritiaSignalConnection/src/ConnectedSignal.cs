@@ -22,10 +22,16 @@ namespace Syritia.SignalConnection
 
     public string DisplayPath { get; set; }
 
-    /// <summary>The name shown for this end in messages: its display path, else its system name.</summary>
+    private string displayName;
+
+    /// <summary>
+    /// The name shown for this end in messages: the name set (the I/O mapping window sets a renamed signal's new
+    /// name), else its display path, else its system name.
+    /// </summary>
     public string DisplayName
     {
-      get { return string.IsNullOrEmpty(DisplayPath) ? SignalSystemName : DisplayPath; }
+      get { return !string.IsNullOrEmpty(displayName) ? displayName : string.IsNullOrEmpty(DisplayPath) ? SignalSystemName : DisplayPath; }
+      set { displayName = value; }
     }
   }
 }

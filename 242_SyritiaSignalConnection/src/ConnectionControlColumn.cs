@@ -3,7 +3,7 @@ namespace Syritia.SignalConnection
   /// <summary>
   /// Description of one column of a connection control.
   /// </summary>
-  public class ConnectionControlColumn
+  public partial class ConnectionControlColumn
   {
     /// <summary>Horizontal alignment of the column's cells; the prefixed names are the same values.</summary>
     public enum Alignment
@@ -22,6 +22,10 @@ namespace Syritia.SignalConnection
       Text,
       String = Text,
       ColumnContentText = Text,
+      // The I/O mapping window's names: the signal's name column and the columns of signal texts its text filter
+      // searches are text columns.
+      Name = Text,
+      Signal = Text,
       Image,
       Icon = Image,
       ColumnContentImage = Image,

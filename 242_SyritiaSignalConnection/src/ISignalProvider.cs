@@ -6,7 +6,7 @@ namespace Syritia.SignalConnection
   /// <summary>
   /// Source of connectable signals, shown as a signal tree.
   /// </summary>
-  public interface ISignalProvider
+  public partial interface ISignalProvider
   {
     string DisplayName { get; }
 

@@ -5,7 +5,7 @@ namespace Syritia.Fdt.Container
     /// <summary>
     /// Gives the standard menu entries of project nodes.
     /// </summary>
-    public interface IUiMenuManager
+    public partial interface IUiMenuManager
     {
         /// <summary>
         /// Each standard entry of <paramref name="projectNode"/> with whether it can be used; empty for a node without DTM.

@@ -7,7 +7,7 @@ namespace Syritia.Fdt.Container
     /// The standard menu entries of a DTM node: online/offline, parameter up/download and the topology scans, enabled
     /// as the node's (initialised) DTM and its state allow.
     /// </summary>
-    public class UiMenuManager : IUiMenuManager
+    public partial class UiMenuManager : IUiMenuManager
     {
         private readonly ISyritiaFdtContainer container;
 

@@ -94,12 +94,12 @@ namespace BelneVel.VisualConfig.Mediator.Properties {
             get { return ResourceManager.GetString("FilterAll", resourceCulture); }
         }
 
-        internal static string FilterVariable {
-            get { return ResourceManager.GetString("FilterVariable", resourceCulture); }
+        internal static global::System.Drawing.Icon FilterVariable {
+            get { return (global::System.Drawing.Icon)ResourceManager.GetObject("FilterVariable", resourceCulture); }
         }
 
-        internal static string FilterVariableSet {
-            get { return ResourceManager.GetString("FilterVariableSet", resourceCulture); }
+        internal static global::System.Drawing.Icon FilterVariableSet {
+            get { return (global::System.Drawing.Icon)ResourceManager.GetObject("FilterVariableSet", resourceCulture); }
         }
 
         internal static string IO {

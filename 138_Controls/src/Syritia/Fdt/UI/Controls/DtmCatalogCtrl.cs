@@ -5,7 +5,7 @@ namespace Syritia.Fdt.UI.Controls
   /// <summary>
   /// Control showing the DTM catalog; hosted by <see cref="Syritia.Fdt.OSUI.Controls.DtmCatalogControlContainer"/>.
   /// </summary>
-  public class DtmCatalogCtrl : UserControl
+  public partial class DtmCatalogCtrl : UserControl
   {
   }
 }
