@@ -13,5 +13,9 @@ namespace TelveVo.Create3D
         CustomA,
         CustomB,
         CustomC
+        // Names of the kLib modules (209): the translation directions of a jog.
+        ,X = TransX,
+        Y = TransY,
+        Z = TransZ
     }
 }

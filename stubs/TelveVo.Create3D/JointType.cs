@@ -12,5 +12,11 @@ namespace TelveVo.Create3D
         Prismatic = Translational,
         Prismaticspline = 4,
         Rotationalspline = 5,
+        // Names of the kLib modules (209).
+        PartialRotational = 6,
+        RotaryJoint = Rotational,
+        PrismaticJoint = Translational,
+        eRotational = Rotational,
+        ePrismatic = Translational,
     }
 }

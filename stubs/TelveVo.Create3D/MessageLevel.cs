@@ -7,6 +7,7 @@ namespace TelveVo.Create3D
         Error,
         Information,
         Warning,
+        Debug = 12,
         ERROR = Error,
         CriticalError = 10,
         Trace = 11,

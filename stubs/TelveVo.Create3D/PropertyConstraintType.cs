@@ -23,6 +23,8 @@ namespace TelveVo.Create3D
         Option = List,
         Free = NotConstrained,
         NoConstraints = NotConstrained,
+        // Name of the kLib modules (209).
+        Unconstrained = NotConstrained,
         Normal = Default,
         Range = MinMax,
         Restricted = Limits,

@@ -15,5 +15,6 @@ namespace TelveVo.UX.Shared
         FloatingOnTop,
         BottomCenter,
         BottomDockOrDocumentTabGroup,
+        BottomOfRightPane,
     }
 }

@@ -4,6 +4,7 @@ namespace TelveVo.UX.Shared
     public enum ToolSizingMode
     {
         FixedSmall,
+        Small,
         Double,
         SmallIcon32,
         Large,

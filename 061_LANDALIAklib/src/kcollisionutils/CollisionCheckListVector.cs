@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kcollisionutils {
 using System;
 using System.Runtime.InteropServices;
 
-public class CollisionCheckListVector : IDisposable {
+public partial class CollisionCheckListVector : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kcollisionutils {
 using System;
 using System.Runtime.InteropServices;
 
-public class CollisionCheckTermination : IDisposable {
+public partial class CollisionCheckTermination : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kcollisionutils {
 using System;
 using System.Runtime.InteropServices;
 
-public class CompositeKinematicsStructureVector : IDisposable {
+public partial class CompositeKinematicsStructureVector : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kdist {
 using System;
 using System.Runtime.InteropServices;
 
-public class TestPairSet : IDisposable {
+public partial class TestPairSet : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

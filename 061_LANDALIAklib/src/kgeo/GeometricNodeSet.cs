@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kgeo {
 using System;
 using System.Runtime.InteropServices;
 
-public class GeometricNodeSet : IDisposable {
+public partial class GeometricNodeSet : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kgeo {
 using System;
 using System.Runtime.InteropServices;
 
-public class GeometricNodeVector : IDisposable {
+public partial class GeometricNodeVector : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

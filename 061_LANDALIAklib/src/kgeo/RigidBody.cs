@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kgeo {
 using System;
 using System.Runtime.InteropServices;
 
-public class RigidBody : IDisposable {
+public partial class RigidBody : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kgeo {
 using System;
 using System.Runtime.InteropServices;
 
-public class RigidBodyVector : IDisposable {
+public partial class RigidBodyVector : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

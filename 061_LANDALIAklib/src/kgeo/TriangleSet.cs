@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kgeo {
 using System;
 using System.Runtime.InteropServices;
 
-public class TriangleSet : IDisposable {
+public partial class TriangleSet : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

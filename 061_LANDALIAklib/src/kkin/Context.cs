@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kkin {
 using System;
 using System.Runtime.InteropServices;
 
-public class Context : IDisposable {
+public partial class Context : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

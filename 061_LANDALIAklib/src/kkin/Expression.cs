@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kkin {
 using System;
 using System.Runtime.InteropServices;
 
-public class Expression : IDisposable {
+public partial class Expression : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kkin {
 using System;
 using System.Runtime.InteropServices;
 
-public class Joint : klib.kgeo.IRenderAsGeometricNode {
+public partial class Joint : klib.kgeo.IRenderAsGeometricNode {
   private HandleRef swigCPtr;
   private bool swigCMemOwnDerived;
 

@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kkin {
 using System;
 using System.Runtime.InteropServices;
 
-public class JointPath : IDisposable {
+public partial class JointPath : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

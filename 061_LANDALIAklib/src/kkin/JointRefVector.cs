@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kkin {
 using System;
 using System.Runtime.InteropServices;
 
-public class JointRefVector : IDisposable {
+public partial class JointRefVector : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

@@ -9,6 +9,11 @@ public enum JointUnit {
   rad = 0,
   mm = 1,
   deg = 2
+  // Names of the kLib modules (209): rotational joints are in radians, translational ones in millimetres.
+  ,eRotational = rad,
+  ANGLE_1 = rad,
+  LENGTH_1 = mm,
+  DEGREE = deg
 }
 
 }

@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kkin {
 using System;
 using System.Runtime.InteropServices;
 
-public class JointValues : IDisposable {
+public partial class JointValues : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

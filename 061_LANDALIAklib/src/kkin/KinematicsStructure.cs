@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kkin {
 using System;
 using System.Runtime.InteropServices;
 
-public class KinematicsStructure : IDisposable {
+public partial class KinematicsStructure : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kkin {
 using System;
 using System.Runtime.InteropServices;
 
-public class KinematicsStructureRefVector : IDisposable {
+public partial class KinematicsStructureRefVector : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 /// <summary>
 /// A joint configuration of a fixed size, set at construction.
 /// </summary>
-public class Config : IDisposable {
+public partial class Config : IDisposable {
   private HandleRef swigCPtr;
   protected bool swigCMemOwn;
 

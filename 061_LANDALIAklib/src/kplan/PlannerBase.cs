@@ -59,6 +59,9 @@ namespace LANDALIA.klib.kplan {
             ABORT = -17,
             UNKNOWN = -18,
             ONLY_DISCRETE_COLLISION_FREE = -19,
+            // Names of the kLib modules (209).
+            PRC_SUCCESS = OK,
+            PRC_TIME_LIMIT_EXCEEDED = TIMEOUT,
         }
 
         /// <summary>

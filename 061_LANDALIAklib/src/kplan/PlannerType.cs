@@ -50,6 +50,18 @@ public enum PlannerType {
   SST = 41,
   STRIDE = 42,
   SIMPLIFIER = 43
+  // Names of the kLib modules (209).
+  ,GDRRT = 44,
+  ConstrainedRRTConnect = 45,
+  Undefined = -1,
+  BKPIECE1 = BKPIECE,
+  LBKPIECE1 = LBKPIECE,
+  KPIECE1 = KPIECE,
+  BiTRRT = BITRRT,
+  Lazy_RRT = LazyRRT,
+  PLANNER_RRTConnect = RRTConnect,
+  PLANNER_SIMPLIFIER = SIMPLIFIER,
+  Simple = SIMPLIFIER
 }
 
 }

@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 /// Entry points of the native kdist library. Native code reports C++ exceptions through the
 /// registered callbacks; they are held as pending and rethrown by the wrapper after the call returns.
 /// </summary>
-internal class kdistPINVOKE {
+internal partial class kdistPINVOKE {
 
   protected class SWIGExceptionHelper {
 

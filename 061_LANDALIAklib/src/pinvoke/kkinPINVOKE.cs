@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 /// Entry points of the native kkin library. Native code reports C++ exceptions through the
 /// registered callbacks; they are held as pending and rethrown by the wrapper after the call returns.
 /// </summary>
-internal class kkinPINVOKE {
+internal partial class kkinPINVOKE {
 
   protected class SWIGExceptionHelper {
 

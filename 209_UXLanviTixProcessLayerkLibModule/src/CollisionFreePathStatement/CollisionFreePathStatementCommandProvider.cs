@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Caliburn.Micro;
 using LanviTix.ProgrammingCore;
-using LanviTix.ProgrammingCore.Statements.Commands;
 
 namespace UX.LanviTix.ProcessLayer.kLibModules.CollisionFreePathStatement
 {

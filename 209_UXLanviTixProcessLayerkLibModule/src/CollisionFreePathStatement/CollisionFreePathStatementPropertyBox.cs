@@ -22,7 +22,6 @@ using UX.LanviTix.ProcessLayer.kLibModules.Planner.Utilities;
 using UX.LanviTix.ProcessLayer.kLibModules.Scene;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
-using Quaternion = TelveVo.Create3D.Quaternion;
 using Vector3 = TelveVo.Create3D.Vector3;
 
 #endregion

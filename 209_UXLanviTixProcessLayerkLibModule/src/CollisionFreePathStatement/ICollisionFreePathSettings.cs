@@ -21,6 +21,7 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.CollisionFreePathStatement
         RRT,
         Optimizing,
         NoneOptimizing,
+        None,
     }
 
     /// <summary>

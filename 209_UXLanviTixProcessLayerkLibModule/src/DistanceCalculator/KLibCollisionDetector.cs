@@ -10,12 +10,13 @@ using UX.LanviTix.ProcessLayer.kLibModules.DistanceCalculator.VC;
 using UX.LanviTix.ProcessLayer.kLibModules.Extensions;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
+using Color = TelveVo.Create3D.Color;
 
 namespace UX.LanviTix.ProcessLayer.kLibModules.DistanceCalculator;
 
 [Export(typeof(IKLibCollisionDetector))]
 [PartCreationPolicy(CreationPolicy.NonShared)]
-internal class KLibCollisionDetector : IKLibCollisionDetector
+internal partial class KLibCollisionDetector : IKLibCollisionDetector
 {
     private readonly IApplication _application;
     private readonly IKLibDistanceCalculatorManager _manager;

@@ -2,7 +2,6 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.Extensions
 {
     using System;
     using System.Collections.Generic;
-    using Exceptions;
     using LANDALIA.klib.kcore;
     using LANDALIA.klib.kgeo;
     using LANDALIA.klib.kkin;

@@ -4,7 +4,6 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.Extensions
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading;
-    using Exceptions;
     using LANDALIA.klib.kdisplay;
     using LANDALIA.klib.kkin;
     using TelveVo.Create3D;

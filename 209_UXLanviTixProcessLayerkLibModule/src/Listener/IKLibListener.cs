@@ -2,7 +2,6 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.Listener
 {
     using System;
     using LANDALIA.klib.kkin;
-    using LANDALIA.klib.kkin.listener;
 
     // ReSharper disable once InconsistentNaming
     public interface IKLibListener

@@ -8,7 +8,6 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.Listener
     using System.Threading;
     using Caliburn.Micro;
     using Converter;
-    using Exceptions;
     using LANDALIA.klib.kgeo;
     using LANDALIA.klib.kkin;
     using Extensions;

@@ -9,6 +9,6 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.OptimizeCollisionList
     /// </summary>
     public interface IKLibOptimizeCollisionListService
     {
-        (IList<NodeListEntry> all, IList<NodeListEntry> remove) CalculateNodes(ICollisionDetector collisionDetector, int iterations, CollisionCheckTermination termination);
+        (IList<NodeListEntry> nodesA, IList<NodeListEntry> nodesB) CalculateNodes(ICollisionDetector collisionDetector, int iterations, CollisionCheckTermination termination);
     }
 }

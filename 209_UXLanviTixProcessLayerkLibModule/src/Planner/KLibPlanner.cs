@@ -14,8 +14,6 @@ using LANDALIA.klib.kkin;
 using LANDALIA.klib.kplan;
 using LANDALIA.klib.kdist;
 using UX.LanviTix.ProcessLayer.kLibModules.Extensions;
-using TelveVo.Create3D.Serialization;
-using TelveVo.Create3D.Serialization.Native;
 using LANDALIA.klib.kdisplay;
 
 namespace UX.LanviTix.ProcessLayer.kLibModules.Planner

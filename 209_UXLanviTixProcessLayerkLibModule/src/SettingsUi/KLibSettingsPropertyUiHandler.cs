@@ -15,8 +15,6 @@ using UX.LanviTix.ProcessLayer.kLibModules.DistanceCalculator.VC;
 using UX.LanviTix.ProcessLayer.kLibModules.Extensions;
 using UX.LanviTix.ProcessLayer.kLibModules.Planner;
 using UX.LanviTix.ProcessLayer.kLibModules.Planner.SettingsUi;
-using UX.LanviTix.ProcessLayer.kLibModules.Planner.Ui;
-using UX.LanviTix.ProcessLayer.kLibModules.Planner.ViaPositions;
 using UX.LanviTix.ProcessLayer.kLibModules.Scene;
 using UX.LanviTix.ProcessLayer.kLibModules.Utilities;
 using TelveVo.Create3D;
@@ -29,7 +27,7 @@ using static global::LanviTix.Properties.PropertyDescriptorMetadata;
 namespace UX.LanviTix.ProcessLayer.kLibModules.SettingsUi
 {
     [ExcludeFromCodeCoverage]
-    internal class KLibSettingsPropertyUiHandler :
+    internal partial class KLibSettingsPropertyUiHandler :
         global::LanviTix.Properties.IPropertyBox,
         global::LanviTix.Properties.IPropertyProvider,
         global::LanviTix.Properties.INotifyPropertyCollectionChanged,

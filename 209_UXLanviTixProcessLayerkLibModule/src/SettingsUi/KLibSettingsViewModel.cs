@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using Caliburn.Micro;
-using UX.Shared.WindowUI;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 

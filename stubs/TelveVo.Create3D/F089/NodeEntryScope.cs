@@ -9,5 +9,9 @@ namespace TelveVo.Create3D
         // Names of the collision detector's lists (147).
         OneObject = Node,
         Hierarchy = NodeAndChildren,
+        // Names of the kLib collision detector (209).
+        Geometry = 2,
+        Box = 3,
+        Exclusive = Node,
     }
 }

@@ -9,5 +9,9 @@ namespace TelveVo.Create3D
         // Names of the collision detector's lists (147).
         Monitor = Include,
         NotMonitor = Exclude,
+        // Names of the kLib collision detector (209).
+        Keep = Include,
+        Remove = Exclude,
+        MemberNode = Include,
     }
 }

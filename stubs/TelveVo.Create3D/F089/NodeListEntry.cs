@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>One node of a node list handed to a geometry operation.</summary>
-    public class NodeListEntry
+    public partial class NodeListEntry
     {
         public NodeListEntry(ISimNode node, NodeEntryScope scope, NodeEntryType type)
         {

@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>A colour with red, green, blue and alpha parts (0 to 255).</summary>
-    public class Color
+    public partial class Color
     {
         public Color(int r, int g, int b, int a)
         {

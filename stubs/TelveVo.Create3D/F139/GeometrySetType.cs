@@ -7,5 +7,7 @@ namespace TelveVo.Create3D
         Triangle,
         LineSet = Line,
         Mesh = 2
+        // Name of the kLib modules (209).
+        ,TriangleSet = Triangle
     }
 }

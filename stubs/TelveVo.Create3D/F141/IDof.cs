@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>The degree of freedom of a kinematic node.</summary>
-    public interface IDof
+    public partial interface IDof
     {
         string Name { get; }
         double Value { get; set; }

@@ -10,5 +10,18 @@ namespace TelveVo.Create3D
         NxRx,
         NyRy,
         NzRz
+        // Names of the kLib converter (209).
+        ,X = PxRx,
+        Y = PyRy,
+        Z = PzRz,
+        NegativeX = NxRx,
+        NegativeY = NyRy,
+        NegativeZ = NzRz,
+        Positive_X = PxRx,
+        Positive_Y = PyRy,
+        Positive_Z = PzRz,
+        Negative_X = NxRx,
+        Negative_Y = NyRy,
+        Negative_Z = NzRz
     }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>Tests the nodes of list A against the nodes of list B for collisions.</summary>
-    public interface ICollisionDetector : IDisposable
+    public partial interface ICollisionDetector : IDisposable
     {
         void SetNodeListA(IEnumerable<NodeListEntry> entries);
 

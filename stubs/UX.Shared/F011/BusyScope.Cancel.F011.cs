@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 
 namespace TelveVo.UX.Shared
 {
-    public sealed partial class BusyScope
+    public partial class BusyScope
     {
         /// <summary>Runs the task while the busy dialog shows; the dialog's cancel button starts the cancel task.</summary>
         public void ShowDialog(Task task, Task cancelTask)

@@ -1,7 +1,7 @@
 // Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
 namespace TelveVo.UX.Shared
 {
-    public sealed partial class BusyScope
+    public partial class BusyScope
     {
         /// <summary>The text of the current step.</summary>
         public string ProgressMessage { get; private set; }

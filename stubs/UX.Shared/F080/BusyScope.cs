@@ -9,7 +9,7 @@ namespace TelveVo.UX.Shared
     /// The host's busy dialog around a long operation. Without a window here, showing the dialog
     /// runs the task and waits for its end.
     /// </summary>
-    public sealed partial class BusyScope : IDisposable
+    public partial class BusyScope : IDisposable
     {
         public BusyScope(bool isIndeterminate, string message, IApplication application, bool canCancel, bool isModal)
         {

@@ -3,7 +3,7 @@ using TelveVo.Create3D;
 
 namespace TelveVo.UX.Shared
 {
-    public sealed partial class BusyScope
+    public partial class BusyScope
     {
         /// <summary>A modal busy dialog, with a cancel button when showCancel is set.</summary>
         public BusyScope(bool isIndeterminate, string message, IApplication application, bool showCancel)

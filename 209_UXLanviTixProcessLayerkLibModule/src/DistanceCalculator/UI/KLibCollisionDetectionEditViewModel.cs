@@ -11,7 +11,7 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.DistanceCalculator.UI
     [Export(typeof(IKLibCollisionDetectionEditViewModel))]
     [PartCreationPolicy(CreationPolicy.Shared)]
     [ExcludeFromCodeCoverage]
-    internal class KLibCollisionDetectionEditViewModel : DockableConductorSingleActive<IKLibCollisionDetectionEditViewModel>, IKLibCollisionDetectionEditViewModel, IHandle<TelveVo.Create3D.ApplicationContextChangedMessage>, IHandle, IHandle<ActionItemExecutedMessage>
+    internal partial class KLibCollisionDetectionEditViewModel : DockableConductorSingleActive<IKLibCollisionDetectionEditViewModel>, IKLibCollisionDetectionEditViewModel, IHandle<TelveVo.Create3D.ApplicationContextChangedMessage>, IHandle<ActionItemExecutedMessage>
     {
         private readonly IDockAwareWindowManager _windowManager;
 

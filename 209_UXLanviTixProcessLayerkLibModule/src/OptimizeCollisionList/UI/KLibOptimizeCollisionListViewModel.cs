@@ -17,7 +17,7 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.OptimizeCollisionList.UI
     [Export(typeof(IKLibOptimizeCollisionListViewModel))]
     [PartCreationPolicy(CreationPolicy.Shared)]
     [ExcludeFromCodeCoverage]
-    internal class KLibOptimizeCollisionListViewModel : DockableConductorSingleActive<IKLibOptimizeCollisionListViewModel>,
+    internal partial class KLibOptimizeCollisionListViewModel : DockableConductorSingleActive<IKLibOptimizeCollisionListViewModel>,
         IKLibOptimizeCollisionListViewModel,
         IHandle<TelveVo.Create3D.ApplicationContextChangedMessage>,
         IHandle<TelveVo.UX.Shared.ActionItemExecutedMessage>

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Linq;
 using Caliburn.Micro;
-using LANDALIA.klib.kplan.GeometricOMPLAdapter;
 using LanviTix.Properties;
 using UX.LanviTix.ProcessLayer.kLibModules.Properties;
 using UX.LanviTix.ProcessLayer.kLibModules.Utilities;

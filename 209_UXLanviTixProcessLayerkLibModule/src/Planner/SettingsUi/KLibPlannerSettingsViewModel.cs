@@ -12,7 +12,7 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.Planner.SettingsUi
   using UX.LanviTix.ProcessLayer.kLibModules.Extensions;
 
   [Export(typeof(IDockableScreen)), Export(typeof(IKLibPlannerSettingsViewModel)), BelneVel.CoreUtil.Attributes.ExcludeFromCodeCoverage]
-  internal class KLibPlannerSettingsViewModel : DockableConductorSingleActive<IKLibPlannerSettingsViewModel>
+  internal partial class KLibPlannerSettingsViewModel : DockableConductorSingleActive<IKLibPlannerSettingsViewModel>
                                   , IKLibPlannerSettingsViewModel, IHandle<ApplicationContextChangedMessage>, IHandle<ActionItemExecutedMessage>
   {
     private readonly IDockAwareWindowManager _windowManager;

@@ -1,0 +1,12 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    public partial interface ILineSet
+    {
+        /// <summary>The polylines of the set, each as its points.</summary>
+        IList<IList<Vector3>> Lines { get; }
+        int LineCount { get; }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+using System.Collections.Generic;
+
+namespace TelveVo.Create3D
+{
+    public partial interface ISimNode
+    {
+        bool IsVisible { get; }
+        IList<IProperty> Properties { get; }
+        event EventHandler TransformationChanged;
+    }
+}
