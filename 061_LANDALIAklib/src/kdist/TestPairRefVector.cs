@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kdist {
 using System;
 using System.Runtime.InteropServices;
 
-public class TestPairRefVector : IDisposable {
+public partial class TestPairRefVector : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

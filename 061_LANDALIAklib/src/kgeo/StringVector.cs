@@ -3,7 +3,7 @@ namespace LANDALIA.klib.kgeo {
 using System;
 using System.Runtime.InteropServices;
 
-public class StringVector : IDisposable {
+public partial class StringVector : IDisposable {
   private HandleRef swigCPtr;
   private bool swigCMemOwnBase;
 

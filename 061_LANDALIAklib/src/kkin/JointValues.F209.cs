@@ -13,11 +13,6 @@ public partial class JointValues {
     kkinPINVOKE.JointValues_set(swigCPtr, index, value);
     if (kkinPINVOKE.SWIGPendingException.Pending) throw kkinPINVOKE.SWIGPendingException.Retrieve();
   }
-  public double get(int index) {
-    double ret = kkinPINVOKE.JointValues_get__SWIG_F209(swigCPtr, index);
-    if (kkinPINVOKE.SWIGPendingException.Pending) throw kkinPINVOKE.SWIGPendingException.Retrieve();
-    return ret;
-  }
 }
 
 }

@@ -99,9 +99,6 @@ internal partial class kkinPINVOKE {
   [DllImport("kkin", EntryPoint="CSharp_kkin_JointValues_set")]
   public static extern void JointValues_set(HandleRef jarg1, int jarg2, double jarg3);
 
-  [DllImport("kkin", EntryPoint="CSharp_kkin_JointValues_get__SWIG_F209")]
-  public static extern double JointValues_get__SWIG_F209(HandleRef jarg1, int jarg2);
-
   [DllImport("kkin", EntryPoint="CSharp_kkin_Context_createRef__SWIG_F209")]
   public static extern IntPtr Context_createRef__SWIG_F209();
 

@@ -10,7 +10,7 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.CollisionFreePathStatement
     /// <summary>
     /// Scope statement whose child statements are written inside a fold by the transformer.
     /// </summary>
-    public class CollisionFreePathStatement : LanviTixScopeStatement, ICollisionFreePathStatement
+    public partial class CollisionFreePathStatement : LanviTixScopeStatement, ICollisionFreePathStatement
     {
 
         public event EventHandler DisplayNameChanged;

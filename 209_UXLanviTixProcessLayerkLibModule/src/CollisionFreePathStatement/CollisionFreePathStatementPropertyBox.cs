@@ -7,7 +7,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
-using Castle.Core.Internal;
 using LANDALIA.klib.kcore;
 using LANDALIA.klib.kdist;
 using LANDALIA.klib.kgeo;
@@ -733,7 +732,7 @@ public class CollisionFreePathStatementPropertyBox : ICollisionFreePathResult, I
         // display name, which must have at least four characters.
         var statement = this._activeObject.AddStatement<global::LanviTix.Programming.TechnologyCore.Statements.InlineFormMotionStatement>();
         statement.InitializeToClassicPtp();
-        var name = statement.Properties.First(x => x.Name == "DisplayName");
+        var name = ((IPropertyContainer)statement).Properties.First(x => x.Name == "DisplayName");
         name.Value = ((string)name.Value).Insert(4, "Via ");
         this.PropertyCollectionChanged?.Invoke(this, EventArgs.Empty);
     }

@@ -11,7 +11,7 @@ namespace TelveVo.Create3D
 
         void SetNodeListB(IEnumerable<NodeListEntry> entries);
 
-        /// <summary>The colliding pairs found, at most one per node pair; empty when nothing collides.</summary>
-        IList<CollisionPair> TestOneCollision();
+        /// <summary>The collisions found, at most one record per node pair; empty when nothing collides.</summary>
+        System.Collections.ObjectModel.ReadOnlyCollection<ICollisionRecord> TestOneCollision();
     }
 }

@@ -10,5 +10,7 @@ namespace TelveVo.Create3D
         double Tolerance { get; set; }
         ReadOnlyCollection<NodeListEntry> NodeListA { get; }
         ReadOnlyCollection<NodeListEntry> NodeListB { get; }
+        /// <summary>The minimum distance between list A and list B within the range, as records.</summary>
+        ReadOnlyCollection<ICollisionRecord> TestMinimumDistance(double maxRange);
     }
 }

@@ -7,5 +7,8 @@ namespace TelveVo.UX.Shared
             : this(id, content, icon, shortcut, controlType, false, true)
         {
         }
+
+        /// <summary>The application context (e.g. "Configure") in which the ribbon shows the item.</summary>
+        public string ContextFilter { get; set; }
     }
 }

@@ -10,5 +10,9 @@ namespace TelveVo.UX.Shared
 
         public static MessageBoxResult Show(string msg, string titel, MessageBoxButton vcMBButtons)
             => Show(msg, titel, vcMBButtons, MessageBoxImage.None);
+
+        /// <summary>An error or information message without an owner window.</summary>
+        public static MessageBoxResult Show(string msg, bool isError)
+            => Show(msg, isError, null);
     }
 }

@@ -55,7 +55,7 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.DistanceCalculator.UI
 					_distCalc.CalculatorForAll.calcDistance();
 					// The node list is captured only when checking is turned on; components added
 					// later are not searched until it is toggled again.
-					_allNodes = _application.World.Components.Select((ISimComponent x) => x.Nodes).SelectMany((ReadOnlyCollection<ISimNode> x) => x).ToList();
+					_allNodes = _application.World.Components.Select((ISimComponent x) => x.Nodes).SelectMany((IEnumerable<ISimNode> x) => x).ToList();
 					ShowMinDistanceAndHighlightCollision(null, null);
 				}
 				else

@@ -34,7 +34,7 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.Planner.Extensions
        {
          // Throws if no component in the world has a root node whose id matches the joint's
          // component id.
-         ReadOnlyObservableCollection<ISimComponent> simComponents = IoC.Get<IApplication>().World.Components;
+         IReadOnlyList<ISimComponent> simComponents = IoC.Get<IApplication>().World.Components;
          var        component     = simComponents.First(x => x.RootNode.ToGNodeID() == positionJoints.JointComponentID);
          var        robot         = component.GetRobot();
 
@@ -45,7 +45,7 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.Planner.Extensions
        var addPositionStatement = statement.AddStatement<InlineFormMotionStatement>();
        addPositionStatement.InitializeToClassicPtp();
 
-       var displayName       = addPositionStatement.Properties.First(x => x.Name == "DisplayName");
+       var displayName       = ((IPropertyContainer)addPositionStatement).Properties.First(x => x.Name == "DisplayName");
       // The label is inserted at character index 4 of the generated display name, which must
       // therefore be at least 4 characters long.
       displayName.Value       = ((string)displayName.Value).Insert(4, name + " ");

@@ -7,7 +7,7 @@ namespace TelveVo.UX.Shared.MenuCommands.CollisionDetection
     /// <summary>The host's collision detection: the detectors of the layout.</summary>
     public interface IDetectorManager
     {
-        IEnumerable<ICollisionDetector> AllDetectors { get; }
+        List<ICollisionDetector> AllDetectors { get; }
         /// <summary>The detector that tests the selection against the world.</summary>
         ICollisionDetector SelectionDetector { get; }
     }
