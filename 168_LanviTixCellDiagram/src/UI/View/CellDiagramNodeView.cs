@@ -29,7 +29,6 @@ using MenuItem = System.Windows.Controls.MenuItem;
 using SystemColors = System.Windows.SystemColors;
 using ToolTip = System.Windows.Controls.ToolTip;
 using UserControl = System.Windows.Controls.UserControl;
-using ButtonType = LanviTix.CellDiagram.UI.ViewModel.ToggleButton.ButtonType;
 
 namespace LanviTix.CellDiagram.UI.View
 {
