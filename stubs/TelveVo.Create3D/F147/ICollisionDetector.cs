@@ -5,13 +5,13 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>Tests the nodes of list A against the nodes of list B for collisions.</summary>
-    public interface ICollisionDetector : IDisposable
+    public partial interface ICollisionDetector : IDisposable
     {
         void SetNodeListA(IEnumerable<NodeListEntry> entries);
 
         void SetNodeListB(IEnumerable<NodeListEntry> entries);
 
-        /// <summary>The colliding pairs found, at most one per node pair; empty when nothing collides.</summary>
-        IList<CollisionPair> TestOneCollision();
+        /// <summary>The collisions found, at most one record per node pair; empty when nothing collides.</summary>
+        System.Collections.ObjectModel.ReadOnlyCollection<ICollisionRecord> TestOneCollision();
     }
 }
