@@ -73,7 +73,7 @@ namespace AddOns3D.Tests
         /// part definition can be read here take part (the views are followed through their view
         /// models).
         /// </summary>
-        private static ComposablePartCatalog LoadableParts(Assembly assembly)
+        internal static ComposablePartCatalog LoadableParts(Assembly assembly)
         {
             Type[] types;
             try

@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition.Hosting;
+using System.IO;
+using System.Linq;
+using BelneVel.Krl2;
+using BelneVel.Krl2.Contracts;
+using BelneVel.Krl2.ErrorHandling;
+using BelneVel.Krl2.Io;
+using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
+using LanviTix.Programming.Statements;
+using LanviTix.ProgrammingCore.Programs;
+using LanviTix.ProgrammingCore.Transformation.KrlToModel;
+using LanviTix.ProgrammingCore.Transformation.ModelToKrl;
+using TelveVo.Create3D;
+using Xunit;
+
+namespace AddOns3D.Tests
+{
+    /// <summary>
+    /// 080's transformation framework with 094's statement transformers, composed with MEF as the host composes
+    /// the add-ons: a module with PTP, LIN, a LOOP and an OUT becomes the host's statement tree of a program and
+    /// is written back to KRL with the same motions and logic.
+    /// </summary>
+    public class KrlStatementRoundTripTests
+    {
+        private const string Src =
+            "DEF JOB( )\r\n" +
+            "PTP {A1 0,A2 -90,A3 90,A4 0,A5 0,A6 0}\r\n" +
+            "LOOP\r\n" +
+            "LIN {X 500,Y 0,Z 800,A 0,B 90,C 0} C_DIS\r\n" +
+            "$OUT[3]=TRUE\r\n" +
+            "ENDLOOP\r\n" +
+            "END\r\n";
+
+        private const string Dat =
+            "DEFDAT JOB\r\n" +
+            "DECL INT COUNT=0\r\n" +
+            "ENDDAT\r\n";
+
+        private static CompositionContainer Compose()
+        {
+            // Only the parts Mono can read (the assemblies' WPF views are left out, see HostCompositionTests).
+            var catalog = new AggregateCatalog(
+                HostCompositionTests.LoadableParts(typeof(IKrlModuleTransformer).Assembly),
+                HostCompositionTests.LoadableParts(typeof(MotionStatement).Assembly));
+            return new CompositionContainer(catalog);
+        }
+
+        private static IManagedProgram ManagedProgram(IProgram program, IKrlModule module, IKrlFile src, IKrlFile dat)
+        {
+            IManagedProgram managed = null;
+            var root = HostFake<IManagedDirectory>.Create(new Dictionary<string, Func<object[], object>>
+            {
+                ["get_Programs"] = _ => new[] { managed },
+                ["get_Directories"] = _ => new IManagedDirectory[0],
+            });
+            var manager = HostFake<IProgramManager>.Create(new Dictionary<string, Func<object[], object>>
+            {
+                ["get_Root"] = _ => root,
+            });
+            managed = HostFake<IManagedProgram>.Create(new Dictionary<string, Func<object[], object>>
+            {
+                ["get_Manager"] = _ => manager,
+                ["get_Name"] = _ => program.Name,
+                ["get_FullPath"] = _ => @"R1\Program\" + program.Name,
+                ["get_OriginalProgram"] = _ => program,
+                ["get_ProgramType"] = _ => ProgramType.NormalProgram,
+                ["get_KrlSourceFile"] = _ => src,
+                ["get_KrlDatFile"] = _ => dat,
+                ["get_IsHidden"] = _ => false,
+                ["GetKrlModule"] = _ => module,
+            });
+            return managed;
+        }
+
+        [Fact]
+        public void KrlToStatementsAndBackKeepsMotionsLoopAndOutput()
+        {
+            var files = new MemoryKrlFileSystem();
+            IKrlDirectory folder = files.Root.CreateDirectory("R1").CreateDirectory("Program");
+            IKrlFile src = folder.CreateFile("JOB.src");
+            IKrlFile dat = folder.CreateFile("JOB.dat");
+            var model = new KrlModel(new ThrowOnErrorStrategy());
+            model.Parse(dat.GetModelManagerPath(), Dat);
+            IKrlModule module = model.Parse(src.GetModelManagerPath(), Src);
+
+            var program = new HostProgram("JOB");
+            IManagedProgram managed = ManagedProgram(program, module, src, dat);
+
+            using (CompositionContainer container = Compose())
+            {
+                var toModel = container.GetExportedValue<IKrlModuleTransformer>();
+                using (IKrlModuleTransformerSession session = toModel.CreateKrlModuleTransformerSession())
+                {
+                    session.Transform(module, managed, TransformMode.All);
+                }
+
+                // The statement tree of the host: PTP, then a LOOP holding the LIN and the OUT.
+                IList<IStatement> main = program.MainRoutine.Statements;
+                Assert.Equal(2, main.Count);
+                var ptp = Assert.IsType<MotionStatement>(main[0]);
+                Assert.Equal("PTP", ptp.MotionIdentifier);
+                var loop = Assert.IsType<LoopStatement>(main[1]);
+                var lin = Assert.IsType<MotionStatement>(loop.Statements[0]);
+                Assert.Equal("LIN", lin.MotionIdentifier);
+                var output = Assert.IsType<SetOutputStatement>(loop.Statements[1]);
+                Assert.Equal(3, output.OutputIndex);
+                Assert.Equal("TRUE", output.Expression);
+
+                var toKrl = container.GetExportedValue<IProgramTransformer>();
+                ProgramDataResult result;
+                using (IProgramTransformerSession session = toKrl.CreateProgramTransformerSession(new[] { managed }))
+                {
+                    result = session.TransformToCode(managed);
+                }
+
+                Assert.Equal(Normalize(Src), Normalize(result.SourceCode));
+                Assert.Contains("DECL INT COUNT=0", result.DatCode);
+            }
+        }
+
+        private static string[] Normalize(string krl)
+        {
+            return krl.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(line => string.Join(" ", line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)))
+                .Where(line => line.Length > 0)
+                .ToArray();
+        }
+    }
+}
