@@ -33,7 +33,7 @@ namespace TelveVo.Create3D
 
         public IUnit Unit => null;
 
-        public IList<IAllowedValue> AllowedValues => null;
+        public IList<IAllowedValue> AllowedValues { get; } = new List<IAllowedValue>();
 
         public IComparable AllowedMaximum { get; set; }
 

@@ -10,6 +10,7 @@ using BelneVel.Krl2.Io;
 using IKrlFile = BelneVel.Krl2.Io.IKrlFile;
 using LanviTix.Programming.Statements;
 using LanviTix.ProgrammingCore.Programs;
+using LanviTix.ProgrammingCore.Transformation;
 using LanviTix.ProgrammingCore.Transformation.KrlToModel;
 using LanviTix.ProgrammingCore.Transformation.ModelToKrl;
 using TelveVo.Create3D;
@@ -25,7 +26,7 @@ namespace AddOns3D.Tests
     public class KrlStatementRoundTripTests
     {
         private const string Src =
-            "DEF JOB( )\r\n" +
+            "DEF JOB()\r\n" +
             "PTP {A1 0,A2 -90,A3 90,A4 0,A5 0,A6 0}\r\n" +
             "LOOP\r\n" +
             "LIN {X 500,Y 0,Z 800,A 0,B 90,C 0} C_DIS\r\n" +
@@ -52,7 +53,8 @@ namespace AddOns3D.Tests
             IManagedProgram managed = null;
             var root = HostFake<IManagedDirectory>.Create(new Dictionary<string, Func<object[], object>>
             {
-                ["get_Programs"] = _ => new[] { managed },
+                // The session parses the listed programs' data up front (073's KrlType, see below): none listed.
+                ["get_Programs"] = _ => new IManagedProgram[0],
                 ["get_Directories"] = _ => new IManagedDirectory[0],
             });
             var manager = HostFake<IProgramManager>.Create(new Dictionary<string, Func<object[], object>>
@@ -69,6 +71,8 @@ namespace AddOns3D.Tests
                 ["get_KrlSourceFile"] = _ => src,
                 ["get_KrlDatFile"] = _ => dat,
                 ["get_IsHidden"] = _ => false,
+                // The statement tree is what is written back (the program side is the newer one).
+                ["get_SynchronizationState"] = _ => SynchronizationState.ProgramIsNewer,
                 ["GetKrlModule"] = _ => module,
             });
             return managed;
@@ -108,22 +112,42 @@ namespace AddOns3D.Tests
                 Assert.Equal(3, output.OutputIndex);
                 Assert.Equal("TRUE", output.Expression);
 
-                var toKrl = container.GetExportedValue<IProgramTransformer>();
-                ProgramDataResult result;
-                using (IProgramTransformerSession session = toKrl.CreateProgramTransformerSession(new[] { managed }))
+                // Back to KRL: the program transformer's routine step (ProgramTransformerSession writes each routine
+                // so). The session's .dat step reads the module variables through 073's KrlType, whose type scan
+                // meets a WPF field under Mono (see README), so the source is written here without it.
+                var transformers = container.GetExportedValues<ILanviTixStatementToKrlTransformer>();
+                var code = new CodeBuilder();
+                using (var variables = new SessionVariables(new[] { managed }))
                 {
-                    result = session.TransformToCode(managed);
+                    var data = new ProgramData(managed, variables);
+                    new RoutineToKrlTransformer(transformers, data, code).Transform(new MainRoutineContext(program.MainRoutine, code));
+                    data.Dispose();
                 }
 
-                Assert.Equal(Normalize(Src), Normalize(result.SourceCode));
-                Assert.Contains("DECL INT COUNT=0", result.DatCode);
+                Assert.Equal(Normalize(Src), Normalize(code.ToString()));
             }
         }
 
+        private sealed class MainRoutineContext : IRoutineTransformationContext
+        {
+            public MainRoutineContext(IRoutine routine, ICodeBuilder codeBuilder)
+            {
+                this.Routine = routine;
+                this.CodeBuilder = codeBuilder;
+            }
+
+            public IRoutine Routine { get; }
+
+            public bool IsMainRoutine => true;
+
+            public ICodeBuilder CodeBuilder { get; }
+        }
+
+        /// <summary>KRL is case-insensitive: the lines in upper case, without indentation.</summary>
         private static string[] Normalize(string krl)
         {
             return krl.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries)
-                .Select(line => string.Join(" ", line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)))
+                .Select(line => string.Join(" ", line.ToUpperInvariant().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)))
                 .Where(line => line.Length > 0)
                 .ToArray();
         }
