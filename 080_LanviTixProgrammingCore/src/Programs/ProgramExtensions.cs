@@ -188,7 +188,7 @@ namespace LanviTix.ProgrammingCore.Programs
             throw new ArgumentException("Program name is not set.", "program");
          }
 
-         return Path.Combine(program.GetKrlDirectory(), programName + ".dat");
+         return program.GetKrlDirectory() + "\\" + programName + ".dat";
       }
 
       public static IEnumerable<string> GetKrlFilePaths(this IProgram program)
@@ -226,7 +226,7 @@ namespace LanviTix.ProgrammingCore.Programs
             throw new ArgumentException("Program name is not set.", "program");
          }
 
-         return Path.Combine(program.GetKrlDirectory(), programName);
+         return program.GetKrlDirectory() + "\\" + programName;
       }
 
       public static string GetKrlSourceFilePath(this IProgram program)
@@ -241,11 +241,11 @@ namespace LanviTix.ProgrammingCore.Programs
          // from .src to .sub.
          if (program.IsKrlSubmit())
          {
-            return Path.Combine(program.GetKrlDirectory(), programName + ".sub");
+            return program.GetKrlDirectory() + "\\" + programName + ".sub";
          }
          else
          {
-            return Path.Combine(program.GetKrlDirectory(), programName + ".src");
+            return program.GetKrlDirectory() + "\\" + programName + ".src";
          }
       }
 

@@ -41,8 +41,14 @@ namespace BelneVel.Krl2.Io.Base
       return CreateFileInternal(parent, name);
     }
 
+    /// <summary>
+    /// A file of the directory by its name, or by a path: relative to the directory, or full (starting with the
+    /// root's name, e.g. "KRC:\R1\Program\a.src"), as the program management and remote access ask for them.
+    /// </summary>
     internal IKrlFile GetFile(KrlDirectoryBase parent, string name)
     {
+      if (!TryResolvePath(ref parent, ref name))
+        return null;
       return parent.FilesDictionary.TryGetValue(name, out var file) ? file : null;
     }
 
@@ -78,10 +84,49 @@ namespace BelneVel.Krl2.Io.Base
       return CreateSubdirectoryInternal(parent, name);
     }
 
+    /// <summary>
+    /// A subdirectory by its name, or by a relative or full path (see GetFile).
+    /// </summary>
     internal IKrlDirectory GetDirectory(KrlDirectoryBase parent, string name)
     {
+      if (!TryResolvePath(ref parent, ref name))
+        return null;
       return parent.DirectoriesDictionary.TryGetValue(name, out var directory) ? directory : null;
     }
+
+    /// <summary>
+    /// Splits a path at '\' or '/' into the directory that holds its last part and that part's name; a path whose
+    /// first part is the root's name starts at the root. False when a directory on the way does not exist.
+    /// </summary>
+    private bool TryResolvePath(ref KrlDirectoryBase parent, ref string name)
+    {
+      if (name == null || name.IndexOfAny(PathSeparators) < 0)
+        return name != null;
+
+      var parts = name.Split(PathSeparators, StringSplitOptions.RemoveEmptyEntries);
+      if (parts.Length == 0)
+        return false;
+
+      var directory = parent;
+      var first = 0;
+      if (string.Equals(parts[0], Root.Name, StringComparison.InvariantCultureIgnoreCase))
+      {
+        directory = (KrlDirectoryBase)Root;
+        first = 1;
+      }
+
+      for (int i = first; i < parts.Length - 1; i++)
+      {
+        if (!directory.DirectoriesDictionary.TryGetValue(parts[i], out directory))
+          return false;
+      }
+
+      parent = directory;
+      name = parts[parts.Length - 1];
+      return first < parts.Length;
+    }
+
+    private static readonly char[] PathSeparators = { '\\', '/' };
 
     internal void DeleteDirectory(KrlDirectoryBase directory)
     {
