@@ -85,6 +85,12 @@ namespace AddOns3D.Tests
                     Assert.Equal(LanviTix.RemoteAccess.ProgramType.NormalProgram, job.ProgramType);
                     Assert.EndsWith("JOB.src", job.KrlSourceFilePath, StringComparison.OrdinalIgnoreCase);
 
+                    // A method id names the program and the routine (16 hex digits each); none of the robot's programs has
+                    // this one. (GetMethods and the statements' texts are built by 011's tree-node view models, which hold
+                    // WPF members and do not load under Mono.)
+                    var unknownMethod = Assert.Throws<RpcException>(() => client.GetStatements(new GetStatementsRequest { MethodId = new string('0', 32) }));
+                    Assert.Equal(StatusCode.NotFound, unknownMethod.StatusCode);
+
                     GetKrlFileContentResponse content = client.GetKrlFileContent(new GetKrlFileContentRequest { KrlFilePath = job.KrlSourceFilePath });
                     Assert.Contains("$OUT[3]=TRUE", content.RawContent);
                     var missing = Assert.Throws<RpcException>(() => client.GetKrlFileContent(new GetKrlFileContentRequest { KrlFilePath = @"KRC:\R1\Program\NONE.src" }));
