@@ -25,5 +25,9 @@ namespace Landalia.TechnologyCore
 		PTP = Ptp,
 		LIN = Lin,
 		CIRC = Circ,
+		// Names the approach/depart statements (013) use: joint move, joint move of a circular path, linear move.
+		Joints = Ptp,
+		JointsC = Ptp,
+		Line = Lin,
 	}
 }

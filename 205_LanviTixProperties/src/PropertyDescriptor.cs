@@ -25,5 +25,7 @@ namespace LanviTix.Properties
         Warning,
         Error,
         Info = Normal,
+        Information = Normal,
+        ImportantInfo = Warning,
     }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>The host's base of add-on statements that hold robot positions (with their tool and base).</summary>
-    public abstract class CustomPositionStatementBase : CustomStatementBase, IPositionStatement
+    public abstract partial class CustomPositionStatementBase : CustomStatementBase, IPositionStatement
     {
         private readonly List<IPositionFrame> positions = new List<IPositionFrame>();
 

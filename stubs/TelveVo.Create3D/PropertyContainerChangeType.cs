@@ -6,6 +6,8 @@ namespace TelveVo.Create3D
     {
         Added,
         Removed,
-        Renamed
+        Renamed,
+        PropertyAdded = Added,
+        PropertyRemoved = Removed
     }
 }

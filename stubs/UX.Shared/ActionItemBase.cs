@@ -3,12 +3,12 @@ using System;
 
 namespace TelveVo.UX.Shared
 {
-    /// <summary>A ribbon command without parameter; derived classes set canExecute and override Execute.</summary>
-    public abstract partial class ActionItem : BaseActionItem, IActionItem
+    /// <summary>A ribbon command without parameter, running its click action; derived classes set canExecute and override Execute.</summary>
+    public partial class ActionItem : BaseActionItem, IActionItem
     {
         protected Func<bool> canExecute;
 
-        protected ActionItem(string id, string content, string image, Action clickAction = null, string uiVariant = "Button", bool isEnabled = true, bool isInitiallyVisible = true)
+        public ActionItem(string id, string content, string image, Action clickAction = null, string uiVariant = "Button", bool isEnabled = true, bool isInitiallyVisible = true)
         {
             Id = id;
             Content = content;

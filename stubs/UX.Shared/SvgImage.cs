@@ -5,7 +5,7 @@ using System.Windows.Controls;
 namespace TelveVo.UX.Shared
 {
     /// <summary>Shows a vector image; here drawing is left to the real control.</summary>
-    public class SvgImage : Control
+    public partial class SvgImage : Control
     {
         public static readonly DependencyProperty SourceProperty = DependencyProperty.Register(
             nameof(Source), typeof(string), typeof(SvgImage), new PropertyMetadata(null));

@@ -20,7 +20,6 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements
   using UX.LanviTix.ProcessLayer.Common.General.Extensions;
   using UX.LanviTix.ProcessLayer.Common.General.Utilities;
   using UX.LanviTix.ProcessLayer.Shared;
-  using LandaliaStatementInterfaces = UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.LandaliaStatementInterfaces;
   using UX.LanviTix.ProcessLayer.Shared.Enums;
   using UX.LanviTix.ProcessLayer.Shared.Extensions;
   using PropertyContainerExtensions = UX.LanviTix.ProcessLayer.Shared.Extensions.PropertyContainerExtensions;

@@ -5,9 +5,7 @@ using System.Reactive.Linq;
 
 using LanviTix.ProgrammingCore.Programs.Observer;
 using LanviTix.ProgrammingCore.Statements;
-using LanviTix.Programming.LandaliaCommands;
 using LanviTix.Programming.TechnologyCore.Statements;
-using LanviTix.Properties.Utilities;
 using LanviTix.Utils.Utilities;
 using Landalia.TechnologyCore;
 

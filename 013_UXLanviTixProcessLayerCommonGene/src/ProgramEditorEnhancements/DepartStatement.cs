@@ -3,7 +3,6 @@ using System.Linq;
 using System;
 
 using LanviTix.ProgrammingCore.Statements;
-using LanviTix.Programming.LandaliaCommands;
 using LanviTix.Programming.TechnologyCore.Statements;
 using LanviTix.Utils.Utilities;
 using Landalia.TechnologyCore;

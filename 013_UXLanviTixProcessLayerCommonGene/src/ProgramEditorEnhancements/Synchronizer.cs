@@ -3,7 +3,6 @@ using Caliburn.Micro;
 using UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.ProcessScopeStatement;
 using UX.LanviTix.ProcessLayer.Shared.Extensions;
 using UX.LanviTix.ProcessLayer.Shared.Utilities;
-using UX.LanviTix.ProcessLayer.Shared.Utilities.UtilityClasses;
 
 using TelveVo.Create3D;
 

@@ -1,4 +1,3 @@
-using BelneVel.Krl2.Context;
 using Caliburn.Micro;
 using LanviTix.Properties;
 using LanviTix.Utils.Utilities;
@@ -17,7 +16,6 @@ using UX.LanviTix.ProcessLayer.kLibModules.Planner;
 using UX.LanviTix.ProcessLayer.kLibModules.Planner.SettingsUi;
 using UX.LanviTix.ProcessLayer.Shared.Extensions;
 using TelveVo.Create3D;
-using TelveVo.Create3D.Node;
 using TelveVo.UX.Shared;
 using TelveVo.UX.Shared.MenuCommands.CollisionDetection;
 

@@ -96,6 +96,45 @@ namespace UX.LanviTix.ProcessLayer.Common.General.Transformers
     /// <value>The name of the statement.</value>
     public abstract string StatementName { get; }
 
+    /// <summary>
+    /// Reads ";FOLD name [title]" ... ";ENDFOLD name" back into a scope statement: the properties
+    /// stored under the SimId of the hidden parameters fold are restored, the title is taken from
+    /// the fold text when the scope has a Title property, and the rest of the fold becomes the
+    /// scope's children.
+    /// </summary>
+    public override void TransformToSimStatement(IKrlFold statement, IKrlToLanviTixTransformationContext context)
+    {
+      if (statement == null || context == null)
+      {
+        return;
+      }
+
+      var scope = context.AddStatement<TSimStatement>();
+      this.LanviTixScopeStatement = scope;
+
+      var children = context.GetRemainingStatements().ToList();
+      children.Remove(statement);
+      children.Remove(statement.EndFold);
+
+      var id = this.GetIdAndRemoveParametersFold(children);
+      if (!string.IsNullOrEmpty(id))
+      {
+        context.KrlDataAccess?.GetDataStore(id)?.RestoreProperties(scope);
+      }
+
+      var text = statement.Value ?? string.Empty;
+      var title = text.StartsWith(this.StatementName, StringComparison.Ordinal)
+        ? text.Substring(this.StatementName.Length).Trim()
+        : string.Empty;
+      var titleProperty = scope.GetProperty("Title");
+      if (titleProperty != null && title.Length > 0)
+      {
+        titleProperty.Value = title;
+      }
+
+      context.Transform(children, scope);
+    }
+
     protected TSimStatement LanviTixScopeStatement { get; private set; }
 
     private void AppendChildren(ILanviTixStatementTransformationContext context, TSimStatement statement)

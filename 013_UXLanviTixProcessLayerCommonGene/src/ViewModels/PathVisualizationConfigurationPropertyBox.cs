@@ -9,14 +9,12 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ViewModels
   using System.Windows.Controls;
   using System.Windows.Data;
   using System.Windows.Media;
+  using Color = System.Windows.Media.Color;
 
   using Caliburn.Micro;
 
   using global::LanviTix.Properties;
-  using global::LanviTix.Properties.Editors.MultiExtendable.Common;
-  using global::LanviTix.Properties.Editors.MultiExtendable.Components;
   using global::LanviTix.Properties.Editors.MultiExtendable.Extensions;
-  using global::LanviTix.Properties.Editors.MultiExtendable.PropertyEditor;
   using global::LanviTix.ProgrammingCore;
   using UX.LanviTix.ProcessLayer.Common.General.Properties;
   using UX.LanviTix.ProcessLayer.Shared;

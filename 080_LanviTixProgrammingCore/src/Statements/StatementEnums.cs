@@ -17,6 +17,11 @@ public enum MotionKind
     Ptp = 10,
     Cpp,
     Expert,
+    // Names the approach/depart statements (013) use: no reference motion, conventional (joint) motions, circular motions, spline PTP.
+    Null = -1,
+    Joints = Classic,
+    Circ = 20,
+    SplinePtp = Spline,
 }
 
 /// <summary>

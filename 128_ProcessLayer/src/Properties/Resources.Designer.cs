@@ -6,7 +6,7 @@ namespace UXAddOn.ProcessLayer.Properties {
     /// </summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class Resources {
+    public class Resources {
 
         private static global::System.Resources.ResourceManager resourceMan;
 
@@ -48,6 +48,11 @@ namespace UXAddOn.ProcessLayer.Properties {
         internal static string AddOnInfo {
             get {
                 return ResourceManager.GetString("AddOnInfo", resourceCulture);
+            }
+        }
+        public static string ProcessLayerAddOnName {
+            get {
+                return ResourceManager.GetString("ProcessLayerAddOnName", resourceCulture);
             }
         }
     }

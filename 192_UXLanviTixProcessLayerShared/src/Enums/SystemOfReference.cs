@@ -10,6 +10,10 @@ namespace UX.LanviTix.ProcessLayer.Shared.Enums
 		/// <summary>Base coordination system.</summary>
 		Base,
 		/// <summary>World coordination system.</summary>
-		World
+		World,
+		/// <summary>Frame of the previous point of the pattern.</summary>
+		PreviousFrame,
+		/// <summary>Translation along the world axes, orientation of the previous point kept.</summary>
+		BaseAndAlignment
 	}
 }

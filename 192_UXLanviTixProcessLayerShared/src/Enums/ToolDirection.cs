@@ -10,6 +10,14 @@ namespace UX.LanviTix.ProcessLayer.Shared.Enums
 		Y_plus, //Rotation by -90 on the x-Axis (in world coordinats)
 		Y_minus, //Rotation by 90 on the x-Axis (in world coordinats)
 		X_plus, //Rotation Transformation by -90 on the y-Axis (in world coordinats)
-		X_minus //Rotation Transformation by 90 on the y-Axis (in world coordinats)
+		X_minus, //Rotation Transformation by 90 on the y-Axis (in world coordinats)
+		// Names of the approach/depart editor (013) for the same rotations; Undefined: no axis stored.
+		Forward = Z_plus,
+		Down = Z_minus,
+		Backward = Y_plus,
+		Up = Y_minus,
+		Left = X_plus,
+		Right = X_minus,
+		Undefined = -1
 	}
 }

@@ -44,7 +44,7 @@ namespace UX.LanviTix.ProcessLayer.Shared.Utilities
         /// This method is complementary to IWrapper.IsValid
         /// </summary>
         /// <param name="o">Object to check for validity</param>
-        public static bool IsNotNullAndIsValid([ValidatedNotNull] object o)
+        public static bool IsNotNullAndIsValid([ValidatedNotNull] this object o)
         {
             // An object is valid when it is not null and, if it is a wrapper, reports itself as
             // valid; any other object only has to be non-null.
@@ -57,12 +57,12 @@ namespace UX.LanviTix.ProcessLayer.Shared.Utilities
             return true;
         }
 
-        public static bool IsNotNullAndIsValid([ValidatedNotNull] object o1, [ValidatedNotNull] object o2)
+        public static bool IsNotNullAndIsValid([ValidatedNotNull] this object o1, [ValidatedNotNull] object o2)
         {
             return IsNotNullAndIsValid(o1) && IsNotNullAndIsValid(o2);
         }
 
-        public static bool IsNotNullAndIsValid([ValidatedNotNull] object o1, [ValidatedNotNull] object o2, [ValidatedNotNull] object o3)
+        public static bool IsNotNullAndIsValid([ValidatedNotNull] this object o1, [ValidatedNotNull] object o2, [ValidatedNotNull] object o3)
         {
             return IsNotNullAndIsValid(o1) && IsNotNullAndIsValid(o2) && IsNotNullAndIsValid(o3);
         }

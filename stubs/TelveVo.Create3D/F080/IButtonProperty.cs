@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>A property shown as a button; it holds no value to store.</summary>
-    public interface IButtonProperty : IProperty
+    public partial interface IButtonProperty : IProperty
     {
     }
 }

@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace TelveVo.UX.Shared
 {
-    public abstract partial class ActionItem
+    public partial class ActionItem
     {
         // Kept as plain numbers: a field of a WPF type would stop Mono from loading every action item.
         private int toolTipVisibility;

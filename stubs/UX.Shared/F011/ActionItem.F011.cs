@@ -2,7 +2,7 @@
 
 namespace TelveVo.UX.Shared
 {
-    public abstract partial class ActionItem
+    public partial class ActionItem
     {
 
         public string IconName => this.Icon;

@@ -3,7 +3,7 @@ using Caliburn.Micro;
 
 namespace TelveVo.UX.Shared
 {
-    public abstract partial class ActionItem
+    public partial class ActionItem
     {
         /// <summary>A command with its text, icon, action and ribbon tool type, and its keyboard shortcut.</summary>
         protected ActionItem(string id, string content, string image, System.Action executeAction, string controlType, bool isDefault, bool isVisible, string shortcut = null)

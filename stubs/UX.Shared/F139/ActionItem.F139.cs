@@ -4,7 +4,7 @@ using TelveVo.Create3D;
 
 namespace TelveVo.UX.Shared
 {
-    public abstract partial class ActionItem
+    public partial class ActionItem
     {
         /// <summary>A ribbon command with its text and icon ids.</summary>
         protected ActionItem(string id, string textId, string iconName, string shortcut)

@@ -3,7 +3,7 @@ using System;
 
 namespace TelveVo.UX.Shared
 {
-    public abstract partial class ActionItem
+    public partial class ActionItem
     {
         /// <summary>The action Execute runs.</summary>
         protected Action executeAction;

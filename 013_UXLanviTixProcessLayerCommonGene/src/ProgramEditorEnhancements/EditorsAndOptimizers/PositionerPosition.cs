@@ -1,7 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Caliburn.Micro;
-using global::LanviTix.ProgrammingCore.Statements;
 using UX.LanviTix.ProcessLayer.AxisOptimisation.AimUp;
 using UX.LanviTix.ProcessLayer.Common.General.Extensions;
 using UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.ProcessScopeStatement;

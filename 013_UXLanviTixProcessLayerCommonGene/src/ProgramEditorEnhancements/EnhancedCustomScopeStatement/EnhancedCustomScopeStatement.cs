@@ -15,21 +15,15 @@ using LanviTix.Programming.Statements;
 using LanviTix.ProgrammingCore;
 using LanviTix.ProgrammingCore.Programs.Observer;
 using LanviTix.ProgrammingCore.Statements;
-using LanviTix.ProgrammingCore.TechnologyFramework;
-using LanviTix.ProgrammingCore.TechnologyFramework.Commands;
-using LanviTix.ProgrammingCore.TechnologyFramework.Statements;
 
-using UX.LanviTix.ProcessLayer.CoreLibraries.Statements.TechStatementEditorEnhancements;
 using UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.LandaliaStatementInterfaces;
 using UX.LanviTix.ProcessLayer.Shared;
-using UX.LanviTix.ProcessLayer.Shared.Entities.ProcesStatements;
 using UX.LanviTix.ProcessLayer.Shared.Enums;
 using UX.LanviTix.ProcessLayer.Shared.Extensions;
 using UX.LanviTix.ProcessLayer.Shared.Utilities;
 
 using UX.LanviTix.ProcessLayer.Common.General.Extensions;
 using UX.LanviTix.ProcessLayer.Common.General.Properties;
-using LandaliaRobotLanguageShared;
 
 namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.EnhancedCustomScopeStatement
 {

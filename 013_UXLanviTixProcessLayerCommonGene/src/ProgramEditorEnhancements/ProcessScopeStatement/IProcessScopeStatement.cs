@@ -1,6 +1,5 @@
 using System;
 using TelveVo.Create3D;
-using TelveVo.Create3D.Kinematics;
 using UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.LandaliaStatementInterfaces;
 
 namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.ProcessScopeStatement

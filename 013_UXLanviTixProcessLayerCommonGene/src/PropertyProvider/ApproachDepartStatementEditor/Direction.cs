@@ -7,6 +7,9 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.ApproachDepar
     {
         Non,
         Up,
-        Down
+        Down,
+        // Names of the collision free pattern editor: approach segments run forward (down onto the reference), depart ones backward.
+        Forward = Down,
+        Backward = Up
     }
 }

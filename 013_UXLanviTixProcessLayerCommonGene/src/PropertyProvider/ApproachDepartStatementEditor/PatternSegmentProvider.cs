@@ -1,12 +1,10 @@
 using System.Collections.Generic;
-using LanviTix.Programming.Visualization.PropertyProviders.StatementEditorCollection;
 using UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements;
 using UX.LanviTix.ProcessLayer.Common.General.Properties;
 using TelveVo.Create3D;
 using LanviTix.Properties;
 using LanviTix.Properties.Editors.MultiExtendable.Extensions;
 using LanviTix.Properties.Editors.MultiTextBox;
-using LanviTix.Common;
 using UX.LanviTix.ProcessLayer.Shared.PropertyProvider;
 
 namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.ApproachDepartStatementEditor

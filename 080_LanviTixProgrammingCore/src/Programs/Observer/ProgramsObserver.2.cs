@@ -177,4 +177,7 @@ public enum PositionChangeType
     // The position's initial statement or one of its properties changed (011).
     InitialStatement = 8,
     Property = PropertyChanged,
+    // Names 013 uses: the position's value (its transformation) and its coordinates (E1.. properties) changed.
+    Value = TransformationInReferenceChanged,
+    Coordinates = PropertyChanged,
 }

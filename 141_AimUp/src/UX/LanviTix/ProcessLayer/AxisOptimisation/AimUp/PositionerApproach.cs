@@ -17,6 +17,11 @@ namespace UX.LanviTix.ProcessLayer.AxisOptimisation.AimUp
         MinusSurfaceNormalL,
         PlusBisector,
         MinusBisector,
+        // Names the positioner position editor (013) uses.
+        ZMinus = MinusZ,
+        YPlus = PlusY,
+        YMinus = MinusY,
+        XMinus = MinusX,
     }
 
     public interface IPositionerApproach

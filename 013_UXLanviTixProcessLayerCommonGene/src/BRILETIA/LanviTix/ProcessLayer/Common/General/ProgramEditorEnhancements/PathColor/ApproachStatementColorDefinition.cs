@@ -2,11 +2,11 @@ using LanviTix.ProgrammingCore;
 using System;
 using System.ComponentModel.Composition;
 using System.Windows.Media;
-using BRILETIA.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.ApproachDepartStatement;
-using BRILETIA.LanviTix.ProcessLayer.Shared.Interfaces;
-using BRILETIA.LanviTix.ProcessLayer.Shared.PathColor.ProcessColor;
+using UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements;
+using UX.LanviTix.ProcessLayer.Shared.Interfaces;
+using UX.LanviTix.ProcessLayer.Shared.PathColor.ProcessColor;
 
-namespace BRILETIA.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.PathColor
+namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.PathColor
 {
   /// <summary>
   /// Picked up through MEF; paints approach paths blue in the RCS and geometrical path color

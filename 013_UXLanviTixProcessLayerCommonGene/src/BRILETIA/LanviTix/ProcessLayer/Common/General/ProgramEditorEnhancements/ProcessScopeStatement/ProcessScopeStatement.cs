@@ -1,15 +1,15 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using BRILETIA.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.ApproachDepartStatement;
-using BRILETIA.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.LandaliaStatementInterfaces;
-using BRILETIA.LanviTix.ProcessLayer.Shared;
-using BRILETIA.LanviTix.ProcessLayer.Shared.Extensions;
-using BRILETIA.LanviTix.ProcessLayer.Shared.Utilities;
+using UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements;
+using UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.LandaliaStatementInterfaces;
+using UX.LanviTix.ProcessLayer.Shared;
+using UX.LanviTix.ProcessLayer.Shared.Extensions;
+using UX.LanviTix.ProcessLayer.Shared.Utilities;
 using TelveVo.Create3D;
 using Caliburn.Micro;
 
-namespace BRILETIA.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.ProcessScopeStatement
+namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.ProcessScopeStatement
 {
   /// <summary>
   /// Scope statement holding at most one approach, one process step of type T and one depart, kept
