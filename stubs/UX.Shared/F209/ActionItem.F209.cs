@@ -3,7 +3,7 @@ using System;
 
 namespace TelveVo.UX.Shared
 {
-    public abstract partial class ActionItem
+    public partial class ActionItem
     {
         /// <summary>
         /// The constructor of the host's newer action items (kLib settings, 209): the tool tip and whether the item runs
