@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel.Composition;
 using Caliburn.Micro;
 using Landalia.Logging;

@@ -12,7 +12,7 @@ using TelveVo.UX.Shared;
 [Export(typeof(IActionItem))]
 [Export(typeof(IProcessVisuActionItem))]
 [PartCreationPolicy(System.ComponentModel.Composition.CreationPolicy.Shared)]
-class ProcessVisuActionItem : ActionItem, IMenuToolCommand, IRibbonToolCommand, IProcessVisuActionItem, Caliburn.Micro.IHandle<ActionItemExecutedMessage>
+partial class ProcessVisuActionItem : ActionItem, IMenuToolCommand, IRibbonToolCommand, IProcessVisuActionItem, Caliburn.Micro.IHandle<ActionItemExecutedMessage>
 {
 	public static readonly string actionID = "ProcessVisuActionItem";
 	private readonly ObservableCollection<ProcessVisuViewModel> _customContentMenuItems;

@@ -10,6 +10,7 @@ namespace TelveVo.Create3D
         ERROR = Error,
         CriticalError = 10,
         Trace = 11,
-        Critical = 10
+        Critical = 10,
+        error = Error
     }
 }

@@ -7,5 +7,6 @@ namespace TelveVo.UX.Shared
         Double,
         SmallIcon32,
         Large,
+        Big,
     }
 }

@@ -20,7 +20,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Ux
 	/// </summary>
 	[Export(typeof(IActionItem))]
 	[PartCreationPolicy(System.ComponentModel.Composition.CreationPolicy.Shared)]
-	public class PathVisuActionItem : ActionItem, IMenuToolCommand, IRibbonToolCommand, IHandle<ActionItemExecutedMessage>, IHandle<TeachingStartedMessage>, IHandle<TeachingStoppedMessage>
+	public partial class PathVisuActionItem : ActionItem, IMenuToolCommand, IRibbonToolCommand, IHandle<ActionItemExecutedMessage>, IHandle<TeachingStartedMessage>, IHandle<TeachingStoppedMessage>
 	{
 		public static readonly string actionID = "PathSettingsActionItem";
 

@@ -17,6 +17,12 @@ namespace UX.LanviTix.ProcessLayer.Shared.Enums
 		/// <summary>The name another version gives a circular motion.</summary>
 		Circle = Circ,
 		/// <summary>The name another version gives a linear motion.</summary>
-		Line = Lin
+		Line = Lin,
+		/// <summary>The name 005's version gives a circular motion.</summary>
+		Circular = Circ,
+		/// <summary>The name 005's version gives a linear motion.</summary>
+		Linear = Lin,
+		/// <summary>The name 005's version gives "no segment type detected".</summary>
+		Unknown = None
 	}
 }

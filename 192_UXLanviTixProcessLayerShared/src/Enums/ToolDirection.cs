@@ -10,6 +10,13 @@ namespace UX.LanviTix.ProcessLayer.Shared.Enums
 		Y_plus, //Rotation by -90 on the x-Axis (in world coordinats)
 		Y_minus, //Rotation by 90 on the x-Axis (in world coordinats)
 		X_plus, //Rotation Transformation by -90 on the y-Axis (in world coordinats)
-		X_minus //Rotation Transformation by 90 on the y-Axis (in world coordinats)
+		X_minus, //Rotation Transformation by 90 on the y-Axis (in world coordinats)
+		// The names 005's version gives the same directions.
+		PlusZ = Z_plus,
+		MinusZ = Z_minus,
+		PlusY = Y_plus,
+		MinusY = Y_minus,
+		PlusX = X_plus,
+		MinusX = X_minus
 	}
 }

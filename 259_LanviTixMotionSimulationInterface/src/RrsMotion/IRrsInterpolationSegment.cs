@@ -11,6 +11,9 @@ namespace LanviTix.MotionSimulationInterface.RrsMotion
         /// <summary>The interpolated positions of the segment.</summary>
         IList<IRrsInterpolationPosition> InterpolationPositions { get; }
 
+        /// <summary>The time from the start of the motion to the end of the segment, in milliseconds.</summary>
+        double ElapsedTime { get; }
+
         /// <summary>True when the segment is the blending part between two motions.</summary>
         bool IsBlending { get; }
 

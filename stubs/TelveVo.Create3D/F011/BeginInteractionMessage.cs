@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>Published when the user starts dragging a manipulator in the 3D view.</summary>
-    public class BeginInteractionMessage
+    public partial class BeginInteractionMessage
     {
         public BeginInteractionMessage(IManipulationTarget target)
         {

@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>Published when the user releases a manipulator in the 3D view.</summary>
-    public class EndInteractionMessage
+    public partial class EndInteractionMessage
     {
         public EndInteractionMessage(IManipulationTarget target)
         {

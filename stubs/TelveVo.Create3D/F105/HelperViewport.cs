@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>The host's 3D viewport control, with the position shown as focused and the pick (snap) mode.</summary>
-    public class HelperViewport : System.Windows.FrameworkElement
+    public partial class HelperViewport : System.Windows.FrameworkElement
     {
         /// <summary>The object shown as focused (hovered) in the 3D view.</summary>
         public static object FocusedPosition { get; set; }

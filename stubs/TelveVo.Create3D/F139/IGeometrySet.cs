@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>One set of a geometry (lines, triangles ...).</summary>
-    public interface IGeometrySet
+    public partial interface IGeometrySet
     {
         /// <summary>The feature that produced the set.</summary>
         IFeature Feature { get; }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 using System.Windows.Media.Media3D;
 using HelixToolkit.Wpf;
 using TelveVo.Create3D;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 using TelveVo.Create3D;
 
 namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Geometries

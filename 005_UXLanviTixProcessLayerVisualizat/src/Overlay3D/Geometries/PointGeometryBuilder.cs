@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 using System.Windows.Media.Media3D;
 using HelixToolkit.Wpf;
 using UX.LanviTix.ProcessLayer.Shared.Extensions;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 using System.Windows.Media.Media3D;
 using Caliburn.Micro;
 using UX.LanviTix.ProcessLayer.Common.General.Utilities;
@@ -21,7 +22,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ManipulatorParts
   /// <summary>
   /// Container for drawing geometry.
   /// </summary>
-  public class PathManipulatorPart : ManipulatorPart
+  public partial class PathManipulatorPart : ManipulatorPart
   {
     #region Fields
 

@@ -17,7 +17,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ManipulatorParts
   {
     #region Constructors
 
-    public PathViewSegmentManipulatorPart(IList<ITrajectoryViewPartData> parts)
+    public PathViewSegmentManipulatorPart(IList<ITrajectoryViewPartData> parts = null)
     {
       PathManipulatorParts = new List<PathManipulatorPart>();
       if (parts != null)

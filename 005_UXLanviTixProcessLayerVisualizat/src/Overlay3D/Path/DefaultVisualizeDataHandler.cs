@@ -172,7 +172,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path
 
           if (jobQueue.Count > 0)
           {
-            Execute.OnUIThreadAsync(() => DoJobs());
+            Execute.OnUIThreadAsync(async () => DoJobs());
           }
         }
 

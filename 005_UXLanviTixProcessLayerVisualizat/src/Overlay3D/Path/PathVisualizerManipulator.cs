@@ -1,6 +1,5 @@
 namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path
 {
-    using Create3D.Shared.Interface;
     using global::Landalia.Logging;
     using global::LanviTix.MotionSimulation.Utilities;
     using UX.LanviTix.ProcessLayer.Common.General.Utilities;
@@ -8,8 +7,6 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path
     using global::LanviTix.ProgrammingCore.Execution;
     using global::LanviTix.ProgrammingCore.Programs.Observer;
     using global::LanviTix.ProgrammingCore.Simulation;
-    using global::LanviTix.Programming.TechnologyCore.JobExecutionSimulation;
-    using global::LanviTix.Programming.TechnologyCore.MechanicalUnits.Base;
     using Overlay3D.ManipulatorParts;
     using ProgramsObserverHandler;
     using System;
@@ -20,11 +17,9 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path
     using System.Threading;
     using System.Threading.Tasks;
     using Caliburn.Micro;
-    using UX.Shared;
     using TelveVo.Create3D;
     using TelveVo.UX.Shared;
     using TelveVo.UX.Viewport;
-    using Utilities;
     using IRoutine = TelveVo.Create3D.IRoutine;
     using IStatementScope = TelveVo.Create3D.IStatementScope;
 
@@ -308,7 +303,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path
         /// </summary>
         protected virtual void VisualizeOnThreadAsync()
         {
-            Execute.OnUIThreadAsync(() =>
+            Execute.OnUIThreadAsync(async () =>
             {
                 Logger.Trace(() => $"{Thread.CurrentContext.ContextID} {Task.CurrentId} {nameof(PathVisualizerManipulator)}.{nameof(VisualizeOnThreadAsync)}() |- {nameof(Execute)}.{nameof(Execute.OnUIThreadAsync)}()");
 

@@ -5,12 +5,10 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path
     using System.Linq;
     using System.Windows;
     using System.Windows.Media.Media3D;
-    using Create3D.Shared.Interface;
     using Overlay3D.ManipulatorParts;
     using UX.LanviTix.ProcessLayer.Common.General.Utilities;
     using TelveVo.UX.Shared;
     using TelveVo.UX.Viewport;
-    using Utilities;
 
     public class PathVisualizerManipulatorBase : ManipulatorBase
     {

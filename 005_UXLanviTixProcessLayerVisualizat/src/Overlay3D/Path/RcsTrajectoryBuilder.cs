@@ -103,7 +103,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path
             // is raised.
             if (PathViewSegment?.PositionStatements.IsNullOrEmpty() != false) { return; }
 
-            var motionPlanningInterface = PathViewSegment.PositionStatements[0].GetRobot().GetRobot()
+            var motionPlanningInterface = UX.LanviTix.ProcessLayer.Shared.Extensions.StatementExtensions.GetRobot(PathViewSegment.PositionStatements[0]).GetRobot()
                 ?.Executor.RrsRobotController?.GetRrsRobotInstance().GetMotionController();
 
             rrsLandaliaMotionController = motionPlanningInterface as IRrsLandaliaMotionController;

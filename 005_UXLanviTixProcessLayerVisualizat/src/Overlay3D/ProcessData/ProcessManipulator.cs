@@ -427,7 +427,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProcessData
 
         protected virtual void RebuildOnUiThread()
         {
-            Execute.OnUIThreadAsync(delegate
+            Execute.OnUIThreadAsync(async delegate
             {
                 lock (lockObject)
                 {

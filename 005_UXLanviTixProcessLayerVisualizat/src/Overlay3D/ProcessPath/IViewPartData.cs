@@ -2,6 +2,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProcessPath
 {
     using System.Collections.Generic;
     using System.Windows.Media;
+    using Color = System.Windows.Media.Color;
     using TelveVo.Create3D;
 
     /// <summary>

@@ -2,7 +2,6 @@ using System.Windows.Input;
 using HelixToolkit.Wpf;
 using UX.LanviTix.ProcessLayer.Shared.Extensions.SnapperSegment;
 using UX.LanviTix.ProcessLayer.Shared.Utilities;
-using UX.LanviTix.ProcessLayer.SplineRegression.SegmentDataContainer;
 using TelveVo.Create3D;
 using TelveVo.UX.PathSnapper;
 

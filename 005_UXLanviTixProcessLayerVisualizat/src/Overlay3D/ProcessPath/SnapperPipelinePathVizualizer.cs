@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 using System.Windows.Media.Media3D;
 using LanviTix.MotionSimulationInterface.RrsMotion;
 using LanviTix.ProgrammingCore.Statements;
@@ -250,7 +251,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProcessPath
             {
                 ((ISnapperPosition)x).SetPropertyValue("Base", Base);
                 ((ISnapperPosition)x).SetPropertyValue("Tool", Tool);
-                ((ISnapperPosition)x).SetPropertyValue("Velocity", speed, isVisual: false);
+                ((ISnapperPosition)x).SetPropertyValue("Velocity", speed, isTemporary: false, isVisible: false);
                 ((ISnapperPosition)x).SetPropertyValue("IsBlendingEnabled", true);
                 ((ISnapperPosition)x).SetPropertyValue("ApproximationDistance", approximationDistance);
             });

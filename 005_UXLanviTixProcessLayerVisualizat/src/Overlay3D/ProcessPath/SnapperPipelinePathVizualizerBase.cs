@@ -5,7 +5,6 @@ using System.Windows.Media.Media3D;
 using Caliburn.Micro;
 using Landalia.Logging;
 using TelveVo.UX.PathSnapper;
-using IHandle = Caliburn.Micro.IHandle;
 using IMultiGeometryPart = TelveVo.UX.PathSnapper.IMultiGeometryPart;
 using IMultiGeometryManipulator = TelveVo.UX.PathSnapper.IMultiGeometryManipulator;
 using UX.LanviTix.ProcessLayer.Shared;
@@ -17,7 +16,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProcessPath
     /// Owns one geometry part on the shared manipulator and redraws it; removes the part when
     /// disposed or when a teach action is aborted.
     /// </summary>
-    public abstract class SnapperPipelinePathVizualizerBase : IPathVisualizer, IHandle<RequestActionAbortMessage>
+    public abstract partial class SnapperPipelinePathVizualizerBase : IPathVisualizer, IHandle<RequestActionAbortMessage>
     {
         private static readonly ILogger log = LoggerFactory.GetLogger<SnapperPipelinePathVizualizerBase>();
 
@@ -47,7 +46,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProcessPath
                 .Throttle(TimeSpan.FromMilliseconds(250))
                 .Subscribe(e =>
                 {
-                    Execute.OnUIThreadAsync(() =>
+                    Execute.OnUIThreadAsync(async () =>
                     {
                         // Checked again on the UI thread because the path or focus can change
                         // after throttling.

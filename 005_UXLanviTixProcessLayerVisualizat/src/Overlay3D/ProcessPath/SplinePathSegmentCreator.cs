@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UX.LanviTix.ProcessLayer.Shared.Enums;
+using UX.LanviTix.ProcessLayer.Shared;
 using UX.LanviTix.ProcessLayer.Shared.Extensions;
 using UX.LanviTix.ProcessLayer.SplineRegression.Spline;
 using UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 using TelveVo.Create3D;
 using UX.LanviTix.ProcessLayer.Shared.Extensions.List;
 

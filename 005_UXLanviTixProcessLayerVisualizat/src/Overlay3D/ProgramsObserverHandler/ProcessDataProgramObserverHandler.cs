@@ -11,7 +11,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProgramsObserverHan
     /// Turns the process overlay off while a robot position is being moved, then rebuilds it once
     /// when the move ends.
     /// </summary>
-    public class ProcessDataProgramObserverHandler : ProgramsObserverHandlerBase, IHandle<BeginInteractionMessage>, IHandle<EndInteractionMessage>
+    public partial class ProcessDataProgramObserverHandler : ProgramsObserverHandlerBase, IHandle<BeginInteractionMessage>, IHandle<EndInteractionMessage>
     {
         public ProcessDataProgramObserverHandler(IProgramsObserver programsObserver, ProcessManipulator pathVisualizerManipulator)
             : base(programsObserver, pathVisualizerManipulator)

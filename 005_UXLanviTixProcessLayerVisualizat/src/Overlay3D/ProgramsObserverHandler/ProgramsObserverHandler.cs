@@ -12,7 +12,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProgramsObserverHan
     /// Path overlay handler: during a robot position drag it switches to partial updates instead of
     /// turning the overlay off.
     /// </summary>
-    public class ProgramsObserverHandler : ProgramsObserverHandlerBase, IHandle<BeginInteractionMessage>, 
+    public partial class ProgramsObserverHandler : ProgramsObserverHandlerBase, IHandle<BeginInteractionMessage>, 
         IHandle<EndInteractionMessage>, IHandle<PathVisualizationConfigurationChangedMessage>
     {
         public ProgramsObserverHandler(IProgramsObserver programsObserver, PathVisualizerManipulator pathVisualizerManipulator)

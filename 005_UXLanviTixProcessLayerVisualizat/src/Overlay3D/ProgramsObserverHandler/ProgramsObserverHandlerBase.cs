@@ -4,7 +4,7 @@ using UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path;
 using TelveVo.Create3D;
 using TelveVo.UX.Viewport;
 using LanviTix.ProgrammingCore.Programs.Observer;
-using Action = TelveVo.Create3D.Action;
+using Action = TelveVo.Create3D.InteractionAction;
 
 namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProgramsObserverHandler
 {
@@ -79,7 +79,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProgramsObserverHan
         {
             // Posted to the UI thread asynchronously, so the redraw runs after the removing event
             // returns and the statement may already be gone.
-            Execute.OnUIThreadAsync(() => { VisualizeIfShould(); });
+            Execute.OnUIThreadAsync(async () => { VisualizeIfShould(); });
         }
 
         private void ProgramsObserver_StatementAdded(object sender, StatementAddedEventArgs e)

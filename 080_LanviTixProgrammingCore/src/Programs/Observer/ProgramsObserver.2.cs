@@ -177,4 +177,6 @@ public enum PositionChangeType
     // The position's initial statement or one of its properties changed (011).
     InitialStatement = 8,
     Property = PropertyChanged,
+    // 005's name for a change of the position's value (its frame relative to its reference).
+    ValueChanged = TransformationInReferenceChanged,
 }

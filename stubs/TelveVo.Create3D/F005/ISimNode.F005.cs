@@ -1,0 +1,11 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+
+namespace TelveVo.Create3D
+{
+    public partial interface ISimNode
+    {
+        /// <summary>Raised when the node's transformation in world changes.</summary>
+        event EventHandler TransformationChanged;
+    }
+}

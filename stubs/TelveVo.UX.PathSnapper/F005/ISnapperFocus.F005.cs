@@ -1,0 +1,14 @@
+// Stand-in for the 3D host path snapper (part of the host program, not available here): only the members this code calls.
+using TelveVo.Create3D;
+
+namespace TelveVo.UX.PathSnapper
+{
+    public partial interface ISnapperFocus
+    {
+        /// <summary>The focused segment after the path filters ran.</summary>
+        ISnapperSegment FilteredFocusedSegment { get; }
+
+        /// <summary>What the snapper found under the mouse.</summary>
+        SnapResult SnapResult { get; }
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the 3D host path snapper (part of the host program, not available here): only the members this code calls.
+using TelveVo.Create3D;
+
+namespace TelveVo.UX.PathSnapper
+{
+    /// <summary>The segment the mouse is on, as found and as filtered, with the snap result.</summary>
+    public class SnapperFocus : ISnapperFocus
+    {
+        public SnapperFocus(SnapResult snapResult)
+        {
+            SnapResult = snapResult;
+        }
+
+        public SnapResult SnapResult { get; }
+
+        public ISnapperSegment OriginalFocusedSegment { get; set; }
+
+        public ISnapperSegment FilteredFocusedSegment { get; set; }
+    }
+}
