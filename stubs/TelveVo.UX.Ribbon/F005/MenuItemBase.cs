@@ -1,4 +1,4 @@
-// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+// Stand-in for the 3D host ribbon (part of the host program, not available here): only the members this code calls.
 using System;
 using Caliburn.Micro;
 
