@@ -1,7 +1,7 @@
 // Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
 namespace TelveVo.UX.Shared
 {
-    public abstract partial class ActionItem
+    public partial class ActionItem
     {
         /// <summary>The host's full form: the command's id, text, description, the user action logged when it runs, style and what it requires.</summary>
         protected ActionItem(string actionId, string text, string description, object executedUserAction, string cssClass, bool requiresConfiguration, bool requiresLicense)
