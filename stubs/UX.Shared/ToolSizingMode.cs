@@ -8,5 +8,6 @@ namespace TelveVo.UX.Shared
         Double,
         SmallIcon32,
         Large,
+        Big,
     }
 }

@@ -19,5 +19,12 @@ namespace UX.LanviTix.ProcessLayer.Shared.Enums
 		Left = X_plus,
 		Right = X_minus,
 		Undefined = -1
+		// The names 005's version gives the same directions.
+		PlusZ = Z_plus,
+		MinusZ = Z_minus,
+		PlusY = Y_plus,
+		MinusY = Y_minus,
+		PlusX = X_plus,
+		MinusX = X_minus
 	}
 }
