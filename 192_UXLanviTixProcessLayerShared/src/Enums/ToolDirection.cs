@@ -18,7 +18,7 @@ namespace UX.LanviTix.ProcessLayer.Shared.Enums
 		Up = Y_minus,
 		Left = X_plus,
 		Right = X_minus,
-		Undefined = -1
+		Undefined = -1,
 		// The names 005's version gives the same directions.
 		PlusZ = Z_plus,
 		MinusZ = Z_minus,
