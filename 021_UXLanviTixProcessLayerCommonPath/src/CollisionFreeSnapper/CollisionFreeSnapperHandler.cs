@@ -29,7 +29,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper
     /// (Since the actions are loaded via reflection during the startup phase) 
     /// </summary>
     [Export(typeof(ITeachActionSnapperHandler))]
-    public class CollisionFreeSnapperHandler :
+    public partial class CollisionFreeSnapperHandler :
         Disposable,
         ITeachActionSnapperHandler,
         IHandle<SnapperChangedMessage>,

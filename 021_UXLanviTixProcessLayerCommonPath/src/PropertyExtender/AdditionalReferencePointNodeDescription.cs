@@ -14,7 +14,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.PropertyExtender
 	/// Tree-node suffix for a position statement: shows the reference marker while any of its
 	/// positions is a reference and the statement sits directly inside a path statement.
 	/// </summary>
-	public class AdditionalReferencePointNodeDescription :
+	public partial class AdditionalReferencePointNodeDescription :
 		IAdditionalNodeDescription, INotifyPropertyChanged, IDisposable,
 		IHandle<IsReferencePropertyChangedMessage>
 	{

@@ -12,7 +12,6 @@ using UX.LanviTix.ProcessLayer.Shared.EventAggregatorMessages;
 using TelveVo.Create3D;
 using TelveVo.UX.PathSnapper;
 using TelveVo.UX.Shared;
-using BelneVel.CoreUtil.Infrastructure;
 using UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.EditorsAndOptimizers;
 using UX.LanviTix.ProcessLayer.Common.Path.Extensions;
 
@@ -25,7 +24,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
     [Export(typeof(IPropertyProvider))]
     [Export(typeof(DebugStagesHandler))]
     [PartCreationPolicy(CreationPolicy.Shared)]
-    public class DebugStagesHandler :
+    public partial class DebugStagesHandler :
         IPropertyProvider,
         IHandle<SnapperChangedMessage>,
         IHandle<CommandPanelShowMessage>,

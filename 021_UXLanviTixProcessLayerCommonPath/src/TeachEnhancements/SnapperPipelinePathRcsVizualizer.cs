@@ -7,6 +7,7 @@ using System.Reactive.Subjects;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 using System.Windows.Media.Media3D;
 using Caliburn.Micro;
 using LanviTix.Programming.Statements;

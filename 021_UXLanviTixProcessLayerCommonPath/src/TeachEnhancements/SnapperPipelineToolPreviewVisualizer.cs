@@ -4,7 +4,6 @@ using System.Linq;
 using TelveVo.Create3D;
 using TelveVo.UX.PathSnapper;
 using UX.LanviTix.ProcessLayer.Shared.Extensions;
-using UX.LanviTix.ProcessLayer.Shared.CustomExceptions;
 using UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProcessPath;
 using UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Geometries;
 using UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Geometries.SegmentModifier;

@@ -10,14 +10,10 @@ using LanviTix.ProgrammingCore.Statements;
 using UX.LanviTix.ProcessLayer.Shared;
 using UX.LanviTix.ProcessLayer.Shared.Extensions;
 using UX.LanviTix.ProcessLayer.Shared.Utilities;
-using UX.LanviTix.ProcessLayer.Shared.CustomExceptions;
-using LanviTix.Loggers.Implementation;
 using UX.LanviTix.ProcessLayer.Shared.EventAggregatorMessages;
 using UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.EnhancedCustomScopeStatement;
 using UX.LanviTix.ProcessLayer.Common.Path.Properties;
 using UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.EditorsAndOptimizers;
-using UX.LanviTix.ProcessLayer.Shared.Extensions.Camera;
-using TelveVo.UX.Shared.Geometry;
 
 namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
 {
@@ -26,7 +22,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
     /// any number of RefreshAction calls, then ApplyAction or CancelAction, which both end in
     /// EndOperation.
     /// </summary>
-    public abstract class StatementTeachAction<T> : IStatementTeachAction<T> where T : IStatement
+    public abstract partial class StatementTeachAction<T> : IStatementTeachAction<T> where T : IStatement
     {
         protected T _selectedStatement;
         public string ErrorMessage { get; private set; }

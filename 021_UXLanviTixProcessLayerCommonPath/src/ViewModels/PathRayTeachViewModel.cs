@@ -24,7 +24,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ViewModels
     [Export(typeof(TelveVo.UX.Shared.ICommandViewModel))]
     [Export(typeof(IPathRayTeachViewModel))]
     [PartCreationPolicy(CreationPolicy.Shared)]
-    public class PathRayTeachViewModel : StatementTeachViewModel, IPathTeachPropertyUi, IHandle<SnapperChangedMessage>
+    public partial class PathRayTeachViewModel : StatementTeachViewModel, IPathTeachPropertyUi, IHandle<SnapperChangedMessage>
     {
         private OpenTab _openTab;
 

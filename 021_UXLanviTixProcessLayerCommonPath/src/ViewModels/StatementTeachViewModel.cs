@@ -33,7 +33,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ViewModels
     /// Base for teach panels: guards against a simulation run while editing and applies or cancels
     /// the bound action.
     /// </summary>
-    public abstract class StatementTeachViewModel : Screen, IPathRayTeachViewModel, ICommandViewModel, IHandle<RefreshPipelineMessage>
+    public abstract partial class StatementTeachViewModel : Screen, IPathRayTeachViewModel, ICommandViewModel, IHandle<RefreshPipelineMessage>
     {
         private readonly IApplication _application;
         private readonly IApplicationSettingService _appSettings;

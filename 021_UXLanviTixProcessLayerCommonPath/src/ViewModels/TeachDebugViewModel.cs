@@ -18,7 +18,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ViewModels
     [Export(typeof(IDockableScreen))]
     [Export(typeof(ITeachDebugViewModel))]
     [ExcludeFromCodeCoverage]
-    class TeachDebugViewModel : DockableConductorSingleActive<ITeachDebugViewModel>, ITeachDebugViewModel, IHandle<ApplicationContextChangedMessage>, IHandle<ActionItemExecutedMessage>
+    partial class TeachDebugViewModel : DockableConductorSingleActive<ITeachDebugViewModel>, ITeachDebugViewModel, IHandle<ApplicationContextChangedMessage>, IHandle<ActionItemExecutedMessage>
     {
 
         private readonly IDockAwareWindowManager _windowManager;

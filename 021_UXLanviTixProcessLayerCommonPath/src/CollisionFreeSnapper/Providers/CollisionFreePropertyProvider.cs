@@ -24,7 +24,7 @@ using SS = UX.LanviTix.ProcessLayer.Shared.Extensions.SnapperPropertyConainerExt
 namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper.Providers
 {
     [Export(typeof(IPathTeachPropertyProvider)), Export(typeof(ICollisionFreeSnapperProperties))]
-    public class CollisionFreePropertyProvider : IPathTeachPropertyProvider, ICollisionFreeSnapperProperties, IHandle<TeachingStoppedMessage>
+    public partial class CollisionFreePropertyProvider : IPathTeachPropertyProvider, ICollisionFreeSnapperProperties, IHandle<TeachingStoppedMessage>
     {
         public static readonly string AllSolutionsPropertyName = "AllSolutions";
         public static readonly string ClearResultsPropertyName = "ClearResults";

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper.EditorsAndOptimizers;
-using UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper.SnapOption;
-using UX.LanviTix.ProcessLayer.Shared.Cfg;
 using UX.LanviTix.ProcessLayer.Shared.Utilities;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;

@@ -7,7 +7,6 @@ using UX.LanviTix.ProcessLayer.kLibModules.Extensions;
 using UX.LanviTix.ProcessLayer.Shared;
 using UX.LanviTix.ProcessLayer.Shared.Utilities;
 using TelveVo.Create3D;
-using Line = UX.LanviTix.ProcessLayer.Shared.BoundingBoxProvider.BoundingBoxUtils.Line;
 using Point = System.Windows.Point;
 
 namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.EditorsAndOptimizers

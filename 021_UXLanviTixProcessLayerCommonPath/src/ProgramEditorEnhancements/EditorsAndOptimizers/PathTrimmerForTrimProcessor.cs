@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
-using Create3D.Shared;
 using UX.LanviTix.ProcessLayer.Shared;
 using UX.LanviTix.ProcessLayer.Shared.Extensions;
 using UX.LanviTix.ProcessLayer.Shared.Utilities;
-using UX.PathSnapper;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 using TelveVo.UX.PathSnapper;

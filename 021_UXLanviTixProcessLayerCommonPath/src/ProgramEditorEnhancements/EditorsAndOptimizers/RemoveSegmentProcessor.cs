@@ -1,7 +1,5 @@
 using System.ComponentModel.Composition;
-using Create3D.Shared;
 using UX.LanviTix.ProcessLayer.Shared;
-using UX.PathSnapper;
 using TelveVo.UX.PathSnapper;
 
 namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.EditorsAndOptimizers

@@ -3,7 +3,6 @@ using System.Linq;
 using UX.LanviTix.ProcessLayer.Shared;
 using UX.LanviTix.ProcessLayer.Shared.Extensions;
 using UX.LanviTix.ProcessLayer.Shared.Extensions.SnapperSegment;
-using UX.LanviTix.ProcessLayer.Shared.Extensions.Vector3Vector3Extensions;
 using UX.LanviTix.ProcessLayer.Shared.Utilities;
 using TelveVo.UX.PathSnapper;
 

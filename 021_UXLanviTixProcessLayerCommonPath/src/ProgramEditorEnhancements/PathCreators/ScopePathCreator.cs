@@ -20,10 +20,8 @@ using UX.LanviTix.ProcessLayer.Common.Path.Properties;
 using UX.LanviTix.ProcessLayer.Shared;
 using UX.LanviTix.ProcessLayer.Shared.Extensions;
 using UX.LanviTix.ProcessLayer.Shared.Utilities;
-using TelveVo.UX.PathSnapper.Enums;
 using UX.LanviTix.ProcessLayer.Shared.Enums;
 using StatementExtensions = UX.LanviTix.ProcessLayer.Shared.Extensions.StatementExtensions;
-using TelveVo.UX.PathSnapper.Extensions;
 using UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.OriginalPathData;
 using UX.LanviTix.ProcessLayer.Common.Path.PropertyExtender;
 

@@ -13,7 +13,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements.Snappers
   /// in an edges-only mode named by LineSnapperName.
   /// </summary>
   [Export(typeof(ITeachActionSnapperHandler))]
-  public class PrimitiveLineSnapperHandler : ITeachActionSnapperHandler, IHandle<SnapperChangedMessage>
+  public partial class PrimitiveLineSnapperHandler : ITeachActionSnapperHandler, IHandle<SnapperChangedMessage>
   {
     public static readonly string LineSnapperName = "LineSetSnapper";
     private readonly LineSnapResultHandler lineSnapResultHandler = new LineSnapResultHandler();

@@ -19,7 +19,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
     /// CtrlEPressedMessage, so the keyboard shortcut toggles snapping.
     /// </summary>
     [Export(typeof(IPathTeachPropertyProvider))]
-    public class SnapperPropertiesPropertyProvider : IPathTeachPropertyProvider,
+    public partial class SnapperPropertiesPropertyProvider : IPathTeachPropertyProvider,
         IHandle<CtrlEPressedMessage>
     {
         private static readonly ILogger logger = LoggerFactory.GetLogger<SnapperPropertiesPropertyProvider>();

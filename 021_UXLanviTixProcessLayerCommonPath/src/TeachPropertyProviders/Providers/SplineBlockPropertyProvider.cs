@@ -9,8 +9,6 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
     using UX.LanviTix.ProcessLayer.Shared;
     using UX.LanviTix.ProcessLayer.Shared.ValidationRule;
     using global::LanviTix.Properties;
-    using global::LanviTix.Properties.Commands.CommandBaseClasses;
-    using TelveVo.UX.Shared.Extensions;
 
     using KR = Path.Properties.Resources;
 

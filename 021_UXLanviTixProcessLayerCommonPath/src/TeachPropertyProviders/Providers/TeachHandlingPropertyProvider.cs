@@ -10,7 +10,6 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
     using BelneVel.CoreUtil.Logging;
 
     using global::LanviTix.Properties;
-    using global::LanviTix.Properties.Commands.CommandBaseClasses;
     using global::LanviTix.Properties.Editors.ActionBar.Data;
     using global::LanviTix.Utils.Utilities;
 

@@ -9,7 +9,6 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
     using UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements;
 
     using global::LanviTix.Properties;
-    using global::LanviTix.Properties.Commands.CommandBaseClasses;
 
     using KR = Path.Properties.Resources;
 

@@ -4,15 +4,15 @@ using System.ComponentModel;
 using System.Linq;
 using LanviTix.Properties;
 using LanviTix.Utils.LockConditions;
-using BRILETIA.LanviTix.ProcessLayer.Common.Path.Extensions;
-using BRILETIA.LanviTix.ProcessLayer.Common.Path.Properties;
+using UX.LanviTix.ProcessLayer.Common.Path.Extensions;
+using UX.LanviTix.ProcessLayer.Common.Path.Properties;
 using System.ComponentModel.Composition;
 using TelveVo.Create3D;
-using BRILETIA.LanviTix.ProcessLayer.Common.Path.TeachEnhancements;
-using BRILETIA.LanviTix.ProcessLayer.Shared;
-using BRILETIA.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.EditorsAndOptimizers;
+using UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements;
+using UX.LanviTix.ProcessLayer.Shared;
+using UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.EditorsAndOptimizers;
 
-namespace BRILETIA.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
+namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
 {
     /// <summary>
     /// Exported through MEF as an IPathTeachPropertyProvider; it keeps descriptor fields and event

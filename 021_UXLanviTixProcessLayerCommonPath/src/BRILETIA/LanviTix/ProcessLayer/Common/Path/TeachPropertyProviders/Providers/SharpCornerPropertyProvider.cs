@@ -3,13 +3,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel.Composition;
-using BRILETIA.LanviTix.ProcessLayer.Shared;
-using BRILETIA.LanviTix.ProcessLayer.Common.Path.Properties;
-using BRILETIA.LanviTix.ProcessLayer.Common.Path.TeachEnhancements;
+using UX.LanviTix.ProcessLayer.Shared;
+using UX.LanviTix.ProcessLayer.Common.Path.Properties;
+using UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements;
 using TelveVo.Create3D;
-using BRILETIA.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.EditorsAndOptimizers;
+using UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.EditorsAndOptimizers;
 
-namespace BRILETIA.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
+namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
 {
     [Export(typeof(IPathTeachPropertyProvider))]
     public class SharpCornerPropertyProvider : PathTeachPropertyProviderVisibility, IPathTeachPropertyProvider
