@@ -180,4 +180,6 @@ public enum PositionChangeType
     // Names 013 uses: the position's value (its transformation) and its coordinates (E1.. properties) changed.
     Value = TransformationInReferenceChanged,
     Coordinates = PropertyChanged,
+    // 005's name for a change of the position's value (its frame relative to its reference).
+    ValueChanged = TransformationInReferenceChanged,
 }
