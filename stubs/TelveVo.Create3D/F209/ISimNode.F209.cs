@@ -8,6 +8,5 @@ namespace TelveVo.Create3D
     {
         bool IsVisible { get; }
         IList<IProperty> Properties { get; }
-        event EventHandler TransformationChanged;
     }
 }

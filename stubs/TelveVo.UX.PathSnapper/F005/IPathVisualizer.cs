@@ -4,7 +4,7 @@ using System;
 namespace TelveVo.UX.PathSnapper
 {
     /// <summary>A stage of the snapper pipeline that shows the path in the 3D view.</summary>
-    public interface IPathVisualizer : IDisposable
+    public interface IPathVisualizer : IPathSnapperStage, IDisposable
     {
         /// <summary>Whether the visualisation is rebuilt when the camera changes.</summary>
         bool UpdateWhenCameraChanged { get; set; }

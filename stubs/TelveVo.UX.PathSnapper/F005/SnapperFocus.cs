@@ -4,7 +4,7 @@ using TelveVo.Create3D;
 namespace TelveVo.UX.PathSnapper
 {
     /// <summary>The segment the mouse is on, as found and as filtered, with the snap result.</summary>
-    public class SnapperFocus : ISnapperFocus
+    public partial class SnapperFocus : ISnapperFocus
     {
         public SnapperFocus(SnapResult snapResult)
         {

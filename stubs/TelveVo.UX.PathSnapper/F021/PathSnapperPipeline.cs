@@ -31,6 +31,10 @@ namespace TelveVo.UX.PathSnapper
                 {
                     filter.Filter(path, snapperFocus);
                 }
+                else if (stage is IPathVisualizer visualizer)
+                {
+                    visualizer.Visualize(path, snapperFocus);
+                }
             }
         }
     }
