@@ -6,7 +6,6 @@ using TelveVo.UX.PathSnapper;
 using UX.LanviTix.ProcessLayer.Shared.Extensions;
 using UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProcessPath;
 using UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Geometries;
-using UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Geometries.SegmentModifier;
 
 namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
 {

@@ -23,6 +23,15 @@ namespace UX.LanviTix.ProcessLayer.Shared.Enums
 		/// <summary>The name 005's version gives a linear motion.</summary>
 		Linear = Lin,
 		/// <summary>The name 005's version gives "no segment type detected".</summary>
-		Unknown = None
+		Unknown = None,
+		/// <summary>The names 021's version gives: no type, linear, circular, spline.</summary>
+		NONE = None,
+		UNDEF = None,
+		NotDetected = None,
+		LIN = Lin,
+		CIRC = Circ,
+		ArcDetected = Circ,
+		Spl = Spline,
+		Spline_Segment = Spline
 	}
 }

@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>One value a list property may take.</summary>
-    public class PropertyAllowedValue : IAllowedValue
+    public partial class PropertyAllowedValue : IAllowedValue
     {
         public PropertyAllowedValue(object value, string name, string localizedName)
         {
@@ -11,10 +11,10 @@ namespace TelveVo.Create3D
             this.LocalizedName = localizedName;
         }
 
-        public object Value { get; }
+        public object Value { get; set; }
 
-        public string Name { get; }
+        public string Name { get; set; }
 
-        public string LocalizedName { get; }
+        public string LocalizedName { get; set; }
     }
 }

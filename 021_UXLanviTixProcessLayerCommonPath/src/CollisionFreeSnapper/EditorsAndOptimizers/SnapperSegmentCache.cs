@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using Landalia.Logging;
 using UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.OriginalPathData;
 using UX.LanviTix.ProcessLayer.kLibModules.Extensions;
-using UX.LanviTix.ProcessLayer.kLibModules.SplineRegressor;
 using UX.LanviTix.ProcessLayer.Shared;
 using UX.LanviTix.ProcessLayer.Shared.Enums;
 using UX.LanviTix.ProcessLayer.Shared.Extensions;

@@ -70,7 +70,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
             Vector3 p3 = pos3.Position.GetP();
 
             CircleParameters calcCircleParameters = new CircleParameters();
-            MathUtils.CalculateCircleParameters(p1, p2, p3, ref calcCircleParameters);
+            MathUtils.CalculateCircleParameters(p1, p2, p3, out calcCircleParameters);
             // An arc is queued when its two partial angles together exceed the limit.
             if (calcCircleParameters.Angle12 + calcCircleParameters.Angle23 > maxCircAngle)
             {

@@ -3,6 +3,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
   using System;
   using System.Collections.Generic;
   using System.Linq;
+  using LanviTix.ProcessLayer.Shared;
   using LanviTix.ProcessLayer.Shared.Enums;
   using LanviTix.ProcessLayer.Shared.Extensions;
   using LanviTix.ProcessLayer.Shared.Utilities;

@@ -57,7 +57,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
                 {
                     // If the three points give no circle, fall through to the straight path
                     // direction.
-                    if (MathUtils.CalculateCircleParameters(posList[0].Position.GetP(), posList[1].Position.GetP(), posList[2].Position.GetP(), ref circleParameters))
+                    if (MathUtils.CalculateCircleParameters(posList[0].Position.GetP(), posList[1].Position.GetP(), posList[2].Position.GetP(), out circleParameters))
                     {
                         this.SetOrientation(posList[0], circleParameters.Tangent1);
                         this.SetOrientation(posList[1], circleParameters.Tangent2);
@@ -94,7 +94,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
                 {
                     if (posList[2].GetPropertyValueOrDefaultValue<DetectedSegmentType>(SnapperPropertyNames.DETECTED_SEGMENT_TYPE, DetectedSegmentType.NotDetected).Equals(DetectedSegmentType.ArcDetected))
                     {
-                        if (MathUtils.CalculateCircleParameters(posList[0].Position.GetP(), posList[1].Position.GetP(), posList[2].Position.GetP(), ref circleParameters))
+                        if (MathUtils.CalculateCircleParameters(posList[0].Position.GetP(), posList[1].Position.GetP(), posList[2].Position.GetP(), out circleParameters))
                         {
                             // Only the last position needs a tangent here, because an arc window
                             // already oriented the other two.

@@ -240,8 +240,8 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
                 var newSplPosition = AddPositionHelper.GetNewPositionOnPath(
                     positions,
                     index,
-                    ref nextPositionIndex,
-                    ref intermediatePositions,
+                    out nextPositionIndex,
+                    out intermediatePositions,
                     distanceNextPosition,
                     tolerance);
 
@@ -461,7 +461,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
                 positions[endIndex - 2].Position.GetP(),
                 newEndPosition.Position.GetP(),
                 positions[endIndex - 1].Position.GetP(),
-                ref circleParameters);
+                out circleParameters);
 
             var newViaPosition = AddPositionHelper.GetNewPositionOnCircle(
                 positions[endIndex - 2],
@@ -486,7 +486,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
                 positions[endIndex - 1].Position.GetP(),
                 newSplPosition.Position.GetP(),
                 positions[endIndex].Position.GetP(),
-                ref circleParameters);
+                out circleParameters);
 
             // The via is placed on the circle halfway along the arc from the new spl to the circle
             // end. This keeps it off the spl and the end, which would otherwise coincide.
@@ -523,8 +523,8 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
                 var newPosition = AddPositionHelper.GetNewPositionOnPath(
                     positions,
                     index,
-                    ref nextPositionIndex,
-                    ref intermediatePositions,
+                    out nextPositionIndex,
+                    out intermediatePositions,
                     -distanceNextPosition,
                     tolerance);
 

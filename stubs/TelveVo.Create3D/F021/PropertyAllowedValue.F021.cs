@@ -1,0 +1,11 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    public partial class PropertyAllowedValue
+    {
+        /// <summary>An allowed value filled by an object initializer (021).</summary>
+        public PropertyAllowedValue()
+        {
+        }
+    }
+}
