@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>A position of a snapped path, with the normals of the surfaces it lies on.</summary>
-    public interface ISnapperPosition : IPosition, ISnapperPropertyContainer
+    public partial interface ISnapperPosition : IPosition, ISnapperPropertyContainer
     {
         IList<Vector3> SurfaceNormals { get; }
 

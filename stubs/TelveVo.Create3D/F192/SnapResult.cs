@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>What the host's snapper found under the mouse: a position, if it found one.</summary>
-    public class SnapResult
+    public partial class SnapResult
     {
         public bool HasResult { get; set; }
 

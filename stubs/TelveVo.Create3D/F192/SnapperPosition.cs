@@ -5,7 +5,7 @@ using System.Linq;
 namespace TelveVo.Create3D
 {
     /// <summary>The host's snapper position: a frame with properties and surface normals.</summary>
-    public class SnapperPosition : ISnapperPosition
+    public partial class SnapperPosition : ISnapperPosition
     {
         public Matrix Position { get; set; }
 

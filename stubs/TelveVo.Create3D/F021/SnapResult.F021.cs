@@ -1,0 +1,12 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    public partial class SnapResult
+    {
+        /// <summary>The visual object (node) that was hit.</summary>
+        public object VisualObject { get; set; }
+
+        /// <summary>The geometric primitive that was hit (e.g. an <see cref="IEdge"/>).</summary>
+        public object GeoPrimitive { get; set; }
+    }
+}
