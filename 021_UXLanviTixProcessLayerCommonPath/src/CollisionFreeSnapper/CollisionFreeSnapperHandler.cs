@@ -228,7 +228,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper
 
                 var pipelineHelper = new PipelineStagesHelper(stagesList);
 
-                var splineIndex = pipelineHelper.IndexOfStageType(typeof(SplineRegression));
+                var splineIndex = pipelineHelper.IndexOfStageType(typeof(ProgramEditorEnhancements.EditorsAndOptimizers.SplineRegression));
                 // if there is no spline visualizer anywhere we will start from the previews visualizers start
                 if (splineIndex < 0)
                 {

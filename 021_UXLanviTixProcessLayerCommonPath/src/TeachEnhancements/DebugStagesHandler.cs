@@ -177,7 +177,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
         {
             // True only for a wrapped stage whose inner filter is one of these four spline or
             // movement types; unwrapped stages always give false.
-            return stage is DebugFilterWrapper wrapper && (wrapper.MyFilter is SplineRegression || wrapper.MyFilter is SplineInsertSpl || wrapper.MyFilter is SplineLinStartDoublePosition || wrapper.MyFilter is MovementRegression);
+            return stage is DebugFilterWrapper wrapper && (wrapper.MyFilter is ProgramEditorEnhancements.EditorsAndOptimizers.SplineRegression || wrapper.MyFilter is SplineInsertSpl || wrapper.MyFilter is SplineLinStartDoublePosition || wrapper.MyFilter is MovementRegression);
         }
 
         protected virtual void RefreshUi()

@@ -11,5 +11,9 @@ namespace UX.LanviTix.ProcessLayer.Shared.Enums
 		Averagebased,
 		/// <summary>The endbased alignment.</summary>
 		Endbased,
+		/// <summary>The names 021's version gives the three alignments.</summary>
+		StartBased = Startbased,
+		AverageBased = Averagebased,
+		EndBased = Endbased,
 	}
 }

@@ -13,5 +13,8 @@ namespace TelveVo.Create3D
         Keep = Include,
         Remove = Exclude,
         MemberNode = Include,
+        // Names of the snapper's node lists (021).
+        Included = Include,
+        Excluded = Exclude,
     }
 }

@@ -253,7 +253,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
 
             yield return PropertySetup.For(TeachProperties.Instance.Properties.Keys
                     .First(p => p.Name == SnapperPropertyNames.EXTERNALTCP))
-                .WithDisplayName(BRILETIA.LanviTix.ProcessLayer.Shared.Properties.Resources.ExternalTcp)
+                .WithDisplayName(UX.LanviTix.ProcessLayer.Shared.Properties.Resources.ExternalTcp)
                 .WithCategory(PathTeachCategory.MotionParameters);
    
             yield return PropertySetup.For(TeachProperties.Instance.Properties.Keys
@@ -350,7 +350,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
 
             yield return PropertySetup.For(TeachProperties.Instance.Properties.Keys
                     .First(p => p.Name == SnapperPropertyNames.EXTERNALTCP))
-                .WithDisplayName(BRILETIA.LanviTix.ProcessLayer.Shared.Properties.Resources.ExternalTcp);
+                .WithDisplayName(UX.LanviTix.ProcessLayer.Shared.Properties.Resources.ExternalTcp);
 
             yield return PropertySetup.For(TeachProperties.Instance.Properties.Keys
                     .First(p => p.Name == TeachProperties.Base))
