@@ -5,6 +5,7 @@ using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 using UX.LanviTix.ProcessLayer.Shared;
 using UX.LanviTix.ProcessLayer.Common.Path.Properties;
+using Enums = UX.LanviTix.ProcessLayer.Shared.Enums;
 
 namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
 {

@@ -25,6 +25,14 @@ namespace UX.LanviTix.ProcessLayer.Shared.Enums
 		PlusY = Y_plus,
 		MinusY = Y_minus,
 		PlusX = X_plus,
-		MinusX = X_minus
+		MinusX = X_minus,
+		// The names 021's version gives the same directions (N: negative, A: positive).
+		AX = X_plus,
+		NX = X_minus,
+		AY = Y_plus,
+		NY = Y_minus,
+		AZ = Z_plus,
+		NZ = Z_minus,
+		XPlus = X_plus
 	}
 }

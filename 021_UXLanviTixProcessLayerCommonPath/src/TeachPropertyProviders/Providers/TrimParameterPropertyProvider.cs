@@ -7,6 +7,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
 
     using UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.EditorsAndOptimizers;
     using UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements;
+    using UX.LanviTix.ProcessLayer.Shared;
 
     using global::LanviTix.Properties;
 
