@@ -22,6 +22,10 @@ public enum MotionKind
     Joints = Classic,
     Circ = 20,
     SplinePtp = Spline,
+    // Names 021's path creator uses: the default (classic) motions, classic LIN motions.
+    Default = Classic,
+    Lin = Classic,
+    LIN = Classic,
 }
 
 /// <summary>

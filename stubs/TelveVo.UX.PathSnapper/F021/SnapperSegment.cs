@@ -12,6 +12,16 @@ namespace TelveVo.UX.PathSnapper
             this.Path = path;
         }
 
+        /// <summary>A segment of the path with the given positions.</summary>
+        public SnapperSegment(ISnapperPath path, IEnumerable<ISnapperPosition> positions)
+            : this(path)
+        {
+            if (positions != null)
+            {
+                this.Positions.AddRange(positions);
+            }
+        }
+
         public ISnapperPath Path { get; private set; }
 
         public List<ISnapperPosition> Positions { get; } = new List<ISnapperPosition>();
