@@ -26,6 +26,7 @@ public enum MotionKind
     Default = Classic,
     Lin = Classic,
     LIN = Classic,
+    PTP = Ptp,
 }
 
 /// <summary>

@@ -33,6 +33,7 @@ namespace UX.LanviTix.ProcessLayer.Shared.Enums
 		NY = Y_minus,
 		AZ = Z_plus,
 		NZ = Z_minus,
-		XPlus = X_plus
+		XPlus = X_plus,
+		YPlus = Y_plus
 	}
 }

@@ -13,5 +13,8 @@ namespace TelveVo.Create3D
         Geometry = 2,
         Box = 3,
         Exclusive = Node,
+        // Names of the snapper's node lists (021).
+        Self = Node,
+        SelfAndChildren = NodeAndChildren,
     }
 }

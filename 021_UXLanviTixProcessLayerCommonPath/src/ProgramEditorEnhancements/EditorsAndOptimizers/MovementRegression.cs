@@ -294,7 +294,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
         v = positionList[i].Position.GetP();
 
         // calc chord angle
-        dpos = LanviTix.ProcessLayer.Shared.Utilities.MathUtils.DistPosOnCirc(spos, vpos, epos, v, ref dist);
+        dpos = LanviTix.ProcessLayer.Shared.Utilities.MathUtils.DistPosOnCirc(spos, vpos, epos, v, out dist);
 
         // sum angles
         tmplen = tmplen + (dpos - tmplenlast);

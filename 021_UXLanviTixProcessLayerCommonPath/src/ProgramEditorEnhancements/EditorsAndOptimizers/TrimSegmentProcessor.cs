@@ -43,7 +43,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
 
             // At least two positions are needed, because trimming works on a span between points.
             if (focusedSegment != null && path != null && focusedSegment.Positions.Count >= 2
-                && getProjectedPositionHelper.GetTrimPosition(path, focusedSegment, out trimPos, out trimIndex, ref trimFromStart))
+                && getProjectedPositionHelper.GetTrimPosition(path, focusedSegment, out trimPos, out trimIndex, out trimFromStart))
             {
                 var trimFromEnd = !trimFromStart;
                 var isFirstSegment = focusedSegment == path.OriginalSegments.FirstOrDefault();
