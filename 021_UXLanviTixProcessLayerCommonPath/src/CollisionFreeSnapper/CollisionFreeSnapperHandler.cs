@@ -29,7 +29,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper
     /// (Since the actions are loaded via reflection during the startup phase) 
     /// </summary>
     [Export(typeof(ITeachActionSnapperHandler))]
-    public class CollisionFreeSnapperHandler :
+    public partial class CollisionFreeSnapperHandler :
         Disposable,
         ITeachActionSnapperHandler,
         IHandle<SnapperChangedMessage>,
@@ -228,7 +228,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper
 
                 var pipelineHelper = new PipelineStagesHelper(stagesList);
 
-                var splineIndex = pipelineHelper.IndexOfStageType(typeof(SplineRegression));
+                var splineIndex = pipelineHelper.IndexOfStageType(typeof(ProgramEditorEnhancements.EditorsAndOptimizers.SplineRegression));
                 // if there is no spline visualizer anywhere we will start from the previews visualizers start
                 if (splineIndex < 0)
                 {

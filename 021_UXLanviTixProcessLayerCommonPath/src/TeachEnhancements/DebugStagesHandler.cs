@@ -12,7 +12,6 @@ using UX.LanviTix.ProcessLayer.Shared.EventAggregatorMessages;
 using TelveVo.Create3D;
 using TelveVo.UX.PathSnapper;
 using TelveVo.UX.Shared;
-using BelneVel.CoreUtil.Infrastructure;
 using UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.EditorsAndOptimizers;
 using UX.LanviTix.ProcessLayer.Common.Path.Extensions;
 
@@ -25,7 +24,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
     [Export(typeof(IPropertyProvider))]
     [Export(typeof(DebugStagesHandler))]
     [PartCreationPolicy(CreationPolicy.Shared)]
-    public class DebugStagesHandler :
+    public partial class DebugStagesHandler :
         IPropertyProvider,
         IHandle<SnapperChangedMessage>,
         IHandle<CommandPanelShowMessage>,
@@ -178,7 +177,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
         {
             // True only for a wrapped stage whose inner filter is one of these four spline or
             // movement types; unwrapped stages always give false.
-            return stage is DebugFilterWrapper wrapper && (wrapper.MyFilter is SplineRegression || wrapper.MyFilter is SplineInsertSpl || wrapper.MyFilter is SplineLinStartDoublePosition || wrapper.MyFilter is MovementRegression);
+            return stage is DebugFilterWrapper wrapper && (wrapper.MyFilter is ProgramEditorEnhancements.EditorsAndOptimizers.SplineRegression || wrapper.MyFilter is SplineInsertSpl || wrapper.MyFilter is SplineLinStartDoublePosition || wrapper.MyFilter is MovementRegression);
         }
 
         protected virtual void RefreshUi()

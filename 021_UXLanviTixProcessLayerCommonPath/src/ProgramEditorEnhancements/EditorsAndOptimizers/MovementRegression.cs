@@ -3,6 +3,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
   using System;
   using System.Collections.Generic;
   using System.Linq;
+  using LanviTix.ProcessLayer.Shared;
   using LanviTix.ProcessLayer.Shared.Enums;
   using LanviTix.ProcessLayer.Shared.Extensions;
   using LanviTix.ProcessLayer.Shared.Utilities;
@@ -293,7 +294,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
         v = positionList[i].Position.GetP();
 
         // calc chord angle
-        dpos = LanviTix.ProcessLayer.Shared.Utilities.MathUtils.DistPosOnCirc(spos, vpos, epos, v, ref dist);
+        dpos = LanviTix.ProcessLayer.Shared.Utilities.MathUtils.DistPosOnCirc(spos, vpos, epos, v, out dist);
 
         // sum angles
         tmplen = tmplen + (dpos - tmplenlast);

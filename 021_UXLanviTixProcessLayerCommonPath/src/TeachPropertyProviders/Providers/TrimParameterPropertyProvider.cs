@@ -7,9 +7,9 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
 
     using UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.EditorsAndOptimizers;
     using UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements;
+    using UX.LanviTix.ProcessLayer.Shared;
 
     using global::LanviTix.Properties;
-    using global::LanviTix.Properties.Commands.CommandBaseClasses;
 
     using KR = Path.Properties.Resources;
 
