@@ -25,7 +25,6 @@ namespace UX.LanviTix.ProcessLayer.Shared.Enums
 		PlusY = Y_plus,
 		MinusY = Y_minus,
 		PlusX = X_plus,
-		MinusX = X_minus
 		MinusX = X_minus,
 		// The names 021's version gives the same directions (N: negative, A: positive).
 		AX = X_plus,
