@@ -10,6 +10,9 @@ namespace LanviTix.MadaService
         Simulation,
 
         /// <summary>Name of the motion simulation (183): code of the full program.</summary>
-        FullProgram = Full
+        FullProgram = Full,
+
+        /// <summary>Name of the other version (011): generation when the MADA is in the global module (ARC new); a value of its own.</summary>
+        GenerateIfMadaInGlobalModuleArcNew = 2
     }
 }

@@ -19,6 +19,9 @@ namespace LanviTix.ProgrammingCore
         /// Represents motion execution via real robot controller.
         /// </summary>
         Controller,
-        Online
+        Online,
+
+        // Name of the other version (011): motion on the real robot controller.
+        RealRobot = Controller
     }
 }

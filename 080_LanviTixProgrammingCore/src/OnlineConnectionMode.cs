@@ -27,6 +27,11 @@ namespace LanviTix.ProgrammingCore
         Connect = Direct,
         ServiceHost = Direct,
         FoldBack = ViewOnly,
-        None = 3
+        None = 3,
+        // Names of the other version (011): Realtime only reads the controller's state, Synchronous
+        // synchronizes; UseRRS (the online simulation through RRS) has a value of its own.
+        Realtime = ViewOnly,
+        Synchronous = Synchronizing,
+        UseRRS = 4
     }
 }

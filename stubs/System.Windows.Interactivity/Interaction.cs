@@ -4,7 +4,7 @@ namespace System.Windows.Interactivity
     /// <summary>
     /// Holds the behaviors attached to an object (attached property <c>Interaction.Behaviors</c>).
     /// </summary>
-    public static class Interaction
+    public static partial class Interaction
     {
         private static readonly DependencyProperty BehaviorsProperty =
             DependencyProperty.RegisterAttached("ShadowBehaviors", typeof(BehaviorCollection), typeof(Interaction), new PropertyMetadata(null));

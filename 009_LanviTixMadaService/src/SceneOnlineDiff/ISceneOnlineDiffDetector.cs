@@ -12,7 +12,11 @@ namespace LanviTix.MadaService.SceneOnlineDiff
     {
         None,
         Warning,
-        Error
+        Error,
+        // Names of the other version (011): no difference, and the stopping (highest) severity.
+        NoDifferences = None,
+        NoChanges = None,
+        Stop = Error
     }
     /// <summary>
     /// This interface is for getting the differences in Scene / Model and online model in robot.

@@ -8,6 +8,7 @@ using LanviTix.ProgrammingCore.Programs;
 using BelneVel.Editors.Common;
 using BelneVel.Krl2;
 using BelneVel.Krl2.DataModel;
+using LanviTix.Programming.TechnologyCore.Commands;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 using KrlSyntax = BelneVel.Krl2.DataModel;
@@ -20,8 +21,8 @@ namespace LanviTix.Programming.Commands
     {
         [ImportingConstructor]
         public LandaliaTouchUpCommand(IProgrammingContext programmingContext, ISimulationControl simulationControl,
-            IRenderService renderService, ISelectionManager selectionManager) : base(programmingContext, simulationControl,
-                selectionManager, renderService, "LandaliaTouchUpCommand",
+            IRenderService renderService, ISelectionManager selectionManager) : base(programmingContext, selectionManager,
+                simulationControl, renderService, "LandaliaTouchUpCommand",
                 Resources.TouchUpPointDisplayName, IconNames.TouchUpIcon)
         {
         }

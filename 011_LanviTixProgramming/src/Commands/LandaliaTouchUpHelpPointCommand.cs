@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel.Composition;
 using LanviTix.Programming.Properties;
 using LanviTix.ProgrammingCore;
+using LanviTix.Programming.TechnologyCore.Commands;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 
@@ -17,7 +18,7 @@ namespace LanviTix.Programming.Commands
 
         [ImportingConstructor]
         public LandaliaTouchUpHelpPointCommand(IProgrammingContext programmingContext, ISimulationControl simulationControl,
-            IRenderService renderService, ISelectionManager selectionManager) : base(programmingContext, simulationControl, selectionManager, renderService,
+            IRenderService renderService, ISelectionManager selectionManager) : base(programmingContext, selectionManager, simulationControl, renderService,
             "LandaliaTouchUpHelpPointCommand",
             Programming.Properties.Resources.TouchUpHelpPointDisplayName, null)
         {

@@ -28,6 +28,20 @@ namespace BelneVel.Krl2.DataModel
         }
 
         /// <summary>
+        /// Gets the initial value of a variable declaration as a structure of type <typeparamref name="T"/> (the form
+        /// another version of the model offers on the declaration itself).
+        /// </summary>
+        public static T GetStructDataValue<T>([NotNull] this IVariableDeclaration declaration) where T : IKrlStruct
+        {
+            if (declaration == null)
+            {
+                throw new ArgumentNullException(nameof(declaration));
+            }
+
+            return declaration.Constant.GetStructDataValue<T>();
+        }
+
+        /// <summary>
         /// Gets an aggregate constant as a structure of type <typeparamref name="T"/> (an interface names its
         /// implementation through <see cref="ImplementationAttribute"/>).
         /// </summary>

@@ -254,4 +254,6 @@ public enum SimulationMode
     Real = 3,
     // The integrated simulation without the virtual controller's interpreters (011).
     IntegratedNoVCInterpreters = 4,
+    // The offline simulation with the motion in RRS (011): a value of its own.
+    OfflineInRrs = 5,
 }

@@ -8,6 +8,7 @@ namespace LanviTix.Programming.PropertyEditor.ViewModels
     using System.Linq;
     using LanviTix.ProgrammingCore.Statements;
     using TelveVo.Create3D;
+    using SplineMotionStatement = LanviTix.Programming.TechnologyCore.Statements.SplineBlockStatement;
 
     /// <summary>
     /// An editable list of assignments kept in sync with the statement's Assignments property:

@@ -5,6 +5,7 @@ using System.Linq;
 using JetBrains.Annotations;
 using LanviTix.MadaService;
 using LanviTix.Progress;
+using LanviTix.ProgrammingCore;
 using LanviTix.ProgrammingCore.Execution;
 using LanviTix.ProgrammingCore.Online;
 using LanviTix.ProgrammingCore.Simulation;

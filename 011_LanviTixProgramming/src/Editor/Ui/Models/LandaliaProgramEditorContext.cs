@@ -6,12 +6,14 @@ using System.Threading;
 using System.Windows.Input;
 using LanviTix.MadaService.SceneOnlineDiff;
 using LanviTix.ProgrammingCore;
+using LanviTix.SafetyConfiguration.Contracts.Interfaces;
 using LanviTix.ProgrammingCore.Execution;
 using LanviTix.ProgrammingCore.Online;
 using LanviTix.ProgrammingCore.Programs;
 using LanviTix.Programming.Ui;
 using TelveVo.Create3D;
 using Landalia.Logging;
+using OnlineSceneDiffType = LanviTix.MadaService.SceneOnlineDiff.SceneOnlineDiffType;
 
 namespace LanviTix.Programming.Editor.Ui.Models
 {
