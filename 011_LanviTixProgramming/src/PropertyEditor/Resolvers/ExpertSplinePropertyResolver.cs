@@ -24,8 +24,8 @@ namespace LanviTix.Programming.PropertyEditor.Resolvers {
 			// Only Segment and Block spline blocks qualify; other block types fall through to the
 			// motion check and are rejected there.
 			if (selectedObject is SplineBlockStatement splineBlock
-				&& (splineBlock.StatementType == SplineBlockStatementType.ExpertSpline
-				|| splineBlock.StatementType == SplineBlockStatementType.ExpertPtpSpline)) { return true; }
+				&& (splineBlock.StatementType == SplineBlockStatementType.Segment
+				|| splineBlock.StatementType == SplineBlockStatementType.Block)) { return true; }
 			return (selectedObject is MotionStatement && ((MotionStatement)selectedObject).MotionKind == MotionKind.Spline);
 		}
 
