@@ -35,6 +35,8 @@ namespace TelveVo.Create3D
 
         public bool IsSystem { get; set; }
 
+        public bool IsPositionsLockedToWorld { get; set; }
+
         public IExecutor Executor { get; }
 
         public IRoutine MainRoutine { get; }
