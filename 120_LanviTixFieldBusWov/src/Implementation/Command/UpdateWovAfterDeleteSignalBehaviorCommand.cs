@@ -12,9 +12,7 @@ namespace LanviTix.FieldBus.Wov.Implementation.Command
     using LanviTix.FieldBus.Enum;
     using LanviTix.FieldBus.Implementation;
     using LanviTix.FieldBus.Wov.Implementation.SignalLogic;
-    using LanviTix.FieldBus.Wov.Implementation.TopologyMediator;
     using LanviTix.FieldBus.Wov.Interfaces;
-    using LanviTix.FieldBus.Wov.Resources;
     using TelveVo.UX.Shared;
 
     [Export(typeof(IActionItem))]
