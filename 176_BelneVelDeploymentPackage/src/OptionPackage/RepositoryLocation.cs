@@ -25,5 +25,8 @@ namespace BelneVel.DeploymentPackage.OptionPackage
         SystemRepository = OptionRepositoryDirectory,
         // Name used by the ObjectStoreMagic code (105): the option packages installed with the 3D host.
         HostInstalled = Installed,
+        // Name used by the WorkVisual integration (117): the installed option packages whose WorkVisual folders the
+        // 3D host's workcell loads (extension assemblies, start scripts).
+        Workcell = OptionRepositoryDirectory,
     }
 }
