@@ -39,6 +39,7 @@ namespace LanviTix.WoVIntegration
     using TelveVo.UX.Input;
     using TelveVo.UX.Ribbon;
     using TelveVo.UX.Shared;
+    using ShortcutParser = TelveVo.UX.Input.ShortcutParser;
     
     /// <summary>
     ///   The plugin for WorkVisual and LanviTix. It initializes LanviTix and WorkVisual. Mixes things up.
