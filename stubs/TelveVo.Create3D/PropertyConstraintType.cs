@@ -41,5 +41,7 @@ namespace TelveVo.Create3D
         Modifiable = 30,
         NotNull = 31,
         Generic = 32,
+        // Name used by 021: a property created at run time with free values.
+        Dynamic = NotConstrained,
     }
 }

@@ -8,12 +8,12 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.Extensions
     /// Passes null as the base predicate and then sets the predicate on the base action item, so
     /// the caller's canExecute is the one used.
     /// </summary>
-    public class ActionItemExtended : ActionItem
+    public partial class ActionItemExtended : ActionItem
     {
         public ActionItemExtended(string id, string translatedTextId, string iconName, Action execute, Func<bool> canExecute, string controlType = "Button", bool getIconPathFromFile = true, bool isColoredIcon = true)
             : base(id, translatedTextId, iconName, execute, null, controlType, getIconPathFromFile, isColoredIcon)
         {
-            ((BaseActionItem)this).canExecute = canExecute;
+            this.canExecute = canExecute;
         }
     }
 }

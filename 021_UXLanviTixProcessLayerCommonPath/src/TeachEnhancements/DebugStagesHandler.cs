@@ -74,7 +74,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
             }
 
             isUpdating = true;
-            Execute.OnUIThreadAsync(() =>
+            Execute.OnUIThreadAsync(async () =>
             {
                 try
                 {

@@ -180,7 +180,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
             {
                 Name = SnapperPropertyNames.ALIGNTOAXIS,
                 Value = 1,
-                AllowedValues = new List<PropertyAllowedValue>()
+                AllowedValues = new List<IAllowedValue>()
                 {
                     new PropertyAllowedValue(){ Value = 0, LocalizedName = Resources.PathTeachViewAlignToPZ },
                     new PropertyAllowedValue(){ Value = 1, LocalizedName = Resources.PathTeachViewAlignToMZ },
@@ -288,7 +288,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
             {
                 Name = SnapperPropertyNames.ORIENTATIONALIGNMENT,
                 Value = 2, // Bisector
-                AllowedValues = new List<PropertyAllowedValue>()
+                AllowedValues = new List<IAllowedValue>()
                 {
                     new PropertyAllowedValue(){ Value = 0, LocalizedName = "RightSurfaceNormal" },
                     new PropertyAllowedValue(){ Value = 1, LocalizedName = "LeftSurfaceNormal" },
@@ -301,7 +301,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
             {
                 Name = SnapperPropertyNames.ORIENTATIONCONTROL,
                 Value = 1, // path relative
-                AllowedValues = new List<PropertyAllowedValue>()
+                AllowedValues = new List<IAllowedValue>()
                 {
                     new PropertyAllowedValue(){ Value = 0, LocalizedName = Resources.OriBaseRelated },
                     new PropertyAllowedValue(){ Value = 1, LocalizedName = Resources.OriPathRelated },
@@ -313,7 +313,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
             {
                 Name = SnapperPropertyNames.PathAlignment,
                 Value = 0,
-                AllowedValues = new List<PropertyAllowedValue>()
+                AllowedValues = new List<IAllowedValue>()
                 {
                     new PropertyAllowedValue {Value = 0, LocalizedName = Resources.PathAlignmentStartbased},
                     new PropertyAllowedValue {Value = 1, LocalizedName = Resources.PathAlignmentAveragebased},
@@ -582,7 +582,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
                         // The default 2 selects closest. 0 appends at the start and 1 at the end.
                         Name = SnapperAppendMode,
                         Value = 2,
-                        AllowedValues = new List<PropertyAllowedValue>()
+                        AllowedValues = new List<IAllowedValue>()
                         {
                             new PropertyAllowedValue(){ Value = 0, LocalizedName = Resources.RayCastAppendModeStart },
                             new PropertyAllowedValue(){ Value = 1, LocalizedName = Resources.RayCastAppendModeEnd },
@@ -638,7 +638,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
                         // The default 1 selects Spline. 0 is Classic.
                         Name = SnapperPropertyNames.MotionKind,
                         Value = 1, // Spline
-                        AllowedValues = new List<PropertyAllowedValue>()
+                        AllowedValues = new List<IAllowedValue>()
                         {
                             new PropertyAllowedValue(){ Value = 0, LocalizedName = Resources.MotionKindClassic }, //Classic
                             new PropertyAllowedValue(){ Value = 1, LocalizedName = Resources.MotionKindSpline } //Spline
@@ -667,7 +667,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
                         // +X the index 4, so the two must stay in agreement.
                         Name = SnapperPropertyNames.APROACHAXIS,
                         Value = Enums.ToolDirection.XPlus, // +X
-                        AllowedValues = new List<PropertyAllowedValue>()
+                        AllowedValues = new List<IAllowedValue>()
                         {
                             new PropertyAllowedValue(){ Value = 0, LocalizedName = "+Z" },
                             new PropertyAllowedValue(){ Value = 1, LocalizedName = "-Z" },

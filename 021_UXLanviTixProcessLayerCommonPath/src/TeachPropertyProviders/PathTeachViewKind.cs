@@ -6,6 +6,9 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders
   public enum PathTeachViewKind
   {
     Quick,
-    Expert
+    Expert,
+    // The other version's names of the two views (creating a new action: quick; updating one: expert).
+    CreateNewAction = Quick,
+    UpdateAction = Expert
   }
 }

@@ -50,7 +50,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ViewModels
             }
 
             this.isUpdating = true;
-            Execute.OnUIThreadAsync(() =>
+            Execute.OnUIThreadAsync(async () =>
                                     {
                                         try
                                         {

@@ -143,7 +143,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ViewModels
         /// </summary>
         private void OnSimulationStarted(object sender, EventArgs e)
         {
-            Execute.OnUIThreadAsync(() => this.AskForLeavingEditForSimulation());
+            Execute.OnUIThreadAsync(async () => this.AskForLeavingEditForSimulation());
         }
 
         #endregion

@@ -8,6 +8,8 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 		Spline,
 		PtpSpline,
 		ExpertSpline,
-		ExpertPtpSpline
+		ExpertPtpSpline,
+		// 021's version: the block written with the SPLINE keyword.
+		SplineKeyword = Spline
 	}
 }

@@ -72,6 +72,10 @@ public enum MotionStatementType
     Spline = Spl,
     Hop = 10,
     Unknown,
+    // 021's version: the type a new motion statement has before it is set (the first value), and a CIRC given
+    // with its help point as one statement (no statement here has that type).
+    Default = Lin,
+    CIRCH = 20,
 }
 
 /// <summary>

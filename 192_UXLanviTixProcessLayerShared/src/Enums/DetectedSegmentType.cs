@@ -32,6 +32,8 @@ namespace UX.LanviTix.ProcessLayer.Shared.Enums
 		CIRC = Circ,
 		ArcDetected = Circ,
 		Spl = Spline,
-		Spline_Segment = Spline
+		Spline_Segment = Spline,
+		/// <summary>021's version: positions kept together as a group (the spline regression treats it like a line).</summary>
+		Group = 20
 	}
 }

@@ -34,6 +34,13 @@ namespace UX.LanviTix.ProcessLayer.Shared.Enums
 		AZ = Z_plus,
 		NZ = Z_minus,
 		XPlus = X_plus,
-		YPlus = Y_plus
+		YPlus = Y_plus,
+		// The approach axis names of 021's path statement: the tool's axis, and turned by 180 degrees.
+		AxisOXtool = X_plus,
+		AxisOXtool180 = X_minus,
+		AxisOYtool = Y_plus,
+		AxisOYtool180 = Y_minus,
+		AxisOZtool = Z_plus,
+		AxisOZtool180 = Z_minus
 	}
 }

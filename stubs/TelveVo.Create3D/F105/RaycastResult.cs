@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>What a ray through a screen position hit.</summary>
-    public class RaycastResult
+    public partial class RaycastResult
     {
         public bool Hit { get; set; }
 

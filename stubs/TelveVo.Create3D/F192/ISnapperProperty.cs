@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>A named value the host's path snapper keeps on its positions and segments.</summary>
-    public interface ISnapperProperty : System.ICloneable
+    public partial interface ISnapperProperty : System.ICloneable
     {
         string Name { get; set; }
 

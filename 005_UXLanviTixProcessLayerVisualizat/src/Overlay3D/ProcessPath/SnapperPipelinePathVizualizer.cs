@@ -132,7 +132,12 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProcessPath
             PathOriginal,
             PathFiltred,
             FocusedOriginal,
-            FocusedFiltred
+            FocusedFiltred,
+            // 021's names of the same selections (preview: the filtered positions).
+            OriginalPath = PathOriginal,
+            OriginalFocusedPath = FocusedOriginal,
+            PreviewPath = PathFiltred,
+            PreviewFocusedPath = FocusedFiltred
         }
 
         /// <summary>

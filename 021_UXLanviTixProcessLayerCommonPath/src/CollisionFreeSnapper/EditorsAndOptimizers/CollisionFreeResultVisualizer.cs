@@ -30,7 +30,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper.EditorsAndOp
 
     private void HandleShowAllAttempts(ICollisionFreeSnapperProperties freeSnapperProperties)
     {
-      if (!freeSnapperProperties.ShowAllAttempts.Value)
+      if (!(bool)freeSnapperProperties.ShowAllAttempts.Value)
       {
         return;
       }
@@ -43,7 +43,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper.EditorsAndOp
 
       foreach (var cache in allSnapperCaches)
       {
-        var cachedPathBuilder = new PathGeometryBuilder(cache.SnapperSegments.SelectMany(x => x.Positions).ToList(), Brushes.DarkGray.Color);
+        var cachedPathBuilder = new PathGeometryBuilder(cache.SnapperSegments.SelectMany(x => x.Positions).ToList<IPosition>(), Brushes.DarkGray.Color);
         cachedPathBuilder.Transparency = 0.5;
         GeometryModel3D.AddRange(cachedPathBuilder.Geometries);
       }
@@ -74,7 +74,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper.EditorsAndOp
       }
 
       // The null check above already guarantees the cache and its segments here.
-      var exactCachedPath = new PathGeometryBuilder(cache?.SnapperSegments.SelectMany(x => x.Positions).ToList(), Brushes.GreenYellow.Color);
+      var exactCachedPath = new PathGeometryBuilder(cache?.SnapperSegments.SelectMany(x => x.Positions).ToList<IPosition>(), Brushes.GreenYellow.Color);
       exactCachedPath.Transparency = 0.5;
       GeometryModel3D.AddRange(exactCachedPath.Geometries);
     }
@@ -87,7 +87,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper.EditorsAndOp
 
       foreach (var snapper in allSnapperCaches)
       {
-        var cachedPathBuilder = new PathGeometryBuilder(snapper.SnapperSegments.SelectMany(x => x.Positions).ToList(), Brushes.DarkGreen.Color);
+        var cachedPathBuilder = new PathGeometryBuilder(snapper.SnapperSegments.SelectMany(x => x.Positions).ToList<IPosition>(), Brushes.DarkGreen.Color);
         cachedPathBuilder.Transparency = 0.5;
         GeometryModel3D.AddRange(cachedPathBuilder.Geometries);
       }

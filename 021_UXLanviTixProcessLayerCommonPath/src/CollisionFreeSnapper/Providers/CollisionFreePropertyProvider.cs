@@ -47,7 +47,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper.Providers
         };
         public UxProperty<SnapperSegmentCache> Attempts { get; private set; } = new UxProperty<SnapperSegmentCache>(SegmentCachePropertyName, null)
         {
-            AllowedValues = new List<PropertyAllowedValue>()
+            AllowedValues = new List<IAllowedValue>()
             {
                 EmptyAllowedValue, 
             },
@@ -73,7 +73,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper.Providers
 
             var allSolutions = new UxProperty<SnapperSegmentCache>(AllSolutionsPropertyName, null)
             {
-                AllowedValues = new List<PropertyAllowedValue>()
+                AllowedValues = new List<IAllowedValue>()
                 {
                     EmptyAllowedValue,
                 },

@@ -146,7 +146,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
             // The radius stays NaN when no center exists, so callers must check the return value
             // before using it.
             radius = double.NaN;
-            if (!point1.CalcCircleCenter(point2, point3, out center))
+            if (!MathUtils.CalcCircleCenter(point1, point2, point3, out center))
                 return false;
 
             radius = Vector3.Subtract(center, point1).Length;

@@ -55,9 +55,9 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
             bool findSharpCorner;
             try
             {
-                minAngle = path.GetPropertyValue(SnapperPropertyNames.MINANGLE);
-                maxOffset = path.GetPropertyValue(SnapperPropertyNames.MAXOFFSET);
-                maxDistance = path.GetPropertyValue(SnapperPropertyNames.MAXDISTANCE);
+                minAngle = (double)path.GetPropertyValue(SnapperPropertyNames.MINANGLE);
+                maxOffset = (double)path.GetPropertyValue(SnapperPropertyNames.MAXOFFSET);
+                maxDistance = (double)path.GetPropertyValue(SnapperPropertyNames.MAXDISTANCE);
                 findSharpCorner = path.GetPropertyValueOrDefaultValue(SnapperPropertyNames.FINDSHARPCORNER, false);
                 this.approachAxis = path.GetPropertyValueOrDefaultValue(
                     SnapperPropertyNames.APROACHAXIS,
@@ -663,14 +663,14 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
         {
             var surfNormL1 = cornerPos1.GetPropertyValueOrDefault(SnapperPropertyNames.SurfaceNormalLPropertyName);
             var surfNormL2 = cornerPos2.GetPropertyValueOrDefault(SnapperPropertyNames.SurfaceNormalLPropertyName);
-            var surfNormInRefXL = surfNormL1 + surfNormL2;
+            Vector3 surfNormInRefXL = surfNormL1 + surfNormL2;
             surfNormInRefXL.Normalize();
 
             cornerPos1.SetPropertyValue(SnapperPropertyNames.SurfaceNormalLPropertyName, surfNormInRefXL);
 
             var surfNormR1 = cornerPos1.GetPropertyValueOrDefault(SnapperPropertyNames.SurfaceNormalRPropertyName);
             var surfNormR2 = cornerPos2.GetPropertyValueOrDefault(SnapperPropertyNames.SurfaceNormalRPropertyName);
-            var surfNormInRefXR = surfNormR1 + surfNormR2;
+            Vector3 surfNormInRefXR = surfNormR1 + surfNormR2;
             surfNormInRefXR.Normalize();
 
             cornerPos1.SetPropertyValue(SnapperPropertyNames.SurfaceNormalRPropertyName, surfNormInRefXR);

@@ -73,7 +73,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Landali
             // Each time SetStatement is called it creates a new OriginalPath, which subscribes to
             // layout events on its own.
             OriginalPath = new OriginalPath(this);
-            SetTitle();
+            UpdateDisplayName();
         }
     }
 }

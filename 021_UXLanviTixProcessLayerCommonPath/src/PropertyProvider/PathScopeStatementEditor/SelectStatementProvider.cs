@@ -37,7 +37,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.PropertyProvider.PathScopeStateme
                 .UseButton(
                     PropertySetup
                         .For(Resources.SelectStatementViewSelectButtonTitle, false),
-                    action: SelectCurve)
+                    onClick: SelectCurve)
                 .WithCategory(Resources.SelectStatementViewTitle);
         }
 

@@ -1,0 +1,11 @@
+// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+namespace TelveVo.Create3D
+{
+    public partial interface ISimulation
+    {
+        void Pause();
+
+        /// <summary>Runs the simulation until the time given.</summary>
+        void Run(double untilTime);
+    }
+}
