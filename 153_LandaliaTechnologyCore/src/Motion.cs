@@ -29,5 +29,8 @@ namespace Landalia.TechnologyCore
 		Joints = Ptp,
 		JointsC = Ptp,
 		Line = Lin,
+		// Names of 170's version: a relative PTP, and a relative CIRC (a value of its own).
+		PtpRel = PtpRelative,
+		CircRel = LinRel + 1,
 	}
 }
