@@ -146,6 +146,49 @@ namespace Scripting.Tests
             Directory.Delete(directory, true);
         }
 
+        /// <summary>
+        /// Init: a folder for VS Code is written from the default template (its script under the name given, loading
+        /// scriptrunner.csx), scriptrunner.csx references and imports the configured extensions, and the common files
+        /// (the VS Code task) are added; -show lists the templates.
+        /// </summary>
+        [Fact]
+        public void InitWritesTheDefaultTemplateWithTheInstalledExtensions()
+        {
+            string directory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "wvsr-" + Guid.NewGuid().ToString("N"))).FullName;
+
+            Run("Init Directory=\"" + directory + "\" FileName=check", out int exitCode);
+            string templates = Run("Init -show", out int showExitCode);
+
+            Assert.StartsWith("#load \"scriptrunner.csx\"", File.ReadAllText(Path.Combine(directory, "check.csx")));
+            string[] runner = File.ReadAllLines(Path.Combine(directory, "scriptrunner.csx"));
+            Assert.Contains("#r \"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Landalia.WorkVisual.Scripting.ToolsAndBases.dll") + "\"", runner);
+            Assert.Contains("using Landalia.WorkVisual.Scripting.ToolsAndBases;", runner);
+            Assert.Contains("\"command\"", File.ReadAllText(Path.Combine(directory, ".vscode", "tasks.json")));
+            Assert.Equal(ScriptExecutorReturnCodes.ExecutionSuccessful, exitCode);
+            Assert.Contains(" - default", templates);
+            Assert.Equal(0, showExitCode);
+            Directory.Delete(directory, true);
+        }
+
+        /// <summary>
+        /// Docu: the documentation files are joined in their order into doc/documentation.md (placeholders filled in),
+        /// images go to doc/images.
+        /// </summary>
+        [Fact]
+        public void DocuWritesTheDocumentationInItsOrder()
+        {
+            string directory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "wvsr-" + Guid.NewGuid().ToString("N"))).FullName;
+
+            Run("Docu Directory=\"" + directory + "\"", out int exitCode);
+
+            string documentation = File.ReadAllText(Path.Combine(directory, "doc", "documentation.md"));
+            Assert.True(documentation.IndexOf("# Scripting WorkVisual projects") < documentation.IndexOf("## The script runner"));
+            Assert.DoesNotContain("$(wvsr", documentation);
+            Assert.True(File.Exists(Path.Combine(directory, "doc", "images", "wvsr.help.png")));
+            Assert.Equal(ScriptExecutorReturnCodes.ExecutionSuccessful, exitCode);
+            Directory.Delete(directory, true);
+        }
+
         private static string Run(string arguments, out int exitCode)
         {
             string host = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Scripting.Tests.exe");
