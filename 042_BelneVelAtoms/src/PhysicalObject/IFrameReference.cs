@@ -67,10 +67,11 @@ namespace BelneVel.Atoms.PhysicalObject
 		NULL,
 		CHILD,
 
-		// Names used by the ToolBaseManagement code.
+		// Names used by the ToolBaseManagement code, on the classification above: a base without a geometric frame of
+		// its own (NULL) is a freely defined base, a frame on an object the robot carries (CHILD) a workpiece base.
 		Undefined = UndefinedBase,
-		Standard = UndefinedBase + 1,
-		Measurement,
-		Workpiece,
+		Standard = NormalBase,
+		Measurement = UndefinedBase + 1,
+		Workpiece = WorkpieceBase,
 	}
 }

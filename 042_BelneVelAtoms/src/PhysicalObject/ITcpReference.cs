@@ -81,10 +81,11 @@ namespace BelneVel.Atoms.PhysicalObject
 		Error,
 		Constrained,
 
-		// Names used by the ToolBaseManagement code.
+		// Names used by the ToolBaseManagement code, on the classification above: a tool without a TCP of its own
+		// (ToolTransformation) is a freely defined tool.
 		ExternalTcp = ExternalTool,
-		Standard = RemoteReferencePin + 1,
-		Measurement,
+		Standard = NormalTool,
+		Measurement = RemoteReferencePin + 1,
 		ToolInteracting,
 		ProbeInteracting,
 	}

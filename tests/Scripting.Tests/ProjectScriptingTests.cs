@@ -1,0 +1,196 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using BelneVel.Atoms;
+using BelneVel.Atoms.Device;
+using BelneVel.Atoms.KinematicMachine;
+using BelneVel.Atoms.PhysicalObject;
+using BelneVel.AtomsServices;
+using BelneVel.AtomsServices.Interfaces;
+using BelneVel.AtomsServices.Interfaces.ToolBaseManagement;
+using BelneVel.CoreUtil.DependencyInjection;
+using BelneVel.MadaConfiguration.Interfaces;
+using BelneVel.ToolBaseManagement.ToolBaseManagementService;
+using Landalia.WorkVisual.Scripting;
+using Landalia.WorkVisual.Scripting.Extensions;
+using Landalia.WorkVisual.ScriptingComponent;
+using Landalia.WorkVisual.ScriptingComponent.ScriptingObjects;
+using Microsoft.CodeAnalysis.Scripting;
+using Moq;
+using Syritia.Components;
+using Syritia.ObjectStore;
+using Syritia.UIFramework;
+using Xunit;
+
+namespace Scripting.Tests
+{
+    /// <summary>
+    /// Scripts on a project the test builds (cell, controller KRC1 and a six-axis robot) in the object store and machine
+    /// data components of wvsr.exe.config with the atoms services: the scripting extensions wvsr.exe.config lists are
+    /// registered and referenced as 111's script execution service does, and the script reaches the controller through
+    /// 111's scripting cell on its domain object service. The solution (its project access needs BrisaLio's update
+    /// manager) hands over that cell; catalogs and the user interface are not used by these scripts.
+    /// </summary>
+    public class ProjectScriptingTests : IDisposable
+    {
+        private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "wvsr-project-" + Guid.NewGuid().ToString("N"))).FullName;
+
+        private readonly SyritiaComponentFramework framework;
+
+        private readonly IDeviceController controller;
+
+        public ProjectScriptingTests()
+        {
+            // wvsr.exe.config's object store and machine data components; the atoms services as the shell tests add them.
+            string text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wvsr.exe.config"));
+            text = Regex.Replace(text, "\\s*<Component Name=\"([^\"]*)\"[^>]*/>", m => m.Groups[1].Value == "ObjectStore" || m.Groups[1].Value == "MadaConfiguration" ? m.Value : string.Empty);
+            string config = Path.Combine(this.folder, "wvsr.exe.config");
+            File.WriteAllText(config, text);
+            this.framework = new SyritiaComponentFramework(config, Path.Combine(this.folder, "user.config"));
+            this.framework.Add(new AtomsServicesComponent(), "AtomsServices");
+            System.Reflection.Assembly.Load("BelneVel.AtomsImpl");
+            this.framework.Init();
+            this.controller = NewProject((IObjectStore)this.framework.GetService(typeof(IObjectStore)), Path.Combine(this.folder, "Cell.wvs"));
+        }
+
+        public void Dispose()
+        {
+            this.framework.Dispose();
+            Directory.Delete(this.folder, true);
+        }
+
+        /// <summary>
+        /// Tools and bases (160, "toolBase"): a script creates a base of the controller's robot and lists it; the base is
+        /// a frame reference of the robot's flange in the project.
+        /// </summary>
+        [Fact]
+        public void ScriptCreatesABaseOfTheRobot()
+        {
+            IScriptSubmissionExecution execution = this.Run(
+                "var toolsAndBases = Solution.Cell.Controllers.First().GetToolsAndBases();\n" +
+                "toolsAndBases.CreateBase(3, \"Table\");\n" +
+                "string.Join(\", \", toolsAndBases.GetBases().Select(b => b.Index + \":\" + b.Name))");
+
+            Assert.Empty(execution.Errors);
+            Assert.Null(execution.Exception);
+            Assert.Equal("3:Table", execution.ReturnValue);
+            var robot = this.controller.ActiveDevices.OfType<IKinematicMachine>().Single();
+            Assert.Equal("Table", robot.KinematicNodes["A6"].GeometricStates[0].FrameReferences.Single().Name);
+        }
+
+        /// <summary>
+        /// Machine data (151, "mada"): a script reads the software limits of the robot's axes from the controller's
+        /// machine data services.
+        /// </summary>
+        [Fact]
+        public void ScriptReadsTheSoftwareLimitsOfTheRobotAxes()
+        {
+            IScriptSubmissionExecution execution = this.Run(
+                "var robot = Solution.Cell.Controllers.First().Machines.First();\n" +
+                "string.Join(\", \", robot.Axes.Select(a => a.GetSoftBoundLower() + \"..\" + a.GetSoftBoundUpper()))");
+
+            Assert.Empty(execution.Errors);
+            Assert.Null(execution.Exception);
+            Assert.Equal("-170..170, -140..-5, -120..155, -185..185, -120..120, -350..350", execution.ReturnValue);
+        }
+
+        /// <summary>
+        /// ExecuteScript's run below the script host (111's ScriptExecutionService, its environment a test double as
+        /// TheApplication cannot load here): a script file that lists the project's controllers returns wvsr's exit
+        /// code; one that does not compile gives the compilation error code and its diagnostics.
+        /// </summary>
+        [Fact]
+        public void ExecutedScriptListsTheControllersAndGivesTheExitCode()
+        {
+            // As wvsr Init writes them: the script loads scriptrunner.csx, which references the runner's assemblies.
+            File.WriteAllText(Path.Combine(this.folder, "scriptrunner.csx"), "#r \"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Landalia.Logging.dll") + "\"\nusing Landalia.Logging;\n");
+            string script = Path.Combine(this.folder, "main.csx");
+            File.WriteAllText(script, "#load \"scriptrunner.csx\"\nvar names = Solution.Cell.Controllers.Select(c => c.DisplayName).ToList();\nLogger.Info(string.Join(\", \", names));\nreturn names.SequenceEqual(new[] { \"KRC1\" }) ? 7 : 1;\n");
+            var service = new ScriptExecutionService(this.NewContainer());
+            Exception failure = null;
+            service.ScriptExecutionFinished += (s, e) => failure = e.Exception;
+            var options = new ScriptExecutionOptions(script, null, ScriptMode.Normal);
+
+            int exitCode = service.Execute(File.ReadAllText(script), options);
+            Assert.True(exitCode == 7, failure?.ToString());
+            Assert.Equal(ScriptExecutorReturnCodes.ScriptCompilationError, service.Execute("return undefinedName;", options));
+            Assert.Contains("CS0103", Assert.IsType<CompilationErrorException>(failure).Diagnostics.Single().ToString());
+        }
+
+        private IScriptSubmissionExecution Run(string script)
+        {
+            var container = this.NewContainer();
+            var extensionManager = container.Resolve<IScriptingExtensionManager>();
+            foreach (IExportDescription description in extensionManager.GetExports())
+            {
+                container.Register(description.ExportType, description.Implementation);
+            }
+
+            ScriptOptions options = ScriptOptions.Default.AddReferences(extensionManager.GetExtensionAssemblies()).AddReferences(typeof(ScriptRunner).Assembly)
+                .AddImports(extensionManager.GetScriptImports()).AddImports("System.Linq");
+            var host = new ScriptHost(container.Resolve<IScriptRunner>(), container.Resolve<IScriptRunnerEnvironment>(), container.Resolve<IScriptingSolution>());
+            return new ScriptEngine(host, options).ExecuteSubmission(script);
+        }
+
+        /// <summary>
+        /// The scripting container as 111's component fills it (over the component framework): the extensions
+        /// wvsr.exe.config lists (here tools and bases, machine data), the runner, the domain object service on the
+        /// project's store; the solution hands over 111's scripting cell, the environment is a double.
+        /// </summary>
+        private Container NewContainer()
+        {
+            string[] assemblies = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wvsr.exe.config"))
+                .Descendants("ScriptingExtension").Select(e => (string)e.Attribute("Assembly"))
+                .Where(a => a == "Landalia.WorkVisual.Scripting.ToolsAndBases" || a == "Landalia.WorkVisual.Scripting.MadaConfiguration").ToArray();
+
+            var container = new Container(this.framework);
+            container.Register<IScriptingExtensionManager>(new ScriptingExtensionManager(assemblies.Select(a => new ScriptingExtensionConfiguration { Assembly = a }).ToArray()));
+            var store = (IObjectStore)this.framework.GetService(typeof(IObjectStore));
+            container.Register<IToolBaseManagement>(new ToolBaseManagementService(store, null));
+            var domainObjectService = new DomainObjectService(store, Mock.Of<ICatalogService>(), Mock.Of<ICommandProvider>(), Mock.Of<IUIFramework2>(), Mock.Of<IMachineCatalogService>());
+            container.Register<IDomainObjectService>(domainObjectService);
+            var solution = new Mock<IScriptingSolution>();
+            solution.Setup(s => s.Cell).Returns(new ScriptingCell(container, domainObjectService));
+            container.Register<IScriptingSolution>(solution.Object);
+            container.Register<IScriptRunnerEnvironment>(Mock.Of<IScriptRunnerEnvironment>());
+            container.Register<IOptionPackageScripting>(Mock.Of<IOptionPackageScripting>());
+            container.Register<IScriptRunner, ScriptRunner>();
+            return container;
+        }
+
+        /// <summary>A project with controller KRC1 and a six-axis robot with its software limits.</summary>
+        private static IDeviceController NewProject(IObjectStore store, string path)
+        {
+            double[] lower = { -170, -140, -120, -185, -120, -350 };
+            double[] upper = { 170, -5, 155, 185, 120, 350 };
+            store.Solution.New(path);
+            var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+            var deviceController = store.CreateDomainObject<IDeviceController>("KRC1");
+            deviceController.DisplayName = "KRC1";
+            deviceController.FirmwareVersion = "8.6.0";
+            cell.DeviceControllers.Add(deviceController);
+            var robot = store.CreateDomainObject<IKinematicMachine>("Robot");
+            robot.DisplayName = "Robot";
+            cell.PhysicalObjects.Add(robot);
+            robot.KinematicNodeGroups.AddNew("MainAxes").PropertiesRoot.CreateProperty("Mada/Krc/GroupType", KinematicGroupType.MainAxisModel.ToString());
+            IFrameReference previous = null;
+            for (int axis = 1; axis <= 6; axis++)
+            {
+                var node = robot.KinematicNodes.AddNew("A" + axis);
+                node.MasterDrive = store.CreateDomainObject<IDrive>("Drive" + axis);
+                node.PropertiesRoot.CreateProperty("Mada/SoftwareBoundLower", lower[axis - 1]);
+                node.PropertiesRoot.CreateProperty("Mada/SoftwareBoundUpper", upper[axis - 1]);
+
+                // The kinematic chain: each axis sits on a frame of the axis before it, A6 (the flange) ends it.
+                IGeometricState state = node.GeometricStates.AddNew("A" + axis);
+                state.ParentFrame = previous;
+                previous = axis < 6 ? state.FrameReferences.AddNew("A" + (axis + 1)) : null;
+            }
+
+            deviceController.ActiveDevices.Add(robot);
+            return deviceController;
+        }
+    }
+}
