@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using Landalia.WorkVisual.Scripting;
 using Xunit;
 
@@ -187,6 +189,55 @@ namespace Scripting.Tests
             Assert.True(File.Exists(Path.Combine(directory, "doc", "images", "wvsr.help.png")));
             Assert.Equal(ScriptExecutorReturnCodes.ExecutionSuccessful, exitCode);
             Directory.Delete(directory, true);
+        }
+
+        /// <summary>
+        /// Register, run as wvsr.exe itself (it needs no application core) on Mono's file registry in a home folder of
+        /// the test: %WVSR% is added to the user's PATH once, Register -Remove takes it out again. (Mono keeps no user
+        /// environment variables on Linux, so the WVSR variable itself is not stored here.)
+        /// </summary>
+        [Fact]
+        public void RegisterAddsTheRunnerToThePathOfTheUserOnce()
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+            {
+                return; // Elsewhere the program would change the real user's PATH.
+            }
+
+            string home = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "wvsr-" + Guid.NewGuid().ToString("N"))).FullName;
+            string values = Path.Combine(home, ".mono", "registry", "CurrentUser", "environment", "values.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(values));
+            File.WriteAllText(values, "<values>\n<value name=\"PATH\" type=\"expand\">/usr/bin;/bin;</value>\n</values>\n");
+            Func<string> path = () => XDocument.Load(values).Descendants("value").Single(v => (string)v.Attribute("name") == "PATH").Value;
+
+            string output = RunProgram("Register", home);
+            RunProgram("Register", home);
+            string registered = path();
+            RunProgram("Register -Remove", home);
+
+            Assert.Contains("Added " + AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + " to PATH variable", output);
+            Assert.Equal("/usr/bin;/bin;%WVSR%", registered);
+            Assert.Equal("/usr/bin;/bin", path());
+            Directory.Delete(home, true);
+        }
+
+        private static string RunProgram(string arguments, string home)
+        {
+            var startInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wvsr.exe") + "\" " + arguments)
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            startInfo.EnvironmentVariables["HOME"] = home;
+            using (Process process = Process.Start(startInfo))
+            {
+                process.ErrorDataReceived += (s, e) => { };
+                process.BeginErrorReadLine();
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output;
+            }
         }
 
         private static string Run(string arguments, out int exitCode)
