@@ -22,15 +22,9 @@ namespace Landalia.TechnologyCore
 		PtpRelPallet,
 		PtpRelFrame,
 		LinRel,
-		PTP = Ptp,
-		LIN = Lin,
-		CIRC = Circ,
-		// Names the approach/depart statements (013) use: joint move, joint move of a circular path, linear move.
-		Joints = Ptp,
-		JointsC = Ptp,
-		Line = Lin,
-		// Names of 170's version: a relative PTP, and a relative CIRC (a value of its own).
-		PtpRel = PtpRelative,
+		// 170's version: a relative CIRC (a value of its own). Other versions' names of the values above
+		// (PTP, LIN, CIRC, Joints, Line, PtpRel ...) are written as these where they are used, so that
+		// ToString() keeps these names (074 asks its forms by the upper-cased name).
 		CircRel = LinRel + 1,
 	}
 }

@@ -38,7 +38,7 @@ namespace Landalia.TechnologyCore
                 ApproximationDistance = 500.0,
                 AxisAcceleration = 100d,
                 AxisVelocity = 100d,
-                CircularType = KrlCircularType.CP,
+                CircularType = KrlCircularType.Base,
                 JerkFactor = 50.0,
                 OrientationType = KrlOrientationType.Constant,
                 Velocity = 2,

@@ -203,7 +203,7 @@ namespace LanviTix.MotionSimulation
             if(!pointsBefore.Any() && dataPoints.Count == 1 && dataPoints[0].Statement != null)
             {
                 var lanviTixPositionStatement = dataPoints[0].Statement as ILanviTixPositionStatement;
-                if(lanviTixPositionStatement == null || lanviTixPositionStatement.MotionType != MotionStatementType.PTP)
+                if(lanviTixPositionStatement == null || lanviTixPositionStatement.MotionType != MotionStatementType.Ptp)
                 {
                     pointsBefore.Add(dataPoints[0]);
                 }

@@ -1199,7 +1199,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements
       // For circular moves, depart starts from the end point and approach targets the help point.
       // Other statements use their last position for depart and their first for approach.
       referencePosition = referencePositionStatement is InlineFormMotionStatement inlineForm
-                            ? inlineForm.MotionType == MotionStatementType.Circular
+                            ? inlineForm.MotionType == MotionStatementType.Circ
                                 ? this is DepartStatement
                                     ? inlineForm.GetPoint()
                                     : inlineForm.GetHelpPoint()

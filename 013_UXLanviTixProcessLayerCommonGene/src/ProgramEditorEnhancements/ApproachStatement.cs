@@ -143,12 +143,12 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements
             switch (motionKind)
             {
                 case MotionKind.Circ:
-                    return firstPosition ? Motion.JointsC : Motion.Circ;
-                case MotionKind.Joints:
-                    return firstPosition ? Motion.Joints : Motion.Line;
+                    return firstPosition ? Motion.Ptp : Motion.Circ;
+                case MotionKind.Classic:
+                    return firstPosition ? Motion.Ptp : Motion.Lin;
             }
 
-            return firstPosition ? Motion.Joints : Motion.Line;
+            return firstPosition ? Motion.Ptp : Motion.Lin;
         }
 
         protected override void StatementSpeedChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

@@ -93,11 +93,11 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements
             {
                 case MotionKind.Circ:
                     return Motion.Circ;
-                case MotionKind.Joints:
-                    return Motion.Line;
+                case MotionKind.Classic:
+                    return Motion.Lin;
             }
 
-            return Motion.Line;
+            return Motion.Lin;
         }
 
         protected override void StatementSpeedChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

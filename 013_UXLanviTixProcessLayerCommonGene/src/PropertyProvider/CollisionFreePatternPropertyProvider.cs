@@ -197,7 +197,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider
             switch (motionKind)
             {
                 case MotionKind.Ptp: statement.InitializeToClassicPtp(); break;
-                case MotionKind.SplinePtp: statement.InitializeToSplinePtp(); break;
+                case MotionKind.Spline: statement.InitializeToSplinePtp(); break;
                 // any other motion kind should not be possible here
                 default:
                     MessageService.AppendMessage($"The MotionKind {motionKind} of the collision free pattern planned positions is not supported.");

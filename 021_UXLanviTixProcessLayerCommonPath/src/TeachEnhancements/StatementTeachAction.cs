@@ -252,7 +252,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
 
             // For PTP motion the Spline flag is cleared, and the cleared value is written back
             // into the shared property.
-            if ((MotionKind)motionKind.Value == MotionKind.PTP)
+            if ((MotionKind)motionKind.Value == MotionKind.Ptp)
             {
                 detectionMode.Value = (DetectionMode)detectionMode.Value & ~DetectionMode.Spline;
             }
@@ -367,17 +367,17 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
         private void UpdateMotionKind()
         {
             // LIN is used whenever no KRL executor is found or the lookup throws.
-            var motionKind = MotionKind.LIN;
+            var motionKind = MotionKind.Classic;
             try
             {
                 robotSelectionService = robotSelectionService ?? IoC.Get<IRobotSelectionService>();
                 var activeMotionKind = robotSelectionService?.ActiveExecutor?.Node?.Component?.GetRobot()?.Component.Behaviors
                     ?.OfType<IKrlRobotExecutor>()?.FirstOrDefault();
-                motionKind = activeMotionKind?.ActiveMotionKind ?? MotionKind.LIN;
+                motionKind = activeMotionKind?.ActiveMotionKind ?? MotionKind.Classic;
             }
             catch
             {
-                motionKind = MotionKind.LIN;
+                motionKind = MotionKind.Classic;
             }
 
             // This throws NullReferenceException if the MotionKind property is missing; Init then

@@ -22,7 +22,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
         /// <param name="motion">The motion.</param>
         public static void ConvertTo(this InlineFormMotionStatement motionStatement, Landalia.TechnologyCore.Motion motion)
         {
-            // The enum name is upper-cased to match the identifier form, so Motion.LIN becomes
+            // The enum name is upper-cased to match the identifier form, so Motion.Lin becomes
             // "LIN" and then "BasisTech/LIN".
             motionStatement.ConvertTo(motion.ToString().ToUpperInvariant());
         }
@@ -70,7 +70,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
         /// <exception cref="System.ArgumentNullException">When <paramref name="motionStatement" /> is null.</exception>
         public static void ConvertToClassicCirc(this InlineFormMotionStatement motionStatement)
         {
-            motionStatement.ConvertTo(Landalia.TechnologyCore.Motion.CIRC);
+            motionStatement.ConvertTo(Landalia.TechnologyCore.Motion.Circ);
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
         /// <exception cref="System.ArgumentNullException">When <paramref name="motionStatement" /> is null.</exception>
         public static void ConvertToClassicLin(this InlineFormMotionStatement motionStatement)
         {
-            motionStatement.ConvertTo(Landalia.TechnologyCore.Motion.LIN);
+            motionStatement.ConvertTo(Landalia.TechnologyCore.Motion.Lin);
         }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
         /// <exception cref="System.ArgumentNullException">When <paramref name="motionStatement" /> is null.</exception>
         public static void ConvertToClassicPtp(this InlineFormMotionStatement motionStatement)
         {
-            motionStatement.ConvertTo(Landalia.TechnologyCore.Motion.PTP);
+            motionStatement.ConvertTo(Landalia.TechnologyCore.Motion.Ptp);
         }
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
                 return $"{inlineForm.Technology.Name}/{target}";
             }
 
-            // Fallback: Motion.PTP gives "BasisTech/PTP".
+            // Fallback: Motion.Ptp gives "BasisTech/PTP".
             return $"BasisTech/{motion.ToString().ToUpperInvariant()}";
         }
 

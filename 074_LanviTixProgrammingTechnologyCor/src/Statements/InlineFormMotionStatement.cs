@@ -256,9 +256,9 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 			{
 				return MotionType switch
 				{
-					MotionStatementType.Lin => MotionKind == MotionKind.Joint ? "LIN" : "SLIN", 
-					MotionStatementType.Ptp => MotionKind == MotionKind.Joint ? "PTP" : "SPTP", 
-					MotionStatementType.Circ => MotionKind == MotionKind.Joint ? "CIRC" : "SCIRC", 
+					MotionStatementType.Lin => MotionKind == MotionKind.Classic ? "LIN" : "SLIN", 
+					MotionStatementType.Ptp => MotionKind == MotionKind.Classic ? "PTP" : "SPTP", 
+					MotionStatementType.Circ => MotionKind == MotionKind.Classic ? "CIRC" : "SCIRC", 
 					MotionStatementType.Spl => "SPL", 
 					_ => MotionType.ToString(), 
 				};
@@ -277,9 +277,9 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 				}
 				return InlineForm.Motion switch
 				{
-					Motion.Lin => MotionKind.Joint, 
-					Motion.Ptp => MotionKind.Joint, 
-					Motion.Circ => MotionKind.Joint, 
+					Motion.Lin => MotionKind.Classic, 
+					Motion.Ptp => MotionKind.Classic, 
+					Motion.Circ => MotionKind.Classic, 
 					Motion.SLin => MotionKind.Spline, 
 					Motion.SPtp => MotionKind.Spline, 
 					Motion.SCirc => MotionKind.Spline, 
@@ -577,7 +577,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 		/// </summary>
 		public void InitializeToClassicCirc()
 		{
-			Initialize(MotionStatementType.Circ, MotionKind.Joint);
+			Initialize(MotionStatementType.Circ, MotionKind.Classic);
 		}
 
 		/// <summary>
@@ -586,7 +586,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 		/// </summary>
 		public void InitializeToClassicLin()
 		{
-			Initialize(MotionStatementType.Lin, MotionKind.Joint);
+			Initialize(MotionStatementType.Lin, MotionKind.Classic);
 		}
 
 		/// <summary>
@@ -595,7 +595,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 		/// </summary>
 		public void InitializeToClassicPtp()
 		{
-			Initialize(MotionStatementType.Ptp, MotionKind.Joint);
+			Initialize(MotionStatementType.Ptp, MotionKind.Classic);
 		}
 
 		/// <summary>

@@ -131,7 +131,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
             var name = $"{(motionKind == MotionKind.Spline ? "S" : string.Empty)}{motionType}";
             // A Spline motion type always maps to "Spl", whatever the motion kind, so the "S"
             // prefix is dropped for it.
-            if (motionType == MotionStatementType.Spline)
+            if (motionType == MotionStatementType.Spl)
             {
                 name = "Spl";
             }
@@ -159,7 +159,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
             {
                 yield return new AllowedValue(MotionStatementType.Lin, "Lin");
                 yield return new AllowedValue(MotionStatementType.Circ, "Circ");
-                yield return new AllowedValue(MotionStatementType.Spline, "Spl");
+                yield return new AllowedValue(MotionStatementType.Spl, "Spl");
             }
         }
 

@@ -10,23 +10,14 @@ public enum MotionKind
     /// </summary>
     Classic,
     Spline,
-    CONVENTIONAL = Classic,
-    DEFAULT = Classic,
-    Normal = Classic,
-    Joint = Classic,
+    // Values of other versions' callers that the first two do not cover (their names for Classic and
+    // Spline are written as Classic/Spline where they are used, so ToString() keeps the names above).
     Ptp = 10,
     Cpp,
     Expert,
-    // Names the approach/depart statements (013) use: no reference motion, conventional (joint) motions, circular motions, spline PTP.
+    // The approach/depart statements (013): no reference motion, circular motions.
     Null = -1,
-    Joints = Classic,
     Circ = 20,
-    SplinePtp = Spline,
-    // Names 021's path creator uses: the default (classic) motions, classic LIN motions.
-    Default = Classic,
-    Lin = Classic,
-    LIN = Classic,
-    PTP = Ptp,
 }
 
 /// <summary>
@@ -59,22 +50,12 @@ public enum MotionStatementType
     Circ,
     Spl,
     Custom,
-    CIRC = Circ,
-    LIN = Lin,
-    PTP = Ptp,
-    SPL = Spl,
-    CircMotion = Circ,
-    Circular = Circ,
-    JointMotion = Ptp,
-    LinearMotion = Lin,
-    SplineMotion = Spl,
-    ExpertSpline = Spl,
-    Spline = Spl,
+    // Values of other versions' callers that the five above do not cover (their names for the five, e.g.
+    // LIN, LinearMotion, CircMotion, SplineMotion, are written as the five where they are used, so
+    // ToString() keeps the names above; 074 asks its forms by that name).
     Hop = 10,
     Unknown,
-    // 021's version: the type a new motion statement has before it is set (the first value), and a CIRC given
-    // with its help point as one statement (no statement here has that type).
-    Default = Lin,
+    // 021's version: a CIRC given with its help point as one statement (no statement here has that type).
     CIRCH = 20,
 }
 

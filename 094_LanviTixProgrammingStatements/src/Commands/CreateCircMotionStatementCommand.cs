@@ -23,7 +23,7 @@ namespace LanviTix.Programming.Statements.Commands
     public CreateCircMotionStatementCommand( IProgrammingContext programmingContext, ISimulationControl simulationControl )
       : base( programmingContext,
               simulationControl,
-              MotionStatementType.Circular,
+              MotionStatementType.Circ,
               nameof( CreateCircMotionStatementCommand ),
               Resources.CircExpert,
               Resources.CreateCircMotion,

@@ -25,7 +25,7 @@ namespace LanviTix.Programming.Statements.Commands
         /// <param name="simulationControl">The simulation control.</param>
         [ImportingConstructor]
         public CreateJointMotionStatementCommand(IProgrammingContext programmingContext, ISimulationControl simulationControl)
-            : base(programmingContext, simulationControl, MotionStatementType.PTP, "CreateJointMotionStatement",
+            : base(programmingContext, simulationControl, MotionStatementType.Ptp, "CreateJointMotionStatement",
                    Resources.PtpExpert, Resources.CreatePtpMotion, IconNames.JointExpertStatementIcon)
         {
         }

@@ -24,7 +24,7 @@ namespace LanviTix.Programming.Statements.Commands
         /// <param name="simulationControl">The simulation control.</param>
         [ImportingConstructor]
         public CreateLinearMotionStatementCommand(IProgrammingContext programmingContext, ISimulationControl simulationControl)
-            : base(programmingContext, simulationControl, MotionStatementType.LIN, "CreateLinearMotionStatement",
+            : base(programmingContext, simulationControl, MotionStatementType.Lin, "CreateLinearMotionStatement",
                    Resources.LinExpert, Resources.CreateLinMotion, IconNames.LinExpertStatementIcon)
         {
         }

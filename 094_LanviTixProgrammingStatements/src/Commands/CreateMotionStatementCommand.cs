@@ -86,7 +86,7 @@ namespace LanviTix.Programming.Statements.Commands
         /// </summary>
         public bool IsAllowedWithoutSplineBlock()
         {
-            return MotionType != MotionStatementType.SPL;
+            return MotionType != MotionStatementType.Spl;
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace LanviTix.Programming.Statements.Commands
         /// </summary>
         public bool IsSplineBlockSupported(IKrlSplineBlock splineBlock)
         {
-            if (MotionType == MotionStatementType.PTP)
+            if (MotionType == MotionStatementType.Ptp)
                 return splineBlock is IKrlPtpSplineBlock;
 
             return !(splineBlock is IKrlPtpSplineBlock);
@@ -110,7 +110,7 @@ namespace LanviTix.Programming.Statements.Commands
             // Motions other than spline motions can be created in the main, otherwise the path type will
             // be checked if it supports motions at all.
             if (ActivePath == null)
-                return MotionType != MotionStatementType.SPL;
+                return MotionType != MotionStatementType.Spl;
 
             // True when any path element type the active path supports equals one of this
             // command's types.
@@ -166,13 +166,13 @@ namespace LanviTix.Programming.Statements.Commands
             // maps to SLIN. Unknown types fall back to the enum name.
             switch (MotionType)
             {
-                case MotionStatementType.LIN:
+                case MotionStatementType.Lin:
                     return "SLIN";
-                case MotionStatementType.PTP:
+                case MotionStatementType.Ptp:
                     return "SPTP";
-                case MotionStatementType.CIRC:
+                case MotionStatementType.Circ:
                     return "SCIRC";
-                case MotionStatementType.SPL:
+                case MotionStatementType.Spl:
                     return "SPL";
                 default:
                     return MotionType.ToString();
@@ -197,7 +197,7 @@ namespace LanviTix.Programming.Statements.Commands
         {
             // Statements on a path always use DEFAULT; statements off a path take the robot's
             // active motion kind.
-            var kind = statement.ParentPath != null ? MotionKind.DEFAULT : GetActiveMotionKind(statement.GetRobot());
+            var kind = statement.ParentPath != null ? MotionKind.Classic : GetActiveMotionKind(statement.GetRobot());
             statement.Initialize(this.MotionType, kind);
         }
 
@@ -233,7 +233,7 @@ namespace LanviTix.Programming.Statements.Commands
 
             // CIRC needs a help point before the target position, for example "SCIRC HP1, P1" for
             // variables named HP1 and P1.
-            if (MotionType == MotionStatementType.CIRC)
+            if (MotionType == MotionStatementType.Circ)
                 return $"{GetSplineMotionIdentifier()} {helpPointVariableName}, {positionVariableName}";
 
             return $"{GetSplineMotionIdentifier()} {positionVariableName}";
@@ -251,7 +251,7 @@ namespace LanviTix.Programming.Statements.Commands
             var motionIdentifier = GetMotionIdentifier(MotionType, GetActiveMotionKind(robotController.Node.Component));
             var (_, helpPointName, positionName) = MotionStatement.CreateNewPositionVariables(MotionType, moduleVariables, robotController);
 
-            if (MotionType == MotionStatementType.CIRC)
+            if (MotionType == MotionStatementType.Circ)
                 return $"{motionIdentifier} {helpPointName}, {positionName}";
 
             return $"{motionIdentifier} {positionName}";
@@ -265,7 +265,7 @@ namespace LanviTix.Programming.Statements.Commands
 
             // For CIRC, a default help point is derived from the same position and placed before
             // it.
-            if (MotionType == MotionStatementType.CIRC)
+            if (MotionType == MotionStatementType.Circ)
                 return $"{motionIdentifier} {MotionStatement.CreateDefaultHelpPoint(position)}, {position}";
 
             return $"{motionIdentifier} {position}";
@@ -275,15 +275,15 @@ namespace LanviTix.Programming.Statements.Commands
         {
             switch (motionType)
             {
-                case MotionStatementType.LIN:
+                case MotionStatementType.Lin:
                     // Only CONVENTIONAL yields the plain keyword; DEFAULT and every other kind
                     // yield the spline form, so LIN becomes SLIN.
-                    return motionKind != MotionKind.CONVENTIONAL ? "SLIN" : "LIN";
-                case MotionStatementType.PTP:
-                    return motionKind != MotionKind.CONVENTIONAL ? "SPTP" : "PTP";
-                case MotionStatementType.CIRC:
-                    return motionKind != MotionKind.CONVENTIONAL ? "SCIRC" : "CIRC";
-                case MotionStatementType.SPL:
+                    return motionKind != MotionKind.Classic ? "SLIN" : "LIN";
+                case MotionStatementType.Ptp:
+                    return motionKind != MotionKind.Classic ? "SPTP" : "PTP";
+                case MotionStatementType.Circ:
+                    return motionKind != MotionKind.Classic ? "SCIRC" : "CIRC";
+                case MotionStatementType.Spl:
                     return "SPL";
                 default:
                     return motionType.ToString();
@@ -294,7 +294,7 @@ namespace LanviTix.Programming.Statements.Commands
         {
             // When the component has no executor, the result is DEFAULT, which GetMotionIdentifier
             // treats as spline.
-            return component.GetKrlExecutor()?.ActiveMotionKind ?? MotionKind.DEFAULT;
+            return component.GetKrlExecutor()?.ActiveMotionKind ?? MotionKind.Classic;
         }
     }
 }

@@ -32,7 +32,7 @@ namespace LanviTix.Programming.Statements.Commands
         ) : base(
                 programmingContext, 
                 simulationControl,
-                MotionStatementType.ExpertSpline,
+                MotionStatementType.Spl,
                 "CreateSplExpertMotionStatementCommand",
                 Resources.SplExpert,
                 Resources.CreateSplMotion,

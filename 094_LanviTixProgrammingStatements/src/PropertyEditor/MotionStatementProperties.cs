@@ -65,9 +65,9 @@ namespace LanviTix.Programming.Statements.PropertyEditor
 
         private static IEnumerable<AllowedValue> GetAllowedMotionTypes()
         {
-            yield return new AllowedValue(MotionStatementType.JointMotion.ToString(), MotionStatementType.JointMotion.ToString());
-            yield return new AllowedValue(MotionStatementType.LinearMotion.ToString(), MotionStatementType.LinearMotion.ToString());
-            yield return new AllowedValue(MotionStatementType.CircMotion.ToString(), MotionStatementType.CircMotion.ToString());
+            yield return new AllowedValue(MotionStatementType.Ptp.ToString(), MotionStatementType.Ptp.ToString());
+            yield return new AllowedValue(MotionStatementType.Lin.ToString(), MotionStatementType.Lin.ToString());
+            yield return new AllowedValue(MotionStatementType.Circ.ToString(), MotionStatementType.Circ.ToString());
             yield break;
         }
 
@@ -77,15 +77,15 @@ namespace LanviTix.Programming.Statements.PropertyEditor
         /// </summary>
         private static IEnumerable<AllowedValue> GetAllowedSplineElementMotionTypes(MotionStatementType currentMotionType)
         {
-            if (currentMotionType == MotionStatementType.JointMotion)
+            if (currentMotionType == MotionStatementType.Ptp)
             {
-                yield return new AllowedValue(MotionStatementType.JointMotion.ToString(), MotionStatementType.JointMotion.ToString());
+                yield return new AllowedValue(MotionStatementType.Ptp.ToString(), MotionStatementType.Ptp.ToString());
             }
             else
             {
-                yield return new AllowedValue(MotionStatementType.LinearMotion.ToString(), MotionStatementType.LinearMotion.ToString());
-                yield return new AllowedValue(MotionStatementType.CircMotion.ToString(), MotionStatementType.CircMotion.ToString());
-                yield return new AllowedValue(MotionStatementType.SplineMotion.ToString(), MotionStatementType.SplineMotion.ToString());
+                yield return new AllowedValue(MotionStatementType.Lin.ToString(), MotionStatementType.Lin.ToString());
+                yield return new AllowedValue(MotionStatementType.Circ.ToString(), MotionStatementType.Circ.ToString());
+                yield return new AllowedValue(MotionStatementType.Spl.ToString(), MotionStatementType.Spl.ToString());
             }
 
             yield break;
@@ -108,7 +108,7 @@ namespace LanviTix.Programming.Statements.PropertyEditor
 
                 // The arc angle only exists for circular motion, and the list is rebuilt when the
                 // motion type changes.
-                if (statement.MotionType == MotionStatementType.CircMotion)
+                if (statement.MotionType == MotionStatementType.Circ)
                 {
                     yield return PropertySetup.For("CircAngle", () => statement.CircAngle, (String v) => statement.CircAngle = v).WithDisplayName(Resources.CircAngle).SetUnit("°");
                 }
@@ -123,7 +123,7 @@ namespace LanviTix.Programming.Statements.PropertyEditor
                     yield return PropertySetup.For("RelativeMotionRelation", () => statement.RelativeMotionRelation, v => statement.RelativeMotionRelation = v).WithDisplayName(Resources.RelativeMotionRelationDisplayName).SetAllowedValues(GetAllowedRelativeMotionRelations());
                 }
 
-                if (statement.MotionType == MotionStatementType.CircMotion)
+                if (statement.MotionType == MotionStatementType.Circ)
                 {
                     yield return PropertySetup.For("CircAngle", () => statement.CircAngle, (String v) => statement.CircAngle = v).WithDisplayName(Resources.CircAngle).SetUnit("°");
                 }
@@ -148,7 +148,7 @@ namespace LanviTix.Programming.Statements.PropertyEditor
         private IEnumerable<AdaptablePropertyDescriptor> CreatePointProperties()
         {
             yield return PropertySetup.For("POINTEXPRESSION", () => statement.CurrentPointExpression, this.SetTarget).WithDisplayName(Resources.PointExpressionDisplayName);
-            if (statement.MotionType == MotionStatementType.CircMotion)
+            if (statement.MotionType == MotionStatementType.Circ)
             {
                 yield return PropertySetup.For("HELPPOINTEXPRESSION", () => statement.CurrentHelpPointExpression, this.SetHelpTarget).WithDisplayName(Resources.HelpPointExpressionDisplayName);
             }

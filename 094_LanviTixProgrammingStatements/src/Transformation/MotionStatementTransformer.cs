@@ -241,7 +241,7 @@ namespace LanviTix.Programming.Statements.Transformation
             if (statement is IKrlLinStatement || statement is IKrlPtpStatement ||
                 statement is IKrlCircStatement)
             {
-                return MotionKind.Normal;
+                return MotionKind.Classic;
             }
 
             throw new NotSupportedException($"Unsupported motion type {statement.GetType()}.");

@@ -202,7 +202,7 @@ namespace UX.LanviTix.ProcessLayer.Shared.Utilities
                 // A circular motion also has a help point, which is checked after the custom
                 // points and before the end point, so the result order is custom points, help
                 // point, end point.
-                if (landaliaPositionStatement.MotionType == MotionStatementType.Circular)
+                if (landaliaPositionStatement.MotionType == MotionStatementType.Circ)
                 {
                     var helpPoint = landaliaPositionStatement.GetHelpPoint();
                     result.Add(HandlePositionFrame(helpPoint, initialConfig, apply, positionStatement, target,

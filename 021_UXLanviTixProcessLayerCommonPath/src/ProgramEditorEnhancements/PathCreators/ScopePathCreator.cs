@@ -119,7 +119,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.PathCre
             // A new circle is initialised only when the statement is not yet a CIRC with a help
             // point; otherwise this position is the circle's end point and the existing setup is
             // kept.
-            if (generatedStatement.MotionType != MotionStatementType.CIRC
+            if (generatedStatement.MotionType != MotionStatementType.Circ
                 || generatedStatement.GetHelpPoint() == null)
             {
                 if (motionKind == MotionKind.Spline)
@@ -443,7 +443,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.PathCre
         private void GeneratePositionStatements(ISnapperPath path, Matrix transformation, IRobotFrame baseFrame, IRobotFrame toolFrame,
             bool externalTcp, IEnumerable<double> jointValue)
         {
-            var motionKind = path.GetPropertyValueOrDefaultValue(SnapperPropertyNames.MotionKind, MotionKind.Default);
+            var motionKind = path.GetPropertyValueOrDefaultValue(SnapperPropertyNames.MotionKind, MotionKind.Classic);
 
             ILanviTixScopeStatement statement = this.GetClearedPathStatementOrSplineBlock(path, baseFrame, toolFrame);
 
@@ -459,8 +459,8 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.PathCre
                     // A new statement is started when none exists yet, when the previous one was
                     // never initialised, after a CIRCH, or when a CIRC still lacks its help point;
                     // otherwise the current CIRC is reused so this position becomes its end point.
-                    if (generatedStatement == null || generatedStatement.MotionType == MotionStatementType.Default
-                                                   || (generatedStatement.MotionType == MotionStatementType.CIRC &&
+                    if (generatedStatement == null || generatedStatement.MotionType == MotionStatementType.Lin
+                                                   || (generatedStatement.MotionType == MotionStatementType.Circ &&
                                                        !circHelpSet)
                                                    || generatedStatement.MotionType == MotionStatementType.CIRCH)
                     {

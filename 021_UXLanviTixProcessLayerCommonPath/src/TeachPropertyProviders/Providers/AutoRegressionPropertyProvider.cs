@@ -102,7 +102,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
 
             // With Lin motion the Lin flag is always kept, whatever the switch says. This matches
             // MotionKind_PropertyChanged, which forces the switch true and locks it.
-            if ((bool)detectionModeLinProperty.Value || kindOfMotion == MotionKind.Lin)
+            if ((bool)detectionModeLinProperty.Value || kindOfMotion == MotionKind.Classic)
             {
                 detectionMode |= DetectionMode.Lin;
                 detectionModeProperty.Value = detectionMode;
@@ -241,13 +241,13 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
         {
             var value = (MotionKind)TeachProperties.Instance.Properties.Keys.First(p => p.Name == SnapperPropertyNames.MotionKind).Value;
 
-            if (value == MotionKind.Lin)
+            if (value == MotionKind.Classic)
             {
                 TeachProperties.Instance.Properties.Keys.First(p => p.Name == SnapperPropertyNames.DETECTION_MODE_LIN).Value = true;
             }
 
             // The Lin switch is locked under Lin motion because its value is forced true there.
-            _detectionModeLin.SetIsReadOnly(value == MotionKind.Lin);
+            _detectionModeLin.SetIsReadOnly(value == MotionKind.Classic);
             // The spline switch is offered only for Spline motion, since
             // DetectionMode_SplineChanged drops the flag for other kinds.
             _detectionModeSpline.SetVisibility(value == MotionKind.Spline);

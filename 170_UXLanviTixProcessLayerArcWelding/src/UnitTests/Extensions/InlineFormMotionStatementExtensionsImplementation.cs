@@ -172,7 +172,7 @@ namespace UX.LanviTix.ProcessLayer.ArcWelding.UnitTests.Extensions
                 switch (type)
                 {
                     case MotionStatementType.Ptp:
-                        return Motion.PtpRel;
+                        return Motion.PtpRelative;
                     case MotionStatementType.Lin:
                         return Motion.LinRel;
                     case MotionStatementType.Circ:

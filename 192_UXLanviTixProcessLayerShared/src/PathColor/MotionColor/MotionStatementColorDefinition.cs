@@ -61,7 +61,7 @@ namespace UX.LanviTix.ProcessLayer.Shared.PathColor.MotionColor
                     { MotionStatementType.Ptp, Brushes.CadetBlue.Color },
                     { MotionStatementType.Lin, Brushes.ForestGreen.Color },
                     { MotionStatementType.Circ, Brushes.DarkKhaki.Color },
-                    { MotionStatementType.Spline, Brushes.BlueViolet.Color },
+                    { MotionStatementType.Spl, Brushes.BlueViolet.Color },
                 };
             }
         }

@@ -232,7 +232,7 @@ namespace UX.LanviTix.ProcessLayer.AxisOptimisation.AimUp
             {
                 /// circular motions hold an auxiliary point besides the target point
                 var landaliaStatement = statement as LanviTixPositionStatement;
-                if (landaliaStatement != null && landaliaStatement.MotionType == MotionStatementType.Circular)
+                if (landaliaStatement != null && landaliaStatement.MotionType == MotionStatementType.Circ)
                 {
                     IPositionFrame helpPoint = landaliaStatement.GetHelpPoint();
                     CalculateJointValuesInPosFrame(approach_vec_name, PositionerConfig, basenode_offset, ref indices, offset_angles, ref ex_j_props, helpPoint);
