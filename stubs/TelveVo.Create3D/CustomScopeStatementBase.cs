@@ -20,7 +20,9 @@ namespace TelveVo.Create3D
 
         public IStatement ParentStatement => this;
 
-        public ReadOnlyCollection<IStatement> Statements => this.statements.AsReadOnly();
+        /// <summary>The statements as they are now (the host hands out a new collection each time, so callers may
+        /// delete statements while they go through it).</summary>
+        public ReadOnlyCollection<IStatement> Statements => new ReadOnlyCollection<IStatement>(new List<IStatement>(this.statements));
 
         public T AddStatement<T>() where T : IStatement
         {

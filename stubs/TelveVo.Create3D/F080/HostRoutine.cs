@@ -34,9 +34,10 @@ namespace TelveVo.Create3D
 
         public IProgram Program { get; }
 
-        public IList<IStatement> Statements => this.statements.AsReadOnly();
+        /// <summary>The statements as they are now (a new collection each time, as the host hands them out).</summary>
+        public IList<IStatement> Statements => new ReadOnlyCollection<IStatement>(new List<IStatement>(this.statements));
 
-        ReadOnlyCollection<IStatement> IStatementScope.Statements => this.statements.AsReadOnly();
+        ReadOnlyCollection<IStatement> IStatementScope.Statements => new ReadOnlyCollection<IStatement>(new List<IStatement>(this.statements));
 
         public IStatement ParentStatement => null;
 
