@@ -45,20 +45,6 @@ namespace AddOns3D.Tests
                 ["get_ActiveProgram"] = _ => this.activeProgram,
                 ["set_ActiveProgram"] = a => { this.activeProgram = (IProgram)a[0]; return null; },
                 ["get_Node"] = _ => node,
-                // The host's robot controller: world base, flange tool, no external axes, no configurations to try.
-                ["get_Controller"] = _ => this.Controller,
-            });
-            this.Executor = robotExecutor;
-            this.Controller = AutoFake<IRobotController>.Create(new Members
-            {
-                ["get_Name"] = _ => "Robot",
-                ["get_Joints"] = _ => new List<IJoint>(),
-                ["get_ExternalJoints"] = _ => new List<IJoint>(),
-                ["get_Tools"] = _ => new List<IRobotFrame>(),
-                ["get_Bases"] = _ => new List<IRobotFrame>(),
-                ["get_Configurations"] = _ => new List<string>(),
-                ["get_CurrentBaseInWorld"] = _ => Matrix.Identity,
-                ["get_ToolCenterPoint"] = _ => Matrix.Identity,
             });
             var configuration = HostFake<ISimulationConfiguration>.Create(new Members
             {
@@ -77,15 +63,11 @@ namespace AddOns3D.Tests
                 ["get_Node"] = _ => node,
                 ["get_RobotComponent"] = _ => component,
             });
-            // The robot's own properties (e.g. what the technologies read from it) start empty.
-            Members componentMembers = Properties(new Dictionary<string, IProperty>());
-            componentMembers["get_Name"] = _ => "Robot";
-            componentMembers["get_IsValid"] = _ => true;
-            componentMembers["get_Behaviors"] = _ => new List<IBehavior> { krlExecutor };
-            // A robot of its own: no robot team (no network node), no kinematics of the host here.
-            componentMembers["get_RootNode"] = _ => null;
-            componentMembers["GetRobot"] = _ => null;
-            component = HostFake<ISimComponent>.Create(componentMembers);
+            component = HostFake<ISimComponent>.Create(new Members
+            {
+                ["get_Name"] = _ => "Robot",
+                ["get_Behaviors"] = _ => new List<IBehavior> { krlExecutor },
+            });
             var world = HostFake<IWorld>.Create(new Members { ["get_Components"] = _ => new List<ISimComponent> { component } });
             this.Application = HostFake<IApplication>.Create(new Members
             {
@@ -125,12 +107,6 @@ namespace AddOns3D.Tests
         public IApplication Application { get; }
 
         public ProgramManagerProvider Provider { get; }
-
-        /// <summary>The host's robot controller of the robot (plain: what is set on it is kept).</summary>
-        public IRobotController Controller { get; }
-
-        /// <summary>The host's robot executor (the executor of the robot's programs).</summary>
-        public IRobotExecutor Executor { get; }
 
         private static IntPtr NextPointer() => new IntPtr(Interlocked.Increment(ref lastPointer));
 
@@ -185,7 +161,6 @@ namespace AddOns3D.Tests
             members["get_Name"] = _ => programName;
             members["set_Name"] = a => { programName = (string)a[0]; return null; };
             members["get_IsSystem"] = _ => false;
-            members["get_IsPublic"] = _ => false;
             members["get_IsValid"] = _ => true;
             members["get_Executor"] = _ => executor;
             members["get_MainRoutine"] = _ => mainRoutine;
