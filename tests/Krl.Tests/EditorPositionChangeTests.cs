@@ -104,6 +104,32 @@ namespace Krl.Tests
             Assert.False(exchange.Corresponds("E1 = OldE1"));
         }
 
+        /// <summary>
+        /// Adjusting the external axis of both points as the job's update does (the job itself holds the
+        /// refactoring manager, which Mono cannot load): the formula compiled in the sandbox domain and run on each
+        /// point within the job's time box; a formula that does not compile gives the compiler's message.
+        /// </summary>
+        [Fact]
+        public void AdjustExternalAxisRunsTheFormulaOnBothPoints()
+        {
+            Parse(out IList<IKrlMovementStatement> movements);
+            IList<IModificationItem> items = new AdjustExternalAxisItemFactory(movements, null).CreateItems();
+
+            using (var sandbox = new Sandbox())
+            {
+                var compiler = sandbox.Create<ExpressionCompiler>();
+                CompilationResult formula = compiler.Compile("E1 = OldE1 + 5");
+                Assert.Null(formula.Error);
+                new TimeboxedExecutor(1000).Execute<ExternalAxisData>(
+                    f => items.OfType<IAdjustExternalAxisItem>().ToList().ForEach(i => i.Update(f)), formula.Execute);
+                Assert.NotNull(compiler.Compile("E1 = ").Error);
+            }
+
+            string dat = Apply(items.OfType<IModificationItemWithChange>());
+            Assert.Matches(@"DECL E6POS XP1=\{X 100[^}]*E1 15\b", dat);
+            Assert.Matches(@"DECL E6POS XP2=\{X 200[^}]*E1 25\b", dat);
+        }
+
         [Fact]
         public void AMotionToAnUndeclaredPointIsShownWithItsReasonAndNotApplied()
         {
