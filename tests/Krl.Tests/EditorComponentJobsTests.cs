@@ -41,7 +41,8 @@ namespace Krl.Tests
         /// A .src/.dat pair is read for the editors as the editor component does it: 062's document factory with the
         /// document types of the shell's configuration (095's "BelneVel.EditorsAdapter.DocumentFactory" section), 068's
         /// file provider over the project (the files are no project files, so they are read from the file system) and
-        /// 068's combined model manager. A type the configuration does not name is refused with the code's message.
+        /// 068's combined model manager, which serves the pair's model (files outside the project: its repositories'
+        /// side). A type the configuration does not name is refused with the code's message.
         /// The editor control and its frame that the factory then opens are WPF (not run here).
         /// </summary>
         [Fact]
@@ -77,6 +78,10 @@ namespace Krl.Tests
                 Assert.Equal(".dat", datDocument.DocumentType);
                 Assert.Equal(File.ReadAllText(dat), datDocument.Data);
                 Assert.False(srcDocument.ReadOnly);
+                // The editors' model of the pair: files outside the project are served by the repositories' side.
+                var module = models.GetModule(src, true);
+                Assert.Equal(dat, module.DatPath, StringComparer.OrdinalIgnoreCase);
+                Assert.True(module.DeclarationList.SymbolTable.Contains("counter"));
 
                 var refused = Assert.Throws<DocumentTypeNotSupportedException>(() => factory.CreateDocument(Path.Combine(this.folder, "job.exe")));
                 Assert.Equal("Unexpected Document Type", refused.Message);
