@@ -42,7 +42,8 @@ namespace Krl.Tests
         /// document types of the shell's configuration (095's "BelneVel.EditorsAdapter.DocumentFactory" section), 068's
         /// file provider over the project (the files are no project files, so they are read from the file system) and
         /// 068's combined model manager, which serves the pair's model (files outside the project: its repositories'
-        /// side). A type the configuration does not name is refused with the code's message.
+        /// side); an XML, INI and C# file are read for their editors. A type the configuration does not name is
+        /// refused with the code's message.
         /// The editor control and its frame that the factory then opens are WPF (not run here).
         /// </summary>
         [Fact]
@@ -82,6 +83,16 @@ namespace Krl.Tests
                 var module = models.GetModule(src, true);
                 Assert.Equal(dat, module.DatPath, StringComparer.OrdinalIgnoreCase);
                 Assert.True(module.DeclarationList.SymbolTable.Contains("counter"));
+
+                // The XML, INI and C# editors' files are read the same way (their editors are WPF).
+                foreach (string name in new[] { "cell.xml", "robot.ini", "script.cs" })
+                {
+                    string path = Path.Combine(this.folder, name);
+                    File.WriteAllText(path, "; " + name + "\r\n");
+                    var document = factory.CreateDocument(path);
+                    Assert.Equal(Path.GetExtension(name), document.DocumentType);
+                    Assert.Equal("; " + name + "\r\n", document.Data);
+                }
 
                 var refused = Assert.Throws<DocumentTypeNotSupportedException>(() => factory.CreateDocument(Path.Combine(this.folder, "job.exe")));
                 Assert.Equal("Unexpected Document Type", refused.Message);
