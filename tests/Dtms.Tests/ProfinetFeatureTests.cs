@@ -2,13 +2,23 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using BelneVel.AFApplicationCore.UnitTesting.Mocks;
+using BelneVel.Atoms.Device;
+using BelneVel.AtomsServices;
+using BelneVel.AtomsServices.Commands;
 using BelneVel.AtomsServices.FeatureAccess;
+using BelneVel.AtomsServices.Interfaces;
+using BelneVel.BrisaLio.OptionPackages.FeaturesAccess;
 using BelneVel.Dtms.Profinet;
 using BelneVel.Dtms.Profinet.LimitedAccessFeatures;
 using Syritia.Components;
 using Syritia.Fdt.Container;
 using Syritia.Fdt.Mediator;
+using Syritia.ObjectStore;
+using Syritia.UIFramework;
+using Moq;
 using Xunit;
+using Store = Syritia.Internal.ObjectStore.Model.ObjectStore;
 
 namespace Dtms.Tests
 {
@@ -21,10 +31,13 @@ namespace Dtms.Tests
         /// <summary>
         /// The features are read from the shipped sections and resolved (by the reader) with the framework's
         /// service provider, which serves the FDT container; the controller feature is not in use for an empty PROFINET controller and comes into
-        /// use (raising its change) once a device is on the controller's network.
+        /// use (raising its change) once a device is on the controller's network. 008's limited-access features
+        /// controller (as its component builds it on an opened solution) then adds the PROFINET option package of the
+        /// assignment to the active controller, which has no PROFINET option installed; 076's add-option command is the
+        /// test's (its option handling context reads 014's TheApplication, which Mono cannot load).
         /// </summary>
         [Fact]
-        public void TheProfinetControllerFeatureComesIntoUseWithADeviceOnItsNetwork()
+        public void TheProfinetControllerFeatureComesIntoUseWithADeviceOnItsNetworkAndItsOptionIsAdded()
         {
             string gsdmlFolder = Path.Combine(FdtPaths.DeviceDescriptionPath, "GSDML");
             string gsdml = Path.Combine(gsdmlFolder, ProfinetDtmTests.GsdmlName);
@@ -50,6 +63,21 @@ namespace Dtms.Tests
                     Assert.IsType<ProfinetDeviceFeature>(features[1]);
                     Assert.Null(feature.IsInUse);
 
+                    // The shell's services for 008's controller: the UI framework's context holds the active controller of
+                    // the open project; no catalog of the solution holds an option.
+                    System.Reflection.Assembly.Load("BelneVel.AtomsImpl");
+                    var store = new Store();
+                    store.Solution.New(Path.Combine(folder, "Cell.wvs"));
+                    var krc = store.CreateDomainObject<IDeviceController>("KRC1");
+                    krc.FirmwareVersion = "8.6.0";
+                    var ui = new UiFrameworkMock();
+                    ui.GetContext("BelneVel.ActiveDeviceController").Value = krc;
+                    var addOption = new Mock<IAddOptionCommand>();
+                    var commands = new Mock<ICommandProvider>();
+                    commands.Setup(c => c.GetCommand<IAddOptionCommand>()).Returns(addOption.Object);
+                    commands.Setup(c => c.GetCommand<IDeleteOptionCommand>()).Returns(new Mock<IDeleteOptionCommand>().Object);
+                    var options = new LimitedAccessFeaturesController(new Services(ui, commands.Object, store), new[] { assignment });
+
                     int changes = 0;
                     feature.IsInUseChanged += (s, e) => changes++;
                     var controller = (IDtmProxy)ProfinetDtmTests.CatalogEntry(container, typeof(ProfinetCommunicationDtm)).Clone();
@@ -65,10 +93,11 @@ namespace Dtms.Tests
                     Assert.True(container.EnsureIsInitialized(device));
                     Assert.True(changes > before);
                     Assert.True(feature.IsInUse);
+                    addOption.Verify(c => c.Execute(krc, "LANDALIA.PROFINET", new Version(1, 0), "LANDALIA.PROFINET"), Times.Once());
 
                     mediator.CloseProject();
                     Assert.Null(feature.IsInUse);
-                    features.ForEach(f => f.Dispose());
+                    options.Dispose();
                 }
             }
             finally
@@ -76,6 +105,16 @@ namespace Dtms.Tests
                 File.Delete(gsdml);
                 Directory.Delete(folder, true);
             }
+        }
+
+        /// <summary>The services the shell's component hands 008's controller.</summary>
+        private sealed class Services : IServiceProvider
+        {
+            private readonly object[] services;
+
+            public Services(params object[] services) => this.services = services;
+
+            public object GetService(Type serviceType) => this.services.FirstOrDefault(serviceType.IsInstanceOfType);
         }
 
         /// <summary>
