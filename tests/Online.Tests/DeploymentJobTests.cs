@@ -6,11 +6,13 @@ using BelneVel.Contracts;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.Contracts.Discovery;
 using BelneVel.KrcOnline.Deployment;
+using BelneVel.KrcOnline.Deployment.ActivationBlacklist;
 using BelneVel.KrcOnline.Deployment.ValidationRules;
 using BelneVel.KrcOnline.Deployment.ViewModel;
 using BelneVel.KrcOnline.UI;
 using BelneVel.KrcOnline.UI.Cards;
 using BelneVel.Online;
+using Moq;
 using Xunit;
 
 namespace Online.Tests
@@ -75,6 +77,33 @@ namespace Online.Tests
             Assert.Empty(rule.Validate(sameCell));
             Assert.Equal(ConflictType.ControllersInDifferentCells, Assert.Single(rule.Validate(twoCells)).ConflictType);
         }
+
+        /// <summary>
+        /// The activation blacklist: a controller recorded for the project's controller is a conflict of the
+        /// blacklist rule while it still runs the project it ran then; once it runs another project, or for
+        /// another controller of the project, there is none. (Nothing in the repository records one yet: no
+        /// caller of AddToBlackList.)
+        /// </summary>
+        [Fact]
+        public void ABlacklistedControllerConflictsWhileItRunsTheSameProject()
+        {
+            var blacklist = new ProjectActivationBlacklistService();
+            var rule = new ProjectActivationBlacklistValidationRule(blacklist);
+            var controller = new Mock<IDeviceController>();
+            controller.Setup(c => c.Identifier).Returns("KRC1");
+            var other = new Mock<IDeviceController>();
+            other.Setup(c => c.Identifier).Returns("KRC2");
+            var device = new FullDeviceInfo("krc", "cell") { BaseAddress = "127.0.0.1", CurrentProjectId = "running" };
+
+            blacklist.AddToBlackList(device, new ProjectInfo(Guid.NewGuid(), new BelneVel.Contracts.Version(1, 0, 0, 0)) { DeviceId = "KRC1" });
+
+            Assert.Equal(ConflictType.ControllerBlacklisted, Assert.Single(rule.Validate(Pair(controller.Object, device))).ConflictType);
+            Assert.Empty(rule.Validate(Pair(other.Object, device)));
+            Assert.Empty(rule.Validate(Pair(controller.Object, new FullDeviceInfo("krc", "cell") { BaseAddress = "127.0.0.1", CurrentProjectId = "another" })));
+        }
+
+        private static List<KeyValuePair<IDeviceController, FullDeviceInfo>> Pair(IDeviceController controller, FullDeviceInfo device) =>
+            new List<KeyValuePair<IDeviceController, FullDeviceInfo>> { new KeyValuePair<IDeviceController, FullDeviceInfo>(controller, device) };
 
         [Fact]
         public void ActivationStopsAtTheNetTcpBindingUnderMono()
