@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BelneVel.Atoms.Device;
+using BelneVel.AtomsServices;
+using BelneVel.AtomsServices.Interfaces.Deployment;
 using BelneVel.Contracts;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.Contracts.Discovery;
@@ -100,6 +102,44 @@ namespace Online.Tests
             Assert.Equal(ConflictType.ControllerBlacklisted, Assert.Single(rule.Validate(Pair(controller.Object, device))).ConflictType);
             Assert.Empty(rule.Validate(Pair(other.Object, device)));
             Assert.Empty(rule.Validate(Pair(controller.Object, new FullDeviceInfo("krc", "cell") { BaseAddress = "127.0.0.1", CurrentProjectId = "another" })));
+        }
+
+        /// <summary>
+        /// The deployment's conflict check as 058's component registers it (the validator over every registered
+        /// rule and the watched devices): the project's controller, assigned to a watched controller whose firmware
+        /// has the same major and minor version but another build, gives the version conflict with the upgrade as its
+        /// default resolution; resolving it takes the controller's version into the project, and the check then
+        /// finds nothing. A controller without an address (not assigned) is not checked.
+        /// </summary>
+        [Fact]
+        public void TheVersionConflictOfAnAssignedControllerIsResolvedByTheDefaultUpgrade()
+        {
+            System.Reflection.Assembly.Load("BelneVel.AtomsImpl");
+            var store = new Syritia.Internal.ObjectStore.Model.ObjectStore();
+            store.Solution.New(System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".wvs"));
+            var controller = store.CreateDomainObject<IDeviceController>("KRC1");
+            controller.FirmwareVersion = "8.5.1";
+            controller.Identifier = "krc-1";
+            controller.BaseAddress = "127.0.0.1";
+            var unassigned = store.CreateDomainObject<IDeviceController>("KRC2");
+            var watcher = new Mock<IDeviceWatcher>();
+            watcher.Setup(w => w.GetDevice("krc-1")).Returns(new FullDeviceInfo("krc-1", "Cell A") { BaseAddress = "127.0.0.1", FirmwareVersion = "8.5.3" });
+
+            var container = new BelneVel.CoreUtil.DependencyInjection.Container();
+            container.Register<IValidationRule, MultipleCellsValidationRule>();
+            container.Register<IValidationRule, DifferentVersionsValidationRule>();
+            container.Register<IValidationRule, ProjectActivationBlacklistValidationRule>();
+            container.Register<IProjectActivationBlacklistService, ProjectActivationBlacklistService>();
+            container.Register<IDeploymentValidator, DeploymentConflictValidator>();
+            container.Register<IDeviceWatcher>(c => watcher.Object);
+            var validator = container.Resolve<IDeploymentValidator>();
+            var targets = new[] { new DeviceControllerTarget(controller), new DeviceControllerTarget(unassigned) };
+
+            var conflict = Assert.Single(validator.Validate(targets));
+            Assert.Equal(ConflictType.ControllerVersionMismatch, conflict.ConflictType);
+            Assert.Single(conflict.Resolutions, r => r.IsDefault).Resolve();
+            Assert.Equal("8.5.3", controller.FirmwareVersion);
+            Assert.Empty(validator.Validate(targets));
         }
 
         private static List<KeyValuePair<IDeviceController, FullDeviceInfo>> Pair(IDeviceController controller, FullDeviceInfo device) =>
