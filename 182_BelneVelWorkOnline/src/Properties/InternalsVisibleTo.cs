@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// The test project runs the out-of-sync logic of the controller files (issue 19).
+[assembly: InternalsVisibleTo("Online.Tests")]
