@@ -51,7 +51,7 @@ namespace LanviTix.SafetyConfiguration.ModelAccess
 		{
 			// Printing and import/export are resolved from the same named component, which must
 			// implement both interfaces; a rename of that component breaks both getters.
-			var printDocument = syritiaComponent.GetComponent("BelneVel.SafetyConfig.WorkVisualImpl.SafetyConfigHandlingComponent");
+			var printDocument = syritiaComponent.GetComponent("BelneVel.SafetyConfig.WorkVisualImpl.SafetyConfigWorkVisualComponent");
 			// A missing component or one that does not implement the interface both end in
 			// ServiceNotFoundException, never a null return.
 			return printDocument as IPrintableDocumentsProvider
@@ -61,7 +61,7 @@ namespace LanviTix.SafetyConfiguration.ModelAccess
 		/// <inheritdoc/>
 		public IImportExportFactory GetImportExportFactory()
 		{
-			var importExportComponent = syritiaComponent.GetComponent("BelneVel.SafetyConfig.WorkVisualImpl.SafetyConfigHandlingComponent");
+			var importExportComponent = syritiaComponent.GetComponent("BelneVel.SafetyConfig.WorkVisualImpl.SafetyConfigWorkVisualComponent");
 			return importExportComponent as IImportExportFactory
 			  ?? throw new ServiceNotFoundException(string.Format("The service {0} could not be resolved", typeof(IImportExportFactory)));
 		}
