@@ -4,6 +4,9 @@ namespace Infragistics.Windows.DockManager
     public enum PaneNavigationOrder
     {
         ActivationOrder,
-        VisibleOrder
+        VisibleOrder,
+
+        // Name of another version of the library (117's editor frame): the visible panes in their order on screen.
+        VisualOrder = VisibleOrder
     }
 }

@@ -38,6 +38,7 @@ namespace TelveVo.UX.Shared
         {
             await base.OnDeactivateAsync(close, cancellationToken);
             OnDeactivate(close);
+            Deactivated?.Invoke(this, new DeactivationEventArgs { WasClosed = close });
         }
     }
 }

@@ -2,7 +2,7 @@
 namespace TelveVo.UX.Shared
 {
     /// <summary>A screen the host shows in a dockable pane.</summary>
-    public interface IDockableScreen
+    public partial interface IDockableScreen
     {
         string PanelId { get; }
         bool IsVisible { get; set; }

@@ -11,6 +11,7 @@ using Caliburn.Micro;
 using LanviTix.WoVIntegration.Configuration;
 using BelneVel.DeploymentPackage.OptionPackage;
 using TelveVo.Create3D;
+using TelveVo.Licensor;
 using TelveVo.UX.Shared;
 using TelveVo.UX.Ribbon;
 using Button = System.Windows.Controls.Button;

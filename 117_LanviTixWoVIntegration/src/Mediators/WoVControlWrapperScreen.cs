@@ -75,11 +75,11 @@ namespace LanviTix.WoVIntegration.Mediators
 				wfControl.Parent?.Controls.Remove(wfControl);
 
 				return new DockAwareWindowsFormsHost(
-					ctrl: wfControl,
-					backgroundBrush: Application.Current.TryFindResource(SystemColors.ControlBrushKey) as System.Windows.Media.SolidColorBrush,
-					foreGroundBrush: Application.Current.TryFindResource(SystemColors.ControlTextBrushKey) as System.Windows.Media.SolidColorBrush,
-					ribbonViewModel: IoC.Get<IRibbonViewModel>(),
-					dockAwareWindowManager: IoC.Get<IDockAwareWindowManager>());
+					formsControl: wfControl,
+					backBrush: Application.Current.TryFindResource(SystemColors.ControlBrushKey) as System.Windows.Media.SolidColorBrush,
+					foreBrush: Application.Current.TryFindResource(SystemColors.ControlTextBrushKey) as System.Windows.Media.SolidColorBrush,
+					windowManager: IoC.Get<IRibbonViewModel>(),
+					dockManager: IoC.Get<IDockAwareWindowManager>());
 			}
 
 			// Any other control type yields no view.

@@ -28,5 +28,8 @@ namespace BelneVel.DeploymentPackage.OptionPackage
         // Name used by the WorkVisual integration (117): the installed option packages whose WorkVisual folders the
         // 3D host's workcell loads (extension assemblies, start scripts).
         Workcell = OptionRepositoryDirectory,
+        // Name used by the WorkVisual integration's options page (117): the installed option packages it lists for the
+        // robots and lets the extension manager manage.
+        Robot = OptionRepositoryDirectory,
     }
 }

@@ -17,6 +17,6 @@ namespace TelveVo.UX.Shared
         protected IEventAggregator EventMng => IoC.Get<IEventAggregator>();
 
         /// <summary>The host's texts of the add-on.</summary>
-        protected static HostLocalization Localization { get; } = new HostLocalization();
+        protected HostLocalization Localization { get; } = new HostLocalization();
     }
 }

@@ -2,7 +2,7 @@
 namespace TelveVo.UX.Shared
 {
     /// <summary>The host's text tables; without the host's tables a text is its key.</summary>
-    public class HostLocalization
+    public partial class HostLocalization
     {
         public string GetText(string key) => key;
     }

@@ -2,7 +2,7 @@
 namespace TelveVo.UX.Shared
 {
     /// <summary>The host's ribbon: the active tab's name and the contextual tab groups shown.</summary>
-    public interface IRibbonViewModel
+    public partial interface IRibbonViewModel
     {
         string ActiveTab { get; }
 

@@ -4,8 +4,8 @@ namespace TelveVo.UX.Shared
     public abstract partial class ActionItem<T>
     {
         /// <summary>A visible command.</summary>
-        protected ActionItem(string id, string content, string icon, string shortcut, string controlType, bool isDefault)
-            : this(id, content, icon, shortcut, controlType, isDefault, true)
+        protected ActionItem(string id, string content, string icon, string shortcut, string controlType, bool background)
+            : this(id, content, icon, shortcut, controlType, background, true)
         {
         }
     }

@@ -12,6 +12,7 @@ namespace TelveVo.UX.Shared
         public bool IsVisible { get; set; }
         public DesiredPaneLocation PaneLocation { get; set; }
         public string TabGroupId { get; set; }
+        public string SplitPaneId { get; set; }
         public int DesiredPanePosition { get; set; }
         public Orientation PaneOrientation { get; set; }
         public bool IsPinned { get; set; }

@@ -1,0 +1,14 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using System.Windows;
+
+namespace TelveVo.UX.Shared
+{
+    public partial interface IRibbonViewModel
+    {
+        /// <summary>Raised when the ribbon's application menu opens.</summary>
+        event RoutedEventHandler ApplicationMenuOpened;
+
+        /// <summary>Raised when the ribbon's application menu closes.</summary>
+        event RoutedEventHandler ApplicationMenuClosed;
+    }
+}
