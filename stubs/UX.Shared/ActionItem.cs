@@ -22,11 +22,16 @@ namespace TelveVo.UX.Shared
         public string Content { get; }
         public string ControlType { get; }
         public bool CanExecute { get; private set; }
-        public Visibility ToolTipVisibility { get; set; }
+        // The visibilities are kept as numbers: a field of a WPF type would stop Mono from loading the command classes.
+        private int toolTipVisibility;
+        private int toolTipHeaderSeparatorVisibility;
+        private int toolTipFooterSeparatorVisibility;
+
+        public Visibility ToolTipVisibility { get => (Visibility)toolTipVisibility; set => toolTipVisibility = (int)value; }
         public string ToolTipHeader { get; set; }
         public string ToolTipContent { get; set; }
-        public Visibility ToolTipHeaderSeparatorVisibility { get; set; }
-        public Visibility ToolTipFooterSeparatorVisibility { get; set; }
+        public Visibility ToolTipHeaderSeparatorVisibility { get => (Visibility)toolTipHeaderSeparatorVisibility; set => toolTipHeaderSeparatorVisibility = (int)value; }
+        public Visibility ToolTipFooterSeparatorVisibility { get => (Visibility)toolTipFooterSeparatorVisibility; set => toolTipFooterSeparatorVisibility = (int)value; }
         public ToolSizingMode ToolSize { get; set; }
 
         protected IEventAggregator EventMng => IoC.Get<IEventAggregator>();
