@@ -6,6 +6,9 @@ namespace LanviTix.ApplicationCore
     public enum ExportEnvironment
     {
         Sim,
-        TelveVo
+        TelveVo,
+
+        // Name of another version (117's version info page): the simulation environment.
+        LanviTixular = Sim
     }
 }
