@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
 using System.Reflection;
 using BelneVel.Atoms.Device;
+using BelneVel.CoreUtil.IO;
 using BelneVel.BrisaLio.OptionPackages.Logic.BestMatchingProfileInspection;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.DeploymentPackage.OptionPackage;
@@ -49,6 +51,54 @@ namespace Shell.Tests
             Assert.Empty(new MatchingProfileChecker(split.Instance).GetMatchingProfiles(arcAndSpot));
         }
 
+        /// <summary>
+        /// Renaming and deleting an option profile as ProfileManagerViewModel's RenameProfileCommand and
+        /// DeleteProfileCommand hand them to the option profile manager (the real one, on a profile folder the test
+        /// makes; the commands themselves work on the view model's ProfileData, which Mono cannot create: it lists
+        /// InstalledOptionData, which holds a WPF ImageSource): the profile's folder OptionPackages&lt;name&gt; moves with its
+        /// packages, whose paths follow (the same name leaves it as it is); the default profile cannot be deleted,
+        /// another is deleted with its folder.
+        /// </summary>
+        [Fact]
+        public void ProfileIsRenamedWithItsPackagesAndDeleted()
+        {
+            // The manager trims separators off both ends of the profile path (written for drive paths such as C:\...),
+            // so a rooted Unix path would lose its root: the folder is given relative to the working folder.
+            string root = "Profiles" + Guid.NewGuid().ToString("N");
+            Directory.CreateDirectory(root);
+            try
+            {
+                string robots = Path.Combine(root, "OptionPackagesRobots");
+                string kop = Path.Combine(robots, "ArcTech", "ArcTech.kop");
+                Directory.CreateDirectory(Path.GetDirectoryName(kop));
+                File.WriteAllText(kop, "package");
+                var arc = Option("ArcTech", "3.1.0");
+                arc.Path = kop;
+                var profile = Profile("Robots", robots, false, arc);
+                var manager = new OptionProfileManager(null, new FileSystemAccess(), null);
+
+                Assert.Same(profile, manager.RenameProfile(profile, "Robots"));
+                Assert.True(Directory.Exists(robots));
+
+                Assert.Same(profile, manager.RenameProfile(profile, "Welding"));
+                string welding = Path.Combine(root, "OptionPackagesWelding");
+                Assert.Equal("Welding", profile.Name);
+                Assert.Equal(welding, profile.Path);
+                Assert.False(Directory.Exists(robots));
+                Assert.Equal(Path.Combine(welding, "ArcTech", "ArcTech.kop"), arc.Path);
+                Assert.True(File.Exists(arc.Path));
+
+                Assert.Throws<InvalidOperationException>(() => manager.DeleteProfile(Profile("Default", root, true)));
+                manager.DeleteProfile(profile);
+                Assert.False(Directory.Exists(welding));
+                Assert.True(Directory.Exists(root));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
         private static LandaliaOptionPackage Option(string name, string version)
         {
             return new LandaliaOptionPackage(new OptionData(name, version));
@@ -57,8 +107,13 @@ namespace Shell.Tests
         /// <summary>An installed profile as the option profile manager builds it (its constructor is internal).</summary>
         private static ExtendedOptionProfile Profile(string name, params LandaliaOptionPackage[] options)
         {
+            return Profile(name, "/profiles/" + name, false, options);
+        }
+
+        private static ExtendedOptionProfile Profile(string name, string path, bool isDefault, params LandaliaOptionPackage[] options)
+        {
             return (ExtendedOptionProfile)Activator.CreateInstance(typeof(ExtendedOptionProfile), BindingFlags.Instance | BindingFlags.NonPublic, null,
-                new object[] { name, "/profiles/" + name, false, options.ToList() }, null);
+                new object[] { name, path, isDefault, options.ToList() }, null);
         }
 
         /// <summary>An option the project uses, with the least version it needs.</summary>
