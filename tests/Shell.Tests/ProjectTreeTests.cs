@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
+using BelneVel.Atoms.Product;
 using BelneVel.AtomsServices;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.Contracts.Discovery;
@@ -36,7 +37,8 @@ namespace Shell.Tests
         /// <summary>
         /// The project's root node lists the cell's controllers in cell order, then the node of active devices not
         /// assigned to one (none online: the online devices of KrcOnline, whose component holds a WPF field, are a
-        /// stand-in watching no device), and follows a controller added later.
+        /// stand-in watching no device), and follows a controller added later; the product view lists the cell's
+        /// products, then its cell paths and subroutines nodes, the files view the controllers after the global files.
         /// </summary>
         [Fact]
         public void HardwareViewListsTheControllersOfTheCell()
@@ -74,8 +76,31 @@ namespace Shell.Tests
                     Assert.Equal("KRC3 (KR C4 compact - 8.6.5)", provider.GetDisplayName(nodes[2]));
                 }
 
+                // The product and files views, made from their type names as SolutionView makes its configured providers.
+                var weld = store.CreateDomainObject<IProduct>("Weld");
+                cell.Products.Add(weld);
+                using (var products = View("ProductViewProvider", framework))
+                {
+                    var nodes = products.GetChildren(products.GetNodeObject(store.Solution.WorkingProject));
+                    Assert.Contains((object)weld, nodes.Take(cell.Products.Count).Select(products.GetObject));
+                    Assert.Equal(new[] { "Paths", "Subroutines" }, nodes.Skip(cell.Products.Count).Select(products.GetDisplayName));
+                }
+
+                using (var files = View("DocumentViewProvider", framework))
+                {
+                    var nodes = files.GetChildren(files.GetNodeObject(store.Solution.WorkingProject));
+                    Assert.Equal(new object[] { krc1, krc2 }, nodes.Skip(1).Take(2).Select(files.GetObject));
+                }
+
                 store.Solution.Close();
             }
+        }
+
+        private static LandaliaTreeBaseViewProvider View(string name, SyritiaComponentFramework framework)
+        {
+            var provider = (LandaliaTreeBaseViewProvider)Activator.CreateInstance(Type.GetType("BelneVel.TreeViews.StructureProviders." + name + ", BelneVel.TreeViews", true));
+            provider.Site = new FrameworkSite(framework);
+            return provider;
         }
 
         /// <summary>The site a control bar's control gets: the framework's services.</summary>
