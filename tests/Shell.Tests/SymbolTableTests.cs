@@ -9,6 +9,9 @@ using BelneVel.Atoms.Extensions;
 using BelneVel.AtomsServices.Commands;
 using BelneVel.SymbolTable;
 using BelneVel.SymbolTable.ImportExport;
+using BelneVel.SymbolTable.Implementations;
+using BelneVel.SymbolTable.Merge;
+using BelneVel.Merge;
 using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.StandardUI;
@@ -67,6 +70,63 @@ namespace Shell.Tests
 
                 SymbolTableIO.ExportSymbolTable(controller.Resources, viewModel.SecondCulture, this.folder, "Robot", new Extension("csv", ';'));
                 Assert.Equal(new[] { "IN1;Gripper closed", "IN2;" }, File.ReadAllLines(Path.Combine(this.folder, "Robot.en.csv")));
+            }
+        }
+        /// <summary>
+        /// The symbol table's merge step between two controllers (SymbolTableMergeContext over SymbolTableMergeManager,
+        /// with the shell's resource service; the merge wizard loads it only through the other version's component,
+        /// SymbolTableComponent2, which is not built): the preview finds the inputs whose texts differ, the selected
+        /// row's texts are copied into the target controller, input by input.
+        /// </summary>
+        [Fact]
+        public void UserTextsAreMergedFromOneControllerIntoTheOther()
+        {
+            string config = ShellConfig.With(this.folder, "UIFramework", "ObjectStore");
+            StandardUIFramework.GetMainForm();
+            using (var framework = new SyritiaComponentFramework(config, Path.Combine(this.folder, "user.config")))
+            {
+                framework.Init();
+                Assembly.Load("BelneVel.AtomsImpl");
+                var store = framework.GetService<IObjectStore>();
+                store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+                var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+                var english = CultureInfo.GetCultureInfo("en");
+                IResourceListElement[] Inputs(string name)
+                {
+                    var controller = store.CreateDomainObject<IDeviceController>(name);
+                    cell.DeviceControllers.Add(controller);
+                    new AddResourceListCommand(store, controller, PredefinedResourceList.DigitalInputs) { MaxCount = 2, TargetNamePattern = "$IN[%n%]", DisplayNamePattern = "IN%n%" }.Execute();
+                    var inputs = controller.Resources.Single();
+                    inputs.DisplayName = "DigitalInputs";
+                    for (int index = 1; index <= 2; index++)
+                    {
+                        var element = store.CreateDomainObject<IResourceListElement>("DigitalInputs" + index);
+                        element.TargetIndex = index;
+                        inputs.Items.Add(element);
+                    }
+
+                    return inputs.Items.ToArray();
+                }
+
+                var source = Inputs("KRC1");
+                var target = Inputs("KRC2");
+                using (var change = new BelneVel.AtomsServices.OsTrans(store, "Texts"))
+                {
+                    DefaultDescriptionAttribute.SetValue(source[0], "Gripper closed", english);
+                    change.EndUpdate();
+                }
+
+                var merge = new SymbolTableMergeContext(new SymbolTableMergeManager(framework.GetService<ICommonResourceService2>()), new SymbolTableLogger());
+                var krc1 = cell.DeviceControllers[0];
+                var krc2 = cell.DeviceControllers[1];
+                Assert.True(merge.IsAvailable(krc2, krc1).Available);
+                Assert.Equal(MergeChangeType.Modified, merge.ComputePreview(krc2, krc1).ChangeType);
+                var row = merge.ResourceDifferenceInfos.Single(r => r.MergeAllowed && r.MergeAction == MergeAction.Changed);
+                row.SourceSelected = true;
+                merge.CompleteMerge();
+
+                Assert.Equal("Gripper closed", DefaultDescriptionAttribute.GetValue(target[0], english, false));
+                Assert.Equal(string.Empty, DefaultDescriptionAttribute.GetValue(target[1], english, false));
             }
         }
     }
