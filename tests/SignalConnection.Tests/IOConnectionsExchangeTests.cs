@@ -92,7 +92,7 @@ namespace SignalConnection.Tests
         /// The project of <see cref="ConnectionToolTests.Setup"/>; the device's signals are listed in one tree item and
         /// named by their last path element, as the FDT adapter lists and names a device's.
         /// </summary>
-        private static ConnectionToolTests.Setup Project()
+        internal static ConnectionToolTests.Setup Project()
         {
             var setup = new ConnectionToolTests.Setup();
             var item = new Mock<ITreeItem>();
