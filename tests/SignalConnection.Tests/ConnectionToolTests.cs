@@ -143,7 +143,8 @@ namespace SignalConnection.Tests
         internal sealed class Setup
         {
             /// <param name="inputs">the controller's digital inputs and the device's bit inputs (Input 1 ...)</param>
-            public Setup(int inputs = 2)
+            /// <param name="analogOutputs">the controller's analog outputs</param>
+            public Setup(int inputs = 2, int analogOutputs = 0)
             {
                 var framework = new Mock<ISyritiaComponentFramework>();
                 var configuration = new Mock<ISyritiaConfigurationService>();
@@ -160,7 +161,7 @@ namespace SignalConnection.Tests
                 // 069's service wraps the tool as the program's start joins them (its OriginalService, set at start).
                 var service = (ISignalConnection)Create("SignalConnectionService", new Dictionary<Type, object>());
                 service.GetType().GetProperty("OriginalService").SetValue(service, this.Tool);
-                this.Services = KrcServices(framework, configuration.Object, service, inputs);
+                this.Services = KrcServices(framework, configuration.Object, service, inputs, analogOutputs);
                 var krc = (ISignalProvider)Create("KrcIoAdapter", this.Services);
                 ((SyritiaComponent)krc).Initialize();
                 framework.Raise(f => f.StartupCompleted += null, EventArgs.Empty);
@@ -198,7 +199,7 @@ namespace SignalConnection.Tests
                     && s.IOType == direction && s.DataType == type);
             }
 
-            private static Dictionary<Type, object> KrcServices(Mock<ISyritiaComponentFramework> framework, ISyritiaConfigurationService configuration, ISignalConnection service, int inputs)
+            private static Dictionary<Type, object> KrcServices(Mock<ISyritiaComponentFramework> framework, ISyritiaConfigurationService configuration, ISignalConnection service, int inputs, int analogOutputs)
             {
                 var controller = new Mock<IDeviceController>();
                 var resources = new Mock<IDomainObjectList<IResourceListDescription>>();
@@ -209,6 +210,16 @@ namespace SignalConnection.Tests
                 var list = Mock.Of<IResourceListDescription>(l => l.Name == "In#Digital]" && l.DisplayName == "Digital inputs" && l.TargetNamePattern == "$IN[%n%]" && l.Items == itemList.Object);
                 resources.Setup(r => r.Contains(PredefinedResourceList.DigitalInputs.ToString())).Returns(true);
                 resources.Setup(r => r[PredefinedResourceList.DigitalInputs.ToString()]).Returns(list);
+                if (analogOutputs > 0)
+                {
+                    var analogItems = Enumerable.Range(1, analogOutputs).Select(i => Mock.Of<IResourceListElement>(e => e.TargetIndex == i && e.Name == "$ANOUT[" + i + "]")).ToList();
+                    var analogList = new Mock<IDomainObjectList<IResourceListElement>>();
+                    analogList.As<IEnumerable<IResourceListElement>>().Setup(l => l.GetEnumerator()).Returns(() => analogItems.GetEnumerator());
+                    resources.Setup(r => r.Contains(PredefinedResourceList.AnalogOutputs.ToString())).Returns(true);
+                    resources.Setup(r => r[PredefinedResourceList.AnalogOutputs.ToString()]).Returns(Mock.Of<IResourceListDescription>(l => l.Name == "Out#Analog]"
+                        && l.DisplayName == "Analog outputs" && l.TargetNamePattern == "$ANOUT[%n%]" && l.Items == analogList.Object));
+                }
+
                 controller.Setup(c => c.Resources).Returns(resources.Object);
                 controller.Setup(c => c.ControllerType).Returns("KRC4");
                 controller.Setup(c => c.FirmwareVersion).Returns("8.6.0");

@@ -7,6 +7,7 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServicesInterfaces;
 using BelneVel.Interfaces.ImportExportWizard;
+using BelneVel.SignalConnection.Common.KrcSpecific;
 using BelneVel.SignalConnection.ImportExportWizards;
 using BelneVel.SignalConnection.ImportExportWizards.IOConnections.Export;
 using BelneVel.SignalConnection.ImportExportWizards.IOConnections.Import;
@@ -76,6 +77,42 @@ namespace SignalConnection.Tests
             File.Delete(file);
         }
 
+        /// <summary>
+        /// The analog scaling of a controller output (calibration factor and signed type, as its edit dialog sets
+        /// them) is exported and set on the same output of another controller by the import.
+        /// </summary>
+        [Fact]
+        public void AnAnalogOutputsScalingIsCarriedIntoAnotherController()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "IOConnections" + Guid.NewGuid().ToString("N") + ".xml");
+            var source = Project(1);
+            IAnalogKrcSignal output = Analog(source.Tool);
+            output.CalibrationFactor = 1000;
+            output.SetDataType(IecType.Int);
+            var export = Filter<IOConnectionsExportFilter>(source);
+            export.SelectedDeviceController = export.DeviceControllers.Single();
+            export.FileName = file;
+            export.Finish();
+
+            var target = Project(1);
+            Assert.NotEqual(1000UL, Analog(target.Tool).CalibrationFactor);
+            var import = Filter<IOConnectionsImportFilter>(target);
+            import.SelectedDeviceController = import.DeviceControllers.Single();
+            import.FileName = file;
+            import.Finish();
+
+            Assert.IsType<IOConnectionsImportSuccessPage>(import.CurrentPage);
+            Assert.Equal(1000UL, Analog(target.Tool).CalibrationFactor);
+            Assert.Equal(IecType.Int, ((IIOSignal)Analog(target.Tool)).DataType);
+            File.Delete(file);
+        }
+
+        private static IAnalogKrcSignal Analog(ConnectionTool tool)
+        {
+            ISignalProvider krc = tool.GetSignalProvider("KrcIoAdapter");
+            return krc.TreeItems.SelectMany(i => krc.GetIOSignals(i)).OfType<IAnalogKrcSignal>().Single();
+        }
+
         private static IEnumerable<string> Pairs(ConnectionTool tool)
         {
             return tool.Connections.AllConnections.Select(c => c.From.SignalSystemName.Split('/').Last() + " -> " + c.To.SignalSystemName).OrderBy(p => p);
@@ -92,9 +129,9 @@ namespace SignalConnection.Tests
         /// The project of <see cref="ConnectionToolTests.Setup"/>; the device's signals are listed in one tree item and
         /// named by their last path element, as the FDT adapter lists and names a device's.
         /// </summary>
-        internal static ConnectionToolTests.Setup Project()
+        internal static ConnectionToolTests.Setup Project(int analogOutputs = 0)
         {
-            var setup = new ConnectionToolTests.Setup();
+            var setup = new ConnectionToolTests.Setup(analogOutputs: analogOutputs);
             var item = new Mock<ITreeItem>();
             item.Setup(i => i.SubItems).Returns(new List<ITreeItem>());
             setup.Device.Setup(d => d.TreeItems).Returns(new List<ITreeItem> { item.Object });
