@@ -199,8 +199,17 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public T[] GetDomainObjects<T>(IDomainRoot root) where T : class, IDomainObject => this.AllObjects((AutomationObject)root).OfType<T>().ToArray();
 
-		/// <summary>The object at a path of names separated by '\' from the working root, e.g. "\Cell\Robot".</summary>
-		public IDomainObject GetDomainObject(string path) => this.GetDomainObject(this.WorkingRoot, path);
+		/// <summary>
+		/// The object at a path of names separated by '\' or '/': an absolute path whose first name is a root of the
+		/// solution (the project, a catalog: "/Project/Cell/Robot") from that root, else from the working root, e.g. "\Cell\Robot".
+		/// </summary>
+		public IDomainObject GetDomainObject(string path)
+		{
+			var names = (path ?? string.Empty).Split(new[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries);
+			var root = names.Length > 0 ? this.solution.Roots.FirstOrDefault(r => r.Name == names[0]) : null;
+			var found = root != null ? this.GetDomainObject(root, string.Join("\\", names.Skip(1))) : null;
+			return found ?? this.GetDomainObject(this.WorkingRoot, path);
+		}
 
 		public IDomainObject GetDomainObject(IDomainObject reference, string path)
 		{

@@ -51,9 +51,21 @@ namespace Syritia.ObjectStore
 			DefaultNameAttribute.SetValue(domainObject, name);
 		}
 
+		/// <summary>
+		/// The path of <paramref name="domainObject"/> from its root, the root's name first, separated by '/':
+		/// "/Project/Cell/Robot", "/clpcat/Robot", "/Project" for a root (as 076's <c>GetRootPath</c> and the
+		/// catalog name of an original catalog path read it); <c>GetDomainObject(path)</c> resolves it again.
+		/// </summary>
 		public static string AbsolutePath(this IDomainObject domainObject)
 		{
-			return (domainObject as AutomationObject)?.ObjectStore?.DomainObjectManager.GetPath(domainObject);
+			var automationObject = domainObject as AutomationObject;
+			var relative = automationObject?.ObjectStore?.DomainObjectManager.GetPath(domainObject);
+			if (relative == null || automationObject.RootObject == null)
+			{
+				return relative;
+			}
+
+			return ("\\" + automationObject.RootObject.Name + relative.TrimEnd('\\')).Replace('\\', '/');
 		}
 
 		public static string RelativePath(this IDomainObject domainObject, IDomainObject reference)
