@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using BelneVel.CoreUtil.Logging;
+using BelneVel.Diff.Commands;
 using BelneVel.Diff.Components;
 using BelneVel.Diff.Contracts;
 using BelneVel.Diff.DataContracts;
@@ -12,9 +14,19 @@ namespace BelneVel.Diff
     /// It serves the compare service (<see cref="ICompareService"/>) that the compare commands and the project merges
     /// ask the framework for, with the typed comparers of the <c>BelneVel.ObjectDiffService.Configuration</c> section,
     /// and the kinematic machine matcher (<see cref="IKinematicMachineMatcher"/>) the merge contexts pair machines with.
+    /// Its command <c>DiffComponent.MachineDataUpdate</c> (<see cref="MachineDataUpdateCommand"/>) is the one the
+    /// machine-data analyzers' solutions run.
     /// </summary>
     public class DiffComponent : SyritiaComponent, IServiceProvider
     {
+        private Command[] commands;
+
+        /// <summary>The commands the framework finds by name.</summary>
+        public override IEnumerable Commands
+        {
+            get { return this.commands ?? (this.commands = new Command[] { new MachineDataUpdateCommand(this) }); }
+        }
+
         /// <summary>
         /// The services this component offers to the framework: the compare service and the kinematic machine matcher; none else.
         /// </summary>

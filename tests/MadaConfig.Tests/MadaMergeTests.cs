@@ -67,6 +67,33 @@ namespace MadaConfig.Tests
         }
 
         /// <summary>
+        /// Machine data update, the command (174 <c>DiffComponent.MachineDataUpdate</c>) that the machine variant and
+        /// position analyzers' solutions run with the project's robot and the variant they made: found by its name as
+        /// the shell's command manager finds it, it refuses a unit of other axes, and takes the variant's software
+        /// bound into the project's robot, which keeps its name and place.
+        /// </summary>
+        [Fact]
+        public void MachineDataUpdateTakesTheVariantsDataIntoTheProjectsRobot()
+        {
+            using (var framework = ShellConfig.Start(this.folder, "ObjectStore", "Diff", "MadaConfiguration"))
+            {
+                var store = framework.GetService<IObjectStore>();
+                var controller = NewProject(store, Path.Combine(this.folder, "Cell.wvs"), -170);
+                var robot = Robot(controller);
+                var variant = NewRobot(store, "Variant", -160, 6);
+                var command = framework.GetCommand("DiffComponent.MachineDataUpdate");
+
+                Assert.Equal(CommandStates.Disabled, command.GetCommandState(null, robot, NewRobot(store, "Track", -160, 1)));
+                Assert.Equal(CommandStates.Enabled, command.GetCommandState(null, variant, robot));
+                command.Execute(null, robot, variant);
+
+                Assert.Equal(-160, LowerBound(controller));
+                Assert.Same(robot, Robot(controller));
+                Assert.Equal("Robot", robot.DisplayName);
+            }
+        }
+
+        /// <summary>
         /// Runs a step of the context up to its <c>TheApplication.Synchronize</c> call, which Mono cannot make (the
         /// class implements the WPF dialog methods of <c>ITheApplication</c>).
         /// </summary>
@@ -113,11 +140,19 @@ namespace MadaConfig.Tests
             controller.DisplayName = "KRC1";
             controller.FirmwareVersion = "8.6.0";
             cell.DeviceControllers.Add(controller);
-            var robot = store.CreateDomainObject<IKinematicMachine>("Robot");
-            robot.DisplayName = "Robot";
+            var robot = NewRobot(store, "Robot", lowerBoundA1, 6);
             cell.PhysicalObjects.Add(robot);
+            controller.ActiveDevices.Add(robot);
+            return controller;
+        }
+
+        /// <summary>A robot of the given axes, A1's lower software bound as given, in no cell (as a catalog variant is made).</summary>
+        private static IKinematicMachine NewRobot(IObjectStore store, string name, double lowerBoundA1, int axes)
+        {
+            var robot = store.CreateDomainObject<IKinematicMachine>(name);
+            robot.DisplayName = name;
             robot.KinematicNodeGroups.AddNew("MainAxes").PropertiesRoot.CreateProperty("Mada/Krc/GroupType", KinematicGroupType.MainAxisModel.ToString());
-            for (int axis = 1; axis <= 6; axis++)
+            for (int axis = 1; axis <= axes; axis++)
             {
                 var node = robot.KinematicNodes.AddNew("A" + axis);
                 node.MasterDrive = store.CreateDomainObject<IDrive>("Drive" + axis);
@@ -125,8 +160,7 @@ namespace MadaConfig.Tests
                 node.PropertiesRoot.CreateProperty("Mada/SoftwareBoundUpper", 100.0);
             }
 
-            controller.ActiveDevices.Add(robot);
-            return controller;
+            return robot;
         }
     }
 }
