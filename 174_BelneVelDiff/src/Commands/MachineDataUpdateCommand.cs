@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Syritia.Components;
 using Syritia.ObjectStore;
 using BelneVel.Atoms.KinematicMachine;
@@ -20,7 +19,7 @@ namespace BelneVel.Diff.Commands
     /// has created. Parameters: the unit to update, then the unit whose data it takes (the state check accepts the
     /// pair in either order). The two are compared as one kinematic machine between two controllers, every
     /// difference takes the second unit's side, and the merge writes it into the first unit in one transaction; the
-    /// unit keeps its own name.
+    /// unit keeps its own name. Without two units (the cell configuration's menu item on a selection) it is disabled.
     /// </summary>
     public class MachineDataUpdateCommand : Command
     {
