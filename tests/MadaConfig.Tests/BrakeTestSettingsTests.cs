@@ -15,6 +15,7 @@ using BelneVel.MadaConfiguration.WorkVisual.Contracts.BrakeTestSettings.ViewMode
 using BelneVel.MadaConfiguration.WorkVisual.ViewModel.BrakeTestSettings;
 using BelneVel.ProjectAnalysis.Ioc;
 using Syritia.Components;
+using Syritia.Documents;
 using Syritia.ObjectStore;
 using Xunit;
 
@@ -35,7 +36,8 @@ namespace MadaConfig.Tests
         /// The brake test settings component, started from the shell's shipped configuration, makes the settings of a
         /// controller with a robot as its editor does (its window is WPF, so the view model is followed): switching
         /// the brake test on changes the checksum and makes the settings dirty; saving writes the switch into the
-        /// controller and the checksum of a settings editor made afresh equals the saved one.
+        /// controller and the checksum of a settings editor made afresh equals the saved one. The shipped document providers
+        /// hand the settings editor's document type to this component.
         /// </summary>
         [Fact]
         public void BrakeTestSwitchedOnChangesTheChecksumAndIsSavedIntoTheController()
@@ -47,6 +49,9 @@ namespace MadaConfig.Tests
                 Assembly.Load("BelneVel.AtomsImpl");
                 framework.Init();
                 var component = (BrakeTestSettingsComponent)framework.GetComponent("BrakeTestSettings");
+                // The shell's UI framework finds the editor of the settings (document type "braketestsettingseditor") so.
+                var providers = (DocumentProviderConfiguration[])framework.GetService<ISyritiaConfigurationService>().ReadConfiguration("Syritia.Documents.DocumentProviders");
+                Assert.Same(component, framework.GetComponent(providers.Single(p => p.DocumentTypes.Split(' ').Contains("braketestsettingseditor")).Provider));
                 var store = framework.GetService<IObjectStore>();
                 store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
                 var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
