@@ -112,8 +112,11 @@ namespace Syritia.Components
             this.references.AddRange(configured);
             foreach (ComponentReferenceConfiguration reference in this.references)
             {
-                foreach (SyritiaComponentConfigurationAttribute attribute in ComponentType(reference)
-                    .GetCustomAttributes(typeof(SyritiaComponentConfigurationAttribute), true))
+                // An on-demand component's type is needed when it is created: one this runtime cannot load
+                // (a WPF editor under Mono) fails then, not at the start.
+                Type type = reference.LoadOnDemand ? ResolvedType(reference) : ComponentType(reference);
+                foreach (SyritiaComponentConfigurationAttribute attribute in type?
+                    .GetCustomAttributes(typeof(SyritiaComponentConfigurationAttribute), true) ?? new object[0])
                 {
                     this.configurationService.RegisterSectionType(attribute.SectionName, attribute.ConfigurationType);
                 }
@@ -204,9 +207,9 @@ namespace Syritia.Components
 
             try
             {
-                ComponentReferenceConfiguration declaring = this.references.FirstOrDefault(r => ComponentType(r)
+                ComponentReferenceConfiguration declaring = this.references.FirstOrDefault(r => (r.LoadOnDemand ? ResolvedType(r) : ComponentType(r))?
                     .GetCustomAttributes(typeof(SyritiaComponentServiceAttribute), true)
-                    .Cast<SyritiaComponentServiceAttribute>().Any(a => a.ServiceType == serviceType));
+                    .Cast<SyritiaComponentServiceAttribute>().Any(a => a.ServiceType == serviceType) == true);
                 if (declaring != null)
                 {
                     return this.GetComponent(declaring.Name);
@@ -357,9 +360,14 @@ namespace Syritia.Components
             }
         }
 
+        private static Type ResolvedType(ComponentReferenceConfiguration reference)
+        {
+            return string.IsNullOrEmpty(reference.Type) ? null : SyritiaConfigElement.ResolveType(reference.Type);
+        }
+
         private static Type ComponentType(ComponentReferenceConfiguration reference)
         {
-            return (string.IsNullOrEmpty(reference.Type) ? null : SyritiaConfigElement.ResolveType(reference.Type))
+            return ResolvedType(reference)
                 ?? throw new SyritiaComponentNotFoundException(
                     string.Format(CultureInfo.InvariantCulture, "The type '{0}' of component '{1}' cannot be found.", reference.Type, reference.Name));
         }
