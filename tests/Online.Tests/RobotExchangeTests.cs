@@ -75,14 +75,9 @@ namespace Online.Tests
 
             var generations = new System.Collections.Generic.List<ControllerGenerationType>();
             var variant = new Mock<IKinematicMachineVariantReference>();
-            // The variant's robot is placed in the cell: the cell copy of 076's AddPhysicalObjectToCellCommand goes through
-            // the clipboard catalog "clpcat", which nothing in the repository adds to a solution.
-            variant.Setup(v => v.CreateKinematicMachine(store)).Returns(() =>
-            {
-                var robot = Robot(store, "KR_NEW", "MicroRdc");
-                cell.PhysicalObjects.Add(robot);
-                return robot;
-            });
+            // The variant's robot is not in the cell: 076's AddPhysicalObjectToCellCommand copies it there through the
+            // solution's clipboard catalog "clpcat".
+            variant.Setup(v => v.CreateKinematicMachine(store)).Returns(() => Robot(store, "KR_NEW", "MicroRdc"));
             var machine = new Mock<IKinematicMachineReference>();
             machine.Setup(m => m.GetVariant(It.IsAny<ControllerGenerationType>(), It.IsAny<ControllerFirmwareType>(), It.IsAny<string>(), It.IsAny<SupplyVoltage>(), It.IsAny<KinematicMachineSelectionMode>()))
                 .Callback((ControllerGenerationType g, ControllerFirmwareType f, string v, SupplyVoltage s, KinematicMachineSelectionMode m) => generations.Add(g))

@@ -20,6 +20,10 @@ namespace Syritia.Internal.ObjectStore.Model
 		/// <summary>Version written into saved files; files of another version raise <see cref="SolutionVersionConflict"/>.</summary>
 		internal static readonly Version PlatformVersion = new Version(6, 0, 0, 0);
 
+		/// <summary>The catalogs every open solution holds in memory and never saves: "clpcat", which copies into a project pass
+		/// through, and "prjcat", the project's own catalog. Both are clipboard roots that callers never remove or list.</summary>
+		internal static readonly string[] PredefinedCatalogs = { "clpcat", "prjcat" };
+
 		private readonly ObjectStore store;
 		private readonly Dictionary<string, ICatalog> catalogs = new Dictionary<string, ICatalog>(StringComparer.OrdinalIgnoreCase);
 		private readonly Dictionary<string, ILexicon> lexicons = new Dictionary<string, ILexicon>(StringComparer.OrdinalIgnoreCase);
@@ -170,7 +174,7 @@ namespace Syritia.Internal.ObjectStore.Model
 			var model = this.archive.CreateFile(SolutionFile.ModelFileName);
 			using (var stream = model.OpenWrite())
 			{
-				SolutionFile.Write(stream, this.Root, PlatformVersion, this.Root.IsCatalog ? "Catalog" : this.Root.IsLexicon ? "Lexicon" : "Solution", this.catalogs.Values.Select(c => c.ConnectionString).ToArray(), this.lexicons.Values.Cast<DomainRoot>().Select(l => l.ConnectionString).ToArray());
+				SolutionFile.Write(stream, this.Root, PlatformVersion, this.Root.IsCatalog ? "Catalog" : this.Root.IsLexicon ? "Lexicon" : "Solution", this.catalogs.Values.Where(c => !c.IsClipboardObject).Select(c => c.ConnectionString).ToArray(), this.lexicons.Values.Cast<DomainRoot>().Select(l => l.ConnectionString).ToArray());
 			}
 
 			this.archive.Export(this.ConnectionString);
@@ -293,6 +297,7 @@ namespace Syritia.Internal.ObjectStore.Model
 				this.archive = (IArchive)root.CustomFileArchive;
 				this.ConnectionString = connectionString;
 				this.SolutionType = root.IsCatalog ? SolutionType.Catalog : root.IsLexicon ? SolutionType.Lexicon : SolutionType.Solution;
+				this.AddPredefinedCatalogs();
 				this.IsDirty = version != PlatformVersion;
 				foreach (var path in document.Elements("Catalog").Select(c => (string)c.Attribute("Path")))
 				{
@@ -336,6 +341,20 @@ namespace Syritia.Internal.ObjectStore.Model
 			var catalog = this.ReadRoot(path, true, out _, out _);
 			this.catalogs[catalog.Name] = catalog;
 			this.CatalogOpened?.Invoke(this, new CatalogEventArgs(catalog));
+		}
+
+		/// <summary>Adds the <see cref="PredefinedCatalogs"/>, each a clipboard root with an archive of its own.</summary>
+		private void AddPredefinedCatalogs()
+		{
+			foreach (var name in PredefinedCatalogs)
+			{
+				var catalog = this.store.CreateRoot(name, true);
+				catalog.IsClipboardObject = true;
+				catalog.CustomFileArchive = this.store.CreateArchive();
+				((IArchive)catalog.CustomFileArchive).Create(null);
+				this.catalogs[name] = catalog;
+				this.CatalogOpened?.Invoke(this, new CatalogEventArgs(catalog));
+			}
 		}
 
 		private void AddKnownLexicon(string path)
@@ -427,6 +446,7 @@ namespace Syritia.Internal.ObjectStore.Model
 			this.Root.CustomFileArchive = this.archive;
 			this.ConnectionString = connectionString;
 			this.SolutionType = type;
+			this.AddPredefinedCatalogs();
 			if (type == SolutionType.Solution)
 			{
 				foreach (var entry in this.store.CatalogRegistry.Where(e => e.LoadOnNewSolution && File.Exists(e.Filename)))
