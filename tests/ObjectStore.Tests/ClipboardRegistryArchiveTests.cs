@@ -93,10 +93,31 @@ namespace ObjectStore.Tests
 			Assert.Equal(2, next.CatalogRegistry.Count());
 
 			next.Solution.New();
-			var catalog = next.Solution.Catalogs.Values.Single();
-			Assert.Equal("Parts", catalog.Name);
+			Assert.Equal(new[] { "clpcat", "prjcat", "Parts" }, next.Solution.Catalogs.Keys);
+			var catalog = next.Solution.Catalogs["Parts"];
 			Assert.True(catalog.ReadOnly);
 			Assert.False(next.ClipboardManager.CanPaste(catalog));
+		}
+
+		/// <summary>Every open solution holds the clipboard catalogs "clpcat" (copies into the project pass through it) and
+		/// "prjcat"; they are kept in memory only, so the saved file names no catalog and they come back empty when it opens.</summary>
+		[Fact]
+		public void SolutionHoldsClipboardCatalogsThatAreNotSaved()
+		{
+			var store = new Store();
+			var plant = BuildPlant(store);
+			var clpcat = store.Solution.Catalogs["clpcat"];
+			Assert.True(clpcat.IsClipboardObject);
+			var copy = store.DomainObjectManager.Copy(store.DomainObjectManager.Copy(plant, (IDomainRoot)clpcat), null);
+			Assert.Same(store.Solution.WorkingProject, ((IObject)copy).Root);
+			clpcat.CustomFileArchive.Clear();
+
+			var file = Path.Combine(this.folder, "Cell.wvs");
+			store.Solution.SaveAs(file);
+			var next = new Store();
+			next.Solution.Open(file);
+			Assert.Equal(new[] { "clpcat", "prjcat" }, next.Solution.Catalogs.Keys);
+			Assert.All(next.Solution.Catalogs.Values, c => Assert.True(c.IsClipboardObject && ((IDomainRoot)c).Contents.Count == 0));
 		}
 
 		[Fact]
