@@ -11,7 +11,7 @@ namespace Syritia.ObjectStoreUI.StructureProvider
     /// requests to the node objects. Subclasses supply the node for each stored object through
     /// CreateNodeObject.
     /// </summary>
-    public abstract class NodeObjectStructureProvider : StructureProvider<NodeObject>
+    public abstract partial class NodeObjectStructureProvider : StructureProvider<NodeObject>
     {
         /// <summary>
         /// One node per stored object, keyed by the object itself. Entries are added lazily by
