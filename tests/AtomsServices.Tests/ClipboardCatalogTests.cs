@@ -28,7 +28,8 @@ namespace AtomsServices.Tests
 		}
 
 		/// <summary>The project's known catalogs (076 <see cref="SolutionMetadataManager"/>) name the catalogs added to the
-		/// solution, not the predefined clipboard catalogs it always holds.</summary>
+		/// solution, not the predefined clipboard catalogs it always holds; set on a new project before its first save
+		/// (as 076 CreateProject does), they are written with that save.</summary>
 		[Fact]
 		public void KnownCatalogsOfTheProjectLeaveOutThePredefinedCatalogs()
 		{
@@ -40,9 +41,12 @@ namespace AtomsServices.Tests
 			var store = new Store();
 			store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
 			store.Solution.AddCatalog(catalogFile);
-			store.Solution.Save();
 			SolutionMetadataManager.SetSolutionKnownCatalogs(store.Solution);
-			Assert.Equal(new[] { "Controllers" }, SolutionMetadataManager.GetSolutionKnownCatalogs(store.Solution).Select(c => c.DisplayName));
+			store.Solution.Save();
+
+			var reopened = new Store();
+			reopened.Solution.Open(Path.Combine(this.folder, "Cell.wvs"));
+			Assert.Equal(new[] { "Controllers" }, SolutionMetadataManager.GetSolutionKnownCatalogs(reopened.Solution).Select(c => c.DisplayName));
 		}
 
 		/// <summary>An option description is copied into the solution's clipboard catalog "clpcat".</summary>

@@ -186,7 +186,7 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public void SaveAs(string connectionString)
 		{
-			this.metadata = null;
+			this.metadata?.MoveTo(connectionString);
 			this.ConnectionString = connectionString;
 			this.Root.ConnectionString = connectionString;
 			this.Save();
@@ -271,9 +271,9 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public bool Contains(CultureInfo culture) => this.languages.Contains(culture);
 
-		/// <summary>The metadata of the open solution, kept while it is open (also before its file is first written) and
-		/// written into the file again each time the solution is saved.</summary>
-		public ISolutionInfo GetMetadata() => this.Unnamed ? null : this.IsOpen ? this.metadata ?? (this.metadata = new SolutionInfo(this.ConnectionString, this.store.CreateArchive)) : this.GetMetadata(this.ConnectionString);
+		/// <summary>The metadata of the open solution, kept while it is open (also before its file is first written, or before
+		/// a new solution has a file name) and written into the file each time the solution is saved.</summary>
+		public ISolutionInfo GetMetadata() => this.IsOpen ? this.metadata ?? (this.metadata = new SolutionInfo(this.ConnectionString, this.store.CreateArchive)) : this.Unnamed ? null : this.GetMetadata(this.ConnectionString);
 
 		/// <summary>Reads the metadata saved in the project file <paramref name="solutionName"/>; null when the file does not exist.</summary>
 		public ISolutionInfo GetMetadata(string solutionName) => File.Exists(solutionName) ? new SolutionInfo(solutionName, this.store.CreateArchive) : null;

@@ -17,7 +17,7 @@ namespace Syritia.Internal.ObjectStore.Model
 	{
 		internal const string FileName = ".metadata.xml";
 
-		private readonly string path;
+		private string path;
 		private readonly Func<IArchive> createArchive;
 		private readonly Dictionary<string, string> fields = new Dictionary<string, string>();
 		private readonly Dictionary<string, IList<string>> lists = new Dictionary<string, IList<string>>();
@@ -101,9 +101,15 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public void SetExtendedInfo(NameValueCollection userData) => this.extendedInfo = new NameValueCollection(userData);
 
-		/// <summary>Writes the metadata back into the project file, replacing the earlier entry.</summary>
+		/// <summary>Writes the metadata back into the project file, replacing the earlier entry. While the file of a new solution
+		/// has not been written yet, the metadata stays in memory; the solution's first save writes it.</summary>
 		public void Save()
 		{
+			if (!File.Exists(this.path))
+			{
+				return;
+			}
+
 			var document = new XElement(
 				"Metadata",
 				this.fields.Where(f => f.Value != null).Select(f => new XElement("Field", new XAttribute("Name", f.Key), f.Value)),
@@ -120,6 +126,9 @@ namespace Syritia.Internal.ObjectStore.Model
 				archive.Compact(this.path);
 			}
 		}
+
+		/// <summary>Points the metadata at the file the solution is saved as, keeping what it holds.</summary>
+		internal void MoveTo(string newPath) => this.path = newPath;
 
 		private string Get(string name) => this.fields.TryGetValue(name, out var value) ? value : null;
 
