@@ -361,10 +361,10 @@ namespace BelneVel.AtomsServices.Commands.Implementation
                 return;
             }
 
-            // Takes everything before the ExternalFiles folder of the first file's archive path as the
-            // old root folder name (for a catalog element in catalog folders, several names); all files
-            // are assumed to share that root. If that path has no such folder, Substring throws.
-            var rootDirNameOriginal = files[0].ArchiveFolderPath.Substring(0, files[0].ArchiveFolderPath.IndexOf("\\" + ExternalFilesUtilities.KnownDirectories.ExternalFiles, StringComparison.Ordinal));
+            // Takes everything before the first backslash of the first file's archive path as the
+            // old root folder name; all files are assumed to share that root. If that path has no
+            // backslash, IndexOf returns -1 and Substring throws.
+            var rootDirNameOriginal = files[0].ArchiveFolderPath.Substring(0, files[0].ArchiveFolderPath.IndexOf("\\", StringComparison.Ordinal));
 
             foreach (var file in files)
             {
