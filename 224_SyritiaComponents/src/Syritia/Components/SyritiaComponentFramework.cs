@@ -112,10 +112,7 @@ namespace Syritia.Components
             this.references.AddRange(configured);
             foreach (ComponentReferenceConfiguration reference in this.references)
             {
-                // An on-demand component's type is needed when it is created: one this runtime cannot load
-                // (a WPF editor under Mono) fails then, not at the start.
-                Type type = reference.LoadOnDemand ? ResolvedType(reference) : ComponentType(reference);
-                foreach (SyritiaComponentConfigurationAttribute attribute in type?
+                foreach (SyritiaComponentConfigurationAttribute attribute in DeclaredType(reference)?
                     .GetCustomAttributes(typeof(SyritiaComponentConfigurationAttribute), true) ?? new object[0])
                 {
                     this.configurationService.RegisterSectionType(attribute.SectionName, attribute.ConfigurationType);
@@ -207,7 +204,7 @@ namespace Syritia.Components
 
             try
             {
-                ComponentReferenceConfiguration declaring = this.references.FirstOrDefault(r => (r.LoadOnDemand ? ResolvedType(r) : ComponentType(r))?
+                ComponentReferenceConfiguration declaring = this.references.FirstOrDefault(r => DeclaredType(r)?
                     .GetCustomAttributes(typeof(SyritiaComponentServiceAttribute), true)
                     .Cast<SyritiaComponentServiceAttribute>().Any(a => a.ServiceType == serviceType) == true);
                 if (declaring != null)
@@ -363,6 +360,15 @@ namespace Syritia.Components
         private static Type ResolvedType(ComponentReferenceConfiguration reference)
         {
             return string.IsNullOrEmpty(reference.Type) ? null : SyritiaConfigElement.ResolveType(reference.Type);
+        }
+
+        /// <summary>
+        /// The type whose attributes declare a component's sections and services; an on-demand component's type is needed
+        /// only when it is created, so one this runtime cannot load (a WPF editor under Mono) gives null here and fails then.
+        /// </summary>
+        private static Type DeclaredType(ComponentReferenceConfiguration reference)
+        {
+            return reference.LoadOnDemand ? ResolvedType(reference) : ComponentType(reference);
         }
 
         private static Type ComponentType(ComponentReferenceConfiguration reference)
