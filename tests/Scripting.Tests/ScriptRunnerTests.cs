@@ -230,14 +230,7 @@ namespace Scripting.Tests
                 RedirectStandardError = true,
             };
             startInfo.EnvironmentVariables["HOME"] = home;
-            using (Process process = Process.Start(startInfo))
-            {
-                process.ErrorDataReceived += (s, e) => { };
-                process.BeginErrorReadLine();
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return output;
-            }
+            return Output(startInfo, out int exitCode);
         }
 
         private static string Run(string arguments, out int exitCode)
@@ -252,14 +245,26 @@ namespace Scripting.Tests
                 RedirectStandardError = true,
                 WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
             };
+            return Output(startInfo, out exitCode);
+        }
+
+        /// <summary>The program's standard output; a run that has not ended after two minutes is killed and fails.</summary>
+        private static string Output(ProcessStartInfo startInfo, out int exitCode)
+        {
             using (Process process = Process.Start(startInfo))
             {
                 process.ErrorDataReceived += (s, e) => { };
                 process.BeginErrorReadLine();
-                string output = process.StandardOutput.ReadToEnd();
+                var output = process.StandardOutput.ReadToEndAsync();
+                if (!process.WaitForExit(120000))
+                {
+                    process.Kill();
+                    Assert.True(false, startInfo.Arguments + " did not end within two minutes");
+                }
+
                 process.WaitForExit();
                 exitCode = process.ExitCode;
-                return output;
+                return output.Result;
             }
         }
     }
