@@ -2577,7 +2577,7 @@ namespace BelneVel.VisualConfig.Mediator
                                 * (75298)
                                 */
                                 if (((source[numCount].IOType == IOType.IOOutput)
-                                    || (source[numCount].IOType == IOType.IONotSpecified))
+                                    || (source[numCount].IOType == IOType.None))
                                     && (destination[numCount].IOType == IOType.IOInput))
                                 {
                                     return false;
@@ -2645,7 +2645,7 @@ namespace BelneVel.VisualConfig.Mediator
                                 * (75298)
                                 */
                                 if (((source[numCount].IOType == IOType.IOOutput)
-                                    || (source[numCount].IOType == IOType.IONotSpecified))
+                                    || (source[numCount].IOType == IOType.None))
                                     && (destination[numCount].IOType == IOType.IOOutput))
                                 {
                                     return false;
@@ -2712,7 +2712,7 @@ namespace BelneVel.VisualConfig.Mediator
                             * (75298)
                             */
                             if ((destination[numCount].IOType == IOType.IOOutput
-                                || destination[numCount].IOType == IOType.IONotSpecified)
+                                || destination[numCount].IOType == IOType.None)
                                 && source[numCount].IOType == IOType.IOOutput)
                             {
                                 // An MP destination that is an output or unspecified, and already

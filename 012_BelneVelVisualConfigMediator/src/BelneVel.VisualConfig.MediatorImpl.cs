@@ -976,12 +976,12 @@ namespace BelneVel.VisualConfig.Mediator {
                 // Resulting order: Input first, Output second, then every other IOType.
                 IOType iot1 = signal1.IOType;
                 if (iot1 == IOType.Unspecified) {
-                    iot1 = IOType.Undefined;
+                    iot1 = IOType.None;
                 }
 
                 IOType iot2 = signal2.IOType;
                 if (iot2 == IOType.Unspecified) {
-                    iot2 = IOType.Undefined;
+                    iot2 = IOType.None;
                 }
 
                 if (iot1 == iot2) {

@@ -356,7 +356,7 @@ namespace BelneVel.SignalConnection.Common
         {
             // An undefined direction acts as a wildcard and matches anything, whatever the
             // opposite flag says.
-            if (direction1 == IOType.Undefined || direction2 == IOType.Undefined)
+            if (direction1 == IOType.None || direction2 == IOType.None)
             {
                 return true;
             }

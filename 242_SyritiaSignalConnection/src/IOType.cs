@@ -5,38 +5,41 @@ namespace Syritia.SignalConnection
   /// <summary>
   /// Direction of a signal; tree items combine SignalIn and SignalOut for the directions they hold.
   /// </summary>
+  /// <remarks>
+  /// Declared in rising value order with one name for no direction: Mono's ToString() of a flags value then
+  /// gives the name declared last for it (Input, Output, InputOutput), which callers look for in signal names.
+  /// </remarks>
   [Flags]
   public enum IOType
   {
     None = 0,
     SignalIn = 1,
+    In = SignalIn,
+    IN = In,
+    // Names of the KRC I/O adapter and of the I/O mapping window (012).
+    InputSignal = SignalIn,
+    IOInput = SignalIn,
     Input = SignalIn,
     SignalOut = 2,
-    Output = SignalOut,
-    InputOutput = SignalIn | SignalOut,
-    Unknown = 4,
-    Undefined = None,
-    In = SignalIn,
     Out = SignalOut,
-    InOut = InputOutput,
+    OUT = Out,
+    OutputSignal = SignalOut,
+    IOOutput = SignalOut,
+    Output = SignalOut,
+    InOut = SignalIn | SignalOut,
+    // The KRC I/O adapter's name for all directions.
+    All = InOut,
+    InputOutput = InOut,
+    Unknown = 4,
     // A signal without a direction (the XML generation's helper signals).
     Invalid = 8,
-    IN = In,
-    OUT = Out,
-    NONE = None,
-    // Names of the KRC I/O adapter: the signal directions, all of them, no direction, and the group and
-    // fieldbus nodes of the signal tree.
-    InputSignal = SignalIn,
-    OutputSignal = SignalOut,
-    All = InputOutput,
-    Undef = None,
+    // The group and fieldbus nodes of the KRC I/O adapter's signal tree.
     Group = 16,
     Fieldbus = 32,
-    // Names of the I/O mapping window (012): the directions, no direction, and a signal internal to its provider.
-    IOInput = SignalIn,
-    IOOutput = SignalOut,
-    IONotSpecified = None,
-    Unspecified = None,
+    // A signal internal to its provider (012).
     Internal = 64,
+    // 012's sorting by direction puts a direction its version reports as unspecified with the signals of no
+    // direction; no provider of this build reports one.
+    Unspecified = 128,
   }
 }

@@ -39,7 +39,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.Nodes
             displayName = signalGroup.ContainsProperty("DisplayName") ? signalGroup.GetPropertyValue<string>("DisplayName") : signalGroup.DisplayName;
             logicalName = signalGroup.ContainsProperty("LogicalName") ? signalGroup.GetPropertyValue<string>("LogicalName") : signalGroup.Name;
             iconName = signalGroup.ContainsProperty("IconName") ? signalGroup.GetPropertyValue<string>("IconName") : null;
-            signalTypes = signalGroup.ContainsProperty("SignalTypes") ? signalGroup.GetPropertyValue<IOType>("SignalTypes") : IOType.Undef;
+            signalTypes = signalGroup.ContainsProperty("SignalTypes") ? signalGroup.GetPropertyValue<IOType>("SignalTypes") : IOType.None;
 
             var childGroups = signalGroup.SignalGroups;
             // Each child list is kept twice, once per interface type, so the same objects serve

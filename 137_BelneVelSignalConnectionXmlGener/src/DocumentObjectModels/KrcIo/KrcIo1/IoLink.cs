@@ -164,7 +164,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.KrcIo.Krc
         private static IList<IKrcSignal> GetDigitalKrcSignals(IXmlGenerationContext context, ConnectedSignal signal)
         {
             List<IKrcSignal> krcSignals = new List<IKrcSignal>();
-            IOType direction = IOType.NONE;
+            IOType direction = IOType.None;
             // Starts at Int32.MaxValue so the first index always becomes the minimum.
             int minIndex = Int32.MaxValue;
             int bitCount = 0;
@@ -182,7 +182,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.KrcIo.Krc
                     throw new InvalidOperationException();
                 }
 
-                if (direction == IOType.NONE)
+                if (direction == IOType.None)
                 {
                     direction = krcSignal.IOType;
                 }
