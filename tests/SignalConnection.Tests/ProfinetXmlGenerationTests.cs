@@ -8,6 +8,7 @@ using System.Xml.Linq;
 using BelneVel.Atoms.Device;
 using BelneVel.CodeGeneration;
 using BelneVel.SignalConnection.Common;
+using BelneVel.SignalConnection.Common.KrcSpecific;
 using BelneVel.SignalConnection.XmlGeneration;
 using Jigfdt.Fdt100;
 using Moq;
@@ -15,6 +16,7 @@ using Syritia.Components;
 using Syritia.ComponentsImpl;
 using Syritia.Fdt.Container;
 using Syritia.Fdt.Container.XmlWrapper;
+using Syritia.SignalConnection;
 using Syritia.UIFramework;
 using Xunit;
 
@@ -62,6 +64,23 @@ namespace SignalConnection.Tests
             log.Verify(l => l.Message(It.IsAny<string>(), It.IsAny<MessageSeverity>()), Times.Never);
         }
 
+        /// <summary>
+        /// The PNIO driver validator of the shipped configuration refuses a device with more byte swaps than the driver
+        /// takes: 65 signals of the device that swap their two bytes, one more than allowed. The validator's message is
+        /// logged and the generation fails as a whole.
+        /// </summary>
+        [Fact]
+        public void ThePnioDriverValidatorRefusesMoreSwapsThanADeviceTakes()
+        {
+            var setup = new ConnectionToolTests.Setup();
+
+            var generation = Generate(setup, out var log, swappedSignals: 65);
+
+            var error = Assert.Throws<XmlGenerationException>(() => generation.Process(Controller(setup), Mock.Of<IPlatformModel>()));
+            Assert.Equal("XmlGeneration.GlobalFailure", error.Message);
+            log.Verify(l => l.Message(It.Is<string>(m => m.Contains("XmlGeneration.PnIoDriverMaxSwapsCountReached")), MessageSeverity.Error), Times.Once);
+        }
+
         private static IDeviceController Controller(ConnectionToolTests.Setup setup)
         {
             return (IDeviceController)((IUIFramework2)setup.Services[typeof(IUIFramework2)]).GetContext("BelneVel.ActiveDeviceController").Value;
@@ -71,7 +90,7 @@ namespace SignalConnection.Tests
         /// The generation component of 095's configuration over the setup's services, with an FDT project of a PROFINET
         /// controller and one device on its network (the DTMs' parameter documents as the container hands them over).
         /// </summary>
-        private static ITransformer<IDeviceController, IPlatformModel> Generate(ConnectionToolTests.Setup setup, out Mock<IMessageLog2> log)
+        private static ITransformer<IDeviceController, IPlatformModel> Generate(ConnectionToolTests.Setup setup, out Mock<IMessageLog2> log, int swappedSignals = 0)
         {
             var device = new Mock<IDtm>();
             string deviceParameters = Parameters("io-device", ("ArId", "3"));
@@ -82,6 +101,14 @@ namespace SignalConnection.Tests
             controllerDtm.Setup(d => d.DtmChildren).Returns(new ReadOnlyCollection<IDtmProxy>(new[] { deviceDtm.Object }));
             deviceDtm.Setup(d => d.ParentDtm).Returns(controllerDtm.Object);
             deviceDtm.Setup(d => d.DtmChildren).Returns(new ReadOnlyCollection<IDtmProxy>(new IDtmProxy[0]));
+
+            // The FDT adapter shows the device's signals (here words that swap their two bytes) under the device's tree item.
+            var signals = Enumerable.Range(0, swappedSignals).Select(i => (IIOSignal)Mock.Of<IFdtSignal>(s => s.Name == "Word " + i && s.FullName == "Device\\Word " + i
+                && s.SignalProviderSystemName == "Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter" && s.IOType == IOType.Input && s.DataType == IecType.Word
+                && s.SwappedBytes == 2 && s.Address == new SignalAddress(i * 16) && s.ParentDtm == deviceDtm.Object)).ToList();
+            var node = Mock.Of<ITreeItem>(t => t.Tag == deviceDtm.Object && t.DisplayName == "Device" && t.SubItems == new ITreeItem[0]);
+            setup.Device.Setup(d => d.TreeItems).Returns(new[] { node });
+            setup.Device.Setup(d => d.GetIOSignals(node)).Returns(signals);
 
             var project = new Mock<IProject>();
             project.Setup(p => p.Children).Returns(new ReadOnlyCollection<IProjectNode>(new IProjectNode[] { controllerDtm.Object }));

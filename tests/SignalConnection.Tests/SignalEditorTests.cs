@@ -32,12 +32,35 @@ namespace SignalConnection.Tests
         [Fact]
         public void DraggingOverThreeBitsGroupsThemIntoOneSignal()
         {
+            var group = Assert.Single(DragOverTheFirstThreeBits());
+            Assert.Equal("Input 1", group.Name);
+            Assert.Equal(0, group.Address.TotalBitOffset);
+            Assert.Equal(3, group.UsedBitWidth);
+        }
+
+        /// <summary>
+        /// A connected signal is locked: a drag over it groups nothing, and OK hands no user-defined signal over.
+        /// </summary>
+        [Fact]
+        public void AConnectedBitIsNotGrouped()
+        {
+            Assert.Empty(DragOverTheFirstThreeBits("EL1008\\Input 2"));
+        }
+
+        /// <summary>
+        /// The editor over the eight bit inputs of a digital input terminal, shown in a window: a drag from the first
+        /// bit's signal column three rows down, then OK; returns what the save handler got.
+        /// </summary>
+        private static List<IUserDefinedFdtSignal> DragOverTheFirstThreeBits(string connected = null)
+        {
             var terminal = Mock.Of<IDtmProxy>(d => d.SystemTag == "EL1008");
             var bits = Enumerable.Range(0, 8).Select(i => Mock.Of<ILandaliaProcessChannelProxy>(s => s.Name == "Input " + (i + 1) && s.FullName == "EL1008\\Input " + (i + 1)
                 && s.IOType == IOType.Input && s.DataType == IecType.Bool && s.UsedBitWidth == 1 && s.Address == new SignalAddress(i) && s.Dtm == terminal)).ToList();
             var resources = new Mock<ICommonResourceService2>();
             resources.Setup(r => r.GetString(It.IsAny<string>())).Returns<string>(k => k);
-            var connections = Mock.Of<ISignalConnectionService>(s => s.Connections == Mock.Of<IConnectionList>(l => l.AllConnections == new IConnection[0]));
+            IConnection[] links = connected == null ? new IConnection[0]
+                : new[] { Mock.Of<IConnection>(c => c.From == new ConnectedSignal("$IN[1]", "KrcIoAdapter", "$IN[1]") && c.To == new ConnectedSignal(connected, "FdtSignalAdapter", connected)) };
+            var connections = Mock.Of<ISignalConnectionService>(s => s.Connections == Mock.Of<IConnectionList>(l => l.AllConnections == links));
             Type editorType = typeof(FdtAdapterComponent).Assembly.GetType("BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter.SignalEditor.SignalEditor", true);
             var editor = (UserControl)Activator.CreateInstance(editorType, resources.Object, connections, bits.Cast<IFdtSignal>(), bits);
             var saved = new List<IUserDefinedFdtSignal>();
@@ -67,10 +90,7 @@ namespace SignalConnection.Tests
                     .Single(b => b.DialogResult == DialogResult.OK).PerformClick();
             }
 
-            var group = Assert.Single(saved);
-            Assert.Equal("Input 1", group.Name);
-            Assert.Equal(0, group.Address.TotalBitOffset);
-            Assert.Equal(3, group.UsedBitWidth);
+            return saved;
         }
 
         private static void Mouse(Control control, string handler, Point location)
