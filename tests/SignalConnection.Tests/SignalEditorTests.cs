@@ -32,7 +32,7 @@ namespace SignalConnection.Tests
         [Fact]
         public void DraggingOverThreeBitsGroupsThemIntoOneSignal()
         {
-            var group = Assert.Single(DragOverTheFirstThreeBits());
+            var group = Assert.Single(Edit(DragOverTheFirstThreeBits));
             Assert.Equal("Input 1", group.Name);
             Assert.Equal(0, group.Address.TotalBitOffset);
             Assert.Equal(3, group.UsedBitWidth);
@@ -44,14 +44,53 @@ namespace SignalConnection.Tests
         [Fact]
         public void AConnectedBitIsNotGrouped()
         {
-            Assert.Empty(DragOverTheFirstThreeBits("EL1008\\Input 2"));
+            Assert.Empty(Edit(DragOverTheFirstThreeBits, "EL1008\\Input 2"));
         }
 
         /// <summary>
-        /// The editor over the eight bit inputs of a digital input terminal, shown in a window: a drag from the first
-        /// bit's signal column three rows down, then OK; returns what the save handler got.
+        /// A click on the first bit's name opens the name box; the new name, confirmed with Enter, makes the bit a
+        /// user-defined signal of that name, which OK hands over.
         /// </summary>
-        private static List<IUserDefinedFdtSignal> DragOverTheFirstThreeBits(string connected = null)
+        [Fact]
+        public void ABitIsRenamedInItsNameBox()
+        {
+            var renamed = Assert.Single(Edit((control, bits) =>
+            {
+                Rectangle name = Area(control, bits[0], "Name");
+                Mouse(control, "OnMouseUp", new Point(name.X + 2, name.Y + 2));
+                var box = control.Controls.OfType<TextBox>().Single();
+                box.Text = "Start";
+                typeof(Control).GetMethod("OnKeyPress", Members).Invoke(box, new object[] { new KeyPressEventArgs('\r') });
+            }));
+            Assert.Equal("Start", renamed.Name);
+            Assert.Equal(0, renamed.Address.TotalBitOffset);
+            Assert.Equal(1, renamed.UsedBitWidth);
+        }
+
+        /// <summary>A drag from the first bit's signal column (where a drag groups signals) three rows down.</summary>
+        private static void DragOverTheFirstThreeBits(Control control, IList<ILandaliaProcessChannelProxy> bits)
+        {
+            Rectangle signal = Area(control, bits[0], "Signal");
+            var start = new Point(signal.X + signal.Width / 2, signal.Y + 2);
+            var end = new Point(start.X, start.Y + 3 * 16);
+            Mouse(control, "OnMouseDown", start);
+            Mouse(control, "OnMouseMove", end);
+            Mouse(control, "OnMouseUp", end);
+        }
+
+        /// <summary>The painted area of the given kind (the editor's <c>AreaEditProperty</c>) for a signal.</summary>
+        private static Rectangle Area(Control control, IFdtSignal signal, string kind)
+        {
+            object area = ((IEnumerable)control.GetType().GetField("editAreas", Members).GetValue(control)).Cast<object>()
+                .First(a => a.GetType().GetProperty("DataContent").GetValue(a).ToString() == kind && a.GetType().GetProperty("Context").GetValue(a) == signal);
+            return (Rectangle)area.GetType().GetProperty("Area").GetValue(area);
+        }
+
+        /// <summary>
+        /// The editor over the eight bit inputs of a digital input terminal (one connected, if named), shown in a window:
+        /// the edit, then OK; returns what the save handler got.
+        /// </summary>
+        private static List<IUserDefinedFdtSignal> Edit(Action<Control, IList<ILandaliaProcessChannelProxy>> edit, string connected = null)
         {
             var terminal = Mock.Of<IDtmProxy>(d => d.SystemTag == "EL1008");
             var bits = Enumerable.Range(0, 8).Select(i => Mock.Of<ILandaliaProcessChannelProxy>(s => s.Name == "Input " + (i + 1) && s.FullName == "EL1008\\Input " + (i + 1)
@@ -76,15 +115,7 @@ namespace SignalConnection.Tests
                 Application.DoEvents();
                 control.Refresh();
 
-                // The painted signal column of the first bit is where a drag groups signals.
-                object area = ((IEnumerable)control.GetType().GetField("editAreas", Members).GetValue(control)).Cast<object>()
-                    .First(a => (bool)a.GetType().GetProperty("CanCreate").GetValue(a) && a.GetType().GetProperty("Context").GetValue(a) == bits[0]);
-                var rectangle = (Rectangle)area.GetType().GetProperty("Area").GetValue(area);
-                var start = new Point(rectangle.X + rectangle.Width / 2, rectangle.Y + 2);
-                var end = new Point(start.X, start.Y + 3 * 16);
-                Mouse(control, "OnMouseDown", start);
-                Mouse(control, "OnMouseMove", end);
-                Mouse(control, "OnMouseUp", end);
+                edit(control, bits);
 
                 editor.Controls.OfType<Control>().SelectMany(c => c.Controls.OfType<Control>()).SelectMany(c => c.Controls.OfType<Button>())
                     .Single(b => b.DialogResult == DialogResult.OK).PerformClick();
