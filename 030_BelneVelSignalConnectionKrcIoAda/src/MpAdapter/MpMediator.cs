@@ -184,11 +184,6 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
 				throw new ArgumentNullException("deviceController");
 			}
 
-			if (!deviceController.Options.Any(o => string.Equals(o.Identifier, plcOptionIdentifier, StringComparison.OrdinalIgnoreCase)))
-			{
-				throw new InvalidOperationException(string.Format("The controller {0} has no PLC option {1}.", deviceController.DisplayName, plcOptionIdentifier));
-			}
-
 			var repository = this.Repository;
 			string projectPath;
 			IList<string> libraries;
@@ -204,6 +199,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
 				this.CloseProject();
 				this.Tool.OpenProject(projectPath);
 				this.openedController = deviceController;
+				this.AddPlcOption(deviceController, plcOptionIdentifier);
 				repository.SaveProjectInRepository(deviceController, projectPath);
 				repository.SaveLibrariesInRepository(deviceController, libraries);
 				var data = new MpProjectData(this.Tool, this.CommonResourceService);
@@ -434,6 +430,30 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
 		{
 			var controller = this.CurrentController;
 			return controller != null && controller.GetProConOSOptions().Any(o => (o.GetProConOSOptionType() & type) == type);
+		}
+
+		/// <summary>
+		/// Gives the controller the PLC option of the identifier from the project's catalogs unless it has it.
+		/// </summary>
+		private void AddPlcOption(IDeviceController controller, string plcOptionIdentifier)
+		{
+			if (controller.Options.Any(o => string.Equals(o.Identifier, plcOptionIdentifier, StringComparison.OrdinalIgnoreCase)))
+			{
+				return;
+			}
+
+			var option = this.ObjectStore.Solution.WorkingCatalog.OfType<IOptionDescription>()
+				.FirstOrDefault(o => string.Equals(o.Identifier, plcOptionIdentifier, StringComparison.OrdinalIgnoreCase));
+			if (option == null)
+			{
+				throw new InvalidOperationException(string.Format("No catalog of the project holds the PLC option {0}.", plcOptionIdentifier));
+			}
+
+			using (var transaction = new OsTrans(controller, "AddPlcOption"))
+			{
+				controller.Options.Add(option);
+				transaction.EndUpdate();
+			}
 		}
 
 		private void EnsureInstalled()

@@ -82,7 +82,28 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
 
 		public IMpIOConfigurations ProjectIOConfigurations => this.ioConfigurations;
 
-		private static Type ApplicationType => Type.GetTypeFromProgID(ApplicationProgId, false);
+		/// <summary>
+		/// The IDE's registered application class; none where no COM registration can be read (the runtime has no
+		/// unmanaged activation, e.g. Mono).
+		/// </summary>
+		private static Type ApplicationType
+		{
+			get
+			{
+				try
+				{
+					return Type.GetTypeFromProgID(ApplicationProgId, false);
+				}
+				catch (NotImplementedException)
+				{
+					return null;
+				}
+				catch (PlatformNotSupportedException)
+				{
+					return null;
+				}
+			}
+		}
 
 		public void Start()
 		{
