@@ -118,7 +118,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
 			get
 			{
 				var controller = this.CurrentController;
-				if (controller != this.projectController || (this.project is StoredProjectData && this.IsMultiprogProjectOpened))
+				if (controller != this.projectController || this.project == null || (this.project is StoredProjectData && this.IsMultiprogProjectOpened))
 				{
 					this.SetProject(controller, this.CreateProject(controller));
 				}
