@@ -21,6 +21,7 @@ using Syritia.Fdt.Container;
 using BelneVel.VisualConfig.Mediator;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
+using Syritia.ObjectStore.Model;
 using Syritia.SignalConnection;
 using Syritia.SignalConnection.Controls;
 using Syritia.UIFramework;
@@ -126,6 +127,40 @@ namespace SignalConnection.Tests
             Assert.Null(env.Mediator.Project);
             Assert.Equal(MpConnectionMode.Variables, env.Mediator.ProjectSettings.ConnectionMode);
             Assert.Equal(0, modeChanges);
+        }
+
+        /// <summary>
+        /// A controller holding a PLC project (its "MP" repository property and the project data stored in its "@MP"
+        /// group) is reported from those data: the project is there, not opened, compiled as the stored flag says, its
+        /// task names are the stored ones; compiling it needs the soft-PLC IDE.
+        /// </summary>
+        [Fact]
+        public void AStoredPlcProjectIsReportedFromTheControllersDataAndCompilingItNeedsTheIde()
+        {
+            var env = new Environment();
+            Mock.Get(env.Controller).As<IComposite>().Setup(c => c.ContainsProperty("MP")).Returns(true);
+            var group = new Mock<ISignalsGroup>();
+            var stored = new Dictionary<string, object> { { "TaskNames", new[] { "Cyclic" } }, { "IsMPProjectCompiled", true } };
+            group.As<IComposite>().Setup(c => c.ContainsProperty(It.IsAny<string>())).Returns<string>(stored.ContainsKey);
+            foreach (var entry in stored)
+            {
+                var property = new Mock<IObject>();
+                property.As<IProperty>().Setup(p => p.Value).Returns(entry.Value);
+                group.As<IComposite>().Setup(c => c[entry.Key]).Returns(property.Object);
+            }
+
+            var groups = new Mock<IDomainObjectList<ISignalsGroup>>();
+            groups.Setup(g => g.Contains("@MP")).Returns(true);
+            groups.Setup(g => g["@MP"]).Returns(group.Object);
+            Mock.Get(env.Controller).Setup(c => c.SignalGroups).Returns(groups.Object);
+
+            Assert.True(env.Mediator.HasMultiprogProject);
+            Assert.False(env.Mediator.IsMultiprogProjectOpened);
+            Assert.True(env.Mediator.IsMultiprogProjectCompiled);
+            Assert.False(env.Mediator.IsMultiprogProjectSynchronized);
+            Assert.Equal(new[] { "Cyclic" }, env.Mediator.Project.TaskNames);
+            Assert.Throws<MpNotInstalledEception>(() => env.Mediator.Recompile(new List<IMpIOConfiguration>(), new List<IMpIOConfiguration>(),
+                new Dictionary<string, string>(), new List<string>()));
         }
 
         /// <summary>A packed PLC project as the import reads it: an archive holding the zipped project (.zwp).</summary>
