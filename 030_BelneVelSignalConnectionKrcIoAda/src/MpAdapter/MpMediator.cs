@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
+using Syritia.Archive;
 using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.UIFramework;
@@ -10,6 +11,7 @@ using Syritia.UIFramework;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices;
+using BelneVel.AtomsServices.Commands;
 using BelneVel.CoreUtil.IO.Compression.Zip;
 using BelneVel.CoreUtil.Logging;
 using BelneVel.SignalConnection.Common;
@@ -214,8 +216,8 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
 		}
 
 		/// <summary>
-		/// Writes the controller's PLC project as a packed project (the form <see cref="ImportProject"/> reads) named
-		/// after the project into the export directory.
+		/// Writes the controller's PLC project with its libraries as a packed project (the form <see cref="ImportProject"/>
+		/// reads) named after the project into the export directory.
 		/// </summary>
 		public void ExportProject(string exportDirectory, IDeviceController deviceController)
 		{
@@ -242,6 +244,11 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
 				using (var zip = new ZipFile(Path.Combine(exportDirectory, projectName + ".zip")))
 				{
 					zip.AddFile(packedProject);
+					foreach (string library in this.PackedLibraries(deviceController, tempDirectory))
+					{
+						zip.AddFile(library);
+					}
+
 					zip.Save();
 				}
 			}
@@ -453,6 +460,36 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
 			{
 				controller.Options.Add(option);
 				transaction.EndUpdate();
+			}
+		}
+
+		/// <summary>
+		/// The libraries kept in the controller's repository (packed by <see cref="Libraries.MpLibrary.Pack"/>) copied
+		/// into the folder as the packed project holds them: a firmware library (.fwl at its root) as .zfw, a user
+		/// library as .zwl.
+		/// </summary>
+		private IEnumerable<string> PackedLibraries(IDeviceController controller, string folder)
+		{
+			var root = (IArchiveFolder)this.ObjectStore;
+			string path = ExternalFilesUtilities.GetRootPath(controller) + "\\" + MpRepositoryHandler.RepositoryName;
+			if (!root.FolderExists(path))
+			{
+				yield break;
+			}
+
+			foreach (IArchiveFile file in root.GetFolder(path).GetFiles("*.zip"))
+			{
+				string copy = Path.Combine(folder, file.Name);
+				file.Copy(new FileInfo(copy), false, true);
+				bool firmware;
+				using (var zip = new ZipFile(copy))
+				{
+					firmware = zip.Entries.Any(e => e.FileName.IndexOf('/') < 0 && e.FileName.EndsWith(".fwl", StringComparison.OrdinalIgnoreCase));
+				}
+
+				string packed = Path.ChangeExtension(copy, firmware ? ".zfw" : ".zwl");
+				File.Move(copy, packed);
+				yield return packed;
 			}
 		}
 
