@@ -132,7 +132,8 @@ namespace SignalConnection.Tests
         /// <summary>
         /// A controller holding a PLC project (its "MP" repository property and the project data stored in its "@MP"
         /// group) is reported from those data: the project is there, not opened, compiled as the stored flag says, its
-        /// task names are the stored ones; compiling it needs the soft-PLC IDE.
+        /// task names are the stored ones (also through the project data service of "MpServiceProvider"); compiling it
+        /// needs the soft-PLC IDE.
         /// </summary>
         [Fact]
         public void AStoredPlcProjectIsReportedFromTheControllersDataAndCompilingItNeedsTheIde()
@@ -159,6 +160,7 @@ namespace SignalConnection.Tests
             Assert.True(env.Mediator.IsMultiprogProjectCompiled);
             Assert.False(env.Mediator.IsMultiprogProjectSynchronized);
             Assert.Equal(new[] { "Cyclic" }, env.Mediator.Project.TaskNames);
+            Assert.Equal(new[] { "Cyclic" }, ((IMpProjectData)env.Provider.GetService(typeof(IMpProjectData))).TaskNames);
             Assert.Throws<MpNotInstalledEception>(() => env.Mediator.Recompile(new List<IMpIOConfiguration>(), new List<IMpIOConfiguration>(),
                 new Dictionary<string, string>(), new List<string>()));
         }
@@ -228,6 +230,9 @@ namespace SignalConnection.Tests
             public MpMediator Mediator { get; }
 
             private readonly IServiceProvider provider;
+
+            /// <summary>The component "MpServiceProvider" (the IDE, the project settings and data of the mediator).</summary>
+            public IServiceProvider Provider => this.provider;
 
             public IComponent Create(string componentName)
             {
