@@ -159,7 +159,7 @@ namespace Syritia.Internal.Archive
 		internal ArchiveObject Find(string path)
 		{
 			ArchiveObject current = this;
-			foreach (var part in Split(path))
+			foreach (var part in this.Names(path))
 			{
 				current = (current as ArchiveFolder)?.children.FirstOrDefault(c => string.Equals(c.Name, part, StringComparison.OrdinalIgnoreCase));
 				if (current == null)
@@ -173,7 +173,7 @@ namespace Syritia.Internal.Archive
 
 		private T NewObject<T>(string path, Func<ArchiveFolder, string, T> create, bool attach) where T : ArchiveObject
 		{
-			var parts = Split(path);
+			var parts = this.Names(path);
 			var folder = this;
 			for (var i = 0; i < parts.Length - 1; i++)
 			{
@@ -188,6 +188,9 @@ namespace Syritia.Internal.Archive
 
 			return result;
 		}
+
+		/// <summary>The names of <paramref name="path"/> below this folder; from the archive's root, see <see cref="ArchiveObject.SplitFromRoot"/>.</summary>
+		private string[] Names(string path) => this.ParentFolder == null ? SplitFromRoot(path) : Split(path);
 
 		private ArchiveFolder CreateFolderIf(string name, bool attach)
 		{

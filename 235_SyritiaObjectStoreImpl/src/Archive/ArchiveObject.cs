@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Syritia.Archive;
 
 namespace Syritia.Internal.Archive
@@ -66,6 +67,20 @@ namespace Syritia.Internal.Archive
 		internal static string[] Split(string path)
 		{
 			return (path ?? string.Empty).Split(new[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries);
+		}
+
+		/// <summary>
+		/// The names of <paramref name="path"/> from the archive's root: the first reaches up to the first '\\', as it is
+		/// the folder of one domain object, named by its root path (076 <c>GetRootPath</c>: the names of the catalog folders
+		/// above a catalog element, then its own, separated by '/'), so an archive path's first name is that object's folder.
+		/// </summary>
+		internal static string[] SplitFromRoot(string path)
+		{
+			var trimmed = (path ?? string.Empty).TrimStart('\\');
+			var end = trimmed.IndexOf('\\');
+			var first = (end < 0 ? trimmed : trimmed.Substring(0, end)).Trim('/');
+			var rest = Split(end < 0 ? null : trimmed.Substring(end + 1));
+			return first.Length == 0 ? rest : new[] { first }.Concat(rest).ToArray();
 		}
 	}
 }

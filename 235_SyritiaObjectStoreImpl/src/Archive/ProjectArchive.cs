@@ -99,11 +99,11 @@ namespace Syritia.Internal.Archive
 					var isFolder = entry.FullName.EndsWith("/", StringComparison.Ordinal) || entry.FullName.EndsWith("\\", StringComparison.Ordinal);
 					if (isFolder)
 					{
-						this.CreateFolder(entry.FullName);
+						this.CreateFolder(EntryPath(entry.FullName));
 						continue;
 					}
 
-					var file = (ArchiveFile)this.CreateFile(entry.FullName);
+					var file = (ArchiveFile)this.CreateFile(EntryPath(entry.FullName));
 					using (var stream = entry.Open())
 					using (var buffer = new MemoryStream())
 					{
@@ -112,6 +112,28 @@ namespace Syritia.Internal.Archive
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// The zip entry name of an archive path: names separated by '/'; a first name that holds '/' itself (an object's
+		/// folder, see <see cref="ArchiveObject.SplitFromRoot"/>) is ended by '\\' instead, so it reads back as one name.
+		/// </summary>
+		private static string EntryName(string fullName)
+		{
+			var end = fullName.IndexOf('\\');
+			var first = end < 0 ? fullName : fullName.Substring(0, end);
+			if (first.IndexOf('/') < 0)
+			{
+				return fullName.Replace('\\', '/');
+			}
+
+			return end < 0 ? first + "\\" : first + "\\" + fullName.Substring(end + 1).Replace('\\', '/');
+		}
+
+		/// <summary>The archive path of a zip entry (see <see cref="EntryName"/>): an entry without '\\' holds only '/' between names.</summary>
+		private static string EntryPath(string entryName)
+		{
+			return entryName.IndexOf('\\') < 0 ? entryName.Replace('/', '\\') : entryName;
 		}
 
 		public void Reopen(string dataSource)
@@ -135,7 +157,7 @@ namespace Syritia.Internal.Archive
 			{
 				foreach (var obj in this.AllObjects(this))
 				{
-					var path = obj.FullName.Replace('\\', '/');
+					var path = EntryName(obj.FullName);
 					if (obj is ArchiveFile file)
 					{
 						using (var stream = zip.CreateEntry(path).Open())
@@ -145,7 +167,7 @@ namespace Syritia.Internal.Archive
 					}
 					else if (!((ArchiveFolder)obj).Children.Any())
 					{
-						zip.CreateEntry(path + "/");
+						zip.CreateEntry(path.EndsWith("\\", StringComparison.Ordinal) ? path : path + (path.IndexOf('\\') < 0 ? "/" : "\\"));
 					}
 				}
 			}
