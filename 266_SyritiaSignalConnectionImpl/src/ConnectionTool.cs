@@ -12,8 +12,8 @@ namespace Syritia.SignalConnectionImpl
   /// <summary>
   /// The connection service of the I/O mapping (component "Syritia.SignalConnection.ConnectionTool"): it holds the
   /// project's connections, signal groups and split signals over the signals of the configured signal providers
-  /// (section "Syritia.SignalConnection.SignalProviders"), and asks each provider that is a connection assistant
-  /// whether a connection, group or split may be made.
+  /// (section "Syritia.SignalConnection.SignalProviders"), and asks each connection assistant (the providers and the
+  /// other components of the program that are one) whether a connection, group or split may be made.
   /// </summary>
   public class ConnectionTool : SyritiaComponent, ISignalConnectionService, IConnectionToolPersistence
   {
@@ -90,11 +90,16 @@ namespace Syritia.SignalConnectionImpl
     }
 
     /// <summary>
-    /// Gets the providers that are connection assistants (read by the signal connection service of 069).
+    /// Gets the connection assistants (read by the signal connection service of 069): the providers that are
+    /// assistants and the other components of the program that are (e.g. the general signal adapter).
     /// </summary>
     protected ReadOnlyCollection<IConnectionAssistant> ConnectionAssistants
     {
-      get { return this.Providers.OfType<IConnectionAssistant>().ToList().AsReadOnly(); }
+      get
+      {
+        IEnumerable<object> components = this.Container == null ? Enumerable.Empty<object>() : this.Container.Components.Cast<object>();
+        return this.Providers.Cast<object>().Concat(components).OfType<IConnectionAssistant>().Distinct().ToList().AsReadOnly();
+      }
     }
 
     private List<ISignalProvider> Providers
