@@ -6,6 +6,7 @@ using BelneVel.Diff.Components;
 using BelneVel.Diff.Contracts;
 using BelneVel.Diff.DataContracts;
 using Syritia.Components;
+using Syritia.UIFramework;
 
 namespace BelneVel.Diff
 {
@@ -24,7 +25,7 @@ namespace BelneVel.Diff
         /// <summary>The commands the framework finds by name.</summary>
         public override IEnumerable Commands
         {
-            get { return this.commands ?? (this.commands = new Command[] { new MachineDataUpdateCommand(this) }); }
+            get { return this.commands ?? (this.commands = new Command[] { new MachineDataUpdateCommand(this, () => this.GetService<IUIFramework2>()) }); }
         }
 
         /// <summary>

@@ -7,13 +7,21 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices;
+using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.CoreUtil.DependencyInjection;
 using BelneVel.CoreUtil.Logging;
+using BelneVel.AtomsServices.DeviceControllerServices;
+using BelneVel.MadaConfiguration;
+using BelneVel.MadaConfiguration.Interfaces;
+using BelneVel.MadaConfiguration.MachinesCatalog;
 using BelneVel.MadaConfiguration.WorkVisual.Merge;
 using BelneVel.MadaConfiguration.WorkVisual.Merge.ViewModels;
 using BelneVel.Merge;
 using Syritia.Components;
 using Syritia.ObjectStore;
+using Syritia.ObjectStore.Model;
+using Syritia.UIFramework;
+using Moq;
 using Xunit;
 
 namespace MadaConfig.Tests
@@ -94,6 +102,56 @@ namespace MadaConfig.Tests
         }
 
         /// <summary>
+        /// Machine data update from the cell configuration's menu item (145 takes the item of the shared
+        /// <c>TreeViews.SelectionDependantContextMenu</c>; a menu item runs its command as 240's <c>CommandInfo</c> does,
+        /// without parameters, on the selection the diagram sets): the selected robot, copied from the catalog "Robots", takes the data of that
+        /// catalog machine's variant for its controller (143's reference of an object store catalog machine). The
+        /// machines catalog service is the test's: 143's <c>MachineCatalogService</c> makes each catalog's handler in a
+        /// method that also creates <c>MachinesCatalogHandler</c>, whose image cache holds WPF <c>ImageSource</c>s, so
+        /// Mono cannot compile it.
+        /// </summary>
+        [Fact]
+        public void MachineDataUpdateOfTheSelectedRobotTakesItsCatalogMachinesData()
+        {
+            using (var framework = ShellConfig.Start(this.folder, "UIFramework", "ObjectStore", "Diff", "MadaConfiguration"))
+            {
+                var stores = framework.GetService<IObjectStoreManager>();
+                string catalogFile = Path.Combine(this.folder, "Robots.afc");
+                var catalogStore = stores.Create();
+                using (var transaction = new OsTrans(catalogStore, "Catalog"))
+                {
+                    catalogStore.Solution.NewCatalog(catalogFile);
+                    catalogStore.Solution.WorkingCatalog.Add((IObject)ForController(NewRobot(catalogStore, "KR6", -160, 6)));
+                    transaction.EndUpdate();
+                }
+
+                catalogStore.Solution.Save();
+                catalogStore.Solution.Close();
+                var store = framework.GetService<IObjectStore>();
+                var controller = NewProject(store, Path.Combine(this.folder, "Cell.wvs"), -170);
+                store.Solution.AddCatalog(catalogFile);
+                var inCatalog = store.Solution.Catalogs["Robots"].GetChildren<IKinematicMachine>().Single();
+                var robot = TakenFromCatalog(store, inCatalog, controller);
+                var handler = new Mock<IMachinesCatalogHandler>();
+                handler.Setup(h => h.GetMachine("KR6")).Returns(new OsKinematicMachineReference(inCatalog));
+                framework.Add(new MachineCatalogs(Mock.Of<IMachineCatalogService>(m => m.GetMachinesCatalogHandler(store.Solution.Catalogs["Robots"]) == handler.Object)));
+                var ui = framework.GetService<IUIFramework2>();
+                var command = framework.GetCommand("DiffComponent.MachineDataUpdate");
+
+                Assert.Equal(CommandStates.Disabled, command.GetCommandState(null));
+                ui.SelectedObject = new SelectionObject(robot);
+                Assert.Equal(CommandStates.Enabled, command.GetCommandState(null));
+                command.Execute(null);
+
+                Assert.Equal(-160, LowerBound(controller));
+                Assert.Same(robot, Robot(controller));
+                Assert.Equal("Cell robot", robot.DisplayName);
+                Assert.True(robot.ContainsProperty(DomainObjectExtensions.OriginalCatalogPathName));
+                Assert.Equal(-160, inCatalog.KinematicNodes["A1"].PropertiesRoot.GetValue("Mada/SoftwareBoundLower", 0.0));
+            }
+        }
+
+        /// <summary>
         /// Runs a step of the context up to its <c>TheApplication.Synchronize</c> call, which Mono cannot make (the
         /// class implements the WPF dialog methods of <c>ITheApplication</c>).
         /// </summary>
@@ -119,6 +177,51 @@ namespace MadaConfig.Tests
             {
                 throw e.InnerException;
             }
+        }
+
+        /// <summary>The shell's component serving the machines catalog service (here the test's).</summary>
+        private sealed class MachineCatalogs : System.ComponentModel.Component, IServiceProvider
+        {
+            private readonly IMachineCatalogService service;
+
+            public MachineCatalogs(IMachineCatalogService service)
+            {
+                this.service = service;
+            }
+
+            object IServiceProvider.GetService(Type serviceType)
+            {
+                return serviceType == typeof(IMachineCatalogService) ? this.service : null;
+            }
+        }
+
+        /// <summary>The robot marked as a variant for a KRC4 with KSS 8.6, as catalog robots and their copies are.</summary>
+        private static IKinematicMachine ForController(IKinematicMachine robot)
+        {
+            robot.SetControllerGeneration(ControllerGenerationType.Krc4);
+            robot.SetFirmwareType(ControllerFirmwareType.Kss);
+            robot.SetFirmwareVersion("8.6.0");
+            return robot;
+        }
+
+        /// <summary>
+        /// The project's robot replaced by a copy of the catalog machine as the program takes one over (product name and
+        /// catalog path kept), renamed and with A1's lower software bound changed to -170 since.
+        /// </summary>
+        private static IKinematicMachine TakenFromCatalog(IObjectStore store, IKinematicMachine inCatalog, IDeviceController controller)
+        {
+            var old = Robot(controller);
+            controller.ActiveDevices.Remove(old);
+            var cell = store.DomainObjectManager.GetDomainObjects<ICell>().Single();
+            cell.PhysicalObjects.Remove(old);
+            var robot = (IKinematicMachine)store.DomainObjectManager.Copy(inCatalog);
+            cell.PhysicalObjects.Add(robot);
+            controller.ActiveDevices.Add(robot);
+            robot.DisplayName = "Cell robot";
+            robot.ProductName = "KR6";
+            robot.SetProperty(DomainObjectExtensions.OriginalCatalogPathName, "/Robots" + store.DomainObjectManager.GetPath(inCatalog).Replace('\\', '/'));
+            robot.KinematicNodes["A1"].PropertiesRoot.SetValue("Mada/SoftwareBoundLower", -170.0);
+            return robot;
         }
 
         private static IKinematicMachine Robot(IDeviceController controller)

@@ -38,7 +38,14 @@ namespace Syritia.Internal.ObjectStore.Data
 			}
 		}
 
-		internal static object Parse(string text, string kind, Type type)
+		/// <summary>The name a text value's type is stored under: the full name for the framework's own types.</summary>
+		internal static string TypeName(Type type)
+		{
+			return type.Assembly == typeof(object).Assembly ? type.FullName : type.AssemblyQualifiedName;
+		}
+
+		/// <param name="valueType">The stored type of a text value (<see cref="TypeName"/>), which a field declared as object reads back as; null for text.</param>
+		internal static object Parse(string text, string kind, Type type, string valueType = null)
 		{
 			if (kind == Binary)
 			{
@@ -51,7 +58,11 @@ namespace Syritia.Internal.ObjectStore.Data
 			var target = Nullable.GetUnderlyingType(type) ?? type;
 			if (target == typeof(object))
 			{
-				return text;
+				target = valueType == null ? null : Type.GetType(valueType, false);
+				if (target == null)
+				{
+					return text;
+				}
 			}
 
 			return TypeDescriptor.GetConverter(target).ConvertFromString(null, CultureInfo.InvariantCulture, text);

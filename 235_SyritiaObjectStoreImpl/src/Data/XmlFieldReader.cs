@@ -24,7 +24,7 @@ namespace Syritia.Internal.ObjectStore.Data
 				return default(T);
 			}
 
-			return (T)FieldValueFormat.Parse(field.Value, (string)field.Attribute("Kind"), typeof(T));
+			return (T)FieldValueFormat.Parse(field.Value, (string)field.Attribute("Kind"), typeof(T), (string)field.Attribute("Type"));
 		}
 	}
 }

@@ -26,6 +26,11 @@ namespace Syritia.Internal.ObjectStore.Data
 				field.Add(new XAttribute("Kind", "x"));
 				field.Value = FieldValueFormat.Format(value, out var kind);
 				field.Attribute("Kind").Value = kind;
+				if (kind == FieldValueFormat.Text && !(value is string))
+				{
+					// A field declared as object (e.g. a property's value) reads back as this type, not as text.
+					field.Add(new XAttribute("Type", FieldValueFormat.TypeName(value.GetType())));
+				}
 			}
 
 			this.element.Add(field);
