@@ -55,5 +55,32 @@ namespace ObjectStore.Tests
 			Assert.Same(openedRobot, openedController.ActiveDevices.Single());
 			Assert.False(opened.Solution.IsDirty);
 		}
+
+		/// <summary>
+		/// A property's value (a field declared as object) opens with the type it was saved with: a number as a number,
+		/// an enum as that enum, text as text.
+		/// </summary>
+		[Fact]
+		public void PropertyValuesOpenWithTheirType()
+		{
+			var fileName = Path.Combine(this.folder, "Cell.wvs");
+			var store = new Store();
+			store.Solution.New(fileName);
+			var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+			var robot = store.CreateDomainObject<IKinematicMachine>("Robot");
+			cell.PhysicalObjects.Add(robot);
+			var root = (PropertiesNode)robot.PropertiesRoot;
+			root.CreateProperty("Bound", -160.0);
+			root.CreateProperty("Day", DayOfWeek.Friday);
+			root.CreateProperty("Text", "8.6");
+			store.Solution.Save();
+
+			var opened = new Store();
+			opened.Solution.Open(fileName);
+			var properties = opened.DomainObjectManager.GetDomainObject<ICell>().PhysicalObjects["Robot"].PropertiesRoot;
+			Assert.Equal(-160.0, properties.Properties["Bound"].Value);
+			Assert.Equal(DayOfWeek.Friday, properties.Properties["Day"].Value);
+			Assert.Equal("8.6", properties.Properties["Text"].Value);
+		}
 	}
 }
