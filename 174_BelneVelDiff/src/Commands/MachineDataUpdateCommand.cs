@@ -47,8 +47,8 @@ namespace BelneVel.Diff.Commands
         }
 
         /// <summary>
-        /// Enabled for two different units with the same number of axes, so that their axes pair one to one; disabled
-        /// for anything else.
+        /// Enabled for one unit with a controller whose machine its catalog holds, and for two different units with the
+        /// same number of axes, so that their axes pair one to one; disabled for anything else.
         /// </summary>
         public override CommandStates GetCommandState(object context, params object[] parameters)
         {
@@ -71,7 +71,7 @@ namespace BelneVel.Diff.Commands
         {
             if (GetCommandState(context, parameters) != CommandStates.Enabled)
             {
-                throw new ArgumentException(Resources.MachineDataUpdate + ": two motion units with the same axes are required.", nameof(parameters));
+                throw new ArgumentException(Resources.MachineDataUpdate + ": a motion unit of a catalog, or two motion units with the same axes, are required.", nameof(parameters));
             }
 
             var unit = GetSingleUnit(parameters);
