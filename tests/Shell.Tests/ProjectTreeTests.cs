@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.Product;
@@ -15,7 +16,9 @@ using BelneVel.Online;
 using BelneVel.TreeViews.StructureProviders;
 using Syritia.Components;
 using Syritia.ObjectStore;
+using Syritia.ObjectStoreUI.Views;
 using Syritia.StandardUI;
+using Syritia.UIFramework;
 using Xunit;
 
 namespace Shell.Tests
@@ -55,8 +58,8 @@ namespace Shell.Tests
                 var store = framework.GetService<IObjectStore>();
                 store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
                 var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
-                var krc1 = store.CreateDomainObject<IDeviceController>("KRC1");
-                var krc2 = store.CreateDomainObject<IDeviceController>("KRC2");
+                var krc1 = Controller(store, "KRC1");
+                var krc2 = Controller(store, "KRC2");
                 cell.DeviceControllers.Add(krc1);
                 cell.DeviceControllers.Add(krc2);
 
@@ -67,9 +70,7 @@ namespace Shell.Tests
                     Assert.Equal(new object[] { krc1, krc2 }, nodes.Take(2).Select(provider.GetObject));
                     Assert.Equal("Unassigned Active Devices", provider.GetDisplayName(nodes.Last()));
 
-                    var krc3 = store.CreateDomainObject<IDeviceController>("KRC3");
-                    krc3.ControllerType = "KR C4 SR";
-                    krc3.FirmwareVersion = "8.6.5";
+                    var krc3 = Controller(store, "KRC3");
                     cell.DeviceControllers.Add(krc3);
                     nodes = provider.GetChildren(root);
                     Assert.Equal(new object[] { krc1, krc2, krc3 }, nodes.Take(3).Select(provider.GetObject));
@@ -94,6 +95,81 @@ namespace Shell.Tests
 
                 store.Solution.Close();
             }
+        }
+
+        /// <summary>
+        /// The SolutionView control bar (059's WinForms view with 102's providers; the shipped configuration does not
+        /// list it yet, see README, so the test adds it to the shell's configuration as the UI framework reads control
+        /// bars) shows the hardware tree of a project opened with a controller: the cell, under it the controller
+        /// node, then the node of unassigned active devices, each with an image (an object without an image of its
+        /// own shows the default one).
+        /// </summary>
+        [Fact]
+        public void SolutionViewShowsTheHardwareTreeOfAnOpenedProject()
+        {
+            string config = ShellConfig.With(this.folder, "UIFramework", "ObjectStore", "EditCommands");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("</configSections>", SolutionViewSections + "</configSections>").Replace("<startup>", SolutionViewBar + "<startup>"));
+            StandardUIFramework.GetMainForm();
+            using (var framework = new SyritiaComponentFramework(config, Path.Combine(this.folder, "user.config")))
+            {
+                var watcher = new CallRecorder<IDeviceWatcher>(new Dictionary<string, object> { ["GetAllDevices"] = new ReadOnlyCollection<FullDeviceInfo>(new List<FullDeviceInfo>()) });
+                var online = new CallRecorder<IOnlineDevices>(new Dictionary<string, object> { ["get_AllDeviceWatcher"] = watcher.Instance });
+                framework.Add(new AtomsServicesComponent(null, online.Instance), "AtomsServices");
+                Assembly.Load("BelneVel.AtomsImpl");
+                framework.Init();
+                var view = (SolutionView)framework.GetService<IUIFramework2>().ControlBarFrameDictionary["SolutionView"].Control;
+                CreateHandles(view); // as on the shown main form: the files view refreshes an added controller's node through the view
+                var store = framework.GetService<IObjectStore>();
+                string file = Path.Combine(this.folder, "Cell.wvs");
+                store.Solution.New(file);
+                var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+                cell.DeviceControllers.Add(Controller(store, "KRC1"));
+                store.Solution.Save();
+                store.Solution.Close();
+
+                Application.DoEvents();
+                store.Solution.Open(file);
+                var tree = ((Control)view.StructureViewControl).Controls.OfType<TreeView>().Single();
+                Assert.Equal(typeof(HardwareViewProvider), view.StructureViewControl.StructureProvider.GetType());
+                var root = tree.Nodes.Cast<TreeNode>().Single();
+                Assert.Same(store.DomainObjectManager.GetDomainObject<ICell>(), view.StructureViewControl.StructureProvider.GetObject(root.Tag));
+                Assert.Equal(new[] { "KRC1 (KR C4 compact - 8.6.5)", "Unassigned Active Devices" }, root.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.All(root.Nodes.Cast<TreeNode>().Concat(new[] { root }), n => Assert.True(tree.ImageList.Images.ContainsKey(n.ImageKey)));
+                store.Solution.Close();
+                Assert.Empty(tree.Nodes);
+            }
+        }
+
+        private const string SolutionViewSections =
+            "<section name=\"Syritia.UIFramework.ControlBars\" type=\"Syritia.Internal.ConfigurationSectionHandler, Syritia.Components\" />"
+            + "<section name=\"Syritia.ObjectStoreUI.SolutionViews\" type=\"Syritia.Internal.ConfigurationSectionHandler, Syritia.Components\" />";
+
+        private const string SolutionViewBar =
+            "<Syritia.UIFramework.ControlBars type=\"Syritia.UIFramework.ControlBarConfiguration, Syritia.UIFramework\">"
+            + "<ControlBar SystemName=\"SolutionView\" Type=\"Syritia.ObjectStoreUI.Views.SolutionView, Syritia.ObjectStoreUI\" Caption=\"SolutionView.Caption\" /></Syritia.UIFramework.ControlBars>"
+            + "<Syritia.ObjectStoreUI.SolutionViews type=\"Syritia.ObjectStoreUI.Views.SolutionViewConfiguration, Syritia.ObjectStoreUI\">"
+            + "<SolutionView Provider=\"BelneVel.TreeViews.StructureProviders.HardwareViewProvider, BelneVel.TreeViews\" DisplayName=\"HardwareView\" />"
+            + "<SolutionView Provider=\"BelneVel.TreeViews.StructureProviders.ProductViewProvider, BelneVel.TreeViews\" DisplayName=\"ProductView\" />"
+            + "<SolutionView Provider=\"BelneVel.TreeViews.StructureProviders.GeometricViewProvider, BelneVel.TreeViews\" DisplayName=\"GeometricView\" />"
+            + "<SolutionView Provider=\"BelneVel.TreeViews.StructureProviders.DocumentViewProvider, BelneVel.TreeViews\" DisplayName=\"FilesView\" />"
+            + "</Syritia.ObjectStoreUI.SolutionViews>";
+
+        private static void CreateHandles(Control control)
+        {
+            Assert.NotEqual(IntPtr.Zero, control.Handle);
+            foreach (Control child in control.Controls)
+            {
+                CreateHandles(child);
+            }
+        }
+
+        /// <summary>A controller as the catalog gives it: with its type and firmware version.</summary>
+        private static IDeviceController Controller(IObjectStore store, string name)
+        {
+            var controller = store.CreateDomainObject<IDeviceController>(name);
+            controller.ControllerType = "KR C4 SR";
+            controller.FirmwareVersion = "8.6.5";
+            return controller;
         }
 
         private static LandaliaTreeBaseViewProvider View(string name, SyritiaComponentFramework framework)

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
+using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
 
@@ -52,14 +53,19 @@ namespace Syritia.ObjectStoreUI.StructureProvider
             get { return this.DisplayName; }
         }
 
+        /// <summary>
+        /// The image of the stored object (as the structure provider shows an object without node); a node without
+        /// object (yet) shows the default image under its own type's name. Nodes with an image of their own say so.
+        /// </summary>
         public virtual object Image
         {
-            get { return null; }
+            get { return DefaultImageAttribute.GetValue(this.Object ?? this); }
         }
 
+        /// <summary>The name the image of the stored object is cached under.</summary>
         public virtual string ImageName
         {
-            get { return null; }
+            get { return DefaultImageAttribute.GetName(this.Object ?? this); }
         }
 
         public virtual bool AllowRename

@@ -25,8 +25,8 @@ namespace Syritia.ObjectStore
 
 		public string CatalogExtension { get; set; } = ".afc";
 
-		/// <summary>Extension of the zipped project copy that is sent to a controller.</summary>
-		public string DeployedProjectExtension { get; set; } = ".zip";
+		/// <summary>Extension of the zipped project copy that is sent to a controller (a controller's archive, .asz).</summary>
+		public string DeployedProjectExtension { get; set; } = ".asz";
 
 		/// <summary>Extension of the packed catalog that an option package carries (e.g. Catalog.acz).</summary>
 		public string DeployedCatalogExtension { get; set; } = ".acz";

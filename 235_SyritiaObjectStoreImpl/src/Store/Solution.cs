@@ -297,6 +297,11 @@ namespace Syritia.Internal.ObjectStore.Model
 				this.archive = (IArchive)root.CustomFileArchive;
 				this.ConnectionString = connectionString;
 				this.SolutionType = root.IsCatalog ? SolutionType.Catalog : root.IsLexicon ? SolutionType.Lexicon : SolutionType.Solution;
+				if (this.SolutionType == SolutionType.Solution && this.IsDeployedProject(connectionString))
+				{
+					this.UnpackDeployedProject(connectionString);
+				}
+
 				this.AddPredefinedCatalogs();
 				this.IsDirty = version != PlatformVersion;
 				foreach (var path in document.Elements("Catalog").Select(c => (string)c.Attribute("Path")))
@@ -462,6 +467,27 @@ namespace Syritia.Internal.ObjectStore.Model
 			}
 
 			this.SolutionCreated?.Invoke(this, new SolutionEventArgs(connectionString));
+		}
+
+		/// <summary>Whether the file is a deployed (compressed) project, e.g. a controller's archive.</summary>
+		private bool IsDeployedProject(string fileName)
+		{
+			var deployed = this.store.Configuration.DeployedProjectExtension;
+			return !string.IsNullOrEmpty(deployed)
+				&& string.Equals(Path.GetExtension(fileName), deployed, StringComparison.OrdinalIgnoreCase)
+				&& !string.Equals(deployed, this.store.Configuration.ProjectExtension, StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>
+		/// A deployed project is worked on as the project file of the same name beside it, written when it is opened
+		/// (so it is left there when the solution is closed); the deployed file itself is not changed.
+		/// </summary>
+		private void UnpackDeployedProject(string deployedFile)
+		{
+			var projectFile = Path.ChangeExtension(deployedFile, this.store.Configuration.ProjectExtension);
+			this.archive.Export(projectFile);
+			this.ConnectionString = projectFile;
+			this.Root.ConnectionString = projectFile;
 		}
 
 		private void SetState(SolutionStates state)
