@@ -69,5 +69,32 @@ namespace Shell.Tests
                 store.Solution.Close();
             }
         }
+
+        /// <summary>
+        /// An archive that holds no project fails to open in the helper store (the conversion reports the open error)
+        /// and leaves no project file beside it.
+        /// </summary>
+        [Fact]
+        public void ArchiveWithoutProjectIsRefused()
+        {
+            string config = ShellConfig.With(this.folder, "ObjectStore");
+            using (var framework = new SyritiaComponentFramework(config, Path.Combine(this.folder, "user.config")))
+            {
+                framework.Init();
+                string deployedPath = Path.Combine(this.folder, "Other.asz");
+                using (var zip = System.IO.Compression.ZipFile.Open(deployedPath, System.IO.Compression.ZipArchiveMode.Create))
+                {
+                    zip.CreateEntry("KRC/Roboter/Program/main.src");
+                }
+
+                using (IObjectStore helpStore = framework.GetService<IObjectStoreManager>().Create())
+                {
+                    Assert.Throws<InvalidDataException>(() => helpStore.Solution.Open(deployedPath));
+                    Assert.False(helpStore.Solution.IsOpen);
+                }
+
+                Assert.False(File.Exists(Path.ChangeExtension(deployedPath, ".wvs")));
+            }
+        }
     }
 }

@@ -40,7 +40,8 @@ namespace Shell.Tests
         /// <summary>
         /// The project's root node lists the cell's controllers in cell order, then the node of active devices not
         /// assigned to one (none online: the online devices of KrcOnline, whose component holds a WPF field, are a
-        /// stand-in watching no device), and follows a controller added later; the product view lists the cell's
+        /// stand-in watching no device), and follows a controller added later (a controller with an icon of its own is
+        /// shown with it, the others with their type's default image); the product view lists the cell's
         /// products, then its cell paths and subroutines nodes, the files view the controllers after the global files.
         /// </summary>
         [Fact]
@@ -75,6 +76,12 @@ namespace Shell.Tests
                     nodes = provider.GetChildren(root);
                     Assert.Equal(new object[] { krc1, krc2, krc3 }, nodes.Take(3).Select(provider.GetObject));
                     Assert.Equal("KRC3 (KR C4 compact - 8.6.5)", provider.GetDisplayName(nodes[2]));
+
+                    // A controller with the icon its catalog gave it is shown with that icon; the others share the
+                    // default image of their type.
+                    krc2.Image = new ImageItem(System.Drawing.SystemIcons.Application, "KRC4.ico");
+                    Assert.Equal(provider.GetImageIndex(nodes[0]), provider.GetImageIndex(nodes[2]));
+                    Assert.NotEqual(provider.GetImageIndex(nodes[0]), provider.GetImageIndex(nodes[1]));
                 }
 
                 // The product and files views, made from their type names as SolutionView makes its configured providers.
