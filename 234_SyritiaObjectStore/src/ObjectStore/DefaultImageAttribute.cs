@@ -52,6 +52,12 @@ namespace Syritia.ObjectStore
 			return Find(domainObject)?.Name ?? (domainObject as Type ?? domainObject.GetType()).FullName;
 		}
 
+		/// <summary>The image item assigned to the object (e.g. a module's image); null when it shows the default image.</summary>
+		public static ImageItem GetImageItem(object domainObject)
+		{
+			return Find(domainObject);
+		}
+
 		/// <summary>Assigns an icon, picture or image item to the object; null gives it the default image again.</summary>
 		public static void SetValue(object domainObject, object image)
 		{

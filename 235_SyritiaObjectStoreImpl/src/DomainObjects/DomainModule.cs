@@ -51,7 +51,7 @@ namespace Syritia.Internal.ObjectStore.DomainObjects
 
 		public ImageItem Image
 		{
-			get { return DefaultImageAttribute.GetValue(this) is System.Drawing.Icon icon ? new ImageItem(icon, DefaultImageAttribute.GetName(this)) : null; }
+			get { return DefaultImageAttribute.GetImageItem(this); }
 			set { DefaultImageAttribute.SetValue(this, value); }
 		}
 
