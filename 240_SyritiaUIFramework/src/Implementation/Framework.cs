@@ -15,6 +15,7 @@ namespace Syritia.UIFramework.Implementation
     /// </summary>
     [SyritiaComponentConfiguration(ConfigurationSectionName, typeof(UIFrameworkConfiguration))]
     [SyritiaComponentConfiguration(ControlBarsSectionName, typeof(ControlBarConfiguration))]
+    [SyritiaComponentConfiguration(ContextMenusSectionName, typeof(ContextMenuConfiguration))]
     public abstract class Framework : SyritiaComponent, IUIFramework2, ISyritiaCommandManager, IServiceProvider
     {
         public const string ConfigurationSectionName = "Syritia.UIFramework";
@@ -24,9 +25,15 @@ namespace Syritia.UIFramework.Implementation
         /// </summary>
         public const string ControlBarsSectionName = "Syritia.UIFramework.ControlBars";
 
+        /// <summary>
+        /// The configuration section listing the named context menus and their commands.
+        /// </summary>
+        public const string ContextMenusSectionName = "Syritia.UIFramework.ContextMenus";
+
         private readonly Dictionary<string, IContext> contexts = new Dictionary<string, IContext>(StringComparer.Ordinal);
         private readonly Dictionary<string, CommandInfo> commandInfos = new Dictionary<string, CommandInfo>(StringComparer.Ordinal);
         private object selectedObject;
+        private ContextMenuManager contextMenuManager;
 
         public event CancelEventHandler ApplicationClosing;
 
@@ -350,7 +357,27 @@ namespace Syritia.UIFramework.Implementation
         /// </summary>
         protected virtual object InternalGetService(Type serviceType)
         {
+            if (serviceType == typeof(ISyritiaContextMenuManager2))
+            {
+                return this.contextMenuManager ?? (this.contextMenuManager = new ContextMenuManager(this));
+            }
+
             return serviceType.IsInstanceOfType(this) ? this : null;
+        }
+
+        /// <summary>
+        /// Runs a command of a menu in the window context; a failure is reported, not thrown.
+        /// </summary>
+        protected internal void ExecuteCommandReported(string commandName, string windowContext)
+        {
+            try
+            {
+                this.Execute(commandName, windowContext);
+            }
+            catch (Exception ex)
+            {
+                this.ComponentFramework?.ReportUnexpectedException(ex, "Command '" + commandName + "' failed.");
+            }
         }
 
         protected void OnApplicationClosing(CancelEventArgs e)

@@ -152,14 +152,7 @@ namespace Syritia.StandardUI
 
         private void ExecuteMenuCommand(CommandInfo info)
         {
-            try
-            {
-                info.Execute(MainMenuWindowContext);
-            }
-            catch (Exception ex)
-            {
-                this.ComponentFramework?.ReportUnexpectedException(ex, "Command '" + info.OriginalName + "' failed.");
-            }
+            this.ExecuteCommandReported(info.OriginalName, MainMenuWindowContext);
         }
     }
 }
