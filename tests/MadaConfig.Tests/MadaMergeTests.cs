@@ -21,6 +21,7 @@ using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.Model;
 using Syritia.UIFramework;
+using Syritia.UIFramework.Implementation;
 using Moq;
 using Xunit;
 
@@ -102,9 +103,10 @@ namespace MadaConfig.Tests
         }
 
         /// <summary>
-        /// Machine data update from the cell configuration's menu item (145 takes the item of the shared
-        /// <c>TreeViews.SelectionDependantContextMenu</c>; a menu item runs its command as 240's <c>CommandInfo</c> does,
-        /// without parameters, on the selection the diagram sets): the selected robot, copied from the catalog "Robots", takes the data of that
+        /// Machine data update from the cell configuration's menu item (145 <c>CellConfigurationContextMenu</c>, which
+        /// holds WPF types, takes the item of the shared <c>TreeViews.SelectionDependantContextMenu</c> that the shell's
+        /// configuration lists, from the UI framework's context menu manager; the item takes the command's state, and
+        /// its click runs the command without parameters on the selection the diagram sets): the selected robot, copied from the catalog "Robots", takes the data of that
         /// catalog machine's variant for its controller (143's reference of an object store catalog machine). The
         /// machines catalog service is the test's: 143's <c>MachineCatalogService</c> makes each catalog's handler in a
         /// method that also creates <c>MachinesCatalogHandler</c>, whose image cache holds WPF <c>ImageSource</c>s, so
@@ -136,12 +138,13 @@ namespace MadaConfig.Tests
                 handler.Setup(h => h.GetMachine("KR6")).Returns(new OsKinematicMachineReference(inCatalog));
                 framework.Add(new MachineCatalogs(Mock.Of<IMachineCatalogService>(m => m.GetMachinesCatalogHandler(store.Solution.Catalogs["Robots"]) == handler.Object)));
                 var ui = framework.GetService<IUIFramework2>();
-                var command = framework.GetCommand("DiffComponent.MachineDataUpdate");
+                var menus = framework.GetService<ISyritiaContextMenuManager2>();
 
-                Assert.Equal(CommandStates.Disabled, command.GetCommandState(null));
+                Assert.Equal(CommandStates.Disabled, MachineDataUpdateItem(menus).Status);
                 ui.SelectedObject = new SelectionObject(robot);
-                Assert.Equal(CommandStates.Enabled, command.GetCommandState(null));
-                command.Execute(null);
+                var item = MachineDataUpdateItem(menus);
+                Assert.Equal(CommandStates.Enabled, item.Status);
+                ((SyritiaContextMenuItem)item).PerformClick();
 
                 Assert.Equal(-160, LowerBound(controller));
                 Assert.Same(robot, Robot(controller));
@@ -149,6 +152,12 @@ namespace MadaConfig.Tests
                 Assert.True(robot.ContainsProperty(DomainObjectExtensions.OriginalCatalogPathName));
                 Assert.Equal(-160, inCatalog.KinematicNodes["A1"].PropertiesRoot.GetValue("Mada/SoftwareBoundLower", 0.0));
             }
+        }
+
+        /// <summary>The machine data update item of the shared menu, taken as 145's cell configuration menu takes it.</summary>
+        private static ISyritiaContextMenuItem MachineDataUpdateItem(ISyritiaContextMenuManager2 menus)
+        {
+            return menus.GetContextMenu("TreeViews.SelectionDependantContextMenu").Items.Single(i => i.CommandName == "DiffComponent.MachineDataUpdate");
         }
 
         /// <summary>
