@@ -13,6 +13,7 @@ namespace Syritia.UIFramework.Implementation
     public class ContextMenuManager : ISyritiaContextMenuManager2
     {
         private readonly Framework framework;
+        private readonly object syncRoot = new object();
         private Dictionary<string, ContextMenuConfiguration> configurations;
 
         public ContextMenuManager(Framework framework)
@@ -42,7 +43,7 @@ namespace Syritia.UIFramework.Implementation
 
         private Dictionary<string, ContextMenuConfiguration> GetConfigurations()
         {
-            lock (this)
+            lock (this.syncRoot)
             {
                 if (this.configurations == null)
                 {
