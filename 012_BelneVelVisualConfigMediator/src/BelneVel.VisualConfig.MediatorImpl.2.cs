@@ -39,7 +39,7 @@ namespace BelneVel.VisualConfig.Mediator
     /// Implements a VC/IO specific view/control for the LANDALIA.OfflineSyritiaIoMapping.Mediator component.
     /// VisualConfigMediator also implements mediator main functionality.
     /// </summary>
-    public class VisualConfigMediator : SyritiaComponent, IVisualConfig, IServiceProvider, IDisposable, IMessageListener, ISignalViewControlService, ISignalConnectMediatorService
+    public partial class VisualConfigMediator : SyritiaComponent, IVisualConfig, IServiceProvider, IDisposable, IMessageListener, ISignalViewControlService, ISignalConnectMediatorService
     {
         #region Instance variables
 
