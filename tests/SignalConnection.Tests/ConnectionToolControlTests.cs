@@ -73,6 +73,42 @@ namespace SignalConnection.Tests
             control.FindForm().Close();
         }
 
+        /// <summary>
+        /// The window the mediator opens runs its connect and disconnect buttons through the command manager: the
+        /// mediator's commands "ConnectionTool.Connect"/"ConnectionTool.Disconnect" connect the selected controller input
+        /// with the selected device input, and remove the connection selected in the detailed view.
+        /// </summary>
+        [Fact]
+        public void ConnectAndDisconnectButtonsRunTheMediatorsCommands()
+        {
+            var setup = IOConnectionsExchangeTests.Project();
+            ConnectionTool tool = setup.Tool;
+            ConnectionToolControl control = OpenThroughMediator(setup, out ISyritiaCommandManager commands);
+            var left = (Control)Field(control, "signalViewControlLeft");
+            var right = (Control)Field(control, "signalViewControlRight");
+            foreach (var tree in Find<Syritia.SignalConnection.UI.SignalTreeControl>(control).Where(t => t.ActiveSignalTree))
+            {
+                tree.SelectedTreeItem = tree.Browser.TreeItems.First();
+            }
+
+            ConnectableSignal in1 = control.GetItems(left).Single(s => s.SystemName.EndsWith("$IN[1]"));
+            ConnectableSignal deviceInput = control.GetItems(right).Single(s => s.SystemName == "EK1100/Term 2 (EL1008)/Input 1");
+            control.SelectSignals(true, new ConnectableSignal[0]);
+            Assert.Equal(CommandStates.Disabled, commands.GetCommandState("ConnectionTool.Connect", "IOMappingDocument"));
+            control.SelectSignals(true, new[] { in1 });
+            control.SelectSignals(false, new[] { deviceInput });
+            Assert.Equal(CommandStates.Enabled, commands.GetCommandState("ConnectionTool.Connect", "IOMappingDocument"));
+
+            ((ToolStripItem)Field(control, "toolConnect")).PerformClick();
+            Assert.Equal(deviceInput.SystemName, tool.Connections.GetConnections(in1).Single().To.SignalSystemName);
+
+            var detailed = (Syritia.SignalConnection.Controls.SignalDetailedConnectionsControl)Field(control, "signalDetailedConnectionsControl");
+            detailed.SelectSignals(control.FilteredConnections, null);
+            ((ToolStripItem)Field(control, "toolDisconnect")).PerformClick();
+            Assert.False(tool.Connections.IsSignalConnected(in1));
+            control.FindForm().Close();
+        }
+
         private static IEnumerable<string> Names(IEnumerable<ConnectableSignal> signals)
         {
             return signals.Select(s => s.SystemName.Split('/').Last());
@@ -97,6 +133,59 @@ namespace SignalConnection.Tests
                     yield return inner;
                 }
             }
+        }
+
+        /// <summary>
+        /// The window as the mediator of 095's configuration opens it (its I/O mapping view, in the editor window the UI
+        /// gives it), with the project open; the command manager finds a command among the mediator's commands as the
+        /// UI framework finds it among the components'.
+        /// </summary>
+        private static ConnectionToolControl OpenThroughMediator(ConnectionToolTests.Setup setup, out ISyritiaCommandManager commandManager)
+        {
+            var framework = new Mock<ISyritiaComponentFramework>();
+            var ui = new Mock<IUIFramework2> { DefaultValue = DefaultValue.Mock };
+            ui.Setup(u => u.ControlBarFrameDictionary).Returns(new ControlBarFrameDictionary());
+            ui.Setup(u => u.ApplicationName).Returns("WorkVisual");
+            ui.Setup(u => u.Editors).Returns(new List<IEditorFrame2>());
+            var window = new Form { Size = new System.Drawing.Size(1600, 1000) };
+            ConnectionToolControl control = null;
+            ui.Setup(u => u.OpenEditorWindow("IOMappingDocument", It.IsAny<object>())).Returns<string, object>((name, view) =>
+            {
+                control = (ConnectionToolControl)view;
+                control.Dock = DockStyle.Fill;
+                window.Controls.Add(control);
+                window.PerformLayout();
+                return new Mock<IEditorFrame2> { DefaultValue = DefaultValue.Mock }.Object;
+            });
+            var manager = new Mock<ISyritiaCommandManager>();
+            var services = new Dictionary<Type, object>(setup.Services)
+            {
+                [typeof(ISyritiaComponentFramework)] = framework.Object,
+                [typeof(IUIFramework2)] = ui.Object,
+                [typeof(ISignalConnectionService)] = setup.Tool,
+                [typeof(IMessageLogs2)] = new Mock<IMessageLogs2> { DefaultValue = DefaultValue.Mock }.Object,
+                [typeof(IProgress)] = new Mock<IProgress>().Object,
+                [typeof(ISyritiaFdtContainer)] = new Mock<ISyritiaFdtContainer>().Object,
+                [typeof(IFdtMediator2)] = new Mock<IFdtMediator2>().Object,
+                [typeof(IMessageQueueWorker)] = new Mock<IMessageQueueWorker>().Object,
+                [typeof(ISyritiaCommandManager)] = manager.Object,
+            };
+            var mediator = (VisualConfigMediator)ConnectionToolTests.Setup.Create("SignalConnectionMediator", services);
+            Func<string, CommandInfo> find = name => mediator.Commands.OfType<Command>().Where(c => c.OriginalName == name)
+                .Select(c => new CommandInfo { Command = c, OriginalName = name }).FirstOrDefault();
+            manager.Setup(m => m.GetCommandInfo(It.IsAny<string>())).Returns(find);
+            manager.Setup(m => m.GetCommandState(It.IsAny<string>(), It.IsAny<string>(), It.IsAny<object>(), It.IsAny<object[]>()))
+                .Returns<string, string, object, object[]>((name, context, sender, parameters) => find(name)?.GetCommandState(context, sender, parameters) ?? CommandStates.Disabled);
+            mediator.Initialize();
+            framework.Raise(f => f.StartupCompleted += null, EventArgs.Empty);
+            services[typeof(ISignalConnectMediatorService)] = mediator;
+
+            mediator.OpenView();
+            control.ProjectOpen = true;
+            control.DelayProviderContentsChange = false;
+            window.Show();
+            commandManager = manager.Object;
+            return control;
         }
 
         private static ConnectionToolControl Open(ConnectionToolTests.Setup setup)
