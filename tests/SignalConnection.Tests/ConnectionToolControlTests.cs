@@ -99,7 +99,9 @@ namespace SignalConnection.Tests
             control.SelectSignals(false, new[] { deviceInput });
             Assert.Equal(CommandStates.Enabled, commands.GetCommandState("ConnectionTool.Connect", "IOMappingDocument"));
 
-            ((ToolStripItem)Field(control, "toolConnect")).PerformClick();
+            var connect = (ToolStripItem)Field(control, "toolConnect");
+            Assert.Equal("Connect", connect.ToolTipText);
+            connect.PerformClick();
             Assert.Equal(deviceInput.SystemName, tool.Connections.GetConnections(in1).Single().To.SignalSystemName);
 
             var detailed = (Syritia.SignalConnection.Controls.SignalDetailedConnectionsControl)Field(control, "signalDetailedConnectionsControl");
@@ -108,6 +110,8 @@ namespace SignalConnection.Tests
             Assert.False(tool.Connections.IsSignalConnected(in1));
             control.FindForm().Close();
         }
+
+        private static readonly string ShippedConfig = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../095_WorkVisual/WorkVisual.exe.config");
 
         private static IEnumerable<string> Names(IEnumerable<ConnectableSignal> signals)
         {
@@ -169,6 +173,7 @@ namespace SignalConnection.Tests
                 [typeof(IFdtMediator2)] = new Mock<IFdtMediator2>().Object,
                 [typeof(IMessageQueueWorker)] = new Mock<IMessageQueueWorker>().Object,
                 [typeof(ISyritiaCommandManager)] = manager.Object,
+                [typeof(ICommonResourceService2)] = new Syritia.ComponentsImpl.CommonResourceService(new Syritia.ComponentsImpl.SyritiaConfigurationService(ShippedConfig, null)),
             };
             var mediator = (VisualConfigMediator)ConnectionToolTests.Setup.Create("SignalConnectionMediator", services);
             Func<string, CommandInfo> find = name => mediator.Commands.OfType<Command>().Where(c => c.OriginalName == name)
