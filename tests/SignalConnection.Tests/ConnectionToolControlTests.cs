@@ -76,7 +76,8 @@ namespace SignalConnection.Tests
         /// <summary>
         /// The window the mediator opens runs its connect and disconnect buttons through the command manager: the
         /// mediator's commands "ConnectionTool.Connect"/"ConnectionTool.Disconnect" connect the selected controller input
-        /// with the selected device input, and remove the connection selected in the detailed view.
+        /// with the selected device input, and remove the connection selected in the detailed view. The connect button
+        /// shows the command's text of the resource group 095's configuration lists.
         /// </summary>
         [Fact]
         public void ConnectAndDisconnectButtonsRunTheMediatorsCommands()
