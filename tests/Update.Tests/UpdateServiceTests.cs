@@ -175,6 +175,8 @@ namespace Update.Tests
                 clone.Start();
                 var deadline = DateTime.UtcNow.AddSeconds(60);
                 while (clone.IsRunning && DateTime.UtcNow < deadline) Thread.Sleep(100);
+                Assert.False(clone.IsRunning, string.Join("; ", clone.GetTargets().Select(t => $"{t.ConnectionInfo.Address}: {t.LastJobState}, job active {t.UpdateJob?.IsActive}")));
+                Assert.Equal(2, clone.GetTargets().Count);
                 Assert.All(clone.GetTargets(), t => Assert.Equal(UpdateJobState.Succeeded, t.LastJobState));
                 foreach (var uploaded in new[] { service.UploadedPackages, second.UploadedPackages })
                     Assert.Equal(new[] { "arc", "gripper" }, new[] { "ArcTech", "GripperTech" }.Select(p => Encoding.UTF8.GetString(uploaded[p])));
@@ -182,6 +184,10 @@ namespace Update.Tests
                 // A result file opened in the job list is written to the result folder (as OpenFileCommand does before
                 // handing it to the associated program).
                 var done = clone.GetTargets().First();
+                // The rollout ends on the job's Succeeded event, which the client raises before it takes the job's
+                // IsActive from the same answer (RestUpdateService.RefreshUpdateJob); result files are read once inactive.
+                deadline = DateTime.UtcNow.AddSeconds(10);
+                while (done.UpdateJob.IsActive && DateTime.UtcNow < deadline) Thread.Sleep(20);
                 var writer = new ResultFileWriter(new FileStreamFactory(), new FileProxy(), new DirectoryProxy()) { ResultWriterStrategy = new ResultFolder(root) };
                 var jobView = new UpdateManagerJobViewModel(done.UpdateJob, done.UpdateClient, writer, new ResultFolder(root));
                 jobView.Refresh();
