@@ -395,8 +395,9 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
 				return null;
 			}
 
+			bool inController = this.IsMultiprogProjectInController(controller);
 			var option = controller.GetProConOSOptions().FirstOrDefault(o => o.GetProConOSOptionType() == ProConOSOptionType.CatalogOption);
-			if (option != null && !this.IsMultiprogProjectInController(controller))
+			if (option != null && !inController)
 			{
 				return new CatalogProjectData(option, this.CommonResourceService);
 			}
@@ -408,7 +409,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
 				return data;
 			}
 
-			return this.IsMultiprogProjectInController(controller) ? ControllerMpDataAccess.LoadDataFromDeviceController(controller) : null;
+			return inController ? ControllerMpDataAccess.LoadDataFromDeviceController(controller) : null;
 		}
 
 		private void SetProject(IDeviceController controller, IMpProjectData data)

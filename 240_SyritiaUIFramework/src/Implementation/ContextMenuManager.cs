@@ -47,9 +47,8 @@ namespace Syritia.UIFramework.Implementation
             {
                 if (this.configurations == null)
                 {
-                    object section = this.framework.ConfigurationService?.ReadConfiguration(Framework.ContextMenusSectionName);
-                    var list = section as ContextMenuConfiguration[]
-                               ?? (section is ContextMenuConfiguration single ? new[] { single } : new ContextMenuConfiguration[0]);
+                    var list = this.framework.ConfigurationService?.ReadConfiguration(Framework.ContextMenusSectionName) as ContextMenuConfiguration[]
+                               ?? new ContextMenuConfiguration[0];
                     this.configurations = list.Where(c => c.Name != null).GroupBy(c => c.Name).ToDictionary(g => g.Key, g => g.First(), StringComparer.Ordinal);
                 }
 

@@ -34,17 +34,6 @@ namespace Syritia.UIFramework.Implementation
         public object Tag { get; set; }
 
         /// <summary>
-        /// Gets whether the item shows a separator.
-        /// </summary>
-        public bool IsSeparator
-        {
-            get
-            {
-                return this.CommandName == null && this.DisplayName == "-";
-            }
-        }
-
-        /// <summary>
         /// Clicks the item, as the shown menu does: an enabled item runs its command in the menu's window context
         /// (a failure is reported by the framework) and raises <see cref="Click"/>; a disabled item does nothing.
         /// </summary>
