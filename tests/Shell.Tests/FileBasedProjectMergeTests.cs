@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Design;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -9,6 +10,7 @@ using BelneVel.Atoms.Extensions;
 using BelneVel.AtomsServices.Commands;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.CoreUtil.Logging;
+using BelneVel.ProjectMerge;
 using BelneVel.ProjectMerge.MergeHelpers;
 using BelneVel.ProjectMerge.MergeHelpers.TreeNodes;
 using BelneVel.ProjectMerge.UI;
@@ -51,17 +53,23 @@ namespace Shell.Tests
         /// The file-based merge of the open project with another one (133's merge editor, whose window is WPF, followed
         /// through its view model): the two projects differ in one controller file and one controller setting; the
         /// tree shows both as changed and the merge takes the side chosen for each: the other project's firmware
-        /// version, and the own Main.src.
+        /// version, and the own Main.src. The managers report their progress through the merge component of the shell's
+        /// configuration (133's ProjectMergeComponent, their environment as its commands set them up) to the progress
+        /// service; the shell's configuration lists no component serving one, so the product's ProgressSink is
+        /// registered in its service container here.
         /// </summary>
         [Fact]
         public void MergeWithAnotherProjectTakesTheChosenSideOfTheChangedSettingAndFile()
         {
-            string config = ShellConfig.With(this.folder, "UIFramework", "ObjectStore", "ProjectMerge", "Diff");
+            string config = ShellConfig.With(this.folder, "UIFramework", "ServiceContainer", "ObjectStore", "ProjectMerge", "Diff");
             StandardUIFramework.GetMainForm();
             using (var framework = new SyritiaComponentFramework(config, Path.Combine(this.folder, "user.config")))
             {
                 framework.Init();
                 Assembly.Load("BelneVel.AtomsImpl");
+                var progress = new ProgressSink();
+                framework.GetService<IServiceContainer>().AddService(typeof(IProgress), progress);
+                var component = (ProjectMergeComponent)framework.GetComponent("ProjectMerge");
                 var stores = framework.GetService<IObjectStoreManager>();
                 string other = Path.Combine(this.folder, "Other.wvs");
                 var otherStore = stores.Create();
@@ -71,16 +79,17 @@ namespace Shell.Tests
                 var store = framework.GetService<IObjectStore>();
                 var controller = this.NewProject(store, Path.Combine(this.folder, "Cell.wvs"), "8.6.0", "own version");
 
-                var manager = new ProjectMergeManager(controller, store, null, null, Guid.Empty, new Environment(), new MessageLogger("Merge", null), framework, null)
+                var manager = new ProjectMergeManager(controller, store, null, null, Guid.Empty, component, new MessageLogger("Merge", null), framework, null)
                 {
                     SelectedMergeProjectType = SelectedMergeProject.ManualProject,
                     OnlineObjectStore = stores.Create(),
                 };
                 manager.GetProjectsInformation(null, null, null, Guid.Empty, new BelneVel.Contracts.ProjectInfo { Path = other });
                 Assert.NotNull(manager.OnlineController);
+                Assert.Equal(manager.ProgressText, progress.Message);
 
                 // The controller's node of the editor's tree, without its bus configuration part (FDT, WPF types).
-                var editor = new MergeEditorViewModel(store, new List<ProjectMergeManager> { manager }, framework, new MessageLogger("Merge", null), null, null, null);
+                var editor = new MergeEditorViewModel(store, new List<ProjectMergeManager> { manager }, framework, new MessageLogger("Merge", null), null, null, component);
                 var properties = new ControllerPropertiesMergeNode(null, manager);
                 var files = new ControllerExternalFilesMergeNode(null, manager);
                 foreach (var node in new MergeTreeBaseNode[] { properties, files })
@@ -106,16 +115,6 @@ namespace Shell.Tests
                     Assert.Equal("own version", reader.ReadToEnd());
                 }
             }
-        }
-
-        /// <summary>The component that starts the merge, as far as the managers ask it: its progress goes to the shell's status bar, which this shell has not.</summary>
-        private sealed class Environment : IProjectMergeManagerEnvironment
-        {
-            public System.ComponentModel.ProgressChangedEventHandler ReportProgressCallback => (sender, e) => { };
-
-            public Syritia.UIFramework.IWorkspaceManagement WorkspaceManagement => null;
-
-            public BelneVel.Contracts.ProjectInfo GetManualProjectFile() => null;
         }
 
         private const string MainSrc = @"KRC\R1\Program\Main.src";
