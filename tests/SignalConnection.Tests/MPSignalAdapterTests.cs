@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
+using BelneVel.SignalConnection.Common;
 using Syritia.Components;
 using Syritia.MessageQueue;
 using Syritia.SignalConnection;
@@ -27,12 +28,16 @@ namespace SignalConnection.Tests
         }
 
         /// <summary>
-        /// The shell's components ServiceContainer, MessageQueue and MP (as 095's configuration lists them), with a
-        /// soft-PLC application when one is given.
+        /// The shell's components SignalConnectionService (069's), ServiceContainer, MessageQueue and MP (as 095's
+        /// configuration lists them), with a soft-PLC application when one is given. The signal connection service's
+        /// start (its StartupCompleted handler) writes the device description folders into the DTMs' ini files below
+        /// TheApplication's startup path; TheApplication (014) has WPF members, which Mono cannot load
+        /// (TypeLoadException), so the service is sited in the framework without being started.
         /// </summary>
         private SyritiaComponentFramework Start(bool withSoftPlc)
         {
             string shipped = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../095_WorkVisual/WorkVisual.exe.config"));
+            Assert.Contains("<Component Name=\"SignalConnectionService\" Type=\"BelneVel.SignalConnection.Common.SignalConnectionServiceComponent, BelneVel.SignalConnection.Common\"", shipped);
             string entries = string.Concat(new[] { "ServiceContainer", "MessageQueue", "MP" }.Select(name =>
                 System.Text.RegularExpressions.Regex.Match(shipped, "<Component Name=\"" + name + "\"[^>]*/>").Value));
             Assert.Equal(3, entries.Split(new[] { "/>" }, StringSplitOptions.RemoveEmptyEntries).Length);
@@ -40,11 +45,11 @@ namespace SignalConnection.Tests
             File.WriteAllText(config, "<configuration><configSections>"
                 + "<section name=\"Syritia.SyritiaComponentFramework.Components\" type=\"Syritia.Internal.ConfigurationSectionHandler, Syritia.Components\" /></configSections>"
                 + "<Syritia.SyritiaComponentFramework.Components type=\"Syritia.Components.ComponentReferenceConfiguration, Syritia.Components\">"
-                + "<Component Name=\"SignalConnectionService\" Type=\"SignalConnection.Tests.SignalConnectionServiceFake, SignalConnection.Tests\" LoadOnDemand=\"false\" />"
                 + (withSoftPlc ? "<Component Name=\"SoftPlc\" Type=\"SignalConnection.Tests.SoftPlcFake, SignalConnection.Tests\" LoadOnDemand=\"false\" />" : string.Empty)
                 + entries
                 + "</Syritia.SyritiaComponentFramework.Components></configuration>");
             var framework = new SyritiaComponentFramework(config, null);
+            framework.Add(new SignalConnectionServiceComponent(), "SignalConnectionService");
             framework.Init();
             return framework;
         }
