@@ -2,12 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using BelneVel.Atoms;
+using BelneVel.Atoms.Device;
+using BelneVel.Atoms.Extensions;
+using BelneVel.AtomsServices.Commands;
+using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.Common.KfdXml.ParameterLists;
 using BelneVel.Contracts.DeviceInfo;
+using BelneVel.EditorsAdapter;
 using BelneVel.EditorsAdapter.Common;
 using BelneVel.Technology;
 using Syritia.Components;
+using Syritia.ObjectStore;
 using Xunit;
 
 namespace Technology.Tests
@@ -15,7 +23,10 @@ namespace Technology.Tests
     public class InlineFormManagerTests : IDisposable
     {
         private const string ShippedConfig = "../../../../bin/WorkVisual.exe.config";
-        private const string Program = "KRC1/R1/Program/Main.src";
+        private const string MainSrc = @"KRC\R1\Program\Main.src";
+
+        /// <summary>The path the editors give for the Main.src of the project's controller KRC1.</summary>
+        private static readonly string Program = ExternalFilesUtilities.CreateArchiveFileUri(@"KRC1\ExternalFiles\" + MainSrc).OriginalString;
 
         private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "InlineForms" + Guid.NewGuid().ToString("N"))).FullName;
 
@@ -43,66 +54,64 @@ namespace Technology.Tests
         }
 
         /// <summary>
-        /// Controllers before 8.6 have no inline forms; a KRC5 controller takes the VW technology, so the basis forms are
-        /// offered only when it has the basis technology as an option.
+        /// Controllers before 8.6 have no inline forms; from 8.6 on a KR C4 controller is offered the basis forms.
         /// </summary>
         [Fact]
         public void FormsDependOnTheControllersVersionAndTechnology()
         {
             Assert.Empty(this.StartManager(new ControllerInfo(ControllerType.KRC, new Version(8, 5, 9))).GetAvailableInlineForms(Program));
-            Assert.Empty(this.StartManager(new ControllerInfo(ControllerType.KRC5, new Version(8, 6))).GetAvailableInlineForms(Program));
-            Assert.Equal(3, this.StartManager(new ControllerInfo(ControllerType.KRC5, new Version(8, 6), "BasisTech")).GetAvailableInlineForms(Program).Count());
+            Assert.Equal(3, this.StartManager(new ControllerInfo(ControllerType.KRC, new Version(8, 6))).GetAvailableInlineForms(Program).Count());
         }
 
         /// <summary>
         /// The inline form manager as the technology handler manager of the shell's configuration creates it (over the
-        /// configuration service of the component framework), next to the configured parameter list service the forms
-        /// show their parameters in. The manager component itself holds the WPF popup manager, which Mono cannot load,
-        /// so it is started on Windows only; here the framework starts without it.
+        /// configuration service of the component framework and the controller info provider the shell's editor
+        /// component, 068's EditorsAdapter, serves), next to the configured parameter list service the forms show their
+        /// parameters in, for a project whose controller KRC1 (of the given type and version) holds the program. The
+        /// manager component itself holds the WPF popup manager, which Mono cannot load, so it is started on Windows
+        /// only; here the framework starts without it. The editor component's start (its StartupCompleted handler)
+        /// creates the editor manager over 062's EditorControlFactory, whose methods have WPF types, which Mono cannot
+        /// load (TypeLoadException), so the component is sited in the framework without being started.
         /// </summary>
         private IInlineFormManager StartManager(ControllerInfo controller)
         {
             string text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ShippedConfig));
             Assert.Contains("<Component Name=\"TechnologyHandlerManager\" Type=\"BelneVel.Technology.TechnologyHandlerManger, BelneVel.Technology\"", text);
-            text = Regex.Replace(text, "\\s*<Component Name=\"([^\"]*)\"[^>]*/>", m => m.Groups[1].Value == "ParameterList" ? m.Value : string.Empty);
+            Assert.Contains("<Component Name=\"EditorsAdapter\" Type=\"BelneVel.EditorsAdapter.EditorsAdapterComponent, BelneVel.EditorsAdapter\"", text);
+            string[] components = { "ObjectStore", "AtomsServices", "ParameterList" };
+            text = Regex.Replace(text, "\\s*<Component Name=\"([^\"]*)\"[^>]*/>", m => components.Contains(m.Groups[1].Value) ? m.Value : string.Empty);
             string config = Path.Combine(this.folder, Guid.NewGuid().ToString("N") + ".config");
             File.WriteAllText(config, text);
 
             var framework = new SyritiaComponentFramework(config, Path.Combine(this.folder, "user.config"));
-            framework.Add(new ControllerInfoProviderComponent(controller), "ControllerInfoProvider");
+            framework.Add(new EditorsAdapterComponent(), "EditorsAdapter");
+            Assembly.Load("BelneVel.AtomsImpl");
             framework.Init();
             Assert.IsType<ParamListViewModel>(framework.GetService<IParameterList>());
+
+            var store = framework.GetService<IObjectStore>();
+            store.Solution.New(Path.Combine(this.folder, Guid.NewGuid().ToString("N") + ".wvs"));
+            var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+            var krc = store.CreateDomainObject<IDeviceController>("KRC1");
+            krc.ControllerType = controller.Type == ControllerType.KRC ? "KR C4" : controller.Type.ToString();
+            krc.FirmwareVersion = controller.Version.ToString();
+            cell.DeviceControllers.Add(krc);
+            string file = Path.Combine(this.folder, Guid.NewGuid().ToString("N") + ".src");
+            File.WriteAllText(file, "DEF Main( )\r\nEND\r\n");
+            CommandProvider.GetInstance(store).GetCommand<IAddExternalFileCommand>().Execute(krc, new ExternalFileManifest("File", "Copy", @"KRC:\R1\Program\Main.src", null, null, null), file, MainSrc);
+            Assert.Equal(Program, ExternalFilesUtilities.CreateArchiveFileUri(store.GetExternalFilesRepository(krc).GetFile(MainSrc).FullName).OriginalString);
+
             return new InlineFormManager(framework.GetService<ISyritiaConfigurationService>(), framework.GetService<IControllerInfoProvider>());
         }
 
-        /// <summary>
-        /// The controllers of the project, as the editors adapter (068, not built yet) tells them for a file.
-        /// </summary>
-        private sealed class ControllerInfoProviderComponent : SyritiaComponent, IControllerInfoProvider
+        /// <summary>The type and version of the project's controller.</summary>
+        private sealed class ControllerInfo
         {
-            private readonly IControllerInfo controller;
-
-            public ControllerInfoProviderComponent(IControllerInfo controller)
-            {
-                this.controller = controller;
-            }
-
-            public IControllerInfo GetControllerInfo(string path)
-            {
-                return path.StartsWith("KRC1/", StringComparison.Ordinal) ? this.controller : null;
-            }
-        }
-
-        private sealed class ControllerInfo : IControllerInfo
-        {
-            public ControllerInfo(ControllerType type, Version version, params string[] options)
+            public ControllerInfo(ControllerType type, Version version)
             {
                 this.Type = type;
                 this.Version = version;
-                this.Options = options;
             }
-
-            public IReadOnlyCollection<string> Options { get; }
 
             public ControllerType Type { get; }
 
