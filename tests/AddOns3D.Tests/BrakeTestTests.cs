@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -14,7 +12,6 @@ using BelneVel.MadaConfiguration.BrakeTestChecksum;
 using BelneVel.MadaConfiguration.ViewModel;
 using LanviTix.BrakeTest.Enums;
 using LanviTix.BrakeTest.Extensions;
-using LanviTix.BrakeTest.Interfaces;
 using LanviTix.BrakeTest.Model;
 using Syritia.Components;
 using Syritia.ObjectStore;
@@ -69,7 +66,9 @@ namespace AddOns3D.Tests
 
                 controller.ActiveDevices.Add(robot);
 
-                var axes = robot.KinematicNodes.Select(node => new KinematicNodeAdapter(node)).ToList();
+                // The robot as the brake test page lists the controller's active devices.
+                var machine = new KinematicMachineAdapter(robot);
+                var axes = machine.KinematicNodeAdapters.ToList();
                 Assert.Equal(new[] { true, false, false, false, false, false }, axes.Select(a => a.IsBrakeTestEnabled.Active));
                 Assert.Equal(AxisType.Rotatory, axes[0].AxisType);
                 Assert.True(axes[0].IsEditable);
@@ -77,7 +76,7 @@ namespace AddOns3D.Tests
 
                 var calculator = new ChecksumCalculator(new ParametersFactory(PropertiesAccessorFactory.GetInstance(store), null));
                 var context = new WorkVisualEnvironmentContext(controller);
-                var machines = new[] { new Machine(axes) };
+                var machines = new[] { machine };
                 var forced = new BrakeTestProperty<bool>(false);
                 var cycleTime = new BrakeTestProperty<double>(46);
                 string active = calculator.CalculateActiveBrakeTestChecksum(machines, forced, cycleTime, context);
@@ -88,30 +87,12 @@ namespace AddOns3D.Tests
                 axes[5].IsBrakeTestEnabled.Current = true;
                 string current = calculator.CalculateCurrentBrakeTestChecksum(machines, forced, cycleTime, context);
                 Assert.Equal(calculator.CalculateBrakeTestChecksum(false, 3, 46), current);
+                Assert.Null(machine.IsCurrentBrakeTestsEnabled);
                 Assert.Equal(active, calculator.CalculateActiveBrakeTestChecksum(machines, forced, cycleTime, context));
 
                 axes.ForEach(a => a.IsBrakeTestEnabled.Activate());
                 Assert.Equal(current, calculator.CalculateActiveBrakeTestChecksum(machines, forced, cycleTime, context));
             }
-        }
-
-        /// <summary>The robot as the brake test page lists it (its own adapter holds the touch-up command, which waits for 074).</summary>
-        private sealed class Machine : IKinematicMachineAdapter
-        {
-            public Machine(IEnumerable<IKinematicNodeAdapter> axes)
-            {
-                this.KinematicNodeAdapters = axes.ToList();
-            }
-
-            public event PropertyChangedEventHandler PropertyChanged;
-
-            public string Name => "Robot";
-
-            public bool IsAnyAxisEditable => this.KinematicNodeAdapters.Any(a => a.IsEditable);
-
-            public IEnumerable<IKinematicNodeAdapter> KinematicNodeAdapters { get; }
-
-            public bool? IsCurrentBrakeTestsEnabled { get; set; }
         }
     }
 }
