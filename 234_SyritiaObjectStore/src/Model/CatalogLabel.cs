@@ -14,9 +14,19 @@ namespace Syritia.ObjectStore.Model
 			this.DisplayName = displayName;
 		}
 
+		public CatalogLabel(string name, Version version, string displayName, string description, string contentType)
+			: this(name, version, displayName)
+		{
+			this.Description = description;
+			this.ContentType = contentType;
+		}
+
 		public string Name { get; }
 		public Version Version { get; }
 		public string DisplayName { get; }
 		public string Description { get; set; }
+
+		/// <summary>The content type of the catalog (as <see cref="ICatalog.ContentType"/>).</summary>
+		public string ContentType { get; }
 	}
 }

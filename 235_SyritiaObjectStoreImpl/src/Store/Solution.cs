@@ -152,7 +152,8 @@ namespace Syritia.Internal.ObjectStore.Model
 		public void NewCatalog(string connectionString) => this.Create(connectionString, SolutionType.Catalog);
 
 		/// <summary>Opens a project, catalog or lexicon file. A file of another version raises <see cref="SolutionVersionConflict"/>;
-		/// when a handler cancels, or the file is newer than the platform, <see cref="SolutionVersionException"/> is thrown.</summary>
+		/// when a handler cancels, or the file is newer than the platform, <see cref="SolutionVersionException"/> is thrown
+		/// naming the file (its handlers update that file and open it again).</summary>
 		public void Open(string connectionString)
 		{
 			this.Open(connectionString, false);
@@ -409,7 +410,7 @@ namespace Syritia.Internal.ObjectStore.Model
 				this.CatalogVersionConflict?.Invoke(this, catalogConflict);
 				if (catalogConflict.Cancel || version > PlatformVersion)
 				{
-					throw new SolutionVersionException(catalogConflict.Name, version, AppDomain.CurrentDomain.FriendlyName, PlatformVersion);
+					throw new SolutionVersionException(fileName, version, AppDomain.CurrentDomain.FriendlyName, PlatformVersion);
 				}
 			}
 			else if (version != PlatformVersion && !acceptOtherVersion)
@@ -418,7 +419,7 @@ namespace Syritia.Internal.ObjectStore.Model
 				this.SolutionVersionConflict?.Invoke(this, conflict);
 				if (conflict.Cancel || version > PlatformVersion)
 				{
-					throw new SolutionVersionException(conflict.SolutionName, version, AppDomain.CurrentDomain.FriendlyName, PlatformVersion);
+					throw new SolutionVersionException(fileName, version, AppDomain.CurrentDomain.FriendlyName, PlatformVersion);
 				}
 			}
 

@@ -13,9 +13,12 @@ namespace Syritia.Fdt.Container.XmlWrapper
         {
             this.root = string.IsNullOrEmpty(parameterDocument) ? null : DTMParameterRoot.Parse(parameterDocument);
             this.DtmDevice = this.root?.DtmDevice == null ? null : new DtmDeviceParameters(this.root.DtmDevice);
+            this.DtmDeviceType = new DtmDeviceTypeParameters(this.root?.fdt_DtmDeviceType);
         }
 
         public DtmDeviceParameters DtmDevice { get; }
+
+        public DtmDeviceTypeParameters DtmDeviceType { get; }
 
         /// <summary>
         /// The parameter document with the values set through <see cref="DtmDevice"/> (null when there was none).

@@ -9,5 +9,10 @@ namespace Syritia.Fdt.Container.XmlWrapper
         /// The device of the document; null when the DTM gave no document or none with a device.
         /// </summary>
         DtmDeviceParameters DtmDevice { get; }
+
+        /// <summary>
+        /// The device type the document names (its ids are null where it names none).
+        /// </summary>
+        DtmDeviceTypeParameters DtmDeviceType { get; }
     }
 }
