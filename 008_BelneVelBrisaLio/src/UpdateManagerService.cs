@@ -1,6 +1,7 @@
 using System;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.Interfaces;
+using BelneVel.BrisaLio.SolutionUpdateUtilities;
 using BelneVel.CoreUtil.Logging;
 using Syritia.Components;
 using Syritia.ObjectStore;
@@ -58,7 +59,9 @@ namespace BelneVel.BrisaLio
         }
 
         /// <summary>
-        ///     Updates a project from <paramref name="solutionVersion" /> to <paramref name="platformVersion" />.
+        ///     Updates a project from <paramref name="solutionVersion" /> to <paramref name="platformVersion" />: nothing
+        ///     for the same version or none known, a refusal for a newer one, else the updaters in between
+        ///     (<see cref="SolutionUpdaterManager" />).
         /// </summary>
         public static UpdateResult UpdateProject(IObjectStore objectStore, IProgress progress, string solutionName, Version solutionVersion, Version platformVersion, bool createBackup, bool interactive)
         {
@@ -72,8 +75,12 @@ namespace BelneVel.BrisaLio
                 return UpdateResult.SolutionInFutureVersion;
             }
 
-            // The updaters of older versions are not part of this build: an older project is not converted.
-            return UpdateResult.UnsupportedUpdateVersion;
+            // As the catalog editor's UpdateHelper: the updaters from the project's version up to the program's run
+            // through the solution updater manager, without asking the user unless interactive.
+            return new SolutionUpdaterManager(objectStore, solutionName, solutionVersion, platformVersion, progress)
+            {
+                UserInteractive = interactive
+            }.DoUpdate();
         }
 
         /// <inheritdoc />

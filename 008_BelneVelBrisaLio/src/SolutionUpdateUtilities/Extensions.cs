@@ -1,4 +1,5 @@
 using Syritia.Fdt.Container;
+using Syritia.Fdt.Container.XmlWrapper;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using BelneVel.CoreUtil.Logging;

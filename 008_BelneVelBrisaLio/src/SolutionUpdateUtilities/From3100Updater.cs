@@ -8,10 +8,8 @@ namespace BelneVel.BrisaLio.SolutionUpdateUtilities
     using Syritia.Fdt.Container;
     using Atoms.Device;
     using CoreUtil.Logging;
-    using Dtms.Base.ArgValMsg;
     using Dtms.Base.Base;
     using Dtms.Common;
-    using Dtms.Common.BusTypes;
     using Dtms.Common.Xml.FDTProfinetIOParameterSchema;
     using Dtms.Profinet;
     using Dtms.Profinet.Xml.Gsdml;

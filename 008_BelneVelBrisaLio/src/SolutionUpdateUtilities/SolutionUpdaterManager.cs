@@ -1,21 +1,32 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Syritia.Components;
 using Syritia.ObjectStore;
+using Syritia.ObjectStore.Model;
+using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.Interfaces;
 
 namespace BelneVel.BrisaLio.SolutionUpdateUtilities
 {
     /// <summary>
-    /// Brings a catalog file of an older version up to the version of this program: a catalog of
-    /// version 2 cannot be updated, one of a newer version is not touched; otherwise the object store's
-    /// upgrader opens the file as it is and saves it in the current version.
+    /// Brings a solution file of an older version up to the version of this program: a solution of version 2 cannot
+    /// be updated, one of a newer version is not touched; otherwise the file is opened as it is, the updaters of the
+    /// versions from the solution's up to the program's change it in turn, and it is saved with the program's platform
+    /// version. A solution whose update does not succeed is closed unsaved.
     /// </summary>
-    internal class SolutionUpdaterManager
+    public class SolutionUpdaterManager
     {
         /// <summary>
-        /// The object store's own upgrader (opens an older file as it is and saves it again).
+        /// Each updater with the solution version it updates from, in order (the updaters of versions before 2.4 are not
+        /// in this build: version 2 is refused).
         /// </summary>
-        private const string StoreUpgrader = "Syritia.ObjectStore.DomainObjects.Upgrader, Syritia.ObjectStoreImpl";
+        private static readonly KeyValuePair<Version, Func<IUpdater>>[] Updaters =
+        {
+            new KeyValuePair<Version, Func<IUpdater>>(new Version(2, 4, 0, 0), () => new From2400Updater()),
+            new KeyValuePair<Version, Func<IUpdater>>(new Version(3, 1, 0, 0), () => new From3100Updater()),
+            new KeyValuePair<Version, Func<IUpdater>>(new Version(4, 0, 0, 0), () => new From4000Updater())
+        };
 
         private readonly IObjectStore objectStore;
         private readonly string fileName;
@@ -40,7 +51,8 @@ namespace BelneVel.BrisaLio.SolutionUpdateUtilities
         /// <summary>
         /// Runs the update.
         /// </summary>
-        /// <returns>Changed when the file was written in the current version.</returns>
+        /// <returns>Changed when the file was written in the current version; else the result of the updater that
+        /// did not succeed, or why nothing was updated.</returns>
         public UpdateResult DoUpdate()
         {
             if (this.fromVersion.Major <= 2)
@@ -58,7 +70,9 @@ namespace BelneVel.BrisaLio.SolutionUpdateUtilities
                 return UpdateResult.None;
             }
 
-            this.progress.Begin("Update " + this.fileName, 1);
+            // An updater applies when its version lies between the solution's (included) and the program's.
+            var updaters = Updaters.Where(u => u.Key >= this.fromVersion && u.Key < this.toVersion).ToList();
+            this.progress.Begin("Update " + this.fileName, updaters.Count + 1);
             this.progress.EnableCancellation(this.UserInteractive);
             try
             {
@@ -67,14 +81,57 @@ namespace BelneVel.BrisaLio.SolutionUpdateUtilities
                     return UpdateResult.CanceledUpdate;
                 }
 
-                var upgrader = (IUpgrader)Activator.CreateInstance(Type.GetType(StoreUpgrader, true));
-                upgrader.Upgrade(this.objectStore, this.fromVersion, this.fileName, string.Empty);
+                this.OpenAsItIs();
                 this.progress.Progress(1);
+
+                int step = 1;
+                foreach (var entry in updaters)
+                {
+                    IUpdater updater = entry.Value();
+                    updater.Initialize(this.objectStore, this.objectStore, entry.Key > this.fromVersion ? entry.Key : this.fromVersion, this.fileName);
+                    UpdateResult result = updater.UpdateSolution();
+                    if (result != UpdateResult.Success)
+                    {
+                        this.objectStore.Solution.Close();
+                        return result;
+                    }
+
+                    this.progress.Progress(++step);
+                }
+
+                SolutionMetadataManager.SetExtendedInfoField(this.objectStore.Solution, SolutionMetadataManager.PredefinedFields.PlatformVersion, this.toVersion.ToString(), false);
+                this.objectStore.Solution.Save();
                 return UpdateResult.Changed;
+            }
+            catch (Exception)
+            {
+                this.objectStore.Solution.Close();
+                throw;
             }
             finally
             {
                 this.progress.End();
+            }
+        }
+
+        /// <summary>
+        /// Opens the file in the store although its version is not the store's: the conflict the open raises is
+        /// accepted after the program's own handlers (which refuse older files) had their say.
+        /// </summary>
+        private void OpenAsItIs()
+        {
+            EventHandler<SolutionVersionConflictEventArgs> accept = (sender, e) => e.Cancel = false;
+            EventHandler<CatalogVersionConflictEventArgs> acceptCatalog = (sender, e) => e.Cancel = false;
+            this.objectStore.Solution.SolutionVersionConflict += accept;
+            this.objectStore.Solution.CatalogVersionConflict += acceptCatalog;
+            try
+            {
+                this.objectStore.Solution.Open(this.fileName);
+            }
+            finally
+            {
+                this.objectStore.Solution.SolutionVersionConflict -= accept;
+                this.objectStore.Solution.CatalogVersionConflict -= acceptCatalog;
             }
         }
     }
