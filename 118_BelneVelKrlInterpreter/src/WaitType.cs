@@ -30,8 +30,8 @@ namespace BelneVel.KrlInterpreter
 		/// Waits of the motion simulation (183) that show their own wait message: an external tool
 		/// actor, an external start, and a wait without a name.
 		/// </summary>
-		ExternalToolActor,
-		ExtStart,
-		Unnamed
+		ExternalToolActor = 10,
+		ExtStart = 11,
+		Unnamed = 12
 	}
 }

@@ -90,9 +90,9 @@ namespace BelneVel.Merge
 
         // Used by the fieldbus merge (BelneVel.FieldbusMerge): the actions its merge nodes choose and its tasks carry out.
 
-        Adjust,
+        Adjust = 53,
 
-        CheckPreconditions,
+        CheckPreconditions = 54,
 
         CopyConnection,
 

@@ -14,10 +14,10 @@ namespace Syritia.Fdt.Container
         Device = DeviceTypeManager,
 
         /// <summary>A DTM without DTMs below it.</summary>
-        Leaf,
+        Leaf = 8,
 
         /// <summary>A module DTM of a device.</summary>
-        Module,
+        Module = 4,
 
         /// <summary>A submodule DTM of a module.</summary>
         SubModule,

@@ -55,11 +55,11 @@ namespace BelneVel.Contracts.DeviceInfo
     Sensor = KSS,
     Industrial = VSS,
     [EnumMember]
-    Invalid,
+    Invalid = 16,
     [EnumMember]
-    KRC5,
+    KRC5 = 17,
     [EnumMember]
-    VKRC4,
+    VKRC4 = 18,
     // Name of the editors adapter (068) for the KR C4 controller, the KR C of the 8.x software.
     KR_C4 = KRC,
     // Name of the ILF technology manager (135) for the controller software it assumes when no project tells one.

@@ -64,8 +64,8 @@ namespace BelneVel.Atoms.PhysicalObject
 		// Names of the classification the implementation computes.
 		UNDEF = UndefinedBase,
 		OBJECT = FrameDefinition,
-		NULL,
-		CHILD,
+		NULL = NormalBase,
+		CHILD = WorkpieceBase,
 
 		// Names used by the ToolBaseManagement code, on the classification above: a base without a geometric frame of
 		// its own (NULL) is a freely defined base, a frame on an object the robot carries (CHILD) a workpiece base.

@@ -78,8 +78,8 @@ namespace BelneVel.Atoms.PhysicalObject
 		ToolTcpOfMachine = TcpDefinition,
 		SharedTcp = ExternalTool,
 		ToolTransformation = NormalTool,
-		Error,
-		Constrained,
+		Error = 9,
+		Constrained = 10,
 
 		// Names used by the ToolBaseManagement code, on the classification above: a tool without a TCP of its own
 		// (ToolTransformation) is a freely defined tool.

@@ -38,11 +38,11 @@ namespace BelneVel.KrlController.Core.Messaging
         /// <summary>
         /// A protocol line (a statement the interpreter ran), logged without acknowledgment (183).
         /// </summary>
-        Protocol,
+        Protocol = 6,
 
         /// <summary>
         /// A notification (e.g. a program finished successfully) (183).
         /// </summary>
-        Notification
+        Notification = 7
     }
 }

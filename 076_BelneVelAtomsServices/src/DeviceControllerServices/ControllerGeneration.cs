@@ -45,9 +45,9 @@ namespace BelneVel.AtomsServices.DeviceControllerServices
 		// Names used by the Projector's catalog export.
 		None = Undefined,
 		KRC4_8_x = Krc4,
-		KRC2_MATH,
+		KRC2_MATH = 16,
 		// Name used by the deployment targets (a virtual KRC4).
-		Vkrc4,
+		Vkrc4 = 17,
 		// Name used by the ObjectStoreMagic code (105): the KRC5 generation (KSS 8.5 and later).
 		KSS_V85_KRC5 = Krc5,
 	}

@@ -11,7 +11,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
         MotionCooperation,
         Master,
         NoCooperation = None,
-        SafetyModeControl,
+        SafetyModeControl = 5,
         // Name used by the ObjectStoreMagic code (105).
         NotCooperating = None,
     }

@@ -41,9 +41,9 @@ namespace BelneVel.DeploymentPackage.OptionPackage
         Canceled,
         Skipped,
         NotAvailable = NotFound,
-        QueryManifestFileFailed,
-        Unpacked,
-        UnpackingFailed
+        QueryManifestFileFailed = 16,
+        Unpacked = 17,
+        UnpackingFailed = 18
     }
 
     /// <summary>
@@ -57,12 +57,15 @@ namespace BelneVel.DeploymentPackage.OptionPackage
         AccessDenied,
         UnknownError,
         Available = Exists,
-        AvailableInExternalRepository,
-        AvailableInLocalRepository,
-        DifferentVersionAvailable,
+        // The package exists in a repository; whether it is the local one the finder reads from the accessor.
+        AvailableInExternalRepository = Exists,
+        AvailableInLocalRepository = Exists,
+        // A hit of another version than asked for: the accessors report one only when it is newer (an older one
+        // counts as Available).
+        DifferentVersionAvailable = UpdateExists,
         NewerVersionAvailable = UpdateExists,
         NotAvailable = NotExist,
-        PackageNotExists
+        PackageNotExists = NotExist
     }
 }
 

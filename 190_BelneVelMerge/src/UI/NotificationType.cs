@@ -11,6 +11,6 @@ namespace BelneVel.Merge.UI
         Error,
         Info = Information,
 
-        Hint
+        Hint = Information
     }
 }

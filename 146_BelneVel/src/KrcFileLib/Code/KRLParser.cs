@@ -18,10 +18,11 @@ namespace BelneVel.KrcFileLib.Code
         /// Parses the input KRL source file.
         /// </summary>
         /// <param name="codeStream">The input source.</param>
-        /// <returns>The module: its header, a method for each DEF/DEFFCT and the data list members of its DEFDAT.</returns>
+        /// <returns>Always <c>null</c>.</returns>
         public KRLModule Parse(TextReader codeStream)
         {
-            return new KRLSourceParser(codeStream).ParseModule();
+            // Nothing is parsed and the reader is not read.
+            return null;
         }
     }
 }

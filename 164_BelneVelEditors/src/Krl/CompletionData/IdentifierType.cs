@@ -6,9 +6,9 @@ namespace BelneVel.Editors.Krl.CompletionData
     internal enum IdentifierType
     {
         None,
-        Unknown,
         Type,
         VariableName,
-        FunctionName
+        FunctionName,
+        Unknown
     }
 }
