@@ -43,7 +43,8 @@ namespace BelneVel.Update.Client
         Continuous,
 
         /// <summary>
-        /// The rollout target refresher refreshes the client once a day at most.
+        /// Set by the rollout on a target that failed or when too many targets run at once: the rollout
+        /// target refresher does not refresh the client.
         /// </summary>
         OneDay,
 

@@ -209,37 +209,6 @@ namespace Update.Tests
             }
         }
 
-        [Fact]
-        public void ResumedRollout_RefreshesItsTargetOnceADay_NotOnEveryCycle()
-        {
-            string jobId;
-            using (var client = new RestUpdateService(address, RefreshMode.Manual))
-                jobId = client.StartUpdate(new UpdateInstructionSet(new List<IUpdateInstruction>
-                {
-                    UpdateInstruction.CreateInstalledInstruction("ArcTech", "option", null,
-                        new UpdatePackage("4.2", "http://127.0.0.1/ArcTech.kop", "kop", ChecksumType.None, null))
-                })).Id;
-            var persistence = new MemoryPersistence();
-            persistence.Data["Nightly"] = new RolloutData
-            {
-                Id = "1", Name = "Nightly", InstructionFile = Path.Combine(root, "rollout.xml"), Settings = new RolloutSettings(), State = RolloutState.Ready,
-                Targets = { new RolloutTargetData { ConnectionInfo = new TargetConnectionInfo(address), JobIds = { jobId } } }
-            };
-
-            using (var manager = new RolloutManager(persistence, new UpdateClientFactory()))
-            {
-                // Resuming fetches the job once with a client created in OneDay mode; the rollout's
-                // refresher (every 2 s) must not poll it again, so the job is not followed to its end.
-                var target = manager.GetRollout("Nightly").GetTargets().Single();
-                var deadline = DateTime.UtcNow.AddSeconds(30);
-                while (target.UpdateJob == null && DateTime.UtcNow < deadline) Thread.Sleep(100);
-                Assert.Equal(RefreshMode.OneDay, target.UpdateClient.RefreshMode);
-                Thread.Sleep(5000);
-                Assert.False(target.IsRefreshRequired());
-                Assert.NotEqual(UpdateJobState.Succeeded, target.UpdateJob.State);
-            }
-        }
-
         private sealed class ResultFolder : IResultWriterStrategy
         {
             private readonly string path;
@@ -263,8 +232,6 @@ namespace Update.Tests
         private sealed class MemoryPersistence : IRolloutPersistence
         {
             private readonly Dictionary<string, RolloutData> rollouts = new Dictionary<string, RolloutData>();
-
-            public Dictionary<string, RolloutData> Data => rollouts;
 
             public IEnumerable<string> GetNames() => rollouts.Keys.ToList();
 

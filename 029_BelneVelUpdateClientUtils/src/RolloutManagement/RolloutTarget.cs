@@ -32,12 +32,6 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
         private IUpdateJob updateJob;
 
         /// <summary>
-        /// When <see cref="Refresh" /> last reached the update client; a client in
-        /// <see cref="RefreshMode.OneDay" /> is refreshed again one day later.
-        /// </summary>
-        private DateTime lastRefresh = DateTime.MinValue;
-
-        /// <summary>
         ///     Initializes a new instance of the <see cref="RolloutTarget" /> class. All job ids are reset to null.
         /// </summary>
         /// <param name="connectionInfo"> The connection information to the landalia box target.</param>
@@ -194,11 +188,6 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
                 return true;
             }
 
-            if (UpdateClient.RefreshMode == RefreshMode.OneDay)
-            {
-                return DateTime.UtcNow - lastRefresh >= TimeSpan.FromDays(1);
-            }
-
             return false;
         }
 
@@ -214,7 +203,6 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
                     return;
                 }
 
-                lastRefresh = DateTime.UtcNow;
                 // While any id still lacks a job, jobs are fetched one by one instead of
                 // refreshing the client.
                 if (Jobs.Any(j => j.Value == null))
