@@ -92,8 +92,8 @@ namespace Backup.Tests
 
         /// <summary>
         /// Without KrcAdmin/KrcPassword the credential provider has no credentials for the controller, so reading
-        /// the controller's backup settings ends with BackupStartOnKrcDenied (the program then names the missing
-        /// credentials).
+        /// the controller's backup settings ends with AccessDenied (the program reads it as BackupStartOnKrcDenied and
+        /// names the missing credentials).
         /// </summary>
         [Fact]
         public void MissingKrcCredentialsDenyTheBackupStart()
@@ -104,7 +104,7 @@ namespace Backup.Tests
             var exception = Assert.Throws<BackupOnlineServiceException>(
                 () => provider.GetConfiguration(device, new SecuredController(new SimpleCredentialProvider())));
 
-            Assert.Equal(BackupManagerError.BackupStartOnKrcDenied, exception.BackupManagerError);
+            Assert.Equal(BackupManagerError.AccessDenied, exception.BackupManagerError);
         }
 
         /// <summary>

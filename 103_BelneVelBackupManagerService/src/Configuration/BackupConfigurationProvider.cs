@@ -39,7 +39,7 @@ namespace BelneVel.BackupManagerService.Configuration
 		/// <summary>
 		/// When device is null, device info is fetched from the controller first; facadeFactory
 		/// must then be non-null. Online service faults become BackupOnlineServiceException, with
-		/// BackupStartOnKrcDenied for missing or invalid credentials; any other failure, including a bad bool
+		/// AccessDenied for missing or invalid credentials; any other failure, including a bad bool
 		/// or int value, becomes ConfigFileCorrupted.
 		/// </summary>
 		public BackupConfiguration GetConfiguration(FullDeviceInfo device, IFacadeFactory facadeFactory)
@@ -110,7 +110,7 @@ namespace BelneVel.BackupManagerService.Configuration
 			{
 				if (e is InvalidCredentialsException || e is NoCredentialsAvailableException)
 				{
-					throw new BackupOnlineServiceException(Enums.BackupManagerError.BackupStartOnKrcDenied, e);
+					throw new BackupOnlineServiceException(Enums.BackupManagerError.AccessDenied, e);
 				}
 
 				throw new BackupOnlineServiceException(Enums.BackupManagerError.Unknown, e);

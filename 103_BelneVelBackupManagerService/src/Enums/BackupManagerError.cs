@@ -59,7 +59,8 @@ namespace BelneVel.BackupManagerService.Enums
 		UserCanceledExecutionWithAdministratorRights = 321,
 		InsufficientRights                       = 322,
 		AccessDenied                             = 330,
-		BackupStartOnKrcDenied                   = 331,
+		// Name the backup manager program (045) reads for the same denial.
+		BackupStartOnKrcDenied                   = AccessDenied,
 		AcquiringTokenFromLandaliaUserFailed     = 341,
 		UserSessionDenied                        = 340,
 
