@@ -727,8 +727,8 @@ namespace LanviTix.Programming.Statements
 		{
 			// Each non-None blending option is appended in upper case with a leading space; for
 			// example, C_DIS gives " C_DIS". Blending1 always comes first.
-			var x = this.Blending1 != BlendingParameters.None ? " " + this.Blending1.ToString().ToUpperInvariant() : string.Empty;
-			var y = this.Blending2 != BlendingParameters.None ? " " + this.Blending2.ToString().ToUpperInvariant() : string.Empty;
+			var x = this.Blending1 != BlendingParameters.None ? " " + Enum.GetName(typeof(BlendingParameters), this.Blending1).ToUpperInvariant() : string.Empty;
+			var y = this.Blending2 != BlendingParameters.None ? " " + Enum.GetName(typeof(BlendingParameters), this.Blending2).ToUpperInvariant() : string.Empty;
 			return x + y;
 		}
 

@@ -5,6 +5,7 @@ namespace BelneVel.Krl2.Contracts
     /// <summary>
     /// The parameters of the blending condition for all of the motion instructions.
     /// </summary>
+    [Flags]
     public enum BlendingParameters
     {
         /// <summary>

@@ -73,11 +73,11 @@ namespace BelneVel.Krl2.ObjectModel
             {
                 // The enum name is upper-cased to form the keyword; for example, a value named
                 // Cvel gives " CVEL".
-                sb.AppendFormat(" {0}", BlendingParameterFirst.ToString().ToUpperInvariant());
+                sb.AppendFormat(" {0}", Enum.GetName(typeof(BlendingParameters), BlendingParameterFirst).ToUpperInvariant());
 
                 if (BlendingParameterSecond != BlendingParameters.None)
                 {
-                    sb.AppendFormat(" {0}", BlendingParameterSecond.ToString().ToUpperInvariant());
+                    sb.AppendFormat(" {0}", Enum.GetName(typeof(BlendingParameters), BlendingParameterSecond).ToUpperInvariant());
                 }
             }
 

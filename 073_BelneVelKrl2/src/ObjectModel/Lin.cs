@@ -74,11 +74,11 @@ namespace BelneVel.Krl2.ObjectModel
             if (BlendingParameterFirst != 0)
             {
                 // The second blending parameter is only written when the first is nonzero.
-                sb.AppendFormat(" {0}", BlendingParameterFirst.ToString().ToUpperInvariant());
+                sb.AppendFormat(" {0}", System.Enum.GetName(typeof(BlendingParameters), BlendingParameterFirst).ToUpperInvariant());
 
                 if (BlendingParameterSecond != 0)
                 {
-                    sb.AppendFormat(" {0}", BlendingParameterSecond.ToString().ToUpperInvariant());
+                    sb.AppendFormat(" {0}", System.Enum.GetName(typeof(BlendingParameters), BlendingParameterSecond).ToUpperInvariant());
                 }
             }
 

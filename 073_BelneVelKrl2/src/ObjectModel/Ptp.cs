@@ -47,10 +47,10 @@ namespace BelneVel.Krl2.ObjectModel
             // alone is dropped.
             if (this.BlendingParameterFirst != BlendingParameters.None)
             {
-                sb.AppendFormat(" {0}", this.BlendingParameterFirst.ToString().ToUpperInvariant());
+                sb.AppendFormat(" {0}", Enum.GetName(typeof(BlendingParameters), this.BlendingParameterFirst).ToUpperInvariant());
                 if (this.BlendingParameterSecond != BlendingParameters.None)
                 {
-                    sb.AppendFormat(" {0}", this.BlendingParameterSecond.ToString().ToUpperInvariant());
+                    sb.AppendFormat(" {0}", Enum.GetName(typeof(BlendingParameters), this.BlendingParameterSecond).ToUpperInvariant());
                 }
             }
 

@@ -87,7 +87,7 @@ namespace BelneVel.Krl2.ObjectModel
             if (BlendingParameter != BlendingParameters.None)
             {
                 result.Append(" ");
-                result.Append(this.BlendingParameter.ToString());
+                result.Append(Enum.GetName(typeof(BlendingParameters), this.BlendingParameter));
             }
 
             AppendComment(result, EndSpline);

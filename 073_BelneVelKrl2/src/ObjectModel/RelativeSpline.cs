@@ -35,7 +35,7 @@ namespace BelneVel.Krl2.ObjectModel
 			}
 			if (BlendingParameter != BlendingParameters.Undefined) {
 				sb.Append(" ");
-				sb.Append(BlendingParameter.ToString().ToUpperInvariant());
+				sb.Append(System.Enum.GetName(typeof(BlendingParameters), BlendingParameter).ToUpperInvariant());
 			}
 			// One space is written before either direction keyword; None writes neither the space
 			// nor a keyword.

@@ -71,7 +71,7 @@ namespace BelneVel.Krl2.ObjectModel
 
 			if (BlendingParameter != BlendingParameters.Undefined) {
 				sb.Append(" ");
-				sb.Append(BlendingParameter.ToString().ToUpperInvariant());
+				sb.Append(System.Enum.GetName(typeof(BlendingParameters), BlendingParameter).ToUpperInvariant());
 			}
 		}
 

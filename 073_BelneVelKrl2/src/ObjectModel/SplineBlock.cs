@@ -85,7 +85,7 @@ namespace BelneVel.Krl2.ObjectModel
             if (BlendingParameter != BlendingParameters.None)
             {
                 sb.Append(" ");
-                sb.Append(BlendingParameter.ToString());
+                sb.Append(Enum.GetName(typeof(BlendingParameters), BlendingParameter));
             }
 
             // The ENDSPLINE comment is written only when an end element with a comment element

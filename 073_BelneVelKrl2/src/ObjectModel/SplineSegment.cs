@@ -152,7 +152,7 @@ namespace BelneVel.Krl2.ObjectModel
             {
                 sb.Append(" ");
                 // Blending is upper-cased here, while SplineBlock writes the enum name unchanged.
-                sb.Append(BlendingParameter.ToString().ToUpperInvariant());
+                sb.Append(Enum.GetName(typeof(BlendingParameters), BlendingParameter).ToUpperInvariant());
             }
 
             AppendCommentIfExisting(sb);

@@ -1394,7 +1394,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
                     ? string.Empty
                     : this.ExpertBlending == BlendingParameters.On
                         ? $" ({Resources.Blending})"
-                        : $" ({this.ExpertBlending})";
+                        : $" ({Enum.GetName(typeof(BlendingParameters), this.ExpertBlending)})";
 
             switch (this.StatementType)
             {

@@ -253,7 +253,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
                                 {
                                     new AllowedValue(BelneVel.Krl2.Contracts.BlendingParameters.None, Resources.BlendingOff),
                                     new AllowedValue(BelneVel.Krl2.Contracts.BlendingParameters.Standard, Resources.BlendingStandard),
-                                    new AllowedValue(statement.ExpertBlending, statement.ExpertBlending.ToString())
+                                    new AllowedValue(statement.ExpertBlending, Enum.GetName(typeof(BelneVel.Krl2.Contracts.BlendingParameters), statement.ExpertBlending))
                                 });
             }
 

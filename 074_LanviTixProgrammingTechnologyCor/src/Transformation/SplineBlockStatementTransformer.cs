@@ -232,7 +232,7 @@ namespace LanviTix.Programming.TechnologyCore.Transformation
 			// read.
 			if (statement.ExpertBlending != default(BlendingParameters))
 			{
-				context.Append($" {statement.ExpertBlending}");
+				context.Append($" {Enum.GetName(typeof(BlendingParameters), statement.ExpertBlending)}");
 			}
 
 			AppendEndComment(statement, context);

@@ -225,7 +225,8 @@ namespace LanviTix.ProgrammingCore.Statements
 				}
 			}
 
-			property.Value = value.ToString();
+			// The member's own name: a [Flags] enum with several zero names would write all of them before it.
+			property.Value = Enum.GetName(typeof(T), value) ?? value.ToString();
 			return property;
 		}
 

@@ -62,12 +62,12 @@ namespace LanviTix.Programming.Statements.Transformation
             // statements set only the first one.
             if (statement.Blending1 != BlendingParameters.NONE)
             {
-                context.Append(string.Format(" {0}", statement.Blending1));
+                context.Append(string.Format(" {0}", Enum.GetName(typeof(BlendingParameters), statement.Blending1)));
             }
 
             if (statement.Blending2 != BlendingParameters.NONE)
             {
-                context.Append(string.Format(" {0}", statement.Blending2));
+                context.Append(string.Format(" {0}", Enum.GetName(typeof(BlendingParameters), statement.Blending2)));
             }
 
             // The # relation is written only for relative motions, in upper case, e.g. " #TRANS".

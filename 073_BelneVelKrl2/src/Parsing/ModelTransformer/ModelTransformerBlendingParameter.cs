@@ -124,7 +124,7 @@ namespace BelneVel.Krl2.Parsing.ModelTransformer
             ErrorStrategy.ReportError(
                 ErrorSource.Transformer,
                 File,
-                new Message(File, errorMessage, tree.Line, tree.CharPositionInLine + 1, tree.Text.Length) { Id = string.Format("InvalidBlendingParameter{0}", this.blendingParameter) });
+                new Message(File, errorMessage, tree.Line, tree.CharPositionInLine + 1, tree.Text.Length) { Id = string.Format("InvalidBlendingParameter{0}", Enum.GetName(typeof(BlendingParameters), this.blendingParameter)) });
         }
 
         /// <summary>
