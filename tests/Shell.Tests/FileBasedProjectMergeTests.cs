@@ -55,8 +55,7 @@ namespace Shell.Tests
         /// tree shows both as changed and the merge takes the side chosen for each: the other project's firmware
         /// version, and the own Main.src. The managers report their progress through the merge component of the shell's
         /// configuration (133's ProjectMergeComponent, their environment as its commands set them up) to the progress
-        /// service; the shell's configuration lists no component serving one, so the product's ProgressSink is
-        /// registered in its service container here.
+        /// service the UI framework serves.
         /// </summary>
         [Fact]
         public void MergeWithAnotherProjectTakesTheChosenSideOfTheChangedSettingAndFile()
@@ -67,8 +66,7 @@ namespace Shell.Tests
             {
                 framework.Init();
                 Assembly.Load("BelneVel.AtomsImpl");
-                var progress = new ProgressSink();
-                framework.GetService<IServiceContainer>().AddService(typeof(IProgress), progress);
+                var progress = (ProgressSink)framework.GetService<IProgress>();
                 var component = (ProjectMergeComponent)framework.GetComponent("ProjectMerge");
                 var stores = framework.GetService<IObjectStoreManager>();
                 string other = Path.Combine(this.folder, "Other.wvs");

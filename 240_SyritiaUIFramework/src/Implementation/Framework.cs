@@ -34,6 +34,7 @@ namespace Syritia.UIFramework.Implementation
         private readonly Dictionary<string, CommandInfo> commandInfos = new Dictionary<string, CommandInfo>(StringComparer.Ordinal);
         private object selectedObject;
         private ContextMenuManager contextMenuManager;
+        private ProgressSink progress;
 
         public event CancelEventHandler ApplicationClosing;
 
@@ -360,6 +361,11 @@ namespace Syritia.UIFramework.Implementation
             if (serviceType == typeof(ISyritiaContextMenuManager2))
             {
                 return this.contextMenuManager ?? (this.contextMenuManager = new ContextMenuManager(this));
+            }
+
+            if (serviceType == typeof(IProgress))
+            {
+                return this.progress ?? (this.progress = new ProgressSink());
             }
 
             return serviceType.IsInstanceOfType(this) ? this : null;
