@@ -35,15 +35,12 @@ namespace AxMSTSCLib
 
         public int DesktopHeight { get; set; }
 
-        public string VirtualChannels { get; private set; }
-
         public IMsRdpClientAdvancedSettings AdvancedSettings2 => this.ocx;
 
         public object GetOcx() => this.ocx;
 
         public void CreateVirtualChannels(string channelNames)
         {
-            this.VirtualChannels = channelNames;
         }
 
         public void SendOnVirtualChannel(string chanName, string chanData)

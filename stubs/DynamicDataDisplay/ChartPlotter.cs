@@ -17,7 +17,6 @@ namespace Microsoft.Research.DynamicDataDisplay
         private readonly Grid area = new Grid { ClipToBounds = true };
         private readonly DockPanel layout = new DockPanel();
         private UIElement horizontalAxis;
-        private UIElement verticalAxis;
 
         public ChartPlotter()
         {
@@ -65,12 +64,6 @@ namespace Microsoft.Research.DynamicDataDisplay
         {
             get => this.horizontalAxis;
             set => this.horizontalAxis = this.SetAxis(this.horizontalAxis, value, Dock.Bottom);
-        }
-
-        public UIElement VerticalAxis
-        {
-            get => this.verticalAxis;
-            set => this.verticalAxis = this.SetAxis(this.verticalAxis, value, Dock.Left);
         }
 
         /// <summary>Adds a line through the points of the data source, with a marker description; answers the line.</summary>

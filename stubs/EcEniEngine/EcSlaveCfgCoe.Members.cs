@@ -61,14 +61,6 @@ namespace EcCore
 
             /// <summary>The sub-indices (sub index 0 first).</summary>
             public List<OdSubEntry> SubEntries { get; } = new List<OdSubEntry>();
-
-            /// <summary>Adds a sub-index.</summary>
-            public OdSubEntry AddSubEntry(uint subIndex, string name, string type, object value)
-            {
-                var sub = new OdSubEntry { Parent = this, SubIndex = subIndex, Name = name, TypeAsString = type, Value = value };
-                this.SubEntries.Add(sub);
-                return sub;
-            }
         }
 
         public partial class OdSubEntry

@@ -43,11 +43,7 @@ namespace ICSharpCode.AvalonEdit
         public static readonly DependencyProperty EncodingProperty = DependencyProperty.Register(
             nameof(Encoding), typeof(Encoding), typeof(TextEditor));
 
-        public static readonly RoutedEvent PreviewMouseHoverEvent = TextView.PreviewMouseHoverEvent.AddOwner(typeof(TextEditor));
-
         public static readonly RoutedEvent MouseHoverEvent = TextView.MouseHoverEvent.AddOwner(typeof(TextEditor));
-
-        public static readonly RoutedEvent PreviewMouseHoverStoppedEvent = TextView.PreviewMouseHoverStoppedEvent.AddOwner(typeof(TextEditor));
 
         public static readonly RoutedEvent MouseHoverStoppedEvent = TextView.MouseHoverStoppedEvent.AddOwner(typeof(TextEditor));
 
@@ -69,22 +65,10 @@ namespace ICSharpCode.AvalonEdit
 
         public event EventHandler TextChanged;
 
-        public event MouseEventHandler PreviewMouseHover
-        {
-            add => this.AddHandler(PreviewMouseHoverEvent, value);
-            remove => this.RemoveHandler(PreviewMouseHoverEvent, value);
-        }
-
         public event MouseEventHandler MouseHover
         {
             add => this.AddHandler(MouseHoverEvent, value);
             remove => this.RemoveHandler(MouseHoverEvent, value);
-        }
-
-        public event MouseEventHandler PreviewMouseHoverStopped
-        {
-            add => this.AddHandler(PreviewMouseHoverStoppedEvent, value);
-            remove => this.RemoveHandler(PreviewMouseHoverStoppedEvent, value);
         }
 
         public event MouseEventHandler MouseHoverStopped
@@ -235,8 +219,6 @@ namespace ICSharpCode.AvalonEdit
             this.GetDocument().EndUpdate();
         }
 
-        public IDisposable DeclareChangeBlock() => this.GetDocument().RunUpdate();
-
         public bool Undo()
         {
             if (!this.CanUndo)
@@ -315,11 +297,6 @@ namespace ICSharpCode.AvalonEdit
         public void ScrollToLine(int line)
         {
             this.ScrollTo(line, -1);
-        }
-
-        public void ScrollToHome()
-        {
-            this.VerticalOffset = 0;
         }
 
         public void ScrollToEnd()

@@ -15,15 +15,6 @@ namespace ICSharpCode.AvalonEdit
         {
         }
 
-        public TextEditorOptions(TextEditorOptions options)
-        {
-            foreach (System.Reflection.PropertyInfo property in typeof(TextEditorOptions).GetProperties())
-            {
-                if (property.CanRead && property.CanWrite)
-                    property.SetValue(this, property.GetValue(options));
-            }
-        }
-
         public event PropertyChangedEventHandler PropertyChanged;
 
         public virtual bool ShowSpaces { get; set; }
@@ -73,25 +64,7 @@ namespace ICSharpCode.AvalonEdit
 
         public virtual double WordWrapIndentation { get; set; }
 
-        public virtual bool InheritWordWrapIndentation { get; set; } = true;
-
-        public bool EnableRectangularSelection { get; set; } = true;
-
-        public bool EnableTextDragDrop { get; set; } = true;
-
         public virtual bool EnableVirtualSpace { get; set; }
-
-        public virtual bool EnableImeSupport { get; set; } = true;
-
-        public virtual bool ShowColumnRuler { get; set; }
-
-        public virtual int ColumnRulerPosition { get; set; } = 80;
-
-        public virtual bool HighlightCurrentLine { get; set; }
-
-        public virtual bool HideCursorWhileTyping { get; set; } = true;
-
-        public virtual bool AllowToggleOverstrikeMode { get; set; }
 
         public virtual string GetIndentationString(int column)
         {

@@ -9,7 +9,7 @@ namespace Syncfusion.Compression.Zip
     /// <summary>
     /// A zip archive read from a stream; its items in archive order. Reading is done by the .NET zip reader.
     /// </summary>
-    public class ZipArchive : IDisposable
+    public class ZipArchive
     {
         private readonly List<ZipArchiveItem> items = new List<ZipArchiveItem>();
         private System.IO.Compression.ZipArchive archive;
@@ -19,9 +19,6 @@ namespace Syncfusion.Compression.Zip
 
         /// <summary>Gets the item at an index, in archive order.</summary>
         public ZipArchiveItem this[int index] => this.items[index];
-
-        /// <summary>Gets the item of a name, or null.</summary>
-        public ZipArchiveItem this[string itemName] => this.items.FirstOrDefault(i => i.ItemName == itemName);
 
         /// <summary>Reads the archive's directory from a stream; with closeStream the stream is closed with the archive.</summary>
         public void Open(Stream stream, bool closeStream)
@@ -36,24 +33,12 @@ namespace Syncfusion.Compression.Zip
             this.items.AddRange(this.archive.Entries.Select(e => new ZipArchiveItem(e)));
         }
 
-        /// <summary>Opens the archive file of a path.</summary>
-        public void Open(string fileName)
-        {
-            this.Open(File.OpenRead(fileName), true);
-        }
-
         /// <summary>Releases the archive (and its stream when it was opened with closeStream).</summary>
         public void Close()
         {
             this.items.Clear();
             this.archive?.Dispose();
             this.archive = null;
-        }
-
-        /// <inheritdoc />
-        public void Dispose()
-        {
-            this.Close();
         }
     }
 }

@@ -8,7 +8,5 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts
     public class HorizontalDateTimeAxis : Border
     {
         public double ConvertToDouble(DateTime time) => time.Ticks / (double)TimeSpan.TicksPerSecond;
-
-        public DateTime ConvertFromDouble(double value) => new DateTime((long)(value * TimeSpan.TicksPerSecond));
     }
 }

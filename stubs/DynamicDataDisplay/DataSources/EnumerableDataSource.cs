@@ -33,8 +33,6 @@ namespace Microsoft.Research.DynamicDataDisplay.DataSources
         /// <summary>Maps each item to the value of a property of its marker (e.g. the tool tip text).</summary>
         public void AddMapping(DependencyProperty property, Func<T, object> mapping) => this.mappings[property] = mapping;
 
-        public void RaiseDataChanged() => this.DataChanged?.Invoke(this, EventArgs.Empty);
-
         /// <summary>The X values of the items (0 without an X mapping).</summary>
         internal IEnumerable<double> GetX() => this.Data.Select(item => this.xMapping == null ? 0 : this.xMapping(item));
 

@@ -72,8 +72,6 @@ namespace ICSharpCode.AvalonEdit.CodeCompletion
 
         public bool CloseAutomatically { get; set; } = true;
 
-        public bool ExpectInsertionBeforeStart { get; set; }
-
         public void SetPosition(TextViewPosition position)
         {
         }

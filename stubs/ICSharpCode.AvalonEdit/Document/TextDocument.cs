@@ -46,10 +46,6 @@ namespace ICSharpCode.AvalonEdit.Document
         /// <summary>Raised after a change, or once at the end of an update that changed the text.</summary>
         public event EventHandler TextChanged;
 
-        public event EventHandler TextLengthChanged;
-
-        public event EventHandler LineCountChanged;
-
         public event EventHandler UpdateStarted;
 
         public event EventHandler UpdateFinished;
@@ -74,8 +70,6 @@ namespace ICSharpCode.AvalonEdit.Document
         public int LineCount => this.lines.Count;
 
         public UndoStack UndoStack { get; set; }
-
-        public bool IsInUpdate => this.updateNesting > 0;
 
         public string FileName
         {
@@ -215,17 +209,9 @@ namespace ICSharpCode.AvalonEdit.Document
             }
         }
 
-        /// <summary>Begins an update that ends when the result is disposed.</summary>
-        public IDisposable RunUpdate()
-        {
-            this.BeginUpdate();
-            return new UpdateEnd(this);
-        }
-
         /// <summary>Changes the text without recording the change (used by undo and redo).</summary>
         internal void ApplyChange(DocumentChangeEventArgs change, bool record)
         {
-            int oldLineCount = this.lines.Count;
             this.Changing?.Invoke(this, change);
             this.text.Remove(change.Offset, change.RemovalLength).Insert(change.Offset, change.InsertedText);
             this.RebuildLines(change.Offset, change.RemovalLength, change.InsertionLength);
@@ -233,10 +219,6 @@ namespace ICSharpCode.AvalonEdit.Document
             if (record)
                 this.UndoStack.Push(this, change);
             this.Changed?.Invoke(this, change);
-            if (change.RemovalLength != change.InsertionLength)
-                this.TextLengthChanged?.Invoke(this, EventArgs.Empty);
-            if (oldLineCount != this.lines.Count)
-                this.LineCountChanged?.Invoke(this, EventArgs.Empty);
             if (this.updateNesting > 0)
             {
                 this.changedInUpdate = true;
@@ -326,22 +308,6 @@ namespace ICSharpCode.AvalonEdit.Document
                 line.DelimiterLength = bounds[i][2];
             }
             this.lines = result;
-        }
-
-        private sealed class UpdateEnd : IDisposable
-        {
-            private TextDocument document;
-
-            public UpdateEnd(TextDocument document)
-            {
-                this.document = document;
-            }
-
-            public void Dispose()
-            {
-                this.document?.EndUpdate();
-                this.document = null;
-            }
         }
     }
 }

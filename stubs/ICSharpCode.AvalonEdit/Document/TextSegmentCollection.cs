@@ -70,30 +70,12 @@ namespace ICSharpCode.AvalonEdit.Document
 
         public T FindFirstSegmentWithStartAfter(int startOffset) => this.Ordered().FirstOrDefault(s => s.StartOffset >= startOffset);
 
-        public T GetNextSegment(T segment)
-        {
-            List<T> ordered = this.Ordered().ToList();
-            int index = ordered.IndexOf(segment);
-            return index >= 0 && index + 1 < ordered.Count ? ordered[index + 1] : null;
-        }
-
-        public T GetPreviousSegment(T segment)
-        {
-            List<T> ordered = this.Ordered().ToList();
-            int index = ordered.IndexOf(segment);
-            return index > 0 ? ordered[index - 1] : null;
-        }
-
-        public T FirstSegment => this.Ordered().FirstOrDefault();
-
-        public T LastSegment => this.Ordered().LastOrDefault();
-
         public IEnumerator<T> GetEnumerator() => this.Ordered().ToList().GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => this.GetEnumerator();
 
         /// <summary>Moves the segments after a change of their document.</summary>
-        public void UpdateOffsets(DocumentChangeEventArgs change)
+        private void UpdateOffsets(DocumentChangeEventArgs change)
         {
             foreach (T segment in this.segments)
             {

@@ -1,6 +1,5 @@
 // Stand-in for the AvalonEdit text editor library (not served as a package): only the members this code calls.
 using System;
-using System.Globalization;
 using System.Text;
 
 namespace ICSharpCode.AvalonEdit.Document
@@ -14,17 +13,6 @@ namespace ICSharpCode.AvalonEdit.Document
             if (documentLine == null)
                 throw new ArgumentNullException(nameof(documentLine));
             return GetWhitespaceAfter(document, documentLine.Offset);
-        }
-
-        /// <summary>The spaces and tabs that end a line.</summary>
-        public static ISegment GetTrailingWhitespace(TextDocument document, DocumentLine documentLine)
-        {
-            if (documentLine == null)
-                throw new ArgumentNullException(nameof(documentLine));
-            ISegment segment = GetWhitespaceBefore(document, documentLine.EndOffset);
-            if (segment.Offset == documentLine.Offset)
-                return new SimpleSegment(documentLine.EndOffset, 0);
-            return segment;
         }
 
         /// <summary>The run of spaces and tabs that starts at the offset.</summary>
@@ -97,35 +85,6 @@ namespace ICSharpCode.AvalonEdit.Document
                 }
             }
             return builder.ToString();
-        }
-
-        public static CharacterClass GetCharacterClass(char c)
-        {
-            if (c == '\r' || c == '\n')
-                return CharacterClass.LineTerminator;
-            if (c == '_')
-                return CharacterClass.IdentifierPart;
-            switch (char.GetUnicodeCategory(c))
-            {
-                case UnicodeCategory.SpaceSeparator:
-                case UnicodeCategory.LineSeparator:
-                case UnicodeCategory.ParagraphSeparator:
-                case UnicodeCategory.Control:
-                    return CharacterClass.Whitespace;
-                case UnicodeCategory.UppercaseLetter:
-                case UnicodeCategory.LowercaseLetter:
-                case UnicodeCategory.TitlecaseLetter:
-                case UnicodeCategory.ModifierLetter:
-                case UnicodeCategory.OtherLetter:
-                case UnicodeCategory.DecimalDigitNumber:
-                    return CharacterClass.IdentifierPart;
-                case UnicodeCategory.NonSpacingMark:
-                case UnicodeCategory.SpacingCombiningMark:
-                case UnicodeCategory.EnclosingMark:
-                    return CharacterClass.CombiningMark;
-                default:
-                    return CharacterClass.Other;
-            }
         }
     }
 }

@@ -22,10 +22,6 @@ namespace ICSharpCode.AvalonEdit.Document
 
         public bool CanRedo => this.redo.Count > 0 && this.groupNesting == 0;
 
-        public bool AcceptChanges => !this.applying;
-
-        public int SizeLimit { get; set; } = int.MaxValue;
-
         /// <summary>True while the document is as it was when last marked as the original file.</summary>
         public bool IsOriginalFile => !this.originalLost && this.originalPosition == this.undo.Count;
 
@@ -50,11 +46,6 @@ namespace ICSharpCode.AvalonEdit.Document
 
         /// <summary>Opens an undo group; the descriptor names it (an inner group is merged into the open one).</summary>
         public void StartUndoGroup(object groupDescriptor)
-        {
-            this.StartUndoGroup();
-        }
-
-        public void StartContinuedUndoGroup(object groupDescriptor = null)
         {
             this.StartUndoGroup();
         }
@@ -104,12 +95,6 @@ namespace ICSharpCode.AvalonEdit.Document
             this.OnChanged();
         }
 
-        public void ClearRedoStack()
-        {
-            this.redo.Clear();
-            this.OnChanged();
-        }
-
         internal void Push(TextDocument document, DocumentChangeEventArgs change)
         {
             if (this.applying)
@@ -128,13 +113,6 @@ namespace ICSharpCode.AvalonEdit.Document
             if (this.originalPosition > this.undo.Count)
                 this.originalLost = true;
             this.undo.Add(group);
-            if (this.undo.Count > this.SizeLimit)
-            {
-                this.undo.RemoveAt(0);
-                this.originalPosition--;
-                if (this.originalPosition < 0)
-                    this.originalLost = true;
-            }
             this.redo.Clear();
             this.OnChanged();
         }

@@ -45,8 +45,6 @@ namespace ICSharpCode.AvalonEdit.Editing
 
         public event EventHandler SelectionChanged;
 
-        public event TextCompositionEventHandler TextEntering;
-
         public event TextCompositionEventHandler TextEntered;
 
         public TextView TextView { get; }
@@ -108,11 +106,7 @@ namespace ICSharpCode.AvalonEdit.Editing
 
         public TextAreaDefaultInputHandler DefaultInputHandler { get; }
 
-        public ITextAreaInputHandler ActiveInputHandler { get; set; }
-
         public IList<TextAreaStackedInputHandler> StackedInputHandlers => this.stackedInputHandlers.AsReadOnly();
-
-        public bool OverstrikeMode { get; set; }
 
         public void PushStackedInputHandler(TextAreaStackedInputHandler inputHandler)
         {
@@ -134,20 +128,6 @@ namespace ICSharpCode.AvalonEdit.Editing
         public void ClearSelection()
         {
             this.Selection = Selection.Empty(this);
-        }
-
-        /// <summary>Types text at the caret as the keyboard does: replaces the selection and raises TextEntering/TextEntered.</summary>
-        public void PerformTextInput(string text)
-        {
-            if (this.document == null || string.IsNullOrEmpty(text))
-                return;
-            var args = new TextCompositionEventArgs(Keyboard.PrimaryDevice, new TextComposition(InputManager.Current, this, text));
-            args.RoutedEvent = TextInputEvent;
-            this.TextEntering?.Invoke(this, args);
-            if (args.Handled)
-                return;
-            this.ReplaceSelectionWithText(text);
-            this.TextEntered?.Invoke(this, args);
         }
 
         public object GetService(Type serviceType) => this.TextView.Services.GetService(serviceType);

@@ -225,8 +225,6 @@ namespace ICSharpCode.AvalonEdit.Folding
     /// <summary>Folds XML elements that span more than one line.</summary>
     public class XmlFoldingStrategy
     {
-        public bool ShowAttributesWhenFolded { get; set; }
-
         public void UpdateFoldings(FoldingManager manager, TextDocument document)
         {
             IEnumerable<NewFolding> foldings = this.CreateNewFoldings(document, out int firstErrorOffset);

@@ -17,22 +17,13 @@ namespace ICSharpCode.AvalonEdit.Rendering
 
         public bool AlignToWholePixels { get; set; }
 
-        public bool AlignToMiddleOfPixels { get; set; }
-
         public double BorderThickness { get; set; }
-
-        public bool ExtendToFullWidthAtLineEnd { get; set; }
 
         public void AddSegment(TextView textView, ISegment segment)
         {
             if (textView == null)
                 throw new ArgumentNullException(nameof(textView));
-            this.rects.AddRange(GetRectsForSegment(textView, segment, this.ExtendToFullWidthAtLineEnd));
-        }
-
-        public void AddRectangle(TextView textView, Rect rectangle)
-        {
-            this.rects.Add(rectangle);
+            this.rects.AddRange(GetRectsForSegment(textView, segment));
         }
 
         /// <summary>The geometry of the added segments, or null when nothing was added.</summary>

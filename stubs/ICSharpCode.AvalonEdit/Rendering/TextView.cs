@@ -18,11 +18,7 @@ namespace ICSharpCode.AvalonEdit.Rendering
     /// </summary>
     public partial class TextView : FrameworkElement, IServiceProvider
     {
-        public static readonly RoutedEvent PreviewMouseHoverEvent = EventManager.RegisterRoutedEvent("PreviewMouseHover", RoutingStrategy.Tunnel, typeof(MouseEventHandler), typeof(TextView));
-
         public static readonly RoutedEvent MouseHoverEvent = EventManager.RegisterRoutedEvent("MouseHover", RoutingStrategy.Bubble, typeof(MouseEventHandler), typeof(TextView));
-
-        public static readonly RoutedEvent PreviewMouseHoverStoppedEvent = EventManager.RegisterRoutedEvent("PreviewMouseHoverStopped", RoutingStrategy.Tunnel, typeof(MouseEventHandler), typeof(TextView));
 
         public static readonly RoutedEvent MouseHoverStoppedEvent = EventManager.RegisterRoutedEvent("MouseHoverStopped", RoutingStrategy.Bubble, typeof(MouseEventHandler), typeof(TextView));
 
@@ -151,8 +147,6 @@ namespace ICSharpCode.AvalonEdit.Rendering
                 throw new ArgumentNullException(nameof(documentLine));
             return new VisualLine(this, documentLine);
         }
-
-        public VisualLine GetVisualLine(int documentLineNumber) => this.document == null ? null : new VisualLine(this, this.document.GetLineByNumber(documentLineNumber));
 
         public VisualLine GetVisualLineFromVisualTop(double visualTop)
         {

@@ -34,8 +34,6 @@ namespace ICSharpCode.AvalonEdit.Rendering
 
         public int VisualLength => this.FirstDocumentLine.Length;
 
-        public int VisualLengthWithEndOfLineMarker => this.VisualLength + 1;
-
         public double Height => this.textView.DefaultLineHeight;
 
         public double VisualTop => (this.FirstDocumentLine.LineNumber - 1) * this.textView.DefaultLineHeight;
@@ -161,11 +159,6 @@ namespace ICSharpCode.AvalonEdit.Rendering
         public virtual void StartGeneration(ITextRunConstructionContext context)
         {
             this.CurrentContext = context ?? throw new ArgumentNullException(nameof(context));
-        }
-
-        public virtual void FinishGeneration()
-        {
-            this.CurrentContext = null;
         }
 
         public abstract int GetFirstInterestedOffset(int startOffset);

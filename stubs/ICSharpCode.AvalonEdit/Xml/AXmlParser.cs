@@ -103,8 +103,6 @@ namespace ICSharpCode.AvalonEdit.Xml
         public bool IsEmptyTag => this.OpeningBracket == "<" && this.ClosingBracket == "/>";
 
         public bool IsEndTag => this.OpeningBracket == "</";
-
-        public bool IsComment => this.OpeningBracket == "<!--";
     }
 
     /// <summary>Text between tags.</summary>

@@ -4,8 +4,5 @@ namespace TelveVo.Create3D
     /// <summary>One change the host's undo stack can take back and make again.</summary>
     public interface IUndoChange
     {
-        void Undo();
-
-        void Redo();
     }
 }

@@ -4,13 +4,9 @@ namespace TelveVo.Create3D
     public abstract partial class CustomStatementBase
     {
         private IStatement statement;
-        private int changeBatchDepth;
 
         /// <summary>The host statement this custom statement is attached to; here the custom statement itself until one is set.</summary>
         public IStatement Statement => this.statement ?? this;
-
-        /// <summary>Whether changes are being batched (between <see cref="BeginChangeBatch"/> and <see cref="EndChangeBatch"/>).</summary>
-        public bool IsInChangeBatch => this.changeBatchDepth > 0;
 
         /// <summary>Called by the host when it attaches the custom statement to its statement.</summary>
         public virtual void SetStatement(IStatement statement)
@@ -18,17 +14,14 @@ namespace TelveVo.Create3D
             this.statement = statement;
         }
 
+        /// <summary>Opens a batch of changes; the stand-in host has no change notifications to hold back.</summary>
         public void BeginChangeBatch()
         {
-            this.changeBatchDepth++;
         }
 
+        /// <summary>Closes a batch of changes.</summary>
         public void EndChangeBatch()
         {
-            if (this.changeBatchDepth > 0)
-            {
-                this.changeBatchDepth--;
-            }
         }
     }
 }

@@ -68,11 +68,5 @@ namespace TelveVo.UX.Shared
                 IsNodeCollapsing = false;
             }
         }
-
-        /// <summary>Raises <see cref="NodeDoubleClicked"/> for the node.</summary>
-        public void OnNodeDoubleClicked(TreeNodeEx node)
-        {
-            NodeDoubleClicked?.Invoke(this, new NodeMouseButtonEventArgs(node));
-        }
     }
 }

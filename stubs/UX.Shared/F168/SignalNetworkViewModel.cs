@@ -10,12 +10,6 @@ namespace TelveVo.UX.Shared
 
         public event EventHandler<AlteredConnection> ConnectionDeleted;
 
-        /// <summary>Tells the subscribers that a connection was made.</summary>
-        public void OnConnectionCreated(object connection) => ConnectionCreated?.Invoke(this, new AlteredConnection(connection));
-
-        /// <summary>Tells the subscribers that a connection was removed.</summary>
-        public void OnConnectionDeleted(object connection) => ConnectionDeleted?.Invoke(this, new AlteredConnection(connection));
-
         /// <summary>The connection made or removed.</summary>
         public class AlteredConnection : EventArgs
         {
