@@ -1,7 +1,6 @@
 // Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace TelveVo.Create3D
 {
@@ -11,7 +10,12 @@ namespace TelveVo.Create3D
     /// </summary>
     public abstract partial class CustomStatementBase : IStatement
     {
-        private readonly Dictionary<string, IProperty> properties = new Dictionary<string, IProperty>(StringComparer.Ordinal);
+        private readonly HostPropertyTable properties;
+
+        protected CustomStatementBase()
+        {
+            this.properties = new HostPropertyTable(e => this.PropertyContainerChanged?.Invoke(this, e));
+        }
 
         public IStatementScope ParentScope { get; set; }
 
@@ -22,9 +26,9 @@ namespace TelveVo.Create3D
         public virtual bool IsValid => true;
 
         // Explicit: inside statements the simple name Properties means their Properties namespace (resources).
-        IEnumerable<IProperty> IPropertyContainer.Properties => this.properties.Values.ToList();
+        IEnumerable<IProperty> IPropertyContainer.Properties => this.properties.Properties;
 
-        public IProperty GetProperty(string name) => name != null && this.properties.TryGetValue(name, out IProperty property) ? property : null;
+        public IProperty GetProperty(string name) => this.properties.Get(name);
 
         public T GetPropertyValue<T>(string name, T defaultValue)
         {
@@ -36,30 +40,15 @@ namespace TelveVo.Create3D
         /// <summary>Sets the value, creating the property (of the value's type) when missing.</summary>
         public IProperty SetPropertyValue(string name, object value, bool createIfMissing)
         {
-            IProperty property = this.GetProperty(name);
-            if (property == null)
+            if (!createIfMissing && this.GetProperty(name) == null)
             {
-                if (!createIfMissing)
-                {
-                    return null;
-                }
-
-                property = new HostProperty(name, value?.GetType() ?? typeof(object), value);
-                this.properties[name] = property;
-                return property;
+                return null;
             }
 
-            property.Value = value;
-            return property;
+            return this.properties.Set(name, value);
         }
 
-        public void RemoveProperty(string name)
-        {
-            if (name != null)
-            {
-                this.properties.Remove(name);
-            }
-        }
+        public void RemoveProperty(string name) => this.properties.Delete(this.GetProperty(name));
 
         public virtual void Initialize(bool isRestored)
         {

@@ -1,7 +1,6 @@
 // Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace TelveVo.Create3D
 {
@@ -11,9 +10,14 @@ namespace TelveVo.Create3D
     /// </summary>
     public abstract class CustomExecutorBase : IBehavior, IPropertyContainer
     {
-        private readonly Dictionary<string, IProperty> properties = new Dictionary<string, IProperty>(StringComparer.Ordinal);
+        private readonly HostPropertyTable properties;
 
         private bool invalidated;
+
+        protected CustomExecutorBase()
+        {
+            this.properties = new HostPropertyTable(e => this.PropertyContainerChanged?.Invoke(this, e));
+        }
 
         public event EventHandler ObjectInvalidated;
 
@@ -30,35 +34,17 @@ namespace TelveVo.Create3D
 
         public bool IsValid => !this.invalidated;
 
-        public IEnumerable<IProperty> Properties => this.properties.Values.ToList();
+        public IEnumerable<IProperty> Properties => this.properties.Properties;
 
-        public IEnumerable<string> PropertyNames => this.properties.Keys.ToList();
+        public IEnumerable<string> PropertyNames => this.properties.Names;
 
-        public IEnumerable<Tuple<string, object>> PropertyNamesAndValues => this.properties.Values.Select(p => Tuple.Create(p.Name, p.Value)).ToList();
+        public IEnumerable<Tuple<string, object>> PropertyNamesAndValues => this.properties.NamesAndValues;
 
-        public IProperty GetProperty(string name) => name != null && this.properties.TryGetValue(name, out IProperty property) ? property : null;
+        public IProperty GetProperty(string name) => this.properties.Get(name);
 
-        public IProperty CreateProperty(Type type, PropertyConstraintType constraintType, string name)
-        {
-            if (this.properties.TryGetValue(name, out IProperty existing))
-            {
-                return existing;
-            }
+        public IProperty CreateProperty(Type type, PropertyConstraintType constraintType, string name) => this.properties.Create(type, constraintType, name);
 
-            object value = type.IsValueType ? Activator.CreateInstance(type) : null;
-            var property = new HostProperty(name, type, value) { ConstraintType = constraintType };
-            this.properties[name] = property;
-            this.PropertyContainerChanged?.Invoke(this, new PropertyContainerChangedEventArgs(PropertyContainerChangeType.Added, property));
-            return property;
-        }
-
-        public void DeleteProperty(IProperty property)
-        {
-            if (property != null && this.properties.Remove(property.Name))
-            {
-                this.PropertyContainerChanged?.Invoke(this, new PropertyContainerChangedEventArgs(PropertyContainerChangeType.Removed, property));
-            }
-        }
+        public void DeleteProperty(IProperty property) => this.properties.Delete(property);
 
         /// <summary>Called by the host when the behaviour is created and all nodes are loaded.</summary>
         public virtual void OnFinalize()
