@@ -252,11 +252,6 @@ namespace EcCore
             return 0;
         }
 
-        internal void RaiseNotification(NotificationCode code)
-        {
-            this.GenericNotificationEvent?.Invoke(this, new GenericNotificationEventArgs(code));
-        }
-
         private bool NotConnected()
         {
             if (!this.IsConnected)

@@ -10,23 +10,15 @@ namespace ICSharpCode.AvalonEdit
 
         public static readonly RoutedCommand RemoveLeadingWhitespace = new RoutedCommand(nameof(RemoveLeadingWhitespace), typeof(TextEditor));
 
-        public static readonly RoutedCommand RemoveTrailingWhitespace = new RoutedCommand(nameof(RemoveTrailingWhitespace), typeof(TextEditor));
-
         public static readonly RoutedCommand ConvertToUppercase = new RoutedCommand(nameof(ConvertToUppercase), typeof(TextEditor));
 
         public static readonly RoutedCommand ConvertToLowercase = new RoutedCommand(nameof(ConvertToLowercase), typeof(TextEditor));
 
         public static readonly RoutedCommand ConvertToTitleCase = new RoutedCommand(nameof(ConvertToTitleCase), typeof(TextEditor));
 
-        public static readonly RoutedCommand InvertCase = new RoutedCommand(nameof(InvertCase), typeof(TextEditor));
-
         public static readonly RoutedCommand ConvertTabsToSpaces = new RoutedCommand(nameof(ConvertTabsToSpaces), typeof(TextEditor));
 
         public static readonly RoutedCommand ConvertSpacesToTabs = new RoutedCommand(nameof(ConvertSpacesToTabs), typeof(TextEditor));
-
-        public static readonly RoutedCommand ConvertLeadingTabsToSpaces = new RoutedCommand(nameof(ConvertLeadingTabsToSpaces), typeof(TextEditor));
-
-        public static readonly RoutedCommand ConvertLeadingSpacesToTabs = new RoutedCommand(nameof(ConvertLeadingSpacesToTabs), typeof(TextEditor));
 
         public static readonly RoutedCommand IndentSelection = new RoutedCommand(nameof(IndentSelection), typeof(TextEditor), new InputGestureCollection { new KeyGesture(Key.I, ModifierKeys.Control) });
     }

@@ -12,7 +12,6 @@ namespace ICSharpCode.AvalonEdit
             this.Line = line;
             this.Column = column;
             this.VisualColumn = visualColumn;
-            this.IsAtEndOfLine = false;
         }
 
         public TextViewPosition(int line, int column)
@@ -35,8 +34,6 @@ namespace ICSharpCode.AvalonEdit
         public int Column { get; set; }
 
         public int VisualColumn { get; set; }
-
-        public bool IsAtEndOfLine { get; set; }
 
         public TextLocation Location
         {

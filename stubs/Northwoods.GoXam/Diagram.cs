@@ -94,8 +94,6 @@ namespace Northwoods.GoXam
 
         public ObservableCollection<Part> SelectedParts { get; } = new ObservableCollection<Part>();
 
-        public Part SelectedPart { get { return this.SelectedParts.FirstOrDefault(); } }
-
         public Node SelectedNode
         {
             get { return this.SelectedParts.OfType<Node>().FirstOrDefault(); }

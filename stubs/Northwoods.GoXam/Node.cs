@@ -29,11 +29,6 @@ namespace Northwoods.GoXam
             return d == null ? null : (string)d.GetValue(PortIdProperty);
         }
 
-        public static void SetPortId(DependencyObject d, string v)
-        {
-            d.SetValue(PortIdProperty, v);
-        }
-
         /// <summary>The links of the diagram that end or start at this node.</summary>
         public IEnumerable<Link> LinksConnected
         {

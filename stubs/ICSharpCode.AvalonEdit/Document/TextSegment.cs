@@ -37,9 +37,6 @@ namespace ICSharpCode.AvalonEdit.Document
             }
         }
 
-        /// <summary>True while the segment is held by a collection.</summary>
-        protected bool IsConnectedToCollection => this.Owner != null;
-
         internal object Owner { get; set; }
 
         int ISegment.Offset => this.startOffset;

@@ -6,18 +6,8 @@ using ICSharpCode.AvalonEdit.Document;
 
 namespace ICSharpCode.AvalonEdit.Editing
 {
-    /// <summary>A handler of the text area's input.</summary>
-    public interface ITextAreaInputHandler
-    {
-        TextArea TextArea { get; }
-
-        void Attach();
-
-        void Detach();
-    }
-
     /// <summary>Input handler with command and input bindings.</summary>
-    public class TextAreaInputHandler : ITextAreaInputHandler
+    public class TextAreaInputHandler
     {
         public TextAreaInputHandler(TextArea textArea)
         {
@@ -29,8 +19,6 @@ namespace ICSharpCode.AvalonEdit.Editing
         public ICollection<CommandBinding> CommandBindings { get; } = new List<CommandBinding>();
 
         public ICollection<InputBinding> InputBindings { get; } = new List<InputBinding>();
-
-        public ICollection<ITextAreaInputHandler> NestedInputHandlers { get; } = new List<ITextAreaInputHandler>();
 
         public bool IsAttached { get; private set; }
 
@@ -53,21 +41,15 @@ namespace ICSharpCode.AvalonEdit.Editing
         {
             this.CaretNavigation = new TextAreaInputHandler(textArea);
             this.Editing = new TextAreaInputHandler(textArea);
-            this.MouseSelection = new TextAreaInputHandler(textArea);
-            this.NestedInputHandlers.Add(this.CaretNavigation);
-            this.NestedInputHandlers.Add(this.Editing);
-            this.NestedInputHandlers.Add(this.MouseSelection);
         }
 
         public TextAreaInputHandler CaretNavigation { get; }
 
         public TextAreaInputHandler Editing { get; }
-
-        public ITextAreaInputHandler MouseSelection { get; }
     }
 
     /// <summary>An input handler stacked on the text area, seeing the keys before the default handler.</summary>
-    public abstract class TextAreaStackedInputHandler : ITextAreaInputHandler
+    public abstract class TextAreaStackedInputHandler
     {
         protected TextAreaStackedInputHandler(TextArea textArea)
         {

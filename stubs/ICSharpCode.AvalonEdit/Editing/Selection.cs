@@ -80,10 +80,6 @@ namespace ICSharpCode.AvalonEdit.Editing
             data.SetText(TextUtilities.NormalizeNewLines(this.GetText(), Environment.NewLine));
             return data;
         }
-
-        public abstract Selection StartSelectionOrSetEndpoint(TextViewPosition startPosition, TextViewPosition endPosition);
-
-        public abstract Selection SetEndpoint(TextViewPosition endPosition);
     }
 
     /// <summary>A continuous selection between two offsets.</summary>
@@ -141,16 +137,6 @@ namespace ICSharpCode.AvalonEdit.Editing
             this.TextArea.ClearSelection();
         }
 
-        public override Selection StartSelectionOrSetEndpoint(TextViewPosition startPosition, TextViewPosition endPosition)
-        {
-            TextDocument document = this.TextArea.Document;
-            int start = this.IsEmpty ? document.GetOffset(startPosition.Location) : this.startOffset;
-            return Create(this.TextArea, start, document.GetOffset(endPosition.Location));
-        }
-
-        public override Selection SetEndpoint(TextViewPosition endPosition) =>
-            Create(this.TextArea, this.startOffset, this.TextArea.Document.GetOffset(endPosition.Location));
-
         public override bool Equals(object obj) =>
             obj is SimpleSelection other && other.TextArea == this.TextArea && ((this.IsEmpty && other.IsEmpty) || (other.startOffset == this.startOffset && other.endOffset == this.endOffset));
 
@@ -186,8 +172,6 @@ namespace ICSharpCode.AvalonEdit.Editing
     /// <summary>Rectangular (column) selection; here the paste of a rectangular block.</summary>
     public sealed class RectangleSelection
     {
-        public const string RectangularSelectionDataType = "AvalonEditRectangularSelection";
-
         /// <summary>Pastes the lines of the text below one another, starting at the caret column.</summary>
         public static bool PerformRectangularPaste(TextArea textArea, TextViewPosition startPosition, string text, bool selectInsertedText)
         {

@@ -9,11 +9,8 @@ namespace TelveVo.UX.Shared
     {
         public ActiveRobotChangeEventArgs(IRobot oldRobot, IRobot newRobot)
         {
-            this.OldRobot = oldRobot;
             this.NewRobot = newRobot;
         }
-
-        public IRobot OldRobot { get; }
 
         public IRobot NewRobot { get; }
     }

@@ -5,14 +5,10 @@ namespace TelveVo.UX.Shared
 {
     public partial class BusyScope
     {
-        /// <summary>Runs the task while the busy dialog shows; the dialog's cancel button starts the cancel task.</summary>
+        /// <summary>Runs the task while the busy dialog shows; the stand-in shows no dialog, so no cancel button starts the cancel task.</summary>
         public void ShowDialog(Task task, Task cancelTask)
         {
-            this.CancelTask = cancelTask;
             this.ShowDialog(task);
         }
-
-        /// <summary>The task the dialog's cancel button starts.</summary>
-        public Task CancelTask { get; private set; }
     }
 }

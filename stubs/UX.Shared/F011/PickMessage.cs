@@ -11,11 +11,8 @@ namespace TelveVo.UX.Shared
         public PickMessage(PickResult pickResult, bool overSceneView)
         {
             PickResult = pickResult;
-            OverSceneView = overSceneView;
         }
 
         public PickResult PickResult { get; }
-
-        public bool OverSceneView { get; }
     }
 }

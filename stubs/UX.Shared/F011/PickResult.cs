@@ -10,16 +10,10 @@ namespace TelveVo.UX.Shared
         {
             ObjectType = objectType;
             PickedObject = pickedObject;
-            PickedPoint = pickedPoint;
-            PickedContainer = pickedContainer;
         }
 
         public SelectionTypes ObjectType { get; }
 
         public object PickedObject { get; }
-
-        public object PickedPoint { get; }
-
-        public IPropertyContainer PickedContainer { get; }
     }
 }

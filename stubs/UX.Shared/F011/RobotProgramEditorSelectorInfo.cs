@@ -12,13 +12,10 @@ namespace TelveVo.UX.Shared
         {
             Editors = editors.ToList();
             ActiveEditor = activeEditor;
-            AdditionalView = additionalView;
         }
 
         public IList<IRobotProgramEditor> Editors { get; }
 
         public IRobotProgramEditor ActiveEditor { get; }
-
-        public object AdditionalView { get; }
     }
 }

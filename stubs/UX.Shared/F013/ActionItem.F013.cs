@@ -9,9 +9,6 @@ namespace TelveVo.UX.Shared
         public ActionItem(string id, string content, string image, Action clickAction, string uiVariant, bool centerDisplay, bool enabled, bool isInitiallyVisible = true)
             : this(id, content, image, clickAction, uiVariant, enabled, isInitiallyVisible)
         {
-            this.CenterDisplay = centerDisplay;
         }
-
-        public bool CenterDisplay { get; }
     }
 }

@@ -14,14 +14,8 @@ namespace TelveVo.UX.Shared
             : this(id, content, two32PixelImageFilename, execute)
         {
             this.ToolTip = toolTip;
-            this.ExecutesOnModelChange = executesOnModelChange;
-            this.ExecutesOnPropertyChange = executesOnPropertyChange;
         }
 
         public string ToolTip { get; }
-
-        public bool ExecutesOnModelChange { get; }
-
-        public bool ExecutesOnPropertyChange { get; }
     }
 }
