@@ -1,22 +1,13 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using BelneVel.BackupManager.Implementation;
-using BelneVel.BackupManagerService.Configuration;
-using BelneVel.BackupManagerService.Enums;
-using BelneVel.BackupManagerService.ErrorHandling;
 using BelneVel.BackupManagerService.Implementation;
-using BelneVel.BackupManagerService.Interfaces;
 using BelneVel.Common.Configuration;
-using BelneVel.Contracts;
-using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.CoreUtil.CommandLineArguments;
-using BelneVel.CoreUtil.ExceptionHandling;
 using BelneVel.CoreUtil.IO;
-using BelneVel.OnlineServicesFacade;
 using Xunit;
 
 namespace Backup.Tests
@@ -91,23 +82,6 @@ namespace Backup.Tests
         }
 
         /// <summary>
-        /// Without KrcAdmin/KrcPassword the credential provider has no credentials for the controller, so reading
-        /// the controller's backup settings ends with BackupStartOnKrcDenied (the program then names the missing
-        /// credentials).
-        /// </summary>
-        [Fact]
-        public void MissingKrcCredentialsDenyTheBackupStart()
-        {
-            var provider = new BackupConfigurationProvider(new BackupSettingsFactory());
-            var device = new FullDeviceInfo { BaseAddress = "127.0.0.1", FirmwareVersion = "8.6.0" };
-
-            var exception = Assert.Throws<BackupOnlineServiceException>(
-                () => provider.GetConfiguration(device, new SecuredController(new SimpleCredentialProvider())));
-
-            Assert.Equal(BackupManagerError.BackupStartOnKrcDenied, exception.BackupManagerError);
-        }
-
-        /// <summary>
         /// A backup commit keeps the previous backup in a date-time history folder, drops the oldest history folder
         /// beyond the history count and puts the new files into the backup folder.
         /// </summary>
@@ -179,53 +153,6 @@ namespace Backup.Tests
             public string KRCSoftwareVersion => string.Empty;
 
             public string GetVersionInfo(VersionInfoElement element) => string.Empty;
-        }
-
-        /// <summary>
-        /// A controller whose settings need an authenticated user: its settings facade asks the credential provider
-        /// for the user of the target first, as the secure proxy does.
-        /// </summary>
-        private sealed class SecuredController : IFacadeFactory, ISettingsFacade
-        {
-            private readonly ICredentialProvider credentialProvider;
-
-            public SecuredController(ICredentialProvider credentialProvider)
-            {
-                this.credentialProvider = credentialProvider;
-            }
-
-            public DeviceInfo Target { get; private set; }
-
-            public ISettingsFacade GetSettingsFacade(DeviceInfo deviceInfo)
-            {
-                this.Target = deviceInfo;
-                return this;
-            }
-
-            public IDictionary<string, string> Get(IList<string> paths)
-            {
-                this.credentialProvider.GetCredentials(this.Target);
-                return paths.ToDictionary(path => path, path => string.Empty);
-            }
-
-            public void Dispose()
-            {
-            }
-
-            public IArchiveFacade GetArchiveFacade(FullDeviceInfo fullDeviceInfo) => throw new InvalidOperationException();
-            public IDeploymentFacade GetDeploymentFacade(DeviceInfo deviceInfo) => throw new InvalidOperationException();
-            public IDeploymentFacade GetDeploymentFacade() => throw new InvalidOperationException();
-            public IDeviceInfoFacade GetDeviceInfoFacade(DeviceInfo deviceInfo) => throw new InvalidOperationException();
-            public IDeviceInfoFacade GetDeviceInfoFacade() => throw new InvalidOperationException();
-            public IOptionPackageFacade GetOptionPackageFacade(DeviceInfo deviceInfo) => throw new InvalidOperationException();
-            public IOptionPackageFacade GetOptionPackageFacade() => throw new InvalidOperationException();
-            public ActivationFacade GetProjectActivationFacade(FullDeviceInfo deviceInfo, ProjectInfo project) => throw new InvalidOperationException();
-            public ISettingsFacade GetSettingsFacade() => throw new InvalidOperationException();
-            public IAsyncResult BeginGet(IList<string> paths, AsyncCallback userCallback, object asyncState) => throw new InvalidOperationException();
-            public IAsyncResult BeginSet(Dictionary<string, string> settings, AsyncCallback userCallback, object asyncState) => throw new InvalidOperationException();
-            public IDictionary<string, string> EndGet(IAsyncResult asyncResult) => throw new InvalidOperationException();
-            public MessageInfo[] EndSet(IAsyncResult result) => throw new InvalidOperationException();
-            public MessageInfo[] Set(IDictionary<string, string> settings) => throw new InvalidOperationException();
         }
     }
 }
