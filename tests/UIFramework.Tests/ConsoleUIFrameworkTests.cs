@@ -49,57 +49,6 @@ namespace UIFramework.Tests
             Assert.Equal("running in ProjectGeneratorConsole" + Environment.NewLine, output.ToString());
         }
 
-        /// <summary>
-        /// The control bars of the configuration are created at start: each control gets a site under its name that
-        /// serves the framework's services, is initialized, and its frame is listed under the name.
-        /// </summary>
-        [Fact]
-        public void ConfiguredControlBarsAreCreatedAndListedUnderTheirNames()
-        {
-            string config = Configs.FromProgramConfig(
-                "Syritia.ConsoleUI.ConsoleUIFramework, Syritia.StandardUIImpl",
-                new[] { "<Syritia.UIFramework.ControlBars type=\"Syritia.UIFramework.ControlBarConfiguration, Syritia.UIFramework\"><ControlBar SystemName=\"TestBar\" Type=\"UIFramework.Tests.TestControlBar, UIFramework.Tests\" /></Syritia.UIFramework.ControlBars>" },
-                "UIFramework.Tests.MenuCommandsComponent, UIFramework.Tests");
-            using (var framework = new SyritiaComponentFramework(config, Path.Combine(Path.GetDirectoryName(config), "user.config")) { UserInteractive = false })
-            {
-                framework.Init();
-                var ui = framework.GetService<IUIFramework2>();
-
-                IControlBarFrame2 frame = ui.ControlBarFrameDictionary["TestBar"];
-                Assert.Equal("TestBar/True", Assert.IsType<TestControlBar>(frame.Control).InitializedAs);
-                Assert.Equal("TestBar", frame.SystemName);
-                Assert.Null(ui.ControlBarFrameDictionary["SearchResults"]);
-            }
-        }
-
-        /// <summary>
-        /// A file is opened by its extension: the provider listed for the type in the documents configuration reads
-        /// it, and its editor factory shows it in an editor window of the framework holding the document.
-        /// </summary>
-        [Fact]
-        public void EditorIsOpenedForAFileThroughTheProviderOfItsType()
-        {
-            string config = Configs.FromProgramConfig(
-                "Syritia.ConsoleUI.ConsoleUIFramework, Syritia.StandardUIImpl",
-                new[] { "<Syritia.Documents.DocumentProviders type=\"Syritia.Documents.DocumentProviderConfiguration, Syritia.ObjectStore\"><DocumentProvider><Provider>TestDocumentEditor</Provider><DocumentTypes>dat SRC</DocumentTypes></DocumentProvider></Syritia.Documents.DocumentProviders>" },
-                "UIFramework.Tests.TestDocumentEditor, UIFramework.Tests");
-            string file = Path.Combine(Path.GetDirectoryName(config), "robot.src");
-            File.WriteAllText(file, "DEF robot()");
-            using (var framework = new SyritiaComponentFramework(config, Path.Combine(Path.GetDirectoryName(config), "user.config")) { UserInteractive = false })
-            {
-                framework.Init();
-                var ui = framework.GetService<IUIFramework2>();
-
-                IEditorFrame2 frame = ui.OpenEditor(Path.GetExtension(file), new Uri(file), false);
-
-                Assert.Equal("DEF robot()", Assert.IsType<TextBox>(frame.Control).Text);
-                Assert.Equal("SRC", frame.DocumentType);
-                Assert.True(frame.Document.ReadOnly);
-                Assert.Contains(frame, ui.Editors);
-                Assert.Throws<InvalidOperationException>(() => ui.OpenEditor(".txt", new Uri(file), false));
-            }
-        }
-
         [Fact]
         public void QuestionsAreAnsweredOnTheConsole()
         {

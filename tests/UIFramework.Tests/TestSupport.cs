@@ -57,61 +57,6 @@ namespace UIFramework.Tests
         }
     }
 
-    /// <summary>
-    /// A control bar control that records its initialization and the site it had then.
-    /// </summary>
-    public class TestControlBar : System.Windows.Forms.UserControl, IControlBarControl
-    {
-        public string InitializedAs { get; private set; }
-
-        public void Initialize()
-        {
-            this.InitializedAs = this.Site.Name + "/" + (this.Site.GetService(typeof(IUIFramework2)) != null);
-        }
-    }
-
-    /// <summary>
-    /// A document provider that is also the editor factory of its documents, as the text editor component is:
-    /// it reads a file as text and opens the editor window through the framework.
-    /// </summary>
-    public class TestDocumentEditor : SyritiaComponent, Syritia.Documents.IDocumentProvider2, IEditorFactory2
-    {
-        public object OpenDocument(Uri uri, string documentType, bool writeAccess, out bool writeAccessAllowed)
-        {
-            writeAccessAllowed = writeAccess;
-            return File.ReadAllText(uri.LocalPath);
-        }
-
-        public object OpenDocument(Stream stream, string documentType) => new StreamReader(stream).ReadToEnd();
-
-        public void SaveDocument(Uri uri, string documentType, object data) => File.WriteAllText(uri.LocalPath, (string)data);
-
-        public void SaveDocument(Stream stream, string documentType, object data) => new StreamWriter(stream).Write((string)data);
-
-        public void UpdateDocument(Uri uri, string documentType, object data)
-        {
-        }
-
-        public void UpdateDocument(Stream stream, string documentType, object data)
-        {
-        }
-
-        public bool RequestWriteAccess(Syritia.Documents.IDocument2 document) => !document.ReadOnly;
-
-        public IEditorFrame2 CreateEditor(string documentType, Syritia.Documents.IDocument2 document) =>
-            this.GetService<IUIFramework2>().OpenEditorWindow(documentType, new System.Windows.Forms.TextBox { Text = (string)document?.Data });
-
-        public IEditorFrame2 CreateEditor(string documentType) => this.CreateEditor(documentType, null);
-
-        public void UpdateDocument(IEditorFrame2 editorFrame)
-        {
-        }
-
-        public void EndInit(IEditorFrame2 editorFrame)
-        {
-        }
-    }
-
     internal static class Configs
     {
         public const string ProgramConfig = "../../../../066_ProjectGenerator/ProjectGeneratorConsole.exe.config";
