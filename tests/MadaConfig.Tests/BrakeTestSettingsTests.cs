@@ -9,7 +9,10 @@ using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.AtomsServicesInterfaces;
+using BelneVel.MadaConfiguration.BrakeTest;
 using BelneVel.MadaConfiguration.BrakeTestChecksum;
+using BelneVel.MadaConfiguration.Tracing;
+using BelneVel.MadaConfiguration.ViewModel;
 using BelneVel.MadaConfiguration.WorkVisual;
 using BelneVel.MadaConfiguration.WorkVisual.Contracts.BrakeTestSettings.ViewModel;
 using BelneVel.MadaConfiguration.WorkVisual.ViewModel.BrakeTestSettings;
@@ -90,20 +93,31 @@ namespace MadaConfig.Tests
             }
         }
 
-        /// <summary>As the component fills the editor it opens for a controller (its window itself is WPF).</summary>
+        /// <summary>
+        /// The settings the component's OpenBrakeTestSettingsEditor command makes for a controller before it opens their
+        /// (WPF) editor, through the same public classes and the services of the component's type loader: the brake test
+        /// configuration read from the controller, the view model with the controller's services, its axes from the
+        /// adapter creator, saved once with the checksum of that state (Save takes it as the saved checksum).
+        /// </summary>
         private static BrakeTestSettingsEditorViewModel OpenSettings(BrakeTestSettingsComponent component, IDeviceController controller)
         {
-            var services = component.AtomsServices.GetDeviceControllerServices(controller);
-            var create = typeof(BrakeTestSettingsComponent).GetMethod("CreateBrakeTestViewModel", BindingFlags.NonPublic | BindingFlags.Instance);
-            var initialize = typeof(BrakeTestSettingsComponent).GetMethod("InitializeViewModel", BindingFlags.NonPublic | BindingFlags.Instance);
-            var settings = (BrakeTestSettingsEditorViewModel)create.Invoke(component, new object[] { controller, services });
-            initialize.Invoke(component, new object[]
-            {
-                component.TypeLoader.Resolve<IKinematicNodeAdapterCreator>(),
+            BrakeTestConfiguration configuration = new BrakeTestConfigurator().GetBrakeTestConfiguration(controller, false, false);
+            var settings = new BrakeTestSettingsEditorViewModel(
+                controller,
+                component.AtomsServices.GetDeviceControllerServices(controller),
+                component.ObjectStore,
                 component.TypeLoader.Resolve<IChecksumCalculator>(),
-                controller.GetKinematicMachines(),
-                settings,
-            });
+                new WorkVisualEnvironmentContext(controller),
+                component.TypeLoader.Resolve<IMadaLogger>(),
+                configuration.BrakeTestCycleTime,
+                configuration.BrakeTestEnabled);
+            foreach (KinematicNodeAdapter adapter in component.TypeLoader.Resolve<IKinematicNodeAdapterCreator>().CreateKinematicNodeAdapters(controller.GetKinematicMachines()))
+            {
+                settings.KinematicNodes.Add(adapter);
+            }
+
+            settings.UpdateChecksum();
+            settings.Save();
             return settings;
         }
 
