@@ -12,11 +12,16 @@ using WorkVisual.ScriptRunner;
 namespace Scripting.Tests
 {
     /// <summary>
-    /// Runs one script runner command as ScriptRunnerApplicationCore does once its command has been mapped (the core
-    /// cannot load under Mono, DESIGN.md): the console user interface the core names, the component framework from the
-    /// runner's shipped configuration (wvsr.exe.config), and, when the user interface has loaded, the command's
-    /// executor method on the IScriptExecutor service; the exit code is the method's result. The first argument names
-    /// the command (as on wvsr's command line), the rest are its arguments.
+    /// Runs one script runner command as wvsr does: 084's command-line mapping (ScriptRunnerArguments) gives the
+    /// command, and the command's own Execute runs. Every command but Register and Help hands its work to
+    /// ScriptRunnerApplicationCore, whose base ApplicationCore (014) has a field of a WPF type: Mono cannot load it
+    /// (DESIGN.md), so it refuses to compile such an Execute and throws a TypeLoadException before the command's first
+    /// statement. There the host goes on as the core would once its command has been mapped: the console user
+    /// interface the core names, the component framework from the runner's shipped configuration (wvsr.exe.config),
+    /// and, when the user interface has loaded, the IScriptExecutor member that takes the command's arguments (the
+    /// interface has one per command; the command's own choice is inside its Execute, out of Mono's reach); the exit
+    /// code is the member's result. The first argument names the command (as on wvsr's command line), the rest are its
+    /// arguments.
     /// Under Mono the components that reach TheApplication (a WPF member) or hold WPF types are left out of the
     /// configuration: AFCore, AtomsServices and BrisaLio.
     /// </summary>
@@ -43,7 +48,18 @@ namespace Scripting.Tests
 
             var engine = new CommandLineEngine();
             var arguments = engine.Map<ScriptRunnerArguments>(args);
-            var command = typeof(ScriptRunnerArguments).GetProperties().Select(p => p.GetValue(arguments)).FirstOrDefault(c => c is ICommand);
+            var command = (ICommand)typeof(ScriptRunnerArguments).GetProperties().Select(p => p.GetValue(arguments)).FirstOrDefault(c => c is ICommand);
+            try
+            {
+                command.Execute();
+                File.Delete(config);
+                return Environment.ExitCode;
+            }
+            catch (TypeLoadException) when (Type.GetType("Mono.Runtime") != null)
+            {
+                // The command's Execute names ScriptRunnerApplicationCore, which Mono cannot load.
+            }
+
             object commandArguments = command.GetType().GetProperty("Arguments").GetValue(command);
             Func<IScriptExecutor, int> action = Action(commandArguments);
 
@@ -72,7 +88,7 @@ namespace Scripting.Tests
             return result;
         }
 
-        /// <summary>The executor method each command's Execute hands its arguments to.</summary>
+        /// <summary>The IScriptExecutor member that takes the command's arguments.</summary>
         private static Func<IScriptExecutor, int> Action(object commandArguments)
         {
             MethodInfo method = typeof(IScriptExecutor).GetMethods().First(m => m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == commandArguments.GetType());
