@@ -1,4 +1,4 @@
-
+// Stand-in for the 3D host path snapper (part of the host program, not available here): only the members this code calls.
 using System.Collections.Generic;
 using TelveVo.Create3D;
 
