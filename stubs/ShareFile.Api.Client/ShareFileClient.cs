@@ -1,7 +1,7 @@
 // Stand-in for the ShareFile API client library (vendor SDK, not served): only the members this code calls.
 namespace ShareFile.Api.Client
 {
-    /// <summary>A client of a ShareFile account; no ShareFile service is reachable here, so its shares hold nothing.</summary>
+    /// <summary>A client of a ShareFile account; no ShareFile service is reachable here, so every call on its shares fails.</summary>
     public class ShareFileClient : IShareFileClient
     {
         public ShareFileClient(string baseUri)

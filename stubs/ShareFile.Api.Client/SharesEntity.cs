@@ -6,14 +6,17 @@ namespace ShareFile.Api.Client
     using System.Net;
     using ShareFile.Api.Client.Models;
 
-    /// <summary>The shares of the account: each share answers as an empty share without items.</summary>
+    /// <summary>The shares of the account: no ShareFile service is reachable here, so every query fails when executed.</summary>
     internal class SharesEntity : ISharesEntity
     {
-        public IQuery<Share> Get(Uri url) => new Query<Share>(() => new Share { Id = url.ToString() });
+        public IQuery<Share> Get(Uri url) => Unreachable<Share>(url);
 
-        public IQuery<ODataFeed<Item>> GetItems(Uri url) => new Query<ODataFeed<Item>>(() => new ODataFeed<Item>());
+        public IQuery<ODataFeed<Item>> GetItems(Uri url) => Unreachable<ODataFeed<Item>>(url);
 
         public IQuery<Stream> Download(Uri shareUrl, string itemId, string name, string email, string company, bool redirect)
-            => new Query<Stream>(() => throw new WebException("The share " + shareUrl + " holds no item " + itemId + "."));
+            => Unreachable<Stream>(shareUrl);
+
+        private static IQuery<T> Unreachable<T>(Uri url)
+            => new Query<T>(() => throw new WebException("The ShareFile service of " + url + " cannot be reached.", WebExceptionStatus.ConnectFailure));
     }
 }

@@ -3,6 +3,5 @@ namespace ShareFile.Api.Client.Models
 {
     public class Share
     {
-        public string Id { get; set; }
     }
 }

@@ -3,10 +3,10 @@ namespace TelveVo.Create3D
 {
     public partial class Matrix
     {
-        // The bottom row of the homogeneous 4x4 matrix; the host's frames are affine, so it is (0, 0, 0, 1).
-        public double Nw => 0;
-        public double Ow => 0;
-        public double Aw => 0;
-        public double Pw => 1;
+        // The bottom row of the homogeneous 4x4 matrix (row-major, as N, O, A and P are read).
+        public double Nw => m[12];
+        public double Ow => m[13];
+        public double Aw => m[14];
+        public double Pw => m[15];
     }
 }

@@ -7,7 +7,10 @@ namespace TelveVo.eCatalogue.DataModel.FileIO
     /// <summary>Reads the catalogue metadata stored in a component file.</summary>
     public static class FileMetadataReader
     {
-        /// <summary>The host reads the metadata part of the component file; here the item only names the file.</summary>
+        /// <summary>
+        /// The host reads the metadata part of its component file; that file format is not available here,
+        /// so no metadata can be read from any file.
+        /// </summary>
         public static T GetMetadataItem<T>(string localFilePath) where T : Item, new()
         {
             if (!File.Exists(localFilePath))
@@ -15,7 +18,7 @@ namespace TelveVo.eCatalogue.DataModel.FileIO
                 throw new FileNotFoundException("Component file not found.", localFilePath);
             }
 
-            return new T { Name = Path.GetFileNameWithoutExtension(localFilePath), LocalFilePath = localFilePath };
+            throw new InvalidDataException("The catalogue metadata of the component file " + localFilePath + " cannot be read: the host's component file format is not available here.");
         }
     }
 }
