@@ -9,7 +9,6 @@ namespace TelveVo.UX.Shared
     public abstract partial class ActionItem<T> : BaseActionItem, IActionItem
     {
         protected Action<T> executeAction;
-        protected Func<bool> canExecute;
 
         protected ActionItem(string id, string content, string icon, string shortcut, string controlType, bool isDefault, bool isVisible)
         {
@@ -21,7 +20,6 @@ namespace TelveVo.UX.Shared
         public string Id { get; }
         public string Content { get; }
         public string ControlType { get; }
-        public bool CanExecute { get; private set; }
         // The visibilities are kept as numbers: a field of a WPF type would stop Mono from loading the command classes.
         private int toolTipVisibility;
         private int toolTipHeaderSeparatorVisibility;
@@ -40,12 +38,5 @@ namespace TelveVo.UX.Shared
 
         /// <summary>Runs the action without a parameter.</summary>
         public void Execute() => Execute(default(T));
-
-        /// <summary>Reads canExecute again and tells bound views.</summary>
-        public void EvaluateCanExecute()
-        {
-            CanExecute = canExecute?.Invoke() ?? false;
-            NotifyOfPropertyChange(nameof(CanExecute));
-        }
     }
 }

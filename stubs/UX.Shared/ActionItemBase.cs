@@ -6,8 +6,6 @@ namespace TelveVo.UX.Shared
     /// <summary>A ribbon command without parameter, running its click action; derived classes set canExecute and override Execute.</summary>
     public partial class ActionItem : BaseActionItem, IActionItem
     {
-        protected Func<bool> canExecute;
-
         public ActionItem(string id, string content, string image, Action clickAction = null, string uiVariant = "Button", bool isEnabled = true, bool isInitiallyVisible = true)
         {
             Id = id;
@@ -20,19 +18,11 @@ namespace TelveVo.UX.Shared
         public string Id { get; }
         public string Content { get; }
         public string ControlType { get; protected set; }
-        public bool CanExecute { get; private set; }
 
         /// <summary>Name of the host context in which the command is offered.</summary>
         public string ContextFilter { get; set; }
 
         /// <summary>Runs the action given at construction; derived commands override it.</summary>
         public virtual void Execute() => executeAction?.Invoke();
-
-        /// <summary>Reads canExecute again and tells bound views.</summary>
-        public void EvaluateCanExecute()
-        {
-            CanExecute = canExecute?.Invoke() ?? false;
-            NotifyOfPropertyChange(nameof(CanExecute));
-        }
     }
 }

@@ -21,8 +21,5 @@ namespace TelveVo.UX.Shared
 
         /// <summary>Whether the command is offered only when a configuration (cell) is loaded.</summary>
         public bool RequiresConfiguration { get; }
-
-        /// <summary>Whether the command needs the add-on's licence; the host offers it only when licensed.</summary>
-        public bool RequiresLicense { get; }
     }
 }

@@ -10,7 +10,6 @@ namespace TelveVo.UX.Shared
     public abstract class ActionItem<T1, T2, T3, T4, T5> : BaseActionItem, IActionItem
     {
         protected Action<T1, T2, T3, T4, T5> executeAction;
-        protected Func<bool> canExecute;
 
         // The visibilities are kept as numbers: a field of a WPF type would stop Mono from loading
         // the command classes (PresentationCore is not there at run time).
@@ -33,7 +32,6 @@ namespace TelveVo.UX.Shared
         public string IconName => Icon;
         public object Tag { get; set; }
         public string ControlType { get; }
-        public bool CanExecute { get; private set; }
 
         /// <summary>Whether the host shows the command.</summary>
         public Visibility Visibility { get => (Visibility)visibility; set => visibility = (int)value; }
@@ -64,12 +62,5 @@ namespace TelveVo.UX.Shared
 
         /// <summary>Runs the command with the arguments a script passed; without an override, as Execute().</summary>
         public virtual void Execute(PropertyCollection args) => Execute();
-
-        /// <summary>Reads canExecute again and tells bound views.</summary>
-        public void EvaluateCanExecute()
-        {
-            CanExecute = canExecute?.Invoke() ?? false;
-            NotifyOfPropertyChange(nameof(CanExecute));
-        }
     }
 }
