@@ -8,8 +8,22 @@ using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.Atoms.PhysicalObject;
 using BelneVel.AtomsServices;
+using BelneVel.AtomsServices.AccessRights;
+using BelneVel.AtomsServices.Commands;
 using BelneVel.AtomsServices.Interfaces;
+using BelneVel.AtomsServices.Interfaces.FileDelete;
+using BelneVel.AtomsServices.Interfaces.FileHistoryManager;
+using BelneVel.AtomsServices.Interfaces.FileManipulation;
+using BelneVel.AtomsServices.Interfaces.FileUpdate;
+using BelneVel.AtomsServices.Interfaces.ProjectMonitoring;
 using BelneVel.AtomsServices.Interfaces.ToolBaseManagement;
+using BelneVel.AtomsServices.OptionHandling;
+using BelneVel.AtomsServices.OptionHandling.CommandBehavior;
+using BelneVel.AtomsServices.OptionHandling.Dependencies;
+using BelneVel.AtomsServices.OptionHandling.DependencyNode;
+using BelneVel.AtomsServices.OptionHandling.FileDelete;
+using BelneVel.AtomsServices.OptionHandling.FileManipulations;
+using BelneVel.AtomsServices.OptionHandling.Logging;
 using BelneVel.CoreUtil.DependencyInjection;
 using BelneVel.MadaConfiguration.Interfaces;
 using BelneVel.ToolBaseManagement.ToolBaseManagementService;
@@ -21,6 +35,7 @@ using Microsoft.CodeAnalysis.Scripting;
 using Moq;
 using Syritia.Components;
 using Syritia.ObjectStore;
+using Syritia.ObjectStore.Model;
 using Syritia.UIFramework;
 using Xunit;
 
@@ -31,7 +46,7 @@ namespace Scripting.Tests
     /// data components of wvsr.exe.config with the atoms services: the scripting extensions wvsr.exe.config lists are
     /// registered and referenced as 111's script execution service does, and the script reaches the controller through
     /// 111's scripting cell on its domain object service. The solution (its project access needs BrisaLio's update
-    /// manager) hands over that cell; catalogs and the user interface are not used by these scripts.
+    /// manager) hands over that cell; catalogs are the atoms services', the user interface is not used.
     /// </summary>
     public class ProjectScriptingTests : IDisposable
     {
@@ -97,6 +112,39 @@ namespace Scripting.Tests
         }
 
         /// <summary>
+        /// Options (111, "Options.Add"): a script adds an option of an option package catalog that depends on an option
+        /// neither the controller nor any catalog has; the installation data carry that error, so the scripting
+        /// behaviour refuses the installation as the controller and dialog behaviours do, and the controller stays
+        /// without the option. The command's option handling is built as its constructor builds it, on an option
+        /// packages folder of the test: the constructor reads that folder from 014's TheApplication, which Mono cannot load.
+        /// </summary>
+        [Fact]
+        public void ScriptAddingAnOptionWhoseInstallationDataCarryErrorsIsRefused()
+        {
+            string catalogFile = Path.Combine(this.folder, "TECH_X.afc");
+            var catalogStore = new Syritia.Internal.ObjectStore.Model.ObjectStore();
+            catalogStore.Solution.NewCatalog(catalogFile);
+            var option = catalogStore.CreateDomainObject<IOptionDescription>("Option");
+            option.DisplayName = "TECH_X";
+            option.Identifier = "TECH_X";
+            option.MinVersion = new Version(1, 0, 0);
+            var dependency = catalogStore.CreateDomainObject<IDependencyDescription>("TECH_BASE");
+            dependency.Identifier = "TECH_BASE";
+            dependency.DependencyType = "Option";
+            option.AllDependencies.Add(dependency);
+            catalogStore.Solution.WorkingCatalog.Add((IObject)option);
+            catalogStore.Solution.Save();
+            var store = (IObjectStore)this.framework.GetService(typeof(IObjectStore));
+            store.Solution.AddCatalog(catalogFile);
+            var addOption = new AddOptionCommand(store, this.NewOptionContext(store));
+
+            IScriptSubmissionExecution execution = this.Run("Solution.Cell.Controllers.First().Options.Add(\"TECH_X\")", Mock.Of<ICommandProvider>(p => p.GetCommand<IAddOptionCommand>() == addOption));
+
+            Assert.Equal("Update canceled by user.", Assert.IsType<OperationCanceledException>(execution.Exception).Message);
+            Assert.Empty(this.controller.Options);
+        }
+
+        /// <summary>
         /// ExecuteScript's run below the script host (111's ScriptExecutionService, its environment a test double as
         /// TheApplication cannot load here): a script file that lists the project's controllers returns wvsr's exit
         /// code; one that does not compile gives the compilation error code and its diagnostics.
@@ -119,9 +167,9 @@ namespace Scripting.Tests
             Assert.Contains("CS0103", Assert.IsType<CompilationErrorException>(failure).Diagnostics.Single().ToString());
         }
 
-        private IScriptSubmissionExecution Run(string script)
+        private IScriptSubmissionExecution Run(string script, ICommandProvider commands = null)
         {
-            var container = this.NewContainer();
+            var container = this.NewContainer(commands);
             var extensionManager = container.Resolve<IScriptingExtensionManager>();
             foreach (IExportDescription description in extensionManager.GetExports())
             {
@@ -137,9 +185,10 @@ namespace Scripting.Tests
         /// <summary>
         /// The scripting container as 111's component fills it (over the component framework): the extensions
         /// wvsr.exe.config lists (here tools and bases, machine data), the runner, the domain object service on the
-        /// project's store; the solution hands over 111's scripting cell, the environment is a double.
+        /// project's store with the atoms services' catalogs and the given commands; the solution hands over 111's
+        /// scripting cell, the environment is a double.
         /// </summary>
-        private Container NewContainer()
+        private Container NewContainer(ICommandProvider commands = null)
         {
             string[] assemblies = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wvsr.exe.config"))
                 .Descendants("ScriptingExtension").Select(e => (string)e.Attribute("Assembly"))
@@ -149,7 +198,7 @@ namespace Scripting.Tests
             container.Register<IScriptingExtensionManager>(new ScriptingExtensionManager(assemblies.Select(a => new ScriptingExtensionConfiguration { Assembly = a }).ToArray()));
             var store = (IObjectStore)this.framework.GetService(typeof(IObjectStore));
             container.Register<IToolBaseManagement>(new ToolBaseManagementService(store, null));
-            var domainObjectService = new DomainObjectService(store, Mock.Of<ICatalogService>(), Mock.Of<ICommandProvider>(), Mock.Of<IUIFramework2>(), Mock.Of<IMachineCatalogService>());
+            var domainObjectService = new DomainObjectService(store, (ICatalogService)this.framework.GetService(typeof(ICatalogService)), commands ?? Mock.Of<ICommandProvider>(), Mock.Of<IUIFramework2>(), Mock.Of<IMachineCatalogService>());
             container.Register<IDomainObjectService>(domainObjectService);
             var solution = new Mock<IScriptingSolution>();
             solution.Setup(s => s.Cell).Returns(new ScriptingCell(container, domainObjectService));
@@ -158,6 +207,25 @@ namespace Scripting.Tests
             container.Register<IOptionPackageScripting>(Mock.Of<IOptionPackageScripting>());
             container.Register<IScriptRunner, ScriptRunner>();
             return container;
+        }
+
+        /// <summary>076's option handling of a store that serves none (AddOptionCommand's own construction).</summary>
+        private OptionHandlingOperationContext NewOptionContext(IObjectStore store)
+        {
+            var manipulationHistory = new FileManipulationHistoryManager();
+            var infoBuilder = new DependencyFileInfoBuilder();
+            var matcher = new DependencyFileInformationMatcher();
+            var fileHistory = new FileHistoryManager(infoBuilder);
+            var walker = new DependencyHierarchyWalker(new KopFileDependencyReader(new LegacyDependencyReader(this.folder)));
+            var generator = new OptionInstructionGenerator(walker, new OptionCompatibilityAnalyzer(walker), new OptionReinstallRecognizer(fileHistory, manipulationHistory));
+            var movedFiles = new MovedOptionExternalFilesInR1Handler(new ExternalFilesUtilitiesWrapper());
+            var removeFilter = new OptionExternalFileToRemoveFilter();
+            var defaultFiles = store.GetService<IDefaultFileProvider>();
+            var modifiedFiles = new OptionModifiedFilesProvider(new OptionFileDeleteProvider(), fileHistory, manipulationHistory, store, defaultFiles, infoBuilder, matcher, new FileManipulationTargetFileBlacklistProvider(), movedFiles, removeFilter);
+            var duplicator = new OptionDescriptionDuplicator();
+            var accessRights = store.GetService<IAccessRightsManager>();
+            return new OptionHandlingOperationContext(store.GetService<IProjectMonitoring>(), defaultFiles, accessRights, store.GetService<IOptionFileUpdateService>(), store.GetService<IOptionFileDeleteService>(), generator, store.GetService<IOptionFileManipulationService>(), duplicator, fileHistory, manipulationHistory,
+                new OptionInstallationDataGenerator(modifiedFiles, duplicator, accessRights, infoBuilder, matcher), new AddOptionCommandDefaultBehavior(store), new OptionHandlingLogger(), movedFiles, removeFilter, null);
         }
 
         /// <summary>A project with controller KRC1 and a six-axis robot with its software limits.</summary>

@@ -12,7 +12,7 @@ using BelneVel.CoreUtil.Logging;
 namespace BelneVel.AtomsServices.OptionHandling.CommandBehavior
 {
 	/// <summary>
-	/// Add behaviour of a script: nobody can be asked, so every option may be installed, missing
+	/// Add behaviour of a script: nobody can be asked, so every option without errors may be installed, missing
 	/// dependent options are added, and file errors and warnings are written to the log.
 	/// </summary>
 	public sealed class AddOptionCommandScriptingBehavior : IAddOptionCommandBehavior
@@ -38,11 +38,14 @@ namespace BelneVel.AtomsServices.OptionHandling.CommandBehavior
 			get { return HistoryRestoreType.RestoreHistory; }
 		}
 
+		/// <summary>
+		/// Refuses when the installation data carry errors, as the controller and dialog behaviours do.
+		/// </summary>
 		public bool CanInstallOption(
 			ICollection<OptionInstallationData> optionInstallationData, ControllerType controllerType,
 			System.Version controllerVersion)
 		{
-			return true;
+			return !optionInstallationData.Any(data => data.HasErrors);
 		}
 
 		/// <summary>
