@@ -22,6 +22,8 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ViewModels
   using UX.LanviTix.ProcessLayer.Shared.Interfaces;
 
   using TelveVo.Create3D;
+  using TelveVo.UX.Shared;
+  using SimulationStateChangedEventArgs = global::LanviTix.ProgrammingCore.SimulationStateChangedEventArgs;
 
   using Resources = UX.LanviTix.ProcessLayer.Common.General.Properties.Resources;
 

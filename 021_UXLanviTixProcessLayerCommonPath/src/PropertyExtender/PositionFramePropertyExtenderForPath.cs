@@ -4,6 +4,7 @@ using LanviTix.Properties;
 using UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.LandaliaPathStatement;
 using UX.LanviTix.ProcessLayer.Common.Path.Properties;
 using TelveVo.Create3D;
+using TelveVo.UX.Shared;
 
 namespace UX.LanviTix.ProcessLayer.Common.Path.PropertyExtender
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using Caliburn.Micro;
+using TelveVo.UX.Shared;
 using UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements;
 using UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders;
 

@@ -8,6 +8,7 @@ using LanviTix.FieldBus.Wov.Implementation.Extension;
 using LanviTix.FieldBus.Wov.Implementation.SignalLogic;
 using BelneVel.SignalConnection.Common;
 using TelveVo.Create3D;
+using TelveVo.UX.Shared;
 
 namespace LanviTix.FieldBus.Wov.Implementation
 {

@@ -6,6 +6,7 @@ using Caliburn.Micro;
 
 using TelveVo.Create3D;
 using TelveVo.UX.PathSnapper;
+using TelveVo.UX.Shared;
 
 using UX.LanviTix.ProcessLayer.Common.Path.Properties;
 using UX.LanviTix.ProcessLayer.Common.Path.ViewModels;

@@ -10,6 +10,7 @@ using UX.LanviTix.ProcessLayer.Shared.ActionItems;
 using Landalia.Logging;
 using LanviTix.Properties;
 using TelveVo.Create3D;
+using TelveVo.UX.Shared;
 using UX.LanviTix.ProcessLayer.Shared;
 
 namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
