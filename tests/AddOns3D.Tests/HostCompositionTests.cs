@@ -17,7 +17,8 @@ namespace AddOns3D.Tests
 {
     /// <summary>
     /// The 3D host's part and no more: compose the add-on assemblies of the host's folder with MEF,
-    /// hand the container to Caliburn's IoC and call each IPlugin's Initialize. The bootstrap of 215
+    /// hand the container to Caliburn's IoC and call each IPlugin's Initialize: a start that reaches
+    /// WPF stops there under Mono, every other start must run through. The bootstrap of 215
     /// asks for the OLP add-on's licence while its export is read; the host's licensing refuses, so
     /// loading of the add-ons stays rejected.
     /// </summary>
@@ -50,7 +51,7 @@ namespace AddOns3D.Tests
                     {
                         plugin.Initialize();
                     }
-                    catch (TypeLoadException)
+                    catch (TypeLoadException e) when (e.Message.Contains("'PresentationFramework,"))
                     {
                         // The plug-in's start builds its WPF panel (e.g. the fieldbus I/O mapping
                         // screen), which Mono cannot load; it is followed through its view models.

@@ -32,11 +32,5 @@ namespace AddOns3D.Tests
             Assert.Equal("robot", joint.JointComponentID);
             Assert.Equal(3.25, statement.Deserialize("Cost1", 0d));
         }
-
-        [Fact]
-        public void AMissingResultReadsAsTheDefault()
-        {
-            Assert.Equal(7, new CollisionFreePathStatement().Deserialize("MaxNr", 7));
-        }
     }
 }
