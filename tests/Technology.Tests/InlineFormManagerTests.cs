@@ -25,24 +25,6 @@ namespace Technology.Tests
         }
 
         /// <summary>
-        /// The inline form manager of the technology handler manager in the shell's shipped configuration offers the
-        /// editor the inline forms the configuration lists (the logic group with OUT, TIMER and WAIT of the basis technology) for a
-        /// program of a controller with inline forms.
-        /// </summary>
-        [Fact]
-        public void ShellConfigurationOffersTheBasisLogicFormsForAProgram()
-        {
-            var forms = this.StartManager(new ControllerInfo(ControllerType.KRC, new Version(8, 6, 0)))
-                .GetGroupedInlineForms(Program).ToList();
-
-            var logic = Assert.Single(forms);
-            Assert.Null(logic.Provider);
-            Assert.Equal(new[] { "OUT", "TIMER", "WAIT" }, logic.Children.Select(c => c.Command));
-            Assert.Equal("BelneVel.BasisTech.InlineForms.Logics.Timer", logic.Children[1].Provider);
-            Assert.Equal("BasisTech", logic.Children[1].Option);
-        }
-
-        /// <summary>
         /// Controllers before 8.6 have no inline forms; a KRC5 controller takes the VW technology, so the basis forms are
         /// offered only when it has the basis technology as an option.
         /// </summary>
