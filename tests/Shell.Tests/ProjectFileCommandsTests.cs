@@ -38,8 +38,8 @@ namespace Shell.Tests
         /// (BrisaLio.File.CloseSolution) and reopened with both controllers and the firmware version set on one
         /// (SetControllerFirmwareVersion with a version given: checked, then written in one transaction; its I/O range step
         /// needs a catalog controller's resource lists, which the test's controllers lack); a version
-        /// of another major/minor version is refused; a path that does not exist fails the way OpenSolutionFromFile
-        /// reports with ErrorFileNotFound.
+        /// of another major/minor version is refused; a path that does not exist fails with the file not found, which
+        /// OpenSolutionFromFile reports with ErrorFileNotFound.
         /// </summary>
         [Fact]
         public void ProjectWithTwoControllersIsSavedAsClosedAndReopened()
@@ -89,9 +89,8 @@ namespace Shell.Tests
                 store.Solution.Close();
 
                 string missing = Path.Combine(this.folder, "Missing.wvs");
-                Assert.ThrowsAny<Exception>(() => store.Solution.Open(missing));
+                Assert.Equal(missing, Assert.Throws<FileNotFoundException>(() => store.Solution.Open(missing)).FileName);
                 Assert.False(store.Solution.IsOpen);
-                Assert.StartsWith("File not found", BelneVel.BrisaLio.Properties.Resources.ErrorFileNotFound);
             }
         }
 

@@ -41,7 +41,7 @@ namespace Shell.Tests
         /// Merge with another project (the merge component's `BelneVel.ExecuteConfiguredMerge` from the shell's
         /// configuration, for a project chosen beforehand; its WPF dialog is followed through the state chain it
         /// walks): the other project is opened in an object store of its own and its controller is picked without
-        /// asking, then the workflow moves on to the merge contexts of the configuration for that controller.
+        /// asking, then the merge context step takes that controller as its source and refuses to go on without one.
         /// </summary>
         [Fact]
         public void MergeWithAnotherProjectOpensItAndPicksItsController()
@@ -78,7 +78,7 @@ namespace Shell.Tests
                     Assert.Same(preparation.SelectedController.Controller, source);
                     var selection = container.Create<MergeContextSelectionStep>();
                     Pump(selection.Initialize(source));
-                    Assert.ThrowsAny<Exception>(() => Pump(selection.Initialize(null)));
+                    Assert.Equal("Could not find source device controller", Assert.Throws<MergeWorkflowException>(() => Pump(selection.Initialize(null))).Message);
                 }
                 finally
                 {
@@ -125,8 +125,10 @@ namespace Shell.Tests
 
         private static void Pump(Task task)
         {
+            var deadline = DateTime.UtcNow.AddSeconds(60);
             while (!task.IsCompleted)
             {
+                Assert.True(DateTime.UtcNow < deadline, "The merge step did not end within 60 s.");
                 System.Windows.Forms.Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
             }
