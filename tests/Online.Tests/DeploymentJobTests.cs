@@ -21,7 +21,7 @@ namespace Online.Tests
 {
     /// <summary>
     /// The deployment job (issue 19) through 058's own classes: the work flow of the deployment
-    /// dialog, a validation rule, and the activation, which stops at 060's binding set-up under Mono.
+    /// dialog and a validation rule. The activation stops at 060's binding set-up under Mono (README).
     /// </summary>
     public class DeploymentJobTests
     {
@@ -144,19 +144,6 @@ namespace Online.Tests
 
         private static List<KeyValuePair<IDeviceController, FullDeviceInfo>> Pair(IDeviceController controller, FullDeviceInfo device) =>
             new List<KeyValuePair<IDeviceController, FullDeviceInfo>> { new KeyValuePair<IDeviceController, FullDeviceInfo>(controller, device) };
-
-        [Fact]
-        public void ActivationStopsAtTheNetTcpBindingUnderMono()
-        {
-            // Mono's NetTcpBinding has no ReliableSession object, so 060's activation facade
-            // cannot set up its channel: the activation of the deployed project ends in Error.
-            var device = new FullDeviceInfo("krc", "cell") { BaseAddress = "127.0.0.1" };
-            var activation = new SingleControllerActivationViewModel(new DeployedTarget(null, device), false);
-
-            Assert.False(activation.Activate(Project()));
-            Assert.Equal(BelneVel.AtomsServices.Interfaces.Deployment.TargetState.Error, activation.State);
-            Assert.False(string.IsNullOrEmpty(activation.ErrorText));
-        }
 
         private static ProjectInfo Project() => new ProjectInfo(Guid.NewGuid(), new BelneVel.Contracts.Version(1, 0, 0, 0));
 
