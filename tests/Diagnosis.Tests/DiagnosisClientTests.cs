@@ -87,38 +87,6 @@ namespace Diagnosis.Tests
         }
 
         [Fact]
-        public void Start_DeliversDeviceTreeAndLogFromServer()
-        {
-            var port = FreePort();
-            using (var server = new StandIn(TwoDevices()))
-            {
-                server.Start(port);
-                var client = new DiagnosisClient("127.0.0.1", new Dictionary<MasterInstanceId, string> { { MasterInstanceId.Local, port.ToString() } }, "node-7");
-                var log = new ConcurrentQueue<IMessage>();
-                IEcDeviceInfo received = null;
-                var done = new ManualResetEventSlim();
-                client.ELog += m => log.Enqueue(m);
-                client.EDiagnosisInformation += (info, data) => { received = info; done.Set(); };
-
-                Assert.True(client.StartListener(MasterInstanceId.Local, "en", new ProcessData()));
-                client.Start(MasterInstanceId.Local, "Extension bus", "operator", "en", new ProcessData());
-
-                Assert.True(done.Wait(Wait));
-                AssertTwoDevices(received);
-                // The Running entry is not forwarded.
-                var entry = Assert.Single(log);
-                Assert.Equal(ErrorLevel.Warning, entry.ErrorLevel);
-                Assert.Equal("Bus cycle overrun", entry.Text);
-
-                Assert.True(server.Requests.TryDequeue(out var request));
-                Assert.Equal(DiagnoseRequest.Types.BusType.Local, request.Item1.Bustype);
-                Assert.Equal(client.ClientGuid, request.Item1.ClientGUID);
-                Assert.Equal("operator", request.Item1.Username);
-                Assert.Equal("node-7", request.Item2);
-            }
-        }
-
-        [Fact]
         public void Start_WithoutServer_ReportsServerNotFound()
         {
             var client = new DiagnosisClient("127.0.0.1", new Dictionary<MasterInstanceId, string> { { MasterInstanceId.Bus, FreePort().ToString() } }, null);

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using BelneVel.DiagnosisData;
 using BelneVel.EtherCatDiagnosis.ViewModel;
+using Diagnose;
 using Xunit;
 using StandIn = DiagnosisServiceStandIn.DiagnosisServiceStandIn;
 
@@ -13,7 +14,8 @@ namespace Diagnosis.Tests
     {
         /// <summary>
         /// The diagnosis of the selected master arrives in the view model: the master with its two slaves, the
-        /// second one with its error; the log filter keeps only the messages of the chosen level.
+        /// second one with its error; the log filter keeps only the messages of the chosen level. The server was asked
+        /// for the selected master's bus in the name of the user.
         /// </summary>
         [Fact]
         public void SelectedMaster_BringsDeviceTreeAndLogIntoTheViewModel()
@@ -38,6 +40,10 @@ namespace Diagnosis.Tests
 
                     model.SelectedItemChange(slaves[1]);
                     Assert.True(model.IsTabControlVisible && slaves[1].IsSelected);
+
+                    Assert.True(server.Requests.TryDequeue(out var request));
+                    Assert.Equal(DiagnoseRequest.Types.BusType.Bus, request.Item1.Bustype);
+                    Assert.Equal(Environment.UserName, request.Item1.Username);
                 }
             }
         }
