@@ -26,9 +26,11 @@ namespace Krl.Tests
             return (KrlControllerBase)KrlControllerBuilder.ForFileSystem(new KrlFileSystem(root)).Build();
         }
 
+        /// <summary>Waits for the interpreter's thread: the deadline is generous, as a loaded machine may be slow.</summary>
         private static void WaitUntil(Func<bool> condition)
         {
-            for (int i = 0; i < 500 && !condition(); i++)
+            var deadline = DateTime.UtcNow.AddSeconds(60);
+            while (!condition() && DateTime.UtcNow < deadline)
                 Thread.Sleep(10);
             Assert.True(condition());
         }
@@ -59,7 +61,16 @@ namespace Krl.Tests
                 interpreter.Reset();
                 Assert.Equal(InterpreterState.Reset, interpreter.State);
 
+                // A breakpoint (the line the run is started to, as the debugger starts it) stops the run before that
+                // line; started again, the run goes on to the end.
                 controller.Signals.SetValue(SignalType.DigitalInput, 5, true);
+                interpreter.Start(5);
+                WaitUntil(() => interpreter.State != InterpreterState.Reset && interpreter.State != InterpreterState.Active);
+                Assert.Equal(InterpreterState.Stop, interpreter.State);
+                Assert.False((bool)controller.Signals.GetValue(SignalType.DigitalOutput, 3));
+
+                // A start while the stopped run is still being wound up is ignored: Stop waits for that, as after a stop.
+                interpreter.Stop();
                 interpreter.Start();
                 WaitUntil(() => interpreter.State == InterpreterState.End);
                 Assert.True((bool)controller.Signals.GetValue(SignalType.DigitalOutput, 3));
