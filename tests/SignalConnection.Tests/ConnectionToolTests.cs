@@ -34,56 +34,6 @@ namespace SignalConnection.Tests
         private static readonly string Shipped = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../095_WorkVisual/WorkVisual.exe.config"));
 
         /// <summary>
-        /// A device's input byte is split into bits; two controller inputs are connected to two of the bits in one
-        /// step. The connections of a controller input and of the device are listed, the KRC adapter then refuses
-        /// the mapped input onto a device output, and the connections, after a save to the project's connection and
-        /// split files and a load, still name the split members. Disconnecting one leaves the other.
-        /// </summary>
-        [Fact]
-        public void TwoControllerInputsAreMappedOntoTheBitsOfASplitDeviceInput()
-        {
-            var setup = new Setup();
-            ConnectionTool tool = setup.Tool;
-            ConnectableSignal deviceByte = tool.GetConnectableSignal("EK1100/Term 2 (EL1008)/Inputs", FdtAdapter);
-            ConnectableSignal in1 = Krc(tool, "$IN[1]");
-            ConnectableSignal in2 = Krc(tool, "$IN[2]");
-
-            Assert.Equal(8, tool.GetSplitCount(IecType.Byte, IecType.Bool));
-            List<ConnectableSignal> bits = tool.SplitSignal(deviceByte, IecType.Bool).ToList();
-            Assert.Equal(8, bits.Count);
-            Assert.Equal(new[] { 0, 1 }, bits.Take(2).Select(b => b.SplitStartBit));
-            Assert.False(tool.CanSplitSignal(deviceByte, IecType.Bool));
-
-            var errors = new StringCollection();
-            Assert.False(tool.ConnectSignals(new[] { in1, in2 }, new[] { bits[0] }, errors));
-            Assert.True(tool.ConnectSignals(new[] { in1, in2 }, new[] { bits[0], bits[1] }, errors), string.Join("; ", errors.Cast<string>()));
-            Assert.True(tool.ConnectionListChanged);
-
-            IConnection connection = tool.Connections.GetConnections(in1).Single();
-            Assert.Equal(bits[0].SystemName, connection.To.SignalSystemName);
-            Assert.Equal("Digital inputs/$IN[1]", connection.From.DisplayPath);
-            Assert.Equal(2, tool.Connections.GetConnections(setup.Device.Object, ConnectionFilter.OnlyTo).Count);
-            Assert.False(tool.CanConnectSignals(new[] { in1 }, new[] { Device(tool, "EK1100/Term 3 (EL2008)/Output 1") }, errors));
-            Assert.Null(tool.UnsplitSignal(bits[0]));
-
-            string project = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Save(project + ".cnl", new SerializedConnectionList(), ((ConnectionList)tool.SaveConnections()).SerializableConnections);
-            Save(project + ".spl", new SerializedSplitSignalList(), ((IConnectionToolPersistence)tool).SaveSplitInfo());
-
-            var reopened = new Setup().Tool;
-            ((IConnectionToolPersistence)reopened).LoadSplitInfo(Load<SerializedSplitSignalList>(project + ".spl"));
-            var loaded = new ConnectionList(reopened) { SerializableConnections = Load<SerializedConnectionList>(project + ".cnl") };
-            Assert.True(reopened.LoadConnections(loaded));
-            Assert.Equal(0, reopened.ValidateConnections());
-            ConnectableSignal loadedBit = reopened.GetConnectableSignal(bits[1].SystemName, FdtAdapter);
-            Assert.Equal(SignalKind.SplitMember, loadedBit.SignalKind);
-            Assert.Equal(1, loadedBit.SplitStartBit);
-
-            reopened.DisconnectSignals(new[] { Krc(reopened, "$IN[2]") }, new[] { loadedBit });
-            Assert.Equal("KrcIoAdapter", reopened.Connections.AllConnections.Single().From.SignalProviderSystemName);
-        }
-
-        /// <summary>
         /// A stored connection whose device signal is gone (the device was removed) is marked erroneous when the
         /// project's connections are loaded; the other stays valid.
         /// </summary>
@@ -105,7 +55,7 @@ namespace SignalConnection.Tests
             Assert.Equal(new[] { false, true }, tool.Connections.AllConnections.Select(c => c.Error));
         }
 
-        private static void Save<T>(string path, List<T> list, IEnumerable<T> items)
+        internal static void Save<T>(string path, List<T> list, IEnumerable<T> items)
         {
             list.AddRange(items);
             using (var stream = File.Create(path))
@@ -114,7 +64,7 @@ namespace SignalConnection.Tests
             }
         }
 
-        private static T Load<T>(string path)
+        internal static T Load<T>(string path)
         {
             using (var stream = File.OpenRead(path))
             {

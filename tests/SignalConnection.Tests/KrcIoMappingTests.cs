@@ -23,39 +23,12 @@ using Xunit;
 namespace SignalConnection.Tests
 {
     /// <summary>
-    /// Mapping controller I/Os onto device signals: the rules the KRC I/O adapter (030, in 095's configuration)
-    /// applies when the mapping window connects signals.
+    /// Mapping controller I/Os onto device signals: the controller side the KRC I/O adapter (030, in 095's
+    /// configuration) gives the mapping window (the rules it applies when the window connects signals:
+    /// VisualConfigMediatorTests).
     /// </summary>
     public class KrcIoMappingTests
     {
-        private const string FdtAdapter = "Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter";
-
-        /// <summary>
-        /// Two digital controller inputs go onto two inputs of a fieldbus device in one step (paired by position, so
-        /// two inputs onto one device signal are refused). A controller input may also feed a device output, but only
-        /// while it has no connection outside the controller: once $IN[1] is mapped onto a device input it no longer
-        /// may.
-        /// </summary>
-        [Fact]
-        public void TwoControllerInputsMapOntoDeviceInputsAndAMappedInputFeedsNoDeviceOutput()
-        {
-            var service = new Mock<ISignalConnection>();
-            var adapter = CreateAdapterFromConfiguration(service);
-
-            var controllerInputs = Signals(KrcInput("$IN[1]"), KrcInput("$IN[2]"));
-            var deviceInputs = Signals(DeviceSignal("EK1100/Term 2 (EL1008)/Input 1", IOType.In), DeviceSignal("EK1100/Term 2 (EL1008)/Input 2", IOType.In));
-            var deviceOutput = Signals(DeviceSignal("EK1100/Term 3 (EL2008)/Output 1", IOType.Out));
-            var errors = new StringCollection();
-
-            Assert.True(adapter.CanConnect(controllerInputs, deviceInputs, errors));
-            Assert.False(adapter.CanConnect(controllerInputs, Signals(DeviceSignal("EK1100/Term 2 (EL1008)/Input 3", IOType.In)), errors));
-            Assert.True(adapter.CanConnect(Signals(KrcInput("$IN[1]")), deviceOutput, errors));
-
-            service.Setup(s => s.GetConnectedSignals(It.Is<ConnectableSignal>(c => c.SystemName == "KrcIoAdapter/Digital/$IN[1]")))
-                .Returns(new List<ConnectableSignal> { deviceInputs[0] });
-            Assert.False(adapter.CanConnect(Signals(KrcInput("$IN[1]")), deviceOutput, errors));
-        }
-
         /// <summary>
         /// When a project opens, the controller side of the mapping window shows the controller's I/O resource lists:
         /// a node per list the controller has (here digital inputs and analog outputs), one signal per element, named
@@ -117,12 +90,6 @@ namespace SignalConnection.Tests
             resources.Setup(r => r[predefined.ToString()]).Returns(list);
         }
 
-        private static IConnectionAssistant CreateAdapterFromConfiguration(Mock<ISignalConnection> service)
-        {
-            service.Setup(s => s.GetConnectedSignals(It.IsAny<ConnectableSignal>())).Returns(new List<ConnectableSignal>());
-            return CreateAdapterFromConfiguration(new Dictionary<Type, object> { { typeof(ISignalConnection), service.Object } });
-        }
-
         private static IConnectionAssistant CreateAdapterFromConfiguration(IDictionary<Type, object> services)
         {
             string shipped = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../095_WorkVisual/WorkVisual.exe.config"));
@@ -132,23 +99,6 @@ namespace SignalConnection.Tests
             site.Setup(s => s.GetService(It.IsAny<Type>())).Returns<Type>(t => services.TryGetValue(t, out var service) ? service : null);
             adapter.Site = site.Object;
             return (IConnectionAssistant)adapter;
-        }
-
-        private static ReadOnlyCollection<ConnectableSignal> Signals(params IIOSignal[] signals)
-        {
-            return new ReadOnlyCollection<ConnectableSignal>(Array.ConvertAll(signals, s => new ConnectableSignal(s)));
-        }
-
-        private static IIOSignal KrcInput(string name)
-        {
-            return Mock.Of<IDigitalKrcSignal>(s => s.Name == name && s.FullName == "KrcIoAdapter/Digital/" + name && s.SignalProviderSystemName == "KrcIoAdapter"
-                && s.IOType == IOType.In && s.DataType == IecType.Bool);
-        }
-
-        private static IIOSignal DeviceSignal(string name, IOType direction)
-        {
-            return Mock.Of<IFdtSignal>(s => s.Name == name && s.FullName == name && s.SignalProviderSystemName == FdtAdapter
-                && s.IOType == direction && s.DataType == IecType.Bool);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.IO;
 using System.Linq;
 using BelneVel.VisualConfig.Mediator;
 using Moq;
@@ -27,8 +28,10 @@ namespace SignalConnection.Tests
 
         /// <summary>
         /// After the program's start the mediator is the window's connect service: two controller inputs go onto two
-        /// bits of a split device input byte, not onto one bit alone nor onto the whole byte; once they are connected
-        /// the project counts as modified and a mapped input no longer goes onto a device output.
+        /// bits of a split device input byte, not onto one bit alone nor onto the whole byte; an input not yet mapped
+        /// may feed a device output. Once they are connected (each input onto its bit) the project counts as modified
+        /// and a mapped input no longer goes onto a device output. The connections, saved to the project's connection
+        /// and split files and loaded, still name the split members; disconnecting one leaves the other.
         /// </summary>
         [Fact]
         public void TwoControllerInputsCombineWithTwoBitsOfASplitDeviceInput()
@@ -63,10 +66,34 @@ namespace SignalConnection.Tests
 
             Assert.True(window.CanCombine(new[] { in1, in2 }, new[] { bits[0], bits[1] }));
             Assert.False(window.CanCombine(new[] { in1, in2 }, new[] { bits[0] }), "one bit");
+            Assert.True(window.CanCombine(new[] { in1 }, new[] { output }), "output before mapping");
 
             Assert.True(tool.ConnectSignals(new[] { in1, in2 }, new[] { bits[0], bits[1] }, new StringCollection()));
             Assert.True(mediator.Modified);
+            Assert.Equal(bits[0].SystemName, tool.Connections.GetConnections(in1).Single().To.SignalSystemName);
             Assert.False(window.CanCombine(new[] { in1 }, new[] { output }), "output");
+
+            string project = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            try
+            {
+                ConnectionToolTests.Save(project + ".cnl", new SerializedConnectionList(), ((ConnectionList)tool.SaveConnections()).SerializableConnections);
+                ConnectionToolTests.Save(project + ".spl", new SerializedSplitSignalList(), ((IConnectionToolPersistence)tool).SaveSplitInfo());
+                var reopened = new ConnectionToolTests.Setup().Tool;
+                ((IConnectionToolPersistence)reopened).LoadSplitInfo(ConnectionToolTests.Load<SerializedSplitSignalList>(project + ".spl"));
+                Assert.True(reopened.LoadConnections(new ConnectionList(reopened) { SerializableConnections = ConnectionToolTests.Load<SerializedConnectionList>(project + ".cnl") }));
+                Assert.Equal(0, reopened.ValidateConnections());
+                ConnectableSignal loadedBit = reopened.GetConnectableSignal(bits[1].SystemName, FdtAdapter);
+                Assert.Equal(SignalKind.SplitMember, loadedBit.SignalKind);
+                Assert.Equal(1, loadedBit.SplitStartBit);
+
+                reopened.DisconnectSignals(new[] { Krc(reopened, "$IN[2]") }, new[] { loadedBit });
+                Assert.Equal("KrcIoAdapter", reopened.Connections.AllConnections.Single().From.SignalProviderSystemName);
+            }
+            finally
+            {
+                File.Delete(project + ".cnl");
+                File.Delete(project + ".spl");
+            }
         }
 
         private static ConnectableSignal Krc(ConnectionTool tool, string name)
