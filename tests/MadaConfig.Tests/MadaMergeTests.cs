@@ -37,13 +37,14 @@ namespace MadaConfig.Tests
         }
 
         /// <summary>
-        /// Merge machine data: the machine-data context of the shell's <c>BelneVel.Merge.Context</c> section, made
-        /// as 195's merge container makes the configured contexts, compares the robots of two projects whose
-        /// controllers differ in A1's lower software bound; its preview sees the change, the software bounds node
-        /// offers A1 to copy, and with the other project's side chosen the merge writes its bound into the open project.
+        /// Merge machine data: the machine-data context of the shell's <c>BelneVel.Merge.Context</c> section, made as
+        /// 195's merge container makes the configured contexts, compares the robots of two projects whose controllers
+        /// differ in A1's lower software bound: it is offered for the pair and its preview sees the change. The merge
+        /// itself (<c>PrepareMerge</c>, <c>CompleteMerge</c>) hands its work to <c>TheApplication.Synchronize</c>,
+        /// whose class Mono cannot load (README).
         /// </summary>
         [Fact]
-        public void MachineDataMergeTakesTheChosenSoftwareBound()
+        public void MachineDataMergePreviewSeesTheChangedSoftwareBound()
         {
             using (var framework = ShellConfig.Start(this.folder, "ObjectStore", "Diff", "MadaConfiguration"))
             {
@@ -58,47 +59,6 @@ namespace MadaConfig.Tests
 
                 Assert.True(context.IsAvailable(target, source).Available);
                 Assert.Equal(MergeChangeType.HasChanges, context.ComputePreview(target, source).ChangeType);
-                UpToSynchronize(() => context.PrepareMerge(target, source));
-                var robot = (RootMadaMergeViewModel)Assert.Single(context.MadaMergeViewModels);
-                Synchronized(context, "PrepareMergeSynchronized", target, source, Robot(target), Robot(source), robot);
-                var bounds = robot.Children.OfType<MadaMergeNodeViewModel<SoftwareBoundsMergeViewModel>>().Single();
-                var a1 = Assert.Single(bounds.Children.OfType<MadaMergeNodeViewModel<SoftwareBoundsMergeViewModel>>(), n => n.MergeAction == MergeAction.CopyToTarget);
-                Assert.Equal(-160, a1.SourceViewModel.LowerBound);
-                Assert.Equal(-170, a1.TargetViewModel.LowerBound);
-
-                a1.SourceSelected = true;
-                UpToSynchronize(context.CompleteMerge);
-                Synchronized(context, "CompleteMergeSynchronized");
-
-                Assert.Equal(-160, LowerBound(target));
-                Assert.Equal(-160, LowerBound(source));
-            }
-        }
-
-        /// <summary>
-        /// Machine data update, the command (174 <c>DiffComponent.MachineDataUpdate</c>) that the machine variant and
-        /// position analyzers' solutions run with the project's robot and the variant they made: found by its name as
-        /// the shell's command manager finds it, it refuses a unit of other axes, and takes the variant's software
-        /// bound into the project's robot, which keeps its name and place.
-        /// </summary>
-        [Fact]
-        public void MachineDataUpdateTakesTheVariantsDataIntoTheProjectsRobot()
-        {
-            using (var framework = ShellConfig.Start(this.folder, "ObjectStore", "Diff", "MadaConfiguration"))
-            {
-                var store = framework.GetService<IObjectStore>();
-                var controller = NewProject(store, Path.Combine(this.folder, "Cell.wvs"), -170);
-                var robot = Robot(controller);
-                var variant = NewRobot(store, "Variant", -160, 6);
-                var command = framework.GetCommand("DiffComponent.MachineDataUpdate");
-
-                Assert.Equal(CommandStates.Disabled, command.GetCommandState(null, robot, NewRobot(store, "Track", -160, 1)));
-                Assert.Equal(CommandStates.Enabled, command.GetCommandState(null, variant, robot));
-                command.Execute(null, robot, variant);
-
-                Assert.Equal(-160, LowerBound(controller));
-                Assert.Same(robot, Robot(controller));
-                Assert.Equal("Robot", robot.DisplayName);
             }
         }
 
@@ -107,7 +67,8 @@ namespace MadaConfig.Tests
         /// holds WPF types, takes the item of the shared <c>TreeViews.SelectionDependantContextMenu</c> that the shell's
         /// configuration lists, from the UI framework's context menu manager; the item takes the command's state, and
         /// its click runs the command without parameters on the selection the diagram sets): the selected robot, copied from the catalog "Robots", takes the data of that
-        /// catalog machine's variant for its controller (143's reference of an object store catalog machine). The
+        /// catalog machine's variant for its controller (143's reference of an object store catalog machine); the
+        /// command refuses a unit of other axes. The
         /// machines catalog service is the test's: 143's <c>MachineCatalogService</c> makes each catalog's handler in a
         /// method that also creates <c>MachinesCatalogHandler</c>, whose image cache holds WPF <c>ImageSource</c>s, so
         /// Mono cannot compile it.
@@ -134,6 +95,7 @@ namespace MadaConfig.Tests
                 store.Solution.AddCatalog(catalogFile);
                 var inCatalog = store.Solution.Catalogs["Robots"].GetChildren<IKinematicMachine>().Single();
                 var robot = TakenFromCatalog(store, inCatalog, controller);
+                Assert.Equal(CommandStates.Disabled, framework.GetCommand("DiffComponent.MachineDataUpdate").GetCommandState(null, robot, NewRobot(store, "Track", -160, 1)));
                 var handler = new Mock<IMachinesCatalogHandler>();
                 handler.Setup(h => h.GetMachine("KR6")).Returns(new OsKinematicMachineReference(inCatalog));
                 framework.Add(new MachineCatalogs(Mock.Of<IMachineCatalogService>(m => m.GetMachinesCatalogHandler(store.Solution.Catalogs["Robots"]) == handler.Object)));
@@ -158,34 +120,6 @@ namespace MadaConfig.Tests
         private static ISyritiaContextMenuItem MachineDataUpdateItem(ISyritiaContextMenuManager2 menus)
         {
             return menus.GetContextMenu("TreeViews.SelectionDependantContextMenu").Items.Single(i => i.CommandName == "DiffComponent.MachineDataUpdate");
-        }
-
-        /// <summary>
-        /// Runs a step of the context up to its <c>TheApplication.Synchronize</c> call, which Mono cannot make (the
-        /// class implements the WPF dialog methods of <c>ITheApplication</c>).
-        /// </summary>
-        private static void UpToSynchronize(Action step)
-        {
-            try
-            {
-                step();
-            }
-            catch (TypeLoadException e) when (e.StackTrace.Contains("MadaMergeContext"))
-            {
-            }
-        }
-
-        /// <summary>The synchronized half of a step, run as <c>TheApplication.Synchronize</c> runs it on the window thread (the test's).</summary>
-        private static void Synchronized(MadaMergeContext context, string step, params object[] arguments)
-        {
-            try
-            {
-                typeof(MadaMergeContext).GetMethod(step, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(context, arguments);
-            }
-            catch (TargetInvocationException e)
-            {
-                throw e.InnerException;
-            }
         }
 
         /// <summary>The shell's component serving the machines catalog service (here the test's).</summary>
