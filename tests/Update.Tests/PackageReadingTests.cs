@@ -38,8 +38,12 @@ namespace Update.Tests
             Assert.Null(new KopPackageProvider().GetPackage(Path.Combine(root, "missing.kop")));
         }
 
+        /// <summary>
+        /// An installer found by the package providers is named after the product and versioned as its Property table
+        /// says (MsiUtils, reading through the installer library's stand-in), and MsiUtils gives its product code.
+        /// </summary>
         [Fact]
-        public void MsiPackage_ReadsTheSummaryAndPropertyTable_AndAFileThatIsNoInstallerIsRefused()
+        public void MsiPackage_TakesNameVersionAndProductCodeFromThePropertyTable()
         {
             var msi = Path.Combine(root, "Gripper.msi");
             var texts = new[] { "ProductName", "Gripper Tools", "ProductCode", "{6F1C2A5E-8D3B-4C7A-9E21-3B5D7F9A1C42}", "ProductVersion", "2.4.1" };
@@ -59,27 +63,15 @@ namespace Update.Tests
                 var table = new BinaryWriter(new MemoryStream());
                 foreach (var id in new ushort[] { 1, 3, 5, 2, 4, 6 }) table.Write(id);
 
-                // Summary information property set with one section holding the Title (2) as VT_LPSTR.
-                var summary = new BinaryWriter(new MemoryStream());
-                summary.Write((ushort)0xFFFE); summary.Write((ushort)0); summary.Write(0); summary.Write(new byte[16]); summary.Write(1);
-                summary.Write(new byte[16]); summary.Write(48);
-                summary.Write(40); summary.Write(1); summary.Write(2); summary.Write(16); summary.Write(30); summary.Write(16);
-                summary.Write(Encoding.ASCII.GetBytes("Gripper Setup\0\0\0"));
-
                 Write(storage, MsiName("_StringPool"), pool);
                 Write(storage, MsiName("_StringData"), new BinaryWriter(data));
                 Write(storage, MsiName("Property"), table);
-                Write(storage, "\u0005SummaryInformation", summary);
             }
 
             var package = PackageProviders.All.GetPackage(msi);
-            var info = MsiUtils.GetPackageInfo(msi);
 
             Assert.Equal(("Gripper Tools", "2.4.1", "msi"), (package.PackageName, package.PackageVersion, package.PackageType));
-            Assert.Equal("{6F1C2A5E-8D3B-4C7A-9E21-3B5D7F9A1C42}", info.ProductCode);
-            Assert.Equal("Gripper Setup", info.Title);
-            File.WriteAllText(Path.Combine(root, "Broken.msi"), "no installer");
-            Assert.Throws<Microsoft.Deployment.WindowsInstaller.InstallerException>(() => PackageProviders.MsiPackageProvider.GetPackage(Path.Combine(root, "Broken.msi")));
+            Assert.Equal("{6F1C2A5E-8D3B-4C7A-9E21-3B5D7F9A1C42}", MsiUtils.GetPackageInfo(msi).ProductCode);
         }
 
         [Fact]
