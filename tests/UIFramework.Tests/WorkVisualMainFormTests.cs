@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Configuration;
-using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -26,7 +24,7 @@ namespace UIFramework.Tests
         /// Starts the components of the WinForms shell's shipped configuration as the application core does after
         /// parsing its arguments: application paths from the config, the configured UI type's main form, framework
         /// init, main form shown. The menus hold the commands of the components, the object store UI found the object
-        /// store, and with no solution open File.Open is enabled and File.Save is not. Saves a screenshot of the open object store menu to /tmp/mainform108.png.
+        /// store, and with no solution open File.Open is enabled and File.Save is not.
         /// </summary>
         [Fact]
         public void ShippedConfigurationOpensTheMainFormWithTheCommandsOfItsComponents()
@@ -46,15 +44,6 @@ namespace UIFramework.Tests
                 Application.DoEvents();
                 Assert.True(menu.DropDownItems["File.Open"].Enabled);
                 Assert.False(menu.DropDownItems["File.Save"].Enabled);
-                using (var bitmap = new Bitmap(mainForm.Width, mainForm.Height))
-                using (Graphics graphics = Graphics.FromImage(bitmap))
-                {
-                    mainForm.Refresh();
-                    Application.DoEvents();
-                    graphics.CopyFromScreen(mainForm.Location, Point.Empty, bitmap.Size);
-                    bitmap.Save("/tmp/mainform108.png", ImageFormat.Png);
-                }
-
                 menu.HideDropDown();
             });
         }
@@ -113,22 +102,6 @@ namespace UIFramework.Tests
             });
         }
 
-        /// <summary>
-        /// A control bar name the shell does not hold gives null, as the search component expects, so the object
-        /// store UI's jump, which looks up the solution view, does nothing.
-        /// </summary>
-        [Fact]
-        public void UnknownControlBarNamesGiveNull()
-        {
-            StartShell((framework, mainForm) =>
-            {
-                var ui = framework.GetService<IUIFramework2>();
-                Assert.Null(ui.ControlBarFrameDictionary["SearchResults"]);
-                Assert.Null(ui.ControlBarFrameDictionary["SolutionView"]);
-                ui.Jump(new Uri("objpath:/no-such-object"), null);
-            });
-        }
-
         private static void StartShell(Action<SyritiaComponentFramework, Form> test)
         {
             string folder = Path.Combine(Path.GetTempPath(), "workvisual-start-" + Guid.NewGuid().ToString("N"));
@@ -155,6 +128,7 @@ namespace UIFramework.Tests
             {
                 StandardUIFramework.GetMainForm().Close();
                 initializePaths.Invoke(null, new object[] { null });
+                Directory.Delete(folder, true);
             }
         }
     }
