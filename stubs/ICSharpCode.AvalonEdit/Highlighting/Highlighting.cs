@@ -26,17 +26,14 @@ namespace ICSharpCode.AvalonEdit.Highlighting
         IHighlightingDefinition GetDefinition(string name);
     }
 
-    /// <summary>A set of highlighting rules (the stand-in keeps its name only; it colours nothing).</summary>
+    /// <summary>A set of highlighting rules (the stand-in holds no rules; it colours nothing).</summary>
     public class HighlightingRuleSet
     {
-        public string Name { get; set; }
     }
 
     /// <summary>Colour and font of a highlighted section.</summary>
     public class HighlightingColor
     {
-        public string Name { get; set; }
-
         public HighlightingBrush Foreground { get; set; }
 
         public HighlightingBrush Background { get; set; }
@@ -53,13 +50,11 @@ namespace ICSharpCode.AvalonEdit.Highlighting
     }
 
     /// <summary>A highlighted range of a line.</summary>
-    public class HighlightedSection : ISegment
+    public class HighlightedSection
     {
         public int Offset { get; set; }
 
         public int Length { get; set; }
-
-        public int EndOffset => this.Offset + this.Length;
 
         public HighlightingColor Color { get; set; }
     }
@@ -67,41 +62,30 @@ namespace ICSharpCode.AvalonEdit.Highlighting
     /// <summary>A line with its highlighted sections.</summary>
     public class HighlightedLine
     {
-        public HighlightedLine(TextDocument document, DocumentLine documentLine)
-        {
-            this.Document = document ?? throw new ArgumentNullException(nameof(document));
-            this.DocumentLine = documentLine;
-        }
-
-        public TextDocument Document { get; }
-
-        public DocumentLine DocumentLine { get; }
-
         public IList<HighlightedSection> Sections { get; } = new List<HighlightedSection>();
     }
 
     /// <summary>Highlights document lines.</summary>
     public interface IHighlighter
     {
-        TextDocument Document { get; }
-
         HighlightedLine HighlightLine(int lineNumber);
     }
 
     /// <summary>Highlights the lines of a document by a rule set (the stand-in gives lines without sections).</summary>
     public class DocumentHighlighter : IHighlighter
     {
-        private readonly HighlightingRuleSet baseRuleSet;
+        private readonly TextDocument document;
 
         public DocumentHighlighter(TextDocument document, HighlightingRuleSet baseRuleSet)
         {
-            this.Document = document ?? throw new ArgumentNullException(nameof(document));
-            this.baseRuleSet = baseRuleSet;
+            this.document = document ?? throw new ArgumentNullException(nameof(document));
         }
 
-        public TextDocument Document { get; }
-
-        public HighlightedLine HighlightLine(int lineNumber) => new HighlightedLine(this.Document, this.Document.GetLineByNumber(lineNumber));
+        public HighlightedLine HighlightLine(int lineNumber)
+        {
+            this.document.GetLineByNumber(lineNumber); // refuses a line number the document does not have
+            return new HighlightedLine();
+        }
     }
 
     /// <summary>Builds WPF runs of a text with highlighted ranges.</summary>
@@ -115,8 +99,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting
             this.text = text ?? throw new ArgumentNullException(nameof(text));
         }
 
-        public string Text => this.text;
-
         public void SetHighlighting(int offset, int length, HighlightingColor color)
         {
             this.changes.Add(new KeyValuePair<int, HighlightingColor>(offset, color));
@@ -128,16 +110,12 @@ namespace ICSharpCode.AvalonEdit.Highlighting
     /// <summary>Options of the HTML copy.</summary>
     public class HtmlOptions
     {
-        public HtmlOptions()
-        {
-        }
-
         public HtmlOptions(TextEditorOptions options)
         {
             this.TabSize = options?.IndentationSize ?? 4;
         }
 
-        public int TabSize { get; set; } = 4;
+        public int TabSize { get; }
     }
 
     /// <summary>Puts HTML on the clipboard in the CF_HTML format.</summary>
@@ -150,7 +128,7 @@ namespace ICSharpCode.AvalonEdit.Highlighting
                 throw new ArgumentNullException(nameof(document));
             string text = document.GetText(segment);
             string escaped = System.Net.WebUtility.HtmlEncode(text).Replace("\r\n", "\n").Replace("\n", "<br>" + Environment.NewLine);
-            return escaped.Replace("\t", new string(' ', (options ?? new HtmlOptions()).TabSize).Replace(" ", "&nbsp;"));
+            return escaped.Replace("\t", new string(' ', options?.TabSize ?? 4).Replace(" ", "&nbsp;"));
         }
 
         /// <summary>Adds the fragment to the data object in the CF_HTML clipboard format.</summary>
@@ -255,28 +233,19 @@ namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
             return definition;
         }
 
-        public static IHighlightingDefinition Load(XshdSyntaxDefinition syntaxDefinition, IHighlightingDefinitionReferenceResolver resolver)
-        {
-            if (syntaxDefinition == null)
-                throw new ArgumentNullException(nameof(syntaxDefinition));
-            return new XshdHighlightingDefinition(syntaxDefinition.Name);
-        }
-
-        public static IHighlightingDefinition Load(XmlReader reader, IHighlightingDefinitionReferenceResolver resolver) => Load(LoadXshd(reader), resolver);
+        public static IHighlightingDefinition Load(XmlReader reader, IHighlightingDefinitionReferenceResolver resolver) => new XshdHighlightingDefinition(LoadXshd(reader).Name);
 
         private sealed class XshdHighlightingDefinition : IHighlightingDefinition
         {
             public XshdHighlightingDefinition(string name)
             {
                 this.Name = name;
-                this.MainRuleSet = new HighlightingRuleSet { Name = name };
+                this.MainRuleSet = new HighlightingRuleSet();
             }
 
             public string Name { get; }
 
             public HighlightingRuleSet MainRuleSet { get; }
-
-            public override string ToString() => this.Name;
         }
     }
 

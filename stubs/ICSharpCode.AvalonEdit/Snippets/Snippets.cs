@@ -14,56 +14,13 @@ namespace ICSharpCode.AvalonEdit.Snippets
     {
         void OnInsertionCompleted();
 
-        void Deactivate(SnippetEventArgs e);
-
-        bool IsEditable { get; }
-
-        ISegment Segment { get; }
-    }
-
-    /// <summary>Arguments of the end of a snippet's interactive mode.</summary>
-    public class SnippetEventArgs : EventArgs
-    {
-        public SnippetEventArgs(DeactivateReason reason)
-        {
-            this.Reason = reason;
-        }
-
-        public DeactivateReason Reason { get; }
-    }
-
-    /// <summary>Why a snippet's interactive mode ended.</summary>
-    public enum DeactivateReason
-    {
-        Unknown,
-        NoActiveElements,
-        Deleted,
-        ReturnPressed,
-        EscapePressed
+        void Deactivate();
     }
 
     /// <summary>The insertion of a snippet into a text area.</summary>
-    public interface IInsertionContext : IServiceProvider
+    public interface IInsertionContext
     {
         TextArea TextArea { get; }
-
-        TextDocument Document { get; }
-
-        string Indentation { get; }
-
-        string LineTerminator { get; }
-
-        int InsertionPosition { get; set; }
-
-        int StartPosition { get; }
-
-        IEnumerable<IActiveElement> ActiveElements { get; }
-
-        void InsertText(string text);
-
-        void RegisterActiveElement(SnippetElement owner, IActiveElement element);
-
-        IActiveElement GetActiveElement(SnippetElement owner);
 
         T GetService<T>() where T : class;
     }
@@ -71,7 +28,6 @@ namespace ICSharpCode.AvalonEdit.Snippets
     /// <summary>Inserts a snippet's elements one after another at the caret.</summary>
     public class InsertionContext : IInsertionContext
     {
-        private readonly Dictionary<SnippetElement, IActiveElement> elementMap = new Dictionary<SnippetElement, IActiveElement>();
         private readonly List<IActiveElement> registeredElements = new List<IActiveElement>();
 
         public InsertionContext(TextArea textArea, int insertionPosition)
@@ -79,7 +35,6 @@ namespace ICSharpCode.AvalonEdit.Snippets
             this.TextArea = textArea ?? throw new ArgumentNullException(nameof(textArea));
             this.Document = textArea.Document;
             this.InsertionPosition = insertionPosition;
-            this.StartPosition = insertionPosition;
             DocumentLine startLine = this.Document.GetLineByOffset(insertionPosition);
             ISegment indentation = TextUtilities.GetWhitespaceAfter(this.Document, startLine.Offset);
             this.Indentation = this.Document.GetText(indentation.Offset, Math.Min(indentation.EndOffset, insertionPosition) - indentation.Offset);
@@ -93,15 +48,13 @@ namespace ICSharpCode.AvalonEdit.Snippets
 
         public string SelectedText { get; set; } = string.Empty;
 
-        public string Indentation { get; }
+        private string Indentation { get; }
 
-        public string Tab { get; }
+        private string Tab { get; }
 
-        public string LineTerminator { get; }
+        private string LineTerminator { get; }
 
         public int InsertionPosition { get; set; }
-
-        public int StartPosition { get; }
 
         public IEnumerable<IActiveElement> ActiveElements => this.registeredElements;
 
@@ -129,23 +82,17 @@ namespace ICSharpCode.AvalonEdit.Snippets
                 throw new ArgumentNullException(nameof(owner));
             if (element == null)
                 throw new ArgumentNullException(nameof(element));
-            this.elementMap.Add(owner, element);
             this.registeredElements.Add(element);
         }
 
-        public IActiveElement GetActiveElement(SnippetElement owner) =>
-            owner != null && this.elementMap.TryGetValue(owner, out IActiveElement element) ? element : null;
-
-        public object GetService(Type serviceType)
+        public T GetService<T>() where T : class
         {
-            if (serviceType == typeof(TextArea))
-                return this.TextArea;
-            if (serviceType == typeof(TextDocument))
-                return this.Document;
-            return this.TextArea.GetService(serviceType);
+            if (typeof(T) == typeof(TextArea))
+                return this.TextArea as T;
+            if (typeof(T) == typeof(TextDocument))
+                return this.Document as T;
+            return this.TextArea.GetService(typeof(T)) as T;
         }
-
-        public T GetService<T>() where T : class => this.GetService(typeof(T)) as T;
 
         internal void RaiseInsertionCompleted()
         {
@@ -153,10 +100,10 @@ namespace ICSharpCode.AvalonEdit.Snippets
                 element.OnInsertionCompleted();
         }
 
-        internal void Deactivate(SnippetEventArgs e)
+        internal void Deactivate()
         {
             foreach (IActiveElement element in this.registeredElements)
-                element.Deactivate(e);
+                element.Deactivate();
         }
     }
 
@@ -240,10 +187,10 @@ namespace ICSharpCode.AvalonEdit.Snippets
                 this.Insert(context);
                 context.RaiseInsertionCompleted();
                 if (context.ActiveElements.OfType<SnippetCaretElement.CaretMarker>().FirstOrDefault() is SnippetCaretElement.CaretMarker caret)
-                    textArea.Caret.Offset = caret.Segment.Offset;
+                    textArea.Caret.Offset = caret.Offset;
                 else
                     textArea.Caret.Offset = context.InsertionPosition;
-                context.Deactivate(new SnippetEventArgs(DeactivateReason.NoActiveElements));
+                context.Deactivate();
                 this.Completed?.Invoke(this, new SnippetCompletionEventArgs(context));
             }
             finally
@@ -317,16 +264,12 @@ namespace ICSharpCode.AvalonEdit.Snippets
 
             public string Text => this.Document.GetText(this.segment);
 
-            public bool IsEditable => true;
-
-            public ISegment Segment => this.segment;
-
             public void OnInsertionCompleted()
             {
                 this.activated?.Invoke(this.textArea, this);
             }
 
-            public void Deactivate(SnippetEventArgs e)
+            public void Deactivate()
             {
             }
         }
@@ -350,7 +293,7 @@ namespace ICSharpCode.AvalonEdit.Snippets
 
         public SnippetReplaceableTextElement TargetElement { get; set; }
 
-        public virtual string ConvertText(string input) => this.converter == null ? input : this.converter(input);
+        private string ConvertText(string input) => this.converter == null ? input : this.converter(input);
 
         public override void Insert(InsertionContext context)
         {
@@ -384,15 +327,11 @@ namespace ICSharpCode.AvalonEdit.Snippets
                 this.anchor = anchor;
             }
 
-            public bool IsEditable => false;
-
-            public ISegment Segment => new SimpleSegment(this.anchor.Offset, 0);
-
             public void OnInsertionCompleted()
             {
             }
 
-            public void Deactivate(SnippetEventArgs e)
+            public void Deactivate()
             {
                 string text = this.owner.ConvertText(this.owner.TargetElement.CurrentText ?? string.Empty);
                 if (!string.IsNullOrEmpty(text) && !this.anchor.IsDeleted)
@@ -420,15 +359,13 @@ namespace ICSharpCode.AvalonEdit.Snippets
                 this.anchor.SurviveDeletion = true;
             }
 
-            public bool IsEditable => false;
-
-            public ISegment Segment => new SimpleSegment(this.anchor.Offset, 0);
+            internal int Offset => this.anchor.Offset;
 
             public void OnInsertionCompleted()
             {
             }
 
-            public void Deactivate(SnippetEventArgs e)
+            public void Deactivate()
             {
             }
         }
