@@ -14,31 +14,19 @@ namespace Northwoods.GoXam
 
         public int ZoomTime { get; set; }
 
-        /// <summary>The vertical scroll position.</summary>
-        public double VerticalOffset { get; private set; }
-
-        /// <summary>The horizontal scroll position.</summary>
-        public double HorizontalOffset { get; private set; }
-
-        /// <summary>The bounds of the diagram's parts, as last updated.</summary>
-        public Rect DiagramBounds { get; private set; } = Rect.Empty;
-
+        /// <summary>Scrolls to the vertical position (the stand-in shows nothing, so there is nothing to scroll).</summary>
         public void SetVerticalOffset(double offset)
         {
-            this.VerticalOffset = offset;
         }
 
+        /// <summary>Scrolls to the horizontal position (the stand-in shows nothing, so there is nothing to scroll).</summary>
         public void SetHorizontalOffset(double offset)
         {
-            this.HorizontalOffset = offset;
         }
 
-        /// <summary>Takes the bounds of the nodes and links of the diagram again.</summary>
+        /// <summary>Takes the bounds of the diagram's parts again (the stand-in lays out nothing and keeps no bounds).</summary>
         public void UpdateDiagramBounds()
         {
-            this.DiagramBounds = this.Diagram == null
-                ? Rect.Empty
-                : this.ComputeBounds(this.Diagram.Nodes.Cast<Part>().Concat(this.Diagram.Links));
         }
 
         /// <summary>The union of the parts' bounds; empty for no parts.</summary>

@@ -37,7 +37,7 @@ namespace Northwoods.GoXam
 
         public IEnumerable<Link> LinksOutOf { get { return this.LinksConnected.Where(l => l.FromNode == this).ToList(); } }
 
-        public IEnumerable<Link> LinksInto { get { return this.LinksConnected.Where(l => l.ToNode == this).ToList(); } }
+        private IEnumerable<Link> LinksInto { get { return this.LinksConnected.Where(l => l.ToNode == this).ToList(); } }
 
         public IEnumerable<Node> NodesOutOf { get { return this.LinksOutOf.Select(l => l.ToNode).Where(n => n != null).Distinct().ToList(); } }
 

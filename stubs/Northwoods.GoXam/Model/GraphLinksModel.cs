@@ -37,7 +37,7 @@ namespace Northwoods.GoXam.Model
         }
 
         /// <summary>The key of a node data.</summary>
-        public NodeKey FindKeyForNode(NodeType nodedata)
+        private NodeKey FindKeyForNode(NodeType nodedata)
         {
             object value = nodedata;
             foreach (var name in (string.IsNullOrEmpty(this.NodeKeyPath) ? "Key" : this.NodeKeyPath).Split('.'))
