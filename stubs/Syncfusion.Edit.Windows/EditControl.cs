@@ -129,9 +129,12 @@ namespace Syncfusion.Windows.Forms.Edit
 
         public bool ShowOutliningCollapsers { get; set; }
 
-        public Encoding Encoding { get; private set; } = Encoding.UTF8;
-
-        public void SetEncoding(Encoding encoding) => this.Encoding = encoding;
+        /// <summary>
+        /// Sets the text's encoding (the stand-in keeps none: it writes no file itself).
+        /// </summary>
+        public void SetEncoding(Encoding encoding)
+        {
+        }
 
         public bool InsertMode
         {

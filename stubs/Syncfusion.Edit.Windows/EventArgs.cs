@@ -136,7 +136,7 @@ namespace Syncfusion.Windows.Forms.Edit
     }
 
     /// <summary>
-    /// Parts of a prompt topic (start and length in the topic) that stand for parameters.
+    /// Parts of a prompt topic that stand for parameters (the stand-in keeps their descriptions and bolds nothing).
     /// </summary>
     public class BoldedItemCollection : List<BoldedItem>
     {
@@ -144,7 +144,7 @@ namespace Syncfusion.Windows.Forms.Edit
 
         public BoldedItem Add(int start, int length, string description)
         {
-            var item = new BoldedItem(start, length, description);
+            var item = new BoldedItem(description);
             this.Add(item);
             return item;
         }
@@ -152,16 +152,10 @@ namespace Syncfusion.Windows.Forms.Edit
 
     public class BoldedItem
     {
-        internal BoldedItem(int start, int length, string description)
+        internal BoldedItem(string description)
         {
-            this.Start = start;
-            this.Length = length;
             this.Description = description;
         }
-
-        public int Start { get; }
-
-        public int Length { get; }
 
         public string Description { get; }
     }
