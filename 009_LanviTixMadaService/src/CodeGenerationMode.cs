@@ -13,6 +13,9 @@ namespace LanviTix.MadaService
         FullProgram = Full,
 
         /// <summary>Name of the other version (011): generation when the MADA is in the global module (ARC new); a value of its own.</summary>
-        GenerateIfMadaInGlobalModuleArcNew = 2
+        GenerateIfMadaInGlobalModuleArcNew = 2,
+
+        /// <summary>Name of the Mada service: no code is generated (an empty filter); a value of its own.</summary>
+        GenerationDisabled = 3
     }
 }

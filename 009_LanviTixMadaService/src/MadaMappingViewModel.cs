@@ -36,7 +36,7 @@ namespace LanviTix.MadaService
 
         public void Cancel()
         {
-            this.TryClose();
+            this.TryCloseAsync();
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace LanviTix.MadaService
         public void Close()
         {
             this.ChangesAccepted = true;
-            this.TryClose();
+            this.TryCloseAsync();
         }
 
         private MadaUtilities utilities;

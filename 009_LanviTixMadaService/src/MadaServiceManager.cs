@@ -52,7 +52,10 @@ namespace LanviTix.MadaService
     using TelveVo.Create3D;
     using TelveVo.UX.Shared;
 
-    using BelneVel.MadaConfiguration.FileImportExport.CatalogImport;
+    using Controller = Landalia.Projector.Model.Controller;
+    using ILog = log4net.ILog;
+    using LogManager = log4net.LogManager;
+    using SupplyVoltage = Landalia.Projector.Model.SupplyVoltage;
 
     /// <summary>
     /// Implementation of the MadaService.

@@ -52,5 +52,13 @@ namespace LanviTix.ProgrammingCore
 		ProCon = ProConOs,
 		PackageBuilder = PackageBuilding,
 		DeleteFilesWithNoCodeGeneration = FileDelete,
+		// Names used by the Mada service (009): the robot data are the machine data; the cell, the
+		// inputs, the envelope, the monitor data and the connection each take a value of their own.
+		CreateRobotData = MachineData,
+		CreateBuildCell = 512,
+		CreateInput = 1024,
+		CreateBuildEnvelope = 2048,
+		CreateBuildMonitorData = 4096,
+		CreateConnect = 8192,
 	}
 }

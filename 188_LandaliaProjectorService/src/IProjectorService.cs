@@ -16,7 +16,11 @@ namespace Landalia.Projector.Service
         Default,
 
         [OriginalName("RCS")]
-        Rcs
+        Rcs,
+
+        /// <summary>The machine data of the cell (the Mada service's export); a value of its own.</summary>
+        [OriginalName("MACHINE")]
+        MACHINE
     }
 
     /// <summary>

@@ -141,6 +141,12 @@ namespace Landalia.Projector.Model {
     [pbr::OriginalName("SUPPLY_VOLTAGE_230V", PreferredAlias = false)] Landalia2 = _230V,
     [pbr::OriginalName("SUPPLY_VOLTAGE_400V", PreferredAlias = false)] Landalia4 = _400V,
     [pbr::OriginalName("SUPPLY_VOLTAGE_480V", PreferredAlias = false)] Landalia5 = _480V,
+    // Names used by the Mada service (its supply voltage from the settings and the component's supported voltage).
+    [pbr::OriginalName("SUPPLY_VOLTAGE_230V", PreferredAlias = false)] Sv230V = _230V,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_380V", PreferredAlias = false)] Sv380V = _380V,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_400V", PreferredAlias = false)] Sv400V = _400V,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_440V", PreferredAlias = false)] Sv440V = _440V,
+    [pbr::OriginalName("SUPPLY_VOLTAGE_480V", PreferredAlias = false)] Sv480V = _480V,
   }
 
   /// <summary>

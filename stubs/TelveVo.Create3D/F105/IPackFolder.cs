@@ -2,7 +2,7 @@
 namespace TelveVo.Create3D
 {
     /// <summary>The folder of a pack folder layout item.</summary>
-    public interface IPackFolder
+    public partial interface IPackFolder
     {
         string PackFolderLocalPath { get; }
 

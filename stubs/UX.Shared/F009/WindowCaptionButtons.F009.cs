@@ -7,7 +7,8 @@ namespace TelveVo.UX.Shared
         public enum CaptionType
         {
             Full,
-            CloseButtonOnly
+            CloseButtonOnly,
+            MinMaxClose
         }
     }
 }

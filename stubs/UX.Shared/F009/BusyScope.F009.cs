@@ -1,0 +1,11 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+namespace TelveVo.UX.Shared
+{
+    public partial class BusyScope
+    {
+        /// <summary>Shows the busy indicator; the host shows none here.</summary>
+        public void Show()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using System.Windows;
+
+namespace TelveVo.UX.Shared
+{
+    public partial class VcMessageBox
+    {
+        public static MessageBoxResult Show(string msg, string titel, MessageBoxButton vcMBButtons, MessageBoxImage vcMBIcon, bool isNeverAsk)
+            => Show(msg, titel, vcMBButtons, vcMBIcon);
+    }
+}
