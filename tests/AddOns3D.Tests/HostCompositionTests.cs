@@ -9,9 +9,14 @@ using Caliburn.Micro;
 using log4net.Appender;
 using log4net.Config;
 using LanviTix.ApplicationCore;
+using LanviTix.MadaService;
+using LanviTix.MadaService.SceneOnlineDiff;
+using LanviTix.Programming.Simulation.Extensions;
+using LanviTix.ProgrammingCore.Simulation;
 using TelveVo.Create3D;
 using TelveVo.UX.Shared;
 using Xunit;
+using Members = System.Collections.Generic.Dictionary<string, System.Func<object[], object>>;
 
 namespace AddOns3D.Tests
 {
@@ -65,6 +70,33 @@ namespace AddOns3D.Tests
                 Assert.Contains(plugins, p => p is LanviTixApplication);
                 Assert.Contains(log.GetEvents(), e => e.RenderedMessage.Contains("AddOn is disabled or not licensed"));
                 Assert.DoesNotContain(log.GetEvents(), e => e.RenderedMessage.StartsWith("Register assembly 'LanviTix"));
+            }
+        }
+
+        /// <summary>
+        /// With the host's application in the container, the add-ons compose one Mada service (009) for the
+        /// code generation, which 011's simulation extension imports, and for the online comparison of the
+        /// scene with a controller. (Its start and the extension's run reach WPF and the installed
+        /// projector.exe; see README.)
+        /// </summary>
+        [Fact]
+        public void HostComposesOneMadaServiceForCodeGenerationAndOnlineComparison()
+        {
+            // The Mada service (009), the atoms resolver it imports (007) and the programming add-on (011).
+            var catalog = new AggregateCatalog();
+            foreach (string name in new[] { "LanviTix.MadaService.dll", "LanviTix.AtomsUtils.dll", "LanviTix.Programming.dll" })
+            {
+                catalog.Catalogs.Add(LoadableParts(Assembly.LoadFrom(Path.Combine(PathUtility.BaseDirectory, name))));
+            }
+
+            using (var container = new CompositionContainer(catalog))
+            {
+                container.ComposeExportedValue(HostFake<IApplication>.Create(new Members()));
+
+                var madaService = Assert.IsType<MadaServiceManager>(container.GetExportedValue<IMadaServiceManager>());
+                Assert.Same(madaService, container.GetExportedValue<ISceneOnlineDiffDetector>());
+                Assert.Same(madaService, container.GetExportedValues<IPlugin>().OfType<MadaServiceManager>().Single());
+                Assert.Single(container.GetExportedValues<ISimulationExtension>().OfType<GenerateCodeSimulationExtension>());
             }
         }
 
