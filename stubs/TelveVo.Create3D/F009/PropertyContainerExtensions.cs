@@ -5,10 +5,16 @@ namespace TelveVo.Create3D
 {
     public static class PropertyContainerExtensions
     {
-        /// <summary>Creates a property without a name; the caller names it.</summary>
+        /// <summary>Creates a property under the first free default name ("Property", "Property2" ...); the caller renames it.</summary>
         public static IProperty CreateProperty(this IPropertyContainer container, Type type, PropertyConstraintType constraintType)
         {
-            return container.CreateProperty(type, constraintType, null);
+            string name = "Property";
+            for (int i = 2; container.GetProperty(name) != null; i++)
+            {
+                name = "Property" + i;
+            }
+
+            return container.CreateProperty(type, constraintType, name);
         }
     }
 }
