@@ -834,12 +834,13 @@ namespace EcMasterDotNet
                                        byte[] pwReadData, UInt32 dwReadLen, out UInt32 pdwNumOutData, UInt32 dwTimeout)
         {
             pdwNumOutData = 0;
-            // The buffer must hold at least dwReadLen bytes because it is pinned and handed to
-            // native code that writes into it directly.
+            // The buffer must hold at least dwReadLen bytes; native code writes whole words, so a
+            // buffer too short for them is read through a padded copy.
             if (pwReadData == null || pwReadData.Length==0 || pwReadData.Length<dwReadLen)
                 return ECError.EC_INVALIDPARM;
 
-            GCHandle oGcHandle0 = GCHandle.Alloc(pwReadData, GCHandleType.Pinned);
+            byte[] abyNativeData = pwReadData.Length < ((dwReadLen + 1) / 2) * 2 ? new byte[((dwReadLen + 1) / 2) * 2] : pwReadData;
+            GCHandle oGcHandle0 = GCHandle.Alloc(abyNativeData, GCHandleType.Pinned);
             IntPtr ipNativePwReadData = oGcHandle0.AddrOfPinnedObject();
             ECError eRet;
             UInt32 dwNumOutData =0;
@@ -850,6 +851,8 @@ namespace EcMasterDotNet
             // gives 5, not 6.
             pdwNumOutData = dwNumOutData * 2 < dwReadLen ? dwNumOutData * 2 : dwReadLen;
             oGcHandle0.Free();
+            if (abyNativeData != pwReadData)
+                Array.Copy(abyNativeData, pwReadData, (int)dwReadLen);
             return eRet;
         }
 
@@ -867,7 +870,10 @@ namespace EcMasterDotNet
             if (pwWriteData == null || pwWriteData.Length == 0)
                 return ECError.EC_INVALIDPARM;
 
-            GCHandle oGcHandle0 = GCHandle.Alloc(pwWriteData, GCHandleType.Pinned);
+            byte[] abyNativeData = pwWriteData.Length < ((dwWriteLen + 1) / 2) * 2 ? new byte[((dwWriteLen + 1) / 2) * 2] : pwWriteData;
+            if (abyNativeData != pwWriteData)
+                Array.Copy(pwWriteData, abyNativeData, pwWriteData.Length);
+            GCHandle oGcHandle0 = GCHandle.Alloc(abyNativeData, GCHandleType.Pinned);
             IntPtr ipNativePwWriteData = oGcHandle0.AddrOfPinnedObject();
             ECError eRet = (ECError)CEcWrapper.ecWriteSlaveEEPRom(m_dwMasterInstanceId, bFixedAddressing, 
                      wSlaveAddress, wEEPRomStartOffset, ipNativePwWriteData, (dwWriteLen + 1) / 2, dwTimeout);
