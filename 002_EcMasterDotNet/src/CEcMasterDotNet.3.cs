@@ -176,13 +176,21 @@ namespace EcMasterDotNet
 							// On an aux-clock failure the instance is released here, because the
 							// caller gets an error and no master is running.
 							CEcWrapper.ecDone(m_dwMasterInstanceId);
+							if (IsRunModeEnabled(EcRunMode.RasServer))
+								RasSrvStop(3000);
+							m_tRunMode = 0;
 							return ECError.EC_NOMEMORY;
 						}
 						ECError eErr = (ECError)CEcWrapper.ecOsAuxClkInit(ClkModule, (1000000u / FrequencySet), m_pvTimingEvent);
 						if (ECError.EC_NOERROR != eErr)
 						{
 							CEcWrapper.ecOsDbgMsg("ERROR at auxiliary clock initialization!\n");
+							CEcWrapper.ecOsDeleteEvent(m_pvTimingEvent);
+							m_pvTimingEvent = IntPtr.Zero;
 							CEcWrapper.ecDone(m_dwMasterInstanceId);
+							if (IsRunModeEnabled(EcRunMode.RasServer))
+								RasSrvStop(3000);
+							m_tRunMode = 0;
 							return eErr;
 						}
 					}
@@ -212,7 +220,16 @@ namespace EcMasterDotNet
                             // If the gateway server fails, the master is deinitialised and
                             // released in reverse order of setup before the error is returned.
                             CEcWrapper.ecDeinitMaster(m_dwMasterInstanceId);
+                            if (IntPtr.Zero != m_pvTimingEvent)
+                            {
+                                CEcWrapper.ecOsAuxClkDeinit();
+                                CEcWrapper.ecOsDeleteEvent(m_pvTimingEvent);
+                                m_pvTimingEvent = IntPtr.Zero;
+                            }
+                            if (IsRunModeEnabled(EcRunMode.RasServer))
+                                RasSrvStop(3000);
                             CEcWrapper.ecDone(m_dwMasterInstanceId);
+                            m_tRunMode = 0;
                             return eErr;
                         }
 
@@ -230,7 +247,7 @@ namespace EcMasterDotNet
                 m_dwMasterInstanceId = dwMasterInstanceId;
                 // The RAS client layer is shared and counted. Only the first connection
                 // initialises it, and DeinitMaster closes it when the last one goes away. The
-                // counter also goes up when initialisation fails.
+                // counter is taken back when initialisation fails.
                 if (m_dwRasConnectionCounter++ == 0)
                 {
                     SDN_ATEMRAS_T_CLNTPARMS tClntParms = new SDN_ATEMRAS_T_CLNTPARMS();
@@ -250,7 +267,10 @@ namespace EcMasterDotNet
 
                     dwRes = (ECError)CEcWrapper.ecRasClntInit(ref tClntParms, false);
                     if (ECError.EC_NOERROR != dwRes)
+                    {
+                        m_dwRasConnectionCounter--;
                         return dwRes;
+                    }
                 }
 
                 /* create a master instance */
@@ -287,7 +307,10 @@ namespace EcMasterDotNet
 
                     dwRes = (ECError)CEcWrapper.ecMbxGatewayClntInit(ref tMbxGwClntParms);
                     if (ECError.EC_NOERROR != dwRes)
+                    {
+                        m_dwMbxGatewayConnectionCounter--;
                         return dwRes;
+                    }
                 }
 
                 /* create a master instance */
@@ -539,10 +562,10 @@ namespace EcMasterDotNet
 
         public ECError GetMasterRedState(ref bool pbActive)
         {
-            // The caller's value is passed in, and the native result lands only in the local copy.
-            // pbActive is not assigned back.
+            // The caller's value is passed in, and the native result is assigned back to pbActive.
             bool _pbActive = (bool)CEcWrapperTypes.Conv(pbActive);
             ECError _dwRes = CEcWrapperTypes.ConvResAsError(CEcWrapper.ecGetMasterRedState(m_dwMasterInstanceId, ref _pbActive));
+            pbActive = _pbActive;
             return _dwRes;
         }
 
