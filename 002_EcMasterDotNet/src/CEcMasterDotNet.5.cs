@@ -404,6 +404,8 @@ namespace EcMasterDotNet
                     ,_dwTimeout
                 )
                );
+            pdwCmdResult = (UInt32)_pdwCmdResult;
+            pdwErrorCode = (UInt32)_pdwErrorCode;
 
             return tRes;
         }
@@ -938,7 +940,6 @@ namespace EcMasterDotNet
             EC_T_WORD _wEEPRomStartOffset = (EC_T_WORD)CEcWrapperTypes.Conv(wEEPRomStartOffset);
             // pwReadData is a single ref UInt16 passed by reference into the native call, while
             // dwReadLen states the length of the read.
-            EC_T_WORD _pwReadData = (EC_T_WORD)CEcWrapperTypes.Conv(pwReadData);
             EC_T_DWORD _dwReadLen = (EC_T_DWORD)CEcWrapperTypes.Conv(dwReadLen);
             // pdwNumOutData is a ref parameter, so its incoming value passes through Conv before
             // the native call.
@@ -954,12 +955,13 @@ namespace EcMasterDotNet
                     ,_bFixedAddressing
                     ,_wSlaveAddress
                     ,_wEEPRomStartOffset
-                    ,ref _pwReadData
+                    ,ref pwReadData
                     ,_dwReadLen
                     ,ref _pdwNumOutData
                     ,_dwTimeout
                 )
                );
+            pdwNumOutData = (UInt32)_pdwNumOutData;
 
 
 
@@ -999,7 +1001,6 @@ namespace EcMasterDotNet
             EC_T_WORD _wSlaveAddress = (EC_T_WORD)CEcWrapperTypes.Conv(wSlaveAddress);
             EC_T_WORD _wEEPRomStartOffset = (EC_T_WORD)CEcWrapperTypes.Conv(wEEPRomStartOffset);
             // A single ref UInt16 is passed as the write source together with dwWriteLen.
-            EC_T_WORD _pwWriteData = (EC_T_WORD)CEcWrapperTypes.Conv(pwWriteData);
             EC_T_DWORD _dwWriteLen = (EC_T_DWORD)CEcWrapperTypes.Conv(dwWriteLen);
             UInt32 _dwTimeout = (UInt32)CEcWrapperTypes.Conv(dwTimeout);
 
@@ -1012,7 +1013,7 @@ namespace EcMasterDotNet
                     ,_bFixedAddressing
                     ,_wSlaveAddress
                     ,_wEEPRomStartOffset
-                    ,ref _pwWriteData
+                    ,ref pwWriteData
                     ,_dwWriteLen
                     ,_dwTimeout
                 )
@@ -1274,6 +1275,7 @@ namespace EcMasterDotNet
                     ,_dwTimeout
                 )
                );
+            pbSlavePDIAccessActive = (bool)_pbSlavePDIAccessActive;
 
 
 
