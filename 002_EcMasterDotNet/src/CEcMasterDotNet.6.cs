@@ -26,6 +26,8 @@ namespace EcMasterDotNet
             uint dwRetVal = CEcWrapper.ecActiveSlaveEEPRomReq(m_dwMasterInstanceId, dwClientId__CSharp, dwTferId__CSharp, bFixedAddressing__CSharp, wSlaveAddress__CSharp, ref pbSlavePDIAccessActive__CSharp, dwTimeout__CSharp);
 //---- dll call ---- End ---
 
+            pbSlavePDIAccessActive = pbSlavePDIAccessActive__CSharp;
+
             ECError oCallWrapperRes = CEcWrapperTypes.ConvResAsError(dwRetVal);
 
             return oCallWrapperRes;
@@ -67,18 +69,17 @@ namespace EcMasterDotNet
 
 
         /// <summary>
-        /// adwSlaveId is a single uint passed by reference, not an array, so the native side gets
-        /// the address of this one local copy. dwMaxNumSlaveIds is forwarded unchanged, and the
+        /// adwSlaveId is passed by reference straight to the native side, which writes up to
+        /// dwMaxNumSlaveIds ids from there on. dwMaxNumSlaveIds is forwarded unchanged, and the
         /// wrapper does not compare it with the storage it passes.
         /// </summary>
         public ECError HCGetSlaveIdsOfGroup(uint dwGroupIndex, ref uint adwSlaveId, uint dwMaxNumSlaveIds)
         {
             uint dwGroupIndex__CSharp = (uint)CEcWrapperTypes.Conv(dwGroupIndex);
-            uint adwSlaveId__CSharp = (uint)CEcWrapperTypes.Conv(adwSlaveId);
             uint dwMaxNumSlaveIds__CSharp = (uint)CEcWrapperTypes.Conv(dwMaxNumSlaveIds);
 
 //---- dll call ---- Start ---
-            uint dwRetVal = CEcWrapper.ecHCGetSlaveIdsOfGroup(m_dwMasterInstanceId, dwGroupIndex__CSharp, ref adwSlaveId__CSharp, dwMaxNumSlaveIds__CSharp);
+            uint dwRetVal = CEcWrapper.ecHCGetSlaveIdsOfGroup(m_dwMasterInstanceId, dwGroupIndex__CSharp, ref adwSlaveId, dwMaxNumSlaveIds__CSharp);
 //---- dll call ---- End ---
 
             ECError oCallWrapperRes = CEcWrapperTypes.ConvResAsError(dwRetVal);
@@ -202,6 +203,8 @@ namespace EcMasterDotNet
             uint dwRetVal = CEcWrapper.ecDcIsEnabled(m_dwMasterInstanceId, ref pbDcIsEnabled__CSharp);
 //---- dll call ---- End ---
 
+            pbDcIsEnabled = pbDcIsEnabled__CSharp;
+
             ECError oCallWrapperRes = CEcWrapperTypes.ConvResAsError(dwRetVal);
 
             return oCallWrapperRes;
@@ -285,6 +288,11 @@ namespace EcMasterDotNet
             uint dwRetVal = CEcWrapper.ecDcmGetStatus(m_dwMasterInstanceId, ref pdwErrorCode__CSharp, ref pnDiffCur__CSharp, ref pnDiffAvg__CSharp, ref pnDiffMax__CSharp);
 //---- dll call ---- End ---
 
+            pdwErrorCode = pdwErrorCode__CSharp;
+            pnDiffCur = pnDiffCur__CSharp;
+            pnDiffAvg = pnDiffAvg__CSharp;
+            pnDiffMax = pnDiffMax__CSharp;
+
             ECError oCallWrapperRes = CEcWrapperTypes.ConvResAsError(dwRetVal);
 
             return oCallWrapperRes;
@@ -306,6 +314,12 @@ namespace EcMasterDotNet
 //---- dll call ---- Start ---
             uint dwRetVal = CEcWrapper.ecDcxGetStatus(m_dwMasterInstanceId, ref pdwErrorCode__CSharp, ref pnDiffCur__CSharp, ref pnDiffAvg__CSharp, ref pnDiffMax__CSharp, ref pnTimeStampDiff__CSharp);
 //---- dll call ---- End ---
+
+            pdwErrorCode = pdwErrorCode__CSharp;
+            pnDiffCur = pnDiffCur__CSharp;
+            pnDiffAvg = pnDiffAvg__CSharp;
+            pnDiffMax = pnDiffMax__CSharp;
+            pnTimeStampDiff = pnTimeStampDiff__CSharp;
 
             ECError oCallWrapperRes = CEcWrapperTypes.ConvResAsError(dwRetVal);
 
@@ -332,6 +346,8 @@ namespace EcMasterDotNet
 //---- dll call ---- Start ---
             uint dwRetVal = CEcWrapper.ecDcmGetBusShiftConfigured(m_dwMasterInstanceId, ref pbBusShiftConfigured__CSharp);
 //---- dll call ---- End ---
+
+            pbBusShiftConfigured = pbBusShiftConfigured__CSharp;
 
             ECError oCallWrapperRes = CEcWrapperTypes.ConvResAsError(dwRetVal);
 
@@ -362,6 +378,8 @@ namespace EcMasterDotNet
 //---- dll call ---- Start ---
             uint dwRetVal = CEcWrapper.ecDcmGetAdjust(m_dwMasterInstanceId, ref pnAdjustPermil__CSharp);
 //---- dll call ---- End ---
+
+            pnAdjustPermil = pnAdjustPermil__CSharp;
 
             ECError oCallWrapperRes = CEcWrapperTypes.ConvResAsError(dwRetVal);
 
@@ -691,6 +709,8 @@ namespace EcMasterDotNet
 //---- dll call ---- Start ---
             uint dwRetVal = CEcWrapper.ecIsTopologyChangeDetected(m_dwMasterInstanceId, ref pbTopologyChangeDetected__CSharp);
 //---- dll call ---- End ---
+
+            pbTopologyChangeDetected = pbTopologyChangeDetected__CSharp;
 
             ECError oCallWrapperRes = CEcWrapperTypes.ConvResAsError(dwRetVal);
 
