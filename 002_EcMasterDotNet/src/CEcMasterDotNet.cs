@@ -163,7 +163,7 @@ namespace EcMasterDotNet
                         {
                             IntPtr ptr2     = Marshal.AllocHGlobal(outdata.Length);
                             Marshal.Copy(outdata, 0, ptr2, outdata.Length);
-                            CEcWrapper.ecSetNotificationData(unmParms, pvData, (uint)outdata.Length);
+                            CEcWrapper.ecSetNotificationData(unmParms, ptr2, (uint)outdata.Length);
                             Marshal.FreeHGlobal(ptr2);
                         }
                     }
@@ -324,7 +324,7 @@ namespace EcMasterDotNet
 
         }
         /// <summary>
-        /// Detaches only the two handlers the constructor added. Client registration, servers and
+        /// Detaches the two handlers the constructor added and turns translation off. Client registration, servers and
         /// connections are left for the caller to close.
         /// </summary>
         public void Dispose()
@@ -332,6 +332,8 @@ namespace EcMasterDotNet
             // Unregister our notification handlers
             OnEcNotification        -= OnHandleEcNotification;
             OnRasNotification       -= OnHandleRasNotification;
+
+            EnableTranslation(false);
         }
         /// <summary>
         /// Some common values from EcDefs.h, EcType.h etc.
