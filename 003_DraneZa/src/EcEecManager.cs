@@ -143,7 +143,7 @@ namespace DraneZa
                     
                     // A row with an empty message does not end the search, so a later row with the
                     // same code can still supply the text.
-                    if (errMsg.Length > 0)
+                    if (!string.IsNullOrEmpty(errMsg))
                     {
                         // Missing data bytes stay zero, so the format placeholders {3} to {7}
                         // always have a value. More than five bytes in eec.Data would throw
