@@ -245,11 +245,10 @@ namespace DraneZa
                 return text; // no dictionary variables
             }
 
-            // Each key is replaced in dictionary order as "@"+Key. Only the leading @ is consumed,
-            // so "@Name@" with Name=Acme becomes "Acme@". A key that is a prefix of another key
-            // can corrupt the longer key, depending on order.
+            // Each key is replaced in dictionary order as "@"+Key+"@", so "@Name@" with
+            // Name=Acme becomes "Acme".
             return _oemData.Aggregate<KeyValuePair<string, string>, string>(text,
-                                          _func ?? (_func= (a, b) => a.Replace(@"@" + b.Key, b.Value)));
+                                          _func ?? (_func= (a, b) => a.Replace(@"@" + b.Key + @"@", b.Value)));
         }
 
 
