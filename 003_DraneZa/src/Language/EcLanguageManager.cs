@@ -349,9 +349,18 @@ namespace DraneZa.Language
         {
             dict = new Dictionary<int, EcLanguageTextItem>();
                     
-            // Directory.GetFiles throws if the language folder is missing. That exception is not
-            // caught here.
-            string[] languageFiles = Directory.GetFiles(LanguagePath + languageId, fileFilterPattern);
+            // Directory.GetFiles throws if the language folder is missing. That exception is
+            // logged and the language counts as not loaded.
+            string[] languageFiles;
+            try
+            {
+                languageFiles = Directory.GetFiles(LanguagePath + languageId, fileFilterPattern);
+            }
+            catch (Exception ex)
+            {
+                LogManager.GlobalLogger.LogException("langitem" + languageId + ".xml", ex);
+                return false;
+            }
             foreach (string languageFile in languageFiles)
             {
                 Stream stream = null;
