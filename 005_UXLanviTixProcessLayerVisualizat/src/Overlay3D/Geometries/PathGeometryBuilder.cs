@@ -207,7 +207,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Geometries
                         if (lineLen <= countStep)
                         {
                             var start = p;
-                            var end = p + tmpLine * (len > lineLen ? lineLen : len);
+                            var end = len > lineLen ? p + tmpLine : p + tmpLine * (len / lineLen);
                             mb?.AddCylinder((Point3D)(Vector3D)start, (Point3D)(Vector3D)end, pathWidth, 8);
                         }
                         else
