@@ -230,19 +230,19 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Geometries
                     case ToolDirection.PlusZ:
                         break;
                     case ToolDirection.MinusZ:
-                        m.RotateAbsY(-90);
+                        m.RotateAbsY(180);
                         break;
                     case ToolDirection.PlusX:
                         m.RotateAbsY(90);
                         break;
                     case ToolDirection.MinusX:
-                        m.RotateAbsX(90);
+                        m.RotateAbsY(-90);
                         break;
                     case ToolDirection.PlusY:
                         m.RotateAbsX(-90);
                         break;
                     case ToolDirection.MinusY:
-                        m.RotateAbsY(180);
+                        m.RotateAbsX(90);
                         break;
                     default:
                         throw new NotSupportedException(property.Value +
