@@ -103,7 +103,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Geometries
         /// </summary>
         private bool Filter(Vector3 arrowPos, IList<Vector3?> directions, double maxPointSpacing, double maxArrowSpacing)
         {
-            if (directions == null || directions.Count == 0)
+            if (directions == null || directions.Count == 0 || this.lastArrowDirections == null || this.lastArrowDirections.Count < directions.Count)
             {
                 return false;
             }
@@ -112,7 +112,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Geometries
 #pragma warning disable S3267 // Loops should be simplified with "LINQ" expressions
             foreach (Vector3? row in directions)
             {
-                if (!row.HasValue)
+                if (!row.HasValue || !this.lastArrowDirections[i].HasValue)
                 {
                     return false;
                 }
