@@ -407,7 +407,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ManipulatorParts
 
     private void UpdateTransformation()
     {
-      TransformationChangedHelper.UpdateTransformation(Model);
+      TransformationChangedHelper?.UpdateTransformation(Model);
     }
 
     #endregion
