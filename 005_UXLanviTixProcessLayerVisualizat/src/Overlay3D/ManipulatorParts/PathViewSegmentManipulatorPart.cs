@@ -24,7 +24,9 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ManipulatorParts
       {
         foreach (var part in parts)
         {
-          PathManipulatorParts.Add(CreatePathManipulatorPart(part));
+          var manPart = CreatePathManipulatorPart(part);
+          collection.Add(manPart, part);
+          PathManipulatorParts.Add(manPart);
         }
       }
     }
@@ -112,7 +114,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ManipulatorParts
 
       trajectorySegments.ForEach(x =>
       {
-        var targets = this.collection;
+        var targets = this.collection.ToList();
         foreach (var target in targets)
         {
           if (target.Value == x)
@@ -120,8 +122,11 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ManipulatorParts
             if (target.Value == x)
             {
               // remove the item
-              Parent.Children.Remove(target.Key);
+              target.Key.ContentChanged -= PathManipulatorPart_ContentChanged;
+              target.Key.AdditionalParts.ForEach(y => { Parent?.Children.Remove(y); });
+              Parent?.Children.Remove(target.Key);
               PathManipulatorParts.Remove(target.Key);
+              collection.Remove(target.Key);
             }
           }
         }
@@ -168,7 +173,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ManipulatorParts
           {
             PathManipulatorParts.ForEach(y =>
             {
-              if (positionStatement == y.PartData.Positions)
+              if (y.PartData.Positions.Contains(positionStatement))
               {
                 y.Transparency = transparencyValue;
               }
@@ -242,6 +247,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ManipulatorParts
       if (sender is ManipulatorPart pathManipulatorPart)
       {
         // first unattach self
+        var visibility = Visibility;
         Visibility = Visibility.Collapsed;
 
         // now remove gui objects of pathManipulator
@@ -252,7 +258,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ManipulatorParts
 
         // attach each gui manipulator part again
         AttachTo(parent);
-        Visibility = Visibility.Visible;
+        Visibility = visibility;
       }
     }
 
