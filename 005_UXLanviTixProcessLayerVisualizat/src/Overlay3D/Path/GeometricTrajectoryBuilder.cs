@@ -318,7 +318,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path
                 }
                 var pointShape = GetPointShape(statement, isFirstStatement);
                 // The first statement adds only its last position, but later statements add all
-                // positions. This keeps the running count out of line with the knot list.
+                // positions.
                 if (isFirstStatement && statement.Positions.Any())
                 {
                     splineKnots.Add(new SplinePoint(statement.Positions.Last().TransformationInWorld.GetP()) { PointShape = pointShape });
@@ -330,11 +330,12 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path
                         splineKnots.Add(new SplinePoint(position.TransformationInWorld.GetP()) { PointShape = pointShape });
                     }
                 }
-                // The mapping records one counted index per statement, not the number of knots
-                // actually added. With multi-position statements it points at the statement's
-                // first knot only when the counts agree.
-                indexMapping.Add(statementIndex, splineKnotIndex);
-                splineKnotIndex++;
+                // The mapping records the last knot added so far for each statement.
+                if (splineKnots.Count > 0)
+                {
+                    indexMapping.Add(statementIndex, splineKnots.Count - 1);
+                }
+                splineKnotIndex = splineKnots.Count;
                 isFirstStatement = false;
             }
             return splineKnots;
@@ -362,13 +363,14 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path
         private void InitCurrentBaseAndTool(int statementIndex)
         {
             var positionStatements = PathViewSegment?.PositionStatements;
-            // The initial frames are taken without the external-TCP swap applied in
+            // The initial frames are taken with the same external-TCP swap applied in
             // CreatePathSegmentPreChecksAndInit.
             if (positionStatements != null && positionStatements.Count > statementIndex)
             {
                 var statement = positionStatements[statementIndex];
-                CurrentBase = statement?.Base;
-                CurrentTool = statement?.Tool;
+                var externalTcp = statement?.ExternalTcp == true;
+                CurrentBase = externalTcp ? statement.Tool : statement?.Base;
+                CurrentTool = externalTcp ? statement.Base : statement?.Tool;
                 return;
             }
             CurrentBase = null;
