@@ -78,9 +78,13 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path
             {
                 return Array.Empty<IPathViewSegment>();
             }
-            // This indexes element 0 of the routine's segments, so it relies on CreateFromRoutine
-            // returning a segment; a null routine or a logged failure gives an empty list here.
+            // This indexes element 0 of the routine's segments; a null routine or a logged failure
+            // gives an empty list here, which yields no segments.
             var allElements = CreateFromRoutine(item.Routine);
+            if (allElements.Count == 0)
+            {
+                return Array.Empty<IPathViewSegment>();
+            }
             // IndexOf returns -1 when the statement is absent, which moves the window to indices
             // -5..3, so only the first four statements are kept.
             var currentStatementIndex = allElements[0].PositionStatements.IndexOf(item);
