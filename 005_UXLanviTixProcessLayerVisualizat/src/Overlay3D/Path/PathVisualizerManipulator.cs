@@ -312,12 +312,19 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path
                 while (keepRunning)
                 {
                     Logger.Trace(() => $"{Thread.CurrentContext.ContextID} {Task.CurrentId} {nameof(PathVisualizerManipulator)}.{nameof(VisualizeOnThreadAsync)}() |- {nameof(Execute)}.{nameof(Execute.OnUIThreadAsync)}() |- keepRunning");
-                    DoVisualize();
-
-                    lock (lockVisualizationRequested)
+                    var completed = false;
+                    try
                     {
-                        VisualisationRequested--;
-                        keepRunning = VisualisationRequested > 0;
+                        DoVisualize();
+                        completed = true;
+                    }
+                    finally
+                    {
+                        lock (lockVisualizationRequested)
+                        {
+                            VisualisationRequested = completed ? VisualisationRequested - 1 : 0;
+                            keepRunning = VisualisationRequested > 0;
+                        }
                     }
                 }
             });
