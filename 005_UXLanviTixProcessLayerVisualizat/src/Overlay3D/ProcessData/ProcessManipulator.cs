@@ -277,6 +277,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProcessData
         {
             if (ProcessVisuModeAll)
             {
+                ClearAll();
                 UpdateAll();
             }
         }
@@ -478,7 +479,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProcessData
 
         private void Application_LayoutClosing(object sender, LayoutClosingEventArgs e)
         {
-            base.Children.Clear();
+            ClearAll();
             IsEnabled = false;
             // Observer handlers are removed but _showProcess is kept, so LayoutLoaded can restore
             // them.
