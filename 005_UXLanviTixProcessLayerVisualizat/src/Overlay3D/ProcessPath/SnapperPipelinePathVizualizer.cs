@@ -153,7 +153,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProcessPath
                     var pathResult = Path?.FilteredSegments.SelectMany(x => x.Positions).ToList<IPosition>();
                     // Only the filtered whole path gets the motion properties; the other three
                     // cases return positions unchanged.
-                    PrepareForRcs(pathResult);
+                    if (pathResult != null) PrepareForRcs(pathResult);
                     return pathResult;
                 case VisualizationData.FocusedOriginal: return OriginalFocusedSegment?.Positions.ToList<IPosition>();
                 case VisualizationData.FocusedFiltred: return FilteredFocusedSegment?.Positions.ToList<IPosition>();
