@@ -176,6 +176,11 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Ux
 		/// </summary>
 		private void DisableMenu()
 		{
+			if (_teachingIsActive && _simulationIsRunning)
+			{
+				return;
+			}
+
 			_itemsCache.Clear();
 			_items.ForEach(x => _itemsCache.Add(x));
 			_items.Clear();
@@ -184,11 +189,16 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Ux
 		}
 
 		/// <summary>
-		/// Restores the items in their cached order and the normal tooltip. If both teaching and
-		/// simulation had disabled the menu, the second disable cached an empty list.
+		/// Restores the items in their cached order and the normal tooltip. The menu stays
+		/// disabled while either teaching or simulation is still active.
 		/// </summary>
 		private void ReEnableMenu()
 		{
+			if (_teachingIsActive || _simulationIsRunning)
+			{
+				return;
+			}
+
 			_items.Clear();
 			_itemsCache.ForEach(x => _items.Add(x));
 			_itemsCache.Clear();
