@@ -92,6 +92,10 @@ namespace LanviTix.WelcomeWindow.UI.View
             {
                 return;
             }
+            if (isOnline.HasValue)
+            {
+                await MyWebView.CoreWebView2.AddScriptToExecuteOnDocumentCreatedAsync($@"window.globalSettings = window.globalSettings || {{}}; window.globalSettings.IsOnline = {isOnline.Value.ToString().ToLowerInvariant()};");
+            }
             MyWebView.CoreWebView2.Navigate(uri);
 
             if (!isOnline.HasValue)
@@ -188,10 +192,10 @@ namespace LanviTix.WelcomeWindow.UI.View
 
                 // Ensure the WebView2 environment is created with the specified user data folder.
                 var welcomeWindowAppConfigFolder = Path.Combine(appConfigFolder, nameof(WelcomeWindow));
-                var environment = await CoreWebView2Environment.CreateAsync(null, welcomeWindowAppConfigFolder).ConfigureAwait(false);
+                var environment = await CoreWebView2Environment.CreateAsync(null, welcomeWindowAppConfigFolder);
 
                 // Ensure the WebView2 is initialized with the environment.
-                await MyWebView.EnsureCoreWebView2Async(environment).ConfigureAwait(false);
+                await MyWebView.EnsureCoreWebView2Async(environment);
 
                 // Handle navigation events to open local layouts.
                 MyWebView.NavigationStarting += WebView_NavigationStarting;
