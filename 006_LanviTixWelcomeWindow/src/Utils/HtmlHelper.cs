@@ -28,9 +28,9 @@ namespace LanviTix.WelcomeWindow.Utils
                 try
                 {
                     var requestTask = client.GetAsync(uri);
-                    // .Result blocks the calling thread until the request or the timeout finishes
+                    // Waits asynchronously until the request or the timeout finishes
                     // first. A late request is not cancelled.
-                    if (Task.WhenAny(requestTask, timeoutTask).Result == timeoutTask)
+                    if (await Task.WhenAny(requestTask, timeoutTask).ConfigureAwait(false) == timeoutTask)
                     {
                         return HttpStatusCode.RequestTimeout;
                     }
