@@ -180,7 +180,7 @@ namespace LanviTix.WelcomeWindow
             // after.
             if (checkMessage == HttpStatusCode.Forbidden)
             {
-                welcomeWindow.Close();
+                welcomeWindow.Dispatcher.Invoke(welcomeWindow.Close);
                 OpenWelcomeWindowCommand.DisableActionItem();
             }
 
