@@ -136,13 +136,13 @@ namespace BelneVel.BrisaLio
 		{
 			if (!this.ObjectStore.Solution.IsOpen)
 				return true;
-			// If the UI declines to close the solution, the solution is saved and true is still
-			// returned. Callers must check Solution.IsOpen afterwards, as DoExit does, rather than
-			// rely on the result.
+			// If the UI declines to close the solution, the solution is saved and false is
+			// returned while it stays open. Without a UI it is saved and true is returned, as
+			// nobody can be asked; a new or opened solution then replaces it.
 			if (this.ObjectStoreUi2 != null && this.ObjectStoreUi2.CloseSolution())
 				return true;
 			this.ObjectStore.Solution.Save();
-			return true;
+			return this.ObjectStoreUi2 == null || !this.ObjectStore.Solution.IsOpen;
 		}
 
 		private static void CloseEditors(List<IEditorFrame2> editors, bool withoutCheck)
