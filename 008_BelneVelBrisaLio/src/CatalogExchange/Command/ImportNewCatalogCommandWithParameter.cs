@@ -180,9 +180,9 @@ namespace BelneVel.BrisaLio.CatalogExchange.Command
             catch (IOException ex)
             {
                 DebugLogger.WriteError(ex);
-                // Shown directly rather than through RunOnUiContext, so it may run on a pool
-                // thread.
-                messageBoxLauncher.Show(Properties.Resources.CatalogExchangeAccessDenied, Properties.Resources.CatalogExchangeImportErrorTitle, LandaliaMessageBoxMessageType.Error, LandaliaMessageBoxButton.OK);
+                // Posted through RunOnUiContext because this may run on a pool thread.
+                RunOnUiContext(() => { messageBoxLauncher.Show(Properties.Resources.CatalogExchangeAccessDenied, Properties.Resources.CatalogExchangeImportErrorTitle, LandaliaMessageBoxMessageType.Error, LandaliaMessageBoxButton.OK); });
+                RunOnUiContext(() => { catalogExchangeMainViewModel.EnableButtons(); });
             }
             catch (Exception)
             {
