@@ -213,9 +213,9 @@ namespace BelneVel.BrisaLio.Controls
             if (renderer == null)
                 return 0;
 
-            // The border is drawn around the clip rectangle, not the client rectangle, so a
-            // partial repaint places it at the edges of the invalidated region.
-            return (hashDelegates[BorderStyleAdv] as DrawBorderEventHandler)(e.Graphics, e.ClipRectangle);
+            // The border is drawn around the client rectangle, so a partial repaint still places
+            // it at the edges of the button.
+            return (hashDelegates[BorderStyleAdv] as DrawBorderEventHandler)(e.Graphics, ClientRectangle);
         }
 
         private void DrawBorderDelegateRoutine()
