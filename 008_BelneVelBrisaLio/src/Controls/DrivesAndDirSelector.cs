@@ -88,8 +88,8 @@ namespace BelneVel.BrisaLio.Controls
         }
 
         /// <summary>
-        /// Replaces the parent's children with only the matching subdirectory and marks the parent
-        /// expanded. Expanding it later therefore does not load the siblings. Any failure returns
+        /// Loads all subdirectories of the parent if they are not loaded yet, marks the parent
+        /// expanded and returns the node of the matching subdirectory. Any failure returns
         /// null.
         /// </summary>
         private TreeNode AddSubDirToNode(TreeNode parentNode, string subDirPath)
@@ -101,14 +101,23 @@ namespace BelneVel.BrisaLio.Controls
                 return null;
             }
 
-            parentNode.Nodes.Clear();
-
             try
             {
+                if (!this.expandedNodes.Contains(parentNode))
+                {
+                    parentNode.Nodes.Clear();
+                    FileSystemInfo[] dirs = parentDirectoryInfo.GetDirectories();
+                    Array.Sort(dirs, fileSystemInfoComparer);
+                    foreach (var dir in dirs)
+                    {
+                        this.AddTreeItem(dir, parentNode.Nodes);
+                    }
+
+                    this.expandedNodes.Add(parentNode);
+                }
+
                 var subDirectoryInfo = parentDirectoryInfo.GetDirectories(subDirPath).FirstOrDefault();
-                var addedTreeItem = this.AddTreeItem(subDirectoryInfo, parentNode.Nodes);
-                this.expandedNodes.Add(parentNode);
-                return addedTreeItem;
+                return subDirectoryInfo == null ? null : parentNode.Nodes[subDirectoryInfo.FullName];
             }
             catch (System.Exception)
             {
