@@ -225,8 +225,10 @@ namespace BelneVel.BrisaLio.ConvertAszWizard
                     curState = WizardStates.SelectAszPage;
                     break;
                 case WizardStates.SelectAszPage:
+                    Finish();
                     curState = WizardStates.FinishPage;
-                    break;
+                    FireStateChanged();
+                    return;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
