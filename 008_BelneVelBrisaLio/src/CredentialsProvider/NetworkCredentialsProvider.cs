@@ -354,10 +354,10 @@ namespace BelneVel.BrisaLio.CredentialsProvider
                 return null;
             }
 
-            // Any entry for the key counts here, including the false written below by an earlier
-            // load. The stored entry is then deleted and null returned, so a stored credential is
-            // handed out at most once until RejectCredentials clears the key.
-            if (this.userEntered.ContainsKey(key))
+            // Only a true entry, written when the credential was typed in the dialog, counts here.
+            // The stored entry is then deleted and null returned, so a stored credential is not
+            // handed out after one was typed in, until RejectCredentials clears the key.
+            if (this.userEntered.TryGetValue(key, out var entered) && entered)
             {
                 storedCredential.Delete();
                 storedCredential.Dispose();
