@@ -79,7 +79,11 @@ namespace BelneVel.BrisaLio.Dialogs
 		/// <returns>the result</returns>
 		public BelneVel.Common.WorkVisual.Answer Show()
 		{
+			// Stays modeless but waits until the window closes, so Answer is final here.
+			var frame = new System.Windows.Threading.DispatcherFrame();
+			Closed += (s, e) => frame.Continue = false;
 			base.Show();
+			System.Windows.Threading.Dispatcher.PushFrame(frame);
 			return Answer;
 		}
 
