@@ -8,12 +8,13 @@ namespace IWshRuntimeLibrary
     /// </summary>  
     [System.Runtime.InteropServices.ComImport]  
     [System.Runtime.InteropServices.Guid("F935DC23-1CF0-11D0-ADB9-00C04FD58A0B")]  
+    [System.Runtime.InteropServices.InterfaceType(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
     [System.Reflection.DefaultMember("FullName")]  
     public interface IWshShortcut  
     {  
         /// <summary>
-        /// For a ComImport interface, the declaration order gives the vtable slots, so members must
-        /// keep this order. FullName has DispId 0, which matches the DefaultMember attribute.
+        /// Calls go through IDispatch by DispId, so each member must keep its DispId.
+        /// FullName has DispId 0, which matches the DefaultMember attribute.
         /// </summary>
         string FullName { [System.Runtime.InteropServices.DispId(0)]
 
