@@ -176,10 +176,11 @@ namespace BelneVel.BrisaLio.Internal
             g.Dispose();
 
             Rectangle clientRect = Button.ClientRectangle;
-            // Adds half of the image's right edge, which shifts centred text right of the image.
+            // On a Normal-type button with an image, adds half of the image's right edge, which
+            // shifts centred text right of the image.
             // Example: width 100, margins 5, text 30, image right 25 gives (100-10-30)/2 + 12.5 =
             // 42.5, truncated to 42.
-            int partWidth = (int)Math.Max(0, (clientRect.Width - 2 * horizontalMargin - size.Width) / 2 + (imageRect.Right/2));
+            int partWidth = (int)Math.Max(0, (clientRect.Width - 2 * horizontalMargin - size.Width) / 2 + (Button.Image != null && Button.ButtonType == Syncfusion.Windows.Forms.Tools.ButtonTypes.Normal ? imageRect.Right / 2 : 0));
             int partHeight = (int)Math.Max(0, (clientRect.Height - 2 * verticalMargin - size.Height) / 2);
 
             switch (button.TextAlign)
@@ -213,9 +214,12 @@ namespace BelneVel.BrisaLio.Internal
                     break;
             }
 
-            // Text never starts left of one pixel past the image, even when left-aligned. This
-            // needs imageRect to be computed first.
-            this.textPoint.X = Math.Max(textPoint.X, imageRect.Right + 1);
+            // On a Normal-type button with an image, text never starts left of one pixel past the
+            // image, even when left-aligned. This needs imageRect to be computed first.
+            if (Button.Image != null && Button.ButtonType == Syncfusion.Windows.Forms.Tools.ButtonTypes.Normal)
+            {
+                this.textPoint.X = Math.Max(textPoint.X, imageRect.Right + 1);
+            }
         }
 
         /// <summary>
