@@ -36,6 +36,7 @@ namespace BelneVel.BrisaLio.Internal
         public EngineeringLevelControl()
         {
             InitializeComponent();
+            engineeringLevels.Changed += EngineeringLevels_Changed;
         }
 
         #endregion
