@@ -72,9 +72,9 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.BestMatchingProfileInspection
         {
             get
             {
-                // Every read rebuilds the list from the stored configuration, creating new
-                // accessors through the factory. Instances from an earlier read are no longer in
-                // the list, so connection state is not carried over between reads.
+                // Every read rebuilds the list from the stored configuration. Accessors of
+                // repositories that are still configured are kept, so connection state is carried
+                // over between reads. Accessors for new entries are created through the factory.
                 LoadRepositoriesFromConfig();
                 return optionPackageRepositories;
             }
@@ -283,10 +283,13 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.BestMatchingProfileInspection
         public void DisconnectRepositories()
         {
             // Enumerating the property reloads the list first, so the disconnect calls go to the
-            // accessors created by that reload.
-            foreach (var r in OptionPackageRepositories)
+            // accessors held after that reload.
+            lock (syncObject)
             {
-                r.Disconnect();
+                foreach (var r in OptionPackageRepositories)
+                {
+                    r.Disconnect();
+                }
             }
         }
 
@@ -374,13 +377,25 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.BestMatchingProfileInspection
             {
                 // The list is cleared and rebuilt in configuration order, with one accessor per
                 // configured repository name.
+                var previousRepositories = this.optionPackageRepositories.ToList();
                 this.optionPackageRepositories.Clear();
                 var repositories = this.profileSwitchConfigurationAccessor.GetConfiguration().Repositories;
                 foreach (var repositoryInfo in repositories)
                 {
-                    var repository = this.onDemandOptionPackageRepositoryFactory.CreateRepository(repositoryInfo.RepositoryName);
+                    var repository = previousRepositories.FirstOrDefault(x => x.Name.Equals(repositoryInfo.RepositoryName, StringComparison.InvariantCultureIgnoreCase));
+                    if (repository != null)
+                    {
+                        previousRepositories.Remove(repository);
+                    }
+                    else
+                    {
+                        repository = this.onDemandOptionPackageRepositoryFactory.CreateRepository(repositoryInfo.RepositoryName);
+                    }
+
                     this.optionPackageRepositories.Add(repository);
                 }
+
+                previousRepositories.ForEach(x => x.Disconnect());
             }
         }
 
