@@ -128,7 +128,8 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
                         && io.PreparationState != PreparationState.RegisteredForUninstall
                         && io.PreparationState != PreparationState.Uninstalled);
 
-                if (installedOption != null)
+                dependencyIsValid = installedOption != null && requiredDependency.Versions == null;
+                if (installedOption != null && requiredDependency.Versions != null)
                 {
                     var linkableDependencyVersions =
                         requiredDependency.Versions.Where(v => v.IsSupported).ToList();
