@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -50,8 +51,8 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.InstallationActions
 
         public override void Install(ZipFile zipFile, string destinationPath, IKopFileInfo kopInfoToInstall)
         {
-            // The first returned path is treated as the extracted DeviceDescriptions root. With
-            // includePath true, that holds when the archive lists the directory entry first.
+            // The extracted DeviceDescriptions root is the first returned path, or the nearest
+            // folder of that name above it when the archive lists a file first.
             string tmpExtractPath = ExtractFromKop(devDescriptionPathInKop, destinationPath, zipFile).FirstOrDefault();
             if (tmpExtractPath == null)
             {
@@ -60,6 +61,15 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.InstallationActions
 
             var optionFolder = new DirectoryInfo(tmpExtractPath);
             if (!optionFolder.Exists)
+            {
+                optionFolder = new FileInfo(tmpExtractPath).Directory;
+                while (optionFolder != null && !string.Equals(optionFolder.Name, devDescriptionPathInKop, StringComparison.OrdinalIgnoreCase))
+                {
+                    optionFolder = optionFolder.Parent;
+                }
+            }
+
+            if (optionFolder == null || !optionFolder.Exists)
             {
                 return;
             }
