@@ -74,9 +74,8 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.InstallationActions
             // Recursive mode is a plain prefix match, so "Help" also matches "HelpExtra/...".
             // Non-recursive mode takes only direct children, compared with the unnormalised path.
             IEnumerable<ZipEntry> result = extractRecursive ? zipFile.Entries.Where(zE => zE.FileName.ToLowerInvariant().StartsWith(modPath)) : zipFile.Entries.Where(zE => Path.GetDirectoryName(zE.FileName.ToLowerInvariant()) == path.ToLowerInvariant());
-            // Dropping the first entry relies on the folder entry being listed before its
-            // contents.
-            result = includePath ? result : result.Skip(1);
+            // Without the path, the entry naming the matched path itself is dropped.
+            result = includePath ? result : result.Where(zE => zE.FileName.ToLowerInvariant().TrimEnd('/') != modPath.TrimEnd('/'));
             foreach (ZipEntry entry in result)
             {
                 if (!entry.IsDirectory)
