@@ -260,7 +260,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.InstallationActions
                     {
                         CatalogName = Path.GetFileNameWithoutExtension(kopName),
                         Hidden = true,
-                        Provider = "Syritia.ObjectStoreUI.StructureProvider.DomainObjectsProvider,\u00A0Syritia.ObjectStoreUI"
+                        Provider = "Syritia.ObjectStoreUI.StructureProvider.DomainObjectsProvider, Syritia.ObjectStoreUI"
                     });
 
             catalogConfig = configList.ToArray();
