@@ -57,10 +57,12 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.InstallationActions
                 return;
             }
 
-            // Only tools that carry at least one WorkVisual execution are considered; the count of
-            // this filtered array is what decides which execution is the last one.
+            // Only tools that carry at least one WorkVisual startup execution for the current
+            // execution time are considered; the count of this filtered array is what decides which
+            // execution is the last one.
             ExternalToolMetaData[] tools = this.kopConfigurationAccess.Load(zipFile.Name, kopInfoToInstall.Metadata.SchemaVersion)
-                .ExternalTools.Where(tool => tool.ExternalToolExecutions.OfType<WorkVisualExternalToolExecutionMetaData>().Any()).ToArray();
+                .ExternalTools.Where(tool => tool.ExternalToolExecutions.OfType<WorkVisualExternalToolExecutionMetaData>()
+                    .Any(exec => exec.Type == ExternalToolExecutionType.Startup && exec.ExecutionTime == this.externalToolExecutionTime)).ToArray();
             for (int index = 0; index < tools.Length; index++)
             {
                 ExternalToolMetaData tool = tools[index];
@@ -87,7 +89,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.InstallationActions
                 }
                 // In the Prepare phase the extracted installers are removed right after they run.
                 // In other phases the files stay under destinationPath.
-                if (this.externalToolExecutionTime == ExternalToolExecutionTime.Prepare)
+                if (this.externalToolExecutionTime == ExternalToolExecutionTime.Prepare && workVisualExecutions.Length > 0)
                 {
                     DeleteExtractedFiles(destinationPath, tool);
                 }
