@@ -223,8 +223,18 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
         public void Delete(string path)
         {
             // Passes a callback that is never true, so the synchronous removal cannot be
-            // cancelled; errors propagate to the caller.
-            this.DeleteOption(path, () => false);
+            // cancelled; errors propagate to the caller, and an ExtensionInstallerException also
+            // raises TaskAborted.
+            try
+            {
+                this.DeleteOption(path, () => false);
+            }
+            catch (ExtensionInstallerException exception)
+            {
+                this.OnDeleteCompleted(this, new RunWorkerCompletedEventArgs(null, exception, false));
+                throw;
+            }
+
             this.RaiseInstallationCompleted(null);
         }
 
@@ -400,8 +410,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
                         {
                             this.OnDoDelete(this, new DoWorkEventArgs(optionPackagePath));
                             // A cancelled install returns null, so the result has no package; the
-                            // worker completion still sees Cancelled only if the BackgroundWorker
-                            // sets it.
+                            // check has set e.Cancel, so the worker completion sees Cancelled.
                             return null;
                         }
                     }
@@ -499,11 +508,10 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
                 this.ExtensionManager.UninstallExtension(kopPath, kopFileInfo.Name, kopFileInfo.Version.ToString());
                 DebugLogger.WriteInfo("General", $"Successful removed option '{kopFileInfo.Name} V{kopFileInfo.Version}' .");
             }
-            catch (ExtensionInstallerException exception)
+            catch (ExtensionInstallerException)
             {
-                // An ExtensionInstallerException raises TaskAborted here directly; in the
-                // asynchronous path the worker completion handler raises it a second time.
-                this.OnDeleteCompleted(this, new RunWorkerCompletedEventArgs(null, exception, false));
+                // An ExtensionInstallerException is passed on as it is; the caller or the worker
+                // completion handler raises TaskAborted.
                 throw;
             }
             catch (Exception)
@@ -586,9 +594,10 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
 
             string sourceFilePath = input.SourceFilePath;
             string optionsRootDirectory = input.DestinationDirectory;
-            // The lambda reads e.Cancel at each check, but nothing shown sets it to true, so
-            // cancelling depends on the worker.
-            e.Result = this.InstallOption(optionsRootDirectory, sourceFilePath, () => e.Cancel);
+            // The lambda copies the worker's pending cancellation into e.Cancel at each check, so
+            // a cancelled run is reported as cancelled.
+            var backgroundWorker = sender as BackgroundWorker;
+            e.Result = this.InstallOption(optionsRootDirectory, sourceFilePath, () => e.Cancel = backgroundWorker != null && backgroundWorker.CancellationPending);
         }
 
         private void OnInstallationCompleted(object sender, RunWorkerCompletedEventArgs e)
