@@ -108,7 +108,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
         }
 
         /// <inheritdoc/>
-        public override OptionPackageRepositoryType RepositoryType => this.GetRepositoryInfo().RepositoryType;
+        public override OptionPackageRepositoryType RepositoryType => this.GetRepositoryInfo()?.RepositoryType ?? default(OptionPackageRepositoryType);
 
         /// <inheritdoc/>
         public override BelneVel.CoreUtil.Network.NetworkConnectResult Connect()
