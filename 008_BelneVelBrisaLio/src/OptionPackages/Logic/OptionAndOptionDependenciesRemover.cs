@@ -312,15 +312,6 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
                         {
                             this.RemoveOptionPackageFromDisk(landaliaOptionPackageAdapter);
                         }
-
-                        // RemoveCompleted is raised right after the delete is started, so in the
-                        // asynchronous path it can come before FinishRemove has run.
-                        OptionPackageEventsArgs removeCompletedEvent = new OptionPackageEventsArgs(
-                            OptionPackageEventTypes.RemoveCompleted,
-                            optionPackageToRemove.Name,
-                            new Version(landaliaOptionPackageAdapter.Version));
-                        this.optionPackageEventsHandler.RaiseOptionPackageEvents(this, removeCompletedEvent);
-                        removeCompletedEvent.GetTextAndLog(OptionPackageEventTypes.RemoveCompleted);
                     }
                 }
             }
@@ -353,7 +344,11 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
 
             // FinishRemove runs only on TaskCompleted; unlike the asynchronous path, no
             // TaskAborted handler is attached here.
-            kopFileInstaller.TaskCompleted += (kop, rebootNeeded) => this.FinishRemove(landaliaOptionPackageAdapter);
+            kopFileInstaller.TaskCompleted += (kop, rebootNeeded) =>
+            {
+                this.FinishRemove(landaliaOptionPackageAdapter);
+                this.RaiseRemoveCompleted(landaliaOptionPackageAdapter);
+            };
 
             // The flag is set before the delete starts, so a repeated request for the same package
             // is ignored even while the delete is still running.
@@ -375,10 +370,24 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
                 }
             };
 
-            kopFileInstaller.TaskCompleted += (kop, rebootNeeded) => this.FinishRemove(landaliaOptionPackageAdapter);
+            kopFileInstaller.TaskCompleted += (kop, rebootNeeded) =>
+            {
+                this.FinishRemove(landaliaOptionPackageAdapter);
+                this.RaiseRemoveCompleted(landaliaOptionPackageAdapter);
+            };
 
             landaliaOptionPackageAdapter.UninstallationTriggered = true;
             kopFileInstaller.DeleteAsync(landaliaOptionPackageAdapter.Package.Path);
+        }
+
+        private void RaiseRemoveCompleted(InstalledOptionData landaliaOptionPackageAdapter)
+        {
+            OptionPackageEventsArgs removeCompletedEvent = new OptionPackageEventsArgs(
+                OptionPackageEventTypes.RemoveCompleted,
+                landaliaOptionPackageAdapter.Package.Name,
+                new Version(landaliaOptionPackageAdapter.Version));
+            this.optionPackageEventsHandler.RaiseOptionPackageEvents(this, removeCompletedEvent);
+            removeCompletedEvent.GetTextAndLog(OptionPackageEventTypes.RemoveCompleted);
         }
     }
 }
