@@ -244,11 +244,11 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
         [CanBeNull]
         private static Dependency GetControllerDependency(LandaliaOptionPackage optionPackage)
         {
-            // Takes the first dependency that is either any application dependency or one named
-            // KSS, VSS or KRC in any letter case. The order of the dependency list decides which
-            // one is used.
+            // Takes the first dependency that is either an application dependency other than
+            // WorkVisual or one named KSS, VSS or KRC in any letter case. The order of the
+            // dependency list decides which one is used.
             return optionPackage.OptionData.Dependencies.FirstOrDefault(x =>
-                x.DependencyType == DependencyType.Application || x.Identifier.Equals(KssControllerType, StringComparison.InvariantCultureIgnoreCase) || x.Identifier.Equals(VssControllerType, StringComparison.InvariantCultureIgnoreCase) || x.Identifier.Equals(KrcControllerType, StringComparison.InvariantCultureIgnoreCase));
+                (x.DependencyType == DependencyType.Application && !x.Identifier.Equals(WorkVisualDependencyIdentifier, StringComparison.InvariantCultureIgnoreCase)) || x.Identifier.Equals(KssControllerType, StringComparison.InvariantCultureIgnoreCase) || x.Identifier.Equals(VssControllerType, StringComparison.InvariantCultureIgnoreCase) || x.Identifier.Equals(KrcControllerType, StringComparison.InvariantCultureIgnoreCase));
         }
 
         /// <summary>
