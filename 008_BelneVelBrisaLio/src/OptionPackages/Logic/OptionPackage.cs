@@ -72,9 +72,15 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
                 return true;
             }
 
-            // Only supported ranges are checked; the unsupported ranges only matter for the
-            // empty-list test above, so a version outside every supported range is rejected.
-            if (result.SupportedVersions.Any(supported => CheckIfDependencyIsInRange(optionPackageDependency.Version, supported)))
+            // A version inside an unsupported range is rejected. Without supported ranges any other
+            // version is accepted; otherwise it must lie inside a supported range.
+            if (result.UnsupportedVersions.Any(unsupported => CheckIfDependencyIsInRange(optionPackageDependency.Version, unsupported)))
+            {
+                return false;
+            }
+
+            if ((result.SupportedVersions.Count == 0) ||
+                result.SupportedVersions.Any(supported => CheckIfDependencyIsInRange(optionPackageDependency.Version, supported)))
             {
                 return true;
             }
