@@ -132,13 +132,16 @@ namespace BelneVel.BrisaLio.OptionPackages
             {
                // Nobody answers the update question in a scripted run, so the update is accepted
                // here. The item leaves the printed set so that its status after the update is
-               // logged again. The update command runs inside this branch, so an item in this
-               // state is never counted as a failure, even though IsError lists
-               // QuestionUpdatePackage.
+               // logged again. The update command runs inside this branch, and the item counts as
+               // a failure only if its status after the update is an error.
                case InstallationState.QuestionUpdatePackage:
                   installItemStatusPrinted.Remove(optionPackageInstallItem);
                   logger.WriteWarning("Replacing an already installed version of " + optionPackageInstallItem.OptionPackage.Name + ":");
                   optionPackageInstallItem.ValidUpdateCommand.Execute(null);
+                  if (IsError(optionPackageInstallItem.InstallationStatus))
+                  {
+                     success = false;
+                  }
                   break;
 
                default:
