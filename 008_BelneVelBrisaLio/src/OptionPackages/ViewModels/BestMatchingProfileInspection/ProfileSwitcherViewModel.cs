@@ -458,7 +458,7 @@ public class ProfileSwitcherViewModel : Common.WorkVisual.ViewModel, IProfileSwi
 
             var result = await this.onDemandPackageChecker
                              .CheckPackages(onDemandOptionPackages, new SimpleProgress<int>(this.OnCheckProgressChanged))
-                             .ConfigureAwait(false);
+                             .ConfigureAwait(true);
             // The result is stored before EnableCreateDynamicProfileButton is set. That setter
             // re-raises the tooltip, which reads this result.
             this.lastPackageCheckResult = result;
