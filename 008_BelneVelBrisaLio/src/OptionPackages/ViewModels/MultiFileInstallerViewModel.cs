@@ -227,7 +227,19 @@ namespace BelneVel.BrisaLio.OptionPackages.ViewModels
       // the thread that called RunWorkerAsync.
       backgroundWorker.DoWork += (o, e) => PrepareInstallation();
 
-      backgroundWorker.RunWorkerCompleted += (o, e) => QueueNewInstallation();
+      backgroundWorker.RunWorkerCompleted += (o, e) =>
+      {
+        if (e.Error != null)
+        {
+          foreach (var item in OptionPackageInstallItems.Where(item => item.InstallationStatus != InstallationState.ConsistencyError))
+          {
+            item.InstallationStatus = InstallationState.ConsistencyError;
+            item.ErrorMessage = e.Error.Message;
+          }
+        }
+
+        QueueNewInstallation();
+      };
       backgroundWorker.RunWorkerAsync();
     }
 
