@@ -622,7 +622,7 @@ namespace BelneVel.BrisaLio.ProjectManager
       }
 
       this.explorerTree.RefreshDrives();
-      this.explorerTree.SelectedPath = this.StartupDirectory;
+      this.explorerTree.SelectedPath = this.startupDirectory;
 
       // Runs after navigation, so the push made by OnSelectedDirectoryChanged is discarded and the
       // startup folder begins with no back history.
@@ -739,16 +739,24 @@ namespace BelneVel.BrisaLio.ProjectManager
       this.nameToStartEdit = Resources.NewFolderName;
 
       int counter = 1;
-      // Finds the first free name. Because counter starts at 1 and is pre-incremented, the
-      // sequence is the base name, then "(2)", "(3)", and so on.
-      while (currentDir.GetDirectories(this.nameToStartEdit, SearchOption.TopDirectoryOnly).Any())
+      try
       {
-        this.nameToStartEdit = string.Format("{0} ({1})", Resources.NewFolderName, ++counter);
-      }
+        // Finds the first free name. Because counter starts at 1 and is pre-incremented, the
+        // sequence is the base name, then "(2)", "(3)", and so on.
+        while (currentDir.GetDirectories(this.nameToStartEdit, SearchOption.TopDirectoryOnly).Any())
+        {
+          this.nameToStartEdit = string.Format("{0} ({1})", Resources.NewFolderName, ++counter);
+        }
 
-      // The list is not refilled here. The watcher's Created event triggers the refresh, and that
-      // refresh starts the label edit on nameToStartEdit.
-      currentDir.CreateSubdirectory(this.nameToStartEdit);
+        // The list is not refilled here. The watcher's Created event triggers the refresh, and that
+        // refresh starts the label edit on nameToStartEdit.
+        currentDir.CreateSubdirectory(this.nameToStartEdit);
+      }
+      catch (Exception e)
+      {
+        DebugLogger.WriteError(e);
+        this.nameToStartEdit = null;
+      }
     }
 
     /// <summary>
