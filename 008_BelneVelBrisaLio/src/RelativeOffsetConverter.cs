@@ -32,9 +32,8 @@ namespace BelneVel.BrisaLio
             CultureInfo cultureInfo = CultureInfo.CreateSpecificCulture("en-EN");
             if (targetType == typeof(double))
             {
-                // The unboxing cast throws InvalidCastException unless the source really is a
-                // double; an int source fails here too.
-                double val = (double)value;
+                // The source may be a double or an integer; both are widened to double here.
+                double val = System.Convert.ToDouble(value);
                 double argument;
                 if (double.TryParse(parameter.ToString(), NumberStyles.Any, cultureInfo, out argument))
                 {
