@@ -154,7 +154,7 @@ namespace BelneVel.BrisaLio.SolutionUpdateUtilities
       this.UpdateEveryWhere<Atoms.Product.IJob>(
         (job) =>
         {
-          foreach (var statement in job.TaskList.Statements)
+          foreach (var statement in job.TaskList.Statements.ToList())
           {
             // convert statements of subroutines into commands
             if (statement is Atoms.Actions.IExecuteSubroutineStatement)
