@@ -147,7 +147,7 @@ namespace BelneVel.BrisaLio.SolutionUpdateUtilities
         case "SINT": return 8;
         case "UDINT": return 32;
         case "UINT": return 16;
-        case "ILINT": return 64;
+        case "ULINT": return 64;
         case "USINT": return 8;
         case "WORD": return 16;
         default: return 0;
