@@ -81,8 +81,12 @@ namespace BelneVel.BrisaLio.ToolPanel.Implementation
       // InvalidCastException here.
       foreach (var subCmdInfo in ((CollectionCommand)cmdInfo.Command).SubCommandInfos)
       {
-        // A sub-command of an unsupported type makes item null, and the next line then throws.
+        // A sub-command of an unsupported type makes item null and is skipped.
         var item = CreateBarItem(subCmdInfo);
+        if (item == null)
+        {
+          continue;
+        }
         // Sub-items are run through DropDownItemClicked instead, so the button's own Click handler
         // is detached to keep a command from running twice.
         item.Click -= new EventHandler(ItemClick);
