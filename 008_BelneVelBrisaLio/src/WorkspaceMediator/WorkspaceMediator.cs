@@ -342,9 +342,10 @@ namespace BelneVel.BrisaLio.WorkspaceMediator
             this.lastActiveSolutionView[e.Workspace.SystemName] =
                 this.SelectedSolutionViewContext.Value as string;
 
-            // Unconfigured workspaces hide nothing on close.
+            // Unconfigured workspaces hide all visible editors on close.
             if (!this.configuration.ContainsKey(e.Workspace.SystemName))
             {
+                this.ShowHideEditors(false, e.Workspace.SystemName);
                 return;
             }
 
