@@ -370,12 +370,19 @@ namespace LanviTix.MadaService
             {
                 List<ISimComponent> components = Application.World.Components.Where(component => component.GetKrlExecutor() != null).ToList();
                 // Generation runs on a worker task while ShowDialog blocks the UI thread. The
-                // continuation closes the dialog after success, failure or cancellation, and any
-                // exception from the task is not observed.
-                Task.Factory.StartNew(progress2 => this.Generation(confirm: false, simComponents: components, CodeGenerationMode.Full, (ProgressDialog)progress2, ((ProgressDialog)progress2).CancellationToken), progress, CancellationToken.None)
-                    .ContinueWith((task, progress3) => ((ProgressDialog)progress3).Close(), progress, CancellationToken.None);
+                // continuation closes the dialog after success, failure or cancellation, and an
+                // exception from the task is reported once the dialog has closed.
+                var generationTask = Task.Factory.StartNew(progress2 => this.Generation(confirm: false, simComponents: components, CodeGenerationMode.Full, (ProgressDialog)progress2, ((ProgressDialog)progress2).CancellationToken), progress, CancellationToken.None);
+                generationTask.ContinueWith((task, progress3) => ((ProgressDialog)progress3).Close(), progress, CancellationToken.None);
 
                 progress.ShowDialog();
+
+                if (generationTask.IsFaulted && !(generationTask.Exception.GetBaseException() is OperationCanceledException))
+                {
+                    Logger.Error("MadaService");
+                    Logger.Error(generationTask.Exception);
+                    this.ConsoleViewModel.AppendError(generationTask.Exception.GetBaseException().Message);
+                }
             }
         }
 
@@ -829,8 +836,8 @@ namespace LanviTix.MadaService
 
             var localPath = controller.RobotDataPackFolder.PackFolderLocalPath;
             // Generation is also needed when no folder was unpacked or the folder holds no
-            // subdirectory. Any state other than NotAvailable returns true on its own.
-            return controller.RobotDataPackFolder.State != PackFolderState.NotAvailable || string.IsNullOrEmpty(localPath) || !Directory.Exists(localPath) || !Directory.GetDirectories(localPath).Any();
+            // subdirectory. A NotAvailable state returns true on its own.
+            return controller.RobotDataPackFolder.State == PackFolderState.NotAvailable || string.IsNullOrEmpty(localPath) || !Directory.Exists(localPath) || !Directory.GetDirectories(localPath).Any();
         }
 
         /// <summary>
