@@ -616,7 +616,7 @@ public class OptionalFeature : IXmlReadable, IXmlWritable {
 		public void WriteXml(XmlWriter writer) {
 			// A null namespace lets the writer use whatever namespace is currently in scope, so
 			// the root does not declare a namespace of its own.
-			writer.WriteStartElement(null, "ProgramInterface");
+			writer.WriteStartElement("ProgramInterface", null);
 			if (this.DocumentInfo != null) {
 				this.DocumentInfo.WriteXml(writer);
 			}
