@@ -73,9 +73,9 @@ namespace BelneVel.Dtms.Common.Tci.Tpf
                             switch (reader.LocalName)
                             {
                                 case "ParameterList":
-                                    // The item name passed here is "Parameter", while
-                                    // Parameter.ReadXml expects "ParameterItem".
-                                    ParameterList = SerializerHelper.ReadArray<Parameter>( reader, "Parameter", TpfRoot.TciNamespace );
+                                    // The item name passed here is "ParameterItem", as
+                                    // Parameter.ReadXml expects.
+                                    ParameterList = SerializerHelper.ReadArray<Parameter>( reader, "ParameterItem", TpfRoot.TciNamespace );
                                     break;
 
                                 default:
