@@ -31,7 +31,7 @@ namespace BelneVel.Dtms.Common.UserInterface
             // visible, so focus changes do not make the view jump.
             if (activeControl != null)
             {
-                if (new Rectangle(AutoScrollPosition, ClientSize).IntersectsWith(new Rectangle(activeControl.Location, activeControl.Size)))
+                if (new Rectangle(Point.Empty, ClientSize).IntersectsWith(new Rectangle(activeControl.Location, activeControl.Size)))
                 {
                     return AutoScrollPosition;
                 }
