@@ -27,7 +27,9 @@ namespace BelneVel.Dtms.Common.Xml.DTMParameterSchema
             return this.fdt_readAccess == other.fdt_readAccess
                    && this.fdt_writeAccess == other.fdt_writeAccess
                    && this.busAddress == other.busAddress
-                   && this.busMasterConfigurationPart.SequenceEqual(other.busMasterConfigurationPart);
+                   && (ReferenceEquals(this.busMasterConfigurationPart, other.busMasterConfigurationPart)
+                       || (this.busMasterConfigurationPart != null && other.busMasterConfigurationPart != null
+                           && this.busMasterConfigurationPart.SequenceEqual(other.busMasterConfigurationPart)));
         }
 
         [ContractAnnotation("null => false")]
