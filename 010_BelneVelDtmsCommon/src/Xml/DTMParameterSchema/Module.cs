@@ -26,7 +26,8 @@ namespace BelneVel.Dtms.Common.Xml.DTMParameterSchema
             if (other == null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
 
-            return this.fdt_readAccess == other.fdt_readAccess
+            return this.moduleId == other.moduleId
+                   && this.fdt_readAccess == other.fdt_readAccess
                    && this.fdt_readAccessSpecified == other.fdt_readAccessSpecified
                    && this.fdt_writeAccess == other.fdt_writeAccess
                    && this.fdt_writeAccessSpecified == other.fdt_writeAccessSpecified
