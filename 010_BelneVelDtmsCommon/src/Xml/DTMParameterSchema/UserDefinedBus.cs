@@ -131,6 +131,7 @@ namespace BelneVel.Dtms.Common.Xml.DTMParameterSchema
             this.EtherCatExtensionBus?.WriteXml(writer);
             this.pnio_DeviceList?.WriteXml(writer);
             this.cip_LANDALIADeviceNet?.WriteXml(writer);
+            this.cip_Node?.WriteXml(writer);
             writer.WriteEndElement();
         }
     }
