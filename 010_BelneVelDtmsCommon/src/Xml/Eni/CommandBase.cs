@@ -168,8 +168,8 @@ namespace BelneVel.Dtms.Common.Xml.Eni
         /// </summary>
         public virtual void WriteXml(XmlWriter writer)
         {
-            // Throws if Transitions is null, as on an instance that was never read.
-            foreach (var item in this.Transitions)
+            // Writes no Transition elements if Transitions is null, as on an instance that was never read.
+            foreach (var item in this.Transitions ?? new List<string>())
             {
                 SerializerHelper.WriteElement(writer, "Transition", item);
             }
