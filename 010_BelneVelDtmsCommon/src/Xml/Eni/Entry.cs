@@ -161,8 +161,9 @@ namespace BelneVel.Dtms.Common.Xml.Eni
                 SerializerHelper.WriteElement(writer, "SubIndex", SubIndex);
             if(BitLenSpecified)
                 SerializerHelper.WriteElement(writer, "BitLen", BitLen);
-            foreach(var n in Names)
-                SerializerHelper.WriteElement(writer, "Name", n);
+            if (Names != null)
+                foreach(var n in Names)
+                    SerializerHelper.WriteElement(writer, "Name", n);
             if(Comment != null)
                 SerializerHelper.WriteElementCData(writer, "Comment", Comment);
             if (DataType != null)
