@@ -96,11 +96,12 @@ namespace BelneVel.Dtms.Common.Xml.Eni
             if (this.GroupMemberCntSpecified)
                 SerializerHelper.WriteElement(writer, "GroupMemberCnt", this.GroupMemberCnt);
 
-            // Throws if IdentifyCmds is null, as on an instance that was never read.
-            foreach (var item in this.IdentifyCmds)
-            {
-                item.WriteXml(writer);
-            }
+            // No identify commands are written if IdentifyCmds is null, as on an instance that was never read.
+            if (this.IdentifyCmds != null)
+                foreach (var item in this.IdentifyCmds)
+                {
+                    item.WriteXml(writer);
+                }
 
 
             writer.WriteEndElement();
