@@ -172,11 +172,12 @@ namespace BelneVel.Dtms.Common.Xml.Eni
             if (this.BootStrap != null)
                 this.BootStrap.WriteXml(writer);
 
-            // Throws if Protocols is null, as on an instance that was built without reading.
-            foreach (var item in this.Protocols)
-            {
-                SerializerHelper.WriteElement(writer, "Protocol", item);
-            }
+            // A null Protocols list, as on an instance that was built without reading, writes nothing.
+            if (this.Protocols != null)
+                foreach (var item in this.Protocols)
+                {
+                    SerializerHelper.WriteElement(writer, "Protocol", item);
+                }
 
             if (this.CoE != null)
                 this.CoE.WriteXml(writer);
