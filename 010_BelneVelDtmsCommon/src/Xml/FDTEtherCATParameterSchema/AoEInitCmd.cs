@@ -35,8 +35,8 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
                 var hashCode = fixed_1.GetHashCode();
                 hashCode = (hashCode * 397) ^ (fdt_name != null ? fdt_name.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (int)timeout;
-                hashCode = (hashCode * 397) ^ (fdt_binData != null ? fdt_binData.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (this.Transition != null ? this.Transition.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (int)HashCode.Init.WithMany(fdt_binData);
+                hashCode = (hashCode * 397) ^ (int)HashCode.Init.WithMany(this.Transition);
                 return hashCode;
             }
         }
