@@ -752,6 +752,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema {
                 && mandatory == other.mandatory
                 && fixed_1 == other.fixed_1
                 && odIndex == other.odIndex
+                && fdt_bitPosition == other.fdt_bitPosition
                 && fdt_bitPositionSpecified == other.fdt_bitPositionSpecified
                 && Exclude.EnumerableEqual(other.Exclude);
         }
@@ -783,6 +784,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema {
                     .With(mandatory)
                     .With(fixed_1)
                     .With(odIndex)
+                    .With(fdt_bitPosition)
                     .With(fdt_bitPositionSpecified)
                     .WithMany(Exclude);
             }
