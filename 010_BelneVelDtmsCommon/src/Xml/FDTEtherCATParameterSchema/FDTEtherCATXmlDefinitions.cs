@@ -486,7 +486,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
         {
             if (ReferenceEquals(null, other)) return false;
             if (ReferenceEquals(this, other)) return true;
-            return dataLinkLayer.Equals(other.dataLinkLayer) && object.Equals(this.AoE, other.AoE) && object.Equals(this.CoE, other.CoE) && this.SoE.EnumerableEqual(other.SoE) && this.EoE.EnumerableEqual(other.EoE);
+            return dataLinkLayer.Equals(other.dataLinkLayer) && object.Equals(this.AoE, other.AoE) && object.Equals(this.CoE, other.CoE) && (this.FoE == null) == (other.FoE == null) && this.SoE.EnumerableEqual(other.SoE) && this.EoE.EnumerableEqual(other.EoE);
         }
         
         public override bool Equals(object obj)
@@ -499,7 +499,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTEtherCATParameterSchema
         
         public override int GetHashCode()
         {
-            return (int) HashCode.Init.With(dataLinkLayer).With(AoE).With(CoE).With(SoE).WithMany(SoE).WithMany(EoE);
+            return (int) HashCode.Init.With(dataLinkLayer).With(AoE).With(CoE).WithMany(SoE).WithMany(EoE);
         }
         
         public static bool operator ==(Mailbox left, Mailbox right)
