@@ -101,7 +101,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTUserInformationSchema {
                         this.administratorSpecified = true;
                         break;
                     case "loginTime":
-                        this.loginTime = System.DateTime.Parse(string.Intern(reader.Value), System.Globalization.CultureInfo.InvariantCulture);
+                        this.loginTime = System.DateTime.Parse(string.Intern(reader.Value), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.RoundtripKind);
                         this.loginTimeSpecified = true;
                         break;
                     case "loginLocation":
@@ -158,7 +158,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTUserInformationSchema {
                 writer.WriteAttributeString("administrator", null, SerializerHelper.ToString(this.administrator));
             }
             if ((this.loginTimeSpecified != false)) {
-                writer.WriteAttributeString("loginTime", null, System.Xml.XmlConvert.ToString(this.loginTime, System.Xml.XmlDateTimeSerializationMode.Unspecified));
+                writer.WriteAttributeString("loginTime", null, System.Xml.XmlConvert.ToString(this.loginTime, System.Xml.XmlDateTimeSerializationMode.RoundtripKind));
             }
             if ((this.loginLocation != null)) {
                 writer.WriteAttributeString("loginLocation", null, this.loginLocation);
