@@ -169,6 +169,11 @@ namespace BelneVel.Dtms.Common.Xml.Fdcml
 											Value.ReadXml(reader);
 											continue;
 
+										case "unsigned64":
+											Value = new Fdcml.Unsigned64();
+											Value.ReadXml(reader);
+											continue;
+
 										case "float32":
 											Value = new Fdcml.Float32();
 											Value.ReadXml(reader);
