@@ -852,7 +852,7 @@ namespace BelneVel.Dtms.Common.Xml.Fdcml
                     return EmbeddedDatatype.TimeOfDay6;
 
                 case "timeOfDay4":
-                    return EmbeddedDatatype.TimeOfDay6;
+                    return EmbeddedDatatype.TimeOfDay4;
 
                 case "timeDifference6":
                     return EmbeddedDatatype.TimeDifference6;
