@@ -222,8 +222,8 @@ namespace BelneVel.Dtms.Common.Xml.Kdml {
                         return "DATE";
                     }
                 case IecDataType.DATEANDTIME: {
-                        // Written as "DATETIME", but ParseDataType only accepts "DATEANDTIME", so
-                        // this value does not come back from a written document.
+                        // Written as "DATETIME"; ParseDataType accepts this as well as
+                        // "DATEANDTIME".
                         return "DATETIME";
                     }
                 case IecDataType.DINT: {
@@ -288,7 +288,7 @@ namespace BelneVel.Dtms.Common.Xml.Kdml {
         }
 
         /// <summary>
-        /// Recognises the same spellings as ToXmlString except for the date-and-time case. Any
+        /// Recognises the same spellings as ToXmlString, and also "DATEANDTIME". Any
         /// other string goes to SerializerHelper.Unexpected with IecDataType.Unknown as the
         /// fallback.
         /// </summary>
@@ -303,6 +303,7 @@ namespace BelneVel.Dtms.Common.Xml.Kdml {
                 case "DATE": {
                         return IecDataType.DATE;
                     }
+                case "DATETIME":
                 case "DATEANDTIME": {
                         return IecDataType.DATEANDTIME;
                     }
