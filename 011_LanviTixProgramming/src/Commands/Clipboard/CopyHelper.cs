@@ -64,7 +64,6 @@ namespace LanviTix.Programming.Commands.Clipboard
             try
             {
                 var destinationKrlDir = destinationDir.Manager.KrlFileSystem.Root.GetDirectory(destinationDir.FullPath);
-                var root = destinationDir.Manager.KrlFileSystem.Root;
                 var description = Resources.ImportKrlDirectoryCommand;
                 copyFileBusyScope = new BusyScope(true, description, theApplication, true, false);
                 if (importObjects == null)
@@ -78,7 +77,7 @@ namespace LanviTix.Programming.Commands.Clipboard
                 // sees current files.
                 destinationDir.Manager.SynchronizeToKrl(true);
 
-                if (IsDuplicateInImportFolder(importObjects, root, out var duplicateFilesList))
+                if (IsDuplicateInImportFolder(importObjects, destinationKrlDir, out var duplicateFilesList))
                 {
                     ShowDuplicateMessagebox(duplicateFilesList);
                 }
@@ -168,7 +167,7 @@ namespace LanviTix.Programming.Commands.Clipboard
 
         /// <summary>
         /// Clashes are matched by file name only, case-insensitively, against every file under the
-        /// root, so a file of the same name in another folder counts.
+        /// given destination directory.
         /// </summary>
         private bool IsDuplicateInImportFolder(IList<string> currentImportFolder, IKrlDirectory destinationKrlDir,
             out List<IKrlFile> fileList)
