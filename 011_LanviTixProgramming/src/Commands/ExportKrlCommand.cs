@@ -296,23 +296,22 @@ namespace LanviTix.Programming.Commands
                     if (Directory.Exists(Path.Combine(sourceFolder, directory.Name)))
                     {
                         var krlDirectory = directory.Manager.KrlFileSystem.Root.GetDirectory(directory.FullPath);
-                        // Each directory's result and file list replace those of earlier items
-                        // instead of adding to them.
-                        result = this.IsDuplicateInExportFolder(sourceFolder, krlDirectory, out var innerFiles);
-                        fileList = innerFiles;
+                        // Each directory's result and file list are added to those of earlier
+                        // items.
+                        result |= this.IsDuplicateInExportFolder(sourceFolder, krlDirectory, out var innerFiles);
+                        fileList.AddRange(innerFiles);
                     }
                     else
                     {
-                        // One selected directory that is missing from the folder ends the scan as
-                        // having no duplicates, even if earlier items matched.
-                        return false;
+                        // A selected directory that is missing from the folder has no duplicates
+                        // and is skipped.
+                        continue;
                     }
                 }
                 else if (destinationDirectory is IManagedProgram program)
                 {
                     var files = CheckDuplicatesInFile(sourceFolder, fileList, program, ref result);
                     this.completeFileNumber = fileList.Count;
-                    fileList = files.ToList();
                 }
             }
 
@@ -369,9 +368,9 @@ namespace LanviTix.Programming.Commands
                 fileName = tempString ?? "Unknown file";
             }
 
-            // completeFileNumber is zero when nothing matched, and then the double division yields
-            // infinity or NaN before the int cast. With buffer 3 and 6 files, 100 * 0.5 gives 50.
-            var calc = Math.Round(100 * (this.buffer / this.completeFileNumber));
+            // completeFileNumber is zero when nothing matched, and then the progress value stays
+            // at 0. With buffer 3 and 6 files, 100 * 0.5 gives 50.
+            var calc = this.completeFileNumber == 0 ? 0 : Math.Round(100 * (this.buffer / this.completeFileNumber));
             int complete = (int)calc;
             this.buffer++;
 
