@@ -121,9 +121,9 @@ namespace LanviTix.Programming.Commands
             {
                 ActionFinished = true;
             }
-            // The selected object is disposed after every apply call, whatever the result, so it
-            // must not be reused after ApplyAction returns.
-            if (SelectedObject is IDisposable disposable)
+            // The selected object is disposed only after a successful apply, so it must not be
+            // reused after ApplyAction returns true.
+            if (result && SelectedObject is IDisposable disposable)
             {
                 disposable.Dispose();
             }
