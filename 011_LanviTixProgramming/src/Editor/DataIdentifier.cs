@@ -67,7 +67,7 @@ namespace LanviTix.Programming.Editor
       /// <summary>
       ///   Gets the full qualified name that points to this data e.g. /R1/A3[]).
       /// </summary>
-      public string FullName => System.IO.Path.Combine(Path, Name);
+      public string FullName => string.IsNullOrEmpty(Path) || Path.EndsWith("/", StringComparison.Ordinal) ? Path + Name : Path + "/" + Name;
 
       /// <summary>
       /// DataMember is only honoured for DataContract serialization if the class has DataContract;
