@@ -65,8 +65,8 @@ namespace LanviTix.Programming.Editor
          LandaliaTextEditor editor = this.editorManager.GetEditor(filePath);
          if (editor != null)
          {
-            // Unlike GetText, this reads the document without going through the Dispatcher.
-            return editor.Document.GetText(editor.Document.GetLineByNumber(line));
+            // Like GetText, this reads the document through the Dispatcher.
+            return editor.Dispatcher.Invoke(() => editor.Document.GetText(editor.Document.GetLineByNumber(line)));
          }
 
          if (SystemModule.IsOperate(filePath))
