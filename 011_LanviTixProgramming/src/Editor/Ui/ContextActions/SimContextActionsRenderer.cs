@@ -325,7 +325,7 @@ namespace LanviTix.Programming.Editor.Ui.ContextActions
 
         public void Update() => Refresh(false);
 
-        public bool IsEnabled { get; private set; }
+        public bool IsEnabled { get; private set; } = true;
 
         #endregion
     }
