@@ -10,7 +10,7 @@ namespace LanviTix.Programming.Editor.Ui.Controls
     public class ExpanderDownHeaderButton : ButtonBase
     {
         public static readonly DependencyProperty IsExpandedProperty = DependencyProperty.Register("IsExpanded",
-            typeof(bool), typeof(ExpanderDownHeaderButton), new PropertyMetadata(true));
+            typeof(bool), typeof(ExpanderDownHeaderButton), new FrameworkPropertyMetadata(true, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
         public static readonly DependencyProperty OrientationProperty = DependencyProperty.Register("Orientation",
             typeof(Orientation), typeof(ExpanderDownHeaderButton), new PropertyMetadata(Orientation.Horizontal));
