@@ -383,13 +383,14 @@ namespace LanviTix.Programming.Editor.Ui.Controls
         private void RefreshIsOutOfDate()
         {
             var isOutOfDate = IsOutOfDate;
+            var wasOutOfDate = outOfDateOverlay.Visibility == Visibility.Visible;
             outOfDateOverlay.Visibility = isOutOfDate ? Visibility.Visible : Visibility.Collapsed;
             tree.Opacity = isOutOfDate ? 0.5 : 1;
 
-            // The flag is read a second time on purpose. A reload via LoadProgram only happens
-            // when the state differs between the two reads; otherwise the overlay and opacity
-            // update is all that is done.
-            if (IsOutOfDate == isOutOfDate) return;
+            // The previous state is taken from the overlay before it is updated. A reload via
+            // LoadProgram only happens when the state has changed; otherwise the overlay and
+            // opacity update is all that is done.
+            if (wasOutOfDate == isOutOfDate) return;
 
             if (isOutOfDate)
             {
