@@ -138,7 +138,9 @@ namespace LanviTix.Programming.Editor.Ui.Nodes
                 return;
             }
 
-            MoveStatement(dragStatement, index);
+            // The model holds no marker, so an index counted past the marker is reduced by one.
+            var modelIndex = Children.FirstOrDefault() is MarkerTreeNode && index > 0 ? index - 1 : index;
+            MoveStatement(dragStatement, modelIndex);
 
             var sourceParent = (ScopeTreeNode)dragSource.Parent;
             var targetParent = this;
@@ -264,20 +266,23 @@ namespace LanviTix.Programming.Editor.Ui.Nodes
             // The index is taken before any marker removal and is corrected below.
             var index = e.Statement.ParentScope.Statements.IndexOf(e.Statement);
 
-            // The node may already exist, for example when a drop has already inserted it.
-            if (GetChild(e.Statement) != null)
+            Owner.Dispatcher.Invoke(() =>
             {
-                return;
-            }
+                // The node may already exist, for example when a drop has already inserted it.
+                if (GetChild(e.Statement) != null)
+                {
+                    return;
+                }
 
-            var node = NodeFactory.CreateNodeForSource(e.Statement, Owner);
+                var node = NodeFactory.CreateNodeForSource(e.Statement, Owner);
 
-            if (RemoveMarkerIfExists() && index > 0)
-            {
-                index--;
-            }
+                if (RemoveMarkerIfExists() && index > 0)
+                {
+                    index--;
+                }
 
-            AddChild(node, index);
+                AddChild(node, index);
+            });
         }
 
         private void StatementRemoved(object sender, StatementRemovedEventArgs e)
