@@ -471,9 +471,9 @@ namespace LanviTix.Programming.Editor.Ui
         private Rect Center(Rect rect)
         {
             // Only the horizontal position is snapped; the vertical position is the rectangle's
-            // height as given by the element.
+            // top as given by the element.
             return new Rect(PixelSnapHelpers.Round(this.RenderSize.Width / 2 - 8, this.pixelSize.Width),
-                    rect.Height, 16, 16);
+                    rect.Y, 16, 16);
         }
 
         private void CancelDragDrop()
