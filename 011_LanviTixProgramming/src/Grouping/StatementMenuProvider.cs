@@ -20,7 +20,7 @@ namespace LanviTix.Programming.Grouping
 
         [ImportingConstructor]
         public StatementMenuProvider([Import] [NotNull] IStatementCommandManager statementCommandManager,
-                                     [CanBeNull] IRecentCommandManager recentCommandsManager)
+                                     [Import(AllowDefault = true)] [CanBeNull] IRecentCommandManager recentCommandsManager)
         {
             this.statementCommandManager = statementCommandManager ?? throw new ArgumentNullException(nameof(statementCommandManager));
             this.recentCommandsManager = recentCommandsManager;
