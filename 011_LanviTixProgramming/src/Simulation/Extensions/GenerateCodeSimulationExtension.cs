@@ -49,7 +49,9 @@ namespace LanviTix.Programming.Simulation.Extensions
                 throw new ArgumentNullException(nameof(components));
             }
 
-            return components.Any(component => component.GetKrlExecutor().IsOfflineSimulation());
+            return components.Any(component => component.GetKrlExecutor().IsOfflineSimulation() ||
+                                               (component.GetKrlExecutor().IsOnlineSimulation() &&
+                                                component.GetKrlExecutor().OnlineConnectionMode != OnlineConnectionMode.UseRRS));
         }
 
         /// <summary>
