@@ -69,6 +69,11 @@ namespace LanviTix.Programming.Simulation.Extensions
                     // The cast gives null when the component has no RRS robot controller behavior.
                     var rrsRobotController =
                         controller.Component.GetBehavior(BehaviorType.RRSRobotController) as IRrsRobotController;
+                    if (rrsRobotController == null)
+                    {
+                        continue;
+                    }
+
                     var rcsModuleVersion = rrsRobotController.GetVersion();
                     // Only major and minor versions are compared, so 8.6.3 against 8.6.10 passes,
                     // while 8.6 against 8.7 gives a warning.
