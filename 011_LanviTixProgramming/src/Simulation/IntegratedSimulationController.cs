@@ -167,7 +167,7 @@ namespace LanviTix.Programming.Simulation
             KrlController.GetSubmitInterpreters().ForEach(interpreter => interpreter.Stop());
 
             // Pause robot interpreter
-            KrlController.GetRobotInterpreter().Stop();
+            KrlController.GetRobotInterpreter()?.Stop();
         }
 
         /// <inheritdoc />
@@ -179,7 +179,7 @@ namespace LanviTix.Programming.Simulation
             KrlController.GetSubmitInterpreters().Where(interpreter => interpreter.State != InterpreterState.ExecutionDone).ForEach(interpreter => interpreter.Start());
 
             // Start robot interpreter
-            KrlController.GetRobotInterpreter().Start();
+            KrlController.GetRobotInterpreter()?.Start();
         }
 
         #region Implementation of IDisposable
