@@ -605,6 +605,8 @@ namespace LanviTix.Programming
                     OnErrorAction(true, null);
                     MessageService.AppendMessage(Resources.OnlineViewOnlyNoAddress, MessageLevel.Error);
                 });
+                this.IsInitializingSimulation = false;
+                return;
             }
 
             // With no enabled executors, no dialog is shown and the simulation starts with no
@@ -789,7 +791,7 @@ namespace LanviTix.Programming
                 {
                     // The dialog is passed in as the progress reporter. The continuation closes it
                     // whatever the outcome, so ShowDialog always returns.
-                    Task.Factory.StartNew(this.ResetSimulationControllers, progressDialog, CancellationToken.None)
+                    Task.Factory.StartNew(state => this.ResetSimulationControllers((IProgressReporter) state), progressDialog, CancellationToken.None)
                         .ContinueWith((task, progress) => ((ProgressDialog) progress).Close(),
                             progressDialog,
                             CancellationToken.None);
@@ -827,6 +829,10 @@ namespace LanviTix.Programming
                 {
                     this.OnInitializeSimulation(args);
                 }
+                else
+                {
+                    args.Cancel();
+                }
             }
             else if (SimulationControlModel.IsSimulationPaused)
             {
@@ -835,6 +841,10 @@ namespace LanviTix.Programming
                 {
                     OnContinueSimulation(args);
                 }
+                else
+                {
+                    args.Cancel();
+                }
             }
             else
             {
@@ -842,6 +852,10 @@ namespace LanviTix.Programming
                 if (!RaiseSimulationStateChanging(SimulationState.Pause))
                 {
                     OnPauseSimulation(args);
+                }
+                else
+                {
+                    args.Cancel();
                 }
             }
         }
