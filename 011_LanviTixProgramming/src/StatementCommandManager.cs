@@ -120,7 +120,7 @@ namespace LanviTix.Programming
         // A described group counts as root only if one of its descriptions names a group whose
         // identifier equals "Root" exactly, with case.
         var groupClasses = group.GroupDescriptions.Select(x => GetGroup(x.GroupIdentifier));
-        return groupClasses.Any(g => g.Identifier == "Root");
+        return groupClasses.Any(g => g != null && g.Identifier == "Root");
       }
 
       // A group with no descriptions counts as a root.
