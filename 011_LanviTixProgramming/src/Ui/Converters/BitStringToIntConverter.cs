@@ -18,9 +18,9 @@ namespace LanviTix.Programming.Ui.Converters
             // Trim as implementation for leading 'B' in sample code
             string strValue = System.Convert.ToString(value, CultureInfo.InvariantCulture)?.Trim('\\', '/', 'B', 'b', '\'');
 
-            // Null, blank or non-digit text yields 0 instead of throwing. After trimming, "B1011"
+            // Null, blank, non-binary or over-long text yields 0 instead of throwing. After trimming, "B1011"
             // becomes "1011".
-            if (string.IsNullOrWhiteSpace(strValue) || strValue.Any(c => !char.IsDigit(c)))
+            if (string.IsNullOrWhiteSpace(strValue) || strValue.Any(c => c != '0' && c != '1') || strValue.TrimStart('0').Length > 32)
                 return 0;
 
             // Parses as base 2, so "1011" gives 11.
