@@ -28,7 +28,7 @@ namespace LanviTix.Programming.Ui.Converters
             string strValue = value as string;
             // No leading 'B' is trimmed here, so "B101" yields an empty tooltip. The value must
             // already be plain digits that fit a byte.
-            if (string.IsNullOrWhiteSpace(strValue) || strValue.Any(c => !char.IsDigit(c)))
+            if (string.IsNullOrWhiteSpace(strValue) || strValue.Any(c => c != '0' && c != '1') || strValue.TrimStart('0').Length > 8)
                 return string.Empty;
 
             // Interpret the status in order of the protocol
