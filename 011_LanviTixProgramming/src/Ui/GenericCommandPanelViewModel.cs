@@ -63,6 +63,8 @@ namespace LanviTix.Programming.Ui
         this.NotifyOfPropertyChange();
         this.NotifyOfPropertyChange(nameof(this.SelectedObjects));
         this.NotifyOfPropertyChange(nameof(this.Name));
+        this.NotifyOfPropertyChange(nameof(this.Title));
+        this.NotifyOfPropertyChange(nameof(this.Description));
       }
     }
 
