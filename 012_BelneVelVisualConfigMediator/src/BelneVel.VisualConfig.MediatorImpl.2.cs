@@ -575,7 +575,10 @@ namespace BelneVel.VisualConfig.Mediator
             }
 
             // Avoid update of UI during creation process
-            connectionView.DelayProviderContentsChange = true;
+            if (connectionView != null)
+            {
+                connectionView.DelayProviderContentsChange = true;
+            }
 
             // This is true in standalone mode or when called from inside this component. Only a
             // call through NewProject outside standalone mode asks the tool-mediator component
@@ -634,7 +637,10 @@ namespace BelneVel.VisualConfig.Mediator
             // and outside standalone mode Modified reports true.
             visualConfigProjectName = string.Empty;
             projectOpen = true;
-            connectionView.ProjectOpen = true;
+            if (connectionView != null)
+            {
+                connectionView.ProjectOpen = true;
+            }
             // With a null path and projectOpen true, the caption becomes the resource text for a
             // new project.
             SetMainFormProjectInfo(null);
@@ -653,7 +659,10 @@ namespace BelneVel.VisualConfig.Mediator
                     Tracing.BelneVelVisualConfigMediatorImpl.TraceEvent(TraceEventType.Error, 0, message);
                 }
             }
-            connectionView.DelayProviderContentsChange = false;
+            if (connectionView != null)
+            {
+                connectionView.DelayProviderContentsChange = false;
+            }
         }
 
         /// <summary>
@@ -793,10 +802,13 @@ namespace BelneVel.VisualConfig.Mediator
             }
 
             // Avoid update of UI during closing process
-            connectionView.DelayProviderContentsChange = true;
+            if (connectionView != null)
+            {
+                connectionView.DelayProviderContentsChange = true;
 
-            // Closes VisualConfig project view
-            connectionView.ProjectOpen = false;
+                // Closes VisualConfig project view
+                connectionView.ProjectOpen = false;
+            }
 
             if (StandAlone || (!callTroughInterface))
             {
@@ -845,7 +857,10 @@ namespace BelneVel.VisualConfig.Mediator
                     Tracing.BelneVelVisualConfigMediatorImpl.TraceEvent(TraceEventType.Error, 0, message);
                 }
             }
-            connectionView.DelayProviderContentsChange = false;
+            if (connectionView != null)
+            {
+                connectionView.DelayProviderContentsChange = false;
+            }
         }
 
         /// <summary>
@@ -1099,6 +1114,7 @@ namespace BelneVel.VisualConfig.Mediator
                 {
                     stream.Close();
                 }
+                connectionView.DelayProviderContentsChange = false;
                 return false;
             }
             stream.Close();
@@ -1156,6 +1172,7 @@ namespace BelneVel.VisualConfig.Mediator
                     if (!toolProviderFdt.OpenProject(projectFileName))
                     {
                         // Cancel opening of project
+                        connectionView.DelayProviderContentsChange = false;
                         return false;
                     }
                 }
@@ -1253,6 +1270,7 @@ namespace BelneVel.VisualConfig.Mediator
             }
             catch (InvalidOperationException)
             {
+                connectionView.DelayProviderContentsChange = false;
                 return false;
             }
 
