@@ -1000,7 +1000,11 @@ namespace BelneVel.VisualConfig.Mediator {
                     }
                 }
 
-                return 1;
+                if (iot2 == IOType.Input || iot2 == IOType.Output) {
+                    return 1;
+                }
+
+                return iot1.CompareTo(iot2);
             }
 
             // Ask the provider for a comparer of this column
