@@ -170,9 +170,11 @@ namespace BelneVel.VisualConfig.Mediator
 				{
 					selectedTreeItemSource = null;
 					GetMainItemList(browserSource);
+
+					updateSignalTree = true;
 				}
-				// Only an empty right-hand tree sets updateSignalTree, so a rebuild of the left
-				// list alone does not refilter or raise OnItemsChanged.
+				// An empty tree on either side sets updateSignalTree, so a rebuild of either
+				// list refilters and raises OnItemsChanged.
 				if (!rightSignalTree.Browser.TreeItems.GetEnumerator().MoveNext())
 				{
 					selectedTreeItemDestination = null;
@@ -616,6 +618,7 @@ namespace BelneVel.VisualConfig.Mediator
 						
 						return result1;
 					}
+					return false;
 				}
 				else
 				{
