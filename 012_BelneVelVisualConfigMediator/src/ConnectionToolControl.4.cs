@@ -495,9 +495,10 @@ namespace BelneVel.VisualConfig.Mediator
                 // Try searching the display name
                 TryPreselectSelectedSignalFromDisplayName(isSearchInDestination, selectedSignal);
 
-                // Only the first connection of the clicked signal is offered for removal, even if
-                // it had several.
-                IConnection connection = connections.FirstOrDefault();
+                // The connection to the selected counterpart is offered for removal.
+                IConnection connection = connections.FirstOrDefault(c =>
+                    (c.To.SignalSystemName == selectedSignal.SystemName && c.To.SignalProviderSystemName == selectedSignal.SignalProviderSystemName) ||
+                    (c.From.SignalSystemName == selectedSignal.SystemName && c.From.SignalProviderSystemName == selectedSignal.SignalProviderSystemName));
                 if (connection != null)
                 {
                     if (MessageBox.Show(string.Format(Resources.ConfirmRemoveConnectionsForSignal, selectedSignal.DisplayName, signal.DisplayName), Resources.CaptionRemoveConnectionsForSignal, MessageBoxButtons.YesNo) == DialogResult.Yes)
