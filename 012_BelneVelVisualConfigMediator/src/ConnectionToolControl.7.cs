@@ -102,15 +102,14 @@ namespace BelneVel.VisualConfig.Mediator
                             {
                                 if (sourceProvider == null)
                                 {
-                                    // This walks backwards to index 0 without breaking, so the
-                                    // provider that is kept comes from the earliest matching row,
-                                    // not the nearest one. A ListProvider is also built for every
-                                    // match on the way.
+                                    // This walks backwards and stops at the first match, so the
+                                    // provider that is kept comes from the nearest matching row.
                                     for (int j = r; j >= 0; j--)
                                     {
                                         if (printRowElementList[j].Provider != null && printRowElementList[j].IsSource)
                                         {
                                             sourceProvider = new ListProvider(signalConnectionService.GetSignalProvider(printRowElementList[j].Provider), AdapterOrientation.Left);
+                                            break;
                                         }
                                     }
                                 }
@@ -121,6 +120,7 @@ namespace BelneVel.VisualConfig.Mediator
                                         if (printRowElementList[j].Provider != null && !printRowElementList[j].IsSource)
                                         {
                                             destinationProvider = new ListProvider(signalConnectionService.GetSignalProvider(printRowElementList[j].Provider), AdapterOrientation.Right);
+                                            break;
                                         }
                                     }
                                 }
