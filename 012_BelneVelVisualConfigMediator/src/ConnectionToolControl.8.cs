@@ -284,12 +284,11 @@ namespace BelneVel.VisualConfig.Mediator
 				}
 				// Mirror case: several destinations group into one source.
 				splitCount = signalConnectionService.GetSplitCount(list2[0].DataType, list3[0].DataType);
-				// When neither direction yields a usable split count, nothing is removed and the
-				// loop repeats with the same heads. In that case it only ends if the lists change,
-				// which they do not.
+				// When neither direction yields a usable split count, the heads cannot be paired
+				// and the loop stops, so the remaining signals produce no pair.
 				if (splitCount <= 0 || list3.Count < splitCount)
 				{
-					continue;
+					break;
 				}
 				IList<ConnectableSignal> list5 = new List<ConnectableSignal>();
 				for (int k = 0; k < splitCount; k++)
