@@ -176,7 +176,8 @@ namespace BelneVel.VisualConfig.Mediator
         if (disposing)
         {
           // Handlers are removed from the same objects Init attached them to; if Init never ran,
-          // signalConnectionService is null and this loop throws.
+          // signalConnectionService is null and this loop is skipped.
+          if (signalConnectionService != null)
           foreach (ISignalProvider signalProvider in signalConnectionService.SignalProviders)
           {
             signalProvider.ContentsChanged -= new EventHandler(ProviderContentsChangedHandlingMethod);
@@ -196,7 +197,10 @@ namespace BelneVel.VisualConfig.Mediator
             }
           }
 
-          signalConnectionService.ConnectionsLoaded -= new EventHandler<EventArgs>(signalConnectionService_ConnectionsLoaded);
+          if (signalConnectionService != null)
+          {
+            signalConnectionService.ConnectionsLoaded -= new EventHandler<EventArgs>(signalConnectionService_ConnectionsLoaded);
+          }
           this.signalViewControlLeft.GotFocus -= new EventHandler(view_GotFocus);
           this.signalViewControlRight.GotFocus -= new EventHandler(view_GotFocus);
           this.signalDetailedConnectionsControl.GotFocus -= new EventHandler(view_GotFocus);
