@@ -107,7 +107,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements
             var statement = prop.Container as IStatement;
             if (statement == null) return;
             var indexOfStatementThatWasChanged = Statements.IndexOf(statement);
-            if (Pattern.Count == 0 || indexOfStatementThatWasChanged >= Pattern.Count) return;
+            if (Pattern.Count == 0 || indexOfStatementThatWasChanged < 0 || indexOfStatementThatWasChanged >= Pattern.Count) return;
             // Statement index equals segment index for depart, with no offset.
             VerifySpeed(prop.Container, Pattern[indexOfStatementThatWasChanged]);
         }
