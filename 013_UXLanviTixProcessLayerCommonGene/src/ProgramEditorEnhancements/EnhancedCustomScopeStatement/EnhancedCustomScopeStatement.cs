@@ -851,7 +851,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Enha
             IPositionStatement statement = position.Statement;
             // A statement that has moved to another scope still calls this handler until it is
             // detached. It is detached here, lazily, and its change is not reported by this block.
-            if (!Equals(statement?.ParentScope, this))
+            if (!IsInThisBlock(statement))
             {
                 this.UnsubscribeFromStatementEvents(statement);
                 return;
@@ -868,6 +868,15 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Enha
         }
 
         /// <summary>
+        /// true when the statement is directly in this block or in a nested block of this block.
+        /// </summary>
+        private bool IsInThisBlock(IStatement statement)
+        {
+            return Equals(statement?.ParentScope, this)
+                || Equals(statement?.ParentScope?.ParentStatement?.ParentScope, this);
+        }
+
+        /// <summary>
         /// called when a property of a contained statement changes.
         /// </summary>
         private void HandlePropertyChangedEvent(object sender, PropertyChangedEventArgs e)
@@ -876,7 +885,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Enha
             // The same lazy detach applies to property changes. The sender is expected to be an
             // IProperty; any other sender makes the cast yield null and the Container access
             // throws.
-            if (!Equals((pc as IStatement)?.ParentScope, this))
+            if (!IsInThisBlock(pc as IStatement))
             {
                 this.UnsubscribeFromStatementEvents(pc);
                 return;
@@ -901,7 +910,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Enha
             IPropertyContainer pc = sender as IPropertyContainer;
             // A container whose statement is no longer in this scope is detached here instead of
             // being tracked.
-            if (!Equals((pc as IStatement)?.ParentScope, this))
+            if (!IsInThisBlock(pc as IStatement))
             {
                 this.UnsubscribeFromStatementEvents(pc);
                 return;
