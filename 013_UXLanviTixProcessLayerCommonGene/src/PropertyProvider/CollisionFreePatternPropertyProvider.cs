@@ -238,8 +238,9 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider
                 if (!ActiveObject.PropertyNames.Contains(property.Name))
                 {
                     // A settings property missing on ActiveObject is added as persistent, keeping
-                    // its current settings type and value.
-                    ActiveObject.AddProp(property.Value.GetType(), property.Name, property.Value).IsPersistent = true;
+                    // its current settings type and value. UInt32 values are stored as strings.
+                    var isUInt32 = property.Value.GetType().Name == "UInt32";
+                    ActiveObject.AddProp(isUInt32 ? typeof(string) : property.Value.GetType(), property.Name, isUInt32 ? property.Value.ToString() : property.Value).IsPersistent = true;
                 }
                 else
                 {
