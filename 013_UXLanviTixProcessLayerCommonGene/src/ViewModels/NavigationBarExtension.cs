@@ -212,18 +212,30 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ViewModels
 				// the same frame.
 				helpPoint.ObjectInvalidated -= FrameInvalidated;
 				helpPoint.ObjectInvalidated += FrameInvalidated;
-				// Names are dictionary keys; a repeated name throws.
-				posList.Add(helpPoint.Name, helpPoint);
+				// Names are dictionary keys; a name already in the list is kept once.
+				if (!posList.ContainsKey(helpPoint.Name))
+				{
+					posList.Add(helpPoint.Name, helpPoint);
+				}
 
 				var point = position.GetPoint();
 				point.ObjectInvalidated -= FrameInvalidated;
 				point.ObjectInvalidated += FrameInvalidated;
-				posList.Add(point.Name, point);
+				if (!posList.ContainsKey(point.Name))
+				{
+					posList.Add(point.Name, point);
+				}
 			}
 			else
 			{
 				foreach (var position1 in positionStatement.Positions)
 				{
+					// A name already in the list (shared or same-named frame) is kept once.
+					if (posList.ContainsKey(position1.Name))
+					{
+						continue;
+					}
+
 					position1.ObjectInvalidated -= FrameInvalidated;
 					position1.ObjectInvalidated += FrameInvalidated;
 					posList.Add(position1.Name, position1);
