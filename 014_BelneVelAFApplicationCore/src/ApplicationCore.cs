@@ -761,12 +761,18 @@ namespace BelneVel.AFApplicationCore
             }
             catch (ConfigurationErrorsException ex)
             {
-                // A broken user config file is deleted and not retried here, so the next start
-                // rebuilds it from the defaults.
+                // A broken user config file is deleted and init is retried once with a forced
+                // copy, which rebuilds it from the defaults.
                 if (DialogExceptionHandling.IsUserConfigException(ex))
                 {
                     DebugLogger.WriteError("File \"" + ex.Filename + "\" will be deleted.", 0);
                     File.Delete(ex.Filename);
+                    if (forceCopyConfigFiles)
+                    {
+                        throw new GeneralSyritiaException("Startup not possible.", ex);
+                    }
+
+                    InitComponentFramework(forceCopyConfigFiles: true);
                 }
                 else
                 {                       
