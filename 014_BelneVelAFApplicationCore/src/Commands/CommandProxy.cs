@@ -57,16 +57,16 @@ public class CommandProxy : NotifyPropertyChanged, ICommand
     {
         var commandState = this.CommandInfo.Command.GetCommandState(this.context, parameter);
 
-        // The state is compared for exact equality, so a combined value such as Enabled|Visible
-        // matches neither branch and the item is shown dimmed.
-        if (commandState == CommandStates.Checked)
+        // The state is tested by flag, so a combined value such as Enabled|Visible
+        // matches the Enabled branch.
+        if (commandState.HasFlag(CommandStates.Checked))
         {
             this.IsChecked = true;
             this.Opacity = 1.0;
             return true;
         }
 
-        if (commandState == CommandStates.Enabled)
+        if (commandState.HasFlag(CommandStates.Enabled))
         {
             this.IsChecked = false;
             this.Opacity = 1.0;
