@@ -318,9 +318,8 @@ namespace BelneVel.AFApplicationCore
 
       var terminateProcess = willTerminate || userWantsClose;
 
-      // Requires AnnounceApplicationCore to have run, because applicationCore is used without a
-      // null check.
-      this.applicationCore.TraceEvent(
+      // The event is traced only once AnnounceApplicationCore has run and applicationCore is set.
+      this.applicationCore?.TraceEvent(
         System.Diagnostics.TraceEventType.Stop,
         "User chose" + (terminateProcess ? " " : " NOT ") + "to shut down.");
 
