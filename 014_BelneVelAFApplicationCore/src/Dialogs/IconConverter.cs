@@ -19,6 +19,7 @@ namespace BelneVel.AFApplicationCore.Dialogs
                 using (Stream s = new MemoryStream(1000))
                 {
                     (value as Icon).Save(s);
+                    s.Position = 0;
                     bitmapSource = new IconBitmapDecoder(s, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
                 }
                 // Only the first frame is used. Non-Icon values, including null, yield null.
