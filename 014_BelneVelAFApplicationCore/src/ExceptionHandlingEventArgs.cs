@@ -9,6 +9,7 @@ namespace BelneVel.AFApplicationCore
     public class ExceptionHandlingEventArgs : EventArgs
     {
         private bool createReport;
+        private bool cancelShutdown;
 
         /// <summary>
         /// The exception that has to be handled.
@@ -30,9 +31,9 @@ namespace BelneVel.AFApplicationCore
         /// </summary>
         public bool CancelShutdown
         {
-            // Shares the same backing field as CreateReport, so setting either one sets both.
-            get { return createReport; }
-            set { createReport |= value; }
+            // Setting false never clears the flag; once any handler sets true it stays true.
+            get { return cancelShutdown; }
+            set { cancelShutdown |= value; }
         }
 
         /// <summary>
