@@ -259,9 +259,8 @@ namespace BelneVel.AFApplicationCore.ExtensionHandling
                 {
                     // Try to reinstall in at next start.
                     this.RegisterExtensionForInstallation(extensionToInstall.ExtensionFileName, extensionToInstall.ExtensionName, extensionToInstall.Version, extensionToInstall.Dependencies);
-                    // The first failing extension ends the whole loop; later extensions in the
-                    // list are neither checked nor prepared.
-                    return extensionInstallationErrorsTemp;
+                    // Later extensions in the list are still checked and prepared.
+                    continue;
                 }
 
                 // Second check: Check if the extension is dependent from an extension which is corrupt. If it has been the next steps in the installation process doesnt make sense.
@@ -273,7 +272,7 @@ namespace BelneVel.AFApplicationCore.ExtensionHandling
 
                     // Try to reInstall in at next start.
                     this.RegisterExtensionForInstallation(extensionToInstall.ExtensionFileName, extensionToInstall.ExtensionName, extensionToInstall.Version, extensionToInstall.Dependencies);
-                    return extensionInstallationErrorsTemp;
+                    continue;
                 }
 
                 // Third check: Check if the kop file of the extension is still there - otherwise re-install the old one.
@@ -283,7 +282,7 @@ namespace BelneVel.AFApplicationCore.ExtensionHandling
 
                     // Try to reInstall in at next start.
                     this.RegisterExtensionForInstallation(extensionToInstall.ExtensionFileName, extensionToInstall.ExtensionName, extensionToInstall.Version, extensionToInstall.Dependencies);
-                    return extensionInstallationErrorsTemp;
+                    continue;
                 }
 
                 // is this called from WV? => in this case we already install the extension
@@ -508,10 +507,9 @@ namespace BelneVel.AFApplicationCore.ExtensionHandling
             // The format repeats the name as folder and file, e.g. "Foo" gives "Foo\Foo.kop".
             var kopFileExists = File.Exists(Path.Combine(TheApplication.OptionPackagesPath, string.Format("{0}\\{0}{1}", extensionToInstall.ExtensionName, KopFileExtension)));
 
-            // True only when the new package file is present and no kop is yet installed under
-            // OptionPackagesPath\Name\Name.kop; a package that is already installed counts as
-            // missing here, so callers go to the "not existing kop file" branch.
-            return File.Exists(extensionToInstall.ExtensionFileName) && !kopFileExists;
+            // True when the new package file is present or a kop is already installed under
+            // OptionPackagesPath\Name\Name.kop.
+            return File.Exists(extensionToInstall.ExtensionFileName) || kopFileExists;
         }
 
         /// <summary>
