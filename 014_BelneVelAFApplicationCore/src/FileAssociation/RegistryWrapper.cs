@@ -107,7 +107,7 @@ namespace BelneVel.AFApplicationCore.FileAssociation
               else if (kind == RegistryValueKind.Binary)
               {
                 // Little-endian byte order, e.g. 0x12345678 becomes 78 56 34 12.
-                uint num = (uint)value;
+                uint num = unchecked((uint)Convert.ToInt64(value));
                 byte[] numArray = new byte[4];
                 numArray[0] = (byte)(num & 0x000000ff);
                 numArray[1] = (byte)((num & 0x0000ff00) >> 8);
@@ -119,7 +119,7 @@ namespace BelneVel.AFApplicationCore.FileAssociation
               else if (kind == RegistryValueKind.String)
               {
                 // Eight uppercase hex digits after an "x", e.g. 255 becomes "x000000FF".
-                registryKey.SetValue(valueName, "x" + ((uint)value).ToString("X8"));
+                registryKey.SetValue(valueName, "x" + unchecked((uint)Convert.ToInt64(value)).ToString("X8"));
               }
             }
           }
