@@ -33,8 +33,9 @@ namespace BelneVel.AFApplicationCore.Reporting
         {
             // Reports always live in a "Reports" subfolder of the given root.
             rootDir = Path.Combine(reportsRootDir, reportsFolder);
-            // The controller reads maximumReports now, so a later change to MaximumReports does
-            // not reach it. 300 is the size limit in MB.
+            reportActions = actions;
+            // The controller reads maximumReports now; the MaximumReports setter rebuilds it
+            // with the new value. 300 is the size limit in MB.
             reportingController = new ReportingController(rootDir,
                                                           300,
                                                           maximumReports,
@@ -55,6 +56,7 @@ namespace BelneVel.AFApplicationCore.Reporting
                     throw new ArgumentOutOfRangeException("At least one report must remain");
                 }
                 maximumReports = value;
+                reportingController = new ReportingController(rootDir, 300, maximumReports, reportActions);
             }
         }
 
@@ -80,7 +82,8 @@ namespace BelneVel.AFApplicationCore.Reporting
             reportingController.CheckAndCleanReportFolder();
         }
 
-        private readonly ReportingController reportingController;
+        private ReportingController reportingController;
+        private readonly IEnumerable<IReportAction> reportActions;
         private readonly string rootDir;
         private int maximumReports = 10;
     }
