@@ -40,8 +40,8 @@ namespace BelneVel.AFApplicationCore.Reporting
         {
             this.reportFolder = reportFolder;
             this.fileSource = fileSource;
-            // Stored in bytes; 300 gives 314,572,800. Values above 2047 overflow int.
-            this.totalSizeKeepLimit = totalSizeKeepLimit * factorMB;
+            // Stored in MB; converted to bytes (300 gives 314,572,800) as long where compared.
+            this.totalSizeKeepLimit = totalSizeKeepLimit;
             this.countKeepLimit = countKeepLimit;
             this.reportActions = reportActions;
             this.reportLog = reportLog;
@@ -54,7 +54,7 @@ namespace BelneVel.AFApplicationCore.Reporting
 
         public int TotalSizeKeepLimit
         {
-            get { return totalSizeKeepLimit / factorMB; }
+            get { return totalSizeKeepLimit; }
         }
 
         public int CountKeepLimit
@@ -71,9 +71,10 @@ namespace BelneVel.AFApplicationCore.Reporting
             List<FileData> files = fileSource.GetFiles(reportFolder).OrderBy(info => info.CreationTime).ToList();
 
             long size = files.Sum(x => x.Size);
+            long totalSizeKeepLimitBytes = (long)totalSizeKeepLimit * factorMB;
             // Oldest first: files are picked for deletion while the remaining total still exceeds
             // the limit; e.g. limit 300 MB, files 200, 150, 100 MB: only the 200 MB file goes.
-            List<FileData> longerKeep = files.Where(file => size > totalSizeKeepLimit && !((size -= file.Size) < 0)).ToList();
+            List<FileData> longerKeep = files.Where(file => size > totalSizeKeepLimitBytes && !((size -= file.Size) < 0)).ToList();
             IEnumerable<FileData> remaining = files.Except(longerKeep);
             int count = remaining.Count();
 
