@@ -41,6 +41,10 @@ namespace BelneVel.AFApplicationCore.Reporting
                 {
                     log.Write(string.Format("SaveFileAction: Error copying File : \"{0}\", Exception: {1}{2}", file, ex, System.Environment.NewLine));
                 }
+                catch (System.UnauthorizedAccessException ex)
+                {
+                    log.Write(string.Format("SaveFileAction: Error copying File : \"{0}\", Exception: {1}{2}", file, ex, System.Environment.NewLine));
+                }
             }
         }
 
