@@ -343,14 +343,16 @@ namespace BelneVel.AFApplicationCore.TraceListeners
                             return;
                         }
 
-                        // Without a MessageKey the text is run through string.Format. Braces in it
-                        // are format items, so with no MessageArgs a "{0}" raises FormatException,
-                        // which the catch below sends to Trace.
+                        // Without a MessageKey the text is run through string.Format only when
+                        // MessageArgs are given. Otherwise braces in it are written as they are.
                         if (string.IsNullOrEmpty(messageKey))
                         {
                             // use default handling
                             string formattedMessage = (Formatter != null) ? Formatter.Format(entry) : entry.Message;
-                            formattedMessage = string.Format(formattedMessage, messageArgs);
+                            if (messageArgs.Length > 0)
+                            {
+                                formattedMessage = string.Format(formattedMessage, messageArgs);
+                            }
                             messageLog.Message(formattedMessage, messageSeverity);
                         }
                         else
