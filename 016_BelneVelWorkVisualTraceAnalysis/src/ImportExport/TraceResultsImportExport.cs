@@ -175,9 +175,9 @@ namespace BelneVel.WorkVisual.Trace.Analysis.ImportExport
     {
       var copy = System.Linq.Enumerable.ToList(files);
 
-      // EndsWith here is an ordinal, case-sensitive comparison, unlike the case-insensitive match
+      // EndsWith here is an ordinal, case-insensitive comparison, like the case-insensitive match
       // in GetTraceName.
-      var paths = files.Where(f => f.EndsWith(ending)).ToList();
+      var paths = files.Where(f => f.EndsWith(ending, System.StringComparison.OrdinalIgnoreCase)).ToList();
       // With at most one result file in the directory, no other trace shares the prefix and the
       // list is returned whole.
       if (paths.Count() <= 1)
