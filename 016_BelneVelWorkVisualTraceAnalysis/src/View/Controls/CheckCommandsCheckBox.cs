@@ -114,11 +114,13 @@ namespace BelneVel.WorkVisual.Trace.Analysis.View.Controls
         private void AttachCheckCommandChanged(ICommand checkCommand)
         {
             checkCommand.CanExecuteChanged += CheckCommandExecuteChanged;
+            CheckCommandExecuteChanged(this, EventArgs.Empty);
         }
 
         private void AttachUncheckCommandChanged(ICommand uncheckCommand)
         {
             uncheckCommand.CanExecuteChanged += UncheckCommandExecuteChanged;
+            UncheckCommandExecuteChanged(this, EventArgs.Empty);
         }
 
 
@@ -185,6 +187,8 @@ namespace BelneVel.WorkVisual.Trace.Analysis.View.Controls
             if (CheckCommand != null && CheckCommand.CanExecute(CheckCommandParameter)) {
                 CheckCommand.Execute(CheckCommandParameter);
             }
+
+            UncheckCommandExecuteChanged(this, EventArgs.Empty);
         }
 
         private void OnUnchecked(object sender, RoutedEventArgs routedEventArgs)
@@ -193,6 +197,8 @@ namespace BelneVel.WorkVisual.Trace.Analysis.View.Controls
             {
                 UncheckCommand.Execute(UncheckCommandParameter);
             }
+
+            CheckCommandExecuteChanged(this, EventArgs.Empty);
         }
 
         /// <summary>
