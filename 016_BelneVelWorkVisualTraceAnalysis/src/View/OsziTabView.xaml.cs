@@ -229,18 +229,22 @@ namespace BelneVel.WorkVisual.Trace.Analysis.View {
             foreach ( var ds in ViewModel.TraceData ) {
                 // Assumes charts still matches TraceData's ChartIndex values from the last
                 // UpdateGraph.
-                LineAndMarker<ElementMarkerPointsGraph> s = charts.ElementAt( ds.ChartIndex );
-                if ( !ds.Activated ) {
-                    s.LineGraph.Visibility = Visibility.Hidden;
-                }
-                else {
-                    s.LineGraph.Visibility = Visibility.Visible;
+                // Bitfield channels own the sixteen lane curves ending at ChartIndex.
+                int firstChartIndex = ds.Unit.FirstOrDefault() == "Bitfield" ? ds.ChartIndex - 15 : ds.ChartIndex;
+                for ( int c = firstChartIndex; c <= ds.ChartIndex; c++ ) {
+                    LineAndMarker<ElementMarkerPointsGraph> s = charts.ElementAt( c );
+                    if ( !ds.Activated ) {
+                        s.LineGraph.Visibility = Visibility.Hidden;
+                    }
+                    else {
+                        s.LineGraph.Visibility = Visibility.Visible;
 
-                    // isDirty is set by the auto scale toggles, so the first activation after
-                    // toggling refits once.
-                    if ( isDirty ) {
-                        plotter.FitToView();
-                        isDirty = false;
+                        // isDirty is set by the auto scale toggles, so the first activation after
+                        // toggling refits once.
+                        if ( isDirty ) {
+                            plotter.FitToView();
+                            isDirty = false;
+                        }
                     }
                 }
             }
@@ -487,7 +491,13 @@ namespace BelneVel.WorkVisual.Trace.Analysis.View {
                             }
                             // Trims the right end first so the left removal count stays valid
                             // against the original indices.
-                            values.RemoveRange( visibleBorderRight, channelData.Count - visibleBorderRight );
+                            // Stairs data holds two points per sample after the first, so sample
+                            // indices are mapped to point indices.
+                            if ( channelData.RenderStairs ) {
+                                visibleBorderLeft *= 2;
+                                visibleBorderRight = Math.Min( visibleBorderRight * 2, values.Count );
+                            }
+                            values.RemoveRange( visibleBorderRight, values.Count - visibleBorderRight );
                             values.RemoveRange( 0, visibleBorderLeft );
                             desEnumerable = values.ToArray();
                         }
@@ -504,8 +514,11 @@ namespace BelneVel.WorkVisual.Trace.Analysis.View {
                     }
 
                     // The rebuilt curve replaces the old one at the same position, so other
-                    // channels' ChartIndex values stay correct. The old line is not removed from
-                    // the plotter children.
+                    // channels' ChartIndex values stay correct. The old line and markers are
+                    // removed from the plotter children.
+                    LineAndMarker<ElementMarkerPointsGraph> oldChart = charts[channelData.ChartIndex];
+                    plotter.Children.Remove( oldChart.LineGraph );
+                    plotter.Children.Remove( oldChart.MarkerGraph );
                     charts.RemoveAt( channelData.ChartIndex );
 
                     var brush = new SolidColorBrush( channelData.SelectedColor );
@@ -518,6 +531,8 @@ namespace BelneVel.WorkVisual.Trace.Analysis.View {
                         },
                         new PenDescription( channelData.ChannelHeader.channelName + " [" + channelData.ChannelHeader.unit + "]" ) );
 
+                    line.LineGraph.Filters.Add( new OsziTabViewFilter() );
+                    if ( !channelData.Activated ) line.LineGraph.Visibility = Visibility.Hidden;
                     charts.Insert( channelData.ChartIndex, line );
                 }
             }
@@ -663,6 +678,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.View {
                             mask == 0 ? new PenDescription( channelData.ChannelHeader.channelName + " [" + channelData.SelectedUnit + "]" ) : new PenDescription() );
 
                         line.MarkerGraph.DataSource = null;
+                        if ( !channelData.Activated ) line.LineGraph.Visibility = Visibility.Hidden;
 
                         // ChartIndex ends up pointing at the last (bit 15) curve of the channel.
                         channelData.ChartIndex = charts.Count;
@@ -687,7 +703,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.View {
                     // Only °/s to U/min is converted. The same factor is also applied to the Min
                     // and Max columns in the detail update.
                     if ( ( channelData.Unit.FirstOrDefault().Equals( "°/s" ) ) && channelData.SelectedUnit.Equals( "U/min" ) ) {
-                        channelData.UnitScalingFactor = 1d / 60d;
+                        channelData.UnitScalingFactor = 1d / 6d;
                     }
                     else {
                         channelData.UnitScalingFactor = 1;
@@ -704,12 +720,13 @@ namespace BelneVel.WorkVisual.Trace.Analysis.View {
                         if ( AutoScaleState ) {
                             xList[counter] = j * channelData.scaleFactor * 1000 + channelData.OffsetX + ( includeTimestamp ? ( currTimestamp / 1000.0 ) : 0 );
                             // Stairs step: the previous value is written at the new x first, then
-                            // the current sample at the same x on the next iteration slot, giving
-                            // a vertical edge at each sample time.
+                            // the current sample at the same x in the following slot, giving a
+                            // vertical edge at each sample time.
                             if ( j > 0 && channelData.RenderStairs ) {
                                 yList[counter++] = ( channelData[j - 1] - avgOfValues.Value ) * factor.Value * channelData.UnitScalingFactor +
                                                    channelData.OffsetY;
                                 xList[counter] = j * channelData.scaleFactor * 1000 + channelData.OffsetX + ( includeTimestamp ? ( currTimestamp / 1000.0 ) : 0 );
+                                yList[counter++] = ( channelData[j] - avgOfValues.Value ) * factor.Value * channelData.UnitScalingFactor + channelData.OffsetY;
                             }
                             else {
                                 yList[counter++] = ( channelData[j] - avgOfValues.Value ) * factor.Value * channelData.UnitScalingFactor + channelData.OffsetY;
@@ -720,6 +737,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.View {
                             if ( j > 0 && channelData.RenderStairs ) {
                                 yList[counter++] = ( channelData[j - 1] - avgOfValues.Value ) * channelData.Scaling * channelData.UnitScalingFactor + channelData.OffsetY;
                                 xList[counter] = j * channelData.scaleFactor * 1000 + channelData.OffsetX + ( includeTimestamp ? ( currTimestamp / 1000.0 ) : 0 );
+                                yList[counter++] = ( channelData[j] - avgOfValues.Value ) * channelData.Scaling * channelData.UnitScalingFactor + channelData.OffsetY;
                             }
                             else {
                                 yList[counter++] = ( channelData[j] - avgOfValues.Value ) * channelData.Scaling * channelData.UnitScalingFactor + channelData.OffsetY;
