@@ -178,6 +178,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.ViewModel.Commands
             }
 
             FullChannelDataSet returnObject = null;
+            var sourceIndex = 0;
             var traceFileHandler = osziTabViewModel.TraceFileHandler;
 
             if (traceFileHandler != null && traceFileHandler.LoadedTraces.Count > 0)
@@ -191,7 +192,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.ViewModel.Commands
                         if (traceFileHandler.LoadedTraces[i].TraceHeader.globHeader.traceName == temp)
                         {
                             string nano = traceFileHandler.LoadedTraces[i].TraceHeader.globHeader.time_nspart;
-                            returnObject = FindChannel(traceDataSet, headerInformation.ChannelName);
+                            returnObject = FindChannel(traceFileHandler.LoadedTraces[i], headerInformation.ChannelName);
 
                             if (returnObject != null)
                             {
@@ -209,6 +210,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.ViewModel.Commands
 
                                 if (returnObject != null)
                                 {
+                                    sourceIndex = i;
                                     break;
                                 }
                             }
@@ -250,15 +252,15 @@ namespace BelneVel.WorkVisual.Trace.Analysis.ViewModel.Commands
                 }
             }
 
-            // The exact start time is always rebuilt from LoadedTraces[0]. This overwrites any
-            // value set in the loop above. The last four digits of time_nspart are dropped and the
-            // rest is left-padded with zeros to nine characters. Example: "123456789012" gives
-            // "12345678", which becomes "012345678".
+            // The exact start time is always rebuilt from the trace the channel was found in. This
+            // overwrites any value set in the loop above. The last four digits of time_nspart are
+            // dropped and the rest is left-padded with zeros to nine characters. Example:
+            // "123456789012" gives "12345678", which becomes "012345678".
             var nanoSParts = string.Empty;
-            if (traceFileHandler.LoadedTraces[0].TraceHeader.globHeader.time_nspart != null)
+            if (traceFileHandler.LoadedTraces[sourceIndex].TraceHeader.globHeader.time_nspart != null)
             {
-                nanoSParts = traceFileHandler.LoadedTraces[0].TraceHeader.globHeader.time_nspart.Remove(
-                    traceFileHandler.LoadedTraces[0].TraceHeader.globHeader.time_nspart.Length - 4,
+                nanoSParts = traceFileHandler.LoadedTraces[sourceIndex].TraceHeader.globHeader.time_nspart.Remove(
+                    traceFileHandler.LoadedTraces[sourceIndex].TraceHeader.globHeader.time_nspart.Length - 4,
                     4);
             }
 
@@ -272,7 +274,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.ViewModel.Commands
                 nanoSParts = "0" + nanoSParts;
             }
 
-            var startTimeExact = traceFileHandler.LoadedTraces[0].TraceHeader.globHeader.time + ":" + nanoSParts;
+            var startTimeExact = traceFileHandler.LoadedTraces[sourceIndex].TraceHeader.globHeader.time + ":" + nanoSParts;
 
             returnObject.StartTimeExact = startTimeExact;
 
