@@ -63,8 +63,8 @@ namespace BelneVel.WorkVisual.Trace.Analysis.ViewModel.Contracts
             foreach (String file in Directory.GetFiles(directory, sourceName + "*").Where(file => file.Contains(sourceName)).ToList())
             {
                 // The name is escaped so it matches literally, e.g. "a.b" does not match "axb".
-                // Every occurrence in the full path is replaced.
-                String destFile = Regex.Replace(file, Regex.Escape(sourceName), destName);
+                // Every occurrence in the file name is replaced.
+                String destFile = Path.Combine(Path.GetDirectoryName(file), Regex.Replace(Path.GetFileName(file), Regex.Escape(sourceName), destName));
 
                 if (File.Exists(file))
                 {
