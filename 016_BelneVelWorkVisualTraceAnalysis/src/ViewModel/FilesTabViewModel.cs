@@ -51,7 +51,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.ViewModel
 
             // Read once here as well as in CheckedDevicesContextChanged, so the list is right
             // before any change event arrives.
-            CheckedControllers = checkedDevicesContext.Value as
+            CheckedControllers = checkedDevicesContext == null ? null : checkedDevicesContext.Value as
                  ObservableKeyedCollection<string, FullDeviceInfo>;
 
             if (CheckedControllers != null)
@@ -81,6 +81,11 @@ namespace BelneVel.WorkVisual.Trace.Analysis.ViewModel
 
         private void CheckedDevicesContextChanged(object evtSender, ContextValueChangedEventArgs e)
         {
+            if (CheckedControllers != null)
+            {
+                CheckedControllers.CollectionChanged -= CheckedDevicesChanged;
+            }
+
             CheckedControllers = checkedDevicesContext.Value as
                 ObservableKeyedCollection<string, FullDeviceInfo>;
 
@@ -91,6 +96,8 @@ namespace BelneVel.WorkVisual.Trace.Analysis.ViewModel
                 CheckedControllers.CollectionChanged -= CheckedDevicesChanged;
                 CheckedControllers.CollectionChanged += CheckedDevicesChanged;
             }
+
+            CheckedDevicesChangedCore();
         }
 
         #endregion
@@ -500,6 +507,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.ViewModel
             {
                 var channel = SelectedSelectedChannels[i];
                 this.RemoveTraceChannel(channel, removeAll);
+                SelectedSelectedChannels.Remove(channel);
             }
 
             if (removeAll)
