@@ -64,7 +64,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.util
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return DisplayName == null ? 0 : DisplayName.GetHashCode();
         }
 
         /// <summary>
