@@ -209,7 +209,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.util
             }
             for (var i = 0; i < result.Count; i++)
             {
-                var x = i; // width_step_multiplicator
+                var x = i * source.scaleFactor * 1000d; // width_step_multiplicator
                 // The polynomial is evaluated with terms up to x^4, so helpArrayY must hold at
                 // least five entries.
                 result[i] = helpArrayY[0] + helpArrayY[1] * x + helpArrayY[2] * Math.Pow(x, 2d) + helpArrayY[3] * Math.Pow(x, 3d) + helpArrayY[4] * Math.Pow(x, 4d);
@@ -230,13 +230,13 @@ namespace BelneVel.WorkVisual.Trace.Analysis.util
 
                 var rangedResult = new List<double>(length);
                 rangedResult = source.GetRange(startPosition, endPosition - startPosition);
-                for (var j = 0; j < length; j++)
+                for (var j = 0; j < rangedResult.Count; j++)
                 {
-                    var value = Math.Abs((length / 2) - j);
-                    rangedResult[j] = source[i + j]*value;
+                    var value = Math.Abs(i - (startPosition + j));
+                    rangedResult[j] = source[startPosition + j]*value;
                 }
 
-                result[i] = source.GetRange(startPosition, endPosition - startPosition).Average();
+                result[i] = rangedResult.Average();
             }
         }
     }
