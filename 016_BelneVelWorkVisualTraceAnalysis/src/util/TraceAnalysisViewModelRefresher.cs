@@ -199,6 +199,9 @@ namespace BelneVel.WorkVisual.Trace.Analysis.util
 		{
 			var refreshedTraces = new List<string>();
 
+			if (refreshedResult.RefreshedFullChannelHeaders == null)
+				return refreshedTraces;
+
 			foreach (var header in refreshedResult.RefreshedFullChannelHeaders)
 			{
 				if (!refreshedTraces.Contains(header.TraceName))
