@@ -235,8 +235,8 @@ namespace BelneVel.Krl.CodeGeneration
 
         /// <summary>
         /// Creates the controller file on first write, renders the module into a temp file, then
-        /// copies it into the archive. Exceptions are swallowed, and the changed flag is cleared
-        /// even when the write failed.
+        /// copies it into the archive. Exceptions are passed on, and the changed flag is cleared
+        /// only after a successful write.
         /// </summary>
         void IFileModelWrapper.WriteConfig()
         {
@@ -281,14 +281,11 @@ namespace BelneVel.Krl.CodeGeneration
                 // The copy runs after the writer is disposed, so the temp file is flushed and
                 // closed first.
                 ExternalFilesUtilities.CopyFiles(this.tempFile, this.archiveFile);
-            }
-            catch (Exception)
-            {
+                this.hasChanged = false;
             }
             finally
             {
                 this.tempFile?.Delete();
-                this.hasChanged = false;
             }
         }
 
