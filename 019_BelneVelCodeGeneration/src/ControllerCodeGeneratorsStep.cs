@@ -297,11 +297,11 @@ namespace BelneVel.CodeGeneration
 
         /// <summary>
         /// Checks the controller-bus ENI file first; the system-bus file is checked only if that
-        /// check returns false.
+        /// check passes.
         /// </summary>
         private void IsIoLengthInEniFilesCompatible(IDeviceController controller, IPlatformModel platformModel)
         {
-            if (this.IsIoLengthInEniFileCompatible(controller, platformModel, "ecatms_config.xml", Properties.Resources.ControllerBusWrongIoLength))
+            if (!this.IsIoLengthInEniFileCompatible(controller, platformModel, "ecatms_config.xml", Properties.Resources.ControllerBusWrongIoLength))
             {
                 return;
             }
@@ -327,7 +327,7 @@ namespace BelneVel.CodeGeneration
                     ? new Version(0, 0)
                     : new Version(controller.FirmwareVersion);
 
-            Version maxWrongVersion = controller.ControllerType.StartsWith(VkrcPrefix)
+            Version maxWrongVersion = (controller.ControllerType ?? string.Empty).StartsWith(VkrcPrefix)
                 ? MaxVkrcVersionWithWrongSafety
                 : MaxKrcVersionWithWrongSafety;
 
@@ -353,7 +353,7 @@ namespace BelneVel.CodeGeneration
                 .Any(b => this.CompareXElementWithNumber(b, MaxIoLength) == 1);
 
 
-            string controllerVersion = controller.ControllerType.StartsWith(VkrcPrefix) ? "VKRC " : "KRC ";
+            string controllerVersion = (controller.ControllerType ?? string.Empty).StartsWith(VkrcPrefix) ? "VKRC " : "KRC ";
             Version mycolleagueFirmwareVersion = maxWrongVersion;
             // The message names the last affected version, e.g. "KRC 8.3.17".
             string allowedVersion = controllerVersion + mycolleagueFirmwareVersion;
