@@ -116,7 +116,7 @@ namespace BelneVel.CodeGeneration
                 {
                     // On failure the archive update is still closed by finally, but ot.EndUpdate
                     // is skipped.
-                    return;
+                    throw;
                 }
                 finally
                 {
