@@ -55,11 +55,11 @@ namespace BelneVel.CodeGeneration
         // Build saves and deploys the solution before the identifier check below, so the archive
         // exists even when no package is written.
         var result = target.Build(ObjectStore, controller.Identifier);
-        // An empty controller or cell identifier ends the whole step, not just this controller, so
-        // later controllers get no package.
+        // An empty controller or cell identifier skips only this controller, so it gets no package
+        // while later controllers are still packaged.
         if (string.IsNullOrEmpty(controller.Identifier) || string.IsNullOrEmpty(AtomsServices.TheCell.Identifier))
         {
-          return;
+          continue;
         }
         var info = new DeviceInfo(controller.Identifier, AtomsServices.TheCell.Identifier);
         // Disposing the builder closes the package, so the item must be added inside this block.
