@@ -264,7 +264,7 @@ namespace BelneVel.CodeGeneration.Patching
         /// <param name="patch"><see cref="Patch"/> that specifies what and where to patch in the provided <see cref="XDocument"/>.</param>
         private static void Remove(XDocument document, Patch patch)
         {
-            foreach (object node in (System.Collections.IEnumerable)document.XPathEvaluate(patch.Path))
+            foreach (object node in ((System.Collections.IEnumerable)document.XPathEvaluate(patch.Path)).Cast<object>().ToList())
             {
                 XElement element = node as XElement;
                 if (element != null)
@@ -319,7 +319,7 @@ namespace BelneVel.CodeGeneration.Patching
         /// <param name="patch"><see cref="Patch"/> that specifies what and where to patch in the provided <see cref="XDocument"/>.</param>
         private static void Replace(XDocument document, Patch patch)
         {
-            foreach (object node in (System.Collections.IEnumerable)document.XPathEvaluate(patch.Path))
+            foreach (object node in ((System.Collections.IEnumerable)document.XPathEvaluate(patch.Path)).Cast<object>().ToList())
             {
                 XAttribute attribute = node as XAttribute;
                 if (attribute != null)
