@@ -67,7 +67,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper.EditorsAndOp
             // This query is evaluated lazily and is only read after planning ends, so it is
             // materialized with ToList to keep the starting joint values. Otherwise the reset
             // below reads whatever the planning moved the robot to.
-            var currentJointPositoins = controller.Joints.Select(x => x.Value);
+            var currentJointPositoins = controller.Joints.Select(x => x.Value).ToList();
 
             var planner = IoC.Get<IKLibPlanner>();
 
@@ -256,10 +256,9 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper.EditorsAndOp
 
         private void StoreAttemptData(ISnapperPath path, int i, ICollisionFreeSnapperProperties freeSnapperProperties)
         {
-            // The attempt property is stored on segment i, but originalSegments always points to
-            // segment 0, which is the segment whose property a null attempt removes in
-            // Attempts_PropertyChanged.
-            collisionFreeAttemptsProperty = path.OriginalSegments[i].Properties.FirstOrDefault(x => x.Name == CollisionFreeAttemptsPropertyName);
+            // The attempt property is stored on segment 0, which is where restoring reads it and
+            // whose property a null attempt removes in Attempts_PropertyChanged.
+            collisionFreeAttemptsProperty = path.OriginalSegments[0].Properties.FirstOrDefault(x => x.Name == CollisionFreeAttemptsPropertyName);
 
             if (collisionFreeAttemptsProperty == null)
             {
@@ -269,7 +268,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper.EditorsAndOp
                     Value = freeSnapperProperties.Attempts.Value
                 };
 
-                path.OriginalSegments[i].Properties.Add(collisionFreeAttemptsProperty);
+                path.OriginalSegments[0].Properties.Add(collisionFreeAttemptsProperty);
             }
 
             originalSegments = path.OriginalSegments[0];
