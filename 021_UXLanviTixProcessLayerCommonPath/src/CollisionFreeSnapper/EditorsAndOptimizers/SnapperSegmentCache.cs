@@ -132,10 +132,9 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper.EditorsAndOp
       ForEachHelper.ForEach(SnapperSegments, segment =>
       {
         var positions = pathSegments[index].Positions;
-        // The positions are added as instances, not clones, so the path and the cache then share
-        // them.
+        // The positions are added as clones, so later edits to the path do not change the cache.
         positions.Clear();
-        ForEachHelper.ForEach(segment.Positions, position => positions.Add(position));
+        ForEachHelper.ForEach(segment.Positions, position => positions.Add(position.Clone()));
         index++;
       });
     }
