@@ -255,7 +255,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper.Providers
                             string.Format(Resources.CollisionFreeSolution, allSolutionProperty.AllowedValues.Count + 1)));
                 }
 
-            allSolutionProperty.Value = allSolutionProperty.AllowedValues?.LastOrDefault().Value;
+            allSolutionProperty.Value = allSolutionProperty.AllowedValues?.LastOrDefault()?.Value;
         }
 
     }
