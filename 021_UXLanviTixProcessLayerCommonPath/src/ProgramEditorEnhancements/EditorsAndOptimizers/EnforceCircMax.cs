@@ -26,7 +26,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
 
 		public void Filter(ISnapperPath path, ISnapperFocus snapperFocus)
         {
-            ISnapperProperty circGenerationMaxAngleProp = path.GetProperty(SnapperPropertyNames.CIRCGENERATIONMAXANGLE);
+            ISnapperProperty circGenerationMaxAngleProp = path?.GetProperty(SnapperPropertyNames.CIRCGENERATIONMAXANGLE);
             if (circGenerationMaxAngleProp == null)
             {
                 return;
@@ -106,6 +106,13 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
                 // would break the loop.
                 foreach (CirclePointsAndPrameters element in circlesToBeSplit)
                 {
+                    foreach (ISnapperSegment other in segments)
+                    {
+                        if (other != seg)
+                        {
+                            other.Positions.Remove(element.pos2);
+                        }
+                    }
                     SplitCircle(element, seg);
 				}
             }
@@ -118,7 +125,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
             DetectedSegmentType detectedSegmentType = detSegmentTypeProp != null ? (DetectedSegmentType)detSegmentTypeProp.Value : DetectedSegmentType.NONE;
             if (detectedSegmentType == DetectedSegmentType.CIRC)
             {
-                if (pos2IsCircAux)
+                if (pos2IsCircAux && pos1 != null)
                 {
                     CheckCirc(pos1, pos2, pos3, circlesToBeSplit);
                 }
