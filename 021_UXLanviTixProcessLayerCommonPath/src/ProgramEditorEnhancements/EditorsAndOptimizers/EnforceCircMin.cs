@@ -78,7 +78,10 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
                 // Removal follows the scan to avoid changing the collection being enumerated.
                 foreach (ISnapperPosition element in positionsToBeRemoved)
                 {
-                    seg.Positions.Remove(element);
+                    foreach (ISnapperSegment other in segments)
+                    {
+                        other.Positions.Remove(element);
+                    }
                 }
             }
         }
@@ -90,7 +93,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
             DetectedSegmentType detectedSegmentType = detSegmentTypeProp != null ? (DetectedSegmentType)detSegmentTypeProp.Value : DetectedSegmentType.NONE;
             if (detectedSegmentType == DetectedSegmentType.CIRC)
             {
-                if (pos2IsCircAux)
+                if (pos2IsCircAux && pos1 != null)
                 {
                     CheckCirc(pos1, pos2, pos3, positionsToBeRemoved);
                 }
