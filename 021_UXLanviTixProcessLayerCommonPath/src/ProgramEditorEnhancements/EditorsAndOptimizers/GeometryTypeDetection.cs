@@ -258,7 +258,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
 
             // The last fit repeats the final position, so the end leg point3 to point4 is also
             // checked. Any fit that strays beyond the divergence rejects the spline.
-            if (MaxSplineDeviationOnLine(point1, point3, point4, point4) > divergence)
+            if (MaxSplineDeviationOnLine(point2, point3, point4, point4) > divergence)
                 return false;
 
             return true;
