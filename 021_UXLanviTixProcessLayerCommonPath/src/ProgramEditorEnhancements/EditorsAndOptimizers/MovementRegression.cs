@@ -243,7 +243,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
         currentSegmentEnd = segmentControlPositionNumber;
       }
 
-      if (maxSegmentLenght == 1)
+      if (maxSegmentLenght == 1 || segmentEndIndex == 0)
       {
         resultCalcPointList[resultCalcPointList.Count - 1].SetPropertyValue(SnapperPropertyNames.DETECTED_SEGMENT_TYPE, DetectedSegmentType.Linear);
         return;
@@ -460,6 +460,11 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
             exitFlag = true;
           }
 
+          if (startIndex == 0)
+          {
+            regressedPositionList.Add(positionList[startIndex]);
+          }
+
           for (var i = startIndex + 1; i < positionList.Count && exitFlag == false; i++)
           {
             pos = positionList[i];
@@ -502,7 +507,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
       // there.
       while (startIndex < endIndex)
       {
-        if (this.IsMiddlePositionInLimits(positionList, divergence, startIndex, endIndex))
+        if (endIndex == startIndex + 1 || this.IsMiddlePositionInLimits(positionList, divergence, startIndex, endIndex))
         {
           minIndex = endIndex;
         }
