@@ -96,8 +96,9 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
                     {
                         if (MathUtils.CalculateCircleParameters(posList[0].Position.GetP(), posList[1].Position.GetP(), posList[2].Position.GetP(), out circleParameters))
                         {
-                            // Only the last position needs a tangent here, because an arc window
-                            // already oriented the other two.
+                            // The middle and last positions get tangents here, because the final
+                            // window may have been skipped after an arc.
+                            this.SetOrientation(posList[1], circleParameters.Tangent2);
                             this.SetOrientation(posList[2], circleParameters.Tangent3);
                             return;
                         }
@@ -164,6 +165,11 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
                 }
 
                 this.CheckLastPositions(posList);
+
+                if (posList.Count > 0)
+                {
+                    this.lastPosition = posList[posList.Count - 1];
+                }
             }
         }
 
