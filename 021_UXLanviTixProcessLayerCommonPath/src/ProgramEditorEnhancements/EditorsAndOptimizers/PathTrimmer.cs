@@ -91,9 +91,11 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
             if (lastDetectedSegmentType == DetectedSegmentType.Linear)
             {
                 var newPos = AddPositionHelper.GetNewPositionOnLinear(segmentList.GetPositionAtIndexFromEnd(0), removedPositions[0], Math.Abs(trimLength));
-                newPos.SetPropertyValue(SnapperPropertyNames.DETECTED_SEGMENT_TYPE, DetectedSegmentType.Linear);
                 if (newPos != null)
+                {
+                    newPos.SetPropertyValue(SnapperPropertyNames.DETECTED_SEGMENT_TYPE, DetectedSegmentType.Linear);
                     segmentList.Last().Positions.Add(newPos);
+                }
             }
             else
             {
@@ -317,7 +319,15 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
                     // Keeps the last two removed positions, with the one nearest the kept path at
                     // the end of the list.
                     if (removedPositions.Count > 2)
+                    {
+                        var droppedSegment = removedPositions[0].GetPropertyValueOrDefaultValue("RemovedFromSegment", -1);
                         removedPositions.RemoveAt(0);
+                        // Points removed after the dropped one from the same segment move up one index.
+                        foreach (var kept in removedPositions.Where(p => p.GetPropertyValueOrDefaultValue("RemovedFromSegment", -1) == droppedSegment))
+                            kept.SetPropertyValue("RemovedFromPosition", kept.GetPropertyValueOrDefaultValue("RemovedFromPosition", -1) - 1);
+                        if (droppedSegment == segmentIndex)
+                            posIndex--;
+                    }
                 }
             }
             return circStartRemoved;
