@@ -26,15 +26,15 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
             foreach(var snapperSegment in path.FilteredSegments)
             {
                 int nrOfPosToRemoveFromStart;
-                // A missing or negative count leaves that end untouched; the out value then only
+                // A missing, zero or negative count leaves that end untouched; the out value then only
                 // feeds the size check below.
                 var isTrimmedFromStart =
                     snapperSegment.HasContainerPropertyValue(SnapperPropertyNames.PosToRemoveFromStart, out nrOfPosToRemoveFromStart) &&
-                    nrOfPosToRemoveFromStart >= 0;
+                    nrOfPosToRemoveFromStart > 0;
                 int nrOfPosToRemoveFromEnd;
                 var isTrimmedFromEnd =
                     snapperSegment.HasContainerPropertyValue(SnapperPropertyNames.PosToRemoveFromEnd, out nrOfPosToRemoveFromEnd) &&
-                    nrOfPosToRemoveFromEnd >= 0;
+                    nrOfPosToRemoveFromEnd > 0;
 
                 // The end check below re-reads Count after the start trim, so both trims must fit
                 // the remaining positions.
