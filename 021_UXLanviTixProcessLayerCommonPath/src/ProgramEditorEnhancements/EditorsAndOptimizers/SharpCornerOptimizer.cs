@@ -592,15 +592,15 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
             var countCorrection = 0;
             for (var sharpCornerIndex = this.GetNextSharpCornerIndex(segments, minAngle, -1);
                  sharpCornerIndex >= 0;
-                 sharpCornerIndex = this.GetNextSharpCornerIndex(segments, minAngle, sharpCornerIndex))
+                 sharpCornerIndex = this.GetNextSharpCornerIndex(segments, minAngle, sharpCornerIndex + countCorrection))
             {
-                // The corner index comes from scanning the path before earlier corners were
-                // reshaped; adding the running insert/remove balance maps it onto the current,
-                // already edited list. Example: if the first corner removed 3 points and added 4,
-                // the next found index is shifted by +1.
-                var countCorrectionCorner = this.OptimizeCorner(segments, sharpCornerIndex + countCorrection, maxOffset, maxDistance);
+                // The corner index comes from scanning the current, already edited list; the
+                // insert/remove balance of this corner only moves the start of the next scan past
+                // the reshaped corner. Example: if the corner removed 3 points before it and added
+                // 4, the next scan starts one position further.
+                var countCorrectionCorner = this.OptimizeCorner(segments, sharpCornerIndex, maxOffset, maxDistance);
 
-                countCorrection += countCorrectionCorner;
+                countCorrection = countCorrectionCorner;
             }
         }
 
@@ -895,8 +895,9 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
         }
 
         /// <summary>
-        /// Returns the net change in position count this corner caused (removals negative, inserts
-        /// and clones positive), so the caller can shift later corner indices by the same amount.
+        /// Returns the change in position count up to this corner's last new point (removals before
+        /// the corner negative, inserts and clones positive), so the caller can start the next
+        /// corner search past this one.
         /// </summary>
         private int OptimizeCorner(IList<ISnapperSegment> segments, int pointIndex, double maxOffset, double maxDistance)
         {
@@ -942,9 +943,6 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
             // correction for deleted positions before
             pointIndex -= positionsToBeRemovedBackward.Count;
             total -= positionsToBeRemovedBackward.Count;
-
-            // only the number of positions in forward direction is subtracted
-            total -= positionsToBeRemovedForward.Count;
 
             total += isInnerCorner
                         ? this.OptimizeInnerCorner(segments, pointIndex, maxOffset, this.MaxDistance)
