@@ -53,8 +53,9 @@ public class StartPointAdjusterForClosedSegmentProcessor : IPathFilter, IPathSna
         }
 
         // Skips positions that coincide with their successor, so the start is not a zero length
-        // step. If every position shares one point, this never ends.
-        while (posList[0].Position.GetP().EqualsThreshold(posList[1].Position.GetP()))
+        // step. If every position shares one point, it stops after one full turn.
+        var skipped = 0;
+        while (skipped++ < posList.Count && posList[0].Position.GetP().EqualsThreshold(posList[1].Position.GetP()))
         {
             posList.Add(posList.ElementAt(0));
             posList.RemoveAt(0);
