@@ -252,7 +252,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
                 // forward within it, because filtered positions keep the original order.
                 int indexInOrigList = 0;
 
-                for (int j = 0; j < origSeg.Positions.Count && j < filtSeg.Positions.Count; j++)
+                for (int j = 0; j < filtSeg.Positions.Count; j++)
                 {
                     // This is the filtered position, despite its name; the normals are written
                     // onto it.
