@@ -153,8 +153,8 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.PathCre
         /// <param name="path">The path.</param>
         public void CreatePath(ISnapperPath path)
         {
-            // Any earlier generation task is disposed before a new one replaces it.
-            task?.Dispose();
+            // Any earlier generation task that has completed is disposed before a new one replaces it.
+            if (task?.IsCompleted == true) task.Dispose();
 
             task = new System.Threading.Tasks.Task(() => { this.CreatePathInTask(path); });
 
@@ -258,7 +258,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.PathCre
                 if (disposing)
                 {
                     this.busyScope?.Dispose();
-                    this.task?.Dispose();
+                    if (this.task?.IsCompleted == true) this.task.Dispose();
                 }
 
                 this.disposedValue = true;
