@@ -55,8 +55,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.PropertyExtender
 		public void Handle(IsReferencePropertyChangedMessage message)
 		{
 			UpdateDescription();
-			// Only this path raises PropertyChanged; a move updates Description without notifying
-			// the tree.
+			// Raises PropertyChanged so the tree picks up the refreshed Description.
 			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Description)));
 		}
 
@@ -79,6 +78,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.PropertyExtender
 		private void StatementMoved(StatementMovedEventArgs e)
 		{
 			UpdateDescription();
+			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Description)));
 		}
 
 		private void UpdateDescription()
