@@ -38,7 +38,8 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.PropertyProvider.LandaliaPathStat
 
         public IEnumerable<IPropertyDescriptor> GetProperties()
         {
-            // An invalid object still gets every row below, with the info box shown first.
+            // An invalid object still gets every row below, with the info box shown first; a missing
+            // object gets only the info box.
             if (!activeObject.IsNotNullAndIsValid())
                 yield return
                     PropertyDescriptorMetadata
@@ -46,6 +47,9 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.PropertyProvider.LandaliaPathStat
                             PropertySetup.For("info",
                                 () => Resources.ObjectNotValid),
                             InfoTextStyle.Information);
+
+            if (activeObject == null)
+                yield break;
 
             yield return
                 PropertySetup
