@@ -31,8 +31,8 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.InstallationActions
                 {
                     Directory.CreateDirectory(templatesInstallationDir);
                 }
-                // includePath false drops the "Templates" prefix and skips the first matched
-                // entry, which is assumed to be the folder itself.
+                // includePath false drops the "Templates" prefix and skips the entry naming the
+                // folder itself.
                 this.ExtractFromKop(zipFile: zipFile, path: "Templates", destinationDirectory: templatesInstallationDir, includePath: false);
             }
             catch (Exception ex)
