@@ -99,6 +99,28 @@ namespace Shell.Tests
             }
         }
 
+        /// <summary>
+        /// An option package whose dependency on another lists only an unsupported version range: the other package in
+        /// a version outside that range can be used with it, one inside the range cannot.
+        /// </summary>
+        [Fact]
+        public void DependencyOutsideItsOnlyUnsupportedRangeIsSupported()
+        {
+            var arcData = new OptionData("ArcTech", "3.1.0");
+            arcData.Dependencies.Add(new BelneVel.Contracts.DeviceInfo.Dependency
+            {
+                Identifier = "SpotTech",
+                Versions = new List<BelneVel.Contracts.DeviceInfo.DependencyVersion>
+                {
+                    new BelneVel.Contracts.DeviceInfo.DependencyVersion { Version = "[1.0;2.0)", IsSupported = false },
+                },
+            });
+            var arc = new BelneVel.BrisaLio.OptionPackages.Logic.OptionPackage(new LandaliaOptionPackage(arcData));
+
+            Assert.True(arc.IsSupportedDependency(new BelneVel.BrisaLio.OptionPackages.Logic.OptionPackage(Option("SpotTech", "3.0.0"))));
+            Assert.False(arc.IsSupportedDependency(new BelneVel.BrisaLio.OptionPackages.Logic.OptionPackage(Option("SpotTech", "1.5.0"))));
+        }
+
         private static LandaliaOptionPackage Option(string name, string version)
         {
             return new LandaliaOptionPackage(new OptionData(name, version));
