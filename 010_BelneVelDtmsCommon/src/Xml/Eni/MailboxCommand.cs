@@ -137,12 +137,13 @@ namespace BelneVel.Dtms.Common.Xml.Eni
                 writer.WriteEndAttribute();
             }
 
-            // Throws if Transitions is null, which happens on an instance that was built in code
-            // and never read.
-            foreach (var item in this.Transitions)
-            {
-                SerializerHelper.WriteElement(writer, "Transition", item);
-            }
+            // A null Transitions list, as on an instance that was built in code and never read,
+            // writes nothing.
+            if (this.Transitions != null)
+                foreach (var item in this.Transitions)
+                {
+                    SerializerHelper.WriteElement(writer, "Transition", item);
+                }
 
             // An empty Comment is still written; only null leaves the element out.
             if (this.Comment != null)
