@@ -185,10 +185,11 @@ namespace BelneVel.Dtms.Common.Xml.Eni
                 writer.WriteValue(this.CompleteAccess ? "1" : "0");
                 writer.WriteEndAttribute();
             }
-            // This throws if Transitions is null, which can happen on an instance that was built
-            // in code and never read.
-            foreach (var x in Transitions)
-                SerializerHelper.WriteElement(writer, @"Transition", x);
+            // A null Transitions list, as on an instance that was built in code and never read,
+            // writes nothing.
+            if (Transitions != null)
+                foreach (var x in Transitions)
+                    SerializerHelper.WriteElement(writer, @"Transition", x);
             if (this.Comment != null)
                 SerializerHelper.WriteElementCData(writer, @"Comment", this.Comment);
             if (TimeoutSpecified)
