@@ -278,8 +278,9 @@ namespace BelneVel.Dtms.Common.Xml.Eni
                 writer.WriteValue(this.Fixed ? "1" : "0");
                 writer.WriteEndAttribute();
             }
-            foreach (var x in Transitions)
-                SerializerHelper.WriteElement(writer, @"Transition", x);
+            if (Transitions != null)
+                foreach (var x in Transitions)
+                    SerializerHelper.WriteElement(writer, @"Transition", x);
             if (this.Comment != null)
                 SerializerHelper.WriteElementCData(writer, @"Comment", this.Comment);
             if (TimeoutSpecified)
