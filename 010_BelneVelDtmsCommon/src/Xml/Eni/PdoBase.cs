@@ -289,15 +289,18 @@ namespace BelneVel.Dtms.Common.Xml.Eni
             if (Index != null)
                 SerializerHelper.WriteElement(writer, "Index", Index);
             
-            // The lists must be non-null, which ReadXml guarantees after a read.
-            foreach(var n in Names)
-                SerializerHelper.WriteElement(writer, "Name", n);
+            // A null list, as on an instance that was built in code and never read, writes nothing.
+            if (Names != null)
+                foreach(var n in Names)
+                    SerializerHelper.WriteElement(writer, "Name", n);
 
-            foreach (var e in Excludes)
-                SerializerHelper.WriteElement(writer, "Exclude", e);
+            if (Excludes != null)
+                foreach (var e in Excludes)
+                    SerializerHelper.WriteElement(writer, "Exclude", e);
             
-            foreach(var e in Entries)
-                e.WriteXml(writer);
+            if (Entries != null)
+                foreach(var e in Entries)
+                    e.WriteXml(writer);
         }
         #endregion
     }
