@@ -25,7 +25,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
             if (ReferenceEquals(this, other)) {
                 return true;
             }
-            return System.Linq.Enumerable.SequenceEqual(this.binData, other.binData);
+            return BelneVel.CoreUtil.ExtensionMethods.EnumerableExtensions.EnumerableEqual(this.binData, other.binData);
         }
         public override bool Equals(object obj) {
             if (obj == null) {
