@@ -738,7 +738,7 @@ namespace BelneVel.Dtms.Common.Xml.LANDALIADeviceNetDTMParameterSchema {
             if(ReferenceEquals(this, other))
                 return true;
 
-            return System.Linq.Enumerable.SequenceEqual(data, other.data);
+            return BelneVel.CoreUtil.ExtensionMethods.EnumerableExtensions.EnumerableEqual(data, other.data);
         }
 
         public override bool Equals(object obj) {
