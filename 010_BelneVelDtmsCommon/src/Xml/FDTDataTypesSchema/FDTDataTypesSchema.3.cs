@@ -312,7 +312,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema
                 return true;
             }
         
-            if ( Enumerable.SequenceEqual(this.EnumeratorEntry, other.EnumeratorEntry) == false ) return false;
+            if ( BelneVel.CoreUtil.ExtensionMethods.EnumerableExtensions.EnumerableEqual(this.EnumeratorEntry, other.EnumeratorEntry) == false ) return false;
             return true;
         }
         
@@ -447,7 +447,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema
                 return true;
             }
         
-            if ( Enumerable.SequenceEqual(this.EnumeratorEntry, other.EnumeratorEntry) == false ) return false;
+            if ( BelneVel.CoreUtil.ExtensionMethods.EnumerableExtensions.EnumerableEqual(this.EnumeratorEntry, other.EnumeratorEntry) == false ) return false;
             return true;
         }
         
@@ -726,7 +726,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema
                 return true;
             }
         
-            if ( Enumerable.SequenceEqual(this.EnumeratorEntry, other.EnumeratorEntry) == false ) return false;
+            if ( BelneVel.CoreUtil.ExtensionMethods.EnumerableExtensions.EnumerableEqual(this.EnumeratorEntry, other.EnumeratorEntry) == false ) return false;
             return true;
         }
         
