@@ -46,8 +46,8 @@ namespace LanviTix.MadaService
             // patched regardless.
             if (!string.IsNullOrEmpty(packFolder) && Directory.Exists(packFolder))
             {
-                CopyFile(Path.Combine(packFolder, @"KRC\R1\Mada\$machine.dat"), krlFileSystem.Root.GetFile(@"KRC\R1\Mada\$machine.dat"));
-                CopyFile(Path.Combine(packFolder, @"KRC\R1\Mada\$robcor.dat"), krlFileSystem.Root.GetFile(@"KRC\R1\Mada\$robcor.dat"));
+                CopyFile(Path.Combine(packFolder, @"KRC\R1\Mada\$machine.dat"), krlFileSystem.Root.GetFile(@"R1\Mada\$machine.dat"));
+                CopyFile(Path.Combine(packFolder, @"KRC\R1\Mada\$robcor.dat"), krlFileSystem.Root.GetFile(@"R1\Mada\$robcor.dat"));
             }
 
             PatchKrlConfigDat(controller, krlFileSystem, krlModelManager);
