@@ -1,6 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using BelneVel.Krl2.Io;
 using Google.Protobuf;
 using Landalia.MachineConfig.Model;
 using LanviTix.MadaService;
+using TelveVo.Create3D;
 using Xunit;
 
 namespace AddOns3D.Tests
@@ -40,6 +45,36 @@ namespace AddOns3D.Tests
                 "   KRC4 8.3/8.5/8.6: N400V, N680V",
                 "   KRC5 Kss 8.7: N400V",
             }, lines);
+        }
+
+        [Fact]
+        public void MachineDatFromThePackIsCopiedIntoTheControllerFileSystem()
+        {
+            string packFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            string packFile = Path.Combine(packFolder, @"KRC\R1\Mada\$machine.dat");
+            Directory.CreateDirectory(Path.GetDirectoryName(packFile));
+            File.WriteAllText(packFile, "DEFDAT $MACHINE");
+            try
+            {
+                var fileSystem = new MemoryKrlFileSystem();
+                IKrlFile machineDat = fileSystem.Root.CreateDirectory("R1").CreateDirectory("Mada").CreateFile("$machine.dat");
+                IPackFolder pack = HostFake<IPackFolder>.Create(
+                    new Dictionary<string, Func<object[], object>> { ["get_PackFolderLocalPath"] = a => packFolder });
+                IRrsRobotController controller = HostFake<IRrsRobotController>.Create(
+                    new Dictionary<string, Func<object[], object>> { ["get_RobotDataPackFolder"] = a => pack });
+
+                // The file system has no $config.dat, so only the copy from the pack runs.
+                MadaFilePatcher.UpdateKrlMadaFiles(controller, fileSystem, null);
+
+                using (var reader = new StreamReader(machineDat.OpenRead()))
+                {
+                    Assert.Equal("DEFDAT $MACHINE", reader.ReadToEnd());
+                }
+            }
+            finally
+            {
+                Directory.Delete(packFolder, true);
+            }
         }
     }
 }
