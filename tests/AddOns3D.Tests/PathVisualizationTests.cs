@@ -6,6 +6,7 @@ using TelveVo.Create3D;
 using UX.LanviTix.ProcessLayer.Shared;
 using UX.LanviTix.ProcessLayer.Shared.Extensions;
 using UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Geometries;
+using UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path;
 using Xunit;
 
 namespace AddOns3D.Tests
@@ -50,6 +51,36 @@ namespace AddOns3D.Tests
             IList<IPosition> drawn = new ZoomPositionsFilter(normals).Filter(path);
 
             Assert.Equal(new[] { 0, 3, 4, 5 }, drawn.Select(p => path.IndexOf(p)).ToArray());
+        }
+
+        [Fact]
+        public void AFirstPositionWithoutNormalsIsKeptAndTheNextOneToo()
+        {
+            var window = new Mock<IWindow3D>();
+            window.Setup(w => w.GetProjectedPointPixelSize(It.IsAny<Vector3>())).Returns(1.0);
+            var application = new Mock<IApplication>();
+            application.Setup(a => a.ActiveWindow).Returns(window.Object);
+            IoC.GetInstance = (type, key) => type == typeof(IApplication) ? application.Object : null;
+
+            // Six positions 10 mm apart; the first has no normals at all.
+            List<IPosition> path = Enumerable.Range(0, 6).Select(i => Position(10.0 * i, false)).ToList();
+            path[0] = new SnapperPosition { Position = path[0].Position };
+            var normals = new PropertyVectorArrowHandler
+            {
+                ArrowNames = new List<string> { SnapperPropertyNames.SurfaceNormalRPropertyName, SnapperPropertyNames.SurfaceNormalLPropertyName },
+            };
+
+            IList<IPosition> drawn = new ZoomPositionsFilter(normals).Filter(path);
+
+            Assert.Equal(new[] { 0, 1, 5 }, drawn.Select(p => path.IndexOf(p)).ToArray());
+        }
+
+        [Fact]
+        public void APositionStatementWithoutRoutineGivesNoPartialSegments()
+        {
+            var statement = new Mock<IPositionStatement>();
+
+            Assert.Empty(new PathSegmentsExtractor().CreatePartialSegments(statement.Object));
         }
     }
 }
