@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using BelneVel.WorkVisual.Trace.Analysis.ImportExport;
 using BelneVel.WorkVisual.Trace.Analysis.TraceFileImporter;
 using BelneVel.WorkVisual.Trace.Analysis.util;
 using BelneVel.WorkVisual.Trace.Analysis.util.DataSets;
@@ -98,6 +100,31 @@ namespace Trace.Tests
             Assert.Equal(12.25, info.MotionInfo[1].EndTime);
 
             Assert.Null(new Reader().readTraceInfo(Path.Combine(dir, "missing" + Constants.TraceResultEnding)));
+        }
+
+        [Fact]
+        public void PolynomialCurveFollowsTheRecordingOverTime()
+        {
+            var recording = new ChannelDataSet(new Landalia.Trace.Core.FileReader.ChannelHeader { ScalingFactor = "0.004" });
+            recording.AddRange(Enumerable.Range(0, 100).Select(k => 2.0 * k));
+            var curve = new List<double>(new double[100]);
+
+            MathFuncHelper.Polynomial2MathFunc(new FullChannelDataSet(recording), curve, 1, 5);
+
+            Assert.Equal(recording.ToArray(), curve.Select(v => Math.Round(v, 6)).ToArray());
+        }
+
+        [Fact]
+        public void ExportOfATraceLeavesOutTheFilesOfATraceWhoseNameStartsWithIt()
+        {
+            foreach (var name in new[] { "run1_prog.txt", "run1_KRCIpo.dat", "run10_prog.txt", "run10_KRCIpo.dat" })
+            {
+                File.WriteAllText(Path.Combine(dir, name), string.Empty);
+            }
+
+            var files = new TraceResultsImportExport().GetPathsOfFilesToCopy(Path.Combine(dir, "run1_prog.txt"), Constants.TraceResultEnding);
+
+            Assert.Equal(new[] { "run1_KRCIpo.dat", "run1_prog.txt" }, files.Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
         }
     }
 }
