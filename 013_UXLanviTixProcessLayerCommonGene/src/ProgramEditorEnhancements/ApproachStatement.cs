@@ -161,7 +161,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements
             // Index 0 is skipped because its speed belongs to the move into the first point, which
             // comes from the scope rather than a segment.
             if (indexOfStatementThatWasChanged == 0) return;
-            if (Pattern.Count == 0 || indexOfStatementThatWasChanged >= Pattern.Count) return;
+            if (Pattern.Count == 0 || indexOfStatementThatWasChanged < 0 || indexOfStatementThatWasChanged >= Pattern.Count) return;
             // Statement at index i carries the velocity of segment Count-i, e.g. with 3 segments
             // statement 1 maps to segment 2.
             VerifySpeed(prop.Container, Pattern[Pattern.Count - indexOfStatementThatWasChanged]);
