@@ -112,6 +112,18 @@ namespace SignalConnection.Tests
             control.FindForm().Close();
         }
 
+        /// <summary>
+        /// A window that was made but never initialized (the mediator's editor window did not get that far) is
+        /// disposed like any other.
+        /// </summary>
+        [Fact]
+        public void WindowThatWasNeverInitializedIsDisposed()
+        {
+            var control = new ConnectionToolControl();
+            control.Dispose();
+            Assert.True(control.IsDisposed);
+        }
+
         private static readonly string ShippedConfig = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../095_WorkVisual/WorkVisual.exe.config");
 
         private static IEnumerable<string> Names(IEnumerable<ConnectableSignal> signals)

@@ -96,6 +96,40 @@ namespace SignalConnection.Tests
             }
         }
 
+        /// <summary>
+        /// The host closes the I/O mapping window and then the project, as on shutting a project down: the project's
+        /// connections are cleared.
+        /// </summary>
+        [Fact]
+        public void HostClosesTheProjectAfterTheWindow()
+        {
+            var setup = new ConnectionToolTests.Setup();
+            ConnectionTool tool = setup.Tool;
+            var framework = new Mock<ISyritiaComponentFramework>();
+            var ui = new Mock<IUIFramework2> { DefaultValue = DefaultValue.Mock };
+            ui.Setup(u => u.ControlBarFrameDictionary).Returns(new ControlBarFrameDictionary());
+            ui.Setup(u => u.ApplicationName).Returns("WorkVisual");
+            var services = new Dictionary<Type, object>(setup.Services)
+            {
+                [typeof(ISyritiaComponentFramework)] = framework.Object,
+                [typeof(IUIFramework2)] = ui.Object,
+                [typeof(ISignalConnectionService)] = tool,
+                [typeof(IMessageLogs2)] = new Mock<IMessageLogs2> { DefaultValue = DefaultValue.Mock }.Object,
+                [typeof(IProgress)] = new Mock<IProgress>().Object,
+                [typeof(ISyritiaFdtContainer)] = new Mock<ISyritiaFdtContainer>().Object,
+                [typeof(IFdtMediator2)] = new Mock<IFdtMediator2>().Object,
+            };
+            var mediator = (VisualConfigMediator)ConnectionToolTests.Setup.Create("SignalConnectionMediator", services);
+            mediator.Initialize();
+            framework.Raise(f => f.StartupCompleted += null, EventArgs.Empty);
+            ConnectableSignal output = tool.GetConnectableSignal("EK1100/Term 3 (EL2008)/Output 1", FdtAdapter);
+            Assert.True(tool.ConnectSignals(new[] { Krc(tool, "$IN[1]") }, new[] { output }, new StringCollection()));
+
+            mediator.CloseView();
+            mediator.CloseProject();
+            Assert.Empty(tool.Connections.AllConnections);
+        }
+
         private static ConnectableSignal Krc(ConnectionTool tool, string name)
         {
             ISignalProvider krc = tool.GetSignalProvider("KrcIoAdapter");
