@@ -300,7 +300,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
                 // that file, but the template is still unregistered.
                 foreach (KeyValuePair<FileElementInfo, string> templateFile in templateActionDefinition.TemplateFiles)
                 {
-                    AddDeleteAction(templateFile.Key, templateFile.Value);
+                    AddDeleteAction(templateFile.Value, templateFile.Key);
                 }
 
                 Children.Add(new UnregisterTemplateAction(templateActionDefinition.Template));
