@@ -21,11 +21,11 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
             }
 
             var extension = Path.GetExtension(comFilePath);
-            switch (extension)
+            switch (extension.ToLowerInvariant())
             {
                 case ".exe":
-                    // Only the exact lowercase extensions are matched; ".EXE" or ".Dll" fall
-                    // through to the invalid-extension error.
+                    // Extensions are matched without regard to case; ".EXE" or ".Dll" are
+                    // accepted as well.
                     return new UnregisterComExeAction(processStarter, comFilePath);
                 case ".dll":
                 case ".ocx":
