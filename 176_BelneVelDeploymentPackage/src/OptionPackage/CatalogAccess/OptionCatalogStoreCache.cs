@@ -86,7 +86,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.CatalogAccess
         // Each returned catalog holds one usage and gives it back in ReleaseCatalog.
         cachedStore.UsageCount++;
 
-        return new LoadedOptionCatalog { CachedObjectStore = cachedStore };
+        return new LoadedOptionCatalog { CachedObjectStore = cachedStore, CatalogOpenHandle = cachedStore.OpenHandle };
       }
 
       // An idle store is reused before a new one is created, so the number of stores only grows
@@ -128,6 +128,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.CatalogAccess
       // The count is raised before the async open, so this store cannot be picked as idle by
       // another load in the meantime.
       cachedStore.UsageCount++;
+      cachedStore.LoadException = null;
 
       cachedStore.ObjectStore.Configuration.DefaultCatalogDirectory = tempPath;
       cachedStore.ObjectStore.Configuration.DefaultSolutionDirectory = tempPath;
@@ -141,7 +142,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.CatalogAccess
 
     /// <summary>
     /// Runs on a worker thread. The handle is set in finally, so waiters are released even if
-    /// extraction or opening throws. Such exceptions stay inside the task.
+    /// extraction or opening throws. Such exceptions are kept on the store and rethrown when the catalog is read.
     /// </summary>
     private static void LoadCatalogAsync(LoadedOptionCatalog catalog,
                                          string tempPath,
@@ -161,6 +162,11 @@ namespace BelneVel.DeploymentPackage.OptionPackage.CatalogAccess
         // Writes a marker file named, for example, "Foo V1.2.txt" into the temp folder.
         File.WriteAllText(Path.Combine(tempPath, string.Format("{0} V{1}.txt", optionDescription.Identifier, optionDescription.MinVersion)),
                           string.Format(CultureInfo.InvariantCulture, "Catalog opened at {0:dd MMM yyyy HH:mm:ss}", DateTime.Now));
+      }
+      catch (Exception ex)
+      {
+        if (catalog.CachedObjectStore.ObjectStore.Solution.IsOpen == false)
+          catalog.CachedObjectStore.LoadException = ex;
       }
       finally
       {
@@ -204,6 +210,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.CatalogAccess
       cachedStore.OptionPackagePath = optionPackagePath;
       var catalogOpenHandle = new EventWaitHandle(false, EventResetMode.ManualReset);
       cachedStore.CatalogOpenHandle = catalogOpenHandle;
+      cachedStore.CachedObjectStore.OpenHandle = catalogOpenHandle;
 
       Task.Factory.StartNew(() => LoadCatalogAsync(cachedStore, tempPath, catalogOpenHandle));
     }
@@ -295,6 +302,8 @@ namespace BelneVel.DeploymentPackage.OptionPackage.CatalogAccess
       public IObjectStore ObjectStore { get; set; }
       public string OptionPackagePath { get; set; }
       public int UsageCount { get; set; }
+      public WaitHandle OpenHandle { get; set; }
+      public Exception LoadException { get; set; }
     }
     #endregion
 
@@ -339,7 +348,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.CatalogAccess
         {
           if (CatalogOpenHandle == null)
           {
-            return CachedObjectStore.ObjectStore.Solution.WorkingCatalog;
+            return GetWorkingCatalog();
           }
 
           lock (lockObject)
@@ -347,11 +356,11 @@ namespace BelneVel.DeploymentPackage.OptionPackage.CatalogAccess
             if (CatalogOpenHandle != null)
             {
               using (new ExecutionTime("Waiting for open catalog"))
-                CatalogOpenHandle.WaitOne();
+                CatalogOpenHandle?.WaitOne();
             }
           }
 
-          return CachedObjectStore.ObjectStore.Solution.WorkingCatalog;
+          return GetWorkingCatalog();
         }
       }
 
@@ -395,6 +404,15 @@ namespace BelneVel.DeploymentPackage.OptionPackage.CatalogAccess
       #endregion
 
       private readonly object lockObject = new object();
+
+      private ICatalog GetWorkingCatalog()
+      {
+        var loadException = CachedObjectStore.LoadException;
+        if (loadException != null)
+          throw new InvalidOperationException("Catalog of '" + CachedObjectStore.OptionPackagePath + "' could not be opened", loadException);
+
+        return CachedObjectStore.ObjectStore.Solution.WorkingCatalog;
+      }
 
       #region Public Methods and Operators
       public override string ToString()
