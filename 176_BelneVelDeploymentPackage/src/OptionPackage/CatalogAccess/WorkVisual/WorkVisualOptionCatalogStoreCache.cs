@@ -163,9 +163,12 @@ namespace BelneVel.DeploymentPackage.OptionPackage.CatalogAccess.WorkVisual
 						throw new InvalidOperationException("The loading session can be started only once.");
 					}
 
-					var catalogsToBeLoaded = this.workVisualOptionCatalogStore.loadedCatalogs.Where(x => !x.IsCatalogLoaded()).ToList();
-					this.NumberOfCatalogsToBeLoaded = catalogsToBeLoaded.Count;
-					loadingAction(catalogsToBeLoaded, this);
+					lock (this.workVisualOptionCatalogStore.globalSyncObject)
+					{
+						var catalogsToBeLoaded = this.workVisualOptionCatalogStore.loadedCatalogs.Where(x => !x.IsCatalogLoaded()).ToList();
+						this.NumberOfCatalogsToBeLoaded = catalogsToBeLoaded.Count;
+						loadingAction(catalogsToBeLoaded, this);
+					}
 					// Set only after loadingAction returns, so if that action throws, Start can be
 					// called again.
 					this.isStarted = true;
@@ -278,10 +281,14 @@ namespace BelneVel.DeploymentPackage.OptionPackage.CatalogAccess.WorkVisual
 				else
 				{
 					catalogsToBeLoaded.ForEach(x => x.ForceLoadAsyncWithSession(catalogLoadingSession).ConfigureAwait(false));
-					catalogLoadingSession.CatalogLoadingTask = this.lastWaitTask;
 				}
 
 				lastWaitTask = Task.WhenAll(lastWaitTask, catalogStoreCache.catalogLoadingTasks.WaitForCompletionAsync());
+
+				if (catalogLoadingSession != null)
+				{
+					catalogLoadingSession.CatalogLoadingTask = this.lastWaitTask;
+				}
 			}
 		}
 
