@@ -106,7 +106,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Common
                         // segments stay in the path. Example: "~x\SmartHMI\Plugins\A.dll" becomes
                         // "SmartHMI\Plugins\A.dll".
                         var filePathSegments = relativeFilePath.Split('\\').ToList();
-                        filePathSegments.Remove(filePathSegments.First(p => p.StartsWith("~")));
+                        filePathSegments.Remove(filePathSegments.FirstOrDefault(p => p.StartsWith("~")));
                         relativeFilePath = string.Join(@"\", filePathSegments.ToArray());
                     }
 
