@@ -42,11 +42,11 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Common
                     foreach (ZipEntry zipEntry in targetFileList)
                     {
                         // The entry is written next to the kop file under its bare name; an
-                        // existing file there is overwritten from the start and deleted
+                        // existing file there is truncated, overwritten and deleted
                         // afterwards.
                         string solutionPath = Path.Combine(Path.GetDirectoryName(kopPath), Path.GetFileName(zipEntry.FileName));
 
-                        using (FileStream fs = new FileStream(solutionPath, FileMode.OpenOrCreate))
+                        using (FileStream fs = new FileStream(solutionPath, FileMode.Create))
                         {
                             zipEntry.Extract(fs);
                         }
