@@ -139,15 +139,20 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Dependencies
 
 		private void FillDependencyHierarchy(OptionPackageDependency dependencyHierarchy, IEnumerable<LandaliaOptionPackage> installedOptionPackages, bool fillWithInvalidChildren, string rootName)
 		{
+			FillDependencyHierarchy(dependencyHierarchy, installedOptionPackages, fillWithInvalidChildren, rootName, new HashSet<string>());
+		}
+
+		private void FillDependencyHierarchy(OptionPackageDependency dependencyHierarchy, IEnumerable<LandaliaOptionPackage> installedOptionPackages, bool fillWithInvalidChildren, string rootName, HashSet<string> ancestorNames)
+		{
 			if (dependencyHierarchy == null)
 				return;
 
 			// Materialized once so the list is not re-enumerated on every recursion.
 			List<LandaliaOptionPackage> landaliaOptionPackages = installedOptionPackages.ToList();
 
-			// Only a return to the root name stops the recursion; a cycle that never passes
-			// through the root is not caught here.
-			if (ContainsCircularDependencies(dependencyHierarchy, rootName))
+			// A return to the root name or to any name already on the current path stops the
+			// recursion.
+			if (ContainsCircularDependencies(dependencyHierarchy, rootName) || ancestorNames.Contains(dependencyHierarchy.Name))
 				return;
 
 			// Only the root's direct children are filtered by version; deeper levels list all
@@ -163,10 +168,14 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Dependencies
 				dependencyHierarchy.DependentChildren.AddRange(dependentChildOptions.Select(x => new OptionPackageDependency(x)));
 			}
 
+			ancestorNames.Add(dependencyHierarchy.Name);
+
 			foreach (var dependency in dependencyHierarchy.DependentChildren)
 			{
-				FillDependencyHierarchy(dependency, landaliaOptionPackages, fillWithInvalidChildren, rootName);
+				FillDependencyHierarchy(dependency, landaliaOptionPackages, fillWithInvalidChildren, rootName, ancestorNames);
 			}
+
+			ancestorNames.Remove(dependencyHierarchy.Name);
 		}
 
 		private static bool ContainsCircularDependencies(OptionPackageDependency dependencyHierarchy, string topName)
