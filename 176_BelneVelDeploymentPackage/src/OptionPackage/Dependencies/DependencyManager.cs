@@ -644,7 +644,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Dependencies {
       }
 
       Version version = new Version(versionString);
-      if (version.Build != -1) {
+      if (version.Revision != -1) {
         string newVersionString = version.ToString(3);
         convertedVersions.Add(
           new ChangedVersion {
