@@ -218,9 +218,8 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Dependencies
 
         private static bool MeetsNotSupportedVersionRequirement(Dependency requirement, LandaliaOptionPackage option)
         {
-            // Versions must not be null here; only HasNoVersionRequirement guards against a null
-            // list, and that check is used on the supported path only.
-            return requirement.Versions.Where(v => !v.IsSupported).Any(v => MeetsVersionRequirement(v.Version, option.Version));
+            // A dependency without a version list has no versions marked as not supported.
+            return !HasNoVersionRequirement(requirement) && requirement.Versions.Where(v => !v.IsSupported).Any(v => MeetsVersionRequirement(v.Version, option.Version));
         }
 
         private static bool MeetsSupportedRequirements(Dependency requirement, LandaliaOptionPackage option)
