@@ -71,19 +71,19 @@ namespace BelneVel.DeploymentPackage.OptionPackage.FileManipulation
             }
 
             // File manipulations need to be grouped.
-            IEnumerable<IGrouping<string, FileManipulationContainerItem>> groups =
-                this.fileManipulations.GroupBy(x => x.Option.Identifier);
+            IEnumerable<IGrouping<Tuple<string, IDeviceController>, FileManipulationContainerItem>> groups =
+                this.fileManipulations.GroupBy(x => Tuple.Create(x.Option.Identifier, x.DeviceController));
 
             // as many as the same instances are used in all iteration 1 instance is ok.
             var setFileManipulationExecutionsToDeviceControllerCommand = 
                 (SetFileManipulationExecutionsToDeviceControllerCommand)null;
 
-            // Grouping is by option identifier only, so items of one option added for different
-            // controllers fall into one group.
-            foreach (IGrouping<string, FileManipulationContainerItem> group in groups)
+            // Grouping is by option identifier and device controller, so items of one option added
+            // for different controllers fall into separate groups.
+            foreach (IGrouping<Tuple<string, IDeviceController>, FileManipulationContainerItem> group in groups)
             {
-                // Only the first item's controller is used for the whole group; items of the same
-                // option for other controllers are executed against that one.
+                // All items of a group share the controller, so the first item's controller stands
+                // for the group.
                 IDeviceController deviceController = group
                     .Select(x => x.DeviceController)
                     .First();
