@@ -115,10 +115,10 @@ namespace BelneVel.DeploymentPackage.OptionPackage
 
                 var targetPath = userFile.Manifest.ActionParameter;
 
-                // The uninstall history is read again for every user file; unlike the reinstall
-                // lookup, a null result is not checked for here.
+                // The uninstall history is read again for every user file; as with the reinstall
+                // lookup, a null result means the file is not in the history.
                 var backupMetaData = userFilesHistoryManager.GetHistories(kopFileContainer.OptionName, UserFilesHistoryType.UnInstall);
-                var isFileInBackupHistory = backupMetaData.FileHistoryFileMappings.Any(fileHistory =>
+                var isFileInBackupHistory = backupMetaData != null && backupMetaData.FileHistoryFileMappings.Any(fileHistory =>
                     fileHistory.SourceFilePath.Equals(targetPath, System.StringComparison.InvariantCultureIgnoreCase));
 
                 // On removal the saved history is used whenever the file appears in it, and this
