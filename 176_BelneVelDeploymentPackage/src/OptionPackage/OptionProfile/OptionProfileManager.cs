@@ -214,6 +214,9 @@ namespace BelneVel.DeploymentPackage.OptionPackage.OptionProfile
             outputPath = outputPath.Substring(0, outputPath.Length - profile.Name.Length);
             outputPath += newName;
 
+            if (this.fileSystemAccess.DirectoryExists(outputPath))
+                return null;
+
             try
             {
                 // Copy first and delete the source only after a full copy, so a failed rename
@@ -351,7 +354,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.OptionProfile
             // A plain substring replace, so every occurrence of the old profile path inside an
             // option path is rewritten.
             profile.Options
-                .ForEach(option => option.Path = option.Path.Replace(profile.Path, newDir));
+                .ForEach(option => option.Path = option.Path.Replace(profile.Path.TrimEnd(Path.DirectorySeparatorChar), newDir));
         }
 
         /// <summary>
