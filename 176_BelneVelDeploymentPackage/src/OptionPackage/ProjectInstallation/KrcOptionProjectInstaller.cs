@@ -91,7 +91,8 @@ namespace BelneVel.DeploymentPackage.OptionPackage.ProjectInstallation
                 // through the repository catalog.
                 List<IOptionDescription> installedOptions =
                     optionPackageAccess.GetInstalledOptionData()
-                        .Select(optionData => installedOptionCatalogAccess.GetOptionFromCatalog(optionData.Name)).ToList();
+                        .Select(optionData => installedOptionCatalogAccess.GetOptionFromCatalog(optionData.Name))
+                        .Where(option => option != null).ToList();
                 IEnumerable<IOptionDescription> allOptions = ResolveMissingRepositoryOptions(queuedOptions, installedOptions);
                 // The open state is captured before anything changes, so that the finally closes
                 // the solution only if this method opened it.
