@@ -57,7 +57,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage
             // Uses the msiexec from the system folder, not one found through PATH.
             string msiExecutablePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.System), "msiexec.exe");
             // msiexec does not create missing folders for its log file.
-            Directory.CreateDirectory(Path.GetDirectoryName(logPath));
+            Directory.CreateDirectory(Path.GetDirectoryName(this.processStarter.ResolveEnvironmentVariables(logPath)));
 
             string installerAction;
             switch (msiExecution.MsiInstallationAction)
