@@ -456,6 +456,10 @@
              }
 
              PackageInfo pkgInfo = GetPackageManifest(packageFullname);
+             if (pkgInfo == null)
+             {
+                 throw new FormatException("Package manifest could not be read: " + packageFullname);
+             }
              string packagePath = GetProjectPath(pkgInfo.ProjectInfo);
 
              //check to see if project in package is on pin list.
@@ -1106,6 +1110,7 @@
          private string ExtractSolutionToDestination(string projectName, PackageFile packageFile, int index, PackageElementManifest pem, bool overwrite)
          {
              string projectPath = GetProjectPath(projectName);
+             string backupPath = null;
 
              if (overwrite)
              {
@@ -1115,6 +1120,7 @@
                  if (File.Exists(projectPath))
                  {
                      File.Move(projectPath, targetPath);
+                     backupPath = targetPath;
                  }
              }
 
@@ -1127,15 +1133,28 @@
                  FileExtended.DeleteIfExisting(previousOutputFile);
              }
 
-             FileInfo fileInfo = packageFile.Extract(index, outputPath, false);
+             FileInfo fileInfo = null;
              try
              {
+                 fileInfo = packageFile.Extract(index, outputPath, false);
                  // copy the solution to the project destination
                  projectPath = CopyProject(fileInfo.FullName, projectName, overwrite);
              }
+             catch (Exception)
+             {
+                 if (backupPath != null)
+                 {
+                     FileExtended.DeleteIfExisting(projectPath);
+                     File.Move(backupPath, projectPath);
+                 }
+                 throw;
+             }
              finally
              {
-                 fileInfo.Delete();
+                 if (fileInfo != null)
+                 {
+                     fileInfo.Delete();
+                 }
              }
              return projectPath;
          }
