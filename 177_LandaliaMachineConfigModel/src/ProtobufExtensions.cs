@@ -482,8 +482,12 @@ namespace Landalia.MachineConfig.Model
                 return typeof(string);
             }
 
-            // BytesValue also reaches this line, so this call creates a Nullable<> of ByteString,
-            // a reference type; MakeGenericType throws for that.
+            if (fieldDescriptor.MessageType.FindFieldByNumber(1).FieldType == Google.Protobuf.Reflection.FieldType.Bytes)
+            {
+                return typeof(ByteString);
+            }
+
+            // The remaining wrapper fields hold value types, so they map to Nullable<>.
             return typeof(Nullable<>).MakeGenericType(fieldDescriptor.MessageType.FindFieldByNumber(1).GetSimpleClrType());
         }
 
@@ -546,7 +550,7 @@ namespace Landalia.MachineConfig.Model
         /// <summary>
         /// Adds line breaks and two-space indentation to compact JSON. Every character of the input
         /// is kept in order; a newline and indent follow '{', '[' and a comma outside a string, and
-        /// come before '}' and ']'. For example, {"a":1,"b":[2]} becomes { / "a":1, / "b":[ / 2 / ]
+        /// come before '}' and ']'; inside a string nothing is added. For example, {"a":1,"b":[2]} becomes { / "a":1, / "b":[ / 2 / ]
         /// / } on separate lines, each indented two spaces per open level.
         /// </summary>
         private static string FormatJson(this string json)
@@ -568,12 +572,12 @@ namespace Landalia.MachineConfig.Model
                                          : null
 
                                  let openChar =
-                                     ch == '{' || ch == '['
+                                     (ch == '{' || ch == '[') && quotes % 2 == 0
                                          ? ch + Environment.NewLine + string.Concat(Enumerable.Repeat("  ", ++Indentation))
                                          : ch.ToString()
 
                                  let closeChar =
-                                     ch == '}' || ch == ']'
+                                     (ch == '}' || ch == ']') && quotes % 2 == 0
                                          ? Environment.NewLine + string.Concat(Enumerable.Repeat("  ", --Indentation))
                                            + ch
                                          : ch.ToString()
