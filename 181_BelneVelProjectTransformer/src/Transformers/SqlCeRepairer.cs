@@ -286,12 +286,12 @@ namespace BelneVel.ProjectTransformer.Transformers
         /// </summary>
         private bool Repair(string sourceFile, RepairOption repairOption)
         {
-            string connectionString = GetConnectionString(sourceFile);
+            string connectionString = string.Format(CultureInfo.InvariantCulture, SqlCeConstants.ConnectionString, sourceFile, "Read Write", Path.GetTempPath());
             using (var engine = new SqlCeEngine(connectionString))
             {
                 try
                 {
-                    engine.Repair(connectionString, repairOption);
+                    engine.Repair(null, repairOption);
                 }
                 catch (Exception e)
                 {
