@@ -95,6 +95,7 @@ namespace BelneVel.WorkOnline.Connections
       // The list is saved before ActiveConnectionChanged is raised, so handlers find it already
       // persisted.
       this.persistence.Save(this.Connections);
+      this.ActiveConnectionTarget = null;
       var result = this.GetActiveConnectionTarget();
       this.OnActiveConnectionChanged();
       return result;
