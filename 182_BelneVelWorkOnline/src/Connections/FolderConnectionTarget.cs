@@ -139,7 +139,7 @@ namespace BelneVel.WorkOnline.Connections
       {
         // FileShare.Read lets other readers open the file while it is written. The using block
         // closes the file when the copy ends, also when it throws.
-        using (var wirteStream = new FileStream(transformedPath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.Read))
+        using (var wirteStream = new FileStream(transformedPath, FileMode.Create, FileAccess.Write, FileShare.Read))
         {
           stream.CopyStream(wirteStream);
         }
@@ -267,7 +267,7 @@ namespace BelneVel.WorkOnline.Connections
     public string GetFileChecksum(string path)
     {
       var transformPath = this.TransformPath(path);
-      using (Stream stream = this.OpenRead(transformPath))
+      using (Stream stream = this.OpenRead(path))
       {
         // The stream is disposed after hashing, also when hashing throws.
         return new Md5ChecksumProvider().GetChecksum(stream);
@@ -282,7 +282,7 @@ namespace BelneVel.WorkOnline.Connections
     public string GetSimpleFileChecksum(string path)
     {
       var transformPath = this.TransformPath(path);
-      using (Stream stream = this.OpenRead(transformPath))
+      using (Stream stream = this.OpenRead(path))
       {
         return stream.GetSimpleChecksum();
       }
@@ -457,12 +457,12 @@ namespace BelneVel.WorkOnline.Connections
           string fileHash, simpleHash;
           // Each file is opened twice, once per checksum, so both hashes start from the beginning
           // of the file.
-          using (var openRead = this.OpenRead(file))
+          using (var openRead = this.OpenRead(KnownMirrors.CollapseToRelativePath(this.ConnectionString, file)))
           {
             fileHash = md5Provider.GetChecksum(openRead);
           }
 
-          using (var openRead = this.OpenRead(file))
+          using (var openRead = this.OpenRead(KnownMirrors.CollapseToRelativePath(this.ConnectionString, file)))
           {
             simpleHash = openRead.GetSimpleChecksum();
           }
