@@ -308,7 +308,7 @@ namespace BelneVel.WorkOnline.Connections
     {
       // Unlike RefreshAvailabilityState, which asks the watcher's known state, this calls
       // TestOnline on the current device info.
-      var isOnlineDevice = this.onlineDevices.AllDeviceWatcher.TestOnline(
+      var isOnlineDevice = this.onlineDevices != null && this.onlineDevices.AllDeviceWatcher.TestOnline(
       new[]
           {
             this.DeviceInfo
