@@ -318,7 +318,7 @@ namespace BelneVel.WorkOnline.Connections.OperatingContext
 
         private bool disposed;
 
-        private IList<RestartInterpreter> runningInterpreters;
+        private IList<RestartInterpreter> runningInterpreters = new List<RestartInterpreter>();
         private IRuntimeManagerFacade runtimeManager;
         private IUserAccessFacade userAccessFacade;
 
