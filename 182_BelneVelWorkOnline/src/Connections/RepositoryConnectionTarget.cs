@@ -170,7 +170,7 @@ namespace BelneVel.WorkOnline.Connections
       var rootDirectories = this.Repository.GetDirectories().Select(d => d.RepositoryPath).ToList();
       var dequeue = new Queue<string>(rootDirectories);
       var directories = new List<string>(rootDirectories);
-      while (dequeue.Count > 0)
+      while (recursive && dequeue.Count > 0)
       {
         string currentPath = dequeue.Dequeue();
         var currentDirectories = this.Repository.GetDirectories(currentPath);
