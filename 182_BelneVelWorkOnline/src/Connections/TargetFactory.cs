@@ -26,6 +26,11 @@ namespace BelneVel.WorkOnline.Connections
     public IConnectionTarget CreateTarget(ConnectionDescription connectionDescription)
     {
       var target = this.CreateTarget(connectionDescription.Type);
+      if (target == null)
+      {
+        return null;
+      }
+
       target.Initialize(connectionDescription.ConnectionString);
       return target;
     }
