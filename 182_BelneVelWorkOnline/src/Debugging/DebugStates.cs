@@ -163,6 +163,10 @@ namespace BelneVel.WorkOnline.Debugging
                     debugger.InterpreterStateChanged += this.OnInterpreterStateChanged;
                     debugger.SelectedProgramChanged += this.OnSelectedProgramChanged;
                 }
+
+                // Take the current attach state, since a debugger may already be attached.
+                var rootDebugger = this.debuggerManager.GetDebugger(this.repository.RootPath);
+                this.isDebuggerAttached = rootDebugger is not null && rootDebugger.IsAttached;
             }
 
             this.isDebuggerInitialized = true;
