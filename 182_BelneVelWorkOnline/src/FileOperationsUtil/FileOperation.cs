@@ -19,7 +19,7 @@ namespace BelneVel.WorkOnline.FileOperationsUtil
         /// </summary>
         public const string EmptyFolderChecksum = "###_EMPTY_FOLDER_CHECKSUM_###";
         /// <summary>
-        /// Dot and control characters 1 to 31 are rejected anywhere in a folder path, along with
+        /// Dot and control characters 1 to 31 are rejected anywhere in a folder name, along with
         /// quote, angle brackets, pipe and NUL.
         /// </summary>
         private static readonly char[] InvalidPathChars = {'\"', '.', '<', '>', '|', '\0',
@@ -270,8 +270,8 @@ namespace BelneVel.WorkOnline.FileOperationsUtil
                 folders = new[] {path};
             }
 
-            // A '.' anywhere in the path also fails, so names with dots are always rejected.
-            return folders.Select(folder => folder.IndexOfAny(InvalidPathChars) < 0).All(result => result == true);
+            // A '.' anywhere in a folder name also fails, so names with dots are always rejected.
+            return folders.Select(folder => Path.GetFileName(folder.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)).IndexOfAny(InvalidPathChars) < 0).All(result => result == true);
         }
 
         /// <summary>
