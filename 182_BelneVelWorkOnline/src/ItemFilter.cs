@@ -101,17 +101,17 @@ namespace BelneVel.WorkOnline
                 // This prefix test lets ancestors of an allowed directory through, so the tree can
                 // still be expanded down to it. For example, "krc:\r1" is shown for the entry
                 // "krc:\r1\mada".
-                if (!allowedDirectory.StartsWith(path))
+                if (!allowedDirectory.StartsWith(trimmed))
                     continue;
 
                 // Once the prefix matched, an equal length means an exact match. A known mirror
                 // passes even when it is only a partial-name prefix.
-                if (path.Length == allowedDirectory.Length || KnownMirrors.IsKnownMirror(trimmed))
+                if (trimmed.Length == allowedDirectory.Length || KnownMirrors.IsKnownMirror(trimmed))
                     return true;
 
                 // A backslash right after the prefix keeps "krc:\r" from passing for
                 // "krc:\r1\mada", because it requires a whole path segment.
-                if (allowedDirectory.Length > path.Length && allowedDirectory[path.Length] == '\\')
+                if (allowedDirectory.Length > trimmed.Length && allowedDirectory[trimmed.Length] == '\\')
                     return true;
             }
 
