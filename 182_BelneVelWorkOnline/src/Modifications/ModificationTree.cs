@@ -198,9 +198,9 @@ namespace BelneVel.WorkOnline.Modifications
                     return;
                 }
 
-                // The name is taken from the history entry before the type is calculated, because
+                // The name is taken from the live file before the type is calculated, because
                 // CalculateModificationType compares names.
-                fileModification.CurrentName = history.OldName;
+                fileModification.CurrentName = file.Name;
 
                 CalculateAndSaveCurrentChecksum(file, fileModification);
                 fileModification.Type = CalculateModificationType(fileModification, file);
