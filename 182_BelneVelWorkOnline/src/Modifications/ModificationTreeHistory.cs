@@ -195,11 +195,12 @@ namespace BelneVel.WorkOnline.Modifications
                 return searchByName.FirstOrDefault() ?? new HistoryModification();
             }
 
-            // Only file records are assumed to reach this cast, since a directory record with the
-            // same old name would throw here. The checksum is recomputed for each candidate.
+            // Only file records are compared by checksum; a directory record with the same old
+            // name is skipped. The checksum is recomputed for each candidate.
             return
                 searchByName.Where(
                     m =>
+                        m.CurrentModification is FileModification &&
                         ((FileModification)m.CurrentModification).CurrentChecksum ==
                         checksumProvider.GetChecksum(fileToSearch, 
                         fileToSearch.RepositoryPath.StartsWith("KRC:", StringComparison.InvariantCultureIgnoreCase))).FirstOrDefault() ?? new HistoryModification();
