@@ -338,7 +338,7 @@ namespace BelneVel.WorkOnline
             }
 
             var current = currentRoot;
-            for (var i = parentCurrentNames.Count - 2; i >= 0; i--)
+            for (var i = parentCurrentNames.Count - 2; i >= 0 && current != null; i--)
             {
                 current = FindChild<DirectoryModification>(current, parentCurrentNames[i], null);
             }
