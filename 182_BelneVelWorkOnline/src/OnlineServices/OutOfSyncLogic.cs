@@ -110,8 +110,10 @@ namespace BelneVel.WorkOnline.OnlineServices
             switch (type)
             {
                 case TargetChangeType.Added:
-                    // A target file appearing is only a conflict if the local copy is gone.
-                    modification.OutOfSync = !repositoryFile.Exists;
+                    // A target file appearing is a conflict if the local copy is gone or its content
+                    // differs from the one the edit started from.
+                    modification.OutOfSync = !repositoryFile.Exists ||
+                        modification.OriginalChecksum != changedFile.Checksum;
                     break;
                 case TargetChangeType.Deleted:
                     modification.OutOfSync = repositoryFile.Exists;
