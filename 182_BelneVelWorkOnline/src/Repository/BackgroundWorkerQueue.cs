@@ -108,9 +108,9 @@ namespace BelneVel.WorkOnline.Repository
             };
             backgroundWorker.RunWorkerCompleted += (sender, args) =>
             {
-                // On failure the result is the input, so the cast to K is valid only while T
-                // converts to K, which holds here because K is object.
-                if (workerCompleted != null) { workerCompleted.Invoke((K)args.Result, error); }
+                // On failure the result is the input; it is passed on when it is a K, otherwise
+                // the default of K is passed.
+                if (workerCompleted != null) { workerCompleted.Invoke(args.Result is K ? (K)args.Result : default(K), error); }
 
                 // The next item is started only after the callback returns, so callbacks never
                 // overlap.
