@@ -148,11 +148,11 @@ namespace BelneVel.WorkOnline.Repository
 
             try
             {
-                // Any failure of the emptiness check is swallowed and the directory is reported as
-                // empty.
+                // Any failure of the emptiness check is passed on to the caller.
                 return this.repository.IsDirectoryEmpty(this);
             } catch(Exception)
             {
+                throw;
             }
 
             return true;
