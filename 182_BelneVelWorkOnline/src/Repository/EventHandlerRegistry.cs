@@ -20,8 +20,8 @@ namespace BelneVel.WorkOnline.Repository
         private readonly Dictionary<string, List<EventHandler<DirectoryChangedEventArgs>>> directoryAddedHandlers = new Dictionary<string, List<EventHandler<DirectoryChangedEventArgs>>>();
 
         /// <summary>
-        /// Only Register takes this lock; lookups, renames and unregistering read and change the
-        /// dictionaries without it.
+        /// Register and OnFileRename take this lock; lookups, folder renames and unregistering read
+        /// and change the dictionaries without it.
         /// </summary>
         private readonly object handlersLock = new object();
 
@@ -87,6 +87,8 @@ namespace BelneVel.WorkOnline.Repository
             var oldPath = Normalize.ToLower(oldFullPath);
             var newPath = Normalize.ToLower(fullPath);
 
+            lock (handlersLock)
+            {
             // Assigning by index replaces any list already registered under the new path rather
             // than merging it.
             if (fileRenamedHandlers.ContainsKey(oldPath))
@@ -106,6 +108,7 @@ namespace BelneVel.WorkOnline.Repository
                 var handlers = fileChangedHandlers[oldPath];
                 fileChangedHandlers.Remove(oldPath);
                 fileChangedHandlers[newPath] = handlers;
+            }
             }
         }
 
