@@ -566,8 +566,8 @@ namespace BelneVel.WorkOnline.Repository
         /// <param name="flags">The flags.</param>
         public void ResumeEvents(SuspendFlags flags)
         {
-            eventsSuspended = !flags.HasFlag(SuspendFlags.Events);
-            handlerSuspended = !flags.HasFlag(SuspendFlags.Handler);
+            eventsSuspended = eventsSuspended && !flags.HasFlag(SuspendFlags.Events);
+            handlerSuspended = handlerSuspended && !flags.HasFlag(SuspendFlags.Handler);
         }
 
         /// <summary>
@@ -1234,17 +1234,21 @@ namespace BelneVel.WorkOnline.Repository
                 repositoryDirectory.FullPath = e.FullPath;
                 repositoryDirectory.RepositoryPath = CollapseToRelativePath(e.FullPath);
 
-                // The directory is moved to its new key before AdjustChildren runs. AdjustChildren
-                // skips the entry under the new key, so this object is not rewritten twice.
-                directories.Remove(lowerPath);
-                directories[Normalize.ToLower(e.FullPath)] = repositoryDirectory;
-
                 var oldRepositoryPath = CollapseToRelativePath(e.OldFullPath);
 
-                // This rewrites the cached paths of every file and subdirectory below the renamed
-                // directory. It also moves their handler registrations, so listeners on children
-                // keep working after the rename.
-                AdjustChildren(e.OldFullPath, repositoryDirectory.FullPath);
+                lock (directoriesLock)
+                lock (filesLock)
+                {
+                    // The directory is moved to its new key before AdjustChildren runs. AdjustChildren
+                    // skips the entry under the new key, so this object is not rewritten twice.
+                    directories.Remove(lowerPath);
+                    directories[Normalize.ToLower(e.FullPath)] = repositoryDirectory;
+
+                    // This rewrites the cached paths of every file and subdirectory below the renamed
+                    // directory. It also moves their handler registrations, so listeners on children
+                    // keep working after the rename.
+                    AdjustChildren(e.OldFullPath, repositoryDirectory.FullPath);
+                }
 
                 if (ModificationHandler != null && EnableModificationHandler)
                 {
