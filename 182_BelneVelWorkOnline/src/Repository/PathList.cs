@@ -101,9 +101,9 @@ namespace BelneVel.WorkOnline.Repository
         {
             lock (this.pathLock)
             {
-                // The lock covers only creating the enumerator; enumerating while another thread
-                // changes the set can throw InvalidOperationException.
-                return this.paths.GetEnumerator();
+                // The enumerator walks a copy taken under the lock, so changes made by another
+                // thread during enumeration do not affect it.
+                return new List<string>(this.paths).GetEnumerator();
             }
         }
 
