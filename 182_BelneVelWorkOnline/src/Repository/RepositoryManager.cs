@@ -207,8 +207,8 @@ namespace BelneVel.WorkOnline.Repository
 					return this.refreshTask;
 				}
 				this.refreshTask = Task.Run(() => this.InternalRefresh());
+				return this.refreshTask;
 			}
-			return this.refreshTask;
 		}
 
 		/// <summary>
@@ -247,9 +247,8 @@ namespace BelneVel.WorkOnline.Repository
 		/// </summary>
 		public bool RepositoryExists(string name)
 		{
-			// Case-insensitive here, but the dictionary lookups in GetRepository and
-			// DeleteRepository are case-sensitive. "Repo" can pass this check and still be missing
-			// from the dictionary.
+			// Case-insensitive here, but the dictionary lookup in GetRepository is case-sensitive.
+			// "Repo" can pass this check and still be missing from the dictionary.
 			return this.repositories.Keys.Any(r => string.Equals(r, name, StringComparison.InvariantCultureIgnoreCase));
 		}
 
@@ -369,6 +368,8 @@ namespace BelneVel.WorkOnline.Repository
 				throw new ArgumentException("Repository with name " + name + " does not exist");
 			}
 
+			name = this.repositories.Keys.First(r => string.Equals(r, name, StringComparison.InvariantCultureIgnoreCase));
+
 			var repo = this.repositories[name];
 
 			try {
@@ -420,8 +421,9 @@ namespace BelneVel.WorkOnline.Repository
 		{
 			foreach(var repository in this.repositories.Values)
 			{
-				// Removed repositories are announced but not disposed here.
+				// Removed repositories are announced and then disposed here.
 				this.Raise(this.RepositoryDeleted, new RepositoryManagerChangedEventArgs(repository));
+				repository.Dispose();
 			}
 			this.repositories.Clear();
 
@@ -637,10 +639,10 @@ namespace BelneVel.WorkOnline.Repository
 			Action[] refreshCallbacks;
 
 			// RefreshStarted handlers run on the background refresh thread.
-			RaiseRefreshStarted();
 
 			try
 			{
+				RaiseRefreshStarted();
 				EnsureRootDirectory();
 
 				try {
