@@ -16,6 +16,8 @@ namespace BelneVel.WorkOnline.Synchronization
         /// </summary>
         private readonly Dictionary<string, Modification> modifications;
 
+        private readonly DirectoryModification rootModification;
+
         private bool disposed;
 
         /// <summary>
@@ -35,6 +37,7 @@ namespace BelneVel.WorkOnline.Synchronization
         {
             // Subscribes to ModificationAdded on every directory, so modifications added to the
             // tree later also appear in the hash.
+            this.rootModification = directoryModification;
             this.modifications = this.BuildOriginalDictionary(directoryModification);
         }
 
@@ -83,6 +86,7 @@ namespace BelneVel.WorkOnline.Synchronization
             {
                 if (disposing)
                 {
+                    this.rootModification.ModificationAdded -= this.OnModificationAdded;
                     foreach (Modification modification in this.modifications.Values)
                     {
                         DirectoryModification dirMod = modification as DirectoryModification;
@@ -102,7 +106,8 @@ namespace BelneVel.WorkOnline.Synchronization
         private Dictionary<string, Modification> BuildOriginalDictionary(DirectoryModification modification)
         {
             Dictionary<string, Modification> dict = new Dictionary<string, Modification>();
-            // Only descendants are stored; the root is neither stored nor subscribed.
+            // Only descendants are stored; the root is subscribed but not stored.
+            modification.ModificationAdded += this.OnModificationAdded;
             foreach (var descendant in modification.Descendants)
             {
                 DirectoryModification directoryModification = descendant as DirectoryModification;
