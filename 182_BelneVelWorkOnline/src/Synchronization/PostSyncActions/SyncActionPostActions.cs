@@ -66,6 +66,7 @@ namespace BelneVel.WorkOnline.Synchronization.PostSyncActions
             if (downloadParameters != null)
             {
                 var modification = downloadParameters.Modification;
+                var sourcePath = parameters.SourcePath;
 
                 var connection = source as IKrcConnectionTarget ?? destination as IKrcConnectionTarget;
                 // The last-synced checksum is cleared for the old path and set for the new path,
@@ -87,7 +88,7 @@ namespace BelneVel.WorkOnline.Synchronization.PostSyncActions
 
                 // The checksum is read from the source again rather than taken from the
                 // parameters, so the stored value matches the file that was actually synced.
-                modification.CurrentChecksum = source.GetFileChecksum(parameters.SourcePath);
+                modification.CurrentChecksum = source.GetFileChecksum(sourcePath);
                 modification.OriginalChecksum = modification.CurrentChecksum;
             }
         }
