@@ -53,7 +53,7 @@ namespace BelneVel.WorkOnline.Synchronization.PreSyncAction
 
             // Setting this makes the parameters' paths and checksum read from the modification
             // from now on.
-            param.Modification = this.createdModification;
+            param.Modification = existingModification as FileModification ?? this.createdModification;
         }
 
         /// <summary>
