@@ -60,6 +60,12 @@ namespace BelneVel.WorkOnline.Synchronization
 			// every matched path as well.
 			var targetSyncItems = CreateTargetSyncItems(targetInfos);
 			BuildDownloadSyncItemTree(syncItemStore, targetSyncItems);
+			ComputeDownloadDependencies(syncItemStore, targetSyncItems);
+			foreach (var downloadSyncItem in syncItemStore.Union(targetSyncItems))
+			{
+				CheckForCircularDependencies(downloadSyncItem);
+			}
+
 			// SortItems places a child only after its parent; items whose parent is in neither
 			// list are never placed and keep the loop running.
 			return SortItems(syncItemStore.Union(targetSyncItems).ToList());
@@ -430,9 +436,14 @@ namespace BelneVel.WorkOnline.Synchronization
 		{
 			foreach (var currentSyncItem in dependsOn)
 			{
+				if ((currentSyncItem != checkItem) && stack.Contains(currentSyncItem))
+				{
+					continue;
+				}
+
 				stack.Add(currentSyncItem);
 				// Only cycles that lead back to checkItem are detected; a cycle further down that
-				// never returns to it would keep recursing.
+				// never returns to it is skipped.
 				if (currentSyncItem == checkItem)
 				{
 					checkItem.ErrorDescription = GetLocalizedDependencyMessage(stack);
