@@ -286,6 +286,8 @@ namespace BelneVel.WorkOnline.Synchronization
             }
 
             job.OperatingContext.StartOperating();
+            try
+            {
             var syncActionFactory = job.SyncActionFactory;
 
             // Each item is sorted lazily and executed before the next one is pulled, which is what
@@ -300,8 +302,8 @@ namespace BelneVel.WorkOnline.Synchronization
 
                     if (item.SynchronizationResult.ResultType == SyncResultType.Error)
                     {
-                        // A lost connection aborts the whole job; StopOperating is then not
-                        // reached, and the operating context stays started.
+                        // A lost connection aborts the whole job; StopOperating is still
+                        // called in the finally block.
                         if (item.SynchronizationResult.ErrorCode == "OnlineServiceFaultException")
                         {
                             throw new TargetNotReachableException();
@@ -315,7 +317,11 @@ namespace BelneVel.WorkOnline.Synchronization
                 }
             }
 
-            job.OperatingContext.StopOperating();
+            }
+            finally
+            {
+                job.OperatingContext.StopOperating();
+            }
         }
 
         /// <summary>
