@@ -331,9 +331,9 @@ namespace BelneVel.WorkOnline.Synchronization
                     yield return new MoveFileSyncAction(parameters, new MoveFileUploadReset(this.syncKrlFileSystem));
                 }
 
-                // A content upload is added only when the controller's copy changed and the local
-                // file is also marked Changed. Otherwise the move alone is enough.
-                if (conflict.Type.Contains(ConflictType.TargetChanged) && !fileAlreadyUpToDate && syncItem.Modification.Type.Contains(ModificationType.Changed))
+                // A content upload is added only when the local file is marked Changed.
+                // Otherwise the move alone is enough.
+                if (!fileAlreadyUpToDate && syncItem.Modification.Type.Contains(ModificationType.Changed))
                 {
                     var parameters = new UploadFileParameters((FileModification)syncItem.Modification);
                     yield return new ChangeFileSyncAction(parameters, this.modificationTree, this.syncKrlFileSystem);
