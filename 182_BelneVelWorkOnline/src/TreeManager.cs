@@ -134,6 +134,7 @@ namespace BelneVel.WorkOnline
                     continue;
 
                 node.Factory = factory;
+                node.IconManager = this.iconManager;
                 handled = true;
 
                 var parentNode = node as ParentNodeViewModel;
