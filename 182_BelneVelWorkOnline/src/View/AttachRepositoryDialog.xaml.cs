@@ -15,13 +15,16 @@ namespace BelneVel.WorkOnline.View
         }
 
         /// <summary>
-        /// DialogResult is true unless the view model cancelled the request. Invoke runs Close on
+        /// DialogResult is true unless the view model cancelled the request. Invoke sets it and runs Close on
         /// the dialog's own thread, whichever thread raised the request.
         /// </summary>
         private void OnCloseRequest(object sender, CancelEventArgs e)
         {
-            this.DialogResult = !e.Cancel;
-            this.Dispatcher.Invoke(this.Close);
+            this.Dispatcher.Invoke(() =>
+            {
+                this.DialogResult = !e.Cancel;
+                this.Close();
+            });
         }
 
         private void OnDialogLoaded(object sender, RoutedEventArgs e)
