@@ -34,12 +34,12 @@ namespace BelneVel.WorkOnline.VirtualRepository
         public void DirectoryDelete(string path, bool recursive)
         {
             string normalizedPath = Normalize(path);
-            // Without recursive, only entries that are files and sit at the same backslash depth
-            // as the path are selected.
-            Predicate<string> condition = s => s.StartsWith(normalizedPath) && IsSameLevel(s, normalizedPath) && IsVirtualFile(s);
+            // Without recursive, the folder itself and only the entries that are files and sit at
+            // the same backslash depth as the path are selected.
+            Predicate<string> condition = s => s == normalizedPath || (IsSameOrBelow(s, normalizedPath) && IsSameLevel(s, normalizedPath) && IsVirtualFile(s));
             if (recursive)
             {
-                condition = s => s.StartsWith(normalizedPath);
+                condition = s => IsSameOrBelow(s, normalizedPath);
             }
 
             var foundDirectories = this.fileSystemEntries.FindAll(condition);
@@ -74,7 +74,7 @@ namespace BelneVel.WorkOnline.VirtualRepository
             string normalizedDestination = Normalize(destination);
 
             // Deepest entries come first, so children are removed before their parent folders.
-            var filesMarkedForDelete = this.fileSystemEntries.FindAll(f => f.StartsWith(normalizedSource)).OrderByDescending(FileOperation.GetPathLevel);
+            var filesMarkedForDelete = this.fileSystemEntries.FindAll(f => IsSameOrBelow(f, normalizedSource)).OrderByDescending(FileOperation.GetPathLevel);
 
             foreach (string file in filesMarkedForDelete)
             {
@@ -96,6 +96,11 @@ namespace BelneVel.WorkOnline.VirtualRepository
                 {
                     this.fileSystemEntries.Add(workPath);
                     addedEntires.Add(workPath);
+                    this.MoveContent(file, workPath);
+                }
+                else
+                {
+                    this.fileContents.Remove(file);
                 }
             }
 
@@ -204,22 +209,20 @@ namespace BelneVel.WorkOnline.VirtualRepository
             string normalizedSource = Normalize(source);
             string normalizedDestination = Normalize(destination);
 
-            this.fileSystemEntries.Remove(normalizedSource);
-
             // Only a change of name inside the same folder counts as a rename. Every other move is
             // reported as Deleted followed by Created.
             if (GetParentDirectory(normalizedSource) == GetParentDirectory(normalizedDestination) &&
                 GetName(normalizedSource) != GetName(normalizedDestination))
             {
+                this.fileSystemEntries.Remove(normalizedSource);
                 this.fileSystemEntries.Add(normalizedDestination);
+                this.MoveContent(normalizedSource, normalizedDestination);
 
                 this.OnRenamed(new RenamedEventArgs(WatcherChangeTypes.Renamed, this.GetDirectoryPath(normalizedDestination), this.GetName(normalizedDestination), this.GetName(normalizedSource)));
                 this.OnTransactionFinished();
             }
             else
             {
-                this.OnDeleted(new FileSystemEventArgs(WatcherChangeTypes.Deleted, this.GetDirectoryPath(normalizedSource), this.GetName(normalizedSource)));
-
                 string destinationPath = normalizedDestination;
                 // A destination without a dot is taken to be a folder, and the file keeps its name
                 // inside it. Example: moving C:\r\a.txt to C:\d gives C:\d\a.txt.
@@ -228,12 +231,16 @@ namespace BelneVel.WorkOnline.VirtualRepository
                     destinationPath = CombinePath(normalizedDestination, this.GetName(source));
                 }
 
-                if (this.FileSystemEntryExists(destinationPath))
+                if (destinationPath != normalizedSource && this.FileSystemEntryExists(destinationPath))
                 {
                     throw new IOException("File already exists.");
                 }
 
+                this.fileSystemEntries.Remove(normalizedSource);
+                this.OnDeleted(new FileSystemEventArgs(WatcherChangeTypes.Deleted, this.GetDirectoryPath(normalizedSource), this.GetName(normalizedSource)));
+
                 this.fileSystemEntries.Add(destinationPath);
+                this.MoveContent(normalizedSource, destinationPath);
 
                 this.OnCreated(new FileSystemEventArgs(WatcherChangeTypes.Created, this.GetDirectoryPath(destinationPath), this.GetName(destinationPath)));
                 this.OnTransactionFinished();
@@ -267,7 +274,7 @@ namespace BelneVel.WorkOnline.VirtualRepository
         {
             string normalizedPath = Normalize(path);
 
-            var directories = this.fileSystemEntries.Where(s => s.StartsWith(normalizedPath) && !IsVirtualFile(s) && s != normalizedPath);
+            var directories = this.fileSystemEntries.Where(s => IsSameOrBelow(s, normalizedPath) && !IsVirtualFile(s) && s != normalizedPath);
             if (!recursive)
             {
                 // Path level +1 keeps only direct children. Example: for C:\r, C:\r\x is kept and
@@ -287,7 +294,7 @@ namespace BelneVel.WorkOnline.VirtualRepository
         {
             string normalizedPath = Normalize(path);
 
-            var directories = this.fileSystemEntries.Where(s => s.StartsWith(normalizedPath) && IsVirtualFile(s));
+            var directories = this.fileSystemEntries.Where(s => IsSameOrBelow(s, normalizedPath) && IsVirtualFile(s));
             if (!recursive)
             {
                 directories = directories.Where(s => FileOperation.GetPathLevel(s) == FileOperation.GetPathLevel(normalizedPath) + 1);
@@ -452,6 +459,21 @@ namespace BelneVel.WorkOnline.VirtualRepository
         private static string GetParentDirectory(string normalizedDestination)
         {
             return Path.GetDirectoryName(normalizedDestination.TrimEnd('\\'));
+        }
+
+        private static bool IsSameOrBelow(string entry, string normalizedPath)
+        {
+            return entry == normalizedPath || entry.StartsWith(normalizedPath.TrimEnd('\\') + "\\");
+        }
+
+        private void MoveContent(string oldPath, string newPath)
+        {
+            string content;
+            if (this.fileContents.TryGetValue(oldPath, out content))
+            {
+                this.fileContents.Remove(oldPath);
+                this.fileContents[newPath] = content;
+            }
         }
 
         private static bool IsSameLevel(string pathOne, string pathTwo)
