@@ -166,7 +166,7 @@ namespace LanviTix.MotionSimulation
                         Logger.Debug($"Motion simulation run {caller} closed after {prepStopwatch.Elapsed.TotalMilliseconds:0} ms.");
                     }
                 },
-                cancellationToken);
+                CancellationToken.None);
         }
 
         private static SimulationRunStatus GetCancelStatus(MotionSimulationRun run)
