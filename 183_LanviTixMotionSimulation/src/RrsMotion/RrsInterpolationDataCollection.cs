@@ -327,7 +327,7 @@ namespace LanviTix.MotionSimulation.RrsMotion
                     RrsInterpolationDataCollection = this,
                     InterpolationPositions = this.results,
                     IsBlending = this.isBlending,
-                    Messages = this.Messages,
+                    Messages = new List<string>(this.Messages),
                     ElapsedTime = this.segmentTime,
                     Statement = this.GetStatementFromTargetId(targetId),
                 });
