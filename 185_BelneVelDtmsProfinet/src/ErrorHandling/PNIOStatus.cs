@@ -88,8 +88,9 @@ namespace BelneVel.Dtms.Profinet.ErrorHandling
                 case 4:
                     return ErrorCode1Access.InvalidAreaOrAPI;
                 case 5:
-                case 6:
                     return ErrorCode1Access.StateConflict;
+                case 6:
+                    return ErrorCode1Access.AccessDenied;
                 case 7:
                     return ErrorCode1Access.InvalidRange;
                 case 8:
@@ -114,8 +115,7 @@ namespace BelneVel.Dtms.Profinet.ErrorHandling
         /// </summary>
         private static object SetApplicationErrorCode(int errorCode)
         {
-            // Codes 11 to 15 are not mapped for the Application class and throw, unlike the other
-            // classes.
+            // Codes 10 to 15 are user specific for the Application class.
             switch (errorCode)
             {
                 case 0:
@@ -136,6 +136,11 @@ namespace BelneVel.Dtms.Profinet.ErrorHandling
                 case 9:
                     return ErrorCode1Application.FeatureNotSupported;
                 case 10:
+                case 11:
+                case 12:
+                case 13:
+                case 14:
+                case 15:
                     return ErrorCode1Application.UserSpecific;
                 default:
                     throw new NotSupportedException("Not supported error code 1 for Application");
@@ -213,9 +218,8 @@ namespace BelneVel.Dtms.Profinet.ErrorHandling
         /// </summary>
         private static object SetUserSpecificErrorCode(int errorCode)
         {
-            // Only codes 13 to 15 are accepted for the user-specific classes; any lower code
-            // throws.
-            return errorCode >= 13 && errorCode <= 15
+            // Every code 0 to 15 is user specific for the user-specific classes.
+            return errorCode >= 0 && errorCode <= 15
                        ? (object)ErrorCode1UserSpecific.UserSpecific
                        : throw new NotSupportedException("Not supported error code 1 for User Specific");
         }
