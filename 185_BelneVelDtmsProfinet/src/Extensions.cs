@@ -86,7 +86,7 @@ namespace BelneVel.Dtms.Profinet
         /// </summary>
         public static void DeleteRecordParamData(this SubModule subModule, PnioObjectIndex pnioIndex)
         {
-            if (subModule == null)
+            if (subModule?.RecordParamDataList == null)
                 return;
 
             var index = (ushort)pnioIndex;
