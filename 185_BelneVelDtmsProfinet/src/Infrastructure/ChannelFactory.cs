@@ -214,9 +214,9 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
                 // create one channel for each bit to declare io signals for all existing bits
                 for (int i = 0; i < bitLength; ++i)
                 {
-                    // Without declared bit items, every channel gets bit position 0 and only the
-                    // name suffix tells the bits apart.
-                    channels.Add(new ProfinetIoChannelDescription(string.Format("{0}.{1}", channelName, i), 0, 1, dataType.boolean, direction, isSafeIo));
+                    // Without declared bit items, every channel gets its own bit position and the
+                    // name suffix matches it.
+                    channels.Add(new ProfinetIoChannelDescription(string.Format("{0}.{1}", channelName, i), (UInt16)i, 1, dataType.boolean, direction, isSafeIo));
                 }
             }
             return channels;
