@@ -99,7 +99,7 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
         ///     Regular Expression for ISO8601 TimeDifference
         /// </summary>
         public static readonly Regex TimeDifferenceWithoutDateIndication = new Regex(
-            @"^P(\d+H)?(\d+M)?(\d+(\.\d{1,3})?S)?$",
+            @"^PT(\d+H)?(\d+M)?(\d+(\.\d{1,3})?S)?$",
             RegexOptions.Compiled);
 
         /// <summary>
