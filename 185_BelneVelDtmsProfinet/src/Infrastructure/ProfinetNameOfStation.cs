@@ -118,7 +118,7 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
 
         public override int GetHashCode()
         {
-            var seed = HashCodeBuilder.With(HashCode.Init, Punycode);
+            var seed = HashCodeBuilder.With(HashCode.Init, Punycode?.ToLowerInvariant());
             return (int)seed;
         }
 
