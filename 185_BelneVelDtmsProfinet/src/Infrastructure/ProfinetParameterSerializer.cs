@@ -430,9 +430,11 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
           switch (Type.GetTypeCode(value.GetType()))
           {
               case TypeCode.SByte:
+                  // SByte keeps its two's complement bits in the low byte of a 2-byte char.
+                  data = BitConverter.GetBytes((char)unchecked((byte)(sbyte)value));
+                  break;
               case TypeCode.Byte:
-                  // Byte and SByte are widened to a 2-byte char. Convert.ChangeType throws for a
-                  // negative SByte.
+                  // Byte and SByte are widened to a 2-byte char.
                   data = BitConverter.GetBytes((char)Convert.ChangeType(value, typeof(Char)));
                   break;
               case TypeCode.Char:
