@@ -57,7 +57,10 @@ namespace BelneVel.Dtms.Profinet.LimitedAccessFeatures
 
         public override void Dispose()
         {
-			UnsubscribeFromFdtContainerEvents();
+			if (fdtContainer != null)
+			{
+				UnsubscribeFromFdtContainerEvents();
+			}
         }
 
         /// <summary>
