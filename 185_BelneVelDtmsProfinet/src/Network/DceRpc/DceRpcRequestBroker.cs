@@ -164,6 +164,7 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc
             {
                 using (var udpClient = new UdpClient())
                 {
+                    udpClient.Client.ReceiveTimeout = 1000;
                     udpClient.Connect(endpoint);
                     udpClient.Send(requestBytes, requestBytes.Length);
 
