@@ -96,7 +96,7 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Epm
             offset += 4;
 
             var annotation = ReadString(offset, (int)annotationLength);
-            offset += (int)annotationLength + (int)annotationLength % 4;
+            offset += (int)annotationLength + (4 - (int)annotationLength % 4) % 4;
 
             var length = ReadUint(offset);
             offset += 4;
