@@ -20,7 +20,7 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
                 16));
 
             IM_Annotation = streamAmInfo.ReadString(
-                32, 16, true);
+                32, 64, true);
         }        
 
         /// <summary>
