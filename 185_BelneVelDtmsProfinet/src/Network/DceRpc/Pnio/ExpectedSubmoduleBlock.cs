@@ -14,9 +14,9 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
                 {
                     // Reads the submodule count 12 bytes into the entry, without advancing index.
                     var subslots = Bytes.ReadUshort(index + 12);
-                    // Each entry is taken as 20 bytes plus 14 per submodule; the Api constructor
-                    // that builds entries sizes them with 14 fixed bytes instead.
-                    apis[i] = new Api(Bytes.ReadByteArray(ref index, subslots * 14 + 20));
+                    // Each entry is taken as 14 fixed bytes plus 14 per submodule, as the Api
+                    // constructor that builds entries sizes them.
+                    apis[i] = new Api(Bytes.ReadByteArray(ref index, subslots * 14 + 14));
                 }
                 return apis;
             }
