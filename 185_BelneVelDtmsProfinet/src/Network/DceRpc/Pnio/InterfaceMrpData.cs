@@ -25,7 +25,8 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
                 var offset = 26;
                 // Adds the length byte to offset 27 (already past it), e.g. length 4 puts the
                 // version at 31.
-                offset = offset + Bytes.ReadByte(ref offset); //read length of DomainName
+                var length = Bytes.ReadByte(ref offset); //read length of DomainName
+                offset = offset + length;
 
                 return offset;   //skip string
             }
