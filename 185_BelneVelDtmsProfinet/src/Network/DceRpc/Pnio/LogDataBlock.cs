@@ -35,44 +35,44 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
 
 			public ulong LocalTimestamp
 			{
-				get { return Bytes.ReadUlong(6); }
-				set { Bytes.WriteUlong(6, value); }
+				get { return Bytes.ReadUlong(0); }
+				set { Bytes.WriteUlong(0, value); }
 			}
 
 			public Guid ArUuid
 			{
-				get { return Bytes.ReadUuid(14); }
-				set { Bytes.WriteUuid(14, value); }
+				get { return Bytes.ReadUuid(8); }
+				set { Bytes.WriteUuid(8, value); }
 			}
 
 			public byte ErrorCode
 			{
-				get { return Bytes[30]; }
-				set { Bytes[30] = value; }
+				get { return Bytes[24]; }
+				set { Bytes[24] = value; }
 			}
 
 			public byte ErrorDecode
 			{
-				get { return Bytes[31]; }
-				set { Bytes[31] = value; }
+				get { return Bytes[25]; }
+				set { Bytes[25] = value; }
 			}
 
 			public byte ErrorCode1
 			{
-				get { return Bytes[32]; }
-				set { Bytes[32] = value; }
+				get { return Bytes[26]; }
+				set { Bytes[26] = value; }
 			}
 
 			public byte ErrorCode2
 			{
-				get { return Bytes[33]; }
-				set { Bytes[33] = value; }
+				get { return Bytes[27]; }
+				set { Bytes[27] = value; }
 			}
 
 			public uint EntryDetail
 			{
-				get { return Bytes.ReadUint(34); }
-				set { Bytes.WriteUint(34, value); }
+				get { return Bytes.ReadUint(28); }
+				set { Bytes.WriteUint(28, value); }
 			}
 
 
