@@ -37,9 +37,9 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
 
 		public PnioExtendedErrorCode ExtendedErrorCode
 		{
-			// The extended code overlaps the decode at 80 as a 16-bit value.
-			get { return (PnioExtendedErrorCode)ReadUshort(80, DceRpcIntDataRepresentation.BigEndian); }
-			set { WriteUshort((ushort)value, 80, DceRpcIntDataRepresentation.BigEndian); }
+			// The extended code is the code at 81 (high byte) and byte 80 (low byte) as a 16-bit value.
+			get { return (PnioExtendedErrorCode)ReadUshort(80, DceRpcIntDataRepresentation.LittleEndian); }
+			set { WriteUshort((ushort)value, 80, DceRpcIntDataRepresentation.LittleEndian); }
 		}
 
 		public uint ArgsMaximum
