@@ -76,7 +76,7 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.PnioResponse
 
                         // The module alarm is attributed to the first submodule's subslot. When a
                         // module has no submodules, 0 is used.
-                        ushort subslotNumber = module.Submodules.Length > 0 ? module.Submodules[0].SubslotNumber : (ushort)0;
+                        ushort subslotNumber = module.Submodules != null && module.Submodules.Length > 0 ? module.Submodules[0].SubslotNumber : (ushort)0;
 
                         pnioAlarms.Add(new PnioAlarm(AlarmSeverity.Error, errorLocation, location, module.SlotNumber, subslotNumber, param));
                     }
