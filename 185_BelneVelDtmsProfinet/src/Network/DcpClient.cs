@@ -242,15 +242,23 @@ namespace BelneVel.Dtms.Profinet.Network
             DcpResponse result = DcpResponse.None;
             if (xid != 0)
             {
-                // Waits up to 4 s for the first DCP frame of any kind. A frame that does not match
-                // leaves the result None, not Timeout.
-                if (dcpReceived.WaitOne(4000))
+                // Waits up to 4 s in total for a response with this request's Xid. Frames that do
+                // not match are skipped, and no match in time gives Timeout.
+                Stopwatch waitTimer = Stopwatch.StartNew();
+                while (responseFrame == null)
                 {
+                    long remaining = 4000 - waitTimer.ElapsedMilliseconds;
+                    if (remaining <= 0 || !dcpReceived.WaitOne((int)remaining))
+                    {
+                        result = DcpResponse.Timeout;
+                        break;
+                    }
                     IList<ProfinetIoPacket> received;
                     lock (dcpFramesLockObject)
                     {
                         received = dcpFrames;
                         dcpFrames = new List<ProfinetIoPacket>();
+                        dcpReceived.Reset();
                     }
                     foreach (ProfinetIoPacket packet in received)
                     {
@@ -262,10 +270,6 @@ namespace BelneVel.Dtms.Profinet.Network
                         responseFrame = candidate;
                         break;
                     }
-                }
-                else
-                {
-                    result = DcpResponse.Timeout;
                 }
             }
             // Clearing the buffer stops the receive handler from collecting until the next
