@@ -176,10 +176,12 @@ namespace BelneVel.Dtms.Profinet.Network
         {
             byte[] idBuffer = Encoding.ASCII.GetBytes(id);
             byte[] data = new byte[idBuffer.Length + 6];
-            data[0] = 0x3D;
-            data[1] = 0x04;
-            data[2] = 0x01;
-            idBuffer.CopyTo(data, 3);
+            data[0] = 0x00;
+            data[1] = 0x00;
+            data[2] = 0x3D;
+            data[3] = unchecked((byte) (idBuffer.Length + 1));
+            data[4] = 0x01;
+            idBuffer.CopyTo(data, 5);
             return new DcpFrame(ServiceId.Set, DcpBlock.CreateDhcpClientId(data));
         }
 
