@@ -99,10 +99,10 @@ namespace BelneVel.Dtms.Profinet.Network.DeviceProxy
                 pnioResponseData.ReadData(await im0.ConfigureAwait(false));
 
                 // The I&M0 task has already completed, so the continuation runs with its result;
-                // its inner task is not awaited, so the supported I&M1 to I&M4 reads may still be
-                // running after this line.
+                // its inner task is unwrapped and awaited, so the supported I&M1 to I&M4 reads have
+                // completed after this line.
                 await im0.ContinueWith(im => 
-                ReadSupportedIdentificationAndMaintenance(im.Result, pnioResponseData)).ConfigureAwait(false);
+                ReadSupportedIdentificationAndMaintenance(im.Result, pnioResponseData)).Unwrap().ConfigureAwait(false);
 
                 pnioResponseData.ReadData(await ReadAsync<RealIdentificationData>().ConfigureAwait(false));
                 pnioResponseData.ReadData(await ReadMultipleAsync<MultipleBlock>().ConfigureAwait(false));
