@@ -81,8 +81,9 @@ namespace BelneVel.Dtms.Profinet
             var device = dtm as GenericProfinetDeviceDtm;
             // The && chain short-circuits, so once the device count check fails, the timing checks
             // and their messages are skipped. Casting with "as" gives null for other DTM types,
-            // which the timing checks then dereference.
+            // which are answered with false before the timing checks.
             return ValidateSupportedDevicesAmount(true) &&
+                   device != null &&
                    ValidateReductionTime(IsReductionTimeEquals1Ms(device)) &&
                    ValidateSendClockFactor(device);
         }
