@@ -161,7 +161,7 @@ namespace BelneVel.Dtms.Profinet
             set
             {
                 this.WaitForParameterAccess();
-                this.tciData = new Dictionary<Guid, byte[]>();
+                this.tciData = value;
                 this.ReleaseParameterAccess(true);
             }
         }
@@ -257,7 +257,7 @@ namespace BelneVel.Dtms.Profinet
                 displayStationName = value;
                 var stationName = new ProfinetNameOfStation(value);
                 NameOfStation = stationName;
-                StationName = stationName.Punycode;
+                this.stationName = stationName.Punycode;
                 this.ReleaseParameterAccess(true);
             }
         }
