@@ -172,7 +172,7 @@ namespace BelneVel.Dtms.Profinet.Types.NormalizedVariables
 		{
 			if (string.IsNullOrWhiteSpace(value))
 			{
-				return MinValue;
+				return (double)MinValue;
 			}
 
 			double result;
