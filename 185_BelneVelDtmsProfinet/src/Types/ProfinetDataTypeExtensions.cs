@@ -19,8 +19,8 @@ namespace BelneVel.Dtms.Profinet.Types
                     return 8;
                 case ProfinetDataType.Bit:
                 case ProfinetDataType.Boolean:
-                case ProfinetDataType.OctetString:
                     return 1;
+                case ProfinetDataType.OctetString:
                 case ProfinetDataType.Integer8:
                 case ProfinetDataType.Unsigned8:
                 case ProfinetDataType.Unsigned8_S:
@@ -318,7 +318,7 @@ namespace BelneVel.Dtms.Profinet.Types
                 case ProfinetDataType.X2:
                 case ProfinetDataType.X4:
                 case ProfinetDataType.Unipolar2_16:
-                    return dataType.UNSIGNED_INTEGER_Data;
+                    return dataType.REAL_Data;
                 case ProfinetDataType.VisibleString:
                     return dataType.String;
                 case ProfinetDataType.OctetString:
