@@ -169,7 +169,7 @@ namespace BelneVel.Dtms.Profinet.Types.TimeConstants
 		{
 			if (string.IsNullOrWhiteSpace(value))
 			{
-				return MinValue;
+				return (double)MinValue;
 			}
 
 			double result;
