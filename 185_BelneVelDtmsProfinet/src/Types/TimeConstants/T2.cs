@@ -88,8 +88,8 @@ namespace BelneVel.Dtms.Profinet.Types.TimeConstants
 				return MinValue;
 			}
 
-			// The product is truncated to 16 bits before the range check.
-			return (T2)(ushort)(raw * SamplingTime);
+			// A product that does not fit in 16 bits raises an overflow before the range check.
+			return (T2)checked((ushort)(raw * SamplingTime));
 		}
 
 		public static T2 operator /(T2 x, T2 y)
@@ -207,8 +207,8 @@ namespace BelneVel.Dtms.Profinet.Types.TimeConstants
 
 		private static T2 GetUpperBound()
 		{
-			// 0x7FFF × samplingTime is truncated to 16 bits.
-			return new T2((ushort)(RangeRawValue * samplingTime));
+			// 0x7FFF × samplingTime is capped at the 16-bit maximum.
+			return new T2((ushort)Math.Min(RangeRawValue * samplingTime, ushort.MaxValue));
 		}
 	}
 }
