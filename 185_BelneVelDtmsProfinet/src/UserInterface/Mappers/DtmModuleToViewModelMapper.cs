@@ -52,11 +52,16 @@ namespace BelneVel.Dtms.Profinet.UserInterface.Mappers
                 IAnySubmoduleItemBase gsdmlSubmodule = availableSubmodules.FirstOrDefault(s => s.SubmoduleIdentNumber == localSubmodule.subModuleIdentNumber && s.TextId == localSubmodule.fdt_name);
 
                 // The fallback applies only when the submodule carries the module's own fdt_name;
-                // otherwise an unmatched submodule stays null.
+                // otherwise an unmatched submodule is left out of the result.
                 if (gsdmlSubmodule == null && localSubmodule.fdt_name == moduleToMap.fdt_name)
                 {
                     // Throws if the description module offers no virtual submodule.
                     gsdmlSubmodule = availableSubmodules.OfType<VirtualSubmoduleItem>().First();
+                }
+
+                if (gsdmlSubmodule == null)
+                {
+                    continue;
                 }
 
                 // Add throws on a duplicate subslot number, so two configured submodules in one
