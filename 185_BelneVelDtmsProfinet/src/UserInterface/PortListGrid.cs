@@ -252,7 +252,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
 
                 // Cells 6 and 10 are read as strings; a row with a Tag but no string in these
                 // cells would fail here.
-                string thisPortMapKey = ((string)row.Cells[6].Value).ToUpperInvariant();
+                string thisPortMapKey = $"{(string)row.Cells[0].Value}/{(string)row.Cells[6].Value}".ToUpperInvariant();
                 string thatPortMapKey = ((string)row.Cells[10].Value).ToUpperInvariant();
 
                 IPortSubmoduleItemBuiltin thisPort = delayMap.ContainsKey(thisPortMapKey) ? delayMap[thisPortMapKey] : null;
@@ -413,7 +413,10 @@ namespace BelneVel.Dtms.Profinet.UserInterface
             {
                 // The Tag is overwritten per connection, so only the last connection's data
                 // reaches the delay calculation.
-                row.Tag = new KeyValuePair<Jigfdt.Fdt100.IDtm, ITopologyConnection>(dtm, item);
+                if (item is Network.DceRpc.PnioResponse.Connection connection)
+                {
+                    row.Tag = new KeyValuePair<Jigfdt.Fdt100.IDtm, Network.DceRpc.PnioResponse.Connection>(dtm, connection);
+                }
 
                 if (empty)
                 {
