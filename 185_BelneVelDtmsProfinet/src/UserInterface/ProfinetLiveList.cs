@@ -214,7 +214,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
                 foreach (DataGridViewCell row in this.Devices.SelectedCells)
                 {
                     var device = this.GetDeviceInRow(row.RowIndex);
-                    if (!PhysicalAddress.None.Equals(device.PhysicalAddress) && !result.Contains(device))
+                    if (device != null && !PhysicalAddress.None.Equals(device.PhysicalAddress) && !result.Contains(device))
                     {
                         result.Add(device);
                     }
@@ -225,7 +225,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
                 foreach (DataGridViewRow row in selectedRows)
                 {
                     var device = this.GetDeviceInRow(row.Index);
-                    if (!PhysicalAddress.None.Equals(device.PhysicalAddress))
+                    if (device != null && !PhysicalAddress.None.Equals(device.PhysicalAddress))
                     {
                         result.Add(device);
                     }
@@ -487,9 +487,12 @@ namespace BelneVel.Dtms.Profinet.UserInterface
         private void StopButtonClicked(object sender, EventArgs e)
         {
             this.StopSignalButton.Enabled = false;
-            foreach (var o in this.Devices.Content)
+            lock (this.Devices)
             {
-                o.Signal = false;
+                foreach (var o in this.Devices.Content)
+                {
+                    o.Signal = false;
+                }
             }
         }
 
