@@ -48,6 +48,8 @@ namespace BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.TopologyVisualEdit
 
         private Syritia.UIFramework.IUIFramework2 uiFramework;
 
+        private int selectionVersion;
+
         public TopologyVisualEditorView()
         {
             this.InitializeComponent();
@@ -210,19 +212,29 @@ namespace BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.TopologyVisualEdit
         {
             // The task is returned unstarted, and the caller starts it. The selection is cleared
             // first so the framework sees a change even when the same device is selected again.
+            var version = ++this.selectionVersion;
             return new Task(() =>
                 {
-                    uiFramework.SelectedObject = null;
                     var x = GetSelectedDeviceData(deviceViewModel);
                     // This blocks the task's thread until the online or offline read finishes; the
                     // continuations inside use ConfigureAwait(false), so they do not need the UI
                     // thread.
-                    uiFramework.SelectedObject = x.GetAwaiter().GetResult();
+                    var result = x.GetAwaiter().GetResult();
+                    this.Dispatcher.Invoke(new Action(() =>
+                        {
+                            if (version != this.selectionVersion)
+                            {
+                                return;
+                            }
 
-                    this.lastSelectedObject = uiFramework.SelectedObject;
-                    // The refreshed flag lets the focus handler restore lastSelectedObject once,
-                    // after the framework has cleared its selection.
-                    this.refreshed = true;
+                            uiFramework.SelectedObject = null;
+                            uiFramework.SelectedObject = result;
+
+                            this.lastSelectedObject = uiFramework.SelectedObject;
+                            // The refreshed flag lets the focus handler restore lastSelectedObject once,
+                            // after the framework has cleared its selection.
+                            this.refreshed = true;
+                        }));
                 });
         }
 
@@ -230,6 +242,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.TopologyVisualEdit
         {
             // Setting null before the empty selection makes the framework see a change even when
             // the previous object was already an empty selection.
+            this.selectionVersion++;
             uiFramework.SelectedObject = null;
             var selectedObject = new EmptySelection();
             uiFramework.SelectedObject = selectedObject;
