@@ -620,9 +620,9 @@ namespace BelneVel.Dtms.Profinet.Xml.Gsdml
                                     SystemRedundancy.ReadXml(reader);
                                     break;
                                 case "SlotList":
-                                    // Skip moves past the whole SlotList subtree, so its content
-                                    // is never stored on this item.
-                                    reader.Skip();
+                                    // The whole SlotList subtree is passed over up to its end tag,
+                                    // so its content is never stored on this item.
+                                    reader.ReadSubtree().Dispose();
                                     break;
 
                                 default:
