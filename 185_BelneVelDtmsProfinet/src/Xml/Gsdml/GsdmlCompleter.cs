@@ -195,6 +195,10 @@ namespace BelneVel.Dtms.Profinet.Xml.Gsdml
             {
                 // With no range at all, slot 0 is the fallback.
                 completedAllowedInSlots = new Range<ushort>(0);
+                if (usedInSlots != null || fixedInSlots != null)
+                {
+                    completedAllowedInSlots.Values.Clear();
+                }
             }
 
             if (usedInSlots != null)
