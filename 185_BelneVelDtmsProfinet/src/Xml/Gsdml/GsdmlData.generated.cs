@@ -349,7 +349,11 @@ namespace BelneVel.Dtms.Profinet.Xml.Gsdml
 									break;
 								case "MenuList":
 									// MenuList is skipped whole, including its children.
-									reader.Skip();
+									if (!reader.IsEmptyElement)
+									{
+										var menuListDepth = reader.Depth;
+										while (reader.Read() && reader.Depth > menuListDepth) { }
+									}
 									break;	
 								default:
 									SerializerHelper.UnexpectedElement(reader);
