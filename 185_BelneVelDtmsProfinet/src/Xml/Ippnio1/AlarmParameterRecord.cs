@@ -32,8 +32,8 @@ namespace BelneVel.Dtms.Profinet.Xml.Ippnio1
             else
             {
                 // Only alarm type 1 maps to the plain RTA PDU type; every other value becomes the
-                // extended type.
-                this.AlarmParameterType = alarmCr.alarmCRType == 1 ? AlarmParameterType.DataRtaPdu : AlarmParameterType.ExtDataRtaPdu;
+                // UDP RTA PDU type.
+                this.AlarmParameterType = alarmCr.alarmCRType == 1 ? AlarmParameterType.DataRtaPdu : AlarmParameterType.UdpRtaPdu;
                 this.Timeout = alarmCr.rtaTimeoutFactor;
                 this.NumberOfRetries = alarmCr.rtaRetries;
                 this.LocalAlarmReference = alarmCr.localAlarmReference;
