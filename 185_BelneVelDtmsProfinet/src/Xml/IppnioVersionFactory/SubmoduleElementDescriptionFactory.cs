@@ -91,9 +91,9 @@ namespace BelneVel.Dtms.Profinet.Xml.IppnioVersionFactory
             {
                 // add length to same element
                 sameElement.Length += (ushort)fdtChannel.bitLength;
-                // Offset is the bit offset rounded up to whole bytes and kept at the smallest
-                // seen, e.g. bit offsets 9 and 16 give min(2, 2) = 2, bit offset 0 gives 0.
-                sameElement.Offset = System.Math.Min(sameElement.Offset, (ushort)((fdtChannel.IODataAddress.bitOffset + 7) >> 3));
+                // Offset is the bit offset rounded down to whole bytes and kept at the smallest
+                // seen, e.g. bit offsets 9 and 16 give min(1, 2) = 1, bit offset 0 gives 0.
+                sameElement.Offset = System.Math.Min(sameElement.Offset, (ushort)(fdtChannel.IODataAddress.bitOffset >> 3));
             }
             else
             {
@@ -102,7 +102,7 @@ namespace BelneVel.Dtms.Profinet.Xml.IppnioVersionFactory
                     Interpretation = interpretation,
                     Direction = direction,
                     Length = (ushort)fdtChannel.bitLength,
-                    Offset = (ushort)((fdtChannel.IODataAddress.bitOffset + 7) >> 3),
+                    Offset = (ushort)(fdtChannel.IODataAddress.bitOffset >> 3),
                     ModeForSubstitutionValue = Substitutionmode.NullValue
                 });
             }
