@@ -48,6 +48,8 @@ namespace LanviTix.Controls.UserControls
 		{
 			// Creates HowToViewImage, which HowToImagePathChanged writes to when the path changes.
 			InitializeComponent( );
+			SetCurrentValue( HowToAdditionalInformationProperty, new ObservableCollection<string>( ) );
+			ShowAdditionalInformation = true;
 		}
 
 		#region Properties
