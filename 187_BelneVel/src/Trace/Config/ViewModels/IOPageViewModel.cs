@@ -49,13 +49,19 @@ namespace BelneVel.Trace.Config.ViewModels
                 if (availableIOChannels == null)
                 {
                     availableIOChannels = new ObservableCollection<ChannelDetails>();
-                    iofeatureConfig
-                        .GetChannelDetails(true, false, new[] { "IO", "AnalogIO" })
-                        .ForEach(x => availableIOChannels.Add(x));
+                    if (iofeatureConfig != null)
+                    {
+                        iofeatureConfig
+                            .GetChannelDetails(true, false, new[] { "IO", "AnalogIO" })
+                            .ForEach(x => availableIOChannels.Add(x));
+                    }
 
-                    analogIoFeatureConfig
-                        .GetChannelDetails(true, false, new[] { "IO", "AnalogIO" })
-                        .ForEach(x => availableIOChannels.Add(x));
+                    if (analogIoFeatureConfig != null)
+                    {
+                        analogIoFeatureConfig
+                            .GetChannelDetails(true, false, new[] { "IO", "AnalogIO" })
+                            .ForEach(x => availableIOChannels.Add(x));
+                    }
                 }
 
                 return availableIOChannels;
