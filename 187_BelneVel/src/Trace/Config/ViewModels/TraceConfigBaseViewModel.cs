@@ -252,9 +252,9 @@ namespace BelneVel.Trace.Config.ViewModels {
 			}
 			if (!string.IsNullOrEmpty(template)) {
 				try {
-					// File.Copy does not overwrite, so if the user agreed to overwrite an existing
-					// file, this throws, is logged and returns false.
-					File.Copy(TraceConfigLocation + template + ".xml", filename);
+					// File.Copy overwrites an existing file here, which the user has agreed to
+					// above.
+					File.Copy(TraceConfigLocation + template + ".xml", filename, true);
 					CurrentTraceConfig = BelneVel.Trace.Config.Model.Config.Trace.Create(filename, false);
 					string traceName = name;
 					if (traceName.EndsWith(".xml")) {
