@@ -102,9 +102,10 @@ namespace BelneVel.Trace.Config.ViewModels {
 				if (availableAxes == null) {
 					availableAxes = new ObservableCollection<string>();
 				}
-				// SelectedModule is dereferenced before its null check, so this getter throws when
-				// no modules are available.
-				if (currentModule != SelectedModule.Name) {
+				// SelectedModule is null when no modules are available, so its name is read with
+				// a null check.
+				string moduleName = SelectedModule != null ? SelectedModule.Name : null;
+				if (currentModule != moduleName) {
 					//when channel is changed, available axesIDs need to be kept in sync
 					availableAxes.Clear();
 					if (SelectedModule != null) {
@@ -134,7 +135,7 @@ namespace BelneVel.Trace.Config.ViewModels {
 					}
 				}
 				//will be set in setter above but not when currentModule==Module
-				currentModule = SelectedModule.Name;
+				currentModule = moduleName;
 				return availableAxes;
 			}
 		}
