@@ -68,9 +68,8 @@ namespace BelneVel.Trace.Config.ViewModels {
                         FirePropertyChanged("SelectedAvailableTrigger");
                     }
                 }
-                // When trigs is still null, constructing the collection from it throws
-                // ArgumentNullException.
-                return new ObservableCollection<TriggerDetails>(trigs);
+                // When trigs is still null, an empty collection is returned.
+                return trigs != null ? new ObservableCollection<TriggerDetails>(trigs) : new ObservableCollection<TriggerDetails>();
             }
         }
 
@@ -164,8 +163,8 @@ namespace BelneVel.Trace.Config.ViewModels {
             if (Parent.CurrentTraceConfig != null && SelectedModule != null && SelectedAvailableTrigger != null) {
                 string param1 = Param1Value;
                 // Only the number before the colon is kept, for example "11:Name[1]" is stored as
-                // "11". A null Param1Value throws here.
-                if (ShowParameterChannels && param1.Contains(":")) {
+                // "11".
+                if (ShowParameterChannels && param1 != null && param1.Contains(":")) {
                     //ParameterChannels provides strings consisting of the happening index and an explanation for every possible value
                     param1 = param1.Substring(0, param1.IndexOf(':'));
                 }
