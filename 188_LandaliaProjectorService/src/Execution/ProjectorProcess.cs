@@ -2,6 +2,7 @@ namespace Landalia.Projector.Service.Execution
 {
     using System;
     using System.Diagnostics;
+    using System.Threading.Tasks;
 
     using Landalia.Projector.Model;
 
@@ -10,6 +11,8 @@ namespace Landalia.Projector.Service.Execution
         private readonly Process process;
 
         private bool disposed;
+
+        private Task<string> errorReader;
 
         public ProjectorProcess(Process process)
         {
@@ -26,6 +29,7 @@ namespace Landalia.Projector.Service.Execution
 
         public void WaitForExit()
         {
+            this.StartErrorReader();
             this.process.WaitForExit();
         }
 
@@ -33,6 +37,7 @@ namespace Landalia.Projector.Service.Execution
         {
             // Fractional milliseconds are truncated by the cast. For example, 4 minutes becomes
             // 240000.
+            this.StartErrorReader();
             return this.process.WaitForExit((int)timeout.TotalMilliseconds);
         }
 
@@ -51,7 +56,7 @@ namespace Landalia.Projector.Service.Execution
                 throw new InvalidOperationException("Getting the errors is only possible after the process has exited.");
             }
 
-            string error = this.process.StandardError.ReadToEnd();
+            string error = this.StartErrorReader().Result;
             try
             {
                 // stderr is expected to be a JSON Error message. Any other text is wrapped
@@ -62,6 +67,11 @@ namespace Landalia.Projector.Service.Execution
             {
                 return new Error { Code = -666, Message = error, Type = "UnknownError" };
             }
+        }
+
+        private Task<string> StartErrorReader()
+        {
+            return this.errorReader ?? (this.errorReader = this.process.StandardError.ReadToEndAsync());
         }
 
         protected virtual void Dispose(bool disposing)
