@@ -151,10 +151,9 @@ namespace BelneVel.Merge.UI.MergeActionOverlay
                 }
             }
 
-            // Reports only the change from no children to some children. A rebuild that only
-            // changes the count relies on the children's own visibility or property events
-            // instead.
-            if (oldContainerCount == 0 && childContainers.Count > 0)
+            // Reports any change in the number of children. A rebuild that keeps the count
+            // relies on the children's own visibility or property events instead.
+            if (oldContainerCount != childContainers.Count)
             {
                 onContainersChanged?.Invoke();
             }
