@@ -213,6 +213,10 @@ namespace BelneVel.Merge.UI.MergeActionOverlay
 
         private void OnScrollChanged(object sender, ScrollChangedEventArgs e)
         {
+            if (e.ViewportHeightChange != 0)
+            {
+                lastChangeMarks = null;
+            }
             InvalidateVisual();
         }
 
