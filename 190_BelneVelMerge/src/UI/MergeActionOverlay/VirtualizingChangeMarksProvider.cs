@@ -180,9 +180,10 @@ namespace BelneVel.Merge.UI.MergeActionOverlay
 
 		private void OnNodeChanged(object sender, NodeChangedEventArgs e)
 		{
-			// Only a change of SourceSelected triggers a refresh from node events; structural
-			// changes arrive through the generator.
-			if (e.PropertyName == nameof(IMergeNode.SourceSelected))
+			// Only a change of SourceSelected or MergeAction triggers a refresh from node events;
+			// structural changes arrive through the generator.
+			if (e.PropertyName == nameof(IMergeNode.SourceSelected) ||
+			    e.PropertyName == nameof(IMergeNode.MergeAction))
 				OnChangeMarksChanged();
 		}
 
