@@ -281,7 +281,7 @@ namespace BelneVel.Merge.UI
     {
       base.OnKeyUp(e);
 
-      if (e.Key == Key.Space)
+      if (e.Key == Key.Space && innerTreeView != null)
       {
         // Items are not wrapped here, so the selected value is the node itself. A value that is
         // not an IMergeNode is ignored.
