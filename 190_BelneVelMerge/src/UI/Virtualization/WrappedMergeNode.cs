@@ -160,6 +160,7 @@ namespace BelneVel.Merge.UI.Virtualization
 				{
 					if (Node != null)
 						Node.PropertyChanged -= OnNodePropertyChanged;
+					children?.Dispose();
 				}
 			}
 
