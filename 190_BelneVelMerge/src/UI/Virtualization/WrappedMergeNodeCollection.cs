@@ -130,6 +130,9 @@ namespace BelneVel.Merge.UI.Virtualization
 			{
 				if (disposing)
 				{
+					if (OriginalNodes is INotifyCollectionChanged nodesNotifier)
+						nodesNotifier.CollectionChanged -= OnOriginalNodesCollectionChanged;
+
 					ClearWrappedNodes();
 				}
 			}
