@@ -66,12 +66,12 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
                     {
                         IsDigital = true,
                         IsSigned = false,
-                        Value = ioChannel.SignalType == FDTDataTypesSchema.signalType.input ? DevIOClient.GetInputValue(bitPosition) : DevIOClient.GetOutputValue(bitPosition),
                         Name = string.Format(CultureInfo.InvariantCulture, "{0}#{1}", ioChannel.DisplayName, i),
                         BitPosition = bitPosition,
                         BitLength = 1,
                         DataType = FDTDevIOChannelParameterSchema.iecDataType.BOOL,
-                        SignalType = ioChannel.SignalType
+                        SignalType = ioChannel.SignalType,
+                        Value = ioChannel.SignalType == FDTDataTypesSchema.signalType.input ? DevIOClient.GetInputValue(bitPosition) : DevIOClient.GetOutputValue(bitPosition)
                     };
                     // The parent rebuilds its DisplayValue whenever a sub-signal changes.
                     subSignal.PropertyChanged += SubSignalPropertyChanged;
@@ -81,7 +81,7 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
             }
             else
             {
-                DevIOClient.SignalsChanged += SignalsChanged;
+                // SignalsChanged is already subscribed by the chained constructor.
             }
         }
         /// <summary>
@@ -302,7 +302,7 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
                             isUpdateing = false;
                             error = Dtm.GetLocalizedString("Error_InvalidFormat");
                         }
-                        else if (value > (1UL << (int)BitLength))
+                        else if (BitLength < 64 && value >= (1UL << (int)BitLength))
                         {
                             isUpdateing = false;
                             error = Dtm.GetLocalizedString("Error_OutOfRange");
@@ -515,12 +515,12 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
                         {
                             IsDigital = isSignalDigital,
                             IsSigned = IsSignedSignal(ioChannel),
-                            Value = ioChannel.DataType == FDTDevIOChannelParameterSchema.iecDataType.BOOL ? ioChannel.SignalType == FDTDataTypesSchema.signalType.input ? devIoClient.GetInputValue(ioChannel.BitPosition) : devIoClient.GetOutputValue(ioChannel.BitPosition) : false,
                             Name = ioChannel.DisplayName,
                             BitPosition = ioChannel.BitPosition,
                             BitLength = ioChannel.BitLength,
                             DataType = ioChannel.DataType,
                             SignalType = ioChannel.SignalType,
+                            Value = ioChannel.DataType == FDTDevIOChannelParameterSchema.iecDataType.BOOL ? ioChannel.SignalType == FDTDataTypesSchema.signalType.input ? devIoClient.GetInputValue(ioChannel.BitPosition) : devIoClient.GetOutputValue(ioChannel.BitPosition) : false,
                             CalibrationFactor = ioChannel.CalibrationFactor
                         };
                         if (signal.DataType != FDTDevIOChannelParameterSchema.iecDataType.BOOL)
@@ -678,8 +678,8 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
         #region IDisposable Implementation
 
         /// <summary>
-        /// BOOL rows detach from the client events. Other rows detach from and dispose their
-        /// sub-signals.
+        /// Every row detaches from the client events. Non-BOOL rows also detach from and dispose
+        /// their sub-signals.
         /// </summary>
         public void Dispose()
         {
@@ -690,6 +690,8 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
             }
             else
             {
+                DevIOClient.SignalsChanged -= SignalsChanged;
+                DevIOClient.ConnectionChanged -= ConnectionChanged;
                 foreach (Signal signal in SubSignals)
                 {
                     signal.PropertyChanged -= SubSignalPropertyChanged;
