@@ -46,11 +46,11 @@ namespace UX.LanviTix.ProcessLayer.Shared.Extensions
 			var origMax = property.AllowedMaximum;
 			var origMin = property.AllowedMinimum;
 
-			// CompareTo is tested against exactly 1 and -1, so both limits count as inside: with
+			// CompareTo is tested by its sign, so both limits count as inside: with
 			// min 0 and max 10, the values 0 and 10 pass and 11 fails. A missing limit is treated
 			// as unbounded on that side.
-			return (origMin == null || origMin.CompareTo(value) != 1)
-			       && (origMax == null || origMax.CompareTo(value) != -1);
+			return (origMin == null || origMin.CompareTo(value) <= 0)
+			       && (origMax == null || origMax.CompareTo(value) >= 0);
 		}
 	}
 }
