@@ -75,9 +75,9 @@ namespace UX.LanviTix.ProcessLayer.Shared.PropertyProvider
             var allowedToolValues = robotController != null ? new List<global::LanviTix.Properties.AllowedValue>(robotController.Tools.Select(b => new global::LanviTix.Properties.AllowedValue(b, b.Name))) : new List<global::LanviTix.Properties.AllowedValue>();
             allowedToolValues.Insert(0, new global::LanviTix.Properties.AllowedValue(null, "Null"));
 
-            // One Base, Tool and ExternalTcp triple is yielded per statement, all sharing the same
-            // allowed lists and handlers.
-            foreach (var positionStatement in positionStatementList)
+            // One Base, Tool and ExternalTcp triple is yielded for the whole selection, showing the
+            // first statement's values; the handlers write to every statement.
+            foreach (var positionStatement in positionStatementList.Take(1))
             {
                 yield return global::LanviTix.Properties.PropertySetup.For<IRobotFrame>("Base")
                     .SetAllowedValues(allowedBaseValues)
