@@ -433,7 +433,7 @@ namespace UX.LanviTix.ProcessLayer.Shared.Utilities
             }
 
             ISnapperPosition newPosition;
-            if (nextSegmentType == DetectedSegmentType.None || nextSegmentType == DetectedSegmentType.Spline)
+            if (nextSegmentType == DetectedSegmentType.None || nextSegmentType == DetectedSegmentType.Spline || nextSegmentType == DetectedSegmentType.Lin)
             {
                 // Add new position on current segment
                 newPosition = AddPositionHelper.GetNewPositionOnLinear(positions[index], positions[index + 1], distance);
