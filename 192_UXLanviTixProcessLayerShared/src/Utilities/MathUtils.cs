@@ -157,8 +157,7 @@ namespace UX.LanviTix.ProcessLayer.Shared.Utilities
             circleParameters.Radius = p1Relative.Length;
             circleParameters.Angle12 = Vector3.AngleBetween(p1Relative, p2Relative);
             circleParameters.Angle23 = Vector3.AngleBetween(p2Relative, p3Relative);
-            // AngleBetween yields degrees here, since the cross product step converts to radians
-            // before multiplying.
+            // AngleBetween yields radians, so radius times angle is the arc length.
             circleParameters.ArcLength12 = circleParameters.Radius * circleParameters.Angle12;
             circleParameters.ArcLength23 = circleParameters.Radius * circleParameters.Angle23;
             var planeVec = point3 - point1;
@@ -196,7 +195,7 @@ namespace UX.LanviTix.ProcessLayer.Shared.Utilities
             diff12Cross.Normalize();
             var concTan = paramTangent12.EqualsThreshold(diff12Cross);
             // When the sweep from point1 to point2 turns against the circle's tangent direction,
-            // the long arc is used; for example 90 becomes 270.
+            // the long arc is used; for example π/2 becomes 3π/2.
             angle = concTan ? angle : (2 * Math.PI) - angle;
             distance = angle * circleParameters.Radius;
         }
@@ -391,15 +390,15 @@ namespace UX.LanviTix.ProcessLayer.Shared.Utilities
                 // An arc shorter than one step is still split into two halves, so there is always
                 // at least one intermediate point.
                 var currAngle = stepAngle >= arcAngle ? arcAngle / 2 : stepAngle;
-                var rotationCount = arcAngle / currAngle;
+                var rotationCount = Math.Ceiling(arcAngle / currAngle);
                 // The last iteration lands exactly on arcAngle, so rounding in stepping never
                 // drifts past or short of the end position.
-                for (var i = 0; i < (int)rotationCount + 1; i++)
+                for (var i = 0; i < (int)rotationCount; i++)
                 {
                     // Matrix is copied by value, so each step rotates a fresh copy of the start
                     // position.
                     var translationMatrix = startPosition;
-                    RotateMatrix(ref translationMatrix, circCenter, circAxis, i >= (int)rotationCount ? arcAngle : currAngle * (i + 1));
+                    RotateMatrix(ref translationMatrix, circCenter, circAxis, i >= (int)rotationCount - 1 ? arcAngle : currAngle * (i + 1));
                     circSegmentPoints.Add(createPosition(translationMatrix));
                 }
             }
