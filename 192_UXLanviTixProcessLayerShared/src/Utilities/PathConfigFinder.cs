@@ -24,7 +24,6 @@ namespace UX.LanviTix.ProcessLayer.Shared.Utilities
                 AddPositionStatementsToList(statement, positionStatements);
             }
 
-            int maxPositions = positionStatements.Count;
             // Starting below zero makes sure the first candidate is taken even if it reaches no
             // position.
             int bestScore = -1;
@@ -33,7 +32,9 @@ namespace UX.LanviTix.ProcessLayer.Shared.Utilities
             foreach (var config in AllowedInitialConfigValues)
             {
                 int score;
-                PositionConfigFinder.TryConfigOnPositions(positionStatements, config, out score);
+                // Valid on every frame, help and custom points included, not just one per statement.
+                bool fitsAll = PositionConfigFinder.TryConfigOnPositions(positionStatements, config, out score)
+                    .All(result => result.Item2 == PositionStatus.Valid);
 
                 // Only a strictly higher score replaces the best, so on a tie the earlier
                 // candidate wins. This is why the current configuration is put first.
@@ -45,7 +46,7 @@ namespace UX.LanviTix.ProcessLayer.Shared.Utilities
 
                 // A candidate that fits every position cannot be beaten, so the search stops
                 // early.
-                if (score == maxPositions)
+                if (fitsAll)
                     break;
             }
 
