@@ -560,8 +560,8 @@ namespace BelneVel.ToolBaseManagement.BackToModel
           {
             var reference = CommandProvider.GetCommand<IAddTcpReferenceToMachineCommand>(service).Execute(robot, zombie.Name,
                 zombie.Index, zombie.Frame, zombie.LoadData, zombie.LdcData);
-            // Undefined tools never get a TCP on creation, even when a matching TCP exists.
-            reference.Tcp = null;
+            // Undefined tools are linked to a matching TCP on creation when one exists.
+            reference.Tcp = geometricTcp;
             reference.PropertiesRoot.SetValue("IsUndefinedObject", true);
             Logger.Info("Added new undefined tool object on index {0} with name {1}", zombie.Index, zombie.Name);
           }
