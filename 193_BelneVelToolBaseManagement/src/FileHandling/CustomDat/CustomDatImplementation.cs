@@ -32,6 +32,7 @@ namespace BelneVel.ToolBaseManagement.FileHandling.CustomDat
 		public LdcReaction GetLdcData(int index)
 		{
 			EnsureVariables();
+			if (ldcArray == null) return LdcReaction.Empty;
 			// An entry whose UNDERLOAD or OVERLOAD is not an enumeration naming an LdcMode yields
 			// LdcReaction.Empty rather than an exception.
 			return ToLdcConfig(ldcArray[index]);
