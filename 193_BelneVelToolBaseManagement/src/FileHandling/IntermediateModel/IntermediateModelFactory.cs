@@ -17,7 +17,7 @@ namespace BelneVel.ToolBaseManagement.FileHandling.IntermediateModel
 {
 	/// <summary>
 	/// Builds the Controller model for one robot. Controllers created for other devices are cached
-	/// per factory instance and reused across CreateModel calls.
+	/// for the duration of one CreateModel call.
 	/// </summary>
 	public class IntermediateModelFactory
 	{
@@ -103,6 +103,7 @@ namespace BelneVel.ToolBaseManagement.FileHandling.IntermediateModel
 			// built on demand. Example: two external axes take 2 and 3, and a machine on another
 			// controller found through a tool takes 4.
 			this.machineDefIndex = 1;
+			this.createdControllers = null;
 			// The order matters. Robot must be set before tools and undefined tools use it as
 			// parent. Machines must exist before tools and bases so GetOrBuildUpMachine finds them
 			// and does not duplicate them. AddMissingMachines runs last because it scans the
@@ -378,9 +379,18 @@ namespace BelneVel.ToolBaseManagement.FileHandling.IntermediateModel
 				return this.objectTransformer.Transform(kinematicMachine);
 			}
 
-			// Reached only with a non-null Tcp. For a multi-trafo machine the TCP's physical
-			// object must be an IKinematicNode, or the cast throws InvalidCastException.
-			IKinematicNode node = (IKinematicNode)tcpReference.Tcp.PhysicalObject;
+			// Reached only with a non-null Tcp. It uses the TCP's own node, else the first
+			// kinematic node on the path to world. If there is none, the whole machine is used.
+			IKinematicNode node = tcpReference.Tcp.PhysicalObject as IKinematicNode;
+			if (node == null)
+			{
+				node = tcpReference.Tcp.PhysicalObject.GetPhysicalObjectsBetweenWorldAndMe().OfType<IKinematicNode>().FirstOrDefault();
+			}
+
+			if (node == null)
+			{
+				return this.objectTransformer.Transform(kinematicMachine);
+			}
 			return this.objectTransformer.Transform(node);
 		}
 
