@@ -80,7 +80,7 @@ namespace BelneVel.ToolBaseManagement.FileHandling
                     var frameReference = reference as IFrameReference;
                     if (frameReference != null)
                     {
-                        baseNumbers.Add(frameReference.Index);
+                        (this.toolBaseManagement.IsWorkPiece(frameReference) ? toolNumbers : baseNumbers).Add(frameReference.Index);
                     }
                 }
             }
@@ -114,10 +114,11 @@ namespace BelneVel.ToolBaseManagement.FileHandling
                     var frameReference = reference as IFrameReference;
                     if (frameReference != null)
                     {
-                        var index = this.GetNextFreeNumber(baseNumbers);
+                        var numbers = this.toolBaseManagement.IsWorkPiece(frameReference) ? toolNumbers : baseNumbers;
+                        var index = this.GetNextFreeNumber(numbers);
 
                         frameReference.Index = index;
-                        baseNumbers.Add(frameReference.Index);
+                        numbers.Add(frameReference.Index);
                     }
                 }
             }
