@@ -187,8 +187,8 @@ namespace BelneVel.ToolBaseManagement.Merge.Compare
                 var target = this.Target as BaseMergeElement;
                 var source = this.Source as BaseMergeElement;
                 if (target != null && source != null
-                    && !Equals(target.Parent, source.Parent)
-                    && Equals(target.ExternalOffsetDriverDriverConnection, source.ExternalOffsetDriverDriverConnection))
+                    && Equals(target.Parent, source.Parent)
+                    && !Equals(target.ExternalOffsetDriverDriverConnection, source.ExternalOffsetDriverDriverConnection))
                 {
                     return MergeAction.Highlighting;
                 }
