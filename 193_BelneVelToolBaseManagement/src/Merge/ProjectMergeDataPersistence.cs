@@ -691,8 +691,8 @@ namespace BelneVel.ToolBaseManagement.Merge
 		/// <summary>
 		/// Does nothing when the parent descriptions are equal. A null source parent detaches the
 		/// reference from its frame or TCP. A non-null parent is looked up, or created along with
-		/// its object, in the cell. The reference is found by the source index, while the error
-		/// message reports the target index.
+		/// its object, in the cell. The reference is found by the target index, which the error
+		/// message also reports.
 		/// </summary>
 		private void UpdateParent(ToolBaseMergeElement target, ToolBaseMergeElement source, Func<IDeviceController, IEnumerable<IFrameTcpBaseReference>> frameElementSelector)
 		{
@@ -701,7 +701,7 @@ namespace BelneVel.ToolBaseManagement.Merge
 				return;
 			}
 
-			IFrameTcpBaseReference frameTcpBase = frameElementSelector(((IActiveDevice) Robot).Controller).FirstOrDefault(t => t.Index == source.Index);
+			IFrameTcpBaseReference frameTcpBase = frameElementSelector(((IActiveDevice) Robot).Controller).FirstOrDefault(t => t.Index == target.Index);
 
 			if (frameTcpBase == null)
 			{
