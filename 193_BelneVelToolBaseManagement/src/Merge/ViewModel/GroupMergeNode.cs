@@ -129,7 +129,7 @@ namespace BelneVel.ToolBaseManagement.Merge.ViewModel {
         return false;
       }
 
-      if (descendants.All(d => d.MergeAction != MergeAction.Equal && d.SourceSelected.GetValueOrDefault(false))) {
+      if (descendants.All(d => d.SourceSelected.GetValueOrDefault(false))) {
         return true;
       }
 
