@@ -63,12 +63,11 @@ namespace BelneVel.ToolBaseManagement.ToolBaseManagementService
 
         /// <summary>
         /// ProbeInteracting TCP references are left out here, although IsTool accepts them.
-        /// Standard and Measurement frame references are also returned here, even though IsBase
-        /// classifies them as bases.
+        /// Workpiece frame references are also returned here, as IsTool classifies them as tools.
         /// </summary>
         public IEnumerable<IFrameTcpBaseReference> GetTools(IDeviceController controller)
         {
-            return GetTcpReferencesForController(controller, TcpReferenceType.ToolInteracting, TcpReferenceType.Measurement, TcpReferenceType.Standard).Cast<IFrameTcpBaseReference>().Concat(GetFrameReferencesForController(controller, FrameReferenceType.Standard, FrameReferenceType.Measurement));
+            return GetTcpReferencesForController(controller, TcpReferenceType.ToolInteracting, TcpReferenceType.Measurement, TcpReferenceType.Standard).Cast<IFrameTcpBaseReference>().Concat(GetFrameReferencesForController(controller, FrameReferenceType.Workpiece));
         }
 
         /// <summary>
@@ -508,7 +507,7 @@ namespace BelneVel.ToolBaseManagement.ToolBaseManagementService
         public IList<ITcpReference> GetUnassignedTools(IDeviceController controller)
         {
             // Indices of 0 or less count as unassigned. The cast keeps only TCP references, so
-            // Standard and Measurement frame references from GetTools are dropped.
+            // Workpiece frame references from GetTools are dropped.
             return GetTools(controller).Where(t => t.Index <= 0).OfType<ITcpReference>().ToList();
         }
 
@@ -1332,9 +1331,7 @@ namespace BelneVel.ToolBaseManagement.ToolBaseManagementService
         }
 
         /// <summary>
-        /// Decides whether UpdateFrame would change anything. LoadMode is not compared, so a
-        /// request that changes only LoadMode counts as equal and UpdateFrame returns without
-        /// writing it.
+        /// Decides whether UpdateFrame would change anything.
         /// </summary>
         private bool DataEquals(IFrameTcpBaseReference frame, FrameChangeDescription newData)
         {
@@ -1359,6 +1356,11 @@ namespace BelneVel.ToolBaseManagement.ToolBaseManagementService
             }
 
             if (frame.Ldc != newData.Ldc)
+            {
+                return false;
+            }
+
+            if (frame.LoadMode != newData.LoadMode)
             {
                 return false;
             }
