@@ -70,7 +70,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
 			}
 
 			// Only the frame-reference constructor subscribes to the geometric frame; Dispose
-			// unsubscribes only this handler.
+			// unsubscribes this handler.
 			frame = frameReference.GeometricFrame;
 			if (frame != null)
 			{
@@ -224,16 +224,28 @@ namespace BelneVel.ToolBaseManagement.ViewModel
 		}
 
 		/// <summary>
-		/// Only the frame subscription is removed here; Owner, Machine and Tcp handlers stay
-		/// attached.
+		/// The frame and linked driver subscriptions are removed here; the base class removes the
+		/// Owner, Machine and Tcp handlers.
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing && frame != null)
+			if (disposing)
 			{
-				frame.ObjectChanged -= OnReferenceChanged;
-				frame = null;
+				if (frame != null)
+				{
+					frame.ObjectChanged -= OnReferenceChanged;
+					frame = null;
+				}
+
+				foreach (var linkedDriver in linkedExternalOffsetDrivers)
+				{
+					linkedDriver.ObjectChanged -= OnExternalOffsetDriverChanged;
+				}
+
+				linkedExternalOffsetDrivers.Clear();
 			}
+
+			base.Dispose(disposing);
 		}
 
 		protected override void OnReferenceChangedOverride()
