@@ -43,11 +43,9 @@ namespace BelneVel.ToolBaseManagement.ViewModel
 
             NodeReferencesContainers = new ObservableCollection<INodeReferencesContainer>();
 
-            // Only the first active device that is a robot gets containers here. Robots added
+            // Every active device that is a robot gets containers here. Robots added
             // later arrive through OnActiveDevicesChanged.
-            var robot = DeviceController.ActiveDevices.OfType<Atoms.KinematicMachine.IKinematicMachine>().FirstOrDefault(m => m.IsRobot);
-
-            if (robot != null)
+            foreach (var robot in DeviceController.ActiveDevices.OfType<Atoms.KinematicMachine.IKinematicMachine>().Where(m => m.IsRobot))
             {
                 // With no robot present, the collection starts empty and stays so until a robot is
                 // added.
