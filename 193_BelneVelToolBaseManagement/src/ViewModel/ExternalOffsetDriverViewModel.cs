@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
@@ -276,8 +277,8 @@ namespace BelneVel.ToolBaseManagement.ViewModel
             connectedFrameReferences.Clear();
 
             // Retrieve used connections and refill the list
-            var connectedOffsetDrivers = ExternalOffsetDriver.KinematicNode.KinematicMachine.Controller.Connections
-                .OfType<IExternalOffsetDriverConnection>().ToList();
+            var connectedOffsetDrivers = ExternalOffsetDriver.KinematicNode?.KinematicMachine?.Controller?.Connections
+                ?.OfType<IExternalOffsetDriverConnection>().ToList() ?? new List<IExternalOffsetDriverConnection>();
             // Only the driver's connections still in the controller's list are shown; the others
             // are ignored.
             foreach (IExternalOffsetDriverConnection connection in ExternalOffsetDriver.GetConnections<IExternalOffsetDriverConnection>(null)
