@@ -142,7 +142,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
 			var eKinematicNode = physicalObject as IKinematicNode;
 			if (eKinematicNode == null)
 			{
-				return physicalObject.DisplayName;
+				return physicalObject != null ? physicalObject.DisplayName : string.Empty;
 			}
 
 			return eKinematicNode.KinematicMachine.DisplayName;
