@@ -340,10 +340,10 @@ namespace BelneVel.ToolBaseManagement.ViewModel
         /// </summary>
         private void AddPhysicalObjectsInCellContainer()
         {
-            // The cell filters start unchecked, so the physical objects column starts hidden until
-            // the user checks one of them.
-            this.Filters.Add(new FilterViewModel(this) { Name = Resources.ToolTcpsInCell, IsChecked = false });
-            this.Filters.Add(new FilterViewModel(this) { Name = Resources.GeometricFramesInCell, IsChecked = false });
+            // The tool TCP and geometric frame filters start checked, so the physical objects
+            // column starts visible.
+            this.Filters.Add(new FilterViewModel(this) { Name = Resources.ToolTcpsInCell, IsChecked = true });
+            this.Filters.Add(new FilterViewModel(this) { Name = Resources.GeometricFramesInCell, IsChecked = true });
 
             // The offset drivers filter exists only when at least one controller passes the 8.5.0
             // check, matching the header chosen in PhysicalObjectsInCellContainerViewModel.
