@@ -218,6 +218,11 @@ namespace BelneVel.ToolBaseManagement.ViewModel
             FrameViewModel = new FrameViewModel { Frame = ((IFrameTcpBaseReference)RemoteReference ?? Reference).Frame, IsPasteOperationProhibited = RemoteReference != null };
             LoadDataViewModel = new LoadDataViewModel { LoadData = RemoteReference != null ? RemoteReference.LoadData : Reference.LoadData };
             LdcViewModel = new LdcViewModel { Ldc = RemoteReference != null ? RemoteReference.Ldc : Reference.Ldc };
+            LoadDataDetermination = new LoadDataDeterminationViewModel
+            {
+                Mode = ((IFrameTcpBaseReference)RemoteReference ?? (IFrameTcpBaseReference)Reference).LoadMode,
+                IsSupported = LoadDataDetermination.IsSupported
+            };
         }
 
         protected override void OnRenameOverride()
