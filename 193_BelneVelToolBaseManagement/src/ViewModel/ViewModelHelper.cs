@@ -218,7 +218,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
 
             var kinematicNode = physicalObject as IKinematicNode;
             if (kinematicNode != null)
-                return string.Format(Resources.AxisOfMachine, GetNodeName(kinematicNode), kinematicNode.KinematicMachine.DisplayName);
+                return string.Format(Resources.AxisOfMachine, GetNodeName(kinematicNode), kinematicNode.KinematicMachine?.DisplayName ?? Resources.InCell);
 
             // Only the first geometric state's parent frame is examined to find the node the
             // object is mounted on.
