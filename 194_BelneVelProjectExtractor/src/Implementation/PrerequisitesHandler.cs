@@ -40,6 +40,10 @@ namespace BelneVel.ProjectExtractor.Implementation
                         break;
                     case ReturnCode.UserCanceledInstallationOfSqlCe:
                         return ReturnCode.UserCanceledInstallationOfSqlCe;
+                    case ReturnCode.Success:
+                        break;
+                    default:
+                        return sqlCeInstallationResult;
                 }
             }
 
