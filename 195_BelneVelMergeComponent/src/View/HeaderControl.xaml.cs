@@ -39,7 +39,8 @@ namespace BelneVel.MergeComponent.View
 
         /// <summary>
         /// Only changes from or to null animate. For example, null to "Step 2" expands and "Step 2"
-        /// to null collapses. Null to empty, empty to null, and text to other text do nothing here.
+        /// to null collapses. Null to empty and empty to null do nothing here; text to other text
+        /// only updates the shown subtitle.
         /// </summary>
         private static void OnSubtitleChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -54,6 +55,7 @@ namespace BelneVel.MergeComponent.View
 
             if (oldValue == null) control.Expand();
             if (newValue == null) control.Collapse();
+            if (oldValue != null && newValue != null) control.subTitleTextBlock.Text = newValue;
         }
 
         /// <summary>
