@@ -259,10 +259,8 @@ namespace UX.LanviTix.ProcessLayer.SplineRegression.Spline
         /// </returns>
         public override int GetHashCode()
         {
-            // The hash also mixes in IsChecked, OriginalNdx and PointShape, which equality does
-            // not compare, so equal points can hash differently.
-            return (IsChecked.GetHashCode() ^ OriginalNdx.GetHashCode() ^ Vector.GetHashCode() ^
-                             PointShape.GetHashCode());
+            // The hash uses only the position, matching equality.
+            return Vector.GetHashCode();
         }
 
         /// <summary>
