@@ -61,10 +61,15 @@ namespace UX.LanviTix.ProcessLayer.SplineRegression.Spline
                     Points[j] = points[k].Vector;
 
                     k = k + 2;
-                    // With exactly three points the constructor stops here, before the last point,
-                    // parameters and coefficients are set.
+                    // With exactly three points the single circle segment is completed here and the
+                    // constructor stops.
                     if (anz == 3)
                     {
+                        Points[j + 1] = points[k].Vector;
+                        this.m_max_point = 1;
+                        DeterminePathParameter();
+                        m_intervall[0].SetFixedBoundaries();
+                        m_intervall[0].CalcCoeff();
                         return; //spline nur aus 3 punkten generieren
                     }
                 }
