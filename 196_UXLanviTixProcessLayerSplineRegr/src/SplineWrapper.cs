@@ -162,13 +162,14 @@ namespace UX.LanviTix.ProcessLayer.SplineRegression.Spline
 
             }
 
-            // Pads by repeating the first point until there are four, since a spline needs more
+            // Pads by mirroring the first point until there are four, since a spline needs more
             // than two points.
             while (splinePoints.Count < 4)
             {
-                var repeatedValue = splinePoints[0];
-                // Repeating a point gives a zero parameter span, which makes that segment's
-                // derivative estimate divide by zero.
+                // A single point has no direction to mirror along, so it is repeated instead.
+                var repeatedValue = splinePoints.Count > 1
+                    ? new Point(splinePoints[0].Vector + (splinePoints[0].Vector - splinePoints[1].Vector)) { PointShape = splinePoints[0].PointShape }
+                    : splinePoints[0];
                 splinePoints.Insert(0, repeatedValue);
                 offset++;
             }
