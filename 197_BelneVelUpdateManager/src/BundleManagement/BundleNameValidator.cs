@@ -74,9 +74,9 @@ namespace BelneVel.UpdateManager.BundleManagement
         {
             var fileNameWithExtension = $"{fileName}.scatter{extension}";
             var bundles = bundlePersistence.GetBundles();
-            // Matches on the end of the path, so an existing bundle in any subfolder counts. The
+            // Matches on the file name part of the path, so an existing bundle in any subfolder counts. The
             // comparison is case-sensitive.
-            return bundles.Any(file => file.EndsWith(fileNameWithExtension));
+            return bundles.Any(file => System.IO.Path.GetFileName(file) == fileNameWithExtension);
         }
 
         private bool IsOpenedInEditor(string fileName, BundleExtension extension)
