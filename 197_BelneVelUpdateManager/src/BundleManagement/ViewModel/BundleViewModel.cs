@@ -863,7 +863,7 @@ namespace BelneVel.UpdateManager.BundleManagement.ViewModel
 
       // The prefix is compared case-insensitively, and the version must be non-empty and wrapped
       // in double quotes.
-      if (IsConditionOfType(condition, differentPartOfCondition) && IsValidVersionOfCondition(probableVersionString))
+      if (IsConditionOfType(differentPartOfCondition, defaultCondition.Remove(versionIndex - 1)) && IsValidVersionOfCondition(probableVersionString))
       {
         version = probableVersionString;
         return true;
