@@ -18,11 +18,19 @@ namespace BelneVel.UpdateManager.BundleManagement.ViewModel
         public ObservableKeyValuePairCollection(IEnumerable<ObservableKeyValuePair<TKey, TValue>> enumerable)
         : base(enumerable)
         {
+            foreach (var item in Items)
+            {
+                item.PropertyChanged += RaisePropertyChanged;
+            }
         }
 
         public ObservableKeyValuePairCollection(IList<ObservableKeyValuePair<TKey, TValue>> list)
         : base(list)
         {
+            foreach (var item in Items)
+            {
+                item.PropertyChanged += RaisePropertyChanged;
+            }
         }
 
         public ObservableKeyValuePairCollection(IDictionary<TKey, TValue> dictionary)
