@@ -226,7 +226,11 @@ namespace BelneVel.UpdateManager.BundleManagement.ViewModel
 
         private void Cancel()
         {
-            bundleNameGenerator.Release(generatedName);
+            if (IsInitialMode)
+            {
+                bundleNameGenerator.Release(generatedName);
+            }
+
             CancelRequest?.Invoke(this, EventArgs.Empty);
         }
 
