@@ -78,10 +78,10 @@ namespace BelneVel.UpdateManager.Commands.BundleManager
             string bundleName = saveFileDialog.FileName;
             
             //Get file extension of source file
-            string sourceBundle = bundles.Find(x => x.Contains(
-                    bundleManagerViewModel.Settings.Name));
-            // The source bundle is found by a substring match on the settings name, so a name
-            // contained in another bundle's path may match that one first; if none matches, the
+            string sourceBundle = bundles.Find(x => string.Equals(Path.GetFileName(x),
+                    bundleManagerViewModel.Settings.NameWithExtension, StringComparison.OrdinalIgnoreCase));
+            // The source bundle is found by matching its file name to the settings name with its
+            // extension, the file Save wrote; if none matches, the
             // export stops silently.
             if (sourceBundle.IsNullOrWhiteSpace()) return;
             var extSource = Path.GetExtension(sourceBundle);
@@ -107,10 +107,10 @@ namespace BelneVel.UpdateManager.Commands.BundleManager
             }
 
             //Copy files
-            string filePath1 = bundles.FirstOrDefault(x => x.Contains(
-               bundleManagerViewModel.Settings.Name));
+            string filePath1 = bundles.FirstOrDefault(x => string.Equals(Path.GetFileName(x),
+               bundleManagerViewModel.Settings.NameWithExtension, StringComparison.OrdinalIgnoreCase));
             
-            // Uses the same substring match as the lookup above, so this copies the file whose
+            // Uses the same file name match as the lookup above, so this copies the file whose
             // extension was checked.
             fileSystemAccess.Copy(filePath1, bundleName);
             MessageLogger.WriteInfo("General",
