@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Input;
+using System.Xml;
 using System.Xml.Linq;
 using JetBrains.Annotations;
 using BelneVel.AFApplicationCore.View;
@@ -283,15 +284,25 @@ namespace BelneVel.UpdateManager.Commands.RolloutManager
 
 		/// <summary>
 		/// Files whose root is not "Rollout", or whose Name contains characters invalid in file
-		/// names, are reported and not added. A missing Name passes as null.
+		/// names, are reported and not added. A missing Name is reported as invalid too.
 		/// </summary>
 		private void GetRolloutNameAndPath(string path, List<KeyValuePair<string, string>> rolloutPathWithNamePair)
 		{
 			using (Stream stream = fileSystemAccess.OpenFile(path, FileAccess.ReadWrite))
 			{
-				// XDocument.Load throws XmlException for malformed XML. Only IOException is caught
-				// in Execute.
-				XDocument xdoc = XDocument.Load(stream);
+				// XDocument.Load throws XmlException for malformed XML. Such a file is reported as
+				// invalid.
+				XDocument xdoc;
+				try
+				{
+					xdoc = XDocument.Load(stream);
+				}
+				catch (XmlException)
+				{
+					messageBox.Show(string.Format(SessionManagementResources.UpdateManager_SessionManagement_InvalidRolloutInfoFile, path), Resources.BundleImportError, LandaliaMessageBoxMessageType.Warn, LandaliaMessageBoxButton.OK);
+					return;
+				}
+
 				if (xdoc.Root == null || xdoc.Root.Name != "Rollout")
 				{
 					messageBox.Show(string.Format(SessionManagementResources.UpdateManager_SessionManagement_InvalidRolloutInfoFile, path), Resources.BundleImportError, LandaliaMessageBoxMessageType.Warn, LandaliaMessageBoxButton.OK);
@@ -299,7 +310,7 @@ namespace BelneVel.UpdateManager.Commands.RolloutManager
 				}
 
 				rolloutName = xdoc.Root.GetElementValue("Name");
-				if (rolloutName != null && rolloutName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+				if (rolloutName == null || rolloutName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
 				{
 					messageBox.Show(string.Format(SessionManagementResources.UpdateManager_SessionManagement_InvalidRolloutInfoFile, path), Resources.BundleImportError, LandaliaMessageBoxMessageType.Warn, LandaliaMessageBoxButton.OK);
 					return;
