@@ -228,7 +228,7 @@ namespace BelneVel.UpdateManager.Commands.RolloutManager
 
             // The match ignores case, so existing names such as "ROLLOUT 3" also reserve their
             // number.
-            string[] defaultRolloutNames = reservedRolloutNames.Where(r => Regex.IsMatch(r, @"^Rollout \d+$", RegexOptions.IgnoreCase)).Select(r => r).ToArray();
+            string[] defaultRolloutNames = reservedRolloutNames.Where(r => Regex.IsMatch(r, @"^Rollout 0*[1-9]\d*$", RegexOptions.IgnoreCase)).Select(r => r).ToArray();
 
             if (defaultRolloutNames.Any())
             {
