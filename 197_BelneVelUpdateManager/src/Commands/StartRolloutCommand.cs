@@ -111,9 +111,8 @@ namespace BelneVel.UpdateManager.Commands
                 return false;
             }
 
-            // The loop stops before the last element, so the key is found only when it is not the
-            // final parameter.
-            for (int i = 0; i < parameters.Length - 1; i++)
+            // The loop examines every element, so the key is found at any position.
+            for (int i = 0; i < parameters.Length; i++)
             {
                 var parameter = parameters[i];
                 // Null entries are skipped, so they can sit anywhere in the list.
