@@ -203,6 +203,7 @@ namespace BelneVel.UpdateManager.MainWindow.ViewModel
 
         public void Initialize()
         {
+            var loadStarted = false;
             try
             {
                 if (ConnectionState != ConnectionState.Connected)
@@ -220,6 +221,7 @@ namespace BelneVel.UpdateManager.MainWindow.ViewModel
                     }
 
                     Initializing = true;
+                    loadStarted = true;
                 }
 
                 // Jobs are processed oldest first, so if several are active the newest active job
@@ -255,6 +257,17 @@ namespace BelneVel.UpdateManager.MainWindow.ViewModel
             catch (Exception exception)
             {
                 logger.Error(exception);
+                if (loadStarted)
+                {
+                    // Partially loaded jobs, and the job picked from them, are dropped so that a
+                    // later connection change can load the full list again.
+                    dispatcher.Invoke(new Action(() => { UpdateJobViewModels.Clear(); LastOrActiveUpdateJob = null; }));
+                    lock (initializationLock)
+                    {
+                        Initializing = false;
+                    }
+                }
+
                 // Logged before rethrowing because this usually runs inside Task.Run, where an
                 // unobserved exception would otherwise go unnoticed.
                 throw;
