@@ -114,8 +114,8 @@ namespace BelneVel.UpdateManager.OptionPages
         {
             ReadConfiguration();
 
-            bundlePath = configurationSection.BundlePath;
-            packagePath = configurationSection.PackagePath;
+            bundlePath = configurationSection.BundlePath ?? string.Empty;
+            packagePath = configurationSection.PackagePath ?? string.Empty;
 
             var optionPage = new LocalPathOptionsPage();
             optionPage.bundlePathTextBox.TextChanged += OnBundlePathTextBoxOnTextChanged;
@@ -186,7 +186,7 @@ namespace BelneVel.UpdateManager.OptionPages
             }
 
             var viewModel =
-                new LocalPathOptionsViewModel(configurationSection.BundlePath, configurationSection.PackagePath,
+                new LocalPathOptionsViewModel(configurationSection.BundlePath ?? string.Empty, configurationSection.PackagePath ?? string.Empty,
                     new PathHandler(), new LandaliaMessageBoxLauncher());
 
             page.DataContext = viewModel;
