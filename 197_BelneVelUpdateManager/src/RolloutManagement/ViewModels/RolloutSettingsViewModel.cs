@@ -86,6 +86,10 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
                 // does not change the list in the settings passed in.
                 DownloadCredentials = new List<ICredential>(settings.DownloadCredentials);
             }
+            else
+            {
+                DownloadCredentials = new List<ICredential>();
+            }
             
             existingRollouts = new HashSet<string>(rolloutManager.GetRolloutNames());
             AvailableBundles = new ObservableCollection<BundleInfo>(persistence.GetBundleInfos());
