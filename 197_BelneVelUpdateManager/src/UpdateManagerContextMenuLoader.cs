@@ -69,10 +69,10 @@ namespace BelneVel.UpdateManager
                     continue;
                 }
 
-                // A disabled item or a collection command with no sub-commands is removed; such an
-                // item can also be queued again below if it is a parent, so Remove may see it
-                // twice.
-                if (!IsMenuEnabled(menuItem) || IsEmptyCollection(menuItem))
+                // A disabled item that spawns no submenu, or a collection command with no
+                // sub-commands, is removed; such an item can also be queued again below if it is
+                // a parent, so Remove may see it twice.
+                if ((!IsMenuEnabled(menuItem) && !IsMenuWithChildren(menuItem)) || IsEmptyCollection(menuItem))
                 {
                     itemsToRemove.Add(menuItem);
                 }
