@@ -7,7 +7,7 @@ namespace BelneVel.UpdateManager.Utils
 {
     /// <summary>
     /// Tracks the header sorted last and its direction arrow, and cycles ascending, descending,
-    /// ascending on repeated clicks.
+    /// unsorted on repeated clicks.
     /// </summary>
     public class ColumnSortingWithAdorner
     {
@@ -30,7 +30,7 @@ namespace BelneVel.UpdateManager.Utils
 
             // A second click on an ascending column switches it to descending.
             if (ColumnToSort == columnHeader && ColumnSortAdorner.Direction == ListSortDirection.Ascending &&
-                Sorted == SortColumn.NoSorted)
+                Sorted == SortColumn.Sorted)
             {
                 NewDirection = ListSortDirection.Descending;
                 ColumnToSort = columnHeader;
