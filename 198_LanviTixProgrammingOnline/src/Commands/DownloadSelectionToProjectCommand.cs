@@ -141,10 +141,11 @@ namespace LanviTix.Programming.Online.Commands
 
          try
          {
-            // DeviceController, Silent and ThrowOnCancel are not set here, so they keep the
+            // Silent and ThrowOnCancel are not set here, so they keep the
             // defaults of the parameter type.
             var simParams = new SyncCommandParameters
             {
+               DeviceController = deviceController,
                SelectedObjects = GetSelectedObjects(selectionManager),
                DeviceControllerFileSystem = ProgrammingEnvironment.ActiveProgramManager.KrlFileSystem,
                IgnoreObjects = ProgrammingEnvironment
