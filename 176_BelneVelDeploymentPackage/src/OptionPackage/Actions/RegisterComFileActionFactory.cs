@@ -23,9 +23,8 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Actions
 
             var extension = Path.GetExtension(comFilePath);
 
-            // Extension comparison is case sensitive, so ".DLL" or ".EXE" fall to the default and
-            // throw.
-            switch (extension)
+            // Extension comparison ignores case, so ".DLL" or ".EXE" are accepted as well.
+            switch (extension.ToLowerInvariant())
             {
                 case ".exe":
                 {
