@@ -112,9 +112,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Common
                         {
                             file.IsReadOnly = false;
                         }
-                        // OpenOrCreate does not truncate, so a longer existing file would keep
-                        // trailing bytes.
-                        using (var fs = new FileStream(file.FullName, FileMode.OpenOrCreate))
+                        using (var fs = new FileStream(file.FullName, FileMode.Create))
                         {
                             e.Extract(fs);
                         }
