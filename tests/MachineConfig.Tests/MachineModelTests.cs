@@ -60,6 +60,17 @@ namespace MachineConfig.Tests
         }
 
         [Fact]
+        public void BracketsInsideAStringValueSurviveTheFormattedJson()
+        {
+            var controller = new Controller { Name = "Cell {1} [left]", FirmwareVersion = "8.7.0" };
+
+            var jsonPath = Path.Combine(this.dir, "Written.json");
+            controller.WriteFormattedJsonToFile(jsonPath);
+
+            Assert.Equal("Cell {1} [left]", Controller.Parser.ParseFromFile(jsonPath).Name);
+        }
+
+        [Fact]
         public void FileReferencesAreFoundAtAnyDepthOfAVariant()
         {
             var controller = Controller.Parser.ParseFromFile(this.WriteControllerJson());
