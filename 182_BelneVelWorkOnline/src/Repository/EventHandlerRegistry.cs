@@ -20,8 +20,8 @@ namespace BelneVel.WorkOnline.Repository
         private readonly Dictionary<string, List<EventHandler<DirectoryChangedEventArgs>>> directoryAddedHandlers = new Dictionary<string, List<EventHandler<DirectoryChangedEventArgs>>>();
 
         /// <summary>
-        /// Register and OnFileRename take this lock; lookups, folder renames and unregistering read
-        /// and change the dictionaries without it.
+        /// Every change of the dictionaries (register, renames, unregister) takes this lock;
+        /// lookups read them without it.
         /// </summary>
         private readonly object handlersLock = new object();
 
@@ -69,6 +69,8 @@ namespace BelneVel.WorkOnline.Repository
             var oldPath = Normalize.ToLower(oldFullPath);
             var newPath = Normalize.ToLower(newFullPath);
 
+            lock (handlersLock)
+            {
             AdjustFileHandlers(fileChangedHandlers, oldPath, newPath);
             AdjustFileHandlers(fileDeletedHandlers, oldPath, newPath);
             AdjustFileHandlers(fileRenamedHandlers, oldPath, newPath);
@@ -76,6 +78,7 @@ namespace BelneVel.WorkOnline.Repository
             AdjustFileHandlers(directoryDeletedHandlers, oldPath, newPath);
             AdjustFileHandlers(fileAddedHandlers, oldPath, newPath);
             AdjustFileHandlers(directoryAddedHandlers, oldPath, newPath);
+            }
         }
 
         /// <summary>
@@ -250,6 +253,8 @@ namespace BelneVel.WorkOnline.Repository
         private void Unregister<T>(Dictionary<string, List<EventHandler<T>>> allHandlers, string fullPath, EventHandler<T> eventHandler) where T : EventArgs
         {
             var path = Normalize.ToLower(fullPath);
+            lock (handlersLock)
+            {
             if (allHandlers.ContainsKey(path))
             {
                 var handlers = allHandlers[path];
@@ -258,6 +263,7 @@ namespace BelneVel.WorkOnline.Repository
                 {
                     allHandlers.Remove(path);
                 }
+            }
             }
         }
     }
