@@ -581,9 +581,9 @@ namespace BelneVel.WorkOnline.Repository
         /// <param name="flags">The flags that identify what to suspend.</param>
         public void SuspendEvents(SuspendFlags flags)
         {
-            // Each call sets both switches, so a flag left out of the call turns that switch off.
-            eventsSuspended = flags.HasFlag(SuspendFlags.Events);
-            handlerSuspended = flags.HasFlag(SuspendFlags.Handler);
+            // A flag left out of the call leaves that switch as it is.
+            eventsSuspended = eventsSuspended || flags.HasFlag(SuspendFlags.Events);
+            handlerSuspended = handlerSuspended || flags.HasFlag(SuspendFlags.Handler);
         }
 
         /// <summary>
