@@ -49,6 +49,7 @@ namespace BelneVel.WorkOnline.VirtualRepository
             foreach (string directory in foundDirectories.OrderByDescending(item => item.Length))
             {
                 this.fileSystemEntries.Remove(directory);
+                this.fileContents.Remove(directory);
 
                 this.OnDeleted(new FileSystemEventArgs(WatcherChangeTypes.Deleted, GetDirectoryPath(directory), GetName(directory)));
             }
