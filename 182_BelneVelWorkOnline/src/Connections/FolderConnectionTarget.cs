@@ -91,9 +91,8 @@ namespace BelneVel.WorkOnline.Connections
       EnsureDirectory(transformedPath);
       try
       {
-        // File.OpenWrite opens an existing file without truncating it. If fewer bytes are written
-        // than it held, the old tail remains unless the caller sets the stream length.
-        return File.OpenWrite(transformedPath);
+        // An existing file is truncated, so no old tail remains after shorter content.
+        return new FileStream(transformedPath, FileMode.Create, FileAccess.Write, FileShare.None);
       }
       catch (UnauthorizedAccessException unauthorizedAccessException)
       {
