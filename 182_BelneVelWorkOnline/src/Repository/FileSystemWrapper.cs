@@ -93,9 +93,9 @@ namespace BelneVel.WorkOnline.Repository
         /// <returns>The opened FileStream</returns>
         public Stream FileOpenWrite(string path)
         {
-            // OpenWrite does not truncate, so writing shorter content leaves the old bytes at the
+            // An existing file is truncated, so writing shorter content leaves no old bytes at the
             // end of the file.
-            return File.OpenWrite(path);
+            return new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.None);
         }
 
         /// <summary>Gets directories under given path.</summary>
