@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using BelneVel.WorkOnline.Connections;
+using BelneVel.WorkOnline.Contracts;
+using BelneVel.WorkOnline.Synchronization;
+using Moq;
+using Xunit;
+
+namespace Online.Tests
+{
+    /// <summary>
+    /// Work online (182): writing a controller folder's files, switching the active connection and
+    /// the modification hash of a tree.
+    /// </summary>
+    public class WorkOnlineTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "wo-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            try { Directory.Delete(this.root, true); } catch (IOException) { }
+        }
+
+        [Fact]
+        public void WritingShorterContentOverAFolderTargetFileLeavesNoOldTail()
+        {
+            Directory.CreateDirectory(this.root);
+            var path = Path.Combine(this.root, "a.src");
+            using (var target = new FolderConnectionTarget())
+            {
+                target.Initialize(this.root);
+                target.Write(path, new MemoryStream(Encoding.ASCII.GetBytes("DEF LONGER_NAME()")));
+                target.Write(path, new MemoryStream(Encoding.ASCII.GetBytes("DEF A()")));
+            }
+
+            Assert.Equal("DEF A()", File.ReadAllText(path));
+        }
+    }
+}
