@@ -37,5 +37,24 @@ namespace Online.Tests
 
             Assert.Equal("DEF A()", File.ReadAllText(path));
         }
+
+        [Fact]
+        public void AddingASecondConnectionMakesItsTargetTheActiveOne()
+        {
+            var first = Mock.Of<IConnectionTarget>();
+            var second = Mock.Of<IConnectionTarget>();
+            var factory = new Mock<IConnetionTargetFactory>();
+            factory.Setup(f => f.CreateTarget(It.Is<ConnectionDescription>(d => d.ConnectionString == "first"))).Returns(first);
+            factory.Setup(f => f.CreateTarget(It.Is<ConnectionDescription>(d => d.ConnectionString == "second"))).Returns(second);
+            var persistence = new Mock<IConnectionPersistence>();
+            persistence.Setup(p => p.Load()).Returns(new List<ConnectionDescription>());
+            var manager = new ConnectionManager(factory.Object, persistence.Object);
+
+            manager.AddConnectionTarget(new ConnectionDescription("Folder", "first"));
+            var added = manager.AddConnectionTarget(new ConnectionDescription("Folder", "second"));
+
+            Assert.Same(second, added);
+            Assert.Same(second, manager.GetActiveConnectionTarget());
+        }
     }
 }
