@@ -56,5 +56,17 @@ namespace Online.Tests
             Assert.Same(second, added);
             Assert.Same(second, manager.GetActiveConnectionTarget());
         }
+
+        [Fact]
+        public void AModificationAddedToTheRootLaterIsFoundInTheHash()
+        {
+            var rootModification = new DirectoryModification("KRC", @"KRC:\");
+            using (var hash = new ModificationHash(rootModification))
+            {
+                rootModification.AddChild(new FileModification("a.src", "1", @"KRC:\a.src"));
+
+                Assert.True(hash.Contains(@"KRC:\a.src"));
+            }
+        }
     }
 }
