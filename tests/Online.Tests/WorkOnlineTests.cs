@@ -4,6 +4,7 @@ using System.IO;
 using System.Text;
 using BelneVel.WorkOnline.Connections;
 using BelneVel.WorkOnline.Contracts;
+using BelneVel.WorkOnline.Repository;
 using BelneVel.WorkOnline.Synchronization;
 using Moq;
 using Xunit;
@@ -67,6 +68,22 @@ namespace Online.Tests
 
                 Assert.True(hash.Contains(@"KRC:\a.src"));
             }
+        }
+
+        [Fact]
+        public void OpeningARepositoryFileForWritingDropsItsOldContent()
+        {
+            Directory.CreateDirectory(this.root);
+            var path = Path.Combine(this.root, "a.src");
+            File.WriteAllText(path, "DEF LONGER_NAME()");
+
+            using (var stream = new FileSystemWrapper().FileOpenWrite(path))
+            {
+                var bytes = Encoding.ASCII.GetBytes("DEF A()");
+                stream.Write(bytes, 0, bytes.Length);
+            }
+
+            Assert.Equal("DEF A()", File.ReadAllText(path));
         }
     }
 }
