@@ -85,5 +85,18 @@ namespace Online.Tests
 
             Assert.Equal("DEF A()", File.ReadAllText(path));
         }
+
+        [Fact]
+        public void APathCanBeAddedWhileThePathListIsEnumerated()
+        {
+            var paths = new PathList(new[] { @"KRC:\R1\a.src", @"KRC:\R1\b.src" });
+
+            foreach (var path in paths)
+            {
+                paths.Add(path + ".bak");
+            }
+
+            Assert.Equal(4, paths.Count);
+        }
     }
 }
