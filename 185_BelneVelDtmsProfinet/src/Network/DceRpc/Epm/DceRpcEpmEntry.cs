@@ -11,6 +11,6 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Epm
         public uint AnnotationOffset { get; set; }
         public uint AnnotationLength { get; set; }
         public string Annotation { get; set; }
-        public int ByteLength => (int)Length+(int)AnnotationLength+36;
+        public int ByteLength => (int)Length+(int)AnnotationLength+(4-(int)AnnotationLength%4)%4+36;
     }
 }
