@@ -132,7 +132,7 @@ namespace BelneVel.Dtms.Profinet.Types.LinearFixedPoints
 		{
             if (string.IsNullOrWhiteSpace(value))
             {
-                return MinValue;
+                return (double)MinValue;
             }
 
             double result;
