@@ -135,7 +135,7 @@ namespace BelneVel.Dtms.Profinet.Types.TimeConstants
 		{
 			if (string.IsNullOrWhiteSpace(value))
 			{
-				return MinValue;
+				return (uint)MinValue;
 			}
 
 			uint result;
