@@ -162,7 +162,7 @@ namespace BelneVel.Dtms.Profinet.Types.TimeConstants
 		{
 			if (string.IsNullOrWhiteSpace(value))
 			{
-				return MinValue;
+				return (ushort)MinValue;
 			}
 
 			ushort result;
