@@ -67,7 +67,7 @@ namespace BelneVel.Dtms.Profinet.Types.TimeConstants
 			{
 				samplingTime = value;
 				// The bounds use the private constructor and are not range-checked. MaxValue is
-				// 0x4000 × SamplingTime, truncated to 16 bits; MinValue is SamplingTime.
+				// 0x4000 × SamplingTime, capped at the 16-bit maximum; MinValue is SamplingTime.
 				MaxValue = GetUpperBound();
 				MinValue = GetLowerBound();
 			}
@@ -224,7 +224,7 @@ namespace BelneVel.Dtms.Profinet.Types.TimeConstants
 
 		private static R2 GetUpperBound()
 		{
-			return new R2((ushort)(0x4000 * samplingTime));
+			return new R2((ushort)Math.Min(0x4000 * samplingTime, ushort.MaxValue));
 		}
 	}
 }
