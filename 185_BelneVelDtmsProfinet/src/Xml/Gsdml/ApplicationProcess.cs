@@ -88,9 +88,9 @@ namespace BelneVel.Dtms.Profinet.Xml.Gsdml
                             UnitDiagTypeItems = SerializerHelper.ReadArray<UnitDiagTypeItem>(reader, "UnitDiagTypeItem", "http://www.profibus.com/GSDML/2003/11/DeviceProfile");
                             break;
                         case "LogBookEntryList":
-                            // Logbook entries are skipped whole, including their children, and are
-                            // not kept in the model.
-                            reader.Skip();
+                            // Logbook entries are passed over up to their end tag, including their
+                            // children, and are not kept in the model.
+                            reader.ReadSubtree().Dispose();
                             break;
                         default:
                             SerializerHelper.UnexpectedElement(reader);
