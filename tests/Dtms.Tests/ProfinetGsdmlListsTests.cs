@@ -1,0 +1,40 @@
+using System;
+using System.IO;
+using System.Linq;
+using BelneVel.Dtms.Profinet.Xml.Gsdml;
+using Xunit;
+
+namespace Dtms.Tests
+{
+    /// <summary>
+    /// GSDML lists that the reader passes over (kept out of the model) do not take the element that follows them
+    /// with them; the test file has no whitespace between its elements.
+    /// </summary>
+    public class ProfinetGsdmlListsTests
+    {
+        private static ISO15745Profile Load(string gsdml)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(file, gsdml);
+            try
+            {
+                return ISO15745Profile.LoadFromFile(file);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        /// <summary>
+        /// The modules an access point lists after its SlotList are read.
+        /// </summary>
+        [Fact]
+        public void TheUseableModulesAfterASlotListAreRead()
+        {
+            var profile = Load(ProfinetDtmTests.Gsdml().Replace("<UseableModules>", "<SlotList><SlotItem SlotNumber=\"1\" TextId=\"T_In\"/></SlotList><UseableModules>"));
+            var accessPoint = profile.ProfileBody.ApplicationProcess.DeviceAccessPointList[0];
+            Assert.Equal(new[] { "M_In", "M_Out" }, accessPoint.UseableModules.Select(m => m.ModuleItemTarget));
+        }
+    }
+}
