@@ -36,5 +36,16 @@ namespace Dtms.Tests
             var accessPoint = profile.ProfileBody.ApplicationProcess.DeviceAccessPointList[0];
             Assert.Equal(new[] { "M_In", "M_Out" }, accessPoint.UseableModules.Select(m => m.ModuleItemTarget));
         }
+
+        /// <summary>
+        /// The external texts that follow a LogBookEntryList are read.
+        /// </summary>
+        [Fact]
+        public void TheExternalTextsAfterALogBookEntryListAreRead()
+        {
+            var profile = Load(ProfinetDtmTests.Gsdml().Replace("<ExternalTextList>",
+                "<LogBookEntryList><LogBookEntryItem Status=\"1\"><ErrorCode2Value><Name TextId=\"T_Info\"/></ErrorCode2Value></LogBookEntryItem></LogBookEntryList><ExternalTextList>"));
+            Assert.Equal(6, profile.ProfileBody.ApplicationProcess.ExternalTexts.PrimaryLanguage.Texts.Length);
+        }
     }
 }
