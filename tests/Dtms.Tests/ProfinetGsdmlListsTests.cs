@@ -47,5 +47,19 @@ namespace Dtms.Tests
                 "<LogBookEntryList><LogBookEntryItem Status=\"1\"><ErrorCode2Value><Name TextId=\"T_Info\"/></ErrorCode2Value></LogBookEntryItem></LogBookEntryList><ExternalTextList>"));
             Assert.Equal(6, profile.ProfileBody.ApplicationProcess.ExternalTexts.PrimaryLanguage.Texts.Length);
         }
+
+        /// <summary>
+        /// A parameter record with a MenuList is followed by the next record of the same list.
+        /// </summary>
+        [Fact]
+        public void TheRecordAfterARecordWithAMenuListIsRead()
+        {
+            var profile = Load(ProfinetDtmTests.Gsdml().Replace("FixedInSubslots=\"1\"><IOData/>",
+                "FixedInSubslots=\"1\"><IOData/><RecordDataList>"
+                + "<ParameterRecordDataItem Index=\"1\" Length=\"1\"><Name TextId=\"T_In\"/><MenuList><MenuItem ID=\"Menu1\"><Name TextId=\"T_In\"/></MenuItem></MenuList></ParameterRecordDataItem>"
+                + "<ParameterRecordDataItem Index=\"2\" Length=\"1\"><Name TextId=\"T_Out\"/></ParameterRecordDataItem></RecordDataList>"));
+            var accessPoint = profile.ProfileBody.ApplicationProcess.DeviceAccessPointList[0];
+            Assert.Equal(new ushort[] { 1, 2 }, accessPoint.VirtualSubmoduleList[0].RecordDataList.ParameterRecordItems.Select(r => r.Index));
+        }
     }
 }
