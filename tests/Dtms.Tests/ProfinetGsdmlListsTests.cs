@@ -61,5 +61,18 @@ namespace Dtms.Tests
             var accessPoint = profile.ProfileBody.ApplicationProcess.DeviceAccessPointList[0];
             Assert.Equal(new ushort[] { 1, 2 }, accessPoint.VirtualSubmoduleList[0].RecordDataList.ParameterRecordItems.Select(r => r.Index));
         }
+
+        /// <summary>
+        /// A module reference with UsedInSlots but no AllowedInSlots is completed to the used slot only, not also
+        /// to slot 0 of the access point.
+        /// </summary>
+        [Fact]
+        public void AModuleWithoutAllowedSlotsIsAllowedInItsUsedSlotOnly()
+        {
+            var profile = Load(ProfinetDtmTests.Gsdml().Replace("ModuleItemTarget=\"M_In\" AllowedInSlots=\"1..2\"", "ModuleItemTarget=\"M_In\""));
+            var accessPoint = profile.ProfileBody.ApplicationProcess.DeviceAccessPointList[0];
+            accessPoint.CreateImplicitData(profile.ProfileBody.ApplicationProcess.ModuleList);
+            Assert.Equal(new ushort[] { 1 }, accessPoint.UseableModules[0].AllowedInSlots.Values);
+        }
     }
 }
