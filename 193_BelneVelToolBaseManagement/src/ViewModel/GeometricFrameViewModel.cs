@@ -145,7 +145,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
 				return physicalObject != null ? physicalObject.DisplayName : string.Empty;
 			}
 
-			return eKinematicNode.KinematicMachine.DisplayName;
+			return eKinematicNode.KinematicMachine?.DisplayName ?? eKinematicNode.DisplayName;
 		}
 
 		private bool CanDelete(object obj)
