@@ -152,7 +152,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
             var node = physicalObject as IKinematicNode;
             // For an axis node the owning machine's name is used, so the dialog title names the
             // robot rather than the axis.
-            return node == null ? physicalObject?.DisplayName : node.KinematicMachine.DisplayName;
+            return node == null ? physicalObject?.DisplayName : node.KinematicMachine?.DisplayName ?? node.DisplayName;
         }
 
         private bool CanDelete(object obj)
