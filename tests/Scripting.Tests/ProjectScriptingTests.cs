@@ -96,6 +96,24 @@ namespace Scripting.Tests
         }
 
         /// <summary>
+        /// Tools and bases (160, "toolBase"): the tools of the controller are its tools only; a base of the robot is
+        /// not listed among them.
+        /// </summary>
+        [Fact]
+        public void ScriptListsToolsWithoutTheBases()
+        {
+            IScriptSubmissionExecution execution = this.Run(
+                "var toolsAndBases = Solution.Cell.Controllers.First().GetToolsAndBases();\n" +
+                "toolsAndBases.CreateTool(1, \"Gripper\");\n" +
+                "toolsAndBases.CreateBase(3, \"Table\");\n" +
+                "string.Join(\", \", toolsAndBases.GetTools().Select(t => t.Index + \":\" + t.Name))");
+
+            Assert.Empty(execution.Errors);
+            Assert.Null(execution.Exception);
+            Assert.Equal("1:Gripper", execution.ReturnValue);
+        }
+
+        /// <summary>
         /// Machine data (151, "mada"): a script reads the software limits of the robot's axes from the controller's
         /// machine data services.
         /// </summary>
