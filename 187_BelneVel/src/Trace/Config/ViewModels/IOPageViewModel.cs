@@ -117,14 +117,14 @@ namespace BelneVel.Trace.Config.ViewModels
                         {
                             // Each configured module is matched by name to its feature config;
                             // modules with other names are not listed here.
-                            if (module.Name == iofeatureConfig.Name)
+                            if (iofeatureConfig != null && module.Name == iofeatureConfig.Name)
                             {
                                 iofeatureConfig
                                     .GetChannelDetailsByIds(module.Channel.ToList(), module.Rate / 1000.0, SelectedChannelsAreGrouped, false, new[] { "IO" })
                                     .ForEach(x => ioChannels.Add(x));
                             }
 
-                            if (module.Name == analogIoFeatureConfig.Name)
+                            if (analogIoFeatureConfig != null && module.Name == analogIoFeatureConfig.Name)
                             {
                                 analogIoFeatureConfig
                                     .GetChannelDetailsByIds(module.Channel.ToList(), module.Rate / 1000.0, SelectedChannelsAreGrouped, false, new[] { "AnalogIO" })
