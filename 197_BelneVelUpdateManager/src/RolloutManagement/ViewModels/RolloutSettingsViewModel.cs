@@ -84,7 +84,7 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
                 MaximumDegreeOfParallelism = settings.MaximumDegreeOfParallelism;
                 // The credentials are copied into a new list, so adding or removing entries here
                 // does not change the list in the settings passed in.
-                DownloadCredentials = new List<ICredential>(settings.DownloadCredentials);
+                DownloadCredentials = new List<ICredential>(settings.DownloadCredentials ?? Enumerable.Empty<ICredential>());
             }
             else
             {
