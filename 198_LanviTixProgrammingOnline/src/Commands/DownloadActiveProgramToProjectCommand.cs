@@ -90,6 +90,7 @@ namespace LanviTix.Programming.Online.Commands
             {
                 var parameters = new SyncCommandParameters
                 {
+                    DeviceController = deviceController,
                     SelectedObjects = GetActiveProgram(),
                     DeviceControllerFileSystem = ProgrammingEnvironment.ActiveProgramManager.KrlFileSystem,
                     SourceDescription = GetSourceDescription(),
