@@ -56,7 +56,7 @@ namespace BelneVel.Trace.Config.ViewModels {
                         }
                         trigs = SelectedModule.GetAllTriggers(axes);
                     }
-                } else {
+                } else if (SelectedModule != null) {
                     trigs = SelectedModule.GetAllTriggers();
                 }
                 if (trigs != null && trigs.Count > 0) {
