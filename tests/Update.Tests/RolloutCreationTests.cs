@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using BelneVel.Update.ClientUtils.RolloutManagement;
 using BelneVel.UpdateManager;
+using BelneVel.UpdateManager.Commands.RolloutManager;
 using BelneVel.UpdateManager.Persistence;
 using BelneVel.UpdateManager.Persistence.Data;
 using BelneVel.UpdateManager.RolloutManagement.ViewModels;
@@ -31,5 +32,15 @@ namespace Update.Tests
             Assert.Empty(viewModel.ToRolloutSettings().DownloadCredentials);
         }
 
+        /// <summary>
+        /// A rollout named "Rollout 0" takes no number from the default names: alone it gives "Rollout 1", and
+        /// beside "Rollout 1" the next free default name is "Rollout 2".
+        /// </summary>
+        [Fact]
+        public void RolloutZeroLeavesTheDefaultNamesFromOne()
+        {
+            Assert.Equal("Rollout 1", RolloutCommandHelper.DetermineNextDefaultRolloutName(new[] { "Rollout 0" }));
+            Assert.Equal("Rollout 2", RolloutCommandHelper.DetermineNextDefaultRolloutName(new[] { "Rollout 0", "Rollout 1" }));
+        }
     }
 }
