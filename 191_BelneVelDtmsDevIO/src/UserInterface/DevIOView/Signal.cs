@@ -114,7 +114,7 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
             }
             else
             {
-                DevIOClient.SignalsChanged += SignalsChanged;
+                // SignalsChanged is already subscribed by the chained constructor.
             }
         }
         #endregion
