@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using UX.LanviTix.ProcessLayer.Shared.Enums;
 using UX.LanviTix.ProcessLayer.SplineRegression.Spline;
 using Xunit;
 
@@ -43,6 +45,23 @@ namespace AddOns3D.Tests
 
             Assert.Equal(lastPoint, lastReduced);
             Assert.Equal(Enumerable.Range(0, 11), reduced.Select(p => p.OriginalNdx));
+        }
+
+        [Fact]
+        public void ThreeCirclePointsMakeOneArcWithItsLength()
+        {
+            // A quarter circle of radius 10 around the origin: start, aux and target.
+            var points = new[]
+            {
+                new Point(10.0, 0.0, 0.0),
+                new Point(10.0 * Math.Sqrt(0.5), 10.0 * Math.Sqrt(0.5), 0.0) { PointShape = DetectedSegmentType.Circle },
+                new Point(0.0, 10.0, 0.0) { PointShape = DetectedSegmentType.Circle },
+            };
+
+            var spline = new Spline(points);
+
+            Assert.Equal(1, spline.MMaxPoint);
+            Assert.Equal(Math.PI / 2 * 10.0, spline.MT[1], 6);
         }
     }
 }
