@@ -146,16 +146,8 @@ namespace BelneVel.WorkOnline.Repository
                 throw new DirectoryNotFoundException(String.Format("The directory {0} was not found", FullPath));
             }
 
-            try
-            {
-                // Any failure of the emptiness check is passed on to the caller.
-                return this.repository.IsDirectoryEmpty(this);
-            } catch(Exception)
-            {
-                throw;
-            }
-
-            return true;
+            // Any failure of the emptiness check is passed on to the caller.
+            return this.repository.IsDirectoryEmpty(this);
         }
 
         /// <summary>
