@@ -348,12 +348,8 @@ namespace BelneVel.Dtms.Profinet.Xml.Gsdml
 									Name.ReadXml(reader);
 									break;
 								case "MenuList":
-									// MenuList is skipped whole, including its children.
-									if (!reader.IsEmptyElement)
-									{
-										var menuListDepth = reader.Depth;
-										while (reader.Read() && reader.Depth > menuListDepth) { }
-									}
+									// MenuList is passed over up to its end tag, including its children.
+									reader.ReadSubtree().Dispose();
 									break;	
 								default:
 									SerializerHelper.UnexpectedElement(reader);
