@@ -79,10 +79,6 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
                 }
                 SubSignals = subSignals;
             }
-            else
-            {
-                // SignalsChanged is already subscribed by the chained constructor.
-            }
         }
         /// <summary>
         /// Same split for a KDML channel, using BitOffset and Direction, with the client passed in
@@ -111,10 +107,6 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
                     subSignals.Add(subSignal);
                 }
                 SubSignals = subSignals;
-            }
-            else
-            {
-                // SignalsChanged is already subscribed by the chained constructor.
             }
         }
         #endregion
