@@ -232,9 +232,9 @@ namespace LanviTix.Programming.Online.Commands
          this.onlineConnectionHandler.StateChanged += OnConnectionStateChanged;
 
          // The checked state is synced from the executor property, where a non-bool value counts
-         // as false. GetExecutorProperty returns null when there is no executor, and the .Value
-         // access then throws.
-         IsChecked = GetExecutorProperty().Value is bool val && val;
+         // as false. GetExecutorProperty returns null when there is no executor, which also
+         // counts as false.
+         IsChecked = GetExecutorProperty()?.Value is bool val && val;
       }
 
       /// <summary>
