@@ -292,7 +292,7 @@ namespace LanviTix.Programming.Online.Commands
 
             // The enabled state is queried in the "SolutionView" context of the underlying
             // command.
-            return (CommandInfo.GetCommandState("SolutionView").HasFlag(CommandState.Enabled));
+            return CommandInfo != null && CommandInfo.GetCommandState("SolutionView").HasFlag(CommandState.Enabled);
         }
 
         /// <summary>
