@@ -202,6 +202,9 @@ namespace LanviTix.Programming.Online.Connection
             // Handlers are attached before any Connect call so that an immediate Connected report
             // from the service host is not missed.
             ConnectionState = OnlineConnectionState.Connecting;
+            ServiceHostConnector.StateChanged -= OnServiceHostConnectorStateChanged;
+            ServiceHostConnector.PositionChanged -= OnRobotPositionChanged;
+            ServiceHostConnector.MessageChanged -= OnMessageChanged;
             ServiceHostConnector.StateChanged += OnServiceHostConnectorStateChanged;
             ServiceHostConnector.PositionChanged += OnRobotPositionChanged;
             ServiceHostConnector.MessageChanged += OnMessageChanged;
@@ -210,6 +213,10 @@ namespace LanviTix.Programming.Online.Connection
             // after the virtual controller reports Connected.
             if (VrcConnector != null && VrcConnector.CanConnect())
             {
+                VrcConnector.StateChanged -= OnVrcConnectorStateChanged;
+                VrcConnector.PositionChanged -= OnRobotPositionChanged;
+                VrcConnector.MessageChanged -= OnMessageChanged;
+                VrcConnector.OutputChanged -= OnOutputChanged;
                 VrcConnector.StateChanged += OnVrcConnectorStateChanged;
                 VrcConnector.PositionChanged += OnRobotPositionChanged;
                 VrcConnector.MessageChanged += OnMessageChanged;
@@ -500,8 +507,10 @@ namespace LanviTix.Programming.Online.Connection
                 ConnectionState = OnlineConnectionState.Connected;
                 if (ServiceHostConnector != null)
                 {
-                    // Output and axis-type handlers are attached only after connection. A second
-                    // Connected report would attach them twice.
+                    // Output and axis-type handlers are attached only after connection. They are
+                    // detached first, so a second Connected report attaches them once.
+                    ServiceHostConnector.OutputChanged -= OnOutputChanged;
+                    ServiceHostConnector.AxisTypeChanged -= OnAxisTypeChanged;
                     ServiceHostConnector.OutputChanged += OnOutputChanged;
                     ServiceHostConnector.AxisTypeChanged += OnAxisTypeChanged;
                 }
