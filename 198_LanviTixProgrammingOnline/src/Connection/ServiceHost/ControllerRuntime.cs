@@ -443,8 +443,8 @@ namespace LanviTix.Programming.Online.Connection.ServiceHost
 
         /// <summary>
         /// Creates the facade on first use or after it was dropped. Handlers are attached only if
-        /// the endpoint answers at creation time. An unreachable facade is still returned and
-        /// cached, but without handlers.
+        /// the endpoint answers. An unreachable facade is still returned and cached, and its
+        /// handlers are attached by a later call once the endpoint answers.
         /// </summary>
         private IRuntimeManagerFacade GetFacade()
         {
@@ -459,6 +459,10 @@ namespace LanviTix.Programming.Online.Connection.ServiceHost
                     {
                         RegisterEvents(true);
                     }
+                }
+                else if (!attached && runtimeManagerFacade.IsEndpointReachable())
+                {
+                    RegisterEvents(true);
                 }
 
                 return runtimeManagerFacade;
@@ -533,9 +537,8 @@ namespace LanviTix.Programming.Online.Connection.ServiceHost
                     {
                         Logger.Debug(e.Message, e);
                         DisposeFacade();
-                        // This rethrow is raised from inside the watcher's event callback, and
-                        // OperationMode is then not updated.
-                        throw;
+                        // Not rethrown, since this runs inside the watcher's event callback;
+                        // OperationMode is still updated below.
                     }
                 else
                     DisposeFacade();
