@@ -62,6 +62,8 @@ namespace LanviTix.Programming.Online.Connection.ServiceHost
 
         private ISimulationOperationContext operationContext;
 
+        private int connectInProgress;
+
         public ServiceHostConnector(string onlineAddress, IOnlineDevices onlineDevices, IControllerRuntime controllerRuntime, IVariableWatcher variableWatcher, IFileHandlingFacade fileHandlingFacade, IDataAccessFacade dataAccessFacade, IRuntimeMessageWindowFacade messageWindowFacade, IUserAccessFacade userAccessFacade)
         {
             HostName = onlineAddress.GetHostName();
@@ -221,6 +223,7 @@ namespace LanviTix.Programming.Online.Connection.ServiceHost
                 var axisTypeIdentifier = new DataIdentifier("$Axis_Type[]");
                 if (variableWatcher != null)
                 {
+                    variableWatcher.VariablesChanged -= OnVariablesWatcherChanged;
                     variableWatcher.VariablesChanged += OnVariablesWatcherChanged;
                     variableWatcher.AddVariable(ioIdentifier);
                     variableWatcher.AddVariable(axisTypeIdentifier);
@@ -579,12 +582,25 @@ namespace LanviTix.Programming.Online.Connection.ServiceHost
                     switch (e.ChangeType)
                     {
                         case RepositoryChangeType.Online:
-                            if (!CanConnect())
+                            if (System.Threading.Interlocked.CompareExchange(ref connectInProgress, 1, 0) != 0)
                             {
                                 return;
                             }
 
-                            Connect();
+                            try
+                            {
+                                if (!CanConnect())
+                                {
+                                    return;
+                                }
+
+                                Connect();
+                            }
+                            finally
+                            {
+                                System.Threading.Interlocked.Exchange(ref connectInProgress, 0);
+                            }
+
                             break;
                         case RepositoryChangeType.Offline:
                             if (!CanDisconnect())
@@ -612,6 +628,11 @@ namespace LanviTix.Programming.Online.Connection.ServiceHost
         /// </summary>
         private void OnOperationModeChanged(object sender, ValueChangedEventArgs<KrcEnumTypes.OperationMode> args)
         {
+            if (ConnectionState != OnlineConnectionState.Connected)
+            {
+                return;
+            }
+
             if (TryAttachDebugger())
             {
                 CanUpdatePosition = true;
@@ -674,13 +695,25 @@ namespace LanviTix.Programming.Online.Connection.ServiceHost
                 switch (ConnectionState)
                 {
                     case OnlineConnectionState.Disconnected:
-                        if (IsServiceHostAvailable())
+                        if (System.Threading.Interlocked.CompareExchange(ref connectInProgress, 1, 0) != 0)
                         {
-                            Connect();
-                            if (ConnectionState >= OnlineConnectionState.Connected)
+                            break;
+                        }
+
+                        try
+                        {
+                            if (ConnectionState == OnlineConnectionState.Disconnected && IsServiceHostAvailable())
                             {
-                                HeartBeatTimer.Interval = TimeSpan.FromSeconds(HeartBeatIdleInterval).TotalMilliseconds;
+                                Connect();
+                                if (ConnectionState >= OnlineConnectionState.Connected)
+                                {
+                                    HeartBeatTimer.Interval = TimeSpan.FromSeconds(HeartBeatIdleInterval).TotalMilliseconds;
+                                }
                             }
+                        }
+                        finally
+                        {
+                            System.Threading.Interlocked.Exchange(ref connectInProgress, 0);
                         }
 
                         break;
@@ -718,6 +751,7 @@ namespace LanviTix.Programming.Online.Connection.ServiceHost
             try
             {
                 this.controllerRuntime.Attach(BelneVel.Contracts.RuntimeManager.InterpreterType.RoboterInterpreter, false);
+                this.controllerRuntime.PositionChanged -= OnPositionChanged;
                 this.controllerRuntime.PositionChanged += OnPositionChanged;
             }
             catch (Exception)
