@@ -34,6 +34,8 @@ namespace LanviTix.Programming.Online.Connection.ServiceHost
                 jointValues[4] = a5 ?? ((IServoController) RobotController).Joints[4].Dof.Value;
             if (jointValues.Length >= 6)
                 jointValues[5] = a6 ?? ((IServoController) RobotController).Joints[5].Dof.Value;
+            for (var i = 6; i < jointValues.Length; i++)
+                jointValues[i] = ((IServoController) RobotController).Joints[i].Dof.Value;
             ((IServoController) RobotController).SetJointValues(jointValues);
         }
 
