@@ -381,8 +381,26 @@ namespace LanviTix.Programming.Online.Connection.VRC
                 {
                     using (var resetEvent = new AutoResetEvent(false))
                     {
-                        instance.Created += (sender, args) => resetEvent.Set();
+                        // The handler is removed after the wait; the flag stops a handler that is
+                        // already running from setting the disposed wait handle.
+                        var waiting = true;
+                        EventHandler<InstanceCreatedEventArgs> onCreated = (sender, args) =>
+                        {
+                            lock (resetEvent)
+                            {
+                                if (waiting)
+                                {
+                                    resetEvent.Set();
+                                }
+                            }
+                        };
+                        instance.Created += onCreated;
                         resetEvent.WaitOne(TimeSpan.FromSeconds(5));
+                        instance.Created -= onCreated;
+                        lock (resetEvent)
+                        {
+                            waiting = false;
+                        }
                     }
                 }
             }
