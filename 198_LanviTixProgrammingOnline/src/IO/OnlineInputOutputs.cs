@@ -68,9 +68,9 @@ namespace LanviTix.Programming.Online.IO
         /// <returns>True if the value can be set else false.</returns>
         public bool CanSetValue(SignalType type)
         {
-            // Only outputs report as settable, while SetValue accepts only DigitalInput and throws
-            // for every other type.
-            return type == SignalType.DigitalOutput;
+            // Only inputs report as settable, matching SetValue, which accepts only DigitalInput and
+            // throws for every other type.
+            return type == SignalType.DigitalInput;
         }
 
         /// <summary>
@@ -135,12 +135,13 @@ namespace LanviTix.Programming.Online.IO
         public IReadOnlyCollection<Signal> GetValues(SignalType type)
         {
             var result = new List<Signal>();
+            var source = type == SignalType.DigitalInput ? this.Inputs : this.Outputs;
 
-            // When the connector has no output list yet, an empty collection is returned instead
+            // When the connector has no requested list yet, an empty collection is returned instead
             // of null.
-            if (this.Outputs != null)
+            if (source != null)
             {
-                foreach (var signal in this.Outputs)
+                foreach (var signal in source)
                 {
                     // Each entry is a new Signal, so callers changing the result do not touch the
                     // connector's list.
@@ -253,8 +254,8 @@ namespace LanviTix.Programming.Online.IO
         /// <returns>The signal list.</returns>
         private IEnumerable<Signal> GetKrcControllerOutputSignals()
         {
-            // The type argument is ignored by GetValues, which always returns copies of the
-            // outputs; the type is forced to DigitalOutput again below.
+            // GetValues returns copies of the outputs; the type is forced to DigitalOutput again
+            // below.
             var outputs = this.GetValues(SignalType.DigitalOutput);
             foreach (var signal in outputs)
             {
