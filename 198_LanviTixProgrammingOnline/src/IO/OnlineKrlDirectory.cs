@@ -421,27 +421,35 @@ namespace LanviTix.Programming.Online.IO
 				return;
 			}
 
-			await Task.Factory
-				.StartNew(() =>
-				{
-					// The flag is set inside the task, not before it, so two calls that arrive
-					// together can both pass the check above.
-					this.isRefreshing = true;
-					return this.fileSystem.GetDirectories(this.FullPath).ToList();
-				}, cancellationToken)
-				.ContinueWith(
-					onlineDirectories =>
+			try
+			{
+				await Task.Factory
+					.StartNew(() =>
 					{
-						// If the cache was never filled, every folder on the controller is
-						// reported as Added.
-						return GetChangeTypes(this.cachedDirectories ?? new Dictionary<string, IOnlineKrlDirectory>(), onlineDirectories.Result);
+						// The flag is set inside the task, not before it, so two calls that arrive
+						// together can both pass the check above.
+						this.isRefreshing = true;
+						return this.fileSystem.GetDirectories(this.FullPath).ToList();
 					}, cancellationToken)
-				.ContinueWith(
-					changes =>
-					{
-						this.ProcessChanges(changes.Result, cancellationToken);
-					}, cancellationToken)
-				.ConfigureAwait(false);
+					.ContinueWith(
+						onlineDirectories =>
+						{
+							// If the cache was never filled, every folder on the controller is
+							// reported as Added.
+							return GetChangeTypes(this.cachedDirectories ?? new Dictionary<string, IOnlineKrlDirectory>(), onlineDirectories.Result);
+						}, cancellationToken)
+					.ContinueWith(
+						changes =>
+						{
+							this.ProcessChanges(changes.Result, cancellationToken);
+						}, cancellationToken)
+					.ConfigureAwait(false);
+			}
+			catch
+			{
+				this.isRefreshing = false;
+				throw;
+			}
 
 			await Task.Factory
 				.StartNew(() => this.RefreshFiles(cancellationToken), cancellationToken).ContinueWith(_ => this.isRefreshing = false, CancellationToken.None)
@@ -565,35 +573,41 @@ namespace LanviTix.Programming.Online.IO
 
 		private IOnlineKrlDirectory RemoveDirectoryCache(string name)
 		{
-			if (this.cachedDirectories == null || !this.cachedDirectories.TryGetValue(name, out var directory))
+			lock (this.cachedDirectoriesLock)
 			{
-				return null;
+				if (this.cachedDirectories == null || !this.cachedDirectories.TryGetValue(name, out var directory))
+				{
+					return null;
+				}
+
+				directory.DirectoryCreated -= this.OnDirectoryCreated;
+				directory.DirectoryDeleted -= this.OnDirectoryDeleted;
+				directory.FileCreated -= this.OnFileCreated;
+				directory.FileDeleted -= this.OnFileDeleted;
+				directory.FileChanged -= this.OnFileChanged;
+
+				this.cachedDirectories.Remove(name);
+
+				return directory;
 			}
-
-			directory.DirectoryCreated -= this.OnDirectoryCreated;
-			directory.DirectoryDeleted -= this.OnDirectoryDeleted;
-			directory.FileCreated -= this.OnFileCreated;
-			directory.FileDeleted -= this.OnFileDeleted;
-			directory.FileChanged -= this.OnFileChanged;
-
-			this.cachedDirectories.Remove(name);
-
-			return directory;
 		}
 
 		private IOnlineKrlFile RemoveFileCache(string name)
 		{
-			if (this.cachedFiles == null || !this.cachedFiles.TryGetValue(name, out var file))
+			lock (this.cachedFilesLock)
 			{
-				return null;
+				if (this.cachedFiles == null || !this.cachedFiles.TryGetValue(name, out var file))
+				{
+					return null;
+				}
+
+				file.FileChanged -= this.OnFileChanged;
+				file.FileDeleted -= this.OnFileDeleted;
+
+				this.cachedFiles.Remove(name);
+
+				return file;
 			}
-
-			file.FileChanged -= this.OnFileChanged;
-			file.FileDeleted -= this.OnFileDeleted;
-
-			this.cachedFiles.Remove(name);
-
-			return file;
 		}
 
 		private void SplitDirectory(string path, out IList<string> directoryParts)
