@@ -166,10 +166,12 @@ namespace LanviTix.Programming.Online.IO
                 var currentExists = this.fileSystem.FileExists(this.FullPath);
                 if (this.cachedExists.GetValueOrDefault(false) && !currentExists)
                 {
+                    this.cachedExists = false;
                     this.OnFileDeleted();
+                    return;
                 }
 
-                // The checksum is compared even after a deletion has been raised. When the lookup
+                // The checksum is compared only while the file still exists. When the lookup
                 // fails, GetFileChecksum returns an empty string, which differs from the cached
                 // value and leads to a re-read.
                 var checksum = this.fileSystem.GetFileChecksum(this.FullPath);
