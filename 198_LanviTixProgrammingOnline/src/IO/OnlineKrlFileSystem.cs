@@ -247,7 +247,7 @@ namespace LanviTix.Programming.Online.IO
             var parentDirectory = Path.GetDirectoryName(args.FullPath);
             this.EnsureDirectory(parentDirectory);
 
-            (this.root.GetDirectory(parentDirectory) as OnlineKrlDirectory)?.CreateFileInternal(args.Name);
+            (this.root.GetDirectory(parentDirectory) as OnlineKrlDirectory)?.CreateFileInternal(Path.GetFileName(args.FullPath));
         }
 
         /// <summary>
