@@ -325,6 +325,7 @@ namespace LanviTix.Programming.Online.IO
                     {
                         this.StopPolling();
                         this.updateTimer.Dispose();
+                        this.disposed = true;
                     }
                 }
             }
@@ -337,6 +338,11 @@ namespace LanviTix.Programming.Online.IO
             Logger.Trace("Start updating files from controller.");
             lock (this.updateTimerLock)
             {
+                if (this.disposed)
+                {
+                    return;
+                }
+
                 try
                 {
                     // The timer is stopped while the poll runs, and the finally block re-arms it
