@@ -21,9 +21,9 @@ namespace LanviTix.Programming.Online.IO
 
       foreach (var signal in newSignals)
       {
-        // Looks up the old value by the new signal's Index, so each Index must be a valid position
+        // Looks up the old value by the new signal's Index, so each Index must be present
         // in oldSignals.
-        var signalValue = oldSignals.ElementAt(signal.Index).Value;
+        var signalValue = oldSignals.First(s => s.Index == signal.Index).Value;
         if (!signalValue.Equals(signal.Value))
         {
           result.Add(signal);
