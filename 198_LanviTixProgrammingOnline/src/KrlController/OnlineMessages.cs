@@ -43,7 +43,7 @@ namespace LanviTix.Programming.Online.KrlController
             foreach (var message in this.runtimeMessageFacade.GetMessages())
             {
                 // Messages that Ignore() reports are left out of the initial snapshot. The change
-                // handler does not apply this filter.
+                // handler applies the same filter.
                 if (!message.Ignore())
                 {
                     this.messages.Add(message.ToOnlineMessage());
@@ -163,7 +163,7 @@ namespace LanviTix.Programming.Online.KrlController
                 {
                     // A message whose Id is already in the list is skipped, so duplicates raise no
                     // Added event.
-                    if (this.messages.All(m => m.Id != runtimeMessage.Id))
+                    if (!runtimeMessage.Ignore() && this.messages.All(m => m.Id != runtimeMessage.Id))
                     {
                         var newMessage = runtimeMessage.ToOnlineMessage();
                         this.messages.Add(newMessage);
