@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using BelneVel.Contracts.DataAccess;
 using BelneVel.KrlController.Core.Memory;
 using BelneVel.KrlController.Memory;
@@ -12,6 +13,9 @@ namespace LanviTix.Programming.Online.KrlController
     /// </summary>
     internal class OnlineVariableMonitor : IVariableMonitor
     {
+        // Number of live monitors per watcher and variable that was added to the watcher by a monitor.
+        private static readonly Dictionary<(IVariableWatcher, string), int> AddedCounts = new();
+
         private readonly DataIdentifier dataIdentifier;
         private readonly IVariableWatcher variableWatcher;
         private readonly bool alreadyRegistered;
@@ -25,12 +29,22 @@ namespace LanviTix.Programming.Online.KrlController
             this.Identifier = new VariableIdentifier(dataIdentifier.Name, dataIdentifier.Path);
             this.variableWatcher = variableWatcher;
 
-            // A variable that was already in the watcher is remembered so that Dispose does not
-            // remove an entry another monitor still relies on.
-            this.alreadyRegistered = variableWatcher.Contains(dataIdentifier);
-            if (!this.alreadyRegistered)
+            // A variable that was already in the watcher without a monitor adding it is remembered
+            // so that Dispose does not remove it; variables added by monitors are counted so that
+            // only the last of them removes the entry.
+            lock (AddedCounts)
             {
-                variableWatcher.AddVariable(dataIdentifier);
+                var key = (variableWatcher, dataIdentifier.FullName);
+                var counted = AddedCounts.TryGetValue(key, out var count);
+                this.alreadyRegistered = !counted && variableWatcher.Contains(dataIdentifier);
+                if (!this.alreadyRegistered)
+                {
+                    if (!counted)
+                    {
+                        variableWatcher.AddVariable(dataIdentifier);
+                    }
+                    AddedCounts[key] = count + 1;
+                }
             }
 
             // Refresh runs before the first read so the constructor starts from a current value,
@@ -67,7 +81,20 @@ namespace LanviTix.Programming.Online.KrlController
             this.variableWatcher.VariablesChanged -= OnVariablesChanged;
             if (!this.alreadyRegistered)
             {
-                this.variableWatcher.RemoveVariable(this.dataIdentifier);
+                lock (AddedCounts)
+                {
+                    var key = (this.variableWatcher, this.dataIdentifier.FullName);
+                    AddedCounts.TryGetValue(key, out var count);
+                    if (count <= 1)
+                    {
+                        AddedCounts.Remove(key);
+                        this.variableWatcher.RemoveVariable(this.dataIdentifier);
+                    }
+                    else
+                    {
+                        AddedCounts[key] = count - 1;
+                    }
+                }
             }
 
             this.disposed = true;
