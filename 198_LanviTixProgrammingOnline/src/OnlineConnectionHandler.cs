@@ -237,18 +237,23 @@ namespace LanviTix.Programming.Online
 
         /// <summary>
         /// Unsubscribes first, so events from the old connector cannot reach this handler.
-        /// Disconnect and dispose run in the background and clear the fields there. State becomes
-        /// Disconnected at once, before the disconnect finishes.
+        /// The fields are cleared at once, so a connector created next is not touched; disconnect
+        /// and dispose of the old one run in the background. State becomes Disconnected at once,
+        /// before the disconnect finishes.
         /// </summary>
         private void ShutdownConnector()
         {
             var connectorHost = controllerConnector?.HostName;
             SubscribeEvents(false);
+            var connector = controllerConnector;
+            var oldFileSystem = fileSystem;
+            controllerConnector = null;
+            fileSystem = null;
             Task.Run(() =>
                 {
                     try
                     {
-                        controllerConnector?.Disconnect();
+                        connector?.Disconnect();
                     }
                     catch (Exception ex)
                     {
@@ -256,10 +261,8 @@ namespace LanviTix.Programming.Online
                     }
                     finally
                     {
-                        controllerConnector?.Dispose();
-                        fileSystem?.Dispose();
-                        fileSystem = null;
-                        controllerConnector = null;
+                        connector?.Dispose();
+                        oldFileSystem?.Dispose();
                     }
                 });
 
