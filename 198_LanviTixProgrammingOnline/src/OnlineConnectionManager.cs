@@ -124,6 +124,7 @@ namespace LanviTix.Programming.Online
             // down.
             currentConnections.Remove(e.Component);
             (connectionHandler as IDisposable)?.Dispose();
+            ConnectionsChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }
