@@ -202,9 +202,13 @@ namespace LanviTix.Programming.Online.Simulation
 					{
 						KrlController.Messages.Changed -= OnMessagesChanged;
                         KrlController.CapabilitiesChanged -= OnControllerCapabilitiesChanged;
-						// This assumes the main interpreter still exists at dispose time; it is
-						// not null-checked here as it is in Initialize.
-						KrlController.GetInterpreter(InterpreterType.Main).StateChanged -= OnInterpreterStateChanged;
+						// The main interpreter may be missing, as Initialize allows; it is
+						// null-checked here as it is in Initialize.
+						var mainInterpreter = KrlController.GetInterpreter(InterpreterType.Main);
+						if (mainInterpreter != null)
+						{
+							mainInterpreter.StateChanged -= OnInterpreterStateChanged;
+						}
                         KrlController.Dispose();
 					}
                     programManager.ProgramChanged -= OnProgramChanged;
