@@ -243,7 +243,8 @@ namespace LanviTix.Programming.Online.Simulation
                     {
                         KrlController.Messages.Changed -= OnMessagesChanged;
                         KrlController.CapabilitiesChanged -= OnControllerCapabilitiesChanged;
-                        KrlController.GetInterpreter(InterpreterType.Main).StateChanged -= OnInterpreterStateChanged;
+                        var mainInterpreter = KrlController.GetInterpreter(InterpreterType.Main);
+                        if (mainInterpreter != null) mainInterpreter.StateChanged -= OnInterpreterStateChanged;
                         KrlController.Dispose();
                     }
                     programManager.ProgramChanged -= OnProgramChanged;
