@@ -36,8 +36,8 @@ namespace LanviTix.Programming.Online.Simulation
             // RequestSpoc call still reaches the wait handle.
             this.userAccess.SpocStateChanged += OnSpocStateChanged;
 
-            // Starts unsignalled so WaitOne in RequestAccess blocks until a state change other
-            // than Available arrives, or until Dispose sets it.
+            // Starts unsignalled so the wait in RequestAccess blocks until a state change other
+            // than Available arrives, until Dispose sets it, or until the request is cancelled.
             this.spocStateEvent = new ManualResetEvent(false);
         }
 
@@ -115,7 +115,7 @@ namespace LanviTix.Programming.Online.Simulation
             }
 
             // Wait until the spoc state has changed.
-            this.spocStateEvent.WaitOne();
+            WaitHandle.WaitAny(new[] { this.spocStateEvent, cancellationToken.WaitHandle });
 
             // Cancellation here returns quietly, without raising AccessGranted and without
             // throwing.
