@@ -277,9 +277,8 @@ namespace BelneVel.CatalogEditor
             try
             {
                 IEditorFrame2 frame = UIFramework.OpenEditorWindow("genericDocument", control);
-                // The title passed in is already formatted text, yet it is looked up again as a
-                // resource key here.
-                frame.Caption = ResourceService.GetString(title);
+                // The title passed in is already formatted text and is used as the caption directly.
+                frame.Caption = title;
                 if(iconName != null)
                 {
 					frame.IconName = iconName;
@@ -289,6 +288,7 @@ namespace BelneVel.CatalogEditor
                 // Listening to the domain object lets deletion close its editor.
                 domainObject.ObjectChanged += IdentifierObjectChanged;
                 frame.Closing += FrameOnClosing;
+                frame.Closed += FrameOnClosed;
                 frame.EndInit();
             }
             catch(Exception exception)
