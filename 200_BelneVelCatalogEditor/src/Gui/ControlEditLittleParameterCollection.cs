@@ -83,8 +83,13 @@ namespace BelneVel.CatalogEditor.Gui
 					}
 					else
 					{
-						((ControlEditLittleParameter)panel1.Controls[panel1.Controls.Count - 1]).SelectControl();
+						selectedControlIndex = panel1.Controls.Count - 1;
+						((ControlEditLittleParameter)panel1.Controls[selectedControlIndex]).SelectControl();
 					}
+				}
+				else
+				{
+					selectedControlIndex = -1;
 				}
 				control.SelectionChanged -= OnLittleParameterControlSelected;
 			}
@@ -131,8 +136,8 @@ namespace BelneVel.CatalogEditor.Gui
 					{
 						return;
 					}
-					// Refreshes the row at selectedControlIndex, not the row at e.NewIndex.
-					var control = (ControlEditLittleParameter)panel1.Controls[selectedControlIndex];
+					// Refreshes the row at e.NewIndex.
+					var control = (ControlEditLittleParameter)panel1.Controls[e.NewIndex];
 					control.UpdateControl();
 					break;
 				case ListChangedType.PropertyDescriptorAdded:
@@ -203,6 +208,7 @@ namespace BelneVel.CatalogEditor.Gui
 		{
 			panel1.SuspendLayout();
 			panel1.Controls.Clear();
+			selectedControlIndex = -1;
 
 			if (obj != null)
 			{
