@@ -138,7 +138,7 @@ namespace BelneVel.CatalogEditor.Gui
         /// </summary>
         private void controlEditFrame1_TextChangedX(object sender, EventArgs e)
         {
-            if (update)
+            if (update || obj == null)
             {
                 // Do not inform
                 return;
@@ -153,7 +153,7 @@ namespace BelneVel.CatalogEditor.Gui
         /// </summary>
         private void controlEditFrame1_TextChangedY(object sender, EventArgs e)
         {
-            if (update)
+            if (update || obj == null)
             {
                 // Do not inform
                 return;
@@ -167,7 +167,7 @@ namespace BelneVel.CatalogEditor.Gui
         /// </summary>
         private void controlEditFrame1_TextChangedZ(object sender, EventArgs e)
         {
-            if (update)
+            if (update || obj == null)
             {
                 // Do not inform
                 return;
@@ -181,7 +181,7 @@ namespace BelneVel.CatalogEditor.Gui
         /// </summary>
         private void controlEditFrame1_TextChangedA(object sender, EventArgs e)
         {
-            if (update)
+            if (update || obj == null)
             {
                 // Do not inform
                 return;
@@ -195,7 +195,7 @@ namespace BelneVel.CatalogEditor.Gui
         /// </summary>
         private void controlEditFrame1_TextChangedB(object sender, EventArgs e)
         {
-            if (update)
+            if (update || obj == null)
             {
                 // Do not inform
                 return;
@@ -209,7 +209,7 @@ namespace BelneVel.CatalogEditor.Gui
         /// </summary>
         private void controlEditFrame1_TextChangedC(object sender, EventArgs e)
         {
-            if (update)
+            if (update || obj == null)
             {
                 // Do not inform
                 return;
@@ -223,7 +223,7 @@ namespace BelneVel.CatalogEditor.Gui
         /// </summary>
         private void textBox1_TextChanged(object sender, EventArgs e)
         {
-            if (update)
+            if (update || obj == null)
             {
                 // Do not inform
                 return;
