@@ -254,7 +254,16 @@ namespace BelneVel.CatalogEditor.Gui.OldEditors
 
             if (Model != null)
             {
-                Model.MinVersion = newVersion;
+                Model.PropertyChanged -= ValuePropertyChanged;
+                try
+                {
+                    Model.MinVersion = newVersion;
+                }
+                finally
+                {
+                    Model.PropertyChanged += ValuePropertyChanged;
+                }
+
                 MakeDirty();
             }
         }
