@@ -123,9 +123,9 @@ namespace BelneVel.CatalogEditor.Gui.Tree
       {
         // A folder still present in folders is kept here without also being tested against
         // contents.
-        if (item is IDomainCatalogFolder && !folders.Contains(item as IDomainCatalogFolder))
+        if (item is IDomainCatalogFolder)
         {
-          list.Add(item);
+          if (!folders.Contains(item as IDomainCatalogFolder)) list.Add(item);
           continue;
         }
 
