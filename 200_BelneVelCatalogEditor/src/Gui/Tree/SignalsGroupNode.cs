@@ -462,11 +462,14 @@ namespace BelneVel.CatalogEditor.Gui.Tree
       // Same rule as for groups: one signal outside the working catalog blocks the whole move.
       if (dropSignals.Count(d => ((IDomainObject)d).Root() != workingCatalog).Equals(0))
       {
+        // Tree indices count the groups first, so they are shifted into the signal list.
+        var signalIndex = index < 0 ? index : Math.Max(0, index - Item.SignalGroups.Count());
+
         using (var trans = new OsTrans(ObjectStore, "Moving Signal(s)"))
         {
           foreach (var signal in dropSignals)
           {
-            Provider.ObjectStore.DomainObjectManager.Move(signal, (IDomainObjectList)Item.Signals, index);
+            Provider.ObjectStore.DomainObjectManager.Move(signal, (IDomainObjectList)Item.Signals, signalIndex);
           }
 
           trans.EndUpdate();
