@@ -575,9 +575,10 @@ namespace BelneVel.CatalogEditor.ObjectStoreLogic
                     objectStore.CurrentTransactionDomain.CommitTransaction(inTransaction);
                     return newParameterDescription;
                 }
-                finally
+                catch
                 {
                     objectStore.CurrentTransactionDomain.RollbackTransaction(inTransaction);
+                    throw;
                 }
             }
 
@@ -602,6 +603,7 @@ namespace BelneVel.CatalogEditor.ObjectStoreLogic
                 }
 
                 objectStore.CurrentTransactionDomain.CommitTransaction(inTransaction);
+                return;
             }
             catch (Exception ex)
             {
