@@ -169,10 +169,10 @@ namespace BelneVel.CatalogEditor.ViewModel
 
         protected override void FillWithPresets()
         {
+            this.NameToParamMap.Clear();
             foreach (IMadaParameter item in this.MadaParameter.SubParameters)
             {
-                // Add throws on a repeated name, and on a second call without clearing the map
-                // first.
+                // Add throws on a repeated name.
                 this.NameToParamMap.Add(item.ParameterName, item);
                 this.FirePropertyChanged(item.ParameterName);
             }
