@@ -83,6 +83,7 @@ namespace BelneVel.Common.Controls
       public SelectionControl()
       {
          this.InitializeCommands();
+         this.ItemPresenterHeight = (this.ItemHeight * VisibleItemsCount);
       }
 
       public override void OnApplyTemplate()
@@ -90,8 +91,8 @@ namespace BelneVel.Common.Controls
          base.OnApplyTemplate();
 
          // The slider parts are looked up, and the Loaded resize is hooked, only when
-         // HideSliderBar is true.
-         if (this.HideSliderBar)
+         // HideSliderBar is false.
+         if (!this.HideSliderBar)
          {
             this.Loaded += ResizeSlider;
             sliderBar = this.GetTemplateChild(sliderBarTemplateName) as Border;
@@ -355,8 +356,7 @@ namespace BelneVel.Common.Controls
          }
 
          // The presenter is sized for VisibleItemsCount rows, so ItemHeight 16 gives 48. This runs
-         // only when ItemHeight changes, so ItemPresenterHeight stays 0 until ItemHeight is set to
-         // a value other than its current one.
+         // only when ItemHeight changes; the instance constructor sets the initial value.
          ctrl.ItemPresenterHeight = (ctrl.ItemHeight * VisibleItemsCount);
       }
 
