@@ -166,7 +166,7 @@ namespace LanviTix.Properties.Behaviors
 
             // Reset first so a stale message is not left behind when the new state is success or
             // hidden.
-            AutomationProperties.SetHelpText(this, string.Empty);
+            AutomationProperties.SetHelpText(this.AssociatedObject, string.Empty);
 
             // remove validation errors 
             if (this.dummyBinding != null)
@@ -204,7 +204,7 @@ namespace LanviTix.Properties.Behaviors
             var message = validation.Type == ValidationStatus.Error
                 ? validation.Message
                 : "WARNING: " + validation.Message;
-            AutomationProperties.SetHelpText(this, message);
+            AutomationProperties.SetHelpText(this.AssociatedObject, message);
         }
 
         private void RefreshErrorTemplate(bool isWarning)
