@@ -127,6 +127,7 @@ namespace LanviTix.Properties.Behaviors
 		private string GetExtensionText()
 		{
 			var instance = GetValidateInstance();
+			if(instance == null) return null;
 
 			// Lookup by name includes non-public instance methods. The result is cached until
 			// Method or Instance changes.
