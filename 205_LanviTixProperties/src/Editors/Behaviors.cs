@@ -661,7 +661,7 @@ namespace LanviTix.Properties.Editors
                     if (propertyItemObject.Value is bool currentValue)
                         result = currentValue;
                 }
-                else if (result.Value != (bool)propertyItemObject.Value)
+                else if (!(propertyItemObject.Value is bool otherValue) || result.Value != otherValue)
                 {
                     return null;
                 }
@@ -747,7 +747,7 @@ namespace LanviTix.Properties.Editors
                 if (this.Value == null)
                 {
                     // Restore original values.
-                    for (var index = 0; index < selectedObjects.Count; index++)
+                    for (var index = 0; this.OriginalValues != null && index < selectedObjects.Count; index++)
                         this.WriteValue(selectedObjects[index], this.OriginalValues[index]);
                 }
                 else
