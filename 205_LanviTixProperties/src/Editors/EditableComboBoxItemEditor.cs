@@ -364,7 +364,7 @@ namespace LanviTix.Properties.Editors
         {
             // Keeps the order of the first object's list and removes what any other object lacks;
             // e.g. {A,B,C} and {C,A} give {A,C}. Requires at least one selected object.
-            List<string> combinedAllowedValues = new List<string>(PropertyDescriptorMetadata.GetEditableComboBoxItems(CurrentItem.SelectedObjects[0]));
+            List<string> combinedAllowedValues = new List<string>(PropertyDescriptorMetadata.GetEditableComboBoxItems(CurrentItem.SelectedObjects[0]) ?? Array.Empty<string>());
 
             for (int i = 1; i < this.CurrentItem.SelectedObjects.Count; i++)
             {
@@ -544,9 +544,9 @@ namespace LanviTix.Properties.Editors
                     return true;
                 }
 
-                object transformedValue = null;
-                // With no validator the raw text is not converted: transformedValue stays null and
-                // null is written to every object.
+                object transformedValue = text;
+                // With no validator the raw text is not converted: transformedValue stays the text
+                // and the text is written to every object.
                 if ((this.CurrentValidator?.ValidateFromString(text, out transformedValue) ?? ValidationResponse.Success).Type == ValidationStatus.Error)
                 {
                     return false;
