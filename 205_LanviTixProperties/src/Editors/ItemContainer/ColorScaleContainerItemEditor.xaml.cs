@@ -46,8 +46,8 @@ namespace LanviTix.Properties.Editors.ItemContainer
             return;
          }
 
-         // CurrentItem is set only after the shape check, so Close on an editor that returned
-         // early here would dereference null.
+         // CurrentItem is set only after the shape check; Close returns at once on an editor that
+         // returned early here.
          CurrentItem = propertyItem;
          CurrentItem.MetadataChanged += OnObjectMetadataChanged;
          CurrentItem.ObjectValueChanged += OnObjectValueChanged;
@@ -82,7 +82,12 @@ namespace LanviTix.Properties.Editors.ItemContainer
 
       void IPropertyItemEditor.Close()
       {
-         // This assumes Load got past its shape check. Otherwise CurrentItem is null here.
+         // If Load returned early at its shape check, CurrentItem is null and nothing was loaded.
+         if( CurrentItem == null )
+         {
+            return;
+         }
+
          CurrentItem.MetadataChanged -= OnObjectMetadataChanged;
          CurrentItem.ObjectValueChanged -= OnObjectValueChanged;
 
