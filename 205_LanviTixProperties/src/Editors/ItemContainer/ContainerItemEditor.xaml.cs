@@ -58,7 +58,7 @@ namespace LanviTix.Properties.Editors.ItemContainer
       {
          // The selection, its first entry and its value are all null-checked. A non-container
          // value leaves the editor unloaded.
-         if( !( propertyItem?.SelectedObjects?[0]?.Value is IContainerItemData propertyDataList ) )
+         if( !( propertyItem?.SelectedObjects?.FirstOrDefault()?.Value is IContainerItemData propertyDataList ) )
          {
             return;
          }
