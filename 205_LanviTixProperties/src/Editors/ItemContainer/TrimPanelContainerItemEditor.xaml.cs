@@ -83,8 +83,11 @@ namespace LanviTix.Properties.Editors.ItemContainer
 
       void IPropertyItemEditor.Close()
       {
-         CurrentItem.MetadataChanged -= OnObjectMetadataChanged;
-         CurrentItem.ObjectValueChanged -= OnObjectValueChanged;
+         if( CurrentItem != null )
+         {
+            CurrentItem.MetadataChanged -= OnObjectMetadataChanged;
+            CurrentItem.ObjectValueChanged -= OnObjectValueChanged;
+         }
 
          CurrentItem = null;
 
