@@ -30,14 +30,13 @@ namespace LanviTix.Properties.Editors
             new PropertyMetadata(string.Empty));
 
         /// <summary>
-        /// The default metadata value is null while the property type is int, which does not match
-        /// its value type.
+        /// The default metadata value is zero, matching the int property type.
         /// </summary>
         public static readonly DependencyProperty ViewHeightProperty = DependencyProperty.Register(
             "ViewHeight",
             typeof(int),
             typeof(MarkDownItemEditor),
-            new PropertyMetadata(null));
+            new PropertyMetadata(0));
 
         private static readonly DependencyPropertyKey LabelModePropertyKey = DependencyProperty.RegisterReadOnly(
             "LabelMode", typeof(LabelMode), typeof(MarkDownItemEditor), 
@@ -150,6 +149,11 @@ namespace LanviTix.Properties.Editors
 
         private void RefreshMarkDownScrollViewer()
         {
+            if (!this.CurrentItem.SelectedObjects.Any())
+            {
+                return;
+            }
+
             MarkDownOptions options = this.ComputeOptions(this.SelectedObject);
             this.ShowDisplayName = options.ShowDisplayName;
             // The wrapper's label is shown only when the display name is wanted; otherwise the
