@@ -28,10 +28,9 @@ namespace LanviTix.Properties.Editors.MultiExtendable
         {
             InitializeComponent();
             Handler = new MultiExtendingEditorHandler(this);
-            // The outer Grid has one star column, so the label's width is the full grid width
-            // multiplied by 3.4.
+            // The outer Grid has one star column, so the label's width is the full grid width.
             Grid.SizeChanged +=
-                (_, _) => { label.Width = Grid.ColumnDefinitions[0].ActualWidth * 3.4; };
+                (_, _) => { label.Width = Grid.ColumnDefinitions[0].ActualWidth; };
         }
 
         #endregion
