@@ -346,9 +346,8 @@ namespace LanviTix.Properties.Editors
                     return false;
                 }
 
-                object? value = null;
-                // Without a validator the text passes, but value stays null, so a changed text
-                // would write null to every object.
+                object? value = TextBox.Text;
+                // Without a validator the text passes and is written as typed.
                 if ((CurrentValidator?.ValidateFromString(TextBox.Text, out value) ?? ValidationResponse.Success).Type == ValidationStatus.Error) {
                     return false;
                 }
