@@ -198,6 +198,7 @@ namespace LanviTix.Properties.Editors
                 }
                 else
                 {
+                    Grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
                     IoC.Get<IMessageService>().AppendMessage("DataType not implemented yet!", MessageLevel.Error);
                 }
             }
