@@ -143,6 +143,7 @@ namespace LanviTix.Properties.Editors.ProcessSequence
                 return;
             }
 
+            this.Close();
             this.DataContext = new ProcessSequenceViewModel(processSequenceData);
 
             this.Id = propertyItem.Name;
