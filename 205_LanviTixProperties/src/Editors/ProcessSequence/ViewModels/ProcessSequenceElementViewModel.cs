@@ -209,11 +209,11 @@ namespace LanviTix.Properties.Editors.ProcessSequence.ViewModels
             if (PropertyDescriptorMetadata.GetAllowedValues(parameter) != null)
             {
                 var allowedValue = PropertyDescriptorMetadata.GetAllowedValues(parameter).FirstOrDefault(
-                    x => x.Value.ToString().ToUpperInvariant() == parameter.Value.ToString().ToUpperInvariant());
+                    x => x.Value.ToString().ToUpperInvariant() == parameter.Value?.ToString().ToUpperInvariant());
                 return allowedValue?.DisplayName;
             }
 
-            return parameter.Value.ToString();
+            return parameter.Value?.ToString();
         }
 
         /// <summary>
