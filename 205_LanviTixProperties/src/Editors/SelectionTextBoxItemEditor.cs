@@ -443,9 +443,8 @@ namespace LanviTix.Properties.Editors
                     return false;
                 }
 
-                object value = null;
-                // With no validator, value stays null and a changed text writes null to every
-                // object.
+                object value = TextBox.Text;
+                // With no validator, the typed text is written as is to every object.
                 if (CurrentValidator != null && CurrentValidator.ValidateFromString(TextBox.Text, out value).Type == ValidationStatus.Error)
                 {
                     return false;
