@@ -188,7 +188,14 @@ namespace LanviTix.Properties.Editors
             
             // The callback may fire later, after the pick is done in the 3D view, so SetPickedNode
             // runs only then.
-            env.PickNodeAction(SetPickedNode);
+            var pickItem = CurrentItem;
+            env.PickNodeAction(node =>
+            {
+                if (pickItem != null && ReferenceEquals(CurrentItem, pickItem))
+                {
+                    SetPickedNode(node);
+                }
+            });
         }
 
         private void SetPickedNode(ISimNode node)
