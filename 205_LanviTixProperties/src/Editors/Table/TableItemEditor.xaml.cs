@@ -111,8 +111,8 @@ namespace LanviTix.Properties.Editors.Table
                }
                return displayName;
             }
-            // A null Value throws here.
-            return propertyDescriptor.Value.ToString();
+            // A null Value is shown as empty text.
+            return propertyDescriptor.Value?.ToString() ?? string.Empty;
          }
          return null;
       }
@@ -165,7 +165,7 @@ namespace LanviTix.Properties.Editors.Table
       #region Inner Classes
       /// <summary>
       /// Matches a cell that holds an IPropertyDescriptor whose Value equals the chosen value; a
-      /// null Value in the cell throws.
+      /// null Value matches only the (empty) entry of a null value.
       /// </summary>
       private class FilterCondition : ICondition
          {
@@ -182,7 +182,7 @@ namespace LanviTix.Properties.Editors.Table
                                 ConditionEvaluationContext context)
             {
                return value is IPropertyDescriptor propertyDescriptor &&
-                      propertyDescriptor.Value.Equals(refValue);
+                      Equals(propertyDescriptor.Value, refValue);
             }
          }
       #endregion
