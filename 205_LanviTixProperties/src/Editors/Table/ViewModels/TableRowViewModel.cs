@@ -191,6 +191,7 @@ namespace LanviTix.Properties.Editors.Table.ViewModels
          {
             tableRow.Dispose();
          }
+         (TableRowViewModels as IDisposable)?.Dispose();
          TableRowViewModels = null;
       }
 
