@@ -378,7 +378,7 @@ namespace LanviTix.Properties.Editors
         {
             // Editing starts from the unformatted value. With format "F2", 1.5 is displayed as
             // "1.50" but edited as "1.5".
-            if (this.PlainTextValue != this.FormattedTextValue)
+            if (this.TextBox != null && this.PlainTextValue != this.FormattedTextValue)
             {
                 this.TextBox.Text = this.PlainTextValue;
             }
@@ -490,8 +490,9 @@ namespace LanviTix.Properties.Editors
             {
                 // The continuation runs off the UI thread. SetAutoCompletionItems passes the
                 // result back through the dispatcher.
-                _ = PropertyDescriptorMetadata.GetAutoCompletionItems(this.CurrentItem.SelectedObjects[0])?
-                    .ContinueWith(t => this.SetAutoCompletionItems(t, this.CurrentItem));
+                var item = this.CurrentItem;
+                _ = PropertyDescriptorMetadata.GetAutoCompletionItems(item.SelectedObjects[0])?
+                    .ContinueWith(t => this.SetAutoCompletionItems(t, item));
             }
 
             // Identical units and formats across the selection collapse to one entry before
@@ -630,7 +631,7 @@ namespace LanviTix.Properties.Editors
 
             // Use the plaintext for editing content even if the whole text is selected.
             string text = this.IsKeyboardFocusInTextBox ? this.TextBox.Text : this.PlainTextValue;
-            this.CurrentValidation = this.CurrentValidator.ValidateFromString(text, out object targetValue)
+            this.CurrentValidation = this.CurrentValidator?.ValidateFromString(text, out object targetValue)
                                      ?? ValidationResponse.Success;
         }
 
