@@ -1720,11 +1720,11 @@ namespace LanviTix.Properties
             if (property.Metadata is null)
                 return null;
 
-            // This reads the entry stored under UnitKey.
-            if (!property.Metadata.TryGetValue(PropertyDescriptorMetadata.UnitKey, out var value))
+            // This reads the entry stored under LockConditionKey.
+            if (!property.Metadata.TryGetValue(PropertyDescriptorMetadata.LockConditionKey, out var value))
                 return null;
 
-            return value as string;
+            return value?.ToString();
         }
 
 
