@@ -26,6 +26,8 @@ namespace BelneVel.Dtms.EtherCat.Configuration
             this.Name = reader.GetAttribute("Type");
 
             this.DeviceKeys = new HashSet<VendorProductKey>();
+            if (reader.IsEmptyElement)
+                return;
 
             // Stops at this element's end tag; nested definitions are found at any depth.
             while ((reader.NodeType != XmlNodeType.EndElement || reader.Name != "EtherCatDeviceType") && reader.Read())
