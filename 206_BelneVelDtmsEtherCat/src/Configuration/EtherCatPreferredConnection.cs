@@ -31,6 +31,8 @@ namespace BelneVel.Dtms.EtherCat.Configuration
             this.Index = uint.Parse(reader.GetAttribute("Index"));
             // Missing Controller, Robot or RobotType attributes are passed on as null.
             this.PreferredEnvironment = new WovEnvironment(reader.GetAttribute("Controller"), reader.GetAttribute("Robot"), reader.GetAttribute("RobotType"));
+            if (reader.IsEmptyElement)
+                return;
 
             // When there is no such descendant the reader is left at the end tag and
             // PreferredSources stays null.
