@@ -33,7 +33,7 @@ namespace BelneVel.Dtms.EtherCat.Configuration
         /// <summary>
         /// Pfad zur KRC-Configurationsdatei.
         /// </summary>
-        private static readonly string KnetConfigFilePath = @"C:KRC\ROBOTER\Config\User\Common\VxWin\knet.config";
+        private static readonly string KnetConfigFilePath = @"C:\KRC\ROBOTER\Config\User\Common\VxWin\knet.config";
 
         /// <summary>
         /// Standardadresse.
