@@ -95,6 +95,15 @@ namespace BelneVel.Dtms.EtherCat.Configuration
             {
                 SerializerHelper.UnexpectedAttribute(reader);
             }
+
+            // With an explicit end tag, the reader is left on that end tag.
+            reader.MoveToElement();
+            if (!reader.IsEmptyElement)
+            {
+                while (reader.Read() && reader.NodeType != System.Xml.XmlNodeType.EndElement)
+                {
+                }
+            }
         }
 
         public bool ReadOnly { get; set; }
