@@ -16,9 +16,18 @@ namespace BelneVel.Dtms.EtherCat.Configuration
         {
             SerializerHelper.Expect(reader, System.Xml.XmlNodeType.Element, "Modules");
             bool isEmptyElement = reader.IsEmptyElement;
-            // The read-only flag is taken from the first attribute, whatever its name.
-            reader.MoveToAttribute(0);
-            ReadOnly = reader.ReadContentAsBoolean();
+            // The read-only flag is taken from the first attribute that is not a namespace declaration, whatever its name.
+            for (int i = 0; i < reader.AttributeCount; i++)
+            {
+                reader.MoveToAttribute(i);
+                if (reader.Prefix != "xmlns" && reader.Name != "xmlns")
+                {
+                    string value = reader.Value.Trim();
+                    bool readOnly;
+                    ReadOnly = bool.TryParse(value, out readOnly) ? readOnly : value == "1";
+                    break;
+                }
+            }
             if (reader.AttributeCount > 1)
             {
                 SerializerHelper.UnexpectedAttribute(reader);
