@@ -155,7 +155,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk {
             lock (EcCtk.GetGlobalSyncObject()) {
                 // Recently seen DTMs are searched first, then siblings under the same
                 // communication DTM.
-                var existingEntry = possibleClonedDtms.FirstOrDefault(d => d.SystemTag.Equals(dtm.LastKnownSystemTag));
+                var existingEntry = possibleClonedDtms.FirstOrDefault(d => d.SystemTag.Equals(dtm.LastKnownSystemTag) && d.Dtm != dtm);
                 if (existingEntry != null) {
                     pendingClonedDtms.Add(dtm, existingEntry.Dtm);
                     return true;
