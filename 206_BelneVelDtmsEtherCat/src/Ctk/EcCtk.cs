@@ -420,7 +420,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 
             pendingDtms.Remove(deviceDtm);
 
-            foundCommDtm = dtms[0] == deviceDtm;
+            foundCommDtm |= dtm.EcDeviceDtm == deviceDtm;
             dtmsLeft = true;
           }
         } while (dtmsLeft);
