@@ -510,7 +510,10 @@ namespace BelneVel.Dtms.EtherCat.Ctk
                 return;
             }
 
-            EcSlaveDiagCoe.Create(diagSlave).Write(ObjectIndex: (uint)index, SubObjectIndex: 0, Size: (uint)buffer.Length, CompleteAccess: true, DataBuffer: buffer);
+            if (!EcSlaveDiagCoe.Create(diagSlave).Write(ObjectIndex: (uint)index, SubObjectIndex: 0, Size: (uint)buffer.Length, CompleteAccess: true, DataBuffer: buffer))
+            {
+                throw new MasterStackException(this.Device.LastErrorCode, this.Device.LastErrorText, true);
+            }
         }
         public void SdoDownload(ushort physicalAddress, ushort index, byte subIndex, byte[] buffer, int length)
         {
@@ -520,7 +523,10 @@ namespace BelneVel.Dtms.EtherCat.Ctk
                 return;
             }
 
-            EcSlaveDiagCoe.Create(diagSlave).Write(ObjectIndex: (uint)index, SubObjectIndex: (uint)subIndex, Size: (uint)buffer.Length, CompleteAccess: false, DataBuffer: buffer);
+            if (!EcSlaveDiagCoe.Create(diagSlave).Write(ObjectIndex: (uint)index, SubObjectIndex: (uint)subIndex, Size: (uint)buffer.Length, CompleteAccess: false, DataBuffer: buffer))
+            {
+                throw new MasterStackException(this.Device.LastErrorCode, this.Device.LastErrorText, true);
+            }
         }
 
         public int FileUpload(ushort physicalAddress, string fileName, uint password, byte[] buffer)
