@@ -68,9 +68,9 @@ namespace BelneVel.Dtms.EtherCat.Ctk
             // Get first predefined Dc profile. 
             //                  Set this as ui item "PredefinedDcProfile"
             IDistributedClockOpMode[] predefinedDcProfiles = this.OpModes.Where(opModeEntry => opModeEntry.IsUserDefined == false).ToArray();
-            // Requires at least one predefined mode in OpModes whenever the current mode is
-            // user-defined; otherwise indexing [0] throws.
-            IDistributedClockOpMode preDefinedDcProfile = (this.OpMode.IsPreDefined) ? this.OpMode : predefinedDcProfiles[0];
+            // Is null when OpModes holds no predefined mode and the current mode is
+            // user-defined; it is only read when the current mode is predefined.
+            IDistributedClockOpMode preDefinedDcProfile = (this.OpMode.IsPreDefined) ? this.OpMode : predefinedDcProfiles.FirstOrDefault();
 
             List<EcMergeableString> mergeResults = new List<EcMergeableString>();
             if (this.OpMode.UseSyncUnits == false)
