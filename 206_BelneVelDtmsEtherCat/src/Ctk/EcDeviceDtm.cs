@@ -1853,14 +1853,15 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 
 			var device = slave.Device;
 
-			var parentSlave = device.Tree.GetConnectedSlave(slave, EcSlave.SlavePort.PortName.P0) as EcSlave;
-			if (null == parentSlave)
+			var connectedParent = device.Tree.GetConnectedSlave(slave, EcSlave.SlavePort.PortName.P0);
+			var parentSlave = connectedParent as EcSlave;
+			if (null == connectedParent)
 			{
 				return;
 			}
 
-			// is connected with wrong one
-			if (parentSlave.Address != previousSlave.GetAddress())
+			// is connected with wrong one, or directly with the bus
+			if ((null == parentSlave) || (parentSlave.Address != previousSlave.GetAddress()))
 			{
 				var parentDtmPortName = this.GetPreviousPortName();
 				if (parentDtmPortName == null)
@@ -2833,9 +2834,14 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 					}
 
 					// upgrade PDO-assignment
-					var pdoAssignments = GetPdoAssignments(slave);
-					if (null != pdoAssignments)
+					var pdoAssignments = new Dictionary<ushort, byte?>();
+					var dtmPdos = GetPdosFromUserDefinedBus();
+					if (null != dtmPdos)
 					{
+						foreach (var pd in dtmPdos)
+						{
+							pdoAssignments[(ushort)pd.odIndex] = pd.smSpecified ? (byte?)pd.sm : null;
+						}
 						ChangePdoAssignments(slave, pdoAssignments);
 					}
 
