@@ -41,7 +41,7 @@ namespace BelneVel.Dtms.EtherCat.DeviceModel
         // The flag is removed before splitting, so it never becomes a count term. Whitespace is
         // stripped so "Coupler = 2" matches "Coupler=2".
         var parts = condition.Replace(NoPortConflicts, string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
-        return parts.Select(part => Regex.Replace(part, @"\s+", ""));
+        return parts.Select(part => Regex.Replace(part, @"\s+", "")).Where(part => part.Length > 0);
     }
 
       /// <summary>
