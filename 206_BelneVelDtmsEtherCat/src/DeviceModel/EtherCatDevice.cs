@@ -426,6 +426,14 @@ namespace BelneVel.Dtms.EtherCat.DeviceModel
       return false;
     }
 
+    private static bool InitializeAllUnconnectedPorts(IList<EtherCatDevice> devicesList)
+    {
+      bool linked = false;
+      while (InitializeUnconnectedPorts(devicesList))
+        linked = true;
+      return linked;
+    }
+
     private static bool DevicePortIsAvailable(EtherCatDevice device, port port, IEnumerable<EtherCatDevice> devicesList)
     {
       return !devicesList
@@ -637,7 +645,7 @@ namespace BelneVel.Dtms.EtherCat.DeviceModel
 
       // After a bus scan the communication DTM links the ports itself; otherwise local linking is
       // used. Addresses are recomputed only if a link was added.
-      if (dtm.EcCommDtm.IsAfterBusScan() ? dtm.EcCommDtm.InitializeUnconnectedPorts(devices) : InitializeUnconnectedPorts(devices))
+      if (dtm.EcCommDtm.IsAfterBusScan() ? dtm.EcCommDtm.InitializeUnconnectedPorts(devices) : InitializeAllUnconnectedPorts(devices))
         ComputeAutoIncAddresses(devices);
 
       // Runs after auto-increment addresses are known, because the clock choice depends on bus
