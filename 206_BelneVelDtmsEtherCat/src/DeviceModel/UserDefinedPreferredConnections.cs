@@ -27,6 +27,11 @@ namespace BelneVel.Dtms.EtherCat.DeviceModel
     {
       IArchiveFolder folder = GetRoutingFolder(site);
 
+      if (folder == null)
+      {
+        yield break;
+      }
+
       foreach (IArchiveFile file in folder.Files)
       {
         yield return file.Name;
@@ -40,6 +45,10 @@ namespace BelneVel.Dtms.EtherCat.DeviceModel
     public static void RemoveFile(IServiceProvider site, string fileName)
     {
       IArchiveFolder folder = GetRoutingFolder(site);
+      if (folder == null)
+      {
+        return;
+      }
       string fileNameToCheck = Path.GetFileName(fileName);
       IArchiveFile fileToRemove = folder.Files.FirstOrDefault(x => string.Equals(x.Name, fileNameToCheck));
 
@@ -51,11 +60,15 @@ namespace BelneVel.Dtms.EtherCat.DeviceModel
 
     /// <summary>
     /// Any project file with the same name is removed first, so adding replaces it. Returns the
-    /// name the folder gives the added file.
+    /// name the folder gives the added file, or null when no folder is available.
     /// </summary>
     public static string AddFileToProject(IServiceProvider site, string fileName)
     {
       IArchiveFolder folder = GetRoutingFolder(site);
+      if (folder == null)
+      {
+        return null;
+      }
       string fileNameToCheck = Path.GetFileName(fileName);
       IArchiveFile fileToRemove = folder.Files.FirstOrDefault(x => string.Equals(x.Name, fileNameToCheck));
 
@@ -73,6 +86,10 @@ namespace BelneVel.Dtms.EtherCat.DeviceModel
     public static void ExportFileTo(IServiceProvider site, string fileName, string exportToFile)
     {
       IArchiveFolder folder = GetRoutingFolder(site);
+      if (folder == null)
+      {
+        return;
+      }
       string fileNameToCheck = Path.GetFileName(fileName);
       IArchiveFile file = folder.Files.FirstOrDefault(x => string.Equals(x.Name, fileNameToCheck));
       file?.Copy(new FileInfo(exportToFile), false, true);
@@ -132,6 +149,11 @@ namespace BelneVel.Dtms.EtherCat.DeviceModel
       }
 
       IArchiveFolder folder = GetRoutingFolder(site);
+      if (folder == null)
+      {
+        return null;
+      }
+
       IArchiveFile file = folder.Files.FirstOrDefault(x => string.Equals(x.Name, fileName));
 
       if (file != null)
@@ -148,7 +170,7 @@ namespace BelneVel.Dtms.EtherCat.DeviceModel
 
     /// <summary>
     /// Returns null when no command provider is registered or no device controller is active; the
-    /// callers above then dereference that null.
+    /// callers above then do nothing or return null.
     /// </summary>
     private static IArchiveFolder GetRoutingFolder(IServiceProvider site)
     {
