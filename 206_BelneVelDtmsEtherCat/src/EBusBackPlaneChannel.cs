@@ -56,6 +56,11 @@ namespace BelneVel.Dtms.EtherCat
                 return null;
             }
 
+            if (response.RemoveCommunicationReferenceResponse == null)
+            {
+                return CreateErrorFrame(fieldbusFrame);
+            }
+
             // The response echoes the reference from the request and passes on the owner's error,
             // which is null when the removal succeeded.
             return
@@ -268,6 +273,11 @@ namespace BelneVel.Dtms.EtherCat
             if (result == null)
             {
                 return null;
+            }
+
+            if (result.AddCommunicationReferenceResponse == null)
+            {
+                return CreateErrorFrame(fieldbusFrame);
             }
 
             // The response echoes the caller's child reference and passes on any error the owner
