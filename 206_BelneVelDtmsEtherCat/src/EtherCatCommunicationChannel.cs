@@ -523,10 +523,18 @@ namespace BelneVel.Dtms.EtherCat
 
                 // The scan is allowed up to 60 s. A master stack failure is reported and yields
                 // null, which makes Scan return null.
-                return TaskCaller(() =>
+                try
                 {
-                    return this.masterStackWrapper.Scan(scanState);
-                }, 60000);
+                    return TaskCaller(() =>
+                    {
+                        return this.masterStackWrapper.Scan(scanState);
+                    }, 60000);
+                }
+                catch (MasterStackException e)
+                {
+                    this.Report(e);
+                    return null;
+                }
             }
 
             return null;
@@ -585,7 +593,7 @@ namespace BelneVel.Dtms.EtherCat
 
                         if (mse != null)
                         {
-                            this.Report(mse);
+                            throw mse;
                         }
                         else
                         {
@@ -594,9 +602,8 @@ namespace BelneVel.Dtms.EtherCat
                     }
                 }
 
-                // This is reached only when every inner exception was a MasterStackException.
-                // Those errors are already reported, so callers get default(T) and no exception.
-                // For array results that default is null.
+                // This is reached only when the fault carried no inner exception, so callers get
+                // default(T) and no exception. For array results that default is null.
                 return default(T);
             }
         }
@@ -792,8 +799,8 @@ namespace BelneVel.Dtms.EtherCat
 
             try
             {
-                // If the master stack fails inside TaskCaller, data becomes null, not the empty
-                // array it started as, and error stays null.
+                // If the master stack fails inside TaskCaller, the exception reaches the catch
+                // below and data stays the empty array it started as.
                 data = this.TaskCaller(() =>
                 {
                     return this.masterStackWrapper.AoeRead(portIndex, request.port, request.indexGroup, request.indexOffset, request.fdt_byteLength);
@@ -1277,8 +1284,8 @@ namespace BelneVel.Dtms.EtherCat
 
             try
             {
-                // When the master stack error is absorbed inside TaskCaller, sdoList comes back
-                // null. Reading Length below then throws.
+                // A master stack error inside TaskCaller reaches the catch below, which sets
+                // sdoList to an empty array.
                 sdoList = TaskCaller(() =>
                     {
                         // The result holds object dictionary indexes only. Each one becomes an
@@ -1292,7 +1299,8 @@ namespace BelneVel.Dtms.EtherCat
                 sdoList = new UInt16[0];
             }
 
-            int numberOfSdos = sdoList.Length;
+            // An unknown slave or a failed dictionary read gives null, replied as an empty list.
+            int numberOfSdos = sdoList == null ? 0 : sdoList.Length;
             SdoObject[] sdoObjects = new SdoObject[numberOfSdos];
             for (int i = 0; i < numberOfSdos; i++)
             {
@@ -1325,9 +1333,8 @@ namespace BelneVel.Dtms.EtherCat
             {
                 if (request.odSubIndexSpecified)
                 {
-                    // A MasterStackException thrown inside the task is reported by TaskCaller and
-                    // comes back as bytesUploaded 0. The catch below then never sees it, so the
-                    // response carries no error.
+                    // A MasterStackException thrown inside the task is rethrown by TaskCaller and
+                    // turned into an error by the catch below.
                     bytesUploaded = this.TaskCaller(() => { return this.masterStackWrapper.SdoUpload(physAddress, request.odIndex, request.odSubIndex, buffer); }, 1000);
                 }
                 else
@@ -1335,7 +1342,7 @@ namespace BelneVel.Dtms.EtherCat
                     bytesUploaded = this.TaskCaller(() => { return this.masterStackWrapper.SdoUpload(physAddress, request.odIndex, buffer); }, 1000);
                 }
             }
-            catch (MasterStackException e)
+            catch (Exception e)
             {
                 bytesUploaded = 0;
                 error = this.CreateError(e);
