@@ -129,9 +129,9 @@ namespace BelneVel.Dtms.EtherCat
 /// <returns>EtherCAT stack options if configured, otherwise null (<see cref="IEtherCatStackOptions"/>)</returns>
 public IEtherCatStackOptions GetStackOptions()
 {
-    // UserDefinedBus can be null for a non extension bus device without stored data, and then this
-    // throws a NullReferenceException.
-    EtherCatStackOptions options = UserDefinedBus.EtherCatExtensionBus.StackOptions;
+    // UserDefinedBus can be null for a non extension bus device without stored data, and then no
+    // options are returned.
+    EtherCatStackOptions options = UserDefinedBus?.EtherCatExtensionBus.StackOptions;
     if (options != null)
     {
         return new ExtensionBusStackOptions(options);
@@ -652,12 +652,13 @@ public bool IsExtensionBus
 
                 this.WaitForParameterAccess();
 
-                // When the driver check fails, the name is cleared and ReleaseParameterAccess is
-                // not called, so the access taken just above is left held on this path.
+                // When the driver check fails, the name is cleared and the access taken just above
+                // is released as well.
                 if (!EthernetHelper.IsRequiredDriverInstalled(NetworkAdapterFactory))
                 {
                     this.DtmMessageNotifier.NotifyError("CommDtm_NetworkDriverNotFound", NetworkAdapterFactory.DriverName, NetworkAdapterFactory.MinimumDriverVersion);
                     this.nameOfNetworkAdapter = null;
+                    this.ReleaseParameterAccess(true);
                 }
                 else
                 {
