@@ -193,7 +193,7 @@ namespace BelneVel.Dtms.EtherCat.LayoutCalculator
                     // parent direction to follow.
                     if (node.Parent != null)
                     {
-                        if (node.Parent.FromPin.Direction == PinDirection.Left)
+                        if (node.Parent.FromPin != null && node.Parent.FromPin.Direction == PinDirection.Left)
                         {
                             result = new Point(
                                 basePosition.X - this.stepRight - boxSize.Width, basePosition.Y);
