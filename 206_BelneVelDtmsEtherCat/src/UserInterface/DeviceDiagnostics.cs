@@ -87,20 +87,20 @@ namespace BelneVel.Dtms.EtherCat.UserInterface
                                                                                       {
                                                                                         odEntries = _firstLoad ? dtm.EcDeviceDtm.GetCoeOd( true, true ) : dtm.EcDeviceDtm.GetCoeOd( true, false );
                                                                                       } );
-          // After a cancel the button stays disabled, because SetButtonEnabled(true) is never
-          // called on that path.
+          // After a cancel the button is enabled again so another upload can be started.
           if( cancelled )
+          { CoEDictionary.SetButtonEnabled( true );
             return;
+          }
 
-          // A null result also leaves the button disabled and keeps _firstLoad set, so the next
+          // A null result keeps _firstLoad set, so the next
           // upload is still treated as the first.
           if( odEntries != null )
           { _firstLoad = false;
             foreach( EcCoeOdEntry key in odEntries )
               CoEDictionary.Set( key.Index, key.SubIndex, key.Name, key.Value, key.Comment );
-
-            CoEDictionary.SetButtonEnabled( true );
           }
+          CoEDictionary.SetButtonEnabled( true );
         }
     }
 }
