@@ -110,7 +110,11 @@ namespace BelneVel.Dtms.EtherCat.UserInterface
     /// </summary>
     protected override void DetachFromDtm()
     {
-      this.topologyVisualEditorView.OnModifiedChanged -= this.TopologyVisualEditorViewOnOnModifiedChanged;
+      if (this.topologyVisualEditorView != null)
+      {
+        this.topologyVisualEditorView.OnModifiedChanged -= this.TopologyVisualEditorViewOnOnModifiedChanged;
+      }
+
       this.DeRegisterFromSolutionSaving(this.Owner as IEtherCatCommunicationDtm);
     }
 
@@ -151,6 +155,10 @@ namespace BelneVel.Dtms.EtherCat.UserInterface
 
     private void RefreshTopology()
     {
+      if (this.topologyVisualEditorView == null)
+      {
+        return;
+      }
       // Null on the first call, hence the conditional disposal.
       this.topologyDiagramViewModel?.Dispose();
       this.topologyEditorViewModel?.Dispose();
