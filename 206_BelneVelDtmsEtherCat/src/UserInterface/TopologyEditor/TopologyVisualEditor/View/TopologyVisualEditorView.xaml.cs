@@ -212,12 +212,9 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
 
         private static bool MatchLines(ICollection<Link> links, IReadOnlyCollection<ITopologyLine> topologyLines)
         {
-            if (topologyLines is not null)
+            if (topologyLines is null || links.Count != topologyLines.Count)
             {
-                if (links.Count != topologyLines.Count)
-                {
-                    return false;
-                }
+                return false;
             }
 
             foreach (var link in links)
