@@ -93,8 +93,12 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
                     {
                         if (IsReferenced(channel, subChannels))
                         {
-                            // A channel that is not a communication channel arrives here as null.
-                            AddAvailableDevices(channel as ICommunicationChannelBase);
+                            // A channel that is not a communication channel is skipped.
+                            var subChannel = channel as ICommunicationChannelBase;
+                            if (subChannel != null)
+                            {
+                                AddAvailableDevices(subChannel);
+                            }
                         }
                     }
                 });
