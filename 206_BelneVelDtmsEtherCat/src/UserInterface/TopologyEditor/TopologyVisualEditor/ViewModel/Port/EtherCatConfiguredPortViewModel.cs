@@ -74,11 +74,13 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
 
             if (portPartnerIsFull && portIdentification)
             {
-                var portNamePartner = this.PortIdentification.PartnerConnections[0].PartnerPortName;
-                // The full name has the form "[station]:port", so this compares only its ending
-                // with the saved port name. A station whose name ends with the same text still
-                // counts as equal.
-                this.Modified = !this.PartnerPortOfflineFullName.EndsWith(portNamePartner);
+                var partnerConnection = this.PortIdentification.PartnerConnections[0];
+                // The full name is "station:port" when taken from a partner port and
+                // "[station]:port" when built from the saved connection, so both forms are
+                // compared, station included.
+                var portNamePartner = partnerConnection.PartnerStationName + ":" + partnerConnection.PartnerPortName;
+                this.Modified = this.PartnerPortOfflineFullName != portNamePartner
+                                && this.PartnerPortOfflineFullName != GetSavedPartnerPortFullName();
             }
         }
 
