@@ -33,8 +33,8 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
 
         /// <summary>
         /// Walks from partner to partner across devices and records each visited device, port and
-        /// partner as a key. Meeting a key a second time means a loop. Only the first onward port
-        /// of each device is followed, because the loop body returns.
+        /// partner as a key. Meeting a key a second time means a loop. Every onward port of each
+        /// device is followed.
         /// </summary>
         public bool IsChainConnection(IDevicePortViewModel partnerPort, IList<string> connections)
         {
@@ -60,7 +60,10 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
                 }
 
                 connections.Add(toCompare);
-                return this.IsChainConnection(port.PartnerPortOffline as IDevicePortViewModel, connections);
+                if (this.IsChainConnection(port.PartnerPortOffline as IDevicePortViewModel, connections))
+                {
+                    return true;
+                }
             }
 
             return false;
