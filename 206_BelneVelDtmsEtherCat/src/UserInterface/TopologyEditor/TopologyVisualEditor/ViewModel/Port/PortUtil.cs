@@ -26,9 +26,9 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
                 return ports;
             }
 
-            // Trim also removes leading spaces, so every index after the first gap moves down. For
-            // example, " Y" becomes "Y" and gives port A, not B.
-            var physicsTrim = physics.Trim();
+            // Only trailing spaces are removed, so every index keeps its position. For
+            // example, " Y" stays " Y" and gives port B.
+            var physicsTrim = physics.TrimEnd();
             for (var i = 0; i < physicsTrim.Length; i++)
             {
                 if (physicsTrim[i] != ' ')
