@@ -85,8 +85,10 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatNetworkInformation
             this.Comment = null;
             if (!isEmpty)
             {
-                while (reader.Read())
+                bool positioned = false;
+                while (positioned || reader.Read())
                 {
+                    positioned = false;
                     XmlNodeType nodeType = reader.NodeType;
                     // The first end tag reached is this element's own, because nested Validate
                     // content is consumed by its own reader.
@@ -102,10 +104,13 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatNetworkInformation
                             case "Transition":
                                 // Repeated Transition elements are collected in document order.
                                 listTransition.Add(EnumHelper.ParseTransition(reader.ReadElementContentAsString()));
-                                // The ReadElementContent calls already move past the element, so
+                                // ReadElementContentAsString already moves past the element, so
                                 // the loop continues without calling Read again.
+                                positioned = true;
                                 continue;
                             case "BeforeSlave":
+                                // SerializerHelper's readers stop on the end tag, which the loop's
+                                // Read steps past.
                                 this.BeforeSlave = SerializerHelper.ReadElementContentAsUShort(reader);
                                 this.BeforeSlaveSpecified = true;
                                 continue;
@@ -117,6 +122,7 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatNetworkInformation
                             case "Requires":
                                 this.TransitionPrerequisites = EnumHelper.ParsePreqrequisites(reader.ReadElementContentAsString());
                                 this.TransitionPrerequisitesSpecified = true;
+                                positioned = true;
                                 continue;
                             case "Cmd":
                                 this.Command = SerializerHelper.ReadElementContentAsByte(reader);
@@ -127,10 +133,12 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatNetworkInformation
                                 // one.
                                 this.PhysicalAddress = EtherCatSerializerHelper.ReadElementContentAsEtherCatUShort(reader);
                                 this.PhysicalAddressSpecified = true;
+                                positioned = true;
                                 continue;
                             case "Ado":
                                 this.MemoryOffset = EtherCatSerializerHelper.ReadElementContentAsEtherCatUShort(reader);
                                 flagMemoryOffset = true;
+                                positioned = true;
                                 continue;
                             case "Data":
                                 this.Data = SerializerHelper.ReadElementContentAsBinHex(reader);
