@@ -226,9 +226,8 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 
             if (SegmentedSdoSpecified)
             {
-                // bool.ToString gives "True" or "False", capitalized, unlike the other boolean
-                // attributes.
-                SerializerHelper.WriteAttribute(writer, "SegmentedSdo", SegmentedSdo.ToString());
+                // Written the same way as the other boolean attributes.
+                SerializerHelper.WriteAttribute(writer, "SegmentedSdo", SegmentedSdo);
             }
 
             if (ModuleODSpecified)
