@@ -126,7 +126,7 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 
 			if (DependOnSlotSpecified)
 			{
-				SerializerHelper.WriteAttribute(writer, "DependOnSlot", DependOnSlot.ToString());
+				SerializerHelper.WriteAttribute(writer, "DependOnSlot", XmlConvert.ToString(DependOnSlot));
 			}
 
 			writer.WriteRaw(XmlConvert.ToString(Value));
