@@ -99,7 +99,7 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 				SerializerHelper.WriteAttribute(writer, "ChnFac", ChnFac);
 			}
 
-			writer.WriteRaw(Value);
+			writer.WriteString(Value);
 			writer.WriteEndElement();
 		}
 	}
