@@ -92,7 +92,7 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 										Type = reader.ReadString();
 										break;
 									case "Comment":
-										Comment = reader.ReadElementContentAsString();
+										Comment = reader.ReadString();
 										break;
 									default:
 										global::BelneVel.Dtms.Common.SerializerHelper.UnexpectedElement(reader);
