@@ -44,7 +44,8 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 										global::BelneVel.Dtms.Common.SerializerHelper.ReadNewEx(Text__e, reader);
 										break;
 									case "Enum":
-										Enum = reader.ReadElementContentAsInt();
+										reader.ReadStartElement();
+										Enum = reader.ReadContentAsInt();
 										hasEnum = true;
 										break;
 									default:
