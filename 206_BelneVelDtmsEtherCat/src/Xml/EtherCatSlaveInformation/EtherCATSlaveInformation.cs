@@ -339,8 +339,8 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
             writer.WriteStartElement("ModuleIdent");
             if (this.DefaultSpecified)
                 SerializerHelper.WriteAttribute(writer, "Default", this.Default);
-            // Value is written with WriteRaw, so it goes out without escaping by the writer.
-            writer.WriteRaw(this.Value);
+            // Value is written with WriteString, so the writer escapes it as text content.
+            writer.WriteString(this.Value);
             writer.WriteEndElement();
         }
     }
@@ -617,7 +617,7 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
             if (this.FrameRepeatSupportSpecified)
                 SerializerHelper.WriteAttribute(writer, "FrameRepeatSupport", this.FrameRepeatSupport);
             if(this.Name != null)
-                writer.WriteRaw(this.Name);
+                writer.WriteString(this.Name);
             writer.WriteEndElement();
         }
     }
