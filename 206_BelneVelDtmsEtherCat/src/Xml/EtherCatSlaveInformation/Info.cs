@@ -76,7 +76,7 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 									case "IdentificationAdo":
 										// Read through the EtherCAT helper rather than XmlConvert,
 										// so the accepted number formats are defined there.
-										IdentificationAdo = global::BelneVel.Dtms.EtherCat.EtherCatSerializerHelper.ReadElementContentAsEtherCatUShort(reader);
+										IdentificationAdo = global::BelneVel.Dtms.EtherCat.EtherCatSerializerHelper.ParseUShort(reader.ReadString());
 										IdentificationAdoSpecified = true;
 										break;
 									case "Port":
@@ -94,7 +94,7 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 										StationAliasSupported = global::BelneVel.Dtms.EtherCat.Xml.EnumHelper.ParseStationAliasSupportLevel(reader.ReadString());
 										break;
 									case "IdentificationReg134":
-										IdentificationReg134 = reader.ReadElementContentAsBoolean();
+										IdentificationReg134 = global::System.Xml.XmlConvert.ToBoolean(reader.ReadString());
 										IdentificationReg134Specified = true;
 										break;
 									default:
