@@ -82,9 +82,15 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
                         case XmlNodeType.Element:
                             switch (reader.LocalName)
                             {
-                                // A VoE element is accepted but only its start node is passed
-                                // over; any children it has are then seen by this loop.
+                                // A VoE element is accepted and passed over whole, up to its end tag.
                                 case "VoE":
+                                    if (!reader.IsEmptyElement)
+                                    {
+                                        int voeDepth = reader.Depth;
+                                        while (reader.Read() && !(reader.NodeType == XmlNodeType.EndElement && reader.Depth == voeDepth))
+                                        {
+                                        }
+                                    }
                                     break;
                                 case "CoE":
                                     CanOpen = SerializerHelper.Read<CanOpen>(reader);
