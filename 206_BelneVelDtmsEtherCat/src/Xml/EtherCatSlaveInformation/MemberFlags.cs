@@ -82,11 +82,11 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
 										break;
 									case "Backup":
 										// xs:boolean accepts true, false, 1 and 0.
-										Backup = reader.ReadElementContentAsBoolean();
+										Backup = global::System.Xml.XmlConvert.ToBoolean(reader.ReadString());
 										BackupSpecified = true;
 										break;
 									case "Setting":
-										Setting = reader.ReadElementContentAsBoolean();
+										Setting = global::System.Xml.XmlConvert.ToBoolean(reader.ReadString());
 										SettingSpecified = true;
 										break;
 									case "SdoAccess":
