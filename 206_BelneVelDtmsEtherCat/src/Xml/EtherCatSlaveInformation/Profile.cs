@@ -201,9 +201,15 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
                 this.Dictionary.WriteXml( writer );
 
             // Only the specified flags and the objects written here survive a write.
-            // DictionaryFile and DiagFile are read but not written back.
+            // DictionaryFile and DiagFile are written when they are set.
             if (this.ProfileNumberSpecified)
                 SerializerHelper.WriteElement(writer, "ProfileNo", this.ProfileNumber);
+
+            if (this.DictionaryFile != null)
+                writer.WriteElementString("DictionaryFile", this.DictionaryFile);
+
+            if (this.DiagFile != null)
+                writer.WriteElementString("DiagFile", this.DiagFile);
             
             writer.WriteEndElement();
         }   //WriteXml
