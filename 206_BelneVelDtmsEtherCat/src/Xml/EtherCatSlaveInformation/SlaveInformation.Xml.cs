@@ -125,8 +125,8 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
                 SerializerHelper.WriteAttribute(writer, "ModulePdoGroup", (int)ModulePdoGroup);
             }
 
-            // Name is written as raw markup, not as escaped text.
-            writer.WriteRaw(Name);
+            // Name is written as escaped text.
+            writer.WriteString(Name);
             writer.WriteEndElement();
         }
     }
