@@ -86,9 +86,9 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
                                     list_Transition.Add(EnumHelper.ParseTransition(reader.ReadString()));
                                     break;
                                 case "IDN":
-                                    // ReadElementContentAsInt moves past the end tag, so the next
+                                    // ReadString leaves the reader on the end tag, so the next
                                     // Read in the loop starts on the following sibling.
-                                    IDN = reader.ReadElementContentAsInt();
+                                    IDN = XmlConvert.ToInt32(reader.ReadString());
                                     break;
                                 case "Data":
                                     Data = SerializerHelper.ParseHexBinary(reader.ReadString());
