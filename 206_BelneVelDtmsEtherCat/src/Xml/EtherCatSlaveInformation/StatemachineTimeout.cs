@@ -156,9 +156,11 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
             }
 
             var end = false;
+            var read = true;
             // move into the elements
-            while (!end && reader.Read())
+            while (!end && (!read || reader.Read()))
             {
+                read = true;
                 switch (reader.NodeType)
                 {
                     case XmlNodeType.Element:
@@ -170,18 +172,22 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
                                 // calling Read.
                                 this.PreopTimeout = reader.ReadElementContentAsInt();
                                 this.PreopTimeoutSpecified = true;
+                                read = false;
                                 continue;
                             case "SafeopOpTimeout":
                                 this.SafeopOpTimeout = reader.ReadElementContentAsInt();
                                 this.SafeopOpTimeoutSpecified = true;
+                                read = false;
                                 continue;
                             case "BackToInitTimeout":
                                 this.BackToInitTimeout = reader.ReadElementContentAsInt();
                                 this.BackToInitTimeoutSpecified = true;
+                                read = false;
                                 continue;
                             case "BackToSafeopTimeout":
                                 this.BackToSafeopTimeout = reader.ReadElementContentAsInt();
                                 this.BackToSafeopTimeoutSpecified = true;
+                                read = false;
                                 continue;
 
                             default:
