@@ -795,19 +795,16 @@ public class CollisionFreePathStatementPropertyBox : ICollisionFreePathResult, I
                 planningThread.Start();
                 var maxTime = Math.Round(this.TimeLimit, 3);
                 this._stopWatch.Start();
-                // Busy-waits with no sleep while the planning thread is Running, refreshing the
-                // progress text on every pass; the loop ends as soon as the thread leaves the
-                // Running state, including when it blocks or waits.
-                while (planningThread.ThreadState == System.Threading.ThreadState.Running)
+                // Busy-waits with no sleep while the planning thread is alive, refreshing the
+                // progress text on every pass; the loop ends once the thread has finished.
+                while (planningThread.IsAlive)
                 {
                     var elapsedTime = Math.Round(this._stopWatch.ElapsedMilliseconds / 1000d, 1);
                     this.UpdateProgressTime(scope, elapsedTime, maxTime);
                 }
 
-                // Reached once the thread is no longer Running; on .NET Framework, Abort raises
-                // ThreadAbortException inside the planning thread if it is still alive, so any
-                // blocked native call is cut off here.
-                planningThread.Abort();
+                // Reached once the thread is no longer alive; Join completes the hand-over.
+                planningThread.Join();
                 this._stopWatch.Stop();
             }), terminationTask);
         }
