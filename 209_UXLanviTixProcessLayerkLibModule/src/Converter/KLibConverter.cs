@@ -282,9 +282,8 @@ internal class KLibConverter : IKLibConverter, IDisposable
     ISimNode simNode,
     GeometricNode geometricNode)
   {
-    // First throws when the component has no "JogInfo" behavior; that exception is caught per root
-    // node and logged.
-    var jointBehavior = simNode.Component.Behaviors.First(x => x.Name == "JogInfo");
+    // FirstOrDefault yields null when the component has no "JogInfo" behavior.
+    var jointBehavior = simNode.Component.Behaviors.FirstOrDefault(x => x.Name == "JogInfo");
     var axis = simNode.Dof.JogDegreeOfFreedom;
     // Prismatic limits are taken unconverted, unlike revolute limits.
     var limits = RealInterval.hull(simNode.Dof.MinLimit, simNode.Dof.MaxLimit);
@@ -368,7 +367,7 @@ internal class KLibConverter : IKLibConverter, IDisposable
         // Add joint sorting, valid for dependencies from one joint to multiple joints of this component.
         foreach (var simCompJointExp in _expressionJoints)
         {
-          if (simCompJointExp.Item4.Contains(currentJoint.Item3) && 
+          if (Regex.IsMatch(simCompJointExp.Item4, @"(?<!\w)" + Regex.Escape(currentJoint.Item3) + @"(?!\w)") && 
             simCompJointExp.Item1 == currentJoint.Item1 &&
             simCompJointExp.Item2 != currentJoint.Item2)
           {
@@ -418,10 +417,9 @@ internal class KLibConverter : IKLibConverter, IDisposable
     {
       if (disposing)
       {
-        // Disposing before any conversion throws, since both fields are set only during
-        // conversion.
-        _kinematics.Dispose();
-        _rootNode.Dispose();
+        // Both fields are set only during conversion and may still be null.
+        _kinematics?.Dispose();
+        _rootNode?.Dispose();
       }
 
       _disposedValue = true;
@@ -636,7 +634,7 @@ internal class KLibConverter : IKLibConverter, IDisposable
         }
 
         expressionStr =
-          expressionStr.Replace(varName, propertiesByName[varName].Value.ToString());
+          expressionStr.Replace(varName, Convert.ToString(propertiesByName[varName].Value, CultureInfo.InvariantCulture));
       }
     }
 
