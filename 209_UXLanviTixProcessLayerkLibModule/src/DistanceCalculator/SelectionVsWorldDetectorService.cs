@@ -31,7 +31,7 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.DistanceCalculator
         /// <summary>
         /// Resolves the component name in priority order: current selection, then the detector's
         /// SelectedSimComponent property, then the active robot controller's node. Returns null
-        /// with a warning only when all three are absent.
+        /// with a warning when all three are absent or no world component carries the name.
         /// </summary>
         public ISimComponent GetSelectedSimComponent()
         {
@@ -52,10 +52,15 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.DistanceCalculator
                 return null;
             }
 
-            // First throws if no world component carries the resolved name, for example when the
+            // No world component may carry the resolved name, for example when the
             // stored property names a removed component.
-            return _application.World.Components
-                .First(x => x.Name == selectedSimComponentName);
+            var selectedSimComponent = _application.World.Components
+                .FirstOrDefault(x => x.Name == selectedSimComponentName);
+            if (selectedSimComponent == null)
+                _messageService.AppendMessage(
+                    "There is no sim component selected for the active \"Selection vs World\" detector.",
+                    MessageLevel.Warning);
+            return selectedSimComponent;
         }
     }
 }
