@@ -66,17 +66,19 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.DistanceCalculator.UI
 			if (!showDisplay)
 			{
 				_display?.closeWindow();
-				iKLibScene.Listener.SceneUpdated -= UpdateKLibDisplayWithMinimumDistance;
+				iKLibScene.Listener.SceneUpdated -= (_subscribedProvider ?? this).UpdateKLibDisplayWithMinimumDistance;
+				_subscribedProvider = null;
 				return;
 			}
-			// The handler is attached before the null check, so scene updates still reach the
-			// display refresh even when no calculator exists for the detector.
+			// The handler is attached only after the null check, so scene updates reach the
+			// display refresh only when a calculator exists for the detector.
 			BaseDistanceCalculator calculator = IoC.Get<IKLibDistanceCalculatorManager>().GetCalculator(SelectedDetector);
-			iKLibScene.Listener.SceneUpdated += UpdateKLibDisplayWithMinimumDistance;
 			if (calculator == null)
 			{
 				return;
 			}
+			_subscribedProvider = this;
+			iKLibScene.Listener.SceneUpdated += UpdateKLibDisplayWithMinimumDistance;
 			// Matching is by node name, so every scene node sharing a name with a tested node is
 			// coloured, not just the one in the test pair.
 			List<string> firstNodes = calculator.getTestPairSet().Select((TestPair x) => x.getFirst()).SelectMany((GeometricNodeSet x) => x).Select((GeometricNode x) => x.getID().getName())
@@ -147,6 +149,7 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.DistanceCalculator.UI
 		private static GeometricNode _dispNode;
 		private static GeometricNode _lineNode;
 		private static Display _display;
+		private static KLibCollisionDetectionEditPropertyProvider _subscribedProvider;
 
 		/// <summary>
 		/// Throws if the stored name matches no current detector, for example after a detector was
