@@ -61,6 +61,15 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.DistanceCalculator.UI
 				else
 				{
 					_scene.Listener.SceneUpdated -= ShowMinDistanceAndHighlightCollision;
+					if (_lastRecord.Item1 != null)
+					{
+						_lastRecord.Item1.Material = _lastRecord.Item3;
+					}
+					if (_lastRecord.Item2 != null)
+					{
+						_lastRecord.Item2.Material = _lastRecord.Item4;
+					}
+					_lastRecord = (null, null, null, null);
 					// Publishing a null record clears the reported distance when checking is
 					// turned off.
 					ShowMinimumDistance(null);
