@@ -63,6 +63,11 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.Listener
         private bool _isInvoked;
 
         /// <summary>
+        /// Guards _isInvoked and _stopWatch between the calling thread and the delayed thread.
+        /// </summary>
+        private readonly object _invokeLock = new object();
+
+        /// <summary>
         /// Pending joint values keyed by node id, in degrees as read from the property; the last
         /// value per joint wins.
         /// </summary>
@@ -358,11 +363,15 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.Listener
             // events.
             this.AddRemoveTransformationChanged(removedComponent.RootNode, true);
 
-            // A duplicate id is not recorded twice; if it is already listed while auto update is
-            // off, the code falls through and detaches it from _scene at once.
-            if (!this._autoUpate && !this._componentsRemoved.Contains(removedComponent.RootNode.ToGNodeID()))
+            // A duplicate id is not recorded twice; while auto update is off the removal is only
+            // recorded and left to UpdateScene.
+            if (!this._autoUpate)
             {
-                this._componentsRemoved.Add(removedComponent.RootNode.ToGNodeID());
+                if (!this._componentsRemoved.Contains(removedComponent.RootNode.ToGNodeID()))
+                {
+                    this._componentsRemoved.Add(removedComponent.RootNode.ToGNodeID());
+                }
+
                 return;
             }
 
@@ -390,9 +399,18 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.Listener
             }
 
             // invoke event when stopwatch is greater than _sceneUpdateDelayBetween
-            if (this._stopWatch.ElapsedMilliseconds > this._sceneUpdateDelayBetween && !this._isInvoked)
+            bool invoke;
+            lock (this._invokeLock)
             {
-                this._isInvoked = true;
+                invoke = this._stopWatch.ElapsedMilliseconds > this._sceneUpdateDelayBetween && !this._isInvoked;
+                if (invoke)
+                {
+                    this._isInvoked = true;
+                }
+            }
+
+            if (invoke)
+            {
                 try
                 {
                     this.SceneUpdated(this, EventArgs.Empty);
@@ -403,10 +421,13 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.Listener
                     IoC.Get<IMessageService>().AppendMessage("KLibListener: " + ex.Message, MessageLevel.Error);
                 }
 
-                this._isInvoked = false;
-                // Restarting moves both the throttle window and the after-delay of the background
-                // thread.
-                this._stopWatch.Restart();
+                lock (this._invokeLock)
+                {
+                    this._isInvoked = false;
+                    // Restarting moves both the throttle window and the after-delay of the background
+                    // thread.
+                    this._stopWatch.Restart();
+                }
             }
 
             // single threaded event invoke after _sceneUpdateDelayAfter ms
@@ -417,12 +438,18 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.Listener
                         {
                             // Busy-waits until the stopwatch passes _sceneUpdateDelayAfter and no
                             // other notice is running; each restart extends the wait.
-                            do
+                            while (true)
                             {
+                                lock (this._invokeLock)
+                                {
+                                    if (this._stopWatch.ElapsedMilliseconds >= this._sceneUpdateDelayAfter
+                                        && !this._isInvoked)
+                                    {
+                                        this._isInvoked = true;
+                                        break;
+                                    }
+                                }
                             }
-                            while (this._stopWatch.ElapsedMilliseconds < this._sceneUpdateDelayAfter
-                                   || this._isInvoked);
-                            this._isInvoked = true;
                             try
                             {
                                 // Raised on this worker thread, not the thread that made the
@@ -434,8 +461,11 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.Listener
                                 IoC.Get<IMessageService>().AppendMessage("KLibListener: " + e.Message, MessageLevel.Error);
                             }
 
-                            this._isInvoked = false;
-                            this._stopWatch.Restart();
+                            lock (this._invokeLock)
+                            {
+                                this._isInvoked = false;
+                                this._stopWatch.Restart();
+                            }
                         });
                 this._thread.Start();
             }
