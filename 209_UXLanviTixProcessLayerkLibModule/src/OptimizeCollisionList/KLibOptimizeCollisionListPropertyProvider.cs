@@ -304,9 +304,9 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.OptimizeCollisionList
       {
         busyScope.UpdateProgress(Properties.Resources.KLibOptimizeCollisionListProgressInit, 0);
         optimizeCollisionListThread.Start();
-        // This loop polls until the worker thread leaves the Running state. Each pass refreshes
+        // This loop polls until the worker thread has finished. Each pass refreshes
         // the progress text and value.
-        while (optimizeCollisionListThread.ThreadState == ThreadState.Running)
+        while (optimizeCollisionListThread.IsAlive)
         {
           if (termination.isTerminated())
           {
