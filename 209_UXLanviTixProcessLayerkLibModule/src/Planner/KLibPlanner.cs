@@ -160,6 +160,10 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.Planner
 		/// </summary>
 		public void AddViaPositionJoints(IList<IKLibPlannerJoint> joints)
 		{
+			if (_distCalcManager.CalculatorForAll == null)
+			{
+				return;
+			}
 			AddViaPositionSnapShot();
 			var positionCounter = _viaPositions.Select(x => x.PositionIndex).Last();
 			foreach (var joint in joints)
