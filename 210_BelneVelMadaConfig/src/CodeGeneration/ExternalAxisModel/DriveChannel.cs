@@ -136,10 +136,14 @@ namespace BelneVel.MadaConfig.CodeGeneration.ExternalAxisModel
                 }
                 else
                 {
-                    // Only coupling and simulation are compared for later nodes; the other compare
-                    // methods in this class are not called from here.
+                    // Later nodes are compared for coupling, simulation, supply channel, axis type,
+                    // axis mode and inversion; the other compare methods are not called from here.
                     result.Add(this.CheckCoupling(node));
                     result.Add(this.CheckSimulation(node));
+                    result.Add(this.CheckSupplyChannel(node));
+                    result.Add(this.CheckAxisType(node));
+                    result.Add(this.CheckAxisMode(node));
+                    result.Add(this.CheckInversionNode(node));
                 }
 
                 isFirstNode = false;
