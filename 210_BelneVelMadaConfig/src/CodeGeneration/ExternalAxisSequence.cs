@@ -77,12 +77,13 @@ namespace BelneVel.MadaConfig.CodeGeneration
         }
 
         /// <summary>
-        /// Only the flat list and cached groups are reset; the id and node maps keep their entries,
-        /// so a later GetAxisGroups rebuilds from the old maps.
+        /// The flat list, the id and node maps and the cached groups are all reset.
         /// </summary>
         public void Clear()
         {
             this.internalList.Clear();
+            this.idToNodeMap.Clear();
+            this.nodeToWrapperMap.Clear();
             if (this.axisGroups != null)
             {
                 this.axisGroups.Clear();
@@ -101,12 +102,21 @@ namespace BelneVel.MadaConfig.CodeGeneration
         }
 
         /// <summary>
-        /// Removal touches only the flat list, so the item stays in its id group and still shows up
-        /// in GetAxisGroups.
+        /// Removal takes the item out of the flat list and its id group; an emptied group is dropped.
         /// </summary>
         public bool Remove( IKinematicNodeWrapper item )
         {
-            return this.internalList.Remove( item );
+            bool removed = this.internalList.Remove( item );
+            List<IKinematicNodeWrapper> group;
+            if (removed && this.idToNodeMap.TryGetValue( item.AxisId, out group ))
+            {
+                group.Remove( item );
+                if (group.Count == 0)
+                {
+                    this.idToNodeMap.Remove( item.AxisId );
+                }
+            }
+            return removed;
         }
 
         public int Count { get { return this.internalList.Count; } }
