@@ -87,8 +87,8 @@ namespace BelneVel.MadaConfig.CodeGeneration.FileBuilders
 
             foreach (var axis in this.axisList)
             {
-                var axisName = axis.Item is StandAlone ? ((StandAlone)axis.Item).Name : ((PositionTracker)axis.Item).Name;
-                if (this.IsRobotAxis(axisName))
+                var axisName = axis.Item is StandAlone ? ((StandAlone)axis.Item).Name : axis.Item is PositionTracker ? ((PositionTracker)axis.Item).Name : null;
+                if (axisName != null && this.IsRobotAxis(axisName))
                 {
                     this.robotAxisCount++;
                 }
