@@ -93,6 +93,7 @@ namespace BelneVel.MadaConfig.CodeGeneration.FileBuilders
             // The list is rebuilt on every Build. The axis loop below looks up each machine's ET
             // slot in it, so GenerateKinematicMachines must run before the loop.
             extKinSequence = new List<IKinematicMachine>();
+            nextExKinEnum = null;
             GenerateKinematicMachines();
 
             // we need to generate a list of all kinematic nodes with the channel preserving order as a base of communication with the customer.
@@ -807,8 +808,8 @@ namespace BelneVel.MadaConfig.CodeGeneration.FileBuilders
 
         /// <summary>
         /// Hands out EASYS to EFSYS in order, one per call, and then returns NONE once all six have
-        /// been used. The state is kept in a field, so the order depends on how often this was
-        /// called before.
+        /// been used. The state is kept in a field that Build resets, so each build starts again
+        /// at EASYS.
         /// </summary>
         private string GetNextExKinString()
         {
