@@ -76,6 +76,7 @@ namespace BelneVel.MadaConfig.CodeGeneration
             {
                 // Order matters: CreateModel sets axisGroups and a fresh plausibilityCheckList
                 // that the builder constructors and EnqueueFileBuilders rely on.
+                this.fileBuilders.Clear();
                 CreateModel();
                 CreateCoreBuilders();
                 AddOptionalBuilders();
