@@ -170,7 +170,7 @@ namespace BelneVel.MadaConfig.CodeGeneration.Providers
                 // The trafo temperature element must sit directly under the outer fan control
                 // element; GetXElement finds that parent anywhere in the document, but this child
                 // lookup searches one level only.
-                XElement trafoTempNode = GetXElement(ControlOuterFanNode).Element(TrafoTempNode);
+                XElement trafoTempNode = GetXElement(ControlOuterFanNode).Elements().FirstOrDefault(e => e.Name.LocalName == TrafoTempNode);
                 if (trafoTempNode == null)
                 {
                     throw new InvalidOperationException("CabCtrl File is not well formed");
