@@ -204,9 +204,9 @@ namespace BelneVel.MadaConfig.CodeGeneration.Providers
                     throw new ArgumentOutOfRangeException("madaLevel");
             }
 
-            // GetMadaByName returns null when the name is missing, so an unknown name fails here
-            // rather than returning an empty value.
-            return mada.ParameterValue.ToString();
+            // GetMadaByName returns null when the name is missing, so an unknown name gives
+            // string.Empty, as in the group overload.
+            return mada == null ? string.Empty : mada.ParameterValue.ToString();
         }
 
         /// <summary>
