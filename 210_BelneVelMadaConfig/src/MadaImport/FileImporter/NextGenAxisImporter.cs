@@ -124,7 +124,7 @@ namespace BelneVel.MadaConfig.MadaImport.FileImporter
 
             // The tool motors are indexed by drive position across the channel, so a count
             // mismatch skips the whole channel rather than reading out of range.
-            if (axis.ToolMotor.Length != driveChannel.Count) {
+            if (axis.ToolMotor.Length != driveChannel.Cast<IKinematicNodeWrapper>().Sum(w => w.KinematicNode.Joint.Drives.Count)) {
                 return;
             }
 
@@ -149,9 +149,11 @@ namespace BelneVel.MadaConfig.MadaImport.FileImporter
 
         private void ImportToolMotors(Axis axis, IKinematicNodeWrapper kinematicNodeWrapper)
         {
-            // The wrapper's position in its channel is the first tool-motor index for its drives;
-            // with two drives on the joint at position 1, entries 1 and 2 are used.
-            int drivesStartingIndex = kinematicNodeWrapper.ParentDriveChannel.IndexOf(kinematicNodeWrapper);
+            // The drive count of the wrappers ahead of this one in its channel is the first
+            // tool-motor index for its drives; with one drive ahead and two here, entries 1 and 2 are used.
+            int wrapperIndex = kinematicNodeWrapper.ParentDriveChannel.IndexOf(kinematicNodeWrapper);
+            int drivesStartingIndex = kinematicNodeWrapper.ParentDriveChannel.Cast<IKinematicNodeWrapper>()
+                .Take(wrapperIndex).Sum(w => w.KinematicNode.Joint.Drives.Count);
 
             for (int i = 0; i < kinematicNodeWrapper.KinematicNode.Joint.Drives.Count; i++) {
                 IDrive drive = kinematicNodeWrapper.KinematicNode.Joint.Drives[i];
