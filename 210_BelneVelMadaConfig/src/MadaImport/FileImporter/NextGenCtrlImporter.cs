@@ -42,6 +42,9 @@ namespace BelneVel.MadaConfig.MadaImport.FileImporter
                 // The loaded axis is kept in a field because ReadData reads its tool motors while
                 // TargetFile is pointed at other files.
                 axis = GetFileModel<Axis>();
+                if (axis == null) {
+                    continue;
+                }
 
                 foreach (IKinematicNodeWrapper kinematicNodeWrapper in driveChannel) {
                     // Only the first drive of each joint is given controller parameters.
@@ -58,14 +61,26 @@ namespace BelneVel.MadaConfig.MadaImport.FileImporter
         private static void ReadDefaultControllerNode(IKinematicNodeWrapper kinematicNodeWrapper, IDrive drive,
             CtrlParam file)
         {
-            kinematicNodeWrapper.MadaParameterProvider.GetMadaByName(drive.MachineData, "DefaultControllerPosGain")
-                .ParameterValue = file.DefaultController.PosGain;
-            kinematicNodeWrapper.MadaParameterProvider.GetMadaByName(drive.MachineData, "DefaultControllerPosIntTime")
-                .ParameterValue = file.DefaultController.PosIntTime;
-            kinematicNodeWrapper.MadaParameterProvider.GetMadaByName(drive.MachineData, "DefaultControllerVelGain")
-                .ParameterValue = file.DefaultController.VelGain;
-            kinematicNodeWrapper.MadaParameterProvider.GetMadaByName(drive.MachineData, "DefaultControllerVelIntTime")
-                .ParameterValue = file.DefaultController.VelIntTime;
+            if (file.DefaultController == null) {
+                return;
+            }
+
+            IMadaParameter node = kinematicNodeWrapper.MadaParameterProvider.GetMadaByName(drive.MachineData, "DefaultControllerPosGain");
+            if (node != null) {
+                node.ParameterValue = file.DefaultController.PosGain;
+            }
+            node = kinematicNodeWrapper.MadaParameterProvider.GetMadaByName(drive.MachineData, "DefaultControllerPosIntTime");
+            if (node != null) {
+                node.ParameterValue = file.DefaultController.PosIntTime;
+            }
+            node = kinematicNodeWrapper.MadaParameterProvider.GetMadaByName(drive.MachineData, "DefaultControllerVelGain");
+            if (node != null) {
+                node.ParameterValue = file.DefaultController.VelGain;
+            }
+            node = kinematicNodeWrapper.MadaParameterProvider.GetMadaByName(drive.MachineData, "DefaultControllerVelIntTime");
+            if (node != null) {
+                node.ParameterValue = file.DefaultController.VelIntTime;
+            }
         }
 
         private static void ReadParameters(IKinematicNodeWrapper kinematicNodeWrapper, IDrive drive,
