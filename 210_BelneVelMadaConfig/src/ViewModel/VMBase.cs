@@ -107,6 +107,7 @@ namespace BelneVel.MadaConfig.ViewModel
                 var property = this.domainObject.GetType().GetProperty(propertyName);
                 if (property.GetValue(this.domainObject, null) == value)
                 {
+                    objectStore.CurrentTransactionDomain.CommitTransaction(newTransaction);
                     return;
                 }
 
