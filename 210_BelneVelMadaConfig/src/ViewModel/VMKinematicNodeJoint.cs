@@ -1166,10 +1166,9 @@ namespace BelneVel.MadaConfig.ViewModel
             {
                 try
                 {
-                    // A string that fails to parse yields 0 through TryParse, which uses the
-                    // current culture, whereas the setter writes with the invariant culture; under
-                    // a culture using ',' as separator "1.5" is not read back as 1.5.
-                    double.TryParse(this.DomainKinematicJoint.MaxValue, out double ret);
+                    // A string that fails to parse yields 0 through TryParse, which reads with the
+                    // invariant culture, matching the culture the setter writes with.
+                    double.TryParse(this.DomainKinematicJoint.MaxValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double ret);
                     return ret;
                 }
                 catch (Exception) 
@@ -1193,7 +1192,7 @@ namespace BelneVel.MadaConfig.ViewModel
             {
                 try
                 {
-                    double.TryParse(this.DomainKinematicJoint.MinValue, out double ret);
+                    double.TryParse(this.DomainKinematicJoint.MinValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double ret);
                     return ret;
                 }
                 catch (Exception)
