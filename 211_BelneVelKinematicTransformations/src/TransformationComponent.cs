@@ -90,13 +90,13 @@ namespace BelneVel.KinematicTransformations
                     if (backwardCache.ContainsKey(machine))
                         if (backwardCache[machine] != provider)
                         {
-                            backwardCache[machine].Dispose();
+                            backwardCache[machine]?.Dispose();
                             backwardCache.Remove(machine);
                         }
                     if (forwardCache.ContainsKey(machine))
                         if (forwardCache[machine] != provider)
                         {
-                            forwardCache[machine].Dispose();
+                            forwardCache[machine]?.Dispose();
                             forwardCache.Remove(machine);
                         }
                 }
@@ -109,12 +109,12 @@ namespace BelneVel.KinematicTransformations
                     IKinematicMachine machine = o as IKinematicMachine;
                     if (backwardCache.ContainsKey(machine))
                     {
-                        backwardCache[machine].Dispose();
+                        backwardCache[machine]?.Dispose();
                         backwardCache.Remove(machine);
                     }
                     if (forwardCache.ContainsKey(machine))
                     {
-                        forwardCache[machine].Dispose();
+                        forwardCache[machine]?.Dispose();
                         forwardCache.Remove(machine);
                     }
                 }
@@ -133,11 +133,13 @@ namespace BelneVel.KinematicTransformations
         private void ClearCache()
         {
             foreach(var pair in forwardCache)
-                pair.Value.Dispose();
+                if (pair.Value != null)
+                    pair.Value.Dispose();
             forwardCache.Clear();
 
             foreach(var pair in backwardCache)
-                pair.Value.Dispose();
+                if (pair.Value != null)
+                    pair.Value.Dispose();
             backwardCache.Clear();
         }
 
