@@ -472,10 +472,9 @@ namespace BelneVel.SafetyBusconfigService.Infrastructure
         [ExcludeFromAutomaticTest]
         public static double RoundDown(double value, int accuracy)
         {
-            // A negative exponent scales by 10^-accuracy, e.g. accuracy 2 multiplies by 0.01, so
-            // 1234.5 gives floor(12.345)/0.01 = 1200; this rounds to the left of the point, not
-            // after it.
-            double layerFactor = Math.Pow(10, -accuracy);
+            // The value is scaled by 10^accuracy, e.g. accuracy 2 multiplies by 100, so
+            // 1234.567 gives floor(123456.7)/100 = 1234.56; this rounds after the point.
+            double layerFactor = Math.Pow(10, accuracy);
             return Math.Floor(value * layerFactor) / layerFactor;
         }
 
@@ -489,9 +488,9 @@ namespace BelneVel.SafetyBusconfigService.Infrastructure
         [ExcludeFromAutomaticTest]
         public static double RoundNumber(double value, int accuracy)
         {
-            double layerFactor = Math.Pow(10, -accuracy);
-            // Midpoints round away from zero, e.g. 1250 with accuracy 2 gives round(12.5)=13, so
-            // 1300.
+            double layerFactor = Math.Pow(10, accuracy);
+            // Midpoints round away from zero, e.g. 0.125 with accuracy 2 gives round(12.5)=13, so
+            // 0.13.
             return Math.Round(value * layerFactor, MidpointRounding.AwayFromZero) / layerFactor;
         }
 
@@ -504,8 +503,8 @@ namespace BelneVel.SafetyBusconfigService.Infrastructure
         [ExcludeFromAutomaticTest]
         public static double RoundUp(double value, int accuracy)
         {
-            double layerFactor = Math.Pow(10, -accuracy);
-            // With accuracy 2, 1201 gives ceiling(12.01)/0.01 = 1300.
+            double layerFactor = Math.Pow(10, accuracy);
+            // With accuracy 2, 12.011 gives ceiling(1201.1)/100 = 12.02.
             return Math.Ceiling(value * layerFactor) / layerFactor;
         }
 
