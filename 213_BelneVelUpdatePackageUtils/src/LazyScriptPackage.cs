@@ -174,9 +174,18 @@ namespace BelneVel.Update.PackageUtils
         {
             if (iniData.TryGetValue("Version", "Version", out var versionString))
             {
-                // Parse may throw for a malformed version string; that exception is not caught
-                // here.
-                productVersion = BelneVel.Update.Core.Packages.PackageVersion.Parse(versionString);
+                // Parse may throw for a malformed version string; that case is treated as having
+                // no usable version.
+                try
+                {
+                    productVersion = BelneVel.Update.Core.Packages.PackageVersion.Parse(versionString);
+                }
+                catch (Exception e)
+                {
+                    Logger.Error("Invalid Version value in the version.ini.", e);
+                    productVersion = null;
+                    return false;
+                }
                 // A numeric Build value takes the fourth version position, and the labels are
                 // carried over unchanged; a non-numeric Build is ignored.
                 if (iniData.TryGetValue("Version", "Build", out var buildString) &&
