@@ -35,7 +35,7 @@ namespace BelneVel.Update.PackageUtils
             if (caseInsensitive)
             {
                 x = x.ToLowerInvariant();
-                y = y.ToLowerInvariant();
+                y = y?.ToLowerInvariant();
             }
 
             return StrCmpLogicalW(x, y);
