@@ -152,11 +152,15 @@ namespace BelneVel.Update.PackageUtils
                     {
                         package = GetPackage(providers, targetPath);
                     }
-                    catch (PackageDirectoryCancelationException)
+                    catch (PackageDirectoryCancelationException e)
                     {
-                        // Any cancellation while loading a shortcut target, whether skip or break,
-                        // ends the walk of this whole directory.
-                        yield break;
+                        // Skip drops only this shortcut, while Break stops scanning the rest of
+                        // this directory's files.
+                        if (e.ContinuationMode == ContinuationMode.Skipp)
+                        {
+                            continue;
+                        }
+                        break;
                     }
 
                     if (package != null)
