@@ -98,9 +98,8 @@ namespace BelneVel.Templates
 
         public override bool IsValidInContext(InsertionContext context, string userName, out string errorMessage)
         {
-            // Unlike IsUserNameValid, this dereferences TemplateCreationValidation without a null
-            // check, so a context without one throws here.
-            if (!context.TemplateCreationValidation.CanInsertKrlModuleWithName(userName))
+            // As in IsUserNameValid, a null TemplateCreationValidation skips the clash check.
+            if (context.TemplateCreationValidation != null && !context.TemplateCreationValidation.CanInsertKrlModuleWithName(userName))
             {
                 errorMessage = Properties.Resources.ModulNameExistsAlready;
                 return false;
