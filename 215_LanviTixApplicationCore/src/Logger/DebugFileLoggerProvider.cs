@@ -17,6 +17,8 @@ namespace LanviTix.ApplicationCore.Logger
     {
         private readonly BlockingCollection<(LogLevel Level, string Category, int ThreadId, string Message)> logEntries;
 
+        private readonly Task writerTask;
+
         public DebugFileLoggerProvider(string logFile, LogLevel logLevel, string filter, bool useRegex)
         {
             // When no log file is given, it defaults to the Desktop, named "Debug-<process
@@ -38,7 +40,8 @@ namespace LanviTix.ApplicationCore.Logger
             this.Writer = new StreamWriter(logFileStream, Encoding.UTF8, 4096, false);
 
             logEntries = new BlockingCollection<(LogLevel Level, string Category, int ThreadId, string Message)>();
-            new Task(WriteLogEntries, TaskCreationOptions.LongRunning).Start();
+            writerTask = new Task(WriteLogEntries, TaskCreationOptions.LongRunning);
+            writerTask.Start();
         }
 
         /// <inheritdoc />
@@ -56,9 +59,10 @@ namespace LanviTix.ApplicationCore.Logger
         /// <inheritdoc />
         public void Dispose()
         {
-            // Completing the queue ends the consumer's loop. Entries that have not yet been
-            // written may be lost when the queue and writer are disposed straight after.
+            // Completing the queue ends the consumer's loop. Waiting for the consumer lets queued
+            // entries be written before the queue and writer are disposed.
             logEntries.CompleteAdding();
+            writerTask.Wait();
             logEntries.Dispose();
 
             this.Writer.Dispose();
@@ -86,11 +90,11 @@ namespace LanviTix.ApplicationCore.Logger
 
         /// <summary>
         /// Builds an anchored regex from wildcard patterns separated by ';' or '|', where '*' and
-        /// '?' are wildcards. For example, "A.*;B" becomes "^A\..*|B$".
+        /// '?' are wildcards. For example, "A.*;B" becomes "^(?:A\..*|B)$".
         /// </summary>
         private static Regex CreateWildCardRegex(string filter)
         {
-            StringBuilder stringBuilder = new StringBuilder("^");
+            StringBuilder stringBuilder = new StringBuilder("^(?:");
             string[] filters = filter.Split(new[] { ';', '|' }, System.StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < filters.Length; i++)
             {
@@ -103,7 +107,7 @@ namespace LanviTix.ApplicationCore.Logger
                 }
             }
 
-            stringBuilder.Append("$");
+            stringBuilder.Append(")$");
             return new Regex(
                 stringBuilder.ToString(),
                 RegexOptions.IgnoreCase | RegexOptions.Compiled);
