@@ -104,13 +104,17 @@ namespace LanviTix.SafetySignals
                 return;
             }
 
+            this.CleanUp();
+
             // The controller id must be set before the view models are built, because each one
             // looks up its tool or space data by this id.
             this.controllerId = safetyPlc.ControllerId;
             this.script = safetyPlc.Script;
+            this.editScriptButtonClick = null;
+            this.NotifyOfPropertyChange(nameof(this.EditScriptButtonClick));
 
-            // Signals are appended without clearing first, so the collections only stay free of
-            // duplicates if CleanUp ran for the prior selection.
+            // The collections were cleared by CleanUp above, so the prior selection's signals do
+            // not remain.
             this.SafetyToolSignal.Add(new ToolSignalViewModel(safetyPlc.SafetyToolSignal, this.controllerId));
 
             // A PLC without space signals still shows its tool signal; only the space list stays
@@ -134,8 +138,8 @@ namespace LanviTix.SafetySignals
         {
             get
             {
-                // The command is built once and keeps the script-available flag from its first
-                // read, so a later change of selection does not re-evaluate it.
+                // The command is built once per selection and keeps the script-available flag from
+                // its first read; a change of selection rebuilds it.
                 return this.editScriptButtonClick
                        ?? (this.editScriptButtonClick = new RelayCommand(
                                obj => { PythonEditorViewModel.Edit(this.script); },
@@ -162,6 +166,8 @@ namespace LanviTix.SafetySignals
         {
             this.script = null;
             this.controllerId = null;
+            this.editScriptButtonClick = null;
+            this.NotifyOfPropertyChange(nameof(this.EditScriptButtonClick));
 
             foreach (var spaceSignalViewModel in this.SafetySpaceSignals)
             {
