@@ -311,8 +311,9 @@ namespace BelneVel.Dtms.Devicenet.UserInterface
             {
                 // Ends any pending edit before toggling, so one click flips the checkbox once
                 // instead of waiting for focus to leave the cell.
+                bool toggledByGrid = IsCurrentCellDirty && CurrentCell == cell;
                 EndEdit();
-                if (!cell.ReadOnly)
+                if (!cell.ReadOnly && !toggledByGrid)
                 {
                     cell.Value = !((bool)cell.Value);
                 }
