@@ -683,6 +683,10 @@ namespace BelneVel.Vrp.Base
             {
                 dispatcher.BeginInvoke(new Action<FullDeviceInfo>(OnSyncDeviceInfoReceived), info);
             }
+            else
+            {
+                OnDeviceInfoFailed();
+            }
         }
 
         private void OnDeviceInfoFailed()
