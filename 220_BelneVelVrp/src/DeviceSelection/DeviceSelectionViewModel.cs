@@ -710,7 +710,8 @@ namespace BelneVel.Vrp.DeviceSelection
             // lookup started, or the state left Resolving. Typing "ab" then "abc" starts two
             // lookups, and only the one for "abc" is applied.
             if (!this.IsConnected ||
-                input != this.manualAddressInput || this.manualAddressInputState != AddressInputState.Resolving)
+                (input != this.manualAddressInput && input != this.manualHostNameInput) ||
+                this.manualAddressInputState != AddressInputState.Resolving)
             {
                 return;
             }
