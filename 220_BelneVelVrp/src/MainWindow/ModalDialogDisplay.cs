@@ -23,6 +23,8 @@ namespace BelneVel.Vrp.MainWindow
         
         private string caption;
 
+        private bool windowClosed;
+
         #endregion
 
         #region Constructor
@@ -61,11 +63,16 @@ namespace BelneVel.Vrp.MainWindow
 
             // The handler is detached and the field cleared first, so owner.OnDisplayClosed is
             // reported once per dialog.
+            var window = dialogWindow;
             dialogWindow.Closed -= OnDialogWindowClosed;
             dialogWindow = null;
 
             content = null;
             caption = null;
+
+            if (!windowClosed)
+                window.Close();
+            windowClosed = false;
             
             owner.OnDisplayClosed(this);
         }   // Close
@@ -93,6 +100,7 @@ namespace BelneVel.Vrp.MainWindow
 
         private void OnDialogWindowClosed(object sender, EventArgs e)
         {
+            windowClosed = true;
             Close();
         }   // OnDialogWindowClosed
 
