@@ -102,6 +102,13 @@ namespace BelneVel.Vrp.MainWindow
             if (usbDevices == null)
                 return;
 
+            // Without an earlier snapshot there is nothing to compare against, so only take one.
+            if (activeUsbDevices == null)
+            {
+                activeUsbDevices = usbDevices;
+                return;
+            }
+
             // SequenceEqual depends on order, so a merely reordered list falls through. Both
             // Except queries then yield nothing and only the snapshot is replaced.
             if (usbDevices.SequenceEqual(activeUsbDevices, usbDeviceComparer))
