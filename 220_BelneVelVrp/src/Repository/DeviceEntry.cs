@@ -815,9 +815,10 @@ namespace BelneVel.Vrp.Repository
 				dataAccess.Dispose();
 			}
 
-			// When the read returns null, the pending flag is not cleared here.
+			// When the read returns null, only the pending flag is cleared, on the dispatcher thread.
 			if (data == null)
 			{
+				this.Dispatcher.BeginInvoke(new Action(() => IsStateInfosQueryPending = false));
 				return;
 			}
 
