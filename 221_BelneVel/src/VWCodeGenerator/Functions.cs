@@ -638,7 +638,7 @@ namespace BelneVel.VWCodeGenerator
 				var convertedContent = userIniFile.ConvertedContent;
 
 				// Converted Content nachtŠglich schreiben
-				var fs = new FileStream(userIniFilePath, FileMode.OpenOrCreate, FileAccess.Write);
+				var fs = new FileStream(userIniFilePath, FileMode.Create, FileAccess.Write);
 				using (var sw = new StreamWriter(fs))
 				{
 					sw.Write(convertedContent);
