@@ -91,6 +91,7 @@ namespace BelneVel.VWCodeGenerator.IlfFactory
                     if (ListItems.Contains(value))
                     {
                         pos = 1 + listFieldItems.IndexOf(listFieldItems.GetListFieldItem(value));
+                        selectItemError = false;
                     }
                     else
                     {
@@ -151,6 +152,7 @@ namespace BelneVel.VWCodeGenerator.IlfFactory
                 if (lfi.Key == itemKey)
                 {
                     pos = 1 + listFieldItems.IndexOf(listFieldItems.GetListFieldItem(lfi.Value));
+                    selectItemError = false;
                     if(forcedItem != null && !AddMissingItem)
                     {
                         listFieldItems.Remove(forcedItem);
@@ -167,6 +169,7 @@ namespace BelneVel.VWCodeGenerator.IlfFactory
                 ListItems.Add(forcedItem);
                 // The forced item was just appended, so the count is its 1-based position.
                 pos = listFieldItems.Count;
+                selectItemError = false;
                 return true;
             }
             Position = 1;
