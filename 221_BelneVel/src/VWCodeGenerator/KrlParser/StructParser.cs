@@ -104,7 +104,7 @@ namespace BelneVel.VWCodeGenerator.KrlParser
 		private string GetSubStructure(string structure, ref int start)
 		{
 			structure = structure.Trim();
-			structure = structure.TrimEnd(new char[] { '}' });
+			structure = structure.EndsWith("}") ? structure.Remove(structure.Length - 1, 1) : structure;
 			structure = structure.TrimStart(new char[] { '{' });
 			int indexOSearchedOper = structure.IndexOf("{", start, StringComparison.Ordinal);
 			if (indexOSearchedOper == -1)
