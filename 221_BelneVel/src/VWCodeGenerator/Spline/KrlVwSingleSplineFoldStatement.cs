@@ -233,9 +233,9 @@ namespace BelneVel.VWCodeGenerator.Spline
                 // Need to assume that TargetPointNumber and HelpPointNumber are in sequence,
                 // nextPointIndex will be proper after the first one
                 firstPointIndex = motionNode.HelpPointNumber;
-                // nextPointIndex is set to the target number, not one past it. The following fold
-                // relies on the help and target numbers being consecutive.
-                nextPointIndex = motionNode.TargetPointNumber;
+                // nextPointIndex is set one past the target number. The following fold relies on
+                // the help and target numbers being consecutive.
+                nextPointIndex = motionNode.TargetPointNumber + 1;
                 secondPointIndex = motionNode.TargetPointNumber;
             }
             else
