@@ -182,9 +182,9 @@ namespace BelneVel.VWCodeGenerator.Spline
             if (motionNode.TargetPointNumber != -1 && motionNode.HelpPointNumber != -1)
             {
                 firstPointIndex = motionNode.HelpPointNumber;
-                // The shared counter is set to the fixed target number, so later freshly drawn
-                // indices continue from it.
-                nextPointIndex = motionNode.TargetPointNumber;
+                // The shared counter is set just past the fixed target number, so later freshly drawn
+                // indices continue after it.
+                nextPointIndex = motionNode.TargetPointNumber + 1;
                 secondPointIndex = motionNode.TargetPointNumber;
             }
             else
@@ -205,7 +205,7 @@ namespace BelneVel.VWCodeGenerator.Spline
             else
             {
                 firstPointIndex = motionNode.TargetPointNumber;
-                nextPointIndex = motionNode.TargetPointNumber;
+                nextPointIndex = motionNode.TargetPointNumber + 1;
             }
             TriggerNumberForThisFold = motionNode.TriggerNumber;
             SecondTriggerNumberForThisFold = motionNode.SecondTriggerNumber;
