@@ -16,6 +16,7 @@ namespace BelneVel.VWCodeGenerator
         /// </summary>
         private void ProcessServoGun(BRAVIDOR.KRC.VW.Design.TreeNode thisStatement)
         {
+            KrlServoGunSpsFoldStatement servoGunStatement = null;
             try
             {
                 WeldProgramCall servoGun = (WeldProgramCall)thisStatement;
@@ -28,7 +29,7 @@ namespace BelneVel.VWCodeGenerator
                 // The fold is added to the parent's SPS statements before its advance and main
                 // statements are filled. Later additions go into the same object that is already
                 // in the list.
-                KrlServoGunSpsFoldStatement servoGunStatement = new KrlServoGunSpsFoldStatement(servoGun.SourceString.Trim(), "VW_SPS",
+                servoGunStatement = new KrlServoGunSpsFoldStatement(servoGun.SourceString.Trim(), "VW_SPS",
                    "SERVOGUN", currentParentFold.MakeSecondTrigger, new string[] { null, servoGun.SourceString.Trim(), "SERVOGUN" });
                 currentParentFold.SpsStatements.Add(servoGunStatement);
 
@@ -147,8 +148,11 @@ namespace BelneVel.VWCodeGenerator
                 // filled.
                 currentParentFold.ServoGun = servoGunStatement;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                if (servoGunStatement != null)
+                    currentParentFold.SpsStatements.Remove(servoGunStatement);
+                this.LogText(string.Format("{0}: {1}", this.ErrorClassification(ex), thisStatement.SourceString.Trim()));
             }
         }
 
