@@ -457,8 +457,8 @@ namespace BelneVel.VWCodeGenerator
                 CreateKRLModule();
                 SetCallbacks();
                 // The callback set is removed right after processing, and callbackSet goes back to
-                // -1 only on success. After an exception, which is swallowed, callbackSet keeps
-                // its old value.
+                // -1 only on success. After an exception, which is passed on to the caller,
+                // callbackSet keeps its old value.
                 parseTree.ProcessTree(callbackSet);
                 // Removal is done by name, so callbackName has to stay the same between
                 // SetCallbacks and this call.
@@ -469,7 +469,7 @@ namespace BelneVel.VWCodeGenerator
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 
