@@ -62,8 +62,8 @@ namespace BelneVel.VWCodeGenerator.Vv_user
 
         private void ParseContent(string content)
         {
-            // The number group may be empty, so "[P]" gives an empty value that int.Parse rejects
-            // with an exception.
+            // The number group may be empty, so "[P]" gives an empty value that is not read as a
+            // parameter number.
             Regex beginReg = new Regex(@"^\[P(?<Number>\d*)\]{1}", RegexOptions.IgnoreCase);
             Regex endReg = new Regex(@"^\[GRUPPENENDE\]{1}", RegexOptions.IgnoreCase);
             string[] lines = content.Split(new[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
@@ -79,9 +79,9 @@ namespace BelneVel.VWCodeGenerator.Vv_user
                 var match = beginReg.Match(line);
                 if (match.Success)
                 {
-                    if (match.Groups["Number"].Success)
+                    int parNumber;
+                    if (match.Groups["Number"].Success && int.TryParse(match.Groups["Number"].Value, out parNumber))
                     {
-                        var parNumber = int.Parse(match.Groups["Number"].Value);
                         bool isEnd = false;
 
                         // Collects lines until the next parameter header, an end marker, or the
