@@ -44,9 +44,9 @@ namespace BelneVel.VWCodeGenerator
             if (motionNode.TargetPointNumber != -1 && motionNode.HelpPointNumber != -1)
             {
                 firstPointIndex = motionNode.HelpPointNumber;
-                // When the node's numbers are used, nextPointIndex is set to the target number
-                // rather than one past it.
-                nextPointIndex = motionNode.TargetPointNumber;
+                // When the node's numbers are used, nextPointIndex is set to one past the target
+                // number.
+                nextPointIndex = motionNode.TargetPointNumber + 1;
                 secondPointIndex = motionNode.TargetPointNumber;
             }
             else
