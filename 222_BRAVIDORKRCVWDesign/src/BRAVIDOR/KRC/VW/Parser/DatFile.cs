@@ -117,7 +117,10 @@ namespace BRAVIDOR.KRC.VW.Parser
       /// <param name="fileName">Name of the DAT-file.</param>
       public void ReadDatFile(string fileName)
       {
-        ReadDatFile(new KRCFileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read));
+        using (System.IO.Stream datFileStream = new KRCFileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+        {
+          ReadDatFile(datFileStream);
+        }
       }
 
       /// <summary>
