@@ -328,7 +328,13 @@ namespace BRAVIDOR.KRC.VW.Parser
 
 							thisToken = new IntegerLiteral(Convert.ToInt32(text.Substring(tokenStart, i - tokenStart)));
 						}
-						else if (Char.IsLetter(text, i - 1))
+						else if (!Char.IsLetter(text, i - 1))
+						{
+							StringCollection messages = new StringCollection();
+							messages.Add(sourceText);
+							throw new VWProgramException(VWProgramError.InvalidExpression, messages);
+						}
+						else
 						{
 							// Some Alphanumeric
 							while (i < text.Length && Char.IsLetter(text, i))
@@ -519,7 +525,7 @@ namespace BRAVIDOR.KRC.VW.Parser
 					case TokenTypes.IntegerOperator:
 					case TokenTypes.RelationalOperator:
 
-						// Tree building: an operator on the stack is folded in only when the new
+						// Tree building: operators on the stack are folded in while the new
 						// operator's OperatorPrecedence is equal or higher. The finished operator
 						// becomes the new operator's left operand. Otherwise the pending operand
 						// is attached directly and the stack grows.
@@ -531,6 +537,14 @@ namespace BRAVIDOR.KRC.VW.Parser
 						{
 							popedOperator = (Operator)operatorStack.Pop();
 							popedOperator.RightOperand = previousToken;
+							while (operatorStack.Count > 0 &&
+								 operatorStack.Peek().GetType() != typeof(ParenthesizedExpression) &&
+								 ((Operator)thisToken).OperatorPrecedence >= ((Operator)operatorStack.Peek()).OperatorPrecedence)
+							{
+								Operator lowerOperator = (Operator)operatorStack.Pop();
+								lowerOperator.RightOperand = popedOperator;
+								popedOperator = lowerOperator;
+							}
 							((BinaryOperator)thisToken).LeftOperand = popedOperator;
 						}
 						else
