@@ -1102,7 +1102,7 @@ namespace BRAVIDOR.KRC.VW.Parser
                     }
                     else if (matches.Groups[KRLFuncCallGroup].Length > 0)
                     {
-                      foldNode = ParserFunctions.ParseVwUserCall(matches, lineNumber);
+                      foldNode = ParserFunctions.ParseVwUserCall(matches, theLineNumber);
                     }
                     else if (matches.Groups[LabelGroup].Length > 0)
                     {
@@ -1305,7 +1305,7 @@ namespace BRAVIDOR.KRC.VW.Parser
                     {
                       // A new block discards the statements of the previous block, so index 0 is
                       // always the newest SplineBlock.
-                      foldNode = ParseSplineBlockStatement(matches, lineNumber);
+                      foldNode = ParseSplineBlockStatement(matches, theLineNumber);
                       splinBlock.Clear();
                       splinBlock.Add(foldNode);
                     }
@@ -1313,14 +1313,14 @@ namespace BRAVIDOR.KRC.VW.Parser
                     {
                       // The movement reads its orientation from the block statements collected so
                       // far, so it has to be parsed before it is appended to them.
-                      foldNode = ParseSplineMovementStatement(matches, lineNumber, currentLine, splinBlock,
+                      foldNode = ParseSplineMovementStatement(matches, theLineNumber, currentLine, splinBlock,
                         theDATFile, datFileStream);
                       splinBlock.Add(foldNode);
                     }
                     else if (matches.Groups[EndSplineMovementGroup].Length > 0 ||
                              matches.Groups[EndSplineBlockGroup].Length > 0)
                     {
-                      foldNode = ParseEndSplineMovementStatement(matches, lineNumber, currentLine, splinBlock,
+                      foldNode = ParseEndSplineMovementStatement(matches, theLineNumber, currentLine, splinBlock,
                         theDATFile, datFileStream);
                       // An Endspline fold without a preceding SPLINE fold leaves no SplineBlock at
                       // index 0. The cast on the next line then throws, and the line becomes an
@@ -1333,7 +1333,7 @@ namespace BRAVIDOR.KRC.VW.Parser
                     }
                     else if (matches.Groups[SingleSplineGroup].Length > 0)
                     {
-                      foldNode = ParseSingleSplineMotionStatement(matches, lineNumber, currentLine,
+                      foldNode = ParseSingleSplineMotionStatement(matches, theLineNumber, currentLine,
                         theDATFile, datFileStream);
                     }
 
@@ -1443,7 +1443,7 @@ namespace BRAVIDOR.KRC.VW.Parser
                 theLineNumber);
 
               // If we've no statement node, use resulting error statement
-              if (myStack.Count == 0)
+              if ((myStack.Count == 0) || (myStack.Peek() == null))
               {
                 theProgramTree.AddNode(foldNode);
               }
@@ -1478,7 +1478,7 @@ namespace BRAVIDOR.KRC.VW.Parser
                 new VWProgramException(VWProgramError.InternalError,values),stmt,
                 theLineNumber);
               // If we've no statement node, use resulting error statement
-              if (myStack.Count == 0)
+              if ((myStack.Count == 0) || (myStack.Peek() == null))
               {
                 theProgramTree.AddNode(foldNode);
               }
@@ -1975,7 +1975,8 @@ namespace BRAVIDOR.KRC.VW.Parser
       // Finds the last "<n>:" in the line and reads up to the next ',' or the end of the line,
       // e.g. for "%P 3:17, 4:20" parameter 4 yields 20. A match at index 0 counts as not found,
       // which is fine because fold lines start with ';'.
-      int startIndex = foldSource.LastIndexOf(parameterNumber + ":");
+      Match paramMatch = Regex.Match(foldSource, "(?<!\\d)" + parameterNumber + ":", RegexOptions.RightToLeft);
+      int startIndex = paramMatch.Success ? paramMatch.Index : -1;
 
       if (startIndex > 0)
       {
