@@ -84,6 +84,7 @@ namespace BRAVIDOR.KRC.VW.Design {
         private static int MyCallbackSet = -1;
 		private string ExpressionString;
 		private bool BuildKRLString;
+		private static ExpressionStringBuilder MyBoundInstance;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="ExpressionStringBuilder"/> class.
@@ -92,10 +93,11 @@ namespace BRAVIDOR.KRC.VW.Design {
 			// The callback set is created and filled only once per process, while MyCallbackSet is
 			// -1. Every delegate is bound to the instance that runs this block, so the
 			// string-building fields of that first instance are the ones the callbacks write to. A
-			// later BuildExpressionString call on another instance sets and returns its own
-			// fields.
+			// later BuildExpressionString call on another instance passes the work on to that
+			// first instance.
 			if(ExpressionStringBuilder.MyCallbackSet == -1) {
 				ExpressionStringBuilder.MyCallbackSet = Parser.Parser.CreateCallbackSet("ExpressionStringBuilder");
+				ExpressionStringBuilder.MyBoundInstance = this;
 
 				// Binary operators and operands
 				AdditionOperation.SetReadCallback(new ProcessOperatorDelegate(this.MyReadAdd), MyCallbackSet);
@@ -156,6 +158,9 @@ namespace BRAVIDOR.KRC.VW.Design {
 		public  string BuildExpressionString(Expression theExpression, bool theBuildKRLString) {
 			// The mode and the output string are shared state used by every callback during one
 			// traversal, so calls on this class must not overlap or nest.
+			if(ExpressionStringBuilder.MyBoundInstance != null && ExpressionStringBuilder.MyBoundInstance != this) {
+				return ExpressionStringBuilder.MyBoundInstance.BuildExpressionString(theExpression, theBuildKRLString);
+			}
 			this.BuildKRLString = theBuildKRLString;
 			// Cleared before each traversal, because every callback only appends to this string.
 			this.ExpressionString = "";
