@@ -102,6 +102,7 @@ namespace BRAVIDOR.KRC.VW.Design
                                 // movements under the block. A MacroStep is pushed only when it is
                                 // a definition.
                                 if (newFoldStatement is Motion || newFoldStatement is SearchMotion ||
+                                    newFoldStatement is ExpertFold ||
                                     newFoldStatement is SingleSplineMovement ||
                                     (newFoldStatement is MacroStep && ((MacroStep)newFoldStatement).IsDefinition) ||
                                     (newFoldStatement is SplineBlock ||
@@ -176,6 +177,7 @@ namespace BRAVIDOR.KRC.VW.Design
         {
             ParserDebug.DebugFlags = 7u;
             ParseTree newTree = new ParseTree("Command");
+            parentStatements = new Stack();
             try
             {
                 TreeNode? newFoldStatement = null;
@@ -190,8 +192,8 @@ namespace BRAVIDOR.KRC.VW.Design
                             if (leMatch.Groups["TPVW"].Length > 0)
                             {
                                 // The returned node is ignored because TryAddStatementToTree
-                                // already placed it. parentStatements is not reset here, so the
-                                // node lands at the root only when the stack is empty.
+                                // already placed it. parentStatements is reset above, so the
+                                // node lands at the root of this tree.
                                 ParseVwStatement(leMatch, newTree, foldline);
                             }
                         }
