@@ -167,7 +167,7 @@ namespace BRAVIDOR.KRC.VW.Design.Logging
         /// </param>
         public void AddError(string message, bool timeStamp = false)
         {
-            // The message must contain at least one non-empty line, or lines[0] throws. Blank
+            // A message without any non-empty line gives an empty first line. Blank
             // lines and CR/LF pairs collapse, so "a\r\n\r\nb" gives the two lines "a" and "b".
             var lines = message.Split(
                 new[] { '\n', '\r' },
@@ -175,7 +175,7 @@ namespace BRAVIDOR.KRC.VW.Design.Logging
                 StringSplitOptions.RemoveEmptyEntries);
             // Only the first line gets the error banner and the optional time stamp. The following
             // lines are written as plain indented text.
-            AddErrorLine(lines[0], timeStamp);
+            AddErrorLine(lines.Length > 0 ? lines[0] : string.Empty, timeStamp);
             for (var i = 1; i < lines.Length; i++)
             {
                 AddTextLine(lines[i]);
@@ -197,14 +197,13 @@ namespace BRAVIDOR.KRC.VW.Design.Logging
         /// </param>
         public void AddHeadline(string text, bool timeStamp = false)
         {
-            // The blank line is added before splitting, so it stays buffered even if an empty text
-            // makes lines[0] throw.
+            // The blank line is added before splitting. An empty text gives an empty headline.
             AddTextLine(" ", false); // Blank line for visibility
             var lines = text.Split(
                 new[] { '\n', '\r' },
                 int.MaxValue,
                 StringSplitOptions.RemoveEmptyEntries);
-            AddHeadlineString(lines[0], timeStamp);
+            AddHeadlineString(lines.Length > 0 ? lines[0] : string.Empty, timeStamp);
             for (var i = 1; i < lines.Length; i++)
             {
                 AddTextLine(lines[i]);
@@ -224,14 +223,14 @@ namespace BRAVIDOR.KRC.VW.Design.Logging
         public void AddText(string message, bool timeStamp = false)
         {
             // A null or empty message is ignored without writing. A message made only of line
-            // breaks still reaches lines[0] and throws.
+            // breaks is written as one empty line.
             if (!string.IsNullOrEmpty(message))
             {
                 var lines = message.Split(
                     new[] { '\n', '\r' },
                     int.MaxValue,
                     StringSplitOptions.RemoveEmptyEntries);
-                AddTextLine(lines[0], timeStamp);
+                AddTextLine(lines.Length > 0 ? lines[0] : string.Empty, timeStamp);
                 for (var i = 1; i < lines.Length; i++)
                 {
                     AddTextLine(lines[i]);
@@ -365,10 +364,15 @@ namespace BRAVIDOR.KRC.VW.Design.Logging
                 Close();
                 PrepareFileWriting();
                 // The writer opens in append mode, so each Write adds to the file instead of
-                // replacing it. Only IOException is caught here, and it leaves writer null.
+                // replacing it. IO and access errors are caught here, and they leave writer null.
                 writer = new StreamWriter(logFile, true);
             }
             catch (IOException ex)
+            {
+                trace.WriteException(ex, false);
+                writer = null;
+            }
+            catch (UnauthorizedAccessException ex)
             {
                 trace.WriteException(ex, false);
                 writer = null;
