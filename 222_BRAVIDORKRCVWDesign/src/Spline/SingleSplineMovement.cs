@@ -57,9 +57,10 @@ namespace BRAVIDOR.KRC.VW.Design.Spline
             PlcTriggerTime = thePlcTriggerTime;
             Tool = theTool;
             Base = theBase;
-            // The comparison uses the raw argument, which must equal "PTP" exactly. Any other
-            // string selects the CP limit of 2000.
-            int maxVelocity = (movementType == "PTP")
+            // The comparison uses the raw argument, which must equal "PTP" or "SPTP", ignoring case.
+            // Any other string selects the CP limit of 2000.
+            int maxVelocity = (string.Equals(movementType, "PTP", System.StringComparison.InvariantCultureIgnoreCase)
+                || string.Equals(movementType, "SPTP", System.StringComparison.InvariantCultureIgnoreCase))
                 ? MaxVelocityPtp : MaxVelocityCp;
 
             // The type is accepted when it occurs anywhere in "SPTPSCIRSLIN", ignoring case. This
