@@ -287,7 +287,7 @@ public class IntegerTriggeredAssignment : TreeNode
 		if(theTarget.GetType() != typeof(AnalogOutput)
 				&& theTarget.GetType() != typeof(BinaryOutput)
 				&& theTarget.GetType() != typeof(AnalogVprop)
-				&& theTarget.GetType() != typeof(AnalogVprop)
+				&& theTarget.GetType() != typeof(BinaryVprop)
 				&& theTarget.GetType() != typeof(AnalogOffset))
 			throw new VWProgramException(VWProgramError.BadTriggerTarget);
 		if(theCondition.GetType() != typeof(BooleanOperandExpression)
