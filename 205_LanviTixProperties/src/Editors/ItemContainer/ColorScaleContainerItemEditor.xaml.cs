@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using LanviTix.Properties.Editors.MultiExtendable;
@@ -40,7 +41,7 @@ namespace LanviTix.Properties.Editors.ItemContainer
          // Only a single selection holding exactly three values is shown, because the three are
          // placed by index into the whisker group; anything else leaves the editor empty and
          // unsubscribed.
-         if( !( propertyItem?.SelectedObjects[0]?.Value is ContainerItemData currentContainerItemData ) ||
+         if( !( propertyItem?.SelectedObjects?.FirstOrDefault()?.Value is ContainerItemData currentContainerItemData ) ||
             currentContainerItemData.Values.Count != 3 )
          {
             return;
