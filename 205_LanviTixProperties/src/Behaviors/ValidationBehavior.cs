@@ -96,13 +96,13 @@ namespace LanviTix.Properties.Behaviors
 			System.Windows.Controls.Validation.ClearInvalid(bindingExpression);
 			// Mirrors the error message into automation help text, and resets it to empty when the
 			// value is valid.
-			AutomationProperties.SetHelpText(this, string.Empty);
+			AutomationProperties.SetHelpText(AssociatedObject, string.Empty);
 		}
 
 		protected void MarkInvalid(BindingExpressionBase bindingExpression, string errorText)
 		{
 			System.Windows.Controls.Validation.MarkInvalid(bindingExpression, new ValidationError(DummyRule.Instance, bindingExpression, errorText, null));
-			AutomationProperties.SetHelpText(this, errorText);
+			AutomationProperties.SetHelpText(AssociatedObject, errorText);
 		}
 
 		protected void OnValidate()
