@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using LanviTix.Properties;
 using LanviTix.Properties.Resolvers;
+using LanviTix.Utils.LockConditions;
 using Xunit;
 
 namespace AddOns3D.Tests
@@ -37,6 +38,15 @@ namespace AddOns3D.Tests
                 Assert.Equal(25, tool.Speed);
                 Assert.Equal(new[] { "Value" }, changed);
             }
+        }
+
+        [Fact]
+        public void LockConditionIsReadFromItsOwnEntryNotFromTheUnit()
+        {
+            var lockCondition = new LockCondition(_ => true, "Locked while running");
+            IPropertyDescriptor speed = PropertySetup.For("Speed", 5.0).SetUnit("mm/s").WithLockCondition(lockCondition);
+
+            Assert.Equal(lockCondition.ToString(), speed.GetLockCondition());
         }
 
         [PropertyTranslator(typeof(ToolTranslator))]
