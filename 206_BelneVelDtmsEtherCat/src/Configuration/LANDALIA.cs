@@ -87,9 +87,13 @@ namespace BelneVel.Dtms.EtherCat.Configuration
 
         public void ReadXml(System.Xml.XmlReader reader)
         {
-            // The flag must be the first attribute. Its name is not checked.
-            reader.MoveToAttribute(0);
-            ReadOnly = reader.ReadContentAsBoolean();
+            // The flag must be the first attribute. Its name is not checked; without attributes
+            // the flag stays false.
+            if (reader.AttributeCount > 0)
+            {
+                reader.MoveToAttribute(0);
+                ReadOnly = reader.ReadContentAsBoolean();
+            }
             // Any attribute beyond the first is reported as unexpected.
             if (reader.AttributeCount > 1)
             {
