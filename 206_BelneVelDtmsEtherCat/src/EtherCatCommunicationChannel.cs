@@ -559,13 +559,12 @@ namespace BelneVel.Dtms.EtherCat
 
                     if (mse != null)
                     {
-                        this.Report(mse);
+                        throw mse;
                     }
                     else
                     {
                         // A bare throw rethrows the whole AggregateException at the first inner
-                        // exception that is not a MasterStackException. Any master stack errors
-                        // after it in the list are then not reported.
+                        // exception that is not a MasterStackException.
                         throw;
                     }
                 }
