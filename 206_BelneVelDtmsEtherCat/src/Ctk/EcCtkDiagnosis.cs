@@ -440,7 +440,10 @@ namespace BelneVel.Dtms.EtherCat.Ctk
             }
 
             uint AoeErrorCode, returnedDataSize;
-            EcSlaveDiagAoe.Create(diagSlave).Write(targetPort, indexGroup, indexOffset, data, out AoeErrorCode, out returnedDataSize);
+            if (!EcSlaveDiagAoe.Create(diagSlave).Write(targetPort, indexGroup, indexOffset, data, out AoeErrorCode, out returnedDataSize))
+            {
+                throw new MasterStackException(this.Device.LastErrorCode, this.Device.LastErrorText, true);
+            }
         }
         public byte[] AoeReadWrite(ushort physicalAddress, ushort targetPort, uint indexGroup, uint indexOffset, uint readDataLength, byte[] data)
         {
