@@ -1,0 +1,35 @@
+using System.IO;
+using System.Text;
+using BelneVel.Dtms.Common;
+using BelneVel.Dtms.EtherCat.Configuration;
+using BelneVel.Dtms.EtherCat.DeviceModel;
+using Xunit;
+
+namespace Dtms.Tests
+{
+    /// <summary>
+    /// The EtherCAT DTM's configuration file and the connection rules it holds.
+    /// </summary>
+    public class EtherCatConfigurationTests
+    {
+        /// <summary>
+        /// A device type written as an empty element keeps no keys, and the device type after it is still read
+        /// with its own definition.
+        /// </summary>
+        [Fact]
+        public void AnEmptyDeviceTypeDoesNotTakeTheNextOne()
+        {
+            const string Xml = "<configuration><EtherCatDeviceTypes>"
+                + "<EtherCatDeviceType Type=\"Empty\" />"
+                + "<EtherCatDeviceType Type=\"Coupler\"><EtherCatDeviceTypeDefinition VendorId=\"1\" ProductCode=\"2\" /></EtherCatDeviceType>"
+                + "</EtherCatDeviceTypes></configuration>";
+
+            var root = new MemoryStream(Encoding.UTF8.GetBytes(Xml)).Read<ConfigurationRoot>();
+
+            Assert.Equal(2, root.DeviceTypes.Length);
+            Assert.Empty(root.DeviceTypes[0].DeviceKeys);
+            Assert.Equal("Coupler", root.DeviceTypes[1].Name);
+            Assert.Contains(new VendorProductKey(1, 2), root.DeviceTypes[1].DeviceKeys);
+        }
+    }
+}
