@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using BelneVel.Dtms.Common;
@@ -30,6 +31,17 @@ namespace Dtms.Tests
             Assert.Empty(root.DeviceTypes[0].DeviceKeys);
             Assert.Equal("Coupler", root.DeviceTypes[1].Name);
             Assert.Contains(new VendorProductKey(1, 2), root.DeviceTypes[1].DeviceKeys);
+        }
+
+        /// <summary>
+        /// A source condition with a count term and the NoPortConflicts flag holds when the count matches.
+        /// </summary>
+        [Fact]
+        public void AConditionWithNoPortConflictsHoldsWhenTheCountMatches()
+        {
+            var handler = new ConnectionConditionHandler("Coupler=2; NoPortConflicts");
+
+            Assert.True(handler.ConditionsFulfilled(new List<string> { "Coupler=2" }, null, null, null));
         }
     }
 }
