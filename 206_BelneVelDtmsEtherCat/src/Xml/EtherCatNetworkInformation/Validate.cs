@@ -52,8 +52,8 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatNetworkInformation
                             if (localName == "Data")
                             {
                                 Data = SerializerHelper.ReadElementContentAsBinHex(reader);
-                                // The ReadElementContent calls already move past the element, so
-                                // the loop continues without calling Read again.
+                                // These reads stop on the element's end tag, which the loop's Read
+                                // steps past.
                                 continue;
                             }
                             if (localName == "DataMask")
@@ -63,7 +63,7 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatNetworkInformation
                             }
                             if (localName == "Timeout")
                             {
-                                Timeout = reader.ReadElementContentAsInt();
+                                Timeout = XmlConvert.ToInt32(reader.ReadString());
                                 timeoutSpecified = true;
                                 continue;
                             }
