@@ -132,7 +132,7 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
             SerializerHelper.WriteAttribute(writer, "DScale", this.DScale);
 
             // enum
-            writer.WriteRaw(Value);
+            writer.WriteString(Value);
 
             writer.WriteEndElement();
         }
