@@ -68,6 +68,27 @@ namespace Dtms.Tests
         }
 
         /// <summary>
+        /// An ENI init command written without whitespace between its children is read whole: the reads that move
+        /// past their element's end tag (Transition, Ado) no longer make the loop skip the next child.
+        /// </summary>
+        [Fact]
+        public void ACompactInitCommandIsReadWhole()
+        {
+            var command = new BelneVel.Dtms.EtherCat.Xml.EtherCatNetworkInformation.InitCommand();
+            using (var reader = XmlReader.Create(new StringReader(
+                "<InitCmd><Transition>IP</Transition><Cmd>2</Cmd><Ado>#x120</Ado><Retries>3</Retries></InitCmd>")))
+            {
+                reader.MoveToContent();
+                command.ReadXml(reader);
+            }
+
+            Assert.Equal(Transition.InitToPreoperational, Assert.Single(command.Transition));
+            Assert.Equal((byte)2, command.Command);
+            Assert.Equal((ushort)0x120, command.MemoryOffset);
+            Assert.Equal((ushort)3, command.Retries);
+        }
+
+        /// <summary>
         /// The ESI checker reports a device without a revision number as invalid (its file and identity); the engine
         /// keeps the two valid slaves, and the ENI description of the I/O slave has the ports of its physics.
         /// </summary>
