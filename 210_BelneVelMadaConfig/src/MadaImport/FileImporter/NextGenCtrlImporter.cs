@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
@@ -129,10 +130,13 @@ namespace BelneVel.MadaConfig.MadaImport.FileImporter
 
         private void ReadData(IKinematicNodeWrapper kinematicNodeWrapper, IDrive drive)
         {
-            // The tool motor for this wrapper is chosen by its index within the channel.
-            int index = kinematicNodeWrapper.ParentDriveChannel.IndexOf(kinematicNodeWrapper);
+            // The tool motors hold one entry per drive of the channel, so this joint's first drive
+            // comes after the drives of the wrappers ahead of it.
+            int index = kinematicNodeWrapper.ParentDriveChannel
+                .Take(kinematicNodeWrapper.ParentDriveChannel.IndexOf(kinematicNodeWrapper))
+                .Sum(w => w.KinematicNode.Joint.Drives.Count);
             if (axis.ToolMotor.Length <= index) {
-                // A channel with more wrappers than tool motors cancels the whole import rather
+                // A channel with fewer tool motors than drives cancels the whole import rather
                 // than skipping one joint.
                 throw new CancelException();
             }
