@@ -40,7 +40,7 @@ namespace BelneVel.VWCodeGenerator
             if (motionNode.TargetPointNumber != -1 && motionNode.HelpPointNumber != -1)
             {
                 firstPointIndex = motionNode.HelpPointNumber;
-                nextPointIndex = motionNode.TargetPointNumber;
+                nextPointIndex = motionNode.TargetPointNumber + 1;
                 secondPointIndex = motionNode.TargetPointNumber;
             }
             else
