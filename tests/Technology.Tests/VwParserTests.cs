@@ -68,5 +68,24 @@ namespace Technology.Tests
             Assert.Equal(5, motion.TargetPointNumber);
             Assert.Equal(3, motion.TriggerNumber);
         }
+
+        private static int Evaluate(ExpressionToken token)
+        {
+            switch (token)
+            {
+                case IntegerLiteral literal: return literal.Value;
+                case SubtractionOperation sub: return Evaluate(sub.LeftOperand) - Evaluate(sub.RightOperand);
+                case MultiplicationOperation mul: return Evaluate(mul.LeftOperand) * Evaluate(mul.RightOperand);
+                default: throw new NotSupportedException(token.GetType().Name);
+            }
+        }
+
+        [Fact]
+        public void SubtractionAfterAProductIsGroupedFromTheLeft()
+        {
+            Expression expression = ExpressionParser.ParseArithmeticExpression("9 - 2 * 3 - 1");
+
+            Assert.Equal(2, Evaluate(expression.RootToken));
+        }
     }
 }
