@@ -1,9 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using BelneVel.Common.KfdXml.Model;
 using BelneVel.VWCodeGenerator;
 using BelneVel.VWCodeGenerator.Interfaces;
+using BelneVel.VWCodeGenerator.KrlParser;
 using Xunit;
 
 namespace Technology.Tests
@@ -85,6 +87,17 @@ namespace Technology.Tests
             string again, triggerAgain, secondAgain;
             Assert.True(Generator().GenerateFoldKrl("folge1.src", fold.Replace("\r", string.Empty).Split('\n'), 5, 0, 3, 0, out again, out triggerAgain, out secondAgain));
             Assert.Equal(fold, again);
+        }
+
+        [Fact]
+        public void NestedStructureValueIsReadAsOneComponent()
+        {
+            // Run with a time limit: a nested structure once kept the parser looping.
+            var parse = Task.Run(() => new StructParser("{LDAT: VEL 2, CB {AUX_PT {ORI #CONSIDER}}}"));
+
+            Assert.True(parse.Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal("2", parse.Result.Components["vel"]);
+            Assert.Equal("{AUX_PT {ORI #CONSIDER}}", parse.Result.Components["cb"]);
         }
     }
 }
