@@ -20,13 +20,13 @@ namespace BelneVel.Controls.TextBox
     protected void ClearInvalid(BindingExpressionBase bindingExpression)
     {
       System.Windows.Controls.Validation.ClearInvalid(bindingExpression);
-      AutomationProperties.SetHelpText(this, string.Empty);
+      AutomationProperties.SetHelpText(AssociatedObject, string.Empty);
     }
 
     protected void MarkInvalid(BindingExpressionBase bindingExpression, string errorText)
     {
       System.Windows.Controls.Validation.MarkInvalid(bindingExpression, new ValidationError(darule, bindingExpression, errorText, null));
-      AutomationProperties.SetHelpText(this, errorText);
+      AutomationProperties.SetHelpText(AssociatedObject, errorText);
     }
 
     protected override void OnValidate()
