@@ -117,7 +117,7 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.DistanceCalculator.Manager
             // the node lists, so selecting another component rebuilds its calculator.
             if (detector == this._detectorManager.SelectionDetector)
             {
-                settingsString += this._selectionVsWorldDetectorService.GetSelectedSimComponent().Name;
+                settingsString += this._selectionVsWorldDetectorService.GetSelectedSimComponent()?.Name;
             }
             else
             {
