@@ -126,6 +126,18 @@ namespace Update.Tests
         }
 
         [Fact]
+        public void ScriptFolder_WithAnUnreadableVersion_KeepsTheFolderIdentity()
+        {
+            var script = Directory.CreateDirectory(Path.Combine(root, "Cleanup")).FullName;
+            File.WriteAllText(Path.Combine(script, "RUN.BAT"), "echo");
+            File.WriteAllText(Path.Combine(script, "version.ini"), "[Version]\nName=CleanupTool\nVersion=1\n");
+
+            var package = new ScriptPackageProvider().GetPackage(script);
+
+            Assert.Equal(("Cleanup", "0.0", "script"), (package.PackageName, package.PackageVersion, package.PackageType));
+        }
+
+        [Fact]
         public void PackageProviders_FindPackagesInADirectoryTree_WithoutDescendingIntoPackages()
         {
             var tree = Directory.CreateDirectory(Path.Combine(root, "tree")).FullName;
