@@ -149,11 +149,7 @@ namespace BelneVel.MadaConfig.MadaImport.FileImporter
 
         private void ImportToolMotors(Axis axis, IKinematicNodeWrapper kinematicNodeWrapper)
         {
-            // The drive count of the wrappers ahead of this one in its channel is the first
-            // tool-motor index for its drives; with one drive ahead and two here, entries 1 and 2 are used.
-            int wrapperIndex = kinematicNodeWrapper.ParentDriveChannel.IndexOf(kinematicNodeWrapper);
-            int drivesStartingIndex = kinematicNodeWrapper.ParentDriveChannel.Cast<IKinematicNodeWrapper>()
-                .Take(wrapperIndex).Sum(w => w.KinematicNode.Joint.Drives.Count);
+            int drivesStartingIndex = GetFirstToolMotorIndex(kinematicNodeWrapper);
 
             for (int i = 0; i < kinematicNodeWrapper.KinematicNode.Joint.Drives.Count; i++) {
                 IDrive drive = kinematicNodeWrapper.KinematicNode.Joint.Drives[i];
@@ -173,6 +169,17 @@ namespace BelneVel.MadaConfig.MadaImport.FileImporter
         /// Returns the axis file path for a channel, preferring the drive-tech entry whose ID
         /// matches the channel id.
         /// </summary>
+        /// <summary>
+        /// The drive count of the wrappers ahead of this one in its channel is the first
+        /// tool-motor index for its drives; with one drive ahead and two here, entries 1 and 2 are used.
+        /// </summary>
+        internal static int GetFirstToolMotorIndex(IKinematicNodeWrapper kinematicNodeWrapper)
+        {
+            int wrapperIndex = kinematicNodeWrapper.ParentDriveChannel.IndexOf(kinematicNodeWrapper);
+            return kinematicNodeWrapper.ParentDriveChannel.Cast<IKinematicNodeWrapper>()
+                .Take(wrapperIndex).Sum(w => w.KinematicNode.Joint.Drives.Count);
+        }
+
         internal static string GetPathToAxisFile(DriveChannel driveChannel, DriveTech driveTechFileModel, IFilePathProvider filePathProvider)
         {
             foreach (FileModel.NextGenDriveTech.Axis axisModel in driveTechFileModel.AxisConfig) {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.KinematicMachine;
@@ -132,9 +131,7 @@ namespace BelneVel.MadaConfig.MadaImport.FileImporter
         {
             // The tool motors hold one entry per drive of the channel, so this joint's first drive
             // comes after the drives of the wrappers ahead of it.
-            int index = kinematicNodeWrapper.ParentDriveChannel
-                .Take(kinematicNodeWrapper.ParentDriveChannel.IndexOf(kinematicNodeWrapper))
-                .Sum(w => w.KinematicNode.Joint.Drives.Count);
+            int index = NextGenAxisImporter.GetFirstToolMotorIndex(kinematicNodeWrapper);
             if (axis.ToolMotor.Length <= index) {
                 // A channel with fewer tool motors than drives cancels the whole import rather
                 // than skipping one joint.
