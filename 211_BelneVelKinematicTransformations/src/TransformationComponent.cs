@@ -133,13 +133,11 @@ namespace BelneVel.KinematicTransformations
         private void ClearCache()
         {
             foreach(var pair in forwardCache)
-                if (pair.Value != null)
-                    pair.Value.Dispose();
+                pair.Value?.Dispose();
             forwardCache.Clear();
 
             foreach(var pair in backwardCache)
-                if (pair.Value != null)
-                    pair.Value.Dispose();
+                pair.Value?.Dispose();
             backwardCache.Clear();
         }
 
