@@ -582,25 +582,7 @@ namespace LanviTix.Programming.Online.Connection.ServiceHost
                     switch (e.ChangeType)
                     {
                         case RepositoryChangeType.Online:
-                            if (System.Threading.Interlocked.CompareExchange(ref connectInProgress, 1, 0) != 0)
-                            {
-                                return;
-                            }
-
-                            try
-                            {
-                                if (!CanConnect())
-                                {
-                                    return;
-                                }
-
-                                Connect();
-                            }
-                            finally
-                            {
-                                System.Threading.Interlocked.Exchange(ref connectInProgress, 0);
-                            }
-
+                            ConnectUnlessConnecting(CanConnect);
                             break;
                         case RepositoryChangeType.Offline:
                             if (!CanDisconnect())
@@ -614,6 +596,33 @@ namespace LanviTix.Programming.Online.Connection.ServiceHost
                             break;
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// Connects when <paramref name="canConnect"/> allows it and no other connect is running;
+        /// true when Connect was called.
+        /// </summary>
+        private bool ConnectUnlessConnecting(Func<bool> canConnect)
+        {
+            if (System.Threading.Interlocked.CompareExchange(ref connectInProgress, 1, 0) != 0)
+            {
+                return false;
+            }
+
+            try
+            {
+                if (!canConnect())
+                {
+                    return false;
+                }
+
+                Connect();
+                return true;
+            }
+            finally
+            {
+                System.Threading.Interlocked.Exchange(ref connectInProgress, 0);
             }
         }
 
@@ -695,25 +704,10 @@ namespace LanviTix.Programming.Online.Connection.ServiceHost
                 switch (ConnectionState)
                 {
                     case OnlineConnectionState.Disconnected:
-                        if (System.Threading.Interlocked.CompareExchange(ref connectInProgress, 1, 0) != 0)
+                        if (ConnectUnlessConnecting(() => ConnectionState == OnlineConnectionState.Disconnected && IsServiceHostAvailable())
+                            && ConnectionState >= OnlineConnectionState.Connected)
                         {
-                            break;
-                        }
-
-                        try
-                        {
-                            if (ConnectionState == OnlineConnectionState.Disconnected && IsServiceHostAvailable())
-                            {
-                                Connect();
-                                if (ConnectionState >= OnlineConnectionState.Connected)
-                                {
-                                    HeartBeatTimer.Interval = TimeSpan.FromSeconds(HeartBeatIdleInterval).TotalMilliseconds;
-                                }
-                            }
-                        }
-                        finally
-                        {
-                            System.Threading.Interlocked.Exchange(ref connectInProgress, 0);
+                            HeartBeatTimer.Interval = TimeSpan.FromSeconds(HeartBeatIdleInterval).TotalMilliseconds;
                         }
 
                         break;
