@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements;
 using UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.PathProcessScopeStatement;
 using UX.LanviTix.ProcessLayer.Common.Path.Properties;
+using Resources = UX.LanviTix.ProcessLayer.Common.Path.Properties.Resources;
 
 namespace UX.LanviTix.ProcessLayer.Common.Path.PropertyProvider.PathScopeStatementEditor
 {
