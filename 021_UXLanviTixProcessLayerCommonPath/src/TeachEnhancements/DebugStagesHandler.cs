@@ -126,10 +126,9 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
 
             if (currentPathSnapperAction != null)
             {
-                // First throws if no teach snapper matches the active snapper name, so this getter
-                // fails when the active snapper changes to one not in the list.
+                // Shows the name of the snapper being inspected, even after the active snapper changes.
                 yield return PropertySetup
-                    .For("pathSnapperName", () => TeachActionSnapperSelectionHelper.TeachSnappers.First(x => x.SnapperName == TeachProperties.Instance.ActiveSnapper).SnapperName)
+                    .For("pathSnapperName", () => currentPathSnapperAction.SnapperName)
                     .WithDisplayName("Snapper Name")
                     .WithGroup("DEBUG")
                     .WithCategory("Snapper Pipeline");
