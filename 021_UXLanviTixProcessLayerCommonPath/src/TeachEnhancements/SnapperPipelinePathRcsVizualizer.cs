@@ -122,6 +122,9 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
             // more pass with the newest positions rather than dropping the change.
             if (!Monitor.TryEnter(lockObject))
             {
+                var pendingPositions = new List<ISnapperPosition>();
+                this.Path.FilteredSegments.ForEach(x => pendingPositions.AddRange(x.Positions));
+                currentRcsPosition = pendingPositions;
                 if (counter <= 1)
                 {
                     counter++;
@@ -219,10 +222,13 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
                 // failure keeps the last drawn path. The catch below swallows errors and timeouts
                 // without any message.
                 var observable=await Task.WhenAll(transformedSegments).ConfigureAwait(false);
-                this.PathSegments.Clear();
-                foreach (var pathSegment in observable)
+                lock (this.PathSegments)
                 {
-                    this.TransformAndWriteResults(pathSegment);
+                    this.PathSegments.Clear();
+                    foreach (var pathSegment in observable)
+                    {
+                        this.TransformAndWriteResults(pathSegment);
+                    }
                 }
             }
             catch
