@@ -85,8 +85,8 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ViewModels
             this._application.Simulation.SimulationStarted += this.OnSimulationStarted;
 
             // Same remove-then-add pattern so repeated activation does not stack handlers.
-            this.onModifierChange -= OnModifierChange;
-            this.onModifierChange += OnModifierChange;
+            HelperViewport.OnModifierChange -= OnModifierChange;
+            HelperViewport.OnModifierChange += OnModifierChange;
 
             this.EventAggregator.Publish(new TeachViewActivatedMessage());
 
@@ -97,7 +97,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ViewModels
         {
             base.OnDeactivate(close);
 
-            this.onModifierChange -= OnModifierChange;
+            HelperViewport.OnModifierChange -= OnModifierChange;
         }
 
         protected void RefreshAction()
@@ -129,8 +129,6 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ViewModels
         #endregion
 
         #region Key Handling
-        private Action<KeyEventArgs> onModifierChange = HelperViewport.OnModifierChange;
-
         private void OnModifierChange(EventArgs e)
         {
             this.RefreshAction();
