@@ -120,9 +120,9 @@ namespace Syritia.Internal.Tci.FdtConnector.Manager
                         throw new ArgumentNullException("tempValue");
                     }
 
-                    // The stored flag is always TrueString; isGeneratedModulEntry is not
-                    // consulted, so entries created from the DTM itself are marked generated too.
-                    currentSubkey.SetValue(ValueNameIsGeneratedModuleEntry, Boolean.TrueString);
+                    // The stored flag is TrueString or FalseString according to isGeneratedModulEntry.
+                    currentSubkey.SetValue(ValueNameIsGeneratedModuleEntry,
+                        isGeneratedModulEntry ? Boolean.TrueString : Boolean.FalseString);
                     tempValue = currentSubkey.GetValue(ValueNameIsGeneratedModuleEntry) as string;
                     if (string.IsNullOrEmpty(tempValue))
                     {
