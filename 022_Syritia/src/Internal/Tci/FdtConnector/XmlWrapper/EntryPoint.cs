@@ -149,11 +149,11 @@ namespace Syritia.Internal.Tci.FdtConnector.XmlWrapper
          XmlReader childNodeReader = xmlReader.ReadSubtree();
          while (childNodeReader.Read())
          {
-            // The node type and name are read from the outer reader, which the subtree reader
-            // moves along with itself, and the InfoText is built from that same reader.
-            if (xmlReader.NodeType == XmlNodeType.Element && xmlReader.LocalName == "InfoText")
+            // The node type and name are read from the subtree reader, and the InfoText is built
+            // from that same reader.
+            if (childNodeReader.NodeType == XmlNodeType.Element && childNodeReader.LocalName == "InfoText")
             {
-               this.infoTextList.Add(new NamespaceConstants.InfoText(this.resourceManager, xmlReader));
+               this.infoTextList.Add(new NamespaceConstants.InfoText(this.resourceManager, childNodeReader));
             }
          }
          childNodeReader.Close();
