@@ -68,7 +68,7 @@ namespace Syritia.Internal.Tci.FdtConnector.XmlWrapper
       private string displayNameES;
       /// <summary>
       /// Only set in the XML reader constructor's fallback path, and there only for schema version
-      /// 1.0; every other path leaves it null.
+      /// 1.0, and cloned by the copy constructor; every other path leaves it null.
       /// </summary>
       private readonly ISubSystemItem subSystemItem;
 
@@ -473,6 +473,7 @@ namespace Syritia.Internal.Tci.FdtConnector.XmlWrapper
          {
             this.displayNameES = GetClonedString(generalTpf.DisplayNameES);
          }
+         this.subSystemItem = generalTpf.SubSystemItem?.Clone() as ISubSystemItem;
       }
       #endregion //Constructors
 
