@@ -195,7 +195,7 @@ namespace Syritia.Internal.Tci.FdtConnector.XmlWrapper
          xmlWriter.WriteStartElement("InfoText");
 
          // xml:lang
-         xmlWriter.WriteAttributeString("xml:lang", this.xmlLang);
+         xmlWriter.WriteAttributeString("xml", "lang", null, this.xmlLang);
 
          // EntryPointName
          xmlWriter.WriteAttributeString("EntryPointName", this.entryPointName);
