@@ -94,10 +94,11 @@ namespace Syritia.Internal.Tci.FdtConnector.XmlWrapper {
         }
 
         /// <summary>
-        /// The module reference is not copied here, so a clone has no module reference unless the
-        /// base copies it.
+        /// The module reference and system tag are copied here; the sub-module list is cloned.
         /// </summary>
         public ModuleItem(ModuleItem moduleItem) : base(moduleItem) {
+            moduleReference = moduleItem.moduleReference;
+            systemTag = moduleItem.systemTag;
             if (null != moduleItem.SubModuleList)
                 subModuleList = moduleItem.SubModuleList.Clone() as ISubModuleList;
         }
