@@ -166,12 +166,13 @@ namespace Syritia.Internal.Tci.FdtConnector.XmlWrapper
 		}
 		
 		/// <summary>
-		/// Copies only what the base copy constructor copies; SubmoduleReference and SystemTag are
-		/// not set by this constructor.
+		/// Copies what the base copy constructor copies, plus SubmoduleReference and SystemTag.
 		/// </summary>
 		public SubModuleItem(SubModuleItem subModuleItem)
 			: base(subModuleItem)
 		{
+			this.submoduleReference = subModuleItem.submoduleReference;
+			this.systemTag = subModuleItem.systemTag;
 		}
 		
 		/// <summary>
