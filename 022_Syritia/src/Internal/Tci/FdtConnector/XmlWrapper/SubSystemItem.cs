@@ -250,7 +250,7 @@ namespace Syritia.Internal.Tci.FdtConnector.XmlWrapper
             this.usableDtmProxies = new List<IDtmProxy>(5);
             this.deviceList = deviceList;
             // The device list is required in this overload; the one without a device list leaves
-            // it null, and WriteInstanceToXml then fails on it.
+            // it null.
             if (this.deviceList == null)
             {
                 TraceWrapper.WriteMessageToLog(traceSource, this.resourceManager, "ArgumentNullException.DeviceList", System.Diagnostics.TraceEventType.Error);
@@ -386,7 +386,11 @@ namespace Syritia.Internal.Tci.FdtConnector.XmlWrapper
             // UseCommunicationServer and IndexOfSelectedEntry are not copied and keep their
             // default values.
             this.usableDtmProxies = new List<IDtmProxy>(subSystemItem.UsableDtmProxies.Count);
-            this.deviceList = subSystemItem.DeviceList.Clone() as IDeviceList;
+            if (subSystemItem.DeviceList != null)
+            {
+                this.deviceList = subSystemItem.DeviceList.Clone() as IDeviceList;
+            }
+
             this.name = GetClonedString(subSystemItem.Name);
             this.id = GetClonedString(subSystemItem.Id);
             // The bus category is null for schemas other than "1.1", so it is only cloned when
@@ -448,7 +452,11 @@ namespace Syritia.Internal.Tci.FdtConnector.XmlWrapper
                 xmlWriter.WriteAttributeString("BusCategory", this.busCategory);
             }
 
-            this.deviceList.WriteInstanceToXml(xmlWriter);
+            if (this.deviceList != null)
+            {
+                this.deviceList.WriteInstanceToXml(xmlWriter);
+            }
+
             xmlWriter.WriteEndElement();
         }
 
