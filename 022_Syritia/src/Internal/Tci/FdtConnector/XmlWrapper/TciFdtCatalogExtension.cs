@@ -99,11 +99,18 @@ namespace Syritia.Internal.Tci.FdtConnector.XmlWrapper
                 throw new ArgumentNullException("xmlReader");
             }
 
-            // The reader is read to the end of the whole input, not of a subtree, so every
-            // CatalogExtensionEntry after the current position is collected, including ones
-            // outside this element.
-            while (xmlReader.Read())
+            // The reader is read to the end of this element, so only the CatalogExtensionEntry
+            // nodes inside this element are collected.
+            xmlReader.MoveToElement();
+            int startDepth = xmlReader.Depth;
+            bool isEmptyElement = xmlReader.NodeType == XmlNodeType.Element && xmlReader.IsEmptyElement;
+            while (!isEmptyElement && xmlReader.Read())
             {
+                if (xmlReader.NodeType == XmlNodeType.EndElement && xmlReader.Depth == startDepth)
+                {
+                    break;
+                }
+
                 if (xmlReader.NodeType == XmlNodeType.Element && xmlReader.LocalName == "CatalogExtensionEntry")
                 {
                     this.catalogExtensionEntries.Add(new CatalogExtensionEntry(this.resourceManager, xmlReader));
