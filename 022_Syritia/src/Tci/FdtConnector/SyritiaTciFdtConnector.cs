@@ -809,7 +809,8 @@ namespace Syritia.Tci.FdtConnector
                     OnProjectCreating();
                     backgroundWorker.ReportProgress((int)this.currentProgress);
                     // If an exception other than ArgumentNullException escapes below,
-                    // ShowDtmControls stays false and ProjectCreated is not raised.
+                    // ShowDtmControls stays false until the worker completes and ProjectCreated
+                    // is not raised.
                     syritiaFdtContainer.ShowDtmControls = false;
                     RemoveDtmProxyRemovedFromTciProject();
 
@@ -1869,6 +1870,7 @@ namespace Syritia.Tci.FdtConnector
                     {
                         if (dtmProxy.ModuleTypeId != null && dtmProxy.ModuleTypeId.Length > 0)
                         {
+                            sb.Append("-");
                             sb.Append(Utility.ConvertIntStringToValidHexString(dtmProxy.ModuleTypeId, 4));
                         }
                     }
@@ -2888,7 +2890,7 @@ namespace Syritia.Tci.FdtConnector
                     hexString = "0" + hexString;
                 }
                 lenght = hexString.Length / 2;
-                bytes = new byte[lenght];
+                bytes = new byte[Math.Max(lenght, 4)];
                 for (int i = 0; i < lenght; i++)
                 {
                     string sub = hexString.Substring(i * 2, 2);
@@ -3009,8 +3011,8 @@ namespace Syritia.Tci.FdtConnector
         }
 
         /// <summary>
-        /// An error in the worker produces no progress message. WizardIsRunning is still cleared in
-        /// every case.
+        /// An error in the worker is logged, DTM controls are shown again and the aborted message is
+        /// reported. WizardIsRunning is still cleared in every case.
         /// </summary>
         private void projectUpdateBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -3018,6 +3020,13 @@ namespace Syritia.Tci.FdtConnector
             if (e.Error != null)
             {
                 string error = e.Error.ToString();
+                TraceWrapper.WriteMessageToLog(traceSource, null, "Exception.updateProjectBackgroundWorker_DoWork", error, System.Diagnostics.TraceEventType.Error);
+                if (syritiaFdtContainer != null)
+                {
+                    syritiaFdtContainer.ShowDtmControls = true;
+                }
+                progressText = resourceManager.GetString("ProjectUpdate_Aborted");
+                OnProgressChanged(this.progressTitle, progressText, string.Empty, 100, false);
             }
             else
             {
