@@ -141,6 +141,7 @@ namespace BelneVel.Contracts.DeviceInfoService
             Manufacturer = source.Manufacturer;
             FirmwareVersion = source.FirmwareVersion;
             FirmwareVersionAppendix = source.FirmwareVersionAppendix;
+            FirmwareType = source.FirmwareType;
             Name = source.Name;
             Serialnumber = source.Serialnumber;
             CellName = source.CellName;
