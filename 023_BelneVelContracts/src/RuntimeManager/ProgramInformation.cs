@@ -114,7 +114,7 @@ namespace BelneVel.Contracts.RuntimeManager
             if (this.MoveLine != null)
             {
                 str.Append("MoveLine: ").AppendLine(this.MoveLine.ToString());
-                str.Append("DryRunLine: ").AppendLine(this.DryRunLine.ToString());
+                str.Append("DryRunLine: ").AppendLine(this.DryRunLine?.ToString());
                 str.Append("PathState: ").AppendLine(this.PathState.ToString());
                 str.Append("PointName: ").AppendLine(this.PointName);
             }
