@@ -102,6 +102,12 @@ namespace BelneVel.KernelSystem
           position.Status,
           position.Turn);
         result.Position = originalPosition;
+        result.E1 = position.E1;
+        result.E2 = position.E2;
+        result.E3 = position.E3;
+        result.E4 = position.E4;
+        result.E5 = position.E5;
+        result.E6 = position.E6;
 
         if (toolFrame == null || baseFrame == null)
         {
@@ -132,15 +138,15 @@ namespace BelneVel.KernelSystem
     }
 
     /// <summary>
-    /// Post-multiplies the translation, so it acts in the tool's own axes. The overload used sets
-    /// no Turn.
+    /// Post-multiplies the translation, so it acts in the tool's own axes. Status and Turn are
+    /// carried over.
     /// </summary>
     public ICartesianPosition TranslateInTool(ICartesianPosition position, IFrame translation, IFrame toolFrame, IBaseFrame baseFrame)
     {
       try
       {
         IFrame newPosition = position.Position.Multiply(translation);
-        ICartesianPosition result = this.kernelSystem.CreatePosition(newPosition.X, newPosition.Y, newPosition.Z, newPosition.A, newPosition.B, newPosition.C, position.Status);
+        ICartesianPosition result = this.kernelSystem.CreatePosition(newPosition.X, newPosition.Y, newPosition.Z, newPosition.A, newPosition.B, newPosition.C, position.Status, position.Turn);
 
         result.E1 = position.E1;
         result.E2 = position.E2;
