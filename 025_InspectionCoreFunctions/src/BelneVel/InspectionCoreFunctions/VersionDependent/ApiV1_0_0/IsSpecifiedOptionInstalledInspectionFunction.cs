@@ -125,11 +125,16 @@ namespace BelneVel.InspectionCoreFunctions.VersionDependent.ApiV1_0_0
             }
 
             // Names match after trimming and ignoring case. If the option exists in several
-            // versions, only the first one found is compared against the requested version.
+            // versions, an entry with the requested version is preferred over the first one found.
             IOptionDescription optionToCheck =
-                cellOptionList.FirstOrDefault(option => option.Identifier.Trim().Equals(
+                cellOptionList.Where(option => option.Identifier.Trim().Equals(
                     optionNameParameterValue.Trim(),
-                    StringComparison.OrdinalIgnoreCase));
+                    StringComparison.OrdinalIgnoreCase))
+                    .OrderByDescending(option => !string.IsNullOrEmpty(optionVersionParameterValue)
+                        && Version.TryParse(optionVersionParameterValue, out _)
+                        && option.MinVersion != null
+                        && IsOptionVersionSame(optionVersionParameterValue, option))
+                    .FirstOrDefault();
 
             // The option is not installed, so the version is irrelevant. The invert switch alone
             // decides the outcome.
