@@ -194,14 +194,18 @@ namespace BelneVel.InspectionCoreFunctions.VersionDependent.ApiV1_0_0
                 cellOptionsToCheck.FirstOrDefault(
                     option => option.Identifier.Trim().Equals(optionNameParameterValue.Trim(), StringComparison.OrdinalIgnoreCase));
 
-            // System.Version throws on an empty or malformed string, so the minimum and maximum
-            // parameters must hold a parseable version such as "1.0"; their empty default does not
-            // reach the range check without an exception.
-            var minVersion = new Version(optionVersionMinimumParameterValue);
+            // System.Version throws on a malformed string, so a non-empty minimum or maximum
+            // parameter must hold a parseable version such as "1.0"; their empty default leaves
+            // that end of the range open.
+            var minVersion = string.IsNullOrEmpty(optionVersionMinimumParameterValue)
+                ? new Version(0, 0)
+                : new Version(optionVersionMinimumParameterValue);
             // A maximum given with fewer than four parts leaves the missing parts at -1 in
             // System.Version; filling them with int.MaxValue makes "2.1" accept every 2.1.x.y
             // option, because 2.1 with -1 parts would otherwise compare lower than 2.1.0.
-            var maxVersion = this.NormalizeMaxVersion(new Version(optionVersionMaximumParameterValue));
+            var maxVersion = this.NormalizeMaxVersion(string.IsNullOrEmpty(optionVersionMaximumParameterValue)
+                ? new Version(int.MaxValue, int.MaxValue)
+                : new Version(optionVersionMaximumParameterValue));
 
             // CompareTo returns 1 when the minimum is greater, so a minimum equal to the
             // normalized maximum is still a valid range.
