@@ -123,9 +123,9 @@ namespace BelneVel.InspectionCoreFunctions.VersionDependent.ApiV1_1_0
             // Holds one title line per controller, each followed by the paths of the files that
             // matched on that controller.
             var result = new List<string>();
-            // Never reset between controllers, so once any controller sets it to true the overall
-            // result stays true.
+            // True once any controller passes; the overall result also needs no controller to fail.
             var succeeded = false;
+            var anyControllerFailed = false;
 
             var dataProvider = inspectionFunctionContextAdapter.InspectionFunctionContext.InspectionFunctionDataProvider;
 
@@ -144,11 +144,11 @@ namespace BelneVel.InspectionCoreFunctions.VersionDependent.ApiV1_1_0
             foreach (var deviceController in deviceControllers)
             {
                 var externalFiles = GetExternalFiles(deviceController, searchDirectory, targetExtensions, searchRecursively).ToList();
-                // A controller with no candidate files counts as a pass, and this also makes
-                // succeeded true for every controller after it.
+                // A controller with no candidate files counts as a pass.
+                var controllerSucceeded = false;
                 if (!externalFiles.Any())
                 {
-                    succeeded = true;
+                    controllerSucceeded = true;
                 }
 
                 var externalFilesFound = new List<IExternalFile>();
@@ -163,13 +163,21 @@ namespace BelneVel.InspectionCoreFunctions.VersionDependent.ApiV1_1_0
                         matchCase))
                     {
                         externalFilesFound.Add(externalFile);
-                        succeeded = true;
+                        controllerSucceeded = true;
                     }
                 }
 
-                // The title reads the shared succeeded flag, so a controller with no matches still
-                // gets a success title if an earlier controller passed.
-                var message = GetMessageTitle(succeeded, containsText, externalFiles.Count, externalFilesFound.Count, textToSearchFor);
+                if (controllerSucceeded)
+                {
+                    succeeded = true;
+                }
+                else
+                {
+                    anyControllerFailed = true;
+                }
+
+                // The title reads this controller's own result.
+                var message = GetMessageTitle(controllerSucceeded, containsText, externalFiles.Count, externalFilesFound.Count, textToSearchFor);
                 result.Add(message);
 
                 foreach (var externalFile in externalFilesFound)
@@ -178,7 +186,7 @@ namespace BelneVel.InspectionCoreFunctions.VersionDependent.ApiV1_1_0
                 }
             }
 
-            return new InspectionFunctionValidationResult(succeeded, result);
+            return new InspectionFunctionValidationResult(succeeded && !anyControllerFailed, result);
         }
 
         /// <summary>
@@ -287,31 +295,35 @@ namespace BelneVel.InspectionCoreFunctions.VersionDependent.ApiV1_1_0
         }
 
         /// <summary>
-        /// A hit counts as a whole word only when it has a space directly on both sides. A hit at
-        /// the very start or end of the content, or next to a tab or line break, never counts. On a
-        /// miss, the search starts again after the hit, and each further hit adds one level of
-        /// recursion.
+        /// A hit counts as a whole word only when no letter, digit or underscore is directly on
+        /// either side; the start and end of the content count as boundaries. On a miss, the
+        /// search starts again after the hit.
         /// </summary>
         private bool ContainsWholeWord(string content, string text, int startIndex, StringComparison stringComparison)
         {
-            var index = content.IndexOf(text, startIndex, stringComparison);
-            if (index < 0)
+            while (startIndex <= content.Length)
             {
-                return false;
+                var index = content.IndexOf(text, startIndex, stringComparison);
+                if (index < 0)
+                {
+                    return false;
+                }
+
+                var beforeIndex = index - 1;
+                var afterIndex = index + text.Length;
+
+                var charBefore = beforeIndex < 0 || !(char.IsLetterOrDigit(content[beforeIndex]) || content[beforeIndex] == '_');
+                var charAfter = afterIndex >= content.Length || !(char.IsLetterOrDigit(content[afterIndex]) || content[afterIndex] == '_');
+
+                if (charBefore && charAfter)
+                {
+                    return true;
+                }
+
+                startIndex = index + Math.Max(text.Length, 1);
             }
 
-            var beforeIndex = index - 1;
-            var afterIndex = index + text.Length;
-
-            var charBefore = beforeIndex >= 0 && content[beforeIndex] == ' ';
-            var charAfter = afterIndex < content.Length && content[afterIndex] == ' ';
-
-            if (charBefore && charAfter)
-            {
-                return true;
-            }
-
-            return this.ContainsWholeWord(content, text, afterIndex, stringComparison);
+            return false;
         }
 
         /// <summary>
