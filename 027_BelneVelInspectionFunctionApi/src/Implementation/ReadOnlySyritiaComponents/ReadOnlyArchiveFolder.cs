@@ -108,12 +108,12 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
         }
 
         /// <summary>
-        /// Unlike the archive and file wrappers, copying the folder out to disk is refused here
-        /// too.
+        /// Like the archive and file wrappers, copying the folder out to disk only reads it, so it
+        /// passes through.
         /// </summary>
         public void Copy(DirectoryInfo dir, bool readOnly, bool overwrite)
         {
-            throw new NotSupportedException("not allowed on readonly archive file");
+            archiveFolder.Copy(dir, readOnly, overwrite);
         }
 
         public IArchiveFolder Add(DirectoryInfo dir)
