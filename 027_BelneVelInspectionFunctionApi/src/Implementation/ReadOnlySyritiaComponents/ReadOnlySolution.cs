@@ -292,12 +292,13 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
 
         /// <summary>
         /// Unlike the overload without a name, this one does not check whether the solution is
-        /// open. It also throws ArgumentNullException if the service returns null metadata.
+        /// open. It also returns null if the service returns null metadata.
         /// </summary>
         public ISolutionInfo GetMetadata(string solutionName)
         {
             var solutionInfoService = this.solution as ISolutionInfoService;
-            return solutionInfoService != null ? new ReadOnlySolutionInfo(solutionInfoService.GetMetadata(solutionName)) : null;
+            ISolutionInfo solutionInfo = solutionInfoService?.GetMetadata(solutionName);
+            return solutionInfo != null ? new ReadOnlySolutionInfo(solutionInfo) : null;
         }
 
         public ISolutionInfo GetMetadata()
