@@ -331,6 +331,7 @@ namespace BelneVel.InspectionFunctionApi.V1_0_0.Logic
 
                     // ComputeHash reads from the current position, so rewind to hash from the
                     // start.
+                    writer.Flush();
                     stream.Position = 0;
                     byte[] hash = md5.ComputeHash(stream);
 
