@@ -436,9 +436,8 @@ namespace BelneVel.InspectionFunctionApi.V1_1_0.Logic
                 // The MD5 result is used as a change fingerprint of the tool and base
                 // configuration, not for security. The MD5 instance is not disposed.
                 MD5 md5 = MD5.Create();
-                // Rewinds to the start so the whole stream is hashed. The writer is not flushed
-                // before this point, so text still sitting in the writer's buffer is left out of
-                // the hash.
+                // Flushes the writer and rewinds to the start so the whole written text is hashed.
+                writer.Flush();
                 stream.Position = 0;
                 byte[] hash = md5.ComputeHash(stream);
                 StringBuilder stringBuilder = new StringBuilder();
