@@ -47,6 +47,10 @@ namespace BelneVel.Common.Technology.AbstractionLayer.BlobCreation
                         movementFold.Add(statement);
                         return CreateMovementBlob(movementFold, statements);
                     }
+                    if (foldStack.Count == 0)
+                    {
+                        movementFold.Clear();
+                    }
                 }
                 // The fold end that brought the stack to zero was not added and is not counted
                 // here.
