@@ -696,6 +696,7 @@ namespace BelneVel.Common.Technology.EasyTeachStatusKeyBar
                     injectionProvidersList.Reverse();
                 }
 
+                bool technologyInserted = false;
                 foreach (var provider in injectionProvidersList)
                 {
                     // The suffix picks the blending: "_STOP" passes "False" and "_CONT" passes
@@ -713,10 +714,11 @@ namespace BelneVel.Common.Technology.EasyTeachStatusKeyBar
                     {
                         DoQuickInsertOfStandardMovement(true.ToString());
                     }
-                    else
+                    else if (!technologyInserted)
                     {
-                        // Called once for each non-standard entry. Each call looks up the provider
+                        // Called once for the first non-standard entry. The call looks up the provider
                         // of the selected technology, not the provider of this entry.
+                        technologyInserted = true;
                         DoQuickInsertOfTechnologyIlf(injectionProvidersList, movementText, preQuickInsertParameters);
                     }
                 }
@@ -1370,6 +1372,7 @@ namespace BelneVel.Common.Technology.EasyTeachStatusKeyBar
             if (!selectedKey3TypesContainCurrentMoveType)
             {
                 this.SwitchTechnology();
+                return;
             }
             else
             {
