@@ -457,7 +457,16 @@ namespace BelneVel.Common.Technology.EasyTeachStatusKeyBar
         {
             // Send blocks the pool thread until the UI thread has run the handler, so handlers
             // never overlap with key events on that thread.
-            syncContext.Send(ExecuteDelayedReady2PilotKeyPress, state);
+            // Without a saved context the handler runs directly on the pool thread.
+            var context = syncContext;
+            if (context != null)
+            {
+                context.Send(ExecuteDelayedReady2PilotKeyPress, state);
+            }
+            else
+            {
+                ExecuteDelayedReady2PilotKeyPress(state);
+            }
         }
 
         private bool DetermineIfBothReady2PilotKeysWerePressedSimultaneously(int keyNr, bool isDown)
