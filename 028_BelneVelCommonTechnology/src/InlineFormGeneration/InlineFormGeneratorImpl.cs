@@ -569,8 +569,8 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
                 this.refreshingParameterList = true;
                 string handle = this.ParameterListService.Handle;
 
-                // A null handle means no pop-up list is open; there is nothing to refresh.
-                if (handle == null)
+                // A null or empty handle means no pop-up list is open; there is nothing to refresh.
+                if (string.IsNullOrEmpty(handle))
                 {
                     return;
                 }
