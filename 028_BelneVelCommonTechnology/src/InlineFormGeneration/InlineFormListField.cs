@@ -85,12 +85,12 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
             this.items = newItems;
             this.pics = newPictures;
 
-            // A null or missing current value moves the selection to the first key; First throws
-            // on an empty dictionary.
+            // A null or missing current value moves the selection to the first key; an empty
+            // dictionary leaves no selection (null).
             if (this.Value == null || !this.items.ContainsKey(this.Value))
             {
                 // set new value (triggers refresh too)
-                this.Value = this.items.Keys.First();
+                this.Value = this.items.Keys.FirstOrDefault();
             }
             else
             {
