@@ -568,7 +568,7 @@ namespace BelneVel.Common.Technology.Krl
                 {
                     // The KRL type is actually a string, but requires an array of strings (e.g. "ToolData[]"). The
                     // value will be converted to string now.
-                    var constant = new ConstantCustom(Convert.ToString(propertyInfo.GetValue(this, null), CultureInfo.InvariantCulture));
+                    var constant = new ConstantString(Convert.ToString(propertyInfo.GetValue(this, null), CultureInfo.InvariantCulture));
                     aggregateComponent.Constant = constant;
                     aggregateComponent.IdReference.Indices.Add(null);
                 }
