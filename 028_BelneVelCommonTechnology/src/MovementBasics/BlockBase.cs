@@ -132,9 +132,12 @@ namespace BelneVel.Common.Technology.MovementBasics
                 var statements = new List<Statement>();
                 // Collects the top-level statements of every function in module order; nesting is
                 // handled by the recursive search.
-                foreach (var function in model.module.GetFunctions())
+                if (model != null)
                 {
-                    statements.AddRange(function.Statements);
+                    foreach (var function in model.module.GetFunctions())
+                    {
+                        statements.AddRange(function.Statements);
+                    }
                 }
 
                 var list = this.SearchSplineContentRecursive(lineCursorWasOnOpening, statements);
