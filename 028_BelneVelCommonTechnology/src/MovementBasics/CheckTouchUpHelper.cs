@@ -369,7 +369,7 @@ namespace BelneVel.Common.Technology.MovementBasics
             }
             else
             {
-              var jtOffset = $"EO(\"{device_name}\",{device_offset})";
+              var jtOffset = $"EO(\"{device_name}\",{device_offset.ToString(CultureInfo.InvariantCulture)})";
 
               movementBase.Variables.SetVariable(null, $"$JOINT_OFFSET[{deviceAxisIndex}]", jtOffset);
             }
