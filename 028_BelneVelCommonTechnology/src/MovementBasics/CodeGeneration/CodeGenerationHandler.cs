@@ -85,7 +85,7 @@ namespace BelneVel.Common.Technology.MovementBasics.CodeGeneration
             IEnumerable<KeyValuePair<string, CodeGeneratorBase>> result = this.provider.Injection.Raise<KeyValuePair<string, CodeGeneratorBase>>(nameof(MovementBase), InjectionMethods.GetCodeGenerators, parameters);
 
             Dictionary<string, CodeGeneratorBase> dictionary = new Dictionary<string, CodeGeneratorBase>(this.codeGenerators);
-            foreach (KeyValuePair<string, CodeGeneratorBase> generator in result)
+            foreach (KeyValuePair<string, CodeGeneratorBase> generator in result.Where(x => x.Value != null))
             {
                 if (dictionary.ContainsKey(generator.Key))
                 {
@@ -111,8 +111,8 @@ namespace BelneVel.Common.Technology.MovementBasics.CodeGeneration
             IEnumerable<KeyValuePair<string, ModelGeneratorBase>> result = this.provider.Injection.Raise<KeyValuePair<string, ModelGeneratorBase>>(nameof(MovementBase), InjectionMethods.GetModelGenerators, parameters);
 
             Dictionary<string, ModelGeneratorBase> dictionary = new Dictionary<string, ModelGeneratorBase>(this.modelGenerators);
-            // Null injected model generators are skipped; null injected code generators are not
-            // filtered above.
+            // Null injected model generators are skipped, as are null injected code generators
+            // above.
             foreach (var generator in result.Where(x => x.Value != null))
             {
                 if (dictionary.ContainsKey(generator.Key))
