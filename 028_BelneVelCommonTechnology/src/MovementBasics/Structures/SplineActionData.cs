@@ -297,12 +297,12 @@ namespace BelneVel.Common.Technology.MovementBasics.Structures
       {
         string triggerName = string.Format("Trigger {0}", i);
 
-        // Triggers are written in order from "Trigger 1" upward, and writing stops at the first
-        // missing number. If "Trigger 2" is absent, "Trigger 3" and later are not written, even
-        // when they exist in the dictionary.
+        // Triggers are written in order from "Trigger 1" upward, and missing numbers are skipped.
+        // If "Trigger 2" is absent, "Trigger 3" and later are still written when they exist in
+        // the dictionary.
         if (!this.splineActionDict.ContainsKey(triggerName))
         {
-          break;
+          continue;
         }
 
         ilfParams.AddOrChangeWithEncode(string.Format(TriggerParamIdentifier, i), triggerName);
@@ -1574,7 +1574,7 @@ namespace BelneVel.Common.Technology.MovementBasics.Structures
 
       // The pattern matches declarations such as "DECL INT x", "INT x", "REAL x" or "DECL MyType
       // x" for the given name. Matching ignores case.
-      string decl = @"(((DECL)?\s*(INT|REAL|BOOL|CHAR)\s*" + varName + @")|(DECL\s*\w*\s*" + varName + @"))";
+      string decl = @"(((DECL)?\s*(INT|REAL|BOOL|CHAR)\s*" + Regex.Escape(varName) + @")|(DECL\s*\w*\s*" + Regex.Escape(varName) + @"))";
       RegexOptions regexOptions = RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled | RegexOptions.CultureInvariant;
       string defBeginn = @"((\s*DEF\s*\w*\()|(\s*DEFFCT\s*\w*\s*\w*\())";
 
