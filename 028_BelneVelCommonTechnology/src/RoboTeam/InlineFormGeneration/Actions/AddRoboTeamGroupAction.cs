@@ -76,11 +76,16 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.Actions
                 // Null tells RegisterElements not to register a button.
                 inlineFormParameterListButton = null;
 
-                if (hasSynchronizationRight)
+                if (hasSynchronizationRight && syncSettingManager.ActualSyncSetting.TeamSetting.TeamMembers.Count == 2)
                 {
-                    // Only users with the right get the partner "R2" synchronised automatically in
-                    // this branch.
-                    syncSettingManager.SynchronizeRobot("R2");
+                    // Only users with the right get the single partner of a two-member team
+                    // synchronised automatically in this branch.
+                    var partner = syncSettingManager.ActualSyncSetting.TeamSetting.TeamMembers
+                        .FirstOrDefault(m => m != syncSettingManager.ActualSyncSetting.TeamSetting.LocalRobot);
+                    if (partner != null)
+                    {
+                        syncSettingManager.SynchronizeRobot(partner.RobName);
+                    }
                 }
 
                 // Positions count from 1 in IP address order, so with three members the lowest
