@@ -29,6 +29,7 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.Actions
         IAuthorizationService authService;
         bool unregister;
         bool lastIsSyncDenied;
+        bool isSyncDenialForced;
 
         public RegisterUserAccessAction(IServiceProvider serviceProvider,
             IIlfElementRepository elementRepository,
@@ -47,7 +48,7 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.Actions
 
             // Captures the denial state at construction; SetSyncSoftKey restores it when RoboTeam
             // becomes allowed again.
-            this.lastIsSyncDenied = !CanSync;
+            this.lastIsSyncDenied = syncSettingManager.ActualSyncSetting.IsSyncDenied;
         }
 
         public void Execute()
@@ -106,13 +107,18 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.Actions
                     softKeyBarManager.SetSoftKeyEnabled(softkeyBarName, KeyGroup.OperatorHeaderSync, canSync);
                     // Restores the denial state saved when RoboTeam was last not allowed.
                     syncSettingManager.ActualSyncSetting.IsSyncDenied = lastIsSyncDenied;
+                    isSyncDenialForced = false;
                 }
                 else
                 {
                     softKeyBarManager.UnregisterCommand(softkeyBarName, KeyGroup.OperatorHeaderSync, syncCommand);
                     // Saves the current denial state before forcing it to denied, so it can be
                     // restored later.
-                    lastIsSyncDenied = syncSettingManager.ActualSyncSetting.IsSyncDenied;
+                    if (!isSyncDenialForced)
+                    {
+                        lastIsSyncDenied = syncSettingManager.ActualSyncSetting.IsSyncDenied;
+                        isSyncDenialForced = true;
+                    }
                     syncSettingManager.ActualSyncSetting.IsSyncDenied = true;
                 }
             }
