@@ -62,10 +62,10 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.CodeGeneratio
       }
 
 
-      // When no tail was found, restCommentsOld is empty and IndexOf returns 0. The else branch
-      // below is therefore never taken, and the result is " " + sync part + " ".
+      // When no tail was found, restCommentsOld is empty and IndexOf returns 0. The sync part is
+      // then appended to the whole comment.
       var removeUntil = oldComment.IndexOf(restCommentsOld, StringComparison.InvariantCulture);
-      if (removeUntil < 0)
+      if (restCommentsOld.Length == 0 || removeUntil < 0)
       {
         fold.Comment = oldComment + " " + syncLabelString;
         return;
@@ -80,7 +80,7 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.CodeGeneratio
     {
       var fullComment = fold.Comment.Trim();
 
-      fold.Comment = RegexRepository.SyncMarkCommentReplacer.Replace(fullComment, string.Empty).Trim();
+      fold.Comment = RegexRepository.SyncMarkCommentReplacer.Replace(fullComment, " ").Trim();
     }
 
     public static void ReplaceSyncList(ICommentedItem fold, string syncList)
