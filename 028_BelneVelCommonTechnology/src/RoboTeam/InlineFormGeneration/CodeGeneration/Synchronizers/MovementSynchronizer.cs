@@ -56,9 +56,9 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.CodeGeneratio
 
             bool isOnSplineFold = moveBase is SplineBase splineBase && splineBase.IsOnSplineFold;
             // The non-short-circuit & evaluates both sides. DefaultMovement is chosen only for a
-            // non-default statement on a spline fold. Every other combination gives
+            // default statement that is not on a spline fold. Every other combination gives
             // SplineMovement.
-            BlobTypes blobType = !MovementInfoProvider.IsDefaultMovement(movement.DefiningStatement) & isOnSplineFold
+            BlobTypes blobType = MovementInfoProvider.IsDefaultMovement(movement.DefiningStatement) & !isOnSplineFold
                                      ? BlobTypes.DefaultMovement
                                      : BlobTypes.SplineMovement;
             // This must run before the comments are rewritten, so that a mark already in the
