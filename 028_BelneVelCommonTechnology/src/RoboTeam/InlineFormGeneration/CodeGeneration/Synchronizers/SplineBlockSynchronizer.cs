@@ -59,8 +59,9 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.CodeGeneratio
                 throw GetException<CodeGenerationException>("OnlySplineBlobSupported");
             }
 
-            // Unlike MovementSynchronizer, old sync comments are not removed before the new ones
+            // Old sync comments are removed before the new ones
             // are appended.
+            FoldValueSetter.RemoveSyncComments(splineBlock.BlobStartElement);
             FoldValueSetter.AppendSyncComments(splineBlock.BlobStartElement, syncConfiguration.SyncMark, syncConfiguration.DisplaySyncListString, BlobTypes.SplineBlock);
             commandSetter.SetCommand(splineBlock, syncConfiguration, moveBase);
             // Children are updated after the block's own command is set. Only children with a
