@@ -61,9 +61,9 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration
         /// <inheritdoc />
         public void AddElement(IInlineFormElement element, string id)
         {
-            // Presence is checked by the element's own id, but the entry is stored under the given
-            // id, which may differ.
-            if (!this.CheckForPresence(element))
+            // Presence is checked by the given id, under which the entry is stored; an existing
+            // entry is replaced.
+            if (!this.elementsById.ContainsKey(id))
             {
                 this.elementsById.Add(id, element);
             }
