@@ -82,8 +82,8 @@ namespace BelneVel.Common.Technology.TechHandler2
             var elements = this.NormalizeAndCheckPath(path);
 
             RegistryKey baseRegKey = this.GetKeyFromPath(elements);
-            // Only the key is checked; the value name itself is not.
-            return baseRegKey != null;
+            // Both the key and the value name are checked.
+            return baseRegKey != null && baseRegKey.GetValue(elements[elements.Length - 1]) != null;
         }
 
         /// <summary>
