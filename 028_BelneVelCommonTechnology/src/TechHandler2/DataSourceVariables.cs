@@ -64,7 +64,7 @@ namespace BelneVel.Common.Technology.TechHandler2
 
 		public bool IsValueExisting(string path)
 		{
-			path = NormalizeAndCheckPath(path);
+			path = NormalizeAndCheckPath(path.Split('>')[0]);
 			return variables.IsVariableDeclared(null, path);
 		}
 
