@@ -1,6 +1,7 @@
 namespace BelneVel.Common.Technology.TechHandler2
 {
     using System;
+    using System.Diagnostics;
     using System.Reflection;
     using System.Text;
 
@@ -66,6 +67,12 @@ namespace BelneVel.Common.Technology.TechHandler2
                         sb.AppendLine(")");
                     }
                 }
+            }
+
+            // Reported, not thrown: callers run this from Dispose inside finally blocks.
+            if (!noSubscriptions)
+            {
+                Trace.TraceWarning(sb.ToString());
             }
         }
 
