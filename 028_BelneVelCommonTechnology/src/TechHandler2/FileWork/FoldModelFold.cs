@@ -93,7 +93,7 @@ namespace BelneVel.Common.Technology.TechHandler2.FileWork
                 // after the last inner entry.
                 for (int i = 1; i < this.children.Count - 1; i++)
                 {
-                    sb.Append(this.children[i]);
+                    sb.Append(this.children[i].Text);
 
                     if (i != this.children.Count - 2)
                     {
@@ -315,7 +315,7 @@ namespace BelneVel.Common.Technology.TechHandler2.FileWork
                 firstLineToDelete.PreviousLine.NextLine.UpdateLineNumbersOnDelete(numberOfLines);
             }
 
-            getLineNumberCache.Clear();
+            this.ClearLineNumberCaches();
         }
 
         internal FoldModelTextLine GetLine(int lineNumber)
@@ -351,6 +351,8 @@ namespace BelneVel.Common.Technology.TechHandler2.FileWork
             {
                 line.NextLine.UpdateLineNumbersOnInsert(linesList.Count);
             }
+
+            this.ClearLineNumberCaches();
         }
 
         internal FoldModelTextLine InsertLine(FoldModelTextLine lineToInsertAfter, string line)
@@ -441,7 +443,15 @@ namespace BelneVel.Common.Technology.TechHandler2.FileWork
                 foldModelTextLine.NextLine.UpdateLineNumbersOnInsert(1);
             }
 
-            getLineNumberCache.Clear();
+            // In block mode the caller clears the nested folds' caches once, after the last line.
+            if (blockMode)
+            {
+                getLineNumberCache.Clear();
+            }
+            else
+            {
+                this.ClearLineNumberCaches();
+            }
 
             return foldModelTextLine;
         }
@@ -493,6 +503,8 @@ namespace BelneVel.Common.Technology.TechHandler2.FileWork
                 // ones moves them back by 3.
                 lineToInsertAfter.NextLine.UpdateLineNumbersOnInsert(linesList.Count - count);
             }
+
+            this.ClearLineNumberCaches();
         }
 
         public void ReplaceFolds(int startLine, int numberOfLines, string lines)
@@ -572,6 +584,16 @@ namespace BelneVel.Common.Technology.TechHandler2.FileWork
             }
 
             throw new InvalidOperationException(message + ":\n" + sb);
+        }
+
+        private void ClearLineNumberCaches()
+        {
+            this.getLineNumberCache.Clear();
+
+            foreach (var fold in this.Folds)
+            {
+                fold.getLineNumberCache.Clear();
+            }
         }
 
         private void CheckAndThrow(IEnumerable<string> lines)
