@@ -395,6 +395,7 @@ namespace BelneVel.Common.Technology.TechHandler2.FileWork
                 startLineNumber,
                 endLineNumber - startLineNumber + 1,
                 sb.ToString().Trim());
+            this.model = null;
         }
 
         /// <summary>
