@@ -115,11 +115,11 @@ namespace BelneVel.Common.Technology.TechHandler2.FileWork
             this.InitializeLinesIfNeeded();
 
             var stream = new MemoryStream();
+            // The parser reads a stream without byte order mark as Windows-1252, so UTF-8 is marked.
+            stream.Write(Encoding.UTF8.GetPreamble(), 0, Encoding.UTF8.GetPreamble().Length);
             foreach (var s in this.lines)
             {
-                // Encoding.ASCII turns every non-ASCII character into '?'. ModuleImpl.GetStream
-                // uses UTF-8 instead.
-                var bytesOfLine = Encoding.ASCII.GetBytes(s);
+                var bytesOfLine = Encoding.UTF8.GetBytes(s);
                 stream.Write(bytesOfLine, 0, bytesOfLine.Length);
                 // Every line, the last included, is followed by Environment.NewLine.
                 stream.Write(Encoding.ASCII.GetBytes(Environment.NewLine), 0,
