@@ -264,11 +264,15 @@ namespace BelneVel.Common.Technology.TechHandler2
         private void InitializeFromInt(int i)
         {
             // Only exact single values are recognised; combined bits are not decoded. Unknown
-            // values, including 0, 3 and ChangeExistingKrlFromMigration (16), fall to None.
+            // values, including 0 and 3, fall to None.
             switch (i)
             {
                 case ChangeExistingKrlFromAnotherProvider:
                     this.Initialize(OpenActions.Change, true, false, false);
+                    break;
+
+                case ChangeExistingKrlFromMigration:
+                    this.Initialize(OpenActions.Change, false, true, false);
                     break;
 
                 case ChangeExistingKrlFromMigrationFromAnotherType:
