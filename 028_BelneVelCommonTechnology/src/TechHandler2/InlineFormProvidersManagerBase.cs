@@ -780,9 +780,9 @@ namespace BelneVel.Common.Technology.TechHandler2
                     if (t == null)
                     {
                         this.TraceError("Assembly " + hintPath + " does not contain type " + config.Type + ".");
-                        // break ends the whole loop, so configurations after a failing entry are
-                        // not processed.
-                        break;
+                        // continue skips only this entry, so configurations after a failing entry
+                        // are still processed.
+                        continue;
                     }
 
                     // Selectors are created only through a public parameterless constructor;
@@ -791,7 +791,7 @@ namespace BelneVel.Common.Technology.TechHandler2
                     if (provider == null)
                     {
                         this.TraceError("Could not instantiate type " + config.Type + ".");
-                        break;
+                        continue;
                     }
 
                     // ProviderName keeps the configured case, while the dictionary key is lower
