@@ -110,7 +110,7 @@ namespace BelneVel.Common.Technology.TechHandler2
                 }
             }
 
-            if (this.Count > 0)
+            if (this.Count > 0 || variables.IsLocalVariableInitialized("LAST_TP_PARAMS"))
             {
                 List<string> linesToWrite = this.ToDat().ToList();
 
@@ -144,7 +144,7 @@ namespace BelneVel.Common.Technology.TechHandler2
                 // same length. Example: with 2 lines written, LAST_TP_PARAMS3 and higher are
                 // cleared.
                 lineCounter = linesToWrite.Count + 1;
-                string remainingVarName = string.Format("LAST_TP_PARAMS{0}", lineCounter);
+                string remainingVarName = string.Format("LAST_TP_PARAMS{0}", lineCounter == 1 ? string.Empty : lineCounter.ToString(CultureInfo.InvariantCulture));
                 while (variables.IsLocalVariableInitialized(remainingVarName))
                 {
                     string value = variables.GetLocalVariable<string>(remainingVarName + ".PARAMS[]");
