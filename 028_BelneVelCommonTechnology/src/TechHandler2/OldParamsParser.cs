@@ -177,6 +177,10 @@ namespace BelneVel.Common.Technology.TechHandler2
                         var parameterElement = unused.Trim();
 
                         int separatorIndex = parameterElement.IndexOf(':');
+                        if (separatorIndex < 0)
+                        {
+                            continue;
+                        }
 
                         var parameterName = parameterElement.Substring(0, separatorIndex);
                         var parameterValue = parameterElement.Substring(separatorIndex + 1, parameterElement.Length - separatorIndex - 1).Trim();
