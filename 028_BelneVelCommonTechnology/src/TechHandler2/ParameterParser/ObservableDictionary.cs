@@ -57,8 +57,9 @@ namespace BelneVel.Common.Technology.TechHandler2.ParameterParser
                 if (!TryGetValue(key, out tmpDict))
                     return;
 
-                // Keys.Count already includes the new entry, so with three entries the index is 3.
-                var index = Keys.Count;
+                // The new entry's position in key enumeration order; it may take a slot freed by
+                // an earlier Remove rather than the last position.
+                var index = GetIndexOfKey(Keys, key);
 
                 OnPropertyChanged(PropertyNameCount);
                 OnPropertyChanged(PropertyNameKeys);
@@ -75,10 +76,12 @@ namespace BelneVel.Common.Technology.TechHandler2.ParameterParser
         /// </summary>
         public void Clear()
         {
+            base.Clear();
+
             try
             {
-                // Events are raised before base.Clear, so handlers still see the old entries, and
-                // a failing handler does not stop the clear.
+                // Events are raised after base.Clear, so handlers see the emptied collection, and
+                // a failing handler does not affect the clear.
                 OnPropertyChanged(PropertyNameCount);
                 OnPropertyChanged(PropertyNameKeys);
                 OnPropertyChanged(PropertyNameValues);
@@ -87,8 +90,6 @@ namespace BelneVel.Common.Technology.TechHandler2.ParameterParser
             catch (Exception)
             {
             }
-
-            base.Clear();
         }
 
         /// <summary>
@@ -108,6 +109,9 @@ namespace BelneVel.Common.Technology.TechHandler2.ParameterParser
                 // key enumeration order.
                 var index = GetIndexOfKey(Keys, key);
 
+                // Runs before the events, so a failing handler cannot prevent the removal.
+                base.Remove(key);
+
                 OnPropertyChanged(PropertyNameCount);
                 OnPropertyChanged(PropertyNameKeys);
                 OnPropertyChanged(PropertyNameValues);
@@ -117,9 +121,6 @@ namespace BelneVel.Common.Technology.TechHandler2.ParameterParser
             catch (Exception)
             {
             }
-
-            // Runs even when a handler threw, because the try block swallows the exception.
-            base.Remove(key);
         }
 
         /// <summary>
