@@ -122,7 +122,7 @@ namespace BelneVel.Common.Technology.TechHandler2.ParameterParser
 			if (string.IsNullOrEmpty(line)) return; // Nothing to do
 			// A line may hold several folds chained by ";FOLD" markers; each part's index becomes
 			// its level, and empty parts are dropped so that the index counts only real parts.
-			string[] foldsList = Regex.Split(line, ";FOLD", RegexOptions.IgnoreCase).Where(s => s != string.Empty).ToArray();
+			string[] foldsList = Regex.Split(line.Trim(), ";FOLD", RegexOptions.IgnoreCase).Where(s => s != string.Empty).ToArray();
 			for (int i = 0; i < foldsList.Count(); i++)
 			{
 				var s = foldsList[i];
