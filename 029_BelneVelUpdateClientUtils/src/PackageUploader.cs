@@ -118,7 +118,7 @@ namespace BelneVel.Update.ClientUtils
                 // Dictionary.Add throws on an existing key, so each package identity can be
                 // registered only once. Callers check IsPackageRegistered first.
                 this.packageFiles.Add(GetKey(package), file);
-                this.packageFilesWithoutPackageFormat.Add(GetKeyWithoutPackageFormat(package), file);
+                this.packageFilesWithoutPackageFormat[GetKeyWithoutPackageFormat(package)] = file;
             }
             finally
             {
