@@ -62,9 +62,11 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
         public async Task<Task[]> CreateAndStartSynchronizedTasks(Action target, int taskCount, CancellationToken cancellationToken)
         {
             var tasks = new List<Task>();
+            var executionSemaphoreAcquired = false;
             try
             {
                 await this.executionSemaphore.WaitAsync(cancellationToken).ConfigureAwait(false);
+                executionSemaphoreAcquired = true;
                 for (var i = 0; i < taskCount; i++)
                 {
                     // Blocks while parallelTaskCount tasks are still running. The slot is freed by
@@ -84,9 +86,9 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
             {
                 lock (this.executionSemaphoreLock)
                 {
-                    // The batch gate is released only if it is held. If the wait was cancelled
-                    // before it was entered, releasing would go past its maximum of 1 and throw.
-                    if (this.executionSemaphore.CurrentCount == 0)
+                    // The batch gate is released only if this call entered it. If the wait was
+                    // cancelled before it was entered, another caller may hold it.
+                    if (executionSemaphoreAcquired)
                     {
                         this.executionSemaphore.Release();
                     }
