@@ -632,9 +632,11 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
 
         private void RefreshConnection()
         {
+            Task task;
+            CancellationToken token;
             lock (this.accessLock)
             {
-                var token = this.cancellationTokenSource.Token;
+                token = this.cancellationTokenSource.Token;
 
                 // Operator precedence: this reads as "a refresh is still running" OR "cancellation
                 // was requested", and either one skips the refresh.
@@ -648,17 +650,17 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
                 // The inner refresh runs on the thread pool, so the wait below can be cancelled
                 // even if Refresh itself blocks.
                 this.refreshConnectionTask = Task.Run(() => { this.instance.Refresh(); }, token);
-                try
-                {
-                    // Waits while holding accessLock, so IsAccessible calls on other threads block
-                    // until the refresh ends or ResetRefresh cancels the wait. Cancellation only
-                    // ends the wait; it does not stop the inner Refresh.
-                    Task.WaitAny(new[] { this.refreshConnectionTask }, token);
-                }
-                catch (OperationCanceledException)
-                {
-                }
+                task = this.refreshConnectionTask;
+            }
 
+            try
+            {
+                // Waits without holding accessLock, until the refresh ends or ResetRefresh cancels
+                // the wait. Cancellation only ends the wait; it does not stop the inner Refresh.
+                Task.WaitAny(new[] { task }, token);
+            }
+            catch (OperationCanceledException)
+            {
             }
         }
     }
