@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -114,9 +115,9 @@ namespace BelneVel.Update.ClientUtils.RolloutManagement
                 }
             }
                         
-            // Convert.ChangeType uses the current culture, so "1.5" may fail on systems with a
+            // The invariant culture is used, so "1.5" is read the same way on systems with a
             // comma decimal separator.
-            return (T)Convert.ChangeType(value, stringToType);
+            return (T)Convert.ChangeType(value, stringToType, CultureInfo.InvariantCulture);
         }
     }
 }
