@@ -458,12 +458,17 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.AAdapter
 			// Passing false keeps the nodes and lookup tables; Load is expected to rebuild them.
 			Reset(false);
 
-			this.Load();
-
-			// Suppress and resume must stay paired here; an exception in Load would skip both the
-			// resume and the reset of ProjectOpening.
-			ResumeEvents();
-			ProjectOpening = false;
+			try
+			{
+				this.Load();
+			}
+			finally
+			{
+				// Suppress and resume must stay paired here; the resume and the reset of
+				// ProjectOpening run even when Load throws.
+				ResumeEvents();
+				ProjectOpening = false;
+			}
 
 			DebugLogger.WriteInfo("AAdapter", string.Format(CultureInfo.InvariantCulture, "{0} ProjectOpen End", this), 2);
 		}
@@ -497,6 +502,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.AAdapter
 				{
 					ObjectStore.CurrentTransactionDomain.RollbackTransaction(started);
 					BelneVel.CoreUtil.Logging.DebugLogger.WriteError(ex);
+					Modified = true;
 				}
 			}
 		}
