@@ -237,6 +237,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.AAdapter
 				catch (System.Exception e)
 				{
 					DebugLogger.WriteError(e);
+					objectStore.CurrentTransactionDomain.RollbackTransaction(transaction);
 				}
 			}
 
