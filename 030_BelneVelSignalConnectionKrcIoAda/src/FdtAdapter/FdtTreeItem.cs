@@ -104,7 +104,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter
       get
       {
         // Same rule for full names: two proxies with one full name make this throw.
-        return this.currentChannelProxiesByFullName ?? (this.currentChannelProxiesByFullName = CurrentChannelProxies.ToDictionary(c => c.FullName));
+        return this.currentChannelProxiesByFullName ?? (this.currentChannelProxiesByFullName = CurrentChannelProxies?.ToDictionary(c => c.FullName));
       }
     }
     public IDtmProxy Dtm { get; private set; }
@@ -440,7 +440,8 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter
             string originalName = owner.AtomsServices.GetPropertyValue<string>(storage,"OriginalSignal");
             ProcessChannelProxy processChannelProxy;
             // A stored sub-signal whose source channel no longer exists on the device is skipped.
-            if(!this.CurrentChannelProxiesByFullName.TryGetValue(originalName, out processChannelProxy))
+            var channelProxiesByFullName = this.CurrentChannelProxiesByFullName;
+            if(channelProxiesByFullName == null || !channelProxiesByFullName.TryGetValue(originalName, out processChannelProxy))
             {
                 return;
             }
@@ -654,7 +655,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter
             // instead in this case to ensure proper functionality; nevertheless, this an inconsistency within the incoming
             // DTM object!
             // Issue reported by ticket #132691
-            return dtm.BusCategories[0].BusCategoryValue;
+            return dtm.BusCategories.Select(busCategory => busCategory.BusCategoryValue).FirstOrDefault();
         }
 
         /// <summary>
