@@ -428,6 +428,21 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter.SignalEditor
     private void Cancel()
     {
       Point location = PointToClient(MousePosition);
+      if (createSignal != null)
+      {
+        allSignals = new List<IFdtSignal>(createSignal.AllSignals);
+        createSignal = null;
+      }
+      else if (resizeSignalPair != null)
+      {
+        CompleteResize(startDrag);
+      }
+      else if (originalSignalToChangeSwapSize != null)
+      {
+        IFdtSignal originalSignal = originalSignalToChangeSwapSize.Context;
+        AllSignals.Replace(GetSignalAtBitPosition(originalSignal.Address.TotalBitOffset, originalSignal.IOType), originalSignal);
+        originalSignalToChangeSwapSize = null;
+      }
       Reset(location);
       Invalidate();
       SetCursorAndToolTip(location);
@@ -491,7 +506,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter.SignalEditor
       var newSignal = new UserDefinedSignal(FindProcessChannelProxy(changedSignal), changedSignal.Address.TotalBitOffset,
                                             changedSignal.Name, changedSignal.FullName, changedSignal.DataType.GetSignalClass(), Common.ConnectionHelper.GetBitWidth(changedSignal), newSwappedBytes);
 
-      AllSignals.Replace(changedSignal, newSignal);
+      AllSignals.Replace(GetSignalAtBitPosition(changedSignal.Address.TotalBitOffset, changedSignal.IOType), newSignal);
       Invalidate();
     }
 
@@ -1426,6 +1441,14 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter.SignalEditor
         int length = Common.ConnectionHelper.GetBitWidth(signal);
         bool editable = !IsSignalConnected(signal);
 
+        // Here "connected" means there is an address gap from the previous signal. A separator
+        // mark and an empty row are drawn in that case.
+        bool connected = prevSignal != null && !(Common.ConnectionHelper.GetBitWidth(prevSignal) + prevSignal.Address.TotalBitOffset == signal.Address.TotalBitOffset);
+        if (connected)
+        {
+          top += bitSize;
+        }
+
         if (IsPrintable(top, length))
         {
           IFdtSignal editSignal = toTheLeft ? null : signal;
@@ -1436,13 +1459,9 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter.SignalEditor
           Brush barBrush = (toTheLeft || !editable) ? pens.BackBrushBright : pens.BackBrush;
           Brush textBrush = (toTheLeft || !editable) ? pens.TextBrushBright : pens.TextBrush;
           Brush nameBackgroundBrush = GetSignalNameBackgroundBrush(signal, toTheLeft);
-          // Here "connected" means there is an address gap from the previous signal. A separator
-          // mark and an empty row are drawn in that case.
-          bool connected = prevSignal != null && !(Common.ConnectionHelper.GetBitWidth(prevSignal) + prevSignal.Address.TotalBitOffset == signal.Address.TotalBitOffset);
           if (connected)
           {
-            PaintMark(g, borderPen, barRight, top);
-            top += bitSize;
+            PaintMark(g, borderPen, barRight, top - bitSize);
           }
 
           if (signal.SwappedBytes > 1)
