@@ -26,7 +26,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter.SignalManipulation
       }
 
       var groupSuccess = false;
-      var sortedSignalsToGroup = signals.ToList();
+      var sortedSignalsToGroup = signals.OrderBy(x => x.Address.TotalBitOffset).ToList();
       var firstSignal = sortedSignalsToGroup.FirstOrDefault();
       if (firstSignal != null)
       {
