@@ -34,11 +34,20 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter.SignalManipulation
         updated = true;
       }
 
-      // A type change rebuilds from the original signal, so it replaces any renamed signal built
-      // just above and the new name is lost.
+      // A type change is applied on top of any renamed signal built just above, so both changes
+      // are kept and the renamed signal still refers to its channel.
       if (originalSignal.DataType != iecType)
       {
-        userDefinedFdtSignal = CreateUserDefinedSignalWithDateType(originalSignal, iecType);
+        var renamedSignal = userDefinedFdtSignal as UserDefinedSignal;
+        if (renamedSignal != null)
+        {
+          renamedSignal.DataType = iecType;
+        }
+        else
+        {
+          userDefinedFdtSignal = CreateUserDefinedSignalWithDateType(originalSignal, iecType);
+        }
+
         updated = true;
       }
 
