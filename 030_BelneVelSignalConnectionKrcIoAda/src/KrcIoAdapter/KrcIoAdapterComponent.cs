@@ -257,12 +257,11 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.KrcIoAdapter
           return false;
         }
 
-        // Returning true here accepts the remaining pairs unchecked, not just the current one;
-        // every earlier pair has already passed.
+        // Continuing here accepts only the current pair; the remaining pairs are still checked.
         if (!this.ConnectionLogic.IsBelneVelAdapter(from) || !this.ConnectionLogic.IsBelneVelAdapter(to))
         {
           //we cannot check for connection rules so let's say it's okay
-          return true;
+          continue;
         }
 
         // Either direction is accepted, because the user may pick the signals in either order.
