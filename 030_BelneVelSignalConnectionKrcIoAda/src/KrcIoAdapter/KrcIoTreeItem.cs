@@ -89,13 +89,17 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.KrcIoAdapter
 			if (signals.First() is AnalogKrcIoSignal)
 			{
 				// Adapter events stay suppressed while the edit dialog changes signals, and they
-				// resume only when the edit returns without throwing.
+				// resume when the edit returns or throws.
 				adapter.SuppressEvents();
-
-				var editSignals = AnalogKrcIoSignalEdit.EditSignals(adapter, new ReadOnlyCollection<AnalogKrcIoSignal>(signals.Cast<AnalogKrcIoSignal>().ToArray()), errorMessages);
-
-				adapter.ResumeEvents();
-				return editSignals;
+				try
+				{
+					var editSignals = AnalogKrcIoSignalEdit.EditSignals(adapter, new ReadOnlyCollection<AnalogKrcIoSignal>(signals.Cast<AnalogKrcIoSignal>().ToArray()), errorMessages);
+					return editSignals;
+				}
+				finally
+				{
+					adapter.ResumeEvents();
+				}
 			}
 
 			// Editing is only offered for analog signals; every other type is rejected.
