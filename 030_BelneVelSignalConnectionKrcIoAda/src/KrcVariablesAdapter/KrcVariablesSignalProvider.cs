@@ -787,9 +787,9 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.KrcVariablesAdapter
             try
             {
                 variablesLock.EnterReadLock();
-                // The lock is released before the caller enumerates the result. The enumeration is
-                // deferred, so it reads the lists without holding the lock.
-                return groupingVariablesNodes.SelectMany(groupingVariablesNode => groupingVariablesNode.Variables).Cast<IKrcVariable>();
+                // The result is copied while the lock is held, so the caller enumerates a snapshot
+                // and does not read the lists after the lock is released.
+                return groupingVariablesNodes.SelectMany(groupingVariablesNode => groupingVariablesNode.Variables).Cast<IKrcVariable>().ToList();
             }
             finally
             {
