@@ -200,6 +200,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.KrcVariablesAdapter
                 AttachModelEvents(currentModel, false);
                 currentModel = null;
                 isLoading = false;
+                loadingWaitHandle?.Set();
                 loadingWaitHandle = new ManualResetEvent(true);
                 OnDataChanged();
             }
@@ -236,8 +237,8 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.KrcVariablesAdapter
             {
                 AttachModelEvents(currentModel, false);
                 currentModel = null;
+                loadingWaitHandle = isLoading && loadingWaitHandle != null ? loadingWaitHandle : new ManualResetEvent(false);
                 isLoading = true;
-                loadingWaitHandle = new ManualResetEvent(false);
                 OnDataChanged();
             }
 
