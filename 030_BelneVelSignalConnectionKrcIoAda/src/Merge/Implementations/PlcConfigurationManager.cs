@@ -63,6 +63,10 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.Merge.Implementations
 
             IPropertiesNode targetRoot = targetProject.PropertiesRoot;
             IPropertiesNode sourceRoot = sourceProject.PropertiesRoot;
+            if (targetRoot == null)
+            {
+                return;
+            }
 
             // The delete and the copy run in one transaction on the target root, so the target
             // never keeps a half-replaced node once EndUpdate succeeds.
@@ -72,7 +76,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.Merge.Implementations
                 // absent source leaves the target without PLC settings.
                 DeleteProconosNode(targetRoot);
 
-                if (sourceRoot.ContainsNode(ProconosPropertiesNodePath))
+                if (sourceRoot != null && sourceRoot.ContainsNode(ProconosPropertiesNodePath))
                 {
                     IPropertiesNode sourceProconosNode = sourceRoot.GetPropertiesNode(ProconosPropertiesNodePath);
                     foreach (IPropertyDescription sourcePropertyDescription in sourceProconosNode.Properties)
