@@ -64,7 +64,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.Merge.Implementations
                     {
                         // External file entries under the folder are removed in the same
                         // transaction as the folder, so no entries point into a deleted folder.
-                        targetDeviceController.ExternalFiles.Where(x => x.ArchiveFolderPath.StartsWith(targetProconosFolder.FullName)).ToList().ForEach(x => x.Remove());
+                        targetDeviceController.ExternalFiles.Where(x => x.ArchiveFolderPath == targetProconosFolder.FullName || x.ArchiveFolderPath.StartsWith(targetProconosFolder.FullName + "\\")).ToList().ForEach(x => x.Remove());
 
                         targetProconosFolder.Remove();
 
