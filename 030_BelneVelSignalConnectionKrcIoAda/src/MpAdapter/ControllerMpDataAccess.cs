@@ -220,6 +220,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
             {
                 // CreateGroup empties an existing group first, so every save rewrites the whole
                 // tree and no nodes from an earlier project remain.
+                bool previousFullRebuildRequired = GetFullRebuildRequiredFlagFromController(this.controller);
                 ISignalsGroup signalsGroup = this.CreateGroup(DefaultSignalsGroupStorageName);
                 SaveList(signalsGroup, "TaskNames", data.TaskNames);
                 SaveList(signalsGroup, "UsedLibraries", data.UsedLibraries);
@@ -229,12 +230,9 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
                 // clear this flag.
                 signalsGroup.CreateProperty(MpIsProjectSynchronizedFlag, true);
                 signalsGroup.CreateProperty(MpIsCompiledFlag, isCompiled);
-                // CreateGroup has just cleared all properties, so a null value here drops any
-                // earlier rebuild flag and it then reads false.
-                if (nextFullRebuildRequired.HasValue)
-                {
-                    signalsGroup.CreateProperty(MpIsAFullRebuildRequiredFlag, nextFullRebuildRequired.Value);
-                }
+                // CreateGroup has just cleared all properties, so a null value here restores the
+                // rebuild flag read before the reset.
+                signalsGroup.CreateProperty(MpIsAFullRebuildRequiredFlag, nextFullRebuildRequired ?? previousFullRebuildRequired);
 
                 IDomainObjectList<ISignalsGroup> childList = signalsGroup.SignalGroups;
                 // Variables.Nodes is read without a null check, so data.Variables must be set,
