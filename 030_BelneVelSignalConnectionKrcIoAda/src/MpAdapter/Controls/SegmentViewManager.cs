@@ -68,8 +68,11 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.Controls
         else
         {
           this.segmentCtrl = this.CreateSegmentControl();
-          this.currentEditorFrame = this.CreateEditorFrame(this.segmentCtrl);
-          this.currentEditorFrame.Activate();
+          this.CreateEditorFrame(this.segmentCtrl);
+          if (this.currentEditorFrame != null)
+          {
+            this.currentEditorFrame.Activate();
+          }
         }
       }
     }
@@ -108,6 +111,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.Controls
       frame.Caption = this.resourceService.GetString("Multiprog.SegmentsEditor");
       frame.IconName = "MultiprogSegmentEdit";
       frame.Closed += this.OnEditorFrameClosed;
+      this.currentEditorFrame = frame;
       // The Closed handler is attached before EndInit so that a close during initialisation is
       // still seen.
       frame.EndInit();
