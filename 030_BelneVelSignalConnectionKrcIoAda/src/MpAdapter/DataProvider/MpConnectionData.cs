@@ -207,16 +207,16 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.DataProvider
         {
             using (MpMediator.GetLogger().CreateBracket("RefreshNodes()"))
             {
+                // If a refresh or cache rebuild still holds the event after 3 seconds, this
+                // call is dropped and no nodes-changed event is raised.
+                if (!this.refreshingSyncObj.WaitOne(3000))
+                {
+                    MpMediator.GetLogger().Debug("Skipping RefreshNodes() because refresh is still in progress...");
+                    return;
+                }
+
                 try
                 {
-                    // If a refresh or cache rebuild still holds the event after 3 seconds, this
-                    // call is dropped and no nodes-changed event is raised.
-                    if (!this.refreshingSyncObj.WaitOne(3000))
-                    {
-                        MpMediator.GetLogger().Debug("Skipping RefreshNodes() because refresh is still in progress...");
-                        return;
-                    }
-
                     this.refreshingSyncObj.Reset();
 
                     // Cleared before the nodes change, so the next lookup rebuilds from the new
@@ -229,10 +229,8 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.DataProvider
                     if (app == null)
                     {
                         ClearNodes();
-                        return;
                     }
-
-                    if (!app.IsProjectOpen())
+                    else if (!app.IsProjectOpen())
                     {
                         if (CurrentProjectNode != null)
                         {
@@ -241,12 +239,11 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.DataProvider
                         }
 
                         ClearNodes();
-                        return;
                     }
 
                     // The same project path keeps the existing node tree and refreshes it. A
                     // different project gets a brand-new ProjectNode.
-                    if (CurrentProjectNode != null &&
+                    else if (CurrentProjectNode != null &&
                         CurrentProjectNode.ProjectPath.Equals(app.ActiveProject.FullName))
                     {
                         CurrentProjectNode.Refresh();
@@ -260,14 +257,14 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.DataProvider
                 }
                 finally
                 {
-                    // Set in finally so that an exception or an early return cannot leave later
-                    // refreshes and cache rebuilds waiting.
+                    // Set in finally so that an exception cannot leave later refreshes and cache
+                    // rebuilds waiting.
                     this.refreshingSyncObj.Set();
                 }
 
                 MpMediator.GetLogger().Debug("RefreshNodes invoking ProviderContentNodesChanged..");
-                // Raised only after a refresh that ran, including the early returns that cleared
-                // the nodes. The skipped case returned before reaching this line.
+                // Raised only after a refresh that ran, including the cases that cleared the
+                // nodes. The skipped case returned before reaching this line.
                 RaiseNodesChanged();
             }
         }
@@ -527,19 +524,18 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.DataProvider
         }
 
         /// <summary>
-        /// On timeout the method returns, but finally still clears the refresh flag, so the caches
-        /// may stay empty until ClearCachedData runs again. The finally block also calls Set, even
-        /// on the timeout path where Reset was never called.
+        /// On timeout the method returns and the refresh flag stays set, so the caches are rebuilt
+        /// on a later read.
         /// </summary>
         private void RefreshCacheData()
         {
+            if (!this.refreshingSyncObj.WaitOne(3000))
+            {
+                return;
+            }
+
             try
             {
-                if (!this.refreshingSyncObj.WaitOne(3000))
-                {
-                    return;
-                }
-
                 this.refreshingSyncObj.Reset();
 
                 this.allVariablesByFullNameCache.Clear();
