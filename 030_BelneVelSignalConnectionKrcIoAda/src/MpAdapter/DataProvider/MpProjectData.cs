@@ -141,8 +141,8 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.DataProvider {
                             variable.Address = newAddress;
                             dataConnectionsHaveToBeUpdated = true;
                         }
-                    } else if (!variable.Address.StartsWith("%M", StringComparison.InvariantCultureIgnoreCase)
-                               && !String.IsNullOrEmpty(variable.Address))
+                    } else if (!String.IsNullOrEmpty(variable.Address)
+                               && !variable.Address.StartsWith("%M", StringComparison.InvariantCultureIgnoreCase))
                     {
                         variable.Address = string.Empty;
                         dataConnectionsHaveToBeUpdated = true;
@@ -542,7 +542,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.DataProvider {
             List<string> currentlyUsedTaskNames = existingInputs.Select(i => i.TaskName).ToList();
             currentlyUsedTaskNames.AddRange(existingOutputs.Select(i => i.TaskName));
 
-            if (currentlyUsedTaskNames.Count > 0) {
+            if (currentlyUsedTaskNames.Any(t => t != null)) {
                 Dictionary<string, int> countingMap = new Dictionary<string, int>(StringComparer.InvariantCultureIgnoreCase);
                 foreach (string taskName in currentlyUsedTaskNames) {
                     if (taskName != null) {
@@ -554,8 +554,8 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.DataProvider {
                     }
                 }
 
-                // This throws if every existing TaskName is null, because countingMap is then
-                // empty. Ties are decided by dictionary order.
+                // At least one existing TaskName is not null, so countingMap is not empty. Ties
+                // are decided by dictionary order.
                 return countingMap.OrderByDescending(p => p.Value).First().Key;
             }
 
