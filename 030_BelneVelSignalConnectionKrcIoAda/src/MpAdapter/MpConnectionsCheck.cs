@@ -535,6 +535,10 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
                 currentMpOffset--;
                 currentKrcOffset--;
                 shouldBeConnected.Add(currentMpOffset, currentKrcOffset);
+                if (currentMpOffset % 8 == 0 && currentKrcOffset % 8 == 0)
+                {
+                    break;
+                }
             }
 
             var allConnected = new Dictionary<long, MpConnection>();
@@ -650,7 +654,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
             {
                 // Turns the variable's bit offset into an offset relative to the segment start.
                 // Example: BitOffset 45 with StartByte 4 gives 45 - 32 = 13.
-                if (segment.SegmentId != signal.GetSegment().SegmentId ||
+                if (signal.GetSegment() == null || segment.SegmentId != signal.GetSegment().SegmentId ||
                     signal.BitOffset - 8 * segment.StartByte != bitOffsetOnBusInstance)
                 {
                     continue;
