@@ -76,9 +76,17 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter {
 				return defaultValue;
 			}
 
-			// An enum target such as MpConnectionMode goes through Convert.ChangeType, so the
-			// stored value has to convert to that type or this throws.
-			return (T)Convert.ChangeType(propertiesRoot.GetValue<object>(name), typeof(T), CultureInfo.InvariantCulture);
+			// An enum target such as MpConnectionMode is read from its stored name or number;
+			// other targets go through Convert.ChangeType.
+			object raw = propertiesRoot.GetValue<object>(name);
+			if (typeof(T).IsEnum) {
+				string text = raw as string;
+				if (text != null) {
+					return (T)Enum.Parse(typeof(T), text);
+				}
+				return (T)Enum.ToObject(typeof(T), raw);
+			}
+			return (T)Convert.ChangeType(raw, typeof(T), CultureInfo.InvariantCulture);
 		}
 	}
 }
