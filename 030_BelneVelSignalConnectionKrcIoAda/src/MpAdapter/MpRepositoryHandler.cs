@@ -194,7 +194,9 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter {
 			projectFile.Copy(new FileInfo(projectFullPath), false, true);
 
 			// Extract project directory
-			projectFolder.Copy(new DirectoryInfo(Path.Combine(directory, projectName)), false, true);
+			if (projectFolder != null) {
+				projectFolder.Copy(new DirectoryInfo(Path.Combine(directory, projectName)), false, true);
+			}
 
 			return projectFullPath;
 		}
@@ -461,9 +463,8 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter {
 
 			}
 			foreach (string directory in Directory.GetDirectories(directorypath)) {
-				// GetFileNameWithoutExtension drops anything after a dot, so a folder "a.b" is
-				// stored as "a".
-				string folderName = Path.GetFileNameWithoutExtension(directory);
+				// The folder is stored under its full name, so a folder "a.b" is stored as "a.b".
+				string folderName = Path.GetFileName(directory);
 				IArchiveFolder workingfolder = repo.CreateFolder(folderName);
 				AddAllFilesInDirectoryToRepo(directory, workingfolder);
 			}
