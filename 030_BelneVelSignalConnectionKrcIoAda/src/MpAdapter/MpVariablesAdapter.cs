@@ -325,9 +325,9 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter
                 IecType type = originSignals.Count == 0 ? IecType.Unknown : originSignals[0].DataType;
                 int count = originSignals.Count == 0 ? 1 : originSignals.Count;
 
-                // The resource service is looked up from the site here, not taken from the field,
-                // so it can be null if the component has no site.
-                using (CreateMpVariablesDialog dlg = new CreateMpVariablesDialog(this.GetService(typeof(ICommonResourceService2)) as ICommonResourceService2, group, count, type))
+                // The resource service is taken from the field, or looked up from the site if the
+                // field is not set yet.
+                using (CreateMpVariablesDialog dlg = new CreateMpVariablesDialog(this.resourceService ?? this.GetService(typeof(ICommonResourceService2)) as ICommonResourceService2, group, count, type))
                 {
                     if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                     {
