@@ -554,6 +554,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.Nodes
         private void RefreshBitOffset()
         {
             this.bitOffset = -1;
+            this.segmentId = null;
             if (string.IsNullOrEmpty(this.address))
             {
                 return;
