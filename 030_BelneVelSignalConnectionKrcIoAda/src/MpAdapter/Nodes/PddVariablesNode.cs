@@ -74,7 +74,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.Nodes
             Signals.Clear();
             Variables.Clear();
 
-            foreach (Variable @var in resource.Variables)
+            foreach (Variable @var in Resource.Variables)
             {
                 if (@var.PDD && !@var.Disabled)
                 {
