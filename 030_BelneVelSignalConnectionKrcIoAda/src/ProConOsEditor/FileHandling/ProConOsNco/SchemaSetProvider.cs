@@ -99,6 +99,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.ProConOsEditor.FileHandling.Pro
             Version short162016edversion = version.Revision < 1 ? new Version(version.Major, version.Minor, version.Build, int.MaxValue) : version;
 
             ZipEntry result = null;
+            Version resultVersion = null;
 
             using (var zip = new ZipFile(zipfile))
             {
@@ -128,31 +129,31 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.ProConOsEditor.FileHandling.Pro
                         continue;
                     }
 
-                    // A matching entry at or below the controller version is kept, and a later one
-                    // in the archive replaces it, so the result depends on entry order.
+                    // Among matching entries at or below the controller version, the highest one
+                    // is kept, whatever the archive order.
                     if (entryVersion <= short162016edversion)
                     {
-                        result = entry;
+                        if (resultVersion == null || resultVersion < entryVersion)
+                        {
+                            result = entry;
+                            resultVersion = entryVersion;
+                        }
                     }
                     else
                     {
-                        // The first matching entry above the controller version is read and
-                        // returned at once, ending the search.
-                        using (XmlReader reader = XmlReader.Create(entry.OpenReader()))
-                        {
-                            // The empty callback makes schema read errors silent instead of
-                            // thrown.
-                            return XmlSchema.Read(reader, this.Callback);
-                        }
+                        // Matching entries above the controller version are skipped.
+                        continue;
                     }
                 }
-            }
 
-            if (result != null)
-            {
-                using (var reader = XmlReader.Create(result.OpenReader()))
+                if (result != null)
                 {
-                    return XmlSchema.Read(reader, this.Callback);
+                    using (var reader = XmlReader.Create(result.OpenReader()))
+                    {
+                        // The empty callback makes schema read errors silent instead of
+                        // thrown.
+                        return XmlSchema.Read(reader, this.Callback);
+                    }
                 }
             }
 
@@ -179,10 +180,9 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.ProConOsEditor.FileHandling.Pro
                 foreach (XmlSchemaInclude include in schema.Includes.OfType<XmlSchemaInclude>())
                 {
                     string schemaLocation = include.SchemaLocation;
-                    // Included schemas are looked up for 8.3.3 instead of the version passed in,
-                    // and through the provider's own ZipFilePath rather than zipFile.
-                    var version = new Version(8, 3, 3);
-                    var set = this.GetSchemaSet(schemaLocation, version);
+                    // Included schemas are looked up for the version passed in and in zipFile.
+                    var version = krcVersion;
+                    var set = this.AddSchema(new XmlSchemaSet(), zipFile, schemaLocation, version);
                     schemaSet.Add(set);
                 }
 
