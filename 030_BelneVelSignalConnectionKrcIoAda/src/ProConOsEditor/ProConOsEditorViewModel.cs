@@ -328,9 +328,9 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.ProConOsEditor
                             serializer.ReadProConOsNcoXmlFromStream(stream);
                         }
 
-                        // The NCO file is created as a boot-archive addition but is set to
-                        // FirmwarePacket here once it has been read back.
-                        proConOsArchiveFile.Manifest.AdditionType = ExternalFileAdditionType.FirmwarePacket;
+                        // The NCO file is created as a boot-archive addition and is kept as
+                        // BootArchive here once it has been read back.
+                        proConOsArchiveFile.Manifest.AdditionType = ExternalFileAdditionType.BootArchive;
 
                         return;
                     }
