@@ -50,7 +50,10 @@ namespace BelneVel.RuntimeTools.ControllerComponent
                 string extension = Path.GetExtension(openFileDialog.FileName);
                 // The format follows the file's extension, not its content; an unknown extension
                 // gives a null format to ToBase64String.
-                return Bitmap.FromFile(openFileDialog.FileName).ToBase64String(GetTypeByExtension(extension));
+                using (Image image = Bitmap.FromFile(openFileDialog.FileName))
+                {
+                    return image.ToBase64String(GetTypeByExtension(extension));
+                }
             }
             else
             {
