@@ -42,8 +42,8 @@ namespace BelneVel.RuntimeTools.EniViewer.Controls
         public EniViewerScrollViewer()
         {
             DependencyPropertyDescriptor.FromProperty(ComputedHorizontalScrollBarVisibilityProperty, typeof(ScrollViewer)).AddValueChanged(this, ValueChanged);
-            DependencyPropertyDescriptor.FromProperty(ScaleProperty, typeof(ScrollViewer)).AddValueChanged(this, ValueChanged);
-            DependencyPropertyDescriptor.FromProperty(ContentHeightProperty, typeof(ScrollViewer)).AddValueChanged(this, ValueChanged);
+            DependencyPropertyDescriptor.FromProperty(ScaleProperty, typeof(EniViewerScrollViewer)).AddValueChanged(this, ValueChanged);
+            DependencyPropertyDescriptor.FromProperty(ContentHeightProperty, typeof(EniViewerScrollViewer)).AddValueChanged(this, ValueChanged);
         }
 
         void ValueChanged(object sender, EventArgs e)
