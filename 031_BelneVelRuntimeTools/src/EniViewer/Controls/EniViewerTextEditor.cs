@@ -28,7 +28,7 @@ namespace BelneVel.RuntimeTools.EniViewer.Controls
             Helpers.RegisterHighlighting(highlightings);
         }
         public static readonly DependencyProperty AutoUpdateProperty =
-            DependencyProperty.Register(nameof(AutoUpdate), typeof(bool), typeof(EniViewerTextEditor), new PropertyMetadata(true));
+            DependencyProperty.Register(nameof(AutoUpdate), typeof(bool), typeof(EniViewerTextEditor), new PropertyMetadata(true, (d, e) => { if ((bool)e.NewValue) ((EniViewerTextEditor)d).Update(true); }));
  
         public bool AutoUpdate
         {
@@ -85,6 +85,8 @@ namespace BelneVel.RuntimeTools.EniViewer.Controls
         {
             DependencyPropertyDescriptor.FromProperty(DisplayTextProperty, typeof(EniViewerTextEditor)).AddValueChanged(this, DisplayTextChanged);
             DependencyPropertyDescriptor.FromProperty(FoldingProperty, typeof(EniViewerTextEditor)).AddValueChanged(this, FoldingChanged);
+            Unloaded += (s, e) => FoldingUpdateTimer?.Stop();
+            Loaded += (s, e) => { if (Folding == Folding.XML) FoldingUpdateTimer?.Start(); };
         }
  
         /// <summary>
@@ -117,7 +119,7 @@ namespace BelneVel.RuntimeTools.EniViewer.Controls
         FoldingMatchBackgroundRenderer foldingMatchBackgroundRenderer;
  
         /// <summary>
-        /// Only the switch to XML is handled; the manager, timer, strategy and renderer are each
+        /// The switch to XML sets up folding and switching away stops the timer; the manager, timer, strategy and renderer are each
         /// created once and reused on later switches.
         /// </summary>
         void FoldingChanged(object sender, EventArgs e)
@@ -140,6 +142,8 @@ namespace BelneVel.RuntimeTools.EniViewer.Controls
                 if (!TextArea.TextView.BackgroundRenderers.Contains(foldingMatchBackgroundRenderer))
                     TextArea.TextView.BackgroundRenderers.Add(foldingMatchBackgroundRenderer);
             }
+            else if (FoldingUpdateTimer != null)
+                FoldingUpdateTimer.Stop();
         }
     }
 }
