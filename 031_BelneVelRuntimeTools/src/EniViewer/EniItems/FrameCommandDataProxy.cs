@@ -97,8 +97,8 @@ namespace BelneVel.RuntimeTools.EniViewer.EniItems
 
 		private void AddInputsOutputs(List<InputOutputProxy> inputOutputs)
 		{
-			// The window runs from Addr to Addr + DataLength, and the match below includes both
-			// ends.
+			// The window runs from Addr to Addr + DataLength, and the match below includes the
+			// start but not the end.
 			int minAdress = this.owner.FrameCommand.Addr;
 			int maxAdress = this.owner.FrameCommand.Addr + this.owner.FrameCommand.DataLength;
 
@@ -142,7 +142,7 @@ namespace BelneVel.RuntimeTools.EniViewer.EniItems
 						// marks input and bit 1 marks output, so one entry can yield both.
 						int address = ipsApCommand.Data.ReadInteger(0);
 						// If this mapping is used.
-						if ((address >= minAdress) && (address <= maxAdress))
+						if ((address >= minAdress) && (address < maxAdress))
 						{
 							int length = ipsApCommand.Data.ReadInteger(4, 2);
 							int bitOffset = ipsApCommand.Data.ReadInteger(6, 1);
