@@ -42,10 +42,11 @@ namespace BelneVel.RuntimeTools.FdtContainerEventLogger
 					if (isActive)
 					{
 						// The delegate is created once and reused, so RemoveEventHandler receives
-						// the same instance that AddEventHandler was given.
+						// the same instance that AddEventHandler was given. An event whose signature does
+						// not fit HandleEvent gets no delegate, and adding null changes nothing.
 						if (handler == null)
 						{
-							handler = Delegate.CreateDelegate(eventInfo.EventHandlerType, null, GetType().GetMethod("HandleEvent"));
+							handler = Delegate.CreateDelegate(eventInfo.EventHandlerType, this, GetType().GetMethod("HandleEvent"), false);
 						}
 						// Only an actual change of IsActive reaches this point, so the handler is
 						// never added twice in a row.
@@ -63,7 +64,7 @@ namespace BelneVel.RuntimeTools.FdtContainerEventLogger
 		{
 			if (TheApplication.SynchronizeInvoke.InvokeRequired)
 			{
-				TheApplication.SynchronizeInvoke.Invoke(new EventHandler<ProjectNodeNameChangedEventsArgs>(HandleEvent), new object[2] { sender, e });
+				TheApplication.SynchronizeInvoke.Invoke(new EventHandler<EventArgs>(HandleEvent), new object[2] { sender, e });
 			}
 		}
 		public string Name
