@@ -5,10 +5,10 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Doms
     public class XsdDocumentation
     {
         /// <summary>
-        /// Bound through the "xml:lang" name as written; the text of the node itself goes to
+        /// Bound to the "lang" attribute in the XML namespace (xml:lang); the text of the node itself goes to
         /// Content.
         /// </summary>
-        [XmlAttribute("xml:lang")]
+        [XmlAttribute("lang", Namespace = "http://www.w3.org/XML/1998/namespace")]
         public string Language { get; set; }
 
         [XmlText]
