@@ -802,6 +802,8 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
                     case "sbyte":
                     case "float":
                     case "ulong":
+                    case "long":
+                    case "double":
                     case "DateTime":
                         action = property.DotNetType + ".Parse(reader.Value, CultureInfo.InvariantCulture)";
                         break;
@@ -815,7 +817,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
                             string enumNamespace = dom.ResolveDotNetType(property.DotNetType);
                             int index = enumNamespace.LastIndexOf('.');
                             enumNamespace = index < 0 ? string.Empty : enumNamespace.Substring(0, index + 1);
-                            action = enumNamespace + "EnumerationHelper.Parse" + codeEnum.Name + "(reader.Value)";
+                            action = enumNamespace + "EnumerationHelper.Parse" + codeEnum.Symbol + "(reader.Value)";
                         }
                         else
                             throw new InvalidOperationException();
@@ -922,7 +924,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
                     string parseNamespace = dom.ResolveDotNetType(property.DotNetType);
                     int index = parseNamespace.LastIndexOf('.');
                     parseNamespace = index < 0 ? string.Empty : parseNamespace.Substring(0, index + 1);
-                    action = " = " + parseNamespace + "EnumerationHelper.Parse" + property.Symbol + "(reader.Value)";
+                    action = " = " + parseNamespace + "EnumerationHelper.Parse" + codeEnum.Symbol + "(reader.ReadString())";
                 }
                 else
                 {
@@ -938,6 +940,9 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
                 string propertyValue = "this." + property.Symbol;
 
                 writer.WriteLine("   " + propertyValue + action + ";");
+
+                if (property.Required && !IsNullable(property.DotNetType, dom))
+                    writer.WriteLine("   " + property.Symbol + "Specified = true;");
 
                 if (subClass)
                     writer.WriteLine("   this." + property.Symbol + ".ReadXml(reader);");
@@ -1031,6 +1036,8 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
                     case "sbyte":
                     case "float":
                     case "ulong":
+                    case "long":
+                    case "double":
                         action = "this." + property.Symbol + ".ToString(CultureInfo.InvariantCulture)";
                         break;
                     case "DateTime":
@@ -1115,7 +1122,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
 
                 CodeEnum codeEnum = GetEnum(dom, type);
                 if (codeEnum != null)
-                    action = codeEnum.Name + ".ToString(this." + property.Symbol + ")";
+                    action = (type.LastIndexOf('.') < 0 ? string.Empty : type.Substring(0, type.LastIndexOf('.') + 1)) + "EnumerationHelper.ToString(this." + property.Symbol + ")";
                 else
                 {
                     if (GetClass(dom, type) != null)
@@ -1169,6 +1176,8 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
                 case "uint":
                 case "ushort":
                 case "ulong":
+                case "long":
+                case "double":
                     return false;
                 case "string":
                 case "object":
