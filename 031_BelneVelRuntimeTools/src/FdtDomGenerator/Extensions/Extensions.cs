@@ -204,7 +204,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
                     name = name.Substring(0, name.Length - 4);
                 }
 
-                Namespaces.Add(schema, NamespacePrefix + CreateSymbol(name, Namespaces.Values, null));
+                Namespaces.Add(schema, NamespacePrefix + CreateSymbol(name, Namespaces.Values.Select(v => v.Substring(NamespacePrefix.Length)), null));
             }
 
             return Namespaces[schema];
