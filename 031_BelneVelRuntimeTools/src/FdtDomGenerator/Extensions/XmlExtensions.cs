@@ -252,7 +252,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
 
 		static string GetDotNetType(XmlDomElement element, string typeReference)
 		{
-			var xsdType = GetXsdDataType(element);
+			var xsdType = element.Type;
 
 			// An element without a built-in type refers to a generated class named by the
 			// reference.
@@ -261,7 +261,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
 				return "*" + typeReference;
 			}
 
-			return xsdType;
+			return GetDotNetType(xsdType);
 		}
 
 		static CodeClassProperty CreateProperty(XmlDom dom, XmlDomElementReference elementReference, IList<string> listOfSymbols)
