@@ -299,7 +299,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions {
             string type = GetType(schema, element.Type ?? element.Name);
             string dotNetType = GetDotNetTypeForXsdType(type, element.MaxOccurs);
             names.Add(new CodePropertyName() {
-                Namespace = GetNamespace(schema, type),
+                Namespace = GetNamespace(schema, element.Name),
                 Name = element.Name,
                 Constraints = new Constraint[] { },
                 DataType = null,
@@ -357,10 +357,10 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions {
                 Type = CodePropertyType.Element,
                 Names = new CodePropertyName[] {
                         new CodePropertyName() {
-                            // The property name entry uses the local name of the type, not of the
-                            // element.
-                            Name = type.GetLocalName(),
-                            Namespace = GetNamespace(schema, type),
+                            // The property name entry uses the name of the element, not of the
+                            // type.
+                            Name = element.Name,
+                            Namespace = GetNamespace(schema, element.Name),
                             Constraints = new Constraint[] { },
                             DataType = GetDataType(dotNetType),
                             DotNetType = dotNetType
@@ -368,7 +368,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions {
                     },
                 DefaultValue = null,
                 DotNetType = dotNetType,
-                Required = element.MinOccurs > 0
+                Required = !element.MinOccursSpecified || element.MinOccurs > 0
             });
         }
 
