@@ -107,8 +107,8 @@ namespace BelneVel.RuntimeTools.ProjectGenerator
         }
 
         /// <summary>
-        /// Returns an empty string when the number is null or no matching file exists; throws if
-        /// the number has fewer than 10 characters.
+        /// Returns an empty string when the number is null or no matching file exists; a number
+        /// with fewer than 10 characters is used whole.
         /// </summary>
         internal static string GetKRobFilePath(string materialNumberCabinet, string bsiKRobPath)
         {
@@ -117,7 +117,7 @@ namespace BelneVel.RuntimeTools.ProjectGenerator
                 return string.Empty;
             }
             // mat. Nr is always identify as 10 right numbers
-            var filename = string.Format("{0}_ROBINFO.csv", materialNumberCabinet.Substring(materialNumberCabinet.Length - 10));
+            var filename = string.Format("{0}_ROBINFO.csv", materialNumberCabinet.Substring(Math.Max(0, materialNumberCabinet.Length - 10)));
             var krobFile = new FileInfo(Path.Combine(bsiKRobPath, filename));
             if (krobFile.Exists)
             {
@@ -245,8 +245,8 @@ namespace BelneVel.RuntimeTools.ProjectGenerator
         }
 
         /// <summary>
-        /// An empty file list gives zero partitions, so no worker starts and the buttons and
-        /// progress bar are never reset.
+        /// An empty file list gives zero partitions, so no worker starts and completion is run
+        /// directly.
         /// </summary>
         private void AsyncMultithreadStart(IList<FileInfo> atdFiles, GenerationBarcodeParameters generationBarcodeParameters)
         {
@@ -265,6 +265,11 @@ namespace BelneVel.RuntimeTools.ProjectGenerator
 
                 // Start the asynchronous operation.
                 bw.RunWorkerAsync(atdFilePath);
+            }
+
+            if (partitions.Length == 0)
+            {
+                RunThreadCompleted(this, new RunWorkerCompletedEventArgs(null, null, false));
             }
         }
 
