@@ -170,9 +170,14 @@ namespace BelneVel.RuntimeTools.ProjectGenerator
         /// </summary>
         private void editor_Closed(object sender, System.EventArgs e)
         {
-            view.SaveConfiguration();
-            view = null;
-            editor.Closed -= editor_Closed;
+            var closedEditor = (IEditorFrame2)sender;
+            var closedView = (BarCodeGeneratorView)closedEditor.Control;
+            closedView.SaveConfiguration();
+            if (view == closedView)
+            {
+                view = null;
+            }
+            closedEditor.Closed -= editor_Closed;
         }
 
         #endregion
