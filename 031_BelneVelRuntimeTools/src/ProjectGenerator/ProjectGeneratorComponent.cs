@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using Syritia.Components;
 using Syritia.ObjectStore;
@@ -24,6 +25,9 @@ namespace BelneVel.RuntimeTools.ProjectGenerator
         private ProjectGeneratorView view;
 
         private ProjectGeneratorViewmodel viewModel;
+
+        private readonly Dictionary<IEditorFrame2, ProjectGeneratorViewmodel> editorViewModels =
+            new Dictionary<IEditorFrame2, ProjectGeneratorViewmodel>();
 
         private IWorkspaceManagement workspaceManagement;
 
@@ -109,11 +113,20 @@ namespace BelneVel.RuntimeTools.ProjectGenerator
 
         private void FluxxEditorOnClosed(object sender, System.EventArgs eventArgs)
         {
-            // Settings are saved through the view model of the most recently opened window, and
+            // Settings are saved through the view model of the window being closed, and
             // then the handler is detached.
-            viewModel.SaveConfiguration();
-            viewModel = null;
-            fluxxEditor.Closed -= FluxxEditorOnClosed;
+            var closedEditor = (IEditorFrame2)sender;
+            ProjectGeneratorViewmodel closedViewModel;
+            if (editorViewModels.TryGetValue(closedEditor, out closedViewModel))
+            {
+                closedViewModel.SaveConfiguration();
+                editorViewModels.Remove(closedEditor);
+                if (closedViewModel == viewModel)
+                {
+                    viewModel = null;
+                }
+            }
+            closedEditor.Closed -= FluxxEditorOnClosed;
         }
 
         private void OpenFluxx()
@@ -126,6 +139,7 @@ namespace BelneVel.RuntimeTools.ProjectGenerator
             fluxxEditor = UIFramework.OpenEditorWindow("Project Generator", view);
             fluxxEditor.Caption = "Project Generator";
             fluxxEditor.IconName = "Fluxx";
+            editorViewModels[fluxxEditor] = viewModel;
             fluxxEditor.Closed += FluxxEditorOnClosed;
             fluxxEditor.EndInit();
         }
