@@ -29,6 +29,11 @@ namespace AxMSTSCLib
 
         public int StartConnected { get; set; }
 
+        /// <summary>
+        /// Always 0 (not connected), since <see cref="Connect"/> reaches no host.
+        /// </summary>
+        public short Connected => 0;
+
         public int ColorDepth { get; set; }
 
         public int DesktopWidth { get; set; }

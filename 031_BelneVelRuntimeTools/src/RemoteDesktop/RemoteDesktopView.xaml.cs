@@ -35,6 +35,11 @@ namespace BelneVel.RuntimeTools.RemoteDesktop
             // Runs on every Loaded event, which WPF raises again each time the view is
             // re-attached. Needs the two-argument constructor, since component and controller are
             // dereferenced here.
+            if (rdp.Connected != 0)
+            {
+                return;
+            }
+
             var cred = this.component.SmartPadService.GetCredentials(this.controller.BaseAddress);
             rdp.Server = this.controller.BaseAddress;
             rdp.UserName = cred.User;
