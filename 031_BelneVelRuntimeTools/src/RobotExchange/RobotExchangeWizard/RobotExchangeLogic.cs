@@ -237,6 +237,11 @@ namespace BelneVel.RuntimeTools.RobotExchange.RobotExchangeWizard
                 throw new InvalidOperationException(RuntimeToolsResources.RobotExchange_CopyCatalogError);
             }
 
+            if (this.catalogService.ContainsCatalog(catalogId))
+            {
+                this.catalogService.RemoveCatalog(catalogId);
+            }
+
             return this.LoadCatalogInternal(catalogId, this.TemporaryCatalogDirectory);
         }
 
