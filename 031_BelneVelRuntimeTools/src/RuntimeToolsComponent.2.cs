@@ -767,13 +767,13 @@ namespace BelneVel.RuntimeTools
                 return;
             }
 
-            if (AtomsServices.TheCell.DeviceControllers == null)
+            if (AtomsServices.TheCell.DeviceControllers == null || !AtomsServices.TheCell.DeviceControllers.Any())
             {
                 return;
             }
 
-            // Only the first device controller of the cell is used. An empty, non-null controller
-            // list throws here, because the null checks above do not cover it.
+            // Only the first device controller of the cell is used. The checks above ensure the
+            // list has at least one entry.
             IDeviceController controller = AtomsServices.TheCell.DeviceControllers[0];
 
             IMadaServicesFactory madaServicesFactory = GetService(typeof(IMadaServicesFactory)) as IMadaServicesFactory;
@@ -874,9 +874,8 @@ namespace BelneVel.RuntimeTools
 
         private CommandStates CanImportCatalog(object context, object[] parameters)
         {
-            // This reads the backing field directly rather than the lazy ObjectStore property, so
-            // it relies on that property having been read earlier; otherwise the field is null.
-            if (this.objectStore.Solution.IsOpen == false || this.objectStore.Solution.WorkingCatalog == null)
+            // This reads the lazy ObjectStore property, which resolves the service on first access.
+            if (ObjectStore.Solution.IsOpen == false || ObjectStore.Solution.WorkingCatalog == null)
             {
                 return CommandStates.Disabled;
             }
