@@ -677,6 +677,7 @@ namespace BelneVel.RuntimeTools
                                     }
                                 }
                             }
+                            break;
                         }
                     }));
             th.Start();
