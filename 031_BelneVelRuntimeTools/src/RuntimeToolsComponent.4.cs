@@ -103,7 +103,7 @@ namespace BelneVel.RuntimeTools
 
 	            // All services and the device root path are resolved inside this block. Only the
 	            // folder reference is used after it.
-	            using (IObjectStore objectStore = (IObjectStore)GetService(typeof(IObjectStore)))
+	            IObjectStore objectStore = (IObjectStore)GetService(typeof(IObjectStore));
             	{
             		syritiaFdtContainer = (ISyritiaFdtContainer)GetService(typeof(ISyritiaFdtContainer));
             		storageHandler = (IStorageHandler)GetService(typeof(IStorageHandler));
@@ -283,6 +283,17 @@ namespace BelneVel.RuntimeTools
                         }
 
                         ExternalFilesUtilities.GetArchiveFile(externalFile, ObjectStore).Copy(stationFile, false, true);
+                    }
+
+                    if (File.Exists(SaveFileDialog.FileName))
+                    {
+                        FileInfo fileInfo = new FileInfo(SaveFileDialog.FileName);
+                        if (fileInfo.IsReadOnly)
+                        {
+                            fileInfo.IsReadOnly = false;
+                        }
+
+                        File.Delete(SaveFileDialog.FileName);
                     }
 
                     using (ZipFile ZipFile = new ZipFile(SaveFileDialog.FileName))
