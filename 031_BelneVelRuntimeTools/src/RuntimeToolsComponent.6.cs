@@ -374,10 +374,9 @@ namespace BelneVel.RuntimeTools
 
     private CommandStates CellOrDeviceControllerSelectedCommandState()
     {
-      // SingleOrDefault throws when more than one object is selected, so this state check assumes
-      // the selection holds at most one object.
-      var cellExists = this.GetSelectedDomainObjects().SingleOrDefault() is ICell;
-      var deviceControllerExists = this.GetSelectedDomainObjects().SingleOrDefault() is IDeviceController;
+      // The command is only enabled when exactly one object is selected.
+      var cellExists = this.GetSelectedDomainObjects().Count() == 1 && this.GetSelectedDomainObjects().Single() is ICell;
+      var deviceControllerExists = this.GetSelectedDomainObjects().Count() == 1 && this.GetSelectedDomainObjects().Single() is IDeviceController;
       return cellExists || deviceControllerExists ? CommandStates.Enabled : CommandStates.Disabled;
     }
   }
