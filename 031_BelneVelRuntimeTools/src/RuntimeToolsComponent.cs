@@ -301,7 +301,7 @@ namespace BelneVel.RuntimeTools
                                new RuntimeToolsCommand(@"RuntimeTools.CatalogsToText", this.CatalogsToText, this.CanExecuteCatalogsToText),
                                new ExportDefaultFilesCommand(this, this.activeDirectoryManager),
                                new RuntimeToolsCommand(@"RuntimeTools.CreateGLueTech", this.CreateGlueTech),
-                               new RuntimeToolsCommand(@"RuntimeTools.ResetProjectHistoryRestore", this.ResetProjectHistoryRestore, () => this.GetSelectedDomainObjects().SingleOrDefault() is ICell || this.GetSelectedDomainObjects().SingleOrDefault() is IDeviceController ? CommandStates.Enabled : CommandStates.Disabled),
+                               new RuntimeToolsCommand(@"RuntimeTools.ResetProjectHistoryRestore", this.ResetProjectHistoryRestore, () => this.GetSelectedDomainObjects().Count() == 1 && (this.GetSelectedDomainObjects().Single() is ICell || this.GetSelectedDomainObjects().Single() is IDeviceController) ? CommandStates.Enabled : CommandStates.Disabled),
                                new RuntimeToolsCommand(@"RuntimeTools.RemoveDisplayName", this.RemoveDisplayName)
                            };
             }
@@ -315,10 +315,10 @@ namespace BelneVel.RuntimeTools
         {
             // The cast uses "as", so a selected object of another type yields null instead of
             // throwing.
-            var file = this.GetSelectedDomainObjects().SingleOrDefault() as IExternalFile;
+            var file = this.GetSelectedDomainObjects().Count() == 1 ? this.GetSelectedDomainObjects().Single() as IExternalFile : null;
             // Nothing is done unless exactly one domain object is selected, it is an
-            // IExternalFile, and it still has a display name. SingleOrDefault returns null for an
-            // empty selection, so that case exits here too. Running the command twice is therefore
+            // IExternalFile, and it still has a display name. An empty or multiple selection
+            // yields null, so those cases exit here too. Running the command twice is therefore
             // harmless: the second run finds the name already null.
             if (file == null || file.DisplayName == null)
             {
