@@ -33,7 +33,7 @@ namespace BelneVel.RuntimeTools.SafetyParameterViewer.SctlPara
         {
             get
             {
-                return this.parameter.ByteLength / 8;
+                return this.parameter.ByteLength * 8;
             }
         }
 
@@ -41,7 +41,7 @@ namespace BelneVel.RuntimeTools.SafetyParameterViewer.SctlPara
         {
             get
             {
-                return this.parameter.ByteOffset / 8;
+                return this.parameter.ByteOffset * 8;
             }
         }
 
