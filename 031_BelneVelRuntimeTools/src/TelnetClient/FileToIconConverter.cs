@@ -28,11 +28,12 @@ namespace BelneVel.RuntimeTools.TelnetClient
 
             if(icons.ContainsKey(path))
             {
-                return icons[path];
+                var cached = icons[path];
+                return new Image { Source = cached.Source, Stretch = cached.Stretch, Width = cached.Width, Height = cached.Height };
             }
 
             // The value is appended directly after "Images" with no separator added.
-            var fullPath = Path.Combine(TheApplication.ApplicationStartupPath, string.Format(CultureInfo.InvariantCulture, "Images{0}\\", path));
+            var fullPath = Path.Combine(TheApplication.ApplicationStartupPath, string.Format(CultureInfo.InvariantCulture, "Images{0}", path));
 
             if(!File.Exists(fullPath))
             {
@@ -48,7 +49,7 @@ namespace BelneVel.RuntimeTools.TelnetClient
             {
                 using (var stream = new FileStream(fullPath, FileMode.Open, FileAccess.Read))
                 {
-                    var decoder = new IconBitmapDecoder(stream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.None);
+                    var decoder = new IconBitmapDecoder(stream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
 
                     foreach (var frame in decoder.Frames)
                     {
@@ -93,7 +94,7 @@ namespace BelneVel.RuntimeTools.TelnetClient
             image.Width = 16;
             image.Height = 16;
 
-            // One Image per path is shared by all converter instances.
+            // One Image per path is cached for all converter instances; later calls get a new Image with its source.
             icons.Add(path, image);
 
             return image;
