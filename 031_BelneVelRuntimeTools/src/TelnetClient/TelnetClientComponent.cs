@@ -219,7 +219,7 @@ namespace BelneVel.RuntimeTools.TelnetClient
         {
             if (e.AlterationType == AlterationType.Removed)
             {
-                foreach (var editorWindow in UIFramework.Editors)
+                foreach (var editorWindow in UIFramework.Editors.ToList())
                 {
                     if (editorWindow.Control is TelnetClientView)
                     {
