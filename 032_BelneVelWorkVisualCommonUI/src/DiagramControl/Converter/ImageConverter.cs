@@ -51,8 +51,8 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.Converter
                     // block and, not being an Icon, returns null below.
                     if (image.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Icon))
                     {
-                        (value as System.Drawing.Icon).Save(memory);
-                        System.Windows.Media.Imaging.BitmapDecoder bmpDec = new System.Windows.Media.Imaging.IconBitmapDecoder(memory, System.Windows.Media.Imaging.BitmapCreateOptions.PreservePixelFormat, System.Windows.Media.Imaging.BitmapCacheOption.OnLoad);
+                        image.Save(memory, System.Drawing.Imaging.ImageFormat.Png);
+                        System.Windows.Media.Imaging.BitmapDecoder bmpDec = new System.Windows.Media.Imaging.PngBitmapDecoder(memory, System.Windows.Media.Imaging.BitmapCreateOptions.PreservePixelFormat, System.Windows.Media.Imaging.BitmapCacheOption.OnLoad);
                         return bmpDec.Frames[0];
                     }
                 }
