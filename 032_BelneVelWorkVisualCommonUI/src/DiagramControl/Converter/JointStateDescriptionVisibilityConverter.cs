@@ -84,7 +84,7 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.Converter
             var state = (EntityStates) values[0];
 
             // no text -> no visibility change
-            if (!String.IsNullOrEmpty((String)values[1]))
+            if (!String.IsNullOrEmpty(values[1] as String))
             {
                 switch (state)
                 {
