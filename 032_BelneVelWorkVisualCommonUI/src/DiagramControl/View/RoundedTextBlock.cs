@@ -60,9 +60,9 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.View
       set { SetValue(TextAlignmentProperty, value); }
     }
 
-    public TextAlignment HorizontalTextBlockAlignment
+    public HorizontalAlignment HorizontalTextBlockAlignment
     {
-      get { return (TextAlignment)GetValue(HorizontalTextBlockAlignmentProperty); }
+      get { return (HorizontalAlignment)GetValue(HorizontalTextBlockAlignmentProperty); }
       set { SetValue(HorizontalTextBlockAlignmentProperty, value); }
     }
 
