@@ -37,7 +37,7 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.View
       {
         // This is read lazily from DataContext and stays null while DataContext is not a
         // DiagramViewModelBaseClass. Every handler checks for that null.
-        return this.viewModel ?? (this.viewModel = this.DataContext as DiagramViewModelBaseClass);
+        return this.viewModel = this.DataContext as DiagramViewModelBaseClass;
       }
     }
 
