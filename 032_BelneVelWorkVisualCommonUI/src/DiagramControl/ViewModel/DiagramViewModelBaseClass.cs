@@ -638,10 +638,10 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel
                     {
                         DraggedJoint.ResetEntityState();
                         DraggedJoint.EndEntity = dataEntity;
-                        // A non-null result means the joint was attached. Its DetachFromEntities
-                        // and RemoveJoint run in that case, while a joint that was not accepted
-                        // stays as it is.
-                        if (AttachJointToEntities(DraggedJoint) != null)
+                        // A null result means the joint was not accepted. Its DetachFromEntities
+                        // and RemoveJoint run in that case, while an attached joint stays as it
+                        // is.
+                        if (AttachJointToEntities(DraggedJoint) == null)
                         {
                             DraggedJoint.DetachFromEntities();
                             RemoveJoint(DraggedJoint);
@@ -1029,7 +1029,7 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel
             {
                 // The cache is keyed by model.Data, so entities that share one Data object share
                 // one cached position.
-                if (EntityScreenLocsCache.ContainsKey(model.Data))
+                if (model.Data != null && EntityScreenLocsCache.ContainsKey(model.Data))
                 {
                     model.Position = EntityScreenLocsCache[model.Data];
                 }
