@@ -291,8 +291,7 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel
         protected void RemoveBinding(INamedDomainObject domainObject)
         {
             // Loops on the first element because the private RemoveBinding removes entries from
-            // this list; it stops when the key disappears or a removal is refused, which would
-            // otherwise repeat forever.
+            // this list; it stops when the key disappears with the last list removed.
             while (domainObjectListDictionary.ContainsKey(domainObject)
                    && domainObjectListDictionary[domainObject].Count > 0)
             {
@@ -578,9 +577,9 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel
 
                 if (selectedObject.SelectedObjects != null)
                 {
-                    // The foreach casts every element to INamedDomainObject, so any other type in
-                    // SelectedObjects throws.
-                    foreach (INamedDomainObject obj in selectedObject.SelectedObjects)
+                    // Only INamedDomainObject elements in SelectedObjects are considered; other
+                    // types are skipped.
+                    foreach (var obj in selectedObject.SelectedObjects.OfType<INamedDomainObject>())
                     {
                         if (domainObjectDictionary.TryGetValue(obj, out dataEntity))
                         {
@@ -624,7 +623,8 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel
             // differs from the current selection, which avoids a feedback loop with
             // UiFrameworkSelectedObjectChanged.
             if (model.Data != null && model.Data is INamedDomainObject
-                                   && (uiFramework.SelectedObject as SelectionObject).SelectedObject != model.Data
+                                   && (!(uiFramework.SelectedObject is SelectionObject)
+                                       || (uiFramework.SelectedObject as SelectionObject).SelectedObject != model.Data)
                                    && SelectedDataEntities.Count == 1
                                    && state == EntityStates.Selected)
             {
@@ -649,19 +649,13 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel
             }
 
 
-            if (!domainObjectListRepository.ContainsKey(domainObject))
-            {
-                return;
-            }
-
-            if (!domainObjectListRepository[domainObject].ContainsKey(domainObjectList.Name))
-            {
-                return;
-            }
-
             domainObjectList.ListChanged -= DomainObjectListChanged;
             domainObjectListDictionary[domainObject].Remove(domainObjectList);
-            domainObjectListRepository[domainObject].Remove(domainObjectList.Name);
+            if (domainObjectListRepository.ContainsKey(domainObject)
+                && domainObjectListRepository[domainObject].ContainsKey(domainObjectList.Name))
+            {
+                domainObjectListRepository[domainObject].Remove(domainObjectList.Name);
+            }
 
             // The key is dropped once its last list is gone, which lets the loops in RemoveBinding
             // and RemoveBindings finish.
@@ -712,6 +706,7 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.ViewModel
                 // An already visible menu is removed and added again so its commands are rebuilt
                 // for the new selection.
                 HideContextControl();
+                AddCommandsToContextControl();
                 Entities.Add(ContextControl);
             }
         }
