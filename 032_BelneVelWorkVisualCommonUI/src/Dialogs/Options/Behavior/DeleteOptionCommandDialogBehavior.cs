@@ -76,7 +76,7 @@ namespace BelneVel.WorkVisualCommonUI.Dialogs.Options.Behavior
 			// option that cannot be removed.
 			if (checkUsedDevices && OptionCommandHelper.HaveActiveDevicesInUse(option))
 			{
-				var title = string.Format(Properties.Resources.CannotDeleteOptionDevicesAreUsedNew);
+				var title = string.Format(Properties.Resources.CannotDeleteOptionDevicesAreUsedNew, option.Identifier, string.Empty);
 				var message = string.Format(Properties.Resources.CannotDeleteObjectDevicesAreUsed, option.Identifier);
 				MessageLog.AddError("CannotDeleteObjectDevicesAreUsed", option.Identifier);
 				LandaliaMessageBox.Show(message, title, MessageBoxButton.OK, MessageBoxImage.Hand);
