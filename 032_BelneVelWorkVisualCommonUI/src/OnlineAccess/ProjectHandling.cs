@@ -161,10 +161,12 @@ namespace BelneVel.WorkVisualCommonUI.OnlineAccess
     {
       if (this.ProjectFile != null && this.ProjectFile.Exists)
       {
+        string projectExtension = this.objectStore != null ? this.objectStore.Configuration.ProjectExtension : ".wvs";
+        this.Close();
         this.ProjectFile.Delete();
         // Also removes the file with the same name and the store's project extension, or ".wvs"
         // when no store is open.
-        string projectDirectory = Path.ChangeExtension(this.ProjectFile.FullName, this.objectStore != null ? this.objectStore.Configuration.ProjectExtension : ".wvs");
+        string projectDirectory = Path.ChangeExtension(this.ProjectFile.FullName, projectExtension);
         if (File.Exists(projectDirectory))
         {
           File.Delete(projectDirectory);
@@ -212,6 +214,11 @@ namespace BelneVel.WorkVisualCommonUI.OnlineAccess
     private IDeviceController GetController()
     {
       ICell cell = this.GetWorkingCell();
+      if (cell == null)
+      {
+        return null;
+      }
+
       this.Logger.Info("Found cell {0} with id {1}", cell.DisplayName, cell.Identifier);
       var devices = cell.DeviceControllers;
       this.Logger.Info("Cell contains {0} controllers", devices.Count);
