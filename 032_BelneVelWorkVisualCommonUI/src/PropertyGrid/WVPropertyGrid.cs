@@ -104,7 +104,8 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid
                         foreach (Object o in selectedObject.SelectedObjects)
                         {
                             // Only domain objects are shown. Other entries of a multi-selection
-                            // are dropped, and a selection with none left clears the grid.
+                            // are dropped; a selection with none left goes on to the single
+                            // object below.
                             if (o is IDomainObject)
                             {
                                 // Wrap selected objects
@@ -124,7 +125,11 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid
                         propertyGrid.SelectedObjects = selectedObjectsList.ToArray();
                     }
 
-                    CheckForWrapperDispose(oldSelectedObject);
+                    if (selectedObjectsList.Count > 0)
+                    {
+                        CheckForWrapperDispose(oldSelectedObject);
+                        return;
+                    }
                 }
 
                 // don't wrap already wrapped WrapperBase object if it is already the SelectedObject of the PropertyGrid
@@ -176,7 +181,7 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid
                     var wrapperList = new Object[value.Length];
                     for (int i = 0; i < value.Length; i++)
                     {
-                        wrapperList[i] = GetWrapper(value[i]);
+                        wrapperList[i] = GetWrapper(value[i]) ?? value[i];
                     }
                     propertyGrid.SelectedObjects = wrapperList;
                 }
@@ -442,6 +447,14 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid
         {
             if (disposing)
             {
+                if (uiFramework != null)
+                {
+                    uiFramework.SelectedObjectChanged -= OnSelectedObjectChanged;
+                }
+                if (WVPropertyGridStatics.ObjectStore != null)
+                {
+                    WVPropertyGridStatics.ObjectStore.ObjectStoreChanged -= OnObjectStoreChanged;
+                }
                 if (components != null)
                 {
                     components.Dispose();
