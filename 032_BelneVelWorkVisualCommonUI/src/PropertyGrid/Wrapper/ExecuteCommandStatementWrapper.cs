@@ -200,7 +200,10 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid.Wrapper
             {
                 // When two call values target the same parameter, the later index wins. Example:
                 // declared A, B, C with call values [C, A] gives A=1, B=-1, C=0.
-                slots[statement.Parameters[i].Target] = i;
+                if (slots.ContainsKey(statement.Parameters[i].Target))
+                {
+                    slots[statement.Parameters[i].Target] = i;
+                }
             }
 
             //// Create descriptors
