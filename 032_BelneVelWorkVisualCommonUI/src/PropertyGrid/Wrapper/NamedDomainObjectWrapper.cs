@@ -47,9 +47,8 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid.Wrapper
                     return;
                 }
 
-                // An object whose current name is null or empty cannot be renamed here; the edit
-                // is silently ignored.
-                if (string.IsNullOrEmpty(OriginalObject.DisplayName))
+                // A null name and an empty name are treated as equal; no change is recorded.
+                if (string.IsNullOrEmpty(OriginalObject.DisplayName) && string.IsNullOrEmpty(value))
                 {
                     return;
                 }
