@@ -87,7 +87,7 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid.Wrapper
         public override void SetValue(object component, object value)
         {
             // Converts back to text, e.g. BoolEnum.FALSE becomes "False".
-            profileNode.Expression = (string)converter.ConvertTo(value, typeof(string));
+            profileNode.Expression = converter != null ? (string)converter.ConvertTo(value, typeof(string)) : Convert.ToString(value);
         }
 
         public override bool ShouldSerializeValue(object component)
