@@ -47,8 +47,8 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid.Wrapper
         public override void FillProperties(PropertyDescriptorCollection pdc)
         {
             // Each entry's tag is its 1-based number, which Getter maps to PriorityList[tag - 1].
-            // With three list items this adds Controller 1 and Controller 2.
-            for (var i = 1; i < OriginalObject.PriorityList.Count; i++)
+            // With three list items this adds Controller 1 to Controller 3.
+            for (var i = 1; i <= OriginalObject.PriorityList.Count; i++)
             {
                 pdc.Add(new PropertyDescriptorReadOnlyTyped<string>(this, i, Getter, string.Format("Controller {0}", i), "Controllers", String.Empty));
             }
