@@ -164,7 +164,7 @@ namespace BelneVel.WorkVisualCommonUI.TreeList
         }
 
         this.isVisible = value;
-        this.CheckableChildren.ForEach(delegate(CheckableHierarchicalItemBase c) { c.IsVisible = false; });
+        this.CheckableChildren.ForEach(delegate(CheckableHierarchicalItemBase c) { c.IsVisible = value; });
         this.FirePropertyChanged(() => this.IsVisible);
         // The parent is told only when this item's visibility now differs from the parent's.
         if (this.CheckableParent != null)
@@ -215,6 +215,7 @@ namespace BelneVel.WorkVisualCommonUI.TreeList
         if (this.CheckableChildren.Any(c => c.IsVisible))
         {
           this.isVisible = true;
+          this.FirePropertyChanged(() => this.IsVisible);
         }
       }
     }
