@@ -284,8 +284,8 @@ namespace BelneVel.ProjectGenerator
 				{
 					return arguments.LogPath;
 				}
-				// Unlike most members, this reads settings without a null check.
-				if (!string.IsNullOrEmpty(settings.LogPath) && !string.IsNullOrEmpty(arguments.Barcode))
+				// Without settings, the settings log folder is skipped.
+				if (settings != null && !string.IsNullOrEmpty(settings.LogPath) && !string.IsNullOrEmpty(arguments.Barcode))
 				{
 					return Path.Combine(settings.LogPath, arguments.Barcode + ".log");
 				}
