@@ -145,7 +145,7 @@ namespace BelneVel.ProjectGenerator.Implementation
 			string commonMadaPath = Path.Combine(fullMadaPath, cabinetTrafoType + @"\COMMON_FILES");
 			// Keyed by destination path, valued by source path; common files form the base that
 			// the specific files override.
-			var externalFileCollection = (FileProvider.GetAllFilePaths(commonMadaPath, true).ToList())
+			var externalFileCollection = FilterFileNames(FileProvider.GetAllFilePaths(commonMadaPath, true).ToList())
 				.ToDictionary(cmf => GetDestinationFileName(cmf, commonMadaPath));
 
 			string robotPath = GetRobotPath(cabinetTrafoType, robotMapping);
@@ -156,7 +156,7 @@ namespace BelneVel.ProjectGenerator.Implementation
 			foreach (string filename in FilterFileNames(specificFiles))
 			{
 				// Assigning by index lets a robot-specific file replace the common file with the
-				// same destination; the common files are added unfiltered, the specific ones pass
+				// same destination; both the common files and the specific ones pass
 				// FilterFileNames first.
 				externalFileCollection[GetDestinationFileName(filename, specificMadaPath)] = filename;
 			}
@@ -414,9 +414,9 @@ namespace BelneVel.ProjectGenerator.Implementation
 		private static Regex KssSetupFolderRegex(Version version)
 		{
 			Version vKss82 = new Version("8.3");
-			// Versions up to and including 8.3 use the older folder name pattern; 8.3.1 and later
+			// Versions below 8.3 use the older folder name pattern; 8.3 and later
 			// use the "KR_C_V" pattern.
-			if (version <= vKss82)
+			if (version < vKss82)
 			{
 				//for file pattern "V__RC_5.1_PCRepresentative_KSSPath_2019022007_Build1708"
 				return new Regex(@"^(V)(_)(_).*?(_)(\d){4}$");
