@@ -10,6 +10,8 @@ namespace BelneVel.ProjectGenerator.Implementation
     {
         private readonly IMappingReader mappingReader;
 
+        private readonly HashSet<string> topologyPath = new HashSet<string>();
+
         public MappingValidator(IMappingReader mappingReader)
         {
             this.mappingReader = mappingReader;
@@ -82,9 +84,21 @@ namespace BelneVel.ProjectGenerator.Implementation
                         }
                     }
 
-                    // Recursion has no visited set, so a topology cycle would recurse without end.
+                    // The ids on the current recursion path are tracked, so a topology cycle is reported.
                     if (childTopologyMapping != null)
-                        missingMappings |= this.ValidateChildrenTopology(childTopologyMapping, treatAsError);
+                    {
+                        if (childTopologyMapping.Id == topologyMapping.Id || this.topologyPath.Contains(childTopologyMapping.Id))
+                            throw new InvalidOperationException(string.Format("The child BSI part '{0}' of mapping '{1}' forms a cycle! Please check mapping file!", child.ChildId, topologyMapping.Id));
+                        this.topologyPath.Add(topologyMapping.Id);
+                        try
+                        {
+                            missingMappings |= this.ValidateChildrenTopology(childTopologyMapping, treatAsError);
+                        }
+                        finally
+                        {
+                            this.topologyPath.Remove(topologyMapping.Id);
+                        }
+                    }
                 }
             }
 
