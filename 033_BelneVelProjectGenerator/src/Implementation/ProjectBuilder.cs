@@ -817,8 +817,9 @@ namespace BelneVel.ProjectGenerator.Implementation
 					theSolution.Save();
 				}
 			}
-			catch (Exception)
+			catch (Exception exception)
 			{
+				LogHelper.WriteError("### Failed to export project files! Reason: {0}", 112, exception.Message);
 				if (theSolution != null)
 				{
 					theSolution.Close();
@@ -850,6 +851,12 @@ namespace BelneVel.ProjectGenerator.Implementation
 		private void GenerateCodeOnProject(string projectPath, bool update = false, string controllerVersion = null)
 		{
 			ISolution solution = this.OpenSolution(projectPath, update);
+			if (solution == null)
+			{
+				LogHelper.WriteError("### Could not update project '{0}'!", 1000, projectPath);
+				return;
+			}
+
 			this.OnProjectBuilderProgressChanged(0, "Start code generation");
 
 			try
