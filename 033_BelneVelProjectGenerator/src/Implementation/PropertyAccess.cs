@@ -57,8 +57,8 @@ namespace BelneVel.ProjectGenerator.Implementation
           if (property != null)
           {
             // An existing typed value decides the conversion, so the uri's type suffix is ignored
-            // whenever the stored type differs from the incoming value's type.
-            if (property.Value != null && property.Value.GetType() != value.GetType())
+            // whenever the stored type differs from the incoming value's type or no suffix is given.
+            if (property.Value != null && (type == null || property.Value.GetType() != value.GetType()))
               property.Value = ConvertValueType(value, property.Value.GetType());
             else
               property.Value = ConvertValueType(value, type ?? "string");
@@ -137,7 +137,7 @@ namespace BelneVel.ProjectGenerator.Implementation
       if (path.StartsWith("/root/", StringComparison.InvariantCultureIgnoreCase))
       {
         path = path.Substring("/root/".Length);
-        return true;
+        return false;
       }
       if (path.StartsWith("/propertiesroot/", StringComparison.InvariantCultureIgnoreCase))
       {
