@@ -96,7 +96,8 @@ namespace BelneVel.ProjectGenerator.Implementation
       IGeneratorEnvironment generatorEnvironment)
     {
       //CustomerInterface82 has to be set, if firmware version BELOW WoV 4.0
-      if (generatorEnvironment.FirmwareVersion.Major <= 8 && generatorEnvironment.FirmwareVersion.Minor <= 2)
+      if (generatorEnvironment.FirmwareVersion.Major < 8 ||
+          (generatorEnvironment.FirmwareVersion.Major == 8 && generatorEnvironment.FirmwareVersion.Minor <= 2))
       {
         // This call fails with a null reference unless CreateProject or the internal constructor
         // has set the view model.
