@@ -675,11 +675,12 @@ namespace BelneVel.ProjectGenerator.Implementation
     private IList<Mapping> GetForcedMappingsRecursive(IEnumerable<Mapping> mappings)
     {
       // Forced mappings may force further mappings; recursion follows them until a level forces
-      // nothing. A cycle of forced ids would recurse without end, and ids created by CreateMapping
-      // may be null, which the filter skips on the next level and the log tolerates.
+      // nothing. A cycle of forced ids would recurse without end, and forced ids for which
+      // CreateMapping returns no mapping are skipped.
       var forcedMappings = mappings.Where(m => m != null && m.ForceMappings != null)
           .SelectMany(em => em.ForceMappings)
           .Select(fm => this.MappingReader.CreateMapping(fm.Id, fm.Description))
+          .Where(m => m != null)
           .ToList();
       var result = new List<Mapping>(forcedMappings);
       if (forcedMappings.Any())
