@@ -81,7 +81,7 @@ namespace BelneVel.ProjectGenerator.Parser
     [SuppressMessage("ReSharper", "ArgumentsStyleLiteral")]
     private static readonly Regex MyRegex =
       new Regex(
-        @"^(?<name>\S+)\t(?<value>[^\t]+)\t(?<description>[^\t]+)?.*$", 
+        @"^(?<name>\S+)\t(?<value>[^\t\r\n]+)\t(?<description>[^\t\r\n]+)?.*$", 
         RegexOptions.IgnoreCase | RegexOptions.ExplicitCapture | RegexOptions.IgnorePatternWhitespace |
         RegexOptions.Multiline | RegexOptions.Compiled);
 
