@@ -99,12 +99,13 @@ namespace BelneVel.ProjectGenerator.Parser
                 string line;
                 while ((line = sr.ReadLine()) != null)
                 {
-                    // Reading stops at the End_of_header marker. Only lines before it are
-                    // collected, and later lines are never read.
+                    // At the End_of_header marker, anything collected so far is dropped and
+                    // reading goes on with the lines after it.
                     if (HeaderEndReached(line))
                     {
                         // robot data cannot be at header
-                        return parameter;
+                        parameter.RobotPartsList.Clear();
+                        continue;
                     }
 
                     // Lines that do not fit the layout are skipped without error.
