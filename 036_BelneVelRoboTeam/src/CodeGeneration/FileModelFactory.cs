@@ -52,7 +52,7 @@ namespace BelneVel.RoboTeam.CodeGeneration
             {
                 // Firmware below 8.3.0 gets the KSS82 model, 8.3 and later the KSS83 one; for
                 // example 8.2.5 maps to KSS82.
-                if (version < new System.Version(8, 3, 0))
+                if (version < new System.Version(8, 3))
                 {
                     fileModel = new KNetModel82(new BelneVel.RoboTeam.FileModel.KSS82.KNet(), new XmlHandler());
                 }
