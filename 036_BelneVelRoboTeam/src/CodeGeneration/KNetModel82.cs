@@ -86,7 +86,7 @@ namespace BelneVel.RoboTeam.CodeGeneration
         {
             // If local-host entries were added more than once, the first SYS_NRT entry wins.
             // Returns empty when there is none.
-            KNetHost host = this.knet.HostTable.FirstOrDefault(h => h.Name == "SYS_NRT");
+            KNetHost host = (this.knet.HostTable ?? new KNetHost[0]).FirstOrDefault(h => h.Name == "SYS_NRT");
             if (host == null)
             {
                 return string.Empty;
@@ -98,7 +98,7 @@ namespace BelneVel.RoboTeam.CodeGeneration
         /// <inheritdoc />
         public string GetLocalRealTimeAddress()
         {
-            KNetHost host = this.knet.HostTable.FirstOrDefault(h => h.Name == "SYS_RT");
+            KNetHost host = (this.knet.HostTable ?? new KNetHost[0]).FirstOrDefault(h => h.Name == "SYS_RT");
             if (host == null)
             {
                 return string.Empty;
