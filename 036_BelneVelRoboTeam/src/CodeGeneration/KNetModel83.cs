@@ -90,7 +90,7 @@ namespace BelneVel.RoboTeam.CodeGeneration
         public string GetLocalNonRealTimeAddress()
         {
             // Only the first host flagged as local counts; with none, an empty string is returned.
-            var host = knet.HostTable.FirstOrDefault(h => h.isLocalHost);
+            var host = (knet.HostTable ?? new Host[0]).FirstOrDefault(h => h.isLocalHost);
             if (host == null)
             {
                 return string.Empty;
@@ -100,7 +100,7 @@ namespace BelneVel.RoboTeam.CodeGeneration
 
         public string GetLocalRealTimeAddress()
         {
-            var host = knet.HostTable.FirstOrDefault(h => h.isLocalHost);
+            var host = (knet.HostTable ?? new Host[0]).FirstOrDefault(h => h.isLocalHost);
             if (host == null)
             {
                 return string.Empty;
