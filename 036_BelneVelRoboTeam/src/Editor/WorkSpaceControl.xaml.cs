@@ -226,6 +226,10 @@ namespace BelneVel.RoboTeam.Editor
 				// BorderControl.Focus reads it to skip the commit.
 				this.displayNameChangeAborted = true;
 
+				// Restore the text box from the bound name so the typed text is discarded.
+				textBox.GetBindingExpression(TextBox.TextProperty).
+					UpdateTarget();
+
 				// Make the text block visible and set the focus back to
 				// the border control.
 				this.DisplayNameTextBlock.Visibility =
