@@ -267,8 +267,8 @@ namespace BelneVel.RoboTeam.Model.RoboTeamDiagram
                     // Joints run from slave (start) to master (end), so the end entity is passed
                     // first and the start entity second.
                     removeMasterSlaveRelation.Execute(this,
-                        ((EntityModel) SelectedJoint.EndEntity).Data as IDeviceController,
-                        ((EntityModel) SelectedJoint.StartEntity).Data as IDeviceController);
+                        ((EntityModel) SelectedJoint.EndEntity).Data as IKinematicMachine,
+                        ((EntityModel) SelectedJoint.StartEntity).Data as IKinematicMachine);
                     DoLayout();
                 }
 
