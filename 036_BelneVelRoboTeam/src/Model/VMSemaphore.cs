@@ -69,11 +69,12 @@ namespace BelneVel.RoboTeam.Model
                 try
                 {
                     // StartTransactionIf may join a transaction that is already open, so the
-                    // commit below runs only while a transaction is still active.
+                    // commit below runs only when this call opened the transaction.
+                    var ownsTransaction = !vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.IsTransactionActive;
                     vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.StartTransactionIf("AddSemaphorePriority");
                     foreach (var item in selected)
                         semaphore.PriorityList.Add(item);
-                    if (vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.IsTransactionActive)
+                    if (ownsTransaction && vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.IsTransactionActive)
                         vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.CommitTransaction();
                 }
                 catch
@@ -97,6 +98,7 @@ namespace BelneVel.RoboTeam.Model
             if (vm != null)
                 try
                 {
+                    var ownsTransaction = !vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.IsTransactionActive;
                     vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.StartTransactionIf("MoveDownSemaphorePriority");
                     foreach (var item in selected)
                         if (semaphore.PriorityList.Contains(item))
@@ -108,7 +110,7 @@ namespace BelneVel.RoboTeam.Model
                                 semaphore.PriorityList.Move(item, semaphore.PriorityList, i + 2);
                         }
 
-                    if (vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.IsTransactionActive)
+                    if (ownsTransaction && vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.IsTransactionActive)
                         vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.CommitTransaction();
                 }
                 catch
@@ -130,6 +132,7 @@ namespace BelneVel.RoboTeam.Model
             if (vm != null)
                 try
                 {
+                    var ownsTransaction = !vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.IsTransactionActive;
                     vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.StartTransactionIf("MoveUpSemaphorePriority");
                     foreach (var item in selected)
                         if (semaphore.PriorityList.Contains(item))
@@ -140,7 +143,7 @@ namespace BelneVel.RoboTeam.Model
                                 semaphore.PriorityList.Move(item, semaphore.PriorityList, i - 1);
                         }
 
-                    if (vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.IsTransactionActive)
+                    if (ownsTransaction && vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.IsTransactionActive)
                         vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.CommitTransaction();
                 }
                 catch
@@ -162,11 +165,12 @@ namespace BelneVel.RoboTeam.Model
             if (vm != null)
                 try
                 {
+                    var ownsTransaction = !vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.IsTransactionActive;
                     vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.StartTransactionIf("AddSemaphorePriority");
                     foreach (var item in selected)
                         if (semaphore.PriorityList.Contains(item) && item != semaphore.Master)
                             semaphore.PriorityList.Remove(item);
-                    if (vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.IsTransactionActive)
+                    if (ownsTransaction && vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.IsTransactionActive)
                         vm.DiagramProvider.ObjectStore.CurrentTransactionDomain.CommitTransaction();
                 }
                 catch
