@@ -94,6 +94,8 @@ namespace BelneVel.RoboTeam.ModelUpdate
     {
       messageHandler = mh;
       ReadConfigDat();
+      if (!initialized)
+        return;
       GetLocalMachines();
       ReadMachineDef();
       List<FrameInformationStruct> tcps = GetTcps();
@@ -266,6 +268,9 @@ namespace BelneVel.RoboTeam.ModelUpdate
 
     private void ReadMachineDef()
     {
+      this.machineToIndex.Clear();
+      this.indexToMachine.Clear();
+      this.measurementFrames.Clear();
       for (int mechanismNumber = 1; mechanismNumber <= declMachineDef.Length; mechanismNumber++)
       {
         KrlStructClass machineIndexData = declMachineDef[mechanismNumber];
