@@ -70,9 +70,6 @@ namespace BelneVel.RoboTeam.ModelUpdate
       // the import must run over that same list.
       ImportConfigDat(updateDevices);
       
-      // Clearing the checksums means the next non-forced update finds no stored value and selects
-      // no controller.
-      fileChecksums.Clear();
     }
 
 
@@ -133,6 +130,7 @@ namespace BelneVel.RoboTeam.ModelUpdate
 
         if (forceUpdate)
         {
+          StoreChecksum(deviceController, externalFileHelper.CalculateChecksum(ConfigDatExtractor.ConfigDatPath, deviceController));
           ConfigDatExtractor ce = new ConfigDatExtractor(deviceController, objectStore, dataAccessorFactory.GetDataAccessor(deviceController));
           configDats.Add(deviceController, ce);
           
@@ -152,8 +150,16 @@ namespace BelneVel.RoboTeam.ModelUpdate
             
             yield return deviceController;
           }
+          StoreChecksum(deviceController, fileChecksum);
         }
       }
+    }
+
+    private void StoreChecksum(IDeviceController deviceController, byte[] checksum)
+    {
+      if (!fileChecksums.ContainsKey(deviceController))
+        fileChecksums[deviceController] = new Dictionary<string, byte[]>();
+      fileChecksums[deviceController][ConfigDatExtractor.ConfigDatPath] = checksum;
     }
 
     private void ImportConfigDat(IEnumerable<IDeviceController> deviceControllers)
