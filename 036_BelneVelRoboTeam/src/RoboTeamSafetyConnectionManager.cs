@@ -26,13 +26,13 @@ namespace BelneVel.RoboTeam
 		/// </summary>
 		private const int MaxSafetySlaves = 16;
 		/// <summary>
-		/// Maps a team to its controller list; removal handlers scan it, so a network only unhooks
-		/// here if it was added as a key.
+		/// Maps a team to its controller list and a network to its team list; removal handlers
+		/// scan it.
 		/// </summary>
 		private static readonly Dictionary<INamedDomainObject, IDomainObjectList> domainObjectLists = new Dictionary<INamedDomainObject, IDomainObjectList>();
 		/// <summary>
-		/// Per object, lists by name ("RoboTeams", "Controllers"); adding the same object twice
-		/// throws on the duplicate key.
+		/// Per object, lists by name ("RoboTeams", "Controllers"); adding the same object again
+		/// replaces its entries.
 		/// </summary>
 		private static readonly Dictionary<INamedDomainObject, Dictionary<string, IDomainObjectList>> ExtendedDomainObjectListCache =
 			new Dictionary<INamedDomainObject, Dictionary<string, IDomainObjectList>>();
@@ -84,6 +84,7 @@ namespace BelneVel.RoboTeam
 			robotsNetwork.PropertyChanged += OnRobotsNetworkPropertyChanged;
 			var roboTeams = CacheDomainObjectList(robotsNetwork, "RoboTeams", robotsNetwork.RoboTeams);
 			roboTeams.ListChanged += OnRoboTeamsListChanged;
+			domainObjectLists.Add(robotsNetwork, roboTeams);
 			CacheDomainObjectList(robotsNetwork, "Controllers", robotsNetwork.Controllers).ListChanged += OnRobotsNetworkControllerListChanged;
 
 			foreach (IRoboTeam roboTeam in roboTeams.Cast<IRoboTeam>())
@@ -96,7 +97,7 @@ namespace BelneVel.RoboTeam
 		{
 			if (ExtendedDomainObjectListCache.TryGetValue(domainObject, out Dictionary<string, IDomainObjectList> extendedDomainObjectList))
 			{
-				extendedDomainObjectList.Add(key, domainObjectList);
+				extendedDomainObjectList[key] = domainObjectList;
 			}
 			else
 			{
@@ -281,6 +282,7 @@ namespace BelneVel.RoboTeam
 				robotsNetwork = (IRobotsNetwork)pair.Key;
 				pair.Value.ListChanged -= OnRoboTeamsListChanged;
 				robotsNetwork.PropertyChanged -= OnRobotsNetworkPropertyChanged;
+				GetDomainObjectListCache(robotsNetwork, "Controllers").ListChanged -= OnRobotsNetworkControllerListChanged;
 				break;
 			}
 
@@ -299,6 +301,7 @@ namespace BelneVel.RoboTeam
 					continue;
 				}
 				domainObjectLists[roboTeam].ListChanged -= OnRoboTeamDeviceControllersListChanged;
+				roboTeam.PropertyChanged -= OnRoboTeamPropertyChanged;
 				domainObjectLists.Remove(roboTeam);
 			}
 		}
@@ -312,9 +315,9 @@ namespace BelneVel.RoboTeam
 				{
 					continue;
 				}
-				// Any tracked team missing from this list counts as removed, and only the first
-				// one is handled per event.
-				if (domainObjectList.Contains(pair.Key as IRoboTeam))
+				// Any tracked team held by no tracked network's team list counts as removed, and
+				// only the first one is handled per event.
+				if (domainObjectLists.Any(p => p.Key is IRobotsNetwork && p.Value.Contains(pair.Key as IRoboTeam)))
 				{
 					continue;
 				}
@@ -370,10 +373,12 @@ namespace BelneVel.RoboTeam
 					IRobotsNetwork robotsNetwork = (IRobotsNetwork)pair.Key;
 					pair.Value.ListChanged -= OnRoboTeamsListChanged;
 					robotsNetwork.PropertyChanged -= OnRobotsNetworkPropertyChanged;
+					GetDomainObjectListCache(robotsNetwork, "Controllers").ListChanged -= OnRobotsNetworkControllerListChanged;
 				}
 				else if (pair.Key is IRoboTeam)
 				{
 					pair.Value.ListChanged -= OnRoboTeamDeviceControllersListChanged;
+					((IRoboTeam)pair.Key).PropertyChanged -= OnRoboTeamPropertyChanged;
 				}
 			}
 			domainObjectLists.Clear();
