@@ -204,20 +204,21 @@ namespace BelneVel.RoboTeam.SafetyTreeModel.BinaryTree
         /// <param name="node">Node to integrate.</param>
         public void AddExplicitChild(BinarySafetyNode node)
         {
-            // Unlike AddChild, this never descends and never sets Parent, and it throws once both
-            // slots are taken.
+            // Unlike AddChild, this never descends, and it throws once both slots are taken.
             if (LeftChild == null)
             {
                 LeftChild = node;
                 LeftChild.Depth = Depth + 1;
+                LeftChild.Parent = this;
                 IncreaseLeft(1 + node.LeftDepth);
             }
             else if (RightChild == null)
             {
                 RightChild = node;
                 RightChild.Depth = Depth + 1;
-                // The right side is increased by the incoming node's LeftDepth here.
-                IncreaseRight(1 + node.LeftDepth);
+                RightChild.Parent = this;
+                // The right side is increased by the incoming node's RightDepth, as in AddChild.
+                IncreaseRight(1 + node.RightDepth);
             }
             else
             {
