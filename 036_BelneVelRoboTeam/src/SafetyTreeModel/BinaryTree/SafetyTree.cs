@@ -314,6 +314,11 @@ namespace BelneVel.RoboTeam.SafetyTreeModel.BinaryTree
 
                     AddSafetyNodeToDepthCache(depth, node);
                 }
+                else
+                {
+                    // master outside this team cannot be attached here - needs a complete rebuild
+                    return false;
+                }
             }
 
             // Reuse succeeds only if no stored relation forms a cycle.
