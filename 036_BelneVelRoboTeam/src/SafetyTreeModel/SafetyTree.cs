@@ -49,14 +49,17 @@ namespace BelneVel.RoboTeam.SafetyTreeModel
             if (this.RootNode == null)
             {
                 this.RootNode = node;
+                this.deviceControllers.Add(controller);
                 return;
             }          
 
             // A controller without safety master is added below the root.
             if (controller.SafetyMaster == null)
             {
-                // Such controllers are not added to deviceControllers, unlike those with a master.
+                // Such controllers are added to deviceControllers, like those with a master.
                 this.RootNode.AddChild(node, true);
+                this.SetRelation(node);
+                this.deviceControllers.Add(controller);
                 return;
             }
 
@@ -80,12 +83,13 @@ namespace BelneVel.RoboTeam.SafetyTreeModel
                 throw new InvalidOperationException("DataAccessorMissing");
             }
 
-            // An empty set returns early and leaves Init false, so AddNewNode and RemoveNode will
-            // throw afterwards.
+            // An empty set returns early with Init set but no root, so the first node added
+            // through AddNewNode becomes the root.
             this.deviceControllers = new List<IDeviceController>(controllers);
 
             if (this.deviceControllers.Count <= 0)
             {
+                this.Init = true;
                 return;
             }
 
@@ -152,6 +156,10 @@ namespace BelneVel.RoboTeam.SafetyTreeModel
             {
                 node.Parent.RemoveChild(node);
             }
+
+            this.Nodes.Remove(node);
+            this.SafetyNodesDictionary.Remove(controller);
+            this.SafetyNodesToControllerDictionary.Remove(node);
 
             // Iterates a copy because re-adding slaves may change the list being walked.
             foreach (ISafetyNode slave in new List<ISafetyNode>(node.Slaves))
