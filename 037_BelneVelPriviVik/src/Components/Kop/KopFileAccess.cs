@@ -163,7 +163,7 @@ namespace BelneVel.PriviVik.Components.Kop
             IOptionDescription option;
             var fileName = ReadCatalog(zipFile);
 
-            if (fileName.Contains(".acz"))
+            if (!string.Equals(fileName, zipFile.Name, StringComparison.Ordinal) && fileName.Contains(".acz"))
             {
                 option = ReadOptionDescription(fileName);
 
@@ -357,7 +357,7 @@ namespace BelneVel.PriviVik.Components.Kop
             }
 
             // When no catalog is extracted, the zip's own name is returned. GetOptionDescription
-            // then treats it as a catalog only if that name contains ".acz".
+            // then does not treat it as a catalog and returns null.
             fileName = zipFile.Name;
             return fileName;
         }
