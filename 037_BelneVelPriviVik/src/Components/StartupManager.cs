@@ -134,7 +134,7 @@ namespace BelneVel.PriviVik.Components
         /// </summary>
         private void BackgroundWorkerRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            var backgroundWorkerResult = e.Result as BackgroundWorkerResult;
+            var backgroundWorkerResult = e.Error == null ? e.Result as BackgroundWorkerResult : null;
             if (backgroundWorkerResult == null || !backgroundWorkerResult.Succeeded)
             {
                 if (backgroundWorkerResult != null)
