@@ -49,6 +49,7 @@ namespace Landalia.Logging
             // Starts empty rather than null, so the LINQ calls below always have an array to work
             // on. A logger requested before any provider exists has no outputs until one is added.
             providers = new ILoggerProvider[] { };
+            readOnlyProviders = new ReadOnlyCollection<ILoggerProvider>(providers);
             // 100 is only the starting capacity; the dictionary grows past it as categories are
             // added.
             loggers = new Dictionary<LoggerKey, Logger>(100);
