@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Syritia.Archive;
 using Syritia.ObjectStore;
@@ -46,9 +47,9 @@ namespace LanviTix.FieldBus.CellDiagramIntegration.Util
 
     private static DirectoryInfo CreateTempFolder()
     {
-      // Every call uses the same path, the system temp path plus "Fdt", so all extractions share
-      // one folder and overwrite each other's files.
-      return Directory.CreateDirectory(Path.GetTempPath() + FdtToolName);
+      // Every call uses its own folder below the system temp path, so extractions do not share
+      // files with each other.
+      return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), FdtToolName + "_" + Guid.NewGuid().ToString("N")));
     }
 
     /// <summary>
