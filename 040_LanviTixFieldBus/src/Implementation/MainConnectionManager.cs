@@ -79,10 +79,20 @@ namespace LanviTix.FieldBus.Implementation
 
         public void Connect(IEnumerable<ISignal> signalsLeft, IEnumerable<ISignal> signalsRight, ISimComponent simComponentLeft, ISimComponent simComponentRight)
         {
-            // Only the left panel's managers perform the connect, even when CanConnect was true
-            // only on the right side. Calling this before a left provider is set throws a
-            // NullReferenceException.
-            this.ConnectSite(this.providerLeft, signalsLeft, signalsRight, simComponentLeft, simComponentRight);
+            // The left panel's managers perform the connect when they accept the pair; otherwise
+            // the right panel's managers, chosen by the first right signal, are used.
+            var connectionManagerLeft = this.providerLeft?.GetConnectionManagerFor(signalsLeft.FirstOrDefault());
+            if (connectionManagerLeft != null && connectionManagerLeft.Any(x => x.CanConnect(signalsLeft, signalsRight, simComponentLeft, simComponentRight)))
+            {
+                this.ConnectSite(this.providerLeft, signalsLeft, signalsRight, simComponentLeft, simComponentRight);
+                return;
+            }
+
+            var connectionManagerRight = this.providerRight?.GetConnectionManagerFor(signalsRight.FirstOrDefault())?.ToList();
+            if (connectionManagerRight != null && connectionManagerRight.Any(x => x.CanConnect(signalsLeft, signalsRight, simComponentLeft, simComponentRight)))
+            {
+                connectionManagerRight.ForEach(x => x.Connect(signalsLeft, signalsRight, simComponentLeft, simComponentRight));
+            }
         }
 
         public void ConnectTechPacketAndFdtSignals(IEnumerable<ISignal> signalsLeft, IEnumerable<ISignal> signalsRight, ISimComponent simComponentLeft, ISimComponent simComponentRight)
