@@ -24,9 +24,11 @@ namespace LanviTix.FieldBus.Implementation
 
     public int GetHashCode(ISignal obj)
     {
-      // Hashes Type as a whole object while Equals compares only its BitLength and DisplayText, so
-      // equal signals can still hash differently if Type does not override GetHashCode.
-      return obj.Input.GetHashCode() * 397 ^ (obj.Type != null ? obj.Type.GetHashCode() : 0);
+      // Hashes the same fields that Equals compares: Input, Type.BitLength and Type.DisplayText.
+      return unchecked(obj.Input.GetHashCode() * 397 ^ (obj.Type != null
+        ? EqualityComparer<object>.Default.GetHashCode(obj.Type.BitLength) * 397 ^
+          EqualityComparer<object>.Default.GetHashCode(obj.Type.DisplayText)
+        : 0));
     }
   }
 }
