@@ -345,6 +345,7 @@ namespace BelneVel.Inspection.RobotInfo.Logic
           // The writer is flushed before the stream is rewound, so the hash covers every line
           // written. Without the rewind, the hash would read from the end of the stream and cover
           // nothing.
+          sw.Flush();
           ms.Position = 0;
 
           byte[] hash = sha256.ComputeHash(ms);
