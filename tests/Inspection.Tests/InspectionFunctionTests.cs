@@ -64,6 +64,35 @@ namespace Inspection.Tests
         }
 
         [Fact]
+        public void InspectProjectFilesFindsAWholeWordAtTheStartOfALine()
+        {
+            var store = new Store();
+            store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+            var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+            this.AddControllerWithMainSrc(store, cell, "KRC1", "DEF Main()\n$OUT[1] = TRUE\nEND");
+
+            var result = this.InspectProjectFiles(store, "$OUT[1]", true);
+
+            Assert.True(result.Succeeded);
+            Assert.Contains("KRC:/R1/Program/Main.src", result.Messages);
+        }
+
+        [Fact]
+        public void InspectProjectFilesFailsWhenALaterControllerHasNoMatchingFile()
+        {
+            var store = new Store();
+            store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+            var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+            this.AddControllerWithMainSrc(store, cell, "KRC1", "DEF Main()\n$OUT[1] = TRUE\nEND");
+            this.AddControllerWithMainSrc(store, cell, "KRC2", "DEF Main()\n$OUT[2] = TRUE\nEND");
+
+            var result = this.InspectProjectFiles(store, "$OUT[1]", false);
+
+            Assert.False(result.Succeeded);
+            Assert.Single(result.Messages, "KRC:/R1/Program/Main.src");
+        }
+
+        [Fact]
         public void FunctionsOfEveryApiVersionAreFoundThroughTheComponentsThePlanRunnerConfigures()
         {
             // The runner's shipped component list.
@@ -77,6 +106,28 @@ namespace Inspection.Tests
             Assert.Empty(result.Messages);
             Assert.Contains(result.InspectionFunctions, f => f.Name == new IsSpecifiedOptionInstalledInspectionFunction().Name);
             Assert.Contains(result.InspectionFunctions, f => f.Name == new InspectProjectFilesFunction().Name);
+        }
+
+        private void AddControllerWithMainSrc(Store store, ICell cell, string name, string content)
+        {
+            var controller = store.CreateDomainObject<IDeviceController>(name);
+            cell.DeviceControllers.Add(controller);
+            var source = Path.Combine(this.folder, name + "Main.src");
+            File.WriteAllText(source, content);
+            CommandProvider.GetInstance(store).GetCommand<IAddExternalFileCommand>()
+                .Execute(controller, new ExternalFileManifest("File", "Copy", "KRC:/R1/Program/Main.src", null, null, null), source, @"KRC\R1\Program\Main.src");
+        }
+
+        private BelneVel.InspectionFunctionApi.V1_1_0.Contracts.InspectionFunctionValidationResult InspectProjectFiles(Store store, string text, bool matchWholeWord)
+        {
+            var container = new Container();
+            container.Register<IReadOnlyObjectStore>(new ReadOnlyObjectStore(store));
+            var function = new InspectProjectFilesFunction();
+            var context = function.CreateInspectionFunctionContext(container);
+            context.ParameterValues.First(v => v.Parameter.Identifier == "TextToSearchFor").Value = text;
+            context.ParameterValues.First(v => v.Parameter.Identifier == "SearchDirectory").Value = "KRC:/R1";
+            context.ParameterValues.First(v => v.Parameter.Identifier == "MatchWholeWord").Value = matchWholeWord;
+            return function.Validate(function.CreateInspectionFunctionContextAdapter(context));
         }
     }
 }
