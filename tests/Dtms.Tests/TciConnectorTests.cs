@@ -1,11 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
+using System.Xml;
 using Syritia.Components;
 using Syritia.Fdt.Container;
 using Syritia.Fdt.Mediator;
 using Syritia.Internal.Tci.FdtConnector.Manager;
+using Syritia.Internal.Tci.FdtConnector.XmlWrapper;
 using Syritia.Tci.FdtConnector;
 using Syritia.Tci.FdtConnector.XmlWrapper;
 using Xunit;
@@ -129,6 +132,25 @@ namespace Dtms.Tests
             var framework = new SyritiaComponentFramework(config, null);
             framework.Init();
             return framework;
+        }
+
+        [Fact]
+        public void AnEntryPointKeepsTheLanguageOfItsInfoTextThroughWriteAndRead()
+        {
+            var text = new StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(text, new XmlWriterSettings { OmitXmlDeclaration = true }))
+            {
+                new EntryPoint(null, new InfoText(null, "de", "Start"), "EP1").WriteInstanceToXml(writer);
+            }
+
+            Assert.Equal("<EntryPoint ID=\"EP1\"><InfoText xml:lang=\"de\" EntryPointName=\"Start\" /></EntryPoint>", text.ToString());
+            using (XmlReader reader = XmlReader.Create(new StringReader(text.ToString())))
+            {
+                reader.MoveToContent();
+                IInfoText infoText = Assert.Single(new EntryPoint(null, reader).InfoTextList);
+                Assert.Equal("de", infoText.XmlLang);
+                Assert.Equal("Start", infoText.EntryPointName);
+            }
         }
     }
 }
