@@ -93,6 +93,37 @@ namespace Inspection.Tests
         }
 
         [Fact]
+        public void AnInvertedIsSpecifiedOptionInstalledFailsOnTheRequestedVersionOfALaterController()
+        {
+            var store = new Store();
+            store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+            var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+            foreach (var version in new[] { new Version(1, 0), new Version(2, 0) })
+            {
+                var controller = store.CreateDomainObject<IDeviceController>("KRC" + version.Major);
+                cell.DeviceControllers.Add(controller);
+                var option = store.CreateDomainObject<IOptionDescription>("GripperTech");
+                option.Identifier = "GripperTech";
+                option.MinVersion = version;
+                controller.Options.Add(option);
+            }
+
+            var readOnlyStore = new ReadOnlyObjectStore(store);
+            var container = new Container();
+            container.Register<IReadOnlyObjectStore>(readOnlyStore);
+            container.Register<IReadOnlySolution>((IReadOnlySolution)readOnlyStore.Solution);
+            var function = new IsSpecifiedOptionInstalledInspectionFunction();
+            var context = function.CreateInspectionFunctionContext(container);
+            context.ParameterValues.First(v => v.Parameter.Identifier == "OptionName").Value = "GripperTech";
+            context.ParameterValues.First(v => v.Parameter.Identifier == "OptionVersion").Value = "2.0";
+            context.ParameterValues.First(v => v.Parameter.Identifier == "InvertFunctionParam").Value = true;
+            var result = function.Validate(function.CreateInspectionFunctionContextAdapter(context));
+
+            Assert.False(result.Succeeded);
+            Assert.Equal("The option GripperTech with version 2.0 is in the project but it has been inverted and is not expected in the project..", Assert.Single(result.Messages));
+        }
+
+        [Fact]
         public void FunctionsOfEveryApiVersionAreFoundThroughTheComponentsThePlanRunnerConfigures()
         {
             // The runner's shipped component list.
