@@ -259,9 +259,9 @@ public class OptionalFeature : IXmlReadable, IXmlWritable {
 
 		public void WriteXml(XmlWriter writer) {
 			writer.WriteStartElement("ToolDescription");
-			// The attribute is written under the qualified name "xml:lang", matching the name the
-			// reader looks for.
-			SerializerHelper.WriteAttribute(writer, "xml:lang", this.Language);
+			// The reserved xml prefix is used so the language is written as xml:lang, matching the
+			// name the reader looks for.
+			SerializerHelper.WriteAttribute(writer, "xml", "lang", null, this.Language);
 			SerializerHelper.WriteAttribute(writer, "ToolName", this.ToolName);
 			SerializerHelper.WriteAttribute(writer, "ToolDescription", this.Description);
 			writer.WriteEndElement();
