@@ -152,5 +152,19 @@ namespace Dtms.Tests
                 Assert.Equal("Start", infoText.EntryPointName);
             }
         }
+
+        [Fact]
+        public void AVersion10GeneralNamingItsSubsystemKeepsTheSubsystemWhenCloned()
+        {
+            using (XmlReader reader = XmlReader.Create(new StringReader("<General CurrentLanguage=\"en\" ProjectRelatedPath=\"Projects\" SubsystemName=\"DP master system\" SubsystemID=\"100\" />")))
+            {
+                reader.MoveToContent();
+                var clone = (GeneralTpf)new GeneralTpf(null, "1.0", reader).Clone();
+
+                Assert.Equal("DP master system", clone.SubSystemItem.Name);
+                Assert.Equal("100", clone.SubSystemItem.Id);
+                Assert.Null(clone.SubSystemItem.DeviceList);
+            }
+        }
     }
 }
