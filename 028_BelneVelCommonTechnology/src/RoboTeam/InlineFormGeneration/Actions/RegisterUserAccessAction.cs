@@ -164,9 +164,14 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.Actions
             if (syncSettingManager.ActualSyncSetting.TeamSetting.TeamMembers.Count == 2 || isOnSpline ||
                 !hasSyncRight)
             {
-                if (hasSyncRight)
+                if (hasSyncRight && syncSettingManager.ActualSyncSetting.TeamSetting.TeamMembers.Count == 2)
                 {
-                    syncSettingManager.SynchronizeRobot("R2");
+                    var partner = syncSettingManager.ActualSyncSetting.TeamSetting.TeamMembers
+                        .FirstOrDefault(m => m != syncSettingManager.ActualSyncSetting.TeamSetting.LocalRobot);
+                    if (partner != null)
+                    {
+                        syncSettingManager.SynchronizeRobot(partner.RobName);
+                    }
                 }
 
                 var posCounter = 1;
