@@ -294,8 +294,14 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.AAdapter
 			where S : ASignal<S>
 		{
 			adapter.SuppressEvents();
-			Load(adapter.RootNode.Nodes, adapter, adapter.RootNode, adapter.Storage);
-			adapter.ResumeEvents();
+			try
+			{
+				Load(adapter.RootNode.Nodes, adapter, adapter.RootNode, adapter.Storage);
+			}
+			finally
+			{
+				adapter.ResumeEvents();
+			}
 		}
 
 
