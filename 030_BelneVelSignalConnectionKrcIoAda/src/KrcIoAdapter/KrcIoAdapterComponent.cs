@@ -72,18 +72,22 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.KrcIoAdapter
     /// </param>
     public override void ProjectOpen(Uri uri)
     {
-      // The flag is set before loading and cleared afterwards; an exception from LoadAllNodes
-      // leaves it set and events suppressed.
+      // The flag is set before loading and cleared afterwards, also when LoadAllNodes throws.
       this.ProjectOpening = true;
 
       // Events stay suppressed while the tree is reset and reloaded, so listeners are not notified
       // for each node as it is loaded.
       this.SuppressEvents();
       this.Reset(false);
-      this.LoadAllNodes();
-      this.ResumeEvents();
-
-      this.ProjectOpening = false;
+      try
+      {
+        this.LoadAllNodes();
+      }
+      finally
+      {
+        this.ResumeEvents();
+        this.ProjectOpening = false;
+      }
     }
 
     /// <summary>
