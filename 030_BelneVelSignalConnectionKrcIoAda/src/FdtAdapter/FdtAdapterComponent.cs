@@ -141,10 +141,16 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter
             ProjectOpening = true;
             SuppressEvents();
             Reset(false);
-            this.Load();
-            UpdateVisualConfigProject(RootNode);
-            ResumeEvents();
-            ProjectOpening = false;
+            try
+            {
+                this.Load();
+                UpdateVisualConfigProject(RootNode);
+            }
+            finally
+            {
+                ResumeEvents();
+                ProjectOpening = false;
+            }
         }
 
         /// <summary>
