@@ -118,6 +118,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.KrcIoAdapter
         this.ObjectStore.CurrentTransactionDomain.RollbackTransaction(hasTransaction);
 
         global::BelneVel.CoreUtil.Logging.DebugLogger.WriteError(error);
+        this.Modified = true;
       }
     }
 
