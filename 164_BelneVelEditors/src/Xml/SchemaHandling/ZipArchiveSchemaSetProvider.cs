@@ -106,18 +106,14 @@ namespace BelneVel.Editors.Xml.SchemaHandling {
                             matchingEntry = entry;
                             matchingVersion = tmp;
                         }
-                    } else {
-                        using (XmlReader reader = XmlReader.Create(entry.OpenReader())) {
-                            return XmlSchema.Read(reader, Callback);
-                        }
                     }
                 }
-            }
-            // Null when no entry of the same major.minor matched; callers treat that as a missing
-            // schema.
-            if (matchingEntry != null) {
-                using (XmlReader reader = XmlReader.Create(matchingEntry.OpenReader())) {
-                    return XmlSchema.Read(reader, Callback);
+                // Read while the archive is still open. Null when no entry of the same
+                // major.minor matched; callers treat that as a missing schema.
+                if (matchingEntry != null) {
+                    using (XmlReader reader = XmlReader.Create(matchingEntry.OpenReader())) {
+                        return XmlSchema.Read(reader, Callback);
+                    }
                 }
             }
             return null;
@@ -138,7 +134,7 @@ namespace BelneVel.Editors.Xml.SchemaHandling {
 
                 foreach (XmlSchemaInclude include in schema.Includes.OfType<XmlSchemaInclude>()) {
                     string includeName = include.SchemaLocation;
-                    var versionedSchema = GetSchemaSet(includeName, new Version(8, 3, 3));
+                    var versionedSchema = AddSchema(new XmlSchemaSet(), zipFile, includeName, krcVersion);
                     if (versionedSchema != null) {
                         schemaSet.Add(versionedSchema);
                     }
