@@ -67,6 +67,47 @@ namespace SignalConnection.Tests
             Assert.Equal(1, renamed.UsedBitWidth);
         }
 
+        /// <summary>
+        /// Escape pressed while dragging over three bits takes the grouping back: the release that follows groups
+        /// nothing, and OK hands no user-defined signal over.
+        /// </summary>
+        [Fact]
+        public void EscapeDuringADragGroupsNothing()
+        {
+            Assert.Empty(Edit((control, bits) =>
+            {
+                Rectangle signal = Area(control, bits[0], "Signal");
+                var start = new Point(signal.X + signal.Width / 2, signal.Y + 2);
+                var end = new Point(start.X, start.Y + 3 * 16);
+                Mouse(control, "OnMouseDown", start);
+                Mouse(control, "OnMouseMove", end);
+                typeof(Control).GetMethod("OnKeyPress", Members).Invoke(control, new object[] { new KeyPressEventArgs((char)Keys.Escape) });
+                Mouse(control, "OnMouseUp", end);
+            }));
+        }
+
+        /// <summary>
+        /// Renaming a byte channel and changing its data type in one modify keeps both: the channel becomes a
+        /// user-defined signal with the new name and type, still on that channel.
+        /// </summary>
+        [Fact]
+        public void ARenameWithATypeChangeKeepsTheNewName()
+        {
+            var terminal = Mock.Of<IDtmProxy>(d => d.SystemTag == "EL3102");
+            var channel = Mock.Of<ILandaliaProcessChannelProxy>(s => s.Name == "Value 1" && s.FullName == "EL3102\\Value 1" && s.IOType == IOType.Input
+                && s.DataType == IecType.Byte && s.UsedBitWidth == 8 && s.Address == new SignalAddress(0) && s.Dtm == terminal);
+            var signals = new List<IFdtSignal> { channel };
+            var modify = new BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter.SignalManipulation.SignalManipulationModify(
+                Mock.Of<IFdtTreeItem>(), signals, new[] { channel });
+
+            Assert.True(modify.ModifySignal(channel, "Level", IecType.SInt));
+
+            var modified = Assert.IsAssignableFrom<IUserDefinedFdtSignal>(Assert.Single(signals));
+            Assert.Equal("Level", modified.Name);
+            Assert.Equal(IecType.SInt, modified.DataType);
+            Assert.Same(channel, modified.OriginalSignal);
+        }
+
         /// <summary>A drag from the first bit's signal column (where a drag groups signals) three rows down.</summary>
         private static void DragOverTheFirstThreeBits(Control control, IList<ILandaliaProcessChannelProxy> bits)
         {
