@@ -108,9 +108,9 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.Merge.Implementations
 
         private void CopyFolder(IDeviceController destinationController, IDeviceController sourceController, IArchiveFolder sourceFolder)
         {
-            // Selects files by path prefix, so any folder whose path starts with the same text is
-            // copied as well.
-            List<IExternalFile> externalFiles = sourceController.ExternalFiles.Where(x => x.ArchiveFolderPath.StartsWith(sourceFolder.FullName)).ToList();
+            // Selects the files in the folder and its subfolders; a sibling folder whose name only
+            // starts with the same text is not copied.
+            List<IExternalFile> externalFiles = sourceController.ExternalFiles.Where(x => x.ArchiveFolderPath == sourceFolder.FullName || x.ArchiveFolderPath.StartsWith(sourceFolder.FullName + "\\")).ToList();
 
             AddExternalFileCommand addExternalFileCommand = new AddExternalFileCommand(destinationController.GetService<IObjectStore>());
 
