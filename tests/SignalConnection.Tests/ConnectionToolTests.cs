@@ -55,6 +55,28 @@ namespace SignalConnection.Tests
             Assert.Equal(new[] { false, true }, tool.Connections.AllConnections.Select(c => c.Error));
         }
 
+        /// <summary>
+        /// A request of two pairs, checked by the KRC I/O adapter: the first pairs a controller input with a lamp of a
+        /// panel adapter outside the tool's own (whose rules the adapter cannot check, so that pair passes); the second
+        /// pairs two other controller inputs, which the adapter refuses on its own. The whole request is refused.
+        /// </summary>
+        [Fact]
+        public void ARefusedPairIsNotAcceptedAfterAPairOfAnotherAdapter()
+        {
+            var tool = new Setup(inputs: 3).Tool;
+            var krc = (IConnectionAssistant)tool.GetSignalProvider("KrcIoAdapter");
+            var lamp = new ConnectableSignal(Mock.Of<IIOSignal>(s => s.Name == "Lamp" && s.FullName == "Panel/Lamp"
+                && s.SignalProviderSystemName == "PanelAdapter" && s.IOType == IOType.Out && s.DataType == IecType.Bool));
+            Assert.False(krc.CanConnect(List(Krc(tool, "$IN[2]")), List(Krc(tool, "$IN[3]")), new StringCollection()));
+
+            Assert.False(krc.CanConnect(List(Krc(tool, "$IN[1]"), Krc(tool, "$IN[2]")), List(lamp, Krc(tool, "$IN[3]")), new StringCollection()));
+        }
+
+        private static System.Collections.ObjectModel.ReadOnlyCollection<ConnectableSignal> List(params ConnectableSignal[] signals)
+        {
+            return new System.Collections.ObjectModel.ReadOnlyCollection<ConnectableSignal>(signals);
+        }
+
         internal static void Save<T>(string path, List<T> list, IEnumerable<T> items)
         {
             list.AddRange(items);
