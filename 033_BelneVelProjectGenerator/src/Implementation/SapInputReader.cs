@@ -318,9 +318,9 @@ namespace BelneVel.ProjectGenerator.Implementation
 
     internal FileInfo CreateKRobFileInfo(IFileSystemAccess fileSystemAccess, IGeneratorEnvironment environment, string materialNumberCabinet)
     {
-      // Uses the last 10 characters of the number; a number shorter than 10 characters makes
-      // Substring throw.
-      var kRobFileName = materialNumberCabinet.Substring(materialNumberCabinet.Length - 10) + "_ROBINFO.csv";
+      // Uses the last 10 characters of the number; a number shorter than 10 characters is used
+      // whole.
+      var kRobFileName = materialNumberCabinet.Substring(Math.Max(0, materialNumberCabinet.Length - 10)) + "_ROBINFO.csv";
 
       foreach (var kRobFilePath in environment.BsiKRobCsvPaths)
       {
