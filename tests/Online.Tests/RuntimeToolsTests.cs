@@ -4,6 +4,9 @@ namespace Online.Tests
     using BelneVel.CoreUtil.FeatureFlags;
     using BelneVel.RuntimeTools.ConfigDatViewer;
     using BelneVel.RuntimeTools.FeatureFlagDialog;
+    using BelneVel.RuntimeTools.SafetyParameterViewer.SctlPara;
+    using BelneVel.SafetyConfig.Repositories.ParameterInfoRepositories;
+    using BelneVel.SafetyConfig.Repositories.ParameterInfoRepositories.DevUserSettings;
     using Syritia.Components;
     using Xunit;
 
@@ -66,6 +69,23 @@ namespace Online.Tests
             Assert.False(onFlag.IsActive);
             Assert.False(offFlag.IsActive);
             Assert.False(category.IsActive);
+        }
+
+        [Fact]
+        public void SafetyParameterViewerReadsAnIntParameterAtItsByteOffset()
+        {
+            // A four-byte int at byte 8 of the device's parameter data holds 1000 (little-endian E8 03 00 00).
+            var device = new BelneVel.SafetyConfig.Common.SafFileSerializer.SctlPara.Device
+            {
+                ParameterData = new byte[] { 1, 2, 3, 4, 5, 6, 7, 8, 0xE8, 0x03, 0x00, 0x00, 9, 9 },
+            };
+            var parameterStruct = new ParameterStruct { Label = "Speed", UniqueId = "Speed", Type = typeof(int), BitOffset = 64, BitLength = 32 };
+            var parameter = new ParameterViewModel(new DeviceViewModel(null, device), new ParameterSRange(new Group("Limits"), parameterStruct, 0, 5000, 1, 250));
+
+            Assert.Equal(64u, parameter.BitOffset);
+            Assert.Equal(32u, parameter.BitLength);
+            Assert.Equal(1000, parameter.Value);
+            Assert.Equal("E8 03 00 00", parameter.HexValue);
         }
     }
 }
