@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using System.Linq;
+using BelneVel.ProjectGenerator;
+using BelneVel.ProjectGenerator.Parser;
+using Xunit;
+
+namespace ProjectGenerator.Tests
+{
+    /// <summary>
+    /// The generator's order file and robot parts list parsers, and its log path without a settings file.
+    /// </summary>
+    public class ProjectGeneratorInputTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "ProjectGeneratorInputTests." + Guid.NewGuid().ToString("N"));
+
+        public ProjectGeneratorInputTests()
+        {
+            Directory.CreateDirectory(this.folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(this.folder, true);
+        }
+
+        /// <summary>
+        /// A line whose description is empty (ending in its tab) does not take the next line with it: both entries
+        /// are read.
+        /// </summary>
+        [Fact]
+        public void OrderFileLineWithoutDescriptionKeepsTheNextEntry()
+        {
+            string file = this.Write("000000000000000042.csv",
+                "ZZBEST_SERNR_SCH\t000042\t\nMATNR_SCHRANK\t12345678\tKRC5 controller\t\nZZROBSER\t000777\t\n");
+
+            var order = new AtdParser(null).Parse<AtdParameter>(file);
+
+            Assert.Equal(new[] { "000042", "12345678", "KRC5 controller", "000777" },
+                new[] { order.SerialNumberCabinet, order.MaterialNumberController, order.MaterialDescriptionController, order.SerialNumberRobot });
+        }
+
+        private string In(string name)
+        {
+            return Path.Combine(this.folder, name);
+        }
+
+        private string Write(string name, string text)
+        {
+            string file = this.In(name);
+            File.WriteAllText(file, text);
+            return file;
+        }
+    }
+}
