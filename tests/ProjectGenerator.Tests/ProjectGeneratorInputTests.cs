@@ -40,6 +40,21 @@ namespace ProjectGenerator.Tests
                 new[] { order.SerialNumberCabinet, order.MaterialNumberController, order.MaterialDescriptionController, order.SerialNumberRobot });
         }
 
+        /// <summary>
+        /// The robot parts follow the End_of_header line of a robot BSI file; each of them is read.
+        /// </summary>
+        [Fact]
+        public void RobotPartsListReadsThePartsAfterTheHeader()
+        {
+            string file = this.Write("0087654321_KROB_BSI.csv",
+                "Konfigurierbares Material;KR_TEST;\nEnd_of_header\nKR_0001;1234567;Robot KR TEST;\nKR_0002;7654321;Cable set 7 m;001\n");
+
+            var robot = new BsiKRobParser(null).Parse<BsiKRobParameter>(file);
+
+            Assert.Equal(new[] { "KR_0001 1234567 Robot KR TEST", "KR_0002 7654321 Cable set 7 m" },
+                robot.RobotPartsList.Select(p => p.Id + " " + p.ArticleNumber + " " + p.Description));
+        }
+
         private string In(string name)
         {
             return Path.Combine(this.folder, name);
