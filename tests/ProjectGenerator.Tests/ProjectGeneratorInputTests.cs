@@ -55,6 +55,17 @@ namespace ProjectGenerator.Tests
                 robot.RobotPartsList.Select(p => p.Id + " " + p.ArticleNumber + " " + p.Description));
         }
 
+        /// <summary>
+        /// Without a settings file and a log path argument, the log goes beside the project.
+        /// </summary>
+        [Fact]
+        public void LogPathWithoutSettingsFollowsTheProjectName()
+        {
+            var environment = new GeneratorEnvironment().SetParameter(null, new ProjectGeneratorArguments { ProjectName = this.In("Cell1.wvs") });
+
+            Assert.Equal(this.In("Cell1.log"), environment.LogPath);
+        }
+
         private string In(string name)
         {
             return Path.Combine(this.folder, name);
