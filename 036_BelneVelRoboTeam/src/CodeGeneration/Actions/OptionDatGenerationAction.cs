@@ -28,9 +28,9 @@ namespace BelneVel.RoboTeam.CodeGeneration.Actions
 
 	    private void Cleanup(Controller controller)
 	    {
-            // From firmware 9.0.0 onward these variables are removed from $option.dat; a null
+            // From firmware 9.0 onward these variables are removed from $option.dat; a null
             // firmware version leaves them untouched.
-            if (controller.FirmwareVersion != null && controller.FirmwareVersion >= new System.Version(9, 0, 0))
+            if (controller.FirmwareVersion != null && controller.FirmwareVersion >= new System.Version(9, 0))
             {
                 module.DeleteVariable("$T2_OV_REDUCE");
                 module.DeleteVariable("$IMPROVEDMIXEDBLENDING");
