@@ -12,6 +12,7 @@ using BelneVel.CodeGeneration;
 using BelneVel.Krl.CodeGeneration;
 using BelneVel.RoboTeam.CodeGeneration;
 using BelneVel.RoboTeam.DataAccess;
+using BelneVel.RoboTeam.Interfaces;
 using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.StandardUI;
@@ -98,6 +99,34 @@ namespace Shell.Tests
                 Assert.Contains("NAME[] \"ROBOT2\",COOP_KRC_INDEX 2", machines);
                 Assert.Contains("$PROGCOOP=TRUE", option.Replace(" ", string.Empty));
                 Assert.NotEmpty(model.BuildResults);
+            }
+        }
+
+        /// <summary>
+        /// A controller whose firmware version has only major and minor parts ("8.3") gets the KNet model of 8.3
+        /// firmware, as "8.3.0" does; "8.2.5" keeps the one of 8.2.
+        /// </summary>
+        [Fact]
+        public void TwoPartFirmwareVersionGetsTheKNetModelOfItsRelease()
+        {
+            string config = ShellConfig.With(this.folder, "UIFramework", "ObjectStore");
+            StandardUIFramework.GetMainForm();
+            using (var framework = new SyritiaComponentFramework(config, Path.Combine(this.folder, "user.config")))
+            {
+                framework.Add(new AtomsServicesComponent(), "AtomsServices");
+                Assembly.Load("BelneVel.AtomsImpl");
+                framework.Init();
+                var store = framework.GetService<IObjectStore>();
+                store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+                var controller = store.CreateDomainObject<IDeviceController>("KRC1");
+                var factory = new FileModelFactory();
+
+                controller.FirmwareVersion = "8.3";
+                Assert.IsType<KNetModel83>(factory.GetFileModel<IKnetModel>(controller));
+                controller.FirmwareVersion = "8.3.0";
+                Assert.IsType<KNetModel83>(factory.GetFileModel<IKnetModel>(controller));
+                controller.FirmwareVersion = "8.2.5";
+                Assert.IsType<KNetModel82>(factory.GetFileModel<IKnetModel>(controller));
             }
         }
 
