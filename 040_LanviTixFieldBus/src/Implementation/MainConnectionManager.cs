@@ -97,12 +97,20 @@ namespace LanviTix.FieldBus.Implementation
 
         public void ConnectTechPacketAndFdtSignals(IEnumerable<ISignal> signalsLeft, IEnumerable<ISignal> signalsRight, ISimComponent simComponentLeft, ISimComponent simComponentRight)
         {
-            this.ConnectTechPacketAndFdtSignalsSite(this.providerLeft, signalsLeft, signalsRight, simComponentLeft, simComponentRight);
+            // As in Connect, the right panel's managers connect when the left panel's do not accept the pair.
+            if (!this.ConnectTechPacketAndFdtSignalsSite(this.providerLeft, signalsLeft.FirstOrDefault(), signalsLeft, signalsRight, simComponentLeft, simComponentRight))
+            {
+                this.ConnectTechPacketAndFdtSignalsSite(this.providerRight, signalsRight.FirstOrDefault(), signalsLeft, signalsRight, simComponentLeft, simComponentRight);
+            }
         }
 
         public void ConnectTechPacketAndKrcSignals(IEnumerable<ISignal> signalsLeft, IEnumerable<ISignal> signalsRight, ISimComponent simComponentLeft, ISimComponent simComponentRight)
         {
-            this.ConnectTechPacketAndKrcSignalsSite(this.providerLeft, signalsLeft, signalsRight, simComponentLeft, simComponentRight);
+            // As in Connect, the right panel's managers connect when the left panel's do not accept the pair.
+            if (!this.ConnectTechPacketAndKrcSignalsSite(this.providerLeft, signalsLeft.FirstOrDefault(), signalsLeft, signalsRight, simComponentLeft, simComponentRight))
+            {
+                this.ConnectTechPacketAndKrcSignalsSite(this.providerRight, signalsRight.FirstOrDefault(), signalsLeft, signalsRight, simComponentLeft, simComponentRight);
+            }
         }
 
         private void ConnectSite(IConnectionSite provider, IEnumerable<ISignal> signalsLeft, IEnumerable<ISignal> signalsRight, ISimComponent simComponentLeft, ISimComponent simComponentRight)
@@ -116,22 +124,28 @@ namespace LanviTix.FieldBus.Implementation
             }
         }
 
-        private void ConnectTechPacketAndFdtSignalsSite(IConnectionSite provider, IEnumerable<ISignal> signalsLeft, IEnumerable<ISignal> signalsRight, ISimComponent simComponentLeft, ISimComponent simComponentRight)
+        private bool ConnectTechPacketAndFdtSignalsSite(IConnectionSite provider, ISignal signal, IEnumerable<ISignal> signalsLeft, IEnumerable<ISignal> signalsRight, ISimComponent simComponentLeft, ISimComponent simComponentRight)
         {
-            var signalProvider = provider.GetConnectionManagerFor(signalsLeft.FirstOrDefault()).ToList();
-            if (signalProvider.Any(x => x.CanConnectTechPacketAndFdtSignals(signalsLeft, signalsRight, simComponentLeft, simComponentRight)))
+            var signalProvider = provider?.GetConnectionManagerFor(signal)?.ToList();
+            if (signalProvider == null || !signalProvider.Any(x => x.CanConnectTechPacketAndFdtSignals(signalsLeft, signalsRight, simComponentLeft, simComponentRight)))
             {
-                signalProvider.ForEach(x => x.ConnectTechPacketAndFdtSignals(signalsLeft, signalsRight, simComponentLeft, simComponentRight));
-            } 
+                return false;
+            }
+
+            signalProvider.ForEach(x => x.ConnectTechPacketAndFdtSignals(signalsLeft, signalsRight, simComponentLeft, simComponentRight));
+            return true;
         }
 
-        private void ConnectTechPacketAndKrcSignalsSite(IConnectionSite provider, IEnumerable<ISignal> signalsLeft, IEnumerable<ISignal> signalsRight, ISimComponent simComponentLeft, ISimComponent simComponentRight)
+        private bool ConnectTechPacketAndKrcSignalsSite(IConnectionSite provider, ISignal signal, IEnumerable<ISignal> signalsLeft, IEnumerable<ISignal> signalsRight, ISimComponent simComponentLeft, ISimComponent simComponentRight)
         {
-            var signalProvider = provider.GetConnectionManagerFor(signalsLeft.FirstOrDefault()).ToList();
-            if (signalProvider.Any(x => x.CanConnectTechPacketAndKrcSignals(signalsLeft, signalsRight, simComponentLeft, simComponentRight)))
+            var signalProvider = provider?.GetConnectionManagerFor(signal)?.ToList();
+            if (signalProvider == null || !signalProvider.Any(x => x.CanConnectTechPacketAndKrcSignals(signalsLeft, signalsRight, simComponentLeft, simComponentRight)))
             {
-                signalProvider.ForEach(x => x.ConnectTechPacketAndKrcSignals(signalsLeft, signalsRight, simComponentLeft, simComponentRight));
-            } 
+                return false;
+            }
+
+            signalProvider.ForEach(x => x.ConnectTechPacketAndKrcSignals(signalsLeft, signalsRight, simComponentLeft, simComponentRight));
+            return true;
         }
 
         public void DeleteConnections(IEnumerable<IConnection> connections)
