@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
@@ -79,73 +80,34 @@ namespace LanviTix.FieldBus.Implementation
 
         public void Connect(IEnumerable<ISignal> signalsLeft, IEnumerable<ISignal> signalsRight, ISimComponent simComponentLeft, ISimComponent simComponentRight)
         {
-            // The left panel's managers perform the connect when they accept the pair; otherwise
-            // the right panel's managers, chosen by the first right signal, are used.
-            var connectionManagerLeft = this.providerLeft?.GetConnectionManagerFor(signalsLeft.FirstOrDefault());
-            if (connectionManagerLeft != null && connectionManagerLeft.Any(x => x.CanConnect(signalsLeft, signalsRight, simComponentLeft, simComponentRight)))
-            {
-                this.ConnectSite(this.providerLeft, signalsLeft, signalsRight, simComponentLeft, simComponentRight);
-                return;
-            }
-
-            var connectionManagerRight = this.providerRight?.GetConnectionManagerFor(signalsRight.FirstOrDefault())?.ToList();
-            if (connectionManagerRight != null && connectionManagerRight.Any(x => x.CanConnect(signalsLeft, signalsRight, simComponentLeft, simComponentRight)))
-            {
-                connectionManagerRight.ForEach(x => x.Connect(signalsLeft, signalsRight, simComponentLeft, simComponentRight));
-            }
+            this.ConnectSite(signalsLeft, signalsRight, x => x.CanConnect(signalsLeft, signalsRight, simComponentLeft, simComponentRight), x => x.Connect(signalsLeft, signalsRight, simComponentLeft, simComponentRight));
         }
 
         public void ConnectTechPacketAndFdtSignals(IEnumerable<ISignal> signalsLeft, IEnumerable<ISignal> signalsRight, ISimComponent simComponentLeft, ISimComponent simComponentRight)
         {
-            // As in Connect, the right panel's managers connect when the left panel's do not accept the pair.
-            if (!this.ConnectTechPacketAndFdtSignalsSite(this.providerLeft, signalsLeft.FirstOrDefault(), signalsLeft, signalsRight, simComponentLeft, simComponentRight))
-            {
-                this.ConnectTechPacketAndFdtSignalsSite(this.providerRight, signalsRight.FirstOrDefault(), signalsLeft, signalsRight, simComponentLeft, simComponentRight);
-            }
+            this.ConnectSite(signalsLeft, signalsRight, x => x.CanConnectTechPacketAndFdtSignals(signalsLeft, signalsRight, simComponentLeft, simComponentRight), x => x.ConnectTechPacketAndFdtSignals(signalsLeft, signalsRight, simComponentLeft, simComponentRight));
         }
 
         public void ConnectTechPacketAndKrcSignals(IEnumerable<ISignal> signalsLeft, IEnumerable<ISignal> signalsRight, ISimComponent simComponentLeft, ISimComponent simComponentRight)
         {
-            // As in Connect, the right panel's managers connect when the left panel's do not accept the pair.
-            if (!this.ConnectTechPacketAndKrcSignalsSite(this.providerLeft, signalsLeft.FirstOrDefault(), signalsLeft, signalsRight, simComponentLeft, simComponentRight))
-            {
-                this.ConnectTechPacketAndKrcSignalsSite(this.providerRight, signalsRight.FirstOrDefault(), signalsLeft, signalsRight, simComponentLeft, simComponentRight);
-            }
+            this.ConnectSite(signalsLeft, signalsRight, x => x.CanConnectTechPacketAndKrcSignals(signalsLeft, signalsRight, simComponentLeft, simComponentRight), x => x.ConnectTechPacketAndKrcSignals(signalsLeft, signalsRight, simComponentLeft, simComponentRight));
         }
 
-        private void ConnectSite(IConnectionSite provider, IEnumerable<ISignal> signalsLeft, IEnumerable<ISignal> signalsRight, ISimComponent simComponentLeft, ISimComponent simComponentRight)
+        private void ConnectSite(IEnumerable<ISignal> signalsLeft, IEnumerable<ISignal> signalsRight, Func<IConnectionsManager, bool> accepts, Action<IConnectionsManager> connect)
         {
-            var signalProvider = provider.GetConnectionManagerFor(signalsLeft.FirstOrDefault()).ToList();
-            // All managers for the left signal are called once any one of them accepts; the ones
-            // that did not accept still receive Connect.
-            if (signalProvider.Any(x => x.CanConnect(signalsLeft, signalsRight, simComponentLeft, simComponentRight)))
+            // The left panel's managers perform the connect when they accept the pair; otherwise
+            // the right panel's managers, chosen by the first right signal, are used.
+            foreach (var (provider, signal) in new[] { (this.providerLeft, signalsLeft.FirstOrDefault()), (this.providerRight, signalsRight.FirstOrDefault()) })
             {
-                signalProvider.ForEach(x => x.Connect(signalsLeft, signalsRight, simComponentLeft, simComponentRight));
+                var signalProvider = provider?.GetConnectionManagerFor(signal)?.ToList();
+                // All managers for the signal are called once any one of them accepts; the ones
+                // that did not accept still receive the call.
+                if (signalProvider != null && signalProvider.Any(accepts))
+                {
+                    signalProvider.ForEach(connect);
+                    return;
+                }
             }
-        }
-
-        private bool ConnectTechPacketAndFdtSignalsSite(IConnectionSite provider, ISignal signal, IEnumerable<ISignal> signalsLeft, IEnumerable<ISignal> signalsRight, ISimComponent simComponentLeft, ISimComponent simComponentRight)
-        {
-            var signalProvider = provider?.GetConnectionManagerFor(signal)?.ToList();
-            if (signalProvider == null || !signalProvider.Any(x => x.CanConnectTechPacketAndFdtSignals(signalsLeft, signalsRight, simComponentLeft, simComponentRight)))
-            {
-                return false;
-            }
-
-            signalProvider.ForEach(x => x.ConnectTechPacketAndFdtSignals(signalsLeft, signalsRight, simComponentLeft, simComponentRight));
-            return true;
-        }
-
-        private bool ConnectTechPacketAndKrcSignalsSite(IConnectionSite provider, ISignal signal, IEnumerable<ISignal> signalsLeft, IEnumerable<ISignal> signalsRight, ISimComponent simComponentLeft, ISimComponent simComponentRight)
-        {
-            var signalProvider = provider?.GetConnectionManagerFor(signal)?.ToList();
-            if (signalProvider == null || !signalProvider.Any(x => x.CanConnectTechPacketAndKrcSignals(signalsLeft, signalsRight, simComponentLeft, simComponentRight)))
-            {
-                return false;
-            }
-
-            signalProvider.ForEach(x => x.ConnectTechPacketAndKrcSignals(signalsLeft, signalsRight, simComponentLeft, simComponentRight));
-            return true;
         }
 
         public void DeleteConnections(IEnumerable<IConnection> connections)
