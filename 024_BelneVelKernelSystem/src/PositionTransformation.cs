@@ -71,12 +71,7 @@ namespace BelneVel.KernelSystem
       var correctedCartesianPosition = this.robot.Forward(correctedAxisPosition);
 
       // Forward does not carry external axes over, so they are copied from the original pose.
-      correctedCartesianPosition.E1 = originalPosition.E1;
-      correctedCartesianPosition.E2 = originalPosition.E2;
-      correctedCartesianPosition.E3 = originalPosition.E3;
-      correctedCartesianPosition.E4 = originalPosition.E4;
-      correctedCartesianPosition.E5 = originalPosition.E5;
-      correctedCartesianPosition.E6 = originalPosition.E6;
+      CopyExternalAxes(originalPosition, correctedCartesianPosition);
 
       return correctedCartesianPosition;
     }
@@ -102,12 +97,7 @@ namespace BelneVel.KernelSystem
           position.Status,
           position.Turn);
         result.Position = originalPosition;
-        result.E1 = position.E1;
-        result.E2 = position.E2;
-        result.E3 = position.E3;
-        result.E4 = position.E4;
-        result.E5 = position.E5;
-        result.E6 = position.E6;
+        CopyExternalAxes(position, result);
 
         if (toolFrame == null || baseFrame == null)
         {
@@ -148,12 +138,7 @@ namespace BelneVel.KernelSystem
         IFrame newPosition = position.Position.Multiply(translation);
         ICartesianPosition result = this.kernelSystem.CreatePosition(newPosition.X, newPosition.Y, newPosition.Z, newPosition.A, newPosition.B, newPosition.C, position.Status, position.Turn);
 
-        result.E1 = position.E1;
-        result.E2 = position.E2;
-        result.E3 = position.E3;
-        result.E4 = position.E4;
-        result.E5 = position.E5;
-        result.E6 = position.E6;
+        CopyExternalAxes(position, result);
 
         if (toolFrame == null || baseFrame == null)
         {
@@ -223,6 +208,16 @@ namespace BelneVel.KernelSystem
 
         throw;
       }
+    }
+
+    private static void CopyExternalAxes(ICartesianPosition source, ICartesianPosition target)
+    {
+      target.E1 = source.E1;
+      target.E2 = source.E2;
+      target.E3 = source.E3;
+      target.E4 = source.E4;
+      target.E5 = source.E5;
+      target.E6 = source.E6;
     }
   }
 }
