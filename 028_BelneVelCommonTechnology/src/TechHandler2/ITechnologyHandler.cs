@@ -762,5 +762,6 @@ namespace BelneVel.Common.Technology.RoboTeam.Interfaces
         List<TeamMember> TeamMembers { get; set; }
         TeamMember GetTeamMemberByName(string robotName);
         bool IsTeamMember(string robotName);
+        TeamMember GetPartnerOfTwoMemberTeam();
     }
 }

@@ -69,5 +69,16 @@ namespace BelneVel.Common.Technology.RoboTeam.TeamConfiguration
 
             return false;
         }
+
+        /// <summary>
+        /// The member other than the local robot in a team of two; null in any other team.
+        /// </summary>
+        /// <returns>
+        /// The <see cref="TeamMember"/>.
+        /// </returns>
+        public TeamMember GetPartnerOfTwoMemberTeam()
+        {
+            return this.TeamMembers.Count == 2 ? this.TeamMembers.FirstOrDefault(m => m != this.LocalRobot) : null;
+        }
     }
 }

@@ -76,16 +76,12 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.Actions
                 // Null tells RegisterElements not to register a button.
                 inlineFormParameterListButton = null;
 
-                if (hasSynchronizationRight && syncSettingManager.ActualSyncSetting.TeamSetting.TeamMembers.Count == 2)
+                // Only users with the right get the single partner of a two-member team
+                // synchronised automatically in this branch.
+                var partner = syncSettingManager.ActualSyncSetting.TeamSetting.GetPartnerOfTwoMemberTeam();
+                if (hasSynchronizationRight && partner != null)
                 {
-                    // Only users with the right get the single partner of a two-member team
-                    // synchronised automatically in this branch.
-                    var partner = syncSettingManager.ActualSyncSetting.TeamSetting.TeamMembers
-                        .FirstOrDefault(m => m != syncSettingManager.ActualSyncSetting.TeamSetting.LocalRobot);
-                    if (partner != null)
-                    {
-                        syncSettingManager.SynchronizeRobot(partner.RobName);
-                    }
+                    syncSettingManager.SynchronizeRobot(partner.RobName);
                 }
 
                 // Positions count from 1 in IP address order, so with three members the lowest

@@ -164,14 +164,10 @@ namespace BelneVel.Common.Technology.RoboTeam.InlineFormGeneration.Actions
             if (syncSettingManager.ActualSyncSetting.TeamSetting.TeamMembers.Count == 2 || isOnSpline ||
                 !hasSyncRight)
             {
-                if (hasSyncRight && syncSettingManager.ActualSyncSetting.TeamSetting.TeamMembers.Count == 2)
+                var partner = syncSettingManager.ActualSyncSetting.TeamSetting.GetPartnerOfTwoMemberTeam();
+                if (hasSyncRight && partner != null)
                 {
-                    var partner = syncSettingManager.ActualSyncSetting.TeamSetting.TeamMembers
-                        .FirstOrDefault(m => m != syncSettingManager.ActualSyncSetting.TeamSetting.LocalRobot);
-                    if (partner != null)
-                    {
-                        syncSettingManager.SynchronizeRobot(partner.RobName);
-                    }
+                    syncSettingManager.SynchronizeRobot(partner.RobName);
                 }
 
                 var posCounter = 1;
