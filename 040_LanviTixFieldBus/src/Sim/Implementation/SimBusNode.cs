@@ -100,10 +100,10 @@ namespace LanviTix.FieldBus.Sim.Implementation
 
         private IEnumerable<ISignal> CreateSignals(ISignalMap signalMap)
         {
-            // The loop runs from StartIndex up to, but not including, PortCount, so PortCount acts
-            // as an end index and not as a count; StartIndex 1 with PortCount 4 gives ports 1, 2
-            // and 3.
-            for (var i = signalMap.StartIndex; i < signalMap.PortCount; i++)
+            // The loop runs from StartIndex over PortCount ports, so PortCount acts as a count;
+            // StartIndex 1 with PortCount 4 gives ports 1, 2, 3
+            // and 4.
+            for (var i = signalMap.StartIndex; i < signalMap.StartIndex + signalMap.PortCount; i++)
             {
                 yield return new SimComponentKrcSignal(
                     i,
