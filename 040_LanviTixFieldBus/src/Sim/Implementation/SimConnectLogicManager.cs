@@ -332,12 +332,12 @@ namespace LanviTix.FieldBus.Sim.Implementation
         /// </param>
         public void DisconnectTwoKrcSignals(ISimComponent simComponent, IConnection connection)
         {
-            // The map comes from SignalA while the index comes from SignalB, so this removes the
-            // entry stored on the A-side map for the B port.
+            // The map and the index both come from SignalA, so this removes the entry stored on
+            // the A-side map at the A port.
             ISignalMap signalMap = this.GetSignalMap(simComponent, connection.SignalA);
             if (signalMap != null && connection.SignalB.IsKrcSignal)
             {
-                signalMap.Disconnect(connection.SignalB.GetKrcIndex());
+                signalMap.Disconnect(connection.SignalA.GetKrcIndex());
             }
         }
 
