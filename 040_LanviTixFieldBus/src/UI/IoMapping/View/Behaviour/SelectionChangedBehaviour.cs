@@ -34,9 +34,9 @@ namespace LanviTix.FieldBus.UI.IoMapping.View.Behaviour
         }
 
         /// <summary>
-        /// Subscribes on every change of Command, even to null, and never unsubscribes. Setting the
-        /// command more than once adds another handler, so it runs more than once per selection
-        /// change. Attaching to an element that is not a Selector throws InvalidCastException.
+        /// Subscribes on every change of Command, even to null, removing any earlier subscription
+        /// first, so the handler runs once per selection change however often the command is set.
+        /// Attaching to an element that is not a Selector throws InvalidCastException.
         /// </summary>
         private static void PropertyChangedCallback(
             DependencyObject depObj,
@@ -45,6 +45,7 @@ namespace LanviTix.FieldBus.UI.IoMapping.View.Behaviour
             var uiElem = (Selector)depObj;
             if ( uiElem != null )
             {
+                uiElem.SelectionChanged -= SelectionChanged;
                 uiElem.SelectionChanged += SelectionChanged;
             }
         }
