@@ -133,12 +133,11 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel
         }
 
         /// <summary>
-        /// DisplayValue takes the event's PropertyName string, not the new value read from the
-        /// property.
+        /// DisplayValue takes the component's current name.
         /// </summary>
         private void ControllerViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            this.DisplayValue = e.PropertyName;
+            this.DisplayValue = this.SimComponent.Name;
         }
 
         private void SubscribeChangeProperty()
@@ -153,15 +152,14 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel
         }
 
         /// <summary>
-        /// Unlike subscribing, this casts without checks and throws if the component lacks a Name
-        /// property or is not a property container.
+        /// Like subscribing, this is skipped when the component is not a property container or has
+        /// no Name property.
         /// </summary>
         private void UnsubscribeChangeProperty()
         {
-            if ( this.SimComponent != null )
+            if ( (this.SimComponent as IPropertyContainer)?.GetProperty("Name") is INotifyPropertyChanged nameProperty )
             {
-                ((INotifyPropertyChanged)((IPropertyContainer)this.SimComponent).GetProperty("Name"))
-                    .PropertyChanged -= ControllerViewModel_PropertyChanged;
+                nameProperty.PropertyChanged -= ControllerViewModel_PropertyChanged;
             }
         }
     }
