@@ -75,7 +75,7 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel.Wrapper
           return simSignalA.OriginalSignal?.Name;
         }
 
-        return Data.SignalA.DisplayName;
+        return Data.SignalA?.DisplayName;
       }
     }
 
@@ -104,7 +104,7 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel.Wrapper
           return simCompSignal.OriginalSignal?.Name;
         }
 
-        return Data.SignalB.DisplayName;
+        return Data.SignalB?.DisplayName;
       }
     }
 
