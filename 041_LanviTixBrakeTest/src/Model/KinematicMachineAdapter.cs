@@ -86,11 +86,10 @@ namespace LanviTix.BrakeTest.Model
 
             IsRobot = kinematicMachine.IsRobot;
 
-            // First throws when no component has this exact display name; the null-conditional
-            // only guards a null component, not a missing one.
+            // When no component has this exact display name, the command receives a null robot.
             BrakeTestTouchUpCommand = IsRobot ? new BrakeTestTouchUpCommand(
                 IoC.Get<IApplication>().World.Components
-                .First(component => component.Name.Equals(Name))
+                .FirstOrDefault(component => component.Name.Equals(Name))
                 ?.GetRobot()) : null;
 
             // Subscribes on all nodes, not just editable ones, so any change on any node refreshes
