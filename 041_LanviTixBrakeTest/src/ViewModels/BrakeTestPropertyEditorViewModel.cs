@@ -48,6 +48,7 @@ namespace LanviTix.BrakeTest.ViewModels
             // A new accessor is built for each selection, and its constructor immediately writes
             // the active settings to the object store.
             BrakeTestDataAccessor = new BrakeTestDataAccessor(system.ControllerId);
+            NotifyOfPropertyChange(nameof(BrakeTestDataAccessor));
         }
 
         public void SetFilter(string FilterText)
