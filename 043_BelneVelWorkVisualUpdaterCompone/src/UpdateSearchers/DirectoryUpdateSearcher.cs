@@ -28,7 +28,7 @@ namespace BelneVel.WorkVisualUpdaterComponent.UpdateSearchers
             var searchPattern = BuildPrefix + ProductName + "_V" + ProductVersion + "*";
 
             var directories = Directory.GetDirectories(searchPath, searchPattern, SearchOption.TopDirectoryOnly)
-                                       .OrderByDescending(name => name).ToList();
+                                       .OrderByDescending(name => GetVersionFromBuildLabel(Path.GetFileName(name))).ToList();
 
             foreach (var directoryPath in directories)
             {
