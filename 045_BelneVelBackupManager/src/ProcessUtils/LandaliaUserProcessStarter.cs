@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -113,6 +114,13 @@ namespace BelneVel.BackupManager.ProcessUtils
 			NativeWrapper.PROCESS_INFORMATION pi = default;
 			NativeWrapper.CreateProcessAsUser(hToken, null, command, ref pSec, ref tSec, false, processFlags,
 				envBlock, null, ref si, ref pi);
+			if (pi.dwProcessId == 0)
+			{
+				var error = Marshal.GetLastWin32Error();
+				NativeWrapper.DestroyEnvironmentBlock(envBlock);
+				NativeWrapper.CloseHandle(hToken);
+				throw new Win32Exception(error, "Failed to start " + ProcessPath + ".");
+			}
 			var p = Process.GetProcessById(pi.dwProcessId);
 
 			// The environment block and the token are only needed for creation, so they are freed
