@@ -64,8 +64,8 @@ namespace BelneVel.BackupManager
 				LogHelper.WriteInfo($"Elevate {fullExeName} to run as LandaliaUser");
 				var starter = new LandaliaUserProcessStarter(fullExeName, args, true);
 				var process = starter.Start();
-				// 15 minutes is 900 000 ms.
-				process.WaitForExit((int) TimeSpan.FromMinutes(15).TotalMilliseconds);
+				// Waits until the relaunched process has exited, however long the backup takes.
+				process.WaitForExit();
 				Environment.Exit(process.ExitCode);
 			}
 		}
