@@ -1,6 +1,7 @@
 namespace BelneVel.KrlController.Extensions
 {
   using System;
+  using System.Collections.Generic;
   using System.Linq;
   using System.Text;
   using BelneVel.KrlInterpreter;
@@ -218,7 +219,8 @@ namespace BelneVel.KrlController.Extensions
     private bool IsSlave(string teamMemberName)
     {
       var currentMemberName = this.owner.GetVariablesHandlerByName(teamMemberName);
-      // A chain of masters that forms a cycle without this robot never ends this loop.
+      var visitedNames = new HashSet<string>(StringComparer.InvariantCultureIgnoreCase) { teamMemberName };
+      // A chain of masters that forms a cycle without this robot ends once a name repeats.
       while (currentMemberName != null)
       {
         // This one is a slave.
@@ -228,7 +230,7 @@ namespace BelneVel.KrlController.Extensions
         }
 
         // Go to the next in the hierarchy and see if this one is a slave of anyone.
-        currentMemberName = string.IsNullOrWhiteSpace(currentMemberName.MotionMaster) ? null : this.owner.GetVariablesHandlerByName(currentMemberName.MotionMaster);
+        currentMemberName = string.IsNullOrWhiteSpace(currentMemberName.MotionMaster) || !visitedNames.Add(currentMemberName.MotionMaster) ? null : this.owner.GetVariablesHandlerByName(currentMemberName.MotionMaster);
       }
 
       return false;
