@@ -401,7 +401,7 @@ namespace BelneVel.KrlController.Extensions
                     using (var monitor = target.Controller.ExpressionInterpreter.GetConditionMonitor(waitfor.Expression.ToKrl(), true)
                     )
                     {
-                        monitor.Wait(context.CancellationToken);
+                        monitor.Wait(simulateCancellation.Token);
                     }
                 }
                 catch (Exception exception)
@@ -831,12 +831,12 @@ namespace BelneVel.KrlController.Extensions
         private class RemoteCmdInterpreterCommand
         {
             /// <summary>
-            /// The command word is matched anywhere in the input, with an optional argument after
-            /// whitespace or slashes. Matching is case-sensitive here, even though CreateCommand
+            /// The command word must make up the whole input, after optional leading whitespace,
+            /// with an optional argument after whitespace or slashes. Matching is case-sensitive here, even though CreateCommand
             /// compares ignoring case.
             /// </summary>
             private static readonly Regex Regex =
-                new Regex("(?<Command>RUN|CANCEL|STOP|RESET)((?<Separator>\\s|\\/|\\\\)+(?<Arg>.*))?");
+                new Regex("^\\s*(?<Command>RUN|CANCEL|STOP|RESET)((?<Separator>\\s|\\/|\\\\)+(?<Arg>.*))?$");
 
             private RemoteCmdInterpreterCommand(InterpreterCommandAction action, string argument)
             {
