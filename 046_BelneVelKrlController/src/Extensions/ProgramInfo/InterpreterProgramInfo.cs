@@ -309,8 +309,8 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo
 
             private object GetCallStack(int number, object defaultValue)
             {
-                // Uses <= here, unlike the ext lookup, so with 3 steps only SI1 and SI2 resolve.
-                if (this.snapshot.Steps.Count <= number)
+                // Uses the same one-based check as the ext lookup, so with 3 steps SI1 to SI3 resolve.
+                if (this.snapshot.Steps.Count < number)
                 {
                     return null;
                 }
