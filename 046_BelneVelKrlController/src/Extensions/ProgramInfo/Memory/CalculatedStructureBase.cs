@@ -312,7 +312,7 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo.Memory
 
             var newPath = new List<string>(paths.Count - 1);
             newPath.AddRange(paths.Skip(1));
-            return ((IStructure) value).GetValue<T>(newPath);
+            return ((IStructure) value).GetValue<T>(newPath, defaultValue);
         }
 
         protected T GetComponentValue<T>(string componentName, Func<T> defaultValue)
