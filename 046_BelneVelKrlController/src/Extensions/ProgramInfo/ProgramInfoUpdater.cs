@@ -82,9 +82,11 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo
             if (!memoryManager.GetGlobalScope().TryGetValue("$INTERPRETER", Requesters.Default, out currentInterpreterId))
                 return InterpreterType.Unknown;
 
-            // Ids outside 2 to 9 map to Unknown. Id 1 is also unmapped and gives Unknown.
+            // Ids outside 1 to 9 map to Unknown.
             switch (currentInterpreterId)
             {
+                case 1:
+                    return InterpreterType.Interpreter;
                 case 2:
                     return InterpreterType.Ik;
                 case 3:
