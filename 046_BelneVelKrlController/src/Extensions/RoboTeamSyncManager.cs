@@ -28,8 +28,7 @@ namespace BelneVel.KrlController.Extensions
         private readonly object controllersLock = new object();
 
 		/// <summary>
-		/// Not guarded by controllersLock on every read; GetSyncHandlerByController reads it
-		/// without the lock.
+		/// Guarded by controllersLock on every read and write.
 		/// </summary>
 		private readonly Dictionary<IKrlController, ControllerSyncHandler> controllerToHandler = new Dictionary<IKrlController, ControllerSyncHandler>();
 
@@ -213,8 +212,11 @@ namespace BelneVel.KrlController.Extensions
 		public ControllerSyncHandler GetSyncHandlerByController(IKrlController controller)
 		{
 			EnsureNotDisposed();
-			// Read without controllersLock, unlike the other lookups.
-			return controllerToHandler.TryGetValue(controller, out ControllerSyncHandler syncHandler) ? syncHandler : null;
+			// Read under controllersLock, like the other lookups.
+			lock (controllersLock)
+			{
+				return controllerToHandler.TryGetValue(controller, out ControllerSyncHandler syncHandler) ? syncHandler : null;
+			}
 		}
 
 		public ControllerSyncHandler GetSyncHandlerByName(string controllerName)
@@ -455,11 +457,14 @@ namespace BelneVel.KrlController.Extensions
 
 		private void RefreshRoboTeamVariables()
 		{
-			// Reads controllerToVariablesHandler without controllersLock.
-			foreach (ControllerRoboTeamVariablesHandler variablesHandler in controllerToVariablesHandler.Values)
+			// Reads controllerToVariablesHandler under controllersLock.
+			lock (controllersLock)
 			{
-				variablesHandler.RefreshVariables();
-				variablesHandler.RefreshSlaveVariables();
+				foreach (ControllerRoboTeamVariablesHandler variablesHandler in controllerToVariablesHandler.Values)
+				{
+					variablesHandler.RefreshVariables();
+					variablesHandler.RefreshSlaveVariables();
+				}
 			}
 		}
 	}
