@@ -490,6 +490,11 @@ namespace BelneVel.KrlController
             Select(interpreterType, module.Replace("()", ""));
 
             var coldBootRun = ((EnumValue) variable["COLD_BOOT_RUN"]).StringValue == "ON";
+
+            if (coldBootRun)
+            {
+                GetInterpreter(interpreterType)?.Start();
+            }
         }
 
         private void StartInitialSubmits()
