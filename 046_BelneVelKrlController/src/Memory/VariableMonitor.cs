@@ -26,6 +26,10 @@ namespace BelneVel.KrlController.Memory
 
         private readonly List<IMemoryValue> currentMemoryValues;
 
+        private readonly object syncRoot = new object();
+        private int refreshVersion;
+        private bool changedPending;
+
         private IKrlExpression expression;
         private Exception expressionParseError;
         private IMemoryScope currentScope;
@@ -45,7 +49,11 @@ namespace BelneVel.KrlController.Memory
 
             // Evaluates immediately, so State, Variable and ErrorMessage are already set when the
             // constructor returns; GetVariable depends on this.
-            CompleteRefresh();
+            lock (syncRoot)
+            {
+                CompleteRefresh();
+            }
+            RaiseChangedIfPending();
         }
 
         ~VariableMonitor()
@@ -75,34 +83,41 @@ namespace BelneVel.KrlController.Memory
 
         public void SetScope(IMemoryScope newScope)
         {
-            // Reference comparison only. A different scope object that resolves to the same memory
-            // values is filtered out by IsScopeUpdateRequired.
-            if (ReferenceEquals(currentScope, newScope))
+            lock (syncRoot)
             {
-                return;
-            }
+                // Reference comparison only. A different scope object that resolves to the same memory
+                // values is filtered out by IsScopeUpdateRequired.
+                if (ReferenceEquals(currentScope, newScope))
+                {
+                    return;
+                }
 
-            currentScope = newScope;
-            if (!IsScopeUpdateRequired())
-            {
-                return;
-            }
+                currentScope = newScope;
+                if (!IsScopeUpdateRequired())
+                {
+                    return;
+                }
 
-            CompleteRefresh();
+                CompleteRefresh();
+            }
+            RaiseChangedIfPending();
         }
 
         protected virtual void Dispose(bool disposing)
         {
-            if (disposed)
+            lock (syncRoot)
             {
-                return;
+                if (disposed)
+                {
+                    return;
+                }
+
+                // The flag is set before unsubscribing, so a re-evaluation already queued on the
+                // thread pool returns early instead of firing Changed.
+                disposed = true;
+
+                UnRegisterChangeEvents();
             }
-
-            // The flag is set before unsubscribing, so a re-evaluation already queued on the
-            // thread pool returns early instead of firing Changed.
-            disposed = true;
-
-            UnRegisterChangeEvents();
             onDispose?.Invoke(this);
         }
 
@@ -301,6 +316,7 @@ namespace BelneVel.KrlController.Memory
             }
 
             UnRegisterChangeEvents();
+            refreshVersion++;
             if (!VariableExtensions.TryParseExpression(Identifier.Name, currentScope, out expression, out expressionParseError))
             {
                 State = MonitorState.ExpressionParseError;
@@ -343,11 +359,43 @@ namespace BelneVel.KrlController.Memory
             // Change bursts are sampled to at most one re-evaluation every 100 ms, run on the
             // thread pool so the notifying thread is not blocked. When the expression reads no
             // variables, there is no subscription and it is evaluated only once.
-            memoryValueChangedSubscription = memoryValueChangedObservable?.Sample(TimeSpan.FromMilliseconds(100)).Subscribe(o => Task.Run(() => ReEvaluate()));
+            var version = refreshVersion;
+            memoryValueChangedSubscription = memoryValueChangedObservable?.Sample(TimeSpan.FromMilliseconds(100)).Subscribe(o => Task.Run(() => ReEvaluateIfCurrent(version)));
 
             // The first evaluation runs synchronously, after the subscriptions exist, so no change
             // can slip in between.
             ReEvaluate();
+        }
+
+        private void ReEvaluateIfCurrent(int version)
+        {
+            lock (syncRoot)
+            {
+                if (version == refreshVersion)
+                {
+                    ReEvaluate();
+                }
+            }
+            RaiseChangedIfPending();
+        }
+
+        /// <summary>
+        /// Changed is raised after syncRoot is released, so a handler that waits for another thread
+        /// cannot block that thread's SetScope or Dispose.
+        /// </summary>
+        private void RaiseChangedIfPending()
+        {
+            bool raise;
+            lock (syncRoot)
+            {
+                raise = changedPending && !disposed;
+                changedPending = false;
+            }
+
+            if (raise)
+            {
+                Changed?.Invoke(this, EventArgs.Empty);
+            }
         }
 
         private void ReEvaluate()
@@ -421,7 +469,7 @@ namespace BelneVel.KrlController.Memory
             Variable = variable;
             if (changed)
             {
-                Changed?.Invoke(this, EventArgs.Empty);
+                changedPending = true;
             }
         }
 
