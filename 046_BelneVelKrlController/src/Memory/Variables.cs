@@ -218,14 +218,17 @@ namespace BelneVel.KrlController.Memory
         private IKrlModule GetModuleForPath(string path)
         {
             IKrlModule module;
-            if (this.modulePathCache.TryGetValue(path, out module))
+            lock (modulePathCache)
             {
+                if (this.modulePathCache.TryGetValue(path, out module))
+                {
+                    return module;
+                }
+
+                module = PathResolver.GetModuleForPath(memoryManager.Model, path);
+                modulePathCache[path] = module;
                 return module;
             }
-
-            module = PathResolver.GetModuleForPath(memoryManager.Model, path);
-            modulePathCache[path] = module;
-            return module;
         }
 
         private void RegisterCallStackEvents()
