@@ -32,7 +32,7 @@ namespace BelneVel.KrlController.Messaging
         }
 
         /// <inheritdoc />
-        public int Count => messages.Count(m => m.Severity != MessageSeverity.Info);
+        public int Count => messages.Count;
 
         /// <inheritdoc />
         public IMessage this[int index] => messages[index];
