@@ -74,10 +74,9 @@ namespace BelneVel.Test.TestServiceComponent
                     }
                 }
             }
-            else //the common case
+            else if (dtm.Children != null) //the common case
             {
-                // Unlike the guarded branch above, this loop does not check for null Children and
-                // will throw if Children is null.
+                // A null Children collection yields no devices.
                 foreach (IDtmProxy child in dtm.Children)
                 {
                     if (child != null)
