@@ -214,7 +214,15 @@ namespace BelneVel.KernelSystemProvider
                     {
                       new List<double>(tcp),
                       new List<double>(baseFrame),
-                      new List<AxisTypes> { AxisTypes.SCARA, AxisTypes.SCARA, AxisTypes.SCARA, AxisTypes.SCARA, AxisTypes.SCARA, AxisTypes.SCARA },
+                      new List<AxisTypes>
+                      {
+                          (AxisTypes) robot.GetAxisType(0),
+                          (AxisTypes) robot.GetAxisType(1),
+                          (AxisTypes) robot.GetAxisType(2),
+                          (AxisTypes) robot.GetAxisType(3),
+                          (AxisTypes) robot.GetAxisType(4),
+                          (AxisTypes) robot.GetAxisType(5)
+                      },
                       new List<AxisTypes>
                       {
                           (AxisTypes) robot.GetAxisType(6),
