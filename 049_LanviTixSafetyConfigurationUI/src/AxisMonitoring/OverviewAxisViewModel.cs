@@ -87,6 +87,7 @@ namespace LanviTix.SafetyConfiguration.UI.AxisMonitoring
             appService.ReducedVelocityChanged     -= AppService_ReducedVelocityChanged;
             appService.ReducedVelocityMonitoringChanged -= AppService_ReducedVelocityMonitoringChanged;
             appService.ToleranceChanged           -= AppService_ToleranceChanged;
+            ((IAxisMonitoringAppServiceOptionProxy)appService).SafetyOptionsChanged -= AppService_OnSafetyOptionsChanged;
 
             RestoreValidValues();
 
