@@ -151,10 +151,11 @@ namespace LanviTix.SafetyConfiguration.UI.BrakingBefore
         private void SetupSafetyData()
         {
             KinematicsListViewModel?.Dispose();
-            // In that case the old, disposed list stays assigned and Activation keeps its previous
-            // value.
+            KinematicsListViewModel = null;
+            // In that case no list is assigned and Activation counts as off.
             if (!appService.EvaluateOption(controllerId))
             {
+                Activation = false;
                 return;
             }
 
