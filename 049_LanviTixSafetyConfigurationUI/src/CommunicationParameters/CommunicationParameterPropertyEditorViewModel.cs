@@ -350,8 +350,8 @@ namespace LanviTix.SafetyConfiguration.UI.CommunicationParameters
                 return;
             }
 
-            // This branch checks SafetyIdValidationInfo but reads SafetyNetworkDataValidationInfo.
-            if (e.SafetyIdValidationInfo == null)
+            // This branch checks and reads SafetyNetworkDataValidationInfo.
+            if (e.SafetyNetworkDataValidationInfo == null)
             {
                 SafetyNetworkIpAddress = safetyPeripherySafetyNetworkDto.IpAddress;
             }
@@ -375,17 +375,17 @@ namespace LanviTix.SafetyConfiguration.UI.CommunicationParameters
             }
 
             // Date and time are validated and assigned as a pair from the same event.
-            if (e.SafetyIdValidationInfo == null)
+            if (e.SafetyNetworkDataValidationInfo == null)
             {
-                SafetyNetworkSnnDate = safetyPeripherySafetyNetworkDto.SnnDate;
-                SafetyNetworkSnnTime = safetyPeripherySafetyNetworkDto.SnnTime;
+                SafetyNetworkSnnDate = SnnDateConverter.Convert(safetyPeripherySafetyNetworkDto.SnnDate, SnnInputMethod);
+                SafetyNetworkSnnTime = SnnTimeConverter.Convert(safetyPeripherySafetyNetworkDto.SnnTime, SnnInputMethod);
             }
             else
             {
                 CheckValidationResult(nameof(SafetyNetworkSnnDate), e.SafetyNetworkDataValidationInfo.SnnDateValidation);
                 CheckValidationResult(nameof(SafetyNetworkSnnTime), e.SafetyNetworkDataValidationInfo.SnnTimeValidation);
-                SafetyNetworkSnnDate = e.SafetyNetworkDataValidationInfo.SnnDateValidation.ValidatedValue;
-                SafetyNetworkSnnTime = e.SafetyNetworkDataValidationInfo.SnnTimeValidation.ValidatedValue;
+                SafetyNetworkSnnDate = SnnDateConverter.Convert(e.SafetyNetworkDataValidationInfo.SnnDateValidation.ValidatedValue, SnnInputMethod);
+                SafetyNetworkSnnTime = SnnTimeConverter.Convert(e.SafetyNetworkDataValidationInfo.SnnTimeValidation.ValidatedValue, SnnInputMethod);
             }
         }
 
@@ -424,11 +424,11 @@ namespace LanviTix.SafetyConfiguration.UI.CommunicationParameters
             CipSafetyTimeStamp = safetyPeripheryCipSafetyDto.Timestamp;
 
             ISafetyPeripherySafetyNetworkDto safetyPeripherySafetyNetworkDto = safetyNetworkAppService.GetSafetyNetworkDto(controllerId);
-            // Date and time are assigned while the input method is still the previous one, so
-            // ConvertBack parses them in that mode; the method is reset to Date only afterwards.
+            // The input method is reset to Date first, so ConvertBack parses date and time in
+            // their stored Date form.
+            SnnInputMethod = SafetyNetworkSnnInputMethod.Date;
             SafetyNetworkSnnDate = safetyPeripherySafetyNetworkDto.SnnDate;
             SafetyNetworkSnnTime = safetyPeripherySafetyNetworkDto.SnnTime;
-            SnnInputMethod = SafetyNetworkSnnInputMethod.Date;
             SafetyNetworkIpAddress = safetyPeripherySafetyNetworkDto.IpAddress;
         }
     }
