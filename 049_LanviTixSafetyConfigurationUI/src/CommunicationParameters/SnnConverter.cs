@@ -42,12 +42,12 @@ namespace LanviTix.SafetyConfiguration.UI.CommunicationParameters
                     return snnDate;
 
                 case SafetyNetworkSnnInputMethod.Decimal:
-                    // Decimal and hex input are only parsed and reformatted, not turned back into
-                    // a date.
-                    return uint.Parse(snnDate).ToString();
+                    // Decimal and hex input are parsed as a day count since StartDate and turned
+                    // back into a date.
+                    return StartDate.AddDays(uint.Parse(snnDate)).ToString(SnnDateFormat, CultureInfo.InvariantCulture);
 
                 case SafetyNetworkSnnInputMethod.Hexadecimal:
-                    return uint.Parse(snnDate, NumberStyles.HexNumber).ToString("X");
+                    return StartDate.AddDays(uint.Parse(snnDate, NumberStyles.HexNumber)).ToString(SnnDateFormat, CultureInfo.InvariantCulture);
 
                 default:
                     throw new ArgumentException($"Unknown input method {inputMethod}.");
@@ -68,11 +68,6 @@ namespace LanviTix.SafetyConfiguration.UI.CommunicationParameters
     internal static class SnnTimeConverter
     {
         const string SnnTimeFormat = "HH:mm:ss.fff";
-        /// <summary>
-        /// StartTime is midnight of the current date, so subtracting it from a parsed time of day
-        /// gives milliseconds since midnight.
-        /// </summary>
-        static readonly DateTime StartTime = DateTime.ParseExact("00:00:00.000", "HH:mm:ss.fff", CultureInfo.InvariantCulture);
 
         internal static string Convert(string snnTime, SafetyNetworkSnnInputMethod inputMethod)
         {
@@ -103,10 +98,10 @@ namespace LanviTix.SafetyConfiguration.UI.CommunicationParameters
                     return snnTime;
 
                 case SafetyNetworkSnnInputMethod.Decimal:
-                    return uint.Parse(snnTime).ToString();
+                    return DateTime.MinValue.AddMilliseconds(uint.Parse(snnTime)).ToString(SnnTimeFormat, CultureInfo.InvariantCulture);
 
                 case SafetyNetworkSnnInputMethod.Hexadecimal:
-                    return uint.Parse(snnTime, NumberStyles.HexNumber).ToString("X");
+                    return DateTime.MinValue.AddMilliseconds(uint.Parse(snnTime, NumberStyles.HexNumber)).ToString(SnnTimeFormat, CultureInfo.InvariantCulture);
 
                 default:
                     throw new ArgumentException($"Unknown input method {inputMethod}.");
@@ -118,7 +113,7 @@ namespace LanviTix.SafetyConfiguration.UI.CommunicationParameters
             DateTime date = DateTime.ParseExact(snnTime, SnnTimeFormat, CultureInfo.InvariantCulture);
             // A day has at most 86,399,999 ms, which fits in uint; fractions are truncated by the
             // cast.
-            return (uint)(date - StartTime).TotalMilliseconds;
+            return (uint)(date - date.Date).TotalMilliseconds;
         }
     }
 }
