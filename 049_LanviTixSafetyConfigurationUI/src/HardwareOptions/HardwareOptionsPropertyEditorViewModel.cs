@@ -70,8 +70,8 @@ namespace LanviTix.SafetyConfiguration.UI.HardwareOptions
         }
 
         /// <summary>
-        /// controllerId is set before SetupSafetyData. Each setter then pushes a loaded value to
-        /// the service when it differs from the value still held for the previous controller.
+        /// controllerId is set before SetupSafetyData, which loads the stored values without
+        /// sending them back to the service.
         /// </summary>
         public void SetActiveObjects(object item, IList<INamed> items)
         {
@@ -275,23 +275,31 @@ namespace LanviTix.SafetyConfiguration.UI.HardwareOptions
             var controllerDto = controllerTracker.GetDeviceControllerDto(controllerId);
             var controllerType = controllerDto.ControllerType;
             var controllerFw = controllerDto.FirmwareVersion;
-            // Neither of these properties raises a change notification when set.
+            // Neither of these properties raises a change notification when set, so both are
+            // notified here.
             ExtendedHardwareOptionsVisible = controllerType.ToLowerInvariant().Contains("krc4");
             // The firmware string must parse as a Version; otherwise this throws.
             CustomerInterfaceTypes = CustomerInterfaceTypeSource.GetValues(controllerType, new Version(controllerFw));
+            NotifyOfPropertyChange(() => ExtendedHardwareOptionsVisible);
+            NotifyOfPropertyChange(() => CustomerInterfaceTypes);
         }
 
         private void SetupSafetyData()
         {
-            // Values are assigned through the setters, so change notifications are raised for each
-            // one.
+            // Values are assigned to the fields directly, and a change notification is raised for
+            // each one.
             var periphineryData = appService.GetPeripheryDataDto(controllerId);
 
-            SafetyStop1Enabled = periphineryData.SafetyStop1Enabled;
-            OperatorSafetyAcknowledgement = periphineryData.OperatorSafetyAck;
-            CustomerInterface = periphineryData.CustomerInterface;
-            Us2Contactor = periphineryData.Us2PeripheralContactor;
-            SecondBrakeControlEnabled = periphineryData.SecondBrakeControlEnabled;
+            safetyStop1Enabled = periphineryData.SafetyStop1Enabled;
+            operatorSafetyAcknowledgement = periphineryData.OperatorSafetyAck;
+            customerInterface = periphineryData.CustomerInterface;
+            us2Contactor = periphineryData.Us2PeripheralContactor;
+            secondBrakeControlEnabled = periphineryData.SecondBrakeControlEnabled;
+            NotifyOfPropertyChange(() => SafetyStop1Enabled);
+            NotifyOfPropertyChange(() => OperatorSafetyAcknowledgement);
+            NotifyOfPropertyChange(() => CustomerInterface);
+            NotifyOfPropertyChange(() => Us2Contactor);
+            NotifyOfPropertyChange(() => SecondBrakeControlEnabled);
         }
     }
 }
