@@ -153,8 +153,9 @@ namespace LanviTix.SafetyConfiguration.UI.Overview
             dataAccess.DataSaved += OnDataSaved;
             SafeMonitoringLock.RaiseRequerySuggested();
             // This writes the backing field, so the stored state is not written back to the
-            // service and no change notification is raised here.
+            // service. The change notification is raised explicitly afterwards.
             safeMonitoringEnabled = safeMonitoringAppService.GetMonitoringState(controllerIdentifier);
+            NotifyOfPropertyChange(() => SafeMonitoringEnabled);
         }
 
         public bool SafeMonitoringEnabled
