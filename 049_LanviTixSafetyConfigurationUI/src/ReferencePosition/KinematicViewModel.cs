@@ -58,8 +58,8 @@ namespace LanviTix.SafetyConfiguration.UI.ReferencePosition
             // group.
             DetermineIfRefGroupCanBeChanged();
 
-            // Built from the sliders present now; sliders rebuilt after a kinematic change are not
-            // part of this lock.
+            // Built from the sliders present now; rebuilt whenever the sliders are recreated after
+            // a kinematic change.
             CouplingGroupLock = new OrComposedLockCondition(AxisSliders.Select(slider => slider.CouplingGroupLock).ToList());
 
             refPosService.AxisReferenceGroupChanged += AppService_AxisReferenceGroupChanged;
@@ -204,6 +204,9 @@ namespace LanviTix.SafetyConfiguration.UI.ReferencePosition
             {
                 CreateAxisList();
             }
+
+            CouplingGroupLock.Dispose();
+            CouplingGroupLock = new OrComposedLockCondition(AxisSliders.Select(slider => slider.CouplingGroupLock).ToList());
         }
     }
 }
