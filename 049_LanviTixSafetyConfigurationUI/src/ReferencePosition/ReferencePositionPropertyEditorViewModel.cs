@@ -428,7 +428,7 @@ namespace LanviTix.SafetyConfiguration.UI.ReferencePosition
       if (controllerId == null || !controllerId.Equals(e.ControllerId))
         return;
 
-      TouchUpValidGroup1LockCondition.RaiseRequerySuggested();
+      RequeryTouchUpLockConditions();
     }
 
     private void MasteringAppService_MasteringTestInputChanged(object sender, MasteringChangedEventArg e)
