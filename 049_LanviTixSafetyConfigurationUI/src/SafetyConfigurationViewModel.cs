@@ -443,6 +443,8 @@ namespace LanviTix.SafetyConfiguration.UI
             {
                 this.MonitoredSpacesCount =
                     (uint)this.spaceMonitoringAppService.GetActiveSpaceDtos(this.controllerId).Count();
+                this.ProtectedSpacesCount = (uint)this.spaceMonitoringAppService.GetActiveSpaceDtos(this.controllerId)
+                    .Count(sm => sm.IsProtectedSpace);
             }
         }
 
