@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Caliburn.Micro;
@@ -62,19 +63,19 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.AxisSliders.RangeRecta
             {
                 var (currentMin, currentMax) = range;
                 // Merged ranges fully outside the safe window are skipped; a range overlapping an
-                // edge still cuts the segment at its own bound.
+                // edge is clipped to the safe window.
                 if (currentMax < safeAxisMin || currentMin > safeAxisMax) continue;
                 
-                // A segment may be zero or negative width, e.g. when a protected range starts at
+                // A segment may be zero width, e.g. when a protected range starts at
                 // or below safeAxisMin.
                 operationAreaSegmentViewModels.Add(new OperationAreaSegmentViewModel(
                                                                                      currentOperationAreaSegmentMin,
-                                                                                     currentMin,
+                                                                                     Math.Max(currentMin, safeAxisMin),
                                                                                      absoluteMin,
                                                                                      absoluteMax));
                 // The next segment starts where this protected range ends, relying on MergeRanges
                 // yielding non-overlapping ranges in ascending order.
-                currentOperationAreaSegmentMin = currentMax;
+                currentOperationAreaSegmentMin = Math.Min(currentMax, safeAxisMax);
             }
 
             var lastSafeOperationArea = new OperationAreaSegmentViewModel(
@@ -104,15 +105,33 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.AxisSliders.RangeRecta
 
         /// <summary>
         /// Each range is widened by the ranges enclosing its two ends, Distinct removes duplicates,
-        /// and the result is sorted by min; e.g. [0,10] and [5,20] both become (0,20). A chain of
-        /// three or more overlaps can need more than this single pass.
+        /// and the result is sorted by min; e.g. [0,10] and [5,20] both become (0,20). Overlaps
+        /// left after this pass, as in chains of three or more, are joined in a final sweep.
         /// </summary>
         private static IEnumerable<(double min, double max)> MergeRanges(IList<IAxisRangeDto> rangeDtos) =>
-            (from dto in rangeDtos
+            CoalesceSortedRanges((from dto in rangeDtos
              let mergedMin = GetEnclosingRanges(rangeDtos, dto.LowerBound!.Value).Min(enclosingDto => enclosingDto.LowerBound!.Value)
              let mergedMax = GetEnclosingRanges(rangeDtos, dto.UpperBound!.Value).Max(enclosingDto => enclosingDto.UpperBound!.Value)
              select (mergedMin, mergedMax)
             ).Distinct()
-             .OrderBy(range => range.Item1);
+             .OrderBy(range => range.Item1));
+
+        private static IEnumerable<(double min, double max)> CoalesceSortedRanges(IEnumerable<(double min, double max)> sortedRanges)
+        {
+            var merged = new List<(double min, double max)>();
+            foreach (var range in sortedRanges)
+            {
+                if (merged.Count > 0 && range.min <= merged[merged.Count - 1].max)
+                {
+                    var last = merged[merged.Count - 1];
+                    merged[merged.Count - 1] = (last.min, Math.Max(last.max, range.max));
+                }
+                else
+                {
+                    merged.Add(range);
+                }
+            }
+            return merged;
+        }
     }
 }
