@@ -22,8 +22,8 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceConfiguration
 
         /// <summary>
         /// True only while LoadSelectedSpaceData copies the stored values in. It stops the
-        /// position, reference and size setters from writing those same values straight back to the
-        /// service.
+        /// position, orientation, reference and size setters from writing those same values
+        /// straight back to the service.
         /// </summary>
         private bool initializingCoupledProperties;
         private double originA;
@@ -80,8 +80,8 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceConfiguration
 
         /// <summary>
         /// Each orientation setter sends all three angles together. The service always receives a
-        /// full A/B/C triple, even though only one angle changed. The initializing flag is not
-        /// checked here, so assignments made during loading are sent as well.
+        /// full A/B/C triple, even though only one angle changed. The initializing flag is checked
+        /// here, so assignments made during loading are not sent.
         /// </summary>
         public double OriginA
         {
@@ -97,7 +97,7 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceConfiguration
 
                 // Writes happen only while the controller's safety option is on. Otherwise the
                 // value changes locally only.
-                if (appService.EvaluateOption(controllerId))
+                if (!initializingCoupledProperties && appService.EvaluateOption(controllerId))
                     appService.SetOriginOrientation(OriginA, OriginB, OriginC, spaceNumber, controllerId);
 
                 NotifyOfPropertyChange(() => OriginA);
@@ -127,7 +127,7 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceConfiguration
 
                 originB = value;
 
-                if (appService.EvaluateOption(controllerId))
+                if (!initializingCoupledProperties && appService.EvaluateOption(controllerId))
                     appService.SetOriginOrientation(OriginA, OriginB, OriginC, spaceNumber, controllerId);
 
                 NotifyOfPropertyChange(() => OriginB);
@@ -155,7 +155,7 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceConfiguration
                     return;
 
                 originC = value;
-                if (appService.EvaluateOption(controllerId))
+                if (!initializingCoupledProperties && appService.EvaluateOption(controllerId))
                     appService.SetOriginOrientation(OriginA, OriginB, OriginC, spaceNumber, controllerId);
 
                 NotifyOfPropertyChange(() => OriginC);
@@ -636,9 +636,8 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceConfiguration
             // If it equals the enum default, the equality check skips it.
             ReferenceSystem = spaceCartesianOriginPosition.ReferenceSystem;
 
-            // Position and size setters check this flag and do not send during loading.
-            // Orientation setters do not check it, so those three assignments can still reach the
-            // service.
+            // Position, orientation and size setters check this flag and do not send during
+            // loading.
             initializingCoupledProperties = true;
             OriginX = spaceCartesianOriginPosition.OriginX.Value;
             OriginY = spaceCartesianOriginPosition.OriginY.Value;
