@@ -65,6 +65,7 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceConfiguration
         public void Dispose()
         {
             CartesianLockCondition?.Dispose();
+            VMaxActivatedLockCondition?.Dispose();
             RemoveListeners();
             // RestoreValidValues comes from InputErrorAware and runs after the listeners are
             // removed, so values it resets cannot trigger service event handlers on this instance.
@@ -139,10 +140,9 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceConfiguration
                     appService.SetProtectedSpace(value, SpaceNumber, controllerId);
                 }
 
-                // RangeType is notified here instead of IsProtectedSpace. The bindings that depend
-                // on protection go through the four Is* properties, which
-                // UpdateRangeTypeToggleButtons refreshes.
-                NotifyOfPropertyChange(() => RangeType);
+                // IsProtectedSpace is notified here. The bindings that depend on protection also
+                // go through the four Is* properties, which UpdateRangeTypeToggleButtons refreshes.
+                NotifyOfPropertyChange(() => IsProtectedSpace);
                 UpdateRangeTypeToggleButtons();
             }
         }
