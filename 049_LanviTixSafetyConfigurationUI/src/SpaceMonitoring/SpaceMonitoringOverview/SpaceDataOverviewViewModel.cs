@@ -87,8 +87,8 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceMonitoringOvervie
                     return;
                 }
 
-                // The field changes even when the option check fails, so the view shows the new
-                // value while the service keeps the old one.
+                // The field changes first; when the option check fails it is reset to the value
+                // the service keeps, so the view shows the service value.
                 this.activation = value;
 
                 // The write reaches the service only while the option evaluates true for this
@@ -96,6 +96,10 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceMonitoringOvervie
                 if (this.spaceAppService.EvaluateOption(this.controllerId))
                 {
                     this.spaceAppService.SetSpaceActivation(value, this.SpaceNumber, this.controllerId);
+                }
+                else
+                {
+                    this.activation = this.spaceAppService.GetSpaceDto(this.SpaceNumber, this.controllerId).Activation;
                 }
                 NotifyOfPropertyChange(() => Activation);
             }
