@@ -374,9 +374,12 @@ namespace LanviTix.SafetyConfiguration.UI.Tools
                     return;
                 }
 
-                this.CenterX = sphere.CenterX.Value;
-                this.CenterY = sphere.CenterY.Value;
-                this.CenterZ = sphere.CenterZ.Value;
+                this.centerX = sphere.CenterX.Value;
+                this.centerY = sphere.CenterY.Value;
+                this.centerZ = sphere.CenterZ.Value;
+                this.NotifyOfPropertyChange(() => this.CenterX);
+                this.NotifyOfPropertyChange(() => this.CenterY);
+                this.NotifyOfPropertyChange(() => this.CenterZ);
                 this.CenterXUnit = sphere.CenterX.Unit;
                 this.CenterYUnit = sphere.CenterY.Unit;
                 this.CenterZUnit = sphere.CenterZ.Unit;
@@ -388,11 +391,13 @@ namespace LanviTix.SafetyConfiguration.UI.Tools
                 this.CheckValidationResult(nameof(this.CenterX), e.ValidationInfo.CenterXValidation);
                 this.CheckValidationResult(nameof(this.CenterY), e.ValidationInfo.CenterYValidation);
                 this.CheckValidationResult(nameof(this.CenterZ), e.ValidationInfo.CenterZValidation);
-                // These assignments pass through the setters and are sent back to the service
-                // whenever they differ from the current fields.
-                this.CenterX = e.ValidationInfo.CenterXValidation.ValidatedValue;
-                this.CenterY = e.ValidationInfo.CenterYValidation.ValidatedValue;
-                this.CenterZ = e.ValidationInfo.CenterZValidation.ValidatedValue;
+                // The fields are set directly, so no partial center is sent back to the service.
+                this.centerX = e.ValidationInfo.CenterXValidation.ValidatedValue;
+                this.centerY = e.ValidationInfo.CenterYValidation.ValidatedValue;
+                this.centerZ = e.ValidationInfo.CenterZValidation.ValidatedValue;
+                this.NotifyOfPropertyChange(() => this.CenterX);
+                this.NotifyOfPropertyChange(() => this.CenterY);
+                this.NotifyOfPropertyChange(() => this.CenterZ);
                 this.CenterXUnit = e.ValidationInfo.CenterXValidation.Unit;
                 this.CenterYUnit = e.ValidationInfo.CenterYValidation.Unit;
                 this.CenterZUnit = e.ValidationInfo.CenterZValidation.Unit;
@@ -461,13 +466,13 @@ namespace LanviTix.SafetyConfiguration.UI.Tools
         /// </summary>
         private void LoadSafetyData()
         {
-            // Each setter below writes to the service only when the loaded value differs from the
-            // field's current value.
+            // The center goes to the fields directly; each other setter below writes to the
+            // service only when the loaded value differs from the field's current value.
             var sphere = this.appService.GetSphereDto(this.SphereId, this.controllerId);
 
-            this.CenterX = sphere.CenterX.Value;
-            this.CenterY = sphere.CenterY.Value;
-            this.CenterZ = sphere.CenterZ.Value;
+            this.centerX = sphere.CenterX.Value;
+            this.centerY = sphere.CenterY.Value;
+            this.centerZ = sphere.CenterZ.Value;
             this.Radius = sphere.Radius.Value;
             this.MonitoringEnabled = sphere.MonitoringEnabled;
             this.SphereName = sphere.Name;
