@@ -302,7 +302,7 @@ namespace LanviTix.SafetyConfiguration.UI.Tools
 
         /// <summary>
         /// If the shown tool is deleted, the editor switches to the first tool that still has
-        /// spheres, or clears itself when the option is unavailable.
+        /// spheres, or clears itself when the option is unavailable or no tool has spheres.
         /// </summary>
         private void AppService_ToolDeleted(object sender, ToolEventArgs e)
         {
@@ -327,7 +327,14 @@ namespace LanviTix.SafetyConfiguration.UI.Tools
                 return;
             }
 
-            // First throws if no tool of the controller has any sphere.
+            // The editor clears itself if no tool of the controller has any sphere.
+            if (!toolsAppService.GetToolDtos(controllerId).Any(tool => tool.Spheres.Any()))
+            {
+                SelectedToolViewModel = null;
+                SpherePoolInfo = null;
+                return;
+            }
+
             var toolDto = toolsAppService.GetToolDtos(controllerId)
                 .First(tool => tool.Spheres.Any());
 
