@@ -164,10 +164,11 @@ namespace LanviTix.SafetyConfiguration.UI.Tools
             set
             {
                 // Selecting the TCP clears the sphere highlight, so the TCP and a sphere are never
-                // highlighted together. selectedSphere itself stays set.
+                // highlighted together. selectedSphere is cleared as well.
                 if (value && selectedSphere != null)
                 {
                     selectedSphere.IsSelected = false;
+                    selectedSphere = null;
                 }
 
                 tcpSelected = value;
