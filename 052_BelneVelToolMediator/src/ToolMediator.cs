@@ -124,7 +124,7 @@ namespace BelneVel.ToolMediator
             {
                 toolSystemName = "Fdt";
             }
-            else if (deviceController.DisplayName.Contains("VC"))
+            else if (deviceController.DisplayName.Contains("VC") || deviceController.DisplayName.Contains("VisualConfig"))
             {
                 toolSystemName = "VC";
             }
@@ -231,7 +231,7 @@ namespace BelneVel.ToolMediator
             {
                 toolSystemName = "Fdt";
             }
-            else if (deviceController.DisplayName.Contains("VisualConfig"))
+            else if (deviceController.DisplayName.Contains("VC") || deviceController.DisplayName.Contains("VisualConfig"))
             {
                 toolSystemName = "VC";
             }
@@ -331,7 +331,7 @@ namespace BelneVel.ToolMediator
             {
                 toolSystemName = "Fdt";
             }
-            else if (deviceController.DisplayName.Contains("VisualConfig"))
+            else if (deviceController.DisplayName.Contains("VC") || deviceController.DisplayName.Contains("VisualConfig"))
             {
                 toolSystemName = "VC";
             }
