@@ -510,9 +510,11 @@ namespace BelneVel.ToolMediator
                 {
                     throw new ArgumentException("Argument type is unknown!", "project");
                 }
+                string projectPath = GetProjectPath(project, false, false);
+                string projectName = GetProjectName(project, false, false);
                 currentProject = project;
-                currentProjectPath = GetProjectPath(project, false, false);
-                currentProjectName = GetProjectName(project, false, false);
+                currentProjectPath = projectPath;
+                currentProjectName = projectName;
             }
             else
             {
@@ -552,18 +554,26 @@ namespace BelneVel.ToolMediator
                 }
 
                 // write the data several times in case of an error
+                bool saved = false;
                 for (int i = 0; i < 4; i++)
                 {
-                    // Up to four attempts; if all of them fail the loop just ends and the method
-                    // still returns true, with no error reported.
+                    // Up to four attempts; if all of them fail the project stays modified and
+                    // the method returns false.
                     if(SaveData(archiveFile))
                     {
+                        saved = true;
                         break;
                     }
                 }
 
                 // end of session and release the archive
                 folder.Archive.EndUpdate();
+
+                if (!saved)
+                {
+                    IsProjectModified = true;
+                    return false;
+                }
             }
 
             return true;
