@@ -280,11 +280,11 @@ namespace BelneVel.ToolMediator
                     withBlock.Copy(new DirectoryInfo(projectPath), false, true);
                 }
 
+                // The flag is kept so that a failed open restores it. On failure the current
+                // project and its path stay as they were.
+                bool modBuff    = IsProjectModified;
                 try
                 {
-                    // The flag is kept so that a failed open restores it. On failure the current
-                    // project and its path stay as they were.
-                    bool modBuff    = IsProjectModified;
                     IsProjectModified = false;
                     retValue = vcMediator.OpenProject(Path.Combine(projectPath, projectName));
                     if (retValue)
@@ -300,6 +300,7 @@ namespace BelneVel.ToolMediator
                 }
                 catch (SerializationException)
                 {
+                    IsProjectModified = modBuff;
                     // A project that cannot be deserialized is reported in the General tab and the
                     // method returns false. Other exceptions reach the caller.
                     MessageLog.LocalizableMessage("VCProjectError@LandaliaVisualConfigResources", null, null,
