@@ -48,6 +48,10 @@ namespace BelneVel.ToolMediator
                 Directory.CreateDirectory(temporaryFolder);
 
             }
+            catch (UnauthorizedAccessException uaex)
+            {
+                throw new ToolGeneralException(string.Format(CultureInfo.InvariantCulture, "Error creating tool project! {0}", uaex.Message));
+            }
             catch (System.Security.SecurityException sex)
             {
                 throw new ToolGeneralException(string.Format(CultureInfo.InvariantCulture, "Error creating tool project! {0}", sex.Message));
