@@ -84,15 +84,25 @@ namespace Landalia.ControllerFiles
 
             // Each group key is a directory holding files; only direct children are recursed into
             // here, deeper levels come from the recursion.
+            HashSet<string> addedDirectories = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             foreach (IGrouping<string, FileIndex> file in directories)
             {
-                // Exclude any directories of files in sub-sub-directories, as they will be added by a recursive
-                // call of this method.
-                if (string.Equals(PathUtil.GetDirectoryName(file.Key), localPath, StringComparison.OrdinalIgnoreCase))
+                // Map directories of files in sub-sub-directories to their direct child of this directory,
+                // their deeper levels will be added by a recursive call of this method.
+                string childPath = file.Key;
+                while (childPath != null && childPath.Length > localPath.Length
+                    && !string.Equals(PathUtil.GetDirectoryName(childPath), localPath, StringComparison.OrdinalIgnoreCase))
+                {
+                    childPath = PathUtil.GetDirectoryName(childPath);
+                }
+
+                if (childPath != null
+                    && string.Equals(PathUtil.GetDirectoryName(childPath), localPath, StringComparison.OrdinalIgnoreCase)
+                    && addedDirectories.Add(childPath))
                 {
                     // Directories that contain only sub-directories and no files of their own
-                    // produce no group key and are not listed.
-                    directory.AddDirectory(GetDirectory(file.Key, version));
+                    // are reached through the group keys of their nested files.
+                    directory.AddDirectory(GetDirectory(childPath, version));
                 }
             }
 
