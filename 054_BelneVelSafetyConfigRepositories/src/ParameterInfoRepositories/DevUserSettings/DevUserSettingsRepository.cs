@@ -277,6 +277,8 @@ namespace BelneVel.SafetyConfig.Repositories.ParameterInfoRepositories.DevUserSe
             }
             catch (Exception e)
             {
+                this.groupInfos.Clear();
+                this.parameterInfos.Clear();
                 throw new ParameterInfoFailedException("Fehler in der Methode SetParameterGroupsAndInfos aufgetreten.", e);
             }
         }
