@@ -196,8 +196,8 @@ namespace BelneVel.Common.OptionPackage.Commands
 
             var dependencyFileInfo = new DependencyFileInfo();
             dependencyFileInfo.DependencyNodeDatas.Add(dependencyNodeData);
-            // The content argument is ignored and empty content is always passed on.
-            return Execute(optionPackageStore, dependencyFileInfo, fileName, string.Empty);
+            // The content argument is passed on; null content becomes empty content.
+            return Execute(optionPackageStore, dependencyFileInfo, fileName, content ?? string.Empty);
         }
 
         /// <summary>
