@@ -25,8 +25,8 @@ namespace BelneVel.Common.OptionPackage.Commands
 
         public bool CanExecute()
         {
-            // Always false, so callers checking this never run the command.
-            return false;
+            // A template directory can always be added.
+            return true;
         }
     }
 }
