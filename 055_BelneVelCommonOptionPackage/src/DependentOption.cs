@@ -22,12 +22,12 @@ namespace BelneVel.Common.OptionPackage
         /// <summary>
         /// Gets the id of the KOP file referenced in the meta data file.
         /// </summary>
-        public string Id { get { return this.dependencyParser.OptionPackageName; } }
+        public string Id { get { return this.dependencyParser.OptionPackageId; } }
 
         /// <summary>
         /// Gets the name of the KOP file referenced in the meta data file.
         /// </summary>
-        public string Name { get { return this.dependencyParser.OptionPackageId; } }
+        public string Name { get { return this.dependencyParser.OptionPackageName; } }
 
         /// <summary>
         /// Gets the version of the referenced KOP file referenced in the meta data file.
