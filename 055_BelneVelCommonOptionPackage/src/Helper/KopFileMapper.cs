@@ -83,6 +83,7 @@ namespace BelneVel.Common.OptionPackage.Helper {
             PlatformFileManipulationMetaData platformFileManipulationMetaData = null;
             foreach (var groupedContainer in groupedContainers) {
                 var metadata = new List<FileManipulationMetaData>();
+                platformFileManipulationMetaData = null;
                 metadata.AddRange(groupedContainer.ToList().Select(extendedFileInfoContainer => MapFileManipulationToFileManipulationMetaData(extendedFileInfoContainer.ReferenceClass)));
                 // Only a group whose node data holds a PlatformDependencyNodeData gets
                 // platform-specific paths and is wrapped in a platform entry with target platform
@@ -125,6 +126,7 @@ namespace BelneVel.Common.OptionPackage.Helper {
             PlatformFileUpdateActionMetaData platformFileUpdateActionMetaData = null;
             foreach (var groupedContainer in groupedContainers) {
                 var metadata = new List<FileUpdateActionsMetadata>();
+                platformFileUpdateActionMetaData = null;
                 metadata.AddRange(
                     groupedContainer.ToList()
                                     .Select(extendedFileInfoContainer => MapFileUpdateActionsToFileUpdateActionsMetadata(extendedFileInfoContainer.ReferenceClass)));
