@@ -105,9 +105,9 @@ namespace BelneVel.Common.OptionPackage.Implementation
 
             progress.Progress(++curStep, "Re-opened package");
 
-            // Here OptionDescription is used without a null check, unlike above.
-            if (!optionPackageStore.Current.OptionDescription.AllDependencies.Any(dependency =>
-                dependency.DependencyType == DependencyType.Krc.ToString() && dependency.Identifier.IsControllerType()))
+            // A missing OptionDescription is treated as having no controller dependency.
+            if (optionPackageStore.Current.OptionDescription?.AllDependencies.Any(dependency =>
+                dependency.DependencyType == DependencyType.Krc.ToString() && dependency.Identifier.IsControllerType()) != true)
             {
                 MessageLogger.WriteWarning("General", "NoKrcVersionFound", null);
             }
