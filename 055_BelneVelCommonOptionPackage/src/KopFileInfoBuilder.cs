@@ -31,6 +31,10 @@ namespace BelneVel.Common.OptionPackage
             }
 
             var metaData = GetMetadata(path);
+            if (metaData == null)
+            {
+                throw new InvalidOperationException("Could not acquire metadata");
+            }
             // A build number of -1 marks a version read without a build part; setting it to 0
             // gives a full version, so "1.2" becomes "1.2.0".
             if (metaData.Version.Build == -1)
