@@ -75,7 +75,7 @@ namespace BelneVel.Common.OptionPackage
     {
       try
       {
-        this.Dispose(true);
+        this.Dispose(false);
       }
       catch (Exception exception)
       {
@@ -87,6 +87,7 @@ namespace BelneVel.Common.OptionPackage
     public void Dispose()
     {
       this.Dispose(true);
+      GC.SuppressFinalize(this);
     }
 
     /// <inheritdoc />
@@ -533,8 +534,8 @@ namespace BelneVel.Common.OptionPackage
     /// </param>
     private void Dispose(bool disposing)
     {
-      // The finalizer also passes true, so this cleanup runs from the finalizer thread as well;
-      // GC.SuppressFinalize is never called.
+      // The finalizer passes false and skips this cleanup, so it runs only from an explicit
+      // Dispose, which also suppresses finalization.
       if (!disposing)
       {
         return;
