@@ -80,7 +80,7 @@ namespace BelneVel.Common.OptionPackage
         {
             get
             {
-                return @"^[^\\V:?""<>|]+(\S*:\\)?[^/:?""<>|]*$";
+                return @"^[^\\/:?""<>|]+(\S*:\\)?[^/:?""<>|]*$";
             }
         }
 
