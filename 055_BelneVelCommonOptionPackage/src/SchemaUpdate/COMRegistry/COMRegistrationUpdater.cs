@@ -120,9 +120,24 @@ namespace BelneVel.Common.OptionPackage.SchemaUpdate.COMRegistry
             }
 
             List<string> contentList = File.ReadAllLines(iniFilePath).ToList();
-            // Only the first line containing the file text is removed, which may be a different
-            // line that merely contains it.
-            contentList.Remove(contentList.FirstOrDefault(content => content.Contains(regFile)));
+            // Only the first non-comment line of the "RegFiles" section containing the file text
+            // is removed.
+            int sectionStart = contentList.FindIndex(content => content.Trim().Equals("[" + ComRegistrationSectionName + "]", StringComparison.OrdinalIgnoreCase));
+            if (sectionStart > -1)
+            {
+                int sectionEnd = contentList.FindIndex(sectionStart + 1, content => content.TrimStart().StartsWith("["));
+                if (sectionEnd < 0)
+                {
+                    sectionEnd = contentList.Count;
+                }
+
+                int entryIndex = contentList.FindIndex(sectionStart + 1, sectionEnd - sectionStart - 1,
+                    content => !content.TrimStart().StartsWith(";") && content.Contains(regFile));
+                if (entryIndex > -1)
+                {
+                    contentList.RemoveAt(entryIndex);
+                }
+            }
             File.WriteAllLines(iniFilePath, contentList.ToArray());
 
             setupIniInfo.IsReadOnly = isReadonly;
