@@ -73,11 +73,10 @@ namespace BelneVel.Common.OptionPackage.SchemaUpdate.FileManipulationUpdate
             foreach (KeyValuePair<string, string> replacement in replacements)
             {
                 // Only a matching prefix, compared case-insensitively, triggers the replacement;
-                // Replace itself is case-sensitive, so a prefix that differs only in case is
-                // matched but left as it is.
+                // the matched prefix is replaced whatever its letter case.
                 if (targetFile.StartsWith(replacement.Key, StringComparison.InvariantCultureIgnoreCase))
                 {
-                    targetFile = targetFile.Replace(replacement.Key, replacement.Value);
+                    targetFile = replacement.Value + targetFile.Substring(replacement.Key.Length);
                 }
             }
 
