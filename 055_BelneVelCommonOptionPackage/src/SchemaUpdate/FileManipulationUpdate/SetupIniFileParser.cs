@@ -131,7 +131,7 @@ namespace BelneVel.Common.OptionPackage.SchemaUpdate.FileManipulationUpdate
 
             // Entries whose value is just the name wrapped in percent signs, like "X=%X%", are
             // skipped since they would replace a name with itself.
-            var iniOptionToUpdate = keyValueDefinitions.Where(v => v.Value.Trim(new[] { '%' }) != v.Name).ToList();
+            var iniOptionToUpdate = keyValueDefinitions.Where(v => !string.Equals(v.Value.Trim(new[] { '%' }), v.Name, StringComparison.OrdinalIgnoreCase)).ToList();
             iniOptionToUpdate.ForEach(nR =>
             {
                 // Keys are stored lower-case, matching the lookup in ReplaceMultiplePlaceholders,
@@ -184,7 +184,7 @@ namespace BelneVel.Common.OptionPackage.SchemaUpdate.FileManipulationUpdate
                     if (this.placeholderReplacement.ContainsKey(value))
                     {
                         // Every delegate receives the setup folder path; only "sourcedir" uses it.
-                        replacement = this.placeholderReplacement[value].Invoke(this.krcSetupFolderPath);
+                        replacement = this.ExpandPlaceholderValue(value, new HashSet<string>());
                     }
 
                     return $"{m.Groups[1].Value}{replacement}{m.Groups[3].Value}";
@@ -208,6 +208,27 @@ namespace BelneVel.Common.OptionPackage.SchemaUpdate.FileManipulationUpdate
             }
 
             return sourceCopy;
+        }
+
+        private string ExpandPlaceholderValue(string name, ISet<string> chain)
+        {
+            var expanded = this.placeholderReplacement[name].Invoke(this.krcSetupFolderPath);
+            var innerChain = new HashSet<string>(chain) { name };
+            while (expanded != null && PlaceholderReplacementRegex.IsMatch(expanded))
+            {
+                expanded = PlaceholderReplacementRegex.Replace(
+                    expanded,
+                    m =>
+                    {
+                        var inner = m.Groups[2].Value.ToLower();
+                        var replacement = this.placeholderReplacement.ContainsKey(inner) && !innerChain.Contains(inner)
+                            ? this.ExpandPlaceholderValue(inner, innerChain)
+                            : $"{{{m.Groups[2].Value}}}";
+                        return $"{m.Groups[1].Value}{replacement}{m.Groups[3].Value}";
+                    });
+            }
+
+            return expanded;
         }
     }
 }
