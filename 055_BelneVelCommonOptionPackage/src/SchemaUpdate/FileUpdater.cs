@@ -134,23 +134,32 @@ namespace BelneVel.Common.OptionPackage.SchemaUpdate
 
                 if (this.MoveSubFolders)
                 {
+                    var movedPaths = new List<string>();
                     foreach (var directory in searchFolder.Directories)
                     {
                         IOptionPackageDirectory newSubDirectory;
-                        var errorMessage = new ErrorMessage("BelneVel.OptionPackageEditor.Common", "AddExistingDirectorySystemExceptionFilesList", directory.PathInKop);
-                        this.DestinationDirectory.TryAddExistingDirectory(directory.PathOnDisk, new List<ErrorMessage>{errorMessage}, out newSubDirectory);
+                        if (this.DestinationDirectory.TryAddExistingDirectory(directory.PathOnDisk, new List<ErrorMessage>(), out newSubDirectory))
+                        {
+                            movedPaths.Add(directory.PathOnDisk);
+                        }
                         progress.Progress(1);
                     }
 
-                    // Originals are deleted only after every folder has been copied;
+                    // Copied originals are deleted only after every folder has been processed;
                     // DeleteFailSafe is used so that a folder that can't be removed does not stop
                     // the move.
-                    searchFolder.Directories.ForEach(directory => DirectoryExtended.DeleteFailSafe(directory.PathOnDisk, true));
-                    searchFolder.Directories.Clear();
+                    foreach (var directory in searchFolder.Directories.ToList())
+                    {
+                        if (movedPaths.Contains(directory.PathOnDisk))
+                        {
+                            DirectoryExtended.DeleteFailSafe(directory.PathOnDisk, true);
+                            searchFolder.Directories.Remove(directory);
+                        }
+                    }
                 }
                 
-                // Runs after subfolders were deleted, so files that sat in those folders are no
-                // longer found.
+                // Runs after the copied subfolders were deleted, so files that sat in those folders
+                // are no longer found.
                 foreach (var file in files)
                 {
                     DestinationDirectory.AddExistingFile(file);
