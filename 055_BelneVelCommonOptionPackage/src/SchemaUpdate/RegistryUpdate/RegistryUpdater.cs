@@ -107,12 +107,11 @@ namespace BelneVel.Common.OptionPackage.SchemaUpdate.RegistryUpdate
 
         private void AddRegistryFileToFolder(string iniFilePath, string targetDirectory, Syritia.Components.IProgress progress)
         {
-            // Both lists are sorted by first character so that index i in keysWithComments is
-            // taken as the raw line for the value at index i in parts.
+            // The raw line for each value in parts is looked up in keysWithComments by its content.
             List<string> keysWithComments = IniFileParser.GetSectionEntriesWithComments(iniFilePath, RegistrySectionName).OrderBy(s => s.First()).ToList();
             // Comment lines are filtered out here so that only real file references are resolved
             // on disk.
-            List<string> parts = IniFileParser.GetSectionEntriesPartsFiltered(iniFilePath, RegistrySectionName, LinePart.Right, s => !s.StartsWith(";"), false).OrderBy(s => s.First()).ToList();
+            List<string> parts = IniFileParser.GetSectionEntriesPartsFiltered(iniFilePath, RegistrySectionName, LinePart.Right, s => !s.StartsWith(";"), false).OrderBy(s => s.FirstOrDefault()).ToList();
             for (int i = 0; i < parts.Count(); i++)
             {
                 string part = parts[i];
@@ -134,7 +133,7 @@ namespace BelneVel.Common.OptionPackage.SchemaUpdate.RegistryUpdate
                 this.MoveFile(targetDirectory, filePathOnDisk);
                 // The ini line is removed only after the file was moved, so a failed move leaves
                 // the entry for a later run.
-                this.RemoveRegistryEntryFromIniFile(iniFilePath, keysWithComments[i]);
+                this.RemoveRegistryEntryFromIniFile(iniFilePath, keysWithComments.First(s => !s.StartsWith(";") && s.Contains(part.Trim())));
                 progress.Progress(1);
             }
         }
