@@ -139,10 +139,10 @@ namespace BelneVel.Common.OptionPackage.SchemaUpdate
                     }
 
                     // remove all sub directories
-                    parentDirectories.FindAll(dir => dir.FullName.ToUpperInvariant().StartsWith(parentFullName.ToUpperInvariant())).ForEach(dir => parentDirectories.Remove(dir));
+                    parentDirectories.FindAll(dir => IsSameOrSubDirectory(dir.FullName, parentFullName)).ForEach(dir => parentDirectories.Remove(dir));
 
                     // add directory only if it is not a subdirectory of something which is already in the list
-                    if (!parentDirectories.Any(dir => parentFullName.StartsWith(dir.FullName, StringComparison.OrdinalIgnoreCase)))
+                    if (!parentDirectories.Any(dir => IsSameOrSubDirectory(parentFullName, dir.FullName)))
                     {
                         parentDirectories.Add(new DirectoryInfo(parentFullName));
                     }
@@ -214,6 +214,13 @@ namespace BelneVel.Common.OptionPackage.SchemaUpdate
                     File.WriteAllLines(fileToUpdate, lines);
                 }
             }
+        }
+
+        private static bool IsSameOrSubDirectory(string path, string root)
+        {
+            var trimmedRoot = root.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+            return path.Equals(trimmedRoot, StringComparison.OrdinalIgnoreCase)
+                || path.StartsWith(trimmedRoot + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
         }
 
         private static bool IsKfdFile(FileInfo optionPackageFile)
