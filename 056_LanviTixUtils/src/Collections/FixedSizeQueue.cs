@@ -31,19 +31,20 @@ namespace LanviTix.Utils.Collections
 
         public void Add(T item)
         {
-            // Despite its name, this list collects the items dropped from the front, followed by
-            // the new item. The Add event reports all of them together. Example: with Size 3
-            // holding a,b,c, Add(d) drops a and the event lists a then d.
+            // Each item dropped from the front is reported as a Remove at index 0, then this list
+            // holds the new item, reported as an Add at the end. Example: with Size 3
+            // holding a,b,c, Add(d) drops a (Remove a) and then reports Add d.
             var enqueuedItems = new List<T>();
 
             while (queue.Count >= Size)
             {
-                enqueuedItems.Add(queue.Dequeue());
+                var removedItem = queue.Dequeue();
+                CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, removedItem, 0));
             }
 
             queue.Enqueue(item);
             enqueuedItems.Add(item);
-            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, enqueuedItems));
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, enqueuedItems, queue.Count - 1));
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Count)));
         }
 
