@@ -58,9 +58,10 @@ namespace LanviTix.Utils.Utilities
 
                 foreach (FieldInfo field in fields)
                 {
-                    // EndsWith also matches backing fields whose names carry a prefix before the
-                    // event name.
-                    if (field.Name == eventName || field.Name.EndsWith(eventName))
+                    // EndsWith also matches backing fields whose names carry a prefix, ending in a
+                    // non-alphanumeric separator, before the event name.
+                    if (field.Name == eventName || (field.Name.EndsWith(eventName)
+                        && !char.IsLetterOrDigit(field.Name[field.Name.Length - eventName.Length - 1])))
                     {
                         if (field.GetValue(target) is Delegate @delegate)
                         {
