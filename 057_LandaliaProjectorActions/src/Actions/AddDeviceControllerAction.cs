@@ -151,7 +151,7 @@ namespace Landalia.Projector.Actions.Actions
                     return controller;
                 }
 
-                if (string.Equals(controller.ControllerType.Replace(" ", ""), freeText, StringComparison.InvariantCultureIgnoreCase))
+                if (controller.ControllerType != null && string.Equals(controller.ControllerType.Replace(" ", ""), freeText, StringComparison.InvariantCultureIgnoreCase))
                 {
                     return controller;
                 }
