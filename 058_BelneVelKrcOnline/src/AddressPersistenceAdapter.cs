@@ -63,7 +63,7 @@ namespace BelneVel.KrcOnline
         {
             lock (this.lockObject)
             {
-                return this.cache.Select(c => c.Address);
+                return this.cache.Select(c => c.Address).ToList();
             }
         }
 
