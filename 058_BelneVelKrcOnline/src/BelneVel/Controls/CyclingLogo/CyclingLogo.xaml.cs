@@ -68,7 +68,7 @@ namespace BelneVel.Controls.CyclingLogo
         {
             InitializeComponent();
             // RepeatBehavior.Forever keeps the ring turning until StopCycling removes the
-            // animation. Each turn goes from 0 to 360 degrees in 2000 ms.
+            // animation. Each turn goes from 0 to 360 degrees in Speed milliseconds (2000 by default).
             SpeedAnimation.RepeatBehavior = RepeatBehavior.Forever;
             
 
@@ -95,6 +95,7 @@ namespace BelneVel.Controls.CyclingLogo
         {
             // This replaces any animation already on AngleProperty, so calling it again does not
             // stack a second rotation.
+            SpeedAnimation.Duration = new Duration( TimeSpan.FromMilliseconds( Speed ) );
             rotateTransform.BeginAnimation( RotateTransform.AngleProperty, SpeedAnimation );
         }
 
