@@ -88,7 +88,8 @@ namespace BelneVel.KrcOnline.CellDefinitionEditor
         {
             foreach (var node in Diagram.Nodes)
             {
-                if (node.Data is NodeViewModel)
+                var controller = node.Data as ControllerNodeViewModel;
+                if (controller != null && Equals(controller.DeviceInfo, deviceInfo))
                 {
                     return node;
                 }
