@@ -189,9 +189,8 @@ namespace BelneVel.KrcOnline.Deployment
         private static string GetTranslatedErrorMessage(ErrorCode code, params string[] parameter)
         {
             Thread.CurrentThread.CurrentUICulture = CurrentUiCulture;  
-            // This uses the code name without the "KrcOnline.Error" prefix that GetResourceKey
-            // adds, so it is a different key from the MessageKey that CreateErrorInfo stores.
-            return FormatMessage(CommonResourceService.GetString(code.ToString()+ "@BelneVel.KrcOnline.Common"), parameter);
+            // This uses the same key as the MessageKey that CreateErrorInfo stores.
+            return FormatMessage(CommonResourceService.GetString(GetResourceKey(code) + "@BelneVel.KrcOnline.Common"), parameter);
         }
 
         #endregion 
