@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using JetBrains.Annotations;
 using BelneVel.Atoms.Device;
 using BelneVel.Contracts.Discovery;
@@ -59,13 +60,18 @@ namespace BelneVel.KrcOnline.Deployment.ValidationRules
         }
 
         /// <summary>
-        /// Name conflicts are reported only for firmware 8.5.0 and later. The firmware string must
-        /// parse as a System.Version, or the constructor throws.
+        /// Name conflicts are reported only for firmware 8.5.0 and later. The version number is taken
+        /// from the firmware string; a string without one reports no conflict.
         /// </summary>
         private bool IsControllerVersionEnableForConflict(IDeviceController deviceController)
         {
             var minVersion = new Version(8, 5, 0);
-            var thisVersion = new Version(deviceController.FirmwareVersion);
+            var match = Regex.Match(deviceController.FirmwareVersion, @"\d+(\.\d+){1,3}");
+            Version thisVersion;
+            if (!match.Success || !Version.TryParse(match.Value, out thisVersion))
+            {
+                return false;
+            }
             return thisVersion >= minVersion;
         }
 
