@@ -164,7 +164,7 @@ namespace BelneVel.KrcOnline.Deployment.ValidationRules
                 }
 
                 var targetVersion = new Version(generatedOption.MinVersion.Major, generatedOption.MinVersion.Minor,
-                    generatedOption.MinVersion.Build, installedVersion.Version.Revision);
+                    Math.Max(generatedOption.MinVersion.Build, 0), installedVersion.Version.Revision);
 
                 // save version number of generated option into library to avoid unnecessary option package compare
                 using (var trans = new OsTrans(objectStore,
