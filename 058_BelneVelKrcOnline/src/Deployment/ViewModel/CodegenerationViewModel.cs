@@ -305,7 +305,10 @@ namespace BelneVel.KrcOnline.Deployment.ViewModel
                 // routes failures into the catch.
                 method?.EndInvoke(ar);
                 this.canDoNext = true;
-                this.transformationService.ProgressChanged -= this.OnProgressChanged;
+                if (this.transformationService != null)
+                {
+                    this.transformationService.ProgressChanged -= this.OnProgressChanged;
+                }
 
                 this.CodeGenerated = true;
             }
