@@ -137,6 +137,7 @@ namespace BelneVel.KrcOnline.Deployment.ViewModel
             // The deployed targets are reset on every activation so that results from an earlier
             // pass through the wizard are not kept.
             ControllersDeployed = false;
+            HasErrors = false;
             DeploymentWizard.DeployedTargets.Clear();
             cancellationTokenSource = new CancellationTokenSource();
             
@@ -289,15 +290,6 @@ namespace BelneVel.KrcOnline.Deployment.ViewModel
         {
             var vm = (ITargetDeploymentViewModel)state;
 
-            lock (resultLock)
-            {
-                // Completions arrive on different threads. Removing under the lock means exactly
-                // one completion sees the pending list empty and goes on to the finishing steps.
-                // Example: with three targets, only the third to finish sets IsFinished to true.
-                pendingTargets.Remove(vm);
-                IsFinished = pendingTargets.Count == 0;
-            }
-
             if (task.IsFaulted)
             {
                 HandleException(task.Exception);
@@ -309,7 +301,18 @@ namespace BelneVel.KrcOnline.Deployment.ViewModel
                 DeploymentWizard.DeployedTargets.Add(new DeployedTarget(controllerVM.DeviceController, controllerVM.DeviceInfo));
             }
 
-            if (!IsFinished)
+            bool isLastTarget;
+            lock (resultLock)
+            {
+                // Completions arrive on different threads. Removing under the lock means exactly
+                // one completion sees the pending list empty and goes on to the finishing steps.
+                // Example: with three targets, only the third to finish sets IsFinished to true.
+                pendingTargets.Remove(vm);
+                isLastTarget = pendingTargets.Count == 0;
+                IsFinished = isLastTarget;
+            }
+
+            if (!isLastTarget)
             {
                 return;
             }
