@@ -129,7 +129,11 @@ namespace BelneVel.KrcOnline.Deployment.ViewModel
       {
         // Unwraps to the innermost exception so a LocalizedException inside an AggregateException
         // still shows its own message.
-        return this.GetMessage(aggregateException.GetBaseException());
+        var baseException = aggregateException.GetBaseException();
+        if (!ReferenceEquals(baseException, aggregateException))
+        {
+          return this.GetMessage(baseException);
+        }
       }
 
       return Resources.TargetDeploymentFailed;
