@@ -44,8 +44,8 @@ namespace BelneVel.KrcOnline.Deployment.ViewModel
     public object AdditionalIcon
     {
       // Cached after the first read. With no kinematic machine, GetMainKinematic returns null, so
-      // callers check HasAdditionalInfo first.
-      get { return this.kinematicIcon ?? (this.kinematicIcon = this.GetMainKinematic().GetIcon()); }
+      // the icon is null then.
+      get { return this.kinematicIcon ?? (this.kinematicIcon = this.GetMainKinematic()?.GetIcon()); }
     }
 
     public bool HasAdditionalInfo => this.GetMainKinematic() != null;
