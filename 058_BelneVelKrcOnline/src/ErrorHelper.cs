@@ -151,7 +151,7 @@ namespace BelneVel.KrcOnline
             {
                 // Retrieve the localized message string
                 message = String.IsNullOrEmpty( messageInfo.MessageResource ) ? resourceService.GetString( messageInfo.MessageKey )
-                                      : resourceService.GetString( String.Format( "{0}'@'{1}", messageInfo.MessageKey, messageInfo.MessageResource ) );
+                                      : resourceService.GetString( String.Format( "{0}@{1}", messageInfo.MessageKey, messageInfo.MessageResource ) );
                 // Formatting is skipped when there are no arguments, so literal braces in such a
                 // message never reach string.Format.
                 if( messageInfo.MessageArguments != null && messageInfo.MessageArguments.Count > 0 )
@@ -248,7 +248,7 @@ namespace BelneVel.KrcOnline
             ICommonResourceService2 resourceService = (ICommonResourceService2)Site.GetService(typeof(ICommonResourceService2));
             // The resource name is fixed here, so this lookup always uses the Common resource set
             // regardless of any MessageInfo.
-            string messageFormat = resourceService.GetString(string.Format("{0}@BelneVel.KrcOnline.Common", code));
+            string messageFormat = resourceService.GetString(string.Format("{0}@BelneVel.KrcOnline.Common", GetResourceKey(code)));
             // FormatMessage caps the parameters at ten, like every other caller.
             return FormatMessage(messageFormat, parameter);
         }
