@@ -400,6 +400,7 @@ namespace BelneVel.KrcOnline
 			// This uses the cached theCell, which is only set by AnnounceCell for single-robot
 			// solutions; generation stops at the first controller that still has no firmware
 			// version.
+			if (theCell != null)
 			foreach (IDeviceController controller in theCell.DeviceControllers) {
 				if (string.IsNullOrEmpty(controller.FirmwareVersion) && commandInfo != null) {
 					commandInfo.Command.Execute(context, new object[] { controller });
@@ -624,6 +625,7 @@ namespace BelneVel.KrcOnline
 					this.onlDevices.SetCell(this.theCell);
 				}
 			} else {
+				this.ObjectStore.Solution.WorkingProject.ObjectChanged -= this.MainProjectObjectChanged;
 				this.ObjectStore.Solution.WorkingProject.ObjectChanged += this.MainProjectObjectChanged;
 			}
 		}
