@@ -278,7 +278,7 @@ namespace BelneVel.KrcOnline {
 
         public void SetTargetCell(CellDescription newCell) {
             if (this.theCell != null) {
-                this.theCell.Identifier = newCell?.Name;
+                this.theCell.Identifier = newCell?.Id;
                 if (newCell != null) {
                     this.theCell.DisplayName = newCell.Name;
                     this.theCell.Description = newCell.Description;
