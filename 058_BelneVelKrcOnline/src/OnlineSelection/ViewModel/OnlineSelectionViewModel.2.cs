@@ -86,14 +86,14 @@ namespace BelneVel.KrcOnline.OnlineSelection.ViewModel
 
         /// <summary>
         /// Runs the other constructors first, then builds Versions, ControllerTypes and
-        /// ChangeFilterCommand anew, so the version list filled during device loading is replaced
-        /// by one holding only the "show all" entry and any expected version.
+        /// ChangeFilterCommand anew; the version list keeps the "show all" entry and the versions
+        /// filled during device loading, and gains any expected version.
         /// </summary>
         public OnlineSelectionViewModel(IOnlineDevices onlineDevices, FullDeviceInfo hintDeviceInfo, ISynchronizeInvoke synchronizeInvoke, string expectedType, string expectedVersion) : this(onlineDevices, hintDeviceInfo, synchronizeInvoke)
         {
             LocalizedShowAllText = Properties.Resources.All;
 
-            Versions = new ObservableCollection<string>();
+            Versions = new ObservableCollection<string>(Versions);
 
             ChangeFilterCommand = new RelayCommand(this.FilterChanged);
             this.ControllerTypes = new ObservableCollection<string> { LocalizedShowAllText, "KR C", "VKR C" };
@@ -113,6 +113,7 @@ namespace BelneVel.KrcOnline.OnlineSelection.ViewModel
             TypeFilter = selectedType;
             VersionFilter = selectedVersion;
             VersionText = selectedVersion;
+            ValidateExpectedSelection();
         }
 
         public string LocalizedShowAllText { get; private set; }
@@ -459,7 +460,10 @@ namespace BelneVel.KrcOnline.OnlineSelection.ViewModel
 
             int lastIndexOfDot = firmwareVersion.LastIndexOf('.');
 
-            firmwareVersion = firmwareVersion.Remove(lastIndexOfDot);
+            if (lastIndexOfDot >= 0)
+            {
+                firmwareVersion = firmwareVersion.Remove(lastIndexOfDot);
+            }
 
             if (Versions.Contains(firmwareVersion))
             {
@@ -722,14 +726,14 @@ namespace BelneVel.KrcOnline.OnlineSelection.ViewModel
 
             // The type must equal the expected type exactly and case-sensitively; a device that
             // reports no type passes.
-            if (ExpectedType != null && SelectedDeviceInfo.DeviceInfo.Type != null && !SelectedDeviceInfo.DeviceInfo.Type.Equals(ExpectedType))
+            if (ExpectedType != null && ExpectedType != LocalizedShowAllText && SelectedDeviceInfo.DeviceInfo.Type != null && !SelectedDeviceInfo.DeviceInfo.Type.Equals(ExpectedType))
             {
                 ExpectedSelectionMismatch = true;
                 ExpectedSelectionMismatchToolTip = string.Format(Properties.Resources.SelectedDeviceInfoHasInvalidType, ExpectedType);
                 return;
             }
 
-            if (ExpectedVersion != null && SelectedDeviceInfo.DeviceInfo.FirmwareVersion != null && !SelectedDeviceInfo.DeviceInfo.FirmwareVersion.StartsWith(ExpectedVersion))
+            if (ExpectedVersion != null && ExpectedVersion != LocalizedShowAllText && SelectedDeviceInfo.DeviceInfo.FirmwareVersion != null && !SelectedDeviceInfo.DeviceInfo.FirmwareVersion.StartsWith(ExpectedVersion))
             {
                 ExpectedSelectionMismatchToolTip = string.Format(Properties.Resources.SelectedDeviceInfoHasInvalidVersion, ExpectedVersion);
                 ExpectedSelectionMismatch = true;
