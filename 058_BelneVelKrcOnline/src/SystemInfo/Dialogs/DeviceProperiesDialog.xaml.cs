@@ -156,12 +156,12 @@ namespace BelneVel.KrcOnline.SystemInfo.Dialogs
 
 			set
 			{
-				if (this.robotDescription == value)
+				if (this.robotDescription == value && this.originalValues.ContainsKey("RobotDescription"))
 				{
 					return;
 				}
 
-				if (this.robotDescription == null)
+				if (!this.originalValues.ContainsKey("RobotDescription"))
 				{
 					this.originalValues.Add("RobotDescription", value);
 				}
@@ -249,7 +249,7 @@ namespace BelneVel.KrcOnline.SystemInfo.Dialogs
 			}
 
 			if (this.originalValues.ContainsKey("RobotDescription")
-				&& !this.RobotDescription.Equals(this.originalValues["RobotDescription"] as string))
+				&& !string.Equals(this.RobotDescription, this.originalValues["RobotDescription"] as string))
 			{
 				return true;
 			}
