@@ -652,7 +652,10 @@ namespace BelneVel.KrcOnline.UI.Cards
 
     private void FillDeviceItem(ListViewItem item, FullDeviceInfo device, string secondColumn)
     {
-      item.SubItems.Add(secondColumn);
+      if (item.SubItems.Count > 1)
+        item.SubItems[1].Text = secondColumn;
+      else
+        item.SubItems.Add(secondColumn);
       item.ImageKey = GetImageKey(device);
       // The device Id is the item key that ContainsKey, RemoveByKey and Items[id] use throughout
       // this class. The Tag keeps the FullDeviceInfo that the handlers cast back.
