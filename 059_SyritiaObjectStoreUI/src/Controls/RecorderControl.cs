@@ -22,6 +22,7 @@ namespace Syritia.ObjectStoreUI.Controls
         public RecorderControl()
         {
             InitializeComponent();
+            this.backgroundWorker.RunWorkerCompleted += this.backgroundWorker_RunWorkerCompleted;
         }
 
         [Browsable(false)]
@@ -220,7 +221,10 @@ namespace Syritia.ObjectStoreUI.Controls
                     {
                         this.listViewCommands.Items[index].Checked = false;
                         // With 4 commands, indexes 0 to 3 report 0, 25, 50 and 75 percent.
-                        this.backgroundWorker.ReportProgress((100 * index) / this.listViewCommands.Items.Count);
+                        if (this.backgroundWorker.WorkerReportsProgress)
+                        {
+                            this.backgroundWorker.ReportProgress((100 * index) / this.listViewCommands.Items.Count);
+                        }
                     }
                 }
             }
@@ -253,13 +257,16 @@ namespace Syritia.ObjectStoreUI.Controls
             {
                 if (this.saveFileDialog.ShowDialog(this) == DialogResult.OK)
                 {
+                    string tempFileName = Path.GetTempFileName();
+                    File.Delete(tempFileName);
+                    this.recorder.Save(tempFileName);
                     if (File.Exists(this.saveFileDialog.FileName))
                     {
-                        // Any existing file is removed first, so Save always writes to a path with
-                        // no file on it.
+                        // Any existing file is removed only after the recording has been written,
+                        // and Save always writes to a path with no file on it.
                         File.Delete(this.saveFileDialog.FileName);
                     }
-                    this.recorder.Save(this.saveFileDialog.FileName);
+                    File.Move(tempFileName, this.saveFileDialog.FileName);
                 }
             }
             catch
@@ -282,22 +289,22 @@ namespace Syritia.ObjectStoreUI.Controls
                 {
                     this.progress.Begin("Play", 100);
                 }
-                // Cancellation and progress reporting are switched on only when Initialize found a
-                // progress service.
-                this.backgroundWorker.WorkerSupportsCancellation = this.progress != null;
+                // Progress reporting is switched on only when Initialize found a progress service;
+                // cancellation is always supported.
+                this.backgroundWorker.WorkerSupportsCancellation = true;
                 this.backgroundWorker.WorkerReportsProgress = this.progress != null;
                 this.backgroundWorker.RunWorkerAsync();
             }
             catch
             {
                 Tracing.TraceError("Playing failed.");
-            }
-            finally
-            {
                 if (this.progress != null)
                 {
                     this.progress.End();
                 }
+            }
+            finally
+            {
                 this.Cursor = Cursors.Default;
             }
         }
@@ -327,6 +334,14 @@ namespace Syritia.ObjectStoreUI.Controls
             // Runs on the worker thread, so every recorder event raised during playback arrives
             // off the UI thread.
             this.recorder.Play();
+        }
+
+        private void backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (this.progress != null)
+            {
+                this.progress.End();
+            }
         }
 
         private void backgroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
