@@ -528,9 +528,6 @@ namespace Syritia.ObjectStoreUI.StructureProvider
 
                 deleteCommand.Execute();
 
-                // Remove is called a second time after the command has already called it on the
-                // same object.
-                nodeObj.Remove();
                 return true;
             }
             catch
