@@ -98,7 +98,7 @@ namespace Syritia.ObjectStoreUI
 		internal static void TraceError(Exception exc, string format, object arg0)
 		{
 			if (source.Switch.ShouldTrace(TraceEventType.Error))
-				source.TraceEvent(TraceEventType.Error, 0, string.Format(format, arg0));
+				source.TraceEvent(TraceEventType.Error, 0, string.Format("{0} Exception: {1}", string.Format(format, arg0), exc));
 		}
 
 		/// <summary>
@@ -111,7 +111,7 @@ namespace Syritia.ObjectStoreUI
 		internal static void TraceError(Exception exc, string format, object arg0, object arg1)
 		{
 			if (source.Switch.ShouldTrace(TraceEventType.Error))
-				source.TraceEvent(TraceEventType.Error, 0, string.Format(format, arg0, arg1));
+				source.TraceEvent(TraceEventType.Error, 0, string.Format("{0} Exception: {1}", string.Format(format, arg0, arg1), exc));
 		}
 
 		/// <summary>
@@ -125,7 +125,7 @@ namespace Syritia.ObjectStoreUI
 		internal static void TraceError(Exception exc, string format, object arg0, object arg1, object arg2)
 		{
 			if (source.Switch.ShouldTrace(TraceEventType.Error))
-				source.TraceEvent(TraceEventType.Error, 0, string.Format(format, arg0, arg1, arg2));
+				source.TraceEvent(TraceEventType.Error, 0, string.Format("{0} Exception: {1}", string.Format(format, arg0, arg1, arg2), exc));
 		}
 
 		/// <summary>
@@ -137,7 +137,7 @@ namespace Syritia.ObjectStoreUI
 		internal static void TraceError(Exception exc, string format, params object[] args)
 		{
 			if (source.Switch.ShouldTrace(TraceEventType.Error))
-				source.TraceEvent(TraceEventType.Error, 0, string.Format(format, args));
+				source.TraceEvent(TraceEventType.Error, 0, string.Format("{0} Exception: {1}", string.Format(format, args), exc));
 		}
 
 		/// <summary>
