@@ -368,8 +368,14 @@ namespace Syritia.ObjectStoreUI.Views
             view.ObjectChecked -= View_ObjectChecked;
             view.Load -= CatalogView_Load;
             view.RootObject = null;
+            var provider = view.StructureProvider;
             view.StructureProvider = null;
+            if (provider != null)
+            {
+                provider.Dispose();
+            }
             this.tabControl.TabPages.Remove(page);
+            page.Dispose();
         }
 
         /// <summary>
@@ -591,8 +597,13 @@ namespace Syritia.ObjectStoreUI.Views
                 var view = (IStructureViewControl)page.Controls[0];
                 view.SelectedObjectChanged -= View_SelectedObjectChanged;
                 view.RootObject = null;
+                var provider = view.StructureProvider;
                 view.StructureProvider = null;
-                // Views are disposed here, unlike in RemoveView, because every page is discarded
+                if (provider != null)
+                {
+                    provider.Dispose();
+                }
+                // Views are disposed here, as in RemoveView, because every page is discarded
                 // by the Clear below.
                 view.Dispose();
             }
