@@ -209,6 +209,11 @@ namespace Syritia.ObjectStoreUI.Views
                 selectedSolutionObjectContext.ValueChanged -= new ContextValueChangedEventHandler(SelectedSolutionObjectContext_ValueChanged);
             }
 
+            if (solutionContext != null)
+            {
+                solutionContext.ValueChanged -= new ContextValueChangedEventHandler(SolutionContext_ValueChanged);
+            }
+
             #endregion
 
             #endregion
@@ -344,7 +349,7 @@ namespace Syritia.ObjectStoreUI.Views
                 // SelectedObject.
                 if (theView.RootObject == root)
                 {
-                    if (theView.StructureProvider.SupportsEnsureVisible && !theView.IsObjectVisible(selectedObject))
+                    if (theView.StructureProvider != null && theView.StructureProvider.SupportsEnsureVisible && !theView.IsObjectVisible(selectedObject))
                     {
                         theView.StructureProvider.EnsureVisible(selectedObject);
                     }
@@ -368,7 +373,7 @@ namespace Syritia.ObjectStoreUI.Views
 
                 if (control.RootObject == root)
                 {
-                    if (control.StructureProvider.SupportsEnsureVisible && !control.IsObjectVisible(selectedObject))
+                    if (control.StructureProvider != null && control.StructureProvider.SupportsEnsureVisible && !control.IsObjectVisible(selectedObject))
                     {
                         control.StructureProvider.EnsureVisible(selectedObject);
                     }
