@@ -585,7 +585,7 @@ namespace Syritia.ObjectStoreUI.Views
             TreeNode node = this.innerTreeView.GetNodeAt(mousePos);
             if (node != null)
             {
-                object obj = node.Tag;
+                object obj = this.StructureProvider.GetObject(node.Tag);
                 if (DoubleClickObject != null)
                 {
                     DoubleClickObject(this, new StructureViewEventArgs(obj, node.IsSelected, node.Checked));
