@@ -508,7 +508,7 @@ namespace Syritia.ObjectStoreUI.Views
 			INavigableStructureProvider sp = this.structureProvider as INavigableStructureProvider;
 
 			object nodeObject;
-			if (sp.TryGetNodeObject(item, out nodeObject))
+			if (sp != null && sp.TryGetNodeObject(item, out nodeObject))
 			{
 				TreeNode node;
 				if (this.treeNodeTable.TryGetValue(nodeObject, out node))
