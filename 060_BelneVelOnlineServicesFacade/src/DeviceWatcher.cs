@@ -476,6 +476,11 @@ namespace BelneVel.OnlineServicesFacade
                     {
                         finder.HelloEvent -= OnFinderHello;
                         finder.ByeEvent -= OnFinderBye;
+
+                        if (!finder.IsDisposed)
+                        {
+                            finder.Dispose();
+                        }
                     }
 
                     NetworkChange.NetworkAddressChanged -= OnNetworkAdressChanged;
