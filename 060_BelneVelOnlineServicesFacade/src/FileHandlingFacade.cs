@@ -356,11 +356,12 @@ namespace BelneVel.OnlineServicesFacade
         }
 
         /// <summary>
-        /// Unlike the other calls, the path is not expanded through the mirrors; it is split into
-        /// folder and file name and sent as path plus search pattern.
+        /// The path is expanded through the mirrors, then split into folder and file name and sent
+        /// as path plus search pattern.
         /// </summary>
         private string GetMd5Checksum(string path, bool simpleChecksum)
         {
+            path = this.mirrors.Expand(path);
             var requestPath = Path.GetDirectoryName(path);
             // A bare drive root comes back from GetDirectoryName without its separator, e.g.
             // "KRC:\x.src" gives "KRC:", so the separator is re-added to name the root folder.
