@@ -96,6 +96,10 @@ namespace BelneVel.OnlineServicesFacade
 			if (this.requestToProxy.TryGetValue(requestName, out T proxy))
 			{
 				DisposeProxy(proxy);
+				if (Equals(proxy, this.defaultProxy))
+					this.defaultProxy = null;
+				if (Equals(proxy, this.secureProxy))
+					this.secureProxy = null;
 				this.requestToProxy.Remove(requestName);
 			}
 		}
