@@ -538,7 +538,7 @@ namespace BelneVel.OnlineServicesFacade
             var sb = new StringBuilder("ProgramInformation:\n\r", 300);
 
             sb.Append("Type: ").AppendLine(Interpreter.ToString());
-            sb.Append("Line: ").AppendLine(Line.ToString());
+            sb.Append("Line: ").AppendLine(Line?.ToString());
             // The CallStack section is omitted for a null or empty stack.
             if (CallStack != null && CallStack.Count > 0)
             {
@@ -554,7 +554,7 @@ namespace BelneVel.OnlineServicesFacade
             if (MoveLine != null)
             {
                 sb.Append("MoveLine: ").AppendLine(MoveLine.ToString());
-                sb.Append("DryRunLine: ").AppendLine(DryRunLine.ToString());
+                sb.Append("DryRunLine: ").AppendLine(DryRunLine?.ToString());
                 sb.Append("PathState: ").AppendLine(PathState.ToString());
                 sb.Append("PointName: ").AppendLine(PointName);
             }
