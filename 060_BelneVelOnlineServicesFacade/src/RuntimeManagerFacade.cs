@@ -810,21 +810,24 @@ namespace BelneVel.OnlineServicesFacade
         {
             RuntimeInterpreter currentInterpreter;
 
-            // One RuntimeInterpreter object is kept per interpreter type and updated in place, so
-            // references handed out earlier stay current with later information and pointer
-            // events.
-            if (loadedInterpreters.TryGetValue(interpreterInfo.Interpreter, out currentInterpreter))
+            lock (loadedInterpreters)
             {
-                currentInterpreter.Update(interpreterInfo);
+                // One RuntimeInterpreter object is kept per interpreter type and updated in place, so
+                // references handed out earlier stay current with later information and pointer
+                // events.
+                if (loadedInterpreters.TryGetValue(interpreterInfo.Interpreter, out currentInterpreter))
+                {
+                    currentInterpreter.Update(interpreterInfo);
+                    return currentInterpreter;
+                }
+
+                // The first information for a type creates the object and stores it; the dictionary
+                // never shrinks.
+                currentInterpreter = new RuntimeInterpreter(this, interpreterInfo);
+                loadedInterpreters[interpreterInfo.Interpreter] = currentInterpreter;
+
                 return currentInterpreter;
             }
-
-            // The first information for a type creates the object and stores it; the dictionary
-            // never shrinks.
-            currentInterpreter = new RuntimeInterpreter(this, interpreterInfo);
-            loadedInterpreters[interpreterInfo.Interpreter] = currentInterpreter;
-
-            return currentInterpreter;
         }
 
         /// <summary>
