@@ -28,6 +28,7 @@ namespace BelneVel.OnlineServicesFacade
         private bool stoppedAutomatically;
         private IOutputWindow traceLogger;
         private Timer updateTimer;
+        private readonly object identifiersLock = new object();
 
         #region Constructors
 
@@ -80,10 +81,13 @@ namespace BelneVel.OnlineServicesFacade
         /// <param name="dataIdentifier">The DataIdentifier of the variable to watch.</param>
         public void AddVariable(DataIdentifier dataIdentifier)
         {
-            if (Identifiers.ContainsKey(dataIdentifier))
-                return;
+            lock (identifiersLock)
+            {
+                if (Identifiers.ContainsKey(dataIdentifier))
+                    return;
 
-            Identifiers.Add(dataIdentifier, null);
+                Identifiers.Add(dataIdentifier, null);
+            }
             TraceLogger.Debug("[VariableWatcher] Added {0} ({1})", dataIdentifier.Name, dataIdentifier.Path);
 
             // if the watcher was automatically stopped restart it:
@@ -102,7 +106,8 @@ namespace BelneVel.OnlineServicesFacade
         /// <returns>True if the given Identifier is watched, otherwise false.</returns>
         public bool Contains(DataIdentifier dataIdentifier)
         {
-            return Identifiers.ContainsKey(dataIdentifier);
+            lock (identifiersLock)
+                return Identifiers.ContainsKey(dataIdentifier);
         }
 
 
@@ -113,7 +118,8 @@ namespace BelneVel.OnlineServicesFacade
         /// <returns>DataValue with the given identifier</returns>
         public DataValue GetVariable(DataIdentifier identifier)
         {
-            return Identifiers[identifier];
+            lock (identifiersLock)
+                return Identifiers[identifier];
         }
 
 
@@ -125,7 +131,8 @@ namespace BelneVel.OnlineServicesFacade
         /// <returns></returns>
         public bool TryGetVariable(DataIdentifier identifier, out DataValue value)
         {
-            return Identifiers.TryGetValue(identifier, out value);
+            lock (identifiersLock)
+                return Identifiers.TryGetValue(identifier, out value);
         }
 
 
@@ -135,8 +142,11 @@ namespace BelneVel.OnlineServicesFacade
         /// <param name="dataIdentifier">The data identifier.</param>
         public void RemoveVariable(DataIdentifier dataIdentifier)
         {
-            if (!Identifiers.Remove(dataIdentifier))
-                return;
+            lock (identifiersLock)
+            {
+                if (!Identifiers.Remove(dataIdentifier))
+                    return;
+            }
 
             TraceLogger.Debug("[VariableWatcher] Removed {0} ({1})", dataIdentifier.Name, dataIdentifier.Path);
         }
@@ -220,8 +230,11 @@ namespace BelneVel.OnlineServicesFacade
 
         private bool CheckForAutostop()
         {
-            if (Identifiers.Count != 0)
-                return false;
+            lock (identifiersLock)
+            {
+                if (Identifiers.Count != 0)
+                    return false;
+            }
 
             Stop(true);
             TraceLogger.Info("[VariableWatcher] Stopped watcher due to no data identifiers");
@@ -236,14 +249,17 @@ namespace BelneVel.OnlineServicesFacade
 
             foreach (var result in results)
             {
-                DataValue value;
-                var hadValue = Identifiers.TryGetValue(result.Identifier, out value);
+                lock (identifiersLock)
+                {
+                    DataValue value;
+                    var hadValue = Identifiers.TryGetValue(result.Identifier, out value);
 
-                if (!hadValue || DataValueComparer.AreEqual(result, value))
-                    continue;
+                    if (!hadValue || DataValueComparer.AreEqual(result, value))
+                        continue;
 
-                changedResults.Add(result);
-                Identifiers[result.Identifier] = result;
+                    changedResults.Add(result);
+                    Identifiers[result.Identifier] = result;
+                }
             }
 
             if (changedResults.Count > 0)
@@ -274,7 +290,10 @@ namespace BelneVel.OnlineServicesFacade
                 if (CheckForAutostop())
                     return;
 
-                var results = dataAccessFacade.Read(Identifiers.Keys.ToArray());
+                DataIdentifier[] keys;
+                lock (identifiersLock)
+                    keys = Identifiers.Keys.ToArray();
+                var results = dataAccessFacade.Read(keys);
                 var changedResults = CheckForChanges(results);
 
                 var timeNeeded = DateTime.Now - start;
@@ -290,11 +309,15 @@ namespace BelneVel.OnlineServicesFacade
                 {
                     TraceLogger.Error(ofe.Message);
                     TryToRecover();
+                    if (wasEnabled && !updateTimer.Enabled)
+                        RestartTimer((DateTime.Now - start).TotalMilliseconds);
                 }
             }
             catch (Exception e)
             {
                 TraceLogger.Error(e.Message);
+                if (wasEnabled && dataAccessFacade != null)
+                    RestartTimer((DateTime.Now - start).TotalMilliseconds);
             }
         }
 
