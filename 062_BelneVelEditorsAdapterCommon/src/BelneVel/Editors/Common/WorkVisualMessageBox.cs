@@ -87,10 +87,10 @@ namespace BelneVel.Editors.Common
         /// <returns></returns>
         private static MessageBoxButton GetButtons(MessageType type)
         {
-            // Only Question gets two buttons (OK and Cancel); every other type gets a single OK.
+            // Only Question gets two buttons (Yes and No); every other type gets a single OK.
             if (type == MessageType.Question)
             {
-                return MessageBoxButton.OKCancel;
+                return MessageBoxButton.YesNo;
             }
 
             return MessageBoxButton.OK;
