@@ -125,7 +125,13 @@ namespace BelneVel.EditorsAdapter.Common.Commands
                 options.AvailableTools = configDataCache.GetAllTools().ToList();
                 options.AvailableBases = configDataCache.GetAllBases().ToList();
 
-                // Preselects the first tool and base; an empty list would throw here.
+                // Without any tool or base there is nothing to choose from.
+                if (options.AvailableTools.Count == 0 || options.AvailableBases.Count == 0)
+                {
+                    return;
+                }
+
+                // Preselects the first tool and base.
                 options.UsedTool = options.AvailableTools[0];
                 options.UsedBase = options.AvailableBases[0];
 
