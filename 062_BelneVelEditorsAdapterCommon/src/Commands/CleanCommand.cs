@@ -24,7 +24,7 @@ namespace BelneVel.EditorsAdapter.Common.Commands
 
         public override Syritia.Components.CommandStates GetCommandState(object context, params object[] parameters)
         {
-            if (KrlEditorCommands.CanClean(CurrentEditor.TextArea))
+            if (CurrentEditor != null && KrlEditorCommands.CanClean(CurrentEditor.TextArea))
             {
                 return Syritia.Components.CommandStates.Enabled;
             }
