@@ -153,6 +153,8 @@ namespace BelneVel.EditorsAdapter.Common.Debugging
 
                 if (var != null)
                 {
+                    tooltip.Exists = var.Exists;
+                    tooltip.IsAvailable = var.IsAvailable;
                     tooltip.DataValue = var;
                     tooltip.IsLoading = false;
                 }
