@@ -43,9 +43,10 @@ namespace BelneVel.EditorsAdapter.Common.Documents
             }
             catch (Exception ex)
             {
-                // Save failures are shown to the user and not rethrown, so callers such as
-                // Editor.Save still mark the content persistent.
+                // Save failures are shown to the user and rethrown, so callers such as
+                // Editor.Save do not mark the content persistent.
                 MessageBox.Show(ex.Message, Resources.SaveFailed, MessageBoxButton.OK, MessageBoxImage.Hand);
+                throw;
             }
         }
 
