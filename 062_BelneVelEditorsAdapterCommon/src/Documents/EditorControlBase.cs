@@ -120,7 +120,7 @@ namespace BelneVel.EditorsAdapter.Common.Documents
             ? false
             : this.editorContainer.Editor.IsModified
           : this.Dispatcher
-            .Invoke(() => this.editorContainer.Editor.IsModified);
+            .Invoke(() => this.IsModified);
       }
     }
 
