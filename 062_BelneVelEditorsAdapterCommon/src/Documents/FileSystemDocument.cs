@@ -131,6 +131,11 @@ namespace BelneVel.EditorsAdapter.Common.Documents
 
     protected override void SaveOverride()
     {
+      if (this.data == null)
+      {
+        this.ReloadData();
+      }
+
       // FileMode.Create truncates an existing file, so the whole content is replaced rather than
       // overwritten in part.
       using (FileStream fileStream = new FileStream(this.info.FullName, FileMode.Create, FileAccess.ReadWrite))
