@@ -172,12 +172,11 @@ namespace BelneVel.EditorsAdapter.Common
                 return null;
             }
 
-            // The prefix match is case-sensitive while the extension test above is not, and it can
-            // also match longer names that share the prefix, e.g. "a.src" pairs with the first
-            // ".dat" starting with "a".
+            // The prefix match is case-sensitive while the extension test above is not; the length
+            // test keeps longer names that share the prefix from matching.
             return
                 deviceController.ExternalFiles.FirstOrDefault(
-                    f => (f.ArchiveFolderPath.StartsWith(nameWithoutExtension) && f.ArchiveFolderPath.EndsWith(corespondingExtension)));
+                    f => (f.ArchiveFolderPath.Length == nameWithoutExtension.Length + corespondingExtension.Length && f.ArchiveFolderPath.StartsWith(nameWithoutExtension) && f.ArchiveFolderPath.EndsWith(corespondingExtension)));
         }
 
         /// <summary>
