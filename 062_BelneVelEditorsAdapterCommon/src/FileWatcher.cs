@@ -218,8 +218,8 @@ namespace BelneVel.EditorsAdapter.Common
 
             if (controllerCache != null)
             {
-                // Each call removes one entry, so the loop ends; the controllers' ObjectChanged
-                // handlers are not detached here.
+                // Each call removes one entry, so the loop ends; each call also detaches the
+                // controller's ObjectChanged handler.
                 while (controllerCache.Count > 0)
                 {
                     ControllerData lastData = controllerCache.Values.Last();
@@ -324,6 +324,7 @@ namespace BelneVel.EditorsAdapter.Common
                 return;
             }
             
+            data.Controller.ObjectChanged -= OnControllerChanged;
             data.ExternalFilesList.ListChanged -= OnExternalFilesChanged;
             controllerCache.Remove(data.Controller);
         }
