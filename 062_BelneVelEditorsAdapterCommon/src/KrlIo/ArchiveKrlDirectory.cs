@@ -86,7 +86,8 @@ namespace BelneVel.EditorsAdapter.Common.KrlIo
 
 			var krcFolder = GetRootKrcFolder(InternalFileSystem.RootArchiveFolder);
 
-			Refresh(krcFolder);
+			if (krcFolder != null)
+				Refresh(krcFolder);
 		}
 
 		/// <summary>
