@@ -772,14 +772,18 @@ namespace BelneVel.EditorsAdapter.Common.KrlIo
                     var archiveFile = file.ArchiveFile;
                     var externalFile = this.GetExternalFile(file.ArchiveFile);
                     archiveFile.Name = newName;
-                    externalFile.ArchiveFolderPath = archiveFile.FullName;
-                    externalFile.DisplayName = newName;
-                    var newManifest = (ExternalFileManifest)externalFile.Manifest.Clone();
-                    // The new action parameter keeps the file's tree directory and swaps in the
-                    // new name. For example, KRC\R1\a.src renamed to b.src gives KRC\R1\b.src. A
-                    // null directory name counts as empty.
-                    newManifest.ActionParameter = Path.Combine(Path.GetDirectoryName(file.FullPath) ?? string.Empty, newName);
-                    externalFile.Manifest = newManifest;
+                    if (externalFile != null)
+                    {
+                        externalFile.ArchiveFolderPath = archiveFile.FullName;
+                        externalFile.DisplayName = newName;
+                        var newManifest = (ExternalFileManifest)externalFile.Manifest.Clone();
+                        // The new action parameter keeps the file's tree directory and swaps in the
+                        // new name. For example, KRC\R1\a.src renamed to b.src gives KRC\R1\b.src. A
+                        // null directory name counts as empty.
+                        newManifest.ActionParameter = Path.Combine(Path.GetDirectoryName(file.FullPath) ?? string.Empty, newName);
+                        externalFile.Manifest = newManifest;
+                    }
+
                     transaction.Commit();
                 }
 
@@ -826,11 +830,15 @@ namespace BelneVel.EditorsAdapter.Common.KrlIo
                     // The external file is looked up through the source archive path. This has to
                     // happen before that source file is removed a few lines below.
                     var externalFile = this.GetExternalFile(archiveFIle);
-                    externalFile.ArchiveFolderPath = newArchiveFile.FullName;
-                    externalFile.DisplayName = newName;
-                    var newManifest = (ExternalFileManifest)externalFile.Manifest.Clone();
-                    newManifest.ActionParameter = file.FullPath;
-                    externalFile.Manifest = newManifest;
+                    if (externalFile != null)
+                    {
+                        externalFile.ArchiveFolderPath = newArchiveFile.FullName;
+                        externalFile.DisplayName = newName;
+                        var newManifest = (ExternalFileManifest)externalFile.Manifest.Clone();
+                        newManifest.ActionParameter = file.FullPath;
+                        externalFile.Manifest = newManifest;
+                    }
+
                     // The source is removed only after its contents are copied and the record
                     // points at the new file.
                     RemoveArchiveObject(archiveFIle);
