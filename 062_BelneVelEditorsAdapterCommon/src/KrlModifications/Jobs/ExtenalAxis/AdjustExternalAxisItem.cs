@@ -26,6 +26,7 @@ namespace BelneVel.EditorsAdapter.Common.KrlModifications.Jobs.ExtenalAxis
     readonly IDispatcher dispatcher;
     readonly AggregateDescription aggregateDescription;
     readonly ExternalAxisData originalAxisData;
+    readonly Exception originalAxisDataError;
 
     /// <summary>
     /// Greedy match from the first '{' to the last '}', so the whole aggregate text on the line is
@@ -61,7 +62,14 @@ namespace BelneVel.EditorsAdapter.Common.KrlModifications.Jobs.ExtenalAxis
       // and OriginalKrl must be set before Update rebuilds ModifiedKrl from it.
       this.DataType = this.GetDataType();
       this.aggregateDescription = AggregateDescription.FromAggregate(this.Aggregate);
-      this.originalAxisData = this.GetOriginalAxisData(this.aggregateDescription);
+      try
+      {
+        this.originalAxisData = this.GetOriginalAxisData(this.aggregateDescription);
+      }
+      catch (ArgumentException ex)
+      {
+        this.originalAxisDataError = ex;
+      }
       this.OriginalKrl = this.GetOriginalKrl();
       this.ModifiedKrl = this.OriginalKrl;
       this.OriginalStartLine = this.Aggregate.Line;
@@ -83,6 +91,11 @@ namespace BelneVel.EditorsAdapter.Common.KrlModifications.Jobs.ExtenalAxis
     {
       try
       {
+        if (this.originalAxisDataError != null)
+        {
+          throw this.originalAxisDataError;
+        }
+
         var transformedAxisData = transformation(this.originalAxisData);
         this.aggregateDescription["E1"] = transformedAxisData.E1;
         this.aggregateDescription["E2"] = transformedAxisData.E2;
@@ -258,11 +271,12 @@ namespace BelneVel.EditorsAdapter.Common.KrlModifications.Jobs.ExtenalAxis
 
         if (this.DataType.Equals(BaseDataType.E3Axis) || this.DataType.Equals(BaseDataType.E3Pos))
         {
-          // E3 types hold only E1..E3; a value in E4..E6 needs E6POS.
+          // E3 types hold only E1..E3; a value in E4..E6 needs E6AXIS or E6POS.
           if (transformedAxisData.GetAxis().Skip(3).Any(exAx => exAx.HasValue))
           {
-            this.Warnings = new[] { string.Format(Resources.DataTypeChangeWarning, this.DataType.GetName(), BaseDataType.E6Pos.Name) };
-            return modified.Replace($"{this.DataType.GetName()} ", "E6POS ");
+            var isAxis = this.DataType.Equals(BaseDataType.E3Axis);
+            this.Warnings = new[] { string.Format(Resources.DataTypeChangeWarning, this.DataType.GetName(), isAxis ? BaseDataType.E6Axis.Name : BaseDataType.E6Pos.Name) };
+            return modified.Replace($"{this.DataType.GetName()} ", isAxis ? "E6AXIS " : "E6POS ");
           }
           return modified;
         }
