@@ -74,9 +74,10 @@ namespace BelneVel.EditorsAdapter.Common.KrlModifications.Jobs.PositionTransform
             ExecutionInstruction executionInstruction = transformation.CanTransform(this.originalPosition, frame, this.ToolFrame, this.BaseFrame);
             this.ComputeItemState(this.MovementStatement, this.Aggregate, executionInstruction);
 
-            // Only a fully enabled and active verdict computes new coordinates; otherwise the
-            // modified text from the last successful update is kept.
-            if (executionInstruction.Execution == ExecutionFlags.EnabledAndActive)
+            // Any enabled verdict computes new coordinates, active or not, so activating the item
+            // later applies the current frame; otherwise the modified text from the last
+            // successful update is kept.
+            if ((executionInstruction.Execution & ExecutionFlags.IsEnabled) == ExecutionFlags.IsEnabled)
             {
                 var aggregateDescription = AggregateDescription.FromAggregate(this.Aggregate);
                 CartesianPosition transformedPosition;
