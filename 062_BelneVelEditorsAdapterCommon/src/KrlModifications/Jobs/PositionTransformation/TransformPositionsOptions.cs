@@ -230,9 +230,9 @@ namespace BelneVel.EditorsAdapter.Common.KrlModifications.Jobs.PositionTransform
         private void Update(Action setter)
         {
             setter();
-            // Dereferences SelectedDescription directly, so a null selection makes any frame edit
-            // throw instead of falling back to the default transformation.
-            this.RaiseOptionsChanged(this.Frame, this.SelectedDescription.Transformation);
+            // Goes through the Transformation property, so a null selection falls back to the
+            // default transformation.
+            this.RaiseOptionsChanged(this.Frame, this.Transformation);
         }
     }
 }
