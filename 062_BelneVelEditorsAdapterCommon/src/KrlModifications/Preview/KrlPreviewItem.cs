@@ -205,9 +205,9 @@ namespace BelneVel.EditorsAdapter.Common.KrlModifications.Preview
 				this.ModifiedPart = null;
 			}
 
-			// EndOffset - 1 keeps a trailing newline from counting an extra line; it assumes a
-			// non-empty OriginalKrl.
-			int originalLines = this.document.GetLineByOffset(this.OriginalPart.EndOffset - 1).LineNumber - this.document.GetLineByOffset(this.OriginalPart.Offset).LineNumber + 1;
+			// EndOffset - 1 keeps a trailing newline from counting an extra line; an empty
+			// OriginalKrl counts from its own offset.
+			int originalLines = this.document.GetLineByOffset(Math.Max(this.OriginalPart.Offset, this.OriginalPart.EndOffset - 1)).LineNumber - this.document.GetLineByOffset(this.OriginalPart.Offset).LineNumber + 1;
 			int modifiedLines = this.ModifiedPart == null ? 0 : this.document.GetLineByOffset(this.ModifiedPart.EndOffset - 1).LineNumber - this.document.GetLineByOffset(this.ModifiedPart.Offset).LineNumber + 1;
 			this.MaxLineCount = Math.Max(originalLines, modifiedLines);
 		}
@@ -237,9 +237,15 @@ namespace BelneVel.EditorsAdapter.Common.KrlModifications.Preview
 		{
 			if (this.ModifiedPart != null)
 			{
-				// The anchor segment grows or shrinks with the replacement, so later items'
-				// segments stay valid.
-				this.document.Replace(this.ModifiedPart, this.ModificationItem.ModifiedKrl);
+				// The segment is re-created over the replacement; later items' segments move with
+				// the text and stay valid.
+				int offset = this.ModifiedPart.Offset;
+				string modifiedKrl = this.ModificationItem.ModifiedKrl;
+				this.document.Replace(this.ModifiedPart, modifiedKrl);
+				this.ModifiedPart = new AnchorSegment(this.document, offset, modifiedKrl.Length);
+				int originalLines = this.document.GetLineByOffset(Math.Max(this.OriginalPart.Offset, this.OriginalPart.EndOffset - 1)).LineNumber - this.document.GetLineByOffset(this.OriginalPart.Offset).LineNumber + 1;
+				int modifiedLines = this.document.GetLineByOffset(this.ModifiedPart.EndOffset - 1).LineNumber - this.document.GetLineByOffset(this.ModifiedPart.Offset).LineNumber + 1;
+				this.MaxLineCount = Math.Max(originalLines, modifiedLines);
 			}
 		}
 	}
