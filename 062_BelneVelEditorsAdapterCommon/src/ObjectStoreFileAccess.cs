@@ -386,12 +386,12 @@ namespace BelneVel.EditorsAdapter.Common
                         break;
                     }
 
-                    TextDocument document = null;
+                    string text = null;
 
-                    // The live document instance of the editor is returned, not a copy, so later
-                    // reads of it are not marshalled to the dispatcher.
-                    textEditor.Dispatcher.Invoke(() => document = textEditor.Document);
-                    return document;
+                    // The editor text is read on the dispatcher, and a detached copy owned by the
+                    // calling thread is returned, so later reads need no marshalling.
+                    textEditor.Dispatcher.Invoke(() => text = textEditor.Document.Text);
+                    return new TextDocument(text);
                 }
             }
 
