@@ -331,6 +331,10 @@ namespace BelneVel.EditorsAdapter.Common.OptionPages
                 ConvertTabsToSpaces = ConvertTabsToSpaces,
                 CutCopyWholeLine = CutCopyWholeLine,
                 EditorBackgroundString = EditorBackgroundString,
+                EditorForegroundString = EditorForegroundString,
+                SelectionBorderBrushString = SelectionBorderBrushString,
+                FoldFunctions = FoldFunctions,
+                IndentFolds = IndentFolds,
                 EnableEmailHyperlinks = EnableEmailHyperlinks,
                 EnableHyperlinks = EnableHyperlinks,
                 FontFamilyString = FontFamilyString,
@@ -361,7 +365,8 @@ namespace BelneVel.EditorsAdapter.Common.OptionPages
                 UseEnterToComplete = UseEnterToComplete,
                 SmartFiltering = SmartFiltering,
                 CopyPasteBehavior = CopyPasteBehavior,
-                ShowStatusBar = ShowStatusBar
+                ShowStatusBar = ShowStatusBar,
+                AllowMoveSelection = AllowMoveSelection
             };
         }
 
@@ -448,6 +453,10 @@ namespace BelneVel.EditorsAdapter.Common.OptionPages
             EnableEmailHyperlinks = true;
             RequireControlModifierForHyperlinkClick = true;
             WordWrap = false;
+            WordWrapIndentation = 3;
+            AllowScrollBelowDocument = true;
+            CutCopyWholeLine = true;
+            ShowBoxForControlCharacters = true;
             SeparateFunctions = true;
             FoldFunctions = true;
             IndentFolds = true;
