@@ -79,10 +79,10 @@ namespace BelneVel.EditorsAdapter.Common.RenameHandlers
         }
 
         var modulePartnerPath = KrlExtensions.GetModulePartner(oldPath);
-        // No partner path means the whole module is renamed at once.
+        // No partner path means only the single file is renamed.
         if (modulePartnerPath == null)
         {
-          return RenameModule(oldPath, newPath);
+          return RenameSingleFile(oldPath, newPath);
         }
 
         // module partner exists
