@@ -59,7 +59,7 @@ namespace BelneVel.EditorsAdapter.Common.Search
       {
         // A multi-line selection makes this provider outrank the whole-document one, so a search
         // inside a block stays in that block.
-        if (editors.CurrentEditor.TextArea.Selection.IsMultiline)
+        if (editors.CurrentEditor != null && editors.CurrentEditor.TextArea.Selection.IsMultiline)
         {
           return SearchProviderPriority.HIGH;
         }
