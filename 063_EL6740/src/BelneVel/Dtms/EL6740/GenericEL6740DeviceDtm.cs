@@ -97,6 +97,8 @@ namespace BelneVel.Dtms.EL6740
                 return true;
             }
 
+            UpdateCoEInitCmds();
+
             // FMMUs are refreshed before sync managers, in that order, on every count change, on
             // init and on going online.
             UserDefinedBus.UpdateFmmus();
