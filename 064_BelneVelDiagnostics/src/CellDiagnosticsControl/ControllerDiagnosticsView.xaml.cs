@@ -19,6 +19,10 @@ namespace BelneVel.Diagnostics.CellDiagnosticsControl
 
         private List<VariableGraphRelation> relationList = new List<VariableGraphRelation>();
 
+        private DispatcherTimer updateGraphTimer;
+
+        private CursorCoordinateGraph cursor;
+
         /// <summary>
         /// The timer and the cursor overlay are set up in the Loaded handler, because DataContext
         /// is not yet available in the constructor.
@@ -28,6 +32,7 @@ namespace BelneVel.Diagnostics.CellDiagnosticsControl
             this.InitializeComponent();
 
             this.Loaded += Window1_Loaded;
+            this.Unloaded += Window1_Unloaded;
         }
 
         private void Window1_Loaded(object sender, RoutedEventArgs e)
@@ -41,22 +46,37 @@ namespace BelneVel.Diagnostics.CellDiagnosticsControl
                 throw new ArgumentException("Wrong DataContext. Expected: ControllerDiagnosticsViewModel");
             }
 
-            // The graphs are refreshed once a second. The timer is created on every Loaded event
-            // and is never stopped.
-            DispatcherTimer updateGraphTimer = new DispatcherTimer();
-            updateGraphTimer.Interval = new TimeSpan(0, 0, 1);
-            updateGraphTimer.Tick += OnUpdateGraphTimerTick;
-            updateGraphTimer.Start();
+            // The graphs are refreshed once a second. The timer is created once, started on every
+            // Loaded event and stopped on Unloaded.
+            if (this.updateGraphTimer == null)
+            {
+                this.updateGraphTimer = new DispatcherTimer();
+                this.updateGraphTimer.Interval = new TimeSpan(0, 0, 1);
+                this.updateGraphTimer.Tick += OnUpdateGraphTimerTick;
+            }
 
-            CursorCoordinateGraph cursor = new CursorCoordinateGraph();
-            cursor.YTextMapping = (y) => string.Format("{0:N2}", y);
-            cursor.XTextMapping = CrossXTextMapping;
-            this.plotter.Children.Add(cursor);
+            this.updateGraphTimer.Start();
+
+            if (this.cursor == null)
+            {
+                this.cursor = new CursorCoordinateGraph();
+                this.cursor.YTextMapping = (y) => string.Format("{0:N2}", y);
+                this.cursor.XTextMapping = CrossXTextMapping;
+                this.plotter.Children.Add(this.cursor);
+            }
             this.plotter.IsEnabled = true;
 
             this.Plottdata();
 
             this.ShowPlottControl();
+        }
+
+        private void Window1_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (this.updateGraphTimer != null)
+            {
+                this.updateGraphTimer.Stop();
+            }
         }
 
         private void Plottdata()
