@@ -62,7 +62,7 @@ namespace BelneVel.Diagnostics
             {
                 // When the context value is replaced, the new list is bound and the controllers
                 // are rebuilt.
-                controllersContext.ValueChanged += ( sender, e ) => InitializeContextValue();
+                controllersContext.ValueChanged += OnContextValueChanged;
             }
 
             if( OnlineDevices != null )
@@ -84,6 +84,10 @@ namespace BelneVel.Diagnostics
                 // checked list or in the online devices.
                 controllersList.CollectionChanged -= OnControllersListHandler;
             }
+            if( controllersContext != null )
+            {
+                controllersContext.ValueChanged -= OnContextValueChanged;
+            }
 	      	if( OnlineDevices != null ) 
 	      	{
 	      		OnlineDevices.AllDeviceWatcher.DevicesChangedEvent -= OnOnlineDevicesChanged;
@@ -99,6 +103,12 @@ namespace BelneVel.Diagnostics
         protected sealed override void OnConnected()
         {
             base.OnConnected();
+
+            if( controllersContext != null )
+            {
+                controllersContext.ValueChanged -= OnContextValueChanged;
+                controllersContext.ValueChanged += OnContextValueChanged;
+            }
 
             // Binds the list and builds the controllers first. Online changes are acted on only
             // once a list is bound.
@@ -119,6 +129,11 @@ namespace BelneVel.Diagnostics
 				// on the dispatcher thread.
 				System.Windows.Application.Current.Dispatcher.BeginInvoke( new OnOnlineStateChangedHandler( InitializeControllers ) );
 			}
+		}
+
+		private void OnContextValueChanged( object sender, EventArgs e )
+		{
+			InitializeContextValue();
 		}
 
 		private void OnControllersListHandler(object sender, NotifyCollectionChangedEventArgs e)
@@ -156,6 +171,9 @@ namespace BelneVel.Diagnostics
                 return;
             }
 
+            if (controllersContext == null)
+                return;
+
             var newControllersList = controllersContext.Value as ObservableKeyedCollection<string, FullDeviceInfo>;
             // A null or differently typed context value keeps the current binding.
             if (newControllersList == null)
@@ -183,7 +201,9 @@ namespace BelneVel.Diagnostics
             }
 
             // The online snapshot is refreshed on every resync.
-            onlineControllers = OnlineDevices.AllDeviceWatcher.GetOnlineDevices();
+            onlineControllers = OnlineDevices != null
+                ? OnlineDevices.AllDeviceWatcher.GetOnlineDevices()
+                : new ReadOnlyCollection<FullDeviceInfo>( new FullDeviceInfo[0] );
             // Walks backwards so that RemoveAt does not shift items not yet visited.
             for (int index = Controllers.Count - 1; 0 <= index; --index)
             {
