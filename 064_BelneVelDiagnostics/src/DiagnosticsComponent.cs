@@ -134,11 +134,11 @@ namespace BelneVel.Diagnostics
 
 					if (controller.DataSources != null)
 					{
-						// Every data source whose display name contains the lower-cased module
-						// name is selected in turn, so the last match stays selected and expanded.
+						// Every data source whose display name contains the module name, ignoring
+						// case, is selected in turn, so the last match stays selected and expanded.
 						foreach (ModuleDiagnosticsViewModel data in controller.DataSources)
 						{
-							if (data.DisplayName.Contains(moduleName.ToLowerInvariant()))
+							if (data.DisplayName.ToLowerInvariant().Contains(moduleName.ToLowerInvariant()))
 							{
 								result = true;
 								controller.SelectedDataSource = data;
