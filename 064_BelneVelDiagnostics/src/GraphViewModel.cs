@@ -122,6 +122,10 @@ namespace BelneVel.Diagnostics
             {
                 x = 0.0;
             }
+            catch( InvalidCastException )
+            {
+                return;
+            }
 
             YMin = Math.Min(y, yMin);
             YMax = Math.Max(y, yMax);
