@@ -500,7 +500,10 @@ namespace BelneVel.Diagnostics.ImportExport
 			if (selectedNode == null)
 				return PcapFilterProperties.ComDtmTypes.Default;
 			// If the node is not an IProjectNode, the cast gives null.
-			var selectedProxy = (selectedNode as IProjectNode).GetComDtmOfProjectNode();
+			var projectNode = selectedNode as IProjectNode;
+			if (projectNode == null)
+				return PcapFilterProperties.ComDtmTypes.Default;
+			var selectedProxy = projectNode.GetComDtmOfProjectNode();
 			return selectedProxy == null ? PcapFilterProperties.ComDtmTypes.Default : GetComDtmType(selectedProxy);
 		}
 
