@@ -612,6 +612,7 @@ namespace BelneVel.Diagnostics.LogViewer
 
       MessageLogs.Clear();
       systemLogs.Clear();
+      systemLogLoadedOnce = false;
     }
 
     private void InitializeFields()
