@@ -193,7 +193,7 @@ namespace BelneVel.Controls.Behaviors.ListViewBehaviors
 
             if (string.IsNullOrEmpty(propertyName))
             {
-                propertyName = bindingProperty.Path.Path;
+                propertyName = bindingProperty.Path != null ? bindingProperty.Path.Path : null;
             }
 
             return propertyName;
