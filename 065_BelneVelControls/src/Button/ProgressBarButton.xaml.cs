@@ -104,7 +104,10 @@ namespace BelneVel.Controls.Button
             {
                 // Index 1 places the content after the progress bar in the child list, so it draws
                 // on top of the bar.
-                this.contentGrid.Children.Insert(1, newContent);
+                if (!this.contentGrid.Children.Contains(newContent))
+                {
+                    this.contentGrid.Children.Insert(1, newContent);
+                }
                 Grid.SetColumn(newContent, 0);
                 // Row 1 is the Auto row between two star rows, so the content sits vertically
                 // centred over the bar.
