@@ -19,13 +19,13 @@ namespace BelneVel.Controls.ChangeBar
         #region Methods
 
         /// <summary>
-        /// Reports the Value pattern through this peer itself.
+        /// Reports no Value pattern, since this peer provides no value.
         /// </summary>
         public override object GetPattern(PatternInterface patternInterface)
         {
             if (patternInterface == PatternInterface.Value)
             {
-                return this;
+                return null;
             }
 
             return base.GetPattern(patternInterface);
