@@ -295,8 +295,7 @@ namespace BelneVel.Controls.CodeCompletion
         }
 
         /// <summary>
-        /// Returns null for empty text and when the text ends with a space or with a single
-        /// character after the last space.
+        /// Returns null for empty text and when the text ends with a space.
         /// </summary>
         Word GetLastWord(string text)
         {
@@ -313,9 +312,8 @@ namespace BelneVel.Controls.CodeCompletion
                 return text.Length > 0 ? new Word(0, text) : null;
             }
 
-            // With "foo b" the index is 4 and the length 5, so a one-letter word after a space is
-            // not reported.
-            if (text.Length <= index + 1)
+            // With "foo " the index is 4 and the length 4, so there is no word after the space.
+            if (text.Length <= index)
             {
                 return null;
             }
