@@ -117,8 +117,8 @@ namespace BelneVel.Controls.Converters
 
         private static object InvertBool(object value, Type targetType)
         {
-            // Null yields false, not null, even when the target is bool?.
-            if (value == null) return false;
+            // Null yields null when the target is bool?, otherwise false.
+            if (value == null) return targetType == typeof(bool?) ? null : (object)false;
 
             // A boxed bool? is either null or a boxed bool, so both tests accept the same values.
             if (targetType == typeof(bool?) && value is bool? ||
