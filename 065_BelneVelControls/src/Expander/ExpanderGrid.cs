@@ -40,7 +40,7 @@ namespace BelneVel.Controls.Expander
                     {
                         // With no definitions the grid has one implicit track, which is left
                         // alone.
-                        if (RowDefinitions.Any())
+                        if (GetRow(expander) < RowDefinitions.Count)
                         {
                             int rowIdx = GetRow(expander);
                             // The 0 is ignored for Auto. The track takes the size of the collapsed
@@ -51,7 +51,7 @@ namespace BelneVel.Controls.Expander
                     }
                     else
                     {
-                        if (ColumnDefinitions.Any())
+                        if (GetColumn(expander) < ColumnDefinitions.Count)
                         {
                             int colIdx = GetColumn(expander);
                             ColumnDefinitions[colIdx].Width = new GridLength( 0, GridUnitType.Auto);
@@ -62,7 +62,7 @@ namespace BelneVel.Controls.Expander
                 {
                     if (!horizontal)
                     {
-                        if (RowDefinitions.Any())
+                        if (GetRow(expander) < RowDefinitions.Count)
                         {
                             int rowIdx = GetRow(expander);
                             elementSizes[expander] = RowDefinitions[rowIdx].Height;
@@ -70,7 +70,7 @@ namespace BelneVel.Controls.Expander
                     }
                     else
                     {
-                        if (ColumnDefinitions.Any())
+                        if (GetColumn(expander) < ColumnDefinitions.Count)
                         {
                             int colIdx = GetColumn(expander);
                             elementSizes[expander] = ColumnDefinitions[colIdx].Width;
