@@ -344,7 +344,7 @@ namespace BelneVel.Controls.FilePicker
                 return;
 
             RecentFilesList = RecentFiles.LoadFiles().ToList();
-            RecentFilesList = RecentFiles.Files;
+            RecentFilesList = RecentFiles.Files ?? RecentFilesList;
 
             // The most recent file wins. FileName is used only when the list is empty.
             var restoredName = RecentFilesList.FirstOrDefault() ?? FileName;
