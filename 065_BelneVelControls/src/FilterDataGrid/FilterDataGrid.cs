@@ -22,7 +22,7 @@ namespace BelneVel.Controls.FilterDataGrid
         /// </summary>
         private readonly Dictionary<string, FilterItem> filterItemsByValuePath = new Dictionary<string, FilterItem>();
         /// <summary>
-        /// Reflection lookups cached by single path segment name, not by full path.
+        /// Reflection lookups cached by owning type and single path segment name, not by full path.
         /// </summary>
         private readonly Dictionary<string, PropertyInfo> propertyInfosByValuePath = new Dictionary<string, PropertyInfo>();
 
@@ -91,7 +91,10 @@ namespace BelneVel.Controls.FilterDataGrid
                     ? null
                     : GetCollectionViewFilterPredicate();
 
-            CollectionViewSource.GetDefaultView(ItemsSource).Filter = collectionViewFilter;
+            var defaultView = CollectionViewSource.GetDefaultView(ItemsSource);
+
+            if (defaultView != null)
+                defaultView.Filter = collectionViewFilter;
         }
 
         private Predicate<object> GetCollectionViewFilterPredicate()
@@ -144,18 +147,19 @@ namespace BelneVel.Controls.FilterDataGrid
                     return null;
 
                 PropertyInfo propertyInfo;
+                var cacheKey = value.GetType().AssemblyQualifiedName + "|" + propertyName;
 
-                if (propertyInfosByValuePath.ContainsKey(propertyName))
+                if (propertyInfosByValuePath.ContainsKey(cacheKey))
                 {
-                    propertyInfo = propertyInfosByValuePath[propertyName];
+                    propertyInfo = propertyInfosByValuePath[cacheKey];
                 }
                 else
                 {
                     propertyInfo = value.GetType().GetProperty(propertyName);
-                    propertyInfosByValuePath.Add(propertyName, propertyInfo);
+                    propertyInfosByValuePath.Add(cacheKey, propertyInfo);
                 }
 
-                value = propertyInfo.GetValue(value, null);
+                value = propertyInfo?.GetValue(value, null);
             }
 
             return value;
