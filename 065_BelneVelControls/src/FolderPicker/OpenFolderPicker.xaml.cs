@@ -250,7 +250,7 @@ namespace BelneVel.Controls.FolderPicker
         private void ComboBoxTextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
         {
             var name = fileNameComboBox.Text;
-            FileExists = System.IO.File.Exists(name);
+            FileExists = System.IO.Directory.Exists(name);
             FolderName = name;
 
             // The error is attached to the combo box's Tag binding to Dummy, so the error template
@@ -261,7 +261,7 @@ namespace BelneVel.Controls.FolderPicker
                 var binding = fileNameComboBox.GetBindingExpression(TagProperty);
                 if (binding == null) return;
 
-                if (File.Exists(FolderName)) Validation.ClearInvalid(binding);
+                if (Directory.Exists(FolderName)) Validation.ClearInvalid(binding);
                 else Validation.MarkInvalid(binding, new ValidationError(darule, binding, new FileNotFoundException().Message, null));
             }
         }
@@ -296,7 +296,7 @@ namespace BelneVel.Controls.FolderPicker
             {
                 fileNameComboBox.Text = FolderName;
             }
-            if (RecentFolders == null || RecentFolders.Folders == null || RecentFolders.Folders.Any())
+            if (RecentFolders == null || RecentFolders.Folders == null)
                 return;
             RecentFilesList = RecentFolders.LoadFolders().ToList();
             RecentFilesList = RecentFolders.Folders;
