@@ -18,7 +18,7 @@ namespace BelneVel.Controls.FolderPicker
         /// </summary>
         private const string GlobalSharedFiles = "GlobalSharedFolders";
 
-        private IList<string> folders;
+        private IList<string> folders = new List<string>();
 
         private RecentFoldersSettings settings;
         private string settingsKey;
