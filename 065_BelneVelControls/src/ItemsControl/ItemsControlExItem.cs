@@ -73,14 +73,14 @@ namespace BelneVel.Controls.ItemsControl
         }
 
         /// <summary>
-        /// Returns the first descendant, in FindChild order, whose AutomationId value is not null.
-        /// Returns null when there are no descendants.
+        /// Returns the first descendant, in FindChild order, whose AutomationId value is not null or
+        /// empty. Returns null when no descendant has one.
         /// </summary>
         private DependencyObject GetChildWithAutomationId(DependencyObject dependencyObject)
         {
             foreach (var dep in FindChild(dependencyObject))
             {
-                if (dep.GetValue(AutomationProperties.AutomationIdProperty) != null)
+                if (!string.IsNullOrEmpty(dep.GetValue(AutomationProperties.AutomationIdProperty) as string))
                 {
                     return dep;
                 }
