@@ -76,7 +76,7 @@ namespace BelneVel.Controls.MarkupExtensions
             }
 
             // Create list of ComboBox entries from enum entries and their internal resource
-            var values = Enum.GetValues(EnumType);
+            var values = Enum.GetValues(Nullable.GetUnderlyingType(EnumType) ?? EnumType);
             // Entries follow Enum.GetValues order, which sorts by underlying value.
             var result = new List<object>(values.Length);
 
