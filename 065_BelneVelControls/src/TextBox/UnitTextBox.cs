@@ -138,7 +138,7 @@ namespace BelneVel.Controls.TextBox
       // "12 kg", caret 1 removes "2" (1+1 < 3), caret 2 removes nothing.
       if (e.Key == Key.Delete && caretIndex < Text.Length)
       {
-        if (Unit != null && selectionLength <= Text.Length - nonEditableCharLength && caretIndex + selectionLength < Text.Length - Unit.Length)
+        if (selectionLength <= Text.Length - nonEditableCharLength && (Unit == null ? caretIndex + selectionLength <= Text.Length : caretIndex + selectionLength < Text.Length - Unit.Length))
         {
           newValue = Text.Remove(caretIndex, selectionLength);
           Text = newValue;
@@ -156,7 +156,7 @@ namespace BelneVel.Controls.TextBox
         if (caretIndex > 0 && SelectionLength == 0)
           caretIndex--;
 
-        if (Unit != null && selectionLength <= Text.Length - nonEditableCharLength && caretIndex + selectionLength < Text.Length - Unit.Length)
+        if ((SelectionStart > 0 || SelectionLength > 0) && selectionLength <= Text.Length - nonEditableCharLength && (Unit == null ? caretIndex + selectionLength <= Text.Length : caretIndex + selectionLength < Text.Length - Unit.Length))
         {
           newValue = Text.Remove(caretIndex, selectionLength);
           Text = newValue;
@@ -298,7 +298,7 @@ namespace BelneVel.Controls.TextBox
 
     private bool CanInsertText(int position)
     {
-      return Unit == null || position < Text.Length - Unit.Length;
+      return Unit == null ? position <= Text.Length : position < Text.Length - Unit.Length;
     }
 
     private void RefreshText()
