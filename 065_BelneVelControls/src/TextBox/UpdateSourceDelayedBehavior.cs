@@ -66,7 +66,19 @@ namespace BelneVel.Controls.TextBox
       DisposeTimer();
       // One-shot timer: Timeout.Infinite disables repeats. The callback runs on a pool thread, so
       // UpdateSource is invoked on the dispatcher.
-      timer = new Timer(o => UpdateAsync(bindingExpression), null, Delay, Timeout.Infinite);
+      timer = new Timer(o =>
+      {
+        UpdateAsync(bindingExpression);
+        Dispatcher.Invoke((System.Action)(() => DisposeTimer((Timer)o)));
+      });
+      timer.Change(Delay, Timeout.Infinite);
+    }
+
+    private void DisposeTimer(Timer firedTimer)
+    {
+      firedTimer.Dispose();
+      if (timer == firedTimer)
+        timer = null;
     }
 
     private void DisposeTimer()
@@ -83,8 +95,6 @@ namespace BelneVel.Controls.TextBox
       // Rechecked, because the binding's state may have changed during the delay.
       if (BindingCanProceed(bindingExpression))
         Dispatcher.Invoke((System.Action)bindingExpression.UpdateSource);
-
-      timer.Dispose();
     }
   }
 }
