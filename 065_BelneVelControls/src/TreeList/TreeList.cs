@@ -181,7 +181,12 @@ namespace BelneVel.Controls.TreeList
             }
 
             // count from parent row for row index
-            var insertRowIndex = rowIndex == -1 ? Rows.Count : rowIndex + index + 1;
+            var insertRowIndex = rowIndex == -1 ? Rows.Count : rowIndex + 1;
+            if (rowIndex != -1 && index > 0)
+            {
+                var previous = parent.Children[index - 1];
+                insertRowIndex = Rows.IndexOf(previous) + 1 + (previous.IsExpanded ? previous.VisibleChildrenCount : 0);
+            }
             Rows.Insert(insertRowIndex, child);
         }
 
