@@ -18,11 +18,13 @@ namespace BelneVel.PartialProjectHandler.ImportWizard.Sim
     {
         private readonly IServiceProvider serviceProvider;
         private readonly IDeviceController deviceController;
+        private readonly IPartialProjectImporter importer;
 
-        public ImportFieldbusConfigFromPartialProject(IServiceProvider serviceProvider, IDeviceController deviceController)
+        public ImportFieldbusConfigFromPartialProject(IServiceProvider serviceProvider, IDeviceController deviceController, IPartialProjectImporter importer = null)
         {
             this.serviceProvider = serviceProvider;
             this.deviceController = deviceController;
+            this.importer = importer;
         }
 
         private ISyritiaFdtContainer FdtContainer => serviceProvider.GetService(typeof(ISyritiaFdtContainer)) as ISyritiaFdtContainer;
@@ -113,11 +115,12 @@ namespace BelneVel.PartialProjectHandler.ImportWizard.Sim
 
         /// <summary>
         /// Drives the filter like the interactive wizard would, advancing two pages and selecting
-        /// nodes before Finish. I/O offsets come from the default import parameters.
+        /// nodes before Finish. I/O offsets come from the importer given at construction, or else
+        /// from the default import parameters.
         /// </summary>
         private void ImportPartialProject(string fileDialogFile)
         {
-            var importer = new PartialProjectIntoProjectImporter(ObjectStore, FdtMediator, FdtContainer) {
+            var importer = this.importer ?? new PartialProjectIntoProjectImporter(ObjectStore, FdtMediator, FdtContainer) {
                 OffsetControlLauncher = new PartialProjectOffsetControlLauncher(DeviceImportParameters.Default)
             };
             var importPartialProjectFilter = new ImportPartialProjectFilter(serviceProvider, importer, deviceController) {

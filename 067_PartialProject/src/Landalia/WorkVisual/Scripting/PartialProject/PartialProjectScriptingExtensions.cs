@@ -125,8 +125,8 @@ namespace Landalia.WorkVisual.Scripting.PartialProject
             ImportFieldbusConfigFromPartialProject filter;
             var importer = container.Create<PartialProjectIntoProjectImporter>();
 
-            // With null parameters no scripting launcher is set, and the importer keeps whatever
-            // launcher it already had.
+            // With null parameters no scripting launcher is set and the importer is not
+            // registered, so the filter imports with the default import parameters.
             if(parameters != null)
             {
                 importer.OffsetControlLauncher = new ScriptingOffsetControlLauncher(parameters);
@@ -135,6 +135,10 @@ namespace Landalia.WorkVisual.Scripting.PartialProject
             using (var lifetimeContext = new LifetimeContext(container as IExtendedContainer))
             {
                 lifetimeContext.Register<IDeviceController>(deviceController);
+                if(parameters != null)
+                {
+                    lifetimeContext.Register<IPartialProjectImporter>(importer);
+                }
                 filter = container.Create<ImportFieldbusConfigFromPartialProject>();
             }
 
