@@ -100,7 +100,7 @@ namespace BelneVel.EditorsAdapter.Commands
                         // Paths that are not file URIs are turned into an archive file URI first,
                         // then placed under the filejump scheme.
                         Uri uri = ExternalFilesUtilities.CreateArchiveFileUri(editor.FilePath);
-                        output = new Uri(new Uri("filejump://"), uri);
+                        output = new Uri("filejump://" + uri.ToString());
                     }
                 }
             }
