@@ -106,9 +106,12 @@ namespace BelneVel.EditorsAdapter.Commands
 
             if (workspaceManagement.ActiveWorkspace.SystemName == workspaceProgramming)
             {
-                // In programming, only solution editors are saved; stand-alone frames are left
-                // untouched although they enable the command.
+                // In programming, solution editors and modified stand-alone frames are saved.
                 SaveObjectStoreEditors();
+                foreach (var editor in StandAloneEditors().Where(e => e.IsModified))
+                {
+                    editor.Save();
+                }
                 return;
             }
 
