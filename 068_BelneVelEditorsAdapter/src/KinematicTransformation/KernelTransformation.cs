@@ -114,10 +114,19 @@ namespace BelneVel.EditorsAdapter.KinematicTransformation
             var position = CurrentSession.KernelSystem.CreatePosition(cartesianPosition.X, cartesianPosition.Y, cartesianPosition.Z,
                                     cartesianPosition.A, cartesianPosition.B, cartesianPosition.C, cartesianPosition.Status, cartesianPosition.Turn);
 
-            // Only E1 is carried into the kernel position; E2 to E6 of the input are not passed
-            // on.
+            // E1 to E6 of the input are carried into the kernel position when they hold a value.
             if (cartesianPosition.E1.HasValue)
                 position.E1 = cartesianPosition.E1.Value;
+            if (cartesianPosition.E2.HasValue)
+                position.E2 = cartesianPosition.E2.Value;
+            if (cartesianPosition.E3.HasValue)
+                position.E3 = cartesianPosition.E3.Value;
+            if (cartesianPosition.E4.HasValue)
+                position.E4 = cartesianPosition.E4.Value;
+            if (cartesianPosition.E5.HasValue)
+                position.E5 = cartesianPosition.E5.Value;
+            if (cartesianPosition.E6.HasValue)
+                position.E6 = cartesianPosition.E6.Value;
             return position;
         }
 
