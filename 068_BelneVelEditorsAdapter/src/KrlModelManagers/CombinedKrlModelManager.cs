@@ -153,21 +153,21 @@ namespace BelneVel.EditorsAdapter.KrlModelManagers
         /// <inheritdoc />
         public void SuppressUpdate(string fileOrModelPath)
         {
-            // Unlike the queries above, these calls do not guard against a null handler and will
-            // throw a NullReferenceException during a switch phase.
-            krlModelManagerSwitch.GetHandler(fileOrModelPath).SuppressUpdate(fileOrModelPath);
+            // Like the queries above, these calls are skipped when no handler is available
+            // during a switch phase.
+            krlModelManagerSwitch.GetHandler(fileOrModelPath)?.SuppressUpdate(fileOrModelPath);
         }
 
         /// <inheritdoc />
         public void ResumeUpdate(string fileOrModelPath)
         {
-            krlModelManagerSwitch.GetHandler(fileOrModelPath).ResumeUpdate(fileOrModelPath);
+            krlModelManagerSwitch.GetHandler(fileOrModelPath)?.ResumeUpdate(fileOrModelPath);
         }
 
         /// <inheritdoc />
         public void Update(string filePath)
         {
-            krlModelManagerSwitch.GetHandler(filePath).Update(filePath);
+            krlModelManagerSwitch.GetHandler(filePath)?.Update(filePath);
         }
 
         /// <summary>
