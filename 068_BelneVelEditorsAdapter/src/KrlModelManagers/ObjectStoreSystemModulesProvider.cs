@@ -161,12 +161,11 @@ namespace BelneVel.EditorsAdapter.KrlModelManagers
         private void OnDeviceControllerPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Only firmware and type changes alter which system modules apply, so only they
-            // trigger a refresh. "Type" is a literal and must match the name the controller
-            // raises.
+            // trigger a refresh. Both names match the properties the controller raises.
             switch (e.PropertyName)
             {
                 case nameof(IDeviceController.FirmwareVersion):
-                case "Type":
+                case nameof(IDeviceController.ControllerType):
                     RaiseSystemModulesChanged();
                     break;
             }
