@@ -18,8 +18,9 @@ namespace BelneVel.WorkVisual.Trace.Config.View.Behaviour
 
 			if (selector != null)
 			{
-				// Every change of the command value adds another handler, so a reassigned command
-				// runs several times per selection.
+				// Any earlier handler is removed first, so a reassigned command runs once per
+				// selection.
+				selector.SelectionChanged -= SelectionChanged;
 				selector.SelectionChanged += SelectionChanged;
 			}
 		}
