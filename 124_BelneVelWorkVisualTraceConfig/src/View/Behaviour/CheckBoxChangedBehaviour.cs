@@ -26,8 +26,10 @@ namespace BelneVel.WorkVisual.Trace.Config.View.Behaviour
                 return;
             }
 
-            // Handlers are added again on every change of the property value and never removed, so
-            // each reassignment makes the command run once more per toggle.
+            // Any earlier handlers are removed first, so a reassignment still runs the command once
+            // per toggle.
+            checkBox.Checked -= StateChanged;
+            checkBox.Unchecked -= StateChanged;
             checkBox.Checked += StateChanged;
             checkBox.Unchecked += StateChanged;
         }
