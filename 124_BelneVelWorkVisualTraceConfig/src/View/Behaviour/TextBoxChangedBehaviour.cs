@@ -21,8 +21,8 @@ namespace BelneVel.WorkVisual.Trace.Config.View.Behaviour
 
 			if (textBox != null)
 			{
-				// Every change of the command value subscribes again and the handler is never
-				// removed.
+				// Any earlier handler is removed first, so the command runs once per text change.
+				textBox.TextChanged -= TextChanged;
 				textBox.TextChanged += TextChanged;
 			}
 		}
