@@ -403,7 +403,7 @@ namespace BelneVel.KrlInterpreter.Memory
             var list = new List<string>(paths.Count - 1);
             list.AddRange(paths.Skip(1));
 
-            return comp.GetValue<T>(list);
+            return comp.GetValue<T>(list, defaultValue);
         }
 
         /// <summary>
