@@ -452,9 +452,9 @@ namespace BelneVel.KrlInterpreter.Memory
 
             var restPaths = new List<string>(paths.Count - 1);
             restPaths.AddRange(paths.Skip(1));
-            // The default callback is not passed on, so a missing or uninitialized deeper
-            // component throws even when a default was given.
-            return structure.GetValue<T>(restPaths);
+            // The default callback is passed on, so a missing or uninitialized deeper component
+            // also returns the default.
+            return structure.GetValue<T>(restPaths, defaultValue);
         }
 
         /// <summary>
