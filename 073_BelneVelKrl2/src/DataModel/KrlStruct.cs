@@ -351,7 +351,7 @@ namespace BelneVel.Krl2.DataModel
       }
 
       if (component.Value is KrlStruct innerStructure)
-        return innerStructure.GetValue<T>(paths);
+        return innerStructure.GetValue<T>(paths, defaultValue);
 
       throw new ArgumentException("Can not resolve path '" + string.Join(".", paths) + "' on object of type " + component.GetType().Name);
     }
