@@ -48,7 +48,7 @@ namespace LanviTix.ProgrammingCore
             {
                 // Indices beyond the sim port count are ignored, so controller outputs that have
                 // no sim port are dropped.
-                if (index >= simOutputs.PortCount)
+                if (index >= simOutputs.StartIndex + simOutputs.PortCount)
                 {
                     return;
                 }
