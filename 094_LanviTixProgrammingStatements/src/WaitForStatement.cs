@@ -55,15 +55,15 @@ namespace LanviTix.Programming.Statements
         private IEnumerable<string> GetAutoCompletionItems()
         {
             var firstDigitalInput = Routine.Program.Executor.DigitalInputSignals.StartIndex;
-            // The upper bound is PortCount minus StartIndex, e.g. StartIndex 1 and PortCount 16
-            // give $IN[1] to $IN[15].
-            var lastDigitalInput = Routine.Program.Executor.DigitalInputSignals.PortCount - firstDigitalInput;
+            // The upper bound is StartIndex plus PortCount minus one, e.g. StartIndex 1 and
+            // PortCount 16 give $IN[1] to $IN[16].
+            var lastDigitalInput = firstDigitalInput + Routine.Program.Executor.DigitalInputSignals.PortCount - 1;
             for (var i = firstDigitalInput; i <= lastDigitalInput; i++)
                 yield return $"$IN[{i}]";
             
             var firstDigitalOutput = Routine.Program.Executor.DigitalOutputSignals.StartIndex;
             // Same bound rule as the inputs, derived from the digital output signals.
-            var lastDigitalOutput = Routine.Program.Executor.DigitalOutputSignals.PortCount - firstDigitalOutput;
+            var lastDigitalOutput = firstDigitalOutput + Routine.Program.Executor.DigitalOutputSignals.PortCount - 1;
             for (var i = firstDigitalOutput; i <= lastDigitalOutput; i++)
                 yield return $"$OUT[{i}]";
             
