@@ -281,11 +281,11 @@ namespace LanviTix.Programming.Statements
             switch (this.SignalType)
             {
                 case SignalType.Boolean:
-                    // The number of ports above the start index, e.g. port count 4096 with start
-                    // index 1 gives 4095.
-                    return this.Statement.Routine.Program.Executor.DigitalInputSignals.PortCount - this.Statement.Routine.Program.Executor.DigitalInputSignals.StartIndex;
+                    // The last port from the start index, e.g. port count 4096 with start index 1
+                    // gives 4096.
+                    return this.Statement.Routine.Program.Executor.DigitalInputSignals.PortCount + this.Statement.Routine.Program.Executor.DigitalInputSignals.StartIndex - 1;
                 case SignalType.Bool16:
-                    return this.Statement.Routine.Program.Executor.DigitalOutputSignals.PortCount - this.Statement.Routine.Program.Executor.DigitalOutputSignals.StartIndex;
+                    return this.Statement.Routine.Program.Executor.DigitalOutputSignals.PortCount + this.Statement.Routine.Program.Executor.DigitalOutputSignals.StartIndex - 1;
                 case SignalType.AnalogInput:
                 case SignalType.AnalogOutput:
                     // Analog signals use a fixed range of 32 ports.
