@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using BelneVel.WorkVisualUpdaterComponent;
 using BelneVel.WorkVisualUpdaterComponent.StartupCheckHandling;
 using BelneVel.WorkVisualUpdaterComponent.UpdateSearchers;
@@ -38,6 +39,21 @@ namespace Update.Tests
             Assert.Equal(new Version(8, 0, 0, current.Revision + 100), offered.Version);
             Assert.Equal(Path.Combine(root, "WorkVisual", offered.VersionName), model.PrepareInstallation(offered));
             Assert.False(model.IsSearching);
+        }
+
+        /// <summary>
+        /// A newer build whose number has more digits (1000 after the installed 950) is found, though its folder name
+        /// sorts before the older build 940 as text.
+        /// </summary>
+        [Fact]
+        public void UpdateSearch_FindsANewerBuildWithMoreDigits()
+        {
+            Setup("pinkWorkVisual_V8.0.0_Build940", true);
+            Setup("pinkWorkVisual_V8.0.0_Build1000", true);
+            var searcher = new DirectoryUpdateSearcher(root, "WorkVisual", new Version(8, 0, 0, 950), "WorkVisual") { BuildPrefix = "pink" };
+
+            var found = Assert.Single(searcher.GetUpdateInfos(CancellationToken.None));
+            Assert.Equal(new Version(8, 0, 0, 1000), found.Version);
         }
 
         private void Setup(string buildLabel, bool withSetup)
