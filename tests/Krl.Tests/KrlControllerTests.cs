@@ -16,10 +16,10 @@ namespace Krl.Tests
     {
         private readonly string root = Path.Combine(Path.GetTempPath(), "krlctrl_" + Guid.NewGuid().ToString("N"));
 
-        private KrlControllerBase Load(string name, string body)
+        private KrlControllerBase Load(string name, string body, string declarations = "")
         {
             Directory.CreateDirectory(Path.Combine(root, "R1", "Program"));
-            File.WriteAllText(Path.Combine(root, "R1", "$OPERATE.dat"), "DEFDAT $OPERATE PUBLIC\r\n" +
+            File.WriteAllText(Path.Combine(root, "R1", "$OPERATE.dat"), "DEFDAT $OPERATE PUBLIC\r\n" + declarations +
                 "DECL GLOBAL BOOL $IN[8]\r\nDECL GLOBAL BOOL $OUT[8]\r\n$IN[5]=FALSE\r\n$OUT[2]=FALSE\r\n$OUT[3]=FALSE\r\n$OUT[4]=FALSE\r\nENDDAT\r\n");
             File.WriteAllText(Path.Combine(root, "R1", "Program", name + ".dat"), "DEFDAT " + name + "\r\nENDDAT\r\n");
             File.WriteAllText(Path.Combine(root, "R1", "Program", name + ".src"), "DEF " + name + "( )\r\n" + body + "END\r\n");
@@ -124,6 +124,22 @@ namespace Krl.Tests
                 WaitUntil(() => interpreter.State == InterpreterState.End);
                 Assert.True((bool)controller.Signals.GetValue(SignalType.DigitalOutput, 2));
                 Assert.DoesNotContain(message, controller.Messages);
+            }
+        }
+
+        /// <summary>
+        /// Read from outside an interpreter, the program name follows $INTERPRETER: 1 is the robot interpreter.
+        /// </summary>
+        [Fact]
+        public void ProgramNameOfTheRobotInterpreterIsReadWhenInterpreterIsOne()
+        {
+            using (var controller = Load("MAIN", "  $OUT[2] = TRUE\r\n",
+                "DECL GLOBAL INT $INTERPRETER=1\r\nDECL GLOBAL CHAR $PRO_NAME[24]\r\n"))
+            {
+                controller.Select(InterpreterType.Robot, "MAIN");
+
+                var name = controller.Variables.GetVariable(new BelneVel.KrlController.Core.Memory.VariableIdentifier("$PRO_NAME[]"));
+                Assert.Equal("MAIN", name.Value);
             }
         }
 
