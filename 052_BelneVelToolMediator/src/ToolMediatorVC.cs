@@ -433,11 +433,13 @@ namespace BelneVel.ToolMediator
                     throw new ArgumentException("Argument type is unknown!", "project");
                 }
 
-                currentProject = project;
                 // No content checks here (false, false), so any archive folder is accepted as the
                 // save target.
-                currentProjectPath = GetProjectPath(project, false, false);
-                currentProjectName = GetProjectName(project, false, false);
+                string projectPath = GetProjectPath(project, false, false);
+                string projectName = GetProjectName(project, false, false);
+                currentProject = project;
+                currentProjectPath = projectPath;
+                currentProjectName = projectName;
             }
             else
             {
