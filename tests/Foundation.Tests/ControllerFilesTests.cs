@@ -75,5 +75,30 @@ namespace Foundation.Tests
             Assert.Contains(directory.Files, f => f.Name == "a.src");
             Assert.Contains(directory.Directories, d => d.Name == "System");
         }
+
+        [Fact]
+        public void GetDirectory_ListsASubDirectoryThatHoldsOnlyFurtherSubDirectories()
+        {
+            byte[] archive;
+            using (MemoryStream memory = new MemoryStream())
+            {
+                using (ZipArchive zip = new ZipArchive(memory, ZipArchiveMode.Create, true))
+                {
+                    Add(zip, "index.xml", "<index><map><m i='0' f='b.src'/><m i='1' f='INTERNAT/KRCSETUP/KRC/ROBOTER/KRC/R1/Program/Sub/b.src'/>" +
+                        "<m i='2' f='v1/b.src'/></map><files><f i='0' n='0' r='1' a='2'/></files><versions><version v='8.5.0.0'>0</version></versions></index>");
+                    Add(zip, "v1/b.src", "DEF b()");
+                }
+                archive = memory.ToArray();
+            }
+            IDefaultFileProvider provider = new FileProviderBuilder()
+                .WithKssFiles(() => new MemoryStream(archive))
+                .WithVssFiles(() => new MemoryStream(archive))
+                .Done();
+
+            IControllerDirectory program = Assert.Single(provider.GetDirectory("KRC:/R1", "KRC4", "8.5").Directories);
+
+            Assert.Equal("Program", program.Name);
+            Assert.Equal("Sub", Assert.Single(program.Directories).Name);
+        }
     }
 }
