@@ -62,5 +62,18 @@ namespace AddOns3D.Tests
             Spaces[2] = (false, 130, 170);
             Assert.Empty(OperationAreasOfAxis1());
         }
+
+        [Fact]
+        public void ProtectedZonesThatOverlapInAChainCutTheWindowOnce()
+        {
+            Spaces.Clear();
+            Spaces[1] = (false, -50, 120);
+            Spaces[2] = (true, 0, 10);
+            Spaces[3] = (true, 5, 20);
+            Spaces[4] = (true, 15, 30);
+
+            var areas = OperationAreasOfAxis1().Select(a => (a.LowerBound, a.UpperBound)).ToList();
+            Assert.Equal(new[] { (-50.0, 0.0), (30.0, 120.0) }, areas);
+        }
     }
 }
