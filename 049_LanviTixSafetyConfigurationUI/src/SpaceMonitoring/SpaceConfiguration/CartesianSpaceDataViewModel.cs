@@ -21,9 +21,9 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceConfiguration
         private readonly uint spaceNumber;
 
         /// <summary>
-        /// True only while LoadSelectedSpaceData copies the stored values in. It stops the
-        /// position, orientation, reference and size setters from writing those same values
-        /// straight back to the service.
+        /// True while LoadSelectedSpaceData or a service event handler copies the stored values in.
+        /// It stops the position, orientation, reference and size setters from writing those same
+        /// values straight back to the service.
         /// </summary>
         private bool initializingCoupledProperties;
         private double originA;
@@ -477,9 +477,11 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceConfiguration
                 if (spaceCartesianOriginOrientation is null)
                     return;
 
+                initializingCoupledProperties = true;
                 OriginA = spaceCartesianOriginOrientation.OriginA.Value;
                 OriginB = spaceCartesianOriginOrientation.OriginB.Value;
                 OriginC = spaceCartesianOriginOrientation.OriginC.Value;
+                initializingCoupledProperties = false;
                 OriginAUnit = spaceCartesianOriginOrientation.OriginA.Unit;
                 OriginBUnit = spaceCartesianOriginOrientation.OriginB.Unit;
                 OriginCUnit = spaceCartesianOriginOrientation.OriginC.Unit;
@@ -492,12 +494,12 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceConfiguration
             CheckValidationResult(nameof(OriginA), e.OriginValidationInfo.OriginAValidation);
             CheckValidationResult(nameof(OriginB), e.OriginValidationInfo.OriginBValidation);
             CheckValidationResult(nameof(OriginC), e.OriginValidationInfo.OriginCValidation);
-            // Assigning through the setters sends the validated values back to the service if they
-            // differ from the current fields. Values that already match stop at the equality
-            // check.
+            // The flag keeps the setters from sending a partial triple back to the service.
+            initializingCoupledProperties = true;
             OriginA = e.OriginValidationInfo.OriginAValidation.ValidatedValue;
             OriginB = e.OriginValidationInfo.OriginBValidation.ValidatedValue;
             OriginC = e.OriginValidationInfo.OriginCValidation.ValidatedValue;
+            initializingCoupledProperties = false;
             OriginAUnit = e.OriginValidationInfo.OriginAValidation.Unit;
             OriginBUnit = e.OriginValidationInfo.OriginBValidation.Unit;
             OriginCUnit = e.OriginValidationInfo.OriginCValidation.Unit;
@@ -518,23 +520,26 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceConfiguration
                 var cartesianOriginPosition = sender as ISafetySpaceCartesianOriginPositionDto;
                 if (cartesianOriginPosition is null)
                     return;
+                initializingCoupledProperties = true;
                 OriginX = cartesianOriginPosition.OriginX.Value;
                 OriginY = cartesianOriginPosition.OriginY.Value;
                 OriginZ = cartesianOriginPosition.OriginZ.Value;
+                initializingCoupledProperties = false;
                 OriginXUnit = cartesianOriginPosition.OriginX.Unit;
                 OriginYUnit = cartesianOriginPosition.OriginY.Unit;
                 OriginZUnit = cartesianOriginPosition.OriginZ.Unit;
                 return;
             }
 
-            // These setters are not blocked by the initializing flag, so validated coordinates
-            // that differ are written back as a full triple.
+            // The flag keeps the setters from sending a partial triple back to the service.
             CheckValidationResult(nameof(OriginX), e.OriginValidationInfo.OriginXValidation);
             CheckValidationResult(nameof(OriginY), e.OriginValidationInfo.OriginYValidation);
             CheckValidationResult(nameof(OriginZ), e.OriginValidationInfo.OriginZValidation);
+            initializingCoupledProperties = true;
             OriginX = e.OriginValidationInfo.OriginXValidation.ValidatedValue;
             OriginY = e.OriginValidationInfo.OriginYValidation.ValidatedValue;
             OriginZ = e.OriginValidationInfo.OriginZValidation.ValidatedValue;
+            initializingCoupledProperties = false;
             OriginXUnit = e.OriginValidationInfo.OriginXValidation.Unit;
             OriginYUnit = e.OriginValidationInfo.OriginYValidation.Unit;
             OriginZUnit = e.OriginValidationInfo.OriginZValidation.Unit;
@@ -559,7 +564,7 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceConfiguration
 
         /// <summary>
         /// The size event covers all six limits at once. Both branches assign the maxima and minima
-        /// one by one, and each assignment can resend its whole point.
+        /// one by one, with the flag set so that no assignment resends its whole point.
         /// </summary>
         private void AppService_SizeChanged(object sender, CartesianSpaceEventArgs e)
         {
@@ -571,12 +576,14 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceConfiguration
                 var cartesianSpaceSize = sender as ISafetySpaceCartesianSizeDto;
                 if (cartesianSpaceSize is null)
                     return;
+                initializingCoupledProperties = true;
                 XMax = cartesianSpaceSize.XMax.Value;
                 XMin = cartesianSpaceSize.XMin.Value;
                 YMax = cartesianSpaceSize.YMax.Value;
                 YMin = cartesianSpaceSize.YMin.Value;
                 ZMax = cartesianSpaceSize.ZMax.Value;
                 ZMin = cartesianSpaceSize.ZMin.Value;
+                initializingCoupledProperties = false;
                 XMaxUnit = cartesianSpaceSize.XMax.Unit;
                 XMinUnit = cartesianSpaceSize.XMin.Unit;
                 YMaxUnit = cartesianSpaceSize.YMax.Unit;
@@ -586,20 +593,21 @@ namespace LanviTix.SafetyConfiguration.UI.SpaceMonitoring.SpaceConfiguration
                 return;
             }
 
-            // All six validations are recorded before any value changes. An error on one axis is
-            // therefore visible even if another axis's setter triggers a new write.
+            // All six validations are recorded before any value changes.
             CheckValidationResult(nameof(XMax), e.SizeValidationInfo.XMaxValidation);
             CheckValidationResult(nameof(XMin), e.SizeValidationInfo.XMinValidation);
             CheckValidationResult(nameof(YMax), e.SizeValidationInfo.YMaxValidation);
             CheckValidationResult(nameof(YMin), e.SizeValidationInfo.YMinValidation);
             CheckValidationResult(nameof(ZMax), e.SizeValidationInfo.ZMaxValidation);
             CheckValidationResult(nameof(ZMin), e.SizeValidationInfo.ZMinValidation);
+            initializingCoupledProperties = true;
             XMax = e.SizeValidationInfo.XMaxValidation.ValidatedValue;
             XMin = e.SizeValidationInfo.XMinValidation.ValidatedValue;
             YMax = e.SizeValidationInfo.YMaxValidation.ValidatedValue;
             YMin = e.SizeValidationInfo.YMinValidation.ValidatedValue;
             ZMax = e.SizeValidationInfo.ZMaxValidation.ValidatedValue;
             ZMin = e.SizeValidationInfo.ZMinValidation.ValidatedValue;
+            initializingCoupledProperties = false;
             XMaxUnit = e.SizeValidationInfo.XMaxValidation.Unit;
             XMinUnit = e.SizeValidationInfo.XMinValidation.Unit;
             YMaxUnit = e.SizeValidationInfo.YMaxValidation.Unit;
