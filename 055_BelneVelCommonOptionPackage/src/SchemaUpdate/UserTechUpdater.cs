@@ -77,11 +77,13 @@ namespace BelneVel.Common.OptionPackage.SchemaUpdate
                 }
 
                 var distinctRootDirectories = GetDistinctRootDirectories(kfdFiles);
+                var copiedRootDirectories = new List<DirectoryInfo>();
 
                 // move realized folder structure into the option package
                 foreach (var kfdContainingDirectory in distinctRootDirectories)
                 {
                     var forms = kfdContainingDirectory.GetFiles();
+                    var copied = true;
 
                     // Image paths must be rewritten before the files are moved, while they still
                     // sit at their old paths.
@@ -90,9 +92,9 @@ namespace BelneVel.Common.OptionPackage.SchemaUpdate
                     foreach (var formDirectory in kfdContainingDirectory.GetDirectories())
                     {
                         IOptionPackageDirectory newDirectory;
-                        // Errors collected here are discarded, so a subfolder that cannot be added
-                        // is skipped silently.
-                        optionPackage.UserTechDirectory.TryAddExistingDirectory(formDirectory.FullName, new Collection<ErrorMessage>(), out newDirectory);
+                        // Errors collected here are discarded; a subfolder that cannot be added
+                        // keeps its root folder from being cleared below.
+                        copied &= optionPackage.UserTechDirectory.TryAddExistingDirectory(formDirectory.FullName, new Collection<ErrorMessage>(), out newDirectory);
                     }
 
                     foreach (var resourceFile in forms)
@@ -100,11 +102,16 @@ namespace BelneVel.Common.OptionPackage.SchemaUpdate
                         optionPackage.UserTechDirectory.AddExistingFile(resourceFile.FullName);
                     }
 
+                    if (copied)
+                    {
+                        copiedRootDirectories.Add(kfdContainingDirectory);
+                    }
+
                     progress.Progress(1);
                 }
 
                 // clear directories from old structure
-                foreach (var kfdContainingDirectory in distinctRootDirectories)
+                foreach (var kfdContainingDirectory in copiedRootDirectories)
                 {
                     KopDirectoryCleaner.ClearDirectory(optionPackage, kfdContainingDirectory);
                 }
