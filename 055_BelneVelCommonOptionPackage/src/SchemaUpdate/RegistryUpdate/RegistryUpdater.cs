@@ -166,9 +166,9 @@ namespace BelneVel.Common.OptionPackage.SchemaUpdate.RegistryUpdate
             }
 
             var lines = File.ReadAllLines(iniFilePath).ToList();
-            // First throws when no line contains the entry, and the exception goes up to the catch
-            // in Update.
-            string iniLine = lines.First(s => s.Contains(string.Format("{0}", regFile).Trim()));
+            // Comment lines are skipped. First throws when no other line contains the entry, and the
+            // exception goes up to the catch in Update.
+            string iniLine = lines.First(s => !s.TrimStart().StartsWith(";") && s.Contains(string.Format("{0}", regFile).Trim()));
             if (!string.IsNullOrEmpty(iniLine))
             {
                 lines.RemoveAt(lines.IndexOf(iniLine));
