@@ -253,10 +253,11 @@ namespace BelneVel.KrcOnline.Deployment.ViewModel
         {
             DebugLogger.WriteError(exception);
             var aggregateException = exception as AggregateException;
-            if (aggregateException != null)
+            if (aggregateException != null && !ReferenceEquals(aggregateException.GetBaseException(), aggregateException))
             {
                 // GetBaseException unwraps the exception thrown inside Deploy, so the branches
-                // below match on its real type instead of the wrapper.
+                // below match on its real type instead of the wrapper. An aggregate of several
+                // exceptions is its own base exception and is handled as any other exception.
                 HandleException(aggregateException.GetBaseException());
             }
             else if (exception is LocalizedException localizedException)
