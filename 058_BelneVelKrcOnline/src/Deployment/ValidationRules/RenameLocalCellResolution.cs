@@ -35,11 +35,11 @@ namespace BelneVel.KrcOnline.Deployment.ValidationRules
         /// <inheritdoc />
         public override void ResolveOverride()
         {
-            // The local cell takes the online cell's name and description. The name is used for
-            // both the identifier and the display name, so they stay in step.
+            // The local cell takes the online cell's id as its identifier, so it matches the
+            // devices' CellId, and the online cell's name and description.
             var cellDescription = new CellDescription(deviceInfo);
 
-            theCell.Identifier = cellDescription.Name;
+            theCell.Identifier = cellDescription.Id;
             theCell.DisplayName = cellDescription.Name;
             theCell.Description = cellDescription.Description;
         }
