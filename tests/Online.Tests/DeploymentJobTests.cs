@@ -142,6 +142,23 @@ namespace Online.Tests
             Assert.Empty(validator.Validate(targets));
         }
 
+        /// <summary>
+        /// The controller name rule reads the project's firmware version as the other rules do: a version with a
+        /// prefix ("V8.6.0") is 8.6.0, so a controller whose name differs from the robot's is a conflict, and the
+        /// validation goes on.
+        /// </summary>
+        [Fact]
+        public void AControllerNameConflictIsFoundForAFirmwareVersionWithAPrefix()
+        {
+            var controller = new Mock<IDeviceController>();
+            controller.Setup(c => c.FirmwareVersion).Returns("V8.6.0");
+            controller.Setup(c => c.DisplayName).Returns("KRC1");
+            var rule = new ControllerNameIsRobotNameValidationRule(new Mock<IDeviceWatcher>().Object);
+
+            var conflict = Assert.Single(rule.Validate(Pair(controller.Object, new FullDeviceInfo("krc", "cell") { Name = "Robot" })));
+            Assert.Equal(ConflictType.ControllerNameMismatch, conflict.ConflictType);
+        }
+
         private static List<KeyValuePair<IDeviceController, FullDeviceInfo>> Pair(IDeviceController controller, FullDeviceInfo device) =>
             new List<KeyValuePair<IDeviceController, FullDeviceInfo>> { new KeyValuePair<IDeviceController, FullDeviceInfo>(controller, device) };
 
