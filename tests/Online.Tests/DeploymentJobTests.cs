@@ -159,6 +159,23 @@ namespace Online.Tests
             Assert.Equal(ConflictType.ControllerNameMismatch, conflict.ConflictType);
         }
 
+        /// <summary>
+        /// A target whose deployment fails with several errors at once shows the failure text and passes the
+        /// failure on.
+        /// </summary>
+        [Fact]
+        public void ADeploymentFailingWithSeveralErrorsShowsTheFailure()
+        {
+            var target = new Mock<ITargetInfo>();
+            target.As<ICanDeployConfiguration>()
+                .Setup(t => t.Deploy(It.IsAny<ITargetProgress>(), It.IsAny<System.Threading.CancellationToken>()))
+                .Throws(new AggregateException(new InvalidOperationException("first"), new InvalidOperationException("second")));
+            var viewModel = new TargetDeploymentViewModel(target.Object);
+
+            Assert.Throws<AggregateException>(() => viewModel.Deploy(System.Threading.CancellationToken.None));
+            Assert.Equal(BelneVel.KrcOnline.Properties.Resources.TargetDeploymentFailed, viewModel.ProgressText);
+        }
+
         private static List<KeyValuePair<IDeviceController, FullDeviceInfo>> Pair(IDeviceController controller, FullDeviceInfo device) =>
             new List<KeyValuePair<IDeviceController, FullDeviceInfo>> { new KeyValuePair<IDeviceController, FullDeviceInfo>(controller, device) };
 
