@@ -23,7 +23,7 @@ namespace Syritia.ObjectStoreViews
     {
         /// <summary>
         /// All events use this control as sender, not the inner tree. The object arguments come
-        /// from the provider, except DoubleClickObject.
+        /// from the provider.
         /// </summary>
         public event EventHandler<StructureViewEventArgs> SelectedObjectChanged;
         public event EventHandler<StructureViewEventArgs> DoubleClickObject;
@@ -539,11 +539,9 @@ namespace Syritia.ObjectStoreViews
             TreeNodeAdv node = innerTreeView.GetNodeAtPoint(p);
             if (node != null)
             {
-                object treeObject = node.Tag;
+                object treeObject = StructureProvider.GetObject(node.Tag);
                 if (this.DoubleClickObject != null)
                 {
-                    // Unlike AfterCheck and DragDrop, the node tag is passed as it is, without
-                    // StructureProvider.GetObject.
                     this.DoubleClickObject.Invoke(this, new StructureViewEventArgs(treeObject, node.IsSelected, node.Checked));
                 }
             }
