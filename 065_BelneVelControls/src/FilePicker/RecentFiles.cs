@@ -34,7 +34,7 @@ namespace BelneVel.Controls.FilePicker
         private const string globalSharedFiles = "GlobalSharedFiles";
         private RecentFilesSettings settings;
         private string settingsKey;
-        private IList<string> files;
+        private IList<string> files = new List<string>();
 
         /// <summary>
         /// Initializes a new instance of the <see cref="RecentFiles"/> class.
@@ -63,7 +63,7 @@ namespace BelneVel.Controls.FilePicker
         /// </summary>
         public void SaveFiles()
         {
-            // Files must have been set, by LoadFiles or the setter, before saving.
+            // Files starts empty, so saving before LoadFiles or the setter stores an empty list.
             var recentFiles = Files.Where(x => !string.IsNullOrWhiteSpace(x)).ToList();
             var newRecents = new StringCollection();
             // Blanks are removed before the limit is applied. With a limit of 10 and 12 entries, 3
