@@ -105,8 +105,8 @@ namespace BelneVel.SafetyConfig.WorkVisualView
             if (e.Key == Key.Delete && pos < Text.Length)
             {
                 // only delete inside the editable part
-                if (Unit != null && length <= Text.Length - nonEditableCharLength &&
-                    pos + length < Text.Length - Unit.Length)
+                if (length <= Text.Length - nonEditableCharLength &&
+                    (Unit == null ? pos + length <= Text.Length : pos + length < Text.Length - Unit.Length))
                 {
                     // always prevent the control defined behavior
                     string text = Text.Remove(pos, length);
@@ -137,8 +137,8 @@ namespace BelneVel.SafetyConfig.WorkVisualView
                 }
 
                 // only delete inside the editable part
-                if (Unit != null && length <= Text.Length - nonEditableCharLength &&
-                    pos + length < Text.Length - Unit.Length)
+                if (length <= Text.Length - nonEditableCharLength &&
+                    (Unit == null ? pos + length <= Text.Length : pos + length < Text.Length - Unit.Length))
                 {
                     //always prevent the control defined behavior
                     string text = Text.Remove(pos, length);
@@ -280,8 +280,8 @@ namespace BelneVel.SafetyConfig.WorkVisualView
         private bool CanInsertText(int position)
         {
             // True only left of the space before the unit. For "12 mm" that means positions 0 to
-            // 2. Without a unit, every position is allowed.
-            return Unit == null || position < Text.Length - Unit.Length;
+            // 2. Without a unit, every position up to the end of the text is allowed.
+            return Unit == null ? position <= Text.Length : position < Text.Length - Unit.Length;
         }
 
         private void RefreshText()
