@@ -160,9 +160,9 @@ namespace BelneVel.Controls.FilePicker
             BindingExpression be = SelectedPath.GetBindingExpression(TextBox.TextProperty);
             if (be == null) return;
             
-            // File.Exists is false for folders and for an empty path, so both are marked as not
-            // found.
-            if (!File.Exists(path))
+            // In folder mode the path must be an existing folder, otherwise an existing file. An
+            // empty path is marked as not found.
+            if (!(PickerType == PickerType.FolderBrowser ? Directory.Exists(path) : File.Exists(path)))
             {
                 Validation.MarkInvalid(be, new ValidationError(_darule, be, "File not found", null));
             }
