@@ -175,9 +175,9 @@ namespace BelneVel.Controls.ImagePicker
         return;
       }
 
-      // File.Exists is false for folders and empty paths, so in folder mode a chosen folder is
-      // flagged too.
-      if (!File.Exists(path))
+      // In folder mode the path must be an existing folder, otherwise an existing file. An empty
+      // path is flagged.
+      if (!(PickerType == PickerType.FolderBrowser ? Directory.Exists(path) : File.Exists(path)))
       {
         Validation.MarkInvalid(expression, new ValidationError(dummyRule, expression, "File not found", null));
       }
