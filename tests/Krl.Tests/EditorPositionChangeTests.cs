@@ -130,6 +130,23 @@ namespace Krl.Tests
             Assert.Matches(@"DECL E6POS XP2=\{X 200[^}]*E1 25\b", dat);
         }
 
+        /// <summary>
+        /// An E3AXIS point that is given a fourth external axis is widened to E6AXIS (an axis type, not E6POS).
+        /// </summary>
+        [Fact]
+        public void AnE3AxisPointGivenAFourthExternalAxisBecomesAnE6AxisPoint()
+        {
+            var model = new KrlModel(new SwallowErrorsStrategy());
+            model.Parse(DatPath, "DEFDAT move\r\nDECL E3AXIS XP1={A1 0.0,A2 -90.0,A3 90.0,A4 0.0,A5 0.0,A6 0.0,E1 10.0}\r\nENDDAT\r\n");
+            IKrlModule module = model.Parse(SrcPath, "DEF move( )\r\nPTP XP1\r\nEND\r\n");
+            var movements = module.SourceFile.MainFunction.Statements.OfType<IKrlMovementStatement>().ToList();
+            var item = new AdjustExternalAxisItemFactory(movements, null).CreateItems().OfType<IAdjustExternalAxisItem>().Single();
+
+            item.Update(old => new ExternalAxisData { E1 = old.E1, E4 = 5 });
+
+            Assert.StartsWith("DECL E6AXIS XP1={A1 0", item.ModifiedKrl);
+        }
+
         [Fact]
         public void AMotionToAnUndeclaredPointIsShownWithItsReasonAndNotApplied()
         {
