@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
+using BelneVel.Atoms.Device;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.DocumentProviders;
 using BelneVel.AtomsServicesInterfaces;
@@ -17,6 +18,7 @@ using BelneVel.Editors.Krl.Analysers;
 using BelneVel.Krl2;
 using BelneVel.Krl2.Analysers;
 using BelneVel.Krl2.ErrorHandling;
+using BelneVel.Krl2.Parsing;
 using Syritia.Components;
 using Syritia.ObjectStore;
 using Syritia.StandardUI;
@@ -100,6 +102,40 @@ namespace Krl.Tests
         }
 
         /// <summary>
+        /// A file document saved before its content was read (the editor's text not yet pulled in) writes the file's
+        /// own content back instead of emptying the file.
+        /// </summary>
+        [Fact]
+        public void AFileDocumentSavedBeforeItsContentWasReadKeepsTheFile()
+        {
+            string dat = Path.Combine(this.folder, "job.dat");
+            File.WriteAllText(dat, "DEFDAT job\r\nDECL INT counter = 0\r\nENDDAT\r\n");
+
+            // DocumentBase.Save only adds a WPF message box on failure (Mono cannot compile it), so its write is run directly.
+            new SavedFileDocument(new FileInfo(dat)).Write();
+
+            Assert.Equal("DEFDAT job\r\nDECL INT counter = 0\r\nENDDAT\r\n", File.ReadAllText(dat));
+        }
+
+        /// <summary>
+        /// The editors' system modules of a project controller are fetched anew when the controller's type changes.
+        /// </summary>
+        [Fact]
+        public void ChangingTheControllersTypeRefreshesItsSystemModules()
+        {
+            var controller = new DeviceController();
+            using (var provider = new ObjectStoreSystemModulesProvider(controller, null, new DirectorySystemModulesCache(this.folder), new DefaultSystemModulesProvider(), null))
+            {
+                int refreshes = 0;
+                provider.SystemModulesChanged += (s, e) => refreshes++;
+
+                controller.ControllerType = "KRC5";
+
+                Assert.Equal(1, refreshes);
+            }
+        }
+
+        /// <summary>
         /// The component's analyser manager runs the analysers fitting the open file's type as the editor does
         /// (a .dat-only analyser is not run on the .src), hands each analyser's results on when it has finished,
         /// and the quick fix for an unused declaration offers its removal and commenting with the code's texts.
@@ -169,6 +205,16 @@ namespace Krl.Tests
                 Assert.Null(manager.GetDebugger(Path.Combine(this.folder, "job.src")));
                 Assert.Empty(manager.Debuggers);
             }
+        }
+
+        private sealed class SavedFileDocument : FileSystemDocument
+        {
+            public SavedFileDocument(FileInfo fileInfo)
+                : base(fileInfo)
+            {
+            }
+
+            public void Write() => this.SaveOverride();
         }
     }
 }
