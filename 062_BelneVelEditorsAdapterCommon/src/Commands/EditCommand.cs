@@ -27,7 +27,7 @@ namespace BelneVel.EditorsAdapter.Common.Commands
         /// </summary>
         public override CommandStates GetCommandState( object context, params object[] parameters)
         {
-            if (!HasAttachedDebugger()) return CommandStates.Executable;
+            if (CurrentEditor != null && !HasAttachedDebugger()) return CommandStates.Executable;
 
             return CommandStates.Disabled;
         }
