@@ -17,7 +17,7 @@ namespace BelneVel.EditorsAdapter.Common.Commands
         public override CommandStates GetCommandState(object context, params object[] parameters)
         {
             // Renaming is blocked while a debugger is attached, before any other check is made.
-            if (HasAttachedDebugger()) return CommandStates.Disabled;
+            if (CurrentEditor != null && HasAttachedDebugger()) return CommandStates.Disabled;
 
             var krlEditor = CurrentEditor as KrlEditor;
             if (krlEditor == null)
