@@ -35,7 +35,7 @@ namespace BelneVel.EditorsAdapter.Commands
         public override CommandStates GetCommandState(object context, params object[] parameters)
         {
             IVariableService variableService;
-            if (!base.TryGetDebuggerVariableService(out variableService))
+            if (base.CurrentEditor == null || !base.TryGetDebuggerVariableService(out variableService))
             {
                 return CommandStates.Disabled;
             }
