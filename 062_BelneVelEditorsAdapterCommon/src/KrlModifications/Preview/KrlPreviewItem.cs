@@ -205,8 +205,15 @@ namespace BelneVel.EditorsAdapter.Common.KrlModifications.Preview
 				this.ModifiedPart = null;
 			}
 
-			// EndOffset - 1 keeps a trailing newline from counting an extra line; an empty
-			// OriginalKrl counts from its own offset.
+			this.UpdateMaxLineCount();
+		}
+
+		/// <summary>
+		/// EndOffset - 1 keeps a trailing newline from counting an extra line; an empty
+		/// OriginalKrl counts from its own offset.
+		/// </summary>
+		private void UpdateMaxLineCount()
+		{
 			int originalLines = this.document.GetLineByOffset(Math.Max(this.OriginalPart.Offset, this.OriginalPart.EndOffset - 1)).LineNumber - this.document.GetLineByOffset(this.OriginalPart.Offset).LineNumber + 1;
 			int modifiedLines = this.ModifiedPart == null ? 0 : this.document.GetLineByOffset(this.ModifiedPart.EndOffset - 1).LineNumber - this.document.GetLineByOffset(this.ModifiedPart.Offset).LineNumber + 1;
 			this.MaxLineCount = Math.Max(originalLines, modifiedLines);
@@ -243,9 +250,7 @@ namespace BelneVel.EditorsAdapter.Common.KrlModifications.Preview
 				string modifiedKrl = this.ModificationItem.ModifiedKrl;
 				this.document.Replace(this.ModifiedPart, modifiedKrl);
 				this.ModifiedPart = new AnchorSegment(this.document, offset, modifiedKrl.Length);
-				int originalLines = this.document.GetLineByOffset(Math.Max(this.OriginalPart.Offset, this.OriginalPart.EndOffset - 1)).LineNumber - this.document.GetLineByOffset(this.OriginalPart.Offset).LineNumber + 1;
-				int modifiedLines = this.document.GetLineByOffset(this.ModifiedPart.EndOffset - 1).LineNumber - this.document.GetLineByOffset(this.ModifiedPart.Offset).LineNumber + 1;
-				this.MaxLineCount = Math.Max(originalLines, modifiedLines);
+				this.UpdateMaxLineCount();
 			}
 		}
 	}
