@@ -320,15 +320,9 @@ namespace LanviTix.SafetyConfiguration.UI.Tools
             SelectedToolViewModel?.Dispose();
             SpherePoolInfo?.Dispose();
 
-            if (!toolsAppService.EvaluateOption(controllerId))
-            {
-                SelectedToolViewModel = null;
-                SpherePoolInfo = null;
-                return;
-            }
-
-            // The editor clears itself if no tool of the controller has any sphere.
-            if (!toolsAppService.GetToolDtos(controllerId).Any(tool => tool.Spheres.Any()))
+            // The editor also clears itself if no tool of the controller has any sphere.
+            if (!toolsAppService.EvaluateOption(controllerId) ||
+                !toolsAppService.GetToolDtos(controllerId).Any(tool => tool.Spheres.Any()))
             {
                 SelectedToolViewModel = null;
                 SpherePoolInfo = null;
