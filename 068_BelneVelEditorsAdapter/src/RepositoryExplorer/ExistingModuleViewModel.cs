@@ -352,6 +352,8 @@ namespace BelneVel.EditorsAdapter.RepositoryExplorer
             // Handlers from a previous Initialize are removed first, so repeated Update(object)
             // calls do not stack subscriptions on the same modification or debug state.
             DetachEvents();
+            OriginalSourceModification = null;
+            OriginalDatModification = null;
             SourceFile = Repository.GetFile(CurrentSourceRepositoryPath);
             bool sourceExists = SourceFile.Exists;
             DatFile = Repository.GetFile(CurrentDatRepositoryPath);
@@ -438,8 +440,7 @@ namespace BelneVel.EditorsAdapter.RepositoryExplorer
 
         private void AttachEvents()
         {
-            // File events are never detached in DetachEvents, so each Initialize adds another
-            // subscription to these file objects.
+            // File events are detached again in DetachEvents before each Initialize.
             SourceFile.Renamed += OnFileRenamed;
             SourceFile.Deleted += OnFileDeleted;
             DatFile.Renamed += OnFileRenamed;
@@ -456,11 +457,25 @@ namespace BelneVel.EditorsAdapter.RepositoryExplorer
                 OriginalDatModification.Removed += OnModificationRemoved;
             }
 
-            if (DebugState != null) DebugState.PropertyChanged += OnDebugStateChanged;
+            if (DebugState != null)
+            {
+                DebugState.PropertyChanged -= OnDebugStateChanged;
+                DebugState.PropertyChanged += OnDebugStateChanged;
+            }
         }
 
         private void DetachEvents()
         {
+            if (SourceFile != null)
+            {
+                SourceFile.Renamed -= OnFileRenamed;
+                SourceFile.Deleted -= OnFileDeleted;
+            }
+            if (DatFile != null)
+            {
+                DatFile.Renamed -= OnFileRenamed;
+                DatFile.Deleted -= OnFileDeleted;
+            }
             if (OriginalSourceModification != null)
             {
                 OriginalSourceModification.TypeChanged -= OnModificationTypeChanged;
