@@ -185,13 +185,13 @@ namespace BelneVel.SignalConnection.Common
 
                 if (this.signalViewService.FocusedConnectionControl == ConnectionControlEnum.Target)
                 {
-                    // First throws if the focused side has no selected signal.
-                    sourceSignal = rightSignals.First();
+                    // Stays null if the focused side has no selected signal.
+                    sourceSignal = rightSignals.FirstOrDefault();
                 }
 
                 if (this.signalViewService.FocusedConnectionControl == ConnectionControlEnum.Source)
                 {
-                    sourceSignal = leftSignals.First();
+                    sourceSignal = leftSignals.FirstOrDefault();
                 }
 
                 return GetSplitCountOneToOneRelation(sourceSignal, targetIecType);
