@@ -324,7 +324,7 @@ namespace BelneVel.SignalConnection.Common.DocumentObjectModels.PcWorxProject
         public uint ToUInt()
         {
             int length = this.length;
-            int start = this.length - 4;
+            int start = Math.Max(0, this.length - 4);
             byte[] data = this.data;
 
             for (int ii = 0; ii < start; ii++)
