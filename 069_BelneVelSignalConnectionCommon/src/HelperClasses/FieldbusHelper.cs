@@ -16,6 +16,9 @@ namespace BelneVel.SignalConnection.Common.HelperClasses
     /// </summary>
     public static class FieldbusHelper
     {
+        [ThreadStatic]
+        private static bool resolvingBitLengthFromDataType;
+
         #region channels
 
         /// <summary>
@@ -63,9 +66,22 @@ namespace BelneVel.SignalConnection.Common.HelperClasses
             }
 
             // Without any explicit length, the width comes from the data type. GetDataType can
-            // call back here for bit, boolean, structure and octetString types, so this fallback
-            // is reached only when that type resolves without needing a length.
-            return ConversionHelper.GetBitWidth(GetDataType(fdtChannel));
+            // call back here for bit, boolean, structure and octetString types; such a nested call
+            // returns 0, so the type then resolves as Unknown.
+            if (resolvingBitLengthFromDataType)
+            {
+                return 0;
+            }
+
+            resolvingBitLengthFromDataType = true;
+            try
+            {
+                return ConversionHelper.GetBitWidth(GetDataType(fdtChannel));
+            }
+            finally
+            {
+                resolvingBitLengthFromDataType = false;
+            }
         }
 
         /// <summary>
@@ -266,7 +282,7 @@ namespace BelneVel.SignalConnection.Common.HelperClasses
                 case dataType.date:
                     return IecType.Date;
                 case dataType.visibleString:
-                    return IecType.DateAndTime;
+                    return IecType.String;
                 case dataType.visibleString_not_used_as_of_FDT_1_5:
                     return IecType.Time;
                 default:
@@ -420,9 +436,9 @@ namespace BelneVel.SignalConnection.Common.HelperClasses
         {
             XElement userDefinedBusInformation = GetUserDefinedBus(parameterDocument);
 
-            // Throws when the document has no UserDefinedBus, because GetUserDefinedBus returns
-            // null in that case.
-            return userDefinedBusInformation.Element("{x-schema:FDTEtherCATParameterSchema.xml}EtherCAT");
+            // Returns null when the document has no UserDefinedBus, because GetUserDefinedBus
+            // returns null in that case.
+            return userDefinedBusInformation == null ? null : userDefinedBusInformation.Element("{x-schema:FDTEtherCATParameterSchema.xml}EtherCAT");
         }
 
         /// <summary>
