@@ -1,6 +1,7 @@
 using System;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
+using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.AtomsServicesInterfaces;
 
 namespace BelneVel.SignalConnection.Common
@@ -101,7 +102,7 @@ namespace BelneVel.SignalConnection.Common
             try
             {
                 transactionStarted = objectStore.CurrentTransactionDomain.StartTransactionIf("KrcIoAdapter.DeleteProperty");
-                System.Windows.Forms.MessageBox.Show("Failed to delete property " + name+" from "+parent.Name);
+                parent.DeleteProperty(name);
                 objectStore.CurrentTransactionDomain.CommitTransaction(transactionStarted);
             }
             catch (Exception)
