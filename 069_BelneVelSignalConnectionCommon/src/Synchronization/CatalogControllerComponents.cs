@@ -140,14 +140,15 @@ namespace BelneVel.SignalConnection.Common.Synchronization
         }
 
         /// <summary>
-        /// lastCacheKey is not reset here, so a reopened solution with the same catalogs key finds
-        /// the cache empty.
+        /// lastCacheKey is reset here, so a reopened solution with the same catalogs key rebuilds
+        /// the cache.
         /// </summary>
         private void OnSolutionClosed(object sender, EventArgs e)
         {
             // clear cache
             this.catalogControllerComponents.Clear();
             this.componentsByVendorProductKey.Clear();
+            this.lastCacheKey = null;
         }
 
 
