@@ -39,9 +39,9 @@ namespace BelneVel.ProjectAnalysis.Analyzers
             bool foundApplicableController = false;
             foreach (IDeviceController controller in objectToAnalyse.DeviceControllers)
             {
-                // new Version throws on a null or malformed firmware string, so every controller
-                // in the cell must carry a parseable version here.
-                if (new Version(controller.FirmwareVersion) >= new Version(8, 3) || controller.IsSunriseController())
+                // new Version throws on a malformed firmware string, so every controller whose
+                // version is set must carry a parseable version here.
+                if ((!string.IsNullOrEmpty(controller.FirmwareVersion) && new Version(controller.FirmwareVersion) >= new Version(8, 3)) || controller.IsSunriseController())
                 {
                     foundApplicableController = true;
                     break;
