@@ -48,7 +48,7 @@ namespace BelneVel.ProjectAnalysis.Analyzers
         {
             // The check is skipped when any controller lacks a version or the controllers differ
             // in major.minor, since no single firmware version applies.
-            if (cell.DeviceControllers.Any(c => c.FirmwareVersion == null) ||
+            if (cell.DeviceControllers.Any(c => string.IsNullOrEmpty(c.FirmwareVersion)) ||
                 this.HasMixedControllers(cell, out Version usedVersion))
             {
                 yield break;
