@@ -271,9 +271,10 @@ namespace BelneVel.ProjectAnalysis.Ioc
         }
       }
 
-      // This assumes a generic delegate such as Func<T>: the first generic argument is the type
-      // resolved each time the returned delegate is called.
-      if (typeof(Delegate).IsAssignableFrom(service))
+      // This handles Func<T>: the generic argument is the type resolved each time the returned
+      // delegate is called.
+      if (typeof(Delegate).IsAssignableFrom(service) && service.IsGenericType
+          && service.GetGenericTypeDefinition() == typeof(Func<>))
       {
         var factory = service.GetGenericArguments()[0];
         var factoryFactoryType = typeof(FactoryFactory<>).MakeGenericType(factory);
@@ -292,7 +293,14 @@ namespace BelneVel.ProjectAnalysis.Ioc
       // an IFoo[2], and none gives an empty array.
       if (typeof(IEnumerable).IsAssignableFrom(service))
       {
-        var arg = service.GetGenericArguments()[0];
+        var arg = service.IsArray
+                      ? service.GetElementType()
+                      : service.IsGenericType ? service.GetGenericArguments()[0] : null;
+        if (arg == null || !service.IsAssignableFrom(arg.MakeArrayType()))
+        {
+          return null;
+        }
+
         var arr = ResolveAll(arg).ToList();
         var arr2 = Array.CreateInstance(arg, arr.Count);
         for (var i = 0; i < arr2.Length; i++)
