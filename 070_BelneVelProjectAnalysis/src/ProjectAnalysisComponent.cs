@@ -177,7 +177,7 @@ namespace BelneVel.ProjectAnalysis
 
         private AnalyzerTriggerConfiguration[] GetTriggerConfiguration(ISyritiaConfigurationService configurationService)
         {
-            return configurationService.ReadConfiguration("BelneVel.ProjectAnalysis.Triggers") as AnalyzerTriggerConfiguration[];
+            return configurationService.ReadConfiguration("BelneVel.ProjectAnalysis.Triggers") as AnalyzerTriggerConfiguration[] ?? new AnalyzerTriggerConfiguration[0];
         }
 
         private void InitContainer()
