@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using Syritia.ObjectStore;
 using Syritia.ObjectStore.DomainObjects;
 using Syritia.ObjectStore.Model;
@@ -144,9 +145,9 @@ namespace BelneVel.ProjectAnalysis.Triggers
         {
             if (e.ListChangedType == ListChangedType.ItemAdded)
             {
-                // The event sender is passed on. When it is not an IDeviceController the cast
-                // yields null and Add does nothing.
-                this.Add(sender as IDeviceController);
+                // The new controller is taken from the list at the added index. When there is no
+                // such item the lookup yields null and Add does nothing.
+                this.Add(this.controllers?.ElementAtOrDefault(e.NewIndex));
                 return;
             }
 
