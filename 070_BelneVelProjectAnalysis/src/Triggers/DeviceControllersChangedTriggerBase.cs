@@ -110,7 +110,7 @@ namespace BelneVel.ProjectAnalysis.Triggers
 
             // Delete and reset events do not name the item that left, so the cache is compared
             // with the list. A cache of {A, B, C} and a list of {A, C} removes only B. A reset
-            // only removes; it adds nothing.
+            // also adds the controllers of the list that the cache lacks.
             if (e.ListChangedType == ListChangedType.ItemDeleted || e.ListChangedType == ListChangedType.Reset)
             {
                 // ToList takes a snapshot because RemoveController changes the cache being
@@ -119,6 +119,17 @@ namespace BelneVel.ProjectAnalysis.Triggers
                     in this.controllersCache.Where(c => !controllersList.Contains(c)).ToList())
                 {
                     this.RemoveController(controller);
+                }
+            }
+
+            if (e.ListChangedType == ListChangedType.Reset)
+            {
+                foreach (var controller in controllersList)
+                {
+                    if (!this.controllersCache.Contains(controller))
+                    {
+                        this.AddController(controller);
+                    }
                 }
             }
         }
