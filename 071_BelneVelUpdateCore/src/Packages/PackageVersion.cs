@@ -105,7 +105,7 @@ namespace BelneVel.Update.Core.Packages
         {
             if (version.Build >= 0)
             {
-                return new Version(version.Major, version.Minor, version.Patch, version.Build);
+                return new Version(version.Major, version.Minor, Math.Max(version.Patch, 0), version.Build);
             }
 
             if (version.Patch >= 0)
@@ -491,21 +491,25 @@ namespace BelneVel.Update.Core.Packages
         }
 
         /// <summary>
-        /// Mixes every field, including metadata, the same way Package does.
+        /// Mixes only the parts that Compare treats the same way, so equal versions share a hash.
         /// </summary>
         public int GetHashCode(PackageVersion obj)
         {
             unchecked
             {
-                var hash = obj.Major;
-                hash = (hash * 397) ^ obj.Minor;
-                hash = (hash * 397) ^ obj.Patch;
-                hash = (hash * 397) ^ obj.Build;
-                hash = (hash * 397) ^ (obj.PreReleaseLabel == null ? 0 : obj.PreReleaseLabel.GetHashCode());
-                hash = (hash * 397) ^ (obj.HotfixLabel == null ? 0 : obj.HotfixLabel.GetHashCode());
-                hash = (hash * 397) ^ (obj.Metadata == null ? 0 : obj.Metadata.GetHashCode());
+                var hash = NormalizePart(obj.Major);
+                hash = (hash * 397) ^ NormalizePart(obj.Minor);
+                hash = (hash * 397) ^ NormalizePart(obj.Patch);
+                if ((comparisonFlags & PackageVersionComparison.IgnoreBuildIfNotSetOnBoth) != PackageVersionComparison.IgnoreBuildIfNotSetOnBoth)
+                    hash = (hash * 397) ^ NormalizePart(obj.Build);
+                hash = (hash * 397) ^ (string.IsNullOrEmpty(obj.HotfixLabel) ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(obj.HotfixLabel));
                 return hash;
             }
+        }
+
+        private static int NormalizePart(int part)
+        {
+            return part < 0 && part != int.MinValue ? 0 : part;
         }
 
         /// <summary>
