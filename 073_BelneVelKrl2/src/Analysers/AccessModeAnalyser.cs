@@ -38,9 +38,8 @@ namespace BelneVel.Krl2.Analysers
                 throw new ArgumentNullException(nameof(sourceFile));
             }
 
-            // Suppressing the needless-OUT message also skips the invalid-modifier check, since no
-            // function is analysed at all.
-            if (IsSuppressed(NeedlessOutParameter))
+            // Functions are analysed unless both messages are suppressed.
+            if (IsSuppressed(NeedlessOutParameter) && IsSuppressed(InvalidParameterModifier))
             {
                 return;
             }
@@ -67,6 +66,11 @@ namespace BelneVel.Krl2.Analysers
             {
                 //Check modifier of parameter
                 if (CheckForInvalidParameter(parameter))
+                {
+                    continue;
+                }
+
+                if (IsSuppressed(NeedlessOutParameter))
                 {
                     continue;
                 }
