@@ -91,8 +91,8 @@ namespace BelneVel.Krl2.Analysers
                     return;
                 }
 
-                // The handler is added on each Execute and never removed, so repeated runs with
-                // the same analysers receive one callback per subscription.
+                // The handler is attached once per analyser and removed when that analyser reports.
+                analyzer.AnalysisCompleted -= this.OnAnalyzerCompleted;
                 analyzer.AnalysisCompleted += this.OnAnalyzerCompleted;
                 analyzer.BeginAnalyse(this.FilePath, this.Module);
             }
@@ -127,9 +127,14 @@ namespace BelneVel.Krl2.Analysers
 
         private void OnAnalyzerCompleted(object sender, EventArgs e)
         {
-            // After cancellation, late completions are ignored, so the count stops and Completed
-            // is never raised for this run.
-            if (this.tokenSource.Token.IsCancellationRequested)
+            if (sender is BackgroundAnalyser completedAnalyzer)
+            {
+                completedAnalyzer.AnalysisCompleted -= this.OnAnalyzerCompleted;
+            }
+
+            // After cancellation or disposal, late completions are ignored, so the count stops
+            // and Completed is never raised for this run.
+            if (this.disposed || this.tokenSource.IsCancellationRequested)
             {
                 return;
             }
