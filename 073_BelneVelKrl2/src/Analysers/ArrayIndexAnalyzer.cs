@@ -245,10 +245,10 @@ namespace BelneVel.Krl2.Analysers
                     IVariableDeclaration declaration = firstDeclaration.GetDeclaration() as IVariableDeclaration
                                                        ?? firstDeclaration.GetParentNode<IVariableDeclaration>();
 
-                    // Returning here ends the check for all remaining entries, not only this one.
+                    // Entries without a variable declaration are skipped; the remaining entries are still checked.
                     if (declaration == null)
                     {
-                        return;
+                        continue;
                     }
 
                     // Only references that sit inside an array initialization are checked.
@@ -367,9 +367,8 @@ namespace BelneVel.Krl2.Analysers
                     for (int i = 0; i < id.Indices.Count; i++)
                     {
                         int index = id.Indices[i];
-                        // Assumes the reference has at least as many indexes as the declaration;
-                        // callers compare the counts first.
-                        IKrlAddition usedIndex = idReference.Indices[i];
+                        // A dimension missing from the reference is treated as a left-out index.
+                        IKrlAddition usedIndex = i < idReference.Indices.Count ? idReference.Indices[i] : null;
 
                         if (usedIndex == null)
                         {
@@ -459,10 +458,9 @@ namespace BelneVel.Krl2.Analysers
 
             if (!IsSuppressed(OnlyCharArrayAllowedInRange))
             {
-                // Assumes the reference sits in an assignment; elsewhere the parent lookup gives
-                // null.
+                // Outside an assignment the result is placed on the reference itself.
                 AddResult(idReference.GetPath(),
-                    idReference.GetParentNode<Assignment>().Expression,
+                    (IKrlNode)idReference.GetParentNode<Assignment>()?.Expression ?? idReference,
                     AnalyserResources.OnlyCharArrayAllowedInRange, OnlyCharArrayAllowedInRange);
             }
         }
