@@ -607,11 +607,15 @@ namespace BelneVel.Krl2.Analysers
 
         private bool AnalyzeUnknownType(string filePath, Assignment assignment, IKrlDataType rightType, IKrlDataType targetType)
         {
-            // Returning false here lets a known right type, or a suppressed unknown one, go on to
-            // the ordinary type checks.
-            if (!rightType.IsUnknown() || this.IsSuppressed(UnknownMember))
+            // Returning false here lets a known right type go on to the ordinary type checks.
+            if (!rightType.IsUnknown())
             {
                 return false;
+            }
+
+            if (this.IsSuppressed(UnknownMember))
+            {
+                return true;
             }
 
             // For non-enumeration targets, an unknown right type is accepted silently.
