@@ -193,10 +193,10 @@ namespace BelneVel.Krl2.Analysers
                         continue;
                     }
 
-                    // No suppression comment is checked for a declaration found this way, unlike
+                    // A suppression comment is checked for a declaration found this way, as in
                     // the in-function branch above.
                     declarationInSrc = varInDat.Declarations.FirstOrDefault();
-                    if (declarationInSrc == null)
+                    if (declarationInSrc == null || IsSuppressed(GetComment(declarationInSrc), CaseMismatch))
                     {
                         continue;
                     }
