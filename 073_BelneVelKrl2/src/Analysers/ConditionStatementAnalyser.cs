@@ -601,6 +601,39 @@ namespace BelneVel.Krl2.Analysers
                     }
                 }
             }
+            else
+            {
+                // Chains of three or more operands: every operand next to AND, OR or EXOR must be
+                // boolean; unknown types are not reported.
+                var operators = logicalExpression.Operators.ToList();
+                for (int i = 0; i < logicalExpression.Operands.Count; i++)
+                {
+                    bool logicalBefore = i > 0 && i - 1 < operators.Count && IsBooleanLogicalOperator(operators[i - 1]);
+                    bool logicalAfter = i < operators.Count && IsBooleanLogicalOperator(operators[i]);
+                    if (!logicalBefore && !logicalAfter)
+                    {
+                        continue;
+                    }
+                    IKrlAddition operand = logicalExpression.Operands[i];
+                    IKrlDataType operandType = operand.GetDataType(BaseDataType.Bool);
+                    if (operandType == null || operandType.IsUnknown())
+                    {
+                        continue;
+                    }
+                    if (!operandType.Equals(BaseDataType.Bool))
+                    {
+                        AddResult(operand, filePath);
+                    }
+                }
+            }
+        }
+
+        private static bool IsBooleanLogicalOperator(IKrlLogicalOperator op)
+        {
+            return op != null
+                   && (op.OperatorType == LogicalOperatorType.And
+                       || op.OperatorType == LogicalOperatorType.Or
+                       || op.OperatorType == LogicalOperatorType.Exor);
         }
 
         private void ValidatExpression(IKrlExpression expression, string filePath)
