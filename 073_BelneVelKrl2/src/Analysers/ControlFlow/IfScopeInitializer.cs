@@ -77,7 +77,7 @@ namespace BelneVel.Krl2.Analysers.ControlFlow
                     {
                         // The ELSE branch runs exactly when the condition fails, so it receives
                         // the complement of the IF range.
-                        Range elseRange = intersection.Invert();
+                        Range elseRange = elseVar.ValidRange.Intersect(intersection.Invert());
                         elseVar.ValidRange = elseRange;
                         elseVar.InitialRange = elseRange;
                     }
@@ -87,11 +87,16 @@ namespace BelneVel.Krl2.Analysers.ControlFlow
 
         private void InitializeScope(IKrlLogicalExpression expression)
         {
-            // Each operand i uses operator i; the last operand reuses the final operator. For a
-            // AND b OR c, a is taken with AND, b with OR and c with OR.
+            // Each operand i uses operator i; the last operand reuses the final operator. A
+            // condition that mixes different operators gives no assumptions.
             Debug.Assert(expression.Operands.Count > 0);
             if (expression.Operands.Count > 1)
             {
+                if (expression.Operators.Select(op => op.OperatorType).Distinct().Count() > 1)
+                {
+                    return;
+                }
+
                 LogicalOperatorType logicalOperator = LogicalOperatorType.None;
 
                 for (int i = 0; i < expression.Operators.Count; ++i)
