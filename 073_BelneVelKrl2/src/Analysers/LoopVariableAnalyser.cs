@@ -88,6 +88,22 @@ namespace BelneVel.Krl2.Analysers
                 {
                     this.ProcessLoop(repeatStatement, repeatStatement.Until.Expression);
                 }
+
+                var container = statement as IStatementContainer;
+                if (container != null)
+                {
+                    this.AnalyseStatements(container.Statements);
+                }
+
+                var ifStatement = statement as IKrlIf;
+                if (ifStatement != null)
+                {
+                    this.AnalyseStatements(ifStatement.Then.Statements);
+                    if (ifStatement.Else != null)
+                    {
+                        this.AnalyseStatements(ifStatement.Else.Statements);
+                    }
+                }
             }
         }
 
