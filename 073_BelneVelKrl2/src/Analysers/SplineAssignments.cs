@@ -36,8 +36,8 @@ namespace BelneVel.Krl2.Analysers
 
         /// <summary>
         /// For a segment, a variable is allowed if it is allowed everywhere, or if it is $CIRC_MODE
-        /// on a circular segment. Otherwise a standalone segment accepts only names from
-        /// AllowedInBlock, and a segment inside a block accepts only names from
+        /// on a circular segment. Otherwise a standalone segment accepts names from
+        /// AllowedInBlock or AllowedForSegmentOnly, and a segment inside a block accepts only names from
         /// AllowedForSegmentOnly.
         /// </summary>
         internal static bool IsValid(IKrlSplineSegment splineSegment, string variableName)
@@ -66,12 +66,12 @@ namespace BelneVel.Krl2.Analysers
             // accepted on it.
             if (IsSingleSplineStatement(splineSegment))
             {
-                if (!AllowedInBlock.Contains(variableName))
+                if (AllowedInBlock.Contains(variableName))
                 {
-                    return false;
+                    return true;
                 }
 
-                return !AllowedForSegmentOnly.Contains(variableName);
+                return AllowedForSegmentOnly.Contains(variableName);
             }
 
             if (AllowedForSegmentOnly.Contains(variableName))
