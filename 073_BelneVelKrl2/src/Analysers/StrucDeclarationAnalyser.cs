@@ -53,8 +53,8 @@ namespace BelneVel.Krl2.Analysers
                 return;
             }
 
-            // A module with a source file has only its function bodies scanned; its data file's
-            // declarations are read only when there is no source file.
+            // A module with a source file has its function bodies scanned; its data file's
+            // declarations are read when the data file is analysed or there is no source file.
             if (module.HasSourceFile())
             {
                 foreach (var krlFunction in module.SourceFile.GetFunctions())
@@ -63,7 +63,7 @@ namespace BelneVel.Krl2.Analysers
                 }
             }
 
-            else
+            if (module.DatFile != null && (filePath.IsDatFile() || !module.HasSourceFile()))
             {
                 foreach (var krlDeclaration in module.DatFile.DeclarationList)
                 {
