@@ -140,8 +140,8 @@ namespace BelneVel.Krl2.Analysers
             foreach (var strucMember in strucDeclaration.Members)
             {
                 // Member names are compared ignoring case with the current culture; the path part
-                // name may still carry its leading dot here.
-                if (strucMember.Identifiers.Any(item => item.Name.Equals(pathPart.Name, StringComparison.CurrentCultureIgnoreCase)))
+                // name's leading dot is removed before comparing.
+                if (strucMember.Identifiers.Any(item => item.Name.Equals(pathPart.Name.TrimStart(new[] { '.' }), StringComparison.CurrentCultureIgnoreCase)))
                 {
                     hasMember = true;
                     break;
