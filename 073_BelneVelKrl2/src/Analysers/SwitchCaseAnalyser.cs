@@ -70,13 +70,10 @@ namespace BelneVel.Krl2.Analysers
                     if (current is Switch switchStatement)
                     {
                         // The comment is matched as a plain, case-sensitive substring; a match
-                        // ends the analysis of the whole module, not only of this switch.
-                        if (switchStatement.Comment != null && switchStatement.Comment.Contains($"Suppress {SwitchWithoutCase}"))
-                        {
-                            return;
-                        }
+                        // skips only this switch, not the rest of the module.
+                        var suppressed = switchStatement.Comment != null && switchStatement.Comment.Contains($"Suppress {SwitchWithoutCase}");
 
-                        if (switchStatement.Cases.Count == 0)
+                        if (!suppressed && switchStatement.Cases.Count == 0)
                         {
                             // No Length or Node is set, so the finding points only at the switch's
                             // line and column.
