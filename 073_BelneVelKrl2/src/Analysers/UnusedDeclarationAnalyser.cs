@@ -409,7 +409,7 @@ namespace BelneVel.Krl2.Analysers
 						result.Userdata.Add("Id", identifier);
 						result.Userdata["messageId"] = UnusedId;
 						result.Userdata["SuppressCommentLine"] = signalDeclaration.Line;
-						result.Userdata["Root"] = variableDeclaration;
+						result.Userdata["Root"] = signalDeclaration;
 						AddResult(result);
 					}
 				}
