@@ -109,7 +109,7 @@ namespace BelneVel.Krl2.Analysers
 			var result = new AnalyserResult(this, UnusedProgram)
 			{
 				Line = function.Id.Line, EndLine = function.ParsedToLine, Length = function.Name.Length,
-				Message = AnalyserResources.UnusedProgram, Path = function.Module.SourcePath, Node = function
+				Message = AnalyserResources.UnusedProgram, Path = function.Module != null ? function.Module.SourcePath : function.GetPath(), Node = function
 			};
 			result.AddUserData("function", function);
 			AddResult(result);
