@@ -419,12 +419,18 @@ namespace BelneVel.Krl2.Compare
                 }
                 else
                 {
-                    // Indices are paired by position up to the left count, so this assumes the
-                    // right id has at least as many indices as the left one; extra right indices
+                    // Indices are paired by position up to the left count; left indices beyond
+                    // the right count are reported as deleted, and extra right indices
                     // are not reported.
                     for (var i = 0; i < left.Id.Indices.Count; i++)
                     {
                         var leftIndexer = left.Id.As<Id>().IndexerConstants.ElementAt(i);
+                        if (i >= right.Id.Indices.Count)
+                        {
+                            yield return new Difference(ChangeType.Deleted, leftIndexer, right.Id, this.leftFile, this.rightFile);
+                            continue;
+                        }
+
                         var rightIndexer = right.Id.As<Id>().IndexerConstants.ElementAt(i);
                         // Indexer values are compared by reference if Value is a reference type,
                         // so matching values can differ when boxed.
