@@ -352,7 +352,14 @@ namespace BelneVel.Krl2.Compare
 
             if (!string.Equals(left.Id.Name, right.Id.Name, Options.StringComparison))
             {
-                elements.Add(CreateMergeDescription(MergeAction.Change, left.Id, right.Id, x => left.Id.Name = left.Function.Name = right.Id.Name));
+                elements.Add(CreateMergeDescription(MergeAction.Change, left.Id, right.Id, x =>
+                {
+                    left.Id.Name = right.Id.Name;
+                    if (left.Function != null)
+                    {
+                        left.Function.Name = right.Id.Name;
+                    }
+                }));
             }
 
             if (left.Function != null)
@@ -950,9 +957,8 @@ namespace BelneVel.Krl2.Compare
                 yield return CreateMergeDescription(MergeAction.Add, null, source.Constant, x => destination.Constant = source.Constant);
             }
 
-            // When both sides are indexed, the loop runs over the destination's index count and
-            // reads the source at the same position, so this assumes the source has at least as
-            // many indices.
+            // When both sides are indexed, indices are compared by position. Surplus destination
+            // indices are deleted and surplus source indices are appended.
             if (destination.Id.HasIndexer())
             {
                 if (!source.Id.HasIndexer())
@@ -961,7 +967,8 @@ namespace BelneVel.Krl2.Compare
                 }
                 else
                 {
-                    for (int i = 0; i < destination.Id.Indices.Count; i++)
+                    var sourceCount = source.Id.Indices.Count;
+                    for (int i = 0; i < destination.Id.Indices.Count && i < sourceCount; i++)
                     {
                         var destinationIndex = destination.Id.As<Id>().IndexerConstants.ElementAt(i);
                         var rightIndex = source.Id.As<Id>().IndexerConstants.ElementAt(i);
@@ -970,6 +977,17 @@ namespace BelneVel.Krl2.Compare
                             var index = i;
                             yield return CreateMergeDescription(MergeAction.Change, destinationIndex, rightIndex, x => destination.Id.Indices[index] = rightIndex.Value);
                         }
+                    }
+
+                    for (int i = destination.Id.Indices.Count - 1; i >= sourceCount; i--)
+                    {
+                        var index = i;
+                        yield return CreateMergeDescription(MergeAction.Delete, destination.Id.As<Id>().IndexerConstants.ElementAt(i), null, x => destination.Id.Indices.RemoveAt(index));
+                    }
+
+                    foreach (var rightIndex in source.Id.As<Id>().IndexerConstants.Skip(destination.Id.Indices.Count))
+                    {
+                        yield return CreateMergeDescription(MergeAction.Add, null, rightIndex, x => destination.Id.Indices.Add(rightIndex.Value));
                     }
                 }
             }
