@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.Compare;
 using BelneVel.Krl2.Document;
@@ -48,7 +49,10 @@ namespace BelneVel.Krl2.Compare
 
             // Only inner differences of changed items reach here; Added and Deleted items at the
             // top level throw instead of being merged.
-            foreach (ICompareDifference difference in GetDifferences(differences))
+            // Applied from the end of the text backwards, so earlier spans keep their original columns.
+            foreach (ICompareDifference difference in GetDifferences(differences)
+                .OrderByDescending(d => d.Left != null ? d.Left.Line : int.MinValue)
+                .ThenByDescending(d => d.Left != null ? d.Left.Column : int.MinValue))
             {
                 if (difference.ChangeType == ChangeType.Changed)
                 {
