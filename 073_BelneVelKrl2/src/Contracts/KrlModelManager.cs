@@ -93,8 +93,8 @@ namespace BelneVel.Krl2.Contracts
 
             lazyModel.Logger = Logger;
             // If another thread added a model for the same owner first, TryAdd fails and this call
-            // throws instead of returning the winner; the newly built model is then neither
-            // registered nor loaded.
+            // returns the stored model; the newly built model is then disposed without being
+            // registered or loaded.
             if (Models.TryAdd(owner, lazyModel))
             {
                 // The handlers are attached only after a successful add, so that RemoveOwner can
@@ -110,6 +110,12 @@ namespace BelneVel.Krl2.Contracts
                 lazyModel.RegisterLoadedCallback(OnModelLoaded, null);
 
                 return lazyModel;
+            }
+
+            if (Models.TryGetValue(owner, out var existingModel) && existingModel != null)
+            {
+                lazyModel.Dispose();
+                return existingModel;
             }
 
             throw new InvalidOperationException($"Could not add the LazyModel for owner {owner}.");
