@@ -77,8 +77,11 @@ namespace BelneVel.Krl2.Contracts
 
             // allowNoDefaultSource is true so that a pushed source can be registered even when no
             // default source can be made for the path.
-            var entry = GetOrCreateSourceEntry(filePath, true);
-            entry?.PushSource(source);
+            lock (sourceLock)
+            {
+                var entry = GetOrCreateSourceEntry(filePath, true);
+                entry?.PushSource(source);
+            }
         }
 
         /// <summary>
@@ -109,7 +112,10 @@ namespace BelneVel.Krl2.Contracts
 
             // Popping may activate the next existing source or the default source, and it may
             // remove the entry once nothing is left.
-            return GetOrCreateSourceEntry(filePath)?.PopSource();
+            lock (sourceLock)
+            {
+                return GetOrCreateSourceEntry(filePath)?.PopSource();
+            }
         }
 
         public IKrlSource GetDefaultSource(string filePath)
@@ -295,8 +301,8 @@ namespace BelneVel.Krl2.Contracts
                 return;
             }
 
-            // This runs without sourceLock; callers reach it through PopSource while holding the
-            // same lock or none at all.
+            // This does not take sourceLock itself; callers reach it through PopSource while
+            // already holding that lock.
             if (SourceRegistry.TryGetValue(owner, out var sources))
             {
                 Logger.Debug($"Removed source entry for file {filePath} of owner {owner}.");
