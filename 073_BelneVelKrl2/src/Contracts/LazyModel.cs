@@ -94,7 +94,7 @@ namespace BelneVel.Krl2.Contracts
 						// Only a file still waiting in the queue is parsed here. A file that is
 						// not queued is left as it is.
 						if (jobQueue.Remove(filePath))
-							lazyModel.UpdateFileFromActiveSource(filePath, state == WorkerState.Initializing);
+							lazyModel.UpdateFileFromActiveSource(filePath, state == WorkerState.Initialized);
 					}
 				}
 
@@ -220,7 +220,7 @@ namespace BelneVel.Krl2.Contracts
 					{
 						Logger.Trace("Update failed. Starting a retry");
 						ThreadPool.QueueUserWorkItem(ProcessItems);
-						throw;
+						return;
 					}
 					finally
 					{
