@@ -164,7 +164,7 @@ namespace BelneVel.Krl2.Contracts
          }
 
          // Ids are copied for the same reason, since the declaration is changed inside the loop.
-         foreach (IKrlIdentifier declarationId in this.declaration.GetIds().ToArray())
+         foreach (IKrlIdentifier declarationId in (this.declaration.GetIds() ?? Enumerable.Empty<IKrlIdentifier>()).ToArray())
          {
             if (!string.Equals(declarationId.Name, identifier, StringComparison.OrdinalIgnoreCase))
             {
