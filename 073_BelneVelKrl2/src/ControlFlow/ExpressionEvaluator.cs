@@ -315,9 +315,9 @@ namespace BelneVel.Krl2.ControlFlow
 
         private EvaluationResult Compute(EvaluationResult leftResult, EvaluationResult rightResult, EqualityOperatorType operatorType)
         {
-            // CompareTo on mismatched types, such as int against bool, throws ArgumentException
-            // rather than returning NotPossible.
-            if (leftResult.Value is IComparable leftComparable && rightResult.Value is IComparable rightComparable)
+            // Operands of mismatched types, such as int against bool, give NotPossible.
+            if (leftResult.Value is IComparable leftComparable && rightResult.Value is IComparable rightComparable
+                && leftComparable.GetType() == rightComparable.GetType())
             {
                 var comparisonResult = leftComparable.CompareTo(rightComparable);
                 switch (operatorType)
