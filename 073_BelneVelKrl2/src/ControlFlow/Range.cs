@@ -41,6 +41,11 @@ namespace BelneVel.Krl2.ControlFlow
 
         public bool Equals(Range other)
         {
+            if (IsEmpty() && other.IsEmpty())
+            {
+                return true;
+            }
+
             if (Spans.Length != other.Spans.Length)
             {
                 return false;
@@ -168,8 +173,10 @@ namespace BelneVel.Krl2.ControlFlow
 
         public override int GetHashCode()
         {
-            // Structural hash over the spans, in keeping with the element-wise Equals.
-            return ((IStructuralEquatable)Spans).GetHashCode(EqualityComparer<Span>.Default);
+            // Structural hash over the spans, in keeping with the element-wise Equals; all empty
+            // ranges hash alike.
+            var hashedSpans = IsEmpty() ? Array.Empty<Span>() : Spans;
+            return ((IStructuralEquatable)hashedSpans).GetHashCode(EqualityComparer<Span>.Default);
         }
 
         public Range Intersect(Range range)
