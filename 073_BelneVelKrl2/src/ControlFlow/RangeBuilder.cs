@@ -519,7 +519,12 @@ namespace BelneVel.Krl2.ControlFlow
                 {
                     if (multiplication.Operators[0].OperatorType == ArithmeticOperators.Multiply)
                     {
-                        return info.Operation(info.Value / valueLeft);
+                        if (valueLeft == 0)
+                        {
+                            return null;
+                        }
+
+                        return valueLeft < 0 ? info.InvertedOperation(info.Value / valueLeft) : info.Operation(info.Value / valueLeft);
                     }
 
                     if (multiplication.Operators[0].OperatorType == ArithmeticOperators.Division)
@@ -536,13 +541,23 @@ namespace BelneVel.Krl2.ControlFlow
                 {
                     if (multiplication.Operators[0].OperatorType == ArithmeticOperators.Multiply)
                     {
-                        return info.Operation(info.Value / valueRight);
+                        if (valueRight == 0)
+                        {
+                            return null;
+                        }
+
+                        return valueRight < 0 ? info.InvertedOperation(info.Value / valueRight) : info.Operation(info.Value / valueRight);
                     }
 
                     if (multiplication.Operators[0].OperatorType == ArithmeticOperators.Division)
                     {
                         // "c / X op v" becomes X in the inverted relation of c / v. For example
-                        // "12 / X > 3" gives X < 4, and v = 0 throws.
+                        // "12 / X > 3" gives X < 4, and v = 0 yields no range.
+                        if (info.Value == 0)
+                        {
+                            return null;
+                        }
+
                         return info.InvertedOperation(valueRight / info.Value);
                     }
 
@@ -559,8 +574,9 @@ namespace BelneVel.Krl2.ControlFlow
             if (unary.Negation.IsIdentifierReference())
             {
                 // A leading minus sign scales the bound by the sign factor: "-X > 5" is solved as
-                // X > -5 here, without flipping the relation.
-                return info.Operation(unary.GetSignFactor() * info.Value);
+                // X < -5 here, flipping the relation.
+                var sign = unary.GetSignFactor();
+                return sign < 0 ? info.InvertedOperation(sign * info.Value) : info.Operation(sign * info.Value);
             }
 
             return null;
