@@ -139,6 +139,16 @@ namespace BelneVel.Krl2.ControlFlow
         /// </summary>
         public Span Combine(Span span)
         {
+            if (span.IsEmpty())
+            {
+                return this;
+            }
+
+            if (this.IsEmpty())
+            {
+                return span;
+            }
+
             return new Span
                    {
                        Min = Math.Min(this.Min, span.Min),
