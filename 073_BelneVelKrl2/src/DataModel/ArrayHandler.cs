@@ -30,7 +30,10 @@ namespace BelneVel.Krl2.DataModel
             int[] position = new int[dimensions.Length];
 
             // The first element is visited before the loop because IncrementPosition moves before
-            // it reports. An array with a zero-length dimension throws here.
+            // it reports. An array with a zero-length dimension has no elements to visit.
+            if (arrayToIterate.Length == 0)
+                return arrayToIterate;
+
             callback(ToKrlPosition(position), arrayToIterate.GetValue(position));
 
             while (IncrementPosition(position, dimensions))
