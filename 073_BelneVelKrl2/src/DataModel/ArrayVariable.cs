@@ -335,9 +335,9 @@ namespace BelneVel.Krl2.DataModel
             if (ArrayMembers.Count == 0)
                 return null;
 
-            // Reached only when the dimensions have one entry, so the single string member holds
-            // the whole text.
-            if (ArrayDimensions.Length == 1)
+            // A single member with a null or empty ("[]", parsed as 0) index is the string member
+            // and holds the whole text.
+            if (ArrayMembers.Count == 1 && (ArrayMembers[0].ArrayIndices[0] ?? 0) == 0)
                 return (string)ArrayMembers[0].Value;
 
             // special case where a character array was generated. The string encoding
