@@ -96,9 +96,10 @@ namespace BelneVel.Krl2.DataModel
         /// <returns><code>true</code>, if the property can be null; otherwise <code>false</code>.</returns>
         public bool CanBeNull()
         {
-            // Since ComputeType already strips Nullable, this is true only when the attribute
-            // itself names a Nullable type.
-            return Nullable.GetUnderlyingType(Type) != null;
+            // ComputeType strips Nullable, so the declared property type is checked as well.
+            return Nullable.GetUnderlyingType(Type) != null
+                || !propertyInfo.PropertyType.IsValueType
+                || Nullable.GetUnderlyingType(propertyInfo.PropertyType) != null;
         }
     }
 }
