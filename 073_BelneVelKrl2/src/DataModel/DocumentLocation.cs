@@ -64,7 +64,7 @@ namespace BelneVel.Krl2.DataModel
 
         /// <summary>Gets the segment in the document where the variable is placed.</summary>
         /// <param name="includeIndentation">if set to <c>true</c> the segment will contain the indentation.</param>
-        /// <param name="includeLineBreak">if set to <c>true</c> the segment will contain the line break at the end (two characters).</param>
+        /// <param name="includeLineBreak">if set to <c>true</c> the segment will contain the line break at the end, if any.</param>
         public ISegment GetVariableSegment(bool includeIndentation, bool includeLineBreak)
         {
             var variableLine = variableAnchor.Document.GetLineByOffset(variableAnchor.Offset);
@@ -75,9 +75,9 @@ namespace BelneVel.Krl2.DataModel
             int startOffset = includeIndentation 
                 ? variableLine.Offset
                 : TextUtilities.GetLeadingWhitespace(variableAnchor.Document, variableLine).EndOffset;
-            // Adding 2 assumes a two-character line break, such as CR LF.
-            int endOffset = includeLineBreak 
-                ? endLine.EndOffset + 2 
+            // The next line's start covers CR LF, single-character breaks and the last line.
+            int endOffset = includeLineBreak && endLine.LineNumber < endAnchor.Document.LineCount
+                ? endAnchor.Document.GetLineByNumber(endLine.LineNumber + 1).Offset 
                 : endLine.EndOffset;
 
             return new TextSegment {StartOffset = startOffset, EndOffset = endOffset};
