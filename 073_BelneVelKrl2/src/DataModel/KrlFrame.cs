@@ -20,7 +20,7 @@ namespace BelneVel.Krl2.DataModel
 		/// <summary>
 		/// The representation of the structure in KRL source code.
 		/// </summary>
-		private const string Declaration = "STRUC POS REAL X, Y, Z, A, B, C";
+		private const string Declaration = "STRUC FRAME REAL X, Y, Z, A, B, C";
 
 		/// <summary>
 		/// The name of the structure.
