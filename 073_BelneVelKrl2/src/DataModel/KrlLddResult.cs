@@ -12,7 +12,7 @@ namespace BelneVel.Krl2.DataModel
         Dynovl = 3,
         Ctchck = 4,
         Ovl = 5,
-        Appsfloor = 6,
+        Appsloor = 6,
         Sloor = 7
     }
 }
