@@ -105,7 +105,7 @@ namespace BelneVel.Krl2.DataModel
 		/// The definition of the KRL structure in KRL source code.
 		/// </summary>
 		#pragma warning disable CA1720  // Identifier 'POS' contains type name
-		private const string Declaration = "STRUC POS REAL X, Y, Z, A, B, C, S, T";
+		private const string Declaration = "STRUC POS REAL X, Y, Z, A, B, C, INT S, T";
 		#pragma warning restore CA1720 
 
 		/// <summary>
