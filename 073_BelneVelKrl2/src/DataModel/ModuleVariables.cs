@@ -747,6 +747,16 @@ namespace BelneVel.Krl2.DataModel
             try
             {
                 AddWithoutUpdate(variable);
+                if (variable is ArrayVariable arrayVariable)
+                {
+                    foreach (var member in arrayVariable.ArrayMembers)
+                    {
+                        if (variables.TryAdd(member.Name, member))
+                        {
+                            AttachEvents(member, true);
+                        }
+                    }
+                }
             }
             finally
             {
@@ -836,10 +846,10 @@ namespace BelneVel.Krl2.DataModel
         /// <returns>A transaction or <c>null</c>.</returns>
         private ITransaction EnsureTransaction()
         {
-            // A null result means an outer transaction already exists, so callers commit only what
+            // A null result means an outer transaction already exists on this thread, so callers commit only what
             // they created; nested edits are written out once, when the outermost transaction
             // closes.
-            return CurrentTransaction != null ? null : CreateTransaction();
+            return CurrentTransaction != null && Monitor.IsEntered(refreshLock) ? null : CreateTransaction();
         }
 
         /// <summary>Gets the document location for the specified variable.</summary>
