@@ -732,8 +732,12 @@ namespace BelneVel.Krl2.DataModel
 
 		private void RefreshFromSource(IKrlSource source)
 		{
-			// Old variables are dropped without unsubscribing, so objects kept from before the
-			// refresh may still raise changes into this instance.
+			// Old variables are unsubscribed before they are dropped, so objects kept from before
+			// the refresh no longer raise changes into this instance.
+			foreach (Variable oldVariable in variables.Values)
+			{
+				oldVariable.Changed -= OnVariableChanged;
+			}
 			variables.Clear();
 			module = RefreshModuleFromSource(source);
 			// Locations are taken from this new document, so it must exist before any declaration
