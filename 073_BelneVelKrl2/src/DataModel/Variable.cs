@@ -137,7 +137,7 @@ namespace BelneVel.Krl2.DataModel
             // If a struct of the same type name comes in, the type is set to that name; otherwise
             // the type follows T, so an object T can change the type.
             var changed = newValue is KrlStruct newStruct
-                && string.Equals(newStruct.TypeName, Type.KrlName, StringComparison.InvariantCultureIgnoreCase)
+                && string.Equals(newStruct.TypeName, Type?.KrlName, StringComparison.InvariantCultureIgnoreCase)
                 ? ChangeType(new KrlType(newStruct.TypeName, typeof(KrlStruct)))
                 : ConvertType(typeof(T));
             // Each step runs regardless of the others so every part is applied, and a single event
