@@ -410,7 +410,7 @@ namespace BelneVel.Krl2.Finders
                     {
                         foreach (var expr in refId.Indices)
                         {
-                            foreach (var callByArgument in GetCalls(expr))
+                            foreach (var callByArgument in GetCalls(expr, name))
                             {
                                 yield return callByArgument;
                             }
