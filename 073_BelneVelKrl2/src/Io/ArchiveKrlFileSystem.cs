@@ -11,15 +11,15 @@ namespace BelneVel.Krl2.Io
         private readonly bool leaveOpen;
 
         /// <summary>
-        /// The ZipArchive is always created owning the stream; leaveOpen only decides whether this
-        /// object disposes the archive.
+        /// The ZipArchive is always owned and disposed by this object; leaveOpen only decides
+        /// whether disposing the archive also closes the stream.
         /// </summary>
         public ArchiveKrlFileSystem( Stream archiveStream, ZipArchiveMode mode, bool leaveOpen )
-            : this( new ZipArchive( archiveStream, mode, false ), leaveOpen )
+            : this( new ZipArchive( archiveStream, mode, leaveOpen ), false )
         {
         }
         public ArchiveKrlFileSystem( string id, Stream archiveStream, ZipArchiveMode mode, bool leaveOpen )
-            : this( id, new ZipArchive( archiveStream, mode, false ), leaveOpen )
+            : this( id, new ZipArchive( archiveStream, mode, leaveOpen ), false )
         {
         }
         public ArchiveKrlFileSystem( ZipArchive archive )
