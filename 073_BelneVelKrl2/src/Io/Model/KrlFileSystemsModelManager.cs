@@ -194,8 +194,8 @@ namespace BelneVel.Krl2.Io.Model
         return false;
       }
 
-      // Checks the full path here, while CanCreateSource checks the relative path.
-      if (fileSystem.FileSystem.Root.FileExists(filePath))
+      // Checks the relative path here, the same as CanCreateSource.
+      if (fileSystem.FileSystem.Root.FileExists(fileSystemPath))
       {
         return false;
       }
