@@ -26,11 +26,10 @@ namespace BelneVel.Krl2
             StreamReader srcReader = new StreamReader(sourceStream);
             StreamWriter datWriter = new StreamWriter(datStream);
 
-            // Matches the first DEF, DEFDAT or DEFFCT header. For DEFFCT the optional Type group
-            // skips a return type such as "INT " or "CHAR[20] " so Name captures the function
-            // name. The bracketed size is required, so a plain "DEFFCT INT Foo" captures "INT" as
-            // Name.
-            Regex datDeclarationRegex = new Regex(@"\s*(def|defdat|deffct)\s+(?<Type>[a-zA-Z0-9_$]{1,50}(\[\d+\])\s+)?(?<Name>[a-zA-Z0-9_$]{1,50})", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+            // Matches the first DEF, DEFDAT or DEFFCT header. For DEFFCT the Type group skips a
+            // return type such as "INT" or "CHAR[20]" so Name captures the function name. The
+            // bracketed size is optional.
+            Regex datDeclarationRegex = new Regex(@"\s*(def|defdat|deffct\s+(?<Type>[a-zA-Z0-9_$]{1,50}(\[\d+\])?))\s+(?<Name>[a-zA-Z0-9_$]{1,50})", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             // Anchored to the whole line, so END, ENDDAT or ENDFCT must stand alone apart from
             // whitespace. A trailing comment on that line prevents the match.
             Regex datEndingRegex = new Regex(@"^\s*(end|enddat|endfct)\s*$", RegexOptions.IgnoreCase | RegexOptions.Compiled);
