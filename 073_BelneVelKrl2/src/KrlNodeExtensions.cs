@@ -284,6 +284,8 @@ namespace BelneVel.Krl2
             var declarationList = function.Module?.DeclarationList;
             if (declarationList != null && declarationList.SymbolTable.TryGetDeclaration(name, out variableDeclaration))
                 return variableDeclaration;
+            if (function.Module == null)
+                return null;
             // Other modules are included only when they have a dat file and a public declaration
             // list; the Global flag is still checked on each hit.
             foreach (var globalDeclarationList in function.Module.GetOtherModules(x => x.HasDatFile() && x.DeclarationList.Public).Select(x => x.DeclarationList))
