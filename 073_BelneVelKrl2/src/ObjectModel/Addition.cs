@@ -370,8 +370,9 @@ namespace BelneVel.Krl2.ObjectModel {
     /// <param name="constant">A constant number, boolean or string.</param>
     public void SetConstant(Constant constant) {
       // Wraps the constant as Multiplication, Unary, Negation and Term, the same nesting the
-      // parser builds. Existing operands are not cleared, so calling this twice leaves two
-      // operands and no operator.
+      // parser builds. Existing operands and operators are cleared first.
+      this.Operands.Clear();
+      this.operators?.Clear();
       switch (constant) {
         case ConstantInteger c1: {
           var neg = new Negation { Term = c1 };
@@ -382,7 +383,15 @@ namespace BelneVel.Krl2.ObjectModel {
         }
         break;
 
-        // ConstantString matches no case, so the string overload adds nothing.
+        case ConstantString c4: {
+          var neg = new Negation { Term = c4 };
+          var un = new Unary { Negation = neg };
+          var mult = new Multiplication();
+          mult.Operands.Add(un);
+          this.Operands.Add(mult);
+        }
+        break;
+
         case ConstantReal c2: {
           var neg = new Negation { Term = c2 };
           var un = new Unary { Negation = neg };
@@ -438,8 +447,8 @@ namespace BelneVel.Krl2.ObjectModel {
     /// </summary>
     /// <param name="id">Reference to an identifier.</param>
     public void SetId(IdReference id) {
-      // Unlike SetConstant, this clears the existing operands first, but existing operators are
-      // kept.
+      // Like SetConstant, this clears the existing operands first, but unlike it existing
+      // operators are kept.
       this.Operands.Clear();
       var mult = new Multiplication();
       var neg = new Negation { Term = id };
