@@ -42,8 +42,7 @@ namespace BelneVel.Krl2.ObjectModel
         }
 
         /// <summary>
-        /// Only Flags is copied. The force field stays false on the copy, so Force can read
-        /// differently from the original.
+        /// Flags and the force field are copied, so Force reads the same as on the original.
         /// </summary>
         public override object Clone()
         {
@@ -53,7 +52,8 @@ namespace BelneVel.Krl2.ObjectModel
                 Column = this.Column,
                 ParsedToLine = this.ParsedToLine,
                 EndColumn = this.EndColumn,
-                Flags = this.Flags
+                Flags = this.Flags,
+                force = this.force
             };
         }
 
