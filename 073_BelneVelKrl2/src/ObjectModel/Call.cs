@@ -140,7 +140,7 @@ namespace BelneVel.Krl2.ObjectModel
 
                 if (precision == MatchPrecision.ExactMatchAllowUnknown && argumentType.IsUnknown())
                     continue;
-                if (argumentType.IsAssignableFrom(parameterDataType))
+                if (parameterDataType.IsAssignableFrom(argumentType))
                     continue;
 
                 // Allow signal as Int
