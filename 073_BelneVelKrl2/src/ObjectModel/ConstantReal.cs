@@ -187,7 +187,10 @@ namespace BelneVel.Krl2.ObjectModel
             string scientificNotationKrl = ToScientificNotationKrl(StringValue, out int exponentIndex);
             // Keeps the current exponent suffix and replaces only the digits before it. Trim('0')
             // removes leading zeros too, so 0.5 becomes ".5".
-            StringValue = value.ToString("F99", CultureInfo.InvariantCulture).Trim('0') + scientificNotationKrl.Substring(exponentIndex);
+            string mantissa = value.ToString("F99", CultureInfo.InvariantCulture).Trim('0');
+            if (mantissa == ".")
+                mantissa = "0.0";
+            StringValue = mantissa + scientificNotationKrl.Substring(exponentIndex);
         }
 
         private string ToNormalNotationKrl()
