@@ -46,9 +46,8 @@ namespace BelneVel.Krl2.ObjectModel
 
         public override int GetHashCode()
         {
-            // Only Type and Name are hashed. Equals compares names without case, so two equal
-            // types whose names differ in case can get different hashes.
-            return ((int)Type * 397) ^ (Name != null ? Name.GetHashCode() : 0);
+            // Only Type and Name are hashed. The name is hashed without case, matching Equals.
+            return ((int)Type * 397) ^ (Name != null ? StringComparer.InvariantCultureIgnoreCase.GetHashCode(Name) : 0);
         }
 
         public override string GetName()
