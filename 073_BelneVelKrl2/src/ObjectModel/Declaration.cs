@@ -58,9 +58,11 @@ namespace BelneVel.Krl2.ObjectModel
         public void ReplaceWith(Declaration declaration)
         {
             // Inserts before removing, so the new declaration takes the old one's index.
-            int index = Container.IndexOf(this);
-            Container.Insert(index, declaration);
-            Container.Remove(this);
+            IStatementContainer container = Container;
+            int index = container.IndexOf(this);
+            container.Insert(index, declaration);
+            declaration.Container = container;
+            container.Remove(this);
         }
     }
 }
