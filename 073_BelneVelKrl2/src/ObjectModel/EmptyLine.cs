@@ -64,10 +64,11 @@ namespace BelneVel.Krl2.ObjectModel
         public IEnumerable<IKrlNode> GetElements()
         {
             // A comment starting after column 1 is preceded by a space element covering the
-            // columns before it; otherwise the whole line is one space element.
-            if (CommentElement != null && CommentElement.Column > 1)
+            // columns before it; without a comment the whole line is one space element.
+            if (CommentElement != null)
             {
-                yield return new EmptySpace { Line = Line, Column = 1, EndColumn = CommentElement.Column - 1, Parent = this };
+                if (CommentElement.Column > 1)
+                    yield return new EmptySpace { Line = Line, Column = 1, EndColumn = CommentElement.Column - 1, Parent = this };
                 yield return CommentElement;
             }
             else
