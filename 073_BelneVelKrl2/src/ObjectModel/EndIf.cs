@@ -28,11 +28,11 @@ namespace BelneVel.Krl2.ObjectModel
         public IKrlComment CommentElement { get; set; }
 
         /// <summary>
-        /// Writes the bare keyword with no indentation and without the end-of-line comment.
+        /// Writes the keyword with no indentation, followed by the end-of-line comment if one is set.
         /// </summary>
         public override string ToKrl(IFormatterContext context)
         {
-            return "ENDIF";
+            return AppendCommentIfExisting("ENDIF");
         }
 
         public IKrlIf If
