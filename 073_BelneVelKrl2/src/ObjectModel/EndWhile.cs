@@ -26,10 +26,10 @@ namespace BelneVel.Krl2.ObjectModel
 
         public override string ToKrl(IFormatterContext context)
         {
-            // AppendLine puts a line break after the keyword, so any comment is appended on the
-            // following line.
+            // No line break is put after the keyword, so any comment is appended on the
+            // same line.
             var buffer = new StringBuilder(context.GetIndentation());
-            buffer.AppendLine("ENDWHILE");
+            buffer.Append("ENDWHILE");
             AppendCommentIfExisting(buffer);
 
             return buffer.ToString();
