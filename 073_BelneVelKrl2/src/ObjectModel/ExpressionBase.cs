@@ -183,7 +183,7 @@ namespace BelneVel.Krl2.ObjectModel
                 return DataType.Unknown;
 
             var calledFunction = call.GetCalledFunction();
-            if (calledFunction != null)
+            if (calledFunction != null && index < calledFunction.ParameterDefinitions.Count())
                 return calledFunction.ParameterDefinitions[index].Type;
 
             return DataType.Unknown;
