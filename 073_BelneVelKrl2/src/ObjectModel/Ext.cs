@@ -16,6 +16,8 @@ namespace BelneVel.Krl2.ObjectModel
                 Line = Line,
                 Column = Column,
                 ParsedToLine = ParsedToLine,
+                EndColumn = EndColumn,
+                Path = { Value = Path.Value },
             };
 
             // Id and Function are cloned separately and reparented to the clone; setting Id may
