@@ -175,6 +175,7 @@ namespace BelneVel.Krl2.ObjectModel
          // Unknown.
          foreach (var pathPart in IdReference.Path)
          {
+            type = null;
             foreach (var strucMember in structDeclaration.Members)
             {
                if (strucMember.Identifiers.FirstOrDefault(x => x.Name.Equals(pathPart.Name, StringComparison.InvariantCultureIgnoreCase)) != null)
@@ -200,9 +201,9 @@ namespace BelneVel.Krl2.ObjectModel
                      var arrayType = strucMember.Type as IKrlArrayType;
                      if (arrayType != null)
                      {
-                        // An array member yields its element type only when this segment's last
-                        // index is non-null; an omitted last index yields the whole array type.
-                        if (Indices.LastOrDefault() != null)
+                        // An array member yields its element type only when the matched segment's
+                        // last index is non-null; an omitted last index yields the whole array type.
+                        if (((IHaveIndices) pathPart).Indices.LastOrDefault() != null)
                         {
                            type = arrayType.ElementType;
                         }
@@ -234,6 +235,10 @@ namespace BelneVel.Krl2.ObjectModel
 
             var strucTypeName = type.GetName();
             structDeclaration = pathPart.GetVisibleStrucDeclaration(strucTypeName);
+            if (structDeclaration == null)
+            {
+               return DataType.Unknown;
+            }
          }
 
          return DataType.Unknown;
@@ -268,6 +273,10 @@ namespace BelneVel.Krl2.ObjectModel
             }
 
             structDeclaration = GetStructDeclarationForPath(structDeclaration, pathPart);
+            if (structDeclaration == null)
+            {
+               return null;
+            }
          }
 
          return null;
