@@ -144,6 +144,7 @@ namespace BelneVel.Krl2.ObjectModel
          // on the default THEN block first and is then replaced by the cloned block.
          clone.ThenStatements = this.CloneProperty(clone, x => x.ThenStatements);
          clone.ElseStatements = this.CloneProperty(clone, x => x.ElseStatements);
+         clone.CommentElement = this.CloneProperty(clone, x => x.CommentElement);
          // SetEndIf rejects null, so cloning an If without an ENDIF throws.
          clone.SetEndIf(this.CloneProperty(clone, x => x.EndIf.As<EndIf>()));
 
