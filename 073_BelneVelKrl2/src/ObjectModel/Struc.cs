@@ -291,10 +291,10 @@ namespace BelneVel.Krl2.ObjectModel
                 case BaseTypeEnum.E6Pos:
                 case BaseTypeEnum.CallStack:
                     // This relies on the enum member names matching the FromName cases once
-                    // upper-cased, e.g. E6Pos becomes "E6POS" and CallStack becomes "CALLSTACK".
+                    // upper-cased, e.g. E6Pos becomes "E6POS"; CallStack is mapped to "CALL_STACK".
                     // Type is set after FromName because the Id setter inside FromName overwrote
                     // it.
-                    var prototype = FromName(type.Type.ToString());
+                    var prototype = FromName(type.Type == BaseTypeEnum.CallStack ? "CALL_STACK" : type.Type.ToString());
                     prototype.Type = type;
                     return prototype;
             }
