@@ -35,6 +35,7 @@ namespace BelneVel.Krl2.ObjectModel
 
             // Negation is cast to Negation without a null check, so cloning needs a negation.
             var n = (Negation)Negation.Clone();
+            n.Parent = u;
             u.Negation = n;
 
             foreach (var sign in GetSigns())
@@ -142,19 +143,30 @@ namespace BelneVel.Krl2.ObjectModel
 
         public bool TryGetConstantInteger(out int value)
         {
-            // A bracketed term is evaluated on its own and the signs in front of it are not
+            // A bracketed term is evaluated on its own and the signs in front of it are then
             // applied.
             if (Negation.Term is EmbracedExpression expression)
-                return expression.TryGetConstantInteger(out value);
+            {
+                if (!expression.TryGetConstantInteger(out value))
+                    return false;
+
+                value = GetSignFactor() * value;
+                return true;
+            }
 
             if (Negation.Term is ConstantInteger integer
                 && string.IsNullOrEmpty(integer.OutOfRangeValue))
             {
                 if (integer.Value == int.MinValue)
                 {
-                    // Unlike GetConstantInteger, no range check is made here, so a result of -1
-                    // times the negation value is accepted.
+                    // As in GetConstantInteger, a factor of -1 is out of range and reports false.
                     var signFactor = GetSignFactor(-1);
+                    if (signFactor == -1)
+                    {
+                        value = 0;
+                        return false;
+                    }
+
                     value = signFactor * Negation.GetConstantInteger();
                     return true;
                 }
