@@ -288,10 +288,10 @@ namespace BelneVel.Krl2.ObjectModel
 
         public IKrlDataType GetDataType(string identifierName)
         {
-            // With a single identifier the declared type is returned whatever name is passed.
+            // With a single identifier the type of that identifier is returned whatever name is passed.
             if (ids.Count == 1)
             {
-                return Type;
+                return GetDataTypeInternal(Id);
             }
 
             return GetDataTypeInternal(GetId(identifierName));
