@@ -153,6 +153,10 @@ namespace BelneVel.Krl2.Parsing {
                 version = new Version(0, 0, 0, 0);
             }
 
+            if (version.Build < 0) {
+                version = new Version(version.Major, version.Minor, 0);
+            }
+
             return new DirectoryInfo(Path.Combine(Path.Combine(RootPath, controllerType ?? DefaultControllerType), version.ToString(3)));
         }
     }
