@@ -32,6 +32,7 @@ public partial class KrlParser : Parser
         IToken endswitchNewline = null;
         IToken EndSwitch10 = null;
         List<object> defaultStmts = null;
+        List<object> afterSwitchNewlines = new List<object>();
         AstParserRuleReturnScope<object, IToken> expression6 = null;
 
         AstParserRuleReturnScope<object, IToken> switchCaseStmt7 = null;
@@ -89,6 +90,7 @@ public partial class KrlParser : Parser
                     afterSwitchNewline =
                         (IToken) Match(input, Newline, Follow._Newline_in_switchStatement7731);
                     stream_Newline.Add(afterSwitchNewline);
+                    afterSwitchNewlines.Add(afterSwitchNewline);
                 }
 
                 // Zero cases are accepted; a switch may go straight to DEFAULT or ENDSWITCH.
@@ -281,10 +283,10 @@ public partial class KrlParser : Parser
                 // AST REWRITE
                 retval.Tree = root_0;
 
-                // These streams each wrap one saved token. For the extra-newline loop that is the
-                // last token matched, since each pass overwrites afterSwitchNewline.
+                // These streams each wrap one saved token, except the extra-newline stream, which
+                // wraps every token matched by that loop in source order.
                 RewriteRuleTokenStream stream_afterSwitchNewline =
-                    new RewriteRuleTokenStream(adaptor, "token afterSwitchNewline", afterSwitchNewline);
+                    new RewriteRuleTokenStream(adaptor, "token afterSwitchNewline", afterSwitchNewlines);
                 RewriteRuleTokenStream stream_switchNewline =
                     new RewriteRuleTokenStream(adaptor, "token switchNewline", switchNewline);
                 RewriteRuleTokenStream stream_defaultNewline =
