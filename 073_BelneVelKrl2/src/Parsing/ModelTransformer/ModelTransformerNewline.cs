@@ -77,6 +77,7 @@ namespace BelneVel.Krl2.Parsing.ModelTransformer
                     Column = column,
                     EndColumn = column + LengthWithoutNewline(tree)
                 };
+                return null;
             }
 
             IStatementContainer statementContainer = parent as IStatementContainer;
