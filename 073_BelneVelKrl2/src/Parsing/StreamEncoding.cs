@@ -119,7 +119,7 @@ namespace BelneVel.Krl2.Parsing {
                       buffer[1] == 0 &&
                       buffer[2] == 0xfe &&
                       buffer[3] == 0xff) {
-                streamEncoding = Encoding.GetEncoding(65006); // UTF-32BE
+                streamEncoding = new UTF32Encoding(true, true); // UTF-32BE
                 skip = 4;
             } else if(buffer.Count >= 3 &&
                       buffer[0] == 0x2b &&
