@@ -143,16 +143,16 @@ namespace BelneVel.Krl2.SyntaxTree
 
             try
             {
-                // Any failure while parsing or building the tree makes this method return null
-                // rather than throw, so callers of the public Parse overloads must handle a null
-                // result even though they are marked as never returning null.
+                // Any failure while parsing or building the tree is passed on to the caller as an
+                // exception, so the public Parse overloads, marked as never returning null, never
+                // return a null result.
                 var generatedTree = (CommonTree)startRule(parser).Tree;
                 var builder = new TreeBuilder();
                 return builder.BuildTree(rootNode, generatedTree, tokenStream);
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
         }
 
