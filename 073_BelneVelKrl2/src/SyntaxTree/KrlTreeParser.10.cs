@@ -206,7 +206,10 @@ public partial class KrlTreeParser : Parser {
 						adaptor.AddChild(root_1, stream_dataType.NextTree());
 						adaptor.AddChild(root_1, stream_indexerDeclaration.NextTree());
 						adaptor.AddChild(root_1, stream_name.NextNode());
-						adaptor.AddChild(root_1, stream_inout.NextNode());
+						if (stream_inout.HasNext)
+						{
+							adaptor.AddChild(root_1, stream_inout.NextNode());
+						}
 
 						adaptor.AddChild(root_0, root_1);
 						}
