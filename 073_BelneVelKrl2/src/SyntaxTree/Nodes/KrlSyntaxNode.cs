@@ -106,6 +106,8 @@ namespace BelneVel.Krl2.SyntaxTree.Nodes
                 next.PreviousSibling = previous;
             }
 
+            PreviousSibling = null;
+            NextSibling = null;
             parent = null;
             // Removal handlers run for the whole subtree, so newline chains get unlinked.
             NotifyRemoved();
