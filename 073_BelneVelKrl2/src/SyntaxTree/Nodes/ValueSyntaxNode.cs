@@ -163,7 +163,7 @@ namespace BelneVel.Krl2.SyntaxTree.Nodes
             // newline that precedes this leaf.
             void AdjustNewlines()
             {
-                var currentNewlineNode = this.GetLeftNewline();
+                var currentNewlineNode = leftNode.GetLeftNewline();
 
                 foreach (var currentNode in IterateForward(leftNode, rightNode))
                 {
@@ -172,10 +172,16 @@ namespace BelneVel.Krl2.SyntaxTree.Nodes
                         continue;
                     }
 
-                    // The inserted newline takes over the old successor of the previous newline,
-                    // then becomes that newline's successor, so later newlines stay linked in
-                    // order.
-                    newlineNode.Previous = currentNewlineNode.Next;
+                    // The inserted newline is placed between the previous newline and its old
+                    // successor, then becomes that newline's successor, so later newlines stay
+                    // linked in order.
+                    newlineNode.Previous = currentNewlineNode;
+                    newlineNode.Next = currentNewlineNode.Next;
+
+                    if (newlineNode.Next != null)
+                    {
+                        newlineNode.Next.Previous = newlineNode;
+                    }
 
                     currentNewlineNode.Next = newlineNode;
                     currentNewlineNode = newlineNode;
@@ -226,9 +232,19 @@ namespace BelneVel.Krl2.SyntaxTree.Nodes
                         continue;
                     }
 
-                    newlineNode.Previous = currentNewlineNode.Next;
+                    newlineNode.Previous = currentNewlineNode;
+                    newlineNode.Next = currentNewlineNode != null ? currentNewlineNode.Next : rightNode.GetRightNewline();
 
-                    currentNewlineNode.Next = newlineNode;
+                    if (newlineNode.Next != null)
+                    {
+                        newlineNode.Next.Previous = newlineNode;
+                    }
+
+                    if (currentNewlineNode != null)
+                    {
+                        currentNewlineNode.Next = newlineNode;
+                    }
+
                     currentNewlineNode = newlineNode;
                 }
             }
