@@ -26,7 +26,7 @@ namespace BelneVel.Krl2.SyntaxTree.Nodes
         /// <summary>
         /// Gets the length of the node.
         /// </summary>
-        public override int Length => this.ChildCount > 0 ? Children.Last().Column + Children.Last().Length : 0;
+        public override int Length => this.ChildCount > 0 ? Children.Last().Column + Children.Last().Length - Column : 0;
 
         /// <summary>
         /// Returns the code.
@@ -91,7 +91,7 @@ namespace BelneVel.Krl2.SyntaxTree.Nodes
             if (node is VirtualSyntaxNode virtualNode)
             {
                 // Relinks the leaf chain first, then base.Replace updates the tree structure.
-                ValueSyntaxNode.Replace(this.LeftMost, this.GetLastValueNode(), virtualNode.LeftMost, virtualNode.GetLastValueNode());
+                ValueSyntaxNode.Replace(this.LeftMost, this.RightMost, virtualNode.LeftMost, virtualNode.RightMost);
             }
 
             base.Replace(node);
@@ -110,6 +110,11 @@ namespace BelneVel.Krl2.SyntaxTree.Nodes
                 var parent = GetParent();
 
                 virtualNode.SetParent(parent);
+
+                if (NextSibling != null)
+                {
+                    NextSibling.PreviousSibling = virtualNode;
+                }
 
                 virtualNode.NextSibling = NextSibling;
                 NextSibling = virtualNode;
