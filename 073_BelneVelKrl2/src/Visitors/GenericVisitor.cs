@@ -563,10 +563,9 @@ namespace BelneVel.Krl2.Visitors
             this.InvokeHandlers(splineTriggerStatement);
 
             this.VisitTrigger(splineTriggerStatement?.Trigger);
-            // The trigger's comment is taken from the inner trigger and not from the spline
-            // trigger statement. VisitTrigger already visits that same comment, so comment
-            // handlers fire twice for it.
-            this.VisitComment(splineTriggerStatement?.Trigger);
+            // VisitTrigger visits the inner trigger's comment, and the spline trigger
+            // statement's own comment is visited here.
+            this.VisitComment(splineTriggerStatement);
         }
 
         /// <inheritdoc />
