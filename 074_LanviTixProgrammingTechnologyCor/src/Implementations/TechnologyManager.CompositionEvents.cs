@@ -82,7 +82,8 @@ namespace LanviTix.Programming.TechnologyCore.Implementations
 			if (!this.managers.TryGetValue(context, out var manager))
 			{
 				manager = new ControllerTechnologyManager(this.technologyProviders, context);
-				this.managers[context] = manager;
+				if (this.contexts.TryGetValue(robot, out var current) && current == context)
+					this.managers[context] = manager;
 			}
 			return manager;
 		}
@@ -126,6 +127,7 @@ namespace LanviTix.Programming.TechnologyCore.Implementations
 				// removed.
 				context.NotifyDestroyed();
 				this.contexts.Remove(robot);
+				this.managers.Remove(context);
 
                 this.logger.Debug($"Destroyed TechnologyContext for robot {context.Name}.");
 			}
