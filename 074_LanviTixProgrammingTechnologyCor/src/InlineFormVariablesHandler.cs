@@ -57,22 +57,23 @@ namespace LanviTix.Programming.TechnologyCore
         public void SetUniqueName(IEnumerable<ICommandParameter> parameters, IInlineForm inlineForm, IInlineFormVariablesProvider variablesProvider)
         {
             HashSet<string> existingNames = null;
+            HashSet<string> existingPointNames = null;
             foreach (var parameter in parameters)
             {
                 // Point names are numbered against position and frame names, so they take a
                 // separate path from other parameters.
                 if (parameter.Name == "PointName" || parameter.Name == "HelpPointName")
                 {
-                    if (existingNames == null)
+                    if (existingPointNames == null)
                     {
                         // The first point name fills the set from the module or global data; after
                         // that the same set is reused, so names handed out earlier in this call
                         // stay reserved.
-                        existingNames = this.SetUniquePointName(parameter, inlineForm, variablesProvider);
+                        existingPointNames = this.SetUniquePointName(parameter, inlineForm, variablesProvider);
                     }
                     else
                     {
-                        this.SetUniquePointName(parameter, inlineForm, existingNames);
+                        this.SetUniquePointName(parameter, inlineForm, existingPointNames);
                     }
                 }
                 else
