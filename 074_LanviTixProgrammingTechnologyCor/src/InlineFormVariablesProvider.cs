@@ -45,15 +45,15 @@ namespace LanviTix.Programming.TechnologyCore
         /// <inheritdoc cref="IInlineFormVariablesProvider.BeginEdit" />
         public void BeginEdit()
         {
-            // Opens transactions for variables already in the dictionary. Variables first fetched
+            // Opens transactions for variables already fetched and cached. Variables first fetched
             // later get theirs lazily in EnsureTransactionWhenRequired.
             lock (editLock)
             {
                 inEdit = true;
 
-                foreach (IModuleVariables moduleVariables in transactions.Keys)
+                foreach (IModuleVariables cachedVariables in new[] { this.moduleVariables, globalPointVariables, configDatVariables })
                 {
-                    EnsureTransactionWhenRequired(moduleVariables);
+                    EnsureTransactionWhenRequired(cachedVariables);
                 }
             }
         }
