@@ -112,6 +112,10 @@ internal class InteractiveTechnologyInlineForm : IInteractiveInlineForm, IProper
 	private IEnumerable<AllowedValue> ComputeExistingPoints()
 	{
 		IProgram currentProgram = KrlTeachContext.ActiveProgram.OriginalProgram;
+		if (currentProgram == null)
+		{
+			yield break;
+		}
 		foreach (IPositionFrame item in from p in ((IPositionFrameContainer)currentProgram).Positions
 			where IsPositionAssignable(p)
 			orderby ((INamed)p).Name
