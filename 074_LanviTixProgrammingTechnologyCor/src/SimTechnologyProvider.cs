@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Landalia.TechnologyCore;
 
 namespace LanviTix.Programming.TechnologyCore
@@ -38,7 +39,7 @@ namespace LanviTix.Programming.TechnologyCore
         {
             // Runs the static constructor of T so that static registrations happen before an
             // instance exists.
-            TechnologyType.TypeInitializer?.Invoke(null, null);
+            RuntimeHelpers.RunClassConstructor(TechnologyType.TypeHandle);
         }
 
         public override string TechnologyName => this.name.Value;
