@@ -52,9 +52,9 @@ namespace LanviTix.Programming.TechnologyCore.Statements
             }
             else
             {
-                // Each descriptor sequence is materialized once here, so the Create* iterators run
-                // once. Later changes to point type or motion do not rebuild these lists. The
-                // panel relies on PropertyCollectionChanged for that.
+                // Each descriptor sequence is materialized here. GetProperties rebuilds these
+                // lists, so later changes to point type or motion show up when the panel
+                // refreshes via PropertyCollectionChanged.
                 motionIdentifierProperties = new List<IPropertyDescriptor>(CreateMotionIdentifierPropertyDescriptors());
                 pointProperties = new List<IPropertyDescriptor>(CreatePointPropertyDescriptors());
                 frameDataProperties = new List<IPropertyDescriptor>(CreateFrameDataPropertyDescriptors());
@@ -74,6 +74,9 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 
         public IEnumerable<IPropertyDescriptor> GetProperties()
         {
+            if (statement.InlineForm != null)
+                RebuildProperties();
+
             foreach (var p in motionIdentifierProperties)
                 yield return p;
 
@@ -93,6 +96,22 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 
         private bool IsSplineBlockElement => statement.ParentSplineBlock?.SplineBlockType != null;
 
+        private void RebuildProperties()
+        {
+            foreach (var disposable in motionIdentifierProperties.Concat(pointProperties)
+                         .Concat(frameDataProperties).Concat(inlineFormProperties).OfType<IDisposable>().ToList())
+                disposable.Dispose();
+
+            motionIdentifierProperties.Clear();
+            motionIdentifierProperties.AddRange(CreateMotionIdentifierPropertyDescriptors());
+            pointProperties.Clear();
+            pointProperties.AddRange(CreatePointPropertyDescriptors());
+            frameDataProperties.Clear();
+            frameDataProperties.AddRange(CreateFrameDataPropertyDescriptors());
+            inlineFormProperties.Clear();
+            inlineFormProperties.AddRange(CreateInlineFormPropertyDescriptors());
+        }
+
 
         #region Dispose
 
@@ -103,8 +122,8 @@ namespace LanviTix.Programming.TechnologyCore.Statements
                 logger.Trace("Disposing property box of statement " + statement.InlineForm?.DisplayText);
                 programObserver.PositionChanged -= OnPositionChanged;
 
-                // GetProperties re-enumerates the cached lists, plus the debug descriptors when
-                // debug is enabled. Those debug descriptors are created fresh on each call.
+                // GetProperties rebuilds and enumerates the lists, plus the debug descriptors when
+                // debug is enabled. All of these descriptors are created fresh on each call.
                 foreach (var disposable in GetProperties().OfType<IDisposable>())
                     disposable.Dispose();
             }
