@@ -35,6 +35,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
             // The reference is established before subscribing, so the initial value copy does not
             // go through OnParameterChanged.
             EnsureVariableReference(logEntry);
+            ignoreNextChange = false;
             logEntry.Commit();
 
             VariableCommandParameter.VariableChanged += OnVariableChanged;
