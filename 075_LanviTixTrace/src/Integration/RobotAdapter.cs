@@ -144,6 +144,8 @@ namespace LanviTix.Trace.Integration
 			tcpAccIndex = tcpVelIndex + 1;
 
 			channelCount = tcpAccIndex + 1;
+			bbraIndex = null;
+			energyConsumptionIndex = null;
 
 			// Optional channels exist only after RCS initialisation, so the constructor never adds
 			// them.
