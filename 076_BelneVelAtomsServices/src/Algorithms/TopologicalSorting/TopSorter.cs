@@ -78,12 +78,12 @@ namespace BelneVel.AtomsServices.Algorithms.TopologicalSorting
                 {
                     foreach (TopSortNode node in nodes)
                     {
-                        // The variable named predecessor holds a dependency. It is passed to
-                        // AddSuccessor on the dependent node, so the edge records that the
-                        // dependent node must come first.
+                        // The variable named predecessor holds a dependency. The dependent node is
+                        // passed to AddSuccessor on it, so the edge records that the
+                        // dependency must come first.
                         foreach (TopSortNode predecessor in callback(node.Element).Select(FindItem).Where(node2 => node2 != null))
                         {
-                            node.AddSuccessor(predecessor);
+                            predecessor.AddSuccessor(node);
                         }
                     }
                 }
