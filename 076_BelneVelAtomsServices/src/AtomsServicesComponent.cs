@@ -828,13 +828,16 @@ namespace BelneVel.AtomsServices
       }
       catch (Exception e)
       {
-        // Other failures are logged and rolled back but not rethrown. The caller gets a normal
-        // return, and the file on disk may remain.
+        // Other failures are logged and rolled back, the half-built file is deleted, and the
+        // exception is rethrown.
         DebugLogger.WriteError(e);
         this.createProjectObjectStore.CurrentTransactionDomain.RollbackTransaction(transactionId);
+        this.createProjectObjectStore.Solution.Close();
+        File.Delete(template.ProjectName);
+        throw;
       }
-      // On success or a swallowed failure the temporary store is closed, disposed and cleared, so
-      // the next call creates a fresh one.
+      // On success the temporary store is closed, disposed and cleared, so the next call creates
+      // a fresh one.
       this.createProjectObjectStore.Solution.Close();
       ((IDisposable)this.createProjectObjectStore).Dispose();
       this.createProjectObjectStore = null;
