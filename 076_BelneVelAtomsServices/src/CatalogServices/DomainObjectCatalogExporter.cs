@@ -114,6 +114,11 @@ namespace BelneVel.AtomsServices.CatalogServices
             // catalog order is kept.
             catalogObjectStore.Solution.WorkingCatalog.Insert(catalogObjectStore.Solution.WorkingCatalog.IndexOf((IObject)existingObject), (IObject)copiedObject);
             existingObject.Remove();
+            var sourceArchive = ExternalFilesUtilities.GetExternalFilesRepository(this.objectStore, (IDomainObject)item);
+            var targetArchive = ExternalFilesUtilities.GetExternalFilesRepository(catalogObjectStore, (IDomainObject)copiedObject);
+            targetArchive.Archive.BeginUpdate();
+            sourceArchive.Copy(targetArchive, true);
+            targetArchive.Archive.EndUpdate();
           }
           else
           {
