@@ -289,6 +289,7 @@ namespace BelneVel.AtomsServices.Commands
                 // A file from this store is reused as the original, so its archive entry can be
                 // moved and the object updated rather than duplicated.
                 OriginalExternalFile = source;
+                ArchiveFileInfo = ExternalFilesUtilities.GetArchiveFile(source, storeSource);
             }
 
             ArchiveFolderPath = archiveFolderPath;
