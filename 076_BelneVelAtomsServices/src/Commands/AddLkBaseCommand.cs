@@ -161,8 +161,8 @@ namespace BelneVel.AtomsServices.Commands
                                            this.CustomName;
 
             // An existing frame on the master's default end node is reused when its default name
-            // matches exactly.
-            var linkBase = frames.FirstOrDefault(r => r.DefaultName() == baseFrameName);
+            // matches exactly, or when it is an LK base whose display name matches.
+            var linkBase = frames.FirstOrDefault(r => r.DefaultName() == baseFrameName || (r.DefaultName() == LkBaseName && r.DisplayName == baseFrameName));
             if (linkBase == null)
             {
                 // New frames get LK_BASE as default name and the custom name, if any, as display
@@ -216,8 +216,8 @@ namespace BelneVel.AtomsServices.Commands
                                                this.CustomName;
 
                 // Matches any frame whose default name contains the base name, ignoring case, so
-                // numbered frames from an earlier run are found again.
-                var linkBase = frames.FirstOrDefault(r => r.DefaultName().IndexOf(baseFrameName, System.StringComparison.InvariantCultureIgnoreCase) >= 0);
+                // numbered frames from an earlier run are found again; so is the numbered LK base of a custom name.
+                var linkBase = frames.FirstOrDefault(r => r.DefaultName().IndexOf(baseFrameName, System.StringComparison.InvariantCultureIgnoreCase) >= 0 || (r.DefaultName() == LkBaseName + i && r.DisplayName == string.Format("{0} {1}", baseFrameName, i)));
                 if (linkBase == null)
                 {
                     linkBase = this.ObjectStore.CreateDomainObject<IGeometricFrame>(LkBaseName + i);
