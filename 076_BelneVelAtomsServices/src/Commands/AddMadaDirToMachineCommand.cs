@@ -45,6 +45,10 @@ namespace BelneVel.AtomsServices.Commands
             // The per-machine root is opened without createNew, so its other controller folders
             // are never removed.
             var folder = GetMadaRoot(folderRoot, kinematicMachine, false);
+            if (createNew && !folder.Exists)
+            {
+                folder.Create();
+            }
 
             // The stored path is written only when it differs ignoring case, so a path that
             // differs only in case does not count as a change.
@@ -57,6 +61,10 @@ namespace BelneVel.AtomsServices.Commands
             // folder. Only the version folder is ever replaced, so other versions of the same type
             // are kept.
             folder = GetSubFolder(folder, krcType.Replace(" ", string.Empty), false);
+            if (createNew && !folder.Exists)
+            {
+                folder.Create();
+            }
             folder = GetSubFolder(folder, version.ToString(), createNew);
             return folder;
         }
