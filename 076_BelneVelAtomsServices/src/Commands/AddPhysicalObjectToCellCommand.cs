@@ -411,6 +411,11 @@ namespace BelneVel.AtomsServices.Commands
             break;
           }
 
+          if (geometricState.GeometricState == null)
+          {
+            break;
+          }
+
           parentFrame = geometricState.GeometricState.ParentFrame;
         }
       }
