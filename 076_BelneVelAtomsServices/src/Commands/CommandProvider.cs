@@ -315,9 +315,8 @@ namespace BelneVel.AtomsServices.Commands
 
             if (typeof(IRemoveRobotsNetworkCommand) == typeof(T))
             {
-                // This branch and a few below use the provider's own store instead of the
-                // objectStore argument, so those commands ignore the store passed in.
-                return new RemoveRobotsNetworkCommand(ObjectStore) as T;
+                // This branch and a few below pass the objectStore argument to their commands.
+                return new RemoveRobotsNetworkCommand(objectStore) as T;
             }
 
             if (typeof(IAddKinematicMachineToControllerCommand) == typeof(T))
@@ -364,24 +363,24 @@ namespace BelneVel.AtomsServices.Commands
 
             if (typeof(IConnectBaseToExternalOffsetDriverCommand) == typeof(T))
             {
-                return new ConnectBaseToExternalOffsetDriverCommand(ObjectStore) as T;
+                return new ConnectBaseToExternalOffsetDriverCommand(objectStore) as T;
             }
 
             if (typeof(IDeleteExternalOffsetDriverConnection) == typeof(T))
             {
                 // TransactionService is resolved through AtomsServices, so these commands need
                 // both services to be available from the provider's store.
-                return new DeleteExternalOffsetDriverConnection(ObjectStore, TransactionService) as T;
+                return new DeleteExternalOffsetDriverConnection(objectStore, TransactionService) as T;
             }
 
             if (typeof(IAddExternalOffsetDriver) == typeof(T))
             {
-                return new AddExternalOffsetDriver(ObjectStore) as T;
+                return new AddExternalOffsetDriver(objectStore) as T;
             }
 
             if (typeof(IDeleteExternalOffsetDriver) == typeof(T))
             {
-                return new DeleteExternalOffsetDriver(ObjectStore, TransactionService) as T;
+                return new DeleteExternalOffsetDriver(objectStore, TransactionService) as T;
             }
 
             if (typeof(IDeleteOptionCommand) == typeof(T))
@@ -391,7 +390,7 @@ namespace BelneVel.AtomsServices.Commands
 
             if (typeof(ISetTimeMasterCommand) == typeof(T))
             {
-                return new SetTimeMasterCommand(ObjectStore) as T;
+                return new SetTimeMasterCommand(objectStore) as T;
             }
 
             // Any type not listed above raises ArgumentException, including command interfaces
