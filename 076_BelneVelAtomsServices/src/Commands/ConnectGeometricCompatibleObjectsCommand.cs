@@ -117,6 +117,11 @@ namespace BelneVel.AtomsServices.Commands
 
 			foreach (var child in childCandidates)
 			{
+				if (child.GeometricStates.Count <= 0)
+				{
+					continue;
+				}
+
 				var possibleParents = GetPossibleParents(child, parentCandidateList);
 
 				var possibleParent = possibleParents.FirstOrDefault(
