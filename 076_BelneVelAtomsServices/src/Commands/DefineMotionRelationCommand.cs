@@ -23,10 +23,10 @@ namespace BelneVel.AtomsServices.Commands
     public class DefineMotionRelationCommand : CommandBase, IDefineMotionRelationCommand
     {
         /// <summary>
-        /// Offset stored by AttachToFlange for the flange binding; stays unset when the command is
+        /// Offset stored by AttachToFlange for the flange binding; stays Frame.Zero when the command is
         /// run through the other entry points.
         /// </summary>
-        private Frame _offset;
+        private Frame _offset = Frame.Zero;
 
         public DefineMotionRelationCommand(IObjectStore objectStore) : base(objectStore)
         {
@@ -252,7 +252,7 @@ namespace BelneVel.AtomsServices.Commands
             switch (RelationType)
             {
                 case MotionRelationType.AttachedToFlange:
-                    ExecuteAttachToFlange(Master, Slave, Frame.Zero);
+                    ExecuteAttachToFlange(Master, Slave, _offset);
                     break;
                 case MotionRelationType.CoupledMathematically:
                     // The cast assumes CoupledMathematically was set together with a
