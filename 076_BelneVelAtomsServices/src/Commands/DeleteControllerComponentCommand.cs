@@ -83,7 +83,10 @@ namespace BelneVel.AtomsServices.Commands
 							{
 								FieldBusNodeSetDeleteProperty(deviceGroupFieldBusNode);
 
-								deviceGroupFieldBusDescription.Parent.Remove();
+								if (!ReferenceEquals(deviceGroupFieldBusDescription.Parent, ControllerComponent))
+								{
+									deviceGroupFieldBusDescription.Parent.Remove();
+								}
 							}
 						}
 					}
