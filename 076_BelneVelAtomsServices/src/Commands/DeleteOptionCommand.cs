@@ -51,6 +51,8 @@ namespace BelneVel.AtomsServices.Commands
 
         private readonly IControllerOptionPackageEventsHandler controllerOptionPackageEventsHandler;
 
+        private bool optionRemovalAborted;
+
         #endregion
 
         #region Initialization
@@ -272,7 +274,13 @@ namespace BelneVel.AtomsServices.Commands
                     // CyclicReferenceException.
                     FireControllerOptionPackageRemovingEvent(optionData, deviceController, OptionPackageUpdate);
 
+                    this.optionRemovalAborted = false;
                     RemoveOption(optionData, commandBehaviour, deviceController);
+                    if (this.optionRemovalAborted)
+                    {
+                        Successful = false;
+                        return;
+                    }
 
                     FireControllerOptionPackageRemovedEvent(optionData, deviceController, OptionPackageUpdate);
                 }
@@ -713,8 +721,9 @@ namespace BelneVel.AtomsServices.Commands
                     {
                         // An aborted manipulation, for example because a file is open unsaved in
                         // the KRL editor, leaves the option description in place. The option is
-                        // therefore still listed and removal can be retried. Events are still
-                        // raised by the caller, and Successful still becomes true.
+                        // therefore still listed and removal can be retried. The caller raises
+                        // no removed event, and Successful stays false.
+                        this.optionRemovalAborted = true;
                         return;
                     }
                 }
@@ -728,6 +737,7 @@ namespace BelneVel.AtomsServices.Commands
                     // after this option's own edits. Each group gets its own data context.
                     if (!this.ExecuteFileManipulationsOfDependentOptions(dependentFileManipulationsToExecute, workingDirectory, deviceController, optionDataToRemove.Option, deleteOptionCommandBehavior))
                     {
+                        this.optionRemovalAborted = true;
                         return;
                     }
                 }
