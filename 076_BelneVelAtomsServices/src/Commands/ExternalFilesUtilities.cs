@@ -80,10 +80,9 @@ namespace BelneVel.AtomsServices.Commands
         return string.Empty;
       }
 
-      // The fixed 4 only matches a three-letter root name plus one backslash. For rootFolder "Abc"
-      // and "Abc\x\y.txt" the start is 4 and the result is "Abc:\x\y.txt". Any other root length
-      // cuts the path at the wrong place.
-      var startIndex = archiveFullName.IndexOf(rootFolder, StringComparison.Ordinal) + 4;  // 3 for the name and 1 for the backslash
+      // The start skips the root name plus one backslash. For rootFolder "Abc" and "Abc\x\y.txt"
+      // the start is 4 and the result is "Abc:\x\y.txt".
+      var startIndex = archiveFullName.IndexOf(rootFolder, StringComparison.Ordinal) + rootFolder.Length + 1;  // the name and 1 for the backslash
       // A name that ends at the root folder leaves nothing after the separator, so an empty string
       // is returned instead of letting Substring fail.
       if (startIndex >= archiveFullName.Length)
@@ -342,8 +341,8 @@ namespace BelneVel.AtomsServices.Commands
     public static bool ExternalFilesRepositoryExists(IDomainObject parent)
     {
       var archive = parent.Root()?.CustomFileArchive;
-      // A root archive with no parent counts as no repository, and false is returned.
-      if (archive?.Parent != null)
+      // Only a true archive root with no parent is searched; otherwise false is returned.
+      if (archive != null && archive.Parent == null)
       {
         var externalFilesRootPath = GetKnownDirectoryPath(KnownDirectories.ExternalFiles, parent);
         return archive.GetFolder(externalFilesRootPath).Exists;
