@@ -192,8 +192,8 @@ namespace BelneVel.AtomsServices.Commands.Implementation
             OriginalDeviceController = deviceController;
             DisplayName = displayName;
             IsOutofDate = isOutofDate;
-            // A null team is passed on as is to the team command; the resulting team, if any, is
-            // read back after it runs.
+            // A null team leaves the copy in the cell only; otherwise the resulting team is read
+            // back after the team command runs.
             RoboTeam = roboTeam;
             Execute();
         }
@@ -218,10 +218,13 @@ namespace BelneVel.AtomsServices.Commands.Implementation
             // The team is given the copy made in the cell, never the original controller.
             DeviceController = command.DeviceController;
 
-            var roboTeamCommand = new AddControllerToTeamCommand(ObjectStore);
-            // CheckNumberOfControllers is not passed to the team command.
-            roboTeamCommand.Execute(DeviceController, RoboTeam);
-            RoboTeam = roboTeamCommand.RoboTeam;
+            if (RoboTeam != null)
+            {
+                var roboTeamCommand = new AddControllerToTeamCommand(ObjectStore);
+                // CheckNumberOfControllers is not passed to the team command.
+                roboTeamCommand.Execute(DeviceController, RoboTeam);
+                RoboTeam = roboTeamCommand.RoboTeam;
+            }
         }
     }
 }
