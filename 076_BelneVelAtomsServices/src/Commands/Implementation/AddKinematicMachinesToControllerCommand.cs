@@ -213,8 +213,8 @@ namespace BelneVel.AtomsServices.Commands.Implementation
                 throw new ArgumentException("machines must contain at least 1 machine");
             }
 
-            // Capacity matches the input; one entry is added per machine, including machines
-            // already in the cell.
+            // Capacity matches the input; one entry is added per machine placed as a kinematic
+            // machine, including machines already in the cell.
             AddedMachines = new List<IKinematicMachine>(Machines.Count);
 
             foreach (var machine in Machines)
@@ -234,9 +234,13 @@ namespace BelneVel.AtomsServices.Commands.Implementation
                     // Frame.Zero when it has no states.
                     command.Execute(machine, null, firstState?.Offset ?? Frame.Zero);
                     
-                    // If the added object is not a kinematic machine this becomes null, and null
-                    // is then passed to ActiveDevices.Add.
+                    // If the added object is not a kinematic machine this becomes null, and the
+                    // machine is skipped.
                     kinematicMachine = command.PhysicalObject as IKinematicMachine;
+                    if (kinematicMachine == null)
+                    {
+                        continue;
+                    }
                 }
                 
 
