@@ -54,7 +54,7 @@ namespace BelneVel.AtomsServices.Commands.Implementation
             }
 
             this.fileHistoryToRemove = fileHistoryToRemove;
-            // Both overloads write only their own target field, so a target stored by an earlier
+            // This overload writes only its own target field, so a direct target stored by an earlier
             // call on the same instance stays set; DoExecute checks the device controller first.
             this.deviceController = deviceController;
             base.Execute();
@@ -74,6 +74,7 @@ namespace BelneVel.AtomsServices.Commands.Implementation
 
             this.fileHistoryToRemove = fileHistoryToRemove;
             this.directTarget = directTarget;
+            this.deviceController = null;
             base.Execute();
         }
 
