@@ -136,8 +136,8 @@ namespace BelneVel.AtomsServices.Commands.Implementation
         {
             var deleteCmd = new DeleteGeometricFrameCommand(ObjectStore);
 
-            // Iterates the live frame list while the delete command removes frames from it.
-            foreach (IGeometricFrame frame in physicalObject.GeometricFrames)
+            // Iterates a copy of the frame list since the delete command removes frames from it.
+            foreach (IGeometricFrame frame in physicalObject.GeometricFrames.ToList())
             {
                 if (IsDeletable(frame))
                 {
