@@ -66,12 +66,9 @@ namespace BelneVel.AtomsServices.Commands
 
 			foreach (IFrameReference item in toRemove)
 			{
-				// Every frame reference customer of the matched frame is removed, not just the one
-				// found on the slave state.
-				foreach (IDomainObject domainObject in item.GeometricFrame.GetCustomers(typeof(IFrameReference)))
-				{
-					domainObject.Remove();
-				}
+				// Only the frame reference found on the slave state is removed; other customers of
+				// the matched frame stay.
+				item.Remove();
 			}
 		}
 	}
