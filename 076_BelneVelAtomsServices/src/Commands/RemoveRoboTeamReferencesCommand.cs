@@ -1,5 +1,6 @@
 namespace BelneVel.AtomsServices.Commands
 {
+    using System.Linq;
     using Syritia.ObjectStore;
     using BelneVel.Atoms;
     using BelneVel.Atoms.Device;
@@ -55,7 +56,7 @@ namespace BelneVel.AtomsServices.Commands
         {
             // Cell and Machine must both be set. This first step removes the machine's own motion
             // masters.
-            foreach (var motionMaster in this.Machine.MotionMasters)
+            foreach (var motionMaster in this.Machine.MotionMasters.ToList())
             {
                 new RemoveMotionMasterCommand(this.ObjectStore, this.Machine) { MotionMaster = motionMaster }.Execute();
             }
