@@ -31,8 +31,7 @@ namespace BelneVel.AtomsServices
         public string GetLatestVersion(string controllerType)
         {
             var fullController = controllerType;
-            // The keys are stored in lower case, so a caller must pass a lower-case type for a
-            // match.
+            // The keys are stored in lower case and compared without regard to case.
             if (!versionStore.ContainsKey(fullController))
             {
                 fullController = controllerType.Split()[0];
@@ -151,7 +150,7 @@ namespace BelneVel.AtomsServices
 
         private void LoadVersions(IEnumerable<ControllerVersionConfiguration> configuredVersion)
         {
-            versionStore = new Dictionary<string, IList<string>>();
+            versionStore = new Dictionary<string, IList<string>>(StringComparer.CurrentCultureIgnoreCase);
             foreach (ControllerVersionConfiguration configuredVersionItem in configuredVersion)
             {
                 string controllerTypeKey = configuredVersionItem.KrcType;
