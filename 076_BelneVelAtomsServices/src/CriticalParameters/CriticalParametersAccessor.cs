@@ -54,8 +54,8 @@ namespace BelneVel.AtomsServices.CriticalParameters
 
         public CriticalParameters GetCriticalParameters()
         {
-            // A missing or unreadable file both yield an empty record with no root master. Callers
-            // cannot tell these cases apart.
+            // A missing file yields an empty record with no root master. An unreadable file throws,
+            // so callers can tell these cases apart.
             var filePath = Path.Combine(krcUserConfigDirectory, CriticalParamsRelativePath);
             if (!this.fileSystemAccess.FileExists(filePath))
             {
@@ -73,7 +73,7 @@ namespace BelneVel.AtomsServices.CriticalParameters
             }
             catch
             {
-                return new CriticalParameters();
+                throw;
             }
         }
 
