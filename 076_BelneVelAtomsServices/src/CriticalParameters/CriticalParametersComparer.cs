@@ -41,7 +41,7 @@ namespace BelneVel.AtomsServices.CriticalParameters
                     sharedKeys.Where(
                             item =>
                                     item.Checksum
-                                            != currentChilds.Single(originalItem => originalItem.Name == item.Name)
+                                            != currentChilds.First(originalItem => originalItem.Name == item.Name)
                                                     .Checksum));
 
             return changedCrc3Codes;
