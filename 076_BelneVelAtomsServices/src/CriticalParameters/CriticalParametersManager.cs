@@ -100,7 +100,18 @@ namespace BelneVel.AtomsServices.CriticalParameters
             var devController = deviceController ?? getDeviceContollerFunc();
             var criticalParamsFromProviders =
                     GetCriticalParametersFromProviders(providers, devController, criticalParametersAccessor);
-            var currentCriticalParameters = criticalParametersAccessor.GetCriticalParameters();
+            CriticalParameters currentCriticalParameters;
+            try
+            {
+                currentCriticalParameters = criticalParametersAccessor.GetCriticalParameters();
+            }
+            catch
+            {
+                // An unreadable record counts as empty here, so every entry is reported as
+                // changed and a deployment rewrites the whole record.
+                currentCriticalParameters = new CriticalParameters();
+            }
+
             var changedNamedChecksums =
                     criticalParametersComparer.GetChanges(currentCriticalParameters, criticalParamsFromProviders);
             foreach (var changedNamedChecksum in changedNamedChecksums)
@@ -150,7 +161,8 @@ namespace BelneVel.AtomsServices.CriticalParameters
         }
 
         /// <summary>
-        /// Depth-first search that checks the leaves at each level before descending. Names match
+        /// Depth-first search that checks the leaves at each level, then each master by name before
+        /// descending into it. Names match
         /// case-insensitively, and the first hit wins when a name occurs in more than one place.
         /// </summary>
         private static NamedChecksum FindChecksum(MasterNamedChecksum masterNamedChecksum, string name)
@@ -165,6 +177,11 @@ namespace BelneVel.AtomsServices.CriticalParameters
 
             foreach (var child in masterNamedChecksum.MasterChecksumChildren)
             {
+                if (string.Equals(name, child.Name, StringComparison.InvariantCultureIgnoreCase))
+                {
+                    return child;
+                }
+
                 foundChild = FindChecksum(child, name);
                 if (foundChild != null)
                 {
@@ -262,9 +279,16 @@ namespace BelneVel.AtomsServices.CriticalParameters
                 var namedCrcFromFileToUpdate = FindChecksum(criticalParams.MasterNamedChecksum, namedChecksum.Name);
                 if (namedCrcFromFileToUpdate != null)
                 {
-                    // Only the checksum is copied; a matching node keeps its place, and its
-                    // children are not replaced.
+                    // The checksum is copied and a matching node keeps its place; a matching
+                    // master takes the reported children.
                     namedCrcFromFileToUpdate.Checksum = namedChecksum.Checksum;
+                    var masterFromFileToUpdate = namedCrcFromFileToUpdate as MasterNamedChecksum;
+                    var reportedMaster = namedChecksum as MasterNamedChecksum;
+                    if (masterFromFileToUpdate != null && reportedMaster != null)
+                    {
+                        masterFromFileToUpdate.MasterChecksumChildren = reportedMaster.MasterChecksumChildren;
+                        masterFromFileToUpdate.ChecksumChildren = reportedMaster.ChecksumChildren;
+                    }
                 }
                 else
                 {
