@@ -71,7 +71,11 @@ namespace BelneVel.AtomsServices.CriticalParameters
                 throw new FileNotFoundException("Schema '" + this.pathToSchema + "' not found.", this.pathToSchema);
             }
 
-            var schema = XmlSchema.Read(new XmlTextReader(this.pathToSchema) { XmlResolver = null }, null);
+            XmlSchema schema;
+            using (var schemaReader = new XmlTextReader(this.pathToSchema) { XmlResolver = null })
+            {
+                schema = XmlSchema.Read(schemaReader, null);
+            }
             doc.Schemas.Add(schema);
 
             // Malformed XML throws XmlException from LoadXml. It is not wrapped, because only
