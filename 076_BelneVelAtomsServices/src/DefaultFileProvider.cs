@@ -66,10 +66,10 @@ namespace BelneVel.AtomsServices
 
             // A version given without a revision, such as "8.5.2", gets Int32.MaxValue as its
             // revision so every entry 8.5.2.x in the zip still counts as not newer. "8.5" has
-            // Build -1, so it becomes 8.5.-1.MaxValue and only entries below 8.5.0 qualify.
+            // Build -1, so its build is set to 0 and it becomes 8.5.0.MaxValue.
             if (version.Revision < 1)
             {
-                version = new Version(version.Major, version.Minor, version.Build, Int32.MaxValue);
+                version = new Version(version.Major, version.Minor, version.Build < 0 ? 0 : version.Build, Int32.MaxValue);
             }
 
             // Zip entry names use forward slashes, so the backslash path from GetFullName is
@@ -201,7 +201,7 @@ namespace BelneVel.AtomsServices
             if (firmwareDependentKrcVersion.Revision < 1)
             {
                 firmwareDependentKrcVersion = new Version(firmwareDependentKrcVersion.Major, firmwareDependentKrcVersion.Minor,
-                                                          firmwareDependentKrcVersion.Build, Int32.MaxValue);
+                                                          firmwareDependentKrcVersion.Build < 0 ? 0 : firmwareDependentKrcVersion.Build, Int32.MaxValue);
             }
 
             using (ZipFile schemaZipFile = ZipFile.Read(fileSystemPath))
