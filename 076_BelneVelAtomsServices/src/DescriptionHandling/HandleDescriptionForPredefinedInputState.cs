@@ -85,8 +85,10 @@ namespace BelneVel.AtomsServices.DescriptionHandling
                 !deviceController.ControllerType.StartsWith("V") ||
                 string.IsNullOrEmpty(deviceController.FirmwareVersion))
                 return false;
-            // A string Version cannot parse, such as "8" without a minor part, throws here.
-            var version = new Version(deviceController.FirmwareVersion);
+            // A string Version cannot parse, such as "8" without a minor part, does not pass.
+            Version version;
+            if (!Version.TryParse(deviceController.FirmwareVersion, out version))
+                return false;
             // Parts compare numerically: "8.3" and "8.10" pass, while "8.2.5" fails.
             return version >= new Version(8, 3);
         }
