@@ -140,9 +140,11 @@ namespace BelneVel.AtomsServices.DocumentProviders
             var textModel = (TextEditorModel) data;
             string fileContent;
 
-            // The reader detects its own encoding from a byte order mark, falling back to UTF-8
-            // rather than to the model's encoding. Disposing it closes the stream.
-            using (var streamReader = new StreamReader(stream))
+            // The reader detects its own encoding from a byte order mark, falling back to the
+            // model's encoding when it has one. Disposing it closes the stream.
+            var landaliaEditorModel = textModel as LandaliaTextEditorModel;
+            var readEncoding = landaliaEditorModel != null ? landaliaEditorModel.Encoding : Encoding.UTF8;
+            using (var streamReader = new StreamReader(stream, readEncoding, true))
             {
                 fileContent = streamReader.ReadToEnd();
             }
@@ -211,7 +213,7 @@ namespace BelneVel.AtomsServices.DocumentProviders
             else if (buffer.Count >= 4 && buffer[0] == 0 && buffer[1] == 0 && buffer[2] == 0xFE && buffer[3] == 0xFF)
             {
                 // Matches the big-endian UTF-32 mark 00 00 FE FF.
-                streamEncoding = Encoding.GetEncoding(65006);
+                streamEncoding = new UTF32Encoding(true, true);
                 offset = 4;
             }
             else if (buffer.Count >= 3 && buffer[0] == 0x2B && buffer[1] == 0x2F && buffer[2] == 0x76)
