@@ -64,6 +64,18 @@ namespace BelneVel.AtomsServices.DocumentProviders
 				return null;
 			}
 
+            LandaliaTextEditorModel openData = document.Data as LandaliaTextEditorModel;
+            if (openData != null && openData.Encoding != null)
+            {
+                using (Stream stream = archiveFile.OpenRead())
+                {
+                    using (StreamReader reader = new StreamReader(stream, openData.Encoding))
+                    {
+                        return reader.ReadToEnd();
+                    }
+                }
+            }
+
             return this.Read(archiveFile);
         }
 
