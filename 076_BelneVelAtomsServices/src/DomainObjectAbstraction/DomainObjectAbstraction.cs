@@ -190,7 +190,7 @@ namespace BelneVel.AtomsServices.DomainObjectAbstraction
 
         /// <summary>
         /// context owns the list, and oldDomainObjectList is the snapshot from before this change.
-        /// Additions read the current list at NewIndex. Deletions and moves read the snapshot at
+        /// Additions and moves read the current list at NewIndex. Deletions read the snapshot at
         /// NewIndex, since a deleted item is no longer in the current list. Other change types
         /// raise nothing.
         /// </summary>
@@ -219,7 +219,7 @@ namespace BelneVel.AtomsServices.DomainObjectAbstraction
                     args = new ChangedEventArgs
                     {
                         ChangeType = ChangeType.Moved,
-                        Element = oldDomainObjectList[listChangedEventArgs.NewIndex] as INamedDomainObject,
+                        Element = domainObjectList[listChangedEventArgs.NewIndex] as INamedDomainObject,
                         Parent = context
                     };
                     break;
