@@ -376,18 +376,30 @@ namespace BelneVel.AtomsServices.ExtensionMethods
 
             // The input is materialised once so the recursion does not enumerate the source again.
             var optionDescriptions = options as IList<IOptionDescription> ?? options.ToList();
-            foreach (var levelOption in optionDescriptions)
-            {
-                if (levelOption.GetSupportedOptionDependencies().FirstOrDefault(x => x.Identifier == optionDescription.Identifier) != null)
-                {
-                    dependentOptions.Add(levelOption);
-                    // Recursion collects options depending on dependents too; an option reachable
-                    // along two paths is added twice, and a dependency cycle does not terminate.
-                    dependentOptions.AddRange(GetAllLevelsDependentOptions(levelOption, optionDescriptions));
-                }
-            }
+            CollectAllLevelsDependentOptions(optionDescription, optionDescriptions, dependentOptions, new HashSet<IOptionDescription> { optionDescription });
 
             return dependentOptions;
+        }
+
+        /// <summary>
+        /// Adds each option depending on the specified option, and recursively its dependents, once to the result list.
+        /// </summary>
+        /// <param name="optionDescription">The option to get the dependent options from.</param>
+        /// <param name="optionDescriptions">The options that should be checked for dependencies.</param>
+        /// <param name="dependentOptions">The list receiving the dependent options.</param>
+        /// <param name="visited">The options already handled.</param>
+        private static void CollectAllLevelsDependentOptions(IOptionDescription optionDescription, IList<IOptionDescription> optionDescriptions, List<IOptionDescription> dependentOptions, HashSet<IOptionDescription> visited)
+        {
+            foreach (var levelOption in optionDescriptions)
+            {
+                if (levelOption.GetSupportedOptionDependencies().FirstOrDefault(x => x.Identifier == optionDescription.Identifier) != null && visited.Add(levelOption))
+                {
+                    dependentOptions.Add(levelOption);
+                    // Recursion collects options depending on dependents too; each option is
+                    // handled only once, so shared paths and cycles are visited a single time.
+                    CollectAllLevelsDependentOptions(levelOption, optionDescriptions, dependentOptions, visited);
+                }
+            }
         }
 
         /// <summary>
