@@ -117,6 +117,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
 			IGeometricState geometricState;
 			if (rootKinematicMachine == null)
 			{
+				valueList.Add(tcpReference.Tcp.Offset);
 				geometricState = tcpReference.GeometricState;
 			}
 			else
@@ -128,7 +129,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
 				geometricState = rootKinematicMachine.GeometricStates[0];
 				// With a null frameReference (world), a machine whose root has no parent stops
 				// here. The result is then only the machine's pose.
-				if (geometricState.ParentFrame == frameReference)
+				if (geometricState.ParentFrame == frameReference || geometricState.ParentFrame == null)
 				{
 					bTraverseUp = false;
 				}
