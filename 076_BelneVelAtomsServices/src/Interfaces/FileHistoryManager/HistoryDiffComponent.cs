@@ -47,9 +47,9 @@ namespace BelneVel.AtomsServices.Interfaces.FileHistoryManager
 
       if (shorterLines.Length > longerLines.Length)
       {
-        // The loop leaves the index at the shorter length, so the tail starts one position back.
+        // The tail starts one position before the end of the other, shorter list.
         // With 3 lines against 5, the tail covers positions 2, 3 and 4.
-        indexToOmit--;
+        indexToOmit = longerLines.Length > 0 ? longerLines.Length - 1 : 0;
         for (var i = indexToOmit; i < shorterLines.Length; i++)
         {
           // Position 2 may already be recorded as a mismatch, and adding it again would throw.
@@ -61,7 +61,7 @@ namespace BelneVel.AtomsServices.Interfaces.FileHistoryManager
       }
       else if (longerLines.Length > shorterLines.Length)
       {
-        indexToOmit--;
+        indexToOmit = indexToOmit > 0 ? indexToOmit - 1 : 0;
         for (var i = indexToOmit; i < longerLines.Length; i++)
         {
           if (!diffs.ContainsKey(i))
