@@ -37,9 +37,6 @@ namespace BelneVel.AtomsServices.Interfaces.TextEditor
             ArchiveFolderPath = archiveFolderPath;
             Offset = offset;
             Length = length;
-            // The offset given to this constructor is overwritten with -1, so only
-            // ArchiveFolderPath and Length keep their passed values.
-            Offset = -1;
             CarretOffset = -1;
             RelativeCarretOffset = -1;
         }
@@ -88,8 +85,7 @@ namespace BelneVel.AtomsServices.Interfaces.TextEditor
         public Int32 RelativeCarretOffset { get; set; }
 
         /// <summary>
-        /// The copy keeps Offset, Length, Line, the caret offsets and the archive path, but Column
-        /// is not copied and keeps its default of zero.
+        /// The copy keeps Offset, Length, Line, Column, the caret offsets and the archive path.
         /// </summary>
         public TextEditorJumpUri MakeReplaceUri(String replaceText)
         {
@@ -97,6 +93,7 @@ namespace BelneVel.AtomsServices.Interfaces.TextEditor
             {
                 Length = Length,
                 Line = Line,
+                Column = Column,
                 Replace = true,
                 ReplaceText = replaceText,
                 CarretOffset = CarretOffset,
