@@ -28,6 +28,9 @@ namespace BelneVel.AtomsServices.KrlSignalManager {
             // InvalidCastException.
             var controller = (IDeviceController)option.Parent;
             foreach (var region in GetAllRegions(controller)) {
+                if (Equals(region.Option, option)) {
+                    continue;
+                }
                 // Each end is start plus length, e.g. start 10 with length 4 gives end 14. Both
                 // ends count as inside, so ranges that only touch still collide.
                 string temp = CheckIfInRegion(region,
@@ -173,16 +176,14 @@ namespace BelneVel.AtomsServices.KrlSignalManager {
             int in1 = region.InputStart + region.InputLength;
             int out1 = region.OutputStart + region.OutputLength;
 
-            if ((inputStart >= region.InputStart && inputStart <= in1)
-                 || (inputEnd >= region.InputStart && inputEnd <= in1)) {
+            if (inputStart <= in1 && inputEnd >= region.InputStart) {
                 return
                     string.Format(
                         "The inputs overlap with another region ('{0}').", region.Option.DisplayName);
             }
             // Inputs are checked first, so when both ranges overlap only the input message is
             // returned.
-            if ((outputStart >= region.OutputStart && outputStart <= out1)
-                 || (outputEnd >= region.OutputStart && outputEnd <= out1)) {
+            if (outputStart <= out1 && outputEnd >= region.OutputStart) {
                 return
                     string.Format(
                         "The outputs overlap with another region ('{0}').", region.Option.DisplayName);
