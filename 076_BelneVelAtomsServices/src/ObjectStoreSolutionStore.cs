@@ -286,7 +286,7 @@ namespace BelneVel.AtomsServices
                 // One CancelEventArgs is shared by all handlers, so each one sees the Cancel value
                 // left by the handler before it.
                 CancelEventArgs eventArgs = new CancelEventArgs { Cancel = originalCancel };
-                foreach (EventHandler<CancelEventArgs> handler in solutionCancelEvent)
+                foreach (EventHandler<CancelEventArgs> handler in new List<EventHandler<CancelEventArgs>>(solutionCancelEvent))
                 {
                     // The lock is held while handlers run, so a handler that adds or removes a
                     // handler on another thread has to wait for it.
