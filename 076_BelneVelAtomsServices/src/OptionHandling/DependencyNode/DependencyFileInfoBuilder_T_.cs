@@ -169,7 +169,7 @@ namespace BelneVel.AtomsServices.OptionHandling.DependencyNode
             var groups = Regex.Match ( filePath , DependencyFileInfoPattern , RegexOptions.IgnoreCase ).Groups ;
             // A "~" left in the target's directory means the dependency segments were not at the
             // front in the expected order, so null is returned instead of a partial record.
-            if ( Path.GetDirectoryName ( groups [ TargetFilePathGroupIdentifier ].Value ).Contains ( "~" ) )
+            if ( groups [ TargetFilePathGroupIdentifier ].Value.Length > 0 && ( Path.GetDirectoryName ( groups [ TargetFilePathGroupIdentifier ].Value ) ?? string.Empty ).Contains ( "~" ) )
                 {
                 return null ;
                 }
