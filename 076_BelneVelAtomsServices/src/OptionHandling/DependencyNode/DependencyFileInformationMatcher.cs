@@ -25,8 +25,7 @@ namespace BelneVel.AtomsServices.OptionHandling.DependencyNode
         /// <returns>The best match result.</returns>
         public IEnumerable<DependencyFileInfo> GetBestMatchDependencyFileInformations(ICollection<DependencyFileInfo> dependencyFileInfos, string firmwareVersion, ControllerType controllerType, ICollection<IOptionDescription> deviceControllerOptions = null)
         {
-            // The matched list is already filtered once inside the matching method, so the filter
-            // runs twice here; the second pass keeps the same set.
+            // The matched list comes back unfiltered, so the filter runs once here.
             return FilterBestMatchResult(GetMatchingDependencyFileInformations(dependencyFileInfos, firmwareVersion, controllerType, deviceControllerOptions));
         }
 
@@ -63,9 +62,9 @@ namespace BelneVel.AtomsServices.OptionHandling.DependencyNode
                 }
             }
 
-            // Unlike the container overload, this one already filters, so callers of the "without
-            // filtering" variant still get one version per target path.
-            return FilterBestMatchResult(result);
+            // Returned unfiltered; several versions for one target path can remain until the
+            // best-match overload filters them.
+            return result;
         }
 
         /// <summary>
@@ -254,8 +253,8 @@ namespace BelneVel.AtomsServices.OptionHandling.DependencyNode
                     continue;
                 }
 
-                // This overload takes the highest version by the comparer (LastOrDefault), whereas
-                // the DependencyFileInfo overload takes the lowest (FirstOrDefault).
+                // This overload takes the highest version by the comparer (LastOrDefault), as does
+                // the DependencyFileInfo overload.
                 var compareVersion =
                     platformDependencyNodeDatas.Select(data => data.Version).OrderBy(s => s,
                         new DependencyNodeVersionComparer()).LastOrDefault();
@@ -311,12 +310,12 @@ namespace BelneVel.AtomsServices.OptionHandling.DependencyNode
                     continue;
                 }
 
-                // Picks the first version in the comparer's order, i.e. the lowest, unlike the
+                // Picks the last version in the comparer's order, i.e. the highest, like the
                 // container overload.
                 var compareVersion =
                     platformDependencyNodeDatas.Select(data => data.Version).OrderBy(s => s,
                             new DependencyNodeVersionComparer())
-                        .FirstOrDefault();
+                        .LastOrDefault();
                 foreach (var fileInfo in fileInfos)
                 {
                     var platformDependencyNodeData =
