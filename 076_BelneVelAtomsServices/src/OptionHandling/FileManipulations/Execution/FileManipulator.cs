@@ -244,9 +244,8 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution
         {
             var returnValue = new List<FileManipulationActionExecutionResult>();
 
-            // One folder is created per execution, but the finally block below deletes it after
-            // the first action that reaches the try. Later actions in the same execution then
-            // write into a folder that has already been removed.
+            // One folder path is used per execution. The finally block below deletes it after
+            // each action that reaches the try; extracting the next action's files creates it again.
             string actionDirectory = CreateActionDirectory(context.FileManipulationSettings.WorkingDirectory);
 
             FileManipulation fileManipulation = fileManipulationExecution.FileManipulation;
