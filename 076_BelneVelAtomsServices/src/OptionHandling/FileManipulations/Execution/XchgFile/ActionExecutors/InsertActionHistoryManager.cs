@@ -185,10 +185,15 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
 
             // With exactly one earlier history entry, that entry is reused and its stored, already
             // marked text replaces the What content, so a reinstall writes the same block again.
+            var whatFromHistory = false;
             if (insertHistoryValues.Any() && insertHistoryValues.Count == 1)
             {
                 historyContainer = insertHistoryValues[0];
-                currentAction.WhatFileContent = historyContainer.HistoryValue;
+                if (historyContainer.HistoryValue != null)
+                {
+                    currentAction.WhatFileContent = historyContainer.HistoryValue;
+                    whatFromHistory = true;
+                }
             }
 
             // Anchors are searched in the current file content; if none match, nothing is inserted
@@ -208,11 +213,12 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
 
             var originalWhatContent = currentAction.WhatFileContent;
             // The markers are added before the text is stored, so the history holds exactly the
-            // lines that will be written and later searched for on uninstall.
-            var newValueString = this.actionUtilities.AddMarkerToWhatFileContent(dataContext.ActionMarker, originalWhatContent);
+            // lines that will be written and later searched for on uninstall. Text taken from
+            // history already carries its markers.
+            var newValueString = whatFromHistory ? originalWhatContent : this.actionUtilities.AddMarkerToWhatFileContent(dataContext.ActionMarker, originalWhatContent);
             historyContainer.HistoryValue = newValueString;
-            historyContainer.BeginMarker = dataContext.ActionMarker.Fold;
-            historyContainer.EndMarker = dataContext.ActionMarker.Endfold;
+            historyContainer.BeginMarker = historyContainer.BeginMarker ?? dataContext.ActionMarker.Fold;
+            historyContainer.EndMarker = historyContainer.EndMarker ?? dataContext.ActionMarker.Endfold;
             // A new random What name stops the marked content from being matched to the original
             // What file.
             currentAction.What = Guid.NewGuid().ToString();
