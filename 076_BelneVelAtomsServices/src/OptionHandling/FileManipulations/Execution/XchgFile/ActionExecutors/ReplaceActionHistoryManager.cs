@@ -279,10 +279,11 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
                 var match = actionUtilities.GetTargetFileBlock(actionMarker, dataContext.TargetFileContent, false).ToList();
                 if (!match.Any())
                 {
-                    // If any recorded block is missing, the history is cleared and the method
-                    // stops, though actions added for earlier histories stay in the result.
-                    result.TargetFileChange.FileManipulationValue = null;
-                    return HandleNoMatch(dataContext, result, action);
+                    // A missing recorded block is reported and kept in the history, and the
+                    // remaining histories are still restored.
+                    HandleNoMatch(dataContext, result, action);
+                    histories2.Add(history);
+                    continue;
                 }
 
                 result.ManipulatedActions.Add(action);
