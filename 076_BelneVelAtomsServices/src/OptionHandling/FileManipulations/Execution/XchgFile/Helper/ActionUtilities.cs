@@ -63,9 +63,9 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
 
         public string GetIniSectionByValue(string content, string property, string value)
         {
-            // Property and value are inserted unescaped, so regex characters in them act as
-            // pattern syntax. The [^\]]* gap stops the match from crossing into a later header.
-            var expression = "\\[(?<title>[^\\]]*)\\][^\\]]*" + property.Trim() + "[ \\t]*=[ \\t]*" + value.Trim();
+            // Property and value are escaped, so they match literally. The [^\]]* gap stops the
+            // match from crossing into a later header.
+            var expression = "\\[(?<title>[^\\]]*)\\][^\\]]*" + Regex.Escape(property.Trim()) + "[ \\t]*=[ \\t]*" + Regex.Escape(value.Trim());
             var sectionHeader = Regex.Match(content, expression, RegexOptions.Singleline | RegexOptions.IgnoreCase).Groups["title"].Value;
 
             return GetIniSectionByHeader(content, sectionHeader);
@@ -97,9 +97,9 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
             var startExpressions = string.Join(Environment.NewLine, starts.Select(x => string.Format("^\\s*{0}\\s*?", Regex.Escape(x))).ToArray());
             var endsExpressions = string.Join(Environment.NewLine, ends.Select(x => string.Format("^\\s*{0}\\s*?", Regex.Escape(x))).ToArray());
 
-            // (.|\n)* is greedy, so the block runs to the last end marker in the file, not the
-            // nearest one.
-            var expression = "(?<block>(?!\\r\\n){0}(.|\\n)*{1})".FormatInvariant(startExpressions, endsExpressions);
+            // (.|\n)*? is lazy, so the block runs to the nearest end marker, not the last one in
+            // the file.
+            var expression = "(?<block>(?!\\r\\n){0}(.|\\n)*?{1})".FormatInvariant(startExpressions, endsExpressions);
 
             var match = Regex.Match(targetFileContentString, expression, RegexOptions.IgnoreCase | RegexOptions.Multiline);
 
@@ -195,9 +195,9 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
                 return Enumerable.Empty<string>();
             }
 
-            // Compares against the first occurrence of the end text in the whole file. If that
+            // Compares against the first occurrence of the end text at or after the start. If that
             // lies before the start, no block is returned.
-            if (startIndex > targetFileContent.IndexOf(end))
+            if (startIndex > targetFileContent.IndexOf(end, startIndex))
             {
                 return Enumerable.Empty<string>();
             }
