@@ -35,6 +35,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
             string targetFilePath = Path.Combine(executionDirectory, action.FileManipulation.TargetFile);
 
             File.WriteAllText(targetFilePath, targetFileContent);
+            File.Delete(Path.Combine(executionDirectory, "UndoFile"));
 
             string logFilePath = Path.Combine(executionDirectory, "XchgFile_GetUndoInstallation.log");
             
