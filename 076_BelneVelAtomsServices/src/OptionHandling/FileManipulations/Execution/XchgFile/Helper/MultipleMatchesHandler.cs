@@ -148,11 +148,16 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
                 if (historyContainer == null)
                 {
                     // current manipulation has no history container (missing history). ADD IT to the history container with the current value
+                    List<string> currentBlock = actionUtilities.GetTargetFileBlock(indexedManipulationValue.UsedActionMarker,
+                        new List<string>(newTargetFile.Split(new[] { Environment.NewLine, "\n" }, StringSplitOptions.None)), false).ToList();
+                    string currentBlockValue = currentBlock.Any()
+                        ? String.Join(Environment.NewLine, currentBlock.ToArray())
+                        : indexedManipulationValue.Value;
                     var missingManipulationContainer = new BaseHistoryContainer()
                     {
                         BeginMarker = indexedManipulationValue.UsedActionMarker.Fold,
                         EndMarker = indexedManipulationValue.UsedActionMarker.Endfold,
-                        HistoryValue = indexedManipulationValue.Value,
+                        HistoryValue = currentBlockValue,
                         HasBeenExecutedOnInstall = true
                     };
                     // The new entry is added to the same list that is compared below, so later
