@@ -69,7 +69,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution
 
         /// <summary>
         /// Blocks with no timeout until the tool exits. Standard output and error are redirected
-        /// but never read, so a tool that fills those pipes could block and never return.
+        /// and drained asynchronously so the tool cannot block on a full pipe.
         /// </summary>
         private static bool StartAndWaitForExit(string fileName, string arguments)
         {
@@ -90,6 +90,8 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution
             };
 
             process.Start();
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
             process.WaitForExit();
 
             return process.ExitCode == 0;
