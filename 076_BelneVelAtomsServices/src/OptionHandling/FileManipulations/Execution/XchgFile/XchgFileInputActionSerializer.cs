@@ -339,7 +339,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
                     AddListProperties(xchgFileInputAction, content);
                     AddBoolProperties(xchgFileInputAction, content);
 
-                    if (xchgFileInputAction.What != null)
+                    if (xchgFileInputAction.What != null && xchgFileInputAction.WhatFileContent != null)
                     {
                         var directoryName = Path.GetDirectoryName(filePath);
                         if (directoryName != null)
