@@ -202,13 +202,13 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
 
         /// <summary>
         /// Mutates the list passed in. Example: "Before1=a","Before1=b" becomes
-        /// "Before1=a","Before2=&lt;ph&gt;","Before3=b". The loop bound of Count - 2, recomputed
-        /// after each insert, never pairs the last line with the one before it.
+        /// "Before1=a","Before2=&lt;ph&gt;","Before3=b". The loop bound of Count - 1, recomputed
+        /// after each insert, also pairs the last line with the one before it.
         /// </summary>
         private static bool HasInsertedEmptyLinePlaceholderBetweenKeyword(string keyword, string emptyLinePlaceholder, IList<string> actionContentLines)
         {
             var changed = false;
-            for (var i = 0; i < actionContentLines.Count - 2; i++)
+            for (var i = 0; i < actionContentLines.Count - 1; i++)
             {
                 var currentLine = actionContentLines[i];
                 var nextLine = actionContentLines[i + 1];
