@@ -261,6 +261,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
             return changeValueAction.Identifier != null &&
                    changeValueAction.Identifier.Contains(changeValueAction.Location) // that would indicate a "multi-identifier"
                    && !changeValueAction.Identifier.Equals(changeValueAction.Location) // here only use identifiers
+                   && !string.IsNullOrEmpty(historyValue)
                    && changeValueAction.Identifier.Contains(historyValue);
         }
 
