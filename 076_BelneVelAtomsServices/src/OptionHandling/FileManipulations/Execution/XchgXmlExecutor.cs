@@ -53,7 +53,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution
             // the action directory, like the action file.
             if (!string.IsNullOrEmpty(upgradeFile))
             {
-                upgradeFile = string.Format(" /u={0}", Path.Combine(actionDirectory, upgradeFile));
+                upgradeFile = string.Format(@" ""/u={0}""", Path.Combine(actionDirectory, upgradeFile));
             }
 
             var additionalParameter = fileManipulationAction.GetAdditionalParameter();
