@@ -123,9 +123,8 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.FileManipulati
             for (var i = 0; i < il.Count(); i++)
             {
                 // The search restarts one past the previous hit so repeated lines get distinct
-                // indices; a first hit at index 0 restarts the search from 0 and finds the same
-                // line again. Missing lines add -1.
-                startIndex = manipulatedList.IndexOf(il.Key, startIndex == 0 ? startIndex : startIndex + 1);
+                // indices. Missing lines add -1.
+                startIndex = manipulatedList.IndexOf(il.Key, i == 0 ? 0 : startIndex + 1);
                 indexList.Add(startIndex);
             }
 
@@ -323,7 +322,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.FileManipulati
                 }
 
                 // Runs lying inside an already joined run are skipped.
-                if (returnValue.Select(kvp => new { Start = kvp.Key, End = kvp.Key - 1 + kvp.Value }).Any(r => range.Key > r.Start && range.Key < r.End))
+                if (returnValue.Select(kvp => new { Start = kvp.Key, End = kvp.Key - 1 + kvp.Value }).Any(r => range.Key > r.Start && range.Key <= r.End))
                 {
                     /** Block already added */
                     continue;
@@ -416,8 +415,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.FileManipulati
 
             if (blockOrigin == null)
             {
-                return origin.IndexOf(
-                    origin.LastOrDefault(s => s != FileManipulationHistoryConstants.PlaceHolderMarkerCombination));
+                return origin.FindLastIndex(s => s != FileManipulationHistoryConstants.PlaceHolderMarkerCombination);
             }
 
             var endIndex = origin.IndexOf(blockOrigin, startIndex) - 1;
@@ -456,7 +454,8 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.FileManipulati
             }
 
             var changedAsArray = changedNewAsList.ToArray();
-            var index = manipulated.IndexOf(changedAsArray.First());
+            var leadingBlankCount = changedAsArray.TakeWhile(string.IsNullOrEmpty).Count();
+            var index = manipulated.IndexOf(changedAsArray.First(l => !string.IsNullOrEmpty(l))) - leadingBlankCount;
 
             // A passage already framed by FOLD and ENDFOLD keeps its own markers.
             if (StartsWithBlockAdd(changedAsArray.First()) && EndsWithBlockEnd(changedAsArray.Last()))
