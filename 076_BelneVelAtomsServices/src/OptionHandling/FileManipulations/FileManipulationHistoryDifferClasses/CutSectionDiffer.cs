@@ -60,7 +60,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.FileManipulati
 				var cutSection = FindSection(originSections, actionInfo.Section);
 
 				var index = originSections.IndexOf(cutSection);
-				if (index < 0)
+				if (string.IsNullOrEmpty(cutSection) || index < 0)
 				{
 					this.logger.WriteInfo("Section {0} not found for CutSection merge.".FormatInvariant(cutSection));
 					continue;
