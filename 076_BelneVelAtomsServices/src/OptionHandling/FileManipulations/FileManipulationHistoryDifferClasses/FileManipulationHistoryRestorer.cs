@@ -181,9 +181,9 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.FileManipulati
 					startEndIndex.EndIndex = lineIndex;
 				}
 
-				// A marker at index 0 never counts as found here, so a fold starting on the first
-				// line keeps scanning, and later markers overwrite earlier ones.
-				if (startEndIndex.StartIndex > 0 && startEndIndex.EndIndex > 0)
+				// The scan stops once both markers have been found, and until then later markers
+				// overwrite earlier ones.
+				if (startEndIndex.StartIndex >= 0 && startEndIndex.EndIndex >= 0)
 				{
 					break;
 				}
@@ -280,7 +280,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.FileManipulati
 			startIndex = restored.IndexOf(blockBeginIncluedIndication);
 
 			// First throws if no line starts with the block end after the first removal.
-			var blockEndActionIncludedIndication = restored.First(x => x.StartsWith(fileManipulationValueSplit.Last()));
+			var blockEndActionIncludedIndication = restored.Skip(startIndex).First(x => x.StartsWith(fileManipulationValueSplit.Last()));
 			RemoveBlock(restored, blockEndActionIncludedIndication, startIndex);
 
 			return startIndex;
@@ -353,11 +353,15 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.FileManipulati
 			// Removes added block.
 			var startIndex = RemoveAddedBlock(restored, fileManipulationValueSplit);
 
+			if (startIndex < 0)
+			{
+				return restored;
+			}
+
             var replacedValueSplit = changedValuePair.ReplacedValue
                                                   .Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
-            // The original block is inserted where the added block started. InsertRange throws if
-            // RemoveAddedBlock returned -1.
+            // The original block is inserted where the added block started.
             restored.InsertRange(startIndex, replacedValueSplit);
 
 			return restored;
