@@ -540,9 +540,9 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations
                 var saveList = new List<FileManipulationHistory>();
                 foreach (var historyPerFileManipulation in historyPerOption.GroupBy(x => x.FileManipulationName))
                 {
-                    // Versions are compared as strings, so "10.0" sorts before "9.0"; only one
+                    // Versions are compared numerically, so "10.0" sorts after "9.0"; only one
                     // entry per manipulation name survives, regardless of action name.
-                    var latestHistory = historyPerFileManipulation.OrderByDescending(x => x.OptionVersion).FirstOrDefault();
+                    var latestHistory = historyPerFileManipulation.OrderByDescending(x => ParseOptionVersion(x.OptionVersion)).FirstOrDefault();
                     if (latestHistory != null)
                     {
                         saveList.Add(latestHistory);
@@ -556,6 +556,17 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations
                     SaveCore(this.backupPath, historyPerOption.Key, saveList);
                 }
             }
+        }
+
+        /// <summary>
+        /// Parses an option version string; an unparsable value is treated as the lowest version.
+        /// </summary>
+        /// <param name="optionVersion">The option version string.</param>
+        /// <returns>The parsed version.</returns>
+        private static Version ParseOptionVersion(string optionVersion)
+        {
+            Version parsed;
+            return Version.TryParse(optionVersion, out parsed) ? parsed : new Version();
         }
 
         /// <summary>
