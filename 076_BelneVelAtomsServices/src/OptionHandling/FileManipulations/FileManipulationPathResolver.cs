@@ -36,13 +36,14 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations
                 throw new ArgumentNullException("targetFilePath");
             }
 
-            // The directory is read before the path is widened, so for a folder path the parent
-            // folder is searched and the comparer picks the matches.
+            // The directory is read again after a folder path is widened, so the folder itself
+            // is searched and the comparer picks the matches.
             var directory = Path.GetDirectoryName(targetFilePath);
             var ext = Path.GetExtension(targetFilePath);
             if (targetFilePath.IndexOf('*') < 0 && string.IsNullOrEmpty(ext))
             {
                 targetFilePath = Path.Combine(targetFilePath, "*");
+                directory = Path.GetDirectoryName(targetFilePath);
             }
 
             if (!Directory.Exists(directory))
