@@ -68,7 +68,13 @@ namespace LanviTix.Programming.TechnologyCore.Statements
             actionConfigurations[statement] = shiftTrigger;
             // The entry lives only as long as the property box; this callback drops it so the
             // monitor and statement are not held.
-            propertyBox.RegisterDisposeCallback(() => OnPropertyBoxDisposed(statement));
+            propertyBox.RegisterDisposeCallback(() =>
+            {
+                if (actionConfigurations.TryGetValue(statement, out OutPropertyData current) && current == shiftTrigger)
+                {
+                    OnPropertyBoxDisposed(statement);
+                }
+            });
         }
 
         private void OnPropertyBoxDisposed(InlineFormStatement inlineFormStatement)
