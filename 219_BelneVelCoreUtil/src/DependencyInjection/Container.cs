@@ -111,7 +111,7 @@ namespace BelneVel.CoreUtil.DependencyInjection
                 return method.Invoke(this, null);
             }
 
-            if (typeof(IEnumerable).IsAssignableFrom(service))
+            if (typeof(IEnumerable).IsAssignableFrom(service) && service.IsAssignableFrom(argument.MakeArrayType()))
             {
                 var all = this.ResolveAll(argument).ToList();
                 var array = Array.CreateInstance(argument, all.Count);
