@@ -49,12 +49,12 @@ namespace BelneVel.SafetyConfig.Analyzers
         #region Overrides of AnalyzerBase<IDeviceController>
 
         /// <summary>
-        /// Controllers with firmware 8.6 or later are skipped. Null firmware is analysed, while an
+        /// Controllers with firmware 8.6 or later are skipped. Null or empty firmware is analysed, while an
         /// unparsable string throws.
         /// </summary>
         public override IEnumerable<AnalyzerResult> Analyze(IDeviceController controller)
         {
-            if (controller.FirmwareVersion != null && new Version(controller.FirmwareVersion) >= new Version("8.6"))
+            if (!string.IsNullOrEmpty(controller.FirmwareVersion) && new Version(controller.FirmwareVersion) >= new Version("8.6"))
             {
                 yield break;
             }
