@@ -20,5 +20,11 @@ namespace SignalConnection.Tests
             Assert.Equal(IecType.Unknown, FieldbusHelper.GetDataType(Channel("fdt:dataType=\"octetString\" fdt:bitLength=\"12\"")));
             Assert.Equal(IecType.Real, FieldbusHelper.GetDataType(Channel("fdt:dataType=\"floatingPoint\"")));
         }
+
+        [Fact]
+        public void VisibleStringChannelIsString()
+        {
+            Assert.Equal(IecType.String, FieldbusHelper.GetDataType(Channel("fdt:dataType=\"visibleString\"")));
+        }
     }
 }
