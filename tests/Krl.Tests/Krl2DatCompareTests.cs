@@ -31,6 +31,17 @@ namespace Krl.Tests
         }
 
         [Fact]
+        public void TwoChangedValuesOnOneLineAreBothMerged()
+        {
+            const string original = "DEFDAT PROG\r\nSTRUC PAIR INT A,B\r\nDECL PAIR P={A 1,B 2}\r\nENDDAT\r\n";
+            const string update = "DEFDAT PROG\r\nSTRUC PAIR INT A,B\r\nDECL PAIR P={A 100,B 2000}\r\nENDDAT\r\n";
+
+            var merged = new DatfileUpdate().Merge(original, update);
+
+            Assert.Equal(update.TrimEnd(), merged);
+        }
+
+        [Fact]
         public void MergerListsDifferencesAndWritesMergedText()
         {
             var run = new MergeFactory().CreateDatFileMerger().Merge(Original, Update);
