@@ -60,5 +60,17 @@ namespace Krl.Tests
             Assert.Contains("DECL BOOL DONE=TRUE", merged);
             Assert.Contains("DECL REAL SPEED=1.5", merged);
         }
+
+        [Fact]
+        public void MergerTakesOverAnArrayWithFewerDimensions()
+        {
+            var run = new MergeFactory().CreateDatFileMerger().Merge("DEFDAT PROG\r\nDECL INT ARR[2,3]\r\nENDDAT\r\n", "DEFDAT PROG\r\nDECL INT ARR[5]\r\nENDDAT\r\n");
+            foreach (var element in run.MergeElements)
+            {
+                element.Enabled = true;
+            }
+
+            Assert.Contains("DECL INT ARR[5]", run.Execute());
+        }
     }
 }
