@@ -33,7 +33,8 @@ namespace BelneVel.Krl2.ObjectModel
                 Line = Line,
                 Column = Column,
                 ParsedToLine = ParsedToLine,
-                EndColumn = EndColumn
+                EndColumn = EndColumn,
+                Path = { Value = Path.Value }
             };
 
             clone.Id = this.CloneProperty(clone, x => x.Id);
