@@ -75,5 +75,28 @@ namespace AtomsServices.Tests
 				Assert.Equal("second", reader.ReadToEnd());
 			}
 		}
+
+		[Fact]
+		public void MovingAFileOfTheSameStoreKeepsItsContent()
+		{
+			var source = Path.Combine(this.folder, "Main.src");
+			File.WriteAllText(source, "DEF Main()\nEND");
+			var store = new Store();
+			store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+			var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+			var controller = store.CreateDomainObject<IDeviceController>("KRC1");
+			cell.DeviceControllers.Add(controller);
+			var manifest = new ExternalFileManifest("File", "Copy", @"KRC:\R1\Program\Main.src", null, null, null);
+			var provider = CommandProvider.GetInstance(store);
+			provider.GetCommand<IAddExternalFileCommand>().Execute(controller, manifest, source, @"KRC\R1\Program\Main.src");
+
+			provider.GetCommand<IAddExternalFileCommand>().Execute(controller, manifest, controller.ExternalFiles.Single(), @"KRC\R1\Moved\Main.src");
+
+			var moved = controller.ExternalFiles.Single();
+			using (var reader = new StreamReader(moved.GetArchiveFile(store).OpenRead()))
+			{
+				Assert.Equal("DEF Main()\nEND", reader.ReadToEnd());
+			}
+		}
 	}
 }
