@@ -149,7 +149,7 @@ namespace BelneVel.Krl.Parsing
             else if (buffer.Count >= 4 && buffer[0] == 0x00 && buffer[1] == 0x00 && buffer[2] == 0xFE && buffer[3] == 0xFF)
             {
                 // 00 00 FE FF is the UTF-32 big-endian mark.
-                streamEncoding = Encoding.GetEncoding(65006);
+                streamEncoding = new UTF32Encoding(true, true);
                 bytesToSkip = 4;
             }
             else if (buffer.Count >= 3 && buffer[0] == 0x2B && buffer[1] == 0x2F && buffer[2] == 0x76)
