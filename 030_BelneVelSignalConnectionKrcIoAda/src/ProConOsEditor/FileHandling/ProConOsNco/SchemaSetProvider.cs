@@ -96,7 +96,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.ProConOsEditor.FileHandling.Pro
         {
             // A revision below 1 is raised to int.MaxValue, so a version such as 8.3.3 matches
             // every archive entry of 8.3.3.x.
-            Version short162016edversion = version.Revision < 1 ? new Version(version.Major, version.Minor, version.Build, int.MaxValue) : version;
+            Version short162016edversion = version.Revision < 1 ? new Version(version.Major, version.Minor, version.Build < 0 ? 0 : version.Build, int.MaxValue) : version;
 
             ZipEntry result = null;
             Version resultVersion = null;
