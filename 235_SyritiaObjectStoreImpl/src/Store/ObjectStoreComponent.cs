@@ -39,7 +39,7 @@ namespace Syritia.Internal.ObjectStore.Model
 
 			if (serviceType == typeof(IObjectStoreManager))
 			{
-				return this.objectStoreManager ?? (this.objectStoreManager = new ObjectStoreManager(this.Site));
+				return this.objectStoreManager ?? (this.objectStoreManager = new ObjectStoreManager(this.Site, this));
 			}
 
 			return null;

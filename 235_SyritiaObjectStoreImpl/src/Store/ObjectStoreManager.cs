@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using Syritia.Components;
 using Syritia.ObjectStore;
@@ -13,9 +14,12 @@ namespace Syritia.Internal.ObjectStore.Model
 	public class ObjectStoreManager : IObjectStoreManager
 	{
 		private readonly Dictionary<Guid, IObjectStore> stores = new Dictionary<Guid, IObjectStore>();
+		private readonly IComponent owner;
 
-		public ObjectStoreManager(IServiceProvider services)
+		/// <param name="owner">The component whose site answers the created stores' services, as for its own store.</param>
+		public ObjectStoreManager(IServiceProvider services, IComponent owner = null)
 		{
+			this.owner = owner;
 			DomainObjectsHelper.CommonResourceService = services?.GetService(typeof(ICommonResourceService2)) as ICommonResourceService2 ?? DomainObjectsHelper.CommonResourceService;
 		}
 
@@ -23,7 +27,7 @@ namespace Syritia.Internal.ObjectStore.Model
 
 		public IObjectStore Create()
 		{
-			var store = new ObjectStore();
+			var store = new ObjectStore(this.owner);
 			this.stores[Guid.NewGuid()] = store;
 			return store;
 		}
