@@ -573,9 +573,7 @@ namespace BelneVel.Krl2.Analysers
                 {
                     return;
                 }
-                if (logOp.OperatorType == LogicalOperatorType.And
-                    || logOp.OperatorType == LogicalOperatorType.Or
-                    || logOp.OperatorType == LogicalOperatorType.Exor)
+                if (IsBooleanLogicalOperator(logOp))
                 {
                     // Operands are resolved with a boolean hint, because AND, OR and EXOR operate
                     // on booleans.
