@@ -51,16 +51,37 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations
             var fileName = Path.GetFileName(searchPattern);
             // Assumes fullPath is longer than the root plus separator; a shorter path that still
             // passed the prefix check throws here.
-            var relativePath = fullPath.Substring(searchPathRoot.Length + 1);
+            var rootLength = indexOfFirstWildCard >= 0
+                ? GetFolderLength(searchPathRoot, fullPath)
+                : searchPathRoot.Length;
+            var relativePath = fullPath.Substring(rootLength + 1);
             // For a non-recursive search any further backslash means the file lies in a subfolder,
             // so it is excluded.
-            if (!isRecursive && relativePath.IndexOf('\\') > 0)
+            if (!isRecursive && relativePath.IndexOf('\\') >= 0)
             {
                 return false;
             }
 
             // Only the file name is compared against the pattern's last segment, ignoring case.
             return Regex.IsMatch(Path.GetFileName(fullPath), RegexHelper.WildcardToRegex(fileName), RegexOptions.IgnoreCase);
+        }
+
+        /// <summary>
+        /// Length of the folder in the full path at the same depth as the root, or -1 if the path is not that deep.
+        /// </summary>
+        private static int GetFolderLength(string searchPathRoot, string fullPath)
+        {
+            var index = -1;
+            for (var depth = searchPathRoot.Split('\\').Length; depth > 0; depth--)
+            {
+                index = fullPath.IndexOf('\\', index + 1);
+                if (index < 0)
+                {
+                    return -1;
+                }
+            }
+
+            return index;
         }
     }
 }
