@@ -101,8 +101,7 @@ namespace BelneVel.AtomsServices.OptionHandling
                     //if action parameter are the same then it is original file not copied in R1
                     if (!optionOriginalManifestActionParameter.Equals(optionFile))
                     {
-                        // FirstOrDefault can return null, and that null is added to the result, so
-                        // callers can get null entries.
+                        // FirstOrDefault can return null, and that null is not added to the result.
                         var deviceControllerArchiveFile = deviceController.ExternalFiles.FirstOrDefault(x =>
                         {
                             var externalModifiedResultFileName = Path.GetFileName(externalModifiedFile.Path)?.ToUpperInvariant();
@@ -123,7 +122,10 @@ namespace BelneVel.AtomsServices.OptionHandling
                                            .ActionParameterKrcR1FolderPart);
                         });
 
-                        movedExternalModifiedFilesInR1.Add(deviceControllerArchiveFile);
+                        if (deviceControllerArchiveFile != null)
+                        {
+                            movedExternalModifiedFilesInR1.Add(deviceControllerArchiveFile);
+                        }
                     }
                 }
             }
