@@ -219,11 +219,11 @@ namespace BelneVel.AtomsServices.OptionHandling
                     controllerType,
                     firmwareVersion))
                 {
-                    // This skips an option that already appears as an origin, so each option is
+                    // This skips an option that is already queued as a dependent, so each option is
                     // expanded at most once and circular dependencies do not loop forever. The
                     // check compares references.
                     if (indirectDependentOptionsToDelete.All(
-                        ur => ur.OriginOptionDescription != childDependentOption))
+                        ur => ur.DependentOptionDescription != childDependentOption))
                     {
                         indirectDependentOptionsToDelete.Add(
                             new PairOriginOptionDependentOption(
