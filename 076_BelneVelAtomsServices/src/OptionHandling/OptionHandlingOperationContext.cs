@@ -108,10 +108,10 @@ namespace BelneVel.AtomsServices.OptionHandling
             var optionInstructionGenerator = new OptionInstructionGenerator(dependencyHierarchyWalker, new OptionCompatibilityAnalyzer(dependencyHierarchyWalker), new OptionReinstallRecognizer(fileHistoryManager, fileManipulationHistoryManager));
             var optionFileManipulationService = objectStore.GetService<IOptionFileManipulationService>();
             var optionDescriptionDuplicator = new OptionDescriptionDuplicator();
-            // This handler gets its own ExternalFilesUtilitiesWrapper instance, while the
-            // ExternalFilesUtilitiesWrapper property is never assigned in this constructor and
-            // stays null.
-            var movedOptionExternalFilesInR1Handler = new MovedOptionExternalFilesInR1Handler(new ExternalFilesUtilitiesWrapper());
+            // This handler shares the ExternalFilesUtilitiesWrapper instance that is also
+            // exposed through the ExternalFilesUtilitiesWrapper property.
+            var externalFilesUtilitiesWrapper = new ExternalFilesUtilitiesWrapper();
+            var movedOptionExternalFilesInR1Handler = new MovedOptionExternalFilesInR1Handler(externalFilesUtilitiesWrapper);
             var optionExternalFileToRemoveFilter = new OptionExternalFileToRemoveFilter();
 
             // Must be built after the histories, the matcher, the blacklist provider, the
@@ -128,8 +128,7 @@ namespace BelneVel.AtomsServices.OptionHandling
             var addOptionCommandBehavior = new AddOptionCommandDefaultBehavior(objectStore);
 			var logger = new OptionHandlingLogger();
 
-	        // Assigns the same properties as the injection constructor, except
-	        // ExternalFilesUtilitiesWrapper.
+	        // Assigns the same properties as the injection constructor.
 	        this.ProjectMonitoring = projectMonitoring;
 	        this.DefaultFileProvider = defaultFileProvider;
             this.AccessRightsManager = accessRightsManager;
@@ -145,6 +144,7 @@ namespace BelneVel.AtomsServices.OptionHandling
 	        this.Logger = logger;
 	        this.MovedOptionExternalFilesInR1Handler = movedOptionExternalFilesInR1Handler;
 	        this.OptionExternalFileToRemoveFilter = optionExternalFileToRemoveFilter;
+	        this.ExternalFilesUtilitiesWrapper = externalFilesUtilitiesWrapper;
 	    }
 
 	    /// <summary>
