@@ -591,7 +591,7 @@ namespace BelneVel.AtomsServices.OptionHandling
 						else
 						{
 							var containsAnyDependencyInDeviceControllerOptions =
-								optionDependencies.SingleOrDefault(dep => deviceController.Options.Any(option =>
+								optionDependencies.FirstOrDefault(dep => deviceController.Options.Any(option =>
 									optionCompatibilityAnalyzer.AreIdentifierEqual(option.Identifier, dep.Identifier))) != null;
 
 							if (!containsAnyDependencyInDeviceControllerOptions)
@@ -884,7 +884,7 @@ namespace BelneVel.AtomsServices.OptionHandling
 			foreach (OptionInstruction instructionWithDependencyErrors in
 									lastCheckedInstructions.Where(instruction => instruction.Errors.WhereOnlyDependencyErrors().Count() != 0))
 			{
-				foreach (var dependencyError in instructionWithDependencyErrors.Errors.WhereOnlyDependencyErrors())
+				foreach (var dependencyError in instructionWithDependencyErrors.Errors.WhereOnlyDependencyErrors().ToList())
 				{
 					// The option is looked up in the current target state. It may already have
 					// been removed by an earlier pass.
