@@ -19,8 +19,8 @@ namespace BelneVel.AtomsServices.ProjectTemplatesHandling
             // Wraps the robot fragments, e.g. <Description ControllerType="X"><Robot
             // .../></Description>.
             var description = "<Description ControllerType=\"" + ControllerType + "\">";
-            // RobotDescriptions must be non-null here.
-            foreach (var r in RobotDescriptions)
+            // RobotDescriptions may be null when the template lists no robots.
+            foreach (var r in RobotDescriptions ?? new RobotDescription[0])
             {
                 description += r.ToString();
             }
