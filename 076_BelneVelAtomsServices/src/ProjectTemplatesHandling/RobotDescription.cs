@@ -26,8 +26,8 @@ namespace BelneVel.AtomsServices.ProjectTemplatesHandling
             var robotDescriptor = new XmlDocument();
             var robot = robotDescriptor.CreateElement("Robot");
             robot.Attributes.Append(robotDescriptor.CreateAttribute("Catalog")).InnerText = this.Robot;
-            // The ExtKin child is left out when DKP is exactly the empty string.
-            if (this.DKP != string.Empty)
+            // The ExtKin child is left out when DKP is null or the empty string.
+            if (!string.IsNullOrEmpty(this.DKP))
             {
                 var dkp = robotDescriptor.CreateElement("ExtKin");
                 dkp.Attributes.Append(robotDescriptor.CreateAttribute("Catalog")).InnerText = this.DKP;
