@@ -31,7 +31,7 @@ namespace BelneVel.AtomsServices.PropertiesRootNotification
         {
             get
             {
-                return this.weakReference.IsAlive;
+                return this.methodInfo.IsStatic || this.weakReference.IsAlive;
             }
         }
 
@@ -86,7 +86,7 @@ namespace BelneVel.AtomsServices.PropertiesRootNotification
         }
 
         /// <summary>
-        /// Equality and hash depend only on the target object, not on the method.
+        /// Equality depends on the target object and the method; the hash depends only on the target object.
         /// </summary>
         public override int GetHashCode()
         {
@@ -103,7 +103,8 @@ namespace BelneVel.AtomsServices.PropertiesRootNotification
         {
             return
                 object.Equals(
-                this.weakReference.Target, other.weakReference.Target);
+                this.weakReference.Target, other.weakReference.Target)
+                && object.Equals(this.methodInfo, other.methodInfo);
         }
 
         /// <summary>

@@ -59,7 +59,7 @@ namespace BelneVel.AtomsServices.PropertiesRootNotification
 
                 var callbackList = Registry[pathToRegister];
                 // The duplicate check uses DelegateReference equality, which compares callback
-                // targets only.
+                // targets and methods.
                 if (!callbackList.Contains(delegateReference))
                 {
                     callbackList.Add(delegateReference);
