@@ -131,13 +131,13 @@ namespace BelneVel.AtomsServices.PropertiesRootNotification
             var completeObjectPath = Resolver.GetDomainObjectPath(changedObject);
 
             var keysToRemove = new List<string>();
-            foreach (var pathRegistration in this.Registry.Keys)
+            foreach (var pathRegistration in this.Registry.Keys.ToList())
             {
-                if (completeObjectPath.Contains(pathRegistration))
+                if (completeObjectPath.Contains(pathRegistration) && this.Registry.ContainsKey(pathRegistration))
                 {
                     var entriesToRemove = new List<IDelegateReference>();
                     var registeredHandler = this.Registry[pathRegistration];
-                    foreach (var delegateRegistration in registeredHandler)
+                    foreach (var delegateRegistration in registeredHandler.ToList())
                     {
                         // check if the registration is still valid
                         if (!delegateRegistration.IsAlive)
@@ -176,7 +176,7 @@ namespace BelneVel.AtomsServices.PropertiesRootNotification
                 }
             }
 
-            keysToRemove.ForEach(p => this.Registry.Remove(p));
+            keysToRemove.ForEach(p => { if (this.Registry.TryGetValue(p, out var list) && !list.Any()) this.Registry.Remove(p); });
         }
 
         /// <summary>
