@@ -39,9 +39,13 @@ namespace BelneVel.AtomsServices.Services
 
         public void Store(string filePath, string name, IServiceProvider site)
         {
-            // Unlike Load, this does not check for a null folder, so with no active controller or
-            // command provider it throws.
+            // Like Load, this does nothing when there is no folder, e.g. with no active controller or
+            // command provider.
             IArchiveFolder folder = GetRoutingFolder(site, this.folderName);
+            if (folder == null)
+            {
+                return;
+            }
 
             // An existing file of the same name is removed first, so there is never more than one
             // entry per name.
