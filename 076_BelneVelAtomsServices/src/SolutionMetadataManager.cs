@@ -224,10 +224,11 @@ namespace BelneVel.AtomsServices
             // A malformed Base64 value makes this throw; it is not caught here.
             byte[] imageBytes = Convert.FromBase64String(imageBase64);
             using (var imageMs = new MemoryStream(imageBytes))
+            using (var sourceImage = Image.FromStream(imageMs))
             {
-                // The stream is disposed right after the image is created, while GDI+ images
-                // normally expect their source stream to stay open for the image's whole life.
-                return Image.FromStream(imageMs);
+                // The returned image is a copy, so it does not depend on the source stream,
+                // which is disposed when this method returns.
+                return new Bitmap(sourceImage);
             }
         }
 
@@ -802,11 +803,11 @@ namespace BelneVel.AtomsServices
             // month-first ones, which decides dates like 03.04.
             var parsers = new List<Func<bool>>();
             parsers.Add(() => DateTime.TryParseExact(dateField, DateTimeSerializationFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out dateTime));
-            parsers.Add(() => DateTime.TryParse(dateField, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out dateTime));
             parsers.Add(() => DateTime.TryParseExact(dateField, "dd.MM.yyyy HH:mm", CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out dateTime));
             parsers.Add(() => DateTime.TryParseExact(dateField, "dd/MM/yyyy HH:mm", CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out dateTime));
             parsers.Add(() => DateTime.TryParseExact(dateField, "MM.dd.yyyy HH:mm", CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out dateTime));
             parsers.Add(() => DateTime.TryParseExact(dateField, "MM/dd/yyyy HH:mm", CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out dateTime));
+            parsers.Add(() => DateTime.TryParse(dateField, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out dateTime));
             parsers.Add(() => DateTime.TryParse(dateField, out dateTime));
             foreach (Func<bool> func in parsers)
             {
