@@ -136,9 +136,9 @@ namespace BelneVel.AtomsServices
                         //it's a property
 
                         IPropertyDescription property = SetPropertyValue(rootNode, path, type, value);
-                        // With no type given, the stored Type metadata is System.String. An
-                        // unknown type id makes ToType return null, and .FullName then throws.
-                        property.SetMetaDataValue("Type", ToType(type ?? "string").FullName);
+                        // With no type given, the stored Type metadata is the stored value's own
+                        // type. An unknown type id makes ToType return null, and .FullName then throws.
+                        property.SetMetaDataValue("Type", (type == null && property.Value != null ? property.Value.GetType() : ToType(type ?? "string")).FullName);
                         var agRight = property.AccessRights.AddNew();
                         // Read is always granted; when visible is true, the tool gets
                         // IgnoreWriteOnVisibleProperty in place of DefaultWrite.
@@ -215,7 +215,7 @@ namespace BelneVel.AtomsServices
             if (result != null)
             {
                 //type does not change 
-                if (result.Value != null && result.Value.GetType() != value.GetType())
+                if (result.Value != null && (result.Value.GetType() != value.GetType() || type == null))
                 {
                     result.Value = ConvertValueType(value, result.Value.GetType());
                 }
