@@ -74,7 +74,9 @@ namespace BelneVel.ManagedKernelSystem.Mada
 		/// Frees with delete only; no native destroy call runs first.
 		/// </summary>
 		unsafe void DisposeNative() {
+			if (message == null) return;
 			@delete(message, 556u);
+			message = null;
 		}
 
 		unsafe void ReleaseNative() {
