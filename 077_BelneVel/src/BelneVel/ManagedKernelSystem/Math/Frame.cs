@@ -66,6 +66,8 @@ namespace BelneVel.ManagedKernelSystem.Math
 		public virtual unsafe void Invert()
 		{
 			CFrame_Invert(frame);
+			position = null;
+			orientation = null;
 		}
 
         public virtual BelneVel.KernelSystem.Math.IFrame Clone()
@@ -92,7 +94,7 @@ namespace BelneVel.ManagedKernelSystem.Math
                 if (position == null)
                 {
                     // The frame's first 24 bytes are read as a vector, and that vector is copied,
-                    // so later Invert calls do not update the cached value.
+                    // so Invert clears the cached value.
                     position = new Vector3((ml_CVector3*)frame);
                 }
 
