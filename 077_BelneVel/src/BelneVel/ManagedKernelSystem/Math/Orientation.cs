@@ -97,11 +97,15 @@ namespace BelneVel.ManagedKernelSystem.Math
 		/// Frees with delete only, matching the 24/72-byte blocks of the other math wrappers.
 		/// </summary>
 		unsafe void DisposeNative() {
+			if (orientation == null) return;
 			@delete(orientation, 72u);
+			orientation = null;
 		}
 
 		unsafe void ReleaseNative() {
+			if (orientation == null) return;
 			@delete(orientation, 72u);
+			orientation = null;
 		}
 
 		[HandleProcessCorruptedStateExceptions]
