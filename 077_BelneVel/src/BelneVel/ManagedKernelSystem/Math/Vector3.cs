@@ -101,6 +101,7 @@ namespace BelneVel.ManagedKernelSystem.Math
 			if (vector != null) {
 				CVector3_Destroy(vector);
                 @delete(vector, 24u);
+                vector = null;
             }
 		}
 
