@@ -62,7 +62,7 @@ namespace BelneVel.SafetyConfig.Analyzers
                     fieldbusNode.FieldBusDescription.BusCategoryName.Equals(SafetyConfigConstants.ExtensionBusName))
                 {
                     var fieldbusNodeFso = communicationInterface.GetFsoeNode(fieldbusNode);
-                    if (fieldbusNodeFso == null) break;
+                    if (fieldbusNodeFso == null) continue;
                     // Both counts are read as strings and compared as text.
                     var numberOfSafeInputs =
                         fieldbusNodeFso.PropertiesRoot.GetValue<string>("NumberOfSafeInputs");
