@@ -85,8 +85,8 @@ namespace BelneVel.SafetyConfig.Analyzers
         yield break;
       }
 
-      // Only EtherCAT nodes are inspected. An unusable DTM stops the whole loop with break, not
-      // just this node, so later nodes go unchecked.
+      // Only EtherCAT nodes are inspected. An unusable DTM skips only this node, and later nodes
+      // are still checked.
       foreach (var fieldBusNode in objectToAnalyse.FieldBusNodes)
       {
         // Check FSOE Node
@@ -95,14 +95,14 @@ namespace BelneVel.SafetyConfig.Analyzers
           var dtmProxy = this.fdtContainer.GetDtmProxyBySystemTag(fieldBusNode.SystemTag);
           if (dtmProxy == null || ((IProjectNode)dtmProxy).EncapsulatedObject == null || dtmProxy.DtmType != DtmType.Detailed)
           {
-            break;
+            continue;
           }
 
           var jigdtm = ((IProjectNode)dtmProxy).EncapsulatedObject as Jigfdt.Fdt100.IDtm;
           // ReSharper disable once MergeConditionalExpression
           if (jigdtm == null || jigdtm.GetParameters() == null)
           {
-            break;
+            continue;
           }
 
           // The cast assumes GetVariable returns a boxed uint; any other type throws here.
