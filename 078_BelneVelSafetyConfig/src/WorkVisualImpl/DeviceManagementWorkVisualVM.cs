@@ -18,6 +18,8 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
     {
         private readonly ISafetyDeviceManagementData model;
 
+        private ISafetyIdValueDataInternal fsoeId;
+
         public DeviceManagementWorkVisualVM(ISafetyDeviceManagementData model)
         {
             if (model == null)
@@ -34,7 +36,8 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
                 model.FsoeIdChanged += OnFsoeIdChanged;
                 // Both the id-replaced event and the activation event lead to the same refresh of
                 // the derived properties.
-                model.FsoeId.ActivationChanged += OnFsoeIdChanged;
+                this.fsoeId = model.FsoeId;
+                this.fsoeId.ActivationChanged += OnFsoeIdChanged;
             }
 
             if (model.ProfisafeId != null)
@@ -77,15 +80,16 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
         }
 
         /// <summary>
-        /// Handlers are detached according to the ids present now, which matters if an id was null
-        /// at construction and set later.
+        /// PROFIsafe handlers are detached according to the id present now, which matters if it was
+        /// null at construction and set later. FSoE handlers are detached from the id last subscribed.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
-            if (this.model.FsoeId != null)
+            this.model.FsoeIdChanged -= OnFsoeIdChanged;
+            if (this.fsoeId != null)
             {
-                this.model.FsoeIdChanged -= OnFsoeIdChanged;
-                this.model.FsoeId.ActivationChanged -= OnFsoeIdChanged;
+                this.fsoeId.ActivationChanged -= OnFsoeIdChanged;
+                this.fsoeId = null;
             }
 
             if (this.model.ProfisafeId != null)
@@ -97,6 +101,20 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
 
         private void OnFsoeIdChanged(object o, EventArgs e)
         {
+            if (!ReferenceEquals(this.fsoeId, this.model.FsoeId))
+            {
+                if (this.fsoeId != null)
+                {
+                    this.fsoeId.ActivationChanged -= OnFsoeIdChanged;
+                }
+
+                this.fsoeId = this.model.FsoeId;
+                if (this.fsoeId != null)
+                {
+                    this.fsoeId.ActivationChanged += OnFsoeIdChanged;
+                }
+            }
+
             this.FirePropertyChanged("IsFsoeAvailable");
             this.FirePropertyChanged("FsoeId");
             // HexFsoeId is derived from FsoeId, so it is refreshed along with it.
