@@ -10,7 +10,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
 {
     /// <summary>
     /// Collection view that exposes one page of Entry items at a time. EntriesList holds the slice
-    /// for the current page, and Count reports the page size rather than the total.
+    /// for the current page, and Count reports the items on the current page rather than the total.
     /// </summary>
     public class PagingCollectionView : CollectionView
     {
@@ -51,6 +51,12 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
         {
             get
             {
+                var remaining = this.innerList.Count - this.StartIndex;
+                if (remaining < this.itemsPerPage)
+                {
+                    return remaining > 0 ? remaining : 0;
+                }
+
                 return this.itemsPerPage;
             }
         }
