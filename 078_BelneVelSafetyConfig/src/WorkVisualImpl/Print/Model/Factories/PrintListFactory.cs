@@ -54,7 +54,8 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl.Print.Model.Factories
             // Safe operation data
             if (!dataSource.CommonData.SafeOperationEnabled.CurrentBoolValue)
             {
-                // Without safe operation the report ends here, with no sign-off fields.
+                // Without safe operation the report ends here, after the sign-off fields.
+                this.strategy.AddDocumentFinals(this.dataSource.ProjectData, ref list);
                 return list;
             }
 
