@@ -156,8 +156,8 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
                     return ImportExportPrecondition.NoControllerFound;
                 }
 
-                // A single controller without active devices blocks the whole export.
-                if (this.Component.TheCell.DeviceControllers.Any(c => c.ActiveDevices.Count == 0))
+                // The export is blocked only when no controller has active devices.
+                if (this.Component.TheCell.DeviceControllers.All(c => c.ActiveDevices.Count == 0))
                 {
                     return ImportExportPrecondition.NoControllerFound;
                 }
@@ -232,9 +232,9 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
                     this.SetUpForSimExport();
                 }
 
-                // Outside a sim export Finish only exports when the wizard already stands at step
-                // 3.
-                if (CurrentStep != 3)
+                // Finish exports from the last wizard page, step 2, or from step 3 set by a sim
+                // export.
+                if (CurrentStep != 2 && CurrentStep != 3)
                 {
                     return;
                 }
