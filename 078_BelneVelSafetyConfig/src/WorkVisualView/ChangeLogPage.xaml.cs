@@ -37,6 +37,14 @@ namespace BelneVel.SafetyConfig.WorkVisualView
                 return;
             }
 
+            // On Loaded only the header of the current sort column is updated.
+            if (e.RoutedEvent == FrameworkElement.LoadedEvent
+                && (model.ChangeLogEntriesView.SortDescriptions.Count == 0
+                    || model.ChangeLogEntriesView.SortDescriptions[0].PropertyName != sortBy))
+            {
+                return;
+            }
+
             var newSortDirection = ListSortDirection.Ascending;
             // Only the first sort description counts; clicking the same column again flips the
             // direction.
