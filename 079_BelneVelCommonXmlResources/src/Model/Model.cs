@@ -518,9 +518,9 @@ namespace BelneVel.Common.XmlResources.Model
 		{
 			if (messageInfosByLanguage == null)
 				messageInfosByLanguage  = new Dictionary<string, MessageInfoElement>(StringComparer.InvariantCultureIgnoreCase);
-			else if (messageInfosByLanguage.ContainsKey(element.LanguageCode))
-				throw new FileFormatException(string.Format("Duplicate definition of messageInfo in language \"{0}\" for key \"{1}\" in module \"{2}\" in file \"{3}\"!", element.LanguageCode, Key, ParentModule.Name, Root.FilePath));
-			messageInfosByLanguage[element.LanguageCode] = element;
+			else if (messageInfosByLanguage.ContainsKey(element.UsedLanguageCode))
+				throw new FileFormatException(string.Format("Duplicate definition of messageInfo in language \"{0}\" for key \"{1}\" in module \"{2}\" in file \"{3}\"!", element.UsedLanguageCode, Key, ParentModule.Name, Root.FilePath));
+			messageInfosByLanguage[element.UsedLanguageCode] = element;
 		}
 	}
 
