@@ -328,14 +328,14 @@ namespace BelneVel.Common.XmlResources.Model
 				throw new ArgumentNullException("languageCode");
 			}
 
-			if (this.parameterInfoElements != null)
+			if (this.parameterInfosByLanguage != null)
 			{
 				// Parameter infos are keyed by index and language together, e.g. index 2 in "de"
 				// gives "2:de", so each language may hold one info per parameter index.
 				string key = MakeParameterInfoKey(index, languageCode);
 
-				// The map is only non-null after a successful add, which this null check on the
-				// list relies on.
+				// The map is only non-null after a successful add, hence the null check on the
+				// map.
 				return this.parameterInfosByLanguage.ContainsKey(key) ?
 					this.parameterInfosByLanguage[key] : null;
 			}
