@@ -291,17 +291,20 @@ namespace BelneVel.Common.XmlResources.Model
 
 			string defaultLanguage = null;
 
-			// Only explicitly set codes count; elements already inheriting the default do not
-			// block a common language.
+			// Elements inheriting the default count with the default's language; without a default
+			// they do not block a common language.
 			foreach (LocalizedElementBase languageElement in allLocalizedElements)
 			{
-				if (!string.IsNullOrEmpty(languageElement.LanguageCode))
+				string code = string.IsNullOrEmpty(languageElement.LanguageCode) ?
+					this.defaultLanguageCode : languageElement.LanguageCode;
+
+				if (!string.IsNullOrEmpty(code))
 				{
 					if (defaultLanguage == null)
 					{
-						defaultLanguage = languageElement.LanguageCode;
+						defaultLanguage = code;
 					}
-					else if (!Helpers.AreCodesEqual(defaultLanguage, languageElement.LanguageCode))
+					else if (!Helpers.AreCodesEqual(defaultLanguage, code))
 					{
 						// As soon as a second, different language appears, nothing is changed and
 						// the explicit codes stay in place.
@@ -312,8 +315,7 @@ namespace BelneVel.Common.XmlResources.Model
 
 			if (defaultLanguage == null)
 			{
-				// No explicit code at all also yields false, leaving any existing default
-				// untouched.
+				// No language at all also yields false, leaving the default untouched.
 				return false;
 			}
 
