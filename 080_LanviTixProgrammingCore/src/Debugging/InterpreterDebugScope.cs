@@ -88,6 +88,9 @@ namespace LanviTix.ProgrammingCore.Debugging
 			}
 
 			CurrentProgramManager = programManager;
+			pathProgramMapping.Clear();
+			programKrlAttributeCountCache.Clear();
+			programCallStack = null;
 
 			if (CurrentProgramManager != null)
 			{
@@ -271,7 +274,7 @@ namespace LanviTix.ProgrammingCore.Debugging
 
 		private int GetKrlModuleAttributeCount(IManagedProgram program)
 		{
-			// Computed once per program; cleared only when the interpreter changes.
+			// Computed once per program; cleared only when the interpreter or program manager changes.
 			if (!programKrlAttributeCountCache.TryGetValue(program, out int krlModuleAttributeCount))
 			{
 				krlModuleAttributeCount = GetKrlModuleAttributeCount(program.GetKrlModule());
@@ -300,7 +303,7 @@ namespace LanviTix.ProgrammingCore.Debugging
 			}
 
 			// IInterpreterStep.Path is the full path of a program while IManagedProgram.Name is the file name (with extension but without path)
-			result = CurrentProgramManager.GetProgram(Path.GetFileName(path));
+			result = CurrentProgramManager?.GetProgram(Path.GetFileName(path));
 			
 			if (result == null)
 				return null;
