@@ -63,7 +63,7 @@ namespace LanviTix.ProgrammingCore.Debugging.VariableMonitoring
 		///     The full name consisting of Path and Name. The same like in the scope <c>$OMS_VAR_PATH</c>, e.g.
 		///     "/R1/$config/BaseData".
 		/// </summary>
-		public string FullName => System.IO.Path.Combine(Path, Name);
+		public string FullName => Path.Length == 0 ? Name : Path.EndsWith("/", StringComparison.Ordinal) ? Path + Name : Path + "/" + Name;
 
 		/// <summary>
 		///     The name. The same like in the scope <c>$OMS_VAR_NAME</c>, e.g. "BaseData".
