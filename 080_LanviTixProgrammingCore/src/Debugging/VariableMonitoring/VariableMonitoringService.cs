@@ -310,10 +310,11 @@ namespace LanviTix.ProgrammingCore.Debugging.VariableMonitoring
 			}
 			else
 			{
+				ClearAllUpdaters();
 				foreach(var variable in variablesList)
 				{
-					// RegisterUpdater reuses an updater already held for the same identifier, so a
-					// second refresh adds the reference again to that updater's list.
+					// Updaters held for the previous controller are released above, so each
+					// reference is registered once on the current controller.
 					RegisterUpdater(variable);
 				}
 			}
