@@ -217,9 +217,8 @@ namespace LanviTix.ProgrammingCore.Exchange.Handlers
 
             foreach (var node in rootNodes)
             {
-                // One entry object per node is shared by all children of that node, so each
-                // Transformation assignment below also changes the entry already stored for the
-                // earlier children of that node.
+                // One entry object per node holds the node entry; each child below gets its own
+                // entry that carries that node entry and the child's transformation.
                 var childEntry = new ConnectionChildEntry();
 
                 childEntry.NodeEntry = context.CreateNodeEntry(node);
@@ -242,9 +241,11 @@ namespace LanviTix.ProgrammingCore.Exchange.Handlers
 
                     // Local transform relative to the parent node, to be reapplied relative to the
                     // counterpart node later.
-                    childEntry.Transformation = component.TransformationInReference;
-
-                    childEntries[component] = childEntry;
+                    childEntries[component] = new ConnectionChildEntry
+                    {
+                        NodeEntry = childEntry.NodeEntry,
+                        Transformation = component.TransformationInReference
+                    };
                 }
             }
 
