@@ -440,11 +440,11 @@ namespace LanviTix.ProgrammingCore.Exchange.Handlers {
                 ISimNode node = nodeContext.FindNode(entry.NodeEntry, out Matrix location);
                 if (node == null) {
                     // it's not found, so connect to ultimate parent.
-                    node = nodeContext.Controller.RobotWorldNode;
-                    // Without a matching node, the stored node offset is applied on top of the
-                    // robot world node's world transformation. This keeps the frame's world
+                    node = nodeContext.Controller.RobotWorldNode ?? nodeContext.Controller.RootNode;
+                    // Without a matching node, the stored node offset is applied relative to the
+                    // fallback node. This keeps the frame's world
                     // location close to where it was.
-                    location = entry.NodeEntry.Transformation * node.TransformationInWorld;
+                    location = entry.NodeEntry.Transformation;
                 }
 
                 target.Node = node;
