@@ -84,8 +84,8 @@ namespace LanviTix.ProgrammingCore.Exchange.Handlers
             // mode untouched.
             var executorExternalMode = executor?.ExternalMode;
 
-            // This dereferences the controller executor directly, so the component is expected to
-            // have one.
+            // A component without a controller executor yields an empty set of controller
+            // properties.
             return new ProgramsData(directory, GetKrlProperties(component.GetKrlExecutor()), executorExternalMode, application, programSerializer);
         }
 
@@ -287,10 +287,10 @@ namespace LanviTix.ProgrammingCore.Exchange.Handlers
 
         private static IDictionary<string, object> GetKrlProperties(IKrlRobotExecutor krlRobotExecutor)
         {
-            return krlRobotExecutor
+            return krlRobotExecutor?
                     .PropertyNamesAndValues
                     .Where(pair => IsRelevantKrlExecutorProperty(pair.Item1))
-                    .ToDictionary(pair => pair.Item1, pair => pair.Item2);
+                    .ToDictionary(pair => pair.Item1, pair => pair.Item2) ?? new Dictionary<string, object>();
         }
 
         private static bool IsRelevantKrlExecutorProperty(string propertyName)
