@@ -63,10 +63,12 @@ namespace LanviTix.ProgrammingCore.Exchange.Handlers
                 var matchingActionB = actionContainerB.Actions.FirstOrDefault(
                     actionB =>
                         {
-                            // Every action in the second container must have both Port and Value
-                            // properties, or this cast throws.
-                            return (int)actionB.GetProperty("Port").Value == portA &&
-                                   (bool)actionB.GetProperty("Value").Value == valueA;
+                            // Actions in the second container lacking Port or Value are skipped.
+                            var portPropertyB = actionB.GetProperty("Port");
+                            var valuePropertyB = actionB.GetProperty("Value");
+                            return (portPropertyB != null) && (valuePropertyB != null) &&
+                                   (int)portPropertyB.Value == portA &&
+                                   (bool)valuePropertyB.Value == valueA;
                         });
 
                 if ((matchingActionB != null) && !actionA.PropertyNames.SequenceEqual(matchingActionB.PropertyNames))
