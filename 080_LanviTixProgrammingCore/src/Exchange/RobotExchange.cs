@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using Caliburn.Micro;
 using Landalia.Logging;
 using TelveVo.Create3D;
@@ -129,18 +130,24 @@ namespace LanviTix.ProgrammingCore.Exchange
       this.teachContext.ClearContext();
       this.renderService.RequestRender();
 
-      try
+      // A throwing handler does not stop the rest of the cleanup loop.
+      Exception cleanupError = null;
+      foreach (var handler in exchangeContext.ExchangeHandlers)
       {
-        // A throwing handler stops the rest of the cleanup loop.
-        foreach (var handler in exchangeContext.ExchangeHandlers)
+        try
         {
           handler.Cleanup(exchangeContext);
         }
+        catch (Exception exception)
+        {
+          Logger.Error($"Unhandled error cleaning up robot exchange.", exception);
+          cleanupError = cleanupError ?? exception;
+        }
       }
-      catch (Exception exception)
+
+      if (cleanupError != null && exchangeContext.Success)
       {
-        Logger.Error($"Unhandled error cleaning up robot exchange.", exception);
-        throw;
+        ExceptionDispatchInfo.Capture(cleanupError).Throw();
       }
     }
 
