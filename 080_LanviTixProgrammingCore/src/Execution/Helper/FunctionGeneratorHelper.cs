@@ -248,7 +248,8 @@ namespace LanviTix.ProgrammingCore.Execution.Helper
 		private IDictionary<string, RcsSetParamaterInfo>
 			InitializeRcsSplineParameterInfos()
 		{
-			// The spline table has 126 entries with consecutive codes: preplanning codes run from
+			// The spline table has 126 numbered entries with consecutive codes, plus FCTCTRL.OFFSET_IN,
+			// which has no numbers and no action, so it is accepted but never sent. Preplanning codes run from
 			// 1 to 126, and each main-run code is 126 higher, from 127 to 252. Example: FADE_IN
 			// uses 6 for preplanning and 132 for the main run. Keep both sequences aligned when
 			// adding entries.
@@ -381,6 +382,7 @@ namespace LanviTix.ProgrammingCore.Execution.Helper
 				["FCTCTRL.ADJUST_WAVELENGTH"] = new RcsSetParamaterInfo(123, 249, this.SetBoolValue),
 				["FCTCTRL.SCALE_IN"] = new RcsSetParamaterInfo(124, 250, this.SetDoubleValue),
 				["FCTCTRL.SCALE_OUT"] = new RcsSetParamaterInfo(125, 251, this.SetDoubleValue),
+				["FCTCTRL.OFFSET_IN"] = new RcsSetParamaterInfo(null, null, null),
 				["FCTCTRL.OFFSET_OUT"] = new RcsSetParamaterInfo(126, 252, this.SetDoubleValue),
 			};
 		}
