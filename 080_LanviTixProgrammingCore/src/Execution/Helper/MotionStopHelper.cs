@@ -130,10 +130,32 @@ namespace LanviTix.ProgrammingCore.Execution.Helper
             // callback at once when no condition is fulfilled.
             SetStopRobotFlag("StopWhen");
 
-            this.CurrentStopWhen = MotionStopWhenHandler.Create(stopWhenConditions, () =>
+            var gate = new object();
+            bool handlerAssigned = false;
+            bool continueRequested = false;
+
+            var handler = MotionStopWhenHandler.Create(stopWhenConditions, () =>
             {
+                lock (gate)
+                {
+                    if (!handlerAssigned)
+                    {
+                        continueRequested = true;
+                        return;
+                    }
+                }
                 ContinueStopWhen(continueMotionOfStopWhenConditions);
             });
+
+            lock (gate)
+            {
+                this.CurrentStopWhen = handler;
+                handlerAssigned = true;
+            }
+            if (continueRequested)
+            {
+                ContinueStopWhen(continueMotionOfStopWhenConditions);
+            }
         }
 
         protected virtual void Dispose(bool disposing)
