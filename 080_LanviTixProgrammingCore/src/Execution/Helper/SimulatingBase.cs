@@ -207,7 +207,7 @@ namespace LanviTix.ProgrammingCore.Execution.Helper
     /// </summary>
     private IFrame GetCurrentKrlFrame()
     {
-      return this.IsWorkpiecePositioner
+      return this.IsWorkpiecePositioner || this.BaseType == BaseType.LinkedKinematic
                ? this.RobotBaseFrame.TransformationIn(this.AttachedTo.FlangeNode).ToKrlFrame().Round(8)
                : this.RobotBaseFrame.TransformationInRobotWorld(this.RobotController).ToKrlFrame().Round(8);
     }
