@@ -340,7 +340,7 @@ namespace LanviTix.ProgrammingCore.Execution
 
         /// <summary>
         /// Resumes only when the controller is idle, commands are waiting and no stop flag is set.
-        /// The 100 ms delay runs planning on a thread-pool thread without movingLock.
+        /// After the 100 ms delay, planning runs on a thread-pool thread under movingLock.
         /// </summary>
         public void Continue()
         {
@@ -349,7 +349,19 @@ namespace LanviTix.ProgrammingCore.Execution
                 return;
             }
 
-            Task.Delay(100).ContinueWith(t => PlanNextCommandBlocksAndStartMotion());
+            Task.Delay(100).ContinueWith(t =>
+            {
+                lock (movingLock)
+                {
+                    if (isMoving || motionStopHelper.HasAnyStopRobotFlags() || RrsMotionController.TargetCount != 0 || !motionPlanner.HasUnprocessedCommands)
+                    {
+                        return;
+                    }
+
+                    isMoving = true;
+                    PlanNextCommandBlocksAndStartMotion();
+                }
+            });
         }
 
         public void Stop()
