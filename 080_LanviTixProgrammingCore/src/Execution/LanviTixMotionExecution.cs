@@ -584,6 +584,8 @@ namespace LanviTix.ProgrammingCore.Execution
 
         internal RcsDirectMotionCommands DirectRcsCommands { get; }
 
+        internal AdditionalMotionAdjustments CurrentAdditionalMotionAdjustments { get; set; }
+
         #endregion
 
         #region IDisposable Members

@@ -35,6 +35,9 @@ namespace LanviTix.ProgrammingCore.Execution.Planning
 
         public static void Activate(PlannedMotion plannedMotion, LanviTixMotionExecution lanviTixMotionExecution)
         {
+            // Only this robot's previous instance is detached; other robots' motions keep theirs.
+            lanviTixMotionExecution.CurrentAdditionalMotionAdjustments?.Unregister();
+
             // When the simulator drives the motion itself, no per-target events are hooked, so
             // every action of every target runs at once, regardless of its execution time.
             if (lanviTixMotionExecution.IsVcMotionExecution)
@@ -43,11 +46,12 @@ namespace LanviTix.ProgrammingCore.Execution.Planning
                 return;
             }
 
-            // A later activation replaces the reference, but the previous instance stays
-            // subscribed until its own target count runs out.
+            // A later activation replaces the reference; the previous instance is detached
+            // from its events first.
             CurrentAdjustments = new AdditionalMotionAdjustments(plannedMotion,
                 lanviTixMotionExecution.RrsLandaliaMotionController,
                 lanviTixMotionExecution.RcsMotionEvents);
+            lanviTixMotionExecution.CurrentAdditionalMotionAdjustments = CurrentAdjustments;
         }
 
         private static void BeforeSelectMotionType(PlannedMotionTarget target)
