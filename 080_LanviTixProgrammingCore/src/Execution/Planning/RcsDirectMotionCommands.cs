@@ -246,7 +246,7 @@ namespace LanviTix.ProgrammingCore.Execution.Planning
 
             var inputData = new GetStopTypeRangeInput
             {
-                Header = CreateHeader<SelectStopTypeDataInput, GetStopTypeRangeOutputData>(1301),
+                Header = CreateHeader<GetStopTypeRangeInput, GetStopTypeRangeOutputData>(1301),
             };
             var result = this.directRcsAccess.CallRcs<GetStopTypeRangeInput, GetStopTypeRangeOutputData>(inputData, "GET_STOP_TYPE_RANGE");
             // On failure, both min and max are 0 and nothing is logged, so the caller cannot tell
