@@ -163,11 +163,14 @@ namespace LanviTix.ProgrammingCore.Programs
             DirectoryInfo di = new DirectoryInfo(sourceDirectoryPath);
 
             // If a directory with this name already exists, nothing new is created and the
-            // contents are merged into the given parent directory itself, not into that existing
-            // subdirectory.
+            // contents are merged into that existing subdirectory.
             if (!directory.DirectoryExists(di.Name))
             {
                 directory = directory.CreateDirectory(di.Name);
+            }
+            else
+            {
+                directory = directory.GetDirectory(di.Name);
             }
 
             foreach (DirectoryInfo subDirectory in di.GetDirectories())
