@@ -131,6 +131,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
                 childObserver.StatementMoved += OnChildStatementMoved;
                 childObserver.StatementPropertyChanged += OnChildStatementPropertyChanged;
                 childObserver.StatementScopePropertyChanged += OnChildStatementScopePropertyChanged;
+                childObserver.StatementPositionChanged += OnStatementPositionChanged;
                 childScopeStatements.Add(statement, childObserver);
             }
             else
@@ -186,6 +187,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
                 childObserver.StatementMoved -= OnChildStatementMoved;
                 childObserver.StatementPropertyChanged -= OnChildStatementPropertyChanged;
                 childObserver.StatementScopePropertyChanged -= OnChildStatementScopePropertyChanged;
+                childObserver.StatementPositionChanged -= OnStatementPositionChanged;
                 // Removed from the map before disposing so the child's own teardown cannot reach
                 // it through this observer.
                 childScopeStatements.Remove(statement);
