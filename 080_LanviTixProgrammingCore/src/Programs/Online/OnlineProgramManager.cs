@@ -434,7 +434,7 @@ namespace LanviTix.ProgrammingCore.Programs.Online
       // The lambda reads the field when it runs rather than capturing this token. A superseded
       // continuation may therefore run with a newer token, but the check that a file system is
       // already registered makes that repeat harmless.
-      this.refreshTask = this.refreshTask.ContinueWith(t => this.Refresh(this.refreshCancellation.Token), this.refreshCancellation.Token);
+      this.refreshTask = this.refreshTask.ContinueWith(t => this.Refresh(this.refreshCancellation.Token), this.refreshCancellation.Token, TaskContinuationOptions.LazyCancellation, TaskScheduler.Current);
     }
 
     private void Refresh(CancellationToken cancellationToken)
@@ -567,8 +567,7 @@ namespace LanviTix.ProgrammingCore.Programs.Online
 
     /// <summary>
     /// Order of choice: the last active path, then the first program in KRC:\R1\Program, then the
-    /// first in KRC:\R1\Folgen, then any program. The final fallback does not apply exclude, so it
-    /// can return the excluded program.
+    /// first in KRC:\R1\Folgen, then any program. The excluded program is never returned.
     /// </summary>
     private IManagedProgram GetDefaultActiveProgram(IManagedDirectory root, IManagedProgram exclude = null)
     {
@@ -594,7 +593,7 @@ namespace LanviTix.ProgrammingCore.Programs.Online
         return program;
       }
 
-      return root.GetAllPrograms().FirstOrDefault();
+      return root.GetAllPrograms().FirstOrDefault(p => !ReferenceEquals(p, exclude));
     }
 
     private void OnKrlFileMoved(object sender, KrlFileMovedEventArgs e)
