@@ -273,7 +273,7 @@ namespace LanviTix.ProgrammingCore.Programs
 
             yield return currentFunction;
 
-            foreach (var function in currentFunctionModule.GetOtherModules().SelectMany(m => m.SourceFile.GetFunctions()))
+            foreach (var function in currentFunctionModule.GetOtherModules().Where(m => m.HasSourceFile()).SelectMany(m => m.SourceFile.GetFunctions()))
             {
                 if ((function.IsModuleFunction || function.Global) && (function.Module != currentFunctionModule))
                 {
