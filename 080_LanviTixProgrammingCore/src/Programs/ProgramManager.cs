@@ -1465,10 +1465,11 @@ namespace LanviTix.ProgrammingCore.Programs
 
         private void MoveSourcePartToExistingProgram(ManagedProgram oldProgram, ManagedProgram destinationProgram)
         {
+            var replacedProgram = destinationProgram.OriginalProgram;
             destinationProgram.UpdateOriginalProgram(oldProgram.OriginalProgram);
             destinationProgram.UpdateFromKrl();
             ProgramChanged?.Invoke( this, new ManagedProgramEventArgs(destinationProgram));
-            this.Executor.DeleteProgram(destinationProgram.OriginalProgram);
+            this.Executor.DeleteProgram(replacedProgram);
             oldProgram.Parent.ProgramsDictionary.Remove(oldProgram.Name);
             oldProgram.SetDeletedFlag();
             ProgramDeleted?.Invoke(this, new ManagedProgramEventArgs(oldProgram));
