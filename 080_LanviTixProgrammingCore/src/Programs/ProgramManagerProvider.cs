@@ -135,6 +135,9 @@ namespace LanviTix.ProgrammingCore.Programs
                 // Dictionary.Add and surface as an error message.
                 if (krlExecutor != null && !currentManagers.ContainsKey(krlExecutor))
                     AddNewProgramManager(krlExecutor);
+
+                component.BehaviorAdded += OnComponentBehaviorAdded;
+                component.BehaviorRemoving += OnComponentBehaviorRemoving;
             }
 
             application.World.ComponentAdded += OnComponentAdded;
@@ -461,7 +464,7 @@ namespace LanviTix.ProgrammingCore.Programs
                 return;
 
             // Conversion needed if we have a LandaliaController and an RslExecutor.
-            if (robot.Executor != null)
+            if (robot.Executor == null)
                 return;
 
             // Check whether the RslExecutor is really in the component.
