@@ -145,11 +145,11 @@ namespace LanviTix.ProgrammingCore.Programs.Synchronization
         {
             var module = program.GetKrlModule(true);
 
-            // DataOnly still passes TransformMode.All to the session; the only difference is that
-            // the state, timing log and callback are skipped.
+            // DataOnly passes TransformMode.DataOnly to the session, and the state, timing log
+            // and callback are skipped.
             if (transformMode == TransformMode.DataOnly)
             {
-                GetKrlModuleTransformerSession().Transform(module, program, TransformMode.All);
+                GetKrlModuleTransformerSession().Transform(module, program, TransformMode.DataOnly);
 
                 return;
             }
