@@ -275,6 +275,11 @@ namespace LanviTix.ProgrammingCore.Programs.Synchronization
 
         private static bool DependsOn(IKrlModule dependentModuleCandidate, IKrlModule module)
         {
+            if (!dependentModuleCandidate.HasSourceFile())
+            {
+                return false;
+            }
+
             foreach (var function in dependentModuleCandidate.SourceFile.GetFunctions())
             {
                 var symbolTable = function.SymbolTable;
