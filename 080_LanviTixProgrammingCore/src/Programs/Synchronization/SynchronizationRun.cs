@@ -123,6 +123,9 @@ namespace LanviTix.ProgrammingCore.Programs.Synchronization
                 case SynchronizationState.ProgramIsNewer:
                     SynchronizeToKrl(synchronizationProgram.Program);
                     break;
+                case SynchronizationState.Synchronized:
+                    // An entry for a program already synchronized earlier in this run has nothing left to do.
+                    break;
                 default:
                     throw new InvalidOperationException($"Unexpected synchronization state {synchronizationProgram.Program.SynchronizationState} of program '{synchronizationProgram.Program.Name}'.");
             }
