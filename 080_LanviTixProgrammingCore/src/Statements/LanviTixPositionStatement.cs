@@ -999,7 +999,8 @@ namespace LanviTix.ProgrammingCore.Statements
                 var direction = Vector3.Cross(resultHelpPo.GetN(), current.GetP() - previous.GetP());
                 // If N is parallel to the travel vector, the cross product has zero length before
                 // normalizing.
-                direction.Normalize();
+                if (direction.Length > 0)
+                    direction.Normalize();
 
                 //Offset
                 resultHelpPo.SetP(resultHelpPo.GetP() + ((current.GetP() - previous.GetP()).Length / 2) * direction);
