@@ -86,6 +86,8 @@ namespace LanviTix.ProgrammingCore.Statements
 
 				if (parent is IStatement parentStatement)
 					parent = parentStatement.ParentScope;
+				else if (parent != null)
+					parent = parent.ParentStatement as IStatementScope ?? parent.ParentStatement?.ParentScope;
 			}
 		}
 
