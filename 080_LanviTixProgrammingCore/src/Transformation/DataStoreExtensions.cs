@@ -261,8 +261,7 @@ namespace LanviTix.ProgrammingCore.Transformation
 								constraintType,
 								dataStore.Id);
 
-			// Stored allowed values are added on top of existing ones, so restoring into an
-			// existing property can leave duplicates.
+			// Stored allowed values replace any existing ones on the property.
 			void RestoreConstraints()
 			{
 				if (constraintType == PropertyConstraintType.MinMax)
@@ -274,6 +273,7 @@ namespace LanviTix.ProgrammingCore.Transformation
 				}
 				else if (constraintType == PropertyConstraintType.AllowedValues)
 				{
+					property.AllowedValues.Clear();
 					foreach (var storedValue in dataStore.GetValues<DataStore>("AllowedValues"))
 					{
 						var value = storedValue.GetValue("Value", propertyType);
