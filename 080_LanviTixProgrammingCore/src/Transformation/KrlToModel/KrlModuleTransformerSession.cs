@@ -45,9 +45,12 @@ namespace LanviTix.ProgrammingCore.Transformation.KrlToModel
                 throw new BelneVel.Krl2.ErrorHandling.KrlException(firstError.File, firstError.Text, firstError.Line, firstError.Column);
             }
 
-            // Statements are cleared in every mode, so a DataOnly transform also leaves all
-            // routines empty.
-            ClearStatements(program.OriginalProgram);
+            // Statements are cleared only when the source is rebuilt, so a DataOnly transform
+            // keeps the routines intact.
+            if (mode == TransformMode.All || mode == TransformMode.SourceOnly)
+            {
+                ClearStatements(program.OriginalProgram);
+            }
 
             // Without a data file the access object gets null declarations, which later makes
             // SynchronizePositions delete every position.
