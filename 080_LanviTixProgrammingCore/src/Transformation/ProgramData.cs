@@ -172,7 +172,9 @@ namespace LanviTix.ProgrammingCore.Transformation
                 TextSegment textSegment = new TextSegment
                 {
                     StartOffset = line.Offset,
-                    EndOffset = endLine.EndOffset + 2
+                    EndOffset = endLine.LineNumber < document.LineCount
+                        ? document.GetLineByNumber(endLine.LineNumber + 1).Offset
+                        : endLine.EndOffset
                 };
                 document.Remove(textSegment);
             }
