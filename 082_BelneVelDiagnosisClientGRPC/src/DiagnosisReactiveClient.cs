@@ -175,11 +175,13 @@ namespace BelneVel.DiagnosisClientGRPC
                 }
 
                 // Cancelled comes from StopClient and is not a service failure. Any other status
-                // resets the master to First, so a later Start for another master reconnects
-                // through StartListener.
+                // stops the streams, drops the client and resets the master to First, so the next
+                // StartListener builds a new channel.
                 if (e.StatusCode != StatusCode.Cancelled)
                 {
                     isGrpcServiceRunning = false;
+                    StopClient();
+                    client = null;
                     currentMasterId = MasterInstanceId.First;
 
                     if (EServiceError != null)
