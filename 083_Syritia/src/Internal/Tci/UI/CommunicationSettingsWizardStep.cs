@@ -166,13 +166,20 @@ namespace Syritia.Internal.Tci.UI
 				}
 
 				// Set before the skip below, so a later entry, for example going back, always
-				// shows this step again.
+				// reaches the checks below again.
 				this.wizardStepExecutedBefore = true;
 
 				//Skip the wizard if the TciCommDtm is pre-selected and the default setting is to useTciCommDtm or if the selected communication DTM is not a catalogue object
 				if ((this.useTciCommDtmByDefault && communicationDtmPreSelected) || isTciCommDtmCatalogue)
 				{
-					this.OnWizardStepCompleted();
+					if (isGoBackExecution)
+					{
+						this.OnGoingToPreviousWizardStep();
+					}
+					else
+					{
+						this.OnWizardStepCompleted();
+					}
 				}
 				else
 				{
