@@ -380,6 +380,11 @@ namespace Syritia.Internal.Tci.UI
                                     else
                                     {
                                         var busId = new Guid(invocationInterface.SubSystemList.SubSystemItems[0].BusCategory);
+                                        if (busId == GlobalVariables.ProfibusDPV0Id ||
+                                            busId == GlobalVariables.ProfibusDPV1Id)
+                                        {
+                                            retVal = false;
+                                        }
                                     }
                                     break;
                                 case "036D1499-387B-11D4-86E1-00E0987270B9":
@@ -395,6 +400,11 @@ namespace Syritia.Internal.Tci.UI
                                     else
                                     {
                                         var busId = new Guid(invocationInterface.SubSystemList.SubSystemItems[0].BusCategory);
+                                        if (busId == GlobalVariables.ProfibusDPV0Id ||
+                                            busId == GlobalVariables.ProfibusDPV1Id)
+                                        {
+                                            retVal = false;
+                                        }
                                     }
                                     break;
                             }
