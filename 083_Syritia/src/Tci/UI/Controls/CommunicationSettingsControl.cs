@@ -200,6 +200,7 @@ namespace Syritia.Tci.UI.Controls
 					else
 					{
 						possibleDtmsListView.Items[this.selectedItemIndex].Selected = true;
+						this.selectedDtmProxy = possibleDtmsListView.Items[this.selectedItemIndex].Tag as IDtmProxy;
 						possibleDtmsListView.Enabled = true;
 						possibleDtmsListView.Select ();
 						possibleDtmsListView.Refresh ();
