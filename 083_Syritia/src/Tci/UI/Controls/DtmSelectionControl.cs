@@ -99,8 +99,7 @@ namespace Syritia.Tci.UI.Controls
       }
 
       // Falls back to the first proxy when the item has none selected or its selection is not
-      // among the usable ones. The highlighted row comes from IndexOfSelectedEntry, not from this
-      // proxy.
+      // among the usable ones. The highlighted row is the one listing this proxy.
       if (flag == true)
       {
         // select the DTM in the ListView which is selected in the file
@@ -116,9 +115,9 @@ namespace Syritia.Tci.UI.Controls
         // arm item selection
         if (selectedDtmProxy != null && this.item.IndexOfSelectedEntry >= 0)
         {
-          // IndexOfSelectedEntry must be below the number of listed proxies or the indexer throws.
+          // Rows are listed in the order of dtmProxies, so the proxy's index is its row.
           // Selecting fires ItemSelectionChanged, which already raises the event once.
-          this.dtmProxiesListView.Items[this.item.IndexOfSelectedEntry].Selected = true;
+          this.dtmProxiesListView.Items[dtmProxies.IndexOf(selectedDtmProxy)].Selected = true;
 
           this.dtmProxiesListView.Select();
           this.dtmProxiesListView.Refresh();
