@@ -295,7 +295,7 @@ namespace WorkVisual.ScriptRunner.Commands.Init
                 ["$(wvsr.directory)"] = exeDirectory.Replace("\\", "/"),
                 ["$(wvsr.references)"] = LoadExtensions(),
                 ["$(wvsr.usings)"] = UseExtensions(),
-                ["$(wvsr.scriptdir)"] = arguments.Directory
+                ["$(wvsr.scriptdir)"] = arguments.Directory?.Replace("\\", "/")
             };
 
             // A null template (the documentation path) uses only the built-in wildcards.
