@@ -9,7 +9,7 @@ namespace WorkVisual.ScriptRunner
 	{
 		/// <summary>
 		/// Without a level, the file rule uses Info and the existing rules stay as they are. The
-		/// configuration is reloaded only when something changed.
+		/// existing loggers are reconfigured only when something changed.
 		/// </summary>
 		public static void AddLogfileTarget(string logFile, Landalia.Logging.LogLevel? logLevel)
 		{
@@ -52,7 +52,7 @@ namespace WorkVisual.ScriptRunner
 
 			if (reloadRequired)
 			{
-				LogManager.Configuration.Reload();
+				LogManager.ReconfigExistingLoggers();
 			}
 		}
 
