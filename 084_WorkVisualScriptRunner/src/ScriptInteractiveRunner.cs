@@ -112,6 +112,11 @@ namespace WorkVisual.ScriptRunner
 			{
 				string line = console.ReadLine();
 
+				if (line == null)
+				{
+					return "exit";
+				}
+
 				if (string.IsNullOrWhiteSpace(line) && builder.Length == 0)
 				{
 					return builder.ToString();
