@@ -76,8 +76,9 @@ namespace LanviTix.SafetyConfiguration.CellDiagramIntegration.CellSpace
         {
             if (sopInstalled)
             {
-                // A repeated SafeOperation event creates a new adapter without disposing the
-                // previous one.
+                // A repeated SafeOperation event disposes the previous adapter before creating
+                // a new one.
+                cellSpaceComponentAdapter?.Dispose();
                 cellSpaceComponentAdapter = new CellSpaceComponentAdapter(ControllerId);
                 VisualObject = (IVisualObject)cellSpaceComponentAdapter.CellComponent.VisualObject;
             }
