@@ -145,7 +145,7 @@ namespace LanviTix.SafetyConfiguration.CellDiagramIntegration.ToolMonitoring
                                                         },
                                                         "AddNewTool",
                                                         Resources.AddNewTool,
-                                                        canExecute: () => spheresAppService.CountFreeSphereSlots(ControllerId) > 0 && ChildNodes.Count < 16);
+                                                        canExecute: () => spheresAppService.CountFreeSphereSlots(ControllerId) > 0 && toolsAppService.GetActiveToolDtos(ControllerId).Count() < 16);
 
             var showAllToolsCommand = new ContextMenuCommand(ShowAllTools,
                                                              nameof(ShowAllTools),
