@@ -107,8 +107,9 @@ namespace LanviTix.SafetyConfiguration.CellDiagramIntegration.ToolMonitoring
         {
             IsActive = true;
 
-            // Each call creates a new adapter without disposing the previous one; only the latest
-            // is disposed in Dispose.
+            // Each call disposes the previous adapter and creates a new one; the latest is
+            // disposed in Dispose.
+            tool3dAdapter?.Dispose();
             tool3dAdapter = new ToolComponentAdapter(toolNumber, controllerId);
             this.VisualObject = (IVisualObject)((ISafetyComponent)tool3dAdapter.ToolComponent).VisualObject;
 
