@@ -93,11 +93,11 @@ namespace LanviTix.SafetyConfiguration.InfrastructureServices
                 return;
             }
 
-            // A controller reported as removed by the object store is dropped without raising
-            // ControllerRemoved.
+            // A controller reported as removed by the object store is dropped and ControllerRemoved
+            // is raised.
             if (e.AlterationType == AlterationType.ObjectRemoved)
             {
-                InternalRemoveController(controller);
+                RemoveController(controller);
                 return;
             }
 
