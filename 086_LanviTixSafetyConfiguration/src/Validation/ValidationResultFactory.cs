@@ -13,11 +13,12 @@ namespace LanviTix.SafetyConfiguration.Validation
         /// </summary>
         internal static IValidationResultWithUnit<uint> Create(IUIntValueData valueData)
         {
-            // uint.Parse throws on null, on empty or non-numeric text, and on negative or
-            // out-of-range input such as "-1".
+            // Null, empty or non-numeric text, and negative or out-of-range input such as "-1",
+            // do not parse and give an invalid result holding the stored value.
+            var parsed = uint.TryParse(valueData.CurrentValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out var currentValue);
             return new ValidationResultWithUnit<uint>(
-                uint.Parse(valueData.CurrentValue, CultureInfo.InvariantCulture),
-                !valueData.HasError,
+                parsed ? currentValue : valueData.Value,
+                parsed && !valueData.HasError,
                 valueData.Error, 
                 valueData.Unit,
                 valueData.Value);
@@ -26,10 +27,11 @@ namespace LanviTix.SafetyConfiguration.Validation
         internal static IValidationResultWithUnit<double> Create(IDoubleValueData valueData)
         {
             // Parsing uses the invariant culture, so "1.5" parses but "1,5" does not; text that
-            // does not parse throws instead of becoming an invalid result.
+            // does not parse becomes an invalid result holding the stored value.
+            var parsed = double.TryParse(valueData.CurrentValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var currentValue);
             return new ValidationResultWithUnit<double>(
-                double.Parse(valueData.CurrentValue, CultureInfo.InvariantCulture),
-                !valueData.HasError,
+                parsed ? currentValue : valueData.Value,
+                parsed && !valueData.HasError,
                 valueData.Error,
                 valueData.Unit,
                 valueData.Value);
