@@ -121,7 +121,7 @@ namespace LanviTix.StoppingDistance.Service
                 }
                 else
                 {
-                    this.dialog.Dispose();
+                    this.dialog?.Dispose();
                 }
             }
 
@@ -157,7 +157,7 @@ namespace LanviTix.StoppingDistance.Service
             // Dispose.
             lock (this.sync)
             {
-                required = this.isDialogRequired;
+                required = this.isDialogRequired && this.dialog != null;
                 if (required)
                 {
                     this.isDialogShown = true;
