@@ -189,8 +189,8 @@ namespace LanviTix.StoppingDistance.Service
                         OnSweptVolume?.Invoke(this, new SweptVolumeEventArgs(simulationResult));
                     }
 
-                    // Raised both after an error and after success, but not when the simulation
-                    // throws.
+                    // Raised both after an error and after success; when the simulation throws,
+                    // the task continuation in ExecuteImp raises it instead.
                     OnFinished?.Invoke(this, EventArgs.Empty);
                 }
                 finally
@@ -232,6 +232,11 @@ namespace LanviTix.StoppingDistance.Service
             // Runs on a thread-pool thread so the throttle callback and the UI do not block during
             // the simulation.
             var task = new Task(SilentExecution);
+            task.ContinueWith(t =>
+            {
+                Logger.Log(LogLevel.Error, "Silent execution has error: ", t.Exception);
+                OnFinished?.Invoke(this, EventArgs.Empty);
+            }, TaskContinuationOptions.OnlyOnFaulted);
             task.Start();
         }
 
