@@ -795,7 +795,7 @@ namespace LanviTix.StoppingDistance.Service
         protected virtual bool StartSweptVolumePreChecks()
         {
             var robot = _selectedRrsRobotComponent?.GetRobot();
-            return robot != null && (bool)robot.Executor.RrsRobotController.GetProperty("UseRcs").Value && ServiceProperties.GetValue(StoppingDistanceProperties.SweptVolumeIsVisible, false);
+            return robot?.Executor?.RrsRobotController != null && (bool)robot.Executor.RrsRobotController.GetProperty("UseRcs").Value && ServiceProperties.GetValue(StoppingDistanceProperties.SweptVolumeIsVisible, false);
         }
 
         /// <summary>
