@@ -97,8 +97,8 @@ namespace LanviTix.StoppingDistance.ViewModels
 
         /// <summary>
         /// Setting this opens or closes the pane before the flag is stored; Close may be cancelled
-        /// by the user and ForceClose clears the backing field itself, so the value stored here can
-        /// differ from what actually happened.
+        /// by the user, in which case the flag is kept, and ForceClose clears the backing field
+        /// itself.
         /// </summary>
         public bool IsEnabled
         {
@@ -112,6 +112,10 @@ namespace LanviTix.StoppingDistance.ViewModels
                 else
                 {
                     Close();
+                    if (!_closingConfirmed)
+                    {
+                        return;
+                    }
                 }
 
                 _isEnabled = value;
