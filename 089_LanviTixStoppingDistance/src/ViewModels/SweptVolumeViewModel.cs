@@ -142,11 +142,13 @@ namespace LanviTix.StoppingDistance.ViewModels
                     }
                 }
 
-                // Reading this getter also changes SelectedTool, so every refresh of AllTools
-                // resets the selection to the first active tool and drops any earlier choice.
+                // Reading this getter also updates SelectedTool: an earlier choice that is still
+                // in the list is kept, otherwise the selection falls back to the first active tool.
                 if (all.Count > 0)
                 {
-                    this.SelectedTool = all.FirstOrDefault();
+                    ToolsComboBoxItem current = this.SelectedTool;
+                    ToolsComboBoxItem match = all.FirstOrDefault(t => t.ToolID == current?.ToolID);
+                    this.SelectedTool = match ?? all.FirstOrDefault();
                 }
                 else
                 {
