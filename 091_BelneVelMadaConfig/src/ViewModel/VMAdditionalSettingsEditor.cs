@@ -473,6 +473,7 @@ namespace BelneVel.MadaConfig.ViewModel
             }
             set
             {
+                var previousInterface = SelectedTimeSyncInterface;
                 using(var tl = transactionService.GetTransaction())
                 {
                     selectedDeviceController.PropertiesRoot.SetValue(TimeSyncInterfaceProperty, value);
@@ -481,7 +482,7 @@ namespace BelneVel.MadaConfig.ViewModel
 
                 // Picking FastMeasurement as the time-sync interface forces master off and fast
                 // measurement on. The previous MeasureChannelsEnabled value is stored first so it
-                // can be put back when another interface is chosen. The saved value is only a
+                // can be put back when switching away from FastMeasurement. The saved value is only a
                 // field and is not persisted, so after a restart or re-Init, switching away from
                 // FastMeasurement restores false. Choosing FastMeasurement twice in a row
                 // overwrites the saved value with true.
@@ -491,7 +492,7 @@ namespace BelneVel.MadaConfig.ViewModel
                     measureChannelsEnabledOriginalValue = MeasureChannelsEnabled;
                     MeasureChannelsEnabled = true;
                 }
-                else
+                else if(previousInterface == TimeSyncInterfaceFastMeasurement)
                 {
                     MeasureChannelsEnabled = measureChannelsEnabledOriginalValue;
                 }
