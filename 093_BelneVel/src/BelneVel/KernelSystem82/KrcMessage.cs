@@ -112,6 +112,7 @@ namespace BelneVel.KernelSystem82
                 unsafe 
                 {
                     NativeMethods.Delete(message);
+                    message = null;
                 }
             }
 
@@ -125,6 +126,7 @@ namespace BelneVel.KernelSystem82
                     unsafe 
                     {
                         NativeMethods.Delete(message);
+                        message = null;
                     }
                 }
                 else
