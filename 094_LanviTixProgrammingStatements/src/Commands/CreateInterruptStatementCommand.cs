@@ -52,12 +52,12 @@ namespace LanviTix.Programming.Statements.Commands
         }
 
         /// <summary>
-        /// The emitted text switches off interrupt number 1, the same number the declaration
+        /// The emitted text switches on interrupt number 1, the same number the declaration
         /// template declares, so the two templates fit together as inserted.
         /// </summary>
         protected override string CreateKrlStatement(IKrlStatementCreationContext context)
         {
-            return "    INTERRUPT OFF 1";
+            return "    INTERRUPT ON 1";
         }
     }
 }
