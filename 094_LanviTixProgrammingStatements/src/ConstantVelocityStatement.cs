@@ -108,16 +108,15 @@ namespace LanviTix.Programming.Statements
       this.CreateProperty("PathExpression", "0");
       this.CreateProperty("OnStart", true);
       this.CreateComment();
-      Name = Properties.Resources.StopWhen;
+      Name = Properties.Resources.ConstantVelocity;
     }
 
     /// <summary>
-    /// On load, any name other than StopWhen is reset to ConstantVelocity, so a name that is
-    /// exactly StopWhen is kept.
+    /// On load, any name other than ConstantVelocity is reset to ConstantVelocity.
     /// </summary>
     protected override void OnLoaded()
     {
-      if (Name != Properties.Resources.StopWhen)
+      if (Name != Properties.Resources.ConstantVelocity)
       {
         Name = Properties.Resources.ConstantVelocity;
       }
