@@ -12,9 +12,9 @@ using TelveVo.Create3D;
 namespace LanviTix.Programming.Statements.PropertyEditor
 {
     /// <summary>
-    /// Builds its property list once, at construction, and keeps it; changes that alter which
-    /// properties apply are reported through PropertyCollectionChanged so the owner can rebuild
-    /// from a new instance or enumeration.
+    /// Builds its property list at construction and rebuilds it when a change alters which
+    /// properties apply; such changes are reported through PropertyCollectionChanged so the owner
+    /// can rebuild from a new instance or enumeration.
     /// </summary>
     public class MotionStatementProperties : IPropertyBox, IPropertyProvider, INotifyPropertyCollectionChanged, IDisposable
     {
@@ -194,6 +194,8 @@ namespace LanviTix.Programming.Statements.PropertyEditor
 
         private void ReloadProperties()
         {
+            this.properties.Clear();
+            this.properties.AddRange(this.CreateProperties());
             EventHandler propertyCollectionChanged = this.PropertyCollectionChanged;
             if (propertyCollectionChanged == null)
             {
