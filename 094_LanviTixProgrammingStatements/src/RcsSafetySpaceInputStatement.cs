@@ -110,8 +110,8 @@ namespace LanviTix.Programming.Statements
 
         /// <summary>
         /// Splits "Robot/SPACE3/True" into the component and "SPACE3/True", then strips "SPACE" to
-        /// leave "3" and "True". Text is upper-cased first, so the parsed component name comes back
-        /// in upper case; Boolean.TryParse still accepts "TRUE".
+        /// leave "3" and "True". Only the part after the component is upper-cased, so the component
+        /// name keeps its case; Boolean.TryParse still accepts "TRUE".
         /// </summary>
         private static Boolean ParseCommand(String text, out String component, out Int32 spaceNumber, out Boolean inputValue)
         {
@@ -126,14 +126,14 @@ namespace LanviTix.Programming.Statements
 
             // Limit 2 keeps everything after the first slash together; empty parts are dropped, so
             // a leading slash does not yield an empty component.
-            var split = text.ToUpperInvariant().Split(Separator.ToCharArray(), 2, StringSplitOptions.RemoveEmptyEntries);
+            var split = text.Split(Separator.ToCharArray(), 2, StringSplitOptions.RemoveEmptyEntries);
             if (split.Length < 2)
             {
                 return false;
             }
 
             component = split[0].Trim();
-            var parameters = split[1].Replace(CommandIdPrefix, "").Split(Separator.ToCharArray());
+            var parameters = split[1].ToUpperInvariant().Replace(CommandIdPrefix, "").Split(Separator.ToCharArray());
             return parameters.Length >= 2 && Int32.TryParse(parameters[0], out spaceNumber) && Boolean.TryParse(parameters[1], out inputValue);
         }
     }
