@@ -63,9 +63,15 @@ namespace LanviTix.Programming.Statements
                 return "Not null or empty";
             }
 
-            // GetContainingFunction can return null, and that null is passed straight into the
-            // validation call.
-            var testResult = statement.GetContainingFunction().ValidateBooleanExpression(expressionCode);
+            // GetContainingFunction can return null, in which case a message is returned instead of
+            // calling the validator.
+            var function = statement.GetContainingFunction();
+            if (function == null)
+            {
+                return "No containing function";
+            }
+
+            var testResult = function.ValidateBooleanExpression(expressionCode);
             if (!testResult.IsValid)
             {
                 return testResult.ValidationMessage;
@@ -83,7 +89,13 @@ namespace LanviTix.Programming.Statements
 
             // Unlike the boolean check, empty text is not rejected here and goes to the function
             // validator as is.
-            var testResult = statement.GetContainingFunction().ValidateExpression(expressionCode);
+            var function = statement.GetContainingFunction();
+            if (function == null)
+            {
+                return "No containing function";
+            }
+
+            var testResult = function.ValidateExpression(expressionCode);
             if (!testResult.IsValid)
             {
                 return testResult.ValidationMessage;
