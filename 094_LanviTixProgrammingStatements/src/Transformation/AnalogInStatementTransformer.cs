@@ -20,12 +20,6 @@ namespace LanviTix.Programming.Statements.Transformation
 		: StatementTransformer<AnalogInStatement, IKrlAnalogInput>
 	{
 		/// <summary>
-		/// The strategy instance is shared across validations, so any errors it has collected
-		/// remain visible to later calls.
-		/// </summary>
-		private readonly ErrorStrategy errorStrategy = new SwallowErrorsStrategy();
-
-		/// <summary>
 		/// Negative priority, presumably to rank this transformer after others that handle the same
 		/// types.
 		/// </summary>
@@ -72,8 +66,9 @@ namespace LanviTix.Programming.Statements.Transformation
 		private void EnsureValidExpression(String statementExpression)
 		{
 			// Parses only for its side effect of recording errors; the parsed result is discarded.
-			BelneVel.Krl2.Statements.FromString<IKrlAnalogInput>(statementExpression, errorStrategy);
-			if (errorStrategy.HasErrors)
+			ErrorStrategy validationErrors = new SwallowErrorsStrategy();
+			BelneVel.Krl2.Statements.FromString<IKrlAnalogInput>(statementExpression, validationErrors);
+			if (validationErrors.HasErrors)
 				throw new ImpossibleTransformationException($"The state {statementExpression} is not a valid KRL statement.");
 		}
 	}
