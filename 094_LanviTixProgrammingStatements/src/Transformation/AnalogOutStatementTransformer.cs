@@ -22,7 +22,7 @@ namespace LanviTix.Programming.Statements.Transformation
         /// A swallowing strategy lets the parse in EnsureValidExpression collect errors instead of
         /// throwing, so HasErrors can be checked afterwards.
         /// </summary>
-        private readonly ErrorStrategy errorStrategy = new SwallowErrorsStrategy();
+        private ErrorStrategy errorStrategy = new SwallowErrorsStrategy();
 
         public override int Priority => -1;
 
@@ -70,10 +70,11 @@ namespace LanviTix.Programming.Statements.Transformation
 
         private void EnsureValidExpression(string krlStatement)
         {
+            errorStrategy = new SwallowErrorsStrategy();
             // The parse result is discarded; only the error state matters here.
             BelneVel.Krl2.Statements.FromString<IKrlAnalogOutput>(krlStatement, errorStrategy);
-            // This strategy instance is shared by every call on this transformer, so errors from
-            // an earlier call also count here.
+            // A fresh strategy instance is used for each call, so only errors from this parse
+            // count here.
             if (errorStrategy.HasErrors)
             {
                 throw new ImpossibleTransformationException("The expression " + krlStatement + " is not valid.");
