@@ -31,6 +31,8 @@ namespace BelneVel.ImportExportWizard.CSVPathImport
 
         void filter_BaseTcpListChanged(object sender, EventArgs e)
         {
+            var currentBase = filter.BaseFrame;
+            var currentTool = filter.ToolFrame;
             baseSelection.BeginUpdate();
             baseSelection.Items.Clear();
             foreach (FrameReferenceEntry entry in filter.LoadedBases)
@@ -38,7 +40,7 @@ namespace BelneVel.ImportExportWizard.CSVPathImport
                 baseSelection.Items.Add(entry);
                 // The leading "No Base" entry holds null, so it is selected whenever no base is
                 // set.
-                if (entry.FrameReference == filter.BaseFrame) baseSelection.SelectedItem = entry;
+                if (entry.FrameReference == currentBase) baseSelection.SelectedItem = entry;
             }
             baseSelection.EndUpdate();
 
@@ -48,7 +50,7 @@ namespace BelneVel.ImportExportWizard.CSVPathImport
             {
                 toolSelection.Items.Add(entry);
                 // The "No Tool" entry holds null, so it is selected whenever no tool is set.
-                if (entry.TcpReference == filter.ToolFrame) toolSelection.SelectedItem = entry;
+                if (entry.TcpReference == currentTool) toolSelection.SelectedItem = entry;
             }
             toolSelection.EndUpdate();
         }
