@@ -286,7 +286,7 @@ namespace BelneVel.ImportExportWizard.RoboTeamWizard.Model
             Valid = valid;
             if (!IsPreConfigured && !IsIndependetRobotPage)
             {
-                Visibility visiblity = SelectedRobots.Count <= 2 ? Visibility.Visible : Visibility.Collapsed;
+                Visibility visiblity = SelectedRobots.Count > 2 ? Visibility.Visible : Visibility.Collapsed;
                 foreach (var robot in SelectedRobots)
                 {
                     robot.DeleteButtonVisible = visiblity.ToString();
