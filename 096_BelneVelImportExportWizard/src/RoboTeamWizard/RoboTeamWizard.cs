@@ -281,13 +281,14 @@ namespace BelneVel.ImportExportWizard.RoboTeamWizard
         }
 
         /// <summary>
-        /// Fills the model from the description at the same position in `roboTeamsConfiguration`.
-        /// The independent robots page uses position `roboTeamsCount`. A robot without a Catalog
+        /// Fills the model from the description with more than one Robot at the same position among
+        /// such descriptions. The independent robots page uses the first description with exactly
+        /// one Robot. A robot without a Catalog
         /// attribute is skipped alone. A missing Description root leaves the model without robots.
         /// </summary>
         private void PreconfigureModel(int roboTeamIndex, RoboTeamConfigPageModel model)
         {
-            internalDOM.LoadXml(roboTeamsConfiguration[roboTeamIndex]);
+            internalDOM.LoadXml(GetRoboTeamConfiguration(roboTeamIndex, model.IsIndependetRobotPage));
             descriptionNode = internalDOM.SelectSingleNode("Description");
 
             if (descriptionNode == null)
@@ -318,6 +319,27 @@ namespace BelneVel.ImportExportWizard.RoboTeamWizard
                 {
                 }
             }
+        }
+
+        private string GetRoboTeamConfiguration(int roboTeamIndex, bool isIndependentRobotPage)
+        {
+            int teamIndex = 0;
+            foreach (string configuration in roboTeamsConfiguration)
+            {
+                internalDOM.LoadXml(configuration);
+                XmlNode node = internalDOM.SelectSingleNode("Description");
+                int count = node == null ? 0 : node.SelectNodes("Robot").Count;
+                if (isIndependentRobotPage ? count == 1 : count > 1)
+                {
+                    if (isIndependentRobotPage || teamIndex == roboTeamIndex)
+                    {
+                        return configuration;
+                    }
+                    teamIndex++;
+                }
+            }
+
+            return roboTeamsConfiguration[roboTeamIndex];
         }
 
         /// <summary>
@@ -533,7 +555,7 @@ namespace BelneVel.ImportExportWizard.RoboTeamWizard
 
         /// <summary>
         /// Moving back does not rebuild the sequence. It only moves the current node and the
-        /// handler.
+        /// handler, and switches the shared team page to the model being entered.
         /// </summary>
         public void PreviousPage()
         {
@@ -541,6 +563,10 @@ namespace BelneVel.ImportExportWizard.RoboTeamWizard
             {
                 actualModelNode.Value.PropertyChanged -= Value_PropertyChanged;
                 actualModelNode = actualModelNode.Previous;
+                if (actualModelNode.Value is RoboTeamConfigPageModel)
+                {
+                    ((RoboTeamConfigPage)wizardPageDictionary[actualModelNode.Value]).Model = actualModelNode.Value as RoboTeamConfigPageModel;
+                }
                 actualModelNode.Value.PropertyChanged += Value_PropertyChanged;
                 wpfWrapperControl.SetWpfControl(wizardPageDictionary[actualModelNode.Value], actualModelNode.Value);
             }
