@@ -422,6 +422,7 @@ namespace BelneVel.ImportExportWizard.Wizard
 
             if (ActiveFilter != null)
             {
+                ActiveFilter.StateChanged -= OnFilterStateChanged;
                 ActiveFilter.StateChanged += OnFilterStateChanged;
             }
 
@@ -523,7 +524,7 @@ namespace BelneVel.ImportExportWizard.Wizard
                     OnButtonNextClick(ButtonNext, EventArgs.Empty);
                     break;
                 case Keys.Escape:
-                    OnButtonCancelClick(ButtonCancel, EventArgs.Empty);
+                    if (CanDoClose) OnButtonCancelClick(ButtonCancel, EventArgs.Empty);
                     break;
             }
         }
