@@ -68,7 +68,7 @@ namespace BelneVel.Atoms.Device
                 bytesToWrite = source_stream.Read(buffer, 0, CopyBufferSize);
                 destination_stream.Write(buffer, 0, bytesToWrite);
             }
-            while (bytesToWrite >= CopyBufferSize);
+            while (bytesToWrite > 0);
             source_stream.Close();
             destination_stream.Close();
         }
