@@ -131,7 +131,7 @@ namespace BelneVel.Atoms.Device
             {
                 SetComposition<ISignalDeclaration>("Signal", value);
                 // Changing the signal retypes the current parameter; if a signal is set while
-                // Parameter is null, the update throws NullReferenceException.
+                // Parameter is null, the update does nothing.
                 UpdateParameterFromIOSignal();
             }
         }
@@ -255,8 +255,8 @@ namespace BelneVel.Atoms.Device
     	[Syritia.ObjectStore.DomainObjects.KeepImplementation]
     	private void UpdateParameterFromIOSignal()
     	{
-    		// Assumes Parameter is set whenever Signal is; there is no null check on Parameter.
-    		if (Signal == null) return;
+    		// Nothing to update while either the signal or the parameter is missing.
+    		if (Signal == null || Parameter == null) return;
     		switch (Signal.IecType)
     		{
     			case IecType.Bool:
