@@ -14,9 +14,7 @@ namespace BelneVel.Atoms.Extensions
   {
     /// <summary>
     /// Creates a domain object of type T, passing the name only when it is non-empty. An
-    /// ArgumentException from the manager is swallowed and the same call is retried with the same
-    /// arguments, so a call that always throws never returns; the counter is incremented but never
-    /// limits the loop.
+    /// ArgumentException from the manager is counted and passed on to the caller.
     /// </summary>
     public static T CreateDomainObject<T>(this IObjectStore objectStore, string name) where T : class
     {
@@ -34,6 +32,7 @@ namespace BelneVel.Atoms.Extensions
         catch (ArgumentException)
         {
           count++;
+          throw;
         }
       }
     }
