@@ -502,10 +502,19 @@ namespace BelneVel.Atoms.KinematicMachine
                             }
                             else
                             {
-                                // The node's position within its own machine is added to the KRC
-                                // count only. For a non-KRC node, earlier non-KRC nodes on the
-                                // same machine are not counted.
-                                krcAxis += GetAxisIndexForMachine();
+                                // The nodes ahead of this one on its own machine are added to the
+                                // KRC or the non-KRC count, according to their own kind.
+                                int position = GetAxisIndexForMachine();
+                                int i = 0;
+                                foreach (IKinematicNode node in machine.KinematicNodes)
+                                {
+                                    if (i++ >= position)
+                                        break;
+                                    if (IsKrcAxis(node))
+                                        krcAxis++;
+                                    else
+                                        others++;
+                                }
                                 break;
                             }
                         }
