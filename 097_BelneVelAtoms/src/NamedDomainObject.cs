@@ -84,7 +84,7 @@ namespace BelneVel.Atoms {
                 // taken.
                 if ((conn.Source == this) && (conn.Sink is TO))
                     result.Add((TO)conn.Sink);
-                else if (conn.Source is TO)
+                else if ((conn.Source != this) && (conn.Source is TO))
                     result.Add((TO)conn.Source);
             }
             // One entry per object even when several connections link the same pair.
@@ -232,8 +232,8 @@ namespace BelneVel.Atoms {
         }
 
         /// <summary>
-        /// Creates a new domain object of type T with the specified name. The creation is repeated as long as
-        /// it fails with an <see cref="ArgumentException"/>.
+        /// Creates a new domain object of type T with the specified name. An unnamed creation is repeated as
+        /// long as it fails with an <see cref="ArgumentException"/>; a named creation rethrows it.
         /// </summary>
         /// <param name="name">Name of the new object.</param>
         /// <returns>the new object.</returns>
@@ -253,6 +253,8 @@ namespace BelneVel.Atoms {
                 }
                 catch (ArgumentException)
                 {
+                    if (!string.IsNullOrEmpty(name))
+                        throw;
                     numTry++;
                     continue;
                 }
