@@ -224,10 +224,11 @@ namespace BelneVel.Atoms.PhysicalObject
         var controller = device != null ? device.Controller : null;
         if (controller != null) return controller;
 
-        // ReferencedObject is not null-checked here. If the reference has no target, this call is
-        // made on null. The first device in the enumeration order that has a controller is
-        // returned.
-        foreach (var activeDevice in ReferencedObject.GetPhysicalObjectsBetweenWorldAndMe().OfType<IActiveDevice>())
+        // If the reference has no target, there is no path to walk and null is returned. The
+        // first device in the enumeration order that has a controller is returned.
+        var referencedObject = ReferencedObject;
+        if (referencedObject == null) return null;
+        foreach (var activeDevice in referencedObject.GetPhysicalObjectsBetweenWorldAndMe().OfType<IActiveDevice>())
         {
           if (activeDevice.Controller != null) return activeDevice.Controller;
         }
