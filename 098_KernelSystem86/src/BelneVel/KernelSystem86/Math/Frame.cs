@@ -109,9 +109,11 @@ namespace BelneVel.KernelSystem86.Math
 
 		public virtual unsafe void Invert()
 		{
-			// Inverts the frame in place, but Pos and Ori values that were already cached keep
-			// their old values.
+			// Inverts the frame in place; the cached Pos and Ori copies are dropped so they are
+			// read again from the frame.
 			Module1.wy(this.frame);
+			this.position = null;
+			this.orientation = null;
 		}
 		
 		public virtual unsafe BelneVel.KernelSystemWrapper.Math.IVector3 Pos
