@@ -161,11 +161,6 @@ namespace Syritia.SignalConnection.Adapter.MP
                   "The service '{0}' was not found.", typeof(IMessageQueueWorker).FullName));
             }
 
-            // Observers are registered before signalConnectionService is fetched. A COMException
-            // in registerObserver reads this.signalConnectionService, so that path runs while the
-            // field is still null.
-            registerObserver();
-
             this.signalConnectionService = (ISignalConnectionService)this.GetService(typeof(ISignalConnectionService));
             if (this.signalConnectionService == null)
             {
@@ -174,6 +169,10 @@ namespace Syritia.SignalConnection.Adapter.MP
                throw new ServiceNotFoundException(string.Format(CultureInfo.InvariantCulture,
                   "The service '{0}' was not found.", typeof(ISignalConnectionService).FullName));
             }
+
+            // Observers are registered after signalConnectionService is fetched. A COMException
+            // in registerObserver reads this.signalConnectionService to log the error.
+            registerObserver();
 
             // The signal provider exists only when the application was obtained. TreeItems and the
             // lookups dereference it only behind the mpApplication check.
@@ -584,7 +583,7 @@ namespace Syritia.SignalConnection.Adapter.MP
             try
             {
                // Resp. Variablen können geschützt sein (privileged = ReadOnly), daher prüfen, um Absturz zu vermeiden
-               SYRITIALib.Resource resource = (var.Parent as SYRITIALib.Variables).Parent as SYRITIALib.Resource;
+               SYRITIALib.Resource resource = (var.Parent as SYRITIALib.Variables) != null ? (var.Parent as SYRITIALib.Variables).Parent as SYRITIALib.Resource : null;
                SYRITIALib.Task task = var.Parent as SYRITIALib.Task;
                if (task != null)
                   resource = (task.Parent as SYRITIALib.Tasks).Parent;
