@@ -40,8 +40,8 @@ namespace Syritia.SignalConnection.Adapter.MP
         {
             get
             {
-                // The tree is built lazily on first access. After ClearTreeItemList the list is
-                // only emptied, not set to null, so it is not rebuilt here.
+                // The tree is built lazily on first access. ClearTreeItemList sets the list to
+                // null, so it is rebuilt here on the next access.
                 if (treeItems == null)
                     CreateTreeItemList();
                 return treeItems;
@@ -110,6 +110,7 @@ namespace Syritia.SignalConnection.Adapter.MP
         {
             if (treeItems != null)
                 treeItems.Clear();
+            treeItems = null;
         }
 
         public List<IIOSignal> CreateSignals(IecType dataType, int count, string variablesLogicalName,
