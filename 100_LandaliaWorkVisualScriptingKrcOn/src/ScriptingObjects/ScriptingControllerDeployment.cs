@@ -620,7 +620,7 @@ namespace Landalia.WorkVisual.Scripting.KrcOnline.ScriptingObjects
 
             // The probe runs on a thread-pool thread while the caller blocks on Result until it
             // returns.
-            var onlineDeviceInfo = Task.Run(() => ProbeInternal(localDeviceInfo)).Result;
+            var onlineDeviceInfo = Task.Run(() => ProbeInternal(localDeviceInfo)).GetAwaiter().GetResult();
             if (onlineDeviceInfo == null && throwOnFalse)
             {
                 throw new OnlineScriptingException($"Device with id {localDeviceInfo.Id} could not be found", null);
@@ -675,7 +675,7 @@ namespace Landalia.WorkVisual.Scripting.KrcOnline.ScriptingObjects
         {
             // The same Id needs no change. Otherwise all monitored addresses are dropped and only
             // the new address is watched.
-            if (deviceWatcher.Filter.Id == fullDeviceInfo.Id)
+            if (deviceWatcher == null || deviceWatcher.Filter.Id == fullDeviceInfo.Id)
             {
                 return;
             }
