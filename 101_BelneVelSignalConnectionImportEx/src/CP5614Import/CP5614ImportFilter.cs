@@ -48,6 +48,8 @@ namespace BelneVel.SignalConnection.ImportExportWizards.CP5614Import
 
         private bool loadingFile;
 
+        private bool readFileFailed;
+
         private BackgroundWorker readFileWorker;
 
         public CP5614ImportFilter(ImportExportWizardsComponent creator)
@@ -148,50 +150,55 @@ namespace BelneVel.SignalConnection.ImportExportWizards.CP5614Import
             // Adapter events are suppressed during the bulk project changes and resumed at the
             // end.
             this.PreventEvents(true);
-
-            this.CurrentPage.Cursor = Cursors.WaitCursor;
-            CP5614ImportPage2 importPage = (CP5614ImportPage2)this.CurrentPage;
-            // The maximum is slave count + 1 for the communication DTM step. For example, 3 slaves
-            // give a maximum of 4.
-            importPage.SetProgressBarVisible(0, this.CommunicationDtmTreeNode.Nodes.Count + 1);
-            // Finish runs on the UI thread. DoEvents lets the progress bar repaint between steps.
-            Application.DoEvents();
-
-            // Hold means a master already exists in the project (re-import), so that DTM is reused
-            // instead of creating a second one.
-            var communicationDtm = this.CommunicationDtmTreeNode.ImportAction == ImportAction.Hold ? this.GetCommunicationDtm() : this.CreateCommunicationDtm();
-            communicationDtm.SetLdbFileContent(this.ReadLdbFile());
-            communicationDtm.SetLdbFileName(Path.GetFileName(this.LdbFileName));
-            communicationDtm.SetMasterUsed(true);
-
-            importPage.SetProgress();
-            Application.DoEvents();
-
-            // Hold nodes are left untouched; only Create and Delete change the project.
-            foreach (DeviceDtmTreeNode deviceDtmTreeNode in this.CommunicationDtmTreeNode.Nodes)
+            try
             {
-                switch (deviceDtmTreeNode.ImportAction)
-                {
-                    case ImportAction.Create:
-                        var deviceDtm = this.CreateDeviceDtm(communicationDtm);
-                        deviceDtm.SetSlaveNumber(deviceDtmTreeNode.SlaveNumber);
-                        deviceDtm.SetSlaveName(deviceDtmTreeNode.SlaveName);
-                        break;
+                this.CurrentPage.Cursor = Cursors.WaitCursor;
+                CP5614ImportPage2 importPage = (CP5614ImportPage2)this.CurrentPage;
+                // The maximum is slave count + 1 for the communication DTM step. For example, 3 slaves
+                // give a maximum of 4.
+                importPage.SetProgressBarVisible(0, this.CommunicationDtmTreeNode.Nodes.Count + 1);
+                // Finish runs on the UI thread. DoEvents lets the progress bar repaint between steps.
+                Application.DoEvents();
 
-                    case ImportAction.Delete:
-                        this.DeleteDeviceDtm(communicationDtm, deviceDtmTreeNode.SlaveNumber);
-                        break;
-                }
+                // Hold means a master already exists in the project (re-import), so that DTM is reused
+                // instead of creating a second one.
+                var communicationDtm = this.CommunicationDtmTreeNode.ImportAction == ImportAction.Hold ? this.GetCommunicationDtm() : this.CreateCommunicationDtm();
+                communicationDtm.SetLdbFileContent(this.ReadLdbFile());
+                communicationDtm.SetLdbFileName(Path.GetFileName(this.LdbFileName));
+                communicationDtm.SetMasterUsed(true);
 
                 importPage.SetProgress();
                 Application.DoEvents();
-            }
 
-            ((CP5614ImportPage2)this.CurrentPage).ImportVisible = false;
-            this.CurrentPage = new CP5614SuccessPage();
-            this.IsFinished = true;
-            this.CurrentPage.Cursor = Cursors.Default;
-            this.PreventEvents(false);
+                // Hold nodes are left untouched; only Create and Delete change the project.
+                foreach (DeviceDtmTreeNode deviceDtmTreeNode in this.CommunicationDtmTreeNode.Nodes)
+                {
+                    switch (deviceDtmTreeNode.ImportAction)
+                    {
+                        case ImportAction.Create:
+                            var deviceDtm = this.CreateDeviceDtm(communicationDtm);
+                            deviceDtm.SetSlaveNumber(deviceDtmTreeNode.SlaveNumber);
+                            deviceDtm.SetSlaveName(deviceDtmTreeNode.SlaveName);
+                            break;
+
+                        case ImportAction.Delete:
+                            this.DeleteDeviceDtm(communicationDtm, deviceDtmTreeNode.SlaveNumber);
+                            break;
+                    }
+
+                    importPage.SetProgress();
+                    Application.DoEvents();
+                }
+
+                ((CP5614ImportPage2)this.CurrentPage).ImportVisible = false;
+                this.CurrentPage = new CP5614SuccessPage();
+                this.IsFinished = true;
+                this.CurrentPage.Cursor = Cursors.Default;
+            }
+            finally
+            {
+                this.PreventEvents(false);
+            }
         }
 
         public void NextPage()
@@ -440,6 +447,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.CP5614Import
         {
             ((CP5614ImportPage2)this.CurrentPage).ImportVisible = false;
             ((CP5614ImportPage2)this.CurrentPage).UpdateUI();
+            this.readFileFailed = runWorkerCompletedEventArgs.Error != null;
             this.loadingFile = false;
             this.FireStateChanged();
             this.CurrentPage.Cursor = Cursors.Default;
@@ -604,7 +612,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.CP5614Import
 
         private bool ValidatePage2()
         {
-            return true;
+            return !this.readFileFailed;
         }
     }
 }
