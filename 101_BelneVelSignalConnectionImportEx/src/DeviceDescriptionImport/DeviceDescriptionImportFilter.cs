@@ -521,11 +521,14 @@ namespace BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport
                 }
                 catch (XmlException xmlEx)
                 {
-                    // An XmlException without SourceUri is only logged and leaves result.Error
-                    // unset, so the load is not reported as failed.
+                    // An XmlException without SourceUri is reported without a file name.
                     if (xmlEx.SourceUri != null)
                     {
                         result.Error = new Exception(string.Format(Resources.ErrorAtFile, Path.GetFileName(xmlEx.SourceUri), xmlEx.Message), xmlEx);
+                    }
+                    else
+                    {
+                        result.Error = xmlEx;
                     }
                     CoreUtil.Logging.DebugLogger.WriteError(xmlEx);
                 }
@@ -554,6 +557,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport
             // the load succeeded.
             if (loadDevDescResult != null && loadDevDescResult.OperationFailed)
             {
+                newDeviceDescriptionsSelected = true;
                 throw new Exception(string.Format(Resources.ProcessingFilesFail, loadDevDescResult.Error.Message), loadDevDescResult.Error);
             }
 
@@ -576,10 +580,20 @@ namespace BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport
         private void UpdateDtmsCatalogFinished(AsyncCompletedEventArgs eventArgs)
         {
             catalogUpdated = true;
-            // CurrentPage is rebuilt lazily; in the Start state it is null and this line throws.
-            if (CurrentPage.InvokeRequired)
+            // CurrentPage is rebuilt lazily; in the Start state it is null and there is no GUI to update.
+            Control page = CurrentPage;
+            if (page == null)
             {
-                CurrentPage.Invoke(new Action<AsyncCompletedEventArgs>(UpdateGuiAfterUpdateDtmsCatalog), eventArgs);
+                if (eventArgs.Error != null)
+                {
+                    CoreUtil.Logging.DebugLogger.WriteError(eventArgs.Error);
+                }
+                return;
+            }
+
+            if (page.InvokeRequired)
+            {
+                page.Invoke(new Action<AsyncCompletedEventArgs>(UpdateGuiAfterUpdateDtmsCatalog), eventArgs);
             }
             else
             {
