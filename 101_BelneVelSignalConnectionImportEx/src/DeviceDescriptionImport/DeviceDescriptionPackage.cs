@@ -365,23 +365,26 @@ namespace BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport
             }
 
             //normalize
-            for (int i = splittedPath.Count - 1; i >= 0; i--)
+            for (int i = 0; i < splittedPath.Count; i++)
             {
                 switch (splittedPath[i])
                 {
                     case ".":
-                        splittedPath.RemoveAt(i);
+                        splittedPath.RemoveAt(i--);
                         break;
                     case "..":
-                        splittedPath.RemoveAt(i--);
-                        splittedPath.RemoveAt(i);
+                        if (i > 0 && splittedPath[i - 1] != "..")
+                        {
+                            splittedPath.RemoveAt(i--);
+                            splittedPath.RemoveAt(i--);
+                        }
                         break;
                     case "":
                         // A trailing empty segment, from a path ending in a separator, is kept so
                         // the trailing separator survives.
                         if (i != splittedPath.Count - 1)
                         {
-                            splittedPath.RemoveAt(i);
+                            splittedPath.RemoveAt(i--);
                         }
                         break;
                 }
@@ -448,8 +451,8 @@ namespace BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport
                     continue;
                 }
 
-                filesToCopy.Add(ResolvePath(Path.Combine(BasePath, referencedFile.File)),
-                                    ResolvePath(Path.Combine(targetPath, referencedFile.File)));
+                filesToCopy[ResolvePath(Path.Combine(BasePath, referencedFile.File))] =
+                                    ResolvePath(Path.Combine(targetPath, referencedFile.File));
             }
 
             return filesToCopy;
@@ -472,7 +475,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport
                     string resolvedName = ResolvePath(Path.Combine(deviceDescription.BasePath, referencedFile.File));
                     foreach (KeyValuePair<string, string> fileToCopy in GetFilesToCopy())
                     {
-                        if (fileToCopy.Value == resolvedName && File.Exists(fileToCopy.Key) && !CompareFile(resolvedName, fileToCopy.Key))
+                        if (fileToCopy.Value == resolvedName && File.Exists(fileToCopy.Key) && File.Exists(resolvedName) && !CompareFile(resolvedName, fileToCopy.Key))
                         {
                             modificationFound = true;
                             break;
