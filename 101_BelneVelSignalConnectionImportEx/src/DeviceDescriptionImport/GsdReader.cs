@@ -431,7 +431,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport
 
         // Control characters other than tab abort the parse with the position of the offending
         // character. Tabs are accepted but left out of the text.
-        if (c < ' ' && c != '\t')
+        if ((c < ' ' && c != '\t') || c == '\uffff')
           throw new ParseException(line, column, Resources.GsdParserInvalidCharacter);
 
         if (c != '\t') 
@@ -1322,7 +1322,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport
           default:
             Console.WriteLine("Line {0}, column {1}: Unknown key word: {2}", keyword.Line, keyword.Column, keyword.StringValue);
 
-            while (!Is(TokenType.LineBreak))
+            while (!Is(TokenType.LineBreak) && LookAheadToken.TokenType != TokenType.EndOfFile)
               Read();
             break;
         }
