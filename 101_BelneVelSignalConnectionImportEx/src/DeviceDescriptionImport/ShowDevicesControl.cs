@@ -66,7 +66,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport 
     /// <summary>
     /// Sizes every column except the last to its contents and gives the last column the width that
     /// is left. With a 400 pixel grid and columns 120 and 80 wide, the last gets 400 - 202 - 1 =
-    /// 197, and can go negative on a narrow grid.
+    /// 197, and never less than its minimum width on a narrow grid.
     /// </summary>
     void UpdateGridColumnsWidths(object sender, System.EventArgs e) {
       int totalWidth = 0;
@@ -77,7 +77,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport 
         column.Width = width;
         totalWidth += width + 1;
       }
-      grid.Columns[i].Width = grid.Width - totalWidth - 1;
+      grid.Columns[i].Width = System.Math.Max(grid.Columns[i].MinimumWidth, grid.Width - totalWidth - 1);
     }
   }
 }
