@@ -53,7 +53,12 @@ namespace BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport 
       }
 
       // A file that exists but is not well-formed XML makes Load throw rather than return null.
-      var doc = Load(filePath);
+      XDocument doc;
+      try {
+        doc = Load(filePath);
+      } catch(XmlException) {
+        return false;
+      }
 
       if(doc == null) {
         return false;
