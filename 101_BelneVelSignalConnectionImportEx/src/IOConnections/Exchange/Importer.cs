@@ -1078,8 +1078,8 @@ namespace BelneVel.SignalConnection.ImportExportWizards.IOConnections.Exchange
         private void AddErrorMessage(string messageKey, params object[] arg)
         {
             // Every message has the same source and number, and only the key is different.
-            // Arguments are turned into strings with ToString, so a null argument throws here.
-            errors.Add(new MessageInfo(ExceptionSource.AtomDevelopmentRuntime, 1881) { MessageKey = string.Format(CultureInfo.InvariantCulture, "IOConnections.Exchange.{0}", messageKey), MessageArguments = arg.Select(a => a.ToString()).ToList() });
+            // Arguments are turned into strings with ToString, and a null argument becomes an empty string.
+            errors.Add(new MessageInfo(ExceptionSource.AtomDevelopmentRuntime, 1881) { MessageKey = string.Format(CultureInfo.InvariantCulture, "IOConnections.Exchange.{0}", messageKey), MessageArguments = arg.Select(a => a == null ? string.Empty : a.ToString()).ToList() });
         }
     }
 }
