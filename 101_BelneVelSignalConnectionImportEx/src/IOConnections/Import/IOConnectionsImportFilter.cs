@@ -278,7 +278,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.IOConnections.Import
             }
             else
             {
-                CurrentPage = new IOConnectionsImportSuccessPage();
+                CurrentPage = new IOConnectionsImportErrorPage { Icon = ErrorIcon };
             }
             IsFinished = true;
         }
