@@ -114,6 +114,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.MpProjectExport
         private void UpdateUi()
         {
             controllerComboBox.Items.Clear();
+            ComboBoxItem selectedItem = null;
             foreach (IDeviceController controller in filter.DeviceControllers)
             {
                 var item = new ComboBoxItem(controller);
@@ -121,10 +122,15 @@ namespace BelneVel.SignalConnection.ImportExportWizards.MpProjectExport
 
                 if (Equals(controller, filter.SelectedDeviceController))
                 {
-                    // Selecting an item raises SelectedValueChanged, which writes the same
-                    // controller back to the filter and fires StateChanged.
-                    controllerComboBox.SelectedItem = item;
+                    selectedItem = item;
                 }
+            }
+
+            if (selectedItem != null)
+            {
+                // Selecting an item raises SelectedValueChanged, which writes the same
+                // controller back to the filter and fires StateChanged.
+                controllerComboBox.SelectedItem = selectedItem;
             }
         }
         #endregion methods
