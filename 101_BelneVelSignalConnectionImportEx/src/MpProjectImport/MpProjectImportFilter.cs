@@ -29,9 +29,9 @@ namespace BelneVel.SignalConnection.ImportExportWizards.MpProjectImport
 
         private readonly List<IDeviceController> deviceControllers;
         private readonly ImportExportWizardsComponent factory;
-        private readonly List<UserControl> pages;
+        private readonly List<UserControl> pages = new List<UserControl>();
         private UserControl currentPage;
-        private int currentPageIndex;
+        private int currentPageIndex = -1;
         private bool finished;
 
         private IDeviceController selectedDeviceController;
@@ -41,7 +41,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.MpProjectImport
         {
             factory = creator;
             // Each early return leaves the later fields at their defaults, including the
-            // controller list and the page list.
+            // controller list; the page list stays empty.
             if (factory.UIFramework?.GetContext("BelneVel.ActiveDeviceController") == null)
             {
                 return;
@@ -124,7 +124,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.MpProjectImport
         {
             get
             {
-                return pages != null && currentPageIndex == pages.Count - 1;
+                return pages.Count != 0 && currentPageIndex == pages.Count - 1;
             }
         }
 
