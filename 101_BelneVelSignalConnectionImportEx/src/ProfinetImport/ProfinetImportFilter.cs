@@ -835,7 +835,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.ProfinetImport
             foreach (var profinetDevice in root.ProfinetDevice)
             {
                 // Only device entries name a description file.
-                if (!profinetDevice.progId.Equals(GenericProfinetDeviceDtmProgId))
+                if (!profinetDevice.progId.Equals(GenericProfinetDeviceDtmProgId, StringComparison.InvariantCultureIgnoreCase))
                 {
                     continue;
                 }
@@ -870,7 +870,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.ProfinetImport
             foreach (var profinetDevice in root.ProfinetDevice)
             {
                 // Only generic Profinet devices are relevant
-                if (!profinetDevice.progId.Equals(GenericProfinetDeviceDtmProgId))
+                if (!profinetDevice.progId.Equals(GenericProfinetDeviceDtmProgId, StringComparison.InvariantCultureIgnoreCase))
                 {
                     continue;
                 }
@@ -972,7 +972,8 @@ namespace BelneVel.SignalConnection.ImportExportWizards.ProfinetImport
             {
                 // Check if the right profinet DTM is already registered as user catalog object
                 if (!profinetDevice.progId.Equals(
-                         GenericProfinetDeviceDtmProgId)
+                         GenericProfinetDeviceDtmProgId,
+                         StringComparison.InvariantCultureIgnoreCase)
                          || this.GetDtmProxy(profinetDevice.dtm_FDT.fdt_DtmDeviceType) != null)
                 {
                     continue;
