@@ -1090,6 +1090,12 @@ namespace BelneVel.SignalConnection.ImportExportWizards.SimaticManager
                         }
                     }
                 }
+                else
+                {
+                    IsToken(TokenType.String);
+                    ExpectToken(TokenType.Comma);
+                    ExpectToken(TokenType.String);
+                }
             }
         }
 
@@ -1346,6 +1352,12 @@ namespace BelneVel.SignalConnection.ImportExportWizards.SimaticManager
                     ExpectToken(TokenType.Comma);
                     string value = ExpectToken(TokenType.String).Value;
                     SetProperty(rack.Parameters, id, value);
+                }
+                else
+                {
+                    IsToken(TokenType.String);
+                    ExpectToken(TokenType.Comma);
+                    ExpectToken(TokenType.String);
                 }
             }
         }
