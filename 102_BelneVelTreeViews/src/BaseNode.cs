@@ -14,6 +14,7 @@ namespace BelneVel.TreeViews
   {
     private readonly T domainObject;
     private readonly List<object> innerList;
+    private PropertyChangedEventHandler propertyChangedHandler;
 
     public BaseNode(IStructureProvider provider, T domainObject)
       : base(provider)
@@ -65,14 +66,26 @@ namespace BelneVel.TreeViews
       if (notifyDomainObject != null)
       {
         // Forwards every property change of the domain object as raised by this node, so the tree
-        // view refreshes it. The handler is never removed.
-        notifyDomainObject.PropertyChanged += (sender, e)
-          => base.OnPropertyChanged(this, e); // notify TWV
+        // view refreshes it. The handler is removed when the node is unassigned from the tag.
+        if (this.propertyChangedHandler == null)
+        {
+          this.propertyChangedHandler = (sender, e)
+            => base.OnPropertyChanged(this, e); // notify TWV
+        }
+
+        notifyDomainObject.PropertyChanged -= this.propertyChangedHandler;
+        notifyDomainObject.PropertyChanged += this.propertyChangedHandler;
       }
     }
 
     protected override void OnUnassignedFromTag()
     {
+      INotifyPropertyChanged notifyDomainObject = this.DomainObject as INotifyPropertyChanged;
+
+      if (notifyDomainObject != null && this.propertyChangedHandler != null)
+      {
+        notifyDomainObject.PropertyChanged -= this.propertyChangedHandler;
+      }
     }
   }
 }
