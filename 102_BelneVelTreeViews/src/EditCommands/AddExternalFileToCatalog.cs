@@ -73,7 +73,7 @@ namespace BelneVel.TreeViews.EditCommands
 
             addCommand.SourcePath = srcFileName;
 
-            // The comparison is case-sensitive, so ".SRC" does not count as a KRL file.
+            // The comparison ignores case, so ".SRC" also counts as a KRL file.
             bool isKrlFile = IsKrlFileExtension(srcFile.Extension);
 
             addCommand.Manifest = new ExternalFileManifest
@@ -131,6 +131,7 @@ namespace BelneVel.TreeViews.EditCommands
 
     private static bool IsKrlFileExtension(string extension)
     {
+      extension = extension.ToLowerInvariant();
       return (extension == ".src" || extension == ".sub" || 
               extension == ".dat" || extension == ".pfc" 
               || extension == ".ibg"); 
