@@ -461,7 +461,7 @@ namespace BelneVel.TreeViews.EditCommands
       }
 
       // Starts each showing with an empty selection; the clear raises CollectionChanged, and with
-      // nothing selected All() is true, so the add button is enabled until a tab selects its first
+      // nothing selected the add button is disabled until a tab selects its first
       // item.
       this.SelectedObjects.Clear();
 
@@ -886,10 +886,10 @@ namespace BelneVel.TreeViews.EditCommands
     private void UpdateAddButtonState()
     {
       var filterList = this.GetTypeFiltersForSelectedObject();
-      // All() over an empty collection is true, so an empty selection enables the button; callers
-      // that must keep it disabled set Enabled to false themselves instead of relying on this
-      // method.
-      this.buttonAdd.Enabled = this.SelectedObjects.All(s => IsAssignableToFilter(s, filterList));
+      // An empty selection keeps the button disabled; otherwise every selected object must pass
+      // the filter.
+      this.buttonAdd.Enabled = this.SelectedObjects.Any()
+                               && this.SelectedObjects.All(s => IsAssignableToFilter(s, filterList));
     }
 
     #endregion
