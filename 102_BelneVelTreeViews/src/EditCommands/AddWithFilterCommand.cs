@@ -191,13 +191,21 @@ namespace BelneVel.TreeViews.EditCommands
             var startTransaction = ObjectStore.CurrentTransactionDomain.StartTransactionIf(OriginalName);
             destinationNode.Expand();
 
-            foreach (var template in selectedTemplates)
+            try
             {
-                var dataObject = new DataObject("BelneVel.Template", template);
-                ((StructureProvider<NodeObject>)destinationNode.Provider).Copy(dataObject, destinationNode, InsertMode.After);
-            }
+                foreach (var template in selectedTemplates)
+                {
+                    var dataObject = new DataObject("BelneVel.Template", template);
+                    ((StructureProvider<NodeObject>)destinationNode.Provider).Copy(dataObject, destinationNode, InsertMode.After);
+                }
 
-            ObjectStore.CurrentTransactionDomain.CommitTransaction(startTransaction);
+                ObjectStore.CurrentTransactionDomain.CommitTransaction(startTransaction);
+            }
+            catch
+            {
+                ObjectStore.CurrentTransactionDomain.RollbackTransaction(startTransaction);
+                throw;
+            }
         }
 
         /// <summary>
