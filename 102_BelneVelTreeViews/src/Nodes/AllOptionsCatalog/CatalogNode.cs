@@ -24,9 +24,9 @@ namespace BelneVel.TreeViews.Nodes.AllOptionsCatalog
         {
             get
             {
-                // Version shown with three parts, e.g. "Name (V1.2.3)"; ToString(3) throws if the
-                // version has fewer parts.
-                return catalog.Name + " (V" + catalog.Version.ToString(3) + ")";
+                // Version shown with three parts, e.g. "Name (V1.2.3)"; with two parts if the
+                // version has no build part.
+                return catalog.Name + " (V" + catalog.Version.ToString(catalog.Version.Build < 0 ? 2 : 3) + ")";
             }
             set
             {
