@@ -111,6 +111,7 @@ namespace BelneVel.TreeViews.Nodes.AllOptionsCatalog
 
             // The provider and the private store are disposed here and the store is nulled, so
             // CloseSolution must not be called afterwards.
+            Provider.ObjectStore.Solution.SolutionClosing -= OnSolutionClosing;
             Provider.Dispose();
             catalogObjectStore.Dispose();
             catalogObjectStore = null;
