@@ -145,12 +145,24 @@ namespace BelneVel.TreeViews.Nodes.DocumentsView2
                 Cursor.Current = Cursors.WaitCursor;
                 parentNode.Expand();
                 // Tree refresh stays suspended during the import and is switched back on before
-                // the final select and refresh; an ArgumentException skips that reset, the
-                // progress end and the cursor restore.
+                // the final select and refresh; an ArgumentException also performs that reset,
+                // the progress end and the cursor restore.
                 LandaliaTreeBaseViewProvider.RefreshSuspended = true;
                 Progress.Begin(Resources.ImportingFile, 1);
 
-                ArchiveFolderNode node = ImportDirectory(parentNode, selectedFolderInfo);
+                ArchiveFolderNode node;
+                try
+                {
+                    node = ImportDirectory(parentNode, selectedFolderInfo);
+                }
+                catch (ArgumentException)
+                {
+                    LandaliaTreeBaseViewProvider.RefreshSuspended = false;
+                    parentNode.SuspendAddChildRefresh = false;
+                    Progress.End();
+                    Cursor.Current = currentCursor;
+                    throw;
+                }
 
                 LandaliaTreeBaseViewProvider.RefreshSuspended = false;
                 //Select the imported folder after finishing operation.
