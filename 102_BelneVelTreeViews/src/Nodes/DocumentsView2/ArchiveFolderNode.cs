@@ -432,9 +432,9 @@ namespace BelneVel.TreeViews.Nodes.DocumentsView2
 
       string oldFolderPath = folderNode.ArchiveObject.FolderName + @"\" + oldName;
 
-      // Any file whose archive path begins with the old folder path is selected. This is a prefix
-      // match, so a sibling whose name starts with the old name also matches.
-      var childrenToUpdate = folderNode.ExternalFiles.Where(file => file.ArchiveFolderPath.StartsWith(oldFolderPath, StringComparison.OrdinalIgnoreCase));
+      // Any file whose archive path is the old folder path, or lies below it, is selected. A
+      // sibling whose name only starts with the old name does not match.
+      var childrenToUpdate = folderNode.ExternalFiles.Where(file => file.ArchiveFolderPath.Equals(oldFolderPath, StringComparison.OrdinalIgnoreCase) || file.ArchiveFolderPath.StartsWith(oldFolderPath + @"\", StringComparison.OrdinalIgnoreCase));
 
       foreach (var child in childrenToUpdate)
       {
