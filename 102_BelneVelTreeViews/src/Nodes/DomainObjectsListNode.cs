@@ -168,10 +168,10 @@ namespace BelneVel.TreeViews.Nodes
 
             var od = ((StructureProvider<NodeObject>)this.Provider).ObjectStore.ClipboardManager.GetDropData(dataObject);
 		    
-			// Data with no drop descriptors is accepted here.
+			// Data with no drop descriptors cannot be moved.
 			if (od == null)
 			{
-				return true;
+				return false;
 			}
 
 		    foreach (var objectDescriptor in od)
@@ -223,7 +223,7 @@ namespace BelneVel.TreeViews.Nodes
                         {
                             // Out-of-range or negative indexes append at the end instead of
                             // inserting.
-                            if (index < 0 || index >= this.Count)
+                            if (index < 0 || index >= this.DomainObjectsList.Count)
                             {
                                 this.DomainObjectsList.Add(domainObject);
                             }
@@ -266,6 +266,7 @@ namespace BelneVel.TreeViews.Nodes
 			if(DomainObjectsList != null)
 			{
                 DomainObjectsList.ListChanged -= OnDummyDomainObjectsListChanged;
+                DomainObjectsList.ListChanged -= OnDomainObjectsListChanged;
 			}
             this.DomainObjectsList = null;
             base.Clean();
@@ -312,9 +313,9 @@ namespace BelneVel.TreeViews.Nodes
                 return -1;
 		    }
 
-		    // A deleted item no longer exists in the list, so its child index is computed from the
-		    // offset instead of searched for.
-		    if (e.ListChangedType == ListChangedType.ItemDeleted)
+		    // A deleted item no longer exists in the list and a moved item is already at its new
+		    // position, so their child indexes are computed from the offset instead of searched for.
+		    if (e.ListChangedType == ListChangedType.ItemDeleted || e.ListChangedType == ListChangedType.ItemMoved)
 			{
 				return index + ListNodesOffset;
 			}
