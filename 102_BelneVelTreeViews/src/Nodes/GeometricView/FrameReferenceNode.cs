@@ -198,8 +198,11 @@ namespace BelneVel.TreeViews.Nodes.GeometricView
                     return false;
                 }
 
-                // Only the first object is checked further; the loop returns on its first pass.
-                return this.CanMovePhyiscalObjectOnRobot(physicalObject);
+                // Every object must also be acceptable for the robot owning this frame.
+                if (!this.CanMovePhyiscalObjectOnRobot(physicalObject))
+                {
+                    return false;
+                }
             }
 
             return true;
@@ -297,7 +300,8 @@ namespace BelneVel.TreeViews.Nodes.GeometricView
                     this.Object.GeometricFrame.PhysicalObject.PropertyChanged += this.OnObjectPropertyChanged;
                 }
 
-                if (this.Object.GeometricFrame.PhysicalObject is IKinematicNode)
+                if (this.Object.GeometricFrame.PhysicalObject is IKinematicNode
+                    && (this.Object.GeometricFrame.PhysicalObject as IKinematicNode).KinematicMachine != null)
                 {
                     (this.Object.GeometricFrame.PhysicalObject as IKinematicNode).KinematicMachine.PropertyChanged
                         += this.OnObjectPropertyChanged;
@@ -318,7 +322,8 @@ namespace BelneVel.TreeViews.Nodes.GeometricView
                     this.Object.GeometricFrame.PhysicalObject.PropertyChanged -= this.OnObjectPropertyChanged;
                 }
 
-                if (this.Object.GeometricFrame.PhysicalObject is IKinematicNode)
+                if (this.Object.GeometricFrame.PhysicalObject is IKinematicNode
+                    && (this.Object.GeometricFrame.PhysicalObject as IKinematicNode).KinematicMachine != null)
                 {
                     (this.Object.GeometricFrame.PhysicalObject as IKinematicNode).KinematicMachine.PropertyChanged
                         -= this.OnObjectPropertyChanged;
