@@ -63,13 +63,13 @@ namespace BelneVel.TreeViews.Nodes.GeometricView
             }
 
             var frameRefs = Provider.GetClipboardData<IFrameReference>(dataObject);
-            foreach (IFrameReference frameRef in frameRefs)
+            foreach (IFrameReference frameRef in frameRefs.Where(f => toolBaseManagement.IsFrameAllowedAsBase(f.GeometricFrame, controller)))
             {
                 toolBaseManagement.CreateBase(kinematicMachine, frameRef.GeometricFrame);
             }
 
             var tools = Provider.GetClipboardData<IGeometricTcp>(dataObject);
-            foreach (IGeometricTcp tool in tools)
+            foreach (IGeometricTcp tool in tools.Where(t => toolBaseManagement.IsTcpAllowedAsBase(t, controller)))
             {
                 toolBaseManagement.CreateTool(kinematicMachine, tool);
             }
