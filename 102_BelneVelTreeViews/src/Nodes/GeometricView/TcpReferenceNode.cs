@@ -125,8 +125,8 @@ namespace BelneVel.TreeViews.Nodes.GeometricView
                 if (this.Object.Tcp.PhysicalObject != null)
                 {
                     this.Object.Tcp.PhysicalObject.PropertyChanged += this.OnObjectPropertyChanged;
-                    // KinematicMachine is not null-checked here, unlike in GetTcpParentName.
-                    if (this.Object.Tcp.PhysicalObject is IKinematicNode)
+                    // KinematicMachine is null-checked here, as in GetTcpParentName.
+                    if (this.Object.Tcp.PhysicalObject is IKinematicNode && (this.Object.Tcp.PhysicalObject as IKinematicNode).KinematicMachine != null)
                     {
                         (this.Object.Tcp.PhysicalObject as IKinematicNode).KinematicMachine.PropertyChanged += this.OnObjectPropertyChanged;
                     }
@@ -143,7 +143,7 @@ namespace BelneVel.TreeViews.Nodes.GeometricView
                 if (this.Object.Tcp.PhysicalObject != null)
                 {
                     this.Object.Tcp.PhysicalObject.PropertyChanged -= this.OnObjectPropertyChanged;
-                    if (this.Object.Tcp.PhysicalObject is IKinematicNode)
+                    if (this.Object.Tcp.PhysicalObject is IKinematicNode && (this.Object.Tcp.PhysicalObject as IKinematicNode).KinematicMachine != null)
                     {
                         (this.Object.Tcp.PhysicalObject as IKinematicNode).KinematicMachine.PropertyChanged -= this.OnObjectPropertyChanged;
                     }
