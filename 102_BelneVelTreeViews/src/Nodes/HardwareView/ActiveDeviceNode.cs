@@ -258,7 +258,7 @@ namespace BelneVel.TreeViews.Nodes.HardwareView
                 ObjectDescriptor[] descriptors = Provider.ObjectStore.ClipboardManager.GetDropData(dataObject);
 
                 // Exactly one dropped machine is accepted; a null or multi-object drop refuses.
-                if (descriptors == null || descriptors.Length > 1)
+                if (descriptors == null || descriptors.Length != 1)
                     return false;
 
                 ObjectDescriptor descriptor = descriptors[0];
