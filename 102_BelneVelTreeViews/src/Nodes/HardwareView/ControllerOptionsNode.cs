@@ -300,11 +300,12 @@ namespace BelneVel.TreeViews.Nodes.HardwareView
                 }
 
                 // With two or more partners, the combined node is deleted and the project option
-                // is removed from the model, and a plain option node is returned for it; the same
+                // is removed from the model, and no node is returned for it; the same
                 // happens when the count is null.
                 var node = new ProConOSOptionNode((IDeviceController)base.Object, this, optionDescription);
                 node.Delete();
                 optionDescription.Remove();
+                return null;
             }
 
             return new ControllerOptionNode(optionDescription, this);
