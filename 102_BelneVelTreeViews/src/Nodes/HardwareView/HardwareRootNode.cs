@@ -589,6 +589,7 @@ namespace BelneVel.TreeViews.Nodes.HardwareView
 
             this.InnerList.Insert(index, networkNode);
             networkNode.ListChanged += this.OnRobotsNetworkListChanged;
+            network.RoboTeams.ListChanged -= this.OnRobotsNetworkListChanged;
             network.RoboTeams.ListChanged += this.OnRobotsNetworkListChanged;
 
             // notify tree we inserted a team.
