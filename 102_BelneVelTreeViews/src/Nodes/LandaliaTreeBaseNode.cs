@@ -360,7 +360,7 @@ namespace BelneVel.TreeViews.Nodes
             this.domainObject?.Remove();
 
 
-            int index = ParentNode.Children.IndexOf(this);
+            int index = ParentNode?.Children.IndexOf(this) ?? -1;
             if (index != -1)
             {
                 ParentNode.Children.RemoveAt(index);
@@ -614,7 +614,10 @@ namespace BelneVel.TreeViews.Nodes
         protected override void OnAssignedToTag()
         {
             this.RefreshNode();
-            ((INotifyPropertyChanged)this.domainObject).PropertyChanged += this.OnObjectPropertyChanged;
+            if (this.domainObject != null)
+            {
+                ((INotifyPropertyChanged)this.domainObject).PropertyChanged += this.OnObjectPropertyChanged;
+            }
         }
 
         /// <summary>
