@@ -231,7 +231,7 @@ namespace BelneVel.TreeViews.Nodes
                 treeNode.Nodes.CollectionChanged -= OnNodesCollectionChanged;
                 if (e.Action == CollectionChangeAction.Add && treeNode.Nodes.Count > 1)
                 {
-                    treeNode.Nodes.RemoveAt(treeNode.Nodes.Count - 1);
+                    treeNode.Nodes.RemoveAt(0);
                 }
             }
             catch (Exception ex)
