@@ -76,12 +76,18 @@ namespace BelneVel.TreeViews.Nodes.ProductView
             }
 
             IMotionNode moved = null;
+            int insertIndex = index;
             foreach (ObjectDescriptor objectDescriptor in od)
             {
                 var motionNode = ((StructureProvider<NodeObject>)this.Provider).ObjectStore.ClipboardManager.GetObject(objectDescriptor) as IMotionNode;
                 if (motionNode != null)
                 {
-                    ((StructureProvider<NodeObject>)this.Provider).ObjectStore.DomainObjectManager.Move(motionNode, this.DomainObjectsList, index);
+                    ((StructureProvider<NodeObject>)this.Provider).ObjectStore.DomainObjectManager.Move(motionNode, this.DomainObjectsList, insertIndex);
+                    // Points dropped at the first position keep their order.
+                    if (index == 0)
+                    {
+                        insertIndex++;
+                    }
                     // Only the first moved motion point is remembered for the profile step below.
                     if (moved == null)
                     {
