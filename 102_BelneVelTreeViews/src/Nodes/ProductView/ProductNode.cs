@@ -173,7 +173,7 @@ namespace BelneVel.TreeViews.Nodes.ProductView
                 return;
             }
 
-            foreach (IPhysicalObject physObj in PhysicalObjects)
+            foreach (IPhysicalObject physObj in PhysicalObjects ?? Enumerable.Empty<IPhysicalObject>())
             {
                 if (physObj is IKinematicMachine)
                 {
@@ -181,9 +181,9 @@ namespace BelneVel.TreeViews.Nodes.ProductView
 
                     IList<IDomainObject> relatedJobs = km.GetCustomers(typeof(IJob));
 
-                    // FirstOrDefault looks only at the first job of this product for the robot; a
-                    // missing job gives false, so a new one is created.
-                    if (!(relatedJobs != null && relatedJobs.Where(tempJob => tempJob.Parent == Product).Select(tempJob => ((IJob)tempJob).UserDefinedJob != null).FirstOrDefault()))
+                    // Any looks at every job of this product for the robot; when none has a
+                    // subroutine it gives false, so a new one is created.
+                    if (!(relatedJobs != null && relatedJobs.Where(tempJob => tempJob.Parent == Product).Any(tempJob => ((IJob)tempJob).UserDefinedJob != null)))
                     {
                         var job = Provider.ObjectStore.CreateDomainObject<IJob>(null);
 
