@@ -348,14 +348,17 @@ namespace BelneVel.TreeViews.StructureProviders
 						}
 					}
 				}
-				// EndUpdate is skipped when an exception is thrown, because it is not in a finally
-				// block here.
-				archiveFolder.Archive.EndUpdate();
-				ObjectStore.CurrentTransactionDomain.ClearTransactions();
 			}
 			catch (Exception ex)
 			{
 				DebugLogger.WriteError(ex);
+			}
+			finally
+			{
+				// EndUpdate and clearing the transactions always run, even after a failure, so
+				// the archive is never left in update mode.
+				archiveFolder.Archive.EndUpdate();
+				ObjectStore.CurrentTransactionDomain.ClearTransactions();
 			}
 
 			// Only the last file added is selected.
@@ -773,10 +776,11 @@ namespace BelneVel.TreeViews.StructureProviders
 					if (fileToCopy != null)
 					{
 						string prefilled = Path.GetFileName(fileToCopy.ArchiveFolderPath);
-						// The return value of AddExternalFile is discarded. The original or
-						// resolved source is recorded, and that list is what a move later deletes.
-						AddExternalFile(fileToCopy, destinationNode.ExternalFiles.Context, prefilled, GetArchiveSubPath(destinationNode));	
-						createdFiles.Add(fileToCopy);
+						// The original or resolved source is recorded only when AddExternalFile
+						// created a copy, and that list is what a move later deletes.
+						var addedFile = AddExternalFile(fileToCopy, destinationNode.ExternalFiles.Context, prefilled, GetArchiveSubPath(destinationNode));	
+						if (addedFile != null)
+							createdFiles.Add(fileToCopy);
 					}
 				}
 				
