@@ -29,9 +29,8 @@ namespace BelneVel.TreeViews.StructureProviders
 
             if (!isArchiveFileUri)
             {
-                destination = new Uri(destination.OriginalString.Replace("filejump:", string.Empty).TrimStart('/'), UriKind.Relative);
-
-                isArchiveFileUri = ExternalFilesUtilities.IsArchiveFileUri(destination);
+                isArchiveFileUri = Uri.TryCreate(destination.OriginalString.Replace("filejump:", string.Empty).TrimStart('/'), UriKind.Relative, out destination)
+                    && ExternalFilesUtilities.IsArchiveFileUri(destination);
             }
 
             return isArchiveFileUri;
@@ -45,9 +44,8 @@ namespace BelneVel.TreeViews.StructureProviders
 
             if (!isArchiveFileUri)
             {
-                destination = new Uri(destination.OriginalString.Replace("filejump:", string.Empty).TrimStart('/'), UriKind.Relative);
-
-                isArchiveFileUri = ExternalFilesUtilities.IsArchiveFileUri(destination);
+                isArchiveFileUri = Uri.TryCreate(destination.OriginalString.Replace("filejump:", string.Empty).TrimStart('/'), UriKind.Relative, out destination)
+                    && ExternalFilesUtilities.IsArchiveFileUri(destination);
             }
 
             if (!isArchiveFileUri)
