@@ -399,7 +399,7 @@ namespace BelneVel.TreeViews.StructureProviders
                 executeDefaultCommand = !landaliaNode.OnDoubleClicked();
             }
 
-            if (executeDefaultCommand && nodeObj != null)
+            if (executeDefaultCommand && nodeObj != null && nodeObj.Object != null)
             {
                 // Only the highest-priority enabled command runs. Candidates are already sorted by
                 // descending Priority.
