@@ -222,7 +222,7 @@ namespace BelneVel.TreeViews.StructureViews
                 {
                     // Uses the constructor's service provider, or the control's Site when none was
                     // given.
-                    configurationService = (ISyritiaConfigurationService)GetServiceProvider()!.GetService(typeof(ISyritiaConfigurationService));
+                    configurationService = (ISyritiaConfigurationService?)GetServiceProvider()?.GetService(typeof(ISyritiaConfigurationService));
                 }
                 return configurationService;
             }
