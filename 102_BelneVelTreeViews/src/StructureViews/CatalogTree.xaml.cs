@@ -185,12 +185,18 @@ namespace BelneVel.TreeViews.StructureViews
         public virtual object SelectedObject
         {
             get => SelectedCatalogItems.FirstOrDefault()?.OriginalObject;
-            // The setter takes a NodeObject, while the getter returns the item's OriginalObject; a
-            // value that is not loaded leaves nothing selected.
+            // The setter takes a NodeObject or an original object, which is mapped through the
+            // provider; a value that is not loaded leaves nothing selected.
             set
             {
                 ((IList)tree.SelectedNodes).Clear();
-                var node = GetNode(value as NodeObject);
+                var nodeObject = value as NodeObject;
+                if (nodeObject == null && value != null && structureProvider != null && structureProvider.TryGetNodeObject(value, out var mapped))
+                {
+                    nodeObject = mapped as NodeObject;
+                }
+
+                var node = GetNode(nodeObject);
                 if (node == null)
                 {
                     return;
