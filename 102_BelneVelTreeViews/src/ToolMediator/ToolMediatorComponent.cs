@@ -466,8 +466,7 @@ namespace BelneVel.TreeViews.ToolMediator
                 Application.ProductName,
                 MessageBoxButtons.YesNo,
                 MessageBoxIcon.Question,
-                MessageBoxDefaultButton.Button1,
-                MessageBoxOptions.DefaultDesktopOnly);
+                MessageBoxDefaultButton.Button1);
         }
 
         /// <summary>
@@ -944,6 +943,20 @@ namespace BelneVel.TreeViews.ToolMediator
                         return;
                     }
                 }
+
+                // The DTM check runs only after the project loads successfully. A failed check
+                // throws into the catch below, which cleans up the active state.
+                if (toolSystemName == FdtToolSystemName)
+                {
+                    if (this.FdtContainer != null && this.FdtContainer.Project != null && !this.CheckFdtProject(this.FdtContainer.Project.Children))
+                    {
+                        this.logger.AddError("ToolGenericExceptionText", FdtToolSystemName);
+                        // Carries the tool system name as its message. The
+                        // ToolProjectNotLoadedException catch below compares against exactly that
+                        // message, so the two must stay in sync.
+                        throw new ToolProjectNotLoadedException(FdtToolSystemName);
+                    }
+                }
             }
             catch (ToolNotAccessibleException ex)
             {
@@ -961,7 +974,7 @@ namespace BelneVel.TreeViews.ToolMediator
             }
             catch (ToolProjectNotLoadedException ex)
             {
-                // This is the exception thrown lower down in this same method when a DTM check
+                // This is the exception thrown above in this same try block when a DTM check
                 // fails. CheckFdtProject has already logged the details, so only foreign versions
                 // of the exception are logged again here.
                 if (ex.Message != FdtToolSystemName)
@@ -981,20 +994,7 @@ namespace BelneVel.TreeViews.ToolMediator
                 return;
             }
 
-            // The DTM check runs only after the project loads successfully. Throwing here, rather
-            // than cleaning up, leaves the caller to handle an FDT project with missing DTMs.
-            if (toolSystemName == FdtToolSystemName)
-            {
-                if (this.FdtContainer != null && this.FdtContainer.Project != null && !this.CheckFdtProject(this.FdtContainer.Project.Children))
-                {
-                    this.logger.AddError("ToolGenericExceptionText", FdtToolSystemName);
-                    // Carries the tool system name as its message. The
-                    // ToolProjectNotLoadedException catch above compares against exactly that
-                    // message, so the two must stay in sync.
-                    throw new ToolProjectNotLoadedException(FdtToolSystemName);
-                }
-            }
-            else if (toolSystemName == "MP")
+            if (toolSystemName == "MP")
             {
                 // Activate MP tool
                 tool.Visible = true;
