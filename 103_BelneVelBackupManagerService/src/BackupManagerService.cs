@@ -169,9 +169,9 @@ namespace BelneVel.BackupManagerService
       /// <inheritdoc />
       public RestoreResult Restore(IBackupConfiguration configuration)
       {
-         // This flag guards only against a second Restore on this instance. Backup uses a separate
-         // flag.
-         if (this.restoreInProgress)
+         // A Restore is rejected while another Restore or a Backup is running on this instance.
+         // Backup uses a separate flag.
+         if (this.restoreInProgress || this.backupInProgress)
          {
             throw new BackupPermissionException(Enums.BackupManagerError.BackupManagerServiceAlreadyInUse);
          }
