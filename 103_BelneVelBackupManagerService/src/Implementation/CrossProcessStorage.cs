@@ -80,8 +80,8 @@ namespace BelneVel.BackupManagerService.Implementation
         /// <returns>True when found otherwise false.</returns>
         public bool ContainsId(string id)
         {
-            // Only reads the in-memory copy and does not reload the file, so entries added by
-            // other processes since the last load are not seen.
+            // Reloads the shared file first, so entries added by other processes are seen.
+            LoadState();
             return dict.ContainsKey(id);
         }
 
