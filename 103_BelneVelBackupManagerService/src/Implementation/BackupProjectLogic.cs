@@ -199,8 +199,8 @@ namespace BelneVel.BackupManagerService.Implementation
         }
 
         /// <summary>
-        /// Returns null when nothing was prepared, which tells BackupProject to leave the result
-        /// unchanged.
+        /// Returns null when nothing was prepared or a file could not be moved, which tells
+        /// BackupProject to leave the result unchanged.
         /// </summary>
         string CommitBackup()
         {
@@ -221,7 +221,7 @@ namespace BelneVel.BackupManagerService.Implementation
                 LogHelper.AddPreferedLogPath(path);
 
             // The preparation folder is emptied by the moves, and it is deleted here even when
-            // BackupProject also runs Cleanup.
+            // BackupProject also runs Cleanup; after a failed move it is kept.
             HistoryLogic.Cleanup();
 
             return path;

@@ -24,6 +24,7 @@ namespace BelneVel.BackupManagerService.Implementation
         readonly IList<FileInfo> latestBackupFiles;
         readonly string projectBackupDirectoryPath;
         string preparationPath;
+        bool moveFailed;
 
         public HistoryLogic(string projectBackupDirectoryPath, int historyCount, IList<FileInfo> latestBackupFiles, IList<DirectoryInfo> backupDirectories, IFileSystemAccess fileSystemAccess)
         {
@@ -113,6 +114,8 @@ namespace BelneVel.BackupManagerService.Implementation
 
         public void Cleanup()
         {
+            // A file that could not be moved at commit is kept in the preparation folder.
+            if (moveFailed) return;
             fileSystemAccess.DeleteDirectoryFailSafe(PreparationPath, true);
         }
 
@@ -207,6 +210,7 @@ namespace BelneVel.BackupManagerService.Implementation
             // Only top-level files are moved; subfolders of the preparation folder stay behind and
             // are removed by Cleanup.
             var sourcePaths = fileSystemAccess.GetFiles(sourceDirectory, "*", SearchOption.TopDirectoryOnly);
+            moveFailed = false;
             foreach (var sourcePath in sourcePaths)
             {
                 if (sourcePath != null)
@@ -220,10 +224,11 @@ namespace BelneVel.BackupManagerService.Implementation
                     catch (IOException)
                     {
                         LogHelper.WriteError("Could not move file from '{0}' to '{1}' while commiting backup", sourcePath, destinationPath);
+                        moveFailed = true;
                     }
                 }
             }
-            return destinationDirectory;
+            return moveFailed ? null : destinationDirectory;
         }
 
         void RemoveNeedlessBackups()
