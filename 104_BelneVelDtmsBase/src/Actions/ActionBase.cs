@@ -16,8 +16,8 @@ namespace BelneVel.Dtms.Base.Actions
 	{
 		#region Fields
 		/// <summary>
-		/// A manual-reset event that starts unset. Wait resets it and Continue sets it to wake the
-		/// waiting thread.
+		/// A manual-reset event that starts unset. Continue sets it to wake the
+		/// waiting threads; it is never reset.
 		/// </summary>
 		private readonly DebugableEvent Event;
 		#endregion Fields
@@ -128,9 +128,8 @@ namespace BelneVel.Dtms.Base.Actions
 		/// <returns><c>true</c> if the event was set, <c>false</c> otherwise.</returns>
 		internal bool Wait()
 		{
-			// Resetting here clears a signal left from an earlier wait, but a Continue that
-			// arrives before this reset is lost and the wait lasts until the timeout.
-			this.Event.Reset();
+			// The event is never reset, so a Continue that arrives before the wait starts is kept
+			// and every thread waiting for this action's reply sees it.
 			// 600000 ms is a ten-minute timeout.
 			return this.Event.WaitOne(600000);
 		}
