@@ -286,19 +286,24 @@ namespace BelneVel.Dtms.Base.Base
             // constructor leaves the owner's parameter lock untouched.
             IChannelBase channel = (IChannelBase)constructor.Invoke(null);
 
-            // Parameter access is held around Initialize and Add; if either throws,
-            // ReleaseParameterAccess is not reached.
+            // Parameter access is held around Initialize and Add and is released even if either
+            // throws.
             owner.WaitForParameterAccess();
 
-            lock (SyncRoot)
+            try
             {
-                // The Id is chosen inside the lock so two concurrent creates with the same name
-                // cannot both get the same free Id.
-                channel.Initialize(owner, CreateId(name), displayName);
-                channels.Add(channel);
+                lock (SyncRoot)
+                {
+                    // The Id is chosen inside the lock so two concurrent creates with the same name
+                    // cannot both get the same free Id.
+                    channel.Initialize(owner, CreateId(name), displayName);
+                    channels.Add(channel);
+                }
             }
-
-            owner.ReleaseParameterAccess(true);
+            finally
+            {
+                owner.ReleaseParameterAccess(true);
+            }
 
             return channel;
         }
