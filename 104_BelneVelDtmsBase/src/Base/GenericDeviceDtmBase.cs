@@ -611,7 +611,7 @@ namespace BelneVel.Dtms.Base.Base
             Reset();
             // Here true means the reload failed and a rollback is needed.
             var result = Load(initializeParameters) != LoadError.None;
-            if (!result && showRequest)
+            if (result && showRequest)
             {
                 // After a failed reload the user may still keep the update; answering No, the
                 // default, rolls back.
@@ -696,7 +696,7 @@ namespace BelneVel.Dtms.Base.Base
                     {
                         // May return null when ReadFile fails.
                         var loadedDescriptions = LoadDeviceDescriptions(path);
-                        foreach (var description in loadedDescriptions)
+                        foreach (var description in loadedDescriptions ?? new DeviceDescription[0])
                         {
                             var hasToBeAdded = true;
                             // Duplicates keep the description whose file was written last; an
