@@ -210,11 +210,15 @@ namespace BelneVel.Dtms.Base.Base.Upgrade
             // in case of opening "old" projects the fdtProjectInfo 
             // is not initialized at the time projectcreated event is fired so we have to call the method 
             // that holds the neccessary checks        
-            UpdateVersionAndSaveFdtProject();
+            UpdateAllAtOnce();
         }
 
         private void FdtContainerOnProjectLoadedSilent(object sender, ProjectLoadedEventArgs projectLoadedEventArgs)
         {
+            if (!projectLoadedEventArgs.Success || !IsProjectLoaded())
+            {
+                return;
+            }
             UpdateAllAtOnce();
         }
 
