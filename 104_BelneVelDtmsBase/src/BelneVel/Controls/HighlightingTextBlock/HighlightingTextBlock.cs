@@ -35,11 +35,11 @@ namespace BelneVel.Controls.HighlightingTextBlock
             HighlightFontStyleProperty = DependencyProperty.Register("HighlightFontStyle", typeof(FontStyle), typeof(HighlightingTextBlock), new UIPropertyMetadata(FontStyles.Normal, UpdateControlCallBack));
             HighlightFontWeightProperty = DependencyProperty.Register("HighlightFontWeight", typeof(FontWeight), typeof(HighlightingTextBlock), new UIPropertyMetadata(FontWeights.Normal, UpdateControlCallBack));
             HighlightForegroundProperty = DependencyProperty.Register("HighlightForeground", typeof(Brush), typeof(HighlightingTextBlock), new UIPropertyMetadata(Brushes.Black, UpdateControlCallBack));
-            // HighlightingLength, HighlightingMode, HighlightingStartIndex and TextWrapping have
-            // no change callback, so changing only these does not trigger a re-render.
-            HighlightingLengthProperty = DependencyProperty.Register("HighlightingLength", typeof(int), typeof(HighlightingTextBlock), new PropertyMetadata(int.MaxValue));
-            HighlightingModeProperty = DependencyProperty.Register("HighlightingMode", typeof(HighlightingMode), typeof(HighlightingTextBlock), new PropertyMetadata(HighlightingMode.ByText));
-            HighlightingStartIndexProperty = DependencyProperty.Register(nameof(HighlightingStartIndex), typeof(int), typeof(HighlightingTextBlock), new UIPropertyMetadata(0));
+            // TextWrapping has no change callback, so changing only it does not trigger a
+            // re-render.
+            HighlightingLengthProperty = DependencyProperty.Register("HighlightingLength", typeof(int), typeof(HighlightingTextBlock), new PropertyMetadata(int.MaxValue, UpdateControlCallBack));
+            HighlightingModeProperty = DependencyProperty.Register("HighlightingMode", typeof(HighlightingMode), typeof(HighlightingTextBlock), new PropertyMetadata(HighlightingMode.ByText, UpdateControlCallBack));
+            HighlightingStartIndexProperty = DependencyProperty.Register(nameof(HighlightingStartIndex), typeof(int), typeof(HighlightingTextBlock), new UIPropertyMetadata(0, UpdateControlCallBack));
             IsHighlightProperty = DependencyProperty.Register(nameof(IsHighlight), typeof(bool), typeof(HighlightingTextBlock), new UIPropertyMetadata(false, UpdateControlCallBack));
             // Case-sensitive matching is the default; when false, both the text and the search
             // strings are lowered before comparing.
