@@ -32,10 +32,6 @@ namespace BelneVel.Dtms.Base.EngineeringInterfaces
             {
                 throw new ArgumentNullException(nameof(startMethod));
             }
-            if (storage == null)
-            {
-                throw new ArgumentNullException(nameof(storage));
-            }
             if (tool == null)
             {
                 throw new ArgumentNullException(nameof(tool));
@@ -68,7 +64,14 @@ namespace BelneVel.Dtms.Base.EngineeringInterfaces
         {
             // Project data must be in place before the tool starts, since the handover file points
             // at this directory.
-            this.Storage.ExportTciProject(Tool, WorkingDirectory);
+            if (this.Storage != null)
+            {
+                this.Storage.ExportTciProject(Tool, WorkingDirectory);
+            }
+            else
+            {
+                Directory.CreateDirectory(WorkingDirectory);
+            }
             var info = new TciToolStartInfo
             {
                 Exited = Exited,
@@ -102,8 +105,8 @@ namespace BelneVel.Dtms.Base.EngineeringInterfaces
         /// </summary>
         private void Exited()
         {
-            this.Storage.UpdateTciProject(Tool, WorkingDirectory);
-            this.Storage.TciDataChanged();
+            this.Storage?.UpdateTciProject(Tool, WorkingDirectory);
+            this.Storage?.TciDataChanged();
             Directory.Delete(WorkingDirectory, true);
         }
 
