@@ -43,7 +43,7 @@ namespace BelneVel.Dtms.Base.EngineeringInterfaces
                     tools = new List<TciTool>();
                     using (var toolEntry = Registry.LocalMachine.OpenSubKey(RootKeyName + @"\Tools"))
                     {
-                        foreach (var subKey in toolEntry.GetSubKeyNames())
+                        foreach (var subKey in toolEntry?.GetSubKeyNames() ?? new string[0])
                         {
                             using (var key = toolEntry.OpenSubKey(subKey))
                             {
