@@ -114,9 +114,9 @@ namespace BelneVel.Dtms.Base.Ethernet {
         throw new ArgumentException("destination");
       }
 
-      // Only priorities 0–3 are accepted, although the field holds three bits.
-      if (priority > 3) {
-        throw new ArgumentException("priority > 3");
+      // Priorities 0–7 are accepted, as the field holds three bits.
+      if (priority > 7) {
+        throw new ArgumentException("priority > 7");
       }
 
       if (vlanId > 0xFFF) {
