@@ -60,7 +60,7 @@ namespace BelneVel.Dtms.Base.Ethernet {
       IPAddress ReadIPAddress(byte[] data, ref int addr) {
       // Little-endian read, because the IPAddress(long) constructor expects the first address byte
       // in the lowest bits.
-      return new IPAddress(ReadUint(data, addr, true));
+      return new IPAddress(ReadUint(data, ref addr, true));
     }
 
     /// <summary> Lese String </summary>
