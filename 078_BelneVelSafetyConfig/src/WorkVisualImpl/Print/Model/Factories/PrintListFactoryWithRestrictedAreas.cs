@@ -46,8 +46,9 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl.Print.Model.Factories
             // Safe operation data
             if (!dataSource.CommonData.SafeOperationEnabled.CurrentBoolValue)
             {
-                // Without safe operation the report ends here, so no braking data or sign-off
-                // fields are printed.
+                // Without safe operation the report ends here, after the sign-off fields; no
+                // braking data is printed.
+                this.strategy.AddDocumentFinals(this.dataSource.ProjectData, ref list);
                 return list;
             }
             this.strategy.AddMasteringParameter(this.dataSource.CommonData, ref list);
