@@ -175,6 +175,7 @@ namespace BelneVel.ManagedKernelSystem.Math
 			if (frame != null) {
 				CFrame_Destroy(frame);
                 @delete(frame, 96u);
+                frame = null;
             }
 		}
 
