@@ -93,11 +93,13 @@ namespace BelneVel.ManagedKernelSystem.Math
         unsafe void DisposeNative()
         {
             @delete(euler, 24u);
+            euler = null;
         }
 
         unsafe void ReleaseNative()
         {
             @delete(euler, 24u);
+            euler = null;
         }
 
         [HandleProcessCorruptedStateExceptions]
