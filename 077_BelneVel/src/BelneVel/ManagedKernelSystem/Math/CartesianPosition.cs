@@ -255,6 +255,7 @@ namespace BelneVel.ManagedKernelSystem.Math
 				// block is freed, just as MarshalDestroy does.
 				ExternalAxes_Destroy((ExternalAxes*)((byte*)position + 56));
                 @delete(position, 112u);
+                position = null;
             }
 		}
 
