@@ -84,6 +84,7 @@ namespace BelneVel.ManagedKernelSystem.Math
 			{
 				CKrcBase_Destroy(krcBase);
 				@delete(krcBase, 200u);
+				krcBase = null;
 			}
 		}
 
