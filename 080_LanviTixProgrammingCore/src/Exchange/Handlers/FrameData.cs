@@ -55,7 +55,7 @@ namespace LanviTix.ProgrammingCore.Exchange.Handlers
                 {
                     // With no node the frame refers to the world; storing the inverse robot world
                     // transform lets the restored frame keep its world position.
-                    entry.NodeEntry.Transformation = sourceContext.Controller.RobotWorldNode.TransformationInWorld.Inverse();
+                    entry.NodeEntry.Transformation = sourceContext.RobotWorld.Inverse();
                 }
 
                 var textProperty = frame.GetProperty("Description") as IStringProperty;
