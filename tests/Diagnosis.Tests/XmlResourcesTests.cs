@@ -19,5 +19,22 @@ namespace Diagnosis.Tests
 
             Assert.Same(info, message.GetMessageInfoByLanguage("en"));
         }
+
+        [Fact]
+        public void DefaultLanguageStaysWhenInheritingAndExplicitLanguagesDiffer()
+        {
+            var resources = new ResourcesElement { DefaultLanguageCode = "en" };
+            var module = new ModuleElement("Module");
+            resources.AddModule(module);
+            var message = new MessageElement("Msg1");
+            module.AddElement(message);
+            message.AddTextElement(new TextElement());
+            message.AddTextElement(new TextElement("de"));
+
+            Assert.False(resources.TrySetDefaultLanguage());
+            Assert.Equal("en", resources.DefaultLanguageCode);
+            Assert.NotNull(message.GetTextByLanguage("en"));
+            Assert.NotNull(message.GetTextByLanguage("de"));
+        }
     }
 }
