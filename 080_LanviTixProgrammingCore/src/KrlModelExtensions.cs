@@ -52,6 +52,7 @@ namespace LanviTix.ProgrammingCore
 
             // add all module and global function in other modules
             foreach (var function in currentFunctionModule.GetOtherModules()
+                                                          .Where(m => m.HasSourceFile())
                                                           .SelectMany(m => m.SourceFile.GetFunctions()))
             {
                 if (!function.IsModuleFunction && !function.Global) continue;
