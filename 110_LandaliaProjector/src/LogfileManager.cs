@@ -52,7 +52,7 @@ namespace Landalia.Projector
             }
 
             if (changed)
-                NLog.LogManager.Configuration.Reload();
+                NLog.LogManager.ReconfigExistingLoggers();
         }
 
         /// <summary>
