@@ -128,6 +128,37 @@ namespace AddOns3D.Tests
             }
         }
 
+        [Fact]
+        public void DataOnlyTransformKeepsTheStatements()
+        {
+            var files = new MemoryKrlFileSystem();
+            IKrlDirectory folder = files.Root.CreateDirectory("R1").CreateDirectory("Program");
+            IKrlFile src = folder.CreateFile("JOB.src");
+            IKrlFile dat = folder.CreateFile("JOB.dat");
+            var model = new KrlModel(new ThrowOnErrorStrategy());
+            model.Parse(dat.GetModelManagerPath(), Dat);
+            IKrlModule module = model.Parse(src.GetModelManagerPath(), Src);
+
+            var program = new HostProgram("JOB");
+            IManagedProgram managed = ManagedProgram(program, module, src, dat);
+
+            using (CompositionContainer container = Compose())
+            {
+                var toModel = container.GetExportedValue<IKrlModuleTransformer>();
+                using (IKrlModuleTransformerSession session = toModel.CreateKrlModuleTransformerSession())
+                {
+                    session.Transform(module, managed, TransformMode.All);
+                    // The data-only pass a synchronization run makes first for a KRL-newer program.
+                    session.Transform(module, managed, TransformMode.DataOnly);
+                }
+
+                IList<IStatement> main = program.MainRoutine.Statements;
+                Assert.Equal(2, main.Count);
+                Assert.IsType<MotionStatement>(main[0]);
+                Assert.IsType<LoopStatement>(main[1]);
+            }
+        }
+
         private sealed class MainRoutineContext : IRoutineTransformationContext
         {
             public MainRoutineContext(IRoutine routine, ICodeBuilder codeBuilder)
