@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using BelneVel.Krl2;
 using BelneVel.Krl2.Contracts;
 using BelneVel.Krl2.ErrorHandling;
@@ -156,6 +157,38 @@ namespace AddOns3D.Tests
                 Assert.Equal(2, main.Count);
                 Assert.IsType<MotionStatement>(main[0]);
                 Assert.IsType<LoopStatement>(main[1]);
+            }
+        }
+
+        [Fact]
+        public void DataStoresWrittenAgainOverSingleCharacterLineBreaksKeepEndDat()
+        {
+            var files = new MemoryKrlFileSystem();
+            IKrlDirectory folder = files.Root.CreateDirectory("R1").CreateDirectory("Program");
+            IKrlFile src = folder.CreateFile("JOB.src");
+            IKrlFile dat = folder.CreateFile("JOB.dat");
+            var model = new KrlModel(new ThrowOnErrorStrategy());
+            model.Parse(dat.GetModelManagerPath(), Dat);
+            IKrlModule module = model.Parse(src.GetModelManagerPath(), Src);
+            IManagedProgram managed = ManagedProgram(new HostProgram("JOB"), module, src, dat);
+            // ProgramData's own step after the session's: the hidden fold of the data stores goes before ENDDAT.
+            MethodInfo addDataStores = typeof(ProgramData).GetMethod("AddDataStores", BindingFlags.Instance | BindingFlags.NonPublic);
+            using (var variables = new SessionVariables(new[] { managed }))
+            {
+                var data = new ProgramData(managed, variables);
+                data.CreateDataStore();
+                var result = new ProgramDataResult { Program = managed, DatCode = "DEFDAT JOB\nDECL INT COUNT=0\nENDDAT" };
+
+                // The second write replaces the fold that the first one wrote.
+                addDataStores.Invoke(data, new object[] { result });
+                addDataStores.Invoke(data, new object[] { result });
+                data.Dispose();
+
+                string[] lines = result.DatCode.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                Assert.Equal("DECL INT COUNT=0", lines[1]);
+                Assert.Equal(";FOLD LanviTix;%{h}", lines[2]);
+                Assert.Equal("ENDDAT", lines.Last());
+                Assert.Single(lines, l => l.StartsWith(";FOLD", StringComparison.Ordinal));
             }
         }
 
