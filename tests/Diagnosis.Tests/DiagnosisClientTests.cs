@@ -134,6 +134,35 @@ namespace Diagnosis.Tests
         }
 
         [Fact]
+        public void ReactiveClient_AfterServiceError_ReconnectsOnNextStart()
+        {
+            var port = FreePort();
+            var client = new DiagnosisReactiveClient("127.0.0.1", new Dictionary<MasterInstanceId, string> { { MasterInstanceId.Bus, port.ToString() } });
+            var failed = new ManualResetEventSlim();
+            IEcDeviceInfo received = null;
+            var done = new ManualResetEventSlim();
+            client.ELog += m => { };
+            client.EServiceError += e => failed.Set();
+            client.EDiagnosisInformation += (info, data) => { if (info != null) { received = info; done.Set(); } };
+
+            // The service is not up yet: the streams fail.
+            client.StartListener(MasterInstanceId.Bus, "en", new ProcessData());
+            Assert.True(failed.Wait(Wait));
+
+            using (var server = new StandIn(TwoDevices()))
+            {
+                server.Start(port);
+
+                // As the diagnosis view starts again: the listener, then the request.
+                Assert.True(client.StartListener(MasterInstanceId.Bus, "en", new ProcessData()));
+                client.Start(MasterInstanceId.Bus, "Controller bus", "operator", "en", new ProcessData());
+
+                Assert.True(done.Wait(Wait));
+                AssertTwoDevices(received);
+            }
+        }
+
+        [Fact]
         public void ReactiveClient_WithoutServer_ReportsServiceError()
         {
             var client = new DiagnosisReactiveClient("127.0.0.1", new Dictionary<MasterInstanceId, string> { { MasterInstanceId.Bus, FreePort().ToString() } });
