@@ -11,7 +11,7 @@ namespace BelneVel.KernelSystem84.Mada
     {
         /// <summary>
         /// Points to a native CKrcMessage in unmanaged heap memory; it is freed only by Dispose or
-        /// the finalizer, so every instance must be disposed or finalized exactly once.
+        /// the finalizer, and a second Dispose frees nothing.
         /// </summary>
         private unsafe CKrcMessage* message;
 
@@ -116,9 +116,9 @@ namespace BelneVel.KernelSystem84.Mada
         /// <param name="disposing">true when called from Dispose</param>
         protected virtual unsafe void Dispose(bool disposing)
         {
-            // Frees the block without a null check or reset, so calling Dispose a second time
-            // frees the same pointer again.
+            // Frees the block and clears the pointer, so a second call to Dispose frees nothing.
             Marshal.FreeHGlobal((IntPtr)message);
+            message = null;
         }
 
         /// <summary>
