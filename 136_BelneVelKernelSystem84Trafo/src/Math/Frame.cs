@@ -80,9 +80,11 @@ namespace BelneVel.KernelSystem84.Math
 
         public virtual unsafe void Invert()
         {
-            // Inverts only the native frame; a Pos or Ori value cached before this call keeps the
-            // old values.
+            // Inverts the native frame; the cached Pos and Ori copies are dropped so they are read
+            // again from the frame.
             frame->invERT();
+            position = null;
+            orientation = null;
         }
 
         /// <summary>
