@@ -109,6 +109,28 @@ namespace Backup.Tests
                 backupFolder.GetDirectories().Select(d => d.Name).OrderBy(n => n));
         }
 
+        /// <summary>
+        /// A prepared file that cannot be moved into the backup folder (its name is taken there by a folder) fails the
+        /// commit, and the cleanup afterwards keeps it in the preparation folder.
+        /// </summary>
+        [Fact]
+        public void AFileThatCannotBeCommittedIsKept()
+        {
+            var backupFolder = Directory.CreateDirectory(Path.Combine(this.folder, "Robot1"));
+            Directory.CreateDirectory(Path.Combine(backupFolder.FullName, "Project1.wvs"));
+            var history = new HistoryLogic(backupFolder.FullName, 2, RestorePointHelper.GetLatestBackupFiles(backupFolder),
+                RestorePointHelper.GetRestorePointDirectories(backupFolder), new FileSystemAccess())
+            {
+                PreparationPath = Directory.CreateDirectory(Path.Combine(this.folder, "prepared")).FullName
+            };
+            File.WriteAllText(Path.Combine(history.PreparationPath, "Project1.wvs"), "new");
+
+            Assert.Null(history.Commit());
+            history.Cleanup();
+
+            Assert.Equal("new", File.ReadAllText(Path.Combine(history.PreparationPath, "Project1.wvs")));
+        }
+
         private string Run(string fileName, string arguments, string registry)
         {
             var startInfo = new ProcessStartInfo(fileName, arguments)
