@@ -89,6 +89,26 @@ namespace SignalConnection.Tests
         }
 
         /// <summary>
+        /// Closing the WorkVisual project clears the signal tree; read again while the soft-PLC project is still open,
+        /// the tree is built anew and shows that project.
+        /// </summary>
+        [Fact]
+        public void TheTreeIsBuiltAgainAfterTheProjectIsClosed()
+        {
+            using (var framework = this.Start(true))
+            {
+                var plc = (SoftPlcFake)framework.GetComponent("SoftPlc");
+                plc.Project.Res.Global.Add("Start", "BOOL");
+                var adapter = (MPSignalAdapter)framework.GetComponent("MP");
+                Assert.Equal("Plant", Assert.Single(adapter.TreeItems).DisplayName);
+
+                adapter.ProjectClose();
+
+                Assert.Equal("Plant", Assert.Single(adapter.TreeItems).DisplayName);
+            }
+        }
+
+        /// <summary>
         /// Variables of a read-only resource are not deleted (the others of the batch are); without the soft-PLC
         /// application the adapter stays inert and shows no project.
         /// </summary>
