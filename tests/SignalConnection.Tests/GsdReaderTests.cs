@@ -1,4 +1,7 @@
+using System;
 using System.IO;
+using System.Text;
+using System.Threading.Tasks;
 using BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport;
 using Xunit;
 
@@ -34,6 +37,20 @@ namespace SignalConnection.Tests
             {
                 File.Delete(path);
             }
+        }
+
+        /// <summary>
+        /// A file that ends inside a quoted string, with no closing quote, is refused with a parse error rather than
+        /// read on past its end.
+        /// </summary>
+        [Fact]
+        public void AFileEndingInsideAStringIsRefused()
+        {
+            byte[] data = Encoding.ASCII.GetBytes("#Profibus_DP\r\nGSD_Revision = 1\r\nVendor_Name = \"Test Vendor");
+            Task<Exception> read = Task.Run(() => Record.Exception(() => new GsdReader(new MemoryStream(data)).ReadGsd()));
+
+            Assert.True(read.Wait(TimeSpan.FromSeconds(10)), "The reader did not stop at the end of the file.");
+            Assert.NotNull(read.Result);
         }
     }
 }
