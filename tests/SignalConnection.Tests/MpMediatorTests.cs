@@ -62,6 +62,21 @@ namespace SignalConnection.Tests
         }
 
         /// <summary>
+        /// With no cell to import into, the import filter has no page to show and offers neither Next nor Finish.
+        /// </summary>
+        [Fact]
+        public void TheProjectImportOffersNoStepWithoutACell()
+        {
+            var env = new Environment();
+            env.Services[typeof(IAtomsServices)] = Mock.Of<IAtomsServices>();
+            var import = env.Filter<MpProjectImportFilter>();
+
+            Assert.False(import.CanDoNext);
+            Assert.False(import.CanDoFinish);
+            Assert.Null(import.CurrentPage);
+        }
+
+        /// <summary>
         /// The export filter asks the mediator whether the chosen controller holds a PLC project; it holds none, so the
         /// filter shows its "no project in controller" message and the wizard does not finish.
         /// </summary>
