@@ -64,7 +64,8 @@ namespace BelneVel.TreeViews.Nodes.GeometricView
                 return;
             }
 
-            foreach (var tcp in this.Provider.GetClipboardData<IGeometricTcp>(dataObject))
+            foreach (var tcp in this.Provider.GetClipboardData<IGeometricTcp>(dataObject)
+                .Where(t => this.toolBaseManagement.IsTcpAllowedAsTool(t, this.kinematicMachine.Controller)))
             {
                 // Index -1 is passed for every dropped TCP; the management chooses the number.
                 this.toolBaseManagement.CreateTool(this.kinematicMachine, tcp, -1);
