@@ -10,12 +10,14 @@ using BelneVel.Atoms;
 using BelneVel.Atoms.Device;
 using BelneVel.Atoms.Product;
 using BelneVel.AtomsServices;
+using BelneVel.AtomsServices.Commands;
 using BelneVel.Contracts.DeviceInfoService;
 using BelneVel.Contracts.Discovery;
 using BelneVel.Online;
 using BelneVel.TreeViews.StructureProviders;
 using Syritia.Components;
 using Syritia.ObjectStore;
+using Syritia.ObjectStoreUI.StructureProvider;
 using Syritia.ObjectStoreUI.Views;
 using Syritia.StandardUI;
 using Syritia.UIFramework;
@@ -147,6 +149,45 @@ namespace Shell.Tests
             }
         }
 
+        /// <summary>
+        /// Renaming a folder in the files view moves only its own files to the new name: the files of a sibling folder
+        /// whose name begins with the old name keep their archive paths and manifests.
+        /// </summary>
+        [Fact]
+        public void RenamingAFolderLeavesTheFilesOfASiblingWithTheSamePrefix()
+        {
+            string config = ShellConfig.With(this.folder, "UIFramework", "ObjectStore", "EditCommands");
+            StandardUIFramework.GetMainForm();
+            using (var framework = new SyritiaComponentFramework(config, Path.Combine(this.folder, "user.config")))
+            {
+                var watcher = new CallRecorder<IDeviceWatcher>(new Dictionary<string, object> { ["GetAllDevices"] = new ReadOnlyCollection<FullDeviceInfo>(new List<FullDeviceInfo>()) });
+                var online = new CallRecorder<IOnlineDevices>(new Dictionary<string, object> { ["get_AllDeviceWatcher"] = watcher.Instance });
+                framework.Add(new AtomsServicesComponent(null, online.Instance), "AtomsServices");
+                Assembly.Load("BelneVel.AtomsImpl");
+                framework.Init();
+                var store = framework.GetService<IObjectStore>();
+                store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+                var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+                var krc1 = Controller(store, "KRC1");
+                cell.DeviceControllers.Add(krc1);
+                var own = this.AddFile(store, krc1, @"R1\A\Own.src");
+                var sibling = this.AddFile(store, krc1, @"R1\AB\Sibling.src");
+                string siblingPath = sibling.ArchiveFolderPath;
+
+                using (var files = View("DocumentViewProvider", framework))
+                {
+                    var folderA = Find(files, files.GetNodeObject(store.Solution.WorkingProject), "A");
+                    Assert.NotNull(folderA);
+                    files.SetDisplayName(folderA, "C");
+                }
+
+                Assert.Contains(@"\C\", own.ArchiveFolderPath);
+                Assert.Equal(siblingPath, sibling.ArchiveFolderPath);
+                Assert.Equal(@"KRC:\R1\AB\Sibling.src", sibling.Manifest.ActionParameter);
+                store.Solution.Close();
+            }
+        }
+
         private const string SolutionViewSections =
             "<section name=\"Syritia.UIFramework.ControlBars\" type=\"Syritia.Internal.ConfigurationSectionHandler, Syritia.Components\" />"
             + "<section name=\"Syritia.ObjectStoreUI.SolutionViews\" type=\"Syritia.Internal.ConfigurationSectionHandler, Syritia.Components\" />";
@@ -177,6 +218,32 @@ namespace Shell.Tests
             controller.ControllerType = "KR C4 SR";
             controller.FirmwareVersion = "8.6.5";
             return controller;
+        }
+
+        /// <summary>A file added to the controller as the add command adds it, at the given path below its KRC folder.</summary>
+        private IExternalFile AddFile(IObjectStore store, IDeviceController controller, string path)
+        {
+            string source = Path.Combine(this.folder, Path.GetFileName(path));
+            File.WriteAllText(source, "DEF Main()\nEND");
+            var command = CommandProvider.GetInstance(store).GetCommand<IAddExternalFileCommand>();
+            command.Execute(controller, new ExternalFileManifest("File", "Copy", @"KRC:\" + path, null, null, null), source, @"KRC\" + path);
+            return command.CreatedFile;
+        }
+
+        /// <summary>The first node below the given one, depth first, shown with the given name; each node is shown as the tree shows it.</summary>
+        private static NodeObject Find(LandaliaTreeBaseViewProvider provider, NodeObject node, string name)
+        {
+            foreach (NodeObject child in provider.GetChildren(node))
+            {
+                provider.NodeAdded(child, null, null);
+                NodeObject found = provider.GetDisplayName(child) == name ? child : Find(provider, child, name);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+
+            return null;
         }
 
         private static LandaliaTreeBaseViewProvider View(string name, SyritiaComponentFramework framework)
