@@ -188,6 +188,17 @@ namespace Shell.Tests
             }
         }
 
+        /// <summary>
+        /// The files view's jump resolver answers a link that is no archive file, such as a web address, with false, so
+        /// the framework can ask the next resolver.
+        /// </summary>
+        [Fact]
+        public void FileJumpResolverDeclinesAWebAddress()
+        {
+            var resolver = (IJumpResolver)Activator.CreateInstance(Type.GetType("BelneVel.TreeViews.StructureProviders.FileJumpResolver, BelneVel.TreeViews", true), true);
+            Assert.False(resolver.CanJump(new Uri("http://example.com/help.htm")));
+        }
+
         private const string SolutionViewSections =
             "<section name=\"Syritia.UIFramework.ControlBars\" type=\"Syritia.Internal.ConfigurationSectionHandler, Syritia.Components\" />"
             + "<section name=\"Syritia.ObjectStoreUI.SolutionViews\" type=\"Syritia.Internal.ConfigurationSectionHandler, Syritia.Components\" />";
