@@ -69,10 +69,11 @@ namespace BelneVel.Dtms.Base.Ethernet
           // The bytes are read in host order, which is little-endian on Windows and matches what
           // IPAddress(long) expects.
           return new IPAddress(BitConverter.ToUInt32(structure.data, 0));
-        // Family 10 only yields an IPAddress built from the first 8 bytes of data through the long
-        // constructor.
+        // Family 10 is read as a sockaddr_in6, whose 16 address bytes start at offset 8.
         case 10:
-          return new IPAddress(BitConverter.ToInt64(structure.data, 0));
+          var bytes = new byte[16];
+          Marshal.Copy(IntPtr.Add(address, 8), bytes, 0, 16);
+          return new IPAddress(bytes);
         default:
           return null;
       }
