@@ -180,6 +180,7 @@ namespace BelneVel.Dtms.Base.Ethernet {
                                                         IsBackground = true
                                                       };
             thread.Start();
+            new Thread(this.ProcessPackets) { IsBackground = true }.Start();
           }
           else {
             // The handle is released when binding fails, so IsOpen turns false again.
@@ -295,7 +296,10 @@ namespace BelneVel.Dtms.Base.Ethernet {
           if (ReadFile(this.FileHandle, data, MaxPacketLength, out read, 0) && read > 0) {
             var packet = new byte[read];
             Array.Copy(data, packet, read);
-            this.Queue.Add(packet);
+            lock (this.Queue) {
+              this.Queue.Add(packet);
+            }
+
             this.DataReceived.Set();
           }
         }
@@ -315,7 +319,11 @@ namespace BelneVel.Dtms.Base.Ethernet {
 
           // Packets go out in arrival order; one is removed only after its handlers have run.
           while (this.Queue.Count > 0) {
-            var data = this.Queue[0];
+            byte[] data;
+            lock (this.Queue) {
+              data = this.Queue[0];
+            }
+
             if (this.Process(data)) {
               if (this.PacketReceived != null) {
                 // Handler exceptions are traced so one failing subscriber does not stop the queue.
@@ -328,7 +336,9 @@ namespace BelneVel.Dtms.Base.Ethernet {
               }
             }
 
-            this.Queue.RemoveAt(0);
+            lock (this.Queue) {
+              this.Queue.RemoveAt(0);
+            }
           }
         }
       }
@@ -389,8 +399,8 @@ namespace BelneVel.Dtms.Base.Ethernet {
       Version DriverVersion {
       get {
         var file = CreateFile(DriverFileName, GENERIC_READ + GENERIC_WRITE, 0, 0, OPEN_EXISTING, FILE_FLAG_NORMAL, 0);
-        // See the note on CreateFile failure: only a zero handle is treated as no driver.
-        if (file == IntPtr.Zero) {
+        // A zero or INVALID_HANDLE_VALUE (-1) handle is treated as no driver.
+        if (file == IntPtr.Zero || file == new IntPtr(-1)) {
           return null;
         }
 
