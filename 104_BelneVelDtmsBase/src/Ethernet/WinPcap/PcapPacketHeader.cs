@@ -8,6 +8,8 @@ namespace BelneVel.Dtms.Base.Ethernet.WinPcap
     {
         public int timeval;
 
+        public int timeval_usec;
+
         /// <summary>
         /// Bytes actually captured; this may be less than length, the frame's size on the wire.
         /// </summary>

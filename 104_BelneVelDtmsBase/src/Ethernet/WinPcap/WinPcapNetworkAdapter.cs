@@ -234,9 +234,9 @@ namespace BelneVel.Dtms.Base.Ethernet.WinPcap
                         var h = Convert<PcapPacketHeader>(result.Header);
 
                         // Copy the data into a managed byte array
-                        var data = new byte[h.length];
+                        var data = new byte[h.caplen];
                         // Copied out because the driver buffer is only valid until the next read.
-                        Marshal.Copy(result.Data, data, 0, h.length);
+                        Marshal.Copy(result.Data, data, 0, h.caplen);
 
                         // Only frames that EthernetHelper.Process accepts are queued and
                         // signalled.
