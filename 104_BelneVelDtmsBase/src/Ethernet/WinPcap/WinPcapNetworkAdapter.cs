@@ -242,7 +242,10 @@ namespace BelneVel.Dtms.Base.Ethernet.WinPcap
                         // signalled.
                         if (EthernetHelper.Process(this, data))
                         {
-                            queue.Add(data);
+                            lock (queue)
+                            {
+                                queue.Add(data);
+                            }
 
                             received.Set();
                         }
@@ -263,11 +266,17 @@ namespace BelneVel.Dtms.Base.Ethernet.WinPcap
 
                 while (queue.Count > 0)
                 {
+                    byte[] packet;
+                    lock (queue)
+                    {
+                        packet = queue[0];
+                    }
+
                     try
                     {
                         // Handler exceptions are traced and swallowed so that one failing
                         // subscriber does not stop delivery.
-                        PacketReceived?.Invoke(this, new RawNetworkPacketReceivedEventArgs(queue[0]));
+                        PacketReceived?.Invoke(this, new RawNetworkPacketReceivedEventArgs(packet));
                     }
                     catch (Exception e)
                     {
@@ -276,7 +285,10 @@ namespace BelneVel.Dtms.Base.Ethernet.WinPcap
 
                     // Removed only after the handler has run, so queue[0] is always the oldest
                     // pending packet.
-                    queue.RemoveAt(0);
+                    lock (queue)
+                    {
+                        queue.RemoveAt(0);
+                    }
                 }
             } while (monitorPacketsToken != null && !monitorPacketsToken.IsCancellationRequested);
         }
