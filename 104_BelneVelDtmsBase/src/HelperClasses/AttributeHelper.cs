@@ -428,7 +428,7 @@ namespace BelneVel.Dtms.Base.HelperClasses
                 throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "{0} has no constructor of type ({1})", typeof(descriptionType).Name, pi.PropertyType.Name));
             }
 
-            if (!typeof(descriptionType).IsAssignableFrom(pi.PropertyType))
+            if (!constructor.GetParameters()[0].ParameterType.IsAssignableFrom(pi.PropertyType))
             {
                 throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "{0}.{1} cannot be casted to {2}", member.ToString(), propertyName, typeof(descriptionType).Name));
             }
