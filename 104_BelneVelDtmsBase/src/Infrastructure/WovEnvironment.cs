@@ -48,7 +48,7 @@ namespace BelneVel.Dtms.Base.Infrastructure
       // HINWEIS: exakter Vergleich, da die Angaben als Ausführungsbedingungen zu 
       // verstehen sind, also z.B. KR C2; KR C3 => Beide Versionen erlaubt!
       if (!String.IsNullOrEmpty(this.Robot)
-          && !IsEnvironmentValueEnable(environment.Robot, this.Robot, true))
+          && (environment.Robot == null || !IsEnvironmentValueEnable(this.Robot, environment.Robot, true)))
       {
         return false;
       }
@@ -62,7 +62,7 @@ namespace BelneVel.Dtms.Base.Infrastructure
       }
 
       if (!String.IsNullOrEmpty(this.Controller)
-          && !IsEnvironmentValueEnable(environment.Controller, this.Controller, true))
+          && (environment.Controller == null || !IsEnvironmentValueEnable(this.Controller, environment.Controller, true)))
       {
         return false;
       }
@@ -160,7 +160,7 @@ namespace BelneVel.Dtms.Base.Infrastructure
       string[] splitted = values.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
       foreach (string s in splitted)
       {
-        if (compareExactly && string.Equals(s.ToLower(), expectedLower)
+        if (compareExactly && string.Equals(s.Trim().ToLower(), expectedLower)
             || !compareExactly && expectedLower.Contains(s.ToLower()))
         {
           return true;
