@@ -104,7 +104,9 @@ namespace BelneVel.Dtms.Base.Invokation
                 if (!returned)
                 {
                     // The timed-out call may still finish later. The worker holds the old event it
-                    // captured, so its late Set cannot satisfy the next call's wait.
+                    // captured, so its late Set cannot satisfy the next call's wait. A call signal the
+                    // worker has not picked up yet is consumed, so the worker never runs this call later.
+                    CallEvent.WaitOne(0);
                     ReturnEvent = DebugableEvent.CreateAutoResetEvent(false, "method returned");
                     throw new TimeoutException("The call of " + method.Name + " has timed out after " + stopWatch.ElapsedMilliseconds + " ms.");
                 }
