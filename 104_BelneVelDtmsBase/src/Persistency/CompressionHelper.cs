@@ -17,7 +17,7 @@ namespace BelneVel.Dtms.Base.Persistency
 
       foreach (var fileName in Directory.GetFiles(directory))
       {
-        string relativePath = fileName.Substring(baseDirectory.Length + 1);
+        string relativePath = fileName.Substring(baseDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Length + 1);
 
         using (MemoryStream ms = new MemoryStream())
         {
@@ -66,6 +66,7 @@ namespace BelneVel.Dtms.Base.Persistency
       {
         string fileName = br.ReadString();
         string dstFileName = GetTargetPath(directory, fileName);
+        Directory.CreateDirectory(Path.GetDirectoryName(dstFileName));
 
         FileAttributes attributes = (FileAttributes)br.ReadInt32();
         long ticksCreated = br.ReadInt64();
@@ -78,6 +79,7 @@ namespace BelneVel.Dtms.Base.Persistency
         {
           byte[] buffer = StreamHelper.ReadByteArray(br).Unzip();
           targetFile.Write(buffer, 0, size);
+          targetFile.SetLength(size);
         }
 
         File.SetAttributes(dstFileName, attributes);
