@@ -90,7 +90,7 @@ namespace BelneVel.Dtms.Base.Topology.Validators
                 }
 
                 // Any port other than port-001, including an unknown name, fails here.
-                if (new Version(controllerVersion) < new Version("8.7.1") && pc.PartnerPortName != Constants.Port1)
+                if (!CheckIsVersionAtLeast871(controllerVersion) && pc.PartnerPortName != Constants.Port1)
                 {
                     return false;
                 }
