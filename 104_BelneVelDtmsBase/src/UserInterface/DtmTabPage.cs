@@ -250,6 +250,7 @@ namespace BelneVel.Dtms.Base.UserInterface
                 if (prev != null)
                 {
                     control.Left = prev.Right + 20;
+                    top = ((Control)prev).Top;
                 }
                 else
                 {
@@ -301,9 +302,9 @@ namespace BelneVel.Dtms.Base.UserInterface
             Control prev = null;
             foreach (Control item in dtmControls)
             {
-                if (first)
+                if (first && item is IDtmSimpleControl)
                 {
-                    if (prev == null)
+                    if (!(prev is IDtmSimpleControl))
                     {
                         item.Left = 0;
                     }
