@@ -185,7 +185,7 @@ namespace BelneVel.Dtms.Base.UserInterface{
             {
                 if (modified == value) return;
                 modified = value;
-                this.Invoke(OnModifiedChanged);
+                ((IExceptionLogger)this).Fire(OnModifiedChanged);
             }
         }
 
