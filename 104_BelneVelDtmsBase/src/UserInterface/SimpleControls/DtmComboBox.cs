@@ -71,7 +71,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
             {
                 oldValue = OldValue;
             }
-            else if (TranslationTable.ContainsKey(OldValue))
+            else if (OldValue != null && TranslationTable.ContainsKey(OldValue))
             {
                 oldValue = TranslationTable[OldValue];
             }
@@ -264,6 +264,8 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
 
                 ComboBox.SelectedItem = translatedValue;
                 UpdateIsValid();
+                if (ValidationCallback != null)
+                    ValidateCallbacks();
 
                 if (OnChanged != null)
                     OnChanged(this, System.EventArgs.Empty);
@@ -391,7 +393,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
             object value = SelectedItem;
 
             // Store old value in store variable
-            if (value.ToString() == VoidValue)
+            if (value != null && value.ToString() == VoidValue)
                 value = null;
 
             // Captured before the reset, so listeners are told again below when there were pending
@@ -399,7 +401,7 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
             bool modified = Modified;
 
             Property.SetValue(Instance, value, null);
-            OldValue = value;
+            OldValue = value ?? VoidValue;
             Modified = false;
 
             // Inform others
