@@ -53,8 +53,9 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
       if (property == null)
         throw new ArgumentNullException("property");
 
-      // A null property value makes ToString throw a NullReferenceException.
-      Value = property.GetValue(instance, null).ToString();
+      // A null property value is shown as an empty string.
+      object propertyValue = property.GetValue(instance, null);
+      Value = propertyValue == null ? string.Empty : propertyValue.ToString();
     }
 
     public event EventHandler OnChanged;
