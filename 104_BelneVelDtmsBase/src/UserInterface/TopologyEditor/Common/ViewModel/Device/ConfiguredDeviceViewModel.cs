@@ -56,17 +56,22 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Devic
 
         /// <summary>
         /// Port changes are applied while the DTM parameter access is held. If a port throws,
-        /// ReleaseParameterAccess is never reached.
+        /// ReleaseParameterAccess is still reached.
         /// </summary>
         public void ApplyChanges()
         {
             this.DeviceDtm.WaitForParameterAccess();
-            foreach (var port in this.AvailablePorts.Where(p => p.Modified))
+            try
             {
-                port.ApplyChanges();
+                foreach (var port in this.AvailablePorts.Where(p => p.Modified))
+                {
+                    port.ApplyChanges();
+                }
             }
-
-            this.DeviceDtm.ReleaseParameterAccess(true);
+            finally
+            {
+                this.DeviceDtm.ReleaseParameterAccess(true);
+            }
         }
 
         #endregion
