@@ -33,6 +33,10 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Port
         private void PortIdentificationPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             this.FirePropertyChanged(e.PropertyName);
+            if (e.PropertyName == nameof(IPortIdentification.PortName))
+            {
+                this.FirePropertyChanged(nameof(this.Name));
+            }
         }
 
         #endregion
