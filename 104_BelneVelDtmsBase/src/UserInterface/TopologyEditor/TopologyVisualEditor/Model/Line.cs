@@ -140,12 +140,13 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.M
         }
         
         /// <summary>
-        /// Unlike the X check this assumes Start.Y &lt;= End.Y; for a line drawn upward the range
-        /// is empty unless Start.Y equals End.Y.
+        /// Like the X check this orders the ends by min/max; unlike it, both bounds are inclusive.
         /// </summary>
         public bool IsYCoordinateInRange(double y)
         {
-            return Start.Y <= y && y <= End.Y;
+            var from = Math.Min(Start.Y, End.Y);
+            var to = Math.Max(Start.Y, End.Y);
+            return from <= y && y <= to;
         }
 
         /// <summary>
