@@ -42,9 +42,9 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.M
             {
                 var lineA = lineGroup[i];
 
-                // j starts at i rather than 1, so segment i of this route is only compared with
-                // segments at the same or later index of the other route.
-                for (var j = i; j < lineRoute.lineGroup.Count - 1; j++)
+                // j starts at 1, so segment i of this route is compared with every inner segment
+                // of the other route.
+                for (var j = 1; j < lineRoute.lineGroup.Count - 1; j++)
                 {
                     var lineB = lineRoute.lineGroup[j];
 
