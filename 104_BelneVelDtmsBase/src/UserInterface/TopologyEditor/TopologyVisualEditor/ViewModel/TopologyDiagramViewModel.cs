@@ -145,9 +145,9 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.V
                 return;
             var portFrom = linkdata.PortFrom;
             var portTo = linkdata.PortTo;
-            // Same end-swapping rule as in InsertLink, so this clears the same port that
-            // InsertLink set.
-            if (!portTo.OwnerDevice.IsAlwaysAvailable)
+            // Applies InsertLink's end-swapping rule only where the stored ends do not already
+            // follow it, so this clears the same port that InsertLink set.
+            if (!portTo.OwnerDevice.IsAlwaysAvailable && portFrom.OwnerDevice.IsAlwaysAvailable)
                 portFrom = Interlocked.Exchange<IDevicePortViewModel>(ref portTo, portFrom);
             portFrom.PartnerPortOffline = (IDevicePortViewModel)null;
             base.DeleteLink(linkdata);
