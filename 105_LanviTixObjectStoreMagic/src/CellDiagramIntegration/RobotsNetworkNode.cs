@@ -185,8 +185,8 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
                 }
 
                 // OriginalObject always returns RobotNetwork, so this check reaches the network's
-                // component directly and throws if that component is null.
-                if (this.OriginalObject is IRobotNetwork originalObject && originalObject.Component.IsValid)
+                // component directly; a network with no component yet still returns its name.
+                if (this.OriginalObject is IRobotNetwork originalObject && (originalObject.Component == null || originalObject.Component.IsValid))
                 {
                     return originalObject.Name;
                 }
