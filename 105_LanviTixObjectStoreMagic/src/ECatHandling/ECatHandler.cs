@@ -517,6 +517,7 @@ namespace LanviTix.ObjectStoreMagic.ECatHandling
                 else if (archiveFile.Exists)
                 {
                         archiveFile.Copy(vcmFile, false, true);
+                        vcmFile.Refresh();
                         path = vcmFile.FullName;
                 }
                 else
