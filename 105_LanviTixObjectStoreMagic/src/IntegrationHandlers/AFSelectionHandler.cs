@@ -17,7 +17,7 @@ namespace LanviTix.ObjectStoreMagic.IntegrationHandlers
     /// </summary>
     [Export(typeof(IAfSelectionHandler))]
     [Export(typeof(IPlugin))]
-    public class AfSelectionHandler : IPlugin
+    public class AfSelectionHandler : IPlugin, IAfSelectionHandler
     {
         private readonly ISelectionManager selectionManager;
         private readonly IUIFramework2 uiFramework;
