@@ -1280,7 +1280,7 @@ namespace LanviTix.ObjectStoreMagic
 
 			// The controller stays when any other component still references it through its
 			// controller path property.
-			if (application.World.Components.Any(c => c != simComponent && deviceController.Equals(c.GetProperty(WoVDeviceControllerSystemPathPropertyName)?.Value)))
+			if (application.World.Components.Any(c => c != simComponent && deviceController.Equals(c.GetDomainObject<IDeviceController>(WoVDeviceControllerSystemPathPropertyName))))
 			{
 				// other component relies on the controller, no need to remove it.
 				return;
