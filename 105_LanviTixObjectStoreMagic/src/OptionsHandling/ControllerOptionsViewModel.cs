@@ -250,10 +250,15 @@ namespace LanviTix.ObjectStoreMagic.OptionsHandling
         private void SelectDeviceController(object selectedObject)
         {
             selectedDeviceController = GetSelectedDeviceController(selectedObject);
-            // A null selection keeps the lists from the previous controller, but
-            // selectedDeviceController is already null at this point. A later add or delete would
-            // then dereference null.
-            if (selectedDeviceController == null) { return; }
+            // A null selection clears the lists from the previous controller, so no add or delete
+            // can be started without a selected controller.
+            if (selectedDeviceController == null)
+            {
+                ControllerOptions.Clear();
+                CandidatesToInstall.Clear();
+                Refresh();
+                return;
+            }
 
             ControllerOptions.Clear();
 
