@@ -172,7 +172,7 @@ namespace LanviTix.ObjectStoreMagic.ProjectObjectsMediators
             // Direct match
             return allProperties.FirstOrDefault(p => p.Name.Equals(dynamicTransformationVariable.Name, StringComparison.InvariantCultureIgnoreCase))
                 // Now an alternative matching by comparing names without blank spaces, underscores and hyphens
-                ?? allProperties.FirstOrDefault(p => ModifyItemStringEqualitly(p.Name).Equals(dynamicTransformationVariable.Name, StringComparison.InvariantCultureIgnoreCase));
+                ?? allProperties.FirstOrDefault(p => ModifyItemStringEqualitly(p.Name).Equals(ModifyItemStringEqualitly(dynamicTransformationVariable.Name), StringComparison.InvariantCultureIgnoreCase));
         }
 
         /// <summary>
