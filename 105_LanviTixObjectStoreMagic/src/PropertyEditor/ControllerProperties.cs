@@ -254,7 +254,7 @@ namespace LanviTix.ObjectStoreMagic.PropertyEditor
             // Offers only configured versions whose major.minor match the controller's. For
             // example, with controller 8.6.1 and configured 8.6.3 and 8.7.0, only "8.6.3" is
             // offered. An empty or unparsable version gives an empty list.
-            if (!string.IsNullOrEmpty(deviceController.FirmwareVersion))
+            if (!string.IsNullOrEmpty(deviceController?.FirmwareVersion))
             {
                 if (Version.TryParse(deviceController.FirmwareVersion, out var controllerVersion))
                 {
