@@ -413,8 +413,8 @@ namespace LanviTix.ObjectStoreMagic.SimObjectsHelpers
         }
 
         /// <summary>
-        /// Last-resort choice when no exact variant exists; warns the user and returns null only
-        /// when there is no machine reference.
+        /// Last-resort choice when no exact variant exists; warns the user and returns null when
+        /// there is no machine reference or no variant to fall back to.
         /// </summary>
         private IKinematicMachine EmitOwnCompatibleVariant(IDeviceController controller, IKinematicMachineReference machineReference)
         {
@@ -463,12 +463,15 @@ namespace LanviTix.ObjectStoreMagic.SimObjectsHelpers
             }
 
             // Final fallback ignores generation and type for the voltage match, then takes the
-            // first generation/type match; throws if no variant matches generation and type
+            // first generation/type match; returns null if no variant matches generation and type
             // either.
             reference =
                 reference ??
                 machineReference.Variants.FirstOrDefault(v => v.SupplyVoltage == preferredVoltage) ??
-                variants.First();
+                variants.FirstOrDefault();
+
+            if (reference == null)
+                return null;
 
             messageService.AppendMessage(
                 $"Use variant with version '{reference.FirmwareVersion}', generation '{reference.ControllerGeneration}', type '{reference.FirmwareType}' and voltage '{reference.SupplyVoltage}'.",
