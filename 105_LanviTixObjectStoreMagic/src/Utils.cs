@@ -382,14 +382,14 @@ namespace LanviTix.ObjectStoreMagic
 
 		/// <summary>
 		/// Mirrors GetLoadData: mass is converted back to canonical units and inertia is stored as
-		/// WPR angles.
+		/// its X, Y, Z values.
 		/// </summary>
 		internal static void SetLoadData(this IPropertyContainer robotFrame, LoadData loadData)
 		{
 			IProperty massProperty = GetOrCreateProperty<double>(robotFrame, "Mass");
 			massProperty.Value = massProperty.Unit?.ConvertToCanonical(loadData.Mass) ?? loadData.Mass;
 			GetOrCreateProperty<Matrix>(robotFrame, "CenterOfGravity").Value = loadData.MassCenterPoint.ToMatrix();
-			GetOrCreateProperty<Vector3>(robotFrame, "Inertia").Value = loadData.Inertia.ToMatrix().GetWPR();
+			GetOrCreateProperty<Vector3>(robotFrame, "Inertia").Value = new Vector3(loadData.Inertia.X, loadData.Inertia.Y, loadData.Inertia.Z);
 		}
 
 		internal static void SetWoVSystemPath(this IPropertyContainer container, IDomainObject domainObject, string propertyName = "WoVSystemPath")
