@@ -105,8 +105,8 @@ namespace BelneVel.BasisTech.InlineForms.Analog
 			this.listField.Value = this.Channel;
 
 			this.InlineFormGenerator.AddLabel("=");
-			// The value field accepts 0.0 to 1.0; loaded values are not clamped here.
-			this.valueField = this.InlineFormGenerator.AddRealField(ValueString, 0.0, 1.0, this.Value, this.OnValueChanged);
+			// The value field accepts -1.0 to 1.0; loaded values are not clamped here.
+			this.valueField = this.InlineFormGenerator.AddRealField(ValueString, -1.0, 1.0, this.Value, this.OnValueChanged);
 
 			this.SoftKeyBars["Default"].Show();
 			return this.InlineFormGenerator.GenerateControl(this.Resources.GetString("Anout"));
