@@ -350,16 +350,14 @@ namespace BelneVel.BasisTech.InlineForms.Comments
 
             if (parameters.ContainsKey("5"))
             {
-                // Only the name from key "5" is encoded here. The content from key "7" is taken
-                // over without encoding.
+                // The name from key "5" is encoded here, as is the content from key "7".
                 newParameters.Add(NameString, parameters["5"].EncodeParameter());
             }
 
             if (parameters.ContainsKey("7"))
             {
-                // The content is added as is. Later readers decode it, so it is expected to be in
-                // encoded form already.
-                newParameters.Add(ContentString, parameters["7"]);
+                // The content is encoded, because later readers decode it.
+                newParameters.Add(ContentString, parameters["7"].EncodeParameter());
             }
 
             return newParameters;
