@@ -648,7 +648,7 @@ namespace BelneVel.BasisTech.InlineForms.ControlStructure
             }
             if (operand.IsFreeText)
             {
-              return true;
+              continue;
             }
 
             try
@@ -1266,6 +1266,9 @@ namespace BelneVel.BasisTech.InlineForms.ControlStructure
             case "CYCFLAG":
               indexName.Value = GetNameOfCycflag(newValue);
               break;
+            case "TIMER":
+              indexName.Value = GetNameOfTimer(newValue);
+              break;
             case "FLAG":
               indexName.Value = GetNameOfFlag(newValue);
               break;
@@ -1386,6 +1389,7 @@ namespace BelneVel.BasisTech.InlineForms.ControlStructure
               break;
             case "TIMER":
               indexValue.Max = 64;
+              indexName.Value = GetNameOfTimer(indexValue.Value);
               break;
             case "FLAG":
               indexValue.Max = 1024;
