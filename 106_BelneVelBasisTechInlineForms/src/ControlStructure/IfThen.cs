@@ -250,6 +250,16 @@ namespace BelneVel.BasisTech.InlineForms.ControlStructure
 
     protected override bool CanCloseInlineForm()
     {
+      if (OpenReason.OpenAction == OpenActions.New && HasAbortCondition)
+      {
+        InlineFormGenerator.UpdatePendingInputs();
+
+        if (!InlineFormGenerator.CheckInlineformForErrorsAndWriteMessage(Messages) || !CtrlStructParams.Validate(Variables))
+        {
+          return false;
+        }
+      }
+
       return true;
     }
 
