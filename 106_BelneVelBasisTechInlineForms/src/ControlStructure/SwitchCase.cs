@@ -506,11 +506,11 @@ namespace BelneVel.BasisTech.InlineForms.ControlStructure
         {
             foreach (KeyValuePair<string, string> kvp in this.Cases)
             {
-                string[] enums = kvp.Value.Split(',');
+                string[] enums = kvp.Value.Split(',').Select(e => e.Trim()).ToArray();
                 foreach (var oneEnum in enums)
                 {
                     int i;
-                    // The enum element is not trimmed, so " #A" after a comma fails the '#' test;
+                    // Each trimmed enum element must start with '#';
                     // whole numbers are also allowed.
                     if (!oneEnum.StartsWith("#") && !int.TryParse(oneEnum, out i))
                     {
