@@ -4,6 +4,7 @@ namespace BelneVel.BasisTech.InlineForms.Declarations
 
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
 
     using BelneVel.BasisTech.InlineForms.Helper;
@@ -382,9 +383,9 @@ namespace BelneVel.BasisTech.InlineForms.Declarations
 
             if (this.IsRealVar)
             {
-                // string.Format uses the current culture, so in a locale with a comma decimal
-                // separator 1.5 is written as "1,5".
-                statements.Add(new StatementGeneral { Stuff = string.Format("{0}={1}", VarName, this.RealVarValue) });
+                // string.Format uses the invariant culture, so 1.5 is always written as "1.5"
+                // whatever the locale.
+                statements.Add(new StatementGeneral { Stuff = string.Format(CultureInfo.InvariantCulture, "{0}={1}", VarName, this.RealVarValue) });
             }
 
             if (this.IsCharVar)
