@@ -56,9 +56,8 @@ namespace BelneVel.BasisTech.InlineForms.Helper
                 lineText = module.GetLine(l);
 
                 // Reaching a DEF line ends the search: declarations above it belong to another
-                // routine. This also matches any line beginning with DEF, such as DEFFCT or
-                // DEFDAT.
-                if (lineText.ToUpper().TrimStart().StartsWith("DEF"))
+                // routine. This matches the keywords DEF, DEFFCT and DEFDAT.
+                if (Regex.IsMatch(lineText, "^\\s*(DEF|DEFFCT|DEFDAT)\\b", RegexOptions.CultureInvariant | RegexOptions.IgnoreCase))
                 {
                     varType = "NOTSUPPORTED";
                     return false;
