@@ -131,15 +131,15 @@ namespace BelneVel.BasisTech.InlineForms.HopStructureParameter
         public void AddParameters(InlineFormParameters ilfParams)
         {
             ilfParams.AddOrChangeWithEncode(TriggerDataParamIdentifier, this.DisplayName);
-            // The loop stops at the first missing "Trigger i". Actions must be numbered without
-            // gaps. If "Trigger 2" was removed, "Trigger 3" and later are not saved, even though
-            // InitializeWithParams would read them.
+            // A missing "Trigger i" is skipped, so gaps in the numbering are allowed. If
+            // "Trigger 2" was removed, "Trigger 3" and later are still saved, as
+            // InitializeWithParams reads each index on its own.
             for (int i = 1; i <= 8; i++)
             {
                 var trigger = $"Trigger {i}";
                 if (!this.triggerActionDict.ContainsKey(trigger))
                 {
-                    break;
+                    continue;
                 }
 
                 ilfParams.AddOrChangeWithEncode(string.Format(TriggerParamIdentifier, i), trigger);
@@ -256,7 +256,7 @@ namespace BelneVel.BasisTech.InlineForms.HopStructureParameter
 
             // Before the parameter list has been generated the list field is missing. In that case
             // the action is added but not shown.
-            var triggerList = this.triggerGroup.GetChildByName(BelneVelActionDataTriggerList) as InlineFormListField;
+            var triggerList = this.triggerGroup?.GetChildByName(BelneVelActionDataTriggerList) as InlineFormListField;
             if (triggerList != null)
             {
                 triggerList.Value = name;
@@ -747,6 +747,7 @@ namespace BelneVel.BasisTech.InlineForms.HopStructureParameter
                 else 
                 {
                     this.triggerActionDict[this.actualTriggerItem].CallMethod = newValue;
+                    this.SettingsHaveBeenChanged = true;
                     return;
                 }
             }
