@@ -487,6 +487,10 @@ namespace BelneVel.BasisTech.InlineForms.Logics
         protected override Control OnDisplayInlineForm(InlineFormParameters parameters, params object[] transferParameters)
         {
             additionalChanges = new InlineFormParameters();
+            outField = null;
+            outNameField = null;
+            stateField = null;
+            pulseTimeField = null;
             InitialiseProperties(parameters);
 
             AddTriggerWhenLabel();
@@ -581,10 +585,10 @@ namespace BelneVel.BasisTech.InlineForms.Logics
                     }
                     Type = TriggerType.Func;
 
-                    // TRIGGER_FUNCTION writes "triggertype" as "2", the same code as Assign, while
-                    // Type is set to Func. The Type assignments in this method change this
-                    // instance, not the migrated parameters.
-                    migratedParameters.Add("triggertype", "2");
+                    // TRIGGER_FUNCTION writes "triggertype" as "3", the code of Func. The Type
+                    // assignments in this method change this instance, not the migrated
+                    // parameters.
+                    migratedParameters.Add("triggertype", "3");
                     break;
             }
 
@@ -612,7 +616,7 @@ namespace BelneVel.BasisTech.InlineForms.Logics
             delayFieldFunc = InlineFormGenerator.AddTextField("Landalia.DelayFunc", DelayFunc, OnDelayFuncChanged);
             delayFieldFunc.Label = "DELAY=";
             delayFieldFunc.Unit = "ms";
-            delayFieldFunc.IsEnabled = false;
+            delayFieldFunc.IsEnabled = true;
 
             if (delayIsInt)
             {
