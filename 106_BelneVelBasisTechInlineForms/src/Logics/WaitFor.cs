@@ -351,7 +351,7 @@ namespace BelneVel.BasisTech.InlineForms.Logics
                 InlineFormGenerator.AddLabel(WaitForRightRoundBracketParamIdentifier + term.Key, ")");
             }
 
-            InlineFormGenerator.AddListField(WaitForContParamIdentifier, contDictionary, OnContChanged);
+            InlineFormGenerator.AddListField(WaitForContParamIdentifier, contDictionary, OnContChanged).Value = IsCont ? "CONT" : "NOCONT";
         }
 
         private void DeleteAction(object[] obj)
@@ -370,7 +370,8 @@ namespace BelneVel.BasisTech.InlineForms.Logics
         {
             if (field.Key.StartsWith(WaitLogicTermParamIdentifier))
             {
-                for (var i = 4; i >= 0; i--)
+                var fieldCount = 4 + WaitForParams.Terms.Where(t => t.Key == field.Key.Replace(WaitLogicTermParamIdentifier, string.Empty)).SelectMany(t => t.Operands).Sum(o => o.Operand != OperandType.None ? 2 : 1);
+                for (var i = fieldCount - 1; i >= 0; i--)
                 {
                     InlineFormGenerator.RemoveIlfField(focusIndex + i);
                 }
@@ -715,6 +716,8 @@ namespace BelneVel.BasisTech.InlineForms.Logics
             op.AddIntField(WaitForIndexParamIdentifier + operand.Key, 1, numInOut, operand.Index, OnIndexFieldChanged);
             var textField = op.AddTextField(WaitForIndexNameParamIdentifier + operand.Key, operand.IndexName, OnIndexNameFieldChanged);
             textField.IsEnabled = UserAccess.HasRights(CanChangeIoNameString);
+            var condField = op.AddTextField(WaitForConditionParamIdentifier + operand.Key, operand.Condition, OnConditionFieldChanged);
+            condField.IsVisible = operand.IsUserList;
 
             if (operand.Operand != OperandType.None)
             {
@@ -1009,6 +1012,9 @@ namespace BelneVel.BasisTech.InlineForms.Logics
                         case "CYCFLAG":
                             longText.Value = GetNameOfCycflag(newValue);
                             break;
+                        case "TIMER":
+                            longText.Value = GetNameOfTimer(newValue);
+                            break;
                         case "FLAG":
                             longText.Value = GetNameOfFlag(newValue);
                             break;
@@ -1128,6 +1134,7 @@ namespace BelneVel.BasisTech.InlineForms.Logics
                             break;
                         case "TIMER":
                             index.Max = 64;
+                            longText.Value = GetNameOfTimer(index.Value);
                             break;
                         case "FLAG":
                             index.Max = 1024;
