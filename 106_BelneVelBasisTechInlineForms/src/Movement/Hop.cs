@@ -169,7 +169,7 @@ namespace BelneVel.BasisTech.InlineForms.Movement
                     TransferVelocityParameterIdentifier,
                     Configuration.GetValue<double>("BelneVel.Techhandler.MovementBasics.MovementBase.VelocityPath.Min", 0.001) * VelocityUnit.Factor,
                     this.velocityMachine * 5 * VelocityUnit.Factor,
-                    TransferVelocity,
+                    MovementBehaviour.IsCartesian ? TransferVelocity * VelocityUnit.Factor : TransferVelocity,
                     OnTransferVelocityChanged);
             transferVelocityField.Label = "Vel_Transfer=";
             transferVelocityField.Step = Configuration.GetValue<double>("BelneVel.Techhandler.MovementBasics.MovementBase.VelocityPath.Step", 0.01) * VelocityUnit.Factor;
@@ -574,19 +574,35 @@ namespace BelneVel.BasisTech.InlineForms.Movement
 
         protected override bool CanOpenInlineForm()
         {
-            // The firmware version string must have at least three dot-separated parts, or the
-            // indexing throws. The first three parts are joined without dots and read as one
-            // number, so "8.6.4" becomes 864, which passes the check.
+            // The first three dot-separated parts of the firmware version are compared one by one
+            // with 8.6.4. Missing parts count as 0.
             string[] firmwareVersion = AtomsServices.LocalDeviceController.FirmwareVersion.Split('.');
-            // The joined digits must fit a 16-bit integer. Extra digits change the value, because
-            // "8.6.10" gives 8610.
-            if (Convert.ToInt16(firmwareVersion[0] + firmwareVersion[1] + firmwareVersion[2]) < 864)
+            if (CompareFirmwareVersion(firmwareVersion, new[] { 8, 6, 4 }) < 0)
             {
                 this.Messages.ShowMessage("WrongKRCVersion");
                 return false;
             }
 
             return base.CanOpenInlineForm();
+        }
+
+        private static int CompareFirmwareVersion(string[] parts, int[] minimum)
+        {
+            for (int i = 0; i < minimum.Length; i++)
+            {
+                int value = 0;
+                if (i < parts.Length)
+                {
+                    int.TryParse(parts[i], NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
+                }
+
+                if (value != minimum[i])
+                {
+                    return value.CompareTo(minimum[i]);
+                }
+            }
+
+            return 0;
         }
     }
 }
