@@ -79,6 +79,7 @@ namespace BelneVel.BasisTech.InlineForms.MovementParams
             // The initial value is looked up via the helper from the parameters, module parameters
             // and global cache, with #Standard as the fallback.
             MotionMode = ParameterHelper.GetInitialValue(MotionModeKey, parameters, ModuleParameters, GlobalCache, "#Standard");
+            OnMotionModeChanged(null, MotionMode, MotionMode);
         }
 
         private void InitializeSoftKeyBars(CommandProvider commands, SoftKeyBarProvider softKeyBars)
