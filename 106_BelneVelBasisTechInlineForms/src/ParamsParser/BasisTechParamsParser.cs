@@ -414,11 +414,11 @@ namespace BelneVel.BasisTech.InlineForms.ParamsParser
                     
                     // split the subterm at operands, operands are EXOR, AND, OR
                     // (because there are no more brackets, the condition is a pure OR, AND or EXOR condition)
-                    var match3 = Regex.Matches(restWithoutBrackets, @"(?<opOperand>AND|OR|EXOR)", regexOptions);
+                    var match3 = Regex.Matches(restWithoutBrackets, @"(?<= )(?<opOperand>EXOR|AND|OR)", regexOptions & ~RegexOptions.IgnoreCase);
 
-                    // The split needs a space before the operator and is case-sensitive, but
-                    // match3 is not. A lowercase "and" is therefore counted by match3 yet leaves
-                    // the part unsplit.
+                    // The split and match3 both need a space before the operator and are
+                    // case-sensitive. A lowercase "and" is therefore neither counted by match3
+                    // nor split.
                     var restList = restWithoutBrackets.Split(new[] { " EXOR", " AND", " OR" }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
                     // explicit number conversions to ensure the preservance of the sequence during the dictionary access
