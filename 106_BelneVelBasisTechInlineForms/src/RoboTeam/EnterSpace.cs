@@ -206,6 +206,11 @@ namespace BelneVel.BasisTech.InlineForms.RoboTeam
             }
 
             InitializeProperties(parametersOfMe);
+            string wsName;
+            if (wsDictionary.TryGetValue(WSNumber, out wsName))
+            {
+                selectedWSName = wsName;
+            }
 
             string krlSource = GenerateKrl();
 
