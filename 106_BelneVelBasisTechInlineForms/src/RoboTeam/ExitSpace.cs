@@ -103,8 +103,12 @@ namespace BelneVel.BasisTech.InlineForms.RoboTeam
             InlineFormGenerator.AddLabel("EXITSPACE");
 
             wsNameField = InlineFormGenerator.AddListField(ExitSpaceParameterIdentifier, wsDictionary, OnWorkSpaceChanged);
+            // A stored number that is no longer configured falls back to release all.
+            if (!wsDictionary.ContainsKey(WSNumber.ToString(System.Globalization.CultureInfo.InvariantCulture)))
+            {
+                WSNumber = 0;
+            }
             wsNameField.Value = WSNumber.ToString(System.Globalization.CultureInfo.InvariantCulture);
-            // Throws KeyNotFoundException if the stored number is no longer configured.
             selectedWSName = wsDictionary[WSNumber.ToString(System.Globalization.CultureInfo.InvariantCulture)];
 
             #endregion
@@ -134,6 +138,12 @@ namespace BelneVel.BasisTech.InlineForms.RoboTeam
             }
 
             InitializeProperties(parametersOfMe);
+
+            string wsName;
+            if (wsDictionary.TryGetValue(WSNumber.ToString(System.Globalization.CultureInfo.InvariantCulture), out wsName))
+            {
+                selectedWSName = wsName;
+            }
 
             string krlSource = GenerateKrl();
 
