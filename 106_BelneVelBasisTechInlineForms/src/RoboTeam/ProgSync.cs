@@ -102,9 +102,8 @@ namespace BelneVel.BasisTech.InlineForms.RoboTeam
       InlineFormParameters parametersOfMe,
       InlineFormParameters changedParameters)
     {
-      // This passes changedParameters as the first argument as well, where GeoLink passes
-      // changedPointParameters.
-      base.OnBlockChange(changedParameters, parametersOfMe, changedParameters);
+      // This passes changedPointParameters as the first argument, as GeoLink does.
+      base.OnBlockChange(changedPointParameters, parametersOfMe, changedParameters);
       if (changedParameters.ContainsKey(ProgSyncWaitIdentifier))
       {
         parametersOfMe.AddOrChange(ProgSyncWaitIdentifier, changedParameters[ProgSyncWaitIdentifier]);
