@@ -77,9 +77,9 @@ namespace BelneVel.BasisTech.InlineForms.RoboTeam
 
         protected override bool CanCloseInlineForm()
         {
-            // An empty command would produce a START with no task name; the check also applies to
-            // WAIT, whose Command is taken from cache or parameters.
-            if (string.IsNullOrEmpty(this.Command))
+            // An empty command would produce a START with no task name; WAIT has no command, so
+            // the check applies to START only.
+            if (this.ProviderCommand.ToUpper() == "START" && string.IsNullOrEmpty(this.Command))
             {
                 this.Messages.ShowMessage("RemoteCommandMustNotBeEmpty");
                 return false;
