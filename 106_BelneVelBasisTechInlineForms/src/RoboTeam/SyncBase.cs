@@ -244,9 +244,8 @@ namespace BelneVel.BasisTech.InlineForms.RoboTeam
                     }
                     displayPos++;
                 }
-                // Aggregate without a seed throws when no bit selected a known robot, so an
-                // all-zero mask fails migration here.
-                var s = robs.OrderBy(a => a, new RobNameComparer()).Aggregate((a, b) => a + "_" + b);
+                // When no bit selected a known robot, the list is stored as an empty string.
+                var s = string.Join("_", robs.OrderBy(a => a, new RobNameComparer()));
                 result.Add(SyncBase.SyncParametersIdentifier, s);
             }
 
