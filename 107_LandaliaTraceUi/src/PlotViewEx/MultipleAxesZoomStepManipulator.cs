@@ -133,7 +133,7 @@ namespace Landalia.Trace.Ui.PlotViewEx {
             }
             else {
                 // die Werten im Plot negativ sind.
-                if (axis.ActualMinimum < min * ZoomOutRatioLimit) {
+                if (min <= max && axis.ActualMinimum < min * ZoomOutRatioLimit) {
                     // es wird nur herausgezoomt, nicht hereingezoomt.
                     return true;
                 }
