@@ -348,7 +348,7 @@ public class PlotModelEx : PlotModel
 
             if (first.Count == 0)
             {
-                return;
+                continue;
             }
 
             Select3(context, item, first, source1, source2, ref flag2);
