@@ -437,7 +437,7 @@ namespace Landalia.Trace.Ui.ViewModel
             {
                 Guid robotId = selectedRobotId.Value;
                 RecordStore.RecordCollection recordCollection = recordStore.GetRecords(robotId);
-                if (recordCollection != null)
+                if (recordCollection != null && recordCollection.FilteredRecords.Any())
                 {
                     // Min and Max throw on an empty sequence, so this path needs FilteredRecords
                     // to hold at least one record.
