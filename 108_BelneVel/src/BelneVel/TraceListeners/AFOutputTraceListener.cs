@@ -484,9 +484,16 @@ namespace BelneVel.TraceListeners
                         xmlloginfo = entry.Message;
                     }
 
-                    // The formatted text is itself used as a format string, so literal braces in a
-                    // message throw here and the entry is lost to the catch block.
-                    xmlloginfo = string.Format(xmlloginfo, messageArgs);
+                    // The formatted text is itself used as a format string; when it cannot be parsed,
+                    // for example because of literal braces, the text is logged as it is.
+                    try
+                    {
+                        xmlloginfo = string.Format(xmlloginfo, messageArgs);
+                    }
+                    catch (System.FormatException)
+                    {
+                        // Keep the unformatted text
+                    }
 
                     // Log it
                     msglog.Message(xmlloginfo, severity);
