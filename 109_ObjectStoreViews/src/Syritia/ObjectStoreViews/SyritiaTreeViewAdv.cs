@@ -1077,9 +1077,8 @@ namespace Syritia.ObjectStoreViews
 
     protected override void Dispose(bool disposing)
     {
-      // Teardown happens only when components exists. That field is never assigned here, so this
-      // block depends on it being set elsewhere.
-      if (disposing && components != null)
+      // Teardown happens whenever disposing is true; components is disposed only when it exists.
+      if (disposing)
       {
         if (this.treeNodeTable != null)
         {
@@ -1093,11 +1092,12 @@ namespace Syritia.ObjectStoreViews
         if (tracker != null)
         {
           tracker.QueryAllowedPositionsForNode -= new QueryAllowedPositionsEventHandler(tracker_QueryAllowedPositionsForNode);
-          (tracker as IDisposable).Dispose();
+          (tracker as IDisposable)?.Dispose();
           tracker = null;
         }
 
-        components.Dispose();
+        if (components != null)
+          components.Dispose();
       }
 
       base.Dispose(disposing);
