@@ -306,9 +306,9 @@ namespace Landalia.Projector.Commands.CreateSample
             this.EnsureDirectory(path);
 
             this.logger.Info("Creating sample " + path);
-            // OpenWrite does not truncate: overwriting a longer existing file with a shorter
-            // message leaves trailing bytes after the new protobuf data.
-            using (System.IO.FileStream stream = File.OpenWrite(path))
+            // File.Create truncates an existing file, so a shorter message leaves no trailing
+            // bytes after the new protobuf data.
+            using (System.IO.FileStream stream = File.Create(path))
             {
                 cellModel.WriteTo(stream);
             }
