@@ -13,7 +13,7 @@ namespace BelneVel.Common.ApplicationServices.Commands.Implementation
 	{
 		private string name;
 		private string valueTypeName;
-		private bool isRequired;
+		private bool isRequired = true;
 
 		/// <summary>
 		/// Creates a new instance of the CommandArgumentImpl class.
@@ -72,7 +72,7 @@ namespace BelneVel.Common.ApplicationServices.Commands.Implementation
 		public bool IsRequired
 		{
 			// DefaultValue only affects serialization and designers. An instance built in code
-			// starts with false.
+			// starts with true.
 			get { return isRequired; }
 			set { isRequired = value; }
 		}
