@@ -368,9 +368,9 @@ namespace BelneVel.Common.ApplicationServices.Commands.Implementation
 				{
 					for ( int i = 0; i < parameters.Length; i++ )
 					{
-						CommandArgumentImpl arg = arguments[i];
+						CommandArgumentImpl arg = arguments != null && i < arguments.Length ? arguments[i] : null;
 						object param = parameters[i];
-						sb.AppendFormat( " {0}=\"{1}\"", arg.Name, param == null ? "null" : param.ToString() );
+						sb.AppendFormat( " {0}=\"{1}\"", arg != null ? arg.Name : i.ToString(), param == null ? "null" : param.ToString() );
 					}
 				}
 				else
