@@ -40,7 +40,7 @@ namespace BelneVel.Common.ApplicationServices.FloatingDisplays.Implementation
     [Description("Alignment relative to the content area")]
     public string Alignment
     {
-      get { return alignment; } set { alignment = value; }
+      get { return alignment; } set { alignment = value; displayParameters = null; }
     }
 
     /// <summary>  
