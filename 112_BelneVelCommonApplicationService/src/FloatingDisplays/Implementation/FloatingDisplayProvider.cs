@@ -454,7 +454,10 @@ namespace BelneVel.Common.ApplicationServices.FloatingDisplays.Implementation
       openDisplay = null;
       instanceIdOnKeyDown = -1;
 
-      autoCloseTimer.Stop();
+      if (autoCloseTimer != null)
+      {
+        autoCloseTimer.Stop();
+      }
 
       if (DisplayClosedItself != null)
       {
