@@ -29,6 +29,7 @@ namespace BelneVel.Common.ApplicationServices.FloatingDisplays.Implementation
       // The location is relative to relativeTo and gets converted to screen pixels; on a display
       // scaled above 100% these may differ from the window's device-independent units.
       Point topLeft = relativeTo.PointToScreen(location.TopLeft);
+      topLeft = PresentationSource.FromVisual(relativeTo).CompositionTarget.TransformFromDevice.Transform(topLeft);
       this.Left = topLeft.X;
       this.Top = topLeft.Y;
       this.Width = location.Width;
