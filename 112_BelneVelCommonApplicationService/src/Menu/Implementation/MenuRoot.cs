@@ -109,6 +109,7 @@ namespace BelneVel.Common.ApplicationServices.Menu.Implementation
             {
                 if (elements == null)
                 {
+                    menuElement = null;
                     break;
                 }
 
@@ -125,8 +126,8 @@ namespace BelneVel.Common.ApplicationServices.Menu.Implementation
                 }
 
                 menuElement = element;
-                // Once an item (not a folder) is reached, a further segment ends the loop. The
-                // item is still returned as the match.
+                // Once an item (not a folder) is reached, a further segment ends the loop and the
+                // lookup fails.
                 elements = element.IsFolder ? (element as IMenuFolder)?.Children : null;
             }
 
@@ -281,6 +282,14 @@ namespace BelneVel.Common.ApplicationServices.Menu.Implementation
                         // local element is found first and becomes the merge target.
                         elements.Add((IMenuElement)((ICloneable)element).Clone());
                     }
+                }
+                if (menuFolder != null)
+                {
+                    menuFolder.MenuIncludes = null;
+                }
+                else
+                {
+                    this.menuIncludes = null;
                 }
             }
 
