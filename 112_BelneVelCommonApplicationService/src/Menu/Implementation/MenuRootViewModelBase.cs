@@ -118,9 +118,9 @@ namespace BelneVel.Common.ApplicationServices.Menu.Implementation
         /// </summary>
         private void AddItemToHistory(IMenuItem menuItem)
         {
-            int indexOfFirstUnpinnedPosition = 0;
+            int indexOfFirstUnpinnedPosition = itemHistory.Count;
             if (itemHistory.Any()) {
-                // Stays 0 when the history is empty or every entry is pinned.
+                // Stays at the end when the history is empty or every entry is pinned.
                 HistoryItem? firstUnpinned = itemHistory.FirstOrDefault(i => !i.IsPinned);
                 if (firstUnpinned != null) {
                     indexOfFirstUnpinnedPosition = IndexInHistory(firstUnpinned.Item);
@@ -144,7 +144,7 @@ namespace BelneVel.Common.ApplicationServices.Menu.Implementation
                 if (itemHistory.All(i => i.IsPinned)) {
                     return;
                 }
-                itemHistory.RemoveAt(itemHistory.Count - 1);
+                itemHistory.Remove(itemHistory.Last(i => !i.IsPinned));
             }
 
             HistoryItem newItem = new HistoryItem(menuItem);
