@@ -195,7 +195,7 @@ namespace BelneVel.Common.ApplicationServices.Menu.Implementation
 
 
         /// <summary>
-        /// A menu already shown counts as openable only into a different view.
+        /// A menu already shown counts as openable only into the view that shows it.
         /// </summary>
         internal bool CanOpenMenu(string menuName, string? viewSystemName)
         {
@@ -208,7 +208,7 @@ namespace BelneVel.Common.ApplicationServices.Menu.Implementation
 
             string? otherViewName = GetOpenMenuViewName(menuName);
             if (otherViewName != null) {
-                return viewName != otherViewName;
+                return viewName == otherViewName;
             }
 
             return ViewManager.CanOpenView(viewName);
