@@ -26,7 +26,7 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 
 		protected override EditAnswers CanDelete(InlineFormParameters parameters)
 		{
-			return base.CanDelete(parameters, EditOperations.DeleteBlock);
+			return this.CanDelete(parameters, EditOperations.DeleteBlock);
 		}
 
 		protected override EditAnswers CanDelete(InlineFormParameters parameters, EditOperations operation)
