@@ -131,10 +131,13 @@ namespace BelneVel.DraraNor.InlineForms.Fields
             UnitField = ilfGrp.AddLabel(string.IsNullOrEmpty(fieldConfig.Unit) ? string.Empty : fieldConfig.Unit);
             UnitField.Translate = false;
 
-            // LabelField is not created here, so it must already exist from the base class before
-            // these lines run.
-            LabelField.IsVisible = fieldConfig.Visible;
-            LabelField.IsEnabled = fieldConfig.Enabled;
+            // LabelField is not created here; the bool field carries its own label, so LabelField
+            // is only updated when it exists.
+            if (LabelField != null)
+            {
+                LabelField.IsVisible = fieldConfig.Visible;
+                LabelField.IsEnabled = fieldConfig.Enabled;
+            }
 
             ilfBool.IsVisible = fieldConfig.Visible;
             ilfBool.IsEnabled = fieldConfig.Enabled;
