@@ -686,8 +686,8 @@ namespace BelneVel.DraraNor.InlineForms.Fields
 
             // Layout - UI
             InlineFormGroup label = Parent.IlfGenerator.AddGroup();
-            // Unlike the int and label fields, Visible and Enabled from the configuration are not
-            // applied here.
+            // As in the int and label fields, Visible and Enabled from the configuration are
+            // applied once all three parts exist.
             label.Translate = false;
             this.LabelField = label.AddLabel(
                 string.IsNullOrEmpty(fieldConfig.Label) ? string.Empty : fieldConfig.Label);
@@ -706,6 +706,16 @@ namespace BelneVel.DraraNor.InlineForms.Fields
             this.UnitField = label.AddLabel(
                 string.IsNullOrEmpty(fieldConfig.Unit) ? string.Empty : fieldConfig.Unit);
             this.UnitField.Translate = false;
+
+            // Config access - Behaviour
+            this.LabelField.IsVisible = fieldConfig.Visible;
+            this.LabelField.IsEnabled = fieldConfig.Enabled;
+
+            tf.IsVisible = fieldConfig.Visible;
+            tf.IsEnabled = fieldConfig.Enabled;
+
+            this.UnitField.IsVisible = fieldConfig.Visible;
+            this.UnitField.IsEnabled = fieldConfig.Enabled;
 
             // Assign Fields 
             Field = tf;
