@@ -261,9 +261,8 @@ namespace BelneVel.DraraNor.InlineForms.Fields
                 }
             }
 
-            // The start index is always read under the default key, even when the range uses a
-            // different key.
-            var initWertIndex = Functions.GetInitIntegerFieldValue(Parent.GlobalCache, ParamKey + "index", Parent.IlfParameters, 1);
+            // The start index is read under the same key it is saved under.
+            var initWertIndex = Functions.GetInitIntegerFieldValue(Parent.GlobalCache, ItemIndexKey, Parent.IlfParameters, 1);
             // The wide 1..8192 limits are only a start; DoAdjustIndexField narrows them to the
             // selected item's range.
             fieldIndex = ilfGrp.AddIntField(ItemIndexKey, 1, 8192, initWertIndex, OnChangedIndexAction);
