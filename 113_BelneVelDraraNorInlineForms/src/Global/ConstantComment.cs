@@ -90,7 +90,7 @@ namespace BelneVel.DraraNor.InlineForms.Global
         protected override EditAnswers CanDelete(InlineFormParameters parameters)
         {
             // Operation does not matter when deleting the point
-            return base.CanDelete(parameters, EditOperations.None);
+            return CanDelete(parameters, EditOperations.None);
         }
 
         /// <summary>
