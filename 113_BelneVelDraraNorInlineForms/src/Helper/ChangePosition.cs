@@ -170,6 +170,7 @@ namespace BelneVel.DraraNor.InlineForms.Helper
                 string strOriginTool = this.Jogging.GetActiveToolString(this.OriginTool);
 
                 string strFrame = this.Variables.GetLocalVariable<string>("P" + this.OriginPoint);
+                string strStoredFrame = strFrame;
                 // The stored point is inverted with the origin base's ipo mode before it is
                 // combined, so TCP-mode points enter the chain in the same orientation as
                 // base-mode points.
@@ -203,7 +204,7 @@ namespace BelneVel.DraraNor.InlineForms.Helper
                 strValue = this.InvertFrame(strValue, actualIpoMode);
                 // Only X..C come from the new value; status, turn and external axes are kept from
                 // the origin point.
-                strValue = this.FrameAlign(strFrame, strValue);
+                strValue = this.FrameAlign(strStoredFrame, strValue);
                 // The variable is written before the help point is processed, so a later exception
                 // leaves the main point already changed.
                 this.Variables.SetLocalVariable("P" + this.OriginPoint, strValue);
@@ -213,13 +214,13 @@ namespace BelneVel.DraraNor.InlineForms.Helper
                 // again.
                 if (this.InlineFormBehavior.NeedsHelpPoint)
                 {
-                    strFrame = this.Variables.GetLocalVariable<string>("P" + this.OriginHelpPoint);
-                    strFrame = this.InvertFrame(strFrame, originIpoMode);
+                    strStoredFrame = this.Variables.GetLocalVariable<string>("P" + this.OriginHelpPoint);
+                    strFrame = this.InvertFrame(strStoredFrame, originIpoMode);
                     strKinematics = string.Format("INV_POS({0}):{1}:{2}:INV_POS({3}):{4}", strActualBase, tempOriginBase, strFrame, strOriginTool, strActualTool);
                     this.IsKinematicAllowed(tempOriginBase, strActualBase, strOriginTool, strActualTool, strFrame, ref strKinematics);
                     strValue = this.Jogging.ShowExpression(strKinematics);
                     strValue = this.InvertFrame(strValue, actualIpoMode);
-                    strValue = this.FrameAlign(strFrame, strValue);
+                    strValue = this.FrameAlign(strStoredFrame, strValue);
                     this.Variables.SetLocalVariable("P" + this.OriginHelpPoint, strValue);
                     this.MessageHelper.MsgCoordinatesChanged("P" + this.OriginHelpPoint, strValue);
                 }
@@ -258,6 +259,7 @@ namespace BelneVel.DraraNor.InlineForms.Helper
                 string strOriginTool = this.Jogging.GetActiveToolString(originTool);
 
                 string strFrame = this.Variables.GetLocalVariable<string>("P" + originPoint);
+                string strStoredFrame = strFrame;
                 strFrame = this.InvertFrame(strFrame, originIpoMode);
 
                 this.Jogging.SetToolAndBaseCorrection(ref tempOriginBase, ref strOriginTool, correctionActivated);
@@ -277,20 +279,20 @@ namespace BelneVel.DraraNor.InlineForms.Helper
 
                 string strValue = this.Jogging.ShowExpression(strKinematics);
                 strValue = this.InvertFrame(strValue, actualIpoMode);
-                strValue = this.FrameAlign(strFrame, strValue);
+                strValue = this.FrameAlign(strStoredFrame, strValue);
                 this.Variables.SetLocalVariable("P" + originPoint, strValue);
                 messageHelper.MsgCoordinatesChanged("P" + originPoint, strValue);
                 // The non-short-circuit OR evaluates NeedsHelpPoint even when hasSecondPoint is
                 // true; both are plain booleans, so the result is the same.
                 if (this.InlineFormBehavior.NeedsHelpPoint | hasSecondPoint)
                 {
-                    strFrame = this.Variables.GetLocalVariable<string>("P" + originHelpPoint);
-                    strFrame = this.InvertFrame(strFrame, originIpoMode);
+                    strStoredFrame = this.Variables.GetLocalVariable<string>("P" + originHelpPoint);
+                    strFrame = this.InvertFrame(strStoredFrame, originIpoMode);
                     strKinematics = string.Format("INV_POS({0}):{1}:{2}:INV_POS({3}):{4}", strActualBase, tempOriginBase, strFrame, strOriginTool, strActualTool);
                     this.IsKinematicAllowed(tempOriginBase, strActualBase, strOriginTool, strActualTool, strFrame, ref strKinematics);
                     strValue = this.Jogging.ShowExpression(strKinematics);
                     strValue = this.InvertFrame(strValue, actualIpoMode);
-                    strValue = this.FrameAlign(strFrame, strValue);
+                    strValue = this.FrameAlign(strStoredFrame, strValue);
                     this.Variables.SetLocalVariable("P" + originHelpPoint, strValue);
                     messageHelper.MsgCoordinatesChanged("P" + originHelpPoint, strValue);
                 }
