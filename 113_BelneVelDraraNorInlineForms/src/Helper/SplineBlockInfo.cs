@@ -89,10 +89,9 @@ namespace BelneVel.DraraNor.InlineForms.Helper
                     }
                 }
 
-                // This test also matches the ",%VS" end-movement line, so the block is closed at
-                // that fold too. It also matches outside a block, which adds an empty list and
-                // then throws on First().
-                if (item.StartLine.Text.IndexOf("%MKUKATPVW,%C" + "endspline".ToUpper(),
+                // This test also matches the ",%VS" end-movement line, so that fold is skipped
+                // here. The test applies only inside a block.
+                if (inBlock && item != tmpEnd && item.StartLine.Text.IndexOf("%MKUKATPVW,%C" + "endspline".ToUpper(),
                         System.StringComparison.CurrentCultureIgnoreCase) > 0)
                 {
                     inBlock = false;
