@@ -236,7 +236,7 @@ namespace BelneVel.DraraNor.InlineForms.Helper
             var handle = KRCSyncEditCommands.Open(
                 srcPath,
                 OpenModes.ExclusivEditModeSync,
-                EditModes.ExclusivEditModeAsync,
+                EditModes.ExclusivEditModeSync,
                 "KrcFileLib",
                 "FileIsOpened");
             try
