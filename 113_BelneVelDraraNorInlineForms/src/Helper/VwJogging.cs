@@ -543,12 +543,12 @@ namespace BelneVel.DraraNor.InlineForms.Helper
                 // there are only 6 axis
                 for (int i = 6; i < 12; i++)
                 {
-                    this.variableProvider.SetVariable(null, string.Format("$JOINT_OFFSET[{0}]", i + 1), (object)0);
+                    this.VariableProvider.SetVariable(null, string.Format("$JOINT_OFFSET[{0}]", i + 1), (object)0);
                 }
                 return;
             }
 
-            int jointindex = variableProvider.GetIntVariable(null, string.Format("JOINT_DEVICE_INDEX[{0}]", baseNumber));
+            int jointindex = this.VariableProvider.GetIntVariable(null, string.Format("JOINT_DEVICE_INDEX[{0}]", baseNumber));
             if (jointindex >= 0)
             {
                 double joffs = variableProvider.GetDoubleVariable(null, string.Format("JOINT_DEVICE[{0}].OFFSET", jointindex));
