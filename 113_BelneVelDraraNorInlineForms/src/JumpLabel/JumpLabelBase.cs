@@ -660,7 +660,7 @@ namespace BelneVel.DraraNor.InlineForms.JumpLabel
 
         protected override EditAnswers CanDelete(InlineFormParameters parameters)
         {
-            return (base.CanDelete(parameters, EditOperations.DeleteComplete));
+            return (CanDelete(parameters, EditOperations.DeleteComplete));
         }
 
         protected override EditAnswers CanDelete(InlineFormParameters parameters, EditOperations operation)
