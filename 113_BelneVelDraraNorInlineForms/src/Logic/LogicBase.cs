@@ -248,7 +248,7 @@ namespace BelneVel.DraraNor.InlineForms.Logic
 
         protected override EditAnswers CanDelete(InlineFormParameters parameters)
         {
-            return base.CanDelete(parameters, EditOperations.DELETE);
+            return this.CanDelete(parameters, EditOperations.DELETE);
         }
 
         protected override EditAnswers CanDelete(InlineFormParameters parameters, EditOperations operation)
