@@ -501,7 +501,7 @@ namespace BelneVel.DraraNor.InlineForms.Logic
           }
         }
 
-        // This method only checks int values and never stores them; list values are stored when
+        // Int values are stored when they parse and lie in range; list values are stored when
         // they are one of the list's values for this program.
         if (!int.TryParse(value, out valueAsInt))
         {
@@ -513,6 +513,7 @@ namespace BelneVel.DraraNor.InlineForms.Logic
           return false;
         }
 
+        this.Value = value;
         return true;
       }
 
@@ -646,6 +647,7 @@ namespace BelneVel.DraraNor.InlineForms.Logic
             if (k.Trim().ToUpper().Contains(value.Trim().ToUpper()))
             {
               contains = true;
+              value = k;
               break;
             }
           }
@@ -653,8 +655,8 @@ namespace BelneVel.DraraNor.InlineForms.Logic
           if (contains)
           {
             this.Value = value;
-            // Element is looked up with the token itself, so the range comes from the element
-            // whose key is that token.
+            // Element is looked up with the matched key, so the range comes from the element
+            // whose key contains the token.
             this.MinValue = GlobalConfigAccess.GlobalConfig.GetListBox(this.Config.FieldList.Type).Element(this.Value).Min;
             this.MaxValue = this.GetMaxValueOfFieldList();
 
