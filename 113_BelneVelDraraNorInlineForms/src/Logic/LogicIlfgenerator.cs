@@ -74,6 +74,7 @@ namespace BelneVel.DraraNor.InlineForms.Logic
 
         public LogicFieldList CreateIlfFromParsedExpression(string plcParseString, LogicTypes logicType)
         {
+            ErrorInCreationFromParams = false;
             var tmpList = CreateInlineForm();
             PlcCommandExpression = new LogicCommands(logicType);
             new PlcCommandParser().ParseCommand(this.PlcCommandExpression, plcParseString);
@@ -451,6 +452,11 @@ namespace BelneVel.DraraNor.InlineForms.Logic
                 // several times.
                 do
                 {
+                    if (FieldCounter >= FieldList.Count)
+                    {
+                        result = LogicFieldSetValue.NotAccepted;
+                        break;
+                    }
                     if (FieldList[FieldCounter].VisibilityValues != null && !FieldList[FieldCounter].VisibilityValues.ToLower().Contains(GetFieldValueOfSetVisibility(FieldList[FieldCounter].SetVisibility).ToLower()))
                     {
                         result = LogicFieldSetValue.NullAccepted;
