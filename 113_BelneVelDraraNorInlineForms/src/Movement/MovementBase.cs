@@ -795,7 +795,7 @@ namespace BelneVel.DraraNor.InlineForms.Movement
                 {
                     // The pasted block is spliced in once, before the first child whose start line
                     // lies after LineToPasteBlockAfter; if no child lies after it, the pasted
-                    // block is never added.
+                    // block is added after the last child.
                     if (!tmpBlockCopyInList && childFold.StartLine.LineNumber > this.IlfService.LineToPasteBlockAfter)
                     {
                         tmpBlockCopyInList = true;
@@ -806,6 +806,14 @@ namespace BelneVel.DraraNor.InlineForms.Movement
                     }
 
                     foldText = foldText + childFold.Text + Environment.NewLine;
+                }
+
+                if (!tmpBlockCopyInList)
+                {
+                    foreach (string str in this.IlfService.InlineFormList)
+                    {
+                        foldText = foldText + str + Environment.NewLine;
+                    }
                 }
 
                 foldText += fold.EndLine.Text;
