@@ -75,9 +75,9 @@ namespace BelneVel.DraraNor.InlineForms.Parser.Params
                 @";\s*%\s*" +
                 @"\{(?<attrib>\w+)\}\s*" + // {PE|PLC} => Fold-Attribut
                 @"%M(?<module>\w+)" + // M=Modul
-                @"\,,{0,1}\s*" + // (optionales) Komma zur Trennung der Parameterbereiche
+                @"\s*,{0,1}\s*" + // (optionales) Komma zur Trennung der Parameterbereiche
                 @"%*C(?<command>\w+)" + // M=Modul
-                @"\,,{0,1}\s*" + // (optionales) Komma zur Trennung der Parameterbereiche
+                @"\s*,{0,1}\s*" + // (optionales) Komma zur Trennung der Parameterbereiche
                 @"%*V(?<variant>\w+)" + // M=Modul
                 @"\s*" + 
             @")" +
