@@ -152,8 +152,8 @@ namespace BelneVel.DraraNor.InlineForms.Services
         #region Private Properties
         /// <summary>
         /// These fields stay null until first read through their properties or until
-        /// InitializeInlineFormList runs; AddFold writes to ilfList directly and so relies on one
-        /// of those having happened first.
+        /// InitializeInlineFormList runs; AddFold goes through InlineFormList and so creates
+        /// ilfList when it is still null.
         /// </summary>
         private List<string> ilfList;
         private List<List<string>> movementilfList;
@@ -190,9 +190,9 @@ namespace BelneVel.DraraNor.InlineForms.Services
         /// <param name="fold">The fold.</param>
         public void AddFold(string fold)
         {
-            // Uses the field rather than the InlineFormList property, so calling this before
-            // InitializeInlineFormList or after termination throws a NullReferenceException.
-            ilfList.Add(fold);
+            // Uses the InlineFormList property, so the list is created if the field is still null
+            // before InitializeInlineFormList or after termination.
+            InlineFormList.Add(fold);
         }
 
         /// <summary>
