@@ -147,7 +147,7 @@ namespace BelneVel.DraraNor.InlineForms.Spline
 		}
 		protected override EditAnswers CanDelete(InlineFormParameters parameters)
 		{
-			return base.CanDelete(parameters, EditOperations.Unknown);
+			return CanDelete(parameters, EditOperations.Unknown);
 		}
 		protected override EditAnswers CanDelete(InlineFormParameters parameters, EditOperations operation)
 		{
@@ -272,22 +272,23 @@ namespace BelneVel.DraraNor.InlineForms.Spline
 						dlgResult = MessageHelper.DlgKeepRobotCoordinates(txtValuesChanged);
 						KeepPositionActive = dlgResult == MessageBoxButtons.YesInaxis;
 					}
-					// YesInaxis recalculates every point for the new frame. Only the result of the
-					// last point is returned, so an earlier failure is hidden if the last point
-					// succeeds.
+					// YesInaxis recalculates every point for the new frame. The result is true only
+					// if every point succeeds.
 					if (dlgResult == MessageBoxButtons.YesInaxis)
 					{
-						bool ok = false;
+						bool ok = true;
 						foreach(Point point in CollectPointsInSpline())
 						{
-							ok = TouchUp.ChangePosition.DoKeepPosition(currTool, currBase, TouchUp.ChangePosition.OriginBase,
+							bool pointOk = TouchUp.ChangePosition.DoKeepPosition(currTool, currBase, TouchUp.ChangePosition.OriginBase,
 															 TouchUp.ChangePosition.OriginTool, point.PointNumber, point.HelpPointNumber, CorrectionActivated,
 															 MessageHelper, point.HasSecondPoint);
-							if (ok)
+							if (pointOk)
 							{
 								SetFrameByPoint(currTool, currBase, point.PointNumber);
 								SetFrameByPoint(currTool, currBase, point.HelpPointNumber);
 							}
+							else
+								ok = false;
 						}
 						return ok;
 					}
