@@ -56,7 +56,8 @@ namespace BelneVel.DraraNor.InlineForms.Spline
             if (fold == null)
                 return HandleChildChanged.Failed;
             var currentFoldText = GetFoldWithCopiedSPS(fold);
-            var triggerNumber = int.Parse(parameters[InlineFormBehavior.TriggerParameterName]);
+            var triggerNumber = parameters.ContainsKey(InlineFormBehavior.TriggerParameterName)
+                ? int.Parse(parameters[InlineFormBehavior.TriggerParameterName]) : 0;
             // Zeroing the approximation distance has to happen before the text is turned into
             // controller code, so the generated motion already carries VE=0 or Genau=0.
             var foldText = GetFoldAfterInsertOfWaitCommand(currentFoldText);
@@ -118,9 +119,9 @@ namespace BelneVel.DraraNor.InlineForms.Spline
         {
             var lineNumberToSelect = Module.LineCursorIsOn;
             InitializeByCopy(parameters);
-            // int.Parse throws when the trigger parameter is missing, even though ContainsKey is
-            // checked further down.
-            var triggerNumber = int.Parse(parameters[InlineFormBehavior.TriggerParameterName]);
+            // The trigger number is parsed only when the trigger parameter is present.
+            var triggerNumber = parameters.ContainsKey(InlineFormBehavior.TriggerParameterName)
+                ? int.Parse(parameters[InlineFormBehavior.TriggerParameterName]) : 0;
             var currentFoldText = GetFold();
 
             var foldText = GetFoldAfterInsertOfWaitCommand(currentFoldText);
