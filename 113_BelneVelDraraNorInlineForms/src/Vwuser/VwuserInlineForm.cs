@@ -195,7 +195,7 @@ namespace BelneVel.DraraNor.InlineForms.Vwuser
         /// <returns>The answer if ilf deletion is allowed</returns>
         protected override EditAnswers CanDelete(InlineFormParameters parameters)
         {
-            return base.CanDelete(parameters, EditOperations.Deletion);
+            return this.CanDelete(parameters, EditOperations.Deletion);
         }
 
         /// <summary>
