@@ -104,6 +104,7 @@ namespace BelneVel.KernelSystem83.Math
                 // in the constructor.
                 CCartesianPosition.Destroy(position);
                 Marshal.FreeHGlobal((IntPtr)position);
+                position = null;
             }
         }
 
