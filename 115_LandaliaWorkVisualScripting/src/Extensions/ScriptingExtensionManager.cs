@@ -302,7 +302,7 @@ namespace Landalia.WorkVisual.Scripting.Extensions
         var assembly = Assembly.Load(assemblyToLoad);
         return assembly;
       }
-      catch (FileNotFoundException)
+      catch (Exception ex) when (ex is FileNotFoundException || ex is FileLoadException || ex is BadImageFormatException || ex is ArgumentException)
       {
         return null;
       }
