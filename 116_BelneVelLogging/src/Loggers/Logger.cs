@@ -10,10 +10,10 @@ namespace BelneVel.Logging.Loggers
     internal class Logger : ILogger
     {
         /// <summary>
-        /// Targets are kept in provider registration order. The factory appends to this list when a
-        /// provider is added after the logger was created.
+        /// Targets are kept in provider registration order. When a provider is added after the
+        /// logger was created, the factory causes this list to be replaced by a longer copy.
         /// </summary>
-        readonly List<ILogger> loggers;
+        volatile List<ILogger> loggers;
 
         /// <summary>
         /// ToList copies the sequence, so it is enumerated exactly once, here, and later changes to
@@ -1013,6 +1013,6 @@ namespace BelneVel.Logging.Loggers
         /// Appends, keeping target order equal to provider registration order. The factory calls
         /// this while holding its lock.
         /// </summary>
-        internal void AddLogger(ILogger providerLogger) => loggers.Add(providerLogger);
+        internal void AddLogger(ILogger providerLogger) => loggers = new List<ILogger>(loggers) { providerLogger };
     }
 }
