@@ -46,9 +46,15 @@ namespace LanviTix.WoVIntegration.ActionItems
                 return;
             }
 
-            UserInteraction = false;
-            commandInfo.Execute(string.Empty, null);
-            UserInteraction = false;
+            UserInteraction = true;
+            try
+            {
+                commandInfo.Execute(string.Empty, null);
+            }
+            finally
+            {
+                UserInteraction = false;
+            }
         }
     }
 }
