@@ -37,7 +37,7 @@ namespace LanviTix.WoVIntegration.AddOnWrappers
         /// </summary>
         private readonly IObservableCollection<object> modelItems;
         /// <summary>
-        /// Saving writes only when the enabled flag differs from its value at startup.
+        /// The enabled flag at startup; saving compares with the configuration instead.
         /// </summary>
         private readonly bool enabledStatusOnStartUp;
         private bool isEnabled = true;
@@ -61,10 +61,8 @@ namespace LanviTix.WoVIntegration.AddOnWrappers
         /// </summary>
         public void SaveAndApplySetting()
         {
-            // Compares with the startup state, not the last saved state. After one toggle and
-            // save, toggling back still writes, and a toggle that ends at the startup value is
-            // never saved.
-            if (IsEnabled == this.enabledStatusOnStartUp)
+            // Compares with the last saved state held by the configuration.
+            if (IsEnabled == ConfigurationSection.Configuration.IsEnabled)
             {
                 return;
             }
@@ -121,8 +119,8 @@ namespace LanviTix.WoVIntegration.AddOnWrappers
                 Items.Add(optionPackage);
             }
             
-            // Registers the setting entry only once per instance. OpenManagementDialog clears the
-            // field indirectly by removing entries by title, then calls this again.
+            // Registers the setting entry only once per instance. OpenManagementDialog removes
+            // entries by title and clears the field, then calls this again.
             if (addOnSetting != null)
             {
                 return;
@@ -162,6 +160,7 @@ namespace LanviTix.WoVIntegration.AddOnWrappers
             // other entry with the same title is removed too.
             List<AddOnSetting> settingViewModelsToDelete = modelItems.OfType<AddOnSetting>().Where(m => m.Title == Properties.Resources.KopsDisplayName).ToList();
             modelItems.RemoveRange(settingViewModelsToDelete);
+            addOnSetting = null;
 
             Initialize();
         }
