@@ -13,7 +13,7 @@ namespace LanviTix.WoVIntegration
     /// <summary>
     /// This class initializes the AF SIM component framework.
     /// </summary>
-    [Export(typeof(ISyritiaComponentFramework))]
+    [Export(typeof(ISimInitializer))]
     public sealed class AfSimInitializer : ISimInitializer, IDisposable
     {
         private readonly ILogger logger = LoggerFactory.GetLogger<AfSimInitializer>();
