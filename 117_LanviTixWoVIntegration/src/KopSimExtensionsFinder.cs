@@ -31,6 +31,10 @@ namespace LanviTix.WoVIntegration
         }
 
         assemblyFolder = Path.Combine(assemblyFolder, "WorkVisual");
+        if (!Directory.Exists(assemblyFolder))
+        {
+          continue;
+        }
 
         // Only top-level ux*.dll files are taken, ordered by normalized name so registration order
         // is stable between runs.
