@@ -39,7 +39,7 @@ namespace LanviTix.WoVIntegration.Mediators
 		/// </summary>
 		public override void Close()
 		{
-			editorWrapper.TryClose();
+			editorWrapper?.TryClose();
 			base.Close();
 		}
 
