@@ -191,10 +191,14 @@ namespace LanviTix.WoVIntegration.VersionInfo
 
         private static IEnumerable<string> GetRcsVersionsInfo()
         {
-            // Directory.GetFiles throws if this folder does not exist, which aborts
-            // initialisation.
+            // Directory.GetFiles throws if this folder does not exist, so a missing folder lists
+            // nothing.
             string rcsLandaliaDirLocation = Path.Combine(PathUtility.BaseDirectory, "RCS", "LANDALIA");
             bool headerStringReturned = false;
+            if (!Directory.Exists(rcsLandaliaDirLocation))
+            {
+                yield break;
+            }
 
             foreach (string landaliaRcsExeFile in Directory.GetFiles(path: rcsLandaliaDirLocation, searchPattern: "LANDALIA_KRCctrl.exe", searchOption: SearchOption.AllDirectories))
             {
