@@ -110,6 +110,11 @@ namespace LanviTix.WoVIntegration
                 }
 
                 optionFolder = Path.Combine(optionFolder, "WorkVisual");
+                if (!Directory.Exists(optionFolder))
+                {
+                    continue;
+                }
+
                 string[] initScripts = Directory.GetFiles(optionFolder, "__init__.py", SearchOption.AllDirectories);
                 
                 foreach (string file in initScripts)
