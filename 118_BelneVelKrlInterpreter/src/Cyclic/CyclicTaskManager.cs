@@ -69,8 +69,8 @@ namespace BelneVel.KrlInterpreter.Cyclic
             // most one exists per pair; SingleOrDefault in StopCyclicTask depends on that.
             StopCyclicTask(statementType, id);
 
-            // The delay argument is not passed on; the task is always created with 0.
-            var cyclicTask = new CyclicTask(statementType, id, action, 0);
+            // The delay argument is passed on to the task as its start-up delay.
+            var cyclicTask = new CyclicTask(statementType, id, action, delay);
             cyclicTasks.Add(cyclicTask);
             cyclicTask.Start(cancelToken);
         }
