@@ -200,7 +200,7 @@ namespace BelneVel.KrlInterpreter
         executeCancellation = new CancellationTokenSource();
         // The token is read inside the lambda, so the worker uses the source created under this
         // lock.
-        executeTask = Task.Run( () => ExecuteMotion( executeCancellation.Token ), executeCancellation.Token );
+        executeTask = Task.Run( () => ExecuteMotion( executeCancellation.Token ) );
       }
     }
 
