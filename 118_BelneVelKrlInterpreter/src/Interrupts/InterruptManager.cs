@@ -35,9 +35,21 @@ namespace BelneVel.KrlInterpreter.Interrupts
         public void RegisterInterrupt(IKrlInterruptDeclaration interruptDeclaration, IFunctionStack functionStack, int priority, object[] callParameters)
         {
             var interrupt = new Interrupt(this.krlInterpreter, interruptDeclaration, functionStack, priority, callParameters);
-            // The replaced interrupt is not disposed here, so its condition monitor stays attached
-            // unless it is deactivated or disposed elsewhere.
-            this.interrupts.AddOrUpdate(priority, interrupt, (i, existing) => interrupt);
+            // The replaced interrupt is disposed so its condition monitor is released.
+            IInterrupt replaced = null;
+            this.interrupts.AddOrUpdate(
+                priority,
+                i =>
+                {
+                    replaced = null;
+                    return interrupt;
+                },
+                (i, existing) =>
+                {
+                    replaced = existing;
+                    return interrupt;
+                });
+            (replaced as IDisposable)?.Dispose();
         }
 
         /// <inheritdoc />
