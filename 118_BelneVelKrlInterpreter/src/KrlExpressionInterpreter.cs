@@ -181,7 +181,7 @@ namespace BelneVel.KrlInterpreter
                 var sb = new StringBuilder();
                 foreach (var element in array)
                 {
-                    sb.AppendLine(element.ToString());
+                    sb.AppendLine(element?.ToString());
                 }
 
                 // Removes the final line break. With Environment.NewLine of two characters, this
