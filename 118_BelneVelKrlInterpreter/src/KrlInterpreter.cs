@@ -259,7 +259,8 @@ namespace BelneVel.KrlInterpreter
         public void Execute(CancellationToken cancellationToken)
         {
             EnsureInitialized();
-            ProcessUntilEnd(cancellationToken, null);
+            using (GetExecuteLock())
+                ProcessUntilEnd(cancellationToken, null);
         }
 
         /// <summary>
@@ -270,7 +271,8 @@ namespace BelneVel.KrlInterpreter
         public void Execute(CancellationToken cancellationToken, Func<IInterpreterStep, bool> stopCondition)
         {
             EnsureInitialized();
-            ProcessUntilEnd(cancellationToken, stopCondition);
+            using (GetExecuteLock())
+                ProcessUntilEnd(cancellationToken, stopCondition);
         }
 
         /// <summary>
@@ -836,7 +838,7 @@ namespace BelneVel.KrlInterpreter
             Dictionary<IKrlNode, IInterpreterStep> oldSteps = functionStackToModify.Reset().ToDictionary(x => x.Statement);
             StackModificationContext context = new StackModificationContext(functionStackToModify, statementToSelect, oldSteps, statementInterpreterFactory);
 
-            functionStackToModify.Push(Function.End);
+            functionStackToModify.Push(functionStackToModify.Function.End);
             context.PushUntilSelectedStatement(functionStackToModify.Function.Statements.Reverse());
 
             callStack.MoveToNext(out _, out _);
