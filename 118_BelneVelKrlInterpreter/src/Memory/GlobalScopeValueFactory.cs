@@ -265,7 +265,7 @@ namespace BelneVel.KrlInterpreter.Memory
       // Wenn sich der Name auf '$' anfängt, handelt es sich entweder um eine Systemvariable, oder
       // um eine Globale Variable. Ansonsten können beliebige Modul-Variablen als global definiert werden.
 
-      if (name.StartsWith("$") && IsFromOperate(variableDeclaration))
+      if (name.StartsWith("$") && variableDeclaration != null && IsFromOperate(variableDeclaration))
       {
         return new SystemMemoryValue(name, scope, variableDeclaration, value, AccessRules.ReadonlyForInterpreters);
       }
