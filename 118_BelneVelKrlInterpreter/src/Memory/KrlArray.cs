@@ -765,17 +765,25 @@ namespace BelneVel.KrlInterpreter.Memory
 
         public override string ToString()
         {
-            return GetStringValue();
+            return Rank == 1 ? GetStringValue() : GetString();
         }
 
         public object Clone()
         {
             // The copy is built from the total Length as a single dimension. Elements are copied
-            // shallowly, so wrapped structures are shared with the original.
-            return new KrlArray(Declaration, Length)
+            // shallowly, except wrapped structures, which are cloned and wrapped for the copy.
+            var copy = new KrlArray(Declaration, Length)
             {
                 Array = (System.Array)Array.Clone()
             };
+            foreach (var item in Array)
+            {
+                if (item is StructureWrapper wrapper)
+                {
+                    copy.Array.SetValue(copy.CloneWrapAndRegisterStructureValue(wrapper.Structure, wrapper.KrlIndices), ConvertKrlToZeroBasedIndices(wrapper.KrlIndices));
+                }
+            }
+            return copy;
         }
 
         public void Dispose()
