@@ -76,7 +76,7 @@ namespace BelneVel.KrlInterpreter.Memory
       // converted to a string.
       if ((indices != null) && (indices.Length > 0) && indices.All(i => i.HasValue))
       {
-        return array.GetValue(indices).ToString();
+        return array.GetValue(indices)?.ToString() ?? string.Empty;
       }
 
       StringBuilder stringValueBuilder = new StringBuilder();
