@@ -142,6 +142,7 @@ namespace BelneVel.KrlInterpreter.Memory
         return this.globalScope;
       }
 
+      MemoryScope createdScope;
       lock (this.scopeLock)
       {
         if (this.globalScope != null)
@@ -149,22 +150,23 @@ namespace BelneVel.KrlInterpreter.Memory
           return this.globalScope;
         }
 
-        this.globalScope = this.CreateGlobalScope();
+        createdScope = this.CreateGlobalScope();
 
-        // Initializers run while the lock is held and before other threads can see a finished
-        // scope through the fast path. They still run after the field is assigned, so a concurrent
-        // lock-free reader can get the scope before initialization has completed.
+        // Initializers run while the lock is held and before the field is assigned, so a
+        // concurrent lock-free reader only sees a fully initialized scope.
         foreach (IMemoryScopeInitializer extension in this.scopeInitializationExtensions)
         {
-          extension.InitializeGlobalScope(this.globalScope);
+          extension.InitializeGlobalScope(createdScope);
         }
+
+        this.globalScope = createdScope;
       }
 
 
       // The event is raised outside the lock so handlers can call back into the manager without
       // deadlocking.
-      this.ScopeCreated?.Invoke(this, new MemoryScopeEventArgs(this.globalScope));
-      return this.globalScope;
+      this.ScopeCreated?.Invoke(this, new MemoryScopeEventArgs(createdScope));
+      return createdScope;
     }
 
     /// <summary>
@@ -183,11 +185,14 @@ namespace BelneVel.KrlInterpreter.Memory
       this.EnsureNotDisposed();
 
       MemoryScope moduleScope;
-      // This dictionary lookup happens outside the lock while another thread may be adding to it,
-      // and the lookup is repeated under the lock before a scope is created.
-      if (this.moduleScopes.TryGetValue(module, out moduleScope))
+      // This dictionary lookup happens under the lock, and the lookup is repeated under the lock
+      // before a scope is created.
+      lock (this.scopeLock)
       {
-        return moduleScope;
+        if (this.moduleScopes.TryGetValue(module, out moduleScope))
+        {
+          return moduleScope;
+        }
       }
 
       // The global scope is fetched before the lock is taken, because GetGlobalScope takes the
@@ -322,9 +327,12 @@ namespace BelneVel.KrlInterpreter.Memory
     {
       // Scopes are dropped here without being closed and without ScopeDisposed events, unlike
       // Dispose.
-      this.moduleScopes.Clear();
-      this.functionScopes.Clear();
-      this.globalScope = null;
+      lock (this.scopeLock)
+      {
+        this.moduleScopes.Clear();
+        this.functionScopes.Clear();
+        this.globalScope = null;
+      }
     }
 
     /// <summary>
@@ -359,7 +367,13 @@ namespace BelneVel.KrlInterpreter.Memory
       // Scopes are closed innermost first: functions, then modules, then the global scope.
       lock (this.scopeLock)
       {
-        foreach (VolatileMemoryScope functionScope in this.functionScopes.Where(w => w.IsAlive).Select(w => (VolatileMemoryScope)w.Target))
+        List<VolatileMemoryScope> openFunctionScopes = this.functionScopes.Where(w => w.IsAlive).Select(w => (VolatileMemoryScope)w.Target).ToList();
+
+        // Clearing before the loop means scopes whose close calls back into OnFunctionScopeDisposed
+        // are no longer found in the list, so each raises ScopeDisposed only once.
+        this.functionScopes.Clear();
+
+        foreach (VolatileMemoryScope functionScope in openFunctionScopes)
         {
           if (functionScope != null)
           {
@@ -367,10 +381,6 @@ namespace BelneVel.KrlInterpreter.Memory
             this.ScopeDisposed?.Invoke(this, new MemoryScopeEventArgs(functionScope));
           }
         }
-
-        // Clearing after the loop means scopes whose close calls back into OnFunctionScopeDisposed
-        // are still found in the list, so those may raise ScopeDisposed twice.
-        this.functionScopes.Clear();
 
         foreach (MemoryScope moduleScope in this.moduleScopes.Values)
         {
