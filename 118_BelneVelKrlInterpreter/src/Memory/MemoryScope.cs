@@ -175,7 +175,7 @@ namespace BelneVel.KrlInterpreter.Memory
 
             // The change registration of the disposed value stays in the list; Close disposes it
             // again along with the rest.
-            return this.Allocate(name, variableDeclaration, value);
+            return ((IInternalMemoryScope)this).Allocate(name, variableDeclaration, value, false, true);
         }
 
         public string Description { get; }
