@@ -184,8 +184,8 @@ namespace BelneVel.KrlInterpreter.Memory
             }
 
             // The first declared index of the identifier sets the length; an identifier with no
-            // indices yields a length of 0.
-            int initialSize = identifier.Indices.FirstOrDefault();
+            // indices uses the declared size of the array type.
+            int initialSize = identifier.Indices.Any() ? identifier.Indices.First() : (int)dataType.Size.Value;
 
             return new KrlArray(new int[] { initialSize });
         }
