@@ -77,7 +77,7 @@ namespace BelneVel.KrlInterpreter.Memory
         {
             return currentValue is IConvertible convertibleValue
                 ? convertibleValue.ToString(CultureInfo.InvariantCulture)
-                : currentValue.ToString();
+                : currentValue?.ToString() ?? string.Empty;
         }
 
         private void AttachEvents()
