@@ -89,8 +89,10 @@ namespace BelneVel.KrlInterpreter.Memory.Values
 
         public object GetValue(params int?[] indicesWhereLastCanBeNull)
         {
-            // This overload passes the raw booleans through without character conversion.
-            return ioArray.GetValue(indicesWhereLastCanBeNull);
+            // This overload converts the raw boolean to its character digit like the others.
+            // A null index returns what the wrapped array gives for it, unconverted.
+            var ioValue = ioArray.GetValue(indicesWhereLastCanBeNull);
+            return ioValue is bool boolValue ? ToCharValue(boolValue, indicesWhereLastCanBeNull.FirstOrDefault()) : ioValue;
         }
 
         public IEnumerable<T> GetValues<T>(int index)
@@ -105,9 +107,8 @@ namespace BelneVel.KrlInterpreter.Memory.Values
         public T[] GetValueRange<T>(int[] indices)
         {
             var ioValues = ioArray.GetValueRange<bool>(indices);
-            // All values of a range use the first index for the system check, so a range starting
-            // at a system signal marks every element.
-            return ioValues.Select(x => (T) ToCharValue(x, indices.FirstOrDefault())).ToArray();
+            // Each value of a range uses its own index for the system check.
+            return ioValues.Select((x, i) => (T) ToCharValue(x, indices[i])).ToArray();
         }
 
         public void SetValue(object value, params int[] indices)
