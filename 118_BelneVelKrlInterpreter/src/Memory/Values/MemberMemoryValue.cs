@@ -77,7 +77,18 @@ namespace BelneVel.KrlInterpreter.Memory.Values
         {
             if (this.IsUnitializedStructure)
             {
+                if (registeredStructureEvents && this.Structure != null)
+                {
+                    this.Structure.ValueChanged -= OnStructureValueChanged;
+                }
+
                 this.Structure = EnsureNestedStructure();
+
+                if (registeredStructureEvents)
+                {
+                    this.Structure.ValueChanged += OnStructureValueChanged;
+                }
+
                 this.IsUnitializedStructure = false;
             }
         }
