@@ -241,10 +241,9 @@ namespace BelneVel.KrlInterpreter.Memory.Values
         {
             using (IArrayTransaction transaction = this.Array.BeginEdit(this.Name))
             {
-                // When StopIndex is null the comparison i <= null is false, so no element is
-                // written.
+                // When StopIndex is null only the start element is written, taking bit 0.
                 for (int i = this.StartIndex ?? 1, offset = 0;
-                    i <= this.StopIndex;
+                    i <= (this.StopIndex ?? this.StartIndex ?? 1);
                     i++, offset++)
                 {
                     // Bit offset 0 goes to the start index, e.g. 5 (binary 101) over indices 1..3
