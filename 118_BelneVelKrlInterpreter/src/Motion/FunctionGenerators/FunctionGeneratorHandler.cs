@@ -167,7 +167,10 @@ namespace BelneVel.KrlInterpreter.Motion.FunctionGenerators
 
                 // Clearing the advance-run change tracking after recording makes each snapshot
                 // hold only the changes made since the previous block.
-                ResetStructure(classicalVariables.AdvanceRunVariables, classicalVariables.DefaultStructure);
+                foreach (var structure in classicalVariables.AdvanceRunVariables)
+                {
+                    structure.ResetChanges();
+                }
                 classicalVariables.TechSysAdvanceRunVariable.ResetChanges();
                 classicalVariables.TechAngleAdvanceRunVariable.ResetChanges();
             }
@@ -175,7 +178,10 @@ namespace BelneVel.KrlInterpreter.Motion.FunctionGenerators
             if (splineVariables.Exists)
             {
                 snapshot.Values.Add("SplineTechChanges", CreateTechChangesList(splineVariables.AdvanceRunVariables));
-                ResetStructure(splineVariables.AdvanceRunVariables, splineVariables.DefaultStructure);
+                foreach (var structure in splineVariables.AdvanceRunVariables)
+                {
+                    structure.ResetChanges();
+                }
             }
         }
 
