@@ -94,7 +94,14 @@ namespace BelneVel.KrlInterpreter.Motion
 
             // Takes the task under the lock and waits outside it, because the task's finally block
             // needs the lock to clear activeTask.
-            finalTask?.Wait(currentRunCancellationToken);
+            while (finalTask != null)
+            {
+                finalTask.Wait(currentRunCancellationToken);
+                lock (changeLock)
+                {
+                    finalTask = activeTask;
+                }
+            }
         }
 
         private void CheckForExecute()
@@ -154,12 +161,13 @@ namespace BelneVel.KrlInterpreter.Motion
         [NotNull]
         private async Task ExecuteAsync([NotNull] MotionAction motionAction, CancellationToken cancellationToken)
         {
+            var completed = false;
             try
             {
                 await motionAction.ExecuteAsync(cancellationToken).ConfigureAwait(false);
-                // The next check runs as a separate task, because activeTask is only cleared in
-                // finally below and a direct call would see it still set and return.
-                Task.Factory.StartNew(CheckForExecute);
+                // The next check runs after finally below, because activeTask is only cleared
+                // there and an earlier call would see it still set and return.
+                completed = true;
             }
             catch (OperationCanceledException)
             {
@@ -174,6 +182,11 @@ namespace BelneVel.KrlInterpreter.Motion
                 {
                     activeTask = null;
                 }
+            }
+
+            if (completed)
+            {
+                CheckForExecute();
             }
         }
 
