@@ -366,9 +366,8 @@ namespace BelneVel.KrlInterpreter.Motion
 						CurrentBlock = InterruptBlock;
 					}
 
-					// Every trigger without a target gets the current target, which is the queue
-					// head in default mode, not necessarily this block's target.
-					AssignTargetToUnassignedTriggers(CurrentTarget);
+					// Every trigger without a target gets the first target of this block.
+					AssignTargetToUnassignedTriggers(motionBlock.Targets.FirstOrDefault());
 				}
 			}
 			RaiseTargetAdded(motionBlock);
