@@ -28,7 +28,7 @@ namespace BelneVel.KrlInterpreter.MotionExecution.Types
         }
 
         /// <summary>constructor from any other structure with CircTargetPointMode layout</summary>
-        public CircTargetPointMode(IStructure source)
+        public CircTargetPointMode(IStructure source) : this()
         {
             // A null source is rejected before any component is written.
             if (source == null)
