@@ -245,21 +245,23 @@ namespace BelneVel.KrlInterpreter.Processing
             {
                 return; // Already disposed.
             }
+            List<CallbackRegistration> toRaise;
             try
             {
                 this.callbacksLockSlim.EnterReadLock();
-                // Callbacks run under the read lock; one that registers or disposes a registration
-                // would request the write lock from within a read lock, which ReaderWriterLockSlim
-                // refuses by default.
-                foreach (var registration in this.callbacks
-                    .Where(c => c.RegistrationType == CallbackRegistrationType.ConditionFullfilled))
-                {
-                    registration.Callback.Invoke();
-                }
+                // Callbacks are copied under the read lock and run after it is released, so one
+                // that registers or disposes a registration can take the write lock.
+                toRaise = this.callbacks
+                    .Where(c => c.RegistrationType == CallbackRegistrationType.ConditionFullfilled)
+                    .ToList();
             }
             finally
             {
                 this.callbacksLockSlim.ExitReadLock();
+            }
+            foreach (var registration in toRaise)
+            {
+                registration.Callback.Invoke();
             }
         }
 
