@@ -262,9 +262,9 @@ namespace BelneVel.KrlInterpreter.Processing
             {
                 resultingDataType = assignmentResultDataType;
             }
-            // This overload evaluates with the target type, while the other evaluates with the
-            // expression type; the conversion check below compares the expression type either way.
-            if (assignment.Expression.TryEvaluate(keyName, step, assignment.IdReference.GetResolvedDataType(), context, out result))
+            // Both overloads evaluate with the expression type; the conversion check below
+            // compares it with the target type.
+            if (assignment.Expression.TryEvaluate(keyName, step, resultingDataType, context, out result))
             {
                 // Example: REAL 2.5 assigned to an INT becomes 3, and -2.5 becomes -3.
                 if (!Equals(resultingDataType, assignmentResultDataType))
