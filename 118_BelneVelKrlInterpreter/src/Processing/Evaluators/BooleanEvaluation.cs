@@ -194,9 +194,9 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
                 }
             }
 
-            // Unlike equality, there is no char or char array handling here, so those types use
-            // object equality.
-            return !leftValue.Equals(rightValue);
+            // Types not handled above, including char and char arrays, are compared the same way
+            // equality compares them.
+            return !EvaluateEqual(leftType, leftValue, rightType, rightValue);
         }
 
         private static bool EvaluateLess(IKrlDataType leftType, object leftValue, IKrlDataType rightType, object rightValue)
