@@ -92,8 +92,7 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
             }
             if (obj is MotionExecution.IE3Pos)
             {
-                // E3Pos operands are also turned into E6Pos.
-                return new MotionExecution.Types.E6Pos();
+                return new MotionExecution.Types.E3Pos();
             }
             if (obj is MotionExecution.IPos)
             {
