@@ -1228,7 +1228,7 @@ namespace BelneVel.KrlInterpreter.Processing
             else if (this.nx > this.oy && this.nx > this.az)
             {
                 s = Math.Sqrt(1.0D + this.nx - this.oy - this.az) * 2;
-                q0 = (this.ay + this.oz) / s;
+                q0 = (this.oz - this.ay) / s;
                 q1 = s / 4.0D;
                 q2 = (this.ox + this.ny) / s;
                 q3 = (this.nz + this.ax) / s;
@@ -1236,7 +1236,7 @@ namespace BelneVel.KrlInterpreter.Processing
             else if (this.oy > this.az)
             {
                 s = Math.Sqrt(1.0D - this.nx + this.oy - this.az) * 2;
-                q0 = (this.nz + this.ax) / s;
+                q0 = (this.ax - this.nz) / s;
                 q1 = (this.ox + this.ny) / s;
                 q2 = s / 4.0D;
                 q3 = (this.ay + this.oz) / s;
@@ -1244,7 +1244,7 @@ namespace BelneVel.KrlInterpreter.Processing
             else
             {
                 s = Math.Sqrt(1.0D - this.nx - this.oy + this.az) * 2;
-                q0 = (this.ox + this.ny) / s;
+                q0 = (this.ny - this.ox) / s;
                 q1 = (this.nz + this.ax) / s;
                 q2 = (this.ay + this.oz) / s;
                 q3 = s / 4.0D;
