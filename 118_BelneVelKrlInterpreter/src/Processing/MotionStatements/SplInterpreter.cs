@@ -109,14 +109,17 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
             // Assignments are evaluated before the point, so a point expression sees the values
             // they set. Either one still pending leaves the statement partially processed, to be
             // resumed later.
-            if (!ProcessSplineAssignments(step, "SegmentAssignment", evaluator, memoryAccess, callResolver,
+            var splineSegmentMemoryScope = GetOrCreateSplineSegmentMemoryScope("SegmentTemporaryScope", step,
+                memoryAccess);
+            if (!ProcessSplineAssignments(step, "SegmentAssignment", evaluator, splineSegmentMemoryScope, callResolver,
                 interpreterRequester, motionStatement))
             {
                 return StatementProcessResult.PartiallyProcessed;
             }
 
             IStructure structure;
-            if (!motionStatement.GetPoints().First().TryEvaluate("SegmentPoint", step, context, out structure))
+            if (!motionStatement.GetPoints().First().TryEvaluate("SegmentPoint", step, evaluator,
+                splineSegmentMemoryScope, callResolver, interpreterRequester, out structure))
             {
                 return StatementProcessResult.PartiallyProcessed;
             }
@@ -128,9 +131,11 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
             // The flag keeps a resumed step from sending the same motion a second time.
             if (!step.RuntimeData.ContainsKey("MotionSent"))
             {
-                SendSingleSplineMotionCommand(context, motionStatement, structure);
+                SendSingleSplineMotionCommand(context, motionStatement, structure, splineSegmentMemoryScope);
                 step.SetRuntimeData("MotionSent", true);
             }
+
+            splineSegmentMemoryScope.Dispose();
 
             // In interrupt mode the statement counts as done only once the motion has finished.
             if (context.MotionQueue.MotionMode == MotionMode.InterruptMotion)
@@ -146,14 +151,14 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
         /// half-registered block stays in the queue.
         /// </summary>
         private static void SendSingleSplineMotionCommand(IInterpreterContext context,
-            IKrlSplineSegment motionStatement, IStructure structure)
+            IKrlSplineSegment motionStatement, IStructure structure, IMemoryAccess memoryAccess)
         {
             var registration = context.MotionQueue.BeginMotionRegistration(motionStatement,
                 MotionBlockType.Motion);
             try
             {
                 var command = CreateMotionCommand(registration, motionStatement,
-                    context.FunctionStack.Type, context.MemoryAccess, context.SystemCallManager,
+                    context.FunctionStack.Type, memoryAccess, context.SystemCallManager,
                     context.InterpreterRequester, structure, context.MotionQueue);
 
                 registration.EndRegistration();
