@@ -120,10 +120,10 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
             // The skip token is kept in the runtime data, so a resumed evaluation reuses it rather
             // than creating another. It is disposed only after every part has evaluated; an early
             // false return leaves it active for the next attempt.
-            if (!step.RuntimeData.TryGetValue("AdvanceRunStopSkipToken", out token))
+            if (!step.RuntimeData.TryGetValue(keyName + "AdvanceRunStopSkipToken", out token))
             {
                 token = context.Interpreter.CreateAdvanceRunStopSkip();
-                step.SetRuntimeData("AdvanceRunStopSkipToken", token);
+                step.SetRuntimeData(keyName + "AdvanceRunStopSkipToken", token);
             }
 
             // Path and distance share one output. If both were present, the distance value would
