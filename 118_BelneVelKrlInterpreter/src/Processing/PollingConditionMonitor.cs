@@ -183,20 +183,23 @@ namespace BelneVel.KrlInterpreter.Processing
 				return;
 			}
 
+			List<CallbackRegistration> fulfilledCallbacks;
 			try
 			{
 				this.callbacksLockSlim.EnterReadLock();
 
-				// Callbacks run under the read lock, so a callback that registers or disposes a
-				// registration would try to take the write lock from inside the read lock.
-				foreach (var c in this.callbacks.Where(c => c.RegistrationType == CallbackRegistrationType.ConditionFullfilled))
-				{
-					c.Callback();
-				}
+				// Callbacks are copied under the read lock and run after it is released, so a
+				// callback may register or dispose a registration.
+				fulfilledCallbacks = this.callbacks.Where(c => c.RegistrationType == CallbackRegistrationType.ConditionFullfilled).ToList();
 			}
 			finally
 			{
 				this.callbacksLockSlim.ExitReadLock();
+			}
+
+			foreach (var c in fulfilledCallbacks)
+			{
+				c.Callback();
 			}
 		}
 
