@@ -125,7 +125,7 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
                                 var watchGalue = context.Evaluator.CreateEvaluation(analogInput.Expression, typeof(double));
                                 watchGalue.TryGetValue(context, out var result);
 
-                                context.MemoryAccess.SetValue(signalName, result, context.InterpreterRequester);
+                                context.MemoryAccess.SetValue(targetName, result, context.InterpreterRequester);
                             },
                         context.CancellationToken);
                 }
