@@ -42,8 +42,12 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
                     scope = scope.GetParentNode<IStatementContainer>();
                     continue;
                 }
-                // The function END is pushed first, so it still runs after the scope's statements.
-                context.FunctionStack.Push(context.FunctionStack.Function.End);
+                // When the scope is the function itself, the function END is pushed first, so it
+                // still runs after the scope's statements.
+                if (Equals(scope, context.FunctionStack.Function))
+                {
+                    context.FunctionStack.Push(context.FunctionStack.Function.End);
+                }
                 // Statements are pushed from last to first and pushing stops at the label, so
                 // execution resumes at the label.
                 foreach (IKrlStatement statement in scope.Statements.Reverse())
