@@ -146,6 +146,13 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
                         if(!waitCancellation.SpeedFactorChanged)
                             return WaitResult.Cancelled;
 
+                        if(remainingTime <= TimeSpan.Zero)
+                        {
+                            remainingTime = TimeSpan.Zero;
+
+                            return WaitResult.Completed;
+                        }
+
                         time = remainingTime;
 
                         // repeat the wait with the new speed factor
