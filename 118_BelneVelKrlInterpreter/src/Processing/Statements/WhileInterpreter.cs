@@ -77,7 +77,7 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
             foreach(var s in whileStatement.Statements.Reverse())
             {
                 // Earlier statements are skipped unless they are stack modifiers that can descend
-                // toward the selected statement; the first plain earlier statement stops the walk.
+                // toward the selected statement; the walk stops at the first earlier statement.
                 if(s.Line >= context.StatementToSelect.Line)
                 {
                     context.FunctionStack.Push(s);
@@ -92,6 +92,8 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
                     break;
 
                 stackModifier.PushStatement(s, context);
+
+                break;
             }
         }
     }
