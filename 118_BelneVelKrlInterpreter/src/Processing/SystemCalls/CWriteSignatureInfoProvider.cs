@@ -14,7 +14,7 @@ namespace BelneVel.KrlInterpreter.Processing.SystemCalls
             // argument.
             if (parameterIndex == 0) return new ParameterInfo(BaseDataType.Int, "HANDLE");
             if (parameterIndex == 1) return new ParameterInfo(typeof(IStructure), "STATE");
-            if (parameterIndex == 2) return new ParameterInfo(BaseDataType.Int, "OFFSET");
+            if (parameterIndex == 2) return new ParameterInfo(typeof(object), "MODE");
             if (parameterIndex == 3) return new ParameterInfo(ArrayOf.Char, "FORMAT", true);
             // Variable arguments are numbered from 1, so index 4 becomes VAR1.
             return new ParameterInfo(typeof(object), string.Format("VAR{0}", parameterIndex-3), true);
