@@ -864,8 +864,8 @@ namespace BelneVel.KrlInterpreter.Processing.SystemCalls
             // offset is kept unchanged.
             string result = value.Substring(0, offset);
 
-            // The offset is increased by exactly one, not by the length of the text written.
-            offsetValue.SetValue(++offset, context.Requester);
+            // The offset is increased by the length of the text written.
+            offsetValue.SetValue(offset + formattedString.Length, context.Requester);
 
             array.SetValue(result + formattedString, context.Requester);
         }
