@@ -286,6 +286,11 @@ namespace BelneVel.KrlInterpreter.Timers
             {
                 if (periodicUpdateTimer == null)
                 {
+                    if (lastCheckTimerValues != null)
+                    {
+                        lastCheckTimerValues = internalTimers.Values.ToDictionary(t => t.KrlIndex, t => t.GetValue());
+                    }
+
                     // Refresh fires first after 50 ms and then every 200 ms for as long as any
                     // timer runs.
                     periodicUpdateTimer = new System.Threading.Timer(_ => { PeriodicUpdate(); }, null, TimeSpan.FromMilliseconds(50), TimeSpan.FromMilliseconds(200));
