@@ -49,6 +49,7 @@ namespace BelneVel.FieldbusMerge
         private bool showProgress;
         private IDiffBuilderBase mergeDiffInfo;
         private ObservableCollection<MergeDiffInfoViewModel> mergeDiffInfoNodes;
+        private int diffInfoVersion;
 
         public FieldbusMergeContext()
         {
@@ -212,10 +213,11 @@ namespace BelneVel.FieldbusMerge
             set
             {
                 // The local field only suppresses repeated notifications. The getter reads the
-                // nodes, and the value is never pushed to them from here.
+                // nodes, and the value is pushed to every node.
                 if (showOnlyChanges != value)
                 {
                     showOnlyChanges = value;
+                    FieldbusNodes.ForEach(fn => fn.ShowOnlyChanges = value);
                     FirePropertyChanged(() => ShowOnlyChanges);
                     FirePropertyChanged(() => FieldbusNodes);
                 }
@@ -507,8 +509,8 @@ namespace BelneVel.FieldbusMerge
 
             MergeChangeType changeType;
             projectsInfo = this.fieldbusMerger.GetProjects(out changeType);
-            // When projects cannot be loaded, completing the merge is blocked for the rest of this
-            // context's life, because canCompleteMerge is never set back to true. The availability
+            // When projects cannot be loaded, completing the merge is blocked until a later preview
+            // loads them. The availability
             // flag is still raised, so PrepareMerge does not wait forever.
             if (projectsInfo == null)
             {
@@ -524,6 +526,7 @@ namespace BelneVel.FieldbusMerge
                            };
             }
 
+            this.canCompleteMerge = true;
             FieldbusNodes = this.fieldbusMerger.ComputeChanges(projectsInfo);
 
             // The total is the sum of the per-node change counts. For example, three fieldbuses
@@ -686,11 +689,12 @@ namespace BelneVel.FieldbusMerge
         /// <summary>
         /// async void: exceptions from the background work are not returned to any caller. The
         /// method is started again on each selection or filter change without cancelling earlier
-        /// runs, so a slower earlier run can overwrite MergeDiffInfoNodes after a later one has
-        /// finished.
+        /// runs; only the latest run publishes MergeDiffInfoNodes and resets ShowProgress.
         /// </summary>
         private async void CallcDiffInfo()
         {
+            int version = ++diffInfoVersion;
+            ShowProgress = false;
             if (!DetailedDiffInformationAvailable)
             {
                 MergeDiffInfo = null;
@@ -712,26 +716,37 @@ namespace BelneVel.FieldbusMerge
             {
                 
                 // The progress flag and the cleared node list are set before the awaits, so the
-                // view empties while the details are being computed. ShowProgress is reset only
-                // when both tasks succeed.
+                // view empties while the details are being computed. ShowProgress is reset when
+                // the latest run ends.
                 ShowProgress = true;
 
                 MergeDiffInfoNodes = null;
 
-                // The filter delegate reads the current field values while it runs on the worker
-                // thread, not values captured when the run started.
-                var result = await Task.Factory.StartNew(() => mergeNode.GetDifferenceInformation(FilterDiff));
+                try
+                {
+                    // The filter delegate reads the current field values while it runs on the worker
+                    // thread, not values captured when the run started.
+                    var result = await Task.Factory.StartNew(() => mergeNode.GetDifferenceInformation(FilterDiff));
 
-                var mergeDiffInfoViewModel = await Task.Factory.StartNew(() =>
+                    var mergeDiffInfoViewModel = await Task.Factory.StartNew(() =>
+                        {
+                            var mergeDiffProvider = new MergeDiffWindowProvider();
+                            return new ObservableCollection<MergeDiffInfoViewModel>(mergeDiffProvider.GetDiff(result));
+                        }
+                    );
+
+                    if (version == diffInfoVersion)
                     {
-                        var mergeDiffProvider = new MergeDiffWindowProvider();
-                        return new ObservableCollection<MergeDiffInfoViewModel>(mergeDiffProvider.GetDiff(result));
+                        MergeDiffInfoNodes = mergeDiffInfoViewModel;
                     }
-                );
-
-                MergeDiffInfoNodes = mergeDiffInfoViewModel;
-
-                ShowProgress = false;
+                }
+                finally
+                {
+                    if (version == diffInfoVersion)
+                    {
+                        ShowProgress = false;
+                    }
+                }
             }
             else
             {
