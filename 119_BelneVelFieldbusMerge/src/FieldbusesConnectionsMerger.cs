@@ -172,7 +172,10 @@ namespace BelneVel.FieldbusMerge
         /// </summary>
         internal bool SaveTargetProject(FieldBusesProjectMergeConnectionsInfo projectMergeInfo)
         {
-            projectMergeInfo.TargetMergeProject.ProjectConnectionsInformation.WriteAll();
+            if (projectMergeInfo.TargetMergeProject.ProjectConnectionsInformation != null)
+            {
+                projectMergeInfo.TargetMergeProject.ProjectConnectionsInformation.WriteAll();
+            }
 
             // copy VC files back to controller, overwrite files with same name
             if (projectMergeInfo.PathToTargetProject != null)
