@@ -62,7 +62,7 @@ namespace BelneVel.FieldbusMerge.Model.Common
                 case ChildrenTagCollectionSelection.All:
                     return true;
                 case ChildrenTagCollectionSelection.Selection:
-                    return Collection.Contains(item);
+                    return Collection != null && Collection.Contains(item);
                 default:
                     // Any selection other than All and Selection contains nothing.
                     return false;
