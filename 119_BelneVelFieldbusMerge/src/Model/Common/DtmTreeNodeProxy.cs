@@ -275,9 +275,9 @@ namespace BelneVel.FieldbusMerge.Model.Common
             lock (this.SynchRoot)
             {
                 this.InitializeIfNeeded();
-                // Fails with a NullReferenceException if the parameter root could not be loaded,
-                // since it is not null-checked here.
-                bool retval = this.DtmProxy.SetParameters(this.DtmParameterRoot.ToString());
+                // Returns false if the parameter root could not be loaded.
+                DTMParameterRoot root = this.DtmParameterRoot;
+                bool retval = root != null && this.DtmProxy.SetParameters(root.ToString());
                 if (!retval)
                 {
                     this.Logger.AddError("SaveConfigError", this.DisplayName);
@@ -400,9 +400,8 @@ namespace BelneVel.FieldbusMerge.Model.Common
                 // untouched and the new subtree belongs to this project.
                 IDtmProxy newParentDtm = (IDtmProxy)source.DtmProxy.Clone(true);
                 ((IFdtChannelProxy)this.Parent.DtmProxy.Children[0]).Add(newParentDtm, position, true);
-                // The new node does not build child nodes from the cloned device's children, so
-                // its Nodes list starts empty.
-                var newParent = new DtmTreeNodeProxy(this.getSignal, newParentDtm, this.Parent, false);
+                // The new node builds its child nodes from the cloned device's children.
+                var newParent = new DtmTreeNodeProxy(this.getSignal, newParentDtm, this.Parent, true);
                 this.Parent.Nodes.Insert(position, newParent);
                 if (signalMerger != null)
                 {
