@@ -116,9 +116,18 @@ namespace BelneVel.FieldbusMerge.Model.Common
             // Each returns null when any level of the path has no matching group.
             var target_details = GetSignalInfoParentGroup(targetController, target, (x) => x.SystemTag, x => x.Parent, true);
             var source_details = GetSignalInfoParentGroup(sourceController, source, (x) => x.SystemTag, (x) => x.Parent, true);
+            if (signals == null || source_details == null)
+            {
+                return true;
+            }
             if (target_details == null)
             {
-                target_details = GetSignalInfoParentGroup(targetController, target.Parent, (x) => x?.SystemTag, (x) => x.Parent, true).SignalGroups.Add(source_details);
+                var parent = GetSignalInfoParentGroup(targetController, target.Parent, (x) => x?.SystemTag, (x) => x.Parent, true);
+                if (parent == null)
+                {
+                    return false;
+                }
+                target_details = parent.SignalGroups.Add(source_details);
                 target_details.SetProperty("SystemTag", target.SystemTag);
                 // Nested groups come along with the copy and are cleared, so the new group holds
                 // only this node's own signals. Child nodes keep their own groups.
@@ -399,8 +408,8 @@ namespace BelneVel.FieldbusMerge.Model.Common
         /// </summary>
         private IEnumerable<IDifferenceInformation> GetDifferenceInformations(ISignalsGroup targetsignals, ISignalsGroup sourcesignals, Predicate<ISignalDeclaration> targetSignalFilter, Predicate<ISignalDeclaration> sourceSignalFilter)
         {
-            List<ISignalDeclaration> targetList = targetsignals.Signals.Where(x => sourceSignalFilter == null || sourceSignalFilter(x)).ToList();
-            List<ISignalDeclaration> sourceList = sourcesignals.Signals.Where(x => targetSignalFilter == null || targetSignalFilter(x)).ToList();
+            List<ISignalDeclaration> targetList = targetsignals.Signals.Where(x => targetSignalFilter == null || targetSignalFilter(x)).ToList();
+            List<ISignalDeclaration> sourceList = sourcesignals.Signals.Where(x => sourceSignalFilter == null || sourceSignalFilter(x)).ToList();
 
             var targetSystemTag = targetsignals.GetPropertyValue<string>("SystemTag");
             var sourceSystemTag = sourcesignals.GetPropertyValue<string>("SystemTag");
@@ -523,7 +532,7 @@ namespace BelneVel.FieldbusMerge.Model.Common
             }
             else
             {
-                foreach (var item in group.Signals.Where(x =>targetSignalFilter(x)))
+                foreach (var item in group.Signals.Where(x =>targetSignalFilter(x)).ToList())
                 {
                     group.Signals.Remove(item);
                 }
