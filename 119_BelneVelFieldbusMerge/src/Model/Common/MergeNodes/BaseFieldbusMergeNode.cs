@@ -117,7 +117,7 @@ namespace BelneVel.FieldbusMerge.Model.Common.MergeNodes
     {
       get
       {
-        foreach (var child in Children.Where(x => AreConfigurationsDifferent))
+        foreach (var child in Children.Where(x => x.AreConfigurationsDifferent))
         {
           foreach (var task in child.GetMergeActionTask())
           {
