@@ -60,6 +60,7 @@ namespace BelneVel.FieldbusMerge.Model.Common
             {
               treeRoot.SystemTagTreeRoot.Add(new SystemTagTree(virtualDtm));
               lstVirtualSetDtms.RemoveAt(i);
+              break;
             }
             // virtuelles Dtm ist rekursiver Parent von gesuchtem SystemTag
             else
@@ -69,6 +70,7 @@ namespace BelneVel.FieldbusMerge.Model.Common
               {
                 subSystemTagTrees.First(x => x == searchSystemTagTree).Add(new SystemTagTree(virtualDtm));
                 lstVirtualSetDtms.RemoveAt(i);
+                break;
               }
             }
           }
