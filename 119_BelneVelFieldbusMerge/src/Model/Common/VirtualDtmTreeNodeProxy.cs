@@ -146,8 +146,9 @@ namespace BelneVel.FieldbusMerge.Model.Common
 
         // newItem is set only when the parent returns non-null, so a failed attempt is tried again
         // on the next call.
-        if (((IActiveDtmTreeNode)Parent).AddChild(signalMerger, Partner, childCollection)!=null)
-          newItem = Partner;
+        var added = ((IActiveDtmTreeNode)Parent).AddChild(signalMerger, Partner, childCollection);
+        if (added!=null)
+          newItem = added;
       }
       else
       {
