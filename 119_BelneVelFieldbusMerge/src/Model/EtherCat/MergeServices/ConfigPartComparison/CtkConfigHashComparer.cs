@@ -72,15 +72,25 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.ConfigPartComparis
     public string Description { get; private set; }
 
     /// <summary>
-    /// Compares slots by position, iterating the target's count; the source list must be at least
-    /// as long.
+    /// Compares slots by position over the longer list; a slot present on one side only is shown
+    /// against the placeholder "default".
     /// </summary>
     private static IEnumerable<IDifferenceInformation> GetDiffModulePair(IList<ISlotModulePair> target, IList<ISlotModulePair> source)
     {
       var differences = new List<IDifferenceInformation>();
 
-      for (var i = 0; i < target.Count; i++)
+      for (var i = 0; i < Math.Max(target.Count, source.Count); i++)
       {
+        if (i >= source.Count)
+        {
+          differences.Add(new DifferenceInformation($"Slot: {target[i].Slot}", $"Module ident: {target[i].Module}", "default"));
+          continue;
+        }
+        if (i >= target.Count)
+        {
+          differences.Add(new DifferenceInformation($"Slot: {source[i].Slot}", "default", $"Module ident: {source[i].Module}"));
+          continue;
+        }
         if (target[i].Module != source[i].Module && target[i].Module != source[i].Module)
           differences.Add(new DifferenceInformation($"Slot: {target[i].Slot}", $"Module ident: {target[i].Module}", $"Module ident: {source[i].Module}"));
       }
@@ -88,8 +98,8 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.ConfigPartComparis
     }
 
     /// <summary>
-    /// Parameters are matched by Description; duplicate descriptions in one list make the
-    /// dictionary build throw.
+    /// Parameters are matched by Description; of parameters sharing a description in one list,
+    /// only the first is compared.
     /// </summary>
     private static IEnumerable<IDifferenceInformation> GetDiffModuleParameters(IList<IModuleParameter> target, IList<IModuleParameter> source)
     {
@@ -110,8 +120,8 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.ConfigPartComparis
         return differences;
       }
 
-      var targetDic = target.ToDictionary(x => x.Description, x => x);
-      var sourceDic = source.ToDictionary(x => x.Description, x => x);
+      var targetDic = target.GroupBy(x => x.Description).ToDictionary(g => g.Key, g => g.First());
+      var sourceDic = source.GroupBy(x => x.Description).ToDictionary(g => g.Key, g => g.First());
 
       foreach (var modifiedModuleParameter in targetDic)
       {
