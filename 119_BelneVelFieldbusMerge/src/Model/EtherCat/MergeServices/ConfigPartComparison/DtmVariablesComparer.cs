@@ -68,7 +68,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.ConfigPartComparis
             List<IDifferenceInformation> information = new List<IDifferenceInformation>();
 
             // Find added or changed Variables
-            foreach (var variable in source.DtmVariable)
+            foreach (var variable in source?.DtmVariable ?? Enumerable.Empty<DtmVariable>())
             {
                 var targetVariable = FindVariable(target, variable);
                 if (targetVariable == null)
@@ -86,7 +86,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.ConfigPartComparis
             }
 
             // Find removed Variables
-            foreach (var variable in target.DtmVariable)
+            foreach (var variable in target?.DtmVariable ?? Enumerable.Empty<DtmVariable>())
             {
                 var sourceVariable = FindVariable(source, variable);
                 if (sourceVariable == null)
@@ -126,7 +126,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.ConfigPartComparis
         private DtmVariable FindVariable(DtmVariables list, DtmVariable variable)
         {
             // When several variables share a name, only the first match is used.
-            return list.DtmVariable.FirstOrDefault(x => string.Equals(x.name, variable.name));
+            return list?.DtmVariable.FirstOrDefault(x => string.Equals(x.name, variable.name));
         }
 
         private string GetVariableHeader(DtmVariable sourceVariable)
