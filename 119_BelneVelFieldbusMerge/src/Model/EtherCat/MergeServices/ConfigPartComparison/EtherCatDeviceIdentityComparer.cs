@@ -26,7 +26,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.ConfigPartComparis
         public EtherCatDeviceIdentityComparer(IEtherCatConfig source, IEtherCatConfig target, IPipeline<IEtherCatConfig> transferPipeline)
         {
             // The toolkit config may be null, and then these settings are null. Description
-            // handles that, but GetDetailChanges does not test for it.
+            // and GetDetailChanges both handle that.
             generalSettingsSource = source.ToolkitConfig?.GetGeneralSettings();
             generalSettingsTarget = target.ToolkitConfig?.GetGeneralSettings();
             sourceIdentity = source.EtherCatUserDefinedBus.EtherCATDeviceIdentity;
@@ -115,6 +115,11 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.ConfigPartComparis
             // Rows show the target value first and the source value second, so the target is the
             // old state and the source the new one.
             List<IDifferenceInformation> information = new List<IDifferenceInformation>();
+            if (generalSettingsTarget == null || generalSettingsSource == null)
+            {
+                return information;
+            }
+
             if (generalSettingsTarget.CheckProductCode != generalSettingsSource.CheckProductCode)
             {
                 string caption = generalSettingsTarget.GetLocalizedName(nameof(IEtherCatGeneralSettings.CheckProductCode));
