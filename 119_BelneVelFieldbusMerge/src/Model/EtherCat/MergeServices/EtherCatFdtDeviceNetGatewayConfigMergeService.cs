@@ -22,6 +22,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices
     {
         private readonly IPipeline<IEtherCatConfig> configurationTransfer;
         private readonly IFieldBusSignalMerger signalMerger;
+        private bool targetSaved;
 
 
         internal EtherCatFdtDeviceNetGatewayConfigMergeService(IPipeline<IEtherCatConfig> configTransfer, IFieldBusSignalMerger signalMerger)
@@ -42,6 +43,10 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices
                     // The target changes are saved and committed before signals are transferred,
                     // so a failed signal transfer leaves the configuration already changed.
                     UpdateFdtUserDefinedBus(config);
+                    if (!this.targetSaved)
+                    {
+                        return false;
+                    }
                     ((IDtmTreeNodeProxy)target).CommitChanges();
 
                     // Signals are transferred only when they differ; a false return from the
@@ -127,7 +132,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices
             configurationTransfer.Process(configTarget);
             configurationTransfer.DeregisterAll();
 
-            configTarget.Save();
+            this.targetSaved = configTarget.Save();
         }
     }
 }
