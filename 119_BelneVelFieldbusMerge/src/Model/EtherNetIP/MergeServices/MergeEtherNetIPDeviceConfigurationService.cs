@@ -553,10 +553,9 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP.MergeServices
 
         private void TransferDeviceProperties(IDeviceProperties source, IDeviceProperties target)
         {
-            // GetDeviceParameters is null when the source has no IDeviceProperties. That case
-            // arises only when the target has properties, because otherwise the comparison finds
-            // no difference.
-            if (!HasSameDeviceProperties(source, target))
+            // GetDeviceParameters is null when the source has no IDeviceProperties, so nothing is
+            // copied in that case.
+            if ((source != null) && !HasSameDeviceProperties(source, target))
             {
                 var sourceParamDic = GetDeviceParameters(source);
                 SetDeviceParameters(target, sourceParamDic);
