@@ -142,8 +142,11 @@ namespace BelneVel.BasisTech.InlineForms.RoboTeam
             wsNameField = InlineFormGenerator.AddListField(EnterSpaceParameterIdentifier,
             wsDictionary,
             OnWorkSpaceChanged);
-            // Throws KeyNotFoundException if a stored or cached number is no longer configured,
-            // for example after a workspace was removed from the controller.
+            // A stored or cached number that is no longer configured falls back to workspace 1.
+            if (!wsDictionary.ContainsKey(WSNumber))
+            {
+                WSNumber = "1";
+            }
             wsNameField.Value = WSNumber;
             selectedWSName = wsDictionary[WSNumber];
 
