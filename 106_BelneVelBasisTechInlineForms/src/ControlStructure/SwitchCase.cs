@@ -322,7 +322,7 @@ namespace BelneVel.BasisTech.InlineForms.ControlStructure
             int lineNo = 0;
             for (int line = this.Editor.LineCursorIsOn; line >= 0; line--)
             {
-                if (this.Module.GetLine(line).ToUpper().StartsWith("DEF"))
+                if (Regex.IsMatch(this.Module.GetLine(line), "^(DEF|DEFFCT|DEFDAT)\\b", RegexOptions.IgnoreCase))
                 {
                     lineNo = line;
                     break;
