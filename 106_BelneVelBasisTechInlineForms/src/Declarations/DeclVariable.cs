@@ -416,7 +416,7 @@ namespace BelneVel.BasisTech.InlineForms.Declarations
                 // match the declaration goes in at line 0.
                 for (int l = Editor.LineCursorIsOn; l >= 0; --l)
                 {
-                    if (Module.GetLine(l).ToUpper().StartsWith("DEF"))
+                    if (System.Text.RegularExpressions.Regex.IsMatch(Module.GetLine(l), "^(DEF|DEFFCT|DEFDAT)\\b", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
                     {
                         numberOfDefLine = l;
                         break;
