@@ -334,7 +334,7 @@ namespace BelneVel.DraraNor.InlineForms.Spline
             return EditAnswers.OK;
         }
 
-        protected override EditAnswers CanDelete(InlineFormParameters parameters) => base.CanDelete(parameters, EditOperations.Cut);
+        protected override EditAnswers CanDelete(InlineFormParameters parameters) => CanDelete(parameters, EditOperations.Cut);
 
         /// <summary>
         /// With a selection, the delete check and its message run only for the line where the
