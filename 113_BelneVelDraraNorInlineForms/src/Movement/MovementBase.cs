@@ -407,7 +407,7 @@ namespace BelneVel.DraraNor.InlineForms.Movement
 
         protected override EditAnswers CanDelete(InlineFormParameters parameters)
         {
-            return base.CanDelete(parameters, EditOperations.None);
+            return this.CanDelete(parameters, EditOperations.None);
         }
 
         protected override EditAnswers CanDelete(InlineFormParameters parameters, EditOperations operation)
