@@ -208,7 +208,7 @@ namespace BelneVel.DraraNor.InlineForms.Step
 		/// </returns>
 		protected override EditAnswers CanDelete(InlineFormParameters parameters)
 		{
-			return base.CanDelete(parameters, EditOperations.Delete);
+			return this.CanDelete(parameters, EditOperations.Delete);
 		}
 
 		/// <summary>
