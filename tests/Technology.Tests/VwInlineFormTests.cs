@@ -98,6 +98,23 @@ namespace Technology.Tests
             Assert.Null(IlfFunctions.GetSplineBlockFold(model, 13));
         }
 
+        [Fact]
+        public void SplineBlockWithAnEndMovementRunsUpToItsEndFold()
+        {
+            FoldModel model = string.Join(Environment.NewLine,
+                ";FOLD PTP HOME;%{PE}%MKUKATPVW,%CMOVE,%VPTP,%P 1:1", "PTP HOME", ";ENDFOLD",
+                ";FOLD SPLINE;%{PE}%MKUKATPVW,%CSPLINEBLOCK,%VBEGIN,%P 1:Block", "SPLINE", ";ENDFOLD",
+                ";FOLD . SPL P5;%{PL1}%MKUKATPVW,%CSPLINE,%VSPL,%P 1:SPL", "SPL P5", ";ENDFOLD", string.Empty,
+                ";FOLD . SPL P6;%{PL1}%MKUKATPVW,%CENDSPLINE,%VSPL,%P 1:SPL", "SPL P6", ";ENDFOLD",
+                ";FOLD ;%{H}%MKUKATPVW,%CENDSPLINE,%VEND,%P 1:Endspline", "ENDSPLINE", ";ENDFOLD").ConvertStringToFoldModel();
+
+            var info = new SplineBlockInfo(model, 9, OpenActions.None, null, "folge1.src");
+
+            Assert.True(info.HasEndMovement);
+            Assert.Equal(10, info.CurrentEndMovement.StartLine.LineNumber);
+            Assert.Equal(13, info.CurrentEndBlock.StartLine.LineNumber);
+        }
+
         // The host's message service: records each message box and gives the answer set.
         private sealed class AnsweringMessages : Messages
         {
