@@ -115,6 +115,16 @@ namespace Technology.Tests
             Assert.Equal(13, info.CurrentEndBlock.StartLine.LineNumber);
         }
 
+        [Fact]
+        public void FoldHeaderWithoutParametersAndWithSpacesBeforeItsCommasKeepsItsCommandAndVariant()
+        {
+            var parameters = new FoldParams();
+            parameters.Parse(";FOLD SCHRITT 1 --Start--;%{P}%MKUKATPVW ,%CSTEP ,%VST_NR");
+
+            Assert.Equal("STEP", parameters["command"]);
+            Assert.Equal("ST_NR", parameters["variant"]);
+        }
+
         // The host's message service: records each message box and gives the answer set.
         private sealed class AnsweringMessages : Messages
         {
