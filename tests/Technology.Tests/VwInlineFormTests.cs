@@ -8,6 +8,7 @@ using BelneVel.Common.Technology.TechHandler2.FileWork;
 using BelneVel.DraraNor.InlineForms.Configuration;
 using BelneVel.DraraNor.InlineForms.Helper;
 using BelneVel.DraraNor.InlineForms.Parser.Params;
+using BelneVel.DraraNor.InlineForms.Services;
 using BelneVel.VWCodeGenerator;
 using BelneVel.VWCodeGenerator.Interfaces;
 using Xunit;
@@ -123,6 +124,15 @@ namespace Technology.Tests
 
             Assert.Equal("STEP", parameters["command"]);
             Assert.Equal("ST_NR", parameters["variant"]);
+        }
+
+        [Fact]
+        public void FoldCopiedBeforeTheListIsInitializedIsKept()
+        {
+            var service = new IlfService();
+            service.AddFold(";FOLD SPRUNG M1;%{PE}%MKUKATPVW,%CJUMP,%VJUMP,%P 2:M1");
+
+            Assert.Equal(new[] { ";FOLD SPRUNG M1;%{PE}%MKUKATPVW,%CJUMP,%VJUMP,%P 2:M1" }, service.InlineFormList);
         }
 
         // The host's message service: records each message box and gives the answer set.
