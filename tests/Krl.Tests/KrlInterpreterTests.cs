@@ -24,13 +24,18 @@ namespace Krl.Tests
 
         private IKrlInterpreter Run(string body)
         {
+            var interpreter = Load(body);
+            interpreter.Execute(CancellationToken.None);
+            return interpreter;
+        }
+
+        private IKrlInterpreter Load(string body)
+        {
             var model = new KrlModel(new ThrowOnErrorStrategy());
             model.Parse("CALC.DAT", Dat);
             module = model.Parse("CALC.SRC", "DEF CALC( )\r\n" + body + "END\r\n" +
                 "DEFFCT INT TWICE(X:IN)\r\n  INT X\r\n  RETURN X * 2\r\nENDFCT\r\n");
-            var interpreter = KrlInterpreterBuilder.ForFunction(module.SourceFile.MainFunction).BuildAndInitialize();
-            interpreter.Execute(CancellationToken.None);
-            return interpreter;
+            return KrlInterpreterBuilder.ForFunction(module.SourceFile.MainFunction).BuildAndInitialize();
         }
 
         private T Get<T>(IKrlInterpreter interpreter, string name)
@@ -69,6 +74,24 @@ namespace Krl.Tests
         {
             var error = Assert.ThrowsAny<InterpreterException>(() => Run("  SUM = 7 / DIVISOR\r\n"));
             Assert.Equal(ErrorType.DivisionByZero, error.ErrorType);
+        }
+
+        [Fact]
+        public void SwriteMovesTheOffsetPastTheWrittenText()
+        {
+            var interpreter = Run(
+                "  STRUC STATE_T INT HITS, INT LENGTH\r\n" +
+                "  DECL STATE_T ST\r\n" +
+                "  DECL CHAR TXT[10]\r\n" +
+                "  DECL INT OFS\r\n" +
+                "  OFS = 0\r\n" +
+                "  SWRITE(TXT[], ST, OFS, \"AB\")\r\n" +
+                "  SWRITE(TXT[], ST, OFS, \"CD\")\r\n" +
+                "  COUNT = OFS\r\n" +
+                "  BIG = TXT[] == \"ABCD\"\r\n");
+
+            Assert.Equal(4, Get<int>(interpreter, "COUNT"));
+            Assert.True(Get<bool>(interpreter, "BIG"));
         }
     }
 }
