@@ -93,5 +93,16 @@ namespace Krl.Tests
             Assert.Equal(4, Get<int>(interpreter, "COUNT"));
             Assert.True(Get<bool>(interpreter, "BIG"));
         }
+
+        [Fact]
+        public void NotEqualOnCharArraysComparesTheText()
+        {
+            var interpreter = Run(
+                "  DECL CHAR TXT[4]\r\n" +
+                "  TXT[] = \"ABC\"\r\n" +
+                "  BIG = TXT[] <> \"ABC\"\r\n");
+
+            Assert.False(Get<bool>(interpreter, "BIG"));
+        }
     }
 }
