@@ -104,5 +104,28 @@ namespace Krl.Tests
 
             Assert.False(Get<bool>(interpreter, "BIG"));
         }
+
+        [Fact]
+        public void SelectedLineInWhileSkipsTheEarlierLoopsOfItsBody()
+        {
+            var interpreter = Load(
+                "  DECL INT I\r\n" +
+                "  WHILE COUNT < 1\r\n" +
+                "    FOR I = 1 TO 2\r\n" +
+                "      SUM = SUM + 10\r\n" +
+                "    ENDFOR\r\n" +
+                "    FOR I = 1 TO 3\r\n" +
+                "      SUM = SUM + 1\r\n" +
+                "    ENDFOR\r\n" +
+                "    COUNT = COUNT + 1\r\n" +
+                "  ENDWHILE\r\n");
+
+            interpreter.SelectLine(8);
+            interpreter.Execute(CancellationToken.None);
+
+            Assert.Equal(InterpreterExecutionState.End, interpreter.State);
+            Assert.Equal(1, Get<int>(interpreter, "COUNT"));
+            Assert.Equal(4, Get<int>(interpreter, "SUM"));
+        }
     }
 }
