@@ -133,11 +133,13 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
 
             step.SetStepBehavior(StepBehavior.StepThrough);
 
-            // Here assignments go straight into the current memory, not into a temporary scope, so
-            // they stay set after the statement.
+            // Assignments go into a temporary scope, as in a spline block, so they apply to this
+            // motion only.
+            var motionTemporaryScope = GetOrCreateSplineSegmentMemoryScope("SegmentTemporaryScope", step,
+                context.MemoryAccess);
             if (
                 !ProcessSplineAssignments(
-                    step, "SegmentAssignment", context.Evaluator, context.MemoryAccess, context.CallResolver,
+                    step, "SegmentAssignment", context.Evaluator, motionTemporaryScope, context.CallResolver,
                     context.InterpreterRequester, splinePoint))
             {
                 // Partial results make the step run again; completed assignments are skipped
@@ -147,7 +149,8 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
 
             IStructure structure;
 
-            if (!splinePoint.GetPoints().First().TryEvaluate("SegmentPoint", step, context, out structure))
+            if (!splinePoint.GetPoints().First().TryEvaluate("SegmentPoint", step, context.Evaluator,
+                motionTemporaryScope, context.CallResolver, context.InterpreterRequester, out structure))
             {
                 return StatementProcessResult.PartiallyProcessed;
             }
@@ -160,9 +163,11 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
             // sending the same motion a second time.
             if (!step.RuntimeData.ContainsKey("MotionSent"))
             {
-                SendSingleSplineMotionCommand(context, splinePoint, structure);
+                SendSingleSplineMotionCommand(context, splinePoint, structure, motionTemporaryScope);
                 step.SetRuntimeData("MotionSent", true);
             }
+
+            motionTemporaryScope.Dispose();
 
             // In interrupt mode the statement does not finish until the robot has completed the
             // motion.
@@ -176,7 +181,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
 
         private static void SendSingleSplineMotionCommand(
             IInterpreterContext context, IKrlSplineSegment motionStatement,
-            IStructure structure)
+            IStructure structure, IMemoryAccess memoryAccess)
         {
             // If anything fails before execution, the registration is discarded so no
             // half-registered block is left in the queue.
@@ -185,7 +190,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
             try
             {
                 var command = CreateMotionCommand(
-                    motionRegistration, motionStatement, context.FunctionStack.Type, context.MemoryAccess,
+                    motionRegistration, motionStatement, context.FunctionStack.Type, memoryAccess,
                     context.SystemCallManager, context.InterpreterRequester, structure, context.MotionQueue);
 
                 // The registration is closed before the block is built, because the block id is
