@@ -161,10 +161,12 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
             if (!ProcessPoints(step, context, segmentStatement, 0, out point, out helpPoint))
                 return StatementProcessResult.PartiallyProcessed;
 
-            // Here the spline assignments are evaluated in the current memory, not in a temporary
-            // segment scope.
+            // The spline assignments go into a temporary segment scope, as in a spline block, so
+            // they apply to this motion only.
+            var splineSegmentMemoryScope = GetOrCreateSplineSegmentMemoryScope("SegmentTemporaryScope", step,
+                context.MemoryAccess);
             if (
-                !ProcessSplineAssignments(step, "SegmentAssignment", context.Evaluator, context.MemoryAccess,
+                !ProcessSplineAssignments(step, "SegmentAssignment", context.Evaluator, splineSegmentMemoryScope,
                     context.CallResolver, context.InterpreterRequester, segmentStatement))
             {
                 return StatementProcessResult.PartiallyProcessed;
@@ -180,9 +182,12 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
             // The "MotionSent" flag prevents the command from being sent twice on a repeated pass.
             if (!step.RuntimeData.ContainsKey("MotionSent"))
             {
-                SendSingleSplineMotionCommand(context, segmentStatement, point, helpPoint, angle);
+                SendSingleSplineMotionCommand(context, segmentStatement, point, helpPoint, angle,
+                    splineSegmentMemoryScope);
                 step.SetRuntimeData("MotionSent", true);
             }
+
+            splineSegmentMemoryScope.Dispose();
 
             if (context.MotionQueue.MotionMode == MotionMode.InterruptMotion)
             {
@@ -253,14 +258,14 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
         /// registration.
         /// </summary>
         private void SendSingleSplineMotionCommand(IInterpreterContext context, IKrlSplineSegment motionStatement,
-            IStructure helpPoint, IStructure point, double? angle)
+            IStructure helpPoint, IStructure point, double? angle, IMemoryAccess memoryAccess)
         {
             var motionRegistration = context.MotionQueue.BeginMotionRegistration(motionStatement,
                 MotionBlockType.Motion);
             try
             {
                 var ptpMotionCommand = CreateMotionCommand(motionRegistration, motionStatement, context,
-                    context.MemoryAccess, helpPoint, point, angle);
+                    memoryAccess, helpPoint, point, angle);
 
                 motionRegistration.EndRegistration();
 
