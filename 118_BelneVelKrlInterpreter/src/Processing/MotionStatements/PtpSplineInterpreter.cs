@@ -89,12 +89,14 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
             // the segment assigns.
             step.SetStepBehavior(StepBehavior.StepThrough);
 
-            if (!ProcessSplineAssignments(step, "SegmentAssignment", context.Evaluator, context.MemoryAccess, context.CallResolver, context.InterpreterRequester, segmentStatement))
+            // The assignments go into a temporary scope, as in a spline block, so they apply to this motion only.
+            var temporarySplineSegmentMemoryScope = GetOrCreateSplineSegmentMemoryScope("SegmentTemporaryScope", step, context.MemoryAccess);
+            if (!ProcessSplineAssignments(step, "SegmentAssignment", context.Evaluator, temporarySplineSegmentMemoryScope, context.CallResolver, context.InterpreterRequester, segmentStatement))
             {
                 return StatementProcessResult.PartiallyProcessed;
             }
 
-            if (!segmentStatement.GetPoints().First().TryEvaluate("SegmentPoint", step, context, out IStructure structure)) return StatementProcessResult.PartiallyProcessed;
+            if (!segmentStatement.GetPoints().First().TryEvaluate("SegmentPoint", step, context.Evaluator, temporarySplineSegmentMemoryScope, context.CallResolver, context.InterpreterRequester, out IStructure structure)) return StatementProcessResult.PartiallyProcessed;
 
             // Passing true marks this as a spline motion for the sync wait; the same flag is used
             // by the spline block path.
@@ -102,10 +104,12 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
 
             if (!step.RuntimeData.ContainsKey("MotionSent"))
             {
-                SendSingleSplineMotionCommand(context, segmentStatement, structure);
+                SendSingleSplineMotionCommand(context, segmentStatement, structure, temporarySplineSegmentMemoryScope);
 
                 step.SetRuntimeData("MotionSent", true);
             }
+
+            temporarySplineSegmentMemoryScope.Dispose();
 
             // In a BAS(#INTERRUPT) mode, the interpreter should wait until the motion stops.
 
@@ -117,15 +121,13 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
             return StatementProcessResult.CompletelyProcessed;
         }
 
-        private static void SendSingleSplineMotionCommand(IInterpreterContext context, IKrlSplineSegment motionStatement, IStructure structure)
+        private static void SendSingleSplineMotionCommand(IInterpreterContext context, IKrlSplineSegment motionStatement, IStructure structure, IMemoryAccess memoryAccess)
         {
             var motionRegistration = context.MotionQueue.BeginMotionRegistration(motionStatement, MotionBlockType.Motion);
 
             try
             {
-                // Unlike the block path, a single segment writes its assignments straight into the
-                // current memory access.
-                var motionCommand = CreateMotionCommand(motionRegistration, motionStatement, context.FunctionStack.Type, context.MemoryAccess, context.SystemCallManager, context.InterpreterRequester, structure, context.MotionQueue);
+                var motionCommand = CreateMotionCommand(motionRegistration, motionStatement, context.FunctionStack.Type, memoryAccess, context.SystemCallManager, context.InterpreterRequester, structure, context.MotionQueue);
 
                 motionRegistration.EndRegistration();
 
