@@ -27,10 +27,10 @@ namespace BelneVel.KrlInterpreter.MotionExecution.Types
         }
 
         /// <summary>
-        /// This constructor does not chain to the default one and so does not freeze the set. Only
-        /// the components present in the source are copied.
+        /// This constructor chains to the default one, so all seven components exist and the set
+        /// is frozen. Only the components present in the source are copied.
         /// </summary>
-        public CircAuxiliaryPointMode(IStructure source)
+        public CircAuxiliaryPointMode(IStructure source) : this()
         {
             if (source == null)
                 throw new ArgumentNullException(nameof(source));
