@@ -337,10 +337,11 @@ namespace BelneVel.KrlInterpreter.Memory
             string name = identifier.Name;
             object value = null;
 
-            // An array component is created empty using its first index spec; any other component
-            // starts as null, which means uninitialized.
+            // An array component is created empty using its first index spec, or the declared size
+            // of the array type when the identifier has none; any other component starts as null,
+            // which means uninitialized.
             if (dataType.IsArray())
-                value = new KrlArray(dataType, identifier.Indices.FirstOrDefault());
+                value = new KrlArray(dataType, identifier.Indices.Any() ? identifier.Indices.First() : (dataType as IKrlArrayType)?.Size ?? 0);
 
             this.components.Add(name, new StructureComponentValue(name, dataType, value) { OnValueChanged = this.RaiseValueChanged });
             this.RaiseValueChanged();
