@@ -104,6 +104,7 @@ namespace BelneVel.KernelSystem84.Math
                 // in the constructor.
                 CCartesianPosition.Destroy(position);
                 Marshal.FreeHGlobal((IntPtr)position);
+                position = null;
             }
         }
 
