@@ -133,6 +133,7 @@ namespace BelneVel.KernelSystem84.Math
                 // built by a native constructor.
                 ml_CFrame.Destroy(frame);
                 Marshal.FreeHGlobal((IntPtr)frame);
+                frame = null;
             }
         }
 
