@@ -114,11 +114,13 @@ namespace BelneVel.KernelSystem86.Math
         [HandleProcessCorruptedStateExceptions]
         protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            // Both branches free the same pointer, so calling Dispose twice frees it twice.
+            // Both branches free the same pointer, which is then cleared, so a second Dispose
+            // frees nothing.
             if (disposing)
                 NativeMethods.Delete((void*)this.position);
             else
                 ReleaseNative();
+            this.position = null;
         }
         public void Dispose()
         {
