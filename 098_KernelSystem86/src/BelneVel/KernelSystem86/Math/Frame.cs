@@ -147,11 +147,13 @@ namespace BelneVel.KernelSystem86.Math
 		private unsafe void Destruct()
 		{
 			Module1.delete((void*)this.frame);
+			this.frame = null;
 		}
 		
 		private unsafe void FinalDestruct()
 		{
 			Module1.delete((void*)this.frame);
+			this.frame = null;
 		}
 		
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
