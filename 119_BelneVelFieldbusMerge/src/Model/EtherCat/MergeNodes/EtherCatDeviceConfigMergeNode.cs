@@ -73,7 +73,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes
                     break;
 
                 case MergeAction.Add:
-                    yield return new DifferenceInformation(Source.DisplayName, DifferenceInformationType.Removed);
+                    yield return new DifferenceInformation(Source.DisplayName, DifferenceInformationType.Added);
                     break;
 
                 case MergeAction.Delete:
