@@ -47,7 +47,10 @@ namespace BelneVel.FieldbusMerge.Model.Profibus.MergeServices
                     var configurationTarget = new EtherCatConfig(target);
 
                     // overwrite generic variables
-                    this.UpdateFdtUserDefinedBus(configurationTarget);
+                    if (!this.UpdateFdtUserDefinedBus(configurationTarget))
+                    {
+                        return false;
+                    }
                     // Applies the device address transfer registered by the last
                     // HasSameInformation call, so that call must come first.
                     this.deviceIdTransfer.Process(target.GetDtmInstance as IEtherCatProfibusMasterGatewayDtm);
@@ -128,13 +131,13 @@ namespace BelneVel.FieldbusMerge.Model.Profibus.MergeServices
             return true;
         }
 
-        private void UpdateFdtUserDefinedBus(IEtherCatConfig configTarget)
+        private bool UpdateFdtUserDefinedBus(IEtherCatConfig configTarget)
         {
             // Applies the registered variable transfers, then clears them so a later overwrite
             // does not apply them again before saving.
             configurationTransfer.Process(configTarget);
             this.configurationTransfer.DeregisterAll();
-            configTarget.Save();
+            return configTarget.Save();
         }
     }
 }
