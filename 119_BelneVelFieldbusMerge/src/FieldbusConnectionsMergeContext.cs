@@ -49,6 +49,8 @@ namespace BelneVel.FieldbusMerge
 
         private bool canCompleteMerge = true;
 
+        private int diffInfoVersion;
+
         private FieldbusesConnectionsMerger fieldbusMerger;
 
         private bool fieldbusNodesAvailable;
@@ -235,7 +237,7 @@ namespace BelneVel.FieldbusMerge
         }
 
         /// <summary>
-        /// The getter reflects the nodes, while the setter stores only the local field and raises
+        /// The getter reflects the nodes, while the setter pushes the value to every node and raises
         /// notifications. Setting the current value again does nothing.
         /// </summary>
         public bool ShowOnlyChanges
@@ -248,6 +250,7 @@ namespace BelneVel.FieldbusMerge
                     return;
                 }
                 showOnlyChanges = value;
+                FieldbusNodes.ForEach(fn => fn.ShowOnlyChanges = value);
                 FirePropertyChanged(() => ShowOnlyChanges);
                 FirePropertyChanged(() => FieldbusNodes);
             }
@@ -577,6 +580,7 @@ namespace BelneVel.FieldbusMerge
                 () => ShowLangTextsInDiff,
                 new SignalInformationMergerProvider((IDeviceController)source, targetController));
             signalResourceProvider = new SignalResourceProvider(targetResourceService, targetSignalconnection, signalMerger);
+            canCompleteMerge = true;
             FieldbusNodes = fieldbusMerger.ComputeChanges(projectsInfo, signalResourceProvider);
             fieldbusNodesAvailable = true;
             // The total is the sum of the per-node counts. For example, nodes reporting 2, 0 and 5
@@ -759,10 +763,13 @@ namespace BelneVel.FieldbusMerge
         /// Builds the detailed diff for the selected node on a pool thread so the view stays
         /// responsive, and shows the progress indicator while it runs. The diff is cleared when
         /// detailed information is off or the selection is not a fieldbus node. Nodes that are not
-        /// serviced connection nodes leave the previous diff in place.
+        /// serviced connection nodes leave the previous diff in place. Only the latest run publishes
+        /// its diff and hides the progress indicator.
         /// </summary>
         private async void CallcDiffInfo()
         {
+            int version = ++diffInfoVersion;
+            ShowProgress = false;
             bool isDetailedDiffInformationAvailable = DetailedDiffInformationAvailable;
             if (!isDetailedDiffInformationAvailable)
             {
@@ -780,11 +787,24 @@ namespace BelneVel.FieldbusMerge
             if (mergeBaseNode != null)
             {
                 ShowProgress = true;
-                // The filter is read when the builder runs, so the current Show*InDiff flags
-                // decide which difference types appear.
-                MergeDiffInfo = await Task<FieldbusDiffBuilderForConnection<ISignal>>.Factory.StartNew(() => 
-                    mergeBaseNode.GetDifferenceBuilder(signalResourceProvider, FilterDiff));
-                ShowProgress = false;
+                try
+                {
+                    // The filter is read when the builder runs, so the current Show*InDiff flags
+                    // decide which difference types appear.
+                    var diffInfo = await Task<FieldbusDiffBuilderForConnection<ISignal>>.Factory.StartNew(() => 
+                        mergeBaseNode.GetDifferenceBuilder(signalResourceProvider, FilterDiff));
+                    if (version == diffInfoVersion)
+                    {
+                        MergeDiffInfo = diffInfo;
+                    }
+                }
+                finally
+                {
+                    if (version == diffInfoVersion)
+                    {
+                        ShowProgress = false;
+                    }
+                }
             }
         }
 
