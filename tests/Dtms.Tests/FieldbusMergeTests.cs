@@ -139,6 +139,15 @@ namespace Dtms.Tests
         }
 
         /// <summary>
+        /// A tag collection made for a selection holds no tags before the first one is added.
+        /// </summary>
+        [Fact]
+        public void ASelectionWithoutTagsContainsNone()
+        {
+            Assert.False(new ChildrenTagCollection(ChildrenTagCollectionSelection.Selection).Contains("Device1"));
+        }
+
+        /// <summary>
         /// A connection list (as the VC project keeps it) connecting the controller's inputs <paramref name="numbers"/> with
         /// the controller I/Os of the same numbers.
         /// </summary>
