@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using BelneVel.Dtms.Common.Helpers;
 using BelneVel.Dtms.Profinet;
 using BelneVel.FieldbusMerge.Interfaces;
 using BelneVel.FieldbusMerge.Model.Common;
 using BelneVel.FieldbusMerge.Model.Common.MergeNodes;
+using BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes;
 using BelneVel.FieldbusMerge.Model.Profinet.MergeNodes;
 using BelneVel.FieldbusMerge;
 using BelneVel.FieldbusMerge.ModelConnections;
@@ -145,6 +147,32 @@ namespace Dtms.Tests
         public void ASelectionWithoutTagsContainsNone()
         {
             Assert.False(new ChildrenTagCollection(ChildrenTagCollectionSelection.Selection).Contains("Device1"));
+        }
+
+        /// <summary>
+        /// A terminal only in the source (the target side is a placeholder) is merged with the add action, and its
+        /// difference says that it is added.
+        /// </summary>
+        [Fact]
+        public void ATerminalOnlyInTheSourceIsReportedAsAdded()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "TerminalSource" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                using (var framework = ProfinetDtmTests.StartFramework(folder))
+                {
+                    IDtmTreeNodeProxy source = Assert.Single(TreeOf(NewProjectWithController(framework, out _)).Nodes);
+                    var node = new EtherCatTerminalMergeNode(null, new VirtualDtmTreeNodeProxy(source.Parent, source), source);
+
+                    Assert.Equal(MergeAction.Add, node.GetMergeAction());
+                    Assert.Equal(DifferenceInformationType.Added, Assert.Single(node.GetDifferenceInformation(type => true)).DiffType);
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
 
         /// <summary>
