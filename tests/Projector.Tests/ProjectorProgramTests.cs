@@ -44,6 +44,22 @@ namespace Projector.Tests
         }
 
         /// <summary>
+        /// CreateSample as proto over an existing, longer file of that name leaves only the new message in it.
+        /// </summary>
+        [Fact]
+        public void CreateSampleAsProtoReplacesALongerFile()
+        {
+            string file = Path.Combine(this.folder, "RoboTeam.proto");
+            File.WriteAllBytes(file, new byte[100000]);
+
+            Assert.Equal(0, Run($"CreateSample \"Output={this.folder}\" SampleIndex=6 OutputType=Proto", out _));
+
+            var team = Cell.Parser.ParseFrom(File.ReadAllBytes(file));
+            Assert.Equal(4, team.Controllers.Count);
+            Assert.Equal("A-Team", team.RoboTeams.Single().Name);
+        }
+
+        /// <summary>
         /// An argument that is no command goes to the default command (CreateProject), which takes no such argument:
         /// the program logs it, writes the help of its commands and ends with InvalidCommandLineParameters.
         /// </summary>
