@@ -60,7 +60,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP.MergeTasks
                 // signals. The transfer runs only when the merger reports a difference.
                 if (this.SignalMerger != null && !this.SignalMerger.HasSameSignal(this.Source, this.Target, sx => sx.DisplayName.StartsWith($"Slave{sourceDeviceIndex}"), tx => !tx.DisplayName.StartsWith($"Slave{targetDeviceIndex}")))
                 {
-                    this.SignalMerger.TransferSignal(this.Source, this.Target, sx => sx.DisplayName.StartsWith($"Slave{sourceDeviceIndex}"), tx => tx.DisplayName.StartsWith($"Slave{targetDeviceIndex}"));
+                    this.SignalMerger.TransferSignal(this.Source, this.Target, sx => StartsWithSlavePrefix(sx.DisplayName, $"Slave{sourceDeviceIndex}"), tx => StartsWithSlavePrefix(tx.DisplayName, $"Slave{targetDeviceIndex}"));
                 }
 
                 // Logged only when a target slave existed, that is for updates and not for new
@@ -70,6 +70,12 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP.MergeTasks
                     this.Logger.AddInfo("UpdateLocalSlaveData", targetDeviceIndex, targetCommunication.DisplayName);
                 }
             };
+        }
+
+        private static bool StartsWithSlavePrefix(string displayName, string prefix)
+        {
+            return displayName.StartsWith(prefix)
+                && (displayName.Length == prefix.Length || !char.IsDigit(displayName[prefix.Length]));
         }
     }
 }
