@@ -83,9 +83,9 @@ namespace BelneVel.FieldbusMerge.Model.Profibus.MergeNodes
             switch (taskAction)
             {
                 case MergeAction.Change:
-                    // Reads the cached field directly, so AreConfigurationsDifferentLocal must
-                    // have been read before; otherwise Value throws on a null.
-                    if (this.areConfigurationsDifferent.Value)
+                    // Reads through AreConfigurationsDifferentLocal, which computes and caches the
+                    // value on first use.
+                    if (this.AreConfigurationsDifferentLocal)
                     {
                         // only merge if configurations are different
                         yield return new EtherCatDeviceMergeTask(this.SignalMerger, this.mergeService, taskAction, this.Target, this.Source);
@@ -132,7 +132,7 @@ namespace BelneVel.FieldbusMerge.Model.Profibus.MergeNodes
             }
 
             // The gateway settings and slave table can only be compared when both gateways exist.
-            if (!this.Target.IsVirtual && !this.Source.IsVirtual)
+            if (this.Target != null && this.Source != null && !this.Target.IsVirtual && !this.Source.IsVirtual)
             {
                 var configNode = new ProfibusGatewayConfigGatewayMergeNode(this, this.Target, this.Source);
                 configNode.InitializeChildrenList();
