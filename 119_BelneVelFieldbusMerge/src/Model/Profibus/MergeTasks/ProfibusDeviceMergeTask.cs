@@ -242,12 +242,14 @@ namespace BelneVel.FieldbusMerge.Model.Profibus.MergeTasks
             BelneVel.Dtms.Common.Interfaces.Profibus.IEtherCatProfibusMasterGatewayDtm targetGatewayDtm =
                 (BelneVel.Dtms.Common.Interfaces.Profibus.IEtherCatProfibusMasterGatewayDtm)this.TargetProfibusGateway.DtmProxy.EncapsulatedObject;
 
+            var copy = new ProfibusDeviceSetting { DeviceName = original.DeviceName, DeviceId = original.DeviceId, IsActive = original.IsActive };
+
             if (hasConflict)
             {
-                original.DeviceId = this.GetResolvedProfibusAddress(targetGatewayDtm.DeviceSettings);
+                copy.DeviceId = this.GetResolvedProfibusAddress(targetGatewayDtm.DeviceSettings);
             }
 
-            targetGatewayDtm.DeviceSettings[newAdded.SystemTag] = original;
+            targetGatewayDtm.DeviceSettings[newAdded.SystemTag] = copy;
         }
 
         /// <summary>
