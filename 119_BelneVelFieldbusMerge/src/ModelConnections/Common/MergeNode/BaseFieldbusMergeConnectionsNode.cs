@@ -59,13 +59,13 @@ namespace BelneVel.FieldbusMerge.ModelConnections.Common.MergeNode
         }
 
         /// <summary>
-        /// Both sides are filtered with true, unlike the merge service, which uses false for the
-        /// target side.
+        /// The target side is filtered with false and the source side with true, as in the merge
+        /// service.
         /// </summary>
         protected virtual FieldbusDiffBuilderForConnection<T> GetDifferences(IDtmTreeNodeConnectionProxy<T> a, IDtmTreeNodeConnectionProxy<T> b, ISignalResourceProvider<T> signalResourceProvider, Predicate<BelneVel.Dtms.Common.Helpers.DifferenceInformationType> filter)
         {
             var result = new FieldbusDiffBuilderForConnection<T>(x => string.Equals(x.FdtDeviceName, a?.SystemTag), x => string.Equals(x.FdtDeviceName, b?.SystemTag), signalResourceProvider, filter);
-            result.BuildDifferences(a?.Connections.Where(c => FilterConnectionSignal(c.Signal1, true) || FilterConnectionSignal(c.Signal2, true)).ToList(),
+            result.BuildDifferences(a?.Connections.Where(c => FilterConnectionSignal(c.Signal1, false) || FilterConnectionSignal(c.Signal2, false)).ToList(),
             b?.Connections.Where(c => FilterConnectionSignal(c.Signal1, true) || FilterConnectionSignal(c.Signal2, true)).ToList());
             return result;
         }
