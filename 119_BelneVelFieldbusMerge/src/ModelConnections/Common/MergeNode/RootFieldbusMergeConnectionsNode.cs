@@ -121,10 +121,12 @@ namespace BelneVel.FieldbusMerge.ModelConnections.Common.MergeNode
             // merged child.
             var targetChildren = targetChildrenDtms as
                                      IList<IDtmTreeNodeProxy>
-                                 ?? targetChildrenDtms.ToList();
+                                 ?? targetChildrenDtms?.ToList()
+                                 ?? new List<IDtmTreeNodeProxy>();
             var sourceChildren = sourceChildrenDtms as
                                      IList<IDtmTreeNodeProxy>
-                                 ?? sourceChildrenDtms.ToList();
+                                 ?? sourceChildrenDtms?.ToList()
+                                 ?? new List<IDtmTreeNodeProxy>();
 
             foreach (var child in mergedChildDtm)
             {
