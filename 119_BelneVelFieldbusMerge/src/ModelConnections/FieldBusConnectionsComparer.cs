@@ -118,7 +118,7 @@ namespace BelneVel.FieldbusMerge.ModelConnections
             for (var index = preferStartPosition; index < connections.Count; ++index)
             {
                 var conn2 = connections[index];
-                var sameConnection = (int)(checkSource ? this.IsSameConnection(conn, conn2) : this.IsSameConnection(conn2, conn));
+                var sameConnection = (int)(checkSource ? this.IsSameConnection(conn2, conn) : this.IsSameConnection(conn, conn2));
 
                 if (sameConnection == (int)FieldBusConnectionsComparerResult.Equal)
                 {
@@ -131,7 +131,7 @@ namespace BelneVel.FieldbusMerge.ModelConnections
             for (var index = 0; index < preferStartPosition; ++index)
             {
                 var conn2 = connections[index];
-                var sameConnection = (int)(checkSource ? this.IsSameConnection(conn, conn2) : this.IsSameConnection(conn2, conn));
+                var sameConnection = (int)(checkSource ? this.IsSameConnection(conn2, conn) : this.IsSameConnection(conn, conn2));
 
                 if (sameConnection == (int)FieldBusConnectionsComparerResult.Equal)
                 {
