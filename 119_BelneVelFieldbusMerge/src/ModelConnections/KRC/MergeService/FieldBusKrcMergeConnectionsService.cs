@@ -62,9 +62,9 @@ namespace BelneVel.FieldbusMerge.ModelConnections.KRC.MergeService
                                 }
 
                                 // Resources are transferred on any non-equal result, including
-                                // differences in texts only. Both argument lists are built from
-                                // sConnection.
-                                this.fieldBusMergeConnectionsResourcesMerger.TransferResources( this.connectionFilterHelper.GetSourceConnections( sConnection ), this.connectionFilterHelper.GetTargetConnections( sConnection ) );
+                                // differences in texts only. The argument lists are built from
+                                // sConnection and tConnection.
+                                this.fieldBusMergeConnectionsResourcesMerger.TransferResources( this.connectionFilterHelper.GetSourceConnections( sConnection ), this.connectionFilterHelper.GetTargetConnections( tConnection ) );
                             }
                         }
                     
