@@ -138,9 +138,12 @@ namespace BelneVel.FieldbusMerge.ModelConnections
             {
                 foreach (var info in targetInfo)
                 {
-                    // Indexes sourceInfo by each target key, so every target key must also exist
-                    // in sourceInfo or the indexer throws.
-                    this.transferLangText(info.Value, sourceInfo[info.Key]);
+                    // Looks up sourceInfo by each target key; target keys missing from sourceInfo
+                    // are skipped.
+                    if (sourceInfo.TryGetValue(info.Key, out var sourceResource))
+                    {
+                        this.transferLangText(info.Value, sourceResource);
+                    }
                 }
             }
 
@@ -240,14 +243,14 @@ namespace BelneVel.FieldbusMerge.ModelConnections
         }
 
         /// <summary>
-        /// Unlike MergeDataType, this does not check that the target has the key, so a source key
-        /// missing from targetInfo throws.
+        /// Like MergeDataType, this checks that the target has the key, so a source key missing
+        /// from targetInfo is skipped.
         /// </summary>
         private bool MergeCalibrationFactor(Dictionary<string, IResourceListElement> sourceInfo, Dictionary<string, IResourceListElement> targetInfo)
         {
             foreach (var info in sourceInfo)
             {
-                if (info.Value.ContainsProperty(CalibrationFactorPropertyName))
+                if (info.Value.ContainsProperty(CalibrationFactorPropertyName) && targetInfo.ContainsKey(info.Key))
                 {
                     var calibrationFactor = info.Value.GetPropertyValue<ulong>(CalibrationFactorPropertyName);
                     targetInfo[info.Key].SetProperty(CalibrationFactorPropertyName, calibrationFactor);
@@ -272,11 +275,11 @@ namespace BelneVel.FieldbusMerge.ModelConnections
         }
 
         /// <summary>
-        /// Expects a non-null resource, because ContainsProperty is called on it directly.
+        /// A null resource is treated as having none of the properties.
         /// </summary>
         private bool TryGetPropertyValue<V>(IResourceListElement resource, string property, out V value)
         {
-            if (!resource.ContainsProperty(property))
+            if (resource == null || !resource.ContainsProperty(property))
             {
                 value = default(V);
                 return false;
