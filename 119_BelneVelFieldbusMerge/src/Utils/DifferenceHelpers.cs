@@ -107,7 +107,7 @@ namespace BelneVel.FieldbusMerge.Utils
                         }
                     }
                 }
-                else if (value1 != null && value2 != null && !value1.Equals(value2))
+                else if (!object.Equals(value1, value2))
                 {
                     // Falls back to a name built from the raw property name when no localized name
                     // attribute is present.
