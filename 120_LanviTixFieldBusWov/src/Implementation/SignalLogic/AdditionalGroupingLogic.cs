@@ -97,9 +97,14 @@ namespace LanviTix.FieldBus.Wov.Implementation.SignalLogic
             int loopCounter = 0;
             foreach (var signalPair in paars)
             {
-                // The split count is always measured against the first signal's type, so this
-                // assumes all signals in the list share one data type.
-                var splitCount = this.signalConnectionService.GetSplitCount(signalPair.DataTypeDestination, connectableSignals[0].DataType);
+                var startIndex = connectableSignals.Skip(loopCounter).ToList().FindIndex(x => x.DisplayName + "#G" == signalPair.DisplayNameSource);
+                if (startIndex >= 0)
+                {
+                    loopCounter = loopCounter + startIndex;
+                }
+
+                // The split count is measured against the type of the signal the group starts at.
+                var splitCount = loopCounter < connectableSignals.Count ? this.signalConnectionService.GetSplitCount(signalPair.DataTypeDestination, connectableSignals[loopCounter].DataType) : 0;
                 if (splitCount > 0)
                 {
                     var groupedSignal = this.signalConnectionService.GroupSignals(connectableSignals.Skip(loopCounter).Take(splitCount), signalPair.DataTypeDestination);
