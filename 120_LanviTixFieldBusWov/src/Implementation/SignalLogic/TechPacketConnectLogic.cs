@@ -239,9 +239,8 @@ namespace LanviTix.FieldBus.Wov.Implementation.SignalLogic
                 // connect TechPacketSignals with KrcSignals
                 var krcSignalWrapper = new ConnectableSignalWrapper(simComponent, krcParentNode.Name, new List<ConnectableSignal> { krcSignal.OriginalSignal });
                 var fdtSignalWrapper = GetFdtConnectableSignalWrapper(simComponent, krcSignal);
-                // The last item is always the first controller signal of the whole list, not the
-                // one paired in this loop.
-                eventAggregator.Publish(new Tuple<ISimTechPacketSignal, IConnectableSignalWrapper, IConnectableSignalWrapper, ISignal>(techPacketSignal, krcSignalWrapper, fdtSignalWrapper, projectKrcSignalsArray.FirstOrDefault()));
+                // The last item is the controller signal paired in this loop.
+                eventAggregator.Publish(new Tuple<ISimTechPacketSignal, IConnectableSignalWrapper, IConnectableSignalWrapper, ISignal>(techPacketSignal, krcSignalWrapper, fdtSignalWrapper, krcSignal));
             }
         }
 
