@@ -48,7 +48,7 @@ namespace BelneVel.Technology.ContextActions
 
             // Forms with Change but not New are dropped here; null entries are allowed by the
             // manager's contract and are skipped.
-            foreach (var child in inlineForms.Where(x => (x.Actions & InlineFormActions.New) == InlineFormActions.New))
+            foreach (var child in inlineForms.Where(x => x != null && (x.Actions & InlineFormActions.New) == InlineFormActions.New))
             {
                 if (child == null)
                 {
