@@ -86,8 +86,8 @@ namespace BelneVel.Technology.Controls
             // Removing first keeps repeated text changes from stacking duplicate handlers;
             // removing an absent handler does nothing.
             element.RemoveHandler(UIElement.PreviewMouseLeftButtonDownEvent, callback);
-            // The most recently changed element is where the service provider search starts, but
-            // only until a provider is found.
+            // The most recently changed or clicked element is where the service provider search
+            // starts, but only until a provider is found.
             extendedUIElement = element;
 
             if (!string.IsNullOrEmpty((string)e.NewValue))
@@ -105,6 +105,8 @@ namespace BelneVel.Technology.Controls
 
         private static void OnMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
+            extendedUIElement = sender as UIElement;
+
             if (TryOpenToolTipForControl(sender as UIElement))
             {
                 // The press is consumed only when a popup was opened or closed.
