@@ -4,6 +4,7 @@ using BelneVel.Common.Controls;
 using BelneVel.Common.ViewModel;
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -154,7 +155,7 @@ namespace BelneVel.Technology.Extensions
         }
 
         /// <summary>
-        /// A new handler object is made on each change. It resolves its services on its own, and
+        /// One handler object is kept per element and reused on each change. It resolves its services on its own, and
         /// controls that are not selection controls are ignored.
         /// </summary>
         private static void OnShowListSelectorPopupOnClickChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
@@ -170,19 +171,33 @@ namespace BelneVel.Technology.Extensions
 
     internal class PropertyChangedHandlerFactory
     {
+        private static readonly ConditionalWeakTable<DependencyObject, PropertyChangedHandler> handlers =
+            new ConditionalWeakTable<DependencyObject, PropertyChangedHandler>();
+
         public static PropertyChangedHandler GetInstance(DependencyObject obj)
         {
+            PropertyChangedHandler existing;
+            if (handlers.TryGetValue(obj, out existing))
+            {
+                return existing;
+            }
+
+            PropertyChangedHandler created = null;
             // The extended control is tested first, so an element inside both kinds of control
             // gets the extended handler.
             if (obj is SelectionControlExt || IsChildOf<SelectionControlExt>(obj))
             {
-                return new SelectionControlExtHandler(obj);
+                created = new SelectionControlExtHandler(obj);
             }
             else if (obj is SelectionControl || IsChildOf<SelectionControl>(obj))
             {
-                return new SelectionControlHandler(obj);
+                created = new SelectionControlHandler(obj);
             }
-            return null;
+            if (created != null)
+            {
+                handlers.Add(obj, created);
+            }
+            return created;
         }
 
         /// <summary>
@@ -298,7 +313,7 @@ namespace BelneVel.Technology.Extensions
                     }
                     else
                     {
-                        // This delegate is built on a new handler instance, so it does not match
+                        // This delegate is built on the same handler instance, so it matches
                         // the one that was added.
                         uiElement.RemoveHandler(UIElement.MouseLeftButtonDownEvent, handler);
                     }
