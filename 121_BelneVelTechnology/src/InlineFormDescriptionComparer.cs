@@ -30,7 +30,10 @@ namespace BelneVel.Technology
             if (string.Equals(x.Option, InlineFormManager.BasisTech, StringComparison.InvariantCultureIgnoreCase) ||
                 string.Equals(x.Option, InlineFormManager.VwTech, StringComparison.InvariantCultureIgnoreCase))
             {
-                return -1;
+                return string.Equals(y.Option, InlineFormManager.BasisTech, StringComparison.InvariantCultureIgnoreCase) ||
+                    string.Equals(y.Option, InlineFormManager.VwTech, StringComparison.InvariantCultureIgnoreCase)
+                    ? x.MergeOrder.CompareTo(y.MergeOrder)
+                    : -1;
             }
 
             if (string.Equals(y.Option, InlineFormManager.BasisTech, StringComparison.InvariantCultureIgnoreCase) ||
