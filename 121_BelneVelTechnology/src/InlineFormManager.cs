@@ -128,7 +128,7 @@ namespace BelneVel.Technology
                 DisplayName = leadingCommand.DisplayName,
                 Provider = leadingCommand.Provider,
                 Command = leadingCommand.Command,
-                Variant = leadingCommand.DisplayName,
+                Variant = leadingCommand.Variant,
                 OptionPackageName = leadingCommand.OptionPackageName,
                 Actions = leadingCommand.Actions,
                 MergeOrder = leadingCommand.MergeOrder,
