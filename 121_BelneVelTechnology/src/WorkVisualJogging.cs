@@ -125,9 +125,9 @@ namespace BelneVel.Technology
                 return CheckTouchUpAnswer.No;
             }
 
-            // The question is asked only when the flag is true and the point is already declared;
+            // The question is asked only when the flag is false and the point is already declared;
             // otherwise the touch-up goes ahead directly.
-            if (overwritePointWithoutQuestion && PointAlreadyExists(pointName))
+            if (!overwritePointWithoutQuestion && PointAlreadyExists(pointName))
             {
                 switch (messages.ShowMessageBox("TechHandler", "TouchUpExistingPoint", MessageBoxButtons.Yes | MessageBoxButtons.No | MessageBoxButtons.Cancel,
                     MessageBoxSymbols.QuestionInformation, pointName))
