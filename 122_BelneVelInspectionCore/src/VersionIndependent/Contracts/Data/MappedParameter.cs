@@ -41,10 +41,10 @@ namespace BelneVel.InspectionCore.VersionIndependent.Contracts.Data
         {
             get
             {
-                // This compares with == on object, so it is reference equality. Two equal boxed
-                // values such as 5 and 5 compare false. It is also false whenever the definition
+                // This compares with object.Equals, so it is value equality. Two equal boxed
+                // values such as 5 and 5 compare true. It is also false whenever the definition
                 // is missing.
-                return ParameterConfiguration != null && ParameterDefinition != null && ParameterDefinition.DefaultValue == ParameterConfiguration.Value;
+                return ParameterConfiguration != null && ParameterDefinition != null && Equals(ParameterDefinition.DefaultValue, ParameterConfiguration.Value);
             }
         }
     }
