@@ -30,14 +30,14 @@ namespace BelneVel.InspectionCore.VersionIndependent.Contracts.Data
             if (other == null)
                 return false;
 
-            // Default values are compared by their ToString text. A null DefaultValue on either
-            // side throws NullReferenceException.
-            var defaultValueEqual = DefaultValue.ToString() == other.DefaultValue.ToString();
+            // Default values are compared by their ToString text. A null DefaultValue equals only
+            // another null DefaultValue.
+            var defaultValueEqual = (DefaultValue == null ? null : DefaultValue.ToString()) == (other.DefaultValue == null ? null : other.DefaultValue.ToString());
             var identifierEqual = Identifier == other.Identifier;
             var displayNameEqual = DisplayName == other.DisplayName;
             // Types are compared by name text, so identically named types from different
-            // assemblies count as equal. A null DataType throws.
-            var parameterTypeEqual = DataType.ToString() == other.DataType.ToString();
+            // assemblies count as equal. A null DataType equals only another null DataType.
+            var parameterTypeEqual = (DataType == null ? null : DataType.ToString()) == (other.DataType == null ? null : other.DataType.ToString());
             var descriptionEqual = Description == other.Description;
 
             return defaultValueEqual && identifierEqual && displayNameEqual && parameterTypeEqual && descriptionEqual;
