@@ -1346,12 +1346,13 @@ namespace BelneVel.InspectionCore.VersionMapping
                     }
                 }
 
-                // Messages gathered while merging the three API versions are not carried over.
-                // Only the checked result is returned, so its Messages holds just the duplicate
-                // notices.
+                // Messages gathered while merging the three API versions are carried over into the
+                // checked result, after its duplicate notices.
                 inspectionStepExecutorContextLoadResult =
                     GetCheckedVersionIndependentInspectionStepExecutorContextLoadResult(
                         unsortedInspectionStepExecutorContextLoadResult);
+                inspectionStepExecutorContextLoadResult.Messages.AddRange(
+                    unsortedInspectionStepExecutorContextLoadResult.Messages);
             }
             catch (Exception ex)
             {
