@@ -390,8 +390,14 @@ namespace BelneVel.Dtms.ProfibusCP5614A2
             this.WaitForParameterAccess();
             // Dictionary.Add throws when the system tag is already present, so the same child
             // cannot be added twice.
-            this.deviceSettings.Add(systemTag, new ProfibusDeviceSetting() { DeviceId = GetFreeDeviceId() });
-            this.ReleaseParameterAccess(true);
+            try
+            {
+                this.deviceSettings.Add(systemTag, new ProfibusDeviceSetting() { DeviceId = GetFreeDeviceId() });
+            }
+            finally
+            {
+                this.ReleaseParameterAccess(true);
+            }
         }
 
         internal void RemoveChild(string systemTag)
