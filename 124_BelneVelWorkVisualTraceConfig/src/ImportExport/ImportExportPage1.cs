@@ -165,16 +165,22 @@ namespace BelneVel.WorkVisual.Trace.Config.ImportExport
 			// once for the checked one. Both calls read rbExport, so the final state is the same.
 			if (this.rbExport.Checked)
 			{
-				gbFolder.Text = filter.Resources.Strings["DestinationFolder"];
-				lblFiles.Text = filter.Resources.Strings["ExportFiles"];
+				if (filter.Resources != null)
+				{
+					gbFolder.Text = filter.Resources.Strings["DestinationFolder"];
+					lblFiles.Text = filter.Resources.Strings["ExportFiles"];
+				}
 				this.UpdateTraceFiles(this.traceConfigurationDirectory);
 				filter.Import = false;
 				filter.FireStateChanged();
 			}
 			else
 			{
-				gbFolder.Text = filter.Resources.Strings["SourceFolder"];
-				lblFiles.Text = filter.Resources.Strings["ImportFiles"];
+				if (filter.Resources != null)
+				{
+					gbFolder.Text = filter.Resources.Strings["SourceFolder"];
+					lblFiles.Text = filter.Resources.Strings["ImportFiles"];
+				}
 				this.UpdateTraceFiles(this.txtFolder.Text);
 				filter.Import = true;
 				filter.FireStateChanged();
