@@ -141,8 +141,8 @@ namespace BelneVel.WorkVisual.Trace.Config.Logic
                 }
 
                 // EndID -1 marks a single channel and a positive EndID marks an array element.
-                // Starts 3 and 4 are adjacent, so they merge into the first entry, but EndID is
-                // left unchanged.
+                // Starts 3 and 4 are adjacent, so they merge into the first entry; the NumChannels
+                // setter moves its EndID to the second entry's EndID.
                 if ((firstChannel.EndID == -1 && firstChannel.StartID + 1 == secondChannel.StartID) || (firstChannel.EndID > 0 && firstChannel.EndID + 1 == secondChannel.StartID))
                 {
                     //if first is a channel and second is direct neighbour of first one or
@@ -153,7 +153,8 @@ namespace BelneVel.WorkVisual.Trace.Config.Logic
                     resultingChannelDetails.RemoveAt(i + 1);
                     i--;
                 }
-                else if (firstChannel.Instances != null && firstChannel.Instances.Any() && secondChannel.Instances != null && secondChannel.Instances.Any())
+                else if (firstChannel.Instances != null && firstChannel.Instances.Any() && secondChannel.Instances != null && secondChannel.Instances.Any()
+                    && firstChannel.StartID == secondChannel.StartID && firstChannel.EndID == secondChannel.EndID)
                 {
                     //if first and second are equal in other values and have instances
                     firstChannel.Instances.AddRange(secondChannel.Instances);
