@@ -52,8 +52,7 @@ namespace BelneVel.WorkVisual.Trace.Config.Logic
 					{
 						var zipFilePath = TraceProviderHelper.BuildFeatureZipFilePathForControllerType(controllerType, featurePath);
 						// The archive is read once per controller type and the versions are
-						// materialized, because the enumerable from GetVersionsFromZipDirectory is
-						// built inside a disposed zip scope.
+						// materialized, so they can be reused for every version checked below.
 						var versionsInZip = GetVersionsFromZipDirectory(zipFilePath).ToList();
 
 						foreach (var version in supportedControllerVersions2.Value)
@@ -88,11 +87,10 @@ namespace BelneVel.WorkVisual.Trace.Config.Logic
 				throw new ArgumentNullException(nameof(zipDirectoryPath));
 			}
 
-			// The query is not deferred past the using block only because callers call ToList
-			// immediately; enumerating it later would touch a disposed archive.
+			// The query is materialized inside the using block, so the archive is not touched after disposal.
 			using (var zip = zipFileAccess.Read(zipDirectoryPath))
 			{
-				return zip.EntryFileNames.Select(Path.GetDirectoryName).Where(name => !string.IsNullOrEmpty(name) && Regex.IsMatch(name, @"^\d+\.\d+\.\d+.\d+$")).Distinct().Select(str => new Version(str));
+				return zip.EntryFileNames.Select(Path.GetDirectoryName).Where(name => !string.IsNullOrEmpty(name) && Regex.IsMatch(name, @"^\d+\.\d+\.\d+.\d+$")).Distinct().Select(str => new Version(str)).ToList();
 			}
 		}
 
