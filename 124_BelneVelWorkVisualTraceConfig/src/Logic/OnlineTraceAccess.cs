@@ -97,8 +97,8 @@ namespace BelneVel.WorkVisual.Trace.Config.Logic
                     {
                         throw new InvalidOperationException("Length of downloaded file is zero.");
                     }
-                    // The copy's position stays at its end after copying, so a reader has to
-                    // rewind before reading.
+                    // The copy is rewound after copying, so a reader starts at position zero.
+                    tempStream.Position = 0;
                     return tempStream;
                 }
                 catch (Exception ex)
