@@ -162,8 +162,8 @@ namespace BelneVel.WorkVisual.Trace.Config.Logic
 
 				using (var schemaReader = XmlReader.Create(unzippedEntryStream))
 				{
-					// An empty target namespace means the schema's own targetNamespace is used.
-					xmlSchemaSet.Add(string.Empty, schemaReader);
+					// A null target namespace means the schema's own targetNamespace is used.
+					xmlSchemaSet.Add(null, schemaReader);
 				}
 			}
 
