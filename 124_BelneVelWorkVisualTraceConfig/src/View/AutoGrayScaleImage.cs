@@ -33,6 +33,7 @@ namespace BelneVel.WorkVisual.Trace.Config.View
                 {
                     // Gray32Float carries no alpha, so the original bitmap is reused as opacity
                     // mask to keep transparent areas transparent.
+                    if (agsi.Source == null) return;
                     BitmapImage bmp = new BitmapImage(new Uri(agsi.Source.ToString()));
                     agsi.Source = new FormatConvertedBitmap(bmp, 
                         PixelFormats.Gray32Float, null, 0);
@@ -41,9 +42,10 @@ namespace BelneVel.WorkVisual.Trace.Config.View
                 }
                 else
                 {
-                    // Enabling expects the source to be the converted bitmap built above and
-                    // unwraps the bitmap it was made from.
-                    agsi.Source = ((FormatConvertedBitmap)agsi.Source).Source;
+                    // Enabling unwraps the bitmap that the converted source above was made from;
+                    // a source replaced meanwhile is kept.
+                    FormatConvertedBitmap fcb = agsi.Source as FormatConvertedBitmap;
+                    if (fcb != null) agsi.Source = fcb.Source;
                     agsi.OpacityMask = null;
                 }
             }
