@@ -60,7 +60,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage
         public void Reset()
         {
             // only set properties to null if there is no loaded config set
-            if (this.commonPageViewModel != null && this.traceConfigurationViewModel.LoadedConfigurationContainer.TraceConfiguration == null)
+            if (this.commonPageViewModel != null && this.traceConfigurationViewModel.LoadedConfigurationContainer?.TraceConfiguration == null)
             {
                 this.commonPageViewModel.PreTrigger = null;
                 this.commonPageViewModel.RecordTime = null;
