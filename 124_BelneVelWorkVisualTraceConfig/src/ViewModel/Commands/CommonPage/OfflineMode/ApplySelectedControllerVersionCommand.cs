@@ -237,6 +237,8 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage.Offline
                 }
             }
 
+            var previousSchemaFilePath = this.commonPageViewModel.CurrentTraceConfigurationSchemaFilePath;
+
             // The schema path is set before the features load, so later validation uses the schema
             // of the new version.
             this.commonPageViewModel.CurrentTraceConfigurationSchemaFilePath =
@@ -256,6 +258,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage.Offline
                 // When the update is declined or fails, the old source and the old version's
                 // features are restored.
                 this.commonPageViewModel.SetSelectedSource(loadedConfigurationContainer.Source);
+                this.commonPageViewModel.CurrentTraceConfigurationSchemaFilePath = previousSchemaFilePath;
                 this.LoadVersionAndSetFeatures(loadedConfigurationContainer.Version.ControllerType, loadedConfigurationContainer.Version.DisplayVersion);
                 /// as long as the context is still loaded with the old version, the editable version referes to the new one
                 /// -> This confuses the command checks of the selected version controls
