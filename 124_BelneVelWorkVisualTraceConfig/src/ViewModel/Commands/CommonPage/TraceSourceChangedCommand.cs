@@ -123,7 +123,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage
                         var cachedSource = loadedSource.DeviceInfo == null
                                                 ? commonPageViewModel.AvailableSources.FirstOrDefault()
                                                 : commonPageViewModel.AvailableSources
-                                                                     .FirstOrDefault(cs => ((DeviceInfo)cs.DeviceInfo).BaseAddress.Equals(((DeviceInfo)loadedSource.DeviceInfo).BaseAddress));
+                                                                     .FirstOrDefault(cs => cs.DeviceInfo != null && ((DeviceInfo)cs.DeviceInfo).BaseAddress.Equals(((DeviceInfo)loadedSource.DeviceInfo).BaseAddress));
                         // reselect the old value to reset the combobox entry
                         commonPageViewModel.SetSelectedSource(cachedSource);
                         // Returning here skips loading the newly selected source, so the old
