@@ -122,22 +122,21 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.Dialogs.CreateFile
             createFileDialogViewModel.AvailableTemplates.Clear();
             createFileDialogViewModel.AvailableTemplates.Add(new TraceConfigurationFileInformation(Resources.New, Resources.New, DataContracts.Enums.TraceConfigurationType.New));
             ControllerVersionAdapter loadedDevice = container.Version;
-            // Paths come from the adapter that was selected before this call, while the adapter
-            // lookup below uses the typed version string.
-            string schemaFilePath = configurationProvider.GetTraceConfigurationSchemaFilePath(
-                traceConfigurationViewModel.TraceFeatureAndTemplateDirectory, loadedDevice.DisplayVersion, loadedDevice.ControllerType);
-            IList<TraceConfigurationFileInformation> fileInformations = configurationProvider.GetTraceConfigurationInformationData(
-                traceConfigurationViewModel.TraceUserConfigurationDirectory,
-                traceConfigurationViewModel.TraceFeatureAndTemplateDirectory,
-                loadedDevice.DisplayVersion,
-                loadedDevice.ControllerType,
-                traceConfigurationViewModel.OptionPackageDirectory,
-                schemaFilePath);
             bool isNewAdapterCreated;
             // Reuses a matching adapter from the available versions or creates one; only a newly
             // created adapter is added, which keeps the list free of duplicates.
             ControllerVersionAdapter controllerVersionAdapter = TraceConfigurationCommandHelper.GetAdapterForSpecifiedControllerTypeAndVersion(
                 createFileDialogViewModel.AvailableControllerVersions, loadedDevice.ControllerType, version, out isNewAdapterCreated);
+            // Paths come from the adapter found for the typed version string.
+            string schemaFilePath = configurationProvider.GetTraceConfigurationSchemaFilePath(
+                traceConfigurationViewModel.TraceFeatureAndTemplateDirectory, controllerVersionAdapter.DisplayVersion, controllerVersionAdapter.ControllerType);
+            IList<TraceConfigurationFileInformation> fileInformations = configurationProvider.GetTraceConfigurationInformationData(
+                traceConfigurationViewModel.TraceUserConfigurationDirectory,
+                traceConfigurationViewModel.TraceFeatureAndTemplateDirectory,
+                controllerVersionAdapter.DisplayVersion,
+                controllerVersionAdapter.ControllerType,
+                traceConfigurationViewModel.OptionPackageDirectory,
+                schemaFilePath);
 
             if (isNewAdapterCreated)
             {
