@@ -154,8 +154,8 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.IoPage
                 }
             }
 
-            // Both features ask the channel manager for the same "IO" and "AnalogIO" categories,
-            // so the analog feature can add channels of either category too.
+            // Each feature asks the channel manager only for its own category, "IO" or
+            // "AnalogIO".
             if (availableChannelResult.IoFeatureConfig != null)
             {
                 foreach (var channel in channelManager.GetChannelDetails(
@@ -163,7 +163,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.IoPage
                     null,
                     true,
                     false,
-                    new[] { "IO", "AnalogIO" }))
+                    new[] { "IO" }))
                 {
                     availableChannelResult.IoChannels.Add(channel);
                 }
@@ -176,7 +176,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.IoPage
                     null,
                     true,
                     false,
-                    new[] { "IO", "AnalogIO" }))
+                    new[] { "AnalogIO" }))
                 {
                     availableChannelResult.IoChannels.Add(channel);
                 }
