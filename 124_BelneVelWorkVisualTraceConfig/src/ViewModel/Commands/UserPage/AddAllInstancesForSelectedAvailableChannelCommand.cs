@@ -95,6 +95,17 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.UserPage
                 if (activeInstance != null)
                 {
                     activeInstance.IsActive = !activeInstance.IsActive;
+
+                    UserPageCommandHelper.UpdateSelectedChannels(
+                        this.userPageViewModel,
+                        this.userPageViewModel.SelectedAvailableChannelWithInstanceInfo,
+                        this.ChannelManager,
+                        this.Cloner);
+
+                    if (this.userPageViewModel.Parent != null)
+                    {
+                        this.userPageViewModel.Parent.ConfigChanged = true;
+                    }
                 }
 
                 return;
