@@ -98,10 +98,10 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel
             {
                 if (this.selectedAvailableIOChannel != null)
                 {
-                    // The upper bound of the selectable range is the channel's NumChannels, while
+                    // The upper bound of the selectable range is StartID + NumChannels - 1, while
                     // the lower bound is StartID. For example, StartID 1 and NumChannels 8 give
-                    // the range 1..8.
-                    return this.selectedAvailableIOChannel.NumChannels;
+                    // the range 1..8. A single channel (StartID -1, NumChannels 0) gives -1..-1.
+                    return Math.Max(this.selectedAvailableIOChannel.StartID, this.selectedAvailableIOChannel.StartID + this.selectedAvailableIOChannel.NumChannels - 1);
                 }
 
                 // With no channel selected both bounds are 0, so the index setters clamp every
