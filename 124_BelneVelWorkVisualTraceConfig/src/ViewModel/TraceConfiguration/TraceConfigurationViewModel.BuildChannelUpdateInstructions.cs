@@ -129,9 +129,9 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration
 
         private static bool IsRangeTooSmall(ChannelDetails availableChannel, ChannelDetails currentChannelDetails)
         {
-            // True only when the offered count exceeds the saved start and the offered end falls
-            // short of the saved end.
-            return availableChannel.NumChannels > currentChannelDetails.StartID && availableChannel.EndID < currentChannelDetails.EndID;
+            // True only when the offered end lies above the saved start and falls short of the
+            // saved end.
+            return currentChannelDetails.StartID < availableChannel.EndID && availableChannel.EndID < currentChannelDetails.EndID;
         }
 
         private static bool IsUpdatedEndId(ChannelDetails availableChannel, TraceConfigUpdateInstructionChannelDetails traceConfigUpdateInstruction)
