@@ -311,10 +311,8 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration
 
                     ConfigurationContainer configurationContainer = this.CommonPageViewModel.SelectedConfigurationContainer;
 
-                    // This reads ConfigInfo.DisplayName on the selected container without a null
-                    // check. A null ConfigInfo throws and ends up in the catch below, which resets
-                    // the loaded configuration.
-                    TraceConfiguration deserializedConfiguration = ProcessDeserializationResult(deserializationResult, configurationContainer.ConfigInfo.DisplayName);
+                    // Messages name the downloaded file, not the selected container.
+                    TraceConfiguration deserializedConfiguration = ProcessDeserializationResult(deserializationResult, withoutExtension);
 
                     if (deserializedConfiguration == null)
                     {
