@@ -11,6 +11,14 @@ namespace BelneVel.CatalogGeneratorConsole.Configuration.Controller
     public class Directory
     {
         /// <summary>
+        ///     Initializes a new instance of the <see cref="Directory"/> class.
+        /// </summary>
+        public Directory()
+        {
+            Recursive = true;
+        }
+
+        /// <summary>
         ///     Gets or sets the path of the directory
         /// </summary>
         [XmlAttribute("Path")]
