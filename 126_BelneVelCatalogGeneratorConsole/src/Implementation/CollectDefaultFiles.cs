@@ -72,12 +72,13 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation
             var allReleases = new List<Release>();
 
             var config = ControllerGenerator.LoadConfiguration(fileSystem, Parameter.SourceDirectory);
-            // allReleases is declared outside this loop, so releases found for one repository stay
-            // in the list when the next repository is processed.
+            // allReleases is declared outside this loop and cleared for each repository, so
+            // releases of one repository are not mixed with those of the next.
             foreach (var repostitory in config.DefaultFiles.FileRepositories)
             {
                 using (TraceLogger.CreateBracket(TraceEventType.Information, $"Collect files for '{repostitory.Name}'", true))
                 {
+                    allReleases.Clear();
                     // Releases from all source directories of a repository go into the same list
                     // before sorting, so their versions are compared as one sequence.
                     foreach (var sourceParent in repostitory.SourceDirectories)
@@ -344,6 +345,7 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation
             // Each of up to 42 groups is hashed on its own thread-pool work item.
             var parts = SplitList(files, 42).ToList();
             var resetEvents = new ManualResetEvent[parts.Count];
+            Exception error = null;
             for (int i = 0; i < parts.Count; i++)
             {
                 var currentHandle = new ManualResetEvent(false);
@@ -360,6 +362,10 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation
                             file.Checksum = CalculateChecksum(MD5.Create(), fileSystem, file.Path);
                         }
                     }
+                    catch (Exception ex)
+                    {
+                        error = ex;
+                    }
                     finally
                     {
                         // The event is set in finally, so a failing hash still releases the wait
@@ -370,7 +376,10 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation
             }
 
             // WaitAll accepts at most 64 handles, which the 42-part split stays below.
-            WaitHandle.WaitAll(resetEvents);
+            if (resetEvents.Length > 0)
+                WaitHandle.WaitAll(resetEvents);
+            if (error != null)
+                throw new InvalidOperationException("Checksum calculation failed", error);
         }
     }
 }
