@@ -1285,6 +1285,7 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation
         var targetPropertyUri = new Uri(uri.Value);
 
         INamedDomainObject rootElement = kinematicMachine;
+        atomizer = new UriAtomizer(kinematicMachine);
         var rootAttribute = property.Element("root");
         if (rootAttribute != null)
         {
