@@ -239,6 +239,11 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation.KinematicInformationPr
                 {
                     foreach (KinematicInformation kinematicInformation in this.InitializeRobots(stream))
                     {
+                        if (kinematicInformation == null)
+                        {
+                            continue;
+                        }
+
                         // When a trafo name appears more than once, the later entry replaces the
                         // earlier one.
                         this.Kinematics[kinematicInformation.TrafoName.ToUpperInvariant()] = kinematicInformation;
@@ -254,6 +259,11 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation.KinematicInformationPr
                 {
                     foreach (KinematicInformation kinematicInformation in this.InitializeExternalKinematics(stream))
                     {
+                        if (kinematicInformation == null)
+                        {
+                            continue;
+                        }
+
                         this.Kinematics[kinematicInformation.TrafoName.ToUpperInvariant()] = kinematicInformation;
                     }
                 }
