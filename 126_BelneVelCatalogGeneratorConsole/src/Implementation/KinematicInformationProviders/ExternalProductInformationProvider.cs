@@ -366,7 +366,7 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation.KinematicInformationPr
 
                     if (string.IsNullOrEmpty(tname))
                     {
-                        tname = GetElementValue<string>(kin.Element("TrafoNameKRC2"), null);
+                        tname = GetElementValue(kin.Element("TrafoNameKRC2"), string.Empty);
                     }
 
                     var kinematic = new KinematicInformation
@@ -379,7 +379,7 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation.KinematicInformationPr
                                         TrafoName = tname.TrimStart('#'),
                                         NumberOfAxes = GetElementValue(kin.Element("NumberAxes"), 0),
                                         NumberOfAxesControlled = GetElementValue(kin.Element("NumberAxesControlled"), 0),
-                                        Reach = GetElementValue(kin.Element("NumberAxesControlled"), 0.0),
+                                        Reach = GetElementValue(kin.Element("Reach"), 0.0),
                                         Class = GetClass(kin),
                                         Series = GetSeries(kin),
                                         ProductFamily = GetProductFamily(kin),
