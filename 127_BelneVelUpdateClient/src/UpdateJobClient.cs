@@ -474,6 +474,8 @@ namespace BelneVel.Update.Client
 
 			try
 			{
+				EnsureAllFeaturesSupported(instructionSet);
+
 				UpdateInstructionSetModel updateInstructionSetModel = instructionSet.ToUpdateInstructionSetModel(downloadCredentials);
 				UpdateJobModel job = await JobApi.CreateUpdateJobAsync(updateInstructionSetModel);
 				FireRequestSucceeded();
