@@ -77,7 +77,7 @@ namespace BelneVel.Update.Client.v1.Api
 
         private static ApiClient CreateApiClient(Uri uri, string userName = null, string password = null)
         {
-            return new ApiClient($"{uri.AbsoluteUri}/v1", CreateConfiguration(userName, password));
+            return new ApiClient($"{uri.AbsoluteUri.TrimEnd('/')}/v1", CreateConfiguration(userName, password));
         }
 
         private static Configuration CreateConfiguration(string userName = null, string password = null)
