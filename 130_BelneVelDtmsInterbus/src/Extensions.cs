@@ -10,6 +10,8 @@ namespace BelneVel.Dtms.Interbus
     {
         private static ConfigurationRoot configuration;
 
+        private static Exception configurationError;
+
         /// <summary>
         /// Resolved once per AppDomain from the assembly location, so Configuration does not depend
         /// on the current directory at call time.
@@ -24,8 +26,8 @@ namespace BelneVel.Dtms.Interbus
             get
             {
                 // A failed load is not cached: configuration stays null, so every later access
-                // tries the file again. Any error (missing file, bad content) is swallowed and
-                // null is returned.
+                // tries the file again. Any error (missing file, bad content) is kept for
+                // GetDefaultConfiguration to report and null is returned.
                 if (configuration == null)
                 {
                     try
@@ -37,8 +39,9 @@ namespace BelneVel.Dtms.Interbus
                         configuration = SerializerHelper.Read<ConfigurationRoot>(fileStream);
                         fileStream.Close();
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        configurationError = ex;
                     }
                 }
 
@@ -85,9 +88,15 @@ namespace BelneVel.Dtms.Interbus
             // Any controller that is not VKRC is matched against the KRC entry. The first entry
             // with that controller name wins; later duplicates are ignored.
             var controller = dtm.IsVKRC ? @"VKRC" : @"KRC";
-            // Configuration is null when the config file could not be read, so this loop then
-            // throws NullReferenceException rather than the ArgumentException below.
-            foreach (var defaultConfiguration in Configuration.DefaultConfigurations)
+            // Configuration is null when the config file could not be read; the load error is
+            // then passed on as the inner exception.
+            var loadedConfiguration = Configuration;
+            if (loadedConfiguration == null)
+            {
+                throw new InvalidOperationException("The configuration file could not be read.", configurationError);
+            }
+
+            foreach (var defaultConfiguration in loadedConfiguration.DefaultConfigurations)
             {
                 if (defaultConfiguration.Controller == controller)
                 {
