@@ -52,8 +52,14 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
             string busAddress;
 
             // The upstream device is looked up by system tag anywhere below fdtNode; FindChild
-            // returns null if no match exists, and TryGetDeviceIdentity then dereferences it.
-            TryGetDeviceIdentity((IDtmProxy)FindChild(fdtNode.Children, systemTag), out vendorId, out productCode, out busAddress);
+            // returns null if no match exists, and then nothing is written.
+            IProjectNode upstreamNode = FindChild(fdtNode.Children, systemTag);
+            if (upstreamNode == null)
+            {
+                return;
+            }
+
+            TryGetDeviceIdentity((IDtmProxy)upstreamNode, out vendorId, out productCode, out busAddress);
             // Defaults are "0", so this only fails when the identification list gives empty
             // values.
             if (string.IsNullOrEmpty(vendorId) || string.IsNullOrEmpty(productCode))
