@@ -61,7 +61,8 @@ namespace BelneVel.PartialProjectHandler.ImportWizard.Sim
                 foreach (IDtmProxy dtmProxy in syritiaFdtContainer.Project.Children.OfType<IDtmProxy>()) {
                     IProjectNode notSupportedDtm = FindNode(dtmProxy, n => n is IDtmProxy && NotSupportProgIds.Contains(n.ProgId));
                     if (notSupportedDtm is not null) {
-                        // When this returns early the container is not closed.
+                        // The container is closed before returning early.
+                        syritiaFdtContainer.CloseProject();
                         return false;
                     }
                 }
