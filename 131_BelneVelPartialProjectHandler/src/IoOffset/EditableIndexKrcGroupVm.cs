@@ -77,10 +77,10 @@ namespace BelneVel.PartialProjectHandler.IoOffset
 
             var newGroupStartIndex = KrcIndex + offset;
             if (ConnectedSignal.Connection.Signal1.IsGroup)
-                ConnectedSignal.Connection.Signal1.ReplaceXmlAttributesForGroup(KrcIndex, newGroupStartIndex);
+                ConnectedSignal.Connection.Signal1.ReplaceXmlAttributesForGroup(oldGroupStartIndex, newGroupStartIndex);
 
             if (ConnectedSignal.Connection.Signal2.IsGroup)
-                ConnectedSignal.Connection.Signal2.ReplaceXmlAttributesForGroup(KrcIndex, newGroupStartIndex);
+                ConnectedSignal.Connection.Signal2.ReplaceXmlAttributesForGroup(oldGroupStartIndex, newGroupStartIndex);
 
             OriginalGroup.AdjustKrcData(oldGroupStartIndex, newGroupStartIndex);
         }
