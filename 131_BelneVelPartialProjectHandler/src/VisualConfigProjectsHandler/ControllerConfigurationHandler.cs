@@ -455,7 +455,7 @@ namespace BelneVel.PartialProjectHandler.VisualConfigProjectsHandler
 				node.DtmClone = parent;
 				// Only this node is adjusted, since its clone is now the existing parent that
 				// received the catalog stack parameters.
-				catalogConfig.AdjustFdtConnections(new List<IDtmTreeNode>() { node });
+				catalogConfig?.AdjustFdtConnections(new List<IDtmTreeNode>() { node });
 			}
 		}
 
@@ -633,21 +633,22 @@ namespace BelneVel.PartialProjectHandler.VisualConfigProjectsHandler
 					parent.Remove(knownDtm);
 					// The replaced device's signal connections are filtered out of the project
 					// config so no connection points at a device that was just removed; the third
-					// filter keeps only MP-to-FDT connections that referenced it.
-					projectConfig.FilterConnections("Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter", "KrcIoAdapter",
+					// filter drops MP-to-FDT connections that referenced it (MP signals have no FDT
+					// device name and pass).
+					projectConfig?.FilterConnections("Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter", "KrcIoAdapter",
 					 signal =>
 					 {
 						 return !string.IsNullOrEmpty(signal.FdtDeviceName) && !signal.FdtDeviceName.Equals(knownDtm.SystemTag);
 					 });
-					projectConfig.FilterConnections("Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter", "Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter",
+					projectConfig?.FilterConnections("Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter", "Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter",
 					 signal =>
 					 {
 						 return !string.IsNullOrEmpty(signal.FdtDeviceName) && !signal.FdtDeviceName.Equals(knownDtm.SystemTag);
 					 }, true, true);
-					projectConfig.FilterConnections("Syritia.SignalConnection.Adapter.MP.MPSignalAdapter", "Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter",
+					projectConfig?.FilterConnections("Syritia.SignalConnection.Adapter.MP.MPSignalAdapter", "Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter",
 					 signal =>
 					 {
-						 return !string.IsNullOrEmpty(signal.FdtDeviceName) && signal.FdtDeviceName.Equals(knownDtm.SystemTag);
+						 return string.IsNullOrEmpty(signal.FdtDeviceName) || !signal.FdtDeviceName.Equals(knownDtm.SystemTag);
 					 }, true, true);
 				}
 
