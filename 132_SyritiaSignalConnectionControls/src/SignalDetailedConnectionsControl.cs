@@ -303,11 +303,10 @@ namespace Syritia.SignalConnection.Controls
             Columns.Clear();
             foreach (int col in mapColumn)
             {
-                // The column is added to the grid inside the using block, so the grid's column is
-                // disposed when the block ends.
-                using (DataGridViewColumn ct = (columnList[col].ContentTypes != ConnectionControlColumn.ColumnContentTypes.Image) ?
+                // The column is added to the grid, which owns it from then on.
+                DataGridViewColumn ct = (columnList[col].ContentTypes != ConnectionControlColumn.ColumnContentTypes.Image) ?
                     (DataGridViewColumn)new DataGridViewTextBoxColumn() :
-                    (DataGridViewColumn)new DataGridViewImageColumn())
+                    (DataGridViewColumn)new DataGridViewImageColumn();
                 {
                     ct.HeaderText = columnList[col].HeaderText;
                     ct.Name = columnList[col].Name;
