@@ -382,7 +382,11 @@ namespace Syritia.SignalConnection.Controls
           {
             suppressSelectionChange = true;
             // Shift+End extends from the last selected row to the final row.
-            int curInd = this.SelectedRowsSortedIndex[this.SelectedRowsSortedIndex.Count - 1];
+            int curInd = this.Rows.Count - 1;
+            if (this.SelectedRows.Count > 0)
+            {
+              curInd = this.SelectedRowsSortedIndex[this.SelectedRowsSortedIndex.Count - 1];
+            }
             if (lastSelectedIndex != curInd)
             {
               ClearSelection();
@@ -411,7 +415,11 @@ namespace Syritia.SignalConnection.Controls
           if (e.KeyCode == Keys.Next)
           {
             suppressSelectionChange = true;
-            int curInd = this.SelectedRowsSortedIndex[this.SelectedRowsSortedIndex.Count - 1];
+            int curInd = this.Rows.Count - 1;
+            if (this.SelectedRows.Count > 0)
+            {
+              curInd = this.SelectedRowsSortedIndex[this.SelectedRowsSortedIndex.Count - 1];
+            }
             if (lastSelectedIndex != curInd)
             {
               ClearSelection();
