@@ -109,6 +109,11 @@ namespace BelneVel.ProjectMerge.MergeHelpers
                 return (parent == null);
             }
 
+            if (parent is MergeTreeModel)
+            {
+                return this.childNodes.Count > 0;
+            }
+
             return childrenModel.HasChildren(parent);
         }
 
