@@ -220,7 +220,8 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
         {
             // The service is taken before the null checks; it comes from the offline external file
             // if there is one, otherwise from the online one.
-            var service = (offlineExternalFile ?? onlineExternalFile).GetService<IProjectMonitoring>();
+            var serviceSource = offlineExternalFile ?? onlineExternalFile;
+            var service = serviceSource != null ? serviceSource.GetService<IProjectMonitoring>() : null;
             IArchiveFile fileForMonitor = offlineFile;
 
             // Nothing to merge when the file is absent on both sides; this return skips the
@@ -252,7 +253,10 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
                 // ones.
                 ExternalFilesUtilities.CopyFiles(onlineFile, offlineFile);
                 offlineFile.Name = onlineFile.Name;
-                offlineExternalFile.Manifest = onlineExternalFile.Manifest;
+                if (offlineExternalFile != null && onlineExternalFile != null)
+                {
+                    offlineExternalFile.Manifest = onlineExternalFile.Manifest;
+                }
             }
             else if ((offlineFile != null) && (onlineFile == null))
             {
@@ -291,7 +295,10 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
                 }
             }
 
-            service.RaiseFileChanged(this, new FileChangedEventArgs(fileForMonitor, MergeSource.SourcePane));
+            if (service != null)
+            {
+                service.RaiseFileChanged(this, new FileChangedEventArgs(fileForMonitor, MergeSource.SourcePane));
+            }
         }
 
         /// <summary>
