@@ -96,7 +96,7 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
             // load project data
             var command = new GetRepositoryForToolCommand(MergeManager.OfflineObjectStore) { ToolName = BusConfigToolName, DeviceController = MergeManager.OfflineController };
             command.Execute();
-            var pseudoFile = command.Repository.GetFile("Fdt.fdt");
+            var pseudoFile = command.Repository?.GetFile("Fdt.fdt");
 
             // project data has to be stored as file and loaded that way as FDT is based on .Net framework
             var tempPseudoFile = new FileInfo(Path.GetTempFileName());
@@ -160,11 +160,15 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
                     }
 
                     // save project
-                    using (var stream = pseudoFile.OpenWrite())
+                    if (pseudoFile != null)
                     {
-                        // Writing goes through pseudoFile, which is null when no stored project
-                        // existed, while the temp file is used only for reading.
-                        fdtMediator.SaveProject(stream);
+                        using (var stream = pseudoFile.OpenWrite())
+                        {
+                            // Writing goes through pseudoFile, which is null when the controller
+                            // has no repository for the tool, while the temp file is used only
+                            // for reading.
+                            fdtMediator.SaveProject(stream);
+                        }
                     }
                 }
 
