@@ -474,12 +474,14 @@ namespace BelneVel.ProjectMerge
 			if (MergeInitializationInProgress())
 			{
 				logger.AddInfo("MergeInitializationInProgress");
+				DoNextTask();
 				return;
 			}
 			offlineCell = GetWorkingCell(ObjectStore);
 			if (offlineCell == null)
 			{
 				logger.AddInfo("NoProjectOpen");
+				DoNextTask();
 				return;
 			}
 			IDomainObjectList<IDeviceController> deviceControllers = offlineCell.DeviceControllers;
@@ -506,6 +508,7 @@ namespace BelneVel.ProjectMerge
 			}
 			// Projects are selected before information is gathered, because the background load
 			// reads ManualProject.
+			CloseMergeEditor();
 			SetupMergers(controllersToUpdate.Keys);
 			GetEnoughObjectStores();
 			SelectProjects(controllersToUpdate);
