@@ -70,10 +70,15 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation
                 PreviousPort identityPreviousPort = deviceDtm.GetEtherCatIdentityPreviousPort();
                 if (identityPreviousPort != null)
                 {
-                    // Assumes the predecessor's system tag names a device in this same tree; First
-                    // throws if the referenced device was not collected, for example when its tag
-                    // is empty.
-                    var fromDeviceDtm = allDevices.First(x => x.SystemTag == identityPreviousPort.fdt_systemTag);
+                    // Assumes the predecessor's system tag names a device in this same tree; the
+                    // link is skipped if the referenced device was not collected, for example when
+                    // its tag is empty.
+                    var fromDeviceDtm = allDevices.FirstOrDefault(x => x.SystemTag == identityPreviousPort.fdt_systemTag);
+                    if (fromDeviceDtm == null)
+                    {
+                        continue;
+                    }
+
                     yield return new Link(
                         new ScriptingDeviceDtm(fromDeviceDtm.DtmProxy),
                         identityPreviousPort.port.ToString(),
