@@ -251,9 +251,17 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation
                     partnerConnection.PartnerPortName);
             }
 
-            // If no device in the list has the partner's system tag, partnerDevice is null and the
-            // next line throws.
+            // If no device in the list has the partner's system tag, the partner is reported by
+            // station name only.
             var partnerDevice = deviceDtms.FirstOrDefault(x => x.SystemTag == partnerConnection.PartnerSystemTag);
+            if (partnerDevice == null)
+            {
+                return new Link(
+                    new ScriptingDeviceDtm(deviceDtm.DtmProxy),
+                    GetPortName(deviceDtm as IProfinetDeviceDtm, port.Item1, port.Item2.subSlotNumber),
+                    partnerConnection.PartnerStationName,
+                    partnerConnection.PartnerPortName);
+            }
 
             return new Link(
                 new ScriptingDeviceDtm(deviceDtm.DtmProxy),
@@ -338,14 +346,10 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation
                 return null;
             }
 
-            var portNameTransformer = new ProfinetPortNameTransformer();
-            var portSubmodules = deviceDtm.GetPortSubmodulesWithModuleNr().Select(x => x.Item2);
-            var interfaceSubslotNumber = deviceDtm.GsdmlProxy.GetInterfaceSubslotNumber();
-
-            // Names are built here without the slot number, so a port outside the DAP may not
-            // match the name that GetPortName produces for it.
-            return portSubmodules.FirstOrDefault(
-                x => portNameTransformer.ToPortName(x.subSlotNumber, interfaceSubslotNumber).Equals(port));
+            // Names are built the same way as in GetPortName, so ports outside the DAP include the
+            // slot number.
+            return deviceDtm.GetPortSubmodulesWithModuleNr().FirstOrDefault(
+                x => GetPortName(deviceDtm, x.Item1, x.Item2.subSlotNumber).Equals(port))?.Item2;
         }
 
         private static string GetTopologyName(IDtmProxy dtmProxy)
