@@ -90,7 +90,7 @@ namespace LanviTix.TechnologyManager.Ilf.Configuration
                 stream?.CopyTo(outputStream);
             }
 
-            var exeFileMap = new ExeConfigurationFileMap(tempFileName)
+            var exeFileMap = new ExeConfigurationFileMap()
             {
                 ExeConfigFilename = tempFileName
             };
