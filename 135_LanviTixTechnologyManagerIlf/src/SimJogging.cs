@@ -61,9 +61,9 @@ namespace LanviTix.TechnologyManager.Ilf
         return CheckTouchUpAnswer.CancelTouchUp;
       }
 
-      // The overwrite prompt appears only when the flag is true and the point is already declared;
+      // The overwrite prompt appears only when the flag is false and the point is already declared;
       // otherwise an allowed touch-up always answers OverwriteCurrentPoints.
-      if (overwritePointWithoutQuestion && this.PointAlreadyExists(pointName))
+      if (!overwritePointWithoutQuestion && this.PointAlreadyExists(pointName))
       {
         var result = this.messages.ShowMessageBox("TechHandler", "TouchUpExistingPoint", MessageBoxButtons.YesNoCancel, MessageBoxSymbols.Question, pointName);
         if (result == MessageBoxButtons.No) return CheckTouchUpAnswer.NoOverwriteOfPoints;
