@@ -75,15 +75,21 @@ namespace LanviTix.TechnologyManager.Ilf
     {
       // The callback runs before the state is cleared, so it still sees the caller data. It fires
       // even when no popup is open, and it gets the last selected index, not a fresh one.
-      this.Callback?.Invoke(PopupEvent.Closed, this.OpenPopupCallerData, this.result);
+      var callback = this.Callback;
+      var popup = this.popup;
+      this.Callback = null;
+      callback?.Invoke(PopupEvent.Closed, this.OpenPopupCallerData, this.result);
 
-      if (this.popup != null)
+      if (popup != null)
       {
-        this.popup.IsOpen = false;
-        this.popup = null;
-        this.OpenPopupName = null;
-        this.Callback = null;
-        this.OpenPopupCallerData = null;
+        popup.IsOpen = false;
+        if (this.popup == popup)
+        {
+          this.popup = null;
+          this.OpenPopupName = null;
+          this.Callback = null;
+          this.OpenPopupCallerData = null;
+        }
       }
     }
 
