@@ -228,6 +228,13 @@ namespace LanviTix.TechnologyManager.Ilf.Ui
                 isInMotionCmd: false,
                 isInlineCmdInEditor: e.OpenReason.OpenAction == OpenActions.Copy,
                 transferParameters: e.TransferParameters);
+            if (formElement == null || formElement is ExceptionControl)
+            {
+                RemoveGlobalIlfWpfResources();
+                RaiseCancel();
+                InsightMessage.ShowError(editor.TextArea, (formElement as ExceptionControl)?.Exception is InlineFormException ile ? ile.Message : "Error caused by inline form provider");
+                return;
+            }
             formElement.Loaded += OnIlfControlLoaded;
             UpdateWidth(formElement);
             inlineFormHost.Content = formElement;
@@ -320,6 +327,11 @@ namespace LanviTix.TechnologyManager.Ilf.Ui
             this.Unloaded -= OnControlUnloaded;
             parameterListViewContext.ValueChanged -= OnParameterListViewContextChanged;
             currentSoftKeyBarContext.ValueChanged -= OnCurrentSoftKeyBarContextChanged;
+            var inlineFormHandler = (ITechnologyHandler)editor.TextArea.GetService(typeof(ITechnologyHandler));
+            if (inlineFormHandler != null)
+            {
+                inlineFormHandler.UpdateInlineForm -= OnChanged;
+            }
             RemoveGlobalIlfWpfResources();
         }
 
