@@ -59,7 +59,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Applicati
       }
       foreach (var byteInSegment in result)
       {
-        byteInSegment.ByteNr = byteInSegment.SegmentByteOffset + byteInSegment.ByteNr - min;
+        byteInSegment.ByteNr = byteInSegment.SegmentByteOffset + byteInSegment.OriginalByteNr - min;
       }
       return result;
     }
