@@ -65,7 +65,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Applicati
         {
             // Equals is called on a's values, so a null MixedAccess, DriverName or BusInstanceName
             // on a throws.
-            return a.MixedAccess.Equals(b.MixedAccess) && a.DriverName.Equals(b.DriverName) && a.BusInstanceName.Equals(b.BusInstanceName);
+            return Equals(a.Direction, b.Direction) && a.MixedAccess.Equals(b.MixedAccess) && a.DriverName.Equals(b.DriverName) && a.BusInstanceName.Equals(b.BusInstanceName);
         }
 
         private static bool ContainsList(IEnumerable<IEnumerable<Segment>> allSegments, Segment segmentToCheck)
