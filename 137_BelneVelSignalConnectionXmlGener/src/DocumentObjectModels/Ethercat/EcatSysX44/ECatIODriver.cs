@@ -130,7 +130,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Ethercat.
             {
                 if (foundetherCatIODevice is IEtherCatProfibusMasterGatewayDtm)
                 {
-                    this.ProfibusMasterGatewayInstance = false;
+                    this.ProfibusMasterGatewayInstance = true;
                     BusInstancesCount++;
                 }
                 else if (foundetherCatIODevice is IEtherCatDevicenetMasterGatewayDtm)
@@ -161,7 +161,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Ethercat.
                         }
                         else
                         {
-                            this.EL6695KGatewayInstance = false;
+                            this.EL6695KGatewayInstance = true;
                         }
                         // Each EL6695 primary or secondary is counted once, whatever the value of
                         // IsLandaliaDevice.
