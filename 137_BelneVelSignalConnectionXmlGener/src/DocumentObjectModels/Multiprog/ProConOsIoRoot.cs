@@ -518,8 +518,8 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Multiprog
                     else
                     {
                         // Variables that were changed to memory (all addresses start with '%M') require no compile.
-                        if (!existingVariable.Address.StartsWith(MpMemoryPrefix, StringComparison.InvariantCultureIgnoreCase) &&
-                            !string.IsNullOrEmpty(existingVariable.Address))
+                        if (!string.IsNullOrEmpty(existingVariable.Address) &&
+                            !existingVariable.Address.StartsWith(MpMemoryPrefix, StringComparison.InvariantCultureIgnoreCase))
                         {
                             Logger.TraceEvent(TraceEventType.Verbose, 0, " - Do a recompile cause MULTIPROG variable '{0}' with address '{1}' is different from the required address.", existingVariable.Name, existingVariable.Address, string.Empty);
                             return true;
