@@ -68,8 +68,8 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.ProfibusC
 
         internal static ushort GetBaudrate(this IDtmProxy proxy)
         {
-            // The parameter name is read exactly as "GetBaudrate".
-            string parameter = Extension.GetValue(proxy, "GetBaudrate", false);
+            // The parameter name is read exactly as "Baudrate".
+            string parameter = Extension.GetValue(proxy, "Baudrate", false);
             return parameter == null ? (ushort)0 : ushort.Parse(parameter);
         }
 
