@@ -61,7 +61,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
             // ProfinetVersion is only set for firmware older than 8.5.0 or with no firmware value;
             // otherwise it stays null and is left out of the XML. A malformed version string
             // throws here.
-            if (fwVersion == null || new System.Version(fwVersion) < new System.Version("8.5.0"))
+            if (fwVersion.IsNullOrWhiteSpace() || new System.Version(fwVersion) < new System.Version("8.5.0"))
             {
                 this.ProfinetVersion = communicationDtm.ProfinetVersion();
             }
