@@ -57,12 +57,16 @@ namespace BelneVel.SignalConnection.XmlGeneration
             if (TryComputeOccurance(rootDtm))
                 return occurance;
 
-            foreach(var dtmProxy in disconntectableNodes)
+            for (int i = 0; i < disconntectableNodes.Count; i++)
             {
-                if(ComputeKey(dtmProxy)!=keyToFind)
-                    continue;
-                occurance++;
+                var dtmProxy = disconntectableNodes[i];
+                if(ComputeKey(dtmProxy)==keyToFind)
+                    occurance++;
                 if (dtmProxy.SystemTag == systemTagToFind)
+                    return occurance;
+                if (TryComputeOccurance(GetChildAtPort(dtmProxy, "B"))
+                    || TryComputeOccurance(GetChildAtPort(dtmProxy, "C"))
+                    || TryComputeOccurance(GetChildAtPort(dtmProxy, "D")))
                     return occurance;
             }
 
