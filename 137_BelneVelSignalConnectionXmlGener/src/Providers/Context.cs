@@ -811,6 +811,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
             this.SignalConnectionService = signalConnection;
             this.MpMediator = multipProgMediator;
             this.fdtContainer = fdtContainer;
+            this.messageLog = null;
 
             // Init resets every cache except vioLength and busAddresses, so bus addresses from an
             // earlier run are kept.
@@ -1481,16 +1482,19 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
 
                 if (connection.Error)
                 {
-                    messageLog.LocalizableMessage(
-                        "ConnectionInvalid@SignalConnectionResources",
-                        null,
-                        null,
-                        new Uri("SyritiaMsgHelp://SignalConnection#0010"),
-                        MessageSeverity.Warning,
-                        connection.From.DisplayName,
-                        connection.To.DisplayName,
-                        this.SignalConnectionService.GetSignalProvider(connection.From.SignalProviderSystemName).DisplayName,
-                        this.SignalConnectionService.GetSignalProvider(connection.To.SignalProviderSystemName).DisplayName);
+                    if (this.messageLog != null)
+                    {
+                        messageLog.LocalizableMessage(
+                            "ConnectionInvalid@SignalConnectionResources",
+                            null,
+                            null,
+                            new Uri("SyritiaMsgHelp://SignalConnection#0010"),
+                            MessageSeverity.Warning,
+                            connection.From.DisplayName,
+                            connection.To.DisplayName,
+                            this.SignalConnectionService.GetSignalProvider(connection.From.SignalProviderSystemName).DisplayName,
+                            this.SignalConnectionService.GetSignalProvider(connection.To.SignalProviderSystemName).DisplayName);
+                    }
 
                     connections.RemoveAt(i);
                     continue;
