@@ -597,7 +597,7 @@ namespace BelneVel.SignalConnection.XmlGeneration
             // differ only in case count as one file. The same dictionary is passed to every Build
             // call below, so a path built once, for example by an application, is skipped for
             // every later fieldbus or DTM that lists it.
-            var processedConfigFiles = this.Configuration.DeviceController.Applications.SelectMany(x => x.ConfigurationFiles.Select(cf => Path.Combine(cf.TargetDirectory, cf.Filename))).Distinct().ToDictionary(path => path.ToLowerInvariant(), path => false);
+            var processedConfigFiles = this.Configuration.DeviceController.Applications.SelectMany(x => x.ConfigurationFiles.Select(cf => Path.Combine(cf.TargetDirectory, cf.Filename).ToLowerInvariant())).Distinct().ToDictionary(path => path, path => false);
 
             var buildResults = new List<IConfigurationBuildResult>();
 
