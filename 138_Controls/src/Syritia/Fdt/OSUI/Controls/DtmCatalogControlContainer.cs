@@ -33,13 +33,16 @@ namespace Syritia.Fdt.OSUI.Controls
     /// </summary>
     protected override void Dispose(bool disposing)
     {
-      if (disposing && (components != null))
+      if (disposing)
       {
         if (context != null)
         {
           context.Value = null;
         }
-        components.Dispose();
+        if (components != null)
+        {
+          components.Dispose();
+        }
       }
       base.Dispose(disposing);
     }
