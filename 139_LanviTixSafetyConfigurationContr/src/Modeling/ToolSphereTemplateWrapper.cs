@@ -43,8 +43,8 @@ namespace LanviTix.SafetyConfiguration.Contracts.Modeling
 		{
 			var radiusProperty = feature.GetProperty(RadiusPropertyName);
 			// The radius property holds a string, written with the invariant culture at creation,
-			// so this conversion relies on the current culture reading it the same way.
-			return Convert.ToDouble(radiusProperty.Value);
+			// so it is read back with the invariant culture as well.
+			return Convert.ToDouble(radiusProperty.Value, CultureInfo.InvariantCulture);
 		}
 
 		/// <inheritdoc cref="IToolSphereTemplateWrapper.GetPosition"/>
