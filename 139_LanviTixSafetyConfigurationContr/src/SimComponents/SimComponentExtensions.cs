@@ -16,9 +16,9 @@ namespace LanviTix.SafetyConfiguration.Contracts.SimComponents
 
         public static bool IsSafetySimComponent(this ISimComponent component)
         {
-            // Not guarded like the others: this relies on Category being present with a non-null
-            // value.
-            return component.GetProperty(SafetyComponent.CategoryPropertyName).Value.Equals(SafetyComponent.SafetyConfigurationCategory);
+            // Guarded like the others: a missing Category or a null value yields false.
+            return component.PropertyNames.Contains(SafetyComponent.CategoryPropertyName)
+                   && Equals(component.GetProperty(SafetyComponent.CategoryPropertyName).Value, SafetyComponent.SafetyConfigurationCategory);
         }
 
         public static bool TryGetControllerId(this ISimComponent component, out string controllerId)
