@@ -180,7 +180,7 @@ namespace BelneVel.SymbolTable
 			// identifier, so every editor for that controller closes without a save prompt.
 			if (e.AlterationType == AlterationType.Modified)
 			{
-				foreach (IEditorFrame2 editor in UIFramework.Editors)
+				foreach (IEditorFrame2 editor in UIFramework.Editors.ToList())
 				{
 					if (editor.Control is SymbolTableView)
 					{
