@@ -279,13 +279,12 @@ namespace UX.LanviTix.ProcessLayer.AxisOptimisation.AimUp
         {
             /// initial position
             var currVal = 0.0;
+            // This holds the previous position across all statements. Only the very first
+            // position goes through ErrorFirstPosition, and currVal carries on from there.
+            object prevPosFrame = null;
             /// calculate all candidates for iterating x360 for the first value
             for (var s = 0; s < Statements.Count; s++)
             {
-                // This holds the previous statement, not the previous position. Every position of
-                // the first statement therefore goes through ErrorFirstPosition, and currVal only
-                // carries on from the second statement onward.
-                var prevPosFrame = (s > 0) ? Statements[s - 1] : null;
                 foreach (var posFrame in Statements[s].Positions)
                 {
                     var exJointVal = posFrame.ExternalJointValues.ToList()[index];
@@ -297,6 +296,7 @@ namespace UX.LanviTix.ProcessLayer.AxisOptimisation.AimUp
                         /// this is the calculation for the next points q2...qn where n in (2,m) aka (2+)
                         /// where there is no initial value and there is a previous value
                         ErrorNextPosition(exJointVal, min_val, max_val, currVal, candidade);
+                    prevPosFrame = posFrame;
                 }
             }
         }
