@@ -402,7 +402,7 @@ namespace BelneVel.SafetyConfig.CodeGeneration
     }
     public void SetCIPSafetyNetworkNumberChecksum(uint checksum)
     {
-      // A service fault with error details is only logged, so the caller sees no exception. A
+      // A service fault with error details is logged and wrapped in a SafetyConfigException. A
       // fault without details is rethrown unwrapped, because the later catch clause does not see
       // exceptions thrown from an earlier one. Anything else is wrapped in a
       // SafetyConfigException.
@@ -419,7 +419,7 @@ namespace BelneVel.SafetyConfig.CodeGeneration
           errorCode = ex.Error.ItemList["RuntimeErrorCode"];
         Trace.WriteLine(System.Diagnostics.TraceEventType.Warning,
                         "Could not write CIP Safety Network Number checksum. Error code: " + errorCode);
-
+        throw new SafetyConfigException("Could not write the CIP Safety Network Number checksum to the RDC. Error code: " + errorCode, ex);
       }
       catch (Exception ex)
       {
