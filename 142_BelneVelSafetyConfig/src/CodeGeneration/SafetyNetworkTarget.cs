@@ -143,9 +143,9 @@ namespace BelneVel.SafetyConfig.CodeGeneration
                 return;
             }
 
-            // This tests the device's current SafetyId, not the value looked up above. Outside
+            // This tests the value looked up above. Outside
             // 1..254 the device keeps its ID unchanged.
-            if (safetyDevice.SafetyId >= 255u || safetyDevice.SafetyId <= 0u)
+            if (safetyId >= 255u || safetyId <= 0u)
             {
                 return;
             }
