@@ -183,7 +183,8 @@ namespace BelneVel.SafetyConfig.CodeGeneration
             foreach (var buildResult in this.buildResults)
             {
                 var deploymentDescription = buildResult.DeploymentDescription;
-                if (deploymentDescription.ActionParameter != null
+                if (deploymentDescription != null
+                    && deploymentDescription.ActionParameter != null
                     && GetNormalizedFilePathForControllerVersion(this.firmwareVersion, fileNameOrBusDriverName) == SafetyConfigAction.NormalizePath(deploymentDescription.ActionParameter))
                 {
                     using (var fileStream = new FileStream(
