@@ -344,7 +344,7 @@ namespace BelneVel.SafetyConfig.Common
         [ExcludeFromAutomaticTest]
         public static uint ConvertFormattedIpAddressToUint(string ipAddress)
         {
-            return (uint) IPAddress.Parse(ipAddress).Address;
+            return (uint) IPAddress.NetworkToHostOrder((int) IPAddress.Parse(ipAddress).Address);
         }
 
         /// <summary>
