@@ -73,13 +73,6 @@ namespace BelneVel.SafetyConfig.Common
         {
             ProtocolEntry entry = new ProtocolEntry(messageKey, messageParams);
 
-            // The oldest entry is removed before adding, so Count never goes above MaxEntrySize
-            // through Add.
-            if (Entries.Count >= MaxEntrySize)
-            {
-                Entries.RemoveAt(0);
-            }
-
             // Collections bound in WPF must be changed on the dispatcher thread. The IsAlive check
             // skips marshalling once the UI thread has ended. Without an application, the entry is
             // added directly.
@@ -90,15 +83,27 @@ namespace BelneVel.SafetyConfig.Common
                 // Invoke is synchronous, so the entry is in the list when it is returned.
                 Application.Current.Dispatcher.Invoke(
                     DispatcherPriority.Normal,
-                    new Action<ProtocolEntry>(Entries.Add),
+                    new Action<ProtocolEntry>(AddEntry),
                     entry);
             }
             else
             {
-                Entries.Add(entry);
+                AddEntry(entry);
             }
 
             return entry;
+        }
+
+        private void AddEntry(ProtocolEntry entry)
+        {
+            // The oldest entry is removed before adding, so Count never goes above MaxEntrySize
+            // through Add.
+            if (Entries.Count >= MaxEntrySize)
+            {
+                Entries.RemoveAt(0);
+            }
+
+            Entries.Add(entry);
         }
 
         /// <summary>
