@@ -295,9 +295,13 @@ namespace BelneVel.SafetyConfig.Common.SctlCrcImg
 
             // Write access is checked before the container is opened.
             SCHelpers.AssertFileWriteAccess(crcFile);
-            // The bare file name is the record key, so it must equal a stored record name exactly
-            // and case-sensitively, as in "SCTLPARA.SAF".
+            // The bare file name is mapped to the stored known record name, so versioned or
+            // differently cased names such as "v2_sctlpara.saf" find "SCTLPARA.SAF".
             string changedFileName = Path.GetFileName(changedFile);
+            if (!string.IsNullOrEmpty(changedFileName))
+            {
+                changedFileName = GetRecordHeaderFileName(changedFile) ?? changedFileName;
+            }
 
             // The container is opened read-write because it is rewritten in place.
             using (FileStream stream = new FileStream(crcFile, FileMode.Open, FileAccess.ReadWrite))
