@@ -382,11 +382,14 @@ namespace BelneVel.SafetyConfig.Common.UserPdiSaf
 					outputOffset = signalPacket.DevOutputOffset;
 				}
 
+				var inputByteOffset = GetBusByteOffsetByName(device, device.BusConfigData.Input, signalPacket, SignalDirection.In);
+				var outputByteOffset = GetBusByteOffsetByName(device, device.BusConfigData.Output, signalPacket, SignalDirection.Out);
+
 				var communicationDescriptorStruct = new BusPdiCommunicationDescriptorStruct
 				{
 					CommId = (ushort)signalPacket.GetSignalPacketIndex(),
-					DevInpOff = (ushort)(GetBusByteOffsetByName(device, device.BusConfigData.Input, signalPacket, SignalDirection.In) + inputOffset),
-					DevOutOff = (ushort)(GetBusByteOffsetByName(device, device.BusConfigData.Output, signalPacket, SignalDirection.Out) + outputOffset)
+					DevInpOff = (ushort)(inputByteOffset == 0xFFFF ? 0xFFFF : inputByteOffset + inputOffset),
+					DevOutOff = (ushort)(outputByteOffset == 0xFFFF ? 0xFFFF : outputByteOffset + outputOffset)
 				};
 
 				communicationDescriptorStructList.Add(communicationDescriptorStruct);
