@@ -19,7 +19,16 @@ namespace BelneVel.SafetyConfig.CommonWpf
 		{
 			// A Visibility input passes through unless the parameter contains "not" or "invert" in
 			// any case. Any other parameter falls through to the checks below, which return
-			// Visible.
+			// Visible. A boolean input is first mapped to Visible (true) or Hidden (false); false
+			// with a parameter naming a Visibility, e.g. "Collapsed", is handled like null below.
+			if (value is bool)
+			{
+				value = (bool)value ? Visibility.Visible : Visibility.Hidden;
+				if (Visibility.Hidden.Equals(value) && parameter is string && Enum.IsDefined(typeof(Visibility), parameter))
+				{
+					value = null;
+				}
+			}
 			if (value is Visibility)
 			{
 				var returnVal = (Visibility)value;
