@@ -160,7 +160,7 @@ namespace BelneVel.SafetyConfig.SafeGridParameters
             var key = $"{toolNumber.ToString(CultureInfo.InvariantCulture)}_{sphereNumber}";
             if (!this.toolNSphereMDict.ContainsKey(key))
             {
-                this.toolNSphereMDict.Add(key, new Regex($@"^Tool{toolNumber}{@"\\{1,2}"}Sphere{sphereNumber}.*"));
+                this.toolNSphereMDict.Add(key, new Regex($@"^Tool{toolNumber}{@"\\{1,2}"}Sphere{sphereNumber}(?!\d).*"));
             }
 
             return this.toolNSphereMDict[key];
