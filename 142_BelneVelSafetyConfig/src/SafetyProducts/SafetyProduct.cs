@@ -123,9 +123,13 @@ namespace BelneVel.SafetyConfig.SafetyProducts
                 case SafetyProductEnum.SafeRangeMonitoring:
                 case SafetyProductEnum.SafeVelocityMonitoring:
                 case SafetyProductEnum.SafeOperation:
-                    // Firmware 8.7 gives 3.6. Firmware 8.0 would pass -1 as the minor, and the
-                    // Version constructor throws ArgumentOutOfRangeException for a negative
-                    // component.
+                    // Firmware 8.7 gives 3.6. Firmware 8.0 has no product version, so null is
+                    // returned rather than passing -1 as the minor.
+                    if (firmwareVersion.Minor < 1)
+                    {
+                        return null;
+                    }
+
                     return new Version(3, firmwareVersion.Minor - 1);
 
                 default:
