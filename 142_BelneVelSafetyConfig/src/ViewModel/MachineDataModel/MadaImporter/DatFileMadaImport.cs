@@ -60,6 +60,11 @@ namespace BelneVel.SafetyConfig.ViewModel.MachineDataModel.MadaImporter
             var madaEntries = datFile.Value[name];
             // The value ends at the first ";" and is then trimmed: "$A=12 ; note" gives "12".
             var endOfValue = line.IndexOf(";", StringComparison.Ordinal);
+            if(endOfValue != -1 && endOfValue < nameEnd)
+            {
+              continue;
+            }
+
             string valueString = endOfValue == -1 ? line.Substring(nameEnd + 1) : line.Substring(nameEnd + 1, endOfValue - nameEnd - 1);
             valueString = valueString.Trim();
             foreach(var madaEntry in madaEntries)
