@@ -345,11 +345,11 @@ namespace BelneVel.SafetyConfig.ViewModel.MachineDataModel.MadaImporter
                     continue;
                 }
 
-                // An unconvertible overwrite ends the loop here. Later parameters keep their
-                // file-based differences.
+                // An unconvertible overwrite is skipped here. This parameter keeps its
+                // file-based difference.
                 if (!FormatHelpers.IsConvertible(internalValueData, overwriteEntry.Value))
                 {
-                    return differenceList;
+                    continue;
                 }
 
                 // Any file-based difference for this parameter is dropped and replaced by a
