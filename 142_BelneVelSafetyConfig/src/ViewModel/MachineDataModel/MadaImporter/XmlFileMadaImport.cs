@@ -307,6 +307,7 @@ namespace BelneVel.SafetyConfig.ViewModel.MachineDataModel.MadaImporter
             else
             {
               correspondingMadaEntry = madaEntry;
+              correspondingMadaEntry.Expression = null;
             }
 
             if(compareOnly)
