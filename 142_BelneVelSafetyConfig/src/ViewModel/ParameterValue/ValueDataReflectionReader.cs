@@ -24,7 +24,7 @@ namespace BelneVel.SafetyConfig.ViewModel.ParameterValue
         /// </summary>
         private readonly Dictionary<string, IConvertible> allTypedValue = new Dictionary<string, IConvertible>();
         /// <summary>
-        /// Holds the hash codes of visited objects. The first Read or ReadAll fills the dictionary,
+        /// Holds the visited objects. The first Read or ReadAll fills the dictionary,
         /// and later calls return at once with the same content.
         /// </summary>
         private readonly IList<object> alreadyReflected = new List<object>();
@@ -131,15 +131,15 @@ namespace BelneVel.SafetyConfig.ViewModel.ParameterValue
 
         private void InitTypedValueDictionary(object anyObjectInSafetyConfig)
         {
-            // An object whose hash code was already seen is not walked again, which also stops
+            // An object instance that was already seen is not walked again, which also stops
             // cycles.
-            if (alreadyReflected.Contains(anyObjectInSafetyConfig.GetHashCode()))
+            if (alreadyReflected.Any((o) => ReferenceEquals(o, anyObjectInSafetyConfig)))
             {
                 notReflected.Add(anyObjectInSafetyConfig);
                 return;
             }
 
-            alreadyReflected.Add(anyObjectInSafetyConfig.GetHashCode());
+            alreadyReflected.Add(anyObjectInSafetyConfig);
 
             // OfType below drops properties whose value is null.
             var allProperties = InitProperties(anyObjectInSafetyConfig)
