@@ -87,9 +87,14 @@ namespace BelneVel.SafetyConfig.ViewModel.PlausibilityCheck
                 return;
             }
 
-            // Single throws InvalidOperationException when no axis, or more than one axis, carries
-            // this SafeGridAxisNumber.
-            var axis = evaluationParameters.Axes.Single(a => a.SafeGridAxisNumber == externalAxisValue.Value);
+            // SingleOrDefault throws InvalidOperationException when more than one axis carries
+            // this SafeGridAxisNumber; a slot that matches no axis is skipped.
+            var axis = evaluationParameters.Axes.SingleOrDefault(a => a.SafeGridAxisNumber == externalAxisValue.Value);
+            if (axis == null)
+            {
+                return;
+            }
+
             if (axis.ReferenceGroup.Value != 1)
             {
                 string axisNumberValue = axis.Name;
