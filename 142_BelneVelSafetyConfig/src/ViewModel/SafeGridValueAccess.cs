@@ -162,11 +162,13 @@ namespace BelneVel.SafetyConfig.ViewModel
             }
             catch (COMException e)
             {
-                // On a failed read the value stays null and is returned; the flag makes later
+                // On a failed read an InvalidOperationException is thrown; the flag makes later
                 // accesses throw.
                 ErrorOccurred = true;
                 SCHelpers.Trace.WriteLine(TraceEventType.Error, "Could not find parameter with ID: '{0}'", id);
                 SCHelpers.Trace.WriteException(e, true);
+                stopwatch.Stop();
+                throw new InvalidOperationException("Could not read SafeGrid parameter with ID: '" + id + "'.", e);
             }
 
             stopwatch.Stop();
