@@ -55,8 +55,8 @@ namespace BelneVel.SafetyConfig.ViewModel
             get
             {
                 var   mastType = this.CommonData.MasteringType.CurrentEnumValue.Value;
-                // True for every mastering type except the external-confirmation id.
-                return !(mastType == this.MasteringTypeExternalConfirmationId);
+                // True only for the external-confirmation mastering type id.
+                return (mastType == this.MasteringTypeExternalConfirmationId);
             }
         }
 
