@@ -86,6 +86,10 @@ namespace BelneVel.SafetyConfig.ViewModel.SafetyConfigParameterComparator
             foreach (var parameterId in differenceIds)
             {
                 SafetyConfigParameterData item = baseConfigs.FirstOrDefault(id => id.ParameterId.Equals(parameterId));
+                if (item == null)
+                {
+                    continue;
+                }
                 // Both result lists draw on the same base entries, so each entry gets its own
                 // copy; setting ParameterValue on a shared entry would make target and source show
                 // the same value.
