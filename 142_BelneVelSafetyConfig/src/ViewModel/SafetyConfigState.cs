@@ -119,7 +119,7 @@ namespace BelneVel.SafetyConfig.ViewModel
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA2225:OperatorOverloadsHaveNamedAlternates")]
         public static bool operator ==(SafetyConfigState x, SafetyConfigState y)
         {
-            return !ReferenceEquals(x, null) && x.Equals(y);
+            return ReferenceEquals(x, null) ? ReferenceEquals(y, null) : x.Equals(y);
         }
 
         /// <summary>
