@@ -129,8 +129,8 @@ namespace BelneVel.SafetyConfig.XmlImport.ParseResultImport
         {
             var toolParam = new ToolParameter(null);
             int indexOfToolInData = (int)ParsingTheIdHelper.GetOneBasedNumber(id, toolParam) - 1;
-            // This matches only an id that ends with a backslash followed by Name.
-            if (id.EndsWith("\\Name"))
+            // This matches an id that ends with a slash or backslash followed by Name.
+            if (id.EndsWith("/Name") || id.EndsWith("\\Name"))
             {
                 this.ToolData.Tools[indexOfToolInData].NameValue.CurrentValue = newValue;
                 return;
