@@ -339,9 +339,14 @@ namespace BelneVel.SafetyConfig.XmlImport
         internal void MergeAndSetEqualityType(ParseResult.ParseEntryType parseEntryType, ParseResult.ParseEntry addedValue, EqualityType defaultEqualityType)
         {
             // The type is reset on every call. For an id found in both sources, the later
-            // current-value pass replaces whatever the import pass set, including a forced Error,
-            // with its own forced type.
-            addedValue.EqualityType = defaultEqualityType;
+            // current-value pass replaces whatever the import pass set with its own forced type,
+            // except a forced Error from the import pass, which is kept.
+            if (!(parseEntryType == ParseResult.ParseEntryType.CurrentValue
+                  && addedValue.Imported != null
+                  && addedValue.EqualityType == EqualityType.Error))
+            {
+                addedValue.EqualityType = defaultEqualityType;
+            }
             // An Error entry always keeps the current value as Result, so a faulty imported value
             // is never taken over. On the import pass Current may still be null here, which leaves
             // Result null.
