@@ -400,6 +400,12 @@ namespace BelneVel.MadaConfiguration.Atomizers
       if (IsBackToModel())
       {
         // in case of BTM the inactive function files are already present
+        if (toolMotor.TheAdditionalFunctionFile == null)
+        {
+          additionalFunctionFiles.Clear();
+          return;
+        }
+
         foreach (var atomFile in additionalFunctionFiles.ToArray())
         {
           if (atomFile.Content.Exists
