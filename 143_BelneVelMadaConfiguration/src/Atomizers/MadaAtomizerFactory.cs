@@ -164,8 +164,8 @@ namespace BelneVel.MadaConfiguration.Atomizers
         }
 
         /// <summary>
-        /// The property access is built from the machine passed on the first call only; later calls
-        /// swap the machine but keep that first property access.
+        /// The property access is rebuilt from the machine passed on every call, together with the
+        /// machine itself.
         /// </summary>
         private IMadaAtomizer GetMachineAtomizer(IKinematicMachine machine)
         {
@@ -181,13 +181,13 @@ namespace BelneVel.MadaConfiguration.Atomizers
                     ObjectStoreConnector = ObjectStoreConnector,
                     AccessRightsManager = serviceProvider.GetService<IAccessRightsManager>(),
                     TransactionService = TransactionService,
-                    MadaServices = MadaServices,
-                    PropertyAccess = CreatePropertyAccess(machine)
+                    MadaServices = MadaServices
                 };
             }
 
             // Set outside the creation block so the shared instance always works on the machine of
             // the current call.
+            kinematicMachineAtomizer.PropertyAccess = CreatePropertyAccess(machine);
             kinematicMachineAtomizer.Machine = machine;
 
             return kinematicMachineAtomizer;
