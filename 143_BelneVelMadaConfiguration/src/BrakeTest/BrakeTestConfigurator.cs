@@ -164,8 +164,8 @@ namespace BelneVel.MadaConfiguration.BrakeTest
         }
 
         /// <summary>
-        /// Sums 2^index for each set bit; bits {0,2} give 1+4=5. Convert.ToInt16 overflows from
-        /// index 15 on.
+        /// Sums 2^index for each set bit; bits {0,2} give 1+4=5. Bit 31 maps to the sign bit,
+        /// matching the int layout used by SetInitialBrakeTestConfiguration.
         /// </summary>
         private static int CalculateActivatedAxesValue(BitArray bitArray)
         {
@@ -173,7 +173,7 @@ namespace BelneVel.MadaConfiguration.BrakeTest
             for (int index = 0; index < bitArray.Count; ++index)
             {
                 if (bitArray[index])
-                    num1 += Convert.ToInt16(Math.Pow(2.0, index));
+                    num1 |= 1 << index;
             }
             return num1;
         }
