@@ -70,8 +70,8 @@ namespace BelneVel.MadaConfiguration.CatalogGeneration
         {
             get
             {
-                // string.Join throws if Rotations was never set.
-                return string.Join(",", Rotations);
+                // Null when Rotations was never set, so the attribute is omitted.
+                return Rotations == null ? null : string.Join(",", Rotations);
             }
             set
             {
