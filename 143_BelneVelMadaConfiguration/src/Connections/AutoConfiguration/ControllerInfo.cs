@@ -342,7 +342,7 @@ namespace BelneVel.MadaConfiguration.Connections.AutoConfiguration
             var resistorList = resistors.ToList();
             // Every resistor in the pack must reach the power of the named minimum resistor. If
             // that name is not among the available resistors, no pack qualifies.
-            if (DriveBox.MinRequiredBallastResistor != null)
+            if (!string.IsNullOrEmpty(DriveBox.MinRequiredBallastResistor))
             {
                 var minResistor = AvailableBallastResistors.FirstOrDefault(x => x.Component.Name == DriveBox.MinRequiredBallastResistor);
                 if (minResistor == null || resistorList.Any(x => x.ResistorPower < minResistor.ResistorPower))
@@ -471,11 +471,12 @@ namespace BelneVel.MadaConfiguration.Connections.AutoConfiguration
                     else
                     {
                         // Each drive box contributes one default resistor, looked up by name among
-                        // the available resistors. If the name is not found, the entry is null.
+                        // the available resistors. If the name is not found, no entry is added.
                         driveBoxesDefaultBallastResistors = new List<ComponentInfo>(DriveBoxCount);
-                        for (int i = 0; i < DriveBoxCount; i++)
+                        var defaultResistor = AvailableBallastResistors.FirstOrDefault(x => x.Component.Name == DriveBox.DefaultBallastResistor);
+                        for (int i = 0; i < DriveBoxCount && defaultResistor != null; i++)
                         {
-                            driveBoxesDefaultBallastResistors.Add(AvailableBallastResistors.FirstOrDefault(x => x.Component.Name == DriveBox.DefaultBallastResistor));
+                            driveBoxesDefaultBallastResistors.Add(defaultResistor);
                         }
                     }
                 }
