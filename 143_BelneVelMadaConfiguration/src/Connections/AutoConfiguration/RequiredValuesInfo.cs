@@ -95,6 +95,7 @@ namespace BelneVel.MadaConfiguration.Connections.AutoConfiguration
 
                 // Iterates across kinematic nodes, assuming 6 axes per KinematicMachine in this order:
                 // A1, A2, A3, A4, A5, A6 with A1-A3 being main axes, everything else wrist axes
+                var robotChannelCurrentsBefore = required.AllRequiredRobotChannelCurrents.Count();
                 int curNodeIdx = 0;
                 foreach (var kinematicNode in kinematicMachine.KinematicNodes)
                 {
@@ -132,9 +133,9 @@ namespace BelneVel.MadaConfiguration.Connections.AutoConfiguration
                             if (!isCoupled)
                             {
                                 required.RequiredDriveChannelCurrents.Add(drivePower.Value);
-                                // Value is read without a null check here, unlike in the
+                                // A missing ballast pack counts as 0, as in the
                                 // coupling-group loop below.
-                                required.RequiredBallastResistorPower.Add(kinematicMachineParametersKrc.RequiredBallastResistorPack.Value);
+                                required.RequiredBallastResistorPower.Add(kinematicMachineParametersKrc.RequiredBallastResistorPack?.Value ?? 0);
                                 if (!isRobot)
                                 {
                                     // Only uncoupled non-robot drives land here. Coupled external
@@ -177,11 +178,10 @@ namespace BelneVel.MadaConfiguration.Connections.AutoConfiguration
                 if (isRobot)
                 {
                     // RobotPositionSensors
-                    var positionSensorsNeeded = required.AllRequiredRobotChannelCurrents.Count();
+                    var positionSensorsNeeded = required.AllRequiredRobotChannelCurrents.Count() - robotChannelCurrentsBefore;
                     // Adds RDCs until their channels cover the robot axis count. Example: 6 robot
                     // currents and 8 channels per RDC gives one RDC. A zero channel count would
-                    // never end this loop. Because the count spans all robots so far, a second
-                    // robot's pass can add RDCs covering the first robot's axes again.
+                    // never end this loop. Only this robot's axis currents are counted.
                     var preferredRdc = kinematicMachine.GetPreferredRdc();
                     while (positionSensorsNeeded > 0)
                     {
