@@ -650,6 +650,11 @@ namespace BelneVel.MadaConfiguration.Connections
 			// Climbs the parents of the candidate and reports true when one of them has the same
 			// SystemTag as a connectable resolver's node.
 			var node = topology.GetTopologyNode(sdcCandidate.FieldBusDescriptions.FirstOrDefault());
+			if (node == null)
+			{
+				return false;
+			}
+
 			var searchNode = node.Parent;
 			while (searchNode != null)
 			{
