@@ -206,10 +206,14 @@ namespace BelneVel.MadaConfiguration.Connections
             {
                 // One default ballast resistor is added for each entry in
                 // DriveBoxRequiredBallastResistor. If the name is not among the available
-                // components, FirstOrDefault adds a null entry.
+                // components, nothing is added.
                 for (Int32 i = 0; i < Proposal.DrivePackage.DriveBoxRequiredBallastResistor.Count; i++)
                 {
-                    result.Add(AvailableComponents.FirstOrDefault(x => x.Name == Controller.DriveBox.DefaultBallastResistor));
+                    IControllerComponent resistor = AvailableComponents.FirstOrDefault(x => x.Name == Controller.DriveBox.DefaultBallastResistor);
+                    if (resistor != null)
+                    {
+                        result.Add(resistor);
+                    }
                 }
             }
 
