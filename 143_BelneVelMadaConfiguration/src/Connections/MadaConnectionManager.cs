@@ -486,7 +486,7 @@ namespace BelneVel.MadaConfiguration.Connections
 				return false;
 			}
 			INamedDomainObject first = connectors[0].BaseObject;
-			for (int i = 1; i < connectors.Count - 1; i++)
+			for (int i = 1; i < connectors.Count; i++)
 			{
 				if (!Equals(first, connectors[i].BaseObject))
 				{
@@ -937,9 +937,9 @@ namespace BelneVel.MadaConfiguration.Connections
 						}
 						for (int i = 1; i < group.Count; i++)
 						{
-							representative = group[i];
-							actualSource = ((representative.Role == ConnectionRole.Source) ? representative : sink);
-							actualSink = ((representative.Role == ConnectionRole.Source) ? sink : representative);
+							Connector member = group[i];
+							actualSource = ((member.Role == ConnectionRole.Source) ? member : sink);
+							actualSink = ((member.Role == ConnectionRole.Source) ? sink : member);
 							cnn = Connect(actualSource, actualSink);
 							if (cnn != null)
 							{
@@ -1954,6 +1954,11 @@ namespace BelneVel.MadaConfiguration.Connections
 				// When TryEnter times out, lockWasTaken stays false, and the finally block must
 				// not call Exit on a lock it does not own.
 				lockWasTaken = Monitor.TryEnter(sync, 5000);
+				if (!lockWasTaken)
+				{
+					Logger.Warning("RefreshDefaultConnections skipped because another refresh is running: {0}", reason);
+					return;
+				}
 				using (Logger.CreateBracket(string.Format("RefreshDefaultConnections: {0}", reason)))
 				{
 					// The bus is only synchronized for real refreshes. A simulated refresh works
