@@ -265,7 +265,7 @@ namespace BelneVel.MadaConfiguration.DataAccess.Implementation
 
 			while (currentOwner != null && domainObject == null)
 			{
-				domainObject = propertyOwner.Parent as INamedDomainObject;
+				domainObject = currentOwner.Parent as INamedDomainObject;
 				if (domainObject == null)
 				{
 					path = GetPureName(currentOwner.Name) + "/" + path;
