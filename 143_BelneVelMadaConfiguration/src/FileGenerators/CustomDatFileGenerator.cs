@@ -94,7 +94,11 @@ namespace BelneVel.MadaConfiguration.FileGenerators
 			}
 
 			// If $ASYNC_MODE was absent and no gun set it, GetVariable may return null here.
-			model.GetVariable<KrlIntegerClass>("$ASYNC_MODE").OutputStyle = OutputStyle.AlwaysArrayStyle;
+			asyncMode = model.GetVariable<KrlIntegerClass>("$ASYNC_MODE");
+			if(asyncMode != null)
+			{
+				asyncMode.OutputStyle = OutputStyle.AlwaysArrayStyle;
+			}
 		}
 	}
 }
