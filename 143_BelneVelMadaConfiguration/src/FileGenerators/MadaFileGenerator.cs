@@ -108,7 +108,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
 		/// </summary>
 		protected VersionElement GetVersion(IDeviceController controller = null)
 		{
-			if (DeviceController == null)
+			if (DeviceController == null || DeviceController.FirmwareVersion == null)
 			{
 				return null;
 			}
