@@ -709,6 +709,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
                                    .Select(pdo => new { pdo, pdoNameElement = pdo.Element(XName.Get("Name")) })
                                    .SelectMany(a => a.pdo.Descendants(XName.Get("Entry")), (a, entry) => new { a, entry })
                                    .Select(a => new { a, entryNameElement = a.entry.Element(XName.Get("Name")) })
+                                   .Where(a => a.a.a.pdoNameElement != null && a.entryNameElement != null)
                                    .Select(a => new { a, pdoEntryName = string.Format("{0}.{1}", a.a.a.pdoNameElement.Value, a.entryNameElement.Value) })
                                    .Where(a => offsetVarNameAttr.Value.Contains(a.pdoEntryName))
                                    .Select(a=>a.pdoEntryName)
