@@ -87,18 +87,18 @@ namespace BelneVel.MadaConfiguration.FileGenerators
                 content = this.RemoveLinesFromContent(content, FeedforwardDriver);
             }
 
-            // Position is taken before removal; the line removal starts at the line start, so the
-            // character before the old position is checked on the shortened content.
+            // Position is taken before removal, so the character before it is checked on the
+            // original content.
             var position = content.IndexOf(ModelControllerEntry, StringComparison.InvariantCulture);
             if (position != -1)
             {
-                content = this.RemoveLinesFromContent(content, ModelControllerEntry);
-                // A semicolon before the entry cuts off everything from it to the end of content;
-                // position 0 would throw here.
-                if (content[position - 1] == ';')
+                // A semicolon before the entry is removed on its own; the rest of the content is kept.
+                if (position > 0 && content[position - 1] == ';')
                 {
-                    content = content.Remove(position - 1);
+                    content = content.Remove(position - 1, 1);
                 }
+
+                content = this.RemoveLinesFromContent(content, ModelControllerEntry);
             }
 
             return content;
