@@ -205,13 +205,13 @@ namespace BelneVel.MadaConfiguration.FileGenerators
             var indexOfM = content.IndexOf(ModelControllerEntry, StringComparison.InvariantCulture);
             if(indexOfM != -1)
             {
-                content = RemoveLinesFromContent(content, ModelControllerEntry);
-                // indexOfM was taken before the removal, so this reads the content as it is after
+                // indexOfM is checked before the removal, so it reads the content as it is before
                 // the line is gone.
                 if(content[indexOfM - 1] == ';')
                 {
-                    content = content.Remove(indexOfM - 1);
+                    content = content.Remove(indexOfM - 1, 1);
                 }
+                content = RemoveLinesFromContent(content, ModelControllerEntry);
             }
             return content;
         }
@@ -256,7 +256,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
                     }
                 }
                 //remove record including whitespace and cr lf
-                content = content.Remove(indexOfLf, ((indexOfTerm - indexOfLf) + searchTerm.Length) + 2);
+                content = content.Remove(indexOfLf, Math.Min(((indexOfTerm - indexOfLf) + searchTerm.Length) + 2, content.Length - indexOfLf));
                 //next record
                 indexOfTerm = content.IndexOf(searchTerm, StringComparison.InvariantCulture);
         }
