@@ -31,14 +31,13 @@ namespace BelneVel.MadaConfiguration.FileGenerators
             if (servoChannel != null)
             {
                 var possibleCurrent = MadaServices.GetCurrent(servoChannel, servoChannelIndex);
-                // In warn only mode this returns, and reading Value on the empty nullable then
-                // throws InvalidOperationException.
+                // In warn only mode this returns, and the current then stays 0.
                 if (possibleCurrent == null)
                 {
                     GeneratorExceptions.ThrowMissingCurrentForDevice(servoChannel, servoChannelIndex);
                 }
 
-                servoChannelCurrent = possibleCurrent.Value;
+                servoChannelCurrent = possibleCurrent ?? 0;
             }
             else if (driveParameters.MotionDriverSimulation.Value == DriveSimulationMode.Hardware)
             {
@@ -90,10 +89,11 @@ namespace BelneVel.MadaConfiguration.FileGenerators
                 }
             }
 
-            // In warn only mode this returns and the next line fails on the null expression.
+            // In warn only mode this returns and no motor file is generated.
             if (motorExpression == null)
             {
                 GeneratorExceptions.ThrowMissingMotorExpressionException(motor, servoChannelCurrent);
+                return null;
             }
 
             // The relative path is returned even when no content is added, so callers can still
