@@ -111,11 +111,10 @@ namespace BelneVel.MadaConfiguration.FileGenerators
                         IControllerComponent,
                         IInterfaceConnection>("SupplyLink")
                     .ToArray();
-                // A child without sinks ends the whole loop, not just this branch, so later
-                // siblings are not walked.
+                // A child without sinks ends only this branch; later siblings are still walked.
                 if (!childs2.Any())
                 {
-                    return;
+                    continue;
                 }
 
                 intermediateCircuitComponents = intermediateCircuitComponents.Union(childs2);
