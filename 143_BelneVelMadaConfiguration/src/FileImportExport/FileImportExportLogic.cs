@@ -280,7 +280,11 @@ namespace BelneVel.MadaConfiguration.FileImportExport
             {
                 try
                 {
-                    var doc = XDocument.Load(file.OpenRead());
+                    XDocument doc;
+                    using (var stream = file.OpenRead())
+                    {
+                        doc = XDocument.Load(stream);
+                    }
 
                     // With no schema attribute, the name is taken from the file itself: "KRC.xml"
                     // gives "KRC.xsd".
