@@ -134,9 +134,10 @@ namespace BelneVel.MadaConfiguration.Helpers
                         }
                         else if (Regex.IsMatch(textRow, LoadModePattern))
                         {
-                            // The captured Mode text is not read; any row matching the mode
-                            // pattern sets User.
-                            measurementData.LoadMode = LoadDataMode.User;   
+                            // The captured Mode text is parsed ignoring case; text that does not
+                            // parse sets User.
+                            LoadDataMode mode;
+                            measurementData.LoadMode = Enum.TryParse(Regex.Match(textRow, LoadModePattern).Groups["Mode"].Value, true, out mode) ? mode : LoadDataMode.User;
                         }
                     }
                     else
