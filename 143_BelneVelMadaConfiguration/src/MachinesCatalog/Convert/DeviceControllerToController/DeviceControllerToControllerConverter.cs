@@ -211,7 +211,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.DeviceControllerToC
             // First() throws InvalidOperationException when the component has no fieldbus
             // description. Only the first description is used to locate the node.
             IEtherCatTopologyNode node = topology.GetTopologyNode(source.FieldBusDescriptions.First());
-            cc.SourceDevice = CreateDeviceReference(node, sourceChannelIndex);
+            cc.SourceDevice = node == null ? null : CreateDeviceReference(node, sourceChannelIndex);
             
             node = topology.GetTopologyNode(target.FieldBusDescriptions.First());
             // A target that is not in the topology leaves TargetDevice null instead of failing.
