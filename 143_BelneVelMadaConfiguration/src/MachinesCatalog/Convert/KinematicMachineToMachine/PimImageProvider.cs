@@ -67,7 +67,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToM
             // Repeated calls do nothing after the first.
             if (!this.disposed)
             {
-                this.archive.Dispose();
+                this.archive?.Dispose();
             }
 
             this.disposed = true;
