@@ -623,11 +623,11 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.MachineToKinematicM
                     KinematicNode = actKinematicNode
                 };
 
-                // External axes are numbered after the robot axes, so the name subtracts six:
-                // kinematic node index 0 gives axis number 1 and name "E-5", index 7 gives axis
-                // number 8 and name "E2". The number is always index + 1, taken from
+                // External axes are named after their axis number:
+                // kinematic node index 0 gives axis number 1 and name "E1", index 7 gives axis
+                // number 8 and name "E8". The number is always index + 1, taken from
                 // kinematicNodeAxisNumbers.
-                SetNodeContext(nodeContext, kinematicNodeAxisNumbers[i], $"E{kinematicNodeAxisNumbers[i] - 6}", i);
+                SetNodeContext(nodeContext, kinematicNodeAxisNumbers[i], $"E{kinematicNodeAxisNumbers[i]}", i);
                 nodeProtomizer.ImportMada(nodeContext);
             }
 
