@@ -102,10 +102,13 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog
         // Set the name of the KM (via catalog) always as default DIalg name.
         public IKinematicMachine CreateKinematicMachine(IObjectStore objectStore, string displayName)
         {
-            // The overload without a name can return null, in which case setting DisplayName below
-            // throws.
+            // The overload without a name can return null, in which case no display name is set
+            // and null is returned.
             var machine = CreateKinematicMachine(objectStore);
-            machine.DisplayName = displayName;
+            if (machine != null)
+            {
+                machine.DisplayName = displayName;
+            }
 
             return machine;
         }
