@@ -168,11 +168,11 @@ namespace BelneVel.MadaConfiguration
 
             if (service == typeof(IChecksumCalculator))
             {
-                // The checksum calculator receives the parametersFactory field as it is at this
-                // moment; if IParametersFactory was never requested before, that field is still
-                // null.
+                // The checksum calculator receives the parameters factory, which is created on
+                // demand if IParametersFactory was never requested before.
                 return this.checksumCalculator
-                       ?? (this.checksumCalculator = new ChecksumCalculator(this.parametersFactory));
+                       ?? (this.checksumCalculator = new ChecksumCalculator(
+                               (IParametersFactory)this.GetService(typeof(IParametersFactory))));
             }
 
             if (service == typeof(IComponentProposalService))
@@ -654,7 +654,7 @@ namespace BelneVel.MadaConfiguration
                 {
                     // Each controller is refreshed separately so one failure is logged as a
                     // warning and does not stop the others or the transformation.
-                    this.madaServicesFactory.GetConnectionManager(deviceController)
+                    this.MadaServicesFactory.GetConnectionManager(deviceController)
                         .RefreshDefaultConnections("CodeGenerationPreparation");
                 }
                 catch (Exception ex)
