@@ -33,10 +33,9 @@ namespace BelneVel.MadaConfiguration.MeasurementDataAccessor
       {
         try
         {
-          // This retry repeats the same cell-relative call, so only a failure that does not repeat
-          // will turn into true here.
+          // Falls back to the id alone, without the cell, as GetDomainObjectById does.
           namedDomainObject = this.objectStore.DomainObjectManager
-            .GetDomainObject(this.cell, id);
+            .GetDomainObject(id);
         }
         catch (System.Exception)
         {
