@@ -75,9 +75,9 @@ namespace BelneVel.MadaConfiguration.Model
             valueSetter(value);
             if (context.EnvironmentInfo == EnvironmentInfo.KrcBackToModel || context.EnvironmentInfo == EnvironmentInfo.WoVBackToModel)
             {
-                // Name throws NotImplementedException. Restore contexts (KrcBackToModel,
-                // WoVBackToModel) therefore throw after the value has already been set.
-                MadaLogger.Debug($"Property {Name} was restored");
+                // Name throws NotImplementedException, so it is not used here. Restore contexts
+                // (KrcBackToModel, WoVBackToModel) only log after the value has already been set.
+                MadaLogger.Debug("Generic property was restored");
             }
 
             return true;
