@@ -132,6 +132,12 @@ namespace BelneVel.MadaConfiguration.Model
                 throw new ArgumentException("Axis sequence needs to be defined in transformations.", "kinematicDescriptions");
             }
 
+            // The None axis has no node, so it cannot take part in an axis sequence.
+            if (kinematicDescriptions.Any(k => k.AxisSequence.Contains(ExternalAxis.None)))
+            {
+                throw new ArgumentException("Axis sequence must not contain the None axis.", "kinematicDescriptions");
+            }
+
             if (machine.GeometricStates.Count == 0)
             {
                 throw new MadaConfigException("No root geometric state for machine '" + machine.Name + "' found!");
