@@ -2068,8 +2068,8 @@ namespace BelneVel.MadaConfiguration.Model
                 }
 
                 // The flag is set before the file check so the disk is probed only once.
-                // OnDeviceControllerChanged clears the cached database but not this flag, so the
-                // file is not probed again after a miss.
+                // OnDeviceControllerChanged clears the cached database and this flag, so the
+                // file is probed again after a controller change.
                 installationDirectoryMadaDataBaseRead = true;
 
                 string installationFolder = TheApplication.ApplicationStartupPath;
@@ -2430,6 +2430,7 @@ namespace BelneVel.MadaConfiguration.Model
             // values.
             embeddedMadaDataBase = null;
             installationDirectoryMadaDataBase = null;
+            installationDirectoryMadaDataBaseRead = false;
         }
 
         private bool TryGetStaticCurrent(IDrive drive, out int currentToUse)
