@@ -297,7 +297,15 @@ namespace BelneVel.MadaConfiguration.Model
     /// </value>
     public IEnumerable<IAccessRight> AccessRights
     {
-      get { return DomainObject.PropertiesRoot.GetProperty(Path).AccessRights; }
+      get
+      {
+        var property = DomainObject.PropertiesRoot.GetProperty(Path);
+        if (property != null)
+        {
+          return property.AccessRights;
+        }
+        return DomainObject.PropertiesRoot.GetNode(Path).AccessRights;
+      }
     }
 
     /// <summary>
