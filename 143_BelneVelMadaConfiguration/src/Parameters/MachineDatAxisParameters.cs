@@ -1004,9 +1004,9 @@ namespace BelneVel.MadaConfiguration.Parameters
             set
             {
                 var seqCal = this.machineDat.CreateArray<KrlIntegerClass>("$SEQ_CAL", RobotAxisCount * 2);
-                // Math.Pow yields a double, so this axis's bit is stored as a double value. The
-                // whole step entry is replaced, and other axes' bits in that step are dropped.
-                var calculatedValue = Math.Pow(2, this.axisIndex - 1);
+                // This axis's bit is stored as an integer value. The whole step entry is replaced,
+                // and other axes' bits in that step are dropped.
+                var calculatedValue = (int)Math.Pow(2, this.axisIndex - 1);
                 // value is used directly as the array index. The getter counts from 1, so value 1
                 // has to address the first step here as well.
                 var calValue = seqCal[value];
