@@ -1572,10 +1572,10 @@ namespace BelneVel.MadaConfiguration.Parameters
                 machineDat.DeleteVariable("$BRK_DEL_EX");
             }
 
-            // This check dereferences the controller without a null guard, unlike the two helpers
-            // above, so Cleanup needs a controller. Firmware 9.0.0 and later drops the variables
+            // Like the two helpers above, this check skips the deletions when there is no
+            // controller. Firmware 9.0.0 and later drops the variables
             // deleted below.
-            if (controller.GetFirmwareVersion() >= new Version(9, 0, 0))
+            if (controller != null && controller.GetFirmwareVersion() >= new Version(9, 0, 0))
             {
                 machineDat.DeleteVariable("$ACT_VAL_DIF");
                 machineDat.DeleteVariable("$BRK_MAX_TM");
