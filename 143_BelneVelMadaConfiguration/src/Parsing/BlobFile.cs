@@ -31,10 +31,14 @@ namespace BelneVel.MadaConfiguration.Parsing
         public BlobFile(string path, System.IO.Stream stream, IMadaFileLoader loader)
             : base(path, loader)
         {
+            var buffer = new MemoryStream();
+            StreamCopy.CopyStream(stream, buffer);
+
+            this.content = buffer.ToArray();
         }
 
         /// <summary>
-        /// Only the stream constructor fills the content; with the other constructors it is null
+        /// Only the stream constructors fill the content; with the path-only constructor it is null
         /// and Save throws.
         /// </summary>
         public override void Save(Stream stream)
