@@ -72,12 +72,11 @@ namespace BelneVel.MadaConfiguration.Parsing
         /// <returns>The axisconfiguration element for this instance.</returns>
         public XElement ToXElement()
         {
+            // Build the Axis list from the XML before the nodes are removed.
+            var axisElements = this.Axis;
             // clear up the nodes and removes the previous datum for the axis type elements used in CFCore.
             this.element.Elements().Remove();
-            // Reading Axis before the removal would already be needed if the list were still
-            // unbuilt. Because the nodes were removed just above, an unbuilt list now comes out
-            // empty and every axis is lost. Read Axis at least once before calling this.
-            foreach (var axisElement in this.Axis)
+            foreach (var axisElement in axisElements)
             {
                 this.element.Add(axisElement.ToXElement());
             }
