@@ -46,8 +46,9 @@ namespace BelneVel.MadaConfiguration.Parsing
 		{
 			// Clears all children, not just Supply ones, then rewrites them from the list, so the
 			// list is the only source of content.
+			IList<CFCoreSupplyElement> items = Supply;
 			element.Elements().Remove();
-			foreach (CFCoreSupplyElement item in Supply)
+			foreach (CFCoreSupplyElement item in items)
 			{
 				element.Add(item.ToXElement());
 			}
