@@ -56,9 +56,8 @@ namespace BelneVel.MadaConfiguration.Parsing
 
             set
             {
-                // Setting null does not remove the attribute. It writes false, so a later read
-                // returns false, not null.
-                this.element.SetAttributeValue("IsLinear", value.GetValueOrDefault());
+                // Setting null removes the attribute, so a later read returns null.
+                this.element.SetAttributeValue("IsLinear", value);
             }
         }
 
