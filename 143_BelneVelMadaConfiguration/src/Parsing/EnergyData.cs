@@ -88,14 +88,14 @@ namespace BelneVel.MadaConfiguration.Parsing
         }
 
         /// <summary>
-        /// The getter is non-generic-nullable, so it never returns null; B7 and B8 behave the same.
+        /// The getter returns null when the attribute is absent; B7 and B8 behave the same.
         /// Setting null removes the attribute.
         /// </summary>
         public double? B6
         {
             get
             {
-                return this.element.GetAttributeValue<double>("b6");
+                return this.element.GetAttributeValue<double?>("b6");
             }
 
             set
@@ -108,7 +108,7 @@ namespace BelneVel.MadaConfiguration.Parsing
         {
             get
             {
-                return this.element.GetAttributeValue<double>("b7");
+                return this.element.GetAttributeValue<double?>("b7");
             }
 
             set
@@ -121,7 +121,7 @@ namespace BelneVel.MadaConfiguration.Parsing
         {
             get
             {
-                return this.element.GetAttributeValue<double>("b8");
+                return this.element.GetAttributeValue<double?>("b8");
             }
 
             set
