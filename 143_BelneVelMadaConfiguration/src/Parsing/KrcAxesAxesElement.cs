@@ -44,9 +44,11 @@ namespace BelneVel.MadaConfiguration.Parsing
 			foreach (KrcAxesAxisElement axis in AxisList)
 			{
 				XElement xElement = axis.ToXElement();
-				// StandAlone is appended at write time, so each axis element must not already hold
-				// its StandAlone child, or calling this twice adds it again.
-				xElement.Add(axis.StandAlone.ToXElement());
+				// StandAlone is appended at write time, replacing any StandAlone child the axis
+				// element already holds. It is read first, since its getter looks for that child.
+				KrcAxesStandAloneElement standAlone = axis.StandAlone;
+				xElement.Elements("StandAlone").Remove();
+				xElement.Add(standAlone.ToXElement());
 				element.Add(xElement);
 			}
 			return element;
