@@ -147,8 +147,8 @@ namespace BelneVel.MadaConfiguration.Parsing
 		/// </param>
 		private KrcAxesFile(XElement element, [UsedImplicitly] bool loadChildren)
 		{
-			// element and version stay unset here, so the lazy properties and CreateDocument need
-			// one of the other constructors.
+			// version stays unset here, so CreateDocument needs one of the other constructors.
+			this.element = element;
 			Document = new XDocument(element);
 		}
 
