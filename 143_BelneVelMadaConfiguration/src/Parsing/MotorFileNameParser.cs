@@ -214,9 +214,9 @@ namespace BelneVel.MadaConfiguration.Parsing
 				string text = array[array.Length - 1];
 				if (text.StartsWith("V", StringComparison.InvariantCultureIgnoreCase))
 				{
-					// All V letters are removed, so V12 gives 12; a non-numeric rest throws
+					// All V and v letters are removed, so V12 gives 12; a non-numeric rest throws
 					// FormatException.
-					version = int.Parse(text.Replace("V", string.Empty));
+					version = int.Parse(text.Replace("V", string.Empty).Replace("v", string.Empty));
 				}
 			}
 			return array;
