@@ -228,9 +228,12 @@ namespace BelneVel.MadaConfiguration.Parsing
                 throw new MadaConfigException(string.Format("Mada root directory \"{0}\" not found!", rootPath));
             }
 
-            // Set before scanning; if a later step throws, files stays a partial list and
-            // LoadFiles is not run again.
+            // Set before scanning; if a later step throws, files is reset to null so that
+            // LoadFiles runs again on the next access.
             files = new List<MadaFile>();
+
+            try
+            {
 
             Logger.Info("Read motors from '{0}'", MotorFilesDirectory.FullName);
 
@@ -277,6 +280,12 @@ namespace BelneVel.MadaConfiguration.Parsing
                 {
                     files.Add(new ServoFile(filepath, this));
                 }
+            }
+            }
+            catch
+            {
+                files = null;
+                throw;
             }
         }
 
