@@ -75,6 +75,7 @@ namespace BelneVel.MadaConfiguration.Parsing
 		/// </param>
 		public NGCtrlFile(string path, IMadaFileLoader loader): base(path, loader)
 		{
+			element = new XElement(Document.Root.Name, Document.Root.Attributes());
 		}
 
 		/// <summary>
@@ -91,6 +92,7 @@ namespace BelneVel.MadaConfiguration.Parsing
 		/// </param>
 		public NGCtrlFile(string path, System.IO.Stream stream, IMadaFileLoader loader):base(path, stream, loader)
 		{
+			element = new XElement(Document.Root.Name, Document.Root.Attributes());
 		}
 
 		/// <summary>
@@ -233,10 +235,16 @@ namespace BelneVel.MadaConfiguration.Parsing
 		{
 			// Unlike other files, the root children are not cleared first, so calling this twice
 			// appends the sections again.
+			// The sections and the version are read from the current document before it is replaced.
+			var version = Version;
+			machine = Machine;
+			controller = Controller;
+			globalParameters = GlobalParameters;
+			parameters = Parameters;
 			Document = new XDocument(element);
 
 			// Version
-			element.Add(Version.ToXElement());
+			element.Add(version.ToXElement());
 
 			// Machine
 			element.Add(Machine.ToXElement());
