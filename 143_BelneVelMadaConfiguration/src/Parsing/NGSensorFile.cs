@@ -98,19 +98,21 @@ namespace BelneVel.MadaConfiguration.Parsing
         }
 
         /// <summary>
-        /// Appends version, SensorSimulation and encoder data after whatever the root already
-        /// holds, so a root that was loaded from a file can end up with duplicate children.
+        /// Builds a new root with the same name and attributes and appends version,
+        /// SensorSimulation and encoder data to it. The document is replaced only at the end,
+        /// since Version is read from it.
         /// </summary>
         public override XDocument CreateDocument()
         {
-            Document = new XDocument(element);
+            var root = new XElement(element.Name, element.Attributes());
             
-            element.Add(Version.ToXElement());
+            root.Add(Version.ToXElement());
 
-            element.Add(new XElement("SensorSimulation") { Value = (SensorSimulation) ? "On" : "Off" });
+            root.Add(new XElement("SensorSimulation") { Value = (SensorSimulation) ? "On" : "Off" });
 
-            element.Add(EncoderData.ToXElement());
+            root.Add(EncoderData.ToXElement());
 
+            Document = new XDocument(root);
             return Document;
         }
 
