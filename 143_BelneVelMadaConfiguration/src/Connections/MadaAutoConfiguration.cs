@@ -480,9 +480,13 @@ namespace BelneVel.MadaConfiguration.Connections
 				/// add a ballast resistor for each selected drive box
 				for (int i = 0; i < proposal.DrivePackage.DriveBoxRequiredBallastResistor.Count ; i++)
 				{
-					// Adds the drive box's default resistor per required entry; the item is null
+					// Adds the drive box's default resistor per required entry; nothing is added
 					// when no component has that name.
-					controllerComponents.Add(availableComponents.FirstOrDefault(x => x.Name == controller.DriveBox.DefaultBallastResistor));
+					IControllerComponent resistor = availableComponents.FirstOrDefault(x => x.Name == controller.DriveBox.DefaultBallastResistor);
+					if (resistor != null)
+					{
+						controllerComponents.Add(resistor);
+					}
 				}
 			}
 
