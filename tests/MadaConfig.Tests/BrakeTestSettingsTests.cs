@@ -94,6 +94,49 @@ namespace MadaConfig.Tests
         }
 
         /// <summary>
+        /// A controller with a robot of six axes and a track of ten, sixteen axes in all: the brake test set through
+        /// the initial configuration on the sixteenth axis is stored on that axis and read back as bit 15 of the mask.
+        /// </summary>
+        [Fact]
+        public void BrakeTestOnTheSixteenthAxisIsReadBackAsBit15()
+        {
+            using (var framework = ShellConfig.Start(this.folder, "ObjectStore"))
+            {
+                var store = framework.GetService<IObjectStore>();
+                store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+                var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+                var controller = store.CreateDomainObject<IDeviceController>("KRC1");
+                controller.DisplayName = "KRC1";
+                controller.FirmwareVersion = "8.6.0";
+                cell.DeviceControllers.Add(controller);
+                AddMachine(controller, cell, "Robot", "A", 6);
+                var track = AddMachine(controller, cell, "Track", "E", 10);
+                var configurator = new BrakeTestConfigurator();
+
+                configurator.SetInitialBrakeTestConfiguration(controller, 1 << 15, 46, true);
+
+                Assert.True(track.KinematicNodes["E10"].PropertiesRoot.GetValue<bool>("Mada/Krc/BrakeTestActivated"));
+                Assert.False(track.KinematicNodes["E9"].PropertiesRoot.GetValue<bool>("Mada/Krc/BrakeTestActivated"));
+                Assert.Equal(1 << 15, configurator.GetBrakeTestConfiguration(controller, false, false).ActivatedAxesBitMask);
+            }
+        }
+
+        /// <summary>A machine of the catalog version the brake test takes, with the named axes, active on the controller.</summary>
+        private static IKinematicMachine AddMachine(IDeviceController controller, ICell cell, string name, string axisPrefix, int axes)
+        {
+            var machine = controller.GetService<IObjectStore>().CreateDomainObject<IKinematicMachine>(name);
+            machine.Version = new Version(8, 6, 0);
+            cell.PhysicalObjects.Add(machine);
+            for (int axis = 1; axis <= axes; axis++)
+            {
+                machine.KinematicNodes.AddNew(axisPrefix + axis).PropertiesRoot.CreateProperty("Mada/Krc/BrakeTestActivated", false);
+            }
+
+            controller.ActiveDevices.Add(machine);
+            return machine;
+        }
+
+        /// <summary>
         /// The settings the component's OpenBrakeTestSettingsEditor command makes for a controller before it opens their
         /// (WPF) editor, through the same public classes and the services of the component's type loader: the brake test
         /// configuration read from the controller, the view model with the controller's services, its axes from the
