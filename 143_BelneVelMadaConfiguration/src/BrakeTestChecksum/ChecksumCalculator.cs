@@ -77,9 +77,9 @@ namespace BelneVel.MadaConfiguration.BrakeTestChecksum
             {
                 if (bitArray[i] == true)
                 {
-                    // Convert.ToInt16 throws for bit 15 and up (2^15 is 32768), so at most 15 axes
-                    // work. Example: bits 0 and 2 set give 1 + 4 = 5.
-                    value += Convert.ToInt16(Math.Pow(2, i));
+                    // Example: bits 0 and 2 set give 1 + 4 = 5; bit 31 maps to the sign bit, as
+                    // in BrakeTestConfigurator.
+                    value |= 1 << i;
                 }
             }
             return value;
