@@ -130,7 +130,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
             for (int i = 0; i < bitArray.Count; ++i)
             {
                 if (bitArray[i])
-                    value += Convert.ToInt16(Math.Pow(2, i));
+                    value |= 1 << i;
             }
             return value;
         }
