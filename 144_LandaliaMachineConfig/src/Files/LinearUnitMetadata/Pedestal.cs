@@ -18,8 +18,8 @@ namespace Landalia.MachineConfig.Files.LinearUnitMetadata
         [XmlAttribute("Rotations")]
         public string RotationsText
         {
-            // Rotations must be set before serializing, because string.Join throws on null.
-            get { return string.Join(",", Rotations); }
+            // Null when Rotations was never set, so the attribute is omitted.
+            get { return Rotations == null ? null : string.Join(",", Rotations); }
             set
             {
                 // Parsing is deferred, so a bad number throws when Rotations is enumerated, not
