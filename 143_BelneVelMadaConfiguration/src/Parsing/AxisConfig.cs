@@ -62,8 +62,9 @@ namespace BelneVel.MadaConfiguration.Parsing
 		{
 			// Children are cleared and rewritten from the list, so added or removed axes show up
 			// in the output.
+			IList<NextGenAxisElement> axes = this.Axis;
 			this.element.Elements().Remove();
-			foreach (NextGenAxisElement axis in this.Axis)
+			foreach (NextGenAxisElement axis in axes)
 			{
 				// Only the axes are written back; any other child of AxisConfig is dropped.
 				this.element.Add(axis.ToXElement());
