@@ -60,8 +60,9 @@ namespace BelneVel.MadaConfiguration.Parsing
 		{
 			// All children are removed, so only the Channel list is written and other children are
 			// lost.
+			IList<Channel> channels = this.Channel;
 			this.element.Elements().Remove();
-			foreach (Channel channel in this.Channel)
+			foreach (Channel channel in channels)
 			{
 				// Channels are written in list order.
 				this.element.Add(channel.ToXElement());
