@@ -43,9 +43,10 @@ namespace BelneVel.MadaConfiguration.Parsing
         public XElement ToXElement()
         {
             // Removing the children first keeps the output equal to the list, with no duplicates.
+            var sensors = this.Sensor;
             this.element.Elements().Remove();
 
-            foreach (var sensor in this.Sensor)
+            foreach (var sensor in sensors)
             {
                 this.element.Add(sensor.ToXElement());
             }
