@@ -37,9 +37,10 @@ namespace BelneVel.MadaConfiguration.Parsing
         {
             // Clears the old children first so that entries are not duplicated and removed entries
             // do not survive.
+            var supplies = Supply;
             this.element.Elements().Remove();
 
-            foreach (var supp in Supply)
+            foreach (var supp in supplies)
             {
                 this.element.Add(supp.ToXElement(schemaVersion, krcVersion));
             }
