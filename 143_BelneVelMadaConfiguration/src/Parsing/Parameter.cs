@@ -95,9 +95,10 @@ namespace BelneVel.MadaConfiguration.Parsing
         /// </summary>
         public XElement ToXElement()
         {
+            var content = Sets;
             element.RemoveNodes();
 
-            element.Add(Sets.Select(s => s.ToXElement()));
+            element.Add(content.Select(s => s.ToXElement()));
 
             return element;
         }
