@@ -40,8 +40,9 @@ namespace BelneVel.MadaConfiguration.Parsing
 		{
 			// Replaces the field with a new Axes element, so the element passed in is no longer
 			// updated.
+			IList<KrcAxesAxisElement> axes = AxisList;
 			element = new XElement("Axes");
-			foreach (KrcAxesAxisElement axis in AxisList)
+			foreach (KrcAxesAxisElement axis in axes)
 			{
 				XElement xElement = axis.ToXElement();
 				// StandAlone is appended at write time, replacing any StandAlone child the axis
