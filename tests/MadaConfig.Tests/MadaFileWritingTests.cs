@@ -1,0 +1,34 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml.Linq;
+using BelneVel.MadaConfiguration.Parsing;
+using Xunit;
+
+namespace MadaConfig.Tests
+{
+    public class MadaFileWritingTests
+    {
+        /// <summary>
+        /// Save a loaded Ctrl.xml: the document that 143's <c>NGCtrlFile</c> (made by the object store loader with
+        /// path, stream and loader) writes holds the version, machine, controller and parameters that it was read with.
+        /// </summary>
+        [Fact]
+        public void LoadedCtrlFileWritesItsSections()
+        {
+            const string Xml = "<CtrlParam><Version Label=\"V1\" /><Machine Name=\"M\" /><Controller Type=\"C\" />"
+                               + "<GlobalParameter Name=\"G\" /><Parameter Name=\"P\"><Set Value=\"1\" /></Parameter></CtrlParam>";
+            using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(Xml)))
+            {
+                var file = new NGCtrlFile("Ctrl.xml", stream, null);
+
+                var root = file.CreateDocument().Root;
+
+                Assert.Equal("CtrlParam", root.Name.LocalName);
+                Assert.Equal(new[] { "Version", "Machine", "Controller", "GlobalParameter", "Parameter" }, root.Elements().Select(x => x.Name.LocalName));
+                Assert.Equal("V1", (string)root.Element("Version").Attribute("Label"));
+                Assert.Single(root.Element("Parameter").Elements("Set"));
+            }
+        }
+    }
+}
