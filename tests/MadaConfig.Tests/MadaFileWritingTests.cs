@@ -30,5 +30,19 @@ namespace MadaConfig.Tests
                 Assert.Single(root.Element("Parameter").Elements("Set"));
             }
         }
+
+        /// <summary>
+        /// Write the axes of a loaded KRCAxes file: each axis keeps the one StandAlone child it was read with.
+        /// </summary>
+        [Fact]
+        public void LoadedAxesAreWrittenWithOneStandAloneEach()
+        {
+            var axes = new KrcAxesAxesElement(XElement.Parse(
+                "<Axes><Axis ID=\"1\"><StandAlone Name=\"A1\" /></Axis><Axis ID=\"2\"><StandAlone Name=\"A2\" /></Axis></Axes>"));
+
+            var written = axes.ToXElement();
+
+            Assert.Equal(new[] { "A1", "A2" }, written.Elements("Axis").SelectMany(x => x.Elements("StandAlone")).Select(x => (string)x.Attribute("Name")));
+        }
     }
 }
