@@ -44,5 +44,17 @@ namespace MadaConfig.Tests
 
             Assert.Equal(new[] { "A1", "A2" }, written.Elements("Axis").SelectMany(x => x.Elements("StandAlone")).Select(x => (string)x.Attribute("Name")));
         }
+
+        /// <summary>
+        /// Write a loaded CFCore supply configuration whose supplies were never read: every supply is still written.
+        /// </summary>
+        [Fact]
+        public void LoadedSupplyConfigurationKeepsItsSupplies()
+        {
+            var configuration = new CFCoreSupplyConfigurationElement(XElement.Parse(
+                "<SupplyConfiguration><Supply><WaggonDriverInterfaces /></Supply><Supply><WaggonDriverInterfaces /></Supply></SupplyConfiguration>"));
+
+            Assert.Equal(2, configuration.ToXElement().Elements("Supply").Count());
+        }
     }
 }
