@@ -89,7 +89,7 @@ namespace BelneVel.WorkVisual.Trace.Config.Logic
 				using (var schemaStream = File.OpenRead(schemaFullPath))
 				using (var traceSchemaReader = XmlReader.Create(schemaStream))
 				{
-					schemaSet.Add(string.Empty, traceSchemaReader);
+					schemaSet.Add(null, traceSchemaReader);
 				}
 			}
 			else
