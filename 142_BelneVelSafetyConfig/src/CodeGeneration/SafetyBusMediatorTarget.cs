@@ -126,7 +126,8 @@ namespace BelneVel.SafetyConfig.CodeGeneration
             foreach (var buildResult in this.Model.BuildResults)
             {
                 var deploymentDescription = buildResult.DeploymentDescription;
-                if (deploymentDescription.ActionParameter != null
+                if (deploymentDescription != null
+                    && deploymentDescription.ActionParameter != null
                     && filePathForControllerVersion == SafetyConfigAction.NormalizePath(deploymentDescription.ActionParameter))
                 {
                     // The first matching result must have succeeded and have the Install action,
