@@ -34,5 +34,28 @@ namespace Online.Tests
             SafetyConfigState ok = SafetyConfigState.Values.Ok;
             Assert.True(ok != null);
         }
+
+        [Fact]
+        public void CrcContainerIsUpdatedFromAVersionedFile()
+        {
+            // Generation takes the versioned parameter file for the record SCTLPARA.SAF.
+            File.WriteAllBytes(Path.Combine(this.folder, "SCTLINFO.SAF"), new byte[] { 1, 2, 3, 4 });
+            File.WriteAllBytes(Path.Combine(this.folder, "SAFEDEV.SAF"), new byte[] { 5, 6, 7, 8 });
+            var parameterFile = Path.Combine(this.folder, "V2_SCTLPARA.SAF");
+            File.WriteAllBytes(parameterFile, new byte[] { 9, 10, 11, 12 });
+            var container = Path.Combine(this.folder, SctlCrcFileManager.CrcFileName);
+            SctlCrcFileManager.GenerateCrcFile(container, this.folder);
+            var generated = File.ReadAllBytes(container);
+
+            File.WriteAllBytes(parameterFile, new byte[] { 9, 10, 11, 13 });
+            SctlCrcFileManager.UpdateCrcFile(container, parameterFile);
+
+            var updated = File.ReadAllBytes(container);
+            Assert.NotEqual(generated, updated);
+            var fresh = Path.Combine(this.folder, "fresh", SctlCrcFileManager.CrcFileName);
+            Directory.CreateDirectory(Path.GetDirectoryName(fresh));
+            SctlCrcFileManager.GenerateCrcFile(fresh, this.folder);
+            Assert.Equal(File.ReadAllBytes(fresh), updated);
+        }
     }
 }
