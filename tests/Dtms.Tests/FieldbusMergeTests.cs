@@ -14,6 +14,7 @@ using BelneVel.FieldbusMerge.ModelConnections;
 using BelneVel.FieldbusMerge.ModelConnections.Common;
 using BelneVel.FieldbusMerge.ModelConnections.Common.MergeNode;
 using BelneVel.FieldbusMerge.ModelConnections.Profinet.MergeNode;
+using BelneVel.FieldbusMerge.Utils;
 using BelneVel.Merge;
 using BelneVel.PartialProjectHandler.VisualConfigProjectsHandler.Contracts;
 using Syritia.Components;
@@ -172,6 +173,42 @@ namespace Dtms.Tests
             finally
             {
                 Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// A compared setting that is empty in the target and set in the source is a difference, shown with both values.
+        /// </summary>
+        [Fact]
+        public void ASettingEmptyOnOneSideIsReportedAsDifferent()
+        {
+            var diff = Assert.Single(DifferenceHelpers.GetPublicPropertiesDifferences(new GatewaySetting(), new GatewaySetting { DeviceName = "Gateway1" }, new TextDiffFactory(), name => false));
+            Assert.Equal("DeviceName:|Gateway1", diff);
+        }
+
+        private class GatewaySetting
+        {
+            public string DeviceName { get; set; }
+        }
+
+        /// <summary>
+        /// Writes a difference as "name:old|new".
+        /// </summary>
+        private class TextDiffFactory : IDiffFactory<string>
+        {
+            public string CreateDiff(LocalizedNameAttribute name, object value1, object value2)
+            {
+                return name.GetString(key => key) + ":" + value1 + "|" + value2;
+            }
+
+            public string CreateDiff(LocalizedNameAttribute name, IEnumerable<string> diffs)
+            {
+                return name.GetString(key => key) + ":" + string.Join(",", diffs);
+            }
+
+            public string CreateDiff(LocalizedNameAttribute name, object value, DifferenceInformationType diffType)
+            {
+                return name.GetString(key => key) + ":" + value + " " + diffType;
             }
         }
 
