@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using BelneVel.Atoms.Device;
 using BelneVel.Dtms.Common.Helpers;
 using BelneVel.Dtms.Profinet;
 using BelneVel.FieldbusMerge.Interfaces;
@@ -184,6 +185,25 @@ namespace Dtms.Tests
         {
             var diff = Assert.Single(DifferenceHelpers.GetPublicPropertiesDifferences(new GatewaySetting(), new GatewaySetting { DeviceName = "Gateway1" }, new TextDiffFactory(), name => false));
             Assert.Equal("DeviceName:|Gateway1", diff);
+        }
+
+        /// <summary>
+        /// The language texts of the target's resources are taken from the source by resource name; a resource only in
+        /// the target keeps its texts, and the other resources are still merged.
+        /// </summary>
+        [Fact]
+        public void AResourceOnlyInTheTargetDoesNotStopTheResourceMerge()
+        {
+            var transferred = new List<IResourceListElement>();
+            var merger = new SignalResourcesMerger<ISignal>(signal => null, signal => null, (target, source) => { transferred.Add(target); return true; }, () => true, () => true, null);
+            var sourceIn1 = new ResourceListElement();
+            var targetIn1 = new ResourceListElement();
+            var targetIn2 = new ResourceListElement();
+
+            Assert.True(merger.MergeResources(
+                new Dictionary<string, IResourceListElement> { { "$IN[1]", sourceIn1 } },
+                new Dictionary<string, IResourceListElement> { { "$IN[2]", targetIn2 }, { "$IN[1]", targetIn1 } }));
+            Assert.Same(targetIn1, Assert.Single(transferred));
         }
 
         private class GatewaySetting
