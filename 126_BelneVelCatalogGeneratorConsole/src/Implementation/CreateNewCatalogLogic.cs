@@ -1559,7 +1559,7 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation
       if (fileSystemAccess.FileExists(knownRobotsDocumentPath))
       {
         LogHelper.WriteInfo("Robot description file {0} found", 152, knownRobotsDocumentPath);
-        var robotInformation = RobotInformationParser.ReadKinematicInformations(knownRobotsDocumentPath);
+        var robotInformation = RobotInformationParser.ReadKinematicInformations(knownRobotsDocumentPath).Where(r => r != null).ToList();
         // Base keys are the plain trafo names. The voltage-suffixed keys are added below.
         knownRobots = robotInformation.ToDictionary(r => r.TrafoName);
 
@@ -1597,7 +1597,7 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation
       if (fileSystemAccess.FileExists(knownExtKinDocumentPath))
       {
         LogHelper.WriteInfo("ExtKin description file {0} found", 152, knownExtKinDocumentPath);
-        var robotInformation = ExtKinInformationParser.ReadKinematicInformations(knownExtKinDocumentPath);
+        var robotInformation = ExtKinInformationParser.ReadKinematicInformations(knownExtKinDocumentPath).Where(r => r != null).ToList();
         knownExternalKinematics = robotInformation.ToDictionary(r => r.TrafoName);
       }
       else
