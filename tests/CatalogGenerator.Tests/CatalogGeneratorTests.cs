@@ -144,6 +144,41 @@ namespace CatalogGenerator.Tests
             }
         }
 
+        /// <summary>
+        /// -Update with two file repositories packs each repository's archive from its own releases only: the releases
+        /// of the first repository do not end up in the second repository's archive.
+        /// </summary>
+        [Fact]
+        public void UpdateArchivesEachFileRepositoryFromItsOwnReleases()
+        {
+            string source = Path.Combine(this.folder, "Source");
+            WriteFile(Path.Combine(source, "ControllerGenerator.xml"),
+                "<Configuration><DefaultFiles><FileRepository Name=\"KRC\" Archive=\"KRCDefaultFiles.zip\"><SourceDirectory Path=\"" + Path.Combine(source, "KrcReleases")
+                + "\" /></FileRepository><FileRepository Name=\"VKRC\" Archive=\"VKRCDefaultFiles.zip\"><SourceDirectory Path=\"" + Path.Combine(source, "VkrcReleases")
+                + "\" /></FileRepository><Directories /><Files><File Path=\"machine.dat\" /></Files></DefaultFiles></Configuration>");
+            WriteFile(Path.Combine(source, "KrcReleases", "v8.5.0", "10", "machine.dat"), "A");
+            WriteFile(Path.Combine(source, "VkrcReleases", "v8.6.0", "20", "machine.dat"), "B");
+            string catalogPath = Path.Combine(this.folder, "Controllers.afc");
+            var store = new Store();
+            store.Solution.NewCatalog(catalogPath);
+            store.Solution.Save();
+            store.Solution.Close();
+
+            var configuration = Parse("-Update", "CatalogPath=" + catalogPath, "ExistingCatalogPath=" + catalogPath, "CatalogVersion=1.0", "KrcVersion=8.7", "FirmwareVersion=8.7", "FirmwareType=Kss", "ControllerGeneration=Krc4", "CatalogType=Controller", "MadaRootPath=" + source);
+            using (var logic = new UpdateExistingCatalogLogic(new UpdateCatalogActionFactory(new FileSystemAccess(), store), configuration))
+            {
+                logic.UpdateExistingCatalog();
+            }
+
+            var opened = new Store();
+            opened.Solution.Open(catalogPath);
+            using (var stream = opened.Solution.WorkingCatalog.CustomFileArchive.GetFile("VKRCDefaultFiles.zip").OpenRead())
+            using (var zip = ZipFile.Read(stream))
+            {
+                Assert.Equal(new[] { "8.6.0.20/machine.dat" }, zip.EntryFileNames.Select(n => n.Replace('\\', '/')).OrderBy(n => n));
+            }
+        }
+
         private static CatalogGeneratorConfiguration Parse(params string[] args)
         {
             return ParseCommandLineHelper.ParseCommandLine(args, ApplicationEnvironment.Current);
