@@ -179,6 +179,33 @@ namespace CatalogGenerator.Tests
             }
         }
 
+        /// <summary>
+        /// An external kinematic description entry without a trafo name is skipped: the other machines are still found.
+        /// </summary>
+        [Fact]
+        public void ProductInformationSkipsAnExternalKinematicWithoutTrafoName()
+        {
+            string directory = Path.GetDirectoryName(typeof(CreateNewCatalogLogic).Assembly.Location);
+            string robots = Path.Combine(directory, "KRC4_robots.xml");
+            string extKins = Path.Combine(directory, "KRC4_extkin.xml");
+            File.WriteAllText(robots, "<RobotList><Robot><TrafoName>KR16_2</TrafoName><MaterialName>KR 16-2</MaterialName></Robot></RobotList>");
+            File.WriteAllText(extKins,
+                "<ExternalKinematicList><ExternalKinematic><MaterialName>Unnamed</MaterialName></ExternalKinematic>"
+                + "<ExternalKinematic><TrafoName>DKP400</TrafoName><MaterialName>DKP-400</MaterialName></ExternalKinematic></ExternalKinematicList>");
+            try
+            {
+                var provider = (IProductInformationProvider)new CatalogGeneratorComponent().GetService(typeof(IProductInformationProvider));
+
+                Assert.Equal("KR 16-2", provider.GetKinematicInformation("KR16_2").MaterialName);
+                Assert.Equal("DKP-400", provider.GetKinematicInformation("DKP400").MaterialName);
+            }
+            finally
+            {
+                File.Delete(robots);
+                File.Delete(extKins);
+            }
+        }
+
         private static CatalogGeneratorConfiguration Parse(params string[] args)
         {
             return ParseCommandLineHelper.ParseCommandLine(args, ApplicationEnvironment.Current);
