@@ -114,6 +114,20 @@ namespace Shell.Tests
             }
         }
 
+        /// <summary>
+        /// The merge tree asked whether the merge tree model itself has children answers from its merge nodes, the same
+        /// nodes it lists as that model's children.
+        /// </summary>
+        [Fact]
+        public void MergeTreeModelAsParentHasNoChildrenWhileItHoldsNoNodes()
+        {
+            using (var model = new MergeTreeModel(null))
+            {
+                Assert.False(model.HasChildren(model));
+                Assert.Empty(model.GetChildren(model).Cast<object>());
+            }
+        }
+
         private const string MainSrc = @"KRC\R1\Program\Main.src";
 
         private IDeviceController NewProject(IObjectStore store, string path, string firmwareVersion, string mainSrc)
