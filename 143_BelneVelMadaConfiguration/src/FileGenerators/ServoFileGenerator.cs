@@ -46,7 +46,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
                     GeneratorExceptions.ThrowMissingCurrentForDevice(slave, firstAxis);
                 }
 
-                slaveCurrent = current.Value;
+                slaveCurrent = current ?? 0;
             }
             else if (driveParameters.MotionDriverSimulation.Value == DriveSimulationMode.Static)
             {
@@ -96,6 +96,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
                 // The error reports the slave current even when a fixed current drove the
                 // selection.
                 GeneratorExceptions.ThrowMissingServoExpressionException(servo, slaveCurrent);
+                return null;
             }
 
             string servoFileName = Path.Combine("ServoFile", matchingParameters.OriginalFileName.Value);
