@@ -52,9 +52,9 @@ namespace BelneVel.Common.Technology.TechHandler2
                 return CheckTouchUpAnswer.CancelOperation;
             }
 
-            // Despite the flag name, the overwrite question is shown only when this flag is true.
-            // When it is false, an existing point is touched up without asking.
-            if (overwritePointWithoutQuestion)
+            // The overwrite question is shown only when this flag is false. When it is true, an
+            // existing point is touched up without asking.
+            if (!overwritePointWithoutQuestion)
             {
                 ////Check if point with this name exists
                 var variableExists = variableProvider.IsVariableDeclared(null, pointName);
