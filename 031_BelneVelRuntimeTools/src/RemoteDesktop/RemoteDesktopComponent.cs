@@ -254,7 +254,7 @@ namespace BelneVel.RuntimeTools.RemoteDesktop
             // close remote desktop when this controller gets deleted.
             if (e.AlterationType == AlterationType.DeleteIdentification)
             {
-                foreach (var editor in this.UIFramework.Editors)
+                foreach (var editor in this.UIFramework.Editors.ToList())
                 {
                     if (editor.Control is RemoteDesktopView)
                     {
