@@ -824,7 +824,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual
 		{
 			if (e.AlterationType == AlterationType.Update)
 			{
-				var genericDocumentEditors = UIFramework.Editors.Where(editor => editor.Document is GenericDocument);
+				var genericDocumentEditors = UIFramework.Editors.Where(editor => editor.Document is GenericDocument).ToList();
 
 				foreach (IEditorFrame2 editor in genericDocumentEditors)
 				{
