@@ -29,13 +29,14 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
 
         /// <summary>
         /// Firmware older than 8.7.0 gets three modes, starting with DriveBusOff; newer firmware
-        /// gets only BrakeApplied and Hibernate. A null or malformed firmware string throws.
+        /// gets only BrakeApplied and Hibernate. A missing or empty firmware string counts as
+        /// older; a malformed one throws.
         /// </summary>
         internal static List<PeMode> Create(IDtmProxy communicationDtm)
         {
             List<PeMode> modeList = new List<PeMode>();
 
-            if(new System.Version(communicationDtm.FirmwareVersion()) < new System.Version("8.7.0"))
+            if(string.IsNullOrWhiteSpace(communicationDtm.FirmwareVersion()) || new System.Version(communicationDtm.FirmwareVersion()) < new System.Version("8.7.0"))
             {
                 modeList.Add(
                     new PeMode()
