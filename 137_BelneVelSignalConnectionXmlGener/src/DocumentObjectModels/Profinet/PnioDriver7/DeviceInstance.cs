@@ -43,10 +43,10 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
 
             // ProfinetVersion is only written for firmware versions below 8.5.0
             var firmwareVersion = Extension.FirmwareVersion(communicationDtm);
-            // A null firmware version counts as older than 8.5.0 and keeps the attribute. An empty
-            // or malformed string makes the Version constructor throw here. Version 8.5 or later
+            // A null or empty firmware version counts as older than 8.5.0 and keeps the attribute.
+            // A malformed string makes the Version constructor throw here. Version 8.5 or later
             // leaves ProfinetVersion null, so WriteXml drops it.
-            if (firmwareVersion == null || new System.Version(firmwareVersion) < new System.Version("8.5.0"))
+            if (string.IsNullOrWhiteSpace(firmwareVersion) || new System.Version(firmwareVersion) < new System.Version("8.5.0"))
             {
                 ProfinetVersion = Extension.ProfinetVersion(communicationDtm);
             }
