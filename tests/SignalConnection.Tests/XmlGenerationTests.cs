@@ -72,6 +72,29 @@ namespace SignalConnection.Tests
         }
 
         /// <summary>
+        /// A context set up through the Init without a message log (the one IXmlGenerationContext offers first) still
+        /// leaves an invalid connection out, with nothing to report it to.
+        /// </summary>
+        [Fact]
+        public void AnInvalidConnectionIsLeftOutWhenTheContextHasNoMessageLog()
+        {
+            var connections = new List<Syritia.SignalConnection.IConnection>
+            {
+                new Connection { From = new ConnectedSignal("$IN[1]", "KrcIoAdapter", "$IN[1]"), To = new ConnectedSignal("EK1100/Input 1", FdtAdapter, "EK1100/Input 1"), Error = true },
+            };
+            var connectionList = new Mock<IConnectionList>();
+            connectionList.Setup(l => l.AllConnections).Returns(connections);
+            var service = new Mock<ISignalConnection>();
+            service.Setup(s => s.Connections).Returns(connectionList.Object);
+            service.Setup(s => s.GetSignalProvider(It.IsAny<string>())).Returns(Mock.Of<ISignalProvider>(p => p.DisplayName == "Provider"));
+
+            var context = new GenerationContext();
+            context.Init(Mock.Of<IDeviceController>(), service.Object, Mock.Of<ISyritiaFdtContainer>(), null, Mock.Of<IXmlGenerationService>());
+
+            Assert.Empty(context.Connections);
+        }
+
+        /// <summary>
         /// The code generation of a controller whose two digital inputs are mapped (crossed) onto the two bit inputs of
         /// an EtherCAT terminal: the component from 095's configuration, with the section
         /// "BelneVel.SignalConnection.XmlGeneration.Configuration" read from the shipped file, writes KRC_IO.xml (the KRC
