@@ -95,6 +95,43 @@ namespace SignalConnection.Tests
         }
 
         /// <summary>
+        /// The occurrence of an EtherCAT device counts the devices of the same vendor and type before it along the
+        /// bus chain. A terminal behind a disconnectable coupler is found there too: with a terminal of the same type
+        /// at the head of the chain, it is the second one (occurrence 1).
+        /// </summary>
+        [Fact]
+        public void ADeviceBehindADisconnectableNodeGetsItsOccurrence()
+        {
+            var master = new Mock<IDtmProxy>();
+            master.Setup(d => d.DtmType).Returns(DtmType.Communication);
+            master.Setup(d => d.SystemTag).Returns("MASTER");
+            var head = ChainDevice(master.Object, "HEAD", "EL1008", "MASTER", "A", false);
+            var coupler = ChainDevice(master.Object, "COUPLER", "EK1100", "HEAD", "B", true);
+            var terminal = ChainDevice(master.Object, "TERMINAL", "EL1008", "COUPLER", "B", false);
+            master.Setup(d => d.DtmChildren).Returns(new ReadOnlyCollection<IDtmProxy>(new[] { head, coupler, terminal }));
+
+            Assert.Equal(1, new OccuranceHelper().GetOccurance(terminal));
+        }
+
+        private static IDtmProxy ChainDevice(IDtmProxy master, string systemTag, string type, string parentTag, string parentPort, bool disconnectable)
+        {
+            XNamespace ecat = "x-schema:FDTEtherCATParameterSchema.xml";
+            XNamespace fdt = "x-schema:FDTDataTypesSchema.xml";
+            var parameters = new XElement("Parameters", new XElement(ecat + "EtherCATDeviceIdentity",
+                new XAttribute("disconnectable", disconnectable ? "1" : "0"),
+                new XElement(ecat + "PreviousPort", new XAttribute(fdt + "systemTag", parentTag), new XAttribute("port", parentPort))));
+            var device = new Mock<IDtmProxy>();
+            device.Setup(d => d.DtmType).Returns(DtmType.Device);
+            device.Setup(d => d.SystemTag).Returns(systemTag);
+            device.Setup(d => d.DeviceTypeId).Returns(type);
+            device.Setup(d => d.XmlDtmInfo).Returns("<DtmInfo manufacturerId=\"2\" />");
+            device.Setup(d => d.GetParametersAsString()).Returns(parameters.ToString());
+            device.Setup(d => d.ParentDtm).Returns(master);
+            device.Setup(d => d.DtmChildren).Returns(new ReadOnlyCollection<IDtmProxy>(new IDtmProxy[0]));
+            return device.Object;
+        }
+
+        /// <summary>
         /// The code generation of a controller whose two digital inputs are mapped (crossed) onto the two bit inputs of
         /// an EtherCAT terminal: the component from 095's configuration, with the section
         /// "BelneVel.SignalConnection.XmlGeneration.Configuration" read from the shipped file, writes KRC_IO.xml (the KRC
