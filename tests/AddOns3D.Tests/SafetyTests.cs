@@ -5,6 +5,7 @@ using BelneVel.Atoms.Device;
 using LanviTix.SafetyConfiguration.Contracts.Enums;
 using LanviTix.SafetyConfiguration.Contracts.Interfaces;
 using LanviTix.SafetyConfiguration.Contracts.OptionHandling;
+using LanviTix.SafetyConfiguration.Contracts.SimComponents;
 using LanviTix.SafetyConfiguration.Services;
 using LanviTix.SafetyPlc;
 using Syritia.ObjectStore.DomainObjects;
@@ -99,6 +100,22 @@ namespace AddOns3D.Tests
             command.Execute(Args(17, 1, "Robot1"));
             Assert.Single(written);
             Assert.Contains(messages, m => m.StartsWith("SetRcsSafetySpaceInput:") && m.Contains("between 1 and 16"));
+        }
+
+        [Fact]
+        public void AnOrdinaryComponentIsNoSafetyCellSpace()
+        {
+            // A component of the cell that the safety option did not make has no Category property; the host
+            // gives no property for a name it does not hold.
+            ISimComponent component = HostFake<ISimComponent>.Create(
+                new Dictionary<string, Func<object[], object>>
+                {
+                    ["get_PropertyNames"] = a => new string[0],
+                    ["GetProperty"] = a => null,
+                });
+
+            Assert.False(component.IsSafetySimComponent());
+            Assert.Throws<ArgumentException>(() => SafetyCellSpaceComponent.Create(component));
         }
 
         private static PropertyCollection Args(params object[] values)
