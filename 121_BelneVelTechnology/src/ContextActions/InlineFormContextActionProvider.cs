@@ -50,11 +50,6 @@ namespace BelneVel.Technology.ContextActions
             // manager's contract and are skipped.
             foreach (var child in inlineForms.Where(x => x != null && (x.Actions & InlineFormActions.New) == InlineFormActions.New))
             {
-                if (child == null)
-                {
-                    continue;
-                }
-
                 var value = child;
                 yield return new InlineFormContextAction(value, technologyHandler);
             }
