@@ -36,7 +36,8 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
         {
             List<PeMode> modeList = new List<PeMode>();
 
-            if(string.IsNullOrWhiteSpace(communicationDtm.FirmwareVersion()) || new System.Version(communicationDtm.FirmwareVersion()) < new System.Version("8.7.0"))
+            var firmwareVersion = communicationDtm.FirmwareVersion();
+            if(string.IsNullOrWhiteSpace(firmwareVersion) || new System.Version(firmwareVersion) < new System.Version("8.7.0"))
             {
                 modeList.Add(
                     new PeMode()
