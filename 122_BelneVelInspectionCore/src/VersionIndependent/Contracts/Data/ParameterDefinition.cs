@@ -32,12 +32,12 @@ namespace BelneVel.InspectionCore.VersionIndependent.Contracts.Data
 
             // Default values are compared by their ToString text. A null DefaultValue equals only
             // another null DefaultValue.
-            var defaultValueEqual = (DefaultValue == null ? null : DefaultValue.ToString()) == (other.DefaultValue == null ? null : other.DefaultValue.ToString());
+            var defaultValueEqual = DefaultValue?.ToString() == other.DefaultValue?.ToString();
             var identifierEqual = Identifier == other.Identifier;
             var displayNameEqual = DisplayName == other.DisplayName;
             // Types are compared by name text, so identically named types from different
             // assemblies count as equal. A null DataType equals only another null DataType.
-            var parameterTypeEqual = (DataType == null ? null : DataType.ToString()) == (other.DataType == null ? null : other.DataType.ToString());
+            var parameterTypeEqual = DataType?.ToString() == other.DataType?.ToString();
             var descriptionEqual = Description == other.Description;
 
             return defaultValueEqual && identifierEqual && displayNameEqual && parameterTypeEqual && descriptionEqual;
