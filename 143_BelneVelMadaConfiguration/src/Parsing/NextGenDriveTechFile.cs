@@ -137,8 +137,8 @@ namespace BelneVel.MadaConfiguration.Parsing
 		/// </param>
 		private NextGenDriveTechFile(XElement element, bool loadChildren)
 		{
-			// element is not set here, so LoadChildren and the lazy getters cannot read from this
-			// root.
+			// The root is kept so LoadChildren and the lazy getters can read from it.
+			this.element = element;
 			Document = new XDocument(element);
 			if (loadChildren)
 			{
@@ -267,9 +267,8 @@ namespace BelneVel.MadaConfiguration.Parsing
 				SupplyConfig.ToXElement(Version.Schema.Version, KrcVersion), 
 				FastMeasuring.ToXElement());
 
-			// Checks the minor part only with major 8 or above, so 9.0 or 9.1 would skip
-			// CommonConfig while 8.3 gets it.
-			if (KrcVersion.Major >= 8 && KrcVersion.Minor > 2)
+			// CommonConfig is written for version 8.3 or higher.
+			if (KrcVersion >= new System.Version("8.3"))
 			{
 				// When CommonConfig was never read or set, a default one with SdoPollIntervall 2.0
 				// is written.
