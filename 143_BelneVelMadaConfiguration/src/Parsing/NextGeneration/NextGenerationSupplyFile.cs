@@ -32,11 +32,12 @@ namespace BelneVel.MadaConfiguration.Parsing.NextGeneration
         }
 
         /// <summary>
-        /// This constructor sets neither element nor the derived values, so Info and Modes stay
-        /// null unless they are assigned some other way.
+        /// This constructor sets element and the derived values from the loaded stream document.
         /// </summary>
         public NextGenerationSupplyFile(string path, Stream stream, IMadaFileLoader loader) : base(path, stream, loader)
         {
+            element = Document.Root;
+            Initialize();
         }
 
         /// <summary>
