@@ -120,8 +120,7 @@ namespace BelneVel.MadaConfiguration.Parsing
 
         /// <summary>
         /// Adds the new parameter only to the cached list and never to the XML element. If this
-        /// runs before Parameter is first read, the list holds only added entries and the file's
-        /// own parameters are never loaded.
+        /// runs before Parameter is first read, the file's own parameters are loaded first.
         /// </summary>
         public void AddParameter(string index, bool relative, int subIndex, string type, string value)
         {
@@ -137,7 +136,7 @@ namespace BelneVel.MadaConfiguration.Parsing
 
             if (parameter == null)
             {
-                parameter = new List<ServoParameterElement>();
+                parameter = element != null ? Parameter : new List<ServoParameterElement>();
             }
 
             parameter.Add(servoParameter);
