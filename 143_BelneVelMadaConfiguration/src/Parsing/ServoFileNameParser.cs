@@ -457,9 +457,9 @@ namespace BelneVel.MadaConfiguration.Parsing
                 var isValidVersion = split[split.Length - 1];
                 if (isValidVersion.StartsWith("V", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    // Every 'V' is removed, both upper and lower case are accepted by the prefix
+                    // Every 'V' and 'v' is removed, as both cases are accepted by the prefix
                     // test, and a non-numeric remainder throws FormatException.
-                    version = int.Parse(isValidVersion.Replace("V", string.Empty));
+                    version = int.Parse(isValidVersion.Replace("V", string.Empty).Replace("v", string.Empty));
                 }
             }
 
