@@ -90,6 +90,7 @@ namespace BelneVel.MadaConfiguration.Parsing
         {
             if (Document.Root != null)
             {
+                var fastMeasuringElement = FastMeasuring;
                 Document.Root.Elements().Remove();
 
                 Document.Root.Add(version.ToXElement());
@@ -98,7 +99,7 @@ namespace BelneVel.MadaConfiguration.Parsing
                 {
                     Document.Root.Add(Sensors.ToXElement());
                 }
-                Document.Root.Add(FastMeasuring.ToXElement());
+                Document.Root.Add(fastMeasuringElement.ToXElement());
             }
 
             return Document;
