@@ -97,14 +97,16 @@ namespace BelneVel.MadaConfiguration.Parsing.SimuAxis
         /// <returns>The document.</returns>
         public override XDocument CreateDocument()
         {
-            // Before the old children are removed, Machine and AxisData must already be cached or
-            // they would be looked up after removal and get null. Version is cached by the base
-            // getter only when it was read before.
+            // Version, Machine and AxisData are read before the old children are removed, or they
+            // would be looked up after removal and get null.
+            var versionElement = this.Version;
+            var machine = this.Machine;
+            var axisData = this.AxisData;
             this.Document.Root.Elements().Remove();
             // Children are written in a fixed order: Version, Machine, then AxisData.
-            this.Document.Root.Add(this.Version.ToXElement());
-            this.Document.Root.Add(this.Machine.ToXElement());
-            this.Document.Root.Add(this.AxisData.ToXElement());
+            this.Document.Root.Add(versionElement.ToXElement());
+            this.Document.Root.Add(machine.ToXElement());
+            this.Document.Root.Add(axisData.ToXElement());
 
             return this.Document;
         }
