@@ -101,7 +101,7 @@ namespace BelneVel.MadaConfiguration.Parsing
                 // Releases before 8.7.4 write only Capacity and the file name.
                 return new XElement("Supply",
                     new XAttribute("Capacity", Capacity),
-                    new XAttribute("ConfigFile", Value));
+                    new XAttribute("ConfigFile", ConfigFile));
             }
             else
             {
@@ -121,7 +121,7 @@ namespace BelneVel.MadaConfiguration.Parsing
                     xelement.Add(new XAttribute("MaxSupplyVoltage", this.MaxSupplyVoltage));
                 }         
                
-                xelement.Add(new XAttribute("ConfigFile", this.Value));
+                xelement.Add(new XAttribute("ConfigFile", this.ConfigFile));
                 return xelement;
             }
         }
