@@ -236,6 +236,11 @@ namespace BelneVel.MadaConfiguration.Parsing
         /// </summary>
         public XElement ToXElement()
         {
+            // Load the sections into their caches before the child elements are cleared.
+            _ = this.ExternalSensor;
+            _ = this.Monitoring;
+            _ = this.Limit;
+            _ = this.AdditionalBrake;
             this.element.Elements().Remove();
             // order is relevant for schema compliance
             if (this.ExternalSensor != null)
