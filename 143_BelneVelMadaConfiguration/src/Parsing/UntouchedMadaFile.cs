@@ -93,9 +93,9 @@ namespace BelneVel.MadaConfiguration.Parsing
                 this.KrcVersion = loader.Context.KrcVersion;
             }
 
-            // StreamReader uses its own default encoding and ignores this.Encoding. Disposing the
+            // StreamReader reads with the encoding chosen from the extension. Disposing the
             // reader also closes the caller's stream.
-            using (var reader = new StreamReader(stream))
+            using (var reader = new StreamReader(stream, this.Encoding))
             {
                 this.stringContent = reader.ReadToEnd();
             }
