@@ -269,8 +269,8 @@ namespace BelneVel.MadaConfiguration.View
       
       double offset = 0 + 415 * doubleValue;
 
-      // Animated and direct paths differ: the storyboard moves carriage, robot and base plate but
-      // not noCarriageImage, while the direct path also moves noCarriageImage.
+      // The storyboard moves carriage, robot and base plate; noCarriageImage gets a copy of the
+      // carriage animation so both paths move all four images.
       if (view.AnimationsEnabled)
       {
         var keyFrame0 = ((DoubleAnimationUsingKeyFrames)view.CarriagePositionStoryboard.Children[0]).KeyFrames[0];
@@ -282,6 +282,8 @@ namespace BelneVel.MadaConfiguration.View
         // Begin with the view as container lets the TargetName lookups resolve within this
         // control.
         view.CarriagePositionStoryboard.Begin(view);
+        view.NoCarriageImageTranslateTransform.BeginAnimation(TranslateTransform.XProperty,
+          ((DoubleAnimationUsingKeyFrames)view.CarriagePositionStoryboard.Children[0]).Clone());
       }
       else
       {
