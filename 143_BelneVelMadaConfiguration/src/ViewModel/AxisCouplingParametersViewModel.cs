@@ -246,12 +246,25 @@ namespace BelneVel.MadaConfiguration.ViewModel
         for (Int32 i = addedItems.Count - 1; i >= 0; i--)
         {
           Machine.Connections.Remove(addedItems[i].Connection);
+          Items.Remove(addedItems[i]);
         }
 
-        // Only added couplings are reverted here. Items and removedItems are left unchanged.
+        // Pending removals are dropped and their couplings are listed again, each by a new view
+        // model, because a removed one stays marked as removed and its Save deletes the coupling.
+        foreach (SingleConnectionViewModel removedItem in removedItems.Except(addedItems))
+        {
+          SingleConnectionViewModel restoredVM = new SingleConnectionViewModel(removedItem.Source, removedItem.Sink, removedItem.Connection, this, ServiceProvider, ResolveResource, ParameterLockCondition);
+          restoredVM.IsDirtyChanged += OnDirtyChanged;
+          Items.Add(restoredVM);
+        }
+
+        removedItems.Clear();
         addedItems.Clear();
         osTrans.EndUpdate();
       }
+
+      FirePropertyChanged(() => ShowEmptyLabel);
+      RaiseIsDirtyChanged();
     }
     #endregion
 
@@ -370,6 +383,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
 
       // Cleared before the loop so that IsDirty no longer reports the applied removals.
       removedItems.Clear();
+      addedItems.Clear();
       // Save all items which have changes
       foreach (PropertyViewModel itemViewModel in this.Items)
       {
@@ -386,6 +400,9 @@ namespace BelneVel.MadaConfiguration.ViewModel
     {
       Items.Remove(itemToRemove);
       removedItems.Add(itemToRemove);
+
+      FirePropertyChanged(() => ShowEmptyLabel);
+      RaiseIsDirtyChanged();
     }
     #endregion
 
