@@ -58,8 +58,9 @@ namespace BelneVel.MadaConfiguration.ViewModel
       if (initialName != null)
       {
         // The original and current values are set together, so a freshly built item is never
-        // dirty. The one exception is a name passed in that differs from the node's.
-        this.originalName = this.name = initialName;
+        // dirty. The one exception is a name passed in that differs from the node's stored DisplayName.
+        this.originalName = node.ContainsProperty("DisplayName") ? node.GetValue<string>("DisplayName") : null;
+        this.name = initialName;
       }
       else if (node.ContainsProperty("DisplayName"))
       {
