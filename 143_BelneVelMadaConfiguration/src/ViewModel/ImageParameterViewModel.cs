@@ -20,6 +20,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
         private readonly IKinematicMachine _machine;
         private bool _disposed;
         private string _imageName;
+        private string _savedImageName;
         private Stream _imageStream;
         private bool _shouldBeAdded;
         private bool _shouldBeDeleted;
@@ -43,6 +44,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
             // The machine is kept so that Save can add or remove the image on it later.
             _machine = machine;
             _imageName = imageName;
+            _savedImageName = imageName;
             // The stored image is copied into a private MemoryStream, so the source stream can be
             // closed here. If GetImage returns null, no stream is kept and Image stays null.
             using (Stream stream = machine.GetImage(imageName))
@@ -126,8 +128,8 @@ namespace BelneVel.MadaConfiguration.ViewModel
             {
                 _shouldBeAdded = false;
             }
-            // The deletion uses the current _imageName, which is the imported name if SetNewImage
-            // ran before.
+            // The deletion uses the name stored on the machine, not a name that SetNewImage set
+            // but Save has not added yet.
             _shouldBeDeleted = true;
             RaiseIsDirtyChanged();
         }
@@ -164,7 +166,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
             // A pending deletion wins over a pending add, and Save returns without adding.
             if (_shouldBeDeleted)
             {
-                _machine.RemoveImage(_imageName);
+                _machine.RemoveImage(_savedImageName);
                 if (_imageStream != null)
                 {
                     _imageStream.Dispose();
@@ -179,6 +181,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
             {
                 // The image is added under the name and stream set by SetNewImage.
                 _machine.AddImage(_imageName, _imageStream);
+                _savedImageName = _imageName;
                 _shouldBeAdded = false;
             }
         }
