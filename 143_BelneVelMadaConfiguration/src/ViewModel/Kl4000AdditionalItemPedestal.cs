@@ -12,9 +12,9 @@ namespace BelneVel.MadaConfiguration.ViewModel
   public class Kl4000AdditionalItemPedestal : Kl4000AdditionalItemWeightBase, IKl4000AdditionalWeight
   {
     /// <summary>
-    /// Read-only, so an item created as dirty reports dirty for its whole lifetime.
+    /// An item created as dirty reports dirty until its dirty state is reset.
     /// </summary>
-    private readonly bool initialDirtyStatus;
+    private bool initialDirtyStatus;
     private DirtyIntValue height;
 
     /// <summary>
@@ -116,8 +116,8 @@ namespace BelneVel.MadaConfiguration.ViewModel
     /// </returns>
     protected sealed override bool GetDirty()
     {
-      // initialDirtyStatus is never cleared, so an item built with isDirty true cannot become
-      // clean.
+      // initialDirtyStatus is cleared only by ResetDirty, so an item built with isDirty true stays
+      // dirty until then.
       return initialDirtyStatus ||
              Height.IsDirty ||
              base.GetDirty();
@@ -139,6 +139,8 @@ namespace BelneVel.MadaConfiguration.ViewModel
     /// </summary>
     protected override void ResetDirty()
     {
+      initialDirtyStatus = false;
+
       if (Height.IsDirty)
       {
         Height.IsDirty = false;
