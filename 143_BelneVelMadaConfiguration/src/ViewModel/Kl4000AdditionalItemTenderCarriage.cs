@@ -113,8 +113,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
     /// <returns>Returns true if any portion of item is dirty.</returns>
     protected sealed override bool GetDirty()
     {
-      // While InitialDirty stays true the item remains dirty even after ResetDirty, because
-      // ResetDirty does not clear InitialDirty.
+      // While InitialDirty stays true the item remains dirty; ResetDirty clears InitialDirty.
       return InitialDirty ||
              loadWeight.IsDirty ||
              base.GetDirty();
@@ -137,6 +136,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
     protected override void ResetDirty()
     {
       // The own values are reset before the base weight; each reset can start UpdateDirty.
+      InitialDirty = false;
       if (loadWeight.IsDirty)
       {
         loadWeight.IsDirty = false;
