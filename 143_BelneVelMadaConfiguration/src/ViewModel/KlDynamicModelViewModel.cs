@@ -215,16 +215,15 @@ namespace BelneVel.MadaConfiguration.ViewModel {
 			// The pedestal is taken from the current selection first; LoadOldAdditionalItems then
 			// either adds the stored pedestal or overwrites this one's height and weight with the
 			// stored values.
+			this.getSelectedPedestal = getSelectedPedestal;
 			UpdatePedestalInfo(false);
 			this.LoadOldAdditionalItems();
 			this.UpdateUiInformations();
 
             // These fields are assigned only after the load calls above, so any code that runs
-            // during loading sees madaServices, useDynamicModel and getSelectedPedestal still
-            // unset.
+            // during loading sees madaServices and useDynamicModel still unset.
             this.madaServices = madaServices;
             this.useDynamicModel = useDynModel;
-            this.getSelectedPedestal = getSelectedPedestal;
 
             if (useDynamicModel != null)
             {
@@ -515,8 +514,8 @@ namespace BelneVel.MadaConfiguration.ViewModel {
 				}
 			}
 
-			// Any deletion in the cell removes the robot entry, whichever object was deleted.
-			if (e.ListChangedType == ListChangedType.ItemDeleted)
+			// A deletion in the cell removes the robot entry only when no robot remains connected.
+			if (robot == null && e.ListChangedType == ListChangedType.ItemDeleted)
 			{
 				if (AdditionalItems.Any(x => x.AdditionalItemType == Kl4000AdditionalItemType.Robot))
 				{
