@@ -207,17 +207,17 @@ namespace BelneVel.MadaConfiguration.ViewModel
                     fr.Y,
                     fr.Z,
                     fr.A, 
-                    Convert.ToInt32(extKinData.Element("RobotOrientation").Value), 
+                    Convert.ToDouble(extKinData.Element("RobotOrientation").Value, format), 
                     fr.C);
 
-                // Only the exact strings "-" and "+" change the motor ratio; any other content
-                // leaves the current ratio as it is.
+                // Only the exact strings "-" and "+", or the "false" and "true" written by the
+                // export, change the motor ratio; any other content leaves the current ratio as it is.
                 string ratMotAx = extKinData.Element("RAT_MOT_AX").Value;
-                if (ratMotAx.Equals("-"))
+                if (ratMotAx.Equals("-") || ratMotAx.Equals("false"))
                 {
                     linearUnitParameter.ForceNegativeMotorRatioN();
                 }
-                else if (ratMotAx.Equals("+"))
+                else if (ratMotAx.Equals("+") || ratMotAx.Equals("true"))
                 {
                     linearUnitParameter.ForcePositiveMotorRatioN();
                 }
