@@ -60,7 +60,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
 
         public string AutomationId { get; set; }
 
-        public override bool IsDirty => !originalValue.Equals(currentValue) || !originalValueText.Equals(currentValueText);
+        public override bool IsDirty => !Equals(originalValue, currentValue) || !originalValueText.Equals(currentValueText);
 
         public virtual TV Value
         {
@@ -70,7 +70,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
             }
             set
             {
-                if (currentValue.Equals(value))
+                if (Equals(currentValue, value))
                 {
                     return;
                 }
@@ -80,7 +80,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
                 currentValue = value;
                 FirePropertyChanged(() => Value);
 
-                currentValueText = currentValue.ToString();
+                currentValueText = currentValue?.ToString() ?? string.Empty;
                 FirePropertyChanged(() => CurrentValueText);
                 RefreshError();
 
@@ -177,8 +177,8 @@ namespace BelneVel.MadaConfiguration.ViewModel
             }
             var value = pi.GetValue(PropertyOwner, null);
             currentValue = originalValue = (value == null ? default(TV) : (TV)value);
-            originalValueText = originalValue.ToString();
-            currentValueText = currentValue.ToString();
+            originalValueText = originalValue?.ToString() ?? string.Empty;
+            currentValueText = currentValue?.ToString() ?? string.Empty;
         }
 
         private static string GetTheType(Type theType)
