@@ -52,7 +52,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
         /// <inheritdoc />
         public void Remove(IValidationContextMember memberToRemove)
         {
-            ContextImpl.Add(memberToRemove);
+            ContextImpl.Remove(memberToRemove);
         }
 
         /// <inheritdoc />
