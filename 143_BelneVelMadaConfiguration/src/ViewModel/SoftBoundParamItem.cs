@@ -29,6 +29,8 @@ namespace BelneVel.MadaConfiguration.ViewModel
       this.LowerBound = new PropertyViewModelGeneric<double>(lowerBound, serviceProvider, resolveResource, canParameterEditCondition);
       this.UpperBound = new PropertyViewModelGeneric<double>(upperBound, serviceProvider, resolveResource, canParameterEditCondition);
       this.AxisIdentifier = axisIdentifier;
+      this.LowerBound.IsDirtyChanged += this.OnBoundIsDirtyChanged;
+      this.UpperBound.IsDirtyChanged += this.OnBoundIsDirtyChanged;
     }
 
     /// <inheritdoc />
@@ -106,6 +108,15 @@ namespace BelneVel.MadaConfiguration.ViewModel
       // independent values.
       this.LowerBound.Save();
       this.UpperBound.Save();
+    }
+
+    private void OnBoundIsDirtyChanged(object sender, EventArgs e)
+    {
+      EventHandler handler = this.IsDirtyChanged;
+      if (handler != null)
+      {
+        handler(this, EventArgs.Empty);
+      }
     }
   }
 }
