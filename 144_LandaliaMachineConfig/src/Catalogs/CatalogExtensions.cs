@@ -80,7 +80,7 @@ namespace Landalia.MachineConfig.Catalogs
             {
                 foreach (var pair in catalog.CatalogInformation.MetaData)
                 {
-                    builder.MetaData.Add(pair.Key, pair.Value);
+                    builder.MetaData[pair.Key] = pair.Value;
                 }
             }
 
