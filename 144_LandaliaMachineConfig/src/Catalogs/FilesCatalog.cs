@@ -24,10 +24,10 @@ namespace Landalia.MachineConfig.Catalogs
 
 
         /// <summary>
-        /// File.Open with only a mode opens read-write with no sharing, so the file stays locked
-        /// while the archive is open.
+        /// The file opens read-only and shares reading, so other readers can open it while the
+        /// archive is open.
         /// </summary>
-        public FilesCatalog(string filePath) : this(() => File.Open(filePath, FileMode.Open))
+        public FilesCatalog(string filePath) : this(() => File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
         {
         }
 
