@@ -169,9 +169,8 @@ namespace Landalia.MachineConfig.Catalogs
                     // Always create a new folder, previous ones might contain duplicate files with different names
                     if (Directory.Exists(fileDirectory))
                     {
-                        // A non-recursive delete throws IOException if the folder still holds
-                        // files.
-                        Directory.Delete(fileDirectory);
+                        // A recursive delete also removes files the folder still holds.
+                        Directory.Delete(fileDirectory, true);
                     }
                     Directory.CreateDirectory(fileDirectory);
 
@@ -265,8 +264,8 @@ namespace Landalia.MachineConfig.Catalogs
             {
                 this.readerWriterLock.EnterReadLock();
 
-                // Only type and version are written here, without MetaData.
-                var catalogInformation = new CatalogInformation(CatalogType.Files, CatalogVersion);
+                // Type, version and MetaData are written here.
+                var catalogInformation = new CatalogInformation(CatalogType.Files, CatalogVersion, MetaData);
                 catalogInformation.Save(Path.Combine(this.tempDirectory, CatalogExtensions.CatalogMetadataFileName));
                 // Must match the root folder that the FilesCatalog(ZipArchive) constructor reads
                 // by default.
