@@ -20,6 +20,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
             this.catalogs = catalogs.ToList();
             FilesCatalog = new CombinedFilesCatalog(
                 this.catalogs.Select(c => c.FilesCatalog));
+            SupplyCatalog = new SupplyCatalog(this.catalogs.Where(c => c.SupplyCatalog != null).SelectMany(c => c.SupplyCatalog.GetSupplies()));
         }
 
         /// <summary>
