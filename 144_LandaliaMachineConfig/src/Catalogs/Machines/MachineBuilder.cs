@@ -183,7 +183,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
             if (this.informationProvider.HasImage(identifier))
             {
                 var image = this.informationProvider.GetImage(identifier, out string fileExtension);
-                var fileName = machine.ProductInfo.ArticleNumber.Replace("-", string.Empty) + fileExtension;
+                var fileName = (machine.ProductInfo?.ArticleNumber ?? identifier).Replace("-", string.Empty) + fileExtension;
                 var fileReference = this.filesCatalogBuilder.Add(fileName, image);
                 metadata.Images.Add(fileReference);
             }
