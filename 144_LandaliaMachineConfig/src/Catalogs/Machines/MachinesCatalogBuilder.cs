@@ -244,7 +244,14 @@ namespace Landalia.MachineConfig.Catalogs.Machines
             // extract WorkVisual file template
             var type = typeof(MachinesCatalogBuilder);
             // This throws InvalidOperationException when the embedded template is missing.
-            // Extraction and the moves below throw if the files already exist in the temp root.
+            // The moves below throw if their targets exist, so files left by an earlier save with
+            // the same name are removed first.
+            File.Delete(Path.Combine(this.tempRootDirectory, name + ".afc"));
+            if (Directory.Exists(Path.Combine(this.tempRootDirectory, name)))
+            {
+                Directory.Delete(Path.Combine(this.tempRootDirectory, name), true);
+            }
+
             using (Stream stream = type.Assembly.GetManifestResourceStream(type, "CATALOGTEMPLATE.zip") ?? throw new InvalidOperationException())
             using (ZipArchive archive = new ZipArchive(stream, ZipArchiveMode.Read))
             {
@@ -289,7 +296,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
             // Otherwise the catalog would not even be selectable when the revision number is 10 but build number is 0.
             int revision = version.Revision == -1 ? 0 : version.Revision;
             int build = version.Build == -1 ? 0 : version.Build;
-            version = new Version(version.Major, version.Minor, build, revision);
+            version = new Version(version.Major, version.Minor, revision, build);
 
             return version.ToString(4);
         }
