@@ -101,7 +101,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
     private MappingResult CreateEkoData()
     {
       // Eko properties exist only when robcor.dat exists and contains eko data.
-      if (this.madaFiles.RobcorDat.File.Exists && this.madaFiles.RobcorDat.Data.ContainsEkoData())
+      if (this.madaFiles.RobcorDat != null && this.madaFiles.RobcorDat.File.Exists && this.madaFiles.RobcorDat.Data.ContainsEkoData())
       {
         return MappingResult.PartiallyHandled(new EkoProperties());
       }
