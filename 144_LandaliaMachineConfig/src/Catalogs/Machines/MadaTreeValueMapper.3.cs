@@ -18,7 +18,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
             if (this.madaFiles.RobcorDat != null && this.madaFiles.RobcorDat.File.Exists)
             {
                 DamperAdaptionType? adaptionType =
-                    this.madaFiles.RobcorDat.Data.GetEko(context.GetAxisNumber()).Gear.Damper.AdaptionType;
+                    this.madaFiles.RobcorDat.Data.GetEko(context.GetAxisNumber())?.Gear?.Damper?.AdaptionType;
                 if (adaptionType.HasValue)
                 {
                     switch (adaptionType.GetValueOrDefault())
@@ -325,7 +325,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
                     return ModelProcessing.MappingResult.NotHandled();
                 }
 
-                var polynomialCoefficientsElement = axisElement.Drivetrain.Gear?.Spring?.Adaption?.StiffnessLowLoad.PolynomialCoefficients;
+                var polynomialCoefficientsElement = axisElement.Drivetrain.Gear?.Spring?.Adaption?.StiffnessLowLoad?.PolynomialCoefficients;
 
                 if (polynomialCoefficientsElement == null)
                 {
@@ -398,6 +398,12 @@ namespace Landalia.MachineConfig.Catalogs.Machines
             if (fromEkoDataFile == null)
             {
                 throw new ArgumentNullException("fromEkoDataFile");
+            }
+
+            AxisElement ekoDataAxisElement = this.madaFiles.EkoData.File.Exists ? this.GetEkoAxisElement(context) : null;
+            if (ekoDataAxisElement != null)
+            {
+                return ModelProcessing.MappingResult.HandledCompletely(fromEkoDataFile(ekoDataAxisElement));
             }
 
             if (madaFiles.RobcorDat != null && madaFiles.RobcorDat.File.Exists)
