@@ -160,7 +160,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
         private MappingResult GetEmergencyStopGearTorque(IProcessorContext context)
         {
             // A per-axis $EMSTOP_GEARTORQ in the Robcor data wins over Mg_Em from the axis data.
-            if (madaFiles.RobcorDat.File.Exists && madaFiles.RobcorDat.Data.Contains("$EMSTOP_GEARTORQ", context.GetAxisNumber()))
+            if (madaFiles.RobcorDat != null && madaFiles.RobcorDat.File.Exists && madaFiles.RobcorDat.Data.Contains("$EMSTOP_GEARTORQ", context.GetAxisNumber()))
             {
                 return MappingResult.HandledCompletely(madaFiles.RobcorDat.Data.GetValue<double>("$EMSTOP_GEARTORQ", context.GetAxisNumber()));
             }
@@ -187,7 +187,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
         private CounterbalancingType? CreateCounterbalancingType(IProcessorContext arg)
         {
             // A missing file or missing dyn data means no counterbalancing.
-            if (!madaFiles.RobcorDat.File.Exists || !madaFiles.RobcorDat.Data.ContainsDynDat())
+            if (madaFiles.RobcorDat is null || !madaFiles.RobcorDat.File.Exists || !madaFiles.RobcorDat.Data.ContainsDynDat())
             {
                 return CounterbalancingType.None;
             }
