@@ -167,7 +167,7 @@ namespace Landalia.MachineConfig.Catalogs.Motors
 
             using (Stream metaStream = zipArchive.CreateEntry("_MOTORSCATALOG/CatalogMetadata.xml", CompressionLevel.Optimal).Open())
             {
-                new CatalogInformation(CatalogType.Motors, CatalogVersion).Save(metaStream);
+                new CatalogInformation(CatalogType.Motors, CatalogVersion, MetaData).Save(metaStream);
             }
         }
 
