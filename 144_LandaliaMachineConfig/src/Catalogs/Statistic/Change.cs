@@ -324,8 +324,8 @@ namespace Landalia.MachineConfig.Catalogs.Statistic
         {
             var changes = new List<Change>();
 
-            var oldList = (IList)this.OldValue;
-            var newList = (IList)this.NewValue;
+            var oldList = (IList)this.OldValue ?? Array.Empty<object>();
+            var newList = (IList)this.NewValue ?? Array.Empty<object>();
 
             // Positions are paired regardless of content, so an insertion shifts everything after
             // it. For example, old [A,B] against new [X,A,B] gives [0] Changed, [1] Changed and
@@ -362,10 +362,10 @@ namespace Landalia.MachineConfig.Catalogs.Statistic
         {
             var changes = new List<Change>();
             
-            var oldList = (IList)this.OldValue;
+            var oldList = (IList)this.OldValue ?? Array.Empty<object>();
             var oldVisitedIndices = new HashSet<int>();
 
-            var newList = (IList)this.NewValue;
+            var newList = (IList)this.NewValue ?? Array.Empty<object>();
 
             var newIndex = 0;
             foreach (IMessage newValue in newList)
@@ -425,8 +425,8 @@ namespace Landalia.MachineConfig.Catalogs.Statistic
         {
             var changes = new List<Change>();
 
-            var oldDictionary = (IDictionary)this.OldValue;
-            var newDictionary = (IDictionary)this.NewValue;
+            var oldDictionary = (IDictionary)this.OldValue ?? new Hashtable();
+            var newDictionary = (IDictionary)this.NewValue ?? new Hashtable();
 
             // Entries of the new map come first, in its enumeration order, followed by keys
             // present only in the old map.
