@@ -98,16 +98,24 @@ namespace Landalia.MachineConfig.Catalogs.Supply
         /// </summary>
         public void AddOrUpdate(Model.Supply supply)
         {
-            for (var i = 0; i < this.supplies.Count; i++)
+            this.readerWriterLock.EnterWriteLock();
+            try
             {
-                if (this.supplies[i].SupplyId.Equals(supply.SupplyId, StringComparison.InvariantCultureIgnoreCase))
+                for (var i = 0; i < this.supplies.Count; i++)
                 {
-                    this.supplies.RemoveAt(i);
-                    break;
+                    if (this.supplies[i].SupplyId.Equals(supply.SupplyId, StringComparison.InvariantCultureIgnoreCase))
+                    {
+                        this.supplies.RemoveAt(i);
+                        break;
+                    }
                 }
-            }
 
-            this.supplies.Add(supply.Clone());
+                this.supplies.Add(supply.Clone());
+            }
+            finally
+            {
+                this.readerWriterLock.ExitWriteLock();
+            }
         }
 
         /// <summary>
