@@ -542,6 +542,11 @@ namespace Landalia.MachineConfig.Files.AxisData
                 AdditionalLoad = ToAdditionalLoad(axisElement.AdditionalLoad)
             };
 
+            if (axisElement.AdditionalLoad?.LoadReference != null)
+            {
+                dynamicData.AdditionalLoadReference = axisElement.AdditionalLoad.LoadReference;
+            }
+
             SetCounterBalanceSystem(dynamicData, axisElement);
 
             return dynamicData;
