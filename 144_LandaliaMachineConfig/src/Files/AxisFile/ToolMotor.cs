@@ -157,19 +157,22 @@ namespace Landalia.MachineConfig.Files.AxisFile
     }
 
     /// <summary>
-    /// Rebuilds the child elements from the cached wrappers. Order matters: all children are
-    /// removed first, so a section whose property was never read or set is no longer found.
+    /// Rebuilds the child elements from the cached wrappers. Order matters: the sections are read
+    /// before all children are removed, so a section that was never read is still found.
     /// Monitoring and Limit must be available before this call.
     /// </summary>
     public XElement ToXElement()
     {
+      ExternalSensor externalSensor = this.ExternalSensor;
+      Monitoring monitoring = this.Monitoring;
+      Limit limit = this.Limit;
       this.element.Elements().Remove<XElement>();
       // ExternalSensor is optional, but Monitoring and Limit are required and are added in that
       // order after it.
-      if (this.ExternalSensor != null)
-        this.element.Add((object) this.ExternalSensor.ToXElement());
-      this.element.Add((object) this.Monitoring.ToXElement());
-      this.element.Add((object) this.Limit.ToXElement());
+      if (externalSensor != null)
+        this.element.Add((object) externalSensor.ToXElement());
+      this.element.Add((object) monitoring.ToXElement());
+      this.element.Add((object) limit.ToXElement());
       return this.element;
     }
 
