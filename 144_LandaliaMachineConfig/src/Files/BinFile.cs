@@ -18,7 +18,9 @@ namespace Landalia.MachineConfig.Files {
                 throw new ArgumentNullException(nameof(stream));
             }
             // Each WriteTo calls openRead again.
-            openRead().CopyTo(stream);
+            using (var source = openRead()) {
+                source.CopyTo(stream);
+            }
         }
     }
 }
