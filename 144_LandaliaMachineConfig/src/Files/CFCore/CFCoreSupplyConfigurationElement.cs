@@ -38,9 +38,10 @@ namespace Landalia.MachineConfig.Files.CFCore
         /// </summary>
         public XElement ToXElement()
         {
+            var supplies = Supply;
             element.Elements().Remove();
 
-            foreach (var supplyelement in Supply)
+            foreach (var supplyelement in supplies)
             {
                 element.Add(supplyelement.ToXElement());
             }
