@@ -41,7 +41,7 @@ namespace Landalia.MachineConfig.Files.JntPositionCtrl
         {
             this.parameters = new XElementSequence<ParameterElement>(
                 this.Element,
-                this.Namespace + "Parameters",
+                this.Namespace + "Parameter",
                 x => null,
                 (p, e) => p.AddLast(e));
         }
