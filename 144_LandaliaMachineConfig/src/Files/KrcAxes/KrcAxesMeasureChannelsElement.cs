@@ -51,8 +51,9 @@ namespace Landalia.MachineConfig.Files.KrcAxes
             // Replaces the wrapped element with a new MeasureChannels element filled from the
             // list. The returned element is not part of the loaded document, and channel elements
             // that already have a parent are copied by Add.
+            IList<KrcAxesMeasureChannelElement> channels = this.MeasureChannel;
             element = new XElement("MeasureChannels");
-            foreach (KrcAxesMeasureChannelElement item in this.MeasureChannel)
+            foreach (KrcAxesMeasureChannelElement item in channels)
             {
                 this.element.Add(item.ToXElement());
             }
