@@ -42,8 +42,9 @@ namespace Landalia.MachineConfig.Files.KrcAxes
 		{
 			// Replaces the wrapped element with a new Sensors element filled from the list. The
 			// result is not part of the loaded document.
+			IList<KrcAxesSensorElement> sensors = SensorList;
 			element = new XElement("Sensors");
-			foreach (KrcAxesSensorElement item in SensorList)
+			foreach (KrcAxesSensorElement item in sensors)
 			{
 				element.Add(item.ToXElement());
 			}
