@@ -404,7 +404,7 @@ namespace Landalia.MachineConfig.Files
                 }
 
                 // Enums receive the number 0 or 1 as their parsed value.
-                if (typeof(T).IsEnum)
+                if (GetConversionType<T>().IsEnum)
                 {
                     return this.ChangeType<T>(bitIsSet ? 1 : 0, variableName);
                 }
@@ -620,10 +620,11 @@ namespace Landalia.MachineConfig.Files
         private T ChangeTypeInternal<T>(object value)
         {
             Type inputType = typeof(T);
-            if (inputType.IsEnum)
+            Type enumType = GetConversionType<T>();
+            if (enumType.IsEnum)
             {
                 // Ignores case and also accepts numeric strings such as "1".
-                return (T)Enum.Parse(inputType, value.ToString(), true);
+                return (T)Enum.Parse(enumType, value.ToString(), true);
             }
 
             Type nullableType = Nullable.GetUnderlyingType(inputType);
