@@ -38,7 +38,7 @@ namespace Landalia.MachineConfig.Files.NextGenDriveTech
         {
             if (schemaVersion == "1")
             {
-                return new XElement("Supply", Value);
+                return new XElement("Supply", ConfigFile);
             }
             else
             {
