@@ -107,9 +107,9 @@ namespace Landalia.MachineConfig.Generators {
         }
 
         static void SetFrame(BaseFrameElement frameElement, Frame frame) {
-            frameElement.A = frame.A < 0 ? 360 + (uint)frame.A : (uint)frame.A;
-            frameElement.B = frame.B < 0 ? 360 + (uint)frame.B : (uint)frame.B;
-            frameElement.C = frame.C < 0 ? 360 + (uint)frame.C : (uint)frame.C;
+            frameElement.A = frame.A < 0 ? (uint)(360 + frame.A) : (uint)frame.A;
+            frameElement.B = frame.B < 0 ? (uint)(360 + frame.B) : (uint)frame.B;
+            frameElement.C = frame.C < 0 ? (uint)(360 + frame.C) : (uint)frame.C;
 
             // X, Y and Z are stored as fixed-point integral/decimal pairs rather than as doubles.
             frameElement.X = frameElement.CreateX();
@@ -130,14 +130,19 @@ namespace Landalia.MachineConfig.Generators {
             fixe64Element.Integral = int.Parse(numbers[0]);
             // Trailing zeros are trimmed so DecimalDigits counts only the digits that carry the
             // fraction.
-            var d = numbers[1].TrimEnd('0');
+            var d = numbers[1];
+            var maxDigits = int.MaxValue.ToString(CultureInfo.InvariantCulture).Length - 1;
+            if (d.Length > maxDigits) {
+                d = d.Substring(0, maxDigits);
+            }
+            d = d.TrimEnd('0');
             // A whole number such as 3.0 gives Decimal 0 with 0 digits.
             if (d.Length == 0) {
                 fixe64Element.Decimal = 0;
                 fixe64Element.DecimalDigits = 0;
                 return;
             }
-            fixe64Element.Decimal = int.Parse(d);
+            fixe64Element.Decimal = value < 0 ? -int.Parse(d) : int.Parse(d);
             fixe64Element.DecimalDigits = (uint)d.Length;
         }
 
