@@ -32,7 +32,7 @@ namespace Landalia.MachineConfig.Io
         public ZipDirectory(string zipFilePath) 
             // The zip archive is also used to select files to open, therefore we keep the archive open instead of opening the
             // zip archive at each access to this IDirectoryInfo.
-            : this(() => File.Open(zipFilePath, FileMode.Open), zipFilePath)
+            : this(() => File.Open(zipFilePath, FileMode.Open, FileAccess.Read, FileShare.Read), zipFilePath)
         {
         }
 
