@@ -75,9 +75,9 @@ namespace Landalia.MachineConfig
             {
                 var serials = this.GetProductInformation(identifier).Select(i => i.ArticleNumber.Replace("-", string.Empty));
 
-                // This is a prefix pattern, so "12345678_side.png" counts here. GetImage only
-                // accepts the exact base name "12345678.*".
-                return serials.SelectMany(serial => images.GetFiles(serial + "*")).Any();
+                // This accepts only the exact base name "12345678.*", the same pattern GetImage
+                // uses.
+                return serials.SelectMany(serial => images.GetFiles(serial + ".*")).Any();
             }
 
             return false;
