@@ -16,7 +16,7 @@ namespace Landalia.MachineConfig.Tools
         {
             var split = GetSplit(fileName);
             string supplyType = split[0];
-            if (supplyType.StartsWith("KPP") || (supplyType.StartsWith("KSP") && split.Count >= 3))
+            if ((supplyType.StartsWith("KPP") && split.Count >= 2) || (supplyType.StartsWith("KSP") && split.Count >= 3))
             {
                 string ballastPower = split.Count > 2 ? split[2] : split[1];
                 return GetBallastResistor(ballastPower, supplyType);
