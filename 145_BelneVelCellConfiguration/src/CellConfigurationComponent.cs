@@ -389,9 +389,9 @@ namespace BelneVel.CellConfiguration
             var sem = obj as ISemaphore;
             if (sem != null)
             {
-                // Needs an opened editor; view is only set by OpenCellEditor, so before that this
-                // line throws.
-                var cell = this.view.DataContext as CellConfigurationViewModel;
+                // Needs an opened editor; view is only set by OpenCellEditor, so before that no
+                // semaphore is deleted.
+                var cell = this.view?.DataContext as CellConfigurationViewModel;
                 if (cell != null)
                 {
                     var semNode = cell.FindNodeViewModel(sem);
