@@ -111,8 +111,8 @@ namespace BelneVel.CellConfiguration
 
                 foreach (var updateInformation in updateWorkflowData.ControllersToUpdate)
                 {
-                    // Missing device or project info is filled in lazily; a null result is only
-                    // logged and the update still continues with that null.
+                    // Missing device or project info is filled in lazily; a null result is
+                    // logged and this controller's update is skipped.
                     if (updateInformation.DeviceInfo == null)
                     {
                         updateInformation.DeviceInfo =
@@ -120,6 +120,7 @@ namespace BelneVel.CellConfiguration
                         if (updateInformation.DeviceInfo == null)
                         {
                             this.Logger.Info("No DeviceInfo could be created. Finishing update without changes");
+                            continue;
                         }
                     }
 
@@ -130,6 +131,7 @@ namespace BelneVel.CellConfiguration
                         if (updateInformation.ProjectInfo == null)
                         {
                             this.Logger.Info("No Project was selected. Finishing update without changes");
+                            continue;
                         }
                     }
 
