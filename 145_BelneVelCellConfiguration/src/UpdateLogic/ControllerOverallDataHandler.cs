@@ -238,8 +238,9 @@ namespace BelneVel.CellConfiguration.UpdateLogic
                                 // Frames owned by other devices or kinematic nodes are skipped.
                                 // Only passive objects such as workpieces and external tools are
                                 // kept. If the frame has no physical-object ancestor, GetParent
-                                // returns null, and null passes both checks.
-                                if (!(referencedPhysicalObject is IActiveDevice) &&
+                                // returns null, and such a frame is skipped as well.
+                                if (referencedPhysicalObject != null &&
+                                    !(referencedPhysicalObject is IActiveDevice) &&
                                     !(referencedPhysicalObject is IKinematicNode))
                                 {
                                     robotToolOrBaseObjects.Add(new PhysicalObjectRelatedToolOrBase<IFrameReference>(kinematicMachine,
@@ -252,7 +253,8 @@ namespace BelneVel.CellConfiguration.UpdateLogic
                             if (reference.Tcp != null && !IsChildOf(reference.Tcp, kinematicMachine))
                             {
                                 var referencedPhysicalObject = GetParent<IPhysicalObject>(reference.Tcp);
-                                if (!(referencedPhysicalObject is IActiveDevice) &&
+                                if (referencedPhysicalObject != null &&
+                                    !(referencedPhysicalObject is IActiveDevice) &&
                                     !(referencedPhysicalObject is IKinematicNode))
                                 {
                                     robotExternalToolObject.Add(
