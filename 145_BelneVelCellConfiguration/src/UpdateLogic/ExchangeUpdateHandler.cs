@@ -70,12 +70,22 @@ namespace BelneVel.CellConfiguration.UpdateLogic
             var localController = ProjectHandling.GetLocalDeviceController(updateInfo.FileInfo);
             if (progressReporter.Canceled)
             {
+                ProjectHandling.Close();
+                if (DeleteProject)
+                {
+                    ProjectHandling.Delete();
+                }
                 return;
             }
             progressReporter.Progress(50, Resources.CreatingCatalogCopy);
             var catalogController = ProjectHandling.CreateCatalogCopy(localController);
             if (progressReporter.Canceled)
             {
+                ProjectHandling.Close();
+                if (DeleteProject)
+                {
+                    ProjectHandling.Delete();
+                }
                 return;
             }
             progressReporter.Progress(60, Resources.ExchangingController);
