@@ -172,7 +172,7 @@ namespace BelneVel.CellConfiguration.View
                         var newDevice = (replacementNode.Data as DeviceControllerNodeViewModel).DeviceController;
                         // The target must have no base address, an identifier not starting with
                         // "S-", and the same controller type. Otherwise the drag is a plain move.
-                        if (string.IsNullOrEmpty(newDevice.BaseAddress) && !newDevice.Identifier.StartsWith("S-") && currentDevice.ControllerType == newDevice.ControllerType)
+                        if (string.IsNullOrEmpty(newDevice.BaseAddress) && newDevice.Identifier != null && !newDevice.Identifier.StartsWith("S-") && currentDevice.ControllerType == newDevice.ControllerType)
                         {
                             using (var trans = new BelneVel.AtomsServices.OsTrans(this.AtomsServices.ObjectStore, "Link OnlineDeviceController"))
                             {
