@@ -86,10 +86,9 @@ namespace BelneVel.CellConfiguration.View.Layouts
             var kRoboter2 = (IKinematicMachine)n2.DomainObject;
             if (kRoboter2 != null && kRoboter2.IsRobot)
             {
-                // A value other than -1 is used here, so two robots never tie. They are not
-                // ordered by name, and their relative order depends on which side of the
-                // comparison each falls.
-                index2 = -2;
+                // The same value as the first branch, so two robots tie and are then ordered
+                // by name.
+                index2 = -1;
             }
             else if (((IList)activeDevices).Contains(n2.DomainObject))
             {
@@ -100,8 +99,8 @@ namespace BelneVel.CellConfiguration.View.Layouts
                 index2 = 1000;
             }
 
-            // Equal indexes, in practice two devices that are both missing from the list, fall
-            // back to an ordinal name comparison so the order is stable.
+            // Equal indexes, in practice two robots or two devices that are both missing from the
+            // list, fall back to an ordinal name comparison so the order is stable.
             if (index1 == index2)
             {
                 return string.Compare(n1.Name, n2.Name, StringComparison.Ordinal);
