@@ -39,6 +39,7 @@ namespace BelneVel.CellConfiguration.View.Layouts
 
             // Shifts the origin right past the user-placed nodes plus a 40 gap, e.g. origin X 0
             // and bounds width 300 give X 340.
+            var originalOrigin = ArrangementOrigin;
             if(userNodesWithLocation.Count > 0)
             {
                 var totalBounds = Diagram.ComputeBounds(userNodesWithLocation);
@@ -48,6 +49,7 @@ namespace BelneVel.CellConfiguration.View.Layouts
 
             // No links are passed to the base layout; they are routed afterwards instead.
             base.DoLayout(nodeList, new System.Collections.Generic.List<Link>());
+            ArrangementOrigin = originalOrigin;
 
             foreach(var link in linkList)
             {
