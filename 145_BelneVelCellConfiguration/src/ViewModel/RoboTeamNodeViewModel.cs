@@ -15,6 +15,7 @@ namespace BelneVel.CellConfiguration.ViewModel
     {
         private readonly IDomainObjectList<IDeviceController> controllersList;
         private readonly IDomainObjectList<ISemaphore> semaphoresList;
+        private readonly IRobotsNetwork subscribedNetwork;
         private bool groupsVisible;
         private bool isSharedPendantDisabled;
         private bool semaphoresVisible;
@@ -40,7 +41,9 @@ namespace BelneVel.CellConfiguration.ViewModel
 
             semaphoresList.ListChanged += OnSemaphoresChanged;
 
-            RoboTeam.Network.ObjectChanged += OnRobotsNetworkChanged;
+            subscribedNetwork = RoboTeam.Network;
+            if (subscribedNetwork != null)
+                subscribedNetwork.ObjectChanged += OnRobotsNetworkChanged;
             controllersList.ListChanged += OnControllersListChanged;
         }
 
@@ -150,9 +153,9 @@ namespace BelneVel.CellConfiguration.ViewModel
 
                 semaphoresList.ListChanged -= OnSemaphoresChanged;
 
-                // Network may be null by now; the check avoids a null dereference on unsubscribe.
-                if (RoboTeam.Network != null)
-                    RoboTeam.Network.ObjectChanged -= OnRobotsNetworkChanged;
+                // The network subscribed to at construction may be null; the check avoids a null dereference on unsubscribe.
+                if (subscribedNetwork != null)
+                    subscribedNetwork.ObjectChanged -= OnRobotsNetworkChanged;
 
                 controllersList.ListChanged -= OnControllersListChanged;
             }
