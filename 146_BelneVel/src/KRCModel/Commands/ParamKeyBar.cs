@@ -345,7 +345,17 @@ namespace BelneVel.KRCModel.Commands
         {
             return Name.ToUpper().GetHashCode()
                     ^ Module.ToUpper().GetHashCode()
-                    ^ paramKeyButtons.GetHashCode();
+                    ^ ButtonsHashCode();
+        }
+
+        private int ButtonsHashCode()
+        {
+            var hash = 0;
+            if (paramKeyButtons == null)
+                return hash;
+            foreach (var button in paramKeyButtons)
+                hash = unchecked(hash * 31 + (button == null ? 0 : button.GetHashCode()));
+            return hash;
         }
     }
 }
