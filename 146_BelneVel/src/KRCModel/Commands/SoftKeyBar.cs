@@ -126,11 +126,11 @@ namespace BelneVel.KRCModel.Commands
         public object Clone()
         {
             if (command != null)
-                return new SoftKeyButton(ButtonText, command.ProcID, command.ParamList, command.PlugInName, UserMode);
+                return new SoftKeyButton(ButtonText, command.ProcID, command.ParamList, command.PlugInName, UserMode) { RightsString = RightsString };
 
             // Fallback for a missing command: procedure -1 with an empty parameter and module
             // name.
-            return new SoftKeyButton(ButtonText, -1, string.Empty, string.Empty, UserMode);
+            return new SoftKeyButton(ButtonText, -1, string.Empty, string.Empty, UserMode) { RightsString = RightsString };
         }
 
         #endregion
@@ -188,7 +188,7 @@ namespace BelneVel.KRCModel.Commands
                 softKeyButtons = new SoftKeyButton[other.softKeyButtons.Length];
                 for (var i = 0; i < other.Buttons.Length; i++)
                 {
-                    softKeyButtons[i] = (SoftKeyButton)other.softKeyButtons[i].Clone();
+                    softKeyButtons[i] = other.softKeyButtons[i] == null ? null : (SoftKeyButton)other.softKeyButtons[i].Clone();
                 }
             }
             else
@@ -244,12 +244,12 @@ namespace BelneVel.KRCModel.Commands
             // Bar name and module compare case-insensitively.
             if (Name == null && other.Name != null || (Name != null && other.Name == null))
                 return false;
-            if (Name.ToUpper() != other.Name.ToUpper())
+            if (Name != null && Name.ToUpper() != other.Name.ToUpper())
                 return false;
 
             if (Module == null && other.Module != null || (Module != null && other.Module == null))
                 return false;
-            if (Module.ToUpper() != other.Module.ToUpper())
+            if (Module != null && Module.ToUpper() != other.Module.ToUpper())
                 return false;
 
             // Arrays identisch?
@@ -286,9 +286,9 @@ namespace BelneVel.KRCModel.Commands
 
         public override int GetHashCode()
         {
-            return Name.ToUpper().GetHashCode()
-                    ^ Module.ToUpper().GetHashCode()
-                    ^ Buttons.GetHashCode();
+            return (Name == null ? 0 : Name.ToUpper().GetHashCode())
+                    ^ (Module == null ? 0 : Module.ToUpper().GetHashCode())
+                    ^ (Buttons == null ? 0 : Buttons.Length.GetHashCode());
         }
 
         /// <summary>
