@@ -95,9 +95,8 @@ namespace BelneVel.KRCModel.CrossKrc
                 // other array type arrives.
                 String[] vals = (String[]) varVals;
 
-                // The string array is used directly as object[] through array covariance, so
-                // Results[0] holds the first value, not the array.
-                object[] results = vals;
+                // The string array is wrapped in an object[], so Results[0] holds the whole array.
+                object[] results = new object[] {vals};
 
                 SetCompleted(results);
             }
@@ -381,8 +380,7 @@ namespace BelneVel.KRCModel.CrossKrc
         {
             KrcVariableAsyncResult.CheckEndCommand(KrcVariableAsyncResult.Commands.ShowMultiVar, asyncResult);
 
-            // Results[0] is the first value, not the whole array, because OnShowMultiVar stored
-            // the array itself as Results. This cast fails at runtime.
+            // Results[0] is the whole array, because OnShowMultiVar wrapped it in Results.
             return (string[]) ((KrcVariableAsyncResult) asyncResult).Results[0];
         }
 
