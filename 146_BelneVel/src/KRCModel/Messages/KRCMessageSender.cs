@@ -138,7 +138,7 @@ namespace BelneVel.KRCModel.Messages
                 }
                 if (message.tkMsg.nMessageHandle != 0)
                 {
-                    if (message.Type != MessageData.MessageTypes.Event || message.Type != MessageData.MessageTypes.Info)
+                    if (message.Type != MessageData.MessageTypes.Event && message.Type != MessageData.MessageTypes.Info)
                         sendMessageTable.Add(message.tkMsg.nMessageHandle, message);
                 }
             }
