@@ -38,9 +38,9 @@ namespace BelneVel.KRCModel.Messages
 			// Wait and Dialog both go to the single dialog event.
 			if((typeFilter & (MessageData.MessageTypes.Wait | MessageData.MessageTypes.Dialog)) != 0)
 				consumer.AddDialog += messageHandler;
-			// Because & binds tighter than |, this condition is always true, so every handler also
-			// gets SubMessage.
-			if( (typeFilter & MessageData.MessageTypes.Info | MessageData.MessageTypes.Event | MessageData.MessageTypes.State| MessageData.MessageTypes.Quitt) != 0)
+			// Handlers for Info, Event, State or Quitt messages also
+			// get SubMessage.
+			if( (typeFilter & (MessageData.MessageTypes.Info | MessageData.MessageTypes.Event | MessageData.MessageTypes.State| MessageData.MessageTypes.Quitt)) != 0)
 				consumer.SubMessage += messageHandler;
 			consumer.InitMessagesAdvise(getBuffer);
 		}
