@@ -121,12 +121,13 @@ namespace BelneVel.KRCModel.Persistence
 		}
 
 		/// <summary>
-		/// The writer is opened before the try, so a failure to open the file propagates while
-		/// serialization errors are only traced; a failed write can leave a truncated file behind.
+		/// The object is serialized into memory first and the file is written only on success, so a
+		/// failure to write the file propagates while serialization errors are only traced.
 		/// </summary>
 		private void SerializeToFile(string name, object o)
 		{
-			using (TextWriter s = new StreamWriter(name))
+			MemoryStream buffer = new MemoryStream();
+			using (TextWriter s = new StreamWriter(buffer))
 			{
 				try
 				{
@@ -142,8 +143,10 @@ namespace BelneVel.KRCModel.Persistence
 					sb.Append(e.ToString());
 
 					Trace.TraceError(sb.ToString());
+					return;
 				}
 			}
+			File.WriteAllBytes(name, buffer.ToArray());
 		}
 	}
 }
