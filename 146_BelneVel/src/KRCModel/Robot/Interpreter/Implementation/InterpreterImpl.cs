@@ -574,7 +574,7 @@ namespace BelneVel.KRCModel.Robot.Interpreter.Implementation
 
             if (disposing)
             {
-                foreach (var obj in usedVariables.OfType<IDisposable>())
+                foreach (var obj in usedVariables.Values.OfType<IDisposable>())
                 {
                     obj.Dispose();
                 }
@@ -841,6 +841,10 @@ namespace BelneVel.KRCModel.Robot.Interpreter.Implementation
             // complete information. If no program info is readable, those fields stay as the
             // parser left them.
             currentMovementInfo = ProIPConverter.ParseProIp(vi.RawValue.ToString());
+            if (currentMovementInfo == null)
+            {
+                return;
+            }
 
             if (currentProgramInformation == null)
             {
@@ -964,8 +968,12 @@ namespace BelneVel.KRCModel.Robot.Interpreter.Implementation
             if (!subscribedProIPChanged)
             {
                 var variableInfo = GetProIPVariable();
-                // Assumes the variable exists. Callers check GetProIPVariable for null before
-                // calling this.
+                // Types without an IP variable have nothing to observe here.
+                if (variableInfo == null)
+                {
+                    return;
+                }
+
                 variableInfo.Changed += OnProIPChanged;
                 subscribedProIPChanged = true;
             }
