@@ -135,15 +135,21 @@ namespace BelneVel.KRCModel.Robot.Movement
 		public void LinRel(E6Axis position)
 		{
 			EndMovement(cancel: true);
+			var target = AbsoluteTarget(new Position(position));
 			KrcMotionCommands.LinRel(position.ToString());
-            BeginMovement(position);
+			CurrentPosition = target;
+			CommandCaller = position;
+			BeginMovement();
 		}
 
 		public void LinRel(Frame position)
 		{
 			EndMovement(cancel: true);
+			var target = AbsoluteTarget(new Position(position));
 			KrcMotionCommands.LinRel(position.ToString());
-            BeginMovement(position);
+			CurrentPosition = target;
+			CommandCaller = position;
+			BeginMovement();
 		}
 
 		public void LinRel(string position)
@@ -154,9 +160,12 @@ namespace BelneVel.KRCModel.Robot.Movement
 		public void LinRel(string position, bool skipCheckForStatusTurn)
 		{
 			EndMovement(cancel: true);
+			var target = AbsoluteTarget(new Position(position));
 			KrcMotionCommands.LinRel(position);
 			skipSTCheck = skipCheckForStatusTurn;
-			BeginMovement(position);
+			CurrentPosition = target;
+			CommandCaller = position;
+			BeginMovement();
 		}
 
 		public void Ptp(E6Axis position)
@@ -189,15 +198,21 @@ namespace BelneVel.KRCModel.Robot.Movement
 		public void PtpRel(E6Axis position)
 		{
 			EndMovement(cancel: true);
+			var target = AbsoluteTarget(new Position(position));
 			KrcMotionCommands.PtpRel(position.ToString());
-			BeginMovement(position);
+			CurrentPosition = target;
+			CommandCaller = position;
+			BeginMovement();
 		}
 		
 		public void PtpRel(Frame position)
 		{
 			EndMovement(cancel: true);
+			var target = AbsoluteTarget(new Position(position));
 			KrcMotionCommands.PtpRel(position.ToString());
-			BeginMovement(position);
+			CurrentPosition = target;
+			CommandCaller = position;
+			BeginMovement();
 		}
 		
 		public void PtpRel(string position)
@@ -208,9 +223,12 @@ namespace BelneVel.KRCModel.Robot.Movement
 		public void PtpRel(string position, bool skipCheckForStatusTurn)
 		{
 			EndMovement(cancel: true);
+			var target = AbsoluteTarget(new Position(position));
 			KrcMotionCommands.PtpRel(position);
 			skipSTCheck = skipCheckForStatusTurn;
-			BeginMovement(position);
+			CurrentPosition = target;
+			CommandCaller = position;
+			BeginMovement();
 		}
 
 		protected override void Dispose(bool disposing)
@@ -267,6 +285,24 @@ namespace BelneVel.KRCModel.Robot.Movement
 		private void BeginMovement()
 		{
 			StartProStartSetInfo();
+		}
+
+		private Position AbsoluteTarget(Position offset)
+		{
+			if (offset.PositionType == PositionType.Unknown)
+			{
+				return offset;
+			}
+
+			var target = new Position(KRCVariableProxy.Instance.ShowVar(offset.PositionType == PositionType.AxisCoords ? "$AXIS_ACT" : "$POS_ACT"));
+			foreach (var pair in offset.Coordinates)
+			{
+				if (target.Coordinates.ContainsKey(pair.Key))
+				{
+					target.Coordinates[pair.Key] += pair.Value;
+				}
+			}
+			return target;
 		}
 
 		private bool ConvertToBoolean(string value)
