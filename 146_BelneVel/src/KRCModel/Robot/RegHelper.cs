@@ -27,7 +27,7 @@ namespace BelneVel.KRCModel.Robot {
 		}
 
 		public static object GetRobotData(string name) {
-			RegistryKey robotDataNode = RegHelper.RobotDataNode;
+			RegistryKey robotDataNode = Registry.LocalMachine.OpenSubKey("SOFTWARE\\BelneVel GmbH\\RobotData", false);
 			if (robotDataNode != null) {
 				return robotDataNode.GetValue(name);
 			}
@@ -35,7 +35,7 @@ namespace BelneVel.KRCModel.Robot {
 		}
 
 		public static object GetVersionData(string name) {
-			RegistryKey versionDataNode = Registry.LocalMachine.OpenSubKey("SOFTWARE\\BelneVel GmbH\\Version", true);
+			RegistryKey versionDataNode = Registry.LocalMachine.OpenSubKey("SOFTWARE\\BelneVel GmbH\\Version", false);
 			if (versionDataNode != null) {
 				return versionDataNode.GetValue(name);
 			}
