@@ -155,6 +155,7 @@ namespace BelneVel.KRCModel.Robot {
 			if ((this.OldName != strName) && (this.robotNameChangedEvent != null)) {
 				this.robotNameChangedEvent(this, new RobotNameChangedEventArgs(this.OldName, strName));
 			}
+			this.OldName = strName;
 		}
 
 		/// <summary>
