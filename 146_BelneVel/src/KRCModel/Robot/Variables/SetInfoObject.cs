@@ -71,7 +71,7 @@ namespace BelneVel.KRCModel.Robot.Variables {
 			// State becomes Error even without subscribers. LastValue keeps the last successful
 			// value.
 			this.State = SetInfoState.Error;
-			if (this.SetInfoAnswer != null) {
+			if (this.SetInfoError != null) {
 				try {
 					SetInfoAnswerArgs args = new SetInfoAnswerArgs(kex, this.VariableName);
 					SyncronizeCallback.Invoke(this.Owner, this.SetInfoError, args);
