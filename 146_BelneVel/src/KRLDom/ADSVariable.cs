@@ -39,9 +39,9 @@ namespace BelneVel.KRLDom
 
 		public override string ToADSString()
 		{
-			// Relies on the value's ToString, so the layout follows the multi-line form and a null
+			// Uses the value's ToADSString, so the layout follows the KRL form and a null
 			// value yields just the name and a space.
-			return _name + " " + _value;
+			return _name + " " + (_value != null ? _value.ToADSString() : null);
 		}
 
 		public override string ToString()
