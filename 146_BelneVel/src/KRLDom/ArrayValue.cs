@@ -198,7 +198,7 @@ namespace BelneVel.KRLDom
 			StringBuilder result = new StringBuilder();
 			foreach (ADSValue o in InnerList)
 			{
-				result.Append(o.ToString());
+				result.Append(o.ToADSString());
 				result.Append(" ");
 			}
 			return result.ToString();
