@@ -398,6 +398,7 @@ namespace BelneVel.KrcFileLib.Code.KRLDOM
 		/// </summary>
 		public KRLMethodInvokeExpression()
 		{
+			this.parameters = new KRLExpressionCollection(new KRLExpression[0]);
 		}
 
 		/// <summary>
@@ -454,8 +455,7 @@ namespace BelneVel.KrcFileLib.Code.KRLDOM
 		/// </summary>
 		public KRLExpressionCollection Parameters
 		{
-			// Null when built with the parameterless constructor, so callers iterating it must
-			// check first.
+			// Empty when built with the parameterless constructor.
 			get
 			{
 				return this.parameters;
