@@ -71,8 +71,14 @@ namespace BelneVel.KrcFileLib
         ~KRCFileContent()
         {
             // When run by the finalizer, this still closes a handle that was left open, saving
-            // only if saveChanges was set.
-            Dispose(false);
+            // only if saveChanges was set. A failed close has no caller to report to here.
+            try
+            {
+                Dispose(false);
+            }
+            catch (Exception)
+            {
+            }
         }
 
         /// <summary>

@@ -32,9 +32,9 @@ namespace BelneVel.KrcFileLib.Implementation
             }
             catch (COMException COMerror)
             {
-                // The translated exception is built but not thrown here, so Close returns normally
-                // after a COM failure.
-                ComError.Handling((IKSyncError)SyncEdit, COMerror);
+                // The translated exception is thrown here, so the caller sees a COM failure
+                // during Close.
+                throw ComError.Handling((IKSyncError)SyncEdit, COMerror);
             }
         }
 
