@@ -201,17 +201,17 @@ namespace BelneVel.KrcFileLib.Implementation
 			}
 
             /// <summary>
-            /// Names and values are parallel arrays; a values array shorter than names throws here
-            /// on the callback thread.
+            /// Names and values are parallel arrays; a name without a matching value is added with
+            /// a null value.
             /// </summary>
             public void OnUserAttributesList(int nJobId,  object varNames, object varValues)
 			{
-				string[] names = (string[]) varNames;
-				string[] values = (string[]) varValues;
+				string[] names = (string[]) varNames ?? new string[0];
+				string[] values = (string[]) varValues ?? new string[0];
 			    var attributes = new NameValueCollection(names.Length);
 				for(int i =0; i < names.Length; i++)
 				{
-					attributes.Add(names[i], values[i]);
+					attributes.Add(names[i], i < values.Length ? values[i] : null);
 				}
 
 			    SetCompleted(new object[]{attributes});
