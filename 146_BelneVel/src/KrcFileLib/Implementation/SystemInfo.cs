@@ -36,7 +36,7 @@ namespace BelneVel.KrcFileLib.Implementation
                 {
                     if (key != null)
                     {
-                        path = key.GetValue("InstallationDir").ToString();
+                        path = key.GetValue("InstallationDir", string.Empty).ToString();
                     }
                 }
 
@@ -63,7 +63,7 @@ namespace BelneVel.KrcFileLib.Implementation
                 {
                     if (key != null)
                     {
-                        mirrorPath = key.GetValue("MirrorPath").ToString();
+                        mirrorPath = key.GetValue("MirrorPath", string.Empty).ToString();
                     }
                 }
 
