@@ -46,15 +46,14 @@ namespace BelneVel.KrcFileLib
         public static void Delete(
             string path)
         {
-            // Disk paths are deleted non-recursively, and Directory.Delete throws IOException when
-            // the directory is not empty.
+            // Disk paths are deleted recursively, together with their contents.
             if (SystemInfo.IsKRCPath(path))
             {
                 KRCSyncFileCommands.Delete(path, true);
             }
             else
             {
-                Directory.Delete(path, false);
+                Directory.Delete(path, true);
             }
         }
 
@@ -76,7 +75,7 @@ namespace BelneVel.KrcFileLib
             }
             else
             {
-                Directory.Delete(path, false);
+                Directory.Delete(path, true);
             }
         }
 
@@ -269,9 +268,9 @@ namespace BelneVel.KrcFileLib
                 // convert to expected comparison format
                 if (mode == PathMode.Relative)
                 {
-                    // The full path plus one separator is cut off. For "C:\Data" that is 7 + 1 = 8
+                    // The given path plus one separator is cut off. For "C:\Data" that is 7 + 1 = 8
                     // characters, so "C:\Data\Sub" becomes "Sub".
-                    var absPathLen = Path.GetFullPath(path).Length + 1;
+                    var absPathLen = path.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Length + 1;
                     dirs = dirs.Select(n => n.Remove(0, absPathLen)).ToArray();
                 }
             }
@@ -476,9 +475,9 @@ namespace BelneVel.KrcFileLib
                 // convert to expected comparison format
                 if (mode == PathMode.Relative)
                 {
-                    // The full path plus one separator is cut off, as in GetDirectories.
+                    // The given path plus one separator is cut off, as in GetDirectories.
                     // "C:\Data\a.txt" becomes "a.txt".
-                    var absPathLen = Path.GetFullPath(path).Length + 1;
+                    var absPathLen = path.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Length + 1;
                     files =
                         files.Select(n => n.Remove(0, absPathLen)).ToArray();
                 }
