@@ -170,7 +170,9 @@ namespace BelneVel.KrcFileLib
 
             Directory.CreateDirectory(compileDir);
 
-            return new KRCDirectoryInfo(compileDir);
+            return new KRCDirectoryInfo(isKrcFile
+                ? Path.Combine(krcPath, compileDir.Substring(FullPath.Length).TrimStart('\\', '/'))
+                : compileDir);
         }
 
         /// <summary>
