@@ -516,7 +516,10 @@ namespace BelneVel.KrcFileLib
                 isKrcPath = true;
             }
             else
+            {
                 FullPath = Path.GetFullPath(fileName);
+                isKrcPath = false;
+            }
 
             // The name is taken from FullName, so for KRC paths it comes from the KRC form.
             name = Path.GetFileName(FullName);
