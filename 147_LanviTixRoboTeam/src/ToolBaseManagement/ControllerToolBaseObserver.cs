@@ -145,6 +145,7 @@ namespace LanviTix.RoboTeam.ToolBaseManagement
 
             monitor.Changed -= OnChanged;
             monitor.Dispose();
+            this.monitors.Remove(robotFrame);
         }
     }
 }
