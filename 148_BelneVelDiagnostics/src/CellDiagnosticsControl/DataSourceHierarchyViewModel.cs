@@ -161,9 +161,9 @@ namespace BelneVel.Diagnostics.CellDiagnosticsControl
       protected virtual void FirePropertyChanged(string propertyName)
       {
          PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-         // Deselection is reported too. The tree's handler then makes this node its
-         // SelectedTreeItem in either case.
-         if (propertyName == "IsSelected")
+         // Only selection is reported. The tree's handler then makes this node its
+         // SelectedTreeItem.
+         if (propertyName == "IsSelected" && IsSelected)
          {
             notifySelectionChanged(this);
          }
