@@ -23,6 +23,12 @@ namespace BelneVel.Diagnostics
                     Monitor.PulseAll(lockObject);
             }
             
+            public bool Wait(Func<bool> isReached, int timeoutInMilliseconds)
+            {
+                lock (lockObject)
+                    return isReached() || Monitor.Wait(lockObject, timeoutInMilliseconds);
+            }
+
             public bool Wait(int timeoutInMilliseconds)
             {
                 bool success;
@@ -225,7 +231,7 @@ namespace BelneVel.Diagnostics
             if (taskState == state)
                 return;
 
-            if (!waitForStates[state].Wait(timeoutInMilliseconds))
+            if (!waitForStates[state].Wait(() => taskState == state, timeoutInMilliseconds))
                 throw new TimeoutException("The task " + GetType().FullName + " has not reached the state " + state.ToString() + " within " + timeoutInMilliseconds + " milliseconds. This may either be the result of a too short timeout span, or of a dead-lock.");
         }
 
