@@ -217,6 +217,7 @@ namespace BelneVel.Diagnostics
             }
 
             this.VariableDictionary = dictionary;
+            this.ComputeColor();
         }
     }
 }
