@@ -42,7 +42,7 @@ namespace Syritia.Text.Internal.Text
                 this.piEnabled = context.GetType().GetProperty(this.enabledProperty);
             }
             var condition = false;
-            if (this.piEnabled is not null)
+            if (this.piEnabled is not null && context is not null)
             {
                 // The property must return bool, or this cast throws.
                 condition = (bool) this.piEnabled.GetValue(context, Array.Empty<object>());
