@@ -14,6 +14,7 @@ namespace Syritia.Internal.Text
         private Graphics graphics;
         private IntPtr hdc;
         private IntPtr fontObject;
+        private IntPtr oldFontObject;
         private Dictionary<Color, IntPtr> brushes = new Dictionary<Color, IntPtr>();
 
         public NativeOnlineValueDrawing(Graphics graphics, Font font)
@@ -28,7 +29,7 @@ namespace Syritia.Internal.Text
 
             // ToHfont creates a GDI font this class must delete. It is deleted in Dispose.
             this.fontObject = font.ToHfont();
-            SafeNativeMethods.SelectObject(this.hdc, this.fontObject);
+            this.oldFontObject = SafeNativeMethods.SelectObject(this.hdc, this.fontObject);
         }
 
         ~NativeOnlineValueDrawing()
@@ -48,6 +49,11 @@ namespace Syritia.Internal.Text
         /// </summary>
         protected void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                SafeNativeMethods.SelectObject(this.hdc, this.oldFontObject);
+            }
+
             SafeNativeMethods.DeleteObject(this.fontObject);
             foreach (var pair in this.brushes)
             {
