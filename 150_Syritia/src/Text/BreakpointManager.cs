@@ -103,11 +103,14 @@ namespace Syritia.Text
         /// </summary>
         public void DisableAllBreakpoints()
         {
-            // Each breakpoint's enabled flag is flipped, so breakpoints that were already disabled
-            // become enabled again rather than staying disabled.
+            // Only enabled breakpoints are toggled, so breakpoints that were already disabled
+            // stay disabled.
             foreach ( EditorBreakpoint breakpoint in this.breakpoints )
             {
-                ToggleEnableBreakpoint( breakpoint );
+                if ( breakpoint.Enabled )
+                {
+                    ToggleEnableBreakpoint( breakpoint );
+                }
             }
         }
 
