@@ -70,7 +70,7 @@ namespace Syritia.Text.Text
                             TextDocumentPosition pos = new TextDocumentPosition(item.Uri);
                             // Attribute hits are offset by the element's line with no column
                             // shift.
-                            yield return new SearchResult(item.Context, item.Uri + pos.Offset(lineInfo.LineNumber, 0));
+                            yield return new SearchResult(item.Context, item.Uri + pos.Offset(lineInfo.LineNumber - 1, 0));
                         }
                     }
                     foreach (var childNode in element.Nodes())
@@ -98,6 +98,8 @@ namespace Syritia.Text.Text
         /// </summary>
         private IEnumerable<SearchResult> SearchText(String text, String searchString, SearchOptions searchoptions)
         {
+            if (searchString.Length == 0)
+                yield break;
             String[] textByLines = text.Split('\n');
             Int32 lineNr = 0;
             foreach (var textLine in textByLines)
