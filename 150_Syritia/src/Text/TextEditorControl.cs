@@ -2699,6 +2699,7 @@ namespace Syritia.Text
                 // dispose/destroy subscriptions
                 this.onlineViews.ForEach(temp => temp.Dispose());
                 this.onlineViews.Clear();
+                this.onlineViews = null;
 
                 this.mainOnlineSubscription.Destroy();
                 this.mainOnlineSubscription.Dispose();
@@ -3428,7 +3429,7 @@ namespace Syritia.Text
                 {
                     ContextMenuStrip contextMenuStrip = new ContextMenuStrip();
 
-                    using (ToolStripMenuItem menuItem = new ToolStripMenuItem(Properties.Resources.AddToWatchWindow))
+                    ToolStripMenuItem menuItem = new ToolStripMenuItem(Properties.Resources.AddToWatchWindow);
                     {
                         menuItem.Click += delegate(object s, EventArgs a)
                         {
