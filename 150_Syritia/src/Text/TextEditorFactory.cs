@@ -330,10 +330,13 @@ namespace Syritia.Text
                 // the first-frame subscription in CreateEditor.
                 if (frames.Count == 0)
                 {
-                    // The model entry itself stays in textEditorModels after its handler is
-                    // removed.
+                    // The model entry is removed from textEditorModels together with its
+                    // handler.
                     if (textEditorModels.ContainsKey(document))
+                    {
                         textEditorModels[document].TextChanged -= new EventHandler<EventArgs>(model_TextChanged);
+                        textEditorModels.Remove(document);
+                    }
 
                     document.UpdateData -= new EventHandler<DocumentDataEventArgs>(document2_UpdateData);
                     editorFrames.Remove(document);
