@@ -56,7 +56,7 @@ namespace Syritia.Text
 
 				var currentIndex = textLine.IndexOf( searchText, 0 );
 
-				while( currentIndex != -1 )
+				while( currentIndex != -1 && searchText.Length > 0 )
 				{
 					yield return new SearchResult(
 						textLine,
