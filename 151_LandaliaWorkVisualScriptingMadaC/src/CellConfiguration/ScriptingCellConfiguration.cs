@@ -353,6 +353,11 @@ namespace Landalia.WorkVisual.Scripting.MadaConfiguration.CellConfiguration
             // The list is built with ToList before the loop, so yielding does not keep the
             // controller's query open while the caller runs. Only kinematic machines on the
             // master's own controller are checked.
+            if (motionMaster.Controller == null)
+            {
+                yield break;
+            }
+
             var motionSlaves = motionMaster.Controller.GetKinematicMachines().Where(m => m.GetParentKinematic() == motionMaster).ToList();
             foreach (var motionSlave in motionSlaves)
             {
