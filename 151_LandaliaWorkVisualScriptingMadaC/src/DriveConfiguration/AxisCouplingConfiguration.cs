@@ -184,10 +184,12 @@ namespace Landalia.WorkVisual.Scripting.MadaConfiguration.DriveConfiguration
             }
             
             Logger.Debug($"Disable coupling coupling groups: '{string.Join(", ", couplingGroupsList)}'");
-            // Unlike EnableCoupling, no Update follows here, so cached nodes are not refreshed
+            // As in EnableCoupling, Update follows here, so cached nodes are refreshed
             // after disabling.
             DriveModel.DisableCoupling(
                 couplingGroupsList.Select(x => x.GetOriginalObject() as NodeViewModel).ToList());
+
+            Update();
         }
 
         public void DisableCoupling(IScriptingDriveConfigurationDriveUnit couplingGroup)
