@@ -74,9 +74,9 @@ namespace Landalia.WorkVisual.Scripting.MadaConfiguration.DriveConfiguration
             this.DriveModel.Connect(source, sourcePort, destination, destinationPort);
             this.Update();
 
-            // The lookup asks for a position link, not a force link, between the drive unit and
+            // The lookup asks for a force link between the drive unit and
             // the converter.
-            return this.GetLink(driveUnit.Name, sensorDigitalConverter.Name, LinkType.PositionLink);
+            return this.GetLink(driveUnit.Name, sensorDigitalConverter.Name, LinkType.ForceLink);
         }
 
         /// <inheritdoc/>
