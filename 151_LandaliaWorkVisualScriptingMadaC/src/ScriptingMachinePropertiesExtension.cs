@@ -50,9 +50,9 @@ namespace Landalia.WorkVisual.Scripting.MadaConfiguration
 
         public static ScriptingFrame GetFrameBetweenFirstAxisAndSecondAxis(this IScriptingMachine machine)
         {
-            // ElementAtOrDefault(2) takes the node at index 2, which is the third entry in the
-            // list; fewer than three nodes gives null and the exception below.
-            var secondNode = machine.GetOriginalObject<IKinematicMachine>().KinematicNodes.ElementAtOrDefault(2);
+            // ElementAtOrDefault(1) takes the node at index 1, which is the second entry in the
+            // list; fewer than two nodes gives null and the exception below.
+            var secondNode = machine.GetOriginalObject<IKinematicMachine>().KinematicNodes.ElementAtOrDefault(1);
             var firstOffset = secondNode?.GeometricStates?.FirstOrDefault();
             if (firstOffset == null)
                 throw new ScriptException("Could not find geometric state of second axis");
@@ -110,8 +110,8 @@ namespace Landalia.WorkVisual.Scripting.MadaConfiguration
 
         public static bool GetTransformationEnabled(this IScriptingMachine machine)
         {
-            // The value returned is TrafoDisabled as it stands, with no negation.
-            return GetParameters<IKinematicMachineParametersKrc>(machine).TrafoDisabled.Value;
+            // The value returned is the negation of TrafoDisabled.
+            return !GetParameters<IKinematicMachineParametersKrc>(machine).TrafoDisabled.Value;
         }
 
         public static int GetWarmupCurrLimit(this IScriptingRobot machine)
@@ -167,9 +167,9 @@ namespace Landalia.WorkVisual.Scripting.MadaConfiguration
 
         public static void SetFrameBetweenFirstAxisAndSecondAxis(this IScriptingMachine machine, ScriptingFrame frame)
         {
-            // Reads the node at index 2, matching GetFrameBetweenFirstAxisAndSecondAxis, so a get
+            // Reads the node at index 1, matching GetFrameBetweenFirstAxisAndSecondAxis, so a get
             // and a set reach the same state.
-            var secondNode = machine.GetOriginalObject<IKinematicMachine>().KinematicNodes.ElementAtOrDefault(2);
+            var secondNode = machine.GetOriginalObject<IKinematicMachine>().KinematicNodes.ElementAtOrDefault(1);
             var firstOffset = secondNode?.GeometricStates?.FirstOrDefault();
             if (firstOffset == null)
                 throw new ScriptException("Could not find geometric state of second axis");
@@ -203,10 +203,10 @@ namespace Landalia.WorkVisual.Scripting.MadaConfiguration
 
         public static void SetTransformationEnabled(this IScriptingMachine machine, bool value)
         {
-            // Writes the passed value directly into TrafoDisabled, mirroring the getter.
+            // Writes the negated value into TrafoDisabled, mirroring the getter.
             var property = GetParameters<IKinematicMachineParametersKrc>(machine).TrafoDisabled;
             EnsureWritable(property);
-            property.Value = value;
+            property.Value = !value;
         }
 
         public static void SetWarmupCurrLimit(this IScriptingRobot machine, int value)
