@@ -72,7 +72,7 @@ namespace Landalia.Trace.Core.FileReader
                     channelCount--;
                 }
 
-                var inFile = new BinaryReader(new FileStream(i16file, FileMode.Open));
+                var inFile = new BinaryReader(new FileStream(i16file, FileMode.Open, FileAccess.Read));
                 var len = inFile.BaseStream.Length;
                 // Example: 3 stored channels of 2 bytes each and a 600-byte file give 100 rows.
                 var rowCount = (int) (len/(2*channelCount));
@@ -150,7 +150,7 @@ namespace Landalia.Trace.Core.FileReader
                     channelCount--;
                 }
 
-                var inFile = new BinaryReader(new FileStream(binFile, FileMode.Open));
+                var inFile = new BinaryReader(new FileStream(binFile, FileMode.Open, FileAccess.Read));
                 var len = inFile.BaseStream.Length;
                 var rowCount = (int) (len/(size*channelCount));
                 var colDim = channelCount;
