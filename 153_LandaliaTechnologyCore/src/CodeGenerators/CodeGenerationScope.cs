@@ -254,12 +254,13 @@ namespace Landalia.TechnologyCore.CodeGenerators
             // Children still open at this point are dropped from the list without being closed,
             // and their text is not part of finalCode.
             this.Children.Clear();
-            // ScopeClosed bubbles up and removes this scope from its parent's Children. After that
-            // its text is appended to the parent, so the parent must still be open.
-            this.RaiseScopeClosed(this);
+            // This scope is removed from its parent's Children and its text is appended to the
+            // parent, so the parent must still be open. After that ScopeClosed bubbles up.
+            this.parent?.Children.Remove(this);
 
             // The child has been closed, write its code to the parent buffer.
             this.parent?.Append(this.finalCode);
+            this.RaiseScopeClosed(this);
 
             return this.finalCode;
         }
@@ -393,6 +394,7 @@ namespace Landalia.TechnologyCore.CodeGenerators
             childScope.ScopeOpened -= this.OnChildScopeOpened;
             childScope.ScopeClosing -= this.OnChildScopeClosing;
             childScope.ScopeClosed -= this.OnChildScopeClosed;
+            this.Children.Remove(childScope);
 
             // With parent cleared, a later Close of the child appends nothing to this scope.
             childScope.parent = null;
