@@ -100,10 +100,10 @@ namespace Landalia.TechnologyCore.CodeGenerators
         /// <exception cref="MissingParametersException">One or more pins of the model are not assigned in the model reference.</exception>
         protected void ValidateParameters(IDictionary<string, ICommandParameter> parameters)
         {
-            // The required names are taken from the parameters being validated. They are compared
+            // The required names are taken from the parameters of this generator. They are compared
             // by exact string through HashSet's default comparer.
             HashSet<string> requiredParameters = new HashSet<string>(
-                from p in parameters.Values
+                from p in this.ParameterDictionary.Values
                 where p.IsRequired()
                 select p.Name);
 
