@@ -119,9 +119,8 @@ namespace Landalia.TechnologyCore.CodeGenerators
             // An existing value is kept, so a stored time survives later regenerations.
             if (timeStampParam.Value == null)
             {
-                // "hh" is the 12-hour clock with no AM/PM marker, so 14:05 and 02:05 both give
-                // "02:05".
-                timeStampParam.Value = DateTime.Now.ToString("dd.MM.yy hh:mm");
+                // "HH" is the 24-hour clock, so 14:05 and 02:05 give "14:05" and "02:05".
+                timeStampParam.Value = DateTime.Now.ToString("dd.MM.yy HH:mm");
             }
         }
 
