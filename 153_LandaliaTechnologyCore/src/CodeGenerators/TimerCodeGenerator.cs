@@ -51,6 +51,16 @@ namespace Landalia.TechnologyCore.CodeGenerators
             return base.GenerateCode();
         }
 
+        private ICodeGeneratorResult GenerateCodeWithTimerOnly(ICodeGeneratorEnvironment environment)
+        {
+            var blendingStop = GetTimerBlending() && GetTimerAction().Equals("#TimerStop");
+            if (GetTimerBlending() && !GetTimerOnResetFlag() && !GetTimerAction().Equals("#Timeout") || blendingStop)
+            {
+                return GeneratePlainBlendingCode();
+            }
+            return base.GenerateCode(environment);
+        }
+
         public override ICodeGeneratorResult GenerateCode(ICodeGeneratorEnvironment environment)
         {
             // With TimerWithActionTimer, blending always yields the single plain line.
@@ -62,7 +72,7 @@ namespace Landalia.TechnologyCore.CodeGenerators
                 }
                 return base.GenerateCode(environment);
             }
-            return GenerateCodeWithTimerOnly();
+            return GenerateCodeWithTimerOnly(environment);
         }
 
         public override ICodeGeneratorResult GenerateCode()
