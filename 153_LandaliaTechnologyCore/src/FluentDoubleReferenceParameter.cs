@@ -186,10 +186,10 @@ namespace Landalia.TechnologyCore
 		public FluentDoubleReferenceParameter WithSetter(
 			Action<ICommandParameter, double?> setter)
 		{
-			// This overload casts to non-nullable double, unlike the generic setter. A null
-			// proposed value throws here instead of reaching the setter.
+			// This overload casts to nullable double, like the generic setter. A null
+			// proposed value reaches the setter as null.
 			this.Parameter.Setter = (parameter, value) =>
-				setter(parameter, (double)value);
+				setter(parameter, (double?)value);
 
 			return this;
 		}
