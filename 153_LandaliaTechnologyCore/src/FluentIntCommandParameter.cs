@@ -48,7 +48,7 @@ namespace Landalia.TechnologyCore
 		public new FluentIntCommandParameter WithAllowedValues(
 			[NotNull] params int[] allowedValues)
 		{
-			base.WithAllowedValues(allowedValues);
+			base.WithAllowedValues(Array.ConvertAll<int, object>(allowedValues, v => v));
 			return this;
 		}
 
@@ -128,13 +128,13 @@ namespace Landalia.TechnologyCore
 		}
 
 		/// <summary>
-		/// Takes a double even though this is the Int32 builder, and boxes it, so the stored value
-		/// is a double rather than an int. Passing an int argument also lands here through implicit
-		/// conversion.
+		/// Takes a double even though this is the Int32 builder, and converts it to an int before
+		/// boxing, so the stored value is an int. Passing an int argument also lands here through
+		/// implicit conversion.
 		/// </summary>
 		public FluentIntCommandParameter WithValue(double value)
 		{
-			this.WithValue((object)value);
+			this.WithValue((object)Convert.ToInt32(value));
 			return this;
 		}
 
