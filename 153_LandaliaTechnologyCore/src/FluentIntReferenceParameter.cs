@@ -155,10 +155,10 @@ namespace Landalia.TechnologyCore
 		public FluentIntReferenceParameter WithSetter(
 			Action<ICommandParameter, int?> setter)
 		{
-			// Casting to non-nullable int means a null proposal throws before the setter runs,
-			// even though the setter accepts int?.
+			// Casting to int? lets a null proposal pass through to the setter, which accepts
+			// int?.
 			this.Parameter.Setter = (parameter, value) =>
-				setter(parameter, (int)value);
+				setter(parameter, (int?)value);
 
 			return this;
 		}
@@ -176,7 +176,7 @@ namespace Landalia.TechnologyCore
 			Action<T, int?> setter)
 			where T : IKrlStruct
 		{
-			// The nullable cast here lets null pass through to the struct setter, unlike the
+			// The nullable cast here lets null pass through to the struct setter, as in the
 			// non-generic overload.
 			this.Parameter.Setter = (parameter, value) =>
 				setter(parameter.GetValue<T>(), (int?)value);
