@@ -16,14 +16,14 @@ namespace Landalia.TechnologyCore.InlineForms
         private double targetPositionVelocity;
 
         /// <summary>
-        /// Parameters are built for the default hop version even when a configuration is passed,
-        /// while code generation follows the configuration's HopVersion.
+        /// Parameters are built for the default hop version; when a configuration is passed they
+        /// follow the configuration's HopVersion, as code generation does.
         /// </summary>
         public HopInlineForm(ITechnology technology) : this(technology, ParameterBuilder.ForHopMovement(TpBasisConfiguration.Default.HopVersion).AddHopImages(), TpBasisConfiguration.Default)
         {
         }
 
-        public HopInlineForm(ITechnology technology, ITpBasisConfiguration configuration) : this(technology, ParameterBuilder.ForHopMovement(TpBasisConfiguration.Default.HopVersion).AddHopImages(), configuration)
+        public HopInlineForm(ITechnology technology, ITpBasisConfiguration configuration) : this(technology, ParameterBuilder.ForHopMovement(configuration.HopVersion).AddHopImages(), configuration)
         {
         }
 
