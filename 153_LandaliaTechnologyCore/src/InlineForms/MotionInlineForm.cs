@@ -128,9 +128,9 @@ namespace Landalia.TechnologyCore.InlineForms
             var groupDisplayParameter = GetParameter("MotionSync")?.GetGroupDisplayBehaviour();
             if (groupDisplayParameter != null)
             {
-                // When motion sync is available the group is shown without folding; otherwise it
-                // is folded.
-                groupDisplayParameter.DisplayMode = Configuration.MotionSyncAvailable ? DisplayModes.NoDisplay : DisplayModes.Fold;
+                // When motion sync is available the group is shown folded; otherwise it
+                // is hidden.
+                groupDisplayParameter.DisplayMode = Configuration.MotionSyncAvailable ? DisplayModes.Fold : DisplayModes.Hidden;
             }
         }
         
