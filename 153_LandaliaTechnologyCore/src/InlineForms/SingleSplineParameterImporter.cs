@@ -399,7 +399,7 @@ namespace Landalia.TechnologyCore.InlineForms {
 
         private void ImportMovementDataInternal(SplineInfo splineInfo) {
             string movementDataName = ComputeMovementDataVariableName();
-            if (string.IsNullOrWhiteSpace(movementDataName)) {
+            if (string.IsNullOrWhiteSpace(movementDataName) || splineInfo.Movement == null) {
                 //can happen when the element is incomplete
                 return;
             }
