@@ -45,6 +45,7 @@ namespace Landalia.TechnologyCore.InlineForms
       nameof(MovementDataName),
       nameof(CollisionDetectionFieldEnabled),
       nameof(CollisionDetectionSetNumber),
+      nameof(OriType),
       "PathVelocity",
         "SplineLogicName",
 				"ConstantVelocity",
