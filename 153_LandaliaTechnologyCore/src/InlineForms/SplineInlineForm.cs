@@ -95,6 +95,7 @@ namespace Landalia.TechnologyCore.InlineForms
                        GetMotionSync() +
                        GetTool() +
                        GetBase() +
+                       GetCollisionDetection() +
                        GetSplineLogicName();
             }
         }
@@ -198,6 +199,7 @@ namespace Landalia.TechnologyCore.InlineForms
             // Blending is decided by the block when the form sits inside one, so the choice is
             // hidden there.
             SetIsVisible(blendingTypeParameter.Name, !InsideBlock);
+            rebuildCodeGenerator = true;
         }
 
         #endregion
