@@ -44,7 +44,8 @@ namespace Landalia.TechnologyCore.InlineForms
             "PulseTime",
             "IoTriggerType",
             "IoPath",
-            "IoDelay"
+            "IoDelay",
+            "Pulse"
         )]
         public override string DisplayText
         {
