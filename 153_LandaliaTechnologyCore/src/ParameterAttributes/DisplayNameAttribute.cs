@@ -17,9 +17,8 @@ namespace Landalia.TechnologyCore.ParameterAttributes
         {
             // A null resolver is rejected here, although the NameResolver setter itself accepts
             // null later.
-            NameResolver = nameResolver ?? throw new ArgumentNullException(nameof(nameResolver));
-            // The subscription stays on the first resolver only, so a resolver assigned through
-            // NameResolver later does not forward its name changes.
+            this.nameResolver = nameResolver ?? throw new ArgumentNullException(nameof(nameResolver));
+            // The NameResolver setter moves this subscription to any resolver assigned later.
             NameResolver.DisplayNameChanged += OnDisplayNameChanged;
         }
 
@@ -47,7 +46,17 @@ namespace Landalia.TechnologyCore.ParameterAttributes
                 }
 
                 // DisplayName depends on the resolver, yet only NameResolver is announced here.
+                if (nameResolver != null)
+                {
+                    nameResolver.DisplayNameChanged -= OnDisplayNameChanged;
+                }
+
                 nameResolver = value;
+                if (nameResolver != null)
+                {
+                    nameResolver.DisplayNameChanged += OnDisplayNameChanged;
+                }
+
                 RaisePropertyChanged(nameof(NameResolver));
             }
         }
