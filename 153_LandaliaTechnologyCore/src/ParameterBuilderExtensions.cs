@@ -1391,7 +1391,7 @@ namespace Landalia.TechnologyCore
                 return result;
             }
 
-            // The starting value 2 is not the mask 1 that comes from the local robot alone. The
+            // The starting value 1 is the mask that comes from the local robot alone. The
             // setup actions below may change it before the parameter is finished.
             var parameter = builder.CreateIntParameter("SyncList")
                 .WithDisplayName(Resources.SyncListDisplayName)
@@ -1399,7 +1399,7 @@ namespace Landalia.TechnologyCore
                 .WithVisibility(true)
                 .WithRange(0, int.MaxValue)
                 .WithCheckableValues(GetLocalRobot<T>(), ConvertCheckedRobotsToInt)
-                .WithValue(2);
+                .WithValue(1);
 
             // The setup actions run after the defaults are set, so they can override the display
             // name, visibility or value. They run in the order given.
