@@ -265,6 +265,8 @@ namespace Landalia.TechnologyCore
                 action(parameter);
             }
 
+            parameter.Done();
+
             return builder;
         }
 
@@ -1169,6 +1171,8 @@ namespace Landalia.TechnologyCore
             {
                 action(parameter);
             }
+
+            parameter.Done();
 
             return builder;
         }
