@@ -65,9 +65,8 @@ namespace Landalia.TechnologyCore
         /// </summary>
         public bool Enabled
         {
-            // SplineTriggers is dereferenced without a null check, so a null triggers value throws
-            // here.
-            get { return ConditionalStop != null || ConstantVelocity != null || SplineTriggers.Enabled; }            
+            // A null triggers value counts as not enabled.
+            get { return ConditionalStop != null || ConstantVelocity != null || SplineTriggers?.Enabled == true; }            
         }
 
         public string SplineLogicName
