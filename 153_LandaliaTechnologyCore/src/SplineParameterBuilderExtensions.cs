@@ -451,6 +451,7 @@ namespace Landalia.TechnologyCore
                 action(parameter);
             }
 
+            parameter.Done();
             return builder;
         }
     }
