@@ -104,10 +104,14 @@ namespace Landalia.TechnologyCore
         /// <returns>Returns the added trigger.</returns>
         public SplineTrigger AddTrigger(SplineTrigger trigger)
         {
-            // Numbering follows the current trigger count plus one. After a middle trigger is
-            // removed, this can produce a name that already exists, and whether that fails depends
-            // on AddParameter.
+            // Numbering starts at the current trigger count plus one and skips names that already
+            // exist, which can happen after a middle trigger is removed.
             int number = ParameterDictionary.Values.Count(x => x.Value is SplineTrigger) + 1;
+            while (ContainsParameter($"Trigger{number}"))
+            {
+                ++number;
+            }
+
             return this.AddTrigger(number, trigger);
         }
 
