@@ -113,7 +113,9 @@ namespace Landalia.TechnologyCore
             // ignores case, a form named "PtpSpline" with a target of Lin looks up "linspline".
             var sourceMotion = inlineForm.Motion.ToString().ToLowerInvariant();
             var destinationMotion = targetMotion.ToString();
-            var name = inlineForm.Name.ToLowerInvariant().Replace(sourceMotion, destinationMotion);
+            var lowerName = inlineForm.Name.ToLowerInvariant();
+            var motionIndex = lowerName.IndexOf(sourceMotion, StringComparison.Ordinal);
+            var name = motionIndex < 0 ? lowerName : lowerName.Remove(motionIndex, sourceMotion.Length).Insert(motionIndex, destinationMotion);
             if (InlineForms.ContainsKey(name))
             {
                 targetName = name;
