@@ -82,6 +82,7 @@ namespace BelneVel.Debugging.CodeCompletion
 
 		private void InitializeCompletionSource(KrlModel model)
 		{
+			this.Model = model;
 			this.CompletionSource.Clear();
 			// Status items (inputs, outputs, flags, timers, counters) come first, then local and
 			// then global variables.
