@@ -70,9 +70,8 @@ namespace BelneVel.Debugging.Commands
 
             try
             {
-                // File.OpenWrite does not truncate, so a shorter export over a longer existing
-                // file leaves its old trailing bytes.
-                var persistence = new ConfigMonIniPersistence(() => File.OpenWrite(browser.FileName), () => File.OpenWrite(browser.FileName));
+                // File.Create truncates, so an existing file is fully replaced by the export.
+                var persistence = new ConfigMonIniPersistence(() => File.Create(browser.FileName), () => File.Create(browser.FileName));
                 persistence.Write(variableDescriptions);
             }
             catch (Exception ex)
