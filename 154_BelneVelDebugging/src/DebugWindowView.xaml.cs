@@ -177,7 +177,11 @@ namespace BelneVel.Debugging
         /// </summary>
         private void CurrentPositionLabelOnMouseDoubleClick(object sender, MouseButtonEventArgs mouseButtonEventArgs)
         {
-            fileJumper?.JumpToFile(viewModel.SelectedDebugger?.PositionViewModel.Position);
+            var position = viewModel.SelectedDebugger?.PositionViewModel.Position;
+            if (position != null)
+            {
+                fileJumper?.JumpToFile(position);
+            }
         }
 
         private bool DeviceInfoWasDragged(DragEventArgs e)
