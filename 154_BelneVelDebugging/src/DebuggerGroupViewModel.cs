@@ -88,8 +88,7 @@ public class DebuggerGroupViewModel : NotifyPropertyChanged
             var vm = new DebuggerViewModel(debugger);
             this.Debuggers.Add(vm);
             this.SelectedDebugger = vm;
-            // These handlers are never removed, not even in RemoveDebugger, so a removed debugger
-            // can still set IsAttached.
+            // These handlers are removed again in RemoveDebugger.
             debugger.Attached += this.OnDebuggerAttached;
             debugger.Detached += this.OnDebuggerDetached;
         }
@@ -104,6 +103,8 @@ public class DebuggerGroupViewModel : NotifyPropertyChanged
         if (vm != null)
         {
             this.Debuggers.Remove(vm);
+            debugger.Attached -= this.OnDebuggerAttached;
+            debugger.Detached -= this.OnDebuggerDetached;
             // When the selected debugger goes, the first remaining one is selected, or null if the
             // group is empty.
             if (this.SelectedDebugger == vm)
