@@ -200,6 +200,11 @@ namespace BelneVel.Debugging.Grid
 		public bool SelectCurrentBySpace()
 		{
 			VariablesTreeGridItem treeViewItem = this.GetFocusedItem();
+			if (treeViewItem == null)
+			{
+				return false;
+			}
+
 			// Space with Ctrl toggles a selected row off, and Space without Ctrl on a selected row
 			// changes nothing. An unselected row is added without clearing the others.
 			if (this.variablesGrid.SelectedItems.Contains(treeViewItem.DataContext))
