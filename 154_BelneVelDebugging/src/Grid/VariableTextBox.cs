@@ -266,7 +266,7 @@ namespace BelneVel.Debugging.Grid
 			if (this.EditableOnDoubleClick)
 				this.Focusable = false;
 
-			if (!this.LoadCodeCompletion)
+			if (!this.LoadCodeCompletion || this.editBehavior != null)
 				return;
 
 			try
