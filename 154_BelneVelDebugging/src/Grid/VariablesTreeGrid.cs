@@ -372,6 +372,13 @@ namespace BelneVel.Debugging.Grid
 			int firstIndex = allTreeViewItems.IndexOf(firstNode);
 			int lastIndex = allTreeViewItems.IndexOf(lastNode);
 
+			// An anchor that is no longer among the reachable rows starts the range at the target.
+			if (firstIndex < 0)
+			{
+				firstIndex = lastIndex;
+				firstNode = lastNode;
+			}
+
 			if (firstIndex >= allTreeViewItems.Count)
 			{
 				throw new InvalidOperationException("First node index " + firstIndex + "greater or equal than count " + allTreeViewItems.Count + ".");
@@ -675,7 +682,7 @@ namespace BelneVel.Debugging.Grid
 				return;
 			}
 
-			for (int i = 0; i < this.Columns.Count - 1; i++)
+			for (int i = 0; i < this.Columns.Count; i++)
 			{
 				GridViewColumn column = this.Columns[i];
 
