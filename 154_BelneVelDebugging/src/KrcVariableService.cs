@@ -320,6 +320,7 @@ namespace BelneVel.Debugging
             variableReference.Description = newDescription;
             variableReference.Type = GetType(newDescription);
             AddVariableToLists(identifier, variableReference);
+            Save();
 
             // A failing handler must not undo the change that has already been applied to the
             // lists and watcher, so the exception is logged and the reference still returned.
