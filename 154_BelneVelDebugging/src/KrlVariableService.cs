@@ -274,6 +274,7 @@ namespace BelneVel.Debugging
             variableReference.Description = newDescription;
             variableReference.Type = GetType(newDescription);
             AddVariableToLists(identifier, variableReference);
+            Save();
             // Errors thrown by handlers are logged and ignored, so the reference stays
             // re-registered even if a subscriber fails.
             try { RaiseVariablesChanged(new[] { variableReference }); }
