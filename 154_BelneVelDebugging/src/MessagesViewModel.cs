@@ -185,22 +185,23 @@ namespace BelneVel.Debugging
 
         private void OnMessageRemoved(object sender, DebuggerMessageChangedEventArgs args)
         {
-            // The lookup reads AllMessages on the calling thread, before the removal is sent to
-            // the dispatcher.
-            var existingMessage = AllMessages.FirstOrDefault(m => string.Equals(m.Id, args.Id));
-            if (existingMessage == null)
-                return;
+            dispatcher.InvokeIfRequired(() =>
+            {
+                // The lookup reads AllMessages on the dispatcher thread, together with the removal.
+                var existingMessage = AllMessages.FirstOrDefault(m => string.Equals(m.Id, args.Id));
+                if (existingMessage == null)
+                    return;
 
-            dispatcher.InvokeIfRequired(() => AllMessages.Remove(existingMessage));
+                AllMessages.Remove(existingMessage);
 
-            // These notifications are raised right away, which may be before the removal has run
-            // on the UI thread.
-            FirePropertyChanged(() => Header);
-            FirePropertyChanged(() => HasMessages);
-            FirePropertyChanged(() => LastMessage);
+                // These notifications are raised after the removal has run on the UI thread.
+                FirePropertyChanged(() => Header);
+                FirePropertyChanged(() => HasMessages);
+                FirePropertyChanged(() => LastMessage);
 
-            lastAcknowledgeCommand.RaiseCanExecuteChanged();
-            lastSimulateWaitCommand.RaiseCanExecuteChanged();
+                lastAcknowledgeCommand.RaiseCanExecuteChanged();
+                lastSimulateWaitCommand.RaiseCanExecuteChanged();
+            });
         }
 
         private void UpdateMessages()
