@@ -201,10 +201,12 @@ namespace BelneVel.Debugging
 
         private void OnDebuggerAttached(object sender, EventArgs e)
         {
-            // This can add a second handler if the constructor has already subscribed, and each
-            // handler then applies every change.
+            // Any earlier handler is removed first, so only one handler applies each change.
             if (RuntimeManager != null)
+            {
+                RuntimeManager.PositionChanged -= OnPositionChanged;
                 RuntimeManager.PositionChanged += OnPositionChanged;
+            }
         }
 
         private void OnDebuggerDetached(object sender, EventArgs e)
