@@ -77,7 +77,7 @@ namespace BelneVel.Debugging
                         Command = commandProxy,
                         Content = image,
                         CommandParameter = this.DataContext,
-                        Tag = index,
+                        Tag = commandProxy.MergeOrder,
                     };
 
                     // The bindings have no source of their own, so they resolve against the proxy
@@ -98,7 +98,7 @@ namespace BelneVel.Debugging
                         Command = commandProxy,
                         Content = image,
                         CommandParameter = this.DataContext,
-                        Tag = index,
+                        Tag = commandProxy.MergeOrder,
                         DataContext = commandProxy,
                     };
 
