@@ -213,7 +213,13 @@ namespace BelneVel.Search.Goto.View
         /// </summary>
         public void NotifiyQueryChanges(string query)
         {
-            foreach (var dynamicTarget in this.dynamicTargets)
+            List<IDynamicGotoTarget> targets;
+            lock (this.dynamicTargets)
+            {
+                targets = new List<IDynamicGotoTarget>(this.dynamicTargets);
+            }
+
+            foreach (var dynamicTarget in targets)
             {
                 dynamicTarget.QueryChanges(query);
             }
@@ -418,7 +424,10 @@ namespace BelneVel.Search.Goto.View
                                 {
                                     // Dynamic targets are collected so NotifiyQueryChanges can
                                     // forward every query to them.
-                                    this.dynamicTargets.Add(dynamicTarget);
+                                    lock (this.dynamicTargets)
+                                    {
+                                        this.dynamicTargets.Add(dynamicTarget);
+                                    }
                                 }
                             }
                         }
