@@ -131,9 +131,9 @@ namespace BelneVel.Search
                 var winFormsWindow = uiFramework.UIParent as System.Windows.Forms.Form ;
                 if (winFormsWindow != null)
                 {
-                    // Throws if the main form has no owner. The dialog is focused again right
-                    // after.
-                    winFormsWindow.Owner.Focus();
+                    // Focuses the owner of the UI parent form, or the form itself when it has
+                    // none. The dialog is focused again right after.
+                    (winFormsWindow.Owner ?? winFormsWindow).Focus();
                 }
             }
             // Try to refocus
