@@ -466,7 +466,7 @@ namespace BelneVel.SymbolTable.ImportExport
           this.paths = new List<Path>();
           using (RegistryKey software = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\BelneVel GmbH\Cross3\Manager\Archive\Path"))
           {
-            foreach (string pathName in software.GetSubKeyNames())
+            foreach (string pathName in software != null ? software.GetSubKeyNames() : new string[0])
             {
               Path path = new Path(pathName, this.Resources);
 
