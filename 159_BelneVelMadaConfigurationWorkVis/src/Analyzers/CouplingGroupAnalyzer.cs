@@ -24,8 +24,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.Analyzers
         private readonly IMadaServicesFactory madaServicesFactory;
         private readonly IUIFramework2 uiFramework;
         /// <summary>
-        /// Set on each Analyze and read later by the simulation solutions, so those use the
-        /// services of the last analyzed controller.
+        /// Set on each Analyze.
         /// </summary>
         private IMadaServices madaServices;
 
@@ -133,6 +132,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.Analyzers
 
             if (o is IDeviceController controller)
             {
+                var madaServices = madaServicesFactory.GetMadaServices(controller);
                 foreach (var group in madaServices.GetCouplingGroups(controller.ActiveDevices.OfType<IKinematicMachine>()))
                 {
                     bool hasDefinedSimulation = false;
