@@ -162,7 +162,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.Analyzers
 
                 if (!string.IsNullOrEmpty(originalName) && originalName.Length <= maxNameLength)
                 {
-                    validNames.Add(originalName, machine);
+                    validNames[originalName] = machine;
                 }
 
                 // The index is 1-based among the non-robot machines, so two external axes get
