@@ -173,8 +173,8 @@ namespace BelneVel.MadaConfiguration.WorkVisual.Analyzers
                               ? controller.PropertiesRoot.GetValue<int[]>("SupportedSupplyVoltages") : new int[0];
 
             // A 0 entry stands for 400 V and is replaced only when 400 is not already listed. The
-            // loop stops before the last element, so a trailing 0 is kept.
-            for (var i = 0; i < propVal.Length - 1; i++)
+            // loop checks every element, including the last one.
+            for (var i = 0; i < propVal.Length; i++)
             {
                 if (propVal[i] == 0 && !propVal.Contains(400))
                 {
