@@ -199,6 +199,11 @@ namespace BelneVel.MadaConfiguration.WorkVisual.Analyzers
 				for (var index = krcProfibusKinematics.Count - 1; index >= 0; index--)
 				{
 					var profibusMachine = krcProfibusKinematics[index];
+					if (devices.IndexOf(profibusMachine) < currentRobotIndex)
+					{
+						currentRobotIndex--;
+					}
+
 					devices.Remove(profibusMachine);
 					devices.Insert(currentRobotIndex + 1, profibusMachine);
 				}
