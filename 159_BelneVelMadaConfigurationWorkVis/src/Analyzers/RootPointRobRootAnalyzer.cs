@@ -75,12 +75,11 @@ namespace BelneVel.MadaConfiguration.WorkVisual.Analyzers
 				yield break;
 			}
 
-			// The key uses only the analyzer name, not the robot, so it is the same for every
-			// robot.
+			// The key uses the analyzer name and the robot, so each robot gets its own result.
 			yield return
 				AnalyzerResult.Warning(
 					this,
-					this.Name + "#ImplausibleRootPoints",
+					this.Name + "#ImplausibleRootPoints#" + robot.Name,
 					Resources.RootPointOfRobRootNotPlausible,
 					this.GetSolutions(robot, robRoot));
 		}
