@@ -63,9 +63,8 @@ namespace BelneVel.MadaConfiguration.WorkVisual.AutoConfiguration
                 if(this.proposalFilter != value)
                 {
                     this.proposalFilter = value;
-                    // Refiltering already selects the best proposal of the current type, so the
-                    // checks below decide again only if that choice has fallen out of the filtered
-                    // list.
+                    // Refiltering already selects the best filtered proposal of the current type, so
+                    // the checks below decide again only if no proposal passes the filter.
                     this.RefreshFilter(this.selectedControllerType);
 
                     if(!this.filteredControllerProposals.Contains(this.selectedProposal))
@@ -307,9 +306,9 @@ namespace BelneVel.MadaConfiguration.WorkVisual.AutoConfiguration
                 }
             }
             this.FirePropertyChanged(() => this.FilteredControllerProposals);
-            // The best proposal is chosen from all proposals of the type, not only the filtered
-            // ones, so it can be outside the visible list.
-            this.SelectedProposal = GetBestProposal(ofType);
+            // The best proposal is chosen from the filtered proposals of the type, so it is
+            // always inside the visible list.
+            this.SelectedProposal = GetBestProposal(this.filteredControllerProposals);
         }
 
         #endregion
