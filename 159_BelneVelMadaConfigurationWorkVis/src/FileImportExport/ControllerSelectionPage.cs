@@ -236,7 +236,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.FileImportExport
 
 			// Only an export that includes RCS data needs the controller to report a firmware
 			// version.
-			return !this.ExportRCSData || !string.IsNullOrEmpty(this.SelectedController.FirmwareVersion);
+			return !this.ExportRCSData || !string.IsNullOrEmpty(this.SelectedController?.FirmwareVersion);
 		}
 
 		bool IsDirectoryValid()
