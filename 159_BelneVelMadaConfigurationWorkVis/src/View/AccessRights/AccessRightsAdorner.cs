@@ -33,7 +33,12 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View.AccessRights
             // Watches IsVisible on the adorner itself; the handler checks the adorned element, so
             // hiding either one clears the children.
             var property = DependencyPropertyDescriptor.FromProperty(IsVisibleProperty, typeof (UIElement));
-            property.AddValueChanged(this, OnTheVisibilityChanged);
+            Loaded += (s, e) =>
+                          {
+                              property.AddValueChanged(this, OnTheVisibilityChanged);
+                              OnTheVisibilityChanged(this, System.EventArgs.Empty);
+                          };
+            Unloaded += (s, e) => property.RemoveValueChanged(this, OnTheVisibilityChanged);
 
             visualChildren.Add(accessRightsControl);
         }
@@ -67,10 +72,15 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View.AccessRights
 
         private void OnTheVisibilityChanged(object sender, System.EventArgs e)
         {
-            // Once cleared the control is never added back, so an element shown again stays
-            // without the icon.
+            // The control is cleared while the element is hidden and added back once it is shown
+            // again.
             if (!AdornedElement.IsVisible)
                 visualChildren.Clear();
+            else if (visualChildren.Count == 0)
+            {
+                visualChildren.Add(accessRightsControl);
+                InvalidateMeasure();
+            }
         }
     }
 }
