@@ -39,8 +39,20 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View.AccessRights
             var propertyVm = element.DataContext as PropertyViewModel;
             if (propertyVm == null)
                 return;
+            if (layer == null)
+            {
+                element.Loaded += OnElementLoaded;
+                return;
+            }
             var adorner = new ParameterValidationAdorner(element, propertyVm);
             layer.Add(adorner);
+        }
+
+        private static void OnElementLoaded(object sender, RoutedEventArgs e)
+        {
+            var element = (FrameworkElement)sender;
+            element.Loaded -= OnElementLoaded;
+            IsEnabledChanged(element, default(DependencyPropertyChangedEventArgs));
         }
     }
 }
