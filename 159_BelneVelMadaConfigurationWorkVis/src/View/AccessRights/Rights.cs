@@ -68,8 +68,20 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View.AccessRights
                 return;
 
             var layer = AdornerLayer.GetAdornerLayer(element);
+            if (layer == null)
+            {
+                element.Loaded += OnElementLoaded;
+                return;
+            }
             var adorner = new AccessRightsAdorner(element, propertyVm);
             layer.Add(adorner);
+        }
+
+        private static void OnElementLoaded(object sender, RoutedEventArgs e)
+        {
+            var element = (FrameworkElement)sender;
+            element.Loaded -= OnElementLoaded;
+            IsAccessRightControlChanged(element, default(DependencyPropertyChangedEventArgs));
         }
     }
 }
