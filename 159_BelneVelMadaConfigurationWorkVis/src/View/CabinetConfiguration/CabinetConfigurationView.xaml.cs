@@ -53,6 +53,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View.CabinetConfiguration
             this.uiFramework.SelectedObjectChanged += this.OnSelectedObjectChanged;
             InitializeComponent();
             this.Unloaded += this.OnUnloaded;
+            this.Loaded += this.OnLoaded;
 
             this.DataContext = viewModel;
             this.diagram.Model = viewModel;
@@ -377,7 +378,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View.CabinetConfiguration
             foreach (var item in this.LayoutRootMenuItmen.Items)
             {
                 var menuItem = item as MenuItem;
-                if (menuItem != null && name.Equals(menuItem.Tag))
+                if (menuItem != null && name != null && name.Equals(menuItem.Tag))
                 {
                     menuItem.IsChecked = true;
                     return;
@@ -535,6 +536,12 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View.CabinetConfiguration
             var nodes = this.diagram.SelectedParts.OfType<Node>().Where(node => node.Deletable).Select(l => l.Data as NodeViewModel).ToList();
             nodes.RemoveAll(nodeViewModel => nodeViewModel == null);
             this.deletingNodes = nodes.Count > 0 ? nodes : null;
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs routedEventArgs)
+        {
+            this.uiFramework.SelectedObjectChanged -= this.OnSelectedObjectChanged;
+            this.uiFramework.SelectedObjectChanged += this.OnSelectedObjectChanged;
         }
 
         private void OnUnloaded(object sender, RoutedEventArgs routedEventArgs)
