@@ -21,7 +21,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View.CabinetConfiguration
             this.synchronizeInvoke = synchronizeInvoke;
             this.forwardDelay = milliSeconds;
 
-            this.timer = new Timer {Interval = milliSeconds};
+            this.timer = new Timer {Interval = milliSeconds, AutoReset = false};
             this.timer.Elapsed += this.OnTimerElapsed;
         }
 
@@ -50,8 +50,6 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View.CabinetConfiguration
             {
                 action.Invoke();
             }
-            // Stopping after the action makes the forward one-shot until the next ForwardEvent.
-            timer.Stop();
         }
     }
 }
