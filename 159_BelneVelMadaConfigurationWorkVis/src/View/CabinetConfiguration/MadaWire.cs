@@ -176,8 +176,8 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View.CabinetConfiguration
         /// </summary>
         public override bool IsWarning
         {
-            // True when no error has warning severity, including when there are no errors at all.
-            get { return Errors.All(error => error.Severity != ConnectionErrorSeverity.Warning); }
+            // True when at least one error has warning severity.
+            get { return Errors.Any(error => error.Severity == ConnectionErrorSeverity.Warning); }
         }
 
         /// <summary>
