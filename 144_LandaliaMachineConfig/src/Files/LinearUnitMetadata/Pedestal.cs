@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Serialization;
 
@@ -19,12 +20,12 @@ namespace Landalia.MachineConfig.Files.LinearUnitMetadata
         public string RotationsText
         {
             // Null when Rotations was never set, so the attribute is omitted.
-            get { return Rotations == null ? null : string.Join(",", Rotations); }
+            get { return Rotations == null ? null : string.Join(",", Rotations.Select(r => r.ToString(CultureInfo.InvariantCulture))); }
             set
             {
                 // Parsing is deferred, so a bad number throws when Rotations is enumerated, not
                 // here.
-                this.Rotations = value.Split(',').Select(s => double.Parse(s.Trim()));
+                this.Rotations = value.Split(',').Select(s => double.Parse(s.Trim(), CultureInfo.InvariantCulture));
             }
         }
 
