@@ -278,7 +278,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
                 // Max both null.
                 return ModelProcessing.MappingResult.HandledCompletely(new Model.Range { Min = min.GetValueOrDefault(), Max = max.GetValueOrDefault() });
             }
-            else if (this.madaFiles.RobcorDat.File.Exists)
+            else if (this.madaFiles.RobcorDat != null && this.madaFiles.RobcorDat.File.Exists)
             {
                 var result = this.madaFiles.RobcorDat.Data.GetEko(context.GetAxisNumber())?.Gear?.Spring?.Adaption
                     ?.StiffnessLowLoad;
@@ -355,7 +355,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
                         P44 = polynomialCoefficientsElement.P44
                     });
             }
-            else if (this.madaFiles.RobcorDat.File.Exists)
+            else if (this.madaFiles.RobcorDat != null && this.madaFiles.RobcorDat.File.Exists)
             {
                 var result = this.madaFiles.RobcorDat.Data.GetEko(context.GetAxisNumber())?.Gear?.Spring
                     ?.Adaption?.StiffnessLowLoad?.PolynomialCoefficients;
@@ -635,7 +635,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
                 AxisElement ekoAxisElement = this.madaFiles.EkoData.Data.EkoData.Device.Axes.FirstOrDefault(x => x.Number == axisNumber);
                 return fromEkoDataFile(ekoAxisElement);
             }
-            else if (this.madaFiles.RobcorDat.File.Exists)
+            else if (this.madaFiles.RobcorDat != null && this.madaFiles.RobcorDat.File.Exists)
             {
                 int axisNumber = context.GetAxisNumber();
                 Files.Robcor.EkoAxis ekoAxisElement = RobcorDat.GetEko(axisNumber);
