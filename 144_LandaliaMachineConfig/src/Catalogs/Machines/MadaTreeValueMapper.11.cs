@@ -25,7 +25,7 @@ namespace Landalia.MachineConfig.Catalogs.Machines
 		/// </summary>
 		private bool IsDynamicModelActive()
 		{
-			return this.madaFiles.RobcorDat.File.Exists && this.madaFiles.RobcorDat.Data.IsDynamicModelActive();
+			return this.madaFiles.RobcorDat != null && this.madaFiles.RobcorDat.File.Exists && this.madaFiles.RobcorDat.Data.IsDynamicModelActive();
 		}
 
 		/// <summary>
