@@ -72,5 +72,21 @@ namespace MachineConfig.Tests
                 Assert.Contains("defined more than once", error.Message);
             }
         }
+
+        [Fact]
+        public void MergingACatalogIntoABuilderWithTheSameMetaDataKeyTakesTheCatalogValue()
+        {
+            using (var source = CreateCatalog("1.0", Machine("KR6", "KR 6", Variant("KR6", "8.6", 100))))
+            using (var target = CreateCatalog(null))
+            {
+                source.MetaData["Owner"] = "source";
+                target.MetaData["Owner"] = "target";
+
+                target.MergeFromExistingCatalog(source);
+
+                Assert.Equal("source", target.MetaData["Owner"]);
+                Assert.Equal(new[] { "KR6" }, target.GetAllMachines().Select(m => m.Name));
+            }
+        }
     }
 }
