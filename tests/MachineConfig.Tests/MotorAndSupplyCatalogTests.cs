@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using Landalia.MachineConfig.Catalogs;
 using Landalia.MachineConfig.Catalogs.Motors;
@@ -105,6 +106,52 @@ namespace MachineConfig.Tests
             var variant = catalog.GetSupplyVariant("KPP600_400V", "8.6");
             Assert.Equal(("S_KPP600_V1.xml", "<Servo/>"), (variant.ServoDataName, variant.ServoData.ToStringUtf8()));
             Assert.Equal(400, variant.Voltage);
+        }
+
+        [Fact]
+        public void MotorCatalogSavedIntoAnArchiveKeepsItsMetaData()
+        {
+            using (var stream = new MemoryStream())
+            {
+                using (var builder = new MotorsCatalogBuilder { CatalogVersion = "2.0" })
+                using (var archive = new ZipArchive(stream, ZipArchiveMode.Create, true))
+                {
+                    builder.MetaData["Owner"] = "Plant 1";
+                    builder.Save(archive);
+                }
+
+                stream.Position = 0;
+                using (var archive = new ZipArchive(stream, ZipArchiveMode.Read))
+                {
+                    var information = new MotorsCatalog(archive).CatalogInformation;
+                    Assert.Equal("2.0", information.Version);
+                    Assert.Equal("Plant 1", information.MetaData["Owner"]);
+                }
+            }
+        }
+
+        [Fact]
+        public void FilesCatalogSavedIntoAnArchiveKeepsItsMetaData()
+        {
+            using (var stream = new MemoryStream())
+            {
+                using (var builder = new FilesCatalogBuilder { CatalogVersion = "3.0" })
+                using (var archive = new ZipArchive(stream, ZipArchiveMode.Create, true))
+                {
+                    builder.MetaData["Owner"] = "Plant 1";
+                    builder.Add("a.txt", new byte[] { 1, 2, 3 });
+                    builder.Save(archive);
+                }
+
+                stream.Position = 0;
+                using (var archive = new ZipArchive(stream, ZipArchiveMode.Read))
+                using (var catalog = new FilesCatalog(archive))
+                {
+                    Assert.Equal("3.0", catalog.CatalogInformation.Version);
+                    Assert.Equal("Plant 1", catalog.CatalogInformation.MetaData["Owner"]);
+                    Assert.Equal(new[] { "a.txt" }, catalog.GetAllFiles().Select(f => f.Name));
+                }
+            }
         }
     }
 }
