@@ -55,8 +55,9 @@ namespace Landalia.MachineConfig.Files.NextGenDriveTech
         /// </summary>
         public XElement ToXElement()
         {
+            var sensors = Sensor;
             element.Elements().Remove();
-            foreach (var sensor in Sensor)
+            foreach (var sensor in sensors)
             {
                 element.Add(sensor.ToXElement());
             }
