@@ -48,8 +48,9 @@ namespace Landalia.MachineConfig.Files.NextGenDriveTech
         /// </summary>
         public XElement ToXElement(string schemaVersion)
         {
+            var supplies = Supply;
             element.Elements().Remove();
-            foreach (var supply in Supply)
+            foreach (var supply in supplies)
             {
                 element.Add(supply.ToXElement(schemaVersion));
             }
