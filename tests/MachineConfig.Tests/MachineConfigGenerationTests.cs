@@ -158,6 +158,21 @@ namespace MachineConfig.Tests
         }
 
         [Fact]
+        public void SafetyKinematicsWritesNegativeAnglesAndFractionalCoordinates()
+        {
+            var controller = CreateController();
+            controller.Machines[0].Variant.Transformation.Flange = new Frame { X = -0.5, Y = 1.0 / 3, Z = 126, A = -90 };
+
+            DirectoryData root = CreateService().GenerateAll(controller);
+
+            XNamespace ns = "http://www.landalia.com/SafeMaDaKinematicsType/V1";
+            var flange = Xml(root, "Config/User/Common/Mada/SafeMaDaKinematics_LBR_2.xml").Descendants(ns + "robotFlange").Single();
+            Assert.Equal("270", flange.Element(ns + "A").Value);
+            Assert.Equal(new[] { "0", "-5", "1" }, flange.Element(ns + "X").Elements().Select(e => e.Value));
+            Assert.Equal(new[] { "0", "333333333", "9" }, flange.Element(ns + "Y").Elements().Select(e => e.Value));
+        }
+
+        [Fact]
         public void MissingDynamicLimitStopsTheAxisDataGeneration()
         {
             var controller = CreateController();
