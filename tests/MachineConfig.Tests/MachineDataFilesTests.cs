@@ -1,8 +1,11 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using Landalia.MachineConfig;
 using Landalia.MachineConfig.Catalogs.Machines;
 using Landalia.MachineConfig.Files;
+using Landalia.MachineConfig.Files.CFCore;
 using Landalia.MachineConfig.Io;
 using Landalia.MachineConfig.Model;
 using Xunit;
@@ -52,6 +55,17 @@ namespace MachineConfig.Tests
             Assert.Equal(12.5, parameters.GetValue<double>("$weight"));
             Assert.Equal(new Frame { X = 1, Y = 2, Z = 3, A = 90 }, parameters.GetValue<Frame>("$POS;$ROT"));
             Assert.Throws<InvalidMachineConfigException>(() => parameters.GetValue<double>("$FILE"));
+        }
+
+        [Fact]
+        public void SupplyConfigurationWrittenUnreadKeepsItsSupplies()
+        {
+            var configuration = new CFCoreSupplyConfigurationElement(XElement.Parse(
+                "<SupplyConfiguration><Supply Name=\"A\"><WaggonDriverInterfaces/></Supply><Supply Name=\"B\"><WaggonDriverInterfaces/></Supply></SupplyConfiguration>"));
+
+            var written = configuration.ToXElement();
+
+            Assert.Equal(new[] { "A", "B" }, written.Elements("Supply").Select(s => (string)s.Attribute("Name")));
         }
     }
 }
