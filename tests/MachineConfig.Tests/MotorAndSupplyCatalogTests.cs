@@ -153,5 +153,11 @@ namespace MachineConfig.Tests
                 }
             }
         }
+
+        [Fact]
+        public void SupplyNameWithoutPowerPartGivesNoBallastPower()
+        {
+            Assert.Equal(-1, SupplyFileNameParser.GetBallastResistorPackPower("KPP600.xml"));
+        }
     }
 }
