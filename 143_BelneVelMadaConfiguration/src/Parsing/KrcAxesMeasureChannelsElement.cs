@@ -34,8 +34,9 @@ namespace BelneVel.MadaConfiguration.Parsing
 		public XElement ToXElement()
 		{
 			// Swaps in a new element, so the element given to the constructor is left as it was.
+			IList<KrcAxesMeasureChannelElement> channels = MeasureChannel;
 			element = new XElement("MeasureChannels");
-			foreach (KrcAxesMeasureChannelElement item in MeasureChannel)
+			foreach (KrcAxesMeasureChannelElement item in channels)
 			{
 				element.Add(item.ToXElement());
 			}
