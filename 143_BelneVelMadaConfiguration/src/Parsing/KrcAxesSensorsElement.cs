@@ -44,8 +44,9 @@ namespace BelneVel.MadaConfiguration.Parsing
 		public XElement ToXelement()
 		{
 			// Rebuilds from the list and replaces the field, detaching from the original element.
+			IList<KrcAxesSensorElement> sensors = SensorList;
 			element = new XElement("Sensors");
-			foreach (KrcAxesSensorElement sensor in SensorList)
+			foreach (KrcAxesSensorElement sensor in sensors)
 			{
 				element.Add(sensor.ToXElement());
 			}
