@@ -43,8 +43,9 @@ namespace BelneVel.MadaConfiguration.Parsing
         /// </summary>
         public XElement ToXElement()
         {
+            IList<SimuAxesSensorElement> sensors = this.Sensor;
             element = new XElement("Sensors");
-            foreach (SimuAxesSensorElement sensor in this.Sensor)
+            foreach (SimuAxesSensorElement sensor in sensors)
             {
                 element.Add(sensor.ToXElement());
             }
