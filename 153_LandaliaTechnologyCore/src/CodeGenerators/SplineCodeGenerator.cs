@@ -711,7 +711,7 @@ namespace Landalia.TechnologyCore.CodeGenerators
 
             return splineActions.ConditionalStop != null ||
                 splineActions.ConstantVelocity != null ||
-                splineActions.SplineTriggers.Enabled;
+                splineActions.SplineTriggers?.Enabled == true;
         }
 
         private bool MovementDataRequired()
