@@ -264,7 +264,7 @@ namespace BelneVel.MadaConfiguration.Parsing
             // Rewrites the root in a fixed order: version, machine, axis data, tool motors, linked
             // sensors, inversion, delay, then the sections that depend on the release.
             // The sections are wrapped while the root still holds them, since the getters search the document.
-            object[] sections = { Machine, AxisData, ToolMotors, LinkedSensors, Inversion, Delay, BrakeTest,
+            object[] sections = { Version, Machine, AxisData, ToolMotors, LinkedSensors, Inversion, Delay, BrakeTest,
                                   KrcVersion >= new Version(8, 3, 0) ? Mastering : null };
             Document.Root.Elements().Remove();
             Document.Root.Add(Version.ToXElement(),
