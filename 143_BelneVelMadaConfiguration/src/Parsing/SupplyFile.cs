@@ -502,9 +502,13 @@ namespace BelneVel.MadaConfiguration.Parsing
             // Version, Current, Config, then optional Properties and EnergyData.
             if (this.Document.Root != null)
             {
+                // Version and Current are read before the children are removed, because their
+                // getters look them up in the document.
+                var versionElement = this.Version;
+                var currentElement = this.Current;
                 this.Document.Root.Elements().Remove();
-                this.Document.Root.Add(this.Version.ToXElement());
-                this.Document.Root.Add(this.Current.ToXElement());
+                this.Document.Root.Add(versionElement.ToXElement());
+                this.Document.Root.Add(currentElement.ToXElement());
                 this.Document.Root.Add(this.Config.ToXElement());
 
                 if (this.Properties != null)
