@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 using BelneVel.MadaConfiguration.Parsing;
+using BelneVel.MadaConfiguration.Parsing.SimuAxis;
 using Xunit;
 
 namespace MadaConfig.Tests
@@ -56,5 +57,26 @@ namespace MadaConfig.Tests
 
             Assert.Equal(2, configuration.ToXElement().Elements("Supply").Count());
         }
+
+        /// <summary>
+        /// Save a loaded simulated axis file whose sections were never read: the document still holds the version,
+        /// machine and axis data that it was read with.
+        /// </summary>
+        [Fact]
+        public void LoadedSimuAxisFileWritesItsSections()
+        {
+            const string Xml = "<SimuAxis><Version Label=\"V1\" /><Machine Name=\"M\" /><AxisData /></SimuAxis>";
+            using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(Xml)))
+            {
+                var file = new SimuAxisFile("SimuAxis.xml", stream, null);
+
+                var root = file.CreateDocument().Root;
+
+                Assert.Equal(new[] { "Version", "Machine", "AxisData" }, root.Elements().Select(x => x.Name.LocalName));
+                Assert.Equal("V1", (string)root.Element("Version").Attribute("Label"));
+                Assert.Equal("M", (string)root.Element("Machine").Attribute("Name"));
+            }
+        }
+
     }
 }
