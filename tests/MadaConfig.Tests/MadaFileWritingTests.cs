@@ -78,5 +78,18 @@ namespace MadaConfig.Tests
             }
         }
 
+        /// <summary>
+        /// Load a machine.dat in code page 1252 from a stream: its umlauts are read, not replaced.
+        /// </summary>
+        [Fact]
+        public void LoadedDatFileKeepsItsCodePage1252Characters()
+        {
+            using (var stream = new MemoryStream(Encoding.GetEncoding(1252).GetBytes("; K\u00fchlung \u00b0C")))
+            {
+                var file = new UntouchedMadaFile("$machine.dat", stream, null);
+
+                Assert.Equal("; K\u00fchlung \u00b0C", file.StringContent);
+            }
+        }
     }
 }
