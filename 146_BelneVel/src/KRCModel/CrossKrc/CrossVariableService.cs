@@ -583,7 +583,7 @@ namespace BelneVel.KRCModel.CrossKrc
 			public void OnShowMultiVar(int nID, object varVals)
 			{
 				var varValsStr = (string[])varVals;
-				object[] results = varValsStr;
+				object[] results = new object[] { varValsStr };
 				this.SetCompleted(results);
 			}
 
