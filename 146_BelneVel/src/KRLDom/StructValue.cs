@@ -74,7 +74,7 @@ namespace BelneVel.KRLDom
 					first = false;
 				else
 					result.Append(", ");
-				result.Append(o.ToString());
+				result.Append(o.ToADSString());
 			}
 			result.Append("}");
 			return result.ToString();
