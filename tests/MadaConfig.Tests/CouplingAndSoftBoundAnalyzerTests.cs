@@ -83,6 +83,29 @@ namespace MadaConfig.Tests
             }
         }
 
+        /// <summary>
+        /// The machine name analyzer offers, for an external axis whose name is too long and whose first dash
+        /// section is its original name, every rename proposal once instead of failing on the repeated name.
+        /// </summary>
+        [Fact]
+        public void MachineNameAnalyzerOffersTheOriginalNameOnceWhenItIsTheFirstDashSection()
+        {
+            using (var framework = ShellConfig.Start(this.folder, "ObjectStore", "MadaConfiguration"))
+            {
+                var controller = this.NewController(framework.GetService<IObjectStore>());
+                var axis = AddMachine(controller, "Track-Module-Extended-Long", "E1");
+                axis.CreateProperty("OriginalName", "Track");
+
+                var analyzer = (AnalyzerBase<IActiveDevice>)Load(framework, "MachineName", "MachineNameAnalyzer");
+
+                var result = Assert.Single(analyzer.Analyze(axis));
+                Assert.EndsWith("#MachineNameToLong", result.Id);
+                Assert.Equal(
+                    new[] { "Track", "Track-Module", "Track-Module-Exten_1", "Machine 1", "Track-Module-Extende" },
+                    result.Solutions.Select(s => s.Tag).OfType<KeyValuePair<string, IKinematicMachine>>().Select(pair => pair.Key));
+            }
+        }
+
         /// <summary>One analyzer of 159, loaded as 070's analysis component loads the analyzers its configuration lists.</summary>
         private static IProjectAnalyzer Load(SyritiaComponentFramework framework, string name, string type)
         {
