@@ -390,7 +390,7 @@ namespace LanviTix.Programming.Debugging.WatchWindow.Grid
                 Focusable = false;
             }
 
-            if (!LoadCodeCompletion)
+            if (!LoadCodeCompletion || Interaction.GetBehaviors(this).OfType<VariableCompletionBehavior>().Any())
             {
                 return;
             }
