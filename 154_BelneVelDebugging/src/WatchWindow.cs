@@ -285,10 +285,9 @@ namespace BelneVel.Debugging
                 return;
             }
 
-            // The last column is never saved. Indexes 0 to 3 map to name, value, location and
-            // group, and any higher index is ignored. For example, with 5 columns only indexes 0
-            // to 3 are written.
-            for (int i = 0; i < control.GridColumns.Count - 1; i++)
+            // Indexes 0 to 3 map to name, value, location and group, and any higher index is
+            // ignored. For example, with 5 columns only indexes 0 to 3 are written.
+            for (int i = 0; i < control.GridColumns.Count; i++)
             {
                 var gridColumn = control.GridColumns[i];
                 switch (i)
