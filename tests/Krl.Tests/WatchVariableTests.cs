@@ -68,6 +68,19 @@ namespace Krl.Tests
         }
 
         [Fact]
+        public void ChangedWatchVariableIsKeptAfterRestart()
+        {
+            var service = CreateService(new VariableWatcherLocal(folder));
+            var reference = service.AddVariable(service.CreateVariableDescription("counter", "/R1/job"));
+
+            service.ChangeVariable(reference, service.CreateVariableDescription("total", "/R1/main"));
+
+            var kept = CreateService(new VariableWatcherLocal(folder)).Variables.Single();
+            Assert.Equal("total", kept.Description.Name);
+            Assert.Equal("/R1/main", kept.Description.Path);
+        }
+
+        [Fact]
         public void UnknownVariableOfTheSimulationIsMarked()
         {
             var watcher = new VariableWatcherLocal(folder);
