@@ -130,6 +130,22 @@ namespace Scripting.Tests
         }
 
         /// <summary>
+        /// Machine data (151, "mada"): a script asks whether the transformation of a robot whose machine data do not
+        /// disable it is enabled.
+        /// </summary>
+        [Fact]
+        public void ScriptReadsThatTheTransformationOfTheRobotIsEnabled()
+        {
+            this.controller.ActiveDevices.OfType<IKinematicMachine>().Single().PropertiesRoot.CreateProperty("Mada/Krc/TrafoDisabled", false);
+
+            IScriptSubmissionExecution execution = this.Run("Solution.Cell.Controllers.First().Machines.First().GetTransformationEnabled()");
+
+            Assert.Empty(execution.Errors);
+            Assert.Null(execution.Exception);
+            Assert.Equal(true, execution.ReturnValue);
+        }
+
+        /// <summary>
         /// Options (111, "Options.Add"): a script adds an option of an option package catalog that depends on an option
         /// neither the controller nor any catalog has; the installation data carry that error, so the scripting
         /// behaviour refuses the installation as the controller and dialog behaviours do, and the controller stays
