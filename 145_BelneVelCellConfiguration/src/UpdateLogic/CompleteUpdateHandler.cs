@@ -93,8 +93,8 @@ namespace BelneVel.CellConfiguration.UpdateLogic
       }
 
       // Cancellation is checked only here, not inside the loop, so a cancel requested mid-copy
-      // still lets every file copy finish; on cancel the temporary project is left open and
-      // undeleted.
+      // still lets every file copy finish; on cancel the temporary project is closed and
+      // deleted too.
       if (progressReporter.Canceled)
       {
         uiFramework.GetContext("ExternalFileUpdate").Value = new ExternalFileUpdateInfo
@@ -102,6 +102,8 @@ namespace BelneVel.CellConfiguration.UpdateLogic
           DeviceController = updateInfo.ControllerToUpdate,
           State = UpdateState.Cancelled
         };
+        ProjectHandling.Close();
+        ProjectHandling.Delete();
         return;
       }
       uiFramework.GetContext("ExternalFileUpdate").Value = new ExternalFileUpdateInfo
