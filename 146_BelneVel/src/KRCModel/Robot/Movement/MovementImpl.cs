@@ -137,9 +137,7 @@ namespace BelneVel.KRCModel.Robot.Movement
 			EndMovement(cancel: true);
 			var target = AbsoluteTarget(new Position(position));
 			KrcMotionCommands.LinRel(position.ToString());
-			CurrentPosition = target;
-			CommandCaller = position;
-			BeginMovement();
+			BeginMovement(target, position);
 		}
 
 		public void LinRel(Frame position)
@@ -147,9 +145,7 @@ namespace BelneVel.KRCModel.Robot.Movement
 			EndMovement(cancel: true);
 			var target = AbsoluteTarget(new Position(position));
 			KrcMotionCommands.LinRel(position.ToString());
-			CurrentPosition = target;
-			CommandCaller = position;
-			BeginMovement();
+			BeginMovement(target, position);
 		}
 
 		public void LinRel(string position)
@@ -163,9 +159,7 @@ namespace BelneVel.KRCModel.Robot.Movement
 			var target = AbsoluteTarget(new Position(position));
 			KrcMotionCommands.LinRel(position);
 			skipSTCheck = skipCheckForStatusTurn;
-			CurrentPosition = target;
-			CommandCaller = position;
-			BeginMovement();
+			BeginMovement(target, position);
 		}
 
 		public void Ptp(E6Axis position)
@@ -200,9 +194,7 @@ namespace BelneVel.KRCModel.Robot.Movement
 			EndMovement(cancel: true);
 			var target = AbsoluteTarget(new Position(position));
 			KrcMotionCommands.PtpRel(position.ToString());
-			CurrentPosition = target;
-			CommandCaller = position;
-			BeginMovement();
+			BeginMovement(target, position);
 		}
 		
 		public void PtpRel(Frame position)
@@ -210,9 +202,7 @@ namespace BelneVel.KRCModel.Robot.Movement
 			EndMovement(cancel: true);
 			var target = AbsoluteTarget(new Position(position));
 			KrcMotionCommands.PtpRel(position.ToString());
-			CurrentPosition = target;
-			CommandCaller = position;
-			BeginMovement();
+			BeginMovement(target, position);
 		}
 		
 		public void PtpRel(string position)
@@ -226,9 +216,7 @@ namespace BelneVel.KRCModel.Robot.Movement
 			var target = AbsoluteTarget(new Position(position));
 			KrcMotionCommands.PtpRel(position);
 			skipSTCheck = skipCheckForStatusTurn;
-			CurrentPosition = target;
-			CommandCaller = position;
-			BeginMovement();
+			BeginMovement(target, position);
 		}
 
 		protected override void Dispose(bool disposing)
@@ -279,6 +267,13 @@ namespace BelneVel.KRCModel.Robot.Movement
 		{
 			CurrentPosition = new Position(position);
 			CommandCaller = position;
+			BeginMovement();
+		}
+
+		private void BeginMovement(Position target, object commandCaller)
+		{
+			CurrentPosition = target;
+			CommandCaller = commandCaller;
 			BeginMovement();
 		}
 
