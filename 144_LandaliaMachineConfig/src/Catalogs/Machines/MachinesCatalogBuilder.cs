@@ -247,9 +247,10 @@ namespace Landalia.MachineConfig.Catalogs.Machines
             // The moves below throw if their targets exist, so files left by an earlier save with
             // the same name are removed first.
             File.Delete(Path.Combine(this.tempRootDirectory, name + ".afc"));
-            if (Directory.Exists(Path.Combine(this.tempRootDirectory, name)))
+            string earlierDirectory = Path.Combine(this.tempRootDirectory, name);
+            if (Directory.Exists(earlierDirectory))
             {
-                Directory.Delete(Path.Combine(this.tempRootDirectory, name), true);
+                Directory.Delete(earlierDirectory, true);
             }
 
             using (Stream stream = type.Assembly.GetManifestResourceStream(type, "CATALOGTEMPLATE.zip") ?? throw new InvalidOperationException())
