@@ -41,24 +41,14 @@ namespace Landalia.TechnologyCore.CodeGenerators
         /// TimerOnly path: blending yields a single plain line, except for a Timeout action or a
         /// start with reset, which use the full fold. A blended stop always takes the plain line.
         /// </summary>
-        private ICodeGeneratorResult GenerateCodeWithTimerOnly()
+        private ICodeGeneratorResult GenerateCodeWithTimerOnly(Func<ICodeGeneratorResult> generateFold)
         {
             var blendingStop = GetTimerBlending() && GetTimerAction().Equals("#TimerStop");
             if (GetTimerBlending() && !GetTimerOnResetFlag() && !GetTimerAction().Equals("#Timeout") || blendingStop)
             {
                 return GeneratePlainBlendingCode();
             }
-            return base.GenerateCode();
-        }
-
-        private ICodeGeneratorResult GenerateCodeWithTimerOnly(ICodeGeneratorEnvironment environment)
-        {
-            var blendingStop = GetTimerBlending() && GetTimerAction().Equals("#TimerStop");
-            if (GetTimerBlending() && !GetTimerOnResetFlag() && !GetTimerAction().Equals("#Timeout") || blendingStop)
-            {
-                return GeneratePlainBlendingCode();
-            }
-            return base.GenerateCode(environment);
+            return generateFold();
         }
 
         public override ICodeGeneratorResult GenerateCode(ICodeGeneratorEnvironment environment)
@@ -72,7 +62,7 @@ namespace Landalia.TechnologyCore.CodeGenerators
                 }
                 return base.GenerateCode(environment);
             }
-            return GenerateCodeWithTimerOnly(environment);
+            return GenerateCodeWithTimerOnly(() => base.GenerateCode(environment));
         }
 
         public override ICodeGeneratorResult GenerateCode()
@@ -85,7 +75,7 @@ namespace Landalia.TechnologyCore.CodeGenerators
                 }
                 return base.GenerateCode();
             }
-            return GenerateCodeWithTimerOnly();
+            return GenerateCodeWithTimerOnly(() => base.GenerateCode());
         }
 
         /// <summary>
