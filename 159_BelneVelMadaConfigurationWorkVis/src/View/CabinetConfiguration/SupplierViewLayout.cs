@@ -658,13 +658,22 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View.CabinetConfiguration
                         if (connectedDriveToSourceNode != null)
                         {
                             // The ActualPosition sink is not an RDC, so the tracker goes 50 below
-                            // the lowest RDC; GetLowestRdcY throws if the diagram holds no RDC.
+                            // the lowest RDC; without any RDC it goes to the fallback row.
                             if (!rdcNode.IsRdcOrMicroRdc())
                             {
-                                var lowestRdcY = GetLowestRdcY(nodes);
-                                this.MovePositionTracker(
-                                    positionTrackerNode, connectedDriveToSourceNode.Location.X - 21,
-                                    lowestRdcY + 50);
+                                if (AnyRdcInLayout(nodes))
+                                {
+                                    var lowestRdcY = GetLowestRdcY(nodes);
+                                    this.MovePositionTracker(
+                                        positionTrackerNode, connectedDriveToSourceNode.Location.X - 21,
+                                        lowestRdcY + 50);
+                                }
+                                else
+                                {
+                                    positionTrackerNode.Move(
+                                        new Point(x, y), true);
+                                    x -= 100;
+                                }
                             }
                             else
                             {
