@@ -178,7 +178,8 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View
             {
                 // Walks from the shape's logical parent, a LinkPanel, up to its visual parent
                 // Link. The result is null if the parent is not a LinkPanel.
-                return VisualTreeHelper.GetParent((shape.Parent) as LinkPanel) as Link;
+                LinkPanel linkPanel = shape.Parent as LinkPanel;
+                return linkPanel != null ? VisualTreeHelper.GetParent(linkPanel) as Link : null;
             }
             return null;
         }
