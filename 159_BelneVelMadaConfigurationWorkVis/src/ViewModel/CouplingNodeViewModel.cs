@@ -25,8 +25,8 @@ namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel
             {
                 var parameters = madaServices.ParametersFactory.GetParameters<IDriveParametersKrc>(Drive, madaServices.EnvironmentContext);
                 // A missing simulation parameter counts as not simulated. Note that the flag is
-                // true when the mode exists and is anything other than On.
-                return parameters.MotionDriverSimulation.Exists && parameters.MotionDriverSimulation.Value != DriveSimulationMode.On;
+                // true only when the mode exists and is On.
+                return parameters.MotionDriverSimulation.Exists && parameters.MotionDriverSimulation.Value == DriveSimulationMode.On;
             }
         }
 
