@@ -1071,7 +1071,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel.DriveConfiguration
 						yield return component;
 					}
 
-					foreach (var childNode in busNode.ChildNodes.Where(n => n.FieldBusDescription.NodeType == FieldBusNodeType.InternalDriver || n.FieldBusDescription.NodeType == FieldBusNodeType.InternalDevice))
+					foreach (var childNode in busNode.ChildNodes.Where(n => n.FieldBusDescription != null && (n.FieldBusDescription.NodeType == FieldBusNodeType.InternalDriver || n.FieldBusDescription.NodeType == FieldBusNodeType.InternalDevice)))
 					{
 						component = childNode.FieldBusDescription.Parent as IControllerComponent;
 						if (component == null)
@@ -1410,6 +1410,11 @@ namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel.DriveConfiguration
 			{
 				// Connection between the chosen connectors was not possible
 				return;
+			}
+
+			foreach (var oldConnection in madaWire.Connections.Except(connections).ToList())
+			{
+				ConnectionManager.Disconnect(oldConnection);
 			}
 
 			madaWire.Connections = connections;
