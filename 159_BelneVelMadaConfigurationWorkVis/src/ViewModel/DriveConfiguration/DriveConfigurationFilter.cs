@@ -78,7 +78,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel.DriveConfiguration
                     return;
                 }
                 driveConnections = value;
-                SetValue(driveConfigurationProperty, value, false);
+                SetValue(driveConfigurationProperty, value, true);
                 FirePropertyChanged(() => DriveConnections);
                 RaiseChanged();
             }
@@ -97,7 +97,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel.DriveConfiguration
                     return;
                 }
                 fastMeasuringConnections = value;
-                SetValue(fastMeasuringProperty, value, false);
+                SetValue(fastMeasuringProperty, value, true);
                 FirePropertyChanged(() => FastMeasuringConnections);
                 RaiseChanged();
             }
