@@ -67,7 +67,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel
                 // Builds a fresh environment context from the drive's controller; the drive must
                 // have a node and a machine.
                 var parameters = MadaServices.ParametersFactory.GetParameters<IDriveParametersKrc>(Drive, new WorkVisualEnvironmentContext(Drive.GetNode().KinematicMachine.Controller));
-                return parameters.MotionDriverSimulation.Exists && parameters.MotionDriverSimulation.Value != DriveSimulationMode.On;
+                return parameters.MotionDriverSimulation.Exists && parameters.MotionDriverSimulation.Value == DriveSimulationMode.On;
             }
         }
 
