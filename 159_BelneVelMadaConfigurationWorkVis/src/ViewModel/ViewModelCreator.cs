@@ -182,6 +182,10 @@ namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel
       }
 
       IKinematicNode node = GetNode(drive);
+      if (node == null)
+      {
+        return false;
+      }
 
       var nodeName = node.GetIdentifier();
       // A master drive with no slave drives is shown by the node identifier alone. Otherwise the
