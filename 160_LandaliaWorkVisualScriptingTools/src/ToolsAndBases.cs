@@ -159,8 +159,9 @@ namespace Landalia.WorkVisual.Scripting.ToolsAndBases
       var configDatModel = fileModelProvider.GetFileModel<KrlModuleModelWrapper>(path, true, true);
       var configDat = new ConfigDatImplementation(configDatModel as IKrlDatModel);
 
-      // No custom file is given here, and this overload does not check validity before the forced
-      // import.
+      if (!configDat.IsValid()) throw new System.InvalidOperationException("The loaded $config.dat file is not recognized as valid.");
+
+      // No custom file is given here, and the file is validated before the forced import.
       backToModel.Run(deviceController, configDat, customDat: null, forceImport : true);
     }
 
