@@ -280,8 +280,11 @@ namespace BelneVel.Dtms.Profibus
     private bool IsProfiBusCorrected()
     {
       // Returns null when there is no command provider or no active device controller, and then
-      // Files throws, so the cleaner needs an active controller.
-      var archivFiles = GetRoutingFolder(serviceProvider).Files;
+      // the cleanup is skipped.
+      var folder = GetRoutingFolder(serviceProvider);
+      if (folder == null)
+        return true;
+      var archivFiles = folder.Files;
       return archivFiles.Any(x => x.Name.Equals(ProfibusInfoFileName));
     }
 
