@@ -134,7 +134,7 @@ namespace BelneVel.Dtms.Profibus.TalmevioAnalyseTool.Extension
                             // Skips the lead byte plus one length byte, or two when both input and
                             // output are present; 0xC3 therefore advances 3 + 3 = 6.
                             nModIdx += ((bySubBuffer[0] & 0xC0) == 0xC0) ? (uint)3 : (uint)2;
-                            return;
+                            continue;
                         }
                         else
                         {
