@@ -68,12 +68,12 @@ namespace LanviTix.SafetyConfiguration._3D
         }
 
         /// <summary>
-        /// The sequence is lazy and enumerated while deleting; callers pass a filter over the live
+        /// The sequence is copied before deleting; callers pass a lazy filter over the live
         /// world collection.
         /// </summary>
         private void DeleteComponents(IEnumerable<ISimComponent> componentsToBeDeleted)
         {
-            foreach (var component in componentsToBeDeleted)
+            foreach (var component in componentsToBeDeleted.ToList())
             {
                 application.World.DeleteComponent(component);
             }
