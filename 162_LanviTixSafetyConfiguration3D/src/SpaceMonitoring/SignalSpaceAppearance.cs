@@ -210,8 +210,8 @@ namespace LanviTix.SafetyConfiguration._3D.SpaceMonitoring
 
         private void SpaceSignalSignalChanged(object sender, SafetySignalChangedEventArgs args)
         {
-            // Any value above zero counts as active; zero or below applies the ignored look.
-            if (args.SignalState.SignalValue > 0)
+            // Any value above zero, or an unconditional activation, counts as active; otherwise the ignored look applies.
+            if (args.SignalState.SignalValue > 0 || safetySpaceDto.Activation == SpaceActivation.Unconditionally)
             {
                 RestoreOriginalAppearance();
             }
