@@ -6,7 +6,7 @@ namespace LanviTix.Programming.Debugging.WatchWindow.Grid.Filter
     /// <summary>
     /// Filter group entry. Any change to IsSelected notifies bindings and then the owning filter.
     /// </summary>
-    public class Group
+    public class Group : INotifyPropertyChanged
     {
         #region Fields
 
