@@ -52,6 +52,7 @@ namespace LanviTix.Programming.Debugging.WatchWindow.Grid
             storyboards = new Dictionary<Color, Storyboard>(2);
 
             Loaded += OnTextBoxLoaded;
+            Unloaded += OnTextBoxUnloaded;
             DataContextChanged += OnDataContextChanged;
         }
 
@@ -292,6 +293,7 @@ namespace LanviTix.Programming.Debugging.WatchWindow.Grid
             var color = ((SolidColorBrush)variablesGridItem.Foreground).Color;
             if (storyboards.TryGetValue(color, out var storyboard))
             {
+                Foreground = new SolidColorBrush(color);
                 return storyboard;
             }
 
@@ -381,8 +383,22 @@ namespace LanviTix.Programming.Debugging.WatchWindow.Grid
             }
         }
 
+        private void OnTextBoxUnloaded(object sender, RoutedEventArgs e)
+        {
+            if (itemForegroundBrushDescriptor != null && variablesGridItem != null)
+            {
+                itemForegroundBrushDescriptor.RemoveValueChanged(variablesGridItem, OnItemForegroundBrushChanged);
+            }
+        }
+
         private void OnTextBoxLoaded(object sender, RoutedEventArgs e)
         {
+            if (itemForegroundBrushDescriptor != null && variablesGridItem != null)
+            {
+                itemForegroundBrushDescriptor.RemoveValueChanged(variablesGridItem, OnItemForegroundBrushChanged);
+                itemForegroundBrushDescriptor.AddValueChanged(variablesGridItem, OnItemForegroundBrushChanged);
+            }
+
             // The box is made unfocusable only after loading, so a double-click is needed to edit
             // it.
             if (EditableOnDoubleClick)
