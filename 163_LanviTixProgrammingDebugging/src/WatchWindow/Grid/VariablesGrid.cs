@@ -41,6 +41,7 @@ namespace LanviTix.Programming.Debugging.WatchWindow.Grid
             // decides whether it may run.
             InputBindings.Add(new KeyBinding(ApplicationCommands.Delete, Key.Delete, ModifierKeys.None));
 
+            SelectedItems = new ObservableCollection<object>();
             ((INotifyCollectionChanged)SelectedItems).CollectionChanged += OnSelectedItemsChanged;
         }
 
@@ -221,9 +222,9 @@ namespace LanviTix.Programming.Debugging.WatchWindow.Grid
             var sourceList = RecursiveTreeViewItemEnumerable(this, false, false).ToList();
             var firstIndex = sourceList.IndexOf(firstNode);
             var lastIndex = sourceList.IndexOf(lastNode);
-            if (firstIndex >= sourceList.Count)
+            if (firstIndex < 0 || firstIndex >= sourceList.Count)
                 throw new InvalidOperationException("First node index " + firstIndex + "greater or equal than count " + sourceList.Count + ".");
-            if (lastIndex >= sourceList.Count)
+            if (lastIndex < 0 || lastIndex >= sourceList.Count)
                 throw new InvalidOperationException("Last node index " + lastIndex + " greater or equal than count " + sourceList.Count + ".");
             var selectedNodes = new List<VariablesGridItem>();
             if (lastIndex == firstIndex)
