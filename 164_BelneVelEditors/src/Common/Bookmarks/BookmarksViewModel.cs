@@ -32,6 +32,10 @@ namespace BelneVel.Editors.Common.Bookmarks
 
         public void Dispose()
         {
+            if (sidebarService != null)
+            {
+                sidebarService.ElementsChanged -= OnSidebarElementsChanged;
+            }
         }
 
         public ObservableCollection<BookmarkViewModel> Bookmarks { get; set; }
