@@ -212,12 +212,12 @@ namespace BelneVel.Editors.Common.Commands
                 }
 
                 // The anchor keeps the collapsed start in place when text before it is edited,
-                // while the length stays fixed at the selection length. Each call adds another
+                // while the length stays fixed at the surrounding segment length. Each call adds another
                 // generator, and none is removed here.
                 var element =
                     new CollapsedLinesElementGenerator(
                         textArea.Document.CreateAnchor(textArea.Selection.SurroundingSegment.Offset),
-                        textArea.Selection.Length);
+                        textArea.Selection.SurroundingSegment.Length);
 
                 textArea.TextView.ElementGenerators.Add(element);
             }
