@@ -41,6 +41,7 @@ namespace BelneVel.Editors.Common.Common
                 throw new InvalidOperationException("Action can not be null");
             }
 
+            this.delayTimer.Interval = this.DelayTime;
             this.delayTimer.Start();
         }
 
