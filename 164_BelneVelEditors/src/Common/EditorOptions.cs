@@ -306,6 +306,7 @@ namespace BelneVel.Editors.Common
                 CutCopyWholeLine = CutCopyWholeLine,
                 AllowMoveSelection = AllowMoveSelection,
                 EditorBackgroundString = EditorBackgroundString,
+                EditorForegroundString = EditorForegroundString,
                 EnableEmailHyperlinks = EnableEmailHyperlinks,
                 EnableHyperlinks = EnableHyperlinks,
                 FontFamilyString = FontFamilyString,
@@ -313,6 +314,7 @@ namespace BelneVel.Editors.Common
                 IndentationSize = IndentationSize,
                 
                 RequireControlModifierForHyperlinkClick = RequireControlModifierForHyperlinkClick,
+                SelectionBorderBrushString = SelectionBorderBrushString,
                 SelectionBorderThicknes = SelectionBorderThicknes,
                 SelectionBrushString = SelectionBrushString,
                 SelectionCornerRadius = SelectionCornerRadius,
@@ -336,6 +338,9 @@ namespace BelneVel.Editors.Common
                 UseSpaceToComplete = UseSpaceToComplete,
                 UseEnterToComplete = UseEnterToComplete,
                 SmartFiltering = SmartFiltering,
+                FoldFunctions = FoldFunctions,
+                IndentFolds = IndentFolds,
+                CopyPasteBehavior = CopyPasteBehavior,
                 ShowStatusBar = ShowStatusBar
 
             };
@@ -429,6 +434,10 @@ namespace BelneVel.Editors.Common
             AllowMoveSelection = true;
             UseEnterToComplete = false;
             SmartFiltering = true;
+            AllowScrollBelowDocument = true;
+            CutCopyWholeLine = true;
+            WordWrapIndentation = 3;
+            ShowBoxForControlCharacters = true;
         }
 
         /// <summary>
