@@ -1849,7 +1849,7 @@ namespace BelneVel.Editors.Common
                 var firstLine = Math.Min(TextArea.Selection.StartPosition.Line, TextArea.Selection.EndPosition.Line);
                 var lastLine = Math.Max(TextArea.Selection.StartPosition.Line, TextArea.Selection.EndPosition.Line);
 
-                for (var i = firstLine; i < lastLine; i++)
+                for (var i = firstLine; i <= lastLine; i++)
                 {
                     yield return Document.GetLineByNumber(i);
                 }
@@ -1943,7 +1943,8 @@ namespace BelneVel.Editors.Common
                 TraceLog.Error("Error while loading options from the environment:");
                 TraceLog.Error(ex.ToString());
 
-                OnEditorOptionsChanged(EditorOptions.DefaultOptions);
+                EditorOptions = EditorOptions.DefaultOptions;
+                OnEditorOptionsChanged(EditorOptions);
             }
         }
 
@@ -2178,14 +2179,14 @@ namespace BelneVel.Editors.Common
             // editor wide
             #region Keyboard: Move Selection
 
-            if (EditorOptions.AllowMoveSelection && e.Key == Key.System && e.SystemKey == Key.Up &&
+            if (!IsReadOnly && EditorOptions.AllowMoveSelection && e.Key == Key.System && e.SystemKey == Key.Up &&
                 Keyboard.Modifiers == ModifierKeys.Alt)
             {
                 MoveSelectionUp();
                 e.Handled = true;
             }
 
-            if (EditorOptions.AllowMoveSelection && e.Key == Key.System && e.SystemKey == Key.Down &&
+            if (!IsReadOnly && EditorOptions.AllowMoveSelection && e.Key == Key.System && e.SystemKey == Key.Down &&
                 Keyboard.Modifiers == ModifierKeys.Alt)
             {
                 MoveSelectionDown();
