@@ -284,7 +284,7 @@ namespace BelneVel.Editors.Common
             }
 
             char ch = GetCharFromKey(e.Key);
-            return charsToIgnore.Contains(ch);
+            return (ch != ' ' || e.Key == Key.Space) && charsToIgnore.Contains(ch);
         }
     }
 }
