@@ -125,7 +125,7 @@ namespace BelneVel.Editors.Common.Refactoring
           if (assignment != null && assignment.Expression.TryGetCall(out expressionCall) && Equals(expressionCall, call))
           {
             var variableDeclaration = assignment.IdReference.GetDeclaration() as IVariableDeclaration;
-            if (variableDeclaration != null)
+            if (variableDeclaration != null && string.Equals(variableDeclaration.GetPath(), krlEditor.FilePath, StringComparison.OrdinalIgnoreCase))
             {
               ISegment typeSegment = this.ComputeSegment(krlEditor, variableDeclaration.Type.Line, variableDeclaration.Type.Column, typeName);
               result.TypeSegments.Add(typeSegment);
@@ -177,10 +177,9 @@ namespace BelneVel.Editors.Common.Refactoring
         "DEFFCT " + typeName);
 
       line = function.End.Line;
-      // Uses the column span of DEF rather than END; this relies on END sitting at the same column
-      // as DEF.
-      startColumn = function.Def.Column;
-      length = function.Def.EndColumn - function.Def.Column;
+      // Uses the column span of the END keyword itself.
+      startColumn = function.End.Column;
+      length = function.End.EndColumn - function.End.Column;
       yield return new ReplaceChange(
        function.GetPath(),
        line,
