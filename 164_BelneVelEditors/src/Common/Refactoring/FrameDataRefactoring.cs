@@ -69,7 +69,7 @@ namespace BelneVel.Editors.Common.Refactoring
                         // rewrite them again.
                         while (fold != null)
                         {
-                            if (ReplacementRegex.IsMatch(fold.Comment))
+                            if (fold.Comment != null && ReplacementRegex.IsMatch(fold.Comment))
                             {
                                 // The old number is passed back in, so only the name part of the
                                 // comment changes.
@@ -128,7 +128,7 @@ namespace BelneVel.Editors.Common.Refactoring
 
                         while (fold != null)
                         {
-                            if (ReplacementRegex.IsMatch(fold.Comment))
+                            if (fold.Comment != null && ReplacementRegex.IsMatch(fold.Comment))
                             {
                                 var replacement = ComputeReplacementString(newName, newNumber);
                                 changes.Add(new RegexLineChange(fold.Module.SourcePath, fold.Line, ReplacementRegex, replacement));
@@ -377,7 +377,7 @@ namespace BelneVel.Editors.Common.Refactoring
                     }
                 }
             }
-            else
+            else if (frameData.Module.HasSourceFile())
             {
                 var functions = frameData.Module.SourceFile.GetFunctions();
                 foreach (var currentFunction in functions)
