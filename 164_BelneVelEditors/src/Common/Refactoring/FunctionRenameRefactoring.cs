@@ -114,7 +114,8 @@ namespace BelneVel.Editors.Common.Refactoring
 
             // Inline editing is used only when the definition and every call are in the open
             // document, because the segments are placed in that one document.
-            if (allowInline && this.InlineRenamePossible(functionToRename, context.Path))
+            if (allowInline && this.InlineRenamePossible(functionToRename, context.Path)
+                && !(renameExtDeclarations && HasExtDeclarations(functionToRename)))
             {
                 // Inline renaming in the current document is possible; do that.
                 var changeMap = this.ComputeRequiredChanges(functionToRename, context.CurrentWord, renameExtDeclarations);
@@ -383,6 +384,17 @@ namespace BelneVel.Editors.Common.Refactoring
             }
 
             return null;
+        }
+
+        private static bool HasExtDeclarations(IKrlFunction function)
+        {
+            if (!function.HasModule || !function.Module.HasModel)
+            {
+                return false;
+            }
+
+            return function.Module.Model.GetModules()
+                .Any(m => m.DeclarationList.GetDeclaration<IKrlExternalBase>(function.Name) != null);
         }
 
         private bool InlineRenamePossible(IKrlFunction function, string currentPath)
