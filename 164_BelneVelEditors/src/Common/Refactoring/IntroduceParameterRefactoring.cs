@@ -35,7 +35,7 @@ namespace BelneVel.Editors.Common.Refactoring
         {
             RefactoringData data = ComputeRefactoringData(context, parameters);
 
-            if (data == null)
+            if (data == null || !data.CanExecute())
             {
                 return;
             }
