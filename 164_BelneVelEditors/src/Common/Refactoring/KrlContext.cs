@@ -38,7 +38,7 @@ namespace BelneVel.Editors.Common.Refactoring
             {
                 // The element is found once and kept; a DAT document is searched in the module's
                 // DAT file, any other in its source file.
-                if (currentElement == null)
+                if (currentElement == null && CurrentModule != null)
                 {
                     if (DocumentType.IsDatFile())
                     {
