@@ -131,7 +131,7 @@ namespace BelneVel.Editors.Common.Refactoring
         /// <param name="parameters">The parameters.</param>
         public void Execute(IRefactoringParameters parameters)
         {
-            this.Execute(this.refactoringManager.CurrentContext<IKrlContext>());
+            this.Execute(this.refactoringManager.CurrentContext<IKrlContext>(), parameters);
         }
 
         /// <summary>
