@@ -99,7 +99,7 @@ namespace BelneVel.Editors.Common.Refactoring
 
         public void Execute(IRefactoringParameters parameters)
         {
-            this.Execute(this.refactoringManager.CurrentContext<IKrlContext>());
+            this.Execute(this.refactoringManager.CurrentContext<IKrlContext>(), parameters);
         }
 
         public void Execute(IKrlContext context)
