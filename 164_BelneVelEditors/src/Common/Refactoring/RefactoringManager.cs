@@ -570,21 +570,26 @@ namespace BelneVel.Editors.Common.Refactoring
                 // Prevent analysis no make position changes.
                 editor.ContextActionsRenderer.Disable();
 
-                // Change text here
-                foreach (ChangeBase change in sortedChanges)
+                try
                 {
-                    if (change.InvolvedLines.HasValue)
+                    // Change text here
+                    foreach (ChangeBase change in sortedChanges)
                     {
-                        // Markers are cleared one change at a time, against the document as the
-                        // earlier changes in this group left it.
-                        RemoveMarkers(change, editor);
+                        if (change.InvolvedLines.HasValue)
+                        {
+                            // Markers are cleared one change at a time, against the document as the
+                            // earlier changes in this group left it.
+                            RemoveMarkers(change, editor);
+                        }
+
+                        change.Perform(editor);
                     }
-
-                    change.Perform(editor);
                 }
-
-                editor.ContextActionsRenderer.Enable();
-                editor.Document.EndUpdate();
+                finally
+                {
+                    editor.ContextActionsRenderer.Enable();
+                    editor.Document.EndUpdate();
+                }
             }
 
             // Only files changed through an editor are reparsed. Ordering by extension keeps files
@@ -610,12 +615,17 @@ namespace BelneVel.Editors.Common.Refactoring
                     LandaliaTextEditor editor = Environment.Open(filePath);
                     editor.BeginChange();
 
-                    foreach (ChangeBase change in entry.Value)
+                    try
                     {
-                        change.Perform(editor);
+                        foreach (ChangeBase change in entry.Value)
+                        {
+                            change.Perform(editor);
+                        }
                     }
-
-                    editor.EndChange();
+                    finally
+                    {
+                        editor.EndChange();
+                    }
                 }
                 catch (DocumentOpenFailedException e)
                 {
@@ -644,12 +654,18 @@ namespace BelneVel.Editors.Common.Refactoring
                 if (editor != null)
                 {
                     editor.BeginChange();
-                    foreach (ChangeBase change in entry.Value)
+                    try
                     {
-                        change.Perform(editor);
+                        foreach (ChangeBase change in entry.Value)
+                        {
+                            change.Perform(editor);
+                        }
+                    }
+                    finally
+                    {
+                        editor.EndChange();
                     }
 
-                    editor.EndChange();
                     continue;
                 }
 
