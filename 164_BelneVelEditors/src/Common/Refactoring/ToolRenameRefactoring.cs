@@ -187,7 +187,7 @@ namespace BelneVel.Editors.Common.Refactoring
 
         public void Execute(Editors.Krl.Refactoring.IRefactoringParameters parameters)
         {
-            Execute(refactoringManager.CurrentContext<IKrlContext>());
+            Execute(refactoringManager.CurrentContext<IKrlContext>(), parameters);
         }
 
         /// <summary>
