@@ -96,6 +96,11 @@ namespace BelneVel.Editors.Common.Refactoring
                 return;
             }
 
+            if (editor == null)
+            {
+                return;
+            }
+
             // With no new name given, a local symbol is edited in place, with all of its
             // occurrences changing together.
             if (this.IsLocalRename(context))
