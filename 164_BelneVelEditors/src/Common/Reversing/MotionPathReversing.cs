@@ -89,7 +89,7 @@ namespace BelneVel.Editors.Common.Reversing
                 throw new ArgumentNullException("sb");
 
             foreach (var script in krlMovementScript)
-                sb.Append(script);
+                sb.AppendLine(script.TrimEnd('\r'));
         }
         #endregion
 
@@ -97,7 +97,7 @@ namespace BelneVel.Editors.Common.Reversing
         private Boolean CircByAngleUsed(List<String> krlMovementScript)
         {
             foreach (var line in krlMovementScript)
-                if (Regex.Matches(line, landaliaAnglePattern, regexOptions).Count == 1)
+                if (Regex.Matches(line, landaliaAnglePattern, regexOptions).Count > 0)
                     return true;
 
             return false;
