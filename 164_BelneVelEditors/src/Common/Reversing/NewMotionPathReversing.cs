@@ -32,7 +32,7 @@ namespace BelneVel.Editors.Common.Reversing
             get
             {
                 // Seven capture groups that RebuildReverseScriptForCirc reads by index 1–7.
-                return @"([\ ,\t]*;FOLD ).*?( Vel.*?Landalia\.PointName=.*?; ).*?(Landalia\.BlendingEnabled.*?IlfCommand=).*?(;ENDFOLD).*?( WITH.*?ORI_TYPE = SORI_TYP.*?, ).*?(\$APO = SAPO.*?, ).*?(\$JERK.*?;ENDFOLD)";
+                return @"([\ ,\t]*;FOLD ).*?( Vel.*?Landalia\.PointName=).*?; .*?(Landalia\.BlendingEnabled.*?IlfCommand=).*?(;ENDFOLD).*?( WITH.*?ORI_TYPE = SORI_TYP.*?, ).*?(\$APO = SAPO.*?, ).*?(\$JERK.*?;ENDFOLD)";
             }
         }
         protected override String IsCircMovementPattern
@@ -146,6 +146,8 @@ namespace BelneVel.Editors.Common.Reversing
                 KrlCodeFragments.Add(StartPosition);
                 KrlCodeFragments.Add(WithBlending ? " CONT" : String.Empty);
                 KrlCodeFragments.Add(matches[0].Groups[2].Value);
+                KrlCodeFragments.Add(StartPosition);
+                KrlCodeFragments.Add("; ");
                 KrlCodeFragments.Add(matches[0].Groups[3].Value);
                 KrlCodeFragments.Add("SLIN ");
                 KrlCodeFragments.Add(Environment.NewLine);
