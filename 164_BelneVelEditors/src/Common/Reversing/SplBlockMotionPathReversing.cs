@@ -121,10 +121,10 @@ namespace BelneVel.Editors.Common.Reversing
         {
             for (int i = 0; i < krlMovementScript.Count; i++)
             {
-                // Exactly one hit per movement counts; a movement containing the text twice is not
-                // treated as angle based.
+                // Any hit in a movement counts; a movement containing the text more than once is
+                // treated as angle based as well.
                 MatchCollection matches = Regex.Matches(krlMovementScript[i], this.GetLandaliaAnglePattern, SplBlockMotionPathReversing.regexOptions);
-                if (matches.Count == 1)
+                if (matches.Count >= 1)
                 {
                     return true;
                 }
