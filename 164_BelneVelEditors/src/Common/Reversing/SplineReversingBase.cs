@@ -424,10 +424,10 @@ namespace BelneVel.Editors.Common.Reversing
                 this.StartPDAT = this.GetPDAT(krlStartMovementScript);
                 this.StartLDAT = this.GetLDAT(krlStartMovementScript);
 
-                // Target and start names are both read from the start script, so the replacements
-                // in BuildReverseScript exchange a name for itself.
-                this.TargetPDAT = this.GetPDAT(krlStartMovementScript);
-                this.TargetLDAT = this.GetLDAT(krlStartMovementScript);
+                // Target names are read from the target script, so the replacements in
+                // BuildReverseScript exchange the target name for the start name.
+                this.TargetPDAT = this.GetPDAT(krlTargetMovementScript);
+                this.TargetLDAT = this.GetLDAT(krlTargetMovementScript);
 
                 this.GetHelpPosition(krlTargetMovementScript);
                 this.GetBlending(krlStartMovementScript);
