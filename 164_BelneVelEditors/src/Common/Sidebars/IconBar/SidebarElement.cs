@@ -297,8 +297,9 @@ namespace BelneVel.Editors.Common.Sidebars.IconBar
                     {
                         // The anchor's current position is saved before the anchor is dropped, so
                         // the element keeps its place in the new document. The old anchor's
-                        // Deleted handler stays subscribed.
+                        // Deleted handler is detached.
                         location = anchor.Location;
+                        anchor.Deleted -= AnchorDeleted;
                         anchor = null;
                     }
 
@@ -324,6 +325,10 @@ namespace BelneVel.Editors.Common.Sidebars.IconBar
                 // A location outside the document is clamped when the anchor is created; reading
                 // Location back then gives the clamped position, not the value assigned.
                 location = value;
+                if (anchor != null)
+                {
+                    anchor.Deleted -= AnchorDeleted;
+                }
                 CreateAnchor();
             }
         }
