@@ -118,14 +118,15 @@ namespace BelneVel.Editors.Common.Snippets.Macros
 
         public void Execute(IInsertionContext context, Snippet snippet, MacroDescription macroDescription)
         {            
-            ISnippetMacro macro = CreateMacro(macroDescription);
-            if (macro == null)
-            {
-                InsightMessage.ShowError(context.TextArea, "Invalid macro defined");
-                return;
-            }
+            ISnippetMacro macro = null;
             try
             {                
+                macro = CreateMacro(macroDescription);
+                if (macro == null)
+                {
+                    InsightMessage.ShowError(context.TextArea, "Invalid macro defined");
+                    return;
+                }
                 macro.Execute(context, snippet);
             }
             catch (Exception ex)
@@ -203,7 +204,7 @@ namespace BelneVel.Editors.Common.Snippets.Macros
             {
                 try
                 {
-                    macroType = Type.GetType(macroTypeName, false);
+                    macroType = Type.GetType(macroTypeAssemblyQualifiedName, false);
                 }
                 catch
                 {
