@@ -147,6 +147,7 @@ namespace BelneVel.Editors.Common
             {
                 Markers.Add(marker);
                 OnMarkerAdded(marker);
+                Invalidate(KnownLayer.Background, marker.MarkerType == TextMarkerType.TransparentText || marker.MarkerType == TextMarkerType.RedBoldText);
 
                 // The context actions renderer is refreshed after every add or remove so it
                 // reflects the current markers.
@@ -244,7 +245,7 @@ namespace BelneVel.Editors.Common
             OnMarkerRemoved(markersToRemove);
             // A full redraw is only needed when a text-recolouring marker left, as its colours are
             // baked into visual lines.
-            Invalidate(KnownLayer.Background, markersToRemove.Any(m => m.MarkerType == TextMarkerType.TransparentText));
+            Invalidate(KnownLayer.Background, markersToRemove.Any(m => m.MarkerType == TextMarkerType.TransparentText || m.MarkerType == TextMarkerType.RedBoldText));
 
             landaliaTextEditor.ContextActionsRenderer.Update();
         }
