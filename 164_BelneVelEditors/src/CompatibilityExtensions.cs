@@ -122,9 +122,14 @@ namespace BelneVel.Editors
             foreach (var module in model.GetModules())
             {
                 var isSystemModule = module.IsSystemModule();
-                // For a system module this may be null and is still returned, which ends the
-                // search at that module.
+                // When the module does not declare the name, the search moves on to the next
+                // module.
                 var declaration = GetVariableDeclaration(module, name);
+                if (declaration == null)
+                {
+                    continue;
+                }
+
                 if (!isSystemModule)
                 {
                     var modifiers = declaration as IKrlDeclarationWithModifiers;
