@@ -58,7 +58,7 @@ namespace BelneVel.Editors.Controls
       DependencyProperty.Register("HighlightingLength",
         typeof(int),
         typeof(HighlightingTextBlock),
-        new PropertyMetadata(int.MaxValue));
+        new PropertyMetadata(int.MaxValue, UpdateControlCallBack));
 
     /// <summary>
     /// Registers a  dependency for the HighlightingMode
@@ -67,7 +67,7 @@ namespace BelneVel.Editors.Controls
       DependencyProperty.Register("HighlightingMode",
         typeof(HighlightingMode),
         typeof(HighlightingTextBlock),
-        new PropertyMetadata(HighlightingMode.ByText));
+        new PropertyMetadata(HighlightingMode.ByText, UpdateControlCallBack));
 
     /// <summary>
     /// Registers a  dependency for the HighlightingStartIndex
@@ -76,7 +76,7 @@ namespace BelneVel.Editors.Controls
       DependencyProperty.Register("HighlightingStartIndex",
         typeof(int),
         typeof(HighlightingTextBlock),
-        new UIPropertyMetadata(0));
+        new UIPropertyMetadata(0, UpdateControlCallBack));
 
     /// <summary>
     /// Registers a  dependency for the IsHighlight
@@ -190,8 +190,8 @@ namespace BelneVel.Editors.Controls
     /// </summary>
     public int HighlightingLength
     {
-      // HighlightingLength, HighlightingMode and HighlightingStartIndex have no change callback,
-      // so setting only one of them does not call InvalidateVisual. The other highlight properties
+      // HighlightingLength, HighlightingMode and HighlightingStartIndex have a change callback,
+      // so setting only one of them calls InvalidateVisual, as the other highlight properties
       // do.
       get { return (int)this.GetValue(HighlightingLengthProperty); }
       set { this.SetValue(HighlightingLengthProperty, value); }
