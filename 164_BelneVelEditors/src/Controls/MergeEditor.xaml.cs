@@ -130,11 +130,11 @@ namespace BelneVel.Editors.Controls
             base.OnDrop(e);
             var data = e.Data.GetData(DataFormats.FileDrop) as string[];
 
-            // Only a single existing file is accepted; FileName is not updated, so Save still
-            // writes to the previously loaded path.
+            // Only a single existing file is accepted; FileName is updated, so Save writes to the
+            // dropped file's path.
             if (data != null && data.Length == 1 && File.Exists(data[0]))
             {
-                Load(data[0]);
+                LoadFile(data[0]);
             }
         }
 
