@@ -99,7 +99,7 @@ namespace BelneVel.Editors.Controls
             foreach (var item in customHighlighting)
             {
                 // Items with a non-positive line number carry no position and are ignored.
-                if (item.Line <= 0)
+                if (item.Line <= 0 || item.Line > document.LineCount)
                 {
                     continue;
                 }
