@@ -24,18 +24,21 @@ namespace BelneVel.Editors.Events
         public TEventType GetEvent<TEventType>() where TEventType : EventBase, new()
         {
             EventBase existingEvent;
-            // The first request for a type creates and stores the event, and later requests return
-            // that same instance, so all callers share its subscribers.
-            if (!events.TryGetValue(typeof(TEventType), out existingEvent))
+            lock (events)
             {
-                TEventType newEvent = new TEventType();
-                events[typeof(TEventType)] = newEvent;
+                // The first request for a type creates and stores the event, and later requests return
+                // that same instance, so all callers share its subscribers.
+                if (!events.TryGetValue(typeof(TEventType), out existingEvent))
+                {
+                    TEventType newEvent = new TEventType();
+                    events[typeof(TEventType)] = newEvent;
 
-                return newEvent;
+                    return newEvent;
+                }
+
+                // The cast always succeeds because each instance is stored under its own type.
+                return (TEventType)existingEvent;
             }
-
-            // The cast always succeeds because each instance is stored under its own type.
-            return (TEventType)existingEvent;
         }
     }
 }
