@@ -69,13 +69,13 @@ namespace BelneVel.Editors.InlineObjects
 		}
 
 		/// <summary>
-		/// Only an element starting exactly at startOffset is reported; -1 tells the view there is
+		/// The first element starting at or after startOffset is reported; -1 tells the view there is
 		/// nothing to draw there.
 		/// </summary>
 		public override Int32 GetFirstInterestedOffset(Int32 startOffset)
 		{
 			ValidateCollapsedLineSections();
-			var element = GetElement(startOffset);
+			var element = elements.Values.Where(e => e.Offset >= startOffset).OrderBy(e => e.Offset).FirstOrDefault();
 			if (element != null)
 			{
 				return element.Offset;
@@ -85,6 +85,7 @@ namespace BelneVel.Editors.InlineObjects
 
 		public void RemoveElement(InlineElement element)
 		{
+			element.CollapsedLineSection?.Uncollapse();
 			elements.Remove(element.Id);
 			TextView.Redraw();
 		}
