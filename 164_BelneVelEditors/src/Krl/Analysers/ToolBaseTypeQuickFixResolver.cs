@@ -27,13 +27,13 @@ namespace BelneVel.Editors.Krl.Analysers
             // TOOLType and BASEType gets all four options.
             if (result.Userdata.ContainsKey("TOOLType") && result.Userdata.ContainsKey("Index"))
             {
-                // "Tool" writes BASE and "workpiece" writes TCP, the reverse of the labels. The
+                // "Tool" writes TCP and "workpiece" writes BASE. The
                 // base pair below keeps its labels' order. Each Value is written verbatim into the
                 // dat file.
                 resolutions.Add(new ConvertResolution(this, "ChangeUsage", result,
-                    string.Format(Resources.ConvertToTool, result.Userdata["Index"]), "BASE"));
+                    string.Format(Resources.ConvertToTool, result.Userdata["Index"]), "TCP"));
                 resolutions.Add(new ConvertResolution(this, "ChangeUsage", result,
-                    string.Format(Resources.ConvertToWorkpiece, result.Userdata["Index"]), "TCP"));
+                    string.Format(Resources.ConvertToWorkpiece, result.Userdata["Index"]), "BASE"));
             }
             if (result.Userdata.ContainsKey("BASEType") && result.Userdata.ContainsKey("Index"))
             {
