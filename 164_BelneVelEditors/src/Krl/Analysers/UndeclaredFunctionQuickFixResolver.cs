@@ -203,7 +203,7 @@ namespace BelneVel.Editors.Krl.Analysers
                 {
                     snippet.Elements.Add(new SnippetTextElement { Text = "   " });
                 }
-                snippet.Elements.Add(new SnippetTextElement { Text = type.GetName() });
+                snippet.Elements.Add(new SnippetTextElement { Text = type == null ? "UNKNOWN" : type.GetName() });
                 snippet.Elements.Add(new SnippetTextElement { Text = " " });
                 // The bound element mirrors the argument name typed in the header, so renaming a
                 // parameter there also renames its declaration line.
