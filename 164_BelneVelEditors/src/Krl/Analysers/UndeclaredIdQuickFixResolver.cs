@@ -325,7 +325,20 @@ namespace BelneVel.Editors.Krl.Analysers
       private void CreateSignal(IKrlIdentifierReference undeclaredReference, IKrlDataType requiredType, int insertionLine, string extension)
       {
          Snippets.Snippet snippet = CreateSignalSnippet(requiredType, undeclaredReference.Name);
-         var change = new InsertSnippetChange(undeclaredReference.Module.Path + extension, insertionLine, 0, snippet);
+         string currentPath = RefactoringManager.CurrentContext<IRefactoringContext>().Path;
+         string path = undeclaredReference.Module.Path + extension;
+         var change = new InsertSnippetChange(path, insertionLine, 0, snippet);
+         if (!string.Equals(path, currentPath, StringComparison.InvariantCultureIgnoreCase))
+         {
+            // open the other module first
+            RefactoringManager.MakeChange(new ActivateChange(path, false));
+            change.AfterInsertionCompleted = () =>
+            {
+               // enable the old module again
+               RefactoringManager.MakeChange(new ActivateChange(currentPath, true));
+            };
+         }
+
          RefactoringManager.MakeChange(change);
       }
 
