@@ -91,6 +91,10 @@ namespace BelneVel.Editors.Krl.CompletionData
             // The editor's own word parts set where the word before the caret starts; a plain
             // editor falls back to the default word rules.
             var word = krlEditor == null ? editor.GetWordBeforeCaret() : editor.GetWordBeforeCaret(krlEditor.GetWordParts());
+            if (krlEditor == null)
+            {
+                return;
+            }
             // The word is removed only if it prefixes or occurs in the array name,
             // case-insensitively; otherwise the typed text stays in front of the snippet.
             if (this.Text.StartsWith(word, StringComparison.InvariantCultureIgnoreCase) || this.Text.ToLowerInvariant().Contains(word.ToLowerInvariant()))
