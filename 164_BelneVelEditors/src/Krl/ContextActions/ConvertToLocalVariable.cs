@@ -95,6 +95,9 @@ namespace BelneVel.Editors.Krl.ContextActions
         if (module == null || !module.HasDatFile() || !module.HasSourceFile())
           return false;
 
+        if (string.Equals(Path.GetFullPath(context.Path), Path.GetFullPath(module.SourcePath), StringComparison.OrdinalIgnoreCase))
+          return false;
+
         var elementToEvaluate = krlInfo.CurrentModule.DatFile.GetElementAt(context.CaretLine, context.CaretColumn) as IKrlIdentifier;
         var declaration = elementToEvaluate?.Parent as IVariableDeclaration;
 
