@@ -98,10 +98,17 @@ namespace BelneVel.Editors.Krl.ContextActions
 
                 foreach (var statement in statementsToExtract)
                 {
-                    // A RETURN anywhere in the selection, even nested, makes the new routine a
-                    // BOOL function so the caller can tell that it should return too.
+                    // A top-level RETURN in the selection makes the new routine a BOOL function
+                    // so the caller can tell that it should return too; a RETURN nested in a
+                    // block cannot be rewritten, so the extraction is not offered.
                     if (StatementReturns(statement))
                     {
+                        if (statement is IStatementHolder)
+                        {
+                            ExtractionPossible = false;
+                            return;
+                        }
+
                         ReturnType = BaseDataType.Bool;
                     }
 
@@ -113,6 +120,11 @@ namespace BelneVel.Editors.Krl.ContextActions
                         ExtractionPossible = false;
                         return;
                     }
+                }
+
+                if (statementsToExtract.Length == 0)
+                {
+                    return;
                 }
 
                 StatementsToExtract = statementsToExtract;
