@@ -134,8 +134,8 @@ namespace BelneVel.Editors.Krl.ContextActions
                             throw new RefactoringException("Reading access without initializing the value.");
                         }
                         // Only the identifier's characters are replaced, at its column and name
-                        // length; the expression text is put in without parentheses.
-                        changes.Add(new Common.Refactoring.ReplaceChange(reference.GetPath(), reference.Line, reference.Identifier.Column, reference.Identifier.Name.Length, initializer.ToKrl()));
+                        // length; the expression text is put in within parentheses.
+                        changes.Add(new Common.Refactoring.ReplaceChange(reference.GetPath(), reference.Line, reference.Identifier.Column, reference.Identifier.Name.Length, "(" + initializer.ToKrl() + ")"));
                     }
                     else if (reference.AccessMode == AccessMode.Unknown)
                     {
