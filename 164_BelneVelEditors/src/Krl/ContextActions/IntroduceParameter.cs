@@ -64,8 +64,8 @@ namespace BelneVel.Editors.Krl.ContextActions
     }
 
     /// <summary>
-    /// Any identifier with an enclosing function is accepted; the call-name and parameter-name
-    /// checks both lead to the same true result.
+    /// An identifier with an enclosing function is accepted unless it names the called function
+    /// or an existing parameter of that function.
     /// </summary>
     private static bool EnsureIsSupported(IKrlIdentifierReference candidate)
     {
@@ -77,10 +77,10 @@ namespace BelneVel.Editors.Krl.ContextActions
       // Names are compared ignoring case, matching how the rest of these actions compare
       // identifiers.
       if (parentCall != null && string.Equals(parentCall.FunctionName, candidate.Name, StringComparison.InvariantCultureIgnoreCase))
-        return true;
+        return false;
 
       if (parentFunction.ParameterDefinitions.Any(x => string.Equals(x.Id.Name, candidate.Name, StringComparison.InvariantCultureIgnoreCase)))
-        return true;
+        return false;
 
       return true;
     }
