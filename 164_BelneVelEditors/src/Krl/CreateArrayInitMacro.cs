@@ -63,6 +63,11 @@ namespace BelneVel.Editors.Krl
 
             type = split[1];
             var comma = split[2].IndexOf("[", StringComparison.Ordinal);
+            if (comma < 0)
+            {
+                return;
+            }
+
             name = split[2].Substring(0, comma);
 
             var dataType = BaseDataType.FromString(type); // The builtin types from KRL.
