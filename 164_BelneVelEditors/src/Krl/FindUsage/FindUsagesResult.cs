@@ -8,14 +8,13 @@ namespace BelneVel.Editors.Krl.FindUsage
     internal class FindUsagesResult : IFindUsagesResult
     {
         /// <summary>
-        /// Shared by Empty and NotSupported, so both return the same instance and the same flags.
+        /// Returned by Empty, so every caller of Empty gets the same instance and the same flags.
         /// </summary>
         private static readonly FindUsagesResult EmptyInstance = new FindUsagesResult(new IUsage[] {}, string.Empty);
         private readonly DataTemplateSelector headerTemplateSelector;
 
         /// <summary>
-        /// Can be set on the shared empty instance; a change would affect every holder of Empty and
-        /// NotSupported.
+        /// Can be set on the shared empty instance; a change would affect every holder of Empty.
         /// </summary>
         private bool isNotSupported;
 
@@ -88,14 +87,14 @@ namespace BelneVel.Editors.Krl.FindUsage
         }
 
         /// <summary>
-        /// Returns the empty instance, so IsNotSupported stays at its current value and the result
-        /// cannot be told apart from Empty.
+        /// Returns a new empty instance with IsNotSupported set, so the result can be told apart
+        /// from Empty.
         /// </summary>
         internal static FindUsagesResult NotSupported
         {
             get
             {
-                return EmptyInstance;
+                return new FindUsagesResult(new IUsage[] {}, string.Empty) { IsNotSupported = true };
             }
         }
     }
