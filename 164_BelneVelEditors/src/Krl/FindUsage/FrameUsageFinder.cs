@@ -199,7 +199,7 @@ namespace BelneVel.Editors.Krl.FindUsage
                             // frame regex; only the innermost matching comment yields a usage, and
                             // every fold passed on the way is marked so later references in the
                             // same folds skip the walk.
-                            if (GetRegex(frameType).IsMatch(fold.Comment))
+                            if (fold.Comment != null && GetRegex(frameType).IsMatch(fold.Comment))
                             {
                                 var commentUsage = this.CreateCommentUsage(fold, frameType);
                                 usages.Add(commentUsage);
