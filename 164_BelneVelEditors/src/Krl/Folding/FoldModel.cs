@@ -15,7 +15,7 @@ namespace BelneVel.Editors.Krl.Folding
         /// </summary>
         private static readonly Regex AttributeRegex = new Regex(@"^\s*&\w+.*", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 
-        private static readonly Regex DefEndRegex = new Regex(@"^\s*(ENDDAT|ENDFCT|END)(\s+.*)?", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+        private static readonly Regex DefEndRegex = new Regex(@"^\s*(ENDDAT|ENDFCT|END)\b(\s+.*)?", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 
         private static readonly Regex DefRegex = new Regex(@"^\s*(DEFDAT|DEFFCT|DEF)\s+", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 
