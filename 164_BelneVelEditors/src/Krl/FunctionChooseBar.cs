@@ -587,6 +587,7 @@ namespace BelneVel.Editors.Krl
                 }
                 else
                 {
+                    declarationList = module.DeclarationList;
                     RefreshAvailableVariables();
                 }
             }
@@ -671,7 +672,7 @@ namespace BelneVel.Editors.Krl
         }
 
         /// <summary>
-        /// This picks the first function, in list order, whose start line is greater than the given
+        /// This picks the last function, in list order, whose start line is not greater than the given
         /// line. It returns false when none qualifies or when that function is already selected, so
         /// callers skip the variable refresh.
         /// </summary>
@@ -682,9 +683,9 @@ namespace BelneVel.Editors.Krl
             {
                 if (function.Function.Line > line)
                 {
-                    selected = function;
                     break;
                 }
+                selected = function;
             }
             if (selected == null) return false;
             return selected != selectedFunction;
