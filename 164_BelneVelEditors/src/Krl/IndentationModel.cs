@@ -177,7 +177,7 @@ namespace BelneVel.Editors.Krl
 
         private string ComputeIndentStringFromSize(int indentCount)
         {
-            StringBuilder builder = new StringBuilder(IndentString.Length * indentCount);
+            StringBuilder builder = new StringBuilder(IndentString.Length * Math.Max(0, indentCount));
             for (int i = 0; i < indentCount; i++)
             {
                 builder.Append(IndentString);
