@@ -40,7 +40,7 @@ namespace BelneVel.Editors.Krl
 
             // Order matters. Only the first handler whose marker matches the previous line is
             // used.
-            this.unindentMarkers.Add(new Unindentation(KrlRegularExpressions.Else, KrlRegularExpressions.If));
+            this.unindentMarkers.Add(new Unindentation(KrlRegularExpressions.Else, KrlRegularExpressions.If, KrlRegularExpressions.EndIf));
             this.unindentMarkers.Add(new Unindentation(KrlRegularExpressions.EndIf, KrlRegularExpressions.If));
 
             this.indentMarkers.Add(KrlRegularExpressions.While);
@@ -213,6 +213,8 @@ namespace BelneVel.Editors.Krl
 
             private readonly Regex marker;
 
+            private readonly Regex closer;
+
 
             #region Constructors and Destructors
 
@@ -233,6 +235,17 @@ namespace BelneVel.Editors.Krl
                 }
                 this.marker = marker;
                 this.anchor = anchor;
+                this.closer = marker;
+            }
+
+            /// <summary>
+            /// Initializes a new instance of the <see cref="Unindentation"/> class with a separate
+            /// line that closes a nested anchor block.
+            /// </summary>
+            public Unindentation([NotNull] Regex marker, Regex anchor, Regex closer)
+                : this(marker, anchor)
+            {
+                this.closer = closer ?? marker;
             }
 
             #endregion
@@ -267,16 +280,16 @@ namespace BelneVel.Editors.Krl
             public void UnindentLine(TextDocument document, DocumentLine lineToUnindent)
             {
                 var markerCounter = 0;
-                // The search walks backwards. Each marker line found on the way cancels the next
+                // The search walks backwards. Each closing line found on the way cancels the next
                 // anchor. For example, ENDIF after a nested IF...ENDIF skips the inner IF and
                 // aligns with the outer one. If no anchor is left unmatched, the line keeps its
                 // whitespace.
                 for (var line = lineToUnindent.PreviousLine; line != null; line = line.PreviousLine)
                 {
                     var text = document.GetText(line);
-                    // The marker is tested before the anchor, so a line matching both counts as a
-                    // marker.
-                    if (this.marker.IsMatch(text))
+                    // The closing line is tested before the anchor, so a line matching both counts
+                    // as a closing line.
+                    if (this.closer.IsMatch(text))
                     {
                         /*
 						 * String is containing a string that shall be remembered.
@@ -333,10 +346,25 @@ namespace BelneVel.Editors.Krl
         {
             // The search walks backwards. The nearest CASE gives its whitespace. If a SWITCH line
             // is reached first, the line goes indentsize spaces deeper than it. DEFAULT lines are
-            // passed over. If neither is found, nothing changes.
+            // passed over. If neither is found, nothing changes. Nested SWITCH...ENDSWITCH blocks
+            // are skipped.
+            var depth = 0;
             for (var line = lineToUnindent.PreviousLine; line != null; line = line.PreviousLine)
             {
                 var text = document.GetText(line);
+                if (KrlRegularExpressions.EndSwitch.IsMatch(text))
+                {
+                    depth++;
+                    continue;
+                }
+                if (depth > 0)
+                {
+                    if (KrlRegularExpressions.IsSwitchStatement(text))
+                    {
+                        depth--;
+                    }
+                    continue;
+                }
                 if (KrlRegularExpressions.IsCaseStatement(text))
                 {
                     var segment = TextUtilities.GetWhitespaceAfter(document, line.Offset);
