@@ -56,7 +56,7 @@ namespace BelneVel.Editors.Krl.Refactoring.CleanUp
             if (!consumedLines.Contains(variableDeclaration.Line))
             {
               changes.Add(new RemoveLinesChange(
-                editor.FilePath, variableDeclaration.Line, variableDeclaration.Line));
+                variableDeclaration.GetPath(), variableDeclaration.Line, variableDeclaration.Line));
               consumedLines.Add(variableDeclaration.Line);
             }
           }
