@@ -143,6 +143,10 @@ namespace BelneVel.Editors.Krl
 
 			start = null;
 			end = null;
+			startAnchor = null;
+			endAnchor = null;
+			startDataUndetermined = false;
+			endDataUndetermined = false;
 			// Every line is checked, so if a marker appears more than once, the last match becomes
 			// the anchor.
 			foreach (var line in document.Lines)
