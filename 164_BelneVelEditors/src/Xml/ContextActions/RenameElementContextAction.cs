@@ -20,11 +20,20 @@ namespace BelneVel.Editors.Xml.ContextActions {
 
 
             XmlCotextInfo cInfo = context.GetCached<XmlCotextInfo>();
-            // An anchor follows later edits, so the selection covers the element as it currently
-            // sits in the document.
+            // An anchor follows later edits, so the selection covers the element's tag name as it
+            // currently sits in the document.
             var anchor = new AnchorSegment(context.Editor.Document, cInfo.ExpandedAndEmptyElement);
 
-            context.Editor.Select(anchor.Offset, anchor.Length);
+            int nameStart = anchor.Offset + 1;
+            int nameEnd = nameStart;
+            while (nameEnd < anchor.EndOffset) {
+                char ch = context.Editor.Document.GetCharAt(nameEnd);
+                if (char.IsWhiteSpace(ch) || ch == '>' || ch == '/') {
+                    break;
+                }
+                nameEnd++;
+            }
+            context.Editor.Select(nameStart, nameEnd - nameStart);
         }
 
         public bool CanExecute(EditorContext c) {
