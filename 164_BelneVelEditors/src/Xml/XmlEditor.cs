@@ -35,10 +35,10 @@ namespace BelneVel.Editors.Xml
         /// </summary>
         readonly IList<DocumentChangeEventArgs> changesSinceLastParse = new List<DocumentChangeEventArgs>();
         /// <summary>
-        /// The greedy body spans from the first "&lt;!--" to the last "--&gt;" in the text, so
-        /// several comments in one string match as one.
+        /// The lazy body stops at the first "--&gt;" after each "&lt;!--", so several comments in
+        /// one string match separately.
         /// </summary>
-        readonly Regex commentRegex = new Regex(@"(?<CommentStart><!--)(?<Comment>(\n|\r|.)*)(?<CommentEnd>-->)", RegexOptions.Multiline);
+        readonly Regex commentRegex = new Regex(@"(?<CommentStart><!--)(?<Comment>(\n|\r|.)*?)(?<CommentEnd>-->)", RegexOptions.Multiline);
         readonly ToolTip toolTip = new ToolTip();
         bool enableXmlParsing = true;
         string schemaPath = @"Schemas";
@@ -48,7 +48,7 @@ namespace BelneVel.Editors.Xml
         #region Constructors
 
         public XmlEditor(string filePath)
-            : base(filePath, null)
+            : this(filePath, null)
         {
         }
 
@@ -411,6 +411,7 @@ namespace BelneVel.Editors.Xml
                 var commentMatchesLength = text_with_whitespace.Length - commentStartOffset;
 
                 length -= commentMatchesLength;
+                text_with_whitespace = text_with_whitespace.Substring(0, commentStartOffset);
 
                 int commentMatches = (commentRegex.Matches(text_with_whitespace)).Count;
             }
@@ -592,8 +593,7 @@ namespace BelneVel.Editors.Xml
             var text = Document.GetText(startOffset, lenth);
             if (commentRegex.IsMatch(text))
             {
-                // Strips 4 characters of "<!--" and 3 of "-->"; with the greedy regex only the
-                // outermost markers of a span are removed.
+                // Strips 4 characters of "<!--" and 3 of "-->" from each comment.
                 text = commentRegex.Replace(text, e => e.Value.Substring(4, e.Value.Length - 7));
 
                 Document.BeginUpdate();
@@ -617,6 +617,8 @@ namespace BelneVel.Editors.Xml
             catch (Exception)
             {
                 Parser.Clear();
+                MarkerService.ClearAllMarkers();
+                return;
             }
             finally
             {
