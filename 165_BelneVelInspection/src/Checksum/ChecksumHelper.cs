@@ -13,6 +13,7 @@ namespace BelneVel.Inspection.Checksum
   {
     private readonly List<Guid> guidlist = new List<Guid>();
 
+    private string checksum;
     private string description;
     private Guid identifier;
     private string name;
@@ -38,8 +39,8 @@ namespace BelneVel.Inspection.Checksum
     {
       inspectionPlanConfiguration.Name = string.Empty;
       inspectionPlanConfiguration.Description = string.Empty;
-      // The stored checksum is fixed to "0" so it never feeds into its own value. Restoring does
-      // not put it back.
+      // The stored checksum is fixed to "0" so it never feeds into its own value. Restoring puts
+      // it back.
       inspectionPlanConfiguration.Checksum = "0";
       inspectionPlanConfiguration.Identifier = Guid.Empty;
     }
@@ -57,6 +58,7 @@ namespace BelneVel.Inspection.Checksum
     private void RestoreInspectionPlanConfigurationProperties(InspectionPlanConfiguration inspectionPlanConfiguration)
     {
       inspectionPlanConfiguration.Description = this.description;
+      inspectionPlanConfiguration.Checksum = this.checksum;
       inspectionPlanConfiguration.Identifier = this.identifier;
       inspectionPlanConfiguration.Name = this.name;
     }
@@ -77,6 +79,7 @@ namespace BelneVel.Inspection.Checksum
     {
       this.identifier = inspectionPlanConfiguration.Identifier;
       this.description = inspectionPlanConfiguration.Description;
+      this.checksum = inspectionPlanConfiguration.Checksum;
       this.name = inspectionPlanConfiguration.Name;
     }
   }
