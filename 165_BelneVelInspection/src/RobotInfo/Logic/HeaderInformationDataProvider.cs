@@ -11,6 +11,7 @@ using BelneVel.InspectionCore.VersionIndependent.Contracts.Data;
 namespace BelneVel.Inspection.RobotInfo.Logic
 {
     using System;
+    using System.Globalization;
     using System.IO;
     using System.Linq;
     using System.Threading;
@@ -167,13 +168,14 @@ namespace BelneVel.Inspection.RobotInfo.Logic
             // code bytes) are added before dividing by 8. For example, offset 5 gives (5 + 32) / 8
             // = byte 4.
             var byteIndex = (Convert.ToInt32(safeOperationEnabledBitOffset) + 32) / 8;
+            var bitIndex = (Convert.ToInt32(safeOperationEnabledBitOffset) + 32) % 8;
             int val;
-            // The byte comes back as two hex digits, such as "01", and int.TryParse reads it as
-            // decimal. Only the value 1 means Yes; any other digits mean No; letters such as "0A"
-            // fail the parse and give an empty result.
-            if (int.TryParse(this.ReadSctlParaSafByte(byteIndex, 1), out val))
+            // The byte comes back as two hex digits, such as "01", and is parsed as hex. The bit
+            // at the offset's position within that byte decides Yes or No; a missing byte gives
+            // an empty result.
+            if (int.TryParse(this.ReadSctlParaSafByte(byteIndex, 1), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out val))
             {
-                return val != 1 ? Resources.No : Resources.Yes;
+                return ((val >> bitIndex) & 1) != 1 ? Resources.No : Resources.Yes;
             }
 
             return string.Empty;
