@@ -79,7 +79,7 @@ namespace BelneVel.Inspection.VersionIndependent.ManagementWizard.Commands.Confi
                     var adapterCount = configurationViewModel.InspectionPlan.InspectionStepAdapters.Count;
                     // Down needs a following item; with 3 steps, index 1 can move down and index 2
                     // cannot.
-                    return selectedInspectionStepIndex < (adapterCount - 1);
+                    return selectedInspectionStepIndex >= 0 && selectedInspectionStepIndex < (adapterCount - 1);
                 default:
                     return false;
             }
