@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq.Expressions;
 
 using BelneVel.Common.ViewModel;
@@ -13,6 +14,8 @@ namespace BelneVel.Inspection.VersionIndependent.ManagementWizard.ViewModels.Ada
         #region Fields
 
         private bool isChildDirty;
+
+        private readonly HashSet<AdapterBase> dirtyChildren = new HashSet<AdapterBase>();
 
         private bool isDirty;
 
@@ -50,7 +53,7 @@ namespace BelneVel.Inspection.VersionIndependent.ManagementWizard.ViewModels.Ada
                 }
 
                 this.isDirty = value;
-                this.NotifyParentIsDirtyHasChanged(value);
+                this.NotifyParentIsDirtyHasChanged(this.IsDirty);
             }
         }
 
@@ -86,8 +89,8 @@ namespace BelneVel.Inspection.VersionIndependent.ManagementWizard.ViewModels.Ada
         #region Helper
 
         /// <summary>
-        /// Only the latest child's state is kept: a clean report from one child clears isChildDirty
-        /// even if a sibling is still dirty.
+        /// Receives whether any child is still dirty, so a clean report from one child does not
+        /// clear isChildDirty while a sibling is still dirty.
         /// </summary>
         private void NotifyChildIsDirtyChanged(bool childIsDirty)
         {
@@ -105,7 +108,16 @@ namespace BelneVel.Inspection.VersionIndependent.ManagementWizard.ViewModels.Ada
 
             if (this.Parent != null)
             {
-                this.Parent.NotifyChildIsDirtyChanged(value);
+                if (value)
+                {
+                    this.Parent.dirtyChildren.Add(this);
+                }
+                else
+                {
+                    this.Parent.dirtyChildren.Remove(this);
+                }
+
+                this.Parent.NotifyChildIsDirtyChanged(this.Parent.dirtyChildren.Count > 0);
             }
         }
 
