@@ -37,9 +37,14 @@ namespace BelneVel.Inspection.VersionIndependent.ManagementWizard.Views.Converte
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // A value that is not a ParameterAdapter, or whose parent is not an
-            // InspectionStepAdapter, throws a NullReferenceException on the next lines.
+            // InspectionStepAdapter, yields no id.
             ParameterAdapter parameterAdapater = value as ParameterAdapter;
-            InspectionStepAdapter inspectionStepAdapter = parameterAdapater.Parent as InspectionStepAdapter;
+            InspectionStepAdapter inspectionStepAdapter = parameterAdapater == null ? null : parameterAdapater.Parent as InspectionStepAdapter;
+            if (inspectionStepAdapter == null)
+            {
+                return DependencyProperty.UnsetValue;
+            }
+
             Guid planGuid = inspectionStepAdapter.InspectionFunctionIdentifier;
             // Parameters of the same step get consecutive numbers. With TypeValue "Param", a
             // step's three parameters yield "Param0", "Param1" and "Param2".
