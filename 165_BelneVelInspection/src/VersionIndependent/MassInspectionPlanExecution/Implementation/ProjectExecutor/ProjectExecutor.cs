@@ -166,6 +166,9 @@ namespace BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.Imp
             {
                 Timestamp = preparationResult.RunnerEnvironment.ExecutedOn,
                 CreateRobotInfoSheet = preparationResult.RunnerEnvironment.CreateRobotInfoSheet,
+                // Only a real copy is handed on; without a copy folder FileCopy names the user's
+                // own project, whose folder PostProcess must not delete.
+                FileCopy = string.IsNullOrEmpty(preparationResult.RunnerEnvironment.RunnerParameters?.ProjectCopyFolderPath) ? null : preparationResult.FileCopy,
             };
             try
             {
@@ -218,8 +221,8 @@ namespace BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.Imp
             {
                 // The format string holds no placeholders, so the arguments are ignored and the
                 // key text itself is the message.
-                string executionErrorMessage = string.Format("ExecutionErrorOnProject", preparationResult.ProjectInfo.ProjectName, System.Globalization.CultureInfo.CurrentUICulture);
-                result.InspectionPlanRunResults.Add(this.CreateNewErrorResult(executionErrorMessage, preparationResult.ProjectInfo.ProjectName, this.operationContext.ResourceManagerWrapper.GetObject("ExecutionFailedAdditionalInformation") as string));
+                string executionErrorMessage = string.Format("ExecutionErrorOnProject", preparationResult.ProjectInfo?.ProjectName, System.Globalization.CultureInfo.CurrentUICulture);
+                result.InspectionPlanRunResults.Add(this.CreateNewErrorResult(executionErrorMessage, preparationResult.ProjectInfo?.ProjectName, this.operationContext.ResourceManagerWrapper.GetObject("ExecutionFailedAdditionalInformation") as string));
                 this.operationContext.ExecutorErrorHandler.WriteErrorLog(preparationResult.ProjectExecutionContext.Logger, executionErrorMessage, exception);
             }
             finally
