@@ -114,8 +114,9 @@ namespace BelneVel.Inspection.VersionIndependent.ProjectInspectionBatchExecution
 		/// <inheritdoc />
 		public override void Execute()
 		{
-			// Every failure, including from navigation and parameter mapping, is only logged here;
-			// the run page stays shown and IsRunning may remain true.
+			// Every failure, including from navigation and parameter mapping, is logged here;
+			// the run page stays shown, but IsRunning and cancellation are reset and the run is
+			// reported as failed.
 			try
 			{
 				var batchExecutionConfigurationViewModel = this.batchExecutionConfigurationViewModelLazy.Value;
@@ -166,6 +167,14 @@ namespace BelneVel.Inspection.VersionIndependent.ProjectInspectionBatchExecution
 				this.inspectionLogger.WriteError(
 					ex,
 					"Unforeseen error while batch execution");
+
+				this.batchExecutorProgressReporter.EnableCancellation(false);
+				if (this.batchExecutionRunViewModelLazy.IsValueCreated
+					&& this.batchExecutionRunViewModelLazy.Value != null)
+				{
+					this.batchExecutionRunViewModelLazy.Value.IsRunning = false;
+					this.batchExecutionRunViewModelLazy.Value.BatchRunResult = BatchRunResult.Failed;
+				}
 			}
 		}
 	}
