@@ -113,6 +113,9 @@ namespace BelneVel.Inspection.VersionIndependent.ProjectInspectionBatchExecution
                     this.batchExecutionRunViewModel.ProgressValue,
                     this.batchExecutionRunViewModel.ProgressMaximum);
             });
+
+            var handler = this.ProgressFinished;
+            if (handler != null) handler(this, EventArgs.Empty);
         }
 
         /// <summary>
