@@ -1814,7 +1814,7 @@ namespace Syritia.Fdt.Services.Manager
                 this.OnItemStdFunctionClick,
                 ApplicationID.Observe);
             observe.Tag = currentProxy;
-            if (deactivatedMenuEntries.Contains("Device.Configuration"))
+            if (deactivatedMenuEntries.Contains("Device.Observe"))
             {
                 observe.ForceDeactivate = true;
             }
