@@ -110,7 +110,7 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
             if (selectedPath != null)
             {
                 var repository = this.component.RepositoryManager.GetRepository(selectedPath);
-                return repository.GetFile(selectedPath);
+                return repository?.GetFile(selectedPath);
             }
 
             return null;
@@ -126,8 +126,13 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
             // Only the first string parameter is taken as the file path; other parameter types are
             // ignored.
             string filePath = parameters.OfType<string>().FirstOrDefault();
+            if (filePath == null)
+            {
+                return null;
+            }
+
             var repository = this.component.RepositoryManager.GetRepository(filePath);
-            return repository.GetFile(filePath);
+            return repository?.GetFile(filePath);
         }
 
         protected override void OnExecute(object context, params object[] parameters)
