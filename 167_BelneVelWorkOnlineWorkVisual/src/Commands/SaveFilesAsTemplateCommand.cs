@@ -104,6 +104,10 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
             try
             {
                 TemplateInfo templateInfo = this.GetTemplateInfo();
+                if (templateInfo == null)
+                {
+                    return;
+                }
 
                 XElement templateElement = new XElement(
                     "Template",
@@ -164,7 +168,9 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
                 Directory.CreateDirectory(templatePath);
             }
             string templateNamePath = GetUniqueName(
-                Directory.GetFiles(templatePath, "*.template").Select(Path.GetFileNameWithoutExtension).ToArray(),
+                new HashSet<string>(
+                    Directory.GetFiles(templatePath, "*.template").Select(Path.GetFileNameWithoutExtension),
+                    StringComparer.OrdinalIgnoreCase),
                 templateName);
 
             return Path.Combine(templatePath, string.Format("{0}.template", templateNamePath));
