@@ -121,9 +121,9 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands.SynchronizationWithProject
 
                     //Target directory
                     filesInTarget.AddRange(connectionTarget.GetInfos(new[] { selectedObject }, true).OfType<TargetFileInfo>());
-                    // This is a plain prefix match, so selecting "KRC:\R1" also picks up sibling
-                    // folders such as "KRC:\R10".
-                    dirsInTarget.AddRange(connectionTarget.GetDirectories(true).Where(x => x.StartsWith(selectedObject)).ToList());
+                    // The match ends at a path separator, so selecting "KRC:\R1" does not pick up
+                    // sibling folders such as "KRC:\R10".
+                    dirsInTarget.AddRange(connectionTarget.GetDirectories(true).Where(x => (x + "\\").StartsWith(selectedObject.TrimEnd('\\') + "\\")).ToList());
                 }
                 else //File
                 {
