@@ -37,7 +37,7 @@ namespace BelneVel.WorkOnlineWorkVisual
                 // A later mirror with the same normalized name or path overwrites an earlier one
                 // instead of throwing.
                 nameToPath[NormalizeName(supportedMirror.Name)] = supportedMirror.Path;
-                pathToName[supportedMirror.Path.ToUpperInvariant()] = supportedMirror.Name;
+                pathToName[supportedMirror.Path.ToUpperInvariant()] = supportedMirror.Name.TrimEnd(':');
             }
         }
 
