@@ -171,6 +171,10 @@ namespace BelneVel.WorkOnlineWorkVisual
       }
       else
       {
+        if (this.Repositories == null)
+        {
+          return;
+        }
         // Added and Removed need a device. StopDiscovery is handled even without one and drops
         // every placeholder, while loaded repositories keep their highlight.
         if (e.Device != null)
