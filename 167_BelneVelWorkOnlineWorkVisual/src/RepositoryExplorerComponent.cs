@@ -103,6 +103,11 @@ namespace BelneVel.WorkOnlineWorkVisual
     {
       if (disposing)
       {
+        var workspaceManagement = this.GetService(typeof(IWorkspaceManagement)) as IWorkspaceManagement;
+        if (workspaceManagement != null)
+        {
+          workspaceManagement.WorkspaceLoaded -= OnWorkspaceLoaded;
+        }
         mainComponent = null;
       }
 
@@ -111,7 +116,7 @@ namespace BelneVel.WorkOnlineWorkVisual
 
     private void OnWorkspaceLoaded(object sender, WorkspaceEventArgs e)
     {
-      if (e.Workspace == null)
+      if (e.Workspace == null || this.MainComponent == null)
       {
         return;
       }
