@@ -101,11 +101,11 @@ namespace BelneVel.WorkOnlineWorkVisual
             if (deviceInfo == null)
                 throw new ArgumentNullException(nameof(deviceInfo));
 
-            // Invalid characters are replaced by '_' instead of rejected. The space, $ and slash
-            // checks only run here when the path check fails, so a valid path may still contain
-            // them.
+            // Invalid characters are replaced by '_' instead of rejected. Space, $ and slash
+            // characters are escaped even when the path check passes.
             var replacedAliasesPattern = ReplaceAliases(deviceInfo, pattern);
-            if (!IsValidDirectoryName(replacedAliasesPattern))
+            if (!IsValidDirectoryName(replacedAliasesPattern) ||
+                replacedAliasesPattern.IndexOfAny(invalidPatternChars) >= 0)
             {
                 replacedAliasesPattern = EscapeInvalidCharacters(replacedAliasesPattern);
             }
