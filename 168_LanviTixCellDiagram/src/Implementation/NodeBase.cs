@@ -65,7 +65,7 @@ namespace LanviTix.CellDiagram.Implementation
         /// Reads the component's "Category" property; falls back to the unknown-category text when
         /// there is no component or no such property.
         /// </summary>
-        public virtual string Category => GetPropertyByName("Category")?.Item2.ToString() ?? Properties.Resource.CategoryFilterUnknown;
+        public virtual string Category => GetPropertyByName("Category")?.Item2?.ToString() ?? Properties.Resource.CategoryFilterUnknown;
 
         public virtual bool IsVisibleInCategoryView => true;
 
