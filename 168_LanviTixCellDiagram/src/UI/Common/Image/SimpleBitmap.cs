@@ -453,7 +453,7 @@ namespace LanviTix.CellDiagram.UI.Common.Image
             if (bitCount == 24)
             {
                 var offset = x * 3 + rowOffsetY;
-                return Color.FromArgb(PixelData[offset], PixelData[offset + 1], PixelData[offset + 2]);
+                return Color.FromArgb(PixelData[offset + 2], PixelData[offset + 1], PixelData[offset]);
             }
             throw new NotSupportedException();
         }
@@ -563,9 +563,9 @@ namespace LanviTix.CellDiagram.UI.Common.Image
             if (bitCount == 24)
             {
                 var offset = x * 3 + rowOffsetY;
-                PixelData[offset] = color.R;
+                PixelData[offset] = color.B;
                 PixelData[offset + 1] = color.G;
-                PixelData[offset + 2] = color.B;
+                PixelData[offset + 2] = color.R;
             }
             else
             {
@@ -619,7 +619,7 @@ namespace LanviTix.CellDiagram.UI.Common.Image
             var writtenBytesPalette = 0;
             if (CoreHeader.bcBitCount <= 8)
             {
-                writtenBytesPalette = StructureConverter.WriteArray(Palette, stream);
+                writtenBytesPalette = StructureConverter.WriteArray(PaletteCore, stream);
             }
             return writtenBytes + writtenBytesPalette;
         }
