@@ -388,6 +388,11 @@ namespace LanviTix.CellDiagram.UI.View
 
         public override object Clone()
         {
+            if( this.structureProviders == null )
+            {
+                return new CellDiagramNodeView( this.Node, this.application, this.customization );
+            }
+
             return new CellDiagramNodeView( this.Node, this.structureProviders, this.application, this.customization );
         }
 
