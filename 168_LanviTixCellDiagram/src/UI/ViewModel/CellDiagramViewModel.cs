@@ -388,13 +388,13 @@ namespace LanviTix.CellDiagram.UI.ViewModel
             // a whole-string match.
             if (parts.Length == 2)
             {
-                // If no node has the name in the first part, FirstOrDefault yields null and the
-                // second FindNode is called on it.
+                // If no node has the name in the first part, FirstOrDefault yields null and no
+                // node is found.
                 nodes = diagramNodeView
                     .FindNode(x => x != null && x.Name == parts.FirstOrDefault())
                     .FirstOrDefault()
-                    .FindNode(x => x != null && x.AutomationId == parts.LastOrDefault())
-                    .ToList();
+                    ?.FindNode(x => x != null && x.AutomationId == parts.LastOrDefault())
+                    .ToList() ?? new List<CellDiagramNodeView>();
             }
             else
             {
