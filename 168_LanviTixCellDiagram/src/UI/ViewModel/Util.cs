@@ -193,11 +193,10 @@ namespace LanviTix.CellDiagram.UI.ViewModel
     {
       allNodes.Add( parentNode );
 
-      foreach (var child in parentNode.Children)
+      foreach (var child in parentNode.Children.OfType<CellDiagramNodeView>())
       {
-        // A child that is not a CellDiagramNodeView becomes null here, and reading its Children
-        // would throw.
-        AddAllTreeNodesRecursive( child as CellDiagramNodeView, allNodes );
+        // A child that is not a CellDiagramNodeView is skipped.
+        AddAllTreeNodesRecursive( child, allNodes );
       }
 
       return allNodes.ToList();
