@@ -29,8 +29,8 @@ namespace UX.LanviTix.ProcessLayer.ArcWelding.ProgramEditorEnhancements.PathCrea
             var firstMotion = this.PathStatement.PositionStatments.FirstOrDefault() as InlineFormMotionStatement;
             var lastMotion = this.PathStatement.PositionStatments.LastOrDefault() as InlineFormMotionStatement;
 
-            if (firstMotion != null && lastMotion != null && !firstMotion.CanConvertToArcOn()
-                && !lastMotion.CanConvertToArcOff())
+            if (firstMotion == null || lastMotion == null || !firstMotion.CanConvertToArcOn()
+                || !lastMotion.CanConvertToArcOff())
             {
                 return;
             }
