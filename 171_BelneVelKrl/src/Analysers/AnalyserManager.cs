@@ -109,7 +109,7 @@ namespace BelneVel.Krl.Analysers
 
                 // Jobs whose analyser is busy stay queued until that analyser's completion calls
                 // StartJobs again.
-                var freeAnalysers = jobs.Where(j => !j.Analyser.IsRunning).ToList();
+                var freeAnalysers = jobs.Where(j => !j.Analyser.IsRunning).GroupBy(j => j.Analyser).Select(g => g.First()).ToList();
 
                 foreach (var freeJob in freeAnalysers)
                 {
