@@ -87,12 +87,15 @@ namespace BelneVel.Krl.Analysers
                                 //
                                 foreach (SwitchCase switchCase in switchStatement.Cases)
                                 {
-                                    // Only the first id of each case is compared; any further ids
-                                    // in the same case do not mark values as handled.
-                                    string switchId = switchCase.SwitchIds[0].ToKrl().ToLowerInvariant();
-                                    if (switchState.ContainsKey(switchId))
+                                    // Every id of each case is compared, so a case listing several
+                                    // values marks all of them as handled.
+                                    foreach (var caseId in switchCase.SwitchIds)
                                     {
-                                        switchState[switchId] = true;
+                                        string switchId = caseId.ToKrl().ToLowerInvariant();
+                                        if (switchState.ContainsKey(switchId))
+                                        {
+                                            switchState[switchId] = true;
+                                        }
                                     }
                                 }
 
