@@ -27,6 +27,7 @@ namespace BelneVel.Krl.CodeGeneration.KrlDataTypes
         /// </summary>
         public KrlArrayClass()
         {
+            InitializeArrayLength(0);
             SetTypeDefiningElement();
         }
 
