@@ -161,7 +161,7 @@ namespace BelneVel.Krl.CodeGeneration.KrlDataTypes
 
 		public override T GetNewInstance<T>(string variableName)
 		{
-			if (!typeof(T).Equals(typeof(KrlEnumerationClass)))
+			if (!typeof(T).IsAssignableFrom(typeof(KrlEnumerationClass)))
 			{
 				throw new InvalidCastException(string.Format("Type {0} not allowed. Only {1} is allowed.", typeof (T), GetType()));
 			}
