@@ -444,7 +444,7 @@ namespace BelneVel.Krl.CodeGeneration
 
         public static void FillFromFrame(this Aggregate aggregate, double[] frame, int status, int turn)
         {
-            // The frame components come first, then the status.
+            // The frame components come first, then the status and turn.
             FillFromFrame(aggregate, frame);
             AddStatusTurn(aggregate, status, turn);
         }
@@ -472,7 +472,7 @@ namespace BelneVel.Krl.CodeGeneration
 
         public static void FillFromFrame(this Aggregate aggregate, double[] frame, double[] externalAxis, int status, int turn)
         {
-            // The resulting order is X..C, then E1..E6, then S.
+            // The resulting order is X..C, then E1..E6, then S and T.
             FillFromFrame(aggregate, frame, externalAxis);
             AddStatusTurn(aggregate, status, turn);
         }
@@ -641,10 +641,11 @@ namespace BelneVel.Krl.CodeGeneration
 
         private static void AddStatusTurn(Aggregate aggregate, int status, int turn)
         {
-            // Only the status component S is added.
+            // The status component S and the turn component T are added.
             aggregate.Components.AddRange(new[]
                                           {
-                                              new AggregateComponent("S", new ConstantInteger(status))
+                                              new AggregateComponent("S", new ConstantInteger(status)),
+                                              new AggregateComponent("T", new ConstantInteger(turn))
                                           });
         }
 
@@ -886,13 +887,12 @@ namespace BelneVel.Krl.CodeGeneration
                 else
                     curVal = CreateComposedConstant(variable);
                 // An existing preset gets the element's new constant. A missing preset is inserted
-                // with a constant built from TypeDefiningElement, not from the element.
+                // with that same constant.
                 DeclArrayPreset preset = declArray.GetPreset(useIndices);
                 if (preset != null)
                     preset.Constant = curVal;
                 else
                 {
-                    curVal = CreateComposedConstant(array.TypeDefiningElement);
                     declArray.InsertPresetSorted(curVal, useIndices);
                 }
             }
