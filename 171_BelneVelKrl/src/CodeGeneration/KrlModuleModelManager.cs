@@ -54,7 +54,7 @@ namespace BelneVel.Krl.CodeGeneration
         protected bool hasChanged;
 
         public KrlModuleModelManager()
-            : this(false)
+            : this(true)
         {
         }
 
@@ -1996,7 +1996,7 @@ namespace BelneVel.Krl.CodeGeneration
                             krlInt.OutputStyle = OutputStyle.Decimal;
                         }
 
-                        return;
+                        continue;
                     }
                     else
                     {
