@@ -29,7 +29,7 @@ namespace BelneVel.Krl.CodeGeneration
             {
                 if (item.Constant is ConstantReal)
                 {
-                    ret.Add(new KrlRealClass(item.IdReference.Name, ((ConstantReal)item.Constant).Value));
+                    ret.Add(new KrlRealClass(item.IdReference.Name, VariableValueProvider.GetConstantRealValue((ConstantReal)item.Constant)));
                 }
                 else if (item.Constant is ConstantInteger)
                 {
