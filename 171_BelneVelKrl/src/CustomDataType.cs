@@ -110,9 +110,8 @@ namespace BelneVel.Krl
             // unchecked lets the multiply and XOR wrap around instead of throwing on overflow.
             unchecked
             {
-                // Name is hashed case-sensitively although equality ignores case, so "Foo" and
-                // "FOO" can be equal yet hash differently.
-                return (Type.GetHashCode()*397) ^ ((Name != null) ? Name.GetHashCode() : 0);
+                // Name is hashed ignoring case, matching equality, so "Foo" and "FOO" hash alike.
+                return (Type.GetHashCode()*397) ^ ((Name != null) ? StringComparer.InvariantCultureIgnoreCase.GetHashCode(Name) : 0);
             }
         }
 
