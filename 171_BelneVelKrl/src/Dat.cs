@@ -32,8 +32,8 @@ namespace BelneVel.Krl
 
         public void Insert(int index, FilePart item)
         {
-            // index is ignored; the item is always put at the front.
-            items.Insert(0,item);
+            // The item is put at the given index.
+            items.Insert(index,item);
         }
 
         public override string ToKrl(System.Version version, Serialization.IndentationCounter indentationCounter)
