@@ -23,9 +23,9 @@ namespace BelneVel.Krl
         {
             // Only the column is compared; line is not used, so the result does not depend on
             // which line is asked for.
-            if (ParsedFromColumn < column)
+            if (column < ParsedFromColumn)
             {
-                // declaration is before start of element
+                // position is before start of declaration
                 return null;
             }
             return this;
