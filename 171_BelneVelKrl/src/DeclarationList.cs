@@ -329,15 +329,14 @@ namespace BelneVel.Krl {
 			foreach (var arrayPreset in this.ArrayGetPresets(name)) {
 				var isEqual = true;
 				for (var i = 0; i < indices.GetLength(0); i++) {
-					// A 0 means "any index" in this position. The first preset whose index here is
-					// left empty (null) is returned at once, without checking the later positions.
+					// A 0 means "any index" in this position. A preset whose index here is left
+					// empty (null) is still compared at the later positions.
 					if (indices[i] != 0) {
-						isEqual = arrayPreset.IdReference.Indices[i].GetConstantInt() == indices[i];
+						isEqual = arrayPreset.IdReference.Indices[i] != null && arrayPreset.IdReference.Indices[i].GetConstantInt() == indices[i];
 					} else {
-						// A preset with an index at this position is not rejected. The loop
-						// continues and keeps the earlier result of isEqual.
-						if (arrayPreset.IdReference.Indices[i] != null) continue;
-						return arrayPreset;
+						// A preset with or without an index at this position is not rejected. The
+						// loop continues and keeps the earlier result of isEqual.
+						continue;
 					}
 					if (!isEqual) {
 						break;
