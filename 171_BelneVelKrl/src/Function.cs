@@ -235,24 +235,28 @@ namespace BelneVel.Krl
         }
 
         /// <summary>
-        /// Only the first id of each declaration is compared, unlike GetDeclaration, which checks
-        /// all ids; Module must be set.
+        /// Every id of each declaration is compared, like GetDeclaration; Module must be set.
         /// </summary>
         public ContextId GetContextId(string name)
         {
             foreach (var decl in GetDeclarations())
             {
                 var identifiable = decl as IIdentifiable;
-                if (identifiable != null && identifiable.Id.Name.Equals(name, StringComparison.InvariantCultureIgnoreCase))
+                if (identifiable == null)
+                    continue;
+                foreach (var id in identifiable.GetIds())
                 {
-                    return new ContextId()
+                    if (id.Name.Equals(name, StringComparison.InvariantCultureIgnoreCase))
                     {
-                        Declaration = decl,
-                        Id = identifiable.Id,
-                        FunctionName = Name,
-                        FromFunction = true,
-                        ModulePath = Module.Path + ".src",
-                    };
+                        return new ContextId()
+                        {
+                            Declaration = decl,
+                            Id = id,
+                            FunctionName = Name,
+                            FromFunction = true,
+                            ModulePath = Module.Path + ".src",
+                        };
+                    }
                 }
             }
             return null;
@@ -567,8 +571,8 @@ namespace BelneVel.Krl
             {
                 sb.AppendLine();
             }
-            // End is null for functions built in code, so this throws unless End was set.
-            sb.Append(End.ToKrl());
+            // End is null for functions built in code, so the keyword is written from Type then.
+            sb.Append(End != null ? End.ToKrl() : (Type != null ? "ENDFCT" : "END"));
 
             return sb.ToString();
         }
