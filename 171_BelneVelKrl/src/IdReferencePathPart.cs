@@ -114,6 +114,7 @@ namespace BelneVel.Krl
             DataType resultStrucDataType = null;
             foreach (IdReferencePathPart pathPart in IdReference.Path)
             {
+                resultStrucDataType = null;
                 foreach (StrucItem item in idReferenceStruc.Items)
                 {
                     if (item.Items.FirstOrDefault(x => x.Name.Equals(pathPart.Name, StringComparison.InvariantCultureIgnoreCase)) != null)
