@@ -50,8 +50,12 @@ namespace BelneVel.Krl
             // Without a priority, condition and call only the comment is written.
             if (Priority != null && Call != null && Condition != null)
             {
-                // The GLOBAL keyword is always written, whatever the Global flag holds.
-                sb.Append("GLOBAL INTERRUPT DECL ");
+                // The GLOBAL keyword is written only when the Global flag is set.
+                if (Global)
+                {
+                    sb.Append("GLOBAL ");
+                }
+                sb.Append("INTERRUPT DECL ");
                 sb.Append(Priority.ToKrl(version, indentationCounter));
                 sb.Append(" WHEN ");
                 sb.Append(Condition.ToKrl(version, indentationCounter));
