@@ -58,7 +58,7 @@ namespace BelneVel.Krl
 					{
 						// Passing null explicitly selects the recursive, name-filtering overload,
 						// so the To bound is searched through call arguments and parenthesized
-						// sub-expressions, unlike the other statement expressions here.
+						// sub-expressions, like the other statement expressions here.
 						foreach (var callInner in GetCalls(forStatements.To, null))
 						{
 							yield return callInner;
@@ -671,8 +671,8 @@ namespace BelneVel.Krl
 		/// <summary>
 		/// This single-argument overload is the one chosen for every statement-level call that
 		/// passes only an expression, because C# prefers it over the overload with an optional
-		/// name. It yields only calls that sit directly in a comparable's arithmetic entities, so
-		/// calls nested in arguments or in parentheses are not returned from these statements.
+		/// name. It searches each comparable's arithmetic expressions recursively, so calls nested
+		/// in arguments or in parentheses are also returned from these statements.
 		/// </summary>
 		private static IEnumerable<Call> GetCalls(Expression expression)
 		{
@@ -687,13 +687,9 @@ namespace BelneVel.Krl
 				{
 					if (comparableEntity.ArithmeticExpression != null)
 					{
-						foreach (var arith in comparableEntity.ArithmeticExpression.Entities)
+						foreach (var callInner in GetCalls(comparableEntity.ArithmeticExpression, null))
 						{
-							if (arith.Factor is ExpressionFactorCall factorCall
-								&& factorCall.Call != null)
-							{
-								yield return factorCall.Call;
-							}
+							yield return callInner;
 						}
 					}
 				}
@@ -705,12 +701,9 @@ namespace BelneVel.Krl
 				{
 					if (comparableEntity.ArithmeticExpression != null)
 					{
-						foreach (var arith in comparableEntity.ArithmeticExpression.Entities)
+						foreach (var callInner in GetCalls(comparableEntity.ArithmeticExpression, null))
 						{
-							if (arith.Factor is ExpressionFactorCall factorCall && factorCall.Call != null)
-							{
-								yield return factorCall.Call;
-							}
+							yield return callInner;
 						}
 					}
 				}
@@ -1000,9 +993,9 @@ namespace BelneVel.Krl
 				}
 			}
 
-			// When the loop ends without a later element, the result is null even if an earlier
-			// element started before the line.
-			return null;
+			// When the loop ends without a later element, the last element that started at or
+			// before the line is returned.
+			return result;
 		}
 
 		/// <summary>
