@@ -293,9 +293,9 @@ namespace BelneVel.Krl.Parsing
 
 		public ContextId GetIdWithName(string name, List<ContextId> ids)
 		{
-			// The first exact, case-sensitive name match wins, and null is returned when nothing
+			// The first name match, ignoring case, wins, and null is returned when nothing
 			// matches.
-			var idList = ids.Where(x => x.Id.Name == name).ToList();
+			var idList = ids.Where(x => string.Equals(x.Id.Name, name, StringComparison.InvariantCultureIgnoreCase)).ToList();
 			if (idList.Count > 0)
 			{
 				return idList[0];
@@ -434,9 +434,8 @@ namespace BelneVel.Krl.Parsing
 			var allgIds = new List<ContextId>(this.GetIds());
 			foreach (var module in this.modules.Values)
 			{
-				// DeclarationList is dereferenced here before the null check further down, so
-				// every module must have a declaration list by the time PostProcesss runs.
-				var moduleIds = new List<ContextId>(module.DeclarationList.GetVariableDeclarations());
+				// A module without a declaration list contributes no module variables.
+				var moduleIds = module.DeclarationList != null ? new List<ContextId>(module.DeclarationList.GetVariableDeclarations()) : new List<ContextId>();
                 this.PostProcess(module.MainFunction, allgIds, moduleIds);
 				foreach (var func in module.SubFunctions)
 				{
@@ -975,12 +974,12 @@ namespace BelneVel.Krl.Parsing
 					return e6axis;
 				case "POS":
 					var pos = new Struc() { Name = "POS", Items = new List<StrucItem>() };
-					pos.Items.Add(new StrucItem() { Type = BaseDataType.Real, Module = module, Items = new List<Id> { X, Y, Z, A, B, C, E1, E2, E3 } });
+					pos.Items.Add(new StrucItem() { Type = BaseDataType.Real, Module = module, Items = new List<Id> { X, Y, Z, A, B, C } });
 					pos.Items.Add(new StrucItem() { Type = BaseDataType.Int, Module = module, Items = new List<Id> { S, T } });
 					return pos;
 				case "E3POS":
 					var e3pos = new Struc() { Name = "E3POS", Items = new List<StrucItem>() };
-					e3pos.Items.Add(new StrucItem() { Type = BaseDataType.Real, Module = module, Items = new List<Id> { X, Y, Z, A, B, C } });
+					e3pos.Items.Add(new StrucItem() { Type = BaseDataType.Real, Module = module, Items = new List<Id> { X, Y, Z, A, B, C, E1, E2, E3 } });
 					e3pos.Items.Add(new StrucItem() { Type = BaseDataType.Int, Module = module, Items = new List<Id> { S, T } });
 					return e3pos;
 				case "E6POS":
@@ -995,10 +994,8 @@ namespace BelneVel.Krl.Parsing
 
 		private string GetModulePathFromFilePath(string path)
 		{
-			// The comparison is case-sensitive and ordinal, so "A.SRC" keeps its extension. That
-			// gives it a different key from "A.src", even though the dictionary itself ignores
-			// case.
-			if (path.EndsWith(".src") || path.EndsWith(".dat") || path.EndsWith(".sub"))
+			// The comparison ignores case, so "A.SRC" and "A.src" give the same key.
+			if (path.EndsWith(".src", StringComparison.OrdinalIgnoreCase) || path.EndsWith(".dat", StringComparison.OrdinalIgnoreCase) || path.EndsWith(".sub", StringComparison.OrdinalIgnoreCase))
 			{
 				// Strips the four characters of the extension, so "C:\R1\Prog.src" and
 				// "C:\R1\Prog.dat" both become "C:\R1\Prog" and share one Module.
@@ -1169,9 +1166,13 @@ namespace BelneVel.Krl.Parsing
                     }
                     foreach (var entr in (stat as Spline).Entries)
                     {
-                        // The as cast yields null for entries that are not SplineSegment, and
-                        // PostProcess(SplineSegment) then throws on segment.Point.
-                        this.PostProcess(entr as SplineSegment, globalIds, moduleIds, funcIds);
+                        // The as cast yields null for entries that are not SplineSegment; those
+                        // are skipped.
+                        var entrSegment = entr as SplineSegment;
+                        if (entrSegment != null)
+                        {
+                            this.PostProcess(entrSegment, globalIds, moduleIds, funcIds);
+                        }
                     }
                 }
                 if (stat is SplineSegment)
@@ -1191,9 +1192,18 @@ namespace BelneVel.Krl.Parsing
                     this.PostProcess(trigger.DelayExpression, globalIds, moduleIds, funcIds);
                     this.PostProcess(trigger.PathExpression, globalIds, moduleIds, funcIds);
                     this.PostProcess(trigger.PrioExpression, globalIds, moduleIds, funcIds);
-                    this.PostProcess(trigger.Call, globalIds, moduleIds, funcIds);
-                    this.PostProcess(trigger.Pulse, globalIds, moduleIds, funcIds);
-                    this.PostProcess(trigger.Assignment, globalIds, moduleIds, funcIds);
+                    if (trigger.Call != null)
+                    {
+                        this.PostProcess(trigger.Call, globalIds, moduleIds, funcIds);
+                    }
+                    if (trigger.Pulse != null)
+                    {
+                        this.PostProcess(trigger.Pulse, globalIds, moduleIds, funcIds);
+                    }
+                    if (trigger.Assignment != null)
+                    {
+                        this.PostProcess(trigger.Assignment, globalIds, moduleIds, funcIds);
+                    }
                 }
                 if (stat is WaitFor)
                 {
@@ -1274,6 +1284,10 @@ namespace BelneVel.Krl.Parsing
 
 		private void PostProcess(Expression expression, List<ContextId> globalIds, List<ContextId> moduleIds, List<ContextId> functionIds)
 		{
+			if (expression == null)
+			{
+				return;
+			}
 			var comparableLeft = expression.ComparableLeft;
 			foreach (var entry in comparableLeft.Entities)
 			{
@@ -1304,7 +1318,7 @@ namespace BelneVel.Krl.Parsing
         {
             // Global declarations win over module ones, and module ones win over function ones, so
             // a local variable whose name matches a global is resolved to the global.
-            // GetIdWithName compares with ==, which is case-sensitive.
+            // GetIdWithName ignores case.
             var contextId = this.GetIdWithName(idRef.Name, globalIds);
             if (contextId == null)
             {
