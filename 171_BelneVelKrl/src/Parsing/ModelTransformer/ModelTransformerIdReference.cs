@@ -28,7 +28,7 @@ namespace BelneVel.Krl.Parsing.ModelTransformer
       MoveEmi moveEmi = parent as MoveEmi;
       if (moveEmi != null)
       {
-        IdReference idReference = new IdReference();
+        IdReference idReference = new IdReference() { Module = this.Module };
         Expression expression = new Expression(idReference);
         if (moveEmi.DeviceName == null)
         {
