@@ -82,8 +82,8 @@ namespace LanviTix.RemoteAccess
 
         private static string GetIconPath(string fileName)
         {
-            if (Path.IsPathRooted(fileName))
-                return fileName;
+            if (Path.IsPathRooted(fileName) || fileName.Split('/', '\\').Contains(".."))
+                return null;
 
             var iconPath = TelveVo.Create3D.AppLoaderHelper.GetFilePath("Icons", fileName, "svg");
             if (!string.IsNullOrEmpty(iconPath))
