@@ -84,8 +84,9 @@ namespace BelneVel.Common.ComponentModel.Validation
             // The expression is kept so that ExecuteValidation can call UpdateSource later; the
             // cast yields null when the inner binding returns itself, for example inside a
             // template.
-            this.expression = this.binding.ProvideValue(serviceProvider) as BindingExpression;
-            return this.expression;
+            var value = this.binding.ProvideValue(serviceProvider);
+            this.expression = value as BindingExpression;
+            return value;
         }
 
         private void OnFrameworkElementLoaded(object sender, RoutedEventArgs e)
