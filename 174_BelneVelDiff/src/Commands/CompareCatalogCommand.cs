@@ -24,6 +24,7 @@ namespace BelneVel.Diff.Commands
         /// closes.
         /// </summary>
         private Dictionary<IEditorFrame2, DiffControlViewModel> diffEditorViewModels;
+        private readonly Dictionary<IEditorFrame2, IObjectStore> diffEditorObjectStores = new Dictionary<IEditorFrame2, IObjectStore>();
         private IObjectStore compareObjectStore;
         private IDialogManager dialogManager;
         private ITraceLogger traceLogger;
@@ -117,12 +118,16 @@ namespace BelneVel.Diff.Commands
             {
                 if (diffEditorViewModels[classEditor] != null)
                 {
-                    // This closes the solution of the most recently loaded compare store, not
-                    // necessarily the one this editor showed.
-                    compareObjectStore.Solution.Close();
+                    // This closes the solution of the compare store this editor showed.
+                    IObjectStore editorObjectStore;
+                    if (diffEditorObjectStores.TryGetValue(classEditor, out editorObjectStore))
+                    {
+                        editorObjectStore.Solution.Close();
+                    }
                 }
 
                 diffEditorViewModels.Remove(classEditor);
+                diffEditorObjectStores.Remove(classEditor);
             }
 
             classEditor.Closed -= OpenEditorWindowClosed;
@@ -139,6 +144,7 @@ namespace BelneVel.Diff.Commands
 
             // Add throws if the same frame is already registered.
             DiffEditorViewModels.Add(diffEditor, viewModel);
+            diffEditorObjectStores.Add(diffEditor, compareObjectStore);
 
             // EndInit is called after the Closed handler and the dictionary entry are set up, so a
             // close can always find its entry.
