@@ -133,7 +133,7 @@ namespace BelneVel.Diff.Components
 
                 // The reporter is only taken from compareOptions, so it is null when no options or
                 // no reporter were given.
-                this.progressReporter.ReportProgress(percent, displayName);
+                this.progressReporter?.ReportProgress(percent, displayName);
             }
 
             return comparisonResult;
