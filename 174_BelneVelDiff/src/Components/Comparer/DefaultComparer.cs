@@ -436,7 +436,7 @@ namespace BelneVel.Diff.Components.Comparer
             foreach (PropertyInfo property in properties)
             {
                 object actualValue = actual == null ? null : property.GetValue(actual, null);
-                object compareValue = compare == null ? null : property.GetValue(compare, null);
+                object compareValue = compare == null || !property.DeclaringType.IsInstanceOfType(compare) ? null : property.GetValue(compare, null);
                 this.compareServiceLogic.Compare(actualValue, compareValue, result, property.Name);
             }
         }
