@@ -160,10 +160,18 @@ namespace BelneVel.Diff.Components.Comparer
 
         private void CompareDevices(IDeviceController actualDeviceController, IDeviceController compareDeviceController, ComparisonResult result)
         {
-            var actualRobots = GetRobotsFromController(actualDeviceController);
-            var compareRobots = GetRobotsFromController(compareDeviceController);
-            var actualExternalKinematicMachines = GetExternalKinematicMachinesFromController(actualDeviceController);
-            var compareExternalKinematicMachines = GetExternalKinematicMachinesFromController(compareDeviceController);
+            var actualRobots = actualDeviceController == null
+                ? Enumerable.Empty<IKinematicMachine>()
+                : GetRobotsFromController(actualDeviceController);
+            var compareRobots = compareDeviceController == null
+                ? Enumerable.Empty<IKinematicMachine>()
+                : GetRobotsFromController(compareDeviceController);
+            var actualExternalKinematicMachines = actualDeviceController == null
+                ? Enumerable.Empty<IKinematicMachine>()
+                : GetExternalKinematicMachinesFromController(actualDeviceController);
+            var compareExternalKinematicMachines = compareDeviceController == null
+                ? Enumerable.Empty<IKinematicMachine>()
+                : GetExternalKinematicMachinesFromController(compareDeviceController);
 
             // Robots and external axes are paired separately, so a robot is never matched against
             // an external axis; Union also drops a pair that appears in both lists.
@@ -186,12 +194,11 @@ namespace BelneVel.Diff.Components.Comparer
             IDeviceController compareDeviceController,
             ComparisonResult result)
         {
-            // Unlike CompareDevices, this calls into both controllers directly, so reaching it
-            // with one side null depends on what GetService does on a null target.
-            var actualFileRepository = ExternalFilesUtilities.GetExternalFilesRepository(actualDeviceController.GetService<IObjectStore>(), actualDeviceController);
-            var compareFileRepository = ExternalFilesUtilities.GetExternalFilesRepository(compareDeviceController.GetService<IObjectStore>(), compareDeviceController);
+            // A controller present on one side only compares its files against none.
+            var actualFileRepository = actualDeviceController == null ? null : ExternalFilesUtilities.GetExternalFilesRepository(actualDeviceController.GetService<IObjectStore>(), actualDeviceController);
+            var compareFileRepository = compareDeviceController == null ? null : ExternalFilesUtilities.GetExternalFilesRepository(compareDeviceController.GetService<IObjectStore>(), compareDeviceController);
 
-            this.compareServiceLogic.Compare(actualFileRepository, compareFileRepository, result, actualFileRepository.Name);
+            this.compareServiceLogic.Compare(actualFileRepository, compareFileRepository, result, (actualFileRepository ?? compareFileRepository).Name);
         }
 
         private void CompareMultiprogProject(
@@ -199,6 +206,13 @@ namespace BelneVel.Diff.Components.Comparer
             IDeviceController compareDeviceController,
             ComparisonResult parentResult)
         {
+            // The PLC comparer reads both controllers, so a controller present on one side only
+            // adds no PLC result.
+            if (actualDeviceController == null || compareDeviceController == null)
+            {
+                return;
+            }
+
             var actualMultiprogProject = PlcCompareHelpers.GetProjectFolder(actualDeviceController);
             var compareMultiprogProject = PlcCompareHelpers.GetProjectFolder(compareDeviceController);
 
@@ -222,8 +236,8 @@ namespace BelneVel.Diff.Components.Comparer
                      (actualDeviceController ?? compareDeviceController).GetDataProperties().Where(x => !this.propertiesToExclude.Contains(x.Name)))
             {
                 this.compareServiceLogic.Compare(
-                    property.GetValue(actualDeviceController),
-                    property.GetValue(compareDeviceController),
+                    actualDeviceController == null ? null : property.GetValue(actualDeviceController),
+                    compareDeviceController == null ? null : property.GetValue(compareDeviceController),
                     result,
                     property.Name);
             }
