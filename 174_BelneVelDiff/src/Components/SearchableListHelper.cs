@@ -246,7 +246,7 @@ namespace BelneVel.Diff.Components
             {
                 // Select runs over every child before Any, so all descendants get their visibility
                 // updated rather than stopping at the first match.
-                var isMatch = directoryAdapter.Children.Select(a => FilterItems(a, filterFunction)).Any(b => b);
+                var isMatch = directoryAdapter.Children.Select(a => FilterItems(a, filterFunction)).ToList().Any(b => b);
                 return SetExpandedAndVisibleForFilter(adapter, isMatch);
             }
 
