@@ -20,10 +20,9 @@ namespace BelneVel.Diff.ContextMerge.Files.Comparer
                 stringBuilder.AppendLine(s);
             }
 
-            // The pattern is greedy and uses Singleline, so one match runs from the first start
-            // delimiter to the last end delimiter. Everything between them goes, including code
-            // between separate comments.
-            var commentModifier = string.Format("{0}.*{1}", Regex.Escape(startBlockDelimiter), Regex.Escape(endBlockDelimiter));
+            // The pattern is lazy and uses Singleline, so each match runs from a start delimiter
+            // to the nearest end delimiter after it. Code between separate comments is kept.
+            var commentModifier = string.Format("{0}.*?{1}", Regex.Escape(startBlockDelimiter), Regex.Escape(endBlockDelimiter));
             // Line count can change after this step. Lines inside a removed span disappear, and
             // the text around the comment is merged into one line.
             using (var stringReader = new System.IO.StringReader(Regex.Replace(stringBuilder.ToString(), commentModifier, string.Empty, RegexOptions.Singleline)))
