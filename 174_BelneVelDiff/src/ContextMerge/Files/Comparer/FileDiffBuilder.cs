@@ -284,7 +284,7 @@ namespace BelneVel.Diff.ContextMerge.Files.Comparer
                     }
 
                     // Check that both arrays contain enough lines to compare
-                    if ((tempNewIndex < astrOriginalLines.Count) && (tempNewIndex < astrNewLines.Count))
+                    if ((tempOrigIndex < astrOriginalLines.Count) && (tempNewIndex < astrNewLines.Count))
                     {
                         // no progress at all, nothing was found
                         var lngCurrentMatch = 0;
@@ -399,6 +399,8 @@ namespace BelneVel.Diff.ContextMerge.Files.Comparer
 
                     modifiedLines[idx] = line;
                 }
+
+                line = modifiedLines[idx];
             }
 
             return line;
