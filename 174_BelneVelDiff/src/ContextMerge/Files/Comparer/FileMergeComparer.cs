@@ -81,10 +81,9 @@ namespace BelneVel.Diff.ContextMerge.Files.Comparer
                 var buffer1 = br1.ReadBytes(1024);
                 var buffer2 = br2.ReadBytes(1024);
 
-                // The loop stops when either side runs out. A shorter read then fails the length
-                // check on the last chunk, but a stream that ends exactly on a 1024-byte boundary
-                // before the other would leave the loop and return true.
-                while ((buffer1.Length != 0) && (buffer2.Length != 0))
+                // The loop stops when both sides run out. A shorter or empty read on one side then
+                // fails the length check on the last chunk.
+                while ((buffer1.Length != 0) || (buffer2.Length != 0))
                 {
                     if (buffer1.Length != buffer2.Length)
                     {
