@@ -533,6 +533,7 @@ namespace BelneVel.Diff.ContextMerge.Files.Nodes
 
             // if merge action changed, update source selection
             this.SetSourceSelectedInternal(false, false);
+            this.UpdateMergeDescription();
          }
 
          // After a merge or a recompute, the temp copies no longer match the files, so they are
@@ -715,12 +716,26 @@ namespace BelneVel.Diff.ContextMerge.Files.Nodes
       private void OnSourceTempFileChanged(object sender, FileSystemEventArgs e)
       {
          // Each change event runs a full byte comparison against the original file.
-         this.UpdateSourceTempDiffersToOriginal(CheckForDifferences(this.SourceFile, this.GetSourceTempFilePath()));
+         try
+         {
+            this.UpdateSourceTempDiffersToOriginal(CheckForDifferences(this.SourceFile, this.GetSourceTempFilePath()));
+         }
+         catch (IOException)
+         {
+            // The copy is held or gone; a later change event compares it again.
+         }
       }
 
       private void OnTargetTempFileChanged(object sender, FileSystemEventArgs e)
       {
-         this.UpdateTargetTempDiffersToOriginal(CheckForDifferences(this.TargetFile, this.GetTargetTempFilePath()));
+         try
+         {
+            this.UpdateTargetTempDiffersToOriginal(CheckForDifferences(this.TargetFile, this.GetTargetTempFilePath()));
+         }
+         catch (IOException)
+         {
+            // The copy is held or gone; a later change event compares it again.
+         }
       }
 
       /// <summary>
