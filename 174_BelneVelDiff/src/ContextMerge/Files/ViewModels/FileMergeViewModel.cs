@@ -776,8 +776,9 @@ namespace BelneVel.Diff.ContextMerge.Files.ViewModels
             // OperationCanceledException.
             refreshCancelToken?.Cancel();
             refreshCancelToken = new CancellationTokenSource();
-            Task workerTask = Task.Run(() => { Merger.Update(RootMergeNode, MergeComparer, refreshCancelToken.Token); },
-                refreshCancelToken.Token);
+            CancellationTokenSource runCancelToken = refreshCancelToken;
+            Task workerTask = Task.Run(() => { Merger.Update(RootMergeNode, MergeComparer, runCancelToken.Token); },
+                runCancelToken.Token);
             try {
                 await workerTask;
             } catch (OperationCanceledException) {
