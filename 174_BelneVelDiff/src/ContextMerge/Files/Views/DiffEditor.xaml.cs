@@ -28,8 +28,8 @@ namespace BelneVel.Diff.ContextMerge.Files.Views
           typeof(IDiffBuilderBase), typeof(DiffEditor));
 
         /// <summary>
-        /// ChangedBrush and HeaderBrush share a callback that pushes the new value to the side
-        /// display as its ChangedBrush, so a new HeaderBrush also lands there.
+        /// ChangedBrush and HeaderBrush share a callback; only a new ChangedBrush is pushed to the
+        /// side display as its ChangedBrush.
         /// </summary>
         public static readonly DependencyProperty ChangedBrushProperty = DependencyProperty.Register("ChangedBrush",
             typeof(Brush), typeof(DiffEditor), new PropertyMetadata(Brushes.Orange, PropertyChangedCallback));
@@ -78,13 +78,13 @@ namespace BelneVel.Diff.ContextMerge.Files.Views
         }
 
         /// <summary>
-        /// Runs for both ChangedBrush and HeaderBrush; whichever changed last sets the side
+        /// Runs for both ChangedBrush and HeaderBrush; only ChangedBrush sets the side
         /// display's ChangedBrush.
         /// </summary>
         private static void PropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var ctrl =  d as DiffEditor;
-            if (ctrl == null)
+            if (ctrl == null || e.Property != ChangedBrushProperty)
             {
                 return;
             }
