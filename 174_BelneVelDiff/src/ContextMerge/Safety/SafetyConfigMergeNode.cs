@@ -54,6 +54,11 @@ namespace BelneVel.Diff.ContextMerge.Safety
                 return MergeAction.Add;
             }
 
+            if (TargetSafetyConfigParameterData.ParameterValue == null)
+            {
+                return MergeAction.None;
+            }
+
             // Values are compared by their string form, so equal values whose types differ but
             // print alike count as unchanged.
             if (TargetSafetyConfigParameterData.ParameterValue.Value.ToString() != SourceSafetyConfigParameterData.ParameterValue.Value.ToString())
