@@ -372,9 +372,9 @@ namespace BelneVel.Diff.ContextMerge.Safety
         {
             get
             {
-                // The getter always returns false while the setter still stores the value and
-                // propagates it.
-                return false;
+                // The getter returns the stored value, which the setter stores and
+                // propagates.
+                return showOnlyChanges;
             }
 
             set
