@@ -14,7 +14,7 @@ namespace BelneVel.Diff.Extensions {
         public static MethodInfo GetMethod<T>(this Type type, Expression<Func<T>> expression, BindingFlags bindingFlags = BindingFlags.Default) {
 
             string methodName = GetMethodName(expression);
-            return type.GetMethod(methodName, bindingFlags);
+            return bindingFlags == BindingFlags.Default ? type.GetMethod(methodName) : type.GetMethod(methodName, bindingFlags);
         }
 
         /// <summary>
