@@ -53,6 +53,10 @@ namespace BelneVel.Diff.MergeTools.ViewModels.Commands
                                 .ToList());
 
             var itemIndex = subset.IndexOf(selected);
+            if (itemIndex < 0)
+            {
+                return;
+            }
 
             // Moving down from the last position wraps around to the top. For example, with 3
             // tools, index 2 moves to 0.
