@@ -35,6 +35,10 @@ namespace BelneVel.Diff.MergeTools.ViewModels.Commands
                         tool.ExternalToolType == this.viewModel.ExternalToolType).ToList());
 
             var previousIndex = subList.IndexOf(selectedConfiguration);
+            if (previousIndex < 0)
+            {
+                return;
+            }
             // With four tools, index 2 becomes 1 and index 0 becomes 3. Move then shifts the
             // others up one place.
             var index = previousIndex == 0 ? subList.Count - 1 : previousIndex - 1;
