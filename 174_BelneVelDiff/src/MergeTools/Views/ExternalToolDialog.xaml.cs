@@ -12,6 +12,7 @@ namespace BelneVel.Diff.MergeTools.Views
     public partial class ExternalToolDialog
     {
         private readonly MergeExecutor mergeExecutor;
+        private bool mergeFinished;
 
         #region c'tor
         /// <summary>
@@ -51,7 +52,10 @@ namespace BelneVel.Diff.MergeTools.Views
         {
             mergeExecutor.FileMergeFinished -= MergeHelperOnFileMergeFinished;
 
-            (DataContext as ExternalToolDialogViewModel)?.CancelProcessCommand.Execute(e);
+            if (!mergeFinished)
+            {
+                (DataContext as ExternalToolDialogViewModel)?.CancelProcessCommand.Execute(e);
+            }
         }
 
         #endregion
@@ -85,6 +89,7 @@ namespace BelneVel.Diff.MergeTools.Views
         private void MergeHelperOnFileMergeFinished(object sender, FileProcessFinishedEventArgs eventArgs)
         {
             HasChanges = eventArgs.HasChanges;
+            mergeFinished = true;
 
             Dispatcher.BeginInvoke(new Action(Close));
         }
