@@ -44,7 +44,10 @@ namespace BelneVel.Diff.MergeTools.Views.ValidatonRules
 
             // A valid command still leaves HasValidationErrors set when the tool's name fails the
             // name check among tools of the current type.
-            currentAdapter.HasValidationErrors = ExternalToolValidation.Name(currentAdapter.DisplayName, configurations);
+            if (currentAdapter != null)
+            {
+                currentAdapter.HasValidationErrors = ExternalToolValidation.Name(currentAdapter.DisplayName, configurations);
+            }
             return new ValidationResult(true, string.Empty);
         }
 
