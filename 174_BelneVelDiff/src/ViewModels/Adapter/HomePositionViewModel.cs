@@ -94,10 +94,12 @@ namespace BelneVel.Diff.ViewModels.Adapter
                     IComparisonResult valueResult = positionResult.SubResults.FirstOrDefault(c => c.DisplayName == "Value");
                     if (valueResult != null)
                     {
-                        // These casts throw if a value is missing or not a boxed double, for
-                        // example when a side is absent.
-                        axisPositionTolerance.ActualPosition = (double) valueResult.ActualObject;
-                        axisPositionTolerance.ComparePosition = (double) valueResult.CompareObject;
+                        // A side that is absent keeps its default; these casts throw if a present
+                        // value is not a boxed double.
+                        if (valueResult.ActualObject != null)
+                            axisPositionTolerance.ActualPosition = (double) valueResult.ActualObject;
+                        if (valueResult.CompareObject != null)
+                            axisPositionTolerance.ComparePosition = (double) valueResult.CompareObject;
 
                         actualValueBuilder.Append(string.Format("{0}({1}/", nodeIdentifier, valueResult.ActualObject));
                         compareValueBuilder.Append(string.Format("{0}({1}/", nodeIdentifier, valueResult.CompareObject));
@@ -109,8 +111,10 @@ namespace BelneVel.Diff.ViewModels.Adapter
                     IComparisonResult valueResult = toleranceResult.SubResults.FirstOrDefault(c => c.DisplayName == "Value");
                     if (valueResult != null)
                     {
-                        axisPositionTolerance.ActualTolerance = (double) valueResult.ActualObject;
-                        axisPositionTolerance.CompareTolerance = (double) valueResult.CompareObject;
+                        if (valueResult.ActualObject != null)
+                            axisPositionTolerance.ActualTolerance = (double) valueResult.ActualObject;
+                        if (valueResult.CompareObject != null)
+                            axisPositionTolerance.CompareTolerance = (double) valueResult.CompareObject;
 
                         actualValueBuilder.Append(string.Format("{0}), ", valueResult.ActualObject));
                         compareValueBuilder.Append(string.Format("{0}), ", valueResult.CompareObject));
