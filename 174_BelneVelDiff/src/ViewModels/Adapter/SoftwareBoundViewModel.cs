@@ -53,14 +53,14 @@ namespace BelneVel.Diff.ViewModels.Adapter
     }
 
     /// <summary>
-    /// These values read both value results without a null check, so a tree with no "Value" result
-    /// throws on display. PadLeft(5) only aligns values up to five characters.
+    /// These values show an empty bound for a tree with no "Value" result. PadLeft(5) only aligns
+    /// values up to five characters.
     /// </summary>
-    public override object ActualValue => Pad(lowerValueResult.ActualObject)+ "°  bis  " + Pad(upperValueResult.ActualObject)+"°";
+    public override object ActualValue => Pad(lowerValueResult?.ActualObject)+ "°  bis  " + Pad(upperValueResult?.ActualObject)+"°";
 
     public override bool ChildrenHaveChanges => lowerTree.HasChanges || upperTree.HasChanges;
 
-    public override object CompareValue => Pad(lowerValueResult.CompareObject) + "°  bis  " + Pad(upperValueResult.CompareObject) + "°";
+    public override object CompareValue => Pad(lowerValueResult?.CompareObject) + "°  bis  " + Pad(upperValueResult?.CompareObject) + "°";
 
     public override string DisplayName => kinematicNode.GetIdentifier();
 
@@ -110,7 +110,7 @@ namespace BelneVel.Diff.ViewModels.Adapter
 
     private string Pad(object actualObject)
     { 
-      return actualObject.ToString().PadLeft(5);
+      return (actualObject?.ToString() ?? string.Empty).PadLeft(5);
     }
   }
 }
