@@ -173,10 +173,10 @@ namespace BelneVel.Diff.ViewModels.Adapter
         original.SetFirmwareType(compare.GetFirmwareType());
         original.SetFirmwareVersion(compare.GetFirmwareVersion());
 
-        // Returning here leaves the transaction without EndUpdate. Whether the firmware values set
-        // above are kept depends on how OsTrans handles that.
+        // Non-catalog objects commit only the firmware and generation values set above.
         if (!IsCatalogObject(compare))
         {
+          osTrans.EndUpdate();
           return;
         }
 
