@@ -289,10 +289,10 @@ namespace BelneVel.Diff.ViewModels.Adapter
 
         public virtual void UpdateChildren()
         {
-            // Parent is not checked for null here, unlike UpdateParents, so calling this on a root
-            // node throws.
-            this.Parent.FirePropertyChanged(() => this.IsActualObjectSelected);
-            this.Parent.FirePropertyChanged(() => this.IsCompareObjectSelected);
+            // Unlike UpdateParents, the notifications are raised on this node itself, so a root
+            // node needs no parent.
+            this.FirePropertyChanged(() => this.IsActualObjectSelected);
+            this.FirePropertyChanged(() => this.IsCompareObjectSelected);
             foreach (var child in this.Children)
             {
                 child.UpdateChildren();
