@@ -44,6 +44,7 @@ namespace BelneVel.Diff.ViewModels.Commands
             var isApplicableMachine = viewModel != null
                                       && selectedMachine?.ProductInformation != null
                                       && !diffDialogViewModel.ProgressIsRunning
+                                      && kinematicMachine != null
                                       && (diffDialogViewModel.DialogState != default(DialogState)
                                           || kinematicMachine.KinematicNodes.Count == selectedMachine.ProductInformation.AxesCount);
             // The Controller check must stay before GetVariant, which throws when the controller
