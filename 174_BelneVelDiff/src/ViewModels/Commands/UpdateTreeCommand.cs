@@ -58,14 +58,14 @@ namespace BelneVel.Diff.ViewModels.Commands
 
         private static void UpdateModelValueBasedOnChildren(ComparisonResultAdapterBase actualComparisonResultAdapterBase)
         {
-            // Skipped for the mixed state and for nodes without visible children, where the node's
+            // Skipped for the mixed state and for nodes without visible changed children, where the node's
             // own value stands.
             if (!actualComparisonResultAdapterBase.IsActualObjectSelected.HasValue
-                || !actualComparisonResultAdapterBase.VisibleSubResultAdapters.Any())
+                || !actualComparisonResultAdapterBase.VisibleAndChangedSubResults.Any())
                 return;
 
             var isActualObjectSelected = actualComparisonResultAdapterBase.GetIsActualObjectSelectedBySubResults(
-                actualComparisonResultAdapterBase.VisibleSubResultAdapters.Select(x => x.IsActualObjectSelected));
+                actualComparisonResultAdapterBase.VisibleAndChangedSubResults.Select(x => x.IsActualObjectSelected));
             actualComparisonResultAdapterBase.ComparisonResult.IsActualObjectSelected = isActualObjectSelected;
         }
 
