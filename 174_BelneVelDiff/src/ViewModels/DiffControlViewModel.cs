@@ -258,6 +258,8 @@ namespace BelneVel.Diff.ViewModels
             {
                 this.simpleComparisonViewModel = value;
                 this.FirePropertyChanged(() => this.RootViewModel);
+                this.FirePropertyChanged(() => this.ShowExpertView);
+                this.FirePropertyChanged(() => this.ShowSimpleView);
             }
         }
 
@@ -286,7 +288,7 @@ namespace BelneVel.Diff.ViewModels
             get
             {
                 // Derived only: expert view means no simple tree is set. Setting RootViewModel
-                // raises no change event for this or ShowSimpleView.
+                // raises the change event for this and ShowSimpleView.
                 return this.RootViewModel == null;
             }
         }
