@@ -35,14 +35,14 @@ namespace BelneVel.ProjectAnalyzers
         internal static string GetValue(this IDtmProxy proxy, string key)
         {
             // Each Element step yields null when its element is missing, so a parameter document
-            // without DtmDevice, ExportedVariables or DtmVariables throws here instead of
-            // returning null. The name match is ordinal and case-sensitive, unlike the other
+            // without DtmDevice, ExportedVariables or DtmVariables is treated as having no
+            // variables and gives null. The name match is ordinal and case-sensitive, unlike the other
             // lookups in this class.
-            var retVar = XDocument.Parse(proxy.GetParametersAsString()).Root
+            var retVar = (XDocument.Parse(proxy.GetParametersAsString()).Root
                  .Element(dtmParameterSchema + "DtmDevice")
-                 .Element(dtmParameterSchema + "ExportedVariables")
-                 .Element(fdtDataTypesSchema + "DtmVariables")
-                 .Elements(fdtDataTypesSchema + "DtmVariable")
+                 ?.Element(dtmParameterSchema + "ExportedVariables")
+                 ?.Element(fdtDataTypesSchema + "DtmVariables")
+                 ?.Elements(fdtDataTypesSchema + "DtmVariable") ?? Enumerable.Empty<XElement>())
                  .Where(x => x.Attribute("name").Value == key)
                  .Select(x => x.Element(fdtDataTypesSchema + "Value").Element(fdtDataTypesSchema + "Variant")
                     .Element(fdtDataTypesSchema + "StringData").Attribute("string").Value);
@@ -365,16 +365,21 @@ namespace BelneVel.ProjectAnalyzers
             var retVar = new List<IDtmProxy>();
             foreach (var child in dtm.DtmChildren)
             {
+                var excluded = false;
                 foreach (var prog in progId)
                 {
-                    // A child is added when its ProgId differs from at least one entry. With one
-                    // entry this means not equal to it. An empty list adds nothing at this level,
-                    // but the walk still recurses.
-                    if (!child.ProgId.Equals(prog, StringComparison.InvariantCultureIgnoreCase))
+                    // A child is added only when its ProgId equals none of the entries. An empty
+                    // list excludes nothing, and the walk always recurses.
+                    if (child.ProgId.Equals(prog, StringComparison.InvariantCultureIgnoreCase))
                     {
-                        retVar.Add(child);
+                        excluded = true;
                         break;
                     }
+                }
+
+                if (!excluded)
+                {
+                    retVar.Add(child);
                 }
 
                 retVar.AddRange(child.GetChildDtmsByNotProgIds(progId));
