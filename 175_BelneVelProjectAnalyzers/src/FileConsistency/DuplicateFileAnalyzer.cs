@@ -163,7 +163,7 @@ namespace BelneVel.ProjectAnalyzers.FileConsistency
             var extension = Path.GetExtension(path);
             return path.StartsWith(KRCPathValue, StringComparison.InvariantCultureIgnoreCase)
                    && !string.IsNullOrEmpty(extension)
-                   && (extension.Equals(".src") || extension.Equals(".sub") || extension.Equals(".dat"));
+                   && (extension.Equals(".src", StringComparison.OrdinalIgnoreCase) || extension.Equals(".sub", StringComparison.OrdinalIgnoreCase) || extension.Equals(".dat", StringComparison.OrdinalIgnoreCase));
         }
 
         private Solution[] ComputeSolutions(IExternalFile firstFile, IEnumerable<IExternalFile> otherFiles)
