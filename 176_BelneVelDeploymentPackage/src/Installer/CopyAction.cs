@@ -115,9 +115,10 @@ namespace BelneVel.DeploymentPackage.Installer
             // this action should be copied only once (e.g. if previously copied, do not overwrite on update)
             if (CopyOnlyOnce && ElementExists(ElementPath))
             {
-                // Marked installed even when skipped, so the element counts as present without
-                // having been written.
-                IsInstalled = true;
+                // Not marked installed when skipped, and marked as no modification, so Executed is
+                // not called and compensation leaves the existing element untouched.
+                IsInstalled = false;
+                Modification = ModificationType.None;
                 WriteInfoToAllLogs("[{0}]\tAction Install: Copy '{1}' only once. SKIPPED", 
                     12, Name, ElementPath);
                 return;
