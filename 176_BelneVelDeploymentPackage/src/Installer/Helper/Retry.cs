@@ -46,7 +46,7 @@ namespace BelneVel.DeploymentPackage.Installer.Helper
                 { 
                     // Non-retryable exceptions, or a failure on the last allowed attempt, are
                     // rethrown with their original stack.
-                    if (!retryOnException(ex) || retry == pauses - 1)
+                    if (!retryOnException(ex) || retry >= pauses - 1)
                     {
                         throw;
                     }
