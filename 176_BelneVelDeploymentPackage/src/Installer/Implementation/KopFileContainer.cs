@@ -394,8 +394,8 @@ namespace BelneVel.DeploymentPackage.Installer.Implementation
             templateFolderPath = System.IO.Path.Combine("Templates", template.Name);
           }
 
-          // Keeps files whose relative path contains the folder path anywhere, ignoring case.
-          var filteredFileList = this.kopFileCache.GetFileElements().Where(file => this.kopFileCache.GetRelativeSourcePath(file).IndexOf(templateFolderPath, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
+          // Keeps files whose relative path contains the folder path followed by a separator anywhere, ignoring case.
+          var filteredFileList = this.kopFileCache.GetFileElements().Where(file => this.kopFileCache.GetRelativeSourcePath(file).IndexOf(templateFolderPath + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
 
           var templateInstallationMetadata = new TemplateInstallationMetadata(template);
           if (filteredFileList.Any())
