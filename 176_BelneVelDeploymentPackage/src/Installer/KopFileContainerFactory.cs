@@ -325,9 +325,13 @@ namespace BelneVel.DeploymentPackage.Installer
                 {
                     case InstructionOperationType.New:
                     case InstructionOperationType.Installation:
-                        // Throws a null reference if the available options hold no package with
-                        // this name and version.
+                        // Throws if the available options hold no package with this name and
+                        // version.
                         var oldOption = FindOptionToInstall(optionInstruction.Option, availableOptions);
+                        if (oldOption == null)
+                        {
+                            throw new InvalidOperationException(String.Format("No available package found for option '{0}' with version '{1}'.", optionInstruction.Option.Identifier, optionInstruction.Option.MinVersion));
+                        }
                         string optionToInstallPackagePath = optionPackageAccess.GetOptionPackagePath(oldOption);
                         string new_aa = optionPackageAccess.GetOptionInstallationPath(optionInstruction.Option);
                         IKopFileCache ffcNew = CreateKopFileCache(needExtraction, optionToInstallPackagePath, optionInstruction.Option, mixedOptions);
@@ -335,6 +339,10 @@ namespace BelneVel.DeploymentPackage.Installer
                         break;
                     case InstructionOperationType.Update:
                         var optionToUpdate = FindOptionToInstall(optionInstruction.Option, availableOptions);
+                        if (optionToUpdate == null)
+                        {
+                            throw new InvalidOperationException(String.Format("No available package found for option '{0}' with version '{1}'.", optionInstruction.Option.Identifier, optionInstruction.Option.MinVersion));
+                        }
                         string optionToUpdatePackagePath = optionPackageAccess.GetOptionPackagePath(optionToUpdate);
                         // An update container carries the installed option it replaces, so the old
                         // version can be removed.
