@@ -607,8 +607,8 @@ namespace BelneVel.DeploymentPackage.Installer
             // and nothing is done.
             var index = actions.FindLastIndex(InstallAction.IsActionWithChildrenPartiallyInstalled);
 
-            // The children of that action are compensated here first, and may be compensated again
-            // in the loop below when RollbackChildren is set.
+            // The children of that action are compensated here first, so the loop below does not
+            // compensate them again.
             if (index >= 0 && actions[index].Children.Any())
             {
                 CompensateActions(actions[index].Children);
@@ -624,7 +624,7 @@ namespace BelneVel.DeploymentPackage.Installer
                         // compensate first all Children, if any and Rollback is enabled for the current action.
                         // Actions where there is no matching contract compensation, the compensation for the children cannot be separated form the parent action.
                         // Example: For folder (empty) for deployed koi (children) contracts, no compensation for the children is required.
-                        if (actions[i].Children.Any() && actions[i].RollbackChildren)
+                        if (actions[i].Children.Any() && actions[i].RollbackChildren && i != index)
                         {
                             CompensateActions(actions[i].Children);
                         }
