@@ -124,16 +124,15 @@ namespace BelneVel.DeploymentPackage.Installer
       SetElementTypes(packageElementInfos, session);
       CheckElementTypes(packageElementInfos);          
 
-      // With this flag only type resolution and validation happen; no install, pre, post or
-      // compensation actions are created and children and the session are left untouched.
-      if (doNotExecuteCompensateActions)
+      // With this flag no compensation actions are created; install, pre and post actions are
+      // still created.
+      List<PackageElementInfo> elementsToDelete = null;
+      if (!doNotExecuteCompensateActions)
       {
-        return;
+        // Computed before the handler loop so that files to delete are typed and validated up front;
+        // an unknown type among them throws before any action is created.
+        elementsToDelete = this.GenerateListOfPackageElementsToCompensate(packageElementInfos, session);
       }
-
-      // Computed before the handler loop so that files to delete are typed and validated up front;
-      // an unknown type among them throws before any action is created.
-      List<PackageElementInfo> elementsToDelete = this.GenerateListOfPackageElementsToCompensate(packageElementInfos, session);
 
       List<PackageElementInfo> elementsToWorkWith = packageElementInfos.ToList();
 
@@ -174,8 +173,8 @@ namespace BelneVel.DeploymentPackage.Installer
             AddPostInstallationActions(handler.CreatePostInstallationActions(elementsPerHandler, session), session);
           }
 
-          // elementsToDelete is null when the session is not a project session or surplus deletion
-          // is off.
+          // elementsToDelete is null when the session is not a project session, surplus deletion
+          // is off or compensation actions are skipped.
           if (elementsToDelete != null && elementsToDelete.Count > 0)
           {
             List<PackageElementInfo> elements = elementsToDelete.FindAll(pei =>
