@@ -389,7 +389,7 @@ namespace BelneVel.DeploymentPackage.Installer
               //// So please don't change the sequences in the enum unless you know what you are doing...
               //// This is due to "INLINE FORM=xyz()" statements at the beginning of Config.dat for options.
 
-              if (actionParameter.IndexOf("$CONFIG.DAT", StringComparison.OrdinalIgnoreCase) > 0)
+              if (actionParameter.IndexOf("$CONFIG.DAT", StringComparison.OrdinalIgnoreCase) >= 0)
               {
                 return InstallSequence.KrlConfigDat;
               }
