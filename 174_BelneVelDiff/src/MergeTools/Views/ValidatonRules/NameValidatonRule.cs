@@ -39,13 +39,20 @@ namespace BelneVel.Diff.MergeTools.Views.ValidatonRules
                 return CreateError(Resources.MergeToolsOptionsDialogNameDuplicateErrorMessage, currentAdapter);
             }
 
-            currentAdapter.HasValidationErrors = ExternalToolValidation.Name(currentAdapter.DisplayName, allConfigurations);
+            if (currentAdapter != null)
+            {
+                currentAdapter.HasValidationErrors = ExternalToolValidation.Name(currentAdapter.DisplayName, allConfigurations);
+            }
             return new ValidationResult(true, string.Empty);
         }
 
         private static ValidationResult CreateError(string message, ExternalToolConfigurationAdapter selectedTool)
         {
-            selectedTool.HasValidationErrors = true;
+            if (selectedTool != null)
+            {
+                selectedTool.HasValidationErrors = true;
+            }
+
             return new ValidationResult(false, message);
         }
     }
