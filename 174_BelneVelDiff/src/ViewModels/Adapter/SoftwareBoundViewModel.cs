@@ -39,16 +39,20 @@ namespace BelneVel.Diff.ViewModels.Adapter
 
       if (lowerValueResult != null)
       {
-        // The cast assumes both sides hold boxed doubles. A null or a non-double value throws
-        // here.
-        SoftwareBound.ActualLowerBound = (double) lowerValueResult.ActualObject;
-        SoftwareBound.CompareLowerBound=(double) lowerValueResult.CompareObject;
+        // A side that is absent keeps its default; the cast throws if a present value is not a
+        // boxed double.
+        if (lowerValueResult.ActualObject != null)
+          SoftwareBound.ActualLowerBound = (double) lowerValueResult.ActualObject;
+        if (lowerValueResult.CompareObject != null)
+          SoftwareBound.CompareLowerBound=(double) lowerValueResult.CompareObject;
       }
 
       if (upperValueResult != null)
       {
-        SoftwareBound.ActualUpperBound = (double) upperValueResult.ActualObject;
-        SoftwareBound.CompareUpperBound = (double) upperValueResult.CompareObject;
+        if (upperValueResult.ActualObject != null)
+          SoftwareBound.ActualUpperBound = (double) upperValueResult.ActualObject;
+        if (upperValueResult.CompareObject != null)
+          SoftwareBound.CompareUpperBound = (double) upperValueResult.CompareObject;
       }
     }
 
