@@ -24,6 +24,20 @@ namespace BelneVel.Debugging
             }
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                var workspaceManagement = this.GetService(typeof(IWorkspaceManagement)) as IWorkspaceManagement;
+                if (workspaceManagement != null)
+                {
+                    workspaceManagement.WorkspaceLoaded -= OnWorkspaceLoaded;
+                }
+            }
+
+            base.Dispose(disposing);
+        }
+
         private void OnWorkspaceLoaded([NotNull] object sender, [NotNull] WorkspaceEventArgs e)
         {
             // The child may be null or have no debugging view model; then nothing is updated.
