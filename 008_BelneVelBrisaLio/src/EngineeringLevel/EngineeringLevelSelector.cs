@@ -40,7 +40,9 @@ namespace BelneVel.BrisaLio.EngineeringLevel
             this.Height = this.engineeringLevelControl.NeededHeight;
 
             // Forwards the system name of each workspace loaded from now on.
-            this.WorkspaceManager.WorkspaceLoaded += (sender, e) => this.engineeringLevelControl.OnWorkspaceLoaded(e.Workspace.SystemName);
+            EventHandler<WorkspaceEventArgs> onWorkspaceLoaded = (sender, e) => this.engineeringLevelControl.OnWorkspaceLoaded(e.Workspace.SystemName);
+            this.WorkspaceManager.WorkspaceLoaded += onWorkspaceLoaded;
+            this.Disposed += (sender, e) => this.WorkspaceManager.WorkspaceLoaded -= onWorkspaceLoaded;
         }
 
         internal ICommonResourceService2 CommonResource
