@@ -50,12 +50,15 @@ namespace BelneVel.Krl2.Analysers
 
             foreach (var switchCase in switchStatement.Cases)
             {
-                // Only the first id of each case is compared, so extra ids on a multi-id case do
-                // not count toward coverage.
-                var id = switchCase.SwitchIds[0].ToKrl().ToLowerInvariant();
+                // Every id of each case is compared, so a case listing several values marks all
+                // of them as switched.
+                foreach (var switchId in switchCase.SwitchIds)
+                {
+                    var id = switchId.ToKrl().ToLowerInvariant();
 
-                if (enumMembers.ContainsKey(id))
-                    enumMembers[id] = true;
+                    if (enumMembers.ContainsKey(id))
+                        enumMembers[id] = true;
+                }
             }
 
             // An enum with no members yields true, since All on an empty sequence is true.
