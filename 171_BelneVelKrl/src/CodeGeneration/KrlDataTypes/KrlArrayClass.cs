@@ -185,8 +185,8 @@ namespace BelneVel.Krl.CodeGeneration.KrlDataTypes
         /// <returns>A new instance (type=KrlArrayClass<typeparamref name="T"/>) with the same lengths.</returns>
         public override TU GetNewInstance<TU>(string variableName)
         {
-            // Exact type match is required, so a subclass passed as TU is rejected.
-            if (!typeof(TU).Equals(typeof(KrlArrayClass<T>)))
+            // This type or one of its base types is allowed, so a subclass passed as TU is rejected.
+            if (!typeof(TU).IsAssignableFrom(typeof(KrlArrayClass<T>)))
             {
                 throw new InvalidCastException(string.Format("Type {0} not allowed. Only {1} is allowed.", typeof(TU),
                     GetType()));
