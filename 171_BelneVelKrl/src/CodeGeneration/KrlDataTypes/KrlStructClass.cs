@@ -270,7 +270,7 @@ namespace BelneVel.Krl.CodeGeneration.KrlDataTypes
 
         public override T GetNewInstance<T>(string variableName)
         {
-            if (!typeof(T).Equals(typeof(KrlStructClass)))
+            if (!typeof(T).IsAssignableFrom(typeof(KrlStructClass)))
             {
                 throw new InvalidCastException(
                     string.Format("Type {0} not allowed. Only {1} is allowed.",
