@@ -147,5 +147,19 @@ namespace Krl.Tests
             Assert.Equal(2, add.ParamterDefinitions.Count);
             Assert.IsType<Return>(Body(add.Statements).Last());
         }
+
+        [Fact]
+        public void UpperCaseExtensionsShareOneModule()
+        {
+            var handler = new MessageHandler();
+            var model = new KrlModel(handler);
+            model.AddModulePart(Src, "R1/Program/Prog.SRC");
+            model.AddModulePart(Dat, "R1/Program/Prog.DAT");
+
+            Assert.False(handler.HasErrors, handler.GetMessagesAsString());
+            var module = model.GetModule("R1/Program/Prog.SRC");
+            Assert.Equal("Prog", module.MainFunction.Name);
+            Assert.Equal("counter", module.GetVariableDeclaration("counter")?.Id.Name);
+        }
     }
 }
