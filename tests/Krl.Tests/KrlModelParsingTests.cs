@@ -161,5 +161,21 @@ namespace Krl.Tests
             Assert.Equal("Prog", module.MainFunction.Name);
             Assert.Equal("counter", module.GetVariableDeclaration("counter")?.Id.Name);
         }
+
+        [Fact]
+        public void LocalInterruptIsWrittenWithoutGlobal()
+        {
+            var handler = new MessageHandler();
+            var model = new KrlModel(handler);
+            model.AddModulePart(
+                "DEF Main( )\r\n" +
+                "  INTERRUPT DECL 3 WHEN $STOPMESS==TRUE DO IR_STOPM()\r\n" +
+                "END\r\n", "R1/Program/Main.src");
+
+            Assert.False(handler.HasErrors, handler.GetMessagesAsString());
+            var interrupt = (Interrupt)Body(model.GetModule("R1/Program/Main.src").MainFunction.Statements).Single();
+            Assert.False(interrupt.Global);
+            Assert.StartsWith("INTERRUPT DECL 3 WHEN ", interrupt.ToKrl());
+        }
     }
 }
