@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using BelneVel.Krl;
+using BelneVel.Krl.Analysers;
 using BelneVel.Krl.CodeGeneration;
 using BelneVel.Krl.CodeGeneration.KrlDataTypes;
 using BelneVel.Krl.Messenger;
@@ -176,6 +177,27 @@ namespace Krl.Tests
             var interrupt = (Interrupt)Body(model.GetModule("R1/Program/Main.src").MainFunction.Statements).Single();
             Assert.False(interrupt.Global);
             Assert.StartsWith("INTERRUPT DECL 3 WHEN ", interrupt.ToKrl());
+        }
+
+        [Fact]
+        public void SwitchCaseListingSeveralEnumValuesHandlesEachOfThem()
+        {
+            var handler = new MessageHandler();
+            var model = new KrlModel(handler);
+            model.AddModulePart(
+                "DEF Prog( )\r\n" +
+                "  SWITCH mode\r\n" +
+                "  CASE #fast, #slow\r\n" +
+                "    WAIT SEC 0.5\r\n" +
+                "  ENDSWITCH\r\n" +
+                "END\r\n", "R1/Program/Prog.src");
+            model.AddModulePart(Dat, "R1/Program/Prog.dat");
+            Assert.False(handler.HasErrors, handler.GetMessagesAsString());
+
+            var analyser = new SwitchEnumAnalyser();
+            analyser.Analyse(model, model.GetModule("R1/Program/Prog.src"));
+
+            Assert.Empty(analyser.Results);
         }
     }
 }
