@@ -26,5 +26,20 @@ namespace Krl.Tests
             Assert.Contains("PTP HOME", fold.Name);
             Assert.Contains(foldings, f => f.StartOffset == 0 && f.EndOffset == document.GetLineByNumber(5).EndOffset);
         }
+
+        [Fact]
+        public void RoutineEndIsTheEndLineNotAnEarlierEndif()
+        {
+            const string text =
+                "DEF PROG( )\r\n" +
+                "IF A THEN\r\n" +
+                "B = 1\r\n" +
+                "ENDIF\r\n" +
+                "END\r\n";
+
+            var model = new FoldModel(text);
+
+            Assert.Equal(5, model.DefEndLine.LineNumber);
+        }
     }
 }
