@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using BelneVel.Editors.Krl.Analysers;
 using BelneVel.Krl2;
 using BelneVel.Krl2.Analysers;
 using BelneVel.Krl2.Contracts;
@@ -65,6 +66,41 @@ namespace Krl.Tests
                 "END\r\n");
 
             Assert.Empty(results);
+        }
+
+        /// <summary>
+        /// A named tool of the robot's $config.dat with type #NONE is reported, and its quick fix
+        /// "Convert to tool" writes #TCP, "Convert to workpiece" writes #BASE.
+        /// </summary>
+        [Fact]
+        public void ToolWithoutTypeIsConvertedToToolAsTcpAndToWorkpieceAsBase()
+        {
+            const string path = @"KRC\R1\System\$config.dat";
+            var model = new KrlModel(new SwallowErrorsStrategy());
+            var module = model.Parse(path,
+                "DEFDAT $CONFIG\r\n" +
+                "DECL CHAR TOOL_NAME[16,24]\r\n" +
+                "DECL FRAME_TYPE TOOL_TYPE[16]\r\n" +
+                "TOOL_NAME[1,]=\"Gripper\"\r\n" +
+                "TOOL_TYPE[1]=#NONE\r\n" +
+                "ENDDAT\r\n");
+            var analyser = new ToolBaseTypeAnalyser();
+            var results = new List<AnalyserResult>();
+            analyser.AnalysisCompleted += (s, e) => { lock (results) results.AddRange(((BackgroundAnalyser)s).Results); };
+            using (var done = new ManualResetEventSlim())
+            using (var run = new AnalyserRun(module, path, new BackgroundAnalyser[] { analyser }))
+            {
+                run.Completed += (s, e) => done.Set();
+                run.Execute();
+                Assert.True(done.Wait(10000), "the analyser did not complete");
+            }
+
+            var result = Assert.Single(results, r => r.Id == "ToolNameWithoutToolType");
+            var resolutions = new ToolBaseTypeQuickFixResolver(null).ProvideResolutions(result)
+                .Cast<ToolBaseTypeQuickFixResolver.ConvertResolution>().ToList();
+
+            Assert.Equal(new[] { "Convert to tool", "Convert to workpiece" }, resolutions.Select(r => r.Text));
+            Assert.Equal(new[] { "TCP", "BASE" }, resolutions.Select(r => r.Value));
         }
     }
 }
