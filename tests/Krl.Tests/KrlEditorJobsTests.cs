@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using BelneVel.Editors.Common.Refactoring;
+using BelneVel.Editors.Common.Reversing;
 using BelneVel.Editors.Krl;
 using BelneVel.Krl2;
 using BelneVel.Krl2.Contracts;
@@ -101,6 +102,37 @@ namespace Krl.Tests
 
             Assert.False(rename.CanRename("counter", "other"));
             Assert.StartsWith("Name does already exist in dat-file", rename.CanNotRenameReason);
+        }
+
+        /// <summary>
+        /// A spline block whose SCIRC is given by its angle (inline form fields Landalia.Angle and
+        /// Landalia.AngleValue) cannot be reversed by swapping points: it is reported and left as it is.
+        /// </summary>
+        [Fact]
+        public void SplineBlockWithAngleCircIsReportedAndNotReversed()
+        {
+            const string block =
+                ";FOLD SPLINE S1 ;%{PE}\r\n" +
+                ";FOLD Parameters ;%{h}\r\n" +
+                ";Params IlfProvider=landaliatpspline; Landalia.SplineName=S1; IlfCommand=SPLINE\r\n" +
+                ";ENDFOLD\r\n" +
+                "SPLINE\r\n" +
+                ";ENDFOLD\r\n" +
+                ";FOLD SCIRC P2 P3 CA 90.0 ;%{PE}\r\n" +
+                ";FOLD Parameters ;%{h}\r\n" +
+                ";Params IlfProvider=landaliatpspline; Landalia.PointName=P3; Landalia.HelpPointName=P2; Landalia.Angle=ANGLE; Landalia.AngleValue=90; IlfCommand=SCIRC\r\n" +
+                ";ENDFOLD\r\n" +
+                "SCIRC XP2, XP3, CA 90.0\r\n" +
+                ";ENDFOLD\r\n" +
+                ";FOLD ;%{H}\r\n" +
+                "ENDSPLINE\r\n" +
+                ";ENDFOLD\r\n" +
+                ";ENDFOLD ENDSPLINE ;%{V}\r\n";
+
+            var reversing = new SplBlockMotionPathReversing(block);
+
+            Assert.Equal(ReverseError.CIRCWITHANGLEINCLUDED, reversing.State);
+            Assert.Equal(block, reversing.KrlScriptForReversePath);
         }
     }
 }
