@@ -134,5 +134,13 @@ namespace Krl.Tests
             Assert.Equal(ReverseError.CIRCWITHANGLEINCLUDED, reversing.State);
             Assert.Equal(block, reversing.KrlScriptForReversePath);
         }
+
+        [Fact]
+        public void ContextWithOnlyAModelHasNoCurrentElement()
+        {
+            var context = new KrlContext(new KrlModel(new SwallowErrorsStrategy()));
+
+            Assert.Null(context.CurrentElement);
+        }
     }
 }
