@@ -142,5 +142,13 @@ namespace Krl.Tests
 
             Assert.Null(context.CurrentElement);
         }
+
+        [Fact]
+        public void ReversingKeepsTheLineBreaksOfPlainLines()
+        {
+            var reversing = new MotionPathReversing();
+
+            Assert.Equal("A" + Environment.NewLine + "B" + Environment.NewLine, reversing.ReverseText("A\r\nB"));
+        }
     }
 }
