@@ -17,8 +17,8 @@ namespace BelneVel.RuntimeTools
             if (action == null)
                 throw new ArgumentNullException("action");
 
-            // The property is copied into the timer only here. Setting DelayTime later does not
-            // change the interval.
+            // CallActionDelayed copies the property into the timer again, so setting DelayTime
+            // later changes the interval of the next call.
             DelayTime = delayTime;
 
             delayTimer = new DispatcherTimer();
@@ -39,6 +39,7 @@ namespace BelneVel.RuntimeTools
             if (actionToDelay == null)
                 throw new InvalidOperationException("Action can not be null");
 
+            delayTimer.Interval = DelayTime;
             delayTimer.Start();
         }
 
