@@ -23,8 +23,8 @@ namespace LanviTix.Utils
             this.actionToDelay = action ?? throw new ArgumentNullException(nameof(action));
 
             this.DelayTime = delayTime;
-            // The interval is copied once here, so changing DelayTime afterwards does not change
-            // when the timer fires.
+            // CallActionDelayed copies DelayTime into the timer again, so a later change applies
+            // to the next call.
             this.delayTimer = new DispatcherTimer { Interval = this.DelayTime };
             this.delayTimer.Tick += this.DelayTimeIsOver;
         }
@@ -55,6 +55,7 @@ namespace LanviTix.Utils
                 throw new InvalidOperationException("Action can not be null");
             }
 
+            this.delayTimer.Interval = this.DelayTime;
             this.delayTimer.Start();
         }
 
