@@ -117,7 +117,7 @@ namespace BelneVel.CellConfiguration.View {
             LinkShape linkShape = this.Owner as LinkShape;
             if (linkShape != null) {
                 var panel = ((FrameworkElement)linkShape).Parent as LinkPanel;
-                return VisualTreeHelper.GetParent(panel) as Link;
+                return panel != null ? VisualTreeHelper.GetParent(panel) as Link : null;
             }
             return null;
         }
