@@ -39,6 +39,23 @@ namespace Inspection.Tests
         }
 
         [Fact]
+        public void GeneratingThePlanChecksumKeepsTheStoredChecksumOfTheConfiguration()
+        {
+            var function = new InspectionFunction(Guid.NewGuid(), "CheckFiles", "Checks files", new Version(1, 1, 0), new Version(1, 0), SeverityType.Warning);
+            var plan = new InspectionPlan(Guid.NewGuid(), "plan.xml", "Plan");
+            plan.InspectionSteps.Add(new InspectionStep(function, new MappedParameterFactory()));
+            var configuration = InspectionPlanProvider.CreateInspectionPlanConfiguration(plan);
+            configuration.Checksum = "1A2B3C4D";
+
+            var provider = new ChecksumProvider();
+            string first = provider.GenerateChecksum(configuration);
+
+            Assert.Equal("1A2B3C4D", configuration.Checksum);
+            Assert.Equal(first, provider.GenerateChecksum(configuration));
+            Assert.Equal("1A2B3C4D", configuration.Checksum);
+        }
+
+        [Fact]
         public void RenamedToolChangesTheToolBaseChecksumOfConfigDat()
         {
             string[] gripper = ToolBaseChecksums("Gripper");
