@@ -42,7 +42,7 @@ namespace LanviTix.StoppingDistance.CellDiagramIntegration
     /// Falls back to the unknown-category text when the feature is gone or has no "Category"
     /// property.
     /// </summary>
-    public override string Category => GetPropertyByName("Category")?.Item2.ToString() ?? LanviTix.CellDiagram.Properties.Resource.CategoryFilterUnknown;
+    public override string Category => GetPropertyByName("Category")?.Item2?.ToString() ?? LanviTix.CellDiagram.Properties.Resource.CategoryFilterUnknown;
 
     /// <summary>
     /// Returns null once the underlying object is gone or no longer valid, so every caller must
