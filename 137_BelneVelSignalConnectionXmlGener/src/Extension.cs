@@ -67,14 +67,14 @@ namespace BelneVel.SignalConnection.XmlGeneration
         }
 
         /// <summary>
-        /// Returns the value of the exported DTM variable named key, or null if none matches. Any
-        /// missing intermediate element throws NullReferenceException instead of returning null.
+        /// Returns the value of the exported DTM variable named key, or null if none matches or the
+        /// exported variables section is missing.
         /// </summary>
         internal static string GetValue(this IDtmProxy proxy, string key, bool isEnum = false)
         {
-            XElement xElement = XDocument.Parse(proxy.GetParametersAsString())
-               .Root.Element(dtmParameterSchema + "DtmDevice").Element(dtmParameterSchema + "ExportedVariables")
-               .Element(fdtDataTypesSchema + "DtmVariables").Elements(fdtDataTypesSchema + "DtmVariable")
+            XElement xElement = (XDocument.Parse(proxy.GetParametersAsString())
+               .Root.Element(dtmParameterSchema + "DtmDevice")?.Element(dtmParameterSchema + "ExportedVariables")
+               ?.Element(fdtDataTypesSchema + "DtmVariables")?.Elements(fdtDataTypesSchema + "DtmVariable") ?? Enumerable.Empty<XElement>())
                .Where(x => x.Attribute("name").Value == key)
                .Select(x => x.Element(fdtDataTypesSchema + "Value").Element(fdtDataTypesSchema + "Variant"))
                .FirstOrDefault();
