@@ -76,7 +76,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.CP5614Import
     private static string GetValue(this IDtmProxy proxy, string key)
     {
       IEnumerable<string> query =
-        from x in XDocument.Parse(proxy.GetParametersAsString()).Root.Element(dtmParameterSchema + "DtmDevice").Element(dtmParameterSchema + "ExportedVariables").Element(fdtDataTypesSchema + "DtmVariables").Elements(fdtDataTypesSchema + "DtmVariable")
+        from x in XDocument.Parse(proxy.GetParametersAsString()).Root.Element(dtmParameterSchema + "DtmDevice")?.Element(dtmParameterSchema + "ExportedVariables")?.Element(fdtDataTypesSchema + "DtmVariables")?.Elements(fdtDataTypesSchema + "DtmVariable") ?? Enumerable.Empty<XElement>()
         where x.Attribute("name").Value == key
         select x.Element(fdtDataTypesSchema + "Value").Element(fdtDataTypesSchema + "Variant").Element(fdtDataTypesSchema + "StringData").Attribute("string").Value;
       // When a name occurs more than once the first variable wins; no match returns null.
