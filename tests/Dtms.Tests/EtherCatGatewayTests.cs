@@ -24,5 +24,17 @@ namespace Dtms.Tests
             Assert.Equal("800106", cfg);
             Assert.Equal(new byte[] { 103 }, entries);
         }
+
+        /// <summary>
+        /// 161: a special identifier without length bytes (0x01, one manufacturer byte) before a further module does
+        /// not end the decoding; the word module after it still gives its entry.
+        /// </summary>
+        [Fact]
+        public void ProfibusModuleAfterSpecialIdentifierWithoutLengthBytesIsDecoded()
+        {
+            HandleExtension.CheckModule(true, "010000800106", out IList<byte> entries);
+
+            Assert.Equal(new byte[] { 103 }, entries);
+        }
     }
 }
