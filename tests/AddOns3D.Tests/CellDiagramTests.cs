@@ -59,6 +59,15 @@ namespace AddOns3D.Tests
             Assert.Equal("Unknown", new TestNode(null).Category);
         }
 
+        [Fact]
+        public void NodeCategoryIsUnknownWhenTheComponentsCategoryIsEmpty()
+        {
+            var component = new Mock<ISimComponent>();
+            component.SetupGet(c => c.PropertyNamesAndValues).Returns(new[] { Tuple.Create("Category", (object)null) });
+
+            Assert.Equal("Unknown", new TestNode(component.Object).Category);
+        }
+
         private static IApplication Application(params ISimComponent[] components)
         {
             var world = new Mock<IWorld>();
