@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using LanviTix.CellDiagram.Extension;
 using LanviTix.CellDiagram.Implementation;
+using LanviTix.CellDiagram.UI.Common.Image;
 using Moq;
 using TelveVo.Create3D;
 using Xunit;
@@ -66,6 +68,25 @@ namespace AddOns3D.Tests
             component.SetupGet(c => c.PropertyNamesAndValues).Returns(new[] { Tuple.Create("Category", (object)null) });
 
             Assert.Equal("Unknown", new TestNode(component.Object).Category);
+        }
+
+        [Fact]
+        public void IndexedBitmapWithCoreHeaderIsSavedWithItsPalette()
+        {
+            var data = new byte[]
+            {
+                0x42, 0x4D, 0x24, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x20, 0x00, 0x00, 0x00, // file header
+                0x0C, 0x00, 0x00, 0x00, 0x01, 0x00, 0x01, 0x00, 0x01, 0x00, 0x01, 0x00,             // core header, 1x1, 1 bit
+                0x00, 0x00, 0x00, 0xFF, 0xFF, 0xFF,                                                 // palette: black, white
+                0x80, 0x00, 0x00, 0x00                                                              // the pixel is white
+            };
+            var bitmap = new SimpleBitmap(data);
+
+            using (var stream = new MemoryStream())
+            {
+                bitmap.Save(stream);
+                Assert.Equal(data, stream.ToArray());
+            }
         }
 
         private static IApplication Application(params ISimComponent[] components)
