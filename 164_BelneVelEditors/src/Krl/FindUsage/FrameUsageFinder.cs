@@ -75,7 +75,7 @@ namespace BelneVel.Editors.Krl.FindUsage
                     }
                 }
             }
-            else
+            else if (frameData.Module.HasSourceFile())
             {
                 foreach (var function in frameData.Module.SourceFile.GetFunctions())
                 {
