@@ -325,21 +325,7 @@ namespace BelneVel.Editors.Krl.Analysers
       private void CreateSignal(IKrlIdentifierReference undeclaredReference, IKrlDataType requiredType, int insertionLine, string extension)
       {
          Snippets.Snippet snippet = CreateSignalSnippet(requiredType, undeclaredReference.Name);
-         string currentPath = RefactoringManager.CurrentContext<IRefactoringContext>().Path;
-         string path = undeclaredReference.Module.Path + extension;
-         var change = new InsertSnippetChange(path, insertionLine, 0, snippet);
-         if (!string.Equals(path, currentPath, StringComparison.InvariantCultureIgnoreCase))
-         {
-            // open the other module first
-            RefactoringManager.MakeChange(new ActivateChange(path, false));
-            change.AfterInsertionCompleted = () =>
-            {
-               // enable the old module again
-               RefactoringManager.MakeChange(new ActivateChange(currentPath, true));
-            };
-         }
-
-         RefactoringManager.MakeChange(change);
+         InsertSnippet(undeclaredReference, snippet, insertionLine, extension);
       }
 
       private Snippets.Snippet CreateSignalSnippet(IKrlDataType type, string name)
@@ -395,7 +381,11 @@ namespace BelneVel.Editors.Krl.Analysers
       private void CreateVariable(IKrlIdentifierReference undeclaredReference, IKrlDataType requiredType, int insertionLine, string extension)
       {
          Snippets.Snippet snippet = CreateSnippet(requiredType, undeclaredReference.Name);
+         InsertSnippet(undeclaredReference, snippet, insertionLine, extension);
+      }
 
+      private void InsertSnippet(IKrlIdentifierReference undeclaredReference, Snippets.Snippet snippet, int insertionLine, string extension)
+      {
          // if the module is not opened: open it and insert the snippet
          // after activation
          string currentPath = RefactoringManager.CurrentContext<IRefactoringContext>().Path;
