@@ -201,12 +201,18 @@ namespace BelneVel.DeploymentPackage.Installer
         }
 
         /// <summary>
-        /// Matches by exact name and by normalized version against the option's MinVersion; returns
-        /// null when nothing matches, and callers dereference the result.
+        /// Matches by exact name and by normalized version against the option's MinVersion; throws
+        /// when nothing matches.
         /// </summary>
         private static OptionData FindOptionToInstall(IOptionDescription optionToInstall, IEnumerable<OptionData> availableOptions)
         {
-            return availableOptions.FirstOrDefault(option => option.Name.Equals(optionToInstall.Identifier) && option.Version.ToSystemVersion().NormalizeVersion().Equals(optionToInstall.MinVersion.NormalizeVersion()));
+            var found = availableOptions.FirstOrDefault(option => option.Name.Equals(optionToInstall.Identifier) && option.Version.ToSystemVersion().NormalizeVersion().Equals(optionToInstall.MinVersion.NormalizeVersion()));
+            if (found == null)
+            {
+                throw new InvalidOperationException(String.Format("No available package found for option '{0}' with version '{1}'.", optionToInstall.Identifier, optionToInstall.MinVersion));
+            }
+
+            return found;
         }
 
         private static string GetOptionIdentifier(IOptionDescription option, bool versionControlled)
@@ -328,10 +334,6 @@ namespace BelneVel.DeploymentPackage.Installer
                         // Throws if the available options hold no package with this name and
                         // version.
                         var oldOption = FindOptionToInstall(optionInstruction.Option, availableOptions);
-                        if (oldOption == null)
-                        {
-                            throw new InvalidOperationException(String.Format("No available package found for option '{0}' with version '{1}'.", optionInstruction.Option.Identifier, optionInstruction.Option.MinVersion));
-                        }
                         string optionToInstallPackagePath = optionPackageAccess.GetOptionPackagePath(oldOption);
                         string new_aa = optionPackageAccess.GetOptionInstallationPath(optionInstruction.Option);
                         IKopFileCache ffcNew = CreateKopFileCache(needExtraction, optionToInstallPackagePath, optionInstruction.Option, mixedOptions);
@@ -339,10 +341,6 @@ namespace BelneVel.DeploymentPackage.Installer
                         break;
                     case InstructionOperationType.Update:
                         var optionToUpdate = FindOptionToInstall(optionInstruction.Option, availableOptions);
-                        if (optionToUpdate == null)
-                        {
-                            throw new InvalidOperationException(String.Format("No available package found for option '{0}' with version '{1}'.", optionInstruction.Option.Identifier, optionInstruction.Option.MinVersion));
-                        }
                         string optionToUpdatePackagePath = optionPackageAccess.GetOptionPackagePath(optionToUpdate);
                         // An update container carries the installed option it replaces, so the old
                         // version can be removed.
