@@ -53,5 +53,15 @@ namespace TelveVo.Create3D
                 this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(this.Value)));
             }
         }
+
+        public PropertyConstraintType ConstraintType { get; set; }
+
+        public bool IsPersistent { get; set; } = true;
+
+        public int Order { get; set; }
+
+        public double UnitMagnitude { get; private set; } = 1.0;
+
+        public void SetUnitMagnitude(double magnitude) => this.UnitMagnitude = magnitude;
     }
 }

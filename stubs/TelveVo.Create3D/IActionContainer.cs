@@ -9,5 +9,8 @@ namespace TelveVo.Create3D
         IEnumerable<ISimAction> Actions { get; }
 
         void SwapActions(IActionContainer other);
+
+        ISimAction CreateAction();
+        void RemoveAction(ISimAction action);
     }
 }

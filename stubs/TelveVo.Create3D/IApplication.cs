@@ -15,5 +15,15 @@ namespace TelveVo.Create3D
         ISimulation Simulation { get; }
         bool IsInHeadlessMode { get; }
         IWorld World { get; }
+
+        event EventHandler<LayoutLoadedEventArgs> LayoutLoaded;
+        event EventHandler<LayoutLoadingEventArgs> LayoutLoading;
+        event EventHandler<LayoutSavedEventArgs> LayoutSaved;
+        event EventHandler<LayoutSavingEventArgs> LayoutSaving;
+        bool IsClosingLayout { get; }
+        IProgressContext ProgressContext { get; }
+        void SetLayoutModified();
+        void SetSessionValue(string key, string value);
+        void SetSessionValue<T>(string key, T value);
     }
 }

@@ -5,5 +5,8 @@ namespace TelveVo.Create3D
     {
         ISimComponent Component { get; }
         DegreeOfFreedom JogDegreeOfFreedom { get; }
+
+        ISimNode Link { get; }
+        double Value { get; set; }
     }
 }

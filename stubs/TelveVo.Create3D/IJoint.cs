@@ -6,5 +6,9 @@ namespace TelveVo.Create3D
         double Value { get; set; }
         IDegreeOfFreedom Dof { get; }
         JointType Type { get; }
+
+        IRobotController Controller { get; }
+        double MaxValue { get; set; }
+        double MinValue { get; set; }
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public partial interface IMotionTarget
+    public partial interface IMotionTarget : IDisposable
     {
         IRobotController RobotController { get; }
         bool IsValid { get; }
@@ -24,5 +24,8 @@ namespace TelveVo.Create3D
         double[] GetExternalJointValues();
         void SetAllJointValues(IEnumerable<double> values);
         void SetExternalJointValues(IEnumerable<double> values);
+
+        IServoController RobotPositioner { get; }
+        IEnumerable<IServoController> WorkpiecePositioners { get; }
     }
 }

@@ -29,5 +29,9 @@ namespace TelveVo.Create3D
         IComparable AllowedMaximum { get; set; }
 
         IComparable AllowedMinimum { get; set; }
+
+        PropertyConstraintType ConstraintType { get; }
+        bool IsPersistent { get; set; }
+        int Order { get; set; }
     }
 }

@@ -13,5 +13,7 @@ namespace TelveVo.Create3D
         IProperty CreateProperty(Type type, PropertyConstraintType constraint, string name);
         T GetPropertyValue<T>(string name, Func<T> defaultValue);
         void RemoveProperty(string name);
+
+        bool IsValid { get; }
     }
 }

@@ -3,10 +3,15 @@ using TelveVo.Create3D.Rrs;
 
 namespace TelveVo.Create3D
 {
-    public partial interface IRrsRobotController : IBehavior
+    public partial interface IRrsRobotController : IBehavior, IPropertyContainer
     {
         string RcsModule { get; set; }
 
         IRrsRobotInstance GetRrsRobotInstance();
+
+        bool UseRcs { get; set; }
+        bool UseRobotDataGeneration { get; set; }
+        bool PrintMethodCalls { get; set; }
+        bool RobotDataGeneration { get; set; }
     }
 }

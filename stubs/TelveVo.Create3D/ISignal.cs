@@ -4,5 +4,6 @@ namespace TelveVo.Create3D
     /// <summary>A signal of a component.</summary>
     public partial interface ISignal : INamed
     {
+        ISimNode Node { get; }
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public partial interface ISignalMap
+    public partial interface ISignalMap : IPropertyContainer
     {
         int PortCount { get; }
         int StartIndex { get; }
@@ -16,5 +16,8 @@ namespace TelveVo.Create3D
         void SetPortValue(int port, bool value);
         void Disconnect(int port);
         event EventHandler<SignalMapSignalValueChangedEventArgs> SignalValueChanged;
+
+        void Connect(int port, ISignal signal);
+        void Connect(int port, ISignalMap signalMap, int signalMapPort);
     }
 }

@@ -2,7 +2,12 @@
 namespace TelveVo.Create3D
 {
     /// <summary>An action of a component (e.g. a signal reaction).</summary>
-    public partial interface ISimAction : INamed
+    public partial interface ISimAction : INamed, IPropertyContainer
     {
+        bool IsValid { get; }
+        void Invalidate();
+
+        /// <summary>Creates an unnamed property; the caller names it.</summary>
+        IProperty CreateProperty(System.Type type, PropertyConstraintType constraintType);
     }
 }

@@ -16,5 +16,10 @@ namespace TelveVo.Create3D
         bool Connect(ISimInterface other, bool notify);
         void Disconnect();
         bool IsCompatibleWith(ISimInterface other);
+
+        bool IsLogical { get; set; }
+        bool IsApplication { get; }
+        System.Collections.Generic.IEnumerable<ISimComponent> ConnectedComponents { get; }
+        ISimInterfaceSection CreateSection(string name);
     }
 }

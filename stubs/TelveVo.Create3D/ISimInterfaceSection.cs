@@ -9,5 +9,10 @@ namespace TelveVo.Create3D
         string Name { get; }
 
         IList<ISimInterfaceField> Fields { get; }
+
+        T CreateField<T>(string name) where T : ISimInterfaceField;
+        bool IsConnected { get; }
+        ISimInterfaceSection ConnectedSection { get; }
+        ISimInterface Interface { get; }
     }
 }

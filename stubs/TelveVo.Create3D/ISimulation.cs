@@ -11,5 +11,8 @@ namespace TelveVo.Create3D
         bool IsRunning { get; }
         void ScheduleCallback(double delay, SimEventSchedulingOrder order, Action<double> callback);
         void Update();
+
+        double Elapsed { get; }
+        void Reset();
     }
 }

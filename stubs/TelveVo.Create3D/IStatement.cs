@@ -9,5 +9,7 @@ namespace TelveVo.Create3D
         IStatementScope ParentScope { get; }
         IRoutine Routine { get; }
         bool IsLoop { get; }
+
+        IRobotFrame Tool { get; }
     }
 }

@@ -14,5 +14,7 @@ namespace TelveVo.Create3D
         event EventHandler<StatementMovedEventArgs> StatementMoved;
         event EventHandler<StatementRemovingEventArgs> StatementRemoving;
         event EventHandler<StatementRemovedEventArgs> StatementRemoved;
+
+        int StatementCount { get; }
     }
 }

@@ -7,5 +7,7 @@ namespace TelveVo.Create3D
     public partial interface ITranslationRotationService : INotifyPropertyChanged
     {
         CoordinateSystem CoordinateSystem { get; set; }
+
+        IManipulationTarget CreateRobotManipulationTarget(IRobot robot);
     }
 }

@@ -5,5 +5,8 @@ namespace TelveVo.Create3D
     public partial interface IUnit
     {
         string Suffix { get; }
+
+        double ConvertFromCanonical(double value);
+        double ConvertToCanonical(double value);
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public partial interface IWorld
+    public partial interface IWorld : ISimWorld
     {
         event EventHandler<ComponentAddedEventArgs> ComponentAdded;
         event EventHandler<ComponentRemovingEventArgs> ComponentRemoving;
@@ -12,5 +12,7 @@ namespace TelveVo.Create3D
         IEnumerable<ILayoutItem> LayoutItems { get; }
         ISimComponent CreateComponent(string name);
         T CreateLayoutItem<T>(string name) where T : ILayoutItem;
+
+        ISimNode WorldRoot { get; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
 using System;
+using System.IO;
 
 namespace TelveVo.Create3D
 {
@@ -11,5 +12,8 @@ namespace TelveVo.Create3D
         /// <summary>Replaces %NAME% environment variables in the path.</summary>
         public static string ExpandPathVariables(string path, bool expandEnvironmentVariables, bool expandSpecialFolders)
             => path == null || !expandEnvironmentVariables ? path : Environment.ExpandEnvironmentVariables(path);
+
+        /// <summary>The user's temporary folder of the host.</summary>
+        public static string UserTempPath => Path.GetTempPath();
     }
 }

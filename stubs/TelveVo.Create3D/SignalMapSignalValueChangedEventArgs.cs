@@ -14,5 +14,7 @@ namespace TelveVo.Create3D
         public int Port { get; }
 
         public bool Value { get; }
+
+        public bool SignalValue => this.Value;
     }
 }

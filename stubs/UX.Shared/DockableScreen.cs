@@ -40,5 +40,8 @@ namespace TelveVo.UX.Shared
             OnDeactivate(close);
             Deactivated?.Invoke(this, new DeactivationEventArgs { WasClosed = close });
         }
+
+        /// <summary>Width the host gives the pane when it docks the screen.</summary>
+        public double Width { get; set; }
     }
 }

@@ -54,5 +54,15 @@ namespace TelveVo.UX.Shared
         public IComparable AllowedMaximum { get; set; }
 
         public IComparable AllowedMinimum { get; set; }
+
+        public PropertyConstraintType ConstraintType { get; set; }
+
+        public bool IsPersistent { get; set; } = true;
+
+        public int Order { get; set; }
+
+        public double UnitMagnitude { get; private set; } = 1.0;
+
+        public void SetUnitMagnitude(double magnitude) => this.UnitMagnitude = magnitude;
     }
 }

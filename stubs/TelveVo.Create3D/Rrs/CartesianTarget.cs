@@ -16,5 +16,11 @@ namespace TelveVo.Create3D.Rrs
         public bool IsPositionSet { get; }
 
         public bool IsOrientationSet { get; }
+
+        public Matrix TargetMatrix => this.Position;
+
+        public bool PositionIsEnabled => this.IsPositionSet;
+
+        public bool OrientationIsEnabled => this.IsOrientationSet;
     }
 }

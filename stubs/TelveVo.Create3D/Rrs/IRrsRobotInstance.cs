@@ -10,5 +10,8 @@ namespace TelveVo.Create3D.Rrs
 
         /// <summary>Moves the instance back to its initial position.</summary>
         bool SetInitialPosition();
+
+        RcsHandleValue RcsHandle { get; }
+        void ModifyRcsData(int level, string parameterId, string parameterValue);
     }
 }

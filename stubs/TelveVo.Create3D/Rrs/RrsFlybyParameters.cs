@@ -18,5 +18,11 @@ namespace TelveVo.Create3D.Rrs
         public bool IsEnabled { get; }
 
         public List<FlybyParameterData> Parameters { get; }
+
+        public int Criteria => this.Qualifier;
+
+        public bool FlybyOn => this.IsEnabled;
+
+        public List<FlybyParameterData> ParametersToSet => this.Parameters;
     }
 }

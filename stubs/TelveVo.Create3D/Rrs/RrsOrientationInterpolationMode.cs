@@ -15,5 +15,9 @@ namespace TelveVo.Create3D.Rrs
         public int Mode { get; }
 
         public int ConstnessOption { get; }
+
+        public int InterpolationMode => this.Mode;
+
+        public int OrientationConst => this.ConstnessOption;
     }
 }
