@@ -56,5 +56,17 @@ namespace Infragistics.Windows.DataPresenter
         protected virtual void OnRecordFilterDropDownPopulating(RecordFilterDropDownPopulatingEventArgs args) => this.RecordFilterDropDownPopulating?.Invoke(this, args);
 
         protected virtual void OnRecordFilterDropDownPopulated(RecordFilterDropDownPopulatedEventArgs args) => this.RecordFilterDropDownPopulated?.Invoke(this, args);
+
+        /// <summary>The row that has the focus.</summary>
+        public Record ActiveRecord { get; set; }
+
+        /// <summary>Customizations of the given kinds made by the user so far.</summary>
+        public CustomizationType Customizations { get; private set; }
+
+        /// <summary>Resets the user customizations of the given kinds.</summary>
+        public void ClearCustomizations(CustomizationType customizations)
+        {
+            Customizations &= ~customizations;
+        }
     }
 }

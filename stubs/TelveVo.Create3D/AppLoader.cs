@@ -3,6 +3,8 @@ using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Reflection;
+using System;
+using System.Linq;
 
 namespace TelveVo.Create3D
 {
@@ -28,6 +30,23 @@ namespace TelveVo.Create3D
         public Assembly LoadUserAssembly(object logger, string relativePath)
         {
             return Assembly.LoadFrom(Path.Combine(PathUtility.BaseDirectory, relativePath));
+        }
+
+        /// <summary>The part exported under the contract of <paramref name="serviceType"/>; null when none is.</summary>
+        public object GetComponentInstance(Type serviceType)
+        {
+            return this.container.GetExports(serviceType, null, null).FirstOrDefault()?.Value;
+        }
+
+        /// <summary>
+        /// The part exported under the contract of <paramref name="serviceType"/> and the given contract name (the type's
+        /// own contract when the name is null); null when none is.
+        /// </summary>
+        public object GetComponentInstance(Type serviceType, string contractName)
+        {
+            return contractName == null
+                ? this.GetComponentInstance(serviceType)
+                : this.container.GetExports(serviceType, null, contractName).FirstOrDefault()?.Value;
         }
     }
 }

@@ -19,5 +19,10 @@ namespace TelveVo.Create3D
         public byte B { get; }
 
         public byte A { get; }
+
+        public byte Red => this.R;
+        public byte Green => this.G;
+        public byte Blue => this.B;
+        public byte Alpha => this.A;
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
 using System;
 using System.Collections.Generic;
+using System.Threading;
+using System.Linq;
 
 namespace TelveVo.Create3D
 {
@@ -8,7 +10,7 @@ namespace TelveVo.Create3D
     /// The host's base of statements an add-on defines: the host places it in a scope of a routine,
     /// keeps its properties and calls the overridable steps (initialize, add, remove, execute).
     /// </summary>
-    public abstract partial class CustomStatementBase : IStatement
+    public abstract partial class CustomStatementBase : IStatement, IWrapper, IDisposable, IApiType, ICloneable<IStatement>, ICloneable
     {
         private readonly HostPropertyTable properties;
 
@@ -104,5 +106,64 @@ namespace TelveVo.Create3D
         public IProperty CreateProperty(Type type, PropertyConstraintType constraintType, string name) => this.properties.Create(type, constraintType, name);
 
         public void DeleteProperty(IProperty property) => this.properties.Delete(property);
+
+        private static long lastPointer;
+
+        private readonly IntPtr pointer = new IntPtr(Interlocked.Increment(ref lastPointer));
+
+        public event EventHandler ObjectInvalidated;
+
+        /// <summary>A handle unique to this statement (the host's object pointer).</summary>
+        public IntPtr Pointer => this.pointer;
+
+        public virtual Type ApiType => this.GetType();
+
+        /// <summary>The host computes the motion of its own statements; an add-on statement has none unless it says so.</summary>
+        public virtual double StartInterpolation(IMotionTarget from) => 0.0;
+
+        public virtual void Interpolate(double length, ref IMotionTarget target)
+        {
+        }
+
+        public virtual void EndInterpolation()
+        {
+        }
+
+        /// <summary>Releases the statement: listeners learn that it is no longer valid.</summary>
+        public virtual void Dispose()
+        {
+            this.ObjectInvalidated?.Invoke(this, EventArgs.Empty);
+        }
+
+        private IStatement statement;
+
+        /// <summary>The host statement this custom statement is attached to; here the custom statement itself until one is set.</summary>
+        public IStatement Statement => this.statement ?? this;
+
+        /// <summary>Called by the host when it attaches the custom statement to its statement.</summary>
+        public virtual void SetStatement(IStatement statement)
+        {
+            this.statement = statement;
+        }
+
+        /// <summary>Opens a batch of changes; the stand-in host has no change notifications to hold back.</summary>
+        public void BeginChangeBatch()
+        {
+        }
+
+        /// <summary>Closes a batch of changes.</summary>
+        public void EndChangeBatch()
+        {
+        }
+
+        /// <summary>A new statement of the same type holding a copy of this one's properties.</summary>
+        public IStatement Clone()
+        {
+            var copy = (CustomStatementBase)Activator.CreateInstance(this.GetType(), true);
+            copy.Initialize(this);
+            return copy;
+        }
+
+        object ICloneable.Clone() => this.Clone();
     }
 }

@@ -10,5 +10,8 @@ namespace TelveVo.Create3D
         }
 
         public IManipulationTarget Target { get; }
+
+        /// <summary>What the interaction did with the target.</summary>
+        public InteractionAction Action { get; set; }
     }
 }

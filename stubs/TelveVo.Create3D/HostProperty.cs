@@ -63,5 +63,8 @@ namespace TelveVo.Create3D
         public double UnitMagnitude { get; private set; } = 1.0;
 
         public void SetUnitMagnitude(double magnitude) => this.UnitMagnitude = magnitude;
+
+        /// <inheritdoc />
+        public IPropertyContainer Container { get; set; }
     }
 }

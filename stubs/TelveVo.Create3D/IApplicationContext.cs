@@ -9,5 +9,8 @@ namespace TelveVo.Create3D
         event EventHandler ContextChanged;
 
         IApplicationContextItem Current { get; }
+
+        /// <summary>Makes the context with the id (e.g. "Teach") the active one.</summary>
+        void SetContext(string id);
     }
 }

@@ -10,5 +10,10 @@ namespace TelveVo.Create3D
         void RefreshSections();
 
         string UserConfigFolder { get; }
+
+        T GetAppValue<T>(string key);
+
+        /// <summary>The folder the application writes its log files to.</summary>
+        string AppLogFolder { get; }
     }
 }

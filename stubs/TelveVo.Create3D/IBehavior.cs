@@ -1,5 +1,6 @@
 // Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
 using System;
+using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
@@ -10,5 +11,7 @@ namespace TelveVo.Create3D
         event EventHandler ObjectInvalidated;
         string Name { get; set; }
         void Destroy();
+
+        IEnumerable<IProperty> Properties { get; }
     }
 }

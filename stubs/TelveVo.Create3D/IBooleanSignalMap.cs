@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace TelveVo.Create3D
 {
     /// <summary>Signal map of boolean signals of a robot controller.</summary>
-    public partial interface IBooleanSignalMap : IBehavior
+    public partial interface IBooleanSignalMap : IBehavior, IPropertyContainer
     {
         SignalMapDirection Direction { get; }
 
@@ -14,5 +14,15 @@ namespace TelveVo.Create3D
 
         /// <summary>Port number and the component signal connected to it.</summary>
         IReadOnlyCollection<Tuple<int, ISignal>> ConnectedExternalSignals { get; }
+
+        event EventHandler<SignalMapSignalValueChangedEventArgs> SignalValueChanged;
+
+        /// <summary>The port of the first signal of the map.</summary>
+        int StartIndex { get; }
+
+        /// <summary>The value at the port; null when the port has none.</summary>
+        object GetPortValue(int port);
+
+        bool TrySetDirection(SignalMapDirection direction);
     }
 }

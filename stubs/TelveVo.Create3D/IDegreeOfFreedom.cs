@@ -8,5 +8,7 @@ namespace TelveVo.Create3D
 
         ISimNode Link { get; }
         double Value { get; set; }
+
+        JointType JointType { get; }
     }
 }

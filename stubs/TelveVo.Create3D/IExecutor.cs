@@ -14,5 +14,14 @@ namespace TelveVo.Create3D
         void DeleteProgram(IProgram program);
         ISignalMap DigitalInputSignals { get; set; }
         ISignalMap DigitalOutputSignals { get; set; }
+
+        /// <summary>Whether the executor runs its programs.</summary>
+        bool IsEnabled { get; set; }
+
+        /// <summary>Raised after each statement the executor ran.</summary>
+        event EventHandler<StatementExecutedEventArgs> StatementExecuted;
+
+        /// <summary>Raised when the executed program has finished.</summary>
+        event EventHandler<EventArgs> ProgramFinished;
     }
 }

@@ -25,5 +25,9 @@ namespace TelveVo.Create3D
         void SetPropertyValues(IEnumerable<Tuple<string, object>> values);
 
         void Delete();
+
+        void BeginChangeBatch();
+
+        void EndChangeBatch();
     }
 }

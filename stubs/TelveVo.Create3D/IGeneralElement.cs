@@ -4,5 +4,8 @@ namespace TelveVo.Create3D
     public partial interface IGeneralElement
     {
         string Theme { get; }
+
+        /// <summary>The supply voltage the user prefers for new controllers, e.g. "400".</summary>
+        string SupplyVoltage { get; }
     }
 }

@@ -10,5 +10,11 @@ namespace TelveVo.Create3D
         bool IsValid { get; }
 
         IMaterial Material { get; set; }
+
+        /// <summary>Removes the set from its feature.</summary>
+        void Delete();
+
+        BoundBox BoundBox { get; }
+        bool IsVisible { get; }
     }
 }

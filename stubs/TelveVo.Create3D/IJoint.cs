@@ -1,4 +1,6 @@
 // Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
+using System;
+
 namespace TelveVo.Create3D
 {
     public partial interface IJoint : INamed
@@ -10,5 +12,12 @@ namespace TelveVo.Create3D
         IRobotController Controller { get; }
         double MaxValue { get; set; }
         double MinValue { get; set; }
+
+        /// <summary>Raised when the joint value changes.</summary>
+        event EventHandler ValueChanged;
+
+        double SoftMinValue { get; }
+
+        double SoftMaxValue { get; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
 using System;
+using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
@@ -11,5 +12,8 @@ namespace TelveVo.Create3D
         Matrix TransformationInWorld { get; }
 
         Matrix ParentTransformationInWorld { get; }
+
+        /// <summary>The objects (frames, nodes) the manipulator moves.</summary>
+        IEnumerable<object> TargetObjects { get; }
     }
 }

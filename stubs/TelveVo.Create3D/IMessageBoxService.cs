@@ -11,5 +11,15 @@ namespace TelveVo.Create3D
         MessageBoxResult Show(Window owner, string messageText, string caption, MessageBoxButton buttons, MessageBoxImage image);
 
         MessageBoxResult Show(Window owner, string messageText, string caption, MessageBoxButton buttons, MessageBoxImage image, MessageBoxResult defaultResult);
+
+        MessageBoxResult Show(string messageText, string caption, MessageBoxButton buttons, MessageBoxImage image, MessageBoxResult defaultResult);
+
+        MessageBoxResult Show(string messageText, string caption, MessageBoxButton buttons);
+
+        /// <summary>021's version: a message with the only answer it offers.</summary>
+        MessageBoxResult Show(string messageText, string caption, MessageBoxResult result);
+
+        /// <summary>Shows a plain message with an OK button.</summary>
+        MessageBoxResult Show(string messageText);
     }
 }

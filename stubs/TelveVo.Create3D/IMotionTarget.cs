@@ -27,5 +27,22 @@ namespace TelveVo.Create3D
 
         IServoController RobotPositioner { get; }
         IEnumerable<IServoController> WorkpiecePositioners { get; }
+
+        /// <summary>Sets the target from the position (with the statement's base and tool unless others are given).</summary>
+        void FillTargetFromPosition(IPositionStatement statement, IPositionFrame position, IRobotFrame usedBase, IRobotFrame usedTool, bool useJointValues);
+
+        /// <summary>Writes the target back into the position of the statement (its joint values too when asked).</summary>
+        void FillPositionFromTarget(IPositionStatement statement, IPositionFrame position, bool writeJointValues);
+
+        ConfigurationMode ConfigurationMode { get; set; }
+
+        JointTurnMode JointTurnMode { get; set; }
+
+        Matrix BaseMatrix { get; set; }
+
+        Matrix ToolMatrix { get; set; }
+
+        /// <summary>Whether the robot reaches the target.</summary>
+        PositionStatus Status { get; }
     }
 }

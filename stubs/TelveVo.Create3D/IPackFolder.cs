@@ -7,5 +7,8 @@ namespace TelveVo.Create3D
         string PackFolderLocalPath { get; }
 
         void MapFolder(string localPath);
+
+        /// <summary>Whether the folder's data are there, and packed into the layout or not.</summary>
+        PackFolderState State { get; }
     }
 }

@@ -29,5 +29,14 @@ namespace TelveVo.Create3D
         T GetPropertyValue<T>(string name, T defaultValue);
         IProperty SetPropertyValue(string name, object value, bool notify = true);
         void RemoveProperty(string name);
+
+        /// <summary>Whether the robot reaches the position.</summary>
+        PositionStatus Status { get; }
+
+        /// <summary>Applies the transformation to the position and what it carries.</summary>
+        void TransformContent(Matrix transformation);
+
+        /// <summary>Whether the position is a reference position of its path (first and last of a taught path).</summary>
+        bool IsReference { get; set; }
     }
 }

@@ -4,5 +4,7 @@ namespace TelveVo.Create3D
     /// <summary>The host's handler of process statements of an executor.</summary>
     public partial interface IProcessHandler
     {
+        /// <summary>Makes the handler take up the statement again after its positions changed (its process path, times ...).</summary>
+        void UpdateStatement(IStatement statement);
     }
 }

@@ -31,5 +31,8 @@ namespace TelveVo.Create3D
         T GetPropertyValue<T>(string name, T defaultValue);
         IProperty SetPropertyValue(string name, object value);
         void RemoveProperty(string name);
+
+        /// <summary>Whether the program's positions stay put in the world when their base moves.</summary>
+        bool IsPositionsLockedToWorld { get; }
     }
 }

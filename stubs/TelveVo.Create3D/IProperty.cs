@@ -33,5 +33,8 @@ namespace TelveVo.Create3D
         PropertyConstraintType ConstraintType { get; }
         bool IsPersistent { get; set; }
         int Order { get; set; }
+
+        /// <summary>The component, behavior or statement the property belongs to.</summary>
+        IPropertyContainer Container { get; }
     }
 }

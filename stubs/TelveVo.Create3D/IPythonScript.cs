@@ -7,5 +7,7 @@ namespace TelveVo.Create3D
     public partial interface IPythonScript : IBehavior, IDisposable
     {
         string Script { get; set; }
+
+        void Compile();
     }
 }

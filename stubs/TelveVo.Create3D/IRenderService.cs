@@ -4,5 +4,7 @@ namespace TelveVo.Create3D
     public partial interface IRenderService
     {
         void RequestRender();
+
+        void RestoreSelectionColor(bool render);
     }
 }

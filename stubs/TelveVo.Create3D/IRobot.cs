@@ -6,5 +6,10 @@ namespace TelveVo.Create3D
         ISimComponent Component { get; }
         IRobotExecutor Executor { get; }
         IRobotController RobotController { get; }
+
+        /// <summary>The robot's controller (joints, world node).</summary>
+        IRobotController Controller { get; }
+
+        bool IsValid { get; }
     }
 }

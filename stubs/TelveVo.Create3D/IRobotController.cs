@@ -38,5 +38,35 @@ namespace TelveVo.Create3D
         IMotionTarget CreateTarget();
         IMotionTester GetMotionTester();
         void SetToolCenterPoint(Matrix toolCenterPoint, Settings settings);
+
+        /// <summary>The active base in world coordinates (the host's second, cached accessor).</summary>
+        Matrix CurrentBaseInWorld2 { get; }
+
+        /// <summary>Moves the robot's TCP to the position in base coordinates, solving its joints (021's version's flags).</summary>
+        void SetToolCenterPoint(Matrix toolCenterPoint, bool solveExternalJoints, bool keepConfiguration, bool update);
+
+        /// <summary>Sets the robot's joints (radians).</summary>
+        void SetJointValuesInRadians(IList<double> values);
+
+        void BeginChangeBatch();
+
+        void EndChangeBatch();
+
+        IRobotFrame CreateBase(string name, bool isPersistent);
+
+        IRobotFrame CreateTool(string name, bool isPersistent);
+
+        /// <summary>Raised when the robot is attached to another world node.</summary>
+        event EventHandler RobotWorldNodeChanged;
+
+        event EventHandler<RobotFrameAddedEventArgs> BaseAdded;
+
+        event EventHandler<RobotFrameRemovingEventArgs> BaseRemoving;
+
+        event EventHandler<RobotFrameAddedEventArgs> ToolAdded;
+
+        event EventHandler<RobotFrameRemovingEventArgs> ToolRemoving;
+
+        IProperty GetProperty(string name);
     }
 }

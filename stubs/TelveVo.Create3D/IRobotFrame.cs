@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public partial interface IRobotFrame : IPropertyContainer
+    public partial interface IRobotFrame : IPropertyContainer, IVisualObject
     {
         string Name { get; set; }
         IBehavior Behavior { get; }
@@ -17,5 +17,10 @@ namespace TelveVo.Create3D
         Matrix TransformationInWorld { get; set; }
         Matrix TransformationIn(IRobotFrame reference);
         IProperty GetProperty(string name);
+
+        event EventHandler TransformationChanged;
+
+        /// <summary>False once the frame is deleted in the host.</summary>
+        bool IsValid { get; }
     }
 }

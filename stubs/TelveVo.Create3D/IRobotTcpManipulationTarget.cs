@@ -10,5 +10,8 @@ namespace TelveVo.Create3D
         void MoveToFrame(IPositionFrame frame);
 
         void MoveToItem(object item);
+
+        /// <summary>The controller of the robot whose TCP the target moves.</summary>
+        IRobotController Controller { get; }
     }
 }

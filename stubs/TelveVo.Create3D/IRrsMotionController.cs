@@ -29,5 +29,17 @@ namespace TelveVo.Create3D
         bool SetJointSpeeds(bool externalAxes, List<double> speeds);
         void SetSpeedOverride(double speedOverride, bool becomesEffectiveAtNextTarget, bool synchronously);
         bool SetWeavingGroupParameter(int groupNumber, int parameterNumber, double value, out int statusCode);
+
+        /// <summary>The RRS controller of the robot this motion controller moves.</summary>
+        IRrsRobotController RobotController { get; }
+
+        /// <summary>Whether the simulated robot in the cell follows the motion.</summary>
+        bool AllowSimulationRobotUpdates { get; set; }
+
+        /// <summary>Format of the interpolation data the controller sends.</summary>
+        int InterpolationOutputFormat { get; set; }
+
+        /// <summary>Removes every target added so far.</summary>
+        void ClearTargets();
     }
 }

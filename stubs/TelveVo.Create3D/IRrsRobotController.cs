@@ -13,5 +13,20 @@ namespace TelveVo.Create3D
         bool UseRobotDataGeneration { get; set; }
         bool PrintMethodCalls { get; set; }
         bool RobotDataGeneration { get; set; }
+
+        /// <summary>The robot controller this RRS controller drives.</summary>
+        IRobotController InternalController { get; }
+
+        /// <summary>The pack folder holding the robot data (machine data) of the controller.</summary>
+        IPackFolder RobotDataPackFolder { get; }
+
+        /// <summary>The payload (kg) on the flange when no load data are given.</summary>
+        double DefaultFlangePayload { get; set; }
+
+        /// <summary>The inertia (Xx, Yy, Zz) of the default flange load.</summary>
+        Vector3 DefaultFlangeInertia { get; set; }
+
+        /// <summary>The centre of gravity of the default flange load.</summary>
+        Matrix DefaultFlangeCentreOfGravity { get; set; }
     }
 }

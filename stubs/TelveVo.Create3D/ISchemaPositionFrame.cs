@@ -7,5 +7,11 @@ namespace TelveVo.Create3D
     public partial interface ISchemaPositionFrame : IPositionFrame
     {
         IList<double> InternalJointValues { get; }
+
+        /// <summary>Whether the frame is one of the path's reference positions.</summary>
+        bool IsReference { get; }
+
+        /// <summary>The indices of the frame in the path (the first is its position in the sequence).</summary>
+        int[] GetCombinedPositions();
     }
 }

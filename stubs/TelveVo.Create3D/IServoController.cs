@@ -12,5 +12,8 @@ namespace TelveVo.Create3D
         ISimNode FlangeNode { get; }
         IList<IJoint> Joints { get; }
         IList<IJoint> ExternalJoints { get; }
+
+        /// <summary>Sets the values of the joints, in joint order.</summary>
+        void SetJointValues(double[] values);
     }
 }

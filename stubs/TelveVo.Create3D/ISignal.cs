@@ -5,5 +5,7 @@ namespace TelveVo.Create3D
     public partial interface ISignal : INamed
     {
         ISimNode Node { get; }
+
+        bool IsValid { get; }
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public partial interface ISignalMap : IPropertyContainer
+    public partial interface ISignalMap : IPropertyContainer, IBehavior
     {
         int PortCount { get; }
         int StartIndex { get; }
@@ -19,5 +19,11 @@ namespace TelveVo.Create3D
 
         void Connect(int port, ISignal signal);
         void Connect(int port, ISignalMap signalMap, int signalMapPort);
+
+        SignalMapDirection Direction { get; }
+
+        void BeginChangeBatch();
+
+        void EndChangeBatch();
     }
 }

@@ -9,5 +9,8 @@ namespace TelveVo.Create3D
 
         /// <summary>Creates an unnamed property; the caller names it.</summary>
         IProperty CreateProperty(System.Type type, PropertyConstraintType constraintType);
+
+        /// <summary>The properties of the action, in their order.</summary>
+        new System.Collections.Generic.IList<IProperty> Properties { get; }
     }
 }

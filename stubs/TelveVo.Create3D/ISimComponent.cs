@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TelveVo.Create3D
 {
-    public partial interface ISimComponent : IPropertyContainer
+    public partial interface ISimComponent : IPropertyContainer, IDisposable, IVisualObject
     {
         IBehavior GetBehavior(BehaviorType type);
         string Name { get; set; }
@@ -20,5 +20,33 @@ namespace TelveVo.Create3D
         bool IsValid { get; }
         Matrix TransformationInReference { get; set; }
         Matrix TransformationInWorld { get; set; }
+
+        event EventHandler<BehaviorRemovedEventArgs> BehaviorRemoved;
+
+        /// <summary>The feature of that name in the component's node tree; null if none.</summary>
+        IFeature FindFeature(string name);
+
+        /// <summary>The node of that name in the component; null if none.</summary>
+        ISimNode FindNode(string name);
+
+        event EventHandler ParentChanged;
+
+        void BeginChangeBatch();
+
+        void EndChangeBatch();
+
+        IMaterial Material { get; set; }
+
+        bool IsLocked { get; set; }
+
+        /// <summary>All features of the component's nodes.</summary>
+        IEnumerable<IFeature> Features { get; }
+
+        /// <summary>Identifier of the component in the layout.</summary>
+        string VCID { get; }
+
+        IEnumerable<Tuple<string, object>> PropertyNamesAndValues { get; }
+
+        IBehavior FindBehavior(string name);
     }
 }

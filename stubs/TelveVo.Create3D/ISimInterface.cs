@@ -21,5 +21,9 @@ namespace TelveVo.Create3D
         bool IsApplication { get; }
         System.Collections.Generic.IEnumerable<ISimComponent> ConnectedComponents { get; }
         ISimInterfaceSection CreateSection(string name);
+
+        bool Connect(ISimInterface other);
+
+        void Disconnect(ISimInterface other);
     }
 }

@@ -31,5 +31,42 @@ namespace TelveVo.Create3D
 
         /// <summary>Builds the node's geometry again from its features.</summary>
         void Rebuild();
+
+        /// <summary>Raised when the node's transformation in world changes.</summary>
+        event EventHandler TransformationChanged;
+
+        /// <summary>The node's own material (used when <see cref="MaterialInheritance"/> is not Inherit).</summary>
+        IMaterial Material { get; set; }
+
+        MaterialInheritance MaterialInheritance { get; set; }
+
+        /// <summary>Adds a child node of that name.</summary>
+        ISimNode AddChild(string name);
+
+        IMaterial HighlightMaterial { get; set; }
+
+        bool IsHighlighted { get; set; }
+
+        IBehavior CreateBehaviorByType(BehaviorType type);
+
+        IFeature RootFeature { get; }
+
+        IGeometry Geometry { get; }
+
+        /// <summary>All features of the node's feature tree.</summary>
+        System.Collections.Generic.IEnumerable<IFeature> Features { get; }
+
+        Matrix GetFeatureTransformationInWorld(IFeature feature);
+
+        IDof Dof { get; }
+        JointType DofType { get; }
+        void UpdateScene();
+
+        event EventHandler<NameChangedEventArgs> NameChanged;
+
+        void Delete();
+
+        bool IsVisible { get; }
+        IList<IProperty> Properties { get; }
     }
 }

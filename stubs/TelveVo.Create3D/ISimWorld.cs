@@ -7,5 +7,9 @@ namespace TelveVo.Create3D
     public partial interface ISimWorld
     {
         IEnumerable<ISimComponent> Components { get; }
+
+        ILayoutItem FindLayoutItem(string name);
+
+        T CreateLayoutItem<T>(string name) where T : ILayoutItem;
     }
 }

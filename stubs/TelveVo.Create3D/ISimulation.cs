@@ -14,5 +14,24 @@ namespace TelveVo.Create3D
 
         double Elapsed { get; }
         void Reset();
+
+        event EventHandler<SimulationSpeedFactorChangedEventArgs> SpeedFactorChanged;
+
+        /// <summary>How much faster than real time the simulation runs.</summary>
+        double SpeedFactor { get; set; }
+
+        /// <summary>The recorder of 3D animations (U3D) of the simulation.</summary>
+        IU3DRecorder U3DRecorder { get; }
+
+        void Pause();
+
+        /// <summary>Runs the simulation until the time given.</summary>
+        void Run(double untilTime);
+
+        /// <summary>Raised when the simulation starts running.</summary>
+        event EventHandler SimulationRun;
+
+        /// <summary>Whether a simulation run is going on (running or paused, not reset).</summary>
+        bool IsActive { get; }
     }
 }

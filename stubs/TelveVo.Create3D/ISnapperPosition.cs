@@ -9,5 +9,8 @@ namespace TelveVo.Create3D
         IList<Vector3> SurfaceNormals { get; }
 
         ISnapperPosition Clone();
+
+        /// <summary>The node of the scene the position was snapped on (null when none).</summary>
+        ISimNode Node { get; set; }
     }
 }

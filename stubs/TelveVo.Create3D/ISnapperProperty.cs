@@ -11,5 +11,8 @@ namespace TelveVo.Create3D
         bool IsTemporary { get; set; }
 
         bool IsVisible { get; set; }
+
+        /// <summary>A copy of the property, typed (021 adds the copies to property lists).</summary>
+        new ISnapperProperty Clone();
     }
 }

@@ -11,5 +11,8 @@ namespace TelveVo.Create3D
         bool IsLoop { get; }
 
         IRobotFrame Tool { get; }
+
+        /// <summary>Whether the host statement still exists.</summary>
+        bool IsValid { get; }
     }
 }

@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 
 namespace TelveVo.Create3D
 {
-    public partial interface IStatementScope
+    public partial interface IStatementScope : INamed, IWrapper, IApiType, IInterpolatable
     {
         IStatement ParentStatement { get; }
         ReadOnlyCollection<IStatement> Statements { get; }
@@ -16,5 +16,27 @@ namespace TelveVo.Create3D
         event EventHandler<StatementRemovedEventArgs> StatementRemoved;
 
         int StatementCount { get; }
+
+        event EventHandler<ScopeExecutedEventArgs> ScopeExecuted;
+
+        IntPtr ScopePtr { get; }
+
+        IStatement AddStatement(Type typeOfStatement, bool isRestored);
+
+        IStatement AddStatement(IStatement basedOn, bool cloneContent);
+
+        IStatement AddStatementBegin(Type typeOfStatement);
+
+        void AddStatementEnd(IStatement statement);
+
+        void Clear();
+
+        void DeleteStatement(IStatement statement);
+
+        IStatement GetStatement(int index);
+
+        void InsertStatement(IStatement statement, int index);
+
+        void MoveStatement(IStatement statement, int index);
     }
 }

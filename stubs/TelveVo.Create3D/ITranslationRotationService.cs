@@ -9,5 +9,11 @@ namespace TelveVo.Create3D
         CoordinateSystem CoordinateSystem { get; set; }
 
         IManipulationTarget CreateRobotManipulationTarget(IRobot robot);
+
+        /// <summary>A jog target that moves the TCP of the controller's robot.</summary>
+        IRobotTcpManipulationTarget CreateRobotManipulationTarget(IRobotController controller);
+
+        /// <summary>The object the move/rotate tool is shown on; null hides the tool.</summary>
+        object Target { get; set; }
     }
 }

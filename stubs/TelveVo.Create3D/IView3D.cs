@@ -8,5 +8,21 @@ namespace TelveVo.Create3D
         double NearZ { get; set; }
         double FarZ { get; set; }
         double FieldOfViewY { get; set; }
+
+        /// <summary>The factor that gives a geometry at the point a constant size on screen.</summary>
+        double GetGeometryScaleFactor(Vector3 point);
+
+        bool IsValid { get; }
+
+        Matrix CameraPosition { get; set; }
+
+        double CameraFarPlane { get; set; }
+
+        double CameraNearPlane { get; set; }
+
+        double CameraFieldOfViewY { get; set; }
+
+        /// <summary>The point the camera looks at.</summary>
+        Vector3 CenterOfInterest { get; }
     }
 }

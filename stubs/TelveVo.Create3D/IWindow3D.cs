@@ -6,5 +6,18 @@ namespace TelveVo.Create3D
     {
         IView3D Camera { get; }
         void Render();
+
+        /// <summary>The size in world units of one pixel at the point.</summary>
+        double GetProjectedPointPixelSize(Vector3 point);
+
+        /// <summary>Shows the view in the window, moving the camera there smoothly when animated.</summary>
+        void ApplyView(IView3D view, bool animate);
+
+        /// <summary>Casts a ray from the frame's position along its approach axis into the scene, up to the distance.</summary>
+        RaycastResult RaycastScene(Matrix rayOrigin, double distance);
+
+        System.Windows.Point WorldToScreenPosition(Vector3 position);
+
+        RaycastResult RaycastScene(int x, int y, bool ignoreHidden, PickPrimitives primitives, bool pickHelpers);
     }
 }

@@ -14,5 +14,17 @@ namespace TelveVo.Create3D
         T CreateLayoutItem<T>(string name) where T : ILayoutItem;
 
         ISimNode WorldRoot { get; }
+
+        void DeleteView(IView3D view);
+
+        void UpdateView(IView3D view);
+
+        /// <summary>The layout item of that name; null if none.</summary>
+        ILayoutItem FindLayoutItem(string name);
+
+        void DeleteComponent(ISimComponent component);
+
+        event EventHandler<LayoutItemEventArgs> LayoutItemAdded;
+        event EventHandler<LayoutItemEventArgs> LayoutItemRemoving;
     }
 }

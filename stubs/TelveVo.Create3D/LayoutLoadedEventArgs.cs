@@ -6,5 +6,7 @@ namespace TelveVo.Create3D
     /// <summary>A layout was loaded.</summary>
     public partial class LayoutLoadedEventArgs : EventArgs
     {
+        /// <summary>The layout's location.</summary>
+        public Uri Uri { get; set; }
     }
 }

@@ -6,5 +6,7 @@ namespace TelveVo.Create3D
     /// <summary>A layout is about to be loaded.</summary>
     public partial class LayoutLoadingEventArgs : EventArgs
     {
+        /// <summary>The layout's location.</summary>
+        public Uri Uri { get; set; }
     }
 }

@@ -6,5 +6,7 @@ namespace TelveVo.Create3D
     /// <summary>The layout was saved.</summary>
     public partial class LayoutSavedEventArgs : EventArgs
     {
+        /// <summary>The layout's location.</summary>
+        public Uri Uri { get; set; }
     }
 }

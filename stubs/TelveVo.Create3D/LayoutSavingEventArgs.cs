@@ -6,5 +6,7 @@ namespace TelveVo.Create3D
     /// <summary>The layout is about to be saved.</summary>
     public partial class LayoutSavingEventArgs : EventArgs
     {
+        /// <summary>The layout's location.</summary>
+        public Uri Uri { get; set; }
     }
 }

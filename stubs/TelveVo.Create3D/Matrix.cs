@@ -1,5 +1,6 @@
 // Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
 using System;
+using System.Windows.Media.Media3D;
 
 namespace TelveVo.Create3D
 {
@@ -220,5 +221,245 @@ namespace TelveVo.Create3D
             this.m[1] = o.X; this.m[5] = o.Y; this.m[9] = o.Z;
             this.m[2] = a.X; this.m[6] = a.Y; this.m[10] = a.Z;
         }
+
+        /// <summary>The frame as a WPF matrix (WPF's rows are this matrix's N, O, A columns; the offset is P).</summary>
+        public static Matrix3D ToMedia3D(Matrix matrix)
+        {
+            double[] r = matrix.m;
+            return new Matrix3D(
+                r[0], r[4], r[8], 0,
+                r[1], r[5], r[9], 0,
+                r[2], r[6], r[10], 0,
+                r[3], r[7], r[11], 1);
+        }
+
+        /// <summary>Turns the frame so that its approach axis (A) points along the given vector.</summary>
+        public void SetIJK(Vector3 ijk)
+        {
+            this.SetIJK(ijk.X, ijk.Y, ijk.Z);
+        }
+
+        public static Matrix Multiply(Matrix a, Matrix b) => a * b;
+
+        /// <summary>Rotates the frame about its own Z axis.</summary>
+        public void RotateAroundZ(double degrees)
+        {
+            double r = degrees * Math.PI / 180.0, c = Math.Cos(r), s = Math.Sin(r);
+            var result = this * new Matrix(new double[] { c, -s, 0, 0, s, c, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 });
+            Array.Copy(result.m, this.m, 16);
+        }
+
+        /// <summary>Moves the position along the frame's own axes by the vector.</summary>
+        public void TranslateRelative(Vector3 offset) => this.TranslateRelative(offset.X, offset.Y, offset.Z);
+
+        /// <summary>Equal within the host's default tolerance.</summary>
+        public bool EqualsThreshold(Matrix other) => this.EqualsThreshold(other, 1e-6);
+
+        /// <summary>Whether the matrix is the identity (within 1e-9 per element).</summary>
+        public bool IsIdentity => this.EqualsThreshold(Identity, 1e-9);
+
+        /// <summary>Moves the frame along the world axes.</summary>
+        public void TranslateAbs(Vector3 translation)
+        {
+            m[3] += translation.X;
+            m[7] += translation.Y;
+            m[11] += translation.Z;
+        }
+
+        /// <summary>Rotates the frame about the world X axis (degrees).</summary>
+        public void RotateAbsX(double degrees) => this.RotateAbs(0, degrees);
+
+        /// <summary>Rotates the frame about the world Y axis (degrees).</summary>
+        public void RotateAbsY(double degrees) => this.RotateAbs(1, degrees);
+
+        /// <summary>Rotates the frame about the world Z axis (degrees).</summary>
+        public void RotateAbsZ(double degrees) => this.RotateAbs(2, degrees);
+
+        /// <summary>The point transformed by the matrix.</summary>
+        public static Vector3 Transform(Matrix matrix, Vector3 point)
+        {
+            var a = matrix.m;
+            return new Vector3(
+                a[0] * point.X + a[1] * point.Y + a[2] * point.Z + a[3],
+                a[4] * point.X + a[5] * point.Y + a[6] * point.Z + a[7],
+                a[8] * point.X + a[9] * point.Y + a[10] * point.Z + a[11]);
+        }
+
+        private void RotateAbs(int axis, double degrees)
+        {
+            double c = System.Math.Cos(Rad(degrees)), s = System.Math.Sin(Rad(degrees));
+            var rot = new Matrix();
+            int a = (axis + 1) % 3, b = (axis + 2) % 3;
+            rot.m[a * 4 + a] = c;
+            rot.m[a * 4 + b] = -s;
+            rot.m[b * 4 + a] = s;
+            rot.m[b * 4 + b] = c;
+            var r = rot * this;
+            System.Array.Copy(r.m, m, 16);
+        }
+
+        /// <summary>Sets the N (x) axis column.</summary>
+        public void SetN(Vector3 n)
+        {
+            m[0] = n.X;
+            m[4] = n.Y;
+            m[8] = n.Z;
+        }
+
+        /// <summary>Sets the O (y) axis column.</summary>
+        public void SetO(Vector3 o)
+        {
+            m[1] = o.X;
+            m[5] = o.Y;
+            m[9] = o.Z;
+        }
+
+        /// <summary>Sets the A (z, approach) axis column.</summary>
+        public void SetA(Vector3 a)
+        {
+            m[2] = a.X;
+            m[6] = a.Y;
+            m[10] = a.Z;
+        }
+
+        /// <summary>
+        /// Turns the frame so that its approach axis (A) points along (i, j, k) by the shortest rotation;
+        /// the position stays.
+        /// </summary>
+        public void SetIJK(double i, double j, double k)
+        {
+            var target = new Vector3(i, j, k);
+            target.Normalize();
+            Vector3 current = this.GetA();
+            if (target.Length <= 0 || current.Length <= 0)
+            {
+                return;
+            }
+
+            Vector3 axis = Vector3.Cross(current, target);
+            double sin = axis.Length;
+            double cos = current * target;
+            if (sin < 1e-12)
+            {
+                if (cos > 0)
+                {
+                    return;
+                }
+
+                // opposite direction: half a turn about the O axis
+                axis = this.GetO();
+                sin = 0;
+                cos = -1;
+            }
+
+            axis.Normalize();
+            double x = axis.X, y = axis.Y, z = axis.Z, c1 = 1 - cos;
+            var rot = new Matrix(new double[]
+            {
+                cos + x * x * c1, x * y * c1 - z * sin, x * z * c1 + y * sin, 0,
+                y * x * c1 + z * sin, cos + y * y * c1, y * z * c1 - x * sin, 0,
+                z * x * c1 - y * sin, z * y * c1 + x * sin, cos + z * z * c1, 0,
+                0, 0, 0, 1
+            });
+            Vector3 n = Rotate(rot, this.GetN()), o = Rotate(rot, this.GetO()), a = Rotate(rot, current);
+            this.SetN(n);
+            this.SetO(o);
+            this.SetA(a);
+        }
+
+        /// <summary>Replaces this rigid transformation by its inverse.</summary>
+        public void Invert()
+        {
+            System.Array.Copy(this.Inverse().m, m, 16);
+        }
+
+        private static Vector3 Rotate(Matrix rot, Vector3 v)
+        {
+            var r = rot.m;
+            return new Vector3(
+                r[0] * v.X + r[1] * v.Y + r[2] * v.Z,
+                r[4] * v.X + r[5] * v.Y + r[6] * v.Z,
+                r[8] * v.X + r[9] * v.Y + r[10] * v.Z);
+        }
+
+        /// <summary>
+        /// The orientation as W, P, R angles in degrees, of the given solution: 0 is <see cref="GetWPR()"/>,
+        /// 1 the other angle set of the same rotation (W + 180, 180 - P, R + 180, each in -180..180).
+        /// </summary>
+        public Vector3 GetWPR(int solution)
+        {
+            Vector3 wpr = this.GetWPR();
+            if (solution == 0)
+            {
+                return wpr;
+            }
+
+            return new Vector3(Normalize(wpr.X + 180), Normalize(180 - wpr.Y), Normalize(wpr.Z + 180));
+        }
+
+        private static double Normalize(double degrees)
+        {
+            double value = degrees % 360;
+            if (value > 180)
+            {
+                value -= 360;
+            }
+            else if (value <= -180)
+            {
+                value += 360;
+            }
+
+            return value;
+        }
+
+        /// <summary>The matrix itself (the host's matrix is a value type, read through nullable values).</summary>
+        public Matrix Value => this;
+
+        /// <summary>Rotates the frame about the point by the quaternion (scalar part in X, axis part in Y, Z, W).</summary>
+        public void RotateAt(Vector3 quaternion, Vector3 center)
+        {
+            double w = quaternion.X, x = quaternion.Y, y = quaternion.Z, z = quaternion.W;
+            var rotation = new Matrix(new[]
+            {
+                1 - 2 * (y * y + z * z), 2 * (x * y - w * z), 2 * (x * z + w * y), 0,
+                2 * (x * y + w * z), 1 - 2 * (x * x + z * z), 2 * (y * z - w * x), 0,
+                2 * (x * z - w * y), 2 * (y * z + w * x), 1 - 2 * (x * x + y * y), 0,
+                0, 0, 0, 1,
+            });
+            this.Assign(Translation(center) * rotation * Translation(new Vector3(-center.X, -center.Y, -center.Z)) * this);
+        }
+
+        /// <summary>Rotates the frame about its own X axis.</summary>
+        public void RotateAroundX(double degrees) => this.Assign(this * AxisRotation(0, degrees));
+
+        /// <summary>Rotates the frame about its own Y axis.</summary>
+        public void RotateAroundY(double degrees) => this.Assign(this * AxisRotation(1, degrees));
+
+        private static Matrix Translation(Vector3 p)
+        {
+            var t = new Matrix();
+            t.SetP(p);
+            return t;
+        }
+
+        private static Matrix AxisRotation(int axis, double degrees)
+        {
+            double r = degrees * Math.PI / 180.0, c = Math.Cos(r), s = Math.Sin(r);
+            switch (axis)
+            {
+                case 0:
+                    return new Matrix(new double[] { 1, 0, 0, 0, 0, c, -s, 0, 0, s, c, 0, 0, 0, 0, 1 });
+                default:
+                    return new Matrix(new double[] { c, 0, s, 0, 0, 1, 0, 0, -s, 0, c, 0, 0, 0, 0, 1 });
+            }
+        }
+
+        private void Assign(Matrix other) => Array.Copy(other.m, this.m, 16);
+
+        // The bottom row of the homogeneous 4x4 matrix (row-major, as N, O, A and P are read).
+        public double Nw => m[12];
+        public double Ow => m[13];
+        public double Aw => m[14];
+        public double Pw => m[15];
     }
 }

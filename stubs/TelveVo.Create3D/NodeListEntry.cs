@@ -16,5 +16,9 @@ namespace TelveVo.Create3D
         public NodeEntryScope Scope { get; }
 
         public NodeEntryType Type { get; }
+
+        public ISimNode SimNode => this.Node;
+        public NodeEntryScope EntryScope => this.Scope;
+        public NodeEntryType EntryType => this.Type;
     }
 }

@@ -45,5 +45,17 @@ namespace TelveVo.Create3D
                 target.TargetMatrix = position.TransformationInReference;
             }
         }
+
+        /// <summary>Takes the target's joint values and configuration into the position frame, and its pose when asked.</summary>
+        public static void FillPositionFromTarget(IMotionTarget target, IPositionStatement statement, IPositionFrame position, bool updateMatrix)
+        {
+            if (updateMatrix)
+            {
+                position.TransformationInReference = target.TargetMatrix;
+            }
+
+            position.SetJoints(target.GetAllJointValues());
+            position.Configuration = target.CurrentConfiguration;
+        }
     }
 }

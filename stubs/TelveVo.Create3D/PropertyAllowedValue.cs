@@ -16,5 +16,10 @@ namespace TelveVo.Create3D
         public string Name { get; set; }
 
         public string LocalizedName { get; set; }
+
+        /// <summary>An allowed value filled by an object initializer (021).</summary>
+        public PropertyAllowedValue()
+        {
+        }
     }
 }

@@ -7,5 +7,8 @@ namespace TelveVo.Create3D
         public bool Hit { get; set; }
 
         public ISimNode Node { get; set; }
+
+        /// <summary>The surface normal where the ray hit.</summary>
+        public Vector3 Normal { get; set; }
     }
 }

@@ -7,5 +7,11 @@ namespace TelveVo.Create3D
         public bool HasResult { get; set; }
 
         public Vector3 Position { get; set; }
+
+        /// <summary>The visual object (node) that was hit.</summary>
+        public object VisualObject { get; set; }
+
+        /// <summary>The geometric primitive that was hit (e.g. an <see cref="IEdge"/>).</summary>
+        public object GeoPrimitive { get; set; }
     }
 }

@@ -29,5 +29,7 @@ namespace TelveVo.Create3D
 
             return copy;
         }
+
+        public ISimNode Node { get; set; }
     }
 }

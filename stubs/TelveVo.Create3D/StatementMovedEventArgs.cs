@@ -14,5 +14,11 @@ namespace TelveVo.Create3D
         public IStatement Statement { get; }
 
         public IStatementScope OldScope { get; }
+
+        /// <summary>The statement's index in its old scope.</summary>
+        public int OldIndex { get; set; } = -1;
+
+        /// <summary>The statement's index in its new scope.</summary>
+        public int NewIndex { get; set; } = -1;
     }
 }

@@ -8,5 +8,8 @@ namespace TelveVo.UX.PathSnapper
     public partial interface ISnapperSegment : ISnapperPropertyContainer
     {
         IList<ISnapperPosition> Positions { get; }
+
+        /// <summary>The path the segment belongs to.</summary>
+        ISnapperPath Path { get; }
     }
 }

@@ -16,5 +16,13 @@ namespace TelveVo.UX.PathSnapper
         public ISnapperSegment OriginalFocusedSegment { get; set; }
 
         public ISnapperSegment FilteredFocusedSegment { get; set; }
+
+        /// <summary>Sets the filtered focused segment back to a copy of the original one, so the filters start from what was found.</summary>
+        public void Restore()
+        {
+            this.FilteredFocusedSegment = this.OriginalFocusedSegment == null
+                ? null
+                : SnapperSegment.CopyOf(this.OriginalFocusedSegment, null);
+        }
     }
 }

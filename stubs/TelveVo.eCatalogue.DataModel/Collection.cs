@@ -7,5 +7,27 @@ namespace TelveVo.eCatalogue.DataModel.Data.Entities
     public partial class Collection
     {
         public Guid ID { get; set; }
+
+        public string Name { get; set; }
+
+        public string LocalizedName { get; set; }
+
+        public string Description { get; set; }
+
+        public CollectionType CollectionType { get; set; }
+
+        public bool IsSystemCollection { get; set; }
+
+        public Source Source { get; set; }
+
+        public Guid SourceId { get; set; }
+
+        public bool IsSubcollection { get; set; }
+
+        public CollectionRole Role { get; set; }
+
+        public int IndexInList { get; set; }
+
+        public bool IsGroupingExpanded { get; set; }
     }
 }

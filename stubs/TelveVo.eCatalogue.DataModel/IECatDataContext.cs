@@ -12,5 +12,9 @@ namespace TelveVo.eCatalogue.DataModel.Data
         DbSet<Source> Sources { get; }
 
         int SaveChanges();
+
+        DbSet<Item> Items { get; }
+
+        int SaveChanges(bool acceptAllChangesOnSuccess, bool ignoreValidation);
     }
 }

@@ -38,5 +38,30 @@ namespace TelveVo.UX.Shared
 
         /// <summary>Runs the action without a parameter.</summary>
         public void Execute() => Execute(default(T));
+
+        /// <summary>A visible command.</summary>
+        protected ActionItem(string id, string content, string icon, string shortcut, string controlType, bool background)
+            : this(id, content, icon, shortcut, controlType, background, true)
+        {
+        }
+
+        /// <summary>Name of the icon shown for the command.</summary>
+        public string IconName { get; protected set; }
+
+        public object Tag { get; set; }
+
+        /// <summary>A visible button command without icon or shortcut.</summary>
+        protected ActionItem(string id, string content)
+            : this(id, content, null, null, "Button", false, true)
+        {
+        }
+
+        protected ActionItem(string id, string content, string icon, string shortcut, string controlType)
+            : this(id, content, icon, shortcut, controlType, false, true)
+        {
+        }
+
+        /// <summary>The application context (e.g. "Configure") in which the ribbon shows the item.</summary>
+        public string ContextFilter { get; set; }
     }
 }

@@ -37,5 +37,35 @@ namespace TelveVo.UX.Shared
         public void Dispose()
         {
         }
+
+        /// <summary>Shows the busy indicator; the host shows none here.</summary>
+        public void Show()
+        {
+        }
+
+        /// <summary>The text of the current step.</summary>
+        public string ProgressMessage { get; private set; }
+
+        /// <summary>The progress of the current step (0 to 100).</summary>
+        public double Progress { get; private set; }
+
+        /// <summary>Shows the step and its progress in the busy indicator.</summary>
+        public void UpdateProgress(string message, double progress)
+        {
+            this.ProgressMessage = message;
+            this.Progress = progress;
+        }
+
+        /// <summary>A modal busy dialog, with a cancel button when showCancel is set.</summary>
+        public BusyScope(bool isIndeterminate, string message, IApplication application, bool showCancel)
+            : this(isIndeterminate, message, application, showCancel, true)
+        {
+        }
+
+        /// <summary>A modal busy dialog showing the progress of its steps (see UpdateProgress).</summary>
+        public BusyScope(bool showDialog, string message, IApplication application)
+            : this(false, message, application, false, showDialog)
+        {
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using Caliburn.Micro;
+using System;
 
 namespace TelveVo.UX.Shared
 {
@@ -43,5 +44,8 @@ namespace TelveVo.UX.Shared
 
         /// <summary>Width the host gives the pane when it docks the screen.</summary>
         public double Width { get; set; }
+
+        /// <summary>The host's screen is of Caliburn.Micro 3: its deactivation event takes synchronous handlers.</summary>
+        public new event EventHandler<DeactivationEventArgs> Deactivated;
     }
 }

@@ -6,5 +6,8 @@ namespace TelveVo.UX.Shared
     {
         void Cancel();
         bool Apply();
+
+        /// <summary>The id of the command whose panel shows this view model.</summary>
+        string AssociatedCommandId { get; }
     }
 }

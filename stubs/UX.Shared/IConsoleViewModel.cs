@@ -8,5 +8,8 @@ namespace TelveVo.UX.Shared
         void AppendError(string message);
 
         void AppendError(string message, System.Exception exception);
+
+        /// <summary>Writes the text as it is into the console.</summary>
+        void AppendText(string text);
     }
 }

@@ -4,5 +4,8 @@ namespace TelveVo.Create3D
     public partial interface ICustomizationService
     {
         string GetImagePath(string imageName);
+
+        /// <summary>Path of the icon file of the given name in the host's current theme.</summary>
+        string GetIconPath(string iconName);
     }
 }

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using Infragistics.Windows.DockManager;
 using Infragistics.Windows.DockManager.Events;
+using System.Windows;
 
 namespace TelveVo.UX.Shared
 {
@@ -16,5 +17,14 @@ namespace TelveVo.UX.Shared
 
         /// <summary>Shows a screen as a document in the host's document area.</summary>
         void ShowDocumentHostContent(string title, object content);
+
+        /// <summary>Shows the view model's view in a floating window of the size, under the key.</summary>
+        void ShowFloatingWindow(string key, object viewModel, Size size);
+
+        /// <summary>Raised when a docked screen is shown or hidden.</summary>
+        event EventHandler ScreenVisibilityChanged;
+
+        /// <summary>Shows the screens in dock panes where each one asks to be placed.</summary>
+        void ShowDockPanels(IList<IDockableScreen> screens);
     }
 }

@@ -6,5 +6,11 @@ namespace TelveVo.UX.Shared
     {
         string PanelId { get; }
         bool IsVisible { get; set; }
+
+        /// <summary>Where the host docks the screen's pane.</summary>
+        DesiredPaneLocation PaneLocation { get; }
+
+        /// <summary>Id of the split pane the screen's pane joins.</summary>
+        string SplitPaneId { get; }
     }
 }

@@ -12,5 +12,8 @@ namespace TelveVo.UX.Shared
         }
 
         public TreeNodeEx Node { get; }
+
+        /// <summary>Set by a handler that has dealt with the click; the tree then does nothing more.</summary>
+        public bool Handled { get; set; }
     }
 }

@@ -7,5 +7,7 @@ namespace TelveVo.UX.Shared
         public string Key { get; set; }
 
         public object Value { get; set; }
+
+        public string Tooltip { get; set; }
     }
 }

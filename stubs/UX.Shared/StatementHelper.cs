@@ -14,5 +14,14 @@ namespace TelveVo.UX.Shared
             selectedIndex = -1;
             return null;
         }
+
+        /// <summary>
+        /// The executor of the robot whose program the host's program editor shows (of the robot of the statement
+        /// when one is given). The host window is not here: with a statement, its routine's executor; else none.
+        /// </summary>
+        public static object GetActiveExecutor(IStatement statement, bool includeExternal)
+        {
+            return statement?.ParentScope is IRoutine routine ? routine.Program?.Executor : null;
+        }
     }
 }

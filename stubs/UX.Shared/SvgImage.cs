@@ -16,5 +16,12 @@ namespace TelveVo.UX.Shared
             get => (string)this.GetValue(SourceProperty);
             set => this.SetValue(SourceProperty, value);
         }
+
+        /// <summary>The path of the SVG file shown (another name of <see cref="Source"/>).</summary>
+        public string SvgSource
+        {
+            get => this.Source;
+            set => this.Source = value;
+        }
     }
 }

@@ -146,5 +146,15 @@ namespace TelveVo.UX.Shared
 
         /// <summary>A node can be expanded when it has children.</summary>
         protected virtual bool GetIsExpandable() => ChildCollection.Count > 0;
+
+        /// <summary>Called when the node has been expanded.</summary>
+        public virtual void OnExpanded()
+        {
+        }
+
+        /// <summary>Called when the node has been collapsed.</summary>
+        public virtual void OnCollapsed()
+        {
+        }
     }
 }

@@ -2,6 +2,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Controls;
+using System;
 
 namespace TelveVo.UX.Shared
 {
@@ -13,5 +14,21 @@ namespace TelveVo.UX.Shared
 
         /// <summary>The root items the tree shows.</summary>
         public IEnumerable ItemsSource { get; set; }
+
+        public event EventHandler<SelectedNodesChangedEventArgs> SelectedNodesChanged;
+
+        public event EventHandler<NodeMouseEventArgs> NodeMouseEntered;
+
+        public event EventHandler<NodeMouseEventArgs> NodeMouseLeft;
+
+        public event EventHandler<NodeEventArgs> NodeReselected;
+
+        public event EventHandler<ActionRequestedEventArgs> Delete;
+
+        public event EventHandler<ActionRequestedEventArgs> Paste;
+
+        public event EventHandler<ActionRequestedEventArgs> Copy;
+
+        public event EventHandler<ActionRequestedEventArgs> Cut;
     }
 }

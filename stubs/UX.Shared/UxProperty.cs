@@ -64,5 +64,25 @@ namespace TelveVo.UX.Shared
         public double UnitMagnitude { get; private set; } = 1.0;
 
         public void SetUnitMagnitude(double magnitude) => this.UnitMagnitude = magnitude;
+
+        /// <inheritdoc />
+        public IPropertyContainer Container { get; set; }
+
+        /// <summary>An unnamed property holding the given value (a command's argument); it is named after its type.</summary>
+        public UxProperty(T value)
+            : this(typeof(T).Name, value)
+        {
+        }
+
+        public UxProperty()
+        {
+        }
+
+        /// <summary>A property of the given name holding the given value.</summary>
+        public UxProperty(string name, T value)
+        {
+            Name = name;
+            Value = value;
+        }
     }
 }

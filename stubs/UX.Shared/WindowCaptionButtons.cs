@@ -5,5 +5,12 @@ namespace TelveVo.UX.Shared
 {
     public partial class WindowCaptionButtons : Control
     {
+        /// <summary>Which caption buttons a host window shows.</summary>
+        public enum CaptionType
+        {
+            Full,
+            CloseButtonOnly,
+            MinMaxClose
+        }
     }
 }

@@ -16,5 +16,8 @@ namespace Infragistics.Windows.DataPresenter.Events
         public Field Field { get; }
 
         public List<FilterDropDownItem> DropDownItems { get; }
+
+        /// <summary>Whether the drop-down lists the distinct values of the field (on by default).</summary>
+        public bool IncludeUniqueValues { get; set; } = true;
     }
 }

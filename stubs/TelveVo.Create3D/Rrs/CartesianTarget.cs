@@ -22,5 +22,11 @@ namespace TelveVo.Create3D.Rrs
         public bool PositionIsEnabled => this.IsPositionSet;
 
         public bool OrientationIsEnabled => this.IsOrientationSet;
+
+        /// <summary>A copy of <paramref name="source"/> (its set flags) at another position.</summary>
+        public CartesianTarget(CartesianTarget source, Matrix position)
+            : this(position, source.IsPositionSet, source.IsOrientationSet)
+        {
+        }
     }
 }

@@ -15,5 +15,8 @@ namespace TelveVo.Create3D.Rrs
         public uint Part1 { get; }
 
         public uint Part2 { get; }
+
+        /// <summary>True once the controller gave a handle (either half not zero).</summary>
+        public bool IsValid => this.Part1 != 0 || this.Part2 != 0;
     }
 }

@@ -7,5 +7,14 @@ namespace TelveVo.Create3D.Rrs
     public partial class RrsJointPositionType
     {
         public IList<RrsJointTarget> Joints { get; } = new List<RrsJointTarget>();
+
+        /// <summary>The joint values (radians), one per axis.</summary>
+        public IList<double> AxesValues { get; set; }
+
+        /// <summary>Format of the axis values the controller sent.</summary>
+        public int AxesFormat { get; set; }
+
+        /// <summary>Bit mask of the axes the values belong to.</summary>
+        public int AxesBitmask { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
+using System.Reflection;
+
 namespace TelveVo.UX.Shared.Reflection
 {
     public static partial class ReflectionHelper
@@ -10,6 +12,15 @@ namespace TelveVo.UX.Shared.Reflection
         {
             var property = target.GetType().GetProperty(propertyName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
             property?.SetValue(target, value);
+        }
+
+        /// <summary>
+        /// Reads the named property of the target, public or not; null when it has none.
+        /// </summary>
+        public static object GetValue(this object target, string propertyName)
+        {
+            var property = target?.GetType().GetProperty(propertyName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            return property?.GetValue(target);
         }
     }
 }

@@ -1,9 +1,0 @@
-// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
-namespace TelveVo.Create3D
-{
-    public partial interface IPositionFrame
-    {
-        /// <summary>Applies the transformation to the position and what it carries.</summary>
-        void TransformContent(Matrix transformation);
-    }
-}

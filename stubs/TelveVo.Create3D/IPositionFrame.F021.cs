@@ -1,9 +1,0 @@
-// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
-namespace TelveVo.Create3D
-{
-    public partial interface IPositionFrame
-    {
-        /// <summary>Whether the position is a reference position of its path (first and last of a taught path).</summary>
-        bool IsReference { get; set; }
-    }
-}

@@ -1,9 +1,0 @@
-// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
-namespace TelveVo.Create3D
-{
-    public partial interface ISnapperPosition
-    {
-        /// <summary>The node of the scene the position was snapped on (null when none).</summary>
-        ISimNode Node { get; set; }
-    }
-}

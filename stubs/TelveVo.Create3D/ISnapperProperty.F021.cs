@@ -1,9 +1,0 @@
-// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
-namespace TelveVo.Create3D
-{
-    public partial interface ISnapperProperty
-    {
-        /// <summary>A copy of the property, typed (021 adds the copies to property lists).</summary>
-        new ISnapperProperty Clone();
-    }
-}

@@ -1,9 +1,0 @@
-// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
-namespace TelveVo.Create3D
-{
-    public partial interface ITranslationRotationService
-    {
-        /// <summary>A jog target that moves the TCP of the controller's robot.</summary>
-        IRobotTcpManipulationTarget CreateRobotManipulationTarget(IRobotController controller);
-    }
-}

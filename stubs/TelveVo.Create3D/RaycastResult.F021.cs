@@ -1,9 +1,0 @@
-// Stand-in for the 3D host application API (the host program is not available here): only the members this code calls.
-namespace TelveVo.Create3D
-{
-    public partial class RaycastResult
-    {
-        /// <summary>The surface normal where the ray hit.</summary>
-        public Vector3 Normal { get; set; }
-    }
-}

@@ -1,8 +1,0 @@
-// Stand-in for the 3D host shared UI API (the host program is not available here): only the members this code calls.
-namespace TelveVo.UX.Shared
-{
-    public partial class PropertyAllowedValueModel
-    {
-        public string Tooltip { get; set; }
-    }
-}
