@@ -171,16 +171,16 @@ namespace BelneVel.Krl2.Parsing.ModelTransformer
                 // MINIMUM or MAXIMUM copies the parameter's expression onto the owning analog
                 // output; when the owner is not an AnalogOutput, control falls through to the
                 // later checks.
-                var ao1 = ao.Parent as AnalogOutput;
-                if (ao1 != null)
+                var analogOutput = ao.Parent as AnalogOutput;
+                if (analogOutput != null)
                 {
                     switch (txt.ToUpper())
                     {
                         case "MINIMUM":
-                            ao1.Minimum = ao.Expression;
+                            analogOutput.Minimum = ao.Expression;
                             break;
                         case "MAXIMUM":
-                            ao1.Maximum = ao.Expression;
+                            analogOutput.Maximum = ao.Expression;
                             break;
                         default:
                             ErrorStrategy.ReportError(ErrorSource.Transformer, File,
@@ -394,39 +394,39 @@ namespace BelneVel.Krl2.Parsing.ModelTransformer
             }
 
             // All remaining branches attach this same new Id.
-            var id2 = new Id(txt);
+            var newId = new Id(txt);
 
             if(parent is VariableDeclaration)
             {
-                ((VariableDeclaration)parent).AddId(id2);
-                AddDeclarationToScope(id2);
-                return id2;
+                ((VariableDeclaration)parent).AddId(newId);
+                AddDeclarationToScope(newId);
+                return newId;
             }
             if (parent is IdReference)
             {
-                ((IdReference)parent).Id = id2;
-                AddReferenceToScope(id2);
-                return id2;
+                ((IdReference)parent).Id = newId;
+                AddReferenceToScope(newId);
+                return newId;
             }
             // Under an assignment the Id is only returned and never stored on the parent.
             if (parent is Assignment)
             {
-                return id2;
+                return newId;
             }
 
             if (parent is DeclarationList)
             {
-                ((DeclarationList)parent).Id = id2;
-                return id2;
+                ((DeclarationList)parent).Id = newId;
+                return newId;
             }
             if (parent is StrucMember)
             {
-                ((StrucMember)parent).AddIdentifier(id2);
-                return id2;
+                ((StrucMember)parent).AddIdentifier(newId);
+                return newId;
             }
             if (parent is GeometricOperandId)
             {
-                return id2;
+                return newId;
             }
             if (parent is ExternalParameterDefinition)
             {
@@ -445,12 +445,12 @@ namespace BelneVel.Krl2.Parsing.ModelTransformer
                 // or OUT modifier.
                 if (tree.ChildIndex == 0)
                 {
-                    ((ParameterDefinition)parent).Id = id2;
-                    AddReferenceToScope(id2);
+                    ((ParameterDefinition)parent).Id = newId;
+                    AddReferenceToScope(newId);
                 }
                 else
                 {
-                    var coin = id2.Name.ToUpper(CultureInfo.InvariantCulture);
+                    var coin = newId.Name.ToUpper(CultureInfo.InvariantCulture);
                     if (coin == "IN")
                     {
                         ((ParameterDefinition)parent).In = true;
@@ -470,7 +470,7 @@ namespace BelneVel.Krl2.Parsing.ModelTransformer
                         };
                 }
 
-                return id2;
+                return newId;
             }
 
             if (parent is Brake)
@@ -499,14 +499,14 @@ namespace BelneVel.Krl2.Parsing.ModelTransformer
             // their own handling.
             if (parent is IIdentifiable)
             {
-                ((IIdentifiable)parent).AddId(id2);
-                return id2;
+                ((IIdentifiable)parent).AddId(newId);
+                return newId;
             }
 
             if (parent is Channel)
             {
-                ((Channel)parent).ChannelIdentifier = id2;
-                return id2;
+                ((Channel)parent).ChannelIdentifier = newId;
+                return newId;
             }
 
             return base.Transform(tree, parent);
