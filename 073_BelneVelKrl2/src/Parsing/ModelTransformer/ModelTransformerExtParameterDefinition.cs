@@ -22,28 +22,28 @@ namespace BelneVel.Krl2.Parsing.ModelTransformer
 				parameter.Function = ext.Function;
 				return parameter;
 			}
-			var ext0 = parent as ExtFct;
-			if (ext0 != null)
+			var extFct = parent as ExtFct;
+			if (extFct != null)
 			{
 				var parameter = new ParameterDefinition();
-				ext0.Function.ParameterDefinitions.Add(parameter);
-				parameter.Function = ext0.Function;
+				extFct.Function.ParameterDefinitions.Add(parameter);
+				parameter.Function = extFct.Function;
 				return parameter;
 			}
-			var ext1 = parent as ExtP;
-			if (ext1 != null)
+			var extP = parent as ExtP;
+			if (extP != null)
 			{
 				var parameter = new ExternalParameterDefinition();
-				ext1.Function.ParameterDefinitions.Add(parameter);
-				parameter.Function = ext1.Function;
+				extP.Function.ParameterDefinitions.Add(parameter);
+				parameter.Function = extP.Function;
 				return parameter;
 			}
-			var ext2 = parent as ExtFctP;
-			if (ext2 != null)
+			var extFctP = parent as ExtFctP;
+			if (extFctP != null)
 			{
 				var parameter = new ExternalParameterDefinition();
-				ext2.Function.ParameterDefinitions.Add(parameter);
-				parameter.Function = ext2.Function;
+				extFctP.Function.ParameterDefinitions.Add(parameter);
+				parameter.Function = extFctP.Function;
 				return parameter;
 			}
 			return base.Transform(tree, parent);
