@@ -201,20 +201,20 @@ namespace BelneVel.Krl2.ObjectModel
             // the lookup falls back to the statement walk.
             if ((lineSpan.StartLine == line) && IsOver(lineSpan.StartElement, column))
             {
-                var element1 = lineSpan.StartElement as IMultiElementLine;
-                if (element1 != null)
+                var multiElementLine = lineSpan.StartElement as IMultiElementLine;
+                if (multiElementLine != null)
                 {
-                    element = GetElementAt(element1, column);
+                    element = GetElementAt(multiElementLine, column);
                     return true;
                 }
             }
 
             if ((lineSpan.EndLine == line) && IsOver(lineSpan.EndElement, column))
             {
-                var element1 = lineSpan.EndElement as IMultiElementLine;
-                if (element1 != null)
+                var multiElementLine = lineSpan.EndElement as IMultiElementLine;
+                if (multiElementLine != null)
                 {
-                    element = GetElementAt(element1, column);
+                    element = GetElementAt(multiElementLine, column);
                     return true;
                 }
             }
