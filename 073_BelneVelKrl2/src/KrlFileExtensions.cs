@@ -67,11 +67,11 @@ namespace BelneVel.Krl2
          {
             if (filePart is IKrlFileHeader)
             {
-               var filePart2 = filePart as IKrlFileHeaderAccess;
+               var accessHeader = filePart as IKrlFileHeaderAccess;
                // A leading access header whose value contains "V" (ordinal, case-sensitive) marks
                // the program as visible; any other access value, or other header kinds, keep the
                // scan going.
-               if (filePart2 != null && filePart2.Value != null && filePart2.Value.Contains("V"))
+               if (accessHeader != null && accessHeader.Value != null && accessHeader.Value.Contains("V"))
                   return false;
 
                continue;
