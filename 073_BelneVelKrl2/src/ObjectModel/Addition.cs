@@ -99,15 +99,15 @@ namespace BelneVel.Krl2.ObjectModel {
       foreach (var op in this.GetOperators()) {
         // The casts assume every operator is an ArithmeticOperator and every operand a
         // Multiplication; other implementations throw InvalidCastException.
-        var op1 = (ArithmeticOperator)op.Clone();
-        op1.Parent = clone;
-        clone.Operators.Add(op1);
+        var clonedOp = (ArithmeticOperator)op.Clone();
+        clonedOp.Parent = clone;
+        clone.Operators.Add(clonedOp);
       }
 
       foreach (var operand in this.Operands) {
-        var op = (Multiplication)operand.Clone();
-        op.Parent = clone;
-        clone.Operands.Add(op);
+        var multiplication = (Multiplication)operand.Clone();
+        multiplication.Parent = clone;
+        clone.Operands.Add(multiplication);
       }
 
       return clone;
