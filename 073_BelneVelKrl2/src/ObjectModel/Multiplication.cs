@@ -50,9 +50,9 @@ namespace BelneVel.Krl2.ObjectModel {
     public override object Clone() {
       var clone = new Multiplication();
       foreach (var op in this.Operators) {
-        var op1 = (ArithmeticOperator)op.Clone();
-        op1.Parent = clone;
-        clone.Operators.Add(op1);
+        var clonedOp = (ArithmeticOperator)op.Clone();
+        clonedOp.Parent = clone;
+        clone.Operators.Add(clonedOp);
       }
 
       foreach (var operand in this.Operands) {
