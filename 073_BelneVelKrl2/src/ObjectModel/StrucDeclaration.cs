@@ -358,7 +358,7 @@ namespace BelneVel.Krl2.ObjectModel
             var e4 = new Id("E4", module);
             var e5 = new Id("E5", module);
             var e6 = new Id("E6", module);
-            var name1 = new Id("NAME", module);
+            var nameId = new Id("NAME", module);
             var snr = new Id("SNR", module);
             var flag = new Id("INT_FLAG", module);
             var s = new Id("S", module);
@@ -423,7 +423,7 @@ namespace BelneVel.Krl2.ObjectModel
                     callStack.MakeGlobal(true);
                     // NAME is a char array of 100, followed by the integer SNR and boolean
                     // INT_FLAG.
-                    callStack.AddMember(new StrucMember(new ArrayOf(BaseDataType.Char, 100), new[] { name1 }) { Module = module });
+                    callStack.AddMember(new StrucMember(new ArrayOf(BaseDataType.Char, 100), new[] { nameId }) { Module = module });
                     callStack.AddMember(new StrucMember(BaseDataType.Int, new[] { snr }) { Module = module });
                     callStack.AddMember(new StrucMember(BaseDataType.Bool, new[] { flag }) { Module = module });
                     return callStack;
