@@ -49,24 +49,24 @@ namespace BelneVel.Krl2.ObjectModel
 		/// <inheritdoc />
 		public override string ToKrl(IFormatterContext context)
 		{
-			StringBuilder str = new StringBuilder();
+			StringBuilder krl = new StringBuilder();
 
 			// Build the repeat-until-loop statement
-			str.Append(context.GetIndentation() + "REPEAT");
-			this.AppendCommentIfExisting(str);
-			str.AppendLine();
+			krl.Append(context.GetIndentation() + "REPEAT");
+			this.AppendCommentIfExisting(krl);
+			krl.AppendLine();
 			// Child statements are indented one level deeper than REPEAT and UNTIL; the decrease
 			// must come before the until line is written.
 			context.IncreaseIndent();
 			foreach (IKrlStatement statement in this.Statements) {
-				str.AppendLine(statement.ToKrl(context));
+				krl.AppendLine(statement.ToKrl(context));
 			}
 			context.DecreaseIndent();
 			// Until is dereferenced without a check, so a loop with no until element throws here.
-			str.Append(this.Until.ToKrl(context));
+			krl.Append(this.Until.ToKrl(context));
 
 			// Return the string
-			return str.ToString();
+			return krl.ToString();
 		}
 
 		/// <inheritdoc />
