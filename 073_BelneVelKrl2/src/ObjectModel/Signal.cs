@@ -120,33 +120,33 @@ namespace BelneVel.Krl2.ObjectModel
 		/// <inheritdoc />
 		public override string ToKrl(IFormatterContext context)
 		{
-			StringBuilder str = new StringBuilder();
+			StringBuilder krl = new StringBuilder();
 
 			// Create KRL code of global keyword
 			if (GlobalModifier != null) {
-				str.Append("GLOBAL ");
+				krl.Append("GLOBAL ");
 			}
 
 			// Create KRL code of init declaration
-			str.Append("SIGNAL ");
-			str.Append(Id.Name);
-			str.Append(" ");
+			krl.Append("SIGNAL ");
+			krl.Append(Id.Name);
+			krl.Append(" ");
 			// IsDefined holds a constant value in place of an IO range, so only one of the two
 			// forms is written.
 			if (IsDefined == null) {
-				str.Append(StartIo.ToKrl(context));
+				krl.Append(StartIo.ToKrl(context));
 				if (EndIo != null) {
-					str.Append(" TO ");
-					str.Append(EndIo.ToKrl(context));
+					krl.Append(" TO ");
+					krl.Append(EndIo.ToKrl(context));
 				}
 			} else {
-				str.Append(IsDefined.ToKrl(context));
+				krl.Append(IsDefined.ToKrl(context));
 			}
 
 			// Add the comment if existing
-			this.AppendCommentIfExisting(str);
+			this.AppendCommentIfExisting(krl);
 			//Return result
-			return str.ToString();
+			return krl.ToString();
 		}
 		
 		public bool IsAnalog => StartIo?.Analog ?? false;
