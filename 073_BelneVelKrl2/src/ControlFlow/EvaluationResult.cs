@@ -54,10 +54,10 @@ namespace BelneVel.Krl2.ControlFlow
         /// </summary>
         public bool Succeeded<T>(out T value)
         {
-            var obj = Value;
-            if(ResultType == ResultType.EvaluationSuccessful && obj is T)
+            var storedValue = Value;
+            if(ResultType == ResultType.EvaluationSuccessful && storedValue is T)
             {
-                value = (T)obj;
+                value = (T)storedValue;
                 return true;
             }
 
