@@ -223,16 +223,16 @@ namespace BelneVel.Krl2.Analysers.ControlFlow
                 var.Assume(assumedValue);
 
                 if (this.ElseScope != null
-                    && this.ElseScope.TryGetOrCreateVariable(identifierReference, out var var2))
+                    && this.ElseScope.TryGetOrCreateVariable(identifierReference, out var elseVar))
                 {
-                    if (var2.State == VariableStates.Confirmed)
+                    if (elseVar.State == VariableStates.Confirmed)
                     {
                         // This return is the last step of the method, so it only skips the ELSE
                         // assumption.
                         return;
                     }
 
-                    var2.Assume(!assumedValue);
+                    elseVar.Assume(!assumedValue);
                 }
             }
         }
