@@ -163,29 +163,29 @@ namespace BelneVel.Krl2.ObjectModel
         /// </summary>
         public static Struc FromName(string name, Module module = null)
         {
-            Id id1 = new Id("X", module);
-            Id id2 = new Id("Y", module);
-            Id id3 = new Id("Z", module);
-            Id id4 = new Id("A", module);
-            Id id5 = new Id("B", module);
-            Id id6 = new Id("C", module);
-            Id id7 = new Id("A1", module);
-            Id id8 = new Id("A2", module);
-            Id id9 = new Id("A3", module);
-            Id id10 = new Id("A4", module);
-            Id id11 = new Id("A5", module);
-            Id id12 = new Id("A6", module);
-            Id id13 = new Id("E1", module);
-            Id id14 = new Id("E2", module);
-            Id id15 = new Id("E3", module);
-            Id id16 = new Id("E4", module);
-            Id id17 = new Id("E5", module);
-            Id id18 = new Id("E6", module);
-            Id id19 = new Id("NAME", module);
-            Id id20 = new Id("SNR", module);
-            Id id21 = new Id("INT_FLAG", module);
-            Id id22 = new Id("S", module);
-            Id id23 = new Id("T", module);
+            Id x = new Id("X", module);
+            Id y = new Id("Y", module);
+            Id z = new Id("Z", module);
+            Id a = new Id("A", module);
+            Id b = new Id("B", module);
+            Id c = new Id("C", module);
+            Id a1 = new Id("A1", module);
+            Id a2 = new Id("A2", module);
+            Id a3 = new Id("A3", module);
+            Id a4 = new Id("A4", module);
+            Id a5 = new Id("A5", module);
+            Id a6 = new Id("A6", module);
+            Id e1 = new Id("E1", module);
+            Id e2 = new Id("E2", module);
+            Id e3 = new Id("E3", module);
+            Id e4 = new Id("E4", module);
+            Id e5 = new Id("E5", module);
+            Id e6 = new Id("E6", module);
+            Id nameId = new Id("NAME", module);
+            Id snr = new Id("SNR", module);
+            Id flag = new Id("INT_FLAG", module);
+            Id s = new Id("S", module);
+            Id t = new Id("T", module);
 
             // ToUpper uses the current culture, and a null name throws.
             switch (name.ToUpper())
@@ -197,7 +197,7 @@ namespace BelneVel.Krl2.ObjectModel
                         Global = true,
                         Module = module
                     };
-                    frame.AddMember(new StrucMember(BaseDataType.Real, new[] { id1, id2, id3, id4, id5, id6 }) { Module = module });
+                    frame.AddMember(new StrucMember(BaseDataType.Real, new[] { x, y, z, a, b, c }) { Module = module });
                     return frame;
                 case "AXIS":
                     Struc axis = new Struc()
@@ -206,7 +206,7 @@ namespace BelneVel.Krl2.ObjectModel
                         Global = true,
                         Module = module
                     };
-                    axis.AddMember(new StrucMember(BaseDataType.Real, new[] { id7, id8, id9, id10, id11, id12 }) { Module = module });
+                    axis.AddMember(new StrucMember(BaseDataType.Real, new[] { a1, a2, a3, a4, a5, a6 }) { Module = module });
                     return axis;
                 case "E3AXIS":
                     Struc e3Axis = new Struc()
@@ -215,7 +215,7 @@ namespace BelneVel.Krl2.ObjectModel
                         Global = true,
                         Module = module
                     };
-                    e3Axis.AddMember(new StrucMember(BaseDataType.Real, new[] { id7, id8, id9, id10, id11, id12, id13, id14, id15 }) { Module = module });
+                    e3Axis.AddMember(new StrucMember(BaseDataType.Real, new[] { a1, a2, a3, a4, a5, a6, e1, e2, e3 }) { Module = module });
                     return e3Axis;
                 case "E6AXIS":
                     Struc e6Axis = new Struc()
@@ -224,7 +224,7 @@ namespace BelneVel.Krl2.ObjectModel
                         Global = true,
                         Module = module
                     };
-                    e6Axis.AddMember(new StrucMember(BaseDataType.Real, new[] { id7, id8, id9, id10, id11, id12, id13, id14, id15, id16, id17, id18 }) { Module = module });
+                    e6Axis.AddMember(new StrucMember(BaseDataType.Real, new[] { a1, a2, a3, a4, a5, a6, e1, e2, e3, e4, e5, e6 }) { Module = module });
                     return e6Axis;
                 case "POS":
                     Struc pos = new Struc()
@@ -233,8 +233,8 @@ namespace BelneVel.Krl2.ObjectModel
                         Global = true,
                         Module = module
                     };
-                    pos.AddMember(new StrucMember(BaseDataType.Real, new[] { id1, id2, id3, id4, id5, id6 }) { Module = module });
-                    pos.AddMember(new StrucMember(BaseDataType.Int, new[] { id22, id23 }) { Module = module });
+                    pos.AddMember(new StrucMember(BaseDataType.Real, new[] { x, y, z, a, b, c }) { Module = module });
+                    pos.AddMember(new StrucMember(BaseDataType.Int, new[] { s, t }) { Module = module });
                     return pos;
                 case "E3POS":
                     Struc e3Pos = new Struc()
@@ -243,9 +243,9 @@ namespace BelneVel.Krl2.ObjectModel
                         Global = true,
                         Module = module
                     };
-                    e3Pos.AddMember(new StrucMember(BaseDataType.Real, new[] { id1, id2, id3, id4, id5, id6 }) { Module = module });
-                    e3Pos.AddMember(new StrucMember(BaseDataType.Int, new[] { id22, id23 }) { Module = module });
-                    e3Pos.AddMember(new StrucMember(BaseDataType.Real, new[] { id13, id14, id15 }) { Module = module });
+                    e3Pos.AddMember(new StrucMember(BaseDataType.Real, new[] { x, y, z, a, b, c }) { Module = module });
+                    e3Pos.AddMember(new StrucMember(BaseDataType.Int, new[] { s, t }) { Module = module });
+                    e3Pos.AddMember(new StrucMember(BaseDataType.Real, new[] { e1, e2, e3 }) { Module = module });
                     return e3Pos;
                 case "E6POS":
                     Struc e6Pos = new Struc()
@@ -254,9 +254,9 @@ namespace BelneVel.Krl2.ObjectModel
                         Global = true,
                         Module = module
                     };
-                    e6Pos.AddMember(new StrucMember(BaseDataType.Real, new[] { id1, id2, id3, id4, id5, id6 }) { Module = module });
-                    e6Pos.AddMember(new StrucMember(BaseDataType.Int, new[] { id22, id23 }) { Module = module });
-                    e6Pos.AddMember(new StrucMember(BaseDataType.Real, new[] { id13, id14, id15, id16, id17, id18 }) { Module = module });
+                    e6Pos.AddMember(new StrucMember(BaseDataType.Real, new[] { x, y, z, a, b, c }) { Module = module });
+                    e6Pos.AddMember(new StrucMember(BaseDataType.Int, new[] { s, t }) { Module = module });
+                    e6Pos.AddMember(new StrucMember(BaseDataType.Real, new[] { e1, e2, e3, e4, e5, e6 }) { Module = module });
                     return e6Pos;
                 case "CALL_STACK":
                     Struc callStackModule = new Struc()
@@ -266,9 +266,9 @@ namespace BelneVel.Krl2.ObjectModel
                         Module = module
                     };
                     // NAME is fixed at 100 chars.
-                    callStackModule.AddMember(new StrucMember(new ArrayOf(BaseDataType.Char, 100), new[] { id19 }) { Module = module });
-                    callStackModule.AddMember(new StrucMember(BaseDataType.Int, new[] { id20 }) { Module = module });
-                    callStackModule.AddMember(new StrucMember(BaseDataType.Bool, new[] { id21 }) { Module = module });
+                    callStackModule.AddMember(new StrucMember(new ArrayOf(BaseDataType.Char, 100), new[] { nameId }) { Module = module });
+                    callStackModule.AddMember(new StrucMember(BaseDataType.Int, new[] { snr }) { Module = module });
+                    callStackModule.AddMember(new StrucMember(BaseDataType.Bool, new[] { flag }) { Module = module });
                     return callStackModule;
             }
 
