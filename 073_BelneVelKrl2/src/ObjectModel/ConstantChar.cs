@@ -108,9 +108,9 @@ namespace BelneVel.Krl2.ObjectModel
                     // Binary output is padded to 8 digits; for example, 'A' (65) gives
                     // 'B01000001', and with the Char flag the result is also wrapped in double
                     // quotes.
-                    return "\"'B" + Convert.ToString((int)Value, 2).PadLeft(8, '0') + "'\"";
+                    return "\"'B" + Convert.ToString(Value, 2).PadLeft(8, '0') + "'\"";
                 }
-                return "'B" + Convert.ToString((int)Value, 2).PadLeft(8, '0') + "'";
+                return "'B" + Convert.ToString(Value, 2).PadLeft(8, '0') + "'";
             }
             if (Format.HasFlag(KrlCharacterFormat.Hex))
             {

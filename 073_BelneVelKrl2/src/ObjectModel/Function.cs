@@ -299,7 +299,7 @@ namespace BelneVel.Krl2.ObjectModel
                     sb.Append(", ");
                 }
 
-                sb.Append(((IKrlNode) parameterDefinition).ToKrl(context));
+                sb.Append(parameterDefinition.ToKrl(context));
             }
 
             sb.Append(")");
@@ -307,7 +307,7 @@ namespace BelneVel.Krl2.ObjectModel
             this.AppendCommentIfExisting(sb);
 
             sb.AppendLine();
-            sb.AppendWithNewlinesBetweenItems(this.Statements.Select(x => ((IKrlNode) x).ToKrl(context)));
+            sb.AppendWithNewlinesBetweenItems(this.Statements.Select(x => x.ToKrl(context)));
 
             // The indent is lowered before END so END lines up with the DEF line and not with the
             // body.
@@ -318,7 +318,7 @@ namespace BelneVel.Krl2.ObjectModel
             {
                 sb.AppendLine();
             }
-            sb.Append(((IKrlNode) this.End).ToKrl());
+            sb.Append(this.End.ToKrl());
 
             return sb.ToString();
         }
@@ -588,7 +588,7 @@ namespace BelneVel.Krl2.ObjectModel
             {
                 return arrayOf.ToKrl(true);
             }
-            return ((IKrlNode) Type).ToKrl();
+            return Type.ToKrl();
         }
 
         /// <summary>

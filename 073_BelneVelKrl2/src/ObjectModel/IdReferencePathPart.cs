@@ -96,7 +96,7 @@ namespace BelneVel.Krl2.ObjectModel
                   // so AddIndices(0, 2) renders as "[,2]".
                   if (!index.IsConstantInteger() || index.GetConstantInteger() > 0)
                   {
-                     builder.Append(((IKrlNode) index).ToKrl(context));
+                     builder.Append(index.ToKrl(context));
                   }
                }
 
@@ -203,7 +203,7 @@ namespace BelneVel.Krl2.ObjectModel
                      {
                         // An array member yields its element type only when the matched segment's
                         // last index is non-null; an omitted last index yields the whole array type.
-                        if (((IHaveIndices) pathPart).Indices.LastOrDefault() != null)
+                        if (pathPart.Indices.LastOrDefault() != null)
                         {
                            type = arrayType.ElementType;
                         }

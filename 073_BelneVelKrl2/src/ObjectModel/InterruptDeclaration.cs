@@ -29,13 +29,13 @@ namespace BelneVel.Krl2.ObjectModel
             {
                // Nested parts are rendered without the formatter context, so they get no
                // indentation of their own.
-               builder.Append($"WITH {((IKrlNode)BrakeStatement).ToKrl()} ");
+               builder.Append($"WITH {BrakeStatement.ToKrl()} ");
             }
             builder.Append("DECL ");
 
-            builder.Append(((IKrlNode)Priority).ToKrl());
+            builder.Append(Priority.ToKrl());
             builder.Append(" WHEN ");
-            builder.Append(((IKrlNode)Condition).ToKrl());
+            builder.Append(Condition.ToKrl());
             builder.Append(" DO ");
             builder.Append(Call.ToKrl());
          }

@@ -22,7 +22,7 @@ namespace BelneVel.Krl2.ObjectModel
          {
             // The enum name in upper case is the keyword, so renaming an InterruptStatementType
             // member changes the generated text.
-            builder.AppendFormat("{0} {1}", StatementType.ToString().ToUpper(), ((IKrlNode)Number).ToKrl(context));
+            builder.AppendFormat("{0} {1}", StatementType.ToString().ToUpper(), Number.ToKrl(context));
          }
          else
          {

@@ -311,7 +311,7 @@ namespace BelneVel.Krl2.ObjectModel
             {
                 // Only the first operator decides the type: a bitwise B_ operator gives Int, and
                 // any other gives Bool.
-                return IsBinaryExpression() ? BaseDataType.Int : (IKrlDataType) BaseDataType.Bool;
+                return IsBinaryExpression() ? BaseDataType.Int : BaseDataType.Bool;
             }
 
             return DataType.Unknown;

@@ -61,7 +61,7 @@ namespace BelneVel.Krl2.ObjectModel
 				    } else {
                         sb.Append(", ");
 				    }
-				    sb.Append(((IKrlNode) assignment).ToKrl());
+				    sb.Append(assignment.ToKrl());
 				}
 			}
 
@@ -74,7 +74,7 @@ namespace BelneVel.Krl2.ObjectModel
 			context.IncreaseIndent();
 			foreach(IKrlSplineElement statement in Entries)
 			{
-				sb.Append(((IKrlNode) statement).ToKrl(context));
+				sb.Append(statement.ToKrl(context));
                 sb.AppendLine();
 			}
 			context.DecreaseIndent();

@@ -117,7 +117,7 @@ namespace BelneVel.Krl2.ObjectModel
 
             sb.Append(" ");
             // A null Point is written as "!", the no-point form.
-            sb.Append(NoPointSpecified ? "!" : ((IKrlNode) Point).ToKrl(context));
+            sb.Append(NoPointSpecified ? "!" : Point.ToKrl(context));
 
             var isWithAdded = false;
             if (Assignments.Count > 0)
@@ -137,7 +137,7 @@ namespace BelneVel.Krl2.ObjectModel
                         sb.Append(", ");
                     }
 
-                    sb.Append(((IKrlNode)assignment).ToKrl(context));
+                    sb.Append(assignment.ToKrl(context));
                 }
             }
 
