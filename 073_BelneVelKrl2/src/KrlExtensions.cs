@@ -249,7 +249,7 @@ namespace BelneVel.Krl2
             var innerExpression = negation.Term as IKrlExpressionWithBrackets;
             if (innerExpression != null && resolveInnerExpression)
             {
-                foreach (var term in GetAllTerms((IKrlExpression)innerExpression, true))
+                foreach (var term in GetAllTerms(innerExpression, true))
                 {
                     yield return term;
                 }
@@ -384,7 +384,7 @@ namespace BelneVel.Krl2
             var innerExpression = term as IKrlExpressionWithBrackets;
             if (innerExpression != null)
             {
-                return ((IKrlExpression)innerExpression).GetResultingType(expectedType);
+                return innerExpression.GetResultingType(expectedType);
             }
 
             var expression = term as IKrlExpression;

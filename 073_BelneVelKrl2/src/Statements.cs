@@ -40,7 +40,7 @@ namespace BelneVel.Krl2
         {
             // Casting null to KrlElement selects the internal overload directly, rather than the
             // public IKrlNode one.
-            return FromString<T>(klrStatement, errorStrategy, (KrlElement)null);
+            return FromString<T>(klrStatement, errorStrategy, null);
         }
 
         /// <summary>
@@ -270,7 +270,7 @@ namespace BelneVel.Krl2
             {
                 // Parsed with the plain trigger rule and wrapped; the spline trigger adds no
                 // grammar of its own here.
-                var trigger = (IKrlTrigger)Get<IKrlTrigger>(klrStatement, p => (CommonTree)p.trigger().Tree, parent, errorStrategy);
+                var trigger = Get<IKrlTrigger>(klrStatement, p => (CommonTree)p.trigger().Tree, parent, errorStrategy);
                 return new SplTrigger { Trigger = trigger } as T;
             }
 

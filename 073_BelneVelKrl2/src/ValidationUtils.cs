@@ -413,7 +413,7 @@ namespace BelneVel.Krl2
         public static ExpressionValidationResult ValidateVariableDeclarationIdentifier(string identifierCode)
         {
             var errorStrategy = new DefaultErrorStrategy();
-            Statements.FromString<Id>(identifierCode, errorStrategy, (KrlElement)null);
+            Statements.FromString<Id>(identifierCode, errorStrategy, null);
 
             if (errorStrategy.HasErrors)
             {

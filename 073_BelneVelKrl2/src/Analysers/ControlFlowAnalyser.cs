@@ -377,7 +377,7 @@ namespace BelneVel.Krl2.Analysers
 
             // Returns true only when the range is the single value; a value inside a wider range
             // leaves the outcome open.
-            return constraint.Equals(value) ? true : (bool?)null;
+            return constraint.Equals(value) ? true : null;
         }
 
         private Variable GetVariable(VariableScope scope, IKrlLogicalExpression expression)
@@ -507,7 +507,7 @@ namespace BelneVel.Krl2.Analysers
                 return true;
             }
 
-            return constraint.Equals(value) ? false : (bool?)null;
+            return constraint.Equals(value) ? false : null;
         }
 
         private void ProcessCall(VariableScope scope, IKrlCall call)

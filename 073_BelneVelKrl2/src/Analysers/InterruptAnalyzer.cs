@@ -148,7 +148,7 @@ namespace BelneVel.Krl2.Analysers
                         this.PrintAnalyzerError(filePath, bracketTerm, AnalyserResources.OperantOrExpressionExpected, InterruptAnalyzer.OperandOrExpressionExpected);
                     }
 
-                    foreach (var innerTerm in ((IKrlExpression)bracketTerm).GetAllTerms(true))
+                    foreach (var innerTerm in bracketTerm.GetAllTerms(true))
                     {
                         this.AnalyseTerm(filePath, innerTerm);
                     }

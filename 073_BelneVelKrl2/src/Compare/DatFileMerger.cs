@@ -542,7 +542,7 @@ namespace BelneVel.Krl2.Compare
                 var rightMember = rightMembers.FirstOrDefault(m => string.Equals(m.Identifier.Name, leftMember.Identifier.Name, StringComparison.InvariantCultureIgnoreCase));
                 if (rightMember == null)
                 {
-                    elements.Add(CreateMergeDescription(MergeAction.Delete, leftMember.Member.IdentifierCount == 1 ? leftMember.Member : (IKrlNode)leftMember.Identifier, null, x =>
+                    elements.Add(CreateMergeDescription(MergeAction.Delete, leftMember.Member.IdentifierCount == 1 ? leftMember.Member : leftMember.Identifier, null, x =>
                     {
                         if (leftMember.Member.IdentifierCount == 1)
                         {

@@ -43,7 +43,7 @@ namespace BelneVel.Krl2.Compare
 
 			if (type == typeof(string))
 			{
-				return (T)(object)destinationFile.ToKrl() as T;
+				return (T)(object)destinationFile.ToKrl();
 			}
 
 			throw new NotSupportedException($"The expected type {type.FullName} is not supported");

@@ -414,7 +414,7 @@ namespace BelneVel.Krl2.ControlFlow
                 return null;
             }
 
-            return !reference.HasPath() ? reference.Name : ((IKrlNode)reference).ToKrl();
+            return !reference.HasPath() ? reference.Name : reference.ToKrl();
         }
 
         /// <summary>

@@ -686,7 +686,7 @@ namespace BelneVel.Krl2.DataModel
 			}
 			// Indexed access is keyed by its KRL text, e.g. "ARR[1,2]", which must match the key
 			// used for array members.
-			return ((IKrlNode) identifierReference).ToKrl();
+			return identifierReference.ToKrl();
 		}
 
 		private void OnVariableChanged(object sender, VariableEventArgs e)
@@ -722,7 +722,7 @@ namespace BelneVel.Krl2.DataModel
 			ArrayMemberVariable arrayMemberVariable = new ArrayMemberVariable(arrayMemberVariableKey, arrayInitialization.Indices.ToArray());
 			arrayMemberVariable.ChangeModifiers(VariableModifiers.None);
 			arrayMemberVariable.Changed += OnVariableChanged;
-			IKrlType variableType = KrlType.FromDeclaration((IKrlArrayInitialization) arrayInitialization);
+			IKrlType variableType = KrlType.FromDeclaration(arrayInitialization);
 			SetLocation(arrayMemberVariable, DocumentLocation.FromNode(Document, arrayInitialization));
 			arrayMemberVariable.ChangeType(variableType);
 			arrayMemberVariable.ChangeValue(ComputeValue(arrayInitialization, variableType));

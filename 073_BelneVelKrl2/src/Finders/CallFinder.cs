@@ -400,7 +400,7 @@ namespace BelneVel.Krl2.Finders
                     {
                         // The cast makes the compiler pick the IKrlExpression overload for this
                         // term.
-                        foreach (var callWithinBrackets in GetCalls((IKrlExpression)exprWithBrackets, name))
+                        foreach (var callWithinBrackets in GetCalls(exprWithBrackets, name))
                         {
                             yield return callWithinBrackets;
                         }

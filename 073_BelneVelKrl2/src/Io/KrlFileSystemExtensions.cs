@@ -344,7 +344,7 @@ namespace BelneVel.Krl2.Io
             // The task completes only when the loaded callback fires. SetResult may run awaiting
             // continuations synchronously on the thread that raises the callback.
             var completionSource = new TaskCompletionSource<IKrlModel>();
-            lazyModel.RegisterLoadedCallback((m, o) => completionSource.SetResult((IKrlModel)m.Model), null);
+            lazyModel.RegisterLoadedCallback((m, o) => completionSource.SetResult(m.Model), null);
             return completionSource.Task;
         }
 
