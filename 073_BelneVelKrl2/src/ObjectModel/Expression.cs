@@ -562,8 +562,7 @@ namespace BelneVel.Krl2.ObjectModel
 			if (multiplication.Operands.Count != 1)
 				return null;
 
-			var unary = multiplication.Operands[0];
-			return unary;
+			return multiplication.Operands[0];
 		}
 	}
 }

@@ -289,8 +289,7 @@ namespace BelneVel.Krl2.ObjectModel
          {
             if (item.Type.IsStruc())
             {
-               var nextStruct = parentStruc.GetVisibleStrucDeclaration(item.Type.GetName());
-               return nextStruct;
+               return parentStruc.GetVisibleStrucDeclaration(item.Type.GetName());
             }
          }
 

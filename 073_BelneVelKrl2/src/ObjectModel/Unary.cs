@@ -335,8 +335,7 @@ namespace BelneVel.Krl2.ObjectModel
         {
             if (negation != null)
             {
-                var dataType = negation.GetDataType();
-                return dataType;
+                return negation.GetDataType();
             }
 
             return DataType.Unknown;
