@@ -33,8 +33,7 @@ namespace BelneVel.Krl2.ControlFlow
         {
             get
             {
-                var obj = Value;
-                return obj?.GetType();
+                return Value?.GetType();
             }
         }
 

@@ -52,8 +52,7 @@ namespace BelneVel.Krl2.DataModel
         {
             // Column 1 anchors the location at the start of the node's line.
             int nodeOffset = document.GetOffset(node.Line, 1);
-            DocumentLocation location = ForOffset(document, nodeOffset);
-            return location;
+            return ForOffset(document, nodeOffset);
         }
 
         /// <summary>Gets the segment in the document where the variable is placed.</summary>

@@ -417,8 +417,7 @@ namespace BelneVel.Krl2.Io.Model
       }
 
       // Used only when no ComputeSystemModuleProvider delegate is set.
-      ISystemModulesProvider result = new SystemModulesProvider();
-      return result;
+      return new SystemModulesProvider();
     }
 
     protected override void OnModelCreated(LazyModel lazyModel)
