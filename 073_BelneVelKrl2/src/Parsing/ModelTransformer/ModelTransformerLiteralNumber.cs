@@ -233,14 +233,14 @@ namespace BelneVel.Krl2.Parsing.ModelTransformer
         /// </summary>
         private static bool MinusAllowed(CommonTree tree)
         {
-            if (tree.Children?.FirstOrDefault(c => c.Type.Equals(182)) != null)
+            if (tree.Children?.FirstOrDefault(c => c.Type.Equals(KrlParser.Minus)) != null)
             {
                 return true;
             }
 
-            if (tree.Parent.Type == 189)
+            if (tree.Parent.Type == KrlParser.Negation)
             {
-                return IsOdd(((CommonTree)tree.Parent.Parent).Children.Count(c => c.Type == 182));
+                return IsOdd(((CommonTree)tree.Parent.Parent).Children.Count(c => c.Type == KrlParser.Minus));
             }
 
             return false;
