@@ -244,11 +244,11 @@ namespace BelneVel.Krl2.Analysers
 			// warning on whole declaration if only declaration
 			if (references.FirstOrDefault() != null)
 			{
-				var res = CreateDeclarationResult(declaration, parameterId);
-				if (res == null)
+				var declarationResult = CreateDeclarationResult(declaration, parameterId);
+				if (declarationResult == null)
 					return;
 
-				res
+				declarationResult
 					.AddUserData("Function", function)
 					.AddUserData("IdName", parameterId.Name)
 					.AddUserData("Declaration", declaration)
