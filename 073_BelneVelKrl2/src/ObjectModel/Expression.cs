@@ -214,8 +214,8 @@ namespace BelneVel.Krl2.ObjectModel
 
 		public override bool IsCall()
 		{
-			IKrlCall temp;
-			return TryGetCall(out temp);
+			IKrlCall call;
+			return TryGetCall(out call);
 		}
 
 		public override bool IsConstantAggregate()
