@@ -149,9 +149,9 @@ namespace BelneVel.Krl2.Contracts
             if (matchParam.Success)
             {
                bool? value = default(bool?);
-               if (bool.TryParse(matchParam.Groups["Value"].Value, out bool temp))
+               if (bool.TryParse(matchParam.Groups["Value"].Value, out bool parsedValue))
                {
-                  value = temp;
+                  value = parsedValue;
                }
 
                parameter = new KrlModelIgnoreParameter(value, lineNumber);
