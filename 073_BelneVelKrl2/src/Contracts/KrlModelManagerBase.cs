@@ -73,10 +73,10 @@ namespace BelneVel.Krl2.Contracts {
 		
 		protected virtual void RaiseModelChanged( ModelChangedEventArgs e ) {
 			// The snapshot keeps a handler removed after the null check from causing a null call.
-			var temp = Volatile.Read( ref this.ModelChanged );
+			var handler = Volatile.Read( ref this.ModelChanged );
 	        
-	        if( temp != null ) {
-	            temp( this, e );
+	        if( handler != null ) {
+	            handler( this, e );
 	        }
 		}
 		
