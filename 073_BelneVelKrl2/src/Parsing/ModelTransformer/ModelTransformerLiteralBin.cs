@@ -86,8 +86,7 @@ namespace BelneVel.Krl2.Parsing.ModelTransformer
         /// <returns>A filled Constant integer.</returns>
         private static ConstantInteger FillConstantFromBinLit(ConstantInteger constantInteger, CommonTree tree)
         {
-            string tmp = tree.Text.Trim('\'', 'B', 'b');
-            constantInteger.Value = Convert.ToInt32(tmp, 2);
+            constantInteger.Value = Convert.ToInt32(tree.Text.Trim('\'', 'B', 'b'), 2);
             constantInteger.NumberFormat = KrlNumberFormat.Binary;
             return constantInteger;
         }
