@@ -19,16 +19,16 @@ namespace BelneVel.Krl2.Parsing.ModelTransformer
         /// <returns>The new constant.</returns>
         public override object Transform(CommonTree tree, object parent)
         {
-            var var = parent as VariableDeclaration;
-            if (var != null)
+            var variableDeclaration = parent as VariableDeclaration;
+            if (variableDeclaration != null)
             {
                 // A declaration takes the literal as its initial value, which is only allowed in
                 // data files.
-                var.Constant = GetConstantFromBinLit(tree);
+                variableDeclaration.Constant = GetConstantFromBinLit(tree);
 
-                this.EnsureIsInDatFile(var, tree);
+                this.EnsureIsInDatFile(variableDeclaration, tree);
 
-                return var.Constant;
+                return variableDeclaration.Constant;
             }
 
             var negation = parent as Negation;
