@@ -18,12 +18,12 @@ namespace BelneVel.Krl2.Parsing.ModelTransformer
         /// <returns>The new constant.</returns>
         public override object Transform(CommonTree tree, object parent)
         {
-            var var = parent as VariableDeclaration;
-            if (var != null)
+            var variableDeclaration = parent as VariableDeclaration;
+            if (variableDeclaration != null)
             {
-                var.Constant = GetConstantFromBoolLit(tree, var);
-                this.EnsureIsInDatFile(var, tree);
-                return var.Constant;
+                variableDeclaration.Constant = GetConstantFromBoolLit(tree, variableDeclaration);
+                this.EnsureIsInDatFile(variableDeclaration, tree);
+                return variableDeclaration.Constant;
             }
 
             var negation = parent as Negation;
