@@ -60,16 +60,16 @@ namespace BelneVel.Krl2.Analysers.ControlFlow
             {
                 // The ELSE range is only set when the variable could be created in the IF scope as
                 // well.
-                if (this.IfScope.TryGetOrCreateVariable(vr.VariableName, out var var))
+                if (this.IfScope.TryGetOrCreateVariable(vr.VariableName, out var ifVar))
                 {
-                    var intersection = var.ValidRange.Intersect(vr.Range);
+                    var intersection = ifVar.ValidRange.Intersect(vr.Range);
 
                     // An invalid range leaves the IF variable unchanged, but its inverted
                     // intersection is still applied to the ELSE variable.
                     if (vr.IsValid)
                     {
-                        var.ValidRange = intersection;
-                        var.InitialRange = intersection;
+                        ifVar.ValidRange = intersection;
+                        ifVar.InitialRange = intersection;
                     }
 
                     if (this.ElseScope != null
@@ -203,10 +203,10 @@ namespace BelneVel.Krl2.Analysers.ControlFlow
         {
             // Only a bare identifier term is handled; calls and constants get no assumption.
             if (negation.Term is IKrlIdentifierReference identifierReference
-                && this.IfScope.TryGetOrCreateVariable(identifierReference, out var var))
+                && this.IfScope.TryGetOrCreateVariable(identifierReference, out var ifVar))
             {
                 // A confirmed value is never overridden by an assumption.
-                if (var.State == VariableStates.Confirmed)
+                if (ifVar.State == VariableStates.Confirmed)
                 {
                     return;
                 }
@@ -220,7 +220,7 @@ namespace BelneVel.Krl2.Analysers.ControlFlow
                     assumedValue = !assumedValue;
                 }
 
-                var.Assume(assumedValue);
+                ifVar.Assume(assumedValue);
 
                 if (this.ElseScope != null
                     && this.ElseScope.TryGetOrCreateVariable(identifierReference, out var elseVar))
@@ -240,9 +240,9 @@ namespace BelneVel.Krl2.Analysers.ControlFlow
         private void InitializeScope(IKrlNegation negation, VariableScope scope, bool assumedValue)
         {
             if (negation.Term is IKrlIdentifierReference identifierReference
-                && scope.TryGetOrCreateVariable(identifierReference, out var var))
+                && scope.TryGetOrCreateVariable(identifierReference, out var variable))
             {
-                if (var.State == VariableStates.Confirmed)
+                if (variable.State == VariableStates.Confirmed)
                 {
                     return;
                 }
@@ -254,7 +254,7 @@ namespace BelneVel.Krl2.Analysers.ControlFlow
                     assumedValue = !assumedValue;
                 }
 
-                var.Assume(assumedValue);
+                variable.Assume(assumedValue);
             }
         }
     }
