@@ -185,7 +185,7 @@ namespace BelneVel.Krl2.ObjectModel
         return false;
       }
 
-      var id = this.items.FirstOrDefault(id1 => String.Equals(id1.Name, identifier, StringComparison.OrdinalIgnoreCase));
+      var id = this.items.FirstOrDefault(item => String.Equals(item.Name, identifier, StringComparison.OrdinalIgnoreCase));
 
       return this.RemoveIdentifier(id);
     }
