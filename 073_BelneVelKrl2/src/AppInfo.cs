@@ -26,16 +26,16 @@ namespace BelneVel.Krl2
         /// <returns>The company name.</returns>
         public static string GetCompanyName()
         {
-            var a = Assembly.GetEntryAssembly();
+            var assembly = Assembly.GetEntryAssembly();
 
             // The entry assembly is null when hosted from unmanaged code, so the calling assembly
             // is used instead.
-            if (a == null)
+            if (assembly == null)
             {
-                a = Assembly.GetCallingAssembly();
+                assembly = Assembly.GetCallingAssembly();
             }
 
-            var customAttributes = a.GetCustomAttributes(typeof(AssemblyCompanyAttribute), false);
+            var customAttributes = assembly.GetCustomAttributes(typeof(AssemblyCompanyAttribute), false);
 
             if (customAttributes.Length > 0)
             {
@@ -53,14 +53,14 @@ namespace BelneVel.Krl2
         /// <returns>The product name.</returns>
         public static string GetProductName()
         {
-            var a = Assembly.GetEntryAssembly();
+            var assembly = Assembly.GetEntryAssembly();
 
-            if (a == null)
+            if (assembly == null)
             {
-                a = Assembly.GetCallingAssembly();
+                assembly = Assembly.GetCallingAssembly();
             }
 
-            var customAttributes = a.GetCustomAttributes(typeof(AssemblyProductAttribute), false);
+            var customAttributes = assembly.GetCustomAttributes(typeof(AssemblyProductAttribute), false);
 
             if (customAttributes.Length > 0)
             {
@@ -69,7 +69,7 @@ namespace BelneVel.Krl2
 
             // Falls back to the assembly file name without extension when no product attribute is
             // set.
-            return Path.GetFileNameWithoutExtension(a.Location);
+            return Path.GetFileNameWithoutExtension(assembly.Location);
         }
 
         /// <summary>
@@ -78,30 +78,30 @@ namespace BelneVel.Krl2
         /// <returns>The product version.</returns>
         public static string GetProductVersion()
         {
-            var a = Assembly.GetEntryAssembly();
+            var assembly = Assembly.GetEntryAssembly();
 
-            if (a == null)
+            if (assembly == null)
             {
-                a = Assembly.GetCallingAssembly();
+                assembly = Assembly.GetCallingAssembly();
             }
 
             // Prefers the informational version, then the file version, then the assembly version,
             // and finally "0.0.0".
-            var customAttributes = a.GetCustomAttributes(typeof(AssemblyInformationalVersionAttribute), false);
+            var customAttributes = assembly.GetCustomAttributes(typeof(AssemblyInformationalVersionAttribute), false);
 
             if (customAttributes.Length > 0)
             {
                 return ((AssemblyInformationalVersionAttribute)customAttributes[0]).InformationalVersion;
             }
 
-            customAttributes = a.GetCustomAttributes(typeof(AssemblyFileVersionAttribute), false);
+            customAttributes = assembly.GetCustomAttributes(typeof(AssemblyFileVersionAttribute), false);
 
             if (customAttributes.Length > 0)
             {
                 return ((AssemblyFileVersionAttribute)customAttributes[0]).Version;
             }
 
-            customAttributes = a.GetCustomAttributes(typeof(AssemblyVersionAttribute), false);
+            customAttributes = assembly.GetCustomAttributes(typeof(AssemblyVersionAttribute), false);
 
             if (customAttributes.Length > 0)
             {
