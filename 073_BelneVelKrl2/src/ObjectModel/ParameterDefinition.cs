@@ -71,14 +71,14 @@ namespace BelneVel.Krl2.ObjectModel
             if (this.Id.HasIndexer())
             {
                 builder.Append("[");
-                bool b = true;
+                bool isFirst = true;
                 // Only separators are written per index, so two indices print as "[, ]" with the
                 // index contents left out.
                 foreach (var idx in this.Id.Indices)
                 {
-                    if (b)
+                    if (isFirst)
                     {
-                        b = false;
+                        isFirst = false;
                     }
                     else
                     {
