@@ -83,9 +83,9 @@ namespace EcMasterDotNet
                );
             // The native call wrote into the ref locals, which are separate UInt32 values. Without
             // these copies the caller's out parameters would stay 0.
-            pdwCmdResult = (UInt32)_pdwCmdResult;
-            pdwErrorCode = (UInt32)_pdwErrorCode;
-            pdwDataOutLen = (UInt32)_pdwDataOutLen;
+            pdwCmdResult = _pdwCmdResult;
+            pdwErrorCode = _pdwErrorCode;
+            pdwDataOutLen = _pdwDataOutLen;
 
 
 
@@ -208,8 +208,8 @@ namespace EcMasterDotNet
                );
             // The command result and error code are copied out only after the native call has
             // returned.
-            pdwCmdResult = (UInt32)_pdwCmdResult;
-            pdwErrorCode = (UInt32)_pdwErrorCode;
+            pdwCmdResult = _pdwCmdResult;
+            pdwErrorCode = _pdwErrorCode;
 
 
 
@@ -336,9 +336,9 @@ namespace EcMasterDotNet
                );
             // The values are copied back in the same way as in AoeRead, so each out parameter
             // reflects what the native call wrote, or 0.
-            pdwCmdResult = (UInt32)_pdwCmdResult;
-            pdwErrorCode = (UInt32)_pdwErrorCode;
-            pdwDataOutLen = (UInt32)_pdwDataOutLen;
+            pdwCmdResult = _pdwCmdResult;
+            pdwErrorCode = _pdwErrorCode;
+            pdwDataOutLen = _pdwDataOutLen;
 
 
 
@@ -404,8 +404,8 @@ namespace EcMasterDotNet
                     ,_dwTimeout
                 )
                );
-            pdwCmdResult = (UInt32)_pdwCmdResult;
-            pdwErrorCode = (UInt32)_pdwErrorCode;
+            pdwCmdResult = _pdwCmdResult;
+            pdwErrorCode = _pdwErrorCode;
 
             return tRes;
         }
@@ -450,7 +450,7 @@ namespace EcMasterDotNet
                );
             // The length actually received is reported through this copy. It can be smaller than
             // dwDataLen, and only that many bytes of pbyData are meaningful.
-            pdwOutDataLen = (UInt32)_pdwOutDataLen;
+            pdwOutDataLen = _pdwOutDataLen;
 
 
 
@@ -961,7 +961,7 @@ namespace EcMasterDotNet
                     ,_dwTimeout
                 )
                );
-            pdwNumOutData = (UInt32)_pdwNumOutData;
+            pdwNumOutData = _pdwNumOutData;
 
 
 
@@ -1275,7 +1275,7 @@ namespace EcMasterDotNet
                     ,_dwTimeout
                 )
                );
-            pbSlavePDIAccessActive = (bool)_pbSlavePDIAccessActive;
+            pbSlavePDIAccessActive = _pbSlavePDIAccessActive;
 
 
 

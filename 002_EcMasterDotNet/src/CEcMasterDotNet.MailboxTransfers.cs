@@ -28,7 +28,7 @@ namespace EcMasterDotNet
             ECError wrapRetVal;
             // Native results are raw 32-bit codes; they are mapped to ECError here instead of
             // being thrown, so callers must check the return value.
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -49,7 +49,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecWriteSlaveRegister(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4, wrapArg5);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -71,7 +71,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecWriteSlaveRegisterReq(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4, wrapArg5, wrapArg6);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -91,7 +91,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecQueueRawCmd(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -111,7 +111,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecClntQueueRawCmd(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4, wrapArg5);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -141,7 +141,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecMbxTferAbort(m_dwMasterInstanceId, wrapArg0);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -170,7 +170,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecClntSendRawMbx(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -191,7 +191,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecCoeSdoDownloadReq(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4, wrapArg5);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -213,7 +213,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecCoeSdoDownload(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4, wrapArg5, wrapArg6);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -234,7 +234,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecCoeSdoUploadReq(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4, wrapArg5);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -264,7 +264,7 @@ namespace EcMasterDotNet
             pdwOutDataLen = wrapArg5;
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -283,7 +283,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecCoeGetODList(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -298,7 +298,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecCoeGetObjectDesc(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -319,7 +319,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecCoeGetEntryDesc(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4, wrapArg5);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -337,7 +337,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecCoeRxPdoTfer(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -364,7 +364,7 @@ namespace EcMasterDotNet
             pdwOutDataLen = wrapArg5;
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -382,7 +382,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecFoeFileDownload(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4, wrapArg5, wrapArg6);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -399,7 +399,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecFoeUploadReq(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4, wrapArg5);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -420,7 +420,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecFoeSegmentedUploadReq(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4, wrapArg5, wrapArg6);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -437,7 +437,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecFoeDownloadReq(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4, wrapArg5);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -455,7 +455,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecFoeSegmentedDownloadReq(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4, wrapArg5, wrapArg6);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -477,7 +477,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecSoeWrite(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4, wrapArg5, wrapArg6);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -506,7 +506,7 @@ namespace EcMasterDotNet
             pdwOutDataLen = wrapArg6;
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -526,7 +526,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecSoeAbortProcCmd(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -543,7 +543,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecSoeWriteReq(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4, wrapArg5);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -560,7 +560,7 @@ namespace EcMasterDotNet
             __retVal = CEcWrapper.ecSoeReadReq(m_dwMasterInstanceId, wrapArg0, wrapArg1, wrapArg2, wrapArg3, wrapArg4, wrapArg5);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }
@@ -581,7 +581,7 @@ namespace EcMasterDotNet
             poAoeNetId = (DN_EC_T_AOE_NETID)CEcWrapperTypes.Conv(wrapArg1);
             
             ECError wrapRetVal;
-            wrapRetVal = (ECError  )CEcWrapperTypes.ConvResAsError(__retVal);
+            wrapRetVal = CEcWrapperTypes.ConvResAsError(__retVal);
 
             return wrapRetVal;
         }

@@ -32,14 +32,14 @@ namespace EcMasterDotNet
             // collector moving it. It must stay pinned until every entry has been copied out
             // below.
             GCHandle pinnedArray = GCHandle.Alloc(pbyEntriesBuffer, GCHandleType.Pinned);
-            IntPtr pSlaveProcVarInfoEntries_ptr = (IntPtr)pinnedArray.AddrOfPinnedObject();
+            IntPtr pSlaveProcVarInfoEntries_ptr = pinnedArray.AddrOfPinnedObject();
 
             ECError _eRes = (ECError)CEcWrapper.ecGetSlaveInpVarInfoEx(m_dwMasterInstanceId, bFixedAddress, wSlaveAddress, wNumOfVarsToRead, pSlaveProcVarInfoEntries_ptr, ref _pwReadEntries);
            
             if (ECError.EC_NOERROR == _eRes)
             {
                 pSlaveProcVarInfoEntries = new DN_EC_T_PROCESS_VAR_INFO_EX[_pwReadEntries];
-                for(uint uiWrkIndex = 0; uiWrkIndex < (uint)_pwReadEntries; uiWrkIndex++)
+                for(uint uiWrkIndex = 0; uiWrkIndex < _pwReadEntries; uiWrkIndex++)
                 {
                     IntPtr pStruct = IntPtr.Zero;
                     // Entries are found by index and element size inside the pinned buffer, so
@@ -69,13 +69,13 @@ namespace EcMasterDotNet
             // The buffer is sized as in the input variant: struct size times the requested count.
             byte[] pbyEntriesBuffer = new byte[sizeInBytes * wNumOfVarsToRead];
             GCHandle pinnedArray = GCHandle.Alloc(pbyEntriesBuffer, GCHandleType.Pinned);
-            IntPtr pSlaveProcVarInfoEntries_ptr = (IntPtr)pinnedArray.AddrOfPinnedObject();
+            IntPtr pSlaveProcVarInfoEntries_ptr = pinnedArray.AddrOfPinnedObject();
 
             ECError _eRes = (ECError)CEcWrapper.ecGetSlaveOutpVarInfoEx(m_dwMasterInstanceId, bFixedAddress, wSlaveAddress, wNumOfVarsToRead, pSlaveProcVarInfoEntries_ptr, ref _pwReadEntries);
             if (ECError.EC_NOERROR == _eRes)
             {
                 pSlaveProcVarInfoEntries = new DN_EC_T_PROCESS_VAR_INFO_EX[_pwReadEntries];
-                for (uint uiWrkIndex = 0; uiWrkIndex < (uint)_pwReadEntries; uiWrkIndex++)
+                for (uint uiWrkIndex = 0; uiWrkIndex < _pwReadEntries; uiWrkIndex++)
                 {
                     IntPtr pStruct = IntPtr.Zero;
                     CEcWrapper.ecGetObjectByIdx(pSlaveProcVarInfoEntries_ptr, uiWrkIndex, sizeInBytes, ref pStruct);
