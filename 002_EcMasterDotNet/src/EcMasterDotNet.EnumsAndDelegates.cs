@@ -392,16 +392,16 @@ namespace EcMasterDotNet
         /// ECScanBus and ECError without a lookup table. A result code not listed here casts to an
         /// unnamed ECScanBus value. UNKNOWN is EC_NOTFOUND, not a catch-all.
         /// </summary>
-        SUCCESS = (uint)ECError.EC_NOERROR,
-        BUSY = (uint)ECError.EC_BUSY,
-        NOTREADY = (uint)ECError.EC_NOTREADY,
-        BUSCONFIG_MISMATCH = (uint)ECError.EC_BUSCONFIG_MISMATCH,
-        LINK_DISCONNECTED = (uint)ECError.EC_LINK_DISCONNECTED,
-        RED_LINEBREAK = (uint)ECError.EC_REDLINEBREAK,
-        JUNCTIONRED_LINEBREAK = (uint)ECError.EC_JUNCTION_RED_LINE_BREAK,
-        LINE_CROSSED = (uint)ECError.EC_LINE_CROSSED,
-        TIMEOUT = (uint)ECError.EC_TIMEOUT,
-        UNKNOWN = (uint)ECError.EC_NOTFOUND
+        SUCCESS = ECError.EC_NOERROR,
+        BUSY = ECError.EC_BUSY,
+        NOTREADY = ECError.EC_NOTREADY,
+        BUSCONFIG_MISMATCH = ECError.EC_BUSCONFIG_MISMATCH,
+        LINK_DISCONNECTED = ECError.EC_LINK_DISCONNECTED,
+        RED_LINEBREAK = ECError.EC_REDLINEBREAK,
+        JUNCTIONRED_LINEBREAK = ECError.EC_JUNCTION_RED_LINE_BREAK,
+        LINE_CROSSED = ECError.EC_LINE_CROSSED,
+        TIMEOUT = ECError.EC_TIMEOUT,
+        UNKNOWN = ECError.EC_NOTFOUND
 
     }
 
