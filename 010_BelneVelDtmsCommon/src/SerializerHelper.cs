@@ -71,7 +71,7 @@ namespace BelneVel.Dtms.Common
                 {
                     description
                 };
-                collection.Add((resultType)((object)constructor.Invoke(parameters)));
+                collection.Add((resultType)constructor.Invoke(parameters));
             }
             if (collection.Count != 0)
             {
@@ -197,7 +197,7 @@ namespace BelneVel.Dtms.Common
             using (Stream stream = File.OpenRead(path))
             {
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
-                result = (T)((object)xmlSerializer.Deserialize(stream));
+                result = (T)xmlSerializer.Deserialize(stream);
             }
             return result;
         }
@@ -607,7 +607,7 @@ namespace BelneVel.Dtms.Common
             {
                 byte b = array[i];
                 stringBuilder.Append(SerializerHelper.HexDigits[b >> 4]);
-                stringBuilder.Append(SerializerHelper.HexDigits[checked((int)b & 15)]);
+                stringBuilder.Append(SerializerHelper.HexDigits[checked(b & 15)]);
             }
             return string.Intern(stringBuilder.ToString());
         }
