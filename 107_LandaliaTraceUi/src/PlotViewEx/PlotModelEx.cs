@@ -196,7 +196,7 @@ public class PlotModelEx : PlotModel
                 if (trackerHitResult != null && trackerHitResult.Series == lineSeries)
                 {
                     ScreenPoint screenPoint = lineSeries.Transform(point);
-                    if (((IView)base.PlotView).ClientArea.Contains(screenPoint))
+                    if (base.PlotView.ClientArea.Contains(screenPoint))
                     {
                         trackerHitResult.DataPoint = point;
                         trackerHitResult.Position = screenPoint;

@@ -204,10 +204,10 @@ namespace Landalia.Trace.Ui.ViewModel
                 HasUpperLimitValue = HasUpperLimit,
                 LowerLimitValue = GetErrors(nameof(LowerLimitValue)) == null || !GetErrors(nameof(LowerLimitValue)).Cast<string>().Any()
                     ? LowerLimitValue
-                    : (double?)null,
+                    : null,
                 UpperLimitValue = GetErrors(nameof(UpperLimitValue)) == null || !GetErrors(nameof(UpperLimitValue)).Cast<string>().Any()
                     ? UpperLimitValue
-                    : (double?)null
+                    : null
             };
         }
 

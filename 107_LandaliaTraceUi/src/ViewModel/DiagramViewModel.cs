@@ -824,11 +824,11 @@ namespace Landalia.Trace.Ui.ViewModel
 
             double? xMax = series.Any()
                 ? series.Max(t => t.Item2.MaxY)
-                : (double?)null;
+                : null;
 
             double? xMin = series.Any()
                 ? series.Min(t => t.Item2.MinY)
-                : (double?)null;
+                : null;
 
             var axis = GetAxis(yAxisKind);
 
