@@ -164,7 +164,7 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
 
     private static void RenderMarkers(ISelectableDataPointSeries series, IRenderContext rc, IList<ScreenPoint> screenPointsToRender, LineSeries lineSeries, PlotModelEx plotModel)
     {
-        var source = GetSource(series, plotModel);
+        var source = GetSelectedPointIndices(series, plotModel);
         bool flag1 = false;
         var screenPoint1 = ScreenPoint.Undefined;
         // Finds the anchor point and, when its screen position is in the render list, removes it
@@ -172,7 +172,7 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
         // are split off, so the anchor is drawn once with the anchor marker and not again as a
         // selected or plain marker.
         IReadOnlyList<DataPoint>? computedDataPoints = GetComputedDataPoints(series, screenPointsToRender, lineSeries, plotModel, ref flag1, ref screenPoint1, ref source);
-        List<ScreenPoint> screenPointList1 = GetScreenPointList1(series, ref screenPointsToRender, lineSeries, source, computedDataPoints);
+        List<ScreenPoint> screenPointList1 = SplitOffSelectedPoints(series, ref screenPointsToRender, lineSeries, source, computedDataPoints);
 
         // With a marker resolution, markers are binned relative to the screen position of (MinX,
         // MinY). Otherwise a zero offset is used.
@@ -182,20 +182,20 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
         {
             // The plain marker pass comes before the selected and anchor passes, so selected and
             // anchor markers are painted on top of it.
-            DrawMarkers1(new DrawMarkersContext(series, rc, screenPointsToRender, lineSeries, offsetScreenPoint));
+            DrawPlainMarkers(new DrawMarkersContext(series, rc, screenPointsToRender, lineSeries, offsetScreenPoint));
         }
 
         if (screenPointList1.Count != 0)
         {
-            DrawMarkers5(new DrawMarkersContext(series, rc, screenPointsToRender, lineSeries, offsetScreenPoint), plotModel, screenPointList1);
+            DrawSelectedMarkers(new DrawMarkersContext(series, rc, screenPointsToRender, lineSeries, offsetScreenPoint), plotModel, screenPointList1);
         }
 
         // This always runs, even when no anchor was found. screenPoint1 is then
         // ScreenPoint.Undefined, and that undefined position is passed to DrawMarkers.
-        DrawMarkers6(new DrawMarkersContext(series, rc, screenPointsToRender, lineSeries, offsetScreenPoint), plotModel, flag1, screenPoint1);
+        DrawAnchorMarker(new DrawMarkersContext(series, rc, screenPointsToRender, lineSeries, offsetScreenPoint), plotModel, flag1, screenPoint1);
     }
 
-    private static List<int> GetSource(ISelectableDataPointSeries series, PlotModelEx plotModel)
+    private static List<int> GetSelectedPointIndices(ISelectableDataPointSeries series, PlotModelEx plotModel)
     {
         // A series with no entry in the plot model has no selected points, so an empty list is
         // used.
@@ -213,17 +213,17 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
         // only when that series has an anchor marker shape.
         if (anchorPointIndex != -1 && plotModel.AnchorPointSeries == series && series.AnchorMarkerType != MarkerType.None)
         {
-            DataPoint p = GetP(series, lineSeries, anchorPointIndex, ref computedDataPoints);
+            DataPoint p = GetAnchorPoint(series, lineSeries, anchorPointIndex, ref computedDataPoints);
             if (p.IsDefined())
             {
-                UpdateVariables1(series, screenPointsToRender, plotModel, p, ref flag1, ref screenPoint1, ref source);
+                RemoveAnchorFromPointsToRender(series, screenPointsToRender, plotModel, p, ref flag1, ref screenPoint1, ref source);
             }
         }
 
         return computedDataPoints;
     }
 
-    private static List<ScreenPoint> GetScreenPointList1(ISelectableDataPointSeries series, ref IList<ScreenPoint> screenPointsToRender, LineSeries lineSeries, List<int> source, IReadOnlyList<DataPoint>? computedDataPoints)
+    private static List<ScreenPoint> SplitOffSelectedPoints(ISelectableDataPointSeries series, ref IList<ScreenPoint> screenPointsToRender, LineSeries lineSeries, List<int> source, IReadOnlyList<DataPoint>? computedDataPoints)
     {
         List<ScreenPoint> screenPointList1;
         if (series.SelectedMarkerType != MarkerType.None)
@@ -260,7 +260,7 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
         return screenPointList1;
     }
 
-    private static void UpdateVariables1(ISelectableDataPointSeries series, IList<ScreenPoint> screenPointsToRender, PlotModelEx plotModel, DataPoint p, ref bool flag1, ref ScreenPoint screenPoint1, ref List<int> source)
+    private static void RemoveAnchorFromPointsToRender(ISelectableDataPointSeries series, IList<ScreenPoint> screenPointsToRender, PlotModelEx plotModel, DataPoint p, ref bool flag1, ref ScreenPoint screenPoint1, ref List<int> source)
     {
         ScreenPoint screenPoint2 = series.Transform(p);
         // Only the first matching render point is removed, so duplicate screen points at the
@@ -272,13 +272,13 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
             {
                 screenPoint1 = screenPoint2;
                 screenPointsToRender.RemoveAt(index);
-                UpdateVariables2(plotModel, ref flag1, ref source);
+                RemoveAnchorFromSelection(plotModel, ref flag1, ref source);
                 break;
             }
         }
     }
 
-    private static void UpdateVariables2(PlotModelEx plotModel, ref bool flag1, ref List<int> source)
+    private static void RemoveAnchorFromSelection(PlotModelEx plotModel, ref bool flag1, ref List<int> source)
     {
         for (var index = 0; index < source.Count; ++index)
         {
@@ -296,7 +296,7 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
         }
     }
 
-    private static void DrawMarkers1(DrawMarkersContext context)
+    private static void DrawPlainMarkers(DrawMarkersContext context)
     {
         // flag2 and flag3 are true when the marker has a visible size or stroke but its colour is
         // Undefined or Automatic. Only then is a colour derived from the series.
@@ -308,18 +308,18 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
         {
             if (context.Series is TwoColorLineSeries twoColorLineSeries)
             {
-                DrawMarkers2(context, twoColorLineSeries, flag2, flag3, markerFill, markerStroke);
+                DrawTwoColorLimitMarkers(context, twoColorLineSeries, flag2, flag3, markerFill, markerStroke);
             }
             else if (context.Series is ThreeColorLineSeries threeColorLineSeries)
             {
-                DrawMarkers3(context, threeColorLineSeries, flag2, flag3, markerFill, markerStroke);
+                DrawThreeColorLimitMarkers(context, threeColorLineSeries, flag2, flag3, markerFill, markerStroke);
             }
         }
 
-        DrawMarkers4(context, flag2, flag3, markerFill, markerStroke);
+        DrawRemainingPlainMarkers(context, flag2, flag3, markerFill, markerStroke);
     }
 
-    private static void DrawMarkers2(DrawMarkersContext context, TwoColorLineSeries twoColorLineSeries, bool flag2, bool flag3, OxyColor markerFill, OxyColor markerStroke)
+    private static void DrawTwoColorLimitMarkers(DrawMarkersContext context, TwoColorLineSeries twoColorLineSeries, bool flag2, bool flag3, OxyColor markerFill, OxyColor markerStroke)
     {
         var screenPointList = new List<ScreenPoint>();
         // Only Y matters here, so X is 0. Screen Y grows downward, so Y at or above the limit's
@@ -332,7 +332,7 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
             {
                 screenPointList.Add(screenPoint2);
                 // The index is stepped back after removal so the next element is not skipped.
-                // Removed points are left out of the base-colour pass in DrawMarkers4.
+                // Removed points are left out of the base-colour pass in DrawRemainingPlainMarkers.
                 context.ScreenPointsToRender.RemoveAt(index--);
             }
         }
@@ -343,7 +343,7 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
         }
     }
 
-    private static void DrawMarkers3(DrawMarkersContext context, ThreeColorLineSeries threeColorLineSeries, bool flag2, bool flag3, OxyColor markerFill, OxyColor markerStroke)
+    private static void DrawThreeColorLimitMarkers(DrawMarkersContext context, ThreeColorLineSeries threeColorLineSeries, bool flag2, bool flag3, OxyColor markerFill, OxyColor markerStroke)
     {
         var screenPointList1 = new List<ScreenPoint>();
         var screenPointList2 = new List<ScreenPoint>();
@@ -377,7 +377,7 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
         }
     }
 
-    private static void DrawMarkers4(DrawMarkersContext context, bool flag2, bool flag3, OxyColor markerFill, OxyColor markerStroke)
+    private static void DrawRemainingPlainMarkers(DrawMarkersContext context, bool flag2, bool flag3, OxyColor markerFill, OxyColor markerStroke)
     {
         // Whatever is left after limit tinting gets the series colour, saturated by
         // MarkerSaturation, or the explicit marker colours.
@@ -387,7 +387,7 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
         context.Rc.DrawMarkers(context.ScreenPointsToRender, context.LineSeries.MarkerType, context.LineSeries.MarkerOutline, [context.LineSeries.MarkerSize], markerFill1, markerStroke1, context.LineSeries.MarkerStrokeThickness, context.LineSeries.EdgeRenderingMode, context.LineSeries.MarkerResolution, context.BinOffset);
     }
 
-    private static void DrawMarkers5(DrawMarkersContext context, PlotModelEx plotModel, List<ScreenPoint> screenPointList1)
+    private static void DrawSelectedMarkers(DrawMarkersContext context, PlotModelEx plotModel, List<ScreenPoint> screenPointList1)
     {
         var markerFill = context.Series.SelectedMarkerFill;
         if (markerFill == OxyColors.Undefined || markerFill == OxyColors.Automatic)
@@ -404,12 +404,12 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
         context.Rc.DrawMarkers(screenPointList1, context.Series.SelectedMarkerType, context.Series.SelectedMarkerOutline, [context.Series.SelectedMarkerSize], markerFill, markerStroke, context.Series.SelectedMarkerStrokeThickness, context.LineSeries.EdgeRenderingMode, context.LineSeries.MarkerResolution, context.BinOffset);
     }
 
-    private static void DrawMarkers6(DrawMarkersContext context, PlotModelEx plotModel, bool flag1, ScreenPoint screenPoint1)
+    private static void DrawAnchorMarker(DrawMarkersContext context, PlotModelEx plotModel, bool flag1, ScreenPoint screenPoint1)
     {
         var markerFill1 = context.Series.SelectedMarkerFill;
         if (flag1 && context.Series.SelectedMarkerType != MarkerType.None)
         {
-            UpdateMarkerFill2(ref markerFill1, plotModel);
+            ApplyDefaultSelectedFill(ref markerFill1, plotModel);
         }
         else
         {
@@ -422,7 +422,7 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
             {
                 if (markerFill1 == OxyColors.Undefined || markerFill1 == OxyColors.Automatic)
                 {
-                    UpdateMarkerFill1(context, ref markerFill1, screenPoint1);
+                    DeriveAnchorFillFromLimits(context, ref markerFill1, screenPoint1);
                 }
             }
         }
@@ -447,7 +447,7 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
         return (flag2, flag3, markerFill, markerStroke);
     }
 
-    private static DataPoint GetP(ISelectableDataPointSeries series, LineSeries lineSeries, int anchorPointIndex, ref IReadOnlyList<DataPoint>? computedDataPoints)
+    private static DataPoint GetAnchorPoint(ISelectableDataPointSeries series, LineSeries lineSeries, int anchorPointIndex, ref IReadOnlyList<DataPoint>? computedDataPoints)
     {
         var point = DataPoint.Undefined;
         if (lineSeries.ItemsSource == null)
@@ -466,7 +466,7 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
         return point;
     }
 
-    private static void UpdateMarkerFill1(DrawMarkersContext context, ref OxyColor markerFill1, ScreenPoint screenPoint1)
+    private static void DeriveAnchorFillFromLimits(DrawMarkersContext context, ref OxyColor markerFill1, ScreenPoint screenPoint1)
     {
         bool flag = false;
         if (context.Series is TwoColorLineSeries twoColorLineSeries)
@@ -500,7 +500,7 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
         }
     }
 
-    private static void UpdateMarkerFill2(ref OxyColor markerFill1, PlotModelEx plotModel)
+    private static void ApplyDefaultSelectedFill(ref OxyColor markerFill1, PlotModelEx plotModel)
     {
         if (markerFill1 == OxyColors.Undefined || markerFill1 == OxyColors.Automatic)
         {
