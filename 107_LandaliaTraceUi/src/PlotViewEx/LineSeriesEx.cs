@@ -164,15 +164,15 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
 
     private static void RenderMarkers(ISelectableDataPointSeries series, IRenderContext rc, IList<ScreenPoint> screenPointsToRender, LineSeries lineSeries, PlotModelEx plotModel)
     {
-        var source = GetSelectedPointIndices(series, plotModel);
-        bool flag1 = false;
-        var screenPoint1 = ScreenPoint.Undefined;
+        var selectedPointIndices = GetSelectedPointIndices(series, plotModel);
+        bool isAnchorSelected = false;
+        var anchorScreenPoint = ScreenPoint.Undefined;
         // Finds the anchor point and, when its screen position is in the render list, removes it
-        // from that list and sets flag1 and screenPoint1. This must run before the selected points
+        // from that list and sets isAnchorSelected and anchorScreenPoint. This must run before the selected points
         // are split off, so the anchor is drawn once with the anchor marker and not again as a
         // selected or plain marker.
-        IReadOnlyList<DataPoint>? computedDataPoints = GetComputedDataPoints(series, screenPointsToRender, lineSeries, plotModel, ref flag1, ref screenPoint1, ref source);
-        List<ScreenPoint> screenPointList1 = SplitOffSelectedPoints(series, ref screenPointsToRender, lineSeries, source, computedDataPoints);
+        IReadOnlyList<DataPoint>? computedDataPoints = GetComputedDataPoints(series, screenPointsToRender, lineSeries, plotModel, ref isAnchorSelected, ref anchorScreenPoint, ref selectedPointIndices);
+        List<ScreenPoint> selectedPointsToRender = SplitOffSelectedPoints(series, ref screenPointsToRender, lineSeries, selectedPointIndices, computedDataPoints);
 
         // With a marker resolution, markers are binned relative to the screen position of (MinX,
         // MinY). Otherwise a zero offset is used.
@@ -185,27 +185,27 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
             DrawPlainMarkers(new DrawMarkersContext(series, rc, screenPointsToRender, lineSeries, offsetScreenPoint));
         }
 
-        if (screenPointList1.Count != 0)
+        if (selectedPointsToRender.Count != 0)
         {
-            DrawSelectedMarkers(new DrawMarkersContext(series, rc, screenPointsToRender, lineSeries, offsetScreenPoint), plotModel, screenPointList1);
+            DrawSelectedMarkers(new DrawMarkersContext(series, rc, screenPointsToRender, lineSeries, offsetScreenPoint), plotModel, selectedPointsToRender);
         }
 
-        // This always runs, even when no anchor was found. screenPoint1 is then
+        // This always runs, even when no anchor was found. anchorScreenPoint is then
         // ScreenPoint.Undefined, and that undefined position is passed to DrawMarkers.
-        DrawAnchorMarker(new DrawMarkersContext(series, rc, screenPointsToRender, lineSeries, offsetScreenPoint), plotModel, flag1, screenPoint1);
+        DrawAnchorMarker(new DrawMarkersContext(series, rc, screenPointsToRender, lineSeries, offsetScreenPoint), plotModel, isAnchorSelected, anchorScreenPoint);
     }
 
     private static List<int> GetSelectedPointIndices(ISelectableDataPointSeries series, PlotModelEx plotModel)
     {
         // A series with no entry in the plot model has no selected points, so an empty list is
         // used.
-        if (!plotModel._selectedPointIndices.TryGetValue(series, out var source))
+        if (!plotModel._selectedPointIndices.TryGetValue(series, out var selectedPointIndices))
             return [];
 
-        return source;
+        return selectedPointIndices;
     }
 
-    private static IReadOnlyList<DataPoint>? GetComputedDataPoints(ISelectableDataPointSeries series, IList<ScreenPoint> screenPointsToRender, LineSeries lineSeries, PlotModelEx plotModel, ref bool flag1, ref ScreenPoint screenPoint1, ref List<int> source)
+    private static IReadOnlyList<DataPoint>? GetComputedDataPoints(ISelectableDataPointSeries series, IList<ScreenPoint> screenPointsToRender, LineSeries lineSeries, PlotModelEx plotModel, ref bool isAnchorSelected, ref ScreenPoint anchorScreenPoint, ref List<int> selectedPointIndices)
     {
         IReadOnlyList<DataPoint>? computedDataPoints = null;
         int anchorPointIndex = plotModel.AnchorPointIndex;
@@ -216,16 +216,16 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
             DataPoint p = GetAnchorPoint(series, lineSeries, anchorPointIndex, ref computedDataPoints);
             if (p.IsDefined())
             {
-                RemoveAnchorFromPointsToRender(series, screenPointsToRender, plotModel, p, ref flag1, ref screenPoint1, ref source);
+                RemoveAnchorFromPointsToRender(series, screenPointsToRender, plotModel, p, ref isAnchorSelected, ref anchorScreenPoint, ref selectedPointIndices);
             }
         }
 
         return computedDataPoints;
     }
 
-    private static List<ScreenPoint> SplitOffSelectedPoints(ISelectableDataPointSeries series, ref IList<ScreenPoint> screenPointsToRender, LineSeries lineSeries, List<int> source, IReadOnlyList<DataPoint>? computedDataPoints)
+    private static List<ScreenPoint> SplitOffSelectedPoints(ISelectableDataPointSeries series, ref IList<ScreenPoint> screenPointsToRender, LineSeries lineSeries, List<int> selectedPointIndices, IReadOnlyList<DataPoint>? computedDataPoints)
     {
-        List<ScreenPoint> screenPointList1;
+        List<ScreenPoint> selectedPointsToRender;
         if (series.SelectedMarkerType != MarkerType.None)
         {
             List<ScreenPoint> selectedScreenPoints = [];
@@ -233,7 +233,7 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
             {
                 // Indices beyond the current point count are skipped. They can remain after the
                 // points shrink, and would throw if used.
-                foreach (int index in source.Where(x => x < lineSeries.Points.Count))
+                foreach (int index in selectedPointIndices.Where(x => x < lineSeries.Points.Count))
                     selectedScreenPoints.Add(series.Transform(lineSeries.Points[index]));
             }
             else
@@ -241,56 +241,56 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
                 // Computed points are fetched here only if the anchor lookup did not fetch them
                 // already.
                 computedDataPoints ??= series.ComputedPoints;
-                foreach (int index in source.Where(x => x < computedDataPoints.Count))
+                foreach (int index in selectedPointIndices.Where(x => x < computedDataPoints.Count))
                     selectedScreenPoints.Add(series.Transform(computedDataPoints[index]));
             }
 
             // Points are matched by exact screen coordinates. Every render point that equals any
             // selected point's transformed position is drawn as selected, so two data points that
             // map to the same pixel are both treated as selected.
-            screenPointList1 = screenPointsToRender.Where(x => selectedScreenPoints.Contains(x)).ToList();
+            selectedPointsToRender = screenPointsToRender.Where(x => selectedScreenPoints.Contains(x)).ToList();
             // Except also removes duplicate screen points from the remaining list. The new list
             // replaces the caller's list through the ref parameter, so the plain-marker pass never
             // sees the selected points.
-            screenPointsToRender = screenPointsToRender.Except(screenPointList1).ToList();
+            screenPointsToRender = screenPointsToRender.Except(selectedPointsToRender).ToList();
         }
         else
-            screenPointList1 = [];
+            selectedPointsToRender = [];
 
-        return screenPointList1;
+        return selectedPointsToRender;
     }
 
-    private static void RemoveAnchorFromPointsToRender(ISelectableDataPointSeries series, IList<ScreenPoint> screenPointsToRender, PlotModelEx plotModel, DataPoint p, ref bool flag1, ref ScreenPoint screenPoint1, ref List<int> source)
+    private static void RemoveAnchorFromPointsToRender(ISelectableDataPointSeries series, IList<ScreenPoint> screenPointsToRender, PlotModelEx plotModel, DataPoint p, ref bool isAnchorSelected, ref ScreenPoint anchorScreenPoint, ref List<int> selectedPointIndices)
     {
-        ScreenPoint screenPoint2 = series.Transform(p);
+        ScreenPoint anchorPosition = series.Transform(p);
         // Only the first matching render point is removed, so duplicate screen points at the
         // anchor position remain as plain markers.
         for (int index = 0; index < screenPointsToRender.Count; ++index)
         {
             ScreenPoint x = screenPointsToRender[index];
-            if (x.X.Equals(screenPoint2.X) && x.Y.Equals(screenPoint2.Y))
+            if (x.X.Equals(anchorPosition.X) && x.Y.Equals(anchorPosition.Y))
             {
-                screenPoint1 = screenPoint2;
+                anchorScreenPoint = anchorPosition;
                 screenPointsToRender.RemoveAt(index);
-                RemoveAnchorFromSelection(plotModel, ref flag1, ref source);
+                RemoveAnchorFromSelection(plotModel, ref isAnchorSelected, ref selectedPointIndices);
                 break;
             }
         }
     }
 
-    private static void RemoveAnchorFromSelection(PlotModelEx plotModel, ref bool flag1, ref List<int> source)
+    private static void RemoveAnchorFromSelection(PlotModelEx plotModel, ref bool isAnchorSelected, ref List<int> selectedPointIndices)
     {
-        for (var index = 0; index < source.Count; ++index)
+        for (var index = 0; index < selectedPointIndices.Count; ++index)
         {
             // When the anchor is also a selected point, it is dropped from the selection so it is
-            // not drawn twice. flag1 then makes the anchor use the selected fill.
-            if (source[index] == plotModel.AnchorPointIndex)
+            // not drawn twice. isAnchorSelected then makes the anchor use the selected fill.
+            if (selectedPointIndices[index] == plotModel.AnchorPointIndex)
             {
-                flag1 = true;
+                isAnchorSelected = true;
                 // Copies the list before removing the anchor index, so the list stored in the plot
                 // model's selected-point indices stays unchanged for later renders.
-                source = source.ToList();
-                source.RemoveAt(index);
+                selectedPointIndices = selectedPointIndices.ToList();
+                selectedPointIndices.RemoveAt(index);
                 break;
             }
         }
@@ -298,96 +298,96 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
 
     private static void DrawPlainMarkers(DrawMarkersContext context)
     {
-        // flag2 and flag3 are true when the marker has a visible size or stroke but its colour is
+        // deriveFill and deriveStroke are true when the marker has a visible size or stroke but its colour is
         // Undefined or Automatic. Only then is a colour derived from the series.
-        var (flag2, flag3, markerFill, markerStroke) = GetMarkerColors(context);
+        var (deriveFill, deriveStroke, markerFill, markerStroke) = GetMarkerColors(context);
 
         // Limit tinting only applies when a colour is derived. An explicit marker fill and stroke
         // paint every point the same.
-        if (flag2 | flag3)
+        if (deriveFill | deriveStroke)
         {
             if (context.Series is TwoColorLineSeries twoColorLineSeries)
             {
-                DrawTwoColorLimitMarkers(context, twoColorLineSeries, flag2, flag3, markerFill, markerStroke);
+                DrawTwoColorLimitMarkers(context, twoColorLineSeries, deriveFill, deriveStroke, markerFill, markerStroke);
             }
             else if (context.Series is ThreeColorLineSeries threeColorLineSeries)
             {
-                DrawThreeColorLimitMarkers(context, threeColorLineSeries, flag2, flag3, markerFill, markerStroke);
+                DrawThreeColorLimitMarkers(context, threeColorLineSeries, deriveFill, deriveStroke, markerFill, markerStroke);
             }
         }
 
-        DrawRemainingPlainMarkers(context, flag2, flag3, markerFill, markerStroke);
+        DrawRemainingPlainMarkers(context, deriveFill, deriveStroke, markerFill, markerStroke);
     }
 
-    private static void DrawTwoColorLimitMarkers(DrawMarkersContext context, TwoColorLineSeries twoColorLineSeries, bool flag2, bool flag3, OxyColor markerFill, OxyColor markerStroke)
+    private static void DrawTwoColorLimitMarkers(DrawMarkersContext context, TwoColorLineSeries twoColorLineSeries, bool deriveFill, bool deriveStroke, OxyColor markerFill, OxyColor markerStroke)
     {
-        var screenPointList = new List<ScreenPoint>();
+        var pointsBelowLimit = new List<ScreenPoint>();
         // Only Y matters here, so X is 0. Screen Y grows downward, so Y at or above the limit's
         // screen Y means a value at or below Limit.
-        var screenPoint = context.Series.Transform(new DataPoint(0.0, twoColorLineSeries.Limit));
+        var limitScreenPoint = context.Series.Transform(new DataPoint(0.0, twoColorLineSeries.Limit));
         for (int index = 0; index < context.ScreenPointsToRender.Count; ++index)
         {
-            var screenPoint2 = context.ScreenPointsToRender[index];
-            if (screenPoint2.Y >= screenPoint.Y)
+            var renderPoint = context.ScreenPointsToRender[index];
+            if (renderPoint.Y >= limitScreenPoint.Y)
             {
-                screenPointList.Add(screenPoint2);
+                pointsBelowLimit.Add(renderPoint);
                 // The index is stepped back after removal so the next element is not skipped.
                 // Removed points are left out of the base-colour pass in DrawRemainingPlainMarkers.
                 context.ScreenPointsToRender.RemoveAt(index--);
             }
         }
 
-        if (screenPointList.Count != 0)
+        if (pointsBelowLimit.Count != 0)
         {
-            context.Rc.DrawMarkers(screenPointList, context.LineSeries.MarkerType, context.LineSeries.MarkerOutline, [context.LineSeries.MarkerSize], flag2 ? twoColorLineSeries.ActualColor2.SaturateBy(MarkerSaturation) : markerFill, flag3 ? twoColorLineSeries.ActualColor2.SaturateBy(MarkerSaturation) : markerStroke, context.LineSeries.MarkerStrokeThickness, context.LineSeries.EdgeRenderingMode, context.LineSeries.MarkerResolution, context.BinOffset);
+            context.Rc.DrawMarkers(pointsBelowLimit, context.LineSeries.MarkerType, context.LineSeries.MarkerOutline, [context.LineSeries.MarkerSize], deriveFill ? twoColorLineSeries.ActualColor2.SaturateBy(MarkerSaturation) : markerFill, deriveStroke ? twoColorLineSeries.ActualColor2.SaturateBy(MarkerSaturation) : markerStroke, context.LineSeries.MarkerStrokeThickness, context.LineSeries.EdgeRenderingMode, context.LineSeries.MarkerResolution, context.BinOffset);
         }
     }
 
-    private static void DrawThreeColorLimitMarkers(DrawMarkersContext context, ThreeColorLineSeries threeColorLineSeries, bool flag2, bool flag3, OxyColor markerFill, OxyColor markerStroke)
+    private static void DrawThreeColorLimitMarkers(DrawMarkersContext context, ThreeColorLineSeries threeColorLineSeries, bool deriveFill, bool deriveStroke, OxyColor markerFill, OxyColor markerStroke)
     {
-        var screenPointList1 = new List<ScreenPoint>();
-        var screenPointList2 = new List<ScreenPoint>();
-        var screenPoint1 = context.Series.Transform(new DataPoint(0.0, threeColorLineSeries.LimitHi));
-        var screenPoint2 = context.Series.Transform(new DataPoint(0.0, threeColorLineSeries.LimitLo));
+        var pointsAboveHi = new List<ScreenPoint>();
+        var pointsBelowLo = new List<ScreenPoint>();
+        var limitHiScreenPoint = context.Series.Transform(new DataPoint(0.0, threeColorLineSeries.LimitHi));
+        var limitLoScreenPoint = context.Series.Transform(new DataPoint(0.0, threeColorLineSeries.LimitLo));
         for (int index = 0; index < context.ScreenPointsToRender.Count; ++index)
         {
-            var screenPoint = context.ScreenPointsToRender[index];
+            var renderPoint = context.ScreenPointsToRender[index];
             // Screen Y at or above-on-screen LimitHi means value >= LimitHi. The else branch means
             // value <= LimitLo. If LimitHi is below LimitLo, the hi test wins.
-            if (screenPoint.Y <= screenPoint1.Y)
+            if (renderPoint.Y <= limitHiScreenPoint.Y)
             {
-                screenPointList1.Add(screenPoint);
+                pointsAboveHi.Add(renderPoint);
                 context.ScreenPointsToRender.RemoveAt(index--);
             }
-            else if (screenPoint.Y >= screenPoint2.Y)
+            else if (renderPoint.Y >= limitLoScreenPoint.Y)
             {
-                screenPointList2.Add(screenPoint);
+                pointsBelowLo.Add(renderPoint);
                 context.ScreenPointsToRender.RemoveAt(index--);
             }
         }
 
-        if (screenPointList1.Count != 0)
+        if (pointsAboveHi.Count != 0)
         {
-            context.Rc.DrawMarkers(screenPointList1, context.LineSeries.MarkerType, context.LineSeries.MarkerOutline, [context.LineSeries.MarkerSize], flag2 ? threeColorLineSeries.ActualColorHi.SaturateBy(MarkerSaturation) : markerFill, flag3 ? threeColorLineSeries.ActualColorHi.SaturateBy(MarkerSaturation) : markerStroke, context.LineSeries.MarkerStrokeThickness, context.LineSeries.EdgeRenderingMode, context.LineSeries.MarkerResolution, context.BinOffset);
+            context.Rc.DrawMarkers(pointsAboveHi, context.LineSeries.MarkerType, context.LineSeries.MarkerOutline, [context.LineSeries.MarkerSize], deriveFill ? threeColorLineSeries.ActualColorHi.SaturateBy(MarkerSaturation) : markerFill, deriveStroke ? threeColorLineSeries.ActualColorHi.SaturateBy(MarkerSaturation) : markerStroke, context.LineSeries.MarkerStrokeThickness, context.LineSeries.EdgeRenderingMode, context.LineSeries.MarkerResolution, context.BinOffset);
         }
 
-        if (screenPointList2.Count != 0)
+        if (pointsBelowLo.Count != 0)
         {
-            context.Rc.DrawMarkers(screenPointList2, context.LineSeries.MarkerType, context.LineSeries.MarkerOutline, [context.LineSeries.MarkerSize], flag2 ? threeColorLineSeries.ActualColorLo.SaturateBy(MarkerSaturation) : markerFill, flag3 ? threeColorLineSeries.ActualColorLo.SaturateBy(MarkerSaturation) : markerStroke, context.LineSeries.MarkerStrokeThickness, context.LineSeries.EdgeRenderingMode, context.LineSeries.MarkerResolution, context.BinOffset);
+            context.Rc.DrawMarkers(pointsBelowLo, context.LineSeries.MarkerType, context.LineSeries.MarkerOutline, [context.LineSeries.MarkerSize], deriveFill ? threeColorLineSeries.ActualColorLo.SaturateBy(MarkerSaturation) : markerFill, deriveStroke ? threeColorLineSeries.ActualColorLo.SaturateBy(MarkerSaturation) : markerStroke, context.LineSeries.MarkerStrokeThickness, context.LineSeries.EdgeRenderingMode, context.LineSeries.MarkerResolution, context.BinOffset);
         }
     }
 
-    private static void DrawRemainingPlainMarkers(DrawMarkersContext context, bool flag2, bool flag3, OxyColor markerFill, OxyColor markerStroke)
+    private static void DrawRemainingPlainMarkers(DrawMarkersContext context, bool deriveFill, bool deriveStroke, OxyColor markerFill, OxyColor markerStroke)
     {
         // Whatever is left after limit tinting gets the series colour, saturated by
         // MarkerSaturation, or the explicit marker colours.
-        var markerFill1 = flag2 ? context.LineSeries.ActualColor.SaturateBy(MarkerSaturation) : markerFill;
-        var markerStroke1 = flag3 ? context.LineSeries.ActualColor.SaturateBy(MarkerSaturation) : markerStroke;
+        var actualMarkerFill = deriveFill ? context.LineSeries.ActualColor.SaturateBy(MarkerSaturation) : markerFill;
+        var actualMarkerStroke = deriveStroke ? context.LineSeries.ActualColor.SaturateBy(MarkerSaturation) : markerStroke;
 
-        context.Rc.DrawMarkers(context.ScreenPointsToRender, context.LineSeries.MarkerType, context.LineSeries.MarkerOutline, [context.LineSeries.MarkerSize], markerFill1, markerStroke1, context.LineSeries.MarkerStrokeThickness, context.LineSeries.EdgeRenderingMode, context.LineSeries.MarkerResolution, context.BinOffset);
+        context.Rc.DrawMarkers(context.ScreenPointsToRender, context.LineSeries.MarkerType, context.LineSeries.MarkerOutline, [context.LineSeries.MarkerSize], actualMarkerFill, actualMarkerStroke, context.LineSeries.MarkerStrokeThickness, context.LineSeries.EdgeRenderingMode, context.LineSeries.MarkerResolution, context.BinOffset);
     }
 
-    private static void DrawSelectedMarkers(DrawMarkersContext context, PlotModelEx plotModel, List<ScreenPoint> screenPointList1)
+    private static void DrawSelectedMarkers(DrawMarkersContext context, PlotModelEx plotModel, List<ScreenPoint> selectedPointsToRender)
     {
         var markerFill = context.Series.SelectedMarkerFill;
         if (markerFill == OxyColors.Undefined || markerFill == OxyColors.Automatic)
@@ -401,28 +401,28 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
             markerStroke = plotModel.DefaultSelectedMarkerStroke;
         }
 
-        context.Rc.DrawMarkers(screenPointList1, context.Series.SelectedMarkerType, context.Series.SelectedMarkerOutline, [context.Series.SelectedMarkerSize], markerFill, markerStroke, context.Series.SelectedMarkerStrokeThickness, context.LineSeries.EdgeRenderingMode, context.LineSeries.MarkerResolution, context.BinOffset);
+        context.Rc.DrawMarkers(selectedPointsToRender, context.Series.SelectedMarkerType, context.Series.SelectedMarkerOutline, [context.Series.SelectedMarkerSize], markerFill, markerStroke, context.Series.SelectedMarkerStrokeThickness, context.LineSeries.EdgeRenderingMode, context.LineSeries.MarkerResolution, context.BinOffset);
     }
 
-    private static void DrawAnchorMarker(DrawMarkersContext context, PlotModelEx plotModel, bool flag1, ScreenPoint screenPoint1)
+    private static void DrawAnchorMarker(DrawMarkersContext context, PlotModelEx plotModel, bool isAnchorSelected, ScreenPoint anchorScreenPoint)
     {
-        var markerFill1 = context.Series.SelectedMarkerFill;
-        if (flag1 && context.Series.SelectedMarkerType != MarkerType.None)
+        var anchorMarkerFill = context.Series.SelectedMarkerFill;
+        if (isAnchorSelected && context.Series.SelectedMarkerType != MarkerType.None)
         {
-            ApplyDefaultSelectedFill(ref markerFill1, plotModel);
+            ApplyDefaultSelectedFill(ref anchorMarkerFill, plotModel);
         }
         else
         {
             // When the anchor is not also selected, its fill follows the plain marker fill. With
             // no plain markers, it starts from Automatic and is then derived from the limits.
-            markerFill1 = context.LineSeries.MarkerType != MarkerType.None ? context.LineSeries.MarkerFill : OxyColors.Automatic;
+            anchorMarkerFill = context.LineSeries.MarkerType != MarkerType.None ? context.LineSeries.MarkerFill : OxyColors.Automatic;
             // A derived fill is only applied when the line's marker size is positive and not NaN.
-            // Otherwise markerFill1 stays Automatic and is passed on as is.
+            // Otherwise anchorMarkerFill stays Automatic and is passed on as is.
             if (context.LineSeries.MarkerSize > 0.0 && !double.IsNaN(context.LineSeries.MarkerSize))
             {
-                if (markerFill1 == OxyColors.Undefined || markerFill1 == OxyColors.Automatic)
+                if (anchorMarkerFill == OxyColors.Undefined || anchorMarkerFill == OxyColors.Automatic)
                 {
-                    DeriveAnchorFillFromLimits(context, ref markerFill1, screenPoint1);
+                    DeriveAnchorFillFromLimits(context, ref anchorMarkerFill, anchorScreenPoint);
                 }
             }
         }
@@ -433,18 +433,18 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
             anchorMarkerStroke = plotModel.DefaultAnchorMarkerStroke;
         }
 
-        context.Rc.DrawMarkers([screenPoint1], context.Series.AnchorMarkerType, context.Series.AnchorMarkerOutline, [context.Series.AnchorMarkerSize], markerFill1, anchorMarkerStroke, context.Series.AnchorMarkerStrokeThickness, context.LineSeries.EdgeRenderingMode, context.LineSeries.MarkerResolution, context.BinOffset);
+        context.Rc.DrawMarkers([anchorScreenPoint], context.Series.AnchorMarkerType, context.Series.AnchorMarkerOutline, [context.Series.AnchorMarkerSize], anchorMarkerFill, anchorMarkerStroke, context.Series.AnchorMarkerStrokeThickness, context.LineSeries.EdgeRenderingMode, context.LineSeries.MarkerResolution, context.BinOffset);
     }
 
-    private static (bool flag2, bool flag3, OxyColor markerFill, OxyColor markerStroke) GetMarkerColors(DrawMarkersContext context)
+    private static (bool deriveFill, bool deriveStroke, OxyColor markerFill, OxyColor markerStroke) GetMarkerColors(DrawMarkersContext context)
     {
         var markerFill = context.LineSeries.MarkerFill;
         var markerStroke = context.LineSeries.MarkerStroke;
         // NaN sizes or thicknesses are rejected explicitly, because NaN > 0 is already false; this
         // just keeps the intent clear.
-        var flag2 = context.LineSeries.MarkerSize > 0.0 && !double.IsNaN(context.LineSeries.MarkerSize) && (markerFill == OxyColors.Undefined || markerFill == OxyColors.Automatic);
-        var flag3 = context.LineSeries.MarkerStrokeThickness > 0.0 && !double.IsNaN(context.LineSeries.MarkerStrokeThickness) && (markerStroke == OxyColors.Undefined || markerStroke == OxyColors.Automatic);
-        return (flag2, flag3, markerFill, markerStroke);
+        var deriveFill = context.LineSeries.MarkerSize > 0.0 && !double.IsNaN(context.LineSeries.MarkerSize) && (markerFill == OxyColors.Undefined || markerFill == OxyColors.Automatic);
+        var deriveStroke = context.LineSeries.MarkerStrokeThickness > 0.0 && !double.IsNaN(context.LineSeries.MarkerStrokeThickness) && (markerStroke == OxyColors.Undefined || markerStroke == OxyColors.Automatic);
+        return (deriveFill, deriveStroke, markerFill, markerStroke);
     }
 
     private static DataPoint GetAnchorPoint(ISelectableDataPointSeries series, LineSeries lineSeries, int anchorPointIndex, ref IReadOnlyList<DataPoint>? computedDataPoints)
@@ -466,45 +466,45 @@ public class LineSeriesEx : LineSeries, ISelectableDataPointSeries
         return point;
     }
 
-    private static void DeriveAnchorFillFromLimits(DrawMarkersContext context, ref OxyColor markerFill1, ScreenPoint screenPoint1)
+    private static void DeriveAnchorFillFromLimits(DrawMarkersContext context, ref OxyColor anchorMarkerFill, ScreenPoint anchorScreenPoint)
     {
-        bool flag = false;
+        bool limitColorApplied = false;
         if (context.Series is TwoColorLineSeries twoColorLineSeries)
         {
             // The same limit rules as the marker passes are used, so the anchor fill matches the
             // colour its region would get as a plain marker.
-            if (screenPoint1.Y >= context.Series.Transform(new DataPoint(0.0, twoColorLineSeries.Limit)).Y)
+            if (anchorScreenPoint.Y >= context.Series.Transform(new DataPoint(0.0, twoColorLineSeries.Limit)).Y)
             {
-                markerFill1 = twoColorLineSeries.ActualColor2.SaturateBy(MarkerSaturation);
-                flag = true;
+                anchorMarkerFill = twoColorLineSeries.ActualColor2.SaturateBy(MarkerSaturation);
+                limitColorApplied = true;
             }
         }
         else if (context.Series is ThreeColorLineSeries threeColorLineSeries)
         {
-            if (screenPoint1.Y <= context.Series.Transform(new DataPoint(0.0, threeColorLineSeries.LimitHi)).Y)
+            if (anchorScreenPoint.Y <= context.Series.Transform(new DataPoint(0.0, threeColorLineSeries.LimitHi)).Y)
             {
-                markerFill1 = threeColorLineSeries.ActualColorHi.SaturateBy(MarkerSaturation);
-                flag = true;
+                anchorMarkerFill = threeColorLineSeries.ActualColorHi.SaturateBy(MarkerSaturation);
+                limitColorApplied = true;
             }
-            else if (screenPoint1.Y >= context.Series.Transform(new DataPoint(0.0, threeColorLineSeries.LimitLo)).Y)
+            else if (anchorScreenPoint.Y >= context.Series.Transform(new DataPoint(0.0, threeColorLineSeries.LimitLo)).Y)
             {
-                markerFill1 = threeColorLineSeries.ActualColorLo.SaturateBy(MarkerSaturation);
-                flag = true;
+                anchorMarkerFill = threeColorLineSeries.ActualColorLo.SaturateBy(MarkerSaturation);
+                limitColorApplied = true;
             }
         }
 
         // Points inside the limits, and series with no limits, fall back to the series colour.
-        if (!flag)
+        if (!limitColorApplied)
         {
-            markerFill1 = context.LineSeries.ActualColor.SaturateBy(MarkerSaturation);
+            anchorMarkerFill = context.LineSeries.ActualColor.SaturateBy(MarkerSaturation);
         }
     }
 
-    private static void ApplyDefaultSelectedFill(ref OxyColor markerFill1, PlotModelEx plotModel)
+    private static void ApplyDefaultSelectedFill(ref OxyColor anchorMarkerFill, PlotModelEx plotModel)
     {
-        if (markerFill1 == OxyColors.Undefined || markerFill1 == OxyColors.Automatic)
+        if (anchorMarkerFill == OxyColors.Undefined || anchorMarkerFill == OxyColors.Automatic)
         {
-            markerFill1 = plotModel.DefaultSelectedMarkerFill;
+            anchorMarkerFill = plotModel.DefaultSelectedMarkerFill;
         }
     }
 
