@@ -263,7 +263,7 @@ public class PlotModelEx : PlotModel
 
         if (pointIndices != null)
         {
-            Select1(new SelectContext(pointIndices, anchor, append, toggle, select, newAnchorPointSeries, raiseEvents), dictionary, dictionary2, ref flag2);
+            SelectRequestedPoints(new SelectContext(pointIndices, anchor, append, toggle, select, newAnchorPointSeries, raiseEvents), dictionary, dictionary2, ref flag2);
         }
 
         if (flag)
@@ -271,12 +271,12 @@ public class PlotModelEx : PlotModel
             // In replace mode, the net change is recomputed from the added and removed maps.
             // Example: with S:[1,2] selected, selecting S:[1,2] again gives removed S:[1,2] and
             // added S:[1,2]. Those are equal, so no change is reported and no event fires.
-            Select6(ref flag2, dictionary, dictionary2);
+            RecomputeChangeAfterReplace(ref flag2, dictionary, dictionary2);
         }
 
         // The return value reports any selection or anchor change even when raiseEvents is false.
         // Callers rely on it to decide on a redraw.
-        bool result = Select7(raiseEvents, flag2, previousAnchorPointSeries, previousAnchorPointIndex, dictionary, dictionary2);
+        bool result = ReportChanges(raiseEvents, flag2, previousAnchorPointSeries, previousAnchorPointIndex, dictionary, dictionary2);
 
         if (result)
         {
@@ -333,7 +333,7 @@ public class PlotModelEx : PlotModel
                     : ((LineSeries, DataPoint)?)null).FirstOrDefault();
     }
 
-    private void Select1(SelectContext context, Dictionary<ISelectableDataPointSeries, List<int>> source1, Dictionary<ISelectableDataPointSeries, List<int>> source2, ref bool flag2)
+    private void SelectRequestedPoints(SelectContext context, Dictionary<ISelectableDataPointSeries, List<int>> source1, Dictionary<ISelectableDataPointSeries, List<int>> source2, ref bool flag2)
     {
         // Empty or null index lists are skipped, as are series not in this model's Series
         // collection.
@@ -344,16 +344,16 @@ public class PlotModelEx : PlotModel
             List<int> first = new List<int>();
             HashSet<int> intSet = new HashSet<int>();
 
-            Select2(item, first, intSet);
+            CollectValidIndices(item, first, intSet);
 
             if (first.Count == 0)
             {
                 continue;
             }
 
-            Select3(context, item, first, source1, source2, ref flag2);
+            AddOrToggleIndices(context, item, first, source1, source2, ref flag2);
 
-            Select4(context, item, first);
+            UpdateAnchor(context, item, first);
         }
     }
 
@@ -362,7 +362,7 @@ public class PlotModelEx : PlotModel
     /// duplicate wins and the request order is otherwise kept. Indices outside
     /// 0..ComputedPointsCount-1 are dropped. Example: [3,1,3,2] with 4 points gives [1,3,2].
     /// </summary>
-    private void Select2(KeyValuePair<ISelectableDataPointSeries, IList<int>> selection, List<int> first1, HashSet<int> intSet)
+    private void CollectValidIndices(KeyValuePair<ISelectableDataPointSeries, IList<int>> selection, List<int> first1, HashSet<int> intSet)
     {
         int pointsCount = selection.Key.ComputedPointsCount;
         for (int num = selection.Value.Count - 1; num >= 0; num--)
@@ -376,7 +376,7 @@ public class PlotModelEx : PlotModel
         }
     }
 
-    private void Select3(SelectContext context, KeyValuePair<ISelectableDataPointSeries, IList<int>> selection, List<int> first1, Dictionary<ISelectableDataPointSeries, List<int>> source1, Dictionary<ISelectableDataPointSeries, List<int>> source2, ref bool flag2)
+    private void AddOrToggleIndices(SelectContext context, KeyValuePair<ISelectableDataPointSeries, IList<int>> selection, List<int> first1, Dictionary<ISelectableDataPointSeries, List<int>> source1, Dictionary<ISelectableDataPointSeries, List<int>> source2, ref bool flag2)
     {
         if (!context.DoSelect)
         {
@@ -410,10 +410,10 @@ public class PlotModelEx : PlotModel
             flag2 = true;
         }
 
-        Select5(selection, first1, value, inBoth, source1, ref flag2, ref flag3);
+        AddNewIndices(selection, first1, value, inBoth, source1, ref flag2, ref flag3);
     }
 
-    private void Select4(SelectContext context, KeyValuePair<ISelectableDataPointSeries, IList<int>> selection, List<int> first1)
+    private void UpdateAnchor(SelectContext context, KeyValuePair<ISelectableDataPointSeries, IList<int>> selection, List<int> first1)
     {
         // When a new anchor series is given, only that series may take the anchor. Otherwise each
         // processed series overwrites it, and the last one in the loop wins.
@@ -426,7 +426,7 @@ public class PlotModelEx : PlotModel
         {
             default:
                 return;
-            // "First" and "Last" refer to the order after deduplication in Select2, not to the
+            // "First" and "Last" refer to the order after deduplication in CollectValidIndices, not to the
             // index values.
             case AnchorType.First:
             case AnchorType.FirstOrNone:
@@ -442,7 +442,7 @@ public class PlotModelEx : PlotModel
         AnchorPointIndex = first1[first1.Count - 1];
     }
 
-    private void Select5(KeyValuePair<ISelectableDataPointSeries, IList<int>> selection, List<int> first1, List<int> first2, List<int> inBoth, Dictionary<ISelectableDataPointSeries, List<int>> source1, ref bool flag2, ref bool flag3)
+    private void AddNewIndices(KeyValuePair<ISelectableDataPointSeries, IList<int>> selection, List<int> first1, List<int> first2, List<int> inBoth, Dictionary<ISelectableDataPointSeries, List<int>> source1, ref bool flag2, ref bool flag3)
     {
         List<int> list = first1.Except(inBoth).ToList();
         if (list.Count != 0)
@@ -470,7 +470,7 @@ public class PlotModelEx : PlotModel
         }
     }
 
-    private void Select6(ref bool flag2, Dictionary<ISelectableDataPointSeries, List<int>> source1, Dictionary<ISelectableDataPointSeries, List<int>> source2)
+    private void RecomputeChangeAfterReplace(ref bool flag2, Dictionary<ISelectableDataPointSeries, List<int>> source1, Dictionary<ISelectableDataPointSeries, List<int>> source2)
     {
         // Nothing was added or toggled, but the old selection was dropped, so the selection did
         // change.
@@ -498,7 +498,7 @@ public class PlotModelEx : PlotModel
         }
     }
 
-    private bool Select7(bool raiseEvents, bool flag2, ISelectableDataPointSeries anchorPointSeries, int anchorPointIndex, Dictionary<ISelectableDataPointSeries, List<int>> source1, Dictionary<ISelectableDataPointSeries, List<int>> source2)
+    private bool ReportChanges(bool raiseEvents, bool flag2, ISelectableDataPointSeries anchorPointSeries, int anchorPointIndex, Dictionary<ISelectableDataPointSeries, List<int>> source1, Dictionary<ISelectableDataPointSeries, List<int>> source2)
     {
         bool flag = false;
         if (flag2)
