@@ -241,16 +241,16 @@ public class PlotModelEx : PlotModel
 
     public bool Select(IDictionary<ISelectableDataPointSeries, IList<int>> pointIndices, AnchorType anchor, bool append = false, bool toggle = false, bool select = true, ISelectableDataPointSeries? newAnchorPointSeries = null, bool raiseEvents = true)
     {
-        bool flag = false;
-        bool flag2 = false;
+        bool isReplacingSelection = false;
+        bool selectionChanged = false;
         ISelectableDataPointSeries previousAnchorPointSeries = AnchorPointSeries;
         int previousAnchorPointIndex = AnchorPointIndex;
-        Dictionary<ISelectableDataPointSeries, List<int>> dictionary = new Dictionary<ISelectableDataPointSeries, List<int>>();
-        Dictionary<ISelectableDataPointSeries, List<int>> dictionary2 = new Dictionary<ISelectableDataPointSeries, List<int>>();
+        Dictionary<ISelectableDataPointSeries, List<int>> addedIndices = new Dictionary<ISelectableDataPointSeries, List<int>>();
+        Dictionary<ISelectableDataPointSeries, List<int>> removedIndices = new Dictionary<ISelectableDataPointSeries, List<int>>();
         if (!append && _selectedPointIndices.Count != 0)
         {
-            (dictionary2, _selectedPointIndices) = (_selectedPointIndices, dictionary2);
-            flag = true;
+            (removedIndices, _selectedPointIndices) = (_selectedPointIndices, removedIndices);
+            isReplacingSelection = true;
         }
 
         // The OrNone variants clear the anchor up front, so it stays unset if no requested series
@@ -263,20 +263,20 @@ public class PlotModelEx : PlotModel
 
         if (pointIndices != null)
         {
-            SelectRequestedPoints(new SelectContext(pointIndices, anchor, append, toggle, select, newAnchorPointSeries, raiseEvents), dictionary, dictionary2, ref flag2);
+            SelectRequestedPoints(new SelectContext(pointIndices, anchor, append, toggle, select, newAnchorPointSeries, raiseEvents), addedIndices, removedIndices, ref selectionChanged);
         }
 
-        if (flag)
+        if (isReplacingSelection)
         {
             // In replace mode, the net change is recomputed from the added and removed maps.
             // Example: with S:[1,2] selected, selecting S:[1,2] again gives removed S:[1,2] and
             // added S:[1,2]. Those are equal, so no change is reported and no event fires.
-            RecomputeChangeAfterReplace(ref flag2, dictionary, dictionary2);
+            RecomputeChangeAfterReplace(ref selectionChanged, addedIndices, removedIndices);
         }
 
         // The return value reports any selection or anchor change even when raiseEvents is false.
         // Callers rely on it to decide on a redraw.
-        bool result = ReportChanges(raiseEvents, flag2, previousAnchorPointSeries, previousAnchorPointIndex, dictionary, dictionary2);
+        bool result = ReportChanges(raiseEvents, selectionChanged, previousAnchorPointSeries, previousAnchorPointIndex, addedIndices, removedIndices);
 
         if (result)
         {
@@ -333,7 +333,7 @@ public class PlotModelEx : PlotModel
                     : ((LineSeries, DataPoint)?)null).FirstOrDefault();
     }
 
-    private void SelectRequestedPoints(SelectContext context, Dictionary<ISelectableDataPointSeries, List<int>> source1, Dictionary<ISelectableDataPointSeries, List<int>> source2, ref bool flag2)
+    private void SelectRequestedPoints(SelectContext context, Dictionary<ISelectableDataPointSeries, List<int>> addedIndices, Dictionary<ISelectableDataPointSeries, List<int>> removedIndices, ref bool selectionChanged)
     {
         // Empty or null index lists are skipped, as are series not in this model's Series
         // collection.
@@ -341,19 +341,19 @@ public class PlotModelEx : PlotModel
                                                                                                                                                                   where x == s.Key
                                                                                                                                                                   select x).Any()).ToList())
         {
-            List<int> first = new List<int>();
-            HashSet<int> intSet = new HashSet<int>();
+            List<int> validIndices = new List<int>();
+            HashSet<int> seenIndices = new HashSet<int>();
 
-            CollectValidIndices(item, first, intSet);
+            CollectValidIndices(item, validIndices, seenIndices);
 
-            if (first.Count == 0)
+            if (validIndices.Count == 0)
             {
                 continue;
             }
 
-            AddOrToggleIndices(context, item, first, source1, source2, ref flag2);
+            AddOrToggleIndices(context, item, validIndices, addedIndices, removedIndices, ref selectionChanged);
 
-            UpdateAnchor(context, item, first);
+            UpdateAnchor(context, item, validIndices);
         }
     }
 
@@ -362,58 +362,58 @@ public class PlotModelEx : PlotModel
     /// duplicate wins and the request order is otherwise kept. Indices outside
     /// 0..ComputedPointsCount-1 are dropped. Example: [3,1,3,2] with 4 points gives [1,3,2].
     /// </summary>
-    private void CollectValidIndices(KeyValuePair<ISelectableDataPointSeries, IList<int>> selection, List<int> first1, HashSet<int> intSet)
+    private void CollectValidIndices(KeyValuePair<ISelectableDataPointSeries, IList<int>> selection, List<int> validIndices, HashSet<int> seenIndices)
     {
         int pointsCount = selection.Key.ComputedPointsCount;
-        for (int num = selection.Value.Count - 1; num >= 0; num--)
+        for (int i = selection.Value.Count - 1; i >= 0; i--)
         {
-            int num2 = selection.Value[num];
-            if (num2 >= 0 && num2 < pointsCount && !intSet.Contains(num2))
+            int pointIndex = selection.Value[i];
+            if (pointIndex >= 0 && pointIndex < pointsCount && !seenIndices.Contains(pointIndex))
             {
-                first1.Insert(0, num2);
-                intSet.Add(num2);
+                validIndices.Insert(0, pointIndex);
+                seenIndices.Add(pointIndex);
             }
         }
     }
 
-    private void AddOrToggleIndices(SelectContext context, KeyValuePair<ISelectableDataPointSeries, IList<int>> selection, List<int> first1, Dictionary<ISelectableDataPointSeries, List<int>> source1, Dictionary<ISelectableDataPointSeries, List<int>> source2, ref bool flag2)
+    private void AddOrToggleIndices(SelectContext context, KeyValuePair<ISelectableDataPointSeries, IList<int>> selection, List<int> validIndices, Dictionary<ISelectableDataPointSeries, List<int>> addedIndices, Dictionary<ISelectableDataPointSeries, List<int>> removedIndices, ref bool selectionChanged)
     {
         if (!context.DoSelect)
         {
             return;
         }
 
-        bool flag3;
-        if (_selectedPointIndices.TryGetValue(selection.Key, out var value))
+        bool hasEntry;
+        if (_selectedPointIndices.TryGetValue(selection.Key, out var selectedIndices))
         {
-            flag3 = true;
+            hasEntry = true;
         }
         else
         {
-            value = new List<int>();
-            flag3 = false;
+            selectedIndices = new List<int>();
+            hasEntry = false;
         }
 
         // These are indices that are both requested and already selected. Without toggle they stay
         // selected and are left out of the added list, so reselecting a point is not a change.
         // With toggle they are deselected and recorded as removed.
-        List<int> inBoth = value.Intersect(first1).ToList();
-        if (context.DoToggle && value.RemoveAll((int x) => inBoth.Contains(x)) != 0)
+        List<int> inBoth = selectedIndices.Intersect(validIndices).ToList();
+        if (context.DoToggle && selectedIndices.RemoveAll((int x) => inBoth.Contains(x)) != 0)
         {
-            if (!source2.TryGetValue(selection.Key, out List<int> value2))
+            if (!removedIndices.TryGetValue(selection.Key, out List<int> removedForSeries))
             {
-                value2 = new List<int>();
-                source2.Add(selection.Key, value2);
+                removedForSeries = new List<int>();
+                removedIndices.Add(selection.Key, removedForSeries);
             }
 
-            value2.AddRange(inBoth);
-            flag2 = true;
+            removedForSeries.AddRange(inBoth);
+            selectionChanged = true;
         }
 
-        AddNewIndices(selection, first1, value, inBoth, source1, ref flag2, ref flag3);
+        AddNewIndices(selection, validIndices, selectedIndices, inBoth, addedIndices, ref selectionChanged, ref hasEntry);
     }
 
-    private void UpdateAnchor(SelectContext context, KeyValuePair<ISelectableDataPointSeries, IList<int>> selection, List<int> first1)
+    private void UpdateAnchor(SelectContext context, KeyValuePair<ISelectableDataPointSeries, IList<int>> selection, List<int> validIndices)
     {
         // When a new anchor series is given, only that series may take the anchor. Otherwise each
         // processed series overwrites it, and the last one in the loop wins.
@@ -431,7 +431,7 @@ public class PlotModelEx : PlotModel
             case AnchorType.First:
             case AnchorType.FirstOrNone:
                 AnchorPointSeries = selection.Key;
-                AnchorPointIndex = first1[0];
+                AnchorPointIndex = validIndices[0];
                 return;
             case AnchorType.Last:
             case AnchorType.LastOrNone:
@@ -439,58 +439,58 @@ public class PlotModelEx : PlotModel
         }
 
         AnchorPointSeries = selection.Key;
-        AnchorPointIndex = first1[first1.Count - 1];
+        AnchorPointIndex = validIndices[validIndices.Count - 1];
     }
 
-    private void AddNewIndices(KeyValuePair<ISelectableDataPointSeries, IList<int>> selection, List<int> first1, List<int> first2, List<int> inBoth, Dictionary<ISelectableDataPointSeries, List<int>> source1, ref bool flag2, ref bool flag3)
+    private void AddNewIndices(KeyValuePair<ISelectableDataPointSeries, IList<int>> selection, List<int> validIndices, List<int> selectedIndices, List<int> inBoth, Dictionary<ISelectableDataPointSeries, List<int>> addedIndices, ref bool selectionChanged, ref bool hasEntry)
     {
-        List<int> list = first1.Except(inBoth).ToList();
-        if (list.Count != 0)
+        List<int> newIndices = validIndices.Except(inBoth).ToList();
+        if (newIndices.Count != 0)
         {
-            first2.AddRange(list);
+            selectedIndices.AddRange(newIndices);
             // A series with no existing entry gets this list stored as its live entry. The same
             // list object then keeps receiving later additions.
-            if (!flag3)
+            if (!hasEntry)
             {
-                _selectedPointIndices.Add(selection.Key, first2);
+                _selectedPointIndices.Add(selection.Key, selectedIndices);
             }
 
-            if (!source1.TryGetValue(selection.Key, out List<int> value))
+            if (!addedIndices.TryGetValue(selection.Key, out List<int> addedForSeries))
             {
-                value = new List<int>();
-                source1.Add(selection.Key, value);
+                addedForSeries = new List<int>();
+                addedIndices.Add(selection.Key, addedForSeries);
             }
 
-            value.AddRange(list);
-            flag2 = true;
+            addedForSeries.AddRange(newIndices);
+            selectionChanged = true;
         }
-        else if (first2.Count == 0 && flag3)
+        else if (selectedIndices.Count == 0 && hasEntry)
         {
             _selectedPointIndices.Remove(selection.Key);
         }
     }
 
-    private void RecomputeChangeAfterReplace(ref bool flag2, Dictionary<ISelectableDataPointSeries, List<int>> source1, Dictionary<ISelectableDataPointSeries, List<int>> source2)
+    private void RecomputeChangeAfterReplace(ref bool selectionChanged, Dictionary<ISelectableDataPointSeries, List<int>> addedIndices, Dictionary<ISelectableDataPointSeries, List<int>> removedIndices)
     {
         // Nothing was added or toggled, but the old selection was dropped, so the selection did
         // change.
-        if (!flag2)
+        if (!selectionChanged)
         {
-            flag2 = true;
+            selectionChanged = true;
             return;
         }
 
         // Only when both maps name the same series with the same index sequences is the change
         // cancelled out. Any difference in order also counts as a change.
-        if (source1.Count == source2.Count)
+        if (addedIndices.Count == removedIndices.Count)
         {
-            flag2 = false;
+            selectionChanged = false;
             {
-                foreach (KeyValuePair<ISelectableDataPointSeries, List<int>> item in source1)
+                foreach (KeyValuePair<ISelectableDataPointSeries, List<int>> item in addedIndices)
                 {
-                    if (!source2.TryGetValue(item.Key, out List<int> value) || !item.Value.SequenceEqual(value))
+                    if (!removedIndices.TryGetValue(item.Key, out List<int> value) || !item.Value.SequenceEqual(value))
                     {
-                        flag2 = true;
+                        selectionChanged = true;
                         break;
                     }
                 }
@@ -498,15 +498,15 @@ public class PlotModelEx : PlotModel
         }
     }
 
-    private bool ReportChanges(bool raiseEvents, bool flag2, ISelectableDataPointSeries anchorPointSeries, int anchorPointIndex, Dictionary<ISelectableDataPointSeries, List<int>> source1, Dictionary<ISelectableDataPointSeries, List<int>> source2)
+    private bool ReportChanges(bool raiseEvents, bool selectionChanged, ISelectableDataPointSeries anchorPointSeries, int anchorPointIndex, Dictionary<ISelectableDataPointSeries, List<int>> addedIndices, Dictionary<ISelectableDataPointSeries, List<int>> removedIndices)
     {
-        bool flag = false;
-        if (flag2)
+        bool changed = false;
+        if (selectionChanged)
         {
-            flag = true;
+            changed = true;
             if (raiseEvents && SelectedPointsChanged != null)
             {
-                SelectedPointsChanged(this, new SelectedPointsChangedEventArgs(source1.ToDictionary((KeyValuePair<ISelectableDataPointSeries, List<int>> x) => x.Key, (KeyValuePair<ISelectableDataPointSeries, List<int>> x) => (IList<int>)x.Value), source2.ToDictionary((KeyValuePair<ISelectableDataPointSeries, List<int>> x) => x.Key, (KeyValuePair<ISelectableDataPointSeries, List<int>> x) => (IList<int>)x.Value)));
+                SelectedPointsChanged(this, new SelectedPointsChangedEventArgs(addedIndices.ToDictionary((KeyValuePair<ISelectableDataPointSeries, List<int>> x) => x.Key, (KeyValuePair<ISelectableDataPointSeries, List<int>> x) => (IList<int>)x.Value), removedIndices.ToDictionary((KeyValuePair<ISelectableDataPointSeries, List<int>> x) => x.Key, (KeyValuePair<ISelectableDataPointSeries, List<int>> x) => (IList<int>)x.Value)));
             }
         }
 
@@ -514,7 +514,7 @@ public class PlotModelEx : PlotModel
         // including the reset above.
         if (AnchorPointSeries != anchorPointSeries || AnchorPointIndex != anchorPointIndex)
         {
-            flag = true;
+            changed = true;
             // AnchorPointChanged fires only when both the old and the new anchor series are set.
             // Moving to or from no anchor changes the result but raises no event.
             if (raiseEvents && AnchorPointChanged != null && AnchorPointSeries != null && anchorPointSeries != null)
@@ -523,7 +523,7 @@ public class PlotModelEx : PlotModel
             }
         }
 
-        return flag;
+        return changed;
     }
 
     private void DefinedAxesChanged(object? sender, ElementCollectionChangedEventArgs<Axis> e)
@@ -576,40 +576,40 @@ public class PlotModelEx : PlotModel
     /// </summary>
     private void ApplyDefaultStyle()
     {
-        object obj = Application.Current.TryFindResource("PaneContentNormalBackgroundBrush");
-        object obj2 = Application.Current.TryFindResource("ThemeFgColor");
-        object obj3 = Application.Current.TryFindResource("ThemeFgP1Color");
-        object obj4 = Application.Current.TryFindResource("AnchorPointColor");
-        OxyColor oxyColor = GetOxyColor(obj, OxyColor.FromRgb(30, 30, 30));
-        OxyColor oxyColor2 = GetOxyColor(obj2, OxyColor.FromRgb(128, 128, 128));
-        OxyColor oxyColor3 = GetOxyColor(obj3, OxyColor.FromRgb(128, 128, 128));
-        DefaultAnchorMarkerStroke = GetOxyColor(obj4, OxyColor.FromRgb(201, 201, 201));
-        DefaultSelectedMarkerStroke = oxyColor3;
-        DefaultSelectedMarkerFill = oxyColor3;
-        base.Background = oxyColor;
-        base.PlotAreaBackground = oxyColor;
+        object backgroundResource = Application.Current.TryFindResource("PaneContentNormalBackgroundBrush");
+        object foregroundResource = Application.Current.TryFindResource("ThemeFgColor");
+        object foregroundP1Resource = Application.Current.TryFindResource("ThemeFgP1Color");
+        object anchorPointResource = Application.Current.TryFindResource("AnchorPointColor");
+        OxyColor backgroundColor = GetOxyColor(backgroundResource, OxyColor.FromRgb(30, 30, 30));
+        OxyColor foregroundColor = GetOxyColor(foregroundResource, OxyColor.FromRgb(128, 128, 128));
+        OxyColor foregroundP1Color = GetOxyColor(foregroundP1Resource, OxyColor.FromRgb(128, 128, 128));
+        DefaultAnchorMarkerStroke = GetOxyColor(anchorPointResource, OxyColor.FromRgb(201, 201, 201));
+        DefaultSelectedMarkerStroke = foregroundP1Color;
+        DefaultSelectedMarkerFill = foregroundP1Color;
+        base.Background = backgroundColor;
+        base.PlotAreaBackground = backgroundColor;
         base.PlotAreaBorderThickness = new OxyThickness(0.0);
-        base.SubtitleColor = oxyColor3;
-        base.TitleColor = oxyColor3;
-        base.TextColor = oxyColor2;
+        base.SubtitleColor = foregroundP1Color;
+        base.TitleColor = foregroundP1Color;
+        base.TextColor = foregroundColor;
         ApplyDefaultAxisStyle();
     }
 
     private void ApplyDefaultAxisStyle()
     {
-        object obj = Application.Current.TryFindResource("ThemeFgP2Color");
-        object obj2 = Application.Current.TryFindResource("GridlineColor");
-        OxyColor oxyColor = GetOxyColor(obj, OxyColor.FromRgb(128, 128, 128));
-        OxyColor oxyColor2 = GetOxyColor(obj2, OxyColor.FromRgb(128, 128, 128));
+        object foregroundP2Resource = Application.Current.TryFindResource("ThemeFgP2Color");
+        object gridlineResource = Application.Current.TryFindResource("GridlineColor");
+        OxyColor foregroundP2Color = GetOxyColor(foregroundP2Resource, OxyColor.FromRgb(128, 128, 128));
+        OxyColor gridlineColor = GetOxyColor(gridlineResource, OxyColor.FromRgb(128, 128, 128));
         // This restyles every axis, not only the added ones, each time the axes collection
         // changes.
         foreach (Axis item in _axes)
         {
             item.MinorGridlineStyle = LineStyle.None;
-            item.MajorGridlineColor = oxyColor2;
+            item.MajorGridlineColor = gridlineColor;
             item.AxislineStyle = LineStyle.None;
-            item.MinorTicklineColor = oxyColor;
-            item.TicklineColor = oxyColor;
+            item.MinorTicklineColor = foregroundP2Color;
+            item.TicklineColor = foregroundP2Color;
         }
 
         InvalidatePlot(updateData: false);
