@@ -223,10 +223,10 @@ namespace Landalia.Trace.Ui.ViewModel
             // other.
             if (!HasUpperLimit || !HasLowerLimit)
                 return true;
-            var flag = lowerLimitValue < upperLimitValue;
-            if (!flag)
+            var limitsInOrder = lowerLimitValue < upperLimitValue;
+            if (!limitsInOrder)
                 AddError(nameof(UpperLimitValue), Resources.validation_upperLimitError);
-            return flag;
+            return limitsInOrder;
         }
 
         public bool ValidateLowerLimitValue()
@@ -234,10 +234,10 @@ namespace Landalia.Trace.Ui.ViewModel
             ClearErrors(nameof(LowerLimitValue));
             if (!HasUpperLimit || !HasLowerLimit)
                 return true;
-            var flag = lowerLimitValue < upperLimitValue;
-            if (!flag)
+            var limitsInOrder = lowerLimitValue < upperLimitValue;
+            if (!limitsInOrder)
                 AddError(nameof(LowerLimitValue), Resources.validation_lowerLimitError);
-            return flag;
+            return limitsInOrder;
         }
 
         public IEnumerable GetErrors(string propertyName)
@@ -367,7 +367,7 @@ namespace Landalia.Trace.Ui.ViewModel
         /// </summary>
         private int GetChannelColor(ChannelConfiguration configuration)
         {
-            var flag = ColorPaletteManager.IsDarkThemeActive();
+            var isDarkTheme = ColorPaletteManager.IsDarkThemeActive();
             var channelViewModel = Channels.LastOrDefault(vm => vm.ChannelName == configuration.ChannelName);
             if (channelViewModel != null)
             {
@@ -377,109 +377,109 @@ namespace Landalia.Trace.Ui.ViewModel
             }
 
             string channelGroupName;
-            int num;
+            int colorIndex;
             switch (configuration.ChannelName)
             {
                 case "X":
-                    num = flag ? 5 : 3;
+                    colorIndex = isDarkTheme ? 5 : 3;
                     break;
                 case "Y":
-                    num = flag ? 21 : 20;
+                    colorIndex = isDarkTheme ? 21 : 20;
                     break;
                 case "Z":
-                    num = 17;
+                    colorIndex = 17;
                     break;
                 case "A1":
-                    num = flag ? 12 : 9;
+                    colorIndex = isDarkTheme ? 12 : 9;
                     break;
                 case "A2":
-                    num = 1;
+                    colorIndex = 1;
                     break;
                 case "A3":
-                    num = 24;
+                    colorIndex = 24;
                     break;
                 case "A4":
-                    num = flag ? 21 : 15;
+                    colorIndex = isDarkTheme ? 21 : 15;
                     break;
                 case "A5":
-                    num = flag ? 16 : 21;
+                    colorIndex = isDarkTheme ? 16 : 21;
                     break;
                 case "A6":
-                    num = 4;
+                    colorIndex = 4;
                     break;
                 case "A7":
-                    num = flag ? 22 : 26;
+                    colorIndex = isDarkTheme ? 22 : 26;
                     break;
                 case "E1":
-                    num = flag ? 24 : 22;
+                    colorIndex = isDarkTheme ? 24 : 22;
                     break;
                 case "E2":
-                    num = flag ? 15 : 13;
+                    colorIndex = isDarkTheme ? 15 : 13;
                     break;
                 case "E3":
-                    num = flag ? 18 : 16;
+                    colorIndex = isDarkTheme ? 18 : 16;
                     break;
                 case "E4":
-                    num = flag ? 9 : 5;
+                    colorIndex = isDarkTheme ? 9 : 5;
                     break;
                 case "E5":
-                    num = flag ? 11 : 9;
+                    colorIndex = isDarkTheme ? 11 : 9;
                     break;
                 case "E6":
-                    num = flag ? 20 : 19;
+                    colorIndex = isDarkTheme ? 20 : 19;
                     break;
                 case "E7":
-                    num = flag ? 3 : 2;
+                    colorIndex = isDarkTheme ? 3 : 2;
                     break;
                 case "J1":
-                    num = flag ? 24 : 22;
+                    colorIndex = isDarkTheme ? 24 : 22;
                     break;
                 case "J2":
-                    num = flag ? 15 : 13;
+                    colorIndex = isDarkTheme ? 15 : 13;
                     break;
                 case "J3":
-                    num = flag ? 18 : 16;
+                    colorIndex = isDarkTheme ? 18 : 16;
                     break;
                 case "J4":
-                    num = flag ? 9 : 5;
+                    colorIndex = isDarkTheme ? 9 : 5;
                     break;
                 case "J5":
-                    num = flag ? 11 : 9;
+                    colorIndex = isDarkTheme ? 11 : 9;
                     break;
                 case "J6":
-                    num = flag ? 20 : 19;
+                    colorIndex = isDarkTheme ? 20 : 19;
                     break;
                 case "J7":
-                    num = flag ? 3 : 2;
+                    colorIndex = isDarkTheme ? 3 : 2;
                     break;
                 default:
                     channelGroupName = configuration.ChannelGroupName;
                     switch (channelGroupName)
                     {
                         case "channel_group_tcp_velocity":
-                            num = 23;
+                            colorIndex = 23;
                             break;
                         case "channel_group_tcp_acceleration":
-                            num = flag ? 8 : 6;
+                            colorIndex = isDarkTheme ? 8 : 6;
                             break;
                         case "channel_group_bbra":
-                            num = flag ? 17 : 14;
+                            colorIndex = isDarkTheme ? 17 : 14;
                             break;
                         case "channel_group_power_consumption":
-                            num = 7;
+                            colorIndex = 7;
                             break;
                         case "channel_group_energy_consumption":
-                            num = flag ? 19 : 24;
+                            colorIndex = isDarkTheme ? 19 : 24;
                             break;
                         default:
-                            num = ColorPaletteManager.DefaultColorIndex;
+                            colorIndex = ColorPaletteManager.DefaultColorIndex;
                             break;
                     }
 
                     break;
             }
 
-            return num;
+            return colorIndex;
         }
 
         private void SetDescription()
