@@ -142,7 +142,7 @@ public class PlotModelEx : PlotModel
             foreach (KeyValuePair<ISelectableDataPointSeries, List<int>> item in _selectedPointIndices)
             {
                 ISelectableDataPointSeries iSelectableDataPointSeries = item.Key;
-                List<int> source2 = item.Value;
+                List<int> pointIndices = item.Value;
                 // Stored indices can outlive the points they refer to when a series shrinks. Stale
                 // indices are filtered against the current count, and series left with none are
                 // omitted.
@@ -150,16 +150,16 @@ public class PlotModelEx : PlotModel
                 List<DataPoint> list;
                 // A DataPointSeries without ItemsSource is read from Points. Every other series is
                 // read from ComputedPoints, matching AnchorPoint.
-                if (iSelectableDataPointSeries is DataPointSeries { ItemsSource: null } dataPointSeries2)
+                if (iSelectableDataPointSeries is DataPointSeries { ItemsSource: null } dataPointSeries)
                 {
-                    list = (from x in source2
+                    list = (from x in pointIndices
                             where x < pointsCount
-                            select dataPointSeries2.Points[x]).ToList();
+                            select dataPointSeries.Points[x]).ToList();
                 }
                 else
                 {
                     IReadOnlyList<DataPoint> computedPoints = iSelectableDataPointSeries.ComputedPoints;
-                    list = (from x in source2
+                    list = (from x in pointIndices
                             where x < pointsCount
                             select computedPoints[x]).ToList();
                 }
