@@ -213,7 +213,7 @@ namespace BelneVel.Dtms.Common
             default:
                 throw new InvalidOperationException();
             }
-            int num = 0;
+            int depth = 0;
             while (true)
             {
                 switch (reader.NodeType)
@@ -221,16 +221,16 @@ namespace BelneVel.Dtms.Common
                 case XmlNodeType.Element:
                     if (!reader.IsEmptyElement)
                     {
-                        num++;
+                        depth++;
                     }
-                    else if (num == 0)
+                    else if (depth == 0)
                     {
                         return;
                     }
                     break;
                 case XmlNodeType.EndElement:
-                    num--;
-                    if (num == 0)
+                    depth--;
+                    if (depth == 0)
                     {
                         return;
                     }
@@ -289,20 +289,20 @@ namespace BelneVel.Dtms.Common
             }
             value = value.Trim();
             value = RemoveWhiteSpaces(value);
-            int num = value.Length;
-            if ((num & 1) != 0)
+            int digitCount = value.Length;
+            if ((digitCount & 1) != 0)
             {
-                num++;
+                digitCount++;
                 value = string.Format("0{0}", value);
             }
-            byte[] array = new byte[num >> 1];
+            byte[] bytes = new byte[digitCount >> 1];
             byte b = 0;
-            int num2 = 0;
-            int num3 = 0;
-            string text = value;
-            for (int i = 0; i < text.Length; i++)
+            int digitIndex = 0;
+            int byteIndex = 0;
+            string hex = value;
+            for (int i = 0; i < hex.Length; i++)
             {
-                char c = text[i];
+                char c = hex[i];
                 if (c >= '0' && c <= '9')
                 {
                     b += checked((byte)(c - '0'));
@@ -319,18 +319,18 @@ namespace BelneVel.Dtms.Common
                 {
                     throw new FormatException();
                 }
-                if ((num2 & 1) == 1)
+                if ((digitIndex & 1) == 1)
                 {
-                    array[num3++] = b;
+                    bytes[byteIndex++] = b;
                     b = 0;
                 }
                 else
                 {
                     b = (byte)(b << 4);
                 }
-                num2++;
+                digitIndex++;
             }
-            return array;
+            return bytes;
         }
         public static T Read<T>(XmlReader reader) where T : IXmlReadable, new()
         {
@@ -353,7 +353,7 @@ namespace BelneVel.Dtms.Common
         }
         public static TR[] ReadArray<TR, T1, T2, T3>(this XmlReader reader, string localName1, string namespaceUri1, string localName2, string namespaceUri2, string localName3, string namespaceUri3) where T1 : TR, IXmlReadable, new() where T2 : TR, IXmlReadable, new() where T3 : TR, IXmlReadable, new()
         {
-            List<TR> list = new List<TR>();
+            List<TR> items = new List<TR>();
             bool isEmptyElement = reader.IsEmptyElement;
             for (int i = reader.AttributeCount - 1; i >= 0; i--)
             {
@@ -372,25 +372,25 @@ namespace BelneVel.Dtms.Common
                 switch (reader.NodeType)
                 {
                 case XmlNodeType.EndElement:
-                    return list.ToArray();
+                    return items.ToArray();
                 case XmlNodeType.Element:
                     if (reader.LocalName == localName1)
                     {
                         T1 t = Activator.CreateInstance<T1>();
                         t.ReadXml(reader);
-                        list.Add(t);
+                        items.Add(t);
                     }
                     else if (reader.LocalName == localName2)
                     {
                         T2 t2 = Activator.CreateInstance<T2>();
                         t2.ReadXml(reader);
-                        list.Add(t2);
+                        items.Add(t2);
                     }
                     else if (reader.LocalName == localName3)
                     {
                         T3 t3 = Activator.CreateInstance<T3>();
                         t3.ReadXml(reader);
-                        list.Add(t3);
+                        items.Add(t3);
                     }
                     else
                     {
@@ -410,7 +410,7 @@ namespace BelneVel.Dtms.Common
         }
         public static T[] ReadArray<T>(this XmlReader reader, string localName, string namespaceUri) where T : IXmlReadable, new()
         {
-            List<T> list = new List<T>();
+            List<T> items = new List<T>();
             bool isEmptyElement = reader.IsEmptyElement;
             for (int i = reader.AttributeCount - 1; i >= 0; i--)
             {
@@ -429,7 +429,7 @@ namespace BelneVel.Dtms.Common
                 switch (reader.NodeType)
                 {
                 case XmlNodeType.EndElement:
-                    return list.ToArray();
+                    return items.ToArray();
                 case XmlNodeType.Comment:
                     break;
                 case XmlNodeType.Whitespace:
@@ -439,7 +439,7 @@ namespace BelneVel.Dtms.Common
                     {
                         T t = Activator.CreateInstance<T>();
                         t.ReadXml(reader);
-                        list.Add(t);
+                        items.Add(t);
                     }
                     break;
                 }
@@ -448,10 +448,10 @@ namespace BelneVel.Dtms.Common
         }
         public static byte[] ReadContentAsBinHex(this XmlReader reader)
         {
-            int num = reader.Value.Length / 2;
-            byte[] array = new byte[num];
-            reader.ReadContentAsBinHex(array, 0, num);
-            return array;
+            int byteCount = reader.Value.Length / 2;
+            byte[] bytes = new byte[byteCount];
+            reader.ReadContentAsBinHex(bytes, 0, byteCount);
+            return bytes;
         }
         public static bool ReadContentAsBool(this XmlReader reader)
         {
@@ -472,12 +472,12 @@ namespace BelneVel.Dtms.Common
         }
         public static byte ReadContentAsByte(this XmlReader reader)
         {
-            string text = string.Intern(reader.ReadContentAsString());
-            if (text.StartsWith("#x"))
+            string content = string.Intern(reader.ReadContentAsString());
+            if (content.StartsWith("#x"))
             {
-                return byte.Parse(text.Substring(2), NumberStyles.HexNumber);
+                return byte.Parse(content.Substring(2), NumberStyles.HexNumber);
             }
-            return XmlConvert.ToByte(text);
+            return XmlConvert.ToByte(content);
         }
         public static short ReadContentAsShort(this XmlReader reader)
         {
@@ -602,10 +602,10 @@ namespace BelneVel.Dtms.Common
                 return string.Empty;
             }
             StringBuilder stringBuilder = new StringBuilder();
-            byte[] array = value;
-            for (int i = 0; i < array.Length; i++)
+            byte[] bytes = value;
+            for (int i = 0; i < bytes.Length; i++)
             {
-                byte b = array[i];
+                byte b = bytes[i];
                 stringBuilder.Append(SerializerHelper.HexDigits[b >> 4]);
                 stringBuilder.Append(SerializerHelper.HexDigits[checked(b & 15)]);
             }
@@ -1061,9 +1061,9 @@ namespace BelneVel.Dtms.Common
             byte[] result;
             using (MemoryStream memoryStream = new MemoryStream())
             {
-                bool flag = SerializerHelper.WriteXml<C, M>(createMethod, contextObject, memoryStream);
+                bool isWritten = SerializerHelper.WriteXml<C, M>(createMethod, contextObject, memoryStream);
                 memoryStream.Close();
-                result = (flag ? memoryStream.ToArray() : null);
+                result = (isWritten ? memoryStream.ToArray() : null);
             }
             return result;
         }
@@ -1072,9 +1072,9 @@ namespace BelneVel.Dtms.Common
             byte[] result;
             using (MemoryStream memoryStream = new MemoryStream())
             {
-                bool flag = SerializerHelper.WriteXml<C, P1, M>(createMethod, contextObject, param1, memoryStream);
+                bool isWritten = SerializerHelper.WriteXml<C, P1, M>(createMethod, contextObject, param1, memoryStream);
                 memoryStream.Close();
-                result = (flag ? memoryStream.ToArray() : null);
+                result = (isWritten ? memoryStream.ToArray() : null);
             }
             return result;
         }
