@@ -44,13 +44,13 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPDTMParameterSchema
         public void ReadXml(XmlReader reader)
         {
             SerializerHelper.Expect(reader, XmlNodeType.Element, "Scaling", "x-schema:FDTCIPDTMParameterSchema.xml");
-            bool flag = reader.IsEmptyElement;
-            // flag2 through flag5 track the four required attributes. Each missing one is reported
+            bool isEmptyElement = reader.IsEmptyElement;
+            // hasOffset through hasDiv track the four required attributes. Each missing one is reported
             // after all attributes have been read.
-            bool flag2 = false;
-            bool flag3 = false;
-            bool flag4 = false;
-            bool flag5 = false;
+            bool hasOffset = false;
+            bool hasBase = false;
+            bool hasMultiplier = false;
+            bool hasDiv = false;
             for (int i = reader.AttributeCount - 1; i >= 0; i--)
             {
                 reader.MoveToAttribute(i);
@@ -65,19 +65,19 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPDTMParameterSchema
                         // InvariantCulture keeps the parse independent of the machine's number
                         // format. Only integers are accepted, so "1.5" throws FormatException.
                         this.offset = short.Parse(string.Intern(reader.Value), CultureInfo.InvariantCulture);
-                        flag2 = true;
+                        hasOffset = true;
                         continue;
                     case "base":
                         this.base_1 = ushort.Parse(string.Intern(reader.Value), CultureInfo.InvariantCulture);
-                        flag3 = true;
+                        hasBase = true;
                         continue;
                     case "multiplier":
                         this.multiplier = ushort.Parse(string.Intern(reader.Value), CultureInfo.InvariantCulture);
-                        flag4 = true;
+                        hasMultiplier = true;
                         continue;
                     case "div":
                         this.div = ushort.Parse(string.Intern(reader.Value), CultureInfo.InvariantCulture);
-                        flag5 = true;
+                        hasDiv = true;
                         continue;
                     case "precision":
                         this.precision = ushort.Parse(string.Intern(reader.Value), CultureInfo.InvariantCulture);
@@ -91,11 +91,11 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPDTMParameterSchema
             }
             // These run before the content loop, so a missing attribute is reported even for an
             // empty element.
-            SerializerHelper.ExpectAttribute(!flag2, "offset");
-            SerializerHelper.ExpectAttribute(!flag3, "base");
-            SerializerHelper.ExpectAttribute(!flag4, "multiplier");
-            SerializerHelper.ExpectAttribute(!flag5, "div");
-            if (!flag)
+            SerializerHelper.ExpectAttribute(!hasOffset, "offset");
+            SerializerHelper.ExpectAttribute(!hasBase, "base");
+            SerializerHelper.ExpectAttribute(!hasMultiplier, "multiplier");
+            SerializerHelper.ExpectAttribute(!hasDiv, "div");
+            if (!isEmptyElement)
             {
                 while (reader.Read())
                 {
