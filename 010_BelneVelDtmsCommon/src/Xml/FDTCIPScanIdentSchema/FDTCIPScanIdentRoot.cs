@@ -37,7 +37,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPScanIdentSchema
             // Unlike the other elements, "FDT" is expected without a namespace, matching the
             // namespace-less element written in WriteXml.
             SerializerHelper.Expect(reader, XmlNodeType.Element, "FDT");
-            bool flag = reader.IsEmptyElement;
+            bool isEmptyElement = reader.IsEmptyElement;
             for (int i = reader.AttributeCount - 1; i >= 0; i--)
             {
                 reader.MoveToAttribute(i);
@@ -49,7 +49,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPScanIdentSchema
                     SerializerHelper.UnexpectedAttribute(reader);
                 }
             }
-            if (!flag)
+            if (!isEmptyElement)
             {
                 while (reader.Read())
                 {

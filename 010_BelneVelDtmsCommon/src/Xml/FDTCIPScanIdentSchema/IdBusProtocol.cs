@@ -26,16 +26,16 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPScanIdentSchema
         public void ReadXml(XmlReader reader)
         {
             SerializerHelper.Expect(reader, XmlNodeType.Element, "IdBusProtocol", "x-schema:FDTCIPScanIdentSchema.xml");
-            bool flag = reader.IsEmptyElement;
+            bool isEmptyElement = reader.IsEmptyElement;
             for (int i = reader.AttributeCount - 1; i >= 0; i--)
             {
                 reader.MoveToAttribute(i);
-                string str = string.Intern(reader.Name);
-                if (str != null)
+                string attributeName = string.Intern(reader.Name);
+                if (attributeName != null)
                 {
-                    if (!(str == "xmlns"))
+                    if (!(attributeName == "xmlns"))
                     {
-                        if (str == "cipident:busProtocol")
+                        if (attributeName == "cipident:busProtocol")
                         {
                             // The prefixed name "cipident:busProtocol" must match exactly. The
                             // root declares the "cipident" prefix on write so the attribute
@@ -59,8 +59,8 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPScanIdentSchema
             }
             // The list is created even for an empty element. cipident_RegExpr is therefore an
             // empty array after reading, never null.
-            List<BelneVel.Dtms.Common.Xml.FDTCIPIdentSchema.RegExpr> list = new List<BelneVel.Dtms.Common.Xml.FDTCIPIdentSchema.RegExpr>();
-            if (!flag)
+            List<BelneVel.Dtms.Common.Xml.FDTCIPIdentSchema.RegExpr> regExprs = new List<BelneVel.Dtms.Common.Xml.FDTCIPIdentSchema.RegExpr>();
+            if (!isEmptyElement)
             {
                 while (reader.Read())
                 {
@@ -78,7 +78,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPScanIdentSchema
                                 SerializerHelper.UnexpectedElement(reader);
                                 break;
                             }
-                            SerializerHelper.ReadNew<BelneVel.Dtms.Common.Xml.FDTCIPIdentSchema.RegExpr>(list, reader);
+                            SerializerHelper.ReadNew<BelneVel.Dtms.Common.Xml.FDTCIPIdentSchema.RegExpr>(regExprs, reader);
                             break;
                         case XmlNodeType.Comment:
                             continue;
@@ -91,7 +91,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPScanIdentSchema
                 }
             }
             // Repeated RegExpr elements keep their document order.
-            this.cipident_RegExpr = list.ToArray();
+            this.cipident_RegExpr = regExprs.ToArray();
         }
 
         public void WriteXml(XmlWriter writer)

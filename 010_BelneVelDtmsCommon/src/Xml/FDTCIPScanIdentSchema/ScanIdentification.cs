@@ -29,16 +29,16 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPScanIdentSchema
         public void ReadXml(XmlReader reader)
         {
             SerializerHelper.Expect(reader, XmlNodeType.Element, "ScanIdentification", "x-schema:FDTCIPScanIdentSchema.xml");
-            bool flag = reader.IsEmptyElement;
+            bool isEmptyElement = reader.IsEmptyElement;
             for (int i = reader.AttributeCount - 1; i >= 0; i--)
             {
                 reader.MoveToAttribute(i);
-                string str = string.Intern(reader.Name);
-                if (str != null)
+                string attributeName = string.Intern(reader.Name);
+                if (attributeName != null)
                 {
-                    if (!(str == "xmlns"))
+                    if (!(attributeName == "xmlns"))
                     {
-                        if (str == "configuredState")
+                        if (attributeName == "configuredState")
                         {
                             // Any text other than the four configuredState names throws
                             // InvalidOperationException from the parse helper.
@@ -57,7 +57,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPScanIdentSchema
                     SerializerHelper.UnexpectedAttribute(reader);
                 }
             }
-            if (!flag)
+            if (!isEmptyElement)
             {
                 while (reader.Read())
                 {

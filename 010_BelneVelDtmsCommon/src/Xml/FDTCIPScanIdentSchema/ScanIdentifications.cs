@@ -26,31 +26,31 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPScanIdentSchema
         public void ReadXml(XmlReader reader)
         {
             SerializerHelper.Expect(reader, XmlNodeType.Element, "ScanIdentifications", "x-schema:FDTCIPScanIdentSchema.xml");
-            bool flag = reader.IsEmptyElement;
-            // flag2 and flag3 record whether busCategory and resultState were seen. Unlike
+            bool isEmptyElement = reader.IsEmptyElement;
+            // hasBusCategory and hasResultState record whether busCategory and resultState were seen. Unlike
             // optional attributes, their absence is reported after the attribute loop.
-            bool flag2 = false;
-            bool flag3 = false;
+            bool hasBusCategory = false;
+            bool hasResultState = false;
             for (int i = reader.AttributeCount - 1; i >= 0; i--)
             {
                 reader.MoveToAttribute(i);
-                string str = string.Intern(reader.Name);
-                if (str != null)
+                string attributeName = string.Intern(reader.Name);
+                if (attributeName != null)
                 {
-                    if (!(str == "xmlns"))
+                    if (!(attributeName == "xmlns"))
                     {
-                        if (str == "fdt:busCategory")
+                        if (attributeName == "fdt:busCategory")
                         {
                             // The Guid constructor throws FormatException on text that is not a
                             // GUID. The match also requires the literal "fdt" prefix.
                             this.fdt_busCategory = new Guid(string.Intern(reader.Value));
-                            flag2 = true;
+                            hasBusCategory = true;
                             continue;
                         }
-                        if (str == "resultState")
+                        if (attributeName == "resultState")
                         {
                             this.resultState = BelneVel.Dtms.Common.Xml.FDTCIPScanIdentSchema.EnumerationHelper.ParseresultState(string.Intern(reader.Value));
-                            flag3 = true;
+                            hasResultState = true;
                             continue;
                         }
                     }
@@ -64,11 +64,11 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPScanIdentSchema
                     SerializerHelper.UnexpectedAttribute(reader);
                 }
             }
-            SerializerHelper.ExpectAttribute(!flag2, "busCategory");
-            SerializerHelper.ExpectAttribute(!flag3, "resultState");
+            SerializerHelper.ExpectAttribute(!hasBusCategory, "busCategory");
+            SerializerHelper.ExpectAttribute(!hasResultState, "resultState");
             // An element with no ScanIdentification children leaves an empty array, not null.
-            List<ScanIdentification> list = new List<ScanIdentification>();
-            if (!flag)
+            List<ScanIdentification> scanIdentifications = new List<ScanIdentification>();
+            if (!isEmptyElement)
             {
                 while (reader.Read())
                 {
@@ -85,7 +85,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPScanIdentSchema
                                 SerializerHelper.UnexpectedElement(reader);
                                 break;
                             }
-                            SerializerHelper.ReadNew<ScanIdentification>(list, reader);
+                            SerializerHelper.ReadNew<ScanIdentification>(scanIdentifications, reader);
                             break;
                         case XmlNodeType.Comment:
                             continue;
@@ -97,7 +97,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPScanIdentSchema
                     }
                 }
             }
-            this.ScanIdentification = list.ToArray();
+            this.ScanIdentification = scanIdentifications.ToArray();
         }
 
         public void WriteXml(XmlWriter writer)
