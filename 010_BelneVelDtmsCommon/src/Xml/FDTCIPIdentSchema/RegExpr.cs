@@ -23,7 +23,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPIdentSchema
         public void ReadXml(XmlReader reader)
         {
             SerializerHelper.Expect(reader, XmlNodeType.Element, "RegExpr", "x-schema:FDTCIPIdentSchema.xml");
-            bool flag = reader.IsEmptyElement;
+            bool isEmptyElement = reader.IsEmptyElement;
             for (int i = reader.AttributeCount - 1; i >= 0; i--)
             {
                 reader.MoveToAttribute(i);
@@ -45,7 +45,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTCIPIdentSchema
                     SerializerHelper.UnexpectedAttribute(reader);
                 }
             }
-            if (!flag)
+            if (!isEmptyElement)
             {
                 while (reader.Read())
                 {
