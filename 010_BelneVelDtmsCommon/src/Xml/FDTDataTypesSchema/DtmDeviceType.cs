@@ -381,8 +381,8 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
                         break;
                 }
             }
-            var list1 = new List<DeviceIcon>();
-            var list2 = new List<DeviceBitmap>();
+            var deviceIcons = new List<DeviceIcon>();
+            var deviceBitmaps = new List<DeviceBitmap>();
             if (!isEmpty) {
                 while (reader.Read()) {
                     var nodeType = reader.NodeType;
@@ -405,14 +405,14 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
                                     this.BusCategories.ReadXml(reader);
                                     continue;
                                 case "DeviceIcon":
-                                    SerializerHelper.ReadNew(list1, reader);
+                                    SerializerHelper.ReadNew(deviceIcons, reader);
                                     continue;
                                 case "DtmDocuments":
                                     this.DtmDocuments = new DtmDocuments();
                                     this.DtmDocuments.ReadXml(reader);
                                     continue;
                                 case "DeviceBitmap":
-                                    SerializerHelper.ReadNew(list2, reader);
+                                    SerializerHelper.ReadNew(deviceBitmaps, reader);
                                     continue;
                                 case "ClassificationIds":
                                     this.ClassificationIds = new ClassificationIds();
@@ -446,8 +446,8 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
             }
             SerializerHelper.ExpectElement(this.VersionInformation == null, "VersionInformation");
             SerializerHelper.ExpectElement(this.SupportedLanguages == null, "SupportedLanguages");
-            this.DeviceIcon = list1.ToArray();
-            this.DeviceBitmap = list2.ToArray();
+            this.DeviceIcon = deviceIcons.ToArray();
+            this.DeviceBitmap = deviceBitmaps.ToArray();
         }
         
         public void WriteXml(global::System.Xml.XmlWriter writer) {

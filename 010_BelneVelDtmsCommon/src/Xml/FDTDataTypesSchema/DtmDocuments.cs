@@ -53,7 +53,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
                         break;
                 }
             }
-            var list0 = new List<DtmDocument>();
+            var dtmDocuments = new List<DtmDocument>();
             if (!isEmpty) {
                 while (reader.Read()) {
                     var nodeType = reader.NodeType;
@@ -64,7 +64,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
                         case XmlNodeType.Element:
                             switch (reader.LocalName) {
                                 case "DtmDocument":
-                                    SerializerHelper.ReadNew(list0, reader);
+                                    SerializerHelper.ReadNew(dtmDocuments, reader);
                                     break;
                                 default:
                                     SerializerHelper.UnexpectedElement(reader);
@@ -81,7 +81,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
                     }
                 }
             }
-            this.DtmDocument = list0.ToArray();
+            this.DtmDocument = dtmDocuments.ToArray();
         }
         
         public void WriteXml(global::System.Xml.XmlWriter writer) {

@@ -37,7 +37,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
                         break;
                 }
             }
-            List<StructuredElement> array1 = new List<StructuredElement>();
+            List<StructuredElement> structuredElements = new List<StructuredElement>();
             if (!isEmpty) {
                 while (reader.Read()) {
                     switch (reader.NodeType) {
@@ -46,7 +46,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
                         case System.Xml.XmlNodeType.Element:
                             switch (reader.LocalName) {
                                 case "StructuredElement":
-                                    SerializerHelper.ReadNew(array1, reader);
+                                    SerializerHelper.ReadNew(structuredElements, reader);
                                     break;
                                 default:
                                     SerializerHelper.UnexpectedElement(reader);
@@ -63,7 +63,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTDataTypesSchema {
                 }
                 loop: ;
             }
-            StructuredElement = array1.ToArray();
+            StructuredElement = structuredElements.ToArray();
         }
 
         /// <remarks/>
