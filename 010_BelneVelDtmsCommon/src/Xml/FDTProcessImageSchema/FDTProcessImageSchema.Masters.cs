@@ -44,7 +44,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProcessImageSchema {
             // Element validation
             SerializerHelper.ExpectAttribute(this.fdt_id == null, @"id");
 
-            System.Collections.Generic.List<ImplementationSpecificData> list = new System.Collections.Generic.List<ImplementationSpecificData>();
+            System.Collections.Generic.List<ImplementationSpecificData> implementationSpecificData = new System.Collections.Generic.List<ImplementationSpecificData>();
             if (!isEmpty) {
                 while (reader.Read()) {
                     if (reader.NodeType == System.Xml.XmlNodeType.EndElement) {
@@ -58,7 +58,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProcessImageSchema {
                                     break;
 
                                 case @"ImplementationSpecificData":
-                                    SerializerHelper.ReadNew(list, reader);
+                                    SerializerHelper.ReadNew(implementationSpecificData, reader);
                                     break;
                             }
                             break;
@@ -75,7 +75,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProcessImageSchema {
                     }
                 }
             }
-            this.ImplementationSpecificData = list.ToArray();
+            this.ImplementationSpecificData = implementationSpecificData.ToArray();
         }
         
         public void WriteXml(System.Xml.XmlWriter writer) {
@@ -270,7 +270,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProcessImageSchema {
                 }
             }
 
-            System.Collections.Generic.List<Master> list = new System.Collections.Generic.List<Master>();
+            System.Collections.Generic.List<Master> masters = new System.Collections.Generic.List<Master>();
             if (!isEmpty) {
                 while (reader.Read()) {
                     if (reader.NodeType == System.Xml.XmlNodeType.EndElement) {
@@ -284,7 +284,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProcessImageSchema {
                                     break;
 
                                 case @"Master":
-                                    SerializerHelper.ReadNew(list, reader);
+                                    SerializerHelper.ReadNew(masters, reader);
                                     break;
                             }
                             break;
@@ -301,7 +301,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProcessImageSchema {
                     }
                 }
             }
-            this.Master = list.ToArray();
+            this.Master = masters.ToArray();
         }
 
         public void WriteXml(System.Xml.XmlWriter writer) {

@@ -173,7 +173,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProcessImageSchema
                     continue;
                 SerializerHelper.UnexpectedAttribute(reader);
             }
-            var array = new List<IO>();
+            var ios = new List<IO>();
             if (!isEmptyElement)
             {
                 while (reader.Read() && reader.NodeType != XmlNodeType.EndElement)
@@ -183,7 +183,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProcessImageSchema
                         case XmlNodeType.Element:
                             if (reader.LocalName == "IO")
                             {
-                                SerializerHelper.ReadNew(array, reader);
+                                SerializerHelper.ReadNew(ios, reader);
                                 break;
                             }
                             else
@@ -201,7 +201,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProcessImageSchema
                     }
                 }
             }
-            IO = array.ToArray();
+            IO = ios.ToArray();
         }
 
         public void WriteXml (XmlWriter writer)
@@ -722,7 +722,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProcessImageSchema
                     continue;
                 SerializerHelper.UnexpectedAttribute(reader);
             }
-            var array = new List<Device>();
+            var devices = new List<Device>();
             if (!isEmptyElement)
             {
                 while (reader.Read() && reader.NodeType != XmlNodeType.EndElement)
@@ -732,7 +732,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProcessImageSchema
                         case XmlNodeType.Element:
                             if (reader.LocalName == "Device")
                             {
-                                SerializerHelper.ReadNew(array, reader);
+                                SerializerHelper.ReadNew(devices, reader);
                                 break;
                             }
                             else
@@ -750,7 +750,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProcessImageSchema
                     }
                 }
             }
-            Device = array.ToArray();
+            Device = devices.ToArray();
         }
 
         public void WriteXml (XmlWriter writer)
