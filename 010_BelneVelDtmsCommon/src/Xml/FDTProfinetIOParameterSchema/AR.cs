@@ -71,7 +71,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
             SerializerHelper.ExpectAttribute(!(gotarProperties), "arProperties");
             SerializerHelper.ExpectAttribute(!(gotarUUID), "arUUID");
             
-            List<Module> list3 = new List<Module>();
+            List<Module> modules = new List<Module>();
             
             if(!empty)
             {
@@ -99,7 +99,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
                                 }
                                 case "ModuleList":
                                 {
-                                    SerializerHelper.ReadList(list3, reader);
+                                    SerializerHelper.ReadList(modules, reader);
                                     break;
                                 }
                                 default:
@@ -133,7 +133,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
             }
             
             SerializerHelper.ExpectElement(this.AlarmCR == null, "AlarmCR");
-            this.ModuleList = list3;
+            this.ModuleList = modules;
         }
         
         public void WriteXml(XmlWriter writer)

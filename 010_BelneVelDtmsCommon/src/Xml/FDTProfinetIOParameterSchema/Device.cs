@@ -54,7 +54,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
                 }
             }
             
-            List<AR> list3 = new List<AR>();
+            List<AR> ars = new List<AR>();
             
             if(!empty)
             {
@@ -75,7 +75,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
                                 }
                                 case "AR":
                                 {
-                                    SerializerHelper.ReadNew(list3, reader);
+                                    SerializerHelper.ReadNew(ars, reader);
                                     break;
                                 }
                                 case "TimingProperties":
@@ -115,7 +115,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
             }
             
             SerializerHelper.ExpectElement(this.Identification == null, "Identification");
-            this.AR = list3.ToArray();
+            this.AR = ars.ToArray();
         }
         
         public void WriteXml(XmlWriter writer)

@@ -43,8 +43,8 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
                 }
             }
             
-            List<SendClockFactor> list3 = new List<SendClockFactor>();
-            List<ReductionRatio> list4 = new List<ReductionRatio>();
+            List<SendClockFactor> sendClockFactors = new List<SendClockFactor>();
+            List<ReductionRatio> reductionRatios = new List<ReductionRatio>();
             
             if(!empty)
             {
@@ -59,12 +59,12 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
                             {
                                 case "SendClockFactor":
                                 {
-                                    SerializerHelper.ReadNew(list3, reader);
+                                    SerializerHelper.ReadNew(sendClockFactors, reader);
                                     break;
                                 }
                                 case "ReductionRatio":
                                 {
-                                    SerializerHelper.ReadNew(list4, reader);
+                                    SerializerHelper.ReadNew(reductionRatios, reader);
                                     break;
                                 }
                                 default:
@@ -97,8 +97,8 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfinetIOParameterSchema
                 }
             }
             
-            this.SendClockFactor = list3;
-            this.ReductionRatio = list4;
+            this.SendClockFactor = sendClockFactors;
+            this.ReductionRatio = reductionRatios;
         }
         
         public void WriteXml(XmlWriter writer)
