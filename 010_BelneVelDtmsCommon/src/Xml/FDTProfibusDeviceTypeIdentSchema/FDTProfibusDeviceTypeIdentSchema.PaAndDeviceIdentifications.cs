@@ -42,7 +42,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                     }
                 }
             };
-            var list0 = new global::System.Collections.Generic.List<global::BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
+            var regExprs = new global::System.Collections.Generic.List<global::BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
             if (!isEmpty) {
                 while (reader.Read()) {
                     var nodeType = reader.NodeType;
@@ -53,7 +53,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                         case global::System.Xml.XmlNodeType.Element: {
                             switch (reader.LocalName) {
                                 case "RegExpr": {
-                                        global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(list0, reader);
+                                        global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(regExprs, reader);
                                         break;
                                 }
                                 default: {
@@ -76,7 +76,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                     }
                 }
             }
-            this.profibusident_RegExpr = list0.ToArray();
+            this.profibusident_RegExpr = regExprs.ToArray();
         }
 
         public void WriteXml(global::System.Xml.XmlWriter writer) {
@@ -125,7 +125,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                     }
                 }
             };
-            var list0 = new global::System.Collections.Generic.List<global::BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
+            var regExprs = new global::System.Collections.Generic.List<global::BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
             if (!isEmpty) {
                 while (reader.Read()) {
                     var nodeType = reader.NodeType;
@@ -136,7 +136,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                         case global::System.Xml.XmlNodeType.Element: {
                             switch (reader.LocalName) {
                                 case "RegExpr": {
-                                        global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(list0, reader);
+                                        global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(regExprs, reader);
                                         break;
                                 }
                                 default: {
@@ -159,7 +159,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                     }
                 }
             }
-            this.profibusident_RegExpr = list0.ToArray();
+            this.profibusident_RegExpr = regExprs.ToArray();
         }
 
         public void WriteXml(global::System.Xml.XmlWriter writer) {
@@ -205,7 +205,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                     }
                 }
             };
-            var list0 = new global::System.Collections.Generic.List<global::BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
+            var regExprs = new global::System.Collections.Generic.List<global::BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
             if (!isEmpty) {
                 while (reader.Read()) {
                     var nodeType = reader.NodeType;
@@ -216,7 +216,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                         case global::System.Xml.XmlNodeType.Element: {
                             switch (reader.LocalName) {
                                 case "RegExpr": {
-                                        global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(list0, reader);
+                                        global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(regExprs, reader);
                                         break;
                                 }
                                 default: {
@@ -239,7 +239,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                     }
                 }
             }
-            this.profibusident_RegExpr = list0.ToArray();
+            this.profibusident_RegExpr = regExprs.ToArray();
         }
 
         public void WriteXml(global::System.Xml.XmlWriter writer) {
@@ -288,7 +288,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                     }
                 }
             };
-            var list0 = new global::System.Collections.Generic.List<global::BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
+            var regExprs = new global::System.Collections.Generic.List<global::BelneVel.Dtms.Common.Xml.FDTProfibusIdentSchema.RegExpr>();
             if (!isEmpty) {
                 while (reader.Read()) {
                     var nodeType = reader.NodeType;
@@ -299,7 +299,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                         case global::System.Xml.XmlNodeType.Element: {
                             switch (reader.LocalName) {
                                 case "RegExpr": {
-                                        global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(list0, reader);
+                                        global::BelneVel.Dtms.Common.SerializerHelper.ReadNew(regExprs, reader);
                                         break;
                                 }
                                 default: {
@@ -322,7 +322,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTProfibusDeviceTypeIdentSchema {
                     }
                 }
             }
-            this.profibusident_RegExpr = list0.ToArray();
+            this.profibusident_RegExpr = regExprs.ToArray();
         }
 
         public void WriteXml(global::System.Xml.XmlWriter writer) {
