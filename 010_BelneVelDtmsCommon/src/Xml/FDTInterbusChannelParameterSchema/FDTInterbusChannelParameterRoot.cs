@@ -57,7 +57,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
         public void ReadXml(XmlReader reader)
         {
             SerializerHelper.Expect(reader, XmlNodeType.Element, "FDT", "x-schema:FDTInterbusChannelParameterSchema.xml");
-            bool flag = reader.IsEmptyElement;
+            bool isEmptyElement = reader.IsEmptyElement;
             for (int i = reader.AttributeCount - 1; i >= 0; i--)
             {
                 reader.MoveToAttribute(i);
@@ -86,7 +86,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusChannelParameterSchema
             }
             // An empty element has no content to read. The required-child checks below still run
             // on it.
-            if (!flag)
+            if (!isEmptyElement)
             {
                 while (reader.Read())
                 {
