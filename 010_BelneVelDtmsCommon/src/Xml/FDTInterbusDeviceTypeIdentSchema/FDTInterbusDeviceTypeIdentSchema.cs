@@ -54,8 +54,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusDeviceTypeIdentSchema {
                     }
                     switch (reader.NodeType) {
                         case System.Xml.XmlNodeType.Element:
-                            string local = reader.LocalName;
-                            switch (local) {
+                            switch (reader.LocalName) {
                                 case "RegExpr":
                                     SerializerHelper.ReadNew<RegExpr>(ibsident_RegExprTmp, reader);
                                     break;
@@ -165,8 +164,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusDeviceTypeIdentSchema {
                     }
                     switch (reader.NodeType) {
                         case System.Xml.XmlNodeType.Element:
-                            string local = reader.LocalName;
-                            switch (local) {
+                            switch (reader.LocalName) {
                                 case "RegExpr":
                                     SerializerHelper.ReadNew<RegExpr>(ibsident_RegExprTmp, reader);
                                     break;
@@ -248,8 +246,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusDeviceTypeIdentSchema {
                     }
                     switch (reader.NodeType) {
                         case System.Xml.XmlNodeType.Element:
-                            string local = reader.LocalName;
-                            switch (local) {
+                            switch (reader.LocalName) {
                                 case "RegExpr":
                                     SerializerHelper.ReadNew<RegExpr>(ibsident_RegExprTmp, reader);
                                     break;

@@ -49,7 +49,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusIdentSchema {
                     }
                     switch (reader.NodeType) {
                         case System.Xml.XmlNodeType.Element:
-                            string local = reader.LocalName;
                             SerializerHelper.UnexpectedElement(reader);
                             break;
                         case System.Xml.XmlNodeType.Comment:

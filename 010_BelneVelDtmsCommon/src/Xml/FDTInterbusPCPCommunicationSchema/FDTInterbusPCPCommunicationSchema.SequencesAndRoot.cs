@@ -44,7 +44,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusPCPCommunicationSchema {
                     }
                     switch (reader.NodeType) {
                         case System.Xml.XmlNodeType.Element:
-                            string local = reader.LocalName;
                             SerializerHelper.UnexpectedElement(reader);
                             break;
                         case System.Xml.XmlNodeType.Comment:
@@ -107,7 +106,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusPCPCommunicationSchema {
                     }
                     switch (reader.NodeType) {
                         case System.Xml.XmlNodeType.Element:
-                            string local = reader.LocalName;
                             SerializerHelper.UnexpectedElement(reader);
                             break;
                         case System.Xml.XmlNodeType.Comment:
@@ -190,7 +188,6 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusPCPCommunicationSchema {
                     }
                     switch (reader.NodeType) {
                         case System.Xml.XmlNodeType.Element:
-                            string local = reader.LocalName;
                             SerializerHelper.UnexpectedElement(reader);
                             break;
                         case System.Xml.XmlNodeType.Comment:
@@ -361,8 +358,7 @@ namespace BelneVel.Dtms.Common.Xml.FDTInterbusPCPCommunicationSchema {
                     }
                     switch (reader.NodeType) {
                         case System.Xml.XmlNodeType.Element:
-                            string local = reader.LocalName;
-                            switch (local) {
+                            switch (reader.LocalName) {
                                 case "ConnectRequest":
                                     this.ConnectRequest = new ConnectRequest();
                                     this.ConnectRequest.ReadXml(reader);
