@@ -105,8 +105,8 @@ namespace BelneVel.Dtms.Common
         /// <returns>The value, or null when the DTM does not export the variable.</returns>
         public static object GetVariable(this IDtm dtm, string variableName, Type type)
         {
-            var text = FindVariable(dtm.GetParameters()?.DtmDevice?.ExportedVariables?.fdt_DtmVariables, variableName)?.Value?.Display?.@string;
-            return text == null ? null : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+            var displayValue = FindVariable(dtm.GetParameters()?.DtmDevice?.ExportedVariables?.fdt_DtmVariables, variableName)?.Value?.Display?.@string;
+            return displayValue == null ? null : Convert.ChangeType(displayValue, type, CultureInfo.InvariantCulture);
         }
 
         private static DtmVariable FindVariable(DtmVariables variables, string variableName)

@@ -33,13 +33,13 @@ namespace BelneVel.Dtms.Common.DataTypes
         /// </summary>
         public override string ToString()
         {
-            var text = new StringBuilder(32);
+            var hexDigits = new StringBuilder(32);
             foreach (var b in this.bytes)
             {
-                text.Append(b.ToString("X2"));
+                hexDigits.Append(b.ToString("X2"));
             }
 
-            return text.ToString();
+            return hexDigits.ToString();
         }
     }
 }

@@ -21,10 +21,10 @@ namespace BelneVel.Dtms.Common.UserInterface
             }
             if (value is string)
             {
-                string text = value as string;
+                string displayText = value as string;
                 foreach (EnumerationValue current in values)
                 {
-                    if (current.DisplayText == text)
+                    if (current.DisplayText == displayText)
                     {
                         return current;
                     }

@@ -43,7 +43,7 @@ namespace BelneVel.Dtms.Common.Tci.Pid
             {
                 // InfoText children are collected in document order; only the first end tag ends
                 // the collection.
-                var list = new List<InfoText>();
+                var infoTexts = new List<InfoText>();
                 while (reader.Read())
                 {
                     switch (reader.NodeType)
@@ -55,7 +55,7 @@ namespace BelneVel.Dtms.Common.Tci.Pid
                             {
                                 var infoText = new InfoText();
                                 infoText.ReadXml(reader);
-                                list.Add(infoText);
+                                infoTexts.Add(infoText);
                                 // InfoText.ReadXml stops on the child's end tag, so the next Read
                                 // moves past it.
                                 continue;
@@ -73,7 +73,7 @@ namespace BelneVel.Dtms.Common.Tci.Pid
             // Only a non-empty element assigns InfoText; for a self-closing element the property
             // keeps its previous value.
             done:
-                InfoText = list.ToArray();
+                InfoText = infoTexts.ToArray();
             }
         }
 
