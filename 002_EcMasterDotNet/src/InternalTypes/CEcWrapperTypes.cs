@@ -14,17 +14,17 @@ namespace EcMasterDotNet.InternalTypes
         /// <summary>
         /// Convert an NI-EC type to DN-EC type or vice versa
         /// </summary>
-        /// <param name="obj1">An object to convert</param>
+        /// <param name="source">An object to convert</param>
         /// <returns>Converted object</returns>
-        public static Object Conv(Object obj1)
+        public static Object Conv(Object source)
         {
-            if (obj1 == null)
+            if (source == null)
             {
                 return null;
             }
             // Type lookups below go by the runtime type's short name, so a subclass or a type
             // whose name lacks both prefixes is returned unchanged rather than converted.
-            Type type1 = obj1.GetType();
+            Type type1 = source.GetType();
             String name1 = type1.Name;
 
             // Enums are passed through as they are, so an enum field keeps the source enum type;
@@ -32,7 +32,7 @@ namespace EcMasterDotNet.InternalTypes
             // and the whole conversion falls back to the source object.
             if (type1.IsEnum == true)
             {
-                return obj1;
+                return source;
             }
 
             // Set DN-EC type name or NI-EC type name to convert
@@ -78,7 +78,7 @@ namespace EcMasterDotNet.InternalTypes
                 // Types with neither prefix, such as primitives, strings, arrays and IntPtr, are
                 // returned unchanged; CopyFields relies on this to copy such field values
                 // directly.
-                return obj1;
+                return source;
             }
 
             // Any failure (type not found, no public parameterless constructor, a field type
@@ -90,34 +90,34 @@ namespace EcMasterDotNet.InternalTypes
                 Type type2 = Type.GetType(name, true);
 
                 // create instance
-                Object obj2 = Activator.CreateInstance(type2);
+                Object converted = Activator.CreateInstance(type2);
 
                 // Copy the data
-                CopyFields(obj1, obj2);
+                CopyFields(source, converted);
 
                 // return converted object
-                return obj2;
+                return converted;
             }
             catch (Exception)
             {
-                // Partly copied data in obj2 is discarded here; only obj1 is ever returned after a
+                // Partly copied data in converted is discarded here; only source is ever returned after a
                 // failure.
-                return obj1;
+                return source;
             }
         }
 
         /// <summary>
-        /// Copy the fields from obj1 to obj2
+        /// Copy the fields from source to destination
         /// </summary>
-        /// <param name="obj1">Source object</param>
-        /// <param name="obj2">Destination object</param>
-        private static void CopyFields(Object obj1, Object obj2)
+        /// <param name="source">Source object</param>
+        /// <param name="destination">Destination object</param>
+        private static void CopyFields(Object source, Object destination)
         {
             // Fields are matched by name only; source fields with no same-named destination field
             // are dropped, and destination fields with no source keep their default values.
-            Type type1 = obj1.GetType();
+            Type type1 = source.GetType();
             FieldInfo[] fields1 = type1.GetFields(BindingFlags.Instance | BindingFlags.Public);
-            Type type2 = obj2.GetType();
+            Type type2 = destination.GetType();
             FieldInfo[] fields2 = type2.GetFields(BindingFlags.Instance | BindingFlags.Public);
             // Nested quadratic search; fine for small structures, and break stops at the first
             // name match since field names are unique within a type.
@@ -127,7 +127,7 @@ namespace EcMasterDotNet.InternalTypes
                 {
                     if (field1.Name.Equals(field2.Name) == true)
                     {
-                        Object val   = type1.GetField(field1.Name).GetValue(obj1);
+                        Object val   = type1.GetField(field1.Name).GetValue(source);
                         // Each field value goes through Conv again, so nested SDN_/DN_ structures
                         // convert recursively; arrays of such structures are not element-converted
                         // because an array type has neither prefix.
@@ -135,7 +135,7 @@ namespace EcMasterDotNet.InternalTypes
                         // The converted value must be assignable to the destination field type; if
                         // not, the exception propagates to Conv, which then returns the
                         // unconverted source object.
-                        type2.GetField(field2.Name).SetValue(obj2, val);
+                        type2.GetField(field2.Name).SetValue(destination, val);
                         break;
                     }
                 }
