@@ -86,10 +86,10 @@ public class PlotModelEx : PlotModel
     {
         get
         {
-            DataPoint undefined = DataPoint.Undefined;
+            DataPoint anchorPoint = DataPoint.Undefined;
             if (AnchorPointSeries is null || AnchorPointIndex == -1)
             {
-                return undefined;
+                return anchorPoint;
             }
 
             // An anchor index past the end of the points yields DataPoint.Undefined rather than
@@ -98,15 +98,15 @@ public class PlotModelEx : PlotModel
             {
                 if (AnchorPointIndex < dataPointSeries.Points.Count)
                 {
-                    undefined = dataPointSeries.Points[AnchorPointIndex];
+                    anchorPoint = dataPointSeries.Points[AnchorPointIndex];
                 }
             }
             else if (AnchorPointIndex < AnchorPointSeries.ComputedPointsCount)
             {
-                undefined = AnchorPointSeries.ComputedPoints[AnchorPointIndex];
+                anchorPoint = AnchorPointSeries.ComputedPoints[AnchorPointIndex];
             }
 
-            return undefined;
+            return anchorPoint;
         }
     }
 
@@ -117,20 +117,20 @@ public class PlotModelEx : PlotModel
     {
         get
         {
-            Dictionary<ISelectableDataPointSeries, IReadOnlyList<int>> dictionary = new Dictionary<ISelectableDataPointSeries, IReadOnlyList<int>>();
+            Dictionary<ISelectableDataPointSeries, IReadOnlyList<int>> selectedPointIndices = new Dictionary<ISelectableDataPointSeries, IReadOnlyList<int>>();
             foreach (KeyValuePair<ISelectableDataPointSeries, List<int>> item in _selectedPointIndices)
             {
-                ISelectableDataPointSeries iSelectableDataPointSeries = item.Key;
-                List<int> source = item.Value;
-                int pointsCount = iSelectableDataPointSeries.ComputedPointsCount;
-                List<int> list = source.Where((int x) => x < pointsCount).ToList();
-                if (list.Count != 0)
+                ISelectableDataPointSeries series = item.Key;
+                List<int> pointIndices = item.Value;
+                int pointsCount = series.ComputedPointsCount;
+                List<int> validIndices = pointIndices.Where((int x) => x < pointsCount).ToList();
+                if (validIndices.Count != 0)
                 {
-                    dictionary.Add(iSelectableDataPointSeries, list.AsReadOnlyList());
+                    selectedPointIndices.Add(series, validIndices.AsReadOnlyList());
                 }
             }
 
-            return dictionary;
+            return selectedPointIndices;
         }
     }
 
@@ -138,19 +138,19 @@ public class PlotModelEx : PlotModel
     {
         get
         {
-            Dictionary<ISelectableDataPointSeries, IReadOnlyList<DataPoint>> dictionary = new Dictionary<ISelectableDataPointSeries, IReadOnlyList<DataPoint>>();
+            Dictionary<ISelectableDataPointSeries, IReadOnlyList<DataPoint>> selectedPoints = new Dictionary<ISelectableDataPointSeries, IReadOnlyList<DataPoint>>();
             foreach (KeyValuePair<ISelectableDataPointSeries, List<int>> item in _selectedPointIndices)
             {
-                ISelectableDataPointSeries iSelectableDataPointSeries = item.Key;
+                ISelectableDataPointSeries series = item.Key;
                 List<int> pointIndices = item.Value;
                 // Stored indices can outlive the points they refer to when a series shrinks. Stale
                 // indices are filtered against the current count, and series left with none are
                 // omitted.
-                int pointsCount = iSelectableDataPointSeries.ComputedPointsCount;
+                int pointsCount = series.ComputedPointsCount;
                 List<DataPoint> list;
                 // A DataPointSeries without ItemsSource is read from Points. Every other series is
                 // read from ComputedPoints, matching AnchorPoint.
-                if (iSelectableDataPointSeries is DataPointSeries { ItemsSource: null } dataPointSeries)
+                if (series is DataPointSeries { ItemsSource: null } dataPointSeries)
                 {
                     list = (from x in pointIndices
                             where x < pointsCount
@@ -158,7 +158,7 @@ public class PlotModelEx : PlotModel
                 }
                 else
                 {
-                    IReadOnlyList<DataPoint> computedPoints = iSelectableDataPointSeries.ComputedPoints;
+                    IReadOnlyList<DataPoint> computedPoints = series.ComputedPoints;
                     list = (from x in pointIndices
                             where x < pointsCount
                             select computedPoints[x]).ToList();
@@ -166,11 +166,11 @@ public class PlotModelEx : PlotModel
 
                 if (list.Count != 0)
                 {
-                    dictionary.Add(iSelectableDataPointSeries, list.AsReadOnlyList());
+                    selectedPoints.Add(series, list.AsReadOnlyList());
                 }
             }
 
-            return dictionary;
+            return selectedPoints;
         }
     }
 
@@ -542,12 +542,12 @@ public class PlotModelEx : PlotModel
         // the anchor. The events report what was lost, and no indices are added.
         ISelectableDataPointSeries anchorPointSeries = AnchorPointSeries;
         int anchorPointIndex = AnchorPointIndex;
-        Dictionary<ISelectableDataPointSeries, IList<int>> dictionary = new Dictionary<ISelectableDataPointSeries, IList<int>>();
+        Dictionary<ISelectableDataPointSeries, IList<int>> removedIndices = new Dictionary<ISelectableDataPointSeries, IList<int>>();
         foreach (ISelectableDataPointSeries item in e.RemovedItems.OfType<ISelectableDataPointSeries>())
         {
             if (_selectedPointIndices.TryGetValue(item, out var value))
             {
-                dictionary.Add(item, value);
+                removedIndices.Add(item, value);
                 _selectedPointIndices.Remove(item);
             }
 
@@ -558,10 +558,10 @@ public class PlotModelEx : PlotModel
             }
         }
 
-        if (SelectedPointsChanged != null && dictionary.Count != 0)
+        if (SelectedPointsChanged != null && removedIndices.Count != 0)
         {
             // The added map is null here because only removals can occur.
-            SelectedPointsChanged(this, new SelectedPointsChangedEventArgs(null, dictionary));
+            SelectedPointsChanged(this, new SelectedPointsChangedEventArgs(null, removedIndices));
         }
 
         if (AnchorPointChanged != null && (AnchorPointSeries != anchorPointSeries || AnchorPointIndex != anchorPointIndex))
