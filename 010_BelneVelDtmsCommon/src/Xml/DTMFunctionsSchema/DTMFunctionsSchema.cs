@@ -308,8 +308,7 @@ namespace BelneVel.Dtms.Common.Xml.DTMFunctionsSchema {
                         break;
                     switch (reader.NodeType) {
                         case System.Xml.XmlNodeType.Element:
-                            string s = reader.LocalName;
-                            switch (s) {
+                            switch (reader.LocalName) {
                                 case "Icon":
                                     this.Icon = new Icon();
                                     this.Icon.ReadXml(reader);
@@ -439,8 +438,7 @@ namespace BelneVel.Dtms.Common.Xml.DTMFunctionsSchema {
                         break;
                     switch (reader.NodeType) {
                         case System.Xml.XmlNodeType.Element:
-                            string s = reader.LocalName;
-                            switch (s) {
+                            switch (reader.LocalName) {
                                 case "Icon":
                                     this.Icon = new Icon();
                                     this.Icon.ReadXml(reader);
@@ -597,8 +595,7 @@ namespace BelneVel.Dtms.Common.Xml.DTMFunctionsSchema {
                         break;
                     switch (reader.NodeType) {
                         case System.Xml.XmlNodeType.Element:
-                            string s = reader.LocalName;
-                            switch (s) {
+                            switch (reader.LocalName) {
                                 case "Icon":
                                     this.Icon = new Icon();
                                     this.Icon.ReadXml(reader);
@@ -738,8 +735,7 @@ namespace BelneVel.Dtms.Common.Xml.DTMFunctionsSchema {
                         break;
                     switch (reader.NodeType) {
                         case System.Xml.XmlNodeType.Element:
-                            string s = reader.LocalName;
-                            switch (s) {
+                            switch (reader.LocalName) {
                                 case "ApplicationId":
                                     this.appId_ApplicationId = new BelneVel.Dtms.Common.Xml.FDTApplicationIdSchema.ApplicationId();
                                     this.appId_ApplicationId.ReadXml(reader);
@@ -900,8 +896,7 @@ namespace BelneVel.Dtms.Common.Xml.DTMFunctionsSchema {
                         break;
                     switch (reader.NodeType) {
                         case System.Xml.XmlNodeType.Element:
-                            string s = reader.LocalName;
-                            switch (s) {
+                            switch (reader.LocalName) {
                                 case "Status":
                                     this.Status = new Status();
                                     this.Status.ReadXml(reader);
