@@ -455,8 +455,7 @@ namespace BelneVel.Dtms.Common
         }
         public static bool ReadContentAsBool(this XmlReader reader)
         {
-            string text = string.Intern(reader.ReadContentAsString());
-            switch (text)
+            switch (string.Intern(reader.ReadContentAsString()))
             {
             case "0":
                 return false;
