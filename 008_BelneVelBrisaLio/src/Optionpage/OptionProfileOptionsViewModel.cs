@@ -46,16 +46,15 @@ namespace BelneVel.BrisaLio.Optionpage
         private bool enableCheckPackagesButton;
         private bool enableCredentialsInputControls;
         private bool isAutomaticActivationEnabledCheckBoxEnabled;
-        private bool isAutomaticDynamicProfileCreationEnabledCheckBoxEnabled;
+        private bool isAutomaticDynamicProfileCreationEnabled;
         private bool isBestProfileInspectionDisabledCheckBoxEnabled;
         private bool showPackageCheckResult;
         private PathType pathType;
         private ProfileSwitchConfiguration switchConfiguration;
         /// <summary>
-        /// Backing field for IsAutomaticDynamicProfileCreationEnabledCheckBoxEnabled; the similarly
-        /// named field without the suffix backs IsAutomaticDynamicProfileCreationEnabled instead.
+        /// Backing field for IsAutomaticDynamicProfileCreationEnabledCheckBoxEnabled.
         /// </summary>
-        private bool isAutomaticDynamicProfileCreationEnabledCheckBoxEnabled1;
+        private bool isAutomaticDynamicProfileCreationEnabledCheckBoxEnabled;
         private bool isAutomaticActivationEnabledCheckboxEnabled;
         private OptionPackageRepositoryInfoAdapter selectedOptionPackageRepositoryInfo;
 
@@ -718,15 +717,15 @@ namespace BelneVel.BrisaLio.Optionpage
 
         public bool IsAutomaticDynamicProfileCreationEnabledCheckBoxEnabled
         {
-            get => isAutomaticDynamicProfileCreationEnabledCheckBoxEnabled1;
+            get => isAutomaticDynamicProfileCreationEnabledCheckBoxEnabled;
             private set
             {
-                if (value == isAutomaticDynamicProfileCreationEnabledCheckBoxEnabled1)
+                if (value == isAutomaticDynamicProfileCreationEnabledCheckBoxEnabled)
                 {
                     return;
                 }
 
-                isAutomaticDynamicProfileCreationEnabledCheckBoxEnabled1 = value;
+                isAutomaticDynamicProfileCreationEnabledCheckBoxEnabled = value;
 
                 FirePropertyChanged();
             }
@@ -793,15 +792,15 @@ namespace BelneVel.BrisaLio.Optionpage
 
         public bool IsAutomaticDynamicProfileCreationEnabled
         {
-            get => isAutomaticDynamicProfileCreationEnabledCheckBoxEnabled;
+            get => isAutomaticDynamicProfileCreationEnabled;
             set
             {
-                if (value == isAutomaticDynamicProfileCreationEnabledCheckBoxEnabled)
+                if (value == isAutomaticDynamicProfileCreationEnabled)
                 {
                     return;
                 }
 
-                isAutomaticDynamicProfileCreationEnabledCheckBoxEnabled = value;
+                isAutomaticDynamicProfileCreationEnabled = value;
 
                 FirePropertyChanged();
             }
