@@ -87,11 +87,11 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.InstallationActions
             }
         }
 
-        private IDictionary<object, object> ImportDeviceDescription(string x)
+        private IDictionary<object, object> ImportDeviceDescription(string descriptionPath)
         {
-            // Each description file is imported through a silent run of the import wizard; x is
+            // Each description file is imported through a silent run of the import wizard; descriptionPath is
             // passed as its only argument.
-            return this.wizardProvider.RunWizardSilent("BelneVel.SignalConnection.ImportExportWizards.ImportExportWizardsComponent", "DeviceDescription", new object[] { x });
+            return this.wizardProvider.RunWizardSilent("BelneVel.SignalConnection.ImportExportWizards.ImportExportWizardsComponent", "DeviceDescription", new object[] { descriptionPath });
         }
     }
 }
