@@ -329,9 +329,9 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
             if (File.Exists(optionPackagePath) && this.optionPackageAccess.IsPackageContained(kopFileInfo.Name) && !this.finishInstallationAfterRestart)
             {
                 // Extensions's package already installed; remove it
-                OptionPackageEventsArgs eventsArgs1 = new OptionPackageEventsArgs(OptionPackageEventTypes.Updating_Remove, new LandaliaOptionPackageName(kopFileInfo.Name), kopFileInfo.Version);
-                this.optionPackageEventsHandler.RaiseOptionPackageEvents(this, eventsArgs1);
-                eventsArgs1.GetTextAndLog(OptionPackageEventTypes.Updating_Remove);
+                OptionPackageEventsArgs removingEventArgs = new OptionPackageEventsArgs(OptionPackageEventTypes.Updating_Remove, new LandaliaOptionPackageName(kopFileInfo.Name), kopFileInfo.Version);
+                this.optionPackageEventsHandler.RaiseOptionPackageEvents(this, removingEventArgs);
+                removingEventArgs.GetTextAndLog(OptionPackageEventTypes.Updating_Remove);
                 DebugLogger.WriteInfo("General", $"Removing existing option '{kopFileInfo.Name}' from path '{optionPackagePath}'.");
                 // Runs the removal synchronously on the current thread; the DoWorkEventArgs is
                 // new, so its Cancel flag is false and the removal cannot be cancelled.
@@ -339,9 +339,9 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
             }
             else
             {
-                OptionPackageEventsArgs eventsArgs2 = new OptionPackageEventsArgs(OptionPackageEventTypes.Installing, new LandaliaOptionPackageName(kopFileInfo.Name), kopFileInfo.Version);
-                this.optionPackageEventsHandler.RaiseOptionPackageEvents(this, eventsArgs2);
-                eventsArgs2.GetTextAndLog(OptionPackageEventTypes.Installing);
+                OptionPackageEventsArgs installingEventArgs = new OptionPackageEventsArgs(OptionPackageEventTypes.Installing, new LandaliaOptionPackageName(kopFileInfo.Name), kopFileInfo.Version);
+                this.optionPackageEventsHandler.RaiseOptionPackageEvents(this, installingEventArgs);
+                installingEventArgs.GetTextAndLog(OptionPackageEventTypes.Installing);
                 DebugLogger.WriteInfo("General",
                     $"Installing option '{kopFileInfo.Name} V{kopFileInfo.Version}' from path '{sourceFilePath}'.");
             }
@@ -416,9 +416,9 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
                     }
                 }
 
-                OptionPackageEventsArgs eventsArgs3 = new OptionPackageEventsArgs(OptionPackageEventTypes.Installed, kopFileInfo.Name, kopFileInfo.Version);
-                this.optionPackageEventsHandler.RaiseOptionPackageEvents(this, eventsArgs3);
-                eventsArgs3.GetTextAndLog(OptionPackageEventTypes.Installed);
+                OptionPackageEventsArgs installedEventArgs = new OptionPackageEventsArgs(OptionPackageEventTypes.Installed, kopFileInfo.Name, kopFileInfo.Version);
+                this.optionPackageEventsHandler.RaiseOptionPackageEvents(this, installedEventArgs);
+                installedEventArgs.GetTextAndLog(OptionPackageEventTypes.Installed);
                 DebugLogger.WriteInfo("General", $"Successful installed option '{kopFileInfo.Name} V{kopFileInfo.Version}'.");
             }
             catch (Exception exception)
@@ -462,10 +462,10 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
         {
             // Compares full, normalized, lower-cased paths, because Windows paths are
             // case-insensitive and may be relative or use different separators.
-            string path1 = PathExtended.NormalizePath(Path.GetFullPath(sourceFilePath)).ToLower();
-            string path2 = PathExtended.NormalizePath(Path.GetFullPath(optionPackagePath)).ToLower();
+            string normalizedSourcePath = PathExtended.NormalizePath(Path.GetFullPath(sourceFilePath)).ToLower();
+            string normalizedPackagePath = PathExtended.NormalizePath(Path.GetFullPath(optionPackagePath)).ToLower();
 
-            return path1 == path2;
+            return normalizedSourcePath == normalizedPackagePath;
         }
 
         private void DeleteOption(string kopPath, Func<bool> isInstallationCanceledFunc)
