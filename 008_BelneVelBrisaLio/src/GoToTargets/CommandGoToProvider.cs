@@ -67,9 +67,9 @@ namespace BelneVel.BrisaLio.GoToTargets
 			// three controllers give six entries.
 			foreach (IDeviceController controller in GetDeviceControllers())
 			{
-				foreach (GoToCommandConfiguation command2 in GetCommands(true, solutionOpen))
+				foreach (GoToCommandConfiguation controllerCommand in GetCommands(true, solutionOpen))
 				{
-					IGotoTarget controllerTarget = GetCommand(command2.Command, controller);
+					IGotoTarget controllerTarget = GetCommand(controllerCommand.Command, controller);
 					if (controllerTarget != null)
 					{
 						yield return controllerTarget;
