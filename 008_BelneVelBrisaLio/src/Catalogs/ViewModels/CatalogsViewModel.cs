@@ -477,16 +477,16 @@ namespace BelneVel.BrisaLio.Catalogs.ViewModels
                 standardVersionLength = entry.Value;
             }
 
-            var path1 = ComputeDefaultPath();
+            var defaultPath = ComputeDefaultPath();
             // Only 8.2 and 8.4 get their own subfolder; every other version, including the
             // proposed default, reads straight from the configured catalog directory.
             if (standardPath == "8.2" || standardPath == "8.4")
             { // Standard 8.2/8.4-Pfad
                 selectedFolderName = standardPath;
-                return Path.Combine(path1, standardPath);
+                return Path.Combine(defaultPath, standardPath);
             }
             selectedFolderName = standardPath;
-            return path1;
+            return defaultPath;
         }
 
         private string GetSimpleVersion(string firmwareVersion)
