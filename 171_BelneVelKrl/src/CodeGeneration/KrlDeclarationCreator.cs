@@ -797,11 +797,11 @@ namespace BelneVel.Krl.CodeGeneration
             // [2,0] and [3,0].
             if (depth >= array.IndexLengths.Length - 1) // until we reach the last index, which goes into the string constant
             {
-                string str = array.GetString(previousIndices.ToArray());
+                string stringValue = array.GetString(previousIndices.ToArray());
                 // Index 0 in the last position marks a whole-string preset. It is removed again
                 // afterward so the parent loop's list stays balanced.
                 previousIndices.Add(0); // adds last index for string array 
-                var curVal = new ConstantString(str);
+                var curVal = new ConstantString(stringValue);
                 arrayDecl.AddPreset(curVal, previousIndices.ToArray());
                 previousIndices.RemoveAt(previousIndices.Count - 1); // remove string index
             }
@@ -820,7 +820,7 @@ namespace BelneVel.Krl.CodeGeneration
         {
             if (depth >= array.IndexLengths.Length - 1) // until we reach the last index, which goes into the string constant
             {
-                string str = array.GetString(previousIndices.ToArray());
+                string stringValue = array.GetString(previousIndices.ToArray());
                 previousIndices.Add(0); // adds last index for string array 
                 DeclArrayPreset preset = arrayDecl.GetPreset(previousIndices.ToArray());
                 // An existing preset must be a ConstantString, and only its text is replaced. Any
@@ -830,11 +830,11 @@ namespace BelneVel.Krl.CodeGeneration
                     var constantString = preset.Constant as ConstantString;
                     if (constantString == null)
                         throw new NotSupportedException(string.Format("Type '{0}' not supported", preset.Constant.GetType()));
-                    constantString.Value = str;
+                    constantString.Value = stringValue;
                 }
                 else
                 {
-                    var curVal = new ConstantString(str);
+                    var curVal = new ConstantString(stringValue);
                     arrayDecl.InsertPresetSorted(curVal, previousIndices.ToArray());
                 }
                 previousIndices.RemoveAt(previousIndices.Count - 1); // remove string index
