@@ -74,23 +74,23 @@ namespace BelneVel.Krl
             {
                 sb.Append("[");
                 bool first = true;
-                foreach (var num in Indices)
+                foreach (var index in Indices)
                 {
                     if (first)
                     {
                         // A zero index is left blank, so [0,5] renders as "[,5]" and [0] as "[]".
-                        if (num != 0)
+                        if (index != 0)
                         {
-                            sb.Append(num);
+                            sb.Append(index);
                         }
                         first = false;
                     }
                     else
                     {
                         sb.Append(",");
-                        if (num != 0)
+                        if (index != 0)
                         {
-                            sb.Append(num);
+                            sb.Append(index);
                         }
                     }
                 }
