@@ -511,9 +511,9 @@ namespace BelneVel.Krl
 					}
 				}
 
-				if (statement is Trigger trigger2)
+				if (statement is Trigger triggerStatement)
 				{
-					foreach (var idReference in GetIdReferences(trigger2))
+					foreach (var idReference in GetIdReferences(triggerStatement))
 					{
 						yield return idReference;
 					}
@@ -888,9 +888,9 @@ namespace BelneVel.Krl
 
 			foreach (var expressionArithmetic in idReference.Indices)
 			{
-				foreach (var idReference1 in GetIdReferences(expressionArithmetic))
+				foreach (var indexReference in GetIdReferences(expressionArithmetic))
 				{
-					yield return idReference1;
+					yield return indexReference;
 				}
 			}
 
