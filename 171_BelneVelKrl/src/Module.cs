@@ -687,7 +687,7 @@ namespace BelneVel.Krl
         {
             // Both Dat and function-local structures are searched. The name comes first in the
             // comparison, so a null name throws here.
-            var struc = GetDeclarations().OfType<Struc>().FirstOrDefault(struc1 => name.Equals(struc1.Name, StringComparison.InvariantCultureIgnoreCase));
+            var struc = GetDeclarations().OfType<Struc>().FirstOrDefault(declaredStruc => name.Equals(declaredStruc.Name, StringComparison.InvariantCultureIgnoreCase));
             // A local hit is returned at once. Without Ascending, null is returned when nothing is
             // found.
             if (struc != null || scope != SearchScope.Ascending)
