@@ -633,9 +633,9 @@ namespace BelneVel.Krl.Parsing
 			{
 				return false;
 			}
-			var startErrors2 = this.MessageHandler.CountErrors;
+			var errorsBeforeModuleLookup = this.MessageHandler.CountErrors;
 			var newMod = this.GetOrCreateModule(path);
-			if (startErrors2 < MessageHandler.CountErrors)
+			if (errorsBeforeModuleLookup < MessageHandler.CountErrors)
 			{
 				return false;
 			}
