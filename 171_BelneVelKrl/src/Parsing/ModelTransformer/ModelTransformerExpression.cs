@@ -94,13 +94,13 @@ namespace BelneVel.Krl.Parsing.ModelTransformer
                 return e;
             }
 
-            StopWhen sw2 = parent as StopWhen;
-            if (sw2 != null)
+            StopWhen stopWhen = parent as StopWhen;
+            if (stopWhen != null)
             {
                 // Builds its own Expression and does not use e; each call replaces any earlier
                 // condition.
-                sw2.Condition = new Expression();
-                return sw2.Condition;
+                stopWhen.Condition = new Expression();
+                return stopWhen.Condition;
             }
 
             MoveEmi emi = parent as MoveEmi;
