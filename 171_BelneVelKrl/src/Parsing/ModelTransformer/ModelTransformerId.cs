@@ -322,7 +322,7 @@ namespace BelneVel.Krl.Parsing.ModelTransformer
 
             // From here on, the same new Id is returned for every handled parent. Only an
             // unmatched parent goes to the base transform.
-            Id id2 = new Id(tree.Text);
+            Id newId = new Id(tree.Text);
             if (parent is IdReference)
             {
                 (parent as IdReference).Name = tree.Text;
@@ -336,7 +336,7 @@ namespace BelneVel.Krl.Parsing.ModelTransformer
             }
             else if (parent is StrucItem)
             {
-                (parent as StrucItem).Items.Add(id2);
+                (parent as StrucItem).Items.Add(newId);
             }
             else if (parent is ExpressionGeometricSimpleId)
             {
@@ -347,28 +347,28 @@ namespace BelneVel.Krl.Parsing.ModelTransformer
                 ParameterDefinition param = parent as ParameterDefinition;
                 // IN and OUT set the passing direction, compared case-insensitively. Any other id
                 // names the parameter.
-                if (id2.Name.ToUpper() != "IN" && id2.Name.ToUpper() != "OUT")
+                if (newId.Name.ToUpper() != "IN" && newId.Name.ToUpper() != "OUT")
                 {
-                    param.Id = id2;
+                    param.Id = newId;
                 }
-                else if (id2.Name.ToUpper() == "IN")
+                else if (newId.Name.ToUpper() == "IN")
                 {
                     param.In = true;
                 }
-                else if (id2.Name.ToUpper() == "OUT")
+                else if (newId.Name.ToUpper() == "OUT")
                 {
                     param.In = false;
                 }
             }
             else if (parent is IIdentifiable)
             {
-                (parent as IIdentifiable).AddId(id2);
+                (parent as IIdentifiable).AddId(newId);
             }
             else
             {
                 return base.Transform(tree, parent);
             }
-            return id2;
+            return newId;
         }
 
         /// <summary>
