@@ -58,13 +58,13 @@ namespace BelneVel.Krl
             foreach (var caseItem in Cases)
             {
                 sb.AppendLine();
-                bool firstIteration1 = true;
+                bool isFirstId = true;
                 // A case with no ids emits no CASE keyword, only blank lines.
                 foreach (SwitchId id in caseItem.SwitchIds)
                 {
-                    if (firstIteration1)
+                    if (isFirstId)
                     {
-                        firstIteration1 = false;
+                        isFirstId = false;
                         sb.Append("CASE ");
                     }
                     else
