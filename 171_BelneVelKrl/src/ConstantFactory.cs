@@ -86,7 +86,7 @@ namespace BelneVel.Krl
                 {
                     // A char becomes an integer constant holding its code, so 'A' gives 65 rather
                     // than a character literal.
-                    return CreateConstant((int) ((char) constantValue));
+                    return CreateConstant((char) constantValue);
                 }
                 if (type == typeof (bool))
                 {

@@ -230,7 +230,7 @@ namespace BelneVel.Krl {
 			// ArrayGetDeclarations always yields at least the descriptor, because
 			// CreateArrayPreset has already succeeded, so Count - 1 is never negative.
 			var arrayDeclarations = new List<Declaration>(this.ArrayGetDeclarations(name));
-			var lastDeclaration = (Declaration) arrayDeclarations[arrayDeclarations.Count - 1];
+			var lastDeclaration = arrayDeclarations[arrayDeclarations.Count - 1];
 			var lastDeclarationsItemIndex = Items.IndexOf(lastDeclaration);
 			// Inserting right after the block keeps the array's declarations together.
 			// ArrayGetDeclarations stops at the first unrelated declaration, so this matters.

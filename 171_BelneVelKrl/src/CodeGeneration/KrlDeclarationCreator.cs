@@ -41,7 +41,7 @@ namespace BelneVel.Krl.CodeGeneration
             else
             {
                 // Create Enum-Variable
-                decl = krlEnum.Value == null ? (Declaration)new DeclarationWithoutPreset(krlEnum.Name, new CustomDataType(krlEnum.TypeName)) : new DeclarationWithPreset(krlEnum.Name, new CustomDataType(krlEnum.TypeName), new ConstantEnum("#" + krlEnum.Value.GetString()));
+                decl = krlEnum.Value == null ? new DeclarationWithoutPreset(krlEnum.Name, new CustomDataType(krlEnum.TypeName)) : new DeclarationWithPreset(krlEnum.Name, new CustomDataType(krlEnum.TypeName), new ConstantEnum("#" + krlEnum.Value.GetString()));
             }
             return new DeclarationHolder(decl);
         }
@@ -84,7 +84,7 @@ namespace BelneVel.Krl.CodeGeneration
                         {
                             // IndexLengths is converted element by element to int for AddId. For
                             // example, lengths 3 and 4 become the dimensions [3,4].
-                            int[] lengths = (member as INonGenericKrlArray).IndexLengths.Select(length => (int)length).ToArray();
+                            int[] lengths = (member as INonGenericKrlArray).IndexLengths.Select(length => length).ToArray();
                             item.AddId(member.Name, lengths);
                         }
                         else
@@ -100,7 +100,7 @@ namespace BelneVel.Krl.CodeGeneration
                 // A struct variable with no internals is written without a preset. Otherwise the
                 // aggregate decides whether a preset exists, because
                 // CreateStrucVariableDeclaration may still fall back to no preset.
-                decl = struc.StructInternals.Count == 0 ? (Declaration)new DeclarationWithoutPreset(struc.Name, new CustomDataType(struc.TypeName)) : CreateStrucVariableDeclaration(struc);
+                decl = struc.StructInternals.Count == 0 ? new DeclarationWithoutPreset(struc.Name, new CustomDataType(struc.TypeName)) : CreateStrucVariableDeclaration(struc);
             }
 
             return new DeclarationHolder(decl);
@@ -717,7 +717,7 @@ namespace BelneVel.Krl.CodeGeneration
             Aggregate aggregate = CreateStrucVariableAggregate(struc);
             // A struct whose members all got skipped (for example unset enums) is declared without
             // a preset instead of with an empty aggregate.
-            return aggregate.Components.Count > 0 ? new DeclarationWithPreset(struc.Name, new CustomDataType(struc.TypeName), new ConstantAggregate(aggregate)) : (Declaration)new DeclarationWithoutPreset(struc.Name, new CustomDataType(struc.TypeName));
+            return aggregate.Components.Count > 0 ? new DeclarationWithPreset(struc.Name, new CustomDataType(struc.TypeName), new ConstantAggregate(aggregate)) : new DeclarationWithoutPreset(struc.Name, new CustomDataType(struc.TypeName));
         }
 
         private static void IterateBaseTypeArrayForDeclaration<T, TU>(DeclArray arrayDecl, KrlArrayClass<T> array, int depth, List<int> previousIndices) where T : KrlBaseTypeVariableClass<TU>, new() where TU : IConvertible
@@ -733,7 +733,7 @@ namespace BelneVel.Krl.CodeGeneration
                 var useIndices = previousIndices.Select(i => i).ToArray();
                 // An element that was never set falls back to TypeDefiningElement, so every index
                 // still gets a preset holding the default value.
-                IConvertible value = (IConvertible)((array[previousIndices.ToArray()] != null ? array[previousIndices.ToArray()] : array.TypeDefiningElement)).Value;
+                IConvertible value = (array[previousIndices.ToArray()] != null ? array[previousIndices.ToArray()] : array.TypeDefiningElement).Value;
                 curVal = CreateBaseTypeConstant(array.GetArrayType(), value);
                 arrayDecl.AddPreset(curVal, useIndices);
             }

@@ -1820,7 +1820,7 @@ namespace BelneVel.Krl.CodeGeneration
                     int intValue = System.Convert.ToInt32(currentVariable.Constant.GetValue());
                     // Keeps the parsed literal style, for example hex, so the value is written
                     // back in the same form. Constants that are not integers fall back to decimal.
-                    this.SetVariable(currentVariable.Id.Name, intValue).OutputStyle = (OutputStyle)(currentVariable.Constant is ConstantInteger ? ((ConstantInteger)currentVariable.Constant).Style : OutputStyle.Decimal);
+                    this.SetVariable(currentVariable.Id.Name, intValue).OutputStyle = currentVariable.Constant is ConstantInteger ? ((ConstantInteger)currentVariable.Constant).Style : OutputStyle.Decimal;
                 }
                 else if ((BaseDataType)currentVariable.Type == BaseDataType.Real)
                 {

@@ -271,7 +271,7 @@ namespace BelneVel.Krl.CodeGeneration
                 case BaseTypeEnum.Char:
                     // A char with indices is a char array whose size is the first index; a char
                     // without indices is a single character.
-                    return id.Indices.Count == 0 ? new KrlCharClass() : (KrlVariableBaseClass)new KrlCharArrayClass(id.Name, id.Indices.First());
+                    return id.Indices.Count == 0 ? new KrlCharClass() : new KrlCharArrayClass(id.Name, id.Indices.First());
                 case BaseTypeEnum.E6Axis:
                     return new KrlE6AxisClass();
                 case BaseTypeEnum.E6Pos:

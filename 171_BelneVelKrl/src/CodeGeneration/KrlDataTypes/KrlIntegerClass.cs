@@ -59,7 +59,7 @@ namespace BelneVel.Krl.CodeGeneration.KrlDataTypes
 				// wrap, e.g. 3000000000 becomes -1294967296.
 				if (value is uint)
 				{
-					Value = (int)Math.Abs((long)(uint)value);
+					Value = (int)Math.Abs((uint)value);
 				}
 				else if (value is double)
 				{
