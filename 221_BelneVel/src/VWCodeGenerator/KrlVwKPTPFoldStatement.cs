@@ -42,8 +42,8 @@ namespace BelneVel.VWCodeGenerator
             // The casts narrow Velocity and ApproxPosRange to short and Acceleration to byte, so
             // values out of those ranges would wrap rather than fail.
             varDeclChain.Add(Functions.MParaDecl(firstPointIndex, kptpMotion.Tool, kptpMotion.Base,
-                                                 (short)kptpMotion.Velocity, (short)kptpMotion.ApproxPosRange,
-                                                 (byte)kptpMotion.Acceleration, kptpMotion.PLCTriggerTime, "#KPTP_MOTION"));
+                                                 kptpMotion.Velocity, kptpMotion.ApproxPosRange,
+                                                 kptpMotion.Acceleration, kptpMotion.PLCTriggerTime, "#KPTP_MOTION"));
             // Target point shares firstPointIndex with the parameter block, tying the two
             // declarations together.
             varDeclChain.Add(Functions.E6PosDecl(kptpMotion.Destination, firstPointIndex));

@@ -49,7 +49,7 @@ namespace BelneVel.VWCodeGenerator
                     }
                     else
                     {
-                        var makroStatement = new KrlVwMakroFoldStatement(((KDLCNCTOOLS.TreeNode)thisMacroStep).SourceString.Trim(), "VW_SPS", "ST_CON", modulType);
+                        var makroStatement = new KrlVwMakroFoldStatement(thisMacroStep.SourceString.Trim(), "VW_SPS", "ST_CON", modulType);
                         // ReadValue writes through callbackSet into currentExpressionString, so
                         // the buffer is cleared before each expression is read.
                         this.currentExpressionString.Length = 0;
@@ -362,7 +362,7 @@ namespace BelneVel.VWCodeGenerator
             {
                 // Exact type comparison is used here, so a type derived from the PTP folds falls
                 // through to the PATH form.
-                if (((object)currentParentFold).GetType() == typeof(KrlVwPTPFoldStatement) || ((object)currentParentFold).GetType() == typeof(KrlVwKPTPFoldStatement))
+                if (currentParentFold.GetType() == typeof(KrlVwPTPFoldStatement) || currentParentFold.GetType() == typeof(KrlVwKPTPFoldStatement))
                 {
                     currentExpressionString.Append("TRIGGER WHEN  DISTANCE=1 ");
                 }

@@ -227,7 +227,7 @@ namespace BelneVel.VWCodeGenerator
             // The target must be an ElementOperand, because only its Index reaches the output. For
             // a target index 5 and a new value 3, the result is
             // "MELLETOR(#COUNTER,<condition>,5,3)".
-            currentExpressionString.Append(string.Format(",{0},", ((ElementOperand)intAssignmentStmt.Target).Index));
+            currentExpressionString.Append(string.Format(",{0},", intAssignmentStmt.Target.Index));
             intAssignmentStmt.NewValue.ReadValue(callbackSet);
             currentExpressionString.Append(")");
         }
@@ -276,7 +276,7 @@ namespace BelneVel.VWCodeGenerator
         /// </param>
         private void RegularStartTimer(StartTimer startTimer)
         {
-            var myMakroFoldStatement = new KrlVwMakroFoldStatement(((TreeNode)startTimer).SourceString.Trim().Trim(), "VW_SPS", "TASG", modulType);
+            var myMakroFoldStatement = new KrlVwMakroFoldStatement(startTimer.SourceString.Trim().Trim(), "VW_SPS", "TASG", modulType);
             MakeTimerStartFunction(startTimer);
             myMakroFoldStatement.Statements.Add(new KRLSnippetStatement(currentExpressionString.ToString()));
             if (modulType == Functions.KnownTypes.MakroStep)
@@ -302,7 +302,7 @@ namespace BelneVel.VWCodeGenerator
             startTimer.Condition.ReadValue(callbackSet);
             // The 0 after the timer index marks a start. For timer 2 with a start value of 50, the
             // output is "MELLETOR(#SET_TIME,<condition>,2,0,50)".
-            currentExpressionString.Append(string.Format(",{0},0,", ((ElementOperand)startTimer.MyTimer).Index));
+            currentExpressionString.Append(string.Format(",{0},0,", startTimer.MyTimer.Index));
             startTimer.StartValue.ReadValue(callbackSet);
             currentExpressionString.Append(")");
         }
@@ -351,7 +351,7 @@ namespace BelneVel.VWCodeGenerator
         /// </param>
         private void RegularStopTimer(StopTimer stopTimer)
         {
-            var myMakroFoldStatement = new KrlVwMakroFoldStatement(((TreeNode)stopTimer).SourceString.Trim(), "VW_SPS", "TSTOP", modulType);
+            var myMakroFoldStatement = new KrlVwMakroFoldStatement(stopTimer.SourceString.Trim(), "VW_SPS", "TSTOP", modulType);
             MakeStopTimerFunction(stopTimer);
             myMakroFoldStatement.Statements.Add(new KRLSnippetStatement(currentExpressionString.ToString()));
             if (modulType == Functions.KnownTypes.MakroStep)
@@ -378,7 +378,7 @@ namespace BelneVel.VWCodeGenerator
             // A stop uses the same #SET_TIME call with the flag set to 1 and the value fixed at 0,
             // so timer 2 gives "MELLETOR(#SET_TIME,<condition>,2,1,0)". No value operand is read
             // here.
-            currentExpressionString.Append(string.Format(",{0},1,0)", ((ElementOperand)stopTimer.MyTimer).Index));
+            currentExpressionString.Append(string.Format(",{0},1,0)", stopTimer.MyTimer.Index));
         }
 
         private void ProcessPulse(TreeNode thisStatement)
@@ -427,7 +427,7 @@ namespace BelneVel.VWCodeGenerator
         {
             // This constructor call passes no module type, unlike the assignment and timer macro
             // folds.
-            var makrofoldStatement = new KrlVwMakroFoldStatement(((TreeNode)pulse).SourceString.Trim(), "VW_SPS", "PULS");
+            var makrofoldStatement = new KrlVwMakroFoldStatement(pulse.SourceString.Trim(), "VW_SPS", "PULS");
             MakePulseFunction(pulse);
             makrofoldStatement.Statements.Add(new KRLSnippetStatement(currentExpressionString.ToString()));
             mainMethode.Statements.Add(makrofoldStatement);
@@ -464,7 +464,7 @@ namespace BelneVel.VWCodeGenerator
                 boolOperOperand.OperandNumber,
                 boolOperOperand.OperandIndex,
                 pulse.PulseDuration,
-                ((ElementOperand)pulse.PulseTarget).Index,
+                pulse.PulseTarget.Index,
                 boolOperOperand.OperatorToKrl == string.Empty ? "TRUE" : "FALSE");
             // The callbacks registered by the operand expression are removed after formatting, so
             // they do not keep appending to the shared buffer for later statements.
@@ -500,11 +500,11 @@ namespace BelneVel.VWCodeGenerator
         private void SpsWarteBIS(ConditionalWaitBIS warteBis)
         {
             var myRv = new KrlVwSpsFoldStatement(
-                ((TreeNode)warteBis).SourceString.Trim(),
+                warteBis.SourceString.Trim(),
                 "VW_SPS",
                 "WBOASG",
                 currentParentFold.MakeSecondTrigger,
-                new string[] { null, ((TreeNode)warteBis).SourceString.Trim(), "WBOASG" });
+                new string[] { null, warteBis.SourceString.Trim(), "WBOASG" });
             // The SPS fold holds the complete message, flag, wait and clear sequence as its
             // trigger statements.
             myRv.TriggerStatements.AddRange(MakeWaitForStatements(warteBis));
@@ -519,7 +519,7 @@ namespace BelneVel.VWCodeGenerator
         /// </param>
         private void RegularWarteBIS(ConditionalWaitBIS warteBis)
         {
-            var myRv = new KrlVwMakroFoldStatement(((TreeNode)warteBis).SourceString.Trim(), "VW_SPS", "WBOASG");
+            var myRv = new KrlVwMakroFoldStatement(warteBis.SourceString.Trim(), "VW_SPS", "WBOASG");
             // Only submit macros use the variant without $LOOP_CONT, and the other macro types use
             // the global loop flag.
             if (modulType == Functions.KnownTypes.MakroSubmit)
@@ -682,11 +682,11 @@ namespace BelneVel.VWCodeGenerator
         private void SPSConditionalWaitTime(ConditionalTimeBasedWait warteZeit)
         {
             var foldWarteZeit = new KrlVwSpsFoldStatement(
-                ((TreeNode)warteZeit).SourceString.Trim(),
+                warteZeit.SourceString.Trim(),
                 "VW_SPS",
                 "WTASG",
                 currentParentFold.MakeSecondTrigger,
-                new string[] { null, ((TreeNode)warteZeit).SourceString.Trim(), "WTASG" });
+                new string[] { null, warteZeit.SourceString.Trim(), "WTASG" });
             // The SPS variant always uses the global loop-flag form, including for sequence
             // modules.
             foldWarteZeit.TriggerStatements.AddRange(MakeConditionalWaitTime(warteZeit));
@@ -701,7 +701,7 @@ namespace BelneVel.VWCodeGenerator
         /// </param>
         private void RegularConditionalWaitTime(ConditionalTimeBasedWait warteZeit)
         {
-            var foldWarteZeit = new KrlVwMakroFoldStatement(((TreeNode)warteZeit).SourceString.Trim(), "VW_SPS", "WTASG");
+            var foldWarteZeit = new KrlVwMakroFoldStatement(warteZeit.SourceString.Trim(), "VW_SPS", "WTASG");
             // Submit macros use their own numbered loop variables. All other macro types use the
             // global loop-flag form.
             if (modulType == Functions.KnownTypes.MakroSubmit)

@@ -283,7 +283,7 @@ SPS_N=-1
                         LogText(string.Format("Movement command without base: {0}", currentParentFold.TextWithoutBase.Trim()));
                         // Each child of the dropped fold is logged indented under the move text,
                         // so the lost content stays traceable.
-                        foreach (KRLFoldStatement statement in ((KRLFoldStatement)currentParentFold).Statements)
+                        foreach (KRLFoldStatement statement in currentParentFold.Statements)
                         {
                             LogText(string.Format(" {0}", statement.Text));
                         }

@@ -203,7 +203,7 @@ namespace BelneVel.VWCodeGenerator.IlfFactory
                 if (ListItems != null && ListItems.Count > 0 && Position <= ListItems.Count
                         && Position > 0 && !selectItemError)
                 {
-                    return ((ListFieldItem) ListItems[Position - 1]).Key;
+                    return ListItems[Position - 1].Key;
                 }
                 else
                 {
