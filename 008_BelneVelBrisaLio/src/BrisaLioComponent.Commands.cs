@@ -95,7 +95,7 @@ namespace BelneVel.BrisaLio
                 new GlobalSyritiaCommand("BrisaLio.Help.About", () =>
                 {
                     BelneVel.BrisaLio.Dialogs.AboutBox aboutBox = new BelneVel.BrisaLio.Dialogs.AboutBox();
-                    aboutBox.ShowDialog((IWin32Window)TheApplication.MainUIParent);
+                    aboutBox.ShowDialog(TheApplication.MainUIParent);
                 }, AlwaysActiveState),
                 new GlobalSyritiaCommand("BrisaLio.Help.Help", OpenHelp, AlwaysActiveStateWithParams),
                 new GlobalSyritiaCommand("BrisaLio.ApplicationExit", DoExit),

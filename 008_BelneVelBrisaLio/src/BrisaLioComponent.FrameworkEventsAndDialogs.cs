@@ -457,7 +457,7 @@ namespace BelneVel.BrisaLio
       var sln = sender as ISolution;
       if (sln == null || sln.WorkingProject != null || sln.WorkingCatalog != null)
       {
-        IMessageLogs2 messageLogs = ((IServiceProvider)ComponentFramework).GetService(typeof(IMessageLogs2)) as IMessageLogs2;
+        IMessageLogs2 messageLogs = ComponentFramework.GetService(typeof(IMessageLogs2)) as IMessageLogs2;
         if (messageLogs != null)
         {
           messageLogs.GetMessageLog(AllMessages).LocalizableMessage("MessageOutput.SolutionClosed@BelneVel.BrisaLio.Common", MessageSeverity.Sender);

@@ -122,7 +122,7 @@ namespace BelneVel.BrisaLio
 
         private void ClearSelection()
 		{
-			UiFramework2.SelectedObject = (object)null;
+			UiFramework2.SelectedObject = null;
 		}
 
 		private CommandStates ClearSelectionCommandState()
@@ -176,7 +176,7 @@ namespace BelneVel.BrisaLio
 		{
 			if (this.CommandManager.Contains("File.RecentFileCollection"))
 				return new LandaliaRecentFilesCollectionCommand(this.WorkspaceManager, (CollectionCommand) this.CommandManager.GetCommandInfo("File.RecentFileCollection").Command);
-			return (LandaliaRecentFilesCollectionCommand) null;
+			return null;
 		}
 
 		/// <summary>
@@ -286,11 +286,11 @@ namespace BelneVel.BrisaLio
 					{
 						// The index goes up before each open is tried, so files that fail still
 						// count toward progress.
-						this.ProgressService.Progress((float) fileIndex++, madaFile);
+						this.ProgressService.Progress(fileIndex++, madaFile);
 						Uri uri = ExternalFilesUtilities.CreateArchiveFileUri(madaFile);
 						if (commandInfo != null)
 						{
-							commandInfo.Command.Execute((object) kinematicMachine, (object) uri);
+							commandInfo.Command.Execute(kinematicMachine, uri);
 						}
 						else
 						{
@@ -310,7 +310,7 @@ namespace BelneVel.BrisaLio
 				// fileIndex is above zero whenever madaFiles is not empty, so this warning only
 				// repeats the one given for an empty list.
 				if (fileIndex == 0)
-					BrisaLioComponent.BrisaLioLog.AddWarning("WarningNoMadasForMachine", (object)kinematicMachine.DisplayName);
+					BrisaLioComponent.BrisaLioLog.AddWarning("WarningNoMadasForMachine", kinematicMachine.DisplayName);
 				this.EndProgress();
 			}
 		}
@@ -436,7 +436,7 @@ namespace BelneVel.BrisaLio
 			catch (Exception ex)
 			{
 				DebugLogger.WriteError(ex);
-				MessageBox.Show((IWin32Window) TheApplication.MainUIParent, "An error occured saving and closing the solution. It is recommended that you restart the application.", BelneVel.BrisaLio.Properties.Resources.TxtCaptionProjectManager, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				MessageBox.Show(TheApplication.MainUIParent, "An error occured saving and closing the solution. It is recommended that you restart the application.", BelneVel.BrisaLio.Properties.Resources.TxtCaptionProjectManager, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
 		}
 
@@ -487,7 +487,7 @@ namespace BelneVel.BrisaLio
 			string path = Path.Combine(this.ObjectStore.Configuration.DefaultCatalogDirectory, Path.ChangeExtension(catalogLabel.DisplayName, this.ObjectStore.Configuration.CatalogExtension));
 			string fullPath = Path.Combine(TheApplication.ApplicationStartupPath, path);
 			if (!File.Exists(fullPath))
-				return (string) null;
+				return null;
 			return fullPath;
 		}
 
@@ -544,7 +544,7 @@ namespace BelneVel.BrisaLio
 				{
 					new CatalogViewConfiguration()
 				};
-			List<CatalogViewConfiguration> catalogViewConfigurationList = new List<CatalogViewConfiguration>((IEnumerable<CatalogViewConfiguration>) catalogViewConfigurationArray);
+			List<CatalogViewConfiguration> catalogViewConfigurationList = new List<CatalogViewConfiguration>(catalogViewConfigurationArray);
 			foreach (string optionCatalog in optionCatalogs)
 			{
 				// Names are matched without the catalog extension. "X" plus the extension and "X"
@@ -575,9 +575,9 @@ namespace BelneVel.BrisaLio
 			// the open view takes the change at once. If the field is not found, the configuration
 			// is not saved either.
 			FieldInfo field = control.GetType().GetField("configurations", BindingFlags.Instance | BindingFlags.NonPublic);
-			if (field == (FieldInfo) null)
+			if (field == null)
 				return;
-			field.SetValue(control, (object) catalogViewConfigurationList.ToArray());
+			field.SetValue(control, catalogViewConfigurationList.ToArray());
 			configurationService.WriteConfiguration("Syritia.ObjectStoreUI.CatalogViews", configurationItems);
 		}
 
@@ -601,7 +601,7 @@ namespace BelneVel.BrisaLio
 
 		private CommandStates IdleInProgrammingWorkspace()
 		{
-			return this.IdleInProgrammingWorkspace((object) null, (object[]) null);
+			return this.IdleInProgrammingWorkspace(null, null);
 		}
 		#endregion
 	}

@@ -700,7 +700,7 @@ namespace BelneVel.BrisaLio
             if (originalLogs2Implementation == null)
             {
                 originalLogs2Implementation =
-                    ((IServiceProvider)ComponentFramework).GetService(typeof(IMessageLogs2)) as IMessageLogs2;
+                    ComponentFramework.GetService(typeof(IMessageLogs2)) as IMessageLogs2;
             }
 
             if (originalLogs2Implementation == null)
@@ -785,13 +785,13 @@ namespace BelneVel.BrisaLio
         ///     Gets the current atoms services.
         /// </summary>
         /// <value>The atoms services.</value>
-        public IAtomsServices AtomsServices => atomsServices ?? (atomsServices = ((IServiceProvider)ComponentFramework).GetService(typeof(IAtomsServices)) as IAtomsServices);
+        public IAtomsServices AtomsServices => atomsServices ?? (atomsServices = ComponentFramework.GetService(typeof(IAtomsServices)) as IAtomsServices);
 
         /// <summary>
         ///     Gets the current command manager.
         /// </summary>
         /// <value>The command manager.</value>
-        public ISyritiaCommandManager CommandManager => commandManager ?? (commandManager = ((IServiceProvider)ComponentFramework).GetService(typeof(ISyritiaCommandManager)) as ISyritiaCommandManager);
+        public ISyritiaCommandManager CommandManager => commandManager ?? (commandManager = ComponentFramework.GetService(typeof(ISyritiaCommandManager)) as ISyritiaCommandManager);
 
         /// <summary>
         ///     Gets the current extension manager.
@@ -803,19 +803,19 @@ namespace BelneVel.BrisaLio
         ///     Gets the current object store.
         /// </summary>
         /// <value>The object store.</value>
-        public IObjectStore ObjectStore => objectStore ?? (objectStore = ((IServiceProvider)ComponentFramework).GetService(typeof(IObjectStore)) as IObjectStore);
+        public IObjectStore ObjectStore => objectStore ?? (objectStore = ComponentFramework.GetService(typeof(IObjectStore)) as IObjectStore);
 
         /// <summary>
         ///     Gets the current object store UI.
         /// </summary>
         /// <value>The object store UI.</value>
-        public IObjectStoreUI2 ObjectStoreUi2 => objectStoreUi2 ?? (objectStoreUi2 = ((IServiceProvider)ComponentFramework).GetService(typeof(IObjectStoreUI2)) as IObjectStoreUI2);
+        public IObjectStoreUI2 ObjectStoreUi2 => objectStoreUi2 ?? (objectStoreUi2 = ComponentFramework.GetService(typeof(IObjectStoreUI2)) as IObjectStoreUI2);
 
         /// <summary>
         /// Gets the current online service.
         /// </summary>
         /// <value>The online service.</value>
-        public IOnlineDevices OnlineDevices => onlineDevices ?? (onlineDevices = ((IServiceProvider)ComponentFramework).GetService(typeof(IOnlineDevices)) as IOnlineDevices);
+        public IOnlineDevices OnlineDevices => onlineDevices ?? (onlineDevices = ComponentFramework.GetService(typeof(IOnlineDevices)) as IOnlineDevices);
 
         #endregion IServiceProvider implementation
     }

@@ -568,7 +568,7 @@ namespace BelneVel.BrisaLio
             /// </summary>
             public void Dispose()
             {
-                ((IDisposable)this.progressReporter).Dispose();
+                this.progressReporter.Dispose();
             }
 
             public bool Canceled

@@ -120,7 +120,7 @@ namespace BelneVel.BrisaLio
         /// </summary>
         public IProgress ProgressService
             => progressService
-               ?? (progressService = ((IServiceProvider)ComponentFramework).GetService(typeof(IProgress)) as IProgress);
+               ?? (progressService = ComponentFramework.GetService(typeof(IProgress)) as IProgress);
 
         public IProjectExplorerUtilitiesProvider ProjectExplorerUtilitiesProvider
             =>
@@ -130,18 +130,18 @@ namespace BelneVel.BrisaLio
         public IProjectTemplatesManager ProjectTemplatesManager
             =>
                 projectTemplatesManager
-                ?? (projectTemplatesManager = ((IServiceProvider)ComponentFramework).GetService(typeof(IProjectTemplatesManager)) as IProjectTemplatesManager);
+                ?? (projectTemplatesManager = ComponentFramework.GetService(typeof(IProjectTemplatesManager)) as IProjectTemplatesManager);
 
         public IUIFramework2 UiFramework2 => uiFramework2 
-            ?? (uiFramework2 = ((IServiceProvider)ComponentFramework).GetService(typeof(IUIFramework2)) as IUIFramework2);
+            ?? (uiFramework2 = ComponentFramework.GetService(typeof(IUIFramework2)) as IUIFramework2);
 
         public IUpdateManager UpdateManager => updateManager 
             ?? (updateManager = new UpdateManagerService(ComponentFramework));
 
         public IWorkspaceManagement WorkspaceManager => workspaceManager
-            ?? (workspaceManager = ((IServiceProvider)ComponentFramework).GetService(typeof(IWorkspaceManagement)) as IWorkspaceManagement);
+            ?? (workspaceManager = ComponentFramework.GetService(typeof(IWorkspaceManagement)) as IWorkspaceManagement);
         public ICommandProvider CommandProvider => commandProvider 
-            ?? (commandProvider = ((IServiceProvider)ComponentFramework).GetService(typeof(ICommandProvider)) as ICommandProvider);
+            ?? (commandProvider = ComponentFramework.GetService(typeof(ICommandProvider)) as ICommandProvider);
 
         /// <summary>
         /// Gets the dtm selection service
@@ -150,10 +150,10 @@ namespace BelneVel.BrisaLio
             => dtmSelectionService ?? (dtmSelectionService = new DtmSelectionService());
 
         public IFdtMediator2 FdtMediator => fdtMediator ??
-            (fdtMediator = ((IServiceProvider)ComponentFramework).GetService(typeof(IFdtMediator2)) as IFdtMediator2);
+            (fdtMediator = ComponentFramework.GetService(typeof(IFdtMediator2)) as IFdtMediator2);
 
         public ISyritiaFdtContainer FdtContainer => fdtContainer ?? 
-            (fdtContainer = ((IServiceProvider)ComponentFramework).GetService(typeof(ISyritiaFdtContainer)) as ISyritiaFdtContainer);
+            (fdtContainer = ComponentFramework.GetService(typeof(ISyritiaFdtContainer)) as ISyritiaFdtContainer);
 
         public IProjectRepairer ProjectRepairer => projectRepairer
             ?? (projectRepairer = new ProjectRepairer(null));
@@ -173,7 +173,7 @@ namespace BelneVel.BrisaLio
         public ITheApplication ThisApplication
             =>
                 thisApplication
-                ?? (thisApplication = ((IServiceProvider)ComponentFramework).GetService(typeof(ITheApplication)) as ITheApplication);
+                ?? (thisApplication = ComponentFramework.GetService(typeof(ITheApplication)) as ITheApplication);
 
         /// <summary>
         /// Gets or sets the option profile manager. The option profile manager is used to handle a repository that contains all installed as well

@@ -47,7 +47,7 @@ namespace BelneVel.BrisaLio
         ///     Gets the application path service.
         /// </summary>
         internal ISyritiaApplicationPathService PathService
-            => pathService ?? (pathService = ((IServiceProvider)ComponentFramework).GetService(typeof(ISyritiaApplicationPathService)) as ISyritiaApplicationPathService);
+            => pathService ?? (pathService = ComponentFramework.GetService(typeof(ISyritiaApplicationPathService)) as ISyritiaApplicationPathService);
 
         private static CommandStates AlwaysActiveState()
         {

@@ -25,7 +25,7 @@ namespace BelneVel.BrisaLio
             this.componentFramework = componentFramework;
         }
 
-        private IObjectStore ObjectStore => ((IServiceProvider)this.componentFramework).GetService(typeof(IObjectStore)) as IObjectStore;
+        private IObjectStore ObjectStore => this.componentFramework.GetService(typeof(IObjectStore)) as IObjectStore;
 
         /// <summary>
         ///     Reads the internal platform version stored in the project file; null when the file holds none.
@@ -99,7 +99,7 @@ namespace BelneVel.BrisaLio
         /// <inheritdoc />
         public UpdateResult UpdateProject(string projectFileName, bool createBackup, bool interactive)
         {
-            var progress = ((IServiceProvider)this.componentFramework).GetService(typeof(IProgress)) as IProgress;
+            var progress = this.componentFramework.GetService(typeof(IProgress)) as IProgress;
             return UpdateProject(this.ObjectStore, progress, projectFileName, GetInternalPlatformVersion(projectFileName, this.ObjectStore), BrisaLioComponent.AssemblyPlatformVersion, createBackup, interactive);
         }
     }

@@ -37,7 +37,7 @@ namespace BelneVel.BrisaLio.GoToTargets
             get
             {
                 if (this.Controller!=null)
-                    return String.Format(" - {0}",((INamedDomainModule)this.Controller).DisplayName);
+                    return String.Format(" - {0}",this.Controller.DisplayName);
                 return null;
             }
         }

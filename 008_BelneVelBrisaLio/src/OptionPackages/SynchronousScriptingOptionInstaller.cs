@@ -117,7 +117,7 @@ namespace BelneVel.BrisaLio.OptionPackages
          };
 
          logger.WriteInfo(string.Empty);
-         logger.WriteInfo(string.Format("Installing {0} option(s) in profile '{1}':", files.Count, ((OptionProfile)GetCurrentProfile()).Name));
+         logger.WriteInfo(string.Format("Installing {0} option(s) in profile '{1}':", files.Count, GetCurrentProfile().Name));
          logger.WriteInfo(string.Join(", ", files.Select(filePath => System.IO.Path.GetFileName(filePath) ?? "")));
          logger.WriteInfo(string.Empty);
 
@@ -196,7 +196,7 @@ namespace BelneVel.BrisaLio.OptionPackages
          // this count equals the number of entries listed below.
          int count = installedOptions.Count(o => o.PreparationState == PreparationState.None);
          logger.WriteInfo(string.Empty);
-         logger.WriteInfo(string.Format("Option profile '{0}' contains {1} option(s):", ((OptionProfile)GetCurrentProfile()).Name, count));
+         logger.WriteInfo(string.Format("Option profile '{0}' contains {1} option(s):", GetCurrentProfile().Name, count));
 
          foreach (var installedOption in installedOptions)
          {
@@ -220,7 +220,7 @@ namespace BelneVel.BrisaLio.OptionPackages
          var installedOptionsToRemove = installedOptions.Where(o => kopsToUninstall.Contains(o.Name, StringComparer.OrdinalIgnoreCase)).ToList();
          if (installedOptionsToRemove.Count == 0)
          {
-            logger.WriteInfo(string.Format("None of the following {0} options matched an installed package in profile '{1}':", kopsToUninstall.Count, ((OptionProfile)GetCurrentProfile()).Name));
+            logger.WriteInfo(string.Format("None of the following {0} options matched an installed package in profile '{1}':", kopsToUninstall.Count, GetCurrentProfile().Name));
             foreach (string kop in kopsToUninstall)
             {
                logger.WriteInfo(kop);
@@ -230,7 +230,7 @@ namespace BelneVel.BrisaLio.OptionPackages
          }
 
          logger.WriteInfo(string.Empty);
-         logger.WriteInfo(string.Format("Removing {0} option(s) and dependencies from profile '{1}':", installedOptionsToRemove.Count, ((OptionProfile)GetCurrentProfile()).Name));
+         logger.WriteInfo(string.Format("Removing {0} option(s) and dependencies from profile '{1}':", installedOptionsToRemove.Count, GetCurrentProfile().Name));
          logger.WriteInfo(string.Join(", ", installedOptionsToRemove.Select(option => option.Name ?? "")));
          logger.WriteInfo(string.Empty);
 

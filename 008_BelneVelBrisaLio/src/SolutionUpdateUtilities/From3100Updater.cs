@@ -150,7 +150,7 @@ namespace BelneVel.BrisaLio.SolutionUpdateUtilities
             var submodules = (!allSubSlotNumbersList.Any()
                               ? module.SubModuleList
                               : (from subModule in module.SubModuleList
-                                 where allSubSlotNumbersList.Contains((uint)subModule.subSlotNumber)
+                                 where allSubSlotNumbersList.Contains(subModule.subSlotNumber)
                                  select subModule)).ToList();
 
             // Filtering only removes entries, so a different count means at least one submodule

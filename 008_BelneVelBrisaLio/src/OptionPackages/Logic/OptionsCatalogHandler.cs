@@ -63,7 +63,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
                 CatalogStore.Solution.Close();
             }
 
-            ((IDisposable)CatalogStore).Dispose();
+            CatalogStore.Dispose();
             // Clearing the field makes the next CatalogStore access build a new store instead of
             // reusing the disposed one.
             catalogStore = null;
@@ -71,7 +71,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
 
         public bool IsCatalogEmpty()
         {
-            return !((IComposite)CatalogStore.Solution.WorkingCatalog).GetChildren<IDomainObject>().Any();
+            return !CatalogStore.Solution.WorkingCatalog.GetChildren<IDomainObject>().Any();
         }
 
         public void Open(string path)
@@ -83,7 +83,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
         {
             if (CatalogStore.Solution.IsOpen && CatalogStore.Solution.WorkingCatalog != null)
             {
-                ((IRoot)CatalogStore.Solution.WorkingCatalog).Version = version;
+                CatalogStore.Solution.WorkingCatalog.Version = version;
                 // Every option's MinVersion is overwritten with the catalog version, replacing the
                 // package versions written by AddOptionToCatalog.
                 foreach (IOptionDescription option in CatalogStore.DomainObjectManager.GetDomainObjects<IOptionDescription>())
@@ -138,7 +138,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
             using (var trans = new OsTrans(CatalogStore, "AddOptionData"))
             {
                 CatalogStore.Solution.NewCatalog(catalogPath);
-                ((IRoot)CatalogStore.Solution.WorkingCatalog).Version = new Version(OptionsCatalogVersion);
+                CatalogStore.Solution.WorkingCatalog.Version = new Version(OptionsCatalogVersion);
                 foreach (LandaliaOptionPackage optionPackage in opPacks)
                 {
                     AddOptionToCatalog(optionPackage, CatalogStore.Solution.WorkingCatalog);
@@ -167,7 +167,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
             {
                 IList<LandaliaOptionPackage> opPacks = OptionPackageAccess.Instance.GetOptionPackages(RepositoryLocation.ServicePack).ToList();
                 int i = 0;
-                foreach (IObject inst in ((IComposite)CatalogStore.Solution.WorkingCatalog).Children)
+                foreach (IObject inst in CatalogStore.Solution.WorkingCatalog.Children)
                 {
                     
                     var option = inst as IOptionDescription;
@@ -206,7 +206,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
                 optionDesc.Image = Image.FromFile(optionPackage.ImagePath);
             }
 
-            ((IComposite)catalog).Add((IObject)optionDesc);
+            catalog.Add((IObject)optionDesc);
         }
 
         private string GetCatalogPath()

@@ -30,7 +30,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic
 
             return deviceControllers
                   .SelectMany(x => x.Options)
-                  .DistinctBy(x => $"{x.Identifier}_{((INamedDomainModule)x).Version}");
+                  .DistinctBy(x => $"{x.Identifier}_{x.Version}");
         }
     }
 }

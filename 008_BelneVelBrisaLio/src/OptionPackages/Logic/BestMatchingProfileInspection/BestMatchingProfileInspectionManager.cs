@@ -162,7 +162,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.BestMatchingProfileInspection
             var exactMatchingProfile = matchingProfileChecker.GetExactMatchingProfiles(optionPackagesInSolution).FirstOrDefault();
             // Only the on-demand profile is activated directly, and only when it exactly matches
             // the project options; any other exact match still leads to the creation dialog.
-            if (exactMatchingProfile != null && ((OptionProfile)exactMatchingProfile).Name.Equals(FeatureConstants.DynamicProfileName, StringComparison.InvariantCultureIgnoreCase))
+            if (exactMatchingProfile != null && exactMatchingProfile.Name.Equals(FeatureConstants.DynamicProfileName, StringComparison.InvariantCultureIgnoreCase))
             {
                 uiDispatcher.Invoke(new Action(() => { profileActivator.ActivateProfile(exactMatchingProfile); }));
             }

@@ -72,7 +72,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.Commands
 						LandaliaMessageBoxButton.YesNo,
 						TimeSpan.FromSeconds(5),
 						LandaliaMessageBoxButtons.Yes)
-					: ((ILandaliaMessageBoxLauncher)this.messageBoxLauncher).Show(
+					: this.messageBoxLauncher.Show(
 						message,
 						title,
 						LandaliaMessageBoxMessageType.Question,

@@ -55,7 +55,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.BestMatchingProfileInspection.P
         {
             // The on-demand profile is found by name, ignoring case; if several profiles carry
             // that name, the first one is used.
-            var dynamicProfile = optionProfileManager.GetProfiles().FirstOrDefault(p => ((OptionProfile)p).Name.Equals(FeatureConstants.DynamicProfileName, StringComparison.InvariantCultureIgnoreCase));
+            var dynamicProfile = optionProfileManager.GetProfiles().FirstOrDefault(p => p.Name.Equals(FeatureConstants.DynamicProfileName, StringComparison.InvariantCultureIgnoreCase));
 
             // Cancellation is checked after each lookup step, so a cancelled search ends with
             // OperationCanceledException instead of returning null.

@@ -76,7 +76,7 @@ namespace BelneVel.BrisaLio.OptionPackages.Logic.BestMatchingProfileInspection.P
         {
             // Excludes the on-demand profile by name, ignoring case, so this finder never reports
             // a package that the on-demand profile finder covers.
-            return optionProfileManager.GetProfiles().Where(p => !((OptionProfile)p).Name.Equals(FeatureConstants.DynamicProfileName, StringComparison.InvariantCultureIgnoreCase)).SelectMany(x => x.Options);
+            return optionProfileManager.GetProfiles().Where(p => !p.Name.Equals(FeatureConstants.DynamicProfileName, StringComparison.InvariantCultureIgnoreCase)).SelectMany(x => x.Options);
         }
     }
 }
