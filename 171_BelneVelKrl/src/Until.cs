@@ -22,8 +22,7 @@ namespace BelneVel.Krl
                                      Serialization.IndentationCounter indentationCounter)
         {
             // Expression must be set before serialising, or this throws.
-            var str = @"UNTIL " + Expression.ToKrl(version, indentationCounter);
-            return AppendCommentIfExisting(str);
+            return AppendCommentIfExisting(@"UNTIL " + Expression.ToKrl(version, indentationCounter));
         }
     }
 }

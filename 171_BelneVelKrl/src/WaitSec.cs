@@ -16,8 +16,7 @@ namespace BelneVel.Krl
                                      Serialization.IndentationCounter indentationCounter)
         {
             // Unlike the other statements, no trailing comment is appended here.
-            var str = @"WAIT SEC " + Seconds.ToKrl(version, indentationCounter);
-            return str;
+            return @"WAIT SEC " + Seconds.ToKrl(version, indentationCounter);
         }
     }
 }
