@@ -582,15 +582,15 @@ namespace BelneVel.Krl.CodeGeneration
             }
             else if (member is KrlFrameClass)
             {
-                var pos = member as KrlFrameClass;
+                var frameMember = member as KrlFrameClass;
                 var nested = new Aggregate();
-                var frame = new[] { pos.X, pos.Y, pos.Z, pos.A, pos.B, pos.C };
+                var frame = new[] { frameMember.X, frameMember.Y, frameMember.Z, frameMember.A, frameMember.B, frameMember.C };
                 // Pos is checked inside the Frame branch because Pos derives from Frame here. Only
                 // Pos adds the status component.
                 if (member is KrlPosClass)
                 {
-                    var tmp = member as KrlPosClass;
-                    nested.FillFromFrame(frame, tmp.S, tmp.T);
+                    var posMember = member as KrlPosClass;
+                    nested.FillFromFrame(frame, posMember.S, posMember.T);
                 }
                 else
                 {
