@@ -24,30 +24,30 @@ namespace BelneVel.Krl.CodeGeneration
             // Builds fresh variable objects from an aggregate constant, one per component, in
             // component order. Components of an unhandled constant kind are skipped without an
             // entry.
-            var ret = new List<KrlVariableBaseClass>();
+            var memberVariables = new List<KrlVariableBaseClass>();
             foreach (var item in constant.Value.Components)
             {
                 if (item.Constant is ConstantReal)
                 {
-                    ret.Add(new KrlRealClass(item.IdReference.Name, VariableValueProvider.GetConstantRealValue((ConstantReal)item.Constant)));
+                    memberVariables.Add(new KrlRealClass(item.IdReference.Name, VariableValueProvider.GetConstantRealValue((ConstantReal)item.Constant)));
                 }
                 else if (item.Constant is ConstantInteger)
                 {
                     // The integer keeps its parsed output style so it is written back in the same
                     // notation it was read in.
-                    ret.Add(new KrlIntegerClass(item.IdReference.Name, ((ConstantInteger)item.Constant).Value) { OutputStyle = ((ConstantInteger)item.Constant).Style });
+                    memberVariables.Add(new KrlIntegerClass(item.IdReference.Name, ((ConstantInteger)item.Constant).Value) { OutputStyle = ((ConstantInteger)item.Constant).Style });
                 }
                 else if (item.Constant is ConstantBool)
                 {
-                    ret.Add(new KrlBooleanClass(item.IdReference.Name, ((ConstantBool)item.Constant).Value));
+                    memberVariables.Add(new KrlBooleanClass(item.IdReference.Name, ((ConstantBool)item.Constant).Value));
                 }
                 else if (item.Constant is ConstantCharacter)
                 {
-                    ret.Add(new KrlCharClass(item.IdReference.Name, ((ConstantCharacter)item.Constant).Value));
+                    memberVariables.Add(new KrlCharClass(item.IdReference.Name, ((ConstantCharacter)item.Constant).Value));
                 }
                 else if (item.Constant is ConstantString)
                 {
-                    ret.Add(new KrlCharArrayClass(item.IdReference.Name, ((ConstantString)item.Constant).Value));
+                    memberVariables.Add(new KrlCharArrayClass(item.IdReference.Name, ((ConstantString)item.Constant).Value));
                 }
                 else if (item.Constant is ConstantAggregate)
                 {
@@ -98,22 +98,22 @@ namespace BelneVel.Krl.CodeGeneration
                                 break;
                         }
 
-                        ret.Add(predefinedValue);
+                        memberVariables.Add(predefinedValue);
                     }
                     else
                     {
-                        ret.Add(new KrlStructClass(item.IdReference.Name, CreateStructMemberList(aggregate)));
+                        memberVariables.Add(new KrlStructClass(item.IdReference.Name, CreateStructMemberList(aggregate)));
                     }
                 }
                 else if (item.Constant is ConstantEnum)
                 {
                     var enumeration = new KrlEnumerationClass(item.IdReference.Name);
                     enumeration.SetValue((item.Constant as ConstantEnum).Value);
-                    ret.Add(enumeration);
+                    memberVariables.Add(enumeration);
                 }
             }
 
-            return ret;
+            return memberVariables;
         }
 
         /// <summary>
