@@ -162,13 +162,13 @@ namespace BelneVel.VWCodeGenerator.Interfaces
 
         public string GetVWUserFoldString(string szParam)
         {
-            var temp = string.Empty;
+            var foldString = string.Empty;
             if (szParam != string.Empty)
             {
                 vw_UserILF.SetVWParam(szParam);
             }
-            temp = vw_UserILF.GetFoldString(codeGenerator.GetModuleType);
-            return temp;
+            foldString = vw_UserILF.GetFoldString(codeGenerator.GetModuleType);
+            return foldString;
         }
 
         /// <summary>
