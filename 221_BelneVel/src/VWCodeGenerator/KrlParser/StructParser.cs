@@ -81,19 +81,19 @@ namespace BelneVel.VWCodeGenerator.KrlParser
 
 		private Dictionary<string, string> AddStructureComponets(Dictionary<string, string> parserComponet, Dictionary<string, string> subStructuresDictionary)
 		{
-			var temp = new Dictionary<string, string>();
+			var resolvedComponents = new Dictionary<string, string>();
 			foreach (var item in parserComponet)
 			{
 				if (subStructuresDictionary.ContainsKey(item.Value))
 				{
-					temp.Add(item.Key, subStructuresDictionary[item.Value]);
+					resolvedComponents.Add(item.Key, subStructuresDictionary[item.Value]);
 				}
 				else
 				{
-					temp.Add(item.Key, item.Value);
+					resolvedComponents.Add(item.Key, item.Value);
 				}
 			}
-			return temp;
+			return resolvedComponents;
 		}
 
 		/// <summary>
