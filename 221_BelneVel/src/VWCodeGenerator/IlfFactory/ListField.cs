@@ -246,32 +246,32 @@ namespace BelneVel.VWCodeGenerator.IlfFactory
 		{
 			get
 			{
-				System.Text.StringBuilder tmp = new System.Text.StringBuilder();
+				System.Text.StringBuilder xml = new System.Text.StringBuilder();
 
                 // On a fault the selected index points one past the real items, at the fault item
                 // appended below; with 4 items it is 5.
-                int tmpPos = selectItemError ? ListItems.Count + 1 : Position;
-                tmp.AppendFormat("<List SelectedItem=\"{0}\" Visible=\"{1}\">{2}",
-					tmpPos,
+                int selectedPosition = selectItemError ? ListItems.Count + 1 : Position;
+                xml.AppendFormat("<List SelectedItem=\"{0}\" Visible=\"{1}\">{2}",
+					selectedPosition,
 					Visible.ToString().ToLower(),
 					Environment.NewLine);
 					
                 foreach(ListFieldItem lfi in listFieldItems)
 				{
-					tmp.AppendFormat("  {0}", lfi.XMLString);
+					xml.AppendFormat("  {0}", lfi.XMLString);
 				}
 
                 if(selectItemError) //old value selection fault!
                 {
                     // Value returns the "Item n fault" text here because selectItemError is set.
-                    tmp.AppendFormat("<Item Disp=\"{0}\"/>{1}",
+                    xml.AppendFormat("<Item Disp=\"{0}\"/>{1}",
                         Value,
                         Environment.NewLine);
                 }
 
-				tmp.Append("</List>" + Environment.NewLine);
+				xml.Append("</List>" + Environment.NewLine);
 
-				return tmp.ToString();
+				return xml.ToString();
 			}
 		}
 
