@@ -255,8 +255,7 @@ namespace BelneVel.VWCodeGenerator
                 // GetNextCallback.
                 if (Parser.IsCallbackSetAlreadyExists(GetGeneratorCallbackName))
                 {
-                    var s = GetGeneratorCallbackName;
-                    callbackName = GetNextCallback(s, 1);
+                    callbackName = GetNextCallback(GetGeneratorCallbackName, 1);
                 }
 
                 // After renaming the name must be free; otherwise registration is stopped with an
