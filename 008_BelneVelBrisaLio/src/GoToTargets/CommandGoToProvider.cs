@@ -138,10 +138,10 @@ namespace BelneVel.BrisaLio.GoToTargets
 		{
 			// Reads the section named by GoToCommandConfiguation.SectionName; the two strings must
 			// stay equal.
-			GoToCommandConfiguation[] array = configuration.ReadConfiguration("BelneVel.GoTo.Commands") as GoToCommandConfiguation[];
-			if (array != null)
+			GoToCommandConfiguation[] commands = configuration.ReadConfiguration("BelneVel.GoTo.Commands") as GoToCommandConfiguation[];
+			if (commands != null)
 			{
-				configuredCommands = new List<GoToCommandConfiguation>(array);
+				configuredCommands = new List<GoToCommandConfiguation>(commands);
 			}
 		}
 	}
