@@ -154,10 +154,10 @@ namespace BelneVel.BrisaLio.ConvertAszWizard
             {
                 // Only element 0 is read. Null or empty keeps the current selection, and a path
                 // that does not exist makes the view model throw ArgumentException.
-                var s = value[0] as string;
-                if (!string.IsNullOrEmpty(s))
+                var sourceFileName = value[0] as string;
+                if (!string.IsNullOrEmpty(sourceFileName))
                 {
-                    viewModel.SourceFileName = s;
+                    viewModel.SourceFileName = sourceFileName;
                 }
             }
         }
