@@ -144,13 +144,13 @@ namespace BelneVel.BrisaLio.Optionpage
                     return;
                 }
 
-                var n = value.Type;
-                if (this.automaticProjectUpdate == n)
+                var selectedUpdateType = value.Type;
+                if (this.automaticProjectUpdate == selectedUpdateType)
                 {
                     return;
                 }
 
-                this.automaticProjectUpdate = n;
+                this.automaticProjectUpdate = selectedUpdateType;
 
                 this.FirePropertyChanged(nameof(this.AutomaticProjectUpdate));
             }
