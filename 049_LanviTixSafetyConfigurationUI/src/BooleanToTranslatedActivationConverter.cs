@@ -13,14 +13,12 @@ namespace LanviTix.SafetyConfiguration.UI
 	{
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
-			bool flag = value is bool;
 			object result;
 			// Only a real bool is translated; null or any other type gives null.
-			if (flag)
+			if (value is bool)
 			{
 				bool b = (bool)value;
-				bool flag2 = !b;
-				if (flag2)
+				if (!b)
 				{
 					result = Resources.Deactivated;
 				}
@@ -39,9 +37,8 @@ namespace LanviTix.SafetyConfiguration.UI
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			string text = (targetType.FullName == null) ? null : (value as string);
-			bool flag = text == null;
 			object result;
-			if (flag)
+			if (text == null)
 			{
 				result = null;
 			}
@@ -49,15 +46,13 @@ namespace LanviTix.SafetyConfiguration.UI
 			{
 				// The match is exact and ordinal, so it only succeeds against the text of the
 				// current resource culture.
-				bool flag2 = text.Equals(Resources.Activated);
-				if (flag2)
+				if (text.Equals(Resources.Activated))
 				{
 					result = true;
 				}
 				else
 				{
-					bool flag3 = text.Equals(Resources.Deactivated);
-					if (flag3)
+					if (text.Equals(Resources.Deactivated))
 					{
 						result = false;
 					}
