@@ -12,13 +12,11 @@ namespace LanviTix.SafetyConfiguration.UI
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			// A boxed int does not match here, so the bound value must be uint.
-			bool flag = value is uint;
 			object result;
-			if (flag)
+			if (value is uint)
 			{
-				uint num = (uint)value;
 				string str;
-				switch (num)
+				switch ((uint)value)
 				{
 				case 1u:
 					str = "couplegroup1";
@@ -42,8 +40,7 @@ namespace LanviTix.SafetyConfiguration.UI
 					str = null;
 					break;
 				}
-				string arg = str;
-				result = "SafetyConfiguration/" + arg;
+				result = "SafetyConfiguration/" + str;
 			}
 			else
 			{
