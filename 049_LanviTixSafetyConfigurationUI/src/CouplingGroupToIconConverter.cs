@@ -15,32 +15,32 @@ namespace LanviTix.SafetyConfiguration.UI
 			object result;
 			if (value is uint)
 			{
-				string str;
+				string iconName;
 				switch ((uint)value)
 				{
 				case 1u:
-					str = "couplegroup1";
+					iconName = "couplegroup1";
 					break;
 				case 2u:
-					str = "couplegroup2";
+					iconName = "couplegroup2";
 					break;
 				case 3u:
-					str = "couplegroup3";
+					iconName = "couplegroup3";
 					break;
 				case 4u:
-					str = "couplegroup4";
+					iconName = "couplegroup4";
 					break;
 				case 5u:
-					str = "couplegroup5";
+					iconName = "couplegroup5";
 					break;
 				case 6u:
-					str = "couplegroup6";
+					iconName = "couplegroup6";
 					break;
 				default:
-					str = null;
+					iconName = null;
 					break;
 				}
-				result = "SafetyConfiguration/" + str;
+				result = "SafetyConfiguration/" + iconName;
 			}
 			else
 			{
