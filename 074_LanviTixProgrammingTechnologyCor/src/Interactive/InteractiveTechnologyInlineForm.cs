@@ -85,11 +85,11 @@ internal class InteractiveTechnologyInlineForm : IInteractiveInlineForm, IProper
 	{
 		Dictionary<int, string> dictionary = new Dictionary<int, string>();
 		dictionary.Add(0, "");
-		int num = 1;
+		int baseIndex = 1;
 		foreach (IRobotFrame @base in KrlTeachContext.RobotController.Bases)
 		{
-			dictionary.Add(num, ((INamed)@base).Name);
-			num++;
+			dictionary.Add(baseIndex, ((INamed)@base).Name);
+			baseIndex++;
 		}
 		return dictionary;
 	}
@@ -171,11 +171,11 @@ internal class InteractiveTechnologyInlineForm : IInteractiveInlineForm, IProper
 	{
 		Dictionary<int, string> dictionary = new Dictionary<int, string>();
 		dictionary.Add(0, "");
-		int num = 1;
+		int toolIndex = 1;
 		foreach (IRobotFrame tool in KrlTeachContext.RobotController.Tools)
 		{
-			dictionary.Add(num, ((INamed)tool).Name);
-			num++;
+			dictionary.Add(toolIndex, ((INamed)tool).Name);
+			toolIndex++;
 		}
 		return dictionary;
 	}
@@ -190,19 +190,19 @@ internal class InteractiveTechnologyInlineForm : IInteractiveInlineForm, IProper
 			yield break;
 		}
 		ICommandParameter pointNameParameter = inlineForm.GetParameter("PointName");
-		string text;
+		string pointGroup;
 		if (pointNameParameter == null)
 		{
-			text = null;
+			pointGroup = null;
 		}
 		else
 		{
 			ICommandParameter obj = pointNameParameter;
-			text = obj.GetGroup();
+			pointGroup = obj.GetGroup();
 		}
 		// All frame data properties share the point parameter's group as category, or an empty
 		// category when there is none.
-		string pointCategory = text ?? string.Empty;
+		string pointCategory = pointGroup ?? string.Empty;
 		// The point getter dereferences pointNameParameter without a null check, so a motion
 		// command is expected to define "PointName".
 		yield return PropertySetup.For<string>("Point", () => pointNameParameter.GetValue<string>(), SetPoint).WithDisplayName(pointNameParameter.GetDisplayName() ?? "Point").WithCategory(pointCategory)
@@ -312,15 +312,15 @@ internal class InteractiveTechnologyInlineForm : IInteractiveInlineForm, IProper
 		// The dictionary is rebuilt from the controller so the stored name matches the chosen
 		// index at the time of selection.
 		IDictionary<int, string> dictionary = ComputeBases();
-		int num = (int)newBaseIndex;
+		int baseIndex = (int)newBaseIndex;
 		// Events are muted so that setting index and name fires no per-parameter update; one
 		// editor update follows in finally, even when a setter throws.
 		bool enableRaisingEvents = inlineForm.EnableRaisingEvents;
 		try
 		{
 			inlineForm.EnableRaisingEvents = false;
-			inlineForm.SetParameterValue("BaseIndex", num);
-			inlineForm.SetParameterValue("BaseName", dictionary[num]);
+			inlineForm.SetParameterValue("BaseIndex", baseIndex);
+			inlineForm.SetParameterValue("BaseName", dictionary[baseIndex]);
 		}
 		finally
 		{
@@ -343,13 +343,13 @@ internal class InteractiveTechnologyInlineForm : IInteractiveInlineForm, IProper
 	private void OnToolChanged(object newToolIndex)
 	{
 		IDictionary<int, string> dictionary = ComputeTools();
-		int num = (int)newToolIndex;
+		int toolIndex = (int)newToolIndex;
 		bool enableRaisingEvents = inlineForm.EnableRaisingEvents;
 		try
 		{
 			inlineForm.EnableRaisingEvents = false;
-			inlineForm.SetParameterValue("ToolIndex", num);
-			inlineForm.SetParameterValue("ToolName", dictionary[num]);
+			inlineForm.SetParameterValue("ToolIndex", toolIndex);
+			inlineForm.SetParameterValue("ToolName", dictionary[toolIndex]);
 		}
 		finally
 		{
