@@ -197,8 +197,7 @@ internal class InteractiveTechnologyInlineForm : IInteractiveInlineForm, IProper
 		}
 		else
 		{
-			ICommandParameter obj = pointNameParameter;
-			pointGroup = obj.GetGroup();
+			pointGroup = pointNameParameter.GetGroup();
 		}
 		// All frame data properties share the point parameter's group as category, or an empty
 		// category when there is none.
