@@ -26,24 +26,24 @@ namespace LanviTix.Programming.TechnologyCore.Interactive
 			DocumentLine lineByNumber = document.GetLineByNumber(lineToInsert);
 			string currentIndent = GetCurrentIndent(lineByNumber, activeEditor);
 			TextDocument document2 = ((ICSharpCode.AvalonEdit.TextEditor)(object)activeEditor).Document;
-			string text;
+			string replacement;
 			if (string.IsNullOrWhiteSpace(document2.GetText((ISegment)(object)lineByNumber)))
 			{
 				// A blank target line is replaced; the two trailing line breaks leave an empty
 				// indented line and an indented line for the caret.
-				text = FormatCode(code, ((LandaliaTextEditor)activeEditor).Formatter, currentIndent) + "\r\n" + currentIndent + "\r\n" + currentIndent;
-				document2.Replace((ISegment)(object)lineByNumber, text);
+				replacement = FormatCode(code, ((LandaliaTextEditor)activeEditor).Formatter, currentIndent) + "\r\n" + currentIndent + "\r\n" + currentIndent;
+				document2.Replace((ISegment)(object)lineByNumber, replacement);
 				CollapseFoldAtLine(activeEditor, lineToInsert);
-				SelectLine(activeEditor, lineToInsert + ComputeLines(text) - 1);
+				SelectLine(activeEditor, lineToInsert + ComputeLines(replacement) - 1);
 			}
 			else
 			{
 				// On a non-empty line the code goes after its end with one empty indented line
 				// before it, so the new fold starts two lines below.
-				string text2 = "\r\n" + currentIndent + "\r\n" + FormatCode(code, ((LandaliaTextEditor)activeEditor).Formatter, currentIndent) + "\r\n" + currentIndent + "\r\n" + currentIndent;
-				document2.Insert(lineByNumber.EndOffset, text2);
+				string insertion = "\r\n" + currentIndent + "\r\n" + FormatCode(code, ((LandaliaTextEditor)activeEditor).Formatter, currentIndent) + "\r\n" + currentIndent + "\r\n" + currentIndent;
+				document2.Insert(lineByNumber.EndOffset, insertion);
 				CollapseFoldAtLine(activeEditor, lineToInsert + 2);
-				SelectLine(activeEditor, lineToInsert + ComputeLines(text2) - 1);
+				SelectLine(activeEditor, lineToInsert + ComputeLines(insertion) - 1);
 			}
 		}
 
@@ -60,12 +60,12 @@ namespace LanviTix.Programming.TechnologyCore.Interactive
 			DocumentLine lineByOffset = document.GetLineByOffset(segment.Offset);
 			int lineNumber = lineByOffset.LineNumber;
 			string currentIndent = GetCurrentIndent(lineByOffset, activeEditor);
-			bool flag = IsCollapsed(activeEditor, lineNumber);
-			string code2 = FormatCode(code, ((LandaliaTextEditor)activeEditor).Formatter, currentIndent);
-			document.Replace(segment, code2);
+			bool wasCollapsed = IsCollapsed(activeEditor, lineNumber);
+			string formattedCode = FormatCode(code, ((LandaliaTextEditor)activeEditor).Formatter, currentIndent);
+			document.Replace(segment, formattedCode);
 			((ICSharpCode.AvalonEdit.TextEditor)(object)activeEditor).TextArea.Caret.Line = line;
 			((ICSharpCode.AvalonEdit.TextEditor)(object)activeEditor).TextArea.Caret.Column = column;
-			if (flag)
+			if (wasCollapsed)
 			{
 				CollapseFoldAtLine(activeEditor, lineNumber);
 			}
