@@ -49,9 +49,9 @@ namespace LanviTix.Programming.TechnologyCore.Commands
     {
       // Creating a variable changes context.ModuleVariables, so the movement and frame variables
       // need the data file that CanExecuteKrlCreate requires.
-      string str1 = LanviTix.Programming.TechnologyCore.Statements.InitializeHelper.CreateNewSplineMovementDataVariable( context.ModuleVariables, MotionSplineBlockType.PtpSplx );
-      string str2 = LanviTix.Programming.TechnologyCore.Statements.InitializeHelper.CreateNewFrameDataVariable( context.ModuleVariables, context.RobotController.ToFrameData() );
-      string defaultSplineAssignments = LanviTix.Programming.TechnologyCore.Statements.InitializeHelper.GetDefaultSplineAssignments( MotionSplineBlockType.PtpSplx, str1, str2 );
+      string splineMovementDataName = LanviTix.Programming.TechnologyCore.Statements.InitializeHelper.CreateNewSplineMovementDataVariable( context.ModuleVariables, MotionSplineBlockType.PtpSplx );
+      string frameDataName = LanviTix.Programming.TechnologyCore.Statements.InitializeHelper.CreateNewFrameDataVariable( context.ModuleVariables, context.RobotController.ToFrameData() );
+      string defaultSplineAssignments = LanviTix.Programming.TechnologyCore.Statements.InitializeHelper.GetDefaultSplineAssignments( MotionSplineBlockType.PtpSplx, splineMovementDataName, frameDataName );
       // The output is a header, an indented blank line and ENDSPLINE, joined with CRLF. This
       // leaves an empty body ready for elements.
       return "PTP_SPLINE WITH " + defaultSplineAssignments + "\r\n   \r\nENDSPLINE";
