@@ -185,7 +185,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 			{
 				return currentInlineForm;
 			}
-			bool flag = false;
+			bool isNewlyLoaded = false;
 			// Upgradeable read lets the lazy load take the write lock inside
 			// EnsureLoadedInlineForm without releasing the read first; only one thread at a time
 			// may hold an upgradeable read, so concurrent first loads are serialized.
@@ -197,7 +197,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 				// null.
 				if (currentInlineForm == null && !string.IsNullOrEmpty(InlineFormIdentifier))
 				{
-					flag = EnsureLoadedInlineForm();
+					isNewlyLoaded = EnsureLoadedInlineForm();
 				}
 				return currentInlineForm;
 			}
@@ -207,7 +207,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 				// Name and icon are refreshed only after the lock is released, because
 				// UpdateNameAndIcon calls GetInlineForm again and the lock does not allow
 				// recursion.
-				if (flag)
+				if (isNewlyLoaded)
 				{
 					UpdateNameAndIcon();
 				}
@@ -1019,10 +1019,10 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 
 		private void EndEdit()
 		{
-			int num = Interlocked.Decrement(ref editingCounter);
+			int openEdits = Interlocked.Decrement(ref editingCounter);
 			// IsEditing becomes false only when the counter returns to zero after the last
 			// EndEdit.
-			IsEditing = num > 0;
+			IsEditing = openEdits > 0;
 		}
 
 		private bool EnsureLoadedInlineForm()
