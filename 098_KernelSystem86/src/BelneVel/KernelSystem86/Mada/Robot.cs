@@ -32,21 +32,21 @@ namespace BelneVel.KernelSystem86.Mada
         {
             // Message numbers start at 1. Reading stops at the first nonzero status, or when the
             // counter wraps back to 0.
-            uint num = 1u;
+            uint messageNumber = 1u;
             ArrayList arrayLists = new ArrayList();
             do
             {
                 // A new message object is made on every pass, so the one from the failing read is
                 // not added to the list.
                 KrcMessage krcMessage = new KrcMessage();
-                if ((int)Module1.vd((CRobotBase*)this.actRobot, num, krcMessage.GetUnmanaged()) != 0)
+                if ((int)Module1.vd((CRobotBase*)this.actRobot, messageNumber, krcMessage.GetUnmanaged()) != 0)
                 {
                     break;
                 }
                 arrayLists.Add(krcMessage);
-                num = num + 1u;
+                messageNumber = messageNumber + 1u;
             }
-            while (num > 0u);
+            while (messageNumber > 0u);
             return arrayLists;
         }
 
