@@ -23,14 +23,14 @@ namespace BelneVel.SignalConnection.ImportExportWizards.SimaticManager
         {
             try
             {
-                bool flag = false;
+                bool isFirstPropertyOfClass = false;
 
                 // The first property added for a class in this run is followed by a blank line, so
                 // the generated block stays apart from existing members.
                 if (!properties.ContainsKey(obj.GetType().Name))
                 {
                     properties.Add(obj.GetType().Name, new List<string>());
-                    flag = true;
+                    isFirstPropertyOfClass = true;
                 }
 
                 // The check is only against this in-memory cache, not the file, so a property
@@ -77,8 +77,8 @@ namespace BelneVel.SignalConnection.ImportExportWizards.SimaticManager
                 // neue Property einfügen
                 writer.WriteLine("      public string " + property + " { get; set; }");
 
-                // flag is true only for the first property of a class in this run.
-                if (flag)
+                // isFirstPropertyOfClass is true only for the first property of a class in this run.
+                if (isFirstPropertyOfClass)
                 {
                     writer.WriteLine();
                 }
