@@ -33,7 +33,7 @@ namespace BelneVel.KernelSystem86.Mada
             // Message numbers start at 1. Reading stops at the first nonzero status, or when the
             // counter wraps back to 0.
             uint messageNumber = 1u;
-            ArrayList arrayLists = new ArrayList();
+            ArrayList messages = new ArrayList();
             do
             {
                 // A new message object is made on every pass, so the one from the failing read is
@@ -43,11 +43,11 @@ namespace BelneVel.KernelSystem86.Mada
                 {
                     break;
                 }
-                arrayLists.Add(krcMessage);
+                messages.Add(krcMessage);
                 messageNumber = messageNumber + 1u;
             }
             while (messageNumber > 0u);
-            return arrayLists;
+            return messages;
         }
 
         public virtual unsafe void printDynamicModel()
