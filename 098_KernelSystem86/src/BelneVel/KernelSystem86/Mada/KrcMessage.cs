@@ -26,16 +26,16 @@ namespace BelneVel.KernelSystem86.Mada
 			// Allocates the raw native block first, so the catch can free it if the native
 			// constructor throws and nothing leaks.
 			CKrcMessage* ptr = (CKrcMessage*)Module1.@new(556u);
-			CKrcMessage* ptr2;
+			CKrcMessage* constructed;
 			try
 			{
 				if (ptr != null)
 				{
-					ptr2 = Module1.sa(ptr);
+					constructed = Module1.sa(ptr);
 				}
 				else
 				{
-					ptr2 = null;
+					constructed = null;
 				}
 			}
 			catch
@@ -43,7 +43,7 @@ namespace BelneVel.KernelSystem86.Mada
 				Module1.delete((void*)ptr);
 				throw;
 			}
-			this.message = ptr2;
+			this.message = constructed;
 		}
 		
 		public virtual unsafe int KrcMsgNo
