@@ -15,18 +15,18 @@ namespace BelneVel.KernelSystem86.Math
 		{
 			// Allocates 24 bytes, room for three doubles: alpha, beta and gamma.
 			ml_CEulerZYX* ptr = (ml_CEulerZYX*)Module1.@new(24u);
-			ml_CEulerZYX* ptr2;
+			ml_CEulerZYX* constructed;
 			try
 			{
 				if (ptr != null)
 				{
 					// Only the pointer is taken from the orientation, so the orientation must be
 					// alive during this call.
-					ptr2 = Module1.wt(ptr, ((Orientation)ori).GetUnmanaged(), false);
+					constructed = Module1.wt(ptr, ((Orientation)ori).GetUnmanaged(), false);
 				}
 				else
 				{
-					ptr2 = null;
+					constructed = null;
 				}
 			}
 			catch
@@ -34,22 +34,22 @@ namespace BelneVel.KernelSystem86.Math
 				Module1.delete((void*)ptr);
 				throw;
 			}
-			this.euler = ptr2;
+			this.euler = constructed;
 		}
 		
 		public unsafe EulerZYX()
 		{
 			ml_CEulerZYX* ptr = (ml_CEulerZYX*)Module1.@new(24u);
-			ml_CEulerZYX* ptr2;
+			ml_CEulerZYX* constructed;
 			try
 			{
 				if (ptr != null)
 				{
-					ptr2 = Module1.wt(ptr);
+					constructed = Module1.wt(ptr);
 				}
 				else
 				{
-					ptr2 = null;
+					constructed = null;
 				}
 			}
 			catch
@@ -57,7 +57,7 @@ namespace BelneVel.KernelSystem86.Math
 				Module1.delete((void*)ptr);
 				throw;
 			}
-			this.euler = ptr2;
+			this.euler = constructed;
 		}
 		
 		public virtual unsafe double Alpha
