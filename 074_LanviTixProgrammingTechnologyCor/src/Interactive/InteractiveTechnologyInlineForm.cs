@@ -131,13 +131,13 @@ internal class InteractiveTechnologyInlineForm : IInteractiveInlineForm, IProper
 				yield return new AllowedValue(publicPositionName, "<" + publicPositionName + ">");
 			}
 		}
-		foreach (IProgram item2 in from p in GetPublicPrograms(currentProgram)
+		foreach (IProgram otherProgram in from p in GetPublicPrograms(currentProgram)
 			where p != currentProgram && p != program
 			select p)
 		{
-			foreach (string publicPositionName2 in GetPublicPositionNames(item2))
+			foreach (string otherPositionName in GetPublicPositionNames(otherProgram))
 			{
-				yield return new AllowedValue(publicPositionName2, "<" + publicPositionName2 + "> (" + ((INamed)item2).Name + ")");
+				yield return new AllowedValue(otherPositionName, "<" + otherPositionName + "> (" + ((INamed)otherProgram).Name + ")");
 			}
 		}
 	}
