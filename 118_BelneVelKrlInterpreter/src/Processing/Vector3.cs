@@ -198,8 +198,8 @@ namespace BelneVel.KrlInterpreter.Processing
         {
             var a = normal.LengthSquared;
             if (a <= 0.0) throw new ArgumentException("Invalid normal vector", "normal");
-            var num = Dot(vector, normal)/a;
-            return vector - 2.0*num*normal;
+            var scale = Dot(vector, normal)/a;
+            return vector - 2.0*scale*normal;
         }
 
         /// <summary>
@@ -307,13 +307,13 @@ namespace BelneVel.KrlInterpreter.Processing
 
         public void Normalize()
         {
-            var value2 = Length;
+            var length = Length;
 
-            if (value2 > 0.0)
+            if (length > 0.0)
             {
-                X /= value2;
-                Y /= value2;
-                Z /= value2;
+                X /= length;
+                Y /= length;
+                Z /= length;
             }
             else X = Y = Z = 0.0;
         }
