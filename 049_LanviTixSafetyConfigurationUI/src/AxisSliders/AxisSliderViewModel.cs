@@ -80,7 +80,7 @@ namespace LanviTix.SafetyConfiguration.UI.AxisSliders
 
         public void Dispose()
         {
-            ((IDisposable)CouplingGroupLock).Dispose();
+            CouplingGroupLock.Dispose();
             kinematicTracker.RobotKinematicJointChanged -= KinematicTracker_KinematicJointChanged;
             kinematicTracker.ExternalKinematicJointChanged -= KinematicTracker_KinematicJointChanged;
         }

@@ -239,8 +239,8 @@ namespace LanviTix.SafetyConfiguration.UI.Tools
             {
                 // Free slots come first and the per-controller maximum second, in the order the
                 // resource format expects, e.g. 5 free of 16.
-                SpherePoolInfo = string.Format(Properties.Resources.SpherePoolInfoOverview, (object)spheresAppService.CountFreeSphereSlots(controllerId),
-                    (object)spheresAppService.MaxSphereCountPerController(controllerId));
+                SpherePoolInfo = string.Format(Properties.Resources.SpherePoolInfoOverview, spheresAppService.CountFreeSphereSlots(controllerId),
+                    spheresAppService.MaxSphereCountPerController(controllerId));
             }
         }
     }
