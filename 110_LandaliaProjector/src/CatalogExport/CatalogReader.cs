@@ -63,7 +63,7 @@ namespace Landalia.Projector.CatalogExport
             this.objectStore.Solution.Open(this.file.FullName);
             // Walks the whole catalog tree, including nested composites, and collects every object
             // that is a T.
-            return GetElementFromChildren<T>(((IComposite)this.objectStore.Solution.WorkingCatalog).Children).ToList();
+            return GetElementFromChildren<T>(this.objectStore.Solution.WorkingCatalog.Children).ToList();
         }
 
         public IEnumerable<IKinematicMachineReference> GetMachines()

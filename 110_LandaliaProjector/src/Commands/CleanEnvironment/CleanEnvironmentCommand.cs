@@ -98,7 +98,7 @@ namespace Landalia.Projector.Commands.CleanEnvironment
 
                 // A RuleSet without a Name attribute keeps a null Name, so log lines show an empty
                 // name.
-                string ruleSetName = ruleSetElement.GetAttributeValue("Name", (string)null);
+                string ruleSetName = ruleSetElement.GetAttributeValue("Name", null);
 
                 if (ruleSetName != null)
                 {
