@@ -193,7 +193,7 @@ namespace BelneVel.KernelSystem84.Mada
                 case ROBOT_RETVAL.RET_NOK:
                     return (ROBOT_RETURN_TYPE)ROBOT_RETVAL.RET_NOK;
                 case ROBOT_RETVAL.RET_OK:
-                    return (ROBOT_RETURN_TYPE)ROBOT_RETURN_TYPE.ROBOT_OK;
+                    return ROBOT_RETURN_TYPE.ROBOT_OK;
                 default:
                     return ROBOT_RETURN_TYPE.ERS_ERROR;
             }
