@@ -40,7 +40,7 @@ namespace BelneVel.KernelSystem86.Mada
 			}
 			catch
 			{
-				Module1.delete((void*)ptr);
+				Module1.delete(ptr);
 				throw;
 			}
 			this.message = constructed;
@@ -90,7 +90,7 @@ namespace BelneVel.KernelSystem86.Mada
 		
 		private unsafe void FinalDestruct()
 		{
-			Module1.delete((void*)this.message);
+			Module1.delete(this.message);
 		}
 		
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
@@ -98,7 +98,7 @@ namespace BelneVel.KernelSystem86.Mada
 		{
 			if (disposing)
 			{
-				Module1.delete((void*)this.message);
+				Module1.delete(this.message);
 				return;
 			}
 			this.FinalDestruct();

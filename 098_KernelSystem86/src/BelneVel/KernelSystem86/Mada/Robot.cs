@@ -39,7 +39,7 @@ namespace BelneVel.KernelSystem86.Mada
                 // A new message object is made on every pass, so the one from the failing read is
                 // not added to the list.
                 KrcMessage krcMessage = new KrcMessage();
-                if ((int)Module1.vd((CRobotBase*)this.actRobot, messageNumber, krcMessage.GetUnmanaged()) != 0)
+                if (Module1.vd((CRobotBase*)this.actRobot, messageNumber, krcMessage.GetUnmanaged()) != 0)
                 {
                     break;
                 }

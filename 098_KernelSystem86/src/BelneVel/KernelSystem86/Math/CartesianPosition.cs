@@ -32,7 +32,7 @@ namespace BelneVel.KernelSystem86.Math
             catch
             {
                 // Frees the raw block if native construction throws, since no wrapper will own it.
-                NativeMethods.Delete((void*)memory);
+                NativeMethods.Delete(memory);
                 throw;
             }
         }
@@ -53,7 +53,7 @@ namespace BelneVel.KernelSystem86.Math
             }
             catch
             {
-                NativeMethods.Delete((void*)memory);
+                NativeMethods.Delete(memory);
                 throw;
             }
         }
@@ -107,7 +107,7 @@ namespace BelneVel.KernelSystem86.Math
 
         private unsafe void ReleaseNative()
         {
-            NativeMethods.Delete((void*)this.position);
+            NativeMethods.Delete(this.position);
         }
 
         // Implement IDisposable
@@ -117,7 +117,7 @@ namespace BelneVel.KernelSystem86.Math
             // Both branches free the same pointer, which is then cleared, so a second Dispose
             // frees nothing.
             if (disposing)
-                NativeMethods.Delete((void*)this.position);
+                NativeMethods.Delete(this.position);
             else
                 ReleaseNative();
             this.position = null;

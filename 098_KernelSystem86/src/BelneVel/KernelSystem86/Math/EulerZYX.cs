@@ -31,7 +31,7 @@ namespace BelneVel.KernelSystem86.Math
 			}
 			catch
 			{
-				Module1.delete((void*)ptr);
+				Module1.delete(ptr);
 				throw;
 			}
 			this.euler = constructed;
@@ -54,7 +54,7 @@ namespace BelneVel.KernelSystem86.Math
 			}
 			catch
 			{
-				Module1.delete((void*)ptr);
+				Module1.delete(ptr);
 				throw;
 			}
 			this.euler = constructed;
@@ -105,12 +105,12 @@ namespace BelneVel.KernelSystem86.Math
 		
 		private unsafe void Destruct()
 		{
-			Module1.delete((void*)this.euler);
+			Module1.delete(this.euler);
 		}
 		
 		private unsafe void FinalDestruct()
 		{
-			Module1.delete((void*)this.euler);
+			Module1.delete(this.euler);
 		}
 		
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]

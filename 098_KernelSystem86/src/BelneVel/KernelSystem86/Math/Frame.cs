@@ -35,7 +35,7 @@ namespace BelneVel.KernelSystem86.Math
 			}
 			catch
 			{
-				Module1.delete((void*)memory);
+				Module1.delete(memory);
 				throw;
 			}
 			this.frame = ptr;
@@ -58,7 +58,7 @@ namespace BelneVel.KernelSystem86.Math
 			}
 			catch
 			{
-				Module1.delete((void*)memory);
+				Module1.delete(memory);
 				throw;
 			}
 			this.frame = ptr;
@@ -81,7 +81,7 @@ namespace BelneVel.KernelSystem86.Math
 			}
 			catch
 			{
-				Module1.delete((void*)memory);
+				Module1.delete(memory);
 				throw;
 			}
 			this.frame = ptr;
@@ -146,13 +146,13 @@ namespace BelneVel.KernelSystem86.Math
 		
 		private unsafe void Destruct()
 		{
-			Module1.delete((void*)this.frame);
+			Module1.delete(this.frame);
 			this.frame = null;
 		}
 		
 		private unsafe void FinalDestruct()
 		{
-			Module1.delete((void*)this.frame);
+			Module1.delete(this.frame);
 			this.frame = null;
 		}
 		

@@ -30,7 +30,7 @@ namespace BelneVel.KernelSystem86.Math
 			}
 			catch
 			{
-				Module1.delete((void*)memory);
+				Module1.delete(memory);
 				throw;
 			}
 			this.orientation = ptr;
@@ -55,7 +55,7 @@ namespace BelneVel.KernelSystem86.Math
 			}
 			catch
 			{
-				Module1.delete((void*)memory);
+				Module1.delete(memory);
 				throw;
 			}
 			this.orientation = ptr;
@@ -87,7 +87,7 @@ namespace BelneVel.KernelSystem86.Math
 			}
 			catch
 			{
-				Module1.delete((void*)memory);
+				Module1.delete(memory);
 				throw;
 			}
 			this.orientation = ptr;
@@ -123,12 +123,12 @@ namespace BelneVel.KernelSystem86.Math
 		
 		private unsafe void Destruct()
 		{
-			Module1.delete((void*)this.orientation);
+			Module1.delete(this.orientation);
 		}
 		
 		private unsafe void FinalDestruct()
 		{
-			Module1.delete((void*)this.orientation);
+			Module1.delete(this.orientation);
 		}
 		
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]

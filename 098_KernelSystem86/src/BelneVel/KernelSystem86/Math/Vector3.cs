@@ -29,7 +29,7 @@ namespace BelneVel.KernelSystem86.Math
 			}
 			catch
 			{
-				Module1.delete((void*)memory);
+				Module1.delete(memory);
 				throw;
 			}
 			this.vector = ptr;
@@ -61,7 +61,7 @@ namespace BelneVel.KernelSystem86.Math
 			}
 			catch
 			{
-				Module1.delete((void*)memory);
+				Module1.delete(memory);
 				throw;
 			}
 			this.vector = ptr;
@@ -116,12 +116,12 @@ namespace BelneVel.KernelSystem86.Math
 		
 		private unsafe void Destruct()
 		{
-			Module1.delete((void*)this.vector);
+			Module1.delete(this.vector);
 		}
 		
 		private unsafe void FinalDestruct()
 		{
-			Module1.delete((void*)this.vector);
+			Module1.delete(this.vector);
 		}
 		
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
