@@ -123,7 +123,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport
                 string subDeviceType = subDeviceTypeBuilder.ToString();
                 // Vendor id is 0 and no source file name is stored; the revision and release
                 // string fills both the type and name arguments.
-                return new[] { new Device(0, (uint)gsdModel.IdentNumber, subDeviceType, gsdModel.VendorName, gsdModel.ModelName, subDeviceType, null) };
+                return new[] { new Device(0, gsdModel.IdentNumber, subDeviceType, gsdModel.VendorName, gsdModel.ModelName, subDeviceType, null) };
             }
         }
 

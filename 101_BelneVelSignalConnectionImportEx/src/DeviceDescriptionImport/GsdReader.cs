@@ -1441,10 +1441,10 @@ namespace BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport
       result.AreaName = ReadStringAssignment().StringValue;
       
       Expect("Related_CFG_Identifier");
-      result.RelatedConfigIdentifier = (UInt16)ReadNumberAssignment().UShortValue;
+      result.RelatedConfigIdentifier = ReadNumberAssignment().UShortValue;
 
       Expect("IO_Direction");
-      result.IoDirection = (byte)ReadNumberAssignment().ByteValue;
+      result.IoDirection = ReadNumberAssignment().ByteValue;
 
       Expect("Length");
       result.Length = ReadNumberAssignment().UShortValue;

@@ -55,7 +55,7 @@ namespace BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport
                 string name = deviceAccessPointItem.ModuleInfo.ToString();
                 // The file name without its directory is kept, so devices record only where they
                 // came from, not the full path.
-                Device newDevice = new Device((UInt32)identity.VendorId, deviceId, ipNumberString, vendorName, featureString, name, Path.GetFileName(filePath));
+                Device newDevice = new Device(identity.VendorId, deviceId, ipNumberString, vendorName, featureString, name, Path.GetFileName(filePath));
                 deviceList.Add(newDevice);
             }
 
