@@ -159,17 +159,17 @@ namespace BelneVel.SignalConnection.ImportExportWizards.IOConnections.Exchange
                 }
 
                 var signalData = new UserDefinedFieldbusSignalData();
-                signalData.Device = ((IFieldbusSignal)userSignal.OriginalSignal).DeviceName;
+                signalData.Device = userSignal.OriginalSignal.DeviceName;
                 // Keeps the second segment of the original's slash-separated full name, so a name
                 // like "a/b/c" gives "b"; a name without '/' throws IndexOutOfRangeException.
-                signalData.OriginalSignal = ((IIOSignal)userSignal.OriginalSignal).FullName.Split('/')[1];
+                signalData.OriginalSignal = userSignal.OriginalSignal.FullName.Split('/')[1];
                 signalData.NameLookupType = NameLookupType.SystemName;
                 signalData.NewSignal = ((IIOSignal)userSignal).Name;
-                signalData.SignalType = ((IIOSignal)userSignal).DataType.GetFdtSignalType();
+                signalData.SignalType = userSignal.DataType.GetFdtSignalType();
                 // Offset and bit width are cast to uint without a check, so a negative value wraps
                 // to a large number.
                 signalData.BitOffset = (uint)userSignal.Offset;
-                signalData.BitLength = (uint)((IIOSignal)userSignal).UsedBitWidth;
+                signalData.BitLength = (uint)userSignal.UsedBitWidth;
                 data.UserDefinedFieldbusSignals.Add(signalData);
             }
             data.UserDefinedFieldbusSignals.Sort(UserDefinedFieldbusSignalDataComparer.Instance);
@@ -185,17 +185,17 @@ namespace BelneVel.SignalConnection.ImportExportWizards.IOConnections.Exchange
             foreach (IIOSignal signal in signals)
             {
                 var userSignal = signal as IUserDefinedFdtSignal;
-                if (userSignal == null || ((IFdtSignal)userSignal).SwappedBytes == 0)
+                if (userSignal == null || userSignal.SwappedBytes == 0)
                 {
                     continue;
                 }
 
                 data.SwappedFieldbusSignals.Add(new SwappedFieldbusSignalData
                 {
-                    Device = ((IFieldbusSignal)userSignal).DeviceName,
+                    Device = userSignal.DeviceName,
                     Signal = ExchangeHelper.GetSignalName(userSignal),
                     NameLookupType = ExchangeHelper.GetNameLookupType(userSignal),
-                    ByteLength = ((IFdtSignal)userSignal).SwappedBytes
+                    ByteLength = userSignal.SwappedBytes
                 });
             }
             data.SwappedFieldbusSignals.Sort(SwappedFieldbusSignalDataComparer.Instance);
@@ -213,14 +213,14 @@ namespace BelneVel.SignalConnection.ImportExportWizards.IOConnections.Exchange
                 }
 
                 // signals of type INT with the default calibration factor are not exported
-                if (((IIOSignal)analogSignal).DataType != IecType.INT || analogSignal.CalibrationFactor != 32767)
+                if (analogSignal.DataType != IecType.INT || analogSignal.CalibrationFactor != 32767)
                 {
                     data.AnalogKrcSignals.Add(new AnalogKrcSignalData
                     {
-                        Index = ((IIndexedKrcSignal)analogSignal).Index,
+                        Index = analogSignal.Index,
                         CalibrationFactor = analogSignal.CalibrationFactor,
-                        DataType = ((IIOSignal)analogSignal).DataType,
-                        IOType = ((IIOSignal)analogSignal).IOType
+                        DataType = analogSignal.DataType,
+                        IOType = analogSignal.IOType
                     });
                 }
             }

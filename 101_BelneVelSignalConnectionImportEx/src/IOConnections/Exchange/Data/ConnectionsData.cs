@@ -61,7 +61,7 @@ public class ConnectionsData
   public static ConnectionsData Load(string fileName)
   {
     using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
-      return ConnectionsData.Load((Stream) stream);
+      return ConnectionsData.Load(stream);
   }
 
   public static ConnectionsData Load(Stream stream)
@@ -91,7 +91,7 @@ public class ConnectionsData
   public void Save(string fileName)
   {
     using (FileStream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.Read))
-      this.Save((Stream) stream);
+      this.Save(stream);
   }
 
   public void Save(Stream stream)
@@ -113,12 +113,12 @@ public class ConnectionsData
       writer.WriteStartAttribute("Date");
       writer.WriteValue(DateTime.Now);
       writer.WriteEndAttribute();
-      ConnectionsData.WriteUserDefinedFieldbusSignals(writer, (IList<UserDefinedFieldbusSignalData>) this.UserDefinedFieldbusSignals);
-      ConnectionsData.WriteSwappedFieldbusSignals(writer, (IList<SwappedFieldbusSignalData>) this.SwappedFieldbusSignals);
-      ConnectionsData.WriteAnalogKrcSignals(writer, (IList<AnalogKrcSignalData>) this.AnalogKrcSignals);
-      ConnectionsData.WriteGroups(writer, (IList<GroupData>) this.Groups);
-      ConnectionsData.WriteConnections(writer, (IList<ConnectionData>) this.Connections);
-      ConnectionsData.WriteConnectableSignals(writer, (IList<ProviderData>) this.ConnectableSignals);
+      ConnectionsData.WriteUserDefinedFieldbusSignals(writer, this.UserDefinedFieldbusSignals);
+      ConnectionsData.WriteSwappedFieldbusSignals(writer, this.SwappedFieldbusSignals);
+      ConnectionsData.WriteAnalogKrcSignals(writer, this.AnalogKrcSignals);
+      ConnectionsData.WriteGroups(writer, this.Groups);
+      ConnectionsData.WriteConnections(writer, this.Connections);
+      ConnectionsData.WriteConnectableSignals(writer, this.ConnectableSignals);
       writer.WriteEndElement();
       writer.WriteEndDocument();
     }
@@ -136,7 +136,7 @@ public class ConnectionsData
     if (xattribute == null)
       return default (T);
     Type type = typeof (T);
-    return type.IsEnum ? (T) Enum.Parse(type, xattribute.Value) : (T) Convert.ChangeType((object) xattribute.Value, typeof (T));
+    return type.IsEnum ? (T) Enum.Parse(type, xattribute.Value) : (T) Convert.ChangeType(xattribute.Value, typeof (T));
   }
 
   private static void WriteGroups(XmlWriter writer, IList<GroupData> groups)
@@ -202,13 +202,13 @@ public class ConnectionsData
       writer.WriteValue(fieldbusSignal.NameLookupType.ToString());
       writer.WriteEndAttribute();
       writer.WriteStartAttribute("BitOffset");
-      writer.WriteValue((long) fieldbusSignal.BitOffset);
+      writer.WriteValue(fieldbusSignal.BitOffset);
       writer.WriteEndAttribute();
       writer.WriteStartAttribute("NewSignal");
       writer.WriteValue(fieldbusSignal.NewSignal);
       writer.WriteEndAttribute();
       writer.WriteStartAttribute("BitLength");
-      writer.WriteValue((long) fieldbusSignal.BitLength);
+      writer.WriteValue(fieldbusSignal.BitLength);
       writer.WriteEndAttribute();
       writer.WriteStartAttribute("SignalType");
       writer.WriteValue(fieldbusSignal.SignalType.ToString());
@@ -257,7 +257,7 @@ public class ConnectionsData
       writer.WriteValue(analogKrcSignal.Index);
       writer.WriteEndAttribute();
       writer.WriteStartAttribute("CalibrationFactor");
-      writer.WriteValue(analogKrcSignal.CalibrationFactor.ToString((IFormatProvider) CultureInfo.InvariantCulture));
+      writer.WriteValue(analogKrcSignal.CalibrationFactor.ToString(CultureInfo.InvariantCulture));
       writer.WriteEndAttribute();
       writer.WriteStartAttribute("DataType");
       writer.WriteValue(analogKrcSignal.DataType.ToString());
