@@ -124,7 +124,7 @@ namespace BelneVel.KrlInterpreter.Memory
             {
                 // Only a reference that is the target of an assignment supplies the value. Other
                 // references to the same name are skipped.
-                var assignment = ((IKrlNode) reference).GetParentNode<Assignment>();
+                var assignment = reference.GetParentNode<Assignment>();
                 if (assignment != null && string.Equals(assignment.IdReference.Name, reference.Name, StringComparison.InvariantCultureIgnoreCase))
                 {
                     var expression = assignment.Expression;

@@ -118,7 +118,7 @@ namespace BelneVel.KrlInterpreter.Memory
                 // Array initializations carry no modifier, so global visibility comes from the
                 // variable declaration of the named array in the same dat file's symbol table; the
                 // array name must already be declared there.
-                var varDeclaration = ((IKrlNode)datFileDeclarationList.SymbolTable[arrayInitialization.ArrayName].Declarations[0]).GetParentNode<IVariableDeclaration>();
+                var varDeclaration = datFileDeclarationList.SymbolTable[arrayInitialization.ArrayName].Declarations[0].GetParentNode<IVariableDeclaration>();
                 return varDeclaration.Global;
             }
 

@@ -759,7 +759,7 @@ namespace BelneVel.KrlInterpreter.Memory
         public static KrlArray FromString(int length, string stringValue)
         {
             var array = new KrlArray(typeof(char?), length);
-            ((IArray)array).SetStringValue(stringValue);
+            array.SetStringValue(stringValue);
             return array;
         }
 

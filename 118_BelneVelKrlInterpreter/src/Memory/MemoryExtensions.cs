@@ -161,7 +161,7 @@ namespace BelneVel.KrlInterpreter.Memory
         for (int i = 0; i < array.Length; i++)
         {
           // KRL arrays are 1-based, so string index i goes to array index i + 1.
-          array.SetValue(value.Length > i ? (object)value[i] : null, i + 1);
+          array.SetValue(value.Length > i ? value[i] : null, i + 1);
         }
 
         return;

@@ -185,7 +185,7 @@ namespace BelneVel.KrlInterpreter.Memory
 
             // The first declared index of the identifier sets the length; an identifier with no
             // indices uses the declared size of the array type.
-            int initialSize = identifier.Indices.Any() ? identifier.Indices.First() : (int)dataType.Size.Value;
+            int initialSize = identifier.Indices.Any() ? identifier.Indices.First() : dataType.Size.Value;
 
             return new KrlArray(new int[] { initialSize });
         }

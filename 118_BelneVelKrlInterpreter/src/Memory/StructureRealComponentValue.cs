@@ -52,7 +52,7 @@ namespace BelneVel.KrlInterpreter.Memory
 
             // Null clears the value and makes IsInitialized false; anything else is converted to
             // double, and a failed conversion throws before the field or the callback is touched.
-            currentValue = newValue != null ? KrlConvert.ChangeType<double>(newValue) : (double?)null;
+            currentValue = newValue != null ? KrlConvert.ChangeType<double>(newValue) : null;
             OnValueChanged?.Invoke();
         }
 

@@ -703,7 +703,7 @@ namespace BelneVel.KrlInterpreter.Memory
                 {
                     // Nested structure types are looked up in the scope of the owner's type, and
                     // the scope must implement IMemoryTypeAccess or the cast throws.
-                    ITypeDescriptor descriptor = ((IMemoryTypeAccess)owner.TypeInfo.MemoryScope).GetType(this.DataType.GetName());
+                    ITypeDescriptor descriptor = owner.TypeInfo.MemoryScope.GetType(this.DataType.GetName());
                     // The nested instance is created once and kept; later assignments copy into
                     // it, so references to it stay valid.
                     this.structureValue = new TrackableStructure(this.Owner, name, new StructureTypeInfo(descriptor.MemoryScope, (IKrlStrucDeclaration)descriptor.TypeDeclaration));

@@ -81,7 +81,7 @@ namespace BelneVel.KrlInterpreter.Memory.Values
                 {
                     // Loaded once with system rights, so the user requester is never checked
                     // against the underlying array.
-                    var originalArray = ((IMemoryAccess) Scope).GetValue<IArray>(GetIoName(), Requesters.System);
+                    var originalArray = Scope.GetValue<IArray>(GetIoName(), Requesters.System);
                     this.array = new IoSimArray(originalArray, (IVariableDeclaration)Declaration, ComputeSystemIos());
                 }
 
