@@ -450,7 +450,7 @@ namespace BelneVel.KrlInterpreter.Motion
 
 		internal long GetStepNumber()
 		{
-			return (long)debugCallStack.CurrentStep.StepNumber;
+			return debugCallStack.CurrentStep.StepNumber;
 		}
 
 		/// <summary>

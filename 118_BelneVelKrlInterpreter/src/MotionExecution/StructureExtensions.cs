@@ -43,7 +43,7 @@ namespace BelneVel.KrlInterpreter.MotionExecution
                 if (component.Constant is ConstantAggregate) 
                 {
                     var compVal = (ConstantAggregate)component.Constant;
-                    result[component.Name] = ((IKrlAggregate)compVal.Value).CreateType(memoryScope);
+                    result[component.Name] = compVal.Value.CreateType(memoryScope);
                 }
                 else if (component.Constant is ConstantEnum) 
                 {
@@ -61,7 +61,7 @@ namespace BelneVel.KrlInterpreter.MotionExecution
                     result[component.Name] = 
                         component.GetDataType().IsCharArray() ? 
                         KrlArray.FromString(compVal.Value.ToString()) :
-                        (object)compVal.Value;
+                        compVal.Value;
                 }   
                 else {
                     result[component.Name] = component.Constant.GetValue();
@@ -105,7 +105,7 @@ namespace BelneVel.KrlInterpreter.MotionExecution
                 if (component.Constant is ConstantAggregate) 
                 {
                     var compVal = (ConstantAggregate)component.Constant;
-                    structure[component.Name] = ((IKrlAggregate)compVal.Value).CreateType(memoryAccess);
+                    structure[component.Name] = compVal.Value.CreateType(memoryAccess);
                 }
                 else if (component.Constant is ConstantEnum) 
                 {

@@ -118,7 +118,7 @@ namespace BelneVel.KrlInterpreter.Motion.FunctionGenerators {
         return cached;
       }
 
-      var prototype = (IStructure)((IMemoryTypeAccess)scope).GetType(name).GetProtoType();
+      var prototype = (IStructure)scope.GetType(name).GetProtoType();
       DefaultStructureCache.Add(name, prototype);
       return prototype;
     }

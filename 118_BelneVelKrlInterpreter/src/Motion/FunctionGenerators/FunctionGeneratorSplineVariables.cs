@@ -71,7 +71,7 @@ namespace BelneVel.KrlInterpreter.Motion.FunctionGenerators
         private static IStructure CreateDefaultSplineTechStructure(IMemoryScope globalScope)
         {
             // The scope must also implement IMemoryTypeAccess or this cast throws.
-            var splineTechType = ((IMemoryTypeAccess)globalScope).GetType("SPL_TECH");
+            var splineTechType = globalScope.GetType("SPL_TECH");
             var defaultInstance = (IStructure)splineTechType.GetDefaultValue();
 
             defaultInstance.SetValue("FADE_IN", 1);
