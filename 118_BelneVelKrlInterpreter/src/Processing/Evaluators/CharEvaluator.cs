@@ -26,7 +26,7 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
             }
             // Is there a possibility to get a char by an addition?
             return new CalculatedEvaluation<int>(MainEvaluator.CreateEvaluation(addition, BaseDataType.Int), addition,
-                                            (r, rr) => (char) (int) r);
+                                            (r, rr) => (char) r);
         }
 
         protected override IEvaluateProcessor CreateEvaluation(IKrlUnary unary)

@@ -231,7 +231,7 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
                 // Custom enum types share the single enumeration evaluator; other custom types are
                 // structures.
                 return customDataType.IsEnum()
-                           ? (ITypedEvaluator) enumerationEval
+                           ? enumerationEval
                            : new StructureEvaluator(this, customDataType);
             }
             throw new NotSupportedException("The type " + type.GetName() + " is not supported yet.");

@@ -22,7 +22,7 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
             var parameter = function.ParameterDefinitions[parameterIndex];
             // A parameter counts as IN only when its In flag is set and true; a missing flag
             // counts as false.
-            return new ParameterInfo(((IDataTypedItem)parameter).Type, parameter.Id.Name, parameter.In.HasValue && parameter.In.Value);
+            return new ParameterInfo(parameter.Type, parameter.Id.Name, parameter.In.HasValue && parameter.In.Value);
         }
     }
 }

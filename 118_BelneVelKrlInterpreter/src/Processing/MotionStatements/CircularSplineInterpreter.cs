@@ -65,7 +65,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
             // The resolver is expected to return the help point first and the target point second;
             // fewer than two points makes the indexing throw.
             List<IKrlGeometricExpression> ptpStatementPoints =
-                ((IKrlPointResolver) segmentStatement).GetPoints().ToList();
+                segmentStatement.GetPoints().ToList();
 
             if (!ptpStatementPoints[0].TryEvaluate(string.Format("Segment{0}HelpPoint", statementIndex), step, context,
                 out helpPoint))

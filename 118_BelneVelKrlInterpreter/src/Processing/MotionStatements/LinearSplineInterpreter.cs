@@ -251,7 +251,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
             {
                 // A segment with no blending of its own takes its block's blending. A standalone
                 // segment has no SplineBlock, so it keeps None.
-                var splineBlock = ((IKrlSplineElement)motionStatement).Block as Krl2.ObjectModel.SplineBlock;
+                var splineBlock = motionStatement.Block as Krl2.ObjectModel.SplineBlock;
                 if (splineBlock != null)
                 {
                     motionTargetDescription.Approximation1 = ToApproxCriteria(splineBlock.BlendingParameter);
@@ -293,7 +293,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
                 // plain Relative.
                 if (isCartesianPosition)
                 {
-                    if (((IKrlMovementStatement)relMotion).RelativeDirection != RelativeType.Tool)
+                    if (relMotion.RelativeDirection != RelativeType.Tool)
                     {
                         return TargetType.Base;
                     }

@@ -167,7 +167,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
             // instead; a segment's own blending value always wins.
             if (motionTargetDescription.Approximation1 == ApproximationCriteria.None)
             {
-                if (((IKrlSplineElement)motionStatement).Block is PtpSplineBlock ptpSplineBlock)
+                if (motionStatement.Block is PtpSplineBlock ptpSplineBlock)
                 {
                     motionTargetDescription.Approximation1 = ToApproxCriteria(ptpSplineBlock.BlendingParameter);
                 }

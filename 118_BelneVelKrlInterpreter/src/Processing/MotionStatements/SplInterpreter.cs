@@ -199,7 +199,7 @@ namespace BelneVel.KrlInterpreter.Processing.MotionStatements
             // when it has one.
             if (targetDescription.Approximation1 == ApproximationCriteria.None)
             {
-                var block = ((IKrlSplineElement)motionStatement).Block as SplineBlock;
+                var block = motionStatement.Block as SplineBlock;
                 if (block != null)
                 {
                     targetDescription.Approximation1 = ToApproxCriteria(block.BlendingParameter);

@@ -22,7 +22,7 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
                         var stepToProceed = GetStepToProceed(step, context);
                         // The flag is set only if the target statement is a supported statement
                         // type.
-                        if (stepToProceed != null && IsOnErrorProceedValid((IKrlNode)stepToProceed.Statement))
+                        if (stepToProceed != null && IsOnErrorProceedValid(stepToProceed.Statement))
                         {
                             stepToProceed.SetProceedOnError(true);
                         }

@@ -41,7 +41,7 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
             }
 
             context.FunctionStack.Push(repeat.Until);
-            context.FunctionStack.Push(((InstructionFlowHoldingStatements)repeat).Statements.Reverse());
+            context.FunctionStack.Push(repeat.Statements.Reverse());
 
             return StatementProcessResult.CompletelyProcessed;
         }
@@ -87,7 +87,7 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
             }
 
             context.FunctionStack.Push(repeat.Until);
-            context.PushUntilSelectedStatement(((InstructionFlowHoldingStatements)repeat).Statements.Reverse());
+            context.PushUntilSelectedStatement(repeat.Statements.Reverse());
         }
     }
 }

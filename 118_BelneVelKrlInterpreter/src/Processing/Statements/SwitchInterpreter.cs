@@ -51,7 +51,7 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
                         stack.Push(switchStatement.EndSwitch);
                         // Statements are pushed in reverse so the first statement of the case ends
                         // up on top of the stack.
-                        stack.Push(((IStatementContainer)c).Statements.Reverse());
+                        stack.Push(c.Statements.Reverse());
                         return StatementProcessResult.CompletelyProcessed;
                     }
                 }
@@ -69,7 +69,7 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
                     if(values.Any(v => v.Equals(value)))
                     {
                         stack.Push(switchStatement.EndSwitch);
-                        stack.Push(((IStatementContainer)c).Statements.Reverse());
+                        stack.Push(c.Statements.Reverse());
                         return StatementProcessResult.CompletelyProcessed;
                     }
                 }
@@ -80,7 +80,7 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
             stack.Push(switchStatement.EndSwitch);
 
             if(switchStatement.Default != null)
-                stack.Push(((IStatementContainer)switchStatement.Default).Statements.Reverse());
+                stack.Push(switchStatement.Default.Statements.Reverse());
 
             return StatementProcessResult.CompletelyProcessed;
         }
@@ -179,18 +179,18 @@ namespace BelneVel.KrlInterpreter.Processing.Statements
 
             foreach(var statementCase in switchStatement.Cases)
             {
-                if(((IStatementContainer)statementCase).Statements.Contains(context.StatementToSelect))
+                if(statementCase.Statements.Contains(context.StatementToSelect))
                 {
                     // Only the case holding the selected statement is pushed, up to that
                     // statement.
-                    context.PushUntilSelectedStatement(((IStatementContainer)statementCase).Statements.Reverse());
+                    context.PushUntilSelectedStatement(statementCase.Statements.Reverse());
 
                     return;
                 }
             }
 
-            if(switchStatement.Default != null && ((IStatementContainer)switchStatement.Default).Statements.Contains(context.StatementToSelect))
-                context.PushUntilSelectedStatement(((IStatementContainer)switchStatement.Default).Statements.Reverse());
+            if(switchStatement.Default != null && switchStatement.Default.Statements.Contains(context.StatementToSelect))
+                context.PushUntilSelectedStatement(switchStatement.Default.Statements.Reverse());
         }
     }
 }
