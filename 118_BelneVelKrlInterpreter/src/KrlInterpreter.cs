@@ -499,7 +499,7 @@ namespace BelneVel.KrlInterpreter
         {
             FunctionType type = callStack.CurrentFunction.Type == FunctionType.Trigger || callStack.CurrentFunction.Type == FunctionType.Interrupt ? callStack.CurrentFunction.Type : FunctionType.Call;
             int? triggerId = callStack.CurrentFunction.TriggerId;
-            int? priority = callStack.CurrentFunction.Type == FunctionType.Trigger || callStack.CurrentFunction.Type == FunctionType.Interrupt ? callStack.CurrentFunction.Priority : (int?)null;
+            int? priority = callStack.CurrentFunction.Type == FunctionType.Trigger || callStack.CurrentFunction.Type == FunctionType.Interrupt ? callStack.CurrentFunction.Priority : null;
             IInterrupt interrupt = callStack.CurrentFunction.Type == FunctionType.Interrupt ? callStack.CurrentFunction.Interrupt : null;
             // Hidden status is inherited, so everything called from a hidden function is also
             // hidden.

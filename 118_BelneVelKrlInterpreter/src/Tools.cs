@@ -26,7 +26,7 @@ namespace BelneVel.KrlInterpreter
 
                 object value = values != null && next < values.Length ? values[next++] : null;
                 string flags = m.Groups[1].Value;
-                int? precision = m.Groups[3].Success ? int.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture) : (int?)null;
+                int? precision = m.Groups[3].Success ? int.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture) : null;
                 string text = FormatValue(type, value, flags, precision);
 
                 int width = m.Groups[2].Value.Length > 0 ? int.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture) : 0;

@@ -84,7 +84,7 @@ namespace BelneVel.KrlInterpreter.CommentProcessing
 
             // Takes the identifier at a fixed depth of the parsed tree, so the left side is
             // expected to be a plain variable reference.
-            var structValue = IdReferenceEvaluator.EvaluateToValue<Memory.IStructure>(((Krl2.Contracts.IConstantValueNode)leftExpression.LeftOperand.Operands[0].Operands[0].Operands[0]).GetIdentifierReference(), context.Evaluator);
+            var structValue = IdReferenceEvaluator.EvaluateToValue<Memory.IStructure>(leftExpression.LeftOperand.Operands[0].Operands[0].Operands[0].GetIdentifierReference(), context.Evaluator);
             if (!structValue.TryGetValue(context.CallResolver, context.MemoryAccess, Requesters.System, out var leftValue))
             {
                 throw new InvalidAssertionException($"Could not evaluate structure value from {left}.");

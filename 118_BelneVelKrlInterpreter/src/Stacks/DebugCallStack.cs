@@ -37,7 +37,7 @@ namespace BelneVel.KrlInterpreter.Stacks
         {
             // The cast works because List<DebugStep>.Enumerator implements IEnumerator<DebugStep>,
             // which is covariant to IEnumerator<IDebugStep>.
-            return (IEnumerator<IDebugStep>)this.current.Stack.GetEnumerator();
+            return this.current.Stack.GetEnumerator();
         }
 
         public int Count => this.current.Stack.Count;
