@@ -66,7 +66,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
       IInlineFormHandler service = IoC.Get<IInlineFormHandler>( null );
       // The element form is created first, so it can be added to the block form on the next line.
       IInlineForm inlineForm1 = service.Create( ProgrammingEnvironment.ActiveComponent, "BasisTech", GetSplineMotionIdentifier() );
-      ( ( ICollection<ISplineBlockElement> )( ISplineBlockInlineForm )service.Create( ProgrammingEnvironment.ActiveComponent, "BasisTech", splineBlock is IKrlPtpSplineBlock ? "PTPSPLINE" : "SPLINE" ) ).Add( ( ISplineBlockElement )inlineForm1 );
+      ( ( ISplineBlockInlineForm )service.Create( ProgrammingEnvironment.ActiveComponent, "BasisTech", splineBlock is IKrlPtpSplineBlock ? "PTPSPLINE" : "SPLINE" ) ).Add( ( ISplineBlockElement )inlineForm1 );
       InlineFormInitializationValueProvider valueProvider = InlineFormInitializationValueProvider.ForKrlCreationContext( context );
       InlineFormVariablesProvider variablesProvider = InlineFormVariablesProvider.ForKrlCreationContext( context );
       // Initialization runs after the element is placed in the block. Doing it earlier would
@@ -76,7 +76,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
       // The generator must be told it runs inside a block before GenerateCode, so the element is
       // emitted as a block member.
       splineElementCodeGenerator.RunsInsideBlock = true;
-      return ( ( IInlineFormCodeGenerator )splineElementCodeGenerator ).GenerateCode( ( ICodeGeneratorEnvironment )new KrlCreateCodeGeneratorEnvironment( context ) ).Code;
+      return splineElementCodeGenerator.GenerateCode( new KrlCreateCodeGeneratorEnvironment( context ) ).Code;
     }
 
     /// <summary>
@@ -91,7 +91,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
       InlineFormInitializationValueProvider valueProvider = InlineFormInitializationValueProvider.ForKrlCreationContext( context );
       InlineFormVariablesProvider variablesProvider = InlineFormVariablesProvider.ForKrlCreationContext( context );
       service.Initialize( inlineForm, valueProvider, variablesProvider, true );
-      return inlineForm.GetCodeGenerator( "KRL" ).GenerateCode( ( ICodeGeneratorEnvironment )new KrlCreateCodeGeneratorEnvironment( context ) ).Code;
+      return inlineForm.GetCodeGenerator( "KRL" ).GenerateCode( new KrlCreateCodeGeneratorEnvironment( context ) ).Code;
     }
 
     /// <summary>

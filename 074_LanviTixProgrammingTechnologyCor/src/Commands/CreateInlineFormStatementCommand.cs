@@ -35,7 +35,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
     /// The copy keeps the same technology and form names but binds to the given programming
     /// context.
     /// </summary>
-    public IStatementContextCommand CreateForContext( IProgrammingContext context ) => ( IStatementContextCommand )new CreateInlineFormStatementCommand( context, SimulationControl, technologyName, inlineFormName );
+    public IStatementContextCommand CreateForContext( IProgrammingContext context ) => new CreateInlineFormStatementCommand( context, SimulationControl, technologyName, inlineFormName );
 
     protected override void OnStatementCreated( InlineFormStatement statement )
     {

@@ -34,7 +34,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
     /// A context-bound copy is required so the command acts on the given programming context
     /// instead of the default one.
     /// </summary>
-    public override IStatementContextCommand CreateForContext( IProgrammingContext context ) => ( IStatementContextCommand )new CreateLinStatementCommand( context, SimulationControl );
+    public override IStatementContextCommand CreateForContext( IProgrammingContext context ) => new CreateLinStatementCommand( context, SimulationControl );
 
     /// <summary>
     /// This is a two-step chord shortcut: Ctrl+T, then L.

@@ -28,7 +28,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
     {
     }
 
-    public IStatementContextCommand CreateForContext( IProgrammingContext context ) => ( IStatementContextCommand )new CreateMotionModeStatementCommand( context, SimulationControl );
+    public IStatementContextCommand CreateForContext( IProgrammingContext context ) => new CreateMotionModeStatementCommand( context, SimulationControl );
 
     protected override void OnStatementCreated( InlineFormStatement statement )
     {
@@ -48,7 +48,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
     /// A fresh form is created for code generation and is not initialized from the creation
     /// context. The generated code therefore reflects the template's defaults.
     /// </summary>
-    protected override string CreateKrlStatement( IKrlStatementCreationContext context ) => CreateInlineForm().GetCodeGenerator( "KRL" ).GenerateCode( ( ICodeGeneratorEnvironment )new KrlCreateCodeGeneratorEnvironment( context ) ).Code;
+    protected override string CreateKrlStatement( IKrlStatementCreationContext context ) => CreateInlineForm().GetCodeGenerator( "KRL" ).GenerateCode( new KrlCreateCodeGeneratorEnvironment( context ) ).Code;
 
     private IInlineForm CreateInlineForm() => IoC.Get<IInlineFormHandler>( null ).Create( ProgrammingEnvironment.ActiveComponent, "BasisTech", "MOTIONMODE" );
   }

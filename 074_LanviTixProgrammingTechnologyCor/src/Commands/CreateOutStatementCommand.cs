@@ -29,7 +29,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
     {
     }
 
-    public IStatementContextCommand CreateForContext( IProgrammingContext context ) => ( IStatementContextCommand )new CreateOutStatementCommand( context, SimulationControl );
+    public IStatementContextCommand CreateForContext( IProgrammingContext context ) => new CreateOutStatementCommand( context, SimulationControl );
 
     protected override void OnStatementCreated( InlineFormStatement statement )
     {
@@ -51,7 +51,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
     /// A new preset form is built each time, so the generated code ignores any statement already on
     /// the page.
     /// </summary>
-    protected override string CreateKrlStatement( IKrlStatementCreationContext context ) => CreateInlineForm().GetCodeGenerator( "KRL" ).GenerateCode( ( ICodeGeneratorEnvironment )new KrlCreateCodeGeneratorEnvironment( context ) ).Code;
+    protected override string CreateKrlStatement( IKrlStatementCreationContext context ) => CreateInlineForm().GetCodeGenerator( "KRL" ).GenerateCode( new KrlCreateCodeGeneratorEnvironment( context ) ).Code;
 
     /// <summary>
     /// Both the statement path and the code path share this factory, so their defaults always

@@ -28,7 +28,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
     {
     }
 
-    public IStatementContextCommand CreateForContext( IProgrammingContext context ) => ( IStatementContextCommand )new CreateProgSyncStatementCommand( context, SimulationControl );
+    public IStatementContextCommand CreateForContext( IProgrammingContext context ) => new CreateProgSyncStatementCommand( context, SimulationControl );
 
     /// <summary>
     /// The form identifier comes from ProgSyncInlineForm, so the command and the form stay in step.

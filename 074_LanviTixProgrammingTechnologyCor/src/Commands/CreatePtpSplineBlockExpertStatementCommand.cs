@@ -28,7 +28,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
     {
     }
 
-    public IStatementContextCommand CreateForContext( IProgrammingContext context ) => ( IStatementContextCommand )new CreatePtpSplineBlockExpertStatementCommand( context, SimulationControl );
+    public IStatementContextCommand CreateForContext( IProgrammingContext context ) => new CreatePtpSplineBlockExpertStatementCommand( context, SimulationControl );
 
     protected override void OnStatementCreated( SplineBlockStatement statement )
     {

@@ -26,7 +26,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
     {
     }
 
-    public IStatementContextCommand CreateForContext( IProgrammingContext context ) => ( IStatementContextCommand )new CreatePtpSplineBlockStatementCommand( context, SimulationControl );
+    public IStatementContextCommand CreateForContext( IProgrammingContext context ) => new CreatePtpSplineBlockStatementCommand( context, SimulationControl );
 
     protected override void OnStatementCreated( SplineBlockStatement statement )
     {
@@ -49,7 +49,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
       // Unlike the motion-mode and output commands, this form is initialized from the creation
       // context before code generation.
       service.Initialize( inlineForm, InlineFormInitializationValueProvider.ForKrlCreationContext( context ), InlineFormVariablesProvider.ForKrlCreationContext( context ), true );
-      return inlineForm.GetCodeGenerator( "KRL" ).GenerateCode((ICodeGeneratorEnvironment) new KrlCreateCodeGeneratorEnvironment( context ) ).Code;
+      return inlineForm.GetCodeGenerator( "KRL" ).GenerateCode(new KrlCreateCodeGeneratorEnvironment( context ) ).Code;
     }
   }
 }

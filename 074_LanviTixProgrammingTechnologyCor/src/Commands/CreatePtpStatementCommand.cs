@@ -35,7 +35,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
     /// The copy is bound to the given context. This method overrides the base virtual, unlike the
     /// form commands, which implement the interface directly.
     /// </summary>
-    public override IStatementContextCommand CreateForContext( IProgrammingContext context ) => ( IStatementContextCommand )new CreatePtpStatementCommand( context, SimulationControl );
+    public override IStatementContextCommand CreateForContext( IProgrammingContext context ) => new CreatePtpStatementCommand( context, SimulationControl );
 
     /// <summary>
     /// This is a chord shortcut: Ctrl+T, then P.

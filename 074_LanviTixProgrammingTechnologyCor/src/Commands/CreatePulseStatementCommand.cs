@@ -28,7 +28,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
     {
     }
 
-    public IStatementContextCommand CreateForContext( IProgrammingContext context ) => ( IStatementContextCommand )new CreatePulseStatementCommand( context, SimulationControl );
+    public IStatementContextCommand CreateForContext( IProgrammingContext context ) => new CreatePulseStatementCommand( context, SimulationControl );
 
     protected override void OnStatementCreated( InlineFormStatement statement )
     {
@@ -48,7 +48,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
     /// Code is generated from a new preset form. It is not initialized from the context and does
     /// not read the inserted statement.
     /// </summary>
-    protected override string CreateKrlStatement( IKrlStatementCreationContext context ) => CreateInlineForm().GetCodeGenerator( "KRL" ).GenerateCode( ( ICodeGeneratorEnvironment )new KrlCreateCodeGeneratorEnvironment( context ) ).Code;
+    protected override string CreateKrlStatement( IKrlStatementCreationContext context ) => CreateInlineForm().GetCodeGenerator( "KRL" ).GenerateCode( new KrlCreateCodeGeneratorEnvironment( context ) ).Code;
 
     /// <summary>
     /// The statement and the generated code share this factory, so they always start from the same

@@ -229,7 +229,7 @@ namespace LanviTix.Programming.TechnologyCore.Commands
 		{
 			// The cast throws InvalidCastException if the service returns a target that is not an
 			// IRobotTcpManipulationTarget.
-			return (IRobotTcpManipulationTarget)IoC.Get<ITranslationRotationService>().CreateRobotManipulationTarget(robotController);
+			return IoC.Get<ITranslationRotationService>().CreateRobotManipulationTarget(robotController);
 		}
 
 		protected abstract void ExecuteOnKrl();
