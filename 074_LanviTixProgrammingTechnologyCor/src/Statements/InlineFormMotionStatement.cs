@@ -386,10 +386,10 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 					InlineFormHandler.Synchronize(inlineForm, this, InlineFormSynchronizationDirection.IlfToStatement);
 					currentReferenceSynchronizations.AddRange(CreateVariableReferenceSynchronizations(inlineForm));
 					currentInlineForm = inlineForm;
-					((INotifyPropertyChanged)currentInlineForm).PropertyChanged += OnInlineFormPropertyChanged;
-					((IParameterContainer)currentInlineForm).ParameterChanged += OnInlineFormParameterChanged;
-					((IParameterContainer)currentInlineForm).ParameterAdded += OnInlineFormParameterAdded;
-					((IParameterContainer)currentInlineForm).ParameterRemoved += OnInlineFormParameterRemoved;
+					currentInlineForm.PropertyChanged += OnInlineFormPropertyChanged;
+					currentInlineForm.ParameterChanged += OnInlineFormParameterChanged;
+					currentInlineForm.ParameterAdded += OnInlineFormParameterAdded;
+					currentInlineForm.ParameterRemoved += OnInlineFormParameterRemoved;
 				}
 			}
 			finally
@@ -554,19 +554,19 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 			IPositionFrame helpPoint = motionStatement.GetHelpPoint();
 			if (helpPoint != null)
 			{
-				((IParameterContainer)motionInlineForm).GetParameter("HelpPointName").Value = helpPoint.Name;
-				((IParameterContainer)motionInlineForm).GetParameter("HelpPoint").Value = helpPoint.ToKrlModelPoint();
+				motionInlineForm.GetParameter("HelpPointName").Value = helpPoint.Name;
+				motionInlineForm.GetParameter("HelpPoint").Value = helpPoint.ToKrlModelPoint();
 			}
 			IPositionFrame point = motionStatement.GetPoint();
 			if (point != null)
 			{
-				((IParameterContainer)motionInlineForm).GetParameter("PointName").Value = point.Name;
-				((IParameterContainer)motionInlineForm).GetParameter("Point").Value = point.ToKrlModelPoint();
+				motionInlineForm.GetParameter("PointName").Value = point.Name;
+				motionInlineForm.GetParameter("Point").Value = point.ToKrlModelPoint();
 			}
 			FrameData frameData = motionStatement.ToFrameData();
-			((IParameterContainer)motionInlineForm).SetParameterValue("ToolIndex", frameData.ToToolKrlIndex());
-			((IParameterContainer)motionInlineForm).SetParameterValue("BaseIndex", frameData.ToBaseKrlIndex());
-			((IParameterContainer)motionInlineForm).SetParameterValue("IsExternalTcp", frameData.IsExternalTcp);
+			motionInlineForm.SetParameterValue("ToolIndex", frameData.ToToolKrlIndex());
+			motionInlineForm.SetParameterValue("BaseIndex", frameData.ToBaseKrlIndex());
+			motionInlineForm.SetParameterValue("IsExternalTcp", frameData.IsExternalTcp);
 			VariablesHandler.EnsureVariables(motionInlineForm, VariablesProvider);
 			Assign(motionInlineForm);
 		}
@@ -643,16 +643,16 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 			Update(delegate
 			{
 				IInlineForm inlineForm = GetInlineForm();
-				((IParameterContainer)inlineForm).SetParameterValue("IsGlobal", becameGlobal);
+				inlineForm.SetParameterValue("IsGlobal", becameGlobal);
 				// The help point is checked only when the form has one; a circular motion has a
 				// help point, other motions do not.
-				if (((IParameterContainer)inlineForm).ContainsParameter("HelpPoint") && IsNewPositionNameRequired(((IParameterContainer)inlineForm).GetParameterValue<string>("HelpPointName"), becameGlobal, ((IParameterContainer)inlineForm).GetParameterValue<IKrlStruct>("HelpPoint")))
+				if (inlineForm.ContainsParameter("HelpPoint") && IsNewPositionNameRequired(inlineForm.GetParameterValue<string>("HelpPointName"), becameGlobal, inlineForm.GetParameterValue<IKrlStruct>("HelpPoint")))
 				{
-					VariablesHandler.SetUniqueName(((IParameterContainer)inlineForm).GetParameter("HelpPointName"), inlineForm, VariablesProvider);
+					VariablesHandler.SetUniqueName(inlineForm.GetParameter("HelpPointName"), inlineForm, VariablesProvider);
 				}
-				if (IsNewPositionNameRequired(((IParameterContainer)inlineForm).GetParameterValue<string>("PointName"), becameGlobal, ((IParameterContainer)inlineForm).GetParameterValue<IKrlStruct>("Point")))
+				if (IsNewPositionNameRequired(inlineForm.GetParameterValue<string>("PointName"), becameGlobal, inlineForm.GetParameterValue<IKrlStruct>("Point")))
 				{
-					VariablesHandler.SetUniqueName(((IParameterContainer)inlineForm).GetParameter("PointName"), inlineForm, VariablesProvider);
+					VariablesHandler.SetUniqueName(inlineForm.GetParameter("PointName"), inlineForm, VariablesProvider);
 				}
 				InlineFormHandler.Synchronize(inlineForm, this, InlineFormSynchronizationDirection.IlfToStatement);
 				VariablesHandler.EnsureVariables(inlineForm, VariablesProvider);
@@ -700,12 +700,12 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 					// The Cartesian pose is computed from the joint values using this statement's
 					// tool and base, and only afterwards is the frame data reset to World.
 					point.TransformationInReference = point.ToJointValues().TransformationInReference(new FrameData(this), this.GetRobotController());
-					((IParameterContainer)inlineForm).GetParameter("Point").Value = point.ToKrlModelPos(point.GetPositionParts());
+					inlineForm.GetParameter("Point").Value = point.ToKrlModelPos(point.GetPositionParts());
 					point.SetIsJointsPosition(isJointsPosition: false);
 				}
 				else
 				{
-					((IParameterContainer)inlineForm).GetParameter("Point").Value = point.ToKrlModelJoints(new FrameData(this), point.GetPositionParts());
+					inlineForm.GetParameter("Point").Value = point.ToKrlModelJoints(new FrameData(this), point.GetPositionParts());
 					point.SetIsJointsPosition(isJointsPosition: true);
 				}
 				// Frame data is reset to World after the conversion because the converted point no
@@ -753,8 +753,8 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 				// Tool and base go to the form before the point is written, so the point value is
 				// read in the right frame.
 				InlineFormHandler.SynchronizeFrameData(inlineForm, this, InlineFormSynchronizationDirection.StatementToIlf);
-				((IParameterContainer)inlineForm).GetParameter("PointName").Value = point.Name;
-				((IParameterContainer)inlineForm).GetParameter("Point").Value = point.ToKrlModelPoint();
+				inlineForm.GetParameter("PointName").Value = point.Name;
+				inlineForm.GetParameter("Point").Value = point.ToKrlModelPoint();
 				InlineFormHandler.Synchronize(inlineForm, this, InlineFormSynchronizationDirection.IlfToStatement);
 				VariablesHandler.EnsureVariables(inlineForm, VariablesProvider);
 			});
@@ -986,10 +986,10 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 		{
 			if (currentInlineForm != null)
 			{
-				((INotifyPropertyChanged)currentInlineForm).PropertyChanged -= OnInlineFormPropertyChanged;
-				((IParameterContainer)currentInlineForm).ParameterChanged -= OnInlineFormParameterChanged;
-				((IParameterContainer)currentInlineForm).ParameterAdded -= OnInlineFormParameterAdded;
-				((IParameterContainer)currentInlineForm).ParameterRemoved -= OnInlineFormParameterRemoved;
+				currentInlineForm.PropertyChanged -= OnInlineFormPropertyChanged;
+				currentInlineForm.ParameterChanged -= OnInlineFormParameterChanged;
+				currentInlineForm.ParameterAdded -= OnInlineFormParameterAdded;
+				currentInlineForm.ParameterRemoved -= OnInlineFormParameterRemoved;
 			}
 			foreach (VariableReferenceSynchronization currentReferenceSynchronization in currentReferenceSynchronizations)
 			{
@@ -1002,7 +1002,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 		private IEnumerable<VariableReferenceSynchronization> CreateVariableReferenceSynchronizations(IInlineForm ilf)
 		{
 			BelneVel.Krl2.DataModel.IModuleVariables moduleVariables = null;
-			foreach (IVariableCommandParameter item in ((IParameterContainer)ilf).Parameters.OfType<IVariableCommandParameter>())
+			foreach (IVariableCommandParameter item in ilf.Parameters.OfType<IVariableCommandParameter>())
 			{
 				// Position parameters are synchronized through the statement's positions, so only
 				// other variable parameters get a reference synchronization.
@@ -1136,10 +1136,10 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 				InlineFormHandler.Synchronize(inlineForm, this, InlineFormSynchronizationDirection.IlfToStatement);
 				currentReferenceSynchronizations.AddRange(CreateVariableReferenceSynchronizations(inlineForm));
 				currentInlineForm = (IMotionInlineForm)inlineForm;
-				((INotifyPropertyChanged)currentInlineForm).PropertyChanged += OnInlineFormPropertyChanged;
-				((IParameterContainer)currentInlineForm).ParameterChanged += OnInlineFormParameterChanged;
-				((IParameterContainer)currentInlineForm).ParameterAdded += OnInlineFormParameterAdded;
-				((IParameterContainer)currentInlineForm).ParameterRemoved += OnInlineFormParameterRemoved;
+				currentInlineForm.PropertyChanged += OnInlineFormPropertyChanged;
+				currentInlineForm.ParameterChanged += OnInlineFormParameterChanged;
+				currentInlineForm.ParameterAdded += OnInlineFormParameterAdded;
+				currentInlineForm.ParameterRemoved += OnInlineFormParameterRemoved;
 			}
 			finally
 			{
@@ -1218,7 +1218,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
 			}
 			Update(delegate
 			{
-				foreach (ICommandParameter parameter in ((IParameterContainer)currentIlf).Parameters)
+				foreach (ICommandParameter parameter in currentIlf.Parameters)
 				{
 					StatementExtensions.RemoveProperty(this, parameter.Name);
 				}

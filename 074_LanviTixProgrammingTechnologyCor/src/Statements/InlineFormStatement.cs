@@ -329,7 +329,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
             // remove property synchronizations
             if (this.currentInlineForm != null)
             {
-                ((INotifyPropertyChanged)this.currentInlineForm).PropertyChanged -=
+                this.currentInlineForm.PropertyChanged -=
                     this.OnInlineFormPropertyChanged;
                 // detach from parameter events
                 this.currentInlineForm.ParameterChanged -=
@@ -434,7 +434,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
                 // Events are subscribed only after both synchronization passes, so the initial
                 // copying raises no handler calls.
                 this.currentInlineForm = ilf;
-                ((INotifyPropertyChanged)this.currentInlineForm).PropertyChanged += this.OnInlineFormPropertyChanged;
+                this.currentInlineForm.PropertyChanged += this.OnInlineFormPropertyChanged;
                 this.currentInlineForm.ParameterChanged += this.OnInlineFormParameterChanged;
                 this.currentInlineForm.ParameterAdded += this.OnInlineFormParameterAdded;
                 this.currentInlineForm.ParameterRemoved += this.OnInlineFormParameterRemoved;
@@ -612,7 +612,7 @@ namespace LanviTix.Programming.TechnologyCore.Statements
                     currentReferenceSynchronizations.AddRange(CreateVariableReferenceSynchronizations(inlineForm));
 
                     this.currentInlineForm = inlineForm;
-                    ((INotifyPropertyChanged)this.currentInlineForm).PropertyChanged += this.OnInlineFormPropertyChanged;
+                    this.currentInlineForm.PropertyChanged += this.OnInlineFormPropertyChanged;
                     this.currentInlineForm.ParameterChanged += this.OnInlineFormParameterChanged;
                     this.currentInlineForm.ParameterAdded += this.OnInlineFormParameterAdded;
                     this.currentInlineForm.ParameterRemoved += this.OnInlineFormParameterRemoved;
