@@ -31,7 +31,7 @@ namespace LanviTix.Programming.TechnologyCore.Interactive
 			{
 				// A blank target line is replaced; the two trailing line breaks leave an empty
 				// indented line and an indented line for the caret.
-				replacement = FormatCode(code, ((LandaliaTextEditor)activeEditor).Formatter, currentIndent) + "\r\n" + currentIndent + "\r\n" + currentIndent;
+				replacement = FormatCode(code, activeEditor.Formatter, currentIndent) + "\r\n" + currentIndent + "\r\n" + currentIndent;
 				document2.Replace((ISegment)(object)lineByNumber, replacement);
 				CollapseFoldAtLine(activeEditor, lineToInsert);
 				SelectLine(activeEditor, lineToInsert + ComputeLines(replacement) - 1);
@@ -40,7 +40,7 @@ namespace LanviTix.Programming.TechnologyCore.Interactive
 			{
 				// On a non-empty line the code goes after its end with one empty indented line
 				// before it, so the new fold starts two lines below.
-				string insertion = "\r\n" + currentIndent + "\r\n" + FormatCode(code, ((LandaliaTextEditor)activeEditor).Formatter, currentIndent) + "\r\n" + currentIndent + "\r\n" + currentIndent;
+				string insertion = "\r\n" + currentIndent + "\r\n" + FormatCode(code, activeEditor.Formatter, currentIndent) + "\r\n" + currentIndent + "\r\n" + currentIndent;
 				document2.Insert(lineByNumber.EndOffset, insertion);
 				CollapseFoldAtLine(activeEditor, lineToInsert + 2);
 				SelectLine(activeEditor, lineToInsert + ComputeLines(insertion) - 1);
@@ -61,7 +61,7 @@ namespace LanviTix.Programming.TechnologyCore.Interactive
 			int lineNumber = lineByOffset.LineNumber;
 			string currentIndent = GetCurrentIndent(lineByOffset, activeEditor);
 			bool wasCollapsed = IsCollapsed(activeEditor, lineNumber);
-			string formattedCode = FormatCode(code, ((LandaliaTextEditor)activeEditor).Formatter, currentIndent);
+			string formattedCode = FormatCode(code, activeEditor.Formatter, currentIndent);
 			document.Replace(segment, formattedCode);
 			((ICSharpCode.AvalonEdit.TextEditor)(object)activeEditor).TextArea.Caret.Line = line;
 			((ICSharpCode.AvalonEdit.TextEditor)(object)activeEditor).TextArea.Caret.Column = column;
@@ -73,10 +73,10 @@ namespace LanviTix.Programming.TechnologyCore.Interactive
 
 		private static bool IsCollapsed(KrlEditor editor, int line)
 		{
-			LandaliaFoldingManager service = (editor as LandaliaTextEditor).GetService<LandaliaFoldingManager>();
+			LandaliaFoldingManager service = editor.GetService<LandaliaFoldingManager>();
 			if (service != null)
 			{
-				(editor as LandaliaTextEditor).FoldingStrategy.UpdateFoldings(service, ((ICSharpCode.AvalonEdit.TextEditor)(object)editor).Document);
+				editor.FoldingStrategy.UpdateFoldings(service, ((ICSharpCode.AvalonEdit.TextEditor)(object)editor).Document);
 				ISegment lineWithoutIndent = editor.Document.GetLineWithoutIndent(line);
 				return service.GetFoldingsAt(lineWithoutIndent.Offset).FirstOrDefault()?.IsFolded ?? false;
 			}
@@ -85,12 +85,12 @@ namespace LanviTix.Programming.TechnologyCore.Interactive
 
 		private static void CollapseFoldAtLine(KrlEditor editor, int line)
 		{
-			LandaliaFoldingManager service = (editor as LandaliaTextEditor).GetService<LandaliaFoldingManager>();
+			LandaliaFoldingManager service = editor.GetService<LandaliaFoldingManager>();
 			if (service == null)
 			{
 				return;
 			}
-			(editor as LandaliaTextEditor).FoldingStrategy.UpdateFoldings(service, ((ICSharpCode.AvalonEdit.TextEditor)(object)editor).Document);
+			editor.FoldingStrategy.UpdateFoldings(service, ((ICSharpCode.AvalonEdit.TextEditor)(object)editor).Document);
 			ISegment lineWithoutIndent = editor.Document.GetLineWithoutIndent(line);
 			foreach (LandaliaFoldingSection foldings in service.GetFoldingsAt(lineWithoutIndent.Offset))
 			{
@@ -143,13 +143,13 @@ namespace LanviTix.Programming.TechnologyCore.Interactive
 		{
 			if (selectedStatement is IKrlFold krlFold)
 			{
-				return ((IKrlNode)krlFold.EndFold).Line;
+				return krlFold.EndFold.Line;
 			}
 			if (selectedStatement is ISpanLines spanLines)
 			{
 				return spanLines.EndLine;
 			}
-			return ((IKrlNode)selectedStatement).Line;
+			return selectedStatement.Line;
 		}
 
 		private static void SelectLine(KrlEditor editor, int line)
