@@ -65,7 +65,7 @@ namespace LanviTix.Programming.TechnologyCore
                 yield return groupEnabled;
             }
 
-            if( ( bool )groupEnabled.Value || displayBehaviour.DisplayMode == ParameterAttributes.DisplayModes.AlwaysExpanded )
+            if( groupEnabled.Value || displayBehaviour.DisplayMode == ParameterAttributes.DisplayModes.AlwaysExpanded )
             {
                 foreach( var property in ResolveProperties() )
                 {
@@ -80,7 +80,7 @@ namespace LanviTix.Programming.TechnologyCore
             GC.SuppressFinalize( this );
         }
 
-        public bool Enabled => ( bool )groupEnabled.Value;
+        public bool Enabled => groupEnabled.Value;
 
         public ICommandParameter GroupParameter { get; }
 

@@ -480,15 +480,15 @@ namespace LanviTix.Programming.TechnologyCore
                 var baseIndex = ilf.GetParameterValue("BaseIndex", p => 0);
                 var isExternalTcp = ilf.GetParameterValue("IsExternalTcp", p => false);
                 return new FrameData(
-                    toolIndex == 0 ? null : (int?)(toolIndex - 1),
-                    baseIndex == 0 ? null : (int?)(baseIndex - 1),
+                    toolIndex == 0 ? null : toolIndex - 1,
+                    baseIndex == 0 ? null : baseIndex - 1,
                     BaseType.World,
                     isExternalTcp);
             }
 
             var splineBlockInlineForm = ilf as ISplineBlockElement;
             // A spline element without its own frame settings takes them from its spline block.
-            return splineBlockInlineForm?.SplineBlock != null ? GetFrameData(splineBlockInlineForm.SplineBlock) : (FrameData?)null;
+            return splineBlockInlineForm?.SplineBlock != null ? GetFrameData(splineBlockInlineForm.SplineBlock) : null;
         }
 
         private static string GetKrlFrameDataNameFromPointName(string name, bool isGlobal)

@@ -122,8 +122,8 @@ namespace LanviTix.Programming.TechnologyCore
             // becomes tool 2, while ToolIndex 0 becomes a null tool.
             return
                 new FrameData(
-                    toolIndexFromRoutine != 0 ? toolIndexFromRoutine - 1 : (int?)null,
-                    baseIndexFromRoutine != 0 ? baseIndexFromRoutine - 1 : (int?)null,
+                    toolIndexFromRoutine != 0 ? toolIndexFromRoutine - 1 : null,
+                    baseIndexFromRoutine != 0 ? baseIndexFromRoutine - 1 : null,
                     default(BaseType),
                     isExternalTcp);
         }

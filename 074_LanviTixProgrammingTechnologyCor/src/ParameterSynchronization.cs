@@ -101,12 +101,12 @@ namespace LanviTix.Programming.TechnologyCore
                 || !inlineForm.ContainsParameter("IsExternalTcp"))
                 return null;
 
-            var tool = inlineForm.GetParameterValue("ToolIndex", (ICommandParameter p) => (int) 0);
-            var @base = inlineForm.GetParameterValue("BaseIndex", (ICommandParameter p) => (int) 0);
+            var tool = inlineForm.GetParameterValue("ToolIndex", (ICommandParameter p) => 0);
+            var @base = inlineForm.GetParameterValue("BaseIndex", (ICommandParameter p) => 0);
             var isExternalTcp = inlineForm.GetParameterValue("IsExternalTcp", (ICommandParameter p) => false);
             // The KRL indices start at 1, and 0 means none; e.g. ToolIndex 3 becomes tool 2 and
             // ToolIndex 0 becomes null.
-            return new FrameData(tool == 0 ? (int?) null : tool - 1, @base == 0 ? (int?) null : @base - 1,
+            return new FrameData(tool == 0 ? null : tool - 1, @base == 0 ? null : @base - 1,
                                  BaseType.RobotEntity, isExternalTcp);
         }
 

@@ -41,7 +41,7 @@ namespace LanviTix.Programming.TechnologyCore.Transformation
             // The cast fails with InvalidCastException if the statement does not also implement
             // the Create3D IStatement.
             throw new LanviTix.ProgrammingCore.Transformation.ModelToKrl.StatementTransformationException(CreateTheMessage(statement, inlineForm, exception),
-                                                                  (TelveVo.Create3D.IStatement)statement,
+                                                                  statement,
                                                                   exception);
         }
 
