@@ -80,32 +80,27 @@ namespace BelneVel.KernelSystem84.Mada
 
         public virtual unsafe double GetGearRatio(int axIdx)
         {
-            double result = Module1.Robot_GetGearRatio(this.actRobot, axIdx);
-            return result;
+            return Module1.Robot_GetGearRatio(this.actRobot, axIdx);
         }
 
         public virtual unsafe double GetMaxAxisVel(int axIdx)
         {
-            double result = Module1.Robot_GetMaxAxisVel(this.actRobot, axIdx);
-            return result;
+            return Module1.Robot_GetMaxAxisVel(this.actRobot, axIdx);
         }
 
         public virtual unsafe int GetRobAxNum()
         {
-            int result = Module1.Robot_GetRobAxNum(this.actRobot);
-            return result;
+            return Module1.Robot_GetRobAxNum(this.actRobot);
         }
 
         public virtual unsafe double GetMaxAxisAcc(int axIdx)
         {
-            double result = Module1.Robot_GetMaxAxisAcc(this.actRobot, axIdx);
-            return result;
+            return Module1.Robot_GetMaxAxisAcc(this.actRobot, axIdx);
         }
 
         public virtual unsafe int GetAxisType(int axIdx)
         {
-            int result = Module1.Robot_GetAxisType(this.actRobot, axIdx);
-            return result;
+            return Module1.Robot_GetAxisType(this.actRobot, axIdx);
         }
 
         public virtual unsafe string GetTrafoName()
@@ -237,14 +232,12 @@ namespace BelneVel.KernelSystem84.Mada
 
         public virtual unsafe double GetJointLimitMin(int axIdx)
         {
-            double result = Module1.Robot_GetJointLimitMin(this.actRobot, axIdx);
-            return result;
+            return Module1.Robot_GetJointLimitMin(this.actRobot, axIdx);
         }
 
         public virtual unsafe double GetJointLimitMax(int axIdx)
         {
-            double result = Module1.Robot_GetJointLimitMax(this.actRobot, axIdx);
-            return result;
+            return Module1.Robot_GetJointLimitMax(this.actRobot, axIdx);
         }
 
         public virtual unsafe void GetStaticFriction(double[] rh)
@@ -303,14 +296,12 @@ namespace BelneVel.KernelSystem84.Mada
 
         public virtual unsafe double GetInterpolationCycle()
         {
-            double result = Module1.Robot_GetInterpolationCycle(this.actRobot);
-            return result;
+            return Module1.Robot_GetInterpolationCycle(this.actRobot);
         }
 
         public virtual unsafe int GetActiveAxis()
         {
-            int result = Module1.Robot_GetActiveAxis(this.actRobot);
-            return result;
+            return Module1.Robot_GetActiveAxis(this.actRobot);
         }
 
         public virtual unsafe ToolDirection GetToolDirection()
@@ -327,8 +318,7 @@ namespace BelneVel.KernelSystem84.Mada
 
         public virtual unsafe int GetIpoMode()
         {
-            int result = Module1.Robot_GetIpoMode(this.actRobot);
-            return result;
+            return Module1.Robot_GetIpoMode(this.actRobot);
         }
 
         public virtual unsafe ROBOT_RETURN_TYPE GetMaxVelCP(double[] pVel)
@@ -435,14 +425,12 @@ namespace BelneVel.KernelSystem84.Mada
 
         public virtual unsafe int GetExAxNum()
         {
-            int result = Module1.Robot_GetExAxNum(this.actRobot);
-            return result;
+            return Module1.Robot_GetExAxNum(this.actRobot);
         }
 
         public virtual unsafe double GetDefFltPtp()
         {
-            double result = Module1.Robot_GetDefFltPtp(this.actRobot);
-            return result;
+            return Module1.Robot_GetDefFltPtp(this.actRobot);
         }
 
         public virtual unsafe IFrame GetTIroRo()
@@ -468,20 +456,17 @@ namespace BelneVel.KernelSystem84.Mada
 
         public virtual unsafe int GetAdapAcc()
         {
-            int result = Module1.Robot_GetAdapAcc(this.actRobot);
-            return result;
+            return Module1.Robot_GetAdapAcc(this.actRobot);
         }
 
         public virtual unsafe int GetAsyncExAxDecouple()
         {
-            int result = Module1.Robot_GetAsyncExAxDecouple(this.actRobot);
-            return result;
+            return Module1.Robot_GetAsyncExAxDecouple(this.actRobot);
         }
 
         public virtual unsafe int GetAsyncAxis()
         {
-            int result = Module1.Robot_GetAsyncAxis(this.actRobot);
-            return result;
+            return Module1.Robot_GetAsyncAxis(this.actRobot);
         }
 
         public virtual unsafe void SetDenavitHartenbergParameters(double[] a, double[] alpha, double[] d, double[] theta, double[] elDH)
@@ -492,8 +477,7 @@ namespace BelneVel.KernelSystem84.Mada
 
         public virtual unsafe double GetL56()
         {
-            double result = Module1.Robot_GetL56(this.actRobot);
-            return result;
+            return Module1.Robot_GetL56(this.actRobot);
         }
 
         public virtual unsafe ROBOT_RETURN_TYPE SetL56(double l56, int[] errorNr)
