@@ -277,16 +277,16 @@ public class ConnectionsData
     if (connectableSignals.Count == 0)
       return;
     writer.WriteStartElement("ConnectableSignals");
-    foreach (ProviderData connectableSignal in (IEnumerable<ProviderData>) connectableSignals)
+    foreach (ProviderData provider in (IEnumerable<ProviderData>) connectableSignals)
     {
       writer.WriteStartElement("Provider");
-      writer.WriteAttributeString("Name", connectableSignal.Name);
-      foreach (ConnectableSignalData connectableSignal1 in connectableSignal.ConnectableSignals)
+      writer.WriteAttributeString("Name", provider.Name);
+      foreach (ConnectableSignalData signal in provider.ConnectableSignals)
       {
         writer.WriteStartElement("ConnectableSignal");
-        writer.WriteAttributeString("Name", connectableSignal1.Name);
-        writer.WriteAttributeString("DataType", connectableSignal1.DataType.ToString());
-        writer.WriteAttributeString("IOType", connectableSignal1.IOType.ToString());
+        writer.WriteAttributeString("Name", signal.Name);
+        writer.WriteAttributeString("DataType", signal.DataType.ToString());
+        writer.WriteAttributeString("IOType", signal.IOType.ToString());
         writer.WriteEndElement();
       }
       writer.WriteEndElement();
@@ -298,24 +298,24 @@ public class ConnectionsData
   {
     if (rootElement == null)
       return;
-    foreach (XElement element1 in rootElement.Elements((XName) "Group"))
+    foreach (XElement groupElement in rootElement.Elements((XName) "Group"))
     {
       GroupData groupData = new GroupData()
       {
-        ProviderName = ConnectionsData.GetAttributeValue(element1, "Provider"),
-        DataType = ConnectionsData.GetAttributeValue<IecType>(element1, "DataType"),
-        DisplayName = ConnectionsData.GetAttributeValue(element1, "DisplayName"),
-        SystemName = ConnectionsData.GetAttributeValue(element1, "SystemName")
+        ProviderName = ConnectionsData.GetAttributeValue(groupElement, "Provider"),
+        DataType = ConnectionsData.GetAttributeValue<IecType>(groupElement, "DataType"),
+        DisplayName = ConnectionsData.GetAttributeValue(groupElement, "DisplayName"),
+        SystemName = ConnectionsData.GetAttributeValue(groupElement, "SystemName")
       };
-      foreach (XElement element2 in element1.Elements((XName) "Signal"))
+      foreach (XElement signalElement in groupElement.Elements((XName) "Signal"))
       {
-        string attributeValue1 = ConnectionsData.GetAttributeValue(element2, "DisplayName");
-        string attributeValue2 = ConnectionsData.GetAttributeValue(element2, "SystemName");
-        if (!string.IsNullOrEmpty(attributeValue1))
+        string displayName = ConnectionsData.GetAttributeValue(signalElement, "DisplayName");
+        string systemName = ConnectionsData.GetAttributeValue(signalElement, "SystemName");
+        if (!string.IsNullOrEmpty(displayName))
           groupData.Signals.Add(new SignalData()
           {
-            DisplayName = attributeValue1,
-            SystemName = attributeValue2
+            DisplayName = displayName,
+            SystemName = systemName
           });
       }
       data.Groups.Add(groupData);
@@ -401,19 +401,19 @@ public class ConnectionsData
   {
     if (rootElement == null)
       return;
-    foreach (XElement element1 in rootElement.Elements((XName) "Provider"))
+    foreach (XElement providerElement in rootElement.Elements((XName) "Provider"))
     {
       ProviderData providerData = new ProviderData()
       {
-        Name = ConnectionsData.GetAttributeValue(element1, "Name")
+        Name = ConnectionsData.GetAttributeValue(providerElement, "Name")
       };
-      foreach (XElement element2 in element1.Elements((XName) "ConnectableSignal"))
+      foreach (XElement signalElement in providerElement.Elements((XName) "ConnectableSignal"))
       {
         ConnectableSignalData connectableSignalData = new ConnectableSignalData()
         {
-          Name = ConnectionsData.GetAttributeValue(element2, "Name"),
-          DataType = ConnectionsData.GetAttributeValue<IecType>(element2, "DataType"),
-          IOType = ConnectionsData.GetAttributeValue<IOType>(element2, "IOType")
+          Name = ConnectionsData.GetAttributeValue(signalElement, "Name"),
+          DataType = ConnectionsData.GetAttributeValue<IecType>(signalElement, "DataType"),
+          IOType = ConnectionsData.GetAttributeValue<IOType>(signalElement, "IOType")
         };
         providerData.ConnectableSignals.Add(connectableSignalData);
       }
