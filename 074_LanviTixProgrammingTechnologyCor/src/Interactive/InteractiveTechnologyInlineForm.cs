@@ -214,20 +214,20 @@ internal class InteractiveTechnologyInlineForm : IInteractiveInlineForm, IProper
 				parameter.Value = value;
 			}).WithDisplayName(parameter.GetDisplayName() ?? "IsGlobalPoint").WithCategory(pointCategory);
 		}
-		ICommandParameter parameter2 = inlineForm.GetParameter("ToolIndex");
-		if (parameter2 != null)
+		ICommandParameter toolIndexParameter = inlineForm.GetParameter("ToolIndex");
+		if (toolIndexParameter != null)
 		{
-			yield return PropertySetup.For<int>("Tool").WithDisplayName(parameter2.GetDisplayName() ?? "Tool").WithCategory(pointCategory)
+			yield return PropertySetup.For<int>("Tool").WithDisplayName(toolIndexParameter.GetDisplayName() ?? "Tool").WithCategory(pointCategory)
 				.SetAllowedValues(GetAllowedValues(ComputeTools()))
-				.WithValue(parameter2.Value)
+				.WithValue(toolIndexParameter.Value)
 				.OnPropertyValueChanged(OnToolChanged);
 		}
-		ICommandParameter parameter3 = inlineForm.GetParameter("BaseIndex");
-		if (parameter3 != null)
+		ICommandParameter baseIndexParameter = inlineForm.GetParameter("BaseIndex");
+		if (baseIndexParameter != null)
 		{
-			yield return PropertySetup.For<int>("Base").WithDisplayName(parameter3.GetDisplayName() ?? "Base").WithCategory(pointCategory)
+			yield return PropertySetup.For<int>("Base").WithDisplayName(baseIndexParameter.GetDisplayName() ?? "Base").WithCategory(pointCategory)
 				.SetAllowedValues(GetAllowedValues(ComputeBases()))
-				.WithValue(parameter3.Value)
+				.WithValue(baseIndexParameter.Value)
 				.OnPropertyValueChanged(OnBaseChanged);
 		}
 		ICommandParameter isExternalTcpParameter = inlineForm.GetParameter("IsExternalTcp");
@@ -275,9 +275,9 @@ internal class InteractiveTechnologyInlineForm : IInteractiveInlineForm, IProper
 			KrlTeachContext.ReplaceCode(Context.Segment, codeGeneratorResult.Code);
 			Logger.Debug("code was replaced successful.");
 		}
-		catch (Exception exception2)
+		catch (Exception insertException)
 		{
-			Logger.Error("Error while inserting code", exception2);
+			Logger.Error("Error while inserting code", insertException);
 		}
 	}
 
