@@ -65,14 +65,14 @@ namespace LanviTix.Programming.TechnologyCore.Commands
     {
       IInlineFormHandler service = IoC.Get<IInlineFormHandler>( null );
       // The element form is created first, so it can be added to the block form on the next line.
-      IInlineForm inlineForm1 = service.Create( ProgrammingEnvironment.ActiveComponent, "BasisTech", GetSplineMotionIdentifier() );
-      ( ( ISplineBlockInlineForm )service.Create( ProgrammingEnvironment.ActiveComponent, "BasisTech", splineBlock is IKrlPtpSplineBlock ? "PTPSPLINE" : "SPLINE" ) ).Add( ( ISplineBlockElement )inlineForm1 );
+      IInlineForm elementForm = service.Create( ProgrammingEnvironment.ActiveComponent, "BasisTech", GetSplineMotionIdentifier() );
+      ( ( ISplineBlockInlineForm )service.Create( ProgrammingEnvironment.ActiveComponent, "BasisTech", splineBlock is IKrlPtpSplineBlock ? "PTPSPLINE" : "SPLINE" ) ).Add( ( ISplineBlockElement )elementForm );
       InlineFormInitializationValueProvider valueProvider = InlineFormInitializationValueProvider.ForKrlCreationContext( context );
       InlineFormVariablesProvider variablesProvider = InlineFormVariablesProvider.ForKrlCreationContext( context );
       // Initialization runs after the element is placed in the block. Doing it earlier would
       // initialize the element without its parent block.
-      service.Initialize( inlineForm1, valueProvider, variablesProvider, true );
-      ISplineElementCodeGenerator splineElementCodeGenerator = ( ISplineElementCodeGenerator )inlineForm1.GetCodeGenerator( "KRL" );
+      service.Initialize( elementForm, valueProvider, variablesProvider, true );
+      ISplineElementCodeGenerator splineElementCodeGenerator = ( ISplineElementCodeGenerator )elementForm.GetCodeGenerator( "KRL" );
       // The generator must be told it runs inside a block before GenerateCode, so the element is
       // emitted as a block member.
       splineElementCodeGenerator.RunsInsideBlock = true;
