@@ -426,11 +426,11 @@ namespace LanviTix.Programming.TechnologyCore
             var existingVariable = variables.Skip(1)
                 .Select(v => v == null ? null : v.GetVariable(name))
                 .FirstOrDefault(v => v != null);
-            IKrlType typeToUse2;
+            IKrlType requiredType;
             // A match found there is used only when its type already fits, because a type change
             // is only made in the first source; otherwise a new variable is created in the first
             // source with the same name.
-            if (existingVariable != null && !IsPosChangeTypeRequired(value, existingVariable.Type, out typeToUse2))
+            if (existingVariable != null && !IsPosChangeTypeRequired(value, existingVariable.Type, out requiredType))
             {
                 if (syncBehavior == InlineFormVariableSyncBehavior.UseValueFromIlfParameter)
                 {
