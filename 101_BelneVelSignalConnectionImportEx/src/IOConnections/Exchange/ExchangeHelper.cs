@@ -649,24 +649,24 @@ namespace BelneVel.SignalConnection.ImportExportWizards.IOConnections.Exchange
 
 			foreach (SC::IIOSignal fdtSignal in fdtTreeItem.Signals)
 			{
-				Common.KrcSpecific.ILandaliaProcessChannelProxy fdtSignal1 = fdtSignal as Common.KrcSpecific.ILandaliaProcessChannelProxy;
-				if (fdtSignal1 != null)
+				Common.KrcSpecific.ILandaliaProcessChannelProxy processChannelProxy = fdtSignal as Common.KrcSpecific.ILandaliaProcessChannelProxy;
+				if (processChannelProxy != null)
 				{
 					// Matched by reference identity, not by name or address.
-					if (object.ReferenceEquals(fdtSignal1, signal))
+					if (object.ReferenceEquals(processChannelProxy, signal))
 					{
 						return signal;
 					}
 				}
 
-				Common.KrcSpecific.IUserDefinedFdtSignal fdtSignal2 = fdtSignal as Common.KrcSpecific.IUserDefinedFdtSignal;
-				if (fdtSignal2 != null)
+				Common.KrcSpecific.IUserDefinedFdtSignal userDefinedSignal = fdtSignal as Common.KrcSpecific.IUserDefinedFdtSignal;
+				if (userDefinedSignal != null)
 				{
 					// A user-defined signal stands for the proxy only when it wraps that proxy and
 					// starts at the same bit offset.
-					if (fdtSignal2.OriginalSignal == signal && fdtSignal2.Address.TotalBitOffset == signal.Address.TotalBitOffset)
+					if (userDefinedSignal.OriginalSignal == signal && userDefinedSignal.Address.TotalBitOffset == signal.Address.TotalBitOffset)
 					{
-						return fdtSignal2;
+						return userDefinedSignal;
 					}
 				}
 			}
