@@ -487,9 +487,9 @@ namespace BelneVel.SignalConnection.ImportExportWizards.DeviceDescriptionImport
                 {
                     foreach (Device device in deviceDescription.GetDevices())
                     {
-                        foreach (Device device2 in GetDevices())
+                        foreach (Device existingDevice in GetDevices())
                         {
-                            if (device2.Matches(device))
+                            if (existingDevice.Matches(device))
                             {
                                 modificationFound = true;
                                 break;
