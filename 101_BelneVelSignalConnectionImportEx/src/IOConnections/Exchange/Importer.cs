@@ -385,8 +385,8 @@ namespace BelneVel.SignalConnection.ImportExportWizards.IOConnections.Exchange
             // visible, while the first compares the entries with each other.
             RemoveSignalsWithSameName(userDefinedSignals, fdtTreeItem);
 
-            foreach (var pair2 in userDefinedSignals)
-                fdtTreeItem.AddSignal(pair2.Key);
+            foreach (var remainingEntry in userDefinedSignals)
+                fdtTreeItem.AddSignal(remainingEntry.Key);
 
             // Dummy signals are created after the new signals are added, so that they fit around
             // the final layout.
@@ -647,16 +647,16 @@ namespace BelneVel.SignalConnection.ImportExportWizards.IOConnections.Exchange
 
             foreach (var pair in keyValuePairsToDelete)
             {
-                KeyValuePair<IUserDefinedFdtSignal, UserDefinedFieldbusSignalData> keyValuePair = pair.Key;
-                KeyValuePair<IUserDefinedFdtSignal, UserDefinedFieldbusSignalData> keyValuePair2 = pair.Value;
+                KeyValuePair<IUserDefinedFdtSignal, UserDefinedFieldbusSignalData> firstEntry = pair.Key;
+                KeyValuePair<IUserDefinedFdtSignal, UserDefinedFieldbusSignalData> secondEntry = pair.Value;
 
-                AddErrorMessage("UnableToImportUserDefinedFieldbusSignalOverlappingSignals", keyValuePair.Value.NewSignal, keyValuePair2.Value.NewSignal, keyValuePair.Value.Device);
+                AddErrorMessage("UnableToImportUserDefinedFieldbusSignalOverlappingSignals", firstEntry.Value.NewSignal, secondEntry.Value.NewSignal, firstEntry.Value.Device);
 
 
                 // The Contains checks are needed because one entry can appear in several collected
                 // pairs, and may already have been removed.
-                if (userDefinedSignals.Contains(keyValuePair)) userDefinedSignals.Remove(keyValuePair);
-                if (userDefinedSignals.Contains(keyValuePair2)) userDefinedSignals.Remove(keyValuePair2);
+                if (userDefinedSignals.Contains(firstEntry)) userDefinedSignals.Remove(firstEntry);
+                if (userDefinedSignals.Contains(secondEntry)) userDefinedSignals.Remove(secondEntry);
             }
         }
 
@@ -753,14 +753,14 @@ namespace BelneVel.SignalConnection.ImportExportWizards.IOConnections.Exchange
 
             foreach (var pair in keyValuePairsToDelete)
             {
-                KeyValuePair<IUserDefinedFdtSignal, UserDefinedFieldbusSignalData> keyValuePair = pair.Key;
-                KeyValuePair<IUserDefinedFdtSignal, UserDefinedFieldbusSignalData> keyValuePair2 = pair.Value;
+                KeyValuePair<IUserDefinedFdtSignal, UserDefinedFieldbusSignalData> firstEntry = pair.Key;
+                KeyValuePair<IUserDefinedFdtSignal, UserDefinedFieldbusSignalData> secondEntry = pair.Value;
 
-                AddErrorMessage("UnableToImportUserDefinedFieldbusSignalSignalNameNotUnique", keyValuePair.Value.NewSignal, keyValuePair2.Value.NewSignal, keyValuePair.Value.Device);
+                AddErrorMessage("UnableToImportUserDefinedFieldbusSignalSignalNameNotUnique", firstEntry.Value.NewSignal, secondEntry.Value.NewSignal, firstEntry.Value.Device);
 
 
-                if (userDefinedFieldbusSignals.Contains(keyValuePair)) userDefinedFieldbusSignals.Remove(keyValuePair);
-                if (userDefinedFieldbusSignals.Contains(keyValuePair2)) userDefinedFieldbusSignals.Remove(keyValuePair2);
+                if (userDefinedFieldbusSignals.Contains(firstEntry)) userDefinedFieldbusSignals.Remove(firstEntry);
+                if (userDefinedFieldbusSignals.Contains(secondEntry)) userDefinedFieldbusSignals.Remove(secondEntry);
             }
         }
 
@@ -803,8 +803,8 @@ namespace BelneVel.SignalConnection.ImportExportWizards.IOConnections.Exchange
             RemoveGapCrossingSignals(userDefinedSignals, fdtTreeItem);
             RemoveSwapBorderCrossingSignals(userDefinedSignals, fdtTreeItem);
 
-            foreach (var pair2 in userDefinedSignals)
-                fdtTreeItem.AddSignal(pair2.Key);
+            foreach (var remainingEntry in userDefinedSignals)
+                fdtTreeItem.AddSignal(remainingEntry.Key);
         }
 
         internal IList<KeyValuePair<IUserDefinedFdtSignal, SwappedFieldbusSignalData>> ImportSwappedFieldbusSignalsCreate(KeyValuePair<string, IList<SwappedFieldbusSignalData>> pair,
@@ -908,13 +908,13 @@ namespace BelneVel.SignalConnection.ImportExportWizards.IOConnections.Exchange
 
             foreach (var pair in keyValuePairsToDelete)
             {
-                KeyValuePair<IUserDefinedFdtSignal, SwappedFieldbusSignalData> keyValuePair = pair.Key;
-                KeyValuePair<IUserDefinedFdtSignal, SwappedFieldbusSignalData> keyValuePair2 = pair.Value;
+                KeyValuePair<IUserDefinedFdtSignal, SwappedFieldbusSignalData> firstEntry = pair.Key;
+                KeyValuePair<IUserDefinedFdtSignal, SwappedFieldbusSignalData> secondEntry = pair.Value;
 
-                AddErrorMessage("UnableToImportSwappedFieldbusSignalSignalsOverlapp", keyValuePair.Value.Signal, keyValuePair2.Value.Signal, keyValuePair.Value.Device);
+                AddErrorMessage("UnableToImportSwappedFieldbusSignalSignalsOverlapp", firstEntry.Value.Signal, secondEntry.Value.Signal, firstEntry.Value.Device);
 
-                if (swappedFieldbusSignals.Contains(keyValuePair)) swappedFieldbusSignals.Remove(keyValuePair);
-                if (swappedFieldbusSignals.Contains(keyValuePair2)) swappedFieldbusSignals.Remove(keyValuePair2);
+                if (swappedFieldbusSignals.Contains(firstEntry)) swappedFieldbusSignals.Remove(firstEntry);
+                if (swappedFieldbusSignals.Contains(secondEntry)) swappedFieldbusSignals.Remove(secondEntry);
             }
         }
 
