@@ -99,7 +99,7 @@ namespace LanviTix.SafetyConfiguration.UI.Tools
             {
                 bret = true;
             }
-            else if (obj is ISimComponent simComponent1 && simComponent1.IsOfType(Contracts.Enums.SafetySimComponentTypes.ToolSphere))
+            else if (obj is ISimComponent sphereComponent && sphereComponent.IsOfType(Contracts.Enums.SafetySimComponentTypes.ToolSphere))
             {
                 bret = true;
             }
