@@ -25,9 +25,9 @@ namespace LanviTix.SafetyConfiguration.UI.AxisSliders
             double softwareMax;
 
             var value = values[0];
-            if (value is double d)
+            if (value is double currentPosValue)
             {
-                currentPos = d;
+                currentPos = currentPosValue;
             }
             else
             {
@@ -35,14 +35,14 @@ namespace LanviTix.SafetyConfiguration.UI.AxisSliders
             }
 
             value = values[1];
-            if (value is double value1)
+            if (value is double hardwareMinValue)
             {
-                hardwareMin = value1;
+                hardwareMin = hardwareMinValue;
 
                 value = values[2];
-                if (value is double d1)
+                if (value is double hardwareMaxValue)
                 {
-                    hardwareMax = d1;
+                    hardwareMax = hardwareMaxValue;
                 }
                 else
                 {
@@ -55,14 +55,14 @@ namespace LanviTix.SafetyConfiguration.UI.AxisSliders
             }
 
             value = values[3];
-            if (value is double d2)
+            if (value is double softwareMinValue)
             {
-                softwareMin = d2;
+                softwareMin = softwareMinValue;
 
                 value = values[4];
-                if (value is double d3)
+                if (value is double softwareMaxValue)
                 {
-                    softwareMax = d3;
+                    softwareMax = softwareMaxValue;
                 }
                 else
                 {
