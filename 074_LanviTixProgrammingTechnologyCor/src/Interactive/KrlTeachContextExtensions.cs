@@ -25,14 +25,14 @@ namespace LanviTix.Programming.TechnologyCore.Interactive
 			int lineToInsert = GetLineToInsert(teachContext.GetSelectedStatement());
 			DocumentLine lineByNumber = document.GetLineByNumber(lineToInsert);
 			string currentIndent = GetCurrentIndent(lineByNumber, activeEditor);
-			TextDocument document2 = ((ICSharpCode.AvalonEdit.TextEditor)(object)activeEditor).Document;
+			TextDocument documentToEdit = ((ICSharpCode.AvalonEdit.TextEditor)(object)activeEditor).Document;
 			string replacement;
-			if (string.IsNullOrWhiteSpace(document2.GetText((ISegment)(object)lineByNumber)))
+			if (string.IsNullOrWhiteSpace(documentToEdit.GetText((ISegment)(object)lineByNumber)))
 			{
 				// A blank target line is replaced; the two trailing line breaks leave an empty
 				// indented line and an indented line for the caret.
 				replacement = FormatCode(code, activeEditor.Formatter, currentIndent) + "\r\n" + currentIndent + "\r\n" + currentIndent;
-				document2.Replace((ISegment)(object)lineByNumber, replacement);
+				documentToEdit.Replace((ISegment)(object)lineByNumber, replacement);
 				CollapseFoldAtLine(activeEditor, lineToInsert);
 				SelectLine(activeEditor, lineToInsert + ComputeLines(replacement) - 1);
 			}
@@ -41,7 +41,7 @@ namespace LanviTix.Programming.TechnologyCore.Interactive
 				// On a non-empty line the code goes after its end with one empty indented line
 				// before it, so the new fold starts two lines below.
 				string insertion = "\r\n" + currentIndent + "\r\n" + FormatCode(code, activeEditor.Formatter, currentIndent) + "\r\n" + currentIndent + "\r\n" + currentIndent;
-				document2.Insert(lineByNumber.EndOffset, insertion);
+				documentToEdit.Insert(lineByNumber.EndOffset, insertion);
 				CollapseFoldAtLine(activeEditor, lineToInsert + 2);
 				SelectLine(activeEditor, lineToInsert + ComputeLines(insertion) - 1);
 			}
