@@ -129,17 +129,17 @@ namespace BelneVel.SafetyConfig.ViewModel
                 {
                     // Revisions pack a major number in the high 16 bits and a minor number in the
                     // low 16. For example, 0x00060003 gives major 6 and minor 3.
-                    uint num = (Data.DevDescrRevision & 0xFFFF0000u) >> 16;
-                    uint num2 = Data.DevDescrRevision & 0xFFFFu;
-                    uint num3 = (revision & 0xFFFF0000u) >> 16;
-                    uint num4 = revision & 0xFFFFu;
+                    uint projectMajor = (Data.DevDescrRevision & 0xFFFF0000u) >> 16;
+                    uint projectMinor = Data.DevDescrRevision & 0xFFFFu;
+                    uint deviceMajor = (revision & 0xFFFF0000u) >> 16;
+                    uint deviceMinor = revision & 0xFFFFu;
                     // A silent update needs major 6 or later and the same major in project and
                     // device. Within one major, a lower full value always means a lower minor. So
                     // 0x00060003 against 0x00060005 is allowed, but 0x00060003 against 0x00070000
                     // is not.
-                    if (num >= 6 && num == num3)
+                    if (projectMajor >= 6 && projectMajor == deviceMajor)
                     {
-                        return num2 < num4;
+                        return projectMinor < deviceMinor;
                     }
                 }
                 // A stored revision of uint.MaxValue is never below the device revision, so it
@@ -314,7 +314,7 @@ namespace BelneVel.SafetyConfig.ViewModel
         {
             // The flag from StartTransactionIf is passed to both commit and rollback so they match
             // the start call.
-            bool flag = ObjectStore.CurrentTransactionDomain.StartTransactionIf("DeleteSafety");
+            bool transactionStarted = ObjectStore.CurrentTransactionDomain.StartTransactionIf("DeleteSafety");
             try
             {
                 IArchiveFolder archiveFolder = GetRepository();
@@ -327,11 +327,11 @@ namespace BelneVel.SafetyConfig.ViewModel
                     archiveFolder.GetFile(SafetyConfigConstants.SafeGridFileName).Remove();
                 }
                 DeviceController.DeleteProperty("SafetyConfig");
-                ObjectStore.CurrentTransactionDomain.CommitTransaction(flag);
+                ObjectStore.CurrentTransactionDomain.CommitTransaction(transactionStarted);
             }
             catch (Exception)
             {
-                ObjectStore.CurrentTransactionDomain.RollbackTransaction(flag);
+                ObjectStore.CurrentTransactionDomain.RollbackTransaction(transactionStarted);
                 throw;
             }
         }
@@ -373,7 +373,7 @@ namespace BelneVel.SafetyConfig.ViewModel
             TemporaryDirectoryResource temporaryDirectoryResource = new TemporaryDirectoryResource();
             try
             {
-                bool flag = false;
+                bool madaFileCopied = false;
                 string path = Path.Combine(temporaryDirectoryResource.DirectoryPath, "Config");
                 string path2 = Path.Combine(temporaryDirectoryResource.DirectoryPath, "R1");
                 foreach (IExternalFile externalFile in DeviceController.ExternalFiles)
@@ -393,7 +393,7 @@ namespace BelneVel.SafetyConfig.ViewModel
                     }
                     else if (actionParameter.StartsWith("KRC:\\R1\\MADA\\", StringComparison.OrdinalIgnoreCase))
                     {
-                        flag = true;
+                        madaFileCopied = true;
                         IArchiveFile archiveFile2 = externalFile.GetArchiveFile(ObjectStore);
                         // 13 is the length of the prefix KRC:\R1\MADA\, so only the relative path
                         // is kept.
@@ -407,7 +407,7 @@ namespace BelneVel.SafetyConfig.ViewModel
                 }
                 // The temporary directory is returned only if at least one MADA file was copied.
                 // CONFIG files alone are discarded.
-                if (flag)
+                if (madaFileCopied)
                 {
                     return temporaryDirectoryResource;
                 }
@@ -518,20 +518,20 @@ namespace BelneVel.SafetyConfig.ViewModel
         public bool LoadExistingOrCreateNewSafeGridProject()
         {
             InitDevDescriptionRepository();
-            bool flag = !ExistsProjectInObjectStore;
-            if (flag)
+            bool isNewProject = !ExistsProjectInObjectStore;
+            if (isNewProject)
             {
                 CreateNewProjectInRepository();
             }
             LoadSafetyConfigData();
             // Only existing projects with an unknown revision (uint.MaxValue) get it filled in
             // from the worksheet CRC. New projects already carry their revision.
-            if (!flag && Data.DevDescrRevision == uint.MaxValue)
+            if (!isNewProject && Data.DevDescrRevision == uint.MaxValue)
             {
                 Data.DevDescrRevision = GetProjectDeviceRevision(SafetyConfigConstants.LandaliaSettingsVendorId, 65534u);
             }
             // True means a new project was created during this call.
-            return flag;
+            return isNewProject;
         }
 
         [ExcludeFromAutomaticTest]
@@ -606,20 +606,20 @@ namespace BelneVel.SafetyConfig.ViewModel
                 throw new ArgumentNullException("device");
             }
             ParameterInfoRepositoryCreator parameterInfoRepositoryCreator = new ParameterInfoRepositoryCreator();
-            string text = Path.Combine(ProjectDirectoryResource.DirectoryPath, SafetyConfigConstants.SafeGridFileName);
+            string safeGridFilePath = Path.Combine(ProjectDirectoryResource.DirectoryPath, SafetyConfigConstants.SafeGridFileName);
             // Existing projects read parameter info from the grid file. New ones build it from the
             // project revision.
             if (ExistsProjectInObjectStore)
             {
-                ParameterInfoRepository = parameterInfoRepositoryCreator.CreateFromFile(text);
+                ParameterInfoRepository = parameterInfoRepositoryCreator.CreateFromFile(safeGridFilePath);
             }
             else
             {
                 uint currentRevisionFromProject = GetCurrentRevisionFromProject();
                 // The language byte depends on Language being exactly "EN", compared with case.
-                ParameterInfoRepository = parameterInfoRepositoryCreator.CreateWithoutFile(text, currentRevisionFromProject, Convert.ToByte((DeviceController.Language == "EN") ? 20 : 7));
+                ParameterInfoRepository = parameterInfoRepositoryCreator.CreateWithoutFile(safeGridFilePath, currentRevisionFromProject, Convert.ToByte((DeviceController.Language == "EN") ? 20 : 7));
             }
-            ParameterValueRepository = (ParameterValueRepository)ParameterValueRepositoryCreator.CreateParameterValueRepository(text, ParameterInfoRepository);
+            ParameterValueRepository = (ParameterValueRepository)ParameterValueRepositoryCreator.CreateParameterValueRepository(safeGridFilePath, ParameterInfoRepository);
             ParameterAccess = new ParameterPersistence(this, device, ParameterInfoRepository, ParameterValueRepository);
         }
 
@@ -737,22 +737,22 @@ namespace BelneVel.SafetyConfig.ViewModel
                 // Parameters must be written before the grid file is saved, because the activation
                 // code is read back from that saved file.
                 ParameterAccess.SaveAll();
-                uint num = SaveSafeGridFileToObjectStore(repository);
+                uint activationCode = SaveSafeGridFileToObjectStore(repository);
                 // An unchanged activation code keeps the stored worksheet CRC. A changed one
                 // becomes the new worksheet CRC on firmware 9.0.0 or later and 0 on older
                 // firmware.
-                if (Data.ActivationCode == num)
+                if (Data.ActivationCode == activationCode)
                 {
                     SafeGridReplacement.WorksheetCrc = Data.WorksheetCrc;
                 }
                 else
                 {
                     Version version = Version.Parse("9.0.0");
-                    SafeGridReplacement.WorksheetCrc = ((new Version(DeviceController.FirmwareVersion) >= version) ? num : 0u);
+                    SafeGridReplacement.WorksheetCrc = ((new Version(DeviceController.FirmwareVersion) >= version) ? activationCode : 0u);
                 }
                 // This reads the SafeGridReplacement.WorksheetCrc chosen above, so it must run
                 // after that branch.
-                UpdateSafetyConfigData(num, updateVersion: true);
+                UpdateSafetyConfigData(activationCode, updateVersion: true);
                 SaveMetadataToFileInObjectStore(repository);
                 ValuesChanged = false;
             }
@@ -948,8 +948,8 @@ namespace BelneVel.SafetyConfig.ViewModel
                 uint currentRevisionFromProject = GetCurrentRevisionFromProject();
                 // The new grid starts with worksheet CRC 0. The activation code it returns is
                 // stored in the new metadata.
-                uint num = CreateNewSafeGridFileAndSaveInObjectStore(currentRevisionFromProject, 0u);
-                CreateNewMetadataAndSaveAsFileInObjectStore(currentRevisionFromProject, num);
+                uint activationCode = CreateNewSafeGridFileAndSaveInObjectStore(currentRevisionFromProject, 0u);
+                CreateNewMetadataAndSaveAsFileInObjectStore(currentRevisionFromProject, activationCode);
                 if (!ProjectExistInObjectStore(DeviceController, ObjectStore))
                 {
                     throw new SafetyConfigException(SafetyConfigExceptionType.CreateNewProjectFailed);
