@@ -30,31 +30,31 @@ namespace BelneVel.MadaConfiguration.BrakeTest
             if (throwExceptionIfAxisSimulatedAndBrakeTestActive)
                 ThrowExceptionIfAxisIsSimulatedAndBrakeTestActivated(brakeTestActivatedNodesMappings);
 
-            double num;
-            bool flag;
+            double brakeTestCycleTime;
+            bool brakeTestEnabled;
             if (!deviceController.PropertiesRoot.Nodes.Contains("BrakeTestSettings"))
             {
                 // Defaults used when the settings node is missing; they match the defaults used
                 // when reading an existing node.
-                num = 46;
-                flag = false;
+                brakeTestCycleTime = 46;
+                brakeTestEnabled = false;
             }
             else
             {
                 IPropertiesNode node = deviceController.PropertiesRoot.Nodes["BrakeTestSettings"];
-                num = node.GetValue<double>("TestCycleTime", 46d);
-                flag = node.GetValue("BrakeTestEnabled", false);
+                brakeTestCycleTime = node.GetValue<double>("TestCycleTime", 46d);
+                brakeTestEnabled = node.GetValue("BrakeTestEnabled", false);
             }
             // Validation runs after the defaults are applied, so a missing node still passes the
             // range and decimal checks with 46.
             if (throwExceptionIfBrakeTestCycleTimeIsInvalidDouble)
-                ThrowExceptionIfBrakeTestCycleTimeIsInvalidDouble(num);
+                ThrowExceptionIfBrakeTestCycleTimeIsInvalidDouble(brakeTestCycleTime);
 
             return new BrakeTestConfiguration
             {
                 ActivatedAxesBitMask = BrakeTestConfigurator.CalculateActivatedAxesValue(brakeTestActivatedNodesMappings),
-                BrakeTestEnabled = flag,
-                BrakeTestCycleTime = num
+                BrakeTestEnabled = brakeTestEnabled,
+                BrakeTestCycleTime = brakeTestCycleTime
             };
         }
 
@@ -169,13 +169,13 @@ namespace BelneVel.MadaConfiguration.BrakeTest
         /// </summary>
         private static int CalculateActivatedAxesValue(BitArray bitArray)
         {
-            int num1 = 0;
+            int activatedAxesValue = 0;
             for (int index = 0; index < bitArray.Count; ++index)
             {
                 if (bitArray[index])
-                    num1 |= 1 << index;
+                    activatedAxesValue |= 1 << index;
             }
-            return num1;
+            return activatedAxesValue;
         }
 
         private static int CalculateActivatedAxesValue(
@@ -228,10 +228,10 @@ namespace BelneVel.MadaConfiguration.BrakeTest
         {
             foreach (IKinematicNode key in brakeTestActivatedNodesMappings.Keys)
             {
-                bool flag = brakeTestActivatedNodesMappings[key];
+                bool isBrakeTestActivated = brakeTestActivatedNodesMappings[key];
                 // The non-short-circuit & still calls IsAxisSimulated for axes whose brake test is
                 // off.
-                if (this.IsAxisSimulated(key) & flag)
+                if (this.IsAxisSimulated(key) & isBrakeTestActivated)
                     yield return key;
             }
         }
@@ -239,9 +239,9 @@ namespace BelneVel.MadaConfiguration.BrakeTest
         private void ThrowExceptionIfAxisIsSimulatedAndBrakeTestActivated(
           IDictionary<IKinematicNode, bool> brakeTestActivatedNodesMappings)
         {
-            List<IKinematicNode> list = this.GetSimulatedAxesWithActivatedBrakeTest(brakeTestActivatedNodesMappings).ToList();
-            if (list.Any())
-                throw new SimulatedAxesWithActivatedBrakeTestException(list);
+            List<IKinematicNode> simulatedAxes = this.GetSimulatedAxesWithActivatedBrakeTest(brakeTestActivatedNodesMappings).ToList();
+            if (simulatedAxes.Any())
+                throw new SimulatedAxesWithActivatedBrakeTestException(simulatedAxes);
         }
 
         private void ThrowExceptionIfBrakeTestCycleTimeIsInvalidDouble(
