@@ -58,10 +58,10 @@ namespace BelneVel.MadaConfiguration.Parsing
 						break;
 					}
 					// Other M names use the first KSP part, e.g. KSP300-32 gives 32.
-					string text = split.FirstOrDefault((string s) => s.StartsWith("KSP", StringComparison.OrdinalIgnoreCase));
-					if (text != null)
+					string kspPart = split.FirstOrDefault((string s) => s.StartsWith("KSP", StringComparison.OrdinalIgnoreCase));
+					if (kspPart != null)
 					{
-						return GetCurrentFromKsp(text);
+						return GetCurrentFromKsp(kspPart);
 					}
 				}
 				return -1;
@@ -155,18 +155,18 @@ namespace BelneVel.MadaConfiguration.Parsing
 				if (kspGroupPosition != 0)
 				{
 					StringBuilder stringBuilder = new StringBuilder();
-					string text = split[kspGroupPosition];
+					string kspPart = split[kspGroupPosition];
 					// For KSP300 or KSP600 parts with three or more hyphenated pieces, the last
 					// piece starts the key.
-					if (text.StartsWith("KSP300", StringComparison.InvariantCultureIgnoreCase) || text.StartsWith("KSP600", StringComparison.InvariantCultureIgnoreCase))
+					if (kspPart.StartsWith("KSP300", StringComparison.InvariantCultureIgnoreCase) || kspPart.StartsWith("KSP600", StringComparison.InvariantCultureIgnoreCase))
 					{
-						string[] array = text.Split('-');
-						if (array.Length > 2)
+						string[] kspPieces = kspPart.Split('-');
+						if (kspPieces.Length > 2)
 						{
-							string text2 = array.LastOrDefault();
-							if (text2 != null)
+							string lastKspPiece = kspPieces.LastOrDefault();
+							if (lastKspPiece != null)
 							{
-								stringBuilder.Append(text2);
+								stringBuilder.Append(lastKspPiece);
 							}
 						}
 					}
@@ -208,18 +208,18 @@ namespace BelneVel.MadaConfiguration.Parsing
 			{
 				return null;
 			}
-			string[] array = fileNameWithoutExtension.Split('_');
-			if (array.Length != 0)
+			string[] parts = fileNameWithoutExtension.Split('_');
+			if (parts.Length != 0)
 			{
-				string text = array[array.Length - 1];
-				if (text.StartsWith("V", StringComparison.InvariantCultureIgnoreCase))
+				string versionPart = parts[parts.Length - 1];
+				if (versionPart.StartsWith("V", StringComparison.InvariantCultureIgnoreCase))
 				{
 					// All V and v letters are removed, so V12 gives 12; a non-numeric rest throws
 					// FormatException.
-					version = int.Parse(text.Replace("V", string.Empty).Replace("v", string.Empty));
+					version = int.Parse(versionPart.Replace("V", string.Empty).Replace("v", string.Empty));
 				}
 			}
-			return array;
+			return parts;
 		}
 
 		/// <summary>
