@@ -83,10 +83,10 @@ namespace BelneVel.Dtms.Profinet.UserInterface
           DataGridViewCellCollection cells = this.Rows[sender.RowIndex].Cells;
           // IPAddress.Address packs the bytes in network order, but the AND comparison only needs
           // the same packing on both sides, so byte order does not change the result.
-          long num1 = (long) IPAddress.Parse(((Control) sender.Control).Text).Address;
-          long num2 = DeviceNameEditor.ParseIP(cells, this.ipOnlineColumn.Index);
-          long num3 = DeviceNameEditor.ParseIP(cells, this.subnetOnlineColumn.Index);
-          return (num2 & num3) == (num1 & num3);
+          long gateway = (long) IPAddress.Parse(((Control) sender.Control).Text).Address;
+          long address = DeviceNameEditor.ParseIP(cells, this.ipOnlineColumn.Index);
+          long subnetMask = DeviceNameEditor.ParseIP(cells, this.subnetOnlineColumn.Index);
+          return (address & subnetMask) == (gateway & subnetMask);
         }
         catch (Exception ex)
         {
@@ -101,12 +101,12 @@ namespace BelneVel.Dtms.Profinet.UserInterface
         try
         {
           DataGridViewCellCollection cells = this.Rows[sender.RowIndex].Cells;
-          long num1 = (long) IPAddress.Parse(((Control) sender.Control).Text).Address;
-          long num2 = DeviceNameEditor.ParseIP(cells, this.ipOfflineColumn.Index);
-          long num3 = DeviceNameEditor.ParseIP(cells, this.subnetOfflineColumn.Index);
+          long gateway = (long) IPAddress.Parse(((Control) sender.Control).Text).Address;
+          long address = DeviceNameEditor.ParseIP(cells, this.ipOfflineColumn.Index);
+          long subnetMask = DeviceNameEditor.ParseIP(cells, this.subnetOfflineColumn.Index);
           // Same subnet rule as for the live gateway, but checked against the planned address and
           // planned mask of the row.
-          return (num2 & num3) == (num1 & num3);
+          return (address & subnetMask) == (gateway & subnetMask);
         }
         catch (Exception ex)
         {
@@ -182,11 +182,11 @@ namespace BelneVel.Dtms.Profinet.UserInterface
 
     public void UpdateContent()
     {
-      bool flag1 = false;
-      bool flag2 = true;
+      bool anyModified = false;
+      bool allValid = true;
       // Removing stale rows counts as a modification, so this result seeds the modified flag
       // before any device is looked at.
-      flag1 = this.IsRowsModified();
+      anyModified = this.IsRowsModified();
       foreach (OnlineDevice device in (IEnumerable<OnlineDevice>) this.Content)
       {
         // Only devices flagged for refresh are written to their row. The flag is cleared
@@ -209,12 +209,12 @@ namespace BelneVel.Dtms.Profinet.UserInterface
           // Modified and Valid are built only from refreshed devices. Devices that were not
           // refreshed add nothing, so with no refreshed devices the result is valid, and it is
           // unmodified unless rows were removed.
-          flag1 |= device.Modified;
-          flag2 &= device.Valid;
+          anyModified |= device.Modified;
+          allValid &= device.Valid;
         }
       }
-      this.Modified = flag1;
-      this.IsValid = flag2;
+      this.Modified = anyModified;
+      this.IsValid = allValid;
       // Column widths are fitted only on the first update, once real content is in the cells.
       // After that only resizing the control refits them.
       if (this.isInitialized)
@@ -283,7 +283,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
 
     private bool IsRowsModified()
     {
-      bool flag = false;
+      bool rowsRemoved = false;
       // Walks backwards so that RemoveAt does not shift the indexes still to be visited.
       for (int rowIndex = this.Rows.Count - 1; rowIndex >= 0; --rowIndex)
       {
@@ -299,10 +299,10 @@ namespace BelneVel.Dtms.Profinet.UserInterface
         if (!found)
         {
           this.Rows.RemoveAt(rowIndex);
-          flag = true;
+          rowsRemoved = true;
         }
       }
-      return flag;
+      return rowsRemoved;
     }
 
     private void ResetCellColors(DataGridViewRow row, int index)
@@ -354,16 +354,16 @@ namespace BelneVel.Dtms.Profinet.UserInterface
     /// </summary>
     private void UpdateGridColumnsWidths()
     {
-      int num1 = 0;
+      int fittedWidth = 0;
       int index;
       for (index = 0; index < this.Columns.Count - 1; ++index)
       {
         DataGridViewColumn column = this.Columns[index];
-        int num2 = column.GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true);
-        column.Width = num2;
-        num1 += num2 + 1;
+        int preferredWidth = column.GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true);
+        column.Width = preferredWidth;
+        fittedWidth += preferredWidth + 1;
       }
-      this.Columns[index].Width = this.Width - num1 - 1;
+      this.Columns[index].Width = this.Width - fittedWidth - 1;
     }
 
     private DataGridViewColumn CreateColumn(
