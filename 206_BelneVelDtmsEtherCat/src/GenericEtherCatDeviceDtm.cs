@@ -2097,14 +2097,14 @@ namespace BelneVel.Dtms.EtherCat
          {
             return false;
          }
-         var flag = EtherCatDeviceData.CompareEtherCatData(allComparisonFlags, dtmData, commData);
+         var changeFlags = EtherCatDeviceData.CompareEtherCatData(allComparisonFlags, dtmData, commData);
 
          var dev = dtm as GenericDeviceDtmBase;
          if (dev != null && dev.DtmProxy.DtmType == Syritia.Fdt.Container.DtmType.Module)
          {
             // For modules, differences in PDOs alone are treated as equal, since their diagnosis
             // objects and module PDO parameters come out the same.
-            if (flag == EChangeFlag.RxPdoChanged || flag == EChangeFlag.TxPdoChanged || flag == (EChangeFlag.RxPdoChanged | EChangeFlag.TxPdoChanged))
+            if (changeFlags == EChangeFlag.RxPdoChanged || changeFlags == EChangeFlag.TxPdoChanged || changeFlags == (EChangeFlag.RxPdoChanged | EChangeFlag.TxPdoChanged))
             {
                //diagnosis objects and ModulePdoParameters become same
                return true;
@@ -2112,7 +2112,7 @@ namespace BelneVel.Dtms.EtherCat
          }
 
          // Configs count as equal only when no comparison flag is set.
-         return flag == EChangeFlag.Unknown;
+         return changeFlags == EChangeFlag.Unknown;
       }
 
       public bool Transfer(IMergeableDtm dtm)
@@ -2192,9 +2192,9 @@ namespace BelneVel.Dtms.EtherCat
             return stateDifference;
          }
 
-         var flag = EtherCatDeviceData.CompareEtherCatData(allComparisonFlags, dtmData, commData);
+         var changeFlags = EtherCatDeviceData.CompareEtherCatData(allComparisonFlags, dtmData, commData);
 
-         if (EtherCatDeviceData.IsChangeFlagSet(flag, EChangeFlag.AddressingChanged))
+         if (EtherCatDeviceData.IsChangeFlagSet(changeFlags, EChangeFlag.AddressingChanged))
          {
             EcDifferenceInformation identificationInfo = stateDifference.CreateGroup("ecat_ui_General", true);
             EcDifferenceInformation addressInfo = identificationInfo.CreateGroup("ecat_ui_Addresses", true);
@@ -2207,12 +2207,12 @@ namespace BelneVel.Dtms.EtherCat
             settingsInfo.Add("ecat_ui_CheckRevision", true, EcDeviceDtm.ConvertFromCheckType(dtmData.GeneralSettings.CheckRevisionNumber), EcDeviceDtm.ConvertFromCheckType(commData.GeneralSettings.CheckRevisionNumber));
          }
 
-         if (EtherCatDeviceData.IsChangeFlagSet(flag, EChangeFlag.DcChanged))
+         if (EtherCatDeviceData.IsChangeFlagSet(changeFlags, EChangeFlag.DcChanged))
          {
             stateDifference.AddMergeable(dtmData.DcSettings, commData.DcSettings);
          }
 
-         if (EtherCatDeviceData.IsChangeFlagSet(flag, EChangeFlag.SlotModulePairsChanged))
+         if (EtherCatDeviceData.IsChangeFlagSet(changeFlags, EChangeFlag.SlotModulePairsChanged))
          {
             var restoreData = EcDeviceDtm.GetSlots().ToArray();
             var externalData = ethercatDtm.EcDeviceDtm.GetSlots().ToArray();
@@ -2222,18 +2222,18 @@ namespace BelneVel.Dtms.EtherCat
             showPdos = false;
          }
 
-         if (EtherCatDeviceData.IsChangeFlagSet(flag, EChangeFlag.ModulesChanged))
+         if (EtherCatDeviceData.IsChangeFlagSet(changeFlags, EChangeFlag.ModulesChanged))
          {
             stateDifference.AddMergeableGroup("ModuleParameters", false, dtmData.ModuleParameters, commData.ModuleParameters);
          }
 
          if (showPdos)
          {
-            if (EtherCatDeviceData.IsChangeFlagSet(flag, EChangeFlag.TxPdoChanged) ||
-                EtherCatDeviceData.IsChangeFlagSet(flag, EChangeFlag.RxPdoChanged) ||
-                EtherCatDeviceData.IsChangeFlagSet(flag, EChangeFlag.RxPdoEntryChanged) ||
-                EtherCatDeviceData.IsChangeFlagSet(flag, EChangeFlag.TxPdoEntryChanged) ||
-                EtherCatDeviceData.IsChangeFlagSet(flag, EChangeFlag.SyncMsesasagesChanged))
+            if (EtherCatDeviceData.IsChangeFlagSet(changeFlags, EChangeFlag.TxPdoChanged) ||
+                EtherCatDeviceData.IsChangeFlagSet(changeFlags, EChangeFlag.RxPdoChanged) ||
+                EtherCatDeviceData.IsChangeFlagSet(changeFlags, EChangeFlag.RxPdoEntryChanged) ||
+                EtherCatDeviceData.IsChangeFlagSet(changeFlags, EChangeFlag.TxPdoEntryChanged) ||
+                EtherCatDeviceData.IsChangeFlagSet(changeFlags, EChangeFlag.SyncMsesasagesChanged))
             {
                var restoreData = EcDeviceDtm.GetPdos().ToList();
                var externalData = ethercatDtm.EcDeviceDtm.GetPdos().ToList();
