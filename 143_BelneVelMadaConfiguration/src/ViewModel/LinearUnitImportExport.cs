@@ -123,10 +123,10 @@ namespace BelneVel.MadaConfiguration.ViewModel
                     if (!xml.HasAttributes)
                         continue;
 
-                    XAttribute num = xml.Attribute("Number");
+                    XAttribute numberAttribute = xml.Attribute("Number");
                     // If several elements have Number 1, the last one wins. A Number that is not
                     // an integer makes Convert.ToInt32 throw.
-                    if (num != null && Convert.ToInt32(num.Value) == 1)
+                    if (numberAttribute != null && Convert.ToInt32(numberAttribute.Value) == 1)
                         extKinData = xml;
                 }
 
