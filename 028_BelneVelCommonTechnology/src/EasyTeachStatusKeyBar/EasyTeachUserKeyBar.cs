@@ -388,7 +388,7 @@ namespace BelneVel.Common.Technology.EasyTeachStatusKeyBar
             bool actPosIsValid = false;
             // Family 0 uses the old motion form provider; every other family uses the spline
             // provider.
-            string inlineFormProviderName = (int)actMovementType == 0 ? "belnevel.basistech.inlineforms.movement.old" : "belnevel.basistech.inlineforms.movement.spline";
+            string inlineFormProviderName = actMovementType == 0 ? "belnevel.basistech.inlineforms.movement.old" : "belnevel.basistech.inlineforms.movement.spline";
             if ((inlineFormProvidersManager != null) && inlineFormProvidersManager.IsProviderExisting(inlineFormProviderName))
             {
                 if (TechHandler2Component.Handler != null)
@@ -1111,7 +1111,7 @@ namespace BelneVel.Common.Technology.EasyTeachStatusKeyBar
                 return;
             }
 
-            string inlineFormProviderName = (int)actMovementType == 0 ? "belnevel.basistech.inlineforms.movement.old" : "belnevel.basistech.inlineforms.movement.spline";
+            string inlineFormProviderName = actMovementType == 0 ? "belnevel.basistech.inlineforms.movement.old" : "belnevel.basistech.inlineforms.movement.spline";
 
             if (!inlineFormProvidersManager.IsProviderExisting(inlineFormProviderName))
             {
@@ -1246,7 +1246,7 @@ namespace BelneVel.Common.Technology.EasyTeachStatusKeyBar
                 actMovementType = MovementTypes.BaseMovements;
             }
 
-            if ((int)actMovementType == 0 && actMovementIndex > 2)
+            if (actMovementType == 0 && actMovementIndex > 2)
             {
                 actMovementIndex = 0;
             }
@@ -2015,7 +2015,7 @@ namespace BelneVel.Common.Technology.EasyTeachStatusKeyBar
                 actMovementType = MovementTypes.BaseMovements;
             }
 
-            if ((int)actMovementType == 0 && actMovementIndex > 2)
+            if (actMovementType == 0 && actMovementIndex > 2)
             {
                 actMovementIndex = 0;
             }

@@ -111,7 +111,7 @@ namespace BelneVel.Common.Technology.EasyTeachStatusKeyBar
                     // TryGetUserkeyBar can find nothing else.
                     userkeyBarCollection = new List<IUserkeyBar>
                     {
-                        (IUserkeyBar) new EasyTeachUserKeyBar(this)
+                        new EasyTeachUserKeyBar(this)
                     };
                 }
                 return userkeyBarCollection;

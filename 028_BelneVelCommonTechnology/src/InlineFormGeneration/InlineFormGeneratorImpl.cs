@@ -298,7 +298,7 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
             var control = inlineformFactory.CreateInlineFormWPFControl<InlineFormControl>(xml, 500);
 
             control.KeyboardAdapter = new InlineFormPopupKeyboardAdapter(control, this.site);
-            var innerInlineForm = control.InlineForm as InlineForm;
+            var innerInlineForm = control.InlineForm;
             if (innerInlineForm != null)
             {
                 innerInlineForm.CurrentFieldIndexChanged += this.OnCurrentFieldIndexChanged;

@@ -82,7 +82,7 @@ namespace BelneVel.Common.Technology.InlineFormGeneration
 			{
 				// Reference comparison through object, so only this exact instance counts as
 				// visible.
-				return (object)this.generator.GetVisibleParameterList() == this;
+				return this.generator.GetVisibleParameterList() == this;
 			}
 		}
 

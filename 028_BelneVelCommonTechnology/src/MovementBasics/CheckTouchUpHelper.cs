@@ -54,7 +54,7 @@ namespace BelneVel.Common.Technology.MovementBasics
     {
       // A global point keeps its flags in the global data file; otherwise the .dat beside the
       // edited module is used.
-      var datPath = movementBase.PointParamData.IsGlobal ? movementBase.GlobalDatPath : Path.ChangeExtension(((ICodeRead)movementBase.Editor).FileName, "dat");
+      var datPath = movementBase.PointParamData.IsGlobal ? movementBase.GlobalDatPath : Path.ChangeExtension(movementBase.Editor.FileName, "dat");
       string baseCorrection1 = null;
       string baseCorrection2 = null;
       string toolCorrection1 = null;

@@ -729,7 +729,7 @@ namespace BelneVel.Common.Technology.MovementBasics
                 ContextId varDeclaration = Module.KrlModel.module.DeclarationList.GetVariableDeclaration(string.Format("CS{0}", cnVar));
                 if (varDeclaration != null)
                 {
-                    toParse = ((ContextDeclaration)varDeclaration).Declaration.ToKrl();
+                    toParse = varDeclaration.Declaration.ToKrl();
                     // The declaration prefix is removed so that only the brace list of "Key Value"
                     // pairs is left for GetDatDelcData. A missing key in datDict throws
                     // KeyNotFoundException.
@@ -745,7 +745,7 @@ namespace BelneVel.Common.Technology.MovementBasics
                 varDeclaration = Module.KrlModel.module.DeclarationList.GetVariableDeclaration(string.Format("CV{0}", cnVar));
                 if (varDeclaration != null)
                 {
-                    toParse = ((ContextDeclaration)varDeclaration).Declaration.ToKrl();
+                    toParse = varDeclaration.Declaration.ToKrl();
                     toParse = toParse.Replace(string.Format("DECL ADAT CV{0}={{ConstVelPara", cnVar), string.Empty);
                     Dictionary<string, string> datDict = this.GetDatDelcData(toParse);
                     // A type value of "1" maps to START; every other value maps to END.
@@ -761,7 +761,7 @@ namespace BelneVel.Common.Technology.MovementBasics
                     varDeclaration = Module.KrlModel.module.DeclarationList.GetVariableDeclaration(string.Format("T{0}{1}", i + 1, cnVar));
                     if (varDeclaration != null)
                     {
-                        toParse = ((ContextDeclaration)varDeclaration).Declaration.ToKrl();
+                        toParse = varDeclaration.Declaration.ToKrl();
                         toParse = toParse.Replace(string.Format("DECL ADAT T{0}{1}={{TriggerPara", i + 1, cnVar), string.Empty);
                         Dictionary<string, string> datDict = this.GetDatDelcData(toParse);
 

@@ -1570,7 +1570,7 @@ namespace BelneVel.Common.Technology.MovementBasics.Structures
     /// <returns>true, wenn gefunden</returns>
     private bool SearchRuntimeVariable(string varName)
     {
-      List<string> lines = ((ICodeRead)this.provider.Editor).GetLines(0, this.provider.Module.LineCursorWasOnOpening).SplitLines().ToList();
+      List<string> lines = this.provider.Editor.GetLines(0, this.provider.Module.LineCursorWasOnOpening).SplitLines().ToList();
 
       // The pattern matches declarations such as "DECL INT x", "INT x", "REAL x" or "DECL MyType
       // x" for the given name. Matching ignores case.

@@ -20,7 +20,7 @@ namespace BelneVel.Common.Technology.AbstractionLayer.BlobCreation.Visitors
 		/// </summary>
 		public void Visit(MovementBlob blob)
 		{
-			((IMovementBlobVisitor)logicVisitor).Visit(blob);
+			logicVisitor.Visit(blob);
 		}
 
 		public void Visit(SplineBlockBlob blob)

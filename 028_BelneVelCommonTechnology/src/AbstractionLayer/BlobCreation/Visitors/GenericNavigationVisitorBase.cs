@@ -21,7 +21,7 @@ namespace BelneVel.Common.Technology.AbstractionLayer.BlobCreation.Visitors
 		{
 			// The cast always succeeds because IGenericSplineBlobVisitor<T> extends
 			// IGenericMovementBlobVisitor<T>.
-			return ((IGenericMovementBlobVisitor<T>)LogicVisitor).Visit(blob);
+			return LogicVisitor.Visit(blob);
 		}
 	}
 }
