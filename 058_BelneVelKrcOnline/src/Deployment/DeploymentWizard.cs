@@ -385,7 +385,7 @@ namespace BelneVel.KrcOnline.Deployment
                 // Example: no conflicts and code already generated goes straight from assignment
                 // to deployment info.
                 return ConflictsPage.HasConflicts() ? ConflictsPage :
-                    !CodegenerationPage.CodeGenerated ? CodegenerationPage : DeploymentInfoPage as IWizardPageViewModel;
+                    !CodegenerationPage.CodeGenerated ? CodegenerationPage : DeploymentInfoPage;
             }
 
             if (CurrentPage.Equals(CodegenerationPage))
@@ -393,17 +393,17 @@ namespace BelneVel.KrcOnline.Deployment
                 // The inspection step is offered only while Pages() lists it, meaning at least one
                 // inspection plan exists at the default paths.
                 return Pages().Any(p => p == RunInspectionPlanPage) ? RunInspectionPlanPage :
-                    !DeploymentInfoPage.ControllersDeployed ? DeploymentInfoPage : ActivationPage as IWizardPageViewModel;
+                    !DeploymentInfoPage.ControllersDeployed ? DeploymentInfoPage : ActivationPage;
             }
 
             if (CurrentPage.Equals(ConflictsPage))
             {
-                return !CodegenerationPage.CodeGenerated ? CodegenerationPage : DeploymentInfoPage as IWizardPageViewModel;
+                return !CodegenerationPage.CodeGenerated ? CodegenerationPage : DeploymentInfoPage;
             }
 
             if (CurrentPage.Equals(RunInspectionPlanPage))
             {
-                return !DeploymentInfoPage.ControllersDeployed ? DeploymentInfoPage : ActivationPage as IWizardPageViewModel;
+                return !DeploymentInfoPage.ControllersDeployed ? DeploymentInfoPage : ActivationPage;
             }
 
             if (CurrentPage.Equals(DeploymentInfoPage))

@@ -625,7 +625,7 @@ namespace BelneVel.KrcOnline.CellsTree.ViewModel
 		{
 			if (theCell != null)
 			{
-				((INotifyPropertyChanged)theCell).PropertyChanged -= OnCellIdChanged;
+				theCell.PropertyChanged -= OnCellIdChanged;
 			}
 
 			theCell = null;
@@ -640,7 +640,7 @@ namespace BelneVel.KrcOnline.CellsTree.ViewModel
 				theCell = AtomsServices.TheCell;
 				if (theCell != null)
 				{
-					((INotifyPropertyChanged)theCell).PropertyChanged += OnCellIdChanged;
+					theCell.PropertyChanged += OnCellIdChanged;
 				}
 			}
 

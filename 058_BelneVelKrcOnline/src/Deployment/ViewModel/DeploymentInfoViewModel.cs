@@ -51,7 +51,7 @@ namespace BelneVel.KrcOnline.Deployment.ViewModel
         {
             this.credentialProvider = credentialProvider;
             OnlineDevices = onlineDevices;
-            Project = ((IFolder)atomsServices.ObjectStore.Solution.WorkingProject).DisplayName;
+            Project = atomsServices.ObjectStore.Solution.WorkingProject.DisplayName;
             TargetViewModels = new ObservableCollection<ITargetDeploymentViewModel>();
             ResourceService = resourceService;
         }

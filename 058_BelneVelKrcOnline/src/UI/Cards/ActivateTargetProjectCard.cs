@@ -307,7 +307,7 @@ namespace BelneVel.KrcOnline.UI.Cards
       this.labelCell.Text = targetCell.Name + "\n" + targetCell.Description;
 
       // Layout rows
-      this.gridLayout1.Rows = (int)Math.Ceiling((double)targets.Count / (double)2);
+      this.gridLayout1.Rows = (int)Math.Ceiling((double)targets.Count / 2);
 
       // Map
       this.targetMap.Clear();
