@@ -57,7 +57,7 @@ namespace BelneVel.SignalConnection.XmlGeneration
                 // Byte length is bit width divided by 8, rounded down, with a minimum of 1: 1 bit
                 // gives 1, 16 bits give 2, 12 bits give 1.
                 uint length = (uint)System.Math.Max(fdtConnectableSignal.OriginalSignal.UsedBitWidth / 8, 1);
-                var parentDtm = fdtSignal.ParentDtm as IDtmProxy;
+                var parentDtm = fdtSignal.ParentDtm;
                 if(parentDtm==null)
                     throw new System.InvalidOperationException("signal must have an IDtmProxy as parent");
 
@@ -100,7 +100,7 @@ namespace BelneVel.SignalConnection.XmlGeneration
 
         private uint GetProductCode(IFdtSignal fdtSignal)
         {
-            var dtmProxy = fdtSignal.ParentDtm as IDtmProxy;
+            var dtmProxy = fdtSignal.ParentDtm;
             if (dtmProxy == null)
                 throw new System.InvalidOperationException("Parent dtm is no IDtmProxy");
             // DeviceTypeId must be a decimal unsigned number; anything else throws
@@ -110,7 +110,7 @@ namespace BelneVel.SignalConnection.XmlGeneration
 
         private uint GetVendorId(IFdtSignal fdtSignal)
         {
-            var dtmProxy = fdtSignal.ParentDtm as IDtmProxy;
+            var dtmProxy = fdtSignal.ParentDtm;
             if (dtmProxy == null)
                 throw new System.InvalidOperationException("Parent dtm is no IDtmProxy");
             var atirbute = XElement.Parse(dtmProxy.XmlDtmInfo).Attribute("manufacturerId"); 

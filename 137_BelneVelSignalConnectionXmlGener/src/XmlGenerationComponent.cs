@@ -700,7 +700,7 @@ namespace BelneVel.SignalConnection.XmlGeneration
             var cancelMessages = true;
             foreach (var errorMessage in context.ErrorMessages)
             {
-                this.Log(this.DeviceController, errorMessage.MessageResource, errorMessage.Severity, (object[])errorMessage.Parameters);
+                this.Log(this.DeviceController, errorMessage.MessageResource, errorMessage.Severity, errorMessage.Parameters);
 
                 if (errorMessage.Severity == MessageSeverity.Error || errorMessage.Severity == MessageSeverity.Critical || errorMessage.Severity == MessageSeverity.Fatal)
                 {

@@ -25,7 +25,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
 			IDictionary<BelneVel.SignalConnection.Common.KrcSpecific.IFdtSignal, IBusAddress> rlt = new Dictionary<BelneVel.SignalConnection.Common.KrcSpecific.IFdtSignal, IBusAddress>();
 
 			string dtmParameters = busInstance.CommunicationDtm.GetParametersAsString();
-			ReadOnlyCollection<Syritia.Fdt.Container.IProjectNode> devices = ((Syritia.Fdt.Container.IProjectNode)busInstance.CommunicationDtm).Children;
+			ReadOnlyCollection<Syritia.Fdt.Container.IProjectNode> devices = busInstance.CommunicationDtm.Children;
 			if (devices != null && devices.Count > 0)
 			{
 				// Start offsets come from the first PDO found at 0x1A00 + i for outputs and 0x1600

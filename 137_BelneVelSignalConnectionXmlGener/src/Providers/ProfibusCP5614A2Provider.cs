@@ -20,7 +20,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
 			{
 				case ProcessImageType.Outputs:
 					foreach (Syritia.Fdt.Container.IDtmProxy proxy in busInstance.CommunicationDtm.DtmChildren)
-						deviceNumbers.Add((uint)((BelneVel.Dtms.Common.Interfaces.Profibus.IEtherCatProfibusMasterGatewayDtm)((Syritia.Fdt.Container.IProjectNode)busInstance.CommunicationDtm).EncapsulatedObject).DeviceSettings[((Syritia.Fdt.Container.IProjectNode)proxy).SystemTag].DeviceId, proxy);
+						deviceNumbers.Add(((BelneVel.Dtms.Common.Interfaces.Profibus.IEtherCatProfibusMasterGatewayDtm)((Syritia.Fdt.Container.IProjectNode)busInstance.CommunicationDtm).EncapsulatedObject).DeviceSettings[((Syritia.Fdt.Container.IProjectNode)proxy).SystemTag].DeviceId, proxy);
 					break;
 				case ProcessImageType.Inputs:
 					deviceNumbers.Add(this.GetSlaveNumber(busInstance.CommunicationDtm), busInstance.CommunicationDtm);

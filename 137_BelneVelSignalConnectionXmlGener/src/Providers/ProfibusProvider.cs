@@ -47,7 +47,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
       var inputBase = GetBitOffset(parameters, "TxPdoList", 0x1A00);
       var outputBase = GetBitOffset(parameters, "RxPdoList", 0x1600);
 
-      var networkChildren = ((IProjectNode)busInstance.CommunicationDtm).Children;
+      var networkChildren = busInstance.CommunicationDtm.Children;
       // A network without children yields an empty result. Only the slaves under the first network
       // child are addressed.
       if (networkChildren == null || networkChildren.Count == 0)

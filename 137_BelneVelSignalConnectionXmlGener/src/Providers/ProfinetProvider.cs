@@ -115,7 +115,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.Providers
       {
         case ProcessImageType.Partial:
         case ProcessImageType.Complete:
-          var networkChildren = ((IProjectNode)busInstance.CommunicationDtm).Children;
+          var networkChildren = busInstance.CommunicationDtm.Children;
           // networkChildren must not be null here, unlike in the Profibus provider. Only the first
           // network child's devices are read.
           if (networkChildren.Count == 0)

@@ -116,7 +116,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.ArcLink
       writer.WriteStartElement("Driver");
       writer.WriteStartAttribute("landaliaVersion");
       // XmlWriter.WriteValue has no uint overload, and long holds every uint value.
-      writer.WriteValue((long)LandaliaVersion);
+      writer.WriteValue(LandaliaVersion);
       writer.WriteEndAttribute();
       if (Version != null)
       {

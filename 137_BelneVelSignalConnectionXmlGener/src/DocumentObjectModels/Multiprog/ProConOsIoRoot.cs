@@ -117,7 +117,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Multiprog
         private static IList<MpConnectionPair> GetToConsiderMpConnections(ISignalConnection signalService)
         {
             IList<MpConnectionPair> toConsiderMpConnections = new List<MpConnectionPair>();
-            foreach (var connection in ((ISignalConnectionService)signalService).Connections.AllConnections)
+            foreach (var connection in signalService.Connections.AllConnections)
             {
                 if (connection.From.SignalProviderSystemName == MpAdapterSystemName ||
                     connection.To.SignalProviderSystemName == MpAdapterSystemName)
@@ -140,7 +140,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Multiprog
         /// </summary>
         private static void CheckConnections(IXmlGenerationContext context, IList<MpConnectionPair> connections)
         {
-            var mpAdapter = ((ISignalConnectionService)context.SignalConnectionService).GetSignalProvider(MpAdapterSystemName) as IMpAdapter;
+            var mpAdapter = context.SignalConnectionService.GetSignalProvider(MpAdapterSystemName) as IMpAdapter;
             if (mpAdapter == null)
             {
                 return;
@@ -152,7 +152,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Multiprog
                 {
                     foreach (var error in errors)
                     {
-                        context.Log(error.MessageResource, error.Severity, (object[])error.Parameters);
+                        context.Log(error.MessageResource, error.Severity, error.Parameters);
                     }
                     throw new Exception("Invalid connections!");
                 }
@@ -444,7 +444,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Multiprog
             }
             catch (ConnectionException exception)
             {
-                context.Log(exception.Error.MessageResource, exception.Error.Severity, (object[])exception.Error.Parameters);
+                context.Log(exception.Error.MessageResource, exception.Error.Severity, exception.Error.Parameters);
                 throw;
             }
         }

@@ -29,12 +29,12 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.DevIo.Dev
                     var temp = (IIOSignal)signal;
                     if (temp.IOType == ioType)
                     {
-                        startBitOffset = Math.Min(startBitOffset, ((IFieldbusSignal)signal).Address.TotalBitOffset);
+                        startBitOffset = Math.Min(startBitOffset, signal.Address.TotalBitOffset);
                         // The end bit is exclusive, being the start bit plus the signal's bit
                         // width.
                         endBitOffset = Math.Max(
                             endBitOffset,
-                            ((IFieldbusSignal)signal).Address.TotalBitOffset + ConnectionHelper.GetBitWidth(temp));
+                            signal.Address.TotalBitOffset + ConnectionHelper.GetBitWidth(temp));
                     }
                 }
             }

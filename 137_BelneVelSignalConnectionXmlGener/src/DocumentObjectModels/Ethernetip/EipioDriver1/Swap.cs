@@ -34,8 +34,8 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Etherneti
                 // SwappedBytes of 0 or 1 means there is nothing to swap, so no entry is made.
                 if (signal.SwappedBytes > 1)
                 {
-                    long offset = ((Syritia.SignalConnection.IFieldbusSignal)signal).Address.ByteOffset;
-                    if (((Syritia.SignalConnection.IIOSignal)signal).IOType != Syritia.SignalConnection.IOType.Input)
+                    long offset = signal.Address.ByteOffset;
+                    if (signal.IOType != Syritia.SignalConnection.IOType.Input)
                     {
                         offset += inputOffset;
                     }
@@ -46,7 +46,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Etherneti
 
                     result.Add(new Swap
                     {
-                        IsInput = ((Syritia.SignalConnection.IIOSignal)signal).IOType == Syritia.SignalConnection.IOType.Input,
+                        IsInput = signal.IOType == Syritia.SignalConnection.IOType.Input,
                         Length = (uint)signal.SwappedBytes,
                         Offset = (uint)offset,
                     });

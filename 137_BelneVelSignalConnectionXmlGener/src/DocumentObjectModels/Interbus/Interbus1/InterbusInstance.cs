@@ -60,7 +60,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Interbus.
 			// this bus instance, so the order of the tree decides which of two equal signals is
 			// kept.
 			List<InterbusSignal> signals = new List<InterbusSignal>();
-			foreach( IProjectNode dtm in ( (IProjectNode)instance.CommunicationDtm ).Children ) {
+			foreach( IProjectNode dtm in instance.CommunicationDtm.Children ) {
 				foreach( IDtmProxy child in dtm.Children ) {
 					foreach( IFdtSignal sig in context.GetSignalsForDtm( child ) ) {
 						// Offsets from the address are in bits and become byte offsets by shifting
@@ -73,13 +73,13 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Interbus.
 						InterbusSignal signal = new InterbusSignal()
 						{
 							Bus = new InterbusData() {ByteOffset = (ushort)( addr.BusOffset >> 3 )},
-							IsSlave = ( (IProjectNode)( (IDtmSignal)sig ).ParentDtm ).OriginalName.StartsWith( "LANDALIA Slave Proxy" ),
+							IsSlave = ( (IProjectNode)sig.ParentDtm ).OriginalName.StartsWith( "LANDALIA Slave Proxy" ),
 							ProcessData = new InterbusData() {ByteOffset = (ushort)( addr.MemoryOffset >> 3 )},
 							Type = new InterbusSignalType()
 							{
-								ByteWidth = (ushort)( ( ConnectionHelper.GetBitWidth( (IIOSignal)sig ) + 7 ) >> 3 ),
-								Direction = ( (IIOSignal)sig ).IOType == IOType.Input ? InterbusSignalDirection.Input : InterbusSignalDirection.Output,
-								InOutType = ConversionHelper.IsAnalog( ( (IIOSignal)sig ).DataType ) ? InOutType.Analog : InOutType.Digital
+								ByteWidth = (ushort)( ( ConnectionHelper.GetBitWidth( sig ) + 7 ) >> 3 ),
+								Direction = sig.IOType == IOType.Input ? InterbusSignalDirection.Input : InterbusSignalDirection.Output,
+								InOutType = ConversionHelper.IsAnalog( sig.DataType ) ? InOutType.Analog : InOutType.Digital
 							}
 						};
 

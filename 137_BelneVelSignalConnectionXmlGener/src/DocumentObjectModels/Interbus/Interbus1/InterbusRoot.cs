@@ -111,19 +111,19 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Interbus.
 					writer.WriteStartAttribute( "byteWidth" );
 					// The values are written as Int32 so that the unsigned 16-bit values appear as
 					// plain decimal numbers.
-					writer.WriteValue( (Int32)signal.Type.ByteWidth );
+					writer.WriteValue( signal.Type.ByteWidth );
 					writer.WriteEndAttribute();
 					writer.WriteEndElement();
 
 					writer.WriteStartElement( "ProcessData" );
 					writer.WriteStartAttribute( "byteOffset" );
-					writer.WriteValue( (Int32)signal.ProcessData.ByteOffset );
+					writer.WriteValue( signal.ProcessData.ByteOffset );
 					writer.WriteEndAttribute();
 					writer.WriteEndElement();
 
 					writer.WriteStartElement( "Bus" );
 					writer.WriteStartAttribute( "byteOffset" );
-					writer.WriteValue( (Int32)signal.Bus.ByteOffset );
+					writer.WriteValue( signal.Bus.ByteOffset );
 					writer.WriteEndAttribute();
 					writer.WriteEndElement();
 

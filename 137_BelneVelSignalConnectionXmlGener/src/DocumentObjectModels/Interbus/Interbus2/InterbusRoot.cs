@@ -159,19 +159,19 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Interbus.
 					writer.WriteAttributeString("inoutType", signal.Type.InOutType.ToString());
 					writer.WriteAttributeString("direction", signal.Type.Direction.ToString());
 					writer.WriteStartAttribute("byteWidth");
-					writer.WriteValue((Int32)signal.Type.ByteWidth);
+					writer.WriteValue(signal.Type.ByteWidth);
 					writer.WriteEndAttribute();
 					writer.WriteEndElement();
 
 					writer.WriteStartElement("ProcessData");
 					writer.WriteStartAttribute("byteOffset");
-					writer.WriteValue((Int32)signal.ProcessData.ByteOffset);
+					writer.WriteValue(signal.ProcessData.ByteOffset);
 					writer.WriteEndAttribute();
 					writer.WriteEndElement();
 
 					writer.WriteStartElement("Bus");
 					writer.WriteStartAttribute("byteOffset");
-					writer.WriteValue((Int32)signal.Bus.ByteOffset);
+					writer.WriteValue(signal.Bus.ByteOffset);
 					writer.WriteEndAttribute();
 					writer.WriteEndElement();
 

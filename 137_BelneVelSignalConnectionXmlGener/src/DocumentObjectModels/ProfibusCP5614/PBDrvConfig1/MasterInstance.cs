@@ -50,7 +50,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.ProfibusC
 
             writer.WriteStartAttribute("landaliaVersion");
             // The byte is cast to int so it is written as a number.
-            writer.WriteValue((int)LandaliaVersion);
+            writer.WriteValue(LandaliaVersion);
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("busInstanceName");

@@ -46,7 +46,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.ProfibusC
             writer.WriteStartElement("MasterInstance");
             writer.WriteStartAttribute("landaliaVersion");
             // The value is cast to int so that it is written as a number.
-            writer.WriteValue((int)LandaliaVersion);
+            writer.WriteValue(LandaliaVersion);
             writer.WriteEndAttribute();
             writer.WriteStartAttribute("busInstanceName");
             writer.WriteValue(BusInstanceName);

@@ -41,7 +41,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
 			writer.WriteStartAttribute("Number");
 			// Cast to int because XmlWriter.WriteValue has no ushort overload; the value range is
 			// unchanged.
-			writer.WriteValue((int)this.Number);
+			writer.WriteValue(this.Number);
 			writer.WriteEndAttribute();
 
 			writer.WriteStartAttribute("ModuleIdentNumber");

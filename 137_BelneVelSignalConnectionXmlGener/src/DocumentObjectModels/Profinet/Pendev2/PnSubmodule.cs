@@ -33,7 +33,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
 
 			writer.WriteStartAttribute("Number");
 			// Cast to int because XmlWriter.WriteValue has no ushort overload.
-			writer.WriteValue((int)this.Number);
+			writer.WriteValue(this.Number);
 			writer.WriteEndAttribute();
 
 			writer.WriteStartAttribute("SubmoduleIdentNumber");

@@ -66,11 +66,11 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
             
             writer.WriteStartAttribute("busCycleTime");
             // Widened to long so the typed WriteValue overload formats the uint value.
-            writer.WriteValue((long)this.BusCycleTime);
+            writer.WriteValue(this.BusCycleTime);
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("busTimeout");
-            writer.WriteValue((long)this.BusTimeout);
+            writer.WriteValue(this.BusTimeout);
             writer.WriteEndAttribute();
 
             if (this.Devices != null)

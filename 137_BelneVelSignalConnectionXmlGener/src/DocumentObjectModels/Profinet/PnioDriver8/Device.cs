@@ -63,15 +63,15 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("ARUserID");
-            writer.WriteValue((long)this.ArUserId);
+            writer.WriteValue(this.ArUserId);
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("InputDataLength");
-            writer.WriteValue((long)this.InputDataLength);
+            writer.WriteValue(this.InputDataLength);
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("OutputDataLength");
-            writer.WriteValue((long)this.OutputDataLength);
+            writer.WriteValue(this.OutputDataLength);
 
             writer.WriteStartAttribute("DiagnosticAlarmActive");
             writer.WriteValue(this.DiagnosticAlarmActive);

@@ -194,11 +194,11 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("busCycleTime");
-            writer.WriteValue((long)this.BusCycleTime);
+            writer.WriteValue(this.BusCycleTime);
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("busTimeout");
-            writer.WriteValue((long)this.BusTimeout);
+            writer.WriteValue(this.BusTimeout);
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("DiagnosticAlarmActive");
@@ -221,7 +221,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("BusErrorBitOffset");
-            writer.WriteValue((int)this.BusErrorBitOffset);
+            writer.WriteValue(this.BusErrorBitOffset);
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("EnableMaintenanceRequestBit");
@@ -233,7 +233,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("MaintenanceRequestBitOffset");
-            writer.WriteValue((int)this.MaintenanceRequestBitOffset);
+            writer.WriteValue(this.MaintenanceRequestBitOffset);
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("EnableMaintenanceDemandBit");
@@ -245,7 +245,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("MaintenanceDemandBitOffset");
-            writer.WriteValue((int)this.MaintenanceDemandBitOffset);
+            writer.WriteValue(this.MaintenanceDemandBitOffset);
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("EnableDiagnosticAlarmBit");
@@ -257,7 +257,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("DiagnosticAlarmBitOffset");
-            writer.WriteValue((int)this.DiagnosticAlarmBitOffset);
+            writer.WriteValue(this.DiagnosticAlarmBitOffset);
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("NestedAlarmActive");

@@ -93,15 +93,15 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("TimeToPause");
-            writer.WriteValue((long)this.TimeToPause);
+            writer.WriteValue(this.TimeToPause);
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("TimeMinLengthOfStay");
-            writer.WriteValue((long)this.TimeMinLengthOfStay);
+            writer.WriteValue(this.TimeMinLengthOfStay);
             writer.WriteEndAttribute();
 
             writer.WriteStartAttribute("TimeToOperate");
-            writer.WriteValue((long)this.TimeToOperate);
+            writer.WriteValue(this.TimeToOperate);
             writer.WriteEndAttribute();
 
             writer.WriteEndElement();

@@ -69,7 +69,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
             {
                 foreach (var device in communicationDtm.DtmChildren)
                 {
-                    deviceList.Add(new Device((IDtmProxy)device, context));
+                    deviceList.Add(new Device(device, context));
                 }
             }
 
@@ -100,7 +100,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.DocumentObjectModels.Profinet.
                "/Roboter/Config/System/Common/Schemes/PNIODriver.xsd");
 
             writer.WriteStartAttribute("landaliaVersion");
-            writer.WriteValue((long)this.LandaliaVersion);
+            writer.WriteValue(this.LandaliaVersion);
             writer.WriteEndAttribute();
 
             // Child elements follow the attributes; all attributes must be written before the
