@@ -80,7 +80,7 @@ namespace BelneVel.SafetyConfig.CodeGeneration
 				{
 					SCHelpers.Trace.WriteException(ex, true);
 					throw new SafetyConfigException(SafetyConfigExceptionType.BusConfigGenerationFailed, ex,
-						((INamedDomainModule)model.Profile.TargetDevice).DisplayName);
+						model.Profile.TargetDevice.DisplayName);
 				}
 				// The file is written under a unique name, but the manifest installs it as
 				// USERPDI.SAF in the default safety path.

@@ -336,36 +336,36 @@ namespace BelneVel.SafetyConfig.Parameters
         {
             // These casts throw InvalidCastException when the wrapped drive does not implement
             // IProductData.
-            get => ((IProductData)this.drive).SerialNumber;
-            set => ((IProductData)this.drive).SerialNumber = value;
+            get => this.drive.SerialNumber;
+            set => this.drive.SerialNumber = value;
         }
 
         /// <inheritdoc />
         public string ProductName
         {
-            get => ((IProductData)this.drive).ProductName;
-            set => ((IProductData)this.drive).ProductName = value;
+            get => this.drive.ProductName;
+            set => this.drive.ProductName = value;
         }
 
         /// <inheritdoc />
         public string ProductRevision
         {
-            get => ((IProductData)this.drive).ProductRevision;
-            set => ((IProductData)this.drive).ProductRevision = value;
+            get => this.drive.ProductRevision;
+            set => this.drive.ProductRevision = value;
         }
 
         /// <inheritdoc />
         public string MaterialNumber
         {
-            get => ((IProductData)this.drive).MaterialNumber;
-            set => ((IProductData)this.drive).MaterialNumber = value;
+            get => this.drive.MaterialNumber;
+            set => this.drive.MaterialNumber = value;
         }
 
         /// <inheritdoc />
         public string Vendor
         {
-            get => ((IProductData)this.drive).Vendor;
-            set => ((IProductData)this.drive).Vendor = value;
+            get => this.drive.Vendor;
+            set => this.drive.Vendor = value;
         }
 
         /// <inheritdoc />

@@ -206,7 +206,7 @@ namespace BelneVel.SafetyConfig.ViewModel
                     }
 
                     // The cast throws if RangeType is not a uint value.
-                    if ( ( (ITypedValueData<uint>)monSpace.RangeType ).Value != monSpace.AxisSpaceType )
+                    if ( monSpace.RangeType.Value != monSpace.AxisSpaceType )
                     {
                         if ( monSpace.RangeType.SetValue( monSpace.AxisSpaceType ) )
                         {

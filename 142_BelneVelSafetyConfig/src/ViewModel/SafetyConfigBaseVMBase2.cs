@@ -265,14 +265,14 @@ namespace BelneVel.SafetyConfig.ViewModel
                 {
                     IDeviceController deviceController = Mediator.DeviceController;
                     CommonData = DataModelBuilder.BuildCommonParamData(this, Mediator, deviceController);
-                    ((IValueData)CommonData.SafeOperationEnabled).ValueChanged += OnSafeOperationEnabledValueChanged;
+                    CommonData.SafeOperationEnabled.ValueChanged += OnSafeOperationEnabledValueChanged;
 
                     // MasteringType may be absent; its handler is only attached when it exists.
                     // Handlers are attached only when CommonData is built, so they are never
                     // attached twice.
                     if (CommonData.MasteringType != null)
                     {
-                        ((IValueData)CommonData.MasteringType).ValueChanged += OnMasteringTypeValueChanged;
+                        CommonData.MasteringType.ValueChanged += OnMasteringTypeValueChanged;
                     }
 
                     FirePropertyChanged(nameof(CommonData));

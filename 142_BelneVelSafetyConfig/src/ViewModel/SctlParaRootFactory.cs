@@ -70,7 +70,7 @@ namespace BelneVel.SafetyConfig.ViewModel
             deviceCrc32.CalcCrc32(device.Location);
             // The timestamp goes into the CRC converted to float rather than as the ulong stored
             // in the device, so the CRC depends on that conversion.
-            deviceCrc32.CalcCrc32((float)device.TimeStamp);
+            deviceCrc32.CalcCrc32(device.TimeStamp);
             deviceCrc32.CalcCrc32(device.ParameterData, (uint)device.ParameterData.Length);
             var crc = deviceCrc32.ActualCrc32;
 

@@ -562,7 +562,7 @@ namespace BelneVel.SafetyConfig.XmlExport
         {
             // Only axes marked IsUsed are exported, in the order AxisData lists them. The
             // non-generic Cast throws InvalidCastException if an element is not an ISafetyAxis.
-            var usedAxesList = ((System.Collections.IEnumerable)this.xmlExportModel.AxisData.Axes).Cast<ISafetyAxis>().Where(oneAxis => oneAxis.IsUsed).ToList();
+            var usedAxesList = this.xmlExportModel.AxisData.Axes.Cast<ISafetyAxis>().Where(oneAxis => oneAxis.IsUsed).ToList();
             // Returning null lets the caller leave AxisRange out when no axis is in use.
             if (usedAxesList.Count <= 0)
             {

@@ -1359,7 +1359,7 @@ namespace BelneVel.SafetyConfig.XmlImport
             // Only axes that the import switches on are counted here. Example: with a maximum of 2
             // and three imported enabled flags set, ImportNoWorkspaceAxisLeft is reported and the
             // merge check below is skipped.
-            if (activeImportAxes.Count > (long)this.xmlImportParameterSet.GeneralParameter.WorkspaceActivatedAxisCountMax)
+            if (activeImportAxes.Count > this.xmlImportParameterSet.GeneralParameter.WorkspaceActivatedAxisCountMax)
             {
                 result.Errors.Add(new ParseResult.MessageEntry("ImportNoWorkspaceAxisLeft", workspaceNumber, this.xmlImportParameterSet.GeneralParameter.WorkspaceActivatedAxisCountMax));
                 return;
@@ -1377,7 +1377,7 @@ namespace BelneVel.SafetyConfig.XmlImport
             // axis 3 is enabled now and absent from the file. That gives 3 > 2 and
             // ImportTooManyActivatedAxisAfterMerge. An imported "off" takes an axis out of the
             // count even if it is enabled now.
-            if (combinedActiveAxes.Count > (long)this.xmlImportParameterSet.GeneralParameter.WorkspaceActivatedAxisCountMax)
+            if (combinedActiveAxes.Count > this.xmlImportParameterSet.GeneralParameter.WorkspaceActivatedAxisCountMax)
             {
                 result.Errors.Add(new ParseResult.MessageEntry("ImportTooManyActivatedAxisAfterMerge", workspaceNumber, this.xmlImportParameterSet.GeneralParameter.WorkspaceActivatedAxisCountMax));
             }

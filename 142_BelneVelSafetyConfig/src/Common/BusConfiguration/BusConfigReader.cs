@@ -209,7 +209,7 @@ namespace BelneVel.SafetyConfig.Common.BusConfiguration
       }
 
       var profiSafeMode = profiSafeDeviceConfiguration.ProfiSafeMode;
-      var profiSafeRevision = (int)profiSafeDeviceConfiguration.Revision;
+      var profiSafeRevision = profiSafeDeviceConfiguration.Revision;
 
       // Mode None gives an empty list, not null as in the EtherNet/IP case.
       if (profiSafeMode == ProfiSafeMode.NoProfiSafe)

@@ -99,7 +99,7 @@ namespace BelneVel.SafetyConfig.ViewModel.AxisMonitoringModel
             // The ramp stop group and brake ramp gradient exist only when
             // braking-before-restricted-areas data reports an Enabled value. Otherwise both
             // properties stay null.
-            if (((ISafetyConfigDataAccess)viewModel).BrakeBeforeRestrictedAreasData?.Enabled != null)
+            if (viewModel.BrakeBeforeRestrictedAreasData?.Enabled != null)
             {
                 RampStopGroup = new UIntValueData(this, brakingBeforeRestrictedAreasParam.GetAxisRampStopGroupId(axisNumber), false, null);
                 BrakeRampGradient = new DoubleValueData(this, brakingBeforeRestrictedAreasParam.GetAxisBrakeRampGradientId(axisNumber), false, null);

@@ -63,7 +63,7 @@ namespace BelneVel.SafetyConfig.ViewModel.BrakeBeforeRestrictedAreasDataModel
 
         public bool IsConfigurationValid => !this.IsActivated || this.IsConfigurationAllowed;
 
-        private ISafetyAxis[] Axes => ((ISafetyConfigDataAccess)this.ViewModel).AxisData?.Axes?.ToArray() ?? new ISafetyAxis[0];
+        private ISafetyAxis[] Axes => this.ViewModel.AxisData?.Axes?.ToArray() ?? new ISafetyAxis[0];
 
         /// <summary>
         /// Configurations without the option keep the switch unloaded.

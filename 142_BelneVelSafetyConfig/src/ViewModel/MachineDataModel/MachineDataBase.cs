@@ -549,7 +549,7 @@ namespace BelneVel.SafetyConfig.ViewModel.MachineDataModel
 
             // The connection may list the servo as either source or sink. The channel is read from
             // the servo's side, and the comparison is by reference.
-            var servoChannelIndex = (object)motorPowerSupplyConnection.Source == (object)controllerServoDriver
+            var servoChannelIndex = motorPowerSupplyConnection.Source == controllerServoDriver
                                         ? motorPowerSupplyConnection.SourceChannelIndex
                                         : motorPowerSupplyConnection.SinkChannelIndex;
 

@@ -83,8 +83,8 @@ namespace BelneVel.SafetyConfig.ViewModel.MachineDataModel
      WeakEvent.Register<MachineDataDisplayValue, PropertyChangedEventHandler, PropertyChangedEventArgs>(
        this,
        h => { return (sender, e) => h(sender, e); },
-       e => { ((INotifyPropertyChanged)originalData).PropertyChanged += e; },
-       e => { ((INotifyPropertyChanged)originalData).PropertyChanged -= e; },
+       e => { originalData.PropertyChanged += e; },
+       e => { originalData.PropertyChanged -= e; },
        (value, args) => OnOriginalPropertyChanged(value, args));
    }
 

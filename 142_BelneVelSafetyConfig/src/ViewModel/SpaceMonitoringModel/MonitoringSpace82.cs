@@ -224,19 +224,19 @@ namespace BelneVel.SafetyConfig.ViewModel.SpaceMonitoringModel
         /// <remarks>Use this method to reset all variables in the cartesian space of the monitoring space in one step.</remarks>
         public void ResetCartesianSpace()
         {
-            (OriginX as IValueData).ToDefault();
-            (OriginY as IValueData).ToDefault();
-            (OriginZ as IValueData).ToDefault();
-            (OriginA as IValueData).ToDefault();
-            (OriginB as IValueData).ToDefault();
-            (OriginC as IValueData).ToDefault();
-            (XMax as IValueData).ToDefault();
-            (XMin as IValueData).ToDefault();
-            (YMax as IValueData).ToDefault();
-            (YMin as IValueData).ToDefault();
-            (ZMax as IValueData).ToDefault();
-            (ZMin as IValueData).ToDefault();
-            (WorkspaceReference as IValueData).ToDefault();
+            OriginX.ToDefault();
+            OriginY.ToDefault();
+            OriginZ.ToDefault();
+            OriginA.ToDefault();
+            OriginB.ToDefault();
+            OriginC.ToDefault();
+            XMax.ToDefault();
+            XMin.ToDefault();
+            YMax.ToDefault();
+            YMin.ToDefault();
+            ZMax.ToDefault();
+            ZMin.ToDefault();
+            WorkspaceReference.ToDefault();
         }
 
         /// <summary>Resets all axis specific value data of the monitoring space.</summary>

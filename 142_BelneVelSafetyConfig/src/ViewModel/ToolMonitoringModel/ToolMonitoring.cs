@@ -79,7 +79,7 @@ namespace BelneVel.SafetyConfig.ViewModel.ToolMonitoringModel
             // pool.
             this.ReloadParameterObject();
 
-            ((ISafetyConfigDataAccess)this.ViewModel).DataSaved += this.SafetyConfigSavedHandler;
+            this.ViewModel.DataSaved += this.SafetyConfigSavedHandler;
         }
 
         #endregion Constructors and Destructors

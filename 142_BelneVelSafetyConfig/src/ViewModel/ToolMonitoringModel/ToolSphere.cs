@@ -136,7 +136,7 @@ namespace BelneVel.SafetyConfig.ViewModel.ToolMonitoringModel
         /// ToolNumber counts from 1: tool 1 reads Tools[0], while ToolNumber 0 gives index -1,
         /// which is out of range.
         /// </summary>
-        public string Name => ((IDynamicSafetyConfigDataAccess)ViewModel).DynamicToolData.Tools[(int)ToolNumber - 1].Name + "/" + SphereName;
+        public string Name => ViewModel.DynamicToolData.Tools[(int)ToolNumber - 1].Name + "/" + SphereName;
 
         private void RefreshPoolNumbers(uint newPoolNumber)
         {
