@@ -142,7 +142,7 @@ namespace BelneVel.MadaConfiguration.AccessRightImporter
             // InvalidCastException otherwise.
             if (property.Any())
             {
-                SetAccessRights((IDomainObject)property.GetListNode(), accessRights);
+                SetAccessRights(property.GetListNode(), accessRights);
             }
         }
 

@@ -46,7 +46,7 @@ namespace BelneVel.MadaConfiguration.AccessRightImporter
             // Every bit in the low sixteen is cleared and none is set, so all motor rights in that
             // range are withdrawn for each tool.
             const AccessRights AccessRightsToReset = (AccessRights) 0xFFFF;
-            const AccessRights AccessRightsToSet = (AccessRights) 0x0000;
+            const AccessRights AccessRightsToSet = 0x0000;
 
             RightsManager.SetAccessRightsForTool(motor, KnownTools.SmartHMI, AccessRightsToReset, AccessRightsToSet);
             RightsManager.SetAccessRightsForTool(motor, KnownTools.WorkVisual, AccessRightsToReset, AccessRightsToSet);

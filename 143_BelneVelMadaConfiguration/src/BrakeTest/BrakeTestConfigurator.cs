@@ -210,7 +210,7 @@ namespace BelneVel.MadaConfiguration.BrakeTest
         {
             // Only machines that meet the minimal Mada version take part, so older machines never
             // occupy mask bits.
-            IEnumerable<IKinematicNode> allActiveKinematicNodes = from machine in activeDevices.OfType<IKinematicMachine>().Where(machine => ElementVersionCheck.HasMinimalMadaVersion((IKinematicMachine)machine, false))
+            IEnumerable<IKinematicNode> allActiveKinematicNodes = from machine in activeDevices.OfType<IKinematicMachine>().Where(machine => ElementVersionCheck.HasMinimalMadaVersion(machine, false))
                                                                   from n in machine.KinematicNodes
                                                                   select n;
             var nodeMapping = new Dictionary<IKinematicNode, bool>();

@@ -136,7 +136,7 @@ namespace BelneVel.MadaConfiguration.Connections
 				{
 					if (c.Connection.IsUserDefined)
 					{
-						return ((IDomainObjectConnection)c.Connection).Source.Equals(source.BaseObject);
+						return c.Connection.Source.Equals(source.BaseObject);
 					}
 					return false;
 				}) || IsUserDefineConnected(source)))
@@ -147,7 +147,7 @@ namespace BelneVel.MadaConfiguration.Connections
 				{
 					if (c.Connection.IsUserDefined)
 					{
-						return ((IDomainObjectConnection)c.Connection).Source.Equals(source.BaseObject);
+						return c.Connection.Source.Equals(source.BaseObject);
 					}
 					return false;
 				}) || IsUserDefineConnected(sink)))
@@ -247,7 +247,7 @@ namespace BelneVel.MadaConfiguration.Connections
 					Disconnect(connection);
 				}
 				IInterfaceConnection intConnection;
-				using (var ot = new OsTrans((IDomainObject)source.BaseObject))
+				using (var ot = new OsTrans(source.BaseObject))
 				{
 					intConnection = CreateConnection(source.BaseObject, sink.BaseObject, source.ConnectionId);
 					intConnection.SinkChannelIndex = sink.ChannelIndex;
@@ -632,7 +632,7 @@ namespace BelneVel.MadaConfiguration.Connections
 		private NodeConnectionResult ConnectCouplingNodeToComponent(IKinematicNode node, IDrive drive, CouplingDrives couplingDrives, IList<ConnectionDescriptor> requiredConnections, IEnumerable<IControllerComponent> orderedConnectableComponents, NodeConnectionResult connectionResult)
 		{
 			NodeConnectionResult nodeRet = null;
-			INamedDomainObject nodeOrDriveToConnect = (couplingDrives.SlaveIndex != 0) ? ((INamedDomainObject)drive) : ((INamedDomainObject)node);
+			INamedDomainObject nodeOrDriveToConnect = (couplingDrives.SlaveIndex != 0) ? drive : node;
 			// Any user-defined link on the required connections leaves the member as the user set
 			// it.
 			if (!requiredConnections.Any((ConnectionDescriptor c) => temporaryConnections.HasExistingUserDefinedConnections(c.ConnectionRole, nodeOrDriveToConnect, c.ConnectionId)))
@@ -1067,7 +1067,7 @@ namespace BelneVel.MadaConfiguration.Connections
 						foreach (var connections in from c in madaServices.GetCompatibleConnections(drive)
 							group c by ConnectionHelper.GetConnectionGroupId(c.ConnectionId))
 						{
-							IKinematicMachineServices kinematicMachineServices = madaServices.GetKinematicMachineServices((IKinematicMachine)((IDomainObject)node).Parent);
+							IKinematicMachineServices kinematicMachineServices = madaServices.GetKinematicMachineServices((IKinematicMachine)node.Parent);
 							List<ConnectionDescriptor> requiredConnections = connections.Where((ConnectionDescriptor c) => drive.Equals(c.BaseObject)).ToList();
 							switch (connections.Key)
 							{
@@ -1132,7 +1132,7 @@ namespace BelneVel.MadaConfiguration.Connections
 		/// </summary>
 		private void CreateDriveLinks(IKinematicMachine machine)
 		{
-			ControllerGenerationType controllerGenerationType = ((IActiveDevice)machine).Controller.GetControllerGenerationType();
+			ControllerGenerationType controllerGenerationType = machine.Controller.GetControllerGenerationType();
 			IKinematicMachineServices machineServices = madaServices.GetKinematicMachineServices(machine);
 			IList<IDrive> drives = GetDrivesToConnect(machine);
 			IDictionary<IDrive, IDrivePreferredConnections> preferredConnections = madaServices.DataBase.GetPreferredDriveConnections(machine, controllerGenerationType);
@@ -1755,7 +1755,7 @@ namespace BelneVel.MadaConfiguration.Connections
 			{
 				return positionSinks;
 			}
-			IDrive relatedDrive = ((INamedDomainObject)positionTracker).GetConnectionSources<IDrive, IInterfaceConnection>(null).FirstOrDefault();
+			IDrive relatedDrive = positionTracker.GetConnectionSources<IDrive, IInterfaceConnection>(null).FirstOrDefault();
 			if (relatedDrive == null)
 			{
 				return positionSinks;

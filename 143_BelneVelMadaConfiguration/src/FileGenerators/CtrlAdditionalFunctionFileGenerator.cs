@@ -258,7 +258,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
     private void RefreshVectorMoveFunctionFile(IKinematicMachine kinematicMachine, NGCtrlAdditionalFunctionsFile ctrlAdditionalFunctionsFile)
     {
       // The cast assumes every kinematic machine is an active device; otherwise it throws.
-      IDeviceController controller = ((IActiveDevice)kinematicMachine).Controller;
+      IDeviceController controller = kinematicMachine.Controller;
       if (controller == null)
       {
         return;

@@ -54,12 +54,12 @@ namespace BelneVel.MadaConfiguration.FileGenerators
           // Repository paths drop the colon from the "Config:" prefix, so "Config:\X" is looked up
           // as "Config\X".
           string repositoryFilePath = Regex.Replace(madaIdentifier, "Config:", "Config");
-          Syritia.Archive.IArchiveFolder repository = ExternalFilesUtilities.GetExternalFilesRepository(objectStore, (IDomainObject)kinematicMachine);
+          Syritia.Archive.IArchiveFolder repository = ExternalFilesUtilities.GetExternalFilesRepository(objectStore, kinematicMachine);
           // The machine's repository is checked first; if the file exists only in the controller's
           // repository it is left there and nothing is added.
           if (!repository.FileExists(repositoryFilePath))
           {
-            repository = ExternalFilesUtilities.GetExternalFilesRepository(objectStore, (IDomainObject)DeviceController);
+            repository = ExternalFilesUtilities.GetExternalFilesRepository(objectStore, DeviceController);
             if (repository.FileExists(repositoryFilePath))
             {
               return;

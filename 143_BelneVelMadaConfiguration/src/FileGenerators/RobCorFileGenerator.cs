@@ -52,7 +52,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
                 wrapper.InitByString(oldRobCorDatFile);
                 // Reads the model name from the file already on the controller so a matching robot
                 // can keep its existing data instead of getting fresh content.
-                oldModelName = ((KrlModuleModelManager)wrapper).GetVariable<KrlCharArrayClass>("$MODEL_NAME").GetString();
+                oldModelName = wrapper.GetVariable<KrlCharArrayClass>("$MODEL_NAME").GetString();
             }
             IKinematicMachineParametersKrc robotParameter = this.ParametersFactory.GetParameters<IKinematicMachineParametersKrc>(currentRobot, this.EnvironmentContext);
 
@@ -76,7 +76,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
             // missing value fails before this line is reached.
             if (robotParameter.RobCorContent != null && !String.IsNullOrEmpty(robCor))
             {
-                ((IFileModelWrapper)this.model).InitByString(robCor);
+                this.model.InitByString(robCor);
 
                 ControlParameterEnumKrc par = robotParameter.ControlParameter.Value;
                 ControllerTypeCorrector corrector = new ControllerTypeCorrector();

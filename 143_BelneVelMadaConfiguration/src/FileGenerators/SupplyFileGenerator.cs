@@ -303,7 +303,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators
       /// </summary>
       private ISupplyFile GetFromDefaultFileProvider(IControllerComponent supply, int ballastResistor, int voltage, string clockingVoltage, string type)
       {
-         var supplyCurrent = MadaServices.GetSupplyCurrent((IControllerComponent)supply, ballastResistor, voltage, clockingVoltage);
+         var supplyCurrent = MadaServices.GetSupplyCurrent(supply, ballastResistor, voltage, clockingVoltage);
 
          if (supplyCurrent != null)
          {

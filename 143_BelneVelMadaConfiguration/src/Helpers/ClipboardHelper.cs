@@ -183,7 +183,7 @@ namespace BelneVel.MadaConfiguration.Helpers
             IMeasurementData measurementData = GetMeasurementDataFromClipboard();
 
             // Offset can still be null when only a load row was found.
-            return measurementData == null ? (Frame?)null : measurementData.Offset;
+            return measurementData == null ? null : measurementData.Offset;
         }
 
         /// <summary>

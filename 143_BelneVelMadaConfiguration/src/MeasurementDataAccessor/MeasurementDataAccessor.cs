@@ -369,13 +369,13 @@ namespace BelneVel.MadaConfiguration.MeasurementDataAccessor
       var md1fp = GetLocalMeasureFramePath(GetMd5Hash(this.domainObjectProvider.GetId(transformationIdentifier.Machine)), transformationIdentifier.TransformationNumber);
       var accessor = this.GetLocalPropertiesAccessor(transformationIdentifier.Machine);
 
-      return accessor.PropertyExists(md1fp) ? accessor.GetPropertyValue<Frame>(md1fp) : (Frame?)null;
+      return accessor.PropertyExists(md1fp) ? accessor.GetPropertyValue<Frame>(md1fp) : null;
     }
 
     private Frame? GetRoboTeamMeasurementData(MachineTransformationIdentifier transformationIdentifier)
     {
       var md1fp = GetRoboTeamMeasureFramePath(GetMd5Hash(this.domainObjectProvider.GetId(transformationIdentifier.Machine)), transformationIdentifier.TransformationNumber);
-      return this.propertiesAccessor.PropertyExists(md1fp) ? this.propertiesAccessor.GetPropertyValue<Frame>(md1fp) : (Frame?)null;
+      return this.propertiesAccessor.PropertyExists(md1fp) ? this.propertiesAccessor.GetPropertyValue<Frame>(md1fp) : null;
     }
 
     private void RemoveAdditionalTrafoMeasurementData(MachineTransformationIdentifier transformationIdentifier)

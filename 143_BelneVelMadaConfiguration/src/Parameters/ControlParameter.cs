@@ -91,7 +91,7 @@ namespace BelneVel.MadaConfiguration.Parameters
         {
             // The reset mask is applied before the set mask, so a right present in both ends up
             // set.
-            accessRightsManager.SetAccessRightsForTool((IDomainObject)Node, toolGuid, accessRightsToReset, accessRightsToSet);
+            accessRightsManager.SetAccessRightsForTool(Node, toolGuid, accessRightsToReset, accessRightsToSet);
         }
 
         public void AddMetaData(string key, object value)

@@ -268,12 +268,12 @@ namespace BelneVel.MadaConfiguration.Parameters
         {
             // The node's simple name is captured once at creation and serves as the fallback name
             // when no DisplayName is stored.
-            return new ControlParameter(PropertiesAccessor.GetNodeAccessor(node), accessRightsManager, Context, ((IDomainObject)node).SimpleName());
+            return new ControlParameter(PropertiesAccessor.GetNodeAccessor(node), accessRightsManager, Context, node.SimpleName());
         }
 
         private IGlobalControlParameter CreateGlobalParameter(IPropertiesNode node)
         {
-            return new GlobalControlParameter(PropertiesAccessor.GetNodeAccessor(node), accessRightsManager, Context, ((IDomainObject)node).SimpleName());
+            return new GlobalControlParameter(PropertiesAccessor.GetNodeAccessor(node), accessRightsManager, Context, node.SimpleName());
         }
 
         private IAdditionalFunctionFile CreateAdditionalFunctionFile(IPropertiesNode arg)

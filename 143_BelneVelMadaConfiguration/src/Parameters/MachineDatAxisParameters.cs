@@ -268,15 +268,15 @@ namespace BelneVel.MadaConfiguration.Parameters
                 switch (value)
                 {
                     case AxisTypeEnum.Linear:
-                        axisType[this.axisIndex].SetValue((int)1);
+                        axisType[this.axisIndex].SetValue(1);
                         break;
 
                     case AxisTypeEnum.Rotation:
-                        axisType[this.axisIndex].SetValue((int)3);
+                        axisType[this.axisIndex].SetValue(3);
                         break;
 
                     case AxisTypeEnum.Swivel:
-                        axisType[this.axisIndex].SetValue((int)5);
+                        axisType[this.axisIndex].SetValue(5);
                         break;
 
                     default:
@@ -300,7 +300,7 @@ namespace BelneVel.MadaConfiguration.Parameters
             {
                 // When $DIR_CAL is missing it starts as 255. Bits for axes 1 to 8 then read
                 // negative until they are set explicitly.
-                var dirCalVar = this.machineDat.GetVariable<KrlIntegerClass>("$DIR_CAL") ?? this.machineDat.SetVariable("$DIR_CAL", (int)255);
+                var dirCalVar = this.machineDat.GetVariable<KrlIntegerClass>("$DIR_CAL") ?? this.machineDat.SetVariable("$DIR_CAL", 255);
                 var calculatedValue = (uint)Math.Pow(2, this.axisIndex - 1);
                 if (value == Direction.Positive)
                 {
@@ -349,7 +349,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 
                 // A missing $EX_AX_ASYNC is created with 8, which is the bit of the fourth
                 // external axis (axis 10).
-                var exAxAsync = this.machineDat.GetVariable<KrlIntegerClass>("$EX_AX_ASYNC") ?? this.machineDat.SetVariable("$EX_AX_ASYNC", (int)8);
+                var exAxAsync = this.machineDat.GetVariable<KrlIntegerClass>("$EX_AX_ASYNC") ?? this.machineDat.SetVariable("$EX_AX_ASYNC", 8);
                 var calculatedValue = (uint)Math.Pow(2, this.axisIndex - RobotAxisCount - 1);
                 if (value)
                 {
@@ -562,7 +562,7 @@ namespace BelneVel.MadaConfiguration.Parameters
                         var axisId = GetWorkspaceAxisIdentifier(this.axisIndex, Direction.Positive);
                         // The array is 1-based, so value[0] goes to workspace 1.
                         var axisWorkspace = axworkspace[positionIndex + 1];
-                        axisWorkspace.SetValue(axisId, (object)value[positionIndex]);
+                        axisWorkspace.SetValue(axisId, value[positionIndex]);
                     }
                 }
             }
@@ -602,7 +602,7 @@ namespace BelneVel.MadaConfiguration.Parameters
                     {
                         var axisId = GetWorkspaceAxisIdentifier(this.axisIndex, Direction.Negative);
                         var axisWorkspace = axworkspace[positionIndex + 1];
-                        axisWorkspace.SetValue(axisId, (object)value[positionIndex]);
+                        axisWorkspace.SetValue(axisId, value[positionIndex]);
                     }
                 }
             }
@@ -995,7 +995,7 @@ namespace BelneVel.MadaConfiguration.Parameters
                 var seqCalVariable = this.machineDat.GetVariable<KrlArrayClass<KrlIntegerClass>>("$SEQ_CAL");
                 // Only elements whose value is a boxed int are kept, so the positions refer to
                 // that filtered list.
-                var result = seqCalVariable.Select(x => (object)x.GetValue()).OfType<int>().ToList()
+                var result = seqCalVariable.Select(x => x.GetValue()).OfType<int>().ToList()
                                            .FindIndex(v => MachineDatAxisParameters.IsAxisBitSet(v, this.axisIndex)) + 1;
 
                 return result;

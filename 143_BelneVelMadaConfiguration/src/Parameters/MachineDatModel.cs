@@ -205,7 +205,7 @@ namespace BelneVel.MadaConfiguration.Parameters
             }
             set
             {
-                KrlArrayClass<KrlStructClass> workspaceArray = (KrlArrayClass<KrlStructClass>) machineDat.CreateArray<KrlStructClass>("$AXWORKSPACE", "AXBOX", 8);
+                KrlArrayClass<KrlStructClass> workspaceArray = machineDat.CreateArray<KrlStructClass>("$AXWORKSPACE", "AXBOX", 8);
 
                 int index = 1;
                 foreach (var axisWorkspace in value)
@@ -305,7 +305,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 
             set
             {
-                ((KrlPredefinedMovementTypeClass) machineDat.CreateFrame("$ACC_CAR_TOOL")).SetValues(value.ToArray());
+                machineDat.CreateFrame("$ACC_CAR_TOOL").SetValues(value.ToArray());
             }
         }
 
@@ -586,7 +586,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 
             set
             {
-                ((KrlPredefinedMovementTypeClass) machineDat.CreateFrame("$ERSYSROOT")).SetValues(value.ToArray());
+                machineDat.CreateFrame("$ERSYSROOT").SetValues(value.ToArray());
             }
         }
 
@@ -664,7 +664,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 
             set
             {
-                ((KrlPredefinedMovementTypeClass) machineDat.CreateFrame("$TX3P3")).SetValues(value.ToArray());
+                machineDat.CreateFrame("$TX3P3").SetValues(value.ToArray());
             }
         }
 
@@ -719,7 +719,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 
             set
             {
-                ((KrlPredefinedMovementTypeClass) machineDat.CreateFrame("$TIRORO")).SetValues(value.ToArray());
+                machineDat.CreateFrame("$TIRORO").SetValues(value.ToArray());
             }
         }
 
@@ -1171,7 +1171,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 
             set
             {
-                ((KrlPredefinedMovementTypeClass) machineDat.CreateFrame("$ROBROOT")).SetValues(value.ToArray());
+                machineDat.CreateFrame("$ROBROOT").SetValues(value.ToArray());
             }
         }
 
@@ -1390,7 +1390,7 @@ namespace BelneVel.MadaConfiguration.Parameters
 
             set
             {
-                ((KrlPredefinedMovementTypeClass) machineDat.CreateFrame("$TFLWP")).SetValues(value.ToArray());
+                machineDat.CreateFrame("$TFLWP").SetValues(value.ToArray());
             }
         }
 

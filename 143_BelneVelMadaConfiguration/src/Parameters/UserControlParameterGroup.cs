@@ -39,18 +39,18 @@ namespace BelneVel.MadaConfiguration.Parameters
         {
             // The group name is the name of the domain object itself and is not a stored property,
             // so setting it renames the node in the tree.
-            get { return ((IDomainObject)PropertiesAccessor.Node).Name; }
-            set { ((IDomainObject)PropertiesAccessor.Node).Name = value; }
+            get { return PropertiesAccessor.Node.Name; }
+            set { PropertiesAccessor.Node.Name = value; }
         }
 
         private IControlParameter CreateControlParameter(IPropertiesNode node)
         {
-            return new ControlParameter(PropertiesAccessor.GetNodeAccessor(node), accessRightsManager, Context, ((IDomainObject)node).SimpleName());
+            return new ControlParameter(PropertiesAccessor.GetNodeAccessor(node), accessRightsManager, Context, node.SimpleName());
         }
 
         private IGlobalControlParameter CreateGlobalParameter(IPropertiesNode node)
         {
-            return new GlobalControlParameter(PropertiesAccessor.GetNodeAccessor(node), accessRightsManager, Context, ((IDomainObject)node).SimpleName());
+            return new GlobalControlParameter(PropertiesAccessor.GetNodeAccessor(node), accessRightsManager, Context, node.SimpleName());
         }
     }
 }

@@ -35,7 +35,7 @@ namespace BelneVel.MadaConfiguration.Parsing
 		/// <summary>
 		/// Gets the name of the file.
 		/// </summary>
-		public string FileName => element.GetAttributeValue("FileName", (string)null);
+		public string FileName => element.GetAttributeValue("FileName", null);
 
 		/// <summary>
 		/// Gets or sets a value indicating whether the function is enabled.

@@ -51,7 +51,7 @@ namespace BelneVel.MadaConfiguration.Parsing
                 // The attribute's presence is checked first so that "not set" can be told apart
                 // from false.
                 var encoderIsLinearNode = this.element.Attribute("IsLinear");
-                return encoderIsLinearNode == null ? (bool?)null : this.element.GetAttributeValue<bool>("IsLinear");
+                return encoderIsLinearNode == null ? null : this.element.GetAttributeValue<bool>("IsLinear");
             }
 
             set

@@ -43,7 +43,7 @@ namespace BelneVel.MadaConfiguration.Parsing
 		public string Access
 		{
 			// Missing attributes read as null for every string property of this class.
-			get => element.GetAttributeValue("Access", (string)null);
+			get => element.GetAttributeValue("Access", null);
 			// SetAttributeValue removes the attribute when value is null, so assigning null
 			// deletes it.
 			set => element.SetAttributeValue("Access", value);
@@ -55,7 +55,7 @@ namespace BelneVel.MadaConfiguration.Parsing
 		public string EvalBoundary
 		{
 			// Kept as a string; nothing here parses the boundary.
-			get => element.GetAttributeValue("EvalBoundary", (string)null);
+			get => element.GetAttributeValue("EvalBoundary", null);
 			set => element.SetAttributeValue("EvalBoundary", value);
 		}
 
@@ -75,7 +75,7 @@ namespace BelneVel.MadaConfiguration.Parsing
 		public string MaxValue
 		{
 			// Stored as a string, so MaxValue and MinValue are compared by nothing in this class.
-			get => element.GetAttributeValue("MaxValue", (string)null);
+			get => element.GetAttributeValue("MaxValue", null);
 			set => element.SetAttributeValue("MaxValue", value);
 		}
 
@@ -84,7 +84,7 @@ namespace BelneVel.MadaConfiguration.Parsing
 		/// </summary>
 		public string MinValue
 		{
-			get => element.GetAttributeValue("MinValue", (string)null);
+			get => element.GetAttributeValue("MinValue", null);
 			set => element.SetAttributeValue("MinValue", value);
 		}
 
@@ -93,7 +93,7 @@ namespace BelneVel.MadaConfiguration.Parsing
 		/// </summary>
 		public string Name
 		{
-			get => element.GetAttributeValue("Name", (string)null);
+			get => element.GetAttributeValue("Name", null);
 			set => element.SetAttributeValue("Name", value);
 		}
 
@@ -102,7 +102,7 @@ namespace BelneVel.MadaConfiguration.Parsing
 		/// </summary>
 		public string Type
 		{
-			get => element.GetAttributeValue("Type", (string)null);
+			get => element.GetAttributeValue("Type", null);
 			set => element.SetAttributeValue("Type", value);
 		}
 
@@ -112,7 +112,7 @@ namespace BelneVel.MadaConfiguration.Parsing
 		public string Value
 		{
 			// Value stays a string whatever Type says; no conversion happens here.
-			get => element.GetAttributeValue("Value", (string)null);
+			get => element.GetAttributeValue("Value", null);
 			set => element.SetAttributeValue("Value", value);
 		}
 

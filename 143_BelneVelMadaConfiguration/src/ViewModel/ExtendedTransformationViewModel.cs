@@ -84,13 +84,13 @@ namespace BelneVel.MadaConfiguration.ViewModel
       {
         case ExternalTransformationFrameType.RootAxis1:
           // Missing axes return null rather than throwing, so callers can probe up to three axes.
-          return this.Axes.Count > 0 ? ((IFrameParameterViewModel)this.Axes[0]).Value : (Frame?)null;
+          return this.Axes.Count > 0 ? ((IFrameParameterViewModel)this.Axes[0]).Value : null;
 
         case ExternalTransformationFrameType.Axis1Axis2:
-          return this.Axes.Count > 1 ? ((IFrameParameterViewModel)this.Axes[1]).Value : (Frame?)null;
+          return this.Axes.Count > 1 ? ((IFrameParameterViewModel)this.Axes[1]).Value : null;
 
         case ExternalTransformationFrameType.Axis2Axis3:
-          return this.Axes.Count > 2 ? ((IFrameParameterViewModel)this.Axes[2]).Value : (Frame?)null;
+          return this.Axes.Count > 2 ? ((IFrameParameterViewModel)this.Axes[2]).Value : null;
 
         case ExternalTransformationFrameType.Flange:
           // Flange and pin may be null; the cast and null-conditional then yield null.

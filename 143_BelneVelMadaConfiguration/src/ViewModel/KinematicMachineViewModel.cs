@@ -234,7 +234,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
                 {
                     // Requires the root node to carry the "Mada" / "Krc" / "MotorAxisGearRatio"
                     // property path. The indexers are used with no check.
-                    var ratio = ((INamedDomainModule)DomainObject.RootNode).PropertiesRoot.Nodes["Mada"].Nodes["Krc"]
+                    var ratio = DomainObject.RootNode.PropertiesRoot.Nodes["Mada"].Nodes["Krc"]
                         .Nodes["MotorAxisGearRatio"];
                     rootNodeMotorAxisGearRatio = ViewModelCreator.Create(ratio, this) as DividerParameterViewModel;
                 }

@@ -230,7 +230,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
       // Items built without a remove action, such as pedestal and robot, ignore the command.
       if(RemoveItem != null)
       {
-        RemoveItem((Kl4000AdditionalItemBase)this);
+        RemoveItem(this);
       }
     }
 

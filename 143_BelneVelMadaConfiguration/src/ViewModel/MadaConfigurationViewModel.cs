@@ -39,7 +39,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
             get
             {
                 // We have to get the object store directly from the service provider since  property  object store from BaseViewModel is not public 
-                return objectStore ?? (objectStore = ((IServiceProvider)ComponentFramework).GetService(typeof(IObjectStore)) as IObjectStore);
+                return objectStore ?? (objectStore = ComponentFramework.GetService(typeof(IObjectStore)) as IObjectStore);
             }
         }
 

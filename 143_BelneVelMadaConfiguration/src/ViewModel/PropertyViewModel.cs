@@ -266,7 +266,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
             {
                 // Reference comparison on purpose: only the same instance counts as unchanged,
                 // even if the type defines equality.
-                if ((object)parameterLockCondition == (object)value)
+                if (parameterLockCondition == value)
                     return;
                 parameterLockCondition = value;
                 this.FirePropertyChanged(() => ParameterLockCondition);

@@ -154,7 +154,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
         {
             if (node.ContainsMetaData("IsNodeList") && node.GetMetaDataValue<bool>("IsNodeList"))
             {
-                var className = ((Syritia.ObjectStore.DomainObjects.IDomainObject) node).Name.Substring(6);
+                var className = node.Name.Substring(6);
                 switch (className)
                 {
                     case "GlobalControlParameters":

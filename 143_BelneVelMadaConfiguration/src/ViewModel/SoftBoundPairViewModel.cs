@@ -35,16 +35,16 @@ namespace BelneVel.MadaConfiguration.ViewModel
       // "DefaultAxisName" is replaced by the "TxtAxis" text plus the 1-based node index. For
       // example, the third node gives "<TxtAxis> 3". With a controller the node identifier is
       // used.
-      if (((IActiveDevice)node.KinematicMachine).Controller == null)
+      if (node.KinematicMachine.Controller == null)
       {
         // ReSharper disable once PossibleNullReferenceException
-        if (((INamedDomainModule)node).DisplayName == "DefaultAxisName")
+        if (node.DisplayName == "DefaultAxisName")
         {
           this.Name = string.Format("{0} {1}", this.ResolveResource("TxtAxis"), node.KinematicMachine.KinematicNodes.IndexOf(node) + 1);
         }
         else
         {
-          this.Name = ((INamedDomainModule)node).DisplayName;
+          this.Name = node.DisplayName;
         }
       }
       else
@@ -52,7 +52,7 @@ namespace BelneVel.MadaConfiguration.ViewModel
         this.Name = node.GetIdentifier();
       }
 
-      var properties = ((INamedDomainModule)node).PropertiesRoot;
+      var properties = node.PropertiesRoot;
       // Validation is only set up for nodes that carry an axis type. Otherwise there is no
       // validation context and both bounds stay null.
       if (properties.ContainsProperty("Mada\\AxisType"))

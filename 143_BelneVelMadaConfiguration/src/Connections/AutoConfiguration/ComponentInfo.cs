@@ -229,7 +229,7 @@ namespace BelneVel.MadaConfiguration.Connections.AutoConfiguration
                 {
                     // The cast to int assumes the parameter's value fits; the result is then fixed
                     // for this instance.
-                    powerPackCount = (int) ComponentParameters.PowerPackCount.Value;
+                    powerPackCount = ComponentParameters.PowerPackCount.Value;
                 }
 
                 return (int)powerPackCount;
@@ -242,7 +242,7 @@ namespace BelneVel.MadaConfiguration.Connections.AutoConfiguration
             {
                 if (!smallPowerPackCount.HasValue)
                 {
-                    smallPowerPackCount = (int) ComponentParameters.SmallPowerPackCount.Value;
+                    smallPowerPackCount = ComponentParameters.SmallPowerPackCount.Value;
                 }
 
                 return (int)smallPowerPackCount;
@@ -255,7 +255,7 @@ namespace BelneVel.MadaConfiguration.Connections.AutoConfiguration
             {
                 if (!smallPowerPack400Count.HasValue)
                 {
-                    smallPowerPack400Count = (int)ComponentParameters.SmallPowerPack400Count.Value;
+                    smallPowerPack400Count = ComponentParameters.SmallPowerPack400Count.Value;
                 }
 
                 return (int)smallPowerPack400Count;
@@ -268,7 +268,7 @@ namespace BelneVel.MadaConfiguration.Connections.AutoConfiguration
             {
                 if (!servoPackCount.HasValue)
                 {
-                    servoPackCount = (int) ComponentParameters.ServoPackCount.Value;
+                    servoPackCount = ComponentParameters.ServoPackCount.Value;
                 }
 
                 return (int)servoPackCount;
@@ -281,7 +281,7 @@ namespace BelneVel.MadaConfiguration.Connections.AutoConfiguration
             {
                 if (!servoPackMaxCount.HasValue)
                 {
-                    servoPackMaxCount = (int)ComponentParameters.ServoPackMaxCount.Value;
+                    servoPackMaxCount = ComponentParameters.ServoPackMaxCount.Value;
                 }
 
                 return (int)servoPackMaxCount;
@@ -294,7 +294,7 @@ namespace BelneVel.MadaConfiguration.Connections.AutoConfiguration
             {
                 if (!smallServoPackCount.HasValue)
                 {
-                    smallServoPackCount = (int) ComponentParameters.SmallServoPackCount.Value;
+                    smallServoPackCount = ComponentParameters.SmallServoPackCount.Value;
                 }
 
                 return (int)smallServoPackCount;
@@ -307,7 +307,7 @@ namespace BelneVel.MadaConfiguration.Connections.AutoConfiguration
             {
                 if (!smallServoPackMaxCount.HasValue)
                 {
-                    smallServoPackMaxCount = (int)ComponentParameters.SmallServoPackMaxCount.Value;
+                    smallServoPackMaxCount = ComponentParameters.SmallServoPackMaxCount.Value;
                 }
 
                 return (int)smallServoPackMaxCount;

@@ -189,11 +189,11 @@ namespace BelneVel.MadaConfiguration.Connections.AutoConfiguration
 			StringBuilder stringBuilder = new StringBuilder();
 			// The summary lists the supply's display name first, then each servo's, separated by
 			// commas.
-			stringBuilder.AppendFormat("{0}", ((INamedDomainModule)Supply.Component).DisplayName);
+			stringBuilder.AppendFormat("{0}", Supply.Component.DisplayName);
 			foreach (ComponentInfo servo in Servos)
 			{
 				stringBuilder.Append(", ");
-				stringBuilder.Append(((INamedDomainModule)servo.Component).DisplayName);
+				stringBuilder.Append(servo.Component.DisplayName);
 			}
 			return stringBuilder.ToString();
 		}

@@ -274,7 +274,7 @@ namespace BelneVel.MadaConfiguration.DataAccess.Implementation
 			}
 			if (domainObject != null)
 			{
-				path = $"wov://{((IDomainObject)domainObject).InterfaceType.Name}/" + path;
+				path = $"wov://{domainObject.InterfaceType.Name}/" + path;
 			}
 			return path;
 		}

@@ -51,7 +51,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators.MachineDat
         {
             IKinematicMachineServices machineServices = this.madaServices.GetKinematicMachineServices(machine);
             var exKinType = machineServices.GetExKinType();
-            var machineParameters = (machineDatModel as IMachineDatParts).GetParametersForMachine(machine);
+            var machineParameters = machineDatModel.GetParametersForMachine(machine);
 
             // Without external kinematics the name, type and axes are cleared, so values from an
             // earlier run do not stay in the model.
@@ -83,7 +83,7 @@ namespace BelneVel.MadaConfiguration.FileGenerators.MachineDat
             foreach (var endNode in this.machine.GetEndNodes())
             {
                 var exKinType = machineServices.GetExKinType(endNode);
-                var machineParameters = (machineDatModel as IMachineDatParts).GetParametersForMachine(machineStartIndex + index);
+                var machineParameters = machineDatModel.GetParametersForMachine(machineStartIndex + index);
 
                 if (exKinType == ExKinType.NONE)
                 {

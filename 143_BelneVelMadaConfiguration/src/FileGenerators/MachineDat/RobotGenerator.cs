@@ -233,8 +233,8 @@ namespace BelneVel.MadaConfiguration.FileGenerators.MachineDat
             {
                 // WorkspaceNumber is 1-based, so workspace 1 goes to slot 0. A number of 0, or one
                 // beyond the array length, is out of range.
-                axeWorkSpaces[(int)axisWorkspace.WorkspaceNumber.Value - 1].Mode = axisWorkspace.Mode.Value;
-                axeWorkSpaces[(int)axisWorkspace.WorkspaceNumber.Value - 1].Name = axisWorkspace.Name.Value;
+                axeWorkSpaces[axisWorkspace.WorkspaceNumber.Value - 1].Mode = axisWorkspace.Mode.Value;
+                axeWorkSpaces[axisWorkspace.WorkspaceNumber.Value - 1].Name = axisWorkspace.Name.Value;
             }
 
             // The array is assigned back so that the changes also take effect if the model's

@@ -166,7 +166,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToM
     {
       // Each node is cast to IPhysicalObject and only its first geometric state is used; a node
       // that is not a physical object, or that has no states, throws.
-      foreach (var frame in nodes.Select(node => ((IPhysicalObject)node).GeometricStates[0].Offset.ToFrame()))
+      foreach (var frame in nodes.Select(node => node.GeometricStates[0].Offset.ToFrame()))
       {
         yield return new AxisTransformation
         {
@@ -632,7 +632,7 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToM
       var transformation = !string.IsNullOrEmpty(trafo) ? MachineTransformation.Parser.ParseFrom(ByteString.FromBase64(trafo)) : new MachineTransformation();
 
       // Transfer to description
-      var root = ((IPhysicalObject)wovMachine).GeometricStates[0].Offset.ToFrame();
+      var root = wovMachine.GeometricStates[0].Offset.ToFrame();
       // A zero root offset is left unset so that a machine without an offset, and without a stored
       // transformation, can still end up with a null transformation.
       if (!root.Equals(new Frame()))
@@ -733,17 +733,17 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToM
     /// </summary>
     internal static double? ToNullableDoubleValue(this IProperty<float> prop)
     {
-      return prop.Exists ? (double?)prop.Value : null;
+      return prop.Exists ? prop.Value : null;
     }
 
     internal static int? ToNullableValue(this IProperty<int> prop)
     {
-      return prop.Exists ? prop.Value : (int?)null;
+      return prop.Exists ? prop.Value : null;
     }
 
     internal static uint? ToNullableValue(this IProperty<uint> prop)
     {
-      return prop.Exists ? prop.Value : (uint?)null;
+      return prop.Exists ? prop.Value : null;
     }
 
     internal static string ToNullableValue(this IProperty<string> prop)
@@ -753,12 +753,12 @@ namespace BelneVel.MadaConfiguration.MachinesCatalog.Convert.KinematicMachineToM
 
     internal static double? ToNullableValue(this IProperty<double> prop)
     {
-      return prop.Exists ? prop.Value : (double?)null;
+      return prop.Exists ? prop.Value : null;
     }
 
     internal static bool? ToNullableValue(this IProperty<bool> prop)
     {
-      return prop.Exists ? prop.Value : (bool?)null;
+      return prop.Exists ? prop.Value : null;
     }
 
     #endregion
