@@ -20,7 +20,7 @@ namespace BelneVel.Dtms.Profinet
         {
             // Searches depth first in child order and returns the first match, so with several
             // matching DTMs the earliest in the tree wins.
-            foreach (IProjectNode node in ((IProjectNode)fdt.Project).Children)
+            foreach (IProjectNode node in fdt.Project.Children)
             {
                 if (node.EncapsulatedObject is T)
                 {
@@ -127,7 +127,7 @@ namespace BelneVel.Dtms.Profinet
 
             // The found object must also implement IProfinetDeviceStack, or this cast throws
             // InvalidCastException.
-            return ((IProfinetDeviceStack)profiSafeDtm).ProfiSafeMode;
+            return profiSafeDtm.ProfiSafeMode;
         }
     }
 

@@ -287,7 +287,7 @@ namespace BelneVel.Dtms.Profinet
                     },
                     IdManufacturer = new IdManufacturer
                     {
-                        fdt_manufacturerId = (uint)current.ManufacturerId
+                        fdt_manufacturerId = current.ManufacturerId
                     },
                     IdDeviceRole = new IdDeviceRole
                     {
@@ -295,7 +295,7 @@ namespace BelneVel.Dtms.Profinet
                     },
                     IdTypeID = new IdTypeID
                     {
-                        fdt_deviceTypeId = (uint)current.DeviceId
+                        fdt_deviceTypeId = current.DeviceId
                     }
                 });
             }
@@ -512,7 +512,7 @@ namespace BelneVel.Dtms.Profinet
             // far are still returned, so allocation continues with a possibly partial list.
             try
             {
-                foreach (var current in ((IDtmChannel)Owner).GetChannels())
+                foreach (var current in Owner.GetChannels())
                 {
                     // The device being added is excluded by SystemTag so that its own stored ArId
                     // never counts as taken.

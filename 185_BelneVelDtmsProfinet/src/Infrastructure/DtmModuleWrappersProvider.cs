@@ -55,7 +55,7 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
                 new FDTProfinetIOParameterSchema.SubModule
                 {
                     subSlotNumber = System.Math.Max((ushort)1, subslotNumber),
-                    api = submodule != null ? (uint)submodule.Api : 0U,
+                    api = submodule != null ? submodule.Api : 0U,
                     fullAccess = fullAccess,
                     fullAccessSpecified = true,
                     sendClockFactor = 0,

@@ -15,10 +15,10 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
 
             // These unboxing casts need exact types (bool, uint, EnumerationValue, byte). Any
             // other type throws InvalidCastException.
-            this.UsedFsu = (bool)((object[][])subslot.Values)[sharedDeviceSupported][0];
-            this.Interval = ((EnumerationValue)((object[][])subslot.Values)[sharedDeviceSupported][2]).Value;
-            this.Retries = (byte)((object[][])subslot.Values)[sharedDeviceSupported][3];
-            this.Delay = (uint)((object[][])subslot.Values)[sharedDeviceSupported][1];
+            this.UsedFsu = (bool)subslot.Values[sharedDeviceSupported][0];
+            this.Interval = ((EnumerationValue)subslot.Values[sharedDeviceSupported][2]).Value;
+            this.Retries = (byte)subslot.Values[sharedDeviceSupported][3];
+            this.Delay = (uint)subslot.Values[sharedDeviceSupported][1];
             // HelloMode is 2 when fast startup is used, otherwise 0.
             this.HelloMode = this.UsedFsu ? 2 : 0;
         }

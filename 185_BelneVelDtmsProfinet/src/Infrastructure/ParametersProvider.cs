@@ -408,7 +408,7 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
             foreach(IAssign assign in valueDescription.Assignments)
             {
                 object value = Convert.ChangeType(
-                    profinetDataType == ProfinetDataType.Bit ? int.Parse(assign.Content) : (object)assign.Content,
+                    profinetDataType == ProfinetDataType.Bit ? int.Parse(assign.Content) : assign.Content,
                     profinetDataType.ToType());
                 if(valueAllowedValues != null)
                 {
@@ -607,7 +607,7 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
         {
             List<EnumerationValue> mauTypeValues = GetMauTypeValues(gsdmlPortSubmodule);
             object[][] values;
-            RecordParamData recordParamData = dtmSubmodule.GetRecordParamData((ushort)0x802F);
+            RecordParamData recordParamData = dtmSubmodule.GetRecordParamData(0x802F);
             int mauType = recordParamData != null ? recordParamData.recordData.ReadProfinetShort(20) : 0;
             EnumerationValue mauTypeValue = mauTypeValues.Get(mauType);
             if(sharedDeviceSupported)

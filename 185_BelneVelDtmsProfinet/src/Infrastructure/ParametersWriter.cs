@@ -126,7 +126,7 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
             {
                 // Value arrays are matched to categories by position, so the category order must
                 // match the order of the value arrays.
-                var valuesForCategory = ((object[][])subslot.Values)[valueArrayIndex++];
+                var valuesForCategory = subslot.Values[valueArrayIndex++];
                 var valueIndex = 0;
 
                 foreach (var parameter in category.Parameters)
@@ -148,7 +148,7 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
 
             // Parameterization that is disallowed always clears full access; otherwise the shared
             // device check box decides, and without shared device support access is always full.
-            bool fullAccess = !subslot.ParameterizationDisallowed && (!isSharedParameterSupported || (bool)((object[][])subslot.Values)[0][0]);
+            bool fullAccess = !subslot.ParameterizationDisallowed && (!isSharedParameterSupported || (bool)subslot.Values[0][0]);
 
             dtmSubModule.fullAccess = fullAccess;
             // Setting the specified flag makes the value get written out, so even a false is kept
@@ -165,10 +165,10 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
             ushort autonegSettingValue = 0;
 
             // check if combobox was created
-            if (((object[][])subslot.Values).Length >= offset + 1)
+            if (subslot.Values.Length >= offset + 1)
             {
                 // content offset of array is defined by optionalValue
-                autonegSettingValue = (ushort)((EnumerationValue)((object[][])subslot.Values)[offset][0]).Value;
+                autonegSettingValue = (ushort)((EnumerationValue)subslot.Values[offset][0]).Value;
             }
 
             // check if combobox was created and something was configured; no autonegSettingValue = "AutoNegotiation"

@@ -113,7 +113,7 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
             if (ReferenceEquals(this, obj)) return true;
             // An exact type match is required, so a subclass instance never compares equal.
             if (obj.GetType() != typeof(ProfinetNameOfStation)) return false;
-            return Equals((ITopologyNameOfStation)(ProfinetNameOfStation)obj);
+            return Equals((ProfinetNameOfStation)obj);
         }
 
         public override int GetHashCode()

@@ -96,7 +96,7 @@ namespace BelneVel.Dtms.Profinet.Network
         {
             Data = new byte[6];
             EthernetHelper.Write(Data, 0, (ushort)type);
-            EthernetHelper.Write(Data, 2, (ushort)2);
+            EthernetHelper.Write(Data, 2, 2);
             EthernetHelper.Write(Data, 4, data);
         }
 
@@ -124,7 +124,7 @@ namespace BelneVel.Dtms.Profinet.Network
 
         internal static DcpBlock CreateEndTransaction()
         {
-            return new DcpBlock(DcpBlockType.ControlEndTransaction, (ushort) 0);
+            return new DcpBlock(DcpBlockType.ControlEndTransaction, 0);
         }
 
         internal static DcpBlock CreateIdent()

@@ -48,12 +48,12 @@ namespace BelneVel.Dtms.Profinet.UserInterface
 
     public DeviceNameEditor()
     {
-      this.imageColumn = this.CreateColumn("CommDtm_Ui_State", true, ColumnType.ImageColumn, (Regex) null);
+      this.imageColumn = this.CreateColumn("CommDtm_Ui_State", true, ColumnType.ImageColumn, null);
       this.nameColumn = this.CreateColumn("CommDtm_Ui_Name", false, ColumnType.RegexTextColumn, ProfinetNameValidator.ProfinetStationNameRegex);
       this.ipOfflineColumn = this.CreateColumn("CommDtm_Ui_IPOffline", false, ColumnType.RegexTextColumn, RegularExpressions.IpAddress);
       this.ipOnlineColumn = this.CreateColumn("CommDtm_Ui_IPOnline", true, ColumnType.RegexTextColumn, RegularExpressions.IpAddress);
-      this.typeColumn = this.CreateColumn("CommDtm_Ui_Type", true, ColumnType.TextColumn, (Regex) null);
-      this.macColumn = this.CreateColumn("CommDtm_Ui_Mac", true, ColumnType.TextColumn, (Regex) null);
+      this.typeColumn = this.CreateColumn("CommDtm_Ui_Type", true, ColumnType.TextColumn, null);
+      this.macColumn = this.CreateColumn("CommDtm_Ui_Mac", true, ColumnType.TextColumn, null);
       this.subnetOfflineColumn = this.CreateColumn("CommDtm_Ui_SubnetOffline", false, ColumnType.RegexTextColumn, RegularExpressions.ProfinetSubnetMask);
       this.subnetOnlineColumn = this.CreateColumn("CommDtm_Ui_SubnetOnline", true, ColumnType.RegexTextColumn, RegularExpressions.ProfinetSubnetMask);
       this.gatewayOfflineColumn = this.CreateColumn("CommDtm_Ui_GatewayOffline", false, ColumnType.RegexTextColumn, RegularExpressions.IpAddress);
@@ -63,7 +63,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
       this.AllowUserToDeleteRows = false;
       this.AllowUserToResizeColumns = true;
       this.AllowUserToOrderColumns = false;
-      this.SizeChanged += (EventHandler) ((e, s) => this.UpdateGridColumnsWidths());
+      this.SizeChanged += (e, s) => this.UpdateGridColumnsWidths();
     }
 
     private void InitValidations()
@@ -76,14 +76,14 @@ namespace BelneVel.Dtms.Profinet.UserInterface
       ((DataGridViewRegExCell) this.ipOfflineColumn.CellTemplate).TextChanged += eventHandler2;
       ((DataGridViewRegExCell) this.subnetOnlineColumn.CellTemplate).TextChanged += eventHandler1;
       ((DataGridViewRegExCell) this.subnetOfflineColumn.CellTemplate).TextChanged += eventHandler2;
-      ((DataGridViewRegExCell) this.gatewayOnlineColumn.CellTemplate).ValidationCallback = (Func<DataGridViewRegExCell, bool>) (sender =>
+      ((DataGridViewRegExCell) this.gatewayOnlineColumn.CellTemplate).ValidationCallback = sender =>
       {
         try
         {
           DataGridViewCellCollection cells = this.Rows[sender.RowIndex].Cells;
           // IPAddress.Address packs the bytes in network order, but the AND comparison only needs
           // the same packing on both sides, so byte order does not change the result.
-          long gateway = (long) IPAddress.Parse(((Control) sender.Control).Text).Address;
+          long gateway = IPAddress.Parse(sender.Control.Text).Address;
           long address = DeviceNameEditor.ParseIP(cells, this.ipOnlineColumn.Index);
           long subnetMask = DeviceNameEditor.ParseIP(cells, this.subnetOnlineColumn.Index);
           return (address & subnetMask) == (gateway & subnetMask);
@@ -95,13 +95,13 @@ namespace BelneVel.Dtms.Profinet.UserInterface
           // grid.
           return false;
         }
-      });
-      ((DataGridViewRegExCell) this.gatewayOfflineColumn.CellTemplate).ValidationCallback = (Func<DataGridViewRegExCell, bool>) (sender =>
+      };
+      ((DataGridViewRegExCell) this.gatewayOfflineColumn.CellTemplate).ValidationCallback = sender =>
       {
         try
         {
           DataGridViewCellCollection cells = this.Rows[sender.RowIndex].Cells;
-          long gateway = (long) IPAddress.Parse(((Control) sender.Control).Text).Address;
+          long gateway = IPAddress.Parse(sender.Control.Text).Address;
           long address = DeviceNameEditor.ParseIP(cells, this.ipOfflineColumn.Index);
           long subnetMask = DeviceNameEditor.ParseIP(cells, this.subnetOfflineColumn.Index);
           // Same subnet rule as for the live gateway, but checked against the planned address and
@@ -112,7 +112,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
         {
           return false;
         }
-      });
+      };
     }
 
     private EventHandler ValidateOfflineGateway()
@@ -146,7 +146,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
         this.modified = value;
         if (this.OnModifiedChanged == null)
           return;
-        this.OnModifiedChanged((object) this, EventArgs.Empty);
+        this.OnModifiedChanged(this, EventArgs.Empty);
       }
     }
 
@@ -165,7 +165,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
         this.isValid = value;
         if (this.OnIsValidChanged == null)
           return;
-        this.OnIsValidChanged((object) this, EventArgs.Empty);
+        this.OnIsValidChanged(this, EventArgs.Empty);
       }
     }
 
@@ -197,14 +197,14 @@ namespace BelneVel.Dtms.Profinet.UserInterface
           // device keeps a single row across updates.
           device.Row = device.Row ?? this.Rows[this.Rows.Add()];
           DataGridViewRow row = device.Row;
-          row.Tag = (object) device;
-          row.Cells[this.imageColumn.Index].Value = (object) device.Image;
-          row.Cells[this.imageColumn.Index].ToolTipText = ((IResourceAccessor) this.Owner).GetLocalizedString(device.State);
-          row.Cells[this.nameColumn.Index].Value = (object) device.EditName.DisplayName;
+          row.Tag = device;
+          row.Cells[this.imageColumn.Index].Value = device.Image;
+          row.Cells[this.imageColumn.Index].ToolTipText = this.Owner.GetLocalizedString(device.State);
+          row.Cells[this.nameColumn.Index].Value = device.EditName.DisplayName;
           row.Cells[this.nameColumn.Index].ToolTipText = ((IProfinetNameOfStation) device.EditName).Punycode;
           this.SwitchDeviceState(device, row);
-          row.Cells[this.typeColumn.Index].Value = (object) device.Type;
-          row.Cells[this.macColumn.Index].Value = (object) device.PhysicalAddress.ToString();
+          row.Cells[this.typeColumn.Index].Value = device.Type;
+          row.Cells[this.macColumn.Index].Value = device.PhysicalAddress.ToString();
           device.Refresh = false;
           // Modified and Valid are built only from refreshed devices. Devices that were not
           // refreshed add nothing, so with no refreshed devices the result is valid, and it is
@@ -233,18 +233,18 @@ namespace BelneVel.Dtms.Profinet.UserInterface
       switch (device.State)
       {
         case "ProfinetStateConfiguredDeviceOffline":
-          row.Cells[this.ipOfflineColumn.Index].Value = (object) device.EditIp;
-          row.Cells[this.subnetOfflineColumn.Index].Value = (object) device.EditSubnet;
-          row.Cells[this.gatewayOfflineColumn.Index].Value = (object) device.EditGateway;
+          row.Cells[this.ipOfflineColumn.Index].Value = device.EditIp;
+          row.Cells[this.subnetOfflineColumn.Index].Value = device.EditSubnet;
+          row.Cells[this.gatewayOfflineColumn.Index].Value = device.EditGateway;
           break;
         case "ProfinetStateVirtualDeviceOnline":
-          row.Cells[this.ipOnlineColumn.Index].Value = (object) device.Ip;
-          row.Cells[this.subnetOnlineColumn.Index].Value = (object) device.Subnet;
-          row.Cells[this.gatewayOnlineColumn.Index].Value = (object) device.Gateway;
+          row.Cells[this.ipOnlineColumn.Index].Value = device.Ip;
+          row.Cells[this.subnetOnlineColumn.Index].Value = device.Subnet;
+          row.Cells[this.gatewayOnlineColumn.Index].Value = device.Gateway;
           break;
         default:
-          row.Cells[this.ipOfflineColumn.Index].Value = (object) device.EditIp;
-          row.Cells[this.ipOnlineColumn.Index].Value = (object) device.Ip;
+          row.Cells[this.ipOfflineColumn.Index].Value = device.EditIp;
+          row.Cells[this.ipOnlineColumn.Index].Value = device.Ip;
           if (device.EditIp == device.Ip.ToString())
           {
             this.ResetCellColors(row, this.ipOfflineColumn.Index);
@@ -255,8 +255,8 @@ namespace BelneVel.Dtms.Profinet.UserInterface
             this.SetCellHighlight(row, this.ipOfflineColumn.Index);
             this.SetCellHighlight(row, this.ipOnlineColumn.Index);
           }
-          row.Cells[this.subnetOfflineColumn.Index].Value = (object) device.EditSubnet;
-          row.Cells[this.subnetOnlineColumn.Index].Value = (object) device.Subnet;
+          row.Cells[this.subnetOfflineColumn.Index].Value = device.EditSubnet;
+          row.Cells[this.subnetOnlineColumn.Index].Value = device.Subnet;
           if (device.EditSubnet == device.Subnet.ToString())
           {
             this.ResetCellColors(row, this.subnetOfflineColumn.Index);
@@ -267,8 +267,8 @@ namespace BelneVel.Dtms.Profinet.UserInterface
             this.SetCellHighlight(row, this.subnetOfflineColumn.Index);
             this.SetCellHighlight(row, this.subnetOnlineColumn.Index);
           }
-          row.Cells[this.gatewayOfflineColumn.Index].Value = (object) device.EditGateway;
-          row.Cells[this.gatewayOnlineColumn.Index].Value = (object) device.Gateway;
+          row.Cells[this.gatewayOfflineColumn.Index].Value = device.EditGateway;
+          row.Cells[this.gatewayOnlineColumn.Index].Value = device.Gateway;
           if (device.EditGateway == device.Gateway.ToString())
           {
             this.ResetCellColors(row, this.gatewayOfflineColumn.Index);
@@ -344,7 +344,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
     {
       // Expects the cell value's text to be a dotted address. A malformed value throws, and the
       // gateway callbacks turn that into invalid.
-      return (long) IPAddress.Parse(((DataGridViewRegExCell) cells[index]).Value.ToString()).Address;
+      return IPAddress.Parse(((DataGridViewRegExCell) cells[index]).Value.ToString()).Address;
     }
 
     /// <summary>
@@ -376,25 +376,25 @@ namespace BelneVel.Dtms.Profinet.UserInterface
       switch (columnType)
       {
         case ColumnType.ComboBoxColumn:
-          regExTextColumn = (DataGridViewColumn) new DataGridViewComboBoxColumn();
+          regExTextColumn = new DataGridViewComboBoxColumn();
           break;
         case ColumnType.ImageColumn:
-          regExTextColumn = (DataGridViewColumn) new DataGridViewImageColumn()
+          regExTextColumn = new DataGridViewImageColumn()
           {
             ImageLayout = DataGridViewImageCellLayout.Normal
           };
           break;
         case ColumnType.TextColumn:
-          regExTextColumn = (DataGridViewColumn) new DataGridViewTextBoxColumn();
+          regExTextColumn = new DataGridViewTextBoxColumn();
           break;
         case ColumnType.RegexTextColumn:
           DataGridViewRegExColumn regExColumn = new DataGridViewRegExColumn();
           regExColumn.Regex = regex;
           // The template's Tag points back to its column, and its TextChanged handler is wired
           // here so that edits flow into the bound device.
-          regExColumn.CellTemplate.Tag = (object) regExColumn;
+          regExColumn.CellTemplate.Tag = regExColumn;
           ((DataGridViewRegExCell) regExColumn.CellTemplate).TextChanged += new EventHandler(this.DeviceNameEditorTextChanged);
-          regExTextColumn = (DataGridViewColumn) regExColumn;
+          regExTextColumn = regExColumn;
           break;
         default:
           throw new ArgumentException();
@@ -421,22 +421,22 @@ namespace BelneVel.Dtms.Profinet.UserInterface
       switch (name)
       {
         case "CommDtm_Ui_Name":
-          ProfinetNameOfStation profinetNameOfStation = new ProfinetNameOfStation(((Control) control).Text);
+          ProfinetNameOfStation profinetNameOfStation = new ProfinetNameOfStation(control.Text);
           tag.EditName = profinetNameOfStation;
           // The name is stored even when it is invalid. Validity is kept apart so the owner can
           // report the pending change as not valid.
           tag.NameValid = profinetNameOfStation.ValidationResult.IsValid;
           break;
         case "CommDtm_Ui_IPOffline":
-          tag.EditIp = ((Control) control).Text;
+          tag.EditIp = control.Text;
           tag.IpValid = control.IsTextValid;
           break;
         case "CommDtm_Ui_SubnetOffline":
-          tag.EditSubnet = ((Control) control).Text;
+          tag.EditSubnet = control.Text;
           tag.SubnetValid = control.IsTextValid;
           break;
         case "CommDtm_Ui_GatewayOffline":
-          tag.EditGateway = ((Control) control).Text;
+          tag.EditGateway = control.Text;
           tag.GatewayValid = control.IsTextValid;
           break;
         default:

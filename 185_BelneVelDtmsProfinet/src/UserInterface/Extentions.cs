@@ -38,7 +38,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
                 IDeviceAccessPointItem accessPointItem = fromFile.ProfileBody.ApplicationProcess.DeviceAccessPointList.GetByDeviceTypeId(dtmDeviceType.deviceTypeId);
                 // Implicit data is added to the access point before it is returned, so callers see
                 // the completed item.
-                GsdmlCompleter.CreateImplicitData(accessPointItem, (ICollection<IModuleItem>)fromFile.ProfileBody.ApplicationProcess.ModuleList, typeof(ProfinetWrapperDtmResources).Name);
+                GsdmlCompleter.CreateImplicitData(accessPointItem, fromFile.ProfileBody.ApplicationProcess.ModuleList, typeof(ProfinetWrapperDtmResources).Name);
                 return accessPointItem;
             }
             return null;
@@ -72,7 +72,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
         {
             foreach (ModuleItemRef moduleItemRef in usableModules)
             {
-                if (moduleItemRef.FixedInSlots != null && moduleItemRef.FixedInSlots.Values != null && moduleItemRef.FixedInSlots.Values.Any(value => (int)slotNumber == value))
+                if (moduleItemRef.FixedInSlots != null && moduleItemRef.FixedInSlots.Values != null && moduleItemRef.FixedInSlots.Values.Any(value => slotNumber == value))
                     return true;
             }
             return false;

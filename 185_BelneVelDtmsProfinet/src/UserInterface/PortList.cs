@@ -111,18 +111,18 @@ namespace BelneVel.Dtms.Profinet.UserInterface
             this.list = tab.Create<PortListGrid>(null, DockStyle.None);
             // Leaves 29 pixels below the grid for the button row.
             this.list.Height = tab.Height - 29;
-            this.list.Anchor = (AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Bottom)
+            this.list.Anchor = ((AnchorStyles.Top | AnchorStyles.Bottom)
                             | AnchorStyles.Left)
-                            | AnchorStyles.Right);
+                            | AnchorStyles.Right;
 
             this.refreshButton = tab.Create<DtmButton>("CommDtm_RefreshBtn");
-            this.refreshButton.Anchor = (AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left);
+            this.refreshButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.refreshButton.Enabled = false;
             this.refreshButton.Width = (DefaultButtonSize.Width * 3) / 2;
             this.refreshButton.Click += this.RefreshButtonClick;
 
             Control exportButton = tab.Create<DtmButton>("ExportCSV");
-            exportButton.Anchor = (AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left);
+            exportButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             exportButton.Enabled = true;
             exportButton.Width = (DefaultButtonSize.Width * 3) / 2;
             exportButton.Click += this.ExportCsvButtonClick;
@@ -193,7 +193,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface
 
             // create contents of file
             string fileContent =
-                ((ICsvContentGenerator)new PortListCsvDataGenerator(this.list)).GetCsvContent(
+                new PortListCsvDataGenerator(this.list).GetCsvContent(
                     System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator,
                     true);
 

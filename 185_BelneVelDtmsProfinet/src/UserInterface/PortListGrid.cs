@@ -51,9 +51,9 @@ namespace BelneVel.Dtms.Profinet.UserInterface
 
             this.ReadOnly = true;
             this.DoubleBuffered = true;
-            this.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Bottom)
+            this.Anchor = ((AnchorStyles.Top | AnchorStyles.Bottom)
                        | AnchorStyles.Left)
-                       | AnchorStyles.Right));
+                       | AnchorStyles.Right;
             this.Height = 200;
             this.AllowUserToAddRows = false;
             this.AllowUserToDeleteRows = false;

@@ -67,7 +67,7 @@ namespace BelneVel.Dtms.Profinet.Types.TimeConstants
 				// MaxValue is set first so that the checked cast of 0 below has a bound to compare
 				// against.
 				MaxValue = GetUpperBound();
-				MinValue = (T2)(ushort)0;
+				MinValue = (T2)0;
 			}
 		}
 

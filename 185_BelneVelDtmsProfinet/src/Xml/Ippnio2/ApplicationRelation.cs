@@ -54,10 +54,10 @@ namespace BelneVel.Dtms.Profinet.Xml.Ippnio2
         {
             // Element order is fixed by this method and is also the hashed content for the ARUUID.
             writer.WriteStartElement("AR");
-            SerializerHelper.WriteAttribute(writer, nameof(BlVers), (int)BlVers);
+            SerializerHelper.WriteAttribute(writer, nameof(BlVers), BlVers);
             SerializerHelper.WriteAttribute(writer, "ARTyp", Type.ToXmlString());
             // ArUid is widened to int so its full ushort range is written unsigned.
-            SerializerHelper.WriteAttribute(writer, "ARUID", (int)ArUid);
+            SerializerHelper.WriteAttribute(writer, "ARUID", ArUid);
             IppnioHelper.WriteBoolAttribute(writer, nameof(MulWrt), MulWrt);
             SerializerHelper.WriteAttribute(writer, "FSUMdTout", FastStartupTimeOut);
             ApplicationRelationFastStartup?.WriteXml(writer);

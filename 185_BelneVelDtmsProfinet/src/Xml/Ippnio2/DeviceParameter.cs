@@ -47,9 +47,9 @@ namespace BelneVel.Dtms.Profinet.Xml.Ippnio2
         public void WriteXml(XmlWriter writer)
         {
             writer.WriteStartElement("DevPara");
-            SerializerHelper.WriteAttribute(writer, "DevID", (int)DeviceId);
-            SerializerHelper.WriteAttribute(writer, "VndID", (int)VendorId);
-            SerializerHelper.WriteAttribute(writer, "DevIns", (int)DeviceInstance);
+            SerializerHelper.WriteAttribute(writer, "DevID", DeviceId);
+            SerializerHelper.WriteAttribute(writer, "VndID", VendorId);
+            SerializerHelper.WriteAttribute(writer, "DevIns", DeviceInstance);
             // The length is the character count, which matches the byte count only for single-byte
             // characters.
             SerializerHelper.WriteAttribute(writer, "StatNLen", StationName.Length);

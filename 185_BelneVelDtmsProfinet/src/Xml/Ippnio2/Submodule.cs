@@ -14,7 +14,7 @@ namespace BelneVel.Dtms.Profinet.Xml.Ippnio2
         public void WriteXml(XmlWriter writer)
         {
             writer.WriteStartElement("SMDes");
-            SerializerHelper.WriteAttribute(writer, "SSlNr", (int)SubslotNumber);
+            SerializerHelper.WriteAttribute(writer, "SSlNr", SubslotNumber);
             SerializerHelper.WriteAttribute(writer, "SMID", SubmoduleId);
             Properties.WriteXml(writer);
             // The element count is written under ElCnt next to the array; ElementDescriptions must

@@ -49,7 +49,7 @@ namespace BelneVel.Dtms.Profinet.Xml.IppnioVersionFactory
             // 1920, capped to 24; ratio 128 and factor 32 give 15.
             if (watchdogFactor == 0)
             {
-                watchdogFactor = (ushort)Math.Min((ushort)24, 61440 / (reductionRatio * sendClockFactor));
+                watchdogFactor = (ushort)Math.Min(24, 61440 / (reductionRatio * sendClockFactor));
             }
 
             // The sum is kept in a ushort, so a total above 65535 bytes wraps.
@@ -184,10 +184,10 @@ namespace BelneVel.Dtms.Profinet.Xml.IppnioVersionFactory
                 Watchdog = watchdogFactor,
                 DataHold = watchdogFactor,
                 MediaRedundancy = false,
-                BlockVersion = (ushort)0x100,
+                BlockVersion = 0x100,
                 CrId = controllerRecordId,
                 Reductionratio = reductionRatio,
-                DataLength = (ushort)dataLength,
+                DataLength = dataLength,
                 Sequenze = 0,
                 ApiParameters = apiParameters.ToArray(),
             };

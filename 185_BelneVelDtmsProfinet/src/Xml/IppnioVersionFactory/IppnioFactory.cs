@@ -38,7 +38,7 @@ namespace BelneVel.Dtms.Profinet.Xml.IppnioVersionFactory
         {
             // The DTM's firmware version string is parsed as the controller version; an unparsable
             // string makes the constructor throw.
-            controllerVersion = new System.Version(((DtmBase)dtm).FirmwareVersion);
+            controllerVersion = new System.Version(dtm.FirmwareVersion);
 
             var applicationRelationFactory = new ApplicationRelationFactory(
                     controllerVersion,
@@ -47,12 +47,12 @@ namespace BelneVel.Dtms.Profinet.Xml.IppnioVersionFactory
 
             IIppnioRoot Instance;
 
-            var applicationRelations = ((ICommunicationChannelBase)dtm.CommunicationChannel).Children;
+            var applicationRelations = dtm.CommunicationChannel.Children;
             var maxSupportedDevices = GetMaxSupportedDevices();
             // Exceeding the limit reports an error and returns null without building anything.
             if (applicationRelations.Count > maxSupportedDevices)
             {
-                ((DtmBase)dtm).DtmMessageNotifier.NotifyError("ProfinetDeviceSettings_MaxDevices", maxSupportedDevices);
+                dtm.DtmMessageNotifier.NotifyError("ProfinetDeviceSettings_MaxDevices", maxSupportedDevices);
                 return null;
             }
 

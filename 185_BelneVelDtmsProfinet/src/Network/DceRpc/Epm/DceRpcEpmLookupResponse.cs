@@ -28,7 +28,7 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Epm
         {
             get
             {
-                var entriesCount = (uint)ReadUint(100, IntDataRepresentation);
+                var entriesCount = ReadUint(100, IntDataRepresentation);
                 var offset = 104;
                 if (entriesCount > (Bytes.Length - offset) / MinEntriesByteLength)
                 {
@@ -89,10 +89,10 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Epm
             var referentId = ReadUint(offset);
             offset += 4;
 
-            var annotationOffset = (uint)ReadUint(offset);
+            var annotationOffset = ReadUint(offset);
             offset += 4;
 
-            var annotationLength = (uint)ReadUint(offset);
+            var annotationLength = ReadUint(offset);
             offset += 4;
 
             var annotation = ReadString(offset, (int)annotationLength);
@@ -104,7 +104,7 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Epm
             var floorLength = ReadUint(offset);
             offset += 4;
 
-            int count = (int) ReadUshort( offset, DceRpcIntDataRepresentation.LittleEndian);
+            int count = ReadUshort( offset, DceRpcIntDataRepresentation.LittleEndian);
             offset += 2;
 
             var floor = new DceRpcEpmFloor[count];

@@ -97,7 +97,7 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
         public byte[] Write()
         {
             //Allocate Memory
-            var result = new List<byte>((int) BlockLength);
+            var result = new List<byte>(BlockLength);
             var encoder = new ASCIIEncoding();
 
             result.AddRange(WriteHeader());

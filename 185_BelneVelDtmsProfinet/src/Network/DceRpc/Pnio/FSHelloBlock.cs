@@ -31,7 +31,7 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
 
         public byte[] Write()
         {
-            var result = new List<byte>((int) BlockLength);
+            var result = new List<byte>(BlockLength);
             result.AddRange(WriteHeader());
             result.AddPadding(2);
             // Field order on the wire is mode, interval, retry, delay, each as a 4-byte big-endian

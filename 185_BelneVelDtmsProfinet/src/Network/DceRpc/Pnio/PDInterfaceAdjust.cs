@@ -19,7 +19,7 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
 		{
 			// Layout is the 6-byte header, 2 padding bytes and the 4-byte mode: 12 bytes, already
 			// a multiple of 4, so the final padding adds nothing.
-			var padding = new List<byte>((int) BlockLength);
+			var padding = new List<byte>(BlockLength);
 			padding.AddRange(WriteHeader());
 			padding.AddPadding(2);
 			padding.AddRange(MultipleInterfaceMode.Write());

@@ -25,7 +25,7 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
 
         public byte[] Write()
         {
-            var result = new List<byte>((int) BlockLength);
+            var result = new List<byte>(BlockLength);
             result.AddRange(WriteHeader());
             result.AddPadding(2);
             var helloBlock = FSHelloBlock.Write();

@@ -33,7 +33,7 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
 		/// </summary>
 		public byte[] Write()
 		{
-			var mrpData = new List<byte>((int) BlockLength);
+			var mrpData = new List<byte>(BlockLength);
 			mrpData.AddRange(WriteHeader());
 			mrpData.AddPadding(2);
 			byte[] mrpDomainUuid = MRP_DomainUUID.Write();

@@ -18,7 +18,7 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio {
 
 		public byte[] Write()
 		{
-			var mrpData = new List<byte>((int)BlockLength);
+			var mrpData = new List<byte>(BlockLength);
 			mrpData.AddRange(WriteHeader());
 			mrpData.AddPadding(paddingCount);
 			// The UUID goes before the check octets, in the opposite order to the property

@@ -50,7 +50,7 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
 
 		public byte[] Write()
 		{
-			var data = new List<byte>((int)BlockLength);
+			var data = new List<byte>(BlockLength);
 			data.AddRange(WriteHeader());
 			data.AddPadding(2);
 			data.AddRange(SlotNumber.WriteToBigEndian());

@@ -7,10 +7,10 @@ namespace BelneVel.Dtms.Profinet.Network.DceRpc.Pnio
     public enum SoftwareRevisionType : int
     {
         Unknown = 0,
-        Prototype = (int)'P',
-        Release = (int)'V',
-        Revision = (int)'R',
-        TestDevice = (int)'T',
-        UnderTest = (int)'U'
+        Prototype = 'P',
+        Release = 'V',
+        Revision = 'R',
+        TestDevice = 'T',
+        UnderTest = 'U'
     }
 }

@@ -118,7 +118,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.TopologyVisualEdit
 
         private static SelectedDeviceData GetOfflineDeviceData(IDeviceDtmViewModel<IDevicePortViewModel> deviceDtmViewModel)
         {
-            return new SelectedDeviceData(((IDeviceViewModel<IDevicePortViewModel>)deviceDtmViewModel).DeviceDtm);
+            return new SelectedDeviceData(deviceDtmViewModel.DeviceDtm);
         }
 
         private static async Task<SelectedDeviceData> GetOnlineDeviceData(IDeviceOnlineProxy deviceOnlineProxy)

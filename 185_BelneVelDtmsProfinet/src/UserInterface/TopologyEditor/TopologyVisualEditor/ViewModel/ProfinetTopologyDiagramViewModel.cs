@@ -16,9 +16,9 @@ namespace BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.TopologyVisualEdit
     public ProfinetTopologyDiagramViewModel(IProfinetTopologyEditorViewModel topologyTableEditorViewModel)
         : base(topologyTableEditorViewModel)
     {
-      ((INotifyPortsConnectionChanged)topologyTableEditorViewModel.OnlineConnectionsChangedNotifier).PortsConnected +=
+      topologyTableEditorViewModel.OnlineConnectionsChangedNotifier.PortsConnected +=
         OnOnlinePortsConnected;
-      ((INotifyPortsConnectionChanged) topologyTableEditorViewModel.OnlineConnectionsChangedNotifier).PortsDisconnected +=
+      topologyTableEditorViewModel.OnlineConnectionsChangedNotifier.PortsDisconnected +=
         OnOnlinePortsDisconnected;
 
       // Runs after the online handlers are attached, so the diagram starts with every configured

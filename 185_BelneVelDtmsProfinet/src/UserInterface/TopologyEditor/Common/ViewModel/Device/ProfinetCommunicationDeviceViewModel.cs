@@ -54,12 +54,12 @@ namespace BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.Common.ViewModel.D
             // interface subslot 32768.
             foreach ( var properSubSlotNumber in GsdmlProxy.PortSubmoduleSubSlotNumbers )
             {
-                var portName = ( (IProfinetPortNameTransformer)(object)TopologyServices.PortNameTransformer ).ToPortName( (ushort) properSubSlotNumber, (ushort) 32768 );
+                var portName = ( (IProfinetPortNameTransformer)(object)TopologyServices.PortNameTransformer ).ToPortName( (ushort) properSubSlotNumber, 32768 );
                 communicationPortNames.Add( new ProfinetVirtualPortViewModel( TopologyServices, this, portName ) );
             }
 
             // SystemUnit uses to DAP port. Only a bug occured before ValueAdd 3.0
-            bool deviceTypeIsSystemUnit = Regex.Replace( ( (IControllerData)deviceDtm ).ControllerType.ToLower(), @"\s+", "" ).Contains( "krc5" );
+            bool deviceTypeIsSystemUnit = Regex.Replace( deviceDtm.ControllerType.ToLower(), @"\s+", "" ).Contains( "krc5" );
             // Devices whose controller type contains "krc5", ignoring case and whitespace, expose
             // every port; e.g. "KR C5" becomes "krc5".
             if ( deviceTypeIsSystemUnit )

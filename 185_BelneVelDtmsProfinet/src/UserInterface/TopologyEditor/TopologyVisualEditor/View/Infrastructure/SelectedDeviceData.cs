@@ -24,7 +24,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.TopologyVisualEdit
         /// </summary>
         /// <param name="pnioResponseData"> The Pnio response, gathered on-line from the selected device. </param>
         public SelectedDeviceData(IPnioResponseData pnioResponseData)
-            : this(identificationMaintenance0Data: (IIdentificationAndMaintenance0Data)pnioResponseData.IdentificationAndMaintenanceData)
+            : this(identificationMaintenance0Data: pnioResponseData.IdentificationAndMaintenanceData)
         {
             this.DeviceName = pnioResponseData.NameOfStation?.DisplayName;
             // A null NameOfStation stays null through the cast and gives a null converted name. A
@@ -59,7 +59,7 @@ namespace BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.TopologyVisualEdit
 
             // UserDefinedBus is dereferenced without a null check. A missing device list or
             // network only leaves the four address fields null.
-            var network = ((IDtmBase)profinetDtm).UserDefinedBus.pnio_DeviceList?.Network;
+            var network = profinetDtm.UserDefinedBus.pnio_DeviceList?.Network;
             this.Gateway = network?.ipDefaultGateway;
             this.IpAddress = network?.ipAddress;
             // The offline MAC string is normalized with the same rules as the live one.
