@@ -62,9 +62,9 @@ namespace BelneVel.Dtms.EtherCat
                     FdtName = chan.fdt_name,
                     DataType = (uint)chan.fdt_dataType,
                     IecDataType = (uint)chan.iecDataType,
-                    BitPosition = chan.fdt_signalType == FDTDataTypesSchema.signalType.Input ? (uint)chan.TxPdoRef.fdt_bitPosition : (uint)chan.RxPdoRef.fdt_bitPosition,
-                    Index = chan.fdt_signalType == FDTDataTypesSchema.signalType.Input ? (uint)chan.TxPdoRef.fdt_index : (uint)chan.RxPdoRef.fdt_index,
-                    OdIndex = (ushort)chan.CoEEntry.odIndex,
+                    BitPosition = chan.fdt_signalType == FDTDataTypesSchema.signalType.Input ? chan.TxPdoRef.fdt_bitPosition : chan.RxPdoRef.fdt_bitPosition,
+                    Index = chan.fdt_signalType == FDTDataTypesSchema.signalType.Input ? chan.TxPdoRef.fdt_index : chan.RxPdoRef.fdt_index,
+                    OdIndex = chan.CoEEntry.odIndex,
                     OdSubIndex = chan.CoEEntry.odSubIndex,
                     Visible = isVisible
                 });

@@ -743,7 +743,7 @@ namespace BelneVel.Dtms.EtherCat
                 configuredStateSpecified = true,
                 ConfiguredStationAddress = new ConfiguredStationAddress()
                 {
-                    configuredStationAddress = (ushort)0
+                    configuredStationAddress = 0
                 },
                 ProductCode = new ProductCode()
                 {
@@ -766,7 +766,7 @@ namespace BelneVel.Dtms.EtherCat
 
         private FDTEtherCATCommunicationRoot AddCommunicationReference(AddCommunicationReferenceRequest request)
         {
-            Jigfdt.Fdt100.IFdtTopology topology = (Jigfdt.Fdt100.IFdtTopology)this.Owner.Container;
+            Jigfdt.Fdt100.IFdtTopology topology = this.Owner.Container;
             Connection virtualReference = new Connection(
                 request.childCommunicationReference,
                 request.communicationReference,

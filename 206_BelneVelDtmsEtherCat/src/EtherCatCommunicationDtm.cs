@@ -617,7 +617,7 @@ public bool IsExtensionBus
                 {
                     // controller is set update device types
                     var ethernetChannel = (EtherCatCommunicationChannel)this.CommunicationChannels[0];
-                    EtherCatDevice.InitializeDevices(ethernetChannel, (IList<EtherCatDevice>)EtherCatDevice.Create(ethernetChannel));
+                    EtherCatDevice.InitializeDevices(ethernetChannel, EtherCatDevice.Create(ethernetChannel));
                 }
             }
         }

@@ -19,7 +19,7 @@ namespace BelneVel.Dtms.EtherCat
 
          var pdos = (EtherCatDeviceDescription.RxPdo ?? new PdoDescription[0]).Concat(EtherCatDeviceDescription.TxPdo ?? new PdoDescription[0]);
          var pdo = pdos.FirstOrDefault(candidate => candidate.Index != null && candidate.Index.Value == pdoIndex && candidate.SyncManagerSpecified);
-         return pdo == null ? (byte?)null : pdo.SyncManager;
+         return pdo == null ? null : pdo.SyncManager;
       }
    }
 }

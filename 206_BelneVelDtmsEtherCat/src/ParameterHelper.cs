@@ -107,7 +107,7 @@ namespace BelneVel.Dtms.EtherCat
                     continue;
                 }
 
-                long bits = assigned.Sum(pdo => (long)pdo.fdt_bitLength);
+                long bits = assigned.Sum(pdo => pdo.fdt_bitLength);
                 syncManager.fdt_byteLength = (uint)((bits + BitsPerByte - 1) / BitsPerByte);
             }
         }

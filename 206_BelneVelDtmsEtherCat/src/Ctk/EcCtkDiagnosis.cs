@@ -383,7 +383,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
             }
 
             byte[] aliasAddressBytes;
-            if (EcSlaveDiagEeprom.Create(diagSlave).ReadCompleteEeprom((ushort)4, 2, out aliasAddressBytes, 1000))
+            if (EcSlaveDiagEeprom.Create(diagSlave).ReadCompleteEeprom(4, 2, out aliasAddressBytes, 1000))
             {
                 return aliasAddressBytes;
             }
@@ -399,7 +399,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 
             // Writes the bytes at EEPROM word offset 4; a SPOC error is reported to the GUI before
             // false is returned.
-            if (EcSlaveDiagEeprom.Create(diagSlave).WriteCompleteEeprom((ushort)4, aliasAddressBytes, 1000))
+            if (EcSlaveDiagEeprom.Create(diagSlave).WriteCompleteEeprom(4, aliasAddressBytes, 1000))
             {
                 return true;
             }
@@ -476,7 +476,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
             }
 
             byte[] uploadData;
-            if (!EcSlaveDiagCoe.Create(diagSlave).Read(ObjectIndex: (uint)index, SubObjectIndex: 0, Size: (uint)buffer.Length, CompleteAccess: true, DataBuffer: out uploadData))
+            if (!EcSlaveDiagCoe.Create(diagSlave).Read(ObjectIndex: index, SubObjectIndex: 0, Size: (uint)buffer.Length, CompleteAccess: true, DataBuffer: out uploadData))
             {
                 throw new MasterStackException(this.Device.LastErrorCode, this.Device.LastErrorText, true);
             }
@@ -493,7 +493,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
             }
 
             byte[] uploadData;
-            if (!EcSlaveDiagCoe.Create(diagSlave).Read(ObjectIndex: (uint)index, SubObjectIndex: (uint)subIndex, Size: (uint)buffer.Length, CompleteAccess: false, DataBuffer: out uploadData))
+            if (!EcSlaveDiagCoe.Create(diagSlave).Read(ObjectIndex: index, SubObjectIndex: subIndex, Size: (uint)buffer.Length, CompleteAccess: false, DataBuffer: out uploadData))
             {
                 throw new MasterStackException(this.Device.LastErrorCode, this.Device.LastErrorText, true);
             }
@@ -513,7 +513,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
                 return;
             }
 
-            if (!EcSlaveDiagCoe.Create(diagSlave).Write(ObjectIndex: (uint)index, SubObjectIndex: 0, Size: (uint)buffer.Length, CompleteAccess: true, DataBuffer: buffer))
+            if (!EcSlaveDiagCoe.Create(diagSlave).Write(ObjectIndex: index, SubObjectIndex: 0, Size: (uint)buffer.Length, CompleteAccess: true, DataBuffer: buffer))
             {
                 throw new MasterStackException(this.Device.LastErrorCode, this.Device.LastErrorText, true);
             }
@@ -526,7 +526,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
                 return;
             }
 
-            if (!EcSlaveDiagCoe.Create(diagSlave).Write(ObjectIndex: (uint)index, SubObjectIndex: (uint)subIndex, Size: (uint)buffer.Length, CompleteAccess: false, DataBuffer: buffer))
+            if (!EcSlaveDiagCoe.Create(diagSlave).Write(ObjectIndex: index, SubObjectIndex: subIndex, Size: (uint)buffer.Length, CompleteAccess: false, DataBuffer: buffer))
             {
                 throw new MasterStackException(this.Device.LastErrorCode, this.Device.LastErrorText, true);
             }

@@ -91,7 +91,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 		/// </summary>
 		internal object FindSyncObject()
 		{
-			var ecEditor = this.commDtm as EcCommunicationDtm;
+			var ecEditor = this.commDtm;
 			if (null != ecEditor)
 			{
 				return ecEditor.SyncObject;
@@ -1202,7 +1202,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 					{
 						PdoEntry = entry,
 						Index = (ushort)entry.Index,
-						SubIndex = (byte) (entry.Subindex ?? 0),
+						SubIndex = entry.Subindex ?? 0,
 						Name = entry.Name,
 						BitSize = entry.BitLen,
 						DataType = entry.Datatype
@@ -1754,7 +1754,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 				else if (pdo.Sm == null && assignment != null)
 				{
 					//assign
-					ChangePdoAssignments(slave, pdo, assignment == null ? null : (uint?)assignment);
+					ChangePdoAssignments(slave, pdo, assignment == null ? null : assignment);
 					changed = true;
 				}
 				else if (pdo.Sm != null && assignment != null)
@@ -1762,7 +1762,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 					if(pdo.Sm.Value != assignment.Value)
 					{
 						//change assignment
-						ChangePdoAssignments(slave, pdo, assignment == null ? null : (uint?)assignment);
+						ChangePdoAssignments(slave, pdo, assignment == null ? null : assignment);
 						changed = true;
 					}
 				}
@@ -2265,8 +2265,8 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 					{
 						var initCmd = new EcSlaveCfgCoe.InitCmd
 						{
-							Index = (uint)cif.odIndex,
-							SubIndex = (uint)cif.odSubIndex,
+							Index = cif.odIndex,
+							SubIndex = cif.odSubIndex,
 							Data = cif.fdt_binData,
 							Comment = cif.fdt_name,
 							Fixed = cif.fixed_1,
@@ -2372,7 +2372,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 				{
 					var newPdo = new EcSlaveCfgPdo.Pdo()
 					{
-						Index = (uint)pd.odIndex,
+						Index = pd.odIndex,
 						Name = pd.fdt_name,
 						BitLen = pd.fdt_bitLength,
 						IsOutput = isOutput,
@@ -2410,7 +2410,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 								var newPdoEntry = new EcSlaveCfgPdo.PdoEntry()
 								{
 									Name = pev.Name,
-									Index = (uint)pev.OdIndex,
+									Index = pev.OdIndex,
 									Subindex = pev.OdSubIndex,
 									BitLen = pev.BitLength,
 									Comment = pev.Comment,
@@ -2840,7 +2840,7 @@ namespace BelneVel.Dtms.EtherCat.Ctk
 					{
 						foreach (var pd in dtmPdos)
 						{
-							pdoAssignments[(ushort)pd.odIndex] = pd.smSpecified ? (byte?)pd.sm : null;
+							pdoAssignments[pd.odIndex] = pd.smSpecified ? pd.sm : null;
 						}
 						ChangePdoAssignments(slave, pdoAssignments);
 					}

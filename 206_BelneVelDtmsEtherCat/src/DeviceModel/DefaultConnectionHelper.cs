@@ -162,7 +162,7 @@ public class VendorProductKey : IEquatable<VendorProductKey>
 
     public override int GetHashCode()
     {
-      return (int)(this.VendorId.GetHashCode() * 397 ^ this.ProductCode.GetHashCode());
+      return this.VendorId.GetHashCode() * 397 ^ this.ProductCode.GetHashCode();
     }
 
     public override string ToString()

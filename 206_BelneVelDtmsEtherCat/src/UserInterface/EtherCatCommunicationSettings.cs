@@ -75,7 +75,7 @@ namespace BelneVel.Dtms.EtherCat.UserInterface
       {
         // Both casts throw InvalidCastException if the DTM does not implement the stack interface
         // or returns other options.
-        var stackOptionsExtensionBus = (ExtensionBusStackOptions)((IEtherCatStack)comDtm).GetStackOptions();
+        var stackOptionsExtensionBus = (ExtensionBusStackOptions)comDtm.GetStackOptions();
         this.etherCatCommunicationSettingsViewModel = new EtherCatCommunicationSettingsViewModel(dtm, stackOptionsExtensionBus);
         this.etherCatCommunicationSettingsViewModel.ETopologyChanged += this.OnTopologyChanged;
       }

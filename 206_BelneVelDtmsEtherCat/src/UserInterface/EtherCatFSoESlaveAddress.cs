@@ -86,7 +86,7 @@ namespace BelneVel.Dtms.EtherCat.UserInterface
             // any field is bound.
             var deviceSerNumDat = new DeviceSerNumDat(deviceDtm.UploadFile("GeraetSerNum.dat", 0));
 
-            fSoESlaveAddrDat = new FSoESlaveAddrDat(deviceDtm.UploadFile("FSoE_SlaveAddr.dat", (uint) 0x536F4665),
+            fSoESlaveAddrDat = new FSoESlaveAddrDat(deviceDtm.UploadFile("FSoE_SlaveAddr.dat", 0x536F4665),
                 deviceSerNumDat);
 
             serialNumber.SetReference(fSoESlaveAddrDat, "SerialNumber");
@@ -115,7 +115,7 @@ namespace BelneVel.Dtms.EtherCat.UserInterface
         {
             deviceDtm.SetSlaveState(slaveState.Init);
             // The same file id and password used for the upload are reused here for the download.
-            deviceDtm.DownloadFile("FSoE_SlaveAddr.dat", (uint) 0x536F4665, fSoESlaveAddrDat.ToByteArray());
+            deviceDtm.DownloadFile("FSoE_SlaveAddr.dat", 0x536F4665, fSoESlaveAddrDat.ToByteArray());
         }
 
         public class DeviceSerNumDat

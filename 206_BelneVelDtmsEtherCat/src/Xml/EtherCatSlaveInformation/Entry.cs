@@ -192,7 +192,7 @@ namespace BelneVel.Dtms.EtherCat.Xml.EtherCatSlaveInformation
                 this.SubIndex.WriteXml( "SubIndex", writer );
             // BitLen is always written, even when it is 0, because the schema requires it. It is
             // cast to int to choose that WriteElement overload.
-            SerializerHelper.WriteElement(writer, "BitLen", (int)this.BitSize);
+            SerializerHelper.WriteElement(writer, "BitLen", this.BitSize);
             // Name must be non-null. ReadXml always sets at least an empty array.
             foreach (Localized localized in this.Name)
                 localized.WriteXml("Name", writer);

@@ -98,7 +98,7 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
             {
                 // Exchange writes portTo into portFrom and returns the old portFrom, swapping both
                 // in one line.
-                portTo = (IDevicePortViewModel) System.Threading.Interlocked.Exchange(ref portFrom, portTo);
+                portTo = System.Threading.Interlocked.Exchange(ref portFrom, portTo);
             }
 
             // Only the from side records the partner; InitializeConnections relies on this to

@@ -271,7 +271,7 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
             var previousPort = identification?.PreviousPort;
             // The cast to object compares the reference itself with null, leaving out any equality
             // operator defined for PreviousPort.
-            if ((object)previousPort != null)
+            if (previousPort != null)
             {
                 var inputPort = CreateInputPortForPreviousPort(allAvailableDevices, previousPort, ports);
                 AddPort(inputPort);

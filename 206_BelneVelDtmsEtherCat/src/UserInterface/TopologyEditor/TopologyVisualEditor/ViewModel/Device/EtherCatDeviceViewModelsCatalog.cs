@@ -79,10 +79,10 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
             // the tag becomes the device's key in the added-child event.
             children
                 .OfType<INamedDeviceDtm>()
-                .Where(deviceDtm => !string.IsNullOrEmpty(((IDtmBase)deviceDtm).SystemTag) && ((IDtmBase)deviceDtm).Parameters.GetEtherCatParameters() != null)
+                .Where(deviceDtm => !string.IsNullOrEmpty(deviceDtm.SystemTag) && deviceDtm.Parameters.GetEtherCatParameters() != null)
                 .ForEach(deviceDtm =>
                 {
-                    OnCommunicationChannelChildAdded(commChannel, new DtmEventArgs(((IDtmBase)deviceDtm).SystemTag, (Jigfdt.Fdt100.IDtm)deviceDtm));
+                    OnCommunicationChannelChildAdded(commChannel, new DtmEventArgs(deviceDtm.SystemTag, deviceDtm));
 
                     // A null result here means no channel qualifies, and IsReferenced then rejects
                     // every channel, so the recursion stops at this device.

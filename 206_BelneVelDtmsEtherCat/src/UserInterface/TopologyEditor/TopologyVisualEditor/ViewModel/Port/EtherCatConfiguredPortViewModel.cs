@@ -11,7 +11,7 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
     public class EtherCatConfiguredPortViewModel : ConfiguredPortViewModel, IEtherCatConfiguredPortViewModel
     {
         public EtherCatConfiguredPortViewModel(ITopologyServices topologyServices, IDeviceViewModelBase ownerDevice, IEtherCatPortIdentification portIdentification)
-            : base(topologyServices, ownerDevice, (IPortIdentification)portIdentification)
+            : base(topologyServices, ownerDevice, portIdentification)
         {
             PartnerPortOfflineFullName = GetSavedPartnerPortFullName();
 

@@ -18,7 +18,7 @@ namespace BelneVel.Dtms.EtherCat.UserInterface.TopologyEditor.TopologyVisualEdit
                 var dtm = device.DeviceDtm;
                 this.SystemTag = dtm.SystemTag;
                 this.Physic = this.GetPhysicsForPortName(
-                    ((IDtm)dtm).GetEtherCatParameters()
+                    dtm.GetEtherCatParameters()
                        .EtherCATDeviceIdentity.physics);
                 this.PartnerPortOffline = port.PartnerPortOffline;
             }
