@@ -109,8 +109,7 @@ namespace BelneVel.MadaConfiguration.BrakeTest
             for (int i = 0; i < brakeTestActivatedNodesMappings.Count; i++)
             {
                 IKinematicNode key = brakeTestActivatedNodesMappings.Keys.ElementAt(i);
-                bool flag = bitArray[i];
-                axesMappings.Add(key, flag);
+                axesMappings.Add(key, bitArray[i]);
             }
             config.AxesBrakeTestActivated = axesMappings;
             SetBrakeTestConfigurationInternal(deviceController, config);
@@ -187,8 +186,7 @@ namespace BelneVel.MadaConfiguration.BrakeTest
             for (int i = 0; i < brakeTestActivatedMappings.Count; i++)
             {
                 KeyValuePair<IKinematicNode, bool> pair = brakeTestActivatedMappings.ElementAt(i);
-                bool flag = pair.Value;
-                bitArray[i] = flag;
+                bitArray[i] = pair.Value;
             }
             return CalculateActivatedAxesValue(bitArray);
         }
