@@ -36,13 +36,13 @@ namespace BelneVel.MadaConfiguration.BrakeTest
             {
                 // Defaults used when the settings node is missing; they match the defaults used
                 // when reading an existing node.
-                brakeTestCycleTime = 46;
+                brakeTestCycleTime = BrakeTestConfigurationDefaults.BrakeTestCycleTime;
                 brakeTestEnabled = false;
             }
             else
             {
                 IPropertiesNode node = deviceController.PropertiesRoot.Nodes["BrakeTestSettings"];
-                brakeTestCycleTime = node.GetValue<double>("TestCycleTime", 46d);
+                brakeTestCycleTime = node.GetValue<double>("TestCycleTime", BrakeTestConfigurationDefaults.BrakeTestCycleTime);
                 brakeTestEnabled = node.GetValue("BrakeTestEnabled", false);
             }
             // Validation runs after the defaults are applied, so a missing node still passes the
@@ -247,9 +247,9 @@ namespace BelneVel.MadaConfiguration.BrakeTest
         {
             // Valid range is 0.01 to 1000 inclusive with at most two decimals; 12.345 fails the
             // decimal check.
-            if (brakeTestCycleTime < 0.01 || brakeTestCycleTime > 1000.0)
+            if (brakeTestCycleTime < BrakeTestConfiguration.MinTestCycleTime || brakeTestCycleTime > BrakeTestConfiguration.MaxTestCycleTime)
                 throw new TestCycleTimeOutOfValidRangeException(brakeTestCycleTime.ToString(CultureInfo.InvariantCulture));
-            if (NumberValidator.HasMoreThanSpecifiedDecimals(Convert.ToDecimal(brakeTestCycleTime), 2))
+            if (NumberValidator.HasMoreThanSpecifiedDecimals(Convert.ToDecimal(brakeTestCycleTime), BrakeTestConfiguration.TestCycleTimeMaxDecimalPlaces))
                 throw new TestCycleTimeInvalidDecimalPlacesException(brakeTestCycleTime.ToString(CultureInfo.InvariantCulture));
         }
     }
