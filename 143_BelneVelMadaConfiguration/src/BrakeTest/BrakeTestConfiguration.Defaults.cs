@@ -15,7 +15,7 @@ namespace BelneVel.MadaConfiguration.BrakeTest
         public const string Checksum = "43E27A72";
     }
 
-    // old defaults (pre CRDB 69883): 0x0, 46.0, false
+    // old defaults: 0x0, 46.0, false
     internal struct BrakeTestConfigurationDefaultsPreCrdb69883Fix
     {
         public const double BrakeTestCycleTime = 46d;
