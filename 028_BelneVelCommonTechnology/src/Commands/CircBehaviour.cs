@@ -27,8 +27,8 @@ namespace BelneVel.Common.Technology.Commands
         protected override IEnumerable<IVariable> CreateVariables(IDictionary<string, ICommandParameter> parameters)
         {
             // ToList makes the base sequence indexable, so the help point can be inserted.
-            List<IVariable> list = base.CreateVariables(parameters).ToList();
-            var variable = new Variable()
+            List<IVariable> variables = base.CreateVariables(parameters).ToList();
+            var helpPoint = new Variable()
             {
                 Name = parameters.GetHelpPointName(),
                 TypeName = "E6POS",
@@ -38,19 +38,19 @@ namespace BelneVel.Common.Technology.Commands
             };
             // Index 1 puts the help point right after the first base variable, which is assumed to
             // exist; an empty base list makes Insert throw.
-            list.Insert(1, variable);
+            variables.Insert(1, helpPoint);
 
-            Variable variable2 = new Variable();
-            variable2.Name = parameters.GetMovementDataName();
-            variable2.TypeName = "LDAT";
-            variable2.IsGlobal = false;
+            Variable movementData = new Variable();
+            movementData.Name = parameters.GetMovementDataName();
+            movementData.TypeName = "LDAT";
+            movementData.IsGlobal = false;
             // CIRC_TYP, ORI_TYP, VEL and ACC come from the form; every other LDAT field is fixed.
-            variable2.Value = "{APO_FAC 50.0, APO_DIST 500, AXIS_ACC 100.0, AXIS_VEL 100.0, CIRC_TYP " + parameters.GetCircType() + ", JERK_FAC 50.0, ORI_TYP " + parameters.GetOriType() + ", VEL " + parameters.GetVelocityAsString() + ", ACC " + parameters.GetAccelerationAsString() + ", GEAR_JERK 100, EXAX_IGN 0}";
-            var variable3 = variable2;
+            movementData.Value = "{APO_FAC 50.0, APO_DIST 500, AXIS_ACC 100.0, AXIS_VEL 100.0, CIRC_TYP " + parameters.GetCircType() + ", JERK_FAC 50.0, ORI_TYP " + parameters.GetOriType() + ", VEL " + parameters.GetVelocityAsString() + ", ACC " + parameters.GetAccelerationAsString() + ", GEAR_JERK 100, EXAX_IGN 0}";
+            var movementDataVariable = movementData;
 
-            list.Add(variable3);
+            variables.Add(movementDataVariable);
 
-            return list;
+            return variables;
         }
 
         protected override void GenerateFoldMovementPart(IDictionary<string, ICommandParameter> parameters, StringBuilder codeBuilder)
