@@ -46,9 +46,8 @@ namespace BelneVel.Common.Technology.Commands
             movementData.IsGlobal = false;
             // CIRC_TYP, ORI_TYP, VEL and ACC come from the form; every other LDAT field is fixed.
             movementData.Value = "{APO_FAC 50.0, APO_DIST 500, AXIS_ACC 100.0, AXIS_VEL 100.0, CIRC_TYP " + parameters.GetCircType() + ", JERK_FAC 50.0, ORI_TYP " + parameters.GetOriType() + ", VEL " + parameters.GetVelocityAsString() + ", ACC " + parameters.GetAccelerationAsString() + ", GEAR_JERK 100, EXAX_IGN 0}";
-            var movementDataVariable = movementData;
 
-            variables.Add(movementDataVariable);
+            variables.Add(movementData);
 
             return variables;
         }
