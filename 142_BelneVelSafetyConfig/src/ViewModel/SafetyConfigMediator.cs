@@ -374,8 +374,8 @@ namespace BelneVel.SafetyConfig.ViewModel
             try
             {
                 bool madaFileCopied = false;
-                string path = Path.Combine(temporaryDirectoryResource.DirectoryPath, "Config");
-                string path2 = Path.Combine(temporaryDirectoryResource.DirectoryPath, "R1");
+                string configDirectory = Path.Combine(temporaryDirectoryResource.DirectoryPath, "Config");
+                string madaDirectory = Path.Combine(temporaryDirectoryResource.DirectoryPath, "R1");
                 foreach (IExternalFile externalFile in DeviceController.ExternalFiles)
                 {
                     string actionParameter = externalFile.Manifest.ActionParameter;
@@ -383,26 +383,26 @@ namespace BelneVel.SafetyConfig.ViewModel
                     // "R1" in the temporary directory.
                     if (actionParameter.StartsWith("CONFIG:", StringComparison.OrdinalIgnoreCase))
                     {
-                        IArchiveFile archiveFile = externalFile.GetArchiveFile(ObjectStore);
-                        FileInfo fileInfo = new FileInfo(Path.Combine(path, actionParameter.Substring(8)));
-                        if (fileInfo.Directory != null && !fileInfo.Directory.Exists)
+                        IArchiveFile configArchiveFile = externalFile.GetArchiveFile(ObjectStore);
+                        FileInfo configFileInfo = new FileInfo(Path.Combine(configDirectory, actionParameter.Substring(8)));
+                        if (configFileInfo.Directory != null && !configFileInfo.Directory.Exists)
                         {
-                            fileInfo.Directory.Create();
+                            configFileInfo.Directory.Create();
                         }
-                        archiveFile.Copy(fileInfo, false, false);
+                        configArchiveFile.Copy(configFileInfo, false, false);
                     }
                     else if (actionParameter.StartsWith("KRC:\\R1\\MADA\\", StringComparison.OrdinalIgnoreCase))
                     {
                         madaFileCopied = true;
-                        IArchiveFile archiveFile2 = externalFile.GetArchiveFile(ObjectStore);
+                        IArchiveFile madaArchiveFile = externalFile.GetArchiveFile(ObjectStore);
                         // 13 is the length of the prefix KRC:\R1\MADA\, so only the relative path
                         // is kept.
-                        FileInfo fileInfo2 = new FileInfo(Path.Combine(path2, actionParameter.Substring(13)));
-                        if (fileInfo2.Directory != null && !fileInfo2.Directory.Exists)
+                        FileInfo madaFileInfo = new FileInfo(Path.Combine(madaDirectory, actionParameter.Substring(13)));
+                        if (madaFileInfo.Directory != null && !madaFileInfo.Directory.Exists)
                         {
-                            fileInfo2.Directory.Create();
+                            madaFileInfo.Directory.Create();
                         }
-                        archiveFile2.Copy(fileInfo2, false, false);
+                        madaArchiveFile.Copy(madaFileInfo, false, false);
                     }
                 }
                 // The temporary directory is returned only if at least one MADA file was copied.
