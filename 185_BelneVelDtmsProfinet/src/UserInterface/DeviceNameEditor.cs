@@ -70,12 +70,12 @@ namespace BelneVel.Dtms.Profinet.UserInterface
     {
       // One handler per side is shared by the address and mask cells, so editing either one
       // re-checks the gateway of that side.
-      EventHandler eventHandler1 = this.ValidateOnlineGateway();
-      EventHandler eventHandler2 = this.ValidateOfflineGateway();
-      ((DataGridViewRegExCell) this.ipOnlineColumn.CellTemplate).TextChanged += eventHandler1;
-      ((DataGridViewRegExCell) this.ipOfflineColumn.CellTemplate).TextChanged += eventHandler2;
-      ((DataGridViewRegExCell) this.subnetOnlineColumn.CellTemplate).TextChanged += eventHandler1;
-      ((DataGridViewRegExCell) this.subnetOfflineColumn.CellTemplate).TextChanged += eventHandler2;
+      EventHandler validateOnlineGateway = this.ValidateOnlineGateway();
+      EventHandler validateOfflineGateway = this.ValidateOfflineGateway();
+      ((DataGridViewRegExCell) this.ipOnlineColumn.CellTemplate).TextChanged += validateOnlineGateway;
+      ((DataGridViewRegExCell) this.ipOfflineColumn.CellTemplate).TextChanged += validateOfflineGateway;
+      ((DataGridViewRegExCell) this.subnetOnlineColumn.CellTemplate).TextChanged += validateOnlineGateway;
+      ((DataGridViewRegExCell) this.subnetOfflineColumn.CellTemplate).TextChanged += validateOfflineGateway;
       ((DataGridViewRegExCell) this.gatewayOnlineColumn.CellTemplate).ValidationCallback = sender =>
       {
         try
