@@ -32,15 +32,15 @@ namespace BelneVel.Common.Technology.MovementBasics
       var pos_act_e6pos = this.movementBase.Variables.GetVariable<string>("$POS_ACT");
 
       // Both strings must parse into E6POS entries; a malformed value throws here, not false.
-      var dict1 = GetE6POSvalues(pointData);
-      var dict2 = GetE6POSvalues(pos_act_e6pos);
+      var pointValues = GetE6POSvalues(pointData);
+      var actualPositionValues = GetE6POSvalues(pos_act_e6pos);
 
       // check Status
-      if(dict2["T"] != dict1["T"])
+      if(actualPositionValues["T"] != pointValues["T"])
         result = true;
 
       // check Turn
-      if(dict2["S"] != dict1["S"])
+      if(actualPositionValues["S"] != pointValues["S"])
         result = true;
 
       return result;
