@@ -54,14 +54,14 @@ namespace BelneVel.Dtms.Profinet.Infrastructure
         var expectedLength =
           bitLength >> 3; // /8
 
-        var str = (String)value;
+        var stringValue = (String)value;
 
         // Shorter strings are padded with spaces. Longer ones are cut to expectedLength by the
         // copy loop. Characters outside ASCII are encoded as '?'.
-        str = str.PadRight(expectedLength);
+        stringValue = stringValue.PadRight(expectedLength);
 
         var stringData =
-          new ASCIIEncoding().GetBytes(str);
+          new ASCIIEncoding().GetBytes(stringValue);
 
         // Copy's to target.
         for (Int32 i = 0; i < expectedLength; i++)
