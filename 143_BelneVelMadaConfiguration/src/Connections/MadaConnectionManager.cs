@@ -446,10 +446,10 @@ namespace BelneVel.MadaConfiguration.Connections
 		private static MessageInfo CreateMessageInfo(string messageKey, params object[] messageArgument)
 		{
 			var ret = new MessageInfo(ExceptionSource.Application, 1034);
-			string str = Resources.ResourceManager.GetString(messageKey);
-			if (str != null)
+			string messageFormat = Resources.ResourceManager.GetString(messageKey);
+			if (messageFormat != null)
 			{
-				ret.Message = string.Format(str, messageArgument);
+				ret.Message = string.Format(messageFormat, messageArgument);
 			}
 			ret.MessageKey = messageKey;
 			ret.MessageResource = "BelneVel.MadaConfiguration.Resources";
