@@ -479,9 +479,7 @@ namespace BelneVel.SignalConnection.XmlGeneration
         {
             foreach (var variable in variables.Elements())
             {
-                var str = variable.Name.LocalName;
-
-                switch (str)
+                switch (variable.Name.LocalName)
                 {
                     case "EnumeratorEntry":
                         // Throws a NullReferenceException if the entry has no index attribute; the
