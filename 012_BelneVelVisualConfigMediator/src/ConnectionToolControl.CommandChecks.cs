@@ -196,7 +196,7 @@ namespace BelneVel.VisualConfig.Mediator
 			return false;
 		}
 
-		private static bool IsSameDataType2(IList<IIOSignal> signalList, bool dummy)
+		private static bool IsSameIOSignalDataType(IList<IIOSignal> signalList, bool dummy)
 		{
 			if (signalList.Count > 0)
 			{

@@ -783,7 +783,7 @@ namespace BelneVel.VisualConfig.Mediator
           {
             // Original signals of differing types lead to a confirmation prompt before they are
             // split apart again.
-            if (!IsSameDataType2(signal.OriginalSignals, false))
+            if (!IsSameIOSignalDataType(signal.OriginalSignals, false))
             {
               if (MessageBox.Show(Resources.ConfirmUngroup, Resources.CaptionUngroup, MessageBoxButtons.YesNo) ==
                 DialogResult.Yes)

@@ -520,7 +520,7 @@ namespace BelneVel.VisualConfig.Mediator
                 throw new ArgumentException("The control passed is unknown.", "sender");
             }
 
-            return GetImage2(columnName, temp, signal, out key);
+            return GetListProviderImage(columnName, temp, signal, out key);
         }
 
         public IList<ConnectableSignal> GetItems(object sender)

@@ -353,12 +353,12 @@ namespace BelneVel.VisualConfig.Mediator
                                         Rectangle columnRect = new Rectangle(xCurrentPosition, yTopPosition, width, rowHeight);
 
                                         // Image cells are drawn at a fixed 32x16 size and are not
-                                        // scaled to the row height. The key from GetImage2 is not
+                                        // scaled to the row height. The key from GetListProviderImage is not
                                         // used when printing.
                                         if (printColumnListSource[i].ContentTypes.Equals(ConnectionControlColumn.ColumnContentTypes.Image))
                                         {
                                             string key;
-                                            Image img = GetImage2(printColumnListSource[i].Name, sourceProvider, printRowElementList[r].SourceSignal, out key);
+                                            Image img = GetListProviderImage(printColumnListSource[i].Name, sourceProvider, printRowElementList[r].SourceSignal, out key);
 
                                             Rectangle imageRect = new Rectangle(columnRect.Left, columnRect.Top, 32, 16);
 
@@ -405,7 +405,7 @@ namespace BelneVel.VisualConfig.Mediator
                                         if (printColumnListDestination[i].ContentTypes.Equals(ConnectionControlColumn.ColumnContentTypes.Image))
                                         {
                                             string key;
-                                            Image img = GetImage2(printColumnListDestination[i].Name, destinationProvider, printRowElementList[r].DestinationSignal, out key);
+                                            Image img = GetListProviderImage(printColumnListDestination[i].Name, destinationProvider, printRowElementList[r].DestinationSignal, out key);
 
                                             Rectangle imageRect = new Rectangle(columnRect.Left, columnRect.Top, 32, 16);
 
@@ -676,7 +676,7 @@ namespace BelneVel.VisualConfig.Mediator
         /// <param name="signal">The containing connectable signal.</param>
         /// <param name="key">out: The determined key as string.</param>
         /// <returns>Image</returns>
-        private Image GetImage2(string columnName, ListProvider listProvider, ConnectableSignal signal, out string key)
+        private Image GetListProviderImage(string columnName, ListProvider listProvider, ConnectableSignal signal, out string key)
         {
             key = "";
             if (columnName == "IOType")
