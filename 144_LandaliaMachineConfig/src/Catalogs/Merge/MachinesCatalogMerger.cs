@@ -108,7 +108,7 @@ namespace Landalia.MachineConfig.Catalogs.Merge
             }
 
             MergeMachineProductInfo(source, existing);
-            MergeMachineProductInfo2(source, existing);
+            MergeMachineProductInfoExtended(source, existing);
             MergeMachineProductMetadata(source, existing);
         }
 
@@ -117,7 +117,7 @@ namespace Landalia.MachineConfig.Catalogs.Merge
         /// Differing lists are replaced by the source list only if some existing variant has
         /// RobotProperties; otherwise the existing list stays.
         /// </summary>
-        private static void MergeMachineProductInfo2(Machine source, Machine existing)
+        private static void MergeMachineProductInfoExtended(Machine source, Machine existing)
         {
             if (!source.ProductInfoExtended.Any())
             {
