@@ -53,7 +53,7 @@ namespace BelneVel.UpdateManager.Commands
 			bool flag = controller == null;
 			if (!flag)
 			{
-				TargetConnectionInfo targetConnectionInfo = new TargetConnectionInfo((((DeviceInfo)controller.DeviceInfo).BaseAddress))
+				TargetConnectionInfo targetConnectionInfo = new TargetConnectionInfo((controller.DeviceInfo.BaseAddress))
 				{
 					ServerName = controller.DeviceInfo.Name
 				};

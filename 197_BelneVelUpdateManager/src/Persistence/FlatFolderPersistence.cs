@@ -62,7 +62,7 @@ namespace BelneVel.UpdateManager.Persistence
                 bundleDirectory.Create();
             }
 
-            UpdateInstructionSet.SaveAsJson((IUpdateInstructionSet)updateBundle, Path.Combine(bundleDirectory.FullName, updateBundle.Name + ".scatterJob"));
+            UpdateInstructionSet.SaveAsJson(updateBundle, Path.Combine(bundleDirectory.FullName, updateBundle.Name + ".scatterJob"));
         }
 
         public void SetBundleDirectory(ISyritiaApplicationPathService pathService)

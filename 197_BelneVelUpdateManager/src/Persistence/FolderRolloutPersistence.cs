@@ -231,7 +231,7 @@ namespace BelneVel.UpdateManager.Persistence
             {
                 ConnectionInfo = connectionInfo,
                 JobIds = element.Elements("Job").Select(j => j.Value).ToList(),
-                LastJobState = string.IsNullOrEmpty(lastJobState) ? (UpdateJobState?)null : (UpdateJobState)Enum.Parse(typeof(UpdateJobState), lastJobState),
+                LastJobState = string.IsNullOrEmpty(lastJobState) ? null : (UpdateJobState)Enum.Parse(typeof(UpdateJobState), lastJobState),
                 ErrorState = element.GetElementValue("ErrorState", ErrorState.None),
                 ScheduleState = element.GetElementValue("ScheduleState", ScheduleState.None)
             };

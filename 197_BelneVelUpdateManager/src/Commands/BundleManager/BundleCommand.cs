@@ -36,10 +36,10 @@ namespace BelneVel.UpdateManager.Commands.BundleManager
 			this.Container = container;
 			// Services are resolved once at construction, so the container must already provide
 			// them.
-			this.openedBundleProvider = ((IContainer)container).Resolve<IOpenedBundleProvider>();
-			this.EditorFrameContainer = ((IContainer)container).Resolve<IEditorFrameContainer>();
-			IBundlePersistence bundlePersistence = ((IContainer)container).Resolve<IBundlePersistence>();
-			INameGeneratorContainer nameGeneratorContainer = ((IContainer)container).Resolve<INameGeneratorContainer>();
+			this.openedBundleProvider = container.Resolve<IOpenedBundleProvider>();
+			this.EditorFrameContainer = container.Resolve<IEditorFrameContainer>();
+			IBundlePersistence bundlePersistence = container.Resolve<IBundlePersistence>();
+			INameGeneratorContainer nameGeneratorContainer = container.Resolve<INameGeneratorContainer>();
 			// The editor frames and the persisted bundles both reserve names, so a generated
 			// bundle name clashes with neither.
 			List<IReservedNameProvider> reservedNameProvider = new List<IReservedNameProvider>
@@ -65,7 +65,7 @@ namespace BelneVel.UpdateManager.Commands.BundleManager
 				ISyritiaCommandManager result;
 				if ((result = this.syritiaCommandManager) == null)
 				{
-					result = (this.syritiaCommandManager = (((IServiceProvider)this.componentFramework).GetService(typeof(ISyritiaCommandManager)) as ISyritiaCommandManager));
+					result = (this.syritiaCommandManager = (this.componentFramework.GetService(typeof(ISyritiaCommandManager)) as ISyritiaCommandManager));
 				}
 				return result;
 			}
@@ -92,7 +92,7 @@ namespace BelneVel.UpdateManager.Commands.BundleManager
 				IUIFramework2 result;
 				if ((result = this.uiFramework) == null)
 				{
-					result = (this.uiFramework = (((IServiceProvider)this.componentFramework).GetService(typeof(IUIFramework2)) as IUIFramework2));
+					result = (this.uiFramework = (this.componentFramework.GetService(typeof(IUIFramework2)) as IUIFramework2));
 				}
 				return result;
 			}
@@ -105,7 +105,7 @@ namespace BelneVel.UpdateManager.Commands.BundleManager
 				IWorkspaceManagement result;
 				if ((result = this.workspaceManagement) == null)
 				{
-					result = (this.workspaceManagement = (((IServiceProvider)this.componentFramework).GetService(typeof(IWorkspaceManagement)) as IWorkspaceManagement));
+					result = (this.workspaceManagement = (this.componentFramework.GetService(typeof(IWorkspaceManagement)) as IWorkspaceManagement));
 				}
 				return result;
 			}

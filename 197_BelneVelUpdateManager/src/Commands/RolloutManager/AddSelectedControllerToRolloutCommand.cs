@@ -53,7 +53,7 @@ namespace BelneVel.UpdateManager.Commands.RolloutManager
 			if (controller == null) {
 				return;
 			}
-			var connectionInfo = new TargetConnectionInfo(((DeviceInfo)controller.DeviceInfo).BaseAddress)
+			var connectionInfo = new TargetConnectionInfo(controller.DeviceInfo.BaseAddress)
 			{
 				ServerName = controller.DeviceInfo.Name
 			};

@@ -86,7 +86,7 @@ namespace BelneVel.UpdateManager.MainWindow.ViewModel
             // Addresses are compared case-sensitively, so the same address written in a different
             // case is added as a second target.
             return !Targets.Any(x => string.Equals(x.TargetInfo.Address, connectionInfo.Address, StringComparison.InvariantCulture)) &&
-                    AddTarget((TargetViewModel)viewModelFactory.CreateUpdateTargetViewModel(connectionInfo));
+                    AddTarget(viewModelFactory.CreateUpdateTargetViewModel(connectionInfo));
         }
 
         [UsedImplicitly]

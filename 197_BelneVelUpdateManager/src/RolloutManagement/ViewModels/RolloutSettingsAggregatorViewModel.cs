@@ -112,7 +112,7 @@ namespace BelneVel.UpdateManager.RolloutManagement.ViewModels
                 }
                 // Storing before validating lets the validator and the bound view see the new
                 // value even when it is rejected.
-                maximumDegreeOfParallelism = value ?? (int?)null;
+                maximumDegreeOfParallelism = value ?? null;
                 ValidateMaximumDegreeOfParallelism(maximumDegreeOfParallelism);
                 FirePropertyChanged("MaximumDegreeOfParallelism");
                 // Compared against the shared value, not the previous one; for example a shared
