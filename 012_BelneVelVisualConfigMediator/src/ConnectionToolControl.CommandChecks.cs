@@ -132,7 +132,7 @@ namespace BelneVel.VisualConfig.Mediator
 					{
 						syritiaContextMenu = syritiaContextMenuManager.GetContextMenu("ConnectionControlSignals");
 					}
-					syritiaContextMenu.Show(this, PointToClient(Control.MousePosition).X, (double)PointToClient(Control.MousePosition).Y);
+					syritiaContextMenu.Show(this, PointToClient(Control.MousePosition).X, PointToClient(Control.MousePosition).Y);
 				}
 			}
 		}
@@ -765,11 +765,11 @@ namespace BelneVel.VisualConfig.Mediator
 				inSplitterMoved = true;
 				// All dividers follow one fraction of the control width. For example, a factor of
 				// 0.4 at a width of 1000 places each divider at 400.
-				splitContainerTrees.SplitterDistance = (int)(splitterPositionFactor * (float)base.ClientSize.Width);
-				splitContainerSignals.SplitterDistance = (int)(splitterPositionFactor * (float)base.ClientSize.Width);
-				splitContainerToolBarBottom.SplitterDistance = (int)(splitterPositionFactor * (float)base.ClientSize.Width);
-				splitContainerToolBarTop.SplitterDistance = (int)(splitterPositionFactor * (float)base.ClientSize.Width);
-				signalDetailedConnectionsControl.SplitterDistance = (int)(splitterPositionFactor * (float)base.ClientSize.Width);
+				splitContainerTrees.SplitterDistance = (int)(splitterPositionFactor * base.ClientSize.Width);
+				splitContainerSignals.SplitterDistance = (int)(splitterPositionFactor * base.ClientSize.Width);
+				splitContainerToolBarBottom.SplitterDistance = (int)(splitterPositionFactor * base.ClientSize.Width);
+				splitContainerToolBarTop.SplitterDistance = (int)(splitterPositionFactor * base.ClientSize.Width);
+				signalDetailedConnectionsControl.SplitterDistance = (int)(splitterPositionFactor * base.ClientSize.Width);
 				inSplitterMoved = false;
 			}
 			catch (InvalidOperationException)
@@ -781,7 +781,7 @@ namespace BelneVel.VisualConfig.Mediator
 		private void splitContainerTrees_SplitterMoving(object sender, SplitterCancelEventArgs e)
 		{
 			// Stores the divider position as a fraction of the width, so it scales on resize.
-			splitterPositionFactor = (float)e.SplitX / (float)base.ClientSize.Width;
+			splitterPositionFactor = (float)e.SplitX / base.ClientSize.Width;
 		}
 
 		private void ConnectionViewControl_Resize(object sender, EventArgs e)
@@ -795,11 +795,11 @@ namespace BelneVel.VisualConfig.Mediator
 					return;
 				}
 				inSplitterMoved = true;
-				splitContainerTrees.SplitterDistance = (int)(splitterPositionFactor * (float)base.ClientSize.Width);
-				splitContainerSignals.SplitterDistance = (int)(splitterPositionFactor * (float)base.ClientSize.Width);
-				splitContainerToolBarBottom.SplitterDistance = (int)(splitterPositionFactor * (float)base.ClientSize.Width);
-				splitContainerToolBarTop.SplitterDistance = (int)(splitterPositionFactor * (float)base.ClientSize.Width);
-				signalDetailedConnectionsControl.SplitterDistance = (int)(splitterPositionFactor * (float)base.ClientSize.Width);
+				splitContainerTrees.SplitterDistance = (int)(splitterPositionFactor * base.ClientSize.Width);
+				splitContainerSignals.SplitterDistance = (int)(splitterPositionFactor * base.ClientSize.Width);
+				splitContainerToolBarBottom.SplitterDistance = (int)(splitterPositionFactor * base.ClientSize.Width);
+				splitContainerToolBarTop.SplitterDistance = (int)(splitterPositionFactor * base.ClientSize.Width);
+				signalDetailedConnectionsControl.SplitterDistance = (int)(splitterPositionFactor * base.ClientSize.Width);
 				inSplitterMoved = false;
 			}
 			catch (InvalidOperationException)

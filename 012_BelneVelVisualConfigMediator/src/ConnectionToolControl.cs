@@ -254,21 +254,21 @@ namespace BelneVel.VisualConfig.Mediator
 
       // to be able to change the resource bitmaps
       // see http://msdn.microsoft.com/en-us/library/ywt7w622.aspx
-      imageUnconnectedInput = (Bitmap)BelneVel.VisualConfig.Mediator.Properties.Resources.UnconnectedInput.ToBitmap();
-      imageUnconnectedOutput = (Bitmap)BelneVel.VisualConfig.Mediator.Properties.Resources.UnconnectedOutput.ToBitmap();
-      imageUnconnectedInOut = (Bitmap)BelneVel.VisualConfig.Mediator.Properties.Resources.UnconnectedInOut.ToBitmap();
-      imageConnectedInput = (Bitmap)BelneVel.VisualConfig.Mediator.Properties.Resources.ConnectedInput.ToBitmap();
-      imageConnectedOutput = (Bitmap)BelneVel.VisualConfig.Mediator.Properties.Resources.ConnectedOutput.ToBitmap();
-      imageConnectedInOut = (Bitmap)BelneVel.VisualConfig.Mediator.Properties.Resources.ConnectedInOut.ToBitmap();
-      imageMultipleConnectedInput = (Bitmap)BelneVel.VisualConfig.Mediator.Properties.Resources.MultipleConnectedInput.ToBitmap();
-      imageMultipleConnectedOutput = (Bitmap)BelneVel.VisualConfig.Mediator.Properties.Resources.MultipleConnectedOutput.ToBitmap();
-      imageMultipleConnectedInOut = (Bitmap)BelneVel.VisualConfig.Mediator.Properties.Resources.MultipleConnectedInOut.ToBitmap();
-      imageConnectedInputFdt = (Bitmap)BelneVel.VisualConfig.Mediator.Properties.Resources.ConnectedInputFdt.ToBitmap();
-      imageUnconnectedInputFdt = (Bitmap)BelneVel.VisualConfig.Mediator.Properties.Resources.UnconnectedInputFdt.ToBitmap();
-      imageConnectedOutputFdt = (Bitmap)BelneVel.VisualConfig.Mediator.Properties.Resources.ConnectedOutputFdt.ToBitmap();
-      imageUnconnectedOutputFdt = (Bitmap)BelneVel.VisualConfig.Mediator.Properties.Resources.UnconnectedOutputFdt.ToBitmap();
-      imageMultipleConnectedInputFdt = (Bitmap)BelneVel.VisualConfig.Mediator.Properties.Resources.MultipleConnectedInputFdt.ToBitmap();
-      imageMultipleConnectedOutputFdt = (Bitmap)BelneVel.VisualConfig.Mediator.Properties.Resources.MultipleConnectedOutputFdt.ToBitmap();
+      imageUnconnectedInput = BelneVel.VisualConfig.Mediator.Properties.Resources.UnconnectedInput.ToBitmap();
+      imageUnconnectedOutput = BelneVel.VisualConfig.Mediator.Properties.Resources.UnconnectedOutput.ToBitmap();
+      imageUnconnectedInOut = BelneVel.VisualConfig.Mediator.Properties.Resources.UnconnectedInOut.ToBitmap();
+      imageConnectedInput = BelneVel.VisualConfig.Mediator.Properties.Resources.ConnectedInput.ToBitmap();
+      imageConnectedOutput = BelneVel.VisualConfig.Mediator.Properties.Resources.ConnectedOutput.ToBitmap();
+      imageConnectedInOut = BelneVel.VisualConfig.Mediator.Properties.Resources.ConnectedInOut.ToBitmap();
+      imageMultipleConnectedInput = BelneVel.VisualConfig.Mediator.Properties.Resources.MultipleConnectedInput.ToBitmap();
+      imageMultipleConnectedOutput = BelneVel.VisualConfig.Mediator.Properties.Resources.MultipleConnectedOutput.ToBitmap();
+      imageMultipleConnectedInOut = BelneVel.VisualConfig.Mediator.Properties.Resources.MultipleConnectedInOut.ToBitmap();
+      imageConnectedInputFdt = BelneVel.VisualConfig.Mediator.Properties.Resources.ConnectedInputFdt.ToBitmap();
+      imageUnconnectedInputFdt = BelneVel.VisualConfig.Mediator.Properties.Resources.UnconnectedInputFdt.ToBitmap();
+      imageConnectedOutputFdt = BelneVel.VisualConfig.Mediator.Properties.Resources.ConnectedOutputFdt.ToBitmap();
+      imageUnconnectedOutputFdt = BelneVel.VisualConfig.Mediator.Properties.Resources.UnconnectedOutputFdt.ToBitmap();
+      imageMultipleConnectedInputFdt = BelneVel.VisualConfig.Mediator.Properties.Resources.MultipleConnectedInputFdt.ToBitmap();
+      imageMultipleConnectedOutputFdt = BelneVel.VisualConfig.Mediator.Properties.Resources.MultipleConnectedOutputFdt.ToBitmap();
 
       // These services are taken with "as" and are not checked, so a missing one shows up later as
       // a null reference; only the message queue worker fails at once.
