@@ -59,7 +59,7 @@ namespace BelneVel.RuntimeTools
         public IMessageLog2 MessageLog
         {
             // The "General" message log is fetched once and reused for all command output.
-            get { return messageLog ?? (messageLog = ((IServiceProvider)this.ComponentFramework).GetServiceSafe<IMessageLogs2>().GetMessageLog("General")); }
+            get { return messageLog ?? (messageLog = this.ComponentFramework.GetServiceSafe<IMessageLogs2>().GetMessageLog("General")); }
         }
 
         public IObjectStore ObjectStore

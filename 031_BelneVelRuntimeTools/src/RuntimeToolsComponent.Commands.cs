@@ -671,11 +671,11 @@ namespace BelneVel.RuntimeTools
 
         // Looks for "<rootPath>\Fdt\Fdt.fdt"; the folder name must be exactly "Fdt". When no such
         // file exists, nothing is removed and no message is shown.
-        var fdtFile = rootFolder.GetFolder(rootPath).Folders.Where(folder => "Fdt".Equals(((IArchiveObject)folder).Name)).Select(folder => folder.GetFile("Fdt.fdt")).FirstOrDefault();
+        var fdtFile = rootFolder.GetFolder(rootPath).Folders.Where(folder => "Fdt".Equals(folder.Name)).Select(folder => folder.GetFile("Fdt.fdt")).FirstOrDefault();
 
         if (fdtFile != null)
         {
-          ((IArchiveObject)fdtFile).Remove();
+          fdtFile.Remove();
         }
       }
       catch (Exception exception)
@@ -747,7 +747,7 @@ namespace BelneVel.RuntimeTools
 
         // Same lookup as in FdtProjectDelete; without a project file the dialog closes and no file
         // is written.
-        var fdtFile = rootFolder.GetFolder(rootPath).Folders.Where(folder => "Fdt".Equals(((IArchiveObject)folder).Name)).Select(folder => folder.GetFile("Fdt.fdt")).FirstOrDefault();
+        var fdtFile = rootFolder.GetFolder(rootPath).Folders.Where(folder => "Fdt".Equals(folder.Name)).Select(folder => folder.GetFile("Fdt.fdt")).FirstOrDefault();
 
         if (fdtFile != null)
         {

@@ -293,7 +293,7 @@ namespace BelneVel.RuntimeTools
       }
       // The container resolves through the component framework, so the tracer's dependencies come
       // from the framework's services.
-      var container = new Container((IServiceProvider)ComponentFramework);
+      var container = new Container(ComponentFramework);
       var tracer = container.Create<MotorExtpressionTracer>();
       tracer.Trace();
     }

@@ -129,7 +129,7 @@ namespace BelneVel.RuntimeTools
                 var manifest = selection.Manifest.Clone() as ExternalFileManifest;
                 // If the cloned manifest is not an ExternalFileManifest, the selection is left
                 // unchanged.
-                if (manifest == (ExternalFileManifest)null)
+                if (manifest == null)
                     return;
                 // The manifest is changed on a clone and then assigned back, so the change goes
                 // through the Manifest setter.

@@ -174,7 +174,7 @@ namespace BelneVel.RuntimeTools.ConfigDatViewer
             {
                 if (this.customDat == null)
                 {
-                    IDeviceController controller = (IDeviceController)((IDomainObject)this.configDatViewerViewModel.ExternalFile).Parent;
+                    IDeviceController controller = (IDeviceController)this.configDatViewerViewModel.ExternalFile.Parent;
                     // Read from the controller that owns the opened file, not from Controller, and
                     // cached after the first read.
                     this.customDat = Helper.ReadFile(controller, "KRC:\\STEU\\Mada\\$custom.dat");

@@ -230,7 +230,7 @@ namespace BelneVel.RuntimeTools.ConfigDatViewer
 			// The file's parent is assumed to be a controller raising PropertyChanged; otherwise
 			// the cast throws.
 			var controller = (IDeviceController)externalFile.Parent;
-			((INotifyPropertyChanged)controller).PropertyChanged += DeviceControllerPropertyChanged;
+			controller.PropertyChanged += DeviceControllerPropertyChanged;
 
 			UpdateCaption(editor, externalFile);
 

@@ -71,7 +71,7 @@ namespace BelneVel.RuntimeTools.DtmChannelParameterEditor
         {
             try
             {
-                return string.IsNullOrEmpty(xml) ? (object)string.Empty : XElement.Parse(xml);
+                return string.IsNullOrEmpty(xml) ? string.Empty : XElement.Parse(xml);
             }
             catch (System.Xml.XmlException)
             {

@@ -197,7 +197,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions {
             List<CodeClassProperty> properties = new List<CodeClassProperty>();
             // The class symbol is made unique against class names already used and is reserved
             // first, so no property symbol can equal the class symbol.
-            string symbol = name.CreateSymbol((IList<string>)classNames, null);
+            string symbol = name.CreateSymbol(classNames, null);
             List<string> propertyNames = new List<string>();
             propertyNames.Add(symbol);
             for (int i = 0, count = sequence.ContentChoice.Length; i < count; i++) {
@@ -353,7 +353,7 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions {
             string dotNetType = GetDotNetTypeForXsdType(type, element.MaxOccurs);
             properties.Add(new CodeClassProperty() {
                 Summary = element.Annotation.ToSummary("Gets or sets the content of the field '" + element.Name + "'"),
-                Symbol = element.Name.CreateSymbol((IList<string>)propertyNames, CodeExtensions.ReservedPostfixes),
+                Symbol = element.Name.CreateSymbol(propertyNames, CodeExtensions.ReservedPostfixes),
                 Type = CodePropertyType.Element,
                 Names = new CodePropertyName[] {
                         new CodePropertyName() {

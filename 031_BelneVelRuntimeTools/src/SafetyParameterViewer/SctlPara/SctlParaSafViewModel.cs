@@ -38,7 +38,7 @@ namespace BelneVel.RuntimeTools.SafetyParameterViewer.SctlPara
                     // The description revision comes from the safety configuration data file in
                     // the repository of the controller that owns the external file. If that owner
                     // is not an IDeviceController, GetRepository throws ArgumentNullException.
-                    using (Stream stream = this.GetRepository(((IDomainObject)this.externalSafFile).Parent as IDeviceController).GetFile(SafetyConfigConstants.SafetyConfigDataFileName).OpenRead())
+                    using (Stream stream = this.GetRepository(this.externalSafFile.Parent as IDeviceController).GetFile(SafetyConfigConstants.SafetyConfigDataFileName).OpenRead())
                     {
                         XPathDocument document = new XPathDocument(stream);
 
