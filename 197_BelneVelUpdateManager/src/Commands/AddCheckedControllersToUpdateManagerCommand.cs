@@ -56,7 +56,7 @@ namespace BelneVel.UpdateManager.Commands
 			{
 				// The cast to DeviceInfo throws if a checked item carries another device info
 				// type.
-				TargetConnectionInfo targetConnectionInfo = new TargetConnectionInfo((controller.DeviceInfo.BaseAddress))
+				TargetConnectionInfo targetConnectionInfo = new TargetConnectionInfo((((DeviceInfo)controller.DeviceInfo).BaseAddress))
 				{
 					ServerName = controller.DeviceInfo.Name
 				};

@@ -50,7 +50,7 @@ namespace BelneVel.UpdateManager.Commands.RolloutManager
 			foreach (var item in items) {
 				// The cast assumes every controller tree item carries a DeviceInfo; another
 				// implementation throws InvalidCastException.
-				var connectionInfo = new TargetConnectionInfo(item.DeviceInfo.BaseAddress)
+				var connectionInfo = new TargetConnectionInfo(((DeviceInfo)item.DeviceInfo).BaseAddress)
 				{
 					ServerName = item.DeviceInfo.Name
 				};
