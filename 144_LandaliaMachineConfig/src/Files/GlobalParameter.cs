@@ -18,12 +18,12 @@ namespace Landalia.MachineConfig.Files
 
         public string Access
         {
-            get { return this.element.GetAttributeValue("Access", (string)null); }
+            get { return this.element.GetAttributeValue("Access", null); }
         }
 
         public string EvalBoundary
         {
-            get { return this.element.GetAttributeValue("EvalBoundary", (string)null); }
+            get { return this.element.GetAttributeValue("EvalBoundary", null); }
         }
 
         /// <summary>
@@ -36,32 +36,32 @@ namespace Landalia.MachineConfig.Files
 
         public string MaxValue
         {
-            get { return this.element.GetAttributeValue("MaxValue", (string)null); }
+            get { return this.element.GetAttributeValue("MaxValue", null); }
         }
 
         public string MinValue
         {
-            get { return this.element.GetAttributeValue("MinValue", (string)null); }
+            get { return this.element.GetAttributeValue("MinValue", null); }
         }
 
         public string Name
         {
-            get { return this.element.GetAttributeValue("Name", (string)null); }
+            get { return this.element.GetAttributeValue("Name", null); }
         }
 
         public string Type
         {
-            get { return this.element.GetAttributeValue("Type", (string)null); }
+            get { return this.element.GetAttributeValue("Type", null); }
         }
 
         public string DataType
         {
-            get { return this.element.GetAttributeValue("DataType", (string)null); }
+            get { return this.element.GetAttributeValue("DataType", null); }
         }
 
         public string Value
         {
-            get { return this.element.GetAttributeValue("Value", (string)null); }
+            get { return this.element.GetAttributeValue("Value", null); }
         }
     }
 }

@@ -798,7 +798,7 @@ namespace Landalia.MachineConfig.Files
                 foreach(string component in GetKeysForBox(axisNumber))
                 {
                     var declaration = aggregate.GetComponent(component);
-                    if (declaration != null && Math.Abs(Convert.ToDouble(((IKrlNode) declaration.Constant).ToKrl(),
+                    if (declaration != null && Math.Abs(Convert.ToDouble(declaration.Constant.ToKrl(),
                             NumberFormatInfo.InvariantInfo)) > 0.00000001) 
                         return true;
 

@@ -24,7 +24,7 @@ namespace Landalia.MachineConfig.Files
         public bool? GetActivated(int axisNumber)
         {
             var value = this.GetValue($"ACTIVATED[{axisNumber}]");
-            return value == null ? (bool?)null : value == "1" || (value != "0" && bool.Parse(value));
+            return value == null ? null : value == "1" || (value != "0" && bool.Parse(value));
         }
 
         public double? GetTravAngle(int axisNumber) => this.GetDouble($"TRAV_ANGLE[{axisNumber}]");
@@ -32,7 +32,7 @@ namespace Landalia.MachineConfig.Files
         private double? GetDouble(string key)
         {
             var value = this.GetValue(key);
-            return value == null ? (double?)null : double.Parse(value, CultureInfo.InvariantCulture);
+            return value == null ? null : double.Parse(value, CultureInfo.InvariantCulture);
         }
 
         private string GetValue(string key) => this.Document["BRAKE_TEST"]?[key];

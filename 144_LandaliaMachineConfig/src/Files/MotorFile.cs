@@ -33,7 +33,7 @@ namespace Landalia.MachineConfig.Files
         {
             get
             {
-                var ratio = this.root.Value.Element("EncoderData")?.GetAttributeValue("RatioMotorEncoder", (string)null);
+                var ratio = this.root.Value.Element("EncoderData")?.GetAttributeValue("RatioMotorEncoder", null);
                 if (string.IsNullOrWhiteSpace(ratio))
                 {
                     return null;

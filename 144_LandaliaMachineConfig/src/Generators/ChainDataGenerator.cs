@@ -36,7 +36,7 @@ namespace Landalia.MachineConfig.Generators
         public IMachineConfigFile Generate(IControllerGenerationContext generationContext)
         {
             var robRoot = generationContext.GetRootMachine(generationContext.Robot);
-            var axisNumberResolver = (Func<Axis, int>)generationContext.GetKrcAxisNumber;
+            var axisNumberResolver = generationContext.GetKrcAxisNumber;
 
             // This checks only the major version, unlike AxisDataGenerator's range test. For
             // example, 7.x goes down the single-chain path here.

@@ -57,7 +57,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
         {
             get
             {
-                string value = element.GetAttributeValue("Simulation", (string)null);
+                string value = element.GetAttributeValue("Simulation", null);
 
                 if (string.Equals(value, "On", StringComparison.InvariantCultureIgnoreCase))
                 {
@@ -80,7 +80,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
         {
             get
             {
-                string value = element.GetAttributeValue("Type", (string)null);
+                string value = element.GetAttributeValue("Type", null);
 
                 if (string.Equals(value, "Rotator", StringComparison.InvariantCultureIgnoreCase))
                 {

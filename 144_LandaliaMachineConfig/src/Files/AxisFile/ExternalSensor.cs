@@ -27,25 +27,25 @@ namespace Landalia.MachineConfig.Files.AxisFile
       // Every setter passes the value to SetAttributeValue, which adds the attribute if it is
       // absent and replaces it if it is present.
       get => this.element.GetAttributeValue((XName) "GearRatio");
-      set => this.element.SetAttributeValue((XName) "GearRatio", (object) value);
+      set => this.element.SetAttributeValue((XName) "GearRatio", value);
     }
 
     public double MaxSpeedLag
     {
       get => this.element.GetAttributeValue<double>((XName) "MaxSpeedLag");
-      set => this.element.SetAttributeValue((XName) "MaxSpeedLag", (object) value);
+      set => this.element.SetAttributeValue((XName) "MaxSpeedLag", value);
     }
 
     public int PosEncPolePairNumber
     {
       get => this.element.GetAttributeValue<int>((XName) "PosEncPolePairNumber");
-      set => this.element.SetAttributeValue((XName) "PosEncPolePairNumber", (object) value);
+      set => this.element.SetAttributeValue((XName) "PosEncPolePairNumber", value);
     }
 
     public string Type
     {
       get => this.element.GetAttributeValue((XName) "Type");
-      set => this.element.SetAttributeValue((XName) "Type", (object) value);
+      set => this.element.SetAttributeValue((XName) "Type", value);
     }
 
     /// <summary>

@@ -22,19 +22,19 @@ namespace Landalia.MachineConfig.Files.AxisFile
     public bool Position
     {
       get => this.element.GetAttributeValue<bool>((XName) "Position");
-      set => this.element.SetAttributeValue((XName) "Position", (object) value);
+      set => this.element.SetAttributeValue((XName) "Position", value);
     }
 
     public bool Torque
     {
       get => this.element.GetAttributeValue<bool>((XName) "Torque");
-      set => this.element.SetAttributeValue((XName) "Torque", (object) value);
+      set => this.element.SetAttributeValue((XName) "Torque", value);
     }
 
     public bool Velocity
     {
       get => this.element.GetAttributeValue<bool>((XName) "Velocity");
-      set => this.element.SetAttributeValue((XName) "Velocity", (object) value);
+      set => this.element.SetAttributeValue((XName) "Velocity", value);
     }
 
     public XElement ToXElement() => this.element;

@@ -32,13 +32,13 @@ namespace Landalia.MachineConfig.Files.AxisFile
     public double Current
     {
       get => this.element.GetAttributeValue<double>((XName) "Current");
-      set => this.element.SetAttributeValue((XName) "Current", (object) value);
+      set => this.element.SetAttributeValue((XName) "Current", value);
     }
 
     public double Speed
     {
       get => this.element.GetAttributeValue<double>((XName) "Speed");
-      set => this.element.SetAttributeValue((XName) "Speed", (object) value);
+      set => this.element.SetAttributeValue((XName) "Speed", value);
     }
 
     public XElement ToXElement() => this.element;

@@ -27,13 +27,13 @@ namespace Landalia.MachineConfig.Files.AxisFile
     public string ChannelName
     {
       get => this.element.GetAttributeValue((XName) "ChannelName");
-      set => this.element.SetAttributeValue((XName) "ChannelName", (object) value);
+      set => this.element.SetAttributeValue((XName) "ChannelName", value);
     }
 
     public string Type
     {
       get => this.element.GetAttributeValue((XName) "Type");
-      set => this.element.SetAttributeValue((XName) "Type", (object) value);
+      set => this.element.SetAttributeValue((XName) "Type", value);
     }
 
     public XElement ToXElement() => this.element;

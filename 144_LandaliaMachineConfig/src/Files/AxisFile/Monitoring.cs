@@ -25,25 +25,25 @@ namespace Landalia.MachineConfig.Files.AxisFile
     public double PositionLag
     {
       get => this.element.GetAttributeValue<double>((XName) "PositionLag");
-      set => this.element.SetAttributeValue((XName) "PositionLag", (object) value);
+      set => this.element.SetAttributeValue((XName) "PositionLag", value);
     }
 
     public double PositionLagSoft
     {
       get => this.element.GetAttributeValue<double>((XName) "PositionLagSoft");
-      set => this.element.SetAttributeValue((XName) "PositionLagSoft", (object) value);
+      set => this.element.SetAttributeValue((XName) "PositionLagSoft", value);
     }
 
     public double Speed
     {
       get => this.element.GetAttributeValue<double>((XName) "Speed");
-      set => this.element.SetAttributeValue((XName) "Speed", (object) value);
+      set => this.element.SetAttributeValue((XName) "Speed", value);
     }
 
     public double SpeedLag
     {
       get => this.element.GetAttributeValue<double>((XName) "SpeedLag");
-      set => this.element.SetAttributeValue((XName) "SpeedLag", (object) value);
+      set => this.element.SetAttributeValue((XName) "SpeedLag", value);
     }
 
     public XElement ToXElement() => this.element;

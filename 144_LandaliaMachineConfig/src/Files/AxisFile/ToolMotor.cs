@@ -27,7 +27,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
         // Null means the element has no ExternalSensor child. That result is not cached, so a
         // child added later is still found.
         if (xelement == null)
-          return (ExternalSensor) null;
+          return null;
         this.externalSensor = new ExternalSensor(xelement);
         return this.externalSensor;
       }
@@ -38,9 +38,9 @@ namespace Landalia.MachineConfig.Files.AxisFile
         XElement xelement = this.element.Element((XName) "ExternalSensor");
         // The value must not be null, because ToXElement is called on it.
         if (xelement != null)
-          xelement.ReplaceWith((object) value.ToXElement());
+          xelement.ReplaceWith(value.ToXElement());
         else
-          this.element.AddFirst((object) value.ToXElement());
+          this.element.AddFirst(value.ToXElement());
         this.externalSensor = value;
       }
     }
@@ -48,7 +48,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
     public double ExtTorqueOfInertia
     {
       get => this.element.GetAttributeValue<double>((XName) "ExtTorqueOfInertia");
-      set => this.element.SetAttributeValue((XName) "ExtTorqueOfInertia", (object) value);
+      set => this.element.SetAttributeValue((XName) "ExtTorqueOfInertia", value);
     }
 
     /// <summary>
@@ -61,7 +61,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
       {
         return this.element.Attribute((XName) "kTCharacteristic") == null ? new bool?() : new bool?(this.element.GetAttributeValue<bool>((XName) "kTCharacteristic"));
       }
-      set => this.element.SetAttributeValue((XName) "kTCharacteristic", (object) value);
+      set => this.element.SetAttributeValue((XName) "kTCharacteristic", value);
     }
 
     public Limit Limit
@@ -72,7 +72,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
           return this.limit;
         XElement xelement = this.element.Element((XName) "Limit");
         if (xelement == null)
-          return (Limit) null;
+          return null;
         this.limit = new Limit(xelement);
         return this.limit;
       }
@@ -89,7 +89,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
           return this.additionalBrake;
         XElement xelement = this.element.Element((XName) "AdditionalBrake");
         if (xelement == null)
-          return (AdditionalBrake) null;
+          return null;
         this.additionalBrake = new AdditionalBrake(xelement);
         return this.additionalBrake;
       }
@@ -99,7 +99,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
     public double MaximalEnergy
     {
       get => this.element.GetAttributeValue<double>((XName) "MaximalEnergy");
-      set => this.element.SetAttributeValue((XName) "MaximalEnergy", (object) value);
+      set => this.element.SetAttributeValue((XName) "MaximalEnergy", value);
     }
 
     public Monitoring Monitoring
@@ -110,7 +110,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
           return this.monitoring;
         XElement xelement = this.element.Element((XName) "Monitoring");
         if (xelement == null)
-          return (Monitoring) null;
+          return null;
         this.monitoring = new Monitoring(xelement);
         return this.monitoring;
       }
@@ -120,7 +120,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
     public string MotorFile
     {
       get => this.element.GetAttributeValue((XName) "MotorFile");
-      set => this.element.SetAttributeValue((XName) "MotorFile", (object) value);
+      set => this.element.SetAttributeValue((XName) "MotorFile", value);
     }
 
     public string ParameterFile => this.element.GetAttributeValue((XName) "ParameterFile");
@@ -153,7 +153,7 @@ namespace Landalia.MachineConfig.Files.AxisFile
     public string ServoFile
     {
       get => this.element.GetAttributeValue((XName) "ServoFile");
-      set => this.element.SetAttributeValue((XName) "ServoFile", (object) value);
+      set => this.element.SetAttributeValue((XName) "ServoFile", value);
     }
 
     /// <summary>
@@ -170,9 +170,9 @@ namespace Landalia.MachineConfig.Files.AxisFile
       // ExternalSensor is optional, but Monitoring and Limit are required and are added in that
       // order after it.
       if (externalSensor != null)
-        this.element.Add((object) externalSensor.ToXElement());
-      this.element.Add((object) monitoring.ToXElement());
-      this.element.Add((object) limit.ToXElement());
+        this.element.Add(externalSensor.ToXElement());
+      this.element.Add(monitoring.ToXElement());
+      this.element.Add(limit.ToXElement());
       return this.element;
     }
 

@@ -18,17 +18,17 @@ namespace Landalia.MachineConfig.Files.CtrlFile
             this.element = element;
         }
 
-        public string Access => this.element.GetAttributeValue("Access", (string)null);
+        public string Access => this.element.GetAttributeValue("Access", null);
 
-        public string EvalBoundary => this.element.GetAttributeValue("EvalBoundary", (string)null);
+        public string EvalBoundary => this.element.GetAttributeValue("EvalBoundary", null);
 
         public uint Index => this.element.GetAttributeValue<uint>("Index");
 
-        public string MaxValue => this.element.GetAttributeValue("MaxValue", (string)null);
+        public string MaxValue => this.element.GetAttributeValue("MaxValue", null);
 
-        public string MinValue => this.element.GetAttributeValue("MinValue", (string)null);
+        public string MinValue => this.element.GetAttributeValue("MinValue", null);
 
-        public string Name => this.element.GetAttributeValue("Name", (string)null);
+        public string Name => this.element.GetAttributeValue("Name", null);
 
         /// <summary>
         /// The values of the parameter per parameter set (child elements "Set"), read once.

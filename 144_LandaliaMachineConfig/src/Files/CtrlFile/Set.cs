@@ -15,8 +15,8 @@ namespace Landalia.MachineConfig.Files.CtrlFile
             this.element = element;
         }
 
-        public string Name => this.element.GetAttributeValue("Name", (string)null);
+        public string Name => this.element.GetAttributeValue("Name", null);
 
-        public string Value => this.element.GetAttributeValue("Value", (string)null);
+        public string Value => this.element.GetAttributeValue("Value", null);
     }
 }

@@ -51,7 +51,7 @@ namespace Landalia.MachineConfig.Files.KrcAxes
             get
             {
                 // A missing attribute reads as null.
-                return this.element.GetAttributeValue("ControlType", (string)null);
+                return this.element.GetAttributeValue("ControlType", null);
             }
         }
 
@@ -92,7 +92,7 @@ namespace Landalia.MachineConfig.Files.KrcAxes
         {
             get
             {
-                return this.element.GetAttributeValue("Mode", (string)null);
+                return this.element.GetAttributeValue("Mode", null);
             }
         }
 

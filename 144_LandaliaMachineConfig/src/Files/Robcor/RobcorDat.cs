@@ -227,7 +227,7 @@ namespace Landalia.MachineConfig.Files.Robcor
             VerifyAxisNumberInRange(axisNumber);
             var ekoActive = this.DatModel.GetArrayValue<double?>(EkoDatVariableName, 13 + axisNumber);
             // True only for exactly 1.0; any other number gives false.
-            return ekoActive == null ? null : (bool?)ekoActive.Equals(1d);
+            return ekoActive == null ? null : ekoActive.Equals(1d);
         }
 
         internal SpringAdaptionType? GetSpringAdaptionType()

@@ -21,7 +21,7 @@ namespace Landalia.MachineConfig.Files
             get
             {
                 var attribute = this.element.Attribute(this.name);
-                return attribute == null ? (T?)null : XmlValueConverter.Parse<T>(attribute.Value);
+                return attribute == null ? null : XmlValueConverter.Parse<T>(attribute.Value);
             }
 
             set => this.element.SetAttributeValue(this.name, value.HasValue ? XmlValueConverter.Format(value.Value) : null);

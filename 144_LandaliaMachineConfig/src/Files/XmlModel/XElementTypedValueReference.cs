@@ -20,7 +20,7 @@ namespace Landalia.MachineConfig.Files
             get
             {
                 var value = this.text.Value;
-                return value == null ? (T?)null : XmlValueConverter.Parse<T>(value);
+                return value == null ? null : XmlValueConverter.Parse<T>(value);
             }
 
             set => this.text.Value = value.HasValue ? XmlValueConverter.Format(value.Value) : null;
