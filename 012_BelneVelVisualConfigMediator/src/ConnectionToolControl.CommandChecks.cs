@@ -139,22 +139,22 @@ namespace BelneVel.VisualConfig.Mediator
 
 		private List<IecType> CanSplitTo(ConnectableSignal signal)
 		{
-			List<IecType> list = new List<IecType>(0);
+			List<IecType> splitTypes = new List<IecType>(0);
 			// Tries every IecType value from 0 to 20 inclusive. Enum values outside that range are
 			// never offered.
 			for (int i = 0; i <= 20; i++)
 			{
 				if (signalConnectionService.CanSplitSignal(signal, (IecType)i))
 				{
-					list.Add((IecType)i);
+					splitTypes.Add((IecType)i);
 				}
 			}
-			return list;
+			return splitTypes;
 		}
 
 		private List<IecType> CanGroupTo(IList<ConnectableSignal> signals)
 		{
-			List<IecType> list = new List<IecType>(0);
+			List<IecType> groupTypes = new List<IecType>(0);
 			if (signals.Count > 0)
 			{
 				IecType dataType = signals[0].DataType;
@@ -165,11 +165,11 @@ namespace BelneVel.VisualConfig.Mediator
 					// signals need a type whose split count is 2.
 					if (signalConnectionService.GetSplitCount((IecType)i, dataType) == signals.Count && signalConnectionService.CanGroupSignals(signals, (IecType)i))
 					{
-						list.Add((IecType)i);
+						groupTypes.Add((IecType)i);
 					}
 				}
 			}
-			return list;
+			return groupTypes;
 		}
 
 		/// <summary>
@@ -235,82 +235,82 @@ namespace BelneVel.VisualConfig.Mediator
 
 		private IList<SignalPair> GetGroupedSignalPairs(IList<ConnectableSignal> source, IList<ConnectableSignal> destination)
 		{
-			IList<SignalPair> list = new List<SignalPair>();
-			IList<ConnectableSignal> list2 = new List<ConnectableSignal>(source);
-			IList<ConnectableSignal> list3 = new List<ConnectableSignal>(destination);
+			IList<SignalPair> signalPairs = new List<SignalPair>();
+			IList<ConnectableSignal> remainingSources = new List<ConnectableSignal>(source);
+			IList<ConnectableSignal> remainingDestinations = new List<ConnectableSignal>(destination);
 			// Consumes both lists from the front in step, so pairing is positional: the first
 			// remaining source is matched with the first remaining destination. The loop stops as
 			// soon as either side runs out, and leftovers on the other side produce no pair.
-			while ((list2.Count != 0 || list3.Count != 0) && list2.Count != 0 && list3.Count != 0)
+			while ((remainingSources.Count != 0 || remainingDestinations.Count != 0) && remainingSources.Count != 0 && remainingDestinations.Count != 0)
 			{
 				// Signals with equal data types pair directly and need no grouping, so no
 				// SignalPair is emitted for them.
-				if (list2[0].DataType == list3[0].DataType)
+				if (remainingSources[0].DataType == remainingDestinations[0].DataType)
 				{
-					list2.RemoveAt(0);
-					list3.RemoveAt(0);
+					remainingSources.RemoveAt(0);
+					remainingDestinations.RemoveAt(0);
 					continue;
 				}
 				// Checks whether several sources group into one destination. For example, if the
 				// destination type splits into 4 of the source type, and at least 4 sources
 				// remain, those 4 are tried as one group.
-				int splitCount = signalConnectionService.GetSplitCount(list3[0].DataType, list2[0].DataType);
-				if (splitCount > 0 && list2.Count >= splitCount)
+				int splitCount = signalConnectionService.GetSplitCount(remainingDestinations[0].DataType, remainingSources[0].DataType);
+				if (splitCount > 0 && remainingSources.Count >= splitCount)
 				{
-					IList<ConnectableSignal> list4 = new List<ConnectableSignal>();
+					IList<ConnectableSignal> sourceGroup = new List<ConnectableSignal>();
 					for (int i = 0; i < splitCount; i++)
 					{
-						list4.Add(list2[i]);
+						sourceGroup.Add(remainingSources[i]);
 					}
-					if (signalConnectionService.CanGroupSignals(list4, list3[0].DataType))
+					if (signalConnectionService.CanGroupSignals(sourceGroup, remainingDestinations[0].DataType))
 					{
 						SignalPair signalPair = new SignalPair();
 						// The "#G" suffix marks the side that is shown as a group. The pair takes
 						// the destination's data type on both sides.
-						signalPair.DisplayNameSource = list2[0].DisplayName + "#G";
-						signalPair.DataTypeSource = list3[0].DataType;
-						signalPair.DisplayNameDestination = list3[0].DisplayName;
-						signalPair.DataTypeDestination = list3[0].DataType;
-						list.Add(signalPair);
+						signalPair.DisplayNameSource = remainingSources[0].DisplayName + "#G";
+						signalPair.DataTypeSource = remainingDestinations[0].DataType;
+						signalPair.DisplayNameDestination = remainingDestinations[0].DisplayName;
+						signalPair.DataTypeDestination = remainingDestinations[0].DataType;
+						signalPairs.Add(signalPair);
 					}
 					// The sources are consumed even when CanGroupSignals refuses the group, so a
 					// refused group is skipped rather than retried with other signals.
 					for (int j = 0; j < splitCount; j++)
 					{
-						list2.RemoveAt(0);
+						remainingSources.RemoveAt(0);
 					}
-					list3.RemoveAt(0);
+					remainingDestinations.RemoveAt(0);
 					continue;
 				}
 				// Mirror case: several destinations group into one source.
-				splitCount = signalConnectionService.GetSplitCount(list2[0].DataType, list3[0].DataType);
+				splitCount = signalConnectionService.GetSplitCount(remainingSources[0].DataType, remainingDestinations[0].DataType);
 				// When neither direction yields a usable split count, the heads cannot be paired
 				// and the loop stops, so the remaining signals produce no pair.
-				if (splitCount <= 0 || list3.Count < splitCount)
+				if (splitCount <= 0 || remainingDestinations.Count < splitCount)
 				{
 					break;
 				}
-				IList<ConnectableSignal> list5 = new List<ConnectableSignal>();
+				IList<ConnectableSignal> destinationGroup = new List<ConnectableSignal>();
 				for (int k = 0; k < splitCount; k++)
 				{
-					list5.Add(list3[k]);
+					destinationGroup.Add(remainingDestinations[k]);
 				}
-				if (signalConnectionService.CanGroupSignals(list5, list2[0].DataType))
+				if (signalConnectionService.CanGroupSignals(destinationGroup, remainingSources[0].DataType))
 				{
-					SignalPair signalPair2 = new SignalPair();
-					signalPair2.DisplayNameSource = list2[0].DisplayName;
-					signalPair2.DataTypeSource = list2[0].DataType;
-					signalPair2.DisplayNameDestination = list3[0].DisplayName + "#G";
-					signalPair2.DataTypeDestination = list2[0].DataType;
-					list.Add(signalPair2);
+					SignalPair destinationGroupPair = new SignalPair();
+					destinationGroupPair.DisplayNameSource = remainingSources[0].DisplayName;
+					destinationGroupPair.DataTypeSource = remainingSources[0].DataType;
+					destinationGroupPair.DisplayNameDestination = remainingDestinations[0].DisplayName + "#G";
+					destinationGroupPair.DataTypeDestination = remainingSources[0].DataType;
+					signalPairs.Add(destinationGroupPair);
 				}
 				for (int l = 0; l < splitCount; l++)
 				{
-					list3.RemoveAt(0);
+					remainingDestinations.RemoveAt(0);
 				}
-				list2.RemoveAt(0);
+				remainingSources.RemoveAt(0);
 			}
-			return list;
+			return signalPairs;
 		}
 
 		private bool CanCreateSignal(bool isSource)
@@ -359,47 +359,47 @@ namespace BelneVel.VisualConfig.Mediator
 
 		private void CreateSignals(bool isSource)
 		{
-			IList<IIOSignal> list = new List<IIOSignal>(0);
+			IList<IIOSignal> originalSignals = new List<IIOSignal>(0);
 			foreach (ConnectableSignal selectedItem in (isSource ? signalViewControlRight.SelectedItems : signalViewControlLeft.SelectedItems))
 			{
 				if (selectedItem.SignalKind == SignalKind.Physical)
 				{
-					list.Add(selectedItem.OriginalSignal);
+					originalSignals.Add(selectedItem.OriginalSignal);
 				}
 				else if (selectedItem.SignalKind == SignalKind.Logical)
 				{
 					// Logical signals can share an original signal, so each original is added only
 					// once. Physical and group originals are added as they come.
-					if (!list.Contains(selectedItem.OriginalSignal))
+					if (!originalSignals.Contains(selectedItem.OriginalSignal))
 					{
-						list.Add(selectedItem.OriginalSignal);
+						originalSignals.Add(selectedItem.OriginalSignal);
 					}
 				}
 				else if (selectedItem.SignalKind == SignalKind.Group)
 				{
 					foreach (IIOSignal originalSignal in selectedItem.OriginalSignals)
 					{
-						list.Add(originalSignal);
+						originalSignals.Add(originalSignal);
 					}
 				}
 			}
 			StringCollection stringCollection = new StringCollection();
-			ReadOnlyCollection<IIOSignal> readOnlyCollection = new ReadOnlyCollection<IIOSignal>(list);
-			IList<IIOSignal> list2 = (isSource ? browserSource.Browser.CreateSignals(readOnlyCollection, selectedTreeItemSource, stringCollection) : browserDestination.Browser.CreateSignals(readOnlyCollection, selectedTreeItemDestination, stringCollection));
+			ReadOnlyCollection<IIOSignal> readOnlyCollection = new ReadOnlyCollection<IIOSignal>(originalSignals);
+			IList<IIOSignal> createdSignals = (isSource ? browserSource.Browser.CreateSignals(readOnlyCollection, selectedTreeItemSource, stringCollection) : browserDestination.Browser.CreateSignals(readOnlyCollection, selectedTreeItemDestination, stringCollection));
 			// Errors are logged only when nothing was created. After a partial success, reported
 			// errors are dropped.
-			if (list2.Count == 0 && stringCollection.Count != 0)
+			if (createdSignals.Count == 0 && stringCollection.Count != 0)
 			{
 				foreach (string item in stringCollection)
 				{
 					signalConnectionService.MessageLog.LocalizableMessage("CreateSignalsFailed@SignalConnectionCommonResources", null, null, new Uri("SyritiaMsgHelp://VisualConfig#0015"), MessageSeverity.Error, item);
 				}
 			}
-			if (list2.Count <= 0)
+			if (createdSignals.Count <= 0)
 			{
 				return;
 			}
-			IList<ConnectableSignal> connectableSignalsFromOriginalSignals = signalConnectionService.GetConnectableSignalsFromOriginalSignals(list2);
+			IList<ConnectableSignal> connectableSignalsFromOriginalSignals = signalConnectionService.GetConnectableSignalsFromOriginalSignals(createdSignals);
 			if (isSource)
 			{
 				// The second argument tells the consumer which side the new signals belong to: 0
@@ -414,47 +414,47 @@ namespace BelneVel.VisualConfig.Mediator
 
 		private void EditSignals(bool isSource)
 		{
-			IList<IIOSignal> list = new List<IIOSignal>(0);
-			IList<ConnectableSignal> list2 = (isSource ? signalViewControlLeft.SelectedItems : signalViewControlRight.SelectedItems);
+			IList<IIOSignal> originalSignals = new List<IIOSignal>(0);
+			IList<ConnectableSignal> selectedSignals = (isSource ? signalViewControlLeft.SelectedItems : signalViewControlRight.SelectedItems);
 			// The caller must ensure the selection is non-empty, because element 0 is read without
 			// a check.
-			ConnectableSignal connectableSignal = list2[0];
-			foreach (ConnectableSignal item in list2)
+			ConnectableSignal connectableSignal = selectedSignals[0];
+			foreach (ConnectableSignal item in selectedSignals)
 			{
-				list.Add(item.OriginalSignal);
+				originalSignals.Add(item.OriginalSignal);
 			}
 			StringCollection stringCollection = new StringCollection();
-			ReadOnlyCollection<IIOSignal> signals = new ReadOnlyCollection<IIOSignal>(list);
+			ReadOnlyCollection<IIOSignal> signals = new ReadOnlyCollection<IIOSignal>(originalSignals);
 			ISignalProvider signalProvider = (isSource ? browserSource.Browser : browserDestination.Browser);
-			IList<IIOSignal> list3 = signalProvider.EditSignals(signals, stringCollection);
+			IList<IIOSignal> editedSignals = signalProvider.EditSignals(signals, stringCollection);
 			// After a single rename, each connection is removed, its endpoint is renamed, and it
 			// is added again, so the connection store picks up the new name. The list is walked
 			// backwards while connections are being removed.
-			if (list.Count == 1 && list3.Count == 1 && list[0].Name != list3[0].Name && signalConnectionService.Connections.IsSignalConnected(connectableSignal))
+			if (originalSignals.Count == 1 && editedSignals.Count == 1 && originalSignals[0].Name != editedSignals[0].Name && signalConnectionService.Connections.IsSignalConnected(connectableSignal))
 			{
 				IList<IConnection> connections = signalConnectionService.Connections.GetConnections(connectableSignal);
-				for (int num = connections.Count - 1; num >= 0; num--)
+				for (int connectionIndex = connections.Count - 1; connectionIndex >= 0; connectionIndex--)
 				{
-					IConnection connection = connections[num];
+					IConnection connection = connections[connectionIndex];
 					signalConnectionService.Connections.RemoveConnection(connection);
 					// The renamed end is identified by the old full name. If it is not the From
 					// end, the To end is assumed.
-					if (connection.From.SignalSystemName == list[0].FullName)
+					if (connection.From.SignalSystemName == originalSignals[0].FullName)
 					{
-						connection.From.DisplayName = list3[0].Name;
-						connection.From.SignalSystemName = list3[0].FullName;
+						connection.From.DisplayName = editedSignals[0].Name;
+						connection.From.SignalSystemName = editedSignals[0].FullName;
 					}
 					else
 					{
-						connection.To.DisplayName = list3[0].Name;
-						connection.To.SignalSystemName = list3[0].FullName;
+						connection.To.DisplayName = editedSignals[0].Name;
+						connection.To.SignalSystemName = editedSignals[0].FullName;
 					}
 					signalConnectionService.Connections.AddConnection(connection);
 				}
 			}
-			if (list3 != null)
+			if (editedSignals != null)
 			{
-				nextSelectedSignals = signalConnectionService.GetConnectableSignalsFromOriginalSignals(list3);
+				nextSelectedSignals = signalConnectionService.GetConnectableSignalsFromOriginalSignals(editedSignals);
 				// For the "MPSignalAdapter" provider the reselection is deferred, and
 				// nextSelectedSignals keeps the signals for later.
 				if (nextSelectedSignals.Count != 0 && !(signalProvider.SystemName == "Syritia.SignalConnection.Adapter.MP.MPSignalAdapter"))
@@ -472,64 +472,64 @@ namespace BelneVel.VisualConfig.Mediator
 			}
 			if (stringCollection.Count != 0)
 			{
-				foreach (string item2 in stringCollection)
+				foreach (string error in stringCollection)
 				{
-					signalConnectionService.MessageLog.LocalizableMessage("EditSignalsFailed@SignalConnectionCommonResources", null, null, new Uri("SyritiaMsgHelp://VisualConfig#0016"), MessageSeverity.Error, item2);
+					signalConnectionService.MessageLog.LocalizableMessage("EditSignalsFailed@SignalConnectionCommonResources", null, null, new Uri("SyritiaMsgHelp://VisualConfig#0016"), MessageSeverity.Error, error);
 				}
 			}
 		}
 
 		private void DeleteSignals(bool isSource)
 		{
-			IList<IIOSignal> list = new List<IIOSignal>(0);
-			IList<ConnectableSignal> list2 = (isSource ? signalViewControlLeft.SelectedItems : signalViewControlRight.SelectedItems);
-			foreach (ConnectableSignal item in list2)
+			IList<IIOSignal> originalSignals = new List<IIOSignal>(0);
+			IList<ConnectableSignal> selectedSignals = (isSource ? signalViewControlLeft.SelectedItems : signalViewControlRight.SelectedItems);
+			foreach (ConnectableSignal item in selectedSignals)
 			{
-				list.Add(item.OriginalSignal);
+				originalSignals.Add(item.OriginalSignal);
 			}
 			nextSelectedSignals = new List<ConnectableSignal>(0);
 			// The neighbour of the last selected signal becomes the next selection. If
 			// GetNextSignal returns the same signal, there is no neighbour, and nothing is queued.
-			ConnectableSignal nextSignal = (isSource ? signalViewControlLeft.GetNextSignal(list2[list2.Count - 1]) : signalViewControlRight.GetNextSignal(list2[list2.Count - 1]));
-			if (nextSignal != list2[list2.Count - 1])
+			ConnectableSignal nextSignal = (isSource ? signalViewControlLeft.GetNextSignal(selectedSignals[selectedSignals.Count - 1]) : signalViewControlRight.GetNextSignal(selectedSignals[selectedSignals.Count - 1]));
+			if (nextSignal != selectedSignals[selectedSignals.Count - 1])
 			{
 				nextSelectedSignals.Add(nextSignal);
 			}
 			// Connections are removed, and each removal is logged, before the provider deletes the
 			// signals, so no connection is left pointing at a deleted signal.
-			foreach (ConnectableSignal item2 in list2)
+			foreach (ConnectableSignal selectedSignal in selectedSignals)
 			{
-				IList<ConnectableSignal> list3 = new List<ConnectableSignal>();
-				IList<ConnectableSignal> list4 = new List<ConnectableSignal>();
-				foreach (IConnection connection in signalConnectionService.Connections.GetConnections(item2))
+				IList<ConnectableSignal> fromSignals = new List<ConnectableSignal>();
+				IList<ConnectableSignal> toSignals = new List<ConnectableSignal>();
+				foreach (IConnection connection in signalConnectionService.Connections.GetConnections(selectedSignal))
 				{
-					ConnectableSignal connectableSignal = signalConnectionService.GetConnectableSignal(connection.From.SignalSystemName, connection.From.SignalProviderSystemName);
-					ConnectableSignal connectableSignal2 = signalConnectionService.GetConnectableSignal(connection.To.SignalSystemName, connection.To.SignalProviderSystemName);
-					list3.Add(connectableSignal);
-					list4.Add(connectableSignal2);
-					ISignalProvider signalProvider = signalConnectionService.GetSignalProvider(connection.From.SignalProviderSystemName);
-					ISignalProvider signalProvider2 = signalConnectionService.GetSignalProvider(connection.To.SignalProviderSystemName);
-					signalConnectionService.MessageLog.LocalizableMessage("ConnectionRemoved@SignalConnectionResources", null, null, new Uri("SyritiaMsgHelp://SignalConnection#0012"), MessageSeverity.Error, connectableSignal.DisplayName, connectableSignal2.DisplayName, (signalProvider == null) ? connection.From.SignalProviderSystemName : signalProvider.DisplayName, (signalProvider2 == null) ? connection.To.SignalProviderSystemName : signalProvider2.DisplayName);
+					ConnectableSignal fromSignal = signalConnectionService.GetConnectableSignal(connection.From.SignalSystemName, connection.From.SignalProviderSystemName);
+					ConnectableSignal toSignal = signalConnectionService.GetConnectableSignal(connection.To.SignalSystemName, connection.To.SignalProviderSystemName);
+					fromSignals.Add(fromSignal);
+					toSignals.Add(toSignal);
+					ISignalProvider fromProvider = signalConnectionService.GetSignalProvider(connection.From.SignalProviderSystemName);
+					ISignalProvider toProvider = signalConnectionService.GetSignalProvider(connection.To.SignalProviderSystemName);
+					signalConnectionService.MessageLog.LocalizableMessage("ConnectionRemoved@SignalConnectionResources", null, null, new Uri("SyritiaMsgHelp://SignalConnection#0012"), MessageSeverity.Error, fromSignal.DisplayName, toSignal.DisplayName, (fromProvider == null) ? connection.From.SignalProviderSystemName : fromProvider.DisplayName, (toProvider == null) ? connection.To.SignalProviderSystemName : toProvider.DisplayName);
 				}
-				if (list3.Count > 0)
+				if (fromSignals.Count > 0)
 				{
-					signalConnectionService.DisconnectSignals(list3, list4);
+					signalConnectionService.DisconnectSignals(fromSignals, toSignals);
 				}
 			}
 			StringCollection stringCollection = new StringCollection();
-			ReadOnlyCollection<IIOSignal> signals = new ReadOnlyCollection<IIOSignal>(list);
-			ISignalProvider signalProvider3 = (isSource ? browserSource.Browser : browserDestination.Browser);
-			bool flag = signalProvider3.DeleteSignals(signals, stringCollection);
-			if (!flag && stringCollection.Count != 0)
+			ReadOnlyCollection<IIOSignal> signals = new ReadOnlyCollection<IIOSignal>(originalSignals);
+			ISignalProvider signalProvider = (isSource ? browserSource.Browser : browserDestination.Browser);
+			bool signalsDeleted = signalProvider.DeleteSignals(signals, stringCollection);
+			if (!signalsDeleted && stringCollection.Count != 0)
 			{
-				foreach (string item3 in stringCollection)
+				foreach (string error in stringCollection)
 				{
-					signalConnectionService.MessageLog.LocalizableMessage("DeleteSignalsFailed@SignalConnectionCommonResources", null, null, new Uri("SyritiaMsgHelp://VisualConfig#0016"), MessageSeverity.Error, item3);
+					signalConnectionService.MessageLog.LocalizableMessage("DeleteSignalsFailed@SignalConnectionCommonResources", null, null, new Uri("SyritiaMsgHelp://VisualConfig#0016"), MessageSeverity.Error, error);
 				}
 			}
 			// Reselection happens only after a successful delete, and it is skipped for
 			// "MPSignalAdapter" as in EditSignals.
-			if (flag && nextSelectedSignals.Count != 0 && !(signalProvider3.SystemName == "Syritia.SignalConnection.Adapter.MP.MPSignalAdapter"))
+			if (signalsDeleted && nextSelectedSignals.Count != 0 && !(signalProvider.SystemName == "Syritia.SignalConnection.Adapter.MP.MPSignalAdapter"))
 			{
 				SelectSignals(isSource, nextSelectedSignals);
 				nextSelectedSignals = new List<ConnectableSignal>(0);
