@@ -83,15 +83,15 @@ namespace BelneVel.VisualConfig.Mediator
 					ConnectedItem connectedItem = signalDetailedConnectionsControl.SelectedItems[0];
 					if (filteredItemsSource.Contains(connectedItem.ItemSource))
 					{
-						IList<ConnectableSignal> list = new List<ConnectableSignal>();
-						list.Add(connectedItem.ItemSource);
-						signalViewControlLeft.SelectSignals(list, null);
+						IList<ConnectableSignal> sourceSelection = new List<ConnectableSignal>();
+						sourceSelection.Add(connectedItem.ItemSource);
+						signalViewControlLeft.SelectSignals(sourceSelection, null);
 					}
 					if (filteredItemsDestination.Contains(connectedItem.ItemDestination))
 					{
-						IList<ConnectableSignal> list2 = new List<ConnectableSignal>();
-						list2.Add(connectedItem.ItemDestination);
-						signalViewControlRight.SelectSignals(list2, null);
+						IList<ConnectableSignal> destinationSelection = new List<ConnectableSignal>();
+						destinationSelection.Add(connectedItem.ItemDestination);
+						signalViewControlRight.SelectSignals(destinationSelection, null);
 					}
 				}
 				else if (sender == signalViewControlLeft)
@@ -538,8 +538,8 @@ namespace BelneVel.VisualConfig.Mediator
 
 		private bool CanEditSignal(bool isSource)
 		{
-			IList<ConnectableSignal> list = (isSource ? signalViewControlLeft.SelectedItems : signalViewControlRight.SelectedItems);
-			if (list.Count <= 0)
+			IList<ConnectableSignal> selectedSignals = (isSource ? signalViewControlLeft.SelectedItems : signalViewControlRight.SelectedItems);
+			if (selectedSignals.Count <= 0)
 			{
 				return false;
 			}
@@ -549,48 +549,48 @@ namespace BelneVel.VisualConfig.Mediator
 				// in order. An unchanged selection returns the earlier answer without asking the
 				// provider again. Changes in rights or provider state are not seen until the
 				// selection changes.
-				if (list.Count == cacheSelectedItemsSourceCanEdit.Count)
+				if (selectedSignals.Count == cacheSelectedItemsSourceCanEdit.Count)
 				{
-					bool flag = true;
-					for (int i = 0; i < list.Count; i++)
+					bool selectionUnchanged = true;
+					for (int i = 0; i < selectedSignals.Count; i++)
 					{
-						if (list[i].DisplayName != cacheSelectedItemsSourceCanEdit[i].DisplayName)
+						if (selectedSignals[i].DisplayName != cacheSelectedItemsSourceCanEdit[i].DisplayName)
 						{
-							flag = false;
+							selectionUnchanged = false;
 							break;
 						}
 					}
-					if (flag)
+					if (selectionUnchanged)
 					{
 						return cacheResultSourceCanEdit;
 					}
 				}
 				// The list reference is stored as the cache key. If the control later changes that
 				// list in place, the cached key changes with it.
-				cacheSelectedItemsSourceCanEdit = list;
+				cacheSelectedItemsSourceCanEdit = selectedSignals;
 			}
 			else
 			{
-				if (list.Count == cacheSelectedItemsDestinationCanEdit.Count)
+				if (selectedSignals.Count == cacheSelectedItemsDestinationCanEdit.Count)
 				{
-					bool flag2 = true;
-					for (int j = 0; j < list.Count; j++)
+					bool selectionUnchanged = true;
+					for (int j = 0; j < selectedSignals.Count; j++)
 					{
-						if (list[j].DisplayName != cacheSelectedItemsDestinationCanEdit[j].DisplayName)
+						if (selectedSignals[j].DisplayName != cacheSelectedItemsDestinationCanEdit[j].DisplayName)
 						{
-							flag2 = false;
+							selectionUnchanged = false;
 							break;
 						}
 					}
-					if (flag2)
+					if (selectionUnchanged)
 					{
 						return cacheResultDestinationCanEdit;
 					}
 				}
-				cacheSelectedItemsDestinationCanEdit = list;
+				cacheSelectedItemsDestinationCanEdit = selectedSignals;
 			}
 			IList<IIOSignal> signals = new List<IIOSignal>(0);
-			foreach (ConnectableSignal item in list)
+			foreach (ConnectableSignal item in selectedSignals)
 			{
 				// Only physical signals can be edited. Any logical or group signal in the
 				// selection disables editing.
@@ -634,8 +634,8 @@ namespace BelneVel.VisualConfig.Mediator
 
 		private bool CanDeleteSignal(bool isSource)
 		{
-			IList<ConnectableSignal> list = (isSource ? signalViewControlLeft.SelectedItems : signalViewControlRight.SelectedItems);
-			if (list.Count <= 0)
+			IList<ConnectableSignal> selectedSignals = (isSource ? signalViewControlLeft.SelectedItems : signalViewControlRight.SelectedItems);
+			if (selectedSignals.Count <= 0)
 			{
 				return false;
 			}
@@ -643,51 +643,51 @@ namespace BelneVel.VisualConfig.Mediator
 			{
 				// Uses the same selection-keyed cache as CanEditSignal, kept separately for
 				// delete.
-				if (list.Count == cacheSelectedItemsSourceCanDelete.Count)
+				if (selectedSignals.Count == cacheSelectedItemsSourceCanDelete.Count)
 				{
-					bool flag = true;
-					for (int i = 0; i < list.Count; i++)
+					bool selectionUnchanged = true;
+					for (int i = 0; i < selectedSignals.Count; i++)
 					{
-						if (list[i].DisplayName != cacheSelectedItemsSourceCanDelete[i].DisplayName)
+						if (selectedSignals[i].DisplayName != cacheSelectedItemsSourceCanDelete[i].DisplayName)
 						{
-							flag = false;
+							selectionUnchanged = false;
 							break;
 						}
 					}
-					if (flag)
+					if (selectionUnchanged)
 					{
 						return cacheResultSourceCanDelete;
 					}
 				}
-				cacheSelectedItemsSourceCanDelete = list;
+				cacheSelectedItemsSourceCanDelete = selectedSignals;
 			}
 			else
 			{
-				if (list.Count == cacheSelectedItemsDestinationCanDelete.Count)
+				if (selectedSignals.Count == cacheSelectedItemsDestinationCanDelete.Count)
 				{
-					bool flag2 = true;
-					for (int j = 0; j < list.Count; j++)
+					bool selectionUnchanged = true;
+					for (int j = 0; j < selectedSignals.Count; j++)
 					{
-						if (list[j].DisplayName != cacheSelectedItemsDestinationCanDelete[j].DisplayName)
+						if (selectedSignals[j].DisplayName != cacheSelectedItemsDestinationCanDelete[j].DisplayName)
 						{
-							flag2 = false;
+							selectionUnchanged = false;
 							break;
 						}
 					}
-					if (flag2)
+					if (selectionUnchanged)
 					{
 						return cacheResultDestinationCanDelete;
 					}
 				}
-				cacheSelectedItemsDestinationCanDelete = list;
+				cacheSelectedItemsDestinationCanDelete = selectedSignals;
 			}
-			IList<IIOSignal> list2 = new List<IIOSignal>(0);
-			foreach (ConnectableSignal item in list)
+			IList<IIOSignal> deletableSignals = new List<IIOSignal>(0);
+			foreach (ConnectableSignal item in selectedSignals)
 			{
 				// Only physical signals can be deleted.
 				if (item.SignalKind == SignalKind.Physical)
 				{
-					list2.Add(item.OriginalSignal);
+					deletableSignals.Add(item.OriginalSignal);
 					continue;
 				}
 				if (isSource)
@@ -700,7 +700,7 @@ namespace BelneVel.VisualConfig.Mediator
 				}
 				return false;
 			}
-			if ((isSource && !browserSource.Browser.CanDeleteSignals(new ReadOnlyCollection<IIOSignal>(list2))) || (!isSource && !browserDestination.Browser.CanDeleteSignals(new ReadOnlyCollection<IIOSignal>(list2))))
+			if ((isSource && !browserSource.Browser.CanDeleteSignals(new ReadOnlyCollection<IIOSignal>(deletableSignals))) || (!isSource && !browserDestination.Browser.CanDeleteSignals(new ReadOnlyCollection<IIOSignal>(deletableSignals))))
 			{
 				if (isSource)
 				{
