@@ -18,18 +18,15 @@ namespace BelneVel.UpdateManager.Commands
 	{
 		public AddCheckedControllersToUpdateManagerCommand([NotNull] IOnlineCellTree onlineCellTree, [NotNull] IUpdateManagerService updateManagerService, [NotNull] IAddControllerErrorDialog errorDialog)
 		{
-			bool flag = onlineCellTree == null;
-			if (flag)
+			if (onlineCellTree == null)
 			{
 				throw new ArgumentNullException("onlineCellTree");
 			}
-			bool flag2 = updateManagerService == null;
-			if (flag2)
+			if (updateManagerService == null)
 			{
 				throw new ArgumentNullException("updateManagerService");
 			}
-			bool flag3 = errorDialog == null;
-			if (flag3)
+			if (errorDialog == null)
 			{
 				throw new ArgumentNullException("errorDialog");
 			}
@@ -60,8 +57,7 @@ namespace BelneVel.UpdateManager.Commands
 				{
 					ServerName = controller.DeviceInfo.Name
 				};
-				bool flag = !this.updateManagerService.AddTarget(targetConnectionInfo);
-				if (flag)
+				if (!this.updateManagerService.AddTarget(targetConnectionInfo))
 				{
 					list.Add(targetConnectionInfo);
 				}

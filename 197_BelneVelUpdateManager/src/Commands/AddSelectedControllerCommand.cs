@@ -13,18 +13,15 @@ namespace BelneVel.UpdateManager.Commands
 	{
 		public AddSelectedControllerCommand([NotNull] IOnlineCellTree onlineCellTree, [NotNull] IUpdateManagerService updateManagerService, [NotNull] IAddControllerErrorDialog errorDialog)
 		{
-			bool flag = onlineCellTree == null;
-			if (flag)
+			if (onlineCellTree == null)
 			{
 				throw new ArgumentNullException("onlineCellTree");
 			}
-			bool flag2 = updateManagerService == null;
-			if (flag2)
+			if (updateManagerService == null)
 			{
 				throw new ArgumentNullException("updateManagerService");
 			}
-			bool flag3 = errorDialog == null;
-			if (flag3)
+			if (errorDialog == null)
 			{
 				throw new ArgumentNullException("errorDialog");
 			}
@@ -50,15 +47,13 @@ namespace BelneVel.UpdateManager.Commands
 		private void AddController(IControllerTreeItem controller)
 		{
 			// A null selection is ignored without any message.
-			bool flag = controller == null;
-			if (!flag)
+			if (controller != null)
 			{
 				TargetConnectionInfo targetConnectionInfo = new TargetConnectionInfo((controller.DeviceInfo.BaseAddress))
 				{
 					ServerName = controller.DeviceInfo.Name
 				};
-				bool flag2 = !this.updateManagerService.AddTarget(targetConnectionInfo);
-				if (flag2)
+				if (!this.updateManagerService.AddTarget(targetConnectionInfo))
 				{
 					// Only a refused target is reported, unlike the checked-controllers command,
 					// which always calls the dialog.

@@ -17,13 +17,11 @@ namespace BelneVel.UpdateManager.Commands
 	{
 		public RemoveSelectedTargetCommand([NotNull] IUIFramework2 uiFramework, [NotNull] ICommandMediator mediator, [NotNull] IMessageLogger messageLogger) : base(uiFramework)
 		{
-			bool flag = mediator == null;
-			if (flag)
+			if (mediator == null)
 			{
 				throw new ArgumentNullException("mediator");
 			}
-			bool flag2 = messageLogger == null;
-			if (flag2)
+			if (messageLogger == null)
 			{
 				throw new ArgumentNullException("messageLogger");
 			}
@@ -45,15 +43,13 @@ namespace BelneVel.UpdateManager.Commands
 			}
 			else
 			{
-				bool flag2 = this.mediator.IsRolloutManager();
-				if (flag2)
+				if (this.mediator.IsRolloutManager())
 				{
 					IRollout rollout = this.mediator.GetRollout();
 					List<IRolloutTarget> source = (from t in this.mediator.GetSelectedRolloutTargets()
 					select t.Target).ToList<IRolloutTarget>();
 					// The rollout itself must agree to removing exactly this selection.
-					bool flag3 = rollout != null && Enumerable.Any<IRolloutTarget>(source) && rollout.CanRemoveTargets(source);
-					if (flag3)
+					if (rollout != null && Enumerable.Any<IRolloutTarget>(source) && rollout.CanRemoveTargets(source))
 					{
 						return Syritia.Components.CommandStates.Available;
 					}
@@ -65,14 +61,12 @@ namespace BelneVel.UpdateManager.Commands
 
 		protected override void OnExecute(object context, params object[] parameters)
 		{
-			bool flag = this.mediator.IsUpdateMonitor();
-			if (flag)
+			if (this.mediator.IsUpdateMonitor())
 			{
 				// Not an else branch: if both modes report active, both removals run.
 				this.mediator.GetUpdateMonitorViewModel().DeleteCommand.Execute(null);
 			}
-			bool flag2 = this.mediator.IsRolloutManager();
-			if (flag2)
+			if (this.mediator.IsRolloutManager())
 			{
 				IRollout rollout = this.mediator.GetRollout();
 				List<RolloutTargetViewModel> list = this.mediator.GetSelectedRolloutTargets().ToList<RolloutTargetViewModel>();

@@ -21,13 +21,11 @@ namespace BelneVel.UpdateManager.Commands
 	{
 		public SetUserCredentialsCommand([NotNull] IUIFramework2 uiFramework, [NotNull] ICommandMediator mediator)
 		{
-			bool flag = uiFramework == null;
-			if (flag)
+			if (uiFramework == null)
 			{
 				throw new ArgumentNullException("uiFramework");
 			}
-			bool flag2 = mediator == null;
-			if (flag2)
+			if (mediator == null)
 			{
 				throw new ArgumentNullException("mediator");
 			}
@@ -44,12 +42,10 @@ namespace BelneVel.UpdateManager.Commands
 		{
 			// In the update monitor with no selected target the check falls through to the rollout
 			// manager test below.
-			bool flag = this.mediator.IsUpdateMonitor();
-			if (flag)
+			if (this.mediator.IsUpdateMonitor())
 			{
 				UpdateManagerViewModel updateMonitorViewModel = this.mediator.GetUpdateMonitorViewModel();
-				bool flag2 = updateMonitorViewModel != null && Enumerable.Any<TargetViewModel>(updateMonitorViewModel.SelectedTargets);
-				if (flag2)
+				if (updateMonitorViewModel != null && Enumerable.Any<TargetViewModel>(updateMonitorViewModel.SelectedTargets))
 				{
 					return Syritia.Components.CommandStates.Available;
 				}
@@ -72,8 +68,7 @@ namespace BelneVel.UpdateManager.Commands
 		{
 			// The update monitor takes precedence; the rollout branch runs only when the monitor
 			// is not active.
-			bool flag = this.mediator.IsUpdateMonitor();
-			if (flag)
+			if (this.mediator.IsUpdateMonitor())
 			{
 				UpdateManagerViewModel updateMonitorViewModel = this.mediator.GetUpdateMonitorViewModel();
 				if (updateMonitorViewModel != null)
@@ -83,8 +78,7 @@ namespace BelneVel.UpdateManager.Commands
 			}
 			else
 			{
-				bool flag2 = this.mediator.IsRolloutManager();
-				if (flag2)
+				if (this.mediator.IsRolloutManager())
 				{
 					// The selection is copied into a list so the same targets are both shown in
 					// the dialog and updated afterwards.
@@ -118,8 +112,7 @@ namespace BelneVel.UpdateManager.Commands
 			CredentialDialog.View.CredentialDialog credentialDialog = new CredentialDialog.View.CredentialDialog(credentialDialogViewModel);
 			// ShowWpfDialog returns a nullable bool; cancel or close (false or null) leaves all
 			// credentials unchanged.
-			bool flag = TheApplication.ShowWpfDialog(credentialDialog) == true;
-			if (flag)
+			if (TheApplication.ShowWpfDialog(credentialDialog) == true)
 			{
 				foreach (IRolloutTarget rolloutTarget in targets)
 				{

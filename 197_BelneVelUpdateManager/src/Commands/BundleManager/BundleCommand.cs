@@ -22,13 +22,11 @@ namespace BelneVel.UpdateManager.Commands.BundleManager
 	{
 		protected BundleCommand([NotNull] ISyritiaComponentFramework componentFramework, [NotNull] IExtendedContainer container)
 		{
-			bool flag = componentFramework == null;
-			if (flag)
+			if (componentFramework == null)
 			{
 				throw new ArgumentNullException("componentFramework");
 			}
-			bool flag2 = container == null;
-			if (flag2)
+			if (container == null)
 			{
 				throw new ArgumentNullException("container");
 			}
@@ -154,8 +152,7 @@ namespace BelneVel.UpdateManager.Commands.BundleManager
 		private void OnFrameClosed(object sender, EventArgs e)
 		{
 			IEditorFrame2 editorFrame = sender as IEditorFrame2;
-			bool flag = editorFrame == null;
-			if (!flag)
+			if (editorFrame != null)
 			{
 				this.OpenedBundleProvider.Release(editorFrame);
 				// The caption follows DisplayNameChanged, so the current bundle name is released.
@@ -171,15 +168,13 @@ namespace BelneVel.UpdateManager.Commands.BundleManager
 		{
 			// Editors hidden on leaving the administration workspace are shown again when it
 			// loads, and hidden when the programming workspace loads.
-			bool flag = "WorkspaceAdministration".Equals(e.Workspace.SystemName, StringComparison.OrdinalIgnoreCase) && this.EditorFrameContainer.IsAnyHidden();
-			if (flag)
+			if ("WorkspaceAdministration".Equals(e.Workspace.SystemName, StringComparison.OrdinalIgnoreCase) && this.EditorFrameContainer.IsAnyHidden())
 			{
 				this.EditorFrameContainer.SetVisibility(true);
 			}
 			else
 			{
-				bool flag2 = "WorkspaceProgramming".Equals(e.Workspace.SystemName, StringComparison.OrdinalIgnoreCase) && this.EditorFrameContainer.IsAnyVisible();
-				if (flag2)
+				if ("WorkspaceProgramming".Equals(e.Workspace.SystemName, StringComparison.OrdinalIgnoreCase) && this.EditorFrameContainer.IsAnyVisible())
 				{
 					this.EditorFrameContainer.SetVisibility(false);
 				}

@@ -28,8 +28,7 @@ namespace BelneVel.UpdateManager.Commands.BundleManager
 
 		protected override void OnExecute(object context, params object[] parameters)
 		{
-			bool flag = !base.IsValidParameter(parameters);
-			if (!flag)
+			if (base.IsValidParameter(parameters))
 			{
 				// IsValidParameter only checks IBundleSettings; this cast throws for any other
 				// implementation.
