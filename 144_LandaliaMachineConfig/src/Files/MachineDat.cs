@@ -340,7 +340,7 @@ namespace Landalia.MachineConfig.Files
                 // magnitude. A missing bound reads as "0.0" and counts as unset.
                 if ((axisWorkspaceInitializations.FirstOrDefault(z =>
                              z.IdentifierReference.GetIndex(0) == workspaceNumber)?.Constant is ConstantAggregate
-                         array1 && array1.Value is Aggregate aggregate
+                         workspaceConstant && workspaceConstant.Value is Aggregate aggregate
                          && (Math.Abs(Convert.ToDouble(aggregate.GetComponent(maxIdentifier)?.Constant.ToKrl() ?? "0.0", NumberFormatInfo.InvariantInfo)) > 0.00000001 
                              || Math.Abs(Convert.ToDouble(aggregate.GetComponent(minIdentifier)?.Constant.ToKrl() ?? "0.0", NumberFormatInfo.InvariantInfo)) > 0.00000001)))
                 {

@@ -152,15 +152,15 @@ namespace Landalia.MachineConfig.Generators
         {
             // One-based position in GetKrcAxes, or -1 if the axis belongs to no machine. Example:
             // with a six-axis robot, the second axis of the first external machine is 8.
-            var num = 0;
+            var axisIndex = 0;
             foreach (var a in GetKrcAxes())
             {
                 if (a == axis)
                 {
-                    return num + 1;
+                    return axisIndex + 1;
                 }
 
-                num++;
+                axisIndex++;
             }
 
             return -1;
@@ -176,20 +176,20 @@ namespace Landalia.MachineConfig.Generators
             // Robot axes are named A1, A2 and so on; external axes are E1, E2 and so on, counted
             // across all external machines, so two one-axis external machines give E1 and E2. Null
             // if the axis is not found.
-            var num = 0;
+            var axisIndex = 0;
             foreach (var a in Robot.Axes)
             {
-                if (a == axis) return "A" + (num + 1);
-                num++;
+                if (a == axis) return "A" + (axisIndex + 1);
+                axisIndex++;
             }
 
-            num = 0;
+            axisIndex = 0;
             foreach (var machine in ExternalKinematics)
             {
                 foreach (var a in machine.Axes)
                 {
-                    if (a == axis) return "E" + (num + 1);
-                    num++;
+                    if (a == axis) return "E" + (axisIndex + 1);
+                    axisIndex++;
                 }
             }
 

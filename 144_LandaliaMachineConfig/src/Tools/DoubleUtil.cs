@@ -16,9 +16,9 @@ namespace Landalia.MachineConfig.Tools
             {
                 return true;
             }
-            double num = (Math.Abs(value1) + Math.Abs(value2) + 10.0) * DblEpsilon;
-            double num2 = value1 - value2;
-            return -num < num2 && num > num2;
+            double tolerance = (Math.Abs(value1) + Math.Abs(value2) + 10.0) * DblEpsilon;
+            double difference = value1 - value2;
+            return -tolerance < difference && tolerance > difference;
         }
     }
 }

@@ -47,8 +47,8 @@ namespace Landalia.MachineConfig.Files.Robcor
         {
             // Both variables must exist and both must hold #STEP2 (ordinal, case-sensitive; the parser gives enum
             // values without their '#'); a missing variable gives false.
-            bool flag = this.DatModel.Contains("$ADAP_ACC") && this.DatModel.GetValue<string>("$ADAP_ACC")?.TrimStart('#') == "STEP2";
-            return flag && this.DatModel.Contains("$OPT_MOVE") && this.DatModel.GetValue<string>("$OPT_MOVE")?.TrimStart('#') == "STEP2";
+            bool isAdapAccStep2 = this.DatModel.Contains("$ADAP_ACC") && this.DatModel.GetValue<string>("$ADAP_ACC")?.TrimStart('#') == "STEP2";
+            return isAdapAccStep2 && this.DatModel.Contains("$OPT_MOVE") && this.DatModel.GetValue<string>("$OPT_MOVE")?.TrimStart('#') == "STEP2";
         }
 
         public EkoAxis GetEko(int axisNumber)
