@@ -47,9 +47,8 @@ namespace BelneVel.UpdateManager.Commands
 		{
 			IEnumerable<IControllerTreeItem> checkedItems = this.onlineCellTree.GetCheckedItems<IControllerTreeItem>();
 			List<TargetConnectionInfo> list = new List<TargetConnectionInfo>();
-			IEnumerable<IControllerTreeItem> enumerable = checkedItems;
 			// A refused target does not stop the loop; the remaining controllers are still added.
-			foreach (IControllerTreeItem controller in enumerable)
+			foreach (IControllerTreeItem controller in checkedItems)
 			{
 				// The cast to DeviceInfo throws if a checked item carries another device info
 				// type.

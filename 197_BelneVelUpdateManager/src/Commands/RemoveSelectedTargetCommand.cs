@@ -32,9 +32,8 @@ namespace BelneVel.UpdateManager.Commands
 
 		public override Syritia.Components.CommandStates GetCommandState(object context, params object[] parameters)
 		{
-			bool flag = this.mediator.IsUpdateMonitor();
 			Syritia.Components.CommandStates result;
-			if (flag)
+			if (this.mediator.IsUpdateMonitor())
 			{
 				UpdateManagerViewModel updateMonitorViewModel = this.mediator.GetUpdateMonitorViewModel();
 				// No null check on the view model here, unlike the credentials command; its delete

@@ -50,9 +50,8 @@ namespace BelneVel.UpdateManager.Commands
 					return Syritia.Components.CommandStates.Available;
 				}
 			}
-			bool flag3 = this.mediator.IsRolloutManager() && Enumerable.Any<RolloutTargetViewModel>(this.mediator.GetSelectedRolloutTargets());
 			Syritia.Components.CommandStates result;
-			if (flag3)
+			if (this.mediator.IsRolloutManager() && Enumerable.Any<RolloutTargetViewModel>(this.mediator.GetSelectedRolloutTargets()))
 			{
 				result = Syritia.Components.CommandStates.Available;
 			}
