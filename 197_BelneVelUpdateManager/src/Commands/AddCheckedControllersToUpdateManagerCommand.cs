@@ -46,7 +46,7 @@ namespace BelneVel.UpdateManager.Commands
 		protected override void OnExecute(object context, params object[] parameters)
 		{
 			IEnumerable<IControllerTreeItem> checkedItems = this.onlineCellTree.GetCheckedItems<IControllerTreeItem>();
-			List<TargetConnectionInfo> list = new List<TargetConnectionInfo>();
+			List<TargetConnectionInfo> failedTargets = new List<TargetConnectionInfo>();
 			// A refused target does not stop the loop; the remaining controllers are still added.
 			foreach (IControllerTreeItem controller in checkedItems)
 			{
@@ -58,12 +58,12 @@ namespace BelneVel.UpdateManager.Commands
 				};
 				if (!this.updateManagerService.AddTarget(targetConnectionInfo))
 				{
-					list.Add(targetConnectionInfo);
+					failedTargets.Add(targetConnectionInfo);
 				}
 			}
 			// Called even when every target was added, so the dialog receives an empty list in
 			// that case.
-			this.errorDialog.ShowError(list);
+			this.errorDialog.ShowError(failedTargets);
 		}
 
 		private readonly IOnlineCellTree onlineCellTree;

@@ -115,9 +115,9 @@ namespace BelneVel.UpdateManager.Commands
             {
                 // The incoming parameters are copied, and the clone parameters are appended as the
                 // last element, so the caller's array is left unchanged.
-                var list = new List<object>(parameters);
-                list.Add(new CloneRolloutParameters(viewModel.SelectedTemplate.Title, viewModel.Password));
-                this.cloneRolloutCommand.Execute(context, list.ToArray());
+                var executeParameters = new List<object>(parameters);
+                executeParameters.Add(new CloneRolloutParameters(viewModel.SelectedTemplate.Title, viewModel.Password));
+                this.cloneRolloutCommand.Execute(context, executeParameters.ToArray());
             }
             else
             {

@@ -68,12 +68,12 @@ namespace BelneVel.UpdateManager.Commands
 			if (this.mediator.IsRolloutManager())
 			{
 				IRollout rollout = this.mediator.GetRollout();
-				List<RolloutTargetViewModel> list = this.mediator.GetSelectedRolloutTargets().ToList<RolloutTargetViewModel>();
+				List<RolloutTargetViewModel> selectedTargets = this.mediator.GetSelectedRolloutTargets().ToList<RolloutTargetViewModel>();
 				try
 				{
 					// A rejected removal is logged as information instead of propagating to the
 					// command framework.
-					rollout.RemoveTargets(from t in list
+					rollout.RemoveTargets(from t in selectedTargets
 					select t.Target);
 				}
 				catch (InvalidOperationException)

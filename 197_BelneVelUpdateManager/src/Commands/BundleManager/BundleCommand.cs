@@ -119,8 +119,8 @@ namespace BelneVel.UpdateManager.Commands.BundleManager
 		protected bool IsValidParameter(object[] parameters)
 		{
 			// Exactly one parameter, and it must be an IBundleSettings.
-			bool flag = parameters == null || parameters.Length != 1;
-			return !flag && parameters[0] is IBundleSettings;
+			bool hasWrongParameterCount = parameters == null || parameters.Length != 1;
+			return !hasWrongParameterCount && parameters[0] is IBundleSettings;
 		}
 
 		protected void OpenBundleManager(BundleManagerViewModel viewModel, IBundleSettings settings)
