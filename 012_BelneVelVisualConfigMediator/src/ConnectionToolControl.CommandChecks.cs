@@ -222,13 +222,13 @@ namespace BelneVel.VisualConfig.Mediator
 			// on the receiving side of the direction given.
 			if (source.Count == 1 && destination.Count == 1)
 			{
-				ConnectableSignal connectableSignal = source[0];
-				ConnectableSignal connectableSignal2 = destination[0];
+				ConnectableSignal sourceSignal = source[0];
+				ConnectableSignal destinationSignal = destination[0];
 				if (isSourceToDestination)
 				{
-					return signalConnectionService.CanSplitSignal(connectableSignal2, connectableSignal.DataType);
+					return signalConnectionService.CanSplitSignal(destinationSignal, sourceSignal.DataType);
 				}
-				return signalConnectionService.CanSplitSignal(connectableSignal, connectableSignal2.DataType);
+				return signalConnectionService.CanSplitSignal(sourceSignal, destinationSignal.DataType);
 			}
 			return false;
 		}
