@@ -557,25 +557,25 @@ namespace Landalia.MachineConfig.Files
             }
 
             Aggregate aggregate = constantAggregate.Value;
-            AggregateComponent aggregateComponent = aggregate.GetComponent("N");
+            AggregateComponent numeratorComponent = aggregate.GetComponent("N");
             
-            if (aggregateComponent == null)
+            if (numeratorComponent == null)
             {
                 throw new InvalidMachineConfigException("The initialization of the variable " + variableName +
                     " is invalid. The aggregate must contain a value for the component N.");
             }
 
-            AggregateComponent aggregateComponent2 = aggregate.GetComponent("D");
+            AggregateComponent denominatorComponent = aggregate.GetComponent("D");
 
-            if (aggregateComponent2 == null)
+            if (denominatorComponent == null)
             {
                 throw new InvalidMachineConfigException("The initialization of the variable " + variableName +
                     " is invalid. The aggregate must contain a value for the component D.");
             }
 
             // The fraction is N over D, so {N 1, D 100} gives 1/100.
-            var numerator = (int)Convert.ChangeType(aggregateComponent.Constant.GetValue(), typeof(int));
-            var denominator = (int)Convert.ChangeType(aggregateComponent2.Constant.GetValue(), typeof(int));
+            var numerator = (int)Convert.ChangeType(numeratorComponent.Constant.GetValue(), typeof(int));
+            var denominator = (int)Convert.ChangeType(denominatorComponent.Constant.GetValue(), typeof(int));
 
             return new Fraction { Numerator = numerator, Denominator = denominator };
         }

@@ -80,27 +80,27 @@ namespace Landalia.MachineConfig.Files.MachineInformation
 			// isInitialized is set only after the whole file has been read.
 			using (XmlReader reader = XmlReader.Create(SourceFile.OpenRead()))
 			{
-				XElement xElement = XDocument.Load(reader).Element("KinematicReferences");
-				if (xElement == null)
+				XElement kinematicReferences = XDocument.Load(reader).Element("KinematicReferences");
+				if (kinematicReferences == null)
 				{
 					throw new InvalidOperationException("Invalid XML schema for source file given.");
 				}
-				foreach (XElement item in xElement.Elements("Kinematic"))
+				foreach (XElement item in kinematicReferences.Elements("Kinematic"))
 				{
-					XAttribute xAttribute = item.Attribute("TrafoName");
-					XAttribute xAttribute2 = item.Attribute("RDC");
+					XAttribute trafoNameAttribute = item.Attribute("TrafoName");
+					XAttribute rdcAttribute = item.Attribute("RDC");
 					KinematicInformation kinematicInformation = new KinematicInformation
 					{
-						Identifier = xAttribute?.Value,
-						RDC = xAttribute2?.Value
+						Identifier = trafoNameAttribute?.Value,
+						RDC = rdcAttribute?.Value
 					};
-					XElement xElement2 = item.Element("AdditionalComponents");
-					if (xElement2 != null)
+					XElement additionalComponents = item.Element("AdditionalComponents");
+					if (additionalComponents != null)
 					{
 						kinematicInformation.Components = new List<string>();
-						IEnumerable<XElement> source = xElement2.Elements("AdditionalComponent");
+						IEnumerable<XElement> componentElements = additionalComponents.Elements("AdditionalComponent");
 						// Empty AdditionalComponent entries are dropped.
-						kinematicInformation.Components.AddRange(source.Select((XElement c) => c.Value).Where((string c) => !string.IsNullOrEmpty(c)));
+						kinematicInformation.Components.AddRange(componentElements.Select((XElement c) => c.Value).Where((string c) => !string.IsNullOrEmpty(c)));
 					}
 					References.Add(kinematicInformation);
 				}
