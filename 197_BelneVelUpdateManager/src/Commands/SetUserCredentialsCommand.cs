@@ -93,17 +93,17 @@ namespace BelneVel.UpdateManager.Commands
 		/// </summary>
 		private void SetRolloutTargetCredentials(IRollout rollout, ICollection<IRolloutTarget> targets)
 		{
-			IEnumerable<TargetConnectionInfo> source = from t in rollout.GetTargets()
+			IEnumerable<TargetConnectionInfo> rolloutConnections = from t in rollout.GetTargets()
 			select t.ConnectionInfo;
-			IEnumerable<TargetConnectionInfo> source2 = from t in targets
+			IEnumerable<TargetConnectionInfo> selectedConnections = from t in targets
 			select t.ConnectionInfo;
 			// Blank and whitespace-only user names are dropped and duplicates removed, e.g. "a",
 			// "", "a", "b" gives "a", "b".
-			List<string> sourceList = (from i in source
+			List<string> sourceList = (from i in rolloutConnections
 			select i.Username into name
 			where !string.IsNullOrWhiteSpace(name)
 			select name).Distinct<string>().ToList<string>();
-			List<string> userNameList = (from i in source2
+			List<string> userNameList = (from i in selectedConnections
 			select i.Username into name
 			where !string.IsNullOrWhiteSpace(name)
 			select name).Distinct<string>().ToList<string>();
