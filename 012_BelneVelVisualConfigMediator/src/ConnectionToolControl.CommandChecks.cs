@@ -325,25 +325,25 @@ namespace BelneVel.VisualConfig.Mediator
 			}
 			// The new signals are modelled on the opposite panel's selection: the right panel when
 			// creating on the source side, the left panel when creating on the destination side.
-			IList<ConnectableSignal> list = ((!isSource) ? signalViewControlLeft.SelectedItems : signalViewControlRight.SelectedItems);
+			IList<ConnectableSignal> templateSignals = ((!isSource) ? signalViewControlLeft.SelectedItems : signalViewControlRight.SelectedItems);
 			// With nothing selected opposite, creation is allowed only when the opposite browser
 			// is "KrcIoAdapter".
-			if (list.Count <= 0 && ((isSource && browserDestination.Browser.SystemName != "KrcIoAdapter") || (!isSource && browserSource.Browser.SystemName != "KrcIoAdapter")))
+			if (templateSignals.Count <= 0 && ((isSource && browserDestination.Browser.SystemName != "KrcIoAdapter") || (!isSource && browserSource.Browser.SystemName != "KrcIoAdapter")))
 			{
 				return false;
 			}
-			if (list.Count > 0)
+			if (templateSignals.Count > 0)
 			{
-				ConnectableSignal connectableSignal = list[0];
+				ConnectableSignal connectableSignal = templateSignals[0];
 				IecType dataType = connectableSignal.DataType;
-				IOType iOType = connectableSignal.IOType;
-				using (IEnumerator<ConnectableSignal> enumerator = list.GetEnumerator())
+				IOType ioType = connectableSignal.IOType;
+				using (IEnumerator<ConnectableSignal> enumerator = templateSignals.GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
 						ConnectableSignal current = enumerator.Current;
 						// All template signals must share one data type and one IO type.
-						if (dataType != current.DataType || iOType != current.IOType)
+						if (dataType != current.DataType || ioType != current.IOType)
 						{
 							return false;
 						}
