@@ -35,15 +35,15 @@ namespace Landalia.MachineConfig.Files.MMAxisAdapter
 				// the new child; children added to the XML any other way are not seen until then.
 				if (slaves == null)
 				{
-					List<SlaveElement> list = new List<SlaveElement>();
+					List<SlaveElement> slaveElements = new List<SlaveElement>();
 					// Union removes duplicates, but XElement compares by reference, so every child
 					// is kept. The order is torque, then tension, then position slaves, not
 					// document order.
 					foreach (XElement item in element.Elements("TorqueSlave").Union(element.Elements("TensionSlave")).Union(element.Elements("PositionSlave")))
 					{
-						list.Add(new SlaveElement(item));
+						slaveElements.Add(new SlaveElement(item));
 					}
-					slaves = new ReadOnlyCollection<SlaveElement>(list);
+					slaves = new ReadOnlyCollection<SlaveElement>(slaveElements);
 				}
 				return slaves;
 			}

@@ -23,11 +23,11 @@ namespace Landalia.MachineConfig.Files.MachineInformation
 
 		public string GetPreferredRdc(string identifier)
 		{
-			string text = GetInformation(identifier)?.RDC;
+			string rdc = GetInformation(identifier)?.RDC;
 			// An empty RDC attribute is reported as null, the same as a missing one.
-			if (!(text == string.Empty))
+			if (!(rdc == string.Empty))
 			{
-				return text;
+				return rdc;
 			}
 			return null;
 		}
