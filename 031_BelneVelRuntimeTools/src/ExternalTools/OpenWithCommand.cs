@@ -18,18 +18,18 @@ namespace BelneVel.RuntimeTools.ExternalTools
 		{
 			get
 			{
-				List<CommandInfo> list = new List<CommandInfo>();
+				List<CommandInfo> commandInfos = new List<CommandInfo>();
 				SelectionObject selectionObject = UIFramework2.SelectedObject as SelectionObject;
 				// When the selection is not a SelectionObject, the list stays empty and no entries
 				// are offered.
 				if (selectionObject == null)
 				{
-					return list;
+					return commandInfos;
 				}
 				IExternalFile externalFile = selectionObject.GetSingleSelectedObject() as IExternalFile;
 				if (externalFile == null)
 				{
-					return list;
+					return commandInfos;
 				}
 				// Tools are matched on the extension of the archive path, for example ".xml".
 				string extension = Path.GetExtension(externalFile.ArchiveFolderPath);
@@ -42,19 +42,19 @@ namespace BelneVel.RuntimeTools.ExternalTools
 						commandInfo.SystemName = (base.OriginalName = externalToolOpenCommand.OriginalName);
 						commandInfo.Command = externalToolOpenCommand;
 						commandInfo.DisplayName = externalTool.DisplayName;
-						list.Add(commandInfo);
+						commandInfos.Add(commandInfo);
 						// An entry with the display name "-" follows the default tool, setting it
 						// apart from the other tools.
 						if (externalTool is DefaultTool)
 						{
-							list.Add(new CommandInfo
+							commandInfos.Add(new CommandInfo
 							{
 								DisplayName = "-"
 							});
 						}
 					}
 				}
-				return list;
+				return commandInfos;
 			}
 		}
 		public OpenWithCommand(IObjectStore objectStore, IUIFramework2 uiFramework2, ISyritiaConfigurationService configurationService)

@@ -10,13 +10,13 @@ namespace BelneVel.RuntimeTools.FdtContainerEventLogger
 		public static string GetPath(this IDtmProxy dtm)
 		{
 			IDtmProxy dtmProxy = dtm;
-			string text = null;
+			string path = null;
 			while (dtmProxy != null)
 			{
-				text = ((text == null) ? dtmProxy.Name : string.Format("{0}\\{1}", dtmProxy.Name, text));
+				path = ((path == null) ? dtmProxy.Name : string.Format("{0}\\{1}", dtmProxy.Name, path));
 				dtmProxy = dtmProxy.ParentDtm;
 			}
-			return text;
+			return path;
 		}
 		public static string GetPath(this IFdtChannelProxy channelProxy)
 		{

@@ -11,47 +11,47 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator
 	{
 		public static void Run(DirectoryInfo outputDirectoryInfo)
 		{
-			IList<CodeDom> list = new List<CodeDom>();
+			IList<CodeDom> codeDoms = new List<CodeDom>();
 			foreach (string searchPath in Extensions.Extensions.SearchPaths)
 			{
 				if (Directory.Exists(searchPath))
 				{
-					foreach (string file1 in Directory.GetFiles(searchPath, "*.xml"))
+					foreach (string schemaFile in Directory.GetFiles(searchPath, "*.xml"))
 					{
-						Console.Out.WriteLine("Reading DOM from " + file1);
+						Console.Out.WriteLine("Reading DOM from " + schemaFile);
 						// Each schema file is identified by an "x-schema:" symbol built from its
 						// file name.
-						string symbol = "x-schema:" + Path.GetFileName(file1);
-						list.Add(symbol.GetCode());
+						string symbol = "x-schema:" + Path.GetFileName(schemaFile);
+						codeDoms.Add(symbol.GetCode());
 					}
 				}
 			}
-			foreach (CodeDom codeDom in list)
+			foreach (CodeDom codeDom in codeDoms)
 			{
-				var codeClass1 = codeDom.GetRootClass();
-				if (codeClass1 != null)
+				var rootClass = codeDom.GetRootClass();
+				if (rootClass != null)
 				{
 					// Derives the root class name from the DOM name, for example
 					// "x-schema:FooSchema.xml" gives "FooRoot". The suffixes are removed in the
 					// order .xml then Schema, and the prefix last.
-					string str = codeDom.Name;
-					if (str.EndsWith(".xml"))
+					string rootName = codeDom.Name;
+					if (rootName.EndsWith(".xml"))
 					{
-						str = str.Substring(0, str.Length - 4);
+						rootName = rootName.Substring(0, rootName.Length - 4);
 					}
-					if (str.EndsWith("Schema"))
+					if (rootName.EndsWith("Schema"))
 					{
-						str = str.Substring(0, str.Length - 6);
+						rootName = rootName.Substring(0, rootName.Length - 6);
 					}
-					if (str.StartsWith("x-schema:"))
+					if (rootName.StartsWith("x-schema:"))
 					{
-						str = str.Substring(9);
+						rootName = rootName.Substring(9);
 					}
-					codeClass1.Symbol = str + "Root";
-					codeClass1.IsRoot = true;
+					rootClass.Symbol = rootName + "Root";
+					rootClass.IsRoot = true;
 				}
 			}
-			foreach (CodeDom codeDom in list)
+			foreach (CodeDom codeDom in codeDoms)
 			{
 				// This one DOM's symbol is rewritten before the output files are created.
 				if (codeDom.Symbol == "BelneVel.Dtms.Common.Xml.FDTProfinetIODeviceIdentSchema")
@@ -62,11 +62,11 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator
 			// The EtherCAT, DeviceList and LANDALIADeviceNet DOMs are merged into the
 			// UserDefinedBus class before anything is written, so the merge happens ahead of file
 			// creation.
-			CodeClass codeClass = list.GetClass("UserDefinedBus");
-			list.Merge(codeClass, "EtherCAT");
-			list.Merge(codeClass, "DeviceList");
-			list.Merge(codeClass, "LANDALIADeviceNet");
-			foreach (CodeDom codeDom in list)
+			CodeClass codeClass = codeDoms.GetClass("UserDefinedBus");
+			codeDoms.Merge(codeClass, "EtherCAT");
+			codeDoms.Merge(codeClass, "DeviceList");
+			codeDoms.Merge(codeClass, "LANDALIADeviceNet");
+			foreach (CodeDom codeDom in codeDoms)
 			{
 				Console.Out.WriteLine("Writing DOM for " + codeDom.Name);
 				CodeWriter codeWriter = new CodeWriter(codeDom.CreateFile(outputDirectoryInfo));
