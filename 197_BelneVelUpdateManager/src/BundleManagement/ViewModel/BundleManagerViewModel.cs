@@ -177,10 +177,10 @@ namespace BelneVel.UpdateManager.BundleManagement.ViewModel
             {
                 // Shows only the text after the last colon of the exception message; a message
                 // without a colon is shown whole.
-                string text = BundleManagerResources.SaveBundleDialog_ErrorWhileSavingBundle
+                string errorMessage = BundleManagerResources.SaveBundleDialog_ErrorWhileSavingBundle
                     + " (" + e.Message.Split(':').Last() + ")";
 
-                this.messageBox.Show(text, LandaliaMessageBoxMessageType.Information);
+                this.messageBox.Show(errorMessage, LandaliaMessageBoxMessageType.Information);
             }
             catch (FileNotFoundException updateFileMissing)
             {
