@@ -137,9 +137,9 @@ namespace BelneVel.RuntimeTools.ExternalTools
 				// "<temp>\Config.xml". Two project files with the same name map to one temp path.
 				string tempPath = Path.GetTempPath();
 				string fileName = Path.GetFileName(externalFile.ArchiveFolderPath);
-				string text = Path.Combine(tempPath, fileName);
-				archiveFile.Copy(new FileInfo(text), false, true);
-				path = text;
+				string tempFilePath = Path.Combine(tempPath, fileName);
+				archiveFile.Copy(new FileInfo(tempFilePath), false, true);
+				path = tempFilePath;
 				return true;
 			}
 			path = null;
