@@ -603,7 +603,7 @@ namespace BelneVel.VisualConfig.Mediator
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void printDocument_PrintPage_1(object sender, System.Drawing.Printing.PrintPageEventArgs e)
+        private void printDocument_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
         {
             // Print returns whether any rows remain. That result drives HasMorePages, so PrintPage
             // keeps being raised until all rows are printed.

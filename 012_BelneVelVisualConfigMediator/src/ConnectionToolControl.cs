@@ -164,7 +164,7 @@ namespace BelneVel.VisualConfig.Mediator
       toolStripLabelBitInformationDestination.Text = string.Empty;
       toolStripLabelBitInformationDestination.Visible = false;
       printDocument = new SignalConnectionPrintDocument();
-      printDocument.PrintPage += new PrintPageEventHandler(printDocument_PrintPage_1);
+      printDocument.PrintPage += new PrintPageEventHandler(printDocument_PrintPage);
     }
 
     protected override void Dispose(bool disposing)
