@@ -577,7 +577,7 @@ namespace BelneVel.RuntimeTools
             System.Windows.Clipboard.SetText(Helpers.FormatXMLString(((Jigfdt.Fdt100.IFdtTopology)this.FdtContainer).GetDtmInfoList()));
         }
 
-        private void Crdb00057200()
+        private void RescanDtmCatalogRepeatedly()
         {
             // DTM ProgIds that are removed from the catalog and scanned in again, one after
             // another, in this order.

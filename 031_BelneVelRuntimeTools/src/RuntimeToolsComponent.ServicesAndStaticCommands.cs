@@ -270,7 +270,7 @@ namespace BelneVel.RuntimeTools
             return CommandStates.Enabled;
         }
 
-        private static CommandStates Crdb00057200CommandState()
+        private static CommandStates RescanDtmCatalogRepeatedlyCommandState()
         {
             return CommandStates.Enabled;
         }

@@ -291,7 +291,7 @@ namespace BelneVel.RuntimeTools
                                new RuntimeToolsCommand(@"RuntimeTools.Restore", () => this.SetOutOfDate(false), this.CanRestore),
                                new RuntimeToolsCommand(@"RuntimeTools.Unload", () => this.SetOutOfDate(true), this.CanUnload),
                                new RuntimeToolsCommand(@"RuntimeTools.CopyDtmInfoListToClipboard", this.CopyDtmInfoListToClipboard, () => CommandStates.Enabled),
-                               new RuntimeToolsCommand(@"RuntimeTools.CRDB00057200", this.Crdb00057200, Crdb00057200CommandState),
+                               new RuntimeToolsCommand(@"RuntimeTools.CRDB00057200", this.RescanDtmCatalogRepeatedly, RescanDtmCatalogRepeatedlyCommandState),
                                new RuntimeToolsCommand(@"RuntimeTools.ExportMadaDatabase", ExportMadaDatabase, ExportMadaDatabaseCommandState),
                                new RuntimeToolsCommand(@"RuntimeTools.TraceMotorExpressions", this.TraceMotorExpressions, this.CanTraceMotorExpressions),
                                new RuntimeToolsCommand(@"RuntimeTools.RemoveOptionsUpdatingEventDemoHandler", RemoveOptionsUpdatingEventDemoHandler, RemoveOptionsUpdatingEventDemoHandlerCommandState),
