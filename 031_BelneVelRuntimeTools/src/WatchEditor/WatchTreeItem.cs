@@ -147,11 +147,11 @@ namespace BelneVel.RuntimeTools.WatchEditor
                 Array array = o as Array;
                 System.Collections.IEnumerable enumerable = o as System.Collections.IEnumerable;
 
-                System.Type type1 = currentType.GetElementType();
+                System.Type elementType = currentType.GetElementType();
                 int i = 0;
                 // Enumerating an Array visits elements with the last dimension changing fastest,
                 // and the index math below depends on that.
-                foreach (object olocal in enumerable)
+                foreach (object element in enumerable)
                 {
                     int rem = i;
                     StringBuilder sb = new StringBuilder();
@@ -175,10 +175,10 @@ namespace BelneVel.RuntimeTools.WatchEditor
                     sb.Length -= 2;
                     sb.Append("]");
                     // A null element keeps the array's element type so it still shows a type.
-                    System.Type type2 = olocal != null ? olocal.GetType() : type1;
+                    System.Type elementRuntimeType = element != null ? element.GetType() : elementType;
                     // The element type is passed as the parent so Type shows the runtime type when
                     // it differs.
-                    children.Add(new WatchTreeItem(NodeType.Field, sb.ToString(), olocal, type1, type2));
+                    children.Add(new WatchTreeItem(NodeType.Field, sb.ToString(), element, elementType, elementRuntimeType));
                     ++i;
                 }
 
@@ -189,11 +189,11 @@ namespace BelneVel.RuntimeTools.WatchEditor
                 List<ATreeItem> children = new List<ATreeItem>();
                 System.Collections.IEnumerable enumerable = o as System.Collections.IEnumerable;
                 int i = 0;
-                foreach (object olocal in enumerable)
+                foreach (object item in enumerable)
                 {
                     // Items are named by position [0], [1] and so on. A null item gets a null type
                     // and so no children.
-                    children.Add(new WatchTreeItem(NodeType.Field, string.Format(CultureInfo.InvariantCulture, "[{0}]", i++), olocal, olocal == null ? null : olocal.GetType()));
+                    children.Add(new WatchTreeItem(NodeType.Field, string.Format(CultureInfo.InvariantCulture, "[{0}]", i++), item, item == null ? null : item.GetType()));
                 }
                 // Raw View always comes last, after the items.
                 children.Add(new RawViewTreeItem(o, currentType));
