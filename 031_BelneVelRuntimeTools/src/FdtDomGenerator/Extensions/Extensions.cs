@@ -395,23 +395,23 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions
                     continue;
                 }
 
-                FileStream fileStream2 = new FileStream(absolutePath, FileMode.Open, FileAccess.Read);
-                object model2 = serializer.Deserialize(fileStream2);
-                fileStream2.Close();
+                FileStream fileStream = new FileStream(absolutePath, FileMode.Open, FileAccess.Read);
+                object model = serializer.Deserialize(fileStream);
+                fileStream.Close();
 
                 // The file is serialized back and compared with the original. If the model drops
                 // or changes anything the serializer cannot represent, loading fails instead of
                 // generating incomplete code.
                 StringWriter writer = new StringWriter();
-                serializer.Serialize(writer, model2);
+                serializer.Serialize(writer, model);
                 writer.Close();
 
                 // Verify serializer serialization output
-                XDocument tmp2 = XDocument.Parse(writer.ToString());
-                XDocument orig2 = XDocument.Load(absolutePath);
-                Verify(tmp2.Root, orig2.Root);
+                XDocument roundTripped = XDocument.Parse(writer.ToString());
+                XDocument original = XDocument.Load(absolutePath);
+                Verify(roundTripped.Root, original.Root);
 
-                return (T)model2;
+                return (T)model;
             }
 
             throw new FileNotFoundException(filename + " not found in any search path.");
