@@ -455,21 +455,21 @@ namespace BelneVel.VisualConfig.Mediator
                     }
                 }
             }
-            ITreeItem treeItem2;
+            ITreeItem selectedSignalTreeItem;
             if (!isConnected)
             {
                 if (selectedSignal.SignalKind == SignalKind.ConcatenatedSignal)
                 {
-                    treeItem2 = selectedProvider.GetTreeItem(selectedSignal.OriginalSignals[0]);
+                    selectedSignalTreeItem = selectedProvider.GetTreeItem(selectedSignal.OriginalSignals[0]);
                 }
                 else
                 {
-                    treeItem2 = selectedProvider.GetTreeItem(selectedSignal.OriginalSignal);
+                    selectedSignalTreeItem = selectedProvider.GetTreeItem(selectedSignal.OriginalSignal);
                 }
 
                 // A counterpart that resolved to a signal but has no tree node cannot be shown, so
                 // this is treated as invalid data.
-                if (treeItem2 == null)
+                if (selectedSignalTreeItem == null)
                 {
                     throw new ConnectionValuesInvalidException(string.Format(CultureInfo.InvariantCulture, "The SignalProvider can not find the signal {0} in a tree item!", selectedSignal.DisplayName));
                 }
@@ -477,11 +477,11 @@ namespace BelneVel.VisualConfig.Mediator
                 // select signal in SignalProvider TreeControl
                 if (isSearchInDestination)
                 {
-                    ((SignalTreeControl)this.tabControlAdapterSource.SelectedTab.Controls[0]).SelectedTreeItem = treeItem2;
+                    ((SignalTreeControl)this.tabControlAdapterSource.SelectedTab.Controls[0]).SelectedTreeItem = selectedSignalTreeItem;
                 }
                 else
                 {
-                    ((SignalTreeControl)this.tabControlAdapterDestination.SelectedTab.Controls[0]).SelectedTreeItem = treeItem2;
+                    ((SignalTreeControl)this.tabControlAdapterDestination.SelectedTab.Controls[0]).SelectedTreeItem = selectedSignalTreeItem;
                 }
             }
 
