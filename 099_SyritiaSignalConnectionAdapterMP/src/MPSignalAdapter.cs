@@ -305,9 +305,9 @@ namespace Syritia.SignalConnection.Adapter.MP
          {
             // Both texts come from GetCustomColumnText, which throws for a null signal. Comparison
             // uses logical string order.
-            String str1 = GetCustomColumnText(columnName, signal1);
-            String str2 = GetCustomColumnText(columnName, signal2);
-            return StringLogicalComparer.Compare(str1, str2);
+            String text1 = GetCustomColumnText(columnName, signal1);
+            String text2 = GetCustomColumnText(columnName, signal2);
+            return StringLogicalComparer.Compare(text1, text2);
          }
          else
          {

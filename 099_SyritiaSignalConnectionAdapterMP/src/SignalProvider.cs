@@ -154,14 +154,14 @@ namespace Syritia.SignalConnection.Adapter.MP
         /// </summary>
         public bool InvalidateVariables(string variablesLogicalName)
         {
-            var flag = false;
+            var rebuildStarted = false;
             if (ioSignalsLogicalName == variablesLogicalName)
             {
                 ioSignalsLogicalName = string.Empty;
                 CreateIOSignalList(variablesLogicalName);
-                flag = true;
+                rebuildStarted = true;
             }
-            return flag;
+            return rebuildStarted;
         }
 
         static string GetVariablesCollectionName(string variablesLogicalName)
@@ -172,26 +172,26 @@ namespace Syritia.SignalConnection.Adapter.MP
 
         static string GetVariableName(string fullName)
         {
-            var str = string.Empty;
+            var variableName = string.Empty;
             if (string.IsNullOrEmpty(fullName) == false)
             {
                 var startIndex = fullName.LastIndexOf('/');
                 if (startIndex >= 0)
-                    str = fullName.Substring(startIndex + 1);
+                    variableName = fullName.Substring(startIndex + 1);
             }
-            return str;
+            return variableName;
         }
 
         public static string GetVariablesLogicalName(string fullName)
         {
-            var str = string.Empty;
+            var logicalName = string.Empty;
             if (string.IsNullOrEmpty(fullName) == false)
             {
-                var num = fullName.LastIndexOf('/');
-                if (num >= 0)
-                    str = fullName.Substring(0, num);
+                var lastSlashIndex = fullName.LastIndexOf('/');
+                if (lastSlashIndex >= 0)
+                    logicalName = fullName.Substring(0, lastSlashIndex);
             }
-            return str;
+            return logicalName;
         }
 
         /// <summary>
@@ -206,12 +206,12 @@ namespace Syritia.SignalConnection.Adapter.MP
             if (variables == null)
                 return false;
             ioSignals.Clear();
-            var str = variablesLogicalName + "/";
+            var namePrefix = variablesLogicalName + "/";
             foreach (Variable variable in variables)
             {
                 var dataType = IOSignal.ConvertToIecType(variable.DataType);
                 if (variable.Disabled == false)
-                    ioSignals.Add(new IOSignal(variable.Name, str + variable.Name, variable.Comment, dataType,
+                    ioSignals.Add(new IOSignal(variable.Name, namePrefix + variable.Name, variable.Comment, dataType,
                         signalProviderSystemName));
             }
             // The key is taken from the collection's own LogicalName, not the requested string. If
