@@ -583,7 +583,7 @@ namespace Syritia.SignalConnection.Adapter.MP
             try
             {
                // Resp. Variablen können geschützt sein (privileged = ReadOnly), daher prüfen, um Absturz zu vermeiden
-               SYRITIALib.Resource resource = (var.Parent as SYRITIALib.Variables) != null ? (var.Parent as SYRITIALib.Variables).Parent as SYRITIALib.Resource : null;
+               SYRITIALib.Resource resource = var.Parent != null ? var.Parent.Parent as SYRITIALib.Resource : null;
                SYRITIALib.Task task = var.Parent as SYRITIALib.Task;
                if (task != null)
                   resource = (task.Parent as SYRITIALib.Tasks).Parent;
