@@ -31,7 +31,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Geometries
                     continue;
                 }
 
-                var direction = (Vector3)directionVector;
+                var direction = directionVector;
                 // Normalized, so arrow length comes only from the scale computed by the caller.
                 direction.Normalize();
                 direction *= sign < 0 ? -1 : 1;

@@ -21,7 +21,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Geometries
 
             // A missing property, or a value that is not a Vector3, gives null, so no arrow is
             // drawn for that name.
-            return val is Vector3 direction ? direction : (Vector3?)null;
+            return val is Vector3 direction ? direction : null;
         }
     }
 }

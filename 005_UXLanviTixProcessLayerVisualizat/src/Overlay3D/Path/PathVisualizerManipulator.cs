@@ -91,7 +91,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path
                 simulationControl ?? throw new ArgumentNullException(nameof(simulationControl));
 
 
-            Settings.Properties.ForEach(x => ((INotifyPropertyChanged)x).PropertyChanged += Setting_PropertyChanged);
+            Settings.Properties.ForEach(x => x.PropertyChanged += Setting_PropertyChanged);
 
             // Two parts in a fixed order: index 0 draws the geometric path, index 1 the
             // controller-computed (Rcs) path. The handlers below depend on this order.
@@ -337,7 +337,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path
             // Falls back to the main routine of the active executor's robot program when no scope
             // is active. The ?. after robotSelectionService does not protect ActiveExecutor.Node
             // or the GetRobot chain.
-            activeScope = activeScope ?? (IStatementScope) robotSelectionService?.ActiveExecutor.Node
+            activeScope = activeScope ?? robotSelectionService?.ActiveExecutor.Node
                               .Component
                               .GetRobot()
                               .Component

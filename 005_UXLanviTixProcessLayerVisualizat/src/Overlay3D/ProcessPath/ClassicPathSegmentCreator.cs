@@ -242,7 +242,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProcessPath
                     : null;
 
                 // A missing property yields null, which never equals Circ.
-                return ((DetectedSegmentType?)(prop == null ? default(DetectedSegmentType?) : (DetectedSegmentType)prop.Value)) == DetectedSegmentType.Circ;
+                return (prop == null ? default(DetectedSegmentType?) : (DetectedSegmentType)prop.Value) == DetectedSegmentType.Circ;
             }
             return false;
         }

@@ -66,8 +66,8 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProcessPath
 
         public void Detach()
         {
-            ((ModelVisual3D)ParentManipulator).Children.Remove(_extraChildren);
-            ((ModelVisual3D)ParentManipulator).Children.Remove(this);
+            ParentManipulator.Children.Remove(_extraChildren);
+            ParentManipulator.Children.Remove(this);
         }
 
         protected virtual void Dispose(bool disposing)
