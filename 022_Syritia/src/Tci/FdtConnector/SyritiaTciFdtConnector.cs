@@ -955,7 +955,7 @@ namespace Syritia.Tci.FdtConnector
                     {
                         // When several proxies carry this ProgId, the last one in catalog order
                         // wins.
-                        if (((IProjectNode)dtmProxy).ProgId.ToLower() == "TCICommDtm.CommunicationDtm".ToLower())
+                        if (dtmProxy.ProgId.ToLower() == "TCICommDtm.CommunicationDtm".ToLower())
                         {
                             tciCommDtmProxy = dtmProxy;
                         }
@@ -1177,7 +1177,7 @@ namespace Syritia.Tci.FdtConnector
             {
                 if (this.syritiaFdtContainer.Project != null)
                 {
-                    IProjectNode rootNode = (IProjectNode)this.syritiaFdtContainer.Project;
+                    IProjectNode rootNode = this.syritiaFdtContainer.Project;
 
                     if (rootNode != null)
                     {
@@ -1357,7 +1357,7 @@ namespace Syritia.Tci.FdtConnector
                 else if (deviceItem != null && deviceItem.NodeType == NodeType.SubModule)
                 {
                     IAbstractDeviceItem parentModule = parent as IAbstractDeviceItem;
-                    IAbstractItem parentModuleItem = parentModule as IAbstractItem;
+                    IAbstractItem parentModuleItem = parentModule;
                     IAbstractDeviceItem parentDevice = parentModuleItem != null ? parentModuleItem.Parent as IAbstractDeviceItem : null;
                     if (parentDevice != null && parentModule != null)
                     {
@@ -1400,7 +1400,7 @@ namespace Syritia.Tci.FdtConnector
                         item.IsUsable = true;
                         // A renamed node counts as an update operation, so it is included in the
                         // progress steps.
-                        if (((IProjectNode)dtmProxy).Name != item.Name)
+                        if (dtmProxy.Name != item.Name)
                         {
                             this.invocationInterface.IncreaseProjectUpdateOperationCount(item);
                         }
@@ -1426,7 +1426,7 @@ namespace Syritia.Tci.FdtConnector
                             break;
                         case NodeType.SubModule:
                             IAbstractDeviceItem module = parent as IAbstractDeviceItem;
-                            IAbstractItem moduleAsItem = module as IAbstractItem;
+                            IAbstractItem moduleAsItem = module;
                             IAbstractDeviceItem device = moduleAsItem != null ? moduleAsItem.Parent as IAbstractDeviceItem : null;
                             if (device != null && module != null)
                             {
@@ -1966,7 +1966,7 @@ namespace Syritia.Tci.FdtConnector
                                 if (subSystemItem.SelectedDtmProxy.IsCatalogObject)
                                 {
 
-                                    dtmProxy = ((IProjectNode)subSystemItem.SelectedDtmProxy).Clone(null, subSystemItem.SystemTag, false) as IDtmProxy;
+                                    dtmProxy = subSystemItem.SelectedDtmProxy.Clone(null, subSystemItem.SystemTag, false) as IDtmProxy;
                                     if (dtmProxy == null)
                                     {
                                         throw new ArgumentNullException("dtmProxy");
@@ -1993,19 +1993,19 @@ namespace Syritia.Tci.FdtConnector
                                 TraceWrapper.WriteMessageToLog(traceSource, this.resourceManager, "ArgumentNullException.SelectedDtmProxy", System.Diagnostics.TraceEventType.Error);
                             }
                         }
-                        if (result && ((IProjectNode)dtmProxy).Parent != null)
+                        if (result && dtmProxy.Parent != null)
                         {
-                            if (((IProjectNode)dtmProxy).Parent.IsUsable)
+                            if (dtmProxy.Parent.IsUsable)
                             {
                                 // A node becomes usable only when its parent is usable and its DTM
                                 // is installed. A node is never made not usable here.
                                 if (dtmProxy.IsInstalled)
-                                    ((IProjectNode)dtmProxy).IsUsable = true;
+                                    dtmProxy.IsUsable = true;
                             }
 
                             // Only the TCI communication DTM receives the subsystem name and the
                             // full invocation interface.
-                            if (((IProjectNode)dtmProxy).ProgId.ToLower() == "TCICommDtm.CommunicationDtm".ToLower())
+                            if (dtmProxy.ProgId.ToLower() == "TCICommDtm.CommunicationDtm".ToLower())
                             {
                                 result = SetName(dtmProxy, subSystemItem.Name);
                                 if (result)
@@ -2025,7 +2025,7 @@ namespace Syritia.Tci.FdtConnector
                         {
                             if (!subSystemItem.SelectedDtmProxy.IsCatalogObject)
                             {
-                                ((IProjectNode)subSystemItem.SelectedDtmProxy).IsUsable = false;
+                                subSystemItem.SelectedDtmProxy.IsUsable = false;
                                 result = true;
                             }
                         }
@@ -2084,7 +2084,7 @@ namespace Syritia.Tci.FdtConnector
                             {
                                 if (deviceItem.SelectedDtmProxy.IsCatalogObject)
                                 {
-                                    dtmProxy = ((IProjectNode)deviceItem.SelectedDtmProxy).Clone(null, deviceItem.SystemTag, false) as IDtmProxy;
+                                    dtmProxy = deviceItem.SelectedDtmProxy.Clone(null, deviceItem.SystemTag, false) as IDtmProxy;
                                     if (dtmProxy == null)
                                     {
                                         throw new ArgumentNullException("dtmProxy");
@@ -2107,12 +2107,12 @@ namespace Syritia.Tci.FdtConnector
                                 TraceWrapper.WriteMessageToLog(traceSource, this.resourceManager, "ArgumentNullException.SelectedDtmProxy", System.Diagnostics.TraceEventType.Error);
                             }
                         }
-                        if (result && ((IProjectNode)dtmProxy).Parent != null)
+                        if (result && dtmProxy.Parent != null)
                         {
-                            if (((IProjectNode)dtmProxy).Parent.IsUsable)
+                            if (dtmProxy.Parent.IsUsable)
                             {
                                 if (dtmProxy.IsInstalled)
-                                    ((IProjectNode)dtmProxy).IsUsable = true;
+                                    dtmProxy.IsUsable = true;
                             }
 
                             result = SetName(dtmProxy, deviceItem.Name);
@@ -2153,7 +2153,7 @@ namespace Syritia.Tci.FdtConnector
                         {
                             if (!deviceItem.SelectedDtmProxy.IsCatalogObject)
                             {
-                                ((IProjectNode)deviceItem.SelectedDtmProxy).IsUsable = false;
+                                deviceItem.SelectedDtmProxy.IsUsable = false;
                             }
                         }
                     }
@@ -2201,7 +2201,7 @@ namespace Syritia.Tci.FdtConnector
                             {
                                 if (moduleItem.SelectedDtmProxy.IsCatalogObject)
                                 {
-                                    dtmProxy = ((IProjectNode)moduleItem.SelectedDtmProxy).Clone(null, moduleItem.SystemTag, false) as IDtmProxy;
+                                    dtmProxy = moduleItem.SelectedDtmProxy.Clone(null, moduleItem.SystemTag, false) as IDtmProxy;
                                     if (dtmProxy == null)
                                     {
                                         throw new ArgumentNullException("dtmProxy");
@@ -2224,12 +2224,12 @@ namespace Syritia.Tci.FdtConnector
                                 TraceWrapper.WriteMessageToLog(traceSource, this.resourceManager, "ArgumentNullException.SelectedDtmProxy", System.Diagnostics.TraceEventType.Warning);
                             }
                         }
-                        if (result && ((IProjectNode)dtmProxy).Parent != null)
+                        if (result && dtmProxy.Parent != null)
                         {
-                            if (((IProjectNode)dtmProxy).Parent.IsUsable)
+                            if (dtmProxy.Parent.IsUsable)
                             {
                                 if (dtmProxy.IsInstalled)
-                                    ((IProjectNode)dtmProxy).IsUsable = true;
+                                    dtmProxy.IsUsable = true;
                             }
 
                             result = SetName(dtmProxy, moduleItem.Name);
@@ -2279,7 +2279,7 @@ namespace Syritia.Tci.FdtConnector
                         {
                             if (!moduleItem.SelectedDtmProxy.IsCatalogObject)
                             {
-                                ((IProjectNode)moduleItem.SelectedDtmProxy).IsUsable = false;
+                                moduleItem.SelectedDtmProxy.IsUsable = false;
                             }
                         }
                     }
@@ -2327,7 +2327,7 @@ namespace Syritia.Tci.FdtConnector
                             {
                                 if (subModuleItem.SelectedDtmProxy.IsCatalogObject)
                                 {
-                                    dtmProxy = ((IProjectNode)subModuleItem.SelectedDtmProxy).Clone(null, subModuleItem.SystemTag, false) as IDtmProxy;
+                                    dtmProxy = subModuleItem.SelectedDtmProxy.Clone(null, subModuleItem.SystemTag, false) as IDtmProxy;
                                     if (dtmProxy == null)
                                     {
                                         throw new ArgumentNullException("dtmProxy");
@@ -2338,7 +2338,7 @@ namespace Syritia.Tci.FdtConnector
                                 {
                                     dtmProxy = subModuleItem.SelectedDtmProxy;
                                 }
-                                result = syritiaFdtContainer.AddChild((IFdtChannelProxy)((IProjectNode)parentDtmProxy).Children[0], dtmProxy);
+                                result = syritiaFdtContainer.AddChild((IFdtChannelProxy)parentDtmProxy.Children[0], dtmProxy);
 
                                 if (!result)
                                 {
@@ -2350,12 +2350,12 @@ namespace Syritia.Tci.FdtConnector
                                 TraceWrapper.WriteMessageToLog(traceSource, this.resourceManager, "ArgumentNullException.SelectedDtmProxy", System.Diagnostics.TraceEventType.Warning);
                             }
                         }
-                        if (result && ((IProjectNode)dtmProxy).Parent != null)
+                        if (result && dtmProxy.Parent != null)
                         {
-                            if (((IProjectNode)dtmProxy).Parent.IsUsable)
+                            if (dtmProxy.Parent.IsUsable)
                             {
                                 if (dtmProxy.IsInstalled)
-                                    ((IProjectNode)dtmProxy).IsUsable = true;
+                                    dtmProxy.IsUsable = true;
                             }
 
                             result = SetName(dtmProxy, subModuleItem.Name);
@@ -2403,7 +2403,7 @@ namespace Syritia.Tci.FdtConnector
                         {
                             if (!subModuleItem.SelectedDtmProxy.IsCatalogObject)
                             {
-                                ((IProjectNode)subModuleItem.SelectedDtmProxy).IsUsable = false;
+                                subModuleItem.SelectedDtmProxy.IsUsable = false;
                             }
                         }
                     }
@@ -2432,7 +2432,7 @@ namespace Syritia.Tci.FdtConnector
                 if (dtmProxy.IsExternalSynchronized)
                 {
                     syritiaFdtContainer.RemoveChild(dtmProxy);
-                    ReportProgress(progressRemoveDtmProxy, ((IProjectNode)dtmProxy).Name);
+                    ReportProgress(progressRemoveDtmProxy, dtmProxy.Name);
                 }
                 if (this.abortTciBasedProjectCreation)
                 {
@@ -2591,9 +2591,9 @@ namespace Syritia.Tci.FdtConnector
                 TraceWrapper.WriteMessageToLog(traceSource, resourceManager, "ArgumentNullException.Name", System.Diagnostics.TraceEventType.Error);
                 throw new ArgumentNullException("name");
             }
-            if (((IProjectNode)dtmProxy).Name != name)
+            if (dtmProxy.Name != name)
             {
-                ((IProjectNode)dtmProxy).Name = name;
+                dtmProxy.Name = name;
             }
 
             return true;

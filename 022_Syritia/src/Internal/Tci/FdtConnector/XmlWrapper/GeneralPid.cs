@@ -107,7 +107,7 @@ namespace Syritia.Internal.Tci.FdtConnector.XmlWrapper
     /// </summary>
     /// <param name="toolDescription">The tool description.</param>
     /// <param name="vendorName">Vendor name.</param>
-    public GeneralPid(ResourceManager resourceManager, IToolDescription toolDescription, string vendorName) : this(resourceManager, toolDescription, vendorName, (IInvocationPrefix)null)
+    public GeneralPid(ResourceManager resourceManager, IToolDescription toolDescription, string vendorName) : this(resourceManager, toolDescription, vendorName, null)
     {}
 
     /// <summary>
