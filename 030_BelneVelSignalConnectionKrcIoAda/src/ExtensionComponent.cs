@@ -17,7 +17,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter
 
     public override IEnumerable Commands
     {
-      get => (IEnumerable) new GlobalSyritiaCommand[1]
+      get => new GlobalSyritiaCommand[1]
       {
         new GlobalSyritiaCommand("DeleteKrcSignals", new GlobalSyritiaCommand.ExecuteCommandMethod(this.DeleteKrcSignals))
       };

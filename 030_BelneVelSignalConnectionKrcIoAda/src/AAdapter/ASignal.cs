@@ -104,7 +104,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.AAdapter
             : this(signal)
         {
             SignalProviderSystemName = owner.SystemName;
-            FullName = owner.AtomsServices.GetOptionalProperty(signal, "FullName", ((IDomainObject)signal).Name);
+            FullName = owner.AtomsServices.GetOptionalProperty(signal, "FullName", signal.Name);
             UsedBitWidth = owner.AtomsServices.GetOptionalProperty(signal, "UsedBitWidth", 0);
             IsSafeSignal = owner.AtomsServices.GetOptionalProperty(signal, "IsSafeSignal", false);
         }

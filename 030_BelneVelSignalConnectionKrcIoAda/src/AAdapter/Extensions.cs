@@ -210,7 +210,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.AAdapter
 
             if (deviceController.SignalGroups.Contains(name))
 			{
-				group                             = deviceController.SignalGroups[name] as ISignalsGroup;
+				group                             = deviceController.SignalGroups[name];
 			}
 
 

@@ -98,12 +98,12 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter
 
             if (signal is IUserDefinedFdtSignal originalSignal)
             {
-                return new UserDefinedSignal(originalSignal.OriginalSignal, bitOffset, name, AAdapter.Extensions.GetSignalClass(signalType), bitLength, ((IFieldbusSignal)originalSignal).Address.TotalBitOffset == bitOffset ? swappedByteLength : 0, false);
+                return new UserDefinedSignal(originalSignal.OriginalSignal, bitOffset, name, AAdapter.Extensions.GetSignalClass(signalType), bitLength, originalSignal.Address.TotalBitOffset == bitOffset ? swappedByteLength : 0, false);
             }
 
             if (signal is ILandaliaProcessChannelProxy)
             {
-                return new UserDefinedSignal(signal, bitOffset, name, AAdapter.Extensions.GetSignalClass(signalType), bitLength, ((IFieldbusSignal)signal).Address.TotalBitOffset == bitOffset ? swappedByteLength : 0, false);
+                return new UserDefinedSignal(signal, bitOffset, name, AAdapter.Extensions.GetSignalClass(signalType), bitLength, signal.Address.TotalBitOffset == bitOffset ? swappedByteLength : 0, false);
             }
 
             throw new InvalidOperationException(string.Format("Signal: type of {0} is not supported!", signal.GetType()));

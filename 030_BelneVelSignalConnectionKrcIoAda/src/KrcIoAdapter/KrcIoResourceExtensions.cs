@@ -81,7 +81,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.KrcIoAdapter
                 return;
             }
 
-            var group = controller.SignalGroups[signalGroupName] as ISignalsGroup;
+            var group = controller.SignalGroups[signalGroupName];
             if (group == null)
             {
                 return;

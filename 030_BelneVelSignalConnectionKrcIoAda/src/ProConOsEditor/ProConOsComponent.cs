@@ -39,13 +39,13 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.ProConOsEditor
     private List<GlobalSyritiaCommand> commands;
     private Container container;
 
-    public IPlatformModel Model => (IPlatformModel) null;
+    public IPlatformModel Model => null;
 
-    public IList<IPostProcessor<IPlatformModel>> PostProcessors => (IList<IPostProcessor<IPlatformModel>>) new List<IPostProcessor<IPlatformModel>>();
+    public IList<IPostProcessor<IPlatformModel>> PostProcessors => new List<IPostProcessor<IPlatformModel>>();
 
     public ITransformationProfile Profile { get; set; }
 
-    public ITextTransformationEngine TextEngine => (ITextTransformationEngine) null;
+    public ITextTransformationEngine TextEngine => null;
 
     public IList<ITransformer<T, IPlatformModel>> GetTransformer<T>()
     {
@@ -56,11 +56,11 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.ProConOsEditor
         transformerList.Add((ITransformer<T, IPlatformModel>) new ProConOsTransformer(component));
         transformerList.Add((ITransformer<T, IPlatformModel>) new ProConOsNcoTransformer(component));
       }
-      return (IList<ITransformer<T, IPlatformModel>>) transformerList;
+      return transformerList;
     }
 
     public ProConOsComponent()
-      : base("ProConOsEditor", "MPIcon@BelneVel.TreeViews.Resources", (IEnumerable<string>) new string[1]
+      : base("ProConOsEditor", "MPIcon@BelneVel.TreeViews.Resources", new string[1]
       {
         "WorkspaceProgramming"
       }, true)
@@ -81,7 +81,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.ProConOsEditor
       {
         if (this.commands == null)
           this.InitializeCommands();
-        return (IEnumerable) this.commands;
+        return this.commands;
       }
     }
 
@@ -113,7 +113,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.ProConOsEditor
       foreach (IOptionDescription option in deviceController.Options)
       {
         // Only the outer identifiers are null-checked; required options are read directly.
-        if (option.Identifier != null && option.Identifier.StartsWith("PROCONOS", StringComparison.OrdinalIgnoreCase) || option.RequiredOptions.Any<IOptionDescription>((Func<IOptionDescription, bool>) (o => o.Identifier.StartsWith("PROCONOS", StringComparison.OrdinalIgnoreCase))) || option.Identifier != null && option.Identifier.StartsWith("LANDALIA.PLC", StringComparison.OrdinalIgnoreCase) || option.RequiredOptions.Any<IOptionDescription>((Func<IOptionDescription, bool>) (o => o.Identifier.StartsWith("LANDALIA.PLC", StringComparison.OrdinalIgnoreCase))))
+        if (option.Identifier != null && option.Identifier.StartsWith("PROCONOS", StringComparison.OrdinalIgnoreCase) || option.RequiredOptions.Any<IOptionDescription>(o => o.Identifier.StartsWith("PROCONOS", StringComparison.OrdinalIgnoreCase)) || option.Identifier != null && option.Identifier.StartsWith("LANDALIA.PLC", StringComparison.OrdinalIgnoreCase) || option.RequiredOptions.Any<IOptionDescription>(o => o.Identifier.StartsWith("LANDALIA.PLC", StringComparison.OrdinalIgnoreCase)))
           return true;
       }
       return false;
@@ -123,8 +123,8 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.ProConOsEditor
     public override void Initialize()
     {
       base.Initialize();
-      this.MessageLog = (IMessageLogger) new MessageLogger("General", "BelneVel.SignalConnection.KrcIoAdapter.Common");
-      this.container = new Container((IServiceProvider) this.ComponentFramework);
+      this.MessageLog = new MessageLogger("General", "BelneVel.SignalConnection.KrcIoAdapter.Common");
+      this.container = new Container(this.ComponentFramework);
       this.ComponentFramework.StartupCompleted += new EventHandler(this.OnStartupCompleted);
     }
 
@@ -139,9 +139,9 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.ProConOsEditor
     /// <summary>
     /// Both version checks throw on a null version rather than treating it as unsupported.
     /// </summary>
-    internal static bool IsNetComSupported([JetBrains.Annotations.NotNull] Version controllerVersion) => controllerVersion != (Version) null ? controllerVersion >= ProConOsComponent.NetComSupportedVersion : throw new ArgumentNullException(nameof (controllerVersion));
+    internal static bool IsNetComSupported([JetBrains.Annotations.NotNull] Version controllerVersion) => controllerVersion != null ? controllerVersion >= ProConOsComponent.NetComSupportedVersion : throw new ArgumentNullException(nameof (controllerVersion));
 
-    internal static bool IsMpStandaloneSupported([JetBrains.Annotations.NotNull] Version controllerVersion) => controllerVersion != (Version) null ? controllerVersion >= ProConOsComponent.MultiProgStandaloneSupportedVersion : throw new ArgumentNullException(nameof (controllerVersion));
+    internal static bool IsMpStandaloneSupported([JetBrains.Annotations.NotNull] Version controllerVersion) => controllerVersion != null ? controllerVersion >= ProConOsComponent.MultiProgStandaloneSupportedVersion : throw new ArgumentNullException(nameof (controllerVersion));
 
     protected override CommandStates GetOpenCommandState(
       object context,
@@ -178,11 +178,11 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.ProConOsEditor
           return deviceController;
       }
       if (!(this.UiFramework.SelectedObject is ISelectedObject selection))
-        return (IDeviceController) null;
+        return null;
       // Selecting the ProConOs.xml file maps to the controller that owns it.
       if (checkForProConOsFile && selection.SelectedObject is IExternalFile externalFile && externalFile.Manifest.ActionParameter.Equals("Config:\\User\\Common\\ProConOs.xml"))
-        return ((IDomainObject) externalFile).Parent as IDeviceController;
-      return selection.SelectedObject is IKinematicMachine kinematicMachine ? ((IActiveDevice) kinematicMachine).Controller : selection.SelectedObject as IDeviceController;
+        return externalFile.Parent as IDeviceController;
+      return selection.SelectedObject is IKinematicMachine kinematicMachine ? kinematicMachine.Controller : selection.SelectedObject as IDeviceController;
     }
 
     /// <summary>
@@ -197,7 +197,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.ProConOsEditor
       };
       IEnumerable<GlobalSyritiaCommand> globalSyritiaCommands = base.Commands.Cast<GlobalSyritiaCommand>();
       this.commands = new List<GlobalSyritiaCommand>();
-      this.commands.AddRange((IEnumerable<GlobalSyritiaCommand>) collection);
+      this.commands.AddRange(collection);
       this.commands.AddRange(globalSyritiaCommands);
     }
 

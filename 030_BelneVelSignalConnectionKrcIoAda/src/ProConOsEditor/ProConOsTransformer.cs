@@ -114,7 +114,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.ProConOsEditor
             {
               MessageKey = "ProConOsEditor_PlausibilityErrorsOnCodeGeneration",
               MessageResource = "BelneVel.SignalConnection.KrcIoAdapter.Common",
-              MessageArguments = new List<string> { ((INamedDomainModule)controller).DisplayName }
+              MessageArguments = new List<string> { controller.DisplayName }
             });
           }
 

@@ -38,8 +38,8 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.SignalFiltering
       int vendorId;
       if (!int.TryParse(deviceIdentification.IdManufacturer.Value, out vendorId))
         return false;
-      return this.signalFilterConfigurations.Any<SignalFilterConfiguration>((Func<SignalFilterConfiguration, bool>) (x =>
-        (long) x.GetProductId() == (long) productId && (long) x.GetVendorId() == (long) vendorId));
+      return this.signalFilterConfigurations.Any<SignalFilterConfiguration>(x =>
+        x.GetProductId() == productId && x.GetVendorId() == vendorId);
     }
   }
 }
