@@ -14,7 +14,7 @@ namespace TelveVo.Rrs2
             if (this._object != null)
             {
                 Module1.CdObjectDestruct(this._object);
-                Module1.delete((void*)this._object, 320uL);
+                Module1.delete(this._object, 320uL);
                 this._object = null;
             }
         }
@@ -48,7 +48,7 @@ namespace TelveVo.Rrs2
             if (this._rrs2Manager != null)
             {
                 Module1.Rrs2ManagerDestruct(this._rrs2Manager);
-                Module1.delete((void*)this._rrs2Manager, 16uL);
+                Module1.delete(this._rrs2Manager, 16uL);
                 this._rrs2Manager = null;
             }
         }
@@ -235,7 +235,7 @@ namespace TelveVo.Rrs2
         {
             var type = Module1.SignalType(signal);
             var value = Module1.SignalValue(signal);
-            object boxed = type == SignalType.Binary ? (object)(value != 0) : type == SignalType.Integer ? (object)(int)value : value;
+            object boxed = type == SignalType.Binary ? value != 0 : type == SignalType.Integer ? (object)(int)value : value;
             raise_OutputChanged(this, new OuputChangedEventArgs(Module1.SignalTimeStamp(signal), Module1.SignalIndex(signal), type, boxed));
         }
     }

@@ -45,7 +45,7 @@ namespace msclr.interop
 
 		private unsafe void FreeBuffer()
 		{
-			Module1.MarshalByManagedPointer((void*)this._ptr);
+			Module1.MarshalByManagedPointer(this._ptr);
 			// Keeps this object reachable until the native free returns, so the finalizer cannot
 			// run mid-call.
 			GC.KeepAlive(this);
@@ -56,7 +56,7 @@ namespace msclr.interop
 		{
 			if (disposing)
 			{
-				Module1.MarshalByManagedPointer((void*)this._ptr);
+				Module1.MarshalByManagedPointer(this._ptr);
 				GC.KeepAlive(this);
 			}
 			else
@@ -239,7 +239,7 @@ namespace TelveVo.Rrs2
 				// so it does not leak, and the exception continues.
 				if (!flag)
 				{
-					Module1.delete((void*)numPointerAddress, 320uL);
+					Module1.delete(numPointerAddress, 320uL);
 				}
 			}
 			// A null from allocation or construction is reported as an ArgumentNullException,
@@ -308,7 +308,7 @@ namespace TelveVo.Rrs2
 			{
 				if (!flag)
 				{
-					Module1.delete((void*)_Rrs2ManagerPtr0, 16uL);
+					Module1.delete(_Rrs2ManagerPtr0, 16uL);
 				}
 			}
 			// May be null when allocation fails; unlike Create, no exception is raised here.
