@@ -142,7 +142,7 @@ namespace BelneVel.KrlController
             // In case of function calls, we want to wait for the end of the sub function to stop at the specified line
             Func<BelneVel.KrlInterpreter.Stacks.IInterpreterStep, bool> breakCondition = lineToStop > 0
                 ? step => step.Statement.Line == lineToStop && !(step.Statement is IKrlFunction && !step.IsExecuted)
-                : (Func<BelneVel.KrlInterpreter.Stacks.IInterpreterStep, bool>) null;
+                : null;
 
             lock (syncLock)
             {
@@ -256,7 +256,7 @@ namespace BelneVel.KrlController
                 callStack.Dispose();
                 OriginalInterpreter.StateChanged -= OnOriginalStateChanged;
                 OriginalInterpreter.CurrentWaitChanged -= OnCurrentWaitChanged;
-                ((IDisposable) OriginalInterpreter).Dispose();
+                OriginalInterpreter.Dispose();
             }
 
             disposed = true;

@@ -431,10 +431,10 @@ namespace BelneVel.KrlController
                 IMotionExecution motionExecution =
                     interpreterType != InterpreterType.Main
                         ? SubmitMotionExecution.ForMotionExecution(MotionExecution)
-                        : (IMotionExecution)MotionExecution;
+                        : MotionExecution;
                 // Main is never throttled; submits use the current SubmitThrottlingAction, read at
                 // selection time.
-                var submitThrottlingAction = interpreterType == InterpreterType.Main ? (Action)null : SubmitThrottlingAction;
+                var submitThrottlingAction = interpreterType == InterpreterType.Main ? null : SubmitThrottlingAction;
                 IUninitializedKrlInterpreter originalInterpreter = KrlInterpreterBuilder
                     .ForFunction(krlModule.SourceFile.MainFunction)
                     .WithInterpreterType(interpreterType.ToKrlInterpreterInterpreterType())

@@ -427,7 +427,7 @@ namespace BelneVel.KrlController.Extensions
                         // RUN takes a program name with optional trailing parentheses. For
                         // example, "RUN MAIN()" selects "MAIN".
                         var lineName = command.Argument.TrimEnd('(', ')');
-                        ((KrlControllerBase) target.Controller).Select(InterpreterType.KRLInterpreter, lineName);
+                        target.Controller.Select(InterpreterType.KRLInterpreter, lineName);
                         break;
                     case InterpreterCommandAction.Stop:
                         if (interpreter == null) return true;

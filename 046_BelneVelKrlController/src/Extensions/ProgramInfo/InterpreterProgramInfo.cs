@@ -208,13 +208,13 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo
                     case "SNR_C":
                         return this.owner.InterpreterType == InterpreterType.MainInterpreter
                             ? this.SnrC
-                            : (object)null;
+                            : null;
                     case "I_EXECUTED":
                         return this.IsExecuted;
                     case "P_ARRIVED":
                         return this.owner.InterpreterType == InterpreterType.MainInterpreter
                             ? 0
-                            : (object)null;
+                            : null;
                     default:
                         // Names of the form "SI<n>" address call stack entry n. The prefix check
                         // is case-sensitive, and a non-numeric suffix makes int.Parse throw.

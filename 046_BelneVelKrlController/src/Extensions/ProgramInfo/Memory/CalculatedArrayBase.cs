@@ -108,7 +108,7 @@ namespace BelneVel.KrlController.Extensions.ProgramInfo.Memory
         /// Gets the number of array elements.
         /// </summary>
         /// <value>Number of array elements.</value>
-        public int Count => ((ICollection) originalValue).Count;
+        public int Count => originalValue.Count;
 
         /// <summary>
         /// Gets a value indicating whether the access to the <see cref="ICollection" /> is synchronized (thread safe).
