@@ -78,7 +78,7 @@ namespace BelneVel.EditorsAdapter
             {
                 return;
             }
-            var morTaskArchiveFolder = ((IArchiveObject)ExternalFilesUtilities.GetArchiveFile(morTask)).Parent;
+            var morTaskArchiveFolder = ExternalFilesUtilities.GetArchiveFile(morTask).Parent;
             // Uses a fresh GUID-named folder under the user temp path, so concurrent sessions
             // never share a directory.
             directoryInfo = new System.IO.DirectoryInfo(Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString().Trim('_', '-')));

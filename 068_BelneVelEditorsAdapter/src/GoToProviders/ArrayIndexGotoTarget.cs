@@ -68,7 +68,7 @@ namespace BelneVel.EditorsAdapter.GoToProviders
             // The first initialization seen for an index wins; later duplicates are ignored.
             if (!linesToNode.ContainsKey(index))
             {
-                linesToNode.Add(index, (IKrlNode)arrayInitialization);
+                linesToNode.Add(index, arrayInitialization);
             }
         }
 

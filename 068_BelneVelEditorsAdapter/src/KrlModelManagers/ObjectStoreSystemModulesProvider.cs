@@ -51,7 +51,7 @@ namespace BelneVel.EditorsAdapter.KrlModelManagers
             [NotNull] ISystemModulesCache systemModulesCache,
             [NotNull] ISystemModulesProvider defaultSystemModulesProvider,
             [CanBeNull] Func<DeviceInfo, ICredentialProvider, IFileHandlingFacade> fileHandlingFactory)
-            : base((FullDeviceInfo)null, systemModulesCache, defaultSystemModulesProvider, fileHandlingFactory)
+            : base(null, systemModulesCache, defaultSystemModulesProvider, fileHandlingFactory)
         {
             if (deviceController == null)
                 throw new ArgumentNullException(nameof(deviceController));

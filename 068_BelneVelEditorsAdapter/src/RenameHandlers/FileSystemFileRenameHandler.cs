@@ -95,7 +95,7 @@ namespace BelneVel.EditorsAdapter.RenameHandlers
       // Yes maps to true, No to false, and anything else to null.
       return messageBoxResult == MessageBoxResult.Yes
                ? true
-               : (messageBoxResult == MessageBoxResult.No ? false : (bool?)null);
+               : (messageBoxResult == MessageBoxResult.No ? false : null);
     }
 
     protected override bool RenameSingleFile(string oldPath, string newPath)

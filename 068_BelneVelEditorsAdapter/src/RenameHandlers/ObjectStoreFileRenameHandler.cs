@@ -111,7 +111,7 @@ namespace BelneVel.EditorsAdapter.RenameHandlers
                                        MessageBoxImage.Question);
       return messageBoxResult == MessageBoxResult.Yes
                ? true
-               : (messageBoxResult == MessageBoxResult.No ? false : (bool?)null);
+               : (messageBoxResult == MessageBoxResult.No ? false : null);
     }
 
     protected override bool RenameSingleFile(string path, string newPath)

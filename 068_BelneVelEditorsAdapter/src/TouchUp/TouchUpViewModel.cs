@@ -156,7 +156,7 @@ namespace BelneVel.EditorsAdapter.TouchUp
                 // comment.
                 if (this.existingPoints.TryGetValue(this.Name, out var oldPoint))
                 {
-                    this.Comment = ((ICommentedItem)oldPoint).Comment ?? string.Empty;
+                    this.Comment = oldPoint.Comment ?? string.Empty;
                     // Setting Type here runs UpdateHeader and UpdateKrl as well, so the header
                     // matches the loaded point's type.
                     this.Type = ((BaseDataType)oldPoint.Type).Type;
@@ -514,7 +514,7 @@ namespace BelneVel.EditorsAdapter.TouchUp
                     // position or error callbacks reach this instance afterwards.
                     this.runtimeManager.ConnectionErrorOccurred -= this.OnConnectionErrorOccurred;
                     this.runtimeManager.PositionChanged -= this.OnPositionChanged;
-                    ((IDisposable)this.runtimeManager).Dispose();
+                    this.runtimeManager.Dispose();
                 }
             }
 
