@@ -702,7 +702,7 @@ namespace BelneVel.SignalConnection.Common
 
             // The index plus the bit width. An index of 8 with a 16-bit signal gives 24, the first
             // index past the signal.
-            return (uint)(signal.Index + ConnectionHelper.GetBitWidth((IIOSignal)signal));
+            return (uint)(signal.Index + ConnectionHelper.GetBitWidth(signal));
         }
 
         /// <summary>
@@ -741,7 +741,7 @@ namespace BelneVel.SignalConnection.Common
             // 2^64. Widths of 64 and more therefore return the type's maximum directly.
             if (bitLength >= 64)
             {
-                return signed ? (ulong)long.MaxValue : ulong.MaxValue;
+                return signed ? long.MaxValue : ulong.MaxValue;
             }
 
             ulong calibrationFactor = 1;

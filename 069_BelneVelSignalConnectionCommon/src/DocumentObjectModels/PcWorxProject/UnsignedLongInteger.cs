@@ -310,7 +310,7 @@ namespace BelneVel.SignalConnection.Common.DocumentObjectModels.PcWorxProject
 
             for (int ii = length - 1; ii >= 0; ii-- )
             {
-                uint temp = ((uint)data[ii] * (uint)value2) + carry;
+                uint temp = (data[ii] * (uint)value2) + carry;
                 result[ii] = (byte)temp;
                 carry = temp >> 8;
             }
