@@ -411,7 +411,7 @@ namespace Syritia.Internal.Tci.UI
 					// once; others must confirm again.
 					if (this.itemToCombinedDeviceTypeIdTable.TryGetValue(currentItem, out dtmProxysignature)
 						&& this.combinedDeviceTypeIdToFirstElementTable.TryGetValue(dtmProxysignature, out firstOccurenceElement)
-						&& (object)currentItem == (object)firstOccurenceElement)
+						&& currentItem == firstOccurenceElement)
 					{
 						isForAllInstanceSelectionEnabled = true;
 						enableNextStepControl = true;

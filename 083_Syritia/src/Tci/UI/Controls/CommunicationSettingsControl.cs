@@ -114,7 +114,7 @@ namespace Syritia.Tci.UI.Controls
 			{
 				// Only the first subsystem item feeds the list; any further items are ignored
 				// here.
-				item = invocationInterface.SubSystemList.SubSystemItems[0] as IAbstractItem;
+				item = invocationInterface.SubSystemList.SubSystemItems[0];
 
 				foreach (IDtmProxy usableDtmProxy in item.UsableDtmProxies)
 				{

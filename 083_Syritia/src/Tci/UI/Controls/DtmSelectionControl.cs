@@ -86,7 +86,7 @@ namespace Syritia.Tci.UI.Controls
         {
           // Each proxy must also implement IProjectNode or the cast throws. The Tag keeps the
           // proxy so a selected row maps back to it.
-          ListViewItem listItem = new ListViewItem(new[] { ((IProjectNode)dtmProxy).Name, ((IProjectNode)dtmProxy).Vendor, ((IProjectNode)dtmProxy).Version }, 0);
+          ListViewItem listItem = new ListViewItem(new[] { dtmProxy.Name, ((IProjectNode)dtmProxy).Vendor, ((IProjectNode)dtmProxy).Version }, 0);
           listItem.Tag = dtmProxy;
           this.dtmProxiesListView.Items.Add(listItem);
         }

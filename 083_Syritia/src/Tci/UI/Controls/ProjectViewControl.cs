@@ -293,7 +293,7 @@ namespace Syritia.Tci.UI.Controls
         {
           // Devices, modules and submodules must also implement IAbstractDeviceItem or the cast
           // throws.
-          TreeNode deviceItemNode = new TreeNode(((IAbstractDeviceItem)item).Name);
+          TreeNode deviceItemNode = new TreeNode(item.Name);
           deviceItemNode.Tag = item;
 
           subSystemItemNode.Nodes.Add(deviceItemNode);
@@ -320,7 +320,7 @@ namespace Syritia.Tci.UI.Controls
       {
         foreach (IModuleItem item in moduleList.ModulItems)
         {
-          TreeNode moduleItemNode = new TreeNode(((IAbstractDeviceItem)item).Name);
+          TreeNode moduleItemNode = new TreeNode(item.Name);
           moduleItemNode.Tag = item;
 
           deviceItemNode.Nodes.Add(moduleItemNode);
@@ -347,7 +347,7 @@ namespace Syritia.Tci.UI.Controls
       {
         foreach (ISubModuleItem item in subModuleList.SubModulItems)
         {
-          TreeNode subModuleItemNode = new TreeNode(((IAbstractDeviceItem)item).Name);
+          TreeNode subModuleItemNode = new TreeNode(item.Name);
           subModuleItemNode.Tag = item;
 
           moduleItemNode.Nodes.Add(subModuleItemNode);
