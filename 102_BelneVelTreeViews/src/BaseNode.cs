@@ -45,7 +45,7 @@ namespace BelneVel.TreeViews
       {
         // The cast to the interface allows the null check on T, since T may be a value type; a
         // null domain object yields a null parent.
-        IDomainObject domainObject = (IDomainObject)this.domainObject;
+        IDomainObject domainObject = this.domainObject;
 
         return (domainObject != null) ? domainObject.Parent : null;
       }

@@ -66,7 +66,7 @@ namespace BelneVel.TreeViews.EditCommands
 			addTeamCommand.Execute();
 
 			// Selektiere im Hardware-View das neue RoboTeam
-			UIFramework2.SelectedObject = new SelectionObject(robotsNetwork == null ? (object)addTeamCommand.Network : addTeamCommand.CreatedTeam);
+			UIFramework2.SelectedObject = new SelectionObject(robotsNetwork == null ? addTeamCommand.Network : addTeamCommand.CreatedTeam);
 
 			// Falls dem Command kein RobotsNetwork uebergeben wurde, wird eines angelegt, in 
 			// das das RoboTeam implizit mit einsortiert wird. Damit ist das RoboTeam in

@@ -196,7 +196,7 @@ namespace BelneVel.TreeViews.EditCommands
                 foreach (var template in selectedTemplates)
                 {
                     var dataObject = new DataObject("BelneVel.Template", template);
-                    ((StructureProvider<NodeObject>)destinationNode.Provider).Copy(dataObject, destinationNode, InsertMode.After);
+                    destinationNode.Provider.Copy(dataObject, destinationNode, InsertMode.After);
                 }
 
                 ObjectStore.CurrentTransactionDomain.CommitTransaction(startTransaction);

@@ -115,7 +115,7 @@ namespace BelneVel.TreeViews.EditCommands
             try
             {
                 // Falls back from display name to archive folder name to ToString.
-                return ((INamedDomainObject)externalFile).DisplayName ?? Path.GetFileName(externalFile.ArchiveFolderPath) ?? externalFile.ToString();
+                return externalFile.DisplayName ?? Path.GetFileName(externalFile.ArchiveFolderPath) ?? externalFile.ToString();
             }
             catch (ArgumentException)
             {

@@ -57,7 +57,7 @@ namespace BelneVel.TreeViews.EditCommands
       {
         if (this.commands == null)
           this.InitializeCommands();
-        return (System.Collections.IEnumerable) this.commands;
+        return this.commands;
       }
     }
 

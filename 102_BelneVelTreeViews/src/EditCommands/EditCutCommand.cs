@@ -63,7 +63,7 @@ namespace BelneVel.TreeViews.EditCommands
         // copy the selected file to the clipboard.
         docProvider.CopySelectedFilesToClipboard(this.OriginalName);
         // and cut the file node in the tree view.
-        ((StructureProvider<NodeObject>)docProvider).Cut();
+        docProvider.Cut();
       }
       else
       {

@@ -62,7 +62,7 @@ namespace BelneVel.TreeViews.Nodes
             {
                 if (resourceService == null)
                 {
-                    resourceService = ((IComponent)this.Provider).Site.GetService(typeof(ICommonResourceService2))as ICommonResourceService2;
+                    resourceService = this.Provider.Site.GetService(typeof(ICommonResourceService2))as ICommonResourceService2;
                 }
 
                 return resourceService;

@@ -166,7 +166,7 @@ namespace BelneVel.TreeViews.Nodes
                 index = index - this.ListNodesOffset;
 		    }
 
-            var od = ((StructureProvider<NodeObject>)this.Provider).ObjectStore.ClipboardManager.GetDropData(dataObject);
+            var od = this.Provider.ObjectStore.ClipboardManager.GetDropData(dataObject);
 		    
 			// Data with no drop descriptors cannot be moved.
 			if (od == null)
@@ -176,7 +176,7 @@ namespace BelneVel.TreeViews.Nodes
 
 		    foreach (var objectDescriptor in od)
 			{
-                var domainObject = ((StructureProvider<NodeObject>)this.Provider).ObjectStore.ClipboardManager.GetObject(objectDescriptor) as IDomainObject;
+                var domainObject = this.Provider.ObjectStore.ClipboardManager.GetObject(objectDescriptor) as IDomainObject;
 			    // Every dropped object must resolve and pass MoveAllowed; one failure rejects the
 			    // whole drop.
 			    if (domainObject == null || !this.MoveAllowed(domainObject, index))
@@ -201,7 +201,7 @@ namespace BelneVel.TreeViews.Nodes
 		        return;
 		    }
 
-            var od = ((StructureProvider<NodeObject>)this.Provider).ObjectStore.ClipboardManager.GetDropData(dataObject);
+            var od = this.Provider.ObjectStore.ClipboardManager.GetDropData(dataObject);
 
             // The offset is applied after CanMove, which shifts its own copy of the index.
             if (index > 0)
@@ -211,7 +211,7 @@ namespace BelneVel.TreeViews.Nodes
 		    
             foreach (var objectDescriptor in od)
             {
-                var domainObject = ((StructureProvider<NodeObject>)this.Provider).ObjectStore.ClipboardManager.GetObject(objectDescriptor) as IDomainObject;
+                var domainObject = this.Provider.ObjectStore.ClipboardManager.GetObject(objectDescriptor) as IDomainObject;
                 if (domainObject != null)
                 {
                     // Objects of another type are first converted by GetDomainObjectToMove; a null
@@ -243,7 +243,7 @@ namespace BelneVel.TreeViews.Nodes
                             // lists move the object themselves.
                             if (this.DomainObjectsList.Relation == RelationTypes.Reference)
                             {
-                                ((StructureProvider<NodeObject>)this.Provider).ObjectStore.DomainObjectManager.Move(domainObject, this.DomainObjectsList, index);
+                                this.Provider.ObjectStore.DomainObjectManager.Move(domainObject, this.DomainObjectsList, index);
                             }
                             else
                             {
@@ -401,7 +401,7 @@ namespace BelneVel.TreeViews.Nodes
                     case ListChangedType.ItemAdded:
                         // The list index is recovered by subtracting the offset; e.g. child index
                         // 4 with offset 3 reads list item 1.
-                        changedObject = this.AddListItem(this.DomainObjectsList[e.NewIndex - this.ListNodesOffset] as IDomainObject, e.NewIndex);
+                        changedObject = this.AddListItem(this.DomainObjectsList[e.NewIndex - this.ListNodesOffset], e.NewIndex);
                         break;
                     case ListChangedType.ItemDeleted:
                         this.InnerList.RemoveAt(e.NewIndex);

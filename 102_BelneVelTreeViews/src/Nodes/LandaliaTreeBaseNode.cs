@@ -598,7 +598,7 @@ namespace BelneVel.TreeViews.Nodes
             }
 
             var expandedNodes = new List<string>(this.ParentTreeViewAdv.ExpandedNodes.Count);
-            var expandedArrayList = (ArrayList)this.ParentTreeViewAdv.ExpandedNodes;
+            var expandedArrayList = this.ParentTreeViewAdv.ExpandedNodes;
 
             foreach (TreeNodeAdv expandedNode in expandedArrayList)
             {

@@ -59,7 +59,7 @@ namespace BelneVel.TreeViews.Nodes
         public override string DisplayName
         {
             get { return DefaultNameAttribute.GetValue(this.Object, CultureInfo.CurrentUICulture); }
-            set { ((INamedDomainModule)this.Cell).DisplayName = value; }
+            set { this.Cell.DisplayName = value; }
         }
 
         /// <summary>

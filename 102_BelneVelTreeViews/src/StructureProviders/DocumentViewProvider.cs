@@ -261,7 +261,7 @@ namespace BelneVel.TreeViews.StructureProviders
 			// The manifest is cloned from the source file and renamed, so the source's own
 			// manifest is left unchanged.
 			var manifest = CreateManifest(fileToAdd, selectedName, archiveSubPath);
-			var archiveFolderPath = ((IArchiveFolder)fileToAdd.Root().CustomFileArchive).GetFile(fileToAdd.ArchiveFolderPath);
+			var archiveFolderPath = fileToAdd.Root().CustomFileArchive.GetFile(fileToAdd.ArchiveFolderPath);
             return AddExternalFile(parentObject, manifest, true, fileToAdd.Description, archiveFolderPath);
 		}
 

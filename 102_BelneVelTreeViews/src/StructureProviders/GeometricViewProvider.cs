@@ -445,7 +445,7 @@ namespace BelneVel.TreeViews.StructureProviders
 
             // Needs a controller that owns the parent frame's kinematic machine; without one
             // nothing is added.
-            var controller = (parentFrameReference != null ? parentFrameReference.GetParentKinematicMachine()?.Controller : null) as IDeviceController;
+            var controller = parentFrameReference != null ? parentFrameReference.GetParentKinematicMachine()?.Controller : null;
 
             if (controller == null)
             {

@@ -1724,8 +1724,8 @@ namespace BelneVel.TreeViews.StructureProviders
         private void OnSelectedSolutionContextValueChanged(object sender, ContextValueChangedEventArgs eventArgs)
         {
             // Used for cut command disable/enable, so that cut command sets the selection with current selected object.
-            UIFramework.SelectedObject = new SelectionObject((object)base.Control.SelectedObject
-                                                             ?? (object)base.Control.SelectedObjects);
+            UIFramework.SelectedObject = new SelectionObject(base.Control.SelectedObject
+                                                             ?? base.Control.SelectedObjects);
         }
 
         /// <summary>

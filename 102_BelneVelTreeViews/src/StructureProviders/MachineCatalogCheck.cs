@@ -15,7 +15,7 @@ namespace BelneVel.TreeViews.StructureProviders
         {
             // ICatalog has no ConnectionString member, so it is looked up on the runtime type; a
             // type without it is rejected.
-            PropertyInfo property = (((object)catalog).GetType()).GetProperty("ConnectionString");
+            PropertyInfo property = (catalog.GetType()).GetProperty("ConnectionString");
             if (property == null)
             {
                 return false;

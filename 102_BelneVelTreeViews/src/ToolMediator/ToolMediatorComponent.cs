@@ -158,7 +158,7 @@ namespace BelneVel.TreeViews.ToolMediator
             }
             else
             {
-                controller = ((IUIFramework)this.uiFramework).GetSingleSelectedObject() as IDeviceController;
+                controller = this.uiFramework.GetSingleSelectedObject() as IDeviceController;
             }
 
             if (controller == null)
@@ -221,7 +221,7 @@ namespace BelneVel.TreeViews.ToolMediator
             }
             else
             {
-                deviceController = ((IUIFramework)this.uiFramework).GetSingleSelectedObject() as IDeviceController;
+                deviceController = this.uiFramework.GetSingleSelectedObject() as IDeviceController;
             }
 
             if (deviceController == null)

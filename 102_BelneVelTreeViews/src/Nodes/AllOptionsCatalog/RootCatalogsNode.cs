@@ -166,7 +166,7 @@ namespace BelneVel.TreeViews.Nodes.AllOptionsCatalog
         {
             if (catalogObjectStore == null)
             {
-                catalogObjectStore = ((IServiceProvider)Provider.Site).GetService<IObjectStoreManager>()
+                catalogObjectStore = Provider.Site.GetService<IObjectStoreManager>()
                                                                       .Create();
             }
 

@@ -105,7 +105,7 @@ namespace BelneVel.TreeViews.Nodes.DocumentsView2
             Cursor.Current = Cursors.WaitCursor;
             LandaliaTreeBaseViewProvider.RefreshSuspended = true;
             Progress.Begin(Resources.ImportingFile, numFiles);
-            IArchive archive = ((IArchiveObject)archiveDocuments).Archive;
+            IArchive archive = archiveDocuments.Archive;
             try
             {
                 // The file additions are batched inside BeginUpdate, and EndUpdate runs in the

@@ -211,7 +211,7 @@ namespace BelneVel.TreeViews.Nodes.DocumentsView2
             foreach( IExternalFile entry in externalFiles )
             {
                 string[] parts = entry.ArchiveFolderPath.Split( '\\' );
-                ArchiveObjectNode treeNode = ( ArchiveObjectNode )parentNode;
+                ArchiveObjectNode treeNode = parentNode;
                 bool found = true;
                 for( int index = parts.Length - 1; index >= 1; --index )
                 {

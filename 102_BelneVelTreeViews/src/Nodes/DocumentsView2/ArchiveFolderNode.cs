@@ -136,7 +136,7 @@ namespace BelneVel.TreeViews.Nodes.DocumentsView2
       // Get child archive files and folders count.
       GetArchiveFilesAndFoldersCount(this.archiveFolder, ref folders, ref files);
 
-      if (System.Windows.Forms.MessageBox.Show((IWin32Window)TheApplication.MainUIParent, 
+      if (System.Windows.Forms.MessageBox.Show(TheApplication.MainUIParent, 
         string.Format(CultureInfo.CurrentCulture, Resources.AskToDeleteFoldersAndFiles, folders, files), Application.ProductName, 
         MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
       {

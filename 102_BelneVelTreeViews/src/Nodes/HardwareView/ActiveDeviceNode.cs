@@ -53,7 +53,7 @@ namespace BelneVel.TreeViews.Nodes.HardwareView
         {
             // Metadata is captured once at construction; the ListChanged handler is attached and
             // removed with tag assignment against this same list.
-            metaData = ((INamedDomainModule) DomainObject).PropertiesRoot.MetaData;
+            metaData = DomainObject.PropertiesRoot.MetaData;
         }
 
 

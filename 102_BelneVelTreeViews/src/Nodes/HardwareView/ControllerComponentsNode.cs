@@ -269,7 +269,7 @@ namespace BelneVel.TreeViews.Nodes.HardwareView
         {
             // A component is shown only if none of its access rights is private; a component with
             // no access rights at all has nothing to block it and is shown.
-            return ((INamedDomainModule)controllerComponent).AccessRights.ToArray().All(r => r.Mode != AccessMode.Private);
+            return controllerComponent.AccessRights.ToArray().All(r => r.Mode != AccessMode.Private);
         }
         #endregion
     }

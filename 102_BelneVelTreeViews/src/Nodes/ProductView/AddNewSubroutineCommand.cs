@@ -35,7 +35,7 @@ namespace BelneVel.TreeViews.Nodes.ProductView
         {
             // The subroutine is created on the cell first; the tree steps below only reveal and
             // select it.
-            var command = new AddSubroutineCommand(this.ObjectStore, (IDomainObject)this.AtomsServices.TheCell, null, "KRL", string.Empty);
+            var command = new AddSubroutineCommand(this.ObjectStore, this.AtomsServices.TheCell, null, "KRL", string.Empty);
             command.Execute();
 
             // Without a structure view or product view provider, the subroutine stays created but

@@ -44,10 +44,10 @@ namespace BelneVel.TreeViews.Nodes.ProductView
         {
             // Only objects already parented to this path may be dropped here, so drops can only
             // reorder within the path.
-            var od = ((StructureProvider<NodeObject>)this.Provider).ObjectStore.ClipboardManager.GetDropData(dataObject);
+            var od = this.Provider.ObjectStore.ClipboardManager.GetDropData(dataObject);
             foreach (ObjectDescriptor objectDescriptor in od)
             {
-                var domainObject = ((StructureProvider<NodeObject>)this.Provider).ObjectStore.ClipboardManager.GetObject(objectDescriptor) as IDomainObject;
+                var domainObject = this.Provider.ObjectStore.ClipboardManager.GetObject(objectDescriptor) as IDomainObject;
                 if (domainObject == null || domainObject.Parent != this.Path)
                 {
                     return false;
@@ -66,7 +66,7 @@ namespace BelneVel.TreeViews.Nodes.ProductView
                 return;
             }
 
-            var od = ((StructureProvider<NodeObject>)this.Provider).ObjectStore.ClipboardManager.GetDropData(dataObject);
+            var od = this.Provider.ObjectStore.ClipboardManager.GetDropData(dataObject);
 
             // The same rule as the base class: tree index 0 stays 0, other indexes lose the
             // pre-node offset.
@@ -79,10 +79,10 @@ namespace BelneVel.TreeViews.Nodes.ProductView
             int insertIndex = index;
             foreach (ObjectDescriptor objectDescriptor in od)
             {
-                var motionNode = ((StructureProvider<NodeObject>)this.Provider).ObjectStore.ClipboardManager.GetObject(objectDescriptor) as IMotionNode;
+                var motionNode = this.Provider.ObjectStore.ClipboardManager.GetObject(objectDescriptor) as IMotionNode;
                 if (motionNode != null)
                 {
-                    ((StructureProvider<NodeObject>)this.Provider).ObjectStore.DomainObjectManager.Move(motionNode, this.DomainObjectsList, insertIndex);
+                    this.Provider.ObjectStore.DomainObjectManager.Move(motionNode, this.DomainObjectsList, insertIndex);
                     // Points dropped at the first position keep their order.
                     if (index == 0)
                     {
@@ -104,7 +104,7 @@ namespace BelneVel.TreeViews.Nodes.ProductView
                 {
                     try
                     {
-                        new CreateProfileNodeCommand(((StructureProvider<NodeObject>)this.Provider).ObjectStore)
+                        new CreateProfileNodeCommand(this.Provider.ObjectStore)
                         {
                             MotionNode = moved,
                             ParameterProfile = parameterProfile

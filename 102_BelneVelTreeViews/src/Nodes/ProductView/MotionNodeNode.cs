@@ -46,9 +46,9 @@ namespace BelneVel.TreeViews.Nodes.ProductView
 
         public override bool CanAdd(IDataObject dataObject, int index)
         {
-            foreach (ObjectDescriptor objectDescriptor in ((StructureProvider<NodeObject>)this.Provider).ObjectStore.ClipboardManager.GetDropData(dataObject))
+            foreach (ObjectDescriptor objectDescriptor in this.Provider.ObjectStore.ClipboardManager.GetDropData(dataObject))
             {
-                var domainObject = ((StructureProvider<NodeObject>)this.Provider).ObjectStore.ClipboardManager.GetObject(objectDescriptor) as IDomainObject;
+                var domainObject = this.Provider.ObjectStore.ClipboardManager.GetObject(objectDescriptor) as IDomainObject;
                 // Every dropped object must be an action node; a null result also rejects the
                 // drop.
                 if (!(domainObject is IActionNode))
@@ -97,7 +97,7 @@ namespace BelneVel.TreeViews.Nodes.ProductView
                 return actionNode.Actions;
             }))
             {
-                this.InnerList.Add(new LandaliaTreeBaseNode((IDomainObject)action, this));
+                this.InnerList.Add(new LandaliaTreeBaseNode(action, this));
             }
         }
 
