@@ -651,7 +651,7 @@ namespace LanviTix.ObjectStoreMagic
 				var catalog = objectStore.Solution.Catalogs[catalogName];
 				var catalogFilePath = itemMetadata.Properties.First(p => p.Name == "WoVCatalogPath")
 					.Value;
-				return ((IObject)catalog).Select(catalogFilePath.Split('/')) as IPhysicalObject;
+				return catalog.Select(catalogFilePath.Split('/')) as IPhysicalObject;
 			}
 			
 			return objectStore.CreateDomainObject<IPhysicalObject>(simComponent.Name.Replace("#", string.Empty));
@@ -979,7 +979,7 @@ namespace LanviTix.ObjectStoreMagic
 			// then handled as a plain object by the caller.
 			if (EnsureDeviceControllerForSimRobot(robot) is not { } deviceController)
 			{
-				((IPropertyContainer)robot.Component).SetPropertyValue("TrafoNameNotFoundInRobotsCatalog", true, false);
+				robot.Component.SetPropertyValue("TrafoNameNotFoundInRobotsCatalog", true, false);
 				LogMessage(string.Format(Resources.ErrorNoMadasFoundForMachine, Utils.GetMadaName(robot.Component)));
 				return false;
 			}
@@ -1143,7 +1143,7 @@ namespace LanviTix.ObjectStoreMagic
 				UpdateProjectWithAddedSimComponents(new List<ISimComponent> { e.Component });
 			}
 
-			if ((e.Component as IPropertyContainer).GetProperty("TrafoName") is INotifyPropertyChanged trafoNameProperty)
+			if (e.Component.GetProperty("TrafoName") is INotifyPropertyChanged trafoNameProperty)
 			{
 				trafoNameProperty.PropertyChanged += OnTrafoNameChanged;
 			}
@@ -1206,7 +1206,7 @@ namespace LanviTix.ObjectStoreMagic
 				WireUpRobotInterfacesEvents(robot, subscribe: false);
 			}
 
-			if ((e.Component as IPropertyContainer).GetProperty("TrafoName") is INotifyPropertyChanged trafoNameProperty)
+			if (e.Component.GetProperty("TrafoName") is INotifyPropertyChanged trafoNameProperty)
 			{
 				trafoNameProperty.PropertyChanged -= OnTrafoNameChanged;
 			}

@@ -221,7 +221,7 @@ namespace LanviTix.ObjectStoreMagic
 		internal static T GetAfService<T>() where T : class
 		{
 			// The framework is fetched from IoC once and cached on first use.
-			return GetAfService<T>((IServiceProvider)(componentFramework ?? (componentFramework = IoC.Get<ISyritiaComponentFramework>())));
+			return GetAfService<T>(componentFramework ?? (componentFramework = IoC.Get<ISyritiaComponentFramework>()));
 		}
 
 		internal static T GetService<T>(this ISyritiaComponentFramework syritiaComponentFramework) where T : class

@@ -26,8 +26,8 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
             // Name and category changes of the component raise the same handler as device changes,
             // so the node refreshes on any of them.
             ActiveDevice.PropertyChanged += ActiveDeviceOnPropertyChanged;
-            ((INotifyPropertyChanged)simComponent.GetProperty("Name")).PropertyChanged += ActiveDeviceOnPropertyChanged;
-            ((INotifyPropertyChanged)simComponent.GetProperty("Category")).PropertyChanged += ActiveDeviceOnPropertyChanged;
+            simComponent.GetProperty("Name").PropertyChanged += ActiveDeviceOnPropertyChanged;
+            simComponent.GetProperty("Category").PropertyChanged += ActiveDeviceOnPropertyChanged;
         }
 
         public IActiveDevice ActiveDevice { get; }
@@ -74,8 +74,8 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
             ActiveDevice.PropertyChanged -= ActiveDeviceOnPropertyChanged;
             if (VisualObject is ISimComponent simComponent)
             {
-                ((INotifyPropertyChanged)simComponent.GetProperty("Name")).PropertyChanged -= ActiveDeviceOnPropertyChanged;
-                ((INotifyPropertyChanged)simComponent.GetProperty("Category")).PropertyChanged -= ActiveDeviceOnPropertyChanged;
+                simComponent.GetProperty("Name").PropertyChanged -= ActiveDeviceOnPropertyChanged;
+                simComponent.GetProperty("Category").PropertyChanged -= ActiveDeviceOnPropertyChanged;
             }
             base.Dispose(disposing);
         }

@@ -52,7 +52,7 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
 
             // Cast to object so the comparison uses the cell's own Equals, consistent with hashing
             // on OriginalObject.
-            return ((object) node.TheCell).Equals(TheCell);
+            return node.TheCell.Equals(TheCell);
         }
 
         public override int GetHashCode()

@@ -99,7 +99,7 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
         /// </summary>
         private IAtomsServices AtomsServices => this.atomsServices
                                                 ?? (this.atomsServices =
-                                                        ((IServiceProvider)this.ComponentFramework).GetService(
+                                                        this.ComponentFramework.GetService(
                                                             typeof(IAtomsServices)) as IAtomsServices);
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
             this.simComponent.GetProperty("Category").PropertyChanged += new PropertyChangedEventHandler(this.SimComponent_OnPropertyContainerChanged);
           }
         }
-        return (IVisualObject) this.simComponent;
+        return this.simComponent;
       }
     }
 
@@ -84,11 +84,11 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
     /// </summary>
     public override uint Order => 2000;
 
-    public override object OriginalObject => (object) this.DeviceController;
+    public override object OriginalObject => this.DeviceController;
 
-    public override IList<ITag> Tags => (IList<ITag>) new List<ITag>()
+    public override IList<ITag> Tags => new List<ITag>()
     {
-      (ITag) CellDiagram.Implementation.Tag.PredefinedControllerTag
+      CellDiagram.Implementation.Tag.PredefinedControllerTag
     };
 
     public IDeviceController DeviceController { get; }
@@ -99,7 +99,7 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
     /// Equality and hash both rest on the device controller, so two nodes for the same controller
     /// count as one.
     /// </summary>
-    public override bool Equals(object obj) => obj is IControllerNode node && node.OriginalObject is IDeviceController objectToCompare && objectToCompare.Equals((object) this.DeviceController);
+    public override bool Equals(object obj) => obj is IControllerNode node && node.OriginalObject is IDeviceController objectToCompare && objectToCompare.Equals(this.DeviceController);
 
     public override int GetHashCode() => this.DeviceController.GetHashCode();
 
@@ -121,18 +121,18 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
 
     private IEnumerable<IContextMenuCommand> CreateContextMenu()
     {
-      yield return (IContextMenuCommand) new ContextMenuCommand((Action) (() => new SetSelectedControllerAndActivateCommand().SetSelectedControllerAndActivate(this.DeviceController)), "SetSelectedControllerAndActivate", Resources.ActivateController, string.Empty, true);
+      yield return new ContextMenuCommand(() => new SetSelectedControllerAndActivateCommand().SetSelectedControllerAndActivate(this.DeviceController), "SetSelectedControllerAndActivate", Resources.ActivateController, string.Empty, true);
       // The component is looked up by the controller's domain name when the command runs, not when
       // the menu is built.
-      yield return (IContextMenuCommand) new ContextMenuCommand((Action) (() => new OpenIoMappingCommand().OpenIoMapping(this.GetRobotNameAsProperty(this.DeviceController))), "OpenIOMapping", Resources.OpenIOMapping, string.Empty, true);
+      yield return new ContextMenuCommand(() => new OpenIoMappingCommand().OpenIoMapping(this.GetRobotNameAsProperty(this.DeviceController)), "OpenIOMapping", Resources.OpenIOMapping, string.Empty, true);
     }
 
     /// <summary>
     /// Assumes a robot component with the controller's name exists; the Name property of the result
     /// is read without a null check.
     /// </summary>
-    private IProperty GetRobotNameAsProperty(IDeviceController deviceController) => IoC.Get<IApplication>().GetSimRobotComponent(((IDomainObject) deviceController).Name).GetProperty("Name");
+    private IProperty GetRobotNameAsProperty(IDeviceController deviceController) => IoC.Get<IApplication>().GetSimRobotComponent(deviceController.Name).GetProperty("Name");
 
-    private ISimComponent FindSimComponent() => SimComponentUtil.GetSimComponentForController(IoC.Get<IApplication>(), ((IDomainObject) this.DeviceController).Name);
+    private ISimComponent FindSimComponent() => SimComponentUtil.GetSimComponentForController(IoC.Get<IApplication>(), this.DeviceController.Name);
   }
 }

@@ -17,7 +17,7 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
       this.DeviceController = deviceController;
       this.Option = option;
       // Option packages have no 3D component, so the node carries no visual object.
-      this.VisualObject = (IVisualObject) null;
+      this.VisualObject = null;
     }
 
     public IDeviceController DeviceController { get; }
@@ -37,8 +37,8 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
       {
         // Uses the installed version when set, else the option's minimum version; for 1.4.2 the
         // name reads "Display (V1.4.2)". Revision is left out.
-        Version version = ((INamedDomainModule) this.Option).Version != (Version) null ? ((INamedDomainModule) this.Option).Version : this.Option.MinVersion;
-        return string.Format("{0} (V{1}.{2}.{3})", (object) ((INamedDomainModule) this.Option).DisplayName, (object) version.Major, (object) version.Minor, (object) version.Build);
+        Version version = this.Option.Version != null ? this.Option.Version : this.Option.MinVersion;
+        return string.Format("{0} (V{1}.{2}.{3})", this.Option.DisplayName, version.Major, version.Minor, version.Build);
       }
     }
 
@@ -47,19 +47,19 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
     /// </summary>
     public override uint Order => 7000;
 
-    public override object OriginalObject => (object) this.Option;
+    public override object OriginalObject => this.Option;
 
-    public override IList<ITag> Tags => (IList<ITag>) new List<ITag>()
+    public override IList<ITag> Tags => new List<ITag>()
     {
-      (ITag) CellDiagram.Implementation.Tag.PredefinedControllerTag,
-      (ITag) CellDiagram.Implementation.Tag.PredefinedOptionPackageTag
+      CellDiagram.Implementation.Tag.PredefinedControllerTag,
+      CellDiagram.Implementation.Tag.PredefinedOptionPackageTag
     };
 
     /// <summary>
     /// Equality compares only the option, not the controller, so the same option under two
     /// controllers gives equal nodes.
     /// </summary>
-    public override bool Equals(object obj) => obj is OptionPackageNode optionPackageNode && optionPackageNode.OriginalObject is IOptionDescription objectToCompare && objectToCompare.Equals((object) this.Option);
+    public override bool Equals(object obj) => obj is OptionPackageNode optionPackageNode && optionPackageNode.OriginalObject is IOptionDescription objectToCompare && objectToCompare.Equals(this.Option);
 
     public override int GetHashCode() => this.OriginalObject.GetHashCode();
   }

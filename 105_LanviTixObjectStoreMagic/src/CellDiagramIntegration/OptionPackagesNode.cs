@@ -17,7 +17,7 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
       // Taken once at construction; equality and hash follow this list instance.
       this.Options = deviceController.Options;
       // The controller's component is kept as the visual object of the group node.
-      this.VisualObject = (IVisualObject) simComponent;
+      this.VisualObject = simComponent;
     }
 
     public IDeviceController DeviceController { get; }
@@ -30,18 +30,18 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
 
     public override uint Order => 7000;
 
-    public override object OriginalObject => (object) this.Options;
+    public override object OriginalObject => this.Options;
 
-    public override IList<ITag> Tags => (IList<ITag>) new List<ITag>()
+    public override IList<ITag> Tags => new List<ITag>()
     {
-      (ITag) CellDiagram.Implementation.Tag.PredefinedControllerTag,
-      (ITag) CellDiagram.Implementation.Tag.PredefinedOptionPackageTag
+      CellDiagram.Implementation.Tag.PredefinedControllerTag,
+      CellDiagram.Implementation.Tag.PredefinedOptionPackageTag
     };
 
     /// <summary>
     /// Two group nodes are equal when they wrap the same options list.
     /// </summary>
-    public override bool Equals(object obj) => obj is OptionPackagesNode optionPackagesNode && optionPackagesNode.OriginalObject is IDomainObjectList<IOptionDescription> objectToCompare && objectToCompare.Equals((object) this.Options);
+    public override bool Equals(object obj) => obj is OptionPackagesNode optionPackagesNode && optionPackagesNode.OriginalObject is IDomainObjectList<IOptionDescription> objectToCompare && objectToCompare.Equals(this.Options);
 
     public override int GetHashCode() => this.OriginalObject.GetHashCode();
   }

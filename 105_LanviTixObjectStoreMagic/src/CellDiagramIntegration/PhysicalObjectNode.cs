@@ -20,7 +20,7 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
     public PhysicalObjectNode(IPhysicalObject physicalObject, ISimComponent simComponent)
     {
       this.PhysicalObject = physicalObject;
-      this.VisualObject = (IVisualObject) simComponent;
+      this.VisualObject = simComponent;
       this.PhysicalObject.PropertyChanged += new PropertyChangedEventHandler(this.PhysicalObjectOnPropertyChanged);
       (this.VisualObject as ISimComponent).GetProperty("Name").PropertyChanged += new PropertyChangedEventHandler(this.PhysicalObjectOnPropertyChanged);
       (this.VisualObject as ISimComponent).GetProperty("Category").PropertyChanged += new PropertyChangedEventHandler(this.PhysicalObjectOnPropertyChanged);
@@ -45,16 +45,16 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
     /// </summary>
     public override uint Order => 10000;
 
-    public override object OriginalObject => (object) this.PhysicalObject;
+    public override object OriginalObject => this.PhysicalObject;
 
     public IPhysicalObject PhysicalObject { get; }
 
     /// <summary>
     /// Tags a new Tag instance on each read, unlike the predefined tags used by the other nodes.
     /// </summary>
-    public override IList<ITag> Tags => (IList<ITag>) new List<ITag>()
+    public override IList<ITag> Tags => new List<ITag>()
     {
-      (ITag) new CellDiagram.Implementation.Tag(nameof (PhysicalObjectNode), Resources.PhysicalNode)
+      new CellDiagram.Implementation.Tag(nameof (PhysicalObjectNode), Resources.PhysicalNode)
     };
 
     /// <summary>

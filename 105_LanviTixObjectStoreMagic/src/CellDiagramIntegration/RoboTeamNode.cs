@@ -30,7 +30,7 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
       // A null info or item list refuses the drop.
       if (dragDropInfo == null || dragDropInfo.DropItems == null)
         return false;
-      foreach (DropItem dropItem in (IEnumerable<DropItem>) dragDropInfo.DropItems)
+      foreach (DropItem dropItem in dragDropInfo.DropItems)
       {
         // One refused item refuses the whole drop; only controllers and kinematic-machine device
         // nodes are accepted.
@@ -50,22 +50,22 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
     /// </summary>
     public void Drop(DragDropInfo dragDropInfo)
     {
-      foreach (DropItem dropItem in (IEnumerable<DropItem>) dragDropInfo.DropItems)
+      foreach (DropItem dropItem in dragDropInfo.DropItems)
       {
         IControllerNode controllerNode = dropItem.Node as IControllerNode;
         if (controllerNode != null)
         {
           // A dropped controller adds every kinematic machine it drives; machines with no
           // component are skipped.
-          foreach (ISimComponent simComponent in controllerNode.DeviceController.GetKinematicMachines().Select<IKinematicMachine, ISimComponent>((Func<IKinematicMachine, ISimComponent>) (x => Utils.GetSimComponent((IDomainObject) x))))
+          foreach (ISimComponent simComponent in controllerNode.DeviceController.GetKinematicMachines().Select<IKinematicMachine, ISimComponent>(x => Utils.GetSimComponent(x)))
           {
             if (simComponent != null)
-              simComponent.ConnectRoboTeam((IRoboTeam) this.RoboTeam);
+              simComponent.ConnectRoboTeam(this.RoboTeam);
           }
         }
         // Device nodes join only when their visual object is a component.
         if (dropItem.Node is IActiveDeviceNode node && node.ActiveDevice is IKinematicMachine && node.VisualObject is ISimComponent visualObject)
-          visualObject.ConnectRoboTeam((IRoboTeam) this.RoboTeam);
+          visualObject.ConnectRoboTeam(this.RoboTeam);
       }
     }
 
@@ -101,18 +101,18 @@ namespace LanviTix.ObjectStoreMagic.CellDiagramIntegration
 
     public override uint Order => 2000;
 
-    public override object OriginalObject => (object) this.RoboTeam;
+    public override object OriginalObject => this.RoboTeam;
 
-    public override IList<ITag> Tags => (IList<ITag>) new List<ITag>()
+    public override IList<ITag> Tags => new List<ITag>()
     {
-      (ITag) CellDiagram.Implementation.Tag.PredefinedControllerTag
+      CellDiagram.Implementation.Tag.PredefinedControllerTag
     };
 
     public override IEnumerable<IContextMenuCommand> Actions => this.CreateContextMenu().Concat<IContextMenuCommand>(base.Actions);
 
     public IRoboTeam RoboTeam { get; }
 
-    public override bool Equals(object obj) => obj is IRoboTeamNode node && node.OriginalObject is IRoboTeam objectToCompare && objectToCompare.Equals((object) this.RoboTeam);
+    public override bool Equals(object obj) => obj is IRoboTeamNode node && node.OriginalObject is IRoboTeam objectToCompare && objectToCompare.Equals(this.RoboTeam);
 
     /// <summary>
     /// Hash follows the team, matching Equals, which compares the wrapped teams.

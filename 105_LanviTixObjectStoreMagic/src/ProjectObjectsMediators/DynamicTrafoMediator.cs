@@ -76,7 +76,7 @@ namespace LanviTix.ObjectStoreMagic.ProjectObjectsMediators
             // Subscribing after the initial sync keeps the first pass from being repeated by event
             // handlers. Every change to a matched property pushes all values again.
             foreach (var it in dynamicTrafoProperties.Values)
-                ((INotifyPropertyChanged)it.SimProperty).PropertyChanged += OnPropertyChanged;
+                it.SimProperty.PropertyChanged += OnPropertyChanged;
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace LanviTix.ObjectStoreMagic.ProjectObjectsMediators
             // Handlers are removed before Clear, since the dictionary is the only record of which
             // properties were subscribed.
             foreach (var it in dynamicTrafoProperties.Values)
-                ((INotifyPropertyChanged)it.SimProperty).PropertyChanged -= OnPropertyChanged;
+                it.SimProperty.PropertyChanged -= OnPropertyChanged;
             
             dynamicTrafoProperties.Clear();
 

@@ -27,7 +27,7 @@ namespace LanviTix.ObjectStoreMagic.SimObjectsHelpers
 
         public static void SetFastMeasurement(this IDeviceController deviceController, bool activated)
         {
-            deviceController.PropertiesRoot.SetValue(MeasurementChannelsRootPath, (object)activated);
+            deviceController.PropertiesRoot.SetValue(MeasurementChannelsRootPath, activated);
         }
 
         public static IBooleanSignalMap GetFastMeasurementSignalMap(this ISimComponent simComponent)
