@@ -1118,10 +1118,10 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation
 
       if (nameAttribute != null)
       {
-        ( (IProductData)kinematicMachine ).ProductName = nameAttribute.Value;
+        kinematicMachine.ProductName = nameAttribute.Value;
         // The name from the file replaces the product name set from the trafo name, and a warning
         // is logged.
-        LogHelper.WriteWarning("Overwrite ProductName of '{0}' with '{1}'", 110, kinematicMachine.Name, ( (IProductData)kinematicMachine ).ProductName);
+        LogHelper.WriteWarning("Overwrite ProductName of '{0}' with '{1}'", 110, kinematicMachine.Name, kinematicMachine.ProductName);
       }
     }
 
