@@ -79,15 +79,15 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
     {
       get
       {
-        ProjectNodeAdapter projectNodeAdapter = this.Nodes.FirstOrDefault<ProjectNodeAdapter>((Func<ProjectNodeAdapter, bool>) (n => n.Tag is IDeviceController));
+        ProjectNodeAdapter projectNodeAdapter = this.Nodes.FirstOrDefault<ProjectNodeAdapter>(n => n.Tag is IDeviceController);
         if (projectNodeAdapter == null)
           return false;
-        return projectNodeAdapter.Nodes.Any<ProjectNodeAdapter>((Func<ProjectNodeAdapter, bool>) (n =>
+        return projectNodeAdapter.Nodes.Any<ProjectNodeAdapter>(n =>
         {
           if (this.ProjectNodeAdapterHelper.IsProConOSNode(n))
             return n.Checked.GetValueOrDefault(false);
           return false;
-        }));
+        });
       }
     }
 
@@ -102,7 +102,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
         if (this.exportLocation == value)
           return;
         this.exportLocation = value;
-        this.FirePropertyChanged<string>((System.Linq.Expressions.Expression<Func<string>>) (() => this.ExportLocation));
+        this.FirePropertyChanged<string>(() => this.ExportLocation);
         this.Filter.FireStateChanged();
       }
     }
@@ -118,7 +118,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
         if (this.exportName == value)
           return;
         this.exportName = value;
-        this.FirePropertyChanged<string>((System.Linq.Expressions.Expression<Func<string>>) (() => this.ExportName));
+        this.FirePropertyChanged<string>(() => this.ExportName);
         this.Filter.FireStateChanged();
       }
     }
@@ -136,8 +136,8 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
         if (!this.isExportToPartialProject == value)
           return;
         this.isExportToPartialProject = !value;
-        this.FirePropertyChanged<bool>((System.Linq.Expressions.Expression<Func<bool>>) (() => this.IsExportToCatalog));
-        this.FirePropertyChanged<bool>((System.Linq.Expressions.Expression<Func<bool>>) (() => this.IsExportToPartialProject));
+        this.FirePropertyChanged<bool>(() => this.IsExportToCatalog);
+        this.FirePropertyChanged<bool>(() => this.IsExportToPartialProject);
         this.Filter.FireStateChanged();
       }
     }
@@ -153,8 +153,8 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
         if (this.isExportToPartialProject == value)
           return;
         this.isExportToPartialProject = value;
-        this.FirePropertyChanged<bool>((System.Linq.Expressions.Expression<Func<bool>>) (() => this.IsExportToPartialProject));
-        this.FirePropertyChanged<bool>((System.Linq.Expressions.Expression<Func<bool>>) (() => this.IsExportToCatalog));
+        this.FirePropertyChanged<bool>(() => this.IsExportToPartialProject);
+        this.FirePropertyChanged<bool>(() => this.IsExportToCatalog);
         this.Filter.FireStateChanged();
       }
     }
@@ -172,7 +172,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
         if (this.resultMessage == value)
           return;
         this.resultMessage = value;
-        this.FirePropertyChanged<string>((System.Linq.Expressions.Expression<Func<string>>) (() => this.ResultMessage));
+        this.FirePropertyChanged<string>(() => this.ResultMessage);
       }
     }
 
@@ -184,10 +184,10 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
       }
       set
       {
-        if (object.Equals((object) this.selectedController, (object) value))
+        if (object.Equals(this.selectedController, value))
           return;
         this.selectedController = value;
-        this.FirePropertyChanged<IDeviceController>((System.Linq.Expressions.Expression<Func<IDeviceController>>) (() => this.SelectedController));
+        this.FirePropertyChanged<IDeviceController>(() => this.SelectedController);
       }
     }
 
@@ -219,7 +219,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
     {
       get
       {
-        return this.projectNodeAdapterHelper ?? (this.projectNodeAdapterHelper = (IProjectNodeAdapterHelper) new ProjectNodeAdapterHelper());
+        return this.projectNodeAdapterHelper ?? (this.projectNodeAdapterHelper = new ProjectNodeAdapterHelper());
       }
       set
       {
@@ -231,7 +231,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
     {
       get
       {
-        return this.projectNodesHandler ?? (this.projectNodesHandler = (IProjectNodesHandler) new ProjectNodesHandler());
+        return this.projectNodesHandler ?? (this.projectNodesHandler = new ProjectNodesHandler());
       }
       set
       {
@@ -262,7 +262,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
 
     public void InitControllers()
     {
-      this.Nodes = (IList<ProjectNodeAdapter>) this.ProjectNodesHandler.GetExportProjectNodes((IList<IDeviceController>) new List<IDeviceController>()
+      this.Nodes = this.ProjectNodesHandler.GetExportProjectNodes(new List<IDeviceController>()
             {
                 SelectedController
             }, this.FdtMediator, this.FdtContainer).ToList<ProjectNodeAdapter>();
@@ -289,7 +289,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
         return false;
       // The partial project is first built as a normal project in the temp folder under the export
       // name, and is moved or converted only after it has been saved and closed.
-      string tempExportLocation = Path.Combine(Path.GetTempPath(), string.Format("{0}{1}", (object) this.ExportName, (object) this.ObjectStore.Configuration.ProjectExtension));
+      string tempExportLocation = Path.Combine(Path.GetTempPath(), string.Format("{0}{1}", this.ExportName, this.ObjectStore.Configuration.ProjectExtension));
       FileExtended.DeleteIfExisting(tempExportLocation);
       using (IObjectStore partialProjectStore = this.serviceProvider.GetServiceSafe<IObjectStoreManager>().Create())
       {
@@ -318,7 +318,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
         if (this.IsExportToPartialProject)
           PartialExporterModel.ExportToPartialProject(str, tempExportLocation);
       }
-      this.ResultMessage = string.Format(Resources.PartialExportSuccessfulMessage, (object) Environment.NewLine, (object) str);
+      this.ResultMessage = string.Format(Resources.PartialExportSuccessfulMessage, Environment.NewLine, str);
       return true;
     }
 
@@ -346,7 +346,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
           {
             using (MemoryStream memoryStream = new MemoryStream())
             {
-              icon.Save((Stream) memoryStream);
+              icon.Save(memoryStream);
               node.CreateProperty("Icon", (object) Convert.ToBase64String(memoryStream.ToArray()));
             }
           }
@@ -400,10 +400,10 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
     private static IProjectNode FindChild(IEnumerable<IProjectNode> children, string dtmSystemTag)
     {
       // Materialised once because the sequence is enumerated twice.
-      children = (IEnumerable<IProjectNode>) children.ToList<IProjectNode>();
+      children = children.ToList<IProjectNode>();
       // Depth-first search that first checks the direct children and then recurses. Returns null
       // when no node in the subtree has the tag.
-      return children.FirstOrDefault<IProjectNode>((Func<IProjectNode, bool>) (child => child.SystemTag == dtmSystemTag)) ?? children.Select<IProjectNode, IProjectNode>((Func<IProjectNode, IProjectNode>) (child => PartialExporterModel.FindChild((IEnumerable<IProjectNode>) child.Children, dtmSystemTag))).FirstOrDefault<IProjectNode>((Func<IProjectNode, bool>) (subChild => subChild != null));
+      return children.FirstOrDefault<IProjectNode>(child => child.SystemTag == dtmSystemTag) ?? children.Select<IProjectNode, IProjectNode>(child => PartialExporterModel.FindChild(child.Children, dtmSystemTag)).FirstOrDefault<IProjectNode>(subChild => subChild != null);
     }
 
     private static IArchiveFolder GetRepository(IDeviceController controller, IObjectStore store, string toolName)
@@ -419,7 +419,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
 
     private string CreateDefaultExportName()
     {
-      return string.Format("{0}_part", (object) this.ObjectStore.Solution.Name);
+      return string.Format("{0}_part", this.ObjectStore.Solution.Name);
     }
 
     private string CreateDefaultExportPath()
@@ -477,9 +477,9 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
           // Checked and partially checked nodes are descended into. Only nodes that are explicitly
           // unchecked are removed, together with their subtree.
           if (!nullable.HasValue)
-            this.DeleteNotSelectedBusStructureNodes((IEnumerable<ProjectNodeAdapter>) node.Nodes, child);
+            this.DeleteNotSelectedBusStructureNodes(node.Nodes, child);
           else if (nullable.Value)
-            this.DeleteNotSelectedBusStructureNodes((IEnumerable<ProjectNodeAdapter>) node.Nodes, child);
+            this.DeleteNotSelectedBusStructureNodes(node.Nodes, child);
           else
             this.FdtContainer.Project.Remove(child, true, false);
         }
@@ -492,7 +492,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
       if (signalGroup.SignalGroups.Count != 0)
       {
         for (int index = signalGroup.SignalGroups.Count - 1; index >= 0; --index)
-          this.DeleteUnusedEditedSignals((ISignalsGroup) signalGroup.SignalGroups[index]);
+          this.DeleteUnusedEditedSignals(signalGroup.SignalGroups[index]);
       }
       // Keeps groups that still have children and the "@FDT" root. A leaf group is removed only
       // when its DTM no longer exists in the pruned FDT project.
@@ -506,12 +506,12 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
 
     private IDeviceController ExportToTemporaryProject(IObjectStore partialProjectStore)
     {
-      FileInfo fileInfo = (FileInfo) null;
+      FileInfo fileInfo = null;
       bool flag = false;
       try
       {
         new InitializeSolutionCommand(partialProjectStore, true, true).Execute();
-        ICell domainObject = ((IComposite) partialProjectStore.Solution.WorkingProject).GetFirstChild<ICell>();
+        ICell domainObject = partialProjectStore.Solution.WorkingProject.GetFirstChild<ICell>();
         IDeviceController controller = domainObject.DeviceControllers.Add(this.CreateNewController(partialProjectStore, this.SelectedController));
         fileInfo = this.ExtractFdtProject(this.SelectedController);
         if (fileInfo != null)
@@ -527,7 +527,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
           this.ProcessVcProject(controller, partialProjectStore, this.SelectedController);
         }
         this.ProcessDevices(domainObject, controller, partialProjectStore);
-        PartialExporterModel.EnsurePropertiesRootNode(partialProjectStore, (INamedDomainObject) domainObject);
+        PartialExporterModel.EnsurePropertiesRootNode(partialProjectStore, domainObject);
         return controller;
       }
       finally
@@ -546,7 +546,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
       FileInfo fileInfo = new FileInfo(Path.GetTempFileName());
       IArchiveFile file = PartialExporterModel.GetRepository(controller, this.ObjectStore, ProjectsHandler.FdtToolName).GetFile(ProjectsHandler.FdtToolProjectName);
       if (!file.Exists)
-        return (FileInfo) null;
+        return null;
       file.Copy(fileInfo, false, true);
       return fileInfo;
     }
@@ -561,7 +561,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
     {
       if(!this.Nodes.Any<ProjectNodeAdapter>())
         return new List<ProjectNodeAdapter>();
-      return (IEnumerable<ProjectNodeAdapter>) this.Nodes[0].Nodes.Where<ProjectNodeAdapter>((Func<ProjectNodeAdapter, bool>) (node =>
+      return this.Nodes[0].Nodes.Where<ProjectNodeAdapter>(node =>
       {
         bool? nullable = node.Checked;
         // Treats only explicitly checked devices as selected; partially checked (null) and
@@ -569,7 +569,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
         if (nullable.HasValue && !((nullable = node.Checked).GetValueOrDefault() == false & nullable.HasValue))
           return node.Tag is IActiveDevice;
         return false;
-      }));
+      });
     }
 
     private bool IsFdtSignalKnown(ISignal signal)
@@ -587,10 +587,10 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
       {
         IActiveDevice srcDevice = (IActiveDevice) deviceNode.Tag;
         IActiveDevice data = PhysicalObjectManager.CopyPhysicalObject<IActiveDevice>(store, srcDevice);
-        IPhysicalObject activeDeviceInstance = addedCell.PhysicalObjects.Add((IPhysicalObject) data);
+        IPhysicalObject activeDeviceInstance = addedCell.PhysicalObjects.Add(data);
         addedController.ActiveDevices.Add(activeDeviceInstance);
         if (deviceNode.Tag is IDomainObject tag)
-          ExternalFilesUtilities.CopyDirectoriesFromCatalog(tag, (IDomainObject) activeDeviceInstance);
+          ExternalFilesUtilities.CopyDirectoriesFromCatalog(tag, activeDeviceInstance);
       }
     }
 
@@ -608,12 +608,12 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
       if (!this.ExportProConOS)
         return;
       IDomainObjectList<IOptionDescription> options = targetController.Options;
-      this.Nodes.First<ProjectNodeAdapter>((Func<ProjectNodeAdapter, bool>) (n => n.Tag is IDeviceController)).Nodes.Where<ProjectNodeAdapter>((Func<ProjectNodeAdapter, bool>) (node =>
+      this.Nodes.First<ProjectNodeAdapter>(n => n.Tag is IDeviceController).Nodes.Where<ProjectNodeAdapter>(node =>
       {
         if (this.ProjectNodeAdapterHelper.IsProConOSNode(node))
           return node.Checked.GetValueOrDefault(false);
         return false;
-      })).Select<ProjectNodeAdapter, IOptionDescription>((Func<ProjectNodeAdapter, IOptionDescription>) (node => node.Tag as IOptionDescription)).Where<IOptionDescription>((Func<IOptionDescription, bool>) (option => option != null)).ForEach<IOptionDescription>((Action<IOptionDescription>) (option => options.Add(option)));
+      }).Select<ProjectNodeAdapter, IOptionDescription>(node => node.Tag as IOptionDescription).Where<IOptionDescription>(option => option != null).ForEach<IOptionDescription>(option => options.Add(option));
       this.CopyProConOSData(targetController, sourceController);
       this.CopyProConOSProject(targetController, targetObjectStore, sourceController, sourceObjectStore);
     }
@@ -656,7 +656,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
       // Preferred previous ports are recorded before any nodes are deleted, while the selected
       // devices can still be found by system tag.
       this.CreatePreferredPreviousPorts(busStructureNode, this.FdtContainer.Project);
-      this.DeleteNotSelectedBusStructureNodes((IEnumerable<ProjectNodeAdapter>) busStructureNode.Nodes, this.FdtContainer.Project);
+      this.DeleteNotSelectedBusStructureNodes(busStructureNode.Nodes, this.FdtContainer.Project);
       using (Stream stream = destRepository.GetFile(ProjectsHandler.FdtToolProjectName).OpenWrite())
         FdtMediator.SaveProject(stream);
     }
@@ -675,9 +675,9 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
       projectsHandler.FilterConnections("Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter", "Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter", new Func<ISignal, bool>(this.IsFdtSignalKnown), true, true);
       // Connections from soft-PLC signals are kept all together or dropped all together, depending
       // only on whether a soft-PLC node is checked.
-      projectsHandler.FilterConnections("Syritia.SignalConnection.Adapter.MP.MPSignalAdapter", "Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter", (Func<ISignal, bool>) (x => this.ExportProConOS), true, false);
-      projectsHandler.FilterConnections("Syritia.SignalConnection.Adapter.MP.MPSignalAdapter", "KrcIoAdapter", (Func<ISignal, bool>) (x => this.ExportProConOS), true, false);
-      projectsHandler.FilterConnections("Syritia.SignalConnection.Adapter.MP.MPSignalAdapter", "KrcVariablesAdapter", (Func<ISignal, bool>) (x => this.ExportProConOS), true, false);
+      projectsHandler.FilterConnections("Syritia.SignalConnection.Adapter.MP.MPSignalAdapter", "Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter", x => this.ExportProConOS, true, false);
+      projectsHandler.FilterConnections("Syritia.SignalConnection.Adapter.MP.MPSignalAdapter", "KrcIoAdapter", x => this.ExportProConOS, true, false);
+      projectsHandler.FilterConnections("Syritia.SignalConnection.Adapter.MP.MPSignalAdapter", "KrcVariablesAdapter", x => this.ExportProConOS, true, false);
       // Runs after all filters so that groups left empty by the removed connections are dropped as
       // well.
       projectsHandler.RemoveUnconnectedGroups();

@@ -355,7 +355,7 @@ namespace BelneVel.PartialProjectHandler.ImportWizard
             // Only the first controller of the first cell in the partial project serves as the
             // import source. It is null when that cell has no controllers.
             this.partialProjectController =
-                (((IComposite)this.partialProjectObjectStore.Solution.WorkingProject).GetFirstChild<ICell>())
+                (this.partialProjectObjectStore.Solution.WorkingProject.GetFirstChild<ICell>())
                 .DeviceControllers.FirstOrDefault();
 
             this.Nodes =

@@ -138,7 +138,7 @@ namespace BelneVel.PartialProjectHandler.ImportWizard.Sim
 
         private static IArchiveFolder GetRepository(IDomainObject controller, string toolName)
         {
-            IArchiveFolder repository = ((IArchiveFolder)controller.Root().CustomFileArchive).GetFolder(
+            IArchiveFolder repository = controller.Root().CustomFileArchive.GetFolder(
                 ExternalFilesUtilities.GetRootPath(controller));
 
             // A null or empty tool name returns the controller's root folder itself.

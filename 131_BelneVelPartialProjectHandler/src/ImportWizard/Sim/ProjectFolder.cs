@@ -73,7 +73,7 @@ namespace BelneVel.PartialProjectHandler.ImportWizard.Sim
 
         private static IArchiveFolder GetRepository(IDomainObject controller, string toolName)
         {
-            var repository = ((IArchiveFolder)controller.Root().CustomFileArchive).GetFolder(ExternalFilesUtilities.GetRootPath(controller));
+            var repository = controller.Root().CustomFileArchive.GetFolder(ExternalFilesUtilities.GetRootPath(controller));
 
             return !string.IsNullOrEmpty(toolName) ? repository.GetFolder(toolName) : repository;
         }
