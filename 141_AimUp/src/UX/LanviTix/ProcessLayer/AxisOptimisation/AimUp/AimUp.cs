@@ -382,8 +382,8 @@ namespace UX.LanviTix.ProcessLayer.AxisOptimisation.AimUp
             /// Calculate the kinematic offset.
             Tuple<object, int, int> Datum = GetPositionerKinematicOffset();
             Matrix positionerKinematicOffsetMat = (Matrix)Datum.Item1;
-            int ex_j_offset_1 = (int)Datum.Item2;
-            int ex_j_offset_2 = (int)Datum.Item3;
+            int ex_j_offset_1 = Datum.Item2;
+            int ex_j_offset_2 = Datum.Item3;
             List<int> offset_angles = new List<int>() { ex_j_offset_1, ex_j_offset_2 };
             IList<int> indices = new List<int>();
 
@@ -732,7 +732,7 @@ namespace UX.LanviTix.ProcessLayer.AxisOptimisation.AimUp
 
             // The angle is cut to a whole degree, and the second joint always gets an offset of 0.
             int angleToRotate = (int)(angle);
-            int angleToRotate_1 = (int)(0);
+            int angleToRotate_1 = 0;
 
             /// restore the current ext joint values
             for (int i = 0; i < dof_tree.Count; ++i)
