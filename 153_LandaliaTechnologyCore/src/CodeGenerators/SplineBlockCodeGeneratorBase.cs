@@ -337,7 +337,7 @@ namespace Landalia.TechnologyCore.CodeGenerators
             {
                 // Each element generates in the block's environment, and its code is also stored
                 // separately in the result.
-                ICodeGeneratorResult result = ((IInlineFormCodeGenerator)element).GenerateCode(context.Environment);
+                ICodeGeneratorResult result = element.GenerateCode(context.Environment);
                 context.AppendLine(result.Code);
                 this.result.Elements.Add(result.Code);
             }

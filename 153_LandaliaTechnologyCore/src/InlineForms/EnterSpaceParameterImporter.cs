@@ -86,12 +86,12 @@ namespace Landalia.TechnologyCore.InlineForms
             var spaceArgument = call.Arguments.FirstOrDefault();
             // The cast assumes every argument node implements the constant value interface;
             // non-constant values leave the work space unchanged.
-            if (spaceArgument != null && ((IConstantValueNode)spaceArgument).TryGetConstantInteger(out var workSpace))
+            if (spaceArgument != null && spaceArgument.TryGetConstantInteger(out var workSpace))
             {
                 ImportParameter("WorkSpace", () => workSpace);
             }
             if (call.Arguments.Count > 1 &&
-                ((IConstantValueNode)call.Arguments[1]).TryGetConstantInteger(out var blending))
+                call.Arguments[1].TryGetConstantInteger(out var blending))
             {
                 // Any positive integer maps to CONTINUE, while zero or a negative value maps to
                 // NOCONT.

@@ -85,7 +85,7 @@ namespace Landalia.TechnologyCore.InlineForms
             var spaceArgument = call.Arguments.FirstOrDefault();
             // Only a constant integer argument sets the work space; other expressions leave it as
             // it was.
-            if (spaceArgument != null && ((IConstantValueNode)spaceArgument).TryGetConstantInteger(out var workSpace))
+            if (spaceArgument != null && spaceArgument.TryGetConstantInteger(out var workSpace))
             {
                 ImportParameter("WorkSpace", () => workSpace);
             }

@@ -68,7 +68,7 @@ namespace Landalia.TechnologyCore.ParameterAttributes
         {
             // Compares by object.Equals on each possible value, so a boxed 1 does not match 1L.
             // Returns null when the value is allowed, otherwise a message.
-            return !values.Any(x => object.Equals(x.Value, value)) ? string.Format("The specified value {0} is not allowed.", (object) value) : null;
+            return !values.Any(x => object.Equals(x.Value, value)) ? string.Format("The specified value {0} is not allowed.", value) : null;
         }
 
         public void ValidateWithException(object value, IParameterValidationContext context)
