@@ -122,7 +122,7 @@ namespace BelneVel.Dtms.Profibus.TalmevioAnalyseTool.Extension
                     if (byIoType == 0x00)
                     {
                         // This is an manufacturer defined data format, so we read out the details
-                        UInt32 dwLength = (uint)(byByte & ByLengthMask) + (uint)1;
+                        UInt32 dwLength = (uint)(byByte & ByLengthMask) + 1;
                         // The top two bits select the length bytes that follow: 1 output, 2 input,
                         // 3 both (two length bytes); 0 has none.
                         byte byFormat = (byte)((byByte & BySpecIoFormatMask) >> 6);
@@ -133,7 +133,7 @@ namespace BelneVel.Dtms.Profibus.TalmevioAnalyseTool.Extension
                             nModIdx += (uint)(bySubBuffer[0] & ByLengthMask);
                             // Skips the lead byte plus one length byte, or two when both input and
                             // output are present; 0xC3 therefore advances 3 + 3 = 6.
-                            nModIdx += ((bySubBuffer[0] & 0xC0) == 0xC0) ? (uint)3 : (uint)2;
+                            nModIdx += ((bySubBuffer[0] & 0xC0) == 0xC0) ? 3 : (uint)2;
                             continue;
                         }
                         else
@@ -162,7 +162,7 @@ namespace BelneVel.Dtms.Profibus.TalmevioAnalyseTool.Extension
                     {
                         // We have 2 extra bytes for the formats, so add them here
                         nModIdx += (uint)(bySubBuffer[0] & ByLengthMask);
-                        nModIdx += ((bySubBuffer[0] & 0xC0) == 0xC0) ? (uint)3 : (uint)2;
+                        nModIdx += ((bySubBuffer[0] & 0xC0) == 0xC0) ? 3 : (uint)2;
                     }
                     else
                     {
@@ -448,7 +448,7 @@ namespace BelneVel.Dtms.Profibus.TalmevioAnalyseTool.Extension
                     // length of format is larger than the actual length, so the size is set to byLength,
                     // and the datatype is set to hexstring
                     map.NumOfBytes = numLeft;
-                    byDataType = (byte)10;
+                    byDataType = 10;
                 }
                 else
                 {
@@ -471,16 +471,16 @@ namespace BelneVel.Dtms.Profibus.TalmevioAnalyseTool.Extension
                 {
                     for (byte j = 0; j < map.NumOfBytes; ++j)
                     {
-                        vResult.Add(((byte)DT_BYTE));
+                        vResult.Add(DT_BYTE);
                     }
                 }
                 else if (map.DataType == "unsigned" && 2 == map.NumOfBytes)
                 {
-                    vResult.Add(((byte)DT_WORD));
+                    vResult.Add(DT_WORD);
                 }
                 else
                 {
-                    vResult.Add(((byte)DT_BYTE));
+                    vResult.Add(DT_BYTE);
                 }
 
                 // The doubled size counts here, so formatted data can reach byLength in half the
@@ -502,7 +502,7 @@ namespace BelneVel.Dtms.Profibus.TalmevioAnalyseTool.Extension
         {
             bool bDefaultFormat = (byLenByte & ByFormatMask) != 0;
             byte byLength = (byte)((byLenByte & 0x3F) + 1);
-            byte byDefaultType = bDefaultFormat ? (byte)DT_WORD : (byte)DT_BYTE;
+            byte byDefaultType = bDefaultFormat ? DT_WORD : DT_BYTE;
             for (int i = 0; i < byLength; i++)
             {
                 vResult.Add(byDefaultType);
