@@ -1017,7 +1017,7 @@ namespace BelneVel.Editors.Common
             var line = Document.GetLineByOffset(CaretOffset);
             var folding = GetOuterMostFolding(line, true);
 
-            var toCut = folding as ISegment ?? line;
+            var toCut = folding ?? line;
 
             var movedSegment = GetFullLineSegment(toCut, false);
 

@@ -165,7 +165,7 @@ namespace BelneVel.Editors.Common
             }
             else
             {
-                landaliaTextEditor.Dispatcher.Invoke((Action)ClearAllMarkers);
+                landaliaTextEditor.Dispatcher.Invoke(ClearAllMarkers);
             }
         }
 

@@ -86,7 +86,7 @@ namespace BelneVel.Editors.Krl
                 // For a type not in the cache, the default from the previous activation is kept.
                 if (model.TypeCache.Contains(type))
                 {
-                    defaultValue = ((DataType)model.TypeCache.GeTypeInfo(type).Type).GetDefaultValue();
+                    defaultValue = model.TypeCache.GeTypeInfo(type).Type.GetDefaultValue();
                 }
             }
         }

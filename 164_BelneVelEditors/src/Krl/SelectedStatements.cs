@@ -135,7 +135,7 @@ namespace BelneVel.Editors.Krl
         {
             foreach (var function in GetInvolvedFunction(sourceFile, startLine, endLine))
             {
-                foreach (var statement in GetInvolvedStatements(((IStatementHolder)function).GetStatements(), startLine, endLine))
+                foreach (var statement in GetInvolvedStatements(function.GetStatements(), startLine, endLine))
                 {
                     yield return statement;
                 }

@@ -284,7 +284,7 @@ namespace BelneVel.Editors.Common.Commands
                     {
                         // FlowDocument implements IDocumentPaginatorSource, which supplies the
                         // paginator.
-                        IDocumentPaginatorSource idp = printDocument as IDocumentPaginatorSource;
+                        IDocumentPaginatorSource idp = printDocument;
                         DocumentPaginator paginator = idp.DocumentPaginator;
                         printDlg.PrintDocument(paginator, "FS NoteMaster Document");
                     }

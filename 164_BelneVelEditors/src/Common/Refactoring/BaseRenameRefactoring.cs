@@ -262,7 +262,7 @@ namespace BelneVel.Editors.Common.Refactoring
       }
 
       var constantInteger = component.Constant as IKrlConstantInteger;
-      return constantInteger == null ? null : (int?)constantInteger.Value;
+      return constantInteger == null ? null : constantInteger.Value;
     }
 
     /// <summary>

@@ -745,7 +745,7 @@ namespace BelneVel.Editors.Krl.Analysers
          type = null;
 
          // maybe it is a function parameter, then we can mimic its type
-         var call = ((IKrlNode)idReference).GetParentNode<IKrlCall>();
+         var call = idReference.GetParentNode<IKrlCall>();
          if (call is null)
          {
             return false;

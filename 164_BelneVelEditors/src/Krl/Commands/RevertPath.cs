@@ -50,7 +50,7 @@ namespace BelneVel.Editors.Krl.Commands
 			TextArea textArea = GetTextArea(sender);
 			if (textArea != null && textArea.GetService(typeof(IRefactoringManager)) is IRefactoringManager refactoringManager)
 			{
-				((IRefactoring<IKrlContext>)refactoringManager.CreateRefactoring<IReversePathRefactoring, IKrlContext>()).Execute(refactoringManager.CurrentContext<IKrlContext>());
+				refactoringManager.CreateRefactoring<IReversePathRefactoring, IKrlContext>().Execute(refactoringManager.CurrentContext<IKrlContext>());
 			}
 		}
 

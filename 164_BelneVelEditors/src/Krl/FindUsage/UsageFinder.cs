@@ -54,7 +54,7 @@ namespace BelneVel.Editors.Krl.FindUsage
                 return false;
             }
 
-            var model = (KrlModel)lazyLoadingModel.Model;
+            var model = lazyLoadingModel.Model;
             module = model.GetModule(context.Path);
             return module != null;
         }

@@ -53,7 +53,7 @@ namespace BelneVel.Editors.Krl.Folding
                         drawingContext.DrawRoundedRectangle(
                             backgroundBrush,
                             borderPen,
-                            new Rect(r.Location, new Size(((FrameworkElement)textView).ActualWidth + textView.ScrollOffset.X, r.Height)),
+                            new Rect(r.Location, new Size(textView.ActualWidth + textView.ScrollOffset.X, r.Height)),
                             3,
                             1);
                     }

@@ -100,7 +100,7 @@ namespace BelneVel.Editors.Common.Sidebars.MarkerBar
 			int totalLines = this.Editor.LineCount;
 			// For 3 of 200 lines, 3/200*100 gives 1.5, truncated to 1, minus 1 gives slot 0; the
 			// last line maps to slot 99, so the index stays in range.
-			int controlIndex = (int)(((double)lineNumber / (double)totalLines) * MarkerBar.Parts) - 1;
+			int controlIndex = (int)((lineNumber / (double)totalLines) * MarkerBar.Parts) - 1;
 			return Math.Max(0, controlIndex);
 		}
 

@@ -56,7 +56,7 @@ namespace BelneVel.Editors.Common.Sidebars.MarkerBar
         private void Update()
         {
             TextMarker marker = this.ShownMarker;
-            this.Background = marker == null ? (Brush)Brushes.Transparent : new SolidColorBrush(marker.Color);
+            this.Background = marker == null ? Brushes.Transparent : new SolidColorBrush(marker.Color);
             this.ToolTip = marker?.ToolTip;
             this.Cursor = marker == null ? null : Cursors.Hand;
         }
