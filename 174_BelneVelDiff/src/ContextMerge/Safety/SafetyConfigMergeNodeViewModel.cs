@@ -401,7 +401,7 @@ namespace BelneVel.Diff.ContextMerge.Safety
         {
             // Unchanged nodes become indeterminate (null) rather than checked when the source is
             // selected.
-            SourceSelected = safetyConfigMergeNode.GetMergeAction() == MergeAction.None ? null : (bool?)true;
+            SourceSelected = safetyConfigMergeNode.GetMergeAction() == MergeAction.None ? null : true;
             childrenList.ForEach(child => child.SelectSource());
         }
 

@@ -149,17 +149,17 @@ namespace BelneVel.Diff.ViewModels.Adapter
             get
             {
                 var actualObject = GetIsActualObjectSelected();
-                return actualObject == null ? null : (bool?)!actualObject;
+                return actualObject == null ? null : !actualObject;
             }
             set
             {
                 var currentIsActualObject = GetIsActualObjectSelected();
                 // The compare side is the negation of the actual side, and null stays null, so
                 // both properties share one stored state.
-                var newIsActualObject = value == null ? (bool?) null : !value;
+                var newIsActualObject = value == null ? null : !value;
                 if (currentIsActualObject == newIsActualObject) return;
                 
-                newIsActualObject = value == null ? (bool?) null : !value;
+                newIsActualObject = value == null ? null : !value;
                 IsActualObjectSelected = newIsActualObject;
             }
         }

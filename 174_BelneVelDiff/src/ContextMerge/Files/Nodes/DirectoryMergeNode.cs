@@ -377,7 +377,7 @@ namespace BelneVel.Diff.ContextMerge.Files.Nodes
             if (this.disposed)
                 return;
             foreach (var directoryMergeNode in this.ChildrenList)
-                ((IDisposable)directoryMergeNode).Dispose();
+                directoryMergeNode.Dispose();
             if (this.IsRoot)
             {
                 var tempPath = this.TempPath;
@@ -450,11 +450,11 @@ namespace BelneVel.Diff.ContextMerge.Files.Nodes
             switch (this.MergeAction)
             {
                 case MergeAction.None:
-                    stringBuilder.AppendLine(string.Format(Resources.DirectoryIdentical, (object)this.Name));
+                    stringBuilder.AppendLine(string.Format(Resources.DirectoryIdentical, this.Name));
                     stringBuilder.Append(Resources.NoChangesWillBeDone);
                     break;
                 case MergeAction.Modified:
-                    stringBuilder.AppendLine(string.Format(Resources.DirectoryPartiallyDifferent, (object)this.Name));
+                    stringBuilder.AppendLine(string.Format(Resources.DirectoryPartiallyDifferent, this.Name));
                     if (!this.SourceSelected.HasValue)
                         stringBuilder.Append(Resources.DirectoyChangesWillBePartiallyDone);
                     else if (this.SourceSelected.Value)
@@ -463,7 +463,7 @@ namespace BelneVel.Diff.ContextMerge.Files.Nodes
                         stringBuilder.Append(Resources.NoChangesWillBeDone);
                     break;
                 case MergeAction.Added:
-                    stringBuilder.AppendLine(string.Format(Resources.DirectoryAdded, (object)this.Name));
+                    stringBuilder.AppendLine(string.Format(Resources.DirectoryAdded, this.Name));
                     if (!this.SourceSelected.HasValue || this.SourceSelected.Value)
                     {
                         stringBuilder.Append(Resources.SourceDirectoryWillBeAdded);
@@ -472,7 +472,7 @@ namespace BelneVel.Diff.ContextMerge.Files.Nodes
                     stringBuilder.Append(Resources.NoChangesWillBeDone);
                     break;
                 case MergeAction.Excluded:
-                    stringBuilder.AppendLine(string.Format(Resources.DirectoryDeleted, (object)this.Name));
+                    stringBuilder.AppendLine(string.Format(Resources.DirectoryDeleted, this.Name));
                     if (this.SourceSelected.HasValue && this.SourceSelected.Value)
                     {
                         stringBuilder.Append(Resources.ProjectDirectoryWillBeDeleted);

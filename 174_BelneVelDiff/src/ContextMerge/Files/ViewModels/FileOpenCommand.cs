@@ -59,7 +59,7 @@ namespace BelneVel.Diff.ContextMerge.Files.ViewModels
                 return;
             // The external command gets no first argument and gets the temporary file as a
             // FileInfo.
-            this.commandInfo.Command.Execute((object)null, (object)new FileInfo(filePath));
+            this.commandInfo.Command.Execute(null, new FileInfo(filePath));
         }
 
         #endregion

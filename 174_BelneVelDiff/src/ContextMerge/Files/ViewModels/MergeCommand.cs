@@ -62,7 +62,7 @@ namespace BelneVel.Diff.ContextMerge.Files.ViewModels
             EventHandler canExecuteChanged = this.CanExecuteChanged;
             if (canExecuteChanged == null)
                 return;
-            canExecuteChanged((object)this, EventArgs.Empty);
+            canExecuteChanged(this, EventArgs.Empty);
         }
 
         #endregion

@@ -21,7 +21,7 @@ namespace BelneVel.Diff.ContextMerge.Files.ViewModels
         /// Has no icon, and its label comes from the resources.
         /// </summary>
         public OpenWithStandardCommand(FileMergeNode fileNode, bool sourceSide)
-          : base(Resources.OpenWithDefaultTool, (object)null)
+          : base(Resources.OpenWithDefaultTool, null)
         {
             this.fileNode = fileNode;
             this.sourceSide = sourceSide;
