@@ -284,8 +284,8 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
       // Appending "." before ChangeExtension keeps any dots inside the export name from being
       // treated as an extension. For example, "cell.v2" becomes "cell.v2.wvps" and not
       // "cell.wvps".
-      string str = Path.ChangeExtension(Path.Combine(this.ExportLocation, this.ExportName + "."), this.IsExportToPartialProject ? ".wvps" : this.ObjectStore.Configuration.CatalogExtension);
-      if (File.Exists(str) && MessageBox.Show(Resources.PartialExportFileExistsQuestion, TheApplication.ProductName, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
+      string exportFilePath = Path.ChangeExtension(Path.Combine(this.ExportLocation, this.ExportName + "."), this.IsExportToPartialProject ? ".wvps" : this.ObjectStore.Configuration.CatalogExtension);
+      if (File.Exists(exportFilePath) && MessageBox.Show(Resources.PartialExportFileExistsQuestion, TheApplication.ProductName, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
         return false;
       // The partial project is first built as a normal project in the temp folder under the export
       // name, and is moved or converted only after it has been saved and closed.
@@ -304,9 +304,9 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
             partialProjectStore.Solution.Save();
             // The target is deleted only after the temp project has saved successfully, so a
             // failed build leaves any existing file in place.
-            FileExtended.DeleteIfExisting(str);
+            FileExtended.DeleteIfExisting(exportFilePath);
             if (this.IsExportToCatalog)
-              PartialExporterModel.ExportToCatalog(str, addedController, this.serviceProvider);
+              PartialExporterModel.ExportToCatalog(exportFilePath, addedController, this.serviceProvider);
           }
         }
         finally
@@ -316,9 +316,9 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
         // The move has to wait until the solution is closed in the finally block, because the temp
         // project file is still held while the store has it open.
         if (this.IsExportToPartialProject)
-          PartialExporterModel.ExportToPartialProject(str, tempExportLocation);
+          PartialExporterModel.ExportToPartialProject(exportFilePath, tempExportLocation);
       }
-      this.ResultMessage = string.Format(Resources.PartialExportSuccessfulMessage, Environment.NewLine, str);
+      this.ResultMessage = string.Format(Resources.PartialExportSuccessfulMessage, Environment.NewLine, exportFilePath);
       return true;
     }
 
@@ -498,8 +498,8 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
       // when its DTM no longer exists in the pruned FDT project.
       if (signalGroup.SignalGroups.Count != 0 || signalGroup.Name.EndsWith("@FDT"))
         return;
-      string str = signalGroup.GetPropertyValue<string>("SystemTag");
-      if (this.FdtContainer.GetDtmProxyBySystemTag(str) != null)
+      string systemTag = signalGroup.GetPropertyValue<string>("SystemTag");
+      if (this.FdtContainer.GetDtmProxyBySystemTag(systemTag) != null)
         return;
       signalGroup.Remove();
     }
@@ -507,7 +507,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
     private IDeviceController ExportToTemporaryProject(IObjectStore partialProjectStore)
     {
       FileInfo fileInfo = null;
-      bool flag = false;
+      bool projectOpened = false;
       try
       {
         new InitializeSolutionCommand(partialProjectStore, true, true).Execute();
@@ -520,7 +520,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
           // resolved earlier (InitControllers does this). A project already open is reused and is
           // not closed in the finally block.
           if (!this.fdtMediator.IsProjectOpen)
-            flag = this.FdtMediator.OpenProject(fileInfo.FullName);
+            projectOpened = this.FdtMediator.OpenProject(fileInfo.FullName);
           this.ProcessFdtProject(PartialExporterModel.GetRepository(controller, partialProjectStore, ProjectsHandler.FdtToolName));
           this.ProcessEditedSignals(controller, this.SelectedController);
           this.ProcessProConOS(controller, partialProjectStore, this.SelectedController, this.ObjectStore);
@@ -532,7 +532,7 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
       }
       finally
       {
-        if (flag)
+        if (projectOpened)
           this.FdtMediator.CloseProject();
         if (fileInfo != null)
           FileExtended.DeleteIfExisting(fileInfo.FullName);
@@ -681,12 +681,12 @@ namespace BelneVel.PartialProjectHandler.ExportWizard
       // Runs after all filters so that groups left empty by the removed connections are dropped as
       // well.
       projectsHandler.RemoveUnconnectedGroups();
-      List<ISignal> list1 = projectsHandler.GetAllAtomicSignals("KrcIoAdapter").ToList<ISignal>();
+      List<ISignal> krcIoSignals = projectsHandler.GetAllAtomicSignals("KrcIoAdapter").ToList<ISignal>();
       // Groups the KRC I/O signals still connected after filtering by resource list, turning each
       // one-based signal Index into a zero-based item index; a signal with Index 3 in list "Out"
       // yields entry "Out" -> [2].
       var dictionary = new Dictionary<string, List<int>>();
-      foreach (ISignal signal in list1)
+      foreach (ISignal signal in krcIoSignals)
       {
         if (dictionary.ContainsKey(signal.ResourceListName))
           dictionary[signal.ResourceListName].Add(signal.Index - 1);
