@@ -85,7 +85,7 @@ namespace Landalia.TechnologyCore.CodeGenerators
         public ICodeGeneratorResult GeneratePlainBlendingCode()
         {
             var value = GetTimerValue();
-            var num = GetTimerNumber();
+            var timerNumber = GetTimerNumber();
             var timerAction = GetTimerAction();
             var resetFlag = GetTimerOnResetFlag();
             var offExpertFlag = GetTimerOffExpertFlag();
@@ -94,37 +94,37 @@ namespace Landalia.TechnologyCore.CodeGenerators
             // use case-sensitive Equals, so the two can classify the same action differently.
             if ("#TimerStart".Equals(timerAction, StringComparison.InvariantCultureIgnoreCase) && !resetFlag)
             {
-                return new CodeGeneratorResult($"$TIMER_STOP[{num}] = FALSE");
+                return new CodeGeneratorResult($"$TIMER_STOP[{timerNumber}] = FALSE");
             }
 
             if ("#TimerStop".Equals(timerAction, StringComparison.InvariantCultureIgnoreCase) && offExpertFlag)
             {
-                return new CodeGeneratorResult($"$TIMER_STOP[{num}] = TRUE");
+                return new CodeGeneratorResult($"$TIMER_STOP[{timerNumber}] = TRUE");
             }
 
             if (TimerVersion.Equals(TimerVersion.TimerWithActionTimer))
             {
-                return new CodeGeneratorResult($"TimerAction({timerAction}, {num}, {value})");
+                return new CodeGeneratorResult($"TimerAction({timerAction}, {timerNumber}, {value})");
             }
             if ("#TimerStart".Equals(timerAction, StringComparison.InvariantCultureIgnoreCase))
             {
-                return new CodeGeneratorResult($"$TIMER_STOP[{num}] = FALSE");
+                return new CodeGeneratorResult($"$TIMER_STOP[{timerNumber}] = FALSE");
             }
 
             if ("#TimerStop".Equals(timerAction, StringComparison.InvariantCultureIgnoreCase))
             {
-                return new CodeGeneratorResult($"$TIMER_STOP[{num}] = TRUE");
+                return new CodeGeneratorResult($"$TIMER_STOP[{timerNumber}] = TRUE");
             }
 
             if ("#Timeout".Equals(timerAction, StringComparison.InvariantCultureIgnoreCase))
             {
                 // A Timeout only restarts the timer here; setting the value happens in
                 // GenerateFoldContent.
-                return new CodeGeneratorResult($"$TIMER_STOP[{num}] = FALSE");
+                return new CodeGeneratorResult($"$TIMER_STOP[{timerNumber}] = FALSE");
             }
 
             // Fallback for actions not matched above.
-            return new CodeGeneratorResult($"TimerAction({timerAction}, {num}, {value})");
+            return new CodeGeneratorResult($"TimerAction({timerAction}, {timerNumber}, {value})");
         }
 
         private void GenerateFoldContent(ICodeGenerationContext context)

@@ -14,11 +14,11 @@ namespace Landalia.TechnologyCore.ParameterAttributes
 
         public string GetValue()
         {
-            var flag = false;
+            var boolParameterValue = false;
             var parameterValue = Attribute?.Parameter?.Value;
             // A missing or non-bool value leaves both flags false, which yields NOCONT.
-            var boolValue = (parameterValue is bool) && (flag = (bool)parameterValue);
-            return (boolValue & flag) ? "CONTINUE" : "NOCONT";
+            var boolValue = (parameterValue is bool) && (boolParameterValue = (bool)parameterValue);
+            return (boolValue & boolParameterValue) ? "CONTINUE" : "NOCONT";
         }
 
         public int GetOrder()
