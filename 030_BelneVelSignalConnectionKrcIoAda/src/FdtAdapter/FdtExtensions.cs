@@ -25,11 +25,11 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter
         public static string CreateUniqueDummyName<T>(this ObservableCollection<T> signals, IIOSignal template)
             where T : ASignal<T>
         {
-            int num = 1;
+            int suffixNumber = 1;
             string dummyName = template.Name;
 
             while (signals.Any(signal => signal.Name == dummyName))
-                dummyName = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}_{1}", template.Name, ++num);
+                dummyName = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}_{1}", template.Name, ++suffixNumber);
 
             return dummyName;
         }
@@ -63,7 +63,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter
 
             // Numbering starts at 2. Each clash bumps the name, and the loop repeats until one
             // full pass finds no clash.
-            int num = 2;
+            int suffixNumber = 2;
             bool hasDuplicateName;
             do
             {
@@ -74,8 +74,8 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter
                 foreach (var signal in signals.Where(candidate => dummyName[0] == candidate.Name && (!candidate.Equals(template) || !allowSameNameAsSignal)))
                 {
                     hasDuplicateName = true;
-                    dummyName[0] = $"{strippedName}_{num}";
-                    num++;
+                    dummyName[0] = $"{strippedName}_{suffixNumber}";
+                    suffixNumber++;
                 }
             }
             while (hasDuplicateName);
