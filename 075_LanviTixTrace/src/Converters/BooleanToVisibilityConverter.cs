@@ -24,13 +24,13 @@ namespace LanviTix.Trace.Converters
 		/// </summary>
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
-			var flag = false;
+			var isTrue = false;
 			if (value is bool)
 			{
-				flag = (bool)value;
+				isTrue = (bool)value;
 			}
 
-			return flag ? TrueValue : FalseValue;
+			return isTrue ? TrueValue : FalseValue;
 		}
 
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
