@@ -46,7 +46,7 @@ namespace Syritia.Tci.UI.Controls
     {
       // Stays true only when the item offers at least one usable DTM proxy; the selection step
       // below is skipped otherwise.
-      bool flag = true;
+      bool hasUsableDtmProxies = true;
       IDtmProxy selectedDtmProxy = null;
 
       this.item = item;
@@ -95,12 +95,12 @@ namespace Syritia.Tci.UI.Controls
       }
       else
       {
-        flag = false;
+        hasUsableDtmProxies = false;
       }
 
       // Falls back to the first proxy when the item has none selected or its selection is not
       // among the usable ones. The highlighted row is the one listing this proxy.
-      if (flag == true)
+      if (hasUsableDtmProxies == true)
       {
         // select the DTM in the ListView which is selected in the file
         if (item.SelectedDtmProxy != null && dtmProxies.Contains(item.SelectedDtmProxy))
