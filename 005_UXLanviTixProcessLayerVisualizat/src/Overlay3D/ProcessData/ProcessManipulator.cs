@@ -394,16 +394,16 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProcessData
         /// </summary>
         protected virtual IProcessGeometryInfo FindProcessItem(InlineFormMotionStatement statement)
         {
-            int num = -1;
+            int highestPriority = -1;
             IProcessGeometryInfo result = null;
             foreach (IProcessVisualizationDefinition key in ProcessDictonary.Keys)
             {
-                if (key.CanHandle(statement) && (key.Priority > num))
+                if (key.CanHandle(statement) && (key.Priority > highestPriority))
                 {
                     // Throws if a definition has no IsChecked property; the value must be a bool.
                     if ((bool)key.Properties.First((IProperty p) => p.Name == "IsChecked").Value)
                     {
-                        num = key.Priority;
+                        highestPriority = key.Priority;
                         result = ProcessDictonary[key];
                     }
                 }
