@@ -163,11 +163,11 @@ namespace BelneVel.EditorsAdapter.Commands
         private int FindInsertionLine(IKrlModule module)
         {
             var declaration = module.DeclarationList.LastOrDefault<IKrlDeclaration>();
-            int num = base.CurrentEditor.TextArea.Caret.Line;
+            int caretLine = base.CurrentEditor.TextArea.Caret.Line;
             int result;
             if (base.CurrentEditor.FilePath.IsDatFile())
             {
-                result = num;
+                result = caretLine;
             }
             else
             {
