@@ -59,12 +59,12 @@ namespace BelneVel.SignalConnection.Common.Obsolete
 					{
 						// A concatenated signal's width is the sum of its parts, for example 8
 						// plus 16 gives 24.
-						int num = 0;
+						int bitWidth = 0;
 						foreach (var s in signal.OriginalSignals)
 						{
-							num += s.GetBitWidth();
+							bitWidth += s.GetBitWidth();
 						}
-						return num;
+						return bitWidth;
 					}
 				case SignalKind.Original:
 					{
