@@ -63,14 +63,14 @@ namespace BelneVel.TreeViews.Nodes.AllOptionsCatalog
             // Files are extracted next to the package file, then the folder is moved to a name
             // matching the node.
             var tempFolder = Path.GetDirectoryName(kopFilePath);
-            var text = CombineWithinFolder(tempFolder, folder.Replace("/", "\\"));
-            var text2 = CombineWithinFolder(tempFolder, DisplayName);
+            var extractedFolder = CombineWithinFolder(tempFolder, folder.Replace("/", "\\"));
+            var targetFolder = CombineWithinFolder(tempFolder, DisplayName);
             // Any earlier extraction under the display name is removed first so the move does not
             // collide.
-            DirectoryExtended.DeleteFailSafe(text2, true);
+            DirectoryExtended.DeleteFailSafe(targetFolder, true);
             RecursivelyExtractFiles(this);
-            DirectoryExtended.Move(text, text2);
-            return text2;
+            DirectoryExtended.Move(extractedFolder, targetFolder);
+            return targetFolder;
         }
 
         /// <summary>
@@ -81,8 +81,8 @@ namespace BelneVel.TreeViews.Nodes.AllOptionsCatalog
         {
             // Extraction happens when the drag starts, so the file drop hands out a real folder on
             // disk.
-            var text = PrepareFile();
-            string[] data = {text};
+            var preparedFolder = PrepareFile();
+            string[] data = {preparedFolder};
             return new DataObject(DataFormats.FileDrop, data);
         }
 
