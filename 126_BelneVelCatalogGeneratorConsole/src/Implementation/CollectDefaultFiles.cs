@@ -254,8 +254,8 @@ namespace BelneVel.CatalogGeneratorConsole.Implementation
             var reg = new Regex(@"^v?\d+\.\d+\.\d+$", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             if (!reg.IsMatch(version)) return false;
 
-            var num = 0;
-            if (!int.TryParse(build, out num)) return false;
+            var buildNumber = 0;
+            if (!int.TryParse(build, out buildNumber)) return false;
 
             // The leading v is trimmed because the Version constructor cannot parse it.
             var parseString = string.Format("{0}.{1}", version.TrimStart('V', 'v'), build);
