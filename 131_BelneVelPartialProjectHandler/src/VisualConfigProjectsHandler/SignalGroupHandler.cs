@@ -46,12 +46,12 @@ namespace BelneVel.PartialProjectHandler.VisualConfigProjectsHandler
                     targetGroup.SetProperty(@"SystemTag", cloneInfo.DtmClone.SystemTag);
                     foreach (var signal in targetGroup.Signals)
                     {
-                        var str = signal.GetPropertyValue<string>(@"OriginalSignal");
+                        var propertyValue = signal.GetPropertyValue<string>(@"OriginalSignal");
                         // Signal names embed the proxy's SystemTag; replacing it with the clone's
                         // tag keeps OriginalSignal and FullName pointing at the cloned device.
-                        signal.SetProperty(@"OriginalSignal", str.Replace(cloneInfo.DtmProxy.SystemTag, cloneInfo.DtmClone.SystemTag));
-                        str = signal.GetPropertyValue<string>(@"FullName");
-                        signal.SetProperty(@"FullName", str.Replace(cloneInfo.DtmProxy.SystemTag, cloneInfo.DtmClone.SystemTag));
+                        signal.SetProperty(@"OriginalSignal", propertyValue.Replace(cloneInfo.DtmProxy.SystemTag, cloneInfo.DtmClone.SystemTag));
+                        propertyValue = signal.GetPropertyValue<string>(@"FullName");
+                        signal.SetProperty(@"FullName", propertyValue.Replace(cloneInfo.DtmProxy.SystemTag, cloneInfo.DtmClone.SystemTag));
                     }
                 }
             }
