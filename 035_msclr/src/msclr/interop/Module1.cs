@@ -219,25 +219,25 @@ namespace TelveVo.Rrs2
 			CdObject* cdObjectPtr;
 			// Allocates 320 bytes of native storage and runs the native constructor in it.
 			CdObject* numPointerAddress = (CdObject*)Module1.@new(320uL);
-			bool flag = false;
+			bool constructed = false;
 			try
 			{
 				if (numPointerAddress == null)
 				{
 					cdObjectPtr = null;
-					flag = true;
+					constructed = true;
 				}
 				else
 				{
 					cdObjectPtr = Module1.Create(numPointerAddress);
-					flag = true;
+					constructed = true;
 				}
 			}
 			finally
 			{
-				// flag stays false only if the constructor throws; the raw storage is then freed
+				// constructed stays false only if the constructor throws; the raw storage is then freed
 				// so it does not leak, and the exception continues.
-				if (!flag)
+				if (!constructed)
 				{
 					Module1.delete(numPointerAddress, 320uL);
 				}
@@ -290,23 +290,23 @@ namespace TelveVo.Rrs2
 			// Same pattern as CdObjectWrapper.Create with a 16-byte allocation; a failed
 			// constructor frees the storage.
 			Rrs2Manager* _Rrs2ManagerPtr0 = (Rrs2Manager*)Module1.@new(16uL);
-			bool flag = false;
+			bool constructed = false;
 			try
 			{
 				if (_Rrs2ManagerPtr0 == null)
 				{
 					_Rrs2ManagerPtr = null;
-					flag = true;
+					constructed = true;
 				}
 				else
 				{
 					_Rrs2ManagerPtr = Module1.Ctor(_Rrs2ManagerPtr0);
-					flag = true;
+					constructed = true;
 				}
 			}
 			finally
 			{
-				if (!flag)
+				if (!constructed)
 				{
 					Module1.delete(_Rrs2ManagerPtr0, 16uL);
 				}
