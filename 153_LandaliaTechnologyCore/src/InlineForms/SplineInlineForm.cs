@@ -240,13 +240,13 @@ namespace Landalia.TechnologyCore.InlineForms
                 // Set while the flag is written so that the resulting blending-changed callback
                 // does not write "BlendingType" back and re-enter this handler.
                 blendingTypeChanged = true;
-                string str = context.Parameter.GetValue<string>();
-                if (str == @"Off")
+                string blendingType = context.Parameter.GetValue<string>();
+                if (blendingType == @"Off")
                 {
                     IsBlendingEnabled = false;
                     return;
                 }
-                if (str == @"Cont")
+                if (blendingType == @"Cont")
                 {
                     IsBlendingEnabled = true;
                     return;
