@@ -253,7 +253,7 @@ namespace Landalia.TechnologyCore.InlineForms
                 }
                 // Any value besides "Off" and "Cont" is rejected; the finally block still clears
                 // the re-entry flag.
-                throw new InvalidOperationException($@"The value {str} is not allowed as ");
+                throw new InvalidOperationException($@"The value {blendingType} is not allowed as ");
             }
             finally
             {
