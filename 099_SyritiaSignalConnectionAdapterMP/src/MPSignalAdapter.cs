@@ -305,9 +305,9 @@ namespace Syritia.SignalConnection.Adapter.MP
          {
             // Both texts come from GetCustomColumnText, which throws for a null signal. Comparison
             // uses logical string order.
-            String text1 = GetCustomColumnText(columnName, signal1);
-            String text2 = GetCustomColumnText(columnName, signal2);
-            return StringLogicalComparer.Compare(text1, text2);
+            String signal1Text = GetCustomColumnText(columnName, signal1);
+            String signal2Text = GetCustomColumnText(columnName, signal2);
+            return StringLogicalComparer.Compare(signal1Text, signal2Text);
          }
          else
          {
