@@ -237,7 +237,7 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.ProConOsEditor
         return;
       // A second argument that is the boolean true forces the update; anything else, including a
       // shorter argument list, means no forcing.
-      this.RunProConOsImportForController(selectedController, args.Length >= 2 && args[1] is bool flag && flag);
+      this.RunProConOsImportForController(selectedController, args.Length >= 2 && args[1] is bool forceUpdate && forceUpdate);
     }
 
     IDeviceController IProConOsComponent.ActiveController => this.ActiveController;
