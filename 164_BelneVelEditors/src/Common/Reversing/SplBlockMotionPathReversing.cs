@@ -15,7 +15,7 @@ namespace BelneVel.Editors.Common.Reversing
         private readonly string GetSplineBeginPattern = "((?>;FOLD SPLINE|;FOLD PTP SPLINE) .*?;ENDFOLD.*?;ENDFOLD)";
         private readonly string GetSplineMovementsListRegexPattern = "((?>;FOLD SPTP|;FOLD SCIRC|;FOLD SPL|;FOLD SLIN) .*?;ENDFOLD.*?;ENDFOLD)";
         /// <summary>
-        /// Filled only by Processing1 and never cleared, so each instance must build its reversed
+        /// Filled only by BuildReversedScript and never cleared, so each instance must build its reversed
         /// script once.
         /// </summary>
         private readonly List<string> krlReversMovementScript = new List<string>();
@@ -172,7 +172,7 @@ namespace BelneVel.Editors.Common.Reversing
             // because such an arc cannot be mirrored by swapping point names.
             if (!this.CircByAngleUsed(MovementInSplineBlock))
             {
-                this.Processing1(MovementInSplineBlock, ref sb);
+                this.BuildReversedScript(MovementInSplineBlock, ref sb);
             }
             else
             {
@@ -186,7 +186,7 @@ namespace BelneVel.Editors.Common.Reversing
             this.KrlScriptForReversePath = sb.ToString();
         }
 
-        private void Processing1(List<string> MovementInSplineBlock, ref StringBuilder sb)
+        private void BuildReversedScript(List<string> MovementInSplineBlock, ref StringBuilder sb)
         {
             if (sb == null)
             {
