@@ -87,7 +87,7 @@ namespace BelneVel.Editors.Common.Refactoring
       // the new return type column and the variables just declared.
       editor.Reparse();
       var module = editor.KrlModelManager.GetModule(editor.FilePath, true);
-      var ds = ComputeSegments2(module.SourceFile, function.Name, "INT", editor);
+      var ds = ComputeConversionData(module.SourceFile, function.Name, "INT", editor);
       if (ds.EditSegment == null)
       {
         return;
@@ -101,7 +101,7 @@ namespace BelneVel.Editors.Common.Refactoring
       change.ChangeCompleted += OnRenameCompleted;
     }
 
-    private ConversionData ComputeSegments2(ISourceFile sourceFile, string functionName, string typeName, KrlEditor krlEditor)
+    private ConversionData ComputeConversionData(ISourceFile sourceFile, string functionName, string typeName, KrlEditor krlEditor)
     {
       IKrlFunction function = sourceFile.GetFunction(functionName);
       if (function == null)
