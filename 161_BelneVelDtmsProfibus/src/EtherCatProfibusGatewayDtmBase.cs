@@ -188,7 +188,7 @@ namespace BelneVel.Dtms.Profibus
         /// Uses the subclass's name for the device; if that name is null or empty, falls back to
         /// the device type name with invalid characters removed.
         /// </summary>
-        private string GetDeviceName2(IDtm device)
+        private string GetDeviceNameOrTypeName(IDtm device)
         {
             var deviceName = GetDeviceName(device);
             if (string.IsNullOrEmpty(deviceName))
@@ -481,7 +481,7 @@ namespace BelneVel.Dtms.Profibus
                 ushort index = 0xA000;
                 foreach (var device in CommunicationChannels[0].Children)
                 {
-                    var deviceName = $"{GetDeviceName2(device)}_DpState";
+                    var deviceName = $"{GetDeviceNameOrTypeName(device)}_DpState";
                     etherCatDeviceData.AddPdoEntry(pdo,
                                                    pdoIndex,
                                                    index,
@@ -548,7 +548,7 @@ namespace BelneVel.Dtms.Profibus
                 ushort index = 0xA000;
                 foreach (var device in CommunicationChannels[0].Children)
                 {
-                    var deviceName = $"{GetDeviceName2(device)}_DiagFlag";
+                    var deviceName = $"{GetDeviceNameOrTypeName(device)}_DiagFlag";
                     etherCatDeviceData.AddPdoEntry(pdo,
                                                    pdoIndex,
                                                    index,
@@ -692,7 +692,7 @@ namespace BelneVel.Dtms.Profibus
                 ushort index = 0x1600;
                 foreach (var device in CommunicationChannels[0].Children)
                 {
-                    var deviceName = $"{GetDeviceName2(device)}_OUT";
+                    var deviceName = $"{GetDeviceNameOrTypeName(device)}_OUT";
                     // The bit position is carried over from the PDO of the same name already
                     // present on the bus, so that the existing layout is kept across rebuilds.
                     var pdo = UserDefinedBus.ecat_EtherCAT.RxPdoList.GetPdo(deviceName);
@@ -724,7 +724,7 @@ namespace BelneVel.Dtms.Profibus
 
                 foreach (var device in CommunicationChannels[0].Children)
                 {
-                    var deviceName = $"{GetDeviceName2(device)}_IN";
+                    var deviceName = $"{GetDeviceNameOrTypeName(device)}_IN";
                     var pdo = UserDefinedBus.ecat_EtherCAT.TxPdoList.GetPdo(deviceName);
 
                     etherCatDeviceData.TxPdoList.Add(new Pdo
