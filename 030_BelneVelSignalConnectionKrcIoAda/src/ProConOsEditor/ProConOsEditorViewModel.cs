@@ -476,14 +476,14 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.ProConOsEditor
             ExempTask.UpdateEnumValues(GetExempTaskNames(true));
         }
 
-        private void SetConnectionMode(MpConnectionMode obj)
+        private void SetConnectionMode(MpConnectionMode mode)
         {
             if (mpMediator == null)
             {
                 return;
             }
 
-            mpMediator.ActivateConnectionMode(obj);
+            mpMediator.ActivateConnectionMode(mode);
             // Raised at ContextIdle priority so listeners re-read Value only after the mediator
             // switch has been processed.
             GetNotifier(true).Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new Action(() => connectionMode.FirePropertyChanged("Value", "TextValue")));
