@@ -170,13 +170,13 @@ namespace LanviTix.ObjectStoreMagic.PropertyEditor
         /// <summary>
         /// Sets a new value for the controller name.
         /// </summary>
-        private void SetControllerName(string obj)
+        private void SetControllerName(string name)
         {
             // Unlike the getter, every available target is renamed, so all three sources stay in
             // step.
             if (this.DeviceController != null)
             {
-                this.DeviceController.DisplayName = obj;
+                this.DeviceController.DisplayName = name;
             }
 
             var controllerComponentFromTelveVo = this.RobotComponent.GetRobot()?.RobotController;
@@ -184,7 +184,7 @@ namespace LanviTix.ObjectStoreMagic.PropertyEditor
             if (controllerComponentFromTelveVo != null)
             {
                 // in any case rename the node
-                controllerComponentFromTelveVo.Name = obj;
+                controllerComponentFromTelveVo.Name = name;
             }
 
             var controllerComponent = this.GetControllerComponent();
@@ -192,7 +192,7 @@ namespace LanviTix.ObjectStoreMagic.PropertyEditor
             if (controllerComponent != null)
             {
                 // in any case rename the node
-                controllerComponent.Name = obj;
+                controllerComponent.Name = name;
             }
         }
 
