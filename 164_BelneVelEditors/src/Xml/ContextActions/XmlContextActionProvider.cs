@@ -83,11 +83,11 @@ namespace BelneVel.Editors.Xml.ContextActions {
         public AXmlTag CollapsedTag {
             get {
                 if (collapsedElement == null) {
-                    var obj = Document.GetChildAtOffset(context.CaretOffset) as AXmlTag;
+                    var tagAtCaret = Document.GetChildAtOffset(context.CaretOffset) as AXmlTag;
                     // Neither a start tag nor an end tag but still a start-or-empty tag, so only a
                     // self-closing tag such as "<a/>" qualifies.
-                    if (obj != null && !obj.IsStartTag && !obj.IsEndTag && obj.IsStartOrEmptyTag) {
-                        collapsedElement = obj;
+                    if (tagAtCaret != null && !tagAtCaret.IsStartTag && !tagAtCaret.IsEndTag && tagAtCaret.IsStartOrEmptyTag) {
+                        collapsedElement = tagAtCaret;
                     }
                 }
 
@@ -107,14 +107,14 @@ namespace BelneVel.Editors.Xml.ContextActions {
             get {
                 // Case A
                 if (collapsedAndEmptyElement == null) {
-                    var obj = Document.GetChildAtOffset(context.CaretOffset) as AXmlTag;
-                    if (obj != null) {
+                    var tagAtCaret = Document.GetChildAtOffset(context.CaretOffset) as AXmlTag;
+                    if (tagAtCaret != null) {
                         // The found Xml tag is an empty tag or has children -> can't be a candidate for case A
-                        if (obj.IsEmptyTag || obj.Elements.Any()) {
+                        if (tagAtCaret.IsEmptyTag || tagAtCaret.Elements.Any()) {
                             return null;
                         }
 
-                        var element = obj.GetAncestors().FirstOrDefault() as AXmlElement;
+                        var element = tagAtCaret.GetAncestors().FirstOrDefault() as AXmlElement;
                         if (element != null) {
                             // No end tag -> can't be a candidate for case A
                             if (!element.HasEndTag) {
@@ -154,9 +154,9 @@ namespace BelneVel.Editors.Xml.ContextActions {
             get {
                 // Case A
                 if (expandedElement == null) {
-                    var obj = Document.GetChildAtOffset(context.CaretOffset) as AXmlTag;
-                    if (obj != null) {
-                        var element = obj.GetAncestors().FirstOrDefault() as AXmlElement;
+                    var tagAtCaret = Document.GetChildAtOffset(context.CaretOffset) as AXmlTag;
+                    if (tagAtCaret != null) {
+                        var element = tagAtCaret.GetAncestors().FirstOrDefault() as AXmlElement;
                         if (element != null) {
                             // No end tag -> can't be a candidate for case A
                             if (!element.HasEndTag) {
