@@ -43,11 +43,11 @@ namespace BelneVel.Diff.ViewModels.Converters
                 return FolderImage;
             }
 
-            var obj = value as IDomainObject;
+            var domainObject = value as IDomainObject;
 
             // Values that are not domain objects, and placeholder items, are returned only if they
             // are already an ImageSource; anything else gives null.
-            if (obj == null || obj is NoItemsIDomainObject)
+            if (domainObject == null || domainObject is NoItemsIDomainObject)
             {
                 return value as ImageSource;
             }
@@ -55,13 +55,13 @@ namespace BelneVel.Diff.ViewModels.Converters
             object imageObj;
             try
             {
-                imageObj = DefaultImageAttribute.GetValue(obj);
+                imageObj = DefaultImageAttribute.GetValue(domainObject);
             }
             catch (Exception ex)
             {
                 // If reading the attribute from the object throws, the image is taken from its
                 // interface type instead.
-                imageObj = DefaultImageAttribute.GetValue(obj.InterfaceType);
+                imageObj = DefaultImageAttribute.GetValue(domainObject.InterfaceType);
             }
 
             // The attribute may hold an Icon or an Image; any other value gives no image.
