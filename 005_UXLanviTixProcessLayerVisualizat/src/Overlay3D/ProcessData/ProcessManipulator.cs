@@ -526,8 +526,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.ProcessData
             IRoutine[] selection = _selectionManager?.GetSelection<IRoutine>();
             if (selection != null && selection.Length != 0)
             {
-                IRoutine[] array = selection;
-                foreach (IRoutine routine in array)
+                foreach (IRoutine routine in selection)
                 {
                     routine.Statements.ForEach(delegate (IStatement e)
                     {
