@@ -42,10 +42,10 @@ namespace BelneVel.Editors.Krl.Commands
 			// Falls back to the module's declaration list, keyed by the word under the caret.
 			if (parentNode.Module.DeclarationList.SymbolTable.TryGetSymbol(JumpData.Identifier, out symbolTableEntry))
 			{
-				IKrlIdentifier krlIdentifier2 = symbolTableEntry.Declarations.FirstOrDefault();
-				if (krlIdentifier2 != null)
+				IKrlIdentifier moduleIdentifier = symbolTableEntry.Declarations.FirstOrDefault();
+				if (moduleIdentifier != null)
 				{
-					JumpToVariableDeclaration(JumpData.Environment, krlIdentifier2.Parent as IIdentifierDeclaration, JumpData.Identifier);
+					JumpToVariableDeclaration(JumpData.Environment, moduleIdentifier.Parent as IIdentifierDeclaration, JumpData.Identifier);
 					return;
 				}
 			}
@@ -57,10 +57,10 @@ namespace BelneVel.Editors.Krl.Commands
 			{
 				if (item.SymbolTable.TryGetSymbol(JumpData.Identifier, out symbolTableEntry))
 				{
-					IKrlIdentifier krlIdentifier3 = symbolTableEntry.Declarations.FirstOrDefault();
-					if (krlIdentifier3 != null)
+					IKrlIdentifier publicIdentifier = symbolTableEntry.Declarations.FirstOrDefault();
+					if (publicIdentifier != null)
 					{
-						JumpToVariableDeclaration(JumpData.Environment, krlIdentifier3.Parent as IIdentifierDeclaration, JumpData.Identifier);
+						JumpToVariableDeclaration(JumpData.Environment, publicIdentifier.Parent as IIdentifierDeclaration, JumpData.Identifier);
 						break;
 					}
 				}
