@@ -246,8 +246,8 @@ namespace BelneVel.Diff.ContextMerge.Files.Views
                     }
                 case JumpToInfo.JumpType.Last:
                     {
-                        DiffDescription diffDescription2 = this.diffListLeft.Items[this.diffListLeft.Items.Count - 1] as DiffDescription;
-                        if (diffDescription2 != null && diffDescription2.DiffType != TextLineDiffType.Identical)
+                        DiffDescription lastDescription = this.diffListLeft.Items[this.diffListLeft.Items.Count - 1] as DiffDescription;
+                        if (lastDescription != null && lastDescription.DiffType != TextLineDiffType.Identical)
                         {
                             index = this.diffListLeft.Items.Count - 1;
                         }
@@ -265,16 +265,16 @@ namespace BelneVel.Diff.ContextMerge.Files.Views
                         // wrap.
                         if (index != this.diffListLeft.Items.Count - 1)
                         {
-                            DiffDescription diffDescription3 = this.diffListLeft.Items[index + 1] as DiffDescription;
-                            if (diffDescription3 != null && diffDescription3.DiffType != TextLineDiffType.Identical)
+                            DiffDescription nextDescription = this.diffListLeft.Items[index + 1] as DiffDescription;
+                            if (nextDescription != null && nextDescription.DiffType != TextLineDiffType.Identical)
                             {
                                 index++;
                             }
                             else
                             {
                                 index = Math.Min(index + 2, this.diffListLeft.Items.Count - 1);
-                                diffDescription3 = (this.diffListLeft.Items[index] as DiffDescription);
-                                if (diffDescription3 != null && diffDescription3.DiffType == TextLineDiffType.Identical)
+                                nextDescription = (this.diffListLeft.Items[index] as DiffDescription);
+                                if (nextDescription != null && nextDescription.DiffType == TextLineDiffType.Identical)
                                 {
                                     // When index + 2 is clamped onto an identical last item, it
                                     // steps back one.
@@ -288,12 +288,12 @@ namespace BelneVel.Diff.ContextMerge.Files.Views
                     {
                         if (index != 0)
                         {
-                            DiffDescription diffDescription4 = this.diffListLeft.Items[index - 1] as DiffDescription;
-                            if (diffDescription4 != null && diffDescription4.DiffType != TextLineDiffType.Identical)
+                            DiffDescription previousDescription = this.diffListLeft.Items[index - 1] as DiffDescription;
+                            if (previousDescription != null && previousDescription.DiffType != TextLineDiffType.Identical)
                             {
                                 index--;
-                                diffDescription4 = (this.diffListLeft.Items[index] as DiffDescription);
-                                if (diffDescription4 != null && diffDescription4.DiffType == TextLineDiffType.Identical)
+                                previousDescription = (this.diffListLeft.Items[index] as DiffDescription);
+                                if (previousDescription != null && previousDescription.DiffType == TextLineDiffType.Identical)
                                 {
                                     index = Math.Min(index + 1, this.diffListLeft.Items.Count - 1);
                                 }
