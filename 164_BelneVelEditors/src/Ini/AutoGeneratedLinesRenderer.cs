@@ -71,13 +71,12 @@ namespace BelneVel.Editors.Ini
                     // The segment runs from the start of the marker line to the end of the next
                     // line, e.g. marker at offset 100 and next line ending at 140 gives length 40.
                     var length = document.Lines[i + 1].EndOffset - document.Lines[i].Offset;
-                    TextView textView1 = textView;
                     var textSegment = new TextSegment
                     {
                         StartOffset = offset,
                         Length = length
                     };
-                    var geometracs = BackgroundGeometryBuilder.GetRectsForSegment(textView1, textSegment);
+                    var geometracs = BackgroundGeometryBuilder.GetRectsForSegment(textView, textSegment);
                     foreach (Rect rect in geometracs)
                     {
                         drawingContext.DrawRectangle(background, new Pen(Brushes.Black, 0), rect);
