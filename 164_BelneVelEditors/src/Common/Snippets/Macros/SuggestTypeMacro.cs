@@ -84,10 +84,10 @@ namespace BelneVel.Editors.Common.Snippets.Macros
 				}
 				BelneVel.Krl2.Contracts.IKrlEnumDeclaration krlEnumDeclaration = contract as BelneVel.Krl2.Contracts.IKrlEnumDeclaration;
 				if (krlEnumDeclaration != null) {
-					var customDataType2 = krlEnumDeclaration.Type as BelneVel.Krl2.ObjectModel.CustomDataType;
-					if (customDataType2 != null) {
-						typeCache.Add(customDataType2.Name);
-						yield return new CustomTypeCompletionData(customDataType2);
+					var enumDataType = krlEnumDeclaration.Type as BelneVel.Krl2.ObjectModel.CustomDataType;
+					if (enumDataType != null) {
+						typeCache.Add(enumDataType.Name);
+						yield return new CustomTypeCompletionData(enumDataType);
 					}
 				}
 			}
