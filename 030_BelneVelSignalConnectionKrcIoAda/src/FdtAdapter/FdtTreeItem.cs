@@ -654,7 +654,6 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter
             // with no bus category at all or without a "required" tag. We will now use the ID of the first bus category
             // instead in this case to ensure proper functionality; nevertheless, this an inconsistency within the incoming
             // DTM object!
-            // Issue reported by ticket #132691
             return dtm.BusCategories.Select(busCategory => busCategory.BusCategoryValue).FirstOrDefault();
         }
 
