@@ -289,18 +289,18 @@ namespace BelneVel.SignalConnection.Common.Synchronization
 				return dict;
 			}
 
-			var path2 = dtm.EncapsulatedObject as IDeviceInfo;
-			if (path2 == null)
+			var deviceInfo = dtm.EncapsulatedObject as IDeviceInfo;
+			if (deviceInfo == null)
 			{
 				// An object with neither interface yields an empty list, never null.
 				return new List<IDictionary<string, object>>(0);
 			}
 
-			var numberOfDevices2 = path2.GetNumberOfDevices();
+			var deviceCount = deviceInfo.GetNumberOfDevices();
 
-			var dict2 = new List<IDictionary<string, object>>((int)numberOfDevices2);
+			var deviceInfos = new List<IDictionary<string, object>>((int)deviceCount);
 
-			for (uint i = 1; i <= numberOfDevices2; i++)
+			for (uint i = 1; i <= deviceCount; i++)
 			{
 				string nodeName;
 				uint deviceNumber;
@@ -308,7 +308,7 @@ namespace BelneVel.SignalConnection.Common.Synchronization
 				bool busErrorStatus;
 				uint busErrorBitOffset;
 
-				if (path2.GetDeviceInfo(i, out nodeName, out deviceNumber, out isActive, out busErrorStatus, out busErrorBitOffset))
+				if (deviceInfo.GetDeviceInfo(i, out nodeName, out deviceNumber, out isActive, out busErrorStatus, out busErrorBitOffset))
 				{
 					if (String.IsNullOrEmpty(nodeName))
 					{
@@ -322,11 +322,11 @@ namespace BelneVel.SignalConnection.Common.Synchronization
 					dtmInfo.Add("IsActive", isActive);
 					dtmInfo.Add("EnableBusErrorBit", busErrorStatus);
 					dtmInfo.Add("BusErrorBitOffset", busErrorBitOffset);
-					dict2.Add(dtmInfo);
+					deviceInfos.Add(dtmInfo);
 				}
 			}
 
-			return dict2;
+			return deviceInfos;
 		}
 
 		/// <summary>
