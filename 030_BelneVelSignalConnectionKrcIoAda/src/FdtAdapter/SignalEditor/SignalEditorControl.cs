@@ -211,14 +211,14 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter.SignalEditor
           int bitWidth = Common.ConnectionHelper.GetBitWidth(signalToSplit);
           if (bitWidth > 1)
           {
-            MenuItem item1 = new MenuItem(commonResourceService.GetString("KrcIoAdapter.SplitSignal.MenuItem"));
-            MenuItem item2 = new MenuItem(commonResourceService.GetString("KrcIoAdapter.SplitAllSignals.MenuItem"));
-            item1.Click += (sender, e1) => SplitSingleSignal(signalToSplit);
-            item2.Click += (sender, e1) => SplitAllSignals();
+            MenuItem splitSignalItem = new MenuItem(commonResourceService.GetString("KrcIoAdapter.SplitSignal.MenuItem"));
+            MenuItem splitAllSignalsItem = new MenuItem(commonResourceService.GetString("KrcIoAdapter.SplitAllSignals.MenuItem"));
+            splitSignalItem.Click += (sender, e1) => SplitSingleSignal(signalToSplit);
+            splitAllSignalsItem.Click += (sender, e1) => SplitAllSignals();
             ContextMenu menu = new ContextMenu(new[]
                                                  {
-                                                   item1,
-                                                   item2
+                                                   splitSignalItem,
+                                                   splitAllSignalsItem
                                                  });
             menu.Show(this, e.Location.AddPoint(offset));
           }
@@ -1382,8 +1382,8 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.FdtAdapter.SignalEditor
 
 
       g.DrawRectangleOffset(this, offset, borderPen, bar);
-      AreaEditProperty editable2 = editable ? AreaEditProperty.Signal : AreaEditProperty.ConnectedSignal;
-      CreateEditArea(bar, context, editable2);
+      AreaEditProperty editProperty = editable ? AreaEditProperty.Signal : AreaEditProperty.ConnectedSignal;
+      CreateEditArea(bar, context, editProperty);
     }
 
     private void PaintSignals(Graphics g, IOType ioType, int x, int width, SignalPens pens)
