@@ -218,18 +218,18 @@ namespace TelveVo.Rrs2
 		{
 			CdObject* cdObjectPtr;
 			// Allocates 320 bytes of native storage and runs the native constructor in it.
-			CdObject* numPointerAddress = (CdObject*)Module1.@new(320uL);
+			CdObject* storage = (CdObject*)Module1.@new(320uL);
 			bool constructed = false;
 			try
 			{
-				if (numPointerAddress == null)
+				if (storage == null)
 				{
 					cdObjectPtr = null;
 					constructed = true;
 				}
 				else
 				{
-					cdObjectPtr = Module1.Create(numPointerAddress);
+					cdObjectPtr = Module1.Create(storage);
 					constructed = true;
 				}
 			}
@@ -239,7 +239,7 @@ namespace TelveVo.Rrs2
 				// so it does not leak, and the exception continues.
 				if (!constructed)
 				{
-					Module1.delete(numPointerAddress, 320uL);
+					Module1.delete(storage, 320uL);
 				}
 			}
 			// A null from allocation or construction is reported as an ArgumentNullException,
@@ -289,18 +289,18 @@ namespace TelveVo.Rrs2
 			Rrs2Manager* _Rrs2ManagerPtr;
 			// Same pattern as CdObjectWrapper.Create with a 16-byte allocation; a failed
 			// constructor frees the storage.
-			Rrs2Manager* _Rrs2ManagerPtr0 = (Rrs2Manager*)Module1.@new(16uL);
+			Rrs2Manager* storage = (Rrs2Manager*)Module1.@new(16uL);
 			bool constructed = false;
 			try
 			{
-				if (_Rrs2ManagerPtr0 == null)
+				if (storage == null)
 				{
 					_Rrs2ManagerPtr = null;
 					constructed = true;
 				}
 				else
 				{
-					_Rrs2ManagerPtr = Module1.Ctor(_Rrs2ManagerPtr0);
+					_Rrs2ManagerPtr = Module1.Ctor(storage);
 					constructed = true;
 				}
 			}
@@ -308,7 +308,7 @@ namespace TelveVo.Rrs2
 			{
 				if (!constructed)
 				{
-					Module1.delete(_Rrs2ManagerPtr0, 16uL);
+					Module1.delete(storage, 16uL);
 				}
 			}
 			// May be null when allocation fails; unlike Create, no exception is raised here.
