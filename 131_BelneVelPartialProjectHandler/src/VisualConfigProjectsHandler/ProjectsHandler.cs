@@ -714,16 +714,16 @@ namespace BelneVel.PartialProjectHandler.VisualConfigProjectsHandler
 
     private bool IsSameKrcGroup(IGroup g1, IGroup g2)
     {
-      var g1_1 = g1.Signals.FirstOrDefault();
-      var g2_1 = g2.Signals.FirstOrDefault();
+      var firstSignal1 = g1.Signals.FirstOrDefault();
+      var firstSignal2 = g2.Signals.FirstOrDefault();
 
       // Groups with no signals never count as the same KRC group.
-      if (g1_1 == null || g2_1 == null)
+      if (firstSignal1 == null || firstSignal2 == null)
       {
         return false;
       }
 
-      bool sameSignalName = string.Equals(g1_1.DisplayName, g2_1.DisplayName);
+      bool sameSignalName = string.Equals(firstSignal1.DisplayName, firstSignal2.DisplayName);
 
       return g1.IsKrcGroup && g2.IsKrcGroup && g1.Signals.Count == g2.Signals.Count && sameSignalName;
     }
