@@ -52,7 +52,7 @@ namespace BelneVel.Dtms.DevIO
         {
             // Starting at uint.MaxValue lets Math.Min pick the first match. With no matching
             // channel the result stays at MaxValue >> 3 = 536870911, not zero.
-            uint num = uint.MaxValue;
+            uint lowestBitPosition = uint.MaxValue;
             foreach (IDtm item in channel.Children)
             {
                 foreach (DevIOIOChannel ioChannel in ((IDtmBase)item).IoChannels)
@@ -60,12 +60,12 @@ namespace BelneVel.Dtms.DevIO
                     // Every signal type other than Input counts as output, Unknown included.
                     if ((ioChannel.SignalType == signalType.input) == isInput)
                     {
-                        num = Math.Min(num, ioChannel.BitPosition);
+                        lowestBitPosition = Math.Min(lowestBitPosition, ioChannel.BitPosition);
                     }
                 }
             }
 
-            return num >> 3;
+            return lowestBitPosition >> 3;
         }
 
         internal static uint GetInputImageOffset(this KdmlProfile kdmlProfile)
@@ -84,17 +84,17 @@ namespace BelneVel.Dtms.DevIO
         /// </summary>
         private static uint GetImageOffset(this KdmlProfile kdmlProfile, bool isInput)
         {
-            uint num = uint.MaxValue;
+            uint lowestBitPosition = uint.MaxValue;
             foreach (IOChannel iOChannel in kdmlProfile.Device.IOChannels)
             {
                 // Any direction other than input, including unknown values, counts as output.
                 if ((iOChannel.Direction == Direction.Input) == isInput)
                 {
-                    num = Math.Min(num, iOChannel.BitOffset + (iOChannel.ByteOffset << 3));
+                    lowestBitPosition = Math.Min(lowestBitPosition, iOChannel.BitOffset + (iOChannel.ByteOffset << 3));
                 }
             }
 
-            return num >> 3;
+            return lowestBitPosition >> 3;
         }
 
         /// <summary>
@@ -120,18 +120,18 @@ namespace BelneVel.Dtms.DevIO
         /// </summary>
         internal static void CreateIoChannels(this StaticDevIODeviceDtm dtm, ref uint offset, ushort size, signalType signalType)
         {
-            uint num = (uint)(dtm.UseAsBits ? 1 : 8);
+            uint bitLength = (uint)(dtm.UseAsBits ? 1 : 8);
             iecDataType dataType = (dtm.UseAsBits ? iecDataType.BOOL : iecDataType.BYTE);
             // size * 8 is computed as int, so ushort.MaxValue * 8 = 524280 cannot overflow.
-            int num2 = (int)(dtm.UseAsBits ? ((uint)(size * 8)) : ((uint)size));
-            for (int i = 1; i <= num2; i++)
+            int channelCount = (int)(dtm.UseAsBits ? ((uint)(size * 8)) : ((uint)size));
+            for (int i = 1; i <= channelCount; i++)
             {
                 // The four-digit, one-based number keeps names unique and in sorting order within
                 // a direction. A count above 9999 widens the number.
-                string text = $"{i:0000} {((signalType == signalType.input) ? "Input" : "Output")}";
-                DevIOIOChannel obj = (DevIOIOChannel)((DtmBase)dtm).Channels.CreateChannel(typeof(DevIOIOChannel), text);
-                obj.Initialize("BelneVel GmbH", text, signalType, dataType, offset, num, 0uL);
-                offset += num;
+                string channelName = $"{i:0000} {((signalType == signalType.input) ? "Input" : "Output")}";
+                DevIOIOChannel channel = (DevIOIOChannel)((DtmBase)dtm).Channels.CreateChannel(typeof(DevIOIOChannel), channelName);
+                channel.Initialize("BelneVel GmbH", channelName, signalType, dataType, offset, bitLength, 0uL);
+                offset += bitLength;
             }
         }
 
