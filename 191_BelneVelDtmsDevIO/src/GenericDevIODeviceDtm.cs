@@ -173,8 +173,7 @@ namespace BelneVel.Dtms.DevIO
 			KdmlProfile kdmlProfile = (DeviceInformation = SerializerHelper.Deserialize<KdmlProfile>(stream));
 			KsdmlCompleter.CreateImplicitData(kdmlProfile);
 			Device device = kdmlProfile.Device;
-			List<DeviceDescription> list = new List<DeviceDescription>();
-			List<DeviceDescription> list2 = list;
+			List<DeviceDescription> deviceDescriptions = new List<DeviceDescription>();
 			DeviceDescription deviceDescription = new DeviceDescription();
 			deviceDescription.BusProtocols = new BusProtocol[1]
 			{
@@ -194,8 +193,8 @@ namespace BelneVel.Dtms.DevIO
 			deviceDescription.Vendor = device.Vendor;
 			deviceDescription.Version = device.Version;
 			deviceDescription.Variants = new Dictionary<string, string>();
-			list2.Add(deviceDescription);
-			return list;
+			deviceDescriptions.Add(deviceDescription);
+			return deviceDescriptions;
 		}
 
 		/// <summary>
