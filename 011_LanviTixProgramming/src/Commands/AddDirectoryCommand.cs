@@ -77,24 +77,24 @@ namespace LanviTix.Programming.Commands
         {
             // Names are compared ignoring case, so an existing "new folder" also blocks "New
             // Folder".
-            System.Collections.Generic.HashSet<string> hashSet = new System.Collections.Generic.HashSet<string>(StringComparer.InvariantCultureIgnoreCase);
+            System.Collections.Generic.HashSet<string> takenNames = new System.Collections.Generic.HashSet<string>(StringComparer.InvariantCultureIgnoreCase);
             foreach (IManagedDirectory directory in parent.Directories)
             {
-                if (!hashSet.Contains(directory.Name))
+                if (!takenNames.Contains(directory.Name))
                 {
-                    hashSet.Add(directory.Name);
+                    takenNames.Add(directory.Name);
                 }
             }
             // The first candidate has no number; with two taken names the loop goes 1 -> 2 -> 3
             // and gives "<name> (3)".
-            int num = 1;
-            string text = Resources.NewDirectoryName ?? "";
-            while (hashSet.Contains(text))
+            int number = 1;
+            string name = Resources.NewDirectoryName ?? "";
+            while (takenNames.Contains(name))
             {
-                num++;
-                text = $"{Resources.NewDirectoryName} ({num})";
+                number++;
+                name = $"{Resources.NewDirectoryName} ({number})";
             }
-            return text;
+            return name;
         }
     }
 }
