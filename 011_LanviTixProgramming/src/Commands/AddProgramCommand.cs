@@ -71,25 +71,25 @@ namespace LanviTix.Programming.Commands
 
         private static string GetProgramName(IProgramManager programManager)
         {
-            System.Collections.Generic.HashSet<string> hashSet = new System.Collections.Generic.HashSet<string>(StringComparer.InvariantCultureIgnoreCase);
+            System.Collections.Generic.HashSet<string> takenNames = new System.Collections.Generic.HashSet<string>(StringComparer.InvariantCultureIgnoreCase);
             System.Collections.Generic.IEnumerable<IManagedProgram> allPrograms = programManager.GetAllPrograms();
             foreach (IManagedProgram item in allPrograms)
             {
-                if (!hashSet.Contains(item.Name))
+                if (!takenNames.Contains(item.Name))
                 {
-                    hashSet.Add(item.Name);
+                    takenNames.Add(item.Name);
                 }
             }
-            int num = 1;
+            int number = 1;
             // The number is zero-padded to two digits: 1 gives "<name>01", and after 99 it grows
             // to three digits, such as "<name>100".
-            string text = $"{Resources.NewProgramName}{num:00}";
-            while (hashSet.Contains(text))
+            string name = $"{Resources.NewProgramName}{number:00}";
+            while (takenNames.Contains(name))
             {
-                num++;
-                text = $"{Resources.NewProgramName}{num:00}";
+                number++;
+                name = $"{Resources.NewProgramName}{number:00}";
             }
-            return text;
+            return name;
         }
     }
 }
