@@ -70,24 +70,24 @@ namespace LanviTix.Programming.Commands
 
         private static string GetSubmitName(IProgramManager programManager)
         {
-            System.Collections.Generic.HashSet<string> hashSet = new System.Collections.Generic.HashSet<string>(StringComparer.InvariantCultureIgnoreCase);
+            System.Collections.Generic.HashSet<string> takenNames = new System.Collections.Generic.HashSet<string>(StringComparer.InvariantCultureIgnoreCase);
             System.Collections.Generic.IEnumerable<IManagedProgram> allPrograms = programManager.GetAllPrograms();
             foreach (IManagedProgram item in allPrograms)
             {
-                if (!hashSet.Contains(item.Name))
+                if (!takenNames.Contains(item.Name))
                 {
-                    hashSet.Add(item.Name);
+                    takenNames.Add(item.Name);
                 }
             }
-            int num = 1;
+            int number = 1;
             // Two-digit padding: with "<name>01" and "<name>02" taken, this yields "<name>03".
-            string text = $"{Resources.NewSubmitName}{num:00}";
-            while (hashSet.Contains(text))
+            string name = $"{Resources.NewSubmitName}{number:00}";
+            while (takenNames.Contains(name))
             {
-                num++;
-                text = $"{Resources.NewSubmitName}{num:00}";
+                number++;
+                name = $"{Resources.NewSubmitName}{number:00}";
             }
-            return text;
+            return name;
         }
     }
 }
