@@ -107,14 +107,14 @@ namespace BelneVel.AFApplicationCore.FileAssociation
               else if (kind == RegistryValueKind.Binary)
               {
                 // Little-endian byte order, e.g. 0x12345678 becomes 78 56 34 12.
-                uint num = unchecked((uint)Convert.ToInt64(value));
-                byte[] numArray = new byte[4];
-                numArray[0] = (byte)(num & 0x000000ff);
-                numArray[1] = (byte)((num & 0x0000ff00) >> 8);
-                numArray[2] = (byte)((num & 0x00ff0000) >> 16);
-                numArray[3] = (byte)((num & 0xff000000) >> 24);
+                uint dwordValue = unchecked((uint)Convert.ToInt64(value));
+                byte[] littleEndianBytes = new byte[4];
+                littleEndianBytes[0] = (byte)(dwordValue & 0x000000ff);
+                littleEndianBytes[1] = (byte)((dwordValue & 0x0000ff00) >> 8);
+                littleEndianBytes[2] = (byte)((dwordValue & 0x00ff0000) >> 16);
+                littleEndianBytes[3] = (byte)((dwordValue & 0xff000000) >> 24);
 
-                registryKey.SetValue(valueName, numArray, RegistryValueKind.Binary);
+                registryKey.SetValue(valueName, littleEndianBytes, RegistryValueKind.Binary);
               }
               else if (kind == RegistryValueKind.String)
               {
