@@ -91,26 +91,22 @@ namespace BelneVel.AtomsServices.OptionHandling.ControllerOptionPackageEventsImp
             switch (type)
             {
                 case ControllerOptionPackageEventTypes.AddingOption:
-                    string text = EventMessageFormattedWithNameWithVersion(Resources.ControllerOptionPackageEventAdding);
-                    LogMessages(text);
+                    LogMessages(EventMessageFormattedWithNameWithVersion(Resources.ControllerOptionPackageEventAdding));
 
                     break;
 
                 case ControllerOptionPackageEventTypes.OptionAdded:
-                    string text1 = EventMessageFormattedWithNameWithVersion(Resources.ControllerOptionPackageEventAdded);
-                    LogMessages(text1);
+                    LogMessages(EventMessageFormattedWithNameWithVersion(Resources.ControllerOptionPackageEventAdded));
 
                     break;
 
                 case ControllerOptionPackageEventTypes.RemovingOption:
-                    string text2 = EventMessageFormattedWithNameWithVersion(Resources.ControllerOptionPackageEventRemoving);
-                    LogMessages(text2);
+                    LogMessages(EventMessageFormattedWithNameWithVersion(Resources.ControllerOptionPackageEventRemoving));
 
                     break;
 
                 case ControllerOptionPackageEventTypes.OptionRemoved:
-                    string text3 = EventMessageFormattedWithNameWithVersion(Resources.ControllerOptionPackageEventRemoved);
-                    LogMessages(text3);
+                    LogMessages(EventMessageFormattedWithNameWithVersion(Resources.ControllerOptionPackageEventRemoved));
 
                     break;
 
