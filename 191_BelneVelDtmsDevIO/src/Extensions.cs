@@ -103,15 +103,15 @@ namespace BelneVel.Dtms.DevIO
         /// </summary>
         internal static void CreateIoChannels(this StaticDevIODeviceDtm dtm)
         {
-            ((DtmBase)dtm).Channels.DeleteAllIoChannels();
-            ((DtmBase)dtm).SuspendNotifications();
+            dtm.Channels.DeleteAllIoChannels();
+            dtm.SuspendNotifications();
             uint offset = 0u;
             // offset is shared by reference, so the output loop continues where the input loop
             // stopped. Example: 2 input bytes in byte mode leave offset at 16 for the first
             // output.
             CreateIoChannels(dtm, ref offset, dtm.InputSize, signalType.input);
             CreateIoChannels(dtm, ref offset, dtm.OutputSize, signalType.output);
-            ((DtmBase)dtm).ResumeNotifications();
+            dtm.ResumeNotifications();
         }
 
         /// <summary>
@@ -123,13 +123,13 @@ namespace BelneVel.Dtms.DevIO
             uint bitLength = (uint)(dtm.UseAsBits ? 1 : 8);
             iecDataType dataType = (dtm.UseAsBits ? iecDataType.BOOL : iecDataType.BYTE);
             // size * 8 is computed as int, so ushort.MaxValue * 8 = 524280 cannot overflow.
-            int channelCount = (int)(dtm.UseAsBits ? ((uint)(size * 8)) : ((uint)size));
+            int channelCount = (int)(dtm.UseAsBits ? ((uint)(size * 8)) : size);
             for (int i = 1; i <= channelCount; i++)
             {
                 // The four-digit, one-based number keeps names unique and in sorting order within
                 // a direction. A count above 9999 widens the number.
                 string channelName = $"{i:0000} {((signalType == signalType.input) ? "Input" : "Output")}";
-                DevIOIOChannel channel = (DevIOIOChannel)((DtmBase)dtm).Channels.CreateChannel(typeof(DevIOIOChannel), channelName);
+                DevIOIOChannel channel = (DevIOIOChannel)dtm.Channels.CreateChannel(typeof(DevIOIOChannel), channelName);
                 channel.Initialize("BelneVel GmbH", channelName, signalType, dataType, offset, bitLength, 0uL);
                 offset += bitLength;
             }

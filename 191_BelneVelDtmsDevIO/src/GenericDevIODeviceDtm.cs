@@ -202,11 +202,11 @@ namespace BelneVel.Dtms.DevIO
 		/// </summary>
 		private void CreateIoChannels()
 		{
-			((DtmBase)this).SuspendNotifications();
+			this.SuspendNotifications();
 			IOChannel[] iOChannels = DeviceInformation.Device.IOChannels;
 			foreach (IOChannel iOChannel in iOChannels)
 			{
-				DevIOIOChannel obj = (DevIOIOChannel)((DtmBase)this).Channels.CreateChannel(typeof(DevIOIOChannel), iOChannel.Name);
+				DevIOIOChannel obj = (DevIOIOChannel)this.Channels.CreateChannel(typeof(DevIOIOChannel), iOChannel.Name);
 				signalType signalType = iOChannel.Direction.GetSignalType();
 				iecDataType dataType = iOChannel.DataType.GetIecDataType();
 				// The absolute bit address is ByteOffset * 8 + BitOffset, matching the offset
@@ -214,7 +214,7 @@ namespace BelneVel.Dtms.DevIO
 				obj.Initialize(DeviceInformation.Device.Vendor, iOChannel.Name, signalType, dataType, (iOChannel.ByteOffset << 3) + iOChannel.BitOffset, iOChannel.BitLength, iOChannel.CalibrationFactor);
 			}
 
-			((DtmBase)this).ResumeNotifications();
+			this.ResumeNotifications();
 		}
 	}
 }

@@ -54,10 +54,10 @@ namespace BelneVel.Dtms.DevIO
                 // reported.
                 if (inputSize != value)
                 {
-                    ((DtmBase)this).WaitForParameterAccess();
+                    this.WaitForParameterAccess();
                     inputSize = value;
                     this.CreateIoChannels();
-                    ((DtmBase)this).ReleaseParameterAccess(parametersHaveChanged: true);
+                    this.ReleaseParameterAccess(parametersHaveChanged: true);
                 }
             }
         }
@@ -73,10 +73,10 @@ namespace BelneVel.Dtms.DevIO
             {
                 if (outputSize != value)
                 {
-                    ((DtmBase)this).WaitForParameterAccess();
+                    this.WaitForParameterAccess();
                     outputSize = value;
                     this.CreateIoChannels();
-                    ((DtmBase)this).ReleaseParameterAccess(parametersHaveChanged: true);
+                    this.ReleaseParameterAccess(parametersHaveChanged: true);
                 }
             }
         }
@@ -92,10 +92,10 @@ namespace BelneVel.Dtms.DevIO
             {
                 if (useAsBits != value)
                 {
-                    ((DtmBase)this).WaitForParameterAccess();
+                    this.WaitForParameterAccess();
                     useAsBits = value;
                     this.CreateIoChannels();
-                    ((DtmBase)this).ReleaseParameterAccess(parametersHaveChanged: true);
+                    this.ReleaseParameterAccess(parametersHaveChanged: true);
                 }
             }
         }

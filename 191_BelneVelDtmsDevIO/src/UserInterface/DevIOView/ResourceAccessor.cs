@@ -17,6 +17,6 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
         /// <summary>
         /// The DTM must implement IResourceAccessor or the cast throws.
         /// </summary>
-        public string this[string key] => ((IResourceAccessor)dtm).GetLocalizedString(key);
+        public string this[string key] => dtm.GetLocalizedString(key);
     }
 }

@@ -61,7 +61,7 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
                 List<Signal> subSignals = new List<Signal>();
                 for (uint i = 1; i <= ioChannel.BitLength; i++)
                 {
-                    uint bitPosition = (uint)(ioChannel.BitPosition + i - 1);
+                    uint bitPosition = ioChannel.BitPosition + i - 1;
                     Signal subSignal = new Signal(dtm)
                     {
                         IsDigital = true,
@@ -91,7 +91,7 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
                 List<Signal> subSignals = new List<Signal>();
                 for (uint i = 1; i <= ioChannel.BitLength; i++)
                 {
-                    uint bitPosition = (uint)(ioChannel.BitOffset + i - 1);
+                    uint bitPosition = ioChannel.BitOffset + i - 1;
                     Signal subSignal = new Signal(dtm, devIoClient)
                     {
                         IsDigital = true,
@@ -185,7 +185,7 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
                 for (int i = subSignals.Count - 1; i >= 0; i--)
                 {
                     value <<= 1;
-                    value |= (subSignals[i].Value) ? (ulong)1 : (ulong)0;
+                    value |= (subSignals[i].Value) ? 1 : (ulong)0;
                 }
                 // The "0x" prefix is required when UpdateSubSignals parses the text back.
                 DisplayValue = string.Format("0x{0}", value.ToString("X").PadLeft((int)((bitLength + 3) & ~4) >> 2, '0'));
@@ -196,7 +196,7 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
                 for (int i = subSignals.Count - 1; i >= 0; --i)
                 {
                     value <<= 1;
-                    value |= (subSignals[i].Value) ? (ulong)1 : (ulong)0;
+                    value |= (subSignals[i].Value) ? 1 : (ulong)0;
                 }
                 // "F3" formats with the current culture, matching the current-culture
                 // decimal.TryParse used when parsing back.
@@ -643,7 +643,7 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
                 // Value is stored as is
                 convertedValue = value;
             }
-            return ((decimal)convertedValue / CalibrationFactor) * 10;
+            return (convertedValue / CalibrationFactor) * 10;
         }
         /// <summary>
         /// Inverse of ToDecimal: the ulong cast truncates any fraction toward zero, and negative
@@ -652,7 +652,7 @@ namespace BelneVel.Dtms.DevIO.UserInterface.DevIOView
         /// </summary>
         ulong ToUlong(decimal value)
         {
-            value = value / 10 * (decimal)CalibrationFactor;
+            value = value / 10 * CalibrationFactor;
             ulong result;
             if (value < 0)
             {
