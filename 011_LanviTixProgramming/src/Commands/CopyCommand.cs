@@ -24,7 +24,7 @@ namespace LanviTix.Programming.Commands
 
         [ImportingConstructor]
         public CopyCommand([Import] ISelectionManager selectionManager, [Import] IClipboardManager clipboardManager)
-            : base("CopyCommand", Resources.CopyCommand, CopyCommand.IconSource, (Action)null, "ButtonTool", true, true)
+            : base("CopyCommand", Resources.CopyCommand, CopyCommand.IconSource, null, "ButtonTool", true, true)
         {
             this.selectionManager = selectionManager ?? throw new ArgumentNullException("selectionManager");
             this.clipboardManager = clipboardManager ?? throw new ArgumentNullException("clipboardManager");

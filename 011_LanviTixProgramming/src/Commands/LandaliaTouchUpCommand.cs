@@ -85,7 +85,7 @@ namespace LanviTix.Programming.Commands
             if (currentPosition == null)
                 return;
 
-            var krlEditor = ((LandaliaTextEditor)KrlTeachContext.ActiveEditor).EditorEnvironment;
+            var krlEditor = KrlTeachContext.ActiveEditor.EditorEnvironment;
             var manager = KrlTeachContext.GetRefactoringManager();
             var selectedStatement = KrlTeachContext.GetSelectedPositionRelatedStatement();
             var framesVar = KrlTeachContext.GetSelectedPositionRelatedFrameDataStatement();

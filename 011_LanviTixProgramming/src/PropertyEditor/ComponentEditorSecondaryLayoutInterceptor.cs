@@ -390,7 +390,7 @@ namespace LanviTix.Programming.PropertyEditor
                 return;
             }
 
-            var targetNew = (IRobotTcpManipulationTarget)this.jogging.CreateRobotManipulationTarget(robotController);
+            var targetNew = this.jogging.CreateRobotManipulationTarget(robotController);
             targetNew.MoveToFrame(selectedPosition);
         }
     }

@@ -359,7 +359,7 @@ namespace LanviTix.Programming.Simulation
                     programManager.ProgramCreated += OnProgramChanged;
                     programManager.ProgramDeleted += OnProgramChanged;
 
-                    ((INotifyPropertyChanged)programManager.SimulationConfiguration).PropertyChanged += OnSimulationConfigurationPropertyChanged;
+                    programManager.SimulationConfiguration.PropertyChanged += OnSimulationConfigurationPropertyChanged;
                 }
                 else
                 {
@@ -368,7 +368,7 @@ namespace LanviTix.Programming.Simulation
                     programManager.ProgramCreated -= OnProgramChanged;
                     programManager.ProgramDeleted -= OnProgramChanged;
 
-                    ((INotifyPropertyChanged)programManager.SimulationConfiguration).PropertyChanged -= OnSimulationConfigurationPropertyChanged;
+                    programManager.SimulationConfiguration.PropertyChanged -= OnSimulationConfigurationPropertyChanged;
                 }
             }
         }

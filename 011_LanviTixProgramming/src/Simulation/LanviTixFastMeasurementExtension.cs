@@ -135,7 +135,7 @@ namespace LanviTix.Programming.Simulation
         private void OnSignalValueChanged(object sender, SignalMapSignalValueChangedEventArgs e)
         {
             var krcIndex = GetKrcIndexFromSimInputIndex(e.Port);
-            var value = (bool)e.SignalValue;
+            var value = e.SignalValue;
             if (value)
             {
                 if (fastMeasurementCounterArray != null

@@ -423,7 +423,7 @@ namespace LanviTix.Programming.Editor.Ui
                 {
                     var elements = new SortedList<decimal, ISidebarElement>(new ZOrderComparer())
                     {
-                        { (decimal)element.ZOrder, element }
+                        { element.ZOrder, element }
                     };
 
                     sidebarElements[element.Line] = elements;
@@ -432,7 +432,7 @@ namespace LanviTix.Programming.Editor.Ui
                 {
                     // The sorted list throws on a duplicate key, so two elements on one line with
                     // the same z-order must not both reach this point.
-                    sidebarElements[element.Line].Add((decimal)element.ZOrder, element);
+                    sidebarElements[element.Line].Add(element.ZOrder, element);
                 }
 
                 

@@ -380,7 +380,7 @@ namespace LanviTix.Programming.PropertyEditor.ViewModels
       if (!CurrentDispatcher.CheckAccess())
       {
         CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal,
-                                      (Action) FireControllerConnectorChanged);
+                                      FireControllerConnectorChanged);
         return;
       }
       // Null-conditional because the constructor calls ReloadControllerConnector before

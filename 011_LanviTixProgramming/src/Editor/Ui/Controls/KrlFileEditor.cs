@@ -123,7 +123,7 @@ namespace LanviTix.Programming.Editor.Ui.Controls
         static KrlFileEditor()
         {
             KrlTextChangedEvent = System.Windows.EventManager.RegisterRoutedEvent("KrlTextChanged", System.Windows.RoutingStrategy.Bubble, typeof(System.Windows.RoutedEventHandler), typeof(KrlFileEditor));
-            SimulationControlProperty = System.Windows.DependencyProperty.Register("SimulationControl", typeof(ISimulationControl), typeof(KrlFileEditor), new System.Windows.PropertyMetadata((object)null, (d, e) => ((KrlFileEditor)d).UpdateSimulationControl()));
+            SimulationControlProperty = System.Windows.DependencyProperty.Register("SimulationControl", typeof(ISimulationControl), typeof(KrlFileEditor), new System.Windows.PropertyMetadata(null, (d, e) => ((KrlFileEditor)d).UpdateSimulationControl()));
             AutomaticFileReloadProperty = System.Windows.DependencyProperty.Register("AutomaticFileReload", typeof(bool), typeof(KrlFileEditor), new System.Windows.PropertyMetadata(true));
             IsReadOnlyProperty = System.Windows.DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(KrlFileEditor), new System.Windows.PropertyMetadata(false, (d, e) => ((KrlFileEditor)d).UpdateIsReadOnly()));
             KrlFilePropertyKey = System.Windows.DependencyProperty.RegisterReadOnly("KrlFile", typeof(IKrlFile), typeof(KrlFileEditor), new System.Windows.PropertyMetadata(null));

@@ -286,7 +286,7 @@ namespace LanviTix.Programming.Editor.Ui.Controls
                 // expander. Program view hides the root and lists the statements.
                 CurrentRootNode = dataView
                                       ? new GlobalDataTreeNode(createProgram, this)
-                                      : (TreeNode)new ProgramTreeNode(createProgram, this);
+                                      : new ProgramTreeNode(createProgram, this);
                 CurrentRootNode.ConnectSource();
             }
 

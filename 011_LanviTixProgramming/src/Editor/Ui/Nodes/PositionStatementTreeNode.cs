@@ -31,7 +31,7 @@ namespace LanviTix.Programming.Editor.Ui.Nodes
             // subscribed here.
             foreach (IPositionFrame element in PositionStatement.Positions)
             {
-                ((INotifyPropertyChanged)element.GetProperty("Name")).PropertyChanged += PositionNameChanged;
+                element.GetProperty("Name").PropertyChanged += PositionNameChanged;
             }
         }
 
@@ -48,7 +48,7 @@ namespace LanviTix.Programming.Editor.Ui.Nodes
             {
                 foreach (IPositionFrame element in PositionStatement.Positions)
                 {
-                    ((INotifyPropertyChanged)element.GetProperty("Name")).PropertyChanged -= PositionNameChanged;
+                    element.GetProperty("Name").PropertyChanged -= PositionNameChanged;
                 }
             }
 

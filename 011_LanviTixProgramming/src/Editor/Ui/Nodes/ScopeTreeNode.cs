@@ -21,7 +21,7 @@ namespace LanviTix.Programming.Editor.Ui.Nodes
         #region Constructor
 
         public ScopeTreeNode(IStatementScope scope, bool defaultIsExpandedState, StatementTree ownerTree)
-            : base((INamed)scope, ownerTree)
+            : base(scope, ownerTree)
         {
             Scope = scope;
 

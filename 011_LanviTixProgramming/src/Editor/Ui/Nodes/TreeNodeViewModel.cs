@@ -373,7 +373,7 @@ namespace LanviTix.Programming.Editor.Ui.Nodes
         /// Description changes may arrive off the UI thread, so the refresh is posted to the
         /// dispatcher; with no dispatcher it is skipped.
         /// </summary>
-        private void OnAdditionalStatementDescriptionPropertyChanged(object sender, PropertyChangedEventArgs e) => System.Windows.Application.Current.Dispatcher?.BeginInvoke((Action)UpdateDescription);
+        private void OnAdditionalStatementDescriptionPropertyChanged(object sender, PropertyChangedEventArgs e) => System.Windows.Application.Current.Dispatcher?.BeginInvoke(UpdateDescription);
 
         private string GetContent()
         {
@@ -406,7 +406,7 @@ namespace LanviTix.Programming.Editor.Ui.Nodes
             return " " + formattedDescriptions;
         }
 
-        private void OnDisplayNameChanged(object sender, EventArgs e) => System.Windows.Application.Current.Dispatcher?.BeginInvoke((Action)UpdateDescription);
+        private void OnDisplayNameChanged(object sender, EventArgs e) => System.Windows.Application.Current.Dispatcher?.BeginInvoke(UpdateDescription);
 
         private void OnPropertyContainerPropertyChanged(object sender, PropertyEventArgs e) => System.Windows.Application.Current.Dispatcher?.BeginInvoke((Action)(() =>
         {

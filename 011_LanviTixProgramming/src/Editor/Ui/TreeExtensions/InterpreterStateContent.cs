@@ -48,7 +48,7 @@ namespace LanviTix.Programming.Editor.Ui.TreeExtensions
         public void Refresh()
         {
             var currentState = GetCurrentStateValue();
-            Value = currentState == TreeInterpreterState.None ? null : (object)currentState;
+            Value = currentState == TreeInterpreterState.None ? null : currentState;
         }
 
         private TreeInterpreterState GetCurrentStateValue()
