@@ -111,7 +111,7 @@ namespace BelneVel.AFApplicationCore
         {
             get
             {
-                return (IServiceProvider)ComponentFramework;
+                return ComponentFramework;
             }
         }
 
@@ -562,7 +562,7 @@ namespace BelneVel.AFApplicationCore
             catch (Exception ex)
             {
                 TraceEvent(TraceEventType.Error, ex.ToString());
-                WinFormsMessageBox.Show((System.Windows.Forms.IWin32Window)null, "Command line parse error" + System.Environment.NewLine + ex.Message, TheApplication.ProductName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                WinFormsMessageBox.Show(null, "Command line parse error" + System.Environment.NewLine + ex.Message, TheApplication.ProductName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 this.CleanUp();
                 Environment.ExitCode = 1;
                 return null;

@@ -306,7 +306,7 @@ namespace BelneVel.AFApplicationCore
       if (TheApplication.SynchronizeInvoke.InvokeRequired)
       {
         TheApplication.SynchronizeInvoke.Invoke(
-          (Func<Window, bool?>)TheApplication.ShowWpfDialog,
+          TheApplication.ShowWpfDialog,
           new object[] { exceptionDialog });
       }
       else
