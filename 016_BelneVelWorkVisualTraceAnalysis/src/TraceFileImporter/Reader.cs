@@ -43,7 +43,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.TraceFileImporter
         {
             List<Double[]> mydata;
 
-            BinaryReader breader = new BinaryReader((Stream)new FileStream(r64file, FileMode.Open, FileAccess.Read));
+            BinaryReader breader = new BinaryReader(new FileStream(r64file, FileMode.Open, FileAccess.Read));
             long size = breader.BaseStream.Length;
             // Rows are channelCount doubles, stored row after row, so channelCount must be
             // positive. Integer division drops a trailing partial row: 3 channels and 250 bytes
@@ -61,7 +61,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.TraceFileImporter
                 for (int i = 0; i < rowCount; i++)
                 {
                     double[] vals = new double[channelCount];
-                    for (int j = 0; j < (int)channelCount; j++)
+                    for (int j = 0; j < channelCount; j++)
                     {
                         vals[j] = breader.ReadDouble();
                     }
@@ -110,7 +110,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.TraceFileImporter
                 //for binfile there is no explicit time-header.. so implicit calculation of time is done, decrease channels
                 if (!timeExplicit) chanCount--;
 
-                BinaryReader breader = new BinaryReader((Stream)new FileStream(i16file, FileMode.Open, FileAccess.Read));
+                BinaryReader breader = new BinaryReader(new FileStream(i16file, FileMode.Open, FileAccess.Read));
                 long size = breader.BaseStream.Length;
                 // Example: 4 header channels with implicit time give 3 stored columns, which is 6
                 // bytes per row, so a 600-byte file gives 100 rows.
@@ -199,7 +199,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.TraceFileImporter
                 //for binfile there is no explicit time-header.. so implicit calculation of time is done, decrease channels
                 if (!timeExplicit) chanCount--;
 
-                BinaryReader breader = new BinaryReader((Stream)new FileStream(binFile, FileMode.Open, FileAccess.Read));
+                BinaryReader breader = new BinaryReader(new FileStream(binFile, FileMode.Open, FileAccess.Read));
                 long size = breader.BaseStream.Length;
                 // Example: REAL64 with 5 header channels and implicit time gives 4 stored values ×
                 // 8 = 32 bytes per row.

@@ -44,7 +44,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.util
         {
             // Shown as "host - name", e.g. host "ctrl1" and name "Robot1" give "ctrl1 - Robot1".
             DisplayName = info.HostName + " - " + info.Name;
-            IpAdress = ((DeviceInfo)info).BaseAddress;
+            IpAdress = info.BaseAddress;
         }
 
         #endregion
