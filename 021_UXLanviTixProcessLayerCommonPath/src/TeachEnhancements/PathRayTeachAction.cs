@@ -149,7 +149,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
                 return;
             }
 
-            ((IEnhancedCustomScopeStatement)_selectedStatement).IsVisible = isVisible;            var renderService = IoC.Get<IRenderService>();
+            _selectedStatement.IsVisible = isVisible;            var renderService = IoC.Get<IRenderService>();
             renderService?.RequestRender();
         }
 

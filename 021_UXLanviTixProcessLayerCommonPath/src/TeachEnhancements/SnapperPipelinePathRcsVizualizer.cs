@@ -294,7 +294,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
             {
                 foreach (var pathSegment in trajectorySegment)
                 {
-                    if (!((IEnumerable<IPosition>) pathSegment.Positions).IsNullOrEmpty())
+                    if (!pathSegment.Positions.IsNullOrEmpty())
                     {
                         // Trajectory points are relative to the robot base and are turned into
                         // world coordinates. Without a base, the controller's null base is used.

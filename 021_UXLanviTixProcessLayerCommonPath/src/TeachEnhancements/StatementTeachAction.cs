@@ -120,7 +120,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
                 ActionProperties.FirstOrDefault(x =>
                 {
                     return x.Name.Equals(TeachProperties.RobotControllerTag, StringComparison.InvariantCultureIgnoreCase);
-                }).Value = ((IStatement)statement).GetRobotExecutor()?.Controller;
+                }).Value = statement.GetRobotExecutor()?.Controller;
             }
         }
 

@@ -327,26 +327,26 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
             properties.Add(new UxProperty<double>
             {
                 Name = SnapperPropertyNames.InsertSplMinDistance,
-                Value = (double)0.5,
-                AllowedMinimum = (double)0.0,
+                Value = 0.5,
+                AllowedMinimum = 0.0,
                 AllowedMaximum = double.MaxValue,
                 NotifyOnChanges = true
-            }, new PropertyInformation { IsVisible = false, IsTemporary = false, DefaultValue = (double)0.5 });
+            }, new PropertyInformation { IsVisible = false, IsTemporary = false, DefaultValue = 0.5 });
             properties.Add(new UxProperty<double>
             {
                 Name = SnapperPropertyNames.InsertSplMaxDistance,
                 Value = 4.0,
-                AllowedMinimum = (double)0.0,
+                AllowedMinimum = 0.0,
                 AllowedMaximum = double.MaxValue,
                 NotifyOnChanges = true
-            }, new PropertyInformation { IsVisible = false, IsTemporary = false, DefaultValue = (double)4.0 });
+            }, new PropertyInformation { IsVisible = false, IsTemporary = false, DefaultValue = 4.0 });
             // Capped at 179.9, so the value stays below 180.
             properties.Add(new UxProperty<double>
             {
                 Name = SnapperPropertyNames.InsertSplDistance90,
                 Value = 1,
-                AllowedMinimum = (double)0.0,
-                AllowedMaximum = (double)179.9,
+                AllowedMinimum = 0.0,
+                AllowedMaximum = 179.9,
                 NotifyOnChanges = true
             }, new PropertyInformation { IsVisible = false, IsTemporary = false, DefaultValue = 1 });
 

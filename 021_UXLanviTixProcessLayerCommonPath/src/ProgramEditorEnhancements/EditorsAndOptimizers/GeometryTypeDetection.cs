@@ -42,7 +42,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
 				IoC.Get<IMessageService>().AppendMessage("Properties for LIN CIRC detection not set", MessageLevel.Error);
 				return;
 			}
-			((IDetectionValues)new FourRangesLinearDetectionValues()).GetDetectionValues(out double GeometryDivergence, out double LinDivergence, (int)detectionFactor.Value);
+			new FourRangesLinearDetectionValues().GetDetectionValues(out double GeometryDivergence, out double LinDivergence, (int)detectionFactor.Value);
 
 
 			// The focused segment is optional. A null focus just classifies the filtered segments.

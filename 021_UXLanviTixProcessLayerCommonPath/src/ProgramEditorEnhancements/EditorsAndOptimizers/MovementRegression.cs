@@ -421,7 +421,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
 
       for (var z = 0; z < commonPositionSublist.Count; z++)
       {
-        if ((DetectedSegmentType)commonPositionSublist[z][0].GetPropertyValueOrDefaultValue(SnapperPropertyNames.DETECTED_SEGMENT_TYPE, DetectedSegmentType.Linear) == DetectedSegmentType.Linear)
+        if (commonPositionSublist[z][0].GetPropertyValueOrDefaultValue(SnapperPropertyNames.DETECTED_SEGMENT_TYPE, DetectedSegmentType.Linear) == DetectedSegmentType.Linear)
         {
           this.RegressionLinear(commonPositionSublist[z], this.Residuum);
           this.CopyVectorPart(commonPositionSublist[z], returnPositionList, z > 0 );

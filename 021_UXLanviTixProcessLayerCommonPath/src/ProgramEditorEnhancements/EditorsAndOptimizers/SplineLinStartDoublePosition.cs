@@ -38,7 +38,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.Editors
             {
                 // A clone typed as LIN is put in front of the original, so the path starts with a
                 // straight move to the same point; the original keeps its own type.
-                var lin = (ISnapperPosition)firstPosition.Clone();
+                var lin = firstPosition.Clone();
                 lin.SetPropertyValue(SnapperPropertyNames.DETECTED_SEGMENT_TYPE, DetectedSegmentType.Lin);
                 segment.Positions.Insert(0, lin);
             }

@@ -162,7 +162,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
             // these fields.
             var ppk = TeachProperties.Instance.Properties.Keys.First(p => p.Name == SnapperPropertyNames.MotionKind);
 
-            ((INotifyPropertyChanged)ppk).PropertyChanged += MotionKind_PropertyChanged;
+            ppk.PropertyChanged += MotionKind_PropertyChanged;
 
             _detectionModeLin = TeachProperties.Instance.Properties.Keys.First(p => p.Name == SnapperPropertyNames.DETECTION_MODE_LIN)
                      .For()

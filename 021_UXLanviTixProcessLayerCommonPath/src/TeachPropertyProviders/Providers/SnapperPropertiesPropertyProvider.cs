@@ -230,7 +230,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
         private void ToggleSnappingEnabled()
         {
             // The cast to bool throws if the stored value is null or not a bool.
-            var snappingEnabled = (IProperty) TeachProperties.Instance.Properties
+            var snappingEnabled = TeachProperties.Instance.Properties
                 .Keys.First(p => p.Name == SnapperPropertyNames.SnappingEnabled);
             snappingEnabled.Value = !(bool) snappingEnabled.Value;
         }
