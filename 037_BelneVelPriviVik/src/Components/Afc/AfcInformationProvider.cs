@@ -212,7 +212,7 @@ namespace BelneVel.PriviVik.Components.Afc
             {
                 // Searches each catalog for option descriptions and includes all of them, since
                 // the true argument is passed to Select.
-                optionsList.AddRange(((IComposite)catalog.Value).Select<BelneVel.Atoms.Device.IOptionDescription>(true));
+                optionsList.AddRange(catalog.Value.Select<BelneVel.Atoms.Device.IOptionDescription>(true));
             }
 
             if (optionsList.Any())
