@@ -154,7 +154,7 @@ namespace BelneVel.SafetyConfig.Repositories.ParameterValueRepositories.DataWrit
                 valueSg = dataValue;
             }
 
-            return (IConvertible)Convert.ChangeType(valueSg, (Type)info.DataType);
+            return (IConvertible)Convert.ChangeType(valueSg, info.DataType);
         }
 
         private IConvertible ConvertSgValueToDataValue(IConvertible valueSg, IParameterInfo info)
@@ -172,7 +172,7 @@ namespace BelneVel.SafetyConfig.Repositories.ParameterValueRepositories.DataWrit
                 data = valueSg;
             }
 
-            return (IConvertible)Convert.ChangeType(data, (Type)info.DataType);
+            return (IConvertible)Convert.ChangeType(data, info.DataType);
         }
 
         private void FillCurrentValuesDictionary(BinaryReader binaryReader)
