@@ -180,7 +180,7 @@ namespace Syritia.ObjectStoreUI
 		[XmlAttribute()]
 		[RefreshProperties(RefreshProperties.All)]
 		[Description("The default directory for solution creation")]
-		[DefaultValue((string)null)]
+		[DefaultValue(null)]
 		public string DefaultSolutionDirectory
 		{
 			get
@@ -201,7 +201,7 @@ namespace Syritia.ObjectStoreUI
 		[XmlAttribute()]
 		[RefreshProperties(RefreshProperties.All)]
 		[Description("The default directory for catalog access")]
-		[DefaultValue((string)null)]
+		[DefaultValue(null)]
 		public string DefaultCatalogDirectory
 		{
 			get
@@ -260,7 +260,7 @@ namespace Syritia.ObjectStoreUI
 		[XmlAttribute()]
 		[RefreshProperties(RefreshProperties.All)]
 		[Description("The last opened solution.")]
-		[DefaultValue((string)null)]
+		[DefaultValue(null)]
 		public string LastOpenedSolution
 		{
 			get

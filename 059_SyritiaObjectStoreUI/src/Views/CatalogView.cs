@@ -341,16 +341,16 @@ namespace Syritia.ObjectStoreUI.Views
             typeImage = defImage as Image;
             if (typeImage != null)
             {
-                this.tabControl.ImageList.Images.Add(((IObject)obj).Name, typeImage);
-                return this.tabControl.ImageList.Images.IndexOfKey(((IObject)obj).Name);
+                this.tabControl.ImageList.Images.Add(obj.Name, typeImage);
+                return this.tabControl.ImageList.Images.IndexOfKey(obj.Name);
             }
             else
             {
                 typeIcon = defImage as Icon;
                 if (typeIcon != null)
                 {
-                    this.tabControl.ImageList.Images.Add(((IObject)obj).Name, typeIcon);
-                    return this.tabControl.ImageList.Images.IndexOfKey(((IObject)obj).Name);
+                    this.tabControl.ImageList.Images.Add(obj.Name, typeIcon);
+                    return this.tabControl.ImageList.Images.IndexOfKey(obj.Name);
                 }
             }
             return -1;
