@@ -261,7 +261,7 @@ namespace BelneVel.AtomsServices
                 return false;
             }
 
-            var root = ((IArchiveFolder)kinematicMachine.Root().CustomFileArchive).GetFolder(kinematicMachine.MadaRootPath);
+            var root = kinematicMachine.Root().CustomFileArchive.GetFolder(kinematicMachine.MadaRootPath);
 
             if (!root.Exists || root.Folders.Count == 0)
             {
@@ -354,7 +354,7 @@ namespace BelneVel.AtomsServices
             }
             else
             {
-                return GetService<T>((IServiceProvider)syritiaComponent.ComponentFramework);
+                return GetService<T>(syritiaComponent.ComponentFramework);
             }
         }
 

@@ -31,7 +31,7 @@ namespace BelneVel.AtomsServices
         {
             return deviceController.ContainsProperty(BackupManagerRestoreHistoryProperty)
                 ? deviceController.GetPropertyValue<bool>(BackupManagerRestoreHistoryProperty)
-                : (bool?)null;
+                : null;
         }
 
         public static void SetBackupManagerRestoreHistory(IDeviceController deviceController, bool? restoreHistory)

@@ -61,7 +61,7 @@ namespace BelneVel.AtomsServices
                 foreach (var path in archiveFilePathsWithoutExternalFileManifest)
                 {
                     var pathRelativeToExternalFiles = path.BuildPathRelativeToExternalFiles();
-                    IArchiveFile toAdd = ExternalFilesUtilities.GetArchiveFile((IArchiveFolder)archive, pathRelativeToExternalFiles, controller);
+                    IArchiveFile toAdd = ExternalFilesUtilities.GetArchiveFile(archive, pathRelativeToExternalFiles, controller);
                     // Cuts the file name off the end of the archive-relative path so that only its
                     // folder part goes into the manifest; the search ignores case.
                     string fullpath = pathRelativeToExternalFiles.Substring(0, pathRelativeToExternalFiles.LastIndexOf(toAdd.Name, StringComparison.InvariantCultureIgnoreCase));

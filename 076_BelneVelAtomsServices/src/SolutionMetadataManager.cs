@@ -611,7 +611,7 @@ namespace BelneVel.AtomsServices
                     var domainRoot = catalog.Value as IDomainRoot;
                     if (domainRoot != null)
                     {
-                        knownCatalogs.Add(new CatalogLabel(domainRoot.ConnectionString, ((IRoot)catalog.Value).Version, catalog.Key));
+                        knownCatalogs.Add(new CatalogLabel(domainRoot.ConnectionString, catalog.Value.Version, catalog.Key));
                     }
                 }
             }

@@ -89,7 +89,7 @@ namespace BelneVel.AtomsServices.CatalogServices
 
         foreach (var item in domainObjects)
         {
-          var copiedObject = catalogObjectStore.DomainObjectManager.Copy((IDomainObject)item);
+          var copiedObject = catalogObjectStore.DomainObjectManager.Copy(item);
           var namedCopy = copiedObject as INamedDomainObject;
           if (namedCopy != null)
           {
@@ -114,8 +114,8 @@ namespace BelneVel.AtomsServices.CatalogServices
             // catalog order is kept.
             catalogObjectStore.Solution.WorkingCatalog.Insert(catalogObjectStore.Solution.WorkingCatalog.IndexOf((IObject)existingObject), (IObject)copiedObject);
             existingObject.Remove();
-            var sourceArchive = ExternalFilesUtilities.GetExternalFilesRepository(this.objectStore, (IDomainObject)item);
-            var targetArchive = ExternalFilesUtilities.GetExternalFilesRepository(catalogObjectStore, (IDomainObject)copiedObject);
+            var sourceArchive = ExternalFilesUtilities.GetExternalFilesRepository(this.objectStore, item);
+            var targetArchive = ExternalFilesUtilities.GetExternalFilesRepository(catalogObjectStore, copiedObject);
             targetArchive.Archive.BeginUpdate();
             sourceArchive.Copy(targetArchive, true);
             targetArchive.Archive.EndUpdate();
@@ -123,7 +123,7 @@ namespace BelneVel.AtomsServices.CatalogServices
           else
           {
             var equalInCatalog = catalogObjectStore.Solution.WorkingCatalog.Add((IObject)copiedObject) as IDomainObject;
-            var sourceArchive = ExternalFilesUtilities.GetExternalFilesRepository(this.objectStore, (IDomainObject)item);
+            var sourceArchive = ExternalFilesUtilities.GetExternalFilesRepository(this.objectStore, item);
             var targetArchive = ExternalFilesUtilities.GetExternalFilesRepository(catalogObjectStore, equalInCatalog);
             // The external file copy into the new entry is bracketed by BeginUpdate and EndUpdate
             // on the target archive.

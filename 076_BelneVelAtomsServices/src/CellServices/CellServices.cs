@@ -698,7 +698,7 @@ namespace BelneVel.AtomsServices.CellServices
       {
         // The list's Context is its owning network and is read through the non-generic list
         // interface.
-        var network = ((IDomainObjectList)list).Context as IRobotsNetwork;
+        var network = list.Context as IRobotsNetwork;
         if (network != null)
         {
           // The stored snapshot is the old state; it is replaced by a new copy before the event is

@@ -227,11 +227,11 @@ namespace BelneVel.AtomsServices.CellServices
     {
       // A null or empty Id falls back to the FullDeviceInfo object's own hash. The cast reads Id
       // as declared on DeviceInfo.
-      if (string.IsNullOrEmpty(((BelneVel.Contracts.DeviceInfoService.DeviceInfo)fullDeviceInfo).Id))
+      if (string.IsNullOrEmpty(fullDeviceInfo.Id))
       {
-        return ((object)fullDeviceInfo).GetHashCode();
+        return fullDeviceInfo.GetHashCode();
       }
-      return ((BelneVel.Contracts.DeviceInfoService.DeviceInfo)fullDeviceInfo).Id.GetHashCode();
+      return fullDeviceInfo.Id.GetHashCode();
     }
     #endregion
     public string GetObjectIdentifer()
@@ -316,7 +316,7 @@ namespace BelneVel.AtomsServices.CellServices
     {
       get
       {
-        return ((BelneVel.Contracts.DeviceInfoService.DeviceInfo)fullDeviceInfo).Id;
+        return fullDeviceInfo.Id;
       }
       set
       {
@@ -327,7 +327,7 @@ namespace BelneVel.AtomsServices.CellServices
     {
       get
       {
-        return ((BelneVel.Contracts.DeviceInfoService.DeviceInfo)fullDeviceInfo).BaseAddress;
+        return fullDeviceInfo.BaseAddress;
       }
       set
       {

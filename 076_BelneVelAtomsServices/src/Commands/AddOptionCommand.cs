@@ -434,7 +434,7 @@ namespace BelneVel.AtomsServices.Commands
             IArchiveFolder controllerOptionsFolder = OptionFileAndFolderOperations.GetObjectRootFolder(deviceController);
 
             // begin update of controller options for adding a lot of files, individual archive updates are not needed
-            ((IArchiveObject)controllerOptionsFolder).Archive.BeginUpdate();
+            controllerOptionsFolder.Archive.BeginUpdate();
 
             try
             {
@@ -454,7 +454,7 @@ namespace BelneVel.AtomsServices.Commands
             }
             finally
             {
-                ((IArchiveObject)controllerOptionsFolder).Archive.EndUpdate();
+                controllerOptionsFolder.Archive.EndUpdate();
             }
         }
 

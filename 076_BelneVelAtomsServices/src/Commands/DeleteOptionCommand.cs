@@ -795,7 +795,7 @@ namespace BelneVel.AtomsServices.Commands
             {
                 // With no required options, the option counts as its own feature. This decrements
                 // its own usage count.
-                featuresOfOption = optionToRemove.RequiredOptions.Count > 0 ? (IEnumerable<IOptionDescription>)optionToRemove.RequiredOptions : new[] { optionToRemove };
+                featuresOfOption = optionToRemove.RequiredOptions.Count > 0 ? optionToRemove.RequiredOptions : new[] { optionToRemove };
                 if (featuresOfOption != null)
                 {
                     foreach (var feature in featuresOfOption)

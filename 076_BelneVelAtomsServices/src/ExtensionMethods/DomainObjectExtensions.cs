@@ -43,7 +43,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
             if (icon != null)
             {
                 // Default size is 48 by 48 pixels.
-                return ToImageSource(icon, (int)48, (int)48);
+                return ToImageSource(icon, 48, 48);
             }
             return null;
         }

@@ -27,7 +27,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
       // search with null.
       if (drive.KinematicNode == null)
       {
-        return (((IDomainObject)drive).Parent as IDrive).GetMachine();
+        return (drive.Parent as IDrive).GetMachine();
       }
 
       return drive.KinematicNode.KinematicMachine;
@@ -49,7 +49,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
       }
       // Same upward search as GetMachine: the nearest drive with a node supplies it, and a
       // non-drive parent ends the search with null.
-      return drive.KinematicNode ?? (((IDomainObject)drive).Parent as IDrive).GetNode();
+      return drive.KinematicNode ?? (drive.Parent as IDrive).GetNode();
     }
   }
 }

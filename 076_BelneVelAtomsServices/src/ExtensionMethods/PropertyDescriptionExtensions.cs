@@ -74,7 +74,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
         {
             // The path starts from the property's pure name and is built upwards through its
             // parent nodes.
-            return GetPath(((IDomainObject)propertyDescription).Parent as IPropertiesNode, GetPureName(propertyDescription.Name), out domainObject);
+            return GetPath(propertyDescription.Parent as IPropertiesNode, GetPureName(propertyDescription.Name), out domainObject);
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
         /// <returns>The path to the designated domainObject.</returns>
         public static string GetPath(this IPropertiesNode node, out INamedDomainObject domainObject)
         {
-            return GetPath(((IDomainObject)node).Parent as IPropertiesNode, GetPureName(node.Name), out domainObject);
+            return GetPath(node.Parent as IPropertiesNode, GetPureName(node.Name), out domainObject);
         }
 
         /// <summary>

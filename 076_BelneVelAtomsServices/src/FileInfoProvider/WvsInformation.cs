@@ -225,8 +225,8 @@ namespace BelneVel.AtomsServices.FileInfoProvider
 				Image srcImg = Image.FromFile(fileName);
 				// The picture is scaled to fit 215 x 160 while keeping its aspect ratio, and never
 				// enlarged; e.g. 430 x 200 gives factors 0.5 and 0.8, so the result is 215 x 100.
-				double factor1 = (double)PreviewImageWidth / (double)srcImg.Width;
-				double factor2 = (double)PreviewImageHeight / (double)srcImg.Height;
+				double factor1 = PreviewImageWidth / (double)srcImg.Width;
+				double factor2 = PreviewImageHeight / (double)srcImg.Height;
 				int newWidth;
 				int newHeight;
 				if (factor1 >= 1.0 && factor2 >= 1.0)
@@ -237,12 +237,12 @@ namespace BelneVel.AtomsServices.FileInfoProvider
 				else if (factor1 <= factor2)
 				{
 					newWidth = PreviewImageWidth;
-					newHeight = (int)((double)srcImg.Height * factor1);
+					newHeight = (int)(srcImg.Height * factor1);
 				}
 				else
 				{
 					newHeight = PreviewImageHeight;
-					newWidth = (int)((double)srcImg.Width * factor2);
+					newWidth = (int)(srcImg.Width * factor2);
 				}
 				// The abort callback never cancels the thumbnail.
 				return srcImg.GetThumbnailImage(newWidth, newHeight, () => { return false; }, System.IntPtr.Zero);

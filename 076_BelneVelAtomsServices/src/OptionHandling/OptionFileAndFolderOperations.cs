@@ -48,7 +48,7 @@ namespace BelneVel.AtomsServices.OptionHandling
                 return null;
             }
 
-            return ((IArchiveFolder) root.CustomFileArchive).GetFolder(rootPath);
+            return root.CustomFileArchive.GetFolder(rootPath);
         }
 
         public static bool CheckIfArchiveFilesAreEqual([NotNull] IArchiveFile file1, [NotNull] IArchiveFile file2)

@@ -439,7 +439,7 @@ namespace BelneVel.AtomsServices.PropertiesNodeHandling
                 // created node was already cached.
                 if (CollectionChanged != null)
                     CollectionChanged(this,
-                        new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, (IList)addedItems));
+                        new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, addedItems));
             }
         }
 

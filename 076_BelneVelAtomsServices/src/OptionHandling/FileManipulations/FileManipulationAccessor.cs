@@ -199,7 +199,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations
                     // without parsing its name.
                     platformObjectsNode.SetValue(
                         "ControllerType",
-                        (object)groupedManipulations.Key
+                        groupedManipulations.Key
                            .OfType<PlatformDependencyNodeData>().First().ControllerType);
                     platformObjectsNode.SetValue(
                         "ControllerVersion",

@@ -181,7 +181,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations
 
             // The cast assumes the wrapped manager also implements IFileManipulationHistoryReader;
             // otherwise this throws InvalidCastException.
-            var histories = ((IFileManipulationHistoryReader)fileManipulationHistoryManager).GetFileManipulationHistories(deviceController).ToList();
+            var histories = fileManipulationHistoryManager.GetFileManipulationHistories(deviceController).ToList();
             // Merges clones of the new histories into the device histories, so colon removal below
             // never alters the caller's objects.
             MergeFileManipulationHistories(histories, fileManipulationHistories);

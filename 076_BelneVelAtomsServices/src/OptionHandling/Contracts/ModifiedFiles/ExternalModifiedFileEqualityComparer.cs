@@ -7,7 +7,7 @@ namespace BelneVel.AtomsServices.OptionHandling.Contracts.ModifiedFiles
         bool IEqualityComparer<ExternalModifiedFile>.Equals(ExternalModifiedFile x, ExternalModifiedFile y)
         {
             // Same reference, or both null, counts as equal before any member is read.
-            if ((object)x == (object)y)
+            if (x == y)
             {
                 return true;
             }
