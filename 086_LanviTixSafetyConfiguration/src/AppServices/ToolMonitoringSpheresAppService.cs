@@ -48,7 +48,7 @@ namespace LanviTix.SafetyConfiguration.AppServices {
 
             // A count of one after adding means this call created the tool's first sphere, so the
             // tool is then registered with tool monitoring; later spheres skip this.
-            if (((ISafetyTool)tool).Spheres.Count == 1) {
+            if (tool.Spheres.Count == 1) {
                 IoC.Get<IToolMonitoringAppService>()
                    .AddTool(toolNumber, controllerId);
             }
@@ -93,7 +93,7 @@ namespace LanviTix.SafetyConfiguration.AppServices {
 
             // Deleting the last sphere removes the whole tool through tool monitoring rather than
             // leaving a tool with no spheres; RemoveSphere is not called in that case.
-            if (((ISafetyTool)tool).Spheres.Count == 1) {
+            if (tool.Spheres.Count == 1) {
                 IoC.Get<IToolMonitoringAppService>()
                    .DeleteTool(toolNumber, controllerId);
             } else {

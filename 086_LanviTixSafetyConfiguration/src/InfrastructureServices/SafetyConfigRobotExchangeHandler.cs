@@ -62,8 +62,8 @@ namespace LanviTix.SafetyConfiguration.InfrastructureServices
 
             // Both components must resolve to kinematic machines that are active devices,
             // otherwise the cast throws.
-            IDeviceController exchangedControllerA = ((IActiveDevice)atomsResolver.GetDomainObject<IKinematicMachine>(cleanupContext.ComponentA)).Controller;
-            IDeviceController exchangedControllerB = ((IActiveDevice)atomsResolver.GetDomainObject<IKinematicMachine>(cleanupContext.ComponentB)).Controller;
+            IDeviceController exchangedControllerA = atomsResolver.GetDomainObject<IKinematicMachine>(cleanupContext.ComponentA).Controller;
+            IDeviceController exchangedControllerB = atomsResolver.GetDomainObject<IKinematicMachine>(cleanupContext.ComponentB).Controller;
 
             string pathA = syritiaFrameworkDataAccess.GetDomainObjectPath(exchangedControllerA);
             string pathB = syritiaFrameworkDataAccess.GetDomainObjectPath(exchangedControllerB);

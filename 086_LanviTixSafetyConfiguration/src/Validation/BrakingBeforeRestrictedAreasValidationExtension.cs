@@ -20,7 +20,7 @@ namespace LanviTix.SafetyConfiguration.Validation
             bool isValid = !bbraModel.Enabled.CurrentBoolValue || bbraModel.IsConfigurationValid;
             // The error text comes from the Enabled item's IDataErrorInfo even when isValid is
             // true.
-            var activationValidation = new ValidationResult<bool>(bbraModel.Enabled.CurrentBoolValue, isValid, ((IDataErrorInfo)bbraModel.Enabled).Error, false);
+            var activationValidation = new ValidationResult<bool>(bbraModel.Enabled.CurrentBoolValue, isValid, bbraModel.Enabled.Error, false);
 
             return new BrakeBeforeRestrictedAreasValidationInfo(activationValidation);
         }

@@ -11,8 +11,8 @@ namespace LanviTix.SafetyConfiguration.Validation
         /// </summary>
         public static ISafetyIdDataValidationInfo Validate(this ISafetyIdData safetyIdModel)
         {
-            var fsoeIdValidation = ValidationResultFactory.Create((IUIntValueData)safetyIdModel.FsoeId);
-            var profisafeIdValidation = ValidationResultFactory.Create((IUIntValueData)safetyIdModel.ProfisafeId);
+            var fsoeIdValidation = ValidationResultFactory.Create(safetyIdModel.FsoeId);
+            var profisafeIdValidation = ValidationResultFactory.Create(safetyIdModel.ProfisafeId);
 
             return new SafetyIdDataValidationInfo(fsoeIdValidation, profisafeIdValidation);
         }

@@ -80,7 +80,7 @@ namespace LanviTix.SafetyConfiguration.CellDiagramIntegration.CellSpace
                 // a new one.
                 cellSpaceComponentAdapter?.Dispose();
                 cellSpaceComponentAdapter = new CellSpaceComponentAdapter(ControllerId);
-                VisualObject = (IVisualObject)cellSpaceComponentAdapter.CellComponent.VisualObject;
+                VisualObject = cellSpaceComponentAdapter.CellComponent.VisualObject;
             }
             else
             {
