@@ -158,13 +158,13 @@ namespace LanviTix.StoppingDistance.ViewModels
         /// </summary>
         public void AppendHandlers()
         {
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SweepComponentsSelectedIndex))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SweepComponentsSelectedIndex)
                 .PropertyChanged += _delegateSelectedIndex;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.ComponentsList))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.ComponentsList)
                 .PropertyChanged += _delegateComponentsList;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.IsStoreGeometries))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.IsStoreGeometries)
                 .PropertyChanged += _delegateIsStoreGeometries;
         }
 
@@ -173,13 +173,13 @@ namespace LanviTix.StoppingDistance.ViewModels
         /// </summary>
         public void RemoveHandlers()
         {
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SweepComponentsSelectedIndex))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SweepComponentsSelectedIndex)
                 .PropertyChanged -= _delegateSelectedIndex;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.ComponentsList))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.ComponentsList)
                 .PropertyChanged -= _delegateComponentsList;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.IsStoreGeometries))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.IsStoreGeometries)
                 .PropertyChanged -= _delegateIsStoreGeometries;
         }
     }

@@ -313,28 +313,28 @@ namespace LanviTix.StoppingDistance.ViewModels
         /// </summary>
         public void AppendHandlers()
         {
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SpheresTitle))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SpheresTitle)
                 .PropertyChanged += _delegateSpheresTitle;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SpheresData))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SpheresData)
                 .PropertyChanged += _delegateAllSpheres;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.ToolData))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.ToolData)
                 .PropertyChanged += _delegateAllTools;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SelectedTool))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SelectedTool)
                 .PropertyChanged += _delegateSelectedTool;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.MaterialList))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.MaterialList)
                 .PropertyChanged += _delegateMaterialList;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SphereMaterialIndex))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SphereMaterialIndex)
                 .PropertyChanged += _delegateSphereMaterialIndex;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SweptGeometryMaterialIndex))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SweptGeometryMaterialIndex)
                 .PropertyChanged += _delegateSweptGeometryMaterialIndex;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SimNodeProperty))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SimNodeProperty)
                 .PropertyChanged += _delegateSimNodeProperty;
         }
 
@@ -343,28 +343,28 @@ namespace LanviTix.StoppingDistance.ViewModels
         /// </summary>
         public void RemoveHandlers()
         {
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SpheresTitle))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SpheresTitle)
                 .PropertyChanged -= _delegateSpheresTitle;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SpheresData))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SpheresData)
                 .PropertyChanged -= _delegateAllSpheres;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.ToolData))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.ToolData)
                 .PropertyChanged -= _delegateAllTools;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SelectedTool))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SelectedTool)
                 .PropertyChanged -= _delegateSelectedTool;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.MaterialList))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.MaterialList)
                 .PropertyChanged -= _delegateMaterialList;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SphereMaterialIndex))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SphereMaterialIndex)
                 .PropertyChanged -= _delegateSphereMaterialIndex;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SweptGeometryMaterialIndex))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SweptGeometryMaterialIndex)
                 .PropertyChanged -= _delegateSweptGeometryMaterialIndex;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SimNodeProperty))
+            this._service.ServiceProperties.GetProperty(StoppingDistanceProperties.SimNodeProperty)
                 .PropertyChanged -= _delegateSimNodeProperty;
         }
     }
