@@ -118,7 +118,7 @@ namespace LanviTix.Programming.Statements
       AdaptablePropertyDescriptor createButtonProperty,
       IPropertyDescriptor counterNameProperty)
     {
-      CreateVariableDeclarationStatementCommand.CreateDeclaration((TelveVo.Create3D.IStatementScope) statement.Routine,
+      CreateVariableDeclarationStatementCommand.CreateDeclaration(statement.Routine,
         (string) counterNameProperty.Value);
       UpdateCreateVisibility(statement, createButtonProperty, counterNameProperty);
     }
@@ -130,7 +130,7 @@ namespace LanviTix.Programming.Statements
       // Matches declarations anywhere in the routine, ignoring case, so "counter" also counts as a
       // declaration of "COUNTER".
       var exists = ProgrammingCore.Statements.StatementWalker
-        .GetAllStatements((TelveVo.Create3D.IStatementScope) statement.Routine)
+        .GetAllStatements(statement.Routine)
         .OfType<VariableDeclarationStatement>()
         .Any(d => d.VariableName.Equals((string) counterNameProperty.Value, System.StringComparison.InvariantCultureIgnoreCase));
 

@@ -215,8 +215,8 @@ namespace LanviTix.Programming.Statements
 		public static IKrlE6Pos CreateDefaultHelpPoint(IKrlE6Pos pos)
 		{
 			var newTmpPos = new KrlE6Pos();
-			newTmpPos.X = pos.X.HasValue ? pos.X.Value - 300 : (double?)null;
-			newTmpPos.Y = pos.Y.HasValue ? pos.Y.Value - 200 : (double?)null;
+			newTmpPos.X = pos.X.HasValue ? pos.X.Value - 300 : null;
+			newTmpPos.Y = pos.Y.HasValue ? pos.Y.Value - 200 : null;
 			newTmpPos.Z = pos.Z;
 			newTmpPos.A = pos.A;
 			newTmpPos.B = pos.B;

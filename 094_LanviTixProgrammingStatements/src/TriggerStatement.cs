@@ -215,7 +215,7 @@ namespace LanviTix.Programming.Statements
 
                 // The cast throws if the index is not a constant node, and the catch turns that
                 // into false.
-                return ((IConstantValueNode)triggerAssignment.IdReference.Indices[0]).TryGetConstantInteger(out index);
+                return triggerAssignment.IdReference.Indices[0].TryGetConstantInteger(out index);
 
             }
             catch (Exception)

@@ -80,7 +80,7 @@ namespace LanviTix.Programming.Statements.PropertyEditor
 
         private static string GetSignalDescription(ISignal signal)
         {
-            return ((INamed)signal.Node.Component).Name + "." + ((INamed)signal).Name;
+            return ((INamed)signal.Node.Component).Name + "." + signal.Name;
         }
 
         private static ISignalMap GetOutputSignalMap(IStatement statement)

@@ -127,7 +127,7 @@ namespace LanviTix.Programming.Statements.Transformation
         private static void AppendAssignments(MotionStatement motionStatement, ILanviTixStatementTransformationContext context)
         {
             // A missing Assignments property reads as null and adds nothing.
-            var assignments = motionStatement.GetPropertyValue("Assignments", () => (string)null);
+            var assignments = motionStatement.GetPropertyValue("Assignments", () => null);
             if (string.IsNullOrEmpty(assignments))
                 return;
             
