@@ -322,7 +322,7 @@ namespace BelneVel.Dtms.Base.Base
                 IDtmBase dtm = ownedDtms.Dequeue();
                 //Found the dtm.
                 if (dtm.SystemTag.Equals(systemTag, StringComparison.InvariantCultureIgnoreCase))
-                    return ((IResourceAccessor)dtm).GetLocalizedString(resourceName);
+                    return dtm.GetLocalizedString(resourceName);
 
                 foreach (IDtmBase childDtm in dtm.CommunicationChannels.SelectMany(channel => channel.Children).OfType<IDtmBase>())
                 {
@@ -1882,7 +1882,7 @@ namespace BelneVel.Dtms.Base.Base
         public static string ParameterString(IPersistenceContainer container)
         {
             ParameterCollector<string> collector = new ParameterCollector<string>();
-            ((UCOMIStream)container).Seek(0, 0, IntPtr.Zero);
+            container.Seek(0, 0, IntPtr.Zero);
             using (StreamWrapper stream = new StreamWrapper(container))
             {
                 DtmPersistency.LoadDTM(null, stream, collector);
@@ -2111,7 +2111,7 @@ namespace BelneVel.Dtms.Base.Base
             {
                 foreach (IChannelBase channel in channels)
                 {
-                    ((IDisposable)channel).Dispose();
+                    channel.Dispose();
                 }
                 channels.Clear();
             }

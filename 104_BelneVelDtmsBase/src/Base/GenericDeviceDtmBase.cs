@@ -174,7 +174,7 @@ namespace BelneVel.Dtms.Base.Base
                 // Each DeviceDescriptionPathAttribute path is resolved relative to the base path,
                 // so the order of the result follows the attribute order returned by
                 // AttributeHelper.
-                var basePath = ((IDtmBase)this).GetBasePath();
+                var basePath = this.GetBasePath();
                 foreach (var attribute in AttributeHelper.GetAttributes<DeviceDescriptionPathAttribute>(GetType()))
                 {
                     var path = Path.Combine(basePath, attribute.Path);
@@ -370,7 +370,7 @@ namespace BelneVel.Dtms.Base.Base
             ContentOfDeviceDescriptionFile = CompressionHelper.Zip(data);
             using (var memoryStream = new MemoryStream(data))
             {
-                if (!((IDtmBase)this).Invoke(Load, memoryStream, device))
+                if (!this.Invoke(Load, memoryStream, device))
                 {
                     return false;
                 }
@@ -380,7 +380,7 @@ namespace BelneVel.Dtms.Base.Base
             {
                 CacheFile(path2);
             }
-            return ((IDtmBase)this).Invoke(InitializeParameters, device);
+            return this.Invoke(InitializeParameters, device);
         }
 
         /// <summary>
@@ -396,7 +396,7 @@ namespace BelneVel.Dtms.Base.Base
             {
                 // Use the already loaded file
                 using (var stream = CompressionHelper.UnzipAsMemoryStream(ContentOfDeviceDescriptionFile))
-                    if (((IDtmBase)this).Invoke(Load, stream, device))
+                    if (this.Invoke(Load, stream, device))
                     {
                         return true;
                     }

@@ -45,12 +45,12 @@ namespace BelneVel.Dtms.Base.EngineeringInterfaces
         internal static Subsystem CreateProfibusSubsystem(this IFdtContainer container, IFdtChannel channel)
         {
             // Bus category GUID written into the handover file for PROFIBUS subsystems.
-            return CreateSubsystem((IFdtTopology)container, channel, "036D1499-387B-11D4-86E1-00E0987270B9", CreateProfibusParameters, CreateProfibusModules);
+            return CreateSubsystem(container, channel, "036D1499-387B-11D4-86E1-00E0987270B9", CreateProfibusParameters, CreateProfibusModules);
         }
 
         internal static Subsystem CreateProfinetSubsystem(this IFdtContainer container, IFdtChannel channel)
         {
-            return CreateSubsystem((IFdtTopology)container, channel, "DFC98364-DAB8-493B-BB92-23B3F92FEBCD", CreateProfinetParameters, CreateProfinetModules);
+            return CreateSubsystem(container, channel, "DFC98364-DAB8-493B-BB92-23B3F92FEBCD", CreateProfinetParameters, CreateProfinetModules);
         }
 
         private static Module[] CreateProfinetModules(DTMParameterRoot parameters)

@@ -77,7 +77,7 @@ namespace BelneVel.Dtms.Base.UserInterface
         public T Create<T>(string name)
             where T : class, IDtmControl
         {
-            return Create<T>(name, (string)null);
+            return Create<T>(name, null);
         }
 
         /// <summary>

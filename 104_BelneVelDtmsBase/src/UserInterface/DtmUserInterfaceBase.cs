@@ -629,7 +629,7 @@ namespace BelneVel.Dtms.Base.UserInterface{
         /// </summary>
         protected void RegisterToSolutionSaving(ICommunicationDtmBase dtm)
         {
-            var objectStore = ((IDtmBase)dtm).DtmProxy?.SyritiaFdtContainer?.Site?.GetService<IObjectStore>();
+            var objectStore = dtm.DtmProxy?.SyritiaFdtContainer?.Site?.GetService<IObjectStore>();
 
             if (objectStore != null)
             {
@@ -639,7 +639,7 @@ namespace BelneVel.Dtms.Base.UserInterface{
 
         protected void DeRegisterFromSolutionSaving(ICommunicationDtmBase dtm)
         {
-            var objectStore = ((IDtmBase)dtm).DtmProxy?.SyritiaFdtContainer?.Site?.GetService<IObjectStore>();
+            var objectStore = dtm.DtmProxy?.SyritiaFdtContainer?.Site?.GetService<IObjectStore>();
 
             if (objectStore != null)
             {

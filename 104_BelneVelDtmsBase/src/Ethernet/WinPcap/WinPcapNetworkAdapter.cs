@@ -93,8 +93,8 @@ namespace BelneVel.Dtms.Base.Ethernet.WinPcap
 
             // The token passed to StartNew only prevents a task that has not started yet. Running
             // loops stop through their own token checks.
-            var monitorTask = Task.Factory.StartNew((Action)Monitor, monitorPacketsToken.Token);
-            var processTask = Task.Factory.StartNew((Action)Process, monitorPacketsToken.Token);
+            var monitorTask = Task.Factory.StartNew(Monitor, monitorPacketsToken.Token);
+            var processTask = Task.Factory.StartNew(Process, monitorPacketsToken.Token);
             // The handle is closed only after both loops have finished, so neither makes a native
             // call on a closed handle.
             closeHanldeTask = Task.Factory.ContinueWhenAll(

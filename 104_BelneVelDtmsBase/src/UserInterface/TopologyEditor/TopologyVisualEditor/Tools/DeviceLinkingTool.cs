@@ -10,8 +10,8 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.T
 		/// Validity is decided by the node data alone. The port elements play no part.
 		/// </summary>
 		public override bool IsValidLink(Node fromnode, System.Windows.FrameworkElement fromport, Node tonode, System.Windows.FrameworkElement toport) {
-			var portFrom = ((Part)fromnode).Data as IDeviceViewModelBase;
-			var portTo = ((Part)tonode).Data as IDeviceViewModelBase;
+			var portFrom = fromnode.Data as IDeviceViewModelBase;
+			var portTo = tonode.Data as IDeviceViewModelBase;
 			if (portFrom == null || portTo == null)
 				return false;
 			return portFrom.CanConnect(portTo, false);

@@ -18,7 +18,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.T
 			var dataTemplateDictionary = Northwoods.GoXam.Diagram.FindResource<DataTemplateDictionary>(this.root, "nodeTemplates");
 			// Device data always gets "deviceTemplate" whatever the category. Any other node data
 			// gets no template.
-			return nodeData is IDeviceViewModel<IDevicePortViewModel> ? dataTemplateDictionary["deviceTemplate"] : (DataTemplate)null;
+			return nodeData is IDeviceViewModel<IDevicePortViewModel> ? dataTemplateDictionary["deviceTemplate"] : null;
 		}
 	}
 }

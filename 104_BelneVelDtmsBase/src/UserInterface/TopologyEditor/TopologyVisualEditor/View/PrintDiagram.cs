@@ -24,7 +24,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.V
         }
         catch (Exception)
         {
-          ((IDtmBase)communicationDtm).DtmMessageNotifier.NotifyWarning("PrintWarning");
+          communicationDtm.DtmMessageNotifier.NotifyWarning("PrintWarning");
         }
       }
     }

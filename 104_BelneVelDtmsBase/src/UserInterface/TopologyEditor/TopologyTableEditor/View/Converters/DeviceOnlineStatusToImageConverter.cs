@@ -143,7 +143,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyTableEditor.Vi
             // GIF resources are animated with GifImage; others use a plain Image with a
             // BitmapImage.
             return IsGifImageUri(resourceUri)
-                ? (Image)GetNewGifImage(resourceUri, toolTip)
+                ? GetNewGifImage(resourceUri, toolTip)
                 : GetNewImage(resourceUri, toolTip);
         }
 

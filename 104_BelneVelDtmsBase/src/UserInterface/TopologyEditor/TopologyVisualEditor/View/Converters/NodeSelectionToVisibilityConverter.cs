@@ -21,7 +21,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.V
 
       // The object casts make this a reference comparison. The connection shows only when one of
       // its ends belongs to this exact device instance.
-      if ((object)connection.PortFrom.OwnerDevice == currentDevice || (object)connection.PortTo.OwnerDevice == currentDevice)
+      if (connection.PortFrom.OwnerDevice == currentDevice || connection.PortTo.OwnerDevice == currentDevice)
         return Visibility.Visible;
       return Visibility.Collapsed;
     }

@@ -81,7 +81,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.V
 				return;
 			// The old value passed is the negation of the new one, since the flag has just
 			// flipped.
-			RaisePropertyChanged("IsVisible", (object) !PortFrom.OnlineInfoIsDifferent, (object) PortFrom.OnlineInfoIsDifferent);
+			RaisePropertyChanged("IsVisible", !PortFrom.OnlineInfoIsDifferent, PortFrom.OnlineInfoIsDifferent);
 		}
 	}
 }
