@@ -291,7 +291,7 @@ namespace BelneVel.WorkVisual.Trace.Config
         private IDictionary<string, IList<string>> GetAllSupportedControllerVersions()
         {
             //Performs operation to get all supported controller versions.
-            IAtomsServices atoms = ((IServiceProvider)ComponentFramework).GetService(typeof(IAtomsServices)) as IAtomsServices;
+            IAtomsServices atoms = ComponentFramework.GetService(typeof(IAtomsServices)) as IAtomsServices;
 
             // If the framework has no IAtomsServices, an empty dictionary is returned. Callers
             // always get a non-null dictionary, also when GetAllSupportedVersions returns null.

@@ -359,7 +359,7 @@ namespace BelneVel.WorkVisual.Trace.Config.Logic
             }
 
             // No schema is given, so the stream is parsed without validation.
-            return this.traceAccess.Load(traceStream, (XmlSchemaSet)null);
+            return this.traceAccess.Load(traceStream, null);
         }
 
         /// <summary>

@@ -147,7 +147,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration
 			// With no validation errors the save goes ahead silently; the dialog appears only when
 			// errors exist.
 			if (!commonPageViewModel.HasValidationErrors) return false;
-			var result = dialogService.ModalMessageBox((BelneVel.Common.ResourceAccess.IResourceAccessor)resourceAccessor,
+			var result = dialogService.ModalMessageBox(resourceAccessor,
                 Constants.TitleRscKey, MessageBoxSymbol.Warning, MessageBoxButtons.YesNo,
 				Properties.Resources.DialogMessageContentInvalid);
 			// Only an explicit No cancels; Yes saves despite the errors.
@@ -183,7 +183,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.TraceConfiguration
 			// is not used for them.
 			if (loadedSource.IsOnlineSource)
 			{
-				var baseAddress = ((DeviceInfo)loadedSource.DeviceInfo).BaseAddress;
+				var baseAddress = loadedSource.DeviceInfo.BaseAddress;
 				onlineTraceAccess.UploadTraceConfig(baseAddress, fileNameWithExtension, loadedSource.DisplayName,
 					traceConfiguration, activateTraceConfigurationOnline);
 			}

@@ -44,7 +44,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage
           {
             // The online reload needs the concrete DeviceInfo for its base address; a different
             // IDeviceInfo implementation makes this cast throw.
-            traceDataLoader.LoadTraceConfigurationOnline(((DeviceInfo)selectedSource.DeviceInfo).BaseAddress, loadedTraceConfigurationFileInformation.FileName, selectedSource.DisplayName);
+            traceDataLoader.LoadTraceConfigurationOnline(selectedSource.DeviceInfo.BaseAddress, loadedTraceConfigurationFileInformation.FileName, selectedSource.DisplayName);
           }
           else
           {

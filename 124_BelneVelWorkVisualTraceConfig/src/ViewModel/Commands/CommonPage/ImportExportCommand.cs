@@ -98,7 +98,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage
             }
 
             // Open import/export wizard
-            Func<string, System.Windows.Forms.DialogResult> showWizard = x => (System.Windows.Forms.DialogResult)wizard.ShowWizard("BelneVel.WorkVisual.Trace.Config.ImportExport.TraceConfigImportExportWizardsComponent", "TraceConfigImportExport", x);
+            Func<string, System.Windows.Forms.DialogResult> showWizard = x => wizard.ShowWizard("BelneVel.WorkVisual.Trace.Config.ImportExport.TraceConfigImportExportWizardsComponent", "TraceConfigImportExport", x);
             // The wizard is shown through the application's synchronizing invoker, so it runs on
             // the thread that owns the UI.
             var result = (System.Windows.Forms.DialogResult)TheApplication.SynchronizeInvoke.Invoke(showWizard, new object[] { string.Empty });

@@ -147,7 +147,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage
             if (commonPageViewModel.SelectedConfigurationContainer.Source.IsOnlineSource)
             {
                 // The cast assumes an online source always carries a DeviceInfo.
-                traceDataLoader.LoadTraceConfigurationOnline(((DeviceInfo)commonPageViewModel.SelectedConfigurationContainer.Source.DeviceInfo).BaseAddress,
+                traceDataLoader.LoadTraceConfigurationOnline(commonPageViewModel.SelectedConfigurationContainer.Source.DeviceInfo.BaseAddress,
                                                              commonPageViewModel.SelectedConfigurationContainer.ConfigInfo.FileName,
                                                              commonPageViewModel.SelectedConfigurationContainer.Source.DisplayName);
             }

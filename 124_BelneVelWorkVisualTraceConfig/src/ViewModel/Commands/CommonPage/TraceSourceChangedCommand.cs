@@ -123,7 +123,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage
                         var cachedSource = loadedSource.DeviceInfo == null
                                                 ? commonPageViewModel.AvailableSources.FirstOrDefault()
                                                 : commonPageViewModel.AvailableSources
-                                                                     .FirstOrDefault(cs => cs.DeviceInfo != null && ((DeviceInfo)cs.DeviceInfo).BaseAddress.Equals(((DeviceInfo)loadedSource.DeviceInfo).BaseAddress));
+                                                                     .FirstOrDefault(cs => cs.DeviceInfo != null && cs.DeviceInfo.BaseAddress.Equals(loadedSource.DeviceInfo.BaseAddress));
                         // reselect the old value to reset the combobox entry
                         commonPageViewModel.SetSelectedSource(cachedSource);
                         // Returning here skips loading the newly selected source, so the old
@@ -161,7 +161,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage
         {
             if (commonPageViewModel.SelectedConfigurationContainer.Source.IsOnlineSource)
             {
-                traceDataLoader.LoadTraceConfigurationOnline(((DeviceInfo)commonPageViewModel.SelectedConfigurationContainer.Source.DeviceInfo).BaseAddress,
+                traceDataLoader.LoadTraceConfigurationOnline(commonPageViewModel.SelectedConfigurationContainer.Source.DeviceInfo.BaseAddress,
                                                              commonPageViewModel.SelectedConfigurationContainer.ConfigInfo.FileName,
                                                              commonPageViewModel.SelectedConfigurationContainer.Source.DisplayName);
             }

@@ -131,7 +131,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage.OnlineM
             {
                 // The new configuration is selected and loaded only after a successful save.
                 CreateNewTraceConfigurationCommandHelper.SetSelectedTraceConfiguration(commonPageViewModel, traceConfigurationFileInformation);
-                traceDataLoader.LoadTraceConfigurationOnline(((DeviceInfo)selectedSource.DeviceInfo).BaseAddress, traceConfigurationFileInformation.FileName,
+                traceDataLoader.LoadTraceConfigurationOnline(selectedSource.DeviceInfo.BaseAddress, traceConfigurationFileInformation.FileName,
                                                              selectedSource.DisplayName);
             }
             else
@@ -183,7 +183,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage.OnlineM
         private TraceConfiguration CreateNewTraceConfigurationBasedOnTemplate([NotNull] ConfigurationContainer dialogContainer, [NotNull] string basename, [NotNull] ConfigurationSource selectedSource)
         {
             // download templates data to assure all basic settings are correct
-            var traceFileStream = onlineTraceAccess.DownloadTraceConfigurationStream(((DeviceInfo)selectedSource.DeviceInfo).BaseAddress,
+            var traceFileStream = onlineTraceAccess.DownloadTraceConfigurationStream(selectedSource.DeviceInfo.BaseAddress,
                                                                                     dialogContainer.ConfigInfo.FileName, selectedSource.DisplayName);
 
             TraceConfiguration createdTraceConfiguration;
@@ -199,7 +199,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage.OnlineM
 
         private void HandleSaveConfigurationFailed([NotNull] TraceConfigurationFileInformation traceConfigurationFileInformation, [NotNull] ConfigurationSource selectedSource)
         {
-            onlineTraceAccess.DeleteConfiguration(((DeviceInfo)selectedSource.DeviceInfo).BaseAddress, traceConfigurationFileInformation.FileName,
+            onlineTraceAccess.DeleteConfiguration(selectedSource.DeviceInfo.BaseAddress, traceConfigurationFileInformation.FileName,
                                                   selectedSource.DisplayName);
             var exceptionText = "Saving of trace configuration '{0}' was not successful.".FormatInvariant(traceConfigurationFileInformation.FileName);
             DebugLogger.WriteWarning("General", exceptionText);

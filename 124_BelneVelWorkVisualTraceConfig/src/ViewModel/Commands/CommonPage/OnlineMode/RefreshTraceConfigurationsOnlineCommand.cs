@@ -139,7 +139,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage.OnlineM
                 var selectedSource = commonPageViewModel.SelectedConfigurationContainer.Source;
                 // Source and base address are taken before the reload command runs, because that
                 // command may change the selection.
-                var baseAddress = ((DeviceInfo)selectedSource.DeviceInfo).BaseAddress;
+                var baseAddress = selectedSource.DeviceInfo.BaseAddress;
                 var previouslySelectedConfigurationContainer = onlineModeViewModel.CommonPageViewModel.SelectedConfigurationContainer;
                 // This replaces the selected configuration container with a new instance when the
                 // selection moves.

@@ -161,7 +161,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage.OnlineM
             SaveAndActivateIfRequired();
 
             var configurationSource = this.commonPageViewModel.SelectedConfigurationContainer.Source;
-            var krcUrl = ((DeviceInfo)configurationSource.DeviceInfo).BaseAddress;
+            var krcUrl = configurationSource.DeviceInfo.BaseAddress;
 
 
             // Existing result files are matched by exact, case-sensitive string comparison against

@@ -57,7 +57,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage.OnlineM
             var configurationSource = this.commonPageViewModel.SelectedConfigurationContainer.Source;
             // The cast assumes the source's DeviceInfo is a DeviceInfo; any other type throws, and
             // HandleError then runs.
-            var krcUrl = ((DeviceInfo)configurationSource.DeviceInfo).BaseAddress;
+            var krcUrl = configurationSource.DeviceInfo.BaseAddress;
 
             onlineTraceAccess.StopTrace(krcUrl, configurationSource.DisplayName);
         }

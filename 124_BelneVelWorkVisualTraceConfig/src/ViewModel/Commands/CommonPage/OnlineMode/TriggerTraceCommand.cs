@@ -51,7 +51,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Commands.CommonPage.OnlineM
             var configurationSource = this.commonPageViewModel.SelectedConfigurationContainer.Source;
             // The cast assumes the source's DeviceInfo is a DeviceInfo. An invalid cast goes to
             // HandleError like any other failure.
-            var krcUrl = ((DeviceInfo)configurationSource.DeviceInfo).BaseAddress;
+            var krcUrl = configurationSource.DeviceInfo.BaseAddress;
 
             onlineTraceAccess.TriggerTrace(krcUrl, configurationSource.DisplayName);
         }
