@@ -27,13 +27,13 @@ namespace BelneVel.Update.Client.Client
             switch (response.StatusCode)
             {
                 case HttpStatusCode.NotFound:
-                    return IsJobCall(methodName) ? (Exception)new UpdateJobNotFoundException(message) : new ResourceNotFoundException(message);
+                    return IsJobCall(methodName) ? new UpdateJobNotFoundException(message) : new ResourceNotFoundException(message);
                 case HttpStatusCode.Unauthorized:
                 case HttpStatusCode.Forbidden:
                     return new UnauthorizedAccessException(message);
             }
 
-            return status >= 500 ? (Exception)new InternalServerErrorException(message) : new ApiException(status, message);
+            return status >= 500 ? new InternalServerErrorException(message) : new ApiException(status, message);
         }
 
         private static bool IsJobCall(string methodName)
