@@ -54,7 +54,7 @@ namespace LanviTix.Properties.Editors
             TranslationRotationService = propertyValue.TranslationRotationService;
 
 			// Enable notification
-            ((INotifyPropertyChanged)TranslationRotationService).PropertyChanged += OnTranslationRotationServicePropertyChanged;
+            TranslationRotationService.PropertyChanged += OnTranslationRotationServicePropertyChanged;
 
             Application = propertyItem.Environment?.Application;
 
@@ -66,7 +66,7 @@ namespace LanviTix.Properties.Editors
 		public void Close()
 		{
 			// Disable notification
-            ((INotifyPropertyChanged)TranslationRotationService).PropertyChanged -= OnTranslationRotationServicePropertyChanged;
+            TranslationRotationService.PropertyChanged -= OnTranslationRotationServicePropertyChanged;
 
             ManipulateViewModel = null;
             TranslationRotationService = null;

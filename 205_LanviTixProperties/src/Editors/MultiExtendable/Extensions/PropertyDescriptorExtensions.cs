@@ -53,7 +53,7 @@ namespace LanviTix.Properties.Editors.MultiExtendable.Extensions
         /// <summary>Shows buttons beside the editor.</summary>
         public static T ExtendWithCustomButton<T>(this T property, params IActionItem[] actions) where T : IPropertyDescriptor
         {
-            return Extend(property, MultiExtendableActionsKey, (IList<IActionItem>)new List<IActionItem>(actions));
+            return Extend(property, MultiExtendableActionsKey, new List<IActionItem>(actions));
         }
 
         /// <summary>Shows a second editor of the given type beside the editor; it gets the same property.</summary>
