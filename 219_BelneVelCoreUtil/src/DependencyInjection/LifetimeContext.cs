@@ -20,7 +20,7 @@ namespace BelneVel.CoreUtil.DependencyInjection
 
         public IContainerEntry Register<T>(T instance) where T : class
         {
-            return this.Remember(this.container.Register<T>((object)instance));
+            return this.Remember(this.container.Register<T>(instance));
         }
 
         public IContainerEntry Register<T>(object instance) where T : class
@@ -54,7 +54,7 @@ namespace BelneVel.CoreUtil.DependencyInjection
             where TService : class
             where TImplementation : class, TService
         {
-            return this.Remember(this.container.Register<TService>((object)instance));
+            return this.Remember(this.container.Register<TService>(instance));
         }
 
         public void Dispose()

@@ -24,7 +24,7 @@ namespace BelneVel.CoreUtil.Windows.Input
         }
 
         public RelayCommand(Action execute, Func<bool> canExecute = null)
-            : this(p => execute(), canExecute == null ? (Predicate<object>)null : p => canExecute())
+            : this(p => execute(), canExecute == null ? null : p => canExecute())
         {
             if (execute == null)
             {
