@@ -139,7 +139,7 @@ namespace Syritia.Fdt.Container
                 }
             }
 
-            return name == applicationId.Configuration.ToString() || name == applicationId.fdtConfiguration.ToString() ? ApplicationID.Configuration : (ApplicationID?)null;
+            return name == applicationId.Configuration.ToString() || name == applicationId.fdtConfiguration.ToString() ? ApplicationID.Configuration : null;
         }
 
         private static string ReadName(XElement element)
@@ -171,7 +171,7 @@ namespace Syritia.Fdt.Container
                     string appId = element.Descendants().Where(e => e.Name.LocalName == "ApplicationId").Select(e => (string)e.Attribute("applicationId")).FirstOrDefault();
                     ApplicationID? id = FromApplicationId(appId);
                     return id == null ? new DtmFunction(ReadName(element), functionId) { DtmFunctionStatus = status }
-                        : (IAbstractBaseElement)new DtmFunction(ReadName(element), functionId, id.Value) { DtmFunctionStatus = status };
+                        : new DtmFunction(ReadName(element), functionId, id.Value) { DtmFunctionStatus = status };
                 case "Document":
                     return new DtmDocument((string)element.Attribute("label"), (string)element.Attribute("path"),
                         element.Elements().Where(e => e.Name.LocalName == "OpenWith").Select(e => (string)e.Attribute("path") ?? e.Value).ToArray());

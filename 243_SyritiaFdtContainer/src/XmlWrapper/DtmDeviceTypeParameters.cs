@@ -9,8 +9,8 @@ namespace Syritia.Fdt.Container.XmlWrapper
     {
         public DtmDeviceTypeParameters(DtmDeviceType deviceType)
         {
-            this.ManufacturerId = deviceType != null && deviceType.manufacturerIdSpecified ? deviceType.manufacturerId : (uint?)null;
-            this.DeviceTypeId = deviceType != null && deviceType.deviceTypeIdSpecified ? deviceType.deviceTypeId : (uint?)null;
+            this.ManufacturerId = deviceType != null && deviceType.manufacturerIdSpecified ? deviceType.manufacturerId : null;
+            this.DeviceTypeId = deviceType != null && deviceType.deviceTypeIdSpecified ? deviceType.deviceTypeId : null;
         }
 
         /// <summary>The manufacturer id; null when the document gives none.</summary>
