@@ -515,7 +515,6 @@ namespace LanviTix.Programming.Commands.Clipboard
                 if (managedProgram.SynchronizationState == SynchronizationState.KrlOutOfSync)
                 {
                     // make the overwritten file consistent to remove the change protection flag in simulation
-                    // See bugzilla #16355 for detailed information
                     managedProgram.Synchronize();
                 }
             }
