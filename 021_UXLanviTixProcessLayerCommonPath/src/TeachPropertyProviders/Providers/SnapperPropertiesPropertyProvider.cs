@@ -111,7 +111,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
             // There are two handlers on the selection. The first only sets field visibility; the
             // second applies the chosen snapper's preset and announces it.
             snapperSelection.PropertyChanged += SnapperMode_PropertyChanged;
-            snapperSelection.PropertyChanged += SnapperMode_PropertyChanged1;
+            snapperSelection.PropertyChanged += SnapperMode_PropertyChangedUpdateActiveSnapper;
 
             // The selection is yielded before the fields it controls are built. A change made at
             // this point finds them null, which is why the visibility handler uses ?.
@@ -200,7 +200,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachPropertyProviders.Providers
             SnapperMode_PropertyChanged(this, null);
         }
 
-        private void SnapperMode_PropertyChanged1(object sender, PropertyChangedEventArgs e)
+        private void SnapperMode_PropertyChangedUpdateActiveSnapper(object sender, PropertyChangedEventArgs e)
         {
             var snapper = (string) TeachProperties.Instance.Properties.Keys
                 .First(p => p.Name == SnapperPropertyNames.CurrentSnapperName).Value;
