@@ -124,7 +124,7 @@ namespace BelneVel.Dtms.Base.Actions
 				}
 				// The owner is passed as the host's event sink, and this action's Id is the
 				// request id that links the host's reply back to this action.
-				if (!this.Invoke<bool, IFdtCommunicationEvents, string, string, string>(this.Communication.ConnectRequest, (IFdtCommunicationEvents)this.Owner, this.Id.ToString(), this.Owner.CurrentProtocolId.ToString(), SerializerHelper.ToString(connectRequest)))
+				if (!this.Invoke<bool, IFdtCommunicationEvents, string, string, string>(this.Communication.ConnectRequest, this.Owner, this.Id.ToString(), this.Owner.CurrentProtocolId.ToString(), SerializerHelper.ToString(connectRequest)))
 				{
 					return false;
 				}

@@ -48,8 +48,8 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.V
             // Nodes are keyed by station display name, and links refer to their ends by that same
             // name, so display names must be unique among nodes.
             this.NodeKeyPath = "StationName.DisplayName";
-            this.NodesSource = (IEnumerable)this.TopologyEditorViewModel.DevicesCatalog.AllAvailableDevices;
-            this.LinksSource = (IEnumerable)this.deviceConnections;
+            this.NodesSource = this.TopologyEditorViewModel.DevicesCatalog.AllAvailableDevices;
+            this.LinksSource = this.deviceConnections;
         }
         
         private void StopRefreshAlarms() {
@@ -63,14 +63,14 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.V
         /// Grows linearly with the online device count. For example, 10 online devices give 10 *
         /// 200 = 2000 ms, so each loop sleeps 7 s in total.
         /// </summary>
-        private TimeSpan GetScalingAlarmRefreshtTime() => TimeSpan.FromMilliseconds((double)(this.TopologyEditorViewModel.DevicesCatalog.OnlineDevices.Count * DeviceAlarmRefreshTimeMs));
+        private TimeSpan GetScalingAlarmRefreshtTime() => TimeSpan.FromMilliseconds(this.TopologyEditorViewModel.DevicesCatalog.OnlineDevices.Count * DeviceAlarmRefreshTimeMs);
 
         private void StartRefreshAlarms() {
             // Cancels any running loop first, so each model has only one refresh loop at a time.
             this.StopRefreshAlarms();
             var cancel = new CancellationTokenSource();
             this.topologyUpdateCancel = cancel;
-            Task.Factory.StartNew((Action)(() => {
+            Task.Factory.StartNew(() => {
                 // Cancellation is checked only between sleeps, so a stopped loop can still wake
                 // once and finish its current pass.
                 while (!cancel.IsCancellationRequested) {
@@ -78,9 +78,9 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.V
                     // The state is re-read after the sleep, so no update is queued if the editor
                     // went offline meanwhile. The update itself runs through the dispatcher.
                     if (this.TopologyEditorViewModel.CommunicationState == CommunicationState.Online)
-                        DispatcherInvoker.Invoke((Action)(() => this.UpdateDeviceAlarmViewModels()));
+                        DispatcherInvoker.Invoke(() => this.UpdateDeviceAlarmViewModels());
                 }
-            }), cancel.Token);
+            }, cancel.Token);
         }
 
         /// <summary>
@@ -135,7 +135,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.V
         protected override void DeleteNode(IDeviceViewModel<IDevicePortViewModel> nodedata) {
             this.TopologyEditorViewModel.DevicesCatalog.RemoveVirtualDevice(nodedata);
             base.DeleteNode(nodedata);
-            DispatcherInvoker.Invoke((Action)(() => this.UpdateDeviceAlarmViewModels()));
+            DispatcherInvoker.Invoke(() => this.UpdateDeviceAlarmViewModels());
         }
 
         protected void UpdateDeviceAlarmViewModels() => this.UpdateDeviceAlarmViewModels(false);
@@ -149,7 +149,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.V
             // follow it, so this clears the same port that InsertLink set.
             if (!portTo.OwnerDevice.IsAlwaysAvailable && portFrom.OwnerDevice.IsAlwaysAvailable)
                 portFrom = Interlocked.Exchange<IDevicePortViewModel>(ref portTo, portFrom);
-            portFrom.PartnerPortOffline = (IDevicePortViewModel)null;
+            portFrom.PartnerPortOffline = null;
             base.DeleteLink(linkdata);
         }
 
@@ -160,14 +160,14 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.V
           string toparam) {
             // First throws if no port has the given name, so both port names must exist on their
             // devices.
-            var portFrom = fromdata.AvailablePorts.First<IDevicePortViewModel>((Func<IDevicePortViewModel, bool>)(p => p.FullName == fromparam));
-            var portTo = todata.AvailablePorts.First<IDevicePortViewModel>((Func<IDevicePortViewModel, bool>)(p => p.FullName == toparam));
+            var portFrom = fromdata.AvailablePorts.First<IDevicePortViewModel>(p => p.FullName == fromparam);
+            var portTo = todata.AvailablePorts.First<IDevicePortViewModel>(p => p.FullName == toparam);
             if (!portTo.OwnerDevice.IsAlwaysAvailable)
                 portFrom = Interlocked.Exchange<IDevicePortViewModel>(ref portTo, portFrom);
-            portFrom.PartnerPortOffline = (IDevicePortViewModel)portTo;
+            portFrom.PartnerPortOffline = portTo;
             // The new link is built from the possibly swapped ends, so its From and To may be the
             // reverse of the user's drag.
-            return (ConnectionViewModel)new OfflineConnectionViewModel(portFrom, portTo);
+            return new OfflineConnectionViewModel(portFrom, portTo);
         }
 
         /// <summary>
@@ -177,17 +177,17 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.V
           IDevicePortViewModel portFrom,
           IDevicePortViewModel portTo)
           where T : ConnectionViewModel
-        => (ConnectionViewModel)this.deviceConnections.OfType<T>().FirstOrDefault<T>((Func<T, bool>)(dc => dc.PortFrom == portFrom && dc.PortTo == portTo || dc.PortFrom == portTo && dc.PortTo == portFrom));
+        => this.deviceConnections.OfType<T>().FirstOrDefault<T>(dc => dc.PortFrom == portFrom && dc.PortTo == portTo || dc.PortFrom == portTo && dc.PortTo == portFrom);
 
         [NotifyPropertyChangedInvocator]
         protected void FirePropertyChanged([CallerMemberName] string propertyName = null) {
             PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
-            propertyChanged?.Invoke((object)this, new PropertyChangedEventArgs(propertyName));
+            propertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         private void OnCreateNewVirtualDeviceExecute(object obj) => this.TopologyEditorViewModel.DevicesCatalog.CreateVirtualDevice();
 
-        protected virtual void OnOfflinePortsConnected(object sender, PortsConnectionChangedEventArgs eventArgs) => this.deviceConnections.Add((ConnectionViewModel)new OfflineConnectionViewModel(eventArgs.PortFrom, eventArgs.PortTo));
+        protected virtual void OnOfflinePortsConnected(object sender, PortsConnectionChangedEventArgs eventArgs) => this.deviceConnections.Add(new OfflineConnectionViewModel(eventArgs.PortFrom, eventArgs.PortTo));
 
         private void OnOfflinePortsDisconnected(object sender, PortsConnectionChangedEventArgs eventArgs) => this.OnPortsDisconnected<OfflineConnectionViewModel>(eventArgs);
 
@@ -205,7 +205,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.V
                 return;
             var communicationState = this.TopologyEditorViewModel.CommunicationState;
             if (communicationState == CommunicationState.Online || communicationState == CommunicationState.Offline) {
-                DispatcherInvoker.Invoke((Action)(() => this.UpdateDeviceAlarmViewModels(true)));
+                DispatcherInvoker.Invoke(() => this.UpdateDeviceAlarmViewModels(true));
                 DispatcherInvoker.Invoke(new Action(this.ReloadConnections));
             }
             if (communicationState == CommunicationState.Online)
@@ -218,8 +218,8 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.V
         private void ReloadConnections() {
             // Setting an empty collection first makes the diagram drop every link and then rebuild
             // all of them from deviceConnections.
-            this.LinksSource = (IEnumerable)new ObservableCollection<ConnectionViewModel>();
-            this.LinksSource = (IEnumerable)this.deviceConnections;
+            this.LinksSource = new ObservableCollection<ConnectionViewModel>();
+            this.LinksSource = this.deviceConnections;
         }
 
         protected void ClearAlarmsOnOfflineDevices() {
@@ -242,7 +242,7 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.TopologyVisualEditor.V
 
         public void Dispose() {
             this.Dispose(true);
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
         }
     }
 }
