@@ -148,7 +148,7 @@ namespace LanviTix.Programming.Commands
             // the new ones are recorded.
             CleanupExchange();
             SelectedRobot = teachContext.ActiveRobot;
-            currentCommandPanel = new GenericCommandPanelAction(string.Format(Programming.Properties.Resources.ExchangeRobot, (SelectedRobot as INamed).Name), Localization.GetText("ExchangeRobotCommandPanelDescription"), this, OnApply, OnCancel)
+            currentCommandPanel = new GenericCommandPanelAction(string.Format(Programming.Properties.Resources.ExchangeRobot, SelectedRobot.Name), Localization.GetText("ExchangeRobotCommandPanelDescription"), this, OnApply, OnCancel)
             {
                 ApplyButtonText = Programming.Properties.Resources.Apply,
                 CanApply = false,

@@ -28,7 +28,7 @@ namespace LanviTix.Programming.Simulation
                 throw new ArgumentNullException(nameof(simulationController));
             }
 
-            var krlController = simulationController.KrlController as IKrlController;
+            var krlController = simulationController.KrlController;
             return krlController?.GetInterpreter(InterpreterType.Robot);
         }
 
@@ -77,7 +77,7 @@ namespace LanviTix.Programming.Simulation
 
             // Null when no controller belongs to the program's component or when that controller
             // is not an IKrlController.
-            var controller = controllers.GetSimulationController(program)?.KrlController as IKrlController;
+            var controller = controllers.GetSimulationController(program)?.KrlController;
             if (controller == null)
             {
                 return null;

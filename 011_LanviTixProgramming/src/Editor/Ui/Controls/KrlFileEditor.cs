@@ -361,19 +361,19 @@ namespace LanviTix.Programming.Editor.Ui.Controls
         /// </summary>
         private static void AddSimLineNumberMargin(LandaliaTextEditor editor, Sidebar sidebar)
         {
-            for (int i = (editor as TextEditor).TextArea.LeftMargins.Count - 1; i >= 0; i--)
+            for (int i = editor.TextArea.LeftMargins.Count - 1; i >= 0; i--)
             {
-                if ((editor as TextEditor).TextArea.LeftMargins[i] is ICSharpCode.AvalonEdit.Editing.LineNumberMargin)
+                if (editor.TextArea.LeftMargins[i] is ICSharpCode.AvalonEdit.Editing.LineNumberMargin)
                 {
-                    (editor as TextEditor).TextArea.LeftMargins.RemoveAt(i);
+                    editor.TextArea.LeftMargins.RemoveAt(i);
                 }
             }
 
             var lineNumberMargin = new SimIconBarLineNumberMargin(editor, sidebar);
             var line = (System.Windows.Shapes.Line)ICSharpCode.AvalonEdit.Editing.DottedLineMargin.Create();
 
-            (editor as TextEditor).TextArea.LeftMargins.Insert(0, lineNumberMargin);
-            (editor as TextEditor).TextArea.LeftMargins.Insert(1, line);
+            editor.TextArea.LeftMargins.Insert(0, lineNumberMargin);
+            editor.TextArea.LeftMargins.Insert(1, line);
 
             // One binding feeds both the separator stroke and the margin foreground, so both
             // follow the editor's line number colour.

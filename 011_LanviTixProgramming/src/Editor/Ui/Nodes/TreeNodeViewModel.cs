@@ -408,7 +408,7 @@ namespace LanviTix.Programming.Editor.Ui.Nodes
 
         private void OnDisplayNameChanged(object sender, EventArgs e) => System.Windows.Application.Current.Dispatcher?.BeginInvoke(UpdateDescription);
 
-        private void OnPropertyContainerPropertyChanged(object sender, PropertyEventArgs e) => System.Windows.Application.Current.Dispatcher?.BeginInvoke((Action)(() =>
+        private void OnPropertyContainerPropertyChanged(object sender, PropertyEventArgs e) => System.Windows.Application.Current.Dispatcher?.BeginInvoke(() =>
         {
             // Changes from a wrapper that is no longer valid are ignored, as its state may be gone
             // by the time this runs.
@@ -425,7 +425,7 @@ namespace LanviTix.Programming.Editor.Ui.Nodes
 
             UpdateDescription();
             Owner.RefreshContextMenu();
-        }));
+        });
 
         private void OnPositionChanged(object sender, StatementPositionChangedEventArgs e)
         {
@@ -435,12 +435,12 @@ namespace LanviTix.Programming.Editor.Ui.Nodes
             {
                 return;
             }
-            System.Windows.Application.Current.Dispatcher?.BeginInvoke((Action)(() =>
+            System.Windows.Application.Current.Dispatcher?.BeginInvoke(() =>
             {
                 UpdateDescription();
                 Owner.RefreshContextMenu();
                 Owner.RequestRender();
-            }));
+            });
         }
     }
 }

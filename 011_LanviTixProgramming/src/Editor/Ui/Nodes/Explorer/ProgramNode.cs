@@ -224,7 +224,7 @@ namespace LanviTix.Programming.Editor.Ui.Nodes.Explorer
         {
             // Program events may come from other threads, so updates are posted to the UI
             // dispatcher.
-            System.Windows.Application.Current.Dispatcher?.BeginInvoke((Action)(() =>
+            System.Windows.Application.Current.Dispatcher?.BeginInvoke(() =>
             {
                 Icon = GetProgramIcon();
                 // The icon is recomputed for every change, but the hint only when the active or
@@ -234,7 +234,7 @@ namespace LanviTix.Programming.Editor.Ui.Nodes.Explorer
                     Hint = GetProgramHint();
                 }
                 Owner.RefreshContextMenu();
-            }));
+            });
         }
 
         private void Dispose(bool disposing)
