@@ -341,7 +341,7 @@ namespace BelneVel.WorkVisual.Trace.Analysis.View {
                             j--;
                         }
                     }
-                    var temp = new FullChannelDataSet( ( ChannelDataSet )ViewModel.TraceData[i] );
+                    var temp = new FullChannelDataSet( ViewModel.TraceData[i] );
                     ViewModel.TraceData[i].MathFuncDrawn = true;
                     temp.RemoveRange( 0, temp.Count );
                     temp.AddRange( GetNewValuesByFunction( ViewModel.TraceData[i], ViewModel.TraceData[i].MathFunc ) );
