@@ -239,10 +239,10 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
 
             // Raised later on the dispatcher so the property grid rebuilds after SetStages and
             // outside the current setter call.
-            Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+            Application.Current.Dispatcher.BeginInvoke(() =>
             {
                 PropertyCollectionChanged?.Invoke(this, EventArgs.Empty);
-            }));
+            });
         }
 
         private void UpdateDebugStages()
@@ -267,10 +267,10 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
 
             currentPathSnapperAction.Snapper.Pipeline.SetStages(updatedStages);
 
-            Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+            Application.Current.Dispatcher.BeginInvoke(() =>
             {
                 PropertyCollectionChanged?.Invoke(this, EventArgs.Empty);
-            }));
+            });
         }
 
         private void ChangeActivatedDebug()

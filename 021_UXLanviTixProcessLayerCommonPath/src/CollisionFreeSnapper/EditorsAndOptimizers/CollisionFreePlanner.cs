@@ -63,7 +63,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper.EditorsAndOp
             }
 
             var selection = IoC.Get<IRobotSelectionService>();
-            var controller = selection.ActiveController as IRobotController;
+            var controller = selection.ActiveController;
             // This query is evaluated lazily and is only read after planning ends, so it is
             // materialized with ToList to keep the starting joint values. Otherwise the reset
             // below reads whatever the planning moved the robot to.

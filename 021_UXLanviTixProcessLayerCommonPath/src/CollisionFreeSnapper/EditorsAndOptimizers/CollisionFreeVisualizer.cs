@@ -26,7 +26,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.CollisionFreeSnapper.EditorsAndOp
       get
       {
         // The cached controller is replaced by the active one once it becomes null or invalid.
-        _controller = Utils.IsNotNullAndIsValid(_controller) ? _controller : Caliburn.Micro.IoC.Get<IRobotSelectionService>().ActiveController as IRobotController;
+        _controller = Utils.IsNotNullAndIsValid(_controller) ? _controller : Caliburn.Micro.IoC.Get<IRobotSelectionService>().ActiveController;
         return _controller;
       }
     }

@@ -317,7 +317,7 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.ProgramEditorEnhancements.PathCre
 
         private void ApplyBestConfig()
         {
-            var controller = this.PathStatement.GetRobotExecutor()?.Controller as IRobotController;
+            var controller = this.PathStatement.GetRobotExecutor()?.Controller;
             this.PathConfigFinder.SetAllowedInitialConfigValuesFromController(controller);
             IStatement statement = this.PathStatement;
             // The best configuration is searched over the enclosing process scope when there is
