@@ -117,7 +117,7 @@ namespace BelneVel.SafetyConfig.Repositories.ParameterValueRepositories
                 byte t = (byte)Convert.ChangeType(value, typeof(byte));
                 // Only the low byte of the short is kept, e.g. 200 gives buffer[0] = 0xC8; the
                 // rest of a longer ByteLength stays zero.
-                buffer[0] = BitConverter.GetBytes((short)(t))[0];
+                buffer[0] = BitConverter.GetBytes(t)[0];
             }
             else
             {
