@@ -254,7 +254,7 @@ namespace Syritia.ObjectStoreUI
         {
             // The component must be a sited Component. With no IMessageHandler service the message
             // is dropped silently.
-            IMessageHandler handler = ((System.ComponentModel.Component)this.component).Site.GetService(typeof(IMessageHandler)) as IMessageHandler;
+            IMessageHandler handler = this.component.Site.GetService(typeof(IMessageHandler)) as IMessageHandler;
             if (handler != null)
                 handler.WriteError(string.Format(format, args), exc);
         }
@@ -264,7 +264,7 @@ namespace Syritia.ObjectStoreUI
         /// </summary>
         protected void WriteError(string format, params object[] args)
         {
-            IMessageHandler handler = ((System.ComponentModel.Component)this.component).Site.GetService(typeof(IMessageHandler)) as IMessageHandler;
+            IMessageHandler handler = this.component.Site.GetService(typeof(IMessageHandler)) as IMessageHandler;
             if (handler != null)
                 handler.WriteError(string.Format(format, args));
         }
@@ -274,7 +274,7 @@ namespace Syritia.ObjectStoreUI
         /// </summary>
         protected void WriteError(string message)
         {
-            IMessageHandler handler = ((System.ComponentModel.Component)this.component).Site.GetService(typeof(IMessageHandler)) as IMessageHandler;
+            IMessageHandler handler = this.component.Site.GetService(typeof(IMessageHandler)) as IMessageHandler;
             if (handler != null)
                 handler.WriteError(message);
         }
@@ -284,7 +284,7 @@ namespace Syritia.ObjectStoreUI
         /// </summary>
         protected void WriteInfo(string format, params object[] args)
         {
-            IMessageHandler handler = ((System.ComponentModel.Component)this.component).Site.GetService(typeof(IMessageHandler)) as IMessageHandler;
+            IMessageHandler handler = this.component.Site.GetService(typeof(IMessageHandler)) as IMessageHandler;
             if (handler != null)
                 handler.WriteInformation(string.Format(format, args));
         }

@@ -174,7 +174,7 @@ namespace Syritia.ObjectStoreUI.Views
         {
             bool succeded = false;
 
-            IDomainObject obj = objectStore.DomainObjectManager.GetDomainObject(position) as IDomainObject;
+            IDomainObject obj = objectStore.DomainObjectManager.GetDomainObject(position);
             if (obj != null)
             {
                 StructureViewControl.SelectedObject = obj;
