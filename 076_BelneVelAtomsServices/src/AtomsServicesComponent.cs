@@ -839,7 +839,7 @@ namespace BelneVel.AtomsServices
       // On success the temporary store is closed, disposed and cleared, so the next call creates
       // a fresh one.
       this.createProjectObjectStore.Solution.Close();
-      ((IDisposable)this.createProjectObjectStore).Dispose();
+      this.createProjectObjectStore.Dispose();
       this.createProjectObjectStore = null;
     }
 

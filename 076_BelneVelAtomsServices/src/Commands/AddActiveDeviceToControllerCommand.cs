@@ -126,7 +126,7 @@ namespace BelneVel.AtomsServices.Commands
       var containerWithSameName = this.ActiveDevice.Controller?.ActiveDevices.OfType<IPhysicalObject>();
       if (containerWithSameName != null)
       {
-        new ConnectGeometricCompatibleObjectsCommand(this.ObjectStore, (IPhysicalObject)this.ActiveDevice, containerWithSameName).Execute();
+        new ConnectGeometricCompatibleObjectsCommand(this.ObjectStore, this.ActiveDevice, containerWithSameName).Execute();
       }
     }
 

@@ -1283,7 +1283,7 @@ namespace BelneVel.AtomsServices.Commands
         {
             foreach (FileManipulationAction action in fileManipulation.Actions)
             {
-                FileManipulationHistory history = ((IFileManipulationHistoryReader)this.defaultOptionHandlingOperationContext.FileManipulationHistoryManager).GetFileManipulationHistory(this.DeviceController, optionIdentifier, optionVersion, action);
+                FileManipulationHistory history = this.defaultOptionHandlingOperationContext.FileManipulationHistoryManager.GetFileManipulationHistory(this.DeviceController, optionIdentifier, optionVersion, action);
                 this.defaultOptionHandlingOperationContext.FileManipulationHistoryManager.RemoveFileManipulationHistory(this.DeviceController, history);   
             }
         }

@@ -156,7 +156,7 @@ namespace BelneVel.AtomsServices.Commands
             {
                 // This cast throws InvalidCastException if the TCP reference is not an
                 // IFrameTcpBaseReference.
-                var deviceController = ((IFrameTcpBaseReference)this.TcpReference).PhysicalObject as IActiveDevice;
+                var deviceController = this.TcpReference.PhysicalObject as IActiveDevice;
 
                 if (deviceController != null)
                 {

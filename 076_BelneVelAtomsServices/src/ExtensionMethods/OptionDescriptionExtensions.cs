@@ -50,7 +50,7 @@ namespace BelneVel.AtomsServices.ExtensionMethods
 
             // A default name starting with "IOptionDescription" is treated as unset, so such names
             // fall back to the identifier.
-            string defaultName = ObjectStoreExtensions.DefaultName(optionDescription as IDomainObject);
+            string defaultName = ObjectStoreExtensions.DefaultName(optionDescription);
             if (!string.IsNullOrEmpty(defaultName) && !defaultName.StartsWith("IOptionDescription"))
             {
                 return defaultName;

@@ -335,7 +335,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations
         /// </returns>
         public ICollection<FileManipulationHistory> GetFileManipulationHistories(IDeviceController deviceController, IFilter<FileManipulationHistory> filter)
         {
-            return ((IFileManipulationHistoryReader)this.fileManipulationHistoryManager).GetFileManipulationHistories(deviceController, filter);
+            return this.fileManipulationHistoryManager.GetFileManipulationHistories(deviceController, filter);
         }
 
         /// <summary>

@@ -106,7 +106,7 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.Xchg
 
             try
             {
-                histories.AddRange(DataContractSerializerHelper.DeserializeFromString<List<BaseHistoryContainer>>(dataContext.TargetFileChange.FileManipulationValue) as IEnumerable<BaseHistoryContainer>);
+                histories.AddRange(DataContractSerializerHelper.DeserializeFromString<List<BaseHistoryContainer>>(dataContext.TargetFileChange.FileManipulationValue));
             }
             catch (Exception deserializeException)
             {
