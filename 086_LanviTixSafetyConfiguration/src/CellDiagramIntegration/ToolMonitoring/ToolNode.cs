@@ -111,7 +111,7 @@ namespace LanviTix.SafetyConfiguration.CellDiagramIntegration.ToolMonitoring
             // disposed in Dispose.
             tool3dAdapter?.Dispose();
             tool3dAdapter = new ToolComponentAdapter(toolNumber, controllerId);
-            this.VisualObject = (IVisualObject)((ISafetyComponent)tool3dAdapter.ToolComponent).VisualObject;
+            this.VisualObject = tool3dAdapter.ToolComponent.VisualObject;
 
             InvokeNodeChanged(this, nameof(VisualObject));
         }
