@@ -166,7 +166,7 @@ namespace LanviTix.Programming.Statements.Commands {
       // The DECL line is inserted at the selected function's line through the refactoring manager.
       // This requires the active editor to be a LandaliaTextEditor; any other editor type makes
       // the cast throw.
-      var change = new InsertLineChange(((LandaliaTextEditor)this.KrlTeachContext.ActiveEditor).FilePath, selectedLine, "DECL INT " + GetFreeVariableName(selectedFunction), true);
+      var change = new InsertLineChange(this.KrlTeachContext.ActiveEditor.FilePath, selectedLine, "DECL INT " + GetFreeVariableName(selectedFunction), true);
       this.KrlTeachContext.GetRefactoringManager().MakeChange(change);
     }
   }
