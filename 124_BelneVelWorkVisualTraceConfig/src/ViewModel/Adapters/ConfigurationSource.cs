@@ -47,7 +47,7 @@ namespace BelneVel.WorkVisual.Trace.Config.ViewModel.Adapters
             {
                 // This cast assumes DeviceInfo is really a DeviceInfo instance; any other
                 // FullDeviceInfo throws InvalidCastException.
-                return ((BelneVel.Contracts.DeviceInfoService.DeviceInfo)this.DeviceInfo).CellId;
+                return this.DeviceInfo.CellId;
             }
         }
 
