@@ -158,7 +158,7 @@ namespace LanviTix.Properties.Editors
         /// </summary>
         private PropertyGrid GetParentGrid()
         {
-            var parent = VisualTreeHelper.GetParent(this as DependencyObject);
+            var parent = VisualTreeHelper.GetParent(this);
 
             while (parent != null)
             {
