@@ -615,7 +615,7 @@ namespace Syritia.Fdt.Container
                 return null;
             }
 
-            IProjectNode parent = string.IsNullOrEmpty(parentPath) ? (IProjectNode)this.project : FindChannel(this.project, parentPath);
+            IProjectNode parent = string.IsNullOrEmpty(parentPath) ? this.project : FindChannel(this.project, parentPath);
             var child = (IDtmProxy)type.Clone(true);
             return parent != null && this.AddChild(parent, child) ? child.SystemTag : null;
         }
