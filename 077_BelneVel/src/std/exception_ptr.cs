@@ -17,13 +17,13 @@ namespace std
         [SpecialName]
         public static unsafe void MarshalCopy(exception_ptr* target, exception_ptr* source)
         {
-            BelneVel.ManagedKernelSystem.Math.SwigUtils.__ExceptionPtrCopy((void*) target, (void*) source);
+            BelneVel.ManagedKernelSystem.Math.SwigUtils.__ExceptionPtrCopy(target, source);
         }
         
         [SpecialName]
         public static unsafe void MarshalDestroy(exception_ptr* target)
         {
-            BelneVel.ManagedKernelSystem.Math.SwigUtils.__ExceptionPtrDestroy((void*) target);
+            BelneVel.ManagedKernelSystem.Math.SwigUtils.__ExceptionPtrDestroy(target);
         }
     }
 }

@@ -66,7 +66,7 @@ namespace BelneVel.ManagedKernelSystem.Math
 			// it.
 			get {
                 Frame value = new Frame();
-                CCartesianPosition_GetPosition(position, ((BelneVel.ManagedKernelSystem.Math.Frame)value).GetUnmanaged());
+                CCartesianPosition_GetPosition(position, value.GetUnmanaged());
              
                 return value;
             }

@@ -320,7 +320,7 @@ namespace BelneVel.ManagedKernelSystem.Math
         private static double? ExternalAxes_Get(ExternalAxes* axes, int index)
         {
             double value = ((double*)axes)[index];
-            return value == DInvalid() ? (double?)null : value;
+            return value == DInvalid() ? null : value;
         }
     }
 }
