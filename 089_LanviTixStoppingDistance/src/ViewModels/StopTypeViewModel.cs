@@ -180,12 +180,12 @@ namespace LanviTix.StoppingDistance.ViewModels
         /// </summary>
         public void AppendHandlers()
         {
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(
-                        StoppingDistanceProperties.StopType))
+            this._service.ServiceProperties.GetProperty(
+                        StoppingDistanceProperties.StopType)
             .PropertyChanged += _delegateIsStopTypeControlled;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(
-                        StoppingDistanceProperties.StopType))
+            this._service.ServiceProperties.GetProperty(
+                        StoppingDistanceProperties.StopType)
             .PropertyChanged += _delegateIsStopTypeUncontrolled;
         }
 
@@ -194,12 +194,12 @@ namespace LanviTix.StoppingDistance.ViewModels
         /// </summary>
         public void RemoveHandlers()
         {
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(
-                        StoppingDistanceProperties.StopType))
+            this._service.ServiceProperties.GetProperty(
+                        StoppingDistanceProperties.StopType)
             .PropertyChanged -= _delegateIsStopTypeControlled;
 
-            ((INotifyPropertyChanged)this._service.ServiceProperties.GetProperty(
-                        StoppingDistanceProperties.StopType))
+            this._service.ServiceProperties.GetProperty(
+                        StoppingDistanceProperties.StopType)
             .PropertyChanged -= _delegateIsStopTypeUncontrolled;
         }
     }
