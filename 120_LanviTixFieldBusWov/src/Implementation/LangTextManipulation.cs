@@ -31,7 +31,7 @@ namespace LanviTix.FieldBus.Wov.Implementation
       var controller = topologyMediator.GetDeviceControllers().FirstOrDefault(x => x.Name == controllerKey);
 
       controller?.SetLangText(new List<ConnectableSignal> { projectConnectionSignal.OriginalSignal },
-        projectConnectionSignal.NodeType, null as ISimTechPacketSignal);
+        projectConnectionSignal.NodeType, null);
     }
 
     /// <summary>
@@ -41,7 +41,7 @@ namespace LanviTix.FieldBus.Wov.Implementation
     {
       var controller = topologyMediator.GetDeviceControllers().FirstOrDefault(x => x.Name == controllerKey);
 
-      controller?.SetLangText(new List<int> { signalIndex }, nodeType, null as ISimTechPacketSignal);
+      controller?.SetLangText(new List<int> { signalIndex }, nodeType, null);
     }
   }
 }
