@@ -323,7 +323,7 @@ namespace BelneVel.Debugging
       // thread.
       if (this.Dispatcher != null && !this.Dispatcher.CheckAccess())
       {
-        this.Dispatcher.Invoke((Action)this.UpdateComponents);
+        this.Dispatcher.Invoke(this.UpdateComponents);
         return;
       }
 
