@@ -1439,7 +1439,7 @@ namespace BRAVIDOR.KRC.VW.Parser
 
               // Failing lines are kept in the tree as error nodes, so one bad statement does not
               // stop the rest of the file from being parsed.
-              foldNode = (TreeNode)new ErrorStatement(ex,stmt,
+              foldNode = new ErrorStatement(ex,stmt,
                 theLineNumber);
 
               // If we've no statement node, use resulting error statement
@@ -1474,7 +1474,7 @@ namespace BRAVIDOR.KRC.VW.Parser
                 }
               }
 
-              foldNode = (TreeNode)new ErrorStatement(
+              foldNode = new ErrorStatement(
                 new VWProgramException(VWProgramError.InternalError,values),stmt,
                 theLineNumber);
               // If we've no statement node, use resulting error statement
