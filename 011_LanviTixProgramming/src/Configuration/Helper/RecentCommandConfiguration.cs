@@ -27,11 +27,10 @@ namespace LanviTix.Programming.Configuration.Helper
         {
             // Stored identifiers are joined by ';', so an identifier containing ';' would split
             // into two unknown ids on load. A missing section yields an empty sequence.
-            string[] enumerable = applicationSettingService.GetSection<IProgrammingConfigurationSection>()?.StatementsElement?.RecentCommands?.Split(new char[1] { separator }) ?? Array.Empty<string>();
-            string[] array = enumerable;
+            string[] commandIdentifiers = applicationSettingService.GetSection<IProgrammingConfigurationSection>()?.StatementsElement?.RecentCommands?.Split(new char[1] { separator }) ?? Array.Empty<string>();
             // This is an iterator, so settings are read only when the caller enumerates, and again
             // on each enumeration.
-            foreach (string commandIdentifier in array)
+            foreach (string commandIdentifier in commandIdentifiers)
             {
                 // Identifiers that no longer resolve to a command are dropped silently, so stale
                 // entries never reach the caller.
@@ -46,10 +45,10 @@ namespace LanviTix.Programming.Configuration.Helper
         public void SaveRecentCommands(IEnumerable<IStatementCommand> recentCommandIdentifiers)
         {
             IProgrammingConfigurationSection section = applicationSettingService.GetSection<IProgrammingConfigurationSection>();
-            string text = string.Join(separator.ToString(), recentCommandIdentifiers.Select((IStatementCommand x) => x.Identifier));
+            string joinedIdentifiers = string.Join(separator.ToString(), recentCommandIdentifiers.Select((IStatementCommand x) => x.Identifier));
             string recentCommands = section?.StatementsElement?.RecentCommands;
             // Skipping an unchanged list avoids refreshing the settings section on every call.
-            if (text.Equals(recentCommands))
+            if (joinedIdentifiers.Equals(recentCommands))
             {
                 return;
             }
@@ -57,7 +56,7 @@ namespace LanviTix.Programming.Configuration.Helper
             // save still has somewhere to go.
             IProgrammingConfigurationSection programmingConfigurationSection = section ?? new ProgrammingConfigurationSection();
             StatementsElement statementsElement = programmingConfigurationSection.StatementsElement ?? new StatementsElement();
-            statementsElement.RecentCommands = text;
+            statementsElement.RecentCommands = joinedIdentifiers;
             applicationSettingService.RefreshSection(programmingConfigurationSection);
         }
 
