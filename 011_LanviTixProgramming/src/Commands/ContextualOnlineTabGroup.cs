@@ -96,14 +96,14 @@ namespace LanviTix.Programming.Commands
 
         private Color GetColor()
         {
-            OnlineConnectionState? obj = ActiveOnlineConnection?.State;
+            OnlineConnectionState? state = ActiveOnlineConnection?.State;
             // No active connection shows the warning colour, the same as disconnected or any other
             // state.
-            if (!obj.HasValue)
+            if (!state.HasValue)
             {
                 return WarnColor;
             }
-            switch (obj.Value)
+            switch (state.Value)
             {
                 case OnlineConnectionState.Connecting:
                     return ConnectingColor;
