@@ -48,10 +48,10 @@ namespace Syritia.ObjectStoreUI.Controls
                     {
                         bindingList.ListChanged -= this.bindingList_ListChanged;
                     }
-                    INotifyPropertyChanged obj = recorder as INotifyPropertyChanged;
-                    if (obj != null)
+                    INotifyPropertyChanged notifyingRecorder = recorder as INotifyPropertyChanged;
+                    if (notifyingRecorder != null)
                     {
-                        obj.PropertyChanged -= this.obj_PropertyChanged;
+                        notifyingRecorder.PropertyChanged -= this.recorder_PropertyChanged;
                     }
                 }
                 // Assign before rebuilding the list and before attaching, so the list view matches
@@ -75,10 +75,10 @@ namespace Syritia.ObjectStoreUI.Controls
                     {
                         bindingList.ListChanged += this.bindingList_ListChanged;
                     }
-                    INotifyPropertyChanged obj = recorder as INotifyPropertyChanged;
-                    if (obj != null)
+                    INotifyPropertyChanged notifyingRecorder = recorder as INotifyPropertyChanged;
+                    if (notifyingRecorder != null)
                     {
-                        obj.PropertyChanged += this.obj_PropertyChanged;
+                        notifyingRecorder.PropertyChanged += this.recorder_PropertyChanged;
                     }
                 }
             }
@@ -156,13 +156,13 @@ namespace Syritia.ObjectStoreUI.Controls
             }
         }
 
-        private void obj_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void recorder_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // The recorder may raise events from the background worker while playing. Invoke runs
             // the handler synchronously on the UI thread.
             if (this.InvokeRequired)
             {
-                this.Invoke(new PropertyChangedEventHandler(this.obj_PropertyChanged), new object[] { sender, e });
+                this.Invoke(new PropertyChangedEventHandler(this.recorder_PropertyChanged), new object[] { sender, e });
             }
             else
             {
