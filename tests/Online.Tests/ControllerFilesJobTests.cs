@@ -16,7 +16,7 @@ using Xunit;
 namespace Online.Tests
 {
     /// <summary>
-    /// Controller files (issue 19, 182): attaching a controller's files (a folder connection, as the
+    /// Controller files (182): attaching a controller's files (a folder connection, as the
     /// explorer's folder dialog makes one) and how far it runs here. The synchronisation refuses an
     /// unavailable controller with the code's message; a project repository stops at its creation
     /// under Mono (kernel32's directory listing, README). The folder connection and the mirror paths

@@ -20,7 +20,7 @@ using Xunit;
 namespace Online.Tests
 {
     /// <summary>
-    /// The deployment job (issue 19) through 058's own classes: the work flow of the deployment
+    /// The deployment job through 058's own classes: the work flow of the deployment
     /// dialog and a validation rule. The activation stops at 060's binding set-up under Mono (README).
     /// </summary>
     public class DeploymentJobTests

@@ -7,7 +7,7 @@ using Xunit;
 namespace Online.Tests
 {
     /// <summary>
-    /// Safety configuration (142, issue 64): the state of a safety configuration and the CRC
+    /// Safety configuration (142): the state of a safety configuration and the CRC
     /// container of the safety files sent to a controller.
     /// </summary>
     public class SafetyConfigCommonTests : IDisposable

@@ -7,7 +7,7 @@ using Xunit;
 namespace Online.Tests
 {
     /// <summary>
-    /// Finding controllers (issue 19): the history of searched controller addresses, kept in the
+    /// Finding controllers: the history of searched controller addresses, kept in the
     /// user's configuration through the component framework's configuration service.
     /// </summary>
     public class SearchedIpAddressCacheTests : IDisposable
