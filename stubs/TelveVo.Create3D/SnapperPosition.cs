@@ -19,7 +19,7 @@ namespace TelveVo.Create3D
             var copy = new SnapperPosition { Position = this.Position };
             foreach (ISnapperProperty property in this.Properties)
             {
-                copy.Properties.Add((ISnapperProperty)property.Clone());
+                copy.Properties.Add(property.Clone());
             }
 
             foreach (Vector3 normal in this.SurfaceNormals.ToList())

@@ -40,7 +40,7 @@ namespace TelveVo.UX.PathSnapper
 
             foreach (ISnapperProperty property in segment.Properties)
             {
-                copy.Properties.Add((ISnapperProperty)property.Clone());
+                copy.Properties.Add(property.Clone());
             }
 
             return copy;

@@ -21,7 +21,7 @@ namespace AddOns3D.Tests
         {
             var technology = new TpBasis();
             Assert.True(technology.TryGetInlineForm("PTP", out var form));
-            List<ICommandParameter> parameters = ((IParameterContainer)form).Parameters.ToList();
+            List<ICommandParameter> parameters = form.Parameters.ToList();
 
             using (IPropertyBox box = new PropertyBox(() => parameters.Select(p => (IPropertyDescriptor)new InlineFormPropertyDescriptor(p)).ToList()))
             {

@@ -49,7 +49,7 @@ namespace Krl.Tests
             Assert.IsAssignableFrom<IVariableDeclaration>(statements[0]);
             Assert.IsAssignableFrom<IKrlPtpStatement>(statements[1]);
             var lin = Assert.IsAssignableFrom<IKrlLinStatement>(statements[2]);
-            Assert.Equal(BlendingParameters.C_Dis, ((IMotionBlending)lin).FirstBlendingParameter);
+            Assert.Equal(BlendingParameters.C_Dis, lin.FirstBlendingParameter);
             var ifStatement = Assert.IsAssignableFrom<IKrlIf>(statements[3]);
             Assert.IsAssignableFrom<IKrlAssignment>(ifStatement.Then.Statements.OfType<IKrlStatement>().First(s => !(s is IKrlEmptyLine)));
             Assert.IsAssignableFrom<IKrlLoop>(statements[4]);

@@ -126,7 +126,7 @@ namespace Shell.Tests
                 description.ProjectName = Path.Combine(this.folder, "FromTemplate.wvs");
                 try
                 {
-                    templates.CreateProject(description, (IServiceProvider)framework);
+                    templates.CreateProject(description, framework);
                 }
                 catch (Exception e) when (Type.GetType("Mono.Runtime") != null && (e is TypeLoadException || e is BadImageFormatException))
                 {

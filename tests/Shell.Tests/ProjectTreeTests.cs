@@ -92,7 +92,7 @@ namespace Shell.Tests
                 using (var products = View("ProductViewProvider", framework))
                 {
                     var nodes = products.GetChildren(products.GetNodeObject(store.Solution.WorkingProject));
-                    Assert.Contains((object)weld, nodes.Take(cell.Products.Count).Select(products.GetObject));
+                    Assert.Contains(weld, nodes.Take(cell.Products.Count).Select(products.GetObject));
                     Assert.Equal(new[] { "Paths", "Subroutines" }, nodes.Skip(cell.Products.Count).Select(products.GetDisplayName));
                 }
 
@@ -271,7 +271,7 @@ namespace Shell.Tests
 
             public FrameworkSite(SyritiaComponentFramework framework)
             {
-                this.services = (IServiceProvider)framework;
+                this.services = framework;
             }
 
             public IComponent Component => null;

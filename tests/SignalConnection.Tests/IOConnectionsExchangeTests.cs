@@ -103,7 +103,7 @@ namespace SignalConnection.Tests
 
             Assert.IsType<IOConnectionsImportSuccessPage>(import.CurrentPage);
             Assert.Equal(1000UL, Analog(target.Tool).CalibrationFactor);
-            Assert.Equal(IecType.Int, ((IIOSignal)Analog(target.Tool)).DataType);
+            Assert.Equal(IecType.Int, Analog(target.Tool).DataType);
             File.Delete(file);
         }
 

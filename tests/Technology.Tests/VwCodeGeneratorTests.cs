@@ -25,7 +25,7 @@ namespace Technology.Tests
         private static VWKrlGenerator Generator()
         {
             string folder = Path.GetDirectoryName(new Uri(typeof(VWKrlGenerator).Assembly.CodeBase).LocalPath);
-            return new VWKrlGenerator(Path.Combine(folder, "Init", "vw_user.ini"), (ITechAccess)null);
+            return new VWKrlGenerator(Path.Combine(folder, "Init", "vw_user.ini"), null);
         }
 
         [Fact]

@@ -110,7 +110,7 @@ namespace ICSharpCode.AvalonEdit.Rendering
             {
                 return textSourceCharacterIndex < this.text.Length
                     ? new TextCharacters(this.text, textSourceCharacterIndex, this.text.Length - textSourceCharacterIndex, this.properties)
-                    : (TextRun)new TextEndOfParagraph(1);
+                    : new TextEndOfParagraph(1);
             }
 
             public override TextSpan<CultureSpecificCharacterBufferRange> GetPrecedingText(int textSourceCharacterIndexLimit)
