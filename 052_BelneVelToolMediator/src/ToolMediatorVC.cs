@@ -273,11 +273,11 @@ namespace BelneVel.ToolMediator
             {
                 projectPath = GetProjectPath(project, true, false);
                 projectName = GetProjectName(project, true, false);
-                if (project is IArchiveFolder withBlock && withBlock is object)
+                if (project is IArchiveFolder archiveFolder && archiveFolder is object)
                 {
                     // VC opens a disk file, so the archive contents are copied into a temporary
                     // folder first. The archive itself is not written.
-                    withBlock.Copy(new DirectoryInfo(projectPath), false, true);
+                    archiveFolder.Copy(new DirectoryInfo(projectPath), false, true);
                 }
 
                 // The flag is kept so that a failed open restores it. On failure the current
@@ -336,13 +336,13 @@ namespace BelneVel.ToolMediator
 
             if (obj is IArchiveFolder)
             {
-                IArchiveFolder withBlock = (IArchiveFolder)obj;
+                IArchiveFolder archiveFolder = (IArchiveFolder)obj;
 
                 if (checkData)
                 {
                     if (isNew)
                     {
-                        if (withBlock.Folders.Count != 0 || withBlock.Files.Count != 0)
+                        if (archiveFolder.Folders.Count != 0 || archiveFolder.Files.Count != 0)
                         {
                             throw new ArgumentOutOfRangeException("obj",
                                 "The archive passed contains already data, please pass an empty archive!");
@@ -350,7 +350,7 @@ namespace BelneVel.ToolMediator
                     }
                     else
                     {
-                        if (withBlock.Files.Count == 0 || !withBlock.FileExists(withBlock.Name + ".prj"))
+                        if (archiveFolder.Files.Count == 0 || !archiveFolder.FileExists(archiveFolder.Name + ".prj"))
                         {
                             throw new ArgumentOutOfRangeException("obj",
                                 "The archive passed should contain a functional VC project. If you passed an empty archive, call NewProject!");
@@ -358,7 +358,7 @@ namespace BelneVel.ToolMediator
                     }
                 }
 
-                projectName = withBlock.Name + ".prj";
+                projectName = archiveFolder.Name + ".prj";
             }
 
             return projectName;
@@ -390,11 +390,11 @@ namespace BelneVel.ToolMediator
             {
                 if (checkData)
                 {
-                    IArchiveFolder withBlock = (IArchiveFolder)obj;
+                    IArchiveFolder archiveFolder = (IArchiveFolder)obj;
 
                     if (isNew)
                     {
-                        if (withBlock.Folders.Count != 0 || withBlock.Files.Count != 0)
+                        if (archiveFolder.Folders.Count != 0 || archiveFolder.Files.Count != 0)
                         {
                             throw new ArgumentOutOfRangeException("obj",
                                 "The archive passed contains already data, please pass an empty archive!");
@@ -402,7 +402,7 @@ namespace BelneVel.ToolMediator
                     }
                     else
                     {
-                        if (withBlock.Files.Count == 0 || !withBlock.FileExists(withBlock.Name + ".prj"))
+                        if (archiveFolder.Files.Count == 0 || !archiveFolder.FileExists(archiveFolder.Name + ".prj"))
                         {
                             throw new ArgumentOutOfRangeException("obj",
                                 "The archive passed should contain a functional VC project. If you passed an empty archive, call NewProject!");
@@ -632,20 +632,20 @@ namespace BelneVel.ToolMediator
 
             if (project is IArchiveFolder)
             {
-                IArchiveFolder withBlock = (IArchiveFolder)project;
+                IArchiveFolder archiveFolder = (IArchiveFolder)project;
 
-                if (withBlock.Files.Count == 0 || !withBlock.FileExists(withBlock.Name + ".prj"))
+                if (archiveFolder.Files.Count == 0 || !archiveFolder.FileExists(archiveFolder.Name + ".prj"))
                 {
                     throw new ArgumentOutOfRangeException(nameof(project),
                         "The archive passed should contain a functional VC project!");
                 }
 
-                projectName = withBlock.Name + ".prj";
+                projectName = archiveFolder.Name + ".prj";
                 // Uses its own temporary folder, so the loaded project's working copy is left
                 // alone.
                 projectPath = ToolUtilities.CreateTemporaryToolFolder("VCVersionCheck");
 
-                IArchiveFile file = withBlock.GetFile(projectName);
+                IArchiveFile file = archiveFolder.GetFile(projectName);
                 if (!file.Exists)
                 {
                     throw new ArgumentException("The archive passed does not contain a functional VC project!", nameof(project));
