@@ -393,8 +393,8 @@ namespace BelneVel.Search
             {
                 // Focuses the editor first, whether it is WPF or Windows Forms, then hands focus
                 // back to the dialog.
-                var frameWork2 = editor.Control as Control;
-                frameWork2?.Focus();
+                var editorControl = editor.Control as Control;
+                editorControl?.Focus();
 
                 var winForm = editor.Control as System.Windows.Forms.Control;
                 winForm?.Focus();

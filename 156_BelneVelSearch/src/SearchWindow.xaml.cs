@@ -220,10 +220,10 @@ namespace BelneVel.Search
                 var editor = uiFramework.CurrentEditor;
                 if (editor != null)
                 {
-                    var frameWork2 = editor.Control as System.Windows.Controls.Control;
-                    if (frameWork2 != null)
+                    var editorControl = editor.Control as System.Windows.Controls.Control;
+                    if (editorControl != null)
                     {
-                        frameWork2.Focus();
+                        editorControl.Focus();
                         return;
                     }
 
