@@ -108,16 +108,16 @@ namespace BelneVel.SymbolTable.PrintDocuments
 
           TableRowGroup tableRowGroup = new TableRowGroup();
 
-          TableRow row1 = new TableRow();
+          TableRow titleRow = new TableRow();
           // Title row with the list's name, spanning both columns above the header row.
-          row1.Cells.Add(new TableCell(new Paragraph(new Run(description.DisplayName))) { ColumnSpan = 2, BorderBrush = Brushes.Black, BorderThickness = new Thickness(0.5) });
-          tableRowGroup.Rows.Add(row1);
+          titleRow.Cells.Add(new TableCell(new Paragraph(new Run(description.DisplayName))) { ColumnSpan = 2, BorderBrush = Brushes.Black, BorderThickness = new Thickness(0.5) });
+          tableRowGroup.Rows.Add(titleRow);
 
-          TableRow row2 = new TableRow();
-          row2.Cells.Add(new TableCell(new Paragraph(new Run(Resources.Strings["Name"]))) { BorderBrush = Brushes.Black, BorderThickness = new Thickness(0.5) });
-          row2.Cells.Add(new TableCell(new Paragraph(new Run(Resources.Strings["SymbolTableEntry"]))) { BorderBrush = Brushes.Black, BorderThickness = new Thickness(0.5) });
-          row2.Background = Brushes.LightGray;
-          tableRowGroup.Rows.Add(row2);
+          TableRow headerRow = new TableRow();
+          headerRow.Cells.Add(new TableCell(new Paragraph(new Run(Resources.Strings["Name"]))) { BorderBrush = Brushes.Black, BorderThickness = new Thickness(0.5) });
+          headerRow.Cells.Add(new TableCell(new Paragraph(new Run(Resources.Strings["SymbolTableEntry"]))) { BorderBrush = Brushes.Black, BorderThickness = new Thickness(0.5) });
+          headerRow.Background = Brushes.LightGray;
+          tableRowGroup.Rows.Add(headerRow);
 
           foreach (SymbolTableEntry entry in entries)
           {
