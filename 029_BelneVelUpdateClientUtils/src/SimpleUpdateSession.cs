@@ -527,7 +527,7 @@ namespace BelneVel.Update.ClientUtils
                 // The address counts as local if any of its resolved addresses is a loopback
                 // address or one of this machine's own addresses.
                 var hostAddresses = Dns.GetHostAddresses(hostNameOrIp);
-                var hostAddresses2 = Dns.GetHostAddresses(Dns.GetHostName());
+                var ownAddresses = Dns.GetHostAddresses(Dns.GetHostName());
                 foreach (var address in hostAddresses)
                 {
                     if (IPAddress.IsLoopback(address))
@@ -535,9 +535,9 @@ namespace BelneVel.Update.ClientUtils
                         return true;
                     }
 
-                    foreach (var address2 in hostAddresses2)
+                    foreach (var ownAddress in ownAddresses)
                     {
-                        if (address.Equals(address2))
+                        if (address.Equals(ownAddress))
                         {
                             return true;
                         }
