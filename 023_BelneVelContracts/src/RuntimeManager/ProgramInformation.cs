@@ -89,43 +89,43 @@ namespace BelneVel.Contracts.RuntimeManager
             // The header ends in "\n\r", while every later line uses AppendLine and so
             // Environment.NewLine. 300 is only a starting capacity; longer output still grows the
             // buffer.
-            var str = new StringBuilder("ProgramInformation:\n\r", 300);
+            var builder = new StringBuilder("ProgramInformation:\n\r", 300);
 
             // The output order is fixed here and differs from the wire order, which the Order
             // values set from Interpreter (1) through PointName (11).
-            str.Append("Type: ").AppendLine(this.Interpreter.ToString());
-            str.Append("Line: ").AppendLine(this.Line.ToString());
+            builder.Append("Type: ").AppendLine(this.Interpreter.ToString());
+            builder.Append("Line: ").AppendLine(this.Line.ToString());
 
             // A null or empty call stack leaves out the whole section, including its header and
             // the blank line after it.
             if (this.CallStack != null && this.CallStack.Count > 0)
             {
-                str.AppendLine("CallStack:");
+                builder.AppendLine("CallStack:");
                 foreach (var item in this.CallStack)
                 {
-                    str.AppendLine(item.ToString());
+                    builder.AppendLine(item.ToString());
                 }
 
-                str.AppendLine();
+                builder.AppendLine();
             }
 
             // DryRunLine, PathState and PointName are printed only when MoveLine is set, whatever
             // their own values.
             if (this.MoveLine != null)
             {
-                str.Append("MoveLine: ").AppendLine(this.MoveLine.ToString());
-                str.Append("DryRunLine: ").AppendLine(this.DryRunLine?.ToString());
-                str.Append("PathState: ").AppendLine(this.PathState.ToString());
-                str.Append("PointName: ").AppendLine(this.PointName);
+                builder.Append("MoveLine: ").AppendLine(this.MoveLine.ToString());
+                builder.Append("DryRunLine: ").AppendLine(this.DryRunLine?.ToString());
+                builder.Append("PathState: ").AppendLine(this.PathState.ToString());
+                builder.Append("PointName: ").AppendLine(this.PointName);
             }
 
-            str.Append("InstructionExecuted: ").AppendLine(this.InstructionExecuted.ToString());
-            str.Append("Mode: ").AppendLine(this.Mode.ToString());
-            str.Append("State: ").AppendLine(this.State.ToString());
+            builder.Append("InstructionExecuted: ").AppendLine(this.InstructionExecuted.ToString());
+            builder.Append("Mode: ").AppendLine(this.Mode.ToString());
+            builder.Append("State: ").AppendLine(this.State.ToString());
             // A null SelectedProgram still ends the line, because AppendLine(null) appends only
             // the newline.
-            str.Append("SelectedProgram: ").AppendLine(this.SelectedProgram);
-            return str.ToString();
+            builder.Append("SelectedProgram: ").AppendLine(this.SelectedProgram);
+            return builder.ToString();
         }
     }
 }
