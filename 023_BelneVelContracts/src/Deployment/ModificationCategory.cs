@@ -118,10 +118,10 @@ namespace BelneVel.Contracts.Deployment
 		{
 			// Example: category "A" with element "x" of type T gives "{A: x: T}", and nested
 			// categories nest their braces.
-			StringBuilder tmp = new StringBuilder("{");
+			StringBuilder builder = new StringBuilder("{");
 
-			tmp.Append(Name);
-			tmp.Append(": ");
+			builder.Append(Name);
+			builder.Append(": ");
 
 			if (Children != null)
 			{
@@ -131,17 +131,17 @@ namespace BelneVel.Contracts.Deployment
 
 					if (i > 0)
 					{
-						tmp.Append(", ");
+						builder.Append(", ");
 					}
 
 					// A null child here throws NullReferenceException.
-					tmp.Append(child.ToString());
+					builder.Append(child.ToString());
 				}
 			}
 
-			tmp.Append("}");
+			builder.Append("}");
 
-			return tmp.ToString();
+			return builder.ToString();
 		}
 
 		#endregion
