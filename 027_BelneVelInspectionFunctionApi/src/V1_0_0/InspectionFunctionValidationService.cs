@@ -26,47 +26,46 @@ namespace BelneVel.InspectionFunctionApi.V1_0_0
 			{
 				return new InspectionFunctionParameterValuesValidationResult(true);
 			}
-			List<InspectionFunctionParameterValue> list = inspectionFunctionParameterValues.ToList();
-			if (!list.Any())
+			List<InspectionFunctionParameterValue> parameterValues = inspectionFunctionParameterValues.ToList();
+			if (!parameterValues.Any())
 			{
 				return new InspectionFunctionParameterValuesValidationResult(true);
 			}
-			var readOnlyCollection = inspectionFunction.GetParameters();
+			var declaredParameters = inspectionFunction.GetParameters();
 			// Having values to check but no declared parameters is an error, not a pass.
-			if (readOnlyCollection == null)
+			if (declaredParameters == null)
 			{
-				string text = Resources.ValidationServiceNoInspectionFunctionParametersErrorMessage.FormatInvariant(inspectionFunction.Name);
+				string message = Resources.ValidationServiceNoInspectionFunctionParametersErrorMessage.FormatInvariant(inspectionFunction.Name);
 				return new InspectionFunctionParameterValuesValidationResult(false, (IList<string>)new List<string>
 				{
-					text
+					message
 				});
 			}
-			List<string> list2 = new List<string>();
-			foreach (InspectionFunctionParameterValue item in list)
+			List<string> errorMessages = new List<string>();
+			foreach (InspectionFunctionParameterValue item in parameterValues)
 			{
-				if (IsValidInspectionFunctionParameterValue(item, readOnlyCollection))
+				if (IsValidInspectionFunctionParameterValue(item, declaredParameters))
 				{
 					continue;
 				}
 				// Falls back to a placeholder name when the value has no parameter or an empty
 				// identifier, so the message always names something.
-				string obj = Resources.UnknowParameterIdentifier;
+				string parameterIdentifier = Resources.UnknowParameterIdentifier;
 				if (item.Parameter != null)
 				{
-					obj = item.Parameter.Identifier;
-					if (string.IsNullOrEmpty(obj))
+					parameterIdentifier = item.Parameter.Identifier;
+					if (string.IsNullOrEmpty(parameterIdentifier))
 					{
-						obj = Resources.UnknowParameterIdentifier;
+						parameterIdentifier = Resources.UnknowParameterIdentifier;
 					}
 				}
-				string item2 = Resources.InvalidInspectionFunctionParameterValueErrorMessage.FormatInvariant(obj, inspectionFunction.Name);
-				list2.Add(item2);
+				errorMessages.Add(Resources.InvalidInspectionFunctionParameterValueErrorMessage.FormatInvariant(parameterIdentifier, inspectionFunction.Name));
 			}
-			if (!list2.Any())
+			if (!errorMessages.Any())
 			{
 				return new InspectionFunctionParameterValuesValidationResult(true);
 			}
-			return new InspectionFunctionParameterValuesValidationResult(false, (IList<string>)list2);
+			return new InspectionFunctionParameterValuesValidationResult(false, (IList<string>)errorMessages);
 		}
 
 		/// <summary>

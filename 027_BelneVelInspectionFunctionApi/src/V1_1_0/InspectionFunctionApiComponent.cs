@@ -67,19 +67,19 @@ namespace BelneVel.InspectionFunctionApi.V1_1_0
 					evaluatedAssemblies.Add(assemblyLocation);
 					// The base type itself is excluded; abstract derived types still pass here and
 					// are dropped when instantiation fails.
-					List<Type> list = (from type in assembly.GetTypes()
+					List<Type> inspectionFunctionTypes = (from type in assembly.GetTypes()
 						where (type != inspectionFunctionType) && inspectionFunctionType.IsAssignableFrom(type)
 						select type).ToList();
-					if (list.Any())
+					if (inspectionFunctionTypes.Any())
 					{
-						List<InspectionFunction> list2 = GetInspectionFunctions(list).ToList();
-						if (list2.Any())
+						List<InspectionFunction> inspectionFunctions = GetInspectionFunctions(inspectionFunctionTypes).ToList();
+						if (inspectionFunctions.Any())
 						{
-							inspectionFunctionsSource = new InspectionFunctionsSource(assemblyLocation, list2);
+							inspectionFunctionsSource = new InspectionFunctionsSource(assemblyLocation, inspectionFunctions);
 							logger.WriteInfo("Found functions:");
-							foreach (InspectionFunction item in list2)
+							foreach (InspectionFunction inspectionFunction in inspectionFunctions)
 							{
-								logger.WriteInfo(item.Name);
+								logger.WriteInfo(inspectionFunction.Name);
 							}
 						}
 						else

@@ -123,12 +123,12 @@ namespace BelneVel.InspectionFunctionApi.V1_1_0
 			{
 				return null;
 			}
-			List<IReadOnlyDeviceController> list = new List<IReadOnlyDeviceController>();
-			foreach (IDeviceController item in (IEnumerable<IDeviceController>)deviceControllers)
+			List<IReadOnlyDeviceController> readOnlyControllers = new List<IReadOnlyDeviceController>();
+			foreach (IDeviceController deviceController in (IEnumerable<IDeviceController>)deviceControllers)
 			{
-				list.Add((IReadOnlyDeviceController)new ReadOnlyDeviceController(item));
+				readOnlyControllers.Add((IReadOnlyDeviceController)new ReadOnlyDeviceController(deviceController));
 			}
-			return new ReadOnlyCollection<IReadOnlyDeviceController>((IList<IReadOnlyDeviceController>)list);
+			return new ReadOnlyCollection<IReadOnlyDeviceController>((IList<IReadOnlyDeviceController>)readOnlyControllers);
 		}
 
 		public ReadOnlyCollection<IReadOnlyDeviceController> GetWorkingCellDeviceControllers()
