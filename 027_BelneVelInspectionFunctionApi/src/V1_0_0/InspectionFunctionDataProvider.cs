@@ -49,7 +49,7 @@ namespace BelneVel.InspectionFunctionApi.V1_0_0
 		{
 			KrlModuleModelWrapper krlModuleModelWrapper = new KrlModuleModelWrapper
 			{
-				ObjectStore = (Syritia.ObjectStore.IObjectStore)readOnlyObjectStore,
+				ObjectStore = readOnlyObjectStore,
 				DeviceController = deviceController,
 				Path = path,
 				ReadOnlyMode = true

@@ -126,9 +126,9 @@ namespace BelneVel.InspectionFunctionApi.V1_1_0
 			List<IReadOnlyDeviceController> readOnlyControllers = new List<IReadOnlyDeviceController>();
 			foreach (IDeviceController deviceController in (IEnumerable<IDeviceController>)deviceControllers)
 			{
-				readOnlyControllers.Add((IReadOnlyDeviceController)new ReadOnlyDeviceController(deviceController));
+				readOnlyControllers.Add(new ReadOnlyDeviceController(deviceController));
 			}
-			return new ReadOnlyCollection<IReadOnlyDeviceController>((IList<IReadOnlyDeviceController>)readOnlyControllers);
+			return new ReadOnlyCollection<IReadOnlyDeviceController>(readOnlyControllers);
 		}
 
 		public ReadOnlyCollection<IReadOnlyDeviceController> GetWorkingCellDeviceControllers()
@@ -148,7 +148,7 @@ namespace BelneVel.InspectionFunctionApi.V1_1_0
 				return null;
 			}
 			// A failure to determine the cell is logged and returns null instead of propagating.
-			AtomsServicesComponent atomsServicesManager = new AtomsServicesComponent((Syritia.ObjectStore.IObjectStore)readOnlyObjectStore);
+			AtomsServicesComponent atomsServicesManager = new AtomsServicesComponent(readOnlyObjectStore);
 			ICell theCell = null;
 			try
 			{

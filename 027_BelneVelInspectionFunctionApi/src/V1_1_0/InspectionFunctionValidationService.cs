@@ -36,7 +36,7 @@ namespace BelneVel.InspectionFunctionApi.V1_1_0
 			if (declaredParameters == null)
 			{
 				string message = Resources.Resources.ValidationServiceNoInspectionFunctionParametersErrorMessage.FormatInvariant(inspectionFunction.Name);
-				return new InspectionFunctionParameterValuesValidationResult(false, (IList<string>)new List<string>
+				return new InspectionFunctionParameterValuesValidationResult(false, new List<string>
 				{
 					message
 				});
@@ -65,7 +65,7 @@ namespace BelneVel.InspectionFunctionApi.V1_1_0
 			{
 				return new InspectionFunctionParameterValuesValidationResult(true);
 			}
-			return new InspectionFunctionParameterValuesValidationResult(false, (IList<string>)errorMessages);
+			return new InspectionFunctionParameterValuesValidationResult(false, errorMessages);
 		}
 
 		/// <summary>

@@ -192,7 +192,7 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
 		/// <para lang="en"><see cref="INamedDomainModule.PropertiesRoot">See interface <see cref="INamedDomainModule"/></see>.</para>
 		/// <para lang="de"><see cref="INamedDomainModule.PropertiesRoot">Siehe Interface <see cref="INamedDomainModule"/></see>.</para>
 		/// </summary>
-		IPropertiesNode INamedDomainModule.PropertiesRoot { get { return ((INamedDomainModule)this.deviceController).PropertiesRoot; } }
+		IPropertiesNode INamedDomainModule.PropertiesRoot { get { return this.deviceController.PropertiesRoot; } }
 
 		/// <summary>
 		/// <para lang="en"><see cref="INamedDomainObject.PropertiesRoot">See interface <see cref="INamedDomainObject"/></see>.</para>
@@ -223,7 +223,7 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
 		/// <para lang="en"><see cref="INamedDomainModule.AccessRights">See interface <see cref="INamedDomainModule"/></see>.</para>
 		/// <para lang="de"><see cref="INamedDomainModule.AccessRights">Siehe Interface <see cref="INamedDomainModule"/></see>.</para>
 		/// </summary>
-		IDomainObjectList<IAccessRight> INamedDomainModule.AccessRights { get { return ((INamedDomainModule)this.deviceController).AccessRights; } }
+		IDomainObjectList<IAccessRight> INamedDomainModule.AccessRights { get { return this.deviceController.AccessRights; } }
 
 		/// <summary>
 		/// <para lang="en"><see cref="INamedDomainObject.AccessRights">See interface <see cref="INamedDomainObject"/></see>.</para>
@@ -283,7 +283,7 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
 		/// <para lang="en"><see cref="INamedDomainModule.Descriptions">See interface <see cref="INamedDomainModule"/></see>.</para>
 		/// <para lang="de"><see cref="INamedDomainModule.Descriptions">Siehe Interface <see cref="INamedDomainModule"/></see>.</para>
 		/// </summary>
-		IDomainObjectList<ILanguageText> INamedDomainModule.Descriptions { get { return ((INamedDomainModule)this.deviceController).Descriptions; } }
+		IDomainObjectList<ILanguageText> INamedDomainModule.Descriptions { get { return this.deviceController.Descriptions; } }
 
 		/// <summary>
 		/// <para lang="en"><see cref="INamedDomainModule.DisplayName">See interface <see cref="INamedDomainModule"/></see>.</para>
@@ -370,7 +370,7 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
 		{
 			// A null type is passed on unchecked. The ArgumentNullException described above comes
 			// from the wrapped controller, not from this class.
-			return ((INamedDomainModule)this.deviceController).GetCustomers(type);
+			return this.deviceController.GetCustomers(type);
 		}
 
 		/// <summary>
@@ -409,7 +409,7 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
 		string INamedDomainModule.GetDescription(CultureInfo culture)
 		{
 			// The culture is passed on unchanged, and this class applies no fallback of its own.
-			return ((INamedDomainModule)this.deviceController).GetDescription(culture);
+			return this.deviceController.GetDescription(culture);
 		}
 
 		/// <summary>
@@ -429,7 +429,7 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
 		{
 			// fallBackToDefaultCulture is passed through, so whether a missing translation falls
 			// back is decided entirely by the wrapped controller.
-			return ((INamedDomainModule)this.deviceController).GetDescription(culture, fallBackToDefaultCulture);
+			return this.deviceController.GetDescription(culture, fallBackToDefaultCulture);
 		}
 
 		/// <summary>
@@ -474,7 +474,7 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
 			// The default id of null here applies only to callers using this class type. C# binds
 			// default parameter values at compile time from the static type at the call site, so a
 			// caller through INamedDomainObject gets that interface's default.
-			return ((INamedDomainObject)this.deviceController).GetConnections<T>(id);
+			return this.deviceController.GetConnections<T>(id);
 		}
 
 		/// <summary>
@@ -487,7 +487,7 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
 		{
 			// TO and TC are forwarded as given. The meaning of a null id is whatever the wrapped
 			// controller gives it.
-			return ((INamedDomainObject)this.deviceController).GetConnectionSources<TO, TC>(id);
+			return this.deviceController.GetConnectionSources<TO, TC>(id);
 		}
 
 		/// <summary>
@@ -500,7 +500,7 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
 		{
 			// Same forwarding as GetConnectionSources; only the direction of the connection
 			// differs, and it is handled by the wrapped controller.
-			return ((INamedDomainObject)this.deviceController).GetConnectionSinks<TO, TC>(id);
+			return this.deviceController.GetConnectionSinks<TO, TC>(id);
 		}
 
 		/// <summary>
@@ -512,7 +512,7 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
 			where TC : IDomainObjectConnection
 		{
 			// Same forwarding as the two methods above; this class filters nothing.
-			return ((INamedDomainObject)this.deviceController).GetConnectionOpposites<TO, TC>(id);
+			return this.deviceController.GetConnectionOpposites<TO, TC>(id);
 		}
 
 		/// <summary>
@@ -521,7 +521,7 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
 		/// </summary>
 		public string GetObjectIdentifer()
 		{
-			return ((INamedDomainObject)this.deviceController).GetObjectIdentifer();
+			return this.deviceController.GetObjectIdentifer();
 		}
 
 		/// <summary>
