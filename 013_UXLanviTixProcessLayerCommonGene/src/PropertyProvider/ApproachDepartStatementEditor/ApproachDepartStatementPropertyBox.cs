@@ -134,32 +134,32 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.ApproachDepar
     /// </summary>
     private bool IsSyncOptionAvailable(IPropertyContainer parent)
     {
-      IProperty property1 = parent?.GetProperty(ProcessScopeStatement<IProcessApplicationStatement>.APPROACH_PATTERN);
-      IProperty property2 = parent?.GetProperty(ProcessScopeStatement<IProcessApplicationStatement>.DEPART_PATTERN);
+      IProperty approachPatternProperty = parent?.GetProperty(ProcessScopeStatement<IProcessApplicationStatement>.APPROACH_PATTERN);
+      IProperty departPatternProperty = parent?.GetProperty(ProcessScopeStatement<IProcessApplicationStatement>.DEPART_PATTERN);
       if (this.IsApproach)
       {
-        if (property1 != null)
+        if (approachPatternProperty != null)
         {
-          object obj1 = property1.Value;
-          string str1 = obj1 != null ? obj1.ToString() : (string) null;
-          if (str1 != ApproachDepartPattern.USER_DEFINED && property2 != null)
+          object approachPatternValue = approachPatternProperty.Value;
+          string approachPattern = approachPatternValue != null ? approachPatternValue.ToString() : (string) null;
+          if (approachPattern != ApproachDepartPattern.USER_DEFINED && departPatternProperty != null)
           {
-            object obj2 = property2.Value;
-            string str2 = obj2 != null ? obj2.ToString() : (string) null;
-            return str2 != ApproachDepartPattern.NONE;
+            object departPatternValue = departPatternProperty.Value;
+            string departPattern = departPatternValue != null ? departPatternValue.ToString() : (string) null;
+            return departPattern != ApproachDepartPattern.NONE;
           }
         }
         return false;
       }
-      if (property2 != null)
+      if (departPatternProperty != null)
       {
-        object obj3 = property2.Value;
-        string str3 = obj3 != null ? obj3.ToString() : (string) null;
-        if (str3 != ApproachDepartPattern.USER_DEFINED && property1 != null)
+        object departPatternValue = departPatternProperty.Value;
+        string departPattern = departPatternValue != null ? departPatternValue.ToString() : (string) null;
+        if (departPattern != ApproachDepartPattern.USER_DEFINED && approachPatternProperty != null)
         {
-          object obj4 = property1.Value;
-          string str4 = obj4 != null ? obj4.ToString() : (string) null;
-          return str4 != ApproachDepartPattern.NONE;
+          object approachPatternValue = approachPatternProperty.Value;
+          string approachPattern = approachPatternValue != null ? approachPatternValue.ToString() : (string) null;
+          return approachPattern != ApproachDepartPattern.NONE;
         }
       }
       return false;
