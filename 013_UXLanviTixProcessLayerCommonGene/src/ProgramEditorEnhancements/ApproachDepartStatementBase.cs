@@ -393,7 +393,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements
       // A statement leaving this block keeps no speed handler from it.
       if (Equals(e.OldScope, this) && !Equals(e.OldScope, e.Statement.ParentScope))
       {
-        speedProperty = ((IPropertyContainer)e.Statement).GetProperty("PathVelocity");
+        speedProperty = e.Statement.GetProperty("PathVelocity");
         if (speedProperty != null)
         {
           speedProperty.PropertyChanged -= this.StatementSpeedChanged;
@@ -767,9 +767,9 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements
       // base, tool and external TCP.
       this.InitMotion(linStatement, firstPosition);
 
-      ( (CustomPositionStatementBase)linStatement ).ExternalTcp = this.ReferencePosition.Statement.ExternalTcp;
-      ( (CustomPositionStatementBase)linStatement ).Base = this.ReferencePosition.Statement.Base;
-      ( (CustomPositionStatementBase)linStatement ).Tool = this.ReferencePosition.Statement.Tool;
+      linStatement.ExternalTcp = this.ReferencePosition.Statement.ExternalTcp;
+      linStatement.Base = this.ReferencePosition.Statement.Base;
+      linStatement.Tool = this.ReferencePosition.Statement.Tool;
       var helpPoint = linStatement.GetPoint();
 
       helpPoint.TransformationInReference = newLocation;
@@ -968,7 +968,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements
 
     private void CheckForSelectionChange(ISelectionManager selectionManager)
     {
-      var selectedStatements = (object[])selectionManager?.GetAllSelected();
+      var selectedStatements = selectionManager?.GetAllSelected();
       if (!(this.Statements.Last() is IPositionStatement pointStatement) || selectedStatements == null ||
           selectedStatements.Length <= 1)
       {

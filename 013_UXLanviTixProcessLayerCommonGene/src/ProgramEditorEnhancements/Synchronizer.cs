@@ -72,7 +72,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements
         /// </summary>
         public void DeactivateSynchronisation()
         {
-            var propSync = ((IPropertyContainer) ProcessScopeStatement).GetProperty(SYNCAPPROACHANDDEPARTNAME);
+            var propSync = ProcessScopeStatement.GetProperty(SYNCAPPROACHANDDEPARTNAME);
             // Does nothing when sync is already off, so the notice appears only once per
             // switch-off.
             if (propSync == null || (bool)propSync.Value == false) return;
@@ -85,12 +85,12 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements
         /// </summary>
         private void AddEventhandlerToProperty()
         {
-            var propSync = ((IPropertyContainer) ProcessScopeStatement).GetProperty(SYNCAPPROACHANDDEPARTNAME);
+            var propSync = ProcessScopeStatement.GetProperty(SYNCAPPROACHANDDEPARTNAME);
             if (propSync == null)
             {
                 // Created persistent and off by default, so the user's choice is saved with the
                 // program.
-                propSync = ((IPropertyContainer) ProcessScopeStatement).AddProp(typeof(bool), SYNCAPPROACHANDDEPARTNAME, null, false);
+                propSync = ProcessScopeStatement.AddProp(typeof(bool), SYNCAPPROACHANDDEPARTNAME, null, false);
                 propSync.IsPersistent = true;
             }
 
@@ -179,7 +179,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements
         /// <param name="o"></param>
         private void Synchronize(object o)
         {
-            var propSync = ((IPropertyContainer) ProcessScopeStatement).GetProperty(SYNCAPPROACHANDDEPARTNAME);
+            var propSync = ProcessScopeStatement.GetProperty(SYNCAPPROACHANDDEPARTNAME);
             if (propSync == null || (bool) propSync.Value == false) return;
             var approachStatement = ProcessScopeStatement?.ApproachStatement;
             var departStatement = ProcessScopeStatement?.DepartStatement;

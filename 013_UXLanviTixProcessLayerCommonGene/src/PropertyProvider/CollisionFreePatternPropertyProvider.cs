@@ -151,7 +151,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider
             // Planning runs inside a change batch, so edits made to ActiveObject during planning
             // are grouped together.
             ActiveObject.BeginChangeBatch();
-            planner.StartPlanning(IoC.Get<IKLibPlannerSettings>(), (Action<IList<IKLibPlannerJoint>>)null);
+            planner.StartPlanning(IoC.Get<IKLibPlannerSettings>(), null);
             ActiveObject.EndChangeBatch();
             var plannedPositions = planner.PlannedPositions;
 

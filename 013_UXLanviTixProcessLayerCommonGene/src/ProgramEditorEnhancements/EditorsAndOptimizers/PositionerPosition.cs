@@ -69,7 +69,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Edit
             ApplyExternalJointsToStatement(statement, getRobotJoints);
 
             // Cycle through the remainder of movement statements and find the best configuration to fit the invoked external axes joints
-            PathConfigFinder.SetAllowedInitialConfigValuesFromController(statement.GetRobotExecutor()?.Controller as IRobotController);
+            PathConfigFinder.SetAllowedInitialConfigValuesFromController(statement.GetRobotExecutor()?.Controller);
             PathConfigFinder.ApplyBestConfig(statement);
 
             IoC.Get<IMessageService>().AppendMessage(
@@ -102,7 +102,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Edit
             ApplyExternalJointsToStatement(statement, getRobotJoints);
 
             // Cycle through the remainder of movement statements and find the best configuration to fit the invoked external axes joints
-            PathConfigFinder.SetAllowedInitialConfigValuesFromController(statement.GetRobotExecutor()?.Controller as IRobotController);
+            PathConfigFinder.SetAllowedInitialConfigValuesFromController(statement.GetRobotExecutor()?.Controller);
             PathConfigFinder.ApplyBestConfig(statement);
 
             IoC.Get<IMessageService>().AppendMessage(
@@ -140,7 +140,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Edit
             }
 
             // Cycle through the remainder of movement statements and find the best configuration to fit the invoked external axes joints
-            PathConfigFinder.SetAllowedInitialConfigValuesFromController(statement?.GetRobotExecutor()?.Controller as IRobotController);
+            PathConfigFinder.SetAllowedInitialConfigValuesFromController(statement?.GetRobotExecutor()?.Controller);
             PathConfigFinder.ApplyBestConfig(statement);
 
             IoC.Get<IMessageService>().AppendMessage(
@@ -174,7 +174,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Edit
             }
 
             // Cycle through the remainder of movement statements and find the best configuration to fit the invoked external axes joints
-            PathConfigFinder.SetAllowedInitialConfigValuesFromController(statement?.GetRobotExecutor()?.Controller as IRobotController);
+            PathConfigFinder.SetAllowedInitialConfigValuesFromController(statement?.GetRobotExecutor()?.Controller);
             PathConfigFinder.ApplyBestConfig(statement);
 
             IoC.Get<IMessageService>().AppendMessage(
@@ -208,7 +208,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Edit
             }
 
             // Cycle through the remainder of movement statements and find the best configuration to fit the invoked external axes joints
-            PathConfigFinder.SetAllowedInitialConfigValuesFromController(statement?.GetRobotExecutor()?.Controller as IRobotController);
+            PathConfigFinder.SetAllowedInitialConfigValuesFromController(statement?.GetRobotExecutor()?.Controller);
             PathConfigFinder.ApplyBestConfig(statement);
 
             IoC.Get<IMessageService>().AppendMessage(
@@ -249,7 +249,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Edit
             }
 
             // Cycle through the remainder of movement statements and find the best configuration to fit the invoked external axes joints
-            PathConfigFinder.SetAllowedInitialConfigValuesFromController(statement?.GetRobotExecutor()?.Controller as IRobotController);
+            PathConfigFinder.SetAllowedInitialConfigValuesFromController(statement?.GetRobotExecutor()?.Controller);
             PathConfigFinder.ApplyBestConfig(statement);
 
             IoC.Get<IMessageService>().AppendMessage(

@@ -109,7 +109,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Enha
             {
                 // This is zero when there is no robot executor, when the controller is not an
                 // IRobotController, or when it reports no external joints.
-                return (this.GetRobotExecutor()?.Controller as IRobotController)?.ExternalJoints?.Count ?? 0;
+                return this.GetRobotExecutor()?.Controller?.ExternalJoints?.Count ?? 0;
             }
         }
 
@@ -919,11 +919,11 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Enha
             // handler. Removed properties are unhooked so they do not keep this block alive.
             if (e.ChangeType == PropertyContainerChangeType.PropertyAdded)
             {
-                ((INotifyPropertyChanged)property).PropertyChanged -= HandlePropertyChangedEvent;
-                ((INotifyPropertyChanged)property).PropertyChanged += HandlePropertyChangedEvent;
+                property.PropertyChanged -= HandlePropertyChangedEvent;
+                property.PropertyChanged += HandlePropertyChangedEvent;
             }
             else if (e.ChangeType == PropertyContainerChangeType.PropertyRemoved)
-                ((INotifyPropertyChanged)property).PropertyChanged -= HandlePropertyChangedEvent;
+                property.PropertyChanged -= HandlePropertyChangedEvent;
         }
 
         /// <summary>
@@ -948,7 +948,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Enha
 
             foreach (IProperty p in statement.Properties)
             {
-                INotifyPropertyChanged inp = (INotifyPropertyChanged)p;
+                INotifyPropertyChanged inp = p;
                 inp.PropertyChanged -= HandlePropertyChangedEvent;
                 inp.PropertyChanged += HandlePropertyChangedEvent;
             }
@@ -995,7 +995,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Enha
             IStatement statement = e.Statement;
             statement.PropertyContainerChanged -= HandlePropertyContainerChangedEvent;
             foreach (IProperty prop in statement.Properties)
-                ((INotifyPropertyChanged)prop).PropertyChanged -= HandlePropertyChangedEvent;
+                prop.PropertyChanged -= HandlePropertyChangedEvent;
             if (statement is IPositionStatement positionStatement)
                 positionStatement.PositionTransformationChanged -= HandlePositionTransformationChangedEvent;
             else if (statement is global::LanviTix.Programming.Statements.ISplineBlockStatement scope)
@@ -1142,7 +1142,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Enha
 
             foreach (IProperty p in statement.Properties)
             {
-                INotifyPropertyChanged inp = (INotifyPropertyChanged)p;
+                INotifyPropertyChanged inp = p;
                 inp.PropertyChanged -= HandlePropertyChangedEvent;
             }
 

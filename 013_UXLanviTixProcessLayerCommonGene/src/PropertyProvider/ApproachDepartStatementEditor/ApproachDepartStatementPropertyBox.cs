@@ -52,10 +52,10 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.ApproachDepar
       else
       {
         HowToData data = this.CreateHowToData();
-        yield return PropertyDescriptorExtensions.UseHowTo<SimPropertyDescriptor>(PropertySetup.For((IProperty) new UxProperty<IHowToData>()
+        yield return PropertyDescriptorExtensions.UseHowTo<SimPropertyDescriptor>(PropertySetup.For(new UxProperty<IHowToData>()
         {
           Name = "HowToUse",
-          Value = (object) data
+          Value = data
         }).WithCategory<SimPropertyDescriptor>(Resources.ApproachDepartHowToUse));
         // The pattern lives on the parent scope's statement, not on this one, under the name given
         // by PatternPropertyName.
@@ -63,7 +63,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.ApproachDepar
         // Any change on the pattern descriptor rebuilds the panel, since other groups depend on
         // the chosen pattern.
         patternDescriptor.PropertyChanged += new PropertyChangedEventHandler(this.OnPatternDescriptorPropertyChanged);
-        yield return (IPropertyDescriptor) patternDescriptor;
+        yield return patternDescriptor;
         // Rebuilt on each enumeration over the position statements inside this segment; edits
         // there trigger a panel refresh.
         this.toolBasePropertyProvider = new ToolBasePropertyProvider(this.activeObject?.Statements?.OfType<IPositionStatement>().ToList<IPositionStatement>(), new Action(this.CallAfterPropertyChange));
@@ -91,7 +91,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.ApproachDepar
     {
       if (this.activeObject != null)
         this.activeObject?.TransformationHasChanged()?.Remove(new EventHandler<EventArgs>(this.OnTransformationChanged));
-      this.activeObject = (ApproachDepartStatementBase) null;
+      this.activeObject = null;
     }
 
     private void CallAfterPropertyChange()
@@ -112,8 +112,8 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.ApproachDepar
     private IEnumerable<AllowedValue> GetAllowedValuesOfPattern()
     {
       List<AllowedValue> allowedValue = new List<AllowedValue>();
-      ApproachDepartPattern.PatternNameList.ForEach((Action<string>) (x => allowedValue.Add(new AllowedValue((object) x, x))));
-      return (IEnumerable<AllowedValue>) allowedValue;
+      ApproachDepartPattern.PatternNameList.ForEach((Action<string>) (x => allowedValue.Add(new AllowedValue(x, x))));
+      return allowedValue;
     }
 
     private IEnumerable<IPropertyDescriptor> GetStatementPropertyDescriptors()
@@ -123,8 +123,8 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.ApproachDepar
       if (!parentStatement.IsNotNullAndIsValid())
         yield break;
       // The sync option is always listed but read-only when IsSyncOptionAvailable is false.
-      SimPropertyDescriptor descriptor = PropertySetup.For(((IPropertyContainer) parentStatement).GetProperty(Synchronizer.SYNCAPPROACHANDDEPARTNAME)).WithCategory<SimPropertyDescriptor>(Resources.ApproachDepartStatementStatementProperties).SetIsReadOnly<SimPropertyDescriptor>(!this.IsSyncOptionAvailable(parentStatement as IPropertyContainer));
-      yield return (IPropertyDescriptor) descriptor;
+      SimPropertyDescriptor descriptor = PropertySetup.For(parentStatement.GetProperty(Synchronizer.SYNCAPPROACHANDDEPARTNAME)).WithCategory<SimPropertyDescriptor>(Resources.ApproachDepartStatementStatementProperties).SetIsReadOnly<SimPropertyDescriptor>(!this.IsSyncOptionAvailable(parentStatement));
+      yield return descriptor;
     }
 
     /// <summary>
@@ -141,11 +141,11 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.ApproachDepar
         if (approachPatternProperty != null)
         {
           object approachPatternValue = approachPatternProperty.Value;
-          string approachPattern = approachPatternValue != null ? approachPatternValue.ToString() : (string) null;
+          string approachPattern = approachPatternValue != null ? approachPatternValue.ToString() : null;
           if (approachPattern != ApproachDepartPattern.USER_DEFINED && departPatternProperty != null)
           {
             object departPatternValue = departPatternProperty.Value;
-            string departPattern = departPatternValue != null ? departPatternValue.ToString() : (string) null;
+            string departPattern = departPatternValue != null ? departPatternValue.ToString() : null;
             return departPattern != ApproachDepartPattern.NONE;
           }
         }
@@ -154,11 +154,11 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.ApproachDepar
       if (departPatternProperty != null)
       {
         object departPatternValue = departPatternProperty.Value;
-        string departPattern = departPatternValue != null ? departPatternValue.ToString() : (string) null;
+        string departPattern = departPatternValue != null ? departPatternValue.ToString() : null;
         if (departPattern != ApproachDepartPattern.USER_DEFINED && approachPatternProperty != null)
         {
           object approachPatternValue = approachPatternProperty.Value;
-          string approachPattern = approachPatternValue != null ? approachPatternValue.ToString() : (string) null;
+          string approachPattern = approachPatternValue != null ? approachPatternValue.ToString() : null;
           return approachPattern != ApproachDepartPattern.NONE;
         }
       }
@@ -173,7 +173,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.ApproachDepar
         EventHandler propertyCollectionChanged = this.PropertyCollectionChanged;
         if (propertyCollectionChanged == null)
           return;
-        propertyCollectionChanged((object) this, EventArgs.Empty);
+        propertyCollectionChanged(this, EventArgs.Empty);
       }));
     }
 

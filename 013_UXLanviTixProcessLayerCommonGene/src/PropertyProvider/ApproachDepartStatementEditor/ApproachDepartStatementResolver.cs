@@ -36,8 +36,8 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.ApproachDepar
     {
       // A defeated statement gets a placeholder box naming the disabled add-on.
       if (this.IsDefeated(selectedObject))
-        return (IPropertyBox) new DisabledStatementPropertyBox(this.NameOfDisabledAddOn);
-      return (IPropertyBox) new ApproachDepartStatementPropertyBox((ApproachDepartStatementBase) selectedObject);
+        return new DisabledStatementPropertyBox(this.NameOfDisabledAddOn);
+      return new ApproachDepartStatementPropertyBox((ApproachDepartStatementBase) selectedObject);
     }
 
     public int Priority { get; } = 10;

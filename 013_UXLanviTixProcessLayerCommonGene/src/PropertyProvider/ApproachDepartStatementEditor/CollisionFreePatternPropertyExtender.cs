@@ -32,7 +32,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.ApproachDepar
       if (!this.activeObject.IsNotNullAndIsValid())
       {
         // Uses the name info2 so it does not clash with the box's own info descriptor.
-        propertyBox.Properties.Add((IPropertyDescriptor) PropertyDescriptorMetadata.UseInfoBox<PropertyDescriptor<string>>(PropertySetup.For<string>("info2", (Func<string>) (() => Resources.ObjectNotValid)).WithCategory<PropertyDescriptor<string>>(Resources.ApproachDepartStatementMode), InfoTextStyle.Information));
+        propertyBox.Properties.Add(PropertyDescriptorMetadata.UseInfoBox<PropertyDescriptor<string>>(PropertySetup.For<string>("info2", (Func<string>) (() => Resources.ObjectNotValid)).WithCategory<PropertyDescriptor<string>>(Resources.ApproachDepartStatementMode), InfoTextStyle.Information));
       }
       else
       {
@@ -89,9 +89,9 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.ApproachDepar
       if (this.patternProperty != null)
       {
         this.patternProperty.PropertyChanged -= new PropertyChangedEventHandler(this.PatternProperty_PropertyChanged);
-        this.patternProperty = (IProperty) null;
+        this.patternProperty = null;
       }
-      this.activeObject = (ApproachDepartStatementBase) null;
+      this.activeObject = null;
     }
 
     private void PatternProperty_PropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -32,7 +32,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.RobotPosition
     {
       ActionBarData data = new ActionBarData()
       {
-        Actions = (IList<IActionItem>) new List<IActionItem>()
+        Actions = new List<IActionItem>()
         {
           this.ActionItem
         }
@@ -50,7 +50,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.RobotPosition
       {
         // The lambda captures this, not the statement, so changing ActiveObject later retargets
         // the button.
-        return this._actionItem ?? (this._actionItem = (IActionItem) new ActionItem("TouchUp", Resources.RobotPositionerFixed, PathHelper.GetIconPathAbsolute(typeof (RobotPositionerProvider), "Positioner/TouchUp.svg"), (Action) (() => this._positionerPosition.ApplyCurrentRobotPositionerJointsToStatement(this.ActiveObject)), "Button", true, true));
+        return this._actionItem ?? (this._actionItem = new ActionItem("TouchUp", Resources.RobotPositionerFixed, PathHelper.GetIconPathAbsolute(typeof (RobotPositionerProvider), "Positioner/TouchUp.svg"), (Action) (() => this._positionerPosition.ApplyCurrentRobotPositionerJointsToStatement(this.ActiveObject)), "Button", true, true));
       }
     }
   }

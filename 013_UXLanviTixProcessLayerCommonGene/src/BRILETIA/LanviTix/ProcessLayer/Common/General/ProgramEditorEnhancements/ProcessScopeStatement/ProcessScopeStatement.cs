@@ -214,7 +214,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Proc
         return;
       }
 
-      var approachPatternStr = ((object) approachProperty.Value)?.ToString();
+      var approachPatternStr = approachProperty.Value?.ToString();
 
       // NONE removes the approach and turns synchronization off. Selection is set to this scope
       // first.
@@ -261,7 +261,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Proc
       }
 
       // Unlike the approach handler, a null Value throws here.
-      var departPatternStr = ((object) departProperty.Value).ToString();
+      var departPatternStr = departProperty.Value.ToString();
 
       if (departPatternStr == ApproachDepartPattern.NONE)
       {
@@ -400,7 +400,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Proc
 
       if (patternProperty != null)
       {
-        var patternPropertyStr = ((object) patternProperty.Value).ToString();
+        var patternPropertyStr = patternProperty.Value.ToString();
 
         var processApplicationStatementTmp = ProcessApplicationStatement;
         approachOrDepartStatement.Pattern = ApproachDepartPattern.GetPattternByName(patternPropertyStr);
@@ -510,7 +510,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Proc
         var approachProperty = GetProperty(APPROACH_PATTERN);
         if (approachProperty != null)
         {
-          var approachPatternStr = ((object) approachProperty.Value)?.ToString();
+          var approachPatternStr = approachProperty.Value?.ToString();
 
           if (approachPatternStr != ApproachDepartPattern.NONE)
           {
@@ -535,7 +535,7 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Proc
         var departProperty = GetProperty(DEPART_PATTERN);
         if (departProperty != null)
         {
-          var departPatternStr = ((object) departProperty.Value).ToString();
+          var departPatternStr = departProperty.Value.ToString();
 
           if (departPatternStr != ApproachDepartPattern.NONE)
           {
