@@ -489,24 +489,24 @@ namespace BelneVel.CatalogEditor.ObjectStoreLogic
                 // Folders live in SubFolders and all other items in Contents, on both the source
                 // and the target side.
                 if (ido is IDomainCatalogFolder)
-                    fromOwner = catalog.SubFolders as IDomainObjectList;
+                    fromOwner = catalog.SubFolders;
                 else
-                    fromOwner = catalog.Contents as IDomainObjectList;
+                    fromOwner = catalog.Contents;
             }
             else if (fromParent is IDomainCatalogFolder)
             {
                 var catFolder = fromParent as IDomainCatalogFolder;
                 if (ido is IDomainCatalogFolder)
-                    fromOwner = catFolder.SubFolders as IDomainObjectList;
+                    fromOwner = catFolder.SubFolders;
                 else
-                    fromOwner = catFolder.Contents as IDomainObjectList;
+                    fromOwner = catFolder.Contents;
             }
 
             IDomainObjectList toOwner;
             if (ido is IDomainCatalogFolder)
-                toOwner = folder.SubFolders as IDomainObjectList;
+                toOwner = folder.SubFolders;
             else
-                toOwner = folder.Contents as IDomainObjectList;
+                toOwner = folder.Contents;
 
             if (fromOwner == null || toOwner == null)
                 return;
@@ -530,24 +530,24 @@ namespace BelneVel.CatalogEditor.ObjectStoreLogic
             {
                 var cat = fromParent as IDomainCatalog;
                 if (ido is IDomainCatalogFolder)
-                    fromOwner = cat.SubFolders as IDomainObjectList;
+                    fromOwner = cat.SubFolders;
                 else
-                    fromOwner = cat.Contents as IDomainObjectList;
+                    fromOwner = cat.Contents;
             }
             else if (fromParent is IDomainCatalogFolder)
             {
                 var catFolder = fromParent as IDomainCatalogFolder;
                 if (ido is IDomainCatalogFolder)
-                    fromOwner = catFolder.SubFolders as IDomainObjectList;
+                    fromOwner = catFolder.SubFolders;
                 else
-                    fromOwner = catFolder.Contents as IDomainObjectList;
+                    fromOwner = catFolder.Contents;
             }
 
             IDomainObjectList toOwner;
             if (ido is IDomainCatalogFolder)
-                toOwner = catalog.SubFolders as IDomainObjectList;
+                toOwner = catalog.SubFolders;
             else
-                toOwner = catalog.Contents as IDomainObjectList;
+                toOwner = catalog.Contents;
 
             if (fromOwner == null || toOwner == null)
                 return;
@@ -747,17 +747,17 @@ namespace BelneVel.CatalogEditor.ObjectStoreLogic
             {
                 var catalog = parentNode as IDomainCatalog;
                 if (obj is IDomainCatalogFolder)
-                    toOwner = catalog.SubFolders as IDomainObjectList;
+                    toOwner = catalog.SubFolders;
                 else
-                    toOwner = catalog.Contents as IDomainObjectList;
+                    toOwner = catalog.Contents;
             }
             else if (parentNode is IDomainCatalogFolder)
             {
                 var catFolder = parentNode as IDomainCatalogFolder;
                 if (obj is IDomainCatalogFolder)
-                    toOwner = catFolder.SubFolders as IDomainObjectList;
+                    toOwner = catFolder.SubFolders;
                 else
-                    toOwner = catFolder.Contents as IDomainObjectList;
+                    toOwner = catFolder.Contents;
             }
 
             // A parent that is neither catalog nor folder leaves toOwner null, and nothing is

@@ -61,7 +61,7 @@ namespace BelneVel.CatalogEditor.ObjectStoreLogic
                 // nothing and returns null, so callers that chain on SubParameters must pass a
                 // non-null list.
                 var parameter = (IMadaParameter)objectStore.DomainObjectManager.CreateDomainObject(typeof(IMadaParameter));
-                ((INamedDomainObject)parameter).DisplayName = parameterName;
+                parameter.DisplayName = parameterName;
                 parameter.ParameterName = parameterName;
                 parameter.ParameterValue = parameterValue;
                 parameterList.Add(parameter);
@@ -252,7 +252,7 @@ namespace BelneVel.CatalogEditor.ObjectStoreLogic
                     // Each new command starts with one empty code snippet, and VisibleToUser is
                     // set through the generic property setter.
                     newCommand.CodeSnippets.AddNew();
-                    ((IDomainObject)newCommand).SetProperty("VisibleToUser", true);
+                    newCommand.SetProperty("VisibleToUser", true);
 
                     parent.Commands.Add(newCommand);
 
@@ -284,7 +284,7 @@ namespace BelneVel.CatalogEditor.ObjectStoreLogic
             {
                 // The device's interface list is passed as a non-generic IList so that the shared
                 // CreateObject<T> helper can add to it.
-                CreateObject<IDeviceInterface>((IList)((IActiveDevice)root).DeviceInterfaces, Resources.TxtNewDeviceInterface);
+                CreateObject<IDeviceInterface>(((IActiveDevice)root).DeviceInterfaces, Resources.TxtNewDeviceInterface);
             }
         }
 
@@ -396,7 +396,7 @@ namespace BelneVel.CatalogEditor.ObjectStoreLogic
                     DefaultImageAttribute.SetValue(newKinematicNode, Resources.DefaultMachine);
                     // The next free name is computed from the list after the new node has been
                     // added to it.
-                    newKinematicNode.DisplayName = name.Next((IList)selectedKinematicMachine.KinematicNodes, false);
+                    newKinematicNode.DisplayName = name.Next(selectedKinematicMachine.KinematicNodes, false);
 
                     var newMotor = (IMotor)CreateObject(typeof(IMotor), Resources.TxtMotor, Resources.TreeKinematikMotor);
                     var newServo = (IServo)CreateObject(typeof(IServo), Resources.TxtServo, Resources.TreeKinematikServo);
@@ -481,7 +481,7 @@ namespace BelneVel.CatalogEditor.ObjectStoreLogic
             if (parameterList != null)
             {
                 var parameter = (IMadaParameter)objectStore.DomainObjectManager.CreateDomainObject(typeof(IMadaParameter));
-                ((INamedDomainObject)parameter).DisplayName = parameterName;
+                parameter.DisplayName = parameterName;
                 parameter.ParameterName = parameterName;
                 parameter.ParameterValue = parameterValue;
                 parameterList.Add(parameter);
@@ -726,11 +726,11 @@ namespace BelneVel.CatalogEditor.ObjectStoreLogic
             // root itself. Roots of any other type are ignored without error.
             if (root is IDomainCatalog)
             {
-                ((IList)((IDomainCatalog)objectStore.Solution.WorkingCatalog).Contents).Add(obj);
+                ((IDomainCatalog)objectStore.Solution.WorkingCatalog).Contents.Add(obj);
             }
             else if (root is IDomainCatalogFolder)
             {
-                ((IList)((IDomainCatalogFolder)root).Contents).Add(obj);
+                ((IDomainCatalogFolder)root).Contents.Add(obj);
             }
         }
 
@@ -1042,12 +1042,12 @@ namespace BelneVel.CatalogEditor.ObjectStoreLogic
             // was selected.
             var root = objectStore.Solution.WorkingCatalog;
 
-            CreateObject<T>((IList)((IDomainCatalog)root).Contents, displayName);
+            CreateObject<T>(((IDomainCatalog)root).Contents, displayName);
         }
 
         private void CreateObjectInFolder<T>(IDomainObject root, string displayName) where T : class
         {
-            CreateObject<T>((IList)((IDomainCatalogFolder)root).Contents, displayName);
+            CreateObject<T>(((IDomainCatalogFolder)root).Contents, displayName);
         }
 
         private void CreateServoMadaParameter(IServo servo)

@@ -44,7 +44,7 @@ namespace BelneVel.CatalogEditor.ViewModel
                 using (var trans = new AtomsServices.OsTrans(this.objectStore, "Change property"))
                 {
                     DomainParameter.ValueType = type;
-                    ((IProperty)DomainParameter).Value = type == typeof(string) ? string.Empty : Activator.CreateInstance(type);
+                    DomainParameter.Value = type == typeof(string) ? string.Empty : Activator.CreateInstance(type);
                     trans.EndUpdate();
                 }
             }
@@ -60,7 +60,7 @@ namespace BelneVel.CatalogEditor.ViewModel
 
         public object ValueObject
         {
-            get { return ((IProperty)DomainParameter).Value; }
+            get { return DomainParameter.Value; }
             set { SetProperty("Value", value); }
         }
 

@@ -21,7 +21,7 @@ namespace BelneVel.CatalogEditor.ViewModel
             {
                 // The stored value is unboxed straight to T, so T must match its exact type; a
                 // stored int cannot be read as long.
-                return (T)((IProperty)DomainParameter).Value;
+                return (T)DomainParameter.Value;
             }
             set
             {

@@ -140,7 +140,7 @@ namespace BelneVel.CatalogEditor.Gui.Tree
             {
                 // Only the first machine in the data is moved into this catalog's Contents.
                 var machine = movedMachines.First();
-                Provider.ObjectStore.DomainObjectManager.Move(machine, (IDomainObjectList)this.Item.Contents,
+                Provider.ObjectStore.DomainObjectManager.Move(machine, this.Item.Contents,
                                                           -1);
                 transaction.EndUpdate();
             }
@@ -157,10 +157,10 @@ namespace BelneVel.CatalogEditor.Gui.Tree
         protected override void OnAssignedToTag()
         {
             base.OnAssignedToTag();
-            this.foldersList = (IDomainObjectList)this.catalog.SubFolders;
+            this.foldersList = this.catalog.SubFolders;
             this.foldersList.ListChanged += OnItemListChanged;
 
-            this.contentsList = (IDomainObjectList)this.catalog.Contents;
+            this.contentsList = this.catalog.Contents;
             this.contentsList.ListChanged += OnItemListChanged;
 
             // The children are built right away, because list events only report later changes.

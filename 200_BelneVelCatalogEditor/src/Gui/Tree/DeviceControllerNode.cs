@@ -56,7 +56,7 @@ namespace BelneVel.CatalogEditor.Gui.Tree
     {
       // Combines the domain name with the display name, for example "Ctrl" and "Main" give
       // "Ctrl_Main".
-      get { return ((IDomainObject)deviceController).Name + "_" + deviceController.DisplayName; }
+      get { return deviceController.Name + "_" + deviceController.DisplayName; }
     }
 
     #endregion

@@ -180,7 +180,7 @@ namespace BelneVel.CatalogEditor.Gui.Tree
                         else if (domainObject.Parent is IDrive)
                         {
                             // Index -1 moves a slave drive to the end of this list.
-                            this.Provider.ObjectStore.DomainObjectManager.Move(domainObject, (IDomainObjectList)this.List, -1);
+                            this.Provider.ObjectStore.DomainObjectManager.Move(domainObject, this.List, -1);
                         }
                     }
 

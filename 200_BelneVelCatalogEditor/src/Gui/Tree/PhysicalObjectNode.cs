@@ -24,12 +24,12 @@ namespace BelneVel.CatalogEditor.Gui.Tree
          // Shows the name of the physical object itself.
          get
          {
-            return ((INamedDomainModule)this.physicalObject).DisplayName;
+            return this.physicalObject.DisplayName;
          }
 
          set
          {
-            ((INamedDomainModule)this.physicalObject).DisplayName = value;
+            this.physicalObject.DisplayName = value;
          }
       }
 

@@ -302,7 +302,7 @@ namespace BelneVel.CatalogEditor.Gui.Tree
     {
       foreach (var group in Item.SignalGroups)
       {
-        var name = ((IDomainObject)group).DefaultName();
+        var name = group.DefaultName();
         yield return name;
       }
     }
@@ -321,7 +321,7 @@ namespace BelneVel.CatalogEditor.Gui.Tree
 
       foreach (var signalDeclaration in GetAllSignals(optionDescription))
       {
-        var name = ((IDomainObject)signalDeclaration).DefaultName();
+        var name = signalDeclaration.DefaultName();
         yield return name;
       }
     }
@@ -333,10 +333,10 @@ namespace BelneVel.CatalogEditor.Gui.Tree
         return null;
       }
 
-      var directOptionDescription = ((IDomainObject)group).Parent as IOptionDescription;
+      var directOptionDescription = group.Parent as IOptionDescription;
       // Walks up through parent groups until an option description is found; yields null at a
       // parent of another type.
-      return (directOptionDescription) ?? GetOptionDescription(((IDomainObject)group).Parent as ISignalsGroup);
+      return (directOptionDescription) ?? GetOptionDescription(group.Parent as ISignalsGroup);
 
     }
 
@@ -398,8 +398,8 @@ namespace BelneVel.CatalogEditor.Gui.Tree
       {
         // Each nested signal is renamed against the whole option description, which now includes
         // the pasted ones, so names stay unique.
-        var newSignalName = GetUniqueSignalName(((IDomainObject)signalDecl).DefaultName());
-        ((IDomainObject)signalDecl).SetDefaultName(newSignalName);
+        var newSignalName = GetUniqueSignalName(signalDecl.DefaultName());
+        signalDecl.SetDefaultName(newSignalName);
       }
     }
 
@@ -422,7 +422,7 @@ namespace BelneVel.CatalogEditor.Gui.Tree
       var currentName = Item.GetOriginalName();
 
       // when copy pasting the DefaultName does not hold the right name so use OriginalName by extensions
-      var newName = signalGroup.GetOriginalName() ?? ((IDomainObject)signalGroup).DefaultName();
+      var newName = signalGroup.GetOriginalName() ?? signalGroup.DefaultName();
 
       // An empty or missing name on either side counts as a match, so unnamed objects are always
       // accepted.
@@ -439,7 +439,7 @@ namespace BelneVel.CatalogEditor.Gui.Tree
       var workingCatalog = Provider.ObjectStore.Solution.WorkingCatalog;
 
       // All dropped groups must come from the working catalog; otherwise none is moved at all.
-      if (dropGroups.Count(d => ((IDomainObject)d).Root() != workingCatalog).Equals(0))
+      if (dropGroups.Count(d => d.Root() != workingCatalog).Equals(0))
       { 
         using (var trans = new OsTrans(ObjectStore, "Moving SignalGroup(s)"))
         {
@@ -447,7 +447,7 @@ namespace BelneVel.CatalogEditor.Gui.Tree
           {
             // Every group is moved to the same index, so later moves land before earlier ones and
             // reverse their order.
-            Provider.ObjectStore.DomainObjectManager.Move(group, (IDomainObjectList)Item.SignalGroups, index);
+            Provider.ObjectStore.DomainObjectManager.Move(group, Item.SignalGroups, index);
           }
 
           trans.EndUpdate();
@@ -460,7 +460,7 @@ namespace BelneVel.CatalogEditor.Gui.Tree
       var workingCatalog = Provider.ObjectStore.Solution.WorkingCatalog;
 
       // Same rule as for groups: one signal outside the working catalog blocks the whole move.
-      if (dropSignals.Count(d => ((IDomainObject)d).Root() != workingCatalog).Equals(0))
+      if (dropSignals.Count(d => d.Root() != workingCatalog).Equals(0))
       {
         // Tree indices count the groups first, so they are shifted into the signal list.
         var signalIndex = index < 0 ? index : Math.Max(0, index - Item.SignalGroups.Count());
@@ -469,7 +469,7 @@ namespace BelneVel.CatalogEditor.Gui.Tree
         {
           foreach (var signal in dropSignals)
           {
-            Provider.ObjectStore.DomainObjectManager.Move(signal, (IDomainObjectList)Item.Signals, signalIndex);
+            Provider.ObjectStore.DomainObjectManager.Move(signal, Item.Signals, signalIndex);
           }
 
           trans.EndUpdate();

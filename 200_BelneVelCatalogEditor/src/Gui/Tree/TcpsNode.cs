@@ -48,7 +48,7 @@ namespace BelneVel.CatalogEditor.Gui.Tree
     /// <summary>
     /// The parent is the list's owning context, which drag and drop use as the target object.
     /// </summary>
-    public override object Parent => ((IDomainObjectList)tcps).Context;
+    public override object Parent => tcps.Context;
 
     /// <summary>
     /// Gets the displayname of the node to identify in the tree.
@@ -97,7 +97,7 @@ namespace BelneVel.CatalogEditor.Gui.Tree
     {
       // On assignment the list is fetched again from the owning physical object, so it must then
       // be an IPhysicalObject.
-      tcps = (((IDomainObjectList)tcps).Context as IPhysicalObject).ToolsTcp;
+      tcps = (tcps.Context as IPhysicalObject).ToolsTcp;
       // Unsubscribed in OnUnassignedFromTag; each assignment must be matched by an unassignment to
       // avoid double updates.
       tcps.ListChanged += OnTcpsListChanged;
