@@ -135,14 +135,14 @@ namespace BelneVel.CatalogEditor
                 }
             }
 
-            object obj;
+            object view;
             // The node decides whether it has an editor and supplies the view, title key and icon;
             // false means nothing opens.
-            if(dragged.OpenEditorOnDoubleClick(out obj, out documentType, out iconName))
+            if(dragged.OpenEditorOnDoubleClick(out view, out documentType, out iconName))
             {
                 string title = GetTitle(dragged, documentType);
                 string icon = iconName;
-                OpenView(obj, dragged.Object as IDomainObject, title, icon);
+                OpenView(view, dragged.Object as IDomainObject, title, icon);
             }
         }
 

@@ -9,9 +9,9 @@ namespace BelneVel.CatalogEditor.Gui
 	{
 		/// <summary>
 		/// One row editing a parameter's name, type and default value. Edits are written straight
-		/// into obj.
+		/// into parameter.
 		/// </summary>
-		private VMDomainProperty obj;
+		private VMDomainProperty parameter;
 
 		private bool update;
 
@@ -19,7 +19,7 @@ namespace BelneVel.CatalogEditor.Gui
 
 		public ControlEditLittleParameter()
 		{
-			// Setting DataSource can fire SelectedValueChanged while obj is still null; update
+			// Setting DataSource can fire SelectedValueChanged while parameter is still null; update
 			// makes that handler return early.
 			update = true;
 			try
@@ -55,40 +55,40 @@ namespace BelneVel.CatalogEditor.Gui
 
 		public VMDomainProperty Object
 		{
-			get { return obj; }
+			get { return parameter; }
 			set { SetObject(value); }
 		}
 
-		private void SetObject(VMDomainProperty obj)
+		private void SetObject(VMDomainProperty parameter)
 		{
-			this.obj = obj;
+			this.parameter = parameter;
 			UpdatePropertiesInControl();
 		}
 
 		private void UpdatePropertiesInControl()
 		{
-			// update stops the change handlers from writing the values being loaded back into obj.
+			// update stops the change handlers from writing the values being loaded back into parameter.
 			update = true;
 			try
 			{
-				validationTextBox1.Text = obj.Name;
-				comboBox1.SelectedIndex = VMDataTypes.IndexOfString(obj.Type);
+				validationTextBox1.Text = parameter.Name;
+				comboBox1.SelectedIndex = VMDataTypes.IndexOfString(parameter.Type);
 				// Validators are rebuilt for each type: integer and real add a numeric check on
 				// top of the text check.
 				validationTextBox2.ClearValidators();
 				// ReSharper disable once SwitchStatementMissingSomeCases
-				switch (obj.Type)
+				switch (parameter.Type)
 				{
 					case "string":
 						validationTextBox2.Visible = true;
 						checkBox1.Visible = false;
-						validationTextBox2.Text = obj.Value;
+						validationTextBox2.Text = parameter.Value;
 						break;
 					case "integer":
 						validationTextBox2.Visible = true;
 						validationTextBox2.AddValidator(ValidationHelper.ValidateIsInteger32);
 						checkBox1.Visible = false;
-						validationTextBox2.Text = obj.Value;
+						validationTextBox2.Text = parameter.Value;
 						break;
 					case "real":
 						validationTextBox2.Visible = true;
@@ -98,19 +98,19 @@ namespace BelneVel.CatalogEditor.Gui
 						// stays when the value is 1.5.
 						if (string.IsNullOrEmpty(validationTextBox2.Text))
 						{
-							validationTextBox2.Text = obj.Value;
+							validationTextBox2.Text = parameter.Value;
 							break;
 						}
-						if (GuiHelper.GetDouble(obj.Value) != GuiHelper.GetDoubleFromTextBox(validationTextBox2))
+						if (GuiHelper.GetDouble(parameter.Value) != GuiHelper.GetDoubleFromTextBox(validationTextBox2))
 						{
-							validationTextBox2.Text = obj.Value;
+							validationTextBox2.Text = parameter.Value;
 						}
 						break;
 					case "boolean":
 						validationTextBox2.Visible = false;
 						checkBox1.Visible = true;
 						// For boolean, ValueObject must be a boxed bool or this cast throws.
-						checkBox1.Checked = (bool)obj.ValueObject;
+						checkBox1.Checked = (bool)parameter.ValueObject;
 						break;
                     default:
                         // Only string, integer, real and boolean are accepted.
@@ -152,7 +152,7 @@ namespace BelneVel.CatalogEditor.Gui
 			{
 				return;
 			}
-			obj.Name = validationTextBox1.Text;
+			parameter.Name = validationTextBox1.Text;
 		}
 
 		private void comboBox1_SelectedValueChanged(object sender, EventArgs e)
@@ -161,9 +161,9 @@ namespace BelneVel.CatalogEditor.Gui
 			{
 				return;
 			}
-			if (obj != null && !string.IsNullOrEmpty((string)comboBox1.SelectedItem))
+			if (parameter != null && !string.IsNullOrEmpty((string)comboBox1.SelectedItem))
 			{
-				obj.Type = (string)comboBox1.SelectedItem;
+				parameter.Type = (string)comboBox1.SelectedItem;
 				// Reloaded so the value editor and validators match the new type.
 				UpdatePropertiesInControl();
 			}
@@ -175,7 +175,7 @@ namespace BelneVel.CatalogEditor.Gui
 			{
 				return;
 			}
-			obj.ValueObject = checkBox1.Checked;
+			parameter.ValueObject = checkBox1.Checked;
 		}
 
 		private void validationTextBox2_TextChanged(object sender, EventArgs e)
@@ -188,13 +188,13 @@ namespace BelneVel.CatalogEditor.Gui
 			switch ((string)comboBox1.SelectedItem)
 			{
 				case "string":
-					obj.ValueObject = validationTextBox2.Text;
+					parameter.ValueObject = validationTextBox2.Text;
 					break;
 				case "integer":
-					obj.ValueObject = GuiHelper.GetIntFromTextBox(validationTextBox2);
+					parameter.ValueObject = GuiHelper.GetIntFromTextBox(validationTextBox2);
 					break;
 				case "real":
-					obj.ValueObject = GuiHelper.GetDoubleFromTextBox(validationTextBox2);
+					parameter.ValueObject = GuiHelper.GetDoubleFromTextBox(validationTextBox2);
 					break;
                 default:
                     throw new ArgumentException();

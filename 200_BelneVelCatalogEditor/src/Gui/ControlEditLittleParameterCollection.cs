@@ -10,10 +10,10 @@ namespace BelneVel.CatalogEditor.Gui
 	public partial class ControlEditLittleParameterCollection : UserControl
 	{
 		/// <summary>
-		/// Row i in panel1 always shows obj.Parameters[i]. Rows are added and removed by the list
+		/// Row i in panel1 always shows command.Parameters[i]. Rows are added and removed by the list
 		/// events, never directly.
 		/// </summary>
-		private VMCommand obj;
+		private VMCommand command;
 
 		private bool update;
 
@@ -28,10 +28,10 @@ namespace BelneVel.CatalogEditor.Gui
 
 		public VMCommand Object
 		{
-			get { return obj; }
+			get { return command; }
 			set
 			{
-				if (obj == value)
+				if (command == value)
 				{
 					return;
 				}
@@ -46,7 +46,7 @@ namespace BelneVel.CatalogEditor.Gui
 			update = true;
 			try
 			{
-				obj.AddNewParameter();
+				command.AddNewParameter();
 			}
 			finally
 			{
@@ -66,7 +66,7 @@ namespace BelneVel.CatalogEditor.Gui
 				// Fetched before deletion, because DeleteParameter raises ItemDeleted, which
 				// removes the row from panel1.
 				var control = (ControlEditLittleParameter)panel1.Controls[selectedControlIndex];
-				obj.DeleteParameter(selectedControlIndex);
+				command.DeleteParameter(selectedControlIndex);
 				// Each row is placed under its predecessor, so rows from the gap onward are moved
 				// up.
 				for (var i = selectedControlIndex; i < panel1.Controls.Count; i++)
@@ -99,18 +99,18 @@ namespace BelneVel.CatalogEditor.Gui
 			}
 		}
 
-		private void SetObject(VMCommand obj)
+		private void SetObject(VMCommand command)
 		{
-			if (this.obj != null)
+			if (this.command != null)
 			{
 				// The old command is unsubscribed first so its later changes no longer touch these
 				// rows.
-				this.obj.Parameters.ListChanged -= OnParameters_ListChanged;
+				this.command.Parameters.ListChanged -= OnParameters_ListChanged;
 			}
-			this.obj = obj;
-			if (obj != null)
+			this.command = command;
+			if (command != null)
 			{
-				obj.Parameters.ListChanged += OnParameters_ListChanged;
+				command.Parameters.ListChanged += OnParameters_ListChanged;
 			}
 
 			UpdateFromNewObject();
@@ -177,7 +177,7 @@ namespace BelneVel.CatalogEditor.Gui
 		private void UpdateControlWithAddedItem(int index)
 		{
 			panel1.SuspendLayout();
-			var parameter = obj.Parameters[index];
+			var parameter = command.Parameters[index];
 			var control = GetLittleParameterControl(parameter, index);
 			panel1.Controls.Add(control);
 			panel1.ResumeLayout();
@@ -210,10 +210,10 @@ namespace BelneVel.CatalogEditor.Gui
 			panel1.Controls.Clear();
 			selectedControlIndex = -1;
 
-			if (obj != null)
+			if (command != null)
 			{
 				var index = 0;
-				foreach (var parameter in obj.Parameters)
+				foreach (var parameter in command.Parameters)
 				{
 					var control = GetLittleParameterControl(parameter, index);
 					panel1.Controls.Add(control);
