@@ -53,9 +53,9 @@ namespace BelneVel.CatalogEditor.Gui.Tree
           break;
 
         case VMTemplateTypes.KMC:
-          var machineNames2 = GetMachineNames(root);
-          var machineName2 = machineNames2.GetUniqueName("KMC");
-          objectCreator.CreateKMCMachine(root, templateData.TemplatePath, machineName2, image);
+          var kmcMachineNames = GetMachineNames(root);
+          var kmcMachineName = kmcMachineNames.GetUniqueName("KMC");
+          objectCreator.CreateKMCMachine(root, templateData.TemplatePath, kmcMachineName, image);
           break;
       }
     }
