@@ -478,19 +478,19 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Enha
         /// <inheritdoc />
         public IList<IProperty> GetPropertiesFromPostionStatements(IEnumerable<IPositionStatement> posStatements, string propertyName)
         {
-            List<IProperty> list = new List<IProperty>();
+            List<IProperty> properties = new List<IProperty>();
 
             if (posStatements == null)
             {
-                return list;
+                return properties;
             }
 
             foreach (IPositionStatement position in posStatements)
             {
-                list.Add(position?.GetProperty(propertyName));
+                properties.Add(position?.GetProperty(propertyName));
             }
 
-            return list;
+            return properties;
         }
 
         /// <inheritdoc />
@@ -503,20 +503,20 @@ namespace UX.LanviTix.ProcessLayer.Common.General.ProgramEditorEnhancements.Enha
         /// <inheritdoc />
         public IList<IProperty> GetPropertyFromPostionStatements(int[] positionIndizes, string propertyName)
         {
-            List<IProperty> list = new List<IProperty>();
+            List<IProperty> properties = new List<IProperty>();
 
             if (positionIndizes == null)
             {
-                return list;
+                return properties;
             }
             IEnumerable<IPositionStatement> positionStatements = PositionStatments;
             foreach (int index in positionIndizes)
             {
                 IPositionStatement position = this.GetPositionStatment(index, positionStatements);
-                list.Add(position?.GetProperty(propertyName));
+                properties.Add(position?.GetProperty(propertyName));
             }
 
-            return list;
+            return properties;
         }
 
         /// <inheritdoc />
