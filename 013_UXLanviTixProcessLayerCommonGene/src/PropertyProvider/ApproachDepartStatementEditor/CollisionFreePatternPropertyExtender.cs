@@ -48,9 +48,9 @@ namespace UX.LanviTix.ProcessLayer.Common.General.PropertyProvider.ApproachDepar
           this.patternProperty.PropertyChanged += new PropertyChangedEventHandler(this.PatternProperty_PropertyChanged);
         }
         // The null-conditional covers only a missing property; a null Value would throw here.
-        string str = this.patternProperty?.Value.ToString();
+        string pattern = this.patternProperty?.Value.ToString();
         // The extra descriptors appear only for the collision-free pattern.
-        if (str != ApproachDepartPattern.COLLISIONFREE)
+        if (pattern != ApproachDepartPattern.COLLISIONFREE)
           return;
         this.AddPropertyDescriptors(propertyBox);
       }
