@@ -299,8 +299,8 @@ namespace BelneVel.WorkOnlineWorkVisual
       {
         // The hint comes from IsSupportedKrcVersion and may be null, which leaves only the base
         // message plus a newline.
-        string str = BelneVel.WorkOnlineWorkVisual.Properties.Resources.UnsupportedKrcVersion + "\n" + supportedVersionHint;
-        this.WorkOnlineFactory.CreateMessageBox().Show(string.Format(str, (object) deviceInfo.Type), MessageType.Error);
+        string messageFormat = BelneVel.WorkOnlineWorkVisual.Properties.Resources.UnsupportedKrcVersion + "\n" + supportedVersionHint;
+        this.WorkOnlineFactory.CreateMessageBox().Show(string.Format(messageFormat, (object) deviceInfo.Type), MessageType.Error);
       }
       else
         this.CreateConnection(this.GetRepositoryName(deviceInfo), KrcConnectionTarget.GetConnectionDescription(deviceInfo));
@@ -513,9 +513,9 @@ namespace BelneVel.WorkOnlineWorkVisual
       // found for it, so the raw key is never shown as a tooltip.
       if (!string.IsNullOrEmpty(commandInfo.ToolTipText))
       {
-        string str = this.CommonResourceService.GetString(commandInfo.ToolTipText);
-        if (!commandInfo.ToolTipText.Equals(str))
-          return str;
+        string toolTip = this.CommonResourceService.GetString(commandInfo.ToolTipText);
+        if (!commandInfo.ToolTipText.Equals(toolTip))
+          return toolTip;
       }
       return (string) null;
     }
@@ -591,11 +591,11 @@ namespace BelneVel.WorkOnlineWorkVisual
       if (toolService == null)
         yield break;
       // Collection commands are yielded before quick commands.
-      List<Syritia.Components.Command> source = toolService.InitializeCollectionCommands().ToList<Syritia.Components.Command>();
-      foreach (Syritia.Components.Command command in source)
+      List<Syritia.Components.Command> collectionCommands = toolService.InitializeCollectionCommands().ToList<Syritia.Components.Command>();
+      foreach (Syritia.Components.Command command in collectionCommands)
         yield return command;
-      List<Syritia.Components.Command> list = toolService.InitializeQuickCommands().ToList<Syritia.Components.Command>();
-      foreach (Syritia.Components.Command command in list)
+      List<Syritia.Components.Command> quickCommands = toolService.InitializeQuickCommands().ToList<Syritia.Components.Command>();
+      foreach (Syritia.Components.Command command in quickCommands)
         yield return command;
     }
 
@@ -610,10 +610,10 @@ namespace BelneVel.WorkOnlineWorkVisual
         return true;
       // Entries are matched on the controller type, ignoring case. A type with no entries returns
       // false with a null hint.
-      IEnumerable<SupportedKrcVersion> source = this.SupportedKrcVersions.Where<SupportedKrcVersion>((Func<SupportedKrcVersion, bool>) (v => v.KrcType.Equals(type, StringComparison.InvariantCultureIgnoreCase)));
+      IEnumerable<SupportedKrcVersion> versionsOfType = this.SupportedKrcVersions.Where<SupportedKrcVersion>((Func<SupportedKrcVersion, bool>) (v => v.KrcType.Equals(type, StringComparison.InvariantCultureIgnoreCase)));
       VersionRangeParser versionRangeParser = new VersionRangeParser();
       ResourceManager resourceManager = new ResourceManager(typeof (BelneVel.WorkOnlineWorkVisual.Properties.Resources));
-      foreach (SupportedKrcVersion supportedKrcVersion in source)
+      foreach (SupportedKrcVersion supportedKrcVersion in versionsOfType)
       {
         // Any matching range accepts the version. Otherwise the hint comes from the first entry
         // that did not match: its error resource is formatted with the type as {0} and the lower
@@ -643,16 +643,16 @@ namespace BelneVel.WorkOnlineWorkVisual
       // These lists always replace what the stored general section held. They are read from their
       // own sections on every start.
       this.workOnlineConfiguration.Filters = repositoryFilterArray.ToList<RepositoryFilter>();
-      SupportedKrcVersion[] array1 = this.ConfigurationService.ReadConfiguration("BelneVel.WorkOnline.SupportedKrcVersions") as SupportedKrcVersion[] ?? new SupportedKrcVersion[0];
-      this.workOnlineConfiguration.SupportedKrcVersions = ((IEnumerable<SupportedKrcVersion>) array1).ToList<SupportedKrcVersion>();
-      this.SupportedKrcVersions = ((IEnumerable<SupportedKrcVersion>) array1).ToList<SupportedKrcVersion>();
-      SupportedMirror[] array2 = this.ConfigurationService.ReadConfiguration("BelneVel.WorkOnline.SupportedMirrors") as SupportedMirror[] ?? new SupportedMirror[0];
-      this.workOnlineConfiguration.SupportedMirrors = ((IEnumerable<SupportedMirror>) array2).ToList<SupportedMirror>();
-      NodeFactory[] source = this.ConfigurationService.ReadConfiguration("BelneVel.WorkOnline.NodeFactories") as NodeFactory[] ?? new NodeFactory[0];
+      SupportedKrcVersion[] supportedKrcVersions = this.ConfigurationService.ReadConfiguration("BelneVel.WorkOnline.SupportedKrcVersions") as SupportedKrcVersion[] ?? new SupportedKrcVersion[0];
+      this.workOnlineConfiguration.SupportedKrcVersions = ((IEnumerable<SupportedKrcVersion>) supportedKrcVersions).ToList<SupportedKrcVersion>();
+      this.SupportedKrcVersions = ((IEnumerable<SupportedKrcVersion>) supportedKrcVersions).ToList<SupportedKrcVersion>();
+      SupportedMirror[] supportedMirrors = this.ConfigurationService.ReadConfiguration("BelneVel.WorkOnline.SupportedMirrors") as SupportedMirror[] ?? new SupportedMirror[0];
+      this.workOnlineConfiguration.SupportedMirrors = ((IEnumerable<SupportedMirror>) supportedMirrors).ToList<SupportedMirror>();
+      NodeFactory[] nodeFactories = this.ConfigurationService.ReadConfiguration("BelneVel.WorkOnline.NodeFactories") as NodeFactory[] ?? new NodeFactory[0];
       // Sorted by descending priority. For example, priorities 5, 10 and 1 become 10, 5 and 1.
-      this.workOnlineConfiguration.NodeFactories = source.OrderByDescending<NodeFactory, int>((Func<NodeFactory, int>) (nf => nf.Priority)).ToList<NodeFactory>();
-      RegisteredIcon[] array3 = this.ConfigurationService.ReadConfiguration("BelneVel.WorkOnline.IconRegistry") as RegisteredIcon[] ?? new RegisteredIcon[0];
-      this.workOnlineConfiguration.RegisteredIcons = ((IEnumerable<RegisteredIcon>) array3).ToList<RegisteredIcon>();
+      this.workOnlineConfiguration.NodeFactories = nodeFactories.OrderByDescending<NodeFactory, int>((Func<NodeFactory, int>) (nf => nf.Priority)).ToList<NodeFactory>();
+      RegisteredIcon[] registeredIcons = this.ConfigurationService.ReadConfiguration("BelneVel.WorkOnline.IconRegistry") as RegisteredIcon[] ?? new RegisteredIcon[0];
+      this.workOnlineConfiguration.RegisteredIcons = ((IEnumerable<RegisteredIcon>) registeredIcons).ToList<RegisteredIcon>();
       // The root path is assigned before the PropertyChanged subscription, so this first
       // assignment does not trigger OnConfigurationChanged.
       this.workOnlineConfiguration.RepositoriesRootPath = this.GetRepositoryRootPath();
@@ -722,14 +722,14 @@ namespace BelneVel.WorkOnlineWorkVisual
 
     private void OnCopyFailed(object sender, PasteEventArgs e)
     {
-      string str = string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.CopyFailed, (object) e.FileOrFolder);
+      string message = string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.CopyFailed, (object) e.FileOrFolder);
       // A RepositoryTreePasteException means the destination lies inside the source, which gets
       // its own message.
       if (e.Exception is RepositoryTreePasteException)
-        str = string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.CopyFailedDestinationIsSubfolder, (object) e.FileOrFolder);
+        message = string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.CopyFailedDestinationIsSubfolder, (object) e.FileOrFolder);
       // The inner exception message is logged when there is one.
       this.TraceLogger.Error((e.Exception.InnerException ?? e.Exception).Message);
-      LandaliaMessageBox.Show(str, TheApplication.ProductName, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Hand);
+      LandaliaMessageBox.Show(message, TheApplication.ProductName, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Hand);
     }
 
     private void OnFileRenaming(object sender, FileRenamingEventArgs e)
@@ -781,8 +781,8 @@ namespace BelneVel.WorkOnlineWorkVisual
 
     private void OnJumpRequested(object sender, FileJumpEventArgs e)
     {
-      string str = e.Uri.OriginalString.Replace("filejump://", string.Empty);
-      string originalString = str.Replace(this.workOnlineConfiguration.RepositoriesRootPath, string.Empty).Trim('\\');
+      string filePath = e.Uri.OriginalString.Replace("filejump://", string.Empty);
+      string originalString = filePath.Replace(this.workOnlineConfiguration.RepositoriesRootPath, string.Empty).Trim('\\');
       this.RepositoryTree.SelectNodes((IEnumerable<string>) new string[1]
       {
         originalString
@@ -791,11 +791,11 @@ namespace BelneVel.WorkOnlineWorkVisual
 
     private void OnMoveFailed(object sender, PasteEventArgs e)
     {
-      string str = string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.MoveFailed, (object) e.FileOrFolder);
+      string message = string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.MoveFailed, (object) e.FileOrFolder);
       if (e.Exception is RepositoryTreePasteException)
-        str = string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.MoveFailedDestinationIsSubfolder, (object) e.FileOrFolder);
+        message = string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.MoveFailedDestinationIsSubfolder, (object) e.FileOrFolder);
       this.TraceLogger.Error((e.Exception.InnerException ?? e.Exception).Message);
-      LandaliaMessageBox.Show(str, TheApplication.ProductName, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Hand);
+      LandaliaMessageBox.Show(message, TheApplication.ProductName, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Hand);
     }
 
     private void OnMoveSelectionToRecycleBin(object sender, EventArgs eventArgs)
