@@ -248,9 +248,9 @@ namespace BelneVel.WorkOnlineWorkVisual
       }
       else
       {
-        foreach (object obj in this.Repositories.Children.OfType<UnloadedRepositoryViewModel>().Where(l => l.DeviceInfo.Id.Equals(deviceInfo.Id)).ToArray())
+        foreach (object unloadedRepository in this.Repositories.Children.OfType<UnloadedRepositoryViewModel>().Where(l => l.DeviceInfo.Id.Equals(deviceInfo.Id)).ToArray())
         {
-          TheApplication.Synchronize<UnloadedRepositoryViewModel>(this.RemoveNode, (UnloadedRepositoryViewModel)obj);
+          TheApplication.Synchronize<UnloadedRepositoryViewModel>(this.RemoveNode, (UnloadedRepositoryViewModel)unloadedRepository);
         }
       }
     }
