@@ -98,8 +98,8 @@ namespace BelneVel.WorkOnlineWorkVisual
 
       if (e.Key != Key.Return || string.IsNullOrEmpty(this.searchBox.Text))
         return;
-      string text = this.searchBox.Text;
-      List<NodeViewModel> found = this.RepositoryTree.AllNodes().Where(n => (n.DisplayName ?? string.Empty).IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
+      string searchText = this.searchBox.Text;
+      List<NodeViewModel> found = this.RepositoryTree.AllNodes().Where(n => (n.DisplayName ?? string.Empty).IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
       if (found.Count > 0)
         this.RepositoryTree.SelectNodes(found.Select(n => n.ToString()));
       e.Handled = true;

@@ -321,9 +321,9 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
 
         private void SyncAllWithStatusBarProgress(IFileRepository fileRepository, string progressTitle)
         {
-            var text = progressTitle ?? Properties.Resources.RestoringStatusBarProgress;
+            var title = progressTitle ?? Properties.Resources.RestoringStatusBarProgress;
 
-            var reporter = new StatusBarProgressReporter(text, false);
+            var reporter = new StatusBarProgressReporter(title, false);
 
             ProgressAdapter adapter = new ProgressAdapter(reporter);
 

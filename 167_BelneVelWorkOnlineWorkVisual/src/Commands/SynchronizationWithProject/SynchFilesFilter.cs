@@ -142,15 +142,15 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands.SynchronizationWithProject
                 }
             }
 
-            SynchFileList list = new SynchFileList();
+            SynchFileList fileList = new SynchFileList();
             // Overlapping selections, such as a folder and a file inside it, can add an entry
             // twice. Distinct removes these duplicates, using each type's own equality.
-            list.TargetFiles = filesInTarget.Distinct().ToList();
-            list.TargetDirectories = dirsInTarget.Distinct().ToList();
-            list.ProjectFiles = projectFiles.Distinct().ToList();
-            list.ProjectDirectories = projectDirs.Distinct().ToList();
+            fileList.TargetFiles = filesInTarget.Distinct().ToList();
+            fileList.TargetDirectories = dirsInTarget.Distinct().ToList();
+            fileList.ProjectFiles = projectFiles.Distinct().ToList();
+            fileList.ProjectDirectories = projectDirs.Distinct().ToList();
 
-            return list;
+            return fileList;
         }
     }
 }
