@@ -169,9 +169,9 @@ namespace BelneVel.Atoms {
             var holder = new List<IDomainObject>(customers.Count);
             // Customers that are not IDomainObject are skipped rather than cast, so mixed customer
             // lists never throw here.
-            foreach (var obj in customers)
-                if (obj is IDomainObject)
-                    holder.Add((IDomainObject)obj);
+            foreach (var customer in customers)
+                if (customer is IDomainObject)
+                    holder.Add((IDomainObject)customer);
             return holder;
         }
         

@@ -171,9 +171,9 @@ namespace BelneVel.Atoms {
             // Sized to the total customer count, the upper bound after filtering.
             var holder = new List<IDomainObject>(customers.Count);
             // Non-domain customers are skipped instead of cast.
-            foreach (var obj in customers)                
-                if (obj is IDomainObject)
-                    holder.Add((IDomainObject)obj);
+            foreach (var customer in customers)                
+                if (customer is IDomainObject)
+                    holder.Add((IDomainObject)customer);
             return holder;
         }
         
