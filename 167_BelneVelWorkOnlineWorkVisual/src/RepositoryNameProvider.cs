@@ -61,7 +61,7 @@ namespace BelneVel.WorkOnlineWorkVisual
 
             SupportedAliases["$BaseAddress$"] = new DeviceInfoAlias("$BaseAddress$",
                 Resources.BaseAddressDescription,
-                x => ((DeviceInfo) x).BaseAddress ?? "[NoBaseAddress]");
+                x => x.BaseAddress ?? "[NoBaseAddress]");
         }
 
         public Dictionary<string, DeviceInfoAlias> SupportedAliases { get; private set; }

@@ -120,7 +120,7 @@ namespace BelneVel.WorkOnlineWorkVisual
     /// </summary>
     private void BeginDownload(ISyncManager syncManager, IFile file)
     {
-      var syncFile = (SyncFile)syncManager.RefreshFile(file.Repository, file);
+      var syncFile = syncManager.RefreshFile(file.Repository, file);
       var downloadedItem = new SyncElement
       {
         LocalPath = file.FullPath,

@@ -34,7 +34,7 @@ namespace BelneVel.WorkOnlineWorkVisual
       }
 
       // The tree manager resolves the node factories as one list; the higher priority comes first.
-      this.Container.Register<IList<INodeFactory>>(c => (object) this.CreateNodeFactories());
+      this.Container.Register<IList<INodeFactory>>(c => this.CreateNodeFactories());
     }
 
     /// <inheritdoc />

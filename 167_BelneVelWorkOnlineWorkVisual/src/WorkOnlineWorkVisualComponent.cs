@@ -84,15 +84,15 @@ namespace BelneVel.WorkOnlineWorkVisual
     public object GetService(Type service)
     {
       if (service == typeof (IRepositoryManager))
-        return (object) this.RepositoryManager;
+        return this.RepositoryManager;
       if (service == typeof (IWorkOnlineIconManager))
-        return (object) this.IconManager;
+        return this.IconManager;
       if (service == typeof (IWorkOnlineFactory))
-        return (object) this.WorkOnlineFactory;
+        return this.WorkOnlineFactory;
       if (service == typeof (ISyncService))
-        return (object) this.SyncService;
+        return this.SyncService;
       if (service == typeof (BelneVel.WorkOnlineWorkVisual.Commands.IExternalToolOnlineService))
-        return (object) this.ExternalToolOnlineService;
+        return this.ExternalToolOnlineService;
       return base.GetService(service);
     }
 
@@ -115,7 +115,7 @@ namespace BelneVel.WorkOnlineWorkVisual
         // rebuilt.
         if (this.commands == null)
           this.commands = this.InitializeCommands();
-        return (IEnumerable) this.commands;
+        return this.commands;
       }
     }
 
@@ -135,7 +135,7 @@ namespace BelneVel.WorkOnlineWorkVisual
       {
         // Created on first use and handed the external tool service that is looked up at that
         // moment.
-        return this.externalToolOnlineService ?? (this.externalToolOnlineService = (BelneVel.WorkOnlineWorkVisual.Commands.IExternalToolOnlineService) new BelneVel.WorkOnlineWorkVisual.Commands.ExternalToolOnlineServices(this, ((IServiceProvider) this).GetServiceSafe<IExternalToolService>()));
+        return this.externalToolOnlineService ?? (this.externalToolOnlineService = new BelneVel.WorkOnlineWorkVisual.Commands.ExternalToolOnlineServices(this, ((IServiceProvider) this).GetServiceSafe<IExternalToolService>()));
       }
     }
 
@@ -249,12 +249,12 @@ namespace BelneVel.WorkOnlineWorkVisual
       // The configuration has to be loaded first. The mirror list, the factory and the repository
       // root path all come from it.
       WorkOnlineConfiguration config = this.LoadConfiguration();
-      KnownMirrors.Initialize(((IEnumerable<SupportedMirror>) config.SupportedMirrors).Select<SupportedMirror, string>((Func<SupportedMirror, string>) (m => m.Name)));
+      KnownMirrors.Initialize(config.SupportedMirrors.Select<SupportedMirror, string>(m => m.Name));
       this.ComponentFramework.Terminating += new CancelEventHandler(this.OnFrameworkTerminating);
       this.ComponentFramework.StartupCompleted += new EventHandler(this.OnStartupCompleted);
       // The container wraps the framework as its parent provider. It must exist before the factory
       // is created, and IDispatcher must be registered before any consumer resolves it.
-      this.container = new BelneVel.CoreUtil.DependencyInjection.Container((IServiceProvider) this.ComponentFramework);
+      this.container = new BelneVel.CoreUtil.DependencyInjection.Container(this.ComponentFramework);
       this.container.Register<IDispatcher>((object) DispatcherProxy.Current);
       this.WorkOnlineFactory = new WorkOnlineFactoryWorkVisual(this.container, config);
       this.container.Register<IWorkOnlineFactory>((object) this.WorkOnlineFactory);
@@ -268,7 +268,7 @@ namespace BelneVel.WorkOnlineWorkVisual
       }
       catch (RepositoryManagerException ex)
       {
-        DebugLogger.WriteError((Exception) ex, string.Format("Initialization of component {0} failed. ", (object) this.GetType()));
+        DebugLogger.WriteError(ex, string.Format("Initialization of component {0} failed. ", this.GetType()));
       }
     }
 
@@ -283,7 +283,7 @@ namespace BelneVel.WorkOnlineWorkVisual
     internal void CreateFolderConnection()
     {
       FolderConnectionDialog folderConnectionDialog = new FolderConnectionDialog(this.RepositoryManager, this.WorkOnlineFactory.CreateMessageBox());
-      bool? nullable = TheApplication.ShowWpfDialog((System.Windows.Window) folderConnectionDialog);
+      bool? nullable = TheApplication.ShowWpfDialog(folderConnectionDialog);
       // A null dialog result counts as cancel, the same as false.
       if (!nullable.HasValue || !nullable.Value)
         return;
@@ -300,7 +300,7 @@ namespace BelneVel.WorkOnlineWorkVisual
         // The hint comes from IsSupportedKrcVersion and may be null, which leaves only the base
         // message plus a newline.
         string messageFormat = BelneVel.WorkOnlineWorkVisual.Properties.Resources.UnsupportedKrcVersion + "\n" + supportedVersionHint;
-        this.WorkOnlineFactory.CreateMessageBox().Show(string.Format(messageFormat, (object) deviceInfo.Type), MessageType.Error);
+        this.WorkOnlineFactory.CreateMessageBox().Show(string.Format(messageFormat, deviceInfo.Type), MessageType.Error);
       }
       else
         this.CreateConnection(this.GetRepositoryName(deviceInfo), KrcConnectionTarget.GetConnectionDescription(deviceInfo));
@@ -311,9 +311,9 @@ namespace BelneVel.WorkOnlineWorkVisual
       // Takes the first FullDeviceInfo among the command parameters. If there are no parameters,
       // or none of them is a FullDeviceInfo, it falls back to the controller currently selected in
       // the online selection.
-      if (parameters != null && ((IEnumerable<object>) parameters).Any<object>())
+      if (parameters != null && parameters.Any<object>())
       {
-        FullDeviceInfo fullDeviceInfo = ((IEnumerable<object>) parameters).OfType<FullDeviceInfo>().FirstOrDefault<FullDeviceInfo>();
+        FullDeviceInfo fullDeviceInfo = parameters.OfType<FullDeviceInfo>().FirstOrDefault<FullDeviceInfo>();
         if (fullDeviceInfo != null)
           return fullDeviceInfo;
       }
@@ -391,13 +391,13 @@ namespace BelneVel.WorkOnlineWorkVisual
               ShowCancelButton = true
             });
             ProgressAdapter adapter = new ProgressAdapter(modalProgressReporter);
-            ProgressResult progressResult = modalProgressReporter.Execute((Func<IProgressReporter, ProgressResult>) (r =>
+            ProgressResult progressResult = modalProgressReporter.Execute(r =>
             {
               // Exceptions are turned into an error result, so they never escape the modal
               // reporter. The result is then handled below on the UI side.
               try
               {
-                syncManager.Initialize(connectionTarget, (IConnectionTarget) new RepositoryConnectionTarget(repository), (ISyncProgress) adapter);
+                syncManager.Initialize(connectionTarget, new RepositoryConnectionTarget(repository), adapter);
                 return new ProgressResult()
                 {
                   Cancelled = adapter.Canceled
@@ -412,12 +412,12 @@ namespace BelneVel.WorkOnlineWorkVisual
                   Error = ex
                 };
               }
-            }));
+            });
             // A failed result marks the repository as failed. A cancelled one is deleted by name,
             // because files may already have been written.
             if (progressResult.OperationFailed)
             {
-              this.WorkOnlineFactory.CreateMessageBox().Show(string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.RepositoryInitializeFailed, (object) connectionName), MessageType.Error);
+              this.WorkOnlineFactory.CreateMessageBox().Show(string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.RepositoryInitializeFailed, connectionName), MessageType.Error);
               initializer.Failed();
             }
             else if (progressResult.Cancelled)
@@ -441,7 +441,7 @@ namespace BelneVel.WorkOnlineWorkVisual
       }
       catch (RepositoryManagerException ex)
       {
-        DebugLogger.WriteError((Exception) ex);
+        DebugLogger.WriteError(ex);
         this.WorkOnlineFactory.CreateMessageBox().Show(ex.Message, MessageType.Error);
       }
       catch (Exception ex)
@@ -450,7 +450,7 @@ namespace BelneVel.WorkOnlineWorkVisual
         if (connectionName == null)
           this.WorkOnlineFactory.CreateMessageBox().Show(BelneVel.WorkOnlineWorkVisual.Properties.Resources.RepositoryGeneralInitializeFailed, MessageType.Error);
         else
-          this.WorkOnlineFactory.CreateMessageBox().Show(string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.RepositoryInitializeFailed, (object) connectionName), MessageType.Error);
+          this.WorkOnlineFactory.CreateMessageBox().Show(string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.RepositoryInitializeFailed, connectionName), MessageType.Error);
       }
     }
 
@@ -461,7 +461,7 @@ namespace BelneVel.WorkOnlineWorkVisual
       EventHandler configurationChanged = this.ConfigurationChanged;
       if (configurationChanged == null)
         return;
-      configurationChanged((object) this, EventArgs.Empty);
+      configurationChanged(this, EventArgs.Empty);
     }
 
     /// <summary>
@@ -471,7 +471,7 @@ namespace BelneVel.WorkOnlineWorkVisual
     /// </summary>
     private ImageSource GetImageSource(ToolbarItem toolbarItem, CommandInfo commandInfo)
     {
-      ImageSource bitmapImage = (ImageSource) null;
+      ImageSource bitmapImage = null;
       if (toolbarItem.ImageSource != null)
         bitmapImage = new BitmapImage(new Uri(toolbarItem.ImageSource));
       if (bitmapImage == null)
@@ -503,7 +503,7 @@ namespace BelneVel.WorkOnlineWorkVisual
     private object GetSelectionObject(NodeViewModel node)
     {
       if (node == null)
-        return (object) null;
+        return null;
       return node.SelectionObject;
     }
 
@@ -517,7 +517,7 @@ namespace BelneVel.WorkOnlineWorkVisual
         if (!commandInfo.ToolTipText.Equals(toolTip))
           return toolTip;
       }
-      return (string) null;
+      return null;
     }
 
     private IList<Syritia.Components.Command> InitializeCommands()
@@ -525,38 +525,38 @@ namespace BelneVel.WorkOnlineWorkVisual
       IMessageBox messageBox = this.WorkOnlineFactory.CreateMessageBox();
       List<Syritia.Components.Command> commandList = new List<Syritia.Components.Command>()
       {
-        (Syritia.Components.Command) new UploadCommand(this),
-        (Syritia.Components.Command) new DownloadCommand(this),
-        (Syritia.Components.Command) new RestoreRepositoryCommand(this),
-        (Syritia.Components.Command) new UploadFromProjectCommand(this),
-        (Syritia.Components.Command) new DownloadToProjectCommand(this),
-        (Syritia.Components.Command) new CreateKrcConnectionCommand(this),
-        (Syritia.Components.Command) new CreateKrcConnectionToolbarCommand(this),
-        (Syritia.Components.Command) this.DeleteRepositoryCommand,
-        (Syritia.Components.Command) new LoadRepositoryCommand(this),
-        (Syritia.Components.Command) new OpenInExplorerCommand(this),
-        (Syritia.Components.Command) new CreateDirectoryCommand(this),
-        (Syritia.Components.Command) new InsertTemplateCommand(this),
-        (Syritia.Components.Command) this.DeleteSelectionCommand,
-        (Syritia.Components.Command) this.MoveSelectionToRecycleBinCommand,
-        (Syritia.Components.Command) new CutCommand(this),
-        (Syritia.Components.Command) new CopyCommand(this),
-        (Syritia.Components.Command) new PasteCommand(this),
-        (Syritia.Components.Command) new RenameCommand(this),
-        (Syritia.Components.Command) new DeleteCommand(this, this.DeleteRepositoryCommand, this.MoveSelectionToRecycleBinCommand),
-        (Syritia.Components.Command) new FilePropertiesCommand(this),
-        (Syritia.Components.Command) new ShowHideDeletedItemsCommand(),
-        (Syritia.Components.Command) new WatchOnlineChangesCommand(),
-        (Syritia.Components.Command) new GlobalSyritiaCommand("BelneVel.CheckAll", new GlobalSyritiaCommand.ExecuteCommandMethodWithParams(this.CheckAll)),
-        (Syritia.Components.Command) new GlobalSyritiaCommand("BelneVel.UncheckAll", new GlobalSyritiaCommand.ExecuteCommandMethodWithParams(this.UncheckAll)),
-        (Syritia.Components.Command) new SaveFilesAsTemplateCommand(this),
-        (Syritia.Components.Command) new RemoteDesktopCommand(this)
+        new UploadCommand(this),
+        new DownloadCommand(this),
+        new RestoreRepositoryCommand(this),
+        new UploadFromProjectCommand(this),
+        new DownloadToProjectCommand(this),
+        new CreateKrcConnectionCommand(this),
+        new CreateKrcConnectionToolbarCommand(this),
+        this.DeleteRepositoryCommand,
+        new LoadRepositoryCommand(this),
+        new OpenInExplorerCommand(this),
+        new CreateDirectoryCommand(this),
+        new InsertTemplateCommand(this),
+        this.DeleteSelectionCommand,
+        this.MoveSelectionToRecycleBinCommand,
+        new CutCommand(this),
+        new CopyCommand(this),
+        new PasteCommand(this),
+        new RenameCommand(this),
+        new DeleteCommand(this, this.DeleteRepositoryCommand, this.MoveSelectionToRecycleBinCommand),
+        new FilePropertiesCommand(this),
+        new ShowHideDeletedItemsCommand(),
+        new WatchOnlineChangesCommand(),
+        new GlobalSyritiaCommand("BelneVel.CheckAll", new GlobalSyritiaCommand.ExecuteCommandMethodWithParams(this.CheckAll)),
+        new GlobalSyritiaCommand("BelneVel.UncheckAll", new GlobalSyritiaCommand.ExecuteCommandMethodWithParams(this.UncheckAll)),
+        new SaveFilesAsTemplateCommand(this),
+        new RemoteDesktopCommand(this)
       };
       // The fixed commands come first, then the tree-dependent commands, then the external tool
       // commands.
       commandList.AddRange(this.InitializeRepositoryTreeDependentCommands(messageBox));
       commandList.AddRange(this.InitializeExternalToolCommands());
-      return (IList<Syritia.Components.Command>) commandList;
+      return commandList;
     }
 
     private IEnumerable<Syritia.Components.Command> InitializeRepositoryTreeDependentCommands(
@@ -566,13 +566,13 @@ namespace BelneVel.WorkOnlineWorkVisual
       // the command list is built.
       if (this.RepositoryTree == null)
         yield break;
-      yield return (Syritia.Components.Command) new AttachControllerCommand(this.RepositoryTree, this.CommandManager, this.DebuggerManager, this.RepositoryManager, this.SyncService, messageBox, this.UIFramework);
-      yield return (Syritia.Components.Command) new DetachControllerCommand(this.RepositoryTree, this.CommandManager, this.DebuggerManager, this.RepositoryManager, this.UIFramework);
-      yield return (Syritia.Components.Command) new SelectProgrammCommand(this.RepositoryTree, this.DebuggerManager, messageBox);
-      yield return (Syritia.Components.Command) new DeselectProgramCommand(this.RepositoryTree, this.DebuggerManager, messageBox);
-      yield return (Syritia.Components.Command) new ResetProgramCommand(this.RepositoryTree, this.DebuggerManager, messageBox);
-      yield return (Syritia.Components.Command) new StartProgramCommand(this.RepositoryTree, this.DebuggerManager, messageBox);
-      yield return (Syritia.Components.Command) new StopProgramCommand(this.RepositoryTree, this.DebuggerManager, messageBox);
+      yield return new AttachControllerCommand(this.RepositoryTree, this.CommandManager, this.DebuggerManager, this.RepositoryManager, this.SyncService, messageBox, this.UIFramework);
+      yield return new DetachControllerCommand(this.RepositoryTree, this.CommandManager, this.DebuggerManager, this.RepositoryManager, this.UIFramework);
+      yield return new SelectProgrammCommand(this.RepositoryTree, this.DebuggerManager, messageBox);
+      yield return new DeselectProgramCommand(this.RepositoryTree, this.DebuggerManager, messageBox);
+      yield return new ResetProgramCommand(this.RepositoryTree, this.DebuggerManager, messageBox);
+      yield return new StartProgramCommand(this.RepositoryTree, this.DebuggerManager, messageBox);
+      yield return new StopProgramCommand(this.RepositoryTree, this.DebuggerManager, messageBox);
     }
 
     private IEnumerable<Syritia.Components.Command> InitializeExternalToolCommands()
@@ -586,7 +586,7 @@ namespace BelneVel.WorkOnlineWorkVisual
       }
       catch (ServiceNotFoundException)
       {
-        toolService = (BelneVel.WorkOnlineWorkVisual.Commands.IExternalToolOnlineService) null;
+        toolService = null;
       }
       if (toolService == null)
         yield break;
@@ -604,13 +604,13 @@ namespace BelneVel.WorkOnlineWorkVisual
       Version version,
       out string supportedVersionHint)
     {
-      supportedVersionHint = (string) null;
+      supportedVersionHint = null;
       // An empty list means every controller version is accepted.
       if (this.SupportedKrcVersions.Count == 0)
         return true;
       // Entries are matched on the controller type, ignoring case. A type with no entries returns
       // false with a null hint.
-      IEnumerable<SupportedKrcVersion> versionsOfType = this.SupportedKrcVersions.Where<SupportedKrcVersion>((Func<SupportedKrcVersion, bool>) (v => v.KrcType.Equals(type, StringComparison.InvariantCultureIgnoreCase)));
+      IEnumerable<SupportedKrcVersion> versionsOfType = this.SupportedKrcVersions.Where<SupportedKrcVersion>(v => v.KrcType.Equals(type, StringComparison.InvariantCultureIgnoreCase));
       VersionRangeParser versionRangeParser = new VersionRangeParser();
       ResourceManager resourceManager = new ResourceManager(typeof (BelneVel.WorkOnlineWorkVisual.Properties.Resources));
       foreach (SupportedKrcVersion supportedKrcVersion in versionsOfType)
@@ -622,7 +622,7 @@ namespace BelneVel.WorkOnlineWorkVisual
           return true;
         VersionRange versionRange = versionRangeParser.ParseRange(supportedKrcVersion.VersionRange);
         if (supportedVersionHint == null)
-          supportedVersionHint = string.Format(resourceManager.GetString(supportedKrcVersion.Error), (object) type, (object) versionRange.Minimum);
+          supportedVersionHint = string.Format(resourceManager.GetString(supportedKrcVersion.Error), type, versionRange.Minimum);
       }
       return false;
     }
@@ -638,21 +638,21 @@ namespace BelneVel.WorkOnlineWorkVisual
       if (this.workOnlineConfiguration == null)
       {
         this.workOnlineConfiguration = new WorkOnlineConfiguration();
-        this.ConfigurationService.WriteConfiguration("BelneVel.WorkOnline.General", (SyritiaComponentConfiguration) this.workOnlineConfiguration);
+        this.ConfigurationService.WriteConfiguration("BelneVel.WorkOnline.General", this.workOnlineConfiguration);
       }
       // These lists always replace what the stored general section held. They are read from their
       // own sections on every start.
       this.workOnlineConfiguration.Filters = repositoryFilterArray.ToList<RepositoryFilter>();
       SupportedKrcVersion[] supportedKrcVersions = this.ConfigurationService.ReadConfiguration("BelneVel.WorkOnline.SupportedKrcVersions") as SupportedKrcVersion[] ?? new SupportedKrcVersion[0];
-      this.workOnlineConfiguration.SupportedKrcVersions = ((IEnumerable<SupportedKrcVersion>) supportedKrcVersions).ToList<SupportedKrcVersion>();
-      this.SupportedKrcVersions = ((IEnumerable<SupportedKrcVersion>) supportedKrcVersions).ToList<SupportedKrcVersion>();
+      this.workOnlineConfiguration.SupportedKrcVersions = supportedKrcVersions.ToList<SupportedKrcVersion>();
+      this.SupportedKrcVersions = supportedKrcVersions.ToList<SupportedKrcVersion>();
       SupportedMirror[] supportedMirrors = this.ConfigurationService.ReadConfiguration("BelneVel.WorkOnline.SupportedMirrors") as SupportedMirror[] ?? new SupportedMirror[0];
-      this.workOnlineConfiguration.SupportedMirrors = ((IEnumerable<SupportedMirror>) supportedMirrors).ToList<SupportedMirror>();
+      this.workOnlineConfiguration.SupportedMirrors = supportedMirrors.ToList<SupportedMirror>();
       NodeFactory[] nodeFactories = this.ConfigurationService.ReadConfiguration("BelneVel.WorkOnline.NodeFactories") as NodeFactory[] ?? new NodeFactory[0];
       // Sorted by descending priority. For example, priorities 5, 10 and 1 become 10, 5 and 1.
-      this.workOnlineConfiguration.NodeFactories = nodeFactories.OrderByDescending<NodeFactory, int>((Func<NodeFactory, int>) (nf => nf.Priority)).ToList<NodeFactory>();
+      this.workOnlineConfiguration.NodeFactories = nodeFactories.OrderByDescending<NodeFactory, int>(nf => nf.Priority).ToList<NodeFactory>();
       RegisteredIcon[] registeredIcons = this.ConfigurationService.ReadConfiguration("BelneVel.WorkOnline.IconRegistry") as RegisteredIcon[] ?? new RegisteredIcon[0];
-      this.workOnlineConfiguration.RegisteredIcons = ((IEnumerable<RegisteredIcon>) registeredIcons).ToList<RegisteredIcon>();
+      this.workOnlineConfiguration.RegisteredIcons = registeredIcons.ToList<RegisteredIcon>();
       // The root path is assigned before the PropertyChanged subscription, so this first
       // assignment does not trigger OnConfigurationChanged.
       this.workOnlineConfiguration.RepositoriesRootPath = this.GetRepositoryRootPath();
@@ -671,7 +671,7 @@ namespace BelneVel.WorkOnlineWorkVisual
         {
           CommandInfo commandInfo = this.CommandManager.GetCommandInfo(toolbarItem.Command);
           ImageSource imageSource = this.GetImageSource(toolbarItem, commandInfo);
-          CommandProxy commandProxy = new CommandProxy(commandInfo, toolbarItem, imageSource, this.GetToolTip(commandInfo), (object) "KrcExplorer");
+          CommandProxy commandProxy = new CommandProxy(commandInfo, toolbarItem, imageSource, this.GetToolTip(commandInfo), "KrcExplorer");
           commandProxyList.Add(commandProxy);
         }
         catch (Exception ex)
@@ -680,7 +680,7 @@ namespace BelneVel.WorkOnlineWorkVisual
           this.TraceLogger.Error(ex.ToString());
         }
       }
-      return (IList<CommandProxy>) commandProxyList;
+      return commandProxyList;
     }
 
     private void OnConfigurationChanged(object sender, PropertyChangedEventArgs e)
@@ -703,7 +703,7 @@ namespace BelneVel.WorkOnlineWorkVisual
         }
         catch (RepositoryManagerException ex)
         {
-          this.WorkOnlineFactory.CreateMessageBox().Show(string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.RepositoryPathCouldNotBeChanged, (object) repositoriesRootPath, (object) ex.Message), MessageType.Error);
+          this.WorkOnlineFactory.CreateMessageBox().Show(string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.RepositoryPathCouldNotBeChanged, repositoriesRootPath, ex.Message), MessageType.Error);
         }
       }
       else
@@ -722,11 +722,11 @@ namespace BelneVel.WorkOnlineWorkVisual
 
     private void OnCopyFailed(object sender, PasteEventArgs e)
     {
-      string message = string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.CopyFailed, (object) e.FileOrFolder);
+      string message = string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.CopyFailed, e.FileOrFolder);
       // A RepositoryTreePasteException means the destination lies inside the source, which gets
       // its own message.
       if (e.Exception is RepositoryTreePasteException)
-        message = string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.CopyFailedDestinationIsSubfolder, (object) e.FileOrFolder);
+        message = string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.CopyFailedDestinationIsSubfolder, e.FileOrFolder);
       // The inner exception message is logged when there is one.
       this.TraceLogger.Error((e.Exception.InnerException ?? e.Exception).Message);
       LandaliaMessageBox.Show(message, TheApplication.ProductName, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Hand);
@@ -783,7 +783,7 @@ namespace BelneVel.WorkOnlineWorkVisual
     {
       string filePath = e.Uri.OriginalString.Replace("filejump://", string.Empty);
       string originalString = filePath.Replace(this.workOnlineConfiguration.RepositoriesRootPath, string.Empty).Trim('\\');
-      this.RepositoryTree.SelectNodes((IEnumerable<string>) new string[1]
+      this.RepositoryTree.SelectNodes(new string[1]
       {
         originalString
       });
@@ -791,16 +791,16 @@ namespace BelneVel.WorkOnlineWorkVisual
 
     private void OnMoveFailed(object sender, PasteEventArgs e)
     {
-      string message = string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.MoveFailed, (object) e.FileOrFolder);
+      string message = string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.MoveFailed, e.FileOrFolder);
       if (e.Exception is RepositoryTreePasteException)
-        message = string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.MoveFailedDestinationIsSubfolder, (object) e.FileOrFolder);
+        message = string.Format(BelneVel.WorkOnlineWorkVisual.Properties.Resources.MoveFailedDestinationIsSubfolder, e.FileOrFolder);
       this.TraceLogger.Error((e.Exception.InnerException ?? e.Exception).Message);
       LandaliaMessageBox.Show(message, TheApplication.ProductName, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Hand);
     }
 
     private void OnMoveSelectionToRecycleBin(object sender, EventArgs eventArgs)
     {
-      this.MoveSelectionToRecycleBinCommand.Execute(sender, (object[]) null);
+      this.MoveSelectionToRecycleBinCommand.Execute(sender, null);
     }
 
     private void OnNodeAction(object sender, NodeEventArgs e)
@@ -838,17 +838,17 @@ namespace BelneVel.WorkOnlineWorkVisual
           {
             object[] parameters = new object[1]
             {
-              (object) viewModel.DeviceInfo
+              viewModel.DeviceInfo
             };
             // The load command runs only when it reports Enabled for this device.
-            if (commandInfo.Command.GetCommandState((object) null, parameters) == CommandStates.Enabled)
-              commandInfo.Command.Execute((object) null, parameters);
+            if (commandInfo.Command.GetCommandState(null, parameters) == CommandStates.Enabled)
+              commandInfo.Command.Execute(null, parameters);
           }
         }
       }
       finally
       {
-        Mouse.OverrideCursor = (Cursor) null;
+        Mouse.OverrideCursor = null;
       }
     }
 
@@ -870,16 +870,16 @@ namespace BelneVel.WorkOnlineWorkVisual
     {
       object selectionObject = this.GetSelectionObject(e.LastSelectedNode);
       // Nodes without a selection object are dropped from the list.
-      List<object> list = e.SelectedItems.Select<NodeViewModel, object>(new Func<NodeViewModel, object>(this.GetSelectionObject)).Where<object>((Func<object, bool>) (i => i != null)).ToList<object>();
+      List<object> list = e.SelectedItems.Select<NodeViewModel, object>(new Func<NodeViewModel, object>(this.GetSelectionObject)).Where<object>(i => i != null).ToList<object>();
       // One selected item gives a single selection. Several items, or a focused node outside the
       // list, give a multi selection that keeps the focused object. No selection at all clears the
       // framework selection.
       if (selectionObject != null && list.Count == 1)
-        this.UIFramework.SelectedObject = (object) new SelectionObject(selectionObject);
+        this.UIFramework.SelectedObject = new SelectionObject(selectionObject);
       else if (selectionObject != null || list.Count > 0)
-        this.UIFramework.SelectedObject = (object) new SelectionObject((IEnumerable) list, selectionObject);
+        this.UIFramework.SelectedObject = new SelectionObject(list, selectionObject);
       else
-        this.UIFramework.SelectedObject = (object) null;
+        this.UIFramework.SelectedObject = null;
       // Falls back to the node itself, so repository nodes without a selection object still set
       // the debugger context.
       this.SetDebuggerContext(selectionObject ?? e.LastSelectedNode);
@@ -887,7 +887,7 @@ namespace BelneVel.WorkOnlineWorkVisual
 
     private void OnSelectionDeleted(object sender, EventArgs e)
     {
-      this.DeleteSelectionCommand.Execute(sender, (object[]) null);
+      this.DeleteSelectionCommand.Execute(sender, null);
     }
 
     /// <summary>
@@ -917,7 +917,7 @@ namespace BelneVel.WorkOnlineWorkVisual
         return;
       if (focusedObject is FileInfo fileInfo)
       {
-        this.debuggerSelectionContext.Value = (object) fileInfo.FullName;
+        this.debuggerSelectionContext.Value = fileInfo.FullName;
       }
       else
       {
@@ -927,10 +927,10 @@ namespace BelneVel.WorkOnlineWorkVisual
         {
           if (!(focusedObject is RepositoryViewModel repositoryViewModel))
             return;
-          this.debuggerSelectionContext.Value = (object) repositoryViewModel.FileRepository.RootPath;
+          this.debuggerSelectionContext.Value = repositoryViewModel.FileRepository.RootPath;
           return;
         }
-        this.debuggerSelectionContext.Value = (object) directoryInfo.FullName;
+        this.debuggerSelectionContext.Value = directoryInfo.FullName;
       }
     }
 

@@ -127,20 +127,20 @@ namespace BelneVel.WorkOnlineWorkVisual.Debugging
     {
       RepositoryFileStore repositoryFileStore = new RepositoryFileStore(fileRepository);
 
-      KrcDebugger debugger = new KrcDebugger((DeviceInfo) connectionTarget.DeviceInfo, repositoryFileStore);
+      KrcDebugger debugger = new KrcDebugger(connectionTarget.DeviceInfo, repositoryFileStore);
       ICredentialProvider credentialProvider = container.Resolve<ICredentialProvider>();
 
       // Services are registered as factories; each is built from the same device info and
       // credential provider when first requested.
-      debugger.AddService(typeof(IVariableWatcher), (s, o) => new VariableWatcher((DeviceInfo) connectionTarget.DeviceInfo, credentialProvider));
+      debugger.AddService(typeof(IVariableWatcher), (s, o) => new VariableWatcher(connectionTarget.DeviceInfo, credentialProvider));
 
       // The variable service depends on the watcher, so it asks the debugger for it rather than
       // creating its own.
       debugger.AddService(typeof(IVariableService), (s, o) => CreateKrcVariables((IVariableWatcher) s.GetService(typeof(IVariableWatcher)), connectionTarget.DeviceInfo, fileRepository.RootPath, credentialProvider));
 
-      debugger.AddService(typeof(IDebuggerMessages), (s, o) => new KrcDebuggerMessages(debugger, (DeviceInfo) connectionTarget.DeviceInfo, credentialProvider));
+      debugger.AddService(typeof(IDebuggerMessages), (s, o) => new KrcDebuggerMessages(debugger, connectionTarget.DeviceInfo, credentialProvider));
 
-      debugger.AddService(typeof(IRuntimeManagerFacade), (s, o) => new RuntimeManagerFacade((DeviceInfo) connectionTarget.DeviceInfo, credentialProvider, false));
+      debugger.AddService(typeof(IRuntimeManagerFacade), (s, o) => new RuntimeManagerFacade(connectionTarget.DeviceInfo, credentialProvider, false));
 
       debugger.AddService(typeof(ICredentialProvider), (s, o) => credentialProvider);
 

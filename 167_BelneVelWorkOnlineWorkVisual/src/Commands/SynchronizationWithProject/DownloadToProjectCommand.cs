@@ -93,9 +93,9 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands.SynchronizationWithProject
                 // A shared one stays registered, because others still use it.
                 if (!isFileSystemShared)
                 {
-                    ((ServiceContainer)repository).RemoveService(typeof(ISynchronizableKrlFileSystem));
+                    repository.RemoveService(typeof(ISynchronizableKrlFileSystem));
                 }
-                ((ServiceContainer)repository).Dispose();
+                repository.Dispose();
             }
         }
         #endregion

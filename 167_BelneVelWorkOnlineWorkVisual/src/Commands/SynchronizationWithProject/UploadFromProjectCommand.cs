@@ -126,9 +126,9 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands.SynchronizationWithProject
                 // disposed while the field still holds it.
                 if (!isFileSystemShared)
                 {
-                    ((ServiceContainer)fileSystemRepository).RemoveService(typeof(ISynchronizableKrlFileSystem));
+                    fileSystemRepository.RemoveService(typeof(ISynchronizableKrlFileSystem));
                 }
-                ((ServiceContainer)fileSystemRepository).Dispose();
+                fileSystemRepository.Dispose();
             }
         }
     }
