@@ -52,13 +52,13 @@ namespace BelneVel.Atoms.Device
     /// SetState copies the two persistent fields.
     /// </summary>
     public DependencyVersion(DependencyVersion original, AutomationComposite parent, CopyArguments args)
-      : base((DomainObject) original, parent, args)
+      : base(original, parent, args)
     {
       this.SetState((AutomationObject) original);
     }
 
     public DependencyVersion(DependencyVersion original)
-      : base((DomainObject) original)
+      : base(original)
     {
       this.SetState((AutomationObject) original);
     }
@@ -108,7 +108,7 @@ namespace BelneVel.Atoms.Device
 
     public override AutomationObject Clone()
     {
-      return (AutomationObject) new DependencyVersion(this);
+      return new DependencyVersion(this);
     }
 
     protected override void SetState(AutomationObject original)
@@ -140,24 +140,24 @@ namespace BelneVel.Atoms.Device
 
     public override AutomationObject Create(AutomationRoot root, AutomationComposite container, int id, string name, int index, short switches, AutomationComposite parent)
     {
-      return (AutomationObject) new DependencyVersion(root, container, id, name, index, switches, parent);
+      return new DependencyVersion(root, container, id, name, index, switches, parent);
     }
 
     public override AutomationObject Create(AutomationObject original, AutomationComposite parent, CopyArguments args)
     {
-      return (AutomationObject) new DependencyVersion((DependencyVersion) original, parent, args);
+      return new DependencyVersion((DependencyVersion) original, parent, args);
     }
 
     public override AutomationObject Create(AutomationRoot root, string name, InitializeArgs args)
     {
-      return (AutomationObject) new DependencyVersion(root, name, args);
+      return new DependencyVersion(root, name, args);
     }
 
     public override void GetObjectData(SerializationInfo info, StreamingContext context)
     {
       base.GetObjectData(info, context);
       info.AddValue("_IsSupported", this._IsSupported);
-      info.AddValue("_Version", (object) this._Version);
+      info.AddValue("_Version", this._Version);
     }
 
     /// <summary>
@@ -174,8 +174,8 @@ namespace BelneVel.Atoms.Device
     protected override void OnWriting(IFieldWriter writer)
     {
       base.OnWriting(writer);
-      writer.Write("_IsSupported", (object) this._IsSupported);
-      writer.Write("_Version", (object) this._Version);
+      writer.Write("_IsSupported", this._IsSupported);
+      writer.Write("_Version", this._Version);
     }
   }
 }

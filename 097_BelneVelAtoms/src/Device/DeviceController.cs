@@ -81,13 +81,13 @@ namespace BelneVel.Atoms.Device
     }
 
     public DeviceController(DeviceController original, AutomationComposite parent, CopyArguments args)
-      : base((NamedDomainModule) original, parent, args)
+      : base(original, parent, args)
     {
       this.SetState((AutomationObject) original);
     }
 
     public DeviceController(DeviceController original)
-      : base((NamedDomainModule) original)
+      : base(original)
     {
       this.SetState((AutomationObject) original);
     }
@@ -150,7 +150,7 @@ namespace BelneVel.Atoms.Device
       {
         // A new list wrapper is built on every get; it views the named composition slot held by
         // this object, so no state lives in the wrapper.
-        return (IDomainObjectList<IFieldBusNode>) new CompositionList<IFieldBusNode>((AutomationComposite) this, "FieldBusNodes");
+        return new CompositionList<IFieldBusNode>(this, "FieldBusNodes");
       }
     }
 
@@ -233,9 +233,9 @@ namespace BelneVel.Atoms.Device
       {
         // Lazy creation keeps the reference list non-null for callers even when nothing was
         // stored; the list is owned by this object.
-        if (this._ActiveDevices == (ObjectReferenceList) null)
-          this._ActiveDevices = new ObjectReferenceList((AutomationObject) this);
-        return (IDomainObjectList<IActiveDevice>) new AssociationList<IActiveDevice>((ObjectReferenceListBase) this._ActiveDevices, "ActiveDevices");
+        if (this._ActiveDevices == null)
+          this._ActiveDevices = new ObjectReferenceList(this);
+        return new AssociationList<IActiveDevice>(this._ActiveDevices, "ActiveDevices");
       }
     }
 
@@ -244,7 +244,7 @@ namespace BelneVel.Atoms.Device
     {
       get
       {
-        return (IDomainObjectList<IControllerComponent>) new CompositionList<IControllerComponent>((AutomationComposite) this, "ControllerComponents");
+        return new CompositionList<IControllerComponent>(this, "ControllerComponents");
       }
     }
 
@@ -252,7 +252,7 @@ namespace BelneVel.Atoms.Device
     {
       get
       {
-        return (IDomainObjectList<IExternalFile>) new CompositionList<IExternalFile>((AutomationComposite) this, "ExternalFiles");
+        return new CompositionList<IExternalFile>(this, "ExternalFiles");
       }
     }
 
@@ -262,7 +262,7 @@ namespace BelneVel.Atoms.Device
     {
       get
       {
-        return (IDomainObjectList<IIOSignal>) new CompositionList<IIOSignal>((AutomationComposite) this, "Signals");
+        return new CompositionList<IIOSignal>(this, "Signals");
       }
     }
 
@@ -271,7 +271,7 @@ namespace BelneVel.Atoms.Device
     {
       get
       {
-        return (IDomainObjectList<IResourceListDescription>) new CompositionList<IResourceListDescription>((AutomationComposite) this, "Resources");
+        return new CompositionList<IResourceListDescription>(this, "Resources");
       }
     }
 
@@ -280,7 +280,7 @@ namespace BelneVel.Atoms.Device
     {
       get
       {
-        return (IDomainObjectList<ISignalsGroup>) new CompositionList<ISignalsGroup>((AutomationComposite) this, "SignalGroups");
+        return new CompositionList<ISignalsGroup>(this, "SignalGroups");
       }
     }
 
@@ -315,9 +315,9 @@ namespace BelneVel.Atoms.Device
     {
       get
       {
-        if (this._SafetySlaves == (ObjectReferenceList) null)
-          this._SafetySlaves = new ObjectReferenceList((AutomationObject) this);
-        return (IDomainObjectList<IDeviceController>) new AssociationList<IDeviceController>((ObjectReferenceListBase) this._SafetySlaves, "SafetySlaves");
+        if (this._SafetySlaves == null)
+          this._SafetySlaves = new ObjectReferenceList(this);
+        return new AssociationList<IDeviceController>(this._SafetySlaves, "SafetySlaves");
       }
       // The setter ignores its value; members are changed through the returned list.
       set
@@ -330,7 +330,7 @@ namespace BelneVel.Atoms.Device
     {
       get
       {
-        return (IDomainObjectList<IOptionDescription>) new CompositionList<IOptionDescription>((AutomationComposite) this, "Options");
+        return new CompositionList<IOptionDescription>(this, "Options");
       }
     }
 
@@ -339,7 +339,7 @@ namespace BelneVel.Atoms.Device
     {
       get
       {
-        return (IDomainObjectList<IOptionDescription>) new CompositionList<IOptionDescription>((AutomationComposite) this, "SupportedFeatures");
+        return new CompositionList<IOptionDescription>(this, "SupportedFeatures");
       }
     }
 
@@ -351,7 +351,7 @@ namespace BelneVel.Atoms.Device
         // The missing child is only created outside catalog objects, with a working project open
         // and inside an active transaction, so the change is undoable. Otherwise this returns null
         // and callers must allow for it.
-        if (c == null && !this.IsCatalogObject && this.ObjectStore.Solution.WorkingProject != null && ((IObjectStore) this.ObjectStore).CurrentTransactionDomain.IsTransactionActive)
+        if (c == null && !this.IsCatalogObject && this.ObjectStore.Solution.WorkingProject != null && this.ObjectStore.CurrentTransactionDomain.IsTransactionActive)
         {
           this.InitializeComposition("SafetyDescription", typeof (IControllerSafetyDescription), 1);
           c = this.GetComposition<IControllerSafetyDescription>("SafetyDescription");
@@ -364,7 +364,7 @@ namespace BelneVel.Atoms.Device
     {
       get
       {
-        return (IDomainObjectList<IDomainObjectConnection>) new CompositionList<IDomainObjectConnection>((AutomationComposite) this, "Connections");
+        return new CompositionList<IDomainObjectConnection>(this, "Connections");
       }
     }
 
@@ -441,7 +441,7 @@ namespace BelneVel.Atoms.Device
 
     public override AutomationObject Clone()
     {
-      return (AutomationObject) new DeviceController(this);
+      return new DeviceController(this);
     }
 
     protected override void SetState(AutomationObject original)
@@ -502,12 +502,12 @@ namespace BelneVel.Atoms.Device
       // object as owner, reusing the current list, so the two never share one instance.
       if (this._ActiveDevices != original._ActiveDevices)
       {
-        this._ActiveDevices = ObjectReferenceList.Clone(original._ActiveDevices, (AutomationObject) this, this._ActiveDevices);
+        this._ActiveDevices = ObjectReferenceList.Clone(original._ActiveDevices, this, this._ActiveDevices);
         this.OnPropertyChanged("ActiveDevices");
       }
       if (this._SafetySlaves != original._SafetySlaves)
       {
-        this._SafetySlaves = ObjectReferenceList.Clone(original._SafetySlaves, (AutomationObject) this, this._SafetySlaves);
+        this._SafetySlaves = ObjectReferenceList.Clone(original._SafetySlaves, this, this._SafetySlaves);
         this.OnPropertyChanged("SafetySlaves");
       }
       if (this._SerialNumber != original._SerialNumber)
@@ -540,37 +540,37 @@ namespace BelneVel.Atoms.Device
 
     public override AutomationObject Create(AutomationRoot root, AutomationComposite container, int id, string name, int index, short switches, AutomationComposite parent)
     {
-      return (AutomationObject) new DeviceController(root, container, id, name, index, switches, parent);
+      return new DeviceController(root, container, id, name, index, switches, parent);
     }
 
     public override AutomationObject Create(AutomationObject original, AutomationComposite parent, CopyArguments args)
     {
-      return (AutomationObject) new DeviceController((DeviceController) original, parent, args);
+      return new DeviceController((DeviceController) original, parent, args);
     }
 
     public override AutomationObject Create(AutomationRoot root, string name, InitializeArgs args)
     {
-      return (AutomationObject) new DeviceController(root, name, args);
+      return new DeviceController(root, name, args);
     }
 
     public override void GetObjectData(SerializationInfo info, StreamingContext context)
     {
       base.GetObjectData(info, context);
-      info.AddValue("_Identifier", (object) this._Identifier);
-      info.AddValue("_BaseAddress", (object) this._BaseAddress);
-      info.AddValue("_FirmwareVersion", (object) this._FirmwareVersion);
-      info.AddValue("_FirmwareType", (object) this._FirmwareType);
-      info.AddValue("_Language", (object) this._Language);
+      info.AddValue("_Identifier", this._Identifier);
+      info.AddValue("_BaseAddress", this._BaseAddress);
+      info.AddValue("_FirmwareVersion", this._FirmwareVersion);
+      info.AddValue("_FirmwareType", this._FirmwareType);
+      info.AddValue("_Language", this._Language);
       info.AddValue("_IsOutOfDate", this._IsOutOfDate);
-      info.AddValue("_ControllerType", (object) this._ControllerType);
-      info.AddValue("_ControllerGeneration", (object) this._ControllerGeneration);
-      info.AddValue("_ActiveDevices", (object) this._ActiveDevices, typeof (ObjectReferenceList));
-      info.AddValue("_SafetySlaves", (object) this._SafetySlaves, typeof (ObjectReferenceList));
-      info.AddValue("_SerialNumber", (object) this._SerialNumber);
-      info.AddValue("_ProductName", (object) this._ProductName);
-      info.AddValue("_ProductRevision", (object) this._ProductRevision);
-      info.AddValue("_MaterialNumber", (object) this._MaterialNumber);
-      info.AddValue("_Vendor", (object) this._Vendor);
+      info.AddValue("_ControllerType", this._ControllerType);
+      info.AddValue("_ControllerGeneration", this._ControllerGeneration);
+      info.AddValue("_ActiveDevices", this._ActiveDevices, typeof (ObjectReferenceList));
+      info.AddValue("_SafetySlaves", this._SafetySlaves, typeof (ObjectReferenceList));
+      info.AddValue("_SerialNumber", this._SerialNumber);
+      info.AddValue("_ProductName", this._ProductName);
+      info.AddValue("_ProductRevision", this._ProductRevision);
+      info.AddValue("_MaterialNumber", this._MaterialNumber);
+      info.AddValue("_Vendor", this._Vendor);
     }
 
     /// <summary>
@@ -588,8 +588,8 @@ namespace BelneVel.Atoms.Device
       this._IsOutOfDate = reader.ReadValue<bool>("_IsOutOfDate");
       this._ControllerType = reader.ReadValue<string>("_ControllerType");
       this._ControllerGeneration = reader.ReadValue<string>("_ControllerGeneration");
-      this._ActiveDevices = ObjectReferenceList.Read((AutomationObject) this, reader, "_ActiveDevices");
-      this._SafetySlaves = ObjectReferenceList.Read((AutomationObject) this, reader, "_SafetySlaves");
+      this._ActiveDevices = ObjectReferenceList.Read(this, reader, "_ActiveDevices");
+      this._SafetySlaves = ObjectReferenceList.Read(this, reader, "_SafetySlaves");
       this._SerialNumber = reader.ReadValue<string>("_SerialNumber");
       this._ProductName = reader.ReadValue<string>("_ProductName");
       this._ProductRevision = reader.ReadValue<string>("_ProductRevision");
@@ -600,21 +600,21 @@ namespace BelneVel.Atoms.Device
     protected override void OnWriting(IFieldWriter writer)
     {
       base.OnWriting(writer);
-      writer.Write("_Identifier", (object) this._Identifier);
-      writer.Write("_BaseAddress", (object) this._BaseAddress);
-      writer.Write("_FirmwareVersion", (object) this._FirmwareVersion);
-      writer.Write("_FirmwareType", (object) this._FirmwareType);
-      writer.Write("_Language", (object) this._Language);
-      writer.Write("_IsOutOfDate", (object) this._IsOutOfDate);
-      writer.Write("_ControllerType", (object) this._ControllerType);
-      writer.Write("_ControllerGeneration", (object) this._ControllerGeneration);
+      writer.Write("_Identifier", this._Identifier);
+      writer.Write("_BaseAddress", this._BaseAddress);
+      writer.Write("_FirmwareVersion", this._FirmwareVersion);
+      writer.Write("_FirmwareType", this._FirmwareType);
+      writer.Write("_Language", this._Language);
+      writer.Write("_IsOutOfDate", this._IsOutOfDate);
+      writer.Write("_ControllerType", this._ControllerType);
+      writer.Write("_ControllerGeneration", this._ControllerGeneration);
       ObjectReferenceList.Write(writer, "_ActiveDevices", this._ActiveDevices);
       ObjectReferenceList.Write(writer, "_SafetySlaves", this._SafetySlaves);
-      writer.Write("_SerialNumber", (object) this._SerialNumber);
-      writer.Write("_ProductName", (object) this._ProductName);
-      writer.Write("_ProductRevision", (object) this._ProductRevision);
-      writer.Write("_MaterialNumber", (object) this._MaterialNumber);
-      writer.Write("_Vendor", (object) this._Vendor);
+      writer.Write("_SerialNumber", this._SerialNumber);
+      writer.Write("_ProductName", this._ProductName);
+      writer.Write("_ProductRevision", this._ProductRevision);
+      writer.Write("_MaterialNumber", this._MaterialNumber);
+      writer.Write("_Vendor", this._Vendor);
     }
 
     /// <summary>
@@ -635,14 +635,14 @@ namespace BelneVel.Atoms.Device
     protected override void OnSupplierRemoved(AutomationObject obj)
     {
       base.OnSupplierRemoved(obj);
-      if (this._ActiveDevices != (ObjectReferenceList) null && this._ActiveDevices.Contains(obj))
+      if (this._ActiveDevices != null && this._ActiveDevices.Contains(obj))
       {
         this.CreateMemento();
         this._ActiveDevices.Remove(obj);
       }
       // The null test guards controllers whose safety slave list was never created or was stored
       // as null.
-      if (!(this._SafetySlaves != (ObjectReferenceList) null) || !this._SafetySlaves.Contains(obj))
+      if (!(this._SafetySlaves != null) || !this._SafetySlaves.Contains(obj))
         return;
       this.CreateMemento();
       this._SafetySlaves.Remove(obj);
@@ -656,8 +656,8 @@ namespace BelneVel.Atoms.Device
     {
       base.OnResolveReferences(copyRoot, originalRoot, original);
       DeviceController deviceController = original as DeviceController;
-      this._ActiveDevices = ObjectReferenceList.OnResolveReference(copyRoot, (AutomationObject) this, originalRoot, deviceController._ActiveDevices);
-      this._SafetySlaves = ObjectReferenceList.OnResolveReference(copyRoot, (AutomationObject) this, originalRoot, deviceController._SafetySlaves);
+      this._ActiveDevices = ObjectReferenceList.OnResolveReference(copyRoot, this, originalRoot, deviceController._ActiveDevices);
+      this._SafetySlaves = ObjectReferenceList.OnResolveReference(copyRoot, this, originalRoot, deviceController._SafetySlaves);
     }
   }
 }

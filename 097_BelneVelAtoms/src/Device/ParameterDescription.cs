@@ -231,14 +231,14 @@ namespace BelneVel.Atoms.Device
     	{
     		// The display name comes from the parameter's default name, and is null while no
     		// parameter is set.
-    		get { return Parameter == null ? null : ((Syritia.ObjectStore.DomainObjects.IDomainObject)Parameter).DefaultName(); }
+    		get { return Parameter == null ? null : Parameter.DefaultName(); }
     		set
     		{
     			// Setting the name writes it into the parent's and the signal's default names, not
     			// into this object, so the getter may still return something else.
     			var parent = Parent as Syritia.ObjectStore.DomainObjects.IDomainObject;
     			if (parent != null) parent.SetDefaultName(value);
-    			if (Signal != null) ((Syritia.ObjectStore.DomainObjects.IDomainObject)Signal).SetDefaultName(value);
+    			if (Signal != null) Signal.SetDefaultName(value);
     		}
     	}
     

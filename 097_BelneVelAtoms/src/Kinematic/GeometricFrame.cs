@@ -60,7 +60,7 @@ namespace BelneVel.Atoms.Kinematic
                 {
                     IDomainObjectList<BelneVel.Atoms.IPropertyDescription> propdescs = propertiesRoot.Properties;
 
-                    if (((IDomainObjectList)propdescs).Contains("IsFlangeBase"))
+                    if (propdescs.Contains("IsFlangeBase"))
                     {
                         // Assumes the stored value is a bool; any other type throws here.
                         bool isFlangeBase = (bool)propdescs["IsFlangeBase"].Value;

@@ -63,7 +63,7 @@ namespace BelneVel.Atoms.Kinematic
                 {
                     IDomainObjectList<BelneVel.Atoms.IPropertyDescription> propdescs = propertiesRoot.Properties;
 
-                    if (((IDomainObjectList)propdescs).Contains("IsMeasurementPin"))
+                    if (propdescs.Contains("IsMeasurementPin"))
                     {
                         // Assumes a bool value; another type throws on the cast.
                         bool isMeasurementPin = (bool)propdescs["IsMeasurementPin"].Value;

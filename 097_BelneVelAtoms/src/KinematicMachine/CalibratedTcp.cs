@@ -248,7 +248,7 @@ namespace BelneVel.Atoms.KinematicMachine
 
             // Key names are the persisted schema and must stay in step with OnWriting.
             this._GeometricFrame = ObjectReference.Read(this, reader, "_GeometricFrame");
-            this._Position = ((Frame)(reader.ReadValue<BelneVel.Atoms.Kinematic.Frame>("_Position")));
+            this._Position = reader.ReadValue<BelneVel.Atoms.Kinematic.Frame>("_Position");
             this._Calibrated = reader.ReadValue<bool>("_Calibrated");
         }
 

@@ -299,8 +299,8 @@ namespace BelneVel.Atoms.KinematicMachine
             // never stored.
             this._SidestepDistance = reader.ReadValue<double>("_SidestepDistance");
 
-            this._Sidestep = ((Sidestep)(reader.ReadValue<Sidestep>("_Sidestep")));
-            this._PointOfInterest = ((PointValues)(reader.ReadValue<PointValues>("_PointOfInterest")));
+            this._Sidestep = reader.ReadValue<Sidestep>("_Sidestep");
+            this._PointOfInterest = reader.ReadValue<PointValues>("_PointOfInterest");
             this._SoftwareEndBarrier = reader.ReadValue<double>("_SoftwareEndBarrier");
             this._Debug = reader.ReadValue<int>("_Debug");
             this._IsStatic = reader.ReadValue<bool>("_IsStatic");

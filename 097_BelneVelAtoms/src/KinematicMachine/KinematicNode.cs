@@ -414,7 +414,7 @@ namespace BelneVel.Atoms.KinematicMachine
         protected override void OnWriting(Syritia.Internal.ObjectStore.Data.IFieldWriter writer)
         {
             base.OnWriting(writer);
-            writer.Write("_AxisType", (object)_AxisType);
+            writer.Write("_AxisType", _AxisType);
         }
 
         protected override void OnRemoved(Syritia.Internal.ObjectStore.Model.AutomationComposite obj)

@@ -230,11 +230,11 @@ namespace BelneVel.Atoms.KinematicMachine
         protected override void OnWriting(Syritia.Internal.ObjectStore.Data.IFieldWriter writer)
         {
             base.OnWriting(writer);
-            writer.Write("_ParameterName", (object)_ParameterName);
-            writer.Write("_ParameterUnit", (object)_ParameterUnit);
+            writer.Write("_ParameterName", _ParameterName);
+            writer.Write("_ParameterUnit", _ParameterUnit);
             writer.Write("_ParameterValue", _ParameterValue);
-            writer.Write("_ParameterValueType", (object)_ParameterValueType);
-            writer.Write("_ParameterGroup", (object)_ParameterGroup);
+            writer.Write("_ParameterValueType", _ParameterValueType);
+            writer.Write("_ParameterGroup", _ParameterGroup);
         }
     }
 }

@@ -38,7 +38,7 @@ namespace BelneVel.Atoms.KinematicMachine
         propDesc = NodeHelpers.GetProperty(node, path);
         if (value == null)
         {
-          ((IDomainObject)propDesc).Remove();
+          propDesc.Remove();
         }
         else
         {
