@@ -283,9 +283,9 @@ namespace BelneVel.WorkOnlineWorkVisual
     internal void CreateFolderConnection()
     {
       FolderConnectionDialog folderConnectionDialog = new FolderConnectionDialog(this.RepositoryManager, this.WorkOnlineFactory.CreateMessageBox());
-      bool? nullable = TheApplication.ShowWpfDialog(folderConnectionDialog);
+      bool? dialogResult = TheApplication.ShowWpfDialog(folderConnectionDialog);
       // A null dialog result counts as cancel, the same as false.
-      if (!nullable.HasValue || !nullable.Value)
+      if (!dialogResult.HasValue || !dialogResult.Value)
         return;
       this.CreateConnection(folderConnectionDialog.RepositoryName, folderConnectionDialog.Connection);
     }

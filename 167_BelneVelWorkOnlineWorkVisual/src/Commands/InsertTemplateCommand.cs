@@ -222,9 +222,9 @@ namespace BelneVel.WorkOnlineWorkVisual.Commands
       return version;
     }
 
-    private void ModuleLoaded(ILazyLoadingModel lazyLoadingModel, object arg2)
+    private void ModuleLoaded(ILazyLoadingModel lazyLoadingModel, object context)
     {
-      var insertionContext = arg2 as InsertionContext;
+      var insertionContext = context as InsertionContext;
       if (insertionContext == null)
         return;
 

@@ -102,13 +102,13 @@ namespace BelneVel.WorkOnlineWorkVisual.OptionPage
             // PathRoot may be null by design!
             // GetPathRoot returns null or empty if path does not contain Root information
             // like for 'C:MyFolder' - there is a drive specified, but everything after it is in relation to the current directory of drive C.
-            string path2 = string.Empty;
+            string pathWithoutRoot = string.Empty;
             if (pathRoot != null)
             {
-                path2 = path.Substring(pathRoot.Length);
+                pathWithoutRoot = path.Substring(pathRoot.Length);
             }
 
-            string[] directoryNames = path2.Split(new[] { "\\" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] directoryNames = pathWithoutRoot.Split(new[] { "\\" }, StringSplitOptions.RemoveEmptyEntries);
             char[] invalidChars = this.GetInvalidDirectoryChars();
 
             return directoryNames.Any(directoryName => directoryName.IndexOfAny(invalidChars) != -1);
