@@ -752,11 +752,11 @@ namespace BelneVel.WorkOnlineWorkVisual
 
     private void OnFocusRequested(object sender, EventArgs e)
     {
-      IControlBarFrame2 controlBarFrame2;
+      IControlBarFrame2 explorerFrame;
       // The explorer frame is activated only when it exists and is visible.
-      if (!this.UIFramework.ControlBarFrameDictionary.TryGetValue("KrcExplorer", out controlBarFrame2) || !controlBarFrame2.Visible)
+      if (!this.UIFramework.ControlBarFrameDictionary.TryGetValue("KrcExplorer", out explorerFrame) || !explorerFrame.Visible)
         return;
-      controlBarFrame2.Activate();
+      explorerFrame.Activate();
     }
 
     private void OnFrameworkTerminating(object sender, EventArgs e)
@@ -782,10 +782,10 @@ namespace BelneVel.WorkOnlineWorkVisual
     private void OnJumpRequested(object sender, FileJumpEventArgs e)
     {
       string filePath = e.Uri.OriginalString.Replace("filejump://", string.Empty);
-      string originalString = filePath.Replace(this.workOnlineConfiguration.RepositoriesRootPath, string.Empty).Trim('\\');
+      string relativePath = filePath.Replace(this.workOnlineConfiguration.RepositoriesRootPath, string.Empty).Trim('\\');
       this.RepositoryTree.SelectNodes(new string[1]
       {
-        originalString
+        relativePath
       });
     }
 
@@ -870,14 +870,14 @@ namespace BelneVel.WorkOnlineWorkVisual
     {
       object selectionObject = this.GetSelectionObject(e.LastSelectedNode);
       // Nodes without a selection object are dropped from the list.
-      List<object> list = e.SelectedItems.Select<NodeViewModel, object>(new Func<NodeViewModel, object>(this.GetSelectionObject)).Where<object>(i => i != null).ToList<object>();
+      List<object> selectedObjects = e.SelectedItems.Select<NodeViewModel, object>(new Func<NodeViewModel, object>(this.GetSelectionObject)).Where<object>(i => i != null).ToList<object>();
       // One selected item gives a single selection. Several items, or a focused node outside the
       // list, give a multi selection that keeps the focused object. No selection at all clears the
       // framework selection.
-      if (selectionObject != null && list.Count == 1)
+      if (selectionObject != null && selectedObjects.Count == 1)
         this.UIFramework.SelectedObject = new SelectionObject(selectionObject);
-      else if (selectionObject != null || list.Count > 0)
-        this.UIFramework.SelectedObject = new SelectionObject(list, selectionObject);
+      else if (selectionObject != null || selectedObjects.Count > 0)
+        this.UIFramework.SelectedObject = new SelectionObject(selectedObjects, selectionObject);
       else
         this.UIFramework.SelectedObject = null;
       // Falls back to the node itself, so repository nodes without a selection object still set
