@@ -631,7 +631,7 @@ namespace BelneVel.WorkOnlineWorkVisual
     {
       // Every missing configuration section becomes an empty array, so the lists below are never
       // null.
-      RepositoryFilter[] repositoryFilterArray = this.ConfigurationService.ReadConfiguration("BelneVel.WorkOnline.RepositoryFilters") as RepositoryFilter[] ?? new RepositoryFilter[0];
+      RepositoryFilter[] repositoryFilters = this.ConfigurationService.ReadConfiguration("BelneVel.WorkOnline.RepositoryFilters") as RepositoryFilter[] ?? new RepositoryFilter[0];
       this.workOnlineConfiguration = this.ConfigurationService.ReadConfiguration("BelneVel.WorkOnline.General") as WorkOnlineConfiguration;
       // When the general section is absent, a default configuration is created and written back
       // right away.
@@ -642,7 +642,7 @@ namespace BelneVel.WorkOnlineWorkVisual
       }
       // These lists always replace what the stored general section held. They are read from their
       // own sections on every start.
-      this.workOnlineConfiguration.Filters = repositoryFilterArray.ToList<RepositoryFilter>();
+      this.workOnlineConfiguration.Filters = repositoryFilters.ToList<RepositoryFilter>();
       SupportedKrcVersion[] supportedKrcVersions = this.ConfigurationService.ReadConfiguration("BelneVel.WorkOnline.SupportedKrcVersions") as SupportedKrcVersion[] ?? new SupportedKrcVersion[0];
       this.workOnlineConfiguration.SupportedKrcVersions = supportedKrcVersions.ToList<SupportedKrcVersion>();
       this.SupportedKrcVersions = supportedKrcVersions.ToList<SupportedKrcVersion>();
