@@ -59,14 +59,14 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
     /// <summary>
     /// Keyed by the controller's object identifier, with an initial capacity of 5 controllers.
     /// </summary>
-    private readonly IDictionary<string, ISafetyConfigWorkVisualVM> createdViewModels = (IDictionary<string, ISafetyConfigWorkVisualVM>) new Dictionary<string, ISafetyConfigWorkVisualVM>(5);
-    private readonly IDictionary<string, SafetyEditorWindow> openedEditors = (IDictionary<string, SafetyEditorWindow>) new Dictionary<string, SafetyEditorWindow>(5);
+    private readonly IDictionary<string, ISafetyConfigWorkVisualVM> createdViewModels = new Dictionary<string, ISafetyConfigWorkVisualVM>(5);
+    private readonly IDictionary<string, SafetyEditorWindow> openedEditors = new Dictionary<string, SafetyEditorWindow>(5);
 
     public SafetyConfigHandlingComponent()
-      : base("SafetyConfig", "WindowSafetyConfig.Icon", (IEnumerable<string>) new List<string>() { "WorkspaceProgramming" }, true)
+      : base("SafetyConfig", "WindowSafetyConfig.Icon", new List<string>() { "WorkspaceProgramming" }, true)
     {
       // A placeholder environment for use before InitComponentEnvironment runs, which replaces it.
-      this.safetyApplicationEnvironment = ((ISafetyApplicationEnvironment) new SafetyApplicationEnvironmentWorkVisual());
+      this.safetyApplicationEnvironment = new SafetyApplicationEnvironmentWorkVisual();
     }
 
     public IProjectAnalyzer GetAnalyzer(BelneVel.ProjectAnalysis.Ioc.IContainer container, string name)
@@ -75,7 +75,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
       {
         case "CustomerKinematicAnalyzer":
           // Only this analyzer name is known. Any other name throws.
-          return (IProjectAnalyzer) new CustomerKinematicAnalyzer((SafetyMachineDataService) new BelneVel.SafetyConfig.MachineData.SafetyMachineDataService(container.Resolve<IMadaServicesFactory>()));
+          return new CustomerKinematicAnalyzer(new BelneVel.SafetyConfig.MachineData.SafetyMachineDataService(container.Resolve<IMadaServicesFactory>()));
         default:
           throw new InvalidOperationException("Unknown analyzer '" + name + "' requested!");
       }
@@ -83,10 +83,10 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
 
     public IEnumerable<IImportExportFilter> GetImportExportFilter()
     {
-      return (IEnumerable<IImportExportFilter>) new List<IImportExportFilter>()
+      return new List<IImportExportFilter>()
       {
-        (IImportExportFilter) new SafetyConfigExportFilter(this),
-        (IImportExportFilter) new SafetyConfigImportFilter(this)
+        new SafetyConfigExportFilter(this),
+        new SafetyConfigImportFilter(this)
       };
     }
 
@@ -97,30 +97,30 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
       // caller receives null, not an empty list. For example, "8.1.7" returns null and "8.2"
       // continues. The Version constructor throws if the firmware string cannot be parsed.
       if (deviceController == null || new Version(deviceController.FirmwareVersion) < new Version(8, 2))
-        return (IEnumerable<IPrintableDocument>) null;
+        return null;
       try
       {
         ISafetyConfigWorkVisualVM orCreateViewModel = this.GetOrCreateViewModel(deviceController);
         if (orCreateViewModel == null)
-          return (IEnumerable<IPrintableDocument>) null;
-        ((ISafetyConfigBaseVM) orCreateViewModel).AssertViewModelState(SafetyConfigState.Ok);
-        FrameworkResourceAccessor framework = new FrameworkResourceAccessor((SyritiaComponent) this, "SafetyConfig");
+          return null;
+        orCreateViewModel.AssertViewModelState(SafetyConfigState.Ok);
+        FrameworkResourceAccessor framework = new FrameworkResourceAccessor(this, "SafetyConfig");
         PrintFlowDocumentFactory flowDocumentFactory = new PrintFlowDocumentFactory(framework);
         // The print list layout is selected from the controller's firmware version.
         IPrintListFactory printListFactory = PrintListFactoryCreator.CreateVersionSpecificPrintListFactory(new Version(deviceController.FirmwareVersion), framework, orCreateViewModel);
-        return (IEnumerable<IPrintableDocument>) new List<IPrintableDocument>()
+        return new List<IPrintableDocument>()
         {
-          (IPrintableDocument) new PrintConfigurationSession(flowDocumentFactory, printListFactory, framework)
+          new PrintConfigurationSession(flowDocumentFactory, printListFactory, framework)
         };
       }
       catch (SafetyConfigException ex)
       {
-        ICommonResourceService2 commonResourceService = AtomModelExtensions.GetServiceSafe<ICommonResourceService2>((IServiceProvider) this.ComponentFramework);
+        ICommonResourceService2 commonResourceService = AtomModelExtensions.GetServiceSafe<ICommonResourceService2>(this.ComponentFramework);
         this.WorkVisualMessageLog.AddError(SafetyConfigWorkVisual.ErrorOnPrintRequest, new object[1]
         {
-          (object) commonResourceService.GetString(((LocalizableException) ex).Error.MessageKey)
+          commonResourceService.GetString(ex.Error.MessageKey)
         });
-        return (IEnumerable<IPrintableDocument>) null;
+        return null;
       }
     }
 
@@ -128,28 +128,28 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
     {
       if (this.CurrentViewModel == null)
         this.GetViewModel();
-      return (ISafetyConfigDataAccess) this.GetOrCreateViewModel(deviceController);
+      return this.GetOrCreateViewModel(deviceController);
     }
 
     public ISafetyConfigDescriptor GetSafetyConfigDescriptor(IDeviceController deviceController)
     {
-      return (ISafetyConfigDescriptor) this.GetOrCreateViewModel(deviceController);
+      return this.GetOrCreateViewModel(deviceController);
     }
 
     public object GetService(Type serviceType)
     {
       if (typeof (ISafetyConfigProvider) == serviceType)
-        return (object) this;
+        return this;
       // The repository comes from a cache keyed by the description directory and the current UI
       // culture.
       if (typeof (IDeviceDescriptionRepository) == serviceType)
-        return (object) DeviceDescriptionRepositoryCache.GetCachedRepository(this.safetyApplicationEnvironment.DeviceDescriptionBaseDirectory, CultureInfo.CurrentUICulture);
+        return DeviceDescriptionRepositoryCache.GetCachedRepository(this.safetyApplicationEnvironment.DeviceDescriptionBaseDirectory, CultureInfo.CurrentUICulture);
       // The bus configuration service is created once, on first request. It needs the bus
       // synchronization service from the site, which throws when that service is missing.
       if (typeof (ISafetyBusconfigGenerationService) == serviceType)
-        return (object) this.safetyBusconfigGenerationService ?? (object) (this.safetyBusconfigGenerationService = (ISafetyBusconfigGenerationService) this.InitializeSafetyBusconfigGenerationServiceForSunrise());
+        return (object) this.safetyBusconfigGenerationService ?? (this.safetyBusconfigGenerationService = this.InitializeSafetyBusconfigGenerationServiceForSunrise());
       if (typeof (IPlugInSource) == serviceType)
-        return (object) this.extension;
+        return this.extension;
       return base.GetService(serviceType);
     }
 
@@ -221,7 +221,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
     {
       get
       {
-        return string.Format((IFormatProvider) CultureInfo.CurrentCulture, ((ISafetyConfigBaseVM) this.CurrentViewModel).Resources.Strings["WorkVisualWindowCaption"], (object) this.SelectedController.DisplayName);
+        return string.Format(CultureInfo.CurrentCulture, this.CurrentViewModel.Resources.Strings["WorkVisualWindowCaption"], this.SelectedController.DisplayName);
       }
     }
 
@@ -254,13 +254,13 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
           if (keyValuePair.Value.IsConnected)
             keyValuePair.Value.Disconnect();
           keyValuePair.Value.SafetyConfigExceptionEvent -= new EventHandler<Common.EventArgs<SafetyConfigException>>(this.OnSafetyConfigException);
-          ((ISafetyConfigBaseVM) keyValuePair.Value).PlausibilityErrorsEvent -= new EventHandler<Common.EventArgs<IList<IPlausibilityResult>>>(this.OnPlausibilityErrors);
+          keyValuePair.Value.PlausibilityErrorsEvent -= new EventHandler<Common.EventArgs<IList<IPlausibilityResult>>>(this.OnPlausibilityErrors);
           keyValuePair.Value.Dispose();
         }
       }
       // Dropping the shared builder forces the next CreateViewModel to build a new one for that
       // controller's expected safe PLC revision.
-      this.plausiBuilder = (ISafetyPlausibilityEngineBuilder) null;
+      this.plausiBuilder = null;
       this.openedEditors.Clear();
       this.createdViewModels.Clear();
     }
@@ -278,17 +278,17 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
       {
         if (safetyConfigWorkVisualVm != null)
         {
-          if (((IViewModel) safetyConfigWorkVisualVm).IsConnected)
+          if (safetyConfigWorkVisualVm.IsConnected)
             safetyConfigWorkVisualVm.Disconnect();
           safetyConfigWorkVisualVm.SafetyConfigExceptionEvent -= new EventHandler<BelneVel.SafetyConfig.Common.EventArgs<SafetyConfigException>>(this.OnSafetyConfigException);
-          ((ISafetyConfigBaseVM) safetyConfigWorkVisualVm).PlausibilityErrorsEvent -= new EventHandler<BelneVel.SafetyConfig.Common.EventArgs<IList<IPlausibilityResult>>>(this.OnPlausibilityErrors);
+          safetyConfigWorkVisualVm.PlausibilityErrorsEvent -= new EventHandler<BelneVel.SafetyConfig.Common.EventArgs<IList<IPlausibilityResult>>>(this.OnPlausibilityErrors);
           safetyConfigWorkVisualVm.Dispose();
         }
         this.createdViewModels.Remove(deviceControllerIdentifier);
       }
       // Clears the selection, so the next read of SelectedController falls back to the first
       // controller again.
-      this.SelectedController = (IDeviceController) null;
+      this.SelectedController = null;
     }
 
     public ISafetyConfigWorkVisualVM GetViewModel(IDeviceController deviceController)
@@ -309,17 +309,17 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
     [ExcludeFromAutomaticTest]
     public void InitComponentEnvironment()
     {
-      this.extension = (IPlugInSource) new SafetyExtensionWorkVisual(this);
-      this.safetyApplicationEnvironment = (ISafetyApplicationEnvironment) new SafetyApplicationEnvironmentWorkVisual();
-      this.WorkVisualMessageLog = (IMessageLogger) new MessageLogger("General", "SafetyConfigWorkVisual");
-      this.CommonMessageLog = (IMessageLogger) new MessageLogger("General", "SafetyConfig");
-      this.WorkVisualFactory = (IDataModelFactoryWorkVisual) new DataModelFactoryWorkVisual(((Component) this).Site, this.safetyApplicationEnvironment);
+      this.extension = new SafetyExtensionWorkVisual(this);
+      this.safetyApplicationEnvironment = new SafetyApplicationEnvironmentWorkVisual();
+      this.WorkVisualMessageLog = new MessageLogger("General", "SafetyConfigWorkVisual");
+      this.CommonMessageLog = new MessageLogger("General", "SafetyConfig");
+      this.WorkVisualFactory = new DataModelFactoryWorkVisual(this.Site, this.safetyApplicationEnvironment);
       this.safetyMachineDataService = this.WorkVisualFactory.CreateSafetyMachineDataService();
       // Saving runs plausibility checks and can cancel the save. Closing the solution discards all
       // editors and view models.
       this.ObjectStore.Solution.SolutionSaving += new EventHandler<Syritia.ObjectStore.Model.SolutionCancelEventArgs>(this.OnSaving);
       this.ObjectStore.Solution.SolutionClosing += new EventHandler<Syritia.ObjectStore.Model.SolutionCancelEventArgs>(this.OnSolutionClosing);
-      this.WorkVisualResources = (IIndexedResourceAccessor) new FrameworkResourceAccessor((SyritiaComponent) this, "SafetyConfig");
+      this.WorkVisualResources = new FrameworkResourceAccessor(this, "SafetyConfig");
     }
 
     public override void Initialize()
@@ -334,7 +334,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
     {
       get
       {
-        return (IIndexedResourceAccessor) this.workVisualResources;
+        return this.workVisualResources;
       }
       // Accessors that are not ResourceAccessorBase are stored as null.
       [param: CanBeNull] set
@@ -385,7 +385,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
           if (safetyConfigWorkVisualVm.State.Equals((object) SafetyConfigState.Ok))
             return safetyConfigWorkVisualVm;
           safetyConfigWorkVisualVm.SafetyConfigExceptionEvent -= new EventHandler<BelneVel.SafetyConfig.Common.EventArgs<SafetyConfigException>>(this.OnSafetyConfigException);
-          ((ISafetyConfigBaseVM) safetyConfigWorkVisualVm).PlausibilityErrorsEvent -= new EventHandler<BelneVel.SafetyConfig.Common.EventArgs<IList<IPlausibilityResult>>>(this.OnPlausibilityErrors);
+          safetyConfigWorkVisualVm.PlausibilityErrorsEvent -= new EventHandler<BelneVel.SafetyConfig.Common.EventArgs<IList<IPlausibilityResult>>>(this.OnPlausibilityErrors);
           safetyConfigWorkVisualVm.Dispose();
         }
         // The cache can hold a null entry for a controller that cannot contain a safety
@@ -415,7 +415,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
 
     private static void ShowOptionConsistencyWarning(ISafetyConfigBaseVM safetyConfigWorkVisualVm)
     {
-      System.Windows.MessageBox.Show(string.Format(safetyConfigWorkVisualVm.Resources.Strings["SafetyOptionConsistencyQuestion"], (object) safetyConfigWorkVisualVm.SafetyOptionInstalled), safetyConfigWorkVisualVm.Resources.Strings["SafetyOptionConsistencyCaption"], System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
+      System.Windows.MessageBox.Show(string.Format(safetyConfigWorkVisualVm.Resources.Strings["SafetyOptionConsistencyQuestion"], safetyConfigWorkVisualVm.SafetyOptionInstalled), safetyConfigWorkVisualVm.Resources.Strings["SafetyOptionConsistencyCaption"], System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
     }
 
     /// <summary>
@@ -434,7 +434,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
       ViewModelBase viewModelBase = this.CurrentViewModel as ViewModelBase;
       if (viewModelBase != null)
         return viewModelBase;
-      return (ViewModelBase) null;
+      return null;
     }
 
     private CommandStates CanResetConfiguration(object context, object[] parameters)
@@ -455,7 +455,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
     private ISafetyConfigWorkVisualVM CreateViewModel(IDeviceController deviceController)
     {
       if (!this.WorkVisualFactory.CanContainSafetyConfig(deviceController))
-        return (ISafetyConfigWorkVisualVM) null;
+        return null;
       ISafetyConfigMediator safetyConfigMediator = this.WorkVisualFactory.CreateMediator(deviceController);
       ISafetyProductService productService = this.WorkVisualFactory.CreateSafetyProductService(deviceController);
       safetyConfigMediator.LoadExistingOrCreateNewSafeGridProject();
@@ -467,22 +467,22 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
         this.plausiBuilder = this.WorkVisualFactory.CreateSafetyPlausibilityEngineBuilder(expectedSafePlcRevision);
       ISafetyConfigWorkVisualVM safetyConfigWorkVisualVm = this.WorkVisualFactory.CreateWorkVisualViewModel(expectedSafePlcRevision, this.CommonMessageLog, this.WorkVisualMessageLog, this.plausiBuilder);
       // The view model gets this component's site so it resolves services from the same container.
-      if (((System.ComponentModel.IComponent) safetyConfigWorkVisualVm).Site != ((Component) this).Site)
-        ((System.ComponentModel.IComponent) safetyConfigWorkVisualVm).Site = ((Component) this).Site;
+      if (((System.ComponentModel.IComponent) safetyConfigWorkVisualVm).Site != this.Site)
+        ((System.ComponentModel.IComponent) safetyConfigWorkVisualVm).Site = this.Site;
       // Handlers are attached before InitSafetyConfig so that exceptions and plausibility errors
       // raised during initialisation are already logged by this component.
       safetyConfigWorkVisualVm.SafetyConfigExceptionEvent += new EventHandler<BelneVel.SafetyConfig.Common.EventArgs<SafetyConfigException>>(this.OnSafetyConfigException);
-      ((ISafetyConfigBaseVM) safetyConfigWorkVisualVm).PlausibilityErrorsEvent += new EventHandler<BelneVel.SafetyConfig.Common.EventArgs<IList<IPlausibilityResult>>>(this.OnPlausibilityErrors);
+      safetyConfigWorkVisualVm.PlausibilityErrorsEvent += new EventHandler<BelneVel.SafetyConfig.Common.EventArgs<IList<IPlausibilityResult>>>(this.OnPlausibilityErrors);
       safetyConfigWorkVisualVm.InitSafetyConfig(safetyConfigMediator, productService, this.safetyMachineDataService);
       SafetyConfigWorkVisualVM workVisualViewModel = safetyConfigWorkVisualVm as SafetyConfigWorkVisualVM;
       if (workVisualViewModel != null)
         workVisualViewModel.TheCell = this.TheCell;
-      ((ISafetyConfigBaseVM) safetyConfigWorkVisualVm).ForceControllerSpecificParameterValues();
-      ((ISafetyConfigBaseVM) safetyConfigWorkVisualVm).SetControllerSpecificDefaultValues();
-      ((ISafetyConfigBaseVM) safetyConfigWorkVisualVm).SetProductSpecificParameterValues();
+      safetyConfigWorkVisualVm.ForceControllerSpecificParameterValues();
+      safetyConfigWorkVisualVm.SetControllerSpecificDefaultValues();
+      safetyConfigWorkVisualVm.SetProductSpecificParameterValues();
       this.WorkVisualMessageLog.AddInfo("DefaultSafetyConfigurationCreated", new object[1]
       {
-        (object) deviceController.DisplayName
+        deviceController.DisplayName
       });
       return safetyConfigWorkVisualVm;
     }
@@ -490,10 +490,10 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
     private void DisplayPlausibilityErrors(IEnumerable<IPlausibilityResult> plausibilityResults, ISafetyConfigBaseVM safetyConfigWorkVisualVm)
     {
       List<ILocalizedMessage> list = plausibilityResults.Select<IPlausibilityResult, ILocalizedMessage>((Func<IPlausibilityResult, ILocalizedMessage>) (pr => pr.Message)).ToList<ILocalizedMessage>();
-      safetyConfigWorkVisualVm.DisplayWarnings(this.CommonMessageLog, (IList<ILocalizedMessage>) list);
+      safetyConfigWorkVisualVm.DisplayWarnings(this.CommonMessageLog, list);
       // Reads list[0], so the results must not be empty. Every caller checks for at least one
       // result before calling this.
-      this.CommonMessageLog.AddWarning(list[0].MessageResourceKey, ((IEnumerable) list[0].MessageParams).Cast<object>().ToArray<object>());
+      this.CommonMessageLog.AddWarning(list[0].MessageResourceKey, list[0].MessageParams.Cast<object>().ToArray<object>());
     }
 
     private void DisplaySummaryMessages(IList<IPlausibilityResult> plausibilityResults, ISafetyConfigBaseVM safetyConfigWorkVisualVm)
@@ -506,19 +506,19 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
         case SummaryType.Info:
           this.WorkVisualMessageLog.AddInfo(errorSummary.MessageKey, new object[1]
           {
-            (object) safetyConfigWorkVisualVm.DeviceController.DisplayName
+            safetyConfigWorkVisualVm.DeviceController.DisplayName
           });
           break;
         case SummaryType.Warning:
           this.WorkVisualMessageLog.AddWarning(errorSummary.MessageKey, new object[1]
           {
-            (object) safetyConfigWorkVisualVm.DeviceController.DisplayName
+            safetyConfigWorkVisualVm.DeviceController.DisplayName
           });
           break;
         case SummaryType.Error:
           this.WorkVisualMessageLog.AddError(errorSummary.MessageKey, new object[1]
           {
-            (object) safetyConfigWorkVisualVm.DeviceController.DisplayName
+            safetyConfigWorkVisualVm.DeviceController.DisplayName
           });
           break;
         default:
@@ -528,7 +528,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
 
     private BelneVel.AtomsServices.Interfaces.IBusSynchronization GetBusSynchronization()
     {
-      BelneVel.AtomsServices.Interfaces.IBusSynchronization service = ((Component) this).Site.GetService(typeof (BelneVel.AtomsServices.Interfaces.IBusSynchronization)) as BelneVel.AtomsServices.Interfaces.IBusSynchronization;
+      BelneVel.AtomsServices.Interfaces.IBusSynchronization service = this.Site.GetService(typeof (BelneVel.AtomsServices.Interfaces.IBusSynchronization)) as BelneVel.AtomsServices.Interfaces.IBusSynchronization;
       if (service == null)
         throw new ServiceNotFoundException("busSynchronization");
       return service;
@@ -577,13 +577,13 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
         foreach (MessageInfo messageInfo in (IEnumerable<MessageInfo>) args.Value.MessageInfos)
           this.WorkVisualMessageLog.AddWarning("SafetyConfigLoadMadaWrongParameters", new object[1]
           {
-            (object) messageInfo.Message
+            messageInfo.Message
           });
       }
       if (args.Value.MessageInfos == null || args.Value.MessageInfos.Count == 0)
       {
-        if (((LocalizableException) args.Value).Error != null)
-          this.WorkVisualMessageLog.AddError((LocalizableException) args.Value);
+        if (args.Value.Error != null)
+          this.WorkVisualMessageLog.AddError(args.Value);
       }
       // For accepted exception types, all view models stay alive. For any other type, every editor
       // and view model of every controller is discarded, not just the one that failed.
@@ -599,7 +599,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
       foreach (KeyValuePair<string, ISafetyConfigWorkVisualVM> keyValuePair in (IEnumerable<KeyValuePair<string, ISafetyConfigWorkVisualVM>>) this.createdViewModels)
       {
         if (keyValuePair.Value != null)
-          this.SaveViewModel((ISafetyConfigBaseVM) keyValuePair.Value, (CancelEventArgs) cancelEventArgs);
+          this.SaveViewModel(keyValuePair.Value, cancelEventArgs);
       }
     }
 
@@ -650,8 +650,8 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
           }
           catch (SafetyConfigException ex)
           {
-            SCHelpers.Trace.WriteException((Exception) ex, true);
-            this.WorkVisualMessageLog.AddError((LocalizableException) ex);
+            SCHelpers.Trace.WriteException(ex, true);
+            this.WorkVisualMessageLog.AddError(ex);
             this.CloseSafetyConfigEditorOfDevice(deviceController.Identifier);
           }
         }
@@ -691,7 +691,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
         // Used drive numbers are reset first, then the safety tool.
         SafetyConfigResetter safetyConfigResetter = new SafetyConfigResetter();
         AtomsElementAccess atomsElementAccess = this.CreateAtomsElementAccess(controller);
-        safetyConfigResetter.ResetAllUsedDriveNumbers((IAtomsElementAccess) atomsElementAccess, controller);
+        safetyConfigResetter.ResetAllUsedDriveNumbers(atomsElementAccess, controller);
         safetyConfigResetter.ResetSafetyTool(controller);
       }
     }
@@ -716,24 +716,24 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
       {
         this.WorkVisualMessageLog.AddError("OptionConsistencyPlausibilityErrorAfterResolvingIt", new object[2]
         {
-          (object) safetyConfigWorkVisualVm.DeviceController.DisplayName,
-          (object) safetyConfigWorkVisualVm.SafetyOptionInstalled
+          safetyConfigWorkVisualVm.DeviceController.DisplayName,
+          safetyConfigWorkVisualVm.SafetyOptionInstalled
         });
       }
       else
       {
         this.WorkVisualMessageLog.AddInfo("SafetyOptionConsistencyResult", new object[2]
         {
-          (object) safetyConfigWorkVisualVm.DeviceController.DisplayName,
-          (object) safetyConfigWorkVisualVm.SafetyOptionInstalled
+          safetyConfigWorkVisualVm.DeviceController.DisplayName,
+          safetyConfigWorkVisualVm.SafetyOptionInstalled
         });
       }
     }
 
     private void ResolveOptionConsistencyErrorsAndDisplayMessages(IList<IPlausibilityResult> plausibilityResults, ISafetyConfigBaseVM safetyConfigWorkVisualVm)
     {
-      this.ResolveOptionConsistencyErrors((IEnumerable<IPlausibilityResult>) plausibilityResults, safetyConfigWorkVisualVm);
-      this.DisplayPlausibilityErrors((IEnumerable<IPlausibilityResult>) plausibilityResults, safetyConfigWorkVisualVm);
+      this.ResolveOptionConsistencyErrors(plausibilityResults, safetyConfigWorkVisualVm);
+      this.DisplayPlausibilityErrors(plausibilityResults, safetyConfigWorkVisualVm);
       this.DisplaySummaryMessages(plausibilityResults, safetyConfigWorkVisualVm);
     }
 
@@ -749,10 +749,10 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
         {
           if (results.Any<IPlausibilityResult>((Func<IPlausibilityResult, bool>) (pr => pr.Type == PlausibilityType.NotResolved)))
           {
-            this.DisplayPlausibilityErrors((IEnumerable<IPlausibilityResult>) results, safetyConfigWorkVisualVm);
+            this.DisplayPlausibilityErrors(results, safetyConfigWorkVisualVm);
             this.WorkVisualMessageLog.AddError("PlausibilityErrorOnSaving", new object[1]
             {
-              (object) safetyConfigWorkVisualVm.DeviceController.DisplayName
+              safetyConfigWorkVisualVm.DeviceController.DisplayName
             });
             // The solution stays dirty so the user is asked to save again after fixing the
             // configuration.
@@ -773,14 +773,14 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
         // the common handler. Whether all view models are then discarded depends on the accepted
         // exception types.
         SafetyConfigException args = new SafetyConfigException(SafetyConfigExceptionType.CantSave, ex, Array.Empty<string>());
-        SCHelpers.Trace.WriteException((Exception) args, true);
-        this.OnSafetyConfigException((object)this, new BelneVel.SafetyConfig.Common.EventArgs<SafetyConfigException>(args));
+        SCHelpers.Trace.WriteException(args, true);
+        this.OnSafetyConfigException(this, new BelneVel.SafetyConfig.Common.EventArgs<SafetyConfigException>(args));
       }
     }
 
     private bool UserAgrees(IDeviceController deviceController)
     {
-      return System.Windows.Forms.MessageBox.Show((System.Windows.Forms.IWin32Window) TheApplication.MainUIParent, string.Format((IFormatProvider) CultureInfo.CurrentCulture, this.WorkVisualResources.Strings["AskToDeleteConfigurationData"], (object) deviceController.DisplayName), System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes;
+      return System.Windows.Forms.MessageBox.Show(TheApplication.MainUIParent, string.Format(CultureInfo.CurrentCulture, this.WorkVisualResources.Strings["AskToDeleteConfigurationData"], deviceController.DisplayName), System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes;
     }
   }
 }
