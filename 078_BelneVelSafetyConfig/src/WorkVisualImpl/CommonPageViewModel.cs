@@ -327,7 +327,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
                 // On CIP Safety capable firmware the prime view model is expected to also
                 // implement ISafetyConfigDataAccess, and its CommonData to implement
                 // ICommonSafetyDataInternal; otherwise these casts throw InvalidCastException.
-                ICommonSafetyDataInternal commonData = (ICommonSafetyDataInternal)((ISafetyConfigDataAccess)this.PrimeVm).CommonData;
+                ICommonSafetyDataInternal commonData = (ICommonSafetyDataInternal)this.PrimeVm.CommonData;
                 // The field is set directly and no change notification is raised; the binding
                 // reads the value when the page first binds.
                 this.cipSafetyVisibility = true;
@@ -337,8 +337,8 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
                 // Setting the input method also pushes it into the date and time value data, which
                 // is why those two are assigned first.
                 this.SnnSelectedInputMethod = commonData.CipSafetySnnInputMethod;
-                ((CipSafetySnnValueData<string>)commonData.CipSafetySnnDate).ValueHasChanged = false;
-                ((CipSafetySnnValueData<string>)commonData.CipSafetySnnTime).ValueHasChanged = false;
+                commonData.CipSafetySnnDate.ValueHasChanged = false;
+                commonData.CipSafetySnnTime.ValueHasChanged = false;
             }
         }
 

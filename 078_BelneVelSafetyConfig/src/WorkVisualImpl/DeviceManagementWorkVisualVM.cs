@@ -60,7 +60,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
 
                 // X04 pads to at least four hex digits, e.g. 0x00AB, and wider values print in
                 // full. The cast requires the id value data to also be a typed value of uint.
-                return string.Format("0x{0:X04}", ((ITypedValueData<uint>)this.FsoeId).Value);
+                return string.Format("0x{0:X04}", this.FsoeId.Value);
             }
         }
 

@@ -353,7 +353,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
                     // change notification has finished.
                     LogMasteringTypeChange = false;
 
-                    ((IValueData)commonData.MasteringType).ToDefault();
+                    commonData.MasteringType.ToDefault();
 
                     var dispatcher = GetNotifier(true).Dispatcher;
                     dispatcher.BeginInvoke(new Action(() =>
@@ -373,11 +373,11 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
             {
                 if (commonData.GlobalParameterEntry == null)
                 {
-                    commonData.GlobalParameterEntry = ((IGeneralProjectData)commonData.MetadataAccess).ChangeLog.Add("ChangeLog_GlobalParameterChanged");
+                    commonData.GlobalParameterEntry = commonData.MetadataAccess.ChangeLog.Add("ChangeLog_GlobalParameterChanged");
                 }
                 else
                 {
-                    ((IGeneralProjectData)commonData.MetadataAccess).ChangeLog.Update(commonData.GlobalParameterEntry);
+                    commonData.MetadataAccess.ChangeLog.Update(commonData.GlobalParameterEntry);
                 }
             }
 

@@ -38,14 +38,14 @@ namespace BelneVel.SafetyConfig.WorkVisualView
             // unregister from previous model
             if (viewModel != null)
             {
-                ((INotifyPropertyChanged)viewModel.BrakeBeforeRestrictedAreasData).PropertyChanged -= ViewModelPropertyChanged;
+                viewModel.BrakeBeforeRestrictedAreasData.PropertyChanged -= ViewModelPropertyChanged;
             }
 
             // register at new model
             viewModel = DataContext as SafetyConfigBaseVMBase;
             if (viewModel != null)
             {
-                ((INotifyPropertyChanged)viewModel.BrakeBeforeRestrictedAreasData).PropertyChanged += ViewModelPropertyChanged;
+                viewModel.BrakeBeforeRestrictedAreasData.PropertyChanged += ViewModelPropertyChanged;
                 RefreshColumVisibility();
             }
         }
