@@ -43,7 +43,7 @@ namespace BelneVel.DraraNor.InlineForms.Global
         {
             // Expert commands get their own refusal message; the text of the fold under the cursor
             // decides which one is shown.
-            if (((FoldModelFold) Module.FoldModel).GetFoldByLineNumber(Module.LineCursorIsOn).Text
+            if (Module.FoldModel.GetFoldByLineNumber(Module.LineCursorIsOn).Text
                 .Contains("%VEXPERT"))
             {
                 Messages.ShowMessageFromModule("TPVW",

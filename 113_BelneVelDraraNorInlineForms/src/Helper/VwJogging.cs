@@ -543,7 +543,7 @@ namespace BelneVel.DraraNor.InlineForms.Helper
                 // there are only 6 axis
                 for (int i = 6; i < 12; i++)
                 {
-                    this.VariableProvider.SetVariable(null, string.Format("$JOINT_OFFSET[{0}]", i + 1), (object)0);
+                    this.VariableProvider.SetVariable(null, string.Format("$JOINT_OFFSET[{0}]", i + 1), 0);
                 }
                 return;
             }
@@ -570,7 +570,7 @@ namespace BelneVel.DraraNor.InlineForms.Helper
                     // Landalia stack Bug expect OffSet to be a Double with "." as runtime will brake:
                     // {{$JOINT_OFFSET[7],$VEL_ACT}} RuntimeError No. -231
                     // {{$JOINT_OFFSET[7],$VEL_ACT}} Arithmetic exception: Type mismatch
-                    this.variableProvider.SetVariable(null, string.Format("$JOINT_OFFSET[{0}]", axisIndex), (object)joffs);
+                    this.variableProvider.SetVariable(null, string.Format("$JOINT_OFFSET[{0}]", axisIndex), joffs);
                 }
                 else
                 {
@@ -586,7 +586,7 @@ namespace BelneVel.DraraNor.InlineForms.Helper
                 // there are only 6 axis
                 for (int i = 6; i < 12; i++)
                 {
-                    variableProvider.SetVariable(null, string.Format("$JOINT_OFFSET[{0}]", i + 1), (object)0);
+                    variableProvider.SetVariable(null, string.Format("$JOINT_OFFSET[{0}]", i + 1), 0);
                 }
             }
         }

@@ -175,7 +175,7 @@ namespace BelneVel.DraraNor.InlineForms.Logic
             // and that makes OnDisplayInlineForm ignore the stored line and the cache.
             this.openDefaultInlineform = false;
             this.Initialize(this.Parameters);
-            FoldModelFold Command = (FoldModelFold)Module.FoldModel.GetFoldByLineNumber(Module.LineCursorWasOnOpening);
+            FoldModelFold Command = Module.FoldModel.GetFoldByLineNumber(Module.LineCursorWasOnOpening);
             String CommandText = Command.Text;
 
             if (this.LogicType == LogicTypes.SERVOGUN || CommandText.Contains(TechArea.SERVOGUN.ToString()))

@@ -168,7 +168,7 @@ namespace BelneVel.DraraNor.InlineForms.Logic
         {
           // If no top-level fold holds this marker, folgeLineCount stays 0 and the result is false
           // unless the line number is negative.
-          if (((FoldModelEntryBase)folds).Text.ToUpper().Contains("WARTE AUF FOLGENSTART"))
+          if (folds.Text.ToUpper().Contains("WARTE AUF FOLGENSTART"))
           {
             folgeLineCount = folds.StartLine.LineNumber;
             break;
@@ -216,7 +216,7 @@ namespace BelneVel.DraraNor.InlineForms.Logic
         {
           foreach (FoldModelTextLine textLine in CurrentFold.Lines)
           {
-            if (((FoldModelEntryBase)textLine).Text.Contains(";FOLD {H}"))
+            if (textLine.Text.Contains(";FOLD {H}"))
             {
               hiddenTeachLine = textLine.LineNumber;
             }
@@ -301,7 +301,7 @@ namespace BelneVel.DraraNor.InlineForms.Logic
         {
           // Ordinal, case-sensitive match. Only the first fold containing "Trigger 1" decides the
           // result.
-          if (((FoldModelEntryBase)fold).Text.IndexOf("Trigger 1", StringComparison.InvariantCulture) >= 0)
+          if (fold.Text.IndexOf("Trigger 1", StringComparison.InvariantCulture) >= 0)
           {
             return (parent.Module.LineCursorIsOn < fold.StartLine.LineNumber);
           }

@@ -273,7 +273,7 @@ namespace BelneVel.DraraNor.InlineForms.Movement
             this.InlineFormGenerator.SuspendRefreshInlineForm();
 
             // clear everything before we generate a new form
-            ((ChildHoldingBase)this.InlineFormGenerator).ClearAll();
+            this.InlineFormGenerator.ClearAll();
             this.Fields.Clear();
             this.GenerateFold();
 
@@ -304,14 +304,14 @@ namespace BelneVel.DraraNor.InlineForms.Movement
                 return this.InlineFormGenerator.CheckInlineformForErrorsAndWriteMessage(this.Messages);
             }
 
-            InlineFormParameters changedValues = this.InlineFormGenerator.GetChangedValues() as InlineFormParameters;
+            InlineFormParameters changedValues = this.InlineFormGenerator.GetChangedValues();
 
             if (changedValues.ContainsKey("Vwbasis.Move"))
             {
                 if ((this.OpenReason.OpenAction == OpenActions.Modify || this.OpenReason.OpenAction == OpenActions.TransformMovementCommand) && Functions.IsSingleSplineVariant(this.MovementType, this.ProviderCommand))
                 {
                     // Single spline movements may not have servo gun or weaving children.
-                    string fold = ((FoldModelFold)this.Module.FoldModel).GetFoldByLineNumber(this.Module.LineCursorWasOnOpening).Text;
+                    string fold = this.Module.FoldModel.GetFoldByLineNumber(this.Module.LineCursorWasOnOpening).Text;
 
                     if (IlfFunctions.ChildsContainCheck(fold, LogicTypes.SERVOGUN))
                     {
@@ -337,7 +337,7 @@ namespace BelneVel.DraraNor.InlineForms.Movement
                 (this.MovementType == MovementTypes.KPTP && this.WhenOpenMovementType != MovementTypes.KPTP && this.OpenReason.OpenAction != OpenActions.Trigger)))
             {
                 if (IlfFunctions.ChildsContainInvalidBsSwitchPointValue(
-                    ((FoldModelFold)this.Module.FoldModel).GetFoldByLineNumber(this.Module.LineCursorWasOnOpening).Text,
+                    this.Module.FoldModel.GetFoldByLineNumber(this.Module.LineCursorWasOnOpening).Text,
                     this.MovementType,
                     this.GetEndVelocity))
                 {
@@ -418,7 +418,7 @@ namespace BelneVel.DraraNor.InlineForms.Movement
 
             if (this.Module.SelectionSpan.HasContent)
             {
-                if (((FoldModelFold)this.Module.FoldModel).GetFoldByLineNumber(this.Module.SelectionSpan.StartLine).StartLine.Text.Contains(parameters["line"]))
+                if (this.Module.FoldModel.GetFoldByLineNumber(this.Module.SelectionSpan.StartLine).StartLine.Text.Contains(parameters["line"]))
                 {
                     this.canDeleteEditAnswers = IlfFunctions.CanDeleteInlineform(operation, this.Module, this.Messages);
                     this.IlfService.CanDeleteAnswer = this.canDeleteEditAnswers;
@@ -494,7 +494,7 @@ namespace BelneVel.DraraNor.InlineForms.Movement
         /// </summary>
         protected virtual void GenerateFold()
         {
-            FoldModelFold foldModelFold = ((FoldModelFold)this.Module.FoldModel).GetFoldByLineNumber(this.Module.LineCursorWasOnOpening);
+            FoldModelFold foldModelFold = this.Module.FoldModel.GetFoldByLineNumber(this.Module.LineCursorWasOnOpening);
 
             if (foldModelFold != null && IlfFunctions.ExistAnyServoGunCommandAsChild(foldModelFold.Text))
             {
@@ -624,7 +624,7 @@ namespace BelneVel.DraraNor.InlineForms.Movement
 
         protected override InlineFormParameters GetChangedValues()
         {
-            InlineFormParameters changedValues = this.InlineFormGenerator.GetChangedValues() as InlineFormParameters;
+            InlineFormParameters changedValues = this.InlineFormGenerator.GetChangedValues();
             InlineFormParameters sortedParameter = new InlineFormParameters();
 
             if (changedValues.ContainsKey("Vwbasis.Move"))
@@ -767,7 +767,7 @@ namespace BelneVel.DraraNor.InlineForms.Movement
                 return HandleChildChanged.Unhandled;
             }
 
-            FoldModelFold fold = ((FoldModelFold)this.Module.FoldModel).GetFoldByLineNumber(int.Parse(parameters["FoldLineNumber"], CultureInfo.InvariantCulture));
+            FoldModelFold fold = this.Module.FoldModel.GetFoldByLineNumber(int.Parse(parameters["FoldLineNumber"], CultureInfo.InvariantCulture));
             if (fold == null)
             {
                 return HandleChildChanged.Unhandled;
@@ -880,7 +880,7 @@ namespace BelneVel.DraraNor.InlineForms.Movement
                 string foldStr, triggerStr, secondTriggerStr;
                 string currentFold = string.Empty;
 
-                FoldModelFold foldModelFold = ((FoldModelFold)this.Module.FoldModel).GetFoldByLineNumber(this.Module.LineCursorWasOnOpening);
+                FoldModelFold foldModelFold = this.Module.FoldModel.GetFoldByLineNumber(this.Module.LineCursorWasOnOpening);
                 if (foldModelFold != null)
                 {
                     currentFold = foldModelFold.Text;
@@ -1298,7 +1298,7 @@ namespace BelneVel.DraraNor.InlineForms.Movement
             if ((changedParams.ContainsKey("ve") && changedParams["ve"] != "0") || (changedParams.ContainsKey("genau") && changedParams["genau"] != "0"))
             {
                 // if new ve > 0 then check if wait command is used
-                string waitFold = IlfFunctions.ExistAnyWaitCommandAsChild(((FoldModelFold)this.Module.FoldModel).GetFoldByLineNumber(this.Module.LineCursorWasOnOpening).Text);
+                string waitFold = IlfFunctions.ExistAnyWaitCommandAsChild(this.Module.FoldModel.GetFoldByLineNumber(this.Module.LineCursorWasOnOpening).Text);
 
                 if (!string.IsNullOrEmpty(waitFold))
                 {
@@ -1411,7 +1411,7 @@ namespace BelneVel.DraraNor.InlineForms.Movement
 
             if (this.Parameters.ContainsKey("ve") || this.Parameters.ContainsKey("genau"))
             {
-                FoldModelFold waitFoldModelFold = ((FoldModelFold)this.Module.FoldModel).GetFoldByLineNumber(this.Module.LineCursorWasOnOpening);
+                FoldModelFold waitFoldModelFold = this.Module.FoldModel.GetFoldByLineNumber(this.Module.LineCursorWasOnOpening);
 
                 if (waitFoldModelFold != null)
                 {
@@ -1511,7 +1511,7 @@ namespace BelneVel.DraraNor.InlineForms.Movement
 
         private bool CheckServoGunMovementChangeAllowed(string newValue)
         {
-            FoldModelFold foldModelFold = ((FoldModelFold)this.Module.FoldModel).GetFoldByLineNumber(this.Module.LineCursorWasOnOpening);
+            FoldModelFold foldModelFold = this.Module.FoldModel.GetFoldByLineNumber(this.Module.LineCursorWasOnOpening);
 
             if (foldModelFold != null && IlfFunctions.ExistAnyServoGunCommandAsChild(foldModelFold.Text))
             {
@@ -1530,7 +1530,7 @@ namespace BelneVel.DraraNor.InlineForms.Movement
 
         private string CheckTriggerSwitchPoint(InlineFormParameters changedParams)
         {
-            string movementFold = ((FoldModelFold)this.Module.FoldModel).GetFoldByLineNumber(this.Module.LineCursorWasOnOpening).Text;
+            string movementFold = this.Module.FoldModel.GetFoldByLineNumber(this.Module.LineCursorWasOnOpening).Text;
             int intEndVelocityValue;
 
             if ((changedParams.ContainsKey("ve") && int.TryParse(changedParams["ve"], out intEndVelocityValue)) || 

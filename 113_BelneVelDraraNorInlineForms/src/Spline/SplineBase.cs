@@ -891,7 +891,7 @@ namespace BelneVel.DraraNor.InlineForms.Spline
     {
       if (this.Parameters.ContainsKey("genau"))
       {
-        FoldModelFold topfold = ((FoldModelFold)this.Module.FoldModel).GetFoldByLineNumber(
+        FoldModelFold topfold = this.Module.FoldModel.GetFoldByLineNumber(
             this.Module.LineCursorWasOnOpening);
         if (topfold != null)
         {

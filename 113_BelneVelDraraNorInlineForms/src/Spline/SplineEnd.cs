@@ -51,7 +51,7 @@ namespace BelneVel.DraraNor.InlineForms.Spline
             // Captured before the fold is replaced, because the replacement can move the cursor.
             // It is restored afterwards.
             var lineNumberToSelect = Module.LineCursorIsOn;
-            var fold = (FoldModelFold) Module.FoldModel.GetFoldByLineNumber(
+            var fold = Module.FoldModel.GetFoldByLineNumber(
                 int.Parse(parameters["FoldLineNumber"], CultureInfo.InvariantCulture));
             if (fold == null)
                 return HandleChildChanged.Failed;

@@ -1214,7 +1214,7 @@ namespace BelneVel.DraraNor.InlineForms.Spline
             if (OpenReason == null)
             {
                 CleanTouchUpTimer();
-                KrcModel.Commands.Invoke(new BelneVel.KRCModel.Commands.ModulProcIdentifyer("XEDIT", (short)104, string.Empty));
+                KrcModel.Commands.Invoke(new BelneVel.KRCModel.Commands.ModulProcIdentifyer("XEDIT", 104, string.Empty));
             }
             else
             {

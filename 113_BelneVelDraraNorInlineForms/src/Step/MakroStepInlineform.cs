@@ -434,7 +434,7 @@ namespace BelneVel.DraraNor.InlineForms.Step
 				base.OnDelete(parameters);
 
 				// Logic Fold suchen
-				FoldModelFold foldToDelete = (FoldModelFold)this.Module.FoldModel.GetFoldByLineNumber(this.Module.LineCursorIsOn);
+				FoldModelFold foldToDelete = this.Module.FoldModel.GetFoldByLineNumber(this.Module.LineCursorIsOn);
 
 				foreach (KeyValuePair<int, LogOutputLine> pairs in helper.GetDictionary)
 				{
@@ -466,7 +466,7 @@ namespace BelneVel.DraraNor.InlineForms.Step
 				return HandleChildChanged.NotHandled;
 			}
 
-			FoldModelFold foldToReplace = (FoldModelFold)this.Module.FoldModel.GetFoldByLineNumber(int.Parse(parameters["FoldLineNumber"], CultureInfo.InvariantCulture));
+			FoldModelFold foldToReplace = this.Module.FoldModel.GetFoldByLineNumber(int.Parse(parameters["FoldLineNumber"], CultureInfo.InvariantCulture));
 			if (foldToReplace == null)
 			{
 				return HandleChildChanged.NotHandled;

@@ -72,12 +72,12 @@ namespace BelneVel.DraraNor.InlineForms.Logic.Behavior
 			{
 				// The old expression is read from the fold the cursor was on when the form opened,
 				// because after ChangeFold that text is replaced.
-				FoldModelFold currentFold = (FoldModelFold)this.Parent.Module.FoldModel.GetFoldByLineNumber(this.Parent.Module.LineCursorWasOnOpening);
+				FoldModelFold currentFold = this.Parent.Module.FoldModel.GetFoldByLineNumber(this.Parent.Module.LineCursorWasOnOpening);
 
 				string initalExpression;
 				if (currentFold != null)
 				{
-					string currentFoldText = ((FoldModelLine)currentFold.StartLine).Text;
+					string currentFoldText = currentFold.StartLine.Text;
 					foldParams.ParseCurrentLine(currentFoldText);
 
 					// Must be read before ChangeFold below, otherwise the log would show the new
@@ -179,9 +179,9 @@ namespace BelneVel.DraraNor.InlineForms.Logic.Behavior
 				// otherwise no motion restriction is applied.
 				InlineFormParameters foldParameters = lfi.GetParentParameters;
 				if (foldParameters.ContainsKey("variant") &&
-					Functions.CanConvertToMovementType((string)foldParameters["variant"]))
+					Functions.CanConvertToMovementType(foldParameters["variant"]))
 				{
-					MovementTypes movementType = Functions.ConvertToMovementType((string)foldParameters["variant"]);
+					MovementTypes movementType = Functions.ConvertToMovementType(foldParameters["variant"]);
 
 					switch (movementType)
 					{
@@ -284,7 +284,7 @@ namespace BelneVel.DraraNor.InlineForms.Logic.Behavior
 
 			// switch points of functions wich are not in a search movement fold, 
 			// can not have negative values for their switch point
-			if (movementFold != null && ((FoldModelLine)movementFold.StartLine).Text.IndexOf("Suchen", StringComparison.InvariantCultureIgnoreCase) <= 0)
+			if (movementFold != null && movementFold.StartLine.Text.IndexOf("Suchen", StringComparison.InvariantCultureIgnoreCase) <= 0)
 			{
 				if (!lfi.IsBsPositiveDistanceAllowed(ref expression, ilfVariant))
 				{
@@ -308,7 +308,7 @@ namespace BelneVel.DraraNor.InlineForms.Logic.Behavior
 			// because these instructions do not work togehter.
 			if (movementFold != null && movementFold.StartLine != null)
 			{
-				string text = ((FoldModelLine)movementFold.StartLine).Text;
+				string text = movementFold.StartLine.Text;
 				// Only movements without an explicit zero approximation or search need the user's
 				// confirmation for waiting or docking commands.
 				if (System.Text.RegularExpressions.Regex.IsMatch(text, "CMOVE8|CENDSPLINE", System.Text.RegularExpressions.RegexOptions.IgnoreCase) &&

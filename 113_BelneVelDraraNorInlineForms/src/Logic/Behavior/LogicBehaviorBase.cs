@@ -72,7 +72,7 @@ namespace BelneVel.DraraNor.InlineForms.Logic.Behavior
 								// On InsertUp on a child that is not an instruction fold, the
 								// child is counted as well, moving the point index one further.
 								if (!(this.Parent.OpenReason.OpenAction == OpenActions.InsertUp &&
-									!((FoldModelLine)childFold.StartLine).Text.Contains(";FOLD 1: ;%{SE}%MKUKATPVW")))
+									!childFold.StartLine.Text.Contains(";FOLD 1: ;%{SE}%MKUKATPVW")))
 								{
 									// inline is opened in children
 									break;
