@@ -183,7 +183,7 @@ namespace BelneVel.BasisTech.InlineForms.Comments
             if (OpenReason.OpenAction == OpenActions.ChangeComment)
             {
                 // Change Comment
-                ((ICodeWrite)Editor).ReplaceLines(Module.LineCursorWasOnOpening, 1, krlCode);
+                Editor.ReplaceLines(Module.LineCursorWasOnOpening, 1, krlCode);
                 return;
             }
             // On a closed fold the new block goes after the whole fold, and the cursor moves to

@@ -243,7 +243,7 @@ namespace BelneVel.BasisTech.InlineForms.ControlStructure
             int focusIndex = this.InlineFormGenerator.GetFocusedFieldOrGroupIndex();
             // The group is taken one before the focused index, which matches the index later
             // passed to RemoveIlfField.
-            ChildBase field = ((ChildHoldingBase)this.InlineFormGenerator).GetChildByIndex(focusIndex - 1);
+            ChildBase field = this.InlineFormGenerator.GetChildByIndex(focusIndex - 1);
             // At least one case must remain, so deleting the only one shows a message and changes
             // nothing.
             if (this.Cases.Count <= 1)
@@ -264,7 +264,7 @@ namespace BelneVel.BasisTech.InlineForms.ControlStructure
                 focusIndexNew = 2;
             }
 
-            var iff = ((ChildHoldingBase)this.InlineFormGenerator).GetChildByIndex(focusIndexNew) as InlineFormGroup;
+            var iff = this.InlineFormGenerator.GetChildByIndex(focusIndexNew) as InlineFormGroup;
             if (iff != null)
             {
                 var child = iff.GetChildByIndex(1);
@@ -288,7 +288,7 @@ namespace BelneVel.BasisTech.InlineForms.ControlStructure
                     this.usedKeys.Remove(keyInt);
                 }
 
-                ((ChildHoldingBase)this.InlineFormGenerator).RemoveIlfField(focusIndex - 1);
+                this.InlineFormGenerator.RemoveIlfField(focusIndex - 1);
             }
         }
 

@@ -9,7 +9,7 @@ namespace BelneVel.BasisTech.InlineForms.Helper
         {
             // Returns true when the opening cursor line lies inside a spline fold, other than its
             // end line or its closed start line.
-            var fold = (FoldModelFold) module.FoldModel.GetFoldByLineNumber(module.LineCursorWasOnOpening);
+            var fold = module.FoldModel.GetFoldByLineNumber(module.LineCursorWasOnOpening);
 
             if (fold == null)
             {
@@ -22,7 +22,7 @@ namespace BelneVel.BasisTech.InlineForms.Helper
             if (fold2 != null)
             {
                 // fold2 is the direct child, so its parent is the spline block itself.
-                fold = (FoldModelFold) fold2.Parent;
+                fold = fold2.Parent;
             }
 
             var isCursorOnClosedFoldAtTheBeginningOfFold =
@@ -56,7 +56,7 @@ namespace BelneVel.BasisTech.InlineForms.Helper
                     break;
                 }
 
-                childFoldModelFold = (FoldModelFold) childFoldModelFold.Parent;
+                childFoldModelFold = childFoldModelFold.Parent;
             }
 
             return childFoldModelFold;

@@ -115,7 +115,7 @@ namespace BelneVel.BasisTech.InlineForms.Interrupt
         protected int InsertLines(string lines)
         {
             var lineNumber = Module.LineCursorWasOnOpening;
-            var fold = (FoldModelFold) Module.FoldModel.GetFoldByLineNumber(Module.LineCursorWasOnOpening);
+            var fold = Module.FoldModel.GetFoldByLineNumber(Module.LineCursorWasOnOpening);
 
             if (fold == null)
             {

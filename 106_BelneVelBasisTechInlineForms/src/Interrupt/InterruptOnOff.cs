@@ -45,7 +45,7 @@ namespace BelneVel.BasisTech.InlineForms.Interrupt
         /// </summary>
         protected override bool CanChangeInlineForm(InlineFormParameters parameters)
         {
-            var fold = (FoldModelFold) Module.FoldModel.GetFoldByLineNumber(Module.LineCursorIsOn);
+            var fold = Module.FoldModel.GetFoldByLineNumber(Module.LineCursorIsOn);
             if ((fold != null) && !Module.IsCursorOnClosedFold)
             {
                 Messages.ShowMessage("NotAllowedInsideAnOpenedFold");
@@ -57,7 +57,7 @@ namespace BelneVel.BasisTech.InlineForms.Interrupt
 
         protected override bool CanOpenInlineForm()
         {
-            var fold = (FoldModelFold)Module.FoldModel.GetFoldByLineNumber(Module.LineCursorIsOn);
+            var fold = Module.FoldModel.GetFoldByLineNumber(Module.LineCursorIsOn);
             if ((fold != null) && !Module.IsCursorOnClosedFold)
             {
                 Messages.ShowMessage("NotAllowedInsideAnOpenedFold");
@@ -163,7 +163,7 @@ namespace BelneVel.BasisTech.InlineForms.Interrupt
         protected int InsertLines(string lines)
         {
             var lineNumber = Module.LineCursorWasOnOpening;
-            var fold = (FoldModelFold) Module.FoldModel.GetFoldByLineNumber(Module.LineCursorWasOnOpening);
+            var fold = Module.FoldModel.GetFoldByLineNumber(Module.LineCursorWasOnOpening);
 
             if (fold == null)
             {

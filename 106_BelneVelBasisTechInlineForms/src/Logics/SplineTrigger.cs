@@ -1037,7 +1037,7 @@ namespace BelneVel.BasisTech.InlineForms.Logics
             // Stelle fest ob der Cursor vor der CPSplFoldNumber gestartet wurde oder auf einer CPSplFoldNumber.
 
             int inspoint = Module.LineCursorWasOnOpening;
-            FoldModelFold fold = ((FoldModelFold)Module.FoldModel).GetFoldByLineNumber(Module.LineCursorWasOnOpening);
+            FoldModelFold fold = Module.FoldModel.GetFoldByLineNumber(Module.LineCursorWasOnOpening);
             // No fold at the cursor line: the lines are inserted at the cursor as is.
             if (fold == null)
             {
