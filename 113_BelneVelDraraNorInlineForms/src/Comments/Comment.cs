@@ -120,14 +120,14 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 					}
 				}
 			}
-			bool flag = this.CanOpenInlineForm();
+			bool canOpenInlineForm = this.CanOpenInlineForm();
 			if (pasteBuffer.SrcSource != null && pasteBuffer.EditedString.ToLower().Contains("%vuser"))
 			{
-				KnownTypes vwtype = CodeGeneratorFunctions.GetVWType(pasteBuffer.SrcSource.FileName);
-				KnownTypes vwtype2 = CodeGeneratorFunctions.GetVWType(base.Module.FileName);
+				KnownTypes sourceVwType = CodeGeneratorFunctions.GetVWType(pasteBuffer.SrcSource.FileName);
+				KnownTypes moduleVwType = CodeGeneratorFunctions.GetVWType(base.Module.FileName);
 				// A buffer containing user settings may be pasted only between files that share
 				// the same user ini type.
-				if (IlfFunctions.GetVWUserIniType(vwtype) != IlfFunctions.GetVWUserIniType(vwtype2))
+				if (IlfFunctions.GetVWUserIniType(sourceVwType) != IlfFunctions.GetVWUserIniType(moduleVwType))
 				{
 					base.Messages.ShowMessageFromModule("TPVW", "VwInlineForms#InstructionOnThisPositionNotAllowed", new object[0]);
 					this.IlfService.CanPasteBlock = false;
@@ -148,7 +148,7 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 			}
 			string text = parameters["line"];
 			this.CopiedExpression = text;
-			if (IlfFunctions.CanSPSBePastedToModule(base.Module, Functions.ConvertToLogicType(base.ProviderVariant), base.Messages, this.IlfService) && flag)
+			if (IlfFunctions.CanSPSBePastedToModule(base.Module, Functions.ConvertToLogicType(base.ProviderVariant), base.Messages, this.IlfService) && canOpenInlineForm)
 			{
 				return EditAnswers.Yes;
 			}
@@ -158,7 +158,7 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 
 		protected override int OnPaste(InlineFormParameters parameters, IPasteBuffer pasteBuffer, int lineToPasteAfter)
 		{
-			string text = parameters["2"];
+			string storedText = parameters["2"];
 			string value;
 			if (parameters.ContainsKey("3"))
 			{
@@ -166,22 +166,22 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 				// wrapped as "-- text --". Stripping two characters from each end and trimming
 				// recovers the plain text, so "-- Hello --" becomes "Hello". A value shorter than
 				// four characters would make Substring throw.
-				value = text.Substring(2, text.Length - 4).Trim();
+				value = storedText.Substring(2, storedText.Length - 4).Trim();
 			}
 			else
 			{
-				value = text;
+				value = storedText;
 			}
-			string text2 = string.Empty;
+			string pasteBufferString = string.Empty;
 			if (pasteBuffer != null)
 			{
 				if (pasteBuffer.SrcSource != null && !string.IsNullOrEmpty(pasteBuffer.EditedString))
 				{
-					text2 = pasteBuffer.EditedString;
+					pasteBufferString = pasteBuffer.EditedString;
 				}
 			}
-			string text3 = this.GenerateKrlOnpaste(value, parameters, lineToPasteAfter, text2);
-			this.WriteKrl(text3, text2);
+			string krl = this.GenerateKrlOnpaste(value, parameters, lineToPasteAfter, pasteBufferString);
+			this.WriteKrl(krl, pasteBufferString);
 			return base.Module.LineCursorIsOn;
 		}
 
@@ -246,48 +246,48 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 		protected override Control OnDisplayInlineForm(InlineFormParameters parameters, object[] transferParameters)
 		{
 			this.insertAsParent = false;
-			string text = string.Empty;
+			string commentText = string.Empty;
 			if (base.OpenReason.OpenAction == OpenActions.ShowSelectedIlf)
 			{
 				if (parameters.ContainsKey("2"))
 				{
-					text = parameters["2"];
+					commentText = parameters["2"];
 				}
-				if (!string.IsNullOrEmpty(text) && !parameters.ContainsKey("1"))
+				if (!string.IsNullOrEmpty(commentText) && !parameters.ContainsKey("1"))
 				{
 					// The stored text is "-- text --" unless key "1" is present, and the dashes
 					// are stripped for editing. The same Substring length rule applies here.
-					text = text.Substring(2, text.Length - 4).Trim();
+					commentText = commentText.Substring(2, commentText.Length - 4).Trim();
 				}
 			}
 			else
 			{
-				object obj;
+				object cachedComment;
 				// New comments are prefilled from the last saved comment, which
 				// SaveValuesToGlobalCache stores as full fold text.
-				base.GlobalCache.TryGetValue("Comment", out obj);
+				base.GlobalCache.TryGetValue("Comment", out cachedComment);
 				FoldParams foldParams = new FoldParams();
-				if (obj != null)
+				if (cachedComment != null)
 				{
 					foldParams = new FoldParams();
-					foldParams.Parse(obj.ToString());
+					foldParams.Parse(cachedComment.ToString());
 				}
 				if (foldParams.ContainsKey("2"))
 				{
-					text = foldParams["2"];
+					commentText = foldParams["2"];
 					if (!foldParams.ContainsKey("1"))
 					{
-						text = text.Substring(2, text.Length - 4).Trim();
+						commentText = commentText.Substring(2, commentText.Length - 4).Trim();
 					}
 				}
 			}
 			this.InlineFormGenerator.AddLabel("Comment:");
-			this.contentField = this.InlineFormGenerator.AddTextField("draranor.vw_com.comment", text, null);
+			this.contentField = this.InlineFormGenerator.AddTextField("draranor.vw_com.comment", commentText, null);
 			// Umlauts, ß, backtick, acute accent, degree sign and caret are rejected. Leading
 			// whitespace is allowed.
 			this.contentField.InputPattern = "^(\\s*[^ÄÖÜäöüß\\`\\´\\°\\^]*)$";
 			this.contentField.MaxLength = 128;
-			this.Expression = text;
+			this.Expression = commentText;
 			if (base.SoftKeyBars != null)
 			{
 				base.SoftKeyBars[Comment.SoftKeyBarName].Show();
@@ -297,7 +297,7 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 
 		private string GenerateKrl(string value)
 		{
-			string text;
+			string krl;
 			if (IlfFunctions.IsIlfInsertedAsParent(base.Module, base.Variables, base.Module.LineCursorWasOnOpening))
 			{
 				if (DecisionHelper.IsInsideSplineBlock(base.Module, base.Module.LineCursorWasOnOpening))
@@ -309,48 +309,48 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 						// comment is placed outside the spline at level 0.
 						if (base.OpenReason.OpenAction == OpenActions.PasteIlf && this.pasteInSpline)
 						{
-							text = this.GenerateSpsComment(value, true, 1);
+							krl = this.GenerateSpsComment(value, true, 1);
 						}
 						else
 						{
-							text = this.GenerateSpsComment(value, true, 0);
+							krl = this.GenerateSpsComment(value, true, 0);
 						}
 					}
 					else
 					{
-						text = this.GenerateSpsComment(value, true, 1);
+						krl = this.GenerateSpsComment(value, true, 1);
 					}
 				}
 				else
 				{
-					text = this.GenerateSpsComment(value, true, 0);
+					krl = this.GenerateSpsComment(value, true, 0);
 				}
 			}
 			else if (DecisionHelper.IsInsideSplineBlock(base.Module, base.Module.LineCursorWasOnOpening))
 			{
 				if (!DecisionHelper.IsCursorOnSplineMovementInlineform(base.Module))
 				{
-					text = this.GenerateSpsComment(value, false, 2);
+					krl = this.GenerateSpsComment(value, false, 2);
 				}
 				else
 				{
-					text = this.GenerateSpsComment(value, false, 1);
+					krl = this.GenerateSpsComment(value, false, 1);
 				}
 			}
 			else if (DecisionHelper.IsCursorOnSingleSplineMovement(base.Module, base.Module.LineCursorWasOnOpening))
 			{
-				text = this.GenerateSpsComment(value, false, 3);
+				krl = this.GenerateSpsComment(value, false, 3);
 			}
 			else
 			{
-				text = this.GenerateSpsComment(value, false, 0);
+				krl = this.GenerateSpsComment(value, false, 0);
 			}
-			return text.Trim();
+			return krl.Trim();
 		}
 
 		private string GenerateKrlOnpaste(string value, InlineFormParameters parameter, int lineToPasteAfter, string pasteBufferString)
 		{
-			string text;
+			string krl;
 			FoldModel foldmodel = IlfFunctions.ConvertStringToFoldModel(pasteBufferString);
 			if (IlfFunctions.IsIlfInsertedAsParent(base.Module, base.Variables, lineToPasteAfter))
 			{
@@ -358,54 +358,54 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 				// stays at spline level even when pasted at a parent position.
 				if ((DecisionHelper.IsInsideSplineBlock(base.Module, lineToPasteAfter) && !DecisionHelper.IsCursorOnSplineBlockOrEnd(base.Module, lineToPasteAfter)) || DecisionHelper.IsInsideSplineBlock(foldmodel, 1) || (!DecisionHelper.IsInsideSplineBlock(foldmodel, 1) && IlfFunctions.HasBufferSplineMovements(foldmodel)))
 				{
-					text = this.GenerateSpsComment(value, true, 1);
+					krl = this.GenerateSpsComment(value, true, 1);
 				}
 				else
 				{
-					text = this.GenerateSpsComment(value, true, 0);
+					krl = this.GenerateSpsComment(value, true, 0);
 				}
 			}
 			else if (DecisionHelper.IsInsideSplineBlock(base.Module, lineToPasteAfter))
 			{
 				if (!DecisionHelper.IsCursorOnSplineMovementInlineform(base.Module, lineToPasteAfter))
 				{
-					text = this.GenerateSpsComment(value, false, 2);
+					krl = this.GenerateSpsComment(value, false, 2);
 				}
 				else
 				{
-					text = this.GenerateSpsComment(value, false, 1);
+					krl = this.GenerateSpsComment(value, false, 1);
 				}
 			}
 			else if (DecisionHelper.IsCursorOnSingleSplineMovement(base.Module, lineToPasteAfter))
 			{
-				text = this.GenerateSpsComment(value, false, 3);
+				krl = this.GenerateSpsComment(value, false, 3);
 			}
 			else
 			{
-				text = this.GenerateSpsComment(value, false, 0);
+				krl = this.GenerateSpsComment(value, false, 0);
 			}
-			return text.Trim();
+			return krl.Trim();
 		}
 
 		private string GenerateSpsComment(string value, bool isParent, int splineLevel = 0)
 		{
-			List<string> list = new List<string>();
+			List<string> lines = new List<string>();
 			// The fold line carries the comment text twice: once in the visible header and once as
 			// parameter 2, both wrapped in "-- --". The attribute block is built as "{" + optional
 			// "P" + "SE" + optional "L<level>" + "}". For example, a parent comment at spline
 			// level 1 gets "%{PSEL1}%", and a plain comment at level 0 gets "%{SE}%". Only
 			// non-parent comments get ", 3:VW_COMMENT", which is why readers decide whether to
 			// strip the dashes by checking for key "3" or key "1".
-			list.Add(string.Format(";FOLD -- {0} -- ;%{{{1}SE{2}}}%MKUKATPVW,%CVW_COM,%VCOMMENT %P 1:Comment:, 2:-- {0} --{3}", new object[]
+			lines.Add(string.Format(";FOLD -- {0} -- ;%{{{1}SE{2}}}%MKUKATPVW,%CVW_COM,%VCOMMENT %P 1:Comment:, 2:-- {0} --{3}", new object[]
 			{
 			value,
 			isParent ? "P" : string.Empty,
 			(splineLevel > 0) ? ("L" + splineLevel) : string.Empty,
 			isParent ? string.Empty : ", 3:VW_COMMENT"
 			}));
-			list.Add(";ENDFOLD");
+			lines.Add(";ENDFOLD");
 			string result;
-			this.KrlCodeGenerator.GenerateSingleFoldKrl(base.Module.FileName, list.ToArray(), out result, splineLevel);
+			this.KrlCodeGenerator.GenerateSingleFoldKrl(base.Module.FileName, lines.ToArray(), out result, splineLevel);
 			return result;
 		}
 
@@ -415,8 +415,8 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 			foldParams.Parse(krl);
 			// Between-line logging applies only to parent-attributed comments that are not already
 			// nested under a parent fold.
-			bool flag = foldParams["attrib"].ToUpper().Contains("P") && base.ParentFold == null;
-			string text = foldParams["fold"];
+			bool logBetweenLines = foldParams["attrib"].ToUpper().Contains("P") && base.ParentFold == null;
+			string foldInfo = foldParams["fold"];
 			FoldHelper foldHelper = new FoldHelper(base.Module, base.Variables, false);
 			KnownTypes vwtype = CodeGeneratorFunctions.GetVWType(base.Module.FileName);
 			FoldModel fold = new FoldModel();
@@ -424,48 +424,48 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 			{
 				fold = IlfFunctions.ConvertStringToFoldModel(pasteBufferString);
 			}
-			int num;
-			int num2;
-			int num3;
-			// num, num2 and num3 are filled here and then used only to choose and address the log
-			// entry. A positive num3 means the log refers to a macro trigger.
-			IlfFunctions.TryGetVwLineNumber(base.Module, out num, out num2, out num3, fold);
+			int topLevelLine;
+			int cursorLine;
+			int makroLine;
+			// topLevelLine, cursorLine and makroLine are filled here and then used only to choose and address the log
+			// entry. A positive makroLine means the log refers to a macro trigger.
+			IlfFunctions.TryGetVwLineNumber(base.Module, out topLevelLine, out cursorLine, out makroLine, fold);
 			if (base.OpenReason.OpenAction == OpenActions.ShowSelectedIlf)
 			{
 				foldHelper.ChangeFold(krl);
 				if (vwtype == KnownTypes.Trp)
 				{
 					int stepIndex = FoldHelper.GetStepIndex(foldHelper.GetParentFoldOfCursorPosition(base.Module.LineCursorWasOnOpening));
-					MessageHelper.LogChangeMacroStepCommand(base.Module.FileName, stepIndex, "-- " + this.Expression + " --", text);
+					MessageHelper.LogChangeMacroStepCommand(base.Module.FileName, stepIndex, "-- " + this.Expression + " --", foldInfo);
 				}
-				else if (num3 > 0)
+				else if (makroLine > 0)
 				{
-					MessageHelper.LogChangeMacroTriggerCommand(base.Module.FileName, num3, "-- " + this.Expression + " --", text);
+					MessageHelper.LogChangeMacroTriggerCommand(base.Module.FileName, makroLine, "-- " + this.Expression + " --", foldInfo);
 				}
-				else if (flag)
+				else if (logBetweenLines)
 				{
-					MessageHelper.LogChangeSpsCommandBetween(base.Module.FileName, num2, num2 + 1, "-- " + this.Expression + " --", text);
+					MessageHelper.LogChangeSpsCommandBetween(base.Module.FileName, cursorLine, cursorLine + 1, "-- " + this.Expression + " --", foldInfo);
 				}
 				else
 				{
-					MessageHelper.LogChangeSpsCommand(base.Module.FileName, num2, num, "-- " + this.Expression + " --", text);
+					MessageHelper.LogChangeSpsCommand(base.Module.FileName, cursorLine, topLevelLine, "-- " + this.Expression + " --", foldInfo);
 				}
 			}
 			else if (base.OpenReason.OpenAction == OpenActions.PasteIlf)
 			{
 				if (IlfFunctions.IsIlfInsertedAsParent(base.Module, base.Variables, base.Module.LineCursorWasOnOpening))
 				{
-					List<string> list = new List<string>();
-					list.Add(krl);
+					List<string> newGroup = new List<string>();
+					newGroup.Add(krl);
 					// A parent comment at level 1 joins the last movement group so it is written
 					// together with the spline movements already collected. If there is no group
 					// yet but the buffer is a spline, a new group is started.
-					bool flag2 = foldParams.ContainsKey("attrib") && foldParams["attrib"].Contains("L1");
-					if (flag2 && (this.IlfService.MovementInlineformList.Count > 0 || this.pasteInSpline))
+					bool isSplineLevel1 = foldParams.ContainsKey("attrib") && foldParams["attrib"].Contains("L1");
+					if (isSplineLevel1 && (this.IlfService.MovementInlineformList.Count > 0 || this.pasteInSpline))
 					{
 						if (this.IlfService.MovementInlineformList.Count == 0)
 						{
-							this.IlfService.MovementInlineformList.Add(list);
+							this.IlfService.MovementInlineformList.Add(newGroup);
 						}
 						else
 						{
@@ -474,7 +474,7 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 					}
 					else
 					{
-						this.IlfService.MovementInlineformList.Add(list);
+						this.IlfService.MovementInlineformList.Add(newGroup);
 					}
 				}
 				else
@@ -483,27 +483,27 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 				}
 				if (vwtype == KnownTypes.Trp)
 				{
-					int stepIndex2 = FoldHelper.GetStepIndex(foldHelper.GetParentFoldOfCursorPosition(base.Module.LineCursorWasOnOpening));
-					MessageHelper.LogPasteMacroStep(base.Module.FileName, stepIndex2, text);
+					int stepIndex = FoldHelper.GetStepIndex(foldHelper.GetParentFoldOfCursorPosition(base.Module.LineCursorWasOnOpening));
+					MessageHelper.LogPasteMacroStep(base.Module.FileName, stepIndex, foldInfo);
 				}
-				else if (num3 > 0)
+				else if (makroLine > 0)
 				{
-					MessageHelper.LogPasteMacroTrigger(base.Module.FileName, num3, text);
+					MessageHelper.LogPasteMacroTrigger(base.Module.FileName, makroLine, foldInfo);
 				}
-				else if (flag)
+				else if (logBetweenLines)
 				{
 					if (fold != null && fold.Children.Count > 0 && DecisionHelper.IsInsideSplineBlockWithChilds(fold, 1))
 					{
-						MessageHelper.LogPasteSpsCommandBetween(base.Module.FileName, num2 + this.IlfService.BlockCopyLineNumber, num2 + this.IlfService.BlockCopyLineNumber + 1, text);
+						MessageHelper.LogPasteSpsCommandBetween(base.Module.FileName, cursorLine + this.IlfService.BlockCopyLineNumber, cursorLine + this.IlfService.BlockCopyLineNumber + 1, foldInfo);
 					}
 					else
 					{
-						MessageHelper.LogPasteSpsCommandBetween(base.Module.FileName, num2 + this.IlfService.BlockCopyLineNumber, num2 + this.IlfService.BlockCopyLineNumber + 1, text);
+						MessageHelper.LogPasteSpsCommandBetween(base.Module.FileName, cursorLine + this.IlfService.BlockCopyLineNumber, cursorLine + this.IlfService.BlockCopyLineNumber + 1, foldInfo);
 					}
 				}
 				else
 				{
-					MessageHelper.LogPasteSpsCommand(base.Module.FileName, num2, num + 1 + this.IlfService.BlockCopySpsLineNumber, text);
+					MessageHelper.LogPasteSpsCommand(base.Module.FileName, cursorLine, topLevelLine + 1 + this.IlfService.BlockCopySpsLineNumber, foldInfo);
 					// The running offset keeps each successive pasted line logged one line further
 					// down. It must be incremented after each log call.
 					++this.IlfService.BlockCopySpsLineNumber;
@@ -514,20 +514,20 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 				IlfFunctions.InsertSPSInlineform(krl, base.Module, base.Variables, out this.insertAsParent);
 				if (vwtype == KnownTypes.Trp)
 				{
-					int stepIndex3 = FoldHelper.GetStepIndex(foldHelper.GetParentFoldOfCursorPosition(base.Module.LineCursorWasOnOpening));
-					MessageHelper.LogInsertMacroStep(base.Module.FileName, stepIndex3, text);
+					int stepIndex = FoldHelper.GetStepIndex(foldHelper.GetParentFoldOfCursorPosition(base.Module.LineCursorWasOnOpening));
+					MessageHelper.LogInsertMacroStep(base.Module.FileName, stepIndex, foldInfo);
 				}
-				else if (num3 > 0)
+				else if (makroLine > 0)
 				{
-					MessageHelper.LogInsertMacroTrigger(base.Module.FileName, num3, text);
+					MessageHelper.LogInsertMacroTrigger(base.Module.FileName, makroLine, foldInfo);
 				}
-				else if (flag)
+				else if (logBetweenLines)
 				{
-					MessageHelper.LogInsertSpsCommandBetween(base.Module.FileName, num2, num2 + 1, text);
+					MessageHelper.LogInsertSpsCommandBetween(base.Module.FileName, cursorLine, cursorLine + 1, foldInfo);
 				}
 				else
 				{
-					MessageHelper.LogInsertSpsCommand(base.Module.FileName, num2, num + 1 + this.IlfService.BlockCopySpsLineNumber, text);
+					MessageHelper.LogInsertSpsCommand(base.Module.FileName, cursorLine, topLevelLine + 1 + this.IlfService.BlockCopySpsLineNumber, foldInfo);
 					++this.IlfService.BlockCopySpsLineNumber;
 				}
 			}
@@ -556,8 +556,8 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 						if (this.foldModulOnLine.Parent != null)
 						{
 							foldParams.Parse(this.foldModulOnLine.Parent.Text);
-							string commandtyp2;
-							if (foldParams.TryGetValue("command", out commandtyp2) && this.IsAcceptedParent(commandtyp2))
+							string parentCommandtyp;
+							if (foldParams.TryGetValue("command", out parentCommandtyp) && this.IsAcceptedParent(parentCommandtyp))
 							{
 								return true;
 							}
@@ -566,8 +566,8 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 					else if (this.foldModulOnLine.Parent != null)
 					{
 						foldParams.Parse(this.foldModulOnLine.Parent.Text);
-						string commandtyp3;
-						if (foldParams.TryGetValue("command", out commandtyp3) && this.IsAcceptedParent(commandtyp3))
+						string parentCommandtyp;
+						if (foldParams.TryGetValue("command", out parentCommandtyp) && this.IsAcceptedParent(parentCommandtyp))
 						{
 							return true;
 						}
