@@ -17,12 +17,12 @@ namespace BelneVel.BasisTech.InlineForms.Helper
             }
 
             // For a nested fold, the search climbs to the spline block that contains it.
-            var fold2 = GetParentWhichIsDirectChildOfSplineBlock(fold);
+            var splineBlockChild = GetParentWhichIsDirectChildOfSplineBlock(fold);
 
-            if (fold2 != null)
+            if (splineBlockChild != null)
             {
-                // fold2 is the direct child, so its parent is the spline block itself.
-                fold = fold2.Parent;
+                // splineBlockChild is the direct child, so its parent is the spline block itself.
+                fold = splineBlockChild.Parent;
             }
 
             var isCursorOnClosedFoldAtTheBeginningOfFold =
