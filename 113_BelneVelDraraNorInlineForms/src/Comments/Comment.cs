@@ -41,8 +41,7 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 				// With a selection, the answer is recomputed only when the selection's first fold
 				// contains this comment's line. Otherwise the answer cached on the service, which
 				// was set by an earlier inline form in the same block, is reused.
-				bool flag = base.Module.FoldModel.GetFoldByLineNumber(base.Module.SelectionSpan.StartLine).StartLine.Text.Contains(parameters["line"]);
-				if (flag)
+				if (base.Module.FoldModel.GetFoldByLineNumber(base.Module.SelectionSpan.StartLine).StartLine.Text.Contains(parameters["line"]))
 				{
 					this.canDeleteEditAnswers = IlfFunctions.CanDeleteInlineform(operation, base.Module, base.Messages);
 					// The answer is shared through the service so that the other inline forms in
@@ -146,8 +145,7 @@ namespace BelneVel.DraraNor.InlineForms.Comments
 				this.IlfService.CanPasteBlock = false;
 				return EditAnswers.No;
 			}
-			string text = parameters["line"];
-			this.CopiedExpression = text;
+			this.CopiedExpression = parameters["line"];
 			if (IlfFunctions.CanSPSBePastedToModule(base.Module, Functions.ConvertToLogicType(base.ProviderVariant), base.Messages, this.IlfService) && canOpenInlineForm)
 			{
 				return EditAnswers.Yes;
