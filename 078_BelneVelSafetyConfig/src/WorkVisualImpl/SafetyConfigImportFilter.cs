@@ -647,7 +647,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
     /// Every change to ConfigPath clears both import flags and the old messages first, so a type
     /// that was detected for an earlier file cannot carry over.
     /// </summary>
-    private void SafetyConfigImportFilterPropertyChanged(object sender1, PropertyChangedEventArgs e)
+    private void SafetyConfigImportFilterPropertyChanged(object sender, PropertyChangedEventArgs e)
     {
       if (e.PropertyName.Equals("ConfigPath"))
       {
@@ -755,9 +755,9 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
         throw new LocalizableException(new MessageInfo(ExceptionSource.WorkVisualUI, 916));
       }
 
-      var viewModel2 = this.Component.CurrentViewModel;
+      var currentViewModel = this.Component.CurrentViewModel;
 
-      if (!this.ShowDiffView(parseResult, viewModel2.Resources, viewModel2.WorkVisualResources, this.XmlImportService.XmlImportParameterSet))
+      if (!this.ShowDiffView(parseResult, currentViewModel.Resources, currentViewModel.WorkVisualResources, this.XmlImportService.XmlImportParameterSet))
       {
         this.safetyConfigWorkVisualMessageLog.AddInfo("ImportCancelledMessage");
         this.ShowMessageMode = Visibility.Visible;
@@ -774,7 +774,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
 
       // Any plausibility finding turns the import into "imported with errors". The imported data
       // stays applied either way.
-      if (viewModel2.CheckPlausibility(true, string.Empty, string.Empty).Any())
+      if (currentViewModel.CheckPlausibility(true, string.Empty, string.Empty).Any())
       {
         this.ShowMessageMode = Visibility.Visible;
         this.SingleMessageKey = string.Format(SafetyConfigWorkVisual.PlausibilityErrorFound, this.Component.SelectedController);
