@@ -1048,8 +1048,8 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
         {
             // Only option-consistency results are handled. Other plausibility types are left
             // unchanged for display.
-            var plausibilityResults2 = plausibilityResults.Where(m => m.Type == PlausibilityType.OptionConsistency).ToList();
-            if (plausibilityResults2.Any())
+            var optionConsistencyResults = plausibilityResults.Where(m => m.Type == PlausibilityType.OptionConsistency).ToList();
+            if (optionConsistencyResults.Any())
             {
                 // The warning dialog appears only when the editor is visible. During a save with a
                 // closed editor, the values are still corrected, but without a prompt.
@@ -1062,7 +1062,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
                 // check below runs again to confirm the values removed the inconsistency.
                 CurrentViewModel.SetProductSpecificParameterValues();
 
-                foreach (IPlausibilityResult pr in plausibilityResults2)
+                foreach (IPlausibilityResult pr in optionConsistencyResults)
                 {
                     pr.State = PlausibilityState.Resolved;
                 }
