@@ -887,16 +887,16 @@ namespace BelneVel.DraraNor.InlineForms.Logic
         // Negator condition looks at the field after this one instead of before it, and only when
         // such a field exists.
         case LogicConditions.NegatorCondition:
-          var index1 = this.Parent.GetFieldListIndex(this);
-          if (this.Parent.FieldList.Count > index1 + 1)
+          var fieldIndex = this.Parent.GetFieldListIndex(this);
+          if (this.Parent.FieldList.Count > fieldIndex + 1)
           {
-            var field1 = this.Parent.FieldList[index1 + 1];
+            var nextField = this.Parent.FieldList[fieldIndex + 1];
 
-            if (field1.FieldType == LogicFieldType.ListField && field1.Group == this.Group)
+            if (nextField.FieldType == LogicFieldType.ListField && nextField.Group == this.Group)
             {
               // The comparison is case-insensitive through ToLower; any other list value shows
               // this field.
-              if (field1.Value.ToLower() == "ein" || field1.Value.ToLower() == "aus")
+              if (nextField.Value.ToLower() == "ein" || nextField.Value.ToLower() == "aus")
               {
                 this.IsVisible = false;
               }
@@ -1113,32 +1113,32 @@ namespace BelneVel.DraraNor.InlineForms.Logic
     /// <summary>
     /// Called when [changed action].
     /// </summary>
-    /// <param name="arg1">The arg1.</param>
-    /// <param name="arg2">The arg2.</param>
-    /// <param name="arg3">The arg3.</param>
-    private void OnChangedAction(ChildBase arg1, int arg2, int arg3)
+    /// <param name="field">The field.</param>
+    /// <param name="oldValue">The old value.</param>
+    /// <param name="newValue">The new value.</param>
+    private void OnChangedAction(ChildBase field, int oldValue, int newValue)
     {
       // Int control edits arrive as numbers and are stored as invariant text so int.Parse can read
       // them back.
-      this.Value = arg3.ToString(CultureInfo.InvariantCulture);
+      this.Value = newValue.ToString(CultureInfo.InvariantCulture);
       // Only int controls call this overload, so InlineFormFieldInt is set whenever it runs.
-      this.InlineFormFieldInt.Value = arg3;
+      this.InlineFormFieldInt.Value = newValue;
       this.OnValueChangedEventInvoker(EventArgs.Empty);
     }
 
     /// <summary>
     /// Called when [changed action].
     /// </summary>
-    /// <param name="arg1">The arg1.</param>
-    /// <param name="arg2">The arg2.</param>
-    /// <param name="arg3">The arg3.</param>
-    private void OnChangedAction(ChildBase arg1, string arg2, string arg3)
+    /// <param name="field">The field.</param>
+    /// <param name="oldValue">The old value.</param>
+    /// <param name="newValue">The new value.</param>
+    private void OnChangedAction(ChildBase field, string oldValue, string newValue)
     {
-      this.Value = arg3;
+      this.Value = newValue;
 
       if (this.InlineFormFieldList != null)
       {
-        this.InlineFormFieldList.Value = arg3;
+        this.InlineFormFieldList.Value = newValue;
         // A new list choice changes the range, which an index-conditioned int field after it takes
         // over on its next evaluation.
         this.MinValue = GlobalConfigAccess.GlobalConfig.GetListBox(this.Config.FieldList.Type).Element(this.Value).Min;
@@ -1147,7 +1147,7 @@ namespace BelneVel.DraraNor.InlineForms.Logic
 
       if (this.InlineFormFieldText != null)
       {
-        this.InlineFormFieldText.Value = arg3;
+        this.InlineFormFieldText.Value = newValue;
       }
 
       if (this.InlineFormFieldInt != null)
@@ -1155,7 +1155,7 @@ namespace BelneVel.DraraNor.InlineForms.Logic
         int argumentValue;
         // A text that is not a number sets the int control to 0, since TryParse leaves 0 on
         // failure.
-        int.TryParse(arg3, out argumentValue);
+        int.TryParse(newValue, out argumentValue);
 
         this.InlineFormFieldInt.Value = argumentValue;
         this.MinValue = this.GetMinValueOfFieldInt();
