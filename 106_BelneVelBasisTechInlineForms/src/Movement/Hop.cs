@@ -159,7 +159,7 @@ namespace BelneVel.BasisTech.InlineForms.Movement
             SoftKeyBars?[HopSkbName].SetSoftKeyEnabled(hopTriggerActionSoftkeyIndex, enable);
         }
 
-        private void OnLogicNameChanged(ChildBase arg1, string arg2, string arg3)
+        private void OnLogicNameChanged(ChildBase field, string oldValue, string newValue)
         {
         }
 
