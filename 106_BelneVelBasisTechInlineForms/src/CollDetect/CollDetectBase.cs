@@ -208,33 +208,33 @@ namespace BelneVel.BasisTech.InlineForms.CollDetect
         protected override InlineFormParameters OnMigrateParameters(InlineFormParameters parameters)
         {
             // Missing or unknown values of the old key "2" fall back to SetDefault, because
-            // commandString1 starts with that value.
+            // collDetectCommand starts with that value.
             var newParameters = base.OnMigrateParameters(parameters);
             newParameters.Add("IlfProvider", this.ProviderName);
 
             if (parameters.ContainsKey("2"))
             {
-                var commandString1 = "SetDefault";
+                var collDetectCommand = "SetDefault";
                 switch (parameters["2"])
                 {
                     case "TQ_DEFAULT":
-                        commandString1 = "SetDefault";
+                        collDetectCommand = "SetDefault";
                         break;
                     case "TQ_LIMITS":
-                        commandString1 = "SetLimits";
+                        collDetectCommand = "SetLimits";
                         break;
                     case "TQ_OFF":
-                        commandString1 = "Off";
+                        collDetectCommand = "Off";
                         break;
                     case "TQ_SAVE":
-                        commandString1 = "SaveMax";
+                        collDetectCommand = "SaveMax";
                         break;
                     case "TQ_CDSET":
-                        commandString1 = "UseDataSet";
+                        collDetectCommand = "UseDataSet";
                         break;
                 }
 
-                newParameters.Add(CollDetectCommandParameterIdentifier, commandString1);
+                newParameters.Add(CollDetectCommandParameterIdentifier, collDetectCommand);
             }
 
             return newParameters;
