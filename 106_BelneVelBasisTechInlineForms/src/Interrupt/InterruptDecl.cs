@@ -381,8 +381,8 @@ namespace BelneVel.BasisTech.InlineForms.Interrupt
             // the cursor was on.
             if (OpenReason.OpenAction == OpenActions.TextEdit)
             {
-                var krl1 = krl.SplitLines().First();
-                Editor.ReplaceLines(Module.LineCursorWasOnOpening, 1, krl1);
+                var replacementLine = krl.SplitLines().First();
+                Editor.ReplaceLines(Module.LineCursorWasOnOpening, 1, replacementLine);
             }
             else if (Module.CursorWasOnClosedFoldOnOpening)
             {

@@ -142,8 +142,8 @@ namespace BelneVel.BasisTech.InlineForms.Interrupt
             {
                 // ChangeLastKrlLine picks the last generated line instead of the first; with a
                 // single statement both are the same line.
-                var krl1 = ChangeLastKrlLine ? krl.SplitLines().Last() : krl.SplitLines().First();
-                Editor.ReplaceLines(Module.LineCursorWasOnOpening, 1, krl1);
+                var replacementLine = ChangeLastKrlLine ? krl.SplitLines().Last() : krl.SplitLines().First();
+                Editor.ReplaceLines(Module.LineCursorWasOnOpening, 1, replacementLine);
             }
             else
             {
