@@ -357,7 +357,7 @@ namespace BelneVel.BasisTech.InlineForms.ParamsParser
             var index = 0;
 
             // split the complete condition in sub conditions
-            var match2 =
+            var termMatches =
                 Regex.Matches(
                     conditionMatch,
                     @"(?<termOperand>AND|OR|EXOR)?\s*(?<termNot>NOT)?\s*\((?<opCondition>[^()]+|(?<Level>\()|(?<-Level>\)))+(?(Level)(?!))\)\s*",
@@ -367,7 +367,7 @@ namespace BelneVel.BasisTech.InlineForms.ParamsParser
             var operandNumbers = new List<string>();
             // With no bracketed group, the whole condition becomes term 1 with a single operand 2,
             // and it is stored unparsed as that operand's condition.
-            if (match2.Count == 0)
+            if (termMatches.Count == 0)
             {
                 // simple condition without sub tems
                 index++;
@@ -388,7 +388,7 @@ namespace BelneVel.BasisTech.InlineForms.ParamsParser
                 this.AddOrChangeWithEncode(string.Format("{0}{1}.Term{2}", CtrlParamIdentifiers.CtrlStructConditionParamIdentifier, index, loopindex), conditionMatch);
             }
             
-            foreach (Match cMatch in match2)
+            foreach (Match cMatch in termMatches)
             {
                 // next term with sub conditions
                 if (cMatch.Success)
@@ -414,10 +414,10 @@ namespace BelneVel.BasisTech.InlineForms.ParamsParser
                     
                     // split the subterm at operands, operands are EXOR, AND, OR
                     // (because there are no more brackets, the condition is a pure OR, AND or EXOR condition)
-                    var match3 = Regex.Matches(restWithoutBrackets, @"(?<= )(?<opOperand>EXOR|AND|OR)", regexOptions & ~RegexOptions.IgnoreCase);
+                    var operatorMatches = Regex.Matches(restWithoutBrackets, @"(?<= )(?<opOperand>EXOR|AND|OR)", regexOptions & ~RegexOptions.IgnoreCase);
 
-                    // The split and match3 both need a space before the operator and are
-                    // case-sensitive. A lowercase "and" is therefore neither counted by match3
+                    // The split and operatorMatches both need a space before the operator and are
+                    // case-sensitive. A lowercase "and" is therefore neither counted by operatorMatches
                     // nor split.
                     var restList = restWithoutBrackets.Split(new[] { " EXOR", " AND", " OR" }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
@@ -432,7 +432,7 @@ namespace BelneVel.BasisTech.InlineForms.ParamsParser
                         // "None".
                         if (i > 0)
                         {
-                            this.AddOrChangeWithEncode(string.Format("{0}{1}.Term{2}", CtrlParamIdentifiers.CtrlStructOpParamIdentifier, index, termNumber), match3[i - 1].Value);
+                            this.AddOrChangeWithEncode(string.Format("{0}{1}.Term{2}", CtrlParamIdentifiers.CtrlStructOpParamIdentifier, index, termNumber), operatorMatches[i - 1].Value);
                         }
                         else
                         {
