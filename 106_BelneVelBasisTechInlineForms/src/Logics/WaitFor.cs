@@ -451,12 +451,12 @@ namespace BelneVel.BasisTech.InlineForms.Logics
             foreach (var term in this.termKeys)
             {
                 var termStruct = new TermStructure();
-                var operator1 = ParameterHelper.GetInitialValue(WaitLogicTermParamIdentifier + term, parameters, ModuleParameters, GlobalCache, "None");
+                var termOperatorName = ParameterHelper.GetInitialValue(WaitLogicTermParamIdentifier + term, parameters, ModuleParameters, GlobalCache, "None");
                 var not = ParameterHelper.GetInitialValue(WaitForNotParamIdentifier + term, parameters, ModuleParameters, GlobalCache, false);
                 OperandType operandType;
-                var success1 = Enum.TryParse(operator1, true, out operandType);
+                var termOperatorParsed = Enum.TryParse(termOperatorName, true, out operandType);
                 termStruct.Key = term;
-                termStruct.OperandType = success1 ? operandType : OperandType.None;
+                termStruct.OperandType = termOperatorParsed ? operandType : OperandType.None;
                 termStruct.Negated = not;
 
                 foreach (var operandKey in this.opKeys)
@@ -464,15 +464,15 @@ namespace BelneVel.BasisTech.InlineForms.Logics
                     if (parameters.ContainsKey(string.Format("{0}{1}.Term{2}", WaitLogicOpParamIdentifier, operandKey, term)))
                     {
                         var operandStruct = new OperandStructure();
-                        var operator2 = ParameterHelper.GetInitialValue(string.Format("{0}{1}.Term{2}", WaitLogicOpParamIdentifier, operandKey, term), parameters, ModuleParameters, GlobalCache, "None");
+                        var operandOperatorName = ParameterHelper.GetInitialValue(string.Format("{0}{1}.Term{2}", WaitLogicOpParamIdentifier, operandKey, term), parameters, ModuleParameters, GlobalCache, "None");
                         var operand2not = ParameterHelper.GetInitialValue(string.Format("{0}{1}.Term{2}", WaitForNotParamIdentifier, operandKey, term), parameters, ModuleParameters, GlobalCache, false);
                         var operand2SysVar = ParameterHelper.GetInitialValue(string.Format("{0}{1}.Term{2}", WaitForSysVarParamIdentifier, operandKey, term), parameters, ModuleParameters, GlobalCache, string.Empty);
                         var operandIndex = ParameterHelper.GetInitialValue(string.Format("{0}{1}.Term{2}", WaitForIndexParamIdentifier, operandKey, term), parameters, ModuleParameters, GlobalCache, 1);
                         var operandIndexName = ParameterHelper.GetInitialValue(string.Format("{0}{1}.Term{2}", WaitForIndexNameParamIdentifier, operandKey, term), parameters, ModuleParameters, GlobalCache, string.Empty);
                         OperandType operandOperator;
-                        var success2 = Enum.TryParse(operator2, true, out operandOperator);
+                        var operandOperatorParsed = Enum.TryParse(operandOperatorName, true, out operandOperator);
                         operandStruct.Key = operandKey;
-                        operandStruct.Operand = success2 ? operandOperator : OperandType.None;
+                        operandStruct.Operand = operandOperatorParsed ? operandOperator : OperandType.None;
                         operandStruct.Negated = operand2not;
                         operandStruct.SysVar = operand2SysVar;
                         operandStruct.Index = operandIndex;
