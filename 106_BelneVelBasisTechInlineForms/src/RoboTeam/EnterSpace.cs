@@ -260,10 +260,10 @@ namespace BelneVel.BasisTech.InlineForms.RoboTeam
             statementList.Add(new BelneVel.Krl.Fold() { Value = string.Format("ENTERSPACE {0}{1} ;%{{PE}}", selectedWSName, Cont == "CONTINUE" ? " CONT" : string.Empty) });
             statementList.Add(GetParameters(), "FoldParametersStart", "FoldParametersEnd");
             string name = string.Format("$WS_STATE[{0}].WS_NAME[]", WSNumber);
-            Krl.Assignment assig1 = new Krl.Assignment(name);
-            assig1.Set(name, selectedWSName);
+            Krl.Assignment wsNameAssignment = new Krl.Assignment(name);
+            wsNameAssignment.Set(name, selectedWSName);
 
-            statementList.Add(assig1);
+            statementList.Add(wsNameAssignment);
             statementList.AddCall(EnterSpaceParameterIdentifier, Common.Technology.Krl.KrlConvert.ToInt(WSNumber), Cont == "CONTINUE" ? 1 : 0);
             statementList.Add(new BelneVel.Krl.FoldEnd());
             return statementList.ToKrl();

@@ -187,10 +187,10 @@ namespace BelneVel.BasisTech.InlineForms.RoboTeam
             if (WSNumber > 0)
             {
                 string name = string.Format("$WS_STATE[{0}].WS_NAME[]", WSNumber);
-                Krl.Assignment assig1 = new Krl.Assignment(name);
-                assig1.Set(name, selectedWSName);
+                Krl.Assignment wsNameAssignment = new Krl.Assignment(name);
+                wsNameAssignment.Set(name, selectedWSName);
 
-                statementList.Add(assig1);
+                statementList.Add(wsNameAssignment);
             }
             statementList.AddCall("EXITSPACE", WSNumber);            
             statementList.Add(new BelneVel.Krl.FoldEnd());
