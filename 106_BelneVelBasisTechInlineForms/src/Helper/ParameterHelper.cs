@@ -15,14 +15,12 @@ namespace BelneVel.BasisTech.InlineForms.Helper
         {
             if (parameters != null && parameters.ContainsKey(parameterIdentifier))
             {
-                var value1 = parameters[parameterIdentifier].DecodeParameter();
-                return value1.ConvertTo<T>();
+                return parameters[parameterIdentifier].DecodeParameter().ConvertTo<T>();
             }
 
             if (moduleParameters.ContainsKey(parameterIdentifier))
             {
-                var value2 = moduleParameters[parameterIdentifier].DecodeParameter();
-                return value2.ConvertTo<T>();
+                return moduleParameters[parameterIdentifier].DecodeParameter().ConvertTo<T>();
             }
 
             if (globalCache.ContainsKey(parameterIdentifier))
