@@ -169,36 +169,36 @@ namespace BelneVel.SafetyConfig.Analyzers
         throw new ArgumentNullException("plausibilityRuleFactory");
       }
 
-      var rule = plausibilityRuleFactory.CreateRule<HasAnySafetyInterfaceRule>();
-      if (!rule.Fulfilled())
+      var anySafetyInterfaceRule = plausibilityRuleFactory.CreateRule<HasAnySafetyInterfaceRule>();
+      if (!anySafetyInterfaceRule.Fulfilled())
         return SafetyConfigConstants.NoSafetyCommunicationInterface;
 
-      var rule2 = plausibilityRuleFactory.CreateRule<HasSibExtendedWithSibRule>();
-      if (!rule2.Fulfilled())
+      var sibExtendedWithSibRule = plausibilityRuleFactory.CreateRule<HasSibExtendedWithSibRule>();
+      if (!sibExtendedWithSibRule.Fulfilled())
         return SafetyConfigConstants.SIBExtendedNeedsSIB;
 
-      var rule3 = plausibilityRuleFactory.CreateRule<HasSibWithoutCipSafetyRule>();
-      if (!rule3.Fulfilled())
+      var sibWithoutCipSafetyRule = plausibilityRuleFactory.CreateRule<HasSibWithoutCipSafetyRule>();
+      if (!sibWithoutCipSafetyRule.Fulfilled())
         return SafetyConfigConstants.SIBAndCIPSafetyNotAllowed;
 
-      var rule4 = plausibilityRuleFactory.CreateRule<HasSibWithoutProfisafeRule>();
-      if (!rule4.Fulfilled())
+      var sibWithoutProfisafeRule = plausibilityRuleFactory.CreateRule<HasSibWithoutProfisafeRule>();
+      if (!sibWithoutProfisafeRule.Fulfilled())
         return SafetyConfigConstants.SIBAndProfisafeNotAllowed;
 
-      var rule5 = plausibilityRuleFactory.CreateRule<HasSibWithoutFsoeRule>();
-      if (!rule5.Fulfilled())
+      var sibWithoutFsoeRule = plausibilityRuleFactory.CreateRule<HasSibWithoutFsoeRule>();
+      if (!sibWithoutFsoeRule.Fulfilled())
         return SafetyConfigConstants.SIBAndFSoENotAllowed;
 
-      var rule6 = plausibilityRuleFactory.CreateRule<HasProfisafeWithoutFsoeRule>();
-      if (!rule6.Fulfilled())
+      var profisafeWithoutFsoeRule = plausibilityRuleFactory.CreateRule<HasProfisafeWithoutFsoeRule>();
+      if (!profisafeWithoutFsoeRule.Fulfilled())
         return SafetyConfigConstants.ProfisafeAndFSoENotAllowed;
 
-      var rule7 = plausibilityRuleFactory.CreateRule<HasCipSafetyWithoutFsoeRule>();
-      if (!rule7.Fulfilled())
+      var cipSafetyWithoutFsoeRule = plausibilityRuleFactory.CreateRule<HasCipSafetyWithoutFsoeRule>();
+      if (!cipSafetyWithoutFsoeRule.Fulfilled())
         return SafetyConfigConstants.CIPSafetyAndFSoENotAllowed;
 
-      var rule8 = plausibilityRuleFactory.CreateRule<HasProfisafeWithoutCipSafetyRule>();
-      if (!rule8.Fulfilled())
+      var profisafeWithoutCipSafetyRule = plausibilityRuleFactory.CreateRule<HasProfisafeWithoutCipSafetyRule>();
+      if (!profisafeWithoutCipSafetyRule.Fulfilled())
         return SafetyConfigConstants.ProfisafeAndCIPSafetyNotAllowed;
 
       return null;
