@@ -828,7 +828,7 @@ namespace BelneVel.DraraNor.InlineForms.Logic
             foldParameter.Parse(krl);
             if (foldParameter.ContainsKey(BelneVel.DraraNor.InlineForms.VariableText.variant.ToString()))
             {
-                //Bug: 3496 - Checking if paste line is on spline activation within spline fold
+                //Checking if paste line is on spline activation within spline fold
                 //Below code change is done,instead of just checking spline fold by checking cursor on spline instruction
                 //then paste in spline command of ANAVPROP
                 if (foldParameter[BelneVel.DraraNor.InlineForms.VariableText.variant.ToString()].Equals(LogicTypes.ANAVPROP.ToString())
