@@ -211,12 +211,12 @@ namespace BelneVel.DraraNor.InlineForms.Step
                     // second add new currentstep and change line numbers
                     currentNewStep = currentFoldString.Split(new char[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
 
-                    string s2;
-                    krlCodeGenerator.GenerateSingleFoldKrl(parent.Module.FileName, currentNewStep, out s2);
+                    string cutFolds;
+                    krlCodeGenerator.GenerateSingleFoldKrl(parent.Module.FileName, currentNewStep, out cutFolds);
 
                     // Any open action other than COPY or CUT falls through to the default handling
                     // below, even at the change point.
-                    return allFolds + s2;
+                    return allFolds + cutFolds;
                 }
             }
 
