@@ -100,14 +100,14 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
         return null;
       try
       {
-        ISafetyConfigWorkVisualVM orCreateViewModel = this.GetOrCreateViewModel(deviceController);
-        if (orCreateViewModel == null)
+        ISafetyConfigWorkVisualVM controllerViewModel = this.GetOrCreateViewModel(deviceController);
+        if (controllerViewModel == null)
           return null;
-        orCreateViewModel.AssertViewModelState(SafetyConfigState.Ok);
+        controllerViewModel.AssertViewModelState(SafetyConfigState.Ok);
         FrameworkResourceAccessor framework = new FrameworkResourceAccessor(this, "SafetyConfig");
         PrintFlowDocumentFactory flowDocumentFactory = new PrintFlowDocumentFactory(framework);
         // The print list layout is selected from the controller's firmware version.
-        IPrintListFactory printListFactory = PrintListFactoryCreator.CreateVersionSpecificPrintListFactory(new Version(deviceController.FirmwareVersion), framework, orCreateViewModel);
+        IPrintListFactory printListFactory = PrintListFactoryCreator.CreateVersionSpecificPrintListFactory(new Version(deviceController.FirmwareVersion), framework, controllerViewModel);
         return new List<IPrintableDocument>()
         {
           new PrintConfigurationSession(flowDocumentFactory, printListFactory, framework)
@@ -358,11 +358,11 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
       }
       else
       {
-        WPFViewBase result = EditorWindowFactory.CreateEditorWindow(this.GetOrCreateViewModel(deviceController));
-        Syritia.UIFramework.IUIFramework2 serviceSafe = this.GetService(typeof (Syritia.UIFramework.IUIFramework2)) as Syritia.UIFramework.IUIFramework2;
-        if (serviceSafe == null)
+        WPFViewBase editorView = EditorWindowFactory.CreateEditorWindow(this.GetOrCreateViewModel(deviceController));
+        Syritia.UIFramework.IUIFramework2 uiFramework = this.GetService(typeof (Syritia.UIFramework.IUIFramework2)) as Syritia.UIFramework.IUIFramework2;
+        if (uiFramework == null)
           throw new SafetyConfigException("Service not found: IUIFramework2");
-        SafetyEditorWindow safetyEditorWindow = new SafetyEditorWindow(result, serviceSafe, deviceController.DisplayName);
+        SafetyEditorWindow safetyEditorWindow = new SafetyEditorWindow(editorView, uiFramework, deviceController.DisplayName);
         // Usually redundant for the cache, because GetOrCreateViewModel has already stored this
         // controller's entry. It still makes this editor's view model the current one.
         this.CurrentViewModel = safetyEditorWindow.ViewModel;
@@ -402,10 +402,10 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
 
     internal virtual AtomsElementAccess CreateAtomsElementAccess(IDeviceController deviceController)
     {
-      IMadaServicesFactory serviceSafe = this.GetService(typeof (IMadaServicesFactory)) as IMadaServicesFactory;
-      if (serviceSafe == null)
+      IMadaServicesFactory madaServicesFactory = this.GetService(typeof (IMadaServicesFactory)) as IMadaServicesFactory;
+      if (madaServicesFactory == null)
         throw new ServiceNotFoundException("IMadaServicesFactory");
-      return new AtomsElementAccess(serviceSafe.GetMadaServices(deviceController), deviceController);
+      return new AtomsElementAccess(madaServicesFactory.GetMadaServices(deviceController), deviceController);
     }
 
     protected override ViewModelBase GetViewModel()
@@ -489,11 +489,11 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
 
     private void DisplayPlausibilityErrors(IEnumerable<IPlausibilityResult> plausibilityResults, ISafetyConfigBaseVM safetyConfigWorkVisualVm)
     {
-      List<ILocalizedMessage> list = plausibilityResults.Select<IPlausibilityResult, ILocalizedMessage>((Func<IPlausibilityResult, ILocalizedMessage>) (pr => pr.Message)).ToList<ILocalizedMessage>();
-      safetyConfigWorkVisualVm.DisplayWarnings(this.CommonMessageLog, list);
-      // Reads list[0], so the results must not be empty. Every caller checks for at least one
+      List<ILocalizedMessage> messages = plausibilityResults.Select<IPlausibilityResult, ILocalizedMessage>((Func<IPlausibilityResult, ILocalizedMessage>) (pr => pr.Message)).ToList<ILocalizedMessage>();
+      safetyConfigWorkVisualVm.DisplayWarnings(this.CommonMessageLog, messages);
+      // Reads messages[0], so the results must not be empty. Every caller checks for at least one
       // result before calling this.
-      this.CommonMessageLog.AddWarning(list[0].MessageResourceKey, list[0].MessageParams.Cast<object>().ToArray<object>());
+      this.CommonMessageLog.AddWarning(messages[0].MessageResourceKey, messages[0].MessageParams.Cast<object>().ToArray<object>());
     }
 
     private void DisplaySummaryMessages(IList<IPlausibilityResult> plausibilityResults, ISafetyConfigBaseVM safetyConfigWorkVisualVm)
@@ -700,8 +700,8 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
     {
       // Only results of type Error are resolved. Warnings and infos pass through untouched, and
       // the method returns early when there are no errors.
-      List<IPlausibilityResult> list = plausibilityResults.Where<IPlausibilityResult>((Func<IPlausibilityResult, bool>) (m => m.Type == PlausibilityType.Error)).ToList<IPlausibilityResult>();
-      if (!list.Any<IPlausibilityResult>())
+      List<IPlausibilityResult> errors = plausibilityResults.Where<IPlausibilityResult>((Func<IPlausibilityResult, bool>) (m => m.Type == PlausibilityType.Error)).ToList<IPlausibilityResult>();
+      if (!errors.Any<IPlausibilityResult>())
         return;
       // The message box appears only while some editor window is visible, so a save without any
       // open editor stays silent.
@@ -710,7 +710,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
       // Product-specific values are reapplied first. The errors are then marked Rejected, and
       // plausibility is checked again to see whether any errors remain.
       safetyConfigWorkVisualVm.SetProductSpecificParameterValues();
-      foreach (IPlausibilityResult plausibilityResult in list)
+      foreach (IPlausibilityResult plausibilityResult in errors)
         plausibilityResult.State = PlausibilityState.Rejected;
       if (safetyConfigWorkVisualVm.CheckPlausibility(false, string.Empty, string.Empty).Any<IPlausibilityResult>((Func<IPlausibilityResult, bool>) (pr => pr.Type == PlausibilityType.Error)))
       {
@@ -772,9 +772,9 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
         // Any failure, not only a SafetyConfigException, is wrapped as CantSave and sent through
         // the common handler. Whether all view models are then discarded depends on the accepted
         // exception types.
-        SafetyConfigException args = new SafetyConfigException(SafetyConfigExceptionType.CantSave, ex, Array.Empty<string>());
-        SCHelpers.Trace.WriteException(args, true);
-        this.OnSafetyConfigException(this, new BelneVel.SafetyConfig.Common.EventArgs<SafetyConfigException>(args));
+        SafetyConfigException cantSaveException = new SafetyConfigException(SafetyConfigExceptionType.CantSave, ex, Array.Empty<string>());
+        SCHelpers.Trace.WriteException(cantSaveException, true);
+        this.OnSafetyConfigException(this, new BelneVel.SafetyConfig.Common.EventArgs<SafetyConfigException>(cantSaveException));
       }
     }
 
