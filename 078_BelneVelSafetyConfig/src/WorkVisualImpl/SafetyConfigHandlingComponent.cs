@@ -564,8 +564,7 @@ namespace BelneVel.SafetyConfig.WorkVisualImpl
       ISafetyConfigBaseVM configBaseVm = sender as ISafetyConfigBaseVM;
       if (configBaseVm == null)
         return;
-      IList<IPlausibilityResult> source = e.Value;
-      this.DisplayPlausibilityErrors(source.ToList<IPlausibilityResult>(), configBaseVm);
+      this.DisplayPlausibilityErrors(e.Value.ToList<IPlausibilityResult>(), configBaseVm);
     }
 
     private void OnSafetyConfigException(object sender, BelneVel.SafetyConfig.Common.EventArgs<SafetyConfigException> args)
