@@ -80,8 +80,7 @@ namespace BelneVel.BasisTech.InlineForms.RoboTeam
     {
       get
       {
-        var sm = this.SyncList.Sum(cKrc => cKrc.KrcIndexBit);
-        return sm;
+        return this.SyncList.Sum(cKrc => cKrc.KrcIndexBit);
       }
     }
 
