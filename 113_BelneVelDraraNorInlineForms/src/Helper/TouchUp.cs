@@ -80,8 +80,7 @@ namespace BelneVel.DraraNor.InlineForms.Helper
                     // KPTP passes "genau" through unchanged, zero included.
                     case MovementTypes.KPTP:
                         {
-                            var version = this.movement.GetIntFieldValue("genau");
-                            return version;
+                            return this.movement.GetIntFieldValue("genau");
                         }
 
                     // SUCHEN always redeclares with VE 0, whatever the form fields hold.
