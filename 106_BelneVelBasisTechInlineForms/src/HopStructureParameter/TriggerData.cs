@@ -613,8 +613,8 @@ namespace BelneVel.BasisTech.InlineForms.HopStructureParameter
 
             var triggerPath = this.triggerGroup.AddIntField(
                 BelneVelActionDataTriggerPath,
-                -2000,
-                2000,
+                PathMinLimit,
+                PathMaxLimit,
                 this.triggerActionDict[triggerName].TriggerPath,
                 this.OnTriggerPathChanged);
             triggerPath.Label = this.provider.Resources.GetString("TechHandler#ParamListPath");
