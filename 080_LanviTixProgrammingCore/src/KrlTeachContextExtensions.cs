@@ -39,14 +39,14 @@ namespace LanviTix.ProgrammingCore
                     return null;
                 }
 
-                var offset = ((TextEditor)teachContext.ActiveEditor).Document.GetOffset(krlStatement.Line, krlStatement.Column);
+                var offset = teachContext.ActiveEditor.Document.GetOffset(krlStatement.Line, krlStatement.Column);
                 var foldings = foldingManager.GetFoldingsContaining(offset);
                 // Reverse is applied so the search starts from the last folding returned rather
                 // than the first; the first folding whose start line parses to a fold with inline
                 // form parameters wins.
                 foreach (var folding in foldings.Reverse())
                 {
-                    var startLine = ((TextEditor)teachContext.ActiveEditor).Document.GetLineByOffset(folding.StartOffset).LineNumber;
+                    var startLine = teachContext.ActiveEditor.Document.GetLineByOffset(folding.StartOffset).LineNumber;
                     if (teachContext.GetStatementByLine(startLine) is IKrlFold statement && statement.ContainsInlineFormParameters())
                     {
                         return statement;
@@ -104,7 +104,7 @@ namespace LanviTix.ProgrammingCore
                     return null;
                 }
 
-                var selection = ((LandaliaTextEditor)teachContext.ActiveEditor).GetSelectionInfo();
+                var selection = teachContext.ActiveEditor.GetSelectionInfo();
                 // Overlap test with strict bounds: a function counts when the selection starts
                 // before its end line and the function starts before the selection's end line.
                 // With a one-line selection on line 10, a function spanning lines 10 to 20 does
@@ -128,13 +128,13 @@ namespace LanviTix.ProgrammingCore
                     return null;
                 }
 
-                var selectionStartLine = ((TextEditor)teachContext.ActiveEditor).Document.GetLineByNumber(selectionInfo.StartLine);
-                var selectionEndLine = ((TextEditor)teachContext.ActiveEditor).Document.GetLineByNumber(selectionInfo.EndLine);
+                var selectionStartLine = teachContext.ActiveEditor.Document.GetLineByNumber(selectionInfo.StartLine);
+                var selectionEndLine = teachContext.ActiveEditor.Document.GetLineByNumber(selectionInfo.EndLine);
 
                 // The text runs from the start of the first selected line to the end of the last
                 // one, without the final line break, so partial selections are widened to whole
                 // lines.
-                return ((TextEditor)teachContext.ActiveEditor).Document.GetText(selectionStartLine.Offset, selectionEndLine.EndOffset - selectionStartLine.Offset);
+                return teachContext.ActiveEditor.Document.GetText(selectionStartLine.Offset, selectionEndLine.EndOffset - selectionStartLine.Offset);
             });
         }
 
@@ -304,13 +304,13 @@ namespace LanviTix.ProgrammingCore
                     return false;
                 }
 
-                var offset = ((TextEditor)teachContext.ActiveEditor).Document.GetOffset(krlStatement.Line, krlStatement.Column);
+                var offset = teachContext.ActiveEditor.Document.GetOffset(krlStatement.Line, krlStatement.Column);
                 var foldings = foldingManager.GetFoldingsContaining(offset);
                 // Unlike GetParentInlineFormFold, order does not matter here because any match is
                 // enough.
                 foreach (var folding in foldings)
                 {
-                    var startLine = ((TextEditor)teachContext.ActiveEditor).Document.GetLineByOffset(folding.StartOffset).LineNumber;
+                    var startLine = teachContext.ActiveEditor.Document.GetLineByOffset(folding.StartOffset).LineNumber;
                     if (teachContext.GetStatementByLine(startLine) is IKrlFold statement && statement.ContainsInlineFormParameters())
                     {
                         return true;
@@ -465,7 +465,7 @@ namespace LanviTix.ProgrammingCore
 
         private static string GetSelectedText(this IKrlTeachContext teachContext, IKrlFold fold, IKrlStatement[] statements)
         {
-            TextDocument document = ((TextEditor)teachContext.ActiveEditor).Document;
+            TextDocument document = teachContext.ActiveEditor.Document;
 
             // If there is a fold then return the whole selected fold.
             if (fold != null && fold.EndFold != null)

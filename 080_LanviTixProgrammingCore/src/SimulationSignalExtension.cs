@@ -97,7 +97,7 @@ namespace LanviTix.ProgrammingCore
             var portValue = simOutputs.GetPortValue(index);
             if (portValue != null)
             {
-                return (bool)portValue;
+                return portValue;
             }
 
             // A port with no connection reports null, so the last value written is kept locally to

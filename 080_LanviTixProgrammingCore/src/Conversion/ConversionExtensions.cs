@@ -61,8 +61,8 @@ namespace LanviTix.ProgrammingCore.Conversion
 				A = wpr.Z,
 				B = wpr.Y,
 				C = wpr.X,
-				S = (int)statusAndTurn.Status.Value,
-				T = (int)statusAndTurn.Turn.Value,
+				S = statusAndTurn.Status.Value,
+				T = statusAndTurn.Turn.Value,
 			};
 		}
 
@@ -210,7 +210,7 @@ namespace LanviTix.ProgrammingCore.Conversion
 		public static IKrlStruct ToKrlModelPoint(this IPositionFrame value)
 		{
 			PositionParts includeParts = value.GetPositionParts();
-			return value.IsJointsPosition() ? (IKrlStruct)value.ToKrlModelJoints(includeParts) : value.ToKrlModelPos(includeParts);
+			return value.IsJointsPosition() ? value.ToKrlModelJoints(includeParts) : value.ToKrlModelPos(includeParts);
 		}
 
 		/// <summary>
@@ -738,8 +738,8 @@ namespace LanviTix.ProgrammingCore.Conversion
 		{
 			// The reverse of ToKrlModelFrameData: number 0 becomes null, and n becomes index n-1.
 			// Example: TOOL_NO 3 gives tool index 2.
-			var toolIndex = frameData.ToolNumber != 0 ? (int?)(frameData.ToolNumber - 1) : null;
-			var baseIndex = frameData.BaseNumber != 0 ? (int?)(frameData.BaseNumber - 1) : null;
+			var toolIndex = frameData.ToolNumber != 0 ? frameData.ToolNumber - 1 : null;
+			var baseIndex = frameData.BaseNumber != 0 ? frameData.BaseNumber - 1 : null;
 
 			// The base type is not carried by the FDAT record, so it is always Unspecified here.
 			return new FrameData(toolIndex, baseIndex, BaseType.Unspecified, frameData.IpoFrame == KrlIpoMode.Tcp);

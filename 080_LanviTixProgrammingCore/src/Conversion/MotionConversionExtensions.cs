@@ -577,8 +577,8 @@ namespace LanviTix.ProgrammingCore.Conversion
                 A = wpr.Z,
                 B = wpr.Y,
                 C = wpr.X,
-                S = (int)statusAndTurn.Status.Value,
-                T = (int)statusAndTurn.Turn.Value,
+                S = statusAndTurn.Status.Value,
+                T = statusAndTurn.Turn.Value,
             };
         }
 

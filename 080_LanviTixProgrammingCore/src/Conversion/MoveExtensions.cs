@@ -123,7 +123,7 @@ namespace LanviTix.ProgrammingCore.Conversion
 			position.MergeInto(currentPosition);
 
 			Matrix targetWorldPosition = currentPosition.ToMatrix();
-			StatusAndTurn statusAndTurn = ((IKrlFrame)currentPosition).ToStatusAndTurn();
+			StatusAndTurn statusAndTurn = currentPosition.ToStatusAndTurn();
 			// Internal joints come from the current robot state; only external joints are taken
 			// from the target frame.
 			JointValues jointValues = robot.ToJointValues().UpdateExternalJointValues(position);

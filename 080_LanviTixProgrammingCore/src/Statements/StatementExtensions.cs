@@ -377,7 +377,7 @@ namespace LanviTix.ProgrammingCore.Statements
 		{
 			// The cast throws if the executor is not an IRobotExecutor; a missing routine, program
 			// or executor yields null.
-			return (IRobotController)((IRobotExecutor)statement.Routine?.Program?.Executor)?.Controller;
+			return ((IRobotExecutor)statement.Routine?.Program?.Executor)?.Controller;
 		}
 
 		public static ISimComponent GetRobot(this IStatement statement)

@@ -93,7 +93,7 @@ namespace LanviTix.ProgrammingCore.Execution.Helper
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
     /// <summary>
     /// Gets the motion execution to which the brake belongs.
@@ -210,8 +210,8 @@ namespace LanviTix.ProgrammingCore.Execution.Helper
       // The out values of Reset are read by nothing.
       int parentInstanceId;
       int result;
-      ((IRrsMotionController) this.MotionExecution.RrsLandaliaMotionController).RrsRobotInstance.Reset(0, out parentInstanceId, out result);
-      ((IRrsMotionController) this.MotionExecution.RrsLandaliaMotionController).RrsRobotInstance.SetInitialPosition();
+      this.MotionExecution.RrsLandaliaMotionController.RrsRobotInstance.Reset(0, out parentInstanceId, out result);
+      this.MotionExecution.RrsLandaliaMotionController.RrsRobotInstance.SetInitialPosition();
     }
     /// <summary>
     /// Releases unmanaged and - optionally - managed resources.

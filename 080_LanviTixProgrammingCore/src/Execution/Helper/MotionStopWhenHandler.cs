@@ -39,7 +39,7 @@ namespace LanviTix.ProgrammingCore.Execution.Helper
                 var monitorHandle = monitor.RegisterForChange(this.OnConditionChanged, false);
 
                 this.toDispose.Add(monitorHandle);
-                this.toDispose.Add((IDisposable) monitor);
+                this.toDispose.Add(monitor);
             }
 
             // Checked at once, so with an empty list or no fulfilled condition the callback runs

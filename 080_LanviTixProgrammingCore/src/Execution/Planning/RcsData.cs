@@ -35,7 +35,7 @@ namespace LanviTix.ProgrammingCore.Execution.Planning
 
             try
             {
-                ((IRrsMotionController)Owner.RrsLandaliaMotionController).RrsRobotInstance.ModifyRcsData(1, parameterId, value);
+                Owner.RrsLandaliaMotionController.RrsRobotInstance.ModifyRcsData(1, parameterId, value);
                 // Recorded only after the controller accepts the call, so a rejected value is
                 // retried on the next call even if unchanged.
                 lastSetValues[parameterId] = value;

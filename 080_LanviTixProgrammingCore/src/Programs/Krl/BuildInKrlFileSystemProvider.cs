@@ -56,7 +56,7 @@ namespace LanviTix.ProgrammingCore.Programs.Krl
                 }
             }
 
-            ((IDisposable)krlFileSystem).Dispose();
+            krlFileSystem.Dispose();
         }
     }
 }

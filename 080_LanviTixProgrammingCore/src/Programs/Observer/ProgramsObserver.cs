@@ -109,7 +109,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
 
     /// <summary>
@@ -258,7 +258,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
 
     private void OnComponentAdded(object sender, ComponentAddedEventArgs e)
     {
-      this.RegisterComponent((ISimComponent) e.Component);
+      this.RegisterComponent(e.Component);
     }
 
     /// <summary>
@@ -272,7 +272,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
         return;
       // Each executor event is wired to a handler that re-raises it with this object as sender, so
       // consumers subscribe in one place for all robots.
-      ExecutorProgramsObserver programsObserver = new ExecutorProgramsObserver((IExecutor) robotExecutor);
+      ExecutorProgramsObserver programsObserver = new ExecutorProgramsObserver(robotExecutor);
       programsObserver.ProgramPropertyChanged += new EventHandler<ProgramPropertyChangedEventArgs>(this.OnProgramPropertyChanged);
       programsObserver.ProgramObjectInvalidated += new EventHandler<ProgramEventArgs>(this.OnProgramObjectInvalidated);
       programsObserver.ActiveProgramChanged += new EventHandler<ActiveProgramChangedEventArgs>(this.OnActiveProgramChanged);
@@ -289,12 +289,12 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
       programsObserver.PositionChanged += new EventHandler<PositionChangedEventArgs>(this.OnPositionChanged);
       // Dictionary.Add throws if the same executor is registered twice, for example a component
       // already counted at construction that is then reported as added.
-      this.registeredExecutors.Add((IExecutor) robotExecutor, programsObserver);
+      this.registeredExecutors.Add(robotExecutor, programsObserver);
     }
 
     private void OnComponentRemoving(object sender, ComponentRemovingEventArgs e)
     {
-      this.UnregisterComponent((ISimComponent) e.Component);
+      this.UnregisterComponent(e.Component);
     }
 
     /// <summary>
@@ -305,7 +305,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     {
       IRobotExecutor robotExecutor = component.RootNode.Behaviors.OfType<IRobotExecutor>().FirstOrDefault<IRobotExecutor>();
       ExecutorProgramsObserver programsObserver;
-      if (robotExecutor == null || !this.registeredExecutors.TryGetValue((IExecutor) robotExecutor, out programsObserver))
+      if (robotExecutor == null || !this.registeredExecutors.TryGetValue(robotExecutor, out programsObserver))
         return;
       // Handlers are detached before Dispose so that nothing raised while the executor observer
       // tears down is forwarded.
@@ -325,7 +325,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
       programsObserver.PositionChanged -= new EventHandler<PositionChangedEventArgs>(this.OnPositionChanged);
       programsObserver.Dispose();
       // Removal comes last, after the observer is fully detached and disposed.
-      this.registeredExecutors.Remove((IExecutor) robotExecutor);
+      this.registeredExecutors.Remove(robotExecutor);
     }
 
     /// <summary>
@@ -339,7 +339,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
       // call cannot cause a null invocation.
       EventHandler<StatementPositionChangedEventArgs> positionChanged = this.StatementPositionChanged;
       if (positionChanged != null)
-        positionChanged((object) this, e);
+        positionChanged(this, e);
       this.statementPositionChangedSubject.OnNext(e);
     }
 
@@ -347,7 +347,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     {
       EventHandler<ProgramRemovingEventArgs> programRemoving = this.ProgramRemoving;
       if (programRemoving != null)
-        programRemoving((object) this, e);
+        programRemoving(this, e);
       this.programRemovingSubject.OnNext(e);
     }
 
@@ -355,7 +355,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     {
       EventHandler<StatementMovedEventArgs> statementMoved = this.StatementMoved;
       if (statementMoved != null)
-        statementMoved((object) this, e);
+        statementMoved(this, e);
       this.statementMovedSubject.OnNext(e);
     }
 
@@ -363,7 +363,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     {
       EventHandler<StatementAddedEventArgs> statementAdded = this.StatementAdded;
       if (statementAdded != null)
-        statementAdded((object) this, e);
+        statementAdded(this, e);
       this.statementAddedSubject.OnNext(e);
     }
 
@@ -371,7 +371,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     {
       EventHandler<StatementRemovingEventArgs> statementRemoving = this.StatementRemoving;
       if (statementRemoving != null)
-        statementRemoving((object) this, e);
+        statementRemoving(this, e);
       this.statementRemovingSubject.OnNext(e);
     }
 
@@ -379,7 +379,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     {
       EventHandler<StatementPropertyChangedEventArgs> propertyChanged = this.StatementPropertyChanged;
       if (propertyChanged != null)
-        propertyChanged((object) this, e);
+        propertyChanged(this, e);
       this.statementPropertyChangedSubject.OnNext(e);
     }
 
@@ -387,7 +387,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     {
       EventHandler<StatementScopePropertyChangedEventArgs> propertyChanged = this.StatementScopePropertyChanged;
       if (propertyChanged != null)
-        propertyChanged((object) this, e);
+        propertyChanged(this, e);
       this.statementScopePropertyChangedSubject.OnNext(e);
     }
 
@@ -395,7 +395,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     {
       EventHandler<RoutineRemovingEventArgs> routineRemoving = this.RoutineRemoving;
       if (routineRemoving != null)
-        routineRemoving((object) this, e);
+        routineRemoving(this, e);
       this.routineRemovingSubject.OnNext(e);
     }
 
@@ -403,7 +403,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     {
       EventHandler<RoutineAddedEventArgs> routineAdded = this.RoutineAdded;
       if (routineAdded != null)
-        routineAdded((object) this, e);
+        routineAdded(this, e);
       this.routineAddedSubject.OnNext(e);
     }
 
@@ -411,7 +411,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     {
       EventHandler<PositionChangedEventArgs> positionChanged = this.PositionChanged;
       if (positionChanged != null)
-        positionChanged((object) this, e);
+        positionChanged(this, e);
       this.positionChangedSubject.OnNext(e);
     }
 
@@ -419,7 +419,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     {
       EventHandler<ProgramAddedEventArgs> programAdded = this.ProgramAdded;
       if (programAdded != null)
-        programAdded((object) this, e);
+        programAdded(this, e);
       this.programAddedSubject.OnNext(e);
     }
 
@@ -428,7 +428,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
       // The typed arguments are passed upcast to EventArgs to match the event's declared type.
       EventHandler<EventArgs> activeProgramChanged = this.ActiveProgramChanged;
       if (activeProgramChanged != null)
-        activeProgramChanged((object) this, (EventArgs) e);
+        activeProgramChanged(this, (EventArgs) e);
       this.activeProgramChangedSubject.OnNext(e);
     }
 
@@ -436,7 +436,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     {
       EventHandler<ProgramEventArgs> objectInvalidated = this.ProgramObjectInvalidated;
       if (objectInvalidated != null)
-        objectInvalidated((object) this, e);
+        objectInvalidated(this, e);
       this.programObjectInvalidatedSubject.OnNext(e);
     }
 
@@ -444,7 +444,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     {
       EventHandler<ProgramPropertyChangedEventArgs> propertyChanged = this.ProgramPropertyChanged;
       if (propertyChanged != null)
-        propertyChanged((object) this, e);
+        propertyChanged(this, e);
       this.programPropertyChangedSubject.OnNext(e);
     }
   }

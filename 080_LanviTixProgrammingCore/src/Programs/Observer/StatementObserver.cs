@@ -44,7 +44,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
 
     /// <summary>
@@ -80,8 +80,8 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
         return;
       // Added and Removed carry no property, old value or meaningful property change type;
       // ValueChanged is only a filler here.
-      StatementPositionChangedEventArgs e1 = new StatementPositionChangedEventArgs(this.positionStatement, e.Position, PositionChangeType.Added, PropertyChangeType.ValueChanged, (IProperty) null, (object) null);
-      positionChanged((object) this, e1);
+      StatementPositionChangedEventArgs e1 = new StatementPositionChangedEventArgs(this.positionStatement, e.Position, PositionChangeType.Added, PropertyChangeType.ValueChanged, null, null);
+      positionChanged(this, e1);
     }
 
     private void OnPositionRemoving(object sender, PositionFrameRemovingEventArgs e)
@@ -91,8 +91,8 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
       EventHandler<StatementPositionChangedEventArgs> positionChanged = this.PositionChanged;
       if (positionChanged == null)
         return;
-      StatementPositionChangedEventArgs e1 = new StatementPositionChangedEventArgs(this.positionStatement, e.Position, PositionChangeType.Removed, PropertyChangeType.ValueChanged, (IProperty) null, (object) null);
-      positionChanged((object) this, e1);
+      StatementPositionChangedEventArgs e1 = new StatementPositionChangedEventArgs(this.positionStatement, e.Position, PositionChangeType.Removed, PropertyChangeType.ValueChanged, null, null);
+      positionChanged(this, e1);
     }
 
     private void RegisterPosition(IPositionFrame positionFrame)
@@ -124,7 +124,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
       if (positionChanged != null)
       {
         StatementPositionChangedEventArgs e1 = new StatementPositionChangedEventArgs(this.positionStatement, e.PositionFrame, e.ChangeType, e.PropertyChangeType, e.Property, e.OldValue);
-        positionChanged((object) this, e1);
+        positionChanged(this, e1);
       }
       if (e.ChangeType != PositionChangeType.Invalidated)
         return;
@@ -136,7 +136,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
       EventHandler<PropertyEventArgs> propertyChanged = this.PropertyChanged;
       if (propertyChanged == null)
         return;
-      propertyChanged((object) this, e);
+      propertyChanged(this, e);
     }
   }
 }

@@ -26,17 +26,17 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
         case PositionChangeType.Removed:
           // Added and Removed print the full pose of the frame, so the frame must still be
           // readable at this point.
-          return string.Format("ChangeType: {0}, Position: {1}", (object) this.ChangeType, (object) this.GetPositionInfoString());
+          return string.Format("ChangeType: {0}, Position: {1}", this.ChangeType, this.GetPositionInfoString());
         case PositionChangeType.PropertyChanged:
-          return string.Format("ChangeType: {0}, Position: {1}, {2}", (object) this.ChangeType, (object) this.PositionFrame.Name, (object) this.GetPropertyChangeInfoString());
+          return string.Format("ChangeType: {0}, Position: {1}, {2}", this.ChangeType, this.PositionFrame.Name, this.GetPropertyChangeInfoString());
         case PositionChangeType.TransformationInReferenceChanged:
         case PositionChangeType.TransformationInWorldChanged:
-          return string.Format("ChangeType: {0}, OldValue: {1}, Position: {2}", (object) this.ChangeType, (object) this.GetOldValueInfoString(), (object) this.GetPositionInfoString());
+          return string.Format("ChangeType: {0}, OldValue: {1}, Position: {2}", this.ChangeType, this.GetOldValueInfoString(), this.GetPositionInfoString());
         case PositionChangeType.Invalidated:
           // Invalidated prints no frame details, since the frame may no longer be usable.
-          return string.Format("ChangeType: {0}", (object) this.ChangeType);
+          return string.Format("ChangeType: {0}", this.ChangeType);
         default:
-          return string.Format("ChangeType: {0}, Position: {1}", (object) this.ChangeType, (object) this.PositionFrame);
+          return string.Format("ChangeType: {0}, Position: {1}", this.ChangeType, this.PositionFrame);
       }
     }
 
@@ -45,8 +45,8 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
       // Only value changes carry an old and new value; the null-conditional calls keep this safe
       // when no property is attached.
       if (this.PropertyChangeType == PropertyChangeType.ValueChanged)
-        return string.Format("Property: {0}, PropertyChangeType: {1}, OldValue: {2}, NewValue: {3}", (object) this.Property?.Name, (object) this.PropertyChangeType, this.OldValue, this.Property?.Value);
-      return string.Format("Property: {0}, PropertyChangeType: {1}", (object) this.Property?.Name, (object) this.PropertyChangeType);
+        return string.Format("Property: {0}, PropertyChangeType: {1}, OldValue: {2}, NewValue: {3}", this.Property?.Name, this.PropertyChangeType, this.OldValue, this.Property?.Value);
+      return string.Format("Property: {0}, PropertyChangeType: {1}", this.Property?.Name, this.PropertyChangeType);
     }
 
     /// <summary>
@@ -66,12 +66,12 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
       strArray[5] = " Tool=";
       int index1 = 6;
       IPositionStatement statement = this.PositionFrame.Statement;
-      string toolName = statement != null ? statement.Tool?.Name : (string) null;
+      string toolName = statement != null ? statement.Tool?.Name : null;
       strArray[index1] = toolName;
       strArray[7] = " Base=";
       int index2 = 8;
       IRobotFrame frame = this.PositionFrame.Base;
-      string baseName = frame != null ? frame.Name : (string) null;
+      string baseName = frame != null ? frame.Name : null;
       strArray[index2] = baseName;
       return string.Concat(strArray);
     }

@@ -28,7 +28,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     public override string ToString()
     {
       // OldValue is left out of the text, so logs show which property changed but not from what.
-      return string.Format("Statement: {0}, ChangeType: {1}, Property: {2}", (object) this.Statement, (object) this.ChangeType, (object) this.Property);
+      return string.Format("Statement: {0}, ChangeType: {1}, Property: {2}", this.Statement, this.ChangeType, this.Property);
     }
   }
 }

@@ -29,7 +29,7 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     {
       // Like the statement variant, the text omits OldValue and relies on the scope and property
       // ToString.
-      return string.Format("StatementScope: {0}, ChangeType: {1}, Property: {2}", (object) this.StatementScope, (object) this.ChangeType, (object) this.Property);
+      return string.Format("StatementScope: {0}, ChangeType: {1}, Property: {2}", this.StatementScope, this.ChangeType, this.Property);
     }
   }
 }

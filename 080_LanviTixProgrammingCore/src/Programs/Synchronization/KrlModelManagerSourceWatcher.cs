@@ -33,7 +33,7 @@ namespace LanviTix.ProgrammingCore.Programs.Synchronization
 
             this.registeredSources = new Dictionary<string, KrlModelSourceData>();
 
-            ((KrlModelManager)this.programManager.KrlModelManager).ActiveSourceChanged += OnActiveSourceChanged;
+            this.programManager.KrlModelManager.ActiveSourceChanged += OnActiveSourceChanged;
         }
 
         public void Dispose()
@@ -47,7 +47,7 @@ namespace LanviTix.ProgrammingCore.Programs.Synchronization
         {
             if (!disposed && disposing)
             {
-                ((KrlModelManager)this.programManager.KrlModelManager).ActiveSourceChanged -= OnActiveSourceChanged;
+                this.programManager.KrlModelManager.ActiveSourceChanged -= OnActiveSourceChanged;
 
                 foreach (var data in registeredSources.Values)
                 {
@@ -98,7 +98,7 @@ namespace LanviTix.ProgrammingCore.Programs.Synchronization
 
         private bool IsDefaultSource(string filePath, IKrlSource source)
         {
-            return System.Object.Equals(((KrlModelManager)programManager.KrlModelManager).GetDefaultSource(filePath), source);
+            return System.Object.Equals(programManager.KrlModelManager.GetDefaultSource(filePath), source);
         }
 
         private void OnActiveSourceTextChanged(object sender, KrlSourceChangedEventArgs e)
@@ -132,7 +132,7 @@ namespace LanviTix.ProgrammingCore.Programs.Synchronization
             {
                 var module = programManager.KrlModelManager.GetModule(modelManagerPath, false);
 
-                return module != null ? ProgramManagerExtensions.GetProgram((IProgramManager)programManager, module) : null;
+                return module != null ? ProgramManagerExtensions.GetProgram(programManager, module) : null;
             }
 
             return null;
