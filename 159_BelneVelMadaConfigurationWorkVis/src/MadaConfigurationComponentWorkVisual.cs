@@ -329,7 +329,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual
 
 			// Setting the WPF dialog's owner to the Windows Forms main window handle keeps the
 			// dialog modal to it and in front of it.
-			new WindowInteropHelper(proposalDialog).Owner = ((System.Windows.Forms.IWin32Window) TheApplication.MainUIParent).Handle;
+			new WindowInteropHelper(proposalDialog).Owner = TheApplication.MainUIParent.Handle;
 
 			if (proposalDialog.ShowDialog() == true && proposalModel.SelectedProposal != null)
 			{
@@ -792,7 +792,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual
 
 				if (visualizer != null)
 				{
-					selectedDomainObject = visualizer.ParentObject as IDomainObject;
+					selectedDomainObject = visualizer.ParentObject;
 				}
 
 				if (selectedDomainObject == null)
@@ -885,7 +885,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual
 			var      editor    = UIFramework.OpenEditorWindow("madaconfigurationeditor", view);
 
 			editor.Document = new GenericDocument(viewModel, madaObject);
-			((IDomainObject)madaObject).ObjectChanged += IdentifierObjectChanged;
+			madaObject.ObjectChanged += IdentifierObjectChanged;
 
 			editor.Caption = name;
 			editor.IconName = "configureMada";

@@ -52,7 +52,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.Analyzers
             // One quick fix is offered per compatible voltage, so an empty compatible list gives
             // an error with no fixes.
             var solutions = ChangeSupplyVoltageSolution(controller, this.TransactionService, GetCompatibleVoltages(controller));
-            yield return AnalyzerResult.Error(this, this.Name + "#InvalidSupplyVoltage", string.Format(Resources.InvalidSupplyVoltage, ((INamedDomainModule)controller).DisplayName), solutions);
+            yield return AnalyzerResult.Error(this, this.Name + "#InvalidSupplyVoltage", string.Format(Resources.InvalidSupplyVoltage, controller.DisplayName), solutions);
         }
 
         /// <summary>
@@ -79,10 +79,10 @@ namespace BelneVel.MadaConfiguration.WorkVisual.Analyzers
                                                   CultureInfo.InvariantCulture,
                                                   "Set supply voltage to {0}V of controller {1}.",
                                                   tuple.Item3,
-                                                  ((INamedDomainModule)tuple.Item1).DisplayName),
+                                                  tuple.Item1.DisplayName),
                                               true))
                                           {
-                                              ((INamedDomainModule)tuple.Item1).PropertiesRoot.Properties["SupplyVoltage"].Value = tuple.Item3;
+                                              tuple.Item1.PropertiesRoot.Properties["SupplyVoltage"].Value = tuple.Item3;
                                               // Without Commit, disposing the transaction leaves
                                               // the property change uncommitted.
                                               transaction.Commit();

@@ -202,7 +202,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.Analyzers
                                                  tuple.Item1.DisplayName),
                                              true))
                                           {
-                                              ((INamedDomainModule)tuple.Item1).PropertiesRoot.Properties["SupplyVoltage"].Value = tuple.Item3;
+                                              tuple.Item1.PropertiesRoot.Properties["SupplyVoltage"].Value = tuple.Item3;
                                               transaction.Commit();
                                           }
 

@@ -14,7 +14,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View
         /// </summary>
         public static readonly DependencyProperty RowsCountProperty =
             DependencyProperty.RegisterAttached("RowsCount", typeof(int), typeof(GridExtensions),
-                new FrameworkPropertyMetadata((int)0,
+                new FrameworkPropertyMetadata(0,
                     new PropertyChangedCallback(OnRowsCountChanged)));
 
         /// <summary>

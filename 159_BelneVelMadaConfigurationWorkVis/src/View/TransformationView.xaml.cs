@@ -129,7 +129,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View
 
             // An empty path clears the image and gives width 0.
             this.TransformationImage.Source = string.IsNullOrEmpty(imageUri) ? null : new BitmapImage(new Uri(imageUri, UriKind.Relative));
-            this.TransformationImage.Width = (double)preferedWidth;
+            this.TransformationImage.Width = preferedWidth;
             this.loadedImage = imageUri;
         }
 

@@ -217,7 +217,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View.CabinetConfiguration
         protected Node GetRightMostDrive(IList<Node> nodeList, IKinematicMachine machine)
         {
             // Only the first RDC linked through "ResolverMotorLink" is used.
-            var rdc1 = ((INamedDomainObject)machine).GetConnectionOpposites<IControllerComponent, IInterfaceConnection>("ResolverMotorLink").FirstOrDefault();
+            var rdc1 = machine.GetConnectionOpposites<IControllerComponent, IInterfaceConnection>("ResolverMotorLink").FirstOrDefault();
             return GetRightMostDrive(nodeList, rdc1);
         }
 
@@ -321,14 +321,14 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View.CabinetConfiguration
                 case "RDC":
                 case "micro-RDC":
                     // Drives are the sources of the "ActualPosition" connection of the RDC.
-                    directDrives = ((INamedDomainObject)anyComponent).GetConnectionSources<IDrive, IInterfaceConnection>("ActualPosition").ToList();
+                    directDrives = anyComponent.GetConnectionSources<IDrive, IInterfaceConnection>("ActualPosition").ToList();
                     break;
                 case "PositionTracker":
                     // A position tracker reaches its drives through the RDC it feeds; with no such
                     // RDC there is no drive.
-                    IControllerComponent rdc1 = ((INamedDomainObject)anyComponent).GetConnectionSinks<IControllerComponent, IInterfaceConnection>("ActualPosition").FirstOrDefault();
+                    IControllerComponent rdc1 = anyComponent.GetConnectionSinks<IControllerComponent, IInterfaceConnection>("ActualPosition").FirstOrDefault();
                     if (rdc1 == null) { return null; }
-                    directDrives = ((INamedDomainObject)rdc1).GetConnectionSources<IDrive, IInterfaceConnection>("ActualPosition").ToList();
+                    directDrives = rdc1.GetConnectionSources<IDrive, IInterfaceConnection>("ActualPosition").ToList();
                     break;
                 default:
                     // Any other component type throws, and during DoLayout this is swallowed.
