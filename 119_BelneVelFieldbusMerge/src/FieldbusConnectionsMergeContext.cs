@@ -650,7 +650,7 @@ namespace BelneVel.FieldbusMerge
         {
             if (projectsInfo != null && projectsInfo.SourceFdtContainer != null)
             {
-                ((IDisposable)projectsInfo.SourceFdtContainer).Dispose();
+                projectsInfo.SourceFdtContainer.Dispose();
                 projectsInfo.SourceFdtContainer = null;
             }
         }

@@ -563,7 +563,7 @@ namespace BelneVel.FieldbusMerge
             // until Dispose.
             if (projectsInfo != null && projectsInfo.SourceFdtContainer != null)
             {
-                ((IDisposable)projectsInfo.SourceFdtContainer).Dispose();
+                projectsInfo.SourceFdtContainer.Dispose();
                 projectsInfo.SourceFdtContainer = null;
             }
         }

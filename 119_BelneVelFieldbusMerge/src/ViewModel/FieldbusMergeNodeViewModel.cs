@@ -340,7 +340,7 @@ namespace BelneVel.FieldbusMerge.ViewModel
         {
             // Assigning SourceSelected here already pushes a value to every child. The explicit
             // recursion that follows overwrites it with each child's own rule.
-            SourceSelected = fieldbusMergeNode.GetMergeAction() == MergeAction.None ? (bool?)null : true;
+            SourceSelected = fieldbusMergeNode.GetMergeAction() == MergeAction.None ? null : true;
             childrenList.ForEach(child =>
             {
                 child.SelectSource();

@@ -146,13 +146,13 @@ namespace BelneVel.FieldbusMerge.Model.Common
 
         // newItem is set only when the parent returns non-null, so a failed attempt is tried again
         // on the next call.
-        var added = ((IActiveDtmTreeNode)Parent).AddChild(signalMerger, Partner, childCollection);
+        var added = Parent.AddChild(signalMerger, Partner, childCollection);
         if (added!=null)
           newItem = added;
       }
       else
       {
-        return ((IActiveDtmTreeNode)newItem).AddChild(signalMerger, child, childCollection);
+        return newItem.AddChild(signalMerger, child, childCollection);
       }
 
       return null;

@@ -23,7 +23,7 @@ namespace BelneVel.FieldbusMerge.ModelConnections.EtherNetIP
         /// </summary>
         public EtherNetIpConnectionsTreeNodeProxy(IProjectConnectionsInformation<T> connectionInformationProvider, Func<IDtmProxy, ISignalsGroup> getSignal, IDtmTreeNode dtmTreeNode,
             IEtherNetIpCommunicationTreeNode dtmTreeNodeProxy)
-            : base(connectionInformationProvider, getSignal, dtmTreeNode, (IDtmTreeNodeProxy)dtmTreeNodeProxy)
+            : base(connectionInformationProvider, getSignal, dtmTreeNode, dtmTreeNodeProxy)
         {
             LocaleSlaves = dtmTreeNodeProxy.LocaleSlaves;
         }

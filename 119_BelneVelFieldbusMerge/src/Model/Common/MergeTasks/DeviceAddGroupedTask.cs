@@ -30,7 +30,7 @@ namespace BelneVel.FieldbusMerge.Model.Common.MergeTasks
           return () =>
           {
             Logger.AddInfo("AddChildsTo", Target.Parent.DisplayName);
-            ((IActiveDtmTreeNode)Target.Parent).AddChild(SignalMerger, Source, childsToAdd);
+            Target.Parent.AddChild(SignalMerger, Source, childsToAdd);
           };
         case MergeAction.Delete:
           return () =>

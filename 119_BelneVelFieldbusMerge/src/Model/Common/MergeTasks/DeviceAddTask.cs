@@ -35,7 +35,7 @@ namespace BelneVel.FieldbusMerge.Model.Common.MergeTasks
           return () =>
           {
             Logger.AddInfo("AddChildToParent", Source.DisplayName, Target.Parent.DisplayName);
-            ((IActiveDtmTreeNode)Target.Parent).AddChild(SignalMerger, Source);
+            Target.Parent.AddChild(SignalMerger, Source);
           };
         case MergeAction.Delete:
           return () =>

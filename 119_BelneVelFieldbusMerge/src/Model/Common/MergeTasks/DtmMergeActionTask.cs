@@ -73,7 +73,7 @@ namespace BelneVel.FieldbusMerge.Model.Common.MergeTasks
     /// </summary>
     public virtual bool AddExecute()
     {
-      var result = ((IActiveDtmTreeNode)Target.Parent).AddChild(SignalMerger, Source) != null;
+      var result = Target.Parent.AddChild(SignalMerger, Source) != null;
       Logger.AddInfo("AddChildToParent", Source.DisplayName, Target.Parent.DisplayName);
       return result;
     }

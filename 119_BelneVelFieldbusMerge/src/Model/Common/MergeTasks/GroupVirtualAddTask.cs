@@ -27,7 +27,7 @@ namespace BelneVel.FieldbusMerge.Model.Common.MergeTasks
       return () =>
       {
         Logger.AddInfo("AddChildsTo", Target.Parent.DisplayName);
-        ((IActiveDtmTreeNode)Target.Parent).AddChild(SignalMerger, Source, rootTree);
+        Target.Parent.AddChild(SignalMerger, Source, rootTree);
       };
     }
 

@@ -26,7 +26,7 @@ namespace BelneVel.FieldbusMerge.Model.Generic.TreeNodes
         /// Initializes a new instance of the <see cref="GenericCommunicationTreeNode"/> class.
         /// </summary>
         /// <param name="dtmTreeNodeProxy">Tree node Contain additional information like Tree node renaming.</param>
-        public GenericCommunicationTreeNode(DtmTreeNodeProxy dtmTreeNodeProxy) : base((IDtmTreeNodeProxy)dtmTreeNodeProxy)
+        public GenericCommunicationTreeNode(DtmTreeNodeProxy dtmTreeNodeProxy) : base(dtmTreeNodeProxy)
         {
         }
 

@@ -144,7 +144,7 @@ namespace BelneVel.FieldbusMerge.Model.Profibus.MergeTasks
             GetAccessToChannelRequestUpdate(communicationChannel).SetValue(communicationChannel, true);
 
             BelneVel.Dtms.Base.Base.CommunicationChannelBase communicationChannelBase =
-                ((ProjectNode)communicationChannel).EncapsulatedObject as BelneVel.Dtms.Base.Base.CommunicationChannelBase;
+                communicationChannel.EncapsulatedObject as BelneVel.Dtms.Base.Base.CommunicationChannelBase;
 
             // The channel's child tag list is rebuilt from the silent tags plus this DTM's tag,
             // with no duplicates. The result is stored read-only.
@@ -160,7 +160,7 @@ namespace BelneVel.FieldbusMerge.Model.Profibus.MergeTasks
                 communicationChannelBase.ChildrenSystemTags = silentChildrenSystemTags.AsReadOnly();
             }
 
-            ((ProjectNode)communicationChannel).IsDirty = true;
+            communicationChannel.IsDirty = true;
         }
 
         /// <summary>
