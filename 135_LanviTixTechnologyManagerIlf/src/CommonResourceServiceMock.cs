@@ -78,7 +78,7 @@ namespace LanviTix.TechnologyManager.Ilf
 
 		public Icon GetIcon(string resourceId, bool throwIfNotFound)
 		{
-			return InternalGetIcon(resourceId, throwIfNotFound, (CultureInfo)null);
+			return InternalGetIcon(resourceId, throwIfNotFound, null);
 		}
 
 		public Icon GetIcon(string resourceId, int width, int height)
@@ -88,7 +88,7 @@ namespace LanviTix.TechnologyManager.Ilf
 
 		public Icon GetIcon(string resourceId, int width, int height, bool throwIfNotFound)
 		{
-			return InternalGetIcon(resourceId, width, height, throwIfNotFound, (CultureInfo)null);
+			return InternalGetIcon(resourceId, width, height, throwIfNotFound, null);
 		}
 
 		public Icon GetIcon(string resourceId, CultureInfo culture)

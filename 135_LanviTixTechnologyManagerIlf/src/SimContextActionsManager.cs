@@ -95,7 +95,7 @@ namespace LanviTix.TechnologyManager.Ilf
 			// instance.
 			container.Register<IResultIdProvider>(editorEnvironment.AnalyzerManager);
 			container.Register<IEditorEnvironment>(editorEnvironment);
-			container.Register<IRefactoringManager>(((IEditorEnvironment)editorEnvironment).RefactoringManager);
+			container.Register<IRefactoringManager>(editorEnvironment.RefactoringManager);
 			container.Register<IKrlModelManager>(krlModelManager);
 			container.Register<IControllerInfoProvider>(controllerInfoProvider);
 			container.Register<ITechnologyHandlerManager>(technologyHandlerManager);
@@ -136,7 +136,7 @@ namespace LanviTix.TechnologyManager.Ilf
 		private IEnumerable<ContextActionProviderConfiguration> GetConfiguredContextActionProviders()
 		{
 			// Without the component framework, the built-in configuration is read instead.
-			ISyritiaConfigurationService syritiaConfigurationService = (componentFramework != null) ? (ISyritiaConfigurationService)((IServiceProvider)componentFramework).GetService(typeof(ISyritiaConfigurationService)) : Configuration.BuildInConfigManager.Instance;
+			ISyritiaConfigurationService syritiaConfigurationService = (componentFramework != null) ? (ISyritiaConfigurationService)componentFramework.GetService(typeof(ISyritiaConfigurationService)) : Configuration.BuildInConfigManager.Instance;
 			return syritiaConfigurationService.ReadConfiguration("BelneVel.TextEditor.ContextActionProviders") as ContextActionProviderConfiguration[] ?? System.Array.Empty<ContextActionProviderConfiguration>();
 		}
 

@@ -326,7 +326,7 @@ namespace LanviTix.TechnologyManager.Ilf
                 return this.lazyCommonResourceService.Value;
             }
 
-            return AppLoader.Instance.GetComponentInstance(serviceType, (string)null);
+            return AppLoader.Instance.GetComponentInstance(serviceType, null);
         }
     }
 }

@@ -307,16 +307,16 @@ namespace LanviTix.TechnologyManager.Ilf
             switch (obj.Severity)
             {
                 case LogSeverity.Info:
-                    InsightMessage.ShowInfo(((TextEditor)this.editorEnvironment.CurrentEditor).TextArea, obj.Message);
+                    InsightMessage.ShowInfo(this.editorEnvironment.CurrentEditor.TextArea, obj.Message);
                     break;
                 case LogSeverity.Warning:
-                    InsightMessage.ShowWarning(((TextEditor)this.editorEnvironment.CurrentEditor).TextArea, obj.Message);
+                    InsightMessage.ShowWarning(this.editorEnvironment.CurrentEditor.TextArea, obj.Message);
                     break;
                 case LogSeverity.Error:
-                    InsightMessage.ShowError(((TextEditor)this.editorEnvironment.CurrentEditor).TextArea, obj.Message);
+                    InsightMessage.ShowError(this.editorEnvironment.CurrentEditor.TextArea, obj.Message);
                     break;
                 default:
-                    InsightMessage.ShowInfo(((TextEditor)this.editorEnvironment.CurrentEditor).TextArea, obj.Message);
+                    InsightMessage.ShowInfo(this.editorEnvironment.CurrentEditor.TextArea, obj.Message);
                     break;
             }
         }

@@ -191,7 +191,7 @@ namespace LanviTix.TechnologyManager.Ilf.Ui
             }
             foreach (var softkey in softkeyBar.Softkeys)
             {
-                var element = (SoftkeyButton)GetButtons().ElementAt(softkey.Position);
+                var element = GetButtons().ElementAt(softkey.Position);
                 element.IsEnabled = true;
                 // The edit OK and cancel keys are wired to this host's confirm and cancel, always
                 // executable; other keys use their own view model behavior.
