@@ -1083,53 +1083,53 @@ namespace LanviTix.ProgrammingCore.Execution
 
             }
 
-            var motionCommand1 = motionCommand as ICartesianPtpMotionCommand;
+            var ptpCommand = motionCommand as ICartesianPtpMotionCommand;
 
-            if (motionCommand1 != null)
+            if (ptpCommand != null)
 
             {
 
-                return motionCommand1.CartesianTargetDescription.BaseFrame;
+                return ptpCommand.CartesianTargetDescription.BaseFrame;
 
             }
 
-            var motionCommand2 = motionCommand as ICircMotionCommand;
+            var circCommand = motionCommand as ICircMotionCommand;
 
-            if (motionCommand2 != null)
+            if (circCommand != null)
 
             {
 
-                return motionCommand2.CartesianTargetDescription.BaseFrame;
+                return circCommand.CartesianTargetDescription.BaseFrame;
 
             }
 
-            var motionCommand3 = motionCommand as ICartesianSLinMotionCommand;
+            var sLinCommand = motionCommand as ICartesianSLinMotionCommand;
 
-            if (motionCommand3 != null)
+            if (sLinCommand != null)
 
             {
 
-                return motionCommand3.CartesianTargetDescription.BaseFrame;
+                return sLinCommand.CartesianTargetDescription.BaseFrame;
 
             }
 
-            var motionCommand4 = motionCommand as ICartesianSPtpMotionCommand;
+            var sPtpCommand = motionCommand as ICartesianSPtpMotionCommand;
 
-            if (motionCommand4 != null)
+            if (sPtpCommand != null)
 
             {
 
-                return motionCommand4.CartesianTargetDescription.BaseFrame;
+                return sPtpCommand.CartesianTargetDescription.BaseFrame;
 
             }
 
-            var motionCommand5 = motionCommand as ISCircMotionCommand;
+            var sCircCommand = motionCommand as ISCircMotionCommand;
 
-            if (motionCommand5 != null)
+            if (sCircCommand != null)
 
             {
 
-                return motionCommand5.CartesianTargetDescription.BaseFrame;
+                return sCircCommand.CartesianTargetDescription.BaseFrame;
 
             }
 
