@@ -253,11 +253,11 @@ namespace LanviTix.ProgrammingCore.Execution.Helper
     private void SendRcsBrake()
     {
       RcsDirectMotionCommands motionCommands = new RcsDirectMotionCommands(this.MotionExecution.RrsMotionController);
-      int result1;
-      int result2;
+      int maxStopType;
+      int unusedResult;
       // The second out value is taken as the highest stop type the controller supports; only
       // Category1 uses it. The first is overwritten by StopMotion.
-      motionCommands.GetStopTypeRange(out result2, out result1);
+      motionCommands.GetStopTypeRange(out unusedResult, out maxStopType);
       // On a KSS 8.5 module no stop type is set, so the stop type already configured is used and
       // BrakeMode is ignored.
       if (!this.MotionExecution.IsKss85RcsModule)
@@ -271,7 +271,7 @@ namespace LanviTix.ProgrammingCore.Execution.Helper
           case BrakeMode.Category1:
             // Category1 uses stop type 3 only when the range reaches it; for example, an upper
             // bound of 2 falls back to stop type 2.
-            if (result1 >= 3)
+            if (maxStopType >= 3)
             {
               motionCommands.SetStopType(3);
               break;
@@ -287,7 +287,7 @@ namespace LanviTix.ProgrammingCore.Execution.Helper
             throw new ArgumentOutOfRangeException();
         }
       }
-      this.MotionExecution.RrsLandaliaMotionController.StopMotion(out result2);
+      this.MotionExecution.RrsLandaliaMotionController.StopMotion(out unusedResult);
     }
   }
 }
