@@ -293,8 +293,8 @@ namespace LanviTix.ProgrammingCore.Conversion
 			}
 			for (int j = 0; j < controller.ExternalJoints.Count; j++)
 			{
-				IJoint joint2 = controller.ExternalJoints[j];
-				SetExternalJointValue(result, j, joint2.Dof.Value);
+				IJoint externalJoint = controller.ExternalJoints[j];
+				SetExternalJointValue(result, j, externalJoint.Dof.Value);
 			}
 			return result;
 		}
