@@ -55,25 +55,25 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
     /// </summary>
     private string GetPositionInfoString()
     {
-      string krlAggregate1 = this.PositionFrame.TransformationInWorld.ToKrlPos().Round(1).ToKrlAggregate(false);
-      string krlAggregate2 = this.PositionFrame.TransformationInReference.ToKrlPos().Round(1).ToKrlAggregate(false);
-      string[] strArray = new string[9];
-      strArray[0] = this.PositionFrame.Name;
-      strArray[1] = " World=";
-      strArray[2] = krlAggregate1;
-      strArray[3] = " InReference=";
-      strArray[4] = krlAggregate2;
-      strArray[5] = " Tool=";
+      string worldPos = this.PositionFrame.TransformationInWorld.ToKrlPos().Round(1).ToKrlAggregate(false);
+      string inReferencePos = this.PositionFrame.TransformationInReference.ToKrlPos().Round(1).ToKrlAggregate(false);
+      string[] parts = new string[9];
+      parts[0] = this.PositionFrame.Name;
+      parts[1] = " World=";
+      parts[2] = worldPos;
+      parts[3] = " InReference=";
+      parts[4] = inReferencePos;
+      parts[5] = " Tool=";
       int index1 = 6;
       IPositionStatement statement = this.PositionFrame.Statement;
       string toolName = statement != null ? statement.Tool?.Name : null;
-      strArray[index1] = toolName;
-      strArray[7] = " Base=";
+      parts[index1] = toolName;
+      parts[7] = " Base=";
       int index2 = 8;
       IRobotFrame frame = this.PositionFrame.Base;
       string baseName = frame != null ? frame.Name : null;
-      strArray[index2] = baseName;
-      return string.Concat(strArray);
+      parts[index2] = baseName;
+      return string.Concat(parts);
     }
 
     private string GetOldValueInfoString()
