@@ -80,8 +80,8 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
         return;
       // Added and Removed carry no property, old value or meaningful property change type;
       // ValueChanged is only a filler here.
-      StatementPositionChangedEventArgs e1 = new StatementPositionChangedEventArgs(this.positionStatement, e.Position, PositionChangeType.Added, PropertyChangeType.ValueChanged, null, null);
-      positionChanged(this, e1);
+      StatementPositionChangedEventArgs positionArgs = new StatementPositionChangedEventArgs(this.positionStatement, e.Position, PositionChangeType.Added, PropertyChangeType.ValueChanged, null, null);
+      positionChanged(this, positionArgs);
     }
 
     private void OnPositionRemoving(object sender, PositionFrameRemovingEventArgs e)
@@ -91,8 +91,8 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
       EventHandler<StatementPositionChangedEventArgs> positionChanged = this.PositionChanged;
       if (positionChanged == null)
         return;
-      StatementPositionChangedEventArgs e1 = new StatementPositionChangedEventArgs(this.positionStatement, e.Position, PositionChangeType.Removed, PropertyChangeType.ValueChanged, null, null);
-      positionChanged(this, e1);
+      StatementPositionChangedEventArgs positionArgs = new StatementPositionChangedEventArgs(this.positionStatement, e.Position, PositionChangeType.Removed, PropertyChangeType.ValueChanged, null, null);
+      positionChanged(this, positionArgs);
     }
 
     private void RegisterPosition(IPositionFrame positionFrame)
@@ -123,8 +123,8 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
       EventHandler<StatementPositionChangedEventArgs> positionChanged = this.PositionChanged;
       if (positionChanged != null)
       {
-        StatementPositionChangedEventArgs e1 = new StatementPositionChangedEventArgs(this.positionStatement, e.PositionFrame, e.ChangeType, e.PropertyChangeType, e.Property, e.OldValue);
-        positionChanged(this, e1);
+        StatementPositionChangedEventArgs positionArgs = new StatementPositionChangedEventArgs(this.positionStatement, e.PositionFrame, e.ChangeType, e.PropertyChangeType, e.Property, e.OldValue);
+        positionChanged(this, positionArgs);
       }
       if (e.ChangeType != PositionChangeType.Invalidated)
         return;
