@@ -64,15 +64,13 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
       parts[3] = " InReference=";
       parts[4] = inReferencePos;
       parts[5] = " Tool=";
-      int index1 = 6;
       IPositionStatement statement = this.PositionFrame.Statement;
       string toolName = statement != null ? statement.Tool?.Name : null;
-      parts[index1] = toolName;
+      parts[6] = toolName;
       parts[7] = " Base=";
-      int index2 = 8;
       IRobotFrame frame = this.PositionFrame.Base;
       string baseName = frame != null ? frame.Name : null;
-      parts[index2] = baseName;
+      parts[8] = baseName;
       return string.Concat(parts);
     }
 
