@@ -73,8 +73,7 @@ namespace LanviTix.ProgrammingCore.Execution.Helper
                 // this is the last one
                 if (value is T)
                 {
-                    T retVal = (T) value;
-                    return retVal;
+                    return (T) value;
                 }
 
                 // A value of another type is converted by KrlConvert; a nullable T is converted to
