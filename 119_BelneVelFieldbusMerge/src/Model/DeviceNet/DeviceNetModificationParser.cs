@@ -22,8 +22,7 @@ namespace BelneVel.FieldbusMerge.Model.DeviceNet
                 {
                     // Using "as" gives null rather than throwing when the root object has a
                     // different type.
-                    var res = serializer.Deserialize(reader) as DeviceNetDeviceModifications;
-                    return res;
+                    return serializer.Deserialize(reader) as DeviceNetDeviceModifications;
                 }
                 catch (Exception e)
                 {
