@@ -277,13 +277,13 @@ namespace BelneVel.FieldbusMerge.Model.Common
                 this.InitializeIfNeeded();
                 // Returns false if the parameter root could not be loaded.
                 DTMParameterRoot root = this.DtmParameterRoot;
-                bool retval = root != null && this.DtmProxy.SetParameters(root.ToString());
-                if (!retval)
+                bool saved = root != null && this.DtmProxy.SetParameters(root.ToString());
+                if (!saved)
                 {
                     this.Logger.AddError("SaveConfigError", this.DisplayName);
                 }
 
-                return retval;
+                return saved;
             }
         }
 
@@ -787,10 +787,10 @@ namespace BelneVel.FieldbusMerge.Model.Common
         {
             lock (this.SynchRoot)
             {
-                var retval = this.GetParametersAsString();
+                var parameters = this.GetParametersAsString();
                 // An empty or null parameter string leaves the root null and logs an error; the
                 // next access tries to load again, because null is not cached.
-                this.dtmParameterRoot = !string.IsNullOrEmpty(retval) ? DTMParameterRoot.Parse(retval) : null;
+                this.dtmParameterRoot = !string.IsNullOrEmpty(parameters) ? DTMParameterRoot.Parse(parameters) : null;
                 if (this.dtmParameterRoot == null)
                 {
                     this.Logger.AddError("LoadConfigError", this.DisplayName);
