@@ -45,8 +45,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes
             get
             {
                 var areSame = AreConfigurationsDifferentLocal;
-                var areCilden = Children.Any(x => x.AreConfigurationsDifferent);
-                if (areCilden)
+                if (Children.Any(x => x.AreConfigurationsDifferent))
                     return true;
                 return areSame;
             }
