@@ -44,10 +44,10 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes
         {
             get
             {
-                var areSame = AreConfigurationsDifferentLocal;
+                var differsLocally = AreConfigurationsDifferentLocal;
                 if (Children.Any(x => x.AreConfigurationsDifferent))
                     return true;
-                return areSame;
+                return differsLocally;
             }
         }
 
