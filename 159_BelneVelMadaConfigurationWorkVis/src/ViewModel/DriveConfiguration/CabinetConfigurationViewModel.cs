@@ -45,7 +45,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel.DriveConfiguration
 		private readonly RegistrationToken simulationUnregisterToken;
 		private readonly RelayCommand viewComponentProposalsCommand;
 		private readonly RefreshManager refreshManager;
-		private IMadaConnectionManager connectionManager1;
+		private IMadaConnectionManager connectionManager;
 		private ICommand createCouplingGroupCommand;
 		private ICommand disableCouplingCommand;
 		private ICommand dontKeepSelectedConnectionsCommand;
@@ -106,13 +106,13 @@ namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel.DriveConfiguration
 		{
 			get
 			{
-				if (this.connectionManager1 != null)
+				if (this.connectionManager != null)
 				{
-					return this.connectionManager1;
+					return this.connectionManager;
 				}
 
-				this.connectionManager1 = this.MadaServicesFactory.GetConnectionManager(this.DeviceController);
-				return this.connectionManager1;
+				this.connectionManager = this.MadaServicesFactory.GetConnectionManager(this.DeviceController);
+				return this.connectionManager;
 			}
 		}
 
