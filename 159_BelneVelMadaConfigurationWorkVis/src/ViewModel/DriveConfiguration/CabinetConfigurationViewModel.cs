@@ -383,11 +383,11 @@ namespace BelneVel.MadaConfiguration.WorkVisual.ViewModel.DriveConfiguration
 		{
 			Wire wire;
 
-			var node0 = fromdNode.DomainObject as IFieldBusNode;
-			var node1 = toNode.DomainObject as IFieldBusNode;
-			if (node0 != null && node1 != null)
+			var fromFieldBusNode = fromdNode.DomainObject as IFieldBusNode;
+			var toFieldBusNode = toNode.DomainObject as IFieldBusNode;
+			if (fromFieldBusNode != null && toFieldBusNode != null)
 			{
-				wire = new FieldbusWire(node0, fromPort, node1, toPort);
+				wire = new FieldbusWire(fromFieldBusNode, fromPort, toFieldBusNode, toPort);
 			}
 			else
 			{
