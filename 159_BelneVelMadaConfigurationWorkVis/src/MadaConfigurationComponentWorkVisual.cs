@@ -1195,15 +1195,15 @@ namespace BelneVel.MadaConfiguration.WorkVisual
 				return new AdditionalAxesHandling(ObjectStore, CommandProvider, new MadaServicesFactory(PropertiesAccessorFactory.GetInstance(ObjectStore), this));
 			}
 
-			object       service2     = null;
+			object       resolvedService = null;
 
 			if (service != null && TypeLoader != null)
 			{
-				service2 = TypeLoader.Resolve(service);
+				resolvedService = TypeLoader.Resolve(service);
 			}
 
 
-			return service2 ?? base.GetService(service);
+			return resolvedService ?? base.GetService(service);
 		}
 
 		public IEnumerable<IAnalyzerTrigger> GetTriggers(BelneVel.ProjectAnalysis.Ioc.IContainer container)
