@@ -103,13 +103,13 @@ namespace BelneVel.MadaConfiguration.WorkVisual.Analyzers
 							// Only B and C of the robot's first geometric state offset are copied
 							// onto the rob root's offset, and the other components stay as they
 							// are. The offset is written back inside a transaction.
-							var f1 = m.GeometricStates[0].Offset;
-							var f2 = r.GeometricStates[0].Offset;
-							f2.B = f1.B;
-							f2.C = f1.C;
+							var robotOffset = m.GeometricStates[0].Offset;
+							var robRootOffset = r.GeometricStates[0].Offset;
+							robRootOffset.B = robotOffset.B;
+							robRootOffset.C = robotOffset.C;
 							using (var transaction = new OsTrans(r))
 							{
-								r.GeometricStates[0].Offset = f2;
+								r.GeometricStates[0].Offset = robRootOffset;
 								transaction.EndUpdate();
 							}
 
@@ -126,13 +126,13 @@ namespace BelneVel.MadaConfiguration.WorkVisual.Analyzers
 						var r = t.Item2;
 						// This is the reverse of the first solution: the rob root's B and C are
 						// copied onto the robot's first offset.
-						var f1 = m.GeometricStates[0].Offset;
-						var f2 = r.GeometricStates[0].Offset;
-						f1.B = f2.B;
-						f1.C = f2.C;
+						var robotOffset = m.GeometricStates[0].Offset;
+						var robRootOffset = r.GeometricStates[0].Offset;
+						robotOffset.B = robRootOffset.B;
+						robotOffset.C = robRootOffset.C;
 						using (var transaction = new OsTrans(m))
 						{
-							m.GeometricStates[0].Offset = f1;
+							m.GeometricStates[0].Offset = robotOffset;
 							transaction.EndUpdate();
 						}
 
