@@ -105,7 +105,7 @@ namespace LanviTix.ProgrammingCore.Exchange.Handlers
             {
                 offset = entry.Transformation.Inverse() * Controller.FlangeOffset;
 
-                // HACK: Direct response to bug 38943: accumulated axis transformations on external axis may result in a solid in two places
+                // HACK: accumulated axis transformations on external axis may result in a solid in two places
                 // The robot flange may be an axis, too, but it is an axis only of the robot controller component and therefore ignored here
                 offset.Uniform();
 
@@ -123,7 +123,7 @@ namespace LanviTix.ProgrammingCore.Exchange.Handlers
 
             var chainIndex = 0;
 
-            // [BUG 35703] Rethink costume component node detection (See DevTrack #39226)
+            // Rethink costume component node detection
             // If nodes remain between the component root node and the flange node (e.g. static nodes like rail / basement, or external axes),
             // the index count is wrong, because it doesn't count all intermediate nodes
             // In such a case, count the intermediate nodes first, because they all belong to the robot chain.
