@@ -35,7 +35,7 @@ namespace BelneVel.MadaConfiguration.WorkVisual.View.CabinetConfiguration
             // Since the XY coordinates do not change for the elements because they are no overlaps we have to call the following 
             // method. In this case the ports does not changed because the visualization is only stored on treeNodes and the order 
             // are only stored in ports. To recreate the links with the stored positions of the ports a call of 
-            // RebuildLinkElements is needed. (TFS 50091275)
+            // RebuildLinkElements is needed.
             Diagram.PartManager.RebuildLinkElements();
         }
 
