@@ -105,11 +105,11 @@ namespace LanviTix.ProgrammingCore.Transformation
             // clash, so ids stay short but unique within this list.
             string CreateId()
             {
-                string str = Guid.NewGuid().ToString("N");
-                string candidate = str.Substring(0, 6);
+                string guidDigits = Guid.NewGuid().ToString("N");
+                string candidate = guidDigits.Substring(0, 6);
                 while (DataStores.Stores.ContainsKey(candidate))
                 {
-                    candidate = str.Substring(0, candidate.Length + 1);
+                    candidate = guidDigits.Substring(0, candidate.Length + 1);
                 }
 
                 return candidate;
