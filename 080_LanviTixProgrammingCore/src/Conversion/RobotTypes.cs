@@ -421,8 +421,8 @@ namespace LanviTix.ProgrammingCore.Conversion
 				default:
 					// Values above 7 keep only their low three bits, e.g. 13 (1101) gives "101"; a
 					// value below 4 would break Substring, but those all hit the cases above.
-					string str = Convert.ToString(Math.Abs(Value), 2);
-					return str.Substring(str.Length - 3);
+					string bits = Convert.ToString(Math.Abs(Value), 2);
+					return bits.Substring(bits.Length - 3);
 			}
 		}
 
