@@ -32,17 +32,17 @@ namespace LanviTix.ProgrammingCore.Programs.Synchronization
 
         private class UpdatingContext : IDisposable
         {
-            private readonly ProgramManagerUpdatingContext obj;
+            private readonly ProgramManagerUpdatingContext owner;
 
-            public UpdatingContext(ProgramManagerUpdatingContext obj)
+            public UpdatingContext(ProgramManagerUpdatingContext owner)
             {
-                this.obj = obj;
-                obj.IsUpdateContextActive = true;
+                this.owner = owner;
+                owner.IsUpdateContextActive = true;
             }
 
             public void Dispose()
             {
-                obj.IsUpdateContextActive = false;
+                owner.IsUpdateContextActive = false;
             }
         }
     }
