@@ -21,8 +21,7 @@ namespace LanviTix.ProgrammingCore.Transformation.ModelToKrl
         {
             // Materialised once so every session shares the same snapshot of the imported
             // transformers.
-            var list = transformers?.ToList();
-            this.transformers = list ?? throw new ArgumentNullException(nameof(transformers));
+            this.transformers = transformers?.ToList() ?? throw new ArgumentNullException(nameof(transformers));
         }
 
         public IProgramTransformerSession CreateProgramTransformerSession(IEnumerable<IManagedProgram> initialPrograms)
