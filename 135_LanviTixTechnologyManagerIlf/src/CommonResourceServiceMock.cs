@@ -316,12 +316,12 @@ namespace LanviTix.TechnologyManager.Ilf
 				}
 				// If the icon holds no image of the requested size, the copy can come out in
 				// another size. That copy is discarded, and the icon counts as not found.
-				Icon icon2 = new Icon(icon, width, height);
-				if (icon2.Width == width && icon2.Height == height)
+				Icon resizedIcon = new Icon(icon, width, height);
+				if (resizedIcon.Width == width && resizedIcon.Height == height)
 				{
-					return icon2;
+					return resizedIcon;
 				}
-				icon2.Dispose();
+				resizedIcon.Dispose();
 			}
 			if (throwIfNotFound)
 			{
