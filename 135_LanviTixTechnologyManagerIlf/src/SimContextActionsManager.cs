@@ -79,11 +79,9 @@ namespace LanviTix.TechnologyManager.Ilf
 			}
 			// For example, " krl, src ,dat" gives "krl", "src" and "dat". Empty pieces such as one
 			// from "a,,b" are kept as empty keys.
-			string[] array = extensionsString.Split(',');
-			foreach (string text in array)
+			foreach (string text in extensionsString.Split(','))
 			{
-				string text2 = text.Trim(' ', '\t');
-				yield return text2;
+				yield return text.Trim(' ', '\t');
 			}
 		}
 
