@@ -79,9 +79,9 @@ namespace LanviTix.TechnologyManager.Ilf
 			}
 			// For example, " krl, src ,dat" gives "krl", "src" and "dat". Empty pieces such as one
 			// from "a,,b" are kept as empty keys.
-			foreach (string text in extensionsString.Split(','))
+			foreach (string extension in extensionsString.Split(','))
 			{
-				yield return text.Trim(' ', '\t');
+				yield return extension.Trim(' ', '\t');
 			}
 		}
 
