@@ -188,7 +188,7 @@ namespace LanviTix.TechnologyManager.Ilf
 
 		private string InternalGetString(string resourceId, bool throwIfNotFound, CultureInfo culture)
 		{
-			object obj = null;
+			object resource = null;
 			// A leading "#" marks a literal, for example "#Hello" returns "Hello" without any
 			// lookup.
 			if (resourceId.StartsWith("#", StringComparison.Ordinal))
@@ -203,18 +203,18 @@ namespace LanviTix.TechnologyManager.Ilf
 			// "name@system" looks only in the manager registered under that system name, for
 			// example "Title@Core" reads "Title" from "Core". The split is at the first '@', so
 			// the system part may itself contain '@'.
-			int num = resourceId.IndexOf('@');
-			if (num >= 0)
+			int separatorIndex = resourceId.IndexOf('@');
+			if (separatorIndex >= 0)
 			{
-				string text = resourceId.Substring(0, num);
-				string key = resourceId.Substring(num + 1);
+				string resourceName = resourceId.Substring(0, separatorIndex);
+				string key = resourceId.Substring(separatorIndex + 1);
 				if (namedResourceManagerDictionary.ContainsKey(key))
 				{
-					obj = ((culture == null) ? namedResourceManagerDictionary[key].GetObject(text) : namedResourceManagerDictionary[key].GetObject(text, culture));
+					resource = ((culture == null) ? namedResourceManagerDictionary[key].GetObject(resourceName) : namedResourceManagerDictionary[key].GetObject(resourceName, culture));
 				}
 				// A qualified id whose system name is unknown, or whose value is not a string,
 				// does not fall back to the unqualified search.
-				if (obj is string result)
+				if (resource is string result)
 				{
 					return result;
 				}
@@ -225,8 +225,8 @@ namespace LanviTix.TechnologyManager.Ilf
 				{
 					// Non-string values under the same key are skipped, and the search goes on to
 					// the next manager.
-					obj = ((culture == null) ? resourceManager.GetObject(resourceId) : resourceManager.GetObject(resourceId, culture));
-					if (obj is string result)
+					resource = ((culture == null) ? resourceManager.GetObject(resourceId) : resourceManager.GetObject(resourceId, culture));
+					if (resource is string result)
 					{
 						return result;
 					}
@@ -249,18 +249,18 @@ namespace LanviTix.TechnologyManager.Ilf
 				return null;
 			}
 			Icon icon = null;
-			int num = resourceId.IndexOf('@');
-			if (num >= 0)
+			int separatorIndex = resourceId.IndexOf('@');
+			if (separatorIndex >= 0)
 			{
-				string text = resourceId.Substring(0, num);
-				string key = resourceId.Substring(num + 1);
+				string resourceName = resourceId.Substring(0, separatorIndex);
+				string key = resourceId.Substring(separatorIndex + 1);
 				if (namedResourceManagerDictionary.ContainsKey(key))
 				{
 					try
 					{
 						// Read failures are logged and treated as not found, so a corrupt entry
 						// never throws past this point.
-						icon = ((culture == null) ? (namedResourceManagerDictionary[key].GetObject(text) as Icon) : (namedResourceManagerDictionary[key].GetObject(text, culture) as Icon));
+						icon = ((culture == null) ? (namedResourceManagerDictionary[key].GetObject(resourceName) as Icon) : (namedResourceManagerDictionary[key].GetObject(resourceName, culture) as Icon));
 					}
 					catch (Exception ex)
 					{
@@ -280,9 +280,9 @@ namespace LanviTix.TechnologyManager.Ilf
 					{
 						icon = ((culture == null) ? (resourceManager.GetObject(resourceId) as Icon) : (resourceManager.GetObject(resourceId, culture) as Icon));
 					}
-					catch (Exception ex2)
+					catch (Exception ex)
 					{
-						Logger.Warn("Icon resource cannot be read: '{0}' - Reason: '{1}'", resourceId, ex2);
+						Logger.Warn("Icon resource cannot be read: '{0}' - Reason: '{1}'", resourceId, ex);
 					}
 					if (icon != null)
 					{
@@ -338,14 +338,14 @@ namespace LanviTix.TechnologyManager.Ilf
 				return null;
 			}
 			Image image = null;
-			int num = resourceId.IndexOf('@');
-			if (num >= 0)
+			int separatorIndex = resourceId.IndexOf('@');
+			if (separatorIndex >= 0)
 			{
-				string text = resourceId.Substring(0, num);
-				string key = resourceId.Substring(num + 1);
+				string resourceName = resourceId.Substring(0, separatorIndex);
+				string key = resourceId.Substring(separatorIndex + 1);
 				if (namedResourceManagerDictionary.ContainsKey(key))
 				{
-					image = ((culture == null) ? (namedResourceManagerDictionary[key].GetObject(text) as Image) : (namedResourceManagerDictionary[key].GetObject(text, culture) as Image));
+					image = ((culture == null) ? (namedResourceManagerDictionary[key].GetObject(resourceName) as Image) : (namedResourceManagerDictionary[key].GetObject(resourceName, culture) as Image));
 				}
 				if (image != null)
 				{
