@@ -47,8 +47,8 @@ namespace BelneVel.FieldbusMerge.Utils
                     {
                         // Min guards against li beyond the right list, e.g. li=7 with 4 right
                         // lines scans indices 0..3.
-                        var num = Math.Min(li, rightLines.Count);
-                        for (var ri = 0; ri < num; ri++)
+                        var scanCount = Math.Min(li, rightLines.Count);
+                        for (var ri = 0; ri < scanCount; ri++)
                         {
                             isSame = IsSameConnection(rightLines[ri], connL, both, ref sameBaseFounded);
                             if (isSame) break;
@@ -91,8 +91,8 @@ namespace BelneVel.FieldbusMerge.Utils
 
                     if (notAdded == false)
                     {
-                        var num = Math.Min(ri, leftLines.Count);
-                        for (var li = 0; li < num; li++)
+                        var scanCount = Math.Min(ri, leftLines.Count);
+                        for (var li = 0; li < scanCount; li++)
                         {
                             if (connectionInformationProvider.IsSameBaseSignalSameDestinationDevice(leftLines[li], connR))
                             {
