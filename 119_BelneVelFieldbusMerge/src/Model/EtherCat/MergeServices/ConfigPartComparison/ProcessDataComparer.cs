@@ -104,17 +104,17 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.ConfigPartComparis
                 return false;
             }
 
-            using (IEnumerator<TSource> enumerator1 = first.GetEnumerator())
-            using (IEnumerator<TSource> enumerator2 = second.GetEnumerator())
+            using (IEnumerator<TSource> firstEnumerator = first.GetEnumerator())
+            using (IEnumerator<TSource> secondEnumerator = second.GetEnumerator())
             {
-                while (enumerator1.MoveNext())
+                while (firstEnumerator.MoveNext())
                 {
-                    if (enumerator1.Current == null)
+                    if (firstEnumerator.Current == null)
                     {
                         continue;
                     }
 
-                    if (!enumerator2.MoveNext() || !enumerator1.Current.Equals(enumerator2.Current))
+                    if (!secondEnumerator.MoveNext() || !firstEnumerator.Current.Equals(secondEnumerator.Current))
                     {
                         return false;
                     }
@@ -122,7 +122,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherCat.MergeServices.ConfigPartComparis
 
                 // The second sequence must not have elements left over once the first is
                 // exhausted.
-                if (enumerator2.MoveNext())
+                if (secondEnumerator.MoveNext())
                 {
                     return false;
                 }
