@@ -46,11 +46,11 @@ namespace LanviTix.ProgrammingCore.Transformation.ModelToKrl
 		{
 			// The sequence is materialized once, because it is read for its first element and then
 			// searched for each program. An empty sequence makes the next line throw.
-			IManagedProgram[] array = programs.ToArray();
+			IManagedProgram[] sessionPrograms = programs.ToArray();
 
 			// The first program supplies the program manager and the original model for the whole
 			// session. The other programs are assumed to share both.
-			IManagedProgram initialManagedProgram = array[0];
+			IManagedProgram initialManagedProgram = sessionPrograms[0];
 			this.programManager = initialManagedProgram.Manager;
 			this.OriginalModel = initialManagedProgram.GetKrlModule().Model;
 
@@ -67,7 +67,7 @@ namespace LanviTix.ProgrammingCore.Transformation.ModelToKrl
 			// parsed on first access.
 			foreach (var program in this.programManager.Root.GetAllPrograms())
 			{
-				this.GetOrCreateSessionInfo(program, array.Contains(program));
+				this.GetOrCreateSessionInfo(program, sessionPrograms.Contains(program));
 			}
 		}
 
