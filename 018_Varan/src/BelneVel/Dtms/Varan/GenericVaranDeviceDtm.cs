@@ -52,7 +52,7 @@ namespace BelneVel.Dtms.Varan
           // setters, or selections will no longer round-trip.
           string[] strArray = new string[64];
           for (int index = 0; index < 64; ++index)
-            strArray[index] = string.Format("{0} Bit", (object) ((index + 1) * 64));
+            strArray[index] = string.Format("{0} Bit", (index + 1) * 64);
           valueList = strArray;
         }
         return valueList;
@@ -86,7 +86,7 @@ namespace BelneVel.Dtms.Varan
       get
       {
         // A count of 3 gives "192 Bit". A count of 0 or above 64 matches no entry and yields null.
-        return ((IEnumerable<string>) GenericVaranDeviceDtm.ValueList).FirstOrDefault<string>((Func<string, bool>) (v => v.Equals(string.Format("{0} Bit", (object) (this.InputCount * 64U)))));
+        return GenericVaranDeviceDtm.ValueList.FirstOrDefault<string>((Func<string, bool>) (v => v.Equals(string.Format("{0} Bit", this.InputCount * 64U))));
       }
       set
       {
@@ -120,7 +120,7 @@ namespace BelneVel.Dtms.Varan
     {
       get
       {
-        return ((IEnumerable<string>) GenericVaranDeviceDtm.ValueList).FirstOrDefault<string>((Func<string, bool>) (v => v.Equals(string.Format("{0} Bit", (object) (this.OutputCount * 64U)))));
+        return GenericVaranDeviceDtm.ValueList.FirstOrDefault<string>((Func<string, bool>) (v => v.Equals(string.Format("{0} Bit", this.OutputCount * 64U))));
       }
       set
       {
@@ -138,11 +138,11 @@ namespace BelneVel.Dtms.Varan
     {
       if (this.UserDefinedBus == null || this.UserDefinedBus.ecat_EtherCAT.TxPdoList == null || this.UserDefinedBus.ecat_EtherCAT.RxPdoList == null)
         return;
-      FDTEtherCATParameterSchema.Pdo pdo1 = GetPdo(((IEnumerable<FDTEtherCATParameterSchema.Pdo>) this.UserDefinedBus.ecat_EtherCAT.TxPdoList), this.InputCount);
+      FDTEtherCATParameterSchema.Pdo pdo1 = GetPdo(this.UserDefinedBus.ecat_EtherCAT.TxPdoList, this.InputCount);
       // If no PDO fits the chosen size, the current assignment stays as it is.
       if (pdo1 != null)
         Update(true, pdo1);
-      FDTEtherCATParameterSchema.Pdo pdo2 = GetPdo(((IEnumerable<FDTEtherCATParameterSchema.Pdo>) this.UserDefinedBus.ecat_EtherCAT.RxPdoList), this.OutputCount);
+      FDTEtherCATParameterSchema.Pdo pdo2 = GetPdo(this.UserDefinedBus.ecat_EtherCAT.RxPdoList, this.OutputCount);
       if (pdo2 != null)
         Update(false, pdo2);
       this.UserDefinedBus.UpdateFmmus();
@@ -173,7 +173,7 @@ namespace BelneVel.Dtms.Varan
         if (pdo.fdt_bitLength >= count * 64U && pdo.fdt_bitLength < (count + 1U) * 64U)
           return pdo;
       }
-      return (FDTEtherCATParameterSchema.Pdo) null;
+      return null;
     }
 
     /// <summary>
@@ -227,16 +227,16 @@ namespace BelneVel.Dtms.Varan
       // setting.
       EcDifferenceInformation etherCatDifferences = base.GetEthercatDifferences(dtm, false);
       EcDifferenceInformation differenceInformation = new EcDifferenceInformation();
-      differenceInformation.EcChildren.AddRange((IEnumerable<EcDifferenceInformation>) etherCatDifferences.EcChildren);
+      differenceInformation.EcChildren.AddRange(etherCatDifferences.EcChildren);
       // The settings group appears only if a count differs. Both the input row and the output row
       // are then shown, even if one of them is equal.
       if ((int) this.inputCount != (int) varanDeviceDtm.inputCount || (int) this.OutputCount != (int) varanDeviceDtm.OutputCount)
       {
         EcDifferenceInformation group = differenceInformation.CreateGroup("Varan_settings", true);
-        group.CreateGroup("Varan_settings_inputs", true).Add("Varan_settings_inputs", true, (object) this.InputSizeAsString, (object) varanDeviceDtm.InputSizeAsString);
-        group.CreateGroup("Varan_settings_outputs", true).Add("Varan_settings_outputs", true, (object) this.OutputSizeAsString, (object) varanDeviceDtm.OutputSizeAsString);
+        group.CreateGroup("Varan_settings_inputs", true).Add("Varan_settings_inputs", true, this.InputSizeAsString, varanDeviceDtm.InputSizeAsString);
+        group.CreateGroup("Varan_settings_outputs", true).Add("Varan_settings_outputs", true, this.OutputSizeAsString, varanDeviceDtm.OutputSizeAsString);
       }
-      differenceInformation.LocalizeStrings((IDtmBase) this);
+      differenceInformation.LocalizeStrings(this);
       return differenceInformation;
     }
   }
@@ -260,8 +260,8 @@ namespace BelneVel.Dtms.Varan.UserInterface
     protected override void AttachToDtm(Base.Base.IDtmBase dtm)
     {
       base.AttachToDtm(dtm);
-      this.inputsComboBox.SetReference((object) dtm, dtm.GetType().GetProperty("InputSizeAsString"));
-      this.outputsComboBox.SetReference((object) dtm, dtm.GetType().GetProperty("OutputSizeAsString"));
+      this.inputsComboBox.SetReference(dtm, dtm.GetType().GetProperty("InputSizeAsString"));
+      this.outputsComboBox.SetReference(dtm, dtm.GetType().GetProperty("OutputSizeAsString"));
     }
 
     protected override void InitializeFields()
@@ -273,11 +273,11 @@ namespace BelneVel.Dtms.Varan.UserInterface
       this.varanSettingsTab.Create<Base.UserInterface.SimpleControls.IDtmCaption>("Varan_settings_inputs");
       this.inputsComboBox = this.varanSettingsTab.Create<Base.UserInterface.SimpleControls.IDtmComboBox>("Varan_settings_size");
       this.inputsComboBox.DtmToolTip = "Varan_settings_inputs_size_tooltip";
-      this.inputsComboBox.SetValues((IEnumerable<object>) GenericVaranDeviceDtm.ValueList);
+      this.inputsComboBox.SetValues(GenericVaranDeviceDtm.ValueList);
       this.varanSettingsTab.Create<Base.UserInterface.SimpleControls.IDtmCaption>("Varan_settings_outputs");
       this.outputsComboBox = this.varanSettingsTab.Create<Base.UserInterface.SimpleControls.IDtmComboBox>("Varan_settings_size");
       this.outputsComboBox.DtmToolTip = "Varan_settings_outputs_size_tooltip";
-      this.outputsComboBox.SetValues((IEnumerable<object>) GenericVaranDeviceDtm.ValueList);
+      this.outputsComboBox.SetValues(GenericVaranDeviceDtm.ValueList);
     }
   }
 }
