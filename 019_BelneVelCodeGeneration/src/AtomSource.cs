@@ -157,12 +157,12 @@ namespace BelneVel.CodeGeneration
           {
             // Jobs with no execution resource or no controller are skipped, so a controller with
             // no jobs never becomes a machine.
-            if (job.ExecutionResource == null || ((IActiveDevice)job.ExecutionResource).Controller == null)
+            if (job.ExecutionResource == null || job.ExecutionResource.Controller == null)
             {
               continue;
             }
 
-            IDeviceController deviceController = ((IActiveDevice)job.ExecutionResource).Controller;
+            IDeviceController deviceController = job.ExecutionResource.Controller;
             // A controller that runs several jobs is added once, keeping machines free of
             // duplicates.
             if (!this.machines.Contains(deviceController))

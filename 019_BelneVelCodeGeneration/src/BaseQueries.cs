@@ -41,7 +41,7 @@ namespace BelneVel.CodeGeneration
 
     public object GetService(Type serviceType)
     {
-      return ((IServiceProvider)this.Framework).GetService(serviceType);
+      return this.Framework.GetService(serviceType);
     }
 
     public string GetStrategy()
@@ -52,7 +52,7 @@ namespace BelneVel.CodeGeneration
 
     public IEnumerable<T> Select<T>() where T : class
     {
-      return ((Syritia.ObjectStore.Model.IComposite)this.ObjectStore.Solution.WorkingProject).Select<T>();
+      return this.ObjectStore.Solution.WorkingProject.Select<T>();
     }
 
     public IReadOnlyList<string> SuppressedExtensions { get; }
@@ -63,6 +63,6 @@ namespace BelneVel.CodeGeneration
     /// The object store is looked up on first use and then cached, but a null result is looked up
     /// again on each later call.
     /// </summary>
-    public Syritia.ObjectStore.IObjectStore ObjectStore => this.objectStore ?? (this.objectStore = ((IServiceProvider)this.Framework).GetService(typeof(Syritia.ObjectStore.IObjectStore)) as Syritia.ObjectStore.IObjectStore);
+    public Syritia.ObjectStore.IObjectStore ObjectStore => this.objectStore ?? (this.objectStore = this.Framework.GetService(typeof(Syritia.ObjectStore.IObjectStore)) as Syritia.ObjectStore.IObjectStore);
   }
 }

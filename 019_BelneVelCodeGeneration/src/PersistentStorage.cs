@@ -29,7 +29,7 @@ namespace BelneVel.CodeGeneration
 
     private System.Collections.Generic.IEnumerable<Composite> GetComposites<Composite>() where Composite : class, IDomainObject
     {
-      return ((IComposite)store.Solution.WorkingProject).Select<Composite>();
+      return store.Solution.WorkingProject.Select<Composite>();
     }
 
     /// <summary>

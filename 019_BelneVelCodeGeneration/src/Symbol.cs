@@ -17,7 +17,7 @@ namespace BelneVel.CodeGeneration
    Check(variableName, "variableName");
    Check(source, "source");
    // The cast picks the object overload, since IDeviceController is not a string.
-   Check((object)target, "target");
+   Check(target, "target");
    this.variableName = variableName;
    this.source = source;
    this.target = target;

@@ -182,7 +182,7 @@ namespace BelneVel.CodeGeneration
 					if (symbol.Target == null) continue;
 					if (string.IsNullOrEmpty(symbol.VariableName)) continue;
 					if (string.IsNullOrEmpty(symbol.VariableName)) continue;
-					symbols.Add(new[] {targetPath, symbol.VariableName, symbol.Source, translator.GetPath((IDomainObject) symbol.Target)});
+					symbols.Add(new[] {targetPath, symbol.VariableName, symbol.Source, translator.GetPath(symbol.Target)});
 				}
 			}
 			return symbols;

@@ -233,7 +233,7 @@ namespace BelneVel.CodeGeneration.Patching
             // null.
             return valueAttribute != null 
                        ? valueAttribute.Value 
-                       : (object)patchElement.Elements().FirstOrDefault();
+                       : patchElement.Elements().FirstOrDefault();
         }
 
         /// <summary>

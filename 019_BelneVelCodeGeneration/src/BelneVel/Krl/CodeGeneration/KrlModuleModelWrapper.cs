@@ -259,7 +259,7 @@ namespace BelneVel.Krl.CodeGeneration
                     var addFileCommand = this.ObjectStore.GetService<ICommandProvider>().GetCommand<IAddExternalFileCommand>();
                     addFileCommand.Manifest = manifest;
                     addFileCommand.ArchiveFolderPath = this.Path;
-                    addFileCommand.Parent = (IDomainObject)this.DeviceController;
+                    addFileCommand.Parent = this.DeviceController;
                     addFileCommand.Execute();
                     this.archiveFile = ExternalFilesUtilities.GetArchiveFile(addFileCommand.CreatedFile, this.ObjectStore);
                 }
