@@ -290,7 +290,7 @@ namespace BelneVel.RoboTeam
         #region Commands
         private void DiagramHelp(object context, object[] parameters)
         {
-            var commandManager = ((IServiceProvider)ComponentFramework).GetService(typeof(ISyritiaCommandManager))
+            var commandManager = ComponentFramework.GetService(typeof(ISyritiaCommandManager))
                                     as ISyritiaCommandManager;
             if (commandManager != null)
             {

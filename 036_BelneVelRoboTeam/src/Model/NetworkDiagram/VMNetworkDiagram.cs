@@ -99,8 +99,8 @@ namespace BelneVel.RoboTeam.Model.NetworkDiagram
                     // The joint's end is the master and its start the slave, so arguments go
                     // master first, slave second.
                     removeSafetyRelation.Execute(this,
-                        (((EntityModel)SelectedJoint.EndEntity).Data as IDeviceController),
-                        (((EntityModel)SelectedJoint.StartEntity).Data as IDeviceController));
+                        (SelectedJoint.EndEntity.Data as IDeviceController),
+                        (SelectedJoint.StartEntity.Data as IDeviceController));
                     DoLayout();
                 }
                 args.Handled = true;
@@ -121,8 +121,8 @@ namespace BelneVel.RoboTeam.Model.NetworkDiagram
                 {
                     ContextControl.AddCommand(removeSafetyRelation,
                         DiagramProvider.GetCommandInfoForCommand(removeSafetyRelation),
-                        (((EntityModel)SelectedJoint.EndEntity).Data),
-                        (((EntityModel)SelectedJoint.StartEntity).Data));
+                        (SelectedJoint.EndEntity.Data),
+                        (SelectedJoint.StartEntity.Data));
                 }
             }
             else if (SelectedDataEntities.Count == 1)
@@ -150,8 +150,8 @@ namespace BelneVel.RoboTeam.Model.NetworkDiagram
                 {
                     ContextControl.AddCommand(removeSafetyRelation,
                         DiagramProvider.GetCommandInfoForCommand(removeSafetyRelation),
-                        (((EntityModel)HoverOverJoint.EndEntity).Data),
-                        (((EntityModel)HoverOverJoint.StartEntity).Data));
+                        (HoverOverJoint.EndEntity.Data),
+                        (HoverOverJoint.StartEntity.Data));
                 }
             }
             base.AddCommandsToContextControl();
@@ -377,7 +377,7 @@ namespace BelneVel.RoboTeam.Model.NetworkDiagram
                 {
                     foreach (var joint in Joints)
                     {
-                        if (((EntityModel)joint.StartEntity).Data == deviceController)
+                        if (joint.StartEntity.Data == deviceController)
                         {
                             tobeRemoved = joint;
                             break;
@@ -398,7 +398,7 @@ namespace BelneVel.RoboTeam.Model.NetworkDiagram
                     {
                         var slave = (EntityModel)joint.EndEntity;
                         var device = slave.Data as IDeviceController;
-                        if ((((EntityModel)joint.StartEntity).Data == deviceController) && !device.SafetySlaves.Contains(deviceController))
+                        if ((joint.StartEntity.Data == deviceController) && !device.SafetySlaves.Contains(deviceController))
                         {
                             tobeRemoved = joint;
                             break;

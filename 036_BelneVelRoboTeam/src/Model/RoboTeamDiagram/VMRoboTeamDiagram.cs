@@ -267,8 +267,8 @@ namespace BelneVel.RoboTeam.Model.RoboTeamDiagram
                     // Joints run from slave (start) to master (end), so the end entity is passed
                     // first and the start entity second.
                     removeMasterSlaveRelation.Execute(this,
-                        ((EntityModel) SelectedJoint.EndEntity).Data as IKinematicMachine,
-                        ((EntityModel) SelectedJoint.StartEntity).Data as IKinematicMachine);
+                        SelectedJoint.EndEntity.Data as IKinematicMachine,
+                        SelectedJoint.StartEntity.Data as IKinematicMachine);
                     DoLayout();
                 }
 
@@ -295,7 +295,7 @@ namespace BelneVel.RoboTeam.Model.RoboTeamDiagram
                         JointModel jointModel = SelectedJoint ?? HoverOverJoint;
                         ContextControl.AddCommand(removeMasterSlaveRelation,
                             DiagramProvider.GetCommandInfoForCommand(removeMasterSlaveRelation),
-                            ((EntityModel)jointModel.EndEntity).Data, ((EntityModel)jointModel.StartEntity).Data);
+                            jointModel.EndEntity.Data, jointModel.StartEntity.Data);
                     }
                 }
             }
@@ -481,7 +481,7 @@ namespace BelneVel.RoboTeam.Model.RoboTeamDiagram
             SelectedJoint = null;
 
             while (DataEntities.Count > 0)
-                RemoveEntity((DataEntities[0] as EntityModel).Data as IActiveDevice);
+                RemoveEntity(DataEntities[0].Data as IActiveDevice);
 
             SelectedDataEntities.Clear();
             DataEntities.Clear();
@@ -644,8 +644,8 @@ namespace BelneVel.RoboTeam.Model.RoboTeamDiagram
         /// </summary>
         private void UpdateToolTip(JointModel joint)
         {
-            IKinematicMachine slaveMachine = (joint.StartEntity as EntityModel).Data as IKinematicMachine;
-            IKinematicMachine masterMachine = (joint.EndEntity as EntityModel).Data as IKinematicMachine;
+            IKinematicMachine slaveMachine = joint.StartEntity.Data as IKinematicMachine;
+            IKinematicMachine masterMachine = joint.EndEntity.Data as IKinematicMachine;
             if (masterMachine != null && slaveMachine != null)
             {
                 // Stays a default Frame when either machine has no geometric state, and the
