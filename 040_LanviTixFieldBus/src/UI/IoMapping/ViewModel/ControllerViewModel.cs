@@ -146,7 +146,7 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel
             // Name property.
             if ( (this.SimComponent as IPropertyContainer)?.GetProperty("Name") != null )
             {
-                ((INotifyPropertyChanged)((IPropertyContainer)this.SimComponent).GetProperty("Name"))
+                this.SimComponent.GetProperty("Name")
                     .PropertyChanged += ControllerViewModel_PropertyChanged;
             }
         }

@@ -330,7 +330,7 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel
             // Icon columns get a fixed pair of filters, icon present or icon absent, instead of
             // unique values. The tree column gets an empty list. Any other field keeps the grid's
             // default drop-down.
-            if (((FieldItem)eventArgs.Field).Tag.ToString() == "IoTreePanelFieldIsConnected")
+            if (eventArgs.Field.Tag.ToString() == "IoTreePanelFieldIsConnected")
             {
                 items.Add(new FilterDropDownItem(
                               new IconNotEmptyCondition(true),
@@ -339,7 +339,7 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel
                               new IconEmptyCondition(true),
                               Resource.IoTreePanelFieldNotConnectedFilter));
             }
-            else if (((FieldItem)eventArgs.Field).Tag.ToString() == "IoTreePanelFieldIsHasSimulation")
+            else if (eventArgs.Field.Tag.ToString() == "IoTreePanelFieldIsHasSimulation")
             {
                 items.Add(new FilterDropDownItem(
                               new IconNotEmptyCondition(true),
@@ -348,7 +348,7 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel
                               new IconEmptyCondition(true),
                               Resource.IoTreePanelFieldNotSimulatedFilter));
             }
-            else if (((FieldItem)eventArgs.Field).Tag.ToString() == "IoTreePanelFieldIsSafety")
+            else if (eventArgs.Field.Tag.ToString() == "IoTreePanelFieldIsSafety")
             {
                 items.Add(new FilterDropDownItem(
                               new IconNotEmptyCondition(true),
@@ -357,7 +357,7 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel
                               new IconEmptyCondition(true),
                               Resource.IoTreePanelFieldNotSafetyFilter));
             }
-            else if (((FieldItem)eventArgs.Field).Tag.ToString() != "IoTreePanelFieldTree")
+            else if (eventArgs.Field.Tag.ToString() != "IoTreePanelFieldTree")
             {
                 return;
             }
