@@ -190,11 +190,11 @@ namespace BelneVel.ProjectMerge
 			IEnumerator<ICell> enumerator = null;
 			if (objectStore.Solution.WorkingProject != null)
 			{
-				enumerator = ((IComposite)objectStore.Solution.WorkingProject).Select<ICell>(true).GetEnumerator();
+				enumerator = objectStore.Solution.WorkingProject.Select<ICell>(true).GetEnumerator();
 			}
 			else if (objectStore.Solution.WorkingCatalog != null)
 			{
-				enumerator = ((IComposite)objectStore.Solution.WorkingCatalog).Select<ICell>(true).GetEnumerator();
+				enumerator = objectStore.Solution.WorkingCatalog.Select<ICell>(true).GetEnumerator();
 			}
 			if (enumerator != null && enumerator.MoveNext() && enumerator.Current != null)
 			{
@@ -560,7 +560,7 @@ namespace BelneVel.ProjectMerge
 							DeploymentCommunicationWrapper.DeleteAll(connectionString);
 						}
 					}
-					((IDisposable)mergeManager.OnlineObjectStore).Dispose();
+					mergeManager.OnlineObjectStore.Dispose();
 				}
 				mergeManager.Dispose();
 			}
@@ -607,7 +607,7 @@ namespace BelneVel.ProjectMerge
 			}
 			else
 			{
-				Progress.Progress((float)((double)e.ProgressPercentage / 100.0), e.UserState as string);
+				Progress.Progress((float)(e.ProgressPercentage / 100.0), e.UserState as string);
 			}
 		}
 

@@ -206,7 +206,7 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
                                 // Only the offline descriptions are checked, but the counts are
                                 // already known to be equal, so any extra online key also shows up
                                 // as a missing offline one.
-                                if (!((IDomainObjectList)onlineDescriptions).Contains(id) || onlineDescriptions[id].Text != description.Text)
+                                if (!onlineDescriptions.Contains(id) || onlineDescriptions[id].Text != description.Text)
                                 {
                                     foundChange = true;
                                     this.OnlineValue = "some difference";

@@ -357,7 +357,7 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
             // Online and offline selection are one stored flag. Online is its negation, and null
             // (mixed) stays null on both sides. Setting OnlineValueSelected to true stores false
             // in OfflineValueSelected.
-            get { return OfflineValueSelected.HasValue ? !OfflineValueSelected : null as bool?; }
+            get { return OfflineValueSelected.HasValue ? !OfflineValueSelected : null; }
             set { this.OfflineValueSelected = value.HasValue ? !value : default(bool?); }
         }
 
@@ -842,14 +842,14 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
             var childrenBaseNodeAllSelectedStatus = childrenBaseNodeList.Select(
                 childBaseNode => childBaseNode.OfflineValueSelected == parentOfflineValueSelected
                     ? true as bool?
-                    : childBaseNode.OfflineValueSelected.HasValue ? false as bool? : null).ToList();
+                    : childBaseNode.OfflineValueSelected.HasValue ? false : null).ToList();
             var checkBaseNodeAllSelectedStatus = childrenBaseNodeAllSelectedStatus.Distinct().Count() == 1 ? childrenBaseNodeAllSelectedStatus.Distinct().FirstOrDefault() : null;
 
             //// Check the status of all children in a child list against the parent
             var childrenComparisonAllAllSelectedStatus = childrenComparisonAdapterList.Select(
                 result => result.IsActualObjectSelected == parentOfflineValueSelected
                     ? true as bool?
-                    : result.IsActualObjectSelected.HasValue ? false as bool? : null).ToList();
+                    : result.IsActualObjectSelected.HasValue ? false : null).ToList();
             var comparisonAllAllSelectedStatus = childrenComparisonAllAllSelectedStatus.Distinct().Count() == 1 ? childrenComparisonAllAllSelectedStatus.Distinct().FirstOrDefault() : null;
 
             //// Neither the child nodes nor the comparison results share a common status

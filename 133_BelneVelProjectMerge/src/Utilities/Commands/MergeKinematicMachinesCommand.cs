@@ -110,7 +110,7 @@ namespace BelneVel.ProjectMerge.Utilities.Commands {
                 // The failure is logged before the exception is thrown, so it appears in the
                 // message log even if the caller catches the exception.
                 this.logger.AddError("AllMessages", () => Resources.FailedToMergeKinematicMachine, comparisonResultAdapter.DisplayName);
-                throw new MergeException(string.Format(CultureInfo.InvariantCulture, Resources.FailedToMergeKinematicMachine, comparisonResultAdapter.DisplayName), (MergeResult)null);
+                throw new MergeException(string.Format(CultureInfo.InvariantCulture, Resources.FailedToMergeKinematicMachine, comparisonResultAdapter.DisplayName), null);
             }
         }
         #endregion Private Methods
