@@ -147,7 +147,7 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration
             // an IImportExportFactory, the filter stays null and a ScriptException follows.
             var importExportFactory = container.Resolve<ISyritiaComponentFramework>().GetComponent("BelneVel.SignalConnection.ImportExportWizards.ImportExportWizardsComponent") as IImportExportFactory;
             var filter = importExportFactory?.GetImportExportFilter()
-                .FirstOrDefault(x => x is IDeviceDescriptionImportFilter) as IImportExportFilter;
+                .FirstOrDefault(x => x is IDeviceDescriptionImportFilter);
 
             if (filter == null)
             {

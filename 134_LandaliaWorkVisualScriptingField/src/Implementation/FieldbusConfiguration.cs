@@ -135,7 +135,7 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation
             // Every project node that is not a Profinet communication DTM is treated as EtherCAT.
             // A node that is not an IDtmProxy passes null to the constructor.
             return x.EncapsulatedObject is IProfinetCommunicationDtm dtm
-                       ? (IScriptingCommunicationDtm)new ScriptingProfinetCommunicationDtm(dtm)
+                       ? new ScriptingProfinetCommunicationDtm(dtm)
                        : new ScriptingEtherCatCommunicationDtm(x as IDtmProxy);
         }
     }

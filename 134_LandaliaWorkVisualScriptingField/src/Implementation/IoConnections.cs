@@ -111,7 +111,7 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation
                 {
                     // Each message key is looked up as a resource format string and filled with
                     // the message arguments.
-                    errors.Add(string.Format(this.resoureService.GetString(message.MessageKey), ((System.Collections.IEnumerable)message.MessageArguments).Cast<object>().ToArray()));
+                    errors.Add(string.Format(this.resoureService.GetString(message.MessageKey), message.MessageArguments.Cast<object>().ToArray()));
                 }
             }
         }

@@ -39,7 +39,7 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation
             if (uint.TryParse(InternalDtmProxy.DeviceTypeId, out var productId))
             {
                 DeviceReplacer
-                    .GetDevicesToReplaceWith(genericDtm, InternalDtmProxy.SyritiaFdtContainer, (uint)genericDtm.VendorID, productId)
+                    .GetDevicesToReplaceWith(genericDtm, InternalDtmProxy.SyritiaFdtContainer, genericDtm.VendorID, productId)
                     .ForEach(x => replaceableDevices.Add(new ScriptingDeviceDtm(x)));
             }
 

@@ -42,7 +42,7 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation
             // every type. Each entry must be both IDtmProxy and IProjectNode, or enumeration
             // throws an InvalidCastException.
             return from IDtmProxy iDtmProxy in dtmCatalog.DtmTypes
-                   where ((IProjectNode)iDtmProxy).Name.Contains(displayName)
+                   where iDtmProxy.Name.Contains(displayName)
                    select new ScriptingDeviceDtm(iDtmProxy);
         }
     }

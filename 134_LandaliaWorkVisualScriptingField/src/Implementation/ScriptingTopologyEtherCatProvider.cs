@@ -159,15 +159,15 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation
             returnValue.Add(etherCatDevice);
             // The root device is added before this check, so a device with no channels still
             // appears in the result.
-            if (!((IDtmBase)etherCatDevice).CommunicationChannels.Any())
+            if (!etherCatDevice.CommunicationChannels.Any())
             {
                 return;
             }
 
             // Only the first communication channel is walked, and children without a system tag or
             // without EtherCAT bus data are skipped together with their whole subtree.
-            var childDeviceDtms = ((IDtmBase)etherCatDevice).CommunicationChannels[0]
-                .Children?.OfType<INamedDeviceDtm>().Where(deviceDtm => !string.IsNullOrEmpty(((IDtmBase)deviceDtm).SystemTag) && ((IDtmBase)deviceDtm).Parameters.DtmDevice.BusInformation[0]?.UserDefinedBus?.ecat_EtherCAT != null);
+            var childDeviceDtms = etherCatDevice.CommunicationChannels[0]
+                .Children?.OfType<INamedDeviceDtm>().Where(deviceDtm => !string.IsNullOrEmpty(deviceDtm.SystemTag) && deviceDtm.Parameters.DtmDevice.BusInformation[0]?.UserDefinedBus?.ecat_EtherCAT != null);
             if (childDeviceDtms == null)
             {
                 return;
@@ -201,7 +201,7 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation
             }
 
             // Only the first bus information entry is consulted.
-            return ((IDtmBase)etherCatDeviceDtm).Parameters?.DtmDevice?.BusInformation[0]?.UserDefinedBus?.ecat_EtherCAT?.EtherCATDeviceIdentity;
+            return etherCatDeviceDtm.Parameters?.DtmDevice?.BusInformation[0]?.UserDefinedBus?.ecat_EtherCAT?.EtherCATDeviceIdentity;
         }
     }
 }

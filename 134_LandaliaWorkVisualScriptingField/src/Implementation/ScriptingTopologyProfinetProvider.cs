@@ -74,7 +74,7 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation
             {
                 // The communication DTM itself owns ports too, so it is added to the list of
                 // candidate link ends and partners.
-                deviceDtms.Add((INamedDeviceDtm)this.profinetCommunicationDtm);
+                deviceDtms.Add(this.profinetCommunicationDtm);
 
                 foreach (var deviceDtm in deviceDtms)
                 {

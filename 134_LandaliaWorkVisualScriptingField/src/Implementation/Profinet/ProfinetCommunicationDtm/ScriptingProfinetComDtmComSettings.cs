@@ -115,14 +115,14 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation.Pro
         {
             // The allowed I/O counts depend on the compatibility mode passed in; the cast throws
             // if the helper returns anything other than an object array.
-            return (object[])Extentions.GetNumberOfIosSetValues(selectedCompatibilityMode);
+            return Extentions.GetNumberOfIosSetValues(selectedCompatibilityMode);
         }
 
         public IDictionary<object, string> CompatibilityModeValues()
         {
             // The choices depend on the controller version and the IsVKRC flag of the underlying
             // DtmBase, so they can differ from one project to another.
-            var profiTable = new ProfinetCompatibilityFactory().GetProfinetTable(((DtmBase)this.profinetComDtm).ControllerVersion, ((DtmBase)this.profinetComDtm).IsVKRC);
+            var profiTable = new ProfinetCompatibilityFactory().GetProfinetTable(this.profinetComDtm.ControllerVersion, this.profinetComDtm.IsVKRC);
 
             return profiTable;
         }
@@ -131,7 +131,7 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation.Pro
         {
             // Throws InvalidCastException if the helper returns anything other than a
             // Dictionary<object, string>.
-            return (Dictionary<object, string>)Extentions.GetProfiSafeConfigValues(selectedCompatibilityMode);
+            return Extentions.GetProfiSafeConfigValues(selectedCompatibilityMode);
         }
     }
 }

@@ -40,7 +40,7 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation.Pro
                     GsdmlProxy gsdmlProxy = new GsdmlProxy(this.deviceDtm.Profile, this.deviceDtm.DeviceAccessPointItem);
                     ParametersProvider parametersProvider = new ParametersProvider(
                         gsdmlProxy,
-                        ((DtmBase)this.deviceDtm).DtmMessageNotifier);
+                        this.deviceDtm.DtmMessageNotifier);
 
                     GsdmlModuleToViewModelMapper gsdmlModuleToViewModelMapper =
                         new GsdmlModuleToViewModelMapper(gsdmlProxy, parametersProvider);
@@ -78,7 +78,7 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation.Pro
                     GsdmlProxy gsdmlProxy = new GsdmlProxy(this.deviceDtm.Profile, this.deviceDtm.DeviceAccessPointItem);
                     ParametersProvider parametersProvider = new ParametersProvider(
                         gsdmlProxy,
-                        ((DtmBase)this.deviceDtm).DtmMessageNotifier);
+                        this.deviceDtm.DtmMessageNotifier);
 
                     DtmModuleToViewModelMapper dtmModuleToViewModelMapper =
                         new DtmModuleToViewModelMapper(gsdmlProxy, parametersProvider);

@@ -39,8 +39,8 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation.Pro
 
         public string DeviceName
         {
-            get => ((NamedDeviceDtm)this.deviceDtm).DisplayStationName;
-            set => ((NamedDeviceDtm)this.deviceDtm).DisplayStationName = value;
+            get => this.deviceDtm.DisplayStationName;
+            set => this.deviceDtm.DisplayStationName = value;
         }
 
         public bool IsActive
@@ -95,12 +95,12 @@ namespace Landalia.WorkVisual.Scripting.FieldbusConfiguration.Implementation.Pro
         {
             // The result is cast to Dictionary, so any other IDictionary implementation from the
             // access point item throws an InvalidCastException.
-            return (Dictionary<object, string>)this.deviceDtm.DeviceAccessPointItem.ReductionRatioValues(sendClockFactor, System.Globalization.CultureInfo.CurrentCulture);
+            return this.deviceDtm.DeviceAccessPointItem.ReductionRatioValues(sendClockFactor, System.Globalization.CultureInfo.CurrentCulture);
         }
 
         public IDictionary<object, string> SendClockFactors()
         {
-            return (Dictionary<object, string>)this.deviceDtm.DeviceAccessPointItem.GetSendClockFactors(System.Globalization.CultureInfo.CurrentCulture);
+            return this.deviceDtm.DeviceAccessPointItem.GetSendClockFactors(System.Globalization.CultureInfo.CurrentCulture);
         }
 
         public IEnumerable<object> WatchDogValues(ushort reductionRatio, ushort sendClockFactor)
