@@ -44,7 +44,7 @@ namespace Syritia.Text
 
 		public bool Equals( EditorBreakpoint other )
 		{
-			if ( (Object)this == (Object)other )
+			if ( this == other )
 			{
 				return true;
 			}

@@ -700,7 +700,7 @@ namespace Syritia.Text
                 }
                 else if (this.Selection.Start.VirtualLine == this.Selection.End.VirtualLine &&
                     this.Selection.Start.VirtualLine == this.LineCount &&
-                    ((LexemParser)this.Parser).GetLastRegisteredLine().LineLength == (this.Selection.End.VirtualColumn - 1))
+                    this.Parser.GetLastRegisteredLine().LineLength == (this.Selection.End.VirtualColumn - 1))
                 {
                     // special case when selecting the very last line
                     return true;
@@ -994,12 +994,12 @@ namespace Syritia.Text
         public void MarkWord(string category, string message, int line, int col)
         {           
             // Lines are one-based and must exist in the parser. Columns are not checked here.
-            if (line <= 0 || line > ((LexemParser)this.Parser).TotalLines)
+            if (line <= 0 || line > this.Parser.TotalLines)
             {
                 throw new ArgumentOutOfRangeException("line", line, "The line number must be in the range from '1' to total lines.");
             }
 
-            ILexemLine lexemLine = ((LexemParser)this.Parser).GetLine(line);
+            ILexemLine lexemLine = this.Parser.GetLine(line);
 
             if (lexemLine != null)
             {
@@ -1031,7 +1031,7 @@ namespace Syritia.Text
         /// </param>
         public void MarkText(string category, string message, int line)
         {
-            if (line <= 0 || line > ((LexemParser)this.Parser).TotalLines)
+            if (line <= 0 || line > this.Parser.TotalLines)
             {
                 throw new ArgumentOutOfRangeException("line", line, "The line number must be in the range from '1' to 'total lines'.");
             }
@@ -1069,7 +1069,7 @@ namespace Syritia.Text
         /// </param>
         public void MarkText(string category, string message, int line, int startCol, int endCol)
         {
-            if (line <= 0 || line > ((LexemParser)this.Parser).TotalLines)
+            if (line <= 0 || line > this.Parser.TotalLines)
             {
                 throw new ArgumentOutOfRangeException("line", line, "The line number must be in the range from '1' to 'total lines'.");
             }
@@ -1082,7 +1082,7 @@ namespace Syritia.Text
             {
                 // do not create a zero-width marker to avoid the zero-width
                 // condition in OnPaint resulting in an exception
-                int lineLength = ((LexemParser)this.Parser).GetLine(line).LineLength;
+                int lineLength = this.Parser.GetLine(line).LineLength;
 
                 if (endCol > lineLength)
                 {
@@ -1120,11 +1120,11 @@ namespace Syritia.Text
         /// </param>
         public void MarkText(string category, string message, int startLine, int startCol, int endLine, int endCol)
         {
-            if (startLine <= 0 || startLine > ((LexemParser)this.Parser).TotalLines)
+            if (startLine <= 0 || startLine > this.Parser.TotalLines)
             {
                 throw new ArgumentOutOfRangeException("startLine", startLine, "The start line number must be in the range from '1' to 'total lines'.");
             }
-            if (endLine <= 0 || endLine > ((LexemParser)this.Parser).TotalLines)
+            if (endLine <= 0 || endLine > this.Parser.TotalLines)
             {
                 throw new ArgumentOutOfRangeException("endLine", endLine, "The end line number must be in the range from '1' to 'total lines'.");
             }
@@ -1139,15 +1139,15 @@ namespace Syritia.Text
                 // "Mark_" prefix. An unknown category is traced, and no underline is drawn.
                 if (this.markingFormatCollection.ContainsKey(category))
                 {
-                    int startLineLength = ((LexemParser)this.Parser).GetLine(startLine).LineLength;
-                    int endLineLength = ((LexemParser)this.Parser).GetLine(endLine).LineLength;
+                    int startLineLength = this.Parser.GetLine(startLine).LineLength;
+                    int endLineLength = this.Parser.GetLine(endLine).LineLength;
                     Math.Min(startLineLength, startCol);
                     Math.Min(endLineLength + 1, endCol + 1); // + 1 for line-feed.
 
                     // start parse position
-                    IParsePoint _ppStart = ((LexemParser)this.Parser).BaseStream.GetParsePoint(startCol, startLine);
+                    IParsePoint _ppStart = this.Parser.BaseStream.GetParsePoint(startCol, startLine);
                     // end parse position
-                    IParsePoint _ppEnd = ((LexemParser)this.Parser).BaseStream.GetParsePoint(endCol, endLine);
+                    IParsePoint _ppEnd = this.Parser.BaseStream.GetParsePoint(endCol, endLine);
 
                     // The underline is set only if the parser can resolve both ends to stream
                     // positions.
@@ -1182,8 +1182,8 @@ namespace Syritia.Text
 
             // The range covers the whole document, from line 1 column 1 to one past the end of the
             // last line, so every underline is removed in one call.
-            CoordinatePoint upperLeft = ((LexemParser)this.Parser).GetCoordinatePoint(1, 1);
-            CoordinatePoint lowerRight = ((LexemParser)this.Parser).GetCoordinatePoint(((LexemParser)this.Parser).TotalLines, this.GetLine(((LexemParser)this.Parser).TotalLines).LineLength + 1); // + 1 for line-feed.
+            CoordinatePoint upperLeft = this.Parser.GetCoordinatePoint(1, 1);
+            CoordinatePoint lowerRight = this.Parser.GetCoordinatePoint(this.Parser.TotalLines, this.GetLine(this.Parser.TotalLines).LineLength + 1); // + 1 for line-feed.
 
             this.RemoveUnderline(upperLeft, lowerRight);
         }
@@ -1779,7 +1779,7 @@ namespace Syritia.Text
 
         private string GetWord(int line, int col)
         {
-            ILexemLine lexemLine = ((LexemParser)this.Parser).GetLine(line);
+            ILexemLine lexemLine = this.Parser.GetLine(line);
 
             if (lexemLine != null)
             {
@@ -3355,7 +3355,7 @@ namespace Syritia.Text
         private void ShowContextMenu()
         {
             // get current caret position from point data
-            IParsePoint point = ((LexemParser)this.Parser).GetParsePoint(this.CurrentLine, this.CurrentColumn);
+            IParsePoint point = this.Parser.GetParsePoint(this.CurrentLine, this.CurrentColumn);
 
             if (point == null)
             {

@@ -286,7 +286,7 @@ namespace Syritia.Internal.Text
         /// </summary>
         internal void ArrangeSizeAndPosition()
         {
-            IParsePoint physicalParsePoint = ((LexemParser)internalEditControl.Parser).GetParsePoint(onlineItem.DisplayBox.Line, onlineItem.DisplayBox.StartColumn);
+            IParsePoint physicalParsePoint = internalEditControl.Parser.GetParsePoint(onlineItem.DisplayBox.Line, onlineItem.DisplayBox.StartColumn);
             Point virtualParsePoint = internalEditControl.Parser.PhysicalToVirtual(physicalParsePoint);
             RectangleF rect = internalEditControl.Parser.VirtualToGraphical(virtualParsePoint);
 

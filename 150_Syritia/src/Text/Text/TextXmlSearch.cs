@@ -47,7 +47,7 @@ namespace Syritia.Text.Text
 
         private IEnumerable<SearchResult> SearchNode(XNode node, string searchString, SearchOptions searchoptions)
         {
-            IXmlLineInfo lineInfo = node as IXmlLineInfo;
+            IXmlLineInfo lineInfo = node;
             switch (node.NodeType)
             {
                 case XmlNodeType.Text:
