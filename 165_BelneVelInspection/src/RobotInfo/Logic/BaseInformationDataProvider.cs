@@ -26,7 +26,7 @@ namespace BelneVel.Inspection.RobotInfo.Logic
     {
       // The cast throws if the model does not implement IFileModelWrapper. A model that was not
       // loaded from a file yields no bases.
-      if (!((IFileModelWrapper)this.configDatDataProvider.ConfigDatModel).InitializedFromFile)
+      if (!this.configDatDataProvider.ConfigDatModel.InitializedFromFile)
       {
         yield break;
       }
@@ -48,7 +48,7 @@ namespace BelneVel.Inspection.RobotInfo.Logic
         {
           var logMessage = string.Format(Inspection.Properties.Resources.BaseInformationUsedBaseMessage,
                                          baseIndex, name, baseData);
-          ((ILogger)this.logger).WriteInfo(logMessage);
+          this.logger.WriteInfo(logMessage);
         }
 
         yield return new BaseInformation

@@ -312,7 +312,7 @@ namespace BelneVel.Inspection.RobotInfo.Logic
       // Casting to IFileModelWrapper throws if the model does not implement it. The same cast is
       // made in EnsureVariables.
       EnsureVariables();
-      Module module = (Module)((IFileModelWrapper)this.ConfigDatModel).ContainedModel;
+      Module module = (Module)this.ConfigDatModel.ContainedModel;
 
       using (MemoryStream ms = new MemoryStream())
       {
@@ -465,7 +465,7 @@ namespace BelneVel.Inspection.RobotInfo.Logic
         this.ConfigDatModel.GetVariable<KrlArrayClass<KrlStructClass>>(
           "MACHINE_TOOL_DAT");
 
-      var configDatModule = (Module)((IFileModelWrapper)this.ConfigDatModel).ContainedModel;
+      var configDatModule = (Module)this.ConfigDatModel.ContainedModel;
 
       var toolNameDeclarations =
         configDatModule.DeclarationList.Items.OfType<DeclArrayPreset>()

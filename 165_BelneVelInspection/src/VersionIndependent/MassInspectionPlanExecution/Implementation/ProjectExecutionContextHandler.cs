@@ -68,11 +68,11 @@ namespace BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.Imp
             // instances, so every resolve within this run sees the same store until it is returned
             // through CloseObjectStore.
             container.Register<IReadOnlyObjectStore>(objectStore).WithLifetime(Lifetime.PerResolveRequest);
-            var atomsServices = new AtomsServicesComponent((IObjectStore)objectStore);
+            var atomsServices = new AtomsServicesComponent(objectStore);
             container.Register<AtomsServicesInterfaces.IAtomsServices>(atomsServices).WithLifetime(Lifetime.PerResolveRequest);
             // The "as" cast yields null if the solution does not implement IReadOnlySolution, and
             // null is then registered.
-            var readOnlySyritiaComponents = ((IObjectStore)objectStore).Solution as IReadOnlySolution;
+            var readOnlySyritiaComponents = objectStore.Solution as IReadOnlySolution;
             container.Register<IReadOnlySolution>(readOnlySyritiaComponents).WithLifetime(Lifetime.PerResolveRequest);
             container.Register<IFileModelWrapperProvider>(fileModelWrapperProvider).WithLifetime(Lifetime.PerResolveRequest);
 
@@ -135,8 +135,8 @@ namespace BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.Imp
 
             // The solution is closed before the store goes back to the pool, so the next run that
             // takes this store finds no solution still open from the previous run.
-            if (((IObjectStore)readOnlyObjectStore).Solution.IsOpen)
-                ((IObjectStore)readOnlyObjectStore).Solution.Close();
+            if (readOnlyObjectStore.Solution.IsOpen)
+                readOnlyObjectStore.Solution.Close();
 
             lock (LockObject)
             {

@@ -495,7 +495,7 @@ namespace BelneVel.Inspection.VersionIndependent.MassInspectionPlanExecution.Imp
             {
                 // Each controller's plans are loaded from this fixed path on the controller. Files
                 // that fail to load are only logged as warnings and never stop the other plans.
-                InspectionPlansLoadResult loadResult = this.operationContext.InspectionPlanProvider.LoadProjectInspectionPlans((Atoms.Device.IDeviceController)deviceController, "C:\\KRC\\USER\\InspectionPlans");
+                InspectionPlansLoadResult loadResult = this.operationContext.InspectionPlanProvider.LoadProjectInspectionPlans(deviceController, "C:\\KRC\\USER\\InspectionPlans");
                 inspectionPlans.AddRange(loadResult.InspectionPlans);
 
                 if (loadResult.NotLoadedInspectionPlanFiles != null && loadResult.NotLoadedInspectionPlanFiles.Any())
