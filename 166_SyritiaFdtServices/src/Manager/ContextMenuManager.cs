@@ -168,7 +168,7 @@ namespace Syritia.Fdt.Services.Manager
                         this.menuManager = ((IProjectNode)selectedDtmProxy).SyritiaFdtContainer.MenuManager;
 
                         // Get the stand function menu (required to enable/disable menu items)
-                        this.stdFunctionsTable = this.menuManager.GetFdtStdFunctionMenu((IProjectNode)selectedDtmProxy, false);
+                        this.stdFunctionsTable = this.menuManager.GetFdtStdFunctionMenu(selectedDtmProxy, false);
 
                         // The DTM should already have been initialized in GetFdtStdFunctionMenu, but just to be safe initialize it if it isn't
                         if (selectedDtmProxy != null && selectedDtmProxy.Functions == null)
@@ -908,8 +908,8 @@ namespace Syritia.Fdt.Services.Manager
                     IFdtChannelProxy channelProxy = menuItem.Tag as IFdtChannelProxy;
                     if (channelProxy != null)
                     {
-                        IDtmProxy parentProxy = ((IProjectNode)channelProxy).Parent as IDtmProxy;
-                        IFdtChannelScan channelScan = ((IProjectNode)channelProxy).EncapsulatedObject as IFdtChannelScan;
+                        IDtmProxy parentProxy = channelProxy.Parent as IDtmProxy;
+                        IFdtChannelScan channelScan = channelProxy.EncapsulatedObject as IFdtChannelScan;
 
                         // The container scan needs both a parent DTM and a channel that implements
                         // IFdtChannelScan.
@@ -1410,7 +1410,7 @@ namespace Syritia.Fdt.Services.Manager
                 currentMenu,
                 "StructureProvider.UI.CHSHOWHIDE@FDTResources", null);
             // The submenu item has no click handler; only its three children act.
-            channelsShowHide.Tag = (IProjectNode)currentProxy;
+            channelsShowHide.Tag = currentProxy;
             if (deactivatedMenuEntries.Contains("Edit.ShowHideChannels"))
             {
                 channelsShowHide.Enabled = false;
@@ -1429,7 +1429,7 @@ namespace Syritia.Fdt.Services.Manager
                             currentMenu,
                             "StructureProvider.UI.CHSHOWHIDEALL@FDTResources",
                             this.OnShowHideAllChannels);
-                    channelsShowHideAll.Tag = (IProjectNode)currentProxy;
+                    channelsShowHideAll.Tag = currentProxy;
                     // The check marks show the current hide flags at the moment the menu is built.
                     if (this.IsSetHideAllChannels(selectedDtmProxy))
                     {
@@ -1443,7 +1443,7 @@ namespace Syritia.Fdt.Services.Manager
                             currentMenu,
                             "StructureProvider.UI.CHSHOWHIDENOTUSED@FDTResources",
                             this.OnShowHideAllUnusedChannels);
-                    channelsShowHideNotUsed.Tag = (IProjectNode)currentProxy;
+                    channelsShowHideNotUsed.Tag = currentProxy;
                     if (this.IsSetHideUnusedChannels(selectedDtmProxy))
                     {
                         channelsShowHideNotUsed.Checked = true;
@@ -1456,7 +1456,7 @@ namespace Syritia.Fdt.Services.Manager
                     currentMenu,
                     "StructureProvider.UI.CHSHOWHIDEUSED@FDTResources",
                     this.OnShowHideAllUsedChannels);
-                    channelsShowHideUsed.Tag = (IProjectNode)currentProxy;
+                    channelsShowHideUsed.Tag = currentProxy;
                     if (this.IsSetHideUsedChannels(selectedDtmProxy))
                     {
                         channelsShowHideUsed.Checked = true;
