@@ -43,7 +43,7 @@ namespace BelneVel.WorkOnline
             FullDeviceInfo info = OriginalObject.DeviceInfo;
             return new ConnectionTargetDescriptionWrapper.KrcConnectionTargetDescriptionView(new ConnectionTargetDescriptionWrapper.KrcConnectionTargetDescriptionViewModel
             {
-                Address = ((DeviceInfo)info).BaseAddress,
+                Address = info.BaseAddress,
                 Hostname = info.HostName,
                 Name = info.Name,
                 Version = string.Format("{0} {1}", info.Type, GetSimpleVersion(info.FirmwareVersion))

@@ -275,14 +275,14 @@ namespace BelneVel.WorkOnline
         {
             return searchingValue is DirectoryModification
                 ? FindChild<DirectoryModification>(parentModification, searchingValue.CurrentName, excludes)
-                : (Modification)FindChild<FileModification>(parentModification, searchingValue.CurrentName, excludes);
+                : FindChild<FileModification>(parentModification, searchingValue.CurrentName, excludes);
         }
 
         private static Modification FindChildByModificationWithOriginalName(DirectoryModification parentModification, Modification searchingValue, ICollection<Modification> excludes)
         {
             return searchingValue is DirectoryModification
                 ? FindChild<DirectoryModification>(parentModification, searchingValue.OriginalName, excludes)
-                : (Modification)FindChild<FileModification>(parentModification, searchingValue.OriginalName, excludes);
+                : FindChild<FileModification>(parentModification, searchingValue.OriginalName, excludes);
         }
 
         private static FileModification FindFileByChecksumAndParent(IEnumerable<Modification> list, string currentChecksum, string currentPath)
