@@ -88,7 +88,7 @@ namespace LanviTix.Programming.Online.Simulation
             // SafeOnline robots get the watching controller, which refuses commands; every other
             // online mode gets the controller that drives the program.
             return component.GetKrlExecutor().OnlineSimulationMode == SimulationMode.SafeOnline
-                ? (ISimulationController)new OnlineReadOnlySimulationController(component, krlController, simulationControllerExtensions)
+                ? new OnlineReadOnlySimulationController(component, krlController, simulationControllerExtensions)
                 : new OnlineSimulationController(component, krlController, simulationControllerExtensions);
         }
 

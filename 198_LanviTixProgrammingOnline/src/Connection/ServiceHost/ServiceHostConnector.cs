@@ -150,7 +150,7 @@ namespace LanviTix.Programming.Online.Connection.ServiceHost
         /// Chosen once on first access from the controller type and cached for the connector's
         /// lifetime, including disposal.
         /// </summary>
-        public ISimulationOperationContext OperationContext => this.operationContext ??= this.controllerRuntime.IsOffice() ? (ISimulationOperationContext)new NullSimulationOperationContext() : new OnlineSimulationOperationContext(userAccess);
+        public ISimulationOperationContext OperationContext => this.operationContext ??= this.controllerRuntime.IsOffice() ? new NullSimulationOperationContext() : new OnlineSimulationOperationContext(userAccess);
 
         public IRuntimeMessageWindowFacade Messages { get; }
 
@@ -380,7 +380,7 @@ namespace LanviTix.Programming.Online.Connection.ServiceHost
                         this.variableWatcher.VariablesChanged -= this.OnVariablesWatcherChanged;
                     }
 
-                    ((IDisposable)this.controllerRuntime).Dispose();
+                    this.controllerRuntime.Dispose();
                     (this.FileAccess as IDisposable)?.Dispose();
                     (this.operationContext as IDisposable)?.Dispose();
                     this.HostName = null;

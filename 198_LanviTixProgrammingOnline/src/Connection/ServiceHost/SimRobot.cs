@@ -36,7 +36,7 @@ namespace LanviTix.Programming.Online.Connection.ServiceHost
                 jointValues[5] = a6 ?? ((IServoController) RobotController).Joints[5].Dof.Value;
             for (var i = 6; i < jointValues.Length; i++)
                 jointValues[i] = ((IServoController) RobotController).Joints[i].Dof.Value;
-            ((IServoController) RobotController).SetJointValues(jointValues);
+            RobotController.SetJointValues(jointValues);
         }
 
         /// <summary>

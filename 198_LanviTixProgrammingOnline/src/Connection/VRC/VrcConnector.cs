@@ -474,7 +474,7 @@ namespace LanviTix.Programming.Online.Connection.VRC
         private void OnDevicesChanged(object sender, DevicesChangedEventArgs e)
         {
             if (e.Device != null &&
-                (TargetController.Equals(((DeviceInfo)e.Device).BaseAddress, StringComparison.InvariantCultureIgnoreCase) ||
+                (TargetController.Equals(e.Device.BaseAddress, StringComparison.InvariantCultureIgnoreCase) ||
                  TargetController.Equals(e.Device.HostName, StringComparison.InvariantCultureIgnoreCase)))
             {
                 switch (e.ChangeType)
