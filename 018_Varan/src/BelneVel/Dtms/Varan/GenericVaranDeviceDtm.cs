@@ -138,13 +138,13 @@ namespace BelneVel.Dtms.Varan
     {
       if (this.UserDefinedBus == null || this.UserDefinedBus.ecat_EtherCAT.TxPdoList == null || this.UserDefinedBus.ecat_EtherCAT.RxPdoList == null)
         return;
-      FDTEtherCATParameterSchema.Pdo pdo1 = GetPdo(this.UserDefinedBus.ecat_EtherCAT.TxPdoList, this.InputCount);
+      FDTEtherCATParameterSchema.Pdo inputPdo = GetPdo(this.UserDefinedBus.ecat_EtherCAT.TxPdoList, this.InputCount);
       // If no PDO fits the chosen size, the current assignment stays as it is.
-      if (pdo1 != null)
-        Update(true, pdo1);
-      FDTEtherCATParameterSchema.Pdo pdo2 = GetPdo(this.UserDefinedBus.ecat_EtherCAT.RxPdoList, this.OutputCount);
-      if (pdo2 != null)
-        Update(false, pdo2);
+      if (inputPdo != null)
+        Update(true, inputPdo);
+      FDTEtherCATParameterSchema.Pdo outputPdo = GetPdo(this.UserDefinedBus.ecat_EtherCAT.RxPdoList, this.OutputCount);
+      if (outputPdo != null)
+        Update(false, outputPdo);
       this.UserDefinedBus.UpdateFmmus();
       this.UserDefinedBus.UpdateSms();
       this.ReloadUpdateUserDefinedBus();
@@ -195,8 +195,8 @@ namespace BelneVel.Dtms.Varan
     {
       FDTEtherCATParameterSchema.Pdo[] pdoArray = forInputs ? this.UserDefinedBus.ecat_EtherCAT.TxPdoList : this.UserDefinedBus.ecat_EtherCAT.RxPdoList;
       Dictionary<ushort, bool> pdoAssignments = new Dictionary<ushort, bool>();
-      foreach (FDTEtherCATParameterSchema.Pdo pdo1 in pdoArray)
-        pdoAssignments.Add(pdo1.odIndex, pdo1 == pdo);
+      foreach (FDTEtherCATParameterSchema.Pdo listedPdo in pdoArray)
+        pdoAssignments.Add(listedPdo.odIndex, listedPdo == pdo);
       // The direction flag is the inverse of forInputs.
       this.ChangePdoAssignment(pdoAssignments, !forInputs, true);
     }
