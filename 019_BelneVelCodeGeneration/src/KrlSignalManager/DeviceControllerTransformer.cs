@@ -51,8 +51,8 @@ namespace BelneVel.CodeGeneration.KrlSignalManager
             // successfully.
             var version = new Version(controller.FirmwareVersion);
 
-            IBuildResult result1 = this.CreateSignalsDat(controller, version);
-            model.AddBuildResults(new List<IBuildResult> { result1 });
+            IBuildResult signalsDatResult = this.CreateSignalsDat(controller, version);
+            model.AddBuildResults(new List<IBuildResult> { signalsDatResult });
 
             // Old stuff, to be come obsolete soon!
             IEnumerable<IBuildResult> results = this.GenerateOldStuff(controller, version);
@@ -65,7 +65,7 @@ namespace BelneVel.CodeGeneration.KrlSignalManager
 
         private static ExternalFileManifest CreateManifest(string actionParameter)
         {
-            var manifest1 = new ExternalFileManifest
+            var manifest = new ExternalFileManifest
                                 {
                                      Action = Action.Add.ToString(),
                                      ActionParameter = actionParameter,
@@ -76,8 +76,8 @@ namespace BelneVel.CodeGeneration.KrlSignalManager
                                 };
             // .dat files get install sequence 6500 and all others 7000, so data files come before
             // source files.
-            manifest1.SetInstallSequence(actionParameter.EndsWith(".dat", StringComparison.InvariantCultureIgnoreCase) ? 6500 : 7000);
-            return manifest1;
+            manifest.SetInstallSequence(actionParameter.EndsWith(".dat", StringComparison.InvariantCultureIgnoreCase) ? 6500 : 7000);
+            return manifest;
         }
 
         private static bool IsProfileSupported(IDeviceController controller)
