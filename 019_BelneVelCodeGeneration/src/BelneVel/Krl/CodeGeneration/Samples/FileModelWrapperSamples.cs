@@ -300,16 +300,16 @@ namespace BelneVel.Krl.CodeGeneration.Samples
         {
             // The elements of a size 4 array are reached by indexes 0 to 3, so index 3 is the last
             // element.
-            KrlArrayClass<KrlRealClass> array1 = this.moduleModelWrapper.CreateArray<KrlRealClass>("realArray", 4);
-            array1[3].SetValue(100.4);
+            KrlArrayClass<KrlRealClass> realArray = this.moduleModelWrapper.CreateArray<KrlRealClass>("realArray", 4);
+            realArray[3].SetValue(100.4);
 
             this.moduleModelWrapper.CreateArray<KrlBooleanClass>("boolArray", 4)[3].SetValue(true);
 
             // Enum and struct arrays need a type name that was declared in the earlier steps.
-            KrlArrayClass<KrlEnumerationClass> array2 = this.moduleModelWrapper.CreateArray<KrlEnumerationClass>("enumArray", "TEST_ENUM_TYPE_1", 4);
+            KrlArrayClass<KrlEnumerationClass> enumArray = this.moduleModelWrapper.CreateArray<KrlEnumerationClass>("enumArray", "TEST_ENUM_TYPE_1", 4);
             // A choice is taken from the element itself, so only choices of TEST_ENUM_TYPE_1 can
             // be assigned.
-            array2[3].Value = array2[3]["START"];
+            enumArray[3].Value = enumArray[3]["START"];
 
             this.moduleModelWrapper.CreateArray<KrlStructClass>("structArray", "TEST_STRUCT_TYPE_1", 4)[3].SetValue("CP", -500.0);
 
@@ -329,7 +329,7 @@ namespace BelneVel.Krl.CodeGeneration.Samples
             try
             {
                 // Index 6 is beyond the last index 3 and must raise IndexOutOfRangeException.
-                array1[6].SetValue(0.5);
+                realArray[6].SetValue(0.5);
             }
             catch (IndexOutOfRangeException)
             {
@@ -340,7 +340,7 @@ namespace BelneVel.Krl.CodeGeneration.Samples
             {
                 // A boolean cannot be assigned to a real element, so an InvalidCastException is
                 // expected.
-                array1[3].SetValue(true);
+                realArray[3].SetValue(true);
             }
             catch (InvalidCastException)
             {
