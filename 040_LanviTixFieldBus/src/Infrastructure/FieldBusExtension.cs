@@ -135,14 +135,14 @@ namespace LanviTix.FieldBus.Infrastructure
 			{
 				try
 				{
-					string assemblyFileName2 = assemblyFileName;
+					string fileNameToLoad = assemblyFileName;
 					// If the relative path does not resolve under the base directory, only the
 					// bare file name is passed to the loader.
 					if (!File.Exists(Path.Combine(PathUtility.BaseDirectory, assemblyFileName)))
 					{
-						assemblyFileName2 = Path.GetFileName(assemblyFileName);
+						fileNameToLoad = Path.GetFileName(assemblyFileName);
 					}
-					AppLoader.Instance.LoadUserAssembly(Log4NetLogger, assemblyFileName2);
+					AppLoader.Instance.LoadUserAssembly(Log4NetLogger, fileNameToLoad);
 				}
 				catch (Exception)
 				{
