@@ -176,14 +176,14 @@ namespace LanviTix.FieldBus.Implementation
         /// </summary>
         public ISignalProvider GetSignalProvider(ISignal signal)
         {
-            if (TryGetSignalProviderSite(this.providerLeft, signal, out var signalProvider))
+            if (TryGetSignalProviderSite(this.providerLeft, signal, out var leftSignalProvider))
             {
-                return signalProvider;
+                return leftSignalProvider;
             }
 
-            if (TryGetSignalProviderSite(this.providerRight, signal, out var signalProvider2))
+            if (TryGetSignalProviderSite(this.providerRight, signal, out var rightSignalProvider))
             {
-                return signalProvider2;
+                return rightSignalProvider;
             }
 
             return null;
