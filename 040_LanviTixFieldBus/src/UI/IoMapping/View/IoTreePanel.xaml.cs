@@ -29,8 +29,8 @@ namespace LanviTix.FieldBus.UI.IoMapping.View
                 return;
             }
 
-            if (xamTreeGrid.ActiveRecord is DataRecord dataRecord2 &&
-                dataRecord2.DataItem is ITreeNodeWrapper { Data: ISignal })
+            if (xamTreeGrid.ActiveRecord is DataRecord signalRecord &&
+                signalRecord.DataItem is ITreeNodeWrapper { Data: ISignal })
             {
                 // With 15 or fewer siblings, a double click on a signal changes nothing.
                 const int Threshold = 15;
