@@ -71,12 +71,12 @@ namespace BelneVel.WorkOnline.View
         /// </summary>
         private static bool IsRepositoryInDebugMode(NodeViewModel node)
         {
-            NodeViewModel node2 = node;
+            NodeViewModel current = node;
             RepositoryViewModel repository = node as RepositoryViewModel;
-            while (repository == null && node2 != null)
+            while (repository == null && current != null)
             {
-                node2 = node2.Parent;
-                repository = node2 as RepositoryViewModel;
+                current = current.Parent;
+                repository = current as RepositoryViewModel;
             }
 
             return repository != null && repository.IsDebuggerAttached;
