@@ -347,8 +347,8 @@ namespace BelneVel.WorkOnline.Synchronization
                 yield return new MoveFileSyncAction(parameters, new MoveFileUploadReset(this.syncKrlFileSystem));
                 if (syncItem.Modification.Type.Contains(ModificationType.Changed))
                 {
-                    var parameters2 = new UploadFileParameters((FileModification)syncItem.Modification);
-                    yield return new ChangeFileSyncAction(parameters2, this.modificationTree, this.syncKrlFileSystem);
+                    var uploadParameters = new UploadFileParameters((FileModification)syncItem.Modification);
+                    yield return new ChangeFileSyncAction(uploadParameters, this.modificationTree, this.syncKrlFileSystem);
                 }
             }
         }
