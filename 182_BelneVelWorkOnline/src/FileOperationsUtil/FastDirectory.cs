@@ -104,19 +104,19 @@ namespace BelneVel.WorkOnline.FileOperationsUtil
                             bool isAccessible = true;
                             if (includeDirectories)
                             {
-                                var findHandle2 = INVALID_HANDLE_VALUE;
+                                var probeHandle = INVALID_HANDLE_VALUE;
                                 try
                                 {
                                     // This probe overwrites findData, which is safe only because
                                     // its fields were read above and FindNextFile refills it.
-                                    findHandle2 = Win32Natives.FindFirstFileW(fullpath + @"\*", out findData);
-                                    isAccessible = (findHandle2 != INVALID_HANDLE_VALUE);
+                                    probeHandle = Win32Natives.FindFirstFileW(fullpath + @"\*", out findData);
+                                    isAccessible = (probeHandle != INVALID_HANDLE_VALUE);
                                 }
                                 finally
                                 {
-                                    if (findHandle2 != INVALID_HANDLE_VALUE)
+                                    if (probeHandle != INVALID_HANDLE_VALUE)
                                     {
-                                        Win32Natives.FindClose(findHandle2);
+                                        Win32Natives.FindClose(probeHandle);
                                     }
                                 }
 
