@@ -150,42 +150,42 @@ namespace BelneVel.WorkOnline.View
         }
 
         /// <summary>
-        /// Overlays bitmap2 onto bitmap1. Any nonzero pixel of bitmap2 wins, and bitmap1 shows
-        /// through only where bitmap2 is zero, that is, fully transparent black. Both bitmaps are
-        /// assumed to be 32-bit and the same size, since they share bitmap1's stride and
-        /// dimensions.
+        /// Overlays overlayBitmap onto baseBitmap. Any nonzero pixel of overlayBitmap wins, and
+        /// baseBitmap shows through only where overlayBitmap is zero, that is, fully transparent
+        /// black. Both bitmaps are assumed to be 32-bit and the same size, since they share
+        /// baseBitmap's stride and dimensions.
         /// </summary>
-        private static BitmapSource CreateImage(BitmapSource bitmap1, BitmapSource bitmap2)
+        private static BitmapSource CreateImage(BitmapSource baseBitmap, BitmapSource overlayBitmap)
         {
-            var wp1 = new WriteableBitmap(bitmap1);
+            var blendedBitmap = new WriteableBitmap(baseBitmap);
 
-            var width = bitmap1.PixelWidth;
-            var height = bitmap1.PixelHeight;
-            var stride = wp1.BackBufferStride;
+            var width = baseBitmap.PixelWidth;
+            var height = baseBitmap.PixelHeight;
+            var stride = blendedBitmap.BackBufferStride;
 
-            var pixels1 = new int[width*height];
-            var pixels2 = new int[pixels1.Length];
+            var basePixels = new int[width*height];
+            var overlayPixels = new int[basePixels.Length];
 
-            bitmap1.CopyPixels(pixels1, stride, 0);
-            bitmap2.CopyPixels(pixels2, stride, 0);
+            baseBitmap.CopyPixels(basePixels, stride, 0);
+            overlayBitmap.CopyPixels(overlayPixels, stride, 0);
 
             var rect = new Int32Rect(0, 0, width, height);
-            var pixels3 = new int[pixels1.Length];
-            for (var i = 0; i < pixels1.Length; i++)
+            var blendedPixels = new int[basePixels.Length];
+            for (var i = 0; i < basePixels.Length; i++)
             {
-                if (pixels2[i] != 0)
+                if (overlayPixels[i] != 0)
                 {
-                    pixels3[i] = pixels2[i];
+                    blendedPixels[i] = overlayPixels[i];
                 }
                 else
                 {
-                    pixels3[i] = pixels1[i];
+                    blendedPixels[i] = basePixels[i];
                 }
             }
             // rect.Width equals width, so the stride passed is just stride.
-            wp1.WritePixels(rect, pixels3, stride*rect.Width/width, 0);
+            blendedBitmap.WritePixels(rect, blendedPixels, stride*rect.Width/width, 0);
 
-            return wp1;
+            return blendedBitmap;
         }
 
         private static string CombinedKey(string left, string right)
