@@ -225,7 +225,7 @@ namespace Syritia.Text
                 frames = new List<IEditorFrame2>();
                 editorFrames[document] = frames;
                 if (document != null)
-                    document.UpdateData += new EventHandler<DocumentDataEventArgs>(document2_UpdateData);
+                    document.UpdateData += new EventHandler<DocumentDataEventArgs>(document_UpdateData);
             }
             frames.Add(editorFrame);
 
@@ -338,13 +338,13 @@ namespace Syritia.Text
                         textEditorModels.Remove(document);
                     }
 
-                    document.UpdateData -= new EventHandler<DocumentDataEventArgs>(document2_UpdateData);
+                    document.UpdateData -= new EventHandler<DocumentDataEventArgs>(document_UpdateData);
                     editorFrames.Remove(document);
                 }
             }
         }
 
-        private void document2_UpdateData(object sender, DocumentDataEventArgs e)
+        private void document_UpdateData(object sender, DocumentDataEventArgs e)
         {
             IDocument2 document = sender as IDocument2;
             if (document != null && editorFrames.ContainsKey(document))
