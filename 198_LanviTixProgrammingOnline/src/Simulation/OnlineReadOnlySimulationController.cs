@@ -83,7 +83,7 @@ namespace LanviTix.Programming.Online.Simulation
 		public ISimulationConfiguration SimulationConfiguration => Component.GetKrlExecutor().ProgramManager.SimulationConfiguration;
 
 		/// <inheritdoc/>
-		public ControllerCapability Capabilities => KrlController?.Capabilities ?? 0;
+		public ControllerCapability Capabilities => KrlController?.Capabilities ?? ControllerCapability.None;
 
 		/// <inheritdoc/>
 		~OnlineReadOnlySimulationController() 

@@ -90,7 +90,7 @@ namespace LanviTix.Programming.Online.Simulation
         public ISimulationConfiguration SimulationConfiguration => Component.GetKrlExecutor().ProgramManager.SimulationConfiguration;
 
         /// <inheritdoc/>
-        public ControllerCapability Capabilities => KrlController?.Capabilities ?? 0;
+        public ControllerCapability Capabilities => KrlController?.Capabilities ?? ControllerCapability.None;
 
         /// <inheritdoc/>
         public IKrlController KrlController
