@@ -283,7 +283,7 @@ namespace BelneVel.WorkOnline.View
             }
 
             // A value of another type is treated as the zero NodeState.
-            var nodes = value is NodeState ? (NodeState)value : 0;
+            var nodes = value is NodeState ? (NodeState)value : NodeState.None;
 
             // The order of checks sets the precedence: Changed, then Unknown, Deleted, Renamed,
             // Added, Moved. Within Changed and Unknown, Renamed wins over Moved.
