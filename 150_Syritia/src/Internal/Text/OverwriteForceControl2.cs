@@ -450,9 +450,9 @@ namespace Syritia.Internal.Text
             {
                 try
                 {
-                    object obj = editorControl!.FromString(text, onlineItem);
+                    object newValue = editorControl!.FromString(text, onlineItem);
 
-                    IAsyncResult result = forceService.BeginForceVariable(this.onlineItem.ItemId, obj, null, null);
+                    IAsyncResult result = forceService.BeginForceVariable(this.onlineItem.ItemId, newValue, null, null);
                     forceService.EndForceVariable(result);
                 }
                 catch (NotSupportedException ex)
@@ -497,9 +497,9 @@ namespace Syritia.Internal.Text
             {
                 try
                 {
-                    object obj = editorControl!.FromString(text, onlineItem);
+                    object newValue = editorControl!.FromString(text, onlineItem);
 
-                    IAsyncResult result = accessService.BeginWriteVariables(new string[] { this.onlineItem.ItemId }, new object[] { obj }, null, null);
+                    IAsyncResult result = accessService.BeginWriteVariables(new string[] { this.onlineItem.ItemId }, new object[] { newValue }, null, null);
                     accessService.EndWriteVariables(result);
                 }
                 catch (NotSupportedException ex)
