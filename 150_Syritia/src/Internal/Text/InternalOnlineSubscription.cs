@@ -401,14 +401,14 @@ namespace Syritia.Internal.Text
 
             public override bool Equals(object obj)
             {
-                bool ret = false;
-                IOnlineItem temp = obj as IOnlineItem;
-                if (temp != null)
+                bool isEqual = false;
+                IOnlineItem otherItem = obj as IOnlineItem;
+                if (otherItem != null)
                 {
-                    ret = this.Equals(temp);
+                    isEqual = this.Equals(otherItem);
                 }
 
-                return ret;
+                return isEqual;
             }
         }
 
