@@ -3479,36 +3479,36 @@ namespace Syritia.Text
             }
 
             string key;
-            int temp;
+            int parsedValue;
 
             if (memento.TryGetValue("CurrentLine", out key) &&
-                Int32.TryParse(key, out temp))
+                Int32.TryParse(key, out parsedValue))
             {
                 // safety check
-                temp = Math.Min(temp, this.LineCount);
-                this.CurrentLine = temp;
+                parsedValue = Math.Min(parsedValue, this.LineCount);
+                this.CurrentLine = parsedValue;
             }
 
             if (memento.TryGetValue("ZoomLevel", out key) &&
-                Int32.TryParse(key, out temp))
+                Int32.TryParse(key, out parsedValue))
             {
                 // Zoom is restored by repeating single steps. Each step is still subject to the
                 // size limits, so a stored level can end up only partly applied.
-                if (temp < 0)
+                if (parsedValue < 0)
                 {
                     // store absolute value
-                    temp = -temp;
+                    parsedValue = -parsedValue;
 
                     // need to zoom out n times
-                    for (int i = 0; i < temp; ++i)
+                    for (int i = 0; i < parsedValue; ++i)
                     {
                         this.ZoomOut();
                     }
                 }
-                else if (temp > 0)
+                else if (parsedValue > 0)
                 {
                     // need to zoom in n times
-                    for (int i = 0; i < temp; ++i)
+                    for (int i = 0; i < parsedValue; ++i)
                     {
                         this.ZoomIn();
                     }
