@@ -342,13 +342,13 @@ namespace BelneVel.WorkOnline.FileOperationsUtil
             }
 
             string current = System.IO.Path.GetFileName(source);
-            string text = Path.Combine(destination, current);
+            string targetDirectory = Path.Combine(destination, current);
             // Unlike copy, the folder prompt is only yes/no here, so a folder conflict cannot
             // cancel the batch.
-            if (Directory.Exists(text) && !messageBox.Show(string.Format(global::BelneVel.WorkOnline.Properties.Resources.FolderAlreadyExistsAndOverwrite, text), MessageType.Question))
+            if (Directory.Exists(targetDirectory) && !messageBox.Show(string.Format(global::BelneVel.WorkOnline.Properties.Resources.FolderAlreadyExistsAndOverwrite, targetDirectory), MessageType.Question))
                 return;
 
-            BelneVel.CoreUtil.IO.FileSystem.CopyDirectory(source, text);
+            BelneVel.CoreUtil.IO.FileSystem.CopyDirectory(source, targetDirectory);
             // The source is deleted only after the copy finished without throwing.
             Directory.Delete(source, true);
         }
