@@ -39,12 +39,12 @@ namespace BelneVel.WorkOnline
             {
                 // Entries are stored as given, with no lowercasing. FilterFiles looks up
                 // lowercased extensions, so an entry such as ".MDL" never matches anything.
-                string temp = ext.Trim(' ');    
+                string trimmedExt = ext.Trim(' ');    
                 
                 // A HashSet ignores duplicates anyway, so this check only skips a redundant Add.
                 // Calling Initialize repeatedly accumulates extensions and never replaces them.
-                if(!this.Extensions.Contains(temp))
-                    this.Extensions.Add(temp);
+                if(!this.Extensions.Contains(trimmedExt))
+                    this.Extensions.Add(trimmedExt);
             }
         }
 
