@@ -31,10 +31,9 @@ namespace BelneVel.WorkOnline.Contracts
 
         public static string CollapseToRelativePath(string rootPath, string absolutePath)
         {
-            var s = absolutePath;
             // Input that already starts with a mirror prefix is used as is. Otherwise the root is
             // stripped, and a path under neither throws ArgumentException.
-            var contains = KnownMirrorsHashSet.Any(m => s.StartsWith(m, StringComparison.InvariantCultureIgnoreCase));
+            var contains = KnownMirrorsHashSet.Any(m => absolutePath.StartsWith(m, StringComparison.InvariantCultureIgnoreCase));
 
             var relativePath = contains
                                    ? absolutePath
