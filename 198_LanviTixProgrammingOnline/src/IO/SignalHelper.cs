@@ -53,8 +53,7 @@ namespace LanviTix.Programming.Online.IO
           if (newValuesAsBoolArray[i] != (bool)binaryOutput[i].Value)
           {
             // Keeps the existing Index and Type and swaps in only the new value.
-            var temp = new Signal(binaryOutput[i].Index, binaryOutput[i].Type, newValuesAsBoolArray[i]);
-            yield return temp;
+            yield return new Signal(binaryOutput[i].Index, binaryOutput[i].Type, newValuesAsBoolArray[i]);
           }
         }
       }
