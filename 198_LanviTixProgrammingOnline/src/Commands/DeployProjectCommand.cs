@@ -235,11 +235,11 @@ namespace LanviTix.Programming.Online.Commands
 
             // Waits at most 500 ms. On timeout, false is returned with an empty info object, and
             // the task keeps running in the background.
-            var res = task.Wait(500);
+            var completed = task.Wait(500);
             // Disposes the task once it ends, even if the wait timed out.
             task.ContinueWith(tasks => task.Dispose());
             deviceInfo = dInfo;
-            return res;
+            return completed;
         }
 
         private void OnOnlineConnectionChanged(object sender, EventArgs e)
