@@ -169,13 +169,13 @@ namespace BelneVel.Inspection.RobotInfo.Logic
             // = byte 4.
             var byteIndex = (Convert.ToInt32(safeOperationEnabledBitOffset) + 32) / 8;
             var bitIndex = (Convert.ToInt32(safeOperationEnabledBitOffset) + 32) % 8;
-            int val;
+            int sctlByte;
             // The byte comes back as two hex digits, such as "01", and is parsed as hex. The bit
             // at the offset's position within that byte decides Yes or No; a missing byte gives
             // an empty result.
-            if (int.TryParse(this.ReadSctlParaSafByte(byteIndex, 1), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out val))
+            if (int.TryParse(this.ReadSctlParaSafByte(byteIndex, 1), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sctlByte))
             {
-                return ((val >> bitIndex) & 1) != 1 ? Resources.No : Resources.Yes;
+                return ((sctlByte >> bitIndex) & 1) != 1 ? Resources.No : Resources.Yes;
             }
 
             return string.Empty;
