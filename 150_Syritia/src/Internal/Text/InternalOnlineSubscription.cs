@@ -40,7 +40,7 @@ namespace Syritia.Internal.Text
                 foreach (var onlineItem in this.onlineItems)
                 {
                     // ClientHandle is an object, so == compares references, not contents.
-                    IOnlineValue value = e.Values.FirstOrDefault(temp => temp.ItemId == onlineItem.ItemId && temp.ClientHandle == onlineItem.ClientHandle);
+                    IOnlineValue value = e.Values.FirstOrDefault(candidate => candidate.ItemId == onlineItem.ItemId && candidate.ClientHandle == onlineItem.ClientHandle);
                     if (value != null)
                     {
                         relevantValues.Add(value);
@@ -70,9 +70,9 @@ namespace Syritia.Internal.Text
         private void ApplyChangesToSubscription()
         {
             this.onlineItems.Clear();
-            this.onlineItems.AddRange(this.childSubscriptions.SelectMany(temp => temp.OnlineItems)
-                .Select(temp => (SubscriptionOnlineItem) temp)
-                .Where(temp => !temp.Delete)
+            this.onlineItems.AddRange(this.childSubscriptions.SelectMany(child => child.OnlineItems)
+                .Select(childItem => (SubscriptionOnlineItem) childItem)
+                .Where(childItem => !childItem.Delete)
                 .Cast<IOnlineItem>()
                 .Distinct());
 
@@ -131,10 +131,10 @@ namespace Syritia.Internal.Text
         {
             if (this.parentSubscription is InternalOnlineSubscription)
             {
-                var list = this.onlineItems.Where(temp => temp.ClientHandle == clientHandle);
-                foreach (var temp in list)
+                var matchingItems = this.onlineItems.Where(candidate => candidate.ClientHandle == clientHandle);
+                foreach (var matchingItem in matchingItems)
                 {
-                    temp.Delete();
+                    matchingItem.Delete();
                 }
             }
             else
@@ -165,7 +165,7 @@ namespace Syritia.Internal.Text
             IOnlineItem item = null;
             if (this.parentSubscription is InternalOnlineSubscription)
             {
-                item = this.onlineItems.FirstOrDefault(temp => temp.ClientHandle == clientHandle);
+                item = this.onlineItems.FirstOrDefault(candidate => candidate.ClientHandle == clientHandle);
             }
             else
             {
@@ -336,9 +336,9 @@ namespace Syritia.Internal.Text
             if (disposing)
             {
                 this.parentSubscription.Notification -= parentSubscription_Notification;
-                this.childSubscriptions.ForEach(temp =>
+                this.childSubscriptions.ForEach(child =>
                 {
-                    temp.Dispose();
+                    child.Dispose();
                     return;
                 });
                 this.childSubscriptions.Clear();
