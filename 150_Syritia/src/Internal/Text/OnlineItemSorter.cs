@@ -14,14 +14,14 @@ namespace Syritia.Internal.Text
             for (int i = 1; i < onlineItemList.Count; i++)
             {
                 int j = i;
-                OnlineItem tmp = onlineItemList[j];
-                while (j > 0 && onlineItemList[j - 1] > tmp)
+                OnlineItem itemToInsert = onlineItemList[j];
+                while (j > 0 && onlineItemList[j - 1] > itemToInsert)
                 {
                     onlineItemList[j] = onlineItemList[j - 1];
                     j--;
                 }
 
-                onlineItemList[j] = tmp;
+                onlineItemList[j] = itemToInsert;
             }
         }
     }
