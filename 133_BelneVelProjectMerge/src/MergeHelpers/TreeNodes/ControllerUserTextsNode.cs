@@ -33,9 +33,9 @@ namespace BelneVel.ProjectMerge.MergeHelpers.TreeNodes
         {
             // Only resource lists present offline get nodes, and each is looked up online by the
             // same name.
-            foreach (var res in this.MergeManager.OfflineController.Resources)
+            foreach (var resourceList in this.MergeManager.OfflineController.Resources)
             {
-                var node = new ResourceListNode(this, res, this.MergeManager)
+                var node = new ResourceListNode(this, resourceList, this.MergeManager)
                 {
                     Image = this.Image
                 };
