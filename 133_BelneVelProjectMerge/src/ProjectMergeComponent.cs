@@ -527,12 +527,11 @@ namespace BelneVel.ProjectMerge
 			{
 				return MergeCommandParameters.None;
 			}
-			object[] array = parameters;
-			foreach (object obj in array)
+			foreach (object parameter in parameters)
 			{
-				if (obj is MergeCommandParameters)
+				if (parameter is MergeCommandParameters)
 				{
-					return (MergeCommandParameters)obj;
+					return (MergeCommandParameters)parameter;
 				}
 			}
 			return MergeCommandParameters.None;
