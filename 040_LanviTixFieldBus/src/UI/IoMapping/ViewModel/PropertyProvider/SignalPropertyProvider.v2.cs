@@ -92,23 +92,23 @@ namespace LanviTix.FieldBus.UI.IoMapping.ViewModel.PropertyProvider
       }
     }
 
-    private void SetDataType(object obj)
+    private void SetDataType(object dataType)
     {
       // Changes go through the signal manager rather than the property itself, keyed by reflection
       // on the runtime type's property.
       var propertyInfo = signal.GetType().GetProperty(nameof(ISignal.Type));
       signalManager.ModifySignal(signal, new List<System.Tuple<PropertyInfo, object>>()
       {
-          new System.Tuple<PropertyInfo, object>(propertyInfo, obj)
+          new System.Tuple<PropertyInfo, object>(propertyInfo, dataType)
       });
     }
 
-    private void SetDisplayName(string obj)
+    private void SetDisplayName(string displayName)
     {
       var propertyInfo = signal.GetType().GetProperty(nameof(ISignal.DisplayName));
       signalManager.ModifySignal(signal, new List<System.Tuple<PropertyInfo, object>>()
       {
-          new System.Tuple<PropertyInfo, object>(propertyInfo, obj)
+          new System.Tuple<PropertyInfo, object>(propertyInfo, displayName)
       });
     }
 
