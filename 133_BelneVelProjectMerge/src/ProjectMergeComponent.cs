@@ -277,13 +277,12 @@ namespace BelneVel.ProjectMerge
 		/// <returns>Dictionary with DeviceControllers and new project to merge</returns>
 		private Dictionary<IDeviceController, FileInfo> GetControllersToMerge(object[] parameters)
 		{
-			Dictionary<IDeviceController, FileInfo> dictionary = new Dictionary<IDeviceController, FileInfo>();
+			Dictionary<IDeviceController, FileInfo> noControllers = new Dictionary<IDeviceController, FileInfo>();
 			if (parameters == null || parameters.Length == 0)
 			{
-				return dictionary;
+				return noControllers;
 			}
-			object[] array = parameters;
-			foreach (object parameter in array)
+			foreach (object parameter in parameters)
 			{
 				// Only the first dictionary among the parameters is used; without one the result
 				// is empty and nothing is merged in the dialog.
@@ -292,7 +291,7 @@ namespace BelneVel.ProjectMerge
 					return result;
 				}
 			}
-			return dictionary;
+			return noControllers;
 		}
 
 		private void GetEnoughObjectStores()
