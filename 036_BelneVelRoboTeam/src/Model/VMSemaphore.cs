@@ -212,8 +212,8 @@ namespace BelneVel.RoboTeam.Model
                 if (master == null) return;
                 if (!semaphore.PriorityList.Contains(master))
                 {
-                    var list = new ArrayList {master};
-                    AssignControllers(list);
+                    var newMasterList = new ArrayList {master};
+                    AssignControllers(newMasterList);
                 }
             }
         }
