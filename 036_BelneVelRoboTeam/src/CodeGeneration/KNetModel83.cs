@@ -76,15 +76,15 @@ namespace BelneVel.RoboTeam.CodeGeneration
                 knet.HostTable = new Host[0];
             }
 
-            var list = new List<Host>(knet.HostTable);
+            var hosts = new List<Host>(knet.HostTable);
             var host = new Host();
             host.Name = name;
             host.NonRealtimeIp = nonRealTimeIp;
             host.RealtimeIp = realTimeIp;
             host.isLocalHost = isLocalHost;
-            list.Add(host);
+            hosts.Add(host);
 
-            knet.HostTable = list.ToArray();
+            knet.HostTable = hosts.ToArray();
         }
 
         public string GetLocalNonRealTimeAddress()
