@@ -618,15 +618,15 @@ namespace BelneVel.WorkOnline.Synchronization
             catch (Exception)
             {
                 // Old behaviour because somewhere something went wrong
-                var dictionary = new Dictionary<string, TargetFileInfo>();
+                var filesByPath = new Dictionary<string, TargetFileInfo>();
                 foreach (var file in this.GetValidFiles(source.GetFiles(directory.Path, false)))
                 {
                     var checksum = source.GetFileChecksum(file);
                     var simpleChecksum = source.GetSimpleFileChecksum(file);
-                    dictionary.Add(file.ToLowerInvariant(), new TargetFileInfo(file, checksum, simpleChecksum));
+                    filesByPath.Add(file.ToLowerInvariant(), new TargetFileInfo(file, checksum, simpleChecksum));
                 }
 
-                return dictionary;
+                return filesByPath;
             }
         }
 
