@@ -108,13 +108,13 @@ namespace BelneVel.WorkOnline.Repository
                     return;
                 }
 
-                var list = new List<string>
+                var lines = new List<string>
                 {
                     String.Format("Repository '{0}', '{1}'", RepositoryName, RepositoryPath),
                     "===================================================================================================="
                 };
-                list.Add(String.Empty);
-                list.AddRange(items.ToArray());
+                lines.Add(String.Empty);
+                lines.AddRange(items.ToArray());
 
                 // The hidden flag is cleared first, since File.WriteAllLines cannot overwrite a
                 // hidden file; it is set again after writing.
@@ -125,7 +125,7 @@ namespace BelneVel.WorkOnline.Repository
 
                 // Overwrites the file with the current buffer contents, so earlier dumps are not
                 // kept.
-                File.WriteAllLines(LogFilePath, list.ToArray());
+                File.WriteAllLines(LogFilePath, lines.ToArray());
                 File.SetAttributes(LogFilePath, File.GetAttributes(LogFilePath) | FileAttributes.Hidden );
             }
         }
