@@ -39,7 +39,7 @@ namespace Syritia.Fdt.Services.Manager
             }
 
             using (var form = new Form())
-            using (var list = new ListBox { Location = new Point(10, 10), Size = new Size(380, 230) })
+            using (var listBox = new ListBox { Location = new Point(10, 10), Size = new Size(380, 230) })
             {
                 form.Text = "Add device";
                 form.FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -48,19 +48,19 @@ namespace Syritia.Fdt.Services.Manager
                 form.ClientSize = new Size(400, 285);
                 foreach (IDtmProxy candidate in candidates)
                 {
-                    list.Items.Add(new DtmItem(candidate));
+                    listBox.Items.Add(new DtmItem(candidate));
                 }
 
-                list.SelectedIndex = 0;
-                list.DoubleClick += (sender, e) => form.DialogResult = DialogResult.OK;
+                listBox.SelectedIndex = 0;
+                listBox.DoubleClick += (sender, e) => form.DialogResult = DialogResult.OK;
                 var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(230, 252), Size = new Size(75, 25) };
                 var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(315, 252), Size = new Size(75, 25) };
                 form.AcceptButton = ok;
                 form.CancelButton = cancel;
-                form.Controls.Add(list);
+                form.Controls.Add(listBox);
                 form.Controls.Add(ok);
                 form.Controls.Add(cancel);
-                return form.ShowDialog() == DialogResult.OK ? (list.SelectedItem as DtmItem)?.Dtm : null;
+                return form.ShowDialog() == DialogResult.OK ? (listBox.SelectedItem as DtmItem)?.Dtm : null;
             }
         }
 
