@@ -959,7 +959,7 @@ namespace Syritia.Fdt.Services.Manager
             FdtMenuItem paste;
             FdtMenuItem rename;
 
-            // workaround for BugID 239109.
+            // workaround.
             // in non-ENTERPRISE version hasRight() throws an exception in case
             // the rignts-file is missing...
             bool accessGranted = true;
@@ -1118,7 +1118,7 @@ namespace Syritia.Fdt.Services.Manager
             // channel.
             var deactivatedMenuEntries = this.mediatorDeactivedMenuEntryList.GetDeactivatedMenuEntriesforDtm(currentProxy.Parent.ProgId);
 
-            // workaround for BugID 239109.
+            // workaround.
             // in non-ENTERPRISE version hasRight() throws an exception in case
             // the rignts-file is missing...
             bool hasRight = true;
@@ -1272,7 +1272,7 @@ namespace Syritia.Fdt.Services.Manager
             string reason = string.Empty;
             FdtMenuItem add, remove, cut, copy, paste;
 
-            // workaround for BugID 239109.
+            // workaround.
             // in non-ENTERPRISE version hasRight() throws an exception in case
             // the rignts-file is missing...
             bool accessGranted = true;
@@ -1502,7 +1502,7 @@ namespace Syritia.Fdt.Services.Manager
             var deactivatedMenuEntries = this.mediatorDeactivedMenuEntryList.GetDeactivatedMenuEntriesforDtm(
                     currentProxy.ProgId);
 
-            // workaround for BugID 239109.
+            // workaround.
             // in non-ENTERPRISE version hasRight() throws an exception in case
             // the rignts-file is missing...
             bool accessGranted = true;
