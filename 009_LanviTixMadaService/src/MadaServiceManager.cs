@@ -1110,10 +1110,10 @@ namespace LanviTix.MadaService
                                     });
                         });
             }
-            catch (Exception e2)
+            catch (Exception exception)
             {
                 Logger.Error("MadaService");
-                Logger.Error(e2);
+                Logger.Error(exception);
 
                 string message = this.LocalizationService.GetText("madaServiceError");
                 string additionalMessage = this.LocalizationService.GetText("madaServiceErrorOption");
@@ -1121,7 +1121,7 @@ namespace LanviTix.MadaService
                 this.ConsoleViewModel.AppendError(message);
                 this.ConsoleViewModel.AppendError(additionalMessage);
 
-                if (e2 is ProjectorExecutionFailedException projExecFailed)
+                if (exception is ProjectorExecutionFailedException projExecFailed)
                 {
                     Logger.Error(projExecFailed.Error.Message);
                     this.ConsoleViewModel.AppendError(projExecFailed.Error.Message);
