@@ -105,10 +105,10 @@ namespace BelneVel.Controls.FilterDataGrid
 
                 // Only entries whose FilterValue is a non-empty string are applied. Null or empty
                 // means that column does not filter.
-                foreach (var item1 in filterItemsByValuePath.Where(c => !string.IsNullOrEmpty(c.Value.FilterValue as string)))
+                foreach (var filterEntry in filterItemsByValuePath.Where(c => !string.IsNullOrEmpty(c.Value.FilterValue as string)))
                 {
-                    var filterItem = item1.Value;
-                    var itemValue = GetItemPropertyValue(item, item1.Key);
+                    var filterItem = filterEntry.Value;
+                    var itemValue = GetItemPropertyValue(item, filterEntry.Key);
 
                     // Equals compares by value and type, so a string "5" does not match an int 5.
                     if (filterItem.ExactMatch)
