@@ -545,10 +545,10 @@ namespace Syritia.SignalConnection.Controls
             {
                 // next counts the position in listItems, which is also the grid row index.
                 int next = 0;
-                foreach (ConnectedItem item1 in listItems)
+                foreach (ConnectedItem listItem in listItems)
                 {
-                    if (item1.ItemSource.SystemName == item.ItemSource.SystemName
-                        && item1.ItemDestination.SystemName == item.ItemDestination.SystemName)
+                    if (listItem.ItemSource.SystemName == item.ItemSource.SystemName
+                        && listItem.ItemDestination.SystemName == item.ItemDestination.SystemName)
                     {
                         Rows[next].Selected = true;
                         // Only the item matching currentItem sets currentIndex; the scroll target
