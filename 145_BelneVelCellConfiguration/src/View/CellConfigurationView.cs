@@ -267,8 +267,8 @@ namespace BelneVel.CellConfiguration.View
         {
             foreach (Node node in diagram.Nodes)
             {
-                NodeViewModel node2 = node.Data as NodeViewModel;
-                if (node2 != null && object.Equals(node2.DomainObject, selectedObject.SelectedObject))
+                NodeViewModel nodeViewModel = node.Data as NodeViewModel;
+                if (nodeViewModel != null && object.Equals(nodeViewModel.DomainObject, selectedObject.SelectedObject))
                 {
                     return node;
                 }
