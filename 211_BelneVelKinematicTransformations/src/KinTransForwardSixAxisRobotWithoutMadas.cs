@@ -61,7 +61,7 @@ namespace BelneVel.KinematicTransformations
             bool a6Negative = false;
             bool a7Negative = false;
             bool a8Negative = false;
-            double value1 = 0;
+            double firstJointValue = 0;
             double val;
 
             bool element_3_check_value = false;
@@ -89,7 +89,7 @@ namespace BelneVel.KinematicTransformations
                 switch (i)
                 {
                     case 0:
-                        value1 = val;
+                        firstJointValue = val;
                         a2Negative = val < -eps;
                         break;
                     case 1:
@@ -149,7 +149,7 @@ namespace BelneVel.KinematicTransformations
             // Taken after the fifth axis's fixed frame but before its joint rotation, and passed
             // to TurnAround with the first joint value. It must stay between these
             // multiplications.
-            Frame help = result.TurnAround(Frame.Zero, new Frame(0, 0, 0, value1, 0, 0));
+            Frame help = result.TurnAround(Frame.Zero, new Frame(0, 0, 0, firstJointValue, 0, 0));
 
             element_3_check_value = help.X < 0;
 
