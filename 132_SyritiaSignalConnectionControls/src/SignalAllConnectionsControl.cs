@@ -306,8 +306,8 @@ namespace Syritia.SignalConnection.Controls
             if (e.KeyValue == 93 && ConnectionControlClick != null)
             {
                 // Somehow when the context menu is open the MouseClick event is not called when clicking
-                ConnectionControlClick2EventArgs e2 = new ConnectionControlClick2EventArgs(false, false);
-                ConnectionControlClick(this, e2);
+                ConnectionControlClick2EventArgs clickArgs = new ConnectionControlClick2EventArgs(false, false);
+                ConnectionControlClick(this, clickArgs);
             }
         }
 
@@ -316,8 +316,8 @@ namespace Syritia.SignalConnection.Controls
             Point relative = this.PointToClient(Cursor.Position);
             if (HitTest(relative.X, relative.Y).Type == DataGridViewHitTestType.Cell && ConnectionControlClick != null)
             {
-                ConnectionControlClick2EventArgs e2 = new ConnectionControlClick2EventArgs(true, true);
-                ConnectionControlClick(this, e2);
+                ConnectionControlClick2EventArgs clickArgs = new ConnectionControlClick2EventArgs(true, true);
+                ConnectionControlClick(this, clickArgs);
             }
         }
 
@@ -409,8 +409,8 @@ namespace Syritia.SignalConnection.Controls
 
                     if (ConnectionControlClick != null)
                     {
-                        ConnectionControlClick2EventArgs e2 = new ConnectionControlClick2EventArgs(false, false);
-                        ConnectionControlClick(this, e2);
+                        ConnectionControlClick2EventArgs clickArgs = new ConnectionControlClick2EventArgs(false, false);
+                        ConnectionControlClick(this, clickArgs);
                     }
                 }
             }

@@ -934,8 +934,8 @@ namespace Syritia.SignalConnection.Controls
       {
         if (ConnectionControlClick != null)
         {
-          ConnectionControlClick2EventArgs e2 = new ConnectionControlClick2EventArgs(false, false);
-          ConnectionControlClick(this, e2);
+          ConnectionControlClick2EventArgs clickArgs = new ConnectionControlClick2EventArgs(false, false);
+          ConnectionControlClick(this, clickArgs);
         }
       }
     }
@@ -948,8 +948,8 @@ namespace Syritia.SignalConnection.Controls
       {
         if (ConnectionControlClick != null)
         {
-          ConnectionControlClick2EventArgs e2 = new ConnectionControlClick2EventArgs(true, true);
-          ConnectionControlClick(this, e2);
+          ConnectionControlClick2EventArgs clickArgs = new ConnectionControlClick2EventArgs(true, true);
+          ConnectionControlClick(this, clickArgs);
         }
       }
     }
@@ -1041,8 +1041,8 @@ namespace Syritia.SignalConnection.Controls
           }
           if (ConnectionControlClick != null)
           {
-            ConnectionControlClick2EventArgs e2 = new ConnectionControlClick2EventArgs(false, false);
-            ConnectionControlClick(this, e2);
+            ConnectionControlClick2EventArgs clickArgs = new ConnectionControlClick2EventArgs(false, false);
+            ConnectionControlClick(this, clickArgs);
           }
         }
       }
