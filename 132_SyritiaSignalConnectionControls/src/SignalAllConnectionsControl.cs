@@ -303,7 +303,7 @@ namespace Syritia.SignalConnection.Controls
         {
             // Key value 93 is the Apps (context menu) key. Pressing it raises the same event as a
             // right click.
-            if (e.KeyValue == 93 && ConnectionControlClick != null)
+            if (e.KeyValue == (int)Keys.Apps && ConnectionControlClick != null)
             {
                 // Somehow when the context menu is open the MouseClick event is not called when clicking
                 ConnectionControlClick2EventArgs clickArgs = new ConnectionControlClick2EventArgs(false, false);

@@ -186,7 +186,7 @@ namespace Syritia.SignalConnection.Controls
         {
             // 93 is the key value of the context menu key; it raises the same event as a right
             // click.
-            if (e.KeyValue == 93 && ConnectionControlClick != null) // Menütaste
+            if (e.KeyValue == (int)Keys.Apps && ConnectionControlClick != null) // Menütaste
             {
                 ConnectionControlClick2EventArgs arg = new ConnectionControlClick2EventArgs(false, false);
                 ConnectionControlClick(this, arg);

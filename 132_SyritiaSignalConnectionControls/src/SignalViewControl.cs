@@ -930,7 +930,7 @@ namespace Syritia.SignalConnection.Controls
     {
       // Key value 93 is Keys.Apps, the context menu key. It raises the same event as a right
       // click.
-      if (e.KeyValue == 93)
+      if (e.KeyValue == (int)Keys.Apps)
       {
         if (ConnectionControlClick != null)
         {
