@@ -54,10 +54,10 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid.Wrapper
             }
         }
 
-        private string Getter(object o, object o1)
+        private string Getter(object owner, object tag)
         {
-            // o is the owner and is unused here; o1 is the boxed int tag.
-            return OriginalObject.PriorityList[(int)o1 - 1].DisplayName;
+            // owner is unused here; tag is the boxed int tag.
+            return OriginalObject.PriorityList[(int)tag - 1].DisplayName;
         }
     }
 }
