@@ -169,7 +169,7 @@ namespace DraneZa.Logger
                     const double KEEP = 0.10d;
                     // Keeps the last 90% of the limit. With maxfilesize 1000, keepSize is 1000 -
                     // 100 = 900, so reading starts 900 bytes before the end.
-                    long keepSize = maxfilesize - (long)((double)maxfilesize / 100d * (KEEP * 100d));
+                    long keepSize = maxfilesize - (long)(maxfilesize / 100d * (KEEP * 100d));
                     // Seek.
                     file.BaseStream.Seek(oldloginfo.Length - keepSize, SeekOrigin.Begin);
                     string line;
