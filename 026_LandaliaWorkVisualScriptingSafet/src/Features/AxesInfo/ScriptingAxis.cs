@@ -24,7 +24,7 @@ namespace Landalia.WorkVisual.Scripting.SafetyConfig.Features.AxesInfo
             AxisNumber = axisNumber;
             IsUsed = drive != null;
             // An unused axis reports drive number 0.
-            UsedDriveNumber = (uint)(drive == null ? 0 : drive.UsedDriveNumber);
+            UsedDriveNumber = drive == null ? 0 : drive.UsedDriveNumber;
             BrakeTime = new AxisBrakeTime(paramValueProvider, axisNumber);
             MaxVelT1Lin = new AxisMaxVelocityT1Lin(paramValueProvider, axisNumber);
             MaxVelT1Rot = new AxisMaxVelocityT1Rot(paramValueProvider, axisNumber);
