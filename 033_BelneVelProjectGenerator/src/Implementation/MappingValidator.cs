@@ -19,7 +19,7 @@ namespace BelneVel.ProjectGenerator.Implementation
 
         public void CheckMultipleChildReferences(List<Mapping> bsiMappings)
         {
-            var _TopologyMappings = (from _TopologyMapping in bsiMappings.OfType<TopologyMapping>() select (TopologyMapping)_TopologyMapping).ToList();
+            var _TopologyMappings = (from _TopologyMapping in bsiMappings.OfType<TopologyMapping>() select _TopologyMapping).ToList();
             var _Duplicates = (from _TopologyMapping in _TopologyMappings
                                from _TopologyElement in _TopologyMapping.Topologie
                                where _TopologyElement.ChildTopology != null
