@@ -133,7 +133,7 @@ namespace BelneVel.WorkVisualUpdaterComponent.UpdateSearchers
             }
             else if (e is ExtractProgressEventArgs extractEvent && e.EventType == ZipProgressEventType.Extracting_BeforeExtractEntry)
             {
-               progressSubscriber?.Invoke((double)extractEvent.EntriesExtracted / progressEntries, "Extracting " + e.CurrentEntry?.FileName);
+               progressSubscriber?.Invoke(extractEvent.EntriesExtracted / progressEntries, "Extracting " + e.CurrentEntry?.FileName);
             }
 
             e.Cancel = cancellationToken.IsCancellationRequested;
