@@ -387,7 +387,7 @@ namespace BelneVel.BackupManager
 			// UserState must be a ProgressInfo, or the cast throws. Each event prints one line,
 			// prefixed with ERROR when the info holds an exception.
 			ProgressInfo info = (ProgressInfo)e.UserState;
-			Console.WriteLine(DataContractSerializerHelper.SerializeToString<ProgressMessage>(new ProgressMessage((int)e.ProgressPercentage) { Info = info.Exception != null ? string.Format("ERROR {0} -> {1}", info.BackupActivity, info.Exception.Message) : string.Format("{0}", info.BackupActivity) }));
+			Console.WriteLine(DataContractSerializerHelper.SerializeToString<ProgressMessage>(new ProgressMessage(e.ProgressPercentage) { Info = info.Exception != null ? string.Format("ERROR {0} -> {1}", info.BackupActivity, info.Exception.Message) : string.Format("{0}", info.BackupActivity) }));
 		}
 
 		/// <summary>
