@@ -402,7 +402,7 @@ namespace Landalia.WorkVisual.ScriptingComponent
                 return null;
             }
 
-            var cell = ((ICell)objectStore.Solution.WorkingProject.GetFirstChild<ICell>());
+            var cell = objectStore.Solution.WorkingProject.GetFirstChild<ICell>();
 
             return cell;
         }
