@@ -688,7 +688,7 @@ namespace BelneVel.Common.ApplicationServices.FloatingDisplays.Implementation
 
 
             // applying data to controls
-            PopupControl popup = (PopupControl)overlay.PopupControl;
+            PopupControl popup = overlay.PopupControl;
             popup.ContentPanel.Content = contentWrapper;
             Canvas.SetLeft(popup.ContentPanel, pos.X - visualizationArea.X);
             Canvas.SetTop(popup.ContentPanel, pos.Y - visualizationArea.Y);
