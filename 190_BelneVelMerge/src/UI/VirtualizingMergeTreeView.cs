@@ -122,7 +122,7 @@ namespace BelneVel.Merge.UI
     /// </value>
     public object SourceHeader
     {
-      get { return (object)GetValue(SourceHeaderProperty); }
+      get { return GetValue(SourceHeaderProperty); }
       set { SetValue(SourceHeaderProperty, value); }
     }
 
@@ -182,7 +182,7 @@ namespace BelneVel.Merge.UI
     /// </value>
     public object TargetHeader
     {
-      get { return (object)GetValue(TargetHeaderProperty); }
+      get { return GetValue(TargetHeaderProperty); }
       set { SetValue(TargetHeaderProperty, value); }
     }
 
