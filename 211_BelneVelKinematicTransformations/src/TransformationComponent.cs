@@ -163,7 +163,7 @@ namespace BelneVel.KinematicTransformations
                 IKinTransFactory factory = (IKinTransFactory)ComponentFramework.GetComponent(provider.ForwardComponentName);
                 if (factory == null)
                     throw new InvalidOperationException("The kinematic transformation factory" + provider.ForwardComponentName + " could not be loaded.");
-                transformation = (IKinTransForward)factory.GetForward(machine);
+                transformation = factory.GetForward(machine);
                 // Whatever the factory returns, including null, is cached for this machine until
                 // eviction.
                 forwardCache.Add(machine, transformation);
@@ -193,7 +193,7 @@ namespace BelneVel.KinematicTransformations
                 IKinTransFactory factory = (IKinTransFactory)ComponentFramework.GetComponent(provider.BackwardComponentName);
                 if (factory == null)
                     throw new InvalidOperationException("The kinematic transformation factory" + provider.BackwardComponentName + " could not be loaded.");
-                transformation = (IKinTransInverse)factory.GetBackward(machine);
+                transformation = factory.GetBackward(machine);
                 backwardCache.Add(machine, transformation);
             }
             else
