@@ -177,7 +177,7 @@ namespace Syritia.Internal.Archive
 			var folder = this;
 			for (var i = 0; i < parts.Length - 1; i++)
 			{
-				folder = (ArchiveFolder)folder.CreateFolderIf(parts[i], attach);
+				folder = folder.CreateFolderIf(parts[i], attach);
 			}
 
 			var result = create(folder, parts[parts.Length - 1]);
