@@ -142,7 +142,7 @@ namespace LanviTix.AtomsUtils
             if (!string.IsNullOrWhiteSpace(systemPath))
             {
                 // A found object of a different type yields null through the cast.
-                return this.DomainObjectManager.GetDomainObject((IDomainObject)this.AtomsServices.TheCell, systemPath) as T;
+                return this.DomainObjectManager.GetDomainObject(this.AtomsServices.TheCell, systemPath) as T;
             }
 
             return default(T);
@@ -157,7 +157,7 @@ namespace LanviTix.AtomsUtils
 
         private string GetRelativeCellPath(IDomainObject domainObject)
         {
-            return this.DomainObjectManager.GetPath((IDomainObject)this.AtomsServices.TheCell, domainObject);
+            return this.DomainObjectManager.GetPath(this.AtomsServices.TheCell, domainObject);
         }
 
         private ISimComponent GetSimComponent(string relativeCellPath)
