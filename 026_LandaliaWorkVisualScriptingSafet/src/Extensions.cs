@@ -19,9 +19,9 @@ namespace Landalia.WorkVisual.Scripting.SafetyConfig
         throw new ArgumentNullException("controller");
       }
 
-      var container = ((IScriptingObject) controller).GetContainer();
+      var container = controller.GetContainer();
       ISyritiaComponentFramework componentFramework = container.Resolve<ISyritiaComponentFramework>();
-      IDeviceController deviceController = ((IScriptingObject) controller).GetOriginalObject<IDeviceController>();
+      IDeviceController deviceController = controller.GetOriginalObject<IDeviceController>();
       SafetyConfigHandlingComponent component = (SafetyConfigHandlingComponent)componentFramework.GetComponent("BelneVel.SafetyConfig.WorkVisualImpl.SafetyConfigWorkVisualComponent");
 
       // The lifetime scope registers the device controller, component and script controller only
