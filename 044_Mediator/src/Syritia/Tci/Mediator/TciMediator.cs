@@ -509,7 +509,7 @@ namespace Syritia.Tci.Mediator
         private void syritiaTciFdtConnector_ProjectCreated(object sender,
                                                        EventArgs e)
         {
-            fdtMediator.SelectedNode = (IProjectNode) invocationInterface.SelectedNode;
+            fdtMediator.SelectedNode = invocationInterface.SelectedNode;
             invocationInterface.SelectedNode.InvokeDefaultStandardFunction();
 
             progressForm.EndDisplay();
