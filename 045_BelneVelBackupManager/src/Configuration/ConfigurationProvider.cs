@@ -10,7 +10,7 @@ namespace BelneVel.BackupManager.Configuration
         {
             // Restore copies the local configuration and only takes the activation flag from the
             // command line.
-            IBackupConfiguration configuration = new BackupConfiguration((IBackupConfiguration)localConfiguration);
+            IBackupConfiguration configuration = new BackupConfiguration(localConfiguration);
             configuration.DoActivation = commandLineConfig.DoActivation;
 
             return configuration;
@@ -19,7 +19,7 @@ namespace BelneVel.BackupManager.Configuration
         internal static IBackupConfiguration CreateBackupConfiguration(
             BackupManagerConfiguration commandLineConfig, BackupConfiguration defaultConfiguration, FullDeviceInfo fullDeviceInfo)
         {
-            IBackupConfiguration configuration = new BackupConfiguration((IBackupConfiguration)defaultConfiguration);
+            IBackupConfiguration configuration = new BackupConfiguration(defaultConfiguration);
 
             // With -us the stored configuration is kept and only the IP address is overridden. The
             // IP defaults to "localhost" when none is given.
