@@ -771,12 +771,12 @@ namespace BelneVel.Common.OptionPackage
 
       if (this.Current.Catalog != null)
       {
-        ((IFolder)this.Current.Catalog).DisplayName = this.Current.Name;
+        this.Current.Catalog.DisplayName = this.Current.Name;
       }
 
       if (this.Current.OptionDescription != null)
       {
-        this.Current.OptionDescription.Identifier = ((INamedDomainModule)this.Current.OptionDescription).DisplayName = this.Current.Name;
+        this.Current.OptionDescription.Identifier = this.Current.OptionDescription.DisplayName = this.Current.Name;
       }
     }
 

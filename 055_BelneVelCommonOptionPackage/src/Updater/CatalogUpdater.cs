@@ -39,7 +39,7 @@ namespace BelneVel.Common.OptionPackage.Updater
             SaveFileDeletes(optionPackage.OptionDescription, optionPackage.FilePathDeleteContainers, objectStore);
 
             // Save changes from old and new content of the objectStore
-            ((IFolder)objectStore.Solution.WorkingCatalog).DisplayName = optionPackage.MetaData.DisplayName;
+            objectStore.Solution.WorkingCatalog.DisplayName = optionPackage.MetaData.DisplayName;
             // The catalog file name in the connection string is swapped for the package name plus
             // the configured extension. For example, "C:\Work\Old.cat" with name "New" and
             // extension ".cat" becomes "C:\Work\New.cat".
