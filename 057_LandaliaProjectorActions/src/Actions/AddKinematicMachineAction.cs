@@ -170,7 +170,7 @@ namespace Landalia.Projector.Actions.Actions
             // go on to the next catalog.
             if (machineVariant != null)
             {
-                logger.Info($"Adding kinemactic machine {machineName} from catalog {((IObject)catalog).Name}.");
+                logger.Info($"Adding kinemactic machine {machineName} from catalog {catalog.Name}.");
                 return machineVariant.CreateKinematicMachine(objectStore);
             }
 
