@@ -151,7 +151,7 @@ namespace BelneVel.MadaConfig
             {
                 var axes = controller.ActiveDevices.OfType<IKinematicMachine>()
                     .SelectMany(ad => ad.KinematicNodes)
-                    .Where(axis => axis.DecouplingPossible && ((INamedDomainModule)axis).PropertiesRoot.GetValue<bool>("Mada/Krc/BrakeTestActivated"))
+                    .Where(axis => axis.DecouplingPossible && axis.PropertiesRoot.GetValue<bool>("Mada/Krc/BrakeTestActivated"))
                     .ToList();
                 // The transaction is opened only when at least one axis needs changing, so an
                 // unchanged project gets no change entry.
@@ -159,13 +159,13 @@ namespace BelneVel.MadaConfig
                 {
                     using (var transaction = new OsTrans(ObjectStore, "DeactivateBrakeTest"))
                     {
-                        axes.ForEach(axis => ((INamedDomainModule)axis).PropertiesRoot.SetValue("Mada/Krc/BrakeTestActivated", false));
+                        axes.ForEach(axis => axis.PropertiesRoot.SetValue("Mada/Krc/BrakeTestActivated", false));
                         transaction.EndUpdate();
                     }
 
                     // Logged as a comma-separated list of "controller\axis" entries, e.g.
                     // "KRC1\E1,KRC1\E2".
-                    MessageLog.AddInfo("DeactivatedBrakeTestOnCoupledAxes", string.Join(",", axes.Select(axis => ((INamedDomainModule)controller).DisplayName + "\\" + axis.GetIdentifier())));
+                    MessageLog.AddInfo("DeactivatedBrakeTestOnCoupledAxes", string.Join(",", axes.Select(axis => controller.DisplayName + "\\" + axis.GetIdentifier())));
                 }
             }
         }

@@ -63,7 +63,7 @@ namespace BelneVel.MadaConfig.CodeGeneration
             {
                 // Machines without a version pass; any machine at 8.3 or later cancels generation
                 // for the whole controller.
-                if (((INamedDomainModule)machine).Version != null && ((INamedDomainModule)machine).Version >= maxVersion)
+                if (machine.Version != null && machine.Version >= maxVersion)
                 {
                     this.logger.AddError("InvalidMachineVersion", machine);
                     throw new CancelException();
