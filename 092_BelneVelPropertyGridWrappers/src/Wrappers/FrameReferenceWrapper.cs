@@ -95,7 +95,7 @@ namespace BelneVel.PropertyGridWrappers.Wrappers
           }
           else 
           { 
-            service.GetCommand<IRenameFrameCommand>().Execute((IFrameTcpBaseReference)OriginalObject, value);
+            service.GetCommand<IRenameFrameCommand>().Execute(OriginalObject, value);
           }
         }
 
@@ -105,7 +105,7 @@ namespace BelneVel.PropertyGridWrappers.Wrappers
     private bool Is82Controller()
     {
       // A null catalog version counts as a newer controller, so the 8.3+ path is used.
-      var version = ((IFrameTcpBaseReference)OriginalObject).PhysicalObject.GetHoldingMachine().GetOriginalCatalogVersion();
+      var version = OriginalObject.PhysicalObject.GetHoldingMachine().GetOriginalCatalogVersion();
       if (version != null && version < new Version(8, 3))
       {
         return true;
