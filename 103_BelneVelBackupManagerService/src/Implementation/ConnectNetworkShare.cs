@@ -49,7 +49,7 @@ namespace BelneVel.BackupManagerService.Implementation
         /// The action.
         /// </param>
         public ConnectNetworkShare(BackupConfiguration backupConfiguration, string action)
-            : this((IBackupConfiguration)backupConfiguration)
+            : this(backupConfiguration)
         {
             // Connecting happens inside the constructor, so a connection failure means no instance
             // is returned to the caller.
