@@ -24,7 +24,7 @@ namespace Landalia.WorkVisual.ScriptingComponent.ScriptingObjects
 
     public string Name
     {
-      get { return ((IFolder)catalog).DisplayName; }
+      get { return catalog.DisplayName; }
     }
 
     public string FullName
@@ -35,7 +35,7 @@ namespace Landalia.WorkVisual.ScriptingComponent.ScriptingObjects
 
     public Version Version
     {
-      get { return ((IRoot)catalog).Version; }
+      get { return catalog.Version; }
     }
   }
 }

@@ -46,7 +46,7 @@ namespace Landalia.WorkVisual.ScriptingComponent.ScriptingObjects
     {
       var controllerComponent = this.DomainObjectService.AddControllerComponent(this.DeviceController, name, catalogName);
       this.logger.Debug($"Added component {controllerComponent.DisplayName} [Catalog: {catalogName}] to controller {this.DeviceController.DisplayName}.");
-      return new ScriptingControllerComponent((IControllerComponent) controllerComponent, this.DomainObjectService);
+      return new ScriptingControllerComponent(controllerComponent, this.DomainObjectService);
     }
 
     public IScriptingControllerComponent Add(int vendorId, int productCode)
@@ -58,7 +58,7 @@ namespace Landalia.WorkVisual.ScriptingComponent.ScriptingObjects
     {
       var controllerComponent = this.DomainObjectService.AddControllerComponent(this.DeviceController, vendorId, productCode, catalogName);
       this.logger.Debug($"Added component {controllerComponent.DisplayName} [Catalog: {catalogName}] to controller {this.DeviceController.DisplayName}.");
-      return new ScriptingControllerComponent((IControllerComponent) controllerComponent, this.DomainObjectService);
+      return new ScriptingControllerComponent(controllerComponent, this.DomainObjectService);
     }
 
     #endregion
