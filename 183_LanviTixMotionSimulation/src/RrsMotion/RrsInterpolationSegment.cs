@@ -110,7 +110,7 @@ namespace LanviTix.MotionSimulation.RrsMotion
         double distance = System.Math.Abs((x.Position.GetP() - referencePosition.GetP()).Length);
         if (lastDistance > distance)
         {
-          foundPosition = ((IRrsInterpolationPosition)x).CartesianPosition.Value.TargetMatrix;
+          foundPosition = x.CartesianPosition.Value.TargetMatrix;
           lastDistance = distance;
         }
       });
