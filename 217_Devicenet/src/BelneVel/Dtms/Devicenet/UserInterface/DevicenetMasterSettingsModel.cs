@@ -153,9 +153,9 @@ namespace BelneVel.Dtms.Devicenet.UserInterface
             var result = new List<DevicenetMasterSettingsModel>();
 
             //Create settings models for all connected devices
-            if (((DtmBase)dtm).CommunicationChannels != null && ((DtmBase)dtm).CommunicationChannels.Count != 0)
+            if (dtm.CommunicationChannels != null && dtm.CommunicationChannels.Count != 0)
             {
-                foreach (var device in ((DtmBase)dtm).CommunicationChannels[0].Children)
+                foreach (var device in dtm.CommunicationChannels[0].Children)
                 { 
                     var systemTag = dtm.GetSystemTag(device);
                     var settings = dtm.DeviceSettings[systemTag];
