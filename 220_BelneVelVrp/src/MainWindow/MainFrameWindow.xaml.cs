@@ -117,7 +117,7 @@ namespace BelneVel.Vrp.MainWindow
             // window closes.
             if (this.resources != null)
             {
-                ((ResourceAccessorBase)this.resources).Dispose();
+                this.resources.Dispose();
                 this.resources = null;
             }
         
