@@ -182,7 +182,7 @@ namespace Syritia.Internal.Archive
 
 		public void Copy(IArchive destination)
 		{
-			this.Copy((IArchiveFolder)destination, true);
+			this.Copy(destination, true);
 		}
 
 		public void Rename(string dataSource, string newName)
