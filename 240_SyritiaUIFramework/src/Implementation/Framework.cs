@@ -328,7 +328,7 @@ namespace Syritia.UIFramework.Implementation
                 this.CurrentControlBarChanged?.Invoke(this, EventArgs.Empty);
             }
 
-            this.SetFocusedFrameworkWindow(controlBar as IFrameworkWindow2);
+            this.SetFocusedFrameworkWindow(controlBar);
         }
 
         /// <summary>
