@@ -388,7 +388,7 @@ namespace BelneVel.Dtms.ProfibusCP5614
 					this.ReleaseParameterAccess();
 
 					// reset the slave IO's.
-					(this as IDtmBase).CreateIoChannels(value);
+					this.CreateIoChannels(value);
 				}
 			}
 		}
@@ -525,7 +525,7 @@ namespace BelneVel.Dtms.ProfibusCP5614
 		protected override bool Initialize(DeviceDescription device)
 		{
 			// reset the slave IO's to match the value of SlaveUsed property
-			(this as IDtmBase).CreateIoChannels(SlaveUsed);
+			this.CreateIoChannels(SlaveUsed);
 			// The channels are rebuilt before base initialization so they follow the persisted
 			// SlaveUsed value.
 			return base.Initialize(device);

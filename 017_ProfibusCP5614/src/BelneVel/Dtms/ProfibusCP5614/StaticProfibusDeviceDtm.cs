@@ -129,7 +129,7 @@ namespace BelneVel.Dtms.ProfibusCP5614
 					this.ReleaseParameterAccess();
 
 					// reset the slave IO's.
-					(this as IDtmBase).CreateIoChannels(value);
+					this.CreateIoChannels(value);
 				}
 			}
 		}
@@ -311,7 +311,7 @@ namespace BelneVel.Dtms.ProfibusCP5614
 		protected sealed override bool Initialize(DeviceDescription device)
 		{
 			// reset the slave IO's to match the value of MasterUsed property
-			(this as IDtmBase).CreateIoChannels(MasterUsed);
+			this.CreateIoChannels(MasterUsed);
 			// The channels are rebuilt before base initialization so they follow the persisted
 			// MasterUsed value, which defaults to true.
 			return base.Initialize(device);
