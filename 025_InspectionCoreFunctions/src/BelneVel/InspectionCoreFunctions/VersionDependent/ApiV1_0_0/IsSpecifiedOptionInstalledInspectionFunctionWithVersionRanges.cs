@@ -167,7 +167,7 @@ namespace BelneVel.InspectionCoreFunctions.VersionDependent.ApiV1_0_0
             }
 
             var atomsServices = new AtomsServicesComponent(
-                (Syritia.ObjectStore.IObjectStore)inspectionFunctionContextAdapter.InspectionFunctionContext.InspectionFunctionDataProvider.GetObjectStore());
+                inspectionFunctionContextAdapter.InspectionFunctionContext.InspectionFunctionDataProvider.GetObjectStore());
 
             if (IsCellNull(atomsServices, out result))
             {
