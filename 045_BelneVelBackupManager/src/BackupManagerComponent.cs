@@ -19,7 +19,7 @@ namespace BelneVel.BackupManager
 		{
 			if (serviceType == typeof(OnlineServicesFacade.ICredentialProvider))
 				return credentialProvider ?? (credentialProvider = new SimpleCredentialProvider());
-			return ((IServiceProvider)ComponentFramework).GetService(serviceType);
+			return ComponentFramework.GetService(serviceType);
 		}
 	}
 }
