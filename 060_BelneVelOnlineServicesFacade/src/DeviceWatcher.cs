@@ -270,7 +270,7 @@ namespace BelneVel.OnlineServicesFacade
         /// <inheritdoc/>
         public bool AddMonitoringAddress(FullDeviceInfo ipAddress)
         {
-            var address = (ipAddress as DeviceInfo).BaseAddress;
+            var address = ipAddress.BaseAddress;
             lock (addressesLock)
             {
                 if (addresses.Contains(address))
