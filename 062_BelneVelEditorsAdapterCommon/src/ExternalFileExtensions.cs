@@ -147,7 +147,7 @@ namespace BelneVel.EditorsAdapter.Common
                 return null;
             }
 
-            var deviceController = ((IDomainObject)externalFile).Parent as IDeviceController;
+            var deviceController = externalFile.Parent as IDeviceController;
             if (deviceController == null)
             {
                 return null;
