@@ -242,7 +242,7 @@ namespace BelneVel.Diagnostics.LogViewer
                     new Uri(
                         String.Format("diag://{0}/{1}/{2}?messageNumber={3}{4}",
                                 scheme,
-                                ((DeviceInfo)Owner.DeviceInfo).Id,
+                                Owner.DeviceInfo.Id,
                                 target,
                                 theMessage.Number,
                                 param));
