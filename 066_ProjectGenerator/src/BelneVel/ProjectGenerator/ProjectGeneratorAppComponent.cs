@@ -185,9 +185,9 @@ namespace BelneVel.ProjectGenerator
 
     private IGeneratorEnvironment InitializeEnvironment(ProjectGeneratorArguments arguments)
     {
-      generatorEnvironment = ((IServiceProvider)ComponentFramework).GetService(typeof (IGeneratorEnvironment)) as GeneratorEnvironment;
+      generatorEnvironment = ComponentFramework.GetService(typeof (IGeneratorEnvironment)) as GeneratorEnvironment;
 
-      var parserProvider=((IServiceProvider)ComponentFramework).GetService(typeof (IParserProvider)) as IParserProvider;
+      var parserProvider=ComponentFramework.GetService(typeof (IParserProvider)) as IParserProvider;
 
       // Both services are checked before any argument is validated, so a missing service is
       // reported even when the arguments are also wrong.
@@ -290,7 +290,7 @@ namespace BelneVel.ProjectGenerator
     {
       // A missing builder service yields false rather than an exception, and so ends with
       // ParameterError.
-      var projectBuilder= ((IServiceProvider)ComponentFramework).GetService(typeof (IProjectBuilder)) as IProjectBuilder;
+      var projectBuilder= ComponentFramework.GetService(typeof (IProjectBuilder)) as IProjectBuilder;
 
       if (projectBuilder == null)
       {
@@ -304,7 +304,7 @@ namespace BelneVel.ProjectGenerator
         projectBuilder.LogLine(Environment.CommandLine);
 
         // Existence check can only work after system is initialized
-        environment.EnsureProjectFile(((IServiceProvider)ComponentFramework).GetService(typeof(IObjectStoreManager)) as IObjectStoreManager);
+        environment.EnsureProjectFile(ComponentFramework.GetService(typeof(IObjectStoreManager)) as IObjectStoreManager);
 
         if (environment.ExportFilesFromProjectCommand)
         {
