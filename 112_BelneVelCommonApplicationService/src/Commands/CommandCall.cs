@@ -134,7 +134,7 @@ namespace BelneVel.Common.ApplicationServices.Commands
 		/// </summary>
 		internal void Attach( SyritiaComponent owner )
 		{
-			Attach( (IServiceProvider)owner.ComponentFramework );
+			Attach( owner.ComponentFramework );
 		}
 
 

@@ -96,7 +96,7 @@ namespace BelneVel.Common.ApplicationServices.Menu.Implementation
                 // localized text.
                 if (manager != null)
                 {
-                    return ((IResourceAccessor)manager.Resources).GetString(this, displayNameResourceKey);
+                    return manager.Resources.GetString(this, displayNameResourceKey);
                 }
                 else
                 {
