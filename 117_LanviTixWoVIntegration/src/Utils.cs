@@ -14,7 +14,7 @@ namespace LanviTix.WoVIntegration
     /// </summary>
     internal static T GetAfService<T>() where T : class
     {
-      return ((IServiceProvider)IoC.Get<ISyritiaComponentFramework>()).GetService(typeof(T)) as T;
+      return IoC.Get<ISyritiaComponentFramework>().GetService(typeof(T)) as T;
     }
 
     /// <summary>
