@@ -136,7 +136,7 @@ namespace Syritia.Fdt.UI.Controls
     private IDtmProxy Add(IDtmProxy catalogDtm, IProjectNode parent, int index)
     {
       // The catalog entry stays in the catalog: the project gets a new DTM of its type.
-      IDtmProxy dtm = ((IProjectNode)catalogDtm).Clone(null, null, false) as IDtmProxy;
+      IDtmProxy dtm = catalogDtm.Clone(null, null, false) as IDtmProxy;
       if (dtm == null || !container.AddChild(parent, dtm, index))
       {
         return null;
