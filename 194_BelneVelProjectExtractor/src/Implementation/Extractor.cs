@@ -83,7 +83,7 @@ namespace BelneVel.ProjectExtractor.Implementation
                 // loosen lock on opened file
                 if (objectStore != null)
                 {
-                    ((IDisposable)objectStore).Dispose();
+                    objectStore.Dispose();
                 }
 
                 // delete temporary directory
