@@ -283,7 +283,7 @@ namespace BelneVel.MergeComponent
                     viewModel.DialogContent = null;
                 }
 
-                ((IDisposable)dependencyProvider.Resolve<IViewManager>()).Dispose();
+                dependencyProvider.Resolve<IViewManager>().Dispose();
                 dependencyProvider.Resolve<MergeStateManager>().Dispose();
             }
         }
