@@ -516,7 +516,7 @@ namespace BelneVel.SafetyBusconfigService.Infrastructure
         [ExcludeFromAutomaticTest]
         public static void TraceVerbose(string msg, params object[] args)
         {
-            ((TraceSource)Trace).TraceEvent(TraceEventType.Verbose, 0, msg, args);
+            Trace.TraceEvent(TraceEventType.Verbose, 0, msg, args);
         }
 
         #endregion Public Methods and Operators
