@@ -751,9 +751,9 @@ namespace Syritia.ObjectStoreViews
 
             // The provider can keep, replace or drop the menu it is given. If it returns null,
             // nothing is shown.
-            var menu2 = StructureProvider.OnShowContextMenu(this.CreateSelectionObject(), menu);
-            if (menu2 != null)
-                (menu2 as ISyritiaContextMenu2).Show(this, x, y);
+            var providedMenu = StructureProvider.OnShowContextMenu(this.CreateSelectionObject(), menu);
+            if (providedMenu != null)
+                (providedMenu as ISyritiaContextMenu2).Show(this, x, y);
         }
 
         /// <summary>
