@@ -753,7 +753,7 @@ namespace Syritia.ObjectStoreViews
             // nothing is shown.
             var providedMenu = StructureProvider.OnShowContextMenu(this.CreateSelectionObject(), menu);
             if (providedMenu != null)
-                (providedMenu as ISyritiaContextMenu2).Show(this, x, y);
+                providedMenu.Show(this, x, y);
         }
 
         /// <summary>
