@@ -737,7 +737,7 @@ namespace Syritia.ObjectStoreViews
             ISyritiaContextMenu2 menu;
             
             // Evaluate whether to use context menu of tree view or that of
-            // the plugin (GH-NREK-35)
+            // the plugin
             if (!string.IsNullOrEmpty(this.contextMenuName))
             {
                 ISyritiaContextMenuManager2 manager = this.GetService(typeof(ISyritiaContextMenuManager2)) as ISyritiaContextMenuManager2;
