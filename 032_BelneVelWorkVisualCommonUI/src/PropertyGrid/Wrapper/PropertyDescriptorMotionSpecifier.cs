@@ -164,7 +164,7 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid.Wrapper
         }
 
         /// <summary>
-        /// do not serialize viz. bug 1738
+        /// do not serialize
         /// </summary>
         /// <param name="component"></param>
         /// <returns></returns>
