@@ -314,7 +314,7 @@ namespace BelneVel.ProjectGenerator.Implementation
             // added instead.
             if (environment.AddRobotAsCatalogelement)
             {
-                // OVGA-1961: Create a new cabinet here for the robotController
+                // Create a new cabinet here for the robotController
                 ElementMapping mapping = new ElementMapping()
                                              {
                                                  MappingType = MappingType.ControllerComponent,
