@@ -34,7 +34,7 @@ namespace LanviTix.MotionSimulation
 
         /// <inheritdoc/>
         // Underlying new task should not be created, as it needs to access the Create3D API (inside the DataCollection Add method)
-        // and Create3D API calls are required to get done on the CreateScripting main thread (VCSKUKA-2512).
+        // and Create3D API calls are required to get done on the CreateScripting main thread.
         public IRrsInterpolationDataCollection GetSimulationPositions(ICollection<IStatement> statements) 
             => GetSimulationPositionsTask(statements, CancellationToken.None).GetAwaiter().GetResult();
 
