@@ -290,8 +290,8 @@ namespace BelneVel.InspectionCoreFunctions.VersionDependent.ApiV1_1_0
                 return containsText ? contains : !contains;
             }
 
-            var contains2 = archiveFileContent.IndexOf(textToSearchFor, stringComparison) > -1;
-            return containsText ? contains2 : !contains2;
+            var containsAnywhere = archiveFileContent.IndexOf(textToSearchFor, stringComparison) > -1;
+            return containsText ? containsAnywhere : !containsAnywhere;
         }
 
         /// <summary>
