@@ -141,10 +141,10 @@ namespace BelneVel.WorkVisualCommonUI.DiagramControl.View
       // KeyUp reach ListBoxKeyDown and ListBoxKeyUp.
       if (!this.IsKeyboardFocused)
       {
-        var listBox2 = sender as ItemsControl;
-        if (listBox2 != null)
+        var itemsControl = sender as ItemsControl;
+        if (itemsControl != null)
         {
-          listBox2.Focus();
+          itemsControl.Focus();
         }
       }
       if (this.ViewModel != null)
