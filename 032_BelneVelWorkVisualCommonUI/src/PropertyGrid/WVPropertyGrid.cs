@@ -138,15 +138,15 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid
                     return;
                 }
 
-                var selectedObject2 = GetSingleSelectedObject(value);
+                var singleSelectedObject = GetSingleSelectedObject(value);
 
                 // The literal string "EMPTY" counts as no selection and clears the grid.
-                if (selectedObject2 is string && (string)selectedObject2 == "EMPTY")
+                if (singleSelectedObject is string && (string)singleSelectedObject == "EMPTY")
                 {
-                    selectedObject2 = null;
+                    singleSelectedObject = null;
                 }
 
-                propertyGrid.SelectedObject = WVPropertyGrid.GetWrapper(selectedObject2) ?? selectedObject2;
+                propertyGrid.SelectedObject = WVPropertyGrid.GetWrapper(singleSelectedObject) ?? singleSelectedObject;
                 CheckForWrapperDispose(oldSelectedObject);
             }
         }
