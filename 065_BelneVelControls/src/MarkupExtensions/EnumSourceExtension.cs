@@ -51,8 +51,8 @@ namespace BelneVel.Controls.MarkupExtensions
 
                 // A nullable enum type passes this check through its underlying type, but the type
                 // is stored as given.
-                var enumType2 = Nullable.GetUnderlyingType(value) ?? value;
-                if (!enumType2.IsEnum)
+                var typeToCheck = Nullable.GetUnderlyingType(value) ?? value;
+                if (!typeToCheck.IsEnum)
                 {
                     throw new ArgumentException("Type must be an Enum.");
                 }
