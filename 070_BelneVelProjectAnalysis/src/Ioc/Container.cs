@@ -210,10 +210,10 @@ namespace BelneVel.ProjectAnalysis.Ioc
       // The provider is asked only when no entry is registered, and gives at most one result.
       if (ServiceProvider != null)
       {
-        var service2 = ServiceProvider.GetService(service);
-        if (service2 != null)
+        var providedService = ServiceProvider.GetService(service);
+        if (providedService != null)
         {
-          return new[] { service2 };
+          return new[] { providedService };
         }
       }
 
@@ -264,10 +264,10 @@ namespace BelneVel.ProjectAnalysis.Ioc
 
       if (ServiceProvider != null)
       {
-        var service2 = ServiceProvider.GetService(service);
-        if (service2 != null)
+        var providedService = ServiceProvider.GetService(service);
+        if (providedService != null)
         {
-          return service2;
+          return providedService;
         }
       }
 
@@ -302,13 +302,13 @@ namespace BelneVel.ProjectAnalysis.Ioc
         }
 
         var arr = ResolveAll(arg).ToList();
-        var arr2 = Array.CreateInstance(arg, arr.Count);
-        for (var i = 0; i < arr2.Length; i++)
+        var typedArray = Array.CreateInstance(arg, arr.Count);
+        for (var i = 0; i < typedArray.Length; i++)
         {
-          arr2.SetValue(arr[i], i);
+          typedArray.SetValue(arr[i], i);
         }
 
-        return arr2;
+        return typedArray;
       }
 
       return null;
