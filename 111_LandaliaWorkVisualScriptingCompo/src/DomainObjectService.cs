@@ -485,12 +485,12 @@ namespace Landalia.WorkVisual.ScriptingComponent
         /// </summary>
         private static IKinematicMachine SearchRobotInFolder(IFolder folder, string trafoName)
         {
-            foreach (var object1 in folder.Children)
+            foreach (var childObject in folder.Children)
             {
-                var folder1 = object1 as IFolder;
-                if (folder1 != null)
+                var childFolder = childObject as IFolder;
+                if (childFolder != null)
                 {
-                    var robot = SearchRobotInFolder(folder1, trafoName);
+                    var robot = SearchRobotInFolder(childFolder, trafoName);
                     if (robot == null)
                     {
                         // A subfolder without a match must not end the search, so the loop
@@ -499,7 +499,7 @@ namespace Landalia.WorkVisual.ScriptingComponent
                     }
                     return robot;
                 }
-                var machine = object1 as IKinematicMachine;
+                var machine = childObject as IKinematicMachine;
                 if (machine != null)
                 {
                     if (string.Compare(machine.ProductName, trafoName, StringComparison.InvariantCultureIgnoreCase) == 0)
