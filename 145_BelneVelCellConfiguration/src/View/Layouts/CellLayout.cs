@@ -89,16 +89,16 @@ namespace BelneVel.CellConfiguration.View.Layouts
                 foreach (var roboTeam in network.RoboTeams)
                 {
                     var team = roboTeam;
-                    var nodesAndLinks2 = PopNodesAndLinks<Node>(n => n.GetTeamFromNode() == team, nodesList, linksList);
+                    var teamNodesAndLinks = PopNodesAndLinks<Node>(n => n.GetTeamFromNode() == team, nodesList, linksList);
 
                     // A team with no plain nodes is looked for among the group nodes, and its
                     // links list stays empty.
-                    if (nodesAndLinks2.Nodes.Count == 0)
+                    if (teamNodesAndLinks.Nodes.Count == 0)
                     {
-                        nodesAndLinks2 = PopNodesAndLinks<Group>(n => n.GetTeamFromNode() == team, groupNodes, new List<Link>());
+                        teamNodesAndLinks = PopNodesAndLinks<Group>(n => n.GetTeamFromNode() == team, groupNodes, new List<Link>());
                     }
 
-                    var bounds = this.Layout(origin, nodesAndLinks2.Nodes, nodesAndLinks2.Links);
+                    var bounds = this.Layout(origin, teamNodesAndLinks.Nodes, teamNodesAndLinks.Links);
                     if (bounds.IsEmpty)
                     {
                         continue;
