@@ -254,9 +254,9 @@ namespace BelneVel.Merge.UI.MergeActionOverlay
 			{
 				var child = VisualTreeHelper.GetChild(parent, i);
 
-				var child2 = child as VirtualizingMergeTreeViewItem;
-				if (child2 != null)
-					currentContainers.Add((WrappedMergeNode) child2.DataContext, child2);
+				var mergeTreeViewItem = child as VirtualizingMergeTreeViewItem;
+				if (mergeTreeViewItem != null)
+					currentContainers.Add((WrappedMergeNode) mergeTreeViewItem.DataContext, mergeTreeViewItem);
 
 				// Recurses into every child, including item containers, to find nested tree items.
 				FillCurrentContainersList(child);
