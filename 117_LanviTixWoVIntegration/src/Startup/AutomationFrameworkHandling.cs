@@ -62,22 +62,22 @@ namespace LanviTix.WoVIntegration.Startup
         private static void ApplyTheme(object sender, ThemeChangedEventArgs e)
         {
             Application current = Application.Current;
-            object color = current.TryFindResource("ThemeBgColor");
-            object color2 = current.TryFindResource("ThemeFgColor");
-            object color3 = current.TryFindResource("ThemeActiveInputFgColor");
-            object color4 = current.TryFindResource("ThemeBgP2Color");
+            object backgroundColor = current.TryFindResource("ThemeBgColor");
+            object foregroundColor = current.TryFindResource("ThemeFgColor");
+            object activeInputForegroundColor = current.TryFindResource("ThemeActiveInputFgColor");
+            object backgroundP2Color = current.TryFindResource("ThemeBgP2Color");
             // https://msdn.microsoft.com/en-us/library/system.windows.systemcolors.aspx lists the available resource keys
             // The full list can also be found in C:\Program Files (x86)\Windows Kits\10\Include\<some version>\um\WinUser.h, see COLOR_BACKGROUND
-            SetSystemColorToVcStyle(current, SystemColors.ControlBrushKey, color);
-            SetSystemColorToVcStyle(current, SystemColors.WindowBrushKey, color);
-            SetSystemColorToVcStyle(current, SystemColors.WindowFrameBrushKey, color);
-            SetSystemColorToVcStyle(current, SystemColors.ActiveCaptionBrushKey, color);
-            SetSystemColorToVcStyle(current, SystemColors.GradientActiveCaptionBrushKey, color);
-            SetSystemColorToVcStyle(current, SystemColors.ControlTextBrushKey, color2);
-            SetSystemColorToVcStyle(current, SystemColors.HighlightTextBrushKey, color2);
-            SetSystemColorToVcStyle(current, SystemColors.WindowTextBrushKey, color2);
-            SetSystemColorToVcStyle(current, SystemColors.ActiveBorderBrushKey, color3);
-            SetSystemColorToVcStyle(current, SystemColors.ControlLightBrushKey, color4);
+            SetSystemColorToVcStyle(current, SystemColors.ControlBrushKey, backgroundColor);
+            SetSystemColorToVcStyle(current, SystemColors.WindowBrushKey, backgroundColor);
+            SetSystemColorToVcStyle(current, SystemColors.WindowFrameBrushKey, backgroundColor);
+            SetSystemColorToVcStyle(current, SystemColors.ActiveCaptionBrushKey, backgroundColor);
+            SetSystemColorToVcStyle(current, SystemColors.GradientActiveCaptionBrushKey, backgroundColor);
+            SetSystemColorToVcStyle(current, SystemColors.ControlTextBrushKey, foregroundColor);
+            SetSystemColorToVcStyle(current, SystemColors.HighlightTextBrushKey, foregroundColor);
+            SetSystemColorToVcStyle(current, SystemColors.WindowTextBrushKey, foregroundColor);
+            SetSystemColorToVcStyle(current, SystemColors.ActiveBorderBrushKey, activeInputForegroundColor);
+            SetSystemColorToVcStyle(current, SystemColors.ControlLightBrushKey, backgroundP2Color);
         }
 
         private static void CleanTemp()
