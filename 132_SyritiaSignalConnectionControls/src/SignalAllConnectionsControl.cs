@@ -30,7 +30,7 @@ namespace Syritia.SignalConnection.Controls
         private int columnsDivider = -1;
         private float columnsDividerFactor = 0.5f;
         private bool suppressColWithEvent = false;
-        private bool suppressColWithEvent2 = false;
+        private bool calculatingColumnWidths = false;
         private bool suspendView = false;
         private bool suppressSelectionChange = false;
         /// <summary>
@@ -278,7 +278,7 @@ namespace Syritia.SignalConnection.Controls
 
         private void SignalViewControl_ColumnWidthChanged(object sender, DataGridViewColumnEventArgs e)
         {
-            if (!suppressColWithEvent && !suppressColWithEvent2)
+            if (!suppressColWithEvent && !calculatingColumnWidths)
             {
                 // Dragging the edge of the column just left of IOTo moves the divider. Its new
                 // position is taken from the cursor, clamped to the visible width, and saved as a
@@ -1027,9 +1027,9 @@ namespace Syritia.SignalConnection.Controls
                 // Setting Width raises ColumnWidthChanged. This flag keeps that handler from
                 // storing the computed width as the user's preferred width and calling back into
                 // this method.
-                this.suppressColWithEvent2 = true;
+                this.calculatingColumnWidths = true;
                 this.Columns[i].Width = colwidth;
-                this.suppressColWithEvent2 = false;
+                this.calculatingColumnWidths = false;
             }
 
             index = this.mapColumn.Count - 1;
@@ -1067,9 +1067,9 @@ namespace Syritia.SignalConnection.Controls
                     }
                 }
 
-                this.suppressColWithEvent2 = true;
+                this.calculatingColumnWidths = true;
                 this.Columns[i].Width = colwidth;
-                this.suppressColWithEvent2 = false;
+                this.calculatingColumnWidths = false;
             }
         }
 

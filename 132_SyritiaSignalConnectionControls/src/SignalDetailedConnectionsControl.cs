@@ -35,7 +35,7 @@ namespace Syritia.SignalConnection.Controls
         private System.ComponentModel.ListSortDirection sortOrder;
 
         private bool suppressColWithEvent = false;
-        private bool suppressColWithEvent2 = false;
+        private bool calculatingColumnWidths = false;
         private bool suspendView = false;
 
         private bool suppressSelectionChange = false;
@@ -162,7 +162,7 @@ namespace Syritia.SignalConnection.Controls
         void SignalViewControl_ColumnWidthChanged(object sender, DataGridViewColumnEventArgs e)
         {
             if (!suppressColWithEvent
-                && !suppressColWithEvent2)
+                && !calculatingColumnWidths)
             {
                 // Dragging the divider column moves the divider itself: it is taken from the mouse
                 // position, clamped to the visible width, and kept as a factor so resizing the
@@ -711,9 +711,9 @@ namespace Syritia.SignalConnection.Controls
 
                 // Setting Width raises ColumnWidthChanged; this flag keeps that handler from
                 // storing the computed width back into the column list and recursing.
-                suppressColWithEvent2 = true;
+                calculatingColumnWidths = true;
                 Columns[i].Width = colWidth;
-                suppressColWithEvent2 = false;
+                calculatingColumnWidths = false;
             }
 
             // Gibt die Spaltenbreite für die rechte Tabelle aus
@@ -744,9 +744,9 @@ namespace Syritia.SignalConnection.Controls
                     }
                 }
 
-                suppressColWithEvent2 = true;
+                calculatingColumnWidths = true;
                 Columns[i].Width = colWidth;
-                suppressColWithEvent2 = false;
+                calculatingColumnWidths = false;
             }
         }
 

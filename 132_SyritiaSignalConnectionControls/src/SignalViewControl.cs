@@ -21,7 +21,7 @@ namespace Syritia.SignalConnection.Controls
 
     int sortColumn;
     ListSortDirection sortOrder;
-    bool suppressColWithEvent, suppressColWithEvent2, suspendView;
+    bool suppressColWithEvent, calculatingColumnWidths, suspendView;
     int shiftStartIndex, lastSelectedIndex;
     long delayTicks = 0;
     bool inSelectionChanged;
@@ -918,7 +918,7 @@ namespace Syritia.SignalConnection.Controls
     {
       // Only width changes made by the user are stored back into columnList. Changes made by
       // CalculateColWidths or ChangeColumns are skipped.
-      if (!suppressColWithEvent && !suppressColWithEvent2)
+      if (!suppressColWithEvent && !calculatingColumnWidths)
       {
         columnList[mapColumn[e.Column.Index]].Width = e.Column.Width;
 
@@ -1558,9 +1558,9 @@ namespace Syritia.SignalConnection.Controls
           }
           // Set around each width change, so ColumnWidthChanged does not store it or start another
           // calculation.
-          suppressColWithEvent2 = true;
+          calculatingColumnWidths = true;
           this.Columns[i].Width = width;
-          suppressColWithEvent2 = false;
+          calculatingColumnWidths = false;
         }
       }
       else
@@ -1594,9 +1594,9 @@ namespace Syritia.SignalConnection.Controls
               }
             }
           }
-          suppressColWithEvent2 = true;
+          calculatingColumnWidths = true;
           this.Columns[i].Width = width;
-          suppressColWithEvent2 = false;
+          calculatingColumnWidths = false;
         }
       }
     }
