@@ -184,15 +184,15 @@ namespace BelneVel.Common.OptionPackage.SchemaUpdate
                         continue;
                     }
 
-                    int indexOfAtoms3 = kfdRootDirectory.IndexOf(Constants.RelativeKrcFolderPath, StringComparison.OrdinalIgnoreCase);
-                    if (indexOfAtoms3 < 0)
+                    int indexOfKrcFolder = kfdRootDirectory.IndexOf(Constants.RelativeKrcFolderPath, StringComparison.OrdinalIgnoreCase);
+                    if (indexOfKrcFolder < 0)
                     {
                         continue;
                     }
 
                     // The part of the root after the KRC folder path. For example, a root ending
                     // in KRC path\Forms\Weld gives Forms\Weld.
-                    string junkedFolderStructure = kfdRootDirectory.Substring(indexOfAtoms3 + Constants.RelativeKrcFolderPath.Length).TrimStart('\\');
+                    string junkedFolderStructure = kfdRootDirectory.Substring(indexOfKrcFolder + Constants.RelativeKrcFolderPath.Length).TrimStart('\\');
                     
                     int indexOfJunkedFolderStructure = picturePath.IndexOf(junkedFolderStructure, StringComparison.OrdinalIgnoreCase);
                     if (indexOfJunkedFolderStructure < 0)
