@@ -53,11 +53,11 @@ namespace BelneVel.EditorsAdapter.Common.Commands
             }
             else
             {
-                var robot1 = parameters[0] as IFrameTcpBaseReference;
-                if (robot1 != null)
+                var frameReference = parameters[0] as IFrameTcpBaseReference;
+                if (frameReference != null)
                 {
-                    var krlModelManager = robot1.GetService<IKrlModelManager>();
-                    var xxxLazyModel = krlModelManager.GetModel(robot1.Controller.AbsolutePath());
+                    var krlModelManager = frameReference.GetService<IKrlModelManager>();
+                    var xxxLazyModel = krlModelManager.GetModel(frameReference.Controller.AbsolutePath());
                     // Blocks the calling thread, polling every 100 ms until the model is loaded,
                     // with no timeout.
                     while (!xxxLazyModel.IsLoaded)
@@ -72,7 +72,7 @@ namespace BelneVel.EditorsAdapter.Common.Commands
                         var datFile = configModule.DatFile;
                         // A TCP reference is looked up in the TOOL_NAME array, any other frame
                         // reference in BASE_NAME.
-                        string varName = robot1 is ITcpReference ? "TOOL_NAME" : "BASE_NAME";
+                        string varName = frameReference is ITcpReference ? "TOOL_NAME" : "BASE_NAME";
                         if (datFile != null && datFile.DeclarationList.SymbolTable.TryGetSymbol(varName, out var configFrames))
                         {
                             foreach (var cf in configFrames.References)
@@ -83,9 +83,9 @@ namespace BelneVel.EditorsAdapter.Common.Commands
                                 {
                                     int? index = x.IdentifierReference.GetIndex(0);
                                     if (index.HasValue &&
-                                            index.Value == robot1.Index)
+                                            index.Value == frameReference.Index)
                                     {
-                                        var target = new KrlContext(configModule, null, x.Line, x.Constant.Column, configModule.DatPath, robot1.DisplayName);
+                                        var target = new KrlContext(configModule, null, x.Line, x.Constant.Column, configModule.DatPath, frameReference.DisplayName);
                                         KrlEditorCommands.DoFindUsages(target,
                                             krlModelManager, fileAccess, EditorEvents.Aggregator,
                                             new Action<string>((m) => environment.GetMessageBox().Show(m, MessageType.Error)));
