@@ -263,18 +263,18 @@ namespace LanviTix.MotionSimulation.Ui
         {
             // The wait is added as an inline form statement identified by its form name rather
             // than as a dedicated statement type.
-            var comment = routine.AddStatement<InlineFormStatement>();
-            comment.SetPropertyValue("InlineFormIdentifier", "BasisTech/WAITSEC");
+            var waitStatement = routine.AddStatement<InlineFormStatement>();
+            waitStatement.SetPropertyValue("InlineFormIdentifier", "BasisTech/WAITSEC");
             // The time is written with the invariant culture so the expression text does not
             // depend on the user's locale.
-            comment.SetPropertyValue("TimeExpression", seconds.ToString(CultureInfo.InvariantCulture));
+            waitStatement.SetPropertyValue("TimeExpression", seconds.ToString(CultureInfo.InvariantCulture));
         }
 
         private static void AddCommentStatement(IRoutine routine, string comment)
         {
-            var comment2 = routine.AddStatement<InlineFormStatement>();
-            comment2.SetPropertyValue("InlineFormIdentifier", "BasisTech/COMMENT");
-            comment2.SetPropertyValue("Content", comment);
+            var commentStatement = routine.AddStatement<InlineFormStatement>();
+            commentStatement.SetPropertyValue("InlineFormIdentifier", "BasisTech/COMMENT");
+            commentStatement.SetPropertyValue("Content", comment);
         }
 
         private IProgram CreateTestProgram()
