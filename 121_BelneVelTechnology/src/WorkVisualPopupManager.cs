@@ -134,8 +134,7 @@ namespace BelneVel.Technology
                     // callback and is not applied to the ListBox.
                     if (selIndex is int)
                     {
-                        var tmp = (int)selIndex;
-                        selectedIndex = tmp;
+                        selectedIndex = (int)selIndex;
                     }
                 }
                 popup = new Popup
