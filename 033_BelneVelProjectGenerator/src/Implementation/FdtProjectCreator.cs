@@ -721,8 +721,8 @@ namespace BelneVel.ProjectGenerator.Implementation
                 throw MessageHelper.CreateException(ExceptionSource.ProjectPersistency, ProjectVerifyErrorCode.MissingDtmVariable, dtmName, parameterName);
             }
 
-            var tmp = new List<XElement>(safetyElement.Descendants(FdtNameSpace + "StringData"));
-            XAttribute element = tmp.First().Attribute("string");
+            var stringDataElements = new List<XElement>(safetyElement.Descendants(FdtNameSpace + "StringData"));
+            XAttribute element = stringDataElements.First().Attribute("string");
             if (element == null)
             {
                 LogHelper.WriteError("###  Missing DTM Variable for DTM: {0}, Variable {1}:", dtmName, parameterName);
