@@ -667,7 +667,7 @@ namespace BelneVel.PrintManager
             WindowInteropHelper helper = new WindowInteropHelper(printDialog);
             // Gives the WPF dialog the main window as its owner, so it stays on top of it and
             // opens modal to it.
-            helper.Owner = ((System.Windows.Forms.IWin32Window)AFApplicationCore.TheApplication.MainUIParent).Handle;
+            helper.Owner = AFApplicationCore.TheApplication.MainUIParent.Handle;
             return printDialog.ShowDialog();
         }
 

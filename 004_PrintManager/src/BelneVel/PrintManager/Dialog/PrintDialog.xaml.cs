@@ -52,7 +52,7 @@ namespace BelneVel.PrintManager.Dialog
             Style = windowStyle;
             Height = 250;
             Header = null;
-            ((DockPanel)Footer).Margin = new Thickness(20, 10, 20, 10);
+            Footer.Margin = new Thickness(20, 10, 20, 10);
         }
 
         private void OnSearch(object sender, RoutedEventArgs e)
