@@ -374,7 +374,7 @@ namespace BelneVel.Dtms.ProfibusCP5614A2
             List<UInt32> deviceIds = new List<UInt32>();
             foreach (ProfibusDeviceSetting setting in this.DeviceSettings.Values)
             {
-                deviceIds.Add((UInt32)setting.DeviceId);
+                deviceIds.Add(setting.DeviceId);
             }
 
             UInt16 deviceId = 2;
