@@ -113,7 +113,7 @@ namespace BelneVel.Dtms.Devicenet
             ports.Add(communicationReference, (UInt16)(0x1000 + gateway.GetMacId(device)));
             // Each child gets an object dictionary window 0x10 wide, based on its position, e.g.
             // the third child (position 2) gets offset 0x20.
-            indexes.Add(communicationReference, (UInt16)(GetIndex(request.ConnectRequest.fdt_systemTag) * (UInt16)0x10));
+            indexes.Add(communicationReference, (UInt16)(GetIndex(request.ConnectRequest.fdt_systemTag) * 0x10));
 
             return new LANDALIADeviceNetCommunicationRoot()
             {

@@ -48,7 +48,7 @@ namespace BelneVel.Dtms.Devicenet
             CommunicationError communicationError = new CommunicationError
             {
                 communicationError = BelneVel.Dtms.Common.Xml.FDTDataTypesSchema.communicationError.missingRequestData,
-                errorCode = ((UInt32)0x98110180).ToByteArray()
+                errorCode = 0x98110180.ToByteArray()
             };
             // The error reply mirrors the request kind and keeps its identifying fields. Data
             // payloads are empty.
