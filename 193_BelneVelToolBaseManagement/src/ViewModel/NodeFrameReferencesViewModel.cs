@@ -131,11 +131,11 @@ namespace BelneVel.ToolBaseManagement.ViewModel
           nonWorkpieceReferences.Add(undefinedBase);
         IList<ITcpReference> allExternalTcpReferences = ToolBaseManagementService.GetAllExternalTcpReferences(Machine.Controller);
         int basesCount = ToolBaseManagementService.GetBasesCount(Machine.Controller);
-        List<IFrameTcpBaseReference> list = new List<IFrameTcpBaseReference>();
+        List<IFrameTcpBaseReference> unslottedReferences = new List<IFrameTcpBaseReference>();
         // Entries numbered 0 are collected first and so appear after the numbered slots, ahead of
         // any duplicates.
-        list.AddRange(nonWorkpieceReferences.Where(f => f.Index.Equals(0)).Cast<IFrameTcpBaseReference>());
-        list.AddRange(allExternalTcpReferences.Where(t => t.Index.Equals(0)).Cast<IFrameTcpBaseReference>());
+        unslottedReferences.AddRange(nonWorkpieceReferences.Where(f => f.Index.Equals(0)).Cast<IFrameTcpBaseReference>());
+        unslottedReferences.AddRange(allExternalTcpReferences.Where(t => t.Index.Equals(0)).Cast<IFrameTcpBaseReference>());
         // Each number from 1 to the base count gets exactly one row: the first frame reference
         // with that number wins, then the first external tool; later duplicates are collected and
         // listed after the slots. With a base count of 3, bases at 1 and 3 and nothing at 2, the
@@ -145,24 +145,24 @@ namespace BelneVel.ToolBaseManagement.ViewModel
           // Copied into a loop-local variable so each Where lambda captures the number of its own
           // pass.
           int baseIndex = bIndex;
-          List<IFrameReference> list2 = nonWorkpieceReferences.Where(f => f.Index.Equals(baseIndex)).ToList();
-          List<ITcpReference> list3 = allExternalTcpReferences.Where(t => t.Index.Equals(baseIndex)).ToList();
-          if (list2.Any())
+          List<IFrameReference> framesAtIndex = nonWorkpieceReferences.Where(f => f.Index.Equals(baseIndex)).ToList();
+          List<ITcpReference> externalToolsAtIndex = allExternalTcpReferences.Where(t => t.Index.Equals(baseIndex)).ToList();
+          if (framesAtIndex.Any())
           {
-            AddReferenceViewModel(list2[0]);
-            if (list2.Count > 1)
+            AddReferenceViewModel(framesAtIndex[0]);
+            if (framesAtIndex.Count > 1)
             {
-              for (int index = 1; index < list2.Count; ++index)
-                list.Add(list2[index]);
+              for (int index = 1; index < framesAtIndex.Count; ++index)
+                unslottedReferences.Add(framesAtIndex[index]);
             }
           }
-          else if (list3.Any())
+          else if (externalToolsAtIndex.Any())
           {
-            AddReferenceViewModel(list3[0]);
-            if (list3.Count > 1)
+            AddReferenceViewModel(externalToolsAtIndex[0]);
+            if (externalToolsAtIndex.Count > 1)
             {
-              for (int index = 1; index < list3.Count; ++index)
-                list.Add(list3[index]);
+              for (int index = 1; index < externalToolsAtIndex.Count; ++index)
+                unslottedReferences.Add(externalToolsAtIndex[index]);
             }
           }
           else
@@ -173,9 +173,9 @@ namespace BelneVel.ToolBaseManagement.ViewModel
         }
         // Entries numbered above the controller's base count get no slot of their own and are
         // appended at the end.
-        list.AddRange(nonWorkpieceReferences.Where(f => f.Index > basesCount).Cast<IFrameTcpBaseReference>());
-        list.AddRange(allExternalTcpReferences.Where(t => t.Index > basesCount).Cast<IFrameTcpBaseReference>());
-        foreach (IFrameTcpBaseReference reference in list)
+        unslottedReferences.AddRange(nonWorkpieceReferences.Where(f => f.Index > basesCount).Cast<IFrameTcpBaseReference>());
+        unslottedReferences.AddRange(allExternalTcpReferences.Where(t => t.Index > basesCount).Cast<IFrameTcpBaseReference>());
+        foreach (IFrameTcpBaseReference reference in unslottedReferences)
           AddReferenceViewModel(reference);
       }
     }
