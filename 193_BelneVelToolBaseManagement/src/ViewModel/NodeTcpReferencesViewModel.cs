@@ -215,9 +215,9 @@ namespace BelneVel.ToolBaseManagement.ViewModel
             // Collects the entries that get no numbered slot: index 0, extra entries that share a
             // slot, and indices beyond the tool count. They are appended after slots 1 to
             // toolsCount.
-            var missingletter = new List<IFrameTcpBaseReference>();
-            missingletter.AddRange(references.Where(t => t.Index.Equals(0)));
-            missingletter.AddRange(workpieceReferences.Where(t => t.Index.Equals(0)));
+            var unslottedReferences = new List<IFrameTcpBaseReference>();
+            unslottedReferences.AddRange(references.Where(t => t.Index.Equals(0)));
+            unslottedReferences.AddRange(workpieceReferences.Where(t => t.Index.Equals(0)));
 
             // Slots run from 1 up to the controller's tool count, inclusive. With a count of 16,
             // slots 1 to 16 are listed.
@@ -241,7 +241,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
                         {
                             for (int j = 1; j < listtcp.Count; j++)
                             {
-                                missingletter.Add(listtcp[j]);
+                                unslottedReferences.Add(listtcp[j]);
                             }
                         }
                     }
@@ -261,7 +261,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
                         {
                             for (int j = 1; j < listframe.Count; j++)
                             {
-                                missingletter.Add(listframe[j]);
+                                unslottedReferences.Add(listframe[j]);
                             }
                         }
                     }
@@ -274,11 +274,11 @@ namespace BelneVel.ToolBaseManagement.ViewModel
 
             // Only tcp references beyond the count are appended here. Workpiece frames beyond the
             // count are not added.
-            missingletter.AddRange(references.Where(t => t.Index > toolsCount));
+            unslottedReferences.AddRange(references.Where(t => t.Index > toolsCount));
 
-            foreach (var references2 in missingletter)
+            foreach (var unslottedReference in unslottedReferences)
             {
-                AddReferenceViewModel(references2);
+                AddReferenceViewModel(unslottedReference);
             }
         }
 
