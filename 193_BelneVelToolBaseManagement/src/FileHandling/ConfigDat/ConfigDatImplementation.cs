@@ -1036,14 +1036,14 @@ namespace BelneVel.ToolBaseManagement.FileHandling.ConfigDat
         {
             // Member lengths never drop below ExtendedNameSize (39). For example, a request of 20
             // gives 39 and a request of 50 gives 50.
-            var l = length < ExtendedNameSize ? ExtendedNameSize : length;
-            var s1 = ConfigDatMemberUtils.SetStructMemberSize(this.ConfigDat, "MACHINE_DEF_T", "NAME", l);
-            var s2 = ConfigDatMemberUtils.SetStructMemberSize(this.ConfigDat, "MACHINE_DEF_T", "PARENT", l);
-            var s3 = ConfigDatMemberUtils.SetStructMemberSize(this.ConfigDat, "MACHINE_FRAME_T", "PARENT", l);
-            var s4 = ConfigDatMemberUtils.SetStructMemberSize(this.ConfigDat, "MACHINE_TOOL_T", "PARENT", l);
+            var memberLength = length < ExtendedNameSize ? ExtendedNameSize : length;
+            var nameSizeChanged = ConfigDatMemberUtils.SetStructMemberSize(this.ConfigDat, "MACHINE_DEF_T", "NAME", memberLength);
+            var defParentSizeChanged = ConfigDatMemberUtils.SetStructMemberSize(this.ConfigDat, "MACHINE_DEF_T", "PARENT", memberLength);
+            var frameParentSizeChanged = ConfigDatMemberUtils.SetStructMemberSize(this.ConfigDat, "MACHINE_FRAME_T", "PARENT", memberLength);
+            var toolParentSizeChanged = ConfigDatMemberUtils.SetStructMemberSize(this.ConfigDat, "MACHINE_TOOL_T", "PARENT", memberLength);
 
             // The model is refreshed only if at least one struct member size actually changed.
-            if (s1 || s2 || s3 || s4)
+            if (nameSizeChanged || defParentSizeChanged || frameParentSizeChanged || toolParentSizeChanged)
             {
                 if (this.ConfigDat is KrlModuleModelManager moduleModelManager)
                 {
