@@ -44,12 +44,12 @@ namespace BelneVel.ToolBaseManagement.Merge.Compare {
       var agg1IsDefault = LoadDataMergeInfo.IsDefault(agg1);
       var agg2IsDefault = LoadDataMergeInfo.IsDefault(agg2);
 
-      var s1 = agg1.ToKrl();
-      var s2 = agg2.ToKrl();
+      var krl1 = agg1.ToKrl();
+      var krl2 = agg2.ToKrl();
 
       // The word diff is built before the default checks so that every modified result can carry
       // it; Equal results never do.
-      var diffResult = new WordDiffer().CreateDifferences(s1, s2, false, WordDiffer.WordSeparators);
+      var diffResult = new WordDiffer().CreateDifferences(krl1, krl2, false, WordDiffer.WordSeparators);
 
       if (agg1IsDefault) {
         // Two default aggregates are Equal even when their text differs.
@@ -65,7 +65,7 @@ namespace BelneVel.ToolBaseManagement.Merge.Compare {
       }
 
       // Exact ordinal text comparison, so any formatting difference reports BothModified.
-      if (!string.Equals(s1, s2)) {
+      if (!string.Equals(krl1, krl2)) {
         return new AggregateCompareResult(AggregateCompareResult.AggregateCompareModificationResult.BothModified, diffResult);
       }
       
