@@ -25,14 +25,14 @@ namespace BelneVel.KrcFileLib.Code.KRLDOM
 			{
 				throw new ArgumentException("Invalid type!", "typeName");
 			}
-			int num = typeName.LastIndexOf('[');
-			int num2 = typeName.LastIndexOf(']');
+			int openBracketIndex = typeName.LastIndexOf('[');
+			int closeBracketIndex = typeName.LastIndexOf(']');
 			// Only a trailing bracket group marks an array; e.g. "INT[,]" gives rank 2 with
 			// element type "INT".
-			if (num >= 0 && num2 == typeName.Length - 1)
+			if (openBracketIndex >= 0 && closeBracketIndex == typeName.Length - 1)
 			{
 				arrayRank = 1;
-				for (int i = num + 1; i < num2; i++)
+				for (int i = openBracketIndex + 1; i < closeBracketIndex; i++)
 				{
 					if (typeName[i] == ',')
 					{
@@ -41,7 +41,7 @@ namespace BelneVel.KrcFileLib.Code.KRLDOM
 				}
 				this.typeName = null;
 				// Element types may themselves be arrays, so "X[][]" nests recursively.
-				arrayElementType = new KRLTypeReference(typeName.Substring(0, num));
+				arrayElementType = new KRLTypeReference(typeName.Substring(0, openBracketIndex));
 			}
 			else
 			{
