@@ -118,12 +118,12 @@ namespace BelneVel.DeploymentPackage.Installer.Implementation
                 throw InstallerExceptionCreator.CreateInstallerException(ErrorCode.UndefinedFirmwareVersion, ProjectInfo.ToString(), DeviceController.Identifier);
             }
 
-            string text;
+            string appendix;
             // Only major and minor versions must match. For example, 8.6.2 against 8.6.9 passes,
             // while 8.6 against 8.7 throws.
-            var firmwareVersion = Contracts.Version.ExtendedParse(DeviceController.FirmwareVersion, out text);
-            var version2 = Contracts.Version.ExtendedParse(deviceInfo.FirmwareVersion, out text);
-            if (firmwareVersion.Major != version2.Major || firmwareVersion.Minor != version2.Minor)
+            var firmwareVersion = Contracts.Version.ExtendedParse(DeviceController.FirmwareVersion, out appendix);
+            var targetVersion = Contracts.Version.ExtendedParse(deviceInfo.FirmwareVersion, out appendix);
+            if (firmwareVersion.Major != targetVersion.Major || firmwareVersion.Minor != targetVersion.Minor)
             {
                 throw InstallerExceptionCreator.CreateInstallerException(
                     ErrorCode.IncompatibleFirmwareVersion, deviceInfo.FirmwareVersion, DeviceController.FirmwareVersion, ProjectInfo.ToString());
@@ -131,7 +131,7 @@ namespace BelneVel.DeploymentPackage.Installer.Implementation
 
             // Even when the versions match, the controller generation must also support the target
             // firmware version.
-            if (!DeviceController.IsControllerGenerationCompatibleWithTargetVersion(version2.ToSystemVersion()))
+            if (!DeviceController.IsControllerGenerationCompatibleWithTargetVersion(targetVersion.ToSystemVersion()))
             {
                 throw InstallerExceptionCreator.CreateInstallerException(
                     ErrorCode.IncompatibleControllerGeneration, deviceInfo.FirmwareVersion, DeviceController.GetControllerGeneration(), ProjectInfo.ToString());
