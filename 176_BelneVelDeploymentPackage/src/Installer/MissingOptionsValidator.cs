@@ -85,9 +85,9 @@ namespace BelneVel.DeploymentPackage.Installer
                     throw new InstallerException(message, null);
                 }
 
-                var message2 = ErrorHelper.CreateErrorInfo(ExceptionSource.Installer, ErrorCode.UnableToInstallRequiredOptionPackageHasIncorrectVersion, FormatOptionWithVersion(missingOption), FormatOptionWithVersion(availableOptionWithSameName));
-                PackageInstallationLogger.WriteError(message2.Message, 417);
-                throw new InstallerException(message2, null);
+                var wrongVersionMessage = ErrorHelper.CreateErrorInfo(ExceptionSource.Installer, ErrorCode.UnableToInstallRequiredOptionPackageHasIncorrectVersion, FormatOptionWithVersion(missingOption), FormatOptionWithVersion(availableOptionWithSameName));
+                PackageInstallationLogger.WriteError(wrongVersionMessage.Message, 417);
+                throw new InstallerException(wrongVersionMessage, null);
             }
             else
             {
