@@ -443,7 +443,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Dependencies {
         return changedVersions;
       }
 
-      var dependencies2 = new List<Dependency>();
+      var parsedDependencies = new List<Dependency>();
       foreach (string dependentOption in dependentOptions) {
         var parser = new DependencyParser(dependentOption);
 
@@ -475,10 +475,10 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Dependencies {
           Identifier = parser.OptionPackageName,
           Versions = dependencyVersions
         };
-        dependencies2.Add(dependency);
+        parsedDependencies.Add(dependency);
       }
 
-      dependencies = dependencies2;
+      dependencies = parsedDependencies;
       return changedVersions;
     }
 
@@ -521,9 +521,9 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Dependencies {
       Version minimum = new Version(minimumVersion);
       // Build is -1 when a version has only Major.Minor. The smaller count wins, so "[8.3;8.4.2)"
       // is walked by minor.
-      int val1 = maximum.Build >= 0 ? 3 : 2;
-      int val2 = minimum.Build >= 0 ? 3 : 2;
-      return Math.Min(val1, val2);
+      int maximumFieldCount = maximum.Build >= 0 ? 3 : 2;
+      int minimumFieldCount = minimum.Build >= 0 ? 3 : 2;
+      return Math.Min(maximumFieldCount, minimumFieldCount);
     }
 
     private static IList<string> GetKrcVersionStringByIsSupportedFlag(
