@@ -88,25 +88,25 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.DistanceCalculator.UI
 				.ToList();
 			IEnumerable<GeometricNode> first = iKLibScene.Scene.getRoot().getSubtreeNodes().Where((GeometricNode x) => firstNodes.Contains(x.getID().getName()));
 			IEnumerable<GeometricNode> second = iKLibScene.Scene.getRoot().getSubtreeNodes().Where((GeometricNode x) => secondNodes.Contains(x.getID().getName()));
-			foreach (GeometricNode item in first)
+			foreach (GeometricNode node in first)
 			{
 				RigidBodyVector vector = new RigidBodyVector();
-				foreach (RigidBody geometry in item.getGeometries())
+				foreach (RigidBody geometry in node.getGeometries())
 				{
 					// Geometry is rebuilt with the same lines and triangles but a new material:
 					// green for first-set nodes, blue for second-set nodes.
 					vector.Add(RigidBody.createRef(Material.green(), geometry.getLines(), geometry.getTriangles(), null, null, null, null));
 				}
-				item.setGeometries(vector);
+				node.setGeometries(vector);
 			}
-			foreach (GeometricNode item2 in second)
+			foreach (GeometricNode node in second)
 			{
-				RigidBodyVector vector2 = new RigidBodyVector();
-				foreach (RigidBody geometry2 in item2.getGeometries())
+				RigidBodyVector vector = new RigidBodyVector();
+				foreach (RigidBody geometry in node.getGeometries())
 				{
-					vector2.Add(RigidBody.createRef(Material.blue(), geometry2.getLines(), geometry2.getTriangles(), null, null, null, null));
+					vector.Add(RigidBody.createRef(Material.blue(), geometry.getLines(), geometry.getTriangles(), null, null, null, null));
 				}
-				item2.setGeometries(vector2);
+				node.setGeometries(vector);
 			}
 			// Draws the first distance line at once instead of waiting for the next scene update.
 			UpdateKLibDisplayWithMinimumDistance(null, null);
