@@ -228,13 +228,13 @@ namespace BelneVel.MadaConfig.CodeGeneration.FileBuilders
             // sub-parameters supply the attributes. Names that are not recognised are ignored. If
             // a name appears twice, the later value wins for scalar attributes, while PTP and CP
             // entries are all appended.
-            foreach (var ctrlParam2 in ctrlParamMada.SubParameters)
+            foreach (var ctrlSubParameter in ctrlParamMada.SubParameters)
             {
                 var parameter = new ParameterType();
                 var parameterSetList = new List<ParameterSet>();
-                parameter.Name = ctrlParam2.ParameterName;
+                parameter.Name = ctrlSubParameter.ParameterName;
 
-                foreach (var parameterAttribute in ctrlParam2.SubParameters)
+                foreach (var parameterAttribute in ctrlSubParameter.SubParameters)
                 {
                     if (parameterAttribute.ParameterName == "Index")
                         parameter.Index = Convert.ToUInt32(parameterAttribute.ParameterValue,
