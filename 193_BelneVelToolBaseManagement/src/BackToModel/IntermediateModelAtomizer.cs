@@ -185,8 +185,8 @@ namespace BelneVel.ToolBaseManagement.BackToModel
 
     private void Remove(IFrameTcpBaseReference tcpReference)
     {
-      string str = tcpReference is ITcpReference ? "tool" : "base";
-      Logger.Info("Removing {0} {1}", str, tcpReference.DisplayName);
+      string referenceKind = tcpReference is ITcpReference ? "tool" : "base";
+      Logger.Info("Removing {0} {1}", referenceKind, tcpReference.DisplayName);
       tcpReference.Remove();
     }
 
@@ -218,16 +218,16 @@ namespace BelneVel.ToolBaseManagement.BackToModel
     {
       // Tracks whether anything changed so the log line appears only for real updates, not for
       // every base on each import.
-      bool flag = false;
+      bool changed = false;
       if (frameReference.DisplayName != theBase.Name)
       {
         frameReference.DisplayName = theBase.Name;
-        flag = true;
+        changed = true;
       }
       if (frameReference.Frame != theBase.Frame)
       {
         frameReference.Frame = theBase.Frame;
-        flag = true;
+        changed = true;
       }
       Base @base = theBase as Base;
       // Load data is only meaningful for work pieces; for other bases the load fields of the
@@ -237,35 +237,35 @@ namespace BelneVel.ToolBaseManagement.BackToModel
         if (@base.LoadData != frameReference.LoadData)
         {
           frameReference.LoadData = @base.LoadData;
-          flag = true;
+          changed = true;
         }
         if (@base.LdcData != frameReference.Ldc)
         {
           frameReference.Ldc = @base.LdcData;
-          flag = true;
+          changed = true;
         }
         if (frameReference.LoadMode != @base.LoadMode)
         {
           frameReference.LoadMode = @base.LoadMode;
-          flag = true;
+          changed = true;
         }
         if (frameReference.LoadResult != @base.LoadResult)
         {
           frameReference.LoadResult = @base.LoadResult;
-          flag = true;
+          changed = true;
         }
         if (frameReference.LoadName != @base.LoadName)
         {
           frameReference.LoadName = @base.LoadName;
-          flag = true;
+          changed = true;
         }
       }
       if (frameReference.GeometricFrame != objectModelFrame)
       {
         frameReference.GeometricFrame = objectModelFrame;
-        flag = true;
+        changed = true;
       }
-      if (!flag)
+      if (!changed)
         return;
       Logger.Info("Update base data for base {0}", theBase.Name);
     }
@@ -419,48 +419,48 @@ namespace BelneVel.ToolBaseManagement.BackToModel
 
     private void UpdateTool(Tool tool, ITcpReference tcpReference, IGeometricTcp objectModelTcp)
     {
-      bool flag = false;
+      bool changed = false;
       if (tcpReference.DisplayName != tool.Name)
       {
         tcpReference.DisplayName = tool.Name;
-        flag = true;
+        changed = true;
       }
       if (tcpReference.Frame != tool.Frame)
       {
         tcpReference.Frame = tool.Frame;
-        flag = true;
+        changed = true;
       }
       if (tcpReference.LoadData != tool.LoadData)
       {
         tcpReference.LoadData = tool.LoadData;
-        flag = true;
+        changed = true;
       }
       if (tcpReference.Tcp != objectModelTcp)
       {
         tcpReference.Tcp = objectModelTcp;
-        flag = true;
+        changed = true;
       }
       if (tcpReference.Ldc != tool.LdcData)
       {
         tcpReference.Ldc = tool.LdcData;
-        flag = true;
+        changed = true;
       }
       if (tcpReference.LoadMode != tool.LoadMode)
       {
         tcpReference.LoadMode = tool.LoadMode;
-        flag = true;
+        changed = true;
       }
       if (tcpReference.LoadResult != tool.LoadResult)
       {
         tcpReference.LoadResult = tool.LoadResult;
-        flag = true;
+        changed = true;
       }
       if (tcpReference.LoadName != tool.LoadName)
       {
         tcpReference.LoadName = tool.LoadName;
-        flag = true;
+        changed = true;
       }
-      if (!flag)
+      if (!changed)
         return;
       Logger.Info("Update tool data for tool {0}", tool.Name);
     }
@@ -580,28 +580,28 @@ namespace BelneVel.ToolBaseManagement.BackToModel
     /// </summary>
     private void UpdateZombie(FrameObject zombie, IFrameTcpBaseReference undefinedObject)
     {
-      bool flag = false;
+      bool changed = false;
       if (undefinedObject.DisplayName != zombie.Name)
       {
         undefinedObject.DisplayName = zombie.Name;
-        flag = true;
+        changed = true;
       }
       if (undefinedObject.Frame != zombie.Frame)
       {
         undefinedObject.Frame = zombie.Frame;
-        flag = true;
+        changed = true;
       }
       if (undefinedObject.LoadData != zombie.LoadData)
       {
         undefinedObject.LoadData = zombie.LoadData;
-        flag = true;
+        changed = true;
       }
       if (undefinedObject.Ldc != zombie.LdcData)
       {
         undefinedObject.Ldc = zombie.LdcData;
-        flag = true;
+        changed = true;
       }
-      if (!flag)
+      if (!changed)
         return;
       Logger.Info("Update load data data for undefined object {0}", zombie.Name);
     }
