@@ -35,19 +35,19 @@ namespace BelneVel.ToolBaseManagement.ViewModel
     {
       if (!ViewModelHelper.IsFreeSlot(dragDropInfo))
         return false;
-      if (dragDropInfo.DraggedObject is GeometricFrameViewModel draggedObject)
-        return ToolBaseManagementService.IsFrameAllowedAsBase(draggedObject.GeometricFrame, Machine.Controller);
-      if (dragDropInfo.DraggedObject is ToolTcpViewModel draggedObject1)
-        return ToolBaseManagementService.IsTcpAllowedAsBase(draggedObject1.ToolTcp, Machine.Controller);
-      if (!(dragDropInfo.DraggedObject is ReferenceViewModel draggedObject2))
+      if (dragDropInfo.DraggedObject is GeometricFrameViewModel draggedFrame)
+        return ToolBaseManagementService.IsFrameAllowedAsBase(draggedFrame.GeometricFrame, Machine.Controller);
+      if (dragDropInfo.DraggedObject is ToolTcpViewModel draggedTcp)
+        return ToolBaseManagementService.IsTcpAllowedAsBase(draggedTcp.ToolTcp, Machine.Controller);
+      if (!(dragDropInfo.DraggedObject is ReferenceViewModel draggedReference))
         return false;
-      if (!(draggedObject2.Reference is ITcpReference reference1))
+      if (!(draggedReference.Reference is ITcpReference tcpReference))
       {
-        if (draggedObject2.Reference is IFrameReference reference2)
-          return ToolBaseManagementService.IsFrameReferenceAllowedAsBase(reference2, Machine.Controller);
+        if (draggedReference.Reference is IFrameReference frameReference)
+          return ToolBaseManagementService.IsFrameReferenceAllowedAsBase(frameReference, Machine.Controller);
       }
       else
-        return ToolBaseManagementService.IsTcpReferenceAllowedAsBase(reference1, Machine.Controller);
+        return ToolBaseManagementService.IsTcpReferenceAllowedAsBase(tcpReference, Machine.Controller);
       return false;
     }
 
@@ -89,9 +89,9 @@ namespace BelneVel.ToolBaseManagement.ViewModel
         // in the target slot; every other case ends without a refresh.
         if (dragDropInfo.TargetObject is FreeSlotViewModel)
         {
-          if (dragDropInfo.DraggedObject is GeometricFrameViewModel draggedObject1)
+          if (dragDropInfo.DraggedObject is GeometricFrameViewModel draggedFrame)
           {
-            ToolBaseManagementService.CreateBase(Machine, draggedObject1.GeometricFrame, targetObject.Index);
+            ToolBaseManagementService.CreateBase(Machine, draggedFrame.GeometricFrame, targetObject.Index);
             RefreshChildren();
           }
           else
@@ -207,12 +207,12 @@ namespace BelneVel.ToolBaseManagement.ViewModel
         return;
       // Only the path that keeps the frame reference sets the flag and refreshes the list; the
       // tool-to-base path removes the old reference without a refresh here.
-      bool flag = false;
+      bool wasAlreadyBase = false;
       using (OsTrans osTrans = new OsTrans(reference))
       {
-        if (reference is ITcpReference reference1)
+        if (reference is ITcpReference tcpReference)
         {
-          IGeometricFrame frame = ToolBaseHelper.GetOrCreateGeometricFrame(ToolBaseHelper.GetOrCreatePhysicalObject(reference1, CommandProvider), CommandProvider, reference.DisplayName, reference.Frame);
+          IGeometricFrame frame = ToolBaseHelper.GetOrCreateGeometricFrame(ToolBaseHelper.GetOrCreatePhysicalObject(tcpReference, CommandProvider), CommandProvider, reference.DisplayName, reference.Frame);
           IFrameReference frameReference = CommandProvider.GetCommand<IAddFrameReferenceToMachineCommand>().Execute(owner, reference.DisplayName, reference.Frame, reference.Index);
           frameReference.LoadData = reference.LoadData;
           frameReference.GeometricFrame = frame;
@@ -224,11 +224,11 @@ namespace BelneVel.ToolBaseManagement.ViewModel
           // if it has one.
           if (ToolBaseHelper.IsUndefinedObject(reference))
             ToolBaseHelper.RemoveUndefinedObjectFlag(reference);
-          flag = true;
+          wasAlreadyBase = true;
         }
         osTrans.EndUpdate();
       }
-      if (!flag)
+      if (!wasAlreadyBase)
         return;
       RefreshChildren();
     }
@@ -236,8 +236,8 @@ namespace BelneVel.ToolBaseManagement.ViewModel
     protected override void AddReferenceViewModel(IFrameTcpBaseReference reference)
     {
       // Frame references and tool references both appear as base rows.
-      if (reference is IFrameReference reference5)
-        AddReference(new BaseViewModel((INodeReferencesContainer) this, reference5, ToolBaseManagementService, ResourceService, UICommandProvider, CommandProvider));
+      if (reference is IFrameReference frameReference)
+        AddReference(new BaseViewModel((INodeReferencesContainer) this, frameReference, ToolBaseManagementService, ResourceService, UICommandProvider, CommandProvider));
       else
         AddReference(new BaseViewModel((INodeReferencesContainer) this, reference as ITcpReference, ToolBaseManagementService, ResourceService, UICommandProvider, CommandProvider));
     }
@@ -269,12 +269,12 @@ namespace BelneVel.ToolBaseManagement.ViewModel
       {
         // Tool references that are no longer external tools, and frame references that became
         // workpieces, do not belong in the base list and are disposed and removed.
-        if (referenceViewModel.Reference is ITcpReference reference && !ToolBaseManagementService.IsExternalTool(reference))
+        if (referenceViewModel.Reference is ITcpReference tcpReference && !ToolBaseManagementService.IsExternalTool(tcpReference))
         {
           referenceViewModel.Dispose();
           References.Remove(referenceViewModel);
         }
-        if (referenceViewModel.Reference is IFrameReference reference1 && ToolBaseManagementService.IsWorkPiece(reference1))
+        if (referenceViewModel.Reference is IFrameReference frameReference && ToolBaseManagementService.IsWorkPiece(frameReference))
         {
           referenceViewModel.Dispose();
           References.Remove(referenceViewModel);
