@@ -148,9 +148,9 @@ namespace BelneVel.ToolBaseManagement.BackToModel
     private IGeometricTcp CreatePhysicalObjectWithTcp(Tool tool, IKinematicMachine robot)
     {
       string bestNameForNewCreatedPhysicalObject = ToolBaseHelper.GetBestNameForNewCreatedPhysicalObject(tool.Name, robot == null ? null : ToolBaseHelper.GetCell(robot));
-      IPhysicalObject tool1 = CommandProvider.GetCommand<IAddPhysicalObjectToCellCommand>().Execute(bestNameForNewCreatedPhysicalObject);
+      IPhysicalObject toolObject = CommandProvider.GetCommand<IAddPhysicalObjectToCellCommand>().Execute(bestNameForNewCreatedPhysicalObject);
       string bestNameForNewCreatedFrameOrTcp = ToolBaseHelper.GetBestNameForNewCreatedFrameOrTcp(tool.Name);
-      return CommandProvider.GetCommand<IAddTcpCommand>().Execute(tool1, bestNameForNewCreatedFrameOrTcp, tool.Frame, tool.LoadData);
+      return CommandProvider.GetCommand<IAddTcpCommand>().Execute(toolObject, bestNameForNewCreatedFrameOrTcp, tool.Frame, tool.LoadData);
     }
 
     private IGeometricFrame GetOrCreateFrame(FrameObject theBase)
