@@ -94,9 +94,9 @@ namespace BelneVel.ToolBaseManagement.ExternalOffsetDriver
 
       // One driver model feeds all three outputs, so the joint-offset file, motion driver settings
       // and $config.dat describe the same drivers.
-      var model1 = ModelBuilder.BuildModel(deviceController);
-      AddMdrJointOffsetIniFile(model, model1);
-      UpdateMotionDrvIni(model, deviceController, model1);
+      var driverModel = ModelBuilder.BuildModel(deviceController);
+      AddMdrJointOffsetIniFile(model, driverModel);
+      UpdateMotionDrvIni(model, deviceController, driverModel);
 
       // The two driver files are already added as build results before this check, so a missing
       // flag only skips the $config.dat update.
@@ -106,7 +106,7 @@ namespace BelneVel.ToolBaseManagement.ExternalOffsetDriver
         return;
       }
 
-      UpdateConfigDat(deviceController, model1);
+      UpdateConfigDat(deviceController, driverModel);
     }
 
     internal static Stream GetMotionDrvIni([NotNull] IDeviceController deviceController, [NotNull] IDefaultFileProvider defaultFileProvider, [NotNull] IExternalFileProvider externalFileProvider)
