@@ -101,11 +101,11 @@ namespace BelneVel.MadaConfig.MadaImport.FileImporter
 
                 // Set entries are written into sub-parameters of the matched node, again ignoring
                 // unknown names.
-                foreach (ParameterSet par2 in par.Set) {
-                    IMadaParameter node2 = kinematicNodeWrapper.MadaParameterProvider.GetMadaByName(node.SubParameters,
-                        par2.Name.ToString());
-                    if (node2 != null) {
-                        node2.ParameterValue = par2.Value;
+                foreach (ParameterSet parameterSet in par.Set) {
+                    IMadaParameter subNode = kinematicNodeWrapper.MadaParameterProvider.GetMadaByName(node.SubParameters,
+                        parameterSet.Name.ToString());
+                    if (subNode != null) {
+                        subNode.ParameterValue = parameterSet.Value;
                     }
                 }
             }
