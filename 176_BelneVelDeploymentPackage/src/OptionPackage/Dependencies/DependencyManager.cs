@@ -617,10 +617,10 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Dependencies {
       IEnumerable<string> notSupportedKrcVersions) {
       // This is a one-sided difference, not a symmetric one. The filter runs lazily while the loop
       // removes from supportedKrcVersions, which must allow that.
-      IEnumerable<string> strings = notSupportedKrcVersions.Where(supportedKrcVersions.Contains);
+      IEnumerable<string> versionsToRemove = notSupportedKrcVersions.Where(supportedKrcVersions.Contains);
 
-      foreach (string str in strings) {
-        supportedKrcVersions.Remove(str);
+      foreach (string version in versionsToRemove) {
+        supportedKrcVersions.Remove(version);
       }
 
       return string.Join(",", supportedKrcVersions.ToArray());
@@ -630,16 +630,16 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Dependencies {
       string versionString,
       string dependencyIdentifier,
       ICollection<ChangedVersion> convertedVersions) {
-      int num = 0;
+      int dotCount = 0;
       foreach (char character in versionString) {
         if (character == '.') {
-          ++num;
+          ++dotCount;
         }
       }
 
       // A single dot means Major.Minor, which is returned untouched. A null string throws in the
       // loop above.
-      if (num == 1) {
+      if (dotCount == 1) {
         return versionString;
       }
 
@@ -662,10 +662,10 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Dependencies {
       int IComparer<string>.Compare(string x, string y) {
         // Throws on strings that are not versions. The list only ever holds ToString output of
         // Version objects.
-        Version x1 = new Version(x);
-        Version y1 = new Version(y);
+        Version versionX = new Version(x);
+        Version versionY = new Version(y);
 
-        return x1.CompareTo(y1);
+        return versionX.CompareTo(versionY);
       }
     }
   }
