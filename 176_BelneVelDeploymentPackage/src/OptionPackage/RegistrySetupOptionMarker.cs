@@ -354,15 +354,15 @@ namespace BelneVel.DeploymentPackage.OptionPackage
                     return false;
                 }
 
-                object flag = subkey.GetValue(IgnoreAllOptionExceptOptionsToInstallOnProjectActivation);
-                if (flag == null)
+                object registryValue = subkey.GetValue(IgnoreAllOptionExceptOptionsToInstallOnProjectActivation);
+                if (registryValue == null)
                 {
                     return false;
                 }
 
                 // GetValue returns a DWORD as a boxed int, so only a DWORD of exactly 1 gives
                 // true.
-                return flag.Equals(1);
+                return registryValue.Equals(1);
             }
         }
 
@@ -379,8 +379,8 @@ namespace BelneVel.DeploymentPackage.OptionPackage
                     return HistoryRestoreType.None;
                 }
 
-                object flag = subkey.GetValue(UseOptionsHistory);
-                if (!(flag is string))
+                object registryValue = subkey.GetValue(UseOptionsHistory);
+                if (!(registryValue is string))
                 {
                     return HistoryRestoreType.None;
                 }
@@ -388,7 +388,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage
                 try
                 {
                     // Text that does not parse falls back to None instead of throwing.
-                    return (HistoryRestoreType) Enum.Parse(typeof (HistoryRestoreType), (string) flag, true);
+                    return (HistoryRestoreType) Enum.Parse(typeof (HistoryRestoreType), (string) registryValue, true);
                 }
                 catch
                 {
@@ -451,14 +451,14 @@ namespace BelneVel.DeploymentPackage.OptionPackage
                     return false;
                 }
 
-                object flag = subkey.GetValue(IgnoreIfOptionsAreInstalledValidationOnProjectActivation);
-                if (flag == null)
+                object registryValue = subkey.GetValue(IgnoreIfOptionsAreInstalledValidationOnProjectActivation);
+                if (registryValue == null)
                 {
                     return false;
                 }
 
                 // Only a DWORD of exactly 1 counts as true, the same as the other ignore flag.
-                return flag.Equals(1);
+                return registryValue.Equals(1);
             }
         }
 
