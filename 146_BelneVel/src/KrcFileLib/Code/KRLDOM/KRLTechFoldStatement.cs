@@ -66,15 +66,15 @@ namespace BelneVel.KrcFileLib.Code.KRLDOM
 				}
 				// Only the first non-null parameter gets the "%P" prefix; null entries are skipped
 				// but still use up their number.
-				bool flag = true;
+				bool isFirstParameter = true;
 				for (int i = 0; i < parameters.Count; i++)
 				{
-					if(flag)
+					if(isFirstParameter)
 					{
 						if(parameters[i] != null)
 						{
 							stringBuilder.AppendFormat(",%P {0}:{1}", i + 1, parameters[i]);
-							flag = false;
+							isFirstParameter = false;
 						}
 					}
 					else if(parameters[i] != null)
