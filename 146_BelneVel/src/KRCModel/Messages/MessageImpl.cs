@@ -27,10 +27,10 @@ namespace BelneVel.KRCModel.Messages
 		/// </summary>
 		public static DateTime MessageTime(int highTime, int lowTime, int bias)
 		{
-			long l1 = highTime;
-			UInt32 u1 = (uint) lowTime;
+			long highHalf = highTime;
+			UInt32 lowHalf = (uint) lowTime;
 
-			DateTime local = DateTime.FromFileTime((l1 << 32) | u1);
+			DateTime local = DateTime.FromFileTime((highHalf << 32) | lowHalf);
 
 			return local;
 		}
