@@ -60,9 +60,9 @@ namespace BelneVel.KRCModel.Robot.Variables
 			get { return this.Read(false); }
 			set
 			{
-				string text = KRLVariablesImpl.ToKrl(value);
-				KRCVariableProxy.Instance.SetVar(this.moduleName, this.name, text);
-				this.rawValue = text;
+				string krlText = KRLVariablesImpl.ToKrl(value);
+				KRCVariableProxy.Instance.SetVar(this.moduleName, this.name, krlText);
+				this.rawValue = krlText;
 			}
 		}
 
