@@ -44,18 +44,18 @@ namespace BelneVel.KRCModel.Robot.Interpreter
         /// <inheritdoc />
         public override bool Equals(object obj)
         {
-            KRLLinePragma lp2 = obj as KRLLinePragma;
-            if (lp2 == null)
+            KRLLinePragma other = obj as KRLLinePragma;
+            if (other == null)
             {
                 return false;
             }
 
-            if (this.FullName != lp2.FullName)
+            if (this.FullName != other.FullName)
             {
                 return false;
             }
 
-            if (this.LineNumber != lp2.LineNumber)
+            if (this.LineNumber != other.LineNumber)
             {
                 return false;
             }
