@@ -30,9 +30,7 @@ namespace BelneVel.KRCModel.Messages
 			long highHalf = highTime;
 			UInt32 lowHalf = (uint) lowTime;
 
-			DateTime local = DateTime.FromFileTime((highHalf << 32) | lowHalf);
-
-			return local;
+			return DateTime.FromFileTime((highHalf << 32) | lowHalf);
 		}
 
 		/// <summary>
