@@ -73,7 +73,7 @@ namespace BelneVel.KRLDom
 
 		protected IList List
 		{
-			get { return (IList)this; }
+			get { return this; }
 		}
 
 		bool IList.IsFixedSize
@@ -359,7 +359,7 @@ namespace BelneVel.KRLDom
 
 			public ADSValueEnumerator(ArrayValue mappings)
 			{
-				this.temp = ((IEnumerable)(mappings));
+				this.temp = mappings;
 				this.baseEnumerator = temp.GetEnumerator();
 			}
 

@@ -169,7 +169,7 @@ namespace BelneVel.KRCModel.CrossKrc
                     {
                         // The factory is needed only to fetch the service and is released in
                         // finally, even if GetService throws.
-                        krcServiceFactory = new KrcServiceFactory() as KrcServiceFactory;
+                        krcServiceFactory = new KrcServiceFactory();
 
                         _asyncMotion = (ICKAsyncMotion)krcServiceFactory.GetService(
                             "WBC_KrcLib.AsyncMotion",
@@ -198,7 +198,7 @@ namespace BelneVel.KRCModel.CrossKrc
 
                     try
                     {
-                        krcServiceFactory = new KrcServiceFactory() as KrcServiceFactory;
+                        krcServiceFactory = new KrcServiceFactory();
 
                         _syncMotion = (ICKSyncMotion)krcServiceFactory.GetService(
                             "WBC_KrcLib.SyncMotion",

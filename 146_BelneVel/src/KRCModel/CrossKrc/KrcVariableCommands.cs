@@ -196,7 +196,7 @@ namespace BelneVel.KRCModel.CrossKrc
 
                     try
                     {
-                        krcServiceFactory = new KrcServiceFactory() as KrcServiceFactory;
+                        krcServiceFactory = new KrcServiceFactory();
 
                         _asyncVar2 = (ICKAsyncVar)krcServiceFactory.GetService(
                             "WBC_KrcLib.AsyncVar",
@@ -227,7 +227,7 @@ namespace BelneVel.KRCModel.CrossKrc
 
                     try
                     {
-                        krcServiceFactory = new KrcServiceFactory() as KrcServiceFactory;
+                        krcServiceFactory = new KrcServiceFactory();
 
                         _syncVar2 = (ICKSyncVar)krcServiceFactory.GetService(
                             "WBC_KrcLib.SyncVar",
