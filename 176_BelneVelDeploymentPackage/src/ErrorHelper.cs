@@ -63,7 +63,7 @@ namespace BelneVel.DeploymentPackage
 
         public static InstallerException CreateException(ExceptionSource exceptionSource, ErrorCode code, string[] parameters)
         {
-            return CreateException(exceptionSource, code, (ExternalFileManifest)null, null, parameters);
+            return CreateException(exceptionSource, code, null, null, parameters);
         }
 
         public static InstallerException CreateException(ExceptionSource exceptionSource, ErrorCode code, ExternalFileManifest elementManifest, params string[] args)

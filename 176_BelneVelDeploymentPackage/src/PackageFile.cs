@@ -18,10 +18,10 @@ namespace BelneVel.DeploymentPackage
     public enum PackageCompressionMethod
     {
         /// <summary>Package uses Store method (no compression).</summary>
-        Store = (byte)0,
+        Store = 0,
 
         /// <summary>Package use High Frame compression.</summary>
-        Frame = (byte)6
+        Frame = 6
     }
 
     /// <summary>

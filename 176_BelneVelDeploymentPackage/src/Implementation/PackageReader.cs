@@ -109,7 +109,7 @@ namespace BelneVel.DeploymentPackage.Implementation
             if (data.Length != entry.CompressedSize)
                 throw new EndOfStreamException($"Package {packageName}: entry {entry.Name} is truncated.");
 
-            return Header.Method == PackageCompressionMethod.Frame ? new GZipStream(data, CompressionMode.Decompress) : (Stream)data;
+            return Header.Method == PackageCompressionMethod.Frame ? new GZipStream(data, CompressionMode.Decompress) : data;
         }
 
         private static string GetRelativeName(string name)

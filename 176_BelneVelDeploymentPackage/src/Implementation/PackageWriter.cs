@@ -37,7 +37,7 @@ namespace BelneVel.DeploymentPackage.Implementation
             using (var input = source.OpenRead())
             using (var buffer = new MemoryStream())
             {
-                using (Stream packed = Header.Method == PackageCompressionMethod.Frame ? new GZipStream(buffer, CompressionMode.Compress, true) : (Stream)buffer)
+                using (Stream packed = Header.Method == PackageCompressionMethod.Frame ? new GZipStream(buffer, CompressionMode.Compress, true) : buffer)
                 {
                     input.CopyTo(packed);
                 }

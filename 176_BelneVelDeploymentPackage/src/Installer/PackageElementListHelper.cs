@@ -58,6 +58,6 @@ namespace BelneVel.DeploymentPackage.Installer {
 
         internal static IList<PackageElementInfo> Except(IEnumerable<PackageElementInfo> first, IEnumerable<PackageElementInfo> second) => first.Except<PackageElementInfo>(second, new PackageElementInfoComparer()).ToList();
 
-        internal static IList<PackageElementInfo> Union(IEnumerable<PackageElementInfo> a, IEnumerable<PackageElementInfo> b) => (IList<PackageElementInfo>)a.Union(b, new PackageElementInfoComparer()).ToList();
+        internal static IList<PackageElementInfo> Union(IEnumerable<PackageElementInfo> a, IEnumerable<PackageElementInfo> b) => a.Union(b, new PackageElementInfoComparer()).ToList();
     }
 }

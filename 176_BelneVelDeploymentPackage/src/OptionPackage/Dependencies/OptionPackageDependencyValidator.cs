@@ -88,7 +88,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Dependencies
                           .SelectMany(chains => chains.Where(chain => chain.Any()))
                           .Aggregate(Enumerable.Empty<Tuple<IEnumerable<LandaliaOptionPackage>, HashSet<string>>>(), (accumulator, chain) =>
                           {
-                              var hashedChain = new HashSet<string>(chain.TransformPairs((left, right) => $"{(string)left.Name}_{(string)right.Name}"));
+                              var hashedChain = new HashSet<string>(chain.TransformPairs((left, right) => $"{left.Name}_{right.Name}"));
 
                               if (accumulator.Any(tuple => tuple.Item2.SetEquals(hashedChain)))
                               {

@@ -71,7 +71,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.ProjectInstallation
                 {
                     // The message carries both identifiers, the option being removed first and
                     // then the dependent option that was not selected.
-                    throw ErrorHelper.CreateException(ExceptionSource.Unknown, ErrorCode.DependentOptionShouldBeRemoved, (ExternalFileManifest)null,
+                    throw ErrorHelper.CreateException(ExceptionSource.Unknown, ErrorCode.DependentOptionShouldBeRemoved, null,
                         option.Identifier, dependentOption.Identifier);
                 }
             }
