@@ -32,7 +32,7 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.DistanceCalculator.UI
 				Value = global::Caliburn.Micro.IoC.Get<global::TelveVo.UX.Shared.MenuCommands.CollisionDetection.IDetectorManager>().AllDetectors.First().Name,
 				NotifyOnChanges = true
 			},
-			(global::TelveVo.Create3D.IProperty)new global::TelveVo.UX.Shared.UxProperty<bool>
+			new global::TelveVo.UX.Shared.UxProperty<bool>
 			{
 				Name = "ShowDisplay",
 				Value = false,
