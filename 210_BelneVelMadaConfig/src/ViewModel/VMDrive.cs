@@ -89,7 +89,7 @@ namespace BelneVel.MadaConfig.ViewModel
 
             Motor = new VMMotor(parentEditorViewModel, DomainDrive.Motor, objectStore);
             // Servo is cast to IDomainObject because VMServo takes the generic domain object.
-            Servo = new VMServo(parentEditorViewModel, (IDomainObject)DomainDrive.Servo, objectStore);
+            Servo = new VMServo(parentEditorViewModel, DomainDrive.Servo, objectStore);
 
             // Every lookup here dereferences its result at once, so each named parameter must
             // exist in the drive's machine data.

@@ -122,7 +122,7 @@ namespace BelneVel.MadaConfig.ViewModel
                 {
                     // Display name and parameter name change in one transaction, so both are
                     // committed together.
-                    using (OsTrans trans = new OsTrans((IDomainObject)NamedDomainObject))
+                    using (OsTrans trans = new OsTrans(NamedDomainObject))
                     {
                         NamedDomainObject.DisplayName = value;
                         if (NamedDomainObject is IMadaParameter m)

@@ -513,30 +513,30 @@ namespace BelneVel.MadaConfig.MadaImport.FileImporter
             
             // The integer $AXIS_TYPE value is parsed as the name or number of an AxisTypeEnum
             // member; a value that is not a valid member makes Enum.Parse throw.
-            info.AxisType = (AxisTypeEnum) Enum.Parse(typeof (AxisTypeEnum), ((KrlIntegerClass)axisTypes[externalAxisNumber]).GetValue().ToString());
-            SetMadaParameter(info.MachineData, "Mames", ((KrlRealClass)mames[externalAxisNumber]).GetValue());
+            info.AxisType = (AxisTypeEnum) Enum.Parse(typeof (AxisTypeEnum), axisTypes[externalAxisNumber].GetValue().ToString());
+            SetMadaParameter(info.MachineData, "Mames", mames[externalAxisNumber].GetValue());
             SetMadaParameter(
                 info.MachineData,
                 "RatMotAx",
                 (ratMotAx[externalAxisNumber]["N"] as KrlIntegerClass).GetValue() + "/" + (ratMotAx[externalAxisNumber]["D"] as KrlIntegerClass).GetValue());
-            SetMadaParameter(info.MachineData, "VelAxisMa", ((KrlRealClass)velAxisMa[externalAxisNumber]).GetValue());
-            SetMadaParameter(info.MachineData, "RedVelAxc", ((KrlIntegerClass)redVelAxc[externalAxisNumber]).GetValue());
-            SetMadaParameter(info.MachineData, "RedAccAxc", ((KrlIntegerClass)redAccAxc[externalAxisNumber]).GetValue());
-            SetMadaParameter(info.MachineData, "RedAccOv", ((KrlIntegerClass)redAccOv[externalAxisNumber]).GetValue());
-            SetMadaParameter(info.MachineData, "RedAccEmx", ((KrlIntegerClass)redAccEmx[externalAxisNumber]).GetValue());
-            SetMadaParameter(info.MachineData, "VelAxJus", ((KrlRealClass)velAxJus[externalAxisNumber]).GetValue());
-            SetMadaParameter(info.MachineData, "LEmtMax", ((KrlRealClass)emtMax[externalAxisNumber]).GetValue());
-            SetMadaParameter(info.MachineData, "ApoDisPtp", ((KrlRealClass)apoDisPtp[externalAxisNumber]).GetValue());
-            SetMadaParameter(info.MachineData, "InPosMa", ((KrlRealClass)inPosMa[externalAxisNumber]).GetValue());
-            SetMadaParameter(info.MachineData, "SoftPEnd", ((KrlRealClass)softPEnd[externalAxisNumber]).GetValue());
-            SetMadaParameter(info.MachineData, "SoftNEnd", ((KrlRealClass)softNEnd[externalAxisNumber]).GetValue());
+            SetMadaParameter(info.MachineData, "VelAxisMa", velAxisMa[externalAxisNumber].GetValue());
+            SetMadaParameter(info.MachineData, "RedVelAxc", redVelAxc[externalAxisNumber].GetValue());
+            SetMadaParameter(info.MachineData, "RedAccAxc", redAccAxc[externalAxisNumber].GetValue());
+            SetMadaParameter(info.MachineData, "RedAccOv", redAccOv[externalAxisNumber].GetValue());
+            SetMadaParameter(info.MachineData, "RedAccEmx", redAccEmx[externalAxisNumber].GetValue());
+            SetMadaParameter(info.MachineData, "VelAxJus", velAxJus[externalAxisNumber].GetValue());
+            SetMadaParameter(info.MachineData, "LEmtMax", emtMax[externalAxisNumber].GetValue());
+            SetMadaParameter(info.MachineData, "ApoDisPtp", apoDisPtp[externalAxisNumber].GetValue());
+            SetMadaParameter(info.MachineData, "InPosMa", inPosMa[externalAxisNumber].GetValue());
+            SetMadaParameter(info.MachineData, "SoftPEnd", softPEnd[externalAxisNumber].GetValue());
+            SetMadaParameter(info.MachineData, "SoftNEnd", softNEnd[externalAxisNumber].GetValue());
             // The direction is stored as a flag: only the value 1 gives true, and any other value
             // gives false.
-            SetMadaParameter(info.MachineData, "AxisDir", ((KrlIntegerClass)axisDir[externalAxisNumber]).Value == 1);
+            SetMadaParameter(info.MachineData, "AxisDir", axisDir[externalAxisNumber].Value == 1);
             // Unlike the other arrays, $INC_EXTAX is indexed by the external axis index alone (1
             // for E1), not by the combined axis number.
-            SetMadaParameter(info.MachineData, "IncExtAx", ((KrlRealClass)incExtAx[kinematicNodeWrapper.AxisIndex]).GetValue());
-            SetMadaParameter(info.MachineData, "AxisJerk", ((KrlRealClass)axisJerk[externalAxisNumber]).GetValue());
+            SetMadaParameter(info.MachineData, "IncExtAx", incExtAx[kinematicNodeWrapper.AxisIndex].GetValue());
+            SetMadaParameter(info.MachineData, "AxisJerk", axisJerk[externalAxisNumber].GetValue());
             
             GetJerkMa(kinematicNodeWrapper);
         }
