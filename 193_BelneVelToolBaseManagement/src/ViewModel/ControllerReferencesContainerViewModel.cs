@@ -52,7 +52,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
                 AddNodeReferences(robot);
             }
 
-            ((Syritia.ObjectStore.DomainObjects.IDomainObject)DeviceController).ObjectChanged += OnDeviceControllerChanged;
+            DeviceController.ObjectChanged += OnDeviceControllerChanged;
             // Both subscriptions are removed in Dispose, so that method must run or the controller
             // and services keep this instance alive.
             DeviceControllerServices.ActiveDevicesChanged += OnActiveDevicesChanged;
@@ -145,7 +145,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
             // Unsubscribe before disposing the children so no change event can reach containers
             // that are already disposed.
             DeviceControllerServices.ActiveDevicesChanged -= OnActiveDevicesChanged;
-            ((Syritia.ObjectStore.DomainObjects.IDomainObject)DeviceController).ObjectChanged -= OnDeviceControllerChanged;
+            DeviceController.ObjectChanged -= OnDeviceControllerChanged;
             foreach (var nodeReferencesContainer in NodeReferencesContainers)
             {
                 nodeReferencesContainer.Dispose();

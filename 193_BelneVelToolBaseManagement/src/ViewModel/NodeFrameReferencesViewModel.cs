@@ -237,9 +237,9 @@ namespace BelneVel.ToolBaseManagement.ViewModel
     {
       // Frame references and tool references both appear as base rows.
       if (reference is IFrameReference frameReference)
-        AddReference(new BaseViewModel((INodeReferencesContainer) this, frameReference, ToolBaseManagementService, ResourceService, UICommandProvider, CommandProvider));
+        AddReference(new BaseViewModel(this, frameReference, ToolBaseManagementService, ResourceService, UICommandProvider, CommandProvider));
       else
-        AddReference(new BaseViewModel((INodeReferencesContainer) this, reference as ITcpReference, ToolBaseManagementService, ResourceService, UICommandProvider, CommandProvider));
+        AddReference(new BaseViewModel(this, reference as ITcpReference, ToolBaseManagementService, ResourceService, UICommandProvider, CommandProvider));
     }
 
     protected override void AddReferenceWithDialog()

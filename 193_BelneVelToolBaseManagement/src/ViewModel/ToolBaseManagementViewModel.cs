@@ -90,7 +90,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
                 // in this view because it wraps the same list.
                 return this.collectionView
                        ?? (this.collectionView = new ListCollectionView(
-                           (System.Collections.IList)this.ToolBaseObjectsContainers) { Filter = this.FilterCallback });
+                           this.ToolBaseObjectsContainers) { Filter = this.FilterCallback });
             }
         }
 

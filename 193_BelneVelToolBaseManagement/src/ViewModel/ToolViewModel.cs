@@ -90,11 +90,11 @@ namespace BelneVel.ToolBaseManagement.ViewModel
             // The device controller is used without a null check, so Machine must resolve to
             // something with a controller here.
             var deviceController = ViewModelHelper.GetDeviceController(Machine);
-            LdcViewModel = new LdcViewModel { Ldc = ((IFrameTcpBaseReference)RemoteReference ?? (IFrameTcpBaseReference)Reference).Ldc };
-            LoadDataViewModel = new LoadDataViewModel { LoadData = ((IFrameTcpBaseReference)RemoteReference ?? (IFrameTcpBaseReference)Reference).LoadData };
+            LdcViewModel = new LdcViewModel { Ldc = ((IFrameTcpBaseReference)RemoteReference ?? Reference).Ldc };
+            LoadDataViewModel = new LoadDataViewModel { LoadData = ((IFrameTcpBaseReference)RemoteReference ?? Reference).LoadData };
             LoadDataDetermination = new LoadDataDeterminationViewModel
             {
-                Mode = ((IFrameTcpBaseReference)RemoteReference ?? (IFrameTcpBaseReference)Reference).LoadMode,
+                Mode = ((IFrameTcpBaseReference)RemoteReference ?? Reference).LoadMode,
                 IsSupported= ToolBaseHelper.IsExtendedLoadDataSupported(deviceController.GetFirmwareVersion())
             };
         }
@@ -108,7 +108,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
                              ICooperationManager cooperationManager) : base(parent, frameReference, toolBaseManagementService, resourceService, uiCommandProvider)
         {
             this.cooperationManager = cooperationManager;
-            Owner = ((IFrameTcpBaseReference)frameReference).ReferencedObject ?? Reference.PhysicalRootObject;
+            Owner = frameReference.ReferencedObject ?? Reference.PhysicalRootObject;
             if (Owner != null)
             {
                 Owner.ObjectChanged += OnReferenceChanged;
@@ -123,11 +123,11 @@ namespace BelneVel.ToolBaseManagement.ViewModel
 
             FrameViewModel = new FrameViewModel { Frame = ((IFrameTcpBaseReference) RemoteReference ?? Reference).Frame, IsPasteOperationProhibited = RemoteReference != null };
             var deviceController = ViewModelHelper.GetDeviceController(Machine);
-            LdcViewModel = new LdcViewModel { Ldc = ((IFrameTcpBaseReference)frameReference).Ldc };
-            LoadDataViewModel = new LoadDataViewModel { LoadData = ((IFrameTcpBaseReference)frameReference).LoadData };
+            LdcViewModel = new LdcViewModel { Ldc = frameReference.Ldc };
+            LoadDataViewModel = new LoadDataViewModel { LoadData = frameReference.LoadData };
             LoadDataDetermination = new LoadDataDeterminationViewModel
             {                
-                Mode = ((IFrameTcpBaseReference)frameReference).LoadMode,
+                Mode = frameReference.LoadMode,
                 IsSupported = ToolBaseHelper.IsExtendedLoadDataSupported(deviceController.GetFirmwareVersion())
             };
         }
@@ -220,7 +220,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
             LdcViewModel = new LdcViewModel { Ldc = RemoteReference != null ? RemoteReference.Ldc : Reference.Ldc };
             LoadDataDetermination = new LoadDataDeterminationViewModel
             {
-                Mode = ((IFrameTcpBaseReference)RemoteReference ?? (IFrameTcpBaseReference)Reference).LoadMode,
+                Mode = ((IFrameTcpBaseReference)RemoteReference ?? Reference).LoadMode,
                 IsSupported = LoadDataDetermination.IsSupported
             };
         }
@@ -241,7 +241,7 @@ namespace BelneVel.ToolBaseManagement.ViewModel
                 LoadData = tcpReference.LoadData, 
                 Ldc = tcpReference.Ldc,
                 LoadMode = tcpReference.LoadMode,
-                FrameName = ((INamedDomainObject)(Reference)).DisplayName,
+                FrameName = Reference.DisplayName,
                 IsReadOnly = RemoteReference != null,
                 IsLoadDataDeterminationVisible = ToolBaseHelper.IsExtendedLoadDataSupported(Reference.Controller.GetFirmwareVersion())
             };
