@@ -90,7 +90,7 @@ namespace BelneVel.ToolBaseManagement.Merge
 		/// </summary>
 		internal static IKinematicMachine GetRobRootKinematic(IKinematicMachine kinematicMachine)
 		{
-			IDeviceController controller = ((IActiveDevice) kinematicMachine).Controller;
+			IDeviceController controller = kinematicMachine.Controller;
 			foreach (IKinematicMachine candidate in controller.GetKinematicMachines())
 			{
 				IMadaServicesFactory factory = candidate.GetService<IMadaServicesFactory>();
@@ -226,7 +226,7 @@ namespace BelneVel.ToolBaseManagement.Merge
 
 		private IEnumerable<IPhysicalObject> AllObjectsInCell()
 		{
-			return ((IActiveDevice) Robot).Controller.GetCell().PhysicalObjects;
+			return Robot.Controller.GetCell().PhysicalObjects;
 		}
 
 		private IFrameTcpBaseReference CreateBase(BaseMergeElement sourceElement)
@@ -316,7 +316,7 @@ namespace BelneVel.ToolBaseManagement.Merge
 
 			// Bases are matched by index only. A missing index is an error rather than being
 			// skipped.
-			IFrameTcpBaseReference tcpReference = ToolBaseManagement.GetBases(((IActiveDevice) Robot).Controller).FirstOrDefault(t => t.Index == targetElement.Index);
+			IFrameTcpBaseReference tcpReference = ToolBaseManagement.GetBases(Robot.Controller).FirstOrDefault(t => t.Index == targetElement.Index);
 
 			if (tcpReference == null)
 			{
@@ -335,7 +335,7 @@ namespace BelneVel.ToolBaseManagement.Merge
 
 			// Tools are matched by index only. A missing index is an error rather than being
 			// skipped.
-			IFrameTcpBaseReference tcpReference = ToolBaseManagement.GetTools(((IActiveDevice) Robot).Controller).FirstOrDefault(t => t.Index == targetElement.Index);
+			IFrameTcpBaseReference tcpReference = ToolBaseManagement.GetTools(Robot.Controller).FirstOrDefault(t => t.Index == targetElement.Index);
 
 			if (tcpReference == null)
 			{
@@ -615,7 +615,7 @@ namespace BelneVel.ToolBaseManagement.Merge
 
 		private IFrameTcpBaseReference UpdateBase(BaseMergeElement targetElement, BaseMergeElement sourceElement)
 		{
-			IFrameTcpBaseReference frameTcpBase = ToolBaseManagement.GetBases(((IActiveDevice) Robot).Controller).FirstOrDefault(t => t.Index == targetElement.Index);
+			IFrameTcpBaseReference frameTcpBase = ToolBaseManagement.GetBases(Robot.Controller).FirstOrDefault(t => t.Index == targetElement.Index);
 
 			if (frameTcpBase == null)
 			{
@@ -701,7 +701,7 @@ namespace BelneVel.ToolBaseManagement.Merge
 				return;
 			}
 
-			IFrameTcpBaseReference frameTcpBase = frameElementSelector(((IActiveDevice) Robot).Controller).FirstOrDefault(t => t.Index == target.Index);
+			IFrameTcpBaseReference frameTcpBase = frameElementSelector(Robot.Controller).FirstOrDefault(t => t.Index == target.Index);
 
 			if (frameTcpBase == null)
 			{
@@ -725,7 +725,7 @@ namespace BelneVel.ToolBaseManagement.Merge
 		{
 			// The tool is found by its current (target) index. The new index comes from the source
 			// and is applied last, by UpdateFrame.
-			IFrameTcpBaseReference existingTool = ToolBaseManagement.GetTools(((IActiveDevice) Robot).Controller).FirstOrDefault(t => t.Index == targetElement.Index);
+			IFrameTcpBaseReference existingTool = ToolBaseManagement.GetTools(Robot.Controller).FirstOrDefault(t => t.Index == targetElement.Index);
 
 			if (existingTool == null)
 			{
