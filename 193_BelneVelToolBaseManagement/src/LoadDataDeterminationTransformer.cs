@@ -73,9 +73,9 @@ namespace BelneVel.ToolBaseManagement
         // Workpiece references write into the same tool load slots, keyed by their own Index.
         foreach (IFrameReference allWorkpieceReference in this.toolBaseManagement.GetAllWorkpieceReferences(item))
         {
-          configDat.SetToolLoadName(((IFrameTcpBaseReference) allWorkpieceReference).Index, ((IFrameTcpBaseReference) allWorkpieceReference).LoadName);
-          configDat.SetToolLoadMode(((IFrameTcpBaseReference) allWorkpieceReference).Index, ((IFrameTcpBaseReference) allWorkpieceReference).LoadMode);
-          configDat.SetToolLoadResult(((IFrameTcpBaseReference) allWorkpieceReference).Index, ((IFrameTcpBaseReference) allWorkpieceReference).LoadResult);
+          configDat.SetToolLoadName(allWorkpieceReference.Index, allWorkpieceReference.LoadName);
+          configDat.SetToolLoadMode(allWorkpieceReference.Index, allWorkpieceReference.LoadMode);
+          configDat.SetToolLoadResult(allWorkpieceReference.Index, allWorkpieceReference.LoadResult);
         }
         // Undefined tools are written last, so if an index repeats, the last writer wins.
         foreach (ITcpReference tcpReference in this.toolBaseManagement.GetAllUndefinedTools(item).Where<ITcpReference>((Func<ITcpReference, bool>) (x => x.Type != TcpReferenceType.ExternalTcp)))
@@ -97,7 +97,7 @@ namespace BelneVel.ToolBaseManagement
     /// The file model is requested with false as its third argument; the result is wrapped for
     /// typed access to $config.dat.
     /// </summary>
-    private IConfigDat GetConfigDat(IDeviceController controller) => (IConfigDat) new BelneVel.ToolBaseManagement.FileHandling.ConfigDat.ConfigDatImplementation((IKrlDatModel) (object) this.fileModelWrapperProvider.GetFileModel<BelneVel.Krl.CodeGeneration.KrlModuleModelWrapper>(controller, "KRC:\\R1\\System\\$config.dat", false));
+    private IConfigDat GetConfigDat(IDeviceController controller) => new BelneVel.ToolBaseManagement.FileHandling.ConfigDat.ConfigDatImplementation((IKrlDatModel) (object) this.fileModelWrapperProvider.GetFileModel<BelneVel.Krl.CodeGeneration.KrlModuleModelWrapper>(controller, "KRC:\\R1\\System\\$config.dat", false));
 
     /// <summary>
     /// A missing firmware version, or an ArgumentException while reading it, counts as not required
@@ -108,7 +108,7 @@ namespace BelneVel.ToolBaseManagement
       try
       {
         Version firmwareVersion = controller.GetFirmwareVersion();
-        return firmwareVersion != (Version) null && ToolBaseManagementService.ToolBaseHelper.IsExtendedLoadDataSupported(firmwareVersion);
+        return firmwareVersion != null && ToolBaseManagementService.ToolBaseHelper.IsExtendedLoadDataSupported(firmwareVersion);
       }
       catch (ArgumentException ex)
       {
