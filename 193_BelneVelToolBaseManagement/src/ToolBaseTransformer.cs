@@ -113,7 +113,7 @@ namespace BelneVel.ToolBaseManagement
           {
             this.Logger.Warning("The required file: {0} was not found", new object[1]
             {
-              (object) "KRC:\\R1\\System\\$config.dat"
+              "KRC:\\R1\\System\\$config.dat"
             });
             // EnsureConfigDat returns true when creation is not allowed, which aborts with
             // ConfigDatMissing; a false result means the default was copied or no default file
@@ -121,9 +121,9 @@ namespace BelneVel.ToolBaseManagement
             if (this.EnsureConfigDat(controller))
               throw new ToolBaseManagementException(Properties.Resources.ConfigDatMissing, new object[1]
               {
-                (object) controller.DefaultName()
+                controller.DefaultName()
               });
-            this.Logger.Info("Default $config.dat was created, because flag CreateDefaultConfigDat was set in config", (object) "KRC:\\R1\\System\\$config.dat");
+            this.Logger.Info("Default $config.dat was created, because flag CreateDefaultConfigDat was set in config", "KRC:\\R1\\System\\$config.dat");
           }
           var configDatModel = (object) FileModelWrapperProvider.GetFileModel<BelneVel.Krl.CodeGeneration.KrlModuleModelWrapper>(controller, "KRC:\\R1\\System\\$config.dat", false) as IKrlDatModel;
           var configDat = new BelneVel.ToolBaseManagement.FileHandling.ConfigDat.ConfigDatImplementation(configDatModel);
@@ -140,7 +140,7 @@ namespace BelneVel.ToolBaseManagement
           numberManager.ComputeToolAndBaseNumbers(controller);
           var typeResolver = MachineTypeResolverFactory.GetMachineTypeResolver(controller, this.MadaServicesFactory);
           var transformer = new BelneVel.ToolBaseManagement.FileHandling.ObjectTransformer(ToolBaseManagement, typeResolver, CooperationManager);
-          IMeasurementDataAccessor measurementDataAccessor = (IMeasurementDataAccessor) new BelneVel.MadaConfiguration.MeasurementDataAccessor.MeasurementDataAccessor(controller, this.ObjectStore, (IDomainObjectProvider) new HashedPathProvider((BelneVel.Atoms.ICell) ((IDomainObject) controller).Parent));
+          IMeasurementDataAccessor measurementDataAccessor = new BelneVel.MadaConfiguration.MeasurementDataAccessor.MeasurementDataAccessor(controller, this.ObjectStore, new HashedPathProvider((BelneVel.Atoms.ICell) controller.Parent));
           var factory = new BelneVel.ToolBaseManagement.FileHandling.IntermediateModel.IntermediateModelFactory(ToolBaseManagement, measurementDataAccessor, CooperationManager, transformer);
           BelneVel.ToolBaseManagement.FileHandling.IntermediateModel.Controller controllerModel = factory.CreateModel(controller, kinematicMachine);
           var fileGenerator = new BelneVel.ToolBaseManagement.FileHandling.ToolBaseFileGenerator();
@@ -153,7 +153,7 @@ namespace BelneVel.ToolBaseManagement
             var messageLogger = new MessageLogger("General", "BelneVel.ToolBaseManagement.Properties.Resources");
             // Warnings and the hard stop are controlled separately; both can apply in one run.
             if (!this.ToolBaseManagement.IsMessageSuppressedOnToolBaseReset)
-              NotifyUserOfFrameResets(controller.DefaultName(), configDat, original, (IMessageLogger) messageLogger);
+              NotifyUserOfFrameResets(controller.DefaultName(), configDat, original, messageLogger);
             if (!this.ToolBaseManagement.IsCodeCompletionEnabledOnToolBaseReset)
               BreakCodegenDueFrameReset(controller.DefaultName(), configDat, original);
           }
@@ -186,30 +186,30 @@ namespace BelneVel.ToolBaseManagement
         throw new ArgumentNullException(nameof (messageLogger));
       if (currentConfigDat == null)
         throw new ArgumentNullException(nameof (currentConfigDat));
-      foreach (ToolBaseObject tool in ((IEnumerable<ToolBaseObject>) original.Tools.Values).Where<ToolBaseObject>((Func<ToolBaseObject, bool>) (originalTool => ToolBaseTransformer.FrameWasReset(new Func<int, Frame>(currentConfigDat.GetToolData), originalTool.Index))))
+      foreach (ToolBaseObject tool in original.Tools.Values.Where<ToolBaseObject>((Func<ToolBaseObject, bool>) (originalTool => ToolBaseTransformer.FrameWasReset(new Func<int, Frame>(currentConfigDat.GetToolData), originalTool.Index))))
         messageLogger.AddWarning("ToolRemovementDetected", new object[3]
         {
-          (object) tool.Name,
-          (object) tool.Index,
-          (object) controllerName
+          tool.Name,
+          tool.Index,
+          controllerName
         });
-      foreach (ToolBaseObject @base in ((IEnumerable<ToolBaseObject>) original.Bases.Values).Where<ToolBaseObject>((Func<ToolBaseObject, bool>) (originalBase => ToolBaseTransformer.FrameWasReset(new Func<int, Frame>(currentConfigDat.GetBaseData), originalBase.Index))))
+      foreach (ToolBaseObject @base in original.Bases.Values.Where<ToolBaseObject>((Func<ToolBaseObject, bool>) (originalBase => ToolBaseTransformer.FrameWasReset(new Func<int, Frame>(currentConfigDat.GetBaseData), originalBase.Index))))
         messageLogger.AddWarning("BaseRemovementDetected", new object[3]
         {
-          (object) @base.Name,
-          (object) @base.Index,
-          (object) controllerName
+          @base.Name,
+          @base.Index,
+          controllerName
         });
       foreach (ToolBaseObject toolBaseObject in original.Machines.Values)
       {
         var machineDef = currentConfigDat.GetMachineDef(toolBaseObject.Index);
         // A machine counts as removed when its definition is null or its root frame is empty.
-        if (machineDef == (Machine) null || machineDef.Root.IsEmpty)
+        if (machineDef == null || machineDef.Root.IsEmpty)
           messageLogger.AddWarning("MachineRemovementDetected", new object[3]
           {
-            (object) toolBaseObject.Name,
-            (object) toolBaseObject.Index,
-            (object) controllerName
+            toolBaseObject.Name,
+            toolBaseObject.Index,
+            controllerName
           });
       }
     }
@@ -229,19 +229,19 @@ namespace BelneVel.ToolBaseManagement
         throw new ArgumentNullException(nameof (original));
       if (currentConfigDat == null)
         throw new ArgumentNullException(nameof (currentConfigDat));
-      foreach (ToolBaseObject tool in ((IEnumerable<ToolBaseObject>) original.Tools.Values).Where<ToolBaseObject>((Func<ToolBaseObject, bool>) (originalTool => ToolBaseTransformer.FrameWasReset(new Func<int, Frame>(currentConfigDat.GetToolData), originalTool.Index))))
+      foreach (ToolBaseObject tool in original.Tools.Values.Where<ToolBaseObject>((Func<ToolBaseObject, bool>) (originalTool => ToolBaseTransformer.FrameWasReset(new Func<int, Frame>(currentConfigDat.GetToolData), originalTool.Index))))
         throw new ToolBaseManagementException("ToolRemovementDetected", new object[3]
         {
-          (object) tool.Name,
-          (object) tool.Index,
-          (object) controllerName
+          tool.Name,
+          tool.Index,
+          controllerName
         });
-      foreach (ToolBaseObject @base in ((IEnumerable<ToolBaseObject>) original.Bases.Values).Where<ToolBaseObject>((Func<ToolBaseObject, bool>) (originalBase => ToolBaseTransformer.FrameWasReset(new Func<int, Frame>(currentConfigDat.GetBaseData), originalBase.Index))))
+      foreach (ToolBaseObject @base in original.Bases.Values.Where<ToolBaseObject>((Func<ToolBaseObject, bool>) (originalBase => ToolBaseTransformer.FrameWasReset(new Func<int, Frame>(currentConfigDat.GetBaseData), originalBase.Index))))
         throw new ToolBaseManagementException("BaseRemovementDetected", new object[3]
         {
-          (object) @base.Name,
-          (object) @base.Index,
-          (object) controllerName
+          @base.Name,
+          @base.Index,
+          controllerName
         });
     }
 
@@ -276,10 +276,10 @@ namespace BelneVel.ToolBaseManagement
         return false;
       // This archive path has no colon after KRC, unlike the path given to the manifest and
       // command.
-      IArchiveFile destinationFile = ExternalFilesUtilities.CreateArchiveFile(this.ObjectStore, "KRC\\R1\\System\\$config.dat", (IDomainObject) deviceController, false);
+      IArchiveFile destinationFile = ExternalFilesUtilities.CreateArchiveFile(this.ObjectStore, "KRC\\R1\\System\\$config.dat", deviceController, false);
       ExternalFilesUtilities.CopyFiles(defaultFile, destinationFile);
-      ExternalFileManifest manifest = new ExternalFileManifest("Mada", "Copy", "KRC:\\R1\\System\\$config.dat", "None", "None", (string) null, ExternalFileAdditionType.ConfigDat);
-      new AddExternalFileCommand(this.ObjectStore).Execute((IDomainObject) deviceController, manifest, destinationFile, "KRC:\\R1\\System\\$config.dat");
+      ExternalFileManifest manifest = new ExternalFileManifest("Mada", "Copy", "KRC:\\R1\\System\\$config.dat", "None", "None", null, ExternalFileAdditionType.ConfigDat);
+      new AddExternalFileCommand(this.ObjectStore).Execute(deviceController, manifest, destinationFile, "KRC:\\R1\\System\\$config.dat");
       return false;
     }
   }
