@@ -285,7 +285,7 @@ namespace BelneVel.ToolBaseManagement
         private static BelneVel.Contracts.ProjectInfo GetProjectInfo(FullDeviceInfo deviceInfo)
         {
             BelneVel.Contracts.ProjectInfo activeProjectInfo;
-            using (var dif = new DeviceInfoFacade((DeviceInfo)deviceInfo))
+            using (var dif = new DeviceInfoFacade(deviceInfo))
             {
                 activeProjectInfo = dif.GetProjects().ActiveProject;
             }
@@ -448,7 +448,7 @@ namespace BelneVel.ToolBaseManagement
                         args.ProgressPercentage,
                         Resources.DownloadingProject);
 
-                var file = downloadManager.DownloadProject((DeviceInfo)deviceInfo, activeProjectInfo, CredentialsProvider);
+                var file = downloadManager.DownloadProject(deviceInfo, activeProjectInfo, CredentialsProvider);
                 progressReporter.Progress(90, Resources.ExtractingConfigDat);
 
                 result.Result = ExtractDatFilesFromProject(file);
@@ -752,7 +752,7 @@ namespace BelneVel.ToolBaseManagement
 
         private void OnStartupCompleted(object sender, EventArgs e)
         {
-            ((ILifetime)DependencyInjectionConainer.Register<OriginalToolBaseData>(originalToolBaseData)).WithLifetime(Lifetime.Container);
+            DependencyInjectionConainer.Register<OriginalToolBaseData>(originalToolBaseData).WithLifetime(Lifetime.Container);
 
             // With import suppressed, or tool code generation off, no solution events are hooked,
             // so neither import, renaming nor driver clean-up runs.
@@ -1163,7 +1163,7 @@ namespace BelneVel.ToolBaseManagement
                     throw new ToolBaseManagementException("ToolBaseImportFailedControllerNotFoundOrNotSelected");
                 }
 
-                RemoteConfigDat configDat = new RemoteConfigDat((DeviceInfo)deviceInfo, CredentialsProvider);
+                RemoteConfigDat configDat = new RemoteConfigDat(deviceInfo, CredentialsProvider);
                 RemoteCustomDat customDat = new RemoteCustomDat(deviceInfo, CredentialsProvider);
 
                 // Always forced, since a remote import is always started by the user.

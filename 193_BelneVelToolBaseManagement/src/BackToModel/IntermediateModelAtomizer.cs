@@ -408,7 +408,7 @@ namespace BelneVel.ToolBaseManagement.BackToModel
           // Measurement data is written only when none is stored or it differs from the machine's
           // root frame, and never for a robot that belongs to the controller being imported, since
           // that robot is the reference the other positions are measured against.
-          if ((!measurementData.HasValue || !(measurementData.Value == model.Root)) && (!transformationIdentifier.IsRobot || !deviceController.Equals((object) transformationIdentifier.Controller)))
+          if ((!measurementData.HasValue || !(measurementData.Value == model.Root)) && (!transformationIdentifier.IsRobot || !deviceController.Equals(transformationIdentifier.Controller)))
           {
             measurementDataAccessor.SetMeasurementData(transformationIdentifier, model.Root);
             Logger.Warning("Measurement data of {0} were updated", transformationIdentifier.TransformationDescription);

@@ -58,7 +58,7 @@ namespace BelneVel.ToolBaseManagement.FileHandling.CustomDat
 		public string GetLdcChecksum()
 		{
 			EnsureVariables();
-			var module = (Module)((IFileModelWrapper)CustomDat).ContainedModel;
+			var module = (Module)CustomDat.ContainedModel;
 			using (var stream = new MemoryStream())
 			using (var streamWriter = new StreamWriter(stream))
 			{
