@@ -6,9 +6,6 @@ using BelneVel.CoreUtil.IO;
 namespace BelneVel.DeploymentPackage.OptionPackage.CatalogAccess.Controller
 {
     /// <summary>Option package loader variant for KRC controllers.</summary>
-    /// <remarks>
-    /// Implementation has been established according to task BAC-1080.
-    /// </remarks>
     internal class ControllerOptionCatalogLoader : OptionCatalogLoader, IControllerCatalogLoader, IDisposable
     {
         #region Construction and Destruction

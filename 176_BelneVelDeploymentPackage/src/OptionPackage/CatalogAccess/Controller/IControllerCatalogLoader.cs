@@ -4,9 +4,6 @@ using JetBrains.Annotations;
 namespace BelneVel.DeploymentPackage.OptionPackage.CatalogAccess.Controller
 {
     /// <summary>Provides access to controller catalog information.</summary>
-    /// <remarks>
-    /// Implementation has been established according to task BAC-1080.
-    /// </remarks>
     internal interface IControllerCatalogLoader
     {
         /// <summary>Load and return a class object store for the given package.</summary>
