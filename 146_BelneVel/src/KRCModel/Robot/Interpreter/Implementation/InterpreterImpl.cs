@@ -574,9 +574,9 @@ namespace BelneVel.KRCModel.Robot.Interpreter.Implementation
 
             if (disposing)
             {
-                foreach (var obj in usedVariables.Values.OfType<IDisposable>())
+                foreach (var disposableVariable in usedVariables.Values.OfType<IDisposable>())
                 {
-                    obj.Dispose();
+                    disposableVariable.Dispose();
                 }
 
                 usedVariables = null;
