@@ -141,13 +141,13 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Dependencies
             // IniFileSettings.CaseSensitive is a shared setting; it is set before every read
             // because the case checks switch it on.
             IniFileSettings.CaseSensitive = false;
-            var tmp = IniFile.FromFile(path);
+            var iniFile = IniFile.FromFile(path);
             var underscoreSetupIniPath = GetPathToUnderscoreSetupIniRelativeToVersionIni(path);
             // The _Setup.ini beside the version ini is optional; without it default key names are
             // used.
             using (var underscoreSetupIni = File.Exists(underscoreSetupIniPath) ? GetFileStream(underscoreSetupIniPath) : null)
             {
-                return SetProperties(tmp, underscoreSetupIni);
+                return SetProperties(iniFile, underscoreSetupIni);
             }
         }
 
