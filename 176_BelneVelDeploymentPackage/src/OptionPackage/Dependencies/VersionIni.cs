@@ -161,8 +161,7 @@ namespace BelneVel.DeploymentPackage.OptionPackage.Dependencies
             IniFileSettings.CaseSensitive = false;
             using (var streamReader = new IniFileReader(stream))
             {
-                var tmp = IniFile.FromStream(streamReader);
-                return SetProperties(tmp, underscoreSetupIniStream);
+                return SetProperties(IniFile.FromStream(streamReader), underscoreSetupIniStream);
             }
         }
 
