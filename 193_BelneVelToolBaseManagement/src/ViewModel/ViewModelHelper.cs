@@ -43,24 +43,24 @@ namespace BelneVel.ToolBaseManagement.ViewModel
         /// </summary>
         public static IList<IExternalOffsetDriver> GetAllExternalOffsetDrivers(IDeviceController deviceController)
         {
-            var list = new List<IExternalOffsetDriver>();
+            var offsetDrivers = new List<IExternalOffsetDriver>();
 
             if (deviceController == null)
             {
-                return list;
+                return offsetDrivers;
             }
 
             foreach (var machine in deviceController.GetKinematicMachines())
             {
                 foreach (var node in machine.KinematicNodes)
                 {
-                    foreach (var drivers in node.ExternalOffsetDrivers)
+                    foreach (var driver in node.ExternalOffsetDrivers)
                     {
-                        list.Add(drivers);
+                        offsetDrivers.Add(driver);
                     }
                 }
             }
-            return list;
+            return offsetDrivers;
         }
 
         /// <summary>
@@ -69,22 +69,22 @@ namespace BelneVel.ToolBaseManagement.ViewModel
         /// </summary>
         public static IList<IExternalOffsetDriver> GetAllExternalOffsetDrivers(IKinematicMachine kinematicMachine)
         {
-            var list = new List<IExternalOffsetDriver>();
+            var offsetDrivers = new List<IExternalOffsetDriver>();
 
             if (kinematicMachine == null)
             {
-                return list;
+                return offsetDrivers;
             }
 
             foreach (var node in kinematicMachine.KinematicNodes)
             {
-                foreach (var drivers in node.ExternalOffsetDrivers)
+                foreach (var driver in node.ExternalOffsetDrivers)
                 {
-                    list.Add(drivers);
+                    offsetDrivers.Add(driver);
                 }
             }
 
-            return list;
+            return offsetDrivers;
         }
 
         public static IDeviceController GetDeviceController(IPhysicalObject physicalObject)
