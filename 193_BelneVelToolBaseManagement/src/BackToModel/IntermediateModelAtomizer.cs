@@ -385,11 +385,11 @@ namespace BelneVel.ToolBaseManagement.BackToModel
     {
       MeasurementDataAccessor measurementDataAccessor = new MeasurementDataAccessor(deviceController, AtomsServices.ObjectStore,
         new HashedPathProvider(AtomsServices.TheCell));
-      IEnumerable<Machine> source1 = controller.Bases.Where(b => b.ParentMachine != null).Select(b => b.ParentMachine);
-      IEnumerable<Machine> source2 = controller.Tools.Where(t => t.ParentMachine != null).Select(t => t.ParentMachine);
-      IEnumerable<Machine> first = source1.Concat(source2);
-      HashSet<string> stringSet = new HashSet<string>();
-      foreach (Machine model in first)
+      IEnumerable<Machine> baseMachines = controller.Bases.Where(b => b.ParentMachine != null).Select(b => b.ParentMachine);
+      IEnumerable<Machine> toolMachines = controller.Tools.Where(t => t.ParentMachine != null).Select(t => t.ParentMachine);
+      IEnumerable<Machine> parentMachines = baseMachines.Concat(toolMachines);
+      HashSet<string> seenTransformationNames = new HashSet<string>();
+      foreach (Machine model in parentMachines)
       {
         MachineTransformationIdentifier transformationIdentifier = objectFinder.FindTransformationIdentifierFor(model);
         if (transformationIdentifier == null)
@@ -401,9 +401,9 @@ namespace BelneVel.ToolBaseManagement.BackToModel
           // Several tools and bases can hang on the same machine; the transformation name keys the
           // dedup so each machine's measurement data is checked and written at most once per
           // import.
-          if (stringSet.Contains(transformationIdentifier.TransformationName))
+          if (seenTransformationNames.Contains(transformationIdentifier.TransformationName))
             continue;
-          stringSet.Add(transformationIdentifier.TransformationName);
+          seenTransformationNames.Add(transformationIdentifier.TransformationName);
           Frame? measurementData = measurementDataAccessor.GetMeasurementData(transformationIdentifier);
           // Measurement data is written only when none is stored or it differs from the machine's
           // root frame, and never for a robot that belongs to the controller being imported, since
