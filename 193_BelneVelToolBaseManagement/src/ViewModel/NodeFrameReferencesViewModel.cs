@@ -109,10 +109,10 @@ namespace BelneVel.ToolBaseManagement.ViewModel
     {
       // Base rows are excluded, so free slots and any other rows supply the numbers. A non-zero
       // current index is added so an entry being edited can keep its own number.
-      List<int> intList = References.Where(vm => !(vm is BaseViewModel)).Select(vm => vm.Index).ToList();
+      List<int> freeNumbers = References.Where(vm => !(vm is BaseViewModel)).Select(vm => vm.Index).ToList();
       if (currentFrameIndex != 0)
-        intList.Add(currentFrameIndex);
-      return intList;
+        freeNumbers.Add(currentFrameIndex);
+      return freeNumbers;
     }
 
     public override void RefreshChildren()
