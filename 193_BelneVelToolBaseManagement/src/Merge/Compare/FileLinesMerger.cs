@@ -85,12 +85,12 @@ namespace BelneVel.ToolBaseManagement.Merge.Compare {
     }
 
 
-    private void FillLines(T source, bool local, IList<string> stringList) {
+    private void FillLines(T source, bool local, IList<string> lines) {
       if (source != null) {
         using (var tr = getReader(source, local)) {
           string line;
           while ((line = tr.ReadLine()) != null) {
-            stringList.Add(line);
+            lines.Add(line);
           }
         }
       }
