@@ -1481,9 +1481,9 @@
                      {
                          backupDir.Delete(true);
                      }
-                     catch (Exception ex2)
+                     catch (Exception deleteException)
                      {
-                         DebugLogger.WriteWarning(logCategory, "Failed deleting backupDir: " + backupDir.FullName + " Error: " + ex2.Message);
+                         DebugLogger.WriteWarning(logCategory, "Failed deleting backupDir: " + backupDir.FullName + " Error: " + deleteException.Message);
                      }
                      throw;
                  }
