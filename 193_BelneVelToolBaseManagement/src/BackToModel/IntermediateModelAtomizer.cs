@@ -274,8 +274,8 @@ namespace BelneVel.ToolBaseManagement.BackToModel
     {
       IList<ITcpReference> allExternalTcpReferences = ToolBaseManagement.GetAllExternalTcpReferences(deviceController);
       IList<IFrameReference> allNonWorkpieceReferences = ToolBaseManagement.GetAllNonWorkpieceReferences(deviceController);
-      HashSet<int> usedIndices1 = new HashSet<int>();
-      HashSet<int> usedIndices2 = new HashSet<int>();
+      HashSet<int> usedToolIndices = new HashSet<int>();
+      HashSet<int> usedBaseIndices = new HashSet<int>();
       IObjectStore service = robot.GetService<IObjectStore>();
       // This pass is the inverse of GetTools: external tools and bases that are not work pieces,
       // i.e. objects held outside the robot flange.
@@ -285,7 +285,7 @@ namespace BelneVel.ToolBaseManagement.BackToModel
         Tool tool = frameObject as Tool;
         if (tool != null)
         {
-          usedIndices1.Add(frameObject.Index);
+          usedToolIndices.Add(frameObject.Index);
           // External tools fall back through three sources: an existing TCP, then a new TCP on the
           // parent machine, then a new physical object in the cell that carries the TCP.
           IGeometricTcp tcp = GetOrCreateTcp(tool, robot);
@@ -299,17 +299,17 @@ namespace BelneVel.ToolBaseManagement.BackToModel
             // Unlike AddTcpReference, this always uses the short overload, so load mode, result
             // and name are not passed for external tools even when the firmware supports extended
             // load data.
-            ITcpReference tcpReference2 = CommandProvider.GetCommand<IAddTcpReferenceToMachineCommand>(service).Execute(robot, tool.Name,
+            ITcpReference newTcpReference = CommandProvider.GetCommand<IAddTcpReferenceToMachineCommand>(service).Execute(robot, tool.Name,
                 tool.Index, tool.Frame, tool.LoadData, tool.LdcData);
-            tcpReference2.Tcp = tcp;
-            ToolBaseManagement.EnsureMotionMasterRelationForReference(tcpReference2);
+            newTcpReference.Tcp = tcp;
+            ToolBaseManagement.EnsureMotionMasterRelationForReference(newTcpReference);
             Logger.Info("Added new tool on index {0} with name {1}", tool.Index, tool.Name);
           }
         }
         else
         {
           Base theBase = (Base) frameObject;
-          usedIndices2.Add(theBase.Index);
+          usedBaseIndices.Add(theBase.Index);
           IGeometricFrame geometricFrame = GetOrCreateFrame(theBase);
           IFrameReference frameReference = allNonWorkpieceReferences.FirstOrDefault(t => t.Index == theBase.Index);
           if (frameReference != null)
@@ -326,16 +326,16 @@ namespace BelneVel.ToolBaseManagement.BackToModel
           }
         }
       }
-      RemoveRedundant(allExternalTcpReferences, usedIndices1);
-      RemoveRedundant(allNonWorkpieceReferences, usedIndices2);
+      RemoveRedundant(allExternalTcpReferences, usedToolIndices);
+      RemoveRedundant(allNonWorkpieceReferences, usedBaseIndices);
     }
 
     private void UpdateBaseZombies(Controller controller, IDeviceController deviceController, IKinematicMachine robot)
     {
-      // Despite its name this holds the existing undefined base references, the set that entries
+      // Holds the existing undefined base references, the set that entries
       // are matched against and redundant ones removed from.
-      IList<IFrameReference> usedIndices = ToolBaseManagement.GetAllUndefinedBases(deviceController);
-      HashSet<int> usedIndices1 = new HashSet<int>();
+      IList<IFrameReference> undefinedBases = ToolBaseManagement.GetAllUndefinedBases(deviceController);
+      HashSet<int> usedIndices = new HashSet<int>();
       IObjectStore service = robot.GetService<IObjectStore>();
       IEnumerator<FrameObject> enumerator = controller.BaseZombies.GetEnumerator();
       try
@@ -343,9 +343,9 @@ namespace BelneVel.ToolBaseManagement.BackToModel
         while (enumerator.MoveNext())
         {
           FrameObject zombie = enumerator.Current;
-          usedIndices1.Add(zombie.Index);
+          usedIndices.Add(zombie.Index);
           IGeometricFrame geometricFrame = GetOrCreateFrame(zombie);
-          IFrameReference frameReference = usedIndices.FirstOrDefault(t => t.Index == zombie.Index);
+          IFrameReference frameReference = undefinedBases.FirstOrDefault(t => t.Index == zombie.Index);
           if (frameReference != null)
           {
             frameReference.GeometricFrame = geometricFrame;
@@ -367,7 +367,7 @@ namespace BelneVel.ToolBaseManagement.BackToModel
       {
         enumerator.Dispose();
       }
-      RemoveRedundant(usedIndices, usedIndices1);
+      RemoveRedundant(undefinedBases, usedIndices);
     }
 
     private void UpdateLdc(IFrameTcpBaseReference tcp, Dictionary<int, LdcReaction> ldcData)
@@ -469,15 +469,15 @@ namespace BelneVel.ToolBaseManagement.BackToModel
     {
       IList<ITcpReference> allNonExternalTcpReferences = ToolBaseManagement.GetAllNonExternalTcpReferences(deviceController);
       IList<IFrameReference> workpieceReferences = ToolBaseManagement.GetAllWorkpieceReferences(deviceController);
-      HashSet<int> usedIndices1 = new HashSet<int>();
-      HashSet<int> usedIndices2 = new HashSet<int>();
+      HashSet<int> usedToolIndices = new HashSet<int>();
+      HashSet<int> usedWorkpieceIndices = new HashSet<int>();
       IObjectStore service = robot.GetService<IObjectStore>();
       foreach (FrameObject toolOrBase in GetTools(controller))
       {
         Tool tool = toolOrBase as Tool;
         if (tool != null)
         {
-          usedIndices1.Add(tool.Index);
+          usedToolIndices.Add(tool.Index);
           // Internal tools reuse an existing TCP only; no TCP is created here, so a tool without a
           // matching TCP gets a reference whose Tcp is null.
           IGeometricTcp geometricTcp = objectFinder.FindExistingTcpFor(tool);
@@ -501,7 +501,7 @@ namespace BelneVel.ToolBaseManagement.BackToModel
           // the two selections no longer partition the controller data.
           if (!workPiece.IsWorkPiece)
             throw new System.InvalidOperationException("Only bases that work pieces can be imported in UpdateTools method");
-          usedIndices2.Add(workPiece.Index);
+          usedWorkpieceIndices.Add(workPiece.Index);
           // A work piece with no existing frame becomes a new physical object attached to the
           // robot flange, not a frame on a machine.
           IGeometricFrame geometricFrame = GetOrCreateWorkPieceFrame(workPiece, robot);
@@ -521,8 +521,8 @@ namespace BelneVel.ToolBaseManagement.BackToModel
           }
         }
       }
-      RemoveRedundant(allNonExternalTcpReferences, usedIndices1);
-      RemoveRedundant(workpieceReferences, usedIndices2);
+      RemoveRedundant(allNonExternalTcpReferences, usedToolIndices);
+      RemoveRedundant(workpieceReferences, usedWorkpieceIndices);
     }
 
     private void UpdateToolsWithLcdData(Dictionary<int, LdcReaction> ldcData, IDeviceController deviceController, IKinematicMachine robot)
@@ -539,8 +539,8 @@ namespace BelneVel.ToolBaseManagement.BackToModel
 
     private void UpdateToolZombies(Controller controller, IDeviceController deviceController, IKinematicMachine robot)
     {
-      IList<ITcpReference> usedIndices = ToolBaseManagement.GetAllUndefinedTools(deviceController);
-      HashSet<int> usedIndices1 = new HashSet<int>();
+      IList<ITcpReference> undefinedTools = ToolBaseManagement.GetAllUndefinedTools(deviceController);
+      HashSet<int> usedIndices = new HashSet<int>();
       IObjectStore service = robot.GetService<IObjectStore>();
       IEnumerator<FrameObject> enumerator = controller.ToolZombies.GetEnumerator();
       try
@@ -548,9 +548,9 @@ namespace BelneVel.ToolBaseManagement.BackToModel
         while (enumerator.MoveNext())
         {
           FrameObject zombie = enumerator.Current;
-          usedIndices1.Add(zombie.Index);
+          usedIndices.Add(zombie.Index);
           IGeometricTcp geometricTcp = objectFinder.FindExistingTcpFor(zombie);
-          ITcpReference tcpReference = usedIndices.FirstOrDefault(t => t.Index == zombie.Index);
+          ITcpReference tcpReference = undefinedTools.FirstOrDefault(t => t.Index == zombie.Index);
           if (tcpReference != null)
           {
             tcpReference.Tcp = geometricTcp;
@@ -571,7 +571,7 @@ namespace BelneVel.ToolBaseManagement.BackToModel
       {
         enumerator.Dispose();
       }
-      RemoveRedundant(usedIndices, usedIndices1);
+      RemoveRedundant(undefinedTools, usedIndices);
     }
 
     /// <summary>
