@@ -868,66 +868,66 @@ namespace BelneVel.DeploymentPackage.OptionPackage
                 throw new ArgumentNullException("installedOptionData");
             }
 
-            IEnumerator<OptionData> option1Enumerator = preparedOptionFiles.GetEnumerator();
-            IEnumerator<OptionData> option2Enumerator = installedOptionData.GetEnumerator();
+            IEnumerator<OptionData> preparedEnumerator = preparedOptionFiles.GetEnumerator();
+            IEnumerator<OptionData> installedEnumerator = installedOptionData.GetEnumerator();
             List<FullOptionData> options = new List<FullOptionData>();
 
             // Set first walk
-            OptionData option1 = null;
-            OptionData option2 = null;
+            OptionData preparedOption = null;
+            OptionData installedOption = null;
 
-            if (option1Enumerator.MoveNext())
+            if (preparedEnumerator.MoveNext())
             {
-                option1 = option1Enumerator.Current;
+                preparedOption = preparedEnumerator.Current;
             }
 
-            if (option2Enumerator.MoveNext())
+            if (installedEnumerator.MoveNext())
             {
-                option2 = option2Enumerator.Current;
+                installedOption = installedEnumerator.Current;
             }
 
             // This is a sorted merge and assumes both inputs are ordered by the same Comparer.
             // Options that compare equal are joined into one entry that is both installed and
             // downloadable, and the installed data wins.
-            while (option1 != null || option2 != null)
+            while (preparedOption != null || installedOption != null)
             {
                 // A null side means that list is exhausted, so the remaining side is always taken.
                 // Because OrderBy sorts null elements first, a null OptionData in either list
                 // would end the walk on that list early.
-                int compareResult = option2 == null
+                int compareResult = installedOption == null
                     ? -1
-                    : option1 == null ? 1 : Comparer.Compare(option1, option2);
+                    : preparedOption == null ? 1 : Comparer.Compare(preparedOption, installedOption);
 
                 if (compareResult < 0)
                 {
-                    options.Add(new FullOptionData(option1)
+                    options.Add(new FullOptionData(preparedOption)
                     {
                         CanDownloaded = true
                     });
 
                     // Only the side that was consumed moves forward. On a tie, both sides move
                     // forward together.
-                    option1 = option1Enumerator.MoveNext() ? option1Enumerator.Current : null;
+                    preparedOption = preparedEnumerator.MoveNext() ? preparedEnumerator.Current : null;
                 }
                 else if (compareResult > 0)
                 {
-                    options.Add(new FullOptionData(option2)
+                    options.Add(new FullOptionData(installedOption)
                     {
                         IsInstalled = true
                     });
 
-                    option2 = option2Enumerator.MoveNext() ? option2Enumerator.Current : null;
+                    installedOption = installedEnumerator.MoveNext() ? installedEnumerator.Current : null;
                 }
                 else
                 {
-                    options.Add(new FullOptionData(option2)
+                    options.Add(new FullOptionData(installedOption)
                     {
                         IsInstalled = true,
                         CanDownloaded = true
                     });
 
-                    option1 = option1Enumerator.MoveNext() ? option1Enumerator.Current : null;
-                    option2 = option2Enumerator.MoveNext() ? option2Enumerator.Current : null;
+                    preparedOption = preparedEnumerator.MoveNext() ? preparedEnumerator.Current : null;
+                    installedOption = installedEnumerator.MoveNext() ? installedEnumerator.Current : null;
                 }
             }
 
