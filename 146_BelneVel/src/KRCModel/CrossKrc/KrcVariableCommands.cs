@@ -20,9 +20,9 @@ namespace BelneVel.KRCModel.CrossKrc
 
 		#region Variables
 
-        private static ICKAsyncVar _asyncVar2;
+        private static ICKAsyncVar _asyncVar;
         [ThreadStatic]
-        private static ICKSyncVar _syncVar2;
+        private static ICKSyncVar _syncVar;
 
 		#endregion 
 
@@ -190,7 +190,7 @@ namespace BelneVel.KRCModel.CrossKrc
         {
             get
             {
-                if (_asyncVar2 == null)
+                if (_asyncVar == null)
                 {
                     KrcServiceFactory krcServiceFactory = null;
 
@@ -198,7 +198,7 @@ namespace BelneVel.KRCModel.CrossKrc
                     {
                         krcServiceFactory = new KrcServiceFactory();
 
-                        _asyncVar2 = (ICKAsyncVar)krcServiceFactory.GetService(
+                        _asyncVar = (ICKAsyncVar)krcServiceFactory.GetService(
                             "WBC_KrcLib.AsyncVar",
                             "KrcVariableCommands");
                     }
@@ -209,7 +209,7 @@ namespace BelneVel.KRCModel.CrossKrc
                     }
                 }
 
-                return _asyncVar2;
+                return _asyncVar;
             }
         }
 
@@ -221,7 +221,7 @@ namespace BelneVel.KRCModel.CrossKrc
         {
             get
             {
-                if (_syncVar2 == null)
+                if (_syncVar == null)
                 {
                     KrcServiceFactory krcServiceFactory = null;
 
@@ -229,14 +229,14 @@ namespace BelneVel.KRCModel.CrossKrc
                     {
                         krcServiceFactory = new KrcServiceFactory();
 
-                        _syncVar2 = (ICKSyncVar)krcServiceFactory.GetService(
+                        _syncVar = (ICKSyncVar)krcServiceFactory.GetService(
                             "WBC_KrcLib.SyncVar",
                             "KrcVariableCommands");
                     }
                     catch (COMException e)
                     {
-                        if (_syncVar2 != null)
-                            throw ComError.Handling(_syncVar2 as IKSyncError, e);
+                        if (_syncVar != null)
+                            throw ComError.Handling(_syncVar as IKSyncError, e);
                         else
                             throw;
                     }
@@ -247,7 +247,7 @@ namespace BelneVel.KRCModel.CrossKrc
                     }
                 }
 
-                return _syncVar2;
+                return _syncVar;
             }
         }
 
@@ -531,22 +531,22 @@ namespace BelneVel.KRCModel.CrossKrc
         {
             int i;
 
-            if (_syncVar2 != null)
+            if (_syncVar != null)
             {
-                i = Marshal.FinalReleaseComObject(_syncVar2);
+                i = Marshal.FinalReleaseComObject(_syncVar);
                 while (i > 0)
-                    i = Marshal.FinalReleaseComObject(_syncVar2);
+                    i = Marshal.FinalReleaseComObject(_syncVar);
 
-                _syncVar2 = null;
+                _syncVar = null;
             }
 
-            if (_asyncVar2 != null)
+            if (_asyncVar != null)
             {
-                i = Marshal.FinalReleaseComObject(_asyncVar2);
+                i = Marshal.FinalReleaseComObject(_asyncVar);
                 while (i > 0)
-                    i = Marshal.FinalReleaseComObject(_asyncVar2);
+                    i = Marshal.FinalReleaseComObject(_asyncVar);
 
-                _asyncVar2 = null;
+                _asyncVar = null;
             }
         }
 
