@@ -117,16 +117,16 @@ namespace BelneVel.KRLDom
 				// Validate and OnSet run before the write; if OnSetComplete throws, the old
 				// element is put back before rethrowing.
 				OnValidate(value);
-				object temp = InnerList[index];
-				OnSet(index, temp, value);
+				object oldValue = InnerList[index];
+				OnSet(index, oldValue, value);
 				InnerList[index] = value;
 				try 
 				{
-					OnSetComplete(index, temp, value);
+					OnSetComplete(index, oldValue, value);
 				}
 				catch (Exception)
 				{
-					InnerList[index] = temp;
+					InnerList[index] = oldValue;
 					throw;
 				}
 			}
@@ -239,13 +239,13 @@ namespace BelneVel.KRLDom
 		{
 			if (index < 0 || (index >= InnerList.Count) )
 				throw new ArgumentOutOfRangeException("ArgumentOutOfRange_Index");
-			Object temp = InnerList[index];
+			Object removedValue = InnerList[index];
 			// Checks the element being removed against null, then runs the remove hooks around the
 			// removal.
-			OnValidate(temp);
-			OnRemove(index, temp);
+			OnValidate(removedValue);
+			OnRemove(index, removedValue);
 			InnerList.RemoveAt(index);
-			OnRemoveComplete(index, temp);
+			OnRemoveComplete(index, removedValue);
 		}
 
 		int IList.Add(Object value)
@@ -355,12 +355,12 @@ namespace BelneVel.KRLDom
 		public class ADSValueEnumerator : IEnumerator
 		{
 			private IEnumerator baseEnumerator;
-			private IEnumerable temp;
+			private IEnumerable source;
 
 			public ADSValueEnumerator(ArrayValue mappings)
 			{
-				this.temp = mappings;
-				this.baseEnumerator = temp.GetEnumerator();
+				this.source = mappings;
+				this.baseEnumerator = source.GetEnumerator();
 			}
 
 			public ADSValue Current
