@@ -136,11 +136,11 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.SettingsUi
                 .UseButton(() =>
                 {
                     Thread.Sleep(2000);
-                    var s = IoC.Get<Converter.IKLibConverter>().ConvertSimComponents(
+                    var scene = IoC.Get<Converter.IKLibConverter>().ConvertSimComponents(
                         IoC.Get<IApplication>().World.Components,
                         (bool)KLibSettingsProperties.First(x => x.Name == "Convert Expressions").Value);
 
-                    s.MoveJoints(5);
+                    scene.MoveJoints(5);
                 })
                 .WithCategory("Converter")
                 .SetIsReadOnly(!CanHandleMoveJoints());
@@ -154,41 +154,41 @@ namespace UX.LanviTix.ProcessLayer.kLibModules.SettingsUi
             yield return PropertySetup.For("Execute Serialization", false)
                     .UseButton(() =>
                     {
-                        var ret = IoC.Get<Converter.IKLibConverter>().ConvertSimComponents(
+                        var scene = IoC.Get<Converter.IKLibConverter>().ConvertSimComponents(
                             IoC.Get<IApplication>().World.Components,
                             (bool)KLibSettingsProperties.First(x => x.Name == "Convert Expressions").Value);
                         string path = (string)KLibSettingsProperties.First(x => x.Name == "FullFilePath").Value;
-                        PhysicsSceneRefSerializer.serializeToTextFile(ret, path);
+                        PhysicsSceneRefSerializer.serializeToTextFile(scene, path);
                     })
                     .WithCategory("Serialization")
                     .SetIsReadOnly(!CanHandleSerialization());
 
             yield return PropertySetup.Button("PrintJointConfig", "Print joint config", () =>
             {
-                var ret = IoC.Get<Converter.IKLibConverter>().ConvertSimComponents(
+                var scene = IoC.Get<Converter.IKLibConverter>().ConvertSimComponents(
                             IoC.Get<IApplication>().World.Components,
                             (bool)KLibSettingsProperties.First(x => x.Name == "Convert Expressions").Value);
 
                 // Flattens the joints of all kinematic structures in order into one ';'-separated
                 // line, each value rounded to 3 decimals, e.g. 12.34567 and -0.0004 become
                 // "12.346;0".
-                var strRet = string.Join(";", ret.getKinematicsStructures().Select(x => x.getJoints()).SelectMany(x => x).Select(x => Math.Round(x.getValue(), 3)));
-                IoC.Get<IMessageService>().AppendMessage(strRet);
+                var jointLine = string.Join(";", scene.getKinematicsStructures().Select(x => x.getJoints()).SelectMany(x => x).Select(x => Math.Round(x.getValue(), 3)));
+                IoC.Get<IMessageService>().AppendMessage(jointLine);
             });
 
             yield return PropertySetup.Button("PrintCollisionListA", "Print collision list", () =>
             {
-                var test = IoC.Get<IKLibDistanceCalculatorManager>().CalculatorForAll.getTestPairSet();
+                var testPairs = IoC.Get<IKLibDistanceCalculatorManager>().CalculatorForAll.getTestPairSet();
                 // Two messages are written: the names from the first side of every pair, then the
                 // names from the second side. A side may hold several entries, so positions in the
                 // two lines need not line up one to one.
-                var ret = test.Select(x => x.getFirst().Select(y => y.getID().getName()));
-                var strRet = string.Join(";", ret.SelectMany(x => x));
-                IoC.Get<IMessageService>().AppendMessage(strRet);
+                var firstNames = testPairs.Select(x => x.getFirst().Select(y => y.getID().getName()));
+                var firstLine = string.Join(";", firstNames.SelectMany(x => x));
+                IoC.Get<IMessageService>().AppendMessage(firstLine);
 
-                var ret1 = test.Select(x => x.getSecond().Select(y => y.getID().getName()));
-                var strRet1 = string.Join(";", ret1.SelectMany(x => x));
-                IoC.Get<IMessageService>().AppendMessage(strRet1);
+                var secondNames = testPairs.Select(x => x.getSecond().Select(y => y.getID().getName()));
+                var secondLine = string.Join(";", secondNames.SelectMany(x => x));
+                IoC.Get<IMessageService>().AppendMessage(secondLine);
             });
 
             yield return PropertySetup.For("Start Listener", false)
