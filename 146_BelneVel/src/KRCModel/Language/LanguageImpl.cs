@@ -63,34 +63,34 @@ namespace BelneVel.KRCModel.Language
 
 		public string GetLanguageString(bool IgnorUnkownKey, string module, string key)
 		{
-			string s;
+			string text;
 			// The exception is thrown only when the lookup fails and the caller asked for strict
 			// lookup.
-			if( !this.client.TryGetString(module, key, out s) && !IgnorUnkownKey )
+			if( !this.client.TryGetString(module, key, out text) && !IgnorUnkownKey )
 			{
 				ThrowNotFoundException(module, key);
 			}
-			return s;
+			return text;
 		}
 
 		public string GetLanguageString(bool IgnorUnkownKey, string module, string key, string[] parameter)
 		{
-			string s;
-			if( !this.client.TryGetString(module, key, parameter, null, out s) && !IgnorUnkownKey )
+			string text;
+			if( !this.client.TryGetString(module, key, parameter, null, out text) && !IgnorUnkownKey )
 			{
 				ThrowNotFoundException(module, key);
 			}
-			return s;
+			return text;
 		}
 
 		public string GetLanguageString(bool IgnorUnkownKey, string module, string key, string[] parameter, bool[] areParameterDB)
 		{
-			string s;
-			if( !this.client.TryGetString(module, key, parameter, areParameterDB, out s) && !IgnorUnkownKey )
+			string text;
+			if( !this.client.TryGetString(module, key, parameter, areParameterDB, out text) && !IgnorUnkownKey )
 			{
 				ThrowNotFoundException(module, key);
 			}
-			return s;
+			return text;
 		}
 
 		public bool RefreshConfDB()
