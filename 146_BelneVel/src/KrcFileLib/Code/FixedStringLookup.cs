@@ -23,12 +23,12 @@ namespace BelneVel.KrcFileLib.Code
             {
                 return false;
             }
-            string[] array = lookupTable[index - 1];
-            if (array == null)
+            string[] row = lookupTable[index - 1];
+            if (row == null)
             {
                 return false;
             }
-            return Contains(array, value, ignoreCase);
+            return Contains(row, value, ignoreCase);
         }
 
         /// <summary>
@@ -36,10 +36,10 @@ namespace BelneVel.KrcFileLib.Code
         /// Because all words in a row have the same length, matching every position means the whole
         /// word matches.
         /// </summary>
-        private static bool Contains(string[] array, string value, bool ignoreCase)
+        private static bool Contains(string[] words, string value, bool ignoreCase)
         {
             int min = 0;
-            int max = array.Length;
+            int max = words.Length;
             char c = '\0';
             int pos = 0;
             while (pos < value.Length)
@@ -56,7 +56,7 @@ namespace BelneVel.KrcFileLib.Code
                 // instead of searched.
                 if ((max - min) <= 1)
                 {
-                    if (c != array[min][pos])
+                    if (c != words[min][pos])
                     {
                         return false;
                     }
@@ -64,7 +64,7 @@ namespace BelneVel.KrcFileLib.Code
                 }
                 else
                 {
-                    if (!FindCharacter(array, c, pos, ref min, ref max))
+                    if (!FindCharacter(words, c, pos, ref min, ref max))
                     {
                         return false;
                     }
@@ -79,7 +79,7 @@ namespace BelneVel.KrcFileLib.Code
         /// to every neighbour sharing that character, which relies on the words being sorted so
         /// that equal characters sit next to each other.
         /// </summary>
-        private static bool FindCharacter(string[] array, char value, int pos, ref int min, ref int max)
+        private static bool FindCharacter(string[] words, char value, int pos, ref int min, ref int max)
         {
             int startMin = min;
             int startMax = max;
@@ -87,13 +87,13 @@ namespace BelneVel.KrcFileLib.Code
             while (min < max)
             {
                 mid = (min + max) / 2;
-                char ch = array[mid][pos];
+                char ch = words[mid][pos];
                 if (value == ch)
                 {
                     min = mid;
                     while (min > startMin)
                     {
-                        if (array[min - 1][pos] != value)
+                        if (words[min - 1][pos] != value)
                         {
                             break;
                         }
@@ -102,7 +102,7 @@ namespace BelneVel.KrcFileLib.Code
                     max = mid + 1;
                     while (max < startMax)
                     {
-                        if (array[max][pos] != value)
+                        if (words[max][pos] != value)
                         {
                             break;
                         }
