@@ -497,7 +497,7 @@ namespace BelneVel.ToolBaseManagement.BackToModel
         {
             // The transformation name must be unique across all machines in the cell. Two machines
             // with the same name give no result.
-            transformationIdentifier = UniqueOrDefault(this.hashedMachines.Values.SelectMany(array => array), (i) => object.Equals(i.TransformationName, name));
+            transformationIdentifier = UniqueOrDefault(this.hashedMachines.Values.SelectMany(identifiers => identifiers), (i) => object.Equals(i.TransformationName, name));
             return transformationIdentifier != null;
         }
 
@@ -505,7 +505,7 @@ namespace BelneVel.ToolBaseManagement.BackToModel
         {
             // A machine's display name is read from its first transformation identifier. An empty
             // array yields a null name, which matches only when the name searched for is null.
-            transformationIdentifiers = UniqueOrDefault(this.hashedMachines.Values, array => object.Equals(array.FirstOrDefault()?.Machine?.DisplayName, name));
+            transformationIdentifiers = UniqueOrDefault(this.hashedMachines.Values, identifiers => object.Equals(identifiers.FirstOrDefault()?.Machine?.DisplayName, name));
             return transformationIdentifiers != null;
         }
 
