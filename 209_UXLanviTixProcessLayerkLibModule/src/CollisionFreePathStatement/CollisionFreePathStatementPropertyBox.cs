@@ -517,9 +517,9 @@ public class CollisionFreePathStatementPropertyBox : ICollisionFreePathResult, I
     /// </summary>
     private IList<IKLibPlannerJoint> RecalculateFixedJoints()
     {
-        var f = this.SnapShots.ToPositionList().First();
+        var firstPositions = this.SnapShots.ToPositionList().First();
         var fixedJoints = new List<IKLibPlannerJoint>();
-        foreach (var referenceJoint in f)
+        foreach (var referenceJoint in firstPositions)
         {
             if (this.SnapShots.Where(x => x.JointId == referenceJoint.JointId).Select(x => x.JointPosition)
                 .ToHashSet().Count < 2)
@@ -564,11 +564,11 @@ public class CollisionFreePathStatementPropertyBox : ICollisionFreePathResult, I
             {
                 var robot = IoC.Get<IApplication>().World.Components.FirstOrDefault(x =>
                     x.Name == node.getID().getName().Split('§')[0]);
-                var f = robot?.Nodes?.FirstOrDefault(x =>
+                var robotNode = robot?.Nodes?.FirstOrDefault(x =>
                     x.Name == node.getID().getName().Split('§')[1]);
-                if (f != null)
+                if (robotNode != null)
                 {
-                    foreach (var child in f.Features.Where(x => x.Name.StartsWith("BlowGeometry")))
+                    foreach (var child in robotNode.Features.Where(x => x.Name.StartsWith("BlowGeometry")))
                     {
                         child.Delete();
                     }
@@ -584,11 +584,11 @@ public class CollisionFreePathStatementPropertyBox : ICollisionFreePathResult, I
             {
                 var robot = IoC.Get<IApplication>().World.Components.FirstOrDefault(x =>
                     x.Name == node.getID().getName().Split('§')[0]);
-                var f = robot?.Nodes?.FirstOrDefault(x =>
+                var robotNode = robot?.Nodes?.FirstOrDefault(x =>
                     x.Name == node.getID().getName().Split('§')[1]);
-                if (f != null)
+                if (robotNode != null)
                 {
-                    var branch = f.RootFeature.CreateFeature<IGeometryFeature>();
+                    var branch = robotNode.RootFeature.CreateFeature<IGeometryFeature>();
                     branch.Name = "BlowGeometry" + index++;
                     foreach (var geometry in node.getGeometries())
                     {
@@ -618,7 +618,7 @@ public class CollisionFreePathStatementPropertyBox : ICollisionFreePathResult, I
                     branch.Geometry.GeometrySets.ForEach(x =>
                         x.Material = IoC.Get<IApplication>().FindMaterial("transp_green", false));
                     branch.Rebuild();
-                    f.Rebuild();
+                    robotNode.Rebuild();
                 }
             }
         }
