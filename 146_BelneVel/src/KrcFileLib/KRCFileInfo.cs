@@ -60,9 +60,9 @@ namespace BelneVel.KrcFileLib
             {
                 // Path.GetDirectoryName returns null for a root path, which makes this property
                 // null.
-                String t = DirectoryName;
-                if (t != null)
-                    return new KRCDirectoryInfo(t);
+                String directoryName = DirectoryName;
+                if (directoryName != null)
+                    return new KRCDirectoryInfo(directoryName);
                 return null;
             }
         }
