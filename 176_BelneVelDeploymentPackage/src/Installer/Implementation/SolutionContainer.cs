@@ -70,10 +70,10 @@ namespace BelneVel.DeploymentPackage.Installer.Implementation
             // For an .asz project, a .wvs file with the same base name is deleted before opening.
             if (".asz".Equals(Path.GetExtension(Name), StringComparison.OrdinalIgnoreCase))
             {
-                var f = new FileInfo(Path.ChangeExtension(Name, ".wvs"));
-                if (f.Exists)
+                var wvsFile = new FileInfo(Path.ChangeExtension(Name, ".wvs"));
+                if (wvsFile.Exists)
                 {
-                    f.Delete();
+                    wvsFile.Delete();
                 }
             }
             
