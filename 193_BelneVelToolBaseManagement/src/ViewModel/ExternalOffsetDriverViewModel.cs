@@ -315,10 +315,10 @@ namespace BelneVel.ToolBaseManagement.ViewModel
             {
                 // The changes are applied inside an OsTrans and committed by EndUpdate; if Apply
                 // throws, EndUpdate is skipped.
-                using (var t = new OsTrans(ExternalOffsetDriver))
+                using (var transaction = new OsTrans(ExternalOffsetDriver))
                 {
                     dialogViewModel.ApplyConfiguration(ExternalOffsetDriver);
-                    t.EndUpdate();
+                    transaction.EndUpdate();
                 }
             }
         }
