@@ -12,11 +12,5 @@ namespace TelveVo.Licensor
         ILicenseHandle GetAddOnLicense(string featureName, string version, object owner);
 
         void UpdateAddonActiveStatus(List<ProductFeature> features, bool isActive);
-
-        /// <summary>The licensed configuration of the installation (its main product and their features).</summary>
-        VirtualConfiguration VirtualConfiguration { get; }
-
-        /// <summary>The licence of the main product for the feature; null when it is not licensed.</summary>
-        ILicenseHandle GetMainLicense(string featureName, string version);
     }
 }

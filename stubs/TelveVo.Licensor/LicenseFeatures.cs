@@ -8,8 +8,5 @@ namespace TelveVo.Licensor
             None,
             RoboticsPack
         }
-
-        /// <summary>The licence name of the feature.</summary>
-        public static string GetFeatureName(Features feature) => feature.ToString();
     }
 }

@@ -1,0 +1,9 @@
+// Stand-in for the 3D host licensing API (the host program and its licence server are not available here): only the members this code calls.
+namespace TelveVo.Licensor
+{
+    public static partial class LicenseFeatures
+    {
+        /// <summary>The licence name of the feature.</summary>
+        public static string GetFeatureName(Features feature) => feature.ToString();
+    }
+}
