@@ -242,12 +242,7 @@ namespace TelveVo.Create3D
         public static Matrix Multiply(Matrix a, Matrix b) => a * b;
 
         /// <summary>Rotates the frame about its own Z axis.</summary>
-        public void RotateAroundZ(double degrees)
-        {
-            double r = degrees * Math.PI / 180.0, c = Math.Cos(r), s = Math.Sin(r);
-            var result = this * new Matrix(new double[] { c, -s, 0, 0, s, c, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 });
-            Array.Copy(result.m, this.m, 16);
-        }
+        public void RotateAroundZ(double degrees) => this.Assign(this * AxisRotation(2, degrees));
 
         /// <summary>Moves the position along the frame's own axes by the vector.</summary>
         public void TranslateRelative(Vector3 offset) => this.TranslateRelative(offset.X, offset.Y, offset.Z);
@@ -285,18 +280,7 @@ namespace TelveVo.Create3D
                 a[8] * point.X + a[9] * point.Y + a[10] * point.Z + a[11]);
         }
 
-        private void RotateAbs(int axis, double degrees)
-        {
-            double c = System.Math.Cos(Rad(degrees)), s = System.Math.Sin(Rad(degrees));
-            var rot = new Matrix();
-            int a = (axis + 1) % 3, b = (axis + 2) % 3;
-            rot.m[a * 4 + a] = c;
-            rot.m[a * 4 + b] = -s;
-            rot.m[b * 4 + a] = s;
-            rot.m[b * 4 + b] = c;
-            var r = rot * this;
-            System.Array.Copy(r.m, m, 16);
-        }
+        private void RotateAbs(int axis, double degrees) => this.Assign(AxisRotation(axis, degrees) * this);
 
         /// <summary>Sets the N (x) axis column.</summary>
         public void SetN(Vector3 n)
@@ -368,10 +352,7 @@ namespace TelveVo.Create3D
         }
 
         /// <summary>Replaces this rigid transformation by its inverse.</summary>
-        public void Invert()
-        {
-            System.Array.Copy(this.Inverse().m, m, 16);
-        }
+        public void Invert() => this.Assign(this.Inverse());
 
         private static Vector3 Rotate(Matrix rot, Vector3 v)
         {
@@ -442,16 +423,17 @@ namespace TelveVo.Create3D
             return t;
         }
 
+        /// <summary>The rotation about the X (0), Y (1) or Z (2) axis.</summary>
         private static Matrix AxisRotation(int axis, double degrees)
         {
-            double r = degrees * Math.PI / 180.0, c = Math.Cos(r), s = Math.Sin(r);
-            switch (axis)
-            {
-                case 0:
-                    return new Matrix(new double[] { 1, 0, 0, 0, 0, c, -s, 0, 0, s, c, 0, 0, 0, 0, 1 });
-                default:
-                    return new Matrix(new double[] { c, 0, s, 0, 0, 1, 0, 0, -s, 0, c, 0, 0, 0, 0, 1 });
-            }
+            double c = Math.Cos(Rad(degrees)), s = Math.Sin(Rad(degrees));
+            var rotation = new Matrix();
+            int a = (axis + 1) % 3, b = (axis + 2) % 3;
+            rotation.m[a * 4 + a] = c;
+            rotation.m[a * 4 + b] = -s;
+            rotation.m[b * 4 + a] = s;
+            rotation.m[b * 4 + b] = c;
+            return rotation;
         }
 
         private void Assign(Matrix other) => Array.Copy(other.m, this.m, 16);
