@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using BelneVel.Common.Tracing;
+using BelneVel.Vrp.Base;
 using BelneVel.Vrp.DeviceSelection;
 using BelneVel.Vrp.KcpControl;
 using BelneVel.Vrp.Repository;
@@ -94,6 +95,21 @@ namespace Diagnosis.Tests
             KcpControlEventArgs failure = Assert.Single(events);
             Assert.Equal(KcpControlEventType.ConnectFailed, failure.EventType);
             Assert.Equal(IPAddress.Loopback, failure.Address);
+        }
+
+        /// <summary>
+        /// The RDP password encryption takes a 256-bit AES key without an initialization vector and gives the
+        /// password back.
+        /// </summary>
+        [Fact]
+        public void APasswordEncryptedWithA256BitKeyDecryptsAgain()
+        {
+            var key = new byte[32];
+            new Random(7).NextBytes(key);
+            using (var encryption = new SimpleStringEncryption(key))
+            {
+                Assert.Equal("pass word", encryption.DecryptStringBase64(encryption.EncryptStringBase64("pass word")));
+            }
         }
     }
 }

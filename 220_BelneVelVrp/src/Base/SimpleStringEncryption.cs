@@ -32,7 +32,7 @@ namespace BelneVel.Vrp.Base
 
             if (iv == null)
             {
-                iv = new byte[key.Length];
+                iv = new byte[16];
             }
 
             algorithm = new AesManaged

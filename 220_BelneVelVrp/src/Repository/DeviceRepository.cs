@@ -43,7 +43,7 @@ namespace BelneVel.Vrp.Repository
 			this.KcpControl = kcpControl;
 			this.Random = new Random();
 			// The product's key is not known here: a key of this run, so only credentials entered in this run decrypt.
-			// 16 bytes: SimpleStringEncryption takes an IV of the key's length, and the AES block is 16 bytes.
+			// 16 bytes: a 128-bit AES key.
 			var rdpKey = new byte[16];
 			RandomNumberGenerator.Create().GetBytes(rdpKey);
 			this.RdpEncryption = new SimpleStringEncryption(rdpKey);
