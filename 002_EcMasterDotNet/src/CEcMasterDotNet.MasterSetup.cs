@@ -569,15 +569,15 @@ namespace EcMasterDotNet
             return _dwRes;
         }
 
-        public byte[] GetMasterRedProcessImageInputPtr()
+        public IntPtr GetMasterRedProcessImageInputPtr()
         {
-            byte[] _pdwRes = (byte[])CEcWrapperTypes.ConvRes(CEcWrapper.ecGetMasterRedProcessImageInputPtr(m_dwMasterInstanceId));
+            IntPtr _pdwRes = (IntPtr)CEcWrapperTypes.ConvRes(CEcWrapper.ecGetMasterRedProcessImageInputPtr(m_dwMasterInstanceId));
             return _pdwRes;
         }
 
-        public byte[] GetMasterRedProcessImageOutputPtr()
+        public IntPtr GetMasterRedProcessImageOutputPtr()
         {
-            byte[] _pdwRes = (byte[])CEcWrapperTypes.ConvRes(CEcWrapper.ecGetMasterRedProcessImageOutputPtr(m_dwMasterInstanceId));
+            IntPtr _pdwRes = (IntPtr)CEcWrapperTypes.ConvRes(CEcWrapper.ecGetMasterRedProcessImageOutputPtr(m_dwMasterInstanceId));
             return _pdwRes;
         }
 

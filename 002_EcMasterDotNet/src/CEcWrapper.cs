@@ -242,9 +242,9 @@ namespace EcMasterDotNet
         [DllImport("EcMasterDotNetNative", CallingConvention = CallingConvention.Cdecl)]
         public static extern uint ecGetMasterRedState(uint dwInstanceID, ref bool pbActive);
         [DllImport("EcMasterDotNetNative", CallingConvention = CallingConvention.Cdecl)]
-        public static extern byte[] ecGetMasterRedProcessImageInputPtr(uint dwInstanceID);
+        public static extern IntPtr ecGetMasterRedProcessImageInputPtr(uint dwInstanceID);
         [DllImport("EcMasterDotNetNative", CallingConvention = CallingConvention.Cdecl)]
-        public static extern byte[] ecGetMasterRedProcessImageOutputPtr(uint dwInstanceID);
+        public static extern IntPtr ecGetMasterRedProcessImageOutputPtr(uint dwInstanceID);
         [DllImport("EcMasterDotNetNative", CallingConvention = CallingConvention.Cdecl)]
         public static extern uint ecScanBus(uint dwInstanceID, uint dwTimeout);
         [DllImport("EcMasterDotNetNative", CallingConvention = CallingConvention.Cdecl)]
