@@ -114,13 +114,16 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.Overlay3D.Path
             }
 
             // The nearest earlier position statement is put first so the simulation starts from
-            // where the robot actually is. This changes the caller's PositionStatements list,
-            // which also shifts every index used later.
+            // where the robot actually is. It goes into a copy of the caller's segment, which stays
+            // as it was; every index used later counts in the copy.
             var previousStatement = StatementWalker.GetAllPreviousStatements(PathViewSegment.PositionStatements[0])
                 .FirstOrDefault(x => x.Statement is IPositionStatement);
             if (previousStatement != null)
             {
-                PathViewSegment.PositionStatements.Insert(0, previousStatement.Statement as IPositionStatement);
+                var segment = new DefaultPathViewSegment(PathViewSegment.PositionStatements.Count + 1);
+                PathViewSegment.PositionStatements.ForEach(segment.Add);
+                segment.Insert(0, previousStatement.Statement as IPositionStatement);
+                PathViewSegment = segment;
             }
 
             var controller = IoC.Get<IMotionSimulation>();
