@@ -20,8 +20,8 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.ViewModels
 		{
 			_processVisuDefinition = processVisuDefinition;
 			_actionItem            = IoC.Get<IProcessVisuActionItem>();
-			// Forces the definition on whenever a wrapper is built, and AllProcesses builds
-			// wrappers on every read.
+			// Forces the definition on when a wrapper is built; AllProcesses builds the wrappers
+			// once, on its first read.
 			IsChecked              = true;
 			ApplyCommandId         = $"{nameof(ProcessVisuView)}.{nameof(ProcessVisuCheckboxItem)} {_processVisuDefinition.Name}";
 		}

@@ -14,6 +14,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.ViewModels
 	{
 		private Ux.IProcessVisuActionItem   _actionItem; // Singleton
 		private ProcessManipulator _manipulator;
+		private IList<ProcessVisuCheckboxItem> _allProcesses;
 
 		[ImportingConstructor]
 		public ProcessVisuViewModel()
@@ -25,10 +26,16 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.ViewModels
 
 		public IList<ProcessVisuCheckboxItem> AllProcesses
 		{
-			// Queries the container and builds fresh wrappers on each read, sorted by Label. Each
-			// wrapper's constructor sets its definition's IsChecked to true.
+			// Queries the container and builds the wrappers on the first read only, sorted by Label.
+			// Each wrapper's constructor sets its definition's IsChecked to true, so later reads
+			// keep the user's choice.
 			get
 			{
+				if (_allProcesses != null)
+				{
+					return _allProcesses;
+				}
+
 				var myActions =
 					IoC.GetAll<IProcessVisualizationDefinition>();
 				var tmp = new List<ProcessVisuCheckboxItem>();
@@ -39,7 +46,7 @@ namespace UX.LanviTix.ProcessLayer.Visualization3D.ViewModels
 
 
 				// order list alphabetically
-				return tmp.OrderBy(x => x.Label).ToList();
+				return _allProcesses = tmp.OrderBy(x => x.Label).ToList();
 			}
 		}
 
