@@ -74,6 +74,9 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.Controls
       // the style of each variable area.
       var groupedConnections = GetGroupedConnections(signalService);
       var connectedVariables = GetConnectedVariables(groupedConnections);
+      // The old connections are cleared before the areas are rebuilt: in fixed mode the
+      // overlapping variables share the right overlay list with them.
+      this.ResetConnections();
       if (connectionMode == MpConnectionMode.Segmented)
       {
         RefreshSegments(
@@ -511,7 +514,6 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.Controls
 
     private void RefreshConnections(IEnumerable<KeyValuePair<IMpIOConfiguration, List<MpConnectionPair>>> groupedConnections, ConnectionsViewMode viewConnections)
     {
-      this.ResetConnections();
       if (viewConnections == ConnectionsViewMode.NoConnections)
       {
         return;
@@ -583,7 +585,8 @@ namespace BelneVel.SignalConnection.KrcIoAdapter.MpAdapter.Controls
     }
 
     /// <summary>
-    /// Clears only connection data, leaving the variable areas in place for reuse.
+    /// Clears the captions and right overlays of the connections, leaving the variable areas in
+    /// place for reuse.
     /// </summary>
     private void ResetConnections()
     {
