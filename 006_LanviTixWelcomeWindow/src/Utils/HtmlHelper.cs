@@ -246,11 +246,10 @@ namespace LanviTix.WelcomeWindow.Utils
         {
             try
             {
-                // HTML entries are fetched from the base URL instead of their own URL, so each one
-                // stores the start page itself.
+                // HTML entries are read as text from their own URL.
                 if (Path.GetExtension(savePath) == ".html")
                 {
-                    var response = await client.GetAsync(baseUrl).ConfigureAwait(false);
+                    var response = await client.GetAsync(fileUrl).ConfigureAwait(false);
                     response.EnsureSuccessStatusCode(); // Ensure the request was successful
                     var content = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                     Save(savePath, content);
