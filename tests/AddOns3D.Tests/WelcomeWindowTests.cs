@@ -4,16 +4,37 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using Caliburn.Micro;
+using LanviTix.WelcomeWindow.Data;
 using LanviTix.WelcomeWindow.Utils;
+using Moq;
+using Newtonsoft.Json.Linq;
+using TelveVo.Create3D;
 using Xunit;
 
 namespace AddOns3D.Tests
 {
     /// <summary>
-    /// 006's welcome window: the offline copy of the start page site, served here by a local listener.
+    /// 006's welcome window: the data handed to the page, and the offline copy of the start page site, served here
+    /// by a local listener.
     /// </summary>
     public class WelcomeWindowTests
     {
+        /// <summary>
+        /// A recent file reaches the page with its own path between square brackets.
+        /// </summary>
+        [Fact]
+        public void ARecentFileReachesThePageWithItsPath()
+        {
+            var recentFiles = new Mock<IRecentFileUserSettings>();
+            recentFiles.Setup(r => r.RecentFiles(10)).Returns(new[] { new RecentItem { FullPath = @"C:\Layouts\Cell.layout" } });
+            IoC.GetInstance = (type, key) => type == typeof(IRecentFileUserSettings) ? recentFiles.Object : null;
+
+            var page = JObject.Parse(DataContainer.AsJsonString(false, false));
+
+            Assert.Equal(@"[C:\Layouts\Cell.layout]", (string)page["RecentFiles"][0]["FullPath"]);
+        }
+
         /// <summary>
         /// The manifest lists the start page and a second page: each is stored with its own content.
         /// </summary>
@@ -54,6 +75,11 @@ namespace AddOns3D.Tests
             Assert.Equal("<title>Start</title>", File.ReadAllText(Path.Combine(folder, "index.html")));
             Assert.Equal("<title>News</title>", File.ReadAllText(Path.Combine(folder, "news.html")));
             Directory.Delete(folder, true);
+        }
+
+        private class RecentItem : IRecentItemModel
+        {
+            public string FullPath { get; set; }
         }
     }
 }

@@ -71,10 +71,11 @@ namespace LanviTix.WelcomeWindow.Data
                 RecentFiles = GetRecentFiles(10)
             };
 
-            // Need to escape backslashes for JSON format
+            // The page hands a recent file back through the path between square brackets; the
+            // serializer escapes its backslashes for JSON.
             foreach (var rf in data.RecentFiles)
             {
-                rf.FullPath = "[" + rf.FullPath.Replace(@"\", @"\\") + "]";
+                rf.FullPath = "[" + rf.FullPath + "]";
             }
 
             return data;
