@@ -37,15 +37,12 @@ namespace BelneVel.Common.Technology.Commands
 
         public static ParameterBuilder ForCircMovement()
         {
-            // Calls AddMovementParameters first, because the child adders below look up
+            // Calls AddMovementParameters first, because the child adder below looks up
             // MovementDataName and would throw KeyNotFoundException without it. IsGlobal is a
             // child of FrameDataName, so this top-level Remove finds no entry.
             return new ParameterBuilder().AddHelpPointName()
                 .AddMovementParameters(false, false)
-                .AddAcceleration()
-                .AddApproximationDistance()
                 .AddCircType()
-                .AddOriType()
                 .Remove("IsGlobal");
         }
 
@@ -55,11 +52,7 @@ namespace BelneVel.Common.Technology.Commands
             // help point "XP4" and point "XP5".
             return new ParameterBuilder().AddHelpPointName()
                 .AddMovementParameters(false, true)
-                .AddAxisVelocity()
-                .AddAxisAcceleration()
-                .AddOriType()
                 .AddCircType()
-                .AddApproximationDistance()
                 .Remove("IsGlobal");
         }
 
@@ -576,14 +569,7 @@ namespace BelneVel.Common.Technology.Commands
                 param = param.AddAcceleration();
             }
 
-            // For non-axis movements OriType is added a second time, which leaves two OriType
-            // children under the movement data.
             param = param.AddOriType().AddApproximationDistance();
-
-            if (!axisMovement)
-            {
-                param = param.AddOriType();
-            }
 
             return param.AddCollisonDetectionGroup().AddCollisionDetectionSetNumber();
         }
