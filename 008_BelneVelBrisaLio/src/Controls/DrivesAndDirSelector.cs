@@ -180,8 +180,6 @@ namespace BelneVel.BrisaLio.Controls
                     return;
                 }
 
-                // Also true when the selected node is the root of the path. For example, with
-                // "C:\" selected, "C:\Temp" is not expanded.
                 if (this.IsNodeAlreadySelected(this.treeView.SelectedNode, path))
                 {
                     return;
@@ -231,13 +229,6 @@ namespace BelneVel.BrisaLio.Controls
             var normlizedPath = PathExtended.NormalizePath(path);
             if (string.Equals(PathExtended.NormalizePath(selectedNode.Name),
                               normlizedPath,
-                              StringComparison.InvariantCultureIgnoreCase))
-            {
-                return true;
-            }
-
-            if (string.Equals(PathExtended.NormalizePath(selectedNode.Name),
-                              Path.GetPathRoot(normlizedPath),
                               StringComparison.InvariantCultureIgnoreCase))
             {
                 return true;
