@@ -316,15 +316,12 @@ namespace LanviTix.Programming.Simulation
         /// </param>
         private void OnSimulationConfigurationPropertyChanged(object sender, PropertyChangedEventArgs args)
         {
-            // A step mode change on the configuration is applied live without a reset; other
-            // configuration properties are ignored here.
+            // A step mode change on the configuration is applied live without a reset; any other
+            // configuration property requires a reset.
             var configuration = sender as ISimulationConfiguration;
-            if (configuration != null)
+            if (configuration != null && string.Equals(args.PropertyName, nameof(ISimulationConfiguration.ProgramStepMode)))
             {
-                if (string.Equals(args.PropertyName, nameof(ISimulationConfiguration.ProgramStepMode)))
-                {
-                    StepMode = configuration.ProgramStepMode;
-                }
+                StepMode = configuration.ProgramStepMode;
             }
             else
             {
