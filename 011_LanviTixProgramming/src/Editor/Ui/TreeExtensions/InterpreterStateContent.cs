@@ -74,10 +74,10 @@ namespace LanviTix.Programming.Editor.Ui.TreeExtensions
 
         private TreeInterpreterState GetActiveInterpreterStateForStatement()
         {
-            // While executing, only collapsed nodes that contain a caller show an active call; the
-            // statement itself on the stack shows nothing.
+            // While executing, the statement itself on the stack and collapsed nodes that contain a
+            // caller show an active call.
             if (IsStatementInCallStack())
-                return TreeInterpreterState.None;
+                return TreeInterpreterState.ActiveCall;
 
             return !Node.IsExpanded && Node.IsExpandable ? (SpanStatementInCallStack() ? TreeInterpreterState.ActiveCall : TreeInterpreterState.None) : TreeInterpreterState.None;
         }
