@@ -35,9 +35,9 @@ namespace LanviTix.Programming.Ui.Input
 
         protected override void Invoke(object parameter)
         {
-            // Execute runs only when CanExecute is set and returns true. If CanExecute is left
-            // null, nothing runs even when Execute is set. The trigger parameter is ignored.
-            if (this.CanExecute != null && this.CanExecute.Invoke() && this.Execute != null)
+            // Execute runs when CanExecute is left null or returns true. The trigger parameter is
+            // ignored.
+            if ((this.CanExecute == null || this.CanExecute.Invoke()) && this.Execute != null)
             {
                 this.Execute();
             }
