@@ -234,6 +234,14 @@ namespace BelneVel.BrisaLio.Controls
                 return true;
             }
 
+            if (string.Equals(PathExtended.NormalizePath(selectedNode.Name),
+                              Path.GetPathRoot(normlizedPath),
+                              StringComparison.InvariantCultureIgnoreCase)
+                && string.Equals(Path.GetPathRoot(normlizedPath), normlizedPath, StringComparison.InvariantCultureIgnoreCase))
+            {
+                return true;
+            }
+
             return false;
         }
 
