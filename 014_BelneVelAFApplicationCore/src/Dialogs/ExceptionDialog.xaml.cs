@@ -132,13 +132,15 @@ namespace BelneVel.AFApplicationCore.Dialogs
         private void CancelExcecute()
         {
             WantsClose = false;
-            DialogResult = false;
-            // forceClose must be true before Close, otherwise OnClosing cancels the close.
+            // forceClose must be true before DialogResult is set, which closes the dialog;
+            // otherwise OnClosing cancels the close and the result is dropped.
             forceClose = true;
+            DialogResult = false;
             Close();
         }
         private void CloseExcecute()
         {
+            forceClose = true;
             // Holding left Ctrl and left Shift while pressing OK reports false, as Cancel would,
             // even when Cancel is disabled.
             if (Keyboard.IsKeyDown(Key.LeftCtrl) && Keyboard.IsKeyDown(Key.LeftShift))
@@ -151,7 +153,6 @@ namespace BelneVel.AFApplicationCore.Dialogs
                 WantsClose = true;
                 DialogResult = true;
             }
-            forceClose = true;
             Close();
         }
         private Visibility ComputeVisibility(bool terminate)
