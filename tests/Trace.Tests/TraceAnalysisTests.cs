@@ -7,6 +7,7 @@ using BelneVel.WorkVisual.Trace.Analysis.ImportExport;
 using BelneVel.WorkVisual.Trace.Analysis.TraceFileImporter;
 using BelneVel.WorkVisual.Trace.Analysis.util;
 using BelneVel.WorkVisual.Trace.Analysis.util.DataSets;
+using BelneVel.WorkVisual.Trace.Analysis.ViewModel.Contracts;
 using Xunit;
 
 namespace Trace.Tests
@@ -125,6 +126,29 @@ namespace Trace.Tests
             var files = new TraceResultsImportExport().GetPathsOfFilesToCopy(Path.Combine(dir, "run1_prog.txt"), Constants.TraceResultEnding);
 
             Assert.Equal(new[] { "run1_KRCIpo.dat", "run1_prog.txt" }, files.Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
+        }
+
+        [Fact]
+        public void RenamingATraceLeavesTheFilesOfATraceWhoseNameStartsWithIt()
+        {
+            foreach (var name in new[] { "run1_KRCIpo.r64", "run10_KRCIpo.r64" })
+            {
+                File.WriteAllText(Path.Combine(dir, name), string.Empty);
+            }
+
+            new TraceTab().Rename(dir, "run1", "run2");
+
+            Assert.Equal(new[] { "run10_KRCIpo.r64", "run2_KRCIpo.r64" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
+        }
+
+        // A tab of the trace analysis, for the renaming its tabs share.
+        private class TraceTab : ChildViewModel
+        {
+            public TraceTab() : base("TraceTab")
+            {
+            }
+
+            public void Rename(string directory, string sourceName, string destName) => RenameLocalTraceFiles(directory, sourceName, destName);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Threading;
@@ -277,10 +278,11 @@ namespace BelneVel.WorkVisual.Trace.Analysis.ViewModel
         private static bool DeleteLocalTraceFiles(string directory, string tracename)
         {
             bool success = true;
-            // A trace is stored as several files sharing the prefix "name_". All of them are
-            // removed. A failure on one file does not stop the others, but it makes the result
-            // false.
-            foreach (string file in Directory.GetFiles(directory, tracename + "_*"))
+            // A trace is stored as several files "name_<part>" whose name, cut at the last
+            // underscore, is the trace name, so "run1" leaves the files of "run1_a" alone. All of
+            // them are removed. A failure on one file does not stop the others, but it makes the
+            // result false.
+            foreach (string file in Directory.GetFiles(directory, tracename + "_*").Where(file => Path.GetFileName(file).LastIndexOf('_') == Path.GetFileName(tracename).Length))
             {
                 try
                 {

@@ -60,7 +60,9 @@ namespace BelneVel.WorkVisual.Trace.Analysis.ViewModel.Contracts
         /// <param name="destName">Name of the dest.</param>
         protected void RenameLocalTraceFiles(String directory, String sourceName, String destName)
         {
-            foreach (String file in Directory.GetFiles(directory, sourceName + "*").Where(file => file.Contains(sourceName)).ToList())
+            // A file belongs to the trace when its name, cut at the last underscore, is the trace
+            // name ("run1_KRCIpo.dat"), so "run1" leaves the files of "run10" and "run1_a" alone.
+            foreach (String file in Directory.GetFiles(directory, sourceName + "*").Where(file => Path.GetFileName(file).LastIndexOf('_') == Path.GetFileName(sourceName).Length).ToList())
             {
                 // The name is escaped so it matches literally, e.g. "a.b" does not match "axb".
                 // Every occurrence in the file name is replaced.
