@@ -39,9 +39,9 @@ namespace UX.LanviTix.ProcessLayer.Common.Path.TeachEnhancements
             get
             {
                 // The pipeline's creator wins when a snapper exists; otherwise the stored creator
-                // is used, and failing that a new ScopePathCreator is built on every get and not
-                // stored.
-                return Pipeline?.Creator ?? _pathGenerator ?? new ScopePathCreator(_selectedStatement);
+                // is used, and failing that a new ScopePathCreator is built and stored, so the
+                // preview visualizer and the pipeline get the same creator.
+                return Pipeline?.Creator ?? _pathGenerator ?? (_pathGenerator = new ScopePathCreator(_selectedStatement));
             }
 
             set
