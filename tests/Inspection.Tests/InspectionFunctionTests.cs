@@ -139,6 +139,18 @@ namespace Inspection.Tests
             Assert.Contains(result.InspectionFunctions, f => f.Name == new InspectProjectFilesFunction().Name);
         }
 
+        [Fact]
+        public void TheReadOnlyArchiveOfAProjectRefusesToReopenItForWriting()
+        {
+            var store = new Store();
+            var path = Path.Combine(this.folder, "Cell.wvs");
+            store.Solution.New(path);
+            store.Solution.Save();
+            var archive = new ReadOnlyObjectStore(store).Archive;
+
+            Assert.Throws<NotSupportedException>(() => archive.Open(archive.DataSource, FileAccess.ReadWrite));
+        }
+
         private void AddControllerWithMainSrc(Store store, ICell cell, string name, string content)
         {
             var controller = store.CreateDomainObject<IDeviceController>(name);

@@ -267,12 +267,11 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
         }
 
         /// <summary>
-        /// Open passes through with the access the caller gives; this wrapper does not check that
-        /// access.
+        /// Opening is refused like Reopen, as it would reload or rebind the wrapped archive.
         /// </summary>
         public void Open(string dataSource, FileAccess access)
         {
-            archive.Open(dataSource, access);
+            throw new NotSupportedException("not allowed on readonly archive");
         }
     }
 }
