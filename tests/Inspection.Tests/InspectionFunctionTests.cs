@@ -151,6 +151,15 @@ namespace Inspection.Tests
             Assert.Throws<NotSupportedException>(() => archive.Open(archive.DataSource, FileAccess.ReadWrite));
         }
 
+        [Fact]
+        public void TheReadOnlyObjectStoreRefusesToRepair()
+        {
+            var store = new Store();
+            store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+
+            Assert.Throws<NotSupportedException>(() => new ReadOnlyObjectStore(store).Validate(true));
+        }
+
         private void AddControllerWithMainSrc(Store store, ICell cell, string name, string content)
         {
             var controller = store.CreateDomainObject<IDeviceController>(name);

@@ -118,6 +118,13 @@ namespace BelneVel.InspectionFunctionApi.Implementation.ReadOnlySyritiaComponent
 		/// </summary>
 		public void Validate(bool repair)
 		{
+			// Repairing would change the wrapped store, so it is refused; validating alone passes
+			// through.
+			if (repair)
+			{
+				throw new NotSupportedException("not supported on readonly ObjectStore");
+			}
+
 			this.objectStore.Validate(repair);
 		}
 
