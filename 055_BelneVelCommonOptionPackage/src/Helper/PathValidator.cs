@@ -103,13 +103,14 @@ namespace BelneVel.Common.OptionPackage.Helper
                 return Resources.FileNameIsNotValid;
             }
 
-            // FileInfo throws ArgumentException on malformed paths the checks above miss; only the
-            // exception matters, the directory name is discarded.
+            // FileInfo throws ArgumentException, NotSupportedException (a colon inside a segment) or
+            // PathTooLongException on malformed paths the checks above miss; only the exception
+            // matters, the directory name is discarded.
             try
             {
                 var fileAbsolutPath = new FileInfo(fileName).DirectoryName;
             }
-            catch (ArgumentException)
+            catch (Exception ex) when (ex is ArgumentException || ex is NotSupportedException || ex is PathTooLongException)
             {
                 return Resources.PathNotValid;
             }
