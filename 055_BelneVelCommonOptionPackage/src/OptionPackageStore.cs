@@ -437,9 +437,9 @@ namespace BelneVel.Common.OptionPackage
       this.UpdateOptionPackageToCurrentVersionIfRequired();
       this.OpenOptionPackageBehavior = this.defaultOpenOptionPackageBehavior;
 
-      // The package is marked dirty when its schema version is not older than the current one;
+      // The package is marked dirty when its schema version is older than the current one;
       // passing true skips this check.
-      if (!ignoreSchemaVersion && !SchemaVersionChecker.IsPackageSchemaVersionOlderThanActualSchemaVersion(Current))
+      if (!ignoreSchemaVersion && SchemaVersionChecker.IsPackageSchemaVersionOlderThanActualSchemaVersion(Current))
       {
         this.IsDirty = true;
       }

@@ -30,12 +30,12 @@ namespace BelneVel.Common.OptionPackage
         }
 
         /// <summary>
-        /// Returns true when the package schema is not older than the required version, which is
-        /// the opposite of what the name says.
+        /// Returns true when the package schema is older than the actual version, or missing or
+        /// unparsable.
         /// </summary>
         internal static bool IsPackageSchemaVersionOlderThanActualSchemaVersion([NotNull] IOptionPackage optionPackage)
         {
-            return !IsOldSchemaVersion(optionPackage.SchemaVersion, Constants.ActualOptionPackageSchemaVersion);
+            return IsOldSchemaVersion(optionPackage.SchemaVersion, Constants.ActualOptionPackageSchemaVersion);
         }
 
         /// <summary>
