@@ -424,6 +424,10 @@ namespace BelneVel.KrcOnline.CellsTree.ViewModel
 										: (String.IsNullOrEmpty(id)
 											? new CellInfoViewModel(string.Empty, "<none>", string.Empty, this, this)
 											: new CellInfoViewModel(id, name, deviceInfo.CellDescription, this, this));
+			// A listed cell of the same name takes the device, e.g. "<none>" for a second device
+			// without a cell, which would otherwise go into an unlisted copy and never be shown.
+			if (Cells.Contains(cell.Name))
+				cell = Cells[cell.Name];
 
 			// Cells created after the project opened are marked as current here, because
 			// SetCurrentCell only saw the cells that existed then.
