@@ -58,9 +58,6 @@ namespace BelneVel.KrcOnline.OptionPage
         /// </summary>
         public virtual void Initialize()
         {
-            // The WPF control binds to this page, so its checkboxes read and write the Suppress
-            // properties below.
-            elementHost.Child = new CellDefinitionOptionsPageControl() { DataContext = this };
             configurationService = GetService(typeof(ISyritiaConfigurationService)) as ISyritiaConfigurationService;
             if (configurationService != null)
             {
@@ -69,6 +66,11 @@ namespace BelneVel.KrcOnline.OptionPage
                 cellDefinitionConfiguration = (OnlineCellDefinitionConfiguration)configurationService.ReadConfiguration("BelneVel.OnlineCellDefinition")
                     ?? new OnlineCellDefinitionConfiguration();
             }
+
+            // The WPF control binds to this page, so its checkboxes read and write the Suppress
+            // properties below; it is set once the configuration is loaded, so they show the
+            // stored values.
+            elementHost.Child = new CellDefinitionOptionsPageControl() { DataContext = this };
 
             AttachToDialogClosedEvent();
         }
