@@ -83,14 +83,14 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid.CatalogEditorWrappers
             }
         }
 
-        [Description("The version of the drive (Version of the catalog it comes from)")]
+        [Description("The name of the catalog the drive comes from")]
         [Category("Details")]
         [DisplayName("CatalogName")]
-        public Version CatalogName
+        public string CatalogName
         {
             get
             {
-                return OriginalObject.GetOriginalCatalogVersion();
+                return OriginalObject.GetOriginalCatalogName();
             }
         }
     }

@@ -1,0 +1,56 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Reflection;
+using BelneVel.Atoms.KinematicMachine;
+using BelneVel.AtomsServices;
+using BelneVel.AtomsServices.ExtensionMethods;
+using BelneVel.WorkVisualCommonUI.PropertyGrid;
+using Syritia.Components;
+using Syritia.ObjectStore;
+using Xunit;
+
+namespace Shell.Tests
+{
+    public class PropertyGridWrapperTests : IDisposable
+    {
+        private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "PropertyGridWrapper" + Guid.NewGuid().ToString("N"))).FullName;
+
+        public void Dispose()
+        {
+            WVPropertyGridStatics.Changes = false;
+            Directory.Delete(this.folder, true);
+        }
+
+        /// <summary>
+        /// The catalog editor's drive wrapper, read as the property grid reads it: the CatalogName row of a drive
+        /// taken from the catalog "Drives" shows that name.
+        /// </summary>
+        [Fact]
+        public void CatalogEditorDriveShowsTheNameOfItsCatalog()
+        {
+            this.WithStore(store =>
+            {
+                var drive = store.CreateDomainObject<IDrive>("Drive1");
+                drive.SetProperty(DomainObjectExtensions.OriginalCatalogPathName, "/Drives/Motors/Drive1");
+                var wrapper = new BelneVel.WorkVisualCommonUI.PropertyGrid.CatalogEditorWrappers.DriveWrapper(drive);
+
+                Assert.Equal("Drives", TypeDescriptor.GetProperties(wrapper)["CatalogName"].GetValue(wrapper));
+            });
+        }
+
+        private void WithStore(Action<IObjectStore> test)
+        {
+            string config = ShellConfig.With(this.folder, "ObjectStore");
+            using (var framework = new SyritiaComponentFramework(config, Path.Combine(this.folder, "user.config")))
+            {
+                framework.Add(new AtomsServicesComponent(), "AtomsServices");
+                Assembly.Load("BelneVel.AtomsImpl");
+                framework.Init();
+                var store = framework.GetService<IObjectStore>();
+                store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+                test(store);
+            }
+        }
+    }
+}
