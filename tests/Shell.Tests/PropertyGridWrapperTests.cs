@@ -2,10 +2,12 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Reflection;
+using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.KinematicMachine;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.WorkVisualCommonUI.PropertyGrid;
+using BelneVel.WorkVisualCommonUI.PropertyGrid.Wrapper;
 using Syritia.Components;
 using Syritia.ObjectStore;
 using Xunit;
@@ -36,6 +38,25 @@ namespace Shell.Tests
                 var wrapper = new BelneVel.WorkVisualCommonUI.PropertyGrid.CatalogEditorWrappers.DriveWrapper(drive);
 
                 Assert.Equal("Drives", TypeDescriptor.GetProperties(wrapper)["CatalogName"].GetValue(wrapper));
+            });
+        }
+
+        /// <summary>
+        /// The property grid reading the Type row of a calibration line leaves the grid's change flag down, so the
+        /// next store change still refreshes the shown values.
+        /// </summary>
+        [Fact]
+        public void ReadingTheTypeOfACalibrationLineChangesNothing()
+        {
+            this.WithStore(store =>
+            {
+                var primitive = store.CreateDomainObject<IVirtualCalibrationPrimitive>("Line1");
+                primitive.Type = CalibrationPrimitiveType.Line;
+                var wrapper = new BaseMeasurementPointWrapper(primitive);
+                WVPropertyGridStatics.Changes = false;
+
+                Assert.Equal(CalibrationPrimitiveType.Line, TypeDescriptor.GetProperties(wrapper)["Type"].GetValue(wrapper));
+                Assert.False(WVPropertyGridStatics.Changes);
             });
         }
 

@@ -20,8 +20,6 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid.Wrapper
         {
             get
             {
-                // Even reading Type flags the project as changed.
-                WVPropertyGridStatics.Changes = true;
                 return OriginalObject.Type;
             }
         }
