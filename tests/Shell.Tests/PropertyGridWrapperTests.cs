@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using BelneVel.Atoms.Kinematic;
 using BelneVel.Atoms.KinematicMachine;
+using BelneVel.Atoms.PhysicalObject;
 using BelneVel.AtomsServices;
 using BelneVel.AtomsServices.ExtensionMethods;
 using BelneVel.WorkVisualCommonUI.PropertyGrid;
@@ -56,6 +57,24 @@ namespace Shell.Tests
                 WVPropertyGridStatics.Changes = false;
 
                 Assert.Equal(CalibrationPrimitiveType.Line, TypeDescriptor.GetProperties(wrapper)["Type"].GetValue(wrapper));
+                Assert.False(WVPropertyGridStatics.Changes);
+            });
+        }
+
+        /// <summary>
+        /// Reading the visual representation of a wrapped part leaves the grid's change flag down.
+        /// </summary>
+        [Fact]
+        public void ReadingTheVisualRepresentationOfAPartChangesNothing()
+        {
+            this.WithStore(store =>
+            {
+                var part = store.CreateDomainObject<IPhysicalObject>("Part");
+                part.VisualRepresentation = "Part.stl";
+                var wrapper = new PhysicalObjectWrapper<IPhysicalObject>(part);
+                WVPropertyGridStatics.Changes = false;
+
+                Assert.Equal("Part.stl", wrapper.VisualRepresentation);
                 Assert.False(WVPropertyGridStatics.Changes);
             });
         }

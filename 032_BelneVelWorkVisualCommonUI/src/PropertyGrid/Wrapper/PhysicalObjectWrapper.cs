@@ -50,8 +50,6 @@ namespace BelneVel.WorkVisualCommonUI.PropertyGrid.Wrapper
         {
             get
             {
-                // Reading this property also raises the global change flag.
-                WVPropertyGridStatics.Changes = true;
                 return OriginalObject.VisualRepresentation;
             }
         }
