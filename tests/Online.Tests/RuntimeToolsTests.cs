@@ -1,6 +1,12 @@
 namespace Online.Tests
 {
+    using System;
+    using System.IO;
+    using System.Linq;
+    using BelneVel.Atoms.KinematicMachine;
+    using BelneVel.AtomsServices;
     using BelneVel.RuntimeTools;
+    using BelneVel.RuntimeTools.AdjustOffsetCommand;
     using BelneVel.CoreUtil.FeatureFlags;
     using BelneVel.RuntimeTools.ConfigDatViewer;
     using BelneVel.RuntimeTools.FeatureFlagDialog;
@@ -8,6 +14,7 @@ namespace Online.Tests
     using BelneVel.SafetyConfig.Repositories.ParameterInfoRepositories;
     using BelneVel.SafetyConfig.Repositories.ParameterInfoRepositories.DevUserSettings;
     using Syritia.Components;
+    using Syritia.ObjectStore;
     using Xunit;
 
     /// <summary>
@@ -69,6 +76,40 @@ namespace Online.Tests
             Assert.False(onFlag.IsActive);
             Assert.False(offFlag.IsActive);
             Assert.False(category.IsActive);
+        }
+
+        [Fact]
+        public void AdjustOffsetFilterThatIsNoPatternKeepsTheSelection()
+        {
+            System.Reflection.Assembly.Load("BelneVel.AtomsImpl");
+            string folder = Path.Combine(Path.GetTempPath(), "AdjustOffset" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                IObjectStore store = new Syritia.Internal.ObjectStore.Model.ObjectStore();
+                store.Solution.New(Path.Combine(folder, "Cell.wvs"));
+                var machines = new[] { "KR_10", "KR_20" }.Select(name =>
+                {
+                    var machine = store.CreateDomainObject<IKinematicMachine>(name);
+                    machine.DisplayName = name;
+                    machine.GeometricStates.AddNew();
+                    return machine;
+                }).ToList();
+                var model = new SelectKinematicsViewModel(machines);
+
+                model.FilterExpression = "_1";
+                model.FilterCommand.Execute(null);
+                Assert.Equal(new[] { true, false }, model.KinematicMachines.Select(m => m.IsActive));
+
+                // An unbalanced parenthesis is no pattern: the filter leaves the selection as it is.
+                model.FilterExpression = "KR_(1";
+                model.FilterCommand.Execute(null);
+                Assert.Equal(new[] { true, false }, model.KinematicMachines.Select(m => m.IsActive));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]

@@ -173,9 +173,17 @@ namespace BelneVel.RuntimeTools.AdjustOffsetCommand
             // An empty or blank filter matches everything and so checks all entries again.
             // Filtering replaces any manual selection.
             var filterExp = string.IsNullOrWhiteSpace(FilterExpression) ? ".*" : FilterExpression;
-            // The user text is used as a pattern as it stands; an invalid pattern throws
-            // ArgumentException.
-            var regex = new Regex(filterExp, RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            // The user text is used as a pattern as it stands; an invalid pattern leaves the
+            // selection as it is.
+            Regex regex;
+            try
+            {
+                regex = new Regex(filterExp, RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            }
+            catch (ArgumentException)
+            {
+                return;
+            }
             foreach (KinematicViewModel kinematic in KinematicMachines)
             {
                 kinematic.IsActive = regex.IsMatch(kinematic.Name);
