@@ -11,6 +11,7 @@ namespace Online.Tests
     using BelneVel.RuntimeTools.ConfigDatViewer;
     using BelneVel.RuntimeTools.FeatureFlagDialog;
     using BelneVel.RuntimeTools.SafetyParameterViewer.SctlPara;
+    using BelneVel.RuntimeTools.WatchEditor;
     using BelneVel.SafetyConfig.Repositories.ParameterInfoRepositories;
     using BelneVel.SafetyConfig.Repositories.ParameterInfoRepositories.DevUserSettings;
     using Syritia.Components;
@@ -110,6 +111,20 @@ namespace Online.Tests
             {
                 Directory.Delete(folder, true);
             }
+        }
+
+        [Fact]
+        public void WatchedItemExpandsIntoItsOwnMembers()
+        {
+            var model = new WatchViewModel("version", new Version(1, 2), typeof(Version));
+
+            var root = Assert.Single(model.GetChildren(null).Cast<ATreeItem>());
+            Assert.Equal("version", root.Name);
+
+            var members = model.GetChildren(root).Cast<ATreeItem>().ToList();
+            Assert.DoesNotContain(members, m => m.Name == "version");
+            Assert.Equal("1", members.Single(m => m.Name == "Major").Value);
+            Assert.Equal("2", members.Single(m => m.Name == "Minor").Value);
         }
 
         [Fact]

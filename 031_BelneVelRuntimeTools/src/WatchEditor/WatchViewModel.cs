@@ -28,11 +28,12 @@ namespace BelneVel.RuntimeTools.WatchEditor
         }
 
         /// <summary>
-        /// parent is ignored, and the same root items are returned every time.
+        /// The root (no item as parent) gets the watched items; an item gets its own children.
         /// </summary>
         public System.Collections.IEnumerable GetChildren(object parent)
         {
-            return items;
+            var item = parent as ATreeItem;
+            return item != null ? item.GetChildren(parent) : items;
         }
 
         public bool HasChildren(object parent)
