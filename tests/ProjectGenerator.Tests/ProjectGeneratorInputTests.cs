@@ -56,6 +56,20 @@ namespace ProjectGenerator.Tests
         }
 
         /// <summary>
+        /// The robot mechanics line of a KRC5 BSI header gives the variant's number and its name.
+        /// </summary>
+        [Fact]
+        public void Krc5BsiHeaderReadsTheRobotMechanicsVariantNumberAndName()
+        {
+            string file = this.Write("0012345678_CO_C5_CO_BSI.csv",
+                "Konfigurierbares Material;CO_C5_CO;\nMechanik;Robotermechanik;001;0087654321;KR TEST;\nEnd_of_header\n");
+
+            var header = new BsiC5Parser().Parse<BsiParameter>(file).Header;
+
+            Assert.Equal(new[] { "0087654321", "KR TEST" }, new[] { header.RobotMechanicalVariantNumber, header.RobotMechanicalVariantName });
+        }
+
+        /// <summary>
         /// Without a settings file and a log path argument, the log goes beside the project.
         /// </summary>
         [Fact]

@@ -11,8 +11,9 @@ namespace BelneVel.ProjectGenerator.Parser
     public class BsiC5Parser : BsiParserBase
     {
         /// <summary>
-        /// A header line needs two non-empty fields, followed by up to two optional fields and any
-        /// number of trailing semicolons. Matching ignores case.
+        /// A header line needs two non-empty fields, followed by up to three optional fields (the
+        /// last one a description, as the robot mechanics line has) and any number of trailing
+        /// semicolons. Matching ignores case.
         /// </summary>
         private static readonly Regex HeaderBsiLine = new Regex(
             @"^
@@ -20,6 +21,7 @@ namespace BelneVel.ProjectGenerator.Parser
                                                          (?<Name>[^;]+);  
                                                          (?:(?<MinorId>[^;]+);)?
                                                          (?:(?<Value>[^;]+);)?
+                                                         (?:(?<Description>[^;]+);)?
                                                          ;*  $",
             RegexOptions.IgnoreCase | RegexOptions.ExplicitCapture | RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace | RegexOptions.CultureInvariant);
 
