@@ -228,7 +228,8 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions {
 
         /// <summary>
         /// Only plain element alternatives are accepted; a choice that also contains a sequence
-        /// throws NotImplementedException at its first element.
+        /// throws NotImplementedException at its first element. The alternatives' names make one
+        /// property.
         /// </summary>
         private static void Create(this XsdChoice choice, XsdDom schema, List<CodeClassProperty> properties, List<string> propertyNames, List<CodeClass> classes, List<CodeEnum> enums, List<string> classNames) {
             List<CodePropertyName> names = new List<CodePropertyName>();
@@ -252,6 +253,15 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions {
                     throw new InvalidOperationException();
                 }
             }
+            properties.Add(new CodeClassProperty() {
+                Summary = "Gets or sets the content of one of the fields '" + string.Join("', '", names.ConvertAll(n => n.Name)) + "'",
+                Symbol = "Item".CreateSymbol(propertyNames, CodeExtensions.ReservedPostfixes),
+                Type = CodePropertyType.Element,
+                Names = names.ToArray(),
+                DefaultValue = null,
+                DotNetType = "object",
+                Required = !choice.MinOccursSpecified || choice.MinOccurs > 0
+            });
         }
 
         /// <summary>
