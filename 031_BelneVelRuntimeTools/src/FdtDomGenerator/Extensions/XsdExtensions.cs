@@ -318,12 +318,18 @@ namespace BelneVel.RuntimeTools.FdtDomGenerator.Extensions {
         }
 
         /// <summary>
-        /// Nested sequences are only checked to contain elements; they add no properties.
+        /// Nested sequences may contain only elements; each adds its property to the enclosing
+        /// class, as the elements of the enclosing sequence do.
         /// </summary>
         private static void Create(this XsdSequence sequence, XsdDom schema, List<CodeClassProperty> properties, List<string> propertyNames, List<CodeClass> classes, List<CodeEnum> enums, List<string> classNames) {
             for (int i = 0, count = sequence.ContentChoice.Length; i < count; i++) {
                 if (sequence.ContentChoice[i] != XsdContentChoice.Element) {
                     throw new InvalidOperationException();
+                }
+                XsdElement element = (XsdElement)sequence.Content[i];
+                element.Create(schema, properties, propertyNames);
+                if (element.Type == null) {
+                    element.Create(schema, classes, enums, classNames);
                 }
             }
         }
