@@ -348,10 +348,10 @@ namespace BelneVel.KrlController
 
         private void SelectAndStartSubmit(InterpreterType interpreterType, string variableName)
         {
-            // The global structure must hold MODULE as a string and COLD_BOOT_RUN as an enum. Any
+            // The global structure must hold MODULE as a character array and COLD_BOOT_RUN as an enum. Any
             // other type, for example a non-enum COLD_BOOT_RUN, throws out to StartInitialSubmits.
             IStructure structure = memoryManager.GetGlobalScope().GetValue<IStructure>(variableName, Requesters.Default);
-            string submitName = structure["MODULE"] as string;
+            string submitName = ((IArray)structure["MODULE"]).GetStringValue();
 
             if (!string.IsNullOrWhiteSpace(submitName))
             {

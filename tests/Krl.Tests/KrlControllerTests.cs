@@ -156,5 +156,37 @@ namespace Krl.Tests
                 Assert.Empty(controller.Messages);
             }
         }
+
+        /// <summary>Declares $PRO_I_O_SYS naming the background program SPS (MODULE a character array, as KRL declares it).</summary>
+        private string WriteSubmitPrograms()
+        {
+            Directory.CreateDirectory(Path.Combine(root, "R1", "System"));
+            File.WriteAllText(Path.Combine(root, "R1", "System", "$CUSTOM.dat"), "DEFDAT $CUSTOM PUBLIC\r\nGLOBAL ENUM SW_ONOFF ON, OFF\r\n" +
+                "GLOBAL STRUC PRO_IO_T CHAR MODULE[24], SW_ONOFF COLD_BOOT_RUN\r\n" +
+                "DECL GLOBAL PRO_IO_T $PRO_I_O_SYS={MODULE[] \"SPS()\", COLD_BOOT_RUN #OFF}\r\nENDDAT\r\n");
+            File.WriteAllText(Path.Combine(root, "R1", "System", "SPS.dat"), "DEFDAT SPS\r\nENDDAT\r\n");
+            File.WriteAllText(Path.Combine(root, "R1", "System", "SPS.src"), "DEF SPS( )\r\nEND\r\n");
+            return root;
+        }
+
+        private BelneVel.Krl2.KrlModel LoadSubmitModel()
+        {
+            var model = new BelneVel.Krl2.KrlModel(new BelneVel.Krl2.ErrorHandling.SwallowErrorsStrategy());
+            foreach (var file in Directory.GetFiles(Path.Combine(WriteSubmitPrograms(), "R1", "System")))
+                model.Parse(file, File.ReadAllText(file));
+            return model;
+        }
+
+        [Fact]
+        public void ModelControllerSelectsTheBackgroundProgramItsSystemVariableNames()
+        {
+            using (var controller = new KrlModelController(LoadSubmitModel()))
+            {
+                // The seven other slots name no program (not declared): their messages come after the first slot.
+                WaitUntil(() => controller.Messages.Count == 7);
+                Assert.NotNull(controller.GetInterpreter(InterpreterType.Submit1));
+                Assert.Equal("SPS", System.IO.Path.GetFileNameWithoutExtension(controller.GetInterpreter(InterpreterType.Submit1).Path));
+            }
+        }
     }
 }
