@@ -137,7 +137,12 @@ namespace BelneVel.KrlController
         /// The interpreters.
         /// </value>
         public override IReadOnlyCollection<IInterpreter> Interpreters =>
-            WaitForInitAndReturn(() => interpreters.Values);
+            WaitForInitAndReturn(() =>
+            {
+                // A copy taken under the lock, as the background task may select programs meanwhile.
+                lock (interpreters)
+                    return interpreters.Values.ToArray();
+            });
 
         /// <summary>
         /// Gets the variables.
@@ -185,12 +190,15 @@ namespace BelneVel.KrlController
             // Blocks until initialization has finished and rethrows any exception it raised.
             WaitForInit();
 
-            if (!interpreters.TryGetValue(interpreterType, out var interpreter))
+            lock (interpreters)
             {
-                return null;
-            }
+                if (!interpreters.TryGetValue(interpreterType, out var interpreter))
+                {
+                    return null;
+                }
 
-            return interpreter;
+                return interpreter;
+            }
         }
 
         /// <summary>
@@ -205,14 +213,17 @@ namespace BelneVel.KrlController
         {
             WaitForInit();
 
-            if (!interpreters.TryGetValue(interpreterType, out var interpreter))
+            lock (interpreters)
             {
-                return null;
-            }
+                if (!interpreters.TryGetValue(interpreterType, out var interpreter))
+                {
+                    return null;
+                }
 
-            // Returns the wrapped interpreter built by KrlInterpreterBuilder, not the Interpreter
-            // wrapper.
-            return interpreter.OriginalInterpreter;
+                // Returns the wrapped interpreter built by KrlInterpreterBuilder, not the Interpreter
+                // wrapper.
+                return interpreter.OriginalInterpreter;
+            }
         }
 
         /// <summary>
@@ -290,7 +301,11 @@ namespace BelneVel.KrlController
                 throw new FileNotFoundException($"No module found for the specified path \"{path}\".", path);
             }
 
-            Select(interpreterType, modules[0]);
+            // Waits while the background task selects a submit program (StartInitialSubmits).
+            lock (interpreters)
+            {
+                Select(interpreterType, modules[0]);
+            }
         }
 
         /// <summary>
@@ -331,26 +346,29 @@ namespace BelneVel.KrlController
 
         internal override void Deselect(InterpreterType interpreterType)
         {
-            if (!interpreters.TryGetValue(interpreterType, out var interpreter))
+            lock (interpreters)
             {
-                return;
-            }
+                if (!interpreters.TryGetValue(interpreterType, out var interpreter))
+                {
+                    return;
+                }
 
-            // Extensions are told about the disposal while the interpreter is still alive and
-            // registered.
-            CallInterpreterExtensions(interpreter.OriginalInterpreter, false);
-            CallControllerInterpreterExtensions(interpreter, false);
+                // Extensions are told about the disposal while the interpreter is still alive and
+                // registered.
+                CallInterpreterExtensions(interpreter.OriginalInterpreter, false);
+                CallControllerInterpreterExtensions(interpreter, false);
 
-            interpreter.Dispose();
+                interpreter.Dispose();
 
-            interpreters.Remove(interpreterType);
-            OnInterpretersChanged(new InterpetersChangedEventArgs(InterpreterChangeType.Removed, interpreter));
+                interpreters.Remove(interpreterType);
+                OnInterpretersChanged(new InterpetersChangedEventArgs(InterpreterChangeType.Removed, interpreter));
 
-            // After the main interpreter goes away, the variables no longer point at its call
-            // stack.
-            if (interpreterType == InterpreterType.Main)
-            {
-                variables.SetCallStack(null);
+                // After the main interpreter goes away, the variables no longer point at its call
+                // stack.
+                if (interpreterType == InterpreterType.Main)
+                {
+                    variables.SetCallStack(null);
+                }
             }
         }
 
@@ -519,7 +537,11 @@ namespace BelneVel.KrlController
             {
                 try
                 {
-                    SelectAndStartSubmit(submit.Key, submit.Value);
+                    // Callers wait while a program is selected and started here.
+                    lock (interpreters)
+                    {
+                        SelectAndStartSubmit(submit.Key, submit.Value);
+                    }
                 }
                 catch (Exception e)
                 {

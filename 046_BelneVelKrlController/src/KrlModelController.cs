@@ -139,7 +139,11 @@ namespace BelneVel.KrlController
 
         public IKrlExpressionInterpreter ExpressionInterpreter => expressionInterpreter;
 
-        public override IReadOnlyCollection<IInterpreter> Interpreters => interpreters.Values;
+        public override IReadOnlyCollection<IInterpreter> Interpreters
+        {
+            // A copy taken under the lock, as the background task may select programs meanwhile.
+            get { lock (interpreters) return interpreters.Values.ToArray(); }
+        }
 
         public override IMemoryManager MemoryManager => memoryManager;
 
@@ -154,16 +158,22 @@ namespace BelneVel.KrlController
         public override IInterpreter GetInterpreter(InterpreterType interpreterType)
         {
             // Returns null for a slot that has nothing selected; the caller must check for it.
-            if (!interpreters.TryGetValue(interpreterType, out Interpreter interpreter))
-                return null;
-            return interpreter;
+            lock (interpreters)
+            {
+                if (!interpreters.TryGetValue(interpreterType, out Interpreter interpreter))
+                    return null;
+                return interpreter;
+            }
         }
 
         public override IKrlInterpreter GetKrlInterpreter(InterpreterType interpreterType)
         {
-            if (interpreters.TryGetValue(interpreterType, out Interpreter interpreter))
-                return interpreter.OriginalInterpreter;
-            return null;
+            lock (interpreters)
+            {
+                if (interpreters.TryGetValue(interpreterType, out Interpreter interpreter))
+                    return interpreter.OriginalInterpreter;
+                return null;
+            }
         }
 
         /// <inheritdoc />
@@ -182,7 +192,9 @@ namespace BelneVel.KrlController
                 throw new ArgumentException($"Multiple modules found for the specified path \"{path}\".", nameof(path));
             else if (allModules.Count == 0)
                 throw new ArgumentException($"No module found for the specified path \"{path}\".", nameof(path));
-            Select(interpreterType, allModules[0]);
+            // Waits while the background task selects a submit program (StartInitialSubmits).
+            lock (interpreters)
+                Select(interpreterType, allModules[0]);
         }
 
         #region IDisposable-Implementierung
@@ -224,21 +236,24 @@ namespace BelneVel.KrlController
 
         internal override void Deselect(InterpreterType interpreterType)
         {
-            if (!interpreters.TryGetValue(interpreterType, out Interpreter interpreter))
-                return;
-
-            // Interpreter extensions are notified before controller extensions here, the reverse
-            // of the order used on selection.
-            CallInterpreterExtensions(interpreter.OriginalInterpreter, false);
-            CallControllerInterpreterExtensions(interpreter, false);
-            interpreter.Dispose();
-            interpreters.Remove(interpreterType);
-            OnInterpretersChanged(new InterpetersChangedEventArgs(InterpreterChangeType.Removed, interpreter));
-
-            if (interpreterType == InterpreterType.Main)
+            lock (interpreters)
             {
-                // Wichtig, weil sonst System-Aufrufe fehlschlagen (z.B. C_DIS)
-                variables.SetCallStack(null);
+                if (!interpreters.TryGetValue(interpreterType, out Interpreter interpreter))
+                    return;
+
+                // Interpreter extensions are notified before controller extensions here, the reverse
+                // of the order used on selection.
+                CallInterpreterExtensions(interpreter.OriginalInterpreter, false);
+                CallControllerInterpreterExtensions(interpreter, false);
+                interpreter.Dispose();
+                interpreters.Remove(interpreterType);
+                OnInterpretersChanged(new InterpetersChangedEventArgs(InterpreterChangeType.Removed, interpreter));
+
+                if (interpreterType == InterpreterType.Main)
+                {
+                    // Wichtig, weil sonst System-Aufrufe fehlschlagen (z.B. C_DIS)
+                    variables.SetCallStack(null);
+                }
             }
         }
 
@@ -389,7 +404,9 @@ namespace BelneVel.KrlController
                 {
                     try
                     {
-                        SelectAndStartSubmit(submitRunVariable.Key, submitRunVariable.Value);
+                        // Callers wait while a program is selected and started here.
+                        lock (interpreters)
+                            SelectAndStartSubmit(submitRunVariable.Key, submitRunVariable.Value);
                     }
                     catch (Exception exc)
                     {

@@ -188,5 +188,42 @@ namespace Krl.Tests
                 Assert.Equal("SPS", System.IO.Path.GetFileNameWithoutExtension(controller.GetInterpreter(InterpreterType.Submit1).Path));
             }
         }
+
+        /// <summary>Holds the background selection of a program, before the controller registers it, until released.</summary>
+        private sealed class HoldingExtension : IKrlInterpreterExtension
+        {
+            public readonly ManualResetEventSlim Reached = new ManualResetEventSlim();
+            public readonly ManualResetEventSlim Release = new ManualResetEventSlim();
+
+            public void OnInterpreterCreated(IKrlController controller, BelneVel.KrlInterpreter.IKrlInterpreter interpreter)
+            {
+                Reached.Set();
+                Release.Wait(2000);
+            }
+
+            public void OnInterpreterDisposing(IKrlController controller, BelneVel.KrlInterpreter.IKrlInterpreter interpreter)
+            {
+            }
+        }
+
+        /// <summary>
+        /// A caller reading the interpreters while the background task selects a program (both controllers) waits for
+        /// that selection rather than working on the interpreter list beside it.
+        /// </summary>
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void CallerWaitsWhileTheBackgroundTaskSelectsAProgram(bool fromModel)
+        {
+            var extension = new HoldingExtension();
+            var builder = fromModel ? KrlControllerBuilder.ForModel(LoadSubmitModel()) : KrlControllerBuilder.ForFileSystem(new KrlFileSystem(WriteSubmitPrograms()));
+            using (var controller = (KrlControllerBase)builder.WithInterpreterExtensions(new[] { extension }).Build())
+            {
+                Assert.True(extension.Reached.Wait(60000));
+                var selected = controller.GetInterpreter(InterpreterType.Submit1);
+                extension.Release.Set();
+                Assert.NotNull(selected);
+            }
+        }
     }
 }
