@@ -14,6 +14,7 @@ namespace LanviTix.FieldBus.Enum
         RemoveComponent,
         BehaviorAdded,
         BehaviorRemoving,
+        BehaviorRemoved,
         SignalsConsolidated
     }
 }

@@ -138,9 +138,8 @@ namespace LanviTix.FieldBus.Sim.Implementation
         /// </param>
         private void ComponentOnBehaviorRemoved(object sender, BehaviorRemovedEventArgs e)
         {
-            // A finished removal is reported with the same event type as a pending one, but it
-            // carries only the behavior name.
-            this.eventAggregator.Publish(new EventTypeArgs(EventType.BehaviorRemoving, e.BehaviorName));
+            // A finished removal has its own event type; it carries only the behavior name.
+            this.eventAggregator.Publish(new EventTypeArgs(EventType.BehaviorRemoved, e.BehaviorName));
         }
 
         /// <summary>
