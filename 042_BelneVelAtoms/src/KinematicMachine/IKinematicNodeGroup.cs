@@ -26,7 +26,7 @@ namespace BelneVel.Atoms.KinematicMachine
 		/// <summary>
 		/// Gets the kinematic machine of this group.
 		/// </summary>
-		[Composition(CompositionRole.Component)]
+		[Composition(CompositionRole.Target)]
 		IKinematicMachine KinematicMachine { get; }
 	}
 }
