@@ -71,6 +71,9 @@ namespace LanviTix.Utils.Utilities
                     else if (field.FieldType == typeof(EventHandlerList))
                     {
                         var eventHandlerList = field.GetValue(target) as EventHandlerList;
+                        // Events with the same handler type share the list, so the event's own
+                        // entry is the one stored under its key.
+                        object eventKey = GetEventKey(target.GetType(), eventName);
                         object currentOwner = eventHandlerList;
                         // EventHandlerList keeps its entries as a private linked list reached
                         // through "head" and each entry's "next" field; dynamic is used to follow
@@ -85,10 +88,12 @@ namespace LanviTix.Utils.Utilities
                             if (handlerField != null)
                             {
                                 var handler = handlerField.GetValue(head) as Delegate;
-                                // Entries whose delegate type differs from the event's handler
-                                // type belong to other events, so the walk moves to the next
-                                // entry.
-                                if (handler?.GetType() != eventDelegate?.EventHandlerType)
+                                dynamic keyField = head.GetType()
+                                    .GetField("key", BindingFlags.Instance | BindingFlags.NonPublic);
+                                // Entries whose delegate type or key differs from the event's
+                                // belong to other events, so the walk moves to the next entry.
+                                if (handler?.GetType() != eventDelegate?.EventHandlerType
+                                    || !Equals((object)keyField?.GetValue(head), eventKey))
                                 {
                                     headField = head.GetType()
                                         .GetField("next", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -107,6 +112,25 @@ namespace LanviTix.Utils.Utilities
             } while (targetType != null);
             // An empty result means no handlers were found in any field along the type chain.
             return new Delegate[] { };
+        }
+
+        /// <summary>
+        /// Gets the key under which a component keeps the event's handlers in its EventHandlerList:
+        /// the static field named "Event" + event name or event name + "Event"; null if there is none.
+        /// </summary>
+        private static object GetEventKey(Type type, string eventName)
+        {
+            for (; type != null; type = type.BaseType)
+            {
+                var keyField = type.GetField("Event" + eventName, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                    ?? type.GetField(eventName + "Event", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+                if (keyField != null)
+                {
+                    return keyField.GetValue(null);
+                }
+            }
+
+            return null;
         }
     }
 }
