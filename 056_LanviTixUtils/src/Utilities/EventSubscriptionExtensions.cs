@@ -91,9 +91,10 @@ namespace LanviTix.Utils.Utilities
                                 dynamic keyField = head.GetType()
                                     .GetField("key", BindingFlags.Instance | BindingFlags.NonPublic);
                                 // Entries whose delegate type or key differs from the event's
-                                // belong to other events, so the walk moves to the next entry.
+                                // belong to other events, so the walk moves to the next entry; a
+                                // component without a key field so named is matched by type alone.
                                 if (handler?.GetType() != eventDelegate?.EventHandlerType
-                                    || !Equals((object)keyField?.GetValue(head), eventKey))
+                                    || (eventKey != null && !Equals((object)keyField?.GetValue(head), eventKey)))
                                 {
                                     headField = head.GetType()
                                         .GetField("next", BindingFlags.Instance | BindingFlags.NonPublic);
