@@ -78,5 +78,27 @@ namespace Krl.Tests
             Assert.True(errors.HasErrors);
             Assert.Contains(errors.GetErrors("BAD.SRC"), e => e.Line == 3);
         }
+
+        /// <summary>
+        /// The external function and program pointers of a data file are copied like the other
+        /// declarations: each copy is a pointer again and writes the same text.
+        /// </summary>
+        [Fact]
+        public void ExternalPointerDeclarationsAreCloned()
+        {
+            var errors = new SwallowErrorsStrategy();
+            var module = new KrlModel(errors).Parse("POINTERS.DAT",
+                "DEFDAT POINTERS\r\n" +
+                "EXTFCTP BOOL STRCOMP(CHAR STRCOMP[2047] :IN,CHAR STRCOMP2[2047] :IN)\r\n" +
+                "EXTP ERR_CLEAR(ERROR_T PERR :OUT)\r\n" +
+                "ENDDAT\r\n");
+
+            Assert.False(errors.HasErrors, string.Join("; ", errors.Errors.Select(e => e.Line + ": " + e.Text)));
+            var functionPointer = Assert.Single(module.DeclarationList.OfType<IKrlExternalFunctionPointer>());
+            var programPointer = Assert.Single(module.DeclarationList.OfType<IKrlExternalProgramPointer>());
+
+            Assert.Equal(functionPointer.ToKrl(), Assert.IsAssignableFrom<IKrlExternalFunctionPointer>(functionPointer.Clone()).ToKrl());
+            Assert.Equal(programPointer.ToKrl(), Assert.IsAssignableFrom<IKrlExternalProgramPointer>(programPointer.Clone()).ToKrl());
+        }
     }
 }

@@ -46,6 +46,24 @@ namespace BelneVel.Krl2.ObjectModel
             this.Type = dataType;
         }
 
+        public override object Clone()
+        {
+            var clone = new ExtFctP
+            {
+                Line = this.Line,
+                Column = this.Column,
+                ParsedToLine = this.ParsedToLine,
+                EndColumn = this.EndColumn,
+                Path = { Value = this.Path.Value }
+            };
+
+            clone.Id = this.CloneProperty(clone, x => x.Id);
+            clone.Type = this.CloneProperty(clone, x => x.Type);
+            clone.Function = this.CloneProperty(clone, x => x.Function);
+
+            return clone;
+        }
+
         public override void AcceptVisitor(IStatementVisitor visitor)
         {
             if (visitor == null)

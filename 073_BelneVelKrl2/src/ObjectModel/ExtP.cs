@@ -8,6 +8,22 @@ namespace BelneVel.Krl2.ObjectModel
     /// </summary>
     internal class ExtP : ExtBase, IKrlExternalProgramPointer
     {
+        public override object Clone()
+        {
+            var clone = new ExtP
+            {
+                Line = Line,
+                Column = Column,
+                ParsedToLine = ParsedToLine,
+                EndColumn = EndColumn,
+                Path = { Value = Path.Value }
+            };
+
+            clone.Id = this.CloneProperty(clone, x => x.Id);
+            clone.Function = this.CloneProperty(clone, x => x.Function);
+
+            return clone;
+        }
 
         public override void AcceptVisitor(IStatementVisitor visitor)
         {

@@ -15,5 +15,15 @@ namespace BelneVel.Krl2.ObjectModel
             get { return type; }
             set { type = value; }
         }
+
+        public override object Clone()
+        {
+            var result = new ExternalParameterDefinition { Line = Line, Column = Column, ParsedToLine = ParsedToLine, EndColumn = EndColumn, In = In };
+            result.Id = this.CloneProperty(result, x => x.Id);
+            result.Modifier = this.CloneProperty(result, x => x.Modifier);
+            result.type = this.CloneProperty(result, x => x.type);
+
+            return result;
+        }
     }
 }
