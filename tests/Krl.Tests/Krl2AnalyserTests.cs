@@ -14,10 +14,14 @@ namespace Krl.Tests
     {
         private static List<AnalyserResult> Analyse(string src)
         {
+            return Analyse(src, new UnusedDeclarationAnalyser(), new DuplicateDeclarationAnalyser());
+        }
+
+        private static List<AnalyserResult> Analyse(string src, params BackgroundAnalyser[] analysers)
+        {
             var model = new KrlModel(new SwallowErrorsStrategy());
             model.Parse("TEST.DAT", "DEFDAT TEST\r\nENDDAT\r\n");
             var module = model.Parse("TEST.SRC", src);
-            var analysers = new BackgroundAnalyser[] { new UnusedDeclarationAnalyser(), new DuplicateDeclarationAnalyser() };
             System.Exception error = null;
             var results = new List<AnalyserResult>();
             foreach (var analyser in analysers)
@@ -53,6 +57,32 @@ namespace Krl.Tests
             Assert.Equal(3, unused.Line);
             Assert.Contains("UNUSED", unused.Message);
             Assert.Contains(results, r => r.Id == "DuplicateDeclaration" && r.Line == 4);
+        }
+
+        /// <summary>
+        /// A source file variable in the condition of a STOP WHEN is reported also where the
+        /// STOP WHEN stands in a loop or in the branches of an IF.
+        /// </summary>
+        [Fact]
+        public void StopWhenInLoopsAndIfBranchesIsChecked()
+        {
+            var results = Analyse(
+                "DEF TEST( )\r\n" +
+                "  DECL INT I\r\n" +
+                "  I = 0\r\n" +
+                "  STOP WHEN PATH = 0 IF I > 5\r\n" +
+                "  LOOP\r\n" +
+                "    STOP WHEN PATH = 0 IF I > 6\r\n" +
+                "  ENDLOOP\r\n" +
+                "  IF I > 0 THEN\r\n" +
+                "    STOP WHEN PATH = 0 IF I > 7\r\n" +
+                "  ELSE\r\n" +
+                "    STOP WHEN PATH = 0 IF I > 8\r\n" +
+                "  ENDIF\r\n" +
+                "END\r\n",
+                new StopWhenAnalyser());
+
+            Assert.Equal(new[] { 4, 6, 9, 11 }, results.Where(r => r.Id == "NoDatFileVariable").Select(r => r.Line).OrderBy(l => l));
         }
 
         [Fact]

@@ -3,6 +3,7 @@ namespace BelneVel.Krl2.Analysers
     using System.Collections.Generic;
     using System.Linq;
     using Contracts;
+    using Interfaces;
     using BelneVel.Krl2.ObjectModel;
 
     /// <summary>
@@ -51,8 +52,8 @@ namespace BelneVel.Krl2.Analysers
                 return;
             }
 
-            // Only the top-level statements of each function are passed on; this Analyse overload
-            // does not descend into statement holders.
+            // The statements of each function are passed on; the statement overload descends
+            // into statement holders and IF branches, so a STOP WHEN inside a block is checked too.
             foreach (var krlFunction in module.SourceFile.GetFunctions())
             {
                 this.Analyse(krlFunction.Statements);
@@ -77,6 +78,18 @@ namespace BelneVel.Krl2.Analysers
                 if (krlStatement is IKrlStopWhen stopWhenStatement)
                 {
                     this.Analyse(stopWhenStatement);
+                }
+                else if (krlStatement is IStatementHolder holder)
+                {
+                    this.Analyse(holder.GetStatements());
+                }
+                else if (krlStatement is IKrlIf ifStatement)
+                {
+                    this.Analyse(ifStatement.Then.GetStatements());
+                    if (ifStatement.Else != null)
+                    {
+                        this.Analyse(ifStatement.Else.GetStatements());
+                    }
                 }
             }
         }
