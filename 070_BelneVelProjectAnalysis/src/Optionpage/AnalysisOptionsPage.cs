@@ -47,10 +47,6 @@ namespace BelneVel.ProjectAnalysis.Optionpage
 
     public virtual void Initialize()
     {
-      // The hosted WPF control binds to this page through its DataContext, so it must be set
-      // before the settings are read.
-      elementHost.Child = new AnalysisOptionsPageControl { DataContext = this };
-
       configurationService = GetService(typeof(ISyritiaConfigurationService)) as ISyritiaConfigurationService;
 
       // configuration is set only when the service is found, and the setting properties read it
@@ -62,6 +58,10 @@ namespace BelneVel.ProjectAnalysis.Optionpage
 
         configuration = new ProjectAnalysisConfiguration(configurationService);
       }
+
+      // The hosted WPF control binds to this page through its DataContext, which reads the
+      // settings at once, so it is set only after the configuration has been read.
+      elementHost.Child = new AnalysisOptionsPageControl { DataContext = this };
 
       // This needs the page to be placed in its form already. Otherwise no Closed handler is
       // attached and nothing is ever written.
