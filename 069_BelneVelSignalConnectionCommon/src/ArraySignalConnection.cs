@@ -92,7 +92,7 @@ namespace BelneVel.SignalConnection.Common
         {
             List<ConnectableSignal> manySignals = signals.ToList();
             // Grouping is only offered while at most one signal is selected on each side of the
-            // view.
+            // view, or signals are selected on one side only.
             if (!IsSignalConnecting())
             {
                 return null;
@@ -365,16 +365,17 @@ namespace BelneVel.SignalConnection.Common
 
         private bool IsSignalConnecting()
         {
-            // A null selection counts the same as an empty one.
+            // A null selection counts the same as an empty one; one side may hold several signals
+            // while the other holds none.
             return
-                (this.signalViewService.SelectedSignalsLeft == null || this.signalViewService.SelectedSignalsLeft.Count <= 1) &&
-                (this.signalViewService.SelectedSignalsRight == null || this.signalViewService.SelectedSignalsRight.Count <= 1);
+                (this.signalViewService.SelectedSignalsLeft == null || this.signalViewService.SelectedSignalsLeft.Count <= 1 || this.signalViewService.SelectedSignalsRight == null || this.signalViewService.SelectedSignalsRight.Count == 0) &&
+                (this.signalViewService.SelectedSignalsRight == null || this.signalViewService.SelectedSignalsRight.Count <= 1 || this.signalViewService.SelectedSignalsLeft == null || this.signalViewService.SelectedSignalsLeft.Count == 0);
         }
 
         private int? GetSplitCountManyToZeroRelation(IList<ConnectableSignal> manySignals)
         {
-            // CanGroupSignals calls IsSignalConnecting, which is false when the side given here
-            // holds more than one signal, so this path yields null for that selection.
+            // The other side holds no signal here, which IsSignalConnecting accepts, so the group
+            // checks of CanGroupSignals decide the count.
             var groupSignalResult = this.CanGroupSignals(manySignals, IecType.UNKNOWN);
             if (groupSignalResult.HasValue && groupSignalResult.Value)
             {
