@@ -50,6 +50,9 @@ namespace LanviTix.Utils.Utilities
                 BindingFlags.Instance |
                 BindingFlags.Public |
                 BindingFlags.NonPublic);
+            // Events with the same handler type share an EventHandlerList, so the event's own
+            // entry is the one stored under its key.
+            object eventKey = GetEventKey(targetType, eventName);
             do
             {
                 // Event backing fields are private, so the walk uses NonPublic and climbs base
@@ -71,9 +74,6 @@ namespace LanviTix.Utils.Utilities
                     else if (field.FieldType == typeof(EventHandlerList))
                     {
                         var eventHandlerList = field.GetValue(target) as EventHandlerList;
-                        // Events with the same handler type share the list, so the event's own
-                        // entry is the one stored under its key.
-                        object eventKey = GetEventKey(target.GetType(), eventName);
                         object currentOwner = eventHandlerList;
                         // EventHandlerList keeps its entries as a private linked list reached
                         // through "head" and each entry's "next" field; dynamic is used to follow
