@@ -528,7 +528,7 @@ namespace BelneVel.BasisTech.InlineForms.Declarations
             // treated the same.
             if (Editor.LineCursorIsOn < 3)
             {
-                for (int l = Editor.LineCursorIsOn; l >= 0; l++)
+                for (int l = Editor.LineCursorIsOn; l < module.LineCount; l++)
                 {
                     if (module.GetLine(l).ToUpper().Replace(" ", string.Empty).Contains("FOLDUSERINI"))
                     {
