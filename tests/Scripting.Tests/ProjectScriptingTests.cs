@@ -146,6 +146,23 @@ namespace Scripting.Tests
         }
 
         /// <summary>
+        /// File system (111): a script's search of all folders by name also finds a folder of that name below a folder
+        /// of another name.
+        /// </summary>
+        [Fact]
+        public void ScriptFindsAFolderByNameBelowAFolderOfAnotherName()
+        {
+            IScriptSubmissionExecution execution = this.Run(
+                "var fileSystem = Solution.Cell.Controllers.First().FileSystem;\n" +
+                "fileSystem.CreateDirectory(\"Program\").CreateDirectory(\"Data\");\n" +
+                "string.Join(\", \", fileSystem.GetDirectories(\"Data\", System.IO.SearchOption.AllDirectories).Select(d => d.Name))");
+
+            Assert.Empty(execution.Errors);
+            Assert.Null(execution.Exception);
+            Assert.Equal("Data", execution.ReturnValue);
+        }
+
+        /// <summary>
         /// Options (111, "Options.Add"): a script adds an option of an option package catalog that depends on an option
         /// neither the controller nor any catalog has; the installation data carry that error, so the scripting
         /// behaviour refuses the installation as the controller and dialog behaviours do, and the controller stays

@@ -202,15 +202,20 @@ namespace Landalia.WorkVisual.ScriptingComponent.ScriptingObjects
         }
 
         /// <summary>
-        /// Pre-order: each folder is yielded before its descendants. The pattern applies at every
-        /// level, so children of a non-matching folder are never reached.
+        /// Pre-order: each folder is yielded before its descendants. The pattern filters the
+        /// yielded folders only, so children of a non-matching folder are searched as well.
         /// </summary>
         public virtual IEnumerable<IScriptingDirectory> GetDirectories(string searchPattern, SearchOption searchOption)
         {
-            var folders = ArchiveFolder.GetFolders(searchPattern).Select(x => new ScriptingDirectory(Container, x, this));
+            var matchingNames = new HashSet<string>(ArchiveFolder.GetFolders(searchPattern).Select(x => x.Name));
+            var folders = ArchiveFolder.Folders.Select(x => new ScriptingDirectory(Container, x, this));
             foreach (ScriptingDirectory folder in folders)
             {
-                yield return folder;
+                if (matchingNames.Contains(folder.Name))
+                {
+                    yield return folder;
+                }
+
                 if (searchOption == SearchOption.AllDirectories)
                 {
                     foreach (IScriptingDirectory subDir in folder.GetDirectories(searchPattern, searchOption))
