@@ -62,5 +62,22 @@ namespace Kinematics.Tests
                 }
             }
         }
+
+        /// <summary>
+        /// Disposing the wrapper's Euler angles a second time, as IDisposable allows, frees their
+        /// native block only once (the native heap ends the process on a second free).
+        /// </summary>
+        [Theory]
+        [InlineData("8.2")]
+        [InlineData("8.3")]
+        [InlineData("8.4")]
+        [InlineData("8.6")]
+        public void EulerAnglesDisposedTwiceFreeTheirBlockOnce(string version)
+        {
+            var angles = (IDisposable)new KernelSystemProvider(version).GetEuler();
+
+            angles.Dispose();
+            angles.Dispose();
+        }
     }
 }

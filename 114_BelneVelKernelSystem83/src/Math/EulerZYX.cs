@@ -112,9 +112,10 @@ namespace BelneVel.KernelSystem83.Math
         /// <param name="disposing">true when called from Dispose</param>
         protected virtual unsafe void Dispose(bool disposing)
         {
-            // Frees without a null check or reset, so this instance must not be used after
-            // disposal.
+            // Clears the pointer after freeing, so a second Dispose frees nothing; this instance
+            // must not be used after disposal.
             Marshal.FreeHGlobal((IntPtr)euler);
+            euler = null;
         }
 
         /// <summary>

@@ -107,6 +107,7 @@ namespace BelneVel.KernelSystem82
                 unsafe 
                 {
                     NativeMethods.Delete(euler);
+                    euler = null;
                 }
             }
 
@@ -117,6 +118,7 @@ namespace BelneVel.KernelSystem82
                     unsafe 
                     {
                         NativeMethods.Delete(euler);
+                        euler = null;
                     }
                 }
                 else

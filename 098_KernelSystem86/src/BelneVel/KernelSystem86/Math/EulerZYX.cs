@@ -106,11 +106,13 @@ namespace BelneVel.KernelSystem86.Math
 		private unsafe void Destruct()
 		{
 			Module1.delete(this.euler);
+			this.euler = null;
 		}
 		
 		private unsafe void FinalDestruct()
 		{
 			Module1.delete(this.euler);
+			this.euler = null;
 		}
 		
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
