@@ -130,6 +130,43 @@ namespace AddOns3D.Tests
         }
 
         [Fact]
+        public void InterruptDeclarationKeepsItsCommentThroughTheRoundTrip()
+        {
+            const string src =
+                "DEF JOB()\r\n" +
+                "INTERRUPT DECL 3 WHEN $IN[1] DO JOB() ;stop at the sensor\r\n" +
+                "END\r\n";
+            var files = new MemoryKrlFileSystem();
+            IKrlDirectory folder = files.Root.CreateDirectory("R1").CreateDirectory("Program");
+            IKrlFile srcFile = folder.CreateFile("JOB.src");
+            IKrlFile dat = folder.CreateFile("JOB.dat");
+            var model = new KrlModel(new ThrowOnErrorStrategy());
+            model.Parse(dat.GetModelManagerPath(), Dat);
+            IKrlModule module = model.Parse(srcFile.GetModelManagerPath(), src);
+            var program = new HostProgram("JOB");
+            IManagedProgram managed = ManagedProgram(program, module, srcFile, dat);
+
+            using (CompositionContainer container = Compose())
+            {
+                using (IKrlModuleTransformerSession session = container.GetExportedValue<IKrlModuleTransformer>().CreateKrlModuleTransformerSession())
+                {
+                    session.Transform(module, managed, TransformMode.All);
+                }
+
+                var code = new CodeBuilder();
+                using (var variables = new SessionVariables(new[] { managed }))
+                {
+                    var data = new ProgramData(managed, variables);
+                    new RoutineToKrlTransformer(container.GetExportedValues<ILanviTixStatementToKrlTransformer>(), data, code).Transform(new MainRoutineContext(program.MainRoutine, code));
+                    data.Dispose();
+                }
+
+                Assert.IsType<InterruptDeclarationStatement>(Assert.Single(program.MainRoutine.Statements));
+                Assert.Equal(Normalize(src), Normalize(code.ToString()));
+            }
+        }
+
+        [Fact]
         public void DataOnlyTransformKeepsTheStatements()
         {
             var files = new MemoryKrlFileSystem();

@@ -42,6 +42,7 @@ namespace LanviTix.Programming.Statements.Transformation
             enterde.Priority = statement.Priority.ToKrl();
             enterde.Condition = statement.Condition.ToKrl();
             enterde.Call = statement.Call.ToKrl();
+            enterde.SetComment(statement.Comment);
 
             // No brake clause means Brake is off. BrakeMode is reset to None so it holds no stale
             // value.
