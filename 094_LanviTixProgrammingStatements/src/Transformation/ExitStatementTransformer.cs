@@ -24,8 +24,7 @@ namespace LanviTix.Programming.Statements.Transformation
 
         public override void TransformToSimStatement(IKrlExitStatement statement, IKrlToLanviTixTransformationContext context)
         {
-            // The KRL comment is not copied, so an EXIT comment is lost on import.
-            context.AddStatement<ExitStatement>();
+            context.AddStatement<ExitStatement>().SetComment(statement.Comment);
         }
     }
 }

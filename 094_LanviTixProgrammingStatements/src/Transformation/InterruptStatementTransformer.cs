@@ -30,6 +30,7 @@ namespace LanviTix.Programming.Statements.Transformation
             enterst.InterruptMode = ToInterruptMode(statement.StatementType);
             // The number is kept as expression text, so a variable works as well as a literal.
             enterst.Number = statement.Number.ToKrl();
+            enterst.SetComment(statement.Comment);
         }
 
         private static InterruptMode ToInterruptMode(InterruptStatementType statementType)
