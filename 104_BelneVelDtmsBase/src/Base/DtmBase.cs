@@ -1332,10 +1332,11 @@ namespace BelneVel.Dtms.Base.Base
                     // level stays backed by a real lock.
                     if (ParameterAccessLevel > 0)
                     {
+                        dataSetUnlockedEvent?.Reset();
                         while (!value.LockDataSet(SystemTag))
                         {
-                            dataSetUnlockedEvent.Reset();
                             dataSetUnlockedEvent.WaitOne();
+                            dataSetUnlockedEvent.Reset();
                         }
                     }
                 }
@@ -1612,14 +1613,15 @@ namespace BelneVel.Dtms.Base.Base
 
         public void WaitForParameterAccess()
         {
-            // The manual-reset event is reset before waiting, so only an unlock that comes after
-            // this attempt wakes the loop. The loop then asks again, because another DTM may have
-            // taken the lock first. If the event was never created by InitNew or Load, this
-            // throws.
+            // The manual-reset event is reset before each attempt, so an unlock that comes after
+            // the attempt, even before the wait starts, wakes the loop. The loop then asks again,
+            // because another DTM may have taken the lock first. If the event was never created
+            // by InitNew or Load, a refused request throws.
+            dataSetUnlockedEvent?.Reset();
             while (!RequestParameterAccess())
             {
-                dataSetUnlockedEvent.Reset();
                 dataSetUnlockedEvent.WaitOne();
+                dataSetUnlockedEvent.Reset();
             }
         }
 

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using BelneVel.Dtms.Base.Invokation;
+using BelneVel.Dtms.Base.Notifiers;
+using BelneVel.Dtms.Base.UserInterface.ModuleEditor.ViewModel;
+using BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.Interfaces;
+using BelneVel.Dtms.Common.Xml.DTMInformationSchema;
+using BelneVel.Dtms.Common.Xml.DTMInitSchema;
+using BelneVel.Dtms.Common.Xml.DTMSystemTagListSchema;
+using BelneVel.Dtms.ProfibusCP5614;
+using BelneVel.Dtms.Profinet;
+using BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.Common.Infrastructure;
+using BelneVel.Dtms.Profinet.UserInterface.TopologyEditor.TopologyTableEditor.ViewModel.Topology;
+using Jigfdt.Fdt100;
+using Moq;
+using Xunit;
+
+namespace Dtms.Tests
+{
+    /// <summary>
+    /// The shared DTM base (104): the parameter access of a DTM in its frame, the event separator, and the view models
+    /// of its user interface.
+    /// </summary>
+    public class DtmsBaseTests
+    {
+        /// <summary>
+        /// The frame's steps: the DTM gets its environment, then is initialised with the first device type of its own
+        /// information document.
+        /// </summary>
+        private static T CreateDtm<T>(T dtm, Mock<IFdtContainer> frame, string systemTag) where T : IDtm, IDtmInformation
+        {
+            frame.As<IDtmEvents>();
+            frame.Setup(f => f.LockDataSet(It.IsAny<string>())).Returns(true);
+            frame.Setup(f => f.UnlockDataSet(It.IsAny<string>())).Returns(true);
+            Assert.True(dtm.Environment(systemTag, frame.Object));
+            var information = DTMInformationRoot.Parse(dtm.GetInformation());
+            var init = new DTMInitRoot { fdt_DtmDeviceType = information.DtmInfo.DtmDeviceTypes[0].fdt_DtmDeviceType[0] };
+            Assert.True(dtm.InitNew(init.ToString()));
+            return dtm;
+        }
+
+        /// <summary>
+        /// The frame refuses the data set because another user holds it, and that user unlocks it right after the
+        /// refusal: the wait for parameter access sees this unlock and asks again, and so gets the access.
+        /// </summary>
+        [Fact]
+        public void AnUnlockRightAfterARefusedLockEndsTheWaitForParameterAccess()
+        {
+            var frame = new Mock<IFdtContainer>();
+            var dtm = CreateDtm(new StaticProfibusDeviceDtm(), frame, "Slave1");
+            int refusals = 1;
+            frame.Setup(f => f.LockDataSet("Slave1")).Returns(() =>
+            {
+                if (refusals == 0)
+                {
+                    return true;
+                }
+                refusals--;
+                ((IFdtEvents)dtm).OnLockDataSet("Slave1", "Other");
+                ((IFdtEvents)dtm).OnUnlockDataSet("Slave1", "Other");
+                return false;
+            });
+
+            var wait = Task.Run(() => dtm.WaitForParameterAccess());
+            bool granted = wait.Wait(TimeSpan.FromSeconds(10));
+            if (!granted)
+            {
+                // Wakes the waiting thread, so it does not outlive the test.
+                ((IFdtEvents)dtm).OnLockDataSet("Slave1", "Other");
+                ((IFdtEvents)dtm).OnUnlockDataSet("Slave1", "Other");
+            }
+
+            Assert.True(granted);
+        }
+    }
+}
