@@ -74,5 +74,42 @@ namespace Dtms.Tests
 
             Assert.True(granted);
         }
+
+        /// <summary>
+        /// Two events handed to the separator while its thread still runs the handler of a first one are both run
+        /// afterwards, each with its own sender, in the order they came.
+        /// </summary>
+        [Fact]
+        public void EventsHandedOverWhileAHandlerRunsAreAllRunInTheirOrder()
+        {
+            var separator = new EventSeparator(new DtmMessageNotifier(null));
+            var running = new ManualResetEventSlim();
+            var proceed = new ManualResetEventSlim();
+            var finished = new CountdownEvent(3);
+            var senders = new List<object>();
+            Action<object, EventArgs> handler = (sender, e) =>
+            {
+                lock (senders)
+                {
+                    senders.Add(sender);
+                }
+                if ("first".Equals(sender))
+                {
+                    running.Set();
+                    proceed.Wait();
+                }
+                finished.Signal();
+            };
+
+            separator.Invoke(handler, "first", EventArgs.Empty);
+            Assert.True(running.Wait(TimeSpan.FromSeconds(10)));
+            separator.Invoke(handler, "second", EventArgs.Empty);
+            separator.Invoke(handler, "third", EventArgs.Empty);
+            proceed.Set();
+
+            Assert.True(finished.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal(new object[] { "first", "second", "third" }, senders);
+            separator.Close();
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
 using BelneVel.Dtms.Base.HelperClasses;
@@ -21,6 +22,9 @@ namespace BelneVel.Dtms.Base.Invokation
         private object Target;
         private object Sender;
         private object EventArgs;
+        // Calls that Invoke has queued and the worker has not taken yet, oldest first; the four
+        // fields above hold the call being run.
+        private readonly Queue<object[]> Calls = new Queue<object[]>();
 
         private readonly IExceptionLogger ExceptionLogger;
         private readonly object synchObject = new object();
@@ -62,6 +66,29 @@ namespace BelneVel.Dtms.Base.Invokation
                     break;
                 }
 
+                lock (synchObject)
+                {
+                    // A Set of Close that an ended worker left behind may wake a new worker with
+                    // no call queued.
+                    if (Calls.Count == 0)
+                    {
+                        continue;
+                    }
+
+                    object[] call = Calls.Dequeue();
+                    Method = (MethodInfo)call[0];
+                    Target = call[1];
+                    Sender = call[2];
+                    EventArgs = call[3];
+
+                    // Several Sets before the worker wakes count as one, so the event is set again
+                    // while calls are left.
+                    if (Calls.Count > 0)
+                    {
+                        Event.Set();
+                    }
+                }
+
                 try
                 {
                     // Invoking through reflection wraps anything the handler throws in a
@@ -96,11 +123,9 @@ namespace BelneVel.Dtms.Base.Invokation
                     Thread.Start();
                 }
 
-                Method = handler.Method;
-                Target = handler.Target;
-                Sender = sender;
-                EventArgs = e;
-                // The auto-reset event releases the waiting worker once for each Set.
+                Calls.Enqueue(new object[] { handler.Method, handler.Target, sender, e });
+                // The auto-reset event releases the waiting worker; the worker takes the queued
+                // calls one by one.
                 Event.Set();
             }
         }
