@@ -111,5 +111,18 @@ namespace Dtms.Tests
             Assert.Equal(new object[] { "first", "second", "third" }, senders);
             separator.Close();
         }
+
+        /// <summary>
+        /// A slot built with a module holds the module it was built with, so it starts unmodified.
+        /// </summary>
+        [Fact]
+        public void ASlotBuiltWithAModuleStartsUnmodified()
+        {
+            var module = new ModuleDescriptionViewModel("M1", "Module 1");
+            var slot = new SlotDescription(null, 1, "1", module, new[] { "M1" });
+
+            Assert.Same(module, slot.Module);
+            Assert.False(slot.Modified);
+        }
     }
 }

@@ -262,9 +262,10 @@ namespace BelneVel.Dtms.Base.UserInterface.ModuleEditor.ViewModel
             Subslots.CollectionChanged += OnSubslotsChanged;
             Fixed = isFixed;
             // Assigning through the setter rebuilds subslots and parameters; lastSavedModule is
-            // set afterwards so a new slot starts unmodified.
-            Module = module;
+            // set first, so the modified checks of that rebuild see the module as saved and a new
+            // slot starts unmodified.
             lastSavedModule = module;
+            Module = module;
             PluggableModuleIds = pluggableModuleIds;
         }
 
