@@ -408,7 +408,9 @@ namespace BelneVel.Dtms.Base.UserInterface.SimpleControls
 
         public void Apply()
         {
-            if (this.property == null)
+            // Text that parses to no value is not written, so the bound property keeps its value
+            // instead of getting its type's default.
+            if (this.property == null || this.Value == null)
             {
                 return;
             }
