@@ -124,5 +124,26 @@ namespace Dtms.Tests
             Assert.Same(module, slot.Module);
             Assert.False(slot.Modified);
         }
+
+        /// <summary>
+        /// Removing a device from the topology catalog of a controller's editor reports the removal once.
+        /// </summary>
+        [Fact]
+        public void ADeviceRemovedFromTheTopologyCatalogIsReportedOnce()
+        {
+            var frame = new Mock<IFdtContainer>();
+            frame.Setup(f => f.GetChildNodes(It.IsAny<string>(), It.IsAny<string>())).Returns(new DTMSystemTagListRoot().ToString());
+            var controller = CreateDtm(new ProfinetCommunicationDtm(), frame, "Controller");
+            controller.ControllerType = "KR C4";
+            var catalog = new TopologyTableEditorViewModel(controller, new ProfinetTopologyServices()).DevicesCatalog;
+            var device = catalog.CreateVirtualDevice();
+            var removed = new List<IDeviceViewModel<IDevicePortViewModel>>();
+            catalog.DeviceRemoved += (sender, d) => removed.Add(d);
+
+            catalog.RemoveConfiguredDevice(device);
+
+            Assert.Same(device, Assert.Single(removed));
+            Assert.DoesNotContain(device, catalog.AllAvailableDevices);
+        }
     }
 }

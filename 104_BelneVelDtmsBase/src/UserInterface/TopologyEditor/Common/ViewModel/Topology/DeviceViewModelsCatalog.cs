@@ -254,10 +254,9 @@ namespace BelneVel.Dtms.Base.UserInterface.TopologyEditor.Common.ViewModel.Topol
         /// </summary>
         public void RemoveConfiguredDevice(IDeviceViewModel<IDevicePortViewModel> device)
         {
-            // OnDeviceRemoved also runs inside RemoveDeviceViewModelFromCatalog, so DeviceRemoved
-            // and the Modified notification are raised twice for one removal.
+            // RemoveDeviceViewModelFromCatalog raises DeviceRemoved and the Modified notification
+            // once.
             RemoveDeviceViewModelFromCatalog(device);
-            OnDeviceRemoved(device);
         }
 
         /// <summary>
