@@ -821,10 +821,12 @@ namespace LanviTix.ProgrammingCore.Conversion
 				using IMotionTarget target = robotController.CreateTarget();
 				target.UseJointValues = false;
 				target.TargetMode = TargetMode.AxisAngle;
-				target.TargetMatrix = matrixInReference;
 				target.BaseName = GetBaseName(frameData, robotController);
 				target.ToolName = GetToolName(frameData, robotController);
 				target.ExternalTcp = frameData.IsExternalTcp;
+				// Set after tool and base, so the matrix is read in them and not kept as the pose
+				// in the previous frames.
+				target.TargetMatrix = matrixInReference;
 				double[] allJointValues = target.GetAllJointValues();
 				// Turn adjusts the solved joints. The overload without fixNearZeroTurns is used
 				// here, whereas Fill and ToJointValues pass true.
