@@ -186,10 +186,14 @@ namespace LanviTix.ProgrammingCore.Programs.Observer
 			}
 		}
 
+		/// <summary>
+		/// The routine is observed before Added is raised, so handlers find its statements observer
+		/// and their changes to it are reported.
+		/// </summary>
 		private void OnRoutineAdded(object sender, RoutineAddedEventArgs e)
 		{
-			RoutineAdded?.Invoke(this, e);
 			RegisterRoutine(e.Routine);
+			RoutineAdded?.Invoke(this, e);
 		}
 
 		private void OnRoutineRemoving(object sender, RoutineRemovingEventArgs e)
