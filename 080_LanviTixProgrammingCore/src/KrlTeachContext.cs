@@ -97,10 +97,10 @@ namespace LanviTix.ProgrammingCore
 
             if (ActiveEditor != null)
             {
-                // KrlModule is still the previous editor's module here, so this check sees the old
-                // module.
-                IsSynchronizedWithKrlModule = DetermineIsSynchronizedWithKrlModule();
+                // The new editor's module is taken first, so the check below sees it and not the
+                // previous one.
                 KrlModule = editor.GetModule();
+                IsSynchronizedWithKrlModule = DetermineIsSynchronizedWithKrlModule();
                 CreateEditorEventsSubscription(editor);
                 // Missing program counts as read-only.
                 IsKrlReadOnly = program?.IsReadOnly ?? true;
