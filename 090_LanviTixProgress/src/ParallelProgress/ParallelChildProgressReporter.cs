@@ -3,8 +3,8 @@ using System;
 namespace LanviTix.Progress.ParallelProgress
 {
     /// <summary>
-    /// Hands every report straight to its parent ParallelProgressReporter using the public
-    /// overloads.
+    /// Hands every report to its parent ParallelProgressReporter as this child's share; title is
+    /// dropped and a missing percentage means 0.
     /// </summary>
     internal class ParallelChildProgressReporter : IProgressReporter
     {
@@ -17,37 +17,37 @@ namespace LanviTix.Progress.ParallelProgress
         }
 
         /// <summary>
-        /// The public overloads pass to the parent reporter without updating this child's recorded
-        /// share.
+        /// Each overload records this child's percentage with the parent, which reports the average
+        /// of all its children.
         /// </summary>
         public void Report(ProgressData value)
         {
-            parentProgressReporter.Report(value);
+            parentProgressReporter.Report(this, value.Status, value.Percentage);
         }
 
         public void Report(double percentage)
         {
-            parentProgressReporter.Report(percentage);
+            parentProgressReporter.Report(this, null, percentage);
         }
 
         public void Report(string status)
         {
-            parentProgressReporter.Report(status);
+            parentProgressReporter.Report(this, status, 0);
         }
 
         public void Report(string status, double percentage)
         {
-            parentProgressReporter.Report(status, percentage);
+            parentProgressReporter.Report(this, status, percentage);
         }
 
         public void Report(string title, string status)
         {
-            parentProgressReporter.Report(title, status);
+            parentProgressReporter.Report(this, status, 0);
         }
 
         public void Report(string title, string status, double percentage)
         {
-            parentProgressReporter.Report(title, status, percentage);
+            parentProgressReporter.Report(this, status, percentage);
         }
     }
 }
