@@ -18,6 +18,7 @@ namespace BelneVel.Krl2.UnitTesting
         private readonly IDictionary<string, string> additionalFiles  = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private string code;
         private string filePath;
+        private string chosenPath;
         private readonly IKrlModel model;
 
         #region Constructors
@@ -59,9 +60,9 @@ namespace BelneVel.Krl2.UnitTesting
         {
             if (this.code != null)
             {
-                // The path comes from the code's own header; if the code is neither a source nor a
-                // data file, the path is null.
-                this.filePath = this.ComputeFilePath(this.code);
+                // A path chosen with WithPath is kept; otherwise it comes from the code's own header,
+                // and if the code is neither a source nor a data file, the path is null.
+                this.filePath = this.chosenPath ?? this.ComputeFilePath(this.code);
                 var module = this.model.Parse(this.filePath, this.code);
                 // Extra files are parsed after the main file, in dictionary order.
                 AddOtherFiles();
@@ -69,12 +70,12 @@ namespace BelneVel.Krl2.UnitTesting
             }
 
             var sb = new StringBuilder();
-            // Throws when neither code nor any function was supplied; the first function
-            // determines the file name.
+            // Throws when neither code nor any function was supplied; without a path chosen with
+            // WithPath, the first function determines the file name.
             var mainFunction = this.functions.First().ToKrl();
             sb.AppendLine(mainFunction);
 
-            this.filePath = this.ComputeFilePath(mainFunction);
+            this.filePath = this.chosenPath ?? this.ComputeFilePath(mainFunction);
 
             foreach (var function in this.functions.Skip(1))
             {
@@ -126,7 +127,7 @@ namespace BelneVel.Krl2.UnitTesting
             if (!sourcePath.IsSrcOrSubFile())
                 throw new ArgumentOutOfRangeException(sourcePath);
 
-            this.filePath = sourcePath;
+            this.chosenPath = sourcePath;
             return this;
         }
 
