@@ -7,11 +7,11 @@ namespace BelneVel.AtomsServices.Interfaces.ToolBaseManagement
         public bool Silent { get; set; }
 
         /// <summary>
-        /// Although the name says silent, Silent is false here; both flags are false.
+        /// Silent, and without updating the dependant files.
         /// </summary>
         public static FrameChangeParameters SilentWithoutUpdate = new FrameChangeParameters
         {
-            Silent = false, 
+            Silent = true, 
             UpdateDependantFiles = false
         };
     }
