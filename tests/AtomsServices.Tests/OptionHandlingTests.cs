@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using BelneVel.AtomsServices.OptionHandling.Contracts;
 using BelneVel.AtomsServices.OptionHandling.DependencyNode;
+using BelneVel.AtomsServices.OptionHandling.FileManipulations;
 using BelneVel.AtomsServices.OptionHandling.FileManipulations.Execution.XchgFile.Helper;
 using Xunit;
 
@@ -20,6 +23,20 @@ namespace AtomsServices.Tests
 			var info = new DependencyFileInfoBuilder().BuildDependencyFileInfoFromFilePath("~KSS V8.5\\");
 
 			Assert.Equal(string.Empty, info.TargetFilePath);
+		}
+
+		/// <summary>An add-on that removes the last line of a file leaves a ";Removed" marker in its place.</summary>
+		[Fact]
+		public void RemovingTheLastLineOfAFileLeavesARemovedMarker()
+		{
+			const string placeholder = "EmptyLinePlaceHolder ;Indicator";
+			var context = new MergeContext();
+			context.OriginalFileContent.AddRange(new[] { placeholder, "DEF Main() ;Indicator", placeholder, "END ;Indicator", placeholder });
+			context.ManipulatedFileContent.AddRange(new[] { placeholder, "DEF Main() ;Indicator", placeholder, placeholder });
+
+			var merged = new FileManipulationHistoryDifferFactory().Create("Option").Merge(context);
+
+			Assert.Equal(new List<string> { placeholder, "DEF Main() ;Indicator", placeholder, ";Removed Option", placeholder }, merged);
 		}
 	}
 }

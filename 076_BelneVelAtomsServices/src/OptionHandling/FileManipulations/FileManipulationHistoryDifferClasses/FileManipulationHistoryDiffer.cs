@@ -744,11 +744,11 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.FileManipulati
 
         /// <summary>
         /// Checks for ";ENDFOLD" right after index and ";FOLD" the given number of lines before it.
-        /// Index+1 must exist in the list.
+        /// An index on the last line has no ";ENDFOLD" after it.
         /// </summary>
         private bool AreBlockMarkesPresent(IList<string> manipulated, int index, int MarkerLinesToConsider)
         {
-            var isLineFollowed = manipulated[index + 1].StartsWith(";ENDFOLD");
+            var isLineFollowed = index + 1 < manipulated.Count && manipulated[index + 1].StartsWith(";ENDFOLD");
             var isLinePrecedented = index >= MarkerLinesToConsider && manipulated[index - MarkerLinesToConsider].StartsWith(";FOLD");
             return isLineFollowed && isLinePrecedented;
         }
