@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BelneVel.AtomsServices.Interfaces.FileHistoryManager;
 using BelneVel.AtomsServices.OptionHandling.Contracts;
 using BelneVel.AtomsServices.OptionHandling.DependencyNode;
 using BelneVel.AtomsServices.OptionHandling.FileManipulations;
@@ -37,6 +38,20 @@ namespace AtomsServices.Tests
 			var merged = new FileManipulationHistoryDifferFactory().Create("Option").Merge(context);
 
 			Assert.Equal(new List<string> { placeholder, "DEF Main() ;Indicator", placeholder, ";Removed Option", placeholder }, merged);
+		}
+
+		/// <summary>An uninstall that removes the first line of a file merges without touching the lines left.</summary>
+		[Fact]
+		public void UndoRemovingTheFirstLineOfAFileKeepsTheOtherLines()
+		{
+			const string placeholder = "EmptyLinePlaceHolder ;Indicator";
+			var context = new MergeContext { HistoryMergeMode = HistoryMergeMode.Undo };
+			context.OriginalFileContent.AddRange(new[] { placeholder, "DEF Main() ;Indicator", placeholder, "END ;Indicator", placeholder });
+			context.ManipulatedFileContent.AddRange(new[] { placeholder, placeholder, "END ;Indicator", placeholder });
+
+			var merged = new FileManipulationHistoryDifferFactory().Create("Option").Merge(context);
+
+			Assert.Equal(new List<string> { placeholder, placeholder, "END ;Indicator", placeholder }, merged);
 		}
 	}
 }

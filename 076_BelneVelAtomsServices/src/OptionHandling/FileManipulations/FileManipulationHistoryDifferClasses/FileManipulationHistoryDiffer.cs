@@ -701,8 +701,11 @@ namespace BelneVel.AtomsServices.OptionHandling.FileManipulations.FileManipulati
             var result = new List<string>(manipulated);
             var indexOfRemovedElement = IndexOfRemovedElement(manipulated);
             var foldMarkerPresent = AreBlockMarkesPresent(manipulated, indexOfRemovedElement, 2);
-            // A count of zero leaves the list unchanged when there are no fold lines.
-            result.RemoveRange(indexOfRemovedElement - 2, foldMarkerPresent ? 4 : 0);
+            // The list stays unchanged when there are no fold lines.
+            if (foldMarkerPresent)
+            {
+                result.RemoveRange(indexOfRemovedElement - 2, 4);
+            }
 
             var placeholderMarker = "EmptyLinePlaceHolder" + " ;Indicator";
             if (foldMarkerPresent &&
