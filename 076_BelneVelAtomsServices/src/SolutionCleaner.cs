@@ -259,12 +259,10 @@ namespace BelneVel.AtomsServices
             List<IExternalFile> filesToDelete = new List<IExternalFile>();
             foreach (var controller in theCell.DeviceControllers)
             {
-                var duplicates = controller.ExternalFiles
+                foreach (var duplicates in controller.ExternalFiles
                                 .GroupBy(file => file.ArchiveFolderPath, StringComparer.CurrentCultureIgnoreCase)
                                 .Where(group => group.Count() > 1)
-                                .Select(files => files.ToList())
-                                .FirstOrDefault();
-                if (duplicates != null)
+                                .Select(files => files.ToList()))
                 {
                     filesToDelete.AddRange(
                         duplicates.Where((externalFile, index) => index != 0));

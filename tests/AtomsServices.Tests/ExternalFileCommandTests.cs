@@ -98,5 +98,27 @@ namespace AtomsServices.Tests
 				Assert.Equal("DEF Main()\nEND", reader.ReadToEnd());
 			}
 		}
+
+		/// <summary>The duplicate entries of every archive path on a controller are cleaned up, not only those of the first path.</summary>
+		[Fact]
+		public void SolutionCleanerRemovesTheDuplicatesOfEveryArchivePath()
+		{
+			var store = new Store();
+			store.Solution.New(Path.Combine(this.folder, "Cell.wvs"));
+			var cell = (ICell)store.DomainObjectManager.AddNew(typeof(ICell), "Cell");
+			var controller = store.CreateDomainObject<IDeviceController>("KRC1");
+			cell.DeviceControllers.Add(controller);
+			foreach (var path in new[] { @"KRC\R1\Program\A.src", @"KRC\R1\Program\A.src", @"KRC\R1\Program\B.src", @"KRC\R1\Program\B.src" })
+			{
+				var file = store.CreateDomainObject<IExternalFile>("File");
+				file.ArchiveFolderPath = path;
+				file.Manifest = new ExternalFileManifest("File", "Copy", @"KRC:\R1\Program\", null, null, null);
+				controller.ExternalFiles.Add(file);
+			}
+
+			new BelneVel.AtomsServices.SolutionCleaner().RemoveMultipleExternalFiles(cell);
+
+			Assert.Equal(new[] { @"KRC\R1\Program\A.src", @"KRC\R1\Program\B.src" }, controller.ExternalFiles.Select(file => file.ArchiveFolderPath));
+		}
 	}
 }
