@@ -406,8 +406,7 @@ namespace BelneVel.AtomsServices.PropertiesNodeHandling
             {
                 List<T> removedItems = Cache.Where(x => removedSubNodes.Contains(CastToNode(x).Node)).ToList();
                 // Indices are taken before any item is removed, so each key is the item's position
-                // in the unchanged cache. When several items go at once, the later Remove events
-                // report those original positions and not the shifted ones.
+                // in the unchanged cache.
                 Dictionary<int, T> removedIndices = removedItems.ToDictionary(obj => Cache.IndexOf(obj));
                 foreach (T element in removedItems)
                     Cache.Remove(element);
@@ -415,7 +414,9 @@ namespace BelneVel.AtomsServices.PropertiesNodeHandling
                 {
                     // Remove is raised once per item. A single Add event carries all new items, so
                     // a listener gets one event per removed item but only one event per update.
-                    foreach (KeyValuePair<int, T> pair in removedIndices)
+                    // The last position goes first, so each reported position still holds for a
+                    // listener that applies the events one after the other.
+                    foreach (KeyValuePair<int, T> pair in removedIndices.OrderByDescending(x => x.Key))
                         CollectionChanged(this,
                             new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, pair.Value, pair.Key));
                 }
