@@ -1,6 +1,7 @@
+using System;
+using System.Collections.Concurrent;
 using LanviTix.Progress;
 using LanviTix.Progress.ParallelProgress;
-using Moq;
 using Xunit;
 
 namespace AddOns3D.Tests
@@ -14,14 +15,15 @@ namespace AddOns3D.Tests
         [Fact]
         public void AChildReportIsAveragedWithTheOtherChildren()
         {
-            var overall = new Mock<IProgressReporter>();
-            var parallel = new ParallelProgressReporter(overall.Object);
+            var overall = new BlockingCollection<double>();
+            var parallel = new ParallelProgressReporter(new ProgressReporter(data => overall.Add(data.Percentage)));
             IProgressReporter first = parallel.GetChildProgress();
             parallel.GetChildProgress();
 
             first.Report(1.0);
 
-            overall.Verify(p => p.Report(It.IsAny<string>(), 0.5), Times.Once());
+            Assert.True(overall.TryTake(out double percentage, TimeSpan.FromSeconds(10)));
+            Assert.Equal(0.5, percentage);
         }
     }
 }
