@@ -130,47 +130,11 @@ namespace AddOns3D.Tests
         }
 
         [Fact]
-        public void InterruptDeclarationKeepsItsCommentThroughTheRoundTrip()
+        public void InterruptsAndExitKeepTheirCommentsThroughTheRoundTrip()
         {
             const string src =
                 "DEF JOB()\r\n" +
                 "INTERRUPT DECL 3 WHEN $IN[1] DO JOB() ;stop at the sensor\r\n" +
-                "END\r\n";
-            var files = new MemoryKrlFileSystem();
-            IKrlDirectory folder = files.Root.CreateDirectory("R1").CreateDirectory("Program");
-            IKrlFile srcFile = folder.CreateFile("JOB.src");
-            IKrlFile dat = folder.CreateFile("JOB.dat");
-            var model = new KrlModel(new ThrowOnErrorStrategy());
-            model.Parse(dat.GetModelManagerPath(), Dat);
-            IKrlModule module = model.Parse(srcFile.GetModelManagerPath(), src);
-            var program = new HostProgram("JOB");
-            IManagedProgram managed = ManagedProgram(program, module, srcFile, dat);
-
-            using (CompositionContainer container = Compose())
-            {
-                using (IKrlModuleTransformerSession session = container.GetExportedValue<IKrlModuleTransformer>().CreateKrlModuleTransformerSession())
-                {
-                    session.Transform(module, managed, TransformMode.All);
-                }
-
-                var code = new CodeBuilder();
-                using (var variables = new SessionVariables(new[] { managed }))
-                {
-                    var data = new ProgramData(managed, variables);
-                    new RoutineToKrlTransformer(container.GetExportedValues<ILanviTixStatementToKrlTransformer>(), data, code).Transform(new MainRoutineContext(program.MainRoutine, code));
-                    data.Dispose();
-                }
-
-                Assert.IsType<InterruptDeclarationStatement>(Assert.Single(program.MainRoutine.Statements));
-                Assert.Equal(Normalize(src), Normalize(code.ToString()));
-            }
-        }
-
-        [Fact]
-        public void InterruptSwitchAndExitKeepTheirCommentsThroughTheRoundTrip()
-        {
-            const string src =
-                "DEF JOB()\r\n" +
                 "INTERRUPT ON 3 ;watch the sensor\r\n" +
                 "LOOP\r\n" +
                 "EXIT ;leave at once\r\n" +
@@ -201,7 +165,8 @@ namespace AddOns3D.Tests
                     data.Dispose();
                 }
 
-                Assert.IsType<InterruptStatement>(program.MainRoutine.Statements[0]);
+                Assert.IsType<InterruptDeclarationStatement>(program.MainRoutine.Statements[0]);
+                Assert.IsType<InterruptStatement>(program.MainRoutine.Statements[1]);
                 Assert.Equal(Normalize(src), Normalize(code.ToString()));
             }
         }
