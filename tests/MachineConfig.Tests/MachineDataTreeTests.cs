@@ -103,6 +103,33 @@ namespace MachineConfig.Tests
             Assert.True(variant.CommonProperties.UseDynamicModel);
         }
 
+        [Fact]
+        public void TheValueMapperReadsTheOpeningAndClosingTimeOfTheAdditionalBrakeIntoTheirOwnFields()
+        {
+            this.WriteTree("DEFDAT  $MACHINE PUBLIC\r\nINT $NUM_AX=1\r\nENDDAT\r\n", RobcorDat);
+            string mada = Directory.CreateDirectory(Path.Combine(this.dir, "Config\\User\\Common", "Mada")).FullName;
+            File.WriteAllText(Path.Combine(mada, "KrcAxes.xml"), "<KrcAxes><Axes><Axis ID=\"1\"><StandAlone Name=\"A1\"/></Axis></Axes></KrcAxes>");
+            File.WriteAllText(Path.Combine(mada, "NextGenDriveTech.xml"), "<NextGenDriveTech><AxisConfig><Axis ID=\"1\" ConfigFile=\"CONFIG:/Mada/Axis1.xml\"/></AxisConfig></NextGenDriveTech>");
+            File.WriteAllText(Path.Combine(mada, "Axis1.xml"), "<Axis><ToolMotor><AdditionalBrake OpenTime=\"20\" CloseTime=\"35\"/></ToolMotor></Axis>");
+            var mapper = new MadaTreeValueMapper(new MadaTreeFileSystem(this.dir, null, null, null, false),
+                new MemoryFilesCatalogBuilder(new System.Collections.Generic.List<FileData>()), 0);
+            var processor = new ModelProcessor { IgnoreUnhandledFields = true };
+            processor.RegisterMapper(new OnlyFields(
+                MachineVariant.Descriptor.FindFieldByNumber(MachineVariant.AxesFieldNumber),
+                Axis.Descriptor.FindFieldByNumber(Axis.MasterDriveFieldNumber),
+                Drive.Descriptor.FindFieldByNumber(Drive.PropertiesFieldNumber),
+                DriveProperties.Descriptor.FindFieldByNumber(DriveProperties.AdditionalBrakeFieldNumber),
+                AdditionalBrakeProperties.Descriptor.FindFieldByNumber(AdditionalBrakeProperties.OpenTimeFieldNumber),
+                AdditionalBrakeProperties.Descriptor.FindFieldByNumber(AdditionalBrakeProperties.CloseTimeFieldNumber)));
+            processor.RegisterMapper(mapper);
+
+            var variant = new MachineVariant();
+            processor.Process(variant);
+
+            var brake = variant.Axes.Single().MasterDrive.Properties.AdditionalBrake;
+            Assert.Equal((20d, 35d), (brake.OpenTime, brake.CloseTime));
+        }
+
         /// <summary>Leaves every field but the given ones as it is (handled without a value).</summary>
         private class OnlyFields : IValueMapper
         {

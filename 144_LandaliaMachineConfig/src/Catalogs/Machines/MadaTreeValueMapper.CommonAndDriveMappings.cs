@@ -228,10 +228,10 @@ namespace Landalia.MachineConfig.Catalogs.Machines
             // Each brake value is read through ?. on AdditionalBrake. When the tool motor has no
             // additional brake, every brake property comes out as null rather than failing.
             Mappings.RegisterComplete<AdditionalBrakeProperties, Double?>((int)DriveProperties.AdditionalBrakeClosingTime,
-                                            context => GetToolMotor(context).AdditionalBrake?.OpenTime);
+                                            context => GetToolMotor(context).AdditionalBrake?.CloseTime);
 
             Mappings.RegisterComplete<AdditionalBrakeProperties, Double?>((int)DriveProperties.AdditionalBrakeOpeningTime,
-                                            context => GetToolMotor(context).AdditionalBrake?.CloseTime);
+                                            context => GetToolMotor(context).AdditionalBrake?.OpenTime);
 
             Mappings.RegisterComplete<AdditionalBrakeProperties, Double?>((int)DriveProperties.AdditionalBrakeDelayTime,
                                             context => GetToolMotor(context).AdditionalBrake?.DelayTime);
