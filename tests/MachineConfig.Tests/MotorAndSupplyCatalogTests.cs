@@ -51,6 +51,19 @@ namespace MachineConfig.Tests
         }
 
         [Fact]
+        public void MotorCatalogPairsMotorAndServoFilesWhoseIdsDifferOnlyInCase()
+        {
+            Write(this.motorDir, "M_MG_160_KSP40_400V_V1.xml");
+            Write(this.servoDir, "S_mg_160_KSP40_400V_V1.xml", "<Servo/>");
+
+            using (var catalog = new MotorsDirectoryCatalog(this.motorDir, this.servoDir))
+            {
+                var variant = catalog.GetMotorVariant("MG_160", "M_MG_160_KSP40_400V_V1.xml", "S_mg_160_KSP40_400V_V1.xml");
+                Assert.Equal(("MG_160", "<Servo/>"), (variant.MotorId, variant.ServoData.ToStringUtf8()));
+            }
+        }
+
+        [Fact]
         public void GroupingKeepsFilesWithoutCounterpartOrReadableNameApart()
         {
             Write(this.motorDir, "M_MG_160_KSP40_400V_V1.xml");

@@ -30,7 +30,7 @@ namespace Landalia.MachineConfig.Tools
             var motor = Motor;
             var servo = Servo;
 
-            if (motor.Id != servo.Id)
+            if (!string.Equals(motor.Id, servo.Id, System.StringComparison.InvariantCultureIgnoreCase))
             {
                 throw new System.InvalidOperationException("Id missmatch for motor/servo pair " + motor.Name + "/" + servo.Name);
             }
