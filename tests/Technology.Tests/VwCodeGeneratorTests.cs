@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using BelneVel.Common.KfdXml.Model;
+using BelneVel.KrcFileLib.Code;
+using BelneVel.KrcFileLib.Code.KRLDOM;
 using BelneVel.VWCodeGenerator;
 using BelneVel.VWCodeGenerator.Interfaces;
 using BelneVel.VWCodeGenerator.KrlParser;
@@ -87,6 +89,18 @@ namespace Technology.Tests
             string again, triggerAgain, secondAgain;
             Assert.True(Generator().GenerateFoldKrl("folge1.src", fold.Replace("\r", string.Empty).Split('\n'), 5, 0, 3, 0, out again, out triggerAgain, out secondAgain));
             Assert.Equal(fold, again);
+        }
+
+        [Fact]
+        public void DeclarationWithInitialValueIsWrittenWholeToTheDataWriter()
+        {
+            var data = new StringWriter();
+            var source = new StringWriter();
+
+            KRLDomProvider.CreateGenerator().GenerateCodeFromStatement(
+                new KRLVariableDeclarationStatement("INT", "COUNTER", new KRLPrimitiveExpression(5)), data, source, null);
+
+            Assert.Equal(("DECL INT COUNTER = 5", string.Empty), (data.ToString().TrimEnd(), source.ToString()));
         }
 
         [Fact]

@@ -294,7 +294,11 @@ namespace BelneVel.KrcFileLib.Code
 			}
 			else if (e is KRLVariableDeclarationStatement)
 			{
+				// A declaration belongs to the data list, its initial value included.
+				IndentedTextWriter output = this.currentOutput;
+				this.currentOutput = this.outputData;
 				this.GenerateVariableDeclarationStatement((KRLVariableDeclarationStatement)e);
+				this.currentOutput = output;
 			}
 			else if (e is KRLAssignStatement)
 			{
