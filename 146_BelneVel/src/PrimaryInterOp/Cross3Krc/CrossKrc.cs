@@ -106,6 +106,8 @@ namespace PrimaryInterOp.Cross3Krc
         new void NameList([In, MarshalAs(UnmanagedType.Interface)] ICKCallbackFile pICallbackFile, [In] int nJobId, [In, MarshalAs(UnmanagedType.BStr)] string bstrPath, [In] int nType, [In] int nFlags);
         [DispId(0x60020002), MethodImpl(MethodImplOptions.InternalCall)]
         new void Create([In, MarshalAs(UnmanagedType.Interface)] ICKCallbackFile pICallbackFile, [In] int nJobId, [In, MarshalAs(UnmanagedType.BStr)] string bstrFullName, [In] EKItemType eType, [In] EKModulePart eModulePart, [In, MarshalAs(UnmanagedType.BStr)] string bstrTemplate, [In] bool bCreateAlways);
+        [DispId(0x60020003), MethodImpl(MethodImplOptions.InternalCall)]
+        new void Delete([In, MarshalAs(UnmanagedType.Interface)] ICKCallbackFile pICallbackFile, [In] int nJobId, [In, MarshalAs(UnmanagedType.BStr)] string bstrFullName, [In] bool bDeleteAlways);
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x60020004)]
         new void Copy([In, MarshalAs(UnmanagedType.Interface)] ICKCallbackFile pICallbackFile, [In] int nJobId, [In, MarshalAs(UnmanagedType.BStr)] string bstrSrcName, [In, MarshalAs(UnmanagedType.BStr)] string bstrDestName, [In] int nFlags);
 
