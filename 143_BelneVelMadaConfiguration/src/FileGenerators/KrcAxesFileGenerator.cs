@@ -227,9 +227,9 @@ namespace BelneVel.MadaConfiguration.FileGenerators
 		{
 			var parameters = ParametersFactory.GetParameters<IKinematicNodeParametersKrc>(kinematicNode, EnvironmentContext);
 
-			// A node not driven by the KRC interpolator and without the EMI interface still takes
-			// a drive number, but gets no axis element.
-			if (parameters.Interpolator.Value != "KRC" && !parameters.EmiInterfaceEnabled.Value)
+			// A node with a master drive that is not driven by the KRC interpolator and has no EMI
+			// interface still takes a drive number, but gets no axis element.
+			if (kinematicNode.MasterDrive != null && parameters.Interpolator.Value != "KRC" && !parameters.EmiInterfaceEnabled.Value)
 			{
 				driveDict.Add(kinematicNode.MasterDrive, driveId);
 				return true;
