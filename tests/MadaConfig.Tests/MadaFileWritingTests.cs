@@ -47,6 +47,27 @@ namespace MadaConfig.Tests
         }
 
         /// <summary>
+        /// Save a loaded KRCAxes file: the document holds the version, axes, sensors, measure channels and brake test
+        /// that it was read with.
+        /// </summary>
+        [Fact]
+        public void LoadedKrcAxesFileWritesItsSections()
+        {
+            const string Xml = "<KRCAxes><Version Label=\"V1\" /><Axes><Axis ID=\"1\"><StandAlone Name=\"A1\" /></Axis></Axes>"
+                               + "<Sensors /><MeasureChannels /><Braketest /></KRCAxes>";
+            using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(Xml)))
+            {
+                var file = new KrcAxesFile("KRCAxes.xml", stream, null);
+
+                var root = file.CreateDocument().Root;
+
+                Assert.Equal(new[] { "Version", "Axes", "Sensors", "MeasureChannels", "Braketest" }, root.Elements().Select(x => x.Name.LocalName));
+                Assert.Equal("V1", (string)root.Element("Version").Attribute("Label"));
+                Assert.Equal("A1", (string)root.Element("Axes").Element("Axis").Element("StandAlone").Attribute("Name"));
+            }
+        }
+
+        /// <summary>
         /// Write a loaded CFCore supply configuration whose supplies were never read: every supply is still written.
         /// </summary>
         [Fact]

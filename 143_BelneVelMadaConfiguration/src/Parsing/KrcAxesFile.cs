@@ -114,8 +114,8 @@ namespace BelneVel.MadaConfiguration.Parsing
 		/// </param>
 		internal KrcAxesFile(VersionElement version, string fileName, System.Version krcVersion)
 		{
-			// The version is kept here and written by CreateDocument, which only this constructor
-			// sets.
+			// The version is kept here and written by CreateDocument; a file read from xml writes the
+			// Version element it was read with.
 			this.version = version;
 			KrcVersion = krcVersion;
 			element = CreateRootElement("KRCAxes", fileName, "KRCAxes.xsd");
@@ -147,7 +147,7 @@ namespace BelneVel.MadaConfiguration.Parsing
 		/// </param>
 		private KrcAxesFile(XElement element, [UsedImplicitly] bool loadChildren)
 		{
-			// version stays unset here, so CreateDocument needs one of the other constructors.
+			// version stays unset here, so CreateDocument writes the Version element of the content.
 			this.element = element;
 			Document = new XDocument(element);
 		}
@@ -255,15 +255,23 @@ namespace BelneVel.MadaConfiguration.Parsing
 		/// </returns>
 		public override XDocument CreateDocument()
 		{
+			// The version and the sections are read before the old children are removed, or a file
+			// read from xml would look them up after removal and get null.
+			var versionElement = version ?? Version;
+			var axesElement = Axes;
+			var sensorsElement = Sensors;
+			var measureChannelsElement = MeasureChannels;
+			var braketestElement = Braketest;
+
 			// Removes all children first so the sections are written once, in the fixed order
 			// below.
 			Document.Root.Elements().Remove();
 
 			// Version
-			Document.Root.Add(version.ToXElement());
+			Document.Root.Add(versionElement.ToXElement());
 
 			// Axes
-			Document.Root.Add(Axes.ToXElement());
+			Document.Root.Add(axesElement.ToXElement());
 
 			// ModelControlData
 			if (modelControlData != null && modelControlData.IsActive)
@@ -272,15 +280,15 @@ namespace BelneVel.MadaConfiguration.Parsing
 			}
 
 			// Sensors
-			Document.Root.Add(Sensors.ToXelement());
+			Document.Root.Add(sensorsElement.ToXelement());
 
 			// MeasureChanels
-			Document.Root.Add(MeasureChannels.ToXElement());
+			Document.Root.Add(measureChannelsElement.ToXElement());
 
 			// Braketest (not existing on versions below 8.4)
-			if (Braketest != null)
+			if (braketestElement != null)
 			{
-				Document.Root.Add(Braketest.ToXElement());
+				Document.Root.Add(braketestElement.ToXElement());
 			}
 
 			return Document;
