@@ -246,8 +246,8 @@ namespace BelneVel.MadaConfiguration.Connections
     }
 
     /// <summary>
-    /// Reuses a matching staged connection by resetting it to Unchanged, which also revives one
-    /// marked for deletion; otherwise stages a new, enabled, not user defined connection.
+    /// Reuses a matching staged connection: one marked for deletion is revived as Unchanged, one
+    /// staged to add stays so; otherwise stages a new, enabled, not user defined connection.
     /// </summary>
     public void CreateConnection(INamedDomainObject source,
       int sourceChannelIndex, INamedDomainObject sink, int sinkChannelIndex,
@@ -258,7 +258,10 @@ namespace BelneVel.MadaConfiguration.Connections
 
       if (tempConnection != null)
       {
-        tempConnection.State = TemporaryConnectionState.Unchanged;
+        if (tempConnection.State == TemporaryConnectionState.ToDelete)
+        {
+          tempConnection.State = TemporaryConnectionState.Unchanged;
+        }
       }
       else
       {
