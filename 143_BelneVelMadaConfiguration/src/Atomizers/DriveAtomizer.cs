@@ -889,9 +889,7 @@ namespace BelneVel.MadaConfiguration.Atomizers
 
       if (toolMotor.ContinuousCurrentTime.HasValue)
       {
-        // This is the same ContinuousCurrent property as above, so when both are present the time
-        // value overwrites the current.
-        driveParameters.ContinuousCurrent.SetValue(EnvironmentContext, toolMotor.ContinuousCurrentTime.Value);
+        driveParameters.ContinuousCurrentTime.SetValue(EnvironmentContext, toolMotor.ContinuousCurrentTime.Value);
       }
 
       if (toolMotor.KtCharacteristic.HasValue)
