@@ -1128,12 +1128,12 @@ namespace BelneVel.SafetyConfig.Common.Descriptions
 
           devDescription.DeviceStruct = deviceStruct;
 
-          devDescription.IsLoaded = true;
-
           if(!validationSuccessful)
           {
             throw new XmlSchemaException("Validation of LANDALIA device description file failed!");
           }
+
+          devDescription.IsLoaded = true;
         }
 
         failed = false;
