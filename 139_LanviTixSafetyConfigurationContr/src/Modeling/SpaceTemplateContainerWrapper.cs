@@ -230,12 +230,13 @@ namespace LanviTix.SafetyConfiguration.Contracts.Modeling
 				spaceMonitoringAppService.SetMaximumPoint(dimension.X, dimension.Y, dimension.Z, usedSpaceId, controllerId);
 
 				Matrix transformation = spaceTemplate.GetTransformationInWorld();
-				// The robot base translation is removed first and then its W, P and R angles are
-				// undone about X, Y and Z. Changing this order changes the resulting pose.
+				// The robot base translation is removed first and then its R, P and W angles are
+				// undone about Z, Y and X, the reverse of the order they turn the base in. Changing
+				// this order changes the resulting pose.
 				transformation.TranslateAbs(robotToWorld.GetP() * -1);
-				transformation.RotateAbsX(-robotToWorldOrientation.X);
-				transformation.RotateAbsY(-robotToWorldOrientation.Y);
 				transformation.RotateAbsZ(-robotToWorldOrientation.Z);
+				transformation.RotateAbsY(-robotToWorldOrientation.Y);
+				transformation.RotateAbsX(-robotToWorldOrientation.X);
 
 				spaceMonitoringAppService.SetOriginPosition(transformation.Px, transformation.Py, transformation.Pz, usedSpaceId, controllerId);
 				// The controller takes the angles in reverse order: Z first, then Y, then X.
