@@ -39,7 +39,5 @@ namespace BelneVel.SignalConnection.Common
         /// Binary IOs.
         /// </summary>
         BinaryIos = 6,
-        // The controller's own signals (name used by the XML generation).
-        KRC = 7,
     }
 }

@@ -95,6 +95,39 @@ namespace SignalConnection.Tests
         }
 
         /// <summary>
+        /// A connection of a controller input with a PLC output (two applications) is replaced by a signal of the
+        /// virtual I/O bus at the input's index: the signal is returned, and both ends are linked to it in the
+        /// virtual connections, in place of the removed connection.
+        /// </summary>
+        [Fact]
+        public void AControllerToPlcConnectionIsReplacedByAVirtualSignalThatBothEndsAreLinkedTo()
+        {
+            var setup = new ConnectionToolTests.Setup();
+            ISignalProvider krc = setup.Tool.GetSignalProvider("KrcIoAdapter");
+            IIOSignal input = krc.GetIOSignals(krc.TreeItems.First()).Single(s => s.Name == "$IN[2]");
+            var controllerEnd = new ConnectedSignal(input.FullName, "KrcIoAdapter", "$IN[2]");
+            var plcEnd = new ConnectedSignal("PLC_OUT_1", "Syritia.SignalConnection.Adapter.MP.MPSignalAdapter", "PLC_OUT_1");
+            var interApplication = new List<Syritia.SignalConnection.IConnection> { new Connection { From = controllerEnd, To = plcEnd } };
+            var virtualConnections = new List<Syritia.SignalConnection.IConnection>();
+            var connections = new Dictionary<ConnectionType, IList<Syritia.SignalConnection.IConnection>>
+            {
+                [ConnectionType.InterApplication] = interApplication,
+                [ConnectionType.IoLink] = new List<Syritia.SignalConnection.IConnection>(),
+                [ConnectionType.Virtual] = virtualConnections,
+            };
+
+            var create = typeof(XmlGenerationComponent).Assembly.GetType("BelneVel.SignalConnection.XmlGeneration.Context.VirtualSignal", true).GetMethod("Create");
+            var signals = (IList<IFieldbusSignal>)create.Invoke(null, new object[] { connections, 0L, 0, setup.Services[typeof(ISignalConnection)] });
+
+            IFieldbusSignal signal = Assert.Single(signals);
+            Assert.Equal(2, signal.Address.TotalBitOffset);
+            Assert.Equal(1, signal.UsedBitWidth);
+            Assert.Empty(interApplication);
+            Assert.Equal(new[] { controllerEnd, plcEnd }, virtualConnections.Select(c => c.From));
+            Assert.All(virtualConnections, c => Assert.Equal((signal.FullName, "VIO-USER-BUS"), (c.To.SignalSystemName, c.To.SignalProviderSystemName)));
+        }
+
+        /// <summary>
         /// The occurrence of an EtherCAT device counts the devices of the same vendor and type before it along the
         /// bus chain. A terminal behind a disconnectable coupler is found there too: with a terminal of the same type
         /// at the head of the chain, it is the second one (occurrence 1).

@@ -86,7 +86,7 @@ namespace BelneVel.SignalConnection.XmlGeneration.Context
                 return false;
             }
 
-            if (csig.GetSource() != SignalSource.KRC)
+            if (!(csig.GetFirstOriginalSiganl() is IIndexedKrcSignal))
             {
                 return false;
             }
@@ -107,6 +107,12 @@ namespace BelneVel.SignalConnection.XmlGeneration.Context
                  new VirtualSignal(minIndex + startAddress,
                                    maxIndex - minIndex + 1,
                                    new VirtualProcessChannel());
+            virtualSignals.Add(fieldbusSignal);
+            // Both ends get a link to the virtual signal, where they meet in place of the removed
+            // connection.
+            var virtualEnd = new ConnectedSignal(fieldbusSignal.FullName, fieldbusSignal.SignalProviderSystemName, fieldbusSignal.Name);
+            virtualConnections.Add(new Connection { From = @from, To = virtualEnd });
+            virtualConnections.Add(new Connection { From = to, To = virtualEnd });
             // The post-decrement steps the caller's loop index back, so after its i++ the element
             // that moved into this slot is still visited; the count shrinks to match.
             interApplicationConnections.RemoveAt(interApplicationIndex--);
