@@ -1,6 +1,8 @@
 using System.Linq;
+using System.Xml.Linq;
 using BelneVel.Atoms.Device;
 using BelneVel.PartialProjectHandler.IoOffset;
+using BelneVel.PartialProjectHandler.IoOffset.ConflictItem;
 using BelneVel.PartialProjectHandler.IoOffset.KrcGroup;
 using BelneVel.PartialProjectHandler.VisualConfigProjectsHandler.Contracts;
 using Xunit;
@@ -57,6 +59,39 @@ namespace PartialProjectHandler.Tests
 
             dev1.ReplaceKrcIndex();
             Assert.Equal(new[] { 7, 9 }, new[] { a2.KrcIndex, a1.KrcIndex });
+        }
+
+        /// <summary>
+        /// A source group of three inputs (1 to 3) moved to start at 10 covers 10 to 12; both target inputs it then
+        /// covers, 10 and 12, are conflicts (each loses its connection when the move is taken).
+        /// </summary>
+        [Fact]
+        public void AMovedGroupReportsEveryTargetSignalItCovers()
+        {
+            string list = PredefinedResourceList.AnalogInputs.ToString();
+            var group = new Group(XElement.Parse("<GroupSignal><SignalProviderSystemName>KrcIoAdapter</SignalProviderSystemName>"
+                + "<SystemName>#G#0001</SystemName><DisplayName>Group1</DisplayName><GroupMemberSystemNames>"
+                + string.Concat(new[] { 1, 2, 3 }.Select(n => "<string>KrcIoAdapter/Items#" + list + n + "</string>"))
+                + "</GroupMemberSystemNames></GroupSignal>"));
+            var source = new EditableIndexKrcGroupVm(group, Connection("#G#0001", "Dev1").Signal2);
+            IKrcGroup moved = Assert.Single(KrcGroupHandler.GroupKrcSignalsToGroups(new IEditableIndex[] { source }, null));
+            moved.KrcStartIndexNew = 10;
+            var targets = new[] { 10, 12 }.Select(n =>
+            {
+                Connection connection = Connection("KrcIoAdapter/Items#" + list + n, "Dev2");
+                return (IEditableIndex)new EditableIndexKrcSignalVm(connection.Signal1, connection.Signal2);
+            }).ToList();
+
+            Assert.Equal(targets, new ConflictWithoutOverloadingHandler(moved, targets).DetectConflicts());
+        }
+
+        /// <summary>A connection of the controller signal <paramref name="krcSignal"/> with an input of the device.</summary>
+        private static Connection Connection(string krcSignal, string device)
+        {
+            return new Connection(XElement.Parse("<Connection>"
+                + "<Signal1 SignalProviderSystemName=\"KrcIoAdapter\" SignalSystemName=\"" + krcSignal + "\" DisplayName=\"" + krcSignal + "\" />"
+                + "<Signal2 SignalProviderSystemName=\"Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter\" SignalSystemName=\"" + device + "/Input1\" DisplayName=\"Input1\" DisplayPath=\"" + device + "/Input1\" />"
+                + "</Connection>"));
         }
     }
 }

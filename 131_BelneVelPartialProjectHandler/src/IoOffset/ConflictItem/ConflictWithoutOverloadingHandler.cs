@@ -38,8 +38,6 @@ namespace BelneVel.PartialProjectHandler.IoOffset.ConflictItem
 					if (targetIndex.HasIntersect(sourceIndex))
 					{
 						conflictTargetSignals.Add(target);
-						// Each source signal reports at most its first overlapping target.
-						break;
 					}
 				}
 			}
