@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using BelneVel.Atoms.Device;
 using BelneVel.Dtms.Common.Helpers;
 using BelneVel.Dtms.Profinet;
@@ -139,6 +140,44 @@ namespace Dtms.Tests
             {
                 Directory.Delete(targetFolder, true);
                 Directory.Delete(sourceFolder, true);
+            }
+        }
+
+        /// <summary>
+        /// A connection whose second signal is an input of a PROFINET controller is re-linked onto another controller as
+        /// one whose first signal is: the device is switched first, so the signal names the other controller and its
+        /// display path takes that controller's name ("PROFINET 2", which holds the first one's name) once.
+        /// </summary>
+        [Fact]
+        public void ASecondSignalIsReParentedOntoTheNewControllerAsAFirstSignalIs()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ReParent" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                using (var framework = ProfinetDtmTests.StartFramework(folder))
+                {
+                    ISyritiaFdtContainer container = NewProjectWithController(framework, out _);
+                    var oldController = (IDtmProxy)container.Project.Children[0];
+                    var newController = (IDtmProxy)ProfinetDtmTests.CatalogEntry(container, typeof(ProfinetCommunicationDtm)).Clone();
+                    Assert.True(container.AddChild(container.Project, newController));
+                    oldController.Name = "PROFINET";
+                    newController.Name = "PROFINET 2";
+                    var connection = new Connection(XElement.Parse("<Connection>"
+                        + "<Signal1 SignalProviderSystemName=\"KrcIoAdapter\" SignalSystemName=\"KrcIoAdapter/$IN[1]\" DisplayName=\"$IN[1]\" />"
+                        + "<Signal2 SignalProviderSystemName=\"Syritia.SignalConnection.Adapter.Fdt.FdtSignalAdapter\" SignalSystemName=\"" + oldController.SystemTag
+                        + "/Input1\" DisplayName=\"Input1\" DisplayPath=\"PROFINET/Input1\" /></Connection>"));
+
+                    ISignal moved = connection.ReParent(oldController, newController,
+                        (tag, inTarget, fromTarget) => tag == oldController.SystemTag ? (fromTarget ? newController : oldController) : null).Signal2;
+
+                    Assert.Equal(newController.SystemTag + "/Input1", moved.SystemName);
+                    Assert.Equal("PROFINET 2/Input1", moved.DisplayPath);
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
             }
         }
 

@@ -48,8 +48,8 @@ namespace BelneVel.PartialProjectHandler.VisualConfigProjectsHandler.Contracts
             }
             if (connection.Signal2.IsFdtSignal && FindDtm(oldDtm, connection.Signal2.FdtDeviceName) != null)
             {
-                connection.Signal2.ReParent(getPartner);
                 connection.Signal2.ReParent(oldDtm, newDtm);
+                connection.Signal2.ReParent(getPartner);
             }
             return connection;
         }
