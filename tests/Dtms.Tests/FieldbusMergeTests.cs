@@ -10,6 +10,7 @@ using BelneVel.FieldbusMerge.Interfaces;
 using BelneVel.FieldbusMerge.Model.Common;
 using BelneVel.FieldbusMerge.Model.Common.MergeNodes;
 using BelneVel.FieldbusMerge.Model.EtherCat.MergeNodes;
+using BelneVel.FieldbusMerge.Model.EtherNetIP;
 using BelneVel.FieldbusMerge.Model.Profinet.MergeNodes;
 using BelneVel.FieldbusMerge;
 using BelneVel.FieldbusMerge.ModelConnections;
@@ -224,6 +225,15 @@ namespace Dtms.Tests
         {
             var diff = Assert.Single(DifferenceHelpers.GetPublicPropertiesDifferences(new GatewaySetting(), new GatewaySetting { DeviceName = "Gateway1" }, new TextDiffFactory(), name => false));
             Assert.Equal("DeviceName:|Gateway1", diff);
+        }
+
+        /// <summary>
+        /// The difference of the local safety slave's input/output size is shown under its own name, not under the output size's.
+        /// </summary>
+        [Fact]
+        public void TheSafetySlaveInputOutputSizeHasItsOwnNameInTheDifferences()
+        {
+            Assert.Equal("Input/output size", EtherNetIpResources.GetEnetIpResourceText(EtherNetIpLocalSlaveDeviceInfoConsts.PARAMETER_LOCALSAFETYSLAVE_INPUT_OUTPUT_SIZE));
         }
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace BelneVel.FieldbusMerge.Model.EtherNetIP
                     return Resources.DiffEtherNetIpConfigurationSize;
                 //ReleaseSafetyInputsData410
                 case 0x30000000:
-                    return Resources.DiffEtherNetIpOutputSize;
+                    return Resources.DiffEtherNetIpInputOutputSize;
                 //ModifySafetyInputs
                 case 0x30000001:
                     return Resources.DiffEtherNetIpAllowModificationOfSaftyInstance;
