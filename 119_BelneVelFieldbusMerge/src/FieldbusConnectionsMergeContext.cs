@@ -563,7 +563,7 @@ namespace BelneVel.FieldbusMerge
                 return new PreviewData
                 {
                     ChangeType = mergeChangeType,
-                    Text = mergeChangeType == MergeChangeType.NoSource
+                    Text = mergeChangeType == MergeChangeType.NoTarget
                         ? Resources.NoTargetFDT
                         : Resources.NoSourceFDT
                 };

@@ -73,19 +73,20 @@ namespace BelneVel.Merge
         Removal = NoSource,
         Addition = NoTarget,
 
-        // Used by the fieldbus merge (BelneVel.FieldbusMerge).
+        // Used by the fieldbus merge (BelneVel.FieldbusMerge), where A is the target and B the source: a missing
+        // target project is NoTarget, a missing source project NoSource.
 
         A_and_B = 9,
 
-        A_only = 10,
+        A_only = NoSource,
 
-        B_only = 11,
+        B_only = NoTarget,
 
         Full = 12,
 
-        NewSpec = 13,
+        NewSpec = NoTarget,
 
-        NewTarget = 14,
+        NewTarget = NoSource,
 
         Unknown = 15,
     }
