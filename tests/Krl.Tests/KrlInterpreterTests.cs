@@ -95,6 +95,23 @@ namespace Krl.Tests
         }
 
         [Fact]
+        public void SwriteWritesAWholeStringValue()
+        {
+            var interpreter = Run(
+                "  STRUC STATE_T INT HITS, INT LENGTH\r\n" +
+                "  DECL STATE_T ST\r\n" +
+                "  DECL CHAR TXT[10]\r\n" +
+                "  DECL INT OFS\r\n" +
+                "  OFS = 0\r\n" +
+                "  SWRITE(TXT[], ST, OFS, \"%s\", \"ABC\")\r\n" +
+                "  COUNT = OFS\r\n" +
+                "  BIG = TXT[] == \"ABC\"\r\n");
+
+            Assert.Equal(3, Get<int>(interpreter, "COUNT"));
+            Assert.True(Get<bool>(interpreter, "BIG"));
+        }
+
+        [Fact]
         public void NotEqualOnCharArraysComparesTheText()
         {
             var interpreter = Run(

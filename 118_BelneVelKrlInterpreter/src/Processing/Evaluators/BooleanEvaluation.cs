@@ -121,11 +121,11 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
 
             if (leftType.Equals(BaseDataType.String))
             {
-                if (rightType.IsInt())
+                if (rightType.IsInt() || rightType.Equals(BaseDataType.Char))
                 {
-                    // The left value is cast to char even though its declared type is String, so
-                    // this branch only succeeds when the value at run time is a char.
-                    return (char)leftValue == (int)rightValue;
+                    // A string constant equals a character or character code only when it is that
+                    // one character, so "A" = 65 is true and "AB" = 65 is false.
+                    return (string)leftValue == Convert.ToChar(rightValue).ToString();
                 }
             }
 

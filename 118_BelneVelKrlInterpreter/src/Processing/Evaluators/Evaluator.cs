@@ -202,10 +202,9 @@ namespace BelneVel.KrlInterpreter.Processing.Evaluators
                     case BaseTypeEnum.Real:
                         return doubleEvaluator;
                     case BaseTypeEnum.Char:
-                    // STRING targets share the char evaluator, so a string constant yields only
-                    // its first character.
-                    case BaseTypeEnum.String:
                         return charEvaluator;
+                    case BaseTypeEnum.String:
+                        return stringEvaluator;
                     case BaseTypeEnum.Frame:
                     case BaseTypeEnum.Pos:
                     case BaseTypeEnum.E3Pos:
