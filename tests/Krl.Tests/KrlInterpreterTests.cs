@@ -34,7 +34,8 @@ namespace Krl.Tests
             var model = new KrlModel(new ThrowOnErrorStrategy());
             model.Parse("CALC.DAT", Dat);
             module = model.Parse("CALC.SRC", "DEF CALC( )\r\n" + body + "END\r\n" +
-                "DEFFCT INT TWICE(X:IN)\r\n  INT X\r\n  RETURN X * 2\r\nENDFCT\r\n");
+                "DEFFCT INT TWICE(X:IN)\r\n  INT X\r\n  RETURN X * 2\r\nENDFCT\r\n" +
+                "DEF HIT( )\r\n  SUM = SUM + 1\r\nEND\r\n");
             return KrlInterpreterBuilder.ForFunction(module.SourceFile.MainFunction).BuildAndInitialize();
         }
 
@@ -120,6 +121,19 @@ namespace Krl.Tests
                 "  BIG = TXT[] <> \"ABC\"\r\n");
 
             Assert.False(Get<bool>(interpreter, "BIG"));
+        }
+
+        [Fact]
+        public void InterruptIsRaisedOnlyWhenItsConditionTurnsTrue()
+        {
+            var interpreter = Run(
+                "  INTERRUPT DECL 3 WHEN COUNT > 0 DO HIT()\r\n" +
+                "  INTERRUPT ON 3\r\n" +
+                "  COUNT = 1\r\n" +
+                "  COUNT = 2\r\n");
+
+            Assert.Equal(InterpreterExecutionState.End, interpreter.State);
+            Assert.Equal(1, Get<int>(interpreter, "SUM"));
         }
 
         [Fact]

@@ -220,12 +220,15 @@ namespace BelneVel.KrlInterpreter.Processing
             // contain no calls.
             evaluator.CreateEvaluation(Condition, typeof(bool)).TryGetValue(null, memoryAccess, Requesters.System, out var result);
             var after = (bool)result;
-            // Fulfilled callbacks fire on every evaluation that is true, not only on the
-            // transition, so a write that keeps the condition true raises them again.
+            // Fulfilled callbacks fire only on the transition from false to true, so a write
+            // that keeps the condition true does not raise them again.
             if (after)
             {
                 isFulfilled.Set();
-                RaiseFullfilledCallbacks();
+                if (!before)
+                {
+                    RaiseFullfilledCallbacks();
+                }
             }
             else
             {
