@@ -22,7 +22,6 @@ namespace BelneVel.Diagnostics.Converters
         {
             if (
                 Object.Equals(value, MessageType.Announcement) ||
-                Object.Equals(value, MessageSeverity.Fatal) ||
                 Object.Equals(value, MessageSeverity.Note))
             {
                 return "/BelneVel.Diagnostics;component/Icons/WindowInformation.ico";
@@ -30,6 +29,7 @@ namespace BelneVel.Diagnostics.Converters
 
             if (
                 Object.Equals(value, MessageType.Error) ||
+                Object.Equals(value, MessageSeverity.Fatal) ||
                 Object.Equals(value, MessageSeverity.Actual) ||
                 Object.Equals(value, MessageSeverity.Error))
             {
